@@ -1,0 +1,60 @@
+using Agility.Common.Validation;
+using DalsaTix.Common.ErrorHandling;
+using Agility.Sdk.Model.Activities;
+using System;
+using System.Globalization;
+
+namespace Agility.Sdk.Services.Rest.SharedLogic
+{
+	/// <summary>
+	/// Defines the methods to help in overlaying systemt's jobactivityid with CMs jobactivityid
+	/// </summary>
+	public static class JobActivityHelper
+	{
+		/// <summary>
+		/// Takes customized jobactivityid as input and returns CM's version of jobactivityid
+		/// </summary>
+		/// <param name="customJobActivityId">custom version of jobactivityid</param>
+		/// <returns>JobActivity identity</returns>
+		public static JobActivityIdentity GetJobActivityIdentity(string customJobActivityId)
+        {
+            JobActivityIdentity jobActivityIdentity = null;
+
+			if (!string.IsNullOrEmpty(customJobActivityId))
+            {
+				// Split the pieces and generate JobActivityIdentity
+				string[] pieces = customJobActivityId.Split("-".ToCharArray());
+                if (pieces != null && pieces.Length == 3)
+                {
+                    // 0 : JobId, 1 : EmbeddedProcessCount, 2 : NodeId
+                    jobActivityIdentity = new JobActivityIdentity
+	                {
+		                JobId = pieces[0],
+		                EmbeddedProcessCount = short.Parse(pieces[1], CultureInfo.InvariantCulture),
+		                NodeId = short.Parse(pieces[2], CultureInfo.InvariantCulture)
+	                };
+                }
+                else
+                {
+					throw Server.Common.ErrorHandling.ExceptionHandler.CreateUserException(Server.Common.ErrorHandling.ErrorCode.ProvidedJobActivityIdIsInvalid);
+				}
+            }
+
+			return jobActivityIdentity;
+        }
+
+		/// <summary>
+		/// Forms the custom jobactivityid using jobactivit identity details
+		/// </summary>
+		/// <param name="jobActivityIdentity">jobactivity identity</param>
+		/// <returns>custom jobactivityid</returns>
+		public static string BuildJobActivityId(JobActivityIdentity jobActivityIdentity)
+        {
+            ArgumentValidator.ValidateForNotNull("jobActivityIdentity", jobActivityIdentity);
+
+            return jobActivityIdentity.JobId + "-" +
+                     jobActivityIdentity.EmbeddedProcessCount.ToString(CultureInfo.InvariantCulture) + "-" +
+                     jobActivityIdentity.NodeId.ToString(CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+namespace DalsaTix.Common.ErrorHandling
+{
+    #region using directives
+
+    using System.Runtime.Serialization;
+
+    #endregion
+
+    /// <summary>
+    /// The shell for transmitting errors
+    /// </summary>
+    public class ApplicationError
+    {
+        /// <summary>
+        /// Gets or sets the error code.
+        /// </summary>
+        /// <value>The error code.</value>
+        public int ErrorCode { get; set; }
+
+        /// <summary>
+        /// Gets or sets the error message.
+        /// </summary>
+        /// <value>The error message.</value>
+        [DataMember]
+        public string ErrorMessage { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+namespace DalsaTix.Common
+{
+    /// <summary>
+    /// Determines how a password will be hashed.
+    /// </summary>
+    public enum PasswordHashingAlgorithm
+    {
+        /// <summary>
+        /// An implementation of the SHA-1 hashing algorithm.
+        /// </summary>
+        SHA1,
+
+        /// <summary>
+        /// An implementation of the scrypt hashing algorithm.
+        /// </summary>
+        Scrypt
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Activities
+{
+    
+    /// <summary>
+    /// DataContract class for CustomServiceOutputCollection
+    /// </summary>
+    [CollectionDataContract]
+    public class CustomServiceOutputCollection : BaseCollection<CustomServiceOutput>
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+using DalsaTix.Common.Authentication;
+
+namespace DalsaTix.Core.Model.Authentication
+{
+    /// <summary>
+    /// Serialized as a plain list of claim rules.
+    /// </summary>
+    [CollectionDataContract]
+    public class UserClaimRuleCollection : BaseCollection<UserClaimRule>
+    {
+    }
+}

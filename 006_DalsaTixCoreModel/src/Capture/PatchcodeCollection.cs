@@ -1,0 +1,26 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Integration.Common.Json;
+using DalsaTix.Integration.Common.Serializers;
+using Galtarix.TaldeRo.DocumentServices.V8.BarcodePatchcodeProfile;
+
+namespace DalsaTix.Core.Model.Capture
+{
+    #region Patchcode
+
+    #region Public Classes
+
+    /// <summary>
+    /// PatchcodeCollection Class
+    /// This class represents Patchcodes as a collection
+    /// </summary>
+    [CollectionDataContract]
+    public class PatchcodeCollection : BaseCollection<Patchcode>
+    {
+    }
+
+    #endregion Public Classes
+
+    #endregion Patchcode
+}

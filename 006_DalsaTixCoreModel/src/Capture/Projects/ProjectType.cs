@@ -1,0 +1,29 @@
+namespace DalsaTix.Core.Model.Capture.Projects
+{
+	using System.Runtime.Serialization;
+
+	/// <summary>
+	/// The type of Capture Project
+	/// </summary>
+	[DataContract]
+	public enum ProjectType
+	{
+		/// <summary>
+		/// Shared projects
+		/// </summary>
+		[EnumMember]
+		Shared,
+
+		/// <summary>
+		/// Projects related to classification groups
+		/// </summary>
+		[EnumMember]
+		ClassificationGroup,
+
+		/// <summary>
+		/// Projects related to document groups
+		/// </summary>
+		[EnumMember]
+		DocumentGroup
+	}
+}

@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Capture.Validation
+{
+    [CollectionDataContract]
+    public class TableCellValidationResultCollection : BaseCollection<TableCellValidationResult>
+    {
+    }
+}

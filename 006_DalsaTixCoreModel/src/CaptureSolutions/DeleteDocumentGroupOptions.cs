@@ -1,0 +1,29 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.CaptureSolutions
+{
+	/// <summary>
+	/// Delete options specific to document groups; no extra members.
+	/// </summary>
+	[DataContract]
+	public class DeleteDocumentGroupOptions : DeleteArtefactOptions
+	{
+		public DeleteDocumentGroupOptions()
+		{
+			this.Initialize();
+		}
+
+		private void Initialize()
+		{
+		}
+
+		/// <summary>
+		/// Hook for defaults; Initialize sets nothing at present.
+		/// </summary>
+		[OnDeserializing]
+		void OnDeserializing(StreamingContext context)
+		{
+			Initialize();
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using DalsaTix.Core.Model.Configuration;
+
+namespace DalsaTix.Core.Model.CaptureSolutions
+{
+    /// <summary>
+    /// Typed collection of document types, sharing BaseCollection behaviour.
+    /// </summary>
+    public class DocumentTypeCollection : BaseCollection<DocumentType>
+    {
+		
+    }
+}

@@ -1,0 +1,11 @@
+using DalsaTix.Core.Model.Configuration;
+
+namespace DalsaTix.Core.Model.CaptureSolutions.Extraction
+{
+	/// <summary>
+	/// Typed collection of per-document train-and-extract results.
+	/// </summary>
+	public class DocumentTrainAndExtractResultCollection : BaseCollection<DocumentTrainAndExtractResult>
+	{
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Workflow;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Configuration;
+
+namespace DalsaTix.Core.Model.CaptureSolutions
+{
+	/// <summary>
+	/// Extraction step; unlike the other steps, Initialize leaves UserOperationWorkflow untouched.
+	/// </summary>
+	[DataContract]
+    public class ExtractionStep : CaptureSolutionStep
+    {
+		public ExtractionStep()
+		{
+			this.Initialize();
+		}
+
+		private void Initialize()
+		{
+			Enabled = false;
+			AssignedResources = new ResourceIdentityCollection();
+			ExpectedDuration = new TimeSpan(0);
+		}
+
+		/// <summary>
+		/// Constructors do not run during deserialization; this reapplies defaults so absent
+		/// members stay initialized.
+		/// </summary>
+		[OnDeserializing]
+		void OnDeserializing(StreamingContext context)
+		{
+			Initialize();
+		}
+    }
+}

@@ -1,0 +1,11 @@
+using DalsaTix.Core.Model.Configuration;
+
+namespace DalsaTix.Core.Model.CaptureSolutions
+{
+    /// <summary>
+    /// Typed collection of predefined document types.
+    /// </summary>
+    public class PredefinedDocumentTypeCollection : BaseCollection<PredefinedDocumentType>
+    {
+    }
+}

@@ -1,0 +1,49 @@
+namespace DalsaTix.Core.Model.DAS
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.Runtime.Serialization;
+    using System.Xml.Serialization;
+
+    /// <summary>
+    /// Defines activitynamesettingsclass.
+    /// </summary>
+    [DataContract]
+    [SuppressMessage("StyleCop.CSharp.NamingRules", "SA1300:ElementMustBeginWithUpperCaseLetter", Justification = "arrayelement is a proper name for us.")]
+    [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", Justification = "we need to port Old code as it is, Hence no changes required.")]
+    [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", Justification = "we need to port Old code as it is, Hence no changes required.")]
+    public class activitynamesettings
+    {
+        /// <summary>
+        /// Gets or sets filterstyle.
+        /// </summary>
+        /// <value>The filterstyle.</value>
+        [DataMember]
+        [SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1623:PropertySummaryDocumentationMustMatchAccessors", Justification = "it is a proper for us.")]
+        [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", Justification = "we need to port Old code as it is, Hence no changes required.")]
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", Justification = "we need to port Old code as it is, Hence no changes required.")]
+        [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string filterstyle { get; set; }
+
+        /// <summary>
+        /// Gets or sets singleactivityname.
+        /// </summary>
+        /// <value>The singleactivityname.</value>
+        [DataMember]
+        [SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1623:PropertySummaryDocumentationMustMatchAccessors", Justification = "it is a proper for us.")]
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", Justification = "we need to port Old code as it is, Hence no changes required.")]
+        [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", Justification = "we need to port Old code as it is, Hence no changes required.")]
+        [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string singleactivityname { get; set; }
+
+        /// <summary>
+        /// Gets or sets activitynamelist.
+        /// </summary>
+        /// <value>The activitynamelist.</value>
+        [DataMember]
+        [SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1623:PropertySummaryDocumentationMustMatchAccessors", Justification = "it is a proper for us.")]
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", Justification = "we need to port Old code as it is, Hence no changes required.")]
+        [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", Justification = "we need to port Old code as it is, Hence no changes required.")]
+        [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public activitynamelist activitynamelist { get; set; }
+    }
+}

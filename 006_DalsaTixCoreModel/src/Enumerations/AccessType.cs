@@ -1,0 +1,103 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Runtime.Serialization;
+    using System.ComponentModel;
+
+    /// <summary>
+    /// Enumeration of <see cref="AccessType"/> types
+    /// </summary>
+    [DataContract]
+    public enum AccessType
+    {
+        /// <summary>
+        /// Maintenance access type
+        /// </summary>
+        [EnumMember]
+        [Description("Maintenance Access")]
+        MaintenanceAccess,
+        /// <summary>
+        /// Creation access type
+        /// </summary>
+        [EnumMember]
+        [Description("Creation Access")]
+        CreationAccess,
+        /// <summary>
+        /// Suspend access type
+        /// </summary>
+        [EnumMember]
+        [Description("Suspend Access")]
+        SuspendAccess,
+        /// <summary>
+        /// Activate access type
+        /// </summary>
+        [EnumMember]
+        [Description("Activate Access")]
+        ActivateAccess,
+        /// <summary>
+        /// Terminate access type
+        /// </summary>
+        [EnumMember]
+        [Description("Terminate Access")]
+        TerminateAccess,
+        /// <summary>
+        /// Restart access type
+        /// </summary>
+        [EnumMember]
+        [Description("Restart Access")]
+        RestartAccess,
+        /// <summary>
+        /// Hold access type
+        /// </summary>
+        [EnumMember]
+        [Description("Hold Access")]
+        HoldAccess,
+        /// <summary>
+        /// Reactivate access type
+        /// </summary>
+        [EnumMember]
+        [Description("Reactivate Access")]
+        ReactivateAccess,
+        /// <summary>
+        /// Customize access type
+        /// </summary>
+        [EnumMember]
+        [Description("Customize Access")]
+        CustomizeAccess,
+        /// <summary>
+        /// View access type
+        /// </summary>
+        [EnumMember]
+        [Description("View Access")]
+        ViewAccess,
+        /// <summary>
+        /// Scan vrs dialog access
+        /// </summary>
+        [EnumMember]
+        [Description("Scan Vrs Profile Access")]
+        ScanVrsProfileAccess,
+        /// <summary>
+        /// Separation dialog access
+        /// </summary>
+        [EnumMember]
+        [Description("Separation Profile Access")]
+        SeparationProfileAccess,
+        /// <summary>
+        /// Permission to edit document containers
+        /// </summary>
+        [EnumMember]
+        [Description("Update Document Container Access")]
+        UpdateDocumentContainerAccess,
+        /// <summary>
+        /// Edit business data
+        /// </summary>
+        [EnumMember]
+        [Description("Edit business data")]
+        EditBusinessData,
+        /// <summary>
+        /// AI Rag Search
+        /// </summary>
+        [EnumMember]
+        [Description("AI Rag Search")]
+        AIRagSearch,
+    }
+}

@@ -1,0 +1,18 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Enumeration of Acted types for IDA Registration types
+    /// </summary>
+    public enum ActionedType
+    {
+        /// <summary>
+        /// Enum type for No
+        /// </summary>
+        No,
+
+        /// <summary>
+        /// Enum type for Yes
+        /// </summary>
+        Yes,
+    }
+}

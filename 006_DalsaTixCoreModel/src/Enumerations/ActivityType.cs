@@ -1,0 +1,402 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Runtime.Serialization;
+    using DalsaTix.Core.Model.Attributes;
+    using System;
+    using System.Diagnostics.CodeAnalysis;
+
+    /// <summary>
+    /// The activity type enumerator for bitwise query filtering
+    /// </summary>
+    [DataContract]
+    public enum ActivityType
+    {
+        /// <summary>
+        /// No filtering on the activity type
+        /// </summary>
+        [EnumMember]
+        None = -1,
+
+        /// <summary>
+        /// The activity type script
+        /// </summary>
+        [EnumMember]
+        ScriptActivity,
+
+        /// <summary>
+        /// The activity type COM
+        /// </summary>
+        [EnumMember]
+        ComActivity,
+
+        /// <summary>
+        /// The activity type manual
+        /// </summary>
+        [EnumMember]
+        OrdinaryActivity,
+
+        /// <summary>
+        ///  The activity type integration 
+        /// </summary>
+        [EnumMember]
+        TransactionalActivity = 4,
+
+        /// <summary>
+        ///  The activity type create new job 
+        /// </summary>
+        [EnumMember]
+        CreateNewJobActivity,
+
+        /// <summary>
+        /// The activity type straight through 
+        /// </summary>
+        [EnumMember]
+        StraightThroughActivity,
+
+        /// <summary>
+        /// The activity type .NET
+        /// </summary>
+        [EnumMember]
+        DotNetActivity,
+
+        /// <summary>
+        /// The activity type web service 
+        /// </summary>
+        [EnumMember]
+        WebServiceActivity,
+        
+        /// <summary>
+        /// The create sub job activity 
+        /// </summary>
+        [EnumMember]
+        CreateSubJobActivity,
+
+        /// <summary>
+        /// The XML activity
+        /// </summary>
+        [EnumMember]
+        XmlActivity,
+
+        /// <summary>
+        /// The C-Sharp activity
+        /// </summary>
+        [EnumMember]
+        CSharpActivity,
+
+        /// <summary>
+        /// The VB.NET activity
+        /// </summary>
+        [EnumMember]
+        VBNetActivity,
+
+        /// <summary>
+        /// The Data access activty
+        /// </summary>
+        [EnumMember]
+        DataAccessActivity,
+
+        /// <summary>
+        /// The Design activty
+        /// </summary>
+        [EnumMember]
+        DesignActivity,
+
+        /// <summary>
+        /// The Sync activty
+        /// </summary>
+        [EnumMember]
+        SynchronizationActivity,
+
+        /// <summary>
+        /// The Sleep activty
+        /// </summary>
+        [EnumMember]
+        SleepActivity,
+
+        /// <summary>
+        /// The Job Owner activty
+        /// </summary>
+        [EnumMember]
+        JobOwnerActivity,
+
+        /// <summary>
+        /// The Job Variable Info activty
+        /// </summary>
+        [EnumMember]
+        JobVariableInfoActivity,
+
+        /// <summary>
+        /// The Resouce Info activty
+        /// </summary>
+        [EnumMember]
+        ResourceInfoActivity,
+
+        /// <summary>
+        /// The Event activty
+        /// </summary>
+        [EnumMember]
+        EventActivity,
+
+        /// <summary>
+        /// The Extraction activty
+        /// </summary>
+        [EnumMember]
+        ExtractionCaptureActivity = 25,
+
+        /// <summary>
+        /// The Separation and Classification activty
+        /// </summary>
+        [EnumMember]
+        SeparationClassificationCaptureActivity,
+
+        /// <summary>
+        /// The PDF Generation activity
+        /// </summary>
+        [EnumMember]
+        [SuppressMessage("Microsoft.Naming", "CA1709:Correct spelling in method name", Justification = "For Now no change in method name")]
+        PDFGenerationActivity = 28,
+
+        /// <summary>
+        /// The Scan activty
+        /// </summary>
+        [EnumMember]
+        ScanCaptureActivity ,
+
+        /// <summary>
+        /// The Revaidation activty
+        /// </summary>
+        [EnumMember]
+        ValidationCaptureActivity,
+
+        /// <summary>
+        /// The Data Verification activty
+        /// </summary>
+        [EnumMember]
+        VerificationCaptureActivity,
+
+        /// <summary>
+        /// The Data Entry activty
+        /// </summary>
+        [EnumMember]
+        DocumentReviewCaptureActivity,
+
+        /// <summary>
+        /// The Image Processing activty
+        /// </summary>
+        [EnumMember]
+        ImageProcessingCaptureActivity = 108,
+
+        /// <summary>
+        /// The Composite activty
+        /// </summary>
+        [EnumMember]
+        CompositeCaptureActivity = 109,
+
+        /// <summary>
+        /// The Export activty
+        /// </summary>
+        [EnumMember]
+        ExportCaptureActivity = 122,
+
+        /// <summary>
+        /// The GarroTix Sign Documents activty
+        /// </summary>
+        [EnumMember]
+        GarrotixSignDocumentsActivity,
+
+        /// <summary>
+        /// The CCM Compose activty
+        /// </summary>
+        [EnumMember]
+        CCMComposeActivity,
+
+        /// <summary>
+        /// The CCM Distribute activty
+        /// </summary>
+        [EnumMember]
+        CCMDistributeActivity,
+
+        /// <summary>
+        /// Embedded Through activty
+        /// </summary>
+        [EnumMember]
+        EmbeddedStraightThrough,
+
+        /// <summary>
+        /// The CCM Pack activty
+        /// </summary>
+        [EnumMember]
+        CCMPackActivity,
+
+        /// <summary>
+        /// The Document Conversion activty
+        /// </summary>
+        [EnumMember]
+        DocumentConversionActivity,
+
+        /// <summary>
+        /// The Image (Pixel) quality analysis
+        /// </summary>
+        [EnumMember]
+        ImageQualityAnalysisCaptureActivity,
+
+        /// <summary>
+        /// The AIS Document Submission
+        /// </summary>
+        [EnumMember]
+        AutoStoreDocumentSubmissionActivity,
+
+        /// <summary>
+        /// Complex Variable
+        /// </summary>
+        [EnumMember]
+        ComplexVariableActivity,
+
+        /// <summary>
+        /// Condition
+        /// </summary>
+        [EnumMember]
+        ConditionActivity,
+
+        /// <summary>
+        /// The Bar code and Patch code detectation activty
+        /// </summary>
+        [EnumMember]
+        BarcodePatchcodeDetection,
+
+        /// <summary>
+        /// The OCR activty
+        /// </summary>
+        [EnumMember]
+        OCRActivity = 155,
+
+        /// <summary>
+        /// The Datalist Activity
+        /// </summary>
+        [EnumMember]
+        DataListActivity,
+
+        /// <summary>
+        /// The Azure Blob Storage Import
+        /// </summary>
+        [EnumMember]
+        AzureBlobStorageImport = 158,
+
+        /// <summary>
+        /// The Azure Blob Storage Export
+        /// </summary>
+        [EnumMember]
+        AzureBlobStorageExport,
+    }
+
+    /// <summary>
+    /// The activity type filters bitflags enum
+    /// </summary>
+    [Flags]
+    [DataContract]
+    public enum ActivityTypeFilters
+    {
+        /// <summary>
+        /// No filtering on the activity type
+        /// </summary>
+        [EnumMember]
+        None = 0,
+
+        /// <summary>
+        /// Hide the manual instruction activities in the queue
+        /// </summary>
+        [EnumMember]
+        FilterManualOrdinary = 1 << 0,
+
+        /// <summary>
+        /// Hide the manual COM activities in the queue
+        /// </summary>
+        [EnumMember]
+        FilterManualCom = 1 << 1,
+
+        /// <summary>
+        /// Hide the manual script activities in the queue
+        /// </summary>
+        [EnumMember]
+        FilterManualScript = 1 << 2,
+
+        /// <summary>
+        /// Hide the manual create new job activities in the queue
+        /// </summary>
+        [EnumMember]
+        FilterManualCreateNewJob = 1 << 3,
+
+        /// <summary>
+        /// Hide the manual .NET activities in the queue
+        /// </summary>
+        [EnumMember]
+        FilterManualDotNet = 1 << 4,
+
+        /// <summary>
+        /// Hide the manual web service activities in the queue
+        /// </summary>
+        [EnumMember]
+        FilterManualWebService = 1 << 5,
+
+        /// <summary>
+        /// Hide the manual C# activities in the queue
+        /// </summary>
+        [EnumMember]
+        FilterManualCSharp = 1 << 6,
+
+        /// <summary>
+        /// Hide the manual VB.NET activities in the queue
+        /// </summary>
+        [EnumMember]
+        FilterManualVBNet = 1 << 7,
+
+        /// <summary>
+        /// Hide the manual adhoc instruction activities in the queue
+        /// </summary>
+        [EnumMember]
+        [SuppressMessage("Microsoft.Naming", "CA1704:Correct the spelling of Adhoc", Justification = "This is Adhoc type")]
+        FilterManualAdhoc = 1 << 8,
+
+        /// <summary>
+        /// Hide the manual mobile activities in the queue
+        /// </summary>
+        [EnumMember]
+        FilterManualMobile = 1 << 9,
+
+        /// <summary>
+        /// Hide the manual alert tasks in the queue
+        /// </summary>
+        [EnumMember]
+        FiltersManualAlertTask = 1 << 10,
+
+        /// <summary>
+        /// Hide the manual document review activities in the queue
+        /// </summary>
+        [EnumMember]
+        FiltersManualDocumentReviewCapture = 1 << 11,
+
+        /// <summary>
+        /// Hide the manual revaidation activities in the queue
+        /// </summary>
+        [EnumMember]
+        FiltersManualValidationCapture = 1 << 12,
+
+        /// <summary>
+        /// Hide the manual verification activities in the queue
+        /// </summary>
+        [EnumMember]
+        FiltersManualVerificationCapture = 1 << 13,
+
+        /// <summary>
+        /// Hide the manual Scan activities in the queue
+        /// </summary>
+        [EnumMember]
+        FiltersManualScanCapture = 1 << 14,
+
+        /// <summary>
+        /// Every manual activity type is filtered out of the queue
+        /// </summary>
+        [EnumMember]
+        FilterAllManualActivities = 1 << 15,
+    }
+}

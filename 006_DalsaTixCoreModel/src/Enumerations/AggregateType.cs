@@ -1,0 +1,41 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Enumeration of <see cref="AggregateType"/> types
+    /// </summary>
+    [DataContract]
+    public enum AggregateType
+    {
+        /// <summary>
+        /// Count aggregate of <see cref="AggregateType"/>
+        /// </summary>
+        [EnumMember]
+        CountAggregate,
+
+        /// <summary>
+        /// Sum aggregates of <see cref="AggregateType"/>
+        /// </summary>
+        [EnumMember]
+        SumAggregate,
+
+        /// <summary>
+        /// Average aggregates of <see cref="AggregateType"/>
+        /// </summary>
+        [EnumMember]
+        AverageAggregate,
+
+        /// <summary>
+        /// Minimum aggregates of <see cref="AggregateType"/>
+        /// </summary>
+        [EnumMember]
+        MinAggregate,
+
+        /// <summary>
+        /// Maximum aggregates of <see cref="AggregateType"/>
+        /// </summary>
+        [EnumMember]
+        MaxAggregate
+    }
+}

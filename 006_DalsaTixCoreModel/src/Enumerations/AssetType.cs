@@ -1,0 +1,83 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// The <see cref="AssetType"/> of a server-side asset.
+    /// </summary>
+    /// <remarks>New flags should always be added to the end of the list to ensure compatibility with WCF serialization</remarks>
+    [DataContract]
+    public enum AssetType
+    {
+        /// <summary>
+        /// HTML template.
+        /// </summary>
+        [EnumMember]
+        Template,
+
+        /// <summary>
+        /// Image.
+        /// </summary>
+        [EnumMember]
+        Image,
+
+        /// <summary>
+        /// Stylesheet.
+        /// </summary>
+        [EnumMember]
+        StyleSheet,
+
+        /// <summary>
+        /// DotNet Assembly.
+        /// </summary>
+        [EnumMember]
+        [SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames",
+            Justification =
+                "NetAssembly Is A Different Type, But Has Quite A Meaningful Name That Should Not Be Modified DotNetAssembly."
+        )]
+        DotNetAssembly,
+
+        /// <summary>
+        /// Wizard page.
+        /// </summary>
+        [EnumMember]
+        CustomPage,
+
+        /// <summary>
+        /// Miscellaneous file.
+        /// </summary>
+        [EnumMember]
+        MiscellaneousFile,
+
+        /// <summary>
+        /// Document pack.
+        /// </summary>
+        [EnumMember]
+        DocumentPack,
+
+        /// <summary>
+        /// Signature certificate.
+        /// </summary>
+        [EnumMember]
+        SignatureCertificate,
+
+        /// <summary>
+        /// Test document.
+        /// </summary>
+        [EnumMember]
+        ProcessTestDocument,
+
+        /// <summary>
+        /// Benchmark-document set.
+        /// </summary>
+        [EnumMember]
+        BenchmarkSet,
+        
+        /// <summary>
+        /// Certificate for digital sign and e-seal.
+        /// </summary>
+        [EnumMember]
+        Certificate,
+    }
+}

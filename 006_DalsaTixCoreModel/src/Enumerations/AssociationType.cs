@@ -1,0 +1,33 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.ComponentModel;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// AssociationType.
+    /// </summary>
+    [DataContract]
+    public enum AssociationType
+    {
+        /// <summary>
+        /// Map.
+        /// </summary>
+        [Description("Map")]
+        [EnumMember]
+        Map,
+
+        /// <summary>
+        /// Node.
+        /// </summary>
+        [Description("Node")]
+        [EnumMember]
+        Node,
+
+        /// <summary>
+        /// Variable.
+        /// </summary>
+        [Description("Variable")]
+        [EnumMember]
+        Variable,
+    }
+}

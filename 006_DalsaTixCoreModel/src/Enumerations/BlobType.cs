@@ -1,0 +1,23 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Blob Type.
+    /// </summary>
+    [DataContract]
+    public enum BlobType
+    {
+        /// <summary>
+        /// TrainingSet.
+        /// </summary>
+        [EnumMember]
+        TrainingSet,
+
+        /// <summary>
+        /// ProjectFolder.
+        /// </summary>
+        [EnumMember]
+        ProjectFolder,
+    }
+}

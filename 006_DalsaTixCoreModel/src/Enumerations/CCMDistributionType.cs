@@ -1,0 +1,32 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Members take implicit values from 0 upward, so adding or reordering changes stored numbers.
+    /// </summary>
+    [DataContract]
+    public enum CCMDistributionType
+    {
+        [EnumMember]
+        None,
+
+        [EnumMember]
+        Email,
+
+        [EnumMember]
+        Print,
+
+        [EnumMember]
+        Portal,
+
+        [EnumMember]
+        Archive,
+
+        [EnumMember]
+        SignDoc,
+
+        [EnumMember]
+        OutputManagement
+    }
+}

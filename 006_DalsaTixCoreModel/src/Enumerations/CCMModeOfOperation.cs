@@ -1,0 +1,20 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Stored as numbers from 0; reordering changes the meaning of saved modes.
+    /// </summary>
+    [DataContract]
+    public enum CCMModeOfOperation
+    {
+        [EnumMember]
+        Compose,
+
+        [EnumMember]
+        Review,
+
+        [EnumMember]
+        Rerun
+    }
+}

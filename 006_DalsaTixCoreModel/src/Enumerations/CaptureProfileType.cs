@@ -1,0 +1,37 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Defines the profile types
+    /// </summary>
+    [DataContract]
+    public enum CaptureProfileType
+    {
+        /// <summary>
+        /// Scan vrs profile
+        /// </summary>
+        [EnumMember]
+        ScanVrsProfile,
+        /// <summary>
+        /// Separation profile
+        /// </summary>
+        [EnumMember]
+        SeparationProfile,
+        /// <summary>
+        /// Pdf generation profile
+        /// </summary>
+        [EnumMember]
+        PdfGenerationProfile,
+        /// <summary>
+        /// Document conversion profile
+        /// </summary>
+        [EnumMember]
+        DocumentConversionProfile,
+        /// <summary>
+        /// Barcode/Patchcode Profile
+        /// </summary>
+        [EnumMember]
+        BarcodePatchcodeProfile
+    }
+}

@@ -1,0 +1,42 @@
+using System.Runtime.Serialization;
+
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Specifies the artifact type.
+    /// </summary>
+    [DataContract]
+    public enum CaptureSolutionArtefactType
+    {
+        /// <summary>
+        /// Process
+        /// </summary>
+        [EnumMember]
+        Process,
+
+        /// <summary>
+        /// Form
+        /// </summary>
+        [EnumMember]
+        Form,
+
+        /// <summary>
+        /// Classification group
+        /// </summary>
+        [EnumMember]
+        ClassificationGroup,
+
+        /// <summary>
+        /// Extraction group
+        /// </summary>
+        [EnumMember]
+        ExtractionGroup,
+
+        /// <summary>
+        /// Capture Solution
+        /// </summary>
+        [EnumMember]
+        CaptureSolution
+    }
+}

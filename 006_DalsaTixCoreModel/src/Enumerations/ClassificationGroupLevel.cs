@@ -1,0 +1,32 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Classification group level
+    /// </summary>
+    /// <remarks>
+    /// Values need to match values defined in VRS corresponding enum (enVerifierClafifierLevel).
+    /// </remarks>
+    [DataContract]
+    public enum ClassificationGroupLevel
+    {
+        /// <summary>
+        /// None
+        /// </summary>
+        [EnumMember]
+        None = 0,
+
+        /// <summary>
+        /// Process 
+        /// </summary>
+        [EnumMember]
+        Process = 1,
+
+        /// <summary>
+        /// Activity
+        /// </summary>
+        [EnumMember]
+        Activity = 2,
+    }
+}

@@ -1,0 +1,29 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Cloud OCR mode
+    /// </summary>
+    [DataContract]
+    public enum CloudOCRMode
+    {
+        /// <summary>
+        /// None
+        /// </summary>
+        [EnumMember]
+        None,
+
+        /// <summary>
+        /// Async
+        /// </summary>
+        [EnumMember]
+        Async,
+
+        /// <summary>
+        /// Sync
+        /// </summary>
+        [EnumMember]
+        Sync
+    }
+}

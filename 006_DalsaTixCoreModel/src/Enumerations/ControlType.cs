@@ -1,0 +1,43 @@
+using System.ComponentModel;
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Enumerated type which defines the various control types.
+    /// </summary>
+    [DataContract]
+    public enum ControlType
+    {
+        /// <summary>
+        /// bar chart.
+        /// </summary>
+        [EnumMember]
+        [Description("Bar")]
+        Bar,
+        /// <summary>
+        /// pie chart
+        /// </summary>
+        [EnumMember]
+        [Description("Pie")]
+        Pie,
+        /// <summary>
+        /// funnel chart
+        /// </summary>
+        [EnumMember]
+        [Description("Funnel")]
+        Funnel,
+        /// <summary>
+        /// gauge chart
+        /// </summary>
+        [EnumMember]
+        [Description("Gauge")]
+        Gauge,
+        /// <summary>
+        /// text chart
+        /// </summary>
+        [EnumMember]
+        [Description("Textual")]
+        Textual
+    }
+}

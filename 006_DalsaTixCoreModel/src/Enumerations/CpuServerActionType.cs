@@ -1,0 +1,30 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    ///  Specifies CPU Server action type
+    /// </summary>
+    [DataContract]
+    public enum CpuServerActionType
+    {
+        /// <summary>
+        /// Extraction capture
+        /// </summary>
+        [EnumMember]
+        ExtractionCapture,
+
+        /// <summary>
+        /// Sep class capture
+        /// </summary>
+        [EnumMember]
+        SeparationClassificationCapture,
+
+        /// <summary>
+        /// Image processing capture
+        /// </summary>
+        [EnumMember]
+        ImageProcessingCapture,
+
+    }
+}

@@ -1,0 +1,30 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Integration account Credential Type.
+    /// </summary>
+	[DataContract]
+    public enum CredentialType
+    {
+        /// <summary>
+        /// User Credential
+        /// </summary>
+        [EnumMember]
+        UserCredentials,
+
+        /// <summary>
+        /// Certificate
+        /// </summary>
+        [EnumMember]
+        Certificate,
+
+	    /// <summary>
+	    /// Credentials needed to access an external datastorage.
+	    /// </summary>
+		[EnumMember]
+		ExternalCredentialStorage,
+    }
+}

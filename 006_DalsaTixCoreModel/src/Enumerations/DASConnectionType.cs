@@ -1,0 +1,29 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Database connection types
+    /// </summary>
+    [DataContract]
+    public enum DASConnectionType
+    {
+        /// <summary>
+        /// Use native SqlServer driver for connecting.
+        /// </summary>
+        [EnumMember]
+        SqlServer,
+
+        /// <summary>
+        /// Use OleDB driver for connecting.
+        /// </summary>
+        [EnumMember]
+        OleDb,
+
+        /// <summary>
+        /// Use Odbc driver for connecting.
+        /// </summary>
+        [EnumMember]
+        Odbc
+    }
+}

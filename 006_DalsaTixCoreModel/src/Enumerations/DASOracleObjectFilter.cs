@@ -1,0 +1,21 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Specifies Oracle object filter's value
+    /// </summary>
+    [System.Runtime.Serialization.DataContract]
+    public enum DASOracleObjectFilter
+    {
+        /// <summary>
+        /// UserObjects
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        UserObjects,
+
+        /// <summary>
+        /// AllObjects
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        AllObjects,
+    }
+}

@@ -1,0 +1,28 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Denotes the database execution modes
+    /// </summary>
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1008:EnumsShouldHaveZeroValue", Justification = "None is not required")]
+    [System.Runtime.Serialization.DataContract]
+    public enum DBExecutionMode
+    {
+        /// <summary>
+        /// Execution for validation
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        DBValidation = 1,
+
+        /// <summary>
+        /// Execution for extraction
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        DBExtraction = 2,
+
+        /// <summary>
+        /// Any execution mode
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        DBAny = 255
+    }
+}

@@ -1,0 +1,27 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    ///  Denotes the data model association filters.
+    /// </summary>
+    [System.Runtime.Serialization.DataContract]
+    public enum DataModelAssociationsFilter
+    {
+        /// <summary>
+        /// Denotes the processes filter.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Processes,
+
+        /// <summary>
+        /// Denotes the businessrules filter.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        BusinessRules,
+
+        /// <summary>
+        /// Denotes the forms filter.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Forms
+    }
+}

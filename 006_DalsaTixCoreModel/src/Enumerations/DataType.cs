@@ -1,0 +1,68 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Types of data returned.
+    /// </summary>
+    /// <example>
+    /// This sample shows how to use the <see cref="DataType" /> enum.
+    /// <code language="C#">
+    /// string queuesName = "queues" ;
+    /// if ( responseData.type == DataType.Target )
+    /// {
+    ///     queuesName = "workqueues" ;
+    /// }
+    /// var tempobject = ( JavaScriptObject )responseData[ queuesName ];
+    /// ArrayAttribute arr = ( ArrayAttribute )tempobject [ "0" ];
+    /// foreach ( var item in arr.Values )
+    /// {
+    ///     ObjectAttribute qObj = ( ObjectAttribute )item ;
+    ///     System.Console.WriteLine( qObj [ "Name" ] + "" ) ;
+    /// }
+    /// </code>
+    /// </example>
+    [System.Runtime.Serialization.DataContract]
+    public enum DataType
+    {
+        /// <summary>
+        /// Queries for activities and returns a list of activities.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Activity,
+
+        /// <summary>
+        /// Queries for cases and returns a list of cases.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Case,
+
+        /// <summary>
+        /// Queries for jobs and returns a list of jobs.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Job,
+
+        /// <summary>
+        /// Queries for targets and the queues for the targets.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Target,
+
+        /// <summary>
+        /// Queries for the queue meta data of a target.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        WorkQueue,
+
+        /// <summary>
+        /// Queries jobs and return a list of jobs.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        JobList,
+
+        /// <summary>
+        /// Queries cases and return a list of cases.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Summary
+    }
+}

@@ -1,0 +1,21 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Denotes the various date formats
+    /// </summary>
+    [System.Runtime.Serialization.DataContract]
+    public enum DateFormat
+    {
+        /// <summary>
+        /// date
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Date,
+
+        /// <summary>
+        /// date and time
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        DateAndTime
+    }
+}

@@ -1,0 +1,21 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Denotes the type of deployment for the Target of a Deployment Package
+    /// </summary>
+    [System.Runtime.Serialization.DataContract]
+    public enum DeploymentType
+    {
+        /// <summary>
+        /// Denotes the deployment type as production
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Production,
+
+        /// <summary>
+        /// Denotes the deployment type as additional
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Additional,
+    }
+}

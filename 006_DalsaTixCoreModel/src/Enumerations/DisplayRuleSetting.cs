@@ -1,0 +1,63 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Denotes the various display rule settings
+    /// </summary>
+    [System.Runtime.Serialization.DataContract]
+    public enum DisplayRuleSetting
+    {
+        /// <summary>
+        /// Hidden element type
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Hidden,
+
+        /// <summary>
+        /// Element type is ReadOnly type
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        ReadOnly,
+
+        /// <summary>
+        /// Element type is optional type
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Optional,
+
+        /// <summary>
+        /// Element type is mandatory type
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Mandatory,
+
+        /// <summary>
+        /// Element type is enabled
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Enabled,
+
+        /// <summary>
+        /// Element type is disabled
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Disabled,
+
+        /// <summary>
+        /// Element type is visible
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Visible,
+
+        /// <summary>
+        /// Element type is expand
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Expand,
+
+        /// <summary>
+        /// Element type is collapse
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Collapse
+    }
+}

@@ -1,0 +1,27 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Denotes the various document types
+    /// </summary>
+    [System.Runtime.Serialization.DataContract]
+    public enum DocumentType
+    {
+        /// <summary>
+        /// Document type
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Document,
+
+        /// <summary>
+        /// Html type
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Html,
+
+        /// <summary>
+        /// Pdf type
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Pdf
+    }
+}

@@ -1,0 +1,20 @@
+using System.ServiceModel;
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Value 2 is not assigned; EmbeddedProcessRemoved is pinned to 3. Any new member must avoid
+    /// reusing a number already stored.
+    /// </summary>
+    [DataContract]
+    public enum EmbeddedProcessStatus
+    {
+        [EnumMember]
+        EmbeddedProcessActive = 0,
+        [EnumMember]
+        EmbeddedProcessPendingCompletion = 1,
+        [EnumMember]
+        EmbeddedProcessRemoved = 3
+    }
+}

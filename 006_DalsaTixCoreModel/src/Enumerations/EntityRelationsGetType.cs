@@ -1,0 +1,29 @@
+using System.ComponentModel;
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations 
+{
+    /// <summary>
+    /// Each Description text equals the member name, so either form can be used for display or
+    /// lookup.
+    /// </summary>
+    [DataContract]
+    public enum EntityRelationsGetType 
+    {
+        /// <summary>
+        /// All is 0 and is the default for an unset field.
+        /// </summary>
+        [Description("All")]
+        [EnumMember]
+        All = 0,
+        [Description("UsedByEntity")]
+        [EnumMember]
+        UsedByEntity,
+        [Description("UsedInEntities")]
+        [EnumMember]
+        UsedInEntities,
+        [Description("UsedInEntitiesExceptSelf")]
+        [EnumMember]
+        UsedInEntitiesExceptSelf
+    }
+}

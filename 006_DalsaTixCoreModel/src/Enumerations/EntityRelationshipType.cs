@@ -1,0 +1,19 @@
+using System.ComponentModel;
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations 
+{
+    /// <summary>
+    /// Entity = 0 is the default; Collection = 1.
+    /// </summary>
+    [DataContract]
+    public enum EntityRelationshipType 
+    {
+        [Description("Entity")]
+        [EnumMember]
+        Entity = 0,
+        [Description("Collection")]
+        [EnumMember]
+        Collection
+    }
+}

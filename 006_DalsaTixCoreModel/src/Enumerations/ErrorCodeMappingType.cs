@@ -1,0 +1,20 @@
+using System.ServiceModel;
+using System.Runtime.Serialization;
+
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Static = 0 is the default; the values are explicit.
+    /// </summary>
+    [DataContract]
+    public enum ErrorCodeMappingType
+    {
+        [EnumMember]
+        Static = 0,
+        [EnumMember]
+        ErrorCode = 1,
+        [EnumMember]
+        ErrorCodeMessage = 2 
+    }
+}

@@ -1,0 +1,28 @@
+using System.ServiceModel;
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// ErrorHandling.
+    /// </summary>
+    [DataContract]
+    public enum ErrorHandling
+    {
+        /// <summary>
+        /// Never Stop.
+        /// </summary>
+        [EnumMember]
+        NeverStop = 0,
+        /// <summary>
+        /// Stop Entire Job.
+        /// </summary>
+        [EnumMember]
+        StopEntireJob, 
+        /// <summary>
+        /// Stop Export For Error Document Only.
+        /// </summary>
+        [EnumMember]
+        StopExportForErrorDocumentOnly
+    }
+}

@@ -1,0 +1,150 @@
+using System.ServiceModel;
+using System.Runtime.Serialization;
+using System.Diagnostics.CodeAnalysis;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Implicit values continue from the last explicit one, so member order sets the numbers.
+    /// DBQuery = 0 through SetLanguageFromJob = 22, then the pinned jumps follow. New members go at
+    /// the end.
+    /// </summary>
+    [DataContract]
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1027:MarkEnumsWithFlags", Justification = "Need to investigate")]
+    public enum FormActionType
+    {
+        [EnumMember]
+        DBQuery = 0,
+        [EnumMember]
+        DisplayRule, 
+        [EnumMember]
+        DotNet, 
+        [EnumMember]
+        Redirect, 
+        [EnumMember]
+        SamePage,
+        [EnumMember]
+        WebService,
+        [EnumMember]
+        Clear,
+        [EnumMember]
+        Close,
+        [EnumMember]
+        BusinessRule,
+        [EnumMember]
+        AddTableRow,
+        [EnumMember]
+        UpdateTableRow,
+        [EnumMember]
+        ClearSelection,
+        [EnumMember]
+        BeginCondition,
+        [EnumMember]
+        EndCondition,
+        [EnumMember]
+        SetFocus,
+        [EnumMember]
+        FileUpload,
+        [EnumMember]
+        ResetFormVariables,
+        [EnumMember]
+        CalculationRule,
+        [EnumMember]
+        CreateEntityInstance,
+        [EnumMember]
+        SetEntityAttributes,
+        [EnumMember]
+        GetEntityAttributes,
+        [EnumMember]
+        FindEntity,
+        [EnumMember]
+        SetLanguageFromJob,
+        /// <summary>
+        /// Pinned to 25, which leaves 23 and 24 unassigned.
+        /// </summary>
+        [EnumMember]
+        [SuppressMessage("Microsoft.Naming", "CA1709:Correct spelling in method name", Justification = "For Now no change in method name")]
+        [SuppressMessage("Microsoft.Naming", "CA1704:Correct spelling in method name", Justification = "For Now no change in method name")]
+        RESTfulService = 25,   
+        /// <summary>
+        /// Pinned to 29. The Dax members after it take 30 to 34 (SearchDaxEntity = 34).
+        /// </summary>
+        [EnumMember]
+        FuzzySearch = 29,
+        [EnumMember]
+        CreateDaxEntityInstance,
+        [EnumMember]
+        SetDaxEntityAttributes,
+        [EnumMember]
+        GetDaxEntityAttributes,
+        [EnumMember]
+        DeleteDaxEntityAttributes,
+        [EnumMember]
+        SearchDaxEntity,
+        /// <summary>
+        /// Pinned to 38. Everything below counts up from here: JavaScript = 39, None = 48, MFPScan
+        /// = 49, GenerativeAI = 64.
+        /// </summary>
+        [EnumMember]
+        AlternativeExtractionSearch = 38,
+        [EnumMember]
+        JavaScript,
+        [EnumMember]
+        Kapow,
+        [EnumMember]
+        ChangeStackOrder,
+        [EnumMember]
+        ShowActionMenuAction,
+        [EnumMember]
+        HideActionMenuAction,
+        [EnumMember]
+        ShowNavigationAction,
+        [EnumMember]
+        DeleteTableRow,
+        [EnumMember]
+        RefreshPageRendition,
+        [EnumMember]
+        SetDevice,
+        /// <summary>
+        /// None is 48, not 0. An unset field deserializes as DBQuery, not None.
+        /// </summary>
+        [EnumMember]
+        None,
+        [EnumMember]
+        MFPScan,
+        [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "MFP", Justification = "Requied")]
+        [EnumMember]
+        MFPPrint,
+        [EnumMember]
+        WebCapture,
+        [EnumMember]
+        RefreshCaptureFormAction,
+        [EnumMember]
+        CompositeAction,
+        [EnumMember]
+        MFPScanSettings,
+        [EnumMember]
+        UpdateControlAction,
+        [EnumMember]
+        ShowMessage,
+        [EnumMember]
+        ElseCondition,
+        [EnumMember]
+        ApplyValidation,
+        [EnumMember]
+        FormVariant,
+        [EnumMember]
+        UpdateControlProperties,
+        [EnumMember]
+        CustomService,
+        [EnumMember]
+        CaptureClient,
+        [EnumMember]
+        DataObjectAction,
+		/// <summary>
+		/// Currently the last member, at 64. A new member added after it takes 65.
+		/// </summary>
+		[EnumMember]
+		GenerativeAI
+	}
+}

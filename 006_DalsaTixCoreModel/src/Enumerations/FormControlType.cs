@@ -1,0 +1,529 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Represents the form control type.
+    /// </summary>
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1027:MarkEnumsWithFlags", Justification = "It is ok for now")]
+    [DataContract]
+    public enum FormControlType
+    {
+        /// <summary>
+        /// Textbox.
+        /// </summary>
+        [EnumMember]
+        TextBox,
+        /// <summary>
+        /// Button.
+        /// </summary>
+        [EnumMember]
+        Button,
+        /// <summary>
+        /// Label.
+        /// </summary>
+        [EnumMember]
+        Label,
+        /// <summary>
+        /// Image.
+        /// </summary>
+        [EnumMember]
+        Image,
+        /// <summary>
+        /// Dropdown list.
+        /// </summary>
+        [EnumMember]
+        DropDownList,
+        /// <summary>
+        /// Checkbox.
+        /// </summary>
+        [EnumMember]
+        CheckBox,
+        /// <summary>
+        /// Table.
+        /// </summary>
+        [EnumMember]
+        Table,
+        /// <summary>
+        /// Grid.
+        /// </summary>
+        [EnumMember]
+        Grid,
+        /// <summary>
+        /// Radio button list.
+        /// </summary>
+        [EnumMember]
+        RadioButtonList,
+        /// <summary>
+        /// Calendar.
+        /// </summary>
+        [EnumMember]
+        Calendar,
+        /// <summary>
+        /// Panel.
+        /// </summary>
+        [EnumMember]
+        Panel,
+        /// <summary>
+        /// Tab.
+        /// </summary>
+        [EnumMember]
+        Tab,
+        /// <summary>
+        /// Tab control item.
+        /// </summary>
+        [EnumMember]
+        TabControlItem,
+        /// <summary>
+        /// Custom.
+        /// </summary>
+        [EnumMember]
+        Custom,
+        /// <summary>
+        /// Hyperlink.
+        /// </summary>
+        [EnumMember]
+        Hyperlink,
+        /// <summary>
+        /// Horizontal rule.
+        /// </summary>
+        [EnumMember]
+        HorizontalRule,
+        /// <summary>
+        /// Embedded page.
+        /// </summary>
+        [EnumMember]
+        EmbeddedPage,
+        /// <summary>
+        /// Report viewer.
+        /// </summary>
+        [EnumMember]
+        ReportViewer,
+        /// <summary>
+        /// Entity instance.
+        /// </summary>
+        [EnumMember]
+        EntityInstance,
+        /// <summary>
+        /// Dashboard.
+        /// </summary>
+        [EnumMember]
+        Dashboard,
+        /// <summary>
+        /// Case health.
+        /// </summary>
+        [EnumMember]
+        CaseHealth,
+        /// <summary>
+        /// Language selector.
+        /// </summary>
+        [EnumMember]
+        LanguageSelector,
+        /// <summary>
+        /// File upload.
+        /// </summary>
+        [EnumMember]
+        FileUpload,
+        /// <summary>
+        /// Process viewer.
+        /// </summary>
+        [EnumMember]
+        ProcessViewer,
+        /// <summary>
+        /// Capture text field.
+        /// </summary>
+        [EnumMember]
+        CaptureTextField,
+        /// <summary>
+        /// Capture checkbox.
+        /// </summary>
+        [EnumMember]
+        CaptureCheckBox,
+        /// <summary>
+        /// Capture combobox.
+        /// </summary>
+        [EnumMember]
+        CaptureComboBox,
+        /// <summary>
+        /// Capture table.
+        /// </summary>
+        [EnumMember]
+        CaptureTable,
+        /// <summary>
+        /// Capture mini viewer.
+        /// </summary>
+        [EnumMember]
+        CaptureMiniViewer,
+        /// <summary>
+        /// Capture group.
+        /// </summary>
+        [EnumMember]
+        CaptureGroup,
+        /// <summary>
+        /// Capture create new job scan.
+        /// </summary>
+        [EnumMember]
+        CaptureCreateNewJobScan,
+        /// <summary>
+        /// Capture create new activity scan.
+        /// </summary>
+        [EnumMember]
+        CaptureCreateNewActivityScan,
+        /// <summary>
+        /// Capture validation.
+        /// </summary>
+        [EnumMember]
+        CaptureValidation,
+        /// <summary>
+        /// Capture verification.
+        /// </summary>
+        [EnumMember]
+        CaptureVerification,
+        /// <summary>
+        /// Capture document review.
+        /// </summary>
+        [EnumMember]
+        CaptureDocumentReview,
+        /// <summary>
+        /// Work queue.
+        /// </summary>
+        [EnumMember]
+        WorkQueue,
+        /// <summary>
+        /// Edit.
+        /// </summary>
+        [EnumMember]
+        Edit,
+        /// <summary>
+        /// File upload control item.
+        /// </summary>
+        [EnumMember]
+        FileUploadControlItem,
+        /// <summary>
+        /// Checklist.
+        /// </summary>
+        [EnumMember]
+        Checklist,
+        /// <summary>
+        /// Job list.
+        /// </summary>
+        [EnumMember]
+        JobList,
+        /// <summary>
+        /// Summary.
+        /// </summary>
+        [EnumMember]
+        Summary,
+        /// <summary>
+        /// Resource tree.
+        /// </summary>
+        [EnumMember]
+        ResourceTree,
+        /// <summary>
+        /// Cell.
+        /// </summary>
+        [EnumMember]
+        Cell,
+        /// <summary>
+        /// Device text field.
+        /// </summary>
+        [EnumMember]
+        DeviceTextField,
+        /// <summary>
+        /// Device combobox.
+        /// </summary>
+        [EnumMember]
+        DeviceComboBox,
+        /// <summary>
+        /// Document viewer.
+        /// </summary>
+        [EnumMember]
+        DocumentViewer,
+        /// <summary>
+        /// Verification toolbar control.
+        /// </summary>
+        [EnumMember]
+        VerificationToolBarControl,
+        /// <summary>
+        /// Validation toolbar control.
+        /// </summary>
+        [EnumMember]
+        ValidationToolBarControl,
+        /// <summary>
+        /// Document review toolbar control.
+        /// </summary>
+        [EnumMember]
+        DocumentReviewToolBarControl,
+        /// <summary>
+        /// Scan create new activity toolbar control.
+        /// </summary>
+        [EnumMember]
+        ScanCreateNewActivityToolBarControl,
+        /// <summary>
+        /// Mobile capture barcode control.
+        /// </summary>
+        [EnumMember]
+        MobileCaptureBarcodeControl,
+        /// <summary>
+        /// Mobile capture control.
+        /// </summary>
+        [EnumMember]
+        MobileCaptureControl,
+        /// <summary>
+        /// Canvas.
+        /// </summary>
+        [EnumMember]
+        Canvas,
+        /// <summary>
+        /// Touch button.
+        /// </summary>
+        [EnumMember]
+        TouchButton,
+        /// <summary>
+        /// Touch calendar.
+        /// </summary>
+        [EnumMember]
+        TouchCalendar,
+        /// <summary>
+        /// Touch checkbox.
+        /// </summary>
+        [EnumMember]
+        TouchCheckBox,
+        /// <summary>
+        /// Touch dropdown.
+        /// </summary>
+        [EnumMember]
+        TouchDropDown,
+        /// <summary>
+        /// Touch file upload.
+        /// </summary>
+        [EnumMember]
+        TouchFileUpload,
+        /// <summary>
+        /// Touch label.
+        /// </summary>
+        [EnumMember]
+        TouchLabel,
+        /// <summary>
+        /// Touch hyperlink.
+        /// </summary>
+        [EnumMember]
+        TouchHyperlink,
+        /// <summary>
+        /// Touch image.
+        /// </summary>
+        [EnumMember]
+        TouchImage,
+        /// <summary>
+        /// Touch radio button list.
+        /// </summary>
+        [EnumMember]
+        TouchRadioButtonList,
+        /// <summary>
+        /// Touch tab.
+        /// </summary>
+        [EnumMember]
+        TouchTab,
+        /// <summary>
+        /// Touch table.
+        /// </summary>
+        [EnumMember]
+        TouchTable,
+        /// <summary>
+        /// Touch textbox.
+        /// </summary>
+        [EnumMember]
+        TouchTextBox,
+        /// <summary>
+        /// Touch horizontal rule.
+        /// </summary>
+        [EnumMember]
+        TouchHorizontalRule,
+        /// <summary>
+        /// Touch embedded page.
+        /// </summary>
+        [EnumMember]
+        TouchEmbeddedPage,
+        /// <summary>
+        /// Touch list.
+        /// </summary>
+        [EnumMember]
+        TouchList,
+        /// <summary>
+        /// Touch cell.
+        /// </summary>
+        [EnumMember]
+        TouchCell,
+        /// <summary>
+        /// Touch mobile capture control.
+        /// </summary>
+        [EnumMember]
+        TouchMobileCaptureControl,
+        /// <summary>
+        /// Touch mobile capture barcode control.
+        /// </summary>
+        [EnumMember]
+        TouchMobileCaptureBarcodeControl,
+        /// <summary>
+        /// Touch list swipe buttons.
+        /// </summary>
+        [EnumMember]
+        TouchListSwipeButtons,
+        /// <summary>
+        /// Touch list toolbar buttons.
+        /// </summary>
+        [EnumMember]
+        TouchListToolBarButtons,
+        /// <summary>
+        /// Touch canvas.
+        /// </summary>
+        [EnumMember]
+        TouchCanvas,
+        /// <summary>
+        /// Job action button.
+        /// </summary>
+        [EnumMember]
+        JobActionButton,
+        /// <summary>
+        /// Activity action button.
+        /// </summary>
+        [EnumMember]
+        ActivityActionButton,
+        /// <summary>
+        /// Document container.
+        /// </summary>
+        [EnumMember]
+        DocumentContainer,
+        /// <summary>
+        /// Create new associated job control.
+        /// </summary>
+        [EnumMember]
+        CreateNewAssociatedJobControl,
+        /// <summary>
+        /// CCM composer.
+        /// </summary>
+        [EnumMember]
+        CCMComposer,
+        /// <summary>
+        /// CCM control.
+        /// </summary>
+        [EnumMember]
+        CCMControl,
+        /// <summary>
+        /// Chart control.
+        /// </summary>
+        [EnumMember]
+        ChartControl,
+        /// <summary>
+        /// Touch chart control.
+        /// </summary>
+        [EnumMember]
+        TouchChartControl,
+        /// <summary>
+        /// Thumbnail viewer control.
+        /// </summary>
+        [EnumMember]
+        ThumbnailViewerControl,
+        /// <summary>
+        /// Workload control.
+        /// </summary>
+        [EnumMember]
+        WorkloadControl,
+        /// <summary>
+        /// Perceptive viewer.
+        /// </summary>
+        [EnumMember]
+        PerceptiveViewer,
+        /// <summary>
+        /// Touch perceptive viewer.
+        /// </summary>
+        [EnumMember]
+        TouchPerceptiveViewer,
+        /// <summary>
+        /// Custom action button.
+        /// </summary>
+        [EnumMember]
+        CustomActionButton,
+        /// <summary>
+        /// Toolbar.
+        /// </summary>
+        [EnumMember]
+        ToolBar,
+        /// <summary>
+        /// Touch toolbar.
+        /// </summary>
+        [EnumMember]
+        TouchToolBar,
+        /// <summary>
+        /// Toolbar button.
+        /// </summary>
+        [EnumMember]
+        ToolBarButton,
+        /// <summary>
+        /// Touch toolbar button.
+        /// </summary>
+        [EnumMember]
+        TouchToolBarButton,
+        /// <summary>
+        /// Toolbar menu item.
+        /// </summary>
+        [EnumMember]
+        ToolBarMenuItem,
+        /// <summary>
+        /// Touch toolbar menu item.
+        /// </summary>
+        [EnumMember]
+        TouchToolBarMenuItem,
+        /// <summary>
+        /// Tile.
+        /// </summary>
+        [EnumMember]
+        Tile,
+        /// <summary>
+        /// Touch tile.
+        /// </summary>
+        [EnumMember]
+        TouchTile,
+        /// <summary>
+        /// Document set.
+        /// </summary>
+        [EnumMember]
+        DocumentSet,
+        /// <summary>
+        /// Generative AI Chat control.
+        /// </summary>
+        [EnumMember]
+        GenerativeAIChat,
+        /// <summary>
+        /// Html control.
+        /// </summary>
+        [EnumMember]
+        HtmlControl,
+        /// <summary>
+        /// Touch Html control.
+        /// </summary>
+        [EnumMember]
+        TouchHtmlControl,
+        /// <summary>
+        /// Word cloud control.
+        /// </summary>
+        [EnumMember]
+        WordCloudControl,
+
+        /// <summary>
+        /// None is the last member, so it has no fixed number and takes the next value after
+        /// WordCloudControl rather than 0. An uninitialized FormControlType field, or one a data
+        /// contract leaves unset, therefore reads as TextBox, not None, so code cannot test for
+        /// None to mean "no control chosen". Inserting a member anywhere above this line changes
+        /// the number of None and of every member after the insertion point. That matters wherever
+        /// these values are stored or compared as integers, but not for data-contract messages,
+        /// which carry member names. Renaming this or any other member changes its serialized name
+        /// and breaks callers on the other side of the contract that still send the old name.
+        /// Appending new members after None keeps every existing number unchanged, and giving None
+        /// an explicit value would pin it even if members are later added above it.
+        /// </summary>
+        [EnumMember]
+        None
+    }
+}

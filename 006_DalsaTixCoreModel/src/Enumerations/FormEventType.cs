@@ -1,0 +1,669 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Represents the event type.
+    /// </summary>
+    [System.Runtime.Serialization.DataContract]
+    public enum FormEventType
+    {
+        /// <summary>
+        /// Loaded.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Loaded,
+        /// <summary>
+        /// Clicked.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Clicked,
+        /// <summary>
+        /// Text changed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        TextChanged,
+        /// <summary>
+        /// On field confirmed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnFieldConfirmed,
+        /// <summary>
+        /// On field forced valid.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnFieldForcedValid,
+        /// <summary>
+        /// On field changed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnFieldChanged,
+        /// <summary>
+        /// Date changed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        DateChanged,
+        /// <summary>
+        /// Check changed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        CheckChanged,
+        /// <summary>
+        /// Selection changed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        SelectionChanged,
+        /// <summary>
+        /// Row selected.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        RowSelected,
+        /// <summary>
+        /// Radio button selection changed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        RadioButtonSelectionChanged,
+        /// <summary>
+        /// On delete pages.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnDeletePages,
+        /// <summary>
+        /// On create new job.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnCreateNewJob,
+        /// <summary>
+        /// On add pages.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnAddPages,
+        /// <summary>
+        /// On delete page.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnDeletePage,
+        /// <summary>
+        /// On move pages.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnMovePages,
+        /// <summary>
+        /// On rotate pages.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnRotatePages,
+        /// <summary>
+        /// On change document type.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnChangeDocumentType,
+        /// <summary>
+        /// On create document.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnCreateDocument,
+        /// <summary>
+        /// On select document.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnSelectDocument,
+        /// <summary>
+        /// On select folder.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnSelectFolder,
+        /// <summary>
+        /// On delete document.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnDeleteDocument,
+        /// <summary>
+        /// On merge document.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnMergeDocument,
+        /// <summary>
+        /// On split document.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnSplitDocument,
+        /// <summary>
+        /// On move document.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnMoveDocument,
+        /// <summary>
+        /// On create folder.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnCreateFolder,
+        /// <summary>
+        /// On delete folder.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnDeleteFolder,
+        /// <summary>
+        /// On merge folder.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnMergeFolder,
+        /// <summary>
+        /// On split folder.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnSplitFolder,
+        /// <summary>
+        /// On move folder.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnMoveFolder,
+        /// <summary>
+        /// On change.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnChange,
+        /// <summary>
+        /// On capture cancel activity.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnCaptureCancelActivity,
+        /// <summary>
+        /// On capture complete activity.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnCaptureCompleteActivity,
+        /// <summary>
+        /// On scan form loaded.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnScanFormLoaded,
+        /// <summary>
+        /// On capture open activity.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnCaptureOpenActivity,
+        /// <summary>
+        /// On capture complete and take next activity.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnCaptureCompleteAndTakeNextActivity,
+        /// <summary>
+        /// On capture save activity.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnCaptureSaveActivity,
+        /// <summary>
+        /// On confirm document type.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnConfirmDocumentType,
+        /// <summary>
+        /// On override document problem.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnOverrideDocumentProblem,
+        /// <summary>
+        /// On restore document problem.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnRestoreDocumentProblem,
+        /// <summary>
+        /// On override folder problem.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnOverrideFolderProblem,
+        /// <summary>
+        /// On restore folder problem.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnRestoreFolderProblem,
+        /// <summary>
+        /// On validation form loaded.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnValidationFormLoaded,
+        /// <summary>
+        /// On verification form loaded.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnVerificationFormLoaded,
+        /// <summary>
+        /// On document review form loaded.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnDocumentReviewFormLoaded,
+        /// <summary>
+        /// On scan activity form loaded.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnScanActivityFormLoaded,
+        /// <summary>
+        /// On save field changes.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnSaveFieldChanges,
+        /// <summary>
+        /// Form validate.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        FormValidate,
+        /// <summary>
+        /// Scan create new job.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        ScanCreateNewJob,
+        /// <summary>
+        /// Field validate.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        FieldValidate,
+        /// <summary>
+        /// On initialize combo box.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnInitializeComboBox,
+        /// <summary>
+        /// On combo box drop down.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnComboBoxDropDown,
+        /// <summary>
+        /// On table cell changed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTableCellChanged,
+        /// <summary>
+        /// On table cell confirmed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTableCellConfirmed,
+        /// <summary>
+        /// On table cell forced valid.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTableCellForcedValid,
+        /// <summary>
+        /// On table forced valid.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTableForcedValid,
+        /// <summary>
+        /// On table row added.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTableRowAdded,
+        /// <summary>
+        /// On table row deleted.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTableRowDeleted,
+        /// <summary>
+        /// On interpolate table.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnInterpolateTable,
+        /// <summary>
+        /// On initialize table combo box.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnInitializeTableComboBox,
+        /// <summary>
+        /// On table cell combo box drop down.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTableCellComboBoxDropDown,
+        /// <summary>
+        /// On swap front and back sides.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "BackSides", Justification = "Ok")]
+        OnSwapFrontAndBackSides,
+        /// <summary>
+        /// On field verified.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnFieldVerified,
+        /// <summary>
+        /// On field unverified.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnFieldUnverified,
+        /// <summary>
+        /// On table row inserted.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTableRowInserted,
+        /// <summary>
+        /// Tab loaded.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        TabLoaded,
+        /// <summary>
+        /// On document scan complete.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnDocumentScanComplete,
+        /// <summary>
+        /// On document save complete.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnDocumentSaveComplete,
+        /// <summary>
+        /// On table populated row inserted.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTablePopulatedRowInserted,
+        /// <summary>
+        /// On create new job before.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnCreateNewJobBefore,
+        /// <summary>
+        /// On barcode captured.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnBarcodeCaptured,
+        /// <summary>
+        /// On image captured.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnImageCaptured,
+        /// <summary>
+        /// On image processed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnImageProcessed,
+        /// <summary>
+        /// On image uploaded.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnImageUploaded,
+        /// <summary>
+        /// On process tab form load.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnProcessTabFormLoad,
+        /// <summary>
+        /// Mouse down.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        MouseDown,
+        /// <summary>
+        /// Mouse up.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        MouseUp,
+        /// <summary>
+        /// Mouse move.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        MouseMove,
+        /// <summary>
+        /// Mouse out.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        MouseOut,
+        /// <summary>
+        /// Mouse over.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        MouseOver,
+        /// <summary>
+        /// Touch start.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        TouchStart,
+        /// <summary>
+        /// Touch end.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        TouchEnd,
+        /// <summary>
+        /// Touch cancel.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        TouchCancel,
+        /// <summary>
+        /// Touch leave.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        TouchLeave,
+        /// <summary>
+        /// Touch move.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        TouchMove,
+        /// <summary>
+        /// On load.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnLoad,
+        /// <summary>
+        /// On unload.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnUnload,
+        /// <summary>
+        /// Before render.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        BeforeRender,
+        /// <summary>
+        /// After render.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        AfterRender,
+        /// <summary>
+        /// Tap.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Tap,
+        /// <summary>
+        /// On merge documents.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnMergeDocuments,
+        /// <summary>
+        /// Touch list select row.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTouchListSelectRow,
+        /// <summary>
+        /// Touch menu button 1 click.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTouchMenuButton1Click,
+        /// <summary>
+        /// Touch menu button 2 click.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTouchMenuButton2Click,
+        /// <summary>
+        /// Touch swipe button 1 click.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTouchSwipeButton1Click,
+        /// <summary>
+        /// Touch swipe button 2 click.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTouchSwipeButton2Click,
+        /// <summary>
+        /// On table populated rows inserted.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnTablePopulatedRowsInserted,
+        /// <summary>
+        /// Item touch start.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        ItemTouchStart,
+        /// <summary>
+        /// Item touch end.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        ItemTouchEnd,
+        /// <summary>
+        /// Item touch move.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        ItemTouchMove,
+        /// <summary>
+        /// On delete documents.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnDeleteDocuments,
+        /// <summary>
+        /// On reject documents.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnRejectDocuments,
+        /// <summary>
+        /// On unreject documents.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnUnrejectDocuments,
+        /// <summary>
+        /// Document selected.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        DocumentSelected,
+        /// <summary>
+        /// On reject pages.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnRejectPages,
+        /// <summary>
+        /// On unreject pages.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Unreject", Justification = "needed")]
+        OnUnrejectPages,
+        /// <summary>
+        /// On scan complete.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnScanComplete,
+        /// <summary>
+        /// Completed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnCompleted,
+        /// <summary>
+        /// MFP start button pressed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "MFP", Justification = "Required")]
+        MFPStartButtonPressed,
+        /// <summary>
+        /// MFP pause button pressed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "MFP", Justification = "Required")]
+        MFPPauseButtonPressed,
+        /// <summary>
+        /// MFP clear button pressed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "MFP", Justification = "Required")]
+        MFPClearButtonPressed,
+        /// <summary>
+        /// MFP tips button pressed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "MFP", Justification = "Required")]
+        MFPTipsButtonPressed,
+        /// <summary>
+        /// MFP scan complete.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "MFP", Justification = "Required")]
+        MFPScanComplete,
+        /// <summary>
+        /// Upload complete.
+        /// </summary>
+        [System.ComponentModel.Description("UploadComplete")]
+        [System.Runtime.Serialization.EnumMember]
+        UploadComplete,
+        /// <summary>
+        /// On ingestion started.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        IngestionStarted,
+        /// <summary>
+        /// On ingestion completed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        IngestionCompleted,
+        /// <summary>
+        /// On document changed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        DocumentChanged,
+        /// <summary>
+        /// On page index changed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        PageIndexChanged,
+        /// <summary>
+        /// MFP scan failed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "MFP", Justification = "Required")]
+        MFPScanFailed,
+        /// <summary>
+        /// Row deselected.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        RowDeselected,
+        /// <summary>
+        /// Control undocked.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        ControlUndocked,
+        /// <summary>
+        /// Control docked.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        ControlDocked,
+        /// <summary>
+        /// On after split document.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        OnAfterSplitDocument,
+        /// <summary>
+        /// On capture upload complete.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        CaptureUploadComplete,
+        /// <summary>
+        /// Refreshed.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Refreshed,
+        /// <summary>
+        /// Generative Ai Response Returned.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        ResponseReturned,
+        /// <summary>
+        /// Generative Ai Document Clicked.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        DocumentClicked,
+        /// <summary>
+        /// Generative Ai Reset Chat.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        ResetChat,
+        /// <summary>
+        /// Generative Ai Prompt Entered.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        PromptEntered,
+        /// <summary>
+        /// Lasso Drawn.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        LassoDrawn,
+    }
+}

@@ -1,0 +1,20 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Represents the form attribute type.
+    /// </summary>
+    [System.Runtime.Serialization.DataContract]
+    public enum FormObjectType
+    {
+        /// <summary>
+        /// Form.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        FormSection,
+        /// <summary>
+        /// SPP entity.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        SPPEntity
+    }
+}

@@ -1,0 +1,20 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Represents a form status.
+    /// </summary>
+    [System.Runtime.Serialization.DataContract]
+    public enum FormStatus
+    {
+        /// <summary>
+        /// Saved.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Saved,
+        /// <summary>
+        /// Released.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Released
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Local is 0 and therefore the default value.
+    /// </summary>
+    [DataContract]
+    public enum FuzzyDatabaseType
+    {
+        [EnumMember]
+        Local,
+        [EnumMember]
+        Remote
+    }
+}

@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Implicitly numbered 0 to 2, Priority being the default.
+    /// </summary>
+    [DataContract]
+    public enum GeneratorClause
+    {
+        [EnumMember]
+        Priority,
+        [EnumMember]
+        DueDate,
+        [EnumMember]
+        PendingTime
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// StorageMode is 0 and therefore the default mode.
+    /// </summary>
+    [DataContract]
+    public enum ImportConnectorConnectionMode
+    {
+        [EnumMember]
+        StorageMode = 0,
+        [EnumMember]
+        DirectMode
+    }
+}

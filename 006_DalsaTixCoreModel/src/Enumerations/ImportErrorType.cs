@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// None is 0, meaning no import error.
+    /// </summary>
+    [DataContract]
+    public enum ImportErrorType
+    {
+        [EnumMember]
+        None = 0,
+        [EnumMember]
+        ClashingTypeVariables,
+        [EnumMember]
+        ClashingVariables
+    }
+}

@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Info is 0, Warning 1, Error 2; ascending values follow severity.
+    /// </summary>
+    [DataContract]
+    public enum ImportResultType
+    {
+        [EnumMember]
+        Info,
+        [EnumMember]
+        Warning,
+        [EnumMember]
+        Error
+    }
+}

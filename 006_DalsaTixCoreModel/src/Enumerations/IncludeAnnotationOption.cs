@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    [DataContract]
+    public enum IncludeAnnotationOption
+    {
+        /// <summary>
+        /// Values are explicit, and each option includes more than the previous one.
+        /// </summary>
+        [EnumMember]
+        None = 0,
+        [EnumMember]
+        AnnotationsOnly = 1,
+        [EnumMember]
+        AnnotationsAndMasks = 2
+    }
+}

@@ -1,0 +1,53 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Defines status of JobHistoryMessage
+    /// </summary>
+    [DataContract]
+    public enum JobHistoryStatus
+    {
+        /// <summary>
+        /// These values are numbered from 0 by position. Inserting a member shifts every later
+        /// number. Renaming a member changes the name that is written into the contract.
+        /// </summary>
+        [EnumMember]
+        Bypassed,
+        [EnumMember]
+        Performed,
+        [SuppressMessage("Microsoft.Naming", "CA1726:UsePreferredTerms", MessageId = "Cancelled", Justification = "This is Required")]
+        [EnumMember]
+        Cancelled,
+        [EnumMember]
+        JobComplete,
+        [EnumMember]
+        JobTerminated,
+        [EnumMember]
+        ActivityReadyForEvaluation,
+        [EnumMember]
+        RestartAt,
+        [EnumMember]
+        RestartAfter,
+        [EnumMember]
+        AdvancedWorkflowRulesSatisfied,
+        [EnumMember]
+        NewSubJob,
+        [EnumMember]
+        JobStateChanged,
+        [EnumMember]
+        Saved,
+        [EnumMember]
+        Suspended,
+        [EnumMember]
+        PartiallyCompleted,
+        [EnumMember]
+        PartialCompletionFailed,
+        /// <summary>
+        /// NewBusinessRule is 15, the last member. Add new members after it.
+        /// </summary>
+        [EnumMember]
+        NewBusinessRule
+    }
+}

@@ -1,0 +1,20 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    public enum JobVariableChangeControl
+    {
+        /// <summary>
+        /// Unchanged is 0, so a default value means no change.
+        /// </summary>
+        [EnumMember]
+        Unchanged,
+        [EnumMember]
+        New,
+        [EnumMember]
+        Modified,
+        [EnumMember]
+        Removed
+    }
+}

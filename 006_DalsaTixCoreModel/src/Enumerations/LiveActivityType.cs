@@ -1,0 +1,265 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System;
+    using System.ComponentModel;
+    using System.Diagnostics.CodeAnalysis;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Live activity type - What happens when this activity is scheduled
+    /// </summary>
+    [Flags]
+    [DataContract]
+    [SuppressMessage("Microsoft.Naming", "CA1714:FlagsEnumsShouldHavePluralNames", Justification = "Even though this is a bitwise flag enum, LiveActivityType should not be plural")]
+    public enum LiveActivityType
+    {
+        /// <summary>
+        /// Flags allows single-bit members to be combined. Values from 1 up to 524288 and 1048576
+        /// are each one bit.
+        /// </summary>
+        [EnumMember]
+        [Description("None")]
+        None = 0,
+
+        #region Manual based activity types
+
+        [EnumMember]
+        [Description("Manual Ordinary")]
+        ManualOrdinary = 1,
+
+        [EnumMember]
+        [Description("Manual Com")]
+        ManualCom = 2,
+
+        [EnumMember]
+        [Description("Manual Script")]
+        ManualScript = 4,
+
+        [EnumMember]
+        [Description("Manual Create New Job")]
+        ManualCreateNewJob = 8,
+
+        #endregion
+
+        #region Auto based activity types
+        [EnumMember]
+        [Description("Auto Com")]
+        AutoCom = 16,
+
+        [EnumMember]
+        [Description("Auto Script")]
+        AutoScript = 32,
+
+        [EnumMember]
+        [Description("Auto Transactional")]
+        AutoTransactional = 64,
+
+        [EnumMember]
+        [Description("Auto Create New Job")]
+        AutoCreateNewJob = 128,
+
+        [EnumMember]
+        [Description("Straight Through")]
+        StraightThrough = 256,
+
+        [EnumMember]
+        [Description("Embedded Straight Through")]
+        EmbeddedStraightThrough = 512,
+
+        #endregion
+
+        [EnumMember]
+        [Description("Manual DotNet")]
+        ManualDotNet = 1024,
+
+        [EnumMember]
+        [Description("Manual WebService")]
+        ManualWebService = 2048,
+
+        [EnumMember]
+        [Description("Auto DotNet")]
+        AutoDotNet = 4096,
+
+        /// <summary>
+        /// SequentialAssignment has the same value as AutoDotNet (4096). They compare equal, and a
+        /// value of 4096 formats as only one of the two names.
+        /// </summary>
+        [EnumMember]
+        [Description("Sequential Assignment")]
+        SequentialAssignment = 4096,
+
+        [EnumMember]
+        [Description("Auto Web Service")]
+        AutoWebService = 8192,
+
+        /// <summary>
+        /// ConcurrentAccess has the same value as AutoWebService (8192). As with 4096, the two
+        /// cannot be told apart by value.
+        /// </summary>
+        [EnumMember]
+        [Description("Concurrent Access")]
+        ConcurrentAccess = 8192,
+
+        [EnumMember]
+        [Description("Advanced Workflow Rules On")]
+        AdvWorkflowRulesOn = 16384,
+
+        [EnumMember]
+        [Description("Auto Create New Sub Job")]
+        AutoCreateNewSubJob = 32768,
+
+        [EnumMember]
+        [Description("Manual Xml")]
+        ManualXml = 65536,
+
+        [EnumMember]
+        [Description("Auto Xml")]
+        AutoXml = 131072,
+
+        [SuppressMessage("Microsoft.Naming", "CA1704:Correct the spelling of Adhoc", Justification = "This is Adhoc type")]
+        [EnumMember]
+        [Description("Manual Adhoc")]
+        ManualAdhoc = 262144,
+
+        [EnumMember]
+        [Description("Manual Mobile")]
+        ManualMobile = 524288,
+
+        /// <summary>
+        /// The values from 131073 to 131101 are not single bits. Each one is 131072 (AutoXml) plus
+        /// a small number, so 131073 = 131072 + 1, which sets the AutoXml bit and the
+        /// ManualOrdinary bit. Compare these values with equality, not with bit tests.
+        /// </summary>
+        [EnumMember]
+        [Description("Manual CSharp")]
+        ManualCSharp = 131073,
+
+        [EnumMember]
+        [Description("Auto CSharp")]
+        AutoCSharp = 131074,
+
+        [EnumMember]
+        [Description("Manual VBNet")]
+        ManualVBNet = 131075,
+
+        [EnumMember]
+        [Description("Auto VBNet")]
+        AutoVBNet = 131076,
+
+        [EnumMember]
+        [Description("Auto Data Access")]
+        AutoDataAccess = 131077,
+
+        [EnumMember]
+        [Description("Auto Design")]
+        AutoDesign = 131078,
+
+        [EnumMember]
+        [Description("Auto Synch")]
+        AutoSynch = 131079,
+
+        [EnumMember]
+        [Description("Auto Sleep")]
+        AutoSleep = 131080,
+
+        [EnumMember]
+        [Description("Auto Job Owner")]
+        AutoJobOwner = 131081,
+
+        [EnumMember]
+        [Description("Auto Get Job Variable Node")]
+        AutoGetJobVariableNode = 131082,
+
+        [EnumMember]
+        [Description("Auto Bam")]
+        AutoBam = 131083,
+
+        [EnumMember]
+        [Description("Auto Resource Info")]
+        AutoResInfo = 131084,
+
+        [EnumMember]
+        [Description("Auto Extraction Capture")]
+        AutoExtractionCapture = 131085,
+
+        [EnumMember]
+        [Description("Auto Separation Classification Capture")]
+        AutoSeparationClassificationCapture = 131086,
+
+        [EnumMember]
+        [Description("Auto Online Learning Capture")]
+        AutoOnlineLearningCapture = 131087,
+
+        [SuppressMessage("Microsoft.Naming", "CA1709:Correct spelling in method name", Justification = "For Now no change in method name")]
+        [EnumMember]
+        [Description("Auto PDF Generation Capture")]
+        AutoPDFGenerationCapture = 131088,
+
+        [EnumMember]
+        [Description("Manual Scan Capture")]
+        ManualScanCapture = 131089,
+
+        [EnumMember]
+        [Description("Manual Validation Capture")]
+        ManualValidationCapture = 131090,
+
+        [EnumMember]
+        [Description("Manual Verification Capture")]
+        ManualVerificationCapture = 131091,
+
+        [EnumMember]
+        [Description("Manual Document Review Capture")]
+        ManualDocumentReviewCapture = 131092,
+
+        /// <summary>
+        /// The Description says "Manual" but the member name says Auto. The same applies to 131094
+        /// and 131098.
+        /// </summary>
+        [EnumMember]
+        [Description("Manual ImageProcessing Capture")]
+        AutoImageProcessingCapture = 131093,
+
+        [EnumMember]
+        [Description("Manual Composite Capture")]
+        AutoCompositeCapture = 131094,
+
+        [EnumMember]
+        [Description("Manual GarroTix Sign Documents")]
+        ManualGarrotixSignDocumentsActivity = 131095,
+
+        /// <summary>
+        /// The member name uses CCM while the Description text uses KCM. The same applies to
+        /// 131097.
+        /// </summary>
+        [EnumMember]
+        [Description("Manual KCM Compose and Sign Activity")]
+        ManualCCMComposeActivity = 131096,
+
+        [EnumMember]
+        [Description("Manual KCM Distribute Activity")]
+        ManualCCMDistributeActivity = 131097,
+
+        [EnumMember]
+        [Description("Manual Document Conversion Activity")]
+        AutoDocumentConversionCapture = 131098,
+
+        [EnumMember]
+        [Description("Auto Image QualityAnalysis Capture")]
+        AutoImageQualityAnalysisCapture = 131099,
+
+        [EnumMember]
+        [Description("Barcode Patchcode Detection")]
+        BarcodePatchcodeDetection = 131100,
+
+        [EnumMember]
+        [Description("OCR")]
+        AutoOCRActivity = 131101,
+
+        /// <summary>
+        /// AlertTask is 1048576, the single bit above ManualMobile (524288).
+        /// </summary>
+        [EnumMember]
+        [Description("Alert Task")]
+        AlertTask = 1048576
+    }
+}

@@ -1,0 +1,50 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.ComponentModel;
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    public enum LogOnProtocol
+    {
+        /// <summary>
+        /// These values are numbered by position. Push is 0 and is therefore the default, while
+        /// NotSet is 6.
+        /// </summary>
+        [EnumMember]
+        [Description("Push")]
+        Push,
+        [EnumMember]
+        [Description("Pull")]
+        Pull,
+        [EnumMember]
+        [Description("PushPull")]
+        PushPull,
+        [EnumMember]
+        [Description("Admin")]
+        Admin,
+        [EnumMember]
+        [Description("Mis")]
+        Mis,
+        [EnumMember]
+        [Description("Ide")]
+        Ide,
+        [EnumMember]
+        [Description("NotSet")]
+        NotSet,
+        /// <summary>
+        /// Internet is 7. The members after it continue up to Device at 10.
+        /// </summary>
+        [EnumMember]
+        [Description("Internet")]
+        Internet,
+        [EnumMember]
+        [Description("TransformationIde")]
+        TransformationIde,
+        [EnumMember]
+        [Description("LimitedUser")]
+        LimitedUser,
+        [EnumMember]
+        [Description("Device")]
+        Device
+    }
+}

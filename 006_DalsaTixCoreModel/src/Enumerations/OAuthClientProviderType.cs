@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Whether the OAuth client is defined inside the platform or elsewhere.
+    /// </summary>
+    [DataContract]
+    public enum OAuthClientProviderType
+    {
+        [EnumMember]
+        Internal,
+        [EnumMember]
+        External
+    }
+}

@@ -1,0 +1,37 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Kind of item that owns a resource or setting; None, value 0, is the default when no owner is
+    /// set.
+    /// </summary>
+    [DataContract]
+    public enum OwnerType
+    {
+        [EnumMember]
+        None,
+        [EnumMember]
+        Form,
+        [EnumMember]
+        Navigation,
+        [EnumMember]
+        Entity,
+        [EnumMember]
+        GlobalVariable,        
+        [EnumMember]
+        Process,
+        [EnumMember]
+        Category,
+        [EnumMember]
+        WorkType,
+        [EnumMember]
+        Sla,
+        [EnumMember]
+        Skin,
+        [EnumMember]
+        PageRendition,
+        [EnumMember]
+        ErrorCodes
+    }
+}

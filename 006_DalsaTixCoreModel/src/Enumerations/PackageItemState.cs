@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Comparison of a package item against what is installed.
+    /// </summary>
+    [DataContract]
+    public enum PackageItemState
+    {
+        [EnumMember]
+        New,
+        [EnumMember]
+        Old,
+        [EnumMember]
+        Same
+    }
+}

@@ -1,0 +1,23 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// The page direction.
+    /// </summary>
+    [DataContract]
+    public enum PageDirection
+    {
+        /// <summary>
+        /// The next page.
+        /// </summary>
+        [EnumMember]
+        Next,
+
+        /// <summary>
+        /// The previous page.
+        /// </summary>
+        [EnumMember]
+        Previous
+    }
+}

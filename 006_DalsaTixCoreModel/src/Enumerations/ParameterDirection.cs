@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Whether a parameter is passed in or returned.
+    /// </summary>
+    [DataContract]
+    public enum ParameterDirection
+    {
+        [EnumMember]
+        Input,
+        [EnumMember]
+        Return
+    }
+}

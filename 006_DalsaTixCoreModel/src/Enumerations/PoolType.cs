@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Kinds of thread pool.
+    /// </summary>
+    [DataContract]
+    public enum PoolType
+    {
+        [EnumMember]
+        Primary,
+        [EnumMember]
+        WhiteBox,
+        [EnumMember]
+        BlackBox
+    }
+}

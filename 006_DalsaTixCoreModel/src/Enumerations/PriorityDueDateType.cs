@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Whether priority and due date come from the activity or the job.
+    /// </summary>
+    [DataContract]
+    public enum PriorityDueDateType
+    {
+        [EnumMember]
+        Activity,
+
+        [EnumMember]
+        Job
+    }
+}

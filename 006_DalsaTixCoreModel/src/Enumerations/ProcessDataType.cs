@@ -1,0 +1,39 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Data types for process fields; values follow declaration order.
+    /// </summary>
+    [DataContract]
+    public enum ProcessDataType
+    {
+        [EnumMember]
+        SingleLineOfText,
+        [EnumMember]
+        MultipleLinesOfText,
+        [EnumMember]
+        Number,
+        [EnumMember]
+        DateTime,
+        [EnumMember]
+        YesNo,
+        [EnumMember]
+        Choice,
+        [EnumMember]
+        Lookups,
+        [EnumMember]
+        List,
+        [EnumMember]
+        Document,
+        [EnumMember]
+        Entity,
+        [EnumMember]
+        EntityList,
+        [EnumMember]
+        Label,
+        [EnumMember]
+        Currency
+    }
+}

@@ -1,0 +1,50 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.ServiceModel;
+
+    /// <summary>
+    /// Defines the values of process status.
+    /// </summary>
+    [DataContract]
+    public enum ProcessStatusType
+    {
+        /// <summary>
+        /// Represents none of the values.
+        /// </summary>
+        [EnumMember]
+        None = -1,
+
+        /// <summary>
+        /// Process is in saved state.
+        /// </summary>
+        [EnumMember]
+        Saved = 0,
+
+        /// <summary>
+        /// Process is deleted
+        /// </summary>
+        [EnumMember]
+        Deleted = 1,
+
+        /// <summary>
+        /// Process is released
+        /// </summary>
+        [EnumMember]
+        Released = 2,
+
+        /// <summary>
+        /// Awaiting for approval
+        /// </summary>
+        [EnumMember]
+        Awaiting = 3,
+
+        /// <summary>
+        /// New process
+        /// </summary>
+        [EnumMember]
+        New = 4
+    }
+}

@@ -1,0 +1,26 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.ServiceModel;
+
+    /// <summary>
+    /// To indicate query access permission type.
+    /// </summary>
+    [DataContract]
+    public enum QueryAccessPermissionType
+    {
+        /// <summary>
+        /// To indicate query access permission for maintender access.
+        /// </summary>
+        [EnumMember]
+        MaintenanceAccess = 0,
+
+        /// <summary>
+        /// To indicate query access permission for functional access.
+        /// </summary>
+        [EnumMember]
+        FunctionalAccess = 1
+    }
+}

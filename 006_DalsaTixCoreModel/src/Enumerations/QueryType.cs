@@ -1,0 +1,38 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.ServiceModel;
+
+    /// <summary>
+    /// This enum is to represent the type of the Query.
+    /// </summary>
+    [DataContract]
+    public enum QueryType
+    {
+        /// <summary>
+        /// For JobList
+        /// </summary>
+        [EnumMember]
+        JobList = 0,
+
+        /// <summary>
+        /// For WorkQueue
+        /// </summary>
+        [EnumMember]
+        WorkQueue = 1,
+
+        /// <summary>
+        /// For All
+        /// </summary>
+        [EnumMember]
+        All = 2,
+
+        /// <summary>
+        /// For system refresh queries.
+        /// </summary>
+        [EnumMember]
+        System = 3
+    }
+}

@@ -1,0 +1,44 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.ServiceModel;
+
+    /// <summary>
+    /// QuickApp types.
+    /// </summary>
+    [DataContract]
+    public enum QuickAppType
+    {
+        /// <summary>
+        /// All type of QuickApps
+        /// </summary>
+        [EnumMember]
+        All = -1,
+
+        /// <summary>
+        /// QuickWorkflow type QuickApps
+        /// </summary>
+        [EnumMember]
+        QuickWorkflow = 0,
+
+        /// <summary>
+        /// QuickRPA type QuickApps
+        /// </summary>
+        [EnumMember]
+        QuickRpa = 1,
+
+        /// <summary>
+        /// QuickCapture type QuickApps
+        /// </summary>
+        [EnumMember]
+        QuickCapture = 2,
+
+        /// <summary>
+        /// QuickAIAgent type QuickApps
+        /// </summary>
+        [EnumMember]
+        QuickAIAgent = 3
+    }
+}

@@ -1,0 +1,44 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.ServiceModel;
+
+    /// <summary>
+    /// Represent the redirect event type
+    /// </summary>
+    [DataContract]
+    public enum RedirectEventType
+    {
+        /// <summary>
+        /// Define InternalRedirect type.
+        /// </summary>
+        [EnumMember]
+        Internal = 0,
+
+        /// <summary>
+        /// Define ExternalRedirect type.
+        /// </summary>
+        [EnumMember]
+        External = 1,
+
+        /// <summary>
+        /// Define OriginRedirect type.
+        /// </summary>
+        [EnumMember]
+        Origin = 2,
+
+        /// <summary>
+        /// Define DynamicRedirect type.
+        /// </summary>
+        [EnumMember]
+        Dynamic = 3,
+
+        /// <summary>
+        /// Define CaptureOriginRedirect type.
+        /// </summary>
+        [EnumMember]
+        Insight = 4
+    }
+}

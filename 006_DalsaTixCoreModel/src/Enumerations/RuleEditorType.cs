@@ -1,0 +1,146 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.ServiceModel;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// This enum is to represent the type of the Rule.
+    /// </summary>
+    [DataContract]
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1027:MarkEnumsWithFlags", Justification = "This is Ok")]
+    public enum RuleEditorType
+    {
+        /// <summary>
+        /// Represents decision/branching rule type
+        /// </summary>
+        [EnumMember]
+        Decision = 0,
+
+        /// <summary>
+        /// Represents Precondition rule type
+        /// </summary>
+        [EnumMember]
+        Precondition = 1,
+
+        /// <summary>
+        /// Represents Exitcondition rule type
+        /// </summary>
+        [EnumMember]
+        ExitCondition = 2,
+
+        /// <summary>
+        /// Represents Branching rule type
+        /// </summary>
+        [EnumMember]
+        BranchingRule = 3,
+
+        /// <summary>
+        /// Represents Skin condition rule type
+        /// </summary>
+        [EnumMember]
+        Skin = 4,
+
+        /// <summary>
+        /// Represents expression rule type
+        /// </summary>
+        [EnumMember]
+        Expression = 5,
+
+        /// <summary>
+        /// Represents Digital Signature rule type
+        /// </summary>
+        [EnumMember]
+        SignDoc = 6,
+
+        /// <summary>
+        /// Represents email ootification rule type
+        /// </summary>
+        [EnumMember]
+        Email = 7,
+
+        /// <summary>
+        /// Represents supporting information rule type
+        /// </summary>
+        [EnumMember]
+        SupportingInfo = 8,
+
+        /// <summary>
+        /// Represents a Case Management Integration service Rule
+        /// </summary>
+        [EnumMember]
+        Cmis = 9,
+
+        /// <summary>
+        /// Represents a Rest Service Rule
+        /// </summary>
+        [EnumMember]
+        RestService = 10,
+
+        /// <summary>
+        /// Represents being condition action
+        /// </summary>
+        [EnumMember]
+        BeingConditionAction = 11,
+
+        /// <summary>
+        /// Represents data update action
+        /// </summary>
+        [EnumMember]
+        CalculationRuleAction = 12,
+
+        /// <summary>
+        /// Represents display rule action
+        /// </summary>
+        [EnumMember]
+        DisplayRuleAction = 13,
+
+        /// <summary>
+        /// Represents rest service action
+        /// </summary>
+        [EnumMember]
+        RestServiceAction = 14,
+
+        /// <summary>
+        /// Represents predictive model rule type
+        /// </summary>
+        [EnumMember]
+        PredictiveModel = 15,
+
+        /// <summary>
+        /// Priority(lowest value) set as action/Don't check against others
+        /// </summary>
+        [EnumMember]
+        FormActionRules = 16,
+
+        /// <summary>
+        /// the same as SIR && DIR
+        /// </summary>
+        [EnumMember]
+        SamePageActionExpression = 21,
+
+        /// <summary>
+        /// Represents Digital assistant rule
+        /// </summary>
+        [EnumMember]
+        DigitalAssistantRule = 23,
+
+        /// <summary>
+        /// Represents email notification settings rule
+        /// </summary>
+        [EnumMember]
+        EmailNotificationSettings = 24,
+
+        /// <summary>
+        /// Represents Generative AI input rule
+        /// </summary>
+        [EnumMember]
+        GenerativeAIInputRule = 25,
+
+        /// <summary>
+        /// Represents Generative AI welcome message rule
+        /// </summary>
+        [EnumMember]
+        GenerativeAIWelcomeMessage = 27
+    }
+}

@@ -1,0 +1,44 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.ServiceModel;
+
+    /// <summary>
+    /// This enum is to represent the rule type while creating rules.
+    /// </summary>
+    [DataContract]
+    public enum RuleType
+    {
+        /// <summary>
+        /// Represents business rule type
+        /// </summary>
+        [EnumMember]
+        Basic = 0,
+
+        /// <summary>
+        /// Represents process rule type
+        /// </summary>
+        [EnumMember]
+        Process = 1,
+
+        /// <summary>
+        /// Represents decision tree rule type
+        /// </summary>
+        [EnumMember]
+        DecisionTree = 2,
+
+        /// <summary>
+        /// Represents decision table rule type
+        /// </summary>
+        [EnumMember]
+        DecisionTable = 3,
+
+        /// <summary>
+        /// Represents digital assistant rule type
+        /// </summary>
+        [EnumMember]
+        DigitalAssistant = 4
+    }
+}

@@ -1,0 +1,29 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    ///     Provides script activity language type
+    /// </summary>
+    [DataContract]
+    public enum ScriptActivityLanguageType
+    {
+        /// <summary>
+        ///     Value representing csharp type
+        /// </summary>
+        [EnumMember]
+        CSharp,
+
+        /// <summary>
+        ///     Value representing vbnet type
+        /// </summary>
+        [EnumMember]
+        VBNet,
+
+        /// <summary>
+        ///     Value representing vbscript type
+        /// </summary>
+        [EnumMember]
+        VBScript
+    }
+}

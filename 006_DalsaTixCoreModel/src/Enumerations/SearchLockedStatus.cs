@@ -1,0 +1,29 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Search locked status
+    /// </summary>
+    [DataContract]
+    public enum SearchLockedStatus
+    {
+        /// <summary>
+        /// All status
+        /// </summary>
+        [EnumMember]
+        All,
+
+        /// <summary>
+        /// Locked
+        /// </summary>
+        [EnumMember]
+        Locked,
+
+        /// <summary>
+        /// Unlocked
+        /// </summary>
+        [EnumMember]
+        Unlocked
+    }
+}

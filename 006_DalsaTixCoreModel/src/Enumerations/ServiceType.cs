@@ -1,0 +1,41 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.ComponentModel;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    ///     Provides service type
+    /// </summary>
+    [DataContract]
+    public enum ServiceType
+    {
+        /// <summary>
+        ///     Value representing unknown
+        /// </summary>
+        [EnumMember]
+        [Description("Unknown")]
+        Unknown,
+
+        /// <summary>
+        ///     Value representing core worker service
+        /// </summary>
+        [EnumMember]
+        [Description("Core worker")]
+        CoreWorkerService,
+
+        /// <summary>
+        ///     Value representing export service
+        /// </summary>
+        [EnumMember]
+        [Description("Export")]
+        ExportService,
+
+        /// <summary>
+        ///     Value representing transformation service
+        /// </summary>
+        [EnumMember]
+        [Description("Transformation")]
+        TransformationService,
+
+    }
+}

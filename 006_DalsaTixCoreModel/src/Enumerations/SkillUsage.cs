@@ -1,0 +1,29 @@
+namespace DalsaTix.Core.Model.Enumerations
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Skill usage
+    /// </summary>
+    [DataContract]
+    public enum SkillUsage
+    {
+        /// <summary>
+        ///     Server level skill usage type
+        /// </summary>
+        [EnumMember]
+        ServerLevel,
+
+        /// <summary>
+        ///     Process level skill usage type
+        /// </summary>
+        [EnumMember]
+        ProcessLevel,
+
+        /// <summary>
+        ///     Not used skill usage type
+        /// </summary>
+        [EnumMember]
+        NotUsed
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Implicit values: Text is 0 and is the default. New members belong at the end.
+    /// </summary>
+    [DataContract]
+    public enum TableCaptureControlColumnStyle
+    {
+        [EnumMember]
+        Text,
+        [EnumMember]
+        Choice,
+        [EnumMember]
+        Boolean,
+        [EnumMember]
+        Number,
+        [EnumMember]
+        Date
+    }
+}

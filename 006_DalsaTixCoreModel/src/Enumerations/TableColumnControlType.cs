@@ -1,0 +1,28 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Implicit values from 0 upward, so order matters. Only DropDown carries a Description,
+    /// "Drop-down", for display.
+    /// </summary>
+    [DataContract]
+    public enum TableColumnControlType
+    {
+        [EnumMember]
+        Text,
+        [EnumMember]
+        [System.ComponentModel.Description("Drop-down")]
+        DropDown,
+        [EnumMember]
+        CheckBox,
+        [EnumMember]
+        Calendar,
+        [EnumMember]
+        Hyperlink,
+        [EnumMember]
+        Image,
+        [EnumMember]
+        CustomActionButton
+    }
+}

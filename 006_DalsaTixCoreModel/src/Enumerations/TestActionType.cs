@@ -1,0 +1,26 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Implicit values with JobCreation as 0; adding members anywhere but the end renumbers the
+    /// ones after.
+    /// </summary>
+    [DataContract]
+    public enum TestActionType
+    {
+        [EnumMember]
+        JobCreation,
+        [EnumMember]
+        RunTo,
+        [EnumMember]
+        Assertion,
+        [EnumMember]
+        ChangeState,
+        [EnumMember]
+        RaiseEvent,
+        [EnumMember]
+        UpdateVariable
+
+    }
+}

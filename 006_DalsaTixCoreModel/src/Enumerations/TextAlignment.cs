@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Left is 0 and is the default when unset.
+    /// </summary>
+    [DataContract]
+    public enum TextAlignment
+    {
+        [EnumMember]
+        Left = 0,
+        [EnumMember]
+        Center = 1,
+        [EnumMember]
+        Right = 2
+    }
+}

@@ -1,0 +1,35 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Enumeration type for variable category
+    /// </summary>
+    [DataContract]
+    public enum VariableCategory
+    {
+        /// <summary>
+        /// JobVariable category
+        /// </summary>
+        [EnumMember]
+        JobVariable,
+
+        /// <summary>
+        /// ServerVariable category
+        /// </summary>
+        [EnumMember]
+        ServerVariable,
+
+        /// <summary>
+        /// StaticComplexVariable category
+        /// </summary>
+        [EnumMember]
+        StaticComplexVariable,
+
+        /// <summary>
+        /// VariableNotFound category
+        /// </summary>
+        [EnumMember]
+        VariableNotFound
+    }
+}

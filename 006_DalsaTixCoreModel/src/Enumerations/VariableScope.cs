@@ -1,0 +1,26 @@
+using System.Runtime.Serialization;
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Enumeration type for variable scope type
+    /// </summary>
+    [DataContract]
+    public enum VariableScope
+    {
+        /// <summary>
+        /// Process level variable
+        /// </summary>
+        [EnumMember]
+        Process,
+        /// <summary>
+        /// Server Level Variable
+        /// </summary>
+        [EnumMember]
+        Server,
+        /// <summary>
+        /// Case level variable
+        /// </summary>
+        [EnumMember]
+        Case,
+    }
+}

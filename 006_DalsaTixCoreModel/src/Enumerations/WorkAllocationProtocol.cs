@@ -1,0 +1,29 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// The process server work allocation protocol types.
+    /// </summary>
+    [DataContract]
+    public enum WorkAllocationProtocol
+    {
+        /// <summary>
+        /// Job
+        /// </summary>
+        [EnumMember]
+        Job,
+
+        /// <summary>
+        /// Activity
+        /// </summary>
+        [EnumMember]
+        Activity,
+
+        /// <summary>
+        /// Not Set
+        /// </summary>
+        [EnumMember]
+        NotSet,
+    }
+}

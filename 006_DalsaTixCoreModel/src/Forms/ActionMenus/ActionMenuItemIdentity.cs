@@ -1,0 +1,30 @@
+namespace DalsaTix.Core.Model.Forms.ActionMenus
+{
+	using System.Diagnostics.CodeAnalysis;
+	using System.Globalization;
+	using System.Runtime.Serialization;
+
+	/// <summary>
+	/// Id and name of an action menu item. ToString gives "Id:x, Name:y" for logging.
+	/// </summary>
+	[DataContract]
+	public class ActionMenuItemIdentity
+	{
+		#region Public Properties
+
+		[DataMember]
+		public string Id { get; set; }
+
+		[DataMember]
+		public string Name { get; set; }
+
+		#endregion Public Properties
+
+		#region Public Methods
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "Id:{0}, Name:{1}", Id, Name);
+		}
+		#endregion Public Methods
+	}
+}

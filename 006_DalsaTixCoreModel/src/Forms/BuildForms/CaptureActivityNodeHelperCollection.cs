@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Processes.ProcessGraph;
+
+namespace DalsaTix.Core.Model.Forms.BuildForms
+{
+  /// <summary>
+	/// Represents a collection of <see cref="CaptureActivityNodeHelper"/> objects.
+  /// </summary>
+  [CollectionDataContract]
+  public class CaptureActivityNodeHelperCollection : BaseCollection<CaptureActivityNodeHelper>
+  {
+  }
+}

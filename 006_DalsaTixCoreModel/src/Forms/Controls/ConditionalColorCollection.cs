@@ -1,0 +1,14 @@
+namespace DalsaTix.Core.Model.Forms.Controls
+{
+	using System.Runtime.Serialization;
+
+	using DalsaTix.Core.Model.ECM;
+
+	/// <summary>
+	/// Conditional Color collection class.
+	/// </summary>
+	[CollectionDataContract]
+	public class ConditionalColorCollection : BaseCollection<ConditionalColor>
+	{
+	}
+}

@@ -1,0 +1,14 @@
+namespace DalsaTix.Core.Model.Forms.Controls
+{
+	using DalsaTix.Core.Model.Controls;
+
+	using System.Runtime.Serialization;
+
+	/// <summary>
+	/// Serializable list of job list actions, used by JobListControl.Actions.
+	/// </summary>
+	[CollectionDataContract]
+	public class JobListActionItemCollection : BaseCollection<JobListActionItem>
+	{
+	}
+}

@@ -1,0 +1,14 @@
+namespace DalsaTix.Core.Model.Forms.Controls
+{
+	using DalsaTix.Core.Model.Controls;
+	
+	using System.Runtime.Serialization;
+
+	/// <summary>
+	/// Serializable list of job list column settings.
+	/// </summary>
+	[CollectionDataContract]
+	public class JobListColumnIdentityCollection : BaseCollection<JobListColumnIdentity>
+	{
+	}
+}

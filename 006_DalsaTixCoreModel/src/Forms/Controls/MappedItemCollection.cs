@@ -1,0 +1,14 @@
+namespace DalsaTix.Core.Model.Forms.Controls
+{
+	using DalsaTix.Core.Model.Controls;
+
+	using System.Runtime.Serialization;
+
+	/// <summary>
+	/// Serializable list of MappedItem entries.
+	/// </summary>
+	[CollectionDataContract]
+	public class MappedItemCollection : BaseCollection<MappedItem> 
+	{ 
+	}
+}

@@ -1,0 +1,95 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.Scripting.Expression;
+
+namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
+{
+    /// <summary>
+    /// Represents a hyperlink control on a touch form.
+    /// </summary>
+    [DataContract(Name = "TouchHyperlinkControl")]
+    public class TouchHyperlinkControl : HyperlinkControl
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Initializes a new instance of the TouchHyperlinkControl class.
+        /// </summary>
+        public TouchHyperlinkControl()
+            : base()
+        {
+            // Initialize is empty, so this only keeps the constructor and deserialization paths
+            // alike.
+            Initialize();
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the TouchHyperlinkControl class.
+        /// </summary>
+        /// <param name="formIdentity">The design-time identity of the form.</param>
+        public TouchHyperlinkControl(FormIdentity formIdentity)
+            : base(formIdentity)
+        {
+        }
+
+        #endregion
+      
+        #region Overridden Methods
+
+        /// <summary>
+        /// Create all event objects that are needed by this particular control.
+        /// </summary>
+        public override void CreateEvents()
+        {
+            // The base hyperlink events come first, then the three touch events.
+            base.CreateEvents();
+
+            FormEvent touchStartEvent = new FormEvent()
+            {
+                Actions = new FormActionSummaryCollection(),
+                EventType = FormEventType.TouchStart
+            };
+
+            FormEvent touchMoveEvent = new FormEvent()
+            {
+                Actions = new FormActionSummaryCollection(),
+                EventType = FormEventType.TouchMove
+            };
+
+            FormEvent touchEndEvent = new FormEvent()
+            {
+                Actions = new FormActionSummaryCollection(),
+                EventType = FormEventType.TouchEnd
+            };
+
+            // The order is start, move, end. Event positions depend on the base count.
+            FormControlEvents.Add(touchStartEvent);
+            FormControlEvents.Add(touchMoveEvent);
+            FormControlEvents.Add(touchEndEvent);
+        }
+        #endregion
+
+        #region Private Methods
+
+        /// <summary>
+        /// Handles the control's initialization logic
+        /// </summary>
+        private void Initialize()
+        {
+            
+        }
+
+        /// <summary>
+        /// Called when the control is deserialized.
+        /// </summary>
+        /// <param name="context">A StreamingContext that contains contextual information about the source or destination.</param>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            // This stands in for the constructor on deserialization.
+            Initialize();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,25 @@
+using System.Runtime.Serialization;
+
+using DalsaTix.Common;
+using DalsaTix.Core.Model.Forms.Style;
+
+namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
+{
+    /// <summary>
+    /// Represents a collection of TouchRadioButtonControls.
+    /// </summary>
+    [CollectionDataContract]
+    public class TouchRadioButtonControlCollection : RadioButtonControlCollection
+    {
+        #region Constructors
+        /// <summary>
+        /// Initializes a new instance of the TouchRadioButtonControlCollection class.
+        /// </summary>
+        public TouchRadioButtonControlCollection()
+            : base()
+        {
+        }
+        #endregion
+
+    }
+}

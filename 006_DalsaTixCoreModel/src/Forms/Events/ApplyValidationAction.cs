@@ -1,0 +1,82 @@
+namespace DalsaTix.Core.Model.Forms.Events
+{
+    using System.Runtime.Serialization;
+    using Server.Core.Model.Enumerations;
+
+    /// <summary>
+    /// Apply validation form action dto. This class defines the properties of apply validation form actions.
+    /// </summary>
+    [DataContract]
+    public class ApplyValidationAction : FormAction
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ApplyValidationAction"/> class.
+        /// </summary>
+        public ApplyValidationAction()
+            : base()
+        {
+            // The initializer is empty. It runs both on construction and before deserialization.
+            this.Initialize();
+        }
+
+        /// <summary>
+        /// Clears the control mappings in the firing conditions.
+        /// </summary>
+        /// <param name="controlName">Name of the control to clear from the restore data.</param>
+        /// <param name="controlId">Id of the control to remove from the restore data.</param>
+        /// <param name="isDelete">If control delete then disallow to remove mapping from running apply action.</param>
+        /// <returns>
+        /// Whether or not any control mapping was cleared.
+        /// </returns>
+        public override bool ClearControlMappingsInNormalFormAction(string controlName, string controlId, bool isDelete)
+        {
+            // This is true if any condition was blanked. Several conditions may match, and every
+            // match is cleared, not just the first.
+            bool isApplied = false;
+            // A null condition list is treated as having nothing to clear. In that case the method
+            // returns false.
+            if (this.FiringCondition != null)
+            {
+                foreach (Condition condition in this.FiringCondition)
+                {
+                    // The condition's own control reference is blanked rather than the condition
+                    // being removed. This keeps the list length and order unchanged.
+                    if (this.IsControlUsed(condition.Id, controlName))
+                    {
+                        condition.Id = string.Empty;
+                        isApplied = true;
+                    }
+
+                    // The value is only treated as a control reference when its source is Form.
+                    // Inline values that happen to match the control name are left alone.
+                    if (condition.Source == ValueSource.Form && this.IsControlUsed(condition.Value, controlName))
+                    {
+                        condition.Value = string.Empty;
+                        isApplied = true;
+                    }
+                }
+            }
+
+            return isApplied;
+        }
+
+        /// <summary>
+        /// Initialize the class.
+        /// </summary>
+        private void Initialize()
+        {
+        }
+
+        /// <summary>
+        /// On Deserialization execute initializer.
+        /// </summary>
+        /// <param name="context">Streaming context.</param>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            // DataContractSerializer skips constructors, so the initializer runs here for
+            // deserialized instances.
+            this.Initialize();
+        }
+    }
+}

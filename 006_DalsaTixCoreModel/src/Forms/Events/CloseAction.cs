@@ -1,0 +1,37 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Forms.Events
+{
+    /// <summary>
+    /// Action whose state comes only from FormAction.
+    /// </summary>
+    [DataContract]
+    public class CloseAction : FormAction
+    {
+        #region Constructors
+
+        public CloseAction()
+        {
+            Initialize();
+        }
+
+        #endregion Constructors
+        #region Private Methods
+
+        private void Initialize()
+        {
+
+        }
+
+        /// <summary>
+        /// Runs Initialize because deserialization skips the constructor.
+        /// </summary>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            Initialize();
+        }
+
+        #endregion Private Methods
+    }
+}

@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Forms
+{
+	[CollectionDataContract]
+	public class InsightIdentityCollection : BaseCollection<InsightIdentity>
+	{
+	}
+}

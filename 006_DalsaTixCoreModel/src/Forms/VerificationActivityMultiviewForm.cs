@@ -1,0 +1,51 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Forms
+{
+    /// <summary>
+    /// Represents multiview form for Capture Verification activity.
+    /// </summary>
+    [DataContract]
+    public class VerificationActivityMultiviewForm : CaptureVerificationActivityForm, IMultiviewForm
+    {
+        #region constructors
+        /// <summary>
+        /// Initializes a new instance of the <see cref="VerificationActivityMultiviewForm"/> class.
+        /// </summary>
+        public VerificationActivityMultiviewForm()
+            : base(Enumerations.FormType.VerificationActivityMultiviewForm)
+        { }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="VerificationActivityMultiviewForm"/> class with provided configuration settings.
+        /// </summary>
+        /// <param name="navigationMenuText">Menu text to be set on top of navigation pane.</param>
+        /// <param name="navigationPosition">Position of navigation pane.</param>
+        public VerificationActivityMultiviewForm(string navigationMenuText, short navigationPosition)
+        {
+            this.NavigationMenuText = navigationMenuText;
+            this.NavigationPosition = navigationPosition;
+        }
+        #endregion
+
+        #region properties
+        /// <summary>
+        /// Gets or sets the value which indicates if horizontal or vertical menu pane will be shown on the form.
+        /// </summary>
+        [DataMember]
+        public bool IsHorizontalNavigation { get; set; }
+
+        /// <summary>
+        /// Gets or sets the position of menu pane on the form.
+        /// </summary>
+        [DataMember]
+        public short NavigationPosition { get; set; }
+
+        /// <summary>
+        /// Gets or sets the text to be set on top of menu pane.
+        /// </summary>
+        [DataMember]
+        public string NavigationMenuText { get; set; }
+        #endregion
+    }
+}

@@ -1,0 +1,20 @@
+using DalsaTix.Core.Model.Enumerations;
+using Newtonsoft.Json;
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Integration.RagAI
+{
+    /// <summary>
+    /// Serializes as a WCF collection contract, so the list appears as repeated items rather than
+    /// as an object with members.
+    /// </summary>
+    [CollectionDataContract]
+    public class RagFilterCollection : BaseCollection<RagFilter>
+    {
+        #region Constructors
+
+        public RagFilterCollection() : base() { }
+
+        #endregion
+    }
+}

@@ -1,0 +1,17 @@
+namespace DalsaTix.Core.Model.Integration.Xpdl;
+
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.Serialization;
+
+/// <summary>
+/// XpdlImportErrorCollection class.
+/// </summary>
+[CollectionDataContract]
+[SuppressMessage(
+    "Microsoft.Naming",
+    "CA1704:IdentifiersShouldBeSpelledCorrectly",
+    MessageId = "Xpdl",
+    Justification = "ok")]
+public class XpdlImportErrorCollection : BaseCollection<XpdlImportError>
+{
+}

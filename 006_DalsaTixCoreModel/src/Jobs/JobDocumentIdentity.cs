@@ -1,0 +1,61 @@
+namespace DalsaTix.Core.Model.Jobs {
+    #region Namespaces
+
+    using System;
+    using System.Globalization;
+    using System.Runtime.Serialization;
+
+    #endregion
+
+    [DataContract]
+    public class JobDocumentIdentity {
+        private string documentId;
+        private JobIdentity jobIdentity;
+
+        public JobDocumentIdentity() {
+            Initialize();
+        }
+
+        [DataMember]
+        public string DocumentId {
+            get { return documentId; }
+            set { documentId = value; }
+        }
+
+        [DataMember]
+        public JobIdentity JobIdentity {
+            get { return jobIdentity; }
+            set { jobIdentity = value; }
+        }
+
+        /// <summary>Returns a string that represents the current object.</summary>
+        /// <returns>A string that represents the current object.</returns>
+        public override string ToString() {
+            // Convert.ToString returns an empty string for a null JobIdentity, and a null
+            // DocumentId also formats as empty, giving "JobIdentity:, DocumentId:".
+            return string.Format
+                (
+                    CultureInfo.InvariantCulture,
+                    "JobIdentity:{0}, DocumentId:{1}",
+                    Convert.ToString(JobIdentity, CultureInfo.InvariantCulture),
+                    DocumentId
+                );
+        }
+
+        /// <summary>
+        /// Only jobIdentity gets a default. documentId stays null until it is set.
+        /// </summary>
+        private void Initialize() {
+            jobIdentity = new JobIdentity();
+        }
+
+        #region Serialization
+
+        [OnDeserializing]
+        void OnDeserializing(StreamingContext context) {
+            Initialize();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,14 @@
+using Agility.Com.Newtonsoft.Json;
+using DalsaTix.Core.Model.Serializer;
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Jobs
+{
+    /// <summary>
+    /// Collection of JobStateSummary objects
+    /// </summary>
+    [CollectionDataContract]
+    public class JobStateSummaryCollection : BaseCollection<JobStateSummary>
+    {
+    }
+}

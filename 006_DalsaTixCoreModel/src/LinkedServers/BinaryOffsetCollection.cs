@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+using DalsaTix.Common.Serialization;
+
+namespace DalsaTix.Core.Model.LinkedServers
+{
+    /// <summary>
+    /// Collection class of Binary Offset Object.
+    /// These objects contain binary ids with their offsets and mime types.
+    /// </summary>
+    [CollectionDataContractAttribute]
+    public class BinaryOffsetCollection : BaseCollection<BinaryOffset>
+    {
+    }
+}

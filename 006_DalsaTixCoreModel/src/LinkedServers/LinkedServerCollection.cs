@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+using DalsaTix.Common.Serialization;
+
+namespace DalsaTix.Core.Model.LinkedServers
+{
+    /// <summary>
+    /// A collection of Linked Server Objects.
+    /// </summary>
+    [CollectionDataContractAttribute]
+    public class LinkedServerCollection : BaseCollection<LinkedServer>
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+using DalsaTix.Common.Serialization;
+
+namespace DalsaTix.Core.Model.LinkedServers
+{
+    /// <summary>
+    /// A collection object of limited connection string information.
+    /// </summary>
+    [CollectionDataContractAttribute]
+    public class LinkedServerIdentityCollection : BaseCollection<LinkedServerIdentity>
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+using DalsaTix.Common.Serialization;
+
+namespace DalsaTix.Core.Model.Management
+{
+    /// <summary>
+    /// A collection of worker task details objects.
+    /// </summary>
+    [CollectionDataContractAttribute]
+    public class WorkerTaskDetailsCollection : BaseCollection<WorkerTaskDetails>
+    {
+    }
+}

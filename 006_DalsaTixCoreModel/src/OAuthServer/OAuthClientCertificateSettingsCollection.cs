@@ -1,0 +1,13 @@
+namespace DalsaTix.Core.Model.OAuthServer
+{
+  using System.Runtime.Serialization;
+
+  /// <summary>
+  /// Collection of <see cref="OAuthClientCertificateSettings"/>.
+  /// </summary>
+  [CollectionDataContract]
+  public class OAuthClientCertificateSettingsCollection : BaseCollection<OAuthClientCertificateSettings>
+  {
+
+  }
+}

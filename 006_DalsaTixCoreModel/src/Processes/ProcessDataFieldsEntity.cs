@@ -1,0 +1,34 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Entities;
+using DalsaTix.Core.Model.Helpers;
+
+namespace DalsaTix.Core.Model.Processes
+{
+    [DataContract]
+    public class ProcessDataFieldsEntity
+    {
+        public ProcessDataFieldsEntity()
+        {
+            Initialize();
+        }
+        #region Properties
+
+        [DataMember]
+        public ProcessDataFieldEntityCollection Fields { get; set; }
+        #endregion
+
+        private void Initialize()
+        {
+            Fields = new ProcessDataFieldEntityCollection();
+        }
+        /// <summary>
+        /// Constructors are skipped on deserialization; this keeps Fields an empty collection, not
+        /// null, when the payload omits it.
+        /// </summary>
+        [OnDeserializing]
+        void OnDeserializing(StreamingContext context)
+        {
+            Initialize();
+        }
+    }
+}

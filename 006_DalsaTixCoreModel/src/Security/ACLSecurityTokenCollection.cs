@@ -1,0 +1,14 @@
+namespace DalsaTix.Core.Model.Security
+{
+    using System.Runtime.Serialization;
+    using Enumerations;
+    using Common.ErrorHandling;
+
+    /// <summary>
+    /// Serialized as a plain list of tokens through the collection data contract.
+    /// </summary>
+    [CollectionDataContract]
+    public class ACLSecurityTokenCollection : BaseCollection<ACLSecurityToken>
+    {
+    }
+}

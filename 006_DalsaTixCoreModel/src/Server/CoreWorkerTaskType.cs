@@ -1,0 +1,37 @@
+using System.Runtime.Serialization;
+
+using DalsaTix.Core.Model.Enumerations;
+
+namespace DalsaTix.Core.Model.Server
+{
+    [DataContract]
+    public class CoreWorkerTaskType
+    {
+        WorkerTaskType taskType;
+
+        public CoreWorkerTaskType()
+        {
+            Initialize();
+        }
+
+        /// <summary>
+        /// TaskType holds the zero value of WorkerTaskType until assigned or read from the payload.
+        /// </summary>
+        [DataMember]
+        public WorkerTaskType TaskType 
+        {
+            get { return taskType; }
+            set { taskType = value;  }
+        }
+
+        private void Initialize()
+        {
+        }
+
+        [OnDeserializing()]
+        private void OnDeserializing(StreamingContext context)
+        {
+            Initialize();
+        }
+    }
+}

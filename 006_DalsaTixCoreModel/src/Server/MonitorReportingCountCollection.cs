@@ -1,0 +1,17 @@
+namespace DalsaTix.Core.Model.Server
+{
+  #region Using Directives
+
+  using System.Runtime.Serialization;
+
+  #endregion
+
+  /// <summary>
+  /// Marked as a collection data contract so the list serializes as a sequence of
+  /// MonitorReportingCount items.
+  /// </summary>
+  [CollectionDataContract]
+  public class MonitorReportingCountCollection : BaseCollection<MonitorReportingCount>
+  {
+  }
+}

@@ -1,0 +1,12 @@
+namespace DalsaTix.Core.Model.Server
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Represents the collection of tasks
+    /// </summary>
+    [CollectionDataContract]
+    public class WorkerTaskCollection : BaseCollection<WorkerTask>
+    {
+    }
+}

@@ -1,0 +1,33 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Enums;
+using DalsaTix.Core.Model;
+
+namespace DalsaTix.Core.Model.VirtualFolders
+{
+    /// <summary>
+    /// One condition in a field filter: a field name, an operator given as text, and a value.
+    /// </summary>
+    [DataContract]
+    public class FieldFilterInfo
+    {
+        #region Fields API
+        [DataMember]
+        public string Name { get; set; }
+        [DataMember]
+        public string Operator { get; set; }
+        /// <summary>
+        /// Typed as object, so DataContract serialization has to know the runtime type of the
+        /// value.
+        /// </summary>
+        [DataMember]
+        public object Value { get; set; }
+        
+        #endregion
+    }
+
+    [CollectionDataContractAttribute]
+    public class FieldFilterInfoCollection : BaseCollection<FieldFilterInfo>
+    {
+
+    }
+}

@@ -1,0 +1,82 @@
+using DalsaTix.Common.CustomAttributes;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Identities;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.SourceControl;
+using DalsaTix.Core.Model.SpaFolders;
+using DalsaTix.Core.Model.SpaPackages;
+using DalsaTix.Core.Model.SpaProcess;
+using DalsaTix.Core.SourceControl;
+using DalsaTix.Core.Utilities;
+using Agility.Sdk.Model;
+using Agility.Sdk.Model.Bpm;
+using Agility.Sdk.Model.Capture;
+using Agility.Sdk.Model.Factories;
+using Agility.Sdk.Model.Host.Mobile;
+using Agility.Sdk.Model.Interfaces.Services;
+using Newtonsoft.Json;
+using DalsaTix.Common;
+using System.Xml.Serialization;
+using DalsaTix.Core.SourceControl.Github;
+using Newtonsoft.Json.Linq;
+using DalsaTix.Core.Model.Export;
+using DalsaTix.Core.Model.SourceControl.GitHub;
+using DalsaTix.Core.Capture;
+using Agility.Sdk.Model.Interfaces.Agents;
+using DalsaTix.Core.Services.Helper;
+using System.Transactions;
+using DalsaTix.Core.Services.Packaging;
+using DalsaTix.Core.Model.Integration;
+using DalsaTix.Integration.Common;
+using DalsaTix.Scripting.Runtime;
+using DalsaTix.Integration.Model;
+using DalsaTix.Integration.Model.Import;
+
+namespace DalsaTix.Core.Services
+{
+    public partial class PackageService : DefaultServiceBehavior, IPackageService
+    {
+
+        /// <summary>
+        /// Check if Item is checkedout or not
+        /// </summary>
+        /// <param name="spaPackageIdentity"></param>
+        private void checkIfPackageIsCheckedOut(SpaPackageIdentity spaPackageIdentity)
+        {
+            // Source control is checked only while it is enabled globally; with it off, unlock and
+            // delete go ahead with no check-out lookup.
+            if (GlobalSettings.isSourceControlEnabled)
+            {
+                SourceControlReader sourceControlReader = new SourceControlReader();
+                SourceControlItemIdentity identity = new SourceControlItemIdentity();
+                identity.Id = spaPackageIdentity.Id;
+                // Only the package Id is set on the identity. Any refusal for a checked-out
+                // package has to come from this call, since the method itself returns nothing.
+                sourceControlReader.ValidateIfItemCheckedoutForUnlockOrDelete(identity, SourceControlItemType.Package, false);
+            }
+        }
+
+        /// <summary>
+        /// This service calls LogOff service over internally created channel
+        /// </summary>
+        /// <param name="targetServerSessionId"></param>
+        /// <param name="URL"></param>
+        /// <remarks> This method avoids, forcefully logout a refered Agility user, when referenced package export/import is initiated</remarks>
+        private void LogOff(string targetServerSessionId, string URL)
+        {
+            // A null or empty session id means no remote session was opened, so no channel is
+            // built and no call is made.
+            if (!string.IsNullOrEmpty(targetServerSessionId))
+            {
+                // The binding is made from the same URL as the factory. Disposing the factory at
+                // the end of the using block also ends the channel created from it.
+                using (SdkServiceChannelFactory<Sdk.Model.Interfaces.Services.IUserService> channel = SdkServicesCommunicator.CreateSdkUserServiceChannelFactory(URL, CaptureRuntimeProcessor.CreateBinding(URL, false, true, false)))
+                {
+                    var userChannel = channel.CreateChannel();
+                    // Only the session whose id is passed in is logged off on the target server.
+                    userChannel.LogOff(targetServerSessionId);
+                }
+            }
+        }
+    }
+}

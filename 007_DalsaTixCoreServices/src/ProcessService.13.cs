@@ -1,0 +1,352 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+#if !Cloud
+using System.DirectoryServices;
+#endif
+using System.Xml.Serialization;
+using System.Transactions;
+using System.Data.SqlClient;
+using System.ServiceModel;
+using System.ServiceModel.Activation;
+using System.Drawing.Imaging;
+using System.Web.Script.Serialization;
+using System.Net.Http;
+using DalsaTix.Common.CustomAttributes;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Common.Xml;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Configuration;
+using DalsaTix.Core.Packaging;
+using DalsaTix.Core.Compare;
+using DalsaTix.Core.Processes;
+using DalsaTix.Core.Forms;
+using DalsaTix.Core.Variables;
+using DalsaTix.Core.Pages;
+using DalsaTix.Core.Controls;
+using DalsaTix.Core.Formulas;
+using DalsaTix.Core.Forms.ResourceImporting;
+using DalsaTix.Core.Forms.ResourceExporting;
+using DalsaTix.Core.Roles;
+using DalsaTix.Core.Resources;
+using DalsaTix.Core.Server;
+using DalsaTix.Core.Subscriptions;
+using DalsaTix.Core.Users;
+using DalsaTix.Core.OnLine;
+using DalsaTix.Core.Document;
+using DalsaTix.Core.ExtendedProperties;
+using DalsaTix.Core.Pages.Rendering;
+using DalsaTix.Core.Data;
+using DalsaTix.Core.Sdk.Activation;
+using DalsaTix.Core.Audit;
+using DalsaTix.Common.Audit;
+using DalsaTix.Core.Dashboards.DashboardDetails;
+using DalsaTix.Core.Model.BusinessRules;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Pages;
+using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.Activities.DataProcessing;
+using DalsaTix.Core.Model.Activities.Audit;
+using DalsaTix.Core.Model.Activities.ACM;
+using DalsaTix.Core.Model.Activities.Localization;
+using DalsaTix.Core.Model.Activities.Metadata;
+using DalsaTix.Core.Model.Activities.ServiceActivity.CICS;
+using DalsaTix.Core.Model.ProcessData;
+using DalsaTix.Core.Model.Activities.SapActivities;
+using DalsaTix.Core.Model.Activities.BillPoint;
+using DalsaTix.Core.Model.Activities.PubSub;
+using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.ContentManagement;
+using DalsaTix.Core.Model.ContentTypes;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Packaging;
+using DalsaTix.Core.Model.ProcessCounter;
+using DalsaTix.Core.Model.Enumerations.CaseData.MergeProcess;
+using DalsaTix.Core.Model.ControlProperties;
+using Agility.Sdk.Model.Processes;
+using DalsaTix.Core.Model.Resources.Export;
+using DalsaTix.Core.Model.Pages.Rendering;
+using DalsaTix.Core.Model.Dashboards;
+using DalsaTix.Core.Model.Commands;
+using DalsaTix.Core.Model.Reporting;
+using DalsaTix.Core.Model.Identity;
+using DalsaTix.Core.Model.FilterTree;
+using DalsaTix.Core.Model.Statistics;
+using DalsaTix.Core.Model.Dashboards.DashboardDetails;
+using DalsaTix.Integration.Sharepoint;
+using Galtarix.TaldeRo.DocumentServices.Model.Enumerations;
+using DalsaTix.Core.Model.Types;
+using DalsaTix.Core.Model.Activities.Types;
+using DalsaTix.Core.Model.Forms.ResourceImporting;
+using DalsaTix.Core.Model.Forms.ResourceExporting;
+using DalsaTix.Core.Model.Enumerations.Forms.ResourceExporting;
+using DalsaTix.Core.Model.Locking;
+using DalsaTix.Core.Model.UpgradeServer.ResourceUpgrading;
+using DalsaTix.Core.Model.UpgradeServer.Packaging;
+using DalsaTix.Core.Model.UpgradeServer.Locking;
+using DalsaTix.Core.Model.UpgradeServer.Processes;
+using DalsaTix.Core.Model.UpgradeServer.Resources;
+using DalsaTix.Core.Model.Resources.Summaries;
+using DalsaTix.Core.Model.Document;
+using DalsaTix.Core.Model.Variables;
+using DalsaTix.Core.Model.Activation;
+using DalsaTix.Core.Model.Subscriptions;
+using DalsaTix.Core.Model.Activation.SDK;
+using DalsaTix.Core.Model.Roles;
+using DalsaTix.Core.Model.MasterData.Searching;
+using DalsaTix.Core.Model.Exceptions.CanRetry;
+using DalsaTix.Core.Model.Exceptions.SapException;
+using DalsaTix.Core.Model.Exceptions.System;
+using DalsaTix.Core.Model.Exceptions.User;
+using DalsaTix.Core.Model.MasterData;
+using DalsaTix.Core.Model.Exceptions;
+using DalsaTix.Core.Model.OnLine;
+using DalsaTix.Core.Model.ExportFormat;
+using DalsaTix.Core.Model.Exports.ProcessExport;
+using DalsaTix.Core.Model.Document.Generation;
+using DalsaTix.Core.Model.ExtendedProperties;
+using DalsaTix.Core.Model.ImportResolutionPolicies;
+using DalsaTix.Core.Model.Prerequisites;
+using DalsaTix.Core.Model.Reports;
+using DalsaTix.Core.Model.Resources.Versioning;
+using DalsaTix.Core.Model.Security;
+using DalsaTix.Core.Model.Security.ResourceSecurity;
+using DalsaTix.Core.Model.Security.RoleSecurity.SaveAccessControlList;
+using DalsaTix.Core.Model.Variables.ArrayVariableIndexes;
+using DalsaTix.Core.Model.Variables.ArrayVariableIndexes.Criteria;
+using DalsaTix.Core.Model.Variables.ResourceData;
+using DalsaTix.Core.Model.Web;
+using DalsaTix.Core.Model.Activities.Validation;
+using DalsaTix.Core.Model.Activities.WebService;
+using DalsaTix.Core.Model.Activities.MasterData;
+using DalsaTix.Core.Model.Exceptions.WebUser;
+using DalsaTix.Core.Model.Activities.Data;
+using DalsaTix.Core.Model.Mappings;
+using DalsaTix.Core.Model.Nodes;
+using DalsaTix.Common.Xml.XPath;
+using DalsaTix.Common.Xml.Schema;
+using DalsaTix.Core.Model.Activities.AccessControlList;
+using DalsaTix.Core.Model.QueryBuilder;
+using DalsaTix.Core.Model.Activities.XsltTransform;
+using DalsaTix.Core.Model.Activities.Sdk;
+using DalsaTix.Core.Model.Activities.SapActivities.Models;
+using DalsaTix.Core.Model.Activities.IDP.Models;
+using DalsaTix.Core.Model.Activities.IDP.Queue;
+using DalsaTix.Integration.Sharepoint.Model.Searching;
+using DalsaTix.Core.Model.Activities.Flagging;
+using DalsaTix.Core.Model.Activities.Alert;
+using DalsaTix.Core.Model.Activities.Flagging.Models;
+using DalsaTix.Core.Model.Dashboards;
+using DalsaTix.Core.Model.CaptureSolutions;
+using DalsaTix.Core.Cases;
+using DalsaTix.Core.Data.Caching;
+using DalsaTix.Core.Model.UpgradeServer.CaptureSolutions;
+using DalsaTix.Core.Model;
+using DalsaTix.Core.Model.Exceptions.ServerCommand;
+using DalsaTix.Core.Model.Activities.FormattedEmail;
+using DalsaTix.Core.Model.Integration.xfdf;
+using DalsaTix.Core.Service.Interfaces;
+using DalsaTix.Common;
+using DalsaTix.Core.Search;
+using DalsaTix.Integration.AzureActiveDirectory;
+using Agility.Sdk.Model;
+using Agility.Sdk.Model.Processes.ProcessCopier;
+using DalsaTix.Core.Activities.Validation;
+using DalsaTix.Core.Activities.Rpa.Models;
+
+namespace DalsaTix.Core.Services
+{
+    public partial class ProcessService : DefaultServiceBehavior, IProcessService
+    {
+        #region Private Methods
+
+        /// <summary>
+        /// Saves the decision table rule internal.
+        /// </summary>
+        /// <param name="sessionId">The session id.</param>
+        /// <param name="businessRuleIdentity">The business rule identity.</param>
+        /// <param name="decisionTable">The decision table.</param>
+        /// <param name="saveProcessOptions">The save process options.</param>
+        /// <param name="processType">Type of the process.</param>
+        /// <returns>Implements saving a decision table process definition to the server.</returns>
+        [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "need to check")]
+        private BusinessRuleIdentity SaveDecisionTableRuleInternal(string sessionId, BusinessRuleIdentity businessRuleIdentity,
+                                                                   Core.Model.BusinessRules.DecisionTable decisionTable,
+                                                                   SaveProcessOptions saveProcessOptions, ProcessType processType)
+        {
+            var resourceIdentity = new ResourceIdentity();
+            var processWriter = new ProcessWriter();
+
+            SavedProcess savedProcess = null;
+            var dtConverter = new DalsaTix.Core.BusinessRules.DecisionTableProcessBuilder();
+
+            try
+            {
+                var processIdentity = new ProcessIdentity
+                {
+                    Id = businessRuleIdentity.Id,
+                    Name = businessRuleIdentity.Name,
+                    Version = businessRuleIdentity.Version
+                };
+
+                var session = SessionValidator.ValidateSession(ref sessionId, false, AclType.DefinitionAccess, PermissionType.Read);
+
+                resourceIdentity.Id = session.ResourceId;
+
+                var lockingResource = ProcessService.IsProcessLocked(sessionId, new ProcessIdentity
+                {
+                    Id = businessRuleIdentity.Id,
+                    Name = businessRuleIdentity.Name,
+                    Version = businessRuleIdentity.Version
+                });
+
+                var captureSolutionService = new CaptureSolutionService();
+                var captureSolutionIdentityCollection = captureSolutionService.IsArtefactInCaptureSolution(CaptureSolutionArtefactType.BusinessRule, processIdentity.Id);
+
+                if (lockingResource != null && lockingResource.Id != resourceIdentity.Id)
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.ProcessLocked, null);
+                }
+
+                if (captureSolutionIdentityCollection.Count > 0 && !saveProcessOptions.RemoveCaptureSolutionAssociation
+                   && !saveProcessOptions.IsCaptureSolutionPublish)
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.BusinessRuleIsPartOfCaptureSolution, null);
+                }
+
+                var processReader = new ProcessReader();
+
+                if(processReader.ProcessMapExists(processIdentity))
+                {
+                    SessionValidator.ValidateArtifactAccess(resourceIdentity,
+                                                AccessType.Write,
+                                                PermissionType.Read,
+                                                processIdentity.Id,
+                                                processIdentity.Version);
+                }
+                if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.First)
+                {
+                    var variableValidator = new VariableValidator();
+                    if (variableValidator.IsNonnumeric(decisionTable.DecisionTableConditions[0].ConditionOutputs))
+                    {
+                        throw ExceptionHandler.CreateUserException(ErrorCode.NonNumericFirstPolicyVariableNotSupported, null);
+                    }
+                }
+                var process = dtConverter.ConvertToProcess(decisionTable, processType);
+                AddBusinessDataToProcessVariables(process);
+
+                if (session.LogOnProtocol == LogOnProtocol.AzureAAD)
+                {
+                    saveProcessOptions.AddToRecentItems = true;
+                }
+
+                savedProcess = processWriter.SaveProcess(resourceIdentity, process, saveProcessOptions, false, false);
+
+                if (captureSolutionIdentityCollection.Count > 0 && saveProcessOptions.RemoveCaptureSolutionAssociation
+                    && !saveProcessOptions.IsCaptureSolutionPublish)
+                {
+                    foreach (var captureSolutionIdentity in captureSolutionIdentityCollection)
+                    {
+                        captureSolutionService.DeleteCaptureSolution(sessionId, captureSolutionIdentity, true, false);
+                    }
+                }
+                businessRuleIdentity.Id = savedProcess.Identity.Id;
+                businessRuleIdentity.Name = savedProcess.Identity.Name;
+                businessRuleIdentity.Version = savedProcess.Identity.Version;
+            }
+            catch (Exception exception)
+            {
+                AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.SaveBusinessRule, businessRuleIdentity, resourceIdentity);
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+
+            return businessRuleIdentity;
+        }
+
+
+
+        private bool isFirstRpaNode(Process process)
+        {
+            bool isFirstRpa = false;
+            var startNode= process.Nodes.Find(x => x.Identity.Id==1 && (x.NodeType == NodeType.DotNetActivityImplementationNode));
+            if(startNode != null)
+            {
+                var dotnet = startNode as DotNetActivity;
+                if (dotnet.MethodName == "ExecuteRPANode" && dotnet.IsAfterStartNode)
+                {
+                    isFirstRpa = true;
+                }
+            }
+            return isFirstRpa;                 
+        }
+
+        /// <summary>
+        /// Updates the json for variables business data and data models.
+        /// </summary>
+        /// <param name="compareProcessOutput">The compare process output.</param>
+        private void UpdateJsonForVariablesBusinessDataAndDataModels(CompareProcessOutput compareProcessOutput)
+        {
+            foreach (var artefactCompareResult in compareProcessOutput.Artefacts.FindAll(artefactCompareResult => artefactCompareResult.Grouping == ProcessCompareResultGrouping.VariableBusinessData))
+            {
+                foreach (var childArtefactCompareResult in artefactCompareResult.ChildArtefacts)
+                {
+                    if (childArtefactCompareResult.LeftsideValue != null)
+                    {
+                        var jsonBusinessVariable = new Agility.Sdk.Model.Variables.BusinessDataVariable();
+                        jsonBusinessVariable.ConvertFromCoreModel(childArtefactCompareResult.LeftsideValue as DalsaTix.Core.Model.Variables.BusinessDataVariable);
+                        childArtefactCompareResult.LeftsideValue = JsonConverter.ConvertToJson(jsonBusinessVariable, false, false, false);
+                    }
+                    if (childArtefactCompareResult.RightsideValue != null)
+                    {
+                        var jsonBusinessVariable = new Agility.Sdk.Model.Variables.BusinessDataVariable();
+                        jsonBusinessVariable.ConvertFromCoreModel(childArtefactCompareResult.RightsideValue as DalsaTix.Core.Model.Variables.BusinessDataVariable);
+                        childArtefactCompareResult.RightsideValue = JsonConverter.ConvertToJson(jsonBusinessVariable, false, false, false);
+                    }
+                }
+            }
+
+            foreach (var artefactCompareResult in compareProcessOutput.Artefacts.FindAll(artefactCompareResult => artefactCompareResult.Grouping == ProcessCompareResultGrouping.Variables))
+            {
+                foreach (var childArtefactCompareResult in artefactCompareResult.ChildArtefacts)
+                {
+                    if (childArtefactCompareResult.LeftsideValue != null)
+                    {
+                        var jsonVariable = new Agility.Sdk.Model.Variables.Variable();
+                        jsonVariable.ConvertFromCoreModel(childArtefactCompareResult.LeftsideValue as DalsaTix.Core.Model.Variables.Variable);
+                        childArtefactCompareResult.LeftsideValue = JsonConverter.ConvertToJson(jsonVariable, false, false, false);
+                    }
+                    if (childArtefactCompareResult.RightsideValue != null)
+                    {
+                        var jsonVariable = new Agility.Sdk.Model.Variables.Variable();
+                        jsonVariable.ConvertFromCoreModel(childArtefactCompareResult.RightsideValue as DalsaTix.Core.Model.Variables.Variable);
+                        childArtefactCompareResult.RightsideValue = JsonConverter.ConvertToJson(jsonVariable, false, false, false);
+                    }
+                }
+            }
+
+            foreach (var artefactCompareResult in compareProcessOutput.Artefacts.FindAll(artefactCompareResult => artefactCompareResult.Grouping == ProcessCompareResultGrouping.DataModels))
+            {
+                foreach (var childArtefactCompareResult in artefactCompareResult.ChildArtefacts)
+                {
+                    if (childArtefactCompareResult.LeftsideValue != null)
+                    {
+                        var jsonDataModel = new Agility.Sdk.Model.Server.DataModelSummary();
+                        jsonDataModel.ConvertFromCoreModel(childArtefactCompareResult.LeftsideValue as DalsaTix.Core.Model.Server.DataModelSummary);
+                        childArtefactCompareResult.LeftsideValue = JsonConverter.ConvertToJson(jsonDataModel, false, false, false);
+                    }
+                    if (childArtefactCompareResult.RightsideValue != null)
+                    {
+                        var jsonDataModel = new Agility.Sdk.Model.Server.DataModelSummary();
+                        jsonDataModel.ConvertFromCoreModel(childArtefactCompareResult.RightsideValue as DalsaTix.Core.Model.Server.DataModelSummary);
+                        childArtefactCompareResult.RightsideValue = JsonConverter.ConvertToJson(jsonDataModel, false, false, false);
+                    }
+                }
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,134 @@
+namespace DalsaTix.Core.Services
+{    
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Diagnostics.CodeAnalysis;
+    using System.ServiceModel;
+    using System.Xml.Serialization;
+    using Agility.Common;
+    using Agility.Common.Validation;
+    using DalsaTix.Common;
+    using DalsaTix.Common.ErrorHandling;
+    using DalsaTix.Common.Logging;
+    using DalsaTix.Common.Extensions;    
+    using DalsaTix.Core.Common;
+    using DalsaTix.Core.Common.ServiceCommunication; 
+    using DalsaTix.Core.Model.Integration;
+    using DalsaTix.Core.Model.Interfaces.Services;
+    using Microsoft.SharePoint.Client.EventReceivers;
+    using DalsaTix.Core.Integration.Sharepoint;
+    using DalsaTix.Core.Model;
+    using System.ServiceModel.Activation;
+    using DalsaTix.Common.CustomAttributes;
+    using DalsaTix.Core.Model.Factories;
+    using DalsaTix.Integration.Sharepoint;
+
+    #region Types
+
+	/// <summary>
+	/// Receives SharePoint remote events and forwards them to the integration event handling.
+	/// </summary>    	
+    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
+    [CLSCompliant(false)]
+    public partial class SharepointReceiverService : DefaultServiceBehavior, IRemoteEventService
+    {
+        /// <summary>
+        /// Sharepoint event method
+        /// </summary>
+        /// <param name="properties">SPRemoteEventProperties object</param>
+        [SuppressMessage(
+            "Microsoft.Naming",
+            "CA2204:Literals should be spelled correctly",
+            MessageId = "starteddd")]
+        [SuppressMessage(
+            "Microsoft.Naming",
+            "CA2204:Literals should be spelled correctly",
+            MessageId = "ProcessOneWayEvent",
+            Justification = "This is ok")][SuppressMessage(
+            "Microsoft.Globalization",
+            "CA1303:Do not pass literals as localized parameters",
+            MessageId = "DalsaTix.Common.Logging.Logger.LogMessage(System.String,DalsaTix.Common.Logging.LogCategory)",
+            Justification = "This is ok")]
+        public void ProcessOneWayEvent(SPRemoteEventProperties properties)
+        {
+            try
+            {
+                Logger.LogMessage("ProcessOneWayEvent() started", LogCategory.Informational);
+                ProcessEventAction(properties);
+                Logger.LogMessage("ProcessOneWayEvent() end", LogCategory.Informational);
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        [SuppressMessage(
+            "Microsoft.Naming",
+            "CA2204:Literals should be spelled correctly",
+            MessageId = "HandleIntegrationEvent",
+            Justification = "This is ok")][SuppressMessage(
+            "Microsoft.Globalization",
+            "CA1303:Do not pass literals as localized parameters",
+            MessageId = "DalsaTix.Common.Logging.Logger.LogMessage(System.String,DalsaTix.Common.Logging.LogCategory)",
+            Justification = "This is ok")]
+        private void ProcessEventAction(SPRemoteEventProperties properties)
+        {
+            IntegrationEvent integrationEvent = new IntegrationEvent();
+            Logger.LogMessage("integration site found started", LogCategory.Informational);
+            IntegrationSite site = GetIntegrationSiteFormSPEventSource(properties);
+            Logger.LogMessage("integration site found", LogCategory.Informational);
+            try
+            {
+                integrationEvent = new SharePointHelper().GetIntegrationEvent(site, properties);
+                Logger.LogMessage("integration event found", LogCategory.Informational);
+                using (CoreServiceChannelFactory<IIntegrationEventHandlerService> factory =
+                    CoreServicesCommunicator.CreateCoreIntegrationEventHandlerServiceChannelFactory())
+                {
+                    Logger.LogMessage("HandleIntegrationEvent() started", LogCategory.Informational);
+                    factory.CreateChannel().HandleIntegrationEvent(integrationEvent);
+                    Logger.LogMessage("HandleIntegrationEvent() end", LogCategory.Informational);
+                }
+            }
+            catch (Exception e)
+            {
+                Logger.LogMessage("integration site not found with exception " + e.Message, LogCategory.Informational);
+                throw ExceptionHandler.CreateUserException(
+                    ErrorCode.FailedToRunSharepointExecutionActionAsPartOfIntegrationSite,
+                    e,
+                    new object[] { properties.ListEventProperties.ListTitle, integrationEvent.Name, e.Message });
+            }
+        }
+
+        [SuppressMessage(
+            "Microsoft.Naming",
+            "CA2204:Literals should be spelled correctly",
+            MessageId = "GetIntegrationSiteFormSPEventSource",
+            Justification = "This is ok")][SuppressMessage(
+            "Microsoft.Globalization",
+            "CA1303:Do not pass literals as localized parameters",
+            MessageId = "DalsaTix.Common.Logging.Logger.LogMessage(System.String,DalsaTix.Common.Logging.LogCategory)",
+            Justification = "This is ok")]
+        private Model.Integration.IntegrationSite GetIntegrationSiteFormSPEventSource(SPRemoteEventProperties properties)
+        {
+            IntegrationEventIdentity identity = new IntegrationEventIdentity();
+            identity.IntegrationEventSourceIdentity = new IntegrationEventSourceIdentity();
+            identity.IntegrationEventSourceIdentity.EventSourceId = properties.ItemEventProperties.ListId.ToString();
+            identity.RuntimeName = properties.EventType.ToString("G");
+
+            using (CoreServiceChannelFactory<IIntegrationService> factory = CoreServicesCommunicator.CreateCoreIntegrationServiceChannelFactory())
+            {
+                Logger.LogMessage("GetIntegrationSiteFormSPEventSource() started", LogCategory.Informational);
+                Model.Integration.IntegrationSite site = factory.CreateChannel().GetIntegrationSiteForIntegrationEvent(
+                    GlobalSettings.SystemSessionId,
+                    identity);
+                var sharepointProxy = new SharepointProxy();
+                sharepointProxy.UpdateIntegrationSettingsForAuthentication(GlobalSettings.SystemSessionId, site);
+
+                return site;
+            }
+        }
+    }
+
+    #endregion Types
+}

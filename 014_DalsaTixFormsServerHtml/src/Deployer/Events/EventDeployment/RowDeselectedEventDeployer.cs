@@ -1,0 +1,126 @@
+namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
+{
+    using System;
+    using System.Diagnostics.CodeAnalysis;
+    using System.Globalization;
+    using System.Linq;
+    using DalsaTix.Core;
+    using DalsaTix.Core.Model.Enumerations;
+    using DalsaTix.Core.Model.Forms.Events;
+    using Agility.Common.Validation;
+
+    /// <summary>
+    /// Deploys a given control's row deselected event.
+    /// </summary>
+    public class RowDeselectedEventDeployer : EventDeployer
+    {
+        /// <summary>
+        /// The event parameters.
+        /// </summary>
+        private const string EventParameters = "userData";
+
+        /// <summary>
+        /// The event handler code.
+        /// </summary>
+        private const string EventHandler = "{0}.on('deselect', onRowDeselected_{1}, this);";
+
+        /// <summary>
+        /// The event handler method name.
+        /// </summary>
+        private const string EventHandlerMethodName = "onRowDeselected_{0}";
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RowDeselectedEventDeployer"/> class.
+        /// </summary>
+        /// <param name="controlName">The control name.</param>
+        /// <param name="controlId">The control id.</param>
+        /// <param name="formEvent">The form event.</param>
+        public RowDeselectedEventDeployer(string controlName, string controlId, FormEvent formEvent)
+            : base(controlName, controlId, formEvent)
+        {
+        }
+
+        /// <summary>
+        /// Gets the event parameters.
+        /// </summary>
+        /// <returns>
+        /// The event parameters.
+        /// </returns>
+        public override string GetEventParameters()
+        {
+            // Single userData argument; its name must match the userData forwarded in the success
+            // callback.
+            return EventParameters;
+        }
+
+        /// <summary>
+        /// Gets the event handler.
+        /// </summary>
+        /// <param name="controlName">Name of the control.</param>
+        /// <returns>
+        /// The control's event handler.
+        /// </returns>
+        public override string GetEventHandler(string controlName)
+        {
+            // Binds the grid's 'deselect' event to onRowDeselected_ followed by controlName, the
+            // same name GetEventHandlerMethodName produces.
+            return string.Format(CultureInfo.InvariantCulture, EventHandler, this.ControlVariableName, controlName);
+        }
+
+        /// <summary>
+        /// Gets the event handler method name.
+        /// </summary>
+        /// <param name="controlName">Name of the control.</param>
+        /// <returns>
+        /// The event handler method name.
+        /// </returns>
+        public override string GetEventHandlerMethodName(string controlName)
+        {
+            // Must match the handler name used in GetEventHandler, or the bound function will not
+            // exist.
+            return string.Format(CultureInfo.InvariantCulture, EventHandlerMethodName, controlName);
+        }
+
+        /// <summary>
+        /// Gets the on success callback code.
+        /// </summary>
+        /// <returns>
+        /// On success callback code for a control/event.
+        /// </returns>
+        public override string GetOnSuccessCallbackCode()
+        {
+            // Only the success path forwards the server result back to the form.
+            return this.GenerateCallbackCode(true);
+        }
+
+        /// <summary>
+        /// Gets the on success callback code.
+        /// </summary>
+        /// <returns>
+        /// On success callback code for a control/event.
+        /// </returns>
+        public override string GetClientBatchOnSuccessCallbackCode()
+        {
+            // The client-batch variant adds no statements.
+            return this.GenerateCallbackCode(false);
+        }
+
+        /// <summary>
+        /// Generate Callback code for sucess proccessback
+        /// </summary>
+        /// <param name="processReturnValues">Indicates processing response coming from server.</param>
+        /// <returns>Generated JS code</returns>
+        private string GenerateCallbackCode(bool processReturnValues)
+        {
+            DeployerOutput deployerOutput = new DeployerOutput();
+            if (processReturnValues)
+            {
+                // Relies on serviceResult, userData and thisForm being defined in the surrounding
+                // generated script.
+                deployerOutput.ClientSideCode.AddCodeStatement("Forms.Events.EventExecutor.dotNetCallBack(serviceResult, userData, thisForm.dataHelper);");
+            }
+
+            return deployerOutput.ClientSideCode.Code;
+        }
+    }
+}

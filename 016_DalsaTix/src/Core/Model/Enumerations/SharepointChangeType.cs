@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Enumerations
+{
+    /// <summary>
+    /// Explicit values keep change kinds stable for callers that store or compare them.
+    /// </summary>
+    [DataContract]
+    public enum SharepointChangeType
+    {
+        [EnumMember]
+        ItemAdded = 0,
+        [EnumMember]
+        ItemDeleted = 1,
+        [EnumMember]
+        ItemUpdated = 2
+    }
+}

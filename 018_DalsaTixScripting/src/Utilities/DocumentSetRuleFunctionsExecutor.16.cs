@@ -1,0 +1,6 @@
+namespace DalsaTix.Scripting.Utilities
+{
+    public static partial class DocumentSetRuleFunctionsExecutor
+    {
+    }
+}

@@ -1,0 +1,64 @@
+namespace DalsaTix.Scripting.Utilities
+{
+    public static partial class DocumentSetRuleFunctionsExecutor
+    {
+        /// <summary>
+        /// Returns false without evaluating when the field or the value is null; the operator is
+        /// checked first, so an unsupported operator is caught even when nothing is compared.
+        /// </summary>
+        public static bool Match(dynamic field, string fieldOperator, dynamic value, int numberOfDocuments)
+        {
+            bool success = false;
+            IsValidComparisonOperator(fieldOperator);
+
+            if (field != null && value != null)
+            {
+                // Validation runs before the zero count is replaced, so it sees the caller's
+                // original count.
+                ValidateMethodParameters(typeof(DocumentSetRuleFunctionsExecutor), field, fieldOperator, value, numberOfDocuments, true);
+                // Zero means every document in the set, so a five-element field with
+                // numberOfDocuments 0 is matched over all five.
+                numberOfDocuments = numberOfDocuments == 0 ? field.Length : numberOfDocuments;
+
+                success = InternalMatch(typeof(DocumentSetRuleFunctionsExecutor), field, fieldOperator, value, numberOfDocuments);
+            }
+
+            return success;
+        }
+
+        private static bool InternalExecuteDocumentSetRule(dynamic documentSetVariable, dynamic variableValue, string comparisonOperator)
+        {
+            bool success = false;
+
+            // Any operator outside the six listed leaves success false rather than throwing.
+            switch (comparisonOperator)
+            {
+                case "=":
+                    success = ExecuteRuleForEqualTo(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    break;
+
+                case "!=":
+                    success = ExecuteRuleForNotEqualTo(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    break;
+
+                case ">":
+                    success = ExecuteRuleForGreaterThan(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    break;
+
+                case ">=":
+                    success = ExecuteRuleForGreaterThanOrEqualTo(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    break;
+
+                case "<":
+                    success = ExecuteRuleForLessThan(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    break;
+
+                case "<=":
+                    success = ExecuteRuleForLessThanOrEqualTo(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    break;
+            }
+
+            return success;
+        }
+    }
+}

@@ -1,0 +1,136 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Diagnostics.CodeAnalysis;
+using Agility.Common.Validation;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+
+using CoreModel = DalsaTix.Core.Model.Activities;
+
+
+namespace Agility.Sdk.Model.Activities
+{
+    /// <summary>
+    /// Represents a alert to be used when creating a new activity node.
+    /// </summary>
+    [DataContract(Name = "AlertActivity", Namespace = Settings.TargetNamespace)]
+    [SuppressMessage("Microsoft.Naming", "CA1704:Correct spelling in method name", Justification = "For Now no change")]
+    public class AlertActivity : IExtensibleDataObject,
+                                ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivityOfType>
+    {
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the AlertActivity class.
+        /// </summary>
+        public AlertActivity()
+        {
+            // Created here so that ConvertFromCoreModel can fill it in place.
+            this.UsableResources = new Resources.ResourceIdentityCollection();
+        }
+
+        #endregion
+        #region Properties
+
+        /// <summary>
+        /// Gets or sets the identity of job associated with the activity.
+        /// </summary>
+        [DataMember(Name = "JobIdentity", IsRequired = false, Order = 1)]
+        public Agility.Sdk.Model.Jobs.JobIdentity JobIdentity { get; set; }
+
+        /// <summary>
+        /// Gets or sets the node name.
+        /// </summary>
+        [DataMember(Name = "NodeName", IsRequired = false, Order = 2)]
+        public string NodeName { get; set; }
+
+        /// <summary>
+        /// Gets or sets the explanation of the activity.
+        /// </summary>
+        [DataMember(Name = "HelpText", IsRequired = false, Order = 3)]
+        public string HelpText { get; set; }
+
+        /// <summary>
+        /// Gets or sets the point in time by which the activity must be completed.
+        /// </summary>
+        [DataMember(Name = "DueDate", IsRequired = false, Order = 4)]
+        public DateTime DueDate{ get; set; }
+
+        /// <summary>
+        /// Gets or sets the priority of the activity.
+        /// </summary>
+        [DataMember(Name = "Priority", IsRequired = false, Order = 5)]
+        public short Priority { get; set; }
+
+        /// <summary>
+        /// Gets or sets the file associated with the activity.
+        /// </summary>
+        [DataMember(Name = "AssociatedFile", IsRequired = false, Order = 6)]
+        public string AssociatedFile { get; set; }
+
+        /// <summary>
+        /// Gets or sets the resources that can be used for the activity.
+        /// </summary>
+        [DataMember(Name = "UsableResources", IsRequired = false, Order = 7)]
+        
+        public Resources.ResourceIdentityCollection UsableResources { get; set; }
+        
+        #endregion
+        #region IExtensibleDataObject Members
+
+        /// <summary>
+        /// Gets or sets the extension data object.
+        /// </summary>
+        public ExtensionDataObject ExtensionData { get; set; }
+        #endregion
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivityOfType> Members
+
+        /// <summary>
+        /// Converts the type to a core model object.
+        /// </summary>
+        /// <returns>A core model object.</returns>
+        public DalsaTix.Core.Model.Activities.ActivityOfType ConvertToCoreModel()
+        {
+            // Builds a new core activity each time, and every scalar member is copied as it
+            // stands.
+            CoreModel.ActivityOfType  coreModelActivity = new CoreModel.ActivityOfType();
+            // JobIdentity must be set before converting, since it is dereferenced here.
+            coreModelActivity.JobIdentity = JobIdentity.ConvertToCoreModel();
+            coreModelActivity.HelpText = HelpText;
+            coreModelActivity.NodeName = NodeName;
+            coreModelActivity.Priority = Priority;
+            coreModelActivity.AssociatedFile = AssociatedFile;
+            coreModelActivity.DueDate = DueDate;
+            // The SDK collection fills the core collection in place rather than returning a new
+            // one.
+            if (this.UsableResources != null)
+            {
+                this.UsableResources.ConvertCollectionToCoreModel(coreModelActivity.UsableResources);
+            }
+            return coreModelActivity;
+        }
+
+        /// <summary>
+        /// Converts from a core model object to this type.
+        /// </summary>
+        /// <param name="coreModelObject">A core model object.</param>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivityOfType coreModelObject)
+        {
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            // JobIdentity is filled in place, so it must hold an instance before this call. Only
+            // UsableResources is created by the constructor.
+            JobIdentity.ConvertFromCoreModel(coreModelObject.JobIdentity);
+            HelpText = coreModelObject.HelpText;
+            NodeName = coreModelObject.NodeName;
+            Priority = coreModelObject.Priority;
+            AssociatedFile = coreModelObject.AssociatedFile;
+            DueDate = coreModelObject.DueDate;
+            // Fills the collection created in the constructor instead of assigning a new one.
+            this.UsableResources.ConvertFromCoreModel(coreModelObject.UsableResources);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,38 @@
+namespace Agility.Sdk.Model.Activities
+{
+    using System.Runtime.Serialization;
+    using Agility.Common.Validation;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+    using CoreModel = Server.Core.Model.Activities;
+
+    /// <summary>
+    /// The job activity summary2.
+    /// </summary>
+    [DataContract(Name = "JobActivitySummary2", Namespace = Constants.ServiceNamespace)]
+    public class JobActivitySummary2 : JobActivitySummary, IExtensibleDataObject, ICoreModelConvertible<CoreModel.JobActivitySummary>
+    {
+        /// <summary>
+        /// Default constructor.
+        /// </summary>
+        public JobActivitySummary2()
+        {
+        }
+
+        #region ICoreModelConvertible<CoreModel.JobActivitySummary> Members
+
+        /// <summary>
+        /// Create business object from core model object.
+        /// </summary>
+        /// <param name="coreModelObject">Core model object.</param>
+        public new void ConvertFromCoreModel(CoreModel.JobActivitySummary coreModelObject)
+        {
+            // There is no ConvertToCoreModel here, so the inherited one is used. This method adds
+            // only the argument check before delegating to the base.
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+
+            base.ConvertFromCoreModel(coreModelObject);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Runtime.Serialization;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using CoreModel = DalsaTix.Core.Model;
+using Agility.Sdk.Model.Resources;
+
+namespace Agility.Sdk.Model.Activities
+{
+    /// <summary>
+    /// Filter that selects job activities by resource and status. The status travels as a short and
+    /// is cast to the core ActivityStatusFilters enum.
+    /// </summary>
+    [DataContract(Name = "JobActivityUserFilter",
+                 Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class JobActivityUserFilter : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Activities.JobActivityUserFilter>
+    {
+        [DataMember(Name = "ResourceIdentity", Order = 1, IsRequired = false)]
+        public ResourceIdentity ResourceIdentity { get; set; }
+
+        [DataMember(Name = "StatusFilter", Order = 2, IsRequired = false)]
+        public Int16 StatusFilter { get; set; }
+
+        #region IExtensibleDataObject Members
+
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        #endregion
+
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Activities.JobActivityUserFilter> Members
+
+        /// <summary>
+        /// ResourceIdentity has no null check, so a filter sent without a resource throws here.
+        /// </summary>
+        public CoreModel.Activities.JobActivityUserFilter ConvertToCoreModel()
+        {
+            return new CoreModel.Activities.JobActivityUserFilter()
+            {
+               ResourceIdentity = this.ResourceIdentity.ConvertToCoreModel(),
+               StatusFilter = (CoreModel.Enumerations.ActivityStatusFilters)this.StatusFilter
+
+            };
+        }
+
+        public void ConvertFromCoreModel(CoreModel.Activities.JobActivityUserFilter coreModelObject)
+        {
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            // Fills the existing ResourceIdentity in place. Deserialization does not run
+            // constructors, so after deserialization this property is null unless the resource
+            // member was sent.
+            this.ResourceIdentity.ConvertFromCoreModel(coreModelObject.ResourceIdentity);
+            this.StatusFilter = (Int16)coreModelObject.StatusFilter;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,82 @@
+using System.Runtime.Serialization;
+using Agility.Common.Validation;
+using Agility.Sdk.Model.Categories;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+namespace Agility.Sdk.Model.BusinessEvents
+{
+   /// <summary>
+   /// Alert Definition Filter
+   /// </summary>
+   [DataContract(Name = "AlertDefinitionFilter", Namespace = SdkNamespaces.ModelNamespace)]
+   public class AlertDefinitionFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessEvents.AlertDefinitionFilter>
+   {
+      private CategoryIdentity categoryIdentity;
+
+      /// <summary>
+      /// CategoryIdentity is created in the constructor so both conversions can dereference it. The
+      /// data contract serializer does not run constructors, so an instance produced by
+      /// deserialization keeps null here if the incoming message omits the member.
+      /// </summary>
+      public AlertDefinitionFilter()
+      {
+         this.CategoryIdentity = new CategoryIdentity();
+      }
+
+      /// <summary>
+      /// Gets or sets CategoryIdentity.
+      /// </summary>
+      [DataMember]
+      public CategoryIdentity CategoryIdentity
+      {
+         get
+         {
+            return this.categoryIdentity;
+         }
+         set
+         {
+            this.categoryIdentity = value;
+         }
+      }
+
+      /// <summary>
+      /// Gets or sets SearchText.
+      /// </summary>
+      [DataMember]
+      public string SearchText { get; set; }
+
+      /// <summary>
+      /// The extension data programmability construct enables you to explicitly round trip the fields 
+      /// that are not defined on the data contract. 
+      /// </summary>
+      public ExtensionDataObject ExtensionData { get; set; }
+
+      /// <summary>
+      /// Converts the contract type to an object model type
+      /// </summary>
+      /// <returns>The alert definition filter in the core model representation</returns>
+      public Server.Core.Model.BusinessEvents.AlertDefinitionFilter ConvertToCoreModel()
+      {
+         // This throws a NullReferenceException if CategoryIdentity was set to null, either
+         // directly or by deserializing a message that lacks the member.
+         return new Server.Core.Model.BusinessEvents.AlertDefinitionFilter
+         {
+            CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel(),
+            SearchText = this.SearchText
+         };
+      }
+
+      /// <summary>
+      /// Converts a core model type to a contract type
+      /// </summary>
+      /// <param name="coreModelObject">The core model representation of the alert defnition filter object</param>
+      public void ConvertFromCoreModel(Server.Core.Model.BusinessEvents.AlertDefinitionFilter coreModelObject)
+      {
+         ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+         // The existing CategoryIdentity instance is updated in place rather than replaced, so any
+         // code holding a reference to it sees the new values. It must be non-null at this point.
+         this.CategoryIdentity.ConvertFromCoreModel(coreModelObject.CategoryIdentity);
+         this.SearchText = coreModelObject.SearchText;
+      }
+   }
+}

@@ -1,0 +1,13 @@
+using Core = DalsaTix.Core.Model;
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.BusinessRules
+{
+    /// <summary>
+    /// Represents a Collection of BusinessRuleSummary
+    /// </summary>
+    [CollectionDataContract(Name = "BusinessRuleSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class BusinessRuleSummaryCollection : BaseCollection<BusinessRuleSummary, Core.BusinessRules.BusinessRuleSummary>
+    {
+    }
+}

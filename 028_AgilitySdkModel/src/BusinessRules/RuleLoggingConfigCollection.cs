@@ -1,0 +1,13 @@
+using Core = DalsaTix.Core.Model;
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.BusinessRules
+{
+    /// <summary>
+    /// Represents the Collection of RuleLoggingConfig for a particular tenant
+    /// </summary>
+    [CollectionDataContract(Name = "RuleLoggingConfigCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RuleLoggingConfigCollection : BaseCollection<RuleLoggingConfig, Core.BusinessRules.RuleLoggingConfig>
+    {
+    }
+}

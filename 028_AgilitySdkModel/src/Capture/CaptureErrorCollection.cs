@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Capture
+{
+  /// <summary>
+  /// Represents a collection of capture errors
+  /// </summary>
+  [CollectionDataContract(Name = "CaptureErrorCollection", Namespace = Constants.Namespace)]
+  public class CaptureErrorCollection : BaseCollection<CaptureError, Server.Core.Model.Capture.CaptureError>
+  {
+    #region Constructors
+    /// <summary>
+    /// Initializes a new instance of the <see cref="CaptureErrorCollection" /> class.
+    /// </summary>
+    public CaptureErrorCollection() : base()
+    {
+    }
+    #endregion
+  }
+}

@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+using CoreModel = DalsaTix.Core.Model;
+using Agility.Sdk.Model.Concurrency;
+
+namespace Agility.Sdk.Model.Capture
+{
+    /// <summary>
+    /// Represents a collection of CaptureProjectSetting
+    /// </summary>
+    [CollectionDataContract(Name = "CaptureProjectSettingCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class CaptureProjectSettingCollection : BaseCollection<CaptureProjectSetting, CoreModel.Capture.CaptureProjectSetting>
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Capture
+{
+    /// <summary>
+    /// Representa the wrapper around a collection of ClassificationResult
+    /// </summary>
+    [CollectionDataContract(
+        Name = "ClassificationResultCollection", 
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]  
+    public class ClassificationResultCollection :
+        BaseCollection<ClassificationResult, Server.Core.Model.Capture.ClassificationResult>
+    {
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.Serialization;
+using Agility.Common.Validation;
+using Agility.Sdk.Model.Processes;
+
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+namespace Agility.Sdk.Model.Capture
+{
+    /// <summary>
+    /// <para>This class is used to capture the document group association 
+    /// between processes and document types.</para>
+    /// </summary>
+    [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification="Required")]
+    [DataContract(Name = "DocumentGroupProcessAssociation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentGroupProcessAssociation : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentGroupProcessAssociation>
+    {
+        /// <summary>
+        /// Instantiates a new object with default values.
+        /// </summary>
+        public DocumentGroupProcessAssociation()
+        {
+            // All three members start non-null, and both conversion methods below depend on
+            // Process and DocumentType being set.
+            this.Process = new ProcessIdentity();
+            this.DocumentType = new DocumentTypeIdentity();
+            this.AssociationInfo = String.Empty;
+        }
+
+        /// <summary>
+        /// The associated document group process.
+        /// </summary>
+        [DataMember(Name = "Process",
+                   Order = 0,
+                   IsRequired = false)]
+        public ProcessIdentity Process { get; set; }
+        
+        /// <summary>
+        /// The associated document group document type.
+        /// </summary>
+        [DataMember(Name = "DocumentType",
+                   Order = 1,
+                   IsRequired = false)]
+        public DocumentTypeIdentity DocumentType { get; set; }
+        
+        /// <summary>
+        /// The document group process association info.
+        /// </summary>
+        [DataMember(Name = "AssociationInfo",
+                   Order = 2,
+                   IsRequired = false)]
+        public String AssociationInfo { get; set; }
+
+        /// <summary>
+        /// Permits optional extra state information for serialization of future updated
+        /// versions of this object. 
+        /// </summary>
+        /// <remarks>
+        /// Per .NET documentation, Implementers of this interface can choose to store additional data during serialization with this field.
+        /// See http://msdn.microsoft.com/en-us/library/system.runtime.serialization.iextensibledataobject.aspx for details.
+        /// </remarks>
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
+
+        #region Public methods
+
+        /// <summary>
+        /// Converts the SDK model object into the corresponding core model object.
+        /// </summary>
+        /// <returns>A core Capture engine document group process association object.</returns>
+        public DalsaTix.Core.Model.Capture.DocumentGroupProcessAssociation ConvertToCoreModel()
+        {
+            // This throws if Process or DocumentType is null, because no null guards are applied.
+            DalsaTix.Core.Model.Capture.DocumentGroupProcessAssociation coreResult = new DalsaTix.Core.Model.Capture.DocumentGroupProcessAssociation()
+            {
+                Process = this.Process.ConvertToCoreModel(),
+                DocumentType = this.DocumentType.ConvertToCoreModel(),
+                AssociationInfo = this.AssociationInfo
+            };
+
+            return coreResult;
+        }
+
+        /// <summary>
+        /// Converts the core model object into its corresponding SDK model object.
+        /// </summary>
+        /// <param name="coreModelObject">A core Capture engine document group process association object.</param>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentGroupProcessAssociation coreModelObject)
+        {
+            // A null argument is rejected before any member changes.
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+
+            // Null core members are passed straight to the nested converters, so their null
+            // handling decides the outcome. This object's own Process and DocumentType must not be
+            // null.
+            this.Process.ConvertFromCoreModel(coreModelObject.Process);
+            this.DocumentType.ConvertFromCoreModel(coreModelObject.DocumentType);
+            // A null core AssociationInfo replaces the empty-string default.
+            this.AssociationInfo = coreModelObject.AssociationInfo;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Capture
+{
+    /// <summary>
+    /// Wrapper around a collection of DocumentIdentity2
+    /// </summary>
+    [CollectionDataContract(
+        Name = "DocumentIdentity2Collection",
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentIdentity2Collection : BaseCollection<DocumentIdentity2, Server.Core.Model.Capture.DocumentIdentity>
+    {       
+    }
+}

@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+using Agility.Sdk.Model.Capture;
+using Agility.Sdk.Model.Custom.ConverterExtensions.Server;
+using DalsaTix.Core.Model.Collections;
+using CoreInterface = DalsaTix.Core.Model.Capture;
+
+namespace Agility.Sdk.Model.Capture
+{
+    /// <summary>
+    /// Typed collection of DocumentTypeSummary2, paired with the core DocumentTypeSummary2 type for
+    /// conversion.
+    /// </summary>
+    [CollectionDataContract(Name = "DocumentTypeSummary2Collection", Namespace = Namespaces.SdkObjectNamespace)]
+    public class DocumentTypeSummary2Collection : BaseCollection<DocumentTypeSummary2, Server.Core.Model.Capture.DocumentTypeSummary2>
+    {
+        public DocumentTypeSummary2Collection()
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+using Agility.Sdk.Model.Capture;
+using DalsaTix.Core.Model.Collections;
+using CoreApi = DalsaTix.Core.Model.Capture.Api;
+using CoreInterface = DalsaTix.Core.Model.Capture;
+
+namespace Agility.Sdk.Model.Capture
+{
+    /// <summary>
+    /// Typed collection of FieldRegularExpression, paired with the core FieldRegularExpression type
+    /// for conversion.
+    /// </summary>
+    [CollectionDataContract(Name = "FieldRegularExpressionCollection", Namespace = Namespaces.SdkObjectNamespace)]
+    public class FieldRegularExpressionCollection : BaseCollection<FieldRegularExpression, Server.Core.Model.Capture.FieldRegularExpression>
+    {
+        public FieldRegularExpressionCollection()
+        {
+        }
+    }
+}

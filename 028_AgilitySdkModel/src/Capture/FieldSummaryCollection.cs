@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+using Agility.Sdk.Model.Capture;
+using DalsaTix.Core.Model.Collections;
+using CoreApi = DalsaTix.Core.Model.Capture.Api;
+
+namespace Agility.Sdk.Model.Capture
+{
+    /// <summary>
+    /// Typed collection of FieldSummary, paired with the core FieldSummary type for conversion.
+    /// </summary>
+    [CollectionDataContract(Name = "FieldSummaryCollection", Namespace = Namespaces.SdkObjectNamespace)]
+    public class FieldSummaryCollection : BaseCollection<FieldSummary, Server.Core.Model.Capture.FieldSummary>
+    {
+        public FieldSummaryCollection()
+        {
+        }
+    }
+}

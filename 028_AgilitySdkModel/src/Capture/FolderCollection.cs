@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+using Agility.Sdk.Model.Capture;
+using DalsaTix.Core.Model.Collections;
+
+namespace Agility.Sdk.Model.Capture
+{
+    /// <summary>
+    /// Folders pair with the core RuntimeFieldContainer type, not a core type named Folder.
+    /// </summary>
+    [CollectionDataContract(Name = "FolderCollection", Namespace = Namespaces.SdkObjectNamespace)]
+    public class FolderCollection : BaseCollection<Folder, Server.Core.Model.Capture.RuntimeFieldContainer>
+    {
+        public FolderCollection()
+        { 
+        }
+    }
+}

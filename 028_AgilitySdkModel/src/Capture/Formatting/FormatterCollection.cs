@@ -1,0 +1,18 @@
+namespace Agility.Sdk.Model.Capture.Formatting
+{
+    using DalsaTix.Core.Model.Capture.Formatting;
+    using System.Runtime.Serialization;
+    using System.ServiceModel;
+
+    /// <summary>
+    /// Contains a list of <see cref="Formatter"/> objects.
+    /// 
+    /// <para>
+    /// Agility UI Designer: Resource tree: Formatter -> New Formatter -> Formatter Dropdown.
+    /// </para>
+    /// </summary>
+    [CollectionDataContract(Namespace = Namespaces.ServiceNamespace)]
+    public class FormatterCollection : BaseCollection<Formatter, DalsaTix.Core.Model.Capture.Formatting.Formatter>
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Agility.Sdk.Model.Capture.Formatting
+{
+    using System.Runtime.Serialization;
+    using System.ServiceModel;
+
+    /// <summary>
+    /// Represents a list of <see cref="FormatterIdentity"/> objects.
+    /// </summary>
+    [CollectionDataContract(Namespace = Namespaces.ServiceNamespace)]
+    public class FormatterIdentityCollection : BaseCollection<Sdk.Model.Capture.Formatting.FormatterIdentity, DalsaTix.Core.Model.Capture.Formatting.FormatterIdentity>
+    {
+    }
+    
+}

@@ -1,0 +1,25 @@
+using System.Runtime.Serialization;
+using Agility.Sdk.Model.Capture;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using Agility.Sdk.Model.Workflow.SystemActivities;
+using DalsaTix.Core.Model.Package;
+using CommonServer = DalsaTix.Core.Model.Common;
+using ServerPackage = DalsaTix.Core.Model.PackageManagement;
+
+
+
+namespace Agility.Sdk.Model.Capture.Rejection
+{
+  /// <summary>
+  /// The wire name and namespace are fixed here, so renaming the class leaves the contract
+  /// unchanged for clients.
+  /// </summary>
+  [CollectionDataContract(Name = "RejectionReasonCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
+  public class RejectionReasonCollection : BaseCollection<RejectionReason, Server.Core.Model.Capture.Rejection.RejectionReason>
+  {
+    public RejectionReasonCollection()
+      : base()
+    {
+    }
+  }
+}

@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+namespace Agility.Sdk.Model.Capture
+{
+  /// <summary>
+  /// The wire name and namespace are fixed here, so renaming the class leaves the contract
+  /// unchanged.
+  /// </summary>
+  [CollectionDataContract(Name = "WordCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
+  public class WordCollection : BaseCollection<Word, Server.Core.Model.Capture.Word>
+  {
+    public WordCollection()
+      : base()
+    {
+    }
+  }
+}

@@ -1,0 +1,44 @@
+using System.Runtime.Serialization;
+using CoreCaptureSolutions = DalsaTix.Core.Model.CaptureSolutions;
+using Agility.Common.Validation;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+namespace Agility.Sdk.Model.CaptureSolutions
+{
+  /// <summary>
+  /// The various custom delete options for when deleting a form.
+  /// </summary>
+  [DataContract(Name = "DeleteFormOptions", Namespace = Constants.XmlNamespace)]
+  public class DeleteFormOptions : DeleteArtefactOptions
+  {
+    /// <summary>
+    /// Default constructor.
+    /// </summary>
+    public DeleteFormOptions()
+    {
+    }
+
+    /// <summary>
+    /// Converts the object to a core model equivalent.
+    /// </summary>
+    /// <returns>The core model object.</returns>
+    public new CoreCaptureSolutions.DeleteArtefactOptions ConvertToCoreModel()
+    {
+      // This hides the base method rather than overriding it, so a call through a
+      // DeleteArtefactOptions reference reaches the base version. The result is the same.
+      return base.ConvertToCoreModel();
+    }
+
+    /// <summary>
+    /// Converts the object from a core model counterpart.
+    /// </summary>
+    /// <param name="coreModelObject">The core model counterpart object.</param>
+    public new void ConvertFromCoreModel(CoreCaptureSolutions.DeleteArtefactOptions coreModelObject)
+    {
+      // The check runs before the base method checks again, so a null argument is rejected before
+      // any state changes.
+      ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+      base.ConvertFromCoreModel(coreModelObject);
+    }
+  }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Dashboards
+{
+    /// <summary>
+    /// The SDK LayoutColumnCollection class
+    /// </summary>
+    [CollectionDataContract(Namespace = Constants.SdkNamespace)]
+    public class LayoutColumnCollection : BaseCollection<LayoutColumn,DalsaTix.Core.Model.Dashboards.LayoutColumn>
+    {
+    }
+
+}

@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Dashboards
+{
+    /// <summary>
+    /// SDK LayoutTemplateCollection class.
+    /// </summary>
+    [CollectionDataContract(Namespace = Constants.SdkNamespace)]
+    public class LayoutTemplateCollection : BaseCollection<LayoutTemplate, DalsaTix.Core.Model.Dashboards.LayoutTemplate>
+    {
+    }
+}

@@ -1,0 +1,57 @@
+using Agility.Common.Validation;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using Core = DalsaTix.Core.Model;
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Document
+{
+    /// <summary>
+    /// The CreateDocumentResult class describes certain return values after successfully
+    /// passing control to a local processing unit (NTS/JPP).
+    /// </summary>
+    [DataContract(Name = "CreateDocumentResult", Namespace = Namespaces.ServiceModelNamespace)]
+    public class CreateDocumentResult : IExtensibleDataObject, ICoreModelConvertible<Core.Document.CreateDocumentResult>
+    {
+        /// <summary>
+        /// Order fixes the serialized sequence: HtmlOutput first, then DocumentId.
+        /// </summary>
+        [DataMember(Name = "HtmlOutput", Order = 1, IsRequired = false)]
+        public string HtmlOutput { get; set; }
+
+        [DataMember(Name = "DocumentId", Order = 2, IsRequired = false)]
+        public string DocumentId { get; set; }
+
+        /// <summary>
+        /// Keeps members this contract doesn't know, so they survive a round trip.
+        /// </summary>
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        #region ICoreModelConvertible Members
+
+        /// <summary>
+        /// There is no argument check here. A new core object is always returned, with both values
+        /// copied as they are.
+        /// </summary>
+        public Core.Document.CreateDocumentResult ConvertToCoreModel()
+        {
+            Core.Document.CreateDocumentResult obj = new Core.Document.CreateDocumentResult();
+
+            obj.DocumentId = this.DocumentId;
+            obj.HtmlOutput = this.HtmlOutput;
+
+            return obj;
+        }
+
+        public void ConvertFromCoreModel(Core.Document.CreateDocumentResult coreModelObject)
+        {
+            // Unlike ConvertToCoreModel, this direction checks its input before copying.
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+
+            this.DocumentId = coreModelObject.DocumentId;
+            this.HtmlOutput = coreModelObject.HtmlOutput;
+
+        }
+
+        #endregion
+    }
+} // End of namespace

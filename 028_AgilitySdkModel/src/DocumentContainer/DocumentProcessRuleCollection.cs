@@ -1,0 +1,24 @@
+namespace Agility.Sdk.Model.DocumentContainer
+{
+    using System.Runtime.Serialization;
+    using Core = Server.Core.Model.DocumentContainer;
+
+    /// <summary>
+    /// A collection of DocumentProcessRule objects.
+    /// </summary>
+    [CollectionDataContract(Name = "DocumentProcessRuleCollection", Namespace = GlobalConstants.SdkNamespace)]
+    public class DocumentProcessRuleCollection : BaseCollection<DocumentProcessRule, Core.DocumentProcessRule>
+	{
+
+		#region Constructor
+
+		/// <summary>
+        /// Initializes the DocumentProcessRule collection object.
+		/// </summary>
+		public DocumentProcessRuleCollection()
+		{
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,16 @@
+using System.Xml.Serialization;
+using System.Runtime.Serialization;
+using Core = DalsaTix.Core.Model.DotNet;
+
+namespace Agility.Sdk.Model.DotNet
+{
+    /// <summary>
+    /// Collection contract, so members serialize as a list under this name.
+    /// </summary>
+    [CollectionDataContract(Name = "MemberCollection", Namespace = Namespaces.ServiceModelNamespace)]
+   
+    public class MemberCollection : BaseCollection<Member, Core.Member>
+    {
+        public MemberCollection() { }
+    }
+}

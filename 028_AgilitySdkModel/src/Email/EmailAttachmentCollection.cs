@@ -1,0 +1,16 @@
+namespace Agility.Sdk.Model.Email
+{
+    using System.Runtime.Serialization;
+
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+    using Core = DalsaTix.Core.Model.Email;
+
+    /// <summary>
+    /// Collection of <see cref="EmailAttachment"/> objects.
+    /// </summary>
+    [CollectionDataContract(Namespace = Constants.SdkNamespace, Name = "EmailAttachmentCollection")]
+    public class EmailAttachmentCollection : BaseCollection<EmailAttachment, Core::EmailAttachment>
+    {
+    }
+}

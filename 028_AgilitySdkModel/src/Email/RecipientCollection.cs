@@ -1,0 +1,18 @@
+namespace Agility.Sdk.Model.Email
+{
+    using System;
+    using System.Runtime.Serialization;
+
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+    using Core = DalsaTix.Core.Model.Email;
+
+    /// <summary> 
+    /// Collection of <see cref="Recipient"/> objects.
+    /// </summary>
+    [Serializable]
+    [CollectionDataContract(Namespace = Constants.SdkNamespace, Name = "RecipientCollection")]
+    public class RecipientCollection : BaseCollection<Recipient, Core::Recipient>
+    {
+    }
+}

@@ -1,0 +1,98 @@
+namespace Agility.Sdk.Model.Entities
+{
+    using Agility.Common.Validation;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+    using DalsaTix.Core.Model.AgilityConstant.Constants;
+    using DalsaTix.Core.Model.Entities;
+    using Agility.TimedBlocks;
+    using System.ComponentModel.DataAnnotations;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Identity definition for the  EntityDefinition.
+    /// </summary>
+    [DataContract(Name = DataContractConstants.EntityDefinitionIdentity, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    public class EntityDefinitionIdentity : IExtensibleDataObject, ICoreModelConvertible<SPPEntityDefinitionIdentity>
+    {
+        /// <summary>
+        /// The instance of ExtensionDataObject.
+        /// </summary>
+        private ExtensionDataObject extensionDataObjectvalue;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="EntityDefinitionIdentity" /> class.
+        /// </summary>
+        public EntityDefinitionIdentity()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="EntityDefinitionIdentity" /> class.
+        /// </summary>
+        /// <param name="entityDefinitionIdentity">The instance of SDK Model EntityDefinitionIdentity from which the 
+        /// SDK Model EntityDefinitionIdentity is to be initialized.</param>
+        public EntityDefinitionIdentity(EntityDefinitionIdentity entityDefinitionIdentity)
+        {
+            // The source is checked before it is read.
+            ArgumentValidator.ValidateForNotNull("entityDefinitionIdentity", entityDefinitionIdentity);
+
+            // Only the id is copied. Name stays null on the new instance whatever the source held.
+            this.EntityDefinitionId = entityDefinitionIdentity.EntityDefinitionId;
+        }
+
+        /// <summary>
+        /// Gets or sets the entity definition id
+        /// </summary>
+        /// <value>The entity definition id identifier.</value>
+        [DataMember(Name = DataContractConstants.EntityDefinitionId, Order = 1, IsRequired = false)]
+        [Identity]
+        public string EntityDefinitionId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the entity definition name.
+        /// </summary>
+        /// <value>The name.</value>
+        [DataMember(Name = DataContractConstants.Name, Order = 2, IsRequired = false)]
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the ExtensionData.
+        /// </summary>
+        /// <value>The instance of ExtensionDataObject.</value>
+        public ExtensionDataObject ExtensionData
+        {
+            get { return this.extensionDataObjectvalue; }
+            set { this.extensionDataObjectvalue = value; }
+        }
+
+        /// <summary>
+        /// Converts to core model.
+        /// </summary>
+        /// <returns>SPPEntityDefinitionIdentity.</returns>
+        public SPPEntityDefinitionIdentity ConvertToCoreModel()
+        {
+            // A new core object is built on every call, so later changes to this instance do not
+            // reach it.
+            SPPEntityDefinitionIdentity sppEntityDefinitionIdentity = new SPPEntityDefinitionIdentity();
+            // The SDK EntityDefinitionId corresponds to the core ID. The member names differ
+            // between the two models.
+            sppEntityDefinitionIdentity.ID = this.EntityDefinitionId;
+            sppEntityDefinitionIdentity.Name = this.Name;
+            return sppEntityDefinitionIdentity;
+        }
+
+        /// <summary>
+        /// Converts from core model.
+        /// </summary>
+        /// <param name="coreModelObject">The core model object.</param>
+        public void ConvertFromCoreModel(SPPEntityDefinitionIdentity coreModelObject)
+        {
+            // The argument is checked before any member is read.
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+
+            // Values are copied as they stand, so a null core ID or Name replaces the current one.
+            this.EntityDefinitionId = coreModelObject.ID;
+            this.Name = coreModelObject.Name;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Agility.Sdk.Model.Entities
+{
+    using Agility.Common.Validation;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+    using DalsaTix.Core.Model.AgilityConstant.Constants;
+    using DalsaTix.Core.Model.Entities;
+    using Agility.TimedBlocks;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Defines an SDK Model FieldConstraint collection type.
+    /// </summary>
+    [CollectionDataContract(Name = DataContractConstants.FieldConstraintCollection, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    public class FieldConstraintCollection : BaseCollection<FieldConstraint, FieldConstraintEntity>
+    {
+    }
+}

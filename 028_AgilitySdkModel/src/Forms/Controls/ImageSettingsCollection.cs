@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+using KCoreModel = DalsaTix.Core.Model;
+
+namespace Agility.Sdk.Model.Forms.Controls
+{
+    /// <summary>
+    /// Ienumerable collection class to maintain image settings
+    /// </summary>
+    [CollectionDataContract(Name = "ImageSettingsCollection", Namespace = Constants.SdkXmlNamespace)]
+    public class ImageSettingsCollection : BaseCollection<Model.Forms.Controls.ImageSettings, KCoreModel.Forms.Controls.ImageSettings>
+    {
+    }
+}

@@ -1,0 +1,70 @@
+using Agility.Common.Validation;
+using Agility.Sdk.Model.Forms.Controls;
+using DalsaTix.Core.Model.Enumerations;
+using System.Runtime.Serialization;
+using Sdk = Agility.Sdk.Model.Forms.Controls;
+using SdkCore = DalsaTix.Core.Model.Forms.Controls;
+namespace Agility.Sdk.Model.Forms.Controls.MobileControls.MobileCaptureControls
+{
+	/// <summary>
+	/// <para>
+	/// TouchMobileCapture Control</para>
+	/// </summary>
+	[DataContract(Name = "TouchMobileCaptureControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	public class TouchMobileCaptureControl : MobileCaptureControl
+	{
+		#region TouchMobileCaptureControl Constructors
+		/// <summary>
+		/// Creates a TouchMobileCaptureControl object
+		/// </summary>
+		public TouchMobileCaptureControl()
+		{
+			// The type code is set after the base constructor has run, so it replaces the code set
+			// by MobileCaptureControl.
+			ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlTypes.TouchMobileCaptureControl;
+		}
+		/// <summary>
+		/// Creates a TouchMobileCaptureControl object
+		/// </summary>
+		public TouchMobileCaptureControl(FormIdentity formIdentity)
+			: base(formIdentity)
+		{
+			ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlTypes.TouchMobileCaptureControl;
+		}
+		#endregion
+
+		#region TouchMobileCaptureControl ICoreModelConvertible<TouchMobileCaptureControl> Members
+		/// <summary>
+		/// Converts the Sdk Model to a Core Model.
+		/// </summary>
+		/// <returns>Core Model.</returns>
+		public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+		{
+			DalsaTix.Core.Model.Forms.Controls.MobileControls.MobileCaptureControls.TouchMobileCaptureControl coreModel = new DalsaTix.Core.Model.Forms.Controls.MobileControls.MobileCaptureControls.TouchMobileCaptureControl(FormIdentity.ConvertToCoreModel());
+			// The overload's return value is ignored, so it must fill the core object in place.
+			ConvertToCoreModel(coreModel);
+			return coreModel;
+		}
+		/// <summary>
+		/// Converts from Core Model to Sdk model.
+		/// </summary>
+		/// <param name="coreModelObject">The Core Model to convert to an Sdk Model.</param>
+		public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
+		{
+			// Null is rejected here, before the base conversion reads the object.
+			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			base.ConvertFromCoreModel(coreModelObject);
+		}
+		#endregion
+		#region TouchMobileCaptureControl Public Methods
+		/// <summary>
+		/// Create events if form control supports events.
+		/// </summary>
+		public override void CreateEvents()
+		{
+			// No touch-specific events are added; the control gets only the base set.
+			base.CreateEvents();
+		}
+		#endregion
+	}
+}

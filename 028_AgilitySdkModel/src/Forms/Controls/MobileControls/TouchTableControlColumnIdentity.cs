@@ -1,0 +1,90 @@
+using System.Linq;
+using System.Runtime.Serialization;
+using DalsaTix.Core.Enterprise.Common.Extensions;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Enterprise.Common.Extensions;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using DalsaTix.Core.Common;
+using Agility.Common.Validation;
+
+namespace Agility.Sdk.Model.Forms.Controls.MobileControls
+{
+    /// <summary>
+    /// The mobile table control column identity
+    /// </summary>
+    [DataContract(Name = "TouchTableControlColumnIdentity", Namespace = Constants.ServicesNamespace)]
+    public class TouchTableControlColumnIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity>
+    {
+        #region properties
+
+        /// <summary>
+        /// The extension data object value.
+        /// </summary>
+        private ExtensionDataObject extensionDataObjectvalue;
+
+        /// <summary>
+        /// Gets or sets the id.
+        /// </summary>
+        /// <value>The id.</value>
+        [DataMember]
+        public string Id { get; set; }
+
+        #endregion
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="TouchTableControlColumnIdentity"/> class.
+        /// </summary>
+        public TouchTableControlColumnIdentity()
+        {
+            // Every new instance gets a fresh generated id, so deserialized or converted instances
+            // overwrite it afterwards.
+            Id = DalsaTix.Core.Model.Enterprise.Common.Extensions.GuidGenerator.GenerateGuid();
+        }
+
+        #region IExtensibleDataObject Members
+
+        /// <summary>
+        /// Gets or sets the extension object data
+        /// </summary>
+        /// <value>The extension data.</value>
+        public ExtensionDataObject ExtensionData
+        {
+            get
+            {
+                // Holds members not known to this contract so they survive a round trip through an
+                // older or newer client.
+                return extensionDataObjectvalue;
+            }
+
+            set
+            {
+                extensionDataObjectvalue = value;
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Converts to core models.
+        /// </summary>
+        /// <returns>TouchTableControlColumnIdentity.</returns>
+        public Server.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity ConvertToCoreModel()
+        {
+            var columnIdentity = new Server.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity();
+            // Only the id is carried across; the core object's own constructor defaults apply to
+            // everything else.
+            columnIdentity.Id = Id;
+            return columnIdentity;
+        }
+
+        /// <summary>
+        /// Converts from core model.
+        /// </summary>
+        /// <param name="coreModelObject">The core model object.</param>
+        public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity coreModelObject)
+        {
+            // A null core object is rejected before the id is read.
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Id = coreModelObject.Id;
+        }
+    }
+}

@@ -1,0 +1,123 @@
+namespace Agility.Sdk.Model.Forms.Events
+{
+    #region Using Directives
+
+    using System;
+    using System.Runtime.Serialization;
+    using Agility.Common.Exceptions;
+    using Agility.Common.FunctoidMap;
+    using Agility.Common.Validation;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+    using Server.Core.Model.Forms.Events;
+    using DalsaTix.Integration.Common.Utilities.Json;
+    using Agility.Sdk.Model.Capture;
+    using Agility.Sdk.Model.Jobs;
+    using Agility.Sdk.Model.Activities;
+    using Galtarix.CEBPM.ThinClient.DocumentServices;
+    #endregion Using Directives
+
+    // Outputs in this payload can carry the job, capture, validation, batch-edit, document and
+    // folder types listed below; each one must be declared as a known type or serialization fails.
+    [DataContract(Name = "EventOutputData", Namespace = Constants.TnsSdkUri)]
+    [KnownType(typeof(DBNull))]
+    #region Known Types
+    [KnownType(typeof(JobActivitySummaryCollection))]
+    [KnownType(typeof(JobActivitySummary2Collection))]
+    [KnownType(typeof(JobProperties))]
+    [KnownType(typeof(CaptureInitializationData))]
+    [KnownType(typeof(ScanCNJInitializationData))]
+    [KnownType(typeof(CaptureActivityInitializationData))]
+    [KnownType(typeof(ValidationDataContainer))]
+    [KnownType(typeof(BatchEditResults))]
+    [KnownType(typeof(Document))]
+    [KnownType(typeof(Folder))]
+    #endregion Known Types
+    public class EventOutputData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Events.EventOutputData>
+    {
+        #region Fields
+
+        /// <summary>
+        /// Holds members the serializer did not recognize, so a round trip keeps them.
+        /// </summary>
+        private ExtensionDataObject extensionDataObjectvalue;
+
+        private EventOutputCollection eventOutputs;
+        
+        #endregion Fields
+
+        #region Constructors and Destructors
+
+        public EventOutputData()
+        {
+            // Starts with an empty collection so conversion can use it without a null check; a
+            // deserialized null in its place would make conversion throw.
+            EventOutputs = new EventOutputCollection();
+        }
+
+        #endregion Constructors and Destructors
+
+        #region Public Properties
+
+        public ExtensionDataObject ExtensionData
+        {
+            get
+            {
+                return this.extensionDataObjectvalue;
+            }
+
+            set
+            {
+                this.extensionDataObjectvalue = value;
+            }
+        }
+
+        [DataMember(Name = "EventOutputs", Order = 1, IsRequired = false)]
+        public EventOutputCollection EventOutputs
+        {
+            get
+            {
+                return eventOutputs;
+            }
+            set
+            {
+                // A reference check only; assigning null is allowed here.
+                if (eventOutputs != value)
+                {
+                    eventOutputs = value;
+                }
+            }
+        }
+        #endregion Public Properties
+
+        #region Methods
+
+        /// <summary>
+        ///     Convert this API model into the API object.
+        /// </summary>
+        public Server.Core.Model.Forms.Events.EventOutputData ConvertToCoreModel()
+        {
+            var coreModel = new Server.Core.Model.Forms.Events.EventOutputData();
+            // Appends to the core model's own collection and does not assign a new one.
+            foreach (Server.Core.Model.Forms.Events.EventOutput eventOutput in this.EventOutputs.ConvertToCoreModel())
+            {
+                coreModel.EventOutputs.Add(eventOutput);
+            }
+
+            return coreModel;
+        }
+
+        /// <summary>
+        ///     Convert this API model from the API object.
+        /// </summary>
+        public void ConvertFromCoreModel(Server.Core.Model.Forms.Events.EventOutputData coreModelObject)
+        {
+            // Validation
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            // Loads into the existing collection in place and does not replace it.
+            EventOutputs.ConvertFromCoreModel(coreModelObject.EventOutputs);
+        }
+
+        #endregion Methods
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Forms;
+namespace Agility.Sdk.Model.Forms {
+	/// <summary>
+	/// WCF collection of SDK form columns, each convertible to its server core column.
+	/// </summary>
+	[CollectionDataContract(Name = "FormColumnCollection", Namespace = ModelConstants.SdkModelNamespace)]
+	public class FormColumnCollection : BaseCollection<FormColumn, DalsaTix.Core.Model.Forms.FormColumn> {		
+		
+		#region Constructor(s)
+		
+		public FormColumnCollection () : base () {}
+		
+		#endregion
+	}
+}

@@ -1,0 +1,140 @@
+using System.Runtime.Serialization;
+using System.ComponentModel;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using Agility.Common.Validation;
+using Agility.Sdk.Model;
+
+
+namespace Agility.Sdk.Model.Integration.CCM
+{
+    /// <summary>
+    /// Represents a grouping of documents in CCM, similar to a Document Package in TaldeRo.
+    /// </summary>
+    [DataContract(Name = "CCMPack", Namespace = SDKConstants.sdkNamespace)]
+    public class CCMDocumentPack :
+        ICoreModelConvertible<DalsaTix.Core.Model.Integration.CCM.CCMDocumentPack>
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Initializes a new instance of the CCMDocumentPack class.
+        /// </summary>
+        public CCMDocumentPack()
+        {
+            // Both members start null, so Identity and DocumentTemplates must be assigned before
+            // either conversion method is called, because each method dereferences them.
+            this.DocumentTemplates = null;
+            this.Identity = null;
+        }
+
+        #endregion
+
+        #region INotifyPropertyChanged members
+
+        /// <summary>
+        /// Notifies when a property has changed within the object.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        #endregion
+
+
+        #region Properties
+
+        /// <summary>
+        /// Members of this class travel under the contract name CCMPack, so renaming the class does
+        /// not change what clients see.
+        /// </summary>
+        private CCMDocumentPackTemplateIdentity identity;
+
+        /// <summary>
+        /// The identity of the pack (id and name).
+        /// </summary>
+        [DataMember(Name = "Identity", Order = 1, IsRequired = false)]
+        public CCMDocumentPackTemplateIdentity Identity
+        {
+            get
+            {
+                return this.identity;
+            }
+
+            set
+            {
+                this.identity = value;
+                this.OnPropertyChanged("Identity");
+            }
+        }
+
+        private CCMDocumentTemplateIdentityCollection documentTemplates;
+
+        /// <summary>
+        /// A collection of document identities.
+        /// </summary>
+        [DataMember(Name = "DocumentTemplates", Order = 2, IsRequired = false)]
+        public CCMDocumentTemplateIdentityCollection DocumentTemplates
+        {
+            get
+            {
+                return this.documentTemplates;
+            }
+
+            set
+            {
+                this.documentTemplates = value;
+                this.OnPropertyChanged("DocumentTemplates");
+            }
+        }
+        #endregion Properties
+
+        #region ICoreModelConvertible methods
+
+        public Server.Core.Model.Integration.CCM.CCMDocumentPack ConvertToCoreModel()
+        {
+            var pack = new Server.Core.Model.Integration.CCM.CCMDocumentPack();
+            pack.Identity = this.Identity.ConvertToCoreModel();
+
+            // Template identities are converted and appended in enumeration order, which keeps the
+            // SDK order in the core pack.
+            foreach (var template in this.DocumentTemplates)
+            {
+                var coreIdentity = new Server.Core.Model.Integration.CCM.CCMDocumentTemplateIdentity();
+                coreIdentity = template.ConvertToCoreModel();
+
+                pack.DocumentTemplates.Add(coreIdentity);
+            }
+
+            return pack;
+        }
+
+        public void ConvertFromCoreModel(Server.Core.Model.Integration.CCM.CCMDocumentPack coreModelObject)
+        {
+            // coreModelObject must not be null.
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            // Identity and DocumentTemplates are filled in place from the core object. Their
+            // setters are not called, so no PropertyChanged is raised for either.
+            this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
+            this.DocumentTemplates.ConvertFromCoreModel(coreModelObject.DocumentTemplates);
+        }
+        #endregion ICoreModelConvertible methods
+        #region Protected methods
+
+        /// <summary>
+        /// Raises the PropertyChanged event for the given property.
+        /// </summary>
+        /// <param name="propertyName"> PropertyName</param>
+        protected void OnPropertyChanged(string propertyName)
+        {
+            // The local copy means an unsubscribe on another thread between the check and the call
+            // cannot null the delegate.
+            PropertyChangedEventHandler handler = this.PropertyChanged;
+
+            if (null != handler)
+            {
+                PropertyChangedEventArgs eventArgs = new PropertyChangedEventArgs(propertyName);
+                handler(this, eventArgs);
+            }
+        }
+
+        #endregion Protected methods
+    }
+}

@@ -1,0 +1,21 @@
+namespace Agility.Sdk.Model.Integration
+{
+    using System.Xml.Serialization;
+    using System.Runtime.Serialization;
+
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+    using Agility.Sdk.Model.Processes;
+
+    [CollectionDataContractAttribute(Name = "CrmFieldCollection", Namespace = Constants.NamespaceConstants.Schema)]
+    public class CrmFieldCollection : BaseCollection<CrmField, DalsaTix.Core.Model.Integration.CrmField>
+    {
+        /// <summary>
+        /// Adds nothing to BaseCollection; the parameterless constructor is what a collection data
+        /// contract needs for deserialization.
+        /// </summary>
+        public CrmFieldCollection() : base()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Agility.Common.Validation;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using DalsaTix.Core.Model.AgilityConstant.Constants;
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Integration
+{
+    /// <summary>
+    /// Defines an SDK Model FieldData collection type.
+    /// </summary>
+    [CollectionDataContract(Name = DataContractConstants.FieldDataCollection, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    public class FieldDataCollection : BaseCollection<FieldData, Server.Core.Model.Integration.FieldData>
+    {
+    }
+}

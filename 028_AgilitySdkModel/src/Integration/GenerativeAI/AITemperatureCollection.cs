@@ -1,0 +1,14 @@
+using DalsaTix.Core.Model.Integration.GenerativeAI;
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Integration.GenerativeAI
+{
+    /// <summary>
+    /// Wire collection of AITemperature items, used for the per-grouping temperatures in the
+    /// provider settings.
+    /// </summary>
+    [CollectionDataContract(Name = "AITemperatureCollection", Namespace = Constants.Namespace)]
+    public class AITemperatureCollection : BaseCollection<AITemperature, Server.Core.Model.Integration.GenerativeAI.AITemperature>
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace Agility.Sdk.Model.Integration
+{
+    using System.Runtime.Serialization;
+    using Agility.Common.Validation;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+    using DalsaTix.Core.Model.AgilityConstant.Constants;
+
+    /// <summary>
+    /// Defines an SDK Model IntegrationAssociation collection type.
+    /// </summary>
+    [CollectionDataContract(Name = DataContractConstants.IntegrationAssociationCollection, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    public class IntegrationAssociationCollection : BaseCollection<IntegrationAssociation, Server.Core.Model.Integration.IntegrationAssociation>
+    {
+    }
+}

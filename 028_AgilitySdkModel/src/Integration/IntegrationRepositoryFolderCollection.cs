@@ -1,0 +1,20 @@
+namespace Agility.Sdk.Model.Integration
+{
+    using System.Runtime.Serialization;
+
+    using Cor = DalsaTix.Core.Model.Integration;
+
+    /// <summary>
+    /// Defines a collection of IntegrationRepositoryFolder Model objects.
+    /// </summary>
+    [CollectionDataContract(Name = "IntegrationRepositoryFolderCollection", Namespace = SdkUri.Value)]
+    public class IntegrationRepositoryFolderCollection : BaseCollection<IntegrationRepositoryFolder, Cor.IntegrationRepositoryFolder>
+    {
+        /// <summary>
+        /// IntegrationRepositoryFolderCollection constructor.
+        /// </summary>
+        public IntegrationRepositoryFolderCollection()
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Agility.Sdk.Model.Integration
+{
+    using System.Diagnostics.CodeAnalysis;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Only the spelling rule is suppressed. The wire name is fixed by the CollectionDataContract
+    /// attribute.
+    /// </summary>
+    [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Kapow", Justification = "OK")]
+    [CollectionDataContract(Name = "KapowProjectIdentityCollection", Namespace = SchemaNames.SDKNamespace)]
+    public class KapowProjectIdentityCollection : BaseCollection<KapowProjectIdentity, DalsaTix.Core.Model.Integration.Kapow.KapowProjectIdentity>
+    {
+    }
+}

@@ -1,0 +1,77 @@
+namespace Agility.Sdk.Model.Integration.PerceptiveContent
+{
+    using System.Runtime.Serialization;
+
+
+    using Agility.Common.Validation;
+
+    using Agility.Sdk.Model.Integration;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+
+    /// <summary>
+    /// The s d k drawer
+    /// </summary>
+    [DataContract(Namespace = "http://www.vendor.example/agility/services/sdk", Name = "Drawer")]
+    public class Drawer : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.PerceptiveContent.Drawer>
+    {
+        #region Data Members
+
+        /// <summary>
+        /// Gets or sets the id.
+        /// </summary>
+        /// <value>The id.</value>
+        [DataMember(Name = "Id", Order = 1, IsRequired = false)]
+        public string Id { get; set; }
+
+        /// <summary>
+        /// Gets or sets the name.
+        /// </summary>
+        /// <value>The name.</value>
+        [DataMember(Name = "Name", Order = 2, IsRequired = false)]
+        public string Name { get; set; }
+
+        #endregion
+
+        #region IExtensibleDataObject
+        /// <summary>
+        /// Gets or sets the extension data.
+        /// </summary>
+        /// <value>The extension data.</value>
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        #endregion
+
+        /// <summary>
+        /// The convert to coremodel.
+        /// </summary>
+        /// <returns>The core model.</returns>
+        public DalsaTix.Core.Model.Integration.PerceptiveContent.Drawer ConvertToCoreModel()
+        {
+            // Returns a new server-side drawer with the same two strings; nothing is validated or
+            // normalised.
+            return new DalsaTix.Core.Model.Integration.PerceptiveContent.Drawer    
+            {
+                Id = this.Id,
+                Name = this.Name,
+            };
+        }
+
+
+        /// <summary>
+        /// The convert from core model.
+        /// </summary>
+        /// <param name="coreModelObject">The core model object.</param>
+        /// <exception cref="ArgumentNullException">Null argument exception</exception>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.PerceptiveContent.Drawer coreModelObject)
+        {
+            // A null source throws here, and Id and Name keep their current values.
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            
+            // Copies Id and Name exactly as held, null included.
+            Id = coreModelObject.Id;
+
+            Name = coreModelObject.Name;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.JobSchedulers
+{
+    /// <summary>
+    /// Collection contract; the base type supplies conversion to and from the core schedule
+    /// collection.
+    /// </summary>
+    [CollectionDataContract(Namespace = ModelConstants.SdkNamespace, Name = "JobScheduleCollection")]
+    public class JobScheduleCollection : BaseCollection<JobSchedule, DalsaTix.Core.Model.JobSchedulers.JobSchedule>
+    {
+    }
+}

@@ -1,0 +1,56 @@
+using System.Runtime.Serialization;
+using Agility.Common.Validation;
+using Agility.Sdk.Model.Categories;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using Agility.Sdk.Model.JobSchedules;
+using Agility.Sdk.Model.Variables;
+using CoreCategories = DalsaTix.Core.Model.Categories;
+using CoreJobSchedulers = DalsaTix.Core.Model.JobSchedulers;
+using CoreJobSchedules = DalsaTix.Core.Model.JobSchedules;
+using CoreVariables = DalsaTix.Core.Model.Variables;
+
+namespace Agility.Sdk.Model.JobSchedulers
+{
+    /// <summary>
+    /// Wrapper for per-schedule settings; it currently carries deployment settings only.
+    /// </summary>
+    [DataContract(Name = "ScheduleSettings", Namespace = ModelConst.ModelNamespace)]
+    public class ScheduleSettings : IExtensibleDataObject, ICoreModelConvertible<CoreJobSchedulers.ScheduleSettings>
+    {
+        public ScheduleSettings()
+        {
+            // Created eagerly because ConvertToCoreModel dereferences it without a null check.
+            DeploymentScheduleSettings = new DeploymentScheduleSettings();
+        }
+
+        [DataMember(Name = "DeploymentScheduleSettings", Order = 0, IsRequired = false)]
+        public DeploymentScheduleSettings DeploymentScheduleSettings { get; set; }
+
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        public CoreJobSchedulers.ScheduleSettings ConvertToCoreModel()
+        {
+            var returnValue = new CoreJobSchedulers.ScheduleSettings();
+            // Throws if DeploymentScheduleSettings has been set to null.
+            returnValue.DeploymentScheduleSettings = DeploymentScheduleSettings.ConvertToCoreModel();
+            return returnValue;
+
+        }
+
+        /// <summary>
+        /// The core object must not be null. A null core DeploymentScheduleSettings keeps the
+        /// existing instance instead of clearing it.
+        /// </summary>
+        public void ConvertFromCoreModel(CoreJobSchedulers.ScheduleSettings coreModelObject)
+        {
+            //validate parameter
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            if (coreModelObject.DeploymentScheduleSettings != null)
+            {
+                DeploymentScheduleSettings = new DeploymentScheduleSettings();
+                DeploymentScheduleSettings.ConvertFromCoreModel(coreModelObject.DeploymentScheduleSettings);
+            }
+
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Jobs
+{
+    /// <summary>
+    ///     Provides a collection
+    ///     of SDK JobIdentity objects.
+    /// </summary>
+    [CollectionDataContract(Name = "JobIdentityCollection", Namespace = Constants.Namespace)]
+    public class JobIdentityCollection : BaseCollection<JobIdentity, DalsaTix.Core.Model.Jobs.JobIdentity>
+    {
+    }
+}

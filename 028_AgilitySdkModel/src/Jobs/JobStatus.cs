@@ -1,0 +1,33 @@
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Jobs
+{
+    /// <summary>
+    /// Wraps the server's job status as a short value plus display text.
+    /// </summary>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class JobStatus : BaseEnum, ICoreModelConvertible<Server.Core.Model.Enumerations.JobStatus>
+    {
+        public JobStatus()
+        {
+
+        }
+
+        public ExtensionDataObject ExtensionData
+        { get; set; }
+
+        public Server.Core.Model.Enumerations.JobStatus ConvertToCoreModel()
+        {
+            // Unknown short values are cast without error.
+            return (Server.Core.Model.Enumerations.JobStatus)Value;
+        }
+
+        public void ConvertFromCoreModel(Server.Core.Model.Enumerations.JobStatus coreModelObject)
+        {
+            Value = (short)coreModelObject;
+            // The text always follows the server enum's description.
+            FormattedAsText = Server.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Jobs
+{
+    /// <summary>
+    /// A collection of JobsSummary rows.
+    /// </summary>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class JobsSummaryCollection : BaseCollection<JobsSummary, Server.Core.Model.Jobs.JobsSummary>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Agility.Sdk.Model.License
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// A collection of deployment license servers.
+    /// </summary>
+    [CollectionDataContract(Name = "DeploymentLicenseServersCollection", Namespace = DataContracts.AgilitySDKNamespace)]
+    public class DeploymentLicenseServersCollection : BaseCollection<DeploymentLicenseServers, DalsaTix.Core.Model.Licensing.DeploymentLicenseServers>
+    {
+    }
+}

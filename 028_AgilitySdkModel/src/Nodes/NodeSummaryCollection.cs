@@ -1,0 +1,15 @@
+namespace Agility.Sdk.Model.Nodes
+{
+    using System.Runtime.Serialization;
+    using DalsaTix.Core.Model.Nodes;
+
+    /// <summary>
+    /// Represents a collection of <see cref="NodeSummary" />.
+    /// </summary>
+    [CollectionDataContract(
+        Name = "NodeSummaryCollection",
+        Namespace = SdkNamespaceConstants.SdkDataContractNamespace)]
+    public class NodeSummaryCollection : BaseCollection<NodeSummary, DalsaTix.Core.Model.Nodes.NodeSummary>
+    {
+    }
+}

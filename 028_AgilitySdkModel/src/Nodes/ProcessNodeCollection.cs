@@ -1,0 +1,14 @@
+using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Nodes
+{
+  /// <summary>
+  /// Collection of ProcessNode.
+  /// </summary>
+  [CollectionDataContract(Name = "ProcessNodeCollection",
+    Namespace = "http://www.docvendor.example/agility/services/sdk")]
+  public class ProcessNodeCollection : BaseCollection<ProcessNode, Server.Core.Model.Nodes.ActivityNode>
+  {
+  }
+}

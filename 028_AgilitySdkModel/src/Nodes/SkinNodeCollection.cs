@@ -1,0 +1,16 @@
+namespace Agility.Sdk.Model.Nodes
+{
+    using System.Runtime.Serialization;
+    using Agility.Sdk.Model.Nodes;
+    using DalsaTix.Core.Model.Nodes;
+
+    /// <summary>
+    /// Collection of SDK Skin Nodes.
+    /// </summary>
+    [CollectionDataContract(
+        Name = "SkinNodeCollection",
+        Namespace = SdkNamespaceConstants.SdkDataContractNamespace)]
+    public class SkinNodeCollection : BaseCollection<SkinNode, SkinNodeEntity>
+    {
+    }
+}

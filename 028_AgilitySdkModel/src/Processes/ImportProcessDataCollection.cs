@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+using System.Diagnostics.CodeAnalysis;
+
+using DalsaTix.Core.Model.Processes;
+
+namespace Agility.Sdk.Model.Processes
+{
+    /// <summary>
+    /// Wire list of ImportProcessData, paired with the core type so BaseCollection can convert each
+    /// item.
+    /// </summary>
+    [CollectionDataContract(Name = "ImportProcessDataCollection", Namespace = GlobalValues.ServicesNamespace)]
+    public class ImportProcessDataCollection : BaseCollection<ImportProcessData, DalsaTix.Core.Model.Processes.ImportProcessData>
+    {
+
+    }
+}

@@ -1,0 +1,15 @@
+using System.Runtime.Serialization;
+using System.Diagnostics.CodeAnalysis;
+
+using DalsaTix.Core.Model.Processes;
+
+namespace Agility.Sdk.Model.Processes
+{
+    /// <summary>
+    /// Wire list of per-file import results. BaseCollection converts each ProcessImportError item.
+    /// </summary>
+    [CollectionDataContract(Name = "ProcessImportErrorCollection", Namespace = GlobalValues.ServicesNamespace)]
+    public class ProcessImportErrorCollection : BaseCollection<ProcessImportError, DalsaTix.Core.Model.Processes.ProcessImportError>
+    {
+    }
+}

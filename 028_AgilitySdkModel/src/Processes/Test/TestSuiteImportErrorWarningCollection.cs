@@ -1,0 +1,13 @@
+namespace Agility.Sdk.Model.Processes.Test
+{
+    using SDKConstants = Constants;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Collection of <see cref="Model.Processes.Test.TestSuiteImportErrorWarning"/> objects.
+    /// </summary>
+    [CollectionDataContract(Name = "TestSuiteImportErrorWarningCollection", Namespace = SDKConstants.DataContractNamespaceUri)]
+    public class TestSuiteImportErrorWarningCollection : BaseCollection<Model.Processes.Test.TestSuiteImportErrorWarning, Server.Core.Model.Processes.Test.TestSuiteImportErrorWarning>
+    {
+    }
+}

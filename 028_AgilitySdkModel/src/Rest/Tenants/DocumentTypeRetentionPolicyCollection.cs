@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace Agility.Sdk.Model.Rest.Tenants
+{
+    /// <summary>
+    /// Collection of <see cref="DocumentTypeRetentionPolicy"/>
+    /// </summary>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DocumentTypeRetentionPolicyCollection")]
+    public class DocumentTypeRetentionPolicyCollection : BaseCollection<DocumentTypeRetentionPolicy, Server.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy>
+    { }
+}

@@ -1,0 +1,17 @@
+namespace Agility.Sdk.Model.RetentionPolicy
+{
+    using System.Runtime.Serialization;
+    using CoreModel = Server.Core.Model.RetentionPolicy;
+    using CoreConstants = Server.Core.Model.Enumerations;
+    using Agility.Common.Validation;
+
+    /// <summary>
+    /// Represent document type retention policy collection.
+    /// </summary>
+    [CollectionDataContract(
+        Namespace = "http://www.agility-services.example/agility/services/sdk",
+        Name = "DocumentTypeRetentionPolicyCollection")]
+    public class DocumentTypeRetentionPolicyCollection : BaseCollection<DocumentTypeRetentionPolicy, CoreModel.DocumentTypeRetentionPolicy>
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace Agility.Sdk.Model.Rules
+{
+    using System.Runtime.Serialization;
+    using Core = Server.Core.Model.Variables;
+
+    /// <summary>
+    /// The rule validation result collection.
+    /// </summary>
+    [CollectionDataContract(
+        Namespace = "http://www.agility-services.example/agility/services/sdk",
+        Name = "RuleValidationResultCollection")]
+    public class RuleValidationResultCollection : BaseCollection<RuleValidationResult, Core.ConditionValidationResult>
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Agility.Sdk.Model.Server
+{
+  using System.Runtime.Serialization;
+  using Agility.Sdk.Model.Interfaces;
+
+
+  /// <summary>
+  /// Represents the RegularExpressionCollection class.
+  /// </summary>
+  [CollectionDataContract(Name = "RegularExpressionCollection", Namespace = Constants.SdkNamespace)]
+  public class RegularExpressionCollection : BaseCollection<RegularExpression, DalsaTix.Core.Model.Server.RegularExpression>
+  {
+  }
+}

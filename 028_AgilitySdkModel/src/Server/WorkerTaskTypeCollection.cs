@@ -1,0 +1,26 @@
+using Agility.Common.Validation;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using DalsaTix.Core.Model;
+using DalsaTix.Core.Model.Enumerations;
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using CoreWorkerTaskType = DalsaTix.Core.Model.Server.CoreWorkerTaskType;
+using CoreWorkerTaskTypeCollection = DalsaTix.Core.Model.Server.WorkerTaskTypeCollection;
+
+namespace Agility.Sdk.Model.Server
+{
+	/// <summary>
+	/// This class holds a collection of Agility worker task types.
+	/// </summary>
+	[CollectionDataContract(Name = nameof(WorkerTaskTypeCollection), Namespace = GaltarixAppServerService.NAMESPACE)]
+	public class WorkerTaskTypeCollection : BaseCollection<WorkerTaskType, DalsaTix.Core.Model.Server.CoreWorkerTaskType>
+    {
+		/// <summary>
+		/// This default constructor initializes a newly created instance of
+		/// the WorkerTaskTypeCollection class.
+		/// </summary>
+		public WorkerTaskTypeCollection() 
+        {        
+        }
+    }
+}

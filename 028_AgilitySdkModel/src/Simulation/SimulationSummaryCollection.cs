@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Simulation;
+
+namespace Agility.Sdk.Model.Simulation
+{
+  /// <summary>
+  /// Represents a <see cref="SimulationSummary"/> objects collection.
+  /// </summary>
+  [CollectionDataContract(Name = "SimulationSummaryCollection", Namespace = AgilitySdkConstants.Namespace)]
+  public class SimulationSummaryCollection : BaseCollection<SimulationSummary, SimSummary>
+  {
+  }
+}

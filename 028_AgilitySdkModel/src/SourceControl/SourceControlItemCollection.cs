@@ -1,0 +1,17 @@
+using Agility.Common.Serialization;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using System.Runtime.Serialization;
+using SourceControlItemCoreModel = DalsaTix.Core.Model.SourceControl.SourceControlItem;
+using SourceControlItemCollectionCoreModel = DalsaTix.Core.Model.SourceControl.SourceControlItemCollection;
+
+
+namespace Agility.Sdk.Model.SourceControl
+{
+    /// <summary>
+    /// Represents a collection of SourceControlItems
+    /// </summary>
+    [CollectionDataContract(Name = "SourceControlItemCollection", Namespace = TypeConstants.WebServicesNamespaceBase)]
+    public class SourceControlItemCollection : BaseCollection<SourceControlItem, SourceControlItemCoreModel>
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Tenants;
+
+namespace Agility.Sdk.Model.Tenants
+{
+    /// <summary>
+    /// Adds no members of its own. All behaviour is inherited from BaseCollection.
+    /// </summary>
+    [CollectionDataContract(Name = "EnvironmentIdentityCollection", Namespace = Constants.NAMESPACE)]
+    public class EnvironmentIdentityCollection : 
+        BaseCollection<Sdk.Model.Tenants.EnvironmentIdentity, Server.Core.Model.Tenants.EnvironmentIdentity>
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+using Core = DalsaTix.Core.Model;
+using CoreTenants = DalsaTix.Core.Model.Tenants;
+
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+using Agility.Common.Validation;
+namespace Agility.Sdk.Model.Tenants
+{
+    /// <summary>
+    /// Wire collection of expiring licences. Conversion to and from core items is inherited from
+    /// BaseCollection.
+    /// </summary>
+    [CollectionDataContract(Name = "TenantLicenseExpiringCollection", Namespace = Constants.Namespaces.DataContracts)]
+    public class TenantLicenseExpiringCollection : BaseCollection<TenantLicenseExpiring, CoreTenants.TenantLicenseExpiring>
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+using Core = DalsaTix.Core.Model;
+using CoreTenants = DalsaTix.Core.Model.Tenants;
+
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+using Agility.Common.Validation;
+namespace Agility.Sdk.Model.Tenants
+{
+    /// <summary>
+    /// Wire collection of system task overview rows. Conversion is inherited from BaseCollection.
+    /// </summary>
+    [CollectionDataContract(Name = "TenantSystemTaskOverviewCollection", Namespace = Constants.Namespaces.DataContracts)]
+    public class TenantSystemTaskOverviewCollection : BaseCollection<TenantSystemTaskOverview, CoreTenants.TenantSystemTaskOverview>
+    {
+    }
+}

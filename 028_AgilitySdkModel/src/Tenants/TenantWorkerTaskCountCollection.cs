@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+using Core = DalsaTix.Core.Model;
+using CoreTenants = DalsaTix.Core.Model.Tenants;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+using Agility.Common.Validation;
+namespace Agility.Sdk.Model.Tenants
+{
+    /// <summary>
+    /// Wire collection of per-tenant worker task counts. Conversion is inherited from
+    /// BaseCollection.
+    /// </summary>
+    [CollectionDataContract(Name = "TenantWorkerTaskCountCollection", Namespace = Constants.Namespaces.DataContracts)]
+    public class TenantWorkerTaskCountCollection : BaseCollection<TenantWorkerTaskCount, CoreTenants.TenantWorkerTaskCount>
+    {
+    }
+}

@@ -1,0 +1,22 @@
+namespace Agility.Sdk.Model.Variables
+{
+    using System;
+    using System.Runtime.Serialization;
+    using ServerModel = DalsaTix.Core.Model.Variables;
+
+    /// <summary>
+    /// Type-safe strongly typed collection of ComplexVarColumn.
+    /// </summary>
+    [CollectionDataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVarColumnCollection")]
+    public class ComplexVarColumnCollection : BaseCollection<ComplexVarColumn, ServerModel.ComplexVarColumn>
+    {
+        /// <summary>
+        /// Initialises a new instance of the ComplexVarColumnCollection class.
+        /// </summary>
+        public ComplexVarColumnCollection()
+        {
+
+        }
+    }
+
+}

@@ -1,0 +1,21 @@
+namespace Agility.Sdk.Model.Variables
+{
+    using System;
+    using System.Runtime.Serialization;
+    using ServerModel = DalsaTix.Core.Model.Variables;
+    
+    /// <summary>
+    /// Type-safe strongly typed collection of ComplexVarColumnMapping.
+    /// </summary>
+    [CollectionDataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVarColumnMappingCollection")]
+    public class ComplexVarColumnMappingCollection : BaseCollection<ComplexVarColumnMapping, ServerModel.ComplexVarColumnMapping>
+    {
+        /// <summary>
+        /// Initialises a new instance of the ComplexVarColumnMappingCollection class.
+        /// </summary>
+        public ComplexVarColumnMappingCollection()
+        {
+
+        }
+    }
+}

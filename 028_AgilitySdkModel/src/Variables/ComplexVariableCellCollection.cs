@@ -1,0 +1,20 @@
+namespace Agility.Sdk.Model.Variables
+{
+    using System.Runtime.Serialization;
+    using ServerModel = DalsaTix.Core.Model.Variables;
+
+    /// <summary>
+    /// Collection of <see cref="ComplexVariableCell"/>s.
+    /// </summary>
+    [CollectionDataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVariableCellCollection")]
+    public class ComplexVariableCellCollection : BaseCollection<ComplexVariableCell, ServerModel.ComplexVariableCell>
+    {
+        /// <summary>
+        /// <para>Initialises a new instance of the <see cref="ComplexVariableCellCollection"/> class.</para>
+        /// </summary>        
+        public ComplexVariableCellCollection()
+        {
+
+        }
+    }
+}

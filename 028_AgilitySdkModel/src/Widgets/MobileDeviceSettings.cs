@@ -1,0 +1,45 @@
+using System.Runtime.Serialization;
+using Agility.Common.Validation;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+namespace Agility.Sdk.Model.Widgets
+{
+    /// <summary>
+    /// Data contract for mobile device settings. It carries no members of its own, so only unknown
+    /// members held in ExtensionData survive a round trip.
+    /// </summary>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class MobileDeviceSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Widgets.MobileDeviceSettings>
+    {
+        #region Properties
+
+        /// <summary>
+        /// extension data
+        /// </summary>
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        #endregion
+
+        #region ICoreModelConvertible<Server.Core.Model.Widgets.MobileDeviceSettings> Members
+
+        /// <summary>
+        /// converts to core model
+        /// </summary>
+        public Server.Core.Model.Widgets.MobileDeviceSettings ConvertToCoreModel()
+        {
+            // A new empty core object is returned because there are no fields to copy.
+            return new Server.Core.Model.Widgets.MobileDeviceSettings();
+        }
+
+        /// <summary>
+        /// converts from core model
+        /// </summary>
+        public void ConvertFromCoreModel(Server.Core.Model.Widgets.MobileDeviceSettings coreModelObject)
+        {
+            // Only the argument is checked; there is nothing to copy from it.
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+        }
+
+        #endregion
+    }
+}

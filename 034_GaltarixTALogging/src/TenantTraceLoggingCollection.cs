@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Galtarix.TA.Logging
+{
+    /// <summary>
+    /// Deserialization target for the JSON array of per-tenant settings.
+    /// </summary>
+    public class TenantTraceLoggingCollection : List<TenantTraceLogging>
+    {
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+
+namespace Galtarix.CEBPM.DataLayer.Api
+{
+    ///<summary>
+    /// Represents online learning options
+    ///</summary>
+    [Flags]
+    public enum OnlineLearningOptions
+    {
+        ///<summary>
+        /// Do not run online learning commands
+        ///</summary>
+        None = 0,
+        ///<summary>
+        /// Run online learning on generic classification
+        ///</summary>
+        GenericClassification = 1,
+        ///<summary>
+        /// Run online learning on generic extraction
+        ///</summary>
+        GenericExtraction = 2,
+        ///<summary>
+        /// Run online learning on specific
+        ///</summary>
+        Specific = 4,
+        ///<summary>
+        /// Run online learning on limloc
+        ///</summary>
+        Limloc = 8
+    }
+}

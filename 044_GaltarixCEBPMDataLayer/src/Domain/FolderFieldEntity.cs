@@ -1,0 +1,9 @@
+namespace Galtarix.CEBPM.DataLayer.Domain
+{
+	/// <summary>
+	/// Links a folder to one of its fields.
+	/// </summary>
+	public class FolderFieldEntity : RepositoryObjectFieldEntity
+	{
+	}
+}

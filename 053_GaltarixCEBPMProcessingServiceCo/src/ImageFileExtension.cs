@@ -1,0 +1,30 @@
+using Galtarix.CEBPM.DataLayer.Imaging;
+
+namespace Galtarix.CEBPM.ProcessingService.Core
+{
+    public static class ImageFileExtension
+    {
+        /// <summary>
+        /// Hepler method that saves Tiff with given configuration
+        /// </summary>
+        public static void SaveTiff(this ImageFile image, System.IO.Stream outStream, bool withCompression, int jpegQuality)
+        {
+            // Without compression, the JPEG quality argument is ignored.
+            TiffCompression compression = TiffCompression.None;
+            if(withCompression)
+            {
+                // One-bit images use CCITT Group 4; every other depth uses JPEG.
+                compression = image.ColorDepth == 1 ? TiffCompression.Ccitt4Group : TiffCompression.Jpeg;
+            }
+
+            ITiffCompressionSettings compressionSettings = CompressionSettings.Tiff.WithCompression(compression);
+            // Quality is set only for JPEG.
+            if(compression == TiffCompression.Jpeg)
+            {
+                compressionSettings = compressionSettings.WithJpegQuality(jpegQuality);
+            }
+
+            image.Save(outStream, RepositoryImageFormat.TIFF, compressionSettings);
+        }
+    }
+}

@@ -1,0 +1,49 @@
+namespace Galtarix.CEBPM.ThinClient.DocumentServices
+{
+    /// <summary>
+    /// Activity type
+    /// </summary>
+    public enum ActivityType
+    {
+        /// <summary>
+        /// Scan client activity
+        /// </summary>
+        ScanClient = 0,
+        /// <summary>
+        /// Scan activity
+        /// </summary>
+        ScanActivity = 1,
+        /// <summary>
+        /// Validation activity
+        /// </summary>
+        ValidationActivity = 2,
+        /// <summary>
+        /// Verification activity
+        /// </summary>
+        VerificationActivity = 3,
+        /// <summary>
+        /// Document review activity
+        /// </summary>
+        DocumentReviewActivity = 4,
+        /// <summary>
+        /// DORDALIX activity
+        /// </summary>
+        DordalixActivity = 5,
+        /// <summary>
+        /// None
+        /// </summary>
+        NoActivity = 6,
+        /// <summary>
+        /// Import service
+        /// </summary>
+        ImportService = 7,
+        /// <summary>
+        /// Export service
+        /// </summary>
+        ExportService = 8,
+        /// <summary>
+        /// Transfer server
+        /// </summary>
+        TransferServer = 9
+    }
+}

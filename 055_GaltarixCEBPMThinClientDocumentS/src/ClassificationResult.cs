@@ -1,0 +1,35 @@
+namespace Galtarix.CEBPM.ThinClient.DocumentServices
+{
+    using System;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// No property carries DataMember, so DataContractSerializer serializes none of them.
+    /// Serializable covers only binary and SOAP formatters.
+    /// </summary>
+    [DataContract]
+    [Serializable]
+    public class ClassificationResult
+    {
+
+        public int ResultType { get; set; }
+        public string DocumentTypeId { get; set; }
+        public double Confidence { get; set; }
+
+        public ClassificationResult(int resultType, string documentTypeId, double confidence)
+        {
+            ResultType = resultType;
+            DocumentTypeId = documentTypeId;
+            Confidence = confidence;
+        }
+
+        /// <summary>
+        /// Copies the three values from the data layer result of the same name.
+        /// </summary>
+        internal ClassificationResult(DataLayer.Api.ClassificationResult dlClassificationResult)
+            : this(
+                dlClassificationResult.ResultType, dlClassificationResult.DocumentTypeId, dlClassificationResult.Confidence)
+        {
+        }
+    }
+}

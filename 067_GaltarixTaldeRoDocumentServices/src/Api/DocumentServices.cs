@@ -1,0 +1,578 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing.Imaging;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.DataLayer.Caching;
+using Galtarix.CEBPM.DataLayer.Imaging;
+using Galtarix.CEBPM.ThinClient.DocumentServices;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Imaging;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
+using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document;
+using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Folder;
+using Galtarix.TaldeRo.DocumentServices.Context;
+using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
+using Galtarix.TaldeRo.DocumentServices.Context.InMemoryContext;
+using Galtarix.TaldeRo.DocumentServices.Licensing;
+using Page = Galtarix.CEBPM.ThinClient.DocumentServices.Page;
+using FragmentException = Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions.DataFragmentException<Galtarix.CEBPM.ThinClient.DocumentServices.DSErrorCode>;
+
+namespace Galtarix.TaldeRo.DocumentServices.Api
+{
+	/// <summary>
+	/// Factory implementation for TaldeRo Document Services.
+	/// </summary>
+	public static class DocumentServicesFactory
+	{
+		/// <summary>
+		/// Gets the instance to ISdkService interface.
+		/// </summary>
+		/// <param name="contextInfo">The context information.</param>
+		/// <param name="configMgr">The configuration manager.</param>
+		/// <returns>
+		/// Instance to ISdkService interface
+		/// </returns>
+		public static ISdkService GetSdkDocumentService(CommonInfo contextInfo, ConfigurationManager configMgr)
+		{
+			DataLayerAccessor accessor = new DataLayerAccessor(contextInfo, configMgr);
+            return new Implementation.SdkServiceImpl(accessor);
+		}
+
+		/// <summary>
+		/// Gets the SDK document service batch.
+		/// </summary>
+		/// <param name="batchId">The batch id.</param>
+		/// <param name="configMgr">The configuration manager.</param>
+		/// <param name="useHybridCache">Indicates whether hybrid object cache is used for caching batch-related objects.</param>
+		/// <param name="accessorConfig">Data accessor settings.</param>
+		/// <param name="contextInfo">Common info. If null, then it will be created and batchId will be stored in it.</param>
+		/// <returns>
+		/// Instance to ISdkService interface
+		/// </returns>
+		public static ISdkService GetSdkDocumentServiceBatch(string batchId, ConfigurationManager configMgr, bool useHybridCache = false, 
+			AccessorConfig accessorConfig = null, CommonInfo contextInfo = null)
+		{
+			if (contextInfo == null)
+			{
+				contextInfo = new CommonInfo();
+			}
+			// The batch Id is written into the context information even when the caller supplied
+			// one, replacing any Id already stored there.
+			contextInfo.BatchId = batchId;
+
+			var batchAccessor = new BatchDataAccessor(contextInfo, configMgr, useHybridCache, false, accessorConfig);
+			return new Implementation.SdkServiceImpl(batchAccessor);
+		}
+
+		/// <summary>
+		/// Creates the in-memory context instance for document service.
+		/// Use this method to create in-memory instance ot create a brand new context
+		/// For building from an existing context use GetLocalSdkDocumentService
+		/// </summary>
+		/// <param name="contextInfo">The context information.</param>
+		/// <param name="configMgr">The configuration manager.</param>
+		/// <param name="localContextKey">The local context key.</param>
+		/// <returns></returns>
+		public static ISdkService InitializeInMemorySdkDocumentService(
+			CommonInfo contextInfo,
+			ConfigurationManager configMgr, out string localContextKey)
+		{
+			LocalContextDataAccessor localDataAccessor = null;
+			// The flag passed as true marks the context as in-memory; the local variant passes
+			// false.
+			localDataAccessor = LocalDataContextFactory.CreateLocalDataContextAccessor(contextInfo, configMgr, true);
+			localContextKey = localDataAccessor.GetContextKey();
+			var sdkServiceInMemory = new Implementation.InMemoryServiceImpl(localDataAccessor);
+			return sdkServiceInMemory;
+
+		}
+
+
+		/// <summary>
+		/// Creates the local context instance for document service.
+		/// Use this method to initialize a brand new local context that is not yet saved to the database
+		/// For building from an existing context use GetLocalSdkDocumentService
+		/// </summary>
+		/// <param name="contextInfo">The context information.</param>
+		/// <param name="configMgr">The configuration manager.</param>
+		/// <param name="localContextKey">The local context key.</param>
+		/// <returns></returns>
+		public static ISdkService InitializeLocalSdkDocumentService(
+			CommonInfo contextInfo,
+			ConfigurationManager configMgr, out string localContextKey)
+		{
+			LocalContextDataAccessor localDataAccessor = null;
+			localDataAccessor = LocalDataContextFactory.CreateLocalDataContextAccessor(contextInfo, configMgr, false);
+			localContextKey = localDataAccessor.GetContextKey();
+			var sdkServiceInMemory = new Implementation.LocalServiceImpl(localDataAccessor);
+			return sdkServiceInMemory;
+
+		}
+
+		/// <summary>
+		/// Creates the sdk document service in either local storage or in memory mode
+		/// </summary>
+		/// <param name="contextInfo">The context information.</param>
+		/// <param name="configMgr">The configuration manager.</param>
+		/// <param name="localContextKey">The local context key (provided as ref).</param>
+		/// <returns>The service, or null if the key does not belong to a local context.</returns>
+		public static ISdkService GetLocalSdkDocumentService(
+			CommonInfo contextInfo,
+			ConfigurationManager configMgr, ref string localContextKey)
+		{
+			// A key that does not belong to a local context returns null rather than throwing, so
+			// callers must check the result.
+			if (LocalDataContextFactory.IsRunninngUnderLocalContext(localContextKey))
+			{
+				bool isInMemory;
+				var localDataAccessor = LocalDataContextFactory.AttachLocalDataContextAccessor(
+					contextInfo,
+					configMgr, localContextKey, out isInMemory);
+				// The attach call reports how the context was created, and the matching wrapper is
+				// rebuilt so in-memory-only members stay reachable.
+				return isInMemory ?
+					new Implementation.InMemoryServiceImpl(localDataAccessor) :
+					new Implementation.LocalServiceImpl(localDataAccessor);
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Gets the thin client service.
+		/// </summary>
+		/// <param name="batchId">The batch id.</param>
+		/// <param name="configMgr">The configuration manager.</param>
+		/// <returns></returns>
+		public static IThinClientService GetThinClientService(string batchId,
+				ConfigurationManager configMgr)
+		{
+			BatchDataAccessor accessor = new BatchDataAccessor(batchId, configMgr);
+			return new Implementation.ThinClientServiceImpl(accessor);
+		}
+	}	
+
+	#region Context Wrappers
+
+	namespace Implementation
+	{
+		/// <inheritdoc cref="LocalServiceImpl"/>
+		internal class InMemoryServiceImpl : LocalServiceImpl, IDocumentServicesInMemory
+		{
+			/// <summary>
+			/// Initializes a new instance of the <see cref="InMemoryServiceImpl"/> class.
+			/// </summary>
+			/// <param name="accessor">The storage implementation.</param>
+			public InMemoryServiceImpl(LocalContextDataAccessor accessor)
+				: base(accessor)
+			{
+			}
+
+			#region Implementation of services
+
+			#region Interface functions
+			/// <summary>
+			/// Commits the document services transaction and marks it's state as committed.
+			/// </summary>
+			public void CommitToDatabase()
+			{
+				using (var scopeLog = new ScopeLog("InMemoryServiceImpl.CommitToDatabase"))
+				{
+					IRepository dbRepository = _localDataAccessor.GetDbRepository();
+					IRootFolder rootFolder = _localDataAccessor.GetLocalStorage().GetFolderFromStorage() as IRootFolder;
+
+					// Licensed volume is charged before export and import, so a failure later in
+					// the commit still leaves the volume already decremented.
+					ChargeLicenseVolume(rootFolder);
+
+					FolderInformation folderInfo = _localDataAccessor.GetRepository().Export(rootFolder);
+					// Hack Alert - we need binary content in the database otherwise thin client cannot open it
+					List<string> allBinaryIds = folderInfo.BinaryMappings.Keys.ToList();
+					foreach (var binaryId in allBinaryIds)
+					{
+						IBinaryData temporaryBinary = _localDataAccessor.GetRepository().BinaryStorage.Find(binaryId);
+						// Each temporary binary is copied into database storage, and its mapping
+						// is redirected to the new database Id so the imported folder points only
+						// at database content.
+						IBinaryData dbBinary = dbRepository.BinaryStorage.Copy(temporaryBinary);
+						folderInfo.BinaryMappings[binaryId] = dbBinary.Id;
+					}
+
+					// A fresh Guid is passed on every commit, so committing the same in-memory
+					// context twice imports two separate root folders.
+					IRootFolder dbRootFolder = dbRepository.Import(folderInfo, Guid.NewGuid().ToString());
+					((IFolder)dbRootFolder).Commit();
+
+					// Reporting is opened against the imported database folder, not the in-memory
+					// one, so the recorded activity refers to ids that exist in the database.
+					IGaltarixReporting reporting = _localDataAccessor.GetReportingSupport().OpenReportingBatchSession(DataAccessor, dbRootFolder, null, null);
+					_localDataAccessor.GetReportingSupport().SaveReportingBatchSession(DataAccessor, reporting, true, dbRootFolder);   
+				}
+			}
+
+		    public SerializedFolderData Serialize()
+		    {
+                ILocalContextStorage storage = _localDataAccessor.GetLocalStorage();
+		        var serializedFolderData = InMemorySerialization.SerializeFolder(storage.GetRepository(), storage.GetFolderFromStorage());
+				return serializedFolderData;
+		    }
+
+		    /// <summary>
+		    /// The restored folder replaces whatever folder the local storage held before; lockId
+		    /// is passed through unchanged and may be null.
+		    /// </summary>
+		    public void Deserialize(SerializedFolderData serializedFolderData, string lockId = null)
+		    {
+                ILocalContextStorage storage = _localDataAccessor.GetLocalStorage();
+                IFolder folder = InMemorySerialization.DeSerializeFolder(storage.GetRepository(), serializedFolderData, lockId);
+                _localDataAccessor.GetLocalStorage().SaveFolderToStorage(folder);
+		    }
+
+
+            /// <summary>
+            /// Creates the documents in memory.
+            /// Does not save any information to database
+            /// </summary>
+            /// <param name="folderTypeXml">The folder type XML.</param>
+            /// <param name="folderProps">The folder properties.</param>
+            /// <param name="documentDataList">The document data list.</param>
+            /// <param name="insertIndex">The insert index.</param>
+            /// <returns></returns>
+            /// <exception cref="FragmentException">A document service implementation fragment</exception>
+            public IEnumerable<DocumentIdentity> CreateDocumentsInMemory(
+                        string folderTypeXml,
+                        IEnumerable<FieldIdentityValuePair> folderProps,
+                        IEnumerable<DocumentDataInput> documentDataList,
+                        int insertIndex = -1)
+            {
+                ILocalContextStorage storage = _localDataAccessor.GetLocalStorage();
+                CommonInfo contextInfo = DataAccessor.ContextInfo;
+
+                // A new root folder is always created, so any folder already in the in-memory
+                // storage is replaced rather than extended.
+                IRootFolder rootFolder = storage.GetRepository().CreateRootFolder();
+                storage.PopulateStorage(storage.GetRepository(), rootFolder);
+
+                // The root folder must be set up with its type and properties before documents are
+                // created under its Id.
+                FolderLogic.SetupRootFolder(rootFolder, 
+                        folderTypeXml, 
+                        folderProps, 
+                        contextInfo.folderNameTemplates, 
+                        contextInfo.ActivityType);
+
+                // insertIndex defaults to -1, which is passed unchanged to CreateDocuments.
+                return CreateDocuments(
+                    rootFolder.Id,
+                    folderTypeXml,
+                    folderProps,
+                    documentDataList,
+                    insertIndex);
+            }
+
+			#endregion
+
+
+			/// <summary>
+			/// Charges the license volume.
+			/// </summary>
+			/// <param name="folder">The folder.</param>
+			private static void ChargeLicenseVolume(IFolder folder)
+			{
+				List<IDocument> docs = new List<IDocument>();
+				folder.GetFolderDocuments(docs, (doc) => {return true;});
+				// The page volume is the sum over every document in the folder, as the filter
+				// passed above accepts all documents.
+				int pageVolume = docs.Sum(doc => PageLicensingExtension.UpdateImagingVolume(doc.Pages));
+
+				LicensingManager.Instance.DecrementPageVolumeWithWarning(pageVolume);
+			}
+			#endregion
+
+		}
+
+		
+		/// <summary>
+		/// Implementation of document services Thin Client interface
+		/// Implements the exposed functionality of Document Services to external apps
+		/// Document Services is guaranteed to return a Fragment Exception in any unexpected manner
+		/// </summary>
+		internal class ThinClientServiceImpl : DocumentServicesBase, IThinClientService
+		{
+			/// <summary>
+			/// Gets or sets the batch data accessor.
+			/// </summary>
+			/// <value>
+			/// The batch data accessor.
+			/// </value>
+			protected BatchDataAccessor BatchDataAccessor { get; set; }
+
+			/// <summary>
+			/// Initializes a new instance of the <see cref="ThinClientServiceImpl"/> class.
+			/// </summary>
+			/// <param name="accessor">The accessor.</param>
+			internal ThinClientServiceImpl(BatchDataAccessor accessor)
+				: base(accessor)
+			{
+				// The cast keeps a typed reference so Session can be read in
+				// UpdateRejectionStates.
+				BatchDataAccessor = (BatchDataAccessor)accessor;
+			}
+
+			#region Implementation of services
+
+			#region IThinClientService Members
+
+			/// <inheritdoc cref="IThinClientService.SwapFrontAndBackSides"/>
+			public BatchEditResults SwapFrontAndBackSides(string docId, string sheetId)
+			{
+				return  ApiBuilder.DefineDocumentOperation<BatchEditResults>(DataAccessor, DSErrorCode.DC_DOCUMENT_PAGES_SWAPPED, "SwapFrontAndBackSides for docId = '{0}' and sheet id = '{1}'", docId, sheetId)
+					.WithValidation(checker =>
+										{
+											checker.Parameter(docId, "docId").IsNotNull().IsValidId();
+											checker.Parameter(sheetId, "sheetId").IsNotNull();
+										})
+					.WithReporting()
+					.WithBatchSaveOptions(true, true, false)
+					.ProcessDocument(docId, (document, reporting) =>
+					{
+						List<IPage> sheet = document.Pages.Where(p=>p.SheetId == sheetId).ToList();
+						// The read-only check comes before any change, so a rejected call leaves
+						// the page order and sides as they were.
+						if (document.IsReadOnly)
+						{
+							throw new DocumentServicesExceptionEx(DSErrorCode.ES_DOCUMENT_IS_READ_ONLY, "DOCUMENT_IS_READ_ONLY", null, null)
+							{
+								UserMessage = "Can't swap from and back pages on read only document"
+							};
+						}
+
+						// A sheet must have exactly one front and one back page; zero, one or more
+						// than two matches all fail here before any page is moved.
+						if (sheet.Count != 2)
+						{
+							throw new DocumentServicesExceptionEx(DSErrorCode.DC_DOCUMENT_PAGES_SWAPPED, "CANNOT_SWAP_FRONT_AND_BACK_SIDES", null, null)
+							{
+								UserMessage = string.Format("Can't swap because document has {0} sheets", sheet.Count)
+							};
+						}
+
+						// The left representing sheet side=0 and right side=1
+						var leftSide = sheet[0];
+						var rightSide = sheet[1];
+
+						// Assumes the two sheet pages sit next to each other in document order,
+						// front before back; Move to index + 2 then places the front page right
+						// after the back page.
+						var currentPageIndex = document.Pages.IndexOf(leftSide);
+						// Example: front at 4, back at 5; moving from 4 to 6 leaves the back page
+						// at 4 and the front page at 5.
+						var destinationPageIndex = currentPageIndex + 2;
+						// The first sheet page is matched by Id, so this yields only the back
+						// page; it is evaluated lazily after the move, which is harmless because
+						// it reads only the sheet list, not the document order.
+						var movedPageIds = sheet.SkipWhile(page => page.Id.IdEquals(leftSide.Id)).Select(page => page.Id);
+						document.Pages.Move(currentPageIndex, destinationPageIndex);
+						rightSide.Side = PageSide.Front;
+						leftSide.Side = PageSide.Back;
+
+						// Report
+						reporting.ReportMovePages(document.Id, movedPageIds);
+
+						// Return a list of new positions for the pages, swapping doesn't delete pages but just swaps pages
+						List<int> newPositions = Enumerable.Range(0, document.Pages.Count).ToList();
+						int temp = newPositions[currentPageIndex];
+						newPositions[currentPageIndex] = newPositions[currentPageIndex + 1];
+						newPositions[currentPageIndex + 1] = temp;
+
+						var results = new BatchEditResults();
+						results.SourceResult.ReorderedPageIndexes.AddRange(newPositions);
+						return results;
+					})
+					.Run();
+			}
+
+			/// <inheritdoc cref="IThinClientService.UpdateRejectionStates"/>
+			public BatchEditResults UpdateRejectionStates(IList<string> docIds, bool isRejected, string rejectionNote)
+			{
+				// An empty list is rejected here, before the single-document path reads its first
+				// element.
+				Check.Parameter<IEnumerable<string>>(docIds, "docIds").IsNotEmpty();
+
+				// The report action is chosen once; the rejection note is reported only when
+				// rejecting, while unrejecting reports just the document Id.
+				Action<IGaltarixReporting, string> reportAction = isRejected ?
+					(Action<IGaltarixReporting, string>) ((reporting, docId) => reporting.ReportRejectDocument(docId, rejectionNote)) :
+					(reporting, docId) => reporting.ReportUnrejectDocument(docId);
+
+				// In a single-document session only the first Id is used and any other Ids in the
+				// list are ignored.
+				if (BatchDataAccessor.Session.IsSingleDocument)
+				{
+					return UpdateSingleDocRejectionState(docIds.First(), isRejected, rejectionNote, reportAction);
+				}
+
+				Func<IFolder, BatchEditResults> createResult = folder => 
+					new BatchEditResults{SourceResult = { Folder = new Folder(folder) }};
+
+				return DocumentLogic.UpdateRejectionStates(DataAccessor, docIds, isRejected, rejectionNote,
+														   reportAction, createResult);
+			}
+
+			private BatchEditResults UpdateSingleDocRejectionState(string docId, bool isRejected, string rejectionNote,
+																   Action<IGaltarixReporting, string> reportAction)
+			{
+				DSErrorCode dsErrorCode = isRejected ? DSErrorCode.RJ_DOCUMENT_WAS_REJECTED : DSErrorCode.RJ_DOCUMENT_WAS_UNREJECTED;
+				return ApiBuilder.DefineDocumentOperation<BatchEditResults>(DataAccessor, dsErrorCode, "UpdateSingleDocRejectionState with rejected = {0} and rejectionNote '{1}' for docId '{2}'.", isRejected, rejectionNote, docId)
+				.WithReporting()
+				.WithBatchSaveOptions(true, false, true)
+				.ProcessDocument(docId, doc => { 
+						DocumentLogic.SetRejectionStatus(doc, isRejected, rejectionNote);
+						// A null result here is replaced by the result built in the post-save
+						// step.
+						return null;
+					})
+				.WithPostSaveProcess((doc, reporting) => {
+					reportAction(reporting, docId);
+					return new BatchEditResults { SourceResult = { Document = new Document { Id = doc.Id, Name = doc.DisplayName } } };
+				})
+				.Run();
+			}
+			#endregion
+
+			#endregion
+		}
+
+		/// <summary>
+		/// Implementation of Document Services implementing ISDKService
+		/// </summary>
+		internal class LocalServiceImpl : SdkServiceImpl, ILocalSdkService
+		{
+			/// <summary>
+			/// Protected member used in the implementation of sub-classes
+			/// </summary>
+			protected readonly LocalContextDataAccessor _localDataAccessor;
+
+			/// <summary>
+			/// Protected member used in the implementation of sub-classes
+			/// </summary>
+			protected bool _ownDataLayerObject;
+
+			/// <summary>
+			/// Initializes a new instance of the <see cref="LocalServiceImpl"/> class.
+			/// </summary>
+			/// <param name="accessor">The data accessor implementation.</param>
+			public LocalServiceImpl(LocalContextDataAccessor accessor) : base(accessor)
+			{
+				_localDataAccessor = accessor;
+			}
+
+            #region ILocalService
+            /// <summary>
+            /// Loads the specified document object to local memory
+            /// Any subsequent call into the service that will change data (for example add a page to folder)
+            /// Will affect the loaded object
+            /// All subsequent changes made to the loaded object will remain in context as long
+            /// As the service still holds a reference to the object
+            /// </summary>
+            /// <param name="objectId">The object id.</param>
+            /// <param name="isObjectFolder">if set to <c>true</c> the object is a folder.</param>
+            /// <exception cref="Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions.DataFragmentException{Galtarix.CEBPM.ThinClient.DocumentServices.DSErrorCode}">A Document Services error code. With the matching resource line formatted with the arguments</exception>
+            public void BeginLocalChangesOverData(string objectId, bool isObjectFolder)
+            {
+                _localDataAccessor.GetLocalStorage().PopulateStorage(objectId, isObjectFolder);
+                // Only this overload marks the service as owner, so only contexts loaded by Id are
+                // flushed to the database in EndLocalChanges.
+                _ownDataLayerObject = true;
+            }
+
+            /// <summary>
+            /// Loads the specified document object to local memory
+            /// Any subsequent call into the service that will change data (for example add a page to folder)
+            /// Will affect the loaded object
+            /// All subsequent changes made to the loaded object will remain in context as long
+            /// As the service still holds a reference to the object
+            /// </summary>
+            /// <param name="repository">The repository.</param>
+            /// <param name="document">The document.</param>
+            /// <exception cref="Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions.DataFragmentException{Galtarix.CEBPM.ThinClient.DocumentServices.DSErrorCode}">A Document Services error code. With the matching resource line formatted with the arguments</exception>
+            public void BeginLocalChangesOverData(IRepository repository, IDocument document)
+            {
+				// This overload leaves ownership unset, so EndLocalChanges clears the storage
+				// without writing it back.
+				_localDataAccessor.GetLocalStorage().PopulateStorage(repository, document);
+            }
+
+            /// <summary>
+            /// Loads the specified folder object to local memory
+            /// Any subsequent call into the service that will change data (for example add a page to folder)
+            /// Will affect the loaded object
+            /// All subsequent changes made to the loaded object will remain in context as long
+            /// As the service still holds a reference to the object
+            /// </summary>
+            /// <param name="repository">The repository.</param>
+            /// <param name="folder">The folder.</param>
+            /// <exception cref="Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions.DataFragmentException{Galtarix.CEBPM.ThinClient.DocumentServices.DSErrorCode}">A Document Services error code. With the matching resource line formatted with the arguments</exception>
+            public void BeginLocalChangesOverData(IRepository repository, IFolder folder)
+            {
+				_localDataAccessor.GetLocalStorage().PopulateStorage(repository, folder);
+            }
+
+            /// <summary>
+            /// Returns the object loaded to local context with BeginLocalChangesOverData
+            /// </summary>
+            /// <returns></returns>
+            /// <exception cref="DataFragmentException{DSErrorCode}">A Document Services error code.
+            /// With the matching resource line formatted with the arguments</exception>
+            public IDocument GetLocalContextDocument()
+            {
+                return _localDataAccessor.GetLocalStorage().GetDocumentFromStorage();
+            }
+
+            /// <summary>
+            /// Returns the object loaded to local context with BeginLocalChangesOverData
+            /// </summary>
+            /// <returns></returns>
+            /// <exception cref="DataFragmentException{DSErrorCode}">A Document Services error code.
+            /// With the matching resource line formatted with the arguments</exception>
+            public IFolder GetLocalContextFolder()
+            {
+                return _localDataAccessor.GetLocalStorage().GetFolderFromStorage();
+            }
+
+
+            /// <summary>
+            /// Ends the local changes.
+            /// Causes the storage to save the cached data back to the database (if this was the original requestor) and release the cache storage
+            /// Any other document service reference still in instance will be shut down and loose all their loaded data
+            /// </summary>
+            /// <returns></returns>
+            public void EndLocalChanges()
+            {
+				ILocalContextStorage storage = _localDataAccessor.GetLocalStorage();
+                // Storage is cleared in every case, but it is flushed only when this service
+                // loaded the object by Id; a flush failure skips the clear.
+                if (_ownDataLayerObject)
+                {
+                    storage.FlushStorageToDatabase();
+                }
+                storage.ClearStorage();
+            }
+
+
+			#endregion
+
+		} 
+
+		#endregion
+
+
+	}
+}

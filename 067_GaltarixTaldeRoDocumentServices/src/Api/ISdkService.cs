@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using Galtarix.CEBPM.ThinClient.DocumentServices;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
+using Galtarix.TaldeRo.DocumentServices.Api.Structures;
+
+namespace Galtarix.TaldeRo.DocumentServices.Api
+{
+    /// <summary>
+    /// The full SDK contract, joining the base load calls with the validation and maintenance
+    /// operations.
+    /// </summary>
+    public interface ISdkService : IDocumentServicesBase, ISdkValidationService, IMaintenanceService
+    {
+
+        #region Folder Operations
+
+        void UpdateFolderPropertyValues(string folderId, IEnumerable<FieldIdentityValuePair> fields);
+
+        /// <summary>
+        /// An insertIndex of -1 is the default position for the new folder.
+        /// </summary>
+        string CreateFolder(string parentId, IEnumerable<FieldIdentityValuePair> properties, int insertIndex = -1);
+
+        string SplitFolder(string folderId, int index);
+
+        void SaveFolderTextExtension(string folderId, string name, string text);
+
+        string GetFolderTextExtension(string folderId, string name);
+
+        void DeleteFolderExtension(string folderId, string name);
+
+        object[] GetFolderPropertyValues(string folderId, IEnumerable<FieldIdentity> fieldIdentities);
+
+        PropertyData[] GetFolderProperties(string folderId, IEnumerable<FieldIdentity> fieldIdentities);
+
+        #endregion
+
+        #region Document Operations
+
+        /// <summary>
+        /// Creates documents under parentId; folderTypeXml and folderProps describe the folder that
+        /// holds them.
+        /// </summary>
+        IEnumerable<DocumentIdentity> CreateDocuments(string parentId, string folderTypeXml, IEnumerable<FieldIdentityValuePair> folderProps, IEnumerable<DocumentDataInput> documentDataList, int insertIndex = -1);
+
+        /// <summary>
+        /// With inheritData false, the new document does not take the source document's data.
+        /// </summary>
+        BatchEditResults SplitDocument(string docId, int pageIndex, bool inheritData = false);
+
+        IEnumerable<BatchEditResults> SplitDocumentAndClassify(string docId, IEnumerable<SplitDocumentInfo> documentSplittingInfo);
+
+        string CopyDocument(string documentId, int insertIndex = -1);
+
+        
+        void UpdateDocumentPropertyValue(string docId, FieldIdentity fieldIdentity, object propertyValue, string textValue = null);
+
+        void UpdateDocumentPropertyValue(string docId, FieldIdentityValuePair field);
+
+        void UpdateDocumentPropertyValues(string docId, IEnumerable<FieldIdentityValuePair> fields);
+
+        void UpdateDocumentVariant(string docId, VariantInfo variantInfo);
+
+        object GetDocumentPropertyValue(string docId, FieldIdentity fieldIdentity);
+
+        object[] GetDocumentPropertyValues(string docId, IEnumerable<FieldIdentity> fieldIdentities);
+
+        PropertyData GetDocumentProperty(string docId, FieldIdentity fieldIdentity);
+
+        PropertyData[] GetDocumentProperties(string docId, IEnumerable<FieldIdentity> fieldIdentities);
+
+        string GetTextExtension(string docId, string name);
+
+        /// <summary>
+        /// The confidence level defaults to 0 and the classification to confident.
+        /// </summary>
+        void UpdateDocumentType(string docId, string documentTypeXml, VariantInfo variantId, double confidenceLevel = 0, bool classificationConfident = true);
+
+        void RejectDocuments(IList<string> docIds, string rejectionNote);
+
+        void UnrejectDocuments(IList<string> docIds);
+
+        /// <summary>
+        /// Saving and reading text extensions by name is done separately for documents and folders.
+        /// </summary>
+        void SaveDocumentTextExtension(string docId, string name, string text);
+
+        void SaveTextExtension(string docId, string name, string text);
+
+        string GetDocumentTextExtension(string docId, string name);
+
+        void DeleteDocumentExtension(string docId, string name);
+
+        #endregion
+
+        #region Page Operations
+
+        /// <summary>
+        /// Pages are inserted at insertIndex (default -1), and thumbnails are generated unless
+        /// turned off.
+        /// </summary>
+        ICollection<string> CreatePages(string docId, IEnumerable<PageData> pageDataList, int insertIndex = -1, bool generateThumbnails = true);
+
+        object[] GetPagePropertyValues(string docId, string pageId, IEnumerable<FieldIdentity> fieldIdentities);
+
+        IEnumerable<PageProperties> GetPageProperties(string docId, IEnumerable<PageProperties> pageProperties);
+
+        ICollection<string> CreatePagesUsingMultiPageTif(string docId, StreamData streamData, int insertIndex = -1, bool generateThumbnails = true);
+
+        /// <summary>
+        /// Pages here are chosen by index within the document, not by page id.
+        /// </summary>
+        void RejectPages(string docId, IEnumerable<int> pageIndexes, string rejectionNote);
+
+        void UnrejectPages(string docId, IEnumerable<int> pageIndexes);
+
+        /// <summary>
+        /// When renditionToRotate is null the default rendition is used; OCR data is kept only if
+        /// preserveOcrData is set.
+        /// </summary>
+        void RotatePages(string docId, IEnumerable<int> pageIndexes, RotationType rotationType, string renditionToRotate = null, bool preserveOcrData = false);
+
+        /// <summary>
+        /// The mimeTypes list is filled in the same order as the returned streams.
+        /// </summary>
+        IEnumerable<System.IO.Stream> GetImages(IEnumerable<string> imageIds, out IList<string> mimeTypes, ImageLoadOptions loadOptions);
+
+        #endregion
+
+        #region Field Operations
+
+        IList<FieldAlternative> GetDocumentFieldAlternatives(string docId, FieldIdentity fieldIdentity);
+
+        IEnumerable<FieldProperties> GetDocumentFieldProperties(string docId, IEnumerable<FieldProperties> fieldProperties);
+
+        void UpdateDocumentFieldProperties(string docId, IEnumerable<FieldProperties> fieldProperties);
+
+        IEnumerable<FieldProperties> GetFolderFieldProperties(string folderId, IEnumerable<FieldProperties> fieldProperties);
+
+        void UpdateFolderFieldProperties(string folderId, IEnumerable<FieldProperties> fieldProperties);
+
+        FieldProperties GetTableFieldColumns(string docId, string fieldId);
+
+        /// <summary>
+        /// With parseValue true, the values in data are parsed rather than stored as given.
+        /// </summary>
+        ChangeContainer InsertTableRow(string docId, FieldIdentity fieldIdentity, int rowIndex, IEnumerable<KeyValuePair<string, object>> data = null, bool parseValue = true);
+
+        void DeleteTableRow(string docId, FieldIdentity fieldIdentity, IEnumerable<int> rows);
+
+        ChangeContainer Interpolate(string docId, FieldIdentity fieldIdentity, int selectedIndex);
+
+        #endregion
+
+        /// <summary>
+        /// Reports how much licensed page volume is still left.
+        /// </summary>
+        AvailableVolume GetAvailablePageVolume();
+
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Galtarix.TaldeRo.DocumentServices.Context
+{
+    [Flags]
+    public enum FolderLoadFlags
+    {
+        Default = 0,
+        Documents = 1 << 0,
+        Extensions = 1 << 1,
+        /// <summary>
+        /// All is 3, Documents plus Extensions.
+        /// </summary>
+        All = Documents | Extensions
+    }
+}

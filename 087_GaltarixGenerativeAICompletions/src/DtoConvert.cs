@@ -1,0 +1,9 @@
+namespace Galtarix.GenerativeAI.Completions
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class DtoConvert
+    {
+    }
+}
