@@ -28,6 +28,7 @@ using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.CPUServer.Core.Settings;
 using Galtarix.CEBPM.CPUServer.Core.WCFService;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.CPUServer.Core
 {

@@ -12,6 +12,7 @@ using Galtarix.CEBPM.DataLayer.PdfLibrary;
 using Galtarix.CEBPM.ProcessingService.Interfaces;
 using Galtarix.CEBPM.ProcessingService.Interfaces.EnhancementProfileDefinitions;
 using Galtarix.CEBPM.ProcessingService.Interfaces.ErrorHandling;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.ProcessingService.Core
 {

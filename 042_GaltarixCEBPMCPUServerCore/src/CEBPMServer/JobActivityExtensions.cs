@@ -11,6 +11,7 @@ using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Core.Model;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 using SeparationProfile = Agility.Sdk.Model.Capture.Separation.SeparationProfile;
 
 namespace Galtarix.CEBPM.CPUServer.Core.CEBPMServer

@@ -5,6 +5,7 @@ using Galtarix.CEBPM.CPUServer.Core.ResourceServer;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.CPUServer.Core.Execution
 {

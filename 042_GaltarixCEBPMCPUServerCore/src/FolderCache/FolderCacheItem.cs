@@ -4,6 +4,7 @@ using System.Threading;
 using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Core.Projects;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.CPUServer.Core.FolderCache
 {

@@ -14,6 +14,7 @@ using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.Connector;
 using Galtarix.TransConf.Repository.Interface;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.CPUServer.Core.Projects
 {

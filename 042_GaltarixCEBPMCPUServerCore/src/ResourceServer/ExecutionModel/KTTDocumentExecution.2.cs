@@ -24,6 +24,7 @@ using Galtarix.CEBPM.DataLayer.Exceptions;
 using Galtarix.CEBPM.DataLayer.Extensions;
 using Galtarix.CEBPM.DataLayer.Imaging.Internal;
 using Galtarix.Server.Scheduler.Interface;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
 {

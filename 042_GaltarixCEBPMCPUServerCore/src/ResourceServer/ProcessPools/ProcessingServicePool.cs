@@ -10,6 +10,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
     using CPUUtils = Galtarix.CEBPM.CPUServer.Common.Utilities;
 
     using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
+    using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
     public class ProcessingServicePool : ProcessPoolBase<ICSPPService>
     {

@@ -8,6 +8,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
     using DalsaTix.Common.Configuration;
     using Galtarix.CEBPM.CPUServer.Common;
     using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
+    using ActivityScope = Galtarix.CEBPM.DataLayer.Common.Diagnostics.ActivityScope;
 
     /// <summary>
     /// Base class for all hosted services.

@@ -13,6 +13,7 @@ using Galtarix.CEBPM.CPUServer.Core.Projects;
 using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
 using Galtarix.Server.Scheduler.Interface;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
 {

@@ -20,6 +20,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
 
     using Galtarix.CEBPM.CPUServer.Core.Model;
     using Galtarix.CEBPM.CPUServer.Common;
+    using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
     /// <summary>
     /// Represents a pool of transformation processes

@@ -15,6 +15,7 @@ using Galtarix.CEBPM.CPUServer.Core.Projects;
 using Galtarix.CEBPM.CPUServer.Core.Reporting;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionSteps
 {

@@ -21,6 +21,7 @@ using Galtarix.CEBPM.DataLayer.Exceptions;
 using Galtarix.Reporting.Integration;
 using Galtarix.Server.Scheduler.Interface;
 using DalsaTix.Core.Model.Capture.Validation;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 using FolderTable = Galtarix.CEBPM.DataLayer.Api.FolderTable;
 using IdObjectPair = Agility.Sdk.Model.Capture.IdObjectPair;
 using IMessage = Agility.Sdk.Model.Adapters.Capture.IMessage;

@@ -13,6 +13,7 @@ using Galtarix.CEBPM.DataLayer.Exceptions;
 using Galtarix.CEBPM.DataLayer.Extensions;
 using ApiBatch = DalsaTix.Core.Model.Capture.Batch;
 using DalsaTix.Core.Model.Capture.Validation;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionSteps
 {
