@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Galtarix.JALBEVIA.CPUServer.Common;
-using Galtarix.JALBEVIA.CPUServer.Common.Diagnostics;
+using Galtarix.CEBPM.CPUServer.Common;
+using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.JALBEVIA.CPUServer.Core.Execution;
 using Microsoft.ApplicationInsights;
 using Microsoft.ApplicationInsights.Extensibility;

@@ -2,8 +2,8 @@ using System;
 using System.ServiceProcess;
 using System.ComponentModel;
 
-using Galtarix.JALBEVIA.CPUServer.Common;
-using Galtarix.JALBEVIA.CPUServer.Common.Diagnostics;
+using Galtarix.CEBPM.CPUServer.Common;
+using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.JALBEVIA.CPUServer.Core;
 using Galtarix.JALBEVIA.CPUServer.Core.JALBEVIAServer;
 using Galtarix.JALBEVIA.CPUServer.Core.Execution;

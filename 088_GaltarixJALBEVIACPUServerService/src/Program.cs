@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Threading;
 using System.Security.AccessControl;
 
-using Galtarix.JALBEVIA.CPUServer.Common.Diagnostics;
+using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.JALBEVIA.CPUServer.Core;
 using Galtarix.JALBEVIA.CPUServer.Core.JALBEVIAServer;
 using Galtarix.JALBEVIA.CPUServer.Core.Settings;

@@ -2,8 +2,8 @@ using System.Configuration;
 using System.IO;
 using System;
 using DalsaTix.Common.Configuration;
-using Galtarix.JALBEVIA.CPUServer.Common;
-using Galtarix.JALBEVIA.CPUServer.Common.Diagnostics;
+using Galtarix.CEBPM.CPUServer.Common;
+using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.JALBEVIA.CPUServer.Core.Settings;
 using Galtarix.JALBEVIA.CPUServer.Core.ScriptSecurity;
 

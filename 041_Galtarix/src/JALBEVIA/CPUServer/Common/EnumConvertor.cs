@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-namespace Galtarix.JALBEVIA.CPUServer.Common
+namespace Galtarix.CEBPM.CPUServer.Common
 {
 	/// <summary>
 	/// Provides convertion between different enums

@@ -1,7 +1,7 @@
 using System.Diagnostics;
 using System.Reflection;
 
-namespace Galtarix.JALBEVIA.CPUServer.Common
+namespace Galtarix.CEBPM.CPUServer.Common
 {
 	/// <summary>
 	/// Writes text to event log
