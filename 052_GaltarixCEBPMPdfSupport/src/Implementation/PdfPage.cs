@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
-using Transformation.Pdfium;
+using Galtarix.Transformation.Pdfium;
 using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 
 namespace Galtarix.CEBPM.PdfSupport.Implementation

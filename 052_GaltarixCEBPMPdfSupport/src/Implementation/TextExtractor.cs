@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 
-using PageOrientation = Transformation.Pdfium.PageOrientation;
-using TextExtractionMode = Transformation.Pdfium.TextExtractionMode;
-using TextFormattingMode = Transformation.Pdfium.TextFormattingMode;
-using TextExtractionOptions = Transformation.Pdfium.TextExtractionOptions;
+using PageOrientation = Galtarix.Transformation.Pdfium.PageOrientation;
+using TextExtractionMode = Galtarix.Transformation.Pdfium.TextExtractionMode;
+using TextFormattingMode = Galtarix.Transformation.Pdfium.TextFormattingMode;
+using TextExtractionOptions = Galtarix.Transformation.Pdfium.TextExtractionOptions;
 
 namespace Galtarix.CEBPM.PdfSupport.Implementation
 {
