@@ -207,7 +207,7 @@ namespace Galtarix.CEBPM.DataLayer.Imaging.ImageSources
                     {
                         // Fallback decode of the same frame index; OnLoad caching reads the pixels
                         // now, before the stream is reused.
-                        image = WpfConverter.BitmapSourceToAtalaImage(BitmapDecoder.Create(GetImageStream(), BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad).Frames[index]);
+                        image = ReadWithWpf(GetImageStream(), index);
                     }
                     catch (Exception e2)
                     {
@@ -220,6 +220,16 @@ namespace Galtarix.CEBPM.DataLayer.Imaging.ImageSources
                 return image;
             }
         }
+        /// <summary>
+        /// The fallback decode through WPF, in a method of its own so that where WPF is missing (Mono)
+        /// only the fallback fails, not the reading of every frame.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static AtalaImage ReadWithWpf(Stream stream, int index)
+        {
+            return WpfConverter.BitmapSourceToAtalaImage(BitmapDecoder.Create(stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad).Frames[index]);
+        }
+
         /// <summary>
         /// Method to get tiff compressiontype
         /// </summary>

@@ -1,0 +1,171 @@
+// Stand-in for Atalasoft DotAnnotate (Atalasoft.Annotate), the annotations of Atalasoft DotImage
+// (see AtalaImage.cs): rectangle annotations and their rendering with System.Drawing.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using Atalasoft.Annotate.Renderer;
+
+namespace Atalasoft.Annotate
+{
+    public abstract class AnnotationData
+    {
+        public PointF Location { get; set; }
+
+        public SizeF Size { get; set; }
+
+        /// <summary>Degrees clockwise around the centre.</summary>
+        public float Rotation { get; set; }
+
+        public float AnnotationId { get; set; }
+    }
+
+    /// <summary>An annotation that marks what is under it and may let it show through.</summary>
+    public interface IHighlighter
+    {
+        bool Translucent { get; }
+    }
+
+    public class AnnotationBrush
+    {
+        public AnnotationBrush(Color color)
+        {
+            Color = color;
+        }
+
+        public Color Color { get; private set; }
+    }
+
+    public class AnnotationPen
+    {
+        public AnnotationPen(Color color, float width)
+        {
+            Color = color;
+            Width = width;
+        }
+
+        public Color Color { get; private set; }
+
+        public float Width { get; private set; }
+    }
+
+    public class RectangleData : AnnotationData
+    {
+        public AnnotationBrush Fill { get; set; }
+
+        public AnnotationPen Outline { get; set; }
+    }
+
+    public enum AnnotationUnit
+    {
+        Pixel
+    }
+
+    /// <summary>A bitmap that annotations are rendered on.</summary>
+    public class AnnotationImage
+    {
+        public AnnotationImage(Bitmap bitmap)
+        {
+            Bitmap = bitmap;
+        }
+
+        internal Bitmap Bitmap { get; private set; }
+    }
+}
+
+namespace Atalasoft.Annotate.Renderer
+{
+    public enum RenderDevice
+    {
+        Printer
+    }
+
+    /// <summary>Where and how annotations are rendered.</summary>
+    public class RenderEnvironment
+    {
+        public RenderEnvironment(AnnotationImage image, PointF scale, AnnotationUnit unit, Matrix transform)
+        {
+            Image = image;
+            Scale = scale;
+            Transform = transform;
+        }
+
+        public RenderEnvironment(RenderDevice device, Graphics graphics, PointF scale, AnnotationUnit unit, Matrix transform, PointF resolution)
+        {
+            Graphics = graphics;
+            Scale = scale;
+            Transform = transform;
+        }
+
+        internal AnnotationImage Image { get; private set; }
+
+        internal Graphics Graphics { get; private set; }
+
+        internal PointF Scale { get; private set; }
+
+        internal Matrix Transform { get; private set; }
+    }
+
+    public interface IAnnotationRenderer
+    {
+        void RenderAnnotation(AnnotationData data, RenderEnvironment environment);
+    }
+
+    /// <summary>The renderers by annotation type.</summary>
+    public static class AnnotationRenderers
+    {
+        private static readonly Dictionary<Type, IAnnotationRenderer> Renderers = new Dictionary<Type, IAnnotationRenderer>
+        {
+            { typeof(RectangleData), new RectangleRenderer() }
+        };
+
+        public static IAnnotationRenderer Get(Type annotationType)
+        {
+            IAnnotationRenderer renderer;
+            if (!Renderers.TryGetValue(annotationType, out renderer))
+                throw new NotSupportedException("No renderer for annotations of type " + annotationType.Name + ".");
+            return renderer;
+        }
+
+        private sealed class RectangleRenderer : IAnnotationRenderer
+        {
+            public void RenderAnnotation(AnnotationData data, RenderEnvironment environment)
+            {
+                var rectangle = (RectangleData)data;
+                Graphics graphics = environment.Graphics ?? Graphics.FromImage(environment.Image.Bitmap);
+                GraphicsState state = graphics.Save();
+                try
+                {
+                    if (environment.Transform != null)
+                        graphics.MultiplyTransform(environment.Transform);
+                    graphics.ScaleTransform(environment.Scale.X, environment.Scale.Y);
+                    var bounds = new RectangleF(rectangle.Location, rectangle.Size);
+                    if (rectangle.Rotation != 0)
+                    {
+                        graphics.TranslateTransform(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2);
+                        graphics.RotateTransform(rectangle.Rotation);
+                        graphics.TranslateTransform(-(bounds.X + bounds.Width / 2), -(bounds.Y + bounds.Height / 2));
+                    }
+
+                    if (rectangle.Fill != null)
+                    {
+                        using (var brush = new SolidBrush(rectangle.Fill.Color))
+                            graphics.FillRectangle(brush, bounds);
+                    }
+
+                    if (rectangle.Outline != null && rectangle.Outline.Color.A > 0)
+                    {
+                        using (var pen = new Pen(rectangle.Outline.Color, rectangle.Outline.Width))
+                            graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
+                    }
+                }
+                finally
+                {
+                    graphics.Restore(state);
+                    if (environment.Graphics == null)
+                        graphics.Dispose();
+                }
+            }
+        }
+    }
+}
