@@ -89,7 +89,6 @@ namespace ServiceRunner
                                 oldService.Stop();
                                 oldService.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(125));
                             }
-                            Environment.Exit(0);
                         }
                     }
                     catch
