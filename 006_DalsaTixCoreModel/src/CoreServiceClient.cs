@@ -1,5 +1,4 @@
 using Agility.Common.Validation;
-using DalsaTix.Core.Model.Instrumentation;
 using System.ServiceModel;
 
 namespace DalsaTix.Core.Model

@@ -1,8 +1,6 @@
 using System.Runtime.Serialization;
 
 using Agility.Common;
-using Agility.Common.Data;
-using Agility.Common.Serialization;
 using Agility.Common.Validation;
 
 using DalsaTix.Core.Model.Jobs;

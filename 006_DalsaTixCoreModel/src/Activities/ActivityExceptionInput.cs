@@ -1,7 +1,5 @@
 using System;
 using Agility.Common;
-using Agility.Common.Data;
-using Agility.Common.Serialization;
 using Agility.Common.Validation;
 
 namespace DalsaTix.Core.Model.Activities

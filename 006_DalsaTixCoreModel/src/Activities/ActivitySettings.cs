@@ -3,9 +3,6 @@ using System.ServiceModel;
 using System.Xml.Serialization;
 
 using Agility.Common;
-using Agility.Common.Data;
-using Agility.Common.Security;
-using Agility.Common.Serialization;
 
 using DalsaTix.Core.Model.Nodes;
 

@@ -3,10 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 
 using Agility.Common;
-using Agility.Common.Data;
-using Agility.Common.Properties;
-using Agility.Common.Security;
-using Agility.Common.Serialization;
 using Agility.Common.Validation;
 
 using DalsaTix.Core.Model.Nodes;

@@ -2,19 +2,15 @@ using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using Agility.Common;
-using Agility.Common.Data;
-using Agility.Common.Serialization;
 using Agility.Common.Validation;
 
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Documents;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Error;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Security.Digest;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Variables;
 

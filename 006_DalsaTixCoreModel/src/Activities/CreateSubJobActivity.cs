@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using System.Xml;
 using System.Xml.XPath;
 using Agility.Common;
-using Agility.Common.Logging.Model;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Compare;

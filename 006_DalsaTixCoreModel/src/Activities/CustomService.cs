@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using DalsaTix.Common.Serialization.Extensions;
-using DalsaTix.Common.Xml.Extensions;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;

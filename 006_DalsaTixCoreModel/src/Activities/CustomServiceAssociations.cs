@@ -1,10 +1,6 @@
-using DalsaTix.Common.Serialization;
-using DalsaTix.Common.Xml.Extensions;
-using DalsaTix.Core.Model.Elements;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Stages;
 using System.Runtime.Serialization;
 
 namespace DalsaTix.Core.Model.Activities

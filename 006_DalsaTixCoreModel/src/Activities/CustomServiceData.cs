@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.Services;
 
 namespace DalsaTix.Core.Model.Activities
 {

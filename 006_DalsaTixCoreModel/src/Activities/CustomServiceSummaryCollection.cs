@@ -1,8 +1,4 @@
 using Agility.Common;
-using Agility.Common.Data;
-using Agility.Common.Properties;
-using Agility.Common.Security;
-using Agility.Common.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Nodes;

@@ -12,7 +12,6 @@ namespace DalsaTix.Core.Model.Activities
     using DalsaTix.Common.Utilities.Upgrade;
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model.Common;
-    using DalsaTix.Core.Model.Common.Validation;
     using DalsaTix.Core.Model.Compare;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
@@ -22,9 +21,6 @@ namespace DalsaTix.Core.Model.Activities
     using DalsaTix.Core.Model.Processes;
     using Agility.Common;
     using DalsaTix.Common;
-    using Enumerators;
-    using Scenarios.Common;
-    using Templates;
     using Variables;
 
     /// <summary>

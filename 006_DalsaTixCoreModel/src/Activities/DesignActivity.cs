@@ -8,7 +8,6 @@ namespace DalsaTix.Core.Model.Activities
     using Agility.Common.Validation;
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model.Compare;
-    using DalsaTix.Core.Model.Common.Validation;
     using DalsaTix.Core.Model.Common;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
@@ -17,9 +16,6 @@ namespace DalsaTix.Core.Model.Activities
     using DalsaTix.Core.Model.Nodes;
     using DalsaTix.Core.Model.Processes;
     using Agility.Common;
-    using Enumerators;
-    using Scenarios.Common;
-    using Templates;
     using Variables;
 
     /// <summary>

@@ -3,7 +3,6 @@ using DalsaTix.Core.Model.Enumerations;
 using Agility.Common.Validation;
 using Agility.Common;
 using DalsaTix.Core.Model.Jobs;
-using Agility.Common.Formatters;
 
 namespace DalsaTix.Core.Model.Activities
 {

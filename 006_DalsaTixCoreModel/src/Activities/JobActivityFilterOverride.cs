@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 
-using Agility.Common.Extensions;
 
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Processes;

@@ -2,18 +2,13 @@ using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using Agility.Common;
-using Agility.Common.Activities;
 
-using DalsaTix.Core.Model.Runs;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.ActivityAssignments;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Enumerations;
 
 using DalsaTix.Integration.Common;
-using DocumentServices.Modules.Services.Business.ScriptAPI;
-using Agility.Scripting.API.Types.ActivityTask;
 using DalsaTix.Common;
 using Agility.Common.Validation;
 using System.Diagnostics.CodeAnalysis;

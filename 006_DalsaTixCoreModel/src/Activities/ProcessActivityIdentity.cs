@@ -3,8 +3,6 @@ using System.Globalization;
 using System.Runtime.Serialization;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Xml;
-using DalsaTix.Common.Xml.Conversions;
-using DalsaTix.Common.Xml.Conversions.Filters;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;

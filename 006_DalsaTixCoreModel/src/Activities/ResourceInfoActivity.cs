@@ -16,7 +16,6 @@ namespace DalsaTix.Core.Model.Activities
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model.Common;
     using DalsaTix.Core.Model.Compare;
-    using DalsaTix.Core.Model.Common.Validation;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Interfaces;
@@ -24,8 +23,6 @@ namespace DalsaTix.Core.Model.Activities
     using DalsaTix.Core.Model.Nodes;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.Scenarios.Common;
-    using DalsaTix.Core.Model.Templates;
     using DalsaTix.Core.Model.Variables;
 
 

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using DalsaTix.Common.Authentication;
 
 namespace DalsaTix.Core.Model.Authentication
 {

@@ -58,14 +58,14 @@ namespace DalsaTix.Core.Model.Azure
         /// </summary>
         /// <value>The BLOB index tag list.</value>
         [DataMember]
-        public Server.Core.Model.AzureStorage.BlobIndexTagCollection BlobIndexTagList { get; set; }
+        public DalsaTix.Core.Model.AzureStorage.BlobIndexTagCollection BlobIndexTagList { get; set; }
 
         /// <summary>
         /// Gets or sets the blob meta data list.
         /// </summary>
         /// <value>The blob meta data list.</value>
         [DataMember]
-        public Server.Core.Model.AzureStorage.BlobMetaDataCollection BlobMetaDataList { get; set; }
+        public DalsaTix.Core.Model.AzureStorage.BlobMetaDataCollection BlobMetaDataList { get; set; }
 
         #endregion
 

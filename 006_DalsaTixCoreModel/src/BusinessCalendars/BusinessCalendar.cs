@@ -18,7 +18,6 @@ namespace DalsaTix.Core.Model.BusinessCalendars
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.Statics;
     using DalsaTix.Core.Model.Variables;
 
     /// <summary>

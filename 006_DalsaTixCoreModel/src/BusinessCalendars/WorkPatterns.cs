@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Runtime.Serialization;
-using Galtarix.CEBPM.Serialization;
-using DalsaTix.Core.Model.Extensions;
 using Agility.Common.Validation;
 using Agility.Common;
-using Agility.Common.DataStructures;
-using Agility.Common.Traits;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Variables;
 

@@ -49,7 +49,7 @@ namespace DalsaTix.Core.Model.BusinessEvents
         /// The resource identity.
         /// </value>
         [DataMember]
-        public Server.Core.Model.Resources.ResourceIdentity ResourceIdentity { get; set; }
+        public DalsaTix.Core.Model.Resources.ResourceIdentity ResourceIdentity { get; set; }
 
         #endregion
 

@@ -2,10 +2,7 @@ namespace DalsaTix.Core.Model.BusinessEvents
 {
     using System;
     using System.Runtime.Serialization;
-    using Agility.Common.Conversion;
     using Agility.Common.Validation;
-    using DalsaTix.Core.Common;
-    using DalsaTix.Core.Common.Constants;
 
     [CollectionDataContract]
     public class AlertDefinitionIdentityCollection : BaseCollection<AlertDefinitionIdentity>

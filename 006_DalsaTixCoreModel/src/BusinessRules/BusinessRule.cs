@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
-using Agility.Common.Data;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Logging;

@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using Agility.Common.Data;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Xml;

@@ -1,6 +1,5 @@
 ////begin using
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Drawing;
 using DalsaTix.Core.Model.Enumerations;
 using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Resources;

@@ -3,9 +3,7 @@ using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Runtime.Serialization;
-using Agility.Common.Data;
 using DalsaTix.Common.Logging;
-using DalsaTix.Core.Model.CommunicatorGroup;
 using DalsaTix.Core.Model.Factories;
 
 namespace DalsaTix.Core.Model.BusinessRules

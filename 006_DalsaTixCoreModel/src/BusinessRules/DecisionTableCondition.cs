@@ -1,6 +1,5 @@
 ////begin using
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.BusinessRules.Calculations;
 ////end using
 
 namespace DalsaTix.Core.Model.BusinessRules

@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.OnlineLearning;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Variables;
 using Agility.Common.Validation;

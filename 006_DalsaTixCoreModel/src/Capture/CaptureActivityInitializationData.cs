@@ -1,10 +1,7 @@
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Documents;
-using DalsaTix.Core.Model.Capture.Barcodes;
-using DalsaTix.Core.Model.Role;
 using DalsaTix.Core.Model.Capture.Projects;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.FolderTypes;
 using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.Capture.Separation;
 using DalsaTix.Core.Model.Capture.PdfGeneration;

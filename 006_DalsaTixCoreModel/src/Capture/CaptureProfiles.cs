@@ -1,8 +1,6 @@
 using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.Capture.Separation;
 using DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles;
-using DalsaTix.Core.Model.Capture.ClassificationForms;
-using DalsaTix.Core.Model.Capture.FolderTypes;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Capture.PdfGeneration;
 using System.Runtime.Serialization;

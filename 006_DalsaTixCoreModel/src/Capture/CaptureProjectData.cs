@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 using Agility.Common;
 using Agility.Common.Validation;
-using DalsaTix.Core.Persistence;
 using DalsaTix.Core.Model.Capture.Projects;
 using DalsaTix.Core.Model.Capture;
 

@@ -2,10 +2,6 @@ using System.Runtime.Serialization;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Integration.Common.Json;
-using DalsaTix.Integration.Common.Serializers;
-using Galtarix.CEBPM.DataLayer.Api.Scanning;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Contracts.Scanning;
 
 namespace DalsaTix.Core.Model.Capture
 {

@@ -10,7 +10,6 @@ using System.Xml.XPath;
 using System.Globalization;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Processes.ServiceParameters;
 using DalsaTix.Core.Model.Interfaces;
 using Agility.Common.Validation;
 

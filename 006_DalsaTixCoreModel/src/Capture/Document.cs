@@ -6,7 +6,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
-using Agility.Common.Globalization;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Capture.Variant;
 using DalsaTix.Core.Model.Constants;

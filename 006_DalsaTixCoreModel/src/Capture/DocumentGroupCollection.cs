@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using System.Xml.XPath;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Collections;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Core.Model.Processes;

@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Data;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 

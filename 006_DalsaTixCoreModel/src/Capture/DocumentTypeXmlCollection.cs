@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Common;
-using DalsaTix.Core.Model.Reporting;
 
 namespace DalsaTix.Core.Model.Capture
 {

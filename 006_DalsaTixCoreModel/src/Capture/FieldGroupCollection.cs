@@ -2,7 +2,6 @@ namespace DalsaTix.Core.Model.Capture
 {
    using System.Collections.Generic;
    using System.Runtime.Serialization;
-   using DalsaTix.Core.Model.Capture.Policies;
    using DalsaTix.Core.Model.Enumerations;
    using DalsaTix.Core.Model.Interfaces.Services;
 

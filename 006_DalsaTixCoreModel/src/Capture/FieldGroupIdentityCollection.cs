@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Common;
-using IXVEVO.DalsaTix.Scripting;
 
 namespace DalsaTix.Core.Model.Capture
 {

@@ -2,7 +2,6 @@ using Agility.Common.Validation;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using Agility.Common;
-using Agility.Common.Serialization.Newtonsoft.Json;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 
 namespace DalsaTix.Core.Model.Capture

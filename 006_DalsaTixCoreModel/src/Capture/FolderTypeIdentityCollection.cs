@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Imports;
 using DalsaTix.Core.Model.Interfaces.Services;
 using Agility.Common.Validation;
 

@@ -1,8 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using Agility.Common;
-using Agility.Common.Core;
-using DalsaTix.Core.Model.Reporting;
 using Galtarix.TaldeRo.DocumentServices;
 
 namespace DalsaTix.Core.Model.Capture

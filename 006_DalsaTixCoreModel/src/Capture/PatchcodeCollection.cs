@@ -1,9 +1,6 @@
 using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Integration.Common.Json;
-using DalsaTix.Integration.Common.Serializers;
-using Galtarix.TaldeRo.DocumentServices.V8.BarcodePatchcodeProfile;
 
 namespace DalsaTix.Core.Model.Capture
 {

@@ -4,7 +4,6 @@ using Agility.Common.Validation;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.Serialization;
-using Agility.Common.Serialization.Newtonsoft.Json;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Newtonsoft.Json;
 

@@ -1,5 +1,3 @@
-using DalsaTix.Core.Diagnostics;
-using DalsaTix.Core.Exceptions;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.Serialization;

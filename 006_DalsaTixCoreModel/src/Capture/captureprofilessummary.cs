@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.Capture.Extraction;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Capture.PdfGeneration;
 using DalsaTix.Core.Model.Capture.Scanning;

@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using DalsaTix.Common;
-using DalsaTix.Common.Serializers;
 
 namespace DalsaTix.Core.Model.CaptureSolutions
 {

@@ -1,4 +1,3 @@
-using DalsaTix.Core.Model.Configuration;
 
 namespace DalsaTix.Core.Model.CaptureSolutions
 {

@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Workflow;
 
 namespace DalsaTix.Core.Model.CaptureSolutions
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.Workflow;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Configuration;
 
 namespace DalsaTix.Core.Model.CaptureSolutions
 {

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Workflow;
 using DalsaTix.Core.Model.Enumerations;
 
 namespace DalsaTix.Core.Model.CaptureSolutions

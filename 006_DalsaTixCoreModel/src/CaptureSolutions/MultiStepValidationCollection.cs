@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Core.Model.Configuration;
 
 namespace DalsaTix.Core.Model.CaptureSolutions
 {

@@ -3,8 +3,6 @@ namespace DalsaTix.Core.Model.DAS
     using System;
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
-    using Server.Common;
-    using Server.Common.Util;
 
     /// <summary>
     /// The Class properties.

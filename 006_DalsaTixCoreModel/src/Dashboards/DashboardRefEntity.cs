@@ -4,12 +4,7 @@ namespace DalsaTix.Core.Model.Dashboards
     using System.Runtime.Serialization;
     using System.ServiceModel;
 
-    using Agility.Common.Integration.Core.Serializer;
-    using DalsaTix.Common.Context;
-    using DalsaTix.Common.Context.Interfaces;
-    using DalsaTix.Common.ExceptionHandling;
     using DalsaTix.Common.Logging;
-    using DalsaTix.Common.Transactions;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Interfaces.Services;

@@ -1,6 +1,4 @@
-using DalsaTix.Core.Extensions;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Types;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 
 using DalsaTix.Core.Model.Component;
-using DalsaTix.Core.Model.Contracts.DotNet;
 using DalsaTix.Core.Model.Enumerations;
 
 namespace DalsaTix.Core.Model.DotNetCore

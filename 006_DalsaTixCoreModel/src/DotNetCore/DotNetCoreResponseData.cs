@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 
 using DalsaTix.Core.Model.Component;
-using DalsaTix.Core.Model.Contracts.DotNet;
 
 namespace DalsaTix.Core.Model.DotNetCore
 {

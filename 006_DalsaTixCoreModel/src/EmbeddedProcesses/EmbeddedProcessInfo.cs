@@ -7,19 +7,14 @@ using DalsaTix.Common;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.SwimLanes;
-using DalsaTix.Core.Model.Expressions;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Enumerations;
 using Agility.Common;
 using System.Globalization;
-using DalsaTix.Core.Model.Metadata;
 using DalsaTix.Core.Model.Attachments;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Worktypes;
 using DalsaTix.Core.Model.Triggers;
-using DalsaTix.Core.Model.Actions;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Model.Sessions;
 using System.Linq;
 
 namespace DalsaTix.Core.Model.EmbeddedProcesses

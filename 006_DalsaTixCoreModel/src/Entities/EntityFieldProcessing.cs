@@ -14,7 +14,6 @@ namespace DalsaTix.Core.Model.Entities
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Variables;
     using DalsaTix.Integration.Common.Xml;
-    using DalsaTix.Scripting.Model;
 
 #pragma warning disable CS1587 // XML comment is not placed on a valid language element
 #pragma warning disable CS1591 // Missing XML comment for publicly visible type or member

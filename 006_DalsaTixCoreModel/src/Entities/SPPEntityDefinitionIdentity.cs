@@ -6,7 +6,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Model.Validators;
 
 namespace DalsaTix.Core.Model.Entities
 {

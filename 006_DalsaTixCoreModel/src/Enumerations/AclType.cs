@@ -3,7 +3,6 @@ namespace DalsaTix.Core.Model.Enumerations
     using System.ComponentModel;
     using System.Runtime.Serialization;
 
-    using DalsaTix.Core.Model.Attributes;
 
     /// <summary>
     /// Enumeration of <see cref="AclType"/> types

@@ -4,7 +4,6 @@ namespace DalsaTix.Core.Model.Enumerations
     using System.ComponentModel;
     using System.Runtime.Serialization;
 
-    using DalsaTix.Core.Model.Attributes;
 
     /// <summary>
     /// The activity status filters bitflags enum

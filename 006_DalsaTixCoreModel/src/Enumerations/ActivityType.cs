@@ -1,7 +1,6 @@
 namespace DalsaTix.Core.Model.Enumerations
 {
     using System.Runtime.Serialization;
-    using DalsaTix.Core.Model.Attributes;
     using System;
     using System.Diagnostics.CodeAnalysis;
 

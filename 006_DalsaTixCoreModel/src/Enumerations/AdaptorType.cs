@@ -3,7 +3,6 @@ namespace DalsaTix.Core.Model.Enumerations
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
 
-    using DalsaTix.Core.Model.Attributes;
 
     /// <summary>
     /// Enumeration for adaptor type

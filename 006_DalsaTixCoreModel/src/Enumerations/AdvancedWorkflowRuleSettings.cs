@@ -3,7 +3,6 @@ namespace DalsaTix.Core.Model.Enumerations
     using System;
     using System.Runtime.Serialization;
 
-    using DalsaTix.Core.Model.Attributes;
 
     /// <summary>
     /// Enum of <see cref="AdvancedWorkflowRuleSettings"/>

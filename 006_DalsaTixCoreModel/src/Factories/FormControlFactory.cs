@@ -11,7 +11,6 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
-using DalsaTix.Core.Model.Server.Schema;
 using System.Linq;
 using System.Globalization;
 using DalsaTix.Core.Model.Forms.Events;

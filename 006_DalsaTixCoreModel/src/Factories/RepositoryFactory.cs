@@ -1,15 +1,9 @@
 using System.Net.Http;
-using DalsaTix.Integration.Common.Http;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 
-using Newtonsoft.Custom.Json;
-using Newtonsoft.Custom.Json.Converters;
-using Newtonsoft.Custom.Json.Serialization;
 
 using DalsaTix.Integration.Common;
-using DalsaTix.Integration.Common.Serializers;
-using Agility.Common.Exceptions;
 using DalsaTix.Integration.Model.Integration;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Interfaces.Repository;

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Agility.Common.Exceptions;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Utilities;

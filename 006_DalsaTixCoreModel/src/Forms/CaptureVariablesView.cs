@@ -1,8 +1,6 @@
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.FormAreas;
-using DalsaTix.Core.Model.Validation;
 using System.Runtime.Serialization;
 
 namespace DalsaTix.Core.Model.Forms

@@ -3,8 +3,6 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Handlers.Handles.Rules;
-using DalsaTix.Core.Model.Handlers.Validations;
 using System;
 using System.Linq;
 using System.Runtime.Serialization;

@@ -5,7 +5,6 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.FormsServer.Common.Deployer;
-using DalsaTix.Scripting.Ascript;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;

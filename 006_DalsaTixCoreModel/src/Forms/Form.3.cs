@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Agility.Common.Utility.Linq;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Xml;

@@ -1,26 +1,18 @@
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.DataDictionaryResource;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.PropertyListManager;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exporting;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.MFP;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Storage;
-using DalsaTix.Core.Model.Utilities;
-using DalsaTix.Core.Model.Utilities.PerceptiveIntegration;
 using DalsaTix.Core.Model.Variables;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Common.EmailPropertyIdentification;
 using Galtarix.TaldeRo.DocumentServices;
 using System;
 using System.Collections;
@@ -28,7 +20,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using DalsaTix.Core.Model.Interfaces.GenerativeAI;
 using DalsaTix.Core.Model.Server;
 
 namespace DalsaTix.Core.Model.Forms

@@ -5,32 +5,19 @@ using System.Xml.Linq;
 
 using DalsaTix.Common;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.ContainerEntities;
-using DalsaTix.Core.Model.DocumentProcessing;
 using DalsaTix.Core.Model.DotNet;
-using DalsaTix.Core.Model.DotNet.MessageContracts;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
-using DalsaTix.Core.Model.Extensions;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.Controls.ACMControls;
-using DalsaTix.Core.Model.Forms.Controls.ResourceBehaviors;
-using DalsaTix.Core.Model.Forms.Controls.Visitor;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Events.MobileActions;
-using DalsaTix.Core.Model.Interfaces.Forms;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Serializable;
-using DalsaTix.Core.Model.Utilities;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Properties;
 using DalsaTix.Integration.Common.Xml;
 
 using Newtonsoft.Json;
 
-using Galtarix.CEBPM.ThinClient.DocumentServices.Enumerations;
 using DalsaTix.Core.Model.Rules;
 
 namespace DalsaTix.Core.Model.Forms

@@ -1,11 +1,9 @@
 using DalsaTix.Common;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Collections;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
-using DalsaTix.Core.Model.Forms.Rendering;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Variables;
 using System;

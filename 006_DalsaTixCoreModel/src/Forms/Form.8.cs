@@ -18,7 +18,6 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.ActionMenus;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
-using DalsaTix.Core.Model.Forms.Controls.ChartControls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Forms.FormVariants;
@@ -27,8 +26,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using Agility.Common;
-using Agility.Common.ExceptionHandling;
-using Agility.Common.Utilities;
 using Agility.Common.Validation;
 
 using DataModelCollection = DalsaTix.Core.Model.Server.DataModelCollection;

@@ -13,12 +13,9 @@ namespace DalsaTix.Core.Model.Forms
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.Forms.Conditions;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
-    using DalsaTix.Core.Model.Forms.Controls.LayoutControls;
     using DalsaTix.Core.Model.Forms.Controls.MobileControls;
-    using DalsaTix.Core.Model.Forms.Settings;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.DotNet;

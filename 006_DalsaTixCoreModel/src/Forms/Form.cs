@@ -7,28 +7,19 @@ using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Attributes.Adapters;
 using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.Controls.CaptureCNJControls;
-using DalsaTix.Core.Model.Forms.Controls.EntityControls;
-using DalsaTix.Core.Model.Forms.Controls.MFPControls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Forms.FormVariants;
-using DalsaTix.Core.Model.Initializer;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.UsageTracking;
-using DalsaTix.Core.Model.UsageTracking.DTOs;
-using DalsaTix.Core.Model.Workflow;
 using Newtonsoft.Json;
 using DalsaTix.Core.Model.Entities;
-using DalsaTix.Core.Model.Forms.Events.Triggers;
 
 namespace DalsaTix.Core.Model.Forms
 {

@@ -14,7 +14,6 @@ using DalsaTix.Core.Model.Tags;
 using DalsaTix.Core.Model.OAuthServer;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Navigation;
-using DalsaTix.Core.Model.Themes;
 
 namespace DalsaTix.Core.Model.Forms
 {

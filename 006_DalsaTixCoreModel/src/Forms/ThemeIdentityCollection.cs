@@ -1,4 +1,3 @@
-using DalsaTix.Core.Model.Themes;
 
 namespace DalsaTix.Core.Model.Forms
 {

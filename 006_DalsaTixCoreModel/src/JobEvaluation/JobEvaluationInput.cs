@@ -4,7 +4,6 @@ using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.LinkedServers;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Scripting.Model;
 using Polenter.Serialization;
 using System;
 using System.IO;

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using DalsaTix.Core.Model.Serializer;
 using DalsaTix.Core.Model.Triggers;
 
 namespace DalsaTix.Core.Model.Jobs

@@ -4,12 +4,10 @@ namespace DalsaTix.Core.Model.Jobs
     using System;
     using System.Runtime.Serialization;
 
-    using Agility.Common.Resources;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.CaseProcesses;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Globalization;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Queries;
     using DalsaTix.Core.Model.Resources;

@@ -1,4 +1,3 @@
-using DalsaTix.Core.Model.Serializer;
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;

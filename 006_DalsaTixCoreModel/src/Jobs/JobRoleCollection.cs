@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.Serializer;
 
 namespace DalsaTix.Core.Model.Jobs
 {

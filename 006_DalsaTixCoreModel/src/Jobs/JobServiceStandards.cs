@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.Serializer;
 
 namespace DalsaTix.Core.Model.Jobs
 {

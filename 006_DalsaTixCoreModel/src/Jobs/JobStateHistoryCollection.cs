@@ -1,13 +1,11 @@
 #region Using Directives
 
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Serializer;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Agility.Common;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.ServiceAgreements;
 
 #endregion
 

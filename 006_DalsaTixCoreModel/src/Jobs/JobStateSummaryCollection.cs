@@ -1,5 +1,3 @@
-using Agility.Com.Newtonsoft.Json;
-using DalsaTix.Core.Model.Serializer;
 using System.Runtime.Serialization;
 
 namespace DalsaTix.Core.Model.Jobs

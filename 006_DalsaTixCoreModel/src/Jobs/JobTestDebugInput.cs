@@ -4,7 +4,6 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Processes.Test;
 using DalsaTix.Core.Model.Processes.Debug;
-using DalsaTix.Core.Model.Processes.Scripts;
 
 
 namespace DalsaTix.Core.Model.Jobs

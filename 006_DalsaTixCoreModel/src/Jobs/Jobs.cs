@@ -6,7 +6,6 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.States;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Sequences;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.VirtualFolders;

@@ -1,4 +1,3 @@
-using DalsaTix.Core.Model.Serializer;
 using System.Runtime.Serialization;
 
 namespace DalsaTix.Core.Model.Jobs

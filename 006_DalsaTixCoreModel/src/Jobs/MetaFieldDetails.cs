@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.Serializer;
 
 namespace DalsaTix.Core.Model.Jobs
 {

@@ -1,6 +1,5 @@
 #region Using Directives
 
-using DalsaTix.Core.Model.Serializer;
 using System.Runtime.Serialization;
 
 #endregion

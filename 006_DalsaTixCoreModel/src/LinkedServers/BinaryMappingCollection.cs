@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using DalsaTix.Common.Serialization;
 
 namespace DalsaTix.Core.Model.LinkedServers
 {

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using DalsaTix.Common.Serialization;
 
 namespace DalsaTix.Core.Model.LinkedServers
 {

@@ -11,8 +11,6 @@ using DalsaTix.Core.Model.Capture.Import;
 using System.Threading;
 using System.IO;
 using System.Configuration;
-using DalsaTix.API.Stubs.MessageConnectorAPI;
-using DalsaTix.Core.Model.JobFolders;
 
 namespace DalsaTix.Core.Model.MessageConnector
 {

@@ -1,11 +1,9 @@
 using System;
 using System.Globalization;
 using DalsaTix.Core.Model.Capture.Import;
-using DalsaTix.API.Stubs.MessageConnectorAPI;
 using DalsaTix.Common.Logging;
 using System.ServiceModel.Channels;
 using System.ServiceModel;
-using DalsaTix.Core.Model.JobFolders;
 using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.Model.MessageConnector

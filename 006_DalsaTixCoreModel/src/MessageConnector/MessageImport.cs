@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using DalsaTix.Common.Serialization;
 using DalsaTix.Common;
 using System.Security.Cryptography;
 

@@ -5,7 +5,6 @@ using System.ServiceModel;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Capabilities;
 using Galtarix.CEBPM.DataLayer;
 
 #endregion

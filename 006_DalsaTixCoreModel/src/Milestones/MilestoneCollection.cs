@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using System.Xml.XPath;
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Compare;
 using DalsaTix.Core.Model.Enumerations;

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using DalsaTix.Common.Serialization.DataContract;
 
 namespace DalsaTix.Core.Model.Navigation
 {

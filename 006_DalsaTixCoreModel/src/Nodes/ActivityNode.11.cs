@@ -5,7 +5,7 @@ namespace DalsaTix.Core.Model.Nodes
     /// <summary>
     /// This contains all the activities in Process Designer workflow.
     /// </summary>
-    public partial class ActivityNode : Node, Interfaces.Repository.IRepositoryPersistable, Common.Xml.IXmlConvertible
+    public partial class ActivityNode : Node, Interfaces.Repository.IRepositoryPersistable, DalsaTix.Common.Xml.IXmlConvertible
     {
 
         #region private methods
@@ -20,7 +20,7 @@ namespace DalsaTix.Core.Model.Nodes
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1505:AvoidUnmaintainableCode", Justification = "Needed")]
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1809:AvoidExcessiveLocals", Justification = "Needed")]
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Needed")]
-        private void DocumentCCMComposeActivity(DotNet.parameters parameterEntity, Common.Xml.XmlData existingXmlData, System.Xml.XmlElement activityDataNode)
+        private void DocumentCCMComposeActivity(DotNet.parameters parameterEntity, DalsaTix.Common.Xml.XmlData existingXmlData, System.Xml.XmlElement activityDataNode)
         {
             // All elements are appended to activityDataNode, in the order of the steps below. A
             // missing optional member leaves its element out entirely; packid is the exception.

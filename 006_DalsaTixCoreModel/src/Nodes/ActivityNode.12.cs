@@ -13,16 +13,8 @@ using DalsaTix.Core.Model.Activities.CaptureActivities;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration.Garrotix;
-using DalsaTix.Common.Xml.Contracts;
-using DalsaTix.Core.Model.Entity;
-using DalsaTix.Core.Model.ObjectSchemas;
 using DalsaTix.Common;
-using DalsaTix.Common.CultureHelper;
-using DalsaTix.Core.Business.Nodes.Activity;
-using DalsaTix.Core.Model.Interfaces.Entity;
 using DalsaTix.Integration.Model;
-using DalsaTix.Integration.Model.Entity;
-using DalsaTix.Core.Business.Nodes.Sorting;
 
 namespace DalsaTix.Core.Model.Nodes
 {

@@ -8,15 +8,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.DotNet;
-using DalsaTix.Core.Exceptions;
-using DalsaTix.Core.Model.Expressions;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Interfaces.Data;
-using DalsaTix.Core.Model.SAF;
-using DalsaTix.Core.Model.Interfaces.Expressions;
-using DalsaTix.Core.Model.Interfaces.Nodes;
-using DalsaTix.Core.Model.Interfaces.Script;
-using DalsaTix.Core.Model.Interfaces.Jobs;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Common.Xml;
 using Agility.Common;
@@ -24,15 +16,9 @@ using DalsaTix.Core.Model.Compare;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Rules;
-using DalsaTix.Core.Model.Repository;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Interfaces.Resources;
-using DalsaTix.Core.Model.SequenceFlows;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Model.Commons;
-using DalsaTix.Core.Model.Utilities;
-using DalsaTix.Core.Model.Navigation.Expressions;
 
 namespace DalsaTix.Core.Model.Nodes
 {

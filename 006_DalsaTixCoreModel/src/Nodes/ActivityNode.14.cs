@@ -12,94 +12,19 @@ using DalsaTix.Core.Model.Compare;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration.Garrotix;
-using DalsaTix.Core.Model.Interfaces.PostConditions.DecisionActionTypes;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Triggers;
-using DalsaTix.Core.Model.Utilities;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Integration.Model.RemoteTransaction;
 
 
 namespace DalsaTix.Core.Model.Nodes
 {
-    // The XmlInclude and KnownType pairs let XmlSerializer and DataContractSerializer handle these
-    // subtypes when they are held through an ActivityNode-typed reference. A new activity subtype
-    // needs both attributes, or one of the two serializers will reject it.
-    [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "porting as it is")]
-    [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "we need to port Old code as it is, Hence no changes required.")]
-    [SuppressMessage("Microsoft.Performance", "CA1809:local variables", Justification = "need to have local variables")]
-    [XmlInclude(typeof(DotNetActivity))]
-    [KnownType(typeof(DotNetActivity))]
-    [XmlInclude(typeof(CompositeActivity))]
-    [KnownType(typeof(CompositeActivity))]
-    [XmlInclude(typeof(DocumentReviewCaptureActivity))]
-    [KnownType(typeof(DocumentReviewCaptureActivity))]
-    [XmlInclude(typeof(BarcodePatchcodeDetectionActivity))]
-    [XmlInclude(typeof(OCRActivity))]
-    [KnownType(typeof(BarcodePatchcodeDetectionActivity))]
-    [KnownType(typeof(OCRActivity))]
-    [XmlInclude(typeof(ExtractionCaptureActivity))]
-    [KnownType(typeof(ExtractionCaptureActivity))]
-    [XmlInclude(typeof(ImageProcessingActivity))]
-    [KnownType(typeof(ImageProcessingActivity))]
-    [XmlInclude(typeof(DocumentConversionActivity))]
-    [KnownType(typeof(DocumentConversionActivity))]
-    [XmlInclude(typeof(PDFGenerationCaptureActivity))]
-    [KnownType(typeof(PDFGenerationCaptureActivity))]
-    [XmlInclude(typeof(ScanCaptureActivity))]
-    [KnownType(typeof(ScanCaptureActivity))]
-    [XmlInclude(typeof(SeparationClassificationCaptureActivity))]
-    [KnownType(typeof(SeparationClassificationCaptureActivity))]
-    [XmlInclude(typeof(ValidationCaptureActivity))]
-    [KnownType(typeof(ValidationCaptureActivity))]
-    [XmlInclude(typeof(VerificationCaptureActivity))]
-    [KnownType(typeof(VerificationCaptureActivity))]
-    [XmlInclude(typeof(CreateNewJobActivity))]
-    [KnownType(typeof(CreateNewJobActivity))]
-    [XmlInclude(typeof(CreateSubJobActivity))]
-    [KnownType(typeof(CreateSubJobActivity))]
-    [XmlInclude(typeof(CSharpScriptActivity))]
-    [KnownType(typeof(CSharpScriptActivity))]
-    [XmlInclude(typeof(CreateSubJobActivity))]
-    [KnownType(typeof(CreateSubJobActivity))]
-    [XmlInclude(typeof(SignDocumentsActivity))]
-    [KnownType(typeof(SignDocumentsActivity))]
-    [XmlInclude(typeof(ImageQualityAnalysisActivity))]
-    [KnownType(typeof(ImageQualityAnalysisActivity))]
-    [DataContract]
-    public class ActivityNode : Node, IRepositoryPersistable, IXmlConvertible
+    public partial class ActivityNode : Node, IRepositoryPersistable, IXmlConvertible
     {
-        public bool UsePreviousUser { get; set; }
-
-        public short SkillLevel { get; set; }
-
-        public short SecurityLevel { get; set; }
-
-        public Duration TargetDuration { get; set; }
-
-        public short Priority { get; set; }
-
-        public Duration LagDuration { get; set; }
-
-        public double FixedCost { get; set; }
-
-        public double ExpectedCost { get; set; }
-
-        public RagStatus Rag { get; set; }
-
-        public ActivityResources Resources { get; set; }
-
-        public ActivityNotification Notification { get; set; }
-
-        public TriggerCollection DueDateTriggers { get; set; }
-
-        public BusinessEventCollection BusinessEvents { get; set; }
-        public DigitalAssistantRuleData DigitalAssistantRuleData { get; set; }
-        public Duration PendingDelayDuration { get; set; }
 
         // Compares who may work the activity: previous user, resources, same-as resource, security
         // and skill levels, workflow rules, excluded resources, exit condition and notifications.
@@ -116,7 +41,7 @@ namespace DalsaTix.Core.Model.Nodes
             // separate entries.
             if (!(this.Resources?.GetUsableResources()).CompareComplexValues(activityToCompareWith?.Resources?.GetUsableResources()))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_Resources),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_Resources),
                                                                                                            ArtefactCompareResultStatus.Changed,
                                                                                                            version, versionToCompareWith);
             }
@@ -127,7 +52,7 @@ namespace DalsaTix.Core.Model.Nodes
             // every `| 0` comparison in this class.
             if (SecurityLevel != (activityToCompareWith?.SecurityLevel | 0))
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_SecurityLevel),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_SecurityLevel),
                                                                                         SecurityLevel,
                                                                                         activityToCompareWith?.SecurityLevel,
                                                                                         ArtefactCompareResultStatus.Changed);
@@ -135,7 +60,7 @@ namespace DalsaTix.Core.Model.Nodes
 
             if (SkillLevel != (activityToCompareWith?.SkillLevel | 0))
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_Skill),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_Skill),
                                                                        SkillLevel,
                                                                        activityToCompareWith?.SkillLevel,
                                                                        ArtefactCompareResultStatus.Changed);
@@ -147,7 +72,7 @@ namespace DalsaTix.Core.Model.Nodes
             // This compares bool with bool?, so a missing other activity counts as a change.
             if (singleUse != (activityToCompareWith?.Resources.AdvanceWorkflowRules.UseAdvanceWorkflowRules))
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_WorkflowRules),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_WorkflowRules),
                                                        Resources.AdvanceWorkflowRules.UseAdvanceWorkflowRules,
                                                        activityToCompareWith?.Resources.AdvanceWorkflowRules.UseAdvanceWorkflowRules,
                                                        ArtefactCompareResultStatus.Changed);
@@ -160,7 +85,7 @@ namespace DalsaTix.Core.Model.Nodes
             // to the other shows up as two entries.
             if (Resources.AdvanceWorkflowRules.NoOfResourcesRequiredValue != (activityToCompareWith?.Resources.AdvanceWorkflowRules.NoOfResourcesRequiredValue | 0))
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_WorkflowRules_NoOfResources),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_WorkflowRules_NoOfResources),
                                                                        Resources.AdvanceWorkflowRules.NoOfResourcesRequiredValue,
                                                                        activityToCompareWith?.Resources.AdvanceWorkflowRules.NoOfResourcesRequiredValue,
                                                                        ArtefactCompareResultStatus.Changed);
@@ -170,7 +95,7 @@ namespace DalsaTix.Core.Model.Nodes
             // is not reported, and two null variables count as equal.
             if (Resources.AdvanceWorkflowRules.NoOfResourcesRequiredVariable?.Id != activityToCompareWith?.Resources.AdvanceWorkflowRules.NoOfResourcesRequiredVariable?.Id)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_WorkflowRules_NoOfResourcesVar),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_WorkflowRules_NoOfResourcesVar),
                                                                        Resources.AdvanceWorkflowRules.GetNoOfResourcesRequiredVariableName(),
                                                                        activityToCompareWith?.Resources.AdvanceWorkflowRules.GetNoOfResourcesRequiredVariableName(),
                                                                        ArtefactCompareResultStatus.Changed);
@@ -179,7 +104,7 @@ namespace DalsaTix.Core.Model.Nodes
             bool groupresources = Resources.AdvanceWorkflowRules.ExpandGroupResources;
             if (groupresources != (activityToCompareWith?.Resources.AdvanceWorkflowRules.ExpandGroupResources))
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_ExpandGroup),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_ExpandGroup),
                                                                        Resources.AdvanceWorkflowRules.ExpandGroupResources,
                                                                        activityToCompareWith?.Resources.AdvanceWorkflowRules.ExpandGroupResources,
                                                                        ArtefactCompareResultStatus.Changed);
@@ -187,7 +112,7 @@ namespace DalsaTix.Core.Model.Nodes
 
             if (!(this.Resources?.GetExcludedResources()).CompareComplexValues(activityToCompareWith?.Resources?.GetExcludedResources()))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_ExcludedResources),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_ExcludedResources),
                                                                                                            ArtefactCompareResultStatus.Changed,
                                                                                                            version, versionToCompareWith);
             }
@@ -196,7 +121,7 @@ namespace DalsaTix.Core.Model.Nodes
             // differs is reported even when UseExitCondition is off.
             if (Resources?.AdvanceWorkflowRules?.UseExitCondition != activityToCompareWith?.Resources?.AdvanceWorkflowRules?.UseExitCondition)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_WorkflowRules_UseExit),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_WorkflowRules_UseExit),
                                                                        Resources.AdvanceWorkflowRules.UseExitCondition,
                                                                        activityToCompareWith?.Resources.AdvanceWorkflowRules.UseExitCondition,
                                                                        ArtefactCompareResultStatus.Changed);
@@ -204,7 +129,7 @@ namespace DalsaTix.Core.Model.Nodes
 
             if (!(this.Resources?.AdvanceWorkflowRules?.ExitCondition).CompareComplexValues(activityToCompareWith?.Resources?.AdvanceWorkflowRules?.ExitCondition))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_UseExitCondition),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_UseExitCondition),
                                                                                                            ArtefactCompareResultStatus.Changed,
                                                                                                            version, versionToCompareWith);
             }
@@ -225,7 +150,7 @@ namespace DalsaTix.Core.Model.Nodes
 
                 if (!Notification.CompareComplexValues(activityToCompareWith?.Notification))
                 {
-                    properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_Notifications),
+                    properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_Notifications),
                                                                                                            ArtefactCompareResultStatus.Changed,
                                                                                                            version, versionToCompareWith);
                 }
@@ -238,15 +163,15 @@ namespace DalsaTix.Core.Model.Nodes
         {
             if (UsePreviousUser != activityToCompareWith?.UsePreviousUser)
             {
-                string current = UsePreviousUser ? Agility.Common.Strings.GetString(Common.StringName.STR_Enabled) : Agility.Common.Strings.GetString(Common.StringName.STR_Disabled);
+                string current = UsePreviousUser ? Agility.Common.Strings.GetString(Agility.Common.StringName.STR_Enabled) : Agility.Common.Strings.GetString(Agility.Common.StringName.STR_Disabled);
 
                 var compare = String.Empty;
                 if (activityToCompareWith != null)
                 {
-                    compare = activityToCompareWith.UsePreviousUser ? Agility.Common.Strings.GetString(Common.StringName.STR_Enabled) : Agility.Common.Strings.GetString(Common.StringName.STR_Disabled);
+                    compare = activityToCompareWith.UsePreviousUser ? Agility.Common.Strings.GetString(Agility.Common.StringName.STR_Enabled) : Agility.Common.Strings.GetString(Agility.Common.StringName.STR_Disabled);
                 }
 
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_UsePreviousUser),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_UsePreviousUser),
                     current, compare, ArtefactCompareResultStatus.Changed);
             }
         }
@@ -258,7 +183,7 @@ namespace DalsaTix.Core.Model.Nodes
             {
                 string current = this.Resources?.SameAsResource?.GetSameAsTypeAsString();
                 string compare = activityToCompareWith?.Resources?.SameAsResource?.GetSameAsTypeAsString();
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_SameAsResource),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_SameAsResource),
                         current, compare, ArtefactCompareResultStatus.Changed);
             }
         }
@@ -270,7 +195,7 @@ namespace DalsaTix.Core.Model.Nodes
             string compareAccess = activityToCompareWith?.GetActivityAccess();
             if (currentAccess != compareAccess)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_WorkflowRules_Access),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_WorkflowRules_Access),
                                                                        currentAccess,
                                                                        compareAccess,
                                                                        ArtefactCompareResultStatus.Changed);
@@ -284,7 +209,7 @@ namespace DalsaTix.Core.Model.Nodes
             string compareResourcesReqired = activityToCompareWith?.GetWorkflowRuleResourcesRequired();
             if (resourcesRequired != compareResourcesReqired)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_WorkflowRules_NoOfResourcesReqd),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_WorkflowRules_NoOfResourcesReqd),
                                                                        resourcesRequired,
                                                                        compareResourcesReqired,
                                                                        ArtefactCompareResultStatus.Changed);
@@ -300,19 +225,19 @@ namespace DalsaTix.Core.Model.Nodes
         {
             if (DigitalAssistantRuleData?.DigitalAssistantRuleId != activityToCompareWith?.DigitalAssistantRuleData?.DigitalAssistantRuleId)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_DARule),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_DARule),
                                                                        DigitalAssistantRuleData?.DigitalAssistantRuleName,
                                                                        activityToCompareWith?.DigitalAssistantRuleData?.DigitalAssistantRuleName,
                                                                        ArtefactCompareResultStatus.Changed);
             }
             if (!(DigitalAssistantRuleData?.VariableMapping?.GetInputsForCompare()).CompareComplexValues(activityToCompareWith?.DigitalAssistantRuleData?.VariableMapping?.GetInputsForCompare()))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_DARuleIn),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_DARuleIn),
                     ArtefactCompareResultStatus.Changed, version, versionToCompareWith);
             }
             if (!(DigitalAssistantRuleData?.VariableMapping?.GetOutputsForCompare()).CompareComplexValues(activityToCompareWith?.DigitalAssistantRuleData?.VariableMapping?.GetOutputsForCompare()))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_DARuleOut),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_DARuleOut),
                     ArtefactCompareResultStatus.Changed, version, versionToCompareWith);
             }
         }
@@ -328,7 +253,7 @@ namespace DalsaTix.Core.Model.Nodes
             if (Priority != (activityToCompareWith?.Priority | 0))
             {
                 properties.ChildArtefacts.AddComparisonProperty(
-                                                          Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_Priority),
+                                                          Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_Priority),
                                                           Priority,
                                                           activityToCompareWith?.Priority,
                                                           ArtefactCompareResultStatus.Changed);
@@ -336,14 +261,14 @@ namespace DalsaTix.Core.Model.Nodes
 
             if (!TargetDuration.CompareComplexValues(activityToCompareWith?.TargetDuration))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_TargetDuration),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_TargetDuration),
                                                                                                        ArtefactCompareResultStatus.Changed,
                                                                                                        version, versionToCompareWith);
             }
 
             if (!LagDuration.CompareComplexValues(activityToCompareWith?.LagDuration))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_LagDuration),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_LagDuration),
                                                                                                        ArtefactCompareResultStatus.Changed,
                                                                                                        version, versionToCompareWith);
             }
@@ -353,7 +278,7 @@ namespace DalsaTix.Core.Model.Nodes
             // when that activity is present.
             if (LagDuration.Negative != activityToCompareWith?.LagDuration.Negative)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_NegativeLag),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_NegativeLag),
                                                                                           LagDuration.GetNegativeText(),
                                                                                           activityToCompareWith?.LagDuration.GetNegativeText(),
                                                                                           ArtefactCompareResultStatus.Changed);
@@ -361,7 +286,7 @@ namespace DalsaTix.Core.Model.Nodes
 
             if (!Rag.CompareComplexValues(activityToCompareWith?.Rag))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ConfigurationValue_RAG),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ConfigurationValue_RAG),
                                                                                                        ArtefactCompareResultStatus.Changed,
                                                                                                        version, versionToCompareWith);
             }
@@ -370,14 +295,14 @@ namespace DalsaTix.Core.Model.Nodes
             // entries.
             if (!DueDateTriggers.GetTriggers().CompareComplexValues(activityToCompareWith?.DueDateTriggers.GetTriggers()))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_Triggers),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_Triggers),
                                                                                                        ArtefactCompareResultStatus.Changed,
                                                                                                        version, versionToCompareWith);
             }
 
             if (!DueDateTriggers.GetAlerts().CompareComplexValues(activityToCompareWith?.DueDateTriggers.GetAlerts()))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_WorkFlowCompare_Alerts),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_WorkFlowCompare_Alerts),
                                                                                                        ArtefactCompareResultStatus.Changed,
                                                                                                        version, versionToCompareWith);
 
@@ -388,7 +313,7 @@ namespace DalsaTix.Core.Model.Nodes
             // the plain cost label.
             if (ExpectedCost != activityToCompareWith?.ExpectedCost)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_Cost),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_Cost),
                                                                     ExpectedCost,
                                                                     activityToCompareWith?.ExpectedCost,
                                                                     ArtefactCompareResultStatus.Changed);
@@ -396,14 +321,14 @@ namespace DalsaTix.Core.Model.Nodes
 
             if (FixedCost != activityToCompareWith?.FixedCost)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_ActivityCompare_FixedCost),
+                properties.ChildArtefacts.AddComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_FixedCost),
                                                                        FixedCost,
                                                                        activityToCompareWith?.FixedCost,
                                                                        ArtefactCompareResultStatus.Changed);
             }
             if (!PendingDelayDuration.CompareComplexValues(activityToCompareWith?.PendingDelayDuration))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_Activity_PendingDelay),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_Activity_PendingDelay),
                                                                                                        ArtefactCompareResultStatus.Changed,
                                                                                                        version, versionToCompareWith);
             }
@@ -414,7 +339,7 @@ namespace DalsaTix.Core.Model.Nodes
         {
             if (this.GetPreconditionForCompare() != activityToCompareWith?.GetPreconditionForCompare())
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_Job_Dependents),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_Job_Dependents),
                                                                        ArtefactCompareResultStatus.Changed,
                                                                        version, versionToCompareWith);
             }
@@ -427,7 +352,7 @@ namespace DalsaTix.Core.Model.Nodes
             BusinessEventCollection compareBEs = activityToCompareWith?.BusinessEvents?.GetBusinessEventsForCompare();
             if (!currentBEs.CompareComplexValues(compareBEs))
             {
-                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Common.StringName.STR_Job_AfterProcessing),
+                properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_Job_AfterProcessing),
                                                                        ArtefactCompareResultStatus.Changed,
                                                                        version, versionToCompareWith);
             }

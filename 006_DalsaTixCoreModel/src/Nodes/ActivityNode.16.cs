@@ -1,34 +1,23 @@
 namespace DalsaTix.Core.Model.Nodes
 {
     using Agility.Common;
-    using Agility.Common.Exceptions;
-    using Agility.Common.Resources;
     using Agility.Common.Validation;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.Common;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Activities.CaptureActivities;
     using DalsaTix.Core.Model.Compare;
-    using DalsaTix.Core.Model.DataSources;
-    using DalsaTix.Core.Model.DataSources.Plugin.Binding;
     using DalsaTix.Core.Model.DotNet;
-    using DalsaTix.Core.Model.DotNet.Services;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Integration.Garrotix;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Interfaces.Services;
-    using DalsaTix.Core.Model.Messages;
-    using DalsaTix.Core.Model.Nodes.Plugin.Binding;
     using DalsaTix.Core.Model.ProcessAssembly;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Properties;
     using DalsaTix.Core.Model.Skins;
-    using DalsaTix.Core.Model.Strings;
-    using DalsaTix.Core.Model.UserInterfaceAssembly;
     using DalsaTix.Core.Model.Variables;
     using DalsaTix.Integration.Common;
-    using DalsaTix.Scripting.ScriptingService;
     using System;
     using System.Collections;
     using System.Diagnostics.CodeAnalysis;

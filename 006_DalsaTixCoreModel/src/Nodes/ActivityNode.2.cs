@@ -5,7 +5,6 @@ using System.Xml;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Activities.CaptureActivities;
-using DalsaTix.Core.Model.Callouts;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Integration.Garrotix;
@@ -16,7 +15,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Triggers;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Workflows;
 using DalsaTix.Common.Xml;
 using DalsaTix.Integration.Common.Xml;
 
@@ -36,7 +34,7 @@ namespace DalsaTix.Core.Model.Nodes
         /// </returns>
         /// <remarks>Needs to be a method as we cannot create an Xml fragment in a property.</remarks>
         [SuppressMessage("Microsoft.Design", "CA1059:UsePropertiesWhereAppropriate", Justification = "This should be a method not a property")]
-        public override Common.Xml.XmlData ConvertToBasicXml(Common.Xml.XmlData existingXmlData)
+        public override DalsaTix.Common.Xml.XmlData ConvertToBasicXml(DalsaTix.Common.Xml.XmlData existingXmlData)
         {
             ArgumentValidator.ValidateForNotNull("existingXmlData", existingXmlData);
 

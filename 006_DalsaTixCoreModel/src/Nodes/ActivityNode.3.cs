@@ -13,7 +13,6 @@ using Agility.Common.Validation;
 
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Serialization;
 using DalsaTix.Common.Xml;
 
 using DalsaTix.Core.Model.Activities;

@@ -5,34 +5,20 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using Agility.Common.Database;
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.Exceptions.SecurityExceptions;
-using DalsaTix.Common.Exceptions.ServerExceptions;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Activities.ActivityEscalations;
-using DalsaTix.Core.Model.Activities.Resilience;
 using DalsaTix.Core.Model.BusinessEvents;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.DataDefinitions;
-using DalsaTix.Core.Model.DesignSecurity;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exports;
 using DalsaTix.Core.Model.Interfaces;
-using DalsaTix.Core.Model.Interfaces.Financials;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Triggers;
-using DalsaTix.Core.Model.UICustomTasks;
-using DalsaTix.Core.Model.UpgradeTool;
-using DalsaTix.Core.Model.UpgradeTool.UpgradeAuditItems;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Diagnostics.Logging;
-using DalsaTix.Xml;
 
 namespace DalsaTix.Core.Model.Nodes
 {

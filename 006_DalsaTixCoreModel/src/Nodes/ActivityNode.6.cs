@@ -10,8 +10,6 @@ using Ag = DalsaTix;
 using DalsaTix.Core.Model.Common;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Interfaces.Factories;
-using DalsaTix.Core.Model.Interfaces.Nodes;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Common.Xml;
 using Rule = DalsaTix.Core.Model.Rules.Rule;

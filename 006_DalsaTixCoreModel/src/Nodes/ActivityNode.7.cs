@@ -8,12 +8,10 @@ using System.Xml.Serialization;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Activities.CaptureActivities;
-using DalsaTix.Core.Model.Attributes;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Integration.RagAI;
 using DalsaTix.Core.Model.Integration.Garrotix;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Utilities.Validations;
 using DalsaTix.Core.Model.Variables;
 
 #endregion

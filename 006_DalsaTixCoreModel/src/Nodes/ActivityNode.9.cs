@@ -2,43 +2,23 @@
 namespace DalsaTix.Core.Model.Nodes
 {
     using DalsaTix.Common;
-    using DalsaTix.Common.Resources;
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Activities.CaptureActivities;
-    using DalsaTix.Core.Model.Activities.Utils;
-    using DalsaTix.Core.Model.ActivityUserFields;
-    using DalsaTix.Core.Model.Boundaries.Security;
     using DalsaTix.Core.Model.Common;
-    using DalsaTix.Core.Model.Containers.BatchClassUI;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Integration 
         .Garrotix;
-    using DalsaTix.Core.Model.Interfaces.Common;
     using DalsaTix.Core.Model.Interfaces.Repository;
-    using DalsaTix.Core.Model.Nodes.ActivityNodeDataCollection;
-    using DalsaTix.Core.Model.Nodes.ActivityNodeDataCollection.Settings;
-    using DalsaTix.Core.Model.NodesUI;
-    using DalsaTix.Core.Model.Reporting;
     using DalsaTix.Core.Model.Scripting;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Model.Variables.ObjectTypeConversion;
-    using DalsaTix.Core.Model.Workflow;
-    using DalsaTix.Security.ECM.Core;
-    using CaptureActivities.Scanner;
     using DotNet;
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using System.Linq;
     using System.Xml;
-    using Variables.Valued;
-    using Variables.VariableValidation;
-    using Web.Activities.Utility;
-    using Web.Nodes.DeepZoomGenerator;
     using Common;
-    using Helpers;
 
     public partial class ActivityNode : Node, IRepositoryPersistable, IXmlConvertible
     {

@@ -18,13 +18,8 @@ namespace DalsaTix.Core.Model.Nodes
     using DalsaTix.Core.Model.Activities.CaptureActivities;
     using DalsaTix.Core.Model.Annotations;
     using DalsaTix.Core.Model.Attachments;
-    using DalsaTix.Core.Model.BusinessRuleConfigurations;
-    using DalsaTix.Core.Model.CaseConfigurations;
-    using DalsaTix.Core.Model.CaseTypes;
     using DalsaTix.Core.Model.CollaborationNodes;
     using DalsaTix.Core.Model.Compare;
-    using DalsaTix.Core.Model.DataModels;
-    using DalsaTix.Core.Model.Dependencies;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Events;
     using DalsaTix.Core.Model.GroupArtifacts;
@@ -41,7 +36,6 @@ namespace DalsaTix.Core.Model.Nodes
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.SwimLanes;
     using DalsaTix.Core.Model.States;
-    using DalsaTix.Core.Model.Timers;
     using DalsaTix.Core.Model.Variables;
     using Agility.Common;
     using Skins = DalsaTix.Core.Model.Skins;

@@ -2,7 +2,6 @@ namespace DalsaTix.Core.Model.OAuthServer
 {
   using System.Xml.XPath;
   using System.Runtime.Serialization;
-  using Agility.Common.Log;
   using Agility.Common.Validation;
 
   /// <summary>

@@ -31,7 +31,7 @@ namespace DalsaTix.Core.Model.OAuthServer
       }
     }
 
-    public object ConvertFromXml(Server.Common.Xml.XmlData xmlData, object converterFilter)    
+    public object ConvertFromXml(DalsaTix.Common.Xml.XmlData xmlData, object converterFilter)    
     {
       ArgumentValidator.ValidateForNotNull("existingXmlData", xmlData);
       // Only direct "oauthserverdetails" children of the current node are read; servers are
@@ -70,7 +70,7 @@ namespace DalsaTix.Core.Model.OAuthServer
       return null;
     }
   
-    public Server.Common.Xml.XmlData ConvertToXml(Server.Common.Xml.XmlData existingXmlData, object options)
+    public DalsaTix.Common.Xml.XmlData ConvertToXml(DalsaTix.Common.Xml.XmlData existingXmlData, object options)
     {
       ArgumentValidator.ValidateForNotNull("xmlData", existingXmlData);
       var rootnode = existingXmlData.Document.CreateElement("oauthservers");

@@ -18,7 +18,6 @@ using DalsaTix.Core.Model.Server.TextCodes;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.WorkAllocation;
-using DalsaTix.Core.Model.WorkingWeeks;
 namespace DalsaTix.Core.Model.Package
 {
     /// <summary>

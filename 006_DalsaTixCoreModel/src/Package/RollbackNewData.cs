@@ -45,7 +45,6 @@ using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles;
-using DalsaTix.Core.Model.Extensions;
 
 namespace DalsaTix.Core.Model.Package
 {

@@ -5,30 +5,19 @@ namespace DalsaTix.Core.Model.ProcessAssembly
     using System.Globalization;
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
-    using Agility.Common.XPath;
     using DalsaTix.Common;
     using DalsaTix.Common.Constants;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Logging;
     using DalsaTix.Common.Rules;
-    using DalsaTix.Common.Serialization;
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Business.ScanIndexing;
-    using DalsaTix.Core.Model.Business.ScanIndexing.BarCodeAndCharacter;
-    using DalsaTix.Core.Model.Core;
-    using DalsaTix.Core.Model.Core.FileRouter;
-    using DalsaTix.Core.Model.Core.Script;
-    using DalsaTix.Core.Model.Core.WebService;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Properties;
-    using DalsaTix.Core.Model.Repositories;
     using DalsaTix.Core.Model.Rules;
     using DalsaTix.Core.Model.Server;
-    using DalsaTix.Core.Model.ServerTasks;
-    using DalsaTix.Core.Model.UIIntegration;
     using DalsaTix.Core.Model.Variables;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Entities;
-using DalsaTix.Core.Model.Helpers;
 
 namespace DalsaTix.Core.Model.Processes
 {

@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using DalsaTix.Core.Model.Actions;
-using DalsaTix.Core.Model.Enums;
 using DalsaTix.Core.Model.Processes.Test;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.Helpers;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Triggers;

@@ -8,26 +8,14 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Transit;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Departments;
-using DalsaTix.Core.Model.Designer.Extensibility;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Sections;
-using DalsaTix.Core.Model.Services;
-using DalsaTix.Core.Model.Test;
 using Authorization = DalsaTix.Core.Model.Security.Authorization;
-using DalsaTix.Core.Model.Departmentsection;
-using DalsaTix.Core.Model.AgilityDocs;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Publish;
-using DalsaTix.Core.Model.Queues;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Voices;
-using DalsaTix.Core.Model.Voicebases;
 using DalsaTix.Core.Model.Reports;
-using DalsaTix.Core.Model.Capabilities;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
 
 #endregion

@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using DalsaTix.Common.Attributes;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Jobs;
 

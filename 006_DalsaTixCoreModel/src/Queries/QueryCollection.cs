@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Common.Attributes;
 using DalsaTix.Common.Constants;
 
 namespace DalsaTix.Core.Model.Queries

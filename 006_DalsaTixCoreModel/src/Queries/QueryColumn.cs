@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using DalsaTix.Common.Attributes;
 using DalsaTix.Common.Constants;
 using DalsaTix.Core.Model.Enumerations;
 

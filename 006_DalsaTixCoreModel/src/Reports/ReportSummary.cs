@@ -1,7 +1,6 @@
 namespace DalsaTix.Core.Model.Reports
 {
     using DalsaTix.Integration.Model;
-    using DalsaTix.Core.Model.EventHooks;
     using DalsaTix.Core.Model.Server;
     using Agility.Common.Validation;
     using System.Runtime.Serialization;

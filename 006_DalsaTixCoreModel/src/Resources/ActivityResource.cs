@@ -4,21 +4,15 @@ using System.Xml.XPath;
 using System.Data;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Services;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Steps.Data;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Projects.Data;
 using DalsaTix.Core.Model.Queries;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.DataMigration;
 
 using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Usages;
 
 namespace DalsaTix.Core.Model.Resources
 {

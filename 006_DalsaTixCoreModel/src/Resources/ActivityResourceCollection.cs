@@ -5,21 +5,13 @@ using System.Xml.XPath;
 using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Objects;
-using DalsaTix.Core.Model.Services;
-using DalsaTix.Core.Model.Steps.Data;
 using DalsaTix.Core.Model.WorkAllocation;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.Objects.Collections;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.SubFlows;
-using DalsaTix.Core.Model.Notifications;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Queries;
-using DalsaTix.Core.Model.Exceptions;
-using DalsaTix.Core.Model.ServiceTasks;
 
 namespace DalsaTix.Core.Model.Resources
 {

@@ -3,10 +3,6 @@ namespace DalsaTix.Core.Model.Resources
     using System;
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
-    using DalsaTix.Common.Common;
-    using DalsaTix.Common.Enumerations;
-    using DalsaTix.Common.Resources;
-    using DalsaTix.Core.Model.Processes.FlatModel;
     using DalsaTix.Core.Model.Variables;
 
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Agility.Common.Validation;
-using DalsaTix.Common.Common;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Server;
 

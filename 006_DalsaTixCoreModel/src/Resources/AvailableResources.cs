@@ -1,7 +1,6 @@
 namespace DalsaTix.Core.Model.Resources
 {
     using System.Runtime.Serialization;
-    using DalsaTix.Common.Common;
 
     [DataContract]
     public class AvailableResources

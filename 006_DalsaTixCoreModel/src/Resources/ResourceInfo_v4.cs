@@ -1,5 +1,4 @@
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Resources.Capabilities;
 using System;
 using System.Runtime.Serialization;
 using System.Text;

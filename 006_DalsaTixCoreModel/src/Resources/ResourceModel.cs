@@ -6,7 +6,6 @@ using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration.Xpdl;
 using DalsaTix.Core.Model.Nodes;
-using DalsaTix.Core.Model.References.Support;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Server;
 using System;

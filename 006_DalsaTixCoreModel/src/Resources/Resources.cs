@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Xml;
 using Agility.Common;
-using Agility.Common.Streams;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;

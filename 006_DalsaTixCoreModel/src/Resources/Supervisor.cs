@@ -3,7 +3,6 @@ namespace DalsaTix.Core.Model.Resources
     using System;
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
-    using DalsaTix.Common.Common;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Server;
 

@@ -6,8 +6,6 @@ using System.Xml.XPath;
 using System.Xml;
 using System.Runtime.Serialization;
 
-using DalsaTix.Core.Model.Services;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;

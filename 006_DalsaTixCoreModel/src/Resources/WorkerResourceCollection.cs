@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 
-using DalsaTix.Core.Model.Services;
 using DalsaTix.Common.Xml;
 
 using Agility.Common;

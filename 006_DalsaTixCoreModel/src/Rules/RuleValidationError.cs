@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Skins;
-using DalsaTix.Core.Model.Assemblies;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
 

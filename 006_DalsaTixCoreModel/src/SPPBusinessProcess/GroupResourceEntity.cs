@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Security.Principal;
-using Singularity.Core;
-using Singularity.Spp;
 
 namespace SPPBusinessProcess
 {

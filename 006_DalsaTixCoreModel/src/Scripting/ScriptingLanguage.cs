@@ -5,17 +5,13 @@ using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Capabilities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Milestones;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Properties;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Services;
 using DalsaTix.Core.Model.States;
-using DalsaTix.Core.Model.Transit;
-using DalsaTix.Core.Model.UserInterface;
 using DalsaTix.Core.Model.Rules;
 
 #endregion

@@ -3,17 +3,12 @@ using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
 using DalsaTix.Common;
-using DalsaTix.Core.Model.CaseHistory;
 using DalsaTix.Core.Model.Attachments;
 using DalsaTix.Core.Model.Reports;
-using DalsaTix.Core.Model.Routes;
-using DalsaTix.Core.Model.Scripts;
-using DalsaTix.Core.Model.Services;
 using DalsaTix.Core.Model.Validations;
 using DalsaTix.Core.Model.Variables;
 using Newtonsoft.Json;
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Core.Model.Enums;
 using Galtarix.TaldeRo.Common;
 
 namespace DalsaTix.Core.Model.Server

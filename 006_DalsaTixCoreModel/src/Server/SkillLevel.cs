@@ -6,8 +6,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using DalsaTix.Common;
 using DalsaTix.Core.Model.Resources ;
-using DalsaTix.Core.Model.Utilities ;
-using DalsaTix.Common.DataSets ;
 
 #endregion
 

@@ -7,7 +7,6 @@ using DalsaTix.Core.Model.Simulation;
 using Agility.Common;
 using System.Runtime.Serialization;
 using System.Runtime;
-using Agility.Common.Configuration;
 
 namespace DalsaTix.Core.Model.Simulation
 {

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using DalsaTix.Core.Utility;
 
 namespace DalsaTix.Core.Model.Simulation
 {

@@ -3,7 +3,6 @@ using Agility.Common.Validation;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Nodes;
-using DalsaTix.Core.Utility;
 
 namespace DalsaTix.Core.Model.Simulation
 {

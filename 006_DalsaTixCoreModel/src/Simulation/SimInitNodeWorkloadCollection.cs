@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using DalsaTix.Core.Utility;
 using DalsaTix.Core.Model.Nodes;                  
 
 namespace DalsaTix.Core.Model.Simulation

@@ -9,7 +9,6 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Utility;
 
 namespace DalsaTix.Core.Model.Simulation
 {

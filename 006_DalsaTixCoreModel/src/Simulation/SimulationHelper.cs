@@ -1,5 +1,4 @@
 using System;
-using Agility.Common.Configuration;
 using Agility.Common.Validation;
 using Agility.Common;
 using System.Diagnostics.CodeAnalysis;

@@ -10,15 +10,10 @@ using DalsaTix.Core.Model.DocumentContainer;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Statuses;
-using DalsaTix.Core.Model.Actions;
-using DalsaTix.Core.Model.Versions;
 using DalsaTix.Core.Model.Tags;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Workflow;
 using DalsaTix.Core.Model.Triggers;
-using DalsaTix.Core.Model.Volumes;
 using DalsaTix.Core.Model.Targets;
 
 namespace DalsaTix.Core.Model.Skins

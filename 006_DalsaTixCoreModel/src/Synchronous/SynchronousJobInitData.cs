@@ -11,7 +11,6 @@ using DalsaTix.Core.Model.Common;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Runtime;
 using System.Collections.Concurrent;
 
 #pragma warning disable 1591

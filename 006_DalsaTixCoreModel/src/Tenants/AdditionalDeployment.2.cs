@@ -8,15 +8,8 @@ namespace DalsaTix.Core.Model.Tenants
     using System.Data.SqlClient;
     using Agility.Common.Validation;
     using DalsaTix.Core.Model.Management;
-    using DalsaTix.Core.Model.Sites;
     using DalsaTix.Core.Model.Users;
-    using DalsaTix.Core.Model.Services;
     using DalsaTix.Core.Model.Security;
-    using DalsaTix.Core.Model.Security.Authentication;
-    using DalsaTix.Core.Model.Content;
-    using DalsaTix.Core.Model.Operations;
-    using DalsaTix.Core.Model.Operations.Design;
-    using DalsaTix.Core.Model.System;
 
     /// <summary>
     /// No CollectionDataContract here, so the default collection contract naming applies.

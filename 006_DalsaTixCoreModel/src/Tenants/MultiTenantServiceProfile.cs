@@ -2,7 +2,6 @@ namespace DalsaTix.Core.Model.Tenants
 {
     using System.Runtime.Serialization;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Services;
     using DalsaTix.Core.Model.Management;
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 
 using DalsaTix.Core.Model.Resources;
 using Agility.Common.Validation;
-using DalsaTix.Core.Model.Groups;
 
 namespace DalsaTix.Core.Model.Users
 {

@@ -2,7 +2,6 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Scripts;
 using DalsaTix.Core.Model.Variables;
 using System;
 using System.Collections;

@@ -10,7 +10,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using DalsaTix.Core.Model.Enumeration;
 using System.Xml.Serialization;
 using System.Linq;
 

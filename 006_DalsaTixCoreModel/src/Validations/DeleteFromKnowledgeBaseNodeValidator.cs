@@ -14,11 +14,7 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Common.Database;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.TaskAssignmentRules;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Utilities;
-using Agility.Common.Enumerations;
-using DalsaTix.Common.Collections;
 
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Common;

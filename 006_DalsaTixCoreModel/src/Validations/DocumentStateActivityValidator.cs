@@ -8,8 +8,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.ExtendedMethods;
-using DalsaTix.Core.Model.Enumeration;
 using System.Linq;
 
 namespace DalsaTix.Core.Model.Validations

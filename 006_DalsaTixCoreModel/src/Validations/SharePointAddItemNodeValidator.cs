@@ -1,4 +1,3 @@
-using Agility.Common.Core.Configuration;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;

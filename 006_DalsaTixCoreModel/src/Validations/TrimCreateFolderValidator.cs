@@ -1,7 +1,6 @@
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.DotNet;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using System;

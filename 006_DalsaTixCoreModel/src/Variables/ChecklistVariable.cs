@@ -7,12 +7,9 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Checklists;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Enumerations.Entities.ConnectorService;
-using DalsaTix.Core.Model.Enumerations.Logging;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.UserInfo;
 
 namespace DalsaTix.Core.Model.Variables
 {

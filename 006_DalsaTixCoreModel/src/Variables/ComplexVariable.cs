@@ -6,8 +6,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Enumerations.Logging;
-using DalsaTix.Core.Model.Enumerations.Entities.ConnectorService;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using System.Diagnostics.CodeAnalysis;

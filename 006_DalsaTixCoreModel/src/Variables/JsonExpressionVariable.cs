@@ -5,7 +5,6 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.UserInfo;
 
 namespace DalsaTix.Core.Model.Variables
 {

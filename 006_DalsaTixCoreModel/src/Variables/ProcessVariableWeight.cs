@@ -9,14 +9,14 @@ using DalsaTix.Common;
 namespace DalsaTix.Core.Model.Variables
 {
     /// <summary>
-    /// Similarly like <see cref="Server.Core.Model.Variables.ProcessVariables"/> class, this class will hold the comparison information for the variables.
+    /// Similarly like <see cref="DalsaTix.Core.Model.Variables.ProcessVariables"/> class, this class will hold the comparison information for the variables.
     /// </summary>
     [DataContract]
     public class ProcessVariableWeight
     {
         #region Constructor
         /// <summary>
-        /// Initializes a new instance of the <see cref="Server.Core.Model.Variables.ProcessVariableWeight"/> class.
+        /// Initializes a new instance of the <see cref="DalsaTix.Core.Model.Variables.ProcessVariableWeight"/> class.
         /// </summary>
         public ProcessVariableWeight()
         {
@@ -144,7 +144,7 @@ namespace DalsaTix.Core.Model.Variables
 
         #region Private Method
         /// <summary>
-        /// Provides the initializers for the <see cref="Server.Core.Model.Variables.ProcessVariableWeight"/> class.
+        /// Provides the initializers for the <see cref="DalsaTix.Core.Model.Variables.ProcessVariableWeight"/> class.
         /// </summary>
         private void Initialize()
         {

@@ -17,7 +17,7 @@ namespace DalsaTix.Core.Model.Variables
         #region Constructor
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="Server.Core.Model.RetrieveVariableValue"/> class.
+        /// Initializes a new instance of the <see cref="DalsaTix.Core.Model.RetrieveVariableValue"/> class.
         /// </summary>
         public RetrieveVariableValue()
         {
@@ -112,7 +112,7 @@ namespace DalsaTix.Core.Model.Variables
 
         /// <summary>
         /// Gets or sets a boolean value indicating whether to use job variable list
-        /// if set to true we wil use JobVariableList and ignore the value from Server.Core.Model.Processes.ProcessSummary.JobId
+        /// if set to true we wil use JobVariableList and ignore the value from DalsaTix.Core.Model.Processes.ProcessSummary.JobId
         /// </summary>
         /// <value><c>true</c> if is use job variable list is set; otherwise, <c>false</c>.</value>
         [DataMember]
@@ -249,7 +249,7 @@ namespace DalsaTix.Core.Model.Variables
         #region Private Methods
 
         /// <summary>
-        /// Provides the initializers for the <see cref="Server.Core.Model.RetrieveVariableValue"/> class.
+        /// Provides the initializers for the <see cref="DalsaTix.Core.Model.RetrieveVariableValue"/> class.
         /// </summary>
         private void Initialize()
         {

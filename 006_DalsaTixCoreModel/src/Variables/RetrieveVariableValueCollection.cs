@@ -3,7 +3,6 @@
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using DalsaTix.Common.Visitors.ModelVisitors;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Groupings;
 

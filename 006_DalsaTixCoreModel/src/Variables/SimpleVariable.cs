@@ -2,12 +2,10 @@
 
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using DalsaTix.Common.Visitors.ModelVisitors;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Groupings;
-using DalsaTix.Core.Model.Identities;
 using DM = DalsaTix.Core.Model.DataModel;
 
 #endregion

@@ -14,7 +14,7 @@ namespace DalsaTix.Core.Model.Variables
     {
         #region Constructor
         /// <summary>
-        /// Initializes a new instance of the <see cref="Server.Core.Model.UpdateVariableValue"/> class.
+        /// Initializes a new instance of the <see cref="DalsaTix.Core.Model.UpdateVariableValue"/> class.
         /// </summary>
         public UpdateVariableValue()
         {
@@ -124,7 +124,7 @@ namespace DalsaTix.Core.Model.Variables
         #region Private methods
 
         /// <summary>
-        /// Provides the initializers for the <see cref="Server.Core.Model.UpdateVariableValue"/> class.
+        /// Provides the initializers for the <see cref="DalsaTix.Core.Model.UpdateVariableValue"/> class.
         /// </summary>
         private void Initialize()
         {

@@ -9,7 +9,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.XPath;
 using Agility.Common.Validation;
-using DalsaTix.Common.Serialization;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Categories;

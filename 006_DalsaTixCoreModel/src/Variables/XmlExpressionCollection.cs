@@ -12,7 +12,6 @@ using Agility.Common.Validation;
 using DalsaTix.Core.Model.Compare;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Metadata;
 
 using DalsaTix.Common.ErrorHandling;
 

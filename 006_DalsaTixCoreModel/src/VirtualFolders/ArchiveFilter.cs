@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.Enums;
 using DalsaTix.Core.Model;
 
 namespace DalsaTix.Core.Model.VirtualFolders

@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 using System.ServiceModel;
 
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Enums;
 
 namespace DalsaTix.Core.Model.VirtualFolders
 {

@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
 
-using DalsaTix.Core.Model.Enums;
 
 namespace DalsaTix.Core.Model.VirtualFolders
 {

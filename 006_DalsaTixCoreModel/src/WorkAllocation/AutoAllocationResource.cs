@@ -4,7 +4,6 @@ using System.Diagnostics;
 
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Queues;
 
 namespace DalsaTix.Core.Model.WorkAllocation
 {

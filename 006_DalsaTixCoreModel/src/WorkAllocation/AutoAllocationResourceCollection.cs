@@ -4,7 +4,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.Serialization;
-using Agility.Common.Globalization;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;

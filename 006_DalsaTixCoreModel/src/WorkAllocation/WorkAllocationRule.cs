@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Model.Reporting;
 
 #endregion
 

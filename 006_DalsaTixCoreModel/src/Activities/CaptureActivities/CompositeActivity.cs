@@ -11,16 +11,13 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Attributes;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Collections;
 using DalsaTix.Core.Model.Compare;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Resource;
 using DalsaTix.Core.Model.Variables;
 using Newtonsoft.Json;
 

@@ -6,7 +6,6 @@ using DalsaTix.Core.Model.Activities.CaptureActivities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Compare;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Nodes;

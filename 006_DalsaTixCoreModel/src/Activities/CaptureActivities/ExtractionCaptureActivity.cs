@@ -1,23 +1,17 @@
 namespace DalsaTix.Core.Model.Activities.CaptureActivities
 {
     using Agility.Common;
-    using Agility.Common.Logging;
     using Agility.Common.Validation;
     using DalsaTix.Common;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Security;
-    using DalsaTix.Common.Validation;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.Model.Bpm;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Compare;
-    using DalsaTix.Core.Model.Data;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Interfaces.Repository;
-    using DalsaTix.Core.Model.InstantiationScope;
     using DalsaTix.Core.Model.Nodes;
-    using DalsaTix.Core.Model.ProcessNormalization;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Variables;
     using System;

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Runtime.Serialization;
 using Agility.Common;
-using Agility.Common.Diagnostics;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Xml;

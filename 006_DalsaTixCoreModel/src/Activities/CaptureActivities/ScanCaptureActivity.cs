@@ -20,8 +20,6 @@ using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Compare;
-using DalsaTix.Core.Model.Documents.DocumentChunks;
-using DalsaTix.Core.Model.ClassificationGroups;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.Events;

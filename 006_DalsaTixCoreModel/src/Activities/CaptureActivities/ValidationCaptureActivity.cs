@@ -6,22 +6,17 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
 	using System.Runtime.Serialization;
 
 	using Agility.Common;
-	using Agility.Common.Serialization;
 	using Agility.Common.Validation;
-	using Agility.Common.Xml;
 	using DalsaTix.Common;
 	using DalsaTix.Common.ErrorHandling;
 	using DalsaTix.Common.Xml;
 	using DalsaTix.Core.Model.Capture;
 	using DalsaTix.Core.Model.Compare;
 	using DalsaTix.Core.Model.Enumerations;
-	using DalsaTix.Core.Model.Experts;
 	using DalsaTix.Core.Model.Factories;
 	using DalsaTix.Core.Model.Nodes;
 	using DalsaTix.Core.Model.Processes;
 	using DalsaTix.Core.Model.Skins;
-	using DalsaTix.Core.Model.Validation;
-	using DalsaTix.Core.Model.Validation.Expressions;
 	using DalsaTix.Core.Model.Variables;
 
 	/// <summary>

@@ -6,9 +6,7 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
 	using System.Runtime.Serialization;
 
 	using Agility.Common;
-	using Agility.Common.Serialization;
 	using Agility.Common.Validation;
-	using Agility.Common.Xml;
 	using DalsaTix.Common;
 	using DalsaTix.Common.ErrorHandling;
 	using DalsaTix.Common.Xml;
@@ -20,7 +18,6 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
 	using DalsaTix.Core.Model.Nodes;
 	using DalsaTix.Core.Model.Processes;
 	using DalsaTix.Core.Model.Skins;
-	using DalsaTix.Core.Model.Validation;
 	using DalsaTix.Core.Model.Variables;
 
 	/// <summary>

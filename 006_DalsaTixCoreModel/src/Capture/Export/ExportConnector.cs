@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
-using DalsaTix.Common.Model;
 using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.Model.Capture.Export

@@ -1,6 +1,5 @@
 using System.CodeDom.Compiler;
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.ExternalStorage;
 
 namespace DalsaTix.Core.Model.Capture.Export
 {

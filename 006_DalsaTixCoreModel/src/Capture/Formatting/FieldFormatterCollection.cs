@@ -11,7 +11,6 @@ using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Services;
 using DalsaTix.Core.Model.Resources;
 
 namespace DalsaTix.Core.Model.Capture.Formatting

@@ -1,7 +1,6 @@
 namespace DalsaTix.Core.Model.Capture.Formatting
 {
     using System.Runtime.Serialization;
-    using DalsaTix.Comparers;
 
     /// <summary>
     /// Serializable list of formatters of mixed subclasses.

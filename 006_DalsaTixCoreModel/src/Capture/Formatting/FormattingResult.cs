@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using DalsaTix.Common.CaptureDataStructures;
 using DalsaTix.Common.Xml;
 
 namespace DalsaTix.Core.Model.Capture.Formatting

@@ -2,7 +2,6 @@ namespace DalsaTix.Core.Model.Capture.Import
 {
     using System;
     using System.Runtime.Serialization;
-    using DalsaTix.Core.Model.Capture.Actions;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Resources;

@@ -1,5 +1,4 @@
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.Capture.Interfaces;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;

@@ -1,4 +1,3 @@
-using DalsaTix.Core.Model.Capture.Extraction;
 using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Enumerations;
 using System.Diagnostics.CodeAnalysis;

@@ -1,5 +1,4 @@
 using Agility.Common.Validation;
-using DalsaTix.Core.Model.Capture.Grid;
 using DalsaTix.Core.Model.Enumerations;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Variables;
 using Agility.Common.Validation;
-using Agility.Common.Extensions;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Common;

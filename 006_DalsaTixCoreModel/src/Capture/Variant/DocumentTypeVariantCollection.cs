@@ -1,7 +1,6 @@
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Json.Variant;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,8 +14,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Categories;
 using System.Xml.XPath;
 using System.Xml;
-using Agility.Common.Extensions;
-using DalsaTix.Core.Model.Indexes;
 
 namespace DalsaTix.Core.Model.Capture.Variant
 {

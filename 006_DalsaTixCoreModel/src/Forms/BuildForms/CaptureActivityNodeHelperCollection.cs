@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.Processes.ProcessGraph;
 
 namespace DalsaTix.Core.Model.Forms.BuildForms
 {

@@ -1,7 +1,6 @@
 namespace DalsaTix.Core.Model.Forms.Controls
 {
 	using System.Runtime.Serialization;
-	using DalsaTix.Core.Model.ECM;
 
 	/// <summary>
 	/// AIRagFilter collection class

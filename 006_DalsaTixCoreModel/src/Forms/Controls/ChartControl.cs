@@ -144,7 +144,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
                 this.ShowLegend = true;
                 this.ShowLabel = true;
                 this.LabelLength = 20;
-                if (this.ChartType == Server.Core.Model.Enumerations.ChartType.Pie)
+                if (this.ChartType == DalsaTix.Core.Model.Enumerations.ChartType.Pie)
                 {
                     // InnerPadding for pies is 22 when flat. With 3D it is 30 on touch charts and
                     // 45 otherwise.
@@ -195,7 +195,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
         private void Initialize()
         {
             Font = new FontInfo();
-            this.TimeSeriesType = Server.Core.Model.Enumerations.TimeSeriesType.DayOfWeek;
+            this.TimeSeriesType = DalsaTix.Core.Model.Enumerations.TimeSeriesType.DayOfWeek;
         }
 
         [OnDeserializing()]

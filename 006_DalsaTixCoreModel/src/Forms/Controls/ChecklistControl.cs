@@ -2,9 +2,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
 {
 	using System.Runtime.Serialization;
 
-	using DalsaTix.Core.Model.Activities.Assignments;
 	using DalsaTix.Core.Model.Categories;
-	using DalsaTix.Core.Model.Controls;
 	using DalsaTix.Core.Model.Enumerations;
 	using DalsaTix.Core.Model.Forms.Events;
 	using DalsaTix.Core.Model.Jobs;

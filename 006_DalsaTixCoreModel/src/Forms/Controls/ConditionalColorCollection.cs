@@ -2,7 +2,6 @@ namespace DalsaTix.Core.Model.Forms.Controls
 {
 	using System.Runtime.Serialization;
 
-	using DalsaTix.Core.Model.ECM;
 
 	/// <summary>
 	/// Conditional Color collection class.

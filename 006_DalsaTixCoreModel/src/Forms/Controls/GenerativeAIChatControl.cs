@@ -8,7 +8,6 @@ namespace DalsaTix.Core.Model.Forms.Controls
 	using DalsaTix.Core.Model.Enumerations;
 	using DalsaTix.Core.Model.Forms.Events;
 	using DalsaTix.Core.Model.Integration.AI;
-	using DalsaTix.Core.Model.Serialization;
 	using DalsaTix.Core.Model.Variables;
 	using System.Linq;
 

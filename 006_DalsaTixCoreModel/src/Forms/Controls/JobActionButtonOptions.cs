@@ -1,7 +1,6 @@
 namespace DalsaTix.Core.Model.Forms.Controls
 {
 	using System.Runtime.Serialization;
-	using DalsaTix.Core.Model.Controls;
 	
 	/// <summary>
 	/// Display settings for the job action buttons. Each flag controls whether one job action is

@@ -1,7 +1,6 @@
 namespace DalsaTix.Core.Model.Forms.Controls
 {
 	using DalsaTix.Core.Model.Enumerations;
-	using DalsaTix.Core.Model.Controls;
 	
 	using System.Runtime.Serialization;
 

@@ -3,7 +3,6 @@ namespace DalsaTix.Core.Model.Forms.Controls
 	using System.Globalization;
 	using System.Runtime.Serialization;
 
-	using DalsaTix.Core.Model.Controls;
 	using DalsaTix.Core.Model.Enumerations;
 
 	/// <summary>

@@ -5,10 +5,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
 
 	using Agility.Common.Validation;
 	using DalsaTix.Common.ErrorHandling;
-	using DalsaTix.Common.ErrorHandling.Resources;
-	using DalsaTix.Core.Model.Activities.Assignments;
 	using DalsaTix.Core.Model.Categories;
-	using DalsaTix.Core.Model.Controls;
 	using DalsaTix.Core.Model.Enumerations;
 	using DalsaTix.Core.Model.Factories;
 	using DalsaTix.Core.Model.Forms.Events;

@@ -1,6 +1,5 @@
 namespace DalsaTix.Core.Model.Forms.Controls
 {
-	using DalsaTix.Core.Model.Controls;
 
 	using System.Runtime.Serialization;
 

@@ -4,13 +4,10 @@ namespace DalsaTix.Core.Model.Forms.Controls
 
 	using Agility.Common.Validation;
 	using DalsaTix.Common.ErrorHandling;
-	using DalsaTix.Common.ErrorHandling.Resources;
 	using DalsaTix.Core.Model.Capture;
 	using DalsaTix.Core.Model.Capture.Scanning;
-	using DalsaTix.Core.Model.Controls;
 	using DalsaTix.Core.Model.Enumerations;
 	using DalsaTix.Core.Model.Factories;
-	using DalsaTix.Core.Model.Forms.Controls.Frame;
 	using DalsaTix.Core.Model.Forms.Events;
 	using DalsaTix.Core.Model.Interfaces.Services;
 	using DalsaTix.Core.Model.Processes;

@@ -4,7 +4,6 @@ using DalsaTix.Common;
 using System.Drawing;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using System.CodeDom.Compiler;
-using DalsaTix.Common.Serialization;
 using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.Model.Forms.Controls

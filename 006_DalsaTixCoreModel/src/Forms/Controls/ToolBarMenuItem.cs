@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using DalsaTix.Core.Model.Forms.Controls.Conditions;
 using DalsaTix.Core.Model.Enumerations;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;

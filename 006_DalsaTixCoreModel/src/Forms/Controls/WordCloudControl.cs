@@ -6,7 +6,6 @@ namespace DalsaTix.Core.Model.Forms.Controls
 	using DalsaTix.Core.Model.Constants;
 	using DalsaTix.Core.Model.Enumerations;
 	using DalsaTix.Core.Model.Forms.Events;
-	using DalsaTix.Core.Model.Serialization;
 	using DalsaTix.Core.Model.Variables;
 
 	/// <summary>

@@ -1,7 +1,7 @@
 namespace DalsaTix.Core.Model.Forms.Events
 {
     using System.Runtime.Serialization;
-    using Server.Core.Model.Enumerations;
+    using DalsaTix.Core.Model.Enumerations;
 
     /// <summary>
     /// Apply validation form action dto. This class defines the properties of apply validation form actions.

@@ -1,7 +1,7 @@
 namespace DalsaTix.Core.Model.Forms.Events
 {
     using System.Runtime.Serialization;
-    using Server.Core.Model.Enumerations;
+    using DalsaTix.Core.Model.Enumerations;
 
     /// <summary>
     /// Else condition form action dto. This class defines the properties of Else Condition form actions.

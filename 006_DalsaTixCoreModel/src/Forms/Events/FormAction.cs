@@ -11,7 +11,6 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Api.Results;
 
 namespace DalsaTix.Core.Model.Forms.Events
 {

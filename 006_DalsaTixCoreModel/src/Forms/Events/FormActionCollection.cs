@@ -4,12 +4,8 @@ namespace DalsaTix.Core.Model.Forms.Events
     using System.Collections.Generic;
     using System.Runtime.Serialization;
 
-    using Agility.Common.Runtime;
     using Agility.Common.Validation;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Common.DataTier;
-    using DalsaTix.Core.Model.Data;
-    using DalsaTix.Integration.Model.Forms.Events;
 
     [CollectionDataContract]
     public class FormActionCollection : BaseCollection<FormAction>

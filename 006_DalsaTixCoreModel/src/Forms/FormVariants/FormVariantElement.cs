@@ -12,10 +12,8 @@ using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using DalsaTix.Common;
-using DalsaTix.Common.UserService;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Entities;
-using DalsaTix.Core.Model.Privileges;
 namespace DalsaTix.Core.Model.Forms.FormVariants
 {
   /// <summary>

@@ -7,8 +7,6 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Compare;
-using Agility.Common.Xml;
-using Agility.Common.Expressions;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 

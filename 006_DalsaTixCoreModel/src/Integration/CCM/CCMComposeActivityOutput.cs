@@ -1,7 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using Agility.Common.Expressions;
-using Agility.Common.Xml;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Agility.Common;
-using Agility.Common.Expressions;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 

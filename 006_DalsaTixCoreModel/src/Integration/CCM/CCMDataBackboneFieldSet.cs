@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using DalsaTix.Core.Model.Variables;
 using Agility.Common;
-using Agility.Common.Expressions;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 

@@ -5,7 +5,6 @@ using Agility.Common;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
-using Agility.Common.Expressions;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 

@@ -1,8 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using Agility.Common.Expressions;
 using DalsaTix.Core.Model.Capture;
-using Agility.Common.Xml;
 using DalsaTix.Core.Model.Scripting;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;

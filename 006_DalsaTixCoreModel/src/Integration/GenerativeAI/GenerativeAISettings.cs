@@ -1,8 +1,5 @@
-using DalsaTix.Core.Model.Auth;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.OAuthServer;
-using DalsaTix.Core.Model.ProcessIntegration;
-using DalsaTix.Core.Model.ProcessIntegration.LLM;
 using System.Runtime.Serialization;
 
 namespace DalsaTix.Core.Model.Integration.GenerativeAI

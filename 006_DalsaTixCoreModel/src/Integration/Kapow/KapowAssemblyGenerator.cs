@@ -21,7 +21,6 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Integration.Kapow;
 using DalsaTix.Core.Model.Interfaces.Integration;
-using DalsaTix.Core.Model.Interfaces.Services.Kapow;
 
 namespace DalsaTix.Core.Model.Integration.Kapow
 {

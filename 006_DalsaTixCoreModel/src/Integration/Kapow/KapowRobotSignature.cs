@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using Agility.Common.Expressions;
-using Agility.Common.Xml;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 

@@ -1,8 +1,6 @@
 using System;
 using Agility.Common;
-using Agility.Common.IO;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Ontology;
 using DalsaTix.Core.Model.Resources;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

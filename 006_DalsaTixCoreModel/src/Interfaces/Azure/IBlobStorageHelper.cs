@@ -1,5 +1,3 @@
-using DalsaTix.Core.Model.ComponentModel;
-using DalsaTix.Core.Model.Integration.Common;
 using DalsaTix.Core.Model.Server;
 
 namespace DalsaTix.Core.Model.Interfaces.Azure

@@ -7,7 +7,6 @@ using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.CustomException;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;
-using DalsaTix.Core.Model.History;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Milestones;
 using DalsaTix.Core.Model.Nodes;

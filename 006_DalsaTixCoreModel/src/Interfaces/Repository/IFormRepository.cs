@@ -13,7 +13,6 @@ using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.RuntimeRepresentations;
 using DalsaTix.Core.Model.Tags;
 using DalsaTix.Common;
 using DalsaTix.Core.Model.References.WebServices;

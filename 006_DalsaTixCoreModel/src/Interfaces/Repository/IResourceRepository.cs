@@ -8,7 +8,6 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
     using DalsaTix.Core.Model.Authentication;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Productivity;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;

@@ -18,7 +18,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         LayoutTemplateCollection GetDashboardLayoutTemplates(string sessionId);
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         short GetAccessPermissionForDashboard(string sessionId, DashboardRefEntity dashboardIdentity, string resourceId, short accessType);
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DashboardEntity GetDashboard(string sessionId, DashboardRefEntity dashboardIdentity);
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DashboardSummaryCollection GetDashboards(string sessionId, DashboardIdentityEntity dashboardFilter);
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         void AddDashboard(string sessionId, DashboardControlViewEntity dashboardControlView);
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         bool DeleteDashboard(string sessionId, DashboardRefEntity dashboardIdentity);
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DashboardEntity UpdateDashboard(string sessionId, DashboardControlViewEntity dashboardControlView, bool overwrite);
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DashboardViewEntity GetDashboardView(string sessionId, DashboardViewRefEntity dashboardViewIdentity);
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DashboardControlEntity GetDashboardControl(string sessionId, DashboardControlRefEntity dashboardControlIdentity);
 
 
@@ -139,7 +139,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DashboardControlViewEntity GetDashboardWithControlsAndViews(string sessionId, DashboardRefEntity dashboardIdentity);
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DashboardChartConfigEntity GetDashboardChartConfig(string sessionId, DashboardControlRefEntity dashboardControlIdentity);
 
 
@@ -167,7 +167,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DashboardTableData GetDashboardControlTableDataUsingFilter(string sessionId, DashboardControlRefEntity dashboardControlIdentity, DashboardViewEntity dashboardView);
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DashboardChartDataCollection GetDashboardControlChartDataUsingFilter(string sessionId, DashboardControlRefEntity dashboardControlIdentity, DashboardViewEntity dashboardView);
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <param name="entityExportOptions">dashboard exportation settings</param>
         /// <returns>StringCollection</returns>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         StringCollection ExportDashboards(string sessionId,
             DashboardRefEntityCollection entityIds,
             DashboardExportImportOptions entityExportOptions
@@ -207,7 +207,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <param name="entityImportOptions">dashboard importation settings</param>
         /// <returns>StringCollection</returns>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         StringCollection ImportDashboards(string sessionId,
             StringCollection entityXmlStrings,
             DashboardExportImportOptions entityImportOptions
@@ -220,7 +220,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <param name="dashboardIdentity">dashboard identity</param>
         /// <returns>dash board identity</returns>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DashboardRefEntity GetDashboardIdentity(string sessionId, DashboardRefEntity dashboardIdentity);
     }
 }

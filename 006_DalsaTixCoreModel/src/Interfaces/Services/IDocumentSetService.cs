@@ -21,7 +21,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         JobDocumentSet GetJobDocumentSet(string sessionId, JobIdentity jobIdentity);
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         JobDocumentSetStatus AddJobDocument(string sessionId, JobIdentity jobIdentity, JobDocument jobDocument);
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         JobDocumentSetStatus EvaluateJobDocumentSet(string sessionId, JobIdentity jobIdentity);
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         JobDocumentSetStatus RemoveJobDocument(string sessionId, JobIdentity jobIdentity, JobDocumentIdentity jobDocumentIdentity);
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         JobDocumentSetStatus UpdateJobDocumentFields(string sessionId, JobIdentity jobIdentity, JobDocumentIdentity jobDocumentIdentity, DocumentSetDocTypeFieldCollection fields);
     }
 }

@@ -25,7 +25,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DocumentVariantInfo GetDocTypeVariant(string sessionId, string documentTypeId, string documentVariantName);
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         VariantIdentity SaveDocumentTypeVariant(string sessionId, DocumentTypeVariant documentTypeVariant, DocumentVariantOptions options);
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         VariantIdentity AddDocumentTypeVariant(string sessionId, string documentTypeId, string documentVariantName,
             string description, DateTime? validFrom, VariantFieldSummaryCollection variantFields);
 
@@ -73,7 +73,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         void DeleteDocumentTypeVariant(string sessionId, string documentTypeId, string documentVariantName, double version);
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         void UpdateDocumentTypeVariant(string sessionId, string documentTypeId, string documentVariantName,
             string newDocumentVariantName, string description, DateTime? validFrom, VariantFieldSummaryCollection variantFields);
 
@@ -106,7 +106,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         ActivityVariantInfo GetActivityVariant(string sessionId, string documentTypeId, string documentVariantName, string activityVariantName);
 
         /// <summary>
@@ -122,7 +122,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         ActivityVariantIdentity AddActivityVariant(string sessionId, string documentTypeId, string documentVariantName,
             string activityVariantName, VariantFieldSummaryCollection variantFields);
 
@@ -137,7 +137,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         void DeleteActivityVariant(string sessionId, string documentTypeId, string documentVariantName, string activityVariantName);
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         void UpdateActivityVariant(string sessionId, string documentTypeId, string documentVariantName, string activityVariantName, string newActivityVariantName, VariantFieldSummaryCollection variantFields);
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DocumentTypeVariant GetDocumentTypeVariant(string sessionId, VariantIdentity variantIdentity);
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         VariantSummaryCollection GetDocumentTypeVariants(string sessionId,
             DocumentTypeIdentity documentTypeIdentity);
 
@@ -194,7 +194,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DocumentTypeActivityVariant CopyActivityVariant(string sessionId, VariantIdentity documentVariantIdentity, ActivityVariantIdentity activityVariantIdentity);
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         ActivityVariantIdentity AddActivityVariantUsingActivityVariant(string sessionId, DocumentTypeActivityVariant activityVariant);
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         void UpdateActivityVariantUsingActivityVariant(string sessionId, DocumentTypeActivityVariant activityVariant);
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         void DeleteActivityVariantUsingIdentity(string sessionId, VariantIdentity documentVariantIdentity, ActivityVariantIdentity activityVariantIdentity);
 
         /// <summary>
@@ -245,7 +245,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         ActivityVariantSummaryCollection GetActivityVariantSummaryCollection(string sessionId, VariantIdentity variantIdentity);
 
         /// <summary>
@@ -259,7 +259,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </exception>
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "Default parameter is required")]
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         void DeleteDocumentTypeVariantUsingIdentity(string sessionId, VariantIdentity variantIdentity, bool isRetention = false);
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DocumentTypeVariant CopyDocumentTypeVariant(string sessionId, VariantIdentity variantIdentity);
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DocumentTypeVariant GetLatestActiveDocumentTypeVariant(string sessionId, string variantName, string documentTypeId);
 
         /// <summary>
@@ -307,7 +307,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         void LockVariant(string sessionId, VariantIdentity variantIdentity);
 
         /// <summary>
@@ -320,7 +320,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         void UnlockVariant(string sessionId, VariantIdentity variantIdentity, bool force);
 
         /// <summary>
@@ -334,7 +334,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         ResourceIdentity IsVariantLocked(string sessionId, VariantIdentity variantIdentity);
 
         /// <summary>
@@ -349,7 +349,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         VariantFieldIdentityCollection GetVisibleDocumentTypeFieldsForVariant(string sessionId, string docTypeId, string documentVariantName, double variantVersion);
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         VariantFieldIdentityCollection GetDocumentTypeFields(string sessionId, string docTypeId);
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         void SaveVariantToDocumentTypes(string sessionId, DocumentTypeVariant documentTypeVariant, DocumentTypeIdentityCollection childDocumentTypes);
 
         /// <summary>
@@ -388,7 +388,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         VariantIdentity GetDocumentVariantToDelete(string sessionId, string uniqueId);
     }
 }

@@ -22,7 +22,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         string BurnAnnotations(string sessionId, string documentPath, string annotationsPath);
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         string PrintDocument(string sessionId, string documentPath, string annotationsPath);
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         string CleanUp(string sessionId, string documentPath);
     }
 }

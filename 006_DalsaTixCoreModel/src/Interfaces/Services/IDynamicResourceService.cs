@@ -22,7 +22,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         string AddGenericResource(string sessionId, ResourceIdentity resourceIdentity, string existingDynamicResourceXml);
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DynamicResourceInfo DeleteGenericResource(string sessionId, ResourceIdentity resourceIdentity, string existingDynamicResourceXml);
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         DynamicResourceInfo DeleteResources(string sessionId, ResourceIdentityCollection resourceIdentityCollection, string existingDynamicXml);
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]        
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]        
         string AddResources(string sessionId, ResourceIdentityCollection resourceIdentityCollection, string existingDynamicResourceXml);
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
         int GetNumberOfResources(string sessionId, string dynamicXml);
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// If there is an exception due to the input provided or internal error from the operation.
         /// </exception>
         [OperationContract]
-        [FaultContract(typeof(Integration.Common.ErrorHandling.CustomExceptionDetail))]        
+        [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]        
         string AddResourcesUsingJobRole(string sessionId, RoleIdentity roleIdentity, JobIdentity jobIdentity, string existingDynamicXml);
     }
 }

@@ -21,7 +21,6 @@ namespace DalsaTix.Core.Model.Interfaces.Services
     using Queries;
     using JobEvaluation;
     using Synchronous;
-    using Locking;
     using States;
     
     /// <summary>

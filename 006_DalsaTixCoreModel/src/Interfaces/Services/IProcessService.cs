@@ -722,7 +722,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Xpdl", Justification = "ok")]
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "xpdl", Justification = "ok")]
         [OperationContract]
-        Integration.Xpdl.XpdlImportErrorCollection ImportXpdl(string sessionId, string xpdlToImport); 
+        DalsaTix.Core.Model.Integration.Xpdl.XpdlImportErrorCollection ImportXpdl(string sessionId, string xpdlToImport); 
 
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]

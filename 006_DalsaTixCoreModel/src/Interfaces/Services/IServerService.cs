@@ -58,7 +58,6 @@ using DalsaTix.Core.Model.Variables;
 using DalsaTix.Integration.Common.ErrorHandling;
 using DalsaTix.Core.Model.QuickApps;
 using DalsaTix.Core.Model.Tenants;
-using DalsaTix.Core.Model.DigitalAssistant;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

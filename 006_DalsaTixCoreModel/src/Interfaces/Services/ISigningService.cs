@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Integration.Garrotix;
-using DalsaTix.Integration.Common.DiagnosticsManager;
 using DalsaTix.Integration.Common.ErrorHandling;
 
 #endregion

@@ -2,7 +2,6 @@
 
 using System.ServiceModel;
 using DalsaTix.Core.Model.SourceControl;
-using DalsaTix.Integration.Common.DiagnosticsManager;
 using DalsaTix.Integration.Common.ErrorHandling;
 
 #endregion

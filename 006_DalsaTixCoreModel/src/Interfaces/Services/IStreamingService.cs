@@ -10,7 +10,6 @@ using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Integration.Common.DiagnosticsManager;
 using DalsaTix.Integration.Common.ErrorHandling;
 
 #endregion

@@ -5,7 +5,6 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Enumerations;
-using Agility.Common.Constants;
 
 namespace DalsaTix.Core.Model.Processes.Test
 {

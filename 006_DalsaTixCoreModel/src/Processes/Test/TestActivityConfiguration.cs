@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Enumerations;
-using Agility.Common.Constants;
 using Agility.Common.Validation;
 using System.Xml.XPath;
 using DalsaTix.Core.Model.Users;

@@ -6,7 +6,6 @@ using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Enumerations;
-using Agility.Common.Constants;
 using DalsaTix.Core.Model.Resources;
 
 #endregion

@@ -7,7 +7,6 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Variables;
-using Agility.Common.Constants;
 using DalsaTix.Core.Model.Resources;
 using System.Xml.XPath;
 using System.Xml;

@@ -2,7 +2,6 @@
 
 using System;
 using System.Runtime.Serialization;
-using Agility.Common.Constants;
 using DalsaTix.Core.Model.Resources;
 
 #endregion

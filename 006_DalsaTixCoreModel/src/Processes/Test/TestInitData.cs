@@ -1,5 +1,4 @@
 using DalsaTix.Core.Model.Events;
-using DalsaTix.Core.Model.Files;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.States;
 using DalsaTix.Core.Model.Variables;

@@ -4,17 +4,14 @@ using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Constants;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Variables;
 using Newtonsoft.Json.Linq;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core.Model.Entities;
-using DalsaTix.Core.Model.BusinessRules.Expressions;
 
 namespace DalsaTix.Core.Variables
 {

@@ -1,6 +1,4 @@
 using Agility.Common.Validation;
-using DalsaTix.Core.Model.Baskets;
-using DalsaTix.Core.Model.Base;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Lookups;

@@ -1,11 +1,9 @@
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Entities;
-using DalsaTix.Core.Model.Forms.Converters;
 using DalsaTix.Core.Model.Forms.Events;
 using Newtonsoft.Json;
 using System.Runtime.Serialization;
 using System;
-using DalsaTix.Core.Model.Actions.Job.TableControlActions;
 
 namespace DalsaTix.Core.Model.Forms.Controls.CaptureControls
 {

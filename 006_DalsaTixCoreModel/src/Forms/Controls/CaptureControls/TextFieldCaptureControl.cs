@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Lookups;
-using DalsaTix.Core.Model.Workflow.Execution;
 
 #endregion
 

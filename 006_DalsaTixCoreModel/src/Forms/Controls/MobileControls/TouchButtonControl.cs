@@ -2,8 +2,6 @@ using System.Runtime.Serialization;
 
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Style;
-using DalsaTix.Scripting.Expression;
 
 namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
 {

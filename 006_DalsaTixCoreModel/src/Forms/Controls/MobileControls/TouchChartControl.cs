@@ -1,8 +1,6 @@
 using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Style;
-using DalsaTix.Scripting.Expression;
 using Newtonsoft.Json;
 
 namespace DalsaTix.Core.Model.Forms.Controls.MobileControls

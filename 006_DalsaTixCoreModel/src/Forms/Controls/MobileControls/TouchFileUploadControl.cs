@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Style;
 
 namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
 {

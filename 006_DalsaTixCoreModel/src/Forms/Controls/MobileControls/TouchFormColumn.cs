@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.Layout;
 
 namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
 {

@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Scripting.Expression;
 
 namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
 {

@@ -3,8 +3,6 @@ using Agility.Common.Validation;
 
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Style;
-using DalsaTix.Scripting.Expression;
 
 namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
 {

@@ -2,9 +2,6 @@ using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Style;
-using DalsaTix.Core.Model.Forms.Scripting;
-using DalsaTix.Scripting.Expression;
 
 namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
 {

@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Style;
 
 namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
 {
@@ -12,7 +11,7 @@ namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
     /// </summary>
     [DataContract]
     [KnownType(typeof(TouchListItemTemplateBasic))]
-    public abstract class TouchListItemTemplate
+    public abstract partial class TouchListItemTemplate
     {
         #region Constructors
         /// <summary>

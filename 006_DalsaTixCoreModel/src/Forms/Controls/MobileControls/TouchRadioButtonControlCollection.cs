@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 
 using DalsaTix.Common;
-using DalsaTix.Core.Model.Forms.Style;
 
 namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
 {

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 
-using DalsaTix.Core.Model.Forms.Style;
 
 namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
 {

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Agility.Common.Resources;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Resources;

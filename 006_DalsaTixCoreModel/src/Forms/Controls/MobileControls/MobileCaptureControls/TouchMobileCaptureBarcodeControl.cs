@@ -2,9 +2,7 @@ using System.Runtime.Serialization;
 
 using DalsaTix.Core.Model.Authentication;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Forms.Detectors;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Variables;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 

@@ -3,10 +3,7 @@ using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Authentication;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Forms.Common;
-using DalsaTix.Core.Model.Forms.Detectors;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Variables;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 
