@@ -2348,9 +2348,9 @@ namespace DalsaTix.Core.Model
         /// Each field holds the last failure of its initializer, so the failure reaches a caller
         /// instead of a null being cached.
         /// </summary>
-        private static Exception serverSettingsException = null;
-        private static Exception tenantHistorySettingsException = null;
-        private static Exception machineDetailsException = null;
+        private static System.Exception serverSettingsException = null;
+        private static System.Exception tenantHistorySettingsException = null;
+        private static System.Exception machineDetailsException = null;
         private static Machine machineDetails = null;
         private static short installationType = 0;
         private static string builderInstallLocation = string.Empty;

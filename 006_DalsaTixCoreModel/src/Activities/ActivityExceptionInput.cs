@@ -13,7 +13,7 @@ namespace DalsaTix.Core.Model.Activities
     /// Holds the details of a failed activity execution. All arguments are stored as given, with no
     /// null checks.
     /// </summary>
-    public ActivityExceptionInput(Exception exception, bool executing, string methodName, string assemblyId, Enumerations.ActivityType activityType, string processName, string activityName, JobActivity jobActivity, JobActivityIdentity jobActivityIdentity)
+    public ActivityExceptionInput(System.Exception exception, bool executing, string methodName, string assemblyId, Enumerations.ActivityType activityType, string processName, string activityName, JobActivity jobActivity, JobActivityIdentity jobActivityIdentity)
     {
       this.Exception       = exception;
       this.Executing       = executing;

@@ -56,7 +56,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Server date exceptions 
         /// </summary>
         [DataMember]
-        public Exception ServerDateException { get; set; }
+        public System.Exception ServerDateException { get; set; }
 
         /// <summary>
         /// The license version
@@ -68,7 +68,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Version exceptions 
         /// </summary>
         [DataMember]
-        public Exception VersionException { get; set; }
+        public System.Exception VersionException { get; set; }
 
         /// <summary>
         /// Is evaluation mode flag
@@ -80,7 +80,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding evaluation mode
         /// </summary>
         [DataMember]
-        public Exception IsEvaluationModeException { get; set; }
+        public System.Exception IsEvaluationModeException { get; set; }
 
         /// <summary>
         /// The serial number
@@ -92,7 +92,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding the serial number
         /// </summary>
         [DataMember]
-        public Exception SerialNumberException { get; set; }
+        public System.Exception SerialNumberException { get; set; }
 
         /// <summary>
         /// The display serial number
@@ -104,7 +104,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding the display serial number
         /// </summary>
         [DataMember]
-        public Exception DisplaySerialNumberException { get; set; }
+        public System.Exception DisplaySerialNumberException { get; set; }
 
         /// <summary>
         /// The real display serial number
@@ -116,7 +116,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding the real display serial number
         /// </summary>
         [DataMember]
-        public Exception RealDisplaySerialNumberException { get; set; }
+        public System.Exception RealDisplaySerialNumberException { get; set; }
 
         /// <summary>
         /// The machine id
@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding the machine id
         /// </summary>
         [DataMember]
-        public Exception MachineIdException { get; set; }
+        public System.Exception MachineIdException { get; set; }
 
         /// <summary>
         /// The product code
@@ -140,7 +140,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding the product code
         /// </summary>
         [DataMember]
-        public Exception ProductCodeException { get; set; }
+        public System.Exception ProductCodeException { get; set; }
 
         /// <summary>
         /// The activation checksum
@@ -152,7 +152,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding the activation checksum
         /// </summary>
         [DataMember]
-        public Exception ActivationChecksumException { get; set; }
+        public System.Exception ActivationChecksumException { get; set; }
 
         /// <summary>
         /// The list of licenses
@@ -165,7 +165,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding the license infomation
         /// </summary>
         [DataMember]
-        public Exception LicensesInformationException { get; set; }
+        public System.Exception LicensesInformationException { get; set; }
 
         /// <summary>
         /// The license names
@@ -178,7 +178,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding the license names
         /// </summary>
         [DataMember]
-        public Exception LicenseNamesException { get; set; }
+        public System.Exception LicenseNamesException { get; set; }
 
         /// <summary>
         /// The expire soon warning
@@ -190,7 +190,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding the expire soon warning
         /// </summary>
         [DataMember]
-        public Exception ExpireSoonWarningException { get; set; }
+        public System.Exception ExpireSoonWarningException { get; set; }
 
         /// <summary>
         /// The last unlock code
@@ -202,7 +202,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding the last unlock code
         /// </summary>
         [DataMember]
-        public Exception LastUnlockCodeException { get; set; }
+        public System.Exception LastUnlockCodeException { get; set; }
 
         /// <summary>
         /// The hosts, this is the server, hosts and background names.
@@ -214,13 +214,13 @@ namespace DalsaTix.Core.Model.Licensing
         /// Exceptions regarding the license hosts
         /// </summary>
         [DataMember]
-        public Exception HostsException { get; set; }
+        public System.Exception HostsException { get; set; }
 
         /// <summary>
         /// Any background exceptions
         /// </summary>
         [DataMember]
-        public Exception BackgroundException { get; set; }
+        public System.Exception BackgroundException { get; set; }
 
 
         /// <summary>
@@ -234,7 +234,7 @@ namespace DalsaTix.Core.Model.Licensing
         /// the serializer, or the whole message can fail.
         /// </summary>
         [DataMember]
-        public Exception ActivationCodeVersionException { get; set; }
+        public System.Exception ActivationCodeVersionException { get; set; }
     }
 
 }

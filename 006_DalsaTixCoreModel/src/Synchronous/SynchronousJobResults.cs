@@ -176,7 +176,7 @@ namespace DalsaTix.Core.Model.Synchronous
         /// execution of the job.
         /// </summary>
         [DataMember]
-        public Exception Error
+        public System.Exception Error
         {
             get;
             set;

@@ -36,7 +36,7 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
                             LiveActivityStatus activityStatus);
 
         void DeleteJobActivity(JobActivityIdentity jobActivityIdentity);
-        WorkQueue GetWorkQueue(ResourceIdentity resource, JobActivityFilter activityFilter);
+        Activities.WorkQueue GetWorkQueue(ResourceIdentity resource, JobActivityFilter activityFilter);
         JobActivitySummaryCollection RetrieveAllTakenActivitiesForResource(string resourceId);
         LiveActivity GetLiveActivity(JobActivityIdentity jobActivityIdentity);
         JobActivitySummaryCollection GetAutoActivities(JobActivityFilter activityFilter);

@@ -250,7 +250,7 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
         /// <summary>
         /// Writes one document type back during the rules upgrade.
         /// </summary>
-        void UpdateDocumentType(Capture.DocumentType documentType);
+        void UpdateDocumentType(DalsaTix.Core.Model.Capture.DocumentType documentType);
         #endregion
 
         /// <summary>

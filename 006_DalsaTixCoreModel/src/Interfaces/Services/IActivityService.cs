@@ -55,7 +55,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <returns>WorkQueue</returns>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        WorkQueue GetWorkQueue(string sessionId, JobActivityFilter jobActivityFilter);
+        Activities.WorkQueue GetWorkQueue(string sessionId, JobActivityFilter jobActivityFilter);
 
         /// <summary>
         /// To TakeActivityFromJob
@@ -349,7 +349,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <returns>WorkQueue ovject.</returns>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        WorkQueue GetWorkQueueUsingActivityName(string sessionId, JobActivityFilter jobActivityFilter);
+        Activities.WorkQueue GetWorkQueueUsingActivityName(string sessionId, JobActivityFilter jobActivityFilter);
 
         /// <summary>
         /// Gets the Activities in job that are of given activity status.
@@ -370,7 +370,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <returns>WorkQueue object.</returns>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        WorkQueue GetIndividualWorkQueue(string sessionId, JobActivityFilter jobActivityFilter);
+        Activities.WorkQueue GetIndividualWorkQueue(string sessionId, JobActivityFilter jobActivityFilter);
 
         /// <summary>
         /// Processes the automatic activity failure.
@@ -690,7 +690,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [FaultContract(typeof(CustomExceptionDetail))]
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "Needed")]
         [SuppressMessage("Microsoft.Design", "CA1045:Does Not Require ReferenceParameter", Justification = "Needed")]
-        WorkQueue GetWorkQueueWithQuery(string sessionId, bool useDefaultQuery, QueryIdentity queryIdentity, JobActivityFilter jobActivityFilter, ref bool doesQueryReturnCount, bool getWorkQueueCount = false);
+        Activities.WorkQueue GetWorkQueueWithQuery(string sessionId, bool useDefaultQuery, QueryIdentity queryIdentity, JobActivityFilter jobActivityFilter, ref bool doesQueryReturnCount, bool getWorkQueueCount = false);
 
         /// <summary>
         /// To Get WorkQueue With a Query.
@@ -703,7 +703,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "Needed")]
-        WorkQueue GetWorkQueueWithQuery2(string sessionId, bool useDefaultQuery, QueryIdentity queryIdentity, JobActivityFilter jobActivityFilter);
+        Activities.WorkQueue GetWorkQueueWithQuery2(string sessionId, bool useDefaultQuery, QueryIdentity queryIdentity, JobActivityFilter jobActivityFilter);
 
         /// <summary>
         /// To Get Activities With a Query.

@@ -482,7 +482,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed")]
-        Document GetDocument(string sessionId, ReportingData reportingData, CaptureObject captureObject, bool isCreateJobSync = false); 
+        DalsaTix.Core.Model.Capture.Document GetDocument(string sessionId, ReportingData reportingData, CaptureObject captureObject, bool isCreateJobSync = false); 
 
         /// <summary>
         /// Returns a list of documents that fit the criteria indicated in the Document Search Criteria object.

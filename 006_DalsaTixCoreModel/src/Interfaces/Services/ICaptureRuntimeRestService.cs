@@ -65,7 +65,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
 		ImageIdentifier SavePageImages(string base64Image, string base64Thumbnail, string base64OriginalImage, string mimeType);
 		
 		[OperationContract, FaultContract(typeof(CustomExceptionDetail))]
-		Document ApplyPermanentRedactions(string docId, IList<PageRectangleData> redactions);
+		Galtarix.CEBPM.ThinClient.DocumentServices.Document ApplyPermanentRedactions(string docId, IList<PageRectangleData> redactions);
 
 		[OperationContract, FaultContract(typeof(CustomExceptionDetail))]
 		ImageIdentifier SaveBase64Data(string base64Data, string mimeType, bool isDocumentSourceFile);

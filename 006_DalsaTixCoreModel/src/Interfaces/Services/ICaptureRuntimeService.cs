@@ -806,7 +806,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
 
     [OperationContract()]
     [FaultContract(typeof(CustomExceptionDetail))]
-    Document GetDocument(
+    DalsaTix.Core.Model.Capture.Document GetDocument(
       string sessionId,
       string documentId,
       CommonInfo coreCommonInfo);

@@ -57,7 +57,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </summary>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        Capture.CreateJobWithDocumentsOutputs CreateJobWithDocuments(string sessionId, ProcessIdentity processIdentity, ProcessWithDocumentsInitialization processWithDocumentsInitialization);
+        DalsaTix.Core.Model.Capture.CreateJobWithDocumentsOutputs CreateJobWithDocuments(string sessionId, ProcessIdentity processIdentity, ProcessWithDocumentsInitialization processWithDocumentsInitialization);
 
         /// <summary>
         /// Creates a job in a case and synchronously attempts to capture the documents.
@@ -65,7 +65,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", Justification = "we need to port Old code as it is, Hence no changes required.")]
-        Capture.CreateJobWithDocumentsOutputs CreateJobInCaseWithDocuments(string sessionId, ProcessIdentity caseProcessIdentity, CaseIdentity caseJobIdentity, ProcessWithDocumentsInitialization processWithDocumentsInitialization);
+        DalsaTix.Core.Model.Capture.CreateJobWithDocumentsOutputs CreateJobInCaseWithDocuments(string sessionId, ProcessIdentity caseProcessIdentity, CaseIdentity caseJobIdentity, ProcessWithDocumentsInitialization processWithDocumentsInitialization);
 
         /// <summary>
         /// Places a job on hold.
@@ -861,7 +861,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </summary>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        Capture.CreateJobWithDocumentsOutputs CreateCaseWithDocuments(string sessionId, ProcessIdentity caseProcessIdentity, string caseReference, ProcessWithDocumentsInitialization processWithDocumentsInitialization);
+        DalsaTix.Core.Model.Capture.CreateJobWithDocumentsOutputs CreateCaseWithDocuments(string sessionId, ProcessIdentity caseProcessIdentity, string caseReference, ProcessWithDocumentsInitialization processWithDocumentsInitialization);
 
         /// <summary>
         /// Get job history - Get the job history info.
