@@ -11,8 +11,6 @@ using Agility.Common.Validation;
 using DalsaTix.Integration.Common;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Factories;
-using EA=DalsaTix.Core.Model.ExtendedAttributes;
-using EE=DalsaTix.Core.Model.ExtendedEnums;
 using DalsaTix.Core.Model.Enumerations;
 
 

@@ -71,7 +71,7 @@ namespace DalsaTix.Core.Model
             {
                 // Not cached: every multitenant read queries the tenant configuration repository.
                 // On-premise this is always null.
-                return Common.Configuration.ApplicationSettings.IsMultitenantDeployment ? GetMultiTenancySystemSettings() : null;
+                return DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment ? GetMultiTenancySystemSettings() : null;
             }
         }
 
@@ -91,7 +91,7 @@ namespace DalsaTix.Core.Model
                 catch (Exception ex)
                 {
                     if (ex is FaultException
-                        && Common.Configuration.ApplicationSettings.IsOnPremiseMultitenantDeployment)
+                        && DalsaTix.Common.Configuration.ApplicationSettings.IsOnPremiseMultitenantDeployment)
                     {
                         // The fault code name carries the numeric ErrorCode as text. Only the
                         // "tenant code matches no environment" fault, and only in an on-premise
@@ -144,7 +144,7 @@ namespace DalsaTix.Core.Model
                 {
                     // In a multitenant deployment the id always comes from the tenant repository,
                     // never from ServerSettings. ServerId uses the repository only as a fallback.
-                    if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                    if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                     {
                         var serverId = string.Empty;
                         try
@@ -207,7 +207,7 @@ namespace DalsaTix.Core.Model
             {
                 // Multitenant goes through ServerSettings to get the tenant's copy. On-premise
                 // reads the server settings cache directly.
-                return Common.Configuration.ApplicationSettings.IsMultitenantDeployment ? ServerSettings.IsSourceControlEnabled : GetServerSettingsFromCache().IsSourceControlEnabled;
+                return DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment ? ServerSettings.IsSourceControlEnabled : GetServerSettingsFromCache().IsSourceControlEnabled;
             }
         }
 
@@ -236,12 +236,12 @@ namespace DalsaTix.Core.Model
                         securityKey = GetSecurityKeyUsingCustomProcess(serverSettings.SystemSessionId, serverSettings.ServerEntity.CustomSecureStorageProcesses.RetrieveSecurityKeyProcess);
                         serverSettings.ServerEntity.SecurityKey = securityKey;
 
-                        if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                        if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                         {
-                            var tenantCode = Common.Configuration.ApplicationSettings.TenantCode;
+                            var tenantCode = DalsaTix.Common.Configuration.ApplicationSettings.TenantCode;
                             var tenantGlobalSettings = GetTenantGlobalSettingsFromCache(tenantCode);
                             tenantGlobalSettings.ServerSettings = serverSettings;
-                            Common.Caching.TenantsCache.UpdateTenantToCache(tenantCode, tenantGlobalSettings);
+                            DalsaTix.Common.Caching.TenantsCache.UpdateTenantToCache(tenantCode, tenantGlobalSettings);
                         }
                         else
                         {
@@ -275,9 +275,9 @@ namespace DalsaTix.Core.Model
                     throw ex;
                 }
 
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
-                    var tenantCode = Common.Configuration.ApplicationSettings.TenantCode;
+                    var tenantCode = DalsaTix.Common.Configuration.ApplicationSettings.TenantCode;
                     var tenantGlobalSettings = GetTenantGlobalSettingsFromCache(tenantCode);
                     // Tenant server settings are loaded from the core server service the first
                     // time a tenant needs them, then kept on that tenant's cache entry.
@@ -294,7 +294,7 @@ namespace DalsaTix.Core.Model
                         // the call.
                         tenantGlobalSettings = GetTenantGlobalSettingsFromCache(tenantCode);
                         tenantGlobalSettings.ServerSettings = res;
-                        Common.Caching.TenantsCache.UpdateTenantToCache(tenantCode, tenantGlobalSettings);
+                        DalsaTix.Common.Caching.TenantsCache.UpdateTenantToCache(tenantCode, tenantGlobalSettings);
 
                         return res;
                     }
@@ -328,9 +328,9 @@ namespace DalsaTix.Core.Model
         {
             get
             {
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
-                    var tenantCode = Common.Configuration.ApplicationSettings.TenantCode;
+                    var tenantCode = DalsaTix.Common.Configuration.ApplicationSettings.TenantCode;
                     var tenantGlobalSettings = GetTenantGlobalSettingsFromCache(tenantCode);
                     // The tier is read only when this tenant's server settings are already loaded.
                     // Otherwise null is returned and no load is triggered.
@@ -347,7 +347,7 @@ namespace DalsaTix.Core.Model
                                 tenantGlobalSettings.ServerSettings.LicenseTier = proxy.GetLicenseTier();
                             }
 
-                            Common.Caching.TenantsCache.UpdateTenantToCache(tenantCode, tenantGlobalSettings);
+                            DalsaTix.Common.Caching.TenantsCache.UpdateTenantToCache(tenantCode, tenantGlobalSettings);
                         }
 
                         return tenantGlobalSettings.ServerSettings.LicenseTier;
@@ -370,7 +370,7 @@ namespace DalsaTix.Core.Model
                                 serverSettings.LicenseTier = proxy.GetLicenseTier();
                             }
 
-                            Common.Caching.ServerSettingsCache.UpdateItem(serverSettings);
+                            DalsaTix.Common.Caching.ServerSettingsCache.UpdateItem(serverSettings);
                         }
 
                         return serverSettings.LicenseTier;
@@ -461,9 +461,9 @@ namespace DalsaTix.Core.Model
                     throw machineDetailsException;
                 }
 
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
-                    var tenantCode = Common.Configuration.ApplicationSettings.TenantCode;
+                    var tenantCode = DalsaTix.Common.Configuration.ApplicationSettings.TenantCode;
                     var tenantGlobalSettings = GetTenantGlobalSettingsFromCache(tenantCode);
                     // In multitenant mode machine details are cached on each tenant entry. The
                     // shared static field is also overwritten with the latest fetch.
@@ -472,7 +472,7 @@ namespace DalsaTix.Core.Model
                         tenantGlobalSettings = GetTenantGlobalSettingsFromCache(tenantCode);
                       machineDetails = GetMachineDetails();
                         tenantGlobalSettings.MachineDetails = machineDetails;
-                        Common.Caching.TenantsCache.UpdateTenantToCache(tenantCode, tenantGlobalSettings);
+                        DalsaTix.Common.Caching.TenantsCache.UpdateTenantToCache(tenantCode, tenantGlobalSettings);
                         return machineDetails;
                     }
 
@@ -542,13 +542,13 @@ namespace DalsaTix.Core.Model
                 // In multitenant mode the main, archive, audit and process intelligence strings
                 // all resolve to the same tenant main connection string. Only the reporting
                 // strings use their own maps.
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
                     return GetTenantConnectionString();
                 }
                 else
                 {
-                    return Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ConnectionString);
                     }
             }
         }
@@ -562,13 +562,13 @@ namespace DalsaTix.Core.Model
         {
             get
             {
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
                    return GetTenantConnectionString();
                 }
                 else
                 {
-                    return Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ArchiveConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ArchiveConnectionString);
                 }
             }
         }
@@ -582,13 +582,13 @@ namespace DalsaTix.Core.Model
         {
             get
             {
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
                     return GetTenantConnectionString();
                 }
                 else
                 {
-                    return Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.AuditConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.AuditConnectionString);
                 }
             }
         }
@@ -602,13 +602,13 @@ namespace DalsaTix.Core.Model
         {
             get
             {
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
                     return GetTenantReportingStagingConnectionString();
                 }
                 else
                 {
-                    return Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingStagingConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingStagingConnectionString);
                 }
             }
         }
@@ -622,13 +622,13 @@ namespace DalsaTix.Core.Model
         {
             get
             {
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
                     return GetTenantReportingMainConnectionString();
                 }
                 else
                 {
-                    return Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingMainConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingMainConnectionString);
                 }
             }
         }
@@ -642,13 +642,13 @@ namespace DalsaTix.Core.Model
         {
             get
             {
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
                     return GetTenantConnectionString();
                 }
                 else
                 {
-                    return Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ProcessIntelligenceDBConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ProcessIntelligenceDBConnectionString);
                 }
             }
         }
@@ -728,9 +728,9 @@ namespace DalsaTix.Core.Model
             get
             {
                 short threadPoolSize = 0;
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
-                    threadPoolSize = Common.Configuration.ApplicationSettings.ProcessActivitiesThreadPoolSize;
+                    threadPoolSize = DalsaTix.Common.Configuration.ApplicationSettings.ProcessActivitiesThreadPoolSize;
                 }
                 else
                 {
@@ -759,9 +759,9 @@ namespace DalsaTix.Core.Model
             {
                 // Any positive configured value is used with no upper bound. Zero or a negative
                 // value falls back to 4.
-                if (Common.Configuration.ApplicationSettings.SystemTaskThreadPoolSize > 0)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.SystemTaskThreadPoolSize > 0)
                 {
-                    return Common.Configuration.ApplicationSettings.SystemTaskThreadPoolSize;
+                    return DalsaTix.Common.Configuration.ApplicationSettings.SystemTaskThreadPoolSize;
                 }
                 else
                 {
@@ -781,9 +781,9 @@ namespace DalsaTix.Core.Model
             {
                 // Any positive configured value is used with no upper bound. Zero or a negative
                 // value falls back to 4.
-                if (Common.Configuration.ApplicationSettings.UpgradeJobsThreadPoolSize > 0)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.UpgradeJobsThreadPoolSize > 0)
                 {
-                    return Common.Configuration.ApplicationSettings.UpgradeJobsThreadPoolSize;
+                    return DalsaTix.Common.Configuration.ApplicationSettings.UpgradeJobsThreadPoolSize;
                 }
                 else
                 {
@@ -814,9 +814,9 @@ namespace DalsaTix.Core.Model
             get
             {
                 short threadPoolSize = 0;
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
-                    threadPoolSize = Common.Configuration.ApplicationSettings.AutoActivitiesThreadPoolSize;
+                    threadPoolSize = DalsaTix.Common.Configuration.ApplicationSettings.AutoActivitiesThreadPoolSize;
                 }
                 else
                 {
@@ -859,9 +859,9 @@ namespace DalsaTix.Core.Model
                 // deployment the configured value replaces it, and 0 there falls through to the
                 // same default.
                 short threadPoolSize = 32;
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
-                    threadPoolSize = Common.Configuration.ApplicationSettings.KnowledgeBaseThreadPoolSize;
+                    threadPoolSize = DalsaTix.Common.Configuration.ApplicationSettings.KnowledgeBaseThreadPoolSize;
                 }
                 else
                 {
@@ -922,13 +922,13 @@ namespace DalsaTix.Core.Model
             {
                 // The cache holds the value. The static field is overwritten on every read and
                 // only acts as a local.
-                masterTenantsSystemSessionId = Common.Caching.MasterTenantsCache.GetItem<string>();
+                masterTenantsSystemSessionId = DalsaTix.Common.Caching.MasterTenantsCache.GetItem<string>();
                 if (string.IsNullOrWhiteSpace(masterTenantsSystemSessionId))
                 {
                     // An empty id is still added to the cache, but the blank check above sends the
                     // next read back to the repository.
                     masterTenantsSystemSessionId = GetMasterTenantsSystemSessionId();
-                    Common.Caching.MasterTenantsCache.AddItem(masterTenantsSystemSessionId);
+                    DalsaTix.Common.Caching.MasterTenantsCache.AddItem(masterTenantsSystemSessionId);
                 }
 
                 return masterTenantsSystemSessionId;
@@ -946,7 +946,7 @@ namespace DalsaTix.Core.Model
             get
             {
                 var connectionString = string.Empty;
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
                     // Only multitenant deployments have a tenant storage account. On-premise this
                     // is always empty.
@@ -999,10 +999,10 @@ namespace DalsaTix.Core.Model
                 // stands in for it. For example, environment 'additional' with deployment 'Blue'
                 // yields 'Blue', which is then matched against the tenant's additional
                 // environments.
-                var singleTenantEnvironmentName = Common.Configuration.ApplicationSettings.EnvironmentName;
+                var singleTenantEnvironmentName = DalsaTix.Common.Configuration.ApplicationSettings.EnvironmentName;
                 if (singleTenantEnvironmentName == "additional")
                 {
-                    singleTenantEnvironmentName = Common.Configuration.ApplicationSettings.DeploymentName;
+                    singleTenantEnvironmentName = DalsaTix.Common.Configuration.ApplicationSettings.DeploymentName;
                 }
 
                 if (ConfigSettings.IsAzure())
@@ -1020,7 +1020,7 @@ namespace DalsaTix.Core.Model
                             // A blank tenant code throws a UserException with
                             // Tenant_ApplicationSettings_TenantCodeMissing. The catch below turns
                             // that into the plain environment name.
-                            var tenant = GlobalSettings.GetTenantGlobalSettingsFromCache(Common.Configuration.ApplicationSettings.TenantCode).Tenant;
+                            var tenant = GlobalSettings.GetTenantGlobalSettingsFromCache(DalsaTix.Common.Configuration.ApplicationSettings.TenantCode).Tenant;
                             if ((tenant.TenantData.AdditionalEnvironments != null)
                                 && tenant.TenantData.AdditionalEnvironments.Count > 0)
                             {
@@ -1052,7 +1052,7 @@ namespace DalsaTix.Core.Model
                             }
                         }
                     }
-                    catch (Common.ErrorHandling.UserException ex)
+                    catch (DalsaTix.Common.ErrorHandling.UserException ex)
                     {
                         if (ex.ErrorCode == ErrorCode.Tenant_ApplicationSettings_TenantCodeMissing)
                         {
@@ -1089,7 +1089,7 @@ namespace DalsaTix.Core.Model
         {
             get
             {
-                return Common.Configuration.ApplicationSettings.IsInCloudOCRMode;
+                return DalsaTix.Common.Configuration.ApplicationSettings.IsInCloudOCRMode;
             }
         }
 
@@ -1143,7 +1143,7 @@ namespace DalsaTix.Core.Model
         {
             get
             {
-                return Common.Configuration.ApplicationSettings.IsMultitenantDeployment ? GetTenanatHistorySettingsFromCache() : null;
+                return DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment ? GetTenanatHistorySettingsFromCache() : null;
             }
         }
 
@@ -1157,9 +1157,9 @@ namespace DalsaTix.Core.Model
             var tenantCode = string.Empty;
             // RTTS multitenant deployments also carry a tenant code. All other deployments get an
             // empty string.
-            if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment || Common.Configuration.ApplicationSettings.IsRttsMultitenantDeployment)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment || DalsaTix.Common.Configuration.ApplicationSettings.IsRttsMultitenantDeployment)
             {
-                tenantCode = Common.Configuration.ApplicationSettings.TenantCode;
+                tenantCode = DalsaTix.Common.Configuration.ApplicationSettings.TenantCode;
             }
 
             return tenantCode;
@@ -1169,10 +1169,10 @@ namespace DalsaTix.Core.Model
         public static string GetTenantId()
         {
             var tenantId = string.Empty;
-            if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment || Common.Configuration.ApplicationSettings.IsRttsMultitenantDeployment)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment || DalsaTix.Common.Configuration.ApplicationSettings.IsRttsMultitenantDeployment)
             {
                 // Loads the tenant entry first if it is not cached yet.
-                tenantId = GetTenantGlobalSettingsFromCache(Common.Configuration.ApplicationSettings.TenantCode).Tenant.Identity.Id;
+                tenantId = GetTenantGlobalSettingsFromCache(DalsaTix.Common.Configuration.ApplicationSettings.TenantCode).Tenant.Identity.Id;
             }
 
             return tenantId;
@@ -1185,7 +1185,7 @@ namespace DalsaTix.Core.Model
         [CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "This should be a method not a property")]
         public static string GetDeploymentType()
         {
-            return Common.Configuration.ApplicationSettings.DeploymentType;
+            return DalsaTix.Common.Configuration.ApplicationSettings.DeploymentType;
         }
 
         /// <summary>
@@ -1195,7 +1195,7 @@ namespace DalsaTix.Core.Model
         [CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "This should be a method not a property")]
         public static string GetEnvironmentName()
         {
-            return Common.Configuration.ApplicationSettings.EnvironmentName;
+            return DalsaTix.Common.Configuration.ApplicationSettings.EnvironmentName;
         }
 
         /// <summary>
@@ -1298,11 +1298,11 @@ namespace DalsaTix.Core.Model
             // Multitenant and RTTS multitenant deployments never read server-level storage
             // settings. Azure, or hosted Azure blob storage, gets a synthesised Azure entry;
             // otherwise the tenant data center's settings are used.
-            if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment
-                || Common.Configuration.ApplicationSettings.IsRttsMultitenantDeployment)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment
+                || DalsaTix.Common.Configuration.ApplicationSettings.IsRttsMultitenantDeployment)
             {
                 // Azure based deployment
-                if (Common.Configuration.ConfigSettings.IsAzure() || Common.Configuration.ApplicationSettings.RttsUseHostedAzureBlobStorage)
+                if (DalsaTix.Common.Configuration.ConfigSettings.IsAzure() || DalsaTix.Common.Configuration.ApplicationSettings.RttsUseHostedAzureBlobStorage)
                 {
                     return GetAzureTenantCaptureStorageSettings();
                 }
@@ -1314,7 +1314,7 @@ namespace DalsaTix.Core.Model
             else
             {
                 // CloudOCR
-                if (Common.Configuration.ApplicationSettings.IsInCloudOCRMode)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsInCloudOCRMode)
                 {
                     // Cloud OCR mode takes precedence over any storage configured on the server.
                     return GetAzureTenantCaptureStorageSettings();
@@ -1408,9 +1408,9 @@ namespace DalsaTix.Core.Model
             var maximumDirectIngestThreads = (short)0;
             // Multitenant takes the tenant's configured value with no range check, so 0 is
             // returned as is. On-premise the limit is fixed at 5.
-            if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
             {
-                maximumDirectIngestThreads = GlobalSettings.GetTenantGlobalSettingsFromCache(Common.Configuration.ApplicationSettings.TenantCode).Tenant.TenantData.MaximumDirectIngestThreads;
+                maximumDirectIngestThreads = GlobalSettings.GetTenantGlobalSettingsFromCache(DalsaTix.Common.Configuration.ApplicationSettings.TenantCode).Tenant.TenantData.MaximumDirectIngestThreads;
             }
             else
             {
@@ -1433,13 +1433,13 @@ namespace DalsaTix.Core.Model
         public static string GetTenantConnectionString()
         {
             var tenantConnectionString = string.Empty;
-            var tenantCodeFromContext = Common.Configuration.ApplicationSettings.TenantCode;
+            var tenantCodeFromContext = DalsaTix.Common.Configuration.ApplicationSettings.TenantCode;
             var tenant = GetTenantGlobalSettingsFromCache(
                                      tenantCodeFromContext);
             // The key is '<environment>-<deployment>' in lower case. For example, environment
             // 'Live' with deployment 'Production' gives 'live-production', the key
             // GetConnectionstringsForTenant stores for the live environment.
-            var connectionStringKey = GetConnectionStringKey(Common.Configuration.ApplicationSettings.EnvironmentName, Common.Configuration.ApplicationSettings.DeploymentName);
+            var connectionStringKey = GetConnectionStringKey(DalsaTix.Common.Configuration.ApplicationSettings.EnvironmentName, DalsaTix.Common.Configuration.ApplicationSettings.DeploymentName);
             try
             {
                 tenantConnectionString = tenant.Tenant.MainConnectionStrings[connectionStringKey];
@@ -1458,7 +1458,7 @@ namespace DalsaTix.Core.Model
         [CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "OK")]
         public static string GetTenantAzureStorageConnectionString()
         {
-            var storageAccountConnectionString = GetTenantGlobalSettingsFromCache(Common.Configuration.ApplicationSettings.TenantCode).Tenant.StorageAccount.ConnectionString;
+            var storageAccountConnectionString = GetTenantGlobalSettingsFromCache(DalsaTix.Common.Configuration.ApplicationSettings.TenantCode).Tenant.StorageAccount.ConnectionString;
             return storageAccountConnectionString;
         }
 
@@ -1472,8 +1472,8 @@ namespace DalsaTix.Core.Model
         public static string GetTenantReportingStagingConnectionString()
         {
             var tenant = GetTenantGlobalSettingsFromCache(
-                                     Common.Configuration.ApplicationSettings.TenantCode);
-            var connectionStringKey = GetConnectionStringKey(Common.Configuration.ApplicationSettings.EnvironmentName, Common.Configuration.ApplicationSettings.DeploymentName);
+                                     DalsaTix.Common.Configuration.ApplicationSettings.TenantCode);
+            var connectionStringKey = GetConnectionStringKey(DalsaTix.Common.Configuration.ApplicationSettings.EnvironmentName, DalsaTix.Common.Configuration.ApplicationSettings.DeploymentName);
             // Unlike GetTenantConnectionString, a missing key here surfaces as the raw
             // KeyNotFoundException.
             var tenantConnectionString = tenant.Tenant.ReportingStagingConnectionStrings[connectionStringKey];
@@ -1491,13 +1491,13 @@ namespace DalsaTix.Core.Model
         {
             var tenantConnectionString = string.Empty;
             var tenant = GetTenantGlobalSettingsFromCache(
-                                     Common.Configuration.ApplicationSettings.TenantCode);
+                                     DalsaTix.Common.Configuration.ApplicationSettings.TenantCode);
             // ReportingMainConnectionStrings is only filled by
             // GetConnectionStringsForWinAuthTenant. With any other authentication the tenant main
             // connection string is returned instead.
-            if (Common.Configuration.ApplicationSettings.IsDatabaseWindowsAuthentication)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsDatabaseWindowsAuthentication)
             {
-                var connectionStringKey = GetConnectionStringKey(Common.Configuration.ApplicationSettings.EnvironmentName, Common.Configuration.ApplicationSettings.DeploymentName);
+                var connectionStringKey = GetConnectionStringKey(DalsaTix.Common.Configuration.ApplicationSettings.EnvironmentName, DalsaTix.Common.Configuration.ApplicationSettings.DeploymentName);
                 tenantConnectionString = tenant.Tenant.ReportingMainConnectionStrings[connectionStringKey];
                 
             }
@@ -1515,7 +1515,7 @@ namespace DalsaTix.Core.Model
         /// </summary>
         public static void CheckForDesignerAccess()
         {
-            var tenantCode = Common.Configuration.ApplicationSettings.TenantCode;
+            var tenantCode = DalsaTix.Common.Configuration.ApplicationSettings.TenantCode;
 
             var tenantIdentity = new Tenants.TenantIdentity();
             tenantIdentity.Code = tenantCode;
@@ -1538,7 +1538,7 @@ namespace DalsaTix.Core.Model
         public static void ReloadServerSettingsDuringUpgrade()
         {
             // Only fills an empty cache. Settings that are already cached are not refreshed.
-            if (!Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+            if (!DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
             {
                 GetServerSettingsFromCache();
             }
@@ -1551,7 +1551,7 @@ namespace DalsaTix.Core.Model
         /// <returns>A <see cref="bool"/> that identifies if a task is to be recorded.</returns>
         public static bool ShouldRecordWorkerTaskHistory(Enumerations.WorkerTaskType workerTaskType)
         {
-            if (!Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+            if (!DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
             {
                 Management.WorkerTaskHistorySettingsCollection onPremTaskHistory = WorkerTaskHistoryRetention;
                 if (onPremTaskHistory != null && onPremTaskHistory.FirstOrDefault(x => x.TaskType == workerTaskType) != null)
@@ -1579,16 +1579,16 @@ namespace DalsaTix.Core.Model
         /// <param name="serverSettings">The server settings to update to the cache.</param>
         public static void UpdateServerSettingsCache(ServerSettings serverSettings)
         {
-            if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
             {
-                var tenantCode = Common.Configuration.ApplicationSettings.TenantCode;
+                var tenantCode = DalsaTix.Common.Configuration.ApplicationSettings.TenantCode;
                 var tenantGlobalSettings = GetTenantGlobalSettingsFromCache(tenantCode);
                 tenantGlobalSettings.ServerSettings = serverSettings;
-                Common.Caching.TenantsCache.UpdateTenantToCache(tenantCode, tenantGlobalSettings);
+                DalsaTix.Common.Caching.TenantsCache.UpdateTenantToCache(tenantCode, tenantGlobalSettings);
             }
             else
             {
-                Common.Caching.ServerSettingsCache.UpdateItem(serverSettings);
+                DalsaTix.Common.Caching.ServerSettingsCache.UpdateItem(serverSettings);
             }
         }
 
@@ -1617,9 +1617,9 @@ namespace DalsaTix.Core.Model
         public static bool ShouldRecordSystemTaskHistory(Enumerations.WorkerTaskType workerTaskType)
         {
             // On-premise, system task history is never recorded; this always returns false there.
-            if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
             {
-                string systemTasksToRecord = Common.Configuration.ApplicationSettings.SystemTasksHistoryToRecord;
+                string systemTasksToRecord = DalsaTix.Common.Configuration.ApplicationSettings.SystemTasksHistoryToRecord;
 
                 if (!String.IsNullOrEmpty(systemTasksToRecord))
                 {
@@ -1658,7 +1658,7 @@ namespace DalsaTix.Core.Model
         public static bool IsTelemetryOptOutSettingEnabled()
         {
             bool telemetryDataOptOut;
-            if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
             {
                 using (var factory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
                 {
@@ -1683,7 +1683,7 @@ namespace DalsaTix.Core.Model
         public static string GetTenantCodeFromCoreServicesLocation()
         {
             // CoreServicesLocation must be an absolute URI, or the Uri constructor throws.
-            var url = new Uri(Common.Configuration.ApplicationSettings.CoreServicesLocation);
+            var url = new Uri(DalsaTix.Common.Configuration.ApplicationSettings.CoreServicesLocation);
             var host = url.Host;
             // The tenant code is the first DNS label, cut at its first hyphen. For example, host
             // abc-west.svc.local gives 'abc', and abc.svc.local gives 'abc'. A host with no dot is
@@ -1775,7 +1775,7 @@ namespace DalsaTix.Core.Model
             // loaded from the tenant data center and cached.
             if (!string.IsNullOrWhiteSpace(tenantCode))
             {
-                var tenantData = Common.Caching.TenantsCache.GetTenantFromCache<Tenants.TenantGlobalSettings>(tenantCode);
+                var tenantData = DalsaTix.Common.Caching.TenantsCache.GetTenantFromCache<Tenants.TenantGlobalSettings>(tenantCode);
                 if (tenantData == null)
                 {
                     tenantData = GetTenantFromDB(tenantCode);
@@ -1797,7 +1797,7 @@ namespace DalsaTix.Core.Model
         {
             // Capture XML, deployment type and tenant history settings are stored under fixed keys
             // in the same cache that holds the entries keyed by tenant code.
-            return Common.Caching.TenantsCache.GetTenantFromCache<string>("CaptureConfigurationXml");
+            return DalsaTix.Common.Caching.TenantsCache.GetTenantFromCache<string>("CaptureConfigurationXml");
         }
 
         /// <summary>
@@ -1808,7 +1808,7 @@ namespace DalsaTix.Core.Model
         {
             // The deployment type is fetched from the tenant data center on first use, then served
             // from the cache.
-            DeploymentIdentity deploymentIdentity = Common.Caching.TenantsCache.GetTenantFromCache<DeploymentIdentity>("DeploymentTypeCacheCode");
+            DeploymentIdentity deploymentIdentity = DalsaTix.Common.Caching.TenantsCache.GetTenantFromCache<DeploymentIdentity>("DeploymentTypeCacheCode");
             if (deploymentIdentity == null)
             {
                 using (var factory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
@@ -1816,7 +1816,7 @@ namespace DalsaTix.Core.Model
                     deploymentIdentity = factory.CreateChannel().GetDeploymentTypeForCache();
                 }
 
-                Common.Caching.TenantsCache.AddTenantToCache("DeploymentTypeCacheCode", deploymentIdentity);
+                DalsaTix.Common.Caching.TenantsCache.AddTenantToCache("DeploymentTypeCacheCode", deploymentIdentity);
             }
 
             return deploymentIdentity;
@@ -1847,7 +1847,7 @@ namespace DalsaTix.Core.Model
             if (tenant != null)
             {
                 Logger.LogMessage("After GetTenantForCache", LogCategory.Error);
-                if (Common.Configuration.ApplicationSettings.IsDatabaseWindowsAuthentication)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsDatabaseWindowsAuthentication)
                 {
                     GetConnectionStringsForWinAuthTenant(tenant);
                 }
@@ -1860,7 +1860,7 @@ namespace DalsaTix.Core.Model
                 tenantGlobalSettings.Tenant = tenant;
 
                 Logger.LogMessage("Before AddTenantToCache", LogCategory.Error);
-                Common.Caching.TenantsCache.AddTenantToCache(tenantCode, tenantGlobalSettings);
+                DalsaTix.Common.Caching.TenantsCache.AddTenantToCache(tenantCode, tenantGlobalSettings);
 
                 return tenantGlobalSettings;
             }
@@ -1959,7 +1959,7 @@ namespace DalsaTix.Core.Model
         {
             try
             {
-                if (!Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (!DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
                     using (var factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                     {
@@ -1984,7 +1984,7 @@ namespace DalsaTix.Core.Model
             Machine machineDetails = null;
             try
             {
-                if (!Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (!DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
                     machineDetails = GetMachineDetails();
                 }
@@ -2005,7 +2005,7 @@ namespace DalsaTix.Core.Model
         {
             var tenantsSystemSessionId = string.Empty;
 
-            if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
             {
                 /// Using suppress to avoid making this method require a transaction since
                 /// it should never be called in a transaction
@@ -2034,7 +2034,7 @@ namespace DalsaTix.Core.Model
         {
             var tenantsSystemSessionId = string.Empty;
 
-            if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
             {
                 /// Using suppress to avoid making this method require a transaction since
                 /// it should never be called in a transaction
@@ -2059,7 +2059,7 @@ namespace DalsaTix.Core.Model
         {
             Tenants.MultiTenancySystemSettings multiTenancySystemSettings = null;
 
-            if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
             {
                 try
                 {
@@ -2202,9 +2202,9 @@ namespace DalsaTix.Core.Model
             // Cloud OCR uses its own blob connection string and the fixed 'cloudocrdocuments'
             // container. Otherwise the tenant's storage account is used, and no container is set
             // here.
-            if (Common.Configuration.ApplicationSettings.IsInCloudOCRMode)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.IsInCloudOCRMode)
             {
-                blobStorageSettings.AzureSettings.AccountConnectionString = Common.Configuration.ApplicationSettings.OCRBlobStorageConnectionString;
+                blobStorageSettings.AzureSettings.AccountConnectionString = DalsaTix.Common.Configuration.ApplicationSettings.OCRBlobStorageConnectionString;
                 blobStorageSettings.AzureSettings.ContainerName = "cloudocrdocuments";
             }
             else
@@ -2226,7 +2226,7 @@ namespace DalsaTix.Core.Model
                 using (var factory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
                 {
                     captureSettings = factory.CreateChannel().GetCaptureStorageSettings(TenantsSystemSessionId).ConvertToXml();
-                    Common.Caching.TenantsCache.AddTenantToCache("CaptureConfigurationXml", captureSettings);
+                    DalsaTix.Common.Caching.TenantsCache.AddTenantToCache("CaptureConfigurationXml", captureSettings);
                 }
             }
 
@@ -2261,7 +2261,7 @@ namespace DalsaTix.Core.Model
             // In a multitenant deployment InitializeServerSettings returns null without calling
             // the service. The tenant branch of ServerSettings is the path that loads per-tenant
             // settings.
-            var serverSettings = Common.Caching.ServerSettingsCache.GetItem<ServerSettings>();
+            var serverSettings = DalsaTix.Common.Caching.ServerSettingsCache.GetItem<ServerSettings>();
             if (serverSettings == null)
             {
                 serverSettings =  InitializeServerSettings();
@@ -2274,7 +2274,7 @@ namespace DalsaTix.Core.Model
                     throw serverSettingsException;
                 }
 
-                Common.Caching.ServerSettingsCache.AddItem(serverSettings);
+                DalsaTix.Common.Caching.ServerSettingsCache.AddItem(serverSettings);
             }
             return serverSettings;
         }
@@ -2295,7 +2295,7 @@ namespace DalsaTix.Core.Model
         {
             try
             {
-                if (Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
                     // Get the Tenant history settings
                     using (var factory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
@@ -2314,7 +2314,7 @@ namespace DalsaTix.Core.Model
 
         private static Tenants.TenantHistorySettings GetTenanatHistorySettingsFromCache()
         {
-            var historySettings = Common.Caching.TenantsCache.GetTenantFromCache<Tenants.TenantHistorySettings>("TenantHistorySettings");
+            var historySettings = DalsaTix.Common.Caching.TenantsCache.GetTenantFromCache<Tenants.TenantHistorySettings>("TenantHistorySettings");
             if (historySettings == null)
             {
                 historySettings = InitializeTenantHistorySettings();
@@ -2325,7 +2325,7 @@ namespace DalsaTix.Core.Model
                     throw tenantHistorySettingsException;
                 }
 
-                Common.Caching.TenantsCache.AddTenantToCache("TenantHistorySettings", historySettings);
+                DalsaTix.Common.Caching.TenantsCache.AddTenantToCache("TenantHistorySettings", historySettings);
             }
 
             return historySettings;

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Newtonsoft.Json;
-using JsonSerializer = Agility.Common.Serialization.JsonSerializer;
 
 namespace DalsaTix.Core.Model.Capture
 {

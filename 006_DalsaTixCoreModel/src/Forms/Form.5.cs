@@ -376,7 +376,7 @@ namespace DalsaTix.Core.Model.Forms
 
                 erromessages.Append("\n");
 
-                throw Common.ErrorHandling.ExceptionHandler.CreateUserException(erromessages.ToString());
+                throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(erromessages.ToString());
             }
         }
 
@@ -584,7 +584,7 @@ namespace DalsaTix.Core.Model.Forms
             // insights type.
             if (GetFormControlsBasedOnType(FormControlType.GenerativeAIChat).Any())
             {
-                throw Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.FormWithChatElement, (Exception)null);
+                throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.FormWithChatElement, (Exception)null);
             }
             // Dashboard insights also need at least one chart, table, workload, work queue, tile
             // or job list control.
@@ -598,7 +598,7 @@ namespace DalsaTix.Core.Model.Forms
                                                 GetFormControlsBasedOnType(FormControlType.JobList).Any();
                 if (!doesDashboardControlExists)
                 {
-                    throw Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.FormHaveNoDashboardElements, (Exception)null);
+                    throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.FormHaveNoDashboardElements, (Exception)null);
                 }
             }
         }

@@ -162,7 +162,7 @@ namespace DalsaTix.Core.Model.Processes
 					// A field id absent from the data object aborts the whole update with a
 					// user-facing error naming the mapped variable; variables updated earlier in
 					// the loop keep their new values.
-					throw Common.ErrorHandling.ExceptionHandler.CreateUserException(Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.ErrorCode_Mapping_DataField_Not_Exist, mappedVariableId));
+					throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.ErrorCode_Mapping_DataField_Not_Exist, mappedVariableId));
 				}
 			}
 			return mappingFields[fieldId];

@@ -12,7 +12,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Sections;
-using Authorization = DalsaTix.Core.Model.Security.Authorization;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Reports;

@@ -5,6 +5,8 @@ namespace DalsaTix.Core.Model.QuickClassification
     using System.Runtime.Serialization;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.CaptureSolutions;
+    using DocumentType = DalsaTix.Core.Model.CaptureSolutions.DocumentType;
+    using DocumentTypeCollection = DalsaTix.Core.Model.CaptureSolutions.DocumentTypeCollection;
     #endregion
 
     /// <summary>

@@ -2,7 +2,7 @@ namespace DalsaTix.Core.Model.Security
 {
     using System.Runtime.Serialization;
     using Enumerations;
-    using Common.ErrorHandling;
+    using DalsaTix.Common.ErrorHandling;
 
     /// <summary>
     /// Serialized as a plain list of tokens through the collection data contract.

@@ -3,10 +3,10 @@ namespace DalsaTix.Core.Model.Security
     using System;
     using System.Security;
 
-    using ApplicationException = Common.ErrorHandling.ApplicationException;
-    using Common.Security;
-    using ExceptionHandler = Common.ErrorHandling.ExceptionHandler;
-    using Common.ErrorHandling;
+    using ApplicationException = DalsaTix.Common.ErrorHandling.ApplicationException;
+    using DalsaTix.Common.Security;
+    using ExceptionHandler = DalsaTix.Common.ErrorHandling.ExceptionHandler;
+    using DalsaTix.Common.ErrorHandling;
 
     /// <summary>
     /// Wrapper for AES encryption using Aglity security key

@@ -15,6 +15,7 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Triggers;
 using DalsaTix.Core.Model.Targets;
+using Rule = DalsaTix.Core.Model.Rules.Rule;
 
 namespace DalsaTix.Core.Model.Skins
 {

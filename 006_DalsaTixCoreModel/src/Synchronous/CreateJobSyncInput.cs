@@ -11,6 +11,7 @@ namespace DalsaTix.Core.Model.Synchronous
     using Enumerations;
     using BusinessRules;
     using System.Runtime.CompilerServices;
+    using ActivityType = DalsaTix.Core.Model.Enumerations.ActivityType;
 
     /// <summary>
     /// Create Job Input.

@@ -53,8 +53,8 @@ namespace DalsaTix.Core.Model.Validations
                 {
                     errorText = string.Format(
                         System.Globalization.CultureInfo.InvariantCulture,
-                        Common.ErrorHandling.ErrorStrings.GetErrorString(
-                            Common.ErrorHandling.ErrorCode.IntegrationServerNameCantBeEmpty), 
+                        DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(
+                            DalsaTix.Common.ErrorHandling.ErrorCode.IntegrationServerNameCantBeEmpty), 
                             Node.Identity.Name);
 
                     errorList.Add(errorText);
@@ -71,8 +71,8 @@ namespace DalsaTix.Core.Model.Validations
                 {
                     errorText = string.Format(
                         System.Globalization.CultureInfo.InvariantCulture,
-                        Common.ErrorHandling.ErrorStrings.GetErrorString(
-                            Common.ErrorHandling.ErrorCode.MissingDocumentToSubmitToAutoStore), 
+                        DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(
+                            DalsaTix.Common.ErrorHandling.ErrorCode.MissingDocumentToSubmitToAutoStore), 
                             Node.Identity.Name);
 
                     errorsList.Add(errorText);

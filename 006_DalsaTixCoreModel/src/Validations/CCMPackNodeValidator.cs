@@ -48,7 +48,7 @@ namespace DalsaTix.Core.Model.Validations
                 // name.
                 if (serverId == null || string.IsNullOrEmpty(serverId.Value))
                 {
-                    errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.MissingIntegrationSiteIdentity), Node.Identity.Name);
+                    errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.MissingIntegrationSiteIdentity), Node.Identity.Name);
                     errorsList.Add(errorText);
                 }
 
@@ -60,7 +60,7 @@ namespace DalsaTix.Core.Model.Validations
 
                 if (packageID == null || string.IsNullOrEmpty(packageID.Value))
                 {
-                    errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.PackageIdCantBeEmpty), Node.Identity.Name);
+                    errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.PackageIdCantBeEmpty), Node.Identity.Name);
                     errorsList.Add(errorText);
                 }
 
@@ -72,7 +72,7 @@ namespace DalsaTix.Core.Model.Validations
 
                 if (project == null || projectName == null || string.IsNullOrEmpty(projectName.Value))
                 {
-                    errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.ProjectNameCantBeEmpty), Node.Identity.Name);
+                    errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.ProjectNameCantBeEmpty), Node.Identity.Name);
                     errorsList.Add(errorText);
                 }
 
@@ -87,7 +87,7 @@ namespace DalsaTix.Core.Model.Validations
 
                     if (documentTemplate == null || documentTemplateName == null || string.IsNullOrEmpty(documentTemplateName.Value))
                     {
-                        errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.DocumentTemplateNameCantBeEmpty), Node.Identity.Name);
+                        errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.DocumentTemplateNameCantBeEmpty), Node.Identity.Name);
                         errorsList.Add(errorText);
                     }
                 }
@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Model.Validations
 
                     if (documentPackTemplate == null || documentPackTemplateName == null || string.IsNullOrEmpty(documentPackTemplateName.Value))
                     {
-                        errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.DocumentPackTemplateNameCantBeEmpty), Node.Identity.Name);
+                        errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.DocumentPackTemplateNameCantBeEmpty), Node.Identity.Name);
                         errorsList.Add(errorText);
                     }
                 }
@@ -135,7 +135,7 @@ namespace DalsaTix.Core.Model.Validations
                 // Also reached when DocumentsConfiguration is absent or has no entries.
                 if (!documentConfigured)
                 {
-                    errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.DocumentIsMissingInCCMPact), Node.Identity.Name);
+                    errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.DocumentIsMissingInCCMPact), Node.Identity.Name);
                     errorsList.Add(errorText);
                 }
             }

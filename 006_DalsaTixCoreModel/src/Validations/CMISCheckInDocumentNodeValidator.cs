@@ -55,7 +55,7 @@ namespace DalsaTix.Core.Model.Validations
                 {
                     errorText = string.Format(
                         System.Globalization.CultureInfo.InvariantCulture,
-                        Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.CMISServerNameCantBeEmpty), 
+                        DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.CMISServerNameCantBeEmpty), 
                         Node.Identity.Name);
 
                     errorList.Add(errorText);
@@ -69,8 +69,8 @@ namespace DalsaTix.Core.Model.Validations
                 if (listID == null || listName == null || string.IsNullOrEmpty(listName.Value))
                 {
                     errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture,
-                        Common.ErrorHandling.ErrorStrings.GetErrorString(
-                            Common.ErrorHandling.ErrorCode.LibraryNameCantBeEmpty), Node.Identity.Name);
+                        DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(
+                            DalsaTix.Common.ErrorHandling.ErrorCode.LibraryNameCantBeEmpty), Node.Identity.Name);
 
                     errorList.Add(errorText);
                 }
@@ -81,8 +81,8 @@ namespace DalsaTix.Core.Model.Validations
                 {
                     errorText = string.Format(
                         System.Globalization.CultureInfo.InvariantCulture,
-                        Common.ErrorHandling.ErrorStrings.GetErrorString(
-                            Common.ErrorHandling.ErrorCode.PWCIdCantBeEmpty), 
+                        DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(
+                            DalsaTix.Common.ErrorHandling.ErrorCode.PWCIdCantBeEmpty), 
                             Node.Identity.Name);
 
                     errorList.Add(errorText);
@@ -100,7 +100,7 @@ namespace DalsaTix.Core.Model.Validations
                     if (null == docId.Value || string.IsNullOrEmpty(docId.Value.Trim()))
                     {
                         errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture,
-                   Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.MissingCmisDocument), Node.Identity.Name);
+                   DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.MissingCmisDocument), Node.Identity.Name);
 
                         errorList.Add(errorText);               
                     }
@@ -129,8 +129,8 @@ namespace DalsaTix.Core.Model.Validations
                     {
                         errorText = string.Format(
                             System.Globalization.CultureInfo.InvariantCulture,
-                            Common.ErrorHandling.ErrorStrings.GetErrorString(
-                                Common.ErrorHandling.ErrorCode.CMISMetaDataNameCanbeEmpty),
+                            DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(
+                                DalsaTix.Common.ErrorHandling.ErrorCode.CMISMetaDataNameCanbeEmpty),
                             Node.Identity.Name);
 
                         errorList.Add(errorText);      

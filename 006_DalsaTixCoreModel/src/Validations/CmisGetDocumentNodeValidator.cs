@@ -113,7 +113,7 @@ namespace DalsaTix.Core.Model.Validations
                 // The save path may be blank only in a multitenant deployment that is not in
                 // integration server mode. A multitenant deployment running in integration server
                 // mode still requires it.
-                if (!Common.Configuration.ApplicationSettings.IsMultitenantDeployment || isIntegrationServerMode)
+                if (!DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment || isIntegrationServerMode)
                 {
                     errorText = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.NodeValidator_Missing_DocumentSavePath_CheckInDocument), this.Node.Identity.Name);
                     this.errorList.Add(errorText);

@@ -140,7 +140,7 @@ namespace DalsaTix.Core.Model.Validations
                 if (documentSavePath.Value == null || string.IsNullOrEmpty(documentSavePath.Value.Trim()))
                 {
                     // A blank save path is accepted in a multitenant deployment.
-                    if (!Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                    if (!DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                     {
                         errorText = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.NodeValidator_Missing_DocumentSavePath_CheckInDocument), this.Node.Identity.Name);
                         this.errorList.Add(errorText);
@@ -182,7 +182,7 @@ namespace DalsaTix.Core.Model.Validations
 
                 if (documentSavePath.Value == null || string.IsNullOrEmpty(documentSavePath.Value.Trim()))
                 {
-                    if (!Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
+                    if (!DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                     {
                         errorText = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.NodeValidator_Missing_DocumentSavePath_CheckInDocument), this.Node.Identity.Name);
                         this.errorList.Add(errorText);

@@ -62,7 +62,7 @@ namespace DalsaTix.Core.Model.Validations
                 var repositoryId = member.SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
                 if (repositoryId == null || string.IsNullOrWhiteSpace(repositoryId.Value))
                 {
-                    errorMsg = string.Format(CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningHasNoIntegrationSite), Node.Identity.Name);
+                    errorMsg = string.Format(CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningHasNoIntegrationSite), Node.Identity.Name);
                     errorsList.Add(errorMsg);
                 }
                 var folderLocation = member.SubMember.SingleOrDefault(subMember => subMember.Name == "Location");
@@ -70,7 +70,7 @@ namespace DalsaTix.Core.Model.Validations
                 // accepted here, unlike the other checks.
                 if (folderLocation == null || string.IsNullOrEmpty(folderLocation.Value))
                 {
-                    errorMsg = string.Format(CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningNoFolderLocation), Node.Identity.Name);
+                    errorMsg = string.Format(CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningNoFolderLocation), Node.Identity.Name);
                     errorsList.Add(errorMsg);
                 }
                 // FolderTitle and RecordType sit directly under the input parameter, not under
@@ -78,13 +78,13 @@ namespace DalsaTix.Core.Model.Validations
                 var folderTitle = parameter.Member.FirstOrDefault(param => param.Name.Equals("FolderTitle", System.StringComparison.OrdinalIgnoreCase));
                 if (folderTitle == null || string.IsNullOrWhiteSpace(folderTitle.Value))
                 {
-                    errorMsg = string.Format(CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningHasNoFolderTitle), Node.Identity.Name);
+                    errorMsg = string.Format(CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningHasNoFolderTitle), Node.Identity.Name);
                     errorsList.Add(errorMsg);
                 }
                 var recordType = parameter.Member.FirstOrDefault(param => param.Name.Equals("RecordType", System.StringComparison.OrdinalIgnoreCase));
                 if (recordType == null || string.IsNullOrWhiteSpace(recordType.Value))
                 {
-                    errorMsg = string.Format(CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningHasNoRecordType), Node.Identity.Name);
+                    errorMsg = string.Format(CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningHasNoRecordType), Node.Identity.Name);
                     errorsList.Add(errorMsg);
                 }
                 // The return mapping is a separate top-level parameter, looked up on the
@@ -92,7 +92,7 @@ namespace DalsaTix.Core.Model.Validations
                 var returnProperty = parameterCollection.param.FirstOrDefault(param => param.Name.Equals("Return Value", System.StringComparison.OrdinalIgnoreCase));
                 if (returnProperty == null || string.IsNullOrWhiteSpace(returnProperty.Value))
                 {
-                    errorMsg = string.Format(CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningHasNoReturnProperty), Node.Identity.Name);
+                    errorMsg = string.Format(CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningHasNoReturnProperty), Node.Identity.Name);
                     errorsList.Add(errorMsg);
                 }
             }

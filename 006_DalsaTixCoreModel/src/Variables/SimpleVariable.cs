@@ -6,7 +6,6 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Groupings;
-using DM = DalsaTix.Core.Model.DataModel;
 
 #endregion
 

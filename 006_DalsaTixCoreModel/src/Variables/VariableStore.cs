@@ -8,7 +8,7 @@ namespace DalsaTix.Core.Model.Variables
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
     using CaseProcesses;
-    using Common.Rules;
+    using DalsaTix.Common.Rules;
     using Enumerations;
     using Factories;
     using Interfaces.Repository;

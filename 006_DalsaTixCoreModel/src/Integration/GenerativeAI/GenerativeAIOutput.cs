@@ -68,12 +68,12 @@ namespace DalsaTix.Core.Model.Integration.GenerativeAI
             ErrorMessage = String.Empty;
             ExecutionFailed = false;
             GenerativeAIDebugInfo = new GenerativeAIDebugInfo();
-            ErrorCode = Common.ErrorHandling.ErrorCode.Okay;
+            ErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode.Okay;
             RemovedItemCount = 0;
             this.ResultId = String.Empty;
             // Read from application settings at construction, so each result carries the interval
             // configured when it was built.
-            this.PromptResultPollIntervalInMilliseconds = Common.Configuration.ApplicationSettings.AiProxyGetPromptResultPollIntervalInMilliseconds;
+            this.PromptResultPollIntervalInMilliseconds = DalsaTix.Common.Configuration.ApplicationSettings.AiProxyGetPromptResultPollIntervalInMilliseconds;
         }
     }
 }

@@ -114,7 +114,7 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
         /// <param name="formIdentity">Identity of Form</param>
         /// <param name="formTargetDevice">Target Device of Form</param>
         /// <returns>Collection of CustomService Identities</returns>
-        CustomServiceIdentityCollection GetCustomServicesUsedInforms(FormIdentity formIdentity, Common.FormTargetDevice formTargetDevice);
+        CustomServiceIdentityCollection GetCustomServicesUsedInforms(FormIdentity formIdentity, DalsaTix.Common.FormTargetDevice formTargetDevice);
 
         /// <summary>
         /// Imports a custom service group to spa.

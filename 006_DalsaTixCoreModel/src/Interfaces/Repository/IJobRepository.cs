@@ -23,6 +23,7 @@ using DalsaTix.Core.Model.ThreadPools;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Integration.Common.ErrorHandling.FaultData;
+using JobDocumentCollection = DalsaTix.Core.Model.Jobs.JobDocumentCollection;
 
 
 namespace DalsaTix.Core.Model.Interfaces.Repository

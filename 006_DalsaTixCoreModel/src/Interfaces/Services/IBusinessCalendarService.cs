@@ -6,6 +6,7 @@ using DalsaTix.Core.Model.BusinessCalendars;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Integration.Common.ErrorHandling;
+using WorkPattern = DalsaTix.Core.Model.BusinessCalendars.WorkPattern;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

@@ -17,6 +17,8 @@ using DalsaTix.Core.Model.Search;
 using DalsaTix.Integration.Common.ErrorHandling;
 
 using FormatterIdentity = DalsaTix.Core.Model.Capture.Formatting.FormatterIdentity;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using DocumentTypeCollection = DalsaTix.Core.Model.Capture.DocumentTypeCollection;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

@@ -17,6 +17,8 @@ using DalsaTix.Core.Model.Reports;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Integration.Common.ErrorHandling;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
+using DocumentContentSummary = DalsaTix.Core.Model.Capture.DocumentContentSummary;
+using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

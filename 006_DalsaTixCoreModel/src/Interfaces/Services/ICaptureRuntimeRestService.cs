@@ -7,6 +7,8 @@ using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using System.Collections.Generic;
 using System.IO;
 using System.ServiceModel;
+using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
+using ImageIdentifier = Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

@@ -8,6 +8,8 @@ using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Integration.Common.ErrorHandling;
 using System.IO;
 using System.ServiceModel;
+using DocumentType = DalsaTix.Core.Model.CaptureSolutions.DocumentType;
+using DocumentTypeCollection = DalsaTix.Core.Model.CaptureSolutions.DocumentTypeCollection;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

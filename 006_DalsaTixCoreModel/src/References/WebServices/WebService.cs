@@ -8,8 +8,8 @@ namespace DalsaTix.Core.Model.References.WebServices
 
     using Categories;
     using Resources;
-    using Common.Utilities;
-    using Common.Xml;
+    using DalsaTix.Common.Utilities;
+    using DalsaTix.Common.Xml;
     using Agility.Common.Validation;
     using Processes;
     using File = System.IO.File;

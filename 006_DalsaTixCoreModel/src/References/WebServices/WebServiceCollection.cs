@@ -4,7 +4,7 @@ namespace DalsaTix.Core.Model.References.WebServices
     using System.Collections.Generic;
     using System.Runtime.Serialization;
 
-    using Common.Xml;
+    using DalsaTix.Common.Xml;
     using Categories;
     using Resources;
     using Agility.Common.Validation;

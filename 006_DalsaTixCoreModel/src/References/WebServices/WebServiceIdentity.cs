@@ -6,7 +6,7 @@ namespace DalsaTix.Core.Model.References.WebServices
     using System.Globalization;
 
     using DalsaTix.Core.Model;
-    using Common.Logging;
+    using DalsaTix.Common.Logging;
     using DalsaTix.Core.Model.Factories;
 
 

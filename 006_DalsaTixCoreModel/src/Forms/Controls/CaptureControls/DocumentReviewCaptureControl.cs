@@ -461,7 +461,7 @@ namespace DalsaTix.Core.Model.Forms.Controls.CaptureControls
         {
             // A null argument is rejected before the assignment below, even though the incoming
             // collection is then replaced.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("sessionVariables", sessionVariables);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("sessionVariables", sessionVariables);
             // The caller's collection is swapped for a new one, so anything it held before the
             // call is dropped and only names found here are returned.
             sessionVariables = new StringCollection();

@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Integration.Garrotix
+{
+    [CollectionDataContract]
+    public class DocumentRecipientCollection : BaseCollection<DocumentRecipient>
+    {
+    }
+}

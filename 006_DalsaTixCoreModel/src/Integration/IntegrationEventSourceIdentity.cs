@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Integration
+{
+    [DataContract]
+    public class IntegrationEventSourceIdentity
+    {
+        [DataMember]
+        public string EventSourceId { get; set; }
+    }
+}

@@ -1,0 +1,44 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Integration.PerceptiveContent
+{
+    [DataContract]
+    public class AddDocumentInput
+    {
+        [DataMember]
+        public short DocumentSourceLocation { get; set; }
+
+        [DataMember]
+        public SourceDocument SourceDocument { get; set; }
+
+        [DataMember]
+        public short DestinationLocation { get; set; }
+
+        [DataMember]
+        public string DrawerName { get; set; }
+
+        [DataMember]
+        public string FolderId { get; set; }
+
+        [DataMember]
+        public string DocumentType { get; set; }
+
+        [DataMember]
+        public IntegrationDataCollection DocumentProperties { get; set; }
+
+        [DataMember]
+        public IntegrationDataCollection CustomProperties { get; set; }
+
+        [DataMember]
+        public short VersionControl { get; set; }
+
+        [DataMember]
+        public string CaptureProfileId { get; set; }
+
+        [DataMember]
+        public bool Overwrite { get; set; }
+
+        [DataMember]
+        public string DocumentName { get; set; }
+    }
+}

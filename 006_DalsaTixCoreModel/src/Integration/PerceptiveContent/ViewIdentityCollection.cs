@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Integration.PerceptiveContent
+{
+    [CollectionDataContract]
+    public class ViewIdentityCollection : BaseCollection<ViewIdentity>
+    {
+    }
+}
