@@ -162,7 +162,7 @@ namespace Galtarix.CEBPM.DataLayer.Caching
         /// </summary>
         internal class DisconnectedCollectionHolder : IDisposable
         {
-            private Tuple<IList<RepositoryObjectFieldEntity>, Iesi.Collections.Generic.ISet<RepositoryObjectExtensionEntity>>
+            private Tuple<IList<RepositoryObjectFieldEntity>, ISet<RepositoryObjectExtensionEntity>>
                 _originalCollections;
             private RepositoryObjectEntity _entity;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.Serialization;
-using Iesi.Collections.Generic;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Caching;
 using Galtarix.CEBPM.DataLayer.Common;
@@ -31,7 +30,7 @@ namespace Galtarix.CEBPM.DataLayer.Domain
 
     // ReSharper disable once InconsistentNaming
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private readonly ISet<PageExtensionEntity> _pageExtensions = new HashedSet<PageExtensionEntity>();
+    private readonly ISet<PageExtensionEntity> _pageExtensions = new HashSet<PageExtensionEntity>();
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private readonly IList<ClassificationResult> _layoutClassificationResults = new List<ClassificationResult>();
@@ -740,7 +739,7 @@ namespace Galtarix.CEBPM.DataLayer.Domain
     {
       // Every new set is a copy, so changes to it do not reach _pageExtensions; that is why
       // AddExtension updates both.
-      return new HashedSet<ExtensionEntity>(_pageExtensions.Select(e => e.Entity).ToList()); 
+      return new HashSet<ExtensionEntity>(_pageExtensions.Select(e => e.Entity).ToList()); 
     }
     #endregion
 

@@ -14,7 +14,6 @@ using NHibernate;
 
 namespace Galtarix.CEBPM.DataLayer.Domain
 {
-    using Iesi.Collections.Generic;
 
     /// <summary>
     /// Represents <see cref="IExtendedDataEntity"/> that is managed by hibernate library and its intermediate classes
@@ -54,7 +53,7 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         /// Organizes a list of ancestor container (folder) entities that current object entity is a part of
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private readonly ISet<FolderEntity> _ancestors = new HashedSet<FolderEntity>();
+        private readonly ISet<FolderEntity> _ancestors = new HashSet<FolderEntity>();
 
         /// <summary>
         /// The repository context
@@ -72,7 +71,7 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         private IList<RepositoryObjectFieldEntity> _objectFields = new List<RepositoryObjectFieldEntity>();
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private ISet<RepositoryObjectExtensionEntity> _objectExtensions = new HashedSet<RepositoryObjectExtensionEntity>();
+        private ISet<RepositoryObjectExtensionEntity> _objectExtensions = new HashSet<RepositoryObjectExtensionEntity>();
 
         /// <summary>
         /// Whether the object has been deleted or not
@@ -152,7 +151,7 @@ namespace Galtarix.CEBPM.DataLayer.Domain
                 // Built lazily from the intermediate set and cached. After PrepareForSerialize,
                 // _objectExtensions is null, so reading this before RestoreAfterSerialize throws.
                 return _extensions ??
-                       (_extensions = new HashedSet<ExtensionEntity>(_objectExtensions.Select(e => e.Entity).ToList()));
+                       (_extensions = new HashSet<ExtensionEntity>(_objectExtensions.Select(e => e.Entity).ToList()));
             }
         }
 

@@ -1,4 +1,3 @@
-using Iesi.Collections.Generic;
 using NHibernate.Collection;
 using NHibernate.Engine;
 using NHibernate.Persister.Collection;
@@ -7,7 +6,7 @@ using NHibernate.UserTypes;
 namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.Collection
 {
     /// <summary>
-    /// NHibernate collection type that supplies DirtyCheckingSet wrappers over Iesi sets.
+    /// NHibernate collection type that supplies DirtyCheckingSet wrappers over sets.
     /// </summary>
     class GenericDirtyCheckingSetType<T> : UserCollectionTypeBase
     {
@@ -23,7 +22,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.Collection
 
         public override bool Contains(object collection, object entity)
         {
-            // The double cast picks the generic ICollection Contains, since the Iesi ISet also
+            // The double cast picks the generic ICollection Contains, since the ISet also
             // exposes other Contains overloads.
             return ((System.Collections.Generic.ICollection<T>)(ISet<T>)collection).Contains((T)entity);
         }
@@ -38,7 +37,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.Collection
         public override object Instantiate(int anticipatedSize)
         {
             // anticipatedSize is ignored; an empty hashed set is always created.
-            return new HashedSet<T>();
+            return new HashSet<T>();
         }
 
         protected override void Clear(object collection)

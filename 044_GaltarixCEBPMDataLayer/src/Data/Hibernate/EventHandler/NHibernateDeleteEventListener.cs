@@ -8,7 +8,6 @@ using NHibernate.Event;
 using NHibernate.Event.Default;
 using NHibernate.Persister.Collection;
 using NHibernate.Persister.Entity;
-using Iesi.Collections;
 
 using Logger = Galtarix.CEBPM.DataLayer.Common.Diagnostics.Logger;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
@@ -37,7 +36,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.EventHandler
         /// <param name="persister">The entity's persister instance.</param>
         /// <param name="transientEntities">The cache of entities that are transient when this event first occurred.</param>
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", Justification = "Parameters left for future changes.")]
-        protected override void DeleteEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet transientEntities)
+        protected override void DeleteEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet<object> transientEntities)
         {
             // Dispatches on the runtime type of the entity. Order matters: each branch is tested
             // before the more general ones below it, and the first match wins.
@@ -143,7 +142,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.EventHandler
 
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", Justification = "Parameters left for future changes.")]
         [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic", Justification = "Left as instance member for future changes.")]
-        private void ProcessFolderEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet transientEntities)
+        private void ProcessFolderEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet<object> transientEntities)
         {
             if (entity is FolderEntity)
             {
@@ -163,7 +162,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.EventHandler
 
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", Justification = "Parameters left for future changes.")]
         [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic", Justification = "Left as instance member for future changes.")]
-        private void ProcessDocumentEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet transientEntities)
+        private void ProcessDocumentEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet<object> transientEntities)
         {
             if (entity is DocumentEntity)
             {
@@ -189,7 +188,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.EventHandler
 
         [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic", Justification = "Left as instance member for future changes.")]
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", Justification = "Parameters left for future changes.")]
-        private void ProcessPageEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet transientEntities)
+        private void ProcessPageEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet<object> transientEntities)
         {
             PageEntity page = entity as PageEntity;
             if (page != null)
@@ -221,7 +220,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.EventHandler
         /// <param name="transientEntities">The cache of entities that are transient when this event first occurred.</param>
         /// <returns>True if method should break processing of the rest code, otherwise false</returns>
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", Justification = "Parameters left for future changes.")]
-        private bool ProcessBinaryEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet transientEntities)
+        private bool ProcessBinaryEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet<object> transientEntities)
         {
             BinaryEntity binary = entity as BinaryEntity;
             if (binary != null)
@@ -299,7 +298,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.EventHandler
         /// <param name="transientEntities">The cache of entities that are transient when this event first occurred.</param>
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", Justification = "Parameters left for future changes.")]
         [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic", Justification = "Left as instance member for future changes.")]
-        private void ProcessIntermediateExtensionEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet transientEntities)
+        private void ProcessIntermediateExtensionEntity(IEventSource session, object entity, EntityEntry entityEntry, bool isCascadeDeleteEnabled, IEntityPersister persister, ISet<object> transientEntities)
         {
             RepositoryObjectExtensionEntity repositoryExtension = entity as RepositoryObjectExtensionEntity;
             if (repositoryExtension != null)

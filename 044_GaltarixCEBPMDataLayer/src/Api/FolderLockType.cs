@@ -1,0 +1,14 @@
+namespace Galtarix.CEBPM.DataLayer.Api
+{
+    /// <summary>
+    /// Lock taken on a folder hierarchy when it is opened.
+    /// </summary>
+    public enum FolderLockType
+    {
+        /// <summary>Opened read-only, no lock.</summary>
+        None = 0,
+
+        /// <summary>The whole hierarchy is locked for writing.</summary>
+        Exclusive = 1
+    }
+}
