@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using Galtarix.CEBPM.DataLayer.Api;
-using Galtarix.CEBPM.DataLayer.Azure.SqlLayer;
 using Galtarix.CEBPM.DataLayer.Data;
 
 namespace Galtarix.CEBPM.DataLayer.Azure

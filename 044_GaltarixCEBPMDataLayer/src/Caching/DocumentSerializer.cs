@@ -6,7 +6,6 @@ using Galtarix.CEBPM.DataLayer.Data;
 using Galtarix.CEBPM.DataLayer.Domain;
 using Galtarix.CEBPM.DataLayer.Exceptions;
 using Galtarix.CEBPM.DataLayer.Implementation;
-using Galtarix.CEBPM.DataLayer.Imaging.Helpers;
 using Galtarix.CEBPM.DataLayer.Properties;
 
 namespace Galtarix.CEBPM.DataLayer.Caching

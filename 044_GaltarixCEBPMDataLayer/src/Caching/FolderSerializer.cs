@@ -112,7 +112,7 @@ namespace Galtarix.CEBPM.DataLayer.Caching
             obj.Parent = parent;
             // A parent with no root folder is itself the root.
             obj.RootFolder = parent.RootFolder ?? parent;
-            obj.Ancestors.AddAll(parent.Ancestors);
+            obj.Ancestors.UnionWith(parent.Ancestors);
             obj.Ancestors.Add(parent);
         }
 

@@ -574,7 +574,7 @@ namespace Galtarix.CEBPM.DataLayer.Domain
             {
                 // Each loaded descendant gains the new chain above the child and inherits the same
                 // root, so Level and ancestor queries stay correct after a move.
-                descendant.Ancestors.AddAll(child.Ancestors);
+                descendant.Ancestors.UnionWith(child.Ancestors);
                 descendant.RootFolder = child.RootFolder;
             }
         }
@@ -582,7 +582,7 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         private void SetChildAssociation(RepositoryObjectEntity child)
         {
             child.Parent = this;
-            child.Ancestors.AddAll(Ancestors);
+            child.Ancestors.UnionWith(Ancestors);
             child.Ancestors.Add(this);
             // A folder with no root is itself the root of its tree, so its direct children point
             // to it.

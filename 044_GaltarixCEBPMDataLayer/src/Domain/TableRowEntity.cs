@@ -3,7 +3,6 @@ using System.Linq;
 using Galtarix.CEBPM.DataLayer.Caching;
 using Galtarix.CEBPM.DataLayer.Implementation.Collection;
 using Galtarix.CEBPM.DataLayer.Implementation.Data;
-using Galtarix.CEBPM.DataLayer.Implementation.Extensions;
 using System.Diagnostics;
 using System.Xml.Serialization;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Domain;
 using Galtarix.CEBPM.DataLayer.Implementation.Collection;
-using Galtarix.CEBPM.DataLayer.Utils;
 
 namespace Galtarix.CEBPM.DataLayer.Implementation
 {
@@ -106,7 +105,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
         public OnlineLearningOptions OnlineLearningOptions { get; private set; }
         public string OnlineLearningComments { get; private set; }
         public bool ClassificationUnconfident { get; private set; }
-        public IReadOnlyCollection<ClassificationResult> ClassificationResults { get; private set; }
+        public Api.IReadOnlyCollection<ClassificationResult> ClassificationResults { get; private set; }
         public bool ForceClassificationOnlineLearning { get; private set; }
         public IDocumentType OriginalDocumentType { get; private set; }
         public string ReviewForceValidReason { get; private set; }

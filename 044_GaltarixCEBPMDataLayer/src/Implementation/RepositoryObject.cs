@@ -7,8 +7,8 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
     using Api;
     using Collection;
     using Common.Diagnostics;
-    using Data;
-    using Data.Hibernate;
+    using Galtarix.CEBPM.DataLayer.Data;
+    using Galtarix.CEBPM.DataLayer.Data.Hibernate;
     using Domain;
     using Exceptions;
     using NHibernate.Proxy;

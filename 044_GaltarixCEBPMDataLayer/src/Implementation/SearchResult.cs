@@ -47,7 +47,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
 			return dao.Count(_searchCriterion);
 		});
 
-		public IReadOnlyCollection<T> FoundItems
+		public Api.IReadOnlyCollection<T> FoundItems
 		{
 			get
 			{
@@ -73,7 +73,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
 		/// Negative arguments are rejected before the null-criterion check, so invalid paging
 		/// throws even when the result would be empty.
 		/// </summary>
-		public IReadOnlyCollection<T> GetResults(int position, int number)
+		public Api.IReadOnlyCollection<T> GetResults(int position, int number)
 		{
 			if (position < 0)
 			{

@@ -8,7 +8,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Collection
 	/// <summary>
 	/// Simple Collection wrapper.
 	/// </summary>
-	internal class ReadOnlyCollection<TW> : IReadOnlyCollection<TW>
+	internal class ReadOnlyCollection<TW> : Api.IReadOnlyCollection<TW>
 	{
 		/// <summary>
 		/// This initializer is always replaced by the constructor.
