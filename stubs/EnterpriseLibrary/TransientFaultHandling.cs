@@ -1,0 +1,340 @@
+// Stands in for the Enterprise Library Transient Fault Handling Application Block
+// (Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling and its .Data part), which no
+// registry serves: a retry policy runs an action again while its detection strategy calls the
+// error transient and its retry strategy allows another attempt, waiting the strategy's delay.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Threading;
+
+namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
+{
+    /// <summary>Decides whether an error is transient, so the action may be tried again.</summary>
+    public interface ITransientErrorDetectionStrategy
+    {
+        bool IsTransient(Exception ex);
+    }
+
+    /// <summary>Decides whether to retry and how long to wait first.</summary>
+    public abstract class RetryStrategy
+    {
+        public const int DefaultClientRetryCount = 10;
+
+        public static readonly TimeSpan DefaultRetryInterval = TimeSpan.FromSeconds(1);
+
+        public static readonly TimeSpan DefaultRetryIncrement = TimeSpan.FromSeconds(1);
+
+        protected RetryStrategy(string name)
+        {
+            Name = name;
+        }
+
+        /// <summary>Gets the default strategy: retries with a wait that grows by one second.</summary>
+        public static RetryStrategy DefaultProgressive
+        {
+            get { return new Incremental(DefaultClientRetryCount, DefaultRetryInterval, DefaultRetryIncrement); }
+        }
+
+        /// <summary>Gets the default strategy of fixed waits.</summary>
+        public static RetryStrategy DefaultFixed
+        {
+            get { return new FixedInterval(DefaultClientRetryCount, DefaultRetryInterval); }
+        }
+
+        public string Name { get; private set; }
+
+        /// <summary>Returns whether attempt number <paramref name="retryCount"/> (from 0) may be retried, and after which delay.</summary>
+        public abstract bool ShouldRetry(int retryCount, Exception lastException, out TimeSpan delay);
+    }
+
+    /// <summary>Waits the same interval before each retry.</summary>
+    public class FixedInterval : RetryStrategy
+    {
+        private readonly int _retryCount;
+        private readonly TimeSpan _interval;
+
+        public FixedInterval(int retryCount, TimeSpan retryInterval)
+            : this(null, retryCount, retryInterval)
+        {
+        }
+
+        public FixedInterval(string name, int retryCount, TimeSpan retryInterval)
+            : base(name)
+        {
+            _retryCount = retryCount;
+            _interval = retryInterval;
+        }
+
+        public override bool ShouldRetry(int retryCount, Exception lastException, out TimeSpan delay)
+        {
+            delay = _interval;
+            return retryCount < _retryCount;
+        }
+    }
+
+    /// <summary>Waits an interval that grows by a fixed increment before each retry.</summary>
+    public class Incremental : RetryStrategy
+    {
+        private readonly int _retryCount;
+        private readonly TimeSpan _initialInterval;
+        private readonly TimeSpan _increment;
+
+        public Incremental(int retryCount, TimeSpan initialInterval, TimeSpan increment)
+            : this(null, retryCount, initialInterval, increment)
+        {
+        }
+
+        public Incremental(string name, int retryCount, TimeSpan initialInterval, TimeSpan increment)
+            : base(name)
+        {
+            _retryCount = retryCount;
+            _initialInterval = initialInterval;
+            _increment = increment;
+        }
+
+        public override bool ShouldRetry(int retryCount, Exception lastException, out TimeSpan delay)
+        {
+            delay = TimeSpan.FromMilliseconds(_initialInterval.TotalMilliseconds + _increment.TotalMilliseconds * retryCount);
+            return retryCount < _retryCount;
+        }
+    }
+
+    /// <summary>Waits an interval that doubles before each retry, kept between a minimum and a maximum.</summary>
+    public class ExponentialBackoff : RetryStrategy
+    {
+        private readonly int _retryCount;
+        private readonly TimeSpan _minBackoff;
+        private readonly TimeSpan _maxBackoff;
+        private readonly TimeSpan _deltaBackoff;
+
+        public ExponentialBackoff(int retryCount, TimeSpan minBackoff, TimeSpan maxBackoff, TimeSpan deltaBackoff)
+            : this(null, retryCount, minBackoff, maxBackoff, deltaBackoff)
+        {
+        }
+
+        public ExponentialBackoff(string name, int retryCount, TimeSpan minBackoff, TimeSpan maxBackoff, TimeSpan deltaBackoff)
+            : base(name)
+        {
+            _retryCount = retryCount;
+            _minBackoff = minBackoff;
+            _maxBackoff = maxBackoff;
+            _deltaBackoff = deltaBackoff;
+        }
+
+        public override bool ShouldRetry(int retryCount, Exception lastException, out TimeSpan delay)
+        {
+            double increment = (Math.Pow(2, retryCount) - 1) * _deltaBackoff.TotalMilliseconds;
+            delay = TimeSpan.FromMilliseconds(Math.Min(_minBackoff.TotalMilliseconds + increment, _maxBackoff.TotalMilliseconds));
+            return retryCount < _retryCount;
+        }
+    }
+
+    /// <summary>Data of the <see cref="RetryPolicy.Retrying"/> event.</summary>
+    public class RetryingEventArgs : EventArgs
+    {
+        public RetryingEventArgs(int currentRetryCount, TimeSpan delay, Exception lastException)
+        {
+            CurrentRetryCount = currentRetryCount;
+            Delay = delay;
+            LastException = lastException;
+        }
+
+        public int CurrentRetryCount { get; private set; }
+
+        public TimeSpan Delay { get; private set; }
+
+        public Exception LastException { get; private set; }
+    }
+
+    /// <summary>Runs actions and retries them on transient errors.</summary>
+    public class RetryPolicy
+    {
+        public RetryPolicy(ITransientErrorDetectionStrategy errorDetectionStrategy, RetryStrategy retryStrategy)
+        {
+            if (errorDetectionStrategy == null)
+            {
+                throw new ArgumentNullException("errorDetectionStrategy");
+            }
+
+            if (retryStrategy == null)
+            {
+                throw new ArgumentNullException("retryStrategy");
+            }
+
+            ErrorDetectionStrategy = errorDetectionStrategy;
+            RetryStrategy = retryStrategy;
+        }
+
+        /// <summary>Raised before each retry.</summary>
+        public event EventHandler<RetryingEventArgs> Retrying;
+
+        public ITransientErrorDetectionStrategy ErrorDetectionStrategy { get; private set; }
+
+        public RetryStrategy RetryStrategy { get; private set; }
+
+        public void ExecuteAction(Action action)
+        {
+            if (action == null)
+            {
+                throw new ArgumentNullException("action");
+            }
+
+            ExecuteAction<object>(() =>
+            {
+                action();
+                return null;
+            });
+        }
+
+        public TResult ExecuteAction<TResult>(Func<TResult> func)
+        {
+            if (func == null)
+            {
+                throw new ArgumentNullException("func");
+            }
+
+            for (int retryCount = 0; ; retryCount++)
+            {
+                try
+                {
+                    return func();
+                }
+                catch (Exception ex)
+                {
+                    TimeSpan delay;
+                    if (!ErrorDetectionStrategy.IsTransient(ex) || !RetryStrategy.ShouldRetry(retryCount, ex, out delay))
+                    {
+                        throw;
+                    }
+
+                    var handler = Retrying;
+                    if (handler != null)
+                    {
+                        handler(this, new RetryingEventArgs(retryCount + 1, delay, ex));
+                    }
+
+                    if (delay > TimeSpan.Zero)
+                    {
+                        Thread.Sleep(delay);
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>A retry policy whose detection strategy is created from its type.</summary>
+    public class RetryPolicy<T> : RetryPolicy where T : ITransientErrorDetectionStrategy, new()
+    {
+        public RetryPolicy(RetryStrategy retryStrategy)
+            : base(new T(), retryStrategy)
+        {
+        }
+    }
+
+    /// <summary>Calls SQL Server errors that end a connection or time out transient.</summary>
+    public class SqlDatabaseTransientErrorDetectionStrategy : ITransientErrorDetectionStrategy
+    {
+        public bool IsTransient(Exception ex)
+        {
+            return ex is TimeoutException || (ex is SqlException && ((SqlException)ex).Number == -2);
+        }
+    }
+
+    /// <summary>A SQL connection that opens, and runs commands, under retry policies.</summary>
+    public sealed class ReliableSqlConnection : IDbConnection
+    {
+        public ReliableSqlConnection(string connectionString, RetryPolicy retryPolicy)
+            : this(connectionString, retryPolicy, retryPolicy)
+        {
+        }
+
+        public ReliableSqlConnection(string connectionString, RetryPolicy connectionRetryPolicy, RetryPolicy commandRetryPolicy)
+        {
+            Current = connectionString != null ? new SqlConnection(connectionString) : new SqlConnection();
+            ConnectionRetryPolicy = connectionRetryPolicy;
+            CommandRetryPolicy = commandRetryPolicy;
+        }
+
+        /// <summary>Gets the wrapped connection.</summary>
+        public SqlConnection Current { get; private set; }
+
+        public RetryPolicy ConnectionRetryPolicy { get; private set; }
+
+        public RetryPolicy CommandRetryPolicy { get; private set; }
+
+        public string ConnectionString
+        {
+            get { return Current.ConnectionString; }
+            set { Current.ConnectionString = value; }
+        }
+
+        public int ConnectionTimeout
+        {
+            get { return Current.ConnectionTimeout; }
+        }
+
+        public string Database
+        {
+            get { return Current.Database; }
+        }
+
+        public ConnectionState State
+        {
+            get { return Current.State; }
+        }
+
+        public void Open()
+        {
+            ConnectionRetryPolicy.ExecuteAction(() =>
+            {
+                if (Current.State != ConnectionState.Open)
+                {
+                    Current.Open();
+                }
+            });
+        }
+
+        public void Close()
+        {
+            Current.Close();
+        }
+
+        public IDbTransaction BeginTransaction()
+        {
+            return Current.BeginTransaction();
+        }
+
+        public IDbTransaction BeginTransaction(IsolationLevel il)
+        {
+            return Current.BeginTransaction(il);
+        }
+
+        public void ChangeDatabase(string databaseName)
+        {
+            Current.ChangeDatabase(databaseName);
+        }
+
+        public IDbCommand CreateCommand()
+        {
+            return Current.CreateCommand();
+        }
+
+        /// <summary>Runs a command under the command retry policy, opening the connection first.</summary>
+        public T ExecuteCommand<T>(IDbCommand command)
+        {
+            return CommandRetryPolicy.ExecuteAction(() =>
+            {
+                command.Connection = Current;
+                Open();
+                object result = typeof(T) == typeof(int) ? command.ExecuteNonQuery() : typeof(IDataReader).IsAssignableFrom(typeof(T)) ? (object)command.ExecuteReader() : command.ExecuteScalar();
+                return (T)result;
+            });
+        }
+
+        public void Dispose()
+        {
+            Current.Dispose();
+        }
+    }
+}
