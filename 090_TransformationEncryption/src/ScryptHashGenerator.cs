@@ -4,7 +4,7 @@ using System;
 using System.Globalization;
 using System.Security;
 using System.Text;
-using CryptSharp.Utility;
+using Org.BouncyCastle.Crypto.Generators;
 
 #endregion
 
@@ -66,7 +66,7 @@ namespace Transformation.Encryption
         private static byte[] ComputeHash(byte[] text, byte[] salt, int cost, int blockSize, int parallelThreads,
             int? maxThreads, int hashSize)
         {
-            return SCrypt.ComputeDerivedKey(text, salt, cost, blockSize, parallelThreads, maxThreads, hashSize);
+            return SCrypt.Generate(text, salt, cost, blockSize, parallelThreads, hashSize);
         }
 
         [SecurityCritical]
