@@ -68,6 +68,32 @@ namespace Galtarix.Transformation.Licensing.TaldeRo
         }
 
         /// <summary>
+        /// Gets the license provider type.
+        /// </summary>
+        public LicenseProviderType LicenseProviderType => LicenseProviderType.Sal;
+
+        /// <summary>
+        /// Nothing to initialize: the connection is asked for on each call.
+        /// </summary>
+        public bool Initialize(out string errorMessage)
+        {
+            errorMessage = string.Empty;
+            return true;
+        }
+
+        /// <summary>
+        /// Gets the license data built from this provider.
+        /// </summary>
+        public LicenseData GetLicenseData(out string errorMessage)
+        {
+            return LicenseData.GetInitializedInstance(this, out errorMessage);
+        }
+
+        public void Dispose()
+        {
+        }
+
+        /// <summary>
         /// Checks for background exception.
         /// </summary>
         public void CheckForBackgroundException()
@@ -147,7 +173,7 @@ namespace Galtarix.Transformation.Licensing.TaldeRo
             // While disconnected the volume figures are reported as zero.
             if (this._connector.IsConnected())
             {
-                return this.LicenseInfo.GetPeriodicVolumeTime(id);
+                return this.LicenseInfo.GetPeriodicVolumeMax(id);
             }
 
             return 0;
@@ -177,7 +203,7 @@ namespace Galtarix.Transformation.Licensing.TaldeRo
         {
             if (this._connector.IsConnected())
             {
-                return this.LicenseInfo.GetPeriodicVolumeMax(id);
+                return this.LicenseInfo.GetPeriodicVolumeTime(id);
             }
 
             return 0;
