@@ -197,7 +197,7 @@ namespace Galtarix.GenerativeAI.Completions
                 // part.
                 if (AiProxyProvider._encrypt)
                 {
-                    contentString = Encrypt(root.ToString());
+                    contentString = ExecutePrompt.Encrypt(root.ToString(), configuration);
                 }
                 else
                 {
@@ -214,6 +214,28 @@ namespace Galtarix.GenerativeAI.Completions
 
         public partial class ExecutePrompt
         {
+            /// <summary>
+            /// An expired API key is replaced once through GenerateKey and the prompt sent again.
+            /// The proxy's result is the model's chat completion.
+            /// </summary>
+            public static CompletionsResult Post(string prompt, Configuration configuration)
+            {
+                HttpResponseMessage response = _httpClient.SendAsync(CreateRequestMessage(prompt, configuration)).Result;
+                if (!response.IsSuccessStatusCode && IsApiKeyExpired(response))
+                {
+                    configuration.ApiKey = GenerateKey.Post(configuration);
+                    response = _httpClient.SendAsync(CreateRequestMessage(prompt, configuration)).Result;
+                }
+
+                if (!response.IsSuccessStatusCode)
+                {
+                    throw CreateExceptionFromResponse(response, "ExecutePrompt");
+                }
+
+                string result = GetResult(response.Content.ReadAsStringAsync().Result);
+                return Completions.CreateResult(DtoConvert.ToFieldResults(GetMessageContent(result)), GetTokensUsage(result), GetFinishReason(result));
+            }
+
             private static HttpRequestMessage CreateRequestMessage(string prompt, Configuration configuration)
             {
                 var requestUri = AiProxyProvider.ExecutePromptPath;
@@ -279,11 +301,11 @@ namespace Galtarix.GenerativeAI.Completions
             /// Key material derives from the API key plus serial number and product code, so the
             /// receiving side must use the same configuration values to decrypt.
             /// </summary>
-            private static string Encrypt(string value, Configuration configuration)
+            internal static string Encrypt(string value, Configuration configuration)
             {
-                string producKey = CryptoHelper.ConvertToHexString(configuration.ApiKey, 12);
-                string initKey = CryptoHelper.ConvertToHexString2(configuration.SerialNumber + configuration.ProductCode, 64);
-                return CryptoHelper.Encrypt(value, producKey, initKey);
+                string producKey = global::Transformation.Encryption.CryptoHelper.ConvertToHexString(configuration.ApiKey, 12);
+                string initKey = global::Transformation.Encryption.CryptoHelper.ConvertToHexString2(configuration.SerialNumber + configuration.ProductCode, 64);
+                return global::Transformation.Encryption.CryptoHelper.Encrypt(value, producKey, initKey);
             }
 
             private static string GetResult(string json)

@@ -5,11 +5,63 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Text;
 
 namespace Galtarix.GenerativeAI.Completions
 {
     public class Completions
     {
+        /// <summary>
+        /// Asks the model for the values of the defined fields in the document given by its pages.
+        /// </summary>
+        public static CompletionsResult Run(IProvider provider, byte[][] imageData, TextRegion[][] regions, KeyValuePair[][] pairs, FieldDefinition[] definitions, Configuration configuration)
+        {
+            var prompt = new StringBuilder();
+            prompt.AppendLine("Extract the values of the following fields from the document below.");
+            prompt.AppendLine("Answer with a JSON array holding one object with the properties \"name\" and \"value\" for each field, in the order given. Use an empty value for a field the document does not hold.");
+            prompt.AppendLine();
+            prompt.AppendLine("Fields:");
+            foreach (var definition in definitions ?? new FieldDefinition[0])
+            {
+                prompt.AppendLine(string.IsNullOrEmpty(definition.Description) ? $"- {definition.Name}" : $"- {definition.Name}: {definition.Description}");
+            }
+            prompt.AppendLine();
+            prompt.AppendLine("Document:");
+            prompt.Append(GetNarrativeText(imageData, regions, pairs));
+
+            return provider.CompleteChat(prompt.ToString(), configuration);
+        }
+
+        /// <summary>
+        /// The text of the document page by page: the text regions, then the key-value pairs as
+        /// "key: value" lines.
+        /// </summary>
+        public static string GetNarrativeText(byte[][] imageData, TextRegion[][] regions, KeyValuePair[][] pairs)
+        {
+            int pageCount = Math.Max(imageData?.Length ?? 0, Math.Max(regions?.Length ?? 0, pairs?.Length ?? 0));
+            var text = new StringBuilder();
+            for (int page = 0; page < pageCount; page++)
+            {
+                text.AppendLine($"Page {page + 1}:");
+                if (regions != null && page < regions.Length && regions[page] != null)
+                {
+                    foreach (var region in regions[page].Where(r => !string.IsNullOrWhiteSpace(r?.Text)))
+                    {
+                        text.AppendLine(region.Text);
+                    }
+                }
+                if (pairs != null && page < pairs.Length && pairs[page] != null)
+                {
+                    foreach (var pair in pairs[page].Where(p => p != null))
+                    {
+                        text.AppendLine($"{pair.Key}: {pair.Value}");
+                    }
+                }
+            }
+
+            return text.ToString();
+        }
+
         /// <summary>
         /// Builds the same chat body as OpenAiProvider.CreateContent, with temperature clamped to 0
         /// to 2.
@@ -37,7 +89,7 @@ namespace Galtarix.GenerativeAI.Completions
             return root.ToString();
         }
 
-        private static CompletionsResult CreateResult(FieldResult[] fieldResults, int tokenUsage, string finishReason)
+        internal static CompletionsResult CreateResult(FieldResult[] fieldResults, int tokenUsage, string finishReason)
         {
             CompletionsResult result = new CompletionsResult();
             result.FieldResults = fieldResults;

@@ -38,6 +38,18 @@ namespace Galtarix.GenerativeAI.Completions
             return new Exception($"\n{message}");
         }
 
+        protected override CompletionsResult _CompleteChat(string prompt, Configuration configuration)
+        {
+            HttpResponseMessage response = _httpClient.SendAsync(CreateRequestMessage(prompt, configuration)).Result;
+            if (!response.IsSuccessStatusCode)
+            {
+                throw CreateExceptionFromResponse(response);
+            }
+
+            string json = response.Content.ReadAsStringAsync().Result;
+            return Completions.CreateResult(DtoConvert.ToFieldResults(GetMessageContent(json)), GetTokensUsage(json), GetFinishReason(json));
+        }
+
         protected HttpRequestMessage CreateRequestMessage(string prompt, Configuration configuration)
         {
             // ApiUrl is used verbatim as the full endpoint, unlike the proxy provider, which

@@ -7,9 +7,9 @@ namespace Galtarix.GenerativeAI.Completions
 {
     public class ProviderFactory : IProviderFactory
     {
-        private static Dictionary<Provider, IProvider> _providers = new Dictionary<Provider, IProvider>();
+        private static Dictionary<Interfaces.Dtos.Provider, IProvider> _providers = new Dictionary<Interfaces.Dtos.Provider, IProvider>();
 
-        public virtual IProvider Create(Provider provider)
+        public virtual IProvider Create(Interfaces.Dtos.Provider provider)
         {
             if (!_providers.ContainsKey(provider))
             {
@@ -20,19 +20,19 @@ namespace Galtarix.GenerativeAI.Completions
             return _providers[provider];
         }
 
-        private static IProvider CreateProvider(Provider provider)
+        private static IProvider CreateProvider(Interfaces.Dtos.Provider provider)
         {
-            if (provider == Provider.ChatGPT)
+            if (provider == Interfaces.Dtos.Provider.ChatGPT)
             {
                 var handler = new HttpClientHandler();
                 return new ChatGptProvider(handler);
             }
-            else if (provider == Provider.Azure)
+            else if (provider == Interfaces.Dtos.Provider.Azure)
             {
                 var handler = new HttpClientHandler();
                 return new AzureProvider(handler);
             }
-            else if (provider == Provider.AiProxy)
+            else if (provider == Interfaces.Dtos.Provider.AiProxy)
             {
                 var handler = new HttpClientHandler();
                 return new AiProxyProvider(handler);
