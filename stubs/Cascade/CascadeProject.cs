@@ -1,0 +1,22 @@
+// Stands in for the COM interop of the recognition engine's project object model (document
+// classes and their XML documents). The engine can't run here; these are the members the code calls.
+namespace Galtarix.Cascade.XDoc
+{
+    public interface CscXDocument
+    {
+    }
+}
+
+namespace Galtarix.Cascade.Project
+{
+    public interface CscXDocument : Galtarix.Cascade.XDoc.CscXDocument
+    {
+    }
+
+    public interface ICscClass
+    {
+        void InitializeXDocFieldsPreserve(CscXDocument xDocument);
+
+        void ValidateAll(CscXDocument xDocument);
+    }
+}
