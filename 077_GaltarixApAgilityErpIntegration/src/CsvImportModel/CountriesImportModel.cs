@@ -8,7 +8,7 @@ namespace Galtarix.ApAgility.ErpIntegration.CsvImportModel
 		public bool Active { get; set; }
 	}
 
-	public class CountriesMap : CsvClassMap<CountriesCsvModel>
+	public class CountriesMap : ClassMap<CountriesCsvModel>
 	{
 		/// <summary>
 		/// Column layout for the countries file, in column order.

@@ -9,7 +9,7 @@ namespace Galtarix.ApAgility.ErpIntegration.CsvImportModel
 		public string Description { get; set; }
 	}
 
-	public class CurrencyCodesMap : CsvClassMap<CurrencyCodesCsvModel>
+	public class CurrencyCodesMap : ClassMap<CurrencyCodesCsvModel>
 	{
 		/// <summary>
 		/// Column layout for the currency codes file; the order of the Map calls fixes each field's

@@ -21,7 +21,7 @@ namespace Galtarix.ApAgility.ErpIntegration.CsvImportModel
 		public string ErpVendorId { get; set; }
 	}
 
-	public class ErpInvoiceMap : CsvClassMap<ErpInvoiceCsvModel>
+	public class ErpInvoiceMap : ClassMap<ErpInvoiceCsvModel>
 	{
 		/// <summary>
 		/// Column layout for the supplier invoice file, bound by column position.

@@ -11,7 +11,7 @@ namespace Galtarix.ApAgility.ErpIntegration.CsvImportModel
 		public string Description { get; set; }
 	}
 
-	public class GlSegmentCodeMap : CsvClassMap<GlSegmentCsvModel>
+	public class GlSegmentCodeMap : ClassMap<GlSegmentCsvModel>
 	{
 		/// <summary>
 		/// Column layout for the ledger segment file, bound by column position.

@@ -18,7 +18,7 @@ namespace Galtarix.ApAgility.ErpIntegration.CsvImportModel
 		public int? DiscountMonthForward { get; set; }
 	}
 
-	public class PaymentTermDetailMap : CsvClassMap<PaymentTermDetailCsvModel>
+	public class PaymentTermDetailMap : ClassMap<PaymentTermDetailCsvModel>
 	{
 		/// <summary>
 		/// Column layout for the payment term schedule file, one row per sequence of a term.

@@ -10,7 +10,7 @@ namespace Galtarix.ApAgility.ErpIntegration.CsvImportModel
 		public string TermDescription { get; set; }
 	}
 
-	public class PaymentTermMap : CsvClassMap<PaymentTermCsvModel>
+	public class PaymentTermMap : ClassMap<PaymentTermCsvModel>
 	{
 		/// <summary>
 		/// Column layout for the payment terms file; the order of the Map calls sets the column

@@ -16,7 +16,7 @@ namespace Galtarix.ApAgility.ErpIntegration.CsvImportModel
 		public bool? Active { get; set; }
 	}
 
-	public class PoHeaderMap : CsvClassMap<PoHeaderCsvModel>
+	public class PoHeaderMap : ClassMap<PoHeaderCsvModel>
 	{
 		/// <summary>
 		/// Column layout for the purchase order header file, bound by column position.

@@ -32,7 +32,7 @@ namespace Galtarix.ApAgility.ErpIntegration.CsvImportModel
 		public string Ers { get; set; }
 	}
 
-	public class PoLineMap : CsvClassMap<PoLineCsvModel>
+	public class PoLineMap : ClassMap<PoLineCsvModel>
 	{
 		/// <summary>
 		/// Column layout for the purchase order line file, with 26 columns bound by position.

@@ -65,7 +65,7 @@ namespace Galtarix.ApAgility.ErpIntegration.CsvImportModel
 		public string ErpBankAccountCode { get; set; }
 	}
 
-	public class VendorMap : CsvClassMap<VendorCsvModel>
+	public class VendorMap : ClassMap<VendorCsvModel>
 	{
 		/// <summary>
 		/// Column layout for the supplier file, one row per supplier site, with 47 columns bound by
