@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
-using Galtarix.TaldeRo.Common.Resources;
 
 namespace Galtarix.TaldeRo.Common.Diagnostics
 {
