@@ -1,6 +1,5 @@
 using System;
 
-using Galtarix.TaldeRo.Install.Common.Config;
 
 namespace Galtarix.TaldeRo.Install.Common
 {

@@ -1,0 +1,17 @@
+// Stands in for the security enums of the AppFabric caching client (Microsoft.ApplicationServer.Caching),
+// which no registry serves.
+namespace Microsoft.ApplicationServer.Caching
+{
+    public enum DataCacheSecurityMode
+    {
+        None,
+        Transport
+    }
+
+    public enum DataCacheProtectionLevel
+    {
+        None,
+        Sign,
+        EncryptAndSign
+    }
+}
