@@ -24,7 +24,11 @@ namespace Agility.Configuration
         /// <summary>
         /// Transformation Server
         /// </summary>
-        TransformationServer
+        TransformationServer,
+        /// <summary>
+        /// Data Worker Server
+        /// </summary>
+        DataWorkerServer
     }
 
     /// <summary>
@@ -43,6 +47,12 @@ namespace Agility.Configuration
         /// </summary>
         [System.ComponentModel.Description("SQL Server NonSSL")]
         SQLServerNonSSL,
+
+        /// <summary>
+        /// Sql Server 2008 or later
+        /// </summary>
+        [System.ComponentModel.Description("SQL Server")]
+        SqlServer2008,
     }
 
     /// <summary>
@@ -116,5 +126,34 @@ namespace Agility.Configuration
         /// Installed KTA is TMS
         /// </summary>
         TMS
+    }
+
+    /// <summary>
+    /// The databases of a DatabaseEntityCollection, by their slot in it.
+    /// </summary>
+    public enum DatabaseType
+    {
+        Main,
+        Audit,
+        FinishedJobs,
+        DataLayer,
+        Simulator,
+        ReportingAnalytics,
+        ReportingStaging
+    }
+
+    /// <summary>
+    /// The databases of the on-premise settings, by their slot; Invalid counts the slots.
+    /// </summary>
+    public enum KTADatabaseType
+    {
+        MainDB,
+        AuditDB,
+        FinishedJobsDB,
+        DataLayerDB,
+        SimulatorDB,
+        ReportingAnalyticsDB,
+        ReportingStagingDB,
+        Invalid
     }
 }

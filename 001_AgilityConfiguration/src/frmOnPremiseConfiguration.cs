@@ -1,7 +1,6 @@
 using Agility.Configuration.DataModel;
 using Agility.Configuration.HelperClass;
 using Agility.Configuration.OnPremise;
-using Microsoft.Web.Administration;
 using NLog;
 using System;
 using System.Collections.Generic;

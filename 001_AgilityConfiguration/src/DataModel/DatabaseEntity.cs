@@ -88,7 +88,7 @@ namespace Agility.Configuration.DataModel
         /// <summary>
         /// Defaults to SqlServer2008, because the parsing constructor never sets it.
         /// </summary>
-        private short databaseServerType = (short)Agility.Configuration.DataModel.DatabaseServerType.SqlServer2008;
+        private short databaseServerType = (short)Agility.Configuration.DatabaseServerType.SqlServer2008;
         public short DatabaseServerType
         {
             get { return databaseServerType; }

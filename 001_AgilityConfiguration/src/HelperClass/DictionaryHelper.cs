@@ -16,7 +16,7 @@ namespace Agility.Configuration.HelperClass
         /// </summary>
         /// <param name="source">Source object.</param>
         /// <returns>Dictionary.</returns>
-        public static IDictionary<string, string> ConvertToDictionary<T>(object source)
+        public static IDictionary<string, string> ConvertToDictionary(object source)
         {
             // A null source yields an empty dictionary instead of an exception.
             Dictionary<string, string> returnDictionary = new Dictionary<string, string>();
@@ -24,7 +24,7 @@ namespace Agility.Configuration.HelperClass
             {
                 foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(source))
                 {
-                    AddPropertyToDictionary<T>(property, source, returnDictionary);
+                    AddPropertyToDictionary(property, source, returnDictionary);
                 }
             }
 
@@ -37,7 +37,7 @@ namespace Agility.Configuration.HelperClass
         /// <param name="property">The property.</param>
         /// <param name="source">The source.</param>
         /// <param name="dictionary">The dictionary.</param>
-        private static void AddPropertyToDictionary<T>(PropertyDescriptor property, object source, Dictionary<string, string> dictionary)
+        private static void AddPropertyToDictionary(PropertyDescriptor property, object source, Dictionary<string, string> dictionary)
         {
             string returnValue = string.Empty;
             // DatabaseEntity properties are matched by full type name, so renaming or moving that

@@ -38,7 +38,7 @@ namespace Agility.Configuration.IntegrationServer
             // Unlike the other paths, no backslash is inserted here, so the Constants path must
             // supply its own separator.
             string configFileLocation = installConfiguration.InstallLocationKTA +
-                (installConfiguration.InstallationType == InstallationType.Web ? Constants.WebStreamingServiceConfigFilePath : Constants.CoreStreamingServiceConfigFilePath);
+                (installConfiguration.InstallationType == InstallType.WebServer ? Constants.WebStreamingServiceConfigFilePath : Constants.CoreStreamingServiceConfigFilePath);
             Dictionary<string, string> streamingConfigDictionary = ReadSettings(configurationUtilitySettings.StreamingServiceSettings.KeyNames, configFileLocation);
             PopulateStreamingServiceSettings(streamingConfigDictionary);
         }
@@ -84,7 +84,7 @@ namespace Agility.Configuration.IntegrationServer
         public void WriteStreamingServiceSettings()
         {
             string configFileLocation = installConfiguration.InstallLocationKTA + "\\" +
-                (installConfiguration.InstallationType == InstallationType.Web ? Constants.WebStreamingServiceConfigFilePath : Constants.CoreStreamingServiceConfigFilePath);
+                (installConfiguration.InstallationType == InstallType.WebServer ? Constants.WebStreamingServiceConfigFilePath : Constants.CoreStreamingServiceConfigFilePath);
             IDictionary<string, string> streamingConfigDictionary = DictionaryHelper.ConvertToDictionary(configurationUtilitySettings.StreamingServiceSettings);
             WriteSettings(streamingConfigDictionary as Dictionary<string, string>, configFileLocation);
         }

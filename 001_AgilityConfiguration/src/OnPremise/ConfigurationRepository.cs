@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
-using Constant = Agility.Configuration.OnPremise.Constants;
+using Constant = Agility.Configuration.Constants;
 using Microsoft.Web.Administration;
 using Agility.Configuration.DataModel;
 using Agility.Configuration.HelperClass;
 using Agility.Configuration.Repository;
-using Agility.Configuration.Resources;
 
 namespace Agility.Configuration.OnPremise
 {
@@ -119,7 +118,7 @@ namespace Agility.Configuration.OnPremise
 
         /// <summary>
         /// Turns the SSL flag and the authentication mode into one combined setting. With any mode
-        /// other than NetworkIdentity or Anonymous, AuthenticationSetting keeps the value it
+        /// other than Windows or Anonymous, AuthenticationSetting keeps the value it
         /// already had.
         /// </summary>
         public void ReadAuthenticationSettings()
@@ -130,7 +129,7 @@ namespace Agility.Configuration.OnPremise
             {
                 if (configurationUtilitySettings.AuthenticationInfo.SslEnabled &&
                     configurationUtilitySettings.AuthenticationInfo.AuthenticationMode ==
-                    AuthenticationMode.NetworkIdentity)
+                    AuthenticationMode.Windows)
                 {
                     configurationUtilitySettings.AuthenticationInfo.AuthenticationSetting =
                         AuthenticationSetting.HTTPSWindowsAuthentication;
@@ -144,7 +143,7 @@ namespace Agility.Configuration.OnPremise
                 }
                 else if (!configurationUtilitySettings.AuthenticationInfo.SslEnabled &&
                          configurationUtilitySettings.AuthenticationInfo.AuthenticationMode ==
-                         AuthenticationMode.NetworkIdentity)
+                         AuthenticationMode.Windows)
                 {
                     configurationUtilitySettings.AuthenticationInfo.AuthenticationSetting =
                         AuthenticationSetting.HTTPWindowsAuthentication;

@@ -5,7 +5,6 @@ using System.Globalization;
 using Microsoft.Win32;
 
 
-using ClientResourceManager = Agility.Configuration.Resources.ClientUIResource;
 
 
 namespace Agility.Configuration.OnPremiseMultiTenancy

@@ -1,6 +1,6 @@
 using Microsoft.Web.Administration;
 
-namespace Garvatro.Configuration.DataModel
+namespace Agility.Configuration.DataModel
 {
     /// <summary>
     /// Records a site's SSL and authentication choices, using the IIS administration types from

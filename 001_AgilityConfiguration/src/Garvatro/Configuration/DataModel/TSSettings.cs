@@ -1,6 +1,5 @@
-using Garvatro.Configuration.Log;
 
-namespace Garvatro.Configuration.DataModel
+namespace Agility.Configuration.DataModel
 {
     /// <summary>
     /// Settings for a transformation server. Every property is a plain field-backed value with no
