@@ -7,7 +7,6 @@ using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.CustomException;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;
-using DalsaTix.Core.Model.History;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Milestones;
 using DalsaTix.Core.Model.Nodes;
@@ -37,7 +36,7 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
                             LiveActivityStatus activityStatus);
 
         void DeleteJobActivity(JobActivityIdentity jobActivityIdentity);
-        WorkQueue GetWorkQueue(ResourceIdentity resource, JobActivityFilter activityFilter);
+        Activities.WorkQueue GetWorkQueue(ResourceIdentity resource, JobActivityFilter activityFilter);
         JobActivitySummaryCollection RetrieveAllTakenActivitiesForResource(string resourceId);
         LiveActivity GetLiveActivity(JobActivityIdentity jobActivityIdentity);
         JobActivitySummaryCollection GetAutoActivities(JobActivityFilter activityFilter);
