@@ -16,6 +16,7 @@ namespace DalsaTix.Common
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Redis", Justification = "This is one of the CacheType")]
         Redis,
         [EnumMember]
-        NCache
+        NCache,
+        Memory,
     }
 }

@@ -18,7 +18,7 @@ namespace DalsaTix.Common
         /// Faster Build  - Form minification will ensures less NuGet package size
         /// </summary>
         [EnumMember]
-        FasterDeploy
-        
+        FasterDeploy,
+        Normal,
     }
 }

@@ -16,6 +16,34 @@ namespace DalsaTix.Common
         /// <summary>
         /// Tablet
         /// </summary>
-        Tablet
+        Tablet,
+        All,
+        Android,
+        Both,
+        Browser,
+        Default,
+        DotNet,
+        FullScreen,
+        Generic,
+        HTML5,
+        LargeScreen,
+        MFP,
+        MFPTabletApp,
+        Mobile,
+        MobileDevice,
+        MobilePhone,
+        None,
+        NotSpecified,
+        Portrait,
+        Regular,
+        Server,
+        Standard,
+        TabletOrMFP,
+        TabletOrScreenViewer,
+        Touch,
+        Unknown,
+        Web,
+        desktop,
+        iOS,
     }
 }

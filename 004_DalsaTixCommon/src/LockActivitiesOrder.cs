@@ -54,7 +54,20 @@ namespace DalsaTix.Common
         /// Job Due date Priority
         /// </summary>
         [EnumMember]
-        JobDueDatePriority
+        JobDueDatePriority,
+        ActivityDueDateThenPriority,
+        ActivityPriorityThenDueDate,
+        ByDueDate,
+        ByDueDateEmbProcDes,
+        ByDueDateThenPriority,
+        ByDueDateThenPriorityEmbProcDes,
+        ByPriority,
+        ByPriorityEmbProcDes,
+        ByPriorityThenDueDate,
+        ByPriorityThenDueDateEmbProcDes,
+        HighestPriorityDueDate,
+        JobDueDateThenPriority,
+        JobPriorityThenDueDate,
     }
 
 }

@@ -13,6 +13,11 @@ namespace DalsaTix.Common
         /// <summary>
         /// An implementation of the scrypt hashing algorithm.
         /// </summary>
-        Scrypt
+        Scrypt,
+        FiveHundredKRounds,
+        NotAssigned,
+        PBKDF2,
+        SHA256Ex,
+        kSHA256,
     }
 }

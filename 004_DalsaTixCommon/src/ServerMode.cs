@@ -18,6 +18,9 @@ namespace DalsaTix.Common
         /// <summary>
         /// AppServer
         /// </summary>
-        AppServer
+        AppServer,
+        Executable,
+        Installation,
+        WebFarmLeader,
     }
 }

@@ -5,21 +5,6 @@ using System.Security;
 namespace DalsaTix.Common.CaptureContext
 {
     /// <summary>
-    /// Serialized as a data contract enum, so renaming members changes the wire value.
-    /// </summary>
-    public enum ReportingActivityType
-    {
-        NoActivity,
-        Capture,
-        ValidateCapture,
-        Validate,
-        Export,
-        Notification,
-        OrchestrationManual,
-        OrchestrationAutomatic
-    }
-
-    /// <summary>
     /// Job-level data shared by headers, cookies and activity contexts.
     /// </summary>
     [Serializable]

@@ -18,6 +18,17 @@ namespace DalsaTix.Common.Html
         /// <summary>
         /// Level 3, i.e 6 space
         /// </summary>
-        Level3
+        Level3,
+        ContentValue,
+        Indent0,
+        Indent2,
+        Indent3,
+        Level0,
+        Level4,
+        Level5,
+        None,
+        One,
+        Two,
+        Zero,
     }
 }

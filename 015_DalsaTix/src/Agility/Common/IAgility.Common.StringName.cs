@@ -2979,5 +2979,1556 @@ namespace Agility.Common
         CompareArtefactOcrProviderName = 946,
 
         CompareArtefactStoreRawJsonResults = 947,
+        AFBTakeActivityHelpText = 948,
+
+        AFBTakeActivityOutputVariableInformationLabel = 949,
+
+        AIChat_DefaultInputHelpText = 950,
+
+        AIChat_DefaultWelcomeMessage = 951,
+
+        AIGeminiErrorMessage = 952,
+
+        AIGenerateTranslatedStrings = 953,
+
+        AIPromptActivity = 954,
+
+        AIPromptDetailsTechnicalReference = 955,
+
+        AIPromptForm = 956,
+
+        AUTHOR = 957,
+
+        ActionsName = 958,
+
+        ActivityDocOutDeliveryFailed = 959,
+
+        ActivityInputVariables = 960,
+
+        ActivityOutputVariables = 961,
+
+        ActivitySubJobInput = 962,
+
+        ActivitySubJobOutput = 963,
+
+        ActivitySubJobType = 964,
+
+        ActivitySubSubJobVariableType = 965,
+
+        ActivityTimedOutAction = 966,
+
+        ActivityTimedOutActionFail = 967,
+
+        ActivityTimedOutActionSuspend = 968,
+
+        ActivityUnknown = 969,
+
+        Activity_DueDateDisplayName = 970,
+
+        Activity_LockedByDisplayName = 971,
+
+        Activity_PriorityDisplayName = 972,
+
+        Activity_StartDateDisplayName = 973,
+
+        AddWordCloudExecutePromptLog = 974,
+
+        AdvancedStudioEnvironmentAccess = 975,
+
+        AdvancedStudioEnvironmentAccessLinkMessage = 976,
+
+        AfterScanCompletionEvent = 977,
+
+        Alert = 978,
+
+        AllFormsAlreadyExist = 979,
+
+        AllowEmbededProcessBusnessActivity = 980,
+
+        AllowRotateReorderImportedImages = 981,
+
+        AllowRotateReorderImportedImagesName = 982,
+
+        AllowSplitMergeDeleteImportedDocument = 983,
+
+        AllowSplitMergeDeleteImportedDocumentName = 984,
+
+        AndCondition = 985,
+
+        Announcements = 986,
+
+        AreNotValidInputVariablesErrorMessage = 987,
+
+        AssemblyId = 988,
+
+        AssemblyLoadType = 989,
+
+        AssociatedCaseDefinitionSharedFragmentName = 990,
+
+        AssociatedDotNetReferences = 991,
+
+        AssociatedInitializationFormName = 992,
+
+        AtActivityOrProcessLevel = 993,
+
+        AtCaseLevel = 994,
+
+        Attachments = 995,
+
+        AuditCaptureProcess = 996,
+
+        AuditLogKBDocreferenceDelete = 997,
+
+        AuditLogKBSearch = 998,
+
+        AuditLogKbVolume = 999,
+
+        AuditLogKnowledgeBase = 1000,
+
+        AuditLookupConfigAdd = 1001,
+
+        AuditProcessCategoryCaptureProcess = 1002,
+
+        AuditProcessCategoryCaseProcess = 1003,
+
+        AuditProcessCategoryDataModel = 1004,
+
+        AuditProcessCategoryHumanProcess = 1005,
+
+        AuditProcessCategoryReusedHumanProcess = 1006,
+
+        AuditProcessCategoryReusedProcess = 1007,
+
+        AutoNavigateToReject = 1008,
+
+        Automatic = 1009,
+
+        BCFromARange1 = 1010,
+
+        BCWasNonWorkingDayNowChangedToWokingDay = 1011,
+
+        BCWasWorkingDayNowChangedToNonWokingDay = 1012,
+
+        BarcodePatchcodeDetectionBarcodePatchcodeProfile = 1013,
+
+        BarcodePatchcodeProfileName = 1014,
+
+        BarcodePatchcodeRescanExistingBarcodes = 1015,
+
+        Barpatchprofile = 1016,
+
+        BeginNextActivityNotFount = 1017,
+
+        BudgetName = 1018,
+
+        BuildFormError = 1019,
+
+        BukUnKnownN = 1020,
+
+        BusinessObject = 1021,
+
+        BusinessProcessDisplayName = 1022,
+
+        CASE = 1023,
+
+        CFG_Spi_DefName = 1024,
+
+        COMMENT = 1025,
+
+        CREATE_JOB_PROCESS = 1026,
+
+        CREATE_JOB_TYPE = 1027,
+
+        CalculatingAverage = 1028,
+
+        CalculatingMax = 1029,
+
+        CalculatingMin = 1030,
+
+        CalculatingRecordCount = 1031,
+
+        CalculatingSum = 1032,
+
+        Calendar = 1033,
+
+        CalendarAddOnLoanGroupResourceNameMessage = 1034,
+
+        CalendarCreditSectionAddedMessage = 1035,
+
+        CalendarCreditSectionChangedMessage = 1036,
+
+        CalendarCreditSectionRemovedMessage = 1037,
+
+        CalendarDebitSectionAddedMessage = 1038,
+
+        CalendarDebitSectionChangedMessage = 1039,
+
+        CalendarDebitSectionRemovedMessage = 1040,
+
+        CalendarEmptyDateMessage = 1041,
+
+        CalendarNoMessage = 1042,
+
+        CalendarTimeDistributionMessage = 1043,
+
+        CalendarWPDayIsWorkDayMessage = 1044,
+
+        CalendarWPDayNoLongerWorkDayMessage = 1045,
+
+        CalendarWPDifferencesMessage = 1046,
+
+        CalendarYesMessage = 1047,
+
+        CannotPerformActionInMultitenantDeployment = 1048,
+
+        CaptionLastModifiedBy = 1049,
+
+        CaptionLockedBy = 1050,
+
+        CaptionSelect = 1051,
+
+        CaptureActivity_Actions = 1052,
+
+        CaptureDefaultDocumentTypeName = 1053,
+
+        CaptureEnabledName = 1054,
+
+        CaptureFormInvalidProperties = 1055,
+
+        CaptureInvalidResource = 1056,
+
+        CaptureNodesAreDisabled = 1057,
+
+        CaptureSolutionBatchSummaryFormNameSuffix = 1058,
+
+        CaptureSolutionDocumentReviewFormNameSuffix = 1059,
+
+        CaptureSolutionRescanFormNameSuffix = 1060,
+
+        CaptureSolutionReviewFormNameSuffix = 1061,
+
+        CaptureSolutionValidatationFormNameSuffix = 1062,
+
+        CaptureSolutionVerificationFormNameSuffix = 1063,
+
+        Capture_Activity_Comparison_PropertyName_AllowRotateReorderImportedImages = 1064,
+
+        Capture_Activity_Comparison_PropertyName_AllowSplitMergeDeleteImportedDocument = 1065,
+
+        Capture_Activity_Comparison_PropertyName_ClassificationGroup = 1066,
+
+        Capture_Activity_Comparison_PropertyName_ClassificationUsesAssignedGroup = 1067,
+
+        Capture_Activity_Comparison_PropertyName_DefaultPageRendition = 1068,
+
+        Capture_Activity_Comparison_PropertyName_InheritDocumentModifySettings = 1069,
+
+        Capture_Activity_Comparison_PropertyName_InputVariable = 1070,
+
+        Capture_Activity_Comparison_PropertyName_UsePageDefaultRendition = 1071,
+
+        Capture_DocReview_Title = 1072,
+
+        Capture_DocumentValidators_Title = 1073,
+
+        Capture_ExtractionGroup_RootLevel = 1074,
+
+        Capture_FieldValidators_Title = 1075,
+
+        Capture_FolderFieldValidators_Title = 1076,
+
+        Capture_FolderValidators_Title = 1077,
+
+        Capture_PostProcessingTask_Title = 1078,
+
+        Capture_Scan_Title = 1079,
+
+        Capture_Validation_Title = 1080,
+
+        Capture_Verification_Title = 1081,
+
+        Case_DisplayName_InputVariables = 1082,
+
+        CategoryName = 1083,
+
+        CheckForPatches = 1084,
+
+        CheckInErrorMessage = 1085,
+
+        CheckInErrorMessageAdditionalInfo = 1086,
+
+        ClaimProvisioningBothUsernameAndNameAreNull = 1087,
+
+        ClaimProvisioningNameIsNull = 1088,
+
+        ClaimProvisioningUsernameIsNull = 1089,
+
+        ClassName = 1090,
+
+        ClassName_Identity_IntegrationSite = 1091,
+
+        ClassificationGroupLevel = 1092,
+
+        ClassificationGroupName = 1093,
+
+        ClassificationGroupRemoved = 1094,
+
+        Classificationgroup = 1095,
+
+        CloudExtractSecretDeletedSuccessfully = 1096,
+
+        CmisRepositoryEventId = 1097,
+
+        CmisRepositoryEventName = 1098,
+
+        ColonString = 1099,
+
+        Column = 1100,
+
+        Communication = 1101,
+
+        CompareComplexProperty_XmlExpression = 1102,
+
+        CompareRule_PropName_NamespaceBindings = 1103,
+
+        CompareRule_PropName_SchemaText = 1104,
+
+        CompareRule_PropName_SourceVariable = 1105,
+
+        CompareRule_PropName_UseSchema = 1106,
+
+        Comparison_CCM_PackId = 1107,
+
+        Comparison_CCM_TrackingId = 1108,
+
+        CompileErrorLine = 1109,
+
+        CompleteBy = 1110,
+
+        ConcurrentAccess = 1111,
+
+        ConcurrentAndSequential = 1112,
+
+        ConditionNotExist = 1113,
+
+        ConditionRuleExpressionParanthesesMissing = 1114,
+
+        Configure = 1115,
+
+        ConnectorModuleNotSameAsSpecifiedMessage = 1116,
+
+        ConnectorNotFoundMessage = 1117,
+
+        ContactsTracking = 1118,
+
+        ControlMappingsClearedOnTableColumn_Message = 1119,
+
+        ControlMappingsCleared_Message = 1120,
+
+        ControlMappingsRemovedOnTableColumn_Message = 1121,
+
+        ControlMappingsRemoved_Message = 1122,
+
+        Convert_page_images_to_TIFF = 1123,
+
+        CopilotInsightsGenericChatInputHelpText = 1124,
+
+        CopilotInsightsGenericChatWelcomeMessage = 1125,
+
+        CreateJobProcess = 1126,
+
+        CreateJobType = 1127,
+
+        CreateNewJob = 1128,
+
+        CreateNewJobInitVar = 1129,
+
+        CreateNewJobProcess = 1130,
+
+        CreateNewJobVariable = 1131,
+
+        CreatingEnvironment = 1132,
+
+        Culture_Invariant_Exception_Message_Unable_To_Connect_To_Dax_Ensure_The_Server_Is_Running = 1133,
+
+        CurrentActivity = 1134,
+
+        CurrentProcess = 1135,
+
+        CustomList = 1136,
+
+        CustomLists = 1137,
+
+        CustomServiceGroup = 1138,
+
+        CustomServiceImageFileName = 1139,
+
+        CustomServiceOwner = 1140,
+
+        DELETE_PAGEPDFDATAONSUCCESS = 1141,
+
+        DOCUMENTSETCOUNT = 1142,
+
+        DOCUMENT_IDENTITY = 1143,
+
+        DOCUMENT_REJECTION_RESUBMIT_TO_AUTOSTORE = 1144,
+
+        DOCUMENT_REJECTION_RESUBMIT_TO_AUTOSTORE_AFTER_FILE_ERROR = 1145,
+
+        DataFormDisplayName = 1146,
+
+        DataModelDefaultCategoryName = 1147,
+
+        DataModelNamedField = 1148,
+
+        DataModelNamedFieldDisplayName = 1149,
+
+        DataModelUnnamedField = 1150,
+
+        DataModelUnnamedFieldDisplayName = 1151,
+
+        DatabaseCompatibilityLevelUpgradeFailed = 1152,
+
+        DatabasesCreated = 1153,
+
+        DaxValidateSiteErrorMessage = 1154,
+
+        DefaultAssignmentRoutingName = 1155,
+
+        DefaultEndNodeName = 1156,
+
+        DefaultImportMessageConnector = 1157,
+
+        DefaultNotificationName = 1158,
+
+        DefaultStartNodeName = 1159,
+
+        Defaultdisplayrendition = 1160,
+
+        DefinitionDisplayName = 1161,
+
+        Deleted = 1162,
+
+        DescriptionName = 1163,
+
+        DesignInfo = 1164,
+
+        DesignerScreenSettingsDescription = 1165,
+
+        DetectOCRDocumentOrientation = 1166,
+
+        DeviceScanVrsProfileName = 1167,
+
+        DeviceSeparationProfileName = 1168,
+
+        Discussion = 1169,
+
+        Discussions = 1170,
+
+        DistributionDataBackBone = 1171,
+
+        DistributionDocumentsConfig = 1172,
+
+        DistributionImportSlotsConfig = 1173,
+
+        DistributionPackageId = 1174,
+
+        DistributionStorePackage = 1175,
+
+        DistributionTemplate = 1176,
+
+        DistributionTrackingId = 1177,
+
+        DistributionType = 1178,
+
+        DoNotStore = 1179,
+
+        DocOrFolderVariable = 1180,
+
+        DocumentPack = 1181,
+
+        DocumentReviewFormExists = 1182,
+
+        DocumentSetTitle = 1183,
+
+        DocumentTypeGenerationErrorCaptureNotEnabledFormat = 1184,
+
+        DocumentTypeGenerationErrorVariablesNotMappedFormat = 1185,
+
+        DocumentTypeRootName = 1186,
+
+        DocumentVarText = 1187,
+
+        Document_variable = 1188,
+
+        DoesNotConfigureCorrectly = 1189,
+
+        Done = 1190,
+
+        DynamicVarNotFound = 1191,
+
+        ERROR_MISSING_RESOURCE_SCAN_CAPTURE_UI = 1192,
+
+        E_0118_DL_USER = 1193,
+
+        E_0245_DL_SKILL = 1194,
+
+        E_0246_DL_USERGROUPS = 1195,
+
+        E_0247_DL_GROUP = 1196,
+
+        E_0248_DL_ROLE = 1197,
+
+        EmailBody = 1198,
+
+        EmailSubject = 1199,
+
+        EmbeddedProcessContainerErrorMessage = 1200,
+
+        EmbeddedProcessIdentityMissingErrorMessage = 1201,
+
+        EmbeddedProcessSynchronousSettingErrorMessage = 1202,
+
+        EmbeddedProcessVariableIsNotDefinedErrorMessage = 1203,
+
+        Empty = 1204,
+
+        EmptyCondition = 1205,
+
+        EmptyRoleResource = 1206,
+
+        EnableJobHistory = 1207,
+
+        ErrorDocumentIdAndFolderIdDefined = 1208,
+
+        ErrorDocumentIdOrFolderIdRequired = 1209,
+
+        ErrorHandlingProperty = 1210,
+
+        ErrorNoJob = 1211,
+
+        ErrorNoVariable = 1212,
+
+        ErrorSummeryHeader = 1213,
+
+        ErrorUpdatingDocumentTypeForms = 1214,
+
+        ErrorWithEmbeddedProcessNode = 1215,
+
+        EscalationTriggerName = 1216,
+
+        EventCreate = 1217,
+
+        EventDelete = 1218,
+
+        EventTracking = 1219,
+
+        EventUpdate = 1220,
+
+        ExceptionHandlingName = 1221,
+
+        FailedBecauseOfDuplicateProcessName = 1222,
+
+        FailedThisVariableAlreadyExists = 1223,
+
+        FieldEntryIncorrect = 1224,
+
+        ForProcess = 1225,
+
+        GarroTix = 1226,
+
+        GarrotixDocumentSigningTemplateType = 1227,
+
+        GarrotixPackageDeletionSuccessful = 1228,
+
+        GarrotixSite = 1229,
+
+        GenAIPrompt = 1230,
+
+        GeneralName = 1231,
+
+        GenerateItemNameInQuickApp = 1232,
+
+        Generate_image_thumnails = 1233,
+
+        GeneratedDocument = 1234,
+
+        GenericUnknownErrorMessage = 1235,
+
+        Global = 1236,
+
+        GlobalProcessScope = 1237,
+
+        Global_ScanFileUploaded = 1238,
+
+        GreterThan = 1239,
+
+        GreterThanEqualsTo = 1240,
+
+        Header = 1241,
+
+        Help = 1242,
+
+        ID4658 = 1243,
+
+        INPUT_MAPPINGS = 1244,
+
+        IdentifierType = 1245,
+
+        IdentifierType_Email = 1246,
+
+        IdentifierType_Id = 1247,
+
+        IdentifierType_ResourceName = 1248,
+
+        IdpDesignerEnvironmentAccess = 1249,
+
+        IdpDesignerEnvironmentAccessLinkMessage = 1250,
+
+        IdpWorkspaceEnvironmentAccess = 1251,
+
+        IdpWorkspaceEnvironmentAccessLinkMessage = 1252,
+
+        Image = 1253,
+
+        ImportCorruptedProcesses = 1254,
+
+        IncorrectDocumentTypeIdMessage = 1255,
+
+        IncorrectProcessIdMessage = 1256,
+
+        InheritDocumentModifySettings = 1257,
+
+        InitializationParameters = 1258,
+
+        InitializedCache = 1259,
+
+        InitializingCache = 1260,
+
+        InputDocument = 1261,
+
+        InputVariableMappingNotConfigured = 1262,
+
+        InvalidAccessTokenGeneratedByMethod = 1263,
+
+        InvalidAccessTokenRefreshToken = 1264,
+
+        InvalidBooleanOperand = 1265,
+
+        InvalidInputForThisField = 1266,
+
+        InvalidOAuthServerConfiguration = 1267,
+
+        InvalidSiteError = 1268,
+
+        IssueTracking = 1269,
+
+        JobCompletionActionName = 1270,
+
+        JobCompletionProcess = 1271,
+
+        JobNoteNoSkinChangeText = 1272,
+
+        JobNoteSkinChangeText = 1273,
+
+        JobNoteSkinNotFoundText = 1274,
+
+        JobScoreReEvaluated = 1275,
+
+        Job_CreatedDateDisplayName = 1276,
+
+        Job_DueDateDisplayName = 1277,
+
+        Job_IdDisplayName = 1278,
+
+        Job_StateDisplayName = 1279,
+
+        KEYWORDS = 1280,
+
+        KeepJobsForever = 1281,
+
+        LabelState = 1282,
+
+        LessThanEqualsTo = 1283,
+
+        Library = 1284,
+
+        LikeOperatorNotSupported = 1285,
+
+        Limited = 1286,
+
+        Line = 1287,
+
+        LiteralNew = 1288,
+
+        Local = 1289,
+
+        LocalProcessScope = 1290,
+
+        LocaliseDefaultDocument_MaintenanceMessage = 1291,
+
+        LocaliseDefaultDocument_Title = 1292,
+
+        LongUpgradeDefaultOptionMismatch = 1293,
+
+        LongUpgradeSplitOptionMismatch = 1294,
+
+        MERGEPAGEPDFDATA = 1295,
+
+        MFPReady = 1296,
+
+        Manual = 1297,
+
+        ManualAndAutomatic = 1298,
+
+        Map = 1299,
+
+        MappingLabel = 1300,
+
+        MarkedAsFailedWhileWaitingForCorrelationRemark = 1301,
+
+        MaximumLoopCount = 1302,
+
+        MemberCollectionName = 1303,
+
+        MessageCannotExecuteCoreServerNotRunning = 1304,
+
+        MethodName = 1305,
+
+        MobileFriendly = 1306,
+
+        Model_ExecJsonSchemaPrompt = 1307,
+
+        Model_ExecuteAIPrompt = 1308,
+
+        Model_Prompt = 1309,
+
+        Model_Response = 1310,
+
+        MoreOptions = 1311,
+
+        MsgDocumentSetFailedInSmartClientInterface = 1312,
+
+        MsgFailedUpgradeProcessOne = 1313,
+
+        MsgJobUpgraded = 1314,
+
+        MsgSuccessfulJobUpgraded = 1315,
+
+        Msg_SigningPackageCreated = 1316,
+
+        MultitenancyMessageLoadDLLFromLocation = 1317,
+
+        Name = 1318,
+
+        NameDTMissing = 1319,
+
+        NameFTMissing = 1320,
+
+        NameForDeletedWorkQueue = 1321,
+
+        NativeSecurity = 1322,
+
+        Negative = 1323,
+
+        Newdocument = 1324,
+
+        Newfolder = 1325,
+
+        NextActivityNotFound = 1326,
+
+        NextActivityNotFoundActionName = 1327,
+
+        NoDate = 1328,
+
+        NoPermissionToAccessCaptureArtifact = 1329,
+
+        NoSharedResource = 1330,
+
+        NoTargetVariableSelectedInInputVariableMappings = 1331,
+
+        NodeBlurPercentThreshold = 1332,
+
+        NodeBlurThreshold = 1333,
+
+        NodeCompareCaptureType = 1334,
+
+        NodeCompareConversionProfile = 1335,
+
+        NodeCompareOCRLanguage = 1336,
+
+        NodeCreatePerfectedImage = 1337,
+
+        NodeOversaturationPercentThreshold = 1338,
+
+        NodeOversaturationThreshold = 1339,
+
+        NodeSavePDFData = 1340,
+
+        NodeUnderSaturationPercentThreshold = 1341,
+
+        NodeUnderSaturationThreshold = 1342,
+
+        Not = 1343,
+
+        OAuthAccessTokenErrorResponse = 1344,
+
+        OCRPerformanceMetrics = 1345,
+
+        OCRPrompt = 1346,
+
+        OCRProvider = 1347,
+
+        OnReleaseProcess = 1348,
+
+        Original = 1349,
+
+        PARTIAL_COMPLETION = 1350,
+
+        PC_132 = 1351,
+
+        PC_133 = 1352,
+
+        PC_15 = 1353,
+
+        PC_16 = 1354,
+
+        PC_17 = 1355,
+
+        PC_18 = 1356,
+
+        PC_19 = 1357,
+
+        PC_20 = 1358,
+
+        PC_21 = 1359,
+
+        PC_22 = 1360,
+
+        PC_23 = 1361,
+
+        PC_24 = 1362,
+
+        PC_25 = 1363,
+
+        PC_26 = 1364,
+
+        PC_27 = 1365,
+
+        PC_28 = 1366,
+
+        PC_29 = 1367,
+
+        PC_NodeName = 1368,
+
+        PDFGENERATION_PROFILE = 1369,
+
+        PackageId = 1370,
+
+        PackageName = 1371,
+
+        PackageState = 1372,
+
+        PageRenditionName = 1373,
+
+        Pagerendition = 1374,
+
+        Parallel = 1375,
+
+        ParametersMapping = 1376,
+
+        ParamsMappingXML = 1377,
+
+        PartialCompletion = 1378,
+
+        PasswordsVariable = 1379,
+
+        PdfTextExtractionModeName = 1380,
+
+        PdfTextWordSeparationCharsName = 1381,
+
+        PeThroughput_Param_Section_InputVariables = 1382,
+
+        PeThroughput_Parameter_CreateJobType = 1383,
+
+        PeThroughput_Parameter_OutReference = 1384,
+
+        PeThroughput_Parameter_PartialCompletion = 1385,
+
+        PeThroughput_Parameter_Process = 1386,
+
+        PendingOperation = 1387,
+
+        Plus = 1388,
+
+        PrecondEditorBooleanExpression = 1389,
+
+        PrecondEditorDocAttrIndexRequired = 1390,
+
+        PrecondEditorInvalidParenthesesMissingOpen = 1391,
+
+        PrecondEditorMismatchingParentheses = 1392,
+
+        PrecondEditorOpertatorContextInvalid = 1393,
+
+        PrecondEditorScriptCloseParentheses = 1394,
+
+        PrecondEditorScriptComparisonOperator = 1395,
+
+        PrecondEditorScriptInvalid = 1396,
+
+        PrecondEditorScriptInvalidOperator = 1397,
+
+        PrecondEditorScriptOpenParentheses = 1398,
+
+        PrecondEditorScriptRequired = 1399,
+
+        PresentationFormDisplayName = 1400,
+
+        PriorityName = 1401,
+
+        ProcessHasNoCaptureVariables = 1402,
+
+        ProcessIsNotProperlyConfigured = 1403,
+
+        ProcessMaintenanceAccessName = 1404,
+
+        ProcessNameCreatedDuplicateCNJForm = 1405,
+
+        ProcessOwner = 1406,
+
+        ProcessPermission = 1407,
+
+        ProcessState = 1408,
+
+        ProcessTypeName = 1409,
+
+        Processes = 1410,
+
+        ProcessingTypeName = 1411,
+
+        PropertyName_ActionType = 1412,
+
+        PropertyName_Expression = 1413,
+
+        PropertyName_Value = 1414,
+
+        PropertyName_ValueProperty = 1415,
+
+        PropertyName_ValueType = 1416,
+
+        QueryStatement = 1417,
+
+        QuestionMark = 1418,
+
+        QuickAppDescription = 1419,
+
+        QuickApp_CNJFormPostfix = 1420,
+
+        RETAIN_ORIGINALPDFMETADATA = 1421,
+
+        RFErrorFieldAlreadyExists = 1422,
+
+        RLE391 = 1423,
+
+        RLE408 = 1424,
+
+        RagStripProperties = 1425,
+
+        Recipients = 1426,
+
+        ReferencesNotImported = 1427,
+
+        RemoveContainingOperator = 1428,
+
+        RemoveLoggingScheduledSummaryMessage = 1429,
+
+        RemoveLoggingsScheduledSummaryMessage = 1430,
+
+        ReportFilterQuarter1 = 1431,
+
+        ReportFilterQuarter2 = 1432,
+
+        ReportFilterQuarter3 = 1433,
+
+        ReportFilterQuarter4 = 1434,
+
+        ReportingEnabled = 1435,
+
+        ReportingTagName = 1436,
+
+        RequestAutomationRule = 1437,
+
+        RequireAllRejectedReviewed = 1438,
+
+        ResInfoIdentifier = 1439,
+
+        ResetLimit = 1440,
+
+        Resource = 1441,
+
+        ResourceAllocations = 1442,
+
+        ResourceId = 1443,
+
+        ResourceMapping = 1444,
+
+        ResourceUnknown = 1445,
+
+        Resource_ResourceNotAvailable = 1446,
+
+        ResourcesRequired = 1447,
+
+        RestfulServiceResponse = 1448,
+
+        RetentionPolicyDuration = 1449,
+
+        ReviewFormExists = 1450,
+
+        Role = 1451,
+
+        RuleExpressionParanthesesMismatch = 1452,
+
+        RuleSchedulerRuleEditorDocLocValuesInvalid = 1453,
+
+        RuleValidatorContainsComparisonOperators = 1454,
+
+        RuleValidatorContainsConditionalOperators = 1455,
+
+        RuleValidatorCrntValidateOperations = 1456,
+
+        RuleValidatorInvalidNumericLiteral = 1457,
+
+        SCP_VAR_VALUE_DEFAULT_DISPLAY_MSG = 1458,
+
+        SDKFormBuilderError = 1459,
+
+        SELECTED_VARIABLE = 1460,
+
+        SR000251_Default = 1461,
+
+        SSGLOBAL_RESORCE_CREDENTIAL_PASSWORD = 1462,
+
+        SSGLOBAL_RESORCE_CREDENTIAL_USERNAME = 1463,
+
+        SSGLOBAL_RESORCE_DEFAULT_NAME_LOGON = 1464,
+
+        SSGLOBAL_RESOURCE_LOGON = 1465,
+
+        STR_DYNAMIC = 1466,
+
+        STR_STATIC = 1467,
+
+        STR_UNKNOWN = 1468,
+
+        SUBJECT = 1469,
+
+        SaveScannedImageAsPageRenditionName = 1470,
+
+        Save_backed_up_input_images_as = 1471,
+
+        Save_backed_up_input_images_as_1 = 1472,
+
+        Save_page_PDF_data = 1473,
+
+        Savescannedimageaspagerendition = 1474,
+
+        ScanButton = 1475,
+
+        ScanDefaultCreateNewJobFormName = 1476,
+
+        ScanFormExists = 1477,
+
+        ScanQueue = 1478,
+
+        ScanSettingsButton = 1479,
+
+        ScanVrsProfiles = 1480,
+
+        Scan_VRS_Profile__ = 1481,
+
+        Scancaptureoption = 1482,
+
+        ScannedEventDescription = 1483,
+
+        Scanvrsprofile = 1484,
+
+        ScopeGlobal = 1485,
+
+        ScopeLocal = 1486,
+
+        ScoreRulesName = 1487,
+
+        ScrCategoryProperties = 1488,
+
+        ScriptSource = 1489,
+
+        SelectedProcess0HasNullValueForCaptureSattingsError = 1490,
+
+        SelectedVariable = 1491,
+
+        SeparationProfile = 1492,
+
+        SeparationProfileName = 1493,
+
+        Separationprofile = 1494,
+
+        Series = 1495,
+
+        ServerCaption = 1496,
+
+        SharedDocumenSetDisabled = 1497,
+
+        SharedDocumenSetEnabled = 1498,
+
+        SharedLinks = 1499,
+
+        ShouldBeExecuted = 1500,
+
+        Showoriginaldocument = 1501,
+
+        SignedPDF = 1502,
+
+        SigningMode = 1503,
+
+        SigningOrder = 1504,
+
+        SingleDocCaptureFolderName = 1505,
+
+        SiteNameEmptyError = 1506,
+
+        SiteUrlEmptyError = 1507,
+
+        SomeoneElse = 1508,
+
+        StCaptureformFormSuffix = 1509,
+
+        StCaptureformMFPFormSuffix = 1510,
+
+        Statement = 1511,
+
+        StaticCreateSubJobNotDefined = 1512,
+
+        StaticSourceDocNotDefined = 1513,
+
+        StaticValidateProcessNotDefined = 1514,
+
+        StepDisplayName = 1515,
+
+        Store = 1516,
+
+        StrScorerule = 1517,
+
+        Str_SetTenantUserNameAndPassword1 = 1518,
+
+        Strings_ActivityView_DefaultThreadPool = 1519,
+
+        Strings_AssetsVariableTypeLabel = 1520,
+
+        Strings_ClassificationController_Title = 1521,
+
+        Strings_DefaultScanProfile_Name = 1522,
+
+        Strings_DocumentReviewActivityProperties_Title = 1523,
+
+        Strings_ExtractionController_Title = 1524,
+
+        Strings_ImageProcessingNode_Name = 1525,
+
+        Strings_PDFGenerationNode_Title = 1526,
+
+        Strings_ValidationController_Title = 1527,
+
+        Strings_VerificationController_Title = 1528,
+
+        SubJobColon = 1529,
+
+        Suba29acc5fb51c4bc2abd8c1ecde9a3ac9 = 1530,
+
+        Suba628e4339b0342f784092cc7a983c46aiw = 1531,
+
+        Sube8d61670cb88485b8f24e80ecfbfb85H = 1532,
+
+        Survey = 1533,
+
+        SuspendReason = 1534,
+
+        SystemName = 1535,
+
+        SystemUserName = 1536,
+
+        TITLE = 1537,
+
+        TableFieldCannotBeAdded = 1538,
+
+        TaldeRoAssistantPromptLabel = 1539,
+
+        TaldeRoAssistantResponseLabel = 1540,
+
+        TaldeRoStudioEnvironmentAccess = 1541,
+
+        TaldeRoStudioEnvironmentAccessLinkMessage = 1542,
+
+        TargetCostName = 1543,
+
+        TargetProcessingTime = 1544,
+
+        Targetdocument = 1545,
+
+        Targetfolder = 1546,
+
+        TasksMilestone = 1547,
+
+        TaxError_SuspendedTheJob = 1548,
+
+        Template = 1549,
+
+        TemplateSettings = 1550,
+
+        TenantRegistrationEmailBodyAdditionalEnvironment = 1551,
+
+        TenantRegistrationEmailBodyLiveEnvironment = 1552,
+
+        TenantRegistrationEmailLineBreak = 1553,
+
+        TenantStatusIsNotInOfflineOrActiveModeCantUpgrade = 1554,
+
+        TestDocumentBody = 1555,
+
+        TestFolderBody = 1556,
+
+        TextAnnotations = 1557,
+
+        TextBarcodes = 1558,
+
+        TextHeight = 1559,
+
+        TextImage = 1560,
+
+        TextMIMEType = 1561,
+
+        TextPatchcodes = 1562,
+
+        TextRejected = 1563,
+
+        TextRotationType = 1564,
+
+        TextSheet = 1565,
+
+        TextWidth = 1566,
+
+        TextWords = 1567,
+
+        ThreadPool = 1568,
+
+        ThreadPoolTemp = 1569,
+
+        Threadpool = 1570,
+
+        TitleActivity = 1571,
+
+        TitleAlternateSelect = 1572,
+
+        TitleApplication = 1573,
+
+        TitleAssociatedCaseReference = 1574,
+
+        TitleAssociatedFile = 1575,
+
+        TitleDestination = 1576,
+
+        TitleDueDate = 1577,
+
+        TitleExportToClipboard = 1578,
+
+        TitlePriority = 1579,
+
+        TitleResetQueue = 1580,
+
+        TitleSelect = 1581,
+
+        TitleSource = 1582,
+
+        TitleWorkQueueGroup = 1583,
+
+        TotalJobsUpgraded = 1584,
+
+        TrackVariableChanges = 1585,
+
+        TrackingWorkflow = 1586,
+
+        TransactionType = 1587,
+
+        TransferCaseJobIdentityEmptyOnCreation = 1588,
+
+        TransferCaseJobIdentityEmptyOnOpen = 1589,
+
+        TransferDocumentReceivedProcessName = 1590,
+
+        TransformSubNodeInput = 1591,
+
+        TxtDocSetVarCouldNotBeRestored = 1592,
+
+        Type = 1593,
+
+        TypeDeleted = 1594,
+
+        UNCLASSIFIED = 1595,
+
+        UNKNOWN = 1596,
+
+        UNSPECIFIED = 1597,
+
+        UnCategorized = 1598,
+
+        UnknownProcess = 1599,
+
+        UnknownUserName = 1600,
+
+        Unlimited = 1601,
+
+        UnprocessedOver15Min = 1602,
+
+        UnprocessedOver1Day = 1603,
+
+        UnprocessedOver1Hour = 1604,
+
+        UnprocessedOver30Day = 1605,
+
+        UnprocessedOver30Min = 1606,
+
+        UnprocessedOver5Min = 1607,
+
+        UpgradeDatabaseArtifactsPrefix = 1608,
+
+        UpgradeDatabasePrefix = 1609,
+
+        UpgradeFrom_7_2_0_0_NotSupportUseIUCommandLine = 1610,
+
+        UpgradedLogInfoVersionError = 1611,
+
+        UpgradingDatabase = 1612,
+
+        UpgradingDatabaseArtifacts = 1613,
+
+        UseAdvancedWorkflowRules = 1614,
+
+        UseVariablePrefix = 1615,
+
+        User = 1616,
+
+        UserInformation = 1617,
+
+        UserState = 1618,
+
+        UsingSelectedResources = 1619,
+
+        VALID = 1620,
+
+        ValidFrom = 1621,
+
+        ValidTo = 1622,
+
+        Validate = 1623,
+
+        ValidationFormDoesExist = 1624,
+
+        ValidationFormExists = 1625,
+
+        ValidationFormHasNonValidationControls = 1626,
+
+        Validation_Activity_Comparison_PropertyName_AllowCompleteActivityWithInvalidFields = 1627,
+
+        Validation_Activity_Comparison_PropertyName_ClassificationGroupLevel = 1628,
+
+        Validation_Activity_Comparison_PropertyName_MfpReady = 1629,
+
+        Variable = 1630,
+
+        VariableMapping = 1631,
+
+        VariableWeights = 1632,
+
+        VerificationFormExists = 1633,
+
+        Verification_Activity_Comparison_PropertyName_AllowCompleteActivityWithInvalidFields = 1634,
+
+        WORKQUEUE_JOB_ENDED = 1635,
+
+        WORKQUEUE_JOB_STARTED = 1636,
+
+        WORKQUEUE_JOB_USER_DELETED = 1637,
+
+        WebService = 1638,
+
+        Webmethod = 1639,
+
+        WelcomeDocument_DefaultCategoryNameKey = 1640,
+
+        WhenBasic = 1641,
+
+        Whenbasic = 1642,
+
+        WorkPatternAddedLF = 1643,
+
+        WorkPatternDatesRemovedLF = 1644,
+
+        WorkPatternRemovedLF = 1645,
+
+        WorkQueueDefinitionField = 1646,
+
+        WorkQueueFilterComparator = 1647,
+
+        WorkQueueFilterFilterConnector = 1648,
+
+        WorkQueueFilterFilterConnectorInternal = 1649,
+
+        WorkQueueFilterOperator = 1650,
+
+        WorkQueueIndividualView = 1651,
+
+        WorkQueueMetadata = 1652,
+
+        WorkQueueShowSearch = 1653,
+
+        WorkQueueTitle = 1654,
+
+        WorkQueueWorktypeLabel = 1655,
+
+        WorkerTasksAddedFormsImported = 1656,
+
+        WorktypeNameTitle = 1657,
+
+        XmlNodeActionOnTypesAttributeValue = 1658,
+
+        XmlNodeActionOnTypesCurrentNode = 1659,
+
+        XmlNodeActionOnTypesValueAsXml = 1660,
+
+        XmlNodeActionTypesOptionAdd = 1661,
+
+        XmlNodeActionTypesOptionClear = 1662,
+
+        XmlNodeActionTypesOptionModify = 1663,
+
+        XpdlMessageFlowImportFailed = 1664,
+
+        _KSS_D_Container_Comment = 1665,
+
+        _KSS_D_Container_Last_Updated_By = 1666,
+
+        _KSS_D_Container_Last_Updated_Time = 1667,
+
+        _KSS_D_Container_NoOfDocs = 1668,
+
+        _KSS_D_Container_Released = 1669,
+
+        _KSS_D_Container_Status = 1670,
+
+        _KSS_D_Container_StatusDesc = 1671,
+
+        _KSS_D_Container_StatusText = 1672,
+
+        defaultAuthorName = 1673,
+
+        in_rendition = 1674,
+
+        sBusinessProcessState = 1675,
+
+        sCaseReferenceType = 1676,
+
+        sCreateJobProcessType = 1677,
+
+        sCreateNewJobActivityResultantVariable = 1678,
+
+        sDefaultDeviceScanCNJForm = 1679,
+
+        sDefaultDeviceScanJobForm = 1680,
+
+        sDefaultDocumentReview = 1681,
+
+        sDefaultDocumentReviewForm = 1682,
+
+        sDefaultRescanForm = 1683,
+
+        sDefaultValidationForm = 1684,
+
+        sDefaultVerificationForm = 1685,
+
+        sErrorFormattingMessage = 1686,
+
+        sErrorsAndWarningsSeperator = 1687,
+
+        sInitializationVariables = 1688,
+
+        sNameDefaultVerificationActivityForm = 1689,
+
+        sNew = 1690,
+
+        sNewJobProcess = 1691,
+
+        sOwnerResource = 1692,
+
+        sOwnerResourceType = 1693,
+
+        sResultVariablesSetTo = 1694,
+
+        sVal_CreateNewJobActivityProcessNotSelectedForDynamicProcess = 1695,
+
+        sVal_InputNotSelected = 1696,
+
+        sVal_JobOwnerNotSet = 1697,
+
+        sVal_OutputNotSelected = 1698,
+
+        sVal_ProcessNotSelected = 1699,
+
+        s_Err_emptyProcessTestSuite = 1700,
+
+        s_Labl_lblEmptyProcessName = 1701,
+
+        srCreateZip = 1702,
+
+        srDeleteZip = 1703,
+
+        srDownloadContentPackage = 1704,
+
+        srEnd = 1705,
+
+        srStart = 1706,
+
+        statGenericSuccess = 1707,
+
+        statRestTenantActivateSuccess = 1708,
+
+        statRestTenantDeactivateSuccess = 1709,
+
+        statRestTenantDeleteSuccess = 1710,
+
+        statTenantCreateSuccess = 1711,
+
+        strBpsValidationClassificationGroupAvailabilityMessageForActivity = 1712,
+
+        strBpsValidationClassificationGroupAvailabilityMessageForProcess = 1713,
+
+        strCaptureDeleteActivity = 1714,
+
+        strClassificationGroup = 1715,
+
+        strDefaultDisplayPageRendition = 1716,
+
+        strDefaultDisplayUseHighestAvailablePageRendition = 1717,
+
+        strDocumentVariable = 1718,
+
+        strInheritModifySettingsFromDocumentNode = 1719,
+
+        strRotateReorderPropertyEdit = 1720,
+
+        strSplitMergeDeletePropertyEdit = 1721,
+
+        xStrInSkinBase = 1722,
+
+        xStrProcess = 1723,
     }
 }
