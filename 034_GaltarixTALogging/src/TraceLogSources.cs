@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 
 namespace Galtarix.TA.Logging
 {
-    using Galtarix.TA.Logging.ErrorHandling;
+    using DalsaTix.Common.ErrorHandling;
     using Galtarix.TA.Logging.Utilities;
 
     /// <summary>

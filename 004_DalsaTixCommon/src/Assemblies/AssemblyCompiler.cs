@@ -10,7 +10,6 @@ namespace DalsaTix.Common.Assemblies
     using System.Text;
     using System.Threading;
     using Agility.Common;
-    using Agility.Common.Logging;
     using Agility.Common.Validation;
     using DalsaTix.Common.Constants;
     using DalsaTix.Common.Configuration;
@@ -473,7 +472,7 @@ namespace DalsaTix.Common.Assemblies
                     }
                     string sourceCompileError = string.Format(
                         CultureInfo.InvariantCulture,
-                        Strings.GetString(StringName.CompileErrorLine),
+                        Agility.Common.Strings.GetString(StringName.CompileErrorLine),
                         error.ErrorNumber,
                         error.ErrorText,
                         error.Line);

@@ -4,7 +4,6 @@ namespace DalsaTix.Common.Assemblies
     using System.Diagnostics.CodeAnalysis;
     using System.IO;
     using System.Reflection;
-    using Agility.Common.Logging;
     using Agility.Common.Validation;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;

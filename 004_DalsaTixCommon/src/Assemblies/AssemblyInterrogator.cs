@@ -1,8 +1,6 @@
 namespace DalsaTix.Common.Assemblies
 {
     using System.Diagnostics.CodeAnalysis;
-    using Agility.Common.Logging;
-    using Agility.Common.Runtime;
     using Agility.Common.Validation;
     using DalsaTix.Common.Constants;
     using DalsaTix.Common.Utilities;

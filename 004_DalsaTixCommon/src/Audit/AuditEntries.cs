@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Agility.Common.Logging;
 using DalsaTix.Common.ErrorHandling;
 
 namespace DalsaTix.Common.Audit

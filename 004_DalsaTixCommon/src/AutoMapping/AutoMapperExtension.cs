@@ -26,7 +26,7 @@ namespace DalsaTix.Common.AutoMapping
             // A map for this source and destination pair must already be registered; if none
             // exists, First throws InvalidOperationException. If there are several, only the first
             // one is used.
-            var existingMaps = Mapper.GetAllTypeMaps().First(x => x.SourceType.Equals(sourceType) && x.DestinationType.Equals(destinationType));
+            var existingMaps = Mapper.Configuration.GetAllTypeMaps().First(x => x.SourceType.Equals(sourceType) && x.DestinationType.Equals(destinationType));
             foreach (var property in existingMaps.GetUnmappedPropertyNames())
             {
                 // Ignoring every destination member that has no source match lets configuration

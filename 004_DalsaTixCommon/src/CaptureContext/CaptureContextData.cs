@@ -177,7 +177,7 @@ namespace DalsaTix.Common.CaptureContext
         /// </summary>
         public static CaptureContextData InstantiateFromRequest(Guid activityInstanceId)
         {
-            using (LogTool.Scope("CaptureContextData.InstantiateFromRequest({0})", activityInstanceId))
+            using (new ScopeLog("CaptureContextData.InstantiateFromRequest({0})", activityInstanceId))
             {
                 CaptureContextData captureContextData = GetWcfHeaderValue<CaptureContextData>(RequestHeaderName);
                 // The ValidationContext header, when present, overrides the value carried in the
@@ -191,7 +191,7 @@ namespace DalsaTix.Common.CaptureContext
                 {
                     captureContextData = new CaptureContextData();
 
-                    using (LogTool.Scope("CaptureContextData.InitializeContextFromHttp(thread id={0})", Thread.CurrentThread.ManagedThreadId))
+                    using (new ScopeLog("CaptureContextData.InitializeContextFromHttp(thread id={0})", Thread.CurrentThread.ManagedThreadId))
                     {
                         InitializeContextFromHttp(captureContextData, activityInstanceId);
                     }

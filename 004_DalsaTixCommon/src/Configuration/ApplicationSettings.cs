@@ -59,9 +59,9 @@ namespace DalsaTix.Common.Configuration
             get { return GetInt32("AnalyzeResultRetryCount", 60); }
         }
 
-        public static int AppFabricCacheRetryCount
+        public static short AppFabricCacheRetryCount
         {
-            get { return GetInt32("AppFabricCacheRetryCount", 3); }
+            get { return GetInt16("AppFabricCacheRetryCount", 3); }
         }
 
         public static string ArchiveDBConnectionString
@@ -124,14 +124,14 @@ namespace DalsaTix.Common.Configuration
             get { return GetInt32("AzureAISearchIndexTimeout", 100); }
         }
 
-        public static int AzureCacheRetryCount
+        public static short AzureCacheRetryCount
         {
-            get { return GetInt32("AzureCacheRetryCount", 3); }
+            get { return GetInt16("AzureCacheRetryCount", 3); }
         }
 
-        public static int AzureStorageRetryCount
+        public static short AzureStorageRetryCount
         {
-            get { return GetInt32("AzureStorageRetryCount", 3); }
+            get { return GetInt16("AzureStorageRetryCount", 3); }
         }
 
         public static TimeSpan AzureStorageRetryIncrement
@@ -649,9 +649,9 @@ namespace DalsaTix.Common.Configuration
             get { return GetInt32("CustomDatabaseTimeoutInSeconds", 300); }
         }
 
-        public static int DatabaseRetryCount
+        public static short DatabaseRetryCount
         {
-            get { return GetInt32("DatabaseRetryCount", 3); }
+            get { return GetInt16("DatabaseRetryCount", 3); }
         }
 
         public static bool DebugForms
@@ -824,9 +824,9 @@ namespace DalsaTix.Common.Configuration
             get { return GetBoolean("IsZeroDowntimeUpgrade", false); }
         }
 
-        public static int JobEvaluationRetryCount
+        public static short JobEvaluationRetryCount
         {
-            get { return GetInt32("JobEvaluationRetryCount", 3); }
+            get { return GetInt16("JobEvaluationRetryCount", 3); }
         }
 
         public static int JobEvaluationRetryPeriodInSeconds
@@ -1029,9 +1029,9 @@ namespace DalsaTix.Common.Configuration
             get { return GetString("ReportingStagingDBConnectionString", null); }
         }
 
-        public static int RestServiceRetryCount
+        public static short RestServiceRetryCount
         {
-            get { return GetInt32("RestServiceRetryCount", 3); }
+            get { return GetInt16("RestServiceRetryCount", 3); }
         }
 
         public static long RobotCacheTimeoutInSeconds
@@ -1224,9 +1224,9 @@ namespace DalsaTix.Common.Configuration
             get { return GetBoolean("UseHostPrefixForCookies", false); }
         }
 
-        public static int WcfServiceRetryCount
+        public static short WcfServiceRetryCount
         {
-            get { return GetInt32("WcfServiceRetryCount", 3); }
+            get { return GetInt16("WcfServiceRetryCount", 3); }
         }
 
         public static short WebRoleShutDownWaitTimeInSeconds

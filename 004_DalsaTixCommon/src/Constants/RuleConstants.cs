@@ -381,6 +381,26 @@ namespace DalsaTix.Common.Constants
         public const string VariableSuffix = "]#";
 
         /// <summary>
+        /// Represents the left bracket of a rule expression
+        /// </summary>
+        public const char LeftBracket = '(';
+
+        /// <summary>
+        /// Represents the right bracket of a rule expression
+        /// </summary>
+        public const char RightBracket = ')';
+
+        /// <summary>
+        /// Represents the name of the document set function UNIQUE, in upper case
+        /// </summary>
+        public const string FunctionNameUnique = "UNIQUE";
+
+        /// <summary>
+        /// Represents the name of the document set function MATCH, in upper case
+        /// </summary>
+        public const string FunctionNameMatch = "MATCH";
+
+        /// <summary>
         /// Represents the logical operator AND
         /// </summary>
         public const string LogicalOperatorAnd = "AND";

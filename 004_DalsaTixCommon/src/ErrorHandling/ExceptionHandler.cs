@@ -26,12 +26,15 @@ namespace DalsaTix.Common.ErrorHandling
             return new UserException(message);
         }
 
-        public static UserException CreateUserException(ErrorCode errorCode, params object[] messageParameters)
+        /// <summary>
+        /// A user error whose message takes one parameter (a value that is no exception).
+        /// </summary>
+        public static UserException CreateUserException(ErrorCode errorCode, object messageParameter)
         {
-            return CreateUserException(errorCode, null, messageParameters);
+            return CreateUserException(errorCode, null, messageParameter as object[] ?? new[] { messageParameter });
         }
 
-        public static UserException CreateUserException(ErrorCode errorCode, Exception innerException, params object[] messageParameters)
+        public static UserException CreateUserException(ErrorCode errorCode, Exception innerException = null, params object[] messageParameters)
         {
             return new UserException(errorCode, ErrorStrings.GetErrorString(errorCode, messageParameters), innerException);
         }
@@ -48,12 +51,7 @@ namespace DalsaTix.Common.ErrorHandling
             return userException;
         }
 
-        public static SystemException CreateSystemException(ErrorCode errorCode)
-        {
-            return CreateSystemException(errorCode, null);
-        }
-
-        public static SystemException CreateSystemException(ErrorCode errorCode, Exception innerException, params object[] messageParameters)
+        public static SystemException CreateSystemException(ErrorCode errorCode, Exception innerException = null, params object[] messageParameters)
         {
             return new SystemException(errorCode, ErrorStrings.GetErrorString(errorCode, messageParameters), innerException);
         }
@@ -79,7 +77,7 @@ namespace DalsaTix.Common.ErrorHandling
         /// </summary>
         public static Exception CreateException(Exception exception, string message)
         {
-            PlatformException platformException = exception as PlatformException;
+            ApplicationException platformException = exception as ApplicationException;
             ErrorCode errorCode = platformException != null ? platformException.ErrorCode : ErrorCode.GeneralException;
 
             if (exception is SystemException)
@@ -96,7 +94,7 @@ namespace DalsaTix.Common.ErrorHandling
 
         public static object GetCustomData(Exception exception)
         {
-            PlatformException platformException = exception as PlatformException;
+            ApplicationException platformException = exception as ApplicationException;
             if (platformException != null)
             {
                 return platformException.CustomData;
@@ -113,7 +111,7 @@ namespace DalsaTix.Common.ErrorHandling
 
         public static void SetCustomData(Exception exception, object customData)
         {
-            PlatformException platformException = exception as PlatformException;
+            ApplicationException platformException = exception as ApplicationException;
             if (platformException != null)
             {
                 platformException.CustomData = customData;
@@ -137,7 +135,7 @@ namespace DalsaTix.Common.ErrorHandling
         /// </summary>
         public static ErrorCode GetErrorCode(Exception exception)
         {
-            PlatformException platformException = exception as PlatformException;
+            ApplicationException platformException = exception as ApplicationException;
             if (platformException != null)
             {
                 return platformException.ErrorCode;
@@ -155,7 +153,7 @@ namespace DalsaTix.Common.ErrorHandling
             FaultException faultException = exception as FaultException;
             if (faultException == null)
             {
-                PlatformException platformException = exception as PlatformException;
+                ApplicationException platformException = exception as ApplicationException;
                 return platformException != null ? platformException.ErrorCode : ErrorCode.None;
             }
 
@@ -293,7 +291,7 @@ namespace DalsaTix.Common.ErrorHandling
                 ProcessException(ex);
             }
 
-            PlatformException platformException = ex as PlatformException;
+            ApplicationException platformException = ex as ApplicationException;
             ErrorCode errorCode = platformException != null ? platformException.ErrorCode : ErrorCode.ServerSystemError;
             string message = platformException != null || faultServerException ? ex.Message : ErrorStrings.GetErrorString(ErrorCode.ServerSystemError);
 
@@ -357,7 +355,7 @@ namespace DalsaTix.Common.ErrorHandling
 
         private static string FormatForLog(Exception exception)
         {
-            PlatformException platformException = exception as PlatformException;
+            ApplicationException platformException = exception as ApplicationException;
             string code = platformException != null ? string.Format(CultureInfo.InvariantCulture, "[{0} {1}] ", platformException.ErrorCode, (int)platformException.ErrorCode) : string.Empty;
             return code + exception;
         }

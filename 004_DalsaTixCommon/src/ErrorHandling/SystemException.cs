@@ -7,7 +7,7 @@ namespace DalsaTix.Common.ErrorHandling
     /// An internal failure (database, configuration, infrastructure) the user cannot act on.
     /// </summary>
     [Serializable]
-    public class SystemException : PlatformException
+    public class SystemException : ApplicationException
     {
         public SystemException()
         {

@@ -8,7 +8,7 @@ namespace DalsaTix.Common.ErrorHandling
     /// shown to the caller as it is.
     /// </summary>
     [Serializable]
-    public class UserException : PlatformException
+    public class UserException : ApplicationException
     {
         public UserException()
         {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Agility.Common.Validation;
-using DalsaTix.Common.Resources;
-using Microsoft.Practices.Unity.InterceptionExtension;
+using Unity.Interception.InterceptionBehaviors;
+using Unity.Interception.PolicyInjection.Pipeline;
 
 namespace DalsaTix.Common.Logging
 {

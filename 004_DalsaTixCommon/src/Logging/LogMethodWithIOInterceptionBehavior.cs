@@ -1,5 +1,6 @@
 using Agility.Common.Validation;
-using Microsoft.Practices.Unity.InterceptionExtension;
+using Unity.Interception.InterceptionBehaviors;
+using Unity.Interception.PolicyInjection.Pipeline;
 
 namespace DalsaTix.Common.Logging
 {

@@ -1,6 +1,8 @@
 using Agility.Common.Validation;
-using Microsoft.Practices.Unity;
-using Microsoft.Practices.Unity.InterceptionExtension;
+using Unity;
+using Unity.Events;
+using Unity.Extension;
+using Unity.Interception;
 
 namespace DalsaTix.Common.Logging
 {

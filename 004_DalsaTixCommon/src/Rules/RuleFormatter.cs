@@ -1,8 +1,7 @@
 using Agility.Common;
-using Agility.Common.ValueConverters;
 using Agility.Common.Validation;
+using DalsaTix.Common.Constants;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Utilities;
 using System;
 using System.Collections.Generic;
@@ -987,7 +986,7 @@ namespace DalsaTix.Common.Rules
 
             isInlineBeforeOpertor = false;
 
-            variableString = this.ruleParser.RegexOr.Replace(this.ruleParser.RegexAnd.Replace(variableString, DataFilterConstants.LOGICALOPERATOR_AND), DataFilterConstants.LOGICALOPERATOR_OR).Trim();
+            variableString = this.ruleParser.RegexOr.Replace(this.ruleParser.RegexAnd.Replace(variableString, RuleConstants.LogicalOperatorAnd), RuleConstants.LogicalOperatorOr).Trim();
             // When the operator leads the piece, the value is the text after it, up to the first
             // logical operator.
             if (index == 0)
@@ -996,7 +995,7 @@ namespace DalsaTix.Common.Rules
                 isInlineBeforeOpertor = false;
                 if (!string.IsNullOrEmpty(subString))
                 {
-                    subString = subString.Split(new string[] { DataFilterConstants.LOGICALOPERATOR_AND, DataFilterConstants.LOGICALOPERATOR_OR }, StringSplitOptions.RemoveEmptyEntries)[0];
+                    subString = subString.Split(new string[] { RuleConstants.LogicalOperatorAnd, RuleConstants.LogicalOperatorOr }, StringSplitOptions.RemoveEmptyEntries)[0];
                 }
             }
             else if (index > 0)
@@ -1039,13 +1038,13 @@ namespace DalsaTix.Common.Rules
                         inlineValue = this.StripSymbolsAtEnd(inlineValue, RuleConstants.LeftBracket.ToString());
                     }
 
-                    inlineValue = this.StripSymbolsAtEnd(inlineValue, DataFilterConstants.LOGICALOPERATOR_AND);
-                    inlineValue = this.StripSymbolsAtEnd(inlineValue, DataFilterConstants.LOGICALOPERATOR_OR);
+                    inlineValue = this.StripSymbolsAtEnd(inlineValue, RuleConstants.LogicalOperatorAnd);
+                    inlineValue = this.StripSymbolsAtEnd(inlineValue, RuleConstants.LogicalOperatorOr);
                 }
                 else
                 {
-                    inlineValue = this.StripSymbolsAtStart(inlineValue, DataFilterConstants.LOGICALOPERATOR_AND);
-                    inlineValue = this.StripSymbolsAtStart(inlineValue, DataFilterConstants.LOGICALOPERATOR_OR);
+                    inlineValue = this.StripSymbolsAtStart(inlineValue, RuleConstants.LogicalOperatorAnd);
+                    inlineValue = this.StripSymbolsAtStart(inlineValue, RuleConstants.LogicalOperatorOr);
 
                     if (this.GetFunctionName(inlineValue) == null)
                     {

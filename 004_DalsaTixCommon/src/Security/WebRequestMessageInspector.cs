@@ -29,7 +29,7 @@ namespace DalsaTix.Common.Security
                 if (System.Web.HttpContext.Current != null)
                 {
                     var passcodeCookies = CookieHelper.GetPasscodeCookies();
-                    foreach (var cookie in passcodeCookies)
+                    foreach (string cookie in passcodeCookies)
                     {
                         var passcodeCookieName = cookie;
                         if (cookie.IndexOf("__HOST-", StringComparison.OrdinalIgnoreCase) > -1)

@@ -138,6 +138,30 @@ namespace DalsaTix.Common
         /// Gets or sets the name of the deployment.
         /// </summary>
         public static string DeploymentName { get; set; }
+
+        /// <summary>
+        /// The batch the current thread's work belongs to; null when none.
+        /// </summary>
+        [ThreadStatic]
+        public static string BatchId;
+
+        /// <summary>
+        /// Whether the current thread's batch is kept in the in-memory cache; null when not set.
+        /// </summary>
+        [ThreadStatic]
+        public static bool? BatchInMemoryCacheMode;
+
+        /// <summary>
+        /// The validation context component of the current thread's work; null when not set.
+        /// </summary>
+        [ThreadStatic]
+        public static short? ValidationExecutionContextComponent;
+
+        /// <summary>
+        /// The key under which the current thread's capture data context is stored.
+        /// </summary>
+        [ThreadStatic]
+        public static string CaptureDataContextStorageKey;
         #endregion CLASS FIELDS
     }
 }

@@ -1,5 +1,4 @@
 using DalsaTix.Integration.Common.Resources;
-using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using System;
 using System.Linq;
 using System.Text;

@@ -18,7 +18,7 @@ namespace DalsaTix.Integration.Common.Utilities
     /// <summary>
     /// Helper methods for reading and writing cookies and cookie message headers.
     /// </summary>
-    public static class CookieHelper
+    public static partial class CookieHelper
     {
         /// <summary>
         /// The same key plus resource id names both the message header and the browser cookie, so

@@ -11,10 +11,10 @@ using System.Xml.Linq;
 namespace DalsaTix.Integration.Common.Utilities
 {
     [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Localisation", Justification = "Valid Data")]
-    public static class CookieHelper
+    public static partial class CookieHelper
     {
 
-        private const string HeaderKey = "PasscodeCookie";
+        private const string SingleHeaderKey = "PasscodeCookie";
         /// <summary>
         /// Get an Cookie based on Passcode
         /// </summary>
@@ -22,10 +22,10 @@ namespace DalsaTix.Integration.Common.Utilities
         [SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "ok")]
         public static HttpCookie GetPasscodeCookie()
         {
-            HttpCookie cookie = new HttpCookie(HeaderKey);
+            HttpCookie cookie = new HttpCookie(SingleHeaderKey);
             if (OperationContext.Current != null && OperationContext.Current.IncomingMessageHeaders != null)
             {
-                int index = OperationContext.Current.IncomingMessageHeaders.FindHeader(HeaderKey, string.Empty);
+                int index = OperationContext.Current.IncomingMessageHeaders.FindHeader(SingleHeaderKey, string.Empty);
                 if (index > -1)
                 {
                     string value = OperationContext.Current.IncomingMessageHeaders.GetHeader<string>(index);
@@ -35,7 +35,7 @@ namespace DalsaTix.Integration.Common.Utilities
             }
             if (HttpContext.Current != null && string.IsNullOrEmpty(cookie.Value))
             {
-                cookie = HttpContext.Current.Request.Cookies.Get(HeaderKey);
+                cookie = HttpContext.Current.Request.Cookies.Get(SingleHeaderKey);
             }
                 
             return cookie;
@@ -51,7 +51,7 @@ namespace DalsaTix.Integration.Common.Utilities
             {
                 try
                 {
-                    OperationContext.Current.OutgoingMessageHeaders.Add(MessageHeader.CreateHeader(HeaderKey, string.Empty, passcodeCookie + ":Expiry="+expiryTime.ToString(CultureInfo.InvariantCulture)));
+                    OperationContext.Current.OutgoingMessageHeaders.Add(MessageHeader.CreateHeader(SingleHeaderKey, string.Empty, passcodeCookie + ":Expiry="+expiryTime.ToString(CultureInfo.InvariantCulture)));
                 }
                 catch
                 { 
@@ -59,8 +59,8 @@ namespace DalsaTix.Integration.Common.Utilities
             }
             if (HttpContext.Current != null)
             {
-                HttpContext.Current.Request.Cookies.Remove(HeaderKey);
-                HttpCookie cookie = new HttpCookie(HeaderKey, passcodeCookie );
+                HttpContext.Current.Request.Cookies.Remove(SingleHeaderKey);
+                HttpCookie cookie = new HttpCookie(SingleHeaderKey, passcodeCookie );
                 cookie.Expires = expiryTime;
                 HttpContext.Current.Response.Cookies.Add(cookie);
             }
@@ -69,9 +69,9 @@ namespace DalsaTix.Integration.Common.Utilities
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0", Justification = "ok")]
         public static void AddPasscodeCookie(string passcodeHeader)
         {
-            HttpContext.Current.Request.Cookies.Remove(HeaderKey);
+            HttpContext.Current.Request.Cookies.Remove(SingleHeaderKey);
             string[] valueArray = passcodeHeader.Split(new string[] { ":Expiry=" }, StringSplitOptions.RemoveEmptyEntries);
-            HttpCookie cookie = new HttpCookie(HeaderKey, valueArray[0]);
+            HttpCookie cookie = new HttpCookie(SingleHeaderKey, valueArray[0]);
             cookie.Expires = Convert.ToDateTime(valueArray[1],CultureInfo.InvariantCulture);
             HttpContext.Current.Response.Cookies.Add(cookie);
         }

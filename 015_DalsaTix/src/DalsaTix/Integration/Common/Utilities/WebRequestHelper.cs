@@ -159,6 +159,17 @@ namespace DalsaTix.Integration.Common.Utilities
         }
 
         /// <summary>
+        /// Whether the request asks not to use the designer session (the "DisallowDesignerSession"
+        /// header is "true").
+        /// </summary>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "ok")]
+        public static bool GetDisallowDesignerSessionHeaderValue()
+        {
+            object disallowDesignerSession = GetRequestStringPropertyByHeader("DisallowDesignerSession", () => null);
+            return disallowDesignerSession is string && Convert.ToBoolean(disallowDesignerSession, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
         /// Sets the ValidationContext property header
         /// </summary>
 
