@@ -1,98 +1,146 @@
-// Stands in for the Enterprise Library Transient Fault Handling block (not served): retry
-// policies that run an action again, after the delays their retry strategy gives, while the
-// detection strategy calls the failure transient.
+// Stands in for the Enterprise Library Transient Fault Handling Application Block
+// (Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling and its .Data part), which no
+// registry serves: a retry policy runs an action again while its detection strategy calls the
+// error transient and its retry strategy allows another attempt, waiting the strategy's delay.
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
 {
+    /// <summary>Decides whether an error is transient, so the action may be tried again.</summary>
     public interface ITransientErrorDetectionStrategy
     {
         bool IsTransient(Exception ex);
     }
 
-    /// <summary>
-    /// How often and after which delay a failed action is tried again.
-    /// </summary>
+    /// <summary>Decides whether to retry and how long to wait first.</summary>
     public abstract class RetryStrategy
     {
-        protected RetryStrategy(int retryCount)
+        public const int DefaultClientRetryCount = 10;
+
+        public static readonly TimeSpan DefaultRetryInterval = TimeSpan.FromSeconds(1);
+
+        public static readonly TimeSpan DefaultRetryIncrement = TimeSpan.FromSeconds(1);
+
+        protected RetryStrategy(string name)
         {
-            this.RetryCount = retryCount;
+            Name = name;
         }
 
-        public int RetryCount { get; private set; }
+        /// <summary>Gets the default strategy: retries with a wait that grows by one second.</summary>
+        public static RetryStrategy DefaultProgressive
+        {
+            get { return new Incremental(DefaultClientRetryCount, DefaultRetryInterval, DefaultRetryIncrement); }
+        }
 
-        /// <summary>
-        /// The delay before retry number retryNumber (1 for the first retry).
-        /// </summary>
-        public abstract TimeSpan GetDelay(int retryNumber);
+        /// <summary>Gets the default strategy of fixed waits.</summary>
+        public static RetryStrategy DefaultFixed
+        {
+            get { return new FixedInterval(DefaultClientRetryCount, DefaultRetryInterval); }
+        }
+
+        public string Name { get; private set; }
+
+        /// <summary>Returns whether attempt number <paramref name="retryCount"/> (from 0) may be retried, and after which delay.</summary>
+        public abstract bool ShouldRetry(int retryCount, Exception lastException, out TimeSpan delay);
     }
 
-    /// <summary>
-    /// Delays that grow by a fixed increment: initial, initial + increment, ...
-    /// </summary>
+    /// <summary>Waits the same interval before each retry.</summary>
+    public class FixedInterval : RetryStrategy
+    {
+        private readonly int _retryCount;
+        private readonly TimeSpan _interval;
+
+        public FixedInterval(int retryCount, TimeSpan retryInterval)
+            : this(null, retryCount, retryInterval)
+        {
+        }
+
+        public FixedInterval(string name, int retryCount, TimeSpan retryInterval)
+            : base(name)
+        {
+            _retryCount = retryCount;
+            _interval = retryInterval;
+        }
+
+        public override bool ShouldRetry(int retryCount, Exception lastException, out TimeSpan delay)
+        {
+            delay = _interval;
+            return retryCount < _retryCount;
+        }
+    }
+
+    /// <summary>Waits an interval that grows by a fixed increment before each retry.</summary>
     public class Incremental : RetryStrategy
     {
-        private readonly TimeSpan initialInterval;
-        private readonly TimeSpan increment;
+        private readonly int _retryCount;
+        private readonly TimeSpan _initialInterval;
+        private readonly TimeSpan _increment;
 
         public Incremental(int retryCount, TimeSpan initialInterval, TimeSpan increment)
-            : base(retryCount)
+            : this(null, retryCount, initialInterval, increment)
         {
-            this.initialInterval = initialInterval;
-            this.increment = increment;
         }
 
-        public override TimeSpan GetDelay(int retryNumber)
+        public Incremental(string name, int retryCount, TimeSpan initialInterval, TimeSpan increment)
+            : base(name)
         {
-            return TimeSpan.FromMilliseconds(this.initialInterval.TotalMilliseconds + (this.increment.TotalMilliseconds * (retryNumber - 1)));
+            _retryCount = retryCount;
+            _initialInterval = initialInterval;
+            _increment = increment;
+        }
+
+        public override bool ShouldRetry(int retryCount, Exception lastException, out TimeSpan delay)
+        {
+            delay = TimeSpan.FromMilliseconds(_initialInterval.TotalMilliseconds + _increment.TotalMilliseconds * retryCount);
+            return retryCount < _retryCount;
         }
     }
 
-    /// <summary>
-    /// Delays that double each time from the minimum by about delta (varied by up to a fifth so
-    /// that clients do not retry in step), never above the maximum.
-    /// </summary>
+    /// <summary>Waits an interval that doubles before each retry, kept between a minimum and a maximum.</summary>
     public class ExponentialBackoff : RetryStrategy
     {
-        private static readonly Random Random = new Random();
-        private readonly TimeSpan minBackoff;
-        private readonly TimeSpan maxBackoff;
-        private readonly TimeSpan deltaBackoff;
+        private readonly int _retryCount;
+        private readonly TimeSpan _minBackoff;
+        private readonly TimeSpan _maxBackoff;
+        private readonly TimeSpan _deltaBackoff;
 
         public ExponentialBackoff(int retryCount, TimeSpan minBackoff, TimeSpan maxBackoff, TimeSpan deltaBackoff)
-            : base(retryCount)
+            : this(null, retryCount, minBackoff, maxBackoff, deltaBackoff)
         {
-            this.minBackoff = minBackoff;
-            this.maxBackoff = maxBackoff;
-            this.deltaBackoff = deltaBackoff;
         }
 
-        public override TimeSpan GetDelay(int retryNumber)
+        public ExponentialBackoff(string name, int retryCount, TimeSpan minBackoff, TimeSpan maxBackoff, TimeSpan deltaBackoff)
+            : base(name)
         {
-            double factor;
-            lock (Random)
-            {
-                factor = 0.8 + (Random.NextDouble() * 0.4);
-            }
+            _retryCount = retryCount;
+            _minBackoff = minBackoff;
+            _maxBackoff = maxBackoff;
+            _deltaBackoff = deltaBackoff;
+        }
 
-            double delta = (Math.Pow(2.0, retryNumber) - 1.0) * this.deltaBackoff.TotalMilliseconds * factor;
-            return TimeSpan.FromMilliseconds(Math.Min(this.minBackoff.TotalMilliseconds + delta, this.maxBackoff.TotalMilliseconds));
+        public override bool ShouldRetry(int retryCount, Exception lastException, out TimeSpan delay)
+        {
+            double increment = (Math.Pow(2, retryCount) - 1) * _deltaBackoff.TotalMilliseconds;
+            delay = TimeSpan.FromMilliseconds(Math.Min(_minBackoff.TotalMilliseconds + increment, _maxBackoff.TotalMilliseconds));
+            return retryCount < _retryCount;
         }
     }
 
+    /// <summary>Data of the <see cref="RetryPolicy.Retrying"/> event.</summary>
     public class RetryingEventArgs : EventArgs
     {
         public RetryingEventArgs(int currentRetryCount, TimeSpan delay, Exception lastException)
         {
-            this.CurrentRetryCount = currentRetryCount;
-            this.Delay = delay;
-            this.LastException = lastException;
+            CurrentRetryCount = currentRetryCount;
+            Delay = delay;
+            LastException = lastException;
         }
 
         public int CurrentRetryCount { get; private set; }
@@ -102,14 +150,26 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
         public Exception LastException { get; private set; }
     }
 
+    /// <summary>Runs actions and retries them on transient errors.</summary>
     public class RetryPolicy
     {
         public RetryPolicy(ITransientErrorDetectionStrategy errorDetectionStrategy, RetryStrategy retryStrategy)
         {
-            this.ErrorDetectionStrategy = errorDetectionStrategy;
-            this.RetryStrategy = retryStrategy;
+            if (errorDetectionStrategy == null)
+            {
+                throw new ArgumentNullException("errorDetectionStrategy");
+            }
+
+            if (retryStrategy == null)
+            {
+                throw new ArgumentNullException("retryStrategy");
+            }
+
+            ErrorDetectionStrategy = errorDetectionStrategy;
+            RetryStrategy = retryStrategy;
         }
 
+        /// <summary>Raised before each retry.</summary>
         public event EventHandler<RetryingEventArgs> Retrying;
 
         public ITransientErrorDetectionStrategy ErrorDetectionStrategy { get; private set; }
@@ -118,7 +178,12 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
 
         public void ExecuteAction(Action action)
         {
-            this.ExecuteAction<object>(() =>
+            if (action == null)
+            {
+                throw new ArgumentNullException("action");
+            }
+
+            ExecuteAction<object>(() =>
             {
                 action();
                 return null;
@@ -127,7 +192,12 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
 
         public TResult ExecuteAction<TResult>(Func<TResult> func)
         {
-            for (int retryNumber = 1; ; retryNumber++)
+            if (func == null)
+            {
+                throw new ArgumentNullException("func");
+            }
+
+            for (int retryCount = 0; ; retryCount++)
             {
                 try
                 {
@@ -136,19 +206,33 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
                 catch (Exception ex)
                 {
                     TimeSpan delay;
-                    if (!this.ShouldRetry(retryNumber, ex, out delay))
+                    if (!ErrorDetectionStrategy.IsTransient(ex) || !RetryStrategy.ShouldRetry(retryCount, ex, out delay))
                     {
                         throw;
                     }
 
-                    Thread.Sleep(delay);
+                    var handler = Retrying;
+                    if (handler != null)
+                    {
+                        handler(this, new RetryingEventArgs(retryCount + 1, delay, ex));
+                    }
+
+                    if (delay > TimeSpan.Zero)
+                    {
+                        Thread.Sleep(delay);
+                    }
                 }
             }
         }
 
-        public async Task ExecuteAsync(Func<Task> taskFunc)
+        public async System.Threading.Tasks.Task ExecuteAsync(Func<System.Threading.Tasks.Task> taskFunc)
         {
-            for (int retryNumber = 1; ; retryNumber++)
+            if (taskFunc == null)
+            {
+                throw new ArgumentNullException("taskFunc");
+            }
+
+            for (int retryCount = 0; ; retryCount++)
             {
                 TimeSpan delay;
                 try
@@ -158,41 +242,139 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
                 }
                 catch (Exception ex)
                 {
-                    if (!this.ShouldRetry(retryNumber, ex, out delay))
+                    if (!ErrorDetectionStrategy.IsTransient(ex) || !RetryStrategy.ShouldRetry(retryCount, ex, out delay))
                     {
                         throw;
                     }
+
+                    var handler = Retrying;
+                    if (handler != null)
+                    {
+                        handler(this, new RetryingEventArgs(retryCount + 1, delay, ex));
+                    }
                 }
 
-                await Task.Delay(delay).ConfigureAwait(false);
+                if (delay > TimeSpan.Zero)
+                {
+                    await System.Threading.Tasks.Task.Delay(delay).ConfigureAwait(false);
+                }
             }
-        }
-
-        private bool ShouldRetry(int retryNumber, Exception ex, out TimeSpan delay)
-        {
-            delay = TimeSpan.Zero;
-            if (retryNumber > this.RetryStrategy.RetryCount || !this.ErrorDetectionStrategy.IsTransient(ex))
-            {
-                return false;
-            }
-
-            delay = this.RetryStrategy.GetDelay(retryNumber);
-            EventHandler<RetryingEventArgs> retrying = this.Retrying;
-            if (retrying != null)
-            {
-                retrying(this, new RetryingEventArgs(retryNumber, delay, ex));
-            }
-
-            return true;
         }
     }
 
-    public class RetryPolicy<T> : RetryPolicy
-        where T : ITransientErrorDetectionStrategy, new()
+    /// <summary>A retry policy whose detection strategy is created from its type.</summary>
+    public class RetryPolicy<T> : RetryPolicy where T : ITransientErrorDetectionStrategy, new()
     {
         public RetryPolicy(RetryStrategy retryStrategy)
             : base(new T(), retryStrategy)
         {
+        }
+    }
+
+    /// <summary>Calls SQL Server errors that end a connection or time out transient.</summary>
+    public class SqlDatabaseTransientErrorDetectionStrategy : ITransientErrorDetectionStrategy
+    {
+        public bool IsTransient(Exception ex)
+        {
+            return ex is TimeoutException || (ex is SqlException && ((SqlException)ex).Number == -2)
+                || (ex is Microsoft.Data.SqlClient.SqlException && ((Microsoft.Data.SqlClient.SqlException)ex).Number == -2);
+        }
+    }
+
+    /// <summary>A SQL connection that opens, and runs commands, under retry policies.</summary>
+    public sealed class ReliableSqlConnection : IDbConnection
+    {
+        public ReliableSqlConnection(string connectionString, RetryPolicy retryPolicy)
+            : this(connectionString, retryPolicy, retryPolicy)
+        {
+        }
+
+        public ReliableSqlConnection(string connectionString, RetryPolicy connectionRetryPolicy, RetryPolicy commandRetryPolicy)
+        {
+            Current = connectionString != null ? new SqlConnection(connectionString) : new SqlConnection();
+            ConnectionRetryPolicy = connectionRetryPolicy;
+            CommandRetryPolicy = commandRetryPolicy;
+        }
+
+        /// <summary>Gets the wrapped connection.</summary>
+        public SqlConnection Current { get; private set; }
+
+        public RetryPolicy ConnectionRetryPolicy { get; private set; }
+
+        public RetryPolicy CommandRetryPolicy { get; private set; }
+
+        public string ConnectionString
+        {
+            get { return Current.ConnectionString; }
+            set { Current.ConnectionString = value; }
+        }
+
+        public int ConnectionTimeout
+        {
+            get { return Current.ConnectionTimeout; }
+        }
+
+        public string Database
+        {
+            get { return Current.Database; }
+        }
+
+        public ConnectionState State
+        {
+            get { return Current.State; }
+        }
+
+        public void Open()
+        {
+            ConnectionRetryPolicy.ExecuteAction(() =>
+            {
+                if (Current.State != ConnectionState.Open)
+                {
+                    Current.Open();
+                }
+            });
+        }
+
+        public void Close()
+        {
+            Current.Close();
+        }
+
+        public IDbTransaction BeginTransaction()
+        {
+            return Current.BeginTransaction();
+        }
+
+        public IDbTransaction BeginTransaction(IsolationLevel il)
+        {
+            return Current.BeginTransaction(il);
+        }
+
+        public void ChangeDatabase(string databaseName)
+        {
+            Current.ChangeDatabase(databaseName);
+        }
+
+        public IDbCommand CreateCommand()
+        {
+            return Current.CreateCommand();
+        }
+
+        /// <summary>Runs a command under the command retry policy, opening the connection first.</summary>
+        public T ExecuteCommand<T>(IDbCommand command)
+        {
+            return CommandRetryPolicy.ExecuteAction(() =>
+            {
+                command.Connection = Current;
+                Open();
+                object result = typeof(T) == typeof(int) ? command.ExecuteNonQuery() : typeof(IDataReader).IsAssignableFrom(typeof(T)) ? (object)command.ExecuteReader() : command.ExecuteScalar();
+                return (T)result;
+            });
+        }
+
+        public void Dispose()
+        {
+            Current.Dispose();
         }
     }
 
@@ -262,34 +444,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
 
 namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data
 {
-    /// <summary>
-    /// Transient failures of a cloud SQL database: throttling, a database moving, dead locks,
-    /// time-outs and dropped connections.
-    /// </summary>
-    public class SqlDatabaseTransientErrorDetectionStrategy : ITransientErrorDetectionStrategy
-    {
-        private static readonly int[] TransientNumbers = { 40501, 40197, 40540, 40613, 10928, 10929, 10053, 10054, 10060, 4060, 233, 1205, 64, 20, -2 };
-
-        public bool IsTransient(Exception ex)
-        {
-            Microsoft.Data.SqlClient.SqlException sqlException = ex as Microsoft.Data.SqlClient.SqlException;
-            if (sqlException != null)
-            {
-                foreach (Microsoft.Data.SqlClient.SqlError error in sqlException.Errors)
-                {
-                    if (Array.IndexOf(TransientNumbers, error.Number) >= 0)
-                    {
-                        return true;
-                    }
-                }
-
-                return false;
-            }
-
-            return ex is TimeoutException;
-        }
-    }
-
     /// <summary>
     /// What a throttled cloud SQL database still accepts, as told by its throttling error.
     /// </summary>

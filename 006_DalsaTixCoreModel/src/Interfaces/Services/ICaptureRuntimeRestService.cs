@@ -7,6 +7,8 @@ using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using System.Collections.Generic;
 using System.IO;
 using System.ServiceModel;
+using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
+using ImageIdentifier = Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {
@@ -65,7 +67,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
 		ImageIdentifier SavePageImages(string base64Image, string base64Thumbnail, string base64OriginalImage, string mimeType);
 		
 		[OperationContract, FaultContract(typeof(CustomExceptionDetail))]
-		Document ApplyPermanentRedactions(string docId, IList<PageRectangleData> redactions);
+		Galtarix.CEBPM.ThinClient.DocumentServices.Document ApplyPermanentRedactions(string docId, IList<PageRectangleData> redactions);
 
 		[OperationContract, FaultContract(typeof(CustomExceptionDetail))]
 		ImageIdentifier SaveBase64Data(string base64Data, string mimeType, bool isDocumentSourceFile);
