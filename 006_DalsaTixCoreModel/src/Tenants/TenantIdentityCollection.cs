@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Tenants
+{
+    [CollectionDataContract]
+    public class TenantIdentityCollection : BaseCollection<TenantIdentity>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Tenants
+{
+    [DataContract]
+    public class TenantLicenseData
+    {
+        [DataMember]
+        public byte[] LicenseData { get; set; }
+    }
+}
