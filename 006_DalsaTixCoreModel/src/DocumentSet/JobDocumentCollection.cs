@@ -1,5 +1,7 @@
 using System.Runtime.Serialization;
 
+using DalsaTix.Core.Model.Jobs;
+
 namespace DalsaTix.Core.Model.DocumentSet
 {
     /// <summary>

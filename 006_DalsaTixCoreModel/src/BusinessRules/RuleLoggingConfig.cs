@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.BusinessRules
+{
+    [DataContract]
+    public class RuleLoggingConfig
+    {
+        [DataMember]
+        public string Id { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public string Description { get; set; }
+
+        [DataMember]
+        public short Status { get; set; }
+    }
+}

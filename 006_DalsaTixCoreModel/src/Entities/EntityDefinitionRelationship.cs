@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Entities
+{
+    [DataContract]
+    public class EntityDefinitionRelationship
+    {
+        [DataMember]
+        public string FromEntityId { get; set; }
+
+        [DataMember]
+        public string AttributeId { get; set; }
+
+        [DataMember]
+        public string ToEntityId { get; set; }
+
+        [DataMember]
+        public short RelationshipType { get; set; }
+    }
+}

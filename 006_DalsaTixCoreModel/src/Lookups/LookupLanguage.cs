@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Lookups
+{
+    [DataContract]
+    public class LookupLanguage
+    {
+        [DataMember]
+        public string Language { get; set; }
+
+        [DataMember]
+        public LookupItemCollection Items { get; set; }
+
+        [DataMember]
+        public string DefaultValue { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.Resources;
+
+namespace DalsaTix.Core.Model.Simulation.Results
+{
+    [DataContract]
+    public class SimulationResourceActivityResult
+    {
+        [DataMember]
+        public ResourceIdentity ResourceIdentity { get; set; }
+
+        [DataMember]
+        public string UserId { get; set; }
+
+        [DataMember]
+        public ProcessActivityIdentity ActivityIdentity { get; set; }
+
+        [DataMember]
+        public int NumberOfTimesPerformed { get; set; }
+    }
+}

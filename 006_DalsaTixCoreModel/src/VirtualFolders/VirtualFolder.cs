@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.VirtualFolders
+{
+    [DataContract]
+    public class VirtualFolder
+    {
+        [DataMember]
+        public string FolderId { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Resources;
+
+namespace DalsaTix.Core.Model.WorkAllocation
+{
+    [DataContract]
+    public class WorkAllocationRuleSummary
+    {
+        [DataMember]
+        public CategoryIdentity Category { get; set; }
+
+        [DataMember]
+        public WorkAllocationRuleIdentity Identity { get; set; }
+
+        [DataMember]
+        public ResourceIdentity LastModifiedResource { get; set; }
+
+        [DataMember]
+        public DateTime LastModifiedDate { get; set; }
+
+        [DataMember]
+        public string Description { get; set; }
+    }
+}
