@@ -14,6 +14,7 @@ namespace DalsaTix.Core.Model.Capture
     using System.Xml.XPath;
     using Model.Capture.Validation;
     using DalsaTix.Core.Model.Forms.Events;
+    using DocumentValidationSummary = DalsaTix.Core.Model.Capture.Validation.DocumentValidationSummary;
 
     /// <summary>
     /// Represents a document type definition.

@@ -36,7 +36,7 @@ namespace DalsaTix.Core.Model.Capture.Validation
         /// Compares the summary's page count with NumberOfPages using PageCountLevel. A null
         /// summary returns null, not a result object.
         /// </summary>
-        public override ReviewValidationResult Validate(Galtarix.CEBPM.ThinClient.DocumentServices.DocumentValidationSummary documentValidationSummary)
+        public override ReviewValidationResult Validate(DocumentValidationSummary documentValidationSummary)
         {
             ReviewValidationResult reviewValidationResult = null;
             if (documentValidationSummary != null)

@@ -210,9 +210,9 @@ namespace DalsaTix.Core.Model.Forms.Controls
         /// Returns property paths prefixed with the control name. For a control named "Due" the
         /// result is "Due.IsValid", "Due.ErrorMessage" and "Due.Label".
         /// </summary>
-        public override System.Collections.Specialized.StringCollection GetProperties()
+        public override StringCollection GetProperties()
         {
-            System.Collections.Specialized.StringCollection properties = new System.Collections.Specialized.StringCollection();
+            StringCollection properties = new StringCollection();
 
             string property = string.Empty;
             property = this.Name + ".IsValid";

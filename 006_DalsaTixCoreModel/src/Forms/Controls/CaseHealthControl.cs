@@ -81,14 +81,14 @@ namespace DalsaTix.Core.Model.Forms.Controls
         /// Get the session variables used in this object 
         /// </summary>
         /// <param name="sessionVariables">Collection of session variables</param>
-        public override void GetSessionVariablesUsedInFormControl(ref System.Collections.Specialized.StringCollection sessionVariables)
+        public override void GetSessionVariablesUsedInFormControl(ref StringCollection sessionVariables)
         {
             // Rejects a null argument up front, even though the reference is reassigned below.
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("sessionVariables", sessionVariables);
 
             // Built separately and then assigned, so the caller's reference ends up pointing at a
             // new collection rather than at the one passed in.
-            System.Collections.Specialized.StringCollection localSessionVariables = new System.Collections.Specialized.StringCollection();
+            StringCollection localSessionVariables = new StringCollection();
 
 
             // Only a session-sourced JobId with a non-null Name counts. Zero entries result

@@ -243,10 +243,10 @@ namespace DalsaTix.Core.Model.Forms.Controls
         /// The caller's collection must not be null. It is then replaced by a new one, so entries
         /// the caller added earlier are not kept.
         /// </summary>
-        public override void GetSessionVariablesUsedInFormControl(ref System.Collections.Specialized.StringCollection sessionVariables)
+        public override void GetSessionVariablesUsedInFormControl(ref StringCollection sessionVariables)
         {
             ArgumentValidator.ValidateForNotNull("sessionVariables", sessionVariables);
-            sessionVariables = new System.Collections.Specialized.StringCollection();
+            sessionVariables = new StringCollection();
 
             // A mapping is listed only when its source is Session. Mappings that are null or come
             // from another source add nothing.

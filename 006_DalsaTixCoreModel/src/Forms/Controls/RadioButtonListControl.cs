@@ -152,9 +152,9 @@ namespace DalsaTix.Core.Model.Forms.Controls
         /// Returns only the Label path prefixed with the control name. For a control named "Choice"
         /// the result is "Choice.Label".
         /// </summary>
-        public override System.Collections.Specialized.StringCollection GetProperties()
+        public override StringCollection GetProperties()
         {
-            System.Collections.Specialized.StringCollection properties = new System.Collections.Specialized.StringCollection();
+            StringCollection properties = new StringCollection();
 
             string property = string.Empty;
             property = this.Name + ".Label";

@@ -19,6 +19,9 @@ using DalsaTix.Integration.Common.ErrorHandling;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using DocumentContentSummary = DalsaTix.Core.Model.Capture.DocumentContentSummary;
 using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
+using Folder = DalsaTix.Core.Model.Capture.Folder;
+using FileRetrievingOptions = DalsaTix.Core.Model.Capture.FileRetrievingOptions;
+using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

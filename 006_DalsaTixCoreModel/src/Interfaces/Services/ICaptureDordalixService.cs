@@ -5,6 +5,7 @@ using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Integration.Common.ErrorHandling;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using System.ServiceModel;
+using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

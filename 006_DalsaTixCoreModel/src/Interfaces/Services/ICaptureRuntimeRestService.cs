@@ -9,6 +9,9 @@ using System.IO;
 using System.ServiceModel;
 using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
 using ImageIdentifier = Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier;
+using Page = Galtarix.CEBPM.ThinClient.DocumentServices.Page;
+using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
+using DocumentType = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentType;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

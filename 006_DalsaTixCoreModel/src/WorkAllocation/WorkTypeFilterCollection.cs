@@ -1,9 +1,0 @@
-using System.Runtime.Serialization;
-
-namespace DalsaTix.Core.Model.WorkAllocation
-{
-    [CollectionDataContract]
-    public class WorkTypeFilterCollection : BaseCollection<WorkTypeFilter>
-    {
-    }
-}
