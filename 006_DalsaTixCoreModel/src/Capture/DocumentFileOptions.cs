@@ -92,6 +92,15 @@ namespace DalsaTix.Core.Model.Capture
         #region Public Methods
 
         /// <summary>
+        /// Implements <see cref="IStreamProvider.GetNextStream"/> of the document services: a source
+        /// document request or the next main data stream, length not known.
+        /// </summary>
+        public Stream GetNextStream(bool isSrcDoc = false)
+        {
+            return this.GetNextStream(isSrcDoc ? StreamProviderRequest.SourceDocument : StreamProviderRequest.MainData, -1);
+        }
+
+        /// <summary>
         /// Implements <see cref="IStreamProvider.GetNextStream"/>.
         /// </summary>
         /// <param name="target">The type of stream requested (main data, volume, attachment, etc.)</param>

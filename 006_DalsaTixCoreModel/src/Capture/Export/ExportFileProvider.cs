@@ -37,6 +37,15 @@ namespace DalsaTix.Core.Model.Capture.Export
         }
 
         /// <summary>
+        /// Implements <see cref="IStreamProvider.GetNextStream"/> of the document services: a source
+        /// document request or the next main data stream, length not known.
+        /// </summary>
+        public Stream GetNextStream(bool isSrcDoc = false)
+        {
+            return this.GetNextStream(isSrcDoc ? StreamProviderRequest.SourceDocument : StreamProviderRequest.MainData, -1);
+        }
+
+        /// <summary>
         /// expectedStreamLength is accepted but not read here.
         /// </summary>
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "OK")]

@@ -447,14 +447,14 @@ namespace DalsaTix.Core.Model.Forms.Controls.CaptureControls
         ///  Gets all session variables used in this form control
         /// </summary>
         /// <param name="sessionVariables">the list of session variable names</param>
-        public override void GetSessionVariablesUsedInFormControl(ref StringCollection sessionVariables)
+        public override void GetSessionVariablesUsedInFormControl(ref DalsaTix.Core.Model.StringCollection sessionVariables)
         {
             // The argument must be non-null even though it is replaced below; callers receive a
             // fresh collection through the ref parameter, and anything they passed in is
             // discarded.
             ArgumentValidator.ValidateForNotNull("sessionVariables", sessionVariables);
 
-            sessionVariables = new StringCollection();
+            sessionVariables = new DalsaTix.Core.Model.StringCollection();
 
             // Only a document variant bound to a session parameter contributes a name, and only
             // when that name is set. Otherwise the returned collection is empty.

@@ -1,0 +1,9 @@
+namespace DalsaTix.Core.Model.Activities
+{
+    /// <summary>
+    /// The model's data contract namespaces, as the variable model holds them.
+    /// </summary>
+    public class Constants : Variables.Constants
+    {
+    }
+}
