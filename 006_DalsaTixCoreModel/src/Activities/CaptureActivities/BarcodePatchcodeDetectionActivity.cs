@@ -16,6 +16,7 @@ using System.Collections;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Processes;
 
 namespace DalsaTix.Core.Model.Activities.CaptureActivities
 {

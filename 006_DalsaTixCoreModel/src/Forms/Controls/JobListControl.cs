@@ -15,6 +15,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
 	using DalsaTix.Core.Model.Queries;
 	using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Server;
+    using DalsaTix.Core.Model.Activities;
 
 	/// <summary>
 	/// Form control that lists jobs. It holds the job filters, a saved query to run, display

@@ -6,6 +6,7 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Queries;
+using DalsaTix.Core.Model.Server;
 
 namespace DalsaTix.Core.Model.Forms.Controls
 {

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using SPPBusinessProcess;
+using DalsaTix.Core.Model.Dashboards;
 
 namespace Singularity.Dashboards
 {
