@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.WorkQueueDefinitions
+{
+    [CollectionDataContract]
+    public class WorkQueueDefinitionCollection : BaseCollection<WorkQueueDefinition>
+    {
+    }
+}
