@@ -1,0 +1,101 @@
+using System;
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Entities;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Server;
+
+namespace DalsaTix.Core.Model.Navigation
+{
+    /// <summary>
+    /// A navigation menu of the forms: its tree of nodes, the control it is shown with and the
+    /// strings that can be translated.
+    /// </summary>
+    [DataContract]
+    public class NavigationMenu
+    {
+        public NavigationMenu()
+        {
+            this.Initialize();
+        }
+
+        [DataMember]
+        public NavigationMenuIdentity Identity { get; set; }
+
+        [DataMember]
+        public CategoryIdentity Category { get; set; }
+
+        [DataMember]
+        public NavigationControlIdentity Control { get; set; }
+
+        [DataMember]
+        public ResourceIdentity LastModifiedUser { get; set; }
+
+        [DataMember]
+        public DateTime LastModifiedDate { get; set; }
+
+        [DataMember]
+        public DateTime InternalModifiedDate { get; set; }
+
+        [DataMember]
+        public treenodeentity NavigationData { get; set; }
+
+        [DataMember]
+        public string Language { get; set; }
+
+        [DataMember]
+        public StringMappingEntityCollection StringMappings { get; set; }
+
+        [DataMember]
+        public StringCollection ConfiguredLanguages { get; set; }
+
+        [DataMember]
+        public LocalisedStringCollection LocalisedStringCollection { get; set; }
+
+        /// <summary>
+        /// Collects the menu's translatable texts: one string per node name, keyed by the node id,
+        /// recorded both as a string mapping and as a localised string.
+        /// </summary>
+        public void PopulateStringMappings()
+        {
+            this.StringMappings = new StringMappingEntityCollection();
+            this.LocalisedStringCollection = new LocalisedStringCollection();
+            if (this.NavigationData != null)
+            {
+                this.AddNodeStrings(this.NavigationData.treenode);
+            }
+        }
+
+        private void AddNodeStrings(treenodecollection nodes)
+        {
+            if (nodes == null)
+            {
+                return;
+            }
+
+            foreach (treenode node in nodes)
+            {
+                if (!string.IsNullOrEmpty(node.id) && !string.IsNullOrEmpty(node.name))
+                {
+                    this.StringMappings.Add(new StringMappingEntity { ControlID = node.id, Property = "name", StringId = node.id });
+                    this.LocalisedStringCollection.Add(new LocalisedString { Id = node.id, Value = node.name });
+                }
+
+                this.AddNodeStrings(node.nodes);
+            }
+        }
+
+        private void Initialize()
+        {
+            this.Identity = new NavigationMenuIdentity();
+            this.Control = new NavigationControlIdentity();
+            this.NavigationData = new treenodeentity();
+        }
+
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            this.Initialize();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Navigation
+{
+    /// <summary>
+    /// A parameter passed to the form a navigation node opens: its name and the value or
+    /// variable it takes.
+    /// </summary>
+    [DataContract]
+    public class ParamMapping
+    {
+        [DataMember]
+        public string name { get; set; }
+
+        [DataMember]
+        public string value { get; set; }
+    }
+
+    [CollectionDataContract]
+    public class ParamMappingCollection : BaseCollection<ParamMapping>
+    {
+    }
+}
