@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Server
+{
+    [DataContract]
+    public class WorkerTaskIdentity
+    {
+        [DataMember]
+        public string Id { get; set; }
+    }
+}
