@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Entities
+{
+    [DataContract]
+    public class EntityFieldMapping
+    {
+        [DataMember]
+        public string Id { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public string Type { get; set; }
+
+        [DataMember]
+        public object Value { get; set; }
+    }
+}

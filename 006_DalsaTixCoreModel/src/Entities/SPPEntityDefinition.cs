@@ -1,0 +1,50 @@
+using System;
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Processes;
+
+namespace DalsaTix.Core.Model.Entities
+{
+    [DataContract]
+    public class SPPEntityDefinition
+    {
+        public SPPEntityDefinition()
+        {
+            this.Identity = new SPPEntityDefinitionIdentity();
+            this.EventProcess = new ProcessIdentity();
+        }
+
+        [DataMember]
+        public SPPEntityDefinitionIdentity Identity { get; set; }
+
+        [DataMember]
+        public CategoryIdentity Category { get; set; }
+
+        [DataMember]
+        public string Description { get; set; }
+
+        [DataMember]
+        public SPPEntity Entity { get; set; }
+
+        [DataMember]
+        public ProcessIdentity EventProcess { get; set; }
+
+        [DataMember]
+        public bool AuditLog { get; set; }
+
+        [DataMember]
+        public bool EntityType { get; set; }
+
+        [DataMember]
+        public bool? HasInstances { get; set; }
+
+        [DataMember]
+        public DateTime LastModifiedDate { get; set; }
+
+        [DataMember]
+        public string LastModifiedUser { get; set; }
+
+        [DataMember]
+        public bool CreateNewEventProcess { get; set; }
+    }
+}

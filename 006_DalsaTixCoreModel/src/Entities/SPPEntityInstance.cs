@@ -1,0 +1,34 @@
+using System;
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Resources;
+
+namespace DalsaTix.Core.Model.Entities
+{
+    [DataContract]
+    public class SPPEntityInstance
+    {
+        [DataMember]
+        public SPPEntityInstanceIdentity Identity { get; set; }
+
+        [DataMember]
+        public SPPEntity Entity { get; set; }
+
+        [DataMember]
+        public string KeyField1 { get; set; }
+
+        [DataMember]
+        public string KeyField2 { get; set; }
+
+        [DataMember]
+        public string KeyField3 { get; set; }
+
+        [DataMember]
+        public DateTime LastModifiedDate { get; set; }
+
+        [DataMember]
+        public ResourceIdentity LastModifiedUser { get; set; }
+
+        [DataMember]
+        public SPPEntityDefinitionIdentity EntityDefinitionIdentity { get; set; }
+    }
+}

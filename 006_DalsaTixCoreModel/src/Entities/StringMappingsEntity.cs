@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Entities
+{
+    [DataContract]
+    public class StringMappingsEntity
+    {
+        [DataMember]
+        public StringMappingEntityCollection StringMappings { get; set; }
+    }
+}
