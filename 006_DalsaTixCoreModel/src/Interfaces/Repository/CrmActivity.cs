@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Interfaces.Repository
+{
+    [DataContract]
+    public class CrmActivity
+    {
+        [DataMember]
+        public string VirtualFolderPath { get; set; }
+    }
+}

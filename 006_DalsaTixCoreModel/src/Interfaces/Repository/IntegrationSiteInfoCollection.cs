@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Interfaces.Repository
+{
+    [CollectionDataContract]
+    public class IntegrationSiteInfoCollection : BaseCollection<DalsaTix.Core.Model.Integration.IntegrationSiteDetails>
+    {
+    }
+}

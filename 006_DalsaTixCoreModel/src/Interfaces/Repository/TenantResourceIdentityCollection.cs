@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Interfaces.Repository
+{
+    [CollectionDataContract]
+    public class TenantResourceIdentityCollection : BaseCollection<DalsaTix.Core.Model.Tenants.TenantResourceIdentity>
+    {
+    }
+}

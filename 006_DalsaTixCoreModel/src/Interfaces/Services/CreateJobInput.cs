@@ -1,0 +1,98 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.CaseProcesses;
+using DalsaTix.Core.Model.Capture;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Jobs;
+using DalsaTix.Core.Model.Milestones;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Variables;
+
+namespace DalsaTix.Core.Model.Interfaces.Services
+{
+    /// <summary>
+    /// What a new job is created from: the process and its initialization, who creates it, the
+    /// case it belongs to, and the documents it starts with.
+    /// </summary>
+    [DataContract]
+    public class CreateJobInput
+    {
+        public CreateJobInput()
+        {
+        }
+
+        public CreateJobInput(ProcessIdentity processIdentity, ProcessInitialization initializationParameters, DataFormat dataFormat, ResourceIdentity logOnUser)
+        {
+            this.ProcessIdentity = processIdentity;
+            this.InitializationParameters = initializationParameters;
+            this.DataFormat = dataFormat;
+            this.LogOnUser = logOnUser;
+        }
+
+        [DataMember]
+        public ProcessIdentity ProcessIdentity { get; set; }
+
+        [DataMember]
+        public ProcessInitialization InitializationParameters { get; set; }
+
+        [DataMember]
+        public DataFormat DataFormat { get; set; }
+
+        [DataMember]
+        public ResourceIdentity LogOnUser { get; set; }
+
+        [DataMember]
+        public ResourceIdentity JobOwner { get; set; }
+
+        [DataMember]
+        public string CaseReference { get; set; }
+
+        [DataMember]
+        public string CaseId { get; set; }
+
+        [DataMember]
+        public CaseIdentity CaseJobIdentity { get; set; }
+
+        [DataMember]
+        public TestDebugMode TestDebugMode { get; set; }
+
+        [DataMember]
+        public string OwnerProcessId { get; set; }
+
+        [DataMember]
+        public string JobId { get; set; }
+
+        [DataMember]
+        public JobEvaluationType EvaluationType { get; set; }
+
+        [DataMember]
+        public CreateJobType CreateJobType { get; set; }
+
+        [DataMember]
+        public string ExceptionId { get; set; }
+
+        [DataMember]
+        public JobRaisedBy RaisedBy { get; set; }
+
+        [DataMember]
+        public MilestoneSummary MilestoneSummary { get; set; }
+
+        [DataMember]
+        public RuntimeDocumentCollection Documents { get; set; }
+
+        [DataMember]
+        public bool MultipleDocuments { get; set; }
+
+        [DataMember]
+        public JobVariableCollection InputVariables { get; set; }
+
+        [DataMember]
+        public bool StoreFolderAndDocuments { get; set; }
+
+        [DataMember]
+        public bool ReturnOnlySpecifiedDocuments { get; set; }
+
+        [DataMember]
+        public CloudOCRMode CloudOCRMode { get; set; }
+    }
+}

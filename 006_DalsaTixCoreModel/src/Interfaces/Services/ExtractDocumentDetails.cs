@@ -1,0 +1,35 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Interfaces.Services
+{
+    [DataContract]
+    public class ExtractDocumentDetails
+    {
+        [DataMember]
+        public string SerialNumber { get; set; }
+
+        [DataMember]
+        public string DocumentTypeName { get; set; }
+
+        [DataMember]
+        public string DocumentTypeId { get; set; }
+
+        [DataMember]
+        public string MachineId { get; set; }
+
+        [DataMember]
+        public bool DisableCollection { get; set; }
+
+        [DataMember]
+        public bool IsPremium { get; set; }
+
+        [DataMember]
+        public bool AdvancedPremium { get; set; }
+
+        [DataMember]
+        public string UtcTimestamp { get; set; }
+
+        [DataMember]
+        public string FieldsToExtract { get; set; }
+    }
+}
