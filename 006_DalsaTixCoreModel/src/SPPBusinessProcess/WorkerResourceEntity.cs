@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Security.Principal;
+using DalsaTix.Core.Model.Skins;
 
 namespace SPPBusinessProcess
 {
