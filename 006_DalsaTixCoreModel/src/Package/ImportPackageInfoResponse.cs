@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Processes;
+
+namespace DalsaTix.Core.Model.Package
+{
+    [DataContract]
+    public class ImportPackageInfoResponse
+    {
+        [DataMember]
+        public ImportProcessInfo ImportProcessInfo { get; set; }
+
+        [DataMember]
+        public ImportFormData ImportFormData { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Processes.Test;
+
+namespace DalsaTix.Core.Model.Package
+{
+    [DataContract]
+    public class ImportPackageResultResponse : ImportPackageResult
+    {
+        [DataMember]
+        public ImportWarningsInfo PageRenditionsImportWarnings { get; set; }
+
+        [DataMember]
+        public TestSuiteImportErrorWarningCollection TestSuitesImportErrorsWarnings { get; set; }
+    }
+}

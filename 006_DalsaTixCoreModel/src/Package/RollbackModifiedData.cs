@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Package
+{
+    [DataContract]
+    public class RollbackModifiedData
+    {
+
+    }
+}
