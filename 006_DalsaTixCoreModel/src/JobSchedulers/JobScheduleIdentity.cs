@@ -175,7 +175,7 @@ namespace DalsaTix.Core.Model.JobSchedulers
 		/// Populate the JobSchedleIdentity Members from ScheduleIdentity
 		/// </summary>
 		/// <param name="scheduleIdentity">scheduleIdentity</param>
-		public void PopulateJobScheduleIdentityFromScheduleIdentity(ScheduledJobs.ScheduleIdentity scheduleIdentity)
+		public void PopulateJobScheduleIdentityFromScheduleIdentity(ScheduleIdentity scheduleIdentity)
 		{
 			// Throws on null before any field changes, so a failed call leaves the identity
 			// untouched.

@@ -793,7 +793,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
 
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        Integration.IntegrationSiteIdentityCollection GetAssociatedIntegrations(string sessionId, ProcessIdentity processIdentity);
+        DalsaTix.Core.Model.Integration.IntegrationSiteIdentityCollection GetAssociatedIntegrations(string sessionId, ProcessIdentity processIdentity);
 
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]

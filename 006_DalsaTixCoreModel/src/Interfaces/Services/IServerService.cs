@@ -58,6 +58,7 @@ using DalsaTix.Core.Model.Variables;
 using DalsaTix.Integration.Common.ErrorHandling;
 using DalsaTix.Core.Model.QuickApps;
 using DalsaTix.Core.Model.Tenants;
+using DocumentFieldCollection = DalsaTix.Core.Model.Integration.DocumentFieldCollection;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

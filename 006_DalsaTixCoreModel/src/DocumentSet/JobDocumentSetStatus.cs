@@ -1,8 +1,7 @@
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.DocumentSet;
 using DalsaTix.Core.Model.Jobs;
 
-namespace DalsaTix.Core.Model.Interfaces.Services
+namespace DalsaTix.Core.Model.DocumentSet
 {
     [DataContract]
     public class JobDocumentSetStatus
