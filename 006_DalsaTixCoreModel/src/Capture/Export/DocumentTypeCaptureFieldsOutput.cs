@@ -20,7 +20,7 @@ namespace DalsaTix.Core.Model.Capture.Export
 		public CaptureFieldCollection CaptureFields { get; set; }
 
 		[DataMember]
-		public Documents.DocumentType DocumentType { get; set; }
+		public Capture.DocumentType DocumentType { get; set; }
 	}
 	#endregion DocumentTypeCaptureFieldsOutput
 }
