@@ -11,7 +11,7 @@ namespace Galtarix.SAL.Client
         public bool Stateless { get; set; }
     }
 
-    public class SALicClientConnection
+    public class SALicClientConnection : IDisposable
     {
         private SALicClientOptions options;
 
@@ -33,6 +33,23 @@ namespace Galtarix.SAL.Client
         public void ClientDispose()
         {
             this.options = null;
+        }
+
+        public void Dispose()
+        {
+            this.ClientDispose();
+        }
+
+        public bool IsFeatureLicenseAvailable(int licenseType, ref int remaining, ref Exception exception)
+        {
+            remaining = 0;
+            exception = NoServer();
+            return false;
+        }
+
+        public SALicClientLicenseInfo GetLicenseInfoFromID(int licenseId)
+        {
+            return null;
         }
 
         private Exception NoServer()
