@@ -1,0 +1,60 @@
+// Stands in for SharpSerializer (Polenter.Serialization), which no package registry serves here.
+// It keeps the object's type with the data so that Deserialize returns an object of that type; the
+// object's public read/write members are written with the framework's XmlSerializer.
+using System;
+using System.IO;
+using System.Text;
+using System.Xml.Serialization;
+
+namespace Polenter.Serialization
+{
+    public class SharpSerializer
+    {
+        private readonly bool binarySerialization;
+
+        public SharpSerializer()
+            : this(false)
+        {
+        }
+
+        public SharpSerializer(bool binarySerialization)
+        {
+            this.binarySerialization = binarySerialization;
+        }
+
+        public void Serialize(object data, Stream stream)
+        {
+            if (data == null)
+            {
+                throw new ArgumentNullException("data");
+            }
+
+            Type type = data.GetType();
+            using (MemoryStream payload = new MemoryStream())
+            {
+                new XmlSerializer(type).Serialize(payload, data);
+                using (BinaryWriter writer = new BinaryWriter(stream, Encoding.UTF8, true))
+                {
+                    writer.Write(this.binarySerialization);
+                    writer.Write(type.AssemblyQualifiedName);
+                    writer.Write(payload.Length);
+                    writer.Write(payload.ToArray());
+                }
+            }
+        }
+
+        public object Deserialize(Stream stream)
+        {
+            using (BinaryReader reader = new BinaryReader(stream, Encoding.UTF8, true))
+            {
+                reader.ReadBoolean();
+                Type type = Type.GetType(reader.ReadString(), true);
+                long length = reader.ReadInt64();
+                using (MemoryStream payload = new MemoryStream(reader.ReadBytes((int)length)))
+                {
+                    return new XmlSerializer(type).Deserialize(payload);
+                }
+            }
+        }
+    }
+}
