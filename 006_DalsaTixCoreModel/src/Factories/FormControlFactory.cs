@@ -14,7 +14,6 @@ using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using System.Linq;
 using System.Globalization;
 using DalsaTix.Core.Model.Forms.Events;
-using System.Windows.Media;
 
 namespace DalsaTix.Core.Model.Factories
 {
@@ -907,9 +906,8 @@ namespace DalsaTix.Core.Model.Factories
             // kept.
             control.Height = 2;
             control.DisplayIndex = 1;
-            // The WPF Colors.Black.ToString call yields "#FF000000", the same ARGB string used
-            // elsewhere in this file.
-            control.Color = Colors.Black.ToString();
+            // Black as an ARGB string, "#FF000000", the form used elsewhere in this file.
+            control.Color = string.Format(CultureInfo.InvariantCulture, "#{0:X8}", System.Drawing.Color.Black.ToArgb());
             return control;
         }
 

@@ -2,7 +2,7 @@ namespace DalsaTix.Core.Model.Capture.Annotations
 {
     using System.Runtime.Serialization;
     using System.Windows;
-    using System.Windows.Media;
+    using System.Collections.Generic;
 
     /// <summary>
     /// This represents a freehand annotation data.
@@ -30,7 +30,7 @@ namespace DalsaTix.Core.Model.Capture.Annotations
         /// Gets or sets the points.
         /// </summary>
         [DataMember]
-        public PointCollection Points { get; set; }
+        public List<Point> Points { get; set; }
 
         /// <summary>
         /// Initializes various properties of this class.
@@ -40,7 +40,7 @@ namespace DalsaTix.Core.Model.Capture.Annotations
             // The defaults are assigned before members are read. Outline and Points stay non-null
             // when the payload omits them, and are replaced when it includes them.
             this.Outline = new AnnotationPen();
-            this.Points = new PointCollection();
+            this.Points = new List<Point>();
         }
 
         /// <summary>
