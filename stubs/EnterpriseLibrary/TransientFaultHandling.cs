@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
@@ -335,6 +336,43 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
         public void Dispose()
         {
             Current.Dispose();
+        }
+    }
+
+    /// <summary>How SQL Azure throttles a client.</summary>
+    public enum ThrottlingMode
+    {
+        NoThrottling = 0,
+        RejectUpdateInsert = 1,
+        RejectAllWrites = 2,
+        RejectAll = 3,
+        Unknown = -1
+    }
+
+    /// <summary>The throttling state that SQL Azure reports in error 40501 as "Code: N".</summary>
+    public class ThrottlingCondition
+    {
+        public ThrottlingMode ThrottlingMode { get; private set; }
+
+        /// <summary>Gets the raw reason code of the error.</summary>
+        public int ReasonCode { get; private set; }
+
+        /// <summary>Reads the condition from the message of a throttling error.</summary>
+        public static ThrottlingCondition FromError(SqlError error)
+        {
+            var match = error != null ? Regex.Match(error.Message, @"Code:\s*(\d+)") : Match.Empty;
+            if (!match.Success)
+            {
+                return new ThrottlingCondition { ThrottlingMode = ThrottlingMode.Unknown };
+            }
+
+            int code = int.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+            return new ThrottlingCondition { ReasonCode = code, ThrottlingMode = (ThrottlingMode)(code & 3) };
+        }
+
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "Mode: {0}, Code: {1}", ThrottlingMode, ReasonCode);
         }
     }
 }

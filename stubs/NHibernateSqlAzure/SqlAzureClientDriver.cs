@@ -13,8 +13,7 @@ namespace NHibernate.SqlAzure
     {
         public override DbConnection CreateConnection()
         {
-            var connection = CreateReliableConnection();
-            return connection.Current;
+            return new ReliableSqlDbConnection(CreateReliableConnection());
         }
 
         /// <summary>Creates the connection with its retry policies.</summary>

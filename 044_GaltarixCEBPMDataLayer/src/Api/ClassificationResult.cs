@@ -25,5 +25,14 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// <summary>Gets or sets the page the result belongs to, when it is a page result.</summary>
         [XmlIgnore]
         internal PageEntity PageEntity { get; set; }
+
+        /// <summary>Gets or sets the document the result belongs to, when it is a document result.</summary>
+        [XmlIgnore]
+        internal DocumentEntity DocumentEntity { get; set; }
+
+        internal ClassificationResult Clone()
+        {
+            return new ClassificationResult { ResultType = ResultType, DocumentTypeId = DocumentTypeId, Confidence = Confidence, PageEntity = PageEntity, DocumentEntity = DocumentEntity };
+        }
     }
 }

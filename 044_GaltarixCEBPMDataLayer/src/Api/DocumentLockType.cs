@@ -9,6 +9,9 @@ namespace Galtarix.CEBPM.DataLayer.Api
         None = 0,
 
         /// <summary>The document is locked for writing.</summary>
-        Exclusive = 1
+        Exclusive = 1,
+
+        /// <summary>The document is locked while it is transformed (classified, extracted).</summary>
+        TransformationLock = 2
     }
 }

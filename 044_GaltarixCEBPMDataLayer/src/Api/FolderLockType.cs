@@ -9,6 +9,12 @@ namespace Galtarix.CEBPM.DataLayer.Api
         None = 0,
 
         /// <summary>The whole hierarchy is locked for writing.</summary>
-        Exclusive = 1
+        Exclusive = 1,
+
+        /// <summary>Only the structure is locked: documents that already exist stay read-only.</summary>
+        Structure = 2,
+
+        /// <summary>No lock is checked at all.</summary>
+        NoLock = 3
     }
 }

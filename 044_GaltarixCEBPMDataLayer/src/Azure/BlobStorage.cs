@@ -64,7 +64,7 @@ namespace Galtarix.CEBPM.DataLayer.Azure
                         _blobContainer.CreateIfNotExists(_blobRequestOptions);
                         _blobContainer.SetPermissions(
                             new BlobContainerPermissions { PublicAccess = BlobContainerPublicAccessType.Blob },
-                            requestOptions: _blobRequestOptions);
+                            options: _blobRequestOptions);
                     }
                     catch (StorageException exc)
                     {
@@ -113,7 +113,7 @@ namespace Galtarix.CEBPM.DataLayer.Azure
 
                 try
                 {
-                    ckBlob.UploadFromStream(stream, requestOptions: _blobRequestOptions);
+                    ckBlob.UploadFromStream(stream, options: _blobRequestOptions);
                 }
                 catch (StorageException exc)
                 {
@@ -135,7 +135,7 @@ namespace Galtarix.CEBPM.DataLayer.Azure
 
                 try
                 {
-                    ckBlob.DownloadToStream(stream, requestOptions: _blobRequestOptions);
+                    ckBlob.DownloadToStream(stream, options: _blobRequestOptions);
                 }
                 catch (StorageException exc)
                 {
@@ -156,7 +156,7 @@ namespace Galtarix.CEBPM.DataLayer.Azure
 
                 try
                 {
-                    ckBlob.DeleteIfExists(requestOptions: _blobRequestOptions);
+                    ckBlob.DeleteIfExists(options: _blobRequestOptions);
                 }
                 catch (StorageException exc)
                 {
@@ -185,7 +185,7 @@ namespace Galtarix.CEBPM.DataLayer.Azure
                 {
                     using (var stream = new MemoryStream(buffer, offset, count))
                     {
-                        ckBlob.PutBlock(blobBlockId, stream, null, requestOptions: _blobRequestOptions);
+                        ckBlob.PutBlock(blobBlockId, stream, null, options: _blobRequestOptions);
                     }
                 }
                 catch (StorageException exc)
@@ -203,7 +203,7 @@ namespace Galtarix.CEBPM.DataLayer.Azure
 
                 try
                 {
-                    ckBlob.PutBlockList(blockList, requestOptions: _blobRequestOptions);
+                    ckBlob.PutBlockList(blockList, options: _blobRequestOptions);
                 }
                 catch (StorageException exc)
                 {

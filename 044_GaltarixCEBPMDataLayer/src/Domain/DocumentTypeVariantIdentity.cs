@@ -15,6 +15,11 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         [ObjectTypeMember]
         public double Version { get; set; }
 
+        internal DocumentTypeVariantIdentity Clone()
+        {
+            return new DocumentTypeVariantIdentity { Id = Id, Version = Version };
+        }
+
         internal bool Equals(DocumentTypeVariantIdentity identity)
         {
             return identity != null && Id == identity.Id && Version.Equals(identity.Version);

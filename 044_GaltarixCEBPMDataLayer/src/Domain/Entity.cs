@@ -33,6 +33,14 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         }
 
         /// <summary>
+        /// Drops the milliseconds of a time, which the database does not keep.
+        /// </summary>
+        protected static DateTime TruncateMilliseconds(DateTime value)
+        {
+            return new DateTime(value.Ticks - value.Ticks % TimeSpan.TicksPerSecond, value.Kind);
+        }
+
+        /// <summary>
         /// Copies the state kept in memory only (not persisted) from another instance of the entity.
         /// </summary>
         /// <param name="source">The instance to copy from.</param>

@@ -423,7 +423,7 @@ namespace Galtarix.CEBPM.DataLayer.Domain
                     .GetAllDescendants()
                     .Where(d => !d.IsProxy()))
                 {
-                    descendant.Ancestors.RemoveAll(child.Ancestors);
+                    descendant.Ancestors.ExceptWith(child.Ancestors);
                     descendant.RootFolder = childFolder;
                 }
             }

@@ -516,7 +516,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                         foreach (var extension in entity.Extensions.Where(extension => extension.BinaryData != null && NHibernateSessionScope.IsInitialized(extension.BinaryData)))
                         {
                             extension.BinaryData.Context = context;
-                            context.CacheBinaryOwner(extension.BinaryData, entity);
+                            context.CacheBinaryOwner(extension.BinaryData, entity as IChildEntity<Entity<Guid?>, FolderEntity>);
                         }
                     }
                 }

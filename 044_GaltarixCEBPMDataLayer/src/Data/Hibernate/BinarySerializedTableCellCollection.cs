@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using NHibernate.Engine;
 using System.IO;
 using System.Linq;
 using Galtarix.CEBPM.DataLayer.Caching;
@@ -76,19 +78,19 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate
          return x.GetHashCode();
       }
 
-      public object NullSafeGet(IDataReader rs, string[] names, object owner)
+      public object NullSafeGet(DbDataReader rs, string[] names, ISessionImplementor session, object owner)
       {
-         var bytes = (byte[])NHibernateUtil.BinaryBlob.NullSafeGet(rs, names[0]);
+         var bytes = (byte[])NHibernateUtil.BinaryBlob.NullSafeGet(rs, names[0], session);
          // The collection keeps the raw bytes and deserializes later, so loading a row does not
          // decode its cells.
          return new TableCellsCollection(owner as Domain.TableRowEntity, bytes);
       }
 
-      public void NullSafeSet(IDbCommand cmd, object value, int index)
+      public void NullSafeSet(DbCommand cmd, object value, int index, ISessionImplementor session)
       {
          if (value == null)
          {
-            NHibernateUtil.BinaryBlob.NullSafeSet(cmd, null, index);
+            NHibernateUtil.BinaryBlob.NullSafeSet(cmd, null, index, session);
          }
          else
          {
@@ -105,7 +107,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate
             }
 
             // A value that is not a TableCellsCollection is written as a null blob.
-            NHibernateUtil.BinaryBlob.NullSafeSet(cmd, bytes, index);
+            NHibernateUtil.BinaryBlob.NullSafeSet(cmd, bytes, index, session);
          }
       }
 

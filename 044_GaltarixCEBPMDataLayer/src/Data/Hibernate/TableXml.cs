@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.Data.Common;
+using NHibernate.Engine;
 using Galtarix.CEBPM.DataLayer.Caching;
 using Galtarix.CEBPM.DataLayer.Domain;
 using Galtarix.CEBPM.DataLayer.Implementation.Data;
@@ -54,17 +56,17 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate
 			return x.GetHashCode();
 		}
 
-		public object NullSafeGet(IDataReader rs, string[] names, object owner)
+		public object NullSafeGet(DbDataReader rs, string[] names, ISessionImplementor session, object owner)
 		{
-			var data = (string)NHibernateUtil.String.NullSafeGet(rs, names[0]);
+			var data = (string)NHibernateUtil.String.NullSafeGet(rs, names[0], session);
 			return data != null ? new Table(data, owner as FieldEntity) : null;
 		}
 
-		public void NullSafeSet(IDbCommand cmd, object value, int index)
+		public void NullSafeSet(DbCommand cmd, object value, int index, ISessionImplementor session)
 		{
 			if (value == null)
 			{
-				NHibernateUtil.String.NullSafeSet(cmd, null, index);
+				NHibernateUtil.String.NullSafeSet(cmd, null, index, session);
 				return;
 			}
 
@@ -87,7 +89,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate
 				}
 			}
 
-			NHibernateUtil.String.NullSafeSet(cmd, serializedData, index);
+			NHibernateUtil.String.NullSafeSet(cmd, serializedData, index, session);
 		}
 
 		public object DeepCopy(object value)

@@ -84,7 +84,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
 		{
 			// Writes are treated as read-only while the owning table's Sync is read-only, and
 			// every applied write runs OnChanged. With no table the cell stays writable.
-			_sync = NoLockScope.Create(() => _table != null && _table.Sync.IsReadOnly, OnChanged);
+			_sync = NoLockScope.Create(() => _table != null && _table.Sync.IsReadOnly, OnChanged, null);
 		}
 
 		public TableCell(string defaultValue, int cellIndex, Table table, TableRowEntity row)

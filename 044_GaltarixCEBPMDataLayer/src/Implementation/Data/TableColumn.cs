@@ -121,6 +121,14 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
         }
 
         /// <summary>
+        /// Gets the position of the column in its table.
+        /// </summary>
+        internal int TableColumnIndex
+        {
+            get { return Table != null ? Table.ColumnsList.IndexOf(this) : -1; }
+        }
+
+        /// <summary>
         /// Gets or sets the table the column belongs to.
         /// </summary>
         internal Table Table { get; set; }
@@ -151,7 +159,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
                 return;
             }
 
-            int index = Table.ColumnsList.IndexOf(this);
+            int index = TableColumnIndex;
             var cells = Table.RowsList
                 .Where(row => row.CellsList.Count > index)
                 .Select(row => row.CellsList[index])

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using NHibernate.Engine;
 using System.Linq;
 using Galtarix.CEBPM.DataLayer.Domain;
 using Galtarix.CEBPM.DataLayer.Implementation.Data;
@@ -28,9 +30,9 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.Collection
         /// A database null becomes a null list; text is wrapped so it is only deserialized when
         /// first used.
         /// </summary>
-        public override object NullSafeGet(IDataReader rs, string[] names, object owner)
+        public override object NullSafeGet(DbDataReader rs, string[] names, ISessionImplementor session, object owner)
         {
-            var val = (string)NHibernate.NHibernateUtil.String.NullSafeGet(rs, names[0]);
+            var val = (string)NHibernate.NHibernateUtil.String.NullSafeGet(rs, names[0], session);
             return val == null
                 ? null
                 : new ListProxy<Alternative>(val, owner, Deserialize);

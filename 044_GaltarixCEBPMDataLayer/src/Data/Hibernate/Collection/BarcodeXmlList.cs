@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using NHibernate.Engine;
 using System.Linq;
 using Galtarix.CEBPM.DataLayer.Domain;
 using Galtarix.CEBPM.DataLayer.Implementation.Data;
@@ -25,11 +27,11 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.Collection
 
     #region IUserType Implementation
 
-    public override object NullSafeGet(IDataReader rs, string[] names, object owner)
+    public override object NullSafeGet(DbDataReader rs, string[] names, ISessionImplementor session, object owner)
     {
       // The list is stored as XML text in a single column; a null column maps to a null list, not
       // an empty one.
-      string data = (string)NHibernateUtil.String.NullSafeGet(rs, names[0]);
+      string data = (string)NHibernateUtil.String.NullSafeGet(rs, names[0], session);
       if (data == null)
         return null;
       // Parsing is deferred through the proxy until the list is used.

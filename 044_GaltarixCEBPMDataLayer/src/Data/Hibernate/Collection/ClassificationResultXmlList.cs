@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using NHibernate.Engine;
 using System.Linq;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Domain;
@@ -35,9 +37,9 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.Collection
 			return list;
 		}
 
-		public override object NullSafeGet(IDataReader rs, string[] names, object owner)
+		public override object NullSafeGet(DbDataReader rs, string[] names, ISessionImplementor session, object owner)
 		{
-			var data = (string)NHibernateUtil.String.NullSafeGet(rs, names[0]);
+			var data = (string)NHibernateUtil.String.NullSafeGet(rs, names[0], session);
 			// A ListProxy delays deserializing until the list is used; a NULL column gives null
 			// and not an empty list.
 			return data != null ? new ListProxy<ClassificationResult>(data, owner, Deserialize) : null;

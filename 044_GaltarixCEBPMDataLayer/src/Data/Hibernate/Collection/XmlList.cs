@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using NHibernate.Engine;
 using Galtarix.CEBPM.DataLayer.Domain;
 using Galtarix.CEBPM.DataLayer.Implementation;
 using NHibernate.SqlTypes;
@@ -14,7 +16,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.Collection
     /// </summary>
     internal abstract class XmlList<T> : IUserType
     {
-        public abstract object NullSafeGet(IDataReader rs, string[] names, object owner);
+        public abstract object NullSafeGet(DbDataReader rs, string[] names, ISessionImplementor session, object owner);
 
         public SqlType[] SqlTypes
         {
@@ -54,7 +56,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.Collection
             return x.GetHashCode();
         }
 
-        public virtual void NullSafeSet(IDbCommand cmd, object value, int index)
+        public virtual void NullSafeSet(DbCommand cmd, object value, int index, ISessionImplementor session)
         {
             var lp = value as ListProxy<T>;
             var list = value as IList<T>;
@@ -67,7 +69,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.Collection
                 : value != null
                     ? Domain.ListSerializer.Serialize(list)
                     : null;
-            NHibernate.NHibernateUtil.String.NullSafeSet(cmd, objects, index);
+            NHibernate.NHibernateUtil.String.NullSafeSet(cmd, objects, index, session);
         }
 
         /// <summary>

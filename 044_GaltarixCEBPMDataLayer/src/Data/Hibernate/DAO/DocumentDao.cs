@@ -258,7 +258,7 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.DAO
                         // This reads the Ancestors collection, which may trigger lazy loading
                         // inside the action.
                         return entity.Ancestors.All(
-                            folder => !folder.Locked || folder.LockType != DocumentLockType.TransformationLock);
+                            folder => !folder.Locked || folder.LockType != (byte)DocumentLockType.TransformationLock);
                     });
         }
 

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.DataLayer.Implementation;
+using Galtarix.CEBPM.DataLayer.Properties;
+
+namespace Galtarix.CEBPM.DataLayer.Caching
+{
+    /// <summary>
+    /// Exports folder hierarchies from a repository and imports them into another one.
+    /// </summary>
+    public static class RepositoryExportExtensions
+    {
+        /// <summary>
+        /// Serializes a folder hierarchy with the ids of the binaries it refers to.
+        /// </summary>
+        public static FolderInformation Export(this IRepository repository, IRootFolder rootFolder)
+        {
+            var folder = rootFolder as Folder;
+            if (folder == null)
+            {
+                throw new ArgumentException(Resources.SerializationOfMockObjectsIsNotSupported, "rootFolder");
+            }
+
+            using (var stream = new MemoryStream())
+            {
+                ExportSerializer<IFolder>.CreateFolderSerializer().Serialize(repository, folder, stream);
+                var binaries = new List<IBinaryData>();
+                folder.AggregateBinaries(binaries);
+                var mappings = binaries.Where(b => b != null).Select(b => b.Id).Distinct().ToDictionary(id => id, id => id);
+                return new FolderInformation(mappings, stream.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// Creates a new folder hierarchy from an export, locked with the given lock id; its binaries
+        /// are taken from the mapping of the export.
+        /// </summary>
+        public static IRootFolder Import(this IRepository repository, FolderInformation folderInformation, string lockId)
+        {
+            if (folderInformation == null)
+            {
+                throw new ArgumentNullException("folderInformation");
+            }
+
+            var target = repository as Repository;
+            if (target == null)
+            {
+                throw new ArgumentException(Resources.SerializationOfMockObjectsIsNotSupported, "repository");
+            }
+
+            using (var stream = new MemoryStream(folderInformation.Data))
+            {
+                var folder = ExportSerializer<IFolder>.CreateFolderSerializer(folderInformation).Deserialize(repository, null, stream);
+                return target.AttachImported(folder, lockId);
+            }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.DataLayer.Implementation;
+
+namespace Galtarix.CEBPM.DataLayer.Extensions
+{
+    /// <summary>
+    /// Queries on a repository instance.
+    /// </summary>
+    public static class RepositoryExtensions
+    {
+        /// <summary>
+        /// Determines whether the repository keeps its data in memory instead of a database.
+        /// </summary>
+        public static bool IsInMemory(this IRepository repository)
+        {
+            var implementation = repository as Repository;
+            return implementation != null && implementation.InMemory;
+        }
+    }
+}
