@@ -166,7 +166,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
         {
         }
 
-        public abstract IReadOnlyList<string> ExtensionNames { get; }
+        public abstract Api.IReadOnlyCollection<string> ExtensionNames { get; }
 
         public void DeleteExtension(string name)
         {
@@ -183,7 +183,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
 
         public abstract string GetTextExtension(string name);
 
-        public byte[] GetBinaryExtension(string name)
+        public Stream GetBinaryExtension(string name)
         {
             return null;
         }

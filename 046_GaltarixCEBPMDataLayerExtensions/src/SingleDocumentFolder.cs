@@ -46,13 +46,13 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
             }
         }
 
-        public override IReadOnlyList<string> ExtensionNames
+        public override Api.IReadOnlyCollection<string> ExtensionNames
         {
             get
             {
                 // A new list is built on every call, so callers cannot change the stored variables
                 // through it.
-                var result = new List<string>(_inputVariables.Count);
+                var result = new Convert.ReadOnlyCollection<string>();
 
                 foreach (var item in _inputVariables)
                 {

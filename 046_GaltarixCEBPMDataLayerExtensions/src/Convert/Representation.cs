@@ -7,7 +7,6 @@ using System.Xml.Linq;
 
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Extensions.Properties;
-using Galtarix.CEBPM.DataLayer.Implementation.Model.OcrData;
 
 namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
 {
@@ -402,7 +401,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                     }
                     else if (subNodeReader.Name == TextLineString)
                     {
-                        TextLine temp = new TextLine(new Implementation.Model.OcrData.TextLine());
+                        TextLine temp = new TextLine(new Implementation.Data.TextLine());
                         temp.ParseXml(subNodeReader);
                         // fill indices
                         if (!xmlTextLines.ContainsKey(temp.PageIndex))
@@ -464,7 +463,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                         #region WordElement
                         // Ids follow element order, starting at zero. This is the order in which
                         // textlines refer to words.
-                        var ocrWord = new Implementation.Model.OcrData.Word() { Id = indexWord++ };
+                        var ocrWord = new Implementation.Data.Word() { Id = indexWord++ };
                         new Word(ocrWord).ParseXml(subNodeReader);
                         words.Add(ocrWord);
                         #endregion
@@ -476,7 +475,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                     }
                     else if (subNodeReader.Name == BarcodeString)
                     {
-                        var barcodeOcr = new Implementation.Model.OcrData.Barcode();
+                        var barcodeOcr = new Implementation.Data.Barcode();
                         var barcodeXml = new Barcode(barcodeOcr);
                         barcodeXml.ParseXml(subNodeReader);
                         // A parsed barcode is added only if no barcode already on its page

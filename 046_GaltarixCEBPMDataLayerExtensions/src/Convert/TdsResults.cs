@@ -1,5 +1,7 @@
 namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
 {
+  using Galtarix.CEBPM.DataLayer.Extensions.Convert.IO;
+
   /// <summary>
   /// Represents the '/DocExchange/Document/fields/fld/Featuers/TDSResults'
   /// node from the CEBPM's XML schema.

@@ -8,8 +8,6 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
   using System.Xml;
   using Api;
   using Implementation;
-  using Imaging.Api;
-  using Imaging.Implementation;
   using API = Api;
   using Properties;
   using AppResources = Galtarix.CEBPM.DataLayer.Properties.Resources;
@@ -472,7 +470,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
             // do not cause a reload. For example, 2.0 against 2.000001 counts as the same version.
             if (document.DocumentType.Id != id || Math.Abs(document.DocumentType.Version - version) > 1e-5)
             {
-              document.SetDocumentTypeFromXml(parser.GetXmlWithResolvedDefaultValues(xDoc._callback), xDoc._callback.GetDocumentGroupInfo(id, version));
+              document.SetDocumentTypeFromXml(parser.GetXmlWithResolvedDefaultValues(xDoc._callback));
               // After the reload, the loaded type must have the name that the XML asked for. An
               // empty name in the XML skips this check.
               if (!string.IsNullOrEmpty(str) && document.DocumentType.Name != str)

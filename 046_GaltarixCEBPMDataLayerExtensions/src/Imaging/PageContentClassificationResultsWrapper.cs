@@ -4,6 +4,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Imaging
     using System.Collections.Generic;
 
     using Api;
+    using Convert;
 
     /// <summary>
     /// Wrapper that serializes <see cref="IPage.ContentClassificationResults"/> to the underlying
