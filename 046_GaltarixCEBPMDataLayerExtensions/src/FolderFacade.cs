@@ -5,6 +5,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
     using System.IO;
 
     using Api;
+    using Convert;
 
     /// <summary>
     /// Minimal IFolder with no persistence. Getters return empty or default values, setters and

@@ -1346,7 +1346,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Logical
         /// </summary>
         /// <param name="cell">the table cell whose validity state should be set</param>
         /// <param name="setForcedValid">if true the valid forced flag will be set to true </param>
-        private static void SetValid(this ITableCell cell, bool setForcedValid)
+        private static void SetValid(this ITableCell cell, bool setForcedValid = false)
         {
             cell.Valid = true;
             cell.ExtractionConfident = true;

@@ -15,6 +15,9 @@ namespace Galtarix.CEBPM.DataLayer.Api
         Structure = 2,
 
         /// <summary>No lock is checked at all.</summary>
-        NoLock = 3
+        NoLock = 3,
+
+        /// <summary>The hierarchy is locked for changes that other shared holders may make too.</summary>
+        Shared = 4
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Galtarix.CEBPM.DataLayer.Api
 {
@@ -44,5 +45,15 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// Gets or sets the reason why value is forced valid even if it does not match constraints
         /// </summary>
         string ForcedValidDescription { get; set; }
+
+        /// <summary>
+        /// Gets the ids of the OCR words the value was read from.
+        /// </summary>
+        IEnumerable<int> GetOcrWordAssociations();
+
+        /// <summary>
+        /// Sets the ids of the OCR words the value was read from.
+        /// </summary>
+        void SetOcrWordAssociations(IEnumerable<int> wordIds);
     }
 }

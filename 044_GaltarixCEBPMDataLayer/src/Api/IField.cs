@@ -107,7 +107,7 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// <summary>
         /// Original field validity state
         /// </summary>
-        bool OriginalValid { get; set; }
+        bool? OriginalValid { get; set; }
         /// <summary>
         /// Original field verification state
         /// </summary>
@@ -120,5 +120,15 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// True if the field is already ensured not to be broken by duplicated stable IDs
         /// </summary>
         bool Preserve { get; set; }
+
+        /// <summary>
+        /// Creates an alternative value for the field; it is kept once passed to <see cref="SetAlternatives"/>.
+        /// </summary>
+        IAlternative CreateAlternative();
+
+        /// <summary>
+        /// Replaces the alternative values of the field.
+        /// </summary>
+        void SetAlternatives(IEnumerable<IAlternative> alternatives);
     }
 }

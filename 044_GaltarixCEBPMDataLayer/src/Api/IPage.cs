@@ -114,6 +114,15 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// </summary>
         void SetTextLines(IEnumerable<ITextLine> textLines);
 
+        /// <summary>Replaces the content classification results of the page.</summary>
+        void SetContentClassificationResults(IEnumerable<ClassificationResult> results);
+
+        /// <summary>Replaces the layout classification results of the page.</summary>
+        void SetLayoutClassificationResults(IEnumerable<ClassificationResult> results);
+
+        /// <summary>Replaces the TDS results of the page.</summary>
+        void SetTdsResults(IEnumerable<ClassificationResult> results);
+
         /// <summary>
         /// Makes changes permanent in the repository.
         /// </summary>

@@ -40,6 +40,16 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// Adds a new row at end of this table
         /// </summary>
         /// <returns></returns>
+        /// <summary>
+        /// Stops recalculating the page areas of the table while many cells change.
+        /// </summary>
+        void StopRecalculation();
+
+        /// <summary>
+        /// Recalculates the page areas of the table and keeps them up to date again.
+        /// </summary>
+        void StartRecalculation();
+
         ITableRow AddNewRow();
 
         /// <summary>

@@ -25,5 +25,10 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// Gets or sets whether the table cell has unsaved modifications or not.
         /// </summary>
         bool Dirty { get; set; }
+
+        /// <summary>
+        /// Gets or sets the validity the cell had when the system first changed it; null until then.
+        /// </summary>
+        bool? OriginalValid { get; set; }
     }
 }

@@ -9,6 +9,11 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// <summary>
         /// Gets or sets LineIndex. Default field value
         /// </summary>
+        /// <summary>
+        /// Gets or sets the number of the word on its page, which fields and cells refer to.
+        /// </summary>
+        int Id { get; set; }
+
         int LineIndex { get; set; }
         /// <summary>
         /// Gets or sets RightToLeft. Default field value

@@ -27,6 +27,12 @@ namespace Galtarix.CEBPM.DataLayer.Api
         ///<summary>
         /// Run online learning on limloc
         ///</summary>
-        Limloc = 8
+        Limloc = 8,
+        SupervisedLearningSeparation = 16,
+        LearningDataAtDocLevel = 32,
+        NoOptions = None,
+        SupervisedLearningClassification = GenericClassification,
+        SupervisedLearningExtraction = GenericExtraction,
+        GenerateSpecificDocument = Specific
     }
 }

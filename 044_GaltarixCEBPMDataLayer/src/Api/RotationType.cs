@@ -24,6 +24,9 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// <summary>
         /// Rotate right 90°
         /// </summary>
-        Right90 = 270
+        Right90 = 270,
+        RotateNoRotate = None,
+        Rotate90 = Left90,
+        Rotate270 = Right90
     }
 }

@@ -24,6 +24,9 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         private IList<Alternative> _alternatives = new List<Alternative>();
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private List<int> _ocrWordAssociations = new List<int>();
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Table _table;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -168,7 +171,7 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         public virtual int OriginalPageIndex { get; set; }
 
         [ObjectTypeMember]
-        public virtual bool OriginalValid { get; set; }
+        public virtual bool? OriginalValid { get; set; }
 
         [ObjectTypeMember]
         public virtual bool OriginalVerified { get; set; }
@@ -238,6 +241,14 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         {
             get { return _alternatives; }
             protected set { _alternatives = value; }
+        }
+
+        /// <summary>Gets or sets the ids of the OCR words the value was read from.</summary>
+        [ObjectTypeMember]
+        public virtual List<int> OcrWordAssociations
+        {
+            get { return _ocrWordAssociations; }
+            set { _ocrWordAssociations = value ?? new List<int>(); }
         }
 
         [ObjectTypeMember]

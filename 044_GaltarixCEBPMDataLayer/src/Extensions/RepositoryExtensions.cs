@@ -16,5 +16,14 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
             var implementation = repository as Repository;
             return implementation != null && implementation.InMemory;
         }
+
+        /// <summary>
+        /// Gets the repository the document was opened from.
+        /// </summary>
+        public static IRepository GetRepository(this IDocument document)
+        {
+            var contextObject = document as IContextObject;
+            return contextObject != null ? contextObject.Context.Repository : null;
+        }
     }
 }

@@ -354,6 +354,14 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             SynchronizationScope.Write(() => DocumentEntity.SetOriginalTypeBeforeRedirection(ReadDocumentType(LoadTypeXml(xmlDefinition))));
         }
 
+        /// <summary>
+        /// Records the type the document had before it was classified again.
+        /// </summary>
+        internal void SetOriginalDocumentType(IDocumentType documentType)
+        {
+            SynchronizationScope.Write(() => DocumentEntity.SetOriginalDocumentType(documentType));
+        }
+
         public void SetDocumentTypeVariantIdentity(string id, double version)
         {
             SynchronizationScope.Write(() => DocumentEntity.DocumentTypeVariantIdentity = new DocumentTypeVariantIdentity { Id = id, Version = version });

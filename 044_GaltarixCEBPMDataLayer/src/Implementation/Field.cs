@@ -1,6 +1,7 @@
 namespace Galtarix.CEBPM.DataLayer.Implementation.Data
 {
     using System;
+    using System.Collections.Generic;
     using System.Globalization;
     using System.Linq;
 
@@ -176,7 +177,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
             set { _sync.Write(() => _entity.OriginalPageIndex = value); }
         }
 
-        public bool OriginalValid
+        public bool? OriginalValid
         {
             get { return _sync.Read(() => _entity.OriginalValid); }
             set { _sync.Write(() => _entity.OriginalValid = value); }
@@ -284,6 +285,36 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
             set { _sync.Write(() => _entity.Height = value); }
         }
 
+        public IEnumerable<int> GetOcrWordAssociations()
+        {
+            return _sync.Read(() => _entity.OcrWordAssociations.ToList());
+        }
+
+        public void SetOcrWordAssociations(IEnumerable<int> wordIds)
+        {
+            if (wordIds == null)
+            {
+                throw new ArgumentNullException("wordIds");
+            }
+
+            _sync.Write(() => _entity.OcrWordAssociations = wordIds.ToList());
+        }
+
+        public IAlternative CreateAlternative()
+        {
+            return new Alternative(_entity);
+        }
+
+        public void SetAlternatives(IEnumerable<IAlternative> alternatives)
+        {
+            if (alternatives == null)
+            {
+                throw new ArgumentNullException("alternatives");
+            }
+
+            _sync.Write(() => _entity.SetAlternatives(alternatives.Cast<Alternative>().ToList()));
+        }
+
         /// <summary>
         /// Copies the field with its value into a new entity that belongs to no object.
         /// </summary>
@@ -322,6 +353,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
                 clone.OriginalValid = _entity.OriginalValid;
                 clone.OriginalVerified = _entity.OriginalVerified;
                 clone.OriginalText = _entity.OriginalText;
+                clone.OcrWordAssociations = _entity.OcrWordAssociations.ToList();
                 if (_entity.Table != null)
                 {
                     clone.Table = _entity.Table.Clone();

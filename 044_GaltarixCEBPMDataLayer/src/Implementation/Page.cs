@@ -61,6 +61,14 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             get { return _entity; }
         }
 
+        /// <summary>
+        /// Gets the barcodes kept by the page entity.
+        /// </summary>
+        internal IList<Barcode> InternalBarcodes
+        {
+            get { return _entity.Barcodes; }
+        }
+
         public RepositoryContext Context
         {
             get
@@ -346,6 +354,21 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             _sync.Write(() => _entity.SetTextLines(textLines.Cast<TextLine>().Select(line => line.Page == null ? line : line.Clone()).ToList()));
         }
 
+        public void SetContentClassificationResults(IEnumerable<ClassificationResult> results)
+        {
+            SetResults(_entity.ContentClassificationResults, results);
+        }
+
+        public void SetLayoutClassificationResults(IEnumerable<ClassificationResult> results)
+        {
+            SetResults(_entity.LayoutClassificationResults, results);
+        }
+
+        public void SetTdsResults(IEnumerable<ClassificationResult> results)
+        {
+            SetResults(_entity.TdsResults, results);
+        }
+
         /// <summary>
         /// Stores the text lines of the page in the binary storage.
         /// </summary>
@@ -450,6 +473,25 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                 default:
                     return RotateFlipType.RotateNoneFlipNone;
             }
+        }
+
+        private void SetResults(IList<ClassificationResult> target, IEnumerable<ClassificationResult> results)
+        {
+            if (results == null)
+            {
+                throw new ArgumentNullException("results");
+            }
+
+            _sync.Write(() =>
+            {
+                var list = results.ToList();
+                target.Clear();
+                foreach (var result in list)
+                {
+                    result.PageEntity = _entity;
+                    target.Add(result);
+                }
+            });
         }
 
         private void EnsureTextLinesLoaded()

@@ -17,7 +17,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
     /// </summary>
     internal class DocumentTypeXmlParser
     {
-        private readonly XDocument _xdoc;
+        private readonly System.Xml.Linq.XDocument _xdoc;
 
         public DocumentTypeXmlParser(string xml)
         {
@@ -26,7 +26,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                 // Skips the declaration and leading whitespace or comments so the load begins at
                 // the root element.
                 xmlReader.MoveToContent();
-                _xdoc = XDocument.Load(xmlReader);
+                _xdoc = System.Xml.Linq.XDocument.Load(xmlReader);
             }
         }
 

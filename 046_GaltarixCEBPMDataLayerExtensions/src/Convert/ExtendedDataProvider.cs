@@ -44,7 +44,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
         return;
       }
 
-      using (var memoryStream = new MemoryStream(binaryExtension))
+      using (var memoryStream = binaryExtension)
       {
         if (memoryStream.Length > 0)
         {

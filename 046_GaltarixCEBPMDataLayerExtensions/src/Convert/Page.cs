@@ -5,6 +5,8 @@ using System.Drawing;
 using System.Globalization;
 using System.Xml;
 using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.DataLayer.Extensions.Convert.IO;
+using Galtarix.CEBPM.DataLayer.Extensions.Imaging;
 
 namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
 {

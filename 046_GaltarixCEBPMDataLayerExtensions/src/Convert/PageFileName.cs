@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
 using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.DataLayer.Extensions.Convert.IO;
 
 namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
 {

@@ -60,7 +60,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
       get
       {
         // Whatever list the page holds is returned as is; no defensive copy is made here.
-        return _page.LayoutClassificationResults;
+        return _page.LayoutClassificationResults.ToList();
       }
 
       set

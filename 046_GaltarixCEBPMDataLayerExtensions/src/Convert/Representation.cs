@@ -177,7 +177,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                     Box xmlBox = new Box(xdocPage, pageBoxIndex);
 
                     // try to obtain ocr data
-                    if (!(xmlBox.ExtendedDataProvider.GetValue(GetRestoreId(xmlBox.Id)) is Dictionary<string, string>))
+                    if (!(xmlBox.ExtendedDataProvider.GetValue(GetRestoreId(((IRestore)xmlBox).Id)) is Dictionary<string, string>))
                     {
                         break;
                     }
@@ -210,7 +210,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                     Paragraph xmlParagraph = new Paragraph(xdocPage, pageParagraphIndex);
 
                     // try to obtain ocr data
-                    if (!(xmlParagraph.ExtendedDataProvider.GetValue(GetRestoreId(xmlParagraph.Id)) is Dictionary<string, string>))
+                    if (!(xmlParagraph.ExtendedDataProvider.GetValue(GetRestoreId(((IRestore)xmlParagraph).Id)) is Dictionary<string, string>))
                     {
                         break;
                     }

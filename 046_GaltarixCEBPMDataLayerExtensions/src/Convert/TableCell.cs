@@ -91,7 +91,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
     /// </summary>
     private static object ConvertText(Mode mode, InvocationInfo info, Element element, object value, CancelArgs args)
     {
-      if (mode != Mode.FromElement)
+      if (mode != Mode.RepositoryToXml)
       {
         return value;
       }

@@ -10,6 +10,8 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
   using Implementation;
   using API = Api;
   using Properties;
+  using Galtarix.CEBPM.DataLayer.Extensions.Convert.IO;
+  using Galtarix.CEBPM.DataLayer.Extensions.Imaging;
   using AppResources = Galtarix.CEBPM.DataLayer.Properties.Resources;
 
   [FileScope(FileScope.XDocument)]
@@ -682,7 +684,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
             // data flag is set; that flag alone produces only the data files below.
             if ((options & ~OnlineLearningOptions.LearningDataAtDocLevel) != OnlineLearningOptions.NoOptions)
             {
-              using (StreamWriter writer = File.CreateText(olFile))
+              using (StreamWriter writer = System.IO.File.CreateText(olFile))
               {
                 writer.WriteLine("{0}={1}", OlUser, Environment.UserName);
                 writer.WriteLine("{0}={1}", OlStation, Environment.MachineName);
@@ -711,12 +713,13 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
 
                 string path = Path.GetFileNameWithoutExtension(xDoc._documentFilename) + ext;
 
-                byte[] buffer = xDoc.Document.GetBinaryExtension(extensionName);
+                Stream buffer = xDoc.Document.GetBinaryExtension(extensionName);
                 if (buffer != null)
                 {
-                  using (FileStream writer = File.Create(Path.Combine(xDoc._basePath, path)))
+                  using (buffer)
+                  using (FileStream writer = System.IO.File.Create(Path.Combine(xDoc._basePath, path)))
                   {
-                    writer.Write(buffer, 0, buffer.Length);
+                    buffer.CopyTo(writer);
                     writer.Close();
                   }
                 }
@@ -737,14 +740,14 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
           // Options are cleared first, so if no options file exists the document ends up with no
           // learning flags, apart from the data-level flag that the file scan below may add.
           xDoc._document.OnlineLearningOptions = OnlineLearningOptions.NoOptions;
-          if (File.Exists(olFile))
+          if (System.IO.File.Exists(olFile))
           {
             bool learningClassification = false,
                  learningExtraction = false,
                  learningSpecific = false,
                  learningSeparation = false;
             string comments = string.Empty;
-            using (StreamReader reader = File.OpenText(olFile))
+            using (StreamReader reader = System.IO.File.OpenText(olFile))
             {
               // Reading stops at the first empty line or at the end of the file. Unknown keys are
               // ignored, and a value counts as set only when it is exactly "1". A line without '='
@@ -809,7 +812,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
             string extensionName = LimLocExtensionName + i.ToString(CultureInfo.InvariantCulture);
 
             string file = files[i];
-            using (FileStream reader = File.OpenRead(file))
+            using (FileStream reader = System.IO.File.OpenRead(file))
             {
               xDoc.Document.SetBinaryExtension(extensionName, reader);
 
@@ -859,9 +862,9 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
 
     private static void DeleteFileIfExists(string path)
     {
-      if (File.Exists(path))
+      if (System.IO.File.Exists(path))
       {
-        File.Delete(path);
+        System.IO.File.Delete(path);
       }
     }
   }

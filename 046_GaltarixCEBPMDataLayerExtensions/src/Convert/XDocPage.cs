@@ -7,6 +7,8 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
 
     using Galtarix.CEBPM.DataLayer.Api;
     using Galtarix.CEBPM.DataLayer.Extensions;
+    using Galtarix.CEBPM.DataLayer.Extensions.Convert.IO;
+    using Galtarix.CEBPM.DataLayer.Extensions.Imaging;
 
     [FileScope(FileScope.XDocument)]
     internal class XDocPage : Element, IRestore

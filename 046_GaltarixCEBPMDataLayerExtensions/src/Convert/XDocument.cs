@@ -61,7 +61,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
             }
         }
 
-        public XDocument(IDocument document, IConverterCallback callback, IXmlHook xmlHook, ConvertOptions options)
+        public XDocument(IDocument document, IConverterCallback callback, IXmlHook xmlHook = null, ConvertOptions options = ConvertOptions.None)
         {
             if (document == null)
             {

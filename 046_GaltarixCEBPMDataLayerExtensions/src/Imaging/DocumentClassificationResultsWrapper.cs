@@ -2,6 +2,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Imaging
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
 
     using Api;
     using Convert;
@@ -55,7 +56,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Imaging
             {
                 // The setter replaces the whole list through SetClassificationResults and does not
                 // merge with existing results.
-                return _document.ClassificationResults;
+                return _document.ClassificationResults.ToList();
             }
             set
             {

@@ -2,6 +2,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Imaging
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
 
     using Api;
     using Convert;
@@ -54,7 +55,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Imaging
             {
                 // Delegates to the page on every access, so the value always reflects current page
                 // state.
-                return _page.ContentClassificationResults;
+                return _page.ContentClassificationResults.ToList();
             }
             set
             {

@@ -2,6 +2,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Imaging
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
 
     using Api;
     using Convert;
@@ -56,7 +57,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Imaging
             get
             {
                 // Reads and writes go straight to the page; the wrapper holds no copy.
-                return _page.TdsResults;
+                return _page.TdsResults.ToList();
             }
             set
             {

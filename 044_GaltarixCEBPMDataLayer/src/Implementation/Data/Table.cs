@@ -404,6 +404,17 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
             return InsertNewRow(insertIndex);
         }
 
+        public void StopRecalculation()
+        {
+            IsCalculationStopped = true;
+        }
+
+        public void StartRecalculation()
+        {
+            IsCalculationStopped = false;
+            Recalculate();
+        }
+
         public void SetPageRectangles(IEnumerable<IPageRectangle> rectangles)
         {
             if (rectangles == null)

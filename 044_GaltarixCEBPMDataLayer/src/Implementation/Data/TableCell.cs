@@ -75,6 +75,13 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private string _forcedValidDescription;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private bool? _originalValid;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		[ObjectTypeMember(Version = 2)]
+		private List<int> _ocrWordAssociations = new List<int>();
 		
 		#endregion
 
@@ -251,6 +258,28 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
 		{
 			get { return Sync.Read(() => _forcedValid); }
 			set { Sync.Write(() => _forcedValid = value, () => _forcedValid != value); }
+		}
+
+		public IEnumerable<int> GetOcrWordAssociations()
+		{
+			return Sync.Read(() => _ocrWordAssociations.ToList());
+		}
+
+		public void SetOcrWordAssociations(IEnumerable<int> wordIds)
+		{
+			if (wordIds == null)
+			{
+				throw new ArgumentNullException("wordIds");
+			}
+
+			Sync.Write(() => _ocrWordAssociations = wordIds.ToList());
+		}
+
+		[ObjectTypeMember(Version = 2)]
+		public bool? OriginalValid
+		{
+			get { return Sync.Read(() => _originalValid); }
+			set { Sync.Write(() => _originalValid = value, () => _originalValid != value); }
 		}
 
 		[ObjectTypeMember]

@@ -29,6 +29,11 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
         private int _lineIndex;
 
         /// <summary>
+        /// The word number on the page.
+        /// </summary>
+        private int _id;
+
+        /// <summary>
         /// The RightToLeft field.
         /// </summary>
         private bool _rightToLeft;
@@ -49,6 +54,15 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
         public Word()
         {
             CreateSynchronizationScope();
+        }
+
+        /// <summary>
+        /// Gets or sets the number of the word on its page.
+        /// </summary>
+        public int Id
+        {
+            get { return Sync.Read(() => _id); }
+            set { Sync.Write(() => _id = value); }
         }
 
         /// <summary>

@@ -10,10 +10,10 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert.FolderSynchronization
     /// </summary>
     internal static class Extensions
     {
-        internal static string GetId(XmlReader xmlReader) { return xmlReader.GetAttribute("guid"); }
+        internal static string GetId(this XmlReader xmlReader) { return xmlReader.GetAttribute("guid"); }
 
-        internal static Node CreateRoot(Api.IFolder folder) { return Node.CreateRoot(folder.Id, folder); }
-        internal static Node CreateRoot(XmlReader xmlReader) { return Node.CreateRoot(GetId(xmlReader)); }
+        internal static Node CreateRoot(this Api.IFolder folder) { return Node.CreateRoot(folder.Id, folder); }
+        internal static Node CreateRoot(this XmlReader xmlReader) { return Node.CreateRoot(GetId(xmlReader)); }
 
         internal static Node AddFolder(this Node node, Api.IFolder folder) { return node.AddFolder(folder.Id, folder); }
         internal static Node AddDocument(this Node node, Api.IDocument document) { return node.AddDocument(document.Id, document); }
