@@ -1,5 +1,4 @@
 using Galtarix.CEBPM.DataLayer.Api;
-using Galtarix.CEBPM.DataLayer.Api.Entities;
 using System;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices

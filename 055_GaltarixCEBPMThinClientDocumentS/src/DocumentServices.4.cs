@@ -7,7 +7,6 @@ using System.Diagnostics;
 using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Extensions.Logical;
-using Galtarix.CEBPM.DataLayer.RepositoryControl.OnlineLearning.Primitives;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Caching;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
@@ -15,9 +14,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Manager;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Utility;
 using Galtarix.CEBPM.DataLayer.Exceptions;
-using Galtarix.CEBPM.DataLayer.Api.Primitives;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices
 {

@@ -9,7 +9,6 @@ using Galtarix.CEBPM.DataLayer.Extensions.Logical;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Caching;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration.ConfigurationSection.DocServicesSection;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;

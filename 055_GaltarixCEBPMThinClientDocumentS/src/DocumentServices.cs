@@ -1,9 +1,7 @@
 namespace Galtarix.CEBPM.ThinClient.DocumentServices
 {
     using Galtarix.CEBPM.DataLayer.Api;
-    using Galtarix.CEBPM.DataLayer.Enums;
     using Galtarix.CEBPM.DataLayer.Extensions.Logical;
-    using Galtarix.CEBPM.DataLayer.ImagingProcessors;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Manager;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;

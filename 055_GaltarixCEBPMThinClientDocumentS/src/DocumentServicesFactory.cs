@@ -5,7 +5,6 @@ using System.Text;
 using Galtarix.CEBPM.DataLayer;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Configuration;
-using Galtarix.CEBPM.DataLayer.Reporting.Logging;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Caching;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;

@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using System.Text;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Extensions;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices
 {

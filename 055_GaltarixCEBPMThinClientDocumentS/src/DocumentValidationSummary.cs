@@ -3,10 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Galtarix.CEBPM.DataLayer.Api;
-using Galtarix.CEBPM.DataLayer.Api.Enums;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Manager;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Utils;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices
 {

@@ -7,7 +7,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
     using Galtarix.CEBPM.DataLayer;
 
-    using Logical.RepositoryManager.DocumentObject;
 
     [DataContract]
     public class FieldProperties

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using Galtarix.CEBPM;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices

@@ -1,5 +1,4 @@
 using System;
-using Galtarix.CEBPM;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices

@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Extensions.Logical;
-using Galtarix.CEBPM.ThinClient.BusinessObjects;
 
 using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
 

@@ -1,6 +1,4 @@
 using Galtarix.CEBPM.DataLayer.Api;
-using Galtarix.CEBPM.DataLayer.Api.Entities;
-using Galtarix.CEBPM.ThinClient.DocumentServices.ClientSession;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
 using System;

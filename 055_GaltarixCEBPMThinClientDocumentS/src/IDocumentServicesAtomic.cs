@@ -5,9 +5,7 @@ using System.Linq;
 using System.Drawing;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Caching;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Command.Base;
 using Galtarix.CEBPM.DataLayer.Api;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Command.Base.Files;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.CEBPM.ThinClient.DocumentServices.JsonCommand;
 

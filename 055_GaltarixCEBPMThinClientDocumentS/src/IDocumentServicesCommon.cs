@@ -3,7 +3,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using Galtarix.CEBPM.DataLayer.Api;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Command.Base.Files;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 using Element = Galtarix.Reporting.Integration.GenericReportWriter.Element;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Firstlook;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Extensions.Logical;
 

@@ -1,6 +1,5 @@
 using System;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Security;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
 {

@@ -1,4 +1,3 @@
-using Galtarix.CEBPM.ThinClient.DocumentServices.Command.Base.Error;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Licensing
 {

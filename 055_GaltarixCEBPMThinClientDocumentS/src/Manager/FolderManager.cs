@@ -7,16 +7,12 @@ using System.Web;
 using Galtarix.CEBPM.DataLayer.Extensions.Logical;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Utils.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Utils;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Pages;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Pages;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 {

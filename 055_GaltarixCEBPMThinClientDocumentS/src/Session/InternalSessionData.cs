@@ -1,6 +1,4 @@
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Session.Json;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Session.Protobuf;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
 using System;
 using System.Collections.Generic;

@@ -3,24 +3,12 @@ using ProtoBuf;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Galtarix.CEBPM.DataLayer.Api.Enums;
-using Galtarix.CEBPM.DataLayer.Api.Models;
-using Galtarix.CEBPM.DataLayer.Api.Filters;
 using System.Diagnostics.CodeAnalysis;
 using Galtarix.CEBPM.DataLayer.Extensions;
-using Galtarix.CEBPM.DataLayer.Imaging.Models;
-using Galtarix.CEBPM.DataLayer.Api.Construction;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
-using Galtarix.CEBPM.ThinClient.DocumentServices.DocFactory;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Exceptions;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Profiling;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Caching;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Data;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Data.Monitoring;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Serialization;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Spooling;
 using Utils = Galtarix.CEBPM.ThinClient.DocumentServices.Common.Utils;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Caching;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Exceptions;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session

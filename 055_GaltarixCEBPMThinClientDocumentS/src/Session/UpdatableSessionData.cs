@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Session.Protobuf;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Session.Json;
 using ProtoBuf;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session

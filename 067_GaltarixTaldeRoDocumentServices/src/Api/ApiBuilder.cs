@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Galtarix.CEBPM.DataLayer;
 using Galtarix.CEBPM.DataLayer.Api;
-using Galtarix.CEBPM.DataLayer.Model;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools;

@@ -11,8 +11,6 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Imaging;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;

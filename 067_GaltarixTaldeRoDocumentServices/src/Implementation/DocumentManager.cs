@@ -5,7 +5,6 @@ using Galtarix.CEBPM.DataLayer.Extensions.Logical;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
-using Galtarix.CEBPM.Thinclient.DocumentServicesRule;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;

@@ -3,13 +3,10 @@ using Galtarix.CEBPM.DataLayer.Extensions.Logical;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Events;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
-using Galtarix.CEBPM.Thinclient.DocumentServicesRule;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using System;
-using Galtarix.CEBPM.Drawing;
 
 namespace Galtarix.TaldeRo.DocumentServices.Implementation
 {

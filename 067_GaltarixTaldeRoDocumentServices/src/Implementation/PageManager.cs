@@ -5,7 +5,6 @@ using System.Linq;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Logical;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
-using Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResult;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools;

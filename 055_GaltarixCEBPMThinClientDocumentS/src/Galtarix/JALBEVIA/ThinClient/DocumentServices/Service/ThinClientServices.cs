@@ -4,10 +4,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using Galtarix.JALBEVIA.DataLayer.Api;
-using Galtarix.JALBEVIA.ThinClient.DocumentServices.Logging;
+using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 
-namespace Galtarix.JALBEVIA.ThinClient.DocumentServices.Service
+namespace Galtarix.CEBPM.ThinClient.DocumentServices.Service
 {
     /// <summary>
     /// Thin service facade over IDocumentServices: each call is passed through, and any failure is

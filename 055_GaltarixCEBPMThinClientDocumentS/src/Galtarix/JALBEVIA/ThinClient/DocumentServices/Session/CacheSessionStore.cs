@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Galtarix.JALBEVIA.ThinClient.DocumentServices.Caching;
-using Galtarix.JALBEVIA.ThinClient.DocumentServices.Logging;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Caching;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 
-namespace Galtarix.JALBEVIA.ThinClient.DocumentServices.Session
+namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
 {
     /// <summary>
     /// Saves session data into Cache.

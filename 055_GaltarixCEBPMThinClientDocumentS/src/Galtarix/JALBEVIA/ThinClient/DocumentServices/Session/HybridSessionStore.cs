@@ -3,9 +3,9 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Galtarix.JALBEVIA.ThinClient.DocumentServices.Logging;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 
-namespace Galtarix.JALBEVIA.ThinClient.DocumentServices.Session
+namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
 {
     /// <summary>
     /// Two-level session store: the first level is read before the shared second level, and

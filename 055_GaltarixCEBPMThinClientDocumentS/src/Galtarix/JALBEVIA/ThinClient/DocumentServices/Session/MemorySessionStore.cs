@@ -2,7 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 
-namespace Galtarix.JALBEVIA.ThinClient.DocumentServices.Session
+namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
 {
     /// <summary>
     /// store session information in memory.

@@ -1,4 +1,4 @@
-namespace Galtarix.JALBEVIA.ThinClient.DocumentServices.Session
+namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
 {
     ///<summary>
     /// NamespaceDoc for the Session namespace.
