@@ -8,7 +8,6 @@ using Galtarix.Reporting.Integration;
 using Galtarix.Reporting.Integration.API;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.Reporting.Integration.Logging;
-using Galtarix.Reporting.Integration.Rest.Types.Common;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Reporting
 {

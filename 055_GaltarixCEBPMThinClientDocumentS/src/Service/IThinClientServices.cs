@@ -4,7 +4,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Service
     using System.Collections.Generic;
     using System.IO;
 
-    using Galtarix.Reporting.Integration.API.Model;
 
     using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 
