@@ -7,7 +7,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Manager;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using System.Xml.Serialization;
 using System.IO;
-using Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data;
+using Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices

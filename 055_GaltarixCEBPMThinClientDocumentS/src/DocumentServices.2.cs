@@ -15,7 +15,6 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
 using Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling;
-using Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data;
 using IDocument = Galtarix.CEBPM.DataLayer.Api.IDocument;
 using IField = Galtarix.CEBPM.DataLayer.Api.IField;
 using IFolder = Galtarix.CEBPM.DataLayer.Api.IFolder;

@@ -375,4 +375,75 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
             return string.Format(System.Globalization.CultureInfo.InvariantCulture, "Mode: {0}, Code: {1}", ThrottlingMode, ReasonCode);
         }
     }
+
+    /// <summary>Holds named retry strategies and makes the default retry policies from them.</summary>
+    public class RetryManager
+    {
+        private static RetryManager _instance;
+        private readonly IDictionary<string, RetryStrategy> _strategies;
+        private readonly string _defaultStrategyName;
+
+        public RetryManager(IEnumerable<RetryStrategy> retryStrategies, string defaultRetryStrategyName)
+        {
+            _strategies = new Dictionary<string, RetryStrategy>();
+            foreach (var strategy in retryStrategies)
+            {
+                _strategies[strategy.Name ?? string.Empty] = strategy;
+            }
+
+            _defaultStrategyName = defaultRetryStrategyName;
+        }
+
+        /// <summary>Gets the process-wide manager; set it first with <see cref="SetDefault"/>.</summary>
+        public static RetryManager Instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    throw new InvalidOperationException("The default retry manager is not set.");
+                }
+
+                return _instance;
+            }
+        }
+
+        /// <summary>Sets the process-wide manager; once set it is replaced only when allowed.</summary>
+        public static void SetDefault(RetryManager retryManager, bool throwIfSet = true)
+        {
+            if (_instance != null && throwIfSet)
+            {
+                throw new InvalidOperationException("The default retry manager is already set.");
+            }
+
+            _instance = retryManager;
+        }
+
+        public RetryStrategy GetRetryStrategy(string name)
+        {
+            return _strategies[name ?? _defaultStrategyName];
+        }
+
+        /// <summary>Gets a policy for opening SQL connections, with the default strategy.</summary>
+        public RetryPolicy GetDefaultSqlConnectionRetryPolicy()
+        {
+            return new RetryPolicy<SqlDatabaseTransientErrorDetectionStrategy>(GetRetryStrategy(_defaultStrategyName));
+        }
+
+        /// <summary>Gets a policy for SQL commands, with the default strategy.</summary>
+        public RetryPolicy GetDefaultSqlCommandRetryPolicy()
+        {
+            return new RetryPolicy<SqlDatabaseTransientErrorDetectionStrategy>(GetRetryStrategy(_defaultStrategyName));
+        }
+    }
+
+    /// <summary>Makes retry managers with the usual strategies.</summary>
+    public static class RetryPolicyFactory
+    {
+        /// <summary>Creates a manager whose default is the progressive (incremental) strategy.</summary>
+        public static RetryManager CreateDefault()
+        {
+            return new RetryManager(new RetryStrategy[] { new Incremental("progressive", RetryStrategy.DefaultClientRetryCount, RetryStrategy.DefaultRetryInterval, RetryStrategy.DefaultRetryIncrement) }, "progressive");
+        }
+    }
 }

@@ -7,7 +7,6 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
 using Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling;
-using Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
 {
