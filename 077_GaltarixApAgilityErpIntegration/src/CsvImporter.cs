@@ -722,6 +722,8 @@ namespace Galtarix.ApAgility.ErpIntegration
                     // server locale is.
                     csv.Configuration.CultureInfo = CultureInfo.InvariantCulture;
                     csv.Configuration.RegisterClassMap(typeof(TMap));
+                    // The maps bind by column position, so the header's names are not checked.
+                    csv.Configuration.HeaderValidated = null;
 
                     long fileSize = new FileInfo(csvFilePath).Length;
 
