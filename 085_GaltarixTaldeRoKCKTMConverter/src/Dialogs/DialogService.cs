@@ -1,5 +1,4 @@
 using Galtarix.Shared.WPF.Services;
-using Galtarix.TaldeRo.KCKTMConverter.Core.Interfaces;
 using Galtarix.TaldeRo.KCKTMConverter.Helpers;
 using Microsoft.Win32;
 using System;
