@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Tests.TransformationLicensing
 {
+    [Collection("LicenseProvider")]
     public class LicenseProviderTests
     {
         [Fact]
