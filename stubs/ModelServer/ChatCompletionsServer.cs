@@ -68,7 +68,15 @@ namespace Stubs.ModelServer
                 }
                 else
                 {
-                    answer = Complete(JObject.Parse(body));
+                    try
+                    {
+                        answer = Complete(JObject.Parse(body));
+                    }
+                    catch (Exception ex)
+                    {
+                        context.Response.StatusCode = 400;
+                        answer = new JObject { ["error"] = new JObject { ["message"] = "Not a chat completion request: " + ex.Message } };
+                    }
                 }
 
                 var bytes = Encoding.UTF8.GetBytes(answer.ToString());
