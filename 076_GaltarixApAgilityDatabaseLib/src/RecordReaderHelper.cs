@@ -98,7 +98,7 @@ namespace Galtarix.ApAgility.DatabaseLib
         /// <param name="record">The data record.</param>
         /// <param name="index">The column index.</param>
         /// <returns>A <see cref="string"/> object.</returns>
-        public static string GetStringColumn(IDataRecord record, int index)
+        public static string GetStringColumn(this IDataRecord record, int index)
         {
             if (!record.IsDBNull(index))
             {
@@ -151,7 +151,7 @@ namespace Galtarix.ApAgility.DatabaseLib
         /// <param name="index">The column index.</param>
         /// <returns>A <see cref="int"/> object in case of no database null value; otherwise
         /// <c>null</c>.</returns>
-        public static int? GetInt32Column(IDataRecord record, int index)
+        public static int? GetInt32Column(this IDataRecord record, int index)
         {
             int? result = null;
             if (!record.IsDBNull(index))
