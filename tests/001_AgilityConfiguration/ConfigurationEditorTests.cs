@@ -1,0 +1,107 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.AgilityConfiguration
+{
+    /// <summary>
+    /// The configuration editor on a multi-tenant install made here: a registry under
+    /// MONO_REGISTRY_PATH naming the product and its install location, and the site's web.config.
+    /// </summary>
+    public class ConfigurationEditorTests
+    {
+        private const string ProductKey = @"LocalMachine/software/microsoft/windows/currentversion/uninstall/";
+        private const string MultiTenancyProduct = "{1B4D8462-C8BE-469F-98F6-A6629B6EC62C}";
+
+        private static string MakeInstall(string root)
+        {
+            // Mono's registry keeps keys as lower-case folders; the product code is listed under its
+            // own case, as Windows lists it, through a link.
+            string keys = Path.Combine(root, "registry", ProductKey);
+            string key = Path.Combine(keys, MultiTenancyProduct.ToLowerInvariant());
+            Directory.CreateDirectory(key);
+            File.WriteAllText(Path.Combine(key, "values.xml"),
+                "<values><value name=\"InstallType\" type=\"string\">WebServer</value>" +
+                "<value name=\"InstallLocation\" type=\"string\">" + root + "/site/</value>" +
+                "<value name=\"DisplayVersion\" type=\"string\">7.8.0</value></values>");
+            Process.Start("ln", "-s \"" + MultiTenancyProduct.ToLowerInvariant() + "\" \"" + Path.Combine(keys, MultiTenancyProduct) + "\"").WaitForExit();
+            Directory.CreateDirectory(Path.Combine(root, "site", "DalsaTix.Web"));
+            File.WriteAllText(Path.Combine(root, "site", "DalsaTix.Web", "web.config"), WebConfig);
+            return Path.Combine(root, "registry");
+        }
+
+        private const string WebConfig =
+            "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" +
+            "<add key=\"DeploymentType\" value=\"Enterprise\" />" +
+            "<add key=\"CoreServicesLocation\" value=\"http://localhost/TaldeRo/\" />" +
+            "<add key=\"OnlineHelpURL\" value=\"http://localhost/help\" />" +
+            "<add key=\"MinifyDeployedForms\" value=\"true\" />" +
+            "</appSettings></configuration>";
+
+        [Fact]
+        public void Window_opens_on_a_multi_tenant_install_and_reads_its_settings()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "cfg001-" + Guid.NewGuid().ToString("N"));
+            string registry = MakeInstall(root);
+            var info = new ProcessStartInfo("xvfb-run", "-a mono \"" + ProgramRunner.Exe("001_AgilityConfiguration", "Agility.Configuration") + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
+            info.EnvironmentVariables["HOME"] = root;
+            using (var process = Process.Start(info))
+            {
+                bool exited = process.WaitForExit(10000);
+                if (!exited)
+                {
+                    Process.Start("pkill", "-P " + process.Id).WaitForExit();
+                    process.Kill();
+                }
+
+                // The form read every role's file: those of the roles not installed here (the worker
+                // service) are logged on the desktop as unreadable, the site's web.config is not. A
+                // failed load would be logged too.
+                Assert.False(exited, process.StandardError.ReadToEnd());
+                string log = File.ReadAllText(Path.Combine(root, "Desktop", "GaltarixTaldeRoConfigurationEditorToolErrorLog.txt"));
+                Assert.Contains(@"CoreWorkerService\DalsaTix.Core.WorkerService.exe.config", log);
+                Assert.DoesNotContain("web.config", log);
+                Assert.DoesNotContain("failed to load", log);
+            }
+        }
+
+        [Fact]
+        public void Web_settings_are_read_from_and_written_to_the_web_config()
+        {
+            // Run in this process, paths keep the program's backslashes: on Linux they are part of
+            // the file name, so the site's config is the file "site\DalsaTix.Web\web.config".
+            string root = Path.Combine(Path.GetTempPath(), "cfg001-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root);
+            string webConfig = Path.Combine(root, @"site\DalsaTix.Web\web.config");
+            File.WriteAllText(webConfig, WebConfig);
+
+            Assembly program = Assembly.LoadFrom(ProgramRunner.Exe("001_AgilityConfiguration", "Agility.Configuration"));
+            dynamic settings = Activator.CreateInstance(program.GetType("Agility.Configuration.OnPremiseMultiTenancy.ConfigurationUtilitySettings"));
+            dynamic install = Activator.CreateInstance(program.GetType("Agility.Configuration.DataModel.InstallConfiguration"));
+            install.InstallLocationKTA = Path.Combine(root, "site");
+            dynamic repository = Activator.CreateInstance(program.GetType("Agility.Configuration.OnPremiseMultiTenancy.ConfigurationRepository"), (object)settings, (object)install);
+
+            repository.ReadWebSettings();
+            Assert.Equal("http://localhost/help", (string)settings.WebSettings.OnlineHelpURL);
+            Assert.True((bool)settings.WebSettings.MinifyDeployedForms);
+
+            settings.WebSettings.OnlineHelpURL = "http://help.example/";
+            settings.WebSettings.MinifyDeployedForms = false;
+            repository.WriteWebSettings();
+
+            string written = File.ReadAllText(webConfig);
+            Assert.Contains("key=\"OnlineHelpURL\" value=\"http://help.example/\"", written);
+            Assert.Contains("key=\"MinifyDeployedForms\" value=\"False\"", written);
+        }
+    }
+}
