@@ -1,8 +1,10 @@
-using Engine = Galtarix.FormXtra.Engine.Interface;
 using IPC = Galtarix.FormXtra.Server.Interface;
 
 namespace Galtarix.FormXtra.Server
 {
+    // Inside the namespace, so that Engine names the alias and not the namespace Galtarix.FormXtra.Engine.
+    using Engine = Galtarix.FormXtra.Engine.Interface;
+
     /// <summary>
     /// Each enum is converted with a plain cast, so the IPC and engine enums have to keep the same
     /// underlying numbers. Renumbering one side without the other silently maps to the wrong

@@ -1,15 +1,17 @@
 using System;
 using System.Linq;
-using FlatBuffers;
+using Google.FlatBuffers;
 using Microsoft.Extensions.Logging;
 
-using Engine = Galtarix.FormXtra.Engine.Interface;
 using IPC    = Galtarix.FormXtra.Server.Interface;
 using IPCServer = FendeDor.IPC.Server.Interface;
 using Utf8Json;
 
 namespace Galtarix.FormXtra.Server
 {
+    // Inside the namespace, so that Engine names the alias and not the namespace Galtarix.FormXtra.Engine.
+    using Engine = Galtarix.FormXtra.Engine.Interface;
+
     public class MessageProcessor : IPCServer.IProcessor
     {
         private const int ErrorResponseBufferSize       = 100;

@@ -96,4 +96,39 @@ namespace Galtarix.FormXtra.Server.Interface
         Handprint = 0x0002,
         BoxedHandprint = 0x0004
     }
+
+    /// <summary>
+    /// Documentation in Galtarix.FormXtra.Engine.Interface; the values pass to the engine as numbers.
+    /// </summary>
+    public enum FieldType
+    {
+    }
+
+    /// <summary>
+    /// Documentation in Galtarix.FormXtra.Engine.Interface; the values pass to the engine as numbers.
+    /// </summary>
+    public enum DateFormat
+    {
+    }
+
+    /// <summary>
+    /// Documentation in Galtarix.FormXtra.Engine.Interface; the values pass to the engine as numbers.
+    /// </summary>
+    public enum Country
+    {
+    }
+
+    /// <summary>
+    /// Documentation in Galtarix.FormXtra.Engine.Interface; the values pass to the engine as numbers.
+    /// </summary>
+    public enum FullNameFormat
+    {
+    }
+
+    /// <summary>
+    /// Documentation in Galtarix.FormXtra.Engine.Interface; the values pass to the engine as numbers.
+    /// </summary>
+    public enum BoxRemovalMode
+    {
+    }
 }

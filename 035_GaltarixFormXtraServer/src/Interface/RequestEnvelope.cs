@@ -6,7 +6,7 @@ namespace Galtarix.FormXtra.Server.Interface
 {
 
 using global::System;
-using global::FlatBuffers;
+using global::Google.FlatBuffers;
 
 public struct RequestEnvelope : IFlatbufferObject
 {
@@ -14,7 +14,7 @@ public struct RequestEnvelope : IFlatbufferObject
   public ByteBuffer ByteBuffer { get { return __p.bb; } }
   public static RequestEnvelope GetRootAsRequestEnvelope(ByteBuffer _bb) { return GetRootAsRequestEnvelope(_bb, new RequestEnvelope()); }
   public static RequestEnvelope GetRootAsRequestEnvelope(ByteBuffer _bb, RequestEnvelope obj) { return (obj.__assign(_bb.GetInt(_bb.Position) + _bb.Position, _bb)); }
-  public void __init(int _i, ByteBuffer _bb) { __p.bb_pos = _i; __p.bb = _bb; }
+  public void __init(int _i, ByteBuffer _bb) { __p = new Table(_i, _bb); }
   public RequestEnvelope __assign(int _i, ByteBuffer _bb) { __init(_i, _bb); return this; }
 
   public Request MessageType { get { int o = __p.__offset(4); return o != 0 ? (Request)__p.bb.Get(o + __p.bb_pos) : Request.NONE; } }
@@ -23,17 +23,17 @@ public struct RequestEnvelope : IFlatbufferObject
   public static Offset<RequestEnvelope> CreateRequestEnvelope(FlatBufferBuilder builder,
       Request message_type = Request.NONE,
       int messageOffset = 0) {
-    builder.StartObject(2);
+    builder.StartTable(2);
     RequestEnvelope.AddMessage(builder, messageOffset);
     RequestEnvelope.AddMessageType(builder, message_type);
     return RequestEnvelope.EndRequestEnvelope(builder);
   }
 
-  public static void StartRequestEnvelope(FlatBufferBuilder builder) { builder.StartObject(2); }
+  public static void StartRequestEnvelope(FlatBufferBuilder builder) { builder.StartTable(2); }
   public static void AddMessageType(FlatBufferBuilder builder, Request messageType) { builder.AddByte(0, (byte)messageType, 0); }
   public static void AddMessage(FlatBufferBuilder builder, int messageOffset) { builder.AddOffset(1, messageOffset, 0); }
   public static Offset<RequestEnvelope> EndRequestEnvelope(FlatBufferBuilder builder) {
-    int o = builder.EndObject();
+    int o = builder.EndTable();
     return new Offset<RequestEnvelope>(o);
   }
 };

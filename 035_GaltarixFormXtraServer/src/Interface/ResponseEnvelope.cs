@@ -6,7 +6,7 @@ namespace Galtarix.FormXtra.Server.Interface
 {
 
 using global::System;
-using global::FlatBuffers;
+using global::Google.FlatBuffers;
 
 public struct ResponseEnvelope : IFlatbufferObject
 {
@@ -14,7 +14,7 @@ public struct ResponseEnvelope : IFlatbufferObject
   public ByteBuffer ByteBuffer { get { return __p.bb; } }
   public static ResponseEnvelope GetRootAsResponseEnvelope(ByteBuffer _bb) { return GetRootAsResponseEnvelope(_bb, new ResponseEnvelope()); }
   public static ResponseEnvelope GetRootAsResponseEnvelope(ByteBuffer _bb, ResponseEnvelope obj) { return (obj.__assign(_bb.GetInt(_bb.Position) + _bb.Position, _bb)); }
-  public void __init(int _i, ByteBuffer _bb) { __p.bb_pos = _i; __p.bb = _bb; }
+  public void __init(int _i, ByteBuffer _bb) { __p = new Table(_i, _bb); }
   public ResponseEnvelope __assign(int _i, ByteBuffer _bb) { __init(_i, _bb); return this; }
 
   public Response MessageType { get { int o = __p.__offset(4); return o != 0 ? (Response)__p.bb.Get(o + __p.bb_pos) : Response.NONE; } }
@@ -23,17 +23,17 @@ public struct ResponseEnvelope : IFlatbufferObject
   public static Offset<ResponseEnvelope> CreateResponseEnvelope(FlatBufferBuilder builder,
       Response message_type = Response.NONE,
       int messageOffset = 0) {
-    builder.StartObject(2);
+    builder.StartTable(2);
     ResponseEnvelope.AddMessage(builder, messageOffset);
     ResponseEnvelope.AddMessageType(builder, message_type);
     return ResponseEnvelope.EndResponseEnvelope(builder);
   }
 
-  public static void StartResponseEnvelope(FlatBufferBuilder builder) { builder.StartObject(2); }
+  public static void StartResponseEnvelope(FlatBufferBuilder builder) { builder.StartTable(2); }
   public static void AddMessageType(FlatBufferBuilder builder, Response messageType) { builder.AddByte(0, (byte)messageType, 0); }
   public static void AddMessage(FlatBufferBuilder builder, int messageOffset) { builder.AddOffset(1, messageOffset, 0); }
   public static Offset<ResponseEnvelope> EndResponseEnvelope(FlatBufferBuilder builder) {
-    int o = builder.EndObject();
+    int o = builder.EndTable();
     return new Offset<ResponseEnvelope>(o);
   }
 };

@@ -6,7 +6,7 @@ namespace Galtarix.FormXtra.Server.Interface
 {
 
 using global::System;
-using global::FlatBuffers;
+using global::Google.FlatBuffers;
 
 public struct ValidDates : IFlatbufferObject
 {
@@ -14,7 +14,7 @@ public struct ValidDates : IFlatbufferObject
   public ByteBuffer ByteBuffer { get { return __p.bb; } }
   public static ValidDates GetRootAsValidDates(ByteBuffer _bb) { return GetRootAsValidDates(_bb, new ValidDates()); }
   public static ValidDates GetRootAsValidDates(ByteBuffer _bb, ValidDates obj) { return (obj.__assign(_bb.GetInt(_bb.Position) + _bb.Position, _bb)); }
-  public void __init(int _i, ByteBuffer _bb) { __p.bb_pos = _i; __p.bb = _bb; }
+  public void __init(int _i, ByteBuffer _bb) { __p = new Table(_i, _bb); }
   public ValidDates __assign(int _i, ByteBuffer _bb) { __init(_i, _bb); return this; }
 
   public string StartDate { get { int o = __p.__offset(4); return o != 0 ? __p.__string(o + __p.bb_pos) : null; } }
@@ -35,17 +35,17 @@ public struct ValidDates : IFlatbufferObject
   public static Offset<ValidDates> CreateValidDates(FlatBufferBuilder builder,
       StringOffset startDateOffset = default(StringOffset),
       StringOffset endDateOffset = default(StringOffset)) {
-    builder.StartObject(2);
+    builder.StartTable(2);
     ValidDates.AddEndDate(builder, endDateOffset);
     ValidDates.AddStartDate(builder, startDateOffset);
     return ValidDates.EndValidDates(builder);
   }
 
-  public static void StartValidDates(FlatBufferBuilder builder) { builder.StartObject(2); }
+  public static void StartValidDates(FlatBufferBuilder builder) { builder.StartTable(2); }
   public static void AddStartDate(FlatBufferBuilder builder, StringOffset startDateOffset) { builder.AddOffset(0, startDateOffset.Value, 0); }
   public static void AddEndDate(FlatBufferBuilder builder, StringOffset endDateOffset) { builder.AddOffset(1, endDateOffset.Value, 0); }
   public static Offset<ValidDates> EndValidDates(FlatBufferBuilder builder) {
-    int o = builder.EndObject();
+    int o = builder.EndTable();
     return new Offset<ValidDates>(o);
   }
 };
