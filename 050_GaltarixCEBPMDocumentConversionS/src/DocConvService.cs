@@ -7,7 +7,7 @@ using System.IO;
 using System.Reflection;
 using System.Linq;
 using System.Collections.Generic;
-using Galtarix.CEBPM.DocumentConversionService.Interfaces.ErrorHandling;
+using Galtarix.CEBPM.ProcessingService.Interfaces.ErrorHandling;
 using System.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Common;
 using System.Threading;
@@ -53,7 +53,7 @@ namespace Galtarix.CEBPM.DocumentConversionService.Core
                     _logger.LogInfo("Original Filename {0}", task.OriginalFilename);
                     _logger.LogInfo("XmlConversionRequest {0}", task.XmlConversionRequest);
 
-                    var convertTo = task.ConvertTo == ConvertTo.Html ? Galtarix.DocumentConverter.Interfaces.ConvertTo.Html : Galtarix.DocumentConverter.Interfaces.ConvertTo.Pdf;
+                    var convertTo = task.ConvertTo == Interfaces.ConvertTo.Html ? Galtarix.DocumentConverter.Interfaces.ConvertTo.Html : Galtarix.DocumentConverter.Interfaces.ConvertTo.Pdf;
 
                     using(var result = DocumentConverter.Convert(convertTo, task.MaxWaitingTime, task.XmlConversionRequest, task.SourceFilename, task.OriginalFilename))
                     {
