@@ -6,6 +6,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 
 namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
@@ -221,6 +224,42 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
                 }
             }
         }
+
+        public async System.Threading.Tasks.Task ExecuteAsync(Func<System.Threading.Tasks.Task> taskFunc)
+        {
+            if (taskFunc == null)
+            {
+                throw new ArgumentNullException("taskFunc");
+            }
+
+            for (int retryCount = 0; ; retryCount++)
+            {
+                TimeSpan delay;
+                try
+                {
+                    await taskFunc().ConfigureAwait(false);
+                    return;
+                }
+                catch (Exception ex)
+                {
+                    if (!ErrorDetectionStrategy.IsTransient(ex) || !RetryStrategy.ShouldRetry(retryCount, ex, out delay))
+                    {
+                        throw;
+                    }
+
+                    var handler = Retrying;
+                    if (handler != null)
+                    {
+                        handler(this, new RetryingEventArgs(retryCount + 1, delay, ex));
+                    }
+                }
+
+                if (delay > TimeSpan.Zero)
+                {
+                    await System.Threading.Tasks.Task.Delay(delay).ConfigureAwait(false);
+                }
+            }
+        }
     }
 
     /// <summary>A retry policy whose detection strategy is created from its type.</summary>
@@ -237,7 +276,8 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
     {
         public bool IsTransient(Exception ex)
         {
-            return ex is TimeoutException || (ex is SqlException && ((SqlException)ex).Number == -2);
+            return ex is TimeoutException || (ex is SqlException && ((SqlException)ex).Number == -2)
+                || (ex is Microsoft.Data.SqlClient.SqlException && ((Microsoft.Data.SqlClient.SqlException)ex).Number == -2);
         }
     }
 
@@ -335,6 +375,115 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
         public void Dispose()
         {
             Current.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Transient failures of a storage service: time-outs, dropped connections, and the
+    /// server-busy and unavailable answers.
+    /// </summary>
+    public class StorageTransientErrorDetectionStrategy : ITransientErrorDetectionStrategy
+    {
+        public bool IsTransient(Exception ex)
+        {
+            return NetworkFailures.IsTransient(ex);
+        }
+    }
+
+    /// <summary>
+    /// Transient failures of a service bus: time-outs and dropped connections.
+    /// </summary>
+    public class ServiceBusTransientErrorDetectionStrategy : ITransientErrorDetectionStrategy
+    {
+        public bool IsTransient(Exception ex)
+        {
+            return NetworkFailures.IsTransient(ex);
+        }
+    }
+
+    /// <summary>
+    /// Transient failures of a distributed cache: time-outs and dropped connections.
+    /// </summary>
+    public class CacheTransientErrorDetectionStrategy : ITransientErrorDetectionStrategy
+    {
+        public bool IsTransient(Exception ex)
+        {
+            return NetworkFailures.IsTransient(ex);
+        }
+    }
+
+    internal static class NetworkFailures
+    {
+        public static bool IsTransient(Exception ex)
+        {
+            for (Exception current = ex; current != null; current = current.InnerException)
+            {
+                if (current is TimeoutException || current is SocketException || current is IOException)
+                {
+                    return true;
+                }
+
+                WebException webException = current as WebException;
+                if (webException != null)
+                {
+                    HttpWebResponse response = webException.Response as HttpWebResponse;
+                    if (response == null)
+                    {
+                        return webException.Status != WebExceptionStatus.TrustFailure;
+                    }
+
+                    int status = (int)response.StatusCode;
+                    return status == 408 || status == 500 || status == 503 || status == 504;
+                }
+            }
+
+            return false;
+        }
+    }
+}
+
+namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data
+{
+    /// <summary>
+    /// What a throttled cloud SQL database still accepts, as told by its throttling error.
+    /// </summary>
+    public enum ThrottlingMode
+    {
+        NoThrottling = 0,
+        RejectUpdateInsert = 1,
+        RejectAllWrites = 2,
+        RejectAll = 3,
+        Unknown = -1
+    }
+
+    /// <summary>
+    /// The throttling mode read from the reason code ("Code: N") of a throttling error (40501):
+    /// its two lowest bits give the mode.
+    /// </summary>
+    public class ThrottlingCondition
+    {
+        public ThrottlingCondition(ThrottlingMode throttlingMode)
+        {
+            this.ThrottlingMode = throttlingMode;
+        }
+
+        public ThrottlingMode ThrottlingMode { get; private set; }
+
+        public static ThrottlingCondition FromError(Microsoft.Data.SqlClient.SqlError error)
+        {
+            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(error != null && error.Message != null ? error.Message : string.Empty, @"Code:\s*(\d+)");
+            int reasonCode;
+            if (!match.Success || !int.TryParse(match.Groups[1].Value, out reasonCode))
+            {
+                return new ThrottlingCondition(ThrottlingMode.Unknown);
+            }
+
+            return new ThrottlingCondition((ThrottlingMode)(reasonCode & 3));
+        }
+
+        public override string ToString()
+        {
+            return this.ThrottlingMode.ToString();
         }
     }
 }
