@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.ServiceModel;
 using System.Threading;
-using Galtarix.Mailroom.Common;
 using Galtarix.Mailroom.Shared.Action;
 using Galtarix.Server.Extraction;
 using Galtarix.Server.Scheduler.Interface;
@@ -218,7 +217,7 @@ namespace Galtarix.Server.ExtractionProcess {
         _logger.LogExtractionProcess(LogLevel.logLevelError, _processId, e.Message);
         for (Exception e1 = e.InnerException; e1 != null; e1 = e1.InnerException)
           _logger.LogExtractionProcess(LogLevel.logLevelError, _processId, String.Format("(next) inner exception:\n{0}", e1.Message));
-        schedulerTask.ErrorCode = eReturnCode.rcError;
+        schedulerTask.ErrorCode = eReturnCode.Error;
         schedulerTask.ErrorMessage = e.Message;
         // A failure mentioning SQL may leave broken pooled connections behind; clearing all pools
         // makes later tasks open fresh ones.

@@ -13,6 +13,12 @@ namespace Galtarix.Cascade.Project
     {
     }
 
+    /// <summary>How the engine closes a batch.</summary>
+    public enum CscBatchCloseMode
+    {
+        cscBatchCloseModeNone = 0
+    }
+
     public interface ICscClass
     {
         void InitializeXDocFieldsPreserve(CscXDocument xDocument);
