@@ -18,7 +18,7 @@ public struct RequestEnvelope : IFlatbufferObject
   public RequestEnvelope __assign(int _i, ByteBuffer _bb) { __init(_i, _bb); return this; }
 
   public Request MessageType { get { int o = __p.__offset(4); return o != 0 ? (Request)__p.bb.Get(o + __p.bb_pos) : Request.NONE; } }
-  public TTable? Message<TTable>() where TTable : struct, IFlatbufferObject { int o = __p.__offset(6); return o != 0 ? (TTable?)__p.__union<TTable>(o) : null; }
+  public TTable? Message<TTable>() where TTable : struct, IFlatbufferObject { int o = __p.__offset(6); return o != 0 ? (TTable?)__p.__union<TTable>(o + __p.bb_pos) : null; }
 
   public static Offset<RequestEnvelope> CreateRequestEnvelope(FlatBufferBuilder builder,
       Request message_type = Request.NONE,
