@@ -1,4 +1,4 @@
-namespace Galtarix.JALBEVIA.CPUServer.Core.ResourceServer
+namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 {
     using System;
     using System.Collections.Concurrent;
@@ -14,7 +14,7 @@ namespace Galtarix.JALBEVIA.CPUServer.Core.ResourceServer
     using Common;
     using Common.Diagnostics;
 
-    using CPUServer.Core.JALBEVIAServer;
+    using CPUServer.Core.CEBPMServer;
     using CPUServer.Core.Licensing;
     using CPUServer.Core.Model;
     using CPUServer.Core.OnlineLearning;

@@ -1,4 +1,4 @@
-namespace Galtarix.JALBEVIA.CPUServer.Core.ResourceServer
+namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 {
 	using System;
 	using System.Collections.Generic;
@@ -9,17 +9,16 @@ namespace Galtarix.JALBEVIA.CPUServer.Core.ResourceServer
 
 	using DalsaTix.Common.Configuration;
 
-	using Galtarix.JALBEVIA.CPUServer.Common;
-	using Galtarix.JALBEVIA.CPUServer.Common.Diagnostics;
-	using Galtarix.JALBEVIA.CPUServer.Core.Execution;
-	using Galtarix.JALBEVIA.CPUServer.Core.ExternalServicesWrappers;
-	using Galtarix.JALBEVIA.CPUServer.Core.Model;
-	using Galtarix.JALBEVIA.CPUServer.Core.OnlineLearning;
-	using Galtarix.JALBEVIA.CPUServer.Core.Projects;
-	using Galtarix.JALBEVIA.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionDocument;
-	using Galtarix.JALBEVIA.CPUServer.Core.ResourceServer.Interfaces;
-	using Galtarix.JALBEVIA.CPUServer.Core.ResourceServer.ProcessPools;
-	using Galtarix.JALBEVIA.DataLayer.Common.Diagnostics;
+	using Galtarix.CEBPM.CPUServer.Common;
+	using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
+	using Galtarix.CEBPM.CPUServer.Core.Execution;
+	using Galtarix.CEBPM.CPUServer.Core.Model;
+	using Galtarix.CEBPM.CPUServer.Core.OnlineLearning;
+	using Galtarix.CEBPM.CPUServer.Core.Projects;
+	using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionDocument;
+	using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
+	using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools;
+	using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
 
 	/// <summary>
 	/// Dispatches tasks from sync and async workers
