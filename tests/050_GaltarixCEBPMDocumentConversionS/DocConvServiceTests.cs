@@ -10,8 +10,17 @@ using Xunit;
 namespace Tests.DocumentConversionService
 {
     /// <summary>
+    /// Loading the converter makes its folder the current directory, so these tests run alone.
+    /// </summary>
+    [CollectionDefinition("DocConvService", DisableParallelization = true)]
+    public class DocConvServiceCollection
+    {
+    }
+
+    /// <summary>
     /// The service loads the document converter stand-in installed beside the library (DocConvServer/).
     /// </summary>
+    [Collection("DocConvService")]
     public class DocConvServiceTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "docconv-" + Guid.NewGuid().ToString("N"));
