@@ -8,7 +8,6 @@ using Galtarix.Memphis.Forms;
 using Galtarix.Recognizer.Interfaces;
 using Galtarix.Recognizer.Model;
 using Galtarix.Recognizer.ViewModel;
-using Galtarix.ZR.AzureAI.View;
 
 namespace Galtarix.ZR.AzureAI.ViewModel
 {
