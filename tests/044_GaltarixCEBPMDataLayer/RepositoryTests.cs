@@ -1,0 +1,39 @@
+using System;
+using System.Linq;
+using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.DataLayer.Exceptions;
+using Xunit;
+
+namespace Tests.DataLayer
+{
+    public class RepositoryTests
+    {
+        [Fact]
+        public void StoresAndReloadsATypedDocument()
+        {
+            var repository = TestRepository.Open();
+            var document = TestRepository.NewDocument(repository);
+            TestRepository.Field(document, "Total").Value = "12.50";
+            document.Commit();
+
+            var reloaded = repository.GetDocumentById(document.Id);
+            Assert.Equal("Invoice", reloaded.DocumentType.Name);
+            Assert.Equal(1, reloaded.Pages.Count);
+            Assert.Equal("12.50", TestRepository.Field(reloaded, "Total").Value);
+            Assert.Equal(2, reloaded.Fields.Count);
+        }
+
+        [Fact]
+        public void ExclusiveLockKeepsOtherLockersOut()
+        {
+            var repository = TestRepository.Open();
+            var document = TestRepository.NewDocument(repository);
+
+            repository.GetDocumentById(document.Id, DocumentLockType.Exclusive, "first");
+            Assert.ThrowsAny<RepositoryException>(() => repository.GetDocumentById(document.Id, DocumentLockType.Exclusive, "second"));
+
+            repository.ForceUnlockDocument(document.Id);
+            Assert.NotNull(repository.GetDocumentById(document.Id, DocumentLockType.Exclusive, "second"));
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using Galtarix.CEBPM.DataLayer;
+using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.DataLayer.Implementation.Data;
+
+namespace Tests.DataLayer
+{
+    /// <summary>An in-memory repository opened from a configuration file, and a typed document.</summary>
+    internal static class TestRepository
+    {
+        internal const string DocumentTypeXml =
+            "<DocumentType><Identity><Id>6f1c0000-0000-0000-0000-000000000001</Id><Name>Invoice</Name><Version>1</Version></Identity>" +
+            "<FieldGroups><FieldGroup><Fields>" +
+            "<CaptureField><Name>Total</Name><FieldType>String</FieldType></CaptureField>" +
+            "<CaptureField><Name>Items</Name><FieldType>Table</FieldType><Columns>" +
+            "<Column><Id>c1</Id><Name>Item</Name><FieldType>String</FieldType></Column>" +
+            "<Column><Id>c2</Id><Name>Price</Name><FieldType>String</FieldType></Column>" +
+            "</Columns></CaptureField>" +
+            "</Fields></FieldGroup></FieldGroups></DocumentType>";
+
+        internal static IRepository Open()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "datalayer-test.config");
+            File.WriteAllText(file,
+                "<?xml version=\"1.0\"?><configuration><configSections>" +
+                "<section name=\"DataLayer\" type=\"Galtarix.CEBPM.DataLayer.Configuration.DataLayerConfiguration, Enterprise\" />" +
+                "</configSections><DataLayer><Repositories>" +
+                "<Repository Id=\"Memory\" InMemory=\"true\" />" +
+                "</Repositories></DataLayer></configuration>");
+            return RepositoryFactory.OpenRepository(file, "Memory", "test-session");
+        }
+
+        /// <summary>A root folder with one committed Invoice document of one page.</summary>
+        internal static IDocument NewDocument(IRepository repository)
+        {
+            var folder = repository.CreateRootFolder();
+            var document = folder.CreateDocument();
+            document.SetDocumentTypeFromXml(DocumentTypeXml);
+            document.AddPage();
+            folder.Commit();
+            return document;
+        }
+
+        internal static IField Field(IDocument document, string name)
+        {
+            return document.Fields.First(f => f.Name == name);
+        }
+
+        internal static TextLine Line(int lineIndex, int top, params object[] words)
+        {
+            var line = new TextLine { Top = top, Height = 20, Left = 100, Width = 400 };
+            line.SetWords(Enumerable.Range(0, words.Length / 2).Select(i => (IWord)new Word
+            {
+                Text = (string)words[2 * i + 1], Left = (int)words[2 * i], Top = top, Width = 60, Height = 20, LineIndex = lineIndex, Id = lineIndex * 10 + i
+            }).ToList());
+            return line;
+        }
+    }
+}
