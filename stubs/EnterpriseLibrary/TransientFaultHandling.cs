@@ -6,7 +6,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Text.RegularExpressions;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 
 namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
@@ -222,6 +224,42 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
                 }
             }
         }
+
+        public async System.Threading.Tasks.Task ExecuteAsync(Func<System.Threading.Tasks.Task> taskFunc)
+        {
+            if (taskFunc == null)
+            {
+                throw new ArgumentNullException("taskFunc");
+            }
+
+            for (int retryCount = 0; ; retryCount++)
+            {
+                TimeSpan delay;
+                try
+                {
+                    await taskFunc().ConfigureAwait(false);
+                    return;
+                }
+                catch (Exception ex)
+                {
+                    if (!ErrorDetectionStrategy.IsTransient(ex) || !RetryStrategy.ShouldRetry(retryCount, ex, out delay))
+                    {
+                        throw;
+                    }
+
+                    var handler = Retrying;
+                    if (handler != null)
+                    {
+                        handler(this, new RetryingEventArgs(retryCount + 1, delay, ex));
+                    }
+                }
+
+                if (delay > TimeSpan.Zero)
+                {
+                    await System.Threading.Tasks.Task.Delay(delay).ConfigureAwait(false);
+                }
+            }
+        }
     }
 
     /// <summary>A retry policy whose detection strategy is created from its type.</summary>
@@ -238,7 +276,8 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
     {
         public bool IsTransient(Exception ex)
         {
-            return ex is TimeoutException || (ex is SqlException && ((SqlException)ex).Number == -2);
+            return ex is TimeoutException || (ex is SqlException && ((SqlException)ex).Number == -2)
+                || (ex is Microsoft.Data.SqlClient.SqlException && ((Microsoft.Data.SqlClient.SqlException)ex).Number == -2);
         }
     }
 
@@ -339,7 +378,75 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
         }
     }
 
-    /// <summary>How SQL Azure throttles a client.</summary>
+    /// <summary>
+    /// Transient failures of a storage service: time-outs, dropped connections, and the
+    /// server-busy and unavailable answers.
+    /// </summary>
+    public class StorageTransientErrorDetectionStrategy : ITransientErrorDetectionStrategy
+    {
+        public bool IsTransient(Exception ex)
+        {
+            return NetworkFailures.IsTransient(ex);
+        }
+    }
+
+    /// <summary>
+    /// Transient failures of a service bus: time-outs and dropped connections.
+    /// </summary>
+    public class ServiceBusTransientErrorDetectionStrategy : ITransientErrorDetectionStrategy
+    {
+        public bool IsTransient(Exception ex)
+        {
+            return NetworkFailures.IsTransient(ex);
+        }
+    }
+
+    /// <summary>
+    /// Transient failures of a distributed cache: time-outs and dropped connections.
+    /// </summary>
+    public class CacheTransientErrorDetectionStrategy : ITransientErrorDetectionStrategy
+    {
+        public bool IsTransient(Exception ex)
+        {
+            return NetworkFailures.IsTransient(ex);
+        }
+    }
+
+    internal static class NetworkFailures
+    {
+        public static bool IsTransient(Exception ex)
+        {
+            for (Exception current = ex; current != null; current = current.InnerException)
+            {
+                if (current is TimeoutException || current is SocketException || current is IOException)
+                {
+                    return true;
+                }
+
+                WebException webException = current as WebException;
+                if (webException != null)
+                {
+                    HttpWebResponse response = webException.Response as HttpWebResponse;
+                    if (response == null)
+                    {
+                        return webException.Status != WebExceptionStatus.TrustFailure;
+                    }
+
+                    int status = (int)response.StatusCode;
+                    return status == 408 || status == 500 || status == 503 || status == 504;
+                }
+            }
+
+            return false;
+        }
+    }
+}
+
+namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data
+{
+    /// <summary>
+    /// What a throttled cloud SQL database still accepts, as told by its throttling error.
+    /// </summary>
     public enum ThrottlingMode
     {
         NoThrottling = 0,
@@ -349,101 +456,34 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
         Unknown = -1
     }
 
-    /// <summary>The throttling state that SQL Azure reports in error 40501 as "Code: N".</summary>
+    /// <summary>
+    /// The throttling mode read from the reason code ("Code: N") of a throttling error (40501):
+    /// its two lowest bits give the mode.
+    /// </summary>
     public class ThrottlingCondition
     {
+        public ThrottlingCondition(ThrottlingMode throttlingMode)
+        {
+            this.ThrottlingMode = throttlingMode;
+        }
+
         public ThrottlingMode ThrottlingMode { get; private set; }
 
-        /// <summary>Gets the raw reason code of the error.</summary>
-        public int ReasonCode { get; private set; }
-
-        /// <summary>Reads the condition from the message of a throttling error.</summary>
-        public static ThrottlingCondition FromError(SqlError error)
+        public static ThrottlingCondition FromError(Microsoft.Data.SqlClient.SqlError error)
         {
-            var match = error != null ? Regex.Match(error.Message, @"Code:\s*(\d+)") : Match.Empty;
-            if (!match.Success)
+            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(error != null && error.Message != null ? error.Message : string.Empty, @"Code:\s*(\d+)");
+            int reasonCode;
+            if (!match.Success || !int.TryParse(match.Groups[1].Value, out reasonCode))
             {
-                return new ThrottlingCondition { ThrottlingMode = ThrottlingMode.Unknown };
+                return new ThrottlingCondition(ThrottlingMode.Unknown);
             }
 
-            int code = int.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
-            return new ThrottlingCondition { ReasonCode = code, ThrottlingMode = (ThrottlingMode)(code & 3) };
+            return new ThrottlingCondition((ThrottlingMode)(reasonCode & 3));
         }
 
         public override string ToString()
         {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "Mode: {0}, Code: {1}", ThrottlingMode, ReasonCode);
-        }
-    }
-
-    /// <summary>Holds named retry strategies and makes the default retry policies from them.</summary>
-    public class RetryManager
-    {
-        private static RetryManager _instance;
-        private readonly IDictionary<string, RetryStrategy> _strategies;
-        private readonly string _defaultStrategyName;
-
-        public RetryManager(IEnumerable<RetryStrategy> retryStrategies, string defaultRetryStrategyName)
-        {
-            _strategies = new Dictionary<string, RetryStrategy>();
-            foreach (var strategy in retryStrategies)
-            {
-                _strategies[strategy.Name ?? string.Empty] = strategy;
-            }
-
-            _defaultStrategyName = defaultRetryStrategyName;
-        }
-
-        /// <summary>Gets the process-wide manager; set it first with <see cref="SetDefault"/>.</summary>
-        public static RetryManager Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    throw new InvalidOperationException("The default retry manager is not set.");
-                }
-
-                return _instance;
-            }
-        }
-
-        /// <summary>Sets the process-wide manager; once set it is replaced only when allowed.</summary>
-        public static void SetDefault(RetryManager retryManager, bool throwIfSet = true)
-        {
-            if (_instance != null && throwIfSet)
-            {
-                throw new InvalidOperationException("The default retry manager is already set.");
-            }
-
-            _instance = retryManager;
-        }
-
-        public RetryStrategy GetRetryStrategy(string name)
-        {
-            return _strategies[name ?? _defaultStrategyName];
-        }
-
-        /// <summary>Gets a policy for opening SQL connections, with the default strategy.</summary>
-        public RetryPolicy GetDefaultSqlConnectionRetryPolicy()
-        {
-            return new RetryPolicy<SqlDatabaseTransientErrorDetectionStrategy>(GetRetryStrategy(_defaultStrategyName));
-        }
-
-        /// <summary>Gets a policy for SQL commands, with the default strategy.</summary>
-        public RetryPolicy GetDefaultSqlCommandRetryPolicy()
-        {
-            return new RetryPolicy<SqlDatabaseTransientErrorDetectionStrategy>(GetRetryStrategy(_defaultStrategyName));
-        }
-    }
-
-    /// <summary>Makes retry managers with the usual strategies.</summary>
-    public static class RetryPolicyFactory
-    {
-        /// <summary>Creates a manager whose default is the progressive (incremental) strategy.</summary>
-        public static RetryManager CreateDefault()
-        {
-            return new RetryManager(new RetryStrategy[] { new Incremental("progressive", RetryStrategy.DefaultClientRetryCount, RetryStrategy.DefaultRetryInterval, RetryStrategy.DefaultRetryIncrement) }, "progressive");
+            return this.ThrottlingMode.ToString();
         }
     }
 }
