@@ -471,7 +471,17 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data
 
         public static ThrottlingCondition FromError(Microsoft.Data.SqlClient.SqlError error)
         {
-            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(error != null && error.Message != null ? error.Message : string.Empty, @"Code:\s*(\d+)");
+            return FromMessage(error != null ? error.Message : null);
+        }
+
+        public static ThrottlingCondition FromError(System.Data.SqlClient.SqlError error)
+        {
+            return FromMessage(error != null ? error.Message : null);
+        }
+
+        private static ThrottlingCondition FromMessage(string message)
+        {
+            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(message ?? string.Empty, @"Code:\s*(\d+)");
             int reasonCode;
             if (!match.Success || !int.TryParse(match.Groups[1].Value, out reasonCode))
             {

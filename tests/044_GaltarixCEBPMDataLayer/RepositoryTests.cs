@@ -12,14 +12,15 @@ namespace Tests.DataLayer
         public void StoresAndReloadsATypedDocument()
         {
             var repository = TestRepository.Open();
-            var document = TestRepository.NewDocument(repository);
-            TestRepository.Field(document, "Total").Value = "12.50";
+            var document = repository.GetDocumentById(TestRepository.NewDocument(repository).Id, DocumentLockType.Exclusive, "editor");
+            TestRepository.Field(document, "Total").Text = "12.50";
             document.Commit();
+            repository.UnlockDocument(document);
 
             var reloaded = repository.GetDocumentById(document.Id);
             Assert.Equal("Invoice", reloaded.DocumentType.Name);
             Assert.Equal(1, reloaded.Pages.Count);
-            Assert.Equal("12.50", TestRepository.Field(reloaded, "Total").Value);
+            Assert.Equal("12.50", TestRepository.Field(reloaded, "Total").Text);
             Assert.Equal(2, reloaded.Fields.Count);
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlClient;
 using Galtarix.CEBPM.DataLayer.Exceptions;
 using Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling;
+using Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data;
 
 namespace Galtarix.CEBPM.DataLayer.Retry
 {

@@ -291,7 +291,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert.IO
         {
             pdfStream.Position = 0;
             int pageIndex = 0;
-            using (var pdfDocument = new Transformation.Pdfium.PdfDocument(pdfStream))
+            using (var pdfDocument = new Transformation.Pdfium.PdfDocument(pdfStream, null))
             {
                 foreach (Api.IPage page in document.Pages)
                 {
