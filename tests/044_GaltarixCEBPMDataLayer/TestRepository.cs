@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using Galtarix.CEBPM.DataLayer;
@@ -13,23 +15,28 @@ namespace Tests.DataLayer
         internal const string DocumentTypeXml =
             "<DocumentType><Identity><Id>6f1c0000-0000-0000-0000-000000000001</Id><Name>Invoice</Name><Version>1</Version></Identity>" +
             "<FieldGroups><FieldGroup><Fields>" +
-            "<CaptureField><Name>Total</Name><FieldType>String</FieldType></CaptureField>" +
+            "<CaptureField><Name>Total</Name><FieldType>String</FieldType><Verification><IsVerificationDisplayField>true</IsVerificationDisplayField></Verification></CaptureField>" +
             "<CaptureField><Name>Items</Name><FieldType>Table</FieldType><Columns>" +
             "<Column><Id>c1</Id><Name>Item</Name><FieldType>String</FieldType></Column>" +
             "<Column><Id>c2</Id><Name>Price</Name><FieldType>String</FieldType></Column>" +
             "</Columns></CaptureField>" +
             "</Fields></FieldGroup></FieldGroups></DocumentType>";
 
-        internal static IRepository Open()
+        private static readonly Lazy<string> ConfigFile = new Lazy<string>(() =>
         {
-            var file = Path.Combine(Path.GetTempPath(), "datalayer-test.config");
+            var file = Path.Combine(Path.GetTempPath(), "datalayer-test-" + Guid.NewGuid().ToString("N") + ".config");
             File.WriteAllText(file,
                 "<?xml version=\"1.0\"?><configuration><configSections>" +
                 "<section name=\"DataLayer\" type=\"Galtarix.CEBPM.DataLayer.Configuration.DataLayerConfiguration, Enterprise\" />" +
                 "</configSections><DataLayer><Repositories>" +
                 "<Repository Id=\"Memory\" InMemory=\"true\" />" +
                 "</Repositories></DataLayer></configuration>");
-            return RepositoryFactory.OpenRepository(file, "Memory", "test-session");
+            return file;
+        });
+
+        internal static IRepository Open()
+        {
+            return RepositoryFactory.OpenRepository(ConfigFile.Value, "Memory", "test-session");
         }
 
         /// <summary>A root folder with one committed Invoice document of one page.</summary>
@@ -38,9 +45,26 @@ namespace Tests.DataLayer
             var folder = repository.CreateRootFolder();
             var document = folder.CreateDocument();
             document.SetDocumentTypeFromXml(DocumentTypeXml);
-            document.AddPage();
+            document.AddPage(repository.BinaryStorage.Store(Image(), "image/png"));
             folder.Commit();
             return document;
+        }
+
+        /// <summary>A 200 x 100 white PNG.</summary>
+        internal static Stream Image()
+        {
+            using (var bitmap = new Bitmap(200, 100))
+            {
+                using (var graphics = Graphics.FromImage(bitmap))
+                {
+                    graphics.Clear(Color.White);
+                }
+
+                var png = new MemoryStream();
+                bitmap.Save(png, ImageFormat.Png);
+                png.Position = 0;
+                return png;
+            }
         }
 
         internal static IField Field(IDocument document, string name)

@@ -24,6 +24,10 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// </summary>
         bool SplitPage { get; set; }
         /// <summary>
+        /// Gets or sets whether the extraction engine skips OCR on the page.
+        /// </summary>
+        bool SuppressOcr { get; set; }
+        /// <summary>
         /// Gets or sets Rejected. Default field value
         /// </summary>
         bool Rejected { get; set; }

@@ -211,6 +211,12 @@ namespace Galtarix.CEBPM.DataLayer.Domain
     public virtual bool SplitPage { get; set; }
 
     /// <summary>
+    /// Gets or sets whether the extraction engine skips OCR on the page.
+    /// </summary>
+    [ObjectTypeMember]
+    public virtual bool SuppressOcr { get; set; }
+
+    /// <summary>
     /// Gets or sets whether the page has right-to-left layout.
     /// </summary>
     /// <value>
@@ -575,6 +581,7 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         Rotation = Rotation,
         Side = Side,
         SplitPage = SplitPage,
+        SuppressOcr = SuppressOcr,
         RightToLeft = RightToLeft,
         HorizontalResolution = HorizontalResolution,
         VerticalResolution = VerticalResolution,

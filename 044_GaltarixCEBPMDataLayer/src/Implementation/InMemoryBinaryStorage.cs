@@ -203,7 +203,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
 
         private IBinaryData StoreContent(byte[] content, string mimeType, string sessionId, string preservedId)
         {
-            var entity = BinaryEntity.SqlBinary(null, mimeType, sessionId);
+            var entity = BinaryEntity.SqlBinary("memory", mimeType, sessionId);
             if (preservedId != null)
             {
                 entity.SetId(preservedId);

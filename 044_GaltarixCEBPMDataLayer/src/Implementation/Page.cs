@@ -106,6 +106,12 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             set { _sync.Write(() => _entity.SplitPage = value); }
         }
 
+        public bool SuppressOcr
+        {
+            get { return _sync.Read(() => _entity.SuppressOcr); }
+            set { _sync.Write(() => _entity.SuppressOcr = value); }
+        }
+
         public bool Rejected
         {
             get { return _sync.Read(() => _entity.Rejected); }

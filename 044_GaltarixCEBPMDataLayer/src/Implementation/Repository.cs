@@ -529,10 +529,38 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
 
         public void MoveDocuments(IEnumerable<string> objectIds, string targetFolderId, int insertIndex)
         {
-            MoveInHierarchy(objectIds, targetFolderId, (target, ids) =>
+            if (objectIds == null)
+            {
+                throw new ArgumentNullException("objectIds");
+            }
+
+            var ids = objectIds.ToList();
+            var targetRootId = GetRootId(targetFolderId);
+            if (InMemory)
+            {
+                // Documents of other hierarchies (e.g. a temporary root folder emptied into an
+                // online learning folder) change their parent entity directly.
+                var foreign = ids.Where(id => GetRootId(id) != targetRootId).ToList();
+                if (foreign.Count > 0)
+                {
+                    MoveInMemoryDocuments(foreign, targetFolderId, insertIndex);
+                    if (insertIndex >= 0)
+                    {
+                        insertIndex += foreign.Count;
+                    }
+
+                    ids = ids.Except(foreign).ToList();
+                    if (ids.Count == 0)
+                    {
+                        return;
+                    }
+                }
+            }
+
+            MoveInHierarchy(ids, targetFolderId, (target, list) =>
             {
                 var root = target.RootFolder ?? (IFolder)target;
-                foreach (var id in ids)
+                foreach (var id in list)
                 {
                     var document = root.FindDocument(id);
                     if (document == null)
@@ -545,6 +573,29 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                     parent.Documents.Move(new[] { index }, target, insertIndex < 0 ? target.Documents.Count : insertIndex++);
                 }
             });
+        }
+
+        private void MoveInMemoryDocuments(IEnumerable<string> ids, string targetFolderId, int insertIndex)
+        {
+            var target = FindInMemory<FolderEntity>(ParseId(targetFolderId, "targetFolderId"));
+            foreach (var id in ids)
+            {
+                var document = FindInMemory<DocumentEntity>(ParseId(id, "objectIds"));
+                if (document.Parent != null)
+                {
+                    document.Parent.Documents.Remove(document);
+                }
+
+                document.Ancestors.Clear();
+                if (insertIndex < 0 || insertIndex >= target.Documents.Count)
+                {
+                    target.AddDocument(document);
+                }
+                else
+                {
+                    target.InsertDocument(insertIndex++, document);
+                }
+            }
         }
 
         public void MovePages(string sourceDocumentId, IEnumerable<int> pageIndexes, string targetDocumentId, int targetIndex)
