@@ -12,9 +12,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Service;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Document = Galtarix.CEBPM.DataLayer.Api.IDocument;
-using ActionItem = Galtarix.CEBPM.DataLayer.Api.IActionItem;
 using Folder = Galtarix.CEBPM.DataLayer.Api.IFolder;
-using DocPage = Galtarix.CEBPM.DataLayer.Api.IDocPage;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices
 {

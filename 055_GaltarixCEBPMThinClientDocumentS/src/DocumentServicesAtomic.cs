@@ -17,6 +17,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
     using System.IO;
     using System.Linq;
     using System.Reflection;
+    using IDocument = Galtarix.CEBPM.DataLayer.Api.IDocument;
 
     /// <summary>
     ///     This is an internal class for Document Services CEBPM Server component that allows stateless interface with the data layer. Clients should

@@ -8,7 +8,6 @@ using Microsoft.Practices.ObjectBuilder2;
 using DataServices = Galtarix.CEBPM.ThinClient.DocumentServices;
 
 using DL = Galtarix.CEBPM.DataLayer.Api;
-using DLL = Galtarix.CEBPM.DataLayer.Api.Logical;
 using DLImaging = Galtarix.CEBPM.DataLayer.Imaging;
 using DLE = Galtarix.CEBPM.DataLayer.Extensions;
 using Galtarix.CEBPM.DataLayer.Api;

@@ -14,7 +14,19 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Configuration
             General,
             DataLayer,
             DataLayerInMemory,
-            AppFabric
+            AppFabric,
+
+            /// <summary>DataLayer configuration of the repository the thin client works on.</summary>
+            RepositorySetting,
+
+            /// <summary>DataLayer configuration of the in-memory repository of the thin client.</summary>
+            InMemoryRepositorySetting,
+
+            /// <summary>DataLayer configuration of the document server repository.</summary>
+            DocumentServerConnection,
+
+            /// <summary>DataLayer configuration of the in-memory document server repository.</summary>
+            InMemoryDocumentServerConnection
         } 
 
         #region Constructors and Destructors

@@ -8,27 +8,6 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Configuration
 {
     /// <summary>
-    /// Kinds of setting documents the document services read.
-    /// </summary>
-    public static class Configuration
-    {
-        public enum SettingsType
-        {
-            /// <summary>DataLayer configuration of the repository the thin client works on.</summary>
-            RepositorySetting,
-
-            /// <summary>DataLayer configuration of the in-memory repository of the thin client.</summary>
-            InMemoryRepositorySetting,
-
-            /// <summary>DataLayer configuration of the document server repository.</summary>
-            DocumentServerConnection,
-
-            /// <summary>DataLayer configuration of the in-memory document server repository.</summary>
-            InMemoryDocumentServerConnection
-        }
-    }
-
-    /// <summary>
     /// The settings of the document services, read from the application settings of a
     /// configuration file (the application's own one for <see cref="GetInstance"/>).
     /// </summary>

@@ -6,7 +6,6 @@ using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Exceptions;
 using Galtarix.CEBPM.DataLayer.Extensions;
 using Galtarix.CEBPM.DataLayer.Extensions.Logical;
-using DSErrorCode = Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions.ErrorCode;
 using DocumentServicesExceptionEx = Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions.DocumentServicesExceptionEx;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;

@@ -7,6 +7,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Reporting
     using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
     using Galtarix.Reporting.Integration;
     using Galtarix.Reporting.Integration.API;
+    using IDocument = Galtarix.CEBPM.DataLayer.Api.IDocument;
 
     /// <summary>
     /// Galtarix Reporting Interface class

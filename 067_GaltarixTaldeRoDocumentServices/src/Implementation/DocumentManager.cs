@@ -8,9 +8,6 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
-using Galtarix.TaldeRo.DocumentServices.Ocr;
-using Galtarix.TaldeRo.DocumentServices.Ocr.Eos;
-using OperationContext = Galtarix.TaldeRo.DocumentServices.Context.Implementation.OperationContext;
 using DocumentLoadOptions = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentLoadOptions;
 using DsFieldManager = Galtarix.CEBPM.ThinClient.DocumentServices.Manager.FieldManager;
 

@@ -2,7 +2,6 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
-using Galtarix.TaldeRo.DocumentServices.Documents;
 
 namespace Galtarix.TaldeRo.DocumentServices.Reporting
 {

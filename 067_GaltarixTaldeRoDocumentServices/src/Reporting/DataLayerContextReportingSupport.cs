@@ -5,7 +5,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.Reporting.Integration;
 using Galtarix.TaldeRo.DocumentServices.Context;
-using Galtarix.TaldeRo.DocumentServices.Documents;
+using IDocument = Galtarix.CEBPM.DataLayer.Api.IDocument;
 
 namespace Galtarix.TaldeRo.DocumentServices.Reporting
 {
