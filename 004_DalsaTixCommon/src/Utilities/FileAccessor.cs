@@ -57,9 +57,13 @@ namespace DalsaTix.Common.Utilities
             get { return WithSeparator(Path.Combine(GetAssembliesOutputFolder, "Forms")); }
         }
 
+        /// <summary>
+        /// Where the keys that generated assemblies are signed with lie: beside the program's
+        /// assemblies (see WriteAssemblySignFileToReferencePath).
+        /// </summary>
         public static string GetAssemblySnkOutputFolder
         {
-            get { return WithSeparator(Path.Combine(GetAssembliesOutputFolder, "Snk")); }
+            get { return WithSeparator(Path.GetDirectoryName(GetAssemblyReferencePath("x"))); }
         }
 
         public static string GetScriptAssemblyPath

@@ -1,0 +1,178 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.ServiceModel;
+using System.Text;
+using DalsaTix.Common;
+using DalsaTix.Common.Assemblies;
+using DalsaTix.Common.Audit;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.CodeGenerators;
+using DalsaTix.Common.Configuration;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Common.Logging;
+using DalsaTix.Common.Rules;
+using DalsaTix.Common.Security;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Integration.Common.ErrorHandling;
+using Galtarix.TA.Logging;
+using Xunit;
+
+namespace Tests.DalsaTixCommon
+{
+    public class DalsaTixCommonTests
+    {
+        [Fact]
+        public void RuleTextBecomesCSharpExpression()
+        {
+            string code = new RuleFormatter().FormatRuleText("(¬Amount¬ > 10.5) AND ¬Name¬ <> \"abc\" OR ¬Flag¬ = TRUE", false);
+
+            Assert.Contains("Amount" + RuleConstantsVariableGuid, code);
+            Assert.Contains("10.5M", code);
+            Assert.Contains("&&", code);
+            Assert.Contains("||", code);
+            Assert.Contains("!=", code);
+            Assert.Contains("== true", code.Replace("  ", " "));
+        }
+
+        private const string RuleConstantsVariableGuid = DalsaTix.Common.Constants.RuleConstants.VariableGuid;
+
+        [Fact]
+        public void UnterminatedTextInRuleIsAUserError()
+        {
+            var error = Assert.Throws<UserException>(() => new RuleFormatter().FormatRuleText("¬Name¬ = \"abc", false));
+            Assert.Equal("Invalid rule unterminated text", error.Message);
+        }
+
+        [Fact]
+        public void GeneratedCodeCompilesAndRuns()
+        {
+            var generator = new CSharpCodeGenerator();
+            generator.AddUsingStatement("System");
+            generator.StartNamespace("Generated");
+            generator.StartClass("public class Calculator");
+            generator.StartMethod("public int Twice(int value)");
+            generator.AddCodeStatement("return value * 2;", IndentLevel.MethodLevel1);
+            generator.EndMethod("Twice");
+            generator.EndClass("Calculator");
+            generator.EndNamespace("Generated");
+
+            CompilationResults results = new AssemblyCompiler().CompileWithRetries(generator.Code, null, false, null, new string[0], inMemoryAssembly: true);
+
+            Assert.Equal(0, results.Errors.Count);
+            var executor = new AssemblyExecutor();
+            executor.LoadInMemoryAssembly(results.CompilerResults.CompiledAssembly);
+            Assert.Equal(42, executor.ExecuteMethod("Generated.Calculator", "Twice", 21));
+        }
+
+        [Fact]
+        public void AesEncryptionRoundTripsAndScryptHashVerifies()
+        {
+            var encryptor = new AesEncryptor();
+            byte[] key = new byte[32];
+            byte[] vector = new byte[16];
+            new Random(1).NextBytes(key);
+            new Random(2).NextBytes(vector);
+            byte[] secret = Encoding.Unicode.GetBytes("top secret");
+
+            byte[] encrypted = encryptor.EncryptWithKey(secret, key, vector);
+            Assert.NotEqual(secret, encrypted);
+            Assert.Equal("top secret", encryptor.DecryptWithKey(encrypted, key, vector));
+
+            var hasher = new ScryptHashGenerator();
+            string salt = Guid.NewGuid().ToString("N");
+            const string SecurityKey = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
+            string hash = hasher.GenerateHash("password1", salt, SecurityKey);
+            Assert.True(hasher.CompareHash("password1", hash, salt, SecurityKey));
+            Assert.False(hasher.CompareHash("password2", hash, salt, SecurityKey));
+        }
+
+        [Fact]
+        public void IdsConvertBetweenTextAndBinary()
+        {
+            string id = BinaryConverter.GenerateGuid();
+            byte[] binary = id.ConvertStringToByte();
+
+            Assert.Equal(16, binary.Length);
+            Assert.Equal(id, binary.ConvertByteToString());
+            Assert.Equal(new byte[] { 0x0A, 0xFF }, BinaryConverter.ConvertHexStringToByteArray("0x0AFF"));
+        }
+
+        [Fact]
+        public void InMemoryCacheKeepsItemsUntilRemoved()
+        {
+            var cache = new InMemoryCache("tests");
+            cache.AddItem("answer", 42);
+            Assert.Equal(42, cache.GetItem<int>("answer"));
+
+            cache.RemoveItem("answer");
+            Assert.Null(cache.GetItem<object>("answer"));
+        }
+
+        [Fact]
+        public void UserErrorBecomesFaultWithItsCodeAndMessage()
+        {
+            UserException error = ExceptionHandler.CreateUserException(ErrorCode.DocumentSetFieldWithinFunctionError, null, "Total");
+            Assert.Contains("{Total}", error.Message);
+
+            FaultException fault = ExceptionHandler.ProcessExceptionAsFault(error, true);
+
+            var typed = Assert.IsType<FaultException<CustomExceptionDetail>>(fault);
+            Assert.Equal(typeof(UserException).FullName, typed.Detail.ExceptionDetail.Type);
+            Assert.Equal(ErrorCode.DocumentSetFieldWithinFunctionError, ExceptionHandler.GetFaultExceptionCode(fault));
+            Assert.Null(typed.Detail.ExceptionDetail.StackTrace);
+        }
+
+        [Fact]
+        public void UnexpectedErrorIsFaultedAsServerSystemError()
+        {
+            FaultException fault = ExceptionHandler.ProcessExceptionAsFault(new InvalidOperationException("internal detail"));
+
+            Assert.Equal(ErrorCode.ServerSystemError, ExceptionHandler.GetErrorCode(fault));
+            Assert.DoesNotContain("internal detail", fault.Message);
+        }
+
+        [Fact]
+        public void RetryHandlerRetriesTransientFailures()
+        {
+            int attempts = 0;
+            RetryHandler.ExecuteAction(() =>
+            {
+                attempts++;
+                if (attempts < 3)
+                {
+                    throw new TimeoutException();
+                }
+            }, RetryType.BasicRetry, 3);
+
+            Assert.Equal(3, attempts);
+        }
+
+        [Fact]
+        public void SettingsComeFromTheConfigurationFileOrTheirDefaults()
+        {
+            Assert.Equal("TESTTENANT", ApplicationSettings.TenantCode);
+            Assert.Equal((short)5, ApplicationSettings.DatabaseRetryCount);
+            Assert.Equal(30, ApplicationSettings.CommandTimeoutForDatabaseInSeconds);
+            Assert.False(ApplicationSettings.IsMultitenantDeployment);
+        }
+
+        [Fact]
+        public void AuditTextAndLogMessagesReachTheTraceFile()
+        {
+            Assert.Equal("Create job", AuditEntries.GetAuditEntryDescription(AuditEntryType.CreateJob));
+
+            string folder = Path.Combine(Path.GetTempPath(), "base-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "trace.log");
+            TraceLogSources.Initialize("{\"log-type\":\"file\",\"file-location\":\"" + file.Replace("\\", "\\\\") + "\",\"sources\":[\"BPM:Information\"]}", false);
+
+            Logger.LogMessage("audit and logging test", LogCategory.Information);
+            TraceLogSources.GetSource("BPM").Close();
+
+            string logged = string.Join(Environment.NewLine, Directory.GetFiles(folder).Select(File.ReadAllText));
+            Assert.Contains("audit and logging test", logged);
+        }
+    }
+}

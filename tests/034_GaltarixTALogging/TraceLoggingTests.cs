@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Galtarix.TA.Logging;
+using Xunit;
+
+namespace Tests.GaltarixTALogging
+{
+    public class TraceLoggingTests
+    {
+        [Fact]
+        public void RollingLogKeepsAtMostTheConfiguredNumberOfFiles()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "rollover-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "trace.log");
+
+            using (var listener = new CustomTextWriterTraceListener(file, 1, 3))
+            {
+                for (int i = 0; i < 80; i++)
+                {
+                    listener.WriteLine("line " + i + " " + new string('x', 40));
+                    listener.Flush();
+                }
+
+                // The entries are written by a background task; give it time before closing.
+                System.Threading.Thread.Sleep(1000);
+            }
+
+            string[] files = Directory.GetFiles(folder);
+            Assert.Equal(3, files.Length);
+            Assert.Contains(files.Select(File.ReadAllText), text => text.Contains("line 39"));
+        }
+
+        [Fact]
+        public void UnknownTraceSourceIsRefused()
+        {
+            Assert.Throws<DalsaTix.Common.ErrorHandling.UserException>(() => TraceLogSources.GetSource("NoSuchSource"));
+        }
+    }
+}
