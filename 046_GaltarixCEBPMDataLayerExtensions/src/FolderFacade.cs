@@ -5,6 +5,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
     using System.IO;
 
     using Api;
+    using Convert;
 
     /// <summary>
     /// Minimal IFolder with no persistence. Getters return empty or default values, setters and
@@ -166,7 +167,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
         {
         }
 
-        public abstract IReadOnlyList<string> ExtensionNames { get; }
+        public abstract Api.IReadOnlyCollection<string> ExtensionNames { get; }
 
         public void DeleteExtension(string name)
         {
@@ -183,7 +184,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
 
         public abstract string GetTextExtension(string name);
 
-        public byte[] GetBinaryExtension(string name)
+        public Stream GetBinaryExtension(string name)
         {
             return null;
         }
