@@ -440,7 +440,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
             return false;
         }
     }
-<<<<<<< HEAD
 
     /// <summary>Holds named retry strategies and makes the default retry policies from them.</summary>
     public class RetryManager
@@ -512,17 +511,10 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
             return new RetryManager(new RetryStrategy[] { new Incremental("progressive", RetryStrategy.DefaultClientRetryCount, RetryStrategy.DefaultRetryInterval, RetryStrategy.DefaultRetryIncrement) }, "progressive");
         }
     }
-=======
->>>>>>> part-docB
 }
 
 namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data
 {
-<<<<<<< HEAD
-    using System.Data.SqlClient;
-
-=======
->>>>>>> part-docB
     /// <summary>
     /// What a throttled cloud SQL database still accepts, as told by its throttling error.
     /// </summary>
@@ -553,11 +545,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data
             return FromMessage(error != null ? error.Message : null);
         }
 
-<<<<<<< HEAD
-        public static ThrottlingCondition FromError(SqlError error)
-=======
         public static ThrottlingCondition FromError(System.Data.SqlClient.SqlError error)
->>>>>>> part-docB
         {
             return FromMessage(error != null ? error.Message : null);
         }
