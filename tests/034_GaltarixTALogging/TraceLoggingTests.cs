@@ -24,8 +24,11 @@ namespace Tests.GaltarixTALogging
                     listener.Flush();
                 }
 
-                // The entries are written by a background task; give it time before closing.
-                System.Threading.Thread.Sleep(1000);
+                // The entries are written by a background task; wait for the last one before closing.
+                for (int wait = 0; wait < 300 && !Directory.GetFiles(folder).Select(File.ReadAllText).Any(text => text.Contains("line 79")); wait++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
             }
 
             string[] files = Directory.GetFiles(folder);
