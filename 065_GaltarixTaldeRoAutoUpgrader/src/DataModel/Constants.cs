@@ -62,6 +62,19 @@ namespace Galtarix.TaldeRo.AutoUpgrader.DataModel
         public static readonly string TaldeRoCaption = "TALDERO_CAPTION";
 
         /// <summary>
+        /// Resource keys of the validation and error messages.
+        /// </summary>
+        public const string PERFORMING_VALIDATIONS = "PERFORMING_VALIDATIONS";
+        public const string VALIDATION_PERFORMED = "VALIDATION_PERFORMED";
+        public const string COMPATIBLE_VERSIONS = "COMPATIBLE_VERSIONS";
+        public const string SETUP_PATH_EMPTY = "SETUP_PATH_EMPTY";
+        public const string USERNAME_EMPTY = "USERNAME_EMPTY";
+        public const string SILENTCONFIG_PATH_EMPTY = "SILENTCONFIG_PATH_EMPTY";
+        public const string SILENT_AUTO_UPGRADE_LOG = "SILENT_AUTO_UPGRADE_LOG";
+        public const string TD_SILENT_ERROR = "TD_SILENT_ERROR";
+        public const string PARAMETERS_ERROR = "PARAMETERS_ERROR";
+
+        /// <summary>
         /// Utility mode
         /// </summary>
 

@@ -5,6 +5,7 @@ namespace Galtarix.TaldeRo.AutoUpgrader.Managers
     using System.Windows.Forms;
 
     using DalsaTix.Common.Logging;
+    using Galtarix.TaldeRo.Install;
 
     using DataModel;
     using Upgrade;
