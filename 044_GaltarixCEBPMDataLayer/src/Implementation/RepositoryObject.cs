@@ -7,8 +7,8 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
     using Api;
     using Collection;
     using Common.Diagnostics;
-    using Data;
-    using Data.Hibernate;
+    using Galtarix.CEBPM.DataLayer.Data;
+    using Galtarix.CEBPM.DataLayer.Data.Hibernate;
     using Domain;
     using Exceptions;
     using NHibernate.Proxy;
@@ -516,7 +516,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                         foreach (var extension in entity.Extensions.Where(extension => extension.BinaryData != null && NHibernateSessionScope.IsInitialized(extension.BinaryData)))
                         {
                             extension.BinaryData.Context = context;
-                            context.CacheBinaryOwner(extension.BinaryData, entity);
+                            context.CacheBinaryOwner(extension.BinaryData, entity as IChildEntity<Entity<Guid?>, FolderEntity>);
                         }
                     }
                 }

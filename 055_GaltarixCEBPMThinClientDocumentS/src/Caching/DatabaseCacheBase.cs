@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Text;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Security;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Security;
 using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
 using Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling;
-using Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
 {

@@ -17,6 +17,11 @@ using DalsaTix.Core.Model.Reports;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Integration.Common.ErrorHandling;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
+using DocumentContentSummary = DalsaTix.Core.Model.Capture.DocumentContentSummary;
+using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
+using Folder = DalsaTix.Core.Model.Capture.Folder;
+using FileRetrievingOptions = DalsaTix.Core.Model.Capture.FileRetrievingOptions;
+using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {
@@ -482,7 +487,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed")]
-        Document GetDocument(string sessionId, ReportingData reportingData, CaptureObject captureObject, bool isCreateJobSync = false); 
+        DalsaTix.Core.Model.Capture.Document GetDocument(string sessionId, ReportingData reportingData, CaptureObject captureObject, bool isCreateJobSync = false); 
 
         /// <summary>
         /// Returns a list of documents that fit the criteria indicated in the Document Search Criteria object.

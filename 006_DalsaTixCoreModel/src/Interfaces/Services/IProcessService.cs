@@ -722,7 +722,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Xpdl", Justification = "ok")]
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "xpdl", Justification = "ok")]
         [OperationContract]
-        Integration.Xpdl.XpdlImportErrorCollection ImportXpdl(string sessionId, string xpdlToImport); 
+        DalsaTix.Core.Model.Integration.Xpdl.XpdlImportErrorCollection ImportXpdl(string sessionId, string xpdlToImport); 
 
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
@@ -793,7 +793,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
 
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        Integration.IntegrationSiteIdentityCollection GetAssociatedIntegrations(string sessionId, ProcessIdentity processIdentity);
+        DalsaTix.Core.Model.Integration.IntegrationSiteIdentityCollection GetAssociatedIntegrations(string sessionId, ProcessIdentity processIdentity);
 
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
