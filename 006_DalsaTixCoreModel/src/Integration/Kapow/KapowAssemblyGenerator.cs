@@ -13,8 +13,6 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Integration;
-using DalsaTix.Core.Integration.Factories;
-using DalsaTix.Core.Integration.Zenderex;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;
