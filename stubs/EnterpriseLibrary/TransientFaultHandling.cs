@@ -440,10 +440,83 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
             return false;
         }
     }
+
+    /// <summary>Holds named retry strategies and makes the default retry policies from them.</summary>
+    public class RetryManager
+    {
+        private static RetryManager _instance;
+        private readonly IDictionary<string, RetryStrategy> _strategies;
+        private readonly string _defaultStrategyName;
+
+        public RetryManager(IEnumerable<RetryStrategy> retryStrategies, string defaultRetryStrategyName)
+        {
+            _strategies = new Dictionary<string, RetryStrategy>();
+            foreach (var strategy in retryStrategies)
+            {
+                _strategies[strategy.Name ?? string.Empty] = strategy;
+            }
+
+            _defaultStrategyName = defaultRetryStrategyName;
+        }
+
+        /// <summary>Gets the process-wide manager; set it first with <see cref="SetDefault"/>.</summary>
+        public static RetryManager Instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    throw new InvalidOperationException("The default retry manager is not set.");
+                }
+
+                return _instance;
+            }
+        }
+
+        /// <summary>Sets the process-wide manager; once set it is replaced only when allowed.</summary>
+        public static void SetDefault(RetryManager retryManager, bool throwIfSet = true)
+        {
+            if (_instance != null && throwIfSet)
+            {
+                throw new InvalidOperationException("The default retry manager is already set.");
+            }
+
+            _instance = retryManager;
+        }
+
+        public RetryStrategy GetRetryStrategy(string name)
+        {
+            return _strategies[name ?? _defaultStrategyName];
+        }
+
+        /// <summary>Gets a policy for opening SQL connections, with the default strategy.</summary>
+        public RetryPolicy GetDefaultSqlConnectionRetryPolicy()
+        {
+            return new RetryPolicy<SqlDatabaseTransientErrorDetectionStrategy>(GetRetryStrategy(_defaultStrategyName));
+        }
+
+        /// <summary>Gets a policy for SQL commands, with the default strategy.</summary>
+        public RetryPolicy GetDefaultSqlCommandRetryPolicy()
+        {
+            return new RetryPolicy<SqlDatabaseTransientErrorDetectionStrategy>(GetRetryStrategy(_defaultStrategyName));
+        }
+    }
+
+    /// <summary>Makes retry managers with the usual strategies.</summary>
+    public static class RetryPolicyFactory
+    {
+        /// <summary>Creates a manager whose default is the progressive (incremental) strategy.</summary>
+        public static RetryManager CreateDefault()
+        {
+            return new RetryManager(new RetryStrategy[] { new Incremental("progressive", RetryStrategy.DefaultClientRetryCount, RetryStrategy.DefaultRetryInterval, RetryStrategy.DefaultRetryIncrement) }, "progressive");
+        }
+    }
 }
 
 namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data
 {
+    using System.Data.SqlClient;
+
     /// <summary>
     /// What a throttled cloud SQL database still accepts, as told by its throttling error.
     /// </summary>
@@ -471,7 +544,17 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data
 
         public static ThrottlingCondition FromError(Microsoft.Data.SqlClient.SqlError error)
         {
-            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(error != null && error.Message != null ? error.Message : string.Empty, @"Code:\s*(\d+)");
+            return FromMessage(error != null ? error.Message : null);
+        }
+
+        public static ThrottlingCondition FromError(SqlError error)
+        {
+            return FromMessage(error != null ? error.Message : null);
+        }
+
+        private static ThrottlingCondition FromMessage(string message)
+        {
+            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(message ?? string.Empty, @"Code:\s*(\d+)");
             int reasonCode;
             if (!match.Success || !int.TryParse(match.Groups[1].Value, out reasonCode))
             {
