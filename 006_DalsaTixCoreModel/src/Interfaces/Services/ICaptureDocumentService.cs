@@ -22,6 +22,8 @@ using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
 using Folder = DalsaTix.Core.Model.Capture.Folder;
 using FileRetrievingOptions = DalsaTix.Core.Model.Capture.FileRetrievingOptions;
 using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
+using PropertyData = DalsaTix.Core.Model.Capture.PropertyData;
+using FieldIdentity = DalsaTix.Core.Model.Capture.FieldIdentity;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

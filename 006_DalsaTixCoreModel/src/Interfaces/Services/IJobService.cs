@@ -22,6 +22,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
     using JobEvaluation;
     using Synchronous;
     using States;
+    using DalsaTix.Core.Model.Users;
     
     /// <summary>
     ///  Actions that can be performed on a Job
