@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace DalsaTix.Core.Model.Interfaces.Repository
+namespace DalsaTix.Core.Model.Integration
 {
     [DataContract]
     public class CrmActivity

@@ -1,0 +1,47 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Integration
+{
+    [DataContract]
+    public class DynamicsAxAction
+    {
+        [DataMember]
+        public string InstanceId { get; set; }
+
+        [DataMember]
+        public string SiteId { get; set; }
+
+        [DataMember]
+        public string SiteUrl { get; set; }
+
+        [DataMember]
+        public string UserName { get; set; }
+
+        [DataMember]
+        public string Password { get; set; }
+
+        [DataMember]
+        public string Domain { get; set; }
+
+        [DataMember]
+        public string EntityGuid { get; set; }
+
+        [DataMember]
+        public string EntityServiceName { get; set; }
+
+        [DataMember]
+        public string EntityTableName { get; set; }
+
+        [DataMember]
+        public string ClassName { get; set; }
+
+        [DataMember]
+        public string LogicalEntityName { get; set; }
+
+        [DataMember]
+        public DaxAttributeCollection DaxFields { get; set; }
+
+        [DataMember]
+        public DaxAttributeCollection SearchDetails { get; set; }
+    }
+}

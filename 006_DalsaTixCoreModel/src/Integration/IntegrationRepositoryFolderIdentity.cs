@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Integration
+{
+    [DataContract]
+    public class IntegrationRepositoryFolderIdentity
+    {
+        [DataMember]
+        public string Id { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Integration
+{
+    [CollectionDataContract]
+    public class IntegrationVariableCollection : BaseCollection<IntegrationVariable>
+    {
+    }
+}
