@@ -1,7 +1,6 @@
 using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Model.ErrorHandling;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Integration.Common.Utilities;
