@@ -36,7 +36,7 @@ namespace DalsaTix.Core.Model.Capture
 		/// </summary>
 		/// <param name="field">Field document services.</param>
 		[SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "field", Justification = "Required")]
-		public CaptureField(Field field)
+		public CaptureField(Galtarix.CEBPM.ThinClient.DocumentServices.Field field)
 		{
 			// Sets only the Initialize defaults. Nothing is taken from the field argument.
 			this.Initialize();
