@@ -18,6 +18,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Exports a document and optinally it's resources as individual blobs.
         /// </summary>
         [EnumMember]
-        IndividualDocuments // 1
+        IndividualDocuments, // 1
+        [EnumMember]
+        CaptureFields
     }
 }

@@ -43,5 +43,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("PdfaSecured")]
         PdfaSecured = 4,
+        [EnumMember]
+        Word = 5
     }
 }

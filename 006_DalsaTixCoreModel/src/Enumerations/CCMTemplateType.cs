@@ -15,6 +15,8 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentPackTemplate,
 
         [EnumMember]
-        Letterbook
+        Letterbook,
+        [EnumMember]
+        Document
     }
 }

@@ -28,5 +28,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Activity = 2,
+        [EnumMember]
+        Inherit = 3,
+        [EnumMember]
+        Unknown = 4,
+        [EnumMember]
+        NotApplicable = 5
     }
 }

@@ -26,5 +26,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ImageProcessingCapture,
 
+        [EnumMember]
+        AutomaticVerification
     }
 }

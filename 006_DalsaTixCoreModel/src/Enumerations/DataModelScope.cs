@@ -22,6 +22,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Scope when data model is visible to the parent case and all child cases.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Protected
+        Protected,
+        [System.Runtime.Serialization.EnumMember]
+        Process
     }
 }

@@ -18,5 +18,7 @@ namespace DalsaTix.Core.Model.Enumerations
         FormVariable,
         [EnumMember]
         GlobalVariable,
+        [EnumMember]
+        DataItem = 1
     }
 }

@@ -19,7 +19,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// Value 4. New members should go after this one so existing numbers stay the same.
         /// </summary>
-        TungstenAI
+        TungstenAI,
+        ChatGPTOpenAI
     }
 
     /// <summary>

@@ -12,6 +12,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Merged  = 0,
         [EnumMember]
-        Separate = 1
+        Separate = 1,
+        [EnumMember]
+        Json = 2,
+        [EnumMember]
+        Xml = 3
     }
 }

@@ -14,6 +14,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         JSONMerged = 1,
         [EnumMember]
-        JSONSeparate = 2
+        JSONSeparate = 2,
+        [EnumMember]
+        None = 3,
+        [EnumMember]
+        Json = 4,
+        [EnumMember]
+        Xml = 5
     }
 }

@@ -197,5 +197,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "MFP", Justification = "This is Required")]
         MFPTakeActivityForm = 0x25,
+        [EnumMember]
+        MFPVerificationTakeActivityForm = 38,
+        [EnumMember]
+        MFPValidationTakeActivityForm = 39
     }
 }

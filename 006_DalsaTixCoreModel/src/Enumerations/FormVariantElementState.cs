@@ -21,6 +21,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Optional,
         [EnumMember]
-        ReadOnly
+        ReadOnly,
+        [EnumMember]
+        NotSpecified = 1
     }
 }

@@ -20,6 +20,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Generated document
         /// </summary>
         [EnumMember]
-        GeneratedDocument
+        GeneratedDocument,
+        [EnumMember]
+        GarrotixTemplate,
+        [EnumMember]
+        GarroTix
     }
 }

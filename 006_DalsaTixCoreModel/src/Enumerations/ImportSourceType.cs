@@ -43,6 +43,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         WebService,
         [EnumMember]
-        CloudFile
+        CloudFile,
+        [EnumMember]
+        Email
     }
 }

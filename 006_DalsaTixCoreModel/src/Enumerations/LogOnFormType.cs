@@ -18,6 +18,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         WindowsAuthentication=2,
         [EnumMember]
-        FederatedSecurity=3
+        FederatedSecurity=3,
+        [EnumMember]
+        Default = 4
     }
 }

@@ -11,6 +11,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Outcome,
         [EnumMember]
-        Variable
+        Variable,
+        [EnumMember]
+        Condition
     }
 }

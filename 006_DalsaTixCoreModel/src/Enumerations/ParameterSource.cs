@@ -30,6 +30,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Expression,
         [EnumMember]
-        ScanVrsProfile
+        ScanVrsProfile,
+        [EnumMember]
+        Control
     }
 }

@@ -33,7 +33,11 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         [Description("limited to online learning")]
-        LimitedToOnlineLearning = 5
+        LimitedToOnlineLearning = 5,
+        [EnumMember]
+        None = 6,
+        [EnumMember]
+        Read = 7
     }
 
    

@@ -13,6 +13,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         WhiteBox,
         [EnumMember]
-        BlackBox
+        BlackBox,
+        [EnumMember]
+        CollapsedCollaborationDiagramPool,
+        [EnumMember]
+        ExpandedCollaborationDiagramPool
     }
 }

@@ -85,7 +85,75 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MCPServer = 37,
         [EnumMember]
-        KBFieldProcess = 38
+        KBFieldProcess = 38,
+        [EnumMember]
+        AutoStoreReference = 39,
+        [EnumMember]
+        CCMReference = 40,
+        [EnumMember]
+        CMISReference = 41,
+        [EnumMember]
+        DotNetLocalReference = 42,
+        [EnumMember]
+        DotnetStoreReference = 43,
+        [EnumMember]
+        DynamicsCrmReference = 44,
+        [EnumMember]
+        ExchangeReference = 45,
+        [EnumMember]
+        KapowReference = 46,
+        [EnumMember]
+        LinkedServerReference = 47,
+        [EnumMember]
+        SharePointReference = 48,
+        [EnumMember]
+        SignDocReference = 49,
+        [EnumMember]
+        TRIMReference = 50,
+        [EnumMember]
+        WebServiceReference = 51,
+        [EnumMember]
+        AIConnectionReference = 52,
+        [EnumMember]
+        CloudStorageReference = 53,
+        [EnumMember]
+        AIRagReference = 54,
+        [EnumMember]
+        MCPServerReference = 55,
+        [EnumMember]
+        CCMServer = 56,
+        [EnumMember]
+        ExchangeIntegrationService = 57,
+        [EnumMember]
+        DynamicsCrmIntegrationService = 58,
+        [EnumMember]
+        CmisIntegrationService = 59,
+        [EnumMember]
+        SharepointIntegrationService = 60,
+        [EnumMember]
+        AzureBlobStorage = 61,
+        [EnumMember]
+        KapowRobot = 62,
+        [EnumMember]
+        ServerService = 63,
+        [EnumMember]
+        DotNetActivity = 64,
+        [EnumMember]
+        DotNetActivityComponent = 65,
+        [EnumMember]
+        RAGConfig = 66,
+        [EnumMember]
+        TrimConnector = 67,
+        [EnumMember]
+        GarroTixSite = 68,
+        [EnumMember]
+        ScanVRSProfile = 69,
+        [EnumMember]
+        DocConversionProfile = 70,
+        [EnumMember]
+        BarcodeProfile = 71,
+        [EnumMember]
+        PdfGerenerationProfile = 72
     }
 
 }

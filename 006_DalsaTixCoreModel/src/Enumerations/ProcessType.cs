@@ -69,6 +69,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To Support digital assistant
         /// </summary>
         [EnumMember]
-        DigitalAssistant = 9
+        DigitalAssistant = 9,
+        [EnumMember]
+        Job = 10
     }
 }

@@ -93,6 +93,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To represent All Resource Types while creating/updating rules.
         /// </summary>
         [EnumMember]
-        AllResources = 0x0830
+        AllResources = 0x0830,
+        [EnumMember]
+        User = 2097
     }
 }

@@ -141,6 +141,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Represents Generative AI welcome message rule
         /// </summary>
         [EnumMember]
-        GenerativeAIWelcomeMessage = 27
+        GenerativeAIWelcomeMessage = 27,
+        [EnumMember]
+        Condition = 28
     }
 }

@@ -36,6 +36,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing Owner
         /// </summary>
         [EnumMember]
-        Owner
+        Owner,
+        [EnumMember]
+        PreviousUser
     }
 }

@@ -36,6 +36,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// it will be used to at run time.
         /// </summary>
         [EnumMember]
-        TestRun = 4
+        TestRun = 4,
+        [EnumMember]
+        NotSet = 5
     }
 }

@@ -199,5 +199,35 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         MethodParameters = 0x7a, //122
+        [EnumMember]
+        ObjectType = 32768,
+        [EnumMember]
+        Unknown = 32769,
+        [EnumMember]
+        DataTable = 32770,
+        [EnumMember]
+        DataList = 32771,
+        [EnumMember]
+        StringCollection = 32772,
+        [EnumMember]
+        None = 32773,
+        [EnumMember]
+        NullableInt32 = 32774,
+        [EnumMember]
+        NullableInt64 = 32775,
+        [EnumMember]
+        NullableInt16 = 32776,
+        [EnumMember]
+        NullableDecimal = 32777,
+        [EnumMember]
+        Reference = 32778,
+        [EnumMember]
+        Boolean = 32779,
+        [EnumMember]
+        Int = 32780,
+        [EnumMember]
+        Number = 32781,
+        [EnumMember]
+        Persona = 32782
     }
 }

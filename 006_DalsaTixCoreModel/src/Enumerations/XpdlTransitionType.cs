@@ -17,6 +17,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         OutTransition,
         [EnumMember]
-        InTransition
+        InTransition,
+        [EnumMember]
+        NONE
     }
 }

@@ -253,6 +253,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Process,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Case,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Job
     }
 
     /// <summary>
@@ -285,7 +287,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Unknown,
         Wmp,
         Xls,
-        Xlsx
+        Xlsx,
+        gif,
+        jpeg,
+        png
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -904,5 +909,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.ComponentModel.Description("Search Rag Knowledge Base")]
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SearchRagKnowledgeBase = 162,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Exports = 163
     }
 }

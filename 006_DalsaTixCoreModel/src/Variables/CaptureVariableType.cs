@@ -19,5 +19,6 @@ namespace DalsaTix.Core.Model.Variables
         /// Variable of type document
         /// </summary>
         Document,
+        Variable
     }
 }

@@ -11,5 +11,11 @@ namespace DalsaTix.Core.Model.Enumerations
         GenerativeAI = 0,
         [EnumMember]
         AIRag = 1,
+        [EnumMember]
+        BuiltInRag = 2,
+        [EnumMember]
+        None = 3,
+        [EnumMember]
+        RAG = 4
     }
 }

@@ -15,6 +15,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Narration = 1,
         [EnumMember]
-        InlineImage = 2
+        InlineImage = 2,
+        [EnumMember]
+        Undetermined = 3,
+        [EnumMember]
+        UnKnown = 4,
+        [EnumMember]
+        Document = 5,
+        [EnumMember]
+        Unknown = 6
     }
 }

@@ -70,6 +70,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         xps = 26,
         [EnumMember]
-        json = 27
+        json = 27,
+        [EnumMember]
+        GIF = 28,
+        [EnumMember]
+        JPEG = 29,
+        [EnumMember]
+        PNG = 30,
+        [EnumMember]
+        Undetermined = 31
     }
 }

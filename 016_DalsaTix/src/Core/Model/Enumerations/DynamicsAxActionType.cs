@@ -16,6 +16,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Retrieve,
         [EnumMember]
-        Search
+        Search,
+        [EnumMember]
+        QueryEntity
     }
 }

@@ -44,6 +44,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MCPServer = 17,
         [EnumMember]
-        AIRag = 18
+        AIRag = 18,
+        [EnumMember]
+        ImportSettingConnections = 19,
+        [EnumMember]
+        WebServices = 20,
+        [EnumMember]
+        Git = 21,
+        [EnumMember]
+        Kapow = 22,
+        [EnumMember]
+        WebServiceReference = 23
     }
 }

@@ -12,5 +12,9 @@ namespace DalsaTix.Core.Model.Enumerations
         OAuthServer = 0,
         [EnumMember]
         MCPServer = 1,
+        [EnumMember]
+        WebServiceReference = 2,
+        [EnumMember]
+        MCPReference = 3
     }
 }

@@ -11,6 +11,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Document,
         [EnumMember]
-        Text
+        Text,
+        [EnumMember]
+        Undetermined,
+        [EnumMember]
+        PlainText
     }
 }
