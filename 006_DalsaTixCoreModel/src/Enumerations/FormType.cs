@@ -200,6 +200,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MFPVerificationTakeActivityForm = 38,
         [EnumMember]
-        MFPValidationTakeActivityForm = 39
+        MFPValidationTakeActivityForm = 39,
+        [EnumMember]
+        StandardForm = 40
     }
 }

@@ -17,5 +17,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Left,
         [EnumMember]
         Right,
+        [EnumMember]
+        None
     }
 }

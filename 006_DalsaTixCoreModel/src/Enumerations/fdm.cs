@@ -910,6 +910,24 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SearchRagKnowledgeBase = 162,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Exports = 163
+        Exports = 163,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        CalculationNode = 164,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Default = 165,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Manual = 166,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        System = 167,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Automatic = 168,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Comment = 169,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Agent = 170,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Product = 171,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Mobile = 172
     }
 }

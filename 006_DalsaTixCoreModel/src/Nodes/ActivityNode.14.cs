@@ -39,7 +39,7 @@ namespace DalsaTix.Core.Model.Nodes
 
             // Usable resources and excluded resources (compared further down) are reported as
             // separate entries.
-            if (!(this.Resources?.GetUsableResources()).CompareComplexValues(activityToCompareWith?.Resources?.GetUsableResources()))
+            if (!JsonConverter.CompareComplexValues(this.Resources?.GetUsableResources(), activityToCompareWith?.Resources?.GetUsableResources()))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_Resources),
                                                                                                            ArtefactCompareResultStatus.Changed,
@@ -110,7 +110,7 @@ namespace DalsaTix.Core.Model.Nodes
                                                                        ArtefactCompareResultStatus.Changed);
             }
 
-            if (!(this.Resources?.GetExcludedResources()).CompareComplexValues(activityToCompareWith?.Resources?.GetExcludedResources()))
+            if (!JsonConverter.CompareComplexValues(this.Resources?.GetExcludedResources(), activityToCompareWith?.Resources?.GetExcludedResources()))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_ExcludedResources),
                                                                                                            ArtefactCompareResultStatus.Changed,
@@ -127,7 +127,7 @@ namespace DalsaTix.Core.Model.Nodes
                                                                        ArtefactCompareResultStatus.Changed);
             }
 
-            if (!(this.Resources?.AdvanceWorkflowRules?.ExitCondition).CompareComplexValues(activityToCompareWith?.Resources?.AdvanceWorkflowRules?.ExitCondition))
+            if (!JsonConverter.CompareComplexValues(this.Resources?.AdvanceWorkflowRules?.ExitCondition, activityToCompareWith?.Resources?.AdvanceWorkflowRules?.ExitCondition))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_UseExitCondition),
                                                                                                            ArtefactCompareResultStatus.Changed,
@@ -148,7 +148,7 @@ namespace DalsaTix.Core.Model.Nodes
                     }
                 }
 
-                if (!Notification.CompareComplexValues(activityToCompareWith?.Notification))
+                if (!JsonConverter.CompareComplexValues(Notification, activityToCompareWith?.Notification))
                 {
                     properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_Notifications),
                                                                                                            ArtefactCompareResultStatus.Changed,
@@ -230,12 +230,12 @@ namespace DalsaTix.Core.Model.Nodes
                                                                        activityToCompareWith?.DigitalAssistantRuleData?.DigitalAssistantRuleName,
                                                                        ArtefactCompareResultStatus.Changed);
             }
-            if (!(DigitalAssistantRuleData?.VariableMapping?.GetInputsForCompare()).CompareComplexValues(activityToCompareWith?.DigitalAssistantRuleData?.VariableMapping?.GetInputsForCompare()))
+            if (!JsonConverter.CompareComplexValues(DigitalAssistantRuleData?.VariableMapping?.GetInputsForCompare(), activityToCompareWith?.DigitalAssistantRuleData?.VariableMapping?.GetInputsForCompare()))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_DARuleIn),
                     ArtefactCompareResultStatus.Changed, version, versionToCompareWith);
             }
-            if (!(DigitalAssistantRuleData?.VariableMapping?.GetOutputsForCompare()).CompareComplexValues(activityToCompareWith?.DigitalAssistantRuleData?.VariableMapping?.GetOutputsForCompare()))
+            if (!JsonConverter.CompareComplexValues(DigitalAssistantRuleData?.VariableMapping?.GetOutputsForCompare(), activityToCompareWith?.DigitalAssistantRuleData?.VariableMapping?.GetOutputsForCompare()))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_DARuleOut),
                     ArtefactCompareResultStatus.Changed, version, versionToCompareWith);
@@ -259,14 +259,14 @@ namespace DalsaTix.Core.Model.Nodes
                                                           ArtefactCompareResultStatus.Changed);
             }
 
-            if (!TargetDuration.CompareComplexValues(activityToCompareWith?.TargetDuration))
+            if (!JsonConverter.CompareComplexValues(TargetDuration, activityToCompareWith?.TargetDuration))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_TargetDuration),
                                                                                                        ArtefactCompareResultStatus.Changed,
                                                                                                        version, versionToCompareWith);
             }
 
-            if (!LagDuration.CompareComplexValues(activityToCompareWith?.LagDuration))
+            if (!JsonConverter.CompareComplexValues(LagDuration, activityToCompareWith?.LagDuration))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_LagDuration),
                                                                                                        ArtefactCompareResultStatus.Changed,
@@ -284,7 +284,7 @@ namespace DalsaTix.Core.Model.Nodes
                                                                                           ArtefactCompareResultStatus.Changed);
             }
 
-            if (!Rag.CompareComplexValues(activityToCompareWith?.Rag))
+            if (!JsonConverter.CompareComplexValues(Rag, activityToCompareWith?.Rag))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ConfigurationValue_RAG),
                                                                                                        ArtefactCompareResultStatus.Changed,
@@ -293,14 +293,14 @@ namespace DalsaTix.Core.Model.Nodes
 
             // Triggers and alerts both come from DueDateTriggers and are reported as two separate
             // entries.
-            if (!DueDateTriggers.GetTriggers().CompareComplexValues(activityToCompareWith?.DueDateTriggers.GetTriggers()))
+            if (!JsonConverter.CompareComplexValues(DueDateTriggers.GetTriggers(), activityToCompareWith?.DueDateTriggers.GetTriggers()))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_ActivityCompare_Triggers),
                                                                                                        ArtefactCompareResultStatus.Changed,
                                                                                                        version, versionToCompareWith);
             }
 
-            if (!DueDateTriggers.GetAlerts().CompareComplexValues(activityToCompareWith?.DueDateTriggers.GetAlerts()))
+            if (!JsonConverter.CompareComplexValues(DueDateTriggers.GetAlerts(), activityToCompareWith?.DueDateTriggers.GetAlerts()))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_WorkFlowCompare_Alerts),
                                                                                                        ArtefactCompareResultStatus.Changed,
@@ -326,7 +326,7 @@ namespace DalsaTix.Core.Model.Nodes
                                                                        activityToCompareWith?.FixedCost,
                                                                        ArtefactCompareResultStatus.Changed);
             }
-            if (!PendingDelayDuration.CompareComplexValues(activityToCompareWith?.PendingDelayDuration))
+            if (!JsonConverter.CompareComplexValues(PendingDelayDuration, activityToCompareWith?.PendingDelayDuration))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_Activity_PendingDelay),
                                                                                                        ArtefactCompareResultStatus.Changed,
@@ -350,7 +350,7 @@ namespace DalsaTix.Core.Model.Nodes
         {
             BusinessEventCollection currentBEs = this.BusinessEvents?.GetBusinessEventsForCompare();
             BusinessEventCollection compareBEs = activityToCompareWith?.BusinessEvents?.GetBusinessEventsForCompare();
-            if (!currentBEs.CompareComplexValues(compareBEs))
+            if (!JsonConverter.CompareComplexValues(currentBEs, compareBEs))
             {
                 properties.ChildArtefacts.AddComplexComparisonProperty(Agility.Common.Strings.GetString(Agility.Common.StringName.STR_Job_AfterProcessing),
                                                                        ArtefactCompareResultStatus.Changed,

@@ -78,6 +78,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PNG = 30,
         [EnumMember]
-        Undetermined = 31
+        Undetermined = 31,
+        [EnumMember]
+        UnKnown = 32
     }
 }
