@@ -1,6 +1,5 @@
 using DalsaTix.Common;
 using DalsaTix.Common.Logging;
-using DalsaTix.Upgrade;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,3 @@
-using Agility.Install.PrerequisiteManager;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model;
 using Galtarix.TaldeRo.Install.Common;

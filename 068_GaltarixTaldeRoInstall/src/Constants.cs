@@ -1,5 +1,3 @@
-using DalsaTix.Integration.Utility;
-using Galtarix.TaldeRo.Install.DataModel.Utility;
 using System.Configuration;
 using System.IO;
 

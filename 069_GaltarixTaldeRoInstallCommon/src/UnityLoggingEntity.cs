@@ -15,7 +15,13 @@ namespace Galtarix.TaldeRo.Install.Common
         LoggingWithIO = 1,
 
         [Description("Logging without I/O")]
-        LoggingWithoutIO = 2
+        LoggingWithoutIO = 2,
+
+        [Description("Default logging")]
+        Default = 3,
+
+        [Description("Custom logging")]
+        Custom = 4
     }
 }
 
