@@ -73,6 +73,8 @@ namespace Tests.AgilityConfiguration
                 Assert.DoesNotContain("web.config", log);
                 Assert.DoesNotContain("failed to load", log);
             }
+
+            Directory.Delete(root, true);
         }
 
         [Fact]
@@ -102,6 +104,7 @@ namespace Tests.AgilityConfiguration
             string written = File.ReadAllText(webConfig);
             Assert.Contains("key=\"OnlineHelpURL\" value=\"http://help.example/\"", written);
             Assert.Contains("key=\"MinifyDeployedForms\" value=\"False\"", written);
+            Directory.Delete(root, true);
         }
     }
 }
