@@ -4,7 +4,6 @@ namespace DalsaTix.Scripting.ExpressionNode
     using System.Collections.Generic;
     using System.Globalization;
     using Agility.Common.Validation;
-    using Agility.Common.DynamicManager.Type;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Rules;
 

@@ -96,7 +96,7 @@ namespace DalsaTix.Scripting.ScriptAssembly
                 // that misspells a variable fails loudly.
                 if (!hashTable.ContainsKey(variableName))
                 {
-                    throw Server.Common.ErrorHandling.ExceptionHandler.CreateUserException(Server.Common.ErrorHandling.ErrorCode.VariableMappingNotFoundException, null, variableName);
+                    throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorCode.VariableMappingNotFoundException, null, variableName);
                 }
                 return hashTable[variableName];
 			}
@@ -112,7 +112,7 @@ namespace DalsaTix.Scripting.ScriptAssembly
                 }
                 else
                 {
-                    throw Server.Common.ErrorHandling.ExceptionHandler.CreateUserException(Server.Common.ErrorHandling.ErrorCode.VariableMappingNotFoundException, null, variableName);
+                    throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorCode.VariableMappingNotFoundException, null, variableName);
                 }				
 			}
 		}
@@ -138,7 +138,7 @@ namespace DalsaTix.Scripting.ScriptAssembly
                 hashTable.Add(name.ToUpperInvariant(), value);
 			}
 			else
-				throw Server.Common.ErrorHandling.ExceptionHandler.CreateUserException(Server.Common.ErrorHandling.ErrorCode.ParameterAdd);
+				throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorCode.ParameterAdd);
 		}
 
 		/// <summary>

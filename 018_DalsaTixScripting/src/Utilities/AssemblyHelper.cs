@@ -9,7 +9,7 @@ namespace DalsaTix.Scripting.Utilities
 	using Agility.Common.Validation;
 	using DalsaTix.Common.Assemblies;
 	using DalsaTix.Common.ErrorHandling;
-	using DalsaTix.Scripting.DotNetAssembly.SecuredEnums;
+	using static DalsaTix.Scripting.DotNetAssembly.SecuredEnums;
 	using DalsaTix.Scripting.ExpressionNode;
 
 	/// <summary>

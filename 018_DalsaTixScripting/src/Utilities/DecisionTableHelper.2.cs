@@ -13,7 +13,7 @@ namespace DalsaTix.Scripting.Utilities
     /// </summary>
     public static List<string> GetValuesAt(dynamic outputArray, int colIndex)
     {
-      ArgumentValidator.ValidateForNotNull(outputArray, nameof (outputArray));
+      ArgumentValidator.ValidateForNotNull(nameof (outputArray), outputArray);
       int num = outputArray.Length;
       List<string> stringList = new List<string>();
       // Multi-column rows are indexed by colIndex; otherwise colIndex is ignored and the row value

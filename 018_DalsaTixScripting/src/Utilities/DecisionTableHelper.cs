@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using DalsaTix.Scripting.Business.Constants;
+using DalsaTix.Common;
 
 namespace DalsaTix.Scripting.Utilities
 {
@@ -19,20 +19,20 @@ namespace DalsaTix.Scripting.Utilities
             switch (collectPolicyOperator)
             {
 
-                case (short)DecisionTableEnums.CollectPolicyOperator.SUM:
+                case (short)CollectPolicyOperator.Sum:
                     return GetCollectPolicySumAverage(hitPolicyOutputColumnsArray, false);
 
-                case (short)DecisionTableEnums.CollectPolicyOperator.MIN:
+                case (short)CollectPolicyOperator.Min:
                     return GetCollectPolicyMinMax(hitPolicyOutputColumnsArray, true);
 
-                case (short)DecisionTableEnums.CollectPolicyOperator.MAX:
+                case (short)CollectPolicyOperator.Max:
                     return GetCollectPolicyMinMax(hitPolicyOutputColumnsArray, false);
 
-                case (short)DecisionTableEnums.CollectPolicyOperator.COUNT:
+                case (short)CollectPolicyOperator.Count:
                     return GetCollectPolicyCount(hitPolicyOutputColumnsArray);
 
                 // Passing true selects averaging instead of summing.
-                case (short)DecisionTableEnums.CollectPolicyOperator.AVERAGE:
+                case (short)CollectPolicyOperator.Average:
                     return GetCollectPolicySumAverage(hitPolicyOutputColumnsArray, true);
 
                 default:

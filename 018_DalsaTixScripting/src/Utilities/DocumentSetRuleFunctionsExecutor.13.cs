@@ -1,9 +1,6 @@
 using System.Dynamic;
 using System.Net.NetworkInformation;
 using System.Security.AccessControl;
-using DalsaTix.Common.DataAccess;
-using DalsaTix.Common.DataAccess.DS;
-using DalsaTix.Common.Exceptions;
 using DalsaTix.Common.Logging;
 
 

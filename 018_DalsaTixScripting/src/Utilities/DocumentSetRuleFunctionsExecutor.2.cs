@@ -15,12 +15,12 @@ namespace DalsaTix.Scripting.Utilities
             {
                 // Validation runs before the zero count is replaced, so it sees the caller's
                 // original count.
-                ValidateMethodParameters(typeof(DocumentSetRuleFunctionsExecutor), field, fieldOperator, value, numberOfDocuments, true);
+                ValidateMethodParameters(field, fieldOperator, value, numberOfDocuments, true);
                 // Zero means every document in the set, so a five-element field with
                 // numberOfDocuments 0 is matched over all five.
                 numberOfDocuments = numberOfDocuments == 0 ? field.Length : numberOfDocuments;
 
-                success = InternalMatch(typeof(DocumentSetRuleFunctionsExecutor), field, fieldOperator, value, numberOfDocuments);
+                success = InternalMatch(field, fieldOperator, value, numberOfDocuments);
             }
 
             return success;
@@ -34,27 +34,27 @@ namespace DalsaTix.Scripting.Utilities
             switch (comparisonOperator)
             {
                 case "=":
-                    success = ExecuteRuleForEqualTo(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    success = ExecuteRuleForEqualTo(documentSetVariable, variableValue);
                     break;
 
                 case "!=":
-                    success = ExecuteRuleForNotEqualTo(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    success = ExecuteRuleForNotEqualTo(documentSetVariable, variableValue);
                     break;
 
                 case ">":
-                    success = ExecuteRuleForGreaterThan(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    success = ExecuteRuleForGreaterThan(documentSetVariable, variableValue);
                     break;
 
                 case ">=":
-                    success = ExecuteRuleForGreaterThanOrEqualTo(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    success = ExecuteRuleForGreaterThanOrEqualTo(documentSetVariable, variableValue);
                     break;
 
                 case "<":
-                    success = ExecuteRuleForLessThan(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    success = ExecuteRuleForLessThan(documentSetVariable, variableValue);
                     break;
 
                 case "<=":
-                    success = ExecuteRuleForLessThanOrEqualTo(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue);
+                    success = ExecuteRuleForLessThanOrEqualTo(documentSetVariable, variableValue);
                     break;
             }
 

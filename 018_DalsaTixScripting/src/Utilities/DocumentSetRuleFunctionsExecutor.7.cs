@@ -1,5 +1,4 @@
 using DalsaTix.Common.Constants;
-using DalsaTix.Common.DataInterfaces;
 using System;
 using System.Collections.Generic;
 

@@ -31,10 +31,10 @@ namespace DalsaTix.Scripting.Utilities
 			if (documentSetVariable != null && variableValue != null)
 			{
 				// Validate parameters
-				ValidateMethodParameters(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, comparisonOperator, variableValue, 0, false);
+				ValidateMethodParameters(documentSetVariable, comparisonOperator, variableValue, 0, false);
 
 				// Validate the documents provided
-				documentsMatch = InternalExecuteDocumentSetRule(typeof(DocumentSetRuleFunctionsExecutor), documentSetVariable, variableValue, comparisonOperator);
+				documentsMatch = InternalExecuteDocumentSetRule(documentSetVariable, variableValue, comparisonOperator);
 			}
 
 			// Return result
@@ -61,14 +61,14 @@ namespace DalsaTix.Scripting.Utilities
 			if (field != null && value != null)
 			{
 				// Validate parameters
-				ValidateMethodParameters(typeof(DocumentSetRuleFunctionsExecutor), field, fieldOperator, value, numberOfDocuments, true);
+				ValidateMethodParameters(field, fieldOperator, value, numberOfDocuments, true);
 
 				//Default the number of documents to the length of the passed documents
 				if (fieldOperator != "=")
 					numberOfDocuments = numberOfDocuments != 0 ? numberOfDocuments : field.Length;
 
 				// Validate the number of documents provided
-				documentsAreUnique = InternalUnique(typeof(DocumentSetRuleFunctionsExecutor), field, fieldOperator, value, numberOfDocuments);
+				documentsAreUnique = InternalUnique(field, fieldOperator, value, numberOfDocuments);
 			} 
 
 			// Return result
