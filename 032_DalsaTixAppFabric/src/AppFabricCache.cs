@@ -74,7 +74,7 @@ namespace DalsaTix.AppFabric
         }
 
 
-        public object GetItem(string name)
+        public T GetItem<T>(string name)
         {
             ArgumentValidator.ValidateStringForNotNullOrEmpty("cacheName", name);
 
@@ -88,7 +88,7 @@ namespace DalsaTix.AppFabric
                         dataObject = defaultCache.Get(cacheKeyName);
                     }, RetryType.AppFabric, ApplicationSettings.AppFabricCacheRetryCount);
 
-            return dataObject;
+            return (T)dataObject;
         }
 
         /// <summary>

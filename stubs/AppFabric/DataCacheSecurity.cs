@@ -1,5 +1,5 @@
-// Stands in for the security enums of the AppFabric caching client (Microsoft.ApplicationServer.Caching),
-// which no registry serves.
+// Stands in for the security settings of the AppFabric caching client
+// (Microsoft.ApplicationServer.Caching), which no registry serves.
 namespace Microsoft.ApplicationServer.Caching
 {
     public enum DataCacheSecurityMode
@@ -13,5 +13,12 @@ namespace Microsoft.ApplicationServer.Caching
         None,
         Sign,
         EncryptAndSign
+    }
+
+    public class DataCacheSecurity
+    {
+        public DataCacheSecurityMode SecurityMode { get; set; }
+
+        public DataCacheProtectionLevel ProtectionLevel { get; set; }
     }
 }
