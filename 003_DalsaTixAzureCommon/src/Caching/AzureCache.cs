@@ -1,4 +1,4 @@
-using Garvatro.Common.Validation;
+using Agility.Common.Validation;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;

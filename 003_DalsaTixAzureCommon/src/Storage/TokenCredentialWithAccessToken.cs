@@ -1,4 +1,4 @@
-using Garvatro.Common.Validation;
+using Agility.Common.Validation;
 using Azure.Core;
 using System;
 using System.Threading;

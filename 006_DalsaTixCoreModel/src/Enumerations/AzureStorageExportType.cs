@@ -18,6 +18,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Exports a document and optinally it's resources as individual blobs.
         /// </summary>
         [EnumMember]
-        IndividualDocuments // 1
+        IndividualDocuments, // 1
+
+        /// <summary>
+        /// Exports an owner's folder as one zip archive.
+        /// </summary>
+        [EnumMember]
+        OwnerExport // 2
     }
 }
