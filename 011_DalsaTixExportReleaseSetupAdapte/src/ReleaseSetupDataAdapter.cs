@@ -19,7 +19,6 @@ using DalsaTix.Export.VariablesAdapter;
 
 using DalsaTix.Common.Security;
 using DalsaTix.Core.Model.Interfaces.Capture.Export;
-using DalsaTix.Core.Model.Batchclasses;
 
 namespace DalsaTix.Export.ReleaseSetupAdapter
 {

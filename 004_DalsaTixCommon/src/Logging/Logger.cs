@@ -195,6 +195,16 @@ namespace DalsaTix.Common.Logging
 		}
 
 		/// <summary>
+		/// Writes an information message if logging is configured.
+		/// </summary>
+		/// <param name="message">Message to log.</param>
+		[SecuritySafeCritical]
+		public static void LogMessage(string message)
+		{
+			LogMessage(message, LogCategory.Information);
+		}
+
+		/// <summary>
 		/// Writes the specific log message for the user defined logger source.
 		/// </summary>
 		/// <param name="sourceName">Source of the messasge.</param>

@@ -5274,5 +5274,7 @@ namespace DalsaTix.Common.ErrorHandling
 		UnsupportedTraceLevel = -2147194818,
 		UserEncryptionInvalidFormat = -2147194817,
 		UserSecurityInvalidBase64String = -2147194816,
+		ParameterAdd = -2147194815,
+		VariableMappingNotFoundException = -2147194814,
 	}
 }
