@@ -179,6 +179,14 @@ namespace DalsaTix.Common.ErrorHandling
                     retryStrategy = new Incremental(maxRetryCount, TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(2));
                     retryPolicy = new RetryPolicy<CacheTransientErrorDetectionStrategy>(retryStrategy);
                     break;
+                case RetryType.AppFabric:
+                    retryStrategy = new Incremental(maxRetryCount, TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(2));
+                    retryPolicy = new RetryPolicy<CacheTransientErrorDetectionStrategy>(retryStrategy);
+                    break;
+                case RetryType.FixedNoDelay:
+                    retryStrategy = new FixedInterval(maxRetryCount, TimeSpan.Zero);
+                    retryPolicy = new RetryPolicy<CacheTransientErrorDetectionStrategy>(retryStrategy);
+                    break;
                 case RetryType.AzureServiceBus:
                     retryStrategy = new Incremental(maxRetryCount, TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(2));
                     retryPolicy = new RetryPolicy<ServiceBusTransientErrorDetectionStrategy>(retryStrategy);
