@@ -20,6 +20,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         IndividualDocuments, // 1
         [EnumMember]
-        CaptureFields
+        CaptureFields,
+
+        /// <summary>
+        /// Exports an owner's folder as one zip archive.
+        /// </summary>
+        [EnumMember]
+        OwnerExport
     }
 }
