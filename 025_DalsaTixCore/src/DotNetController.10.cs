@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.Model.SecureStorage;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Variables.Items;
 
 #endregion References
 

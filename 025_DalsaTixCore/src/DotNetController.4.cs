@@ -14,19 +14,13 @@ namespace DalsaTix.Core
     using System.Xml;
     using System.Xml.Serialization;
 
-    using Agility.Common.GlobalSettings;
-    using Agility.Common.Logging;
     using Agility.Common.Validation;
-    using Agility.Integration.Common;
-    using Agility.Integration.Common.Services;
     using DalsaTix.Common.Configuration;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Integration.Factories;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Common;
-    using DalsaTix.Core.Model.Data;
-    using DalsaTix.Core.Model.Enterprises;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Integration;
@@ -34,15 +28,10 @@ namespace DalsaTix.Core
     using DalsaTix.Core.Model.Integration.Restful;
     using DalsaTix.Core.Model.Interfaces;
     using DalsaTix.Core.Model.Interfaces.Integration;
-    using DalsaTix.Core.Model.Interfaces.Messages;
     using DalsaTix.Core.Model.Interfaces.Services;
-    using DalsaTix.Core.Model.LegacyDataLayer;
     using DalsaTix.Core.Model.References;
     using DalsaTix.Core.Model.References.WebServices;
-    using DalsaTix.Core.Model.ServerTask;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.SerializeDataRequest;
-    using DalsaTix.Export.AscReleaseLib.Interop;
     using DalsaTix.Integration.Model;
     using DalsaTix.Scripting;
     using DalsaTix.Scripting.DotNetAssembly;

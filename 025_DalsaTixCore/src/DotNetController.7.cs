@@ -5,14 +5,9 @@ using System.ServiceModel;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.AIProxy;
 using DalsaTix.Core.Das;
-using DalsaTix.Core.Instrumentation;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Codes;
-using DalsaTix.Core.Model.Instrumentation;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Integration.Common.Errors;
 using DalsaTix.Scripting.DotNetAssembly;
-using Agility.Sdk.Model.Instrumentation;
 using Microsoft.Xrm.Sdk;
 using System.Net.Http;
 

@@ -5,26 +5,18 @@ namespace DalsaTix.Core
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using System.Reflection;
-    using DalsaTix.Core.CoreApiWrapper;
     using DalsaTix.Core.Das;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Component;
     using DalsaTix.Core.Model.DotNetController;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Integration.Kapow;
-    using DalsaTix.Core.Model.Metadata;
-    using DalsaTix.Core.Model.Runtime;
-    using DalsaTix.Core.Properties;
-    using DalsaTix.Core.Service;
     using DalsaTix.Integration.Common;
     using DalsaTix.Scripting;
     using DalsaTix.Scripting.DotNetAssembly;
     using DalsaTix.Scripting.Utilities;
-    using DalsaTix.Core.Model.Integration.MSDynamics365CRM;
-    using DalsaTix.Core.Model.Plugin.Exchange;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
     using Common.Utilities;
-    using DalsaTix.Integration.Common.Factories.Implementation.MSDynamics365;
 
 #pragma warning disable CA1303 // Do not pass literals as localized parameters
 

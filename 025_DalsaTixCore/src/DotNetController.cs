@@ -18,45 +18,30 @@ namespace DalsaTix.Core
     using System.Web.Services.Description;
     using System.Xml;
     using System.Xml.Serialization;
-    using Agility.Common.Data;
     using Agility.Common.Validation;
     using DalsaTix.Azure.Common;
     using DalsaTix.Common;
     using DalsaTix.Common.Assemblies;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
-    using DalsaTix.Core.Common;
-    using DalsaTix.Core.CoreAssemblies;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Assembly;
     using DalsaTix.Core.Model.Component;
-    using DalsaTix.Core.Model.DataAccess;
-    using DalsaTix.Core.Model.DataViews;
     using DalsaTix.Core.Model.DotNetController;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.References;
     using DalsaTix.Core.Model.References.DotNet;
     using DalsaTix.Core.Model.References.WebServices;
-    using DalsaTix.Core.Model.Repository;
     using DalsaTix.Core.Model.Server;
-    using DalsaTix.Core.Model.Sessions;
-    using DalsaTix.Core.Model.SystemFolder;
-    using DalsaTix.Core.Model.WebServices;
     using DalsaTix.Core.OpenAPI;
-    using DalsaTix.Export.AscAnalysis;
     using DalsaTix.Integration.Common.Xml;
-    using DalsaTix.MainDataAccess;
     using DalsaTix.Scripting;
     using DalsaTix.Scripting.ScriptAssembly;
-    using DalsaTix.Scripting.TSScript;
     using DalsaTix.Scripting.Utilities;
     using Agility.Sdk.Model;
     using Agility.Sdk.Model.DataAccess;
-    using DalsaTix.Core.Model.SystemHelp;
 
     /// <summary>
     /// Class that is used to expose methods those are available for DotNet Controller class.

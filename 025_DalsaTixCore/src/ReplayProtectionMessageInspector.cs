@@ -6,7 +6,6 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Dispatcher;
 using System.Web;
 using System.Xml;
-using Agility.Common.Constants;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;

@@ -9,7 +9,6 @@ namespace DalsaTix.Core.Activities
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.BusinessCalendars;
-    using DalsaTix.Core.Model.BusinessCommon;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Events;
     using DalsaTix.Core.Model.Factories;

@@ -2,10 +2,6 @@ namespace DalsaTix.Core.Activities
 {
     using System;
     using DalsaTix.Common.Constants;
-    using DalsaTix.Common.Infrastructure;
-    using DalsaTix.Common.Resources;
-    using DalsaTix.Core.DFScripting;
-    using DalsaTix.Core.Sdk.Api;
     using DalsaTix.Core.Model.Enumerations;
 
     /// <summary>

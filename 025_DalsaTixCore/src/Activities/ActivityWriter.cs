@@ -30,17 +30,14 @@ using DalsaTix.Core.Model.Capture.Separation;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Files;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.JobEvaluation;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Projects;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.Scheduling;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Triggers;
 using DalsaTix.Core.Model.Users;
@@ -53,13 +50,9 @@ using DalsaTix.Core.Model.Server;
 using System.Linq;
 using DalsaTix.Core.Model.Integration.Garrotix;
 using DalsaTix.Core.Model.Integration.CCM;
-using DalsaTix.Core.Model.Integration.CCM.Branding;
 using DalsaTix.Common.CaptureContext;
 using DalsaTix.Core.Processes;
 using System.Globalization;
-using DalsaTix.Core.Parameters;
-using DalsaTix.Core.Versions;
-using DalsaTix.Core.CaseManagement;
 
 /// <summary>
 /// Contains activity methods that will alter Dalsatix database. This class will ensure that the

@@ -3,7 +3,6 @@ using System.Transactions;
 
 using DalsaTix.Common.Database;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Archive;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 

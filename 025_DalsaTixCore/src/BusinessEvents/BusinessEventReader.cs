@@ -8,7 +8,6 @@ using System.Linq;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessEvents;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Data.BusinessEvents;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.Jobs;

@@ -9,7 +9,6 @@ using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.Localization;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Rules;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Enumerations;
@@ -17,7 +16,6 @@ using DalsaTix.Core.Model.ProcessAssembly;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.ProcessAssembly;
-using DalsaTix.Core.RuntimeControl;
 using DalsaTix.Core.Variables;
 
 namespace DalsaTix.Core.CalculationNode

@@ -4,7 +4,6 @@ using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.System;
 using DalsaTix.Integration.Common.ErrorHandling;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;

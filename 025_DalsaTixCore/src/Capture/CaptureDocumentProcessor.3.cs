@@ -9,13 +9,9 @@ namespace DalsaTix.Core.Capture
     using Agility.Common.Validation;
     using DalsaTix.Common;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Core.Capture.TransformationServerImplementation;
-    using DalsaTix.Core.Capture.WorkflowProcessor;
-    using DalsaTix.Core.Capture.WorkflowProcessor.Capture;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Capture.Scanning;
-    using DalsaTix.Core.Model.Capture.Scanning.ScanProcessing;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Integration.OCR;
     using DalsaTix.Core.Model.Security;

@@ -3,7 +3,6 @@ using DalsaTix.Common.Caching;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Configuration;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api;

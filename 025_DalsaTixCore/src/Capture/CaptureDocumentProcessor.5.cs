@@ -4,8 +4,6 @@ namespace DalsaTix.Core.Capture
     using System.Collections.Generic;
     using System.Linq;
     using System.Transactions;
-    using Agility.Common.Data;
-    using Agility.Common.Extensions;
     using Agility.Common.Validation;
     using DalsaTix.Common;
     using DalsaTix.Common.Configuration;
@@ -14,7 +12,6 @@ namespace DalsaTix.Core.Capture
     using DalsaTix.Core.Model.BusinessRules;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Capture.Formatting;
-    using DalsaTix.Core.Model.Capture.Search;
     using DalsaTix.Core.Model.Capture.Validation;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Resources;
@@ -25,7 +22,6 @@ namespace DalsaTix.Core.Capture
     using DalsaTix.Common.Logging;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
     using DalsaTix.Core.Security;
-    using Galtarix.CEBPM.ThinClient.DocumentServices.Search;
     using Barcode = DalsaTix.Core.Model.Capture.Barcode;
     using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
     using Document = DalsaTix.Core.Model.Capture.Document;

@@ -5,32 +5,20 @@ using System.Transactions;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Database;
-using DalsaTix.Core.CaptureSettings.Validation;
-using DalsaTix.Core.Common.ErrorHandling;
-using DalsaTix.Core.CommonChecks;
-using DalsaTix.Core.Errors;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Export;
 using DalsaTix.Core.Model.Capture.Formatting;
-using DalsaTix.Core.Model.Capture.PlugInStatistics;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Errors;
-using DalsaTix.Core.Model.Exceptions;
-using DalsaTix.Core.Plugins.Capture.PopulationScripting;
 using DalsaTix.Core.Reporting;
 using DalsaTix.Core.Server;
-using DalsaTix.Core.Utilities;
 using Galtarix.CEBPM.DataLayer.Imaging;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using GaltarixFolder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
 using GaltarixRange = Galtarix.CEBPM.ThinClient.DocumentServices.Range;
-using DalsaTix.Core.Plugins.Capture.RuntimeValueRetrieval.Providers;
-using DalsaTix.Core.Plugins.Capture.RuntimeValueRetrieval;
-using DalsaTix.Core.Plugins.Capture.RuntimeValueRetrieval.Model;
 
 
 namespace DalsaTix.Core.Capture

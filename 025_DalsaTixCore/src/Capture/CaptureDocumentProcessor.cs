@@ -9,23 +9,16 @@ namespace DalsaTix.Core.Capture
   using DalsaTix.Azure.Common;
   using DalsaTix.Common;
   using DalsaTix.Common.Utilities;
-  using DalsaTix.Core.CommonUtilities;
-  using DalsaTix.Core.Geography;
   using DalsaTix.Core.Model.Capture;
   using DalsaTix.Core.Model.Enumerations;
   using DalsaTix.Core.Model.Forms.Events;
   using DalsaTix.Core.Model.Resources;
-  using DalsaTix.Core.Model.Workflow.Runtime;
-  using DalsaTix.Core.PlatformInterfaces.SessionManagement;
-  using DalsaTix.Core.Platforms.Services.SessionManagement;
   using DalsaTix.Core.Resource;
   using DalsaTix.Core.TransformationServer;
   using DalsaTix.Core.Users;
-  using DalsaTix.Core.VirtualDocumentServer;
   using DalsaTix.Integration.Common;
   using Galtarix.CEBPM.DataLayer.Api;
   using Galtarix.TaldeRo.DocumentServices;
-  using Galtarix.TaldeRo.DocumentServices.Model;
 
   using DLDocument = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
   using DLFolder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;

@@ -4,7 +4,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Variables;

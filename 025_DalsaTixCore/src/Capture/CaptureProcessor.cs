@@ -33,7 +33,6 @@ using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Encryption;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;

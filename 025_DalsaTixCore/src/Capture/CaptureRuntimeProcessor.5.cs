@@ -12,13 +12,11 @@ namespace DalsaTix.Core.Capture
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model.Capture;
-    using DalsaTix.Core.Model.DataCaptureServices;
     using DalsaTix.Core.Model.Jobs;
     using DalsaTix.Core.Model.LinkedServers;
     using DalsaTix.Core.Model.SecureStorage;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
-    using Galtarix.CEBPM.ThinClient.DocumentServices.Graph;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
     using Galtarix.TaldeRo.DocumentServices.Api;
     using Microsoft.Xrm.Sdk.Client;

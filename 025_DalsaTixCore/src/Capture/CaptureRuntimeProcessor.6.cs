@@ -6,36 +6,21 @@ using System.Web;
 using System.Web.SessionState;
 
 using Agility.Common;
-using Agility.Common.Data;
-using Agility.Common.Diagnostics;
-using Agility.Common.ExposableObjects;
-using Agility.Common.Logging;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.CaptureContext;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Capture.DataProvisionEngine.Base;
-using DalsaTix.Core.Capture.DataProvisionEngine.Capture;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.CodeReview;
-using DalsaTix.Core.Model.Diagnostic;
 using DalsaTix.Core.Model.LinkedServers;
-using Agility.Sdk.Model.Processing;
-using DalsaTix.Integration.DotNet.DataElement;
 
 using Galtarix.CEBPM.ThinClient.DocumentServices;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Validation;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Encryption;
-using Galtarix.CEBPM.ThinClient.DocumentServices.FileFormats;
 using Galtarix.CEBPM.DataLayer.Api;
-using Galtarix.TaldeRo.DocumentServices.Context.Data;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
-using Galtarix.TaldeRo.DocumentServices.Knowledge.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using DalsaTix.Core.DocumentTypeVariants;
-using DalsaTix.Core.EntityTypes;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Validation;
@@ -18,7 +17,6 @@ using DocumentTypeGroupCollection = DalsaTix.Core.Model.Capture.DocumentTypeGrou
 using System.Collections.Generic;
 using System.Globalization;
 using Agility.Common.Validation;
-using DalsaTix.Core.Model.Capture.Interface;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Newtonsoft.Json;

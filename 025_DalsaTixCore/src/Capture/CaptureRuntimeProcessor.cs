@@ -16,7 +16,6 @@ using System.ServiceModel.Description;
 
 using Agility.Common;
 using Agility.Common.Validation;
-using DalsaTix.Common.Tracing;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.DocumentTypeVariants;
 using DalsaTix.Core.Model.Capture;
@@ -25,7 +24,6 @@ using DalsaTix.Core.Model.Capture.Variant;
 
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Services;
 using Galtarix.TaldeRo.DocumentServices.Api;
 
 using Newtonsoft.Json;

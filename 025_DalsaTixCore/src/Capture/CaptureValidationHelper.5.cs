@@ -3,7 +3,6 @@
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Capture.Extensions;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.FileProcessing;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Enumerations;
 using System;

@@ -7,16 +7,13 @@ namespace DalsaTix.Core.Capture {
 	using DalsaTix.Common;
 	using DalsaTix.Common.ErrorHandling;
 	using DalsaTix.Core.Capture.Extensions;
-	using DalsaTix.Core.Documents;
 	using DalsaTix.Core.Model.BusinessRules;
 	using DalsaTix.Core.Model.Capture;
 	using DalsaTix.Core.Model.Capture.Formatting;
 	using DalsaTix.Core.Model.Capture.Validation;
 	using DalsaTix.Core.Model.Capture.Variant;
 	using DalsaTix.Core.Model.Enumerations;
-	using DalsaTix.Core.Model.Exceptions;
 	using DalsaTix.Core.Model.Lookups;
-	using DalsaTix.Core.Model.Metadata;
 	using DalsaTix.Core.Server;
 	using DalsaTix.Integration.Common;
 	using DalsaTix.Integration.Model;

@@ -7,19 +7,13 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-using Galtarix.TaldeRo.Common.Capture.Business.Cache;
 
-using DalsaTix.Core.Common.Extensions;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.Extensions;
 using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Capture.Extensions;
-using DalsaTix.Core.Capture.Utilities;
-using DalsaTix.Core.Capture.ValidationDataProvider;
-using DalsaTix.Core.Common.Data;
 
 namespace DalsaTix.Core.Capture
 {

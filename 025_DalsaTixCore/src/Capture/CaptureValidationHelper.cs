@@ -5,11 +5,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
-using Agility.Common.Configuration;
 using Agility.Common.Validation;
 using DalsaTix.Core.Capture.Extensions;
-using DalsaTix.Core.Capture.Resources.Validation;
-using DalsaTix.Core.Capture.Support;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Capture.Variant;
@@ -23,7 +20,6 @@ using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Extractor = DalsaTix.Core.Model.Capture.Extractor;
 using Galtarix.CEBPM.DataLayer;
-using DalsaTix.Common.TaldeRo;
 
 namespace DalsaTix.Core.Capture
 {

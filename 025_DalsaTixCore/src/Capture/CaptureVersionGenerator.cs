@@ -1,6 +1,5 @@
 using System;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Workflow.Runtime.History;
 
 namespace DalsaTix.Core.Capture
 {

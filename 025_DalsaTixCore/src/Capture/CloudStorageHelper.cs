@@ -6,11 +6,8 @@ using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Azure;
-using DalsaTix.Core.Properties;
-using DalsaTix.Core.Utilities;
 using DalsaTix.Integration.Common.Xml;
 using Galtarix.CEBPM.DataLayer;
-using Galtarix.CEBPM.DataLayer.Api.Cloud;
 
 
 namespace DalsaTix.Core.Capture

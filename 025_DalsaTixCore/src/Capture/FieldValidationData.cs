@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DalsaTix.Core.Model.Capture.IdentityCollections;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using model = DalsaTix.Core.Model;
 

@@ -1,7 +1,4 @@
-using DalsaTix.Core.MessageConnectorService;
 using DalsaTix.Core.TestingService2;
-using DalsaTix.Core.ConfigurationService2;
-using DalsaTix.Core.Native;
 using base64Binary = DalsaTix.Core.MessageConnectorService.base64Binary;
 
 namespace DalsaTix.Core.Capture

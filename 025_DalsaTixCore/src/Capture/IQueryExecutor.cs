@@ -1,8 +1,4 @@
 using System.Data;
-using DalsaTix.Core.Capture.Exceptions;
-using Galtarix.CEBPM.Shared.Data;
-using Galtarix.CEBPM.Shared.Data.Querying;
-using Galtarix.CEBPM.Shared.Data.Querying.Filters;
 
 namespace DalsaTix.Core.Capture
 {

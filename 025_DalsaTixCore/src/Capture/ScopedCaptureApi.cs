@@ -8,7 +8,6 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.TaldeRo.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api;
-using Galtarix.TaldeRo.DocumentServices.Context.Data;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using System;
 using System.Diagnostics.CodeAnalysis;

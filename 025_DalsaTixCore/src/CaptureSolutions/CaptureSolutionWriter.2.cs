@@ -16,34 +16,25 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Capture;
-using DalsaTix.Core.DataLayer;
 using DalsaTix.Core.Forms;
-using DalsaTix.Core.Handlers.Authoring;
-using DalsaTix.Core.IA.Configuration;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Airs;
 using DalsaTix.Core.Model.CaptureSolutions;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Definitions;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
-using DalsaTix.Core.Model.Images;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Tasks;
-using DalsaTix.Core.Model.TransformationServer;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Security;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.TransformationServer;
 using DalsaTix.Core.Users;
-using DalsaTix.Integration.Common.Integration;
 
 namespace DalsaTix.Core.CaptureSolutions
 {

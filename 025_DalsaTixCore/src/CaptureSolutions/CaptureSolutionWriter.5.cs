@@ -9,31 +9,14 @@ using DalsaTix.Core.Model.Activities.CaptureActivities;
 using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.CaptureSolutions;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Expressions;
-using DalsaTix.Core.Model.Integrations;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.References;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Scripting;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.ServerSettings;
-using DalsaTix.Core.Model.Services;
-using DalsaTix.Core.Model.Services.Classification;
-using DalsaTix.Core.Model.Services.Data;
-using DalsaTix.Core.Model.Services.Imaging;
-using DalsaTix.Core.Model.Services.Library;
-using DalsaTix.Core.Model.Services.Pagination;
-using DalsaTix.Core.Model.Services.Rules;
-using DalsaTix.Core.Model.Services.Routing;
-using DalsaTix.Core.Model.Services.Texts;
-using DalsaTix.Core.Model.Services.Verification;
-using DalsaTix.Core.Model.Time;
-using DalsaTix.Core.Model.Tokens;
-using DalsaTix.Core.Model.Transformations;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Workflows;
 
 namespace DalsaTix.Core.CaptureSolutions
 {

@@ -4,30 +4,16 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using Agility.Common;
-using Agility.Export.Interfaces;
-using Agility.Export.Manager;
 using DalsaTix.Common;
 using DalsaTix.Common.Constants;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.CaptureSolutions;
-using DalsaTix.Core.Model.Collections;
-using DalsaTix.Core.Model.Collections.Iterants;
-using DalsaTix.Core.Model.Links;
 using DalsaTix.Core.Model.Nodes;
-using DalsaTix.Core.Model.Objects;
-using DalsaTix.Core.Model.Principals;
-using DalsaTix.Core.Model.Requests;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Results;
 using DalsaTix.Core.Model.Scripting;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Policies;
-using DalsaTix.Core.Model.Workspaces;
-using Agility.Sdk.Model.Requests;
-using DalsaTix.Core.Model.Exports.Managers;
-using DalsaTix.Core.Model.Exports.Records;
 
 namespace DalsaTix.Core.CaptureSolutions
 {

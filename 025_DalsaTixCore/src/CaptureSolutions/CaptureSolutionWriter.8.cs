@@ -7,8 +7,6 @@ using DalsaTix.Core.Model.CaptureSolutions;
 using DalsaTix.Core.Model.Documents;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.FileContents.Forms;
-using DalsaTix.Core.Model.FileContents.Processes;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Nodes;

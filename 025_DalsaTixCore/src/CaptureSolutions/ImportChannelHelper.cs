@@ -18,7 +18,6 @@ using DalsaTix.Core.Server;
 using System;
 using System.Globalization;
 using System.Linq;
-using Agility.Common.Enums;
 
 namespace DalsaTix.Core.CaptureSolutions
 {

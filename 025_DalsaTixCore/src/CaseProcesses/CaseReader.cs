@@ -1,18 +1,13 @@
 namespace DalsaTix.Core.CaseProcesses
 {
-    using Agility.Common.Extensions;
     using Agility.Common.Validation;
     using DalsaTix.Common.Database;
-    using DalsaTix.Common.Exceptions;
-    using DalsaTix.Common.Resources;
-    using DalsaTix.Core.Extensions;
     using DalsaTix.Core.Jobs;
     using DalsaTix.Core.Localization;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.CaseProcesses;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Jobs;

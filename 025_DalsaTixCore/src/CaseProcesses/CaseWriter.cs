@@ -1,12 +1,9 @@
 namespace DalsaTix.Core.CaseProcesses
 {
-    using Agility.Common.Extensions;
     using Agility.Common.Validation;
     using DalsaTix.Common.Constants;
     using DalsaTix.Common.Database;
-    using DalsaTix.Common.Resources;
     using DalsaTix.Core;
-    using DalsaTix.Core.Extensions;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.CaseProcesses;
     using DalsaTix.Core.Model.Enumerations;

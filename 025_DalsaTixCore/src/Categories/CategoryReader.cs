@@ -11,7 +11,6 @@ namespace DalsaTix.Core.Categories
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.WorkQueueDefinitions;

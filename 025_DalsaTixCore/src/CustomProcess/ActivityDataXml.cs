@@ -6,16 +6,10 @@ using System.Transactions;
 using System.Xml.Xsl;
 using DalsaTix.Core;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Process;
-using DalsaTix.Core.Engine.Exceptions;
-using DalsaTix.Core.Utilities;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Maps;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Common.Database;
-using DalsaTix.Core.ModelManager;
-using DalsaTix.Core.LogManager.EventRepository;
 using Agility.Common.Validation;
 
 namespace DalsaTix.Core.CustomProcess

@@ -2,9 +2,7 @@ using System.ComponentModel.Composition;
 using System.Xml;
 using DalsaTix.Core;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Process;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Engine.Exceptions;
 using Agility.Common.Validation;
 
 namespace DalsaTix.Core.CustomProcess

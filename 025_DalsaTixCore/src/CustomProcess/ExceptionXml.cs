@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Xml;
 using DalsaTix.Core;
-using DalsaTix.Core.Engine.Exceptions;
 using Agility.Common.Validation;
 
 namespace DalsaTix.Core.CustomProcess

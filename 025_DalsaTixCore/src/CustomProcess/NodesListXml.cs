@@ -9,7 +9,6 @@ namespace DalsaTix.Core.CustomProcess
     using DalsaTix.Common;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Server;
-    using DalsaTix.Integration.Common.Data;
     using DalsaTix.Integration.Common.Xml;
     
     /// <summary>

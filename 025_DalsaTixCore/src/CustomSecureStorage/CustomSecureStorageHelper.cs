@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using DalsaTix.Common.ApplicationService;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.CustomSecureStorage;

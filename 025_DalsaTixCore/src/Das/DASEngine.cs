@@ -20,7 +20,6 @@ namespace DalsaTix.Core.Das
     using DalsaTix.Common.Configuration;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Validation;
     using DalsaTix.Integration.Common.Xml;
     using DalsaTix.Core.Model.DAS;
     using DalsaTix.Core.Model.Enumerations;

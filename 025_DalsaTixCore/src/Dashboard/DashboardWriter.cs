@@ -3,16 +3,11 @@ using System.Transactions;
 using DalsaTix.Common.Database;
 using Agility.Common.Validation;
 using DalsaTix.Common.Configuration;
-using DalsaTix.Common.Diagnostics;
 
-using DalsaTix.Core.Model.Integrations;
-using DalsaTix.Core.Model.Programs;
 using DalsaTix.Integration.Common;
 
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.ModelMapper.WorkflowMap;
 
-using DalsaTix.Core.Model.Integrations.Web;
 using DalsaTix.Core.Model.Dashboards;
 
 namespace DalsaTix.Core.Dashboard

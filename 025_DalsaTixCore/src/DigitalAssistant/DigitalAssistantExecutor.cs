@@ -9,7 +9,6 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;

@@ -8,7 +8,6 @@ namespace DalsaTix.Core.DynamicResources
 
     using Agility.Common.Validation;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Validation;
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Jobs;
     using DalsaTix.Core.Model;

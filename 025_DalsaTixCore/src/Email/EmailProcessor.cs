@@ -19,7 +19,6 @@ namespace DalsaTix.Core.Email
     using DalsaTix.Common.Logging;
     using DalsaTix.Common.Security;
     using DalsaTix.Common.Utilities;
-    using DalsaTix.Common.Validation;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Capture;

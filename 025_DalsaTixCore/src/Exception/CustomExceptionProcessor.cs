@@ -21,7 +21,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Common.Validation;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Variables;

@@ -11,7 +11,6 @@ using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Forms.Common;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Forms.Events;

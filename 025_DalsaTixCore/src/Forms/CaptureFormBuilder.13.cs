@@ -1,17 +1,12 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using DalsaTix.Core.Model.Attributes;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Forms.Configuration;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Integration.DotNet;
-using DalsaTix.Scripting.CSharp.Attributes;
-using DalsaTix.Scripting.CSharp.PublicEntities;
 
 namespace DalsaTix.Core.Forms
 {

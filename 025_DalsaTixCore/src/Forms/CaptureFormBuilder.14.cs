@@ -3,13 +3,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Globalization;
 using System.Transactions;
-using DalsaTix.Cache;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Helpers;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.Generation;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
@@ -22,8 +19,6 @@ using DalsaTix.Core.Model.Variables;
 using ControlTypes = DalsaTix.Core.Model.Enumerations.ControlTypes;
 using Variable = DalsaTix.Core.Model.Variables.Variable;
 using RequiredFieldValidatorControl = DalsaTix.Core.Model.Forms.Controls.RequiredFieldValidatorControl;
-using DalsaTix.Core.DataLayer;
-using DalsaTix.Core.Resources;
 using Error = Galtarix.CEBPM.ThinClient.DocumentServices.Error;
 
 namespace DalsaTix.Core.Forms

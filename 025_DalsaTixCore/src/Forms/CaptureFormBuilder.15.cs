@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using Agility.Common;
 using DalsaTix.Common;
-using DalsaTix.Common.Exceptions;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Client;
 using DalsaTix.Core.Model.Capture;
@@ -15,9 +14,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
-using DalsaTix.Core.Model.Forms.Controls.Panels;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Validation;
 using DalsaTix.Core.Model.Variables;
 
 namespace DalsaTix.Core.Forms

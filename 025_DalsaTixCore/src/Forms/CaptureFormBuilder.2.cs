@@ -5,7 +5,6 @@ namespace DalsaTix.Core.Forms
     using Agility.Common.Validation;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.DataAccess;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.DotNet;
@@ -15,7 +14,6 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Core.Model.Forms.FormsSqlManager;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Variables;
 

@@ -1,24 +1,13 @@
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Extensions;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Filters;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.Definition;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Input;
-using DalsaTix.Core.Model.Session;
-using DalsaTix.Core.Model.Systems;
-using DalsaTix.Core.Model.Workbaskets;
-using DalsaTix.Core.Model.Workflow;
-using DalsaTix.Core.Model.XmlProcess.LockInfoTable;
 using DalsaTix.Core.Services;
-using DalsaTix.Core.Utilities.Forms;
 
 namespace DalsaTix.Core.Forms
 {

@@ -5,8 +5,6 @@ namespace DalsaTix.Core.Forms
     using System.Linq;
     using System.Globalization;
     using System.Diagnostics.CodeAnalysis;
-    using Agility.Common.Globalization;
-    using Agility.Common.Logging;
     using Agility.Common.Validation;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model.Capture;
@@ -16,12 +14,9 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Forms.BuildForms;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Core.Model.Forms.FormValidation;
     using DalsaTix.Core.Model.Processes;
-    using DalsaTix.Core.Model.Range;
     using DalsaTix.Core.Model.Variables;
     using DalsaTix.Core.Processes;
-    using DalsaTix.Core.Utilities;
     using Enumerations = DalsaTix.Core.Model.Enumerations;
 
     public partial class CaptureFormBuilder : FormBuilder

@@ -9,17 +9,12 @@ namespace DalsaTix.Core.Forms
     using System.Globalization;
     using Agility.Common.Validation;
     using DalsaTix.Common;
-    using DalsaTix.Common.Extensions;
     using DalsaTix.Core;
-    using DalsaTix.Core.Configuration;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.DotNet;
-    using DalsaTix.Core.Model.Data;
     using DalsaTix.Core.Model.Forms;
-    using DalsaTix.Core.Model.Forms.Codes;
     using DalsaTix.Core.Model.Forms.Controls;
-    using DalsaTix.Core.Model.Forms.Extensions;
     using System.ServiceModel;
 
     using Control = System.Web.UI.Control;

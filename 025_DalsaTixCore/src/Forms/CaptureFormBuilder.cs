@@ -15,27 +15,19 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
-using DalsaTix.Core.Model.Forms.Controls.DataControls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Validations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Users;
-using DalsaTix.Core.Model.Forms.Connections;
-using DalsaTix.Core.Model.Connections;
 using DalsaTix.Core.Model.Annotations;
 using AgilityModel = DalsaTix.Core.Model;
 using AgilityFormsCommon = DalsaTix.Core.Forms;
 using DalsaTix.Core.Model.Interfaces;
-using DalsaTix.Core.Model.RefinedExcel;
 using Agility.Common.Validation;
-using DalsaTix.Core.Model.Dispatcher.Events;
 using DalsaTix.Core.Model.DotNet;
-using DalsaTix.Core.Model.Admin;
-using DalsaTix.Core.Model.Forms.Events.Args;
 using DalsaTix.Common.Constants;
 
 #endregion

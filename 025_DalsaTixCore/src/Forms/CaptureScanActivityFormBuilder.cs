@@ -6,10 +6,8 @@ using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Forms.Exceptions;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Nodes;
-using DalsaTix.Common.Configurations;
 using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Processes;
@@ -26,7 +24,6 @@ using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Model.AIProxy.Requests;
 
 namespace DalsaTix.Core.Forms
 {

@@ -10,7 +10,6 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Common.Constants;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Activities;
-    using DalsaTix.Core.Forms.Controls;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Activities.CaptureActivities;
@@ -23,13 +22,10 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Core.Model.Forms.Responses;
     using DalsaTix.Core.Model.Nodes;
     using DalsaTix.Core.Model.Processes;
-    using DalsaTix.Core.Model.Responses;
     using DalsaTix.Core.Model.Variables;
     using DalsaTix.Core.Nodes;
-    using DalsaTix.Core.ProcessInstances;
     using DalsaTix.Core.Processes;
 
     /// <summary>

@@ -11,11 +11,9 @@ using DalsaTix.Core.Model.Entities;
 using System.Linq;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Constants;
-using DalsaTix.Core.Model.Repositories;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Sections;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Versions;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Enumerations;
 

@@ -12,9 +12,6 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Common.Constants;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Capture;
-    using DalsaTix.Core.Entities.Capture.CaptureFields;
-    using DalsaTix.Core.Events.EventActions.CaptureFormEvents;
-    using DalsaTix.Core.Lookup;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Entities;
@@ -30,7 +27,6 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Lookups;
     using DalsaTix.Core.Server;
     using DalsaTix.Core.Users;
-    using DalsaTix.Core.Workflow.FolderType;
 
     /// <summary>
     /// Coordinates folder types, forms, controls, actions and service calls, which is why the

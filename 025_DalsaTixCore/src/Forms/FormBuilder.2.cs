@@ -3,27 +3,20 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Agility.Common.Resources;
 using Agility.Common.Validation;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.Validation;
-using DalsaTix.Core.Forms.Factories;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.Grids;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Processes.Activities;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Server;
-using DalsaTix.Core.User.Resources;
-using DalsaTix.Core.User.Services;
 
 #endregion Using Directives
 

@@ -10,7 +10,6 @@ namespace DalsaTix.Core.Forms
     using Agility.Common.Validation;
     using DalsaTix.Common.Constants;
     using DalsaTix.Common.Utilities;
-    using DalsaTix.Core.Exceptions.Forms;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.DotNet;

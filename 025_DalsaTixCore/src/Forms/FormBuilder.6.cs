@@ -6,7 +6,6 @@ using DalsaTix.Common;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.CaptureSolutions;
-using DalsaTix.Core.Model.DataDefinitions;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;

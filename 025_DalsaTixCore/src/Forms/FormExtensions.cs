@@ -1,14 +1,9 @@
 using System.Linq;
-using Galtarix.CEBPM.BusinessLogic;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Data.Interface;
-using DalsaTix.Core.Security.Interface;
-using DalsaTix.Core.Management.Interface;
 using System;
-using DalsaTix.Common.Resource;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 
 namespace DalsaTix.Core.Forms

@@ -36,9 +36,7 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Search;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.SpaPackages;
-    using DalsaTix.Core.Model.Metadata;
 #if(!FORNTEND_SERVER)
-    using DalsaTix.Core.Tasks.Managers.Processes;
 #else
     using DalsaTix.Frontend.Managers.Tasks;
 #endif // !FRONTEND_SERVER

@@ -5,7 +5,6 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Common;
     using DalsaTix.Common.Constants;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Extensions;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Activities;
     using DalsaTix.Core.Model;

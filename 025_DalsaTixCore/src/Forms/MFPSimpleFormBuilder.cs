@@ -7,12 +7,10 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Writers.BuildForms;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.RecordSets;
 
 
 using DalsaTix.Common;

@@ -21,7 +21,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Core.Users;
 using DalsaTix.Core.WorkQueueDefinitions;
-using DalsaTix.Core.Model.Resources.ACLs;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Categories;

@@ -1,7 +1,5 @@
 namespace DalsaTix.Core.Forms
 {
-    using Common.Parsers;
-    using Common.Interfaces.ProcessService;
     using Model.Forms.BuildForms;
 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multi", Justification = "Spelling is Ok")]

@@ -2,17 +2,7 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Forms;
 using System.Xml.Serialization;
 using DalsaTix.Common;
-using DalsaTix.Core.Model.Forms.Contracts;
-using DalsaTix.Core.Common;
-using DalsaTix.Common.Parsers;
-using DalsaTix.Core.Model.ProcessSets;
 using DalsaTix.Core.Model.Forms.BuildForms;
-using DalsaTix.Common.ProcessSetProvider;
-using DalsaTix.Common.DataManager;
-using DalsaTix.Common.WorkflowModel;
-using DalsaTix.Common.Interfaces.ProcessService;
-using DalsaTix.Common.Interfaces.DocXHTMLGenerator;
-using DalsaTix.Scripting.MasterScriptLibrary;
 
 namespace DalsaTix.Core.Forms
 {

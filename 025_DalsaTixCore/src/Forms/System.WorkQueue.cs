@@ -2,24 +2,12 @@ namespace DalsaTix.Core.Forms
 {
     using System.Xml.XPath;
     
-    using DalsaTix.Core.DataAccess.Interfaces;
-    using DalsaTix.Core.DataAccess.Factories;
     using DalsaTix.Common;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Events;
-    using DalsaTix.Core.Model.Events.Types;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Forms;
-    using DalsaTix.Core.Model.Metadata;
-    using DalsaTix.Core.Model.Messaging;
     using DalsaTix.Core.Model.Security;
-    using DalsaTix.Core.Model.WorkQueues;
     using DalsaTix.Scripting;
-    using DalsaTix.Scripting.Extensions;
-    using DalsaTix.Scripting.Interfaces;
-    using DalsaTix.Scripting.Interfaces.Events;
-    using DalsaTix.Scripting.Objects.Events;
-    using DalsaTix.Core.Model.CMSMetadata;
 
     /// <summary>
     /// Summary description for WorkQueueFormBuilder.

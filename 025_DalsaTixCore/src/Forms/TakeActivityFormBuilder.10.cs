@@ -5,18 +5,10 @@ using System.Linq;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.ControlProperties;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Layout;
-using DalsaTix.Core.Model.Forms.ListPickerObjects;
-using DalsaTix.Core.Model.Forms.Security;
-using DalsaTix.Core.Model.Forms.Settings;
-using DalsaTix.Core.Model.Process;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Variables;
 using Agility.Common;
-using DalsaTix.Core.Model.Forms.Values;
-using Agility.Common.Attributes;
 using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.Forms

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Agility.Common.Validation;
 using DalsaTix.Common.Constants;
-using DalsaTix.Common.DataAccess;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Client;
 using DalsaTix.Core.Model.Capture;
@@ -18,7 +17,6 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Capture;
-using DalsaTix.Core.Forms.Common;
 
 namespace DalsaTix.Core.Forms
 {

@@ -4,19 +4,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using validator = Agility.Common.Validation.ArgumentValidator;
 using Agility.Common;
-using DalsaTix.Core.Logger;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.DataObjects;
-using DalsaTix.Core.Model.DataObjects.Entities.DocumentService;
-using DalsaTix.Core.Model.DataObjects.Entities.DocumentStore.CaptureClassification;
-using DalsaTix.Core.Model.Descriptors.Form;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Extensions;
-using DalsaTix.Core.Model.Processes.ProcessDefinition.DotNetAssemblyLoadType;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Security;
 using agility = DalsaTix.Common;
@@ -24,11 +17,7 @@ using folderModel = DalsaTix.Core.Model.DataObjects.Entities.DocumentService.Fol
 using folderService = DalsaTix.Core.BusinessFacade.DocumentServices.Folder;
 using static DalsaTix.Core.Forms.FormBuilderConstants;
 using DalsaTix.Core.Model.DotNet;
-using DalsaTix.Core.Model.Forms.Events.Validators;
-using DalsaTix.Core.Model.Forms.Policies;
 using static DalsaTix.Core.Model.BPM.Lifecycle.Constants;
-using DalsaTix.Core.Model.Processes.ProcessDefinition.Organization;
-using DalsaTix.Core.Model.Processes.ProcessDefinition.Users;
 
 namespace DalsaTix.Core.Forms
 {

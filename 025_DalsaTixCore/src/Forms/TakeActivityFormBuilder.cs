@@ -7,7 +7,6 @@ using DalsaTix.Common.Constants;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Cases.Filters;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
@@ -15,16 +14,13 @@ using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.TransferObjects;
 using DalsaTix.Core.Model.Variables;
 using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using DalsaTix.Core.Model.Common;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Imaging.Filters;
 using System.ServiceModel;
-using DalsaTix.Core.Model.Variables.Filters;
 
 namespace DalsaTix.Core.Forms
 {

@@ -8,9 +8,6 @@ using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Core.Model.Definitions;
-using DalsaTix.Core.Model.Forms.Designer;
-using DalsaTix.Core.Model.Data;
 
 namespace DalsaTix.Core.Forms
 {

@@ -7,18 +7,12 @@ using System.Linq;
 using System.Text;
 using Agility.Common;
 using DalsaTix.Common;
-using DalsaTix.Common.Exceptions;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Model.Data.WorkQueues;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.DataProviders;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Tasks;
-using DalsaTix.Data;
 using DalsaTix.Scripting;
 
 namespace DalsaTix.Core.Forms

@@ -12,8 +12,6 @@ namespace DalsaTix.Core.ImportExport
     using System.Linq;
     using DalsaTix.Common;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Cleanup;
-    using DalsaTix.Core.Model.ExternalSystems;
     using DalsaTix.Core.Model.Jobs;
     using DalsaTix.Core.Model.JobSchedulers;
     using DalsaTix.Core.Model.Processes;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
-using DalsaTix.Common.Documentation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Capture;

@@ -6,13 +6,10 @@ using System.Linq;
 using System.Xml.XPath;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
-using DalsaTix.Common.Text;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.DataLayer;
 using DalsaTix.Core.DataModel;
 using DalsaTix.Core.Management;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.AutoLoader;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
@@ -27,13 +24,10 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Upgrade;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Common.ErrorHandling.Server;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Capture.Validation;
-using DalsaTix.Core.DataLayer.OptionEntities;
 using ServerError = DalsaTix.Common.ErrorHandling.Server.ServerError;
-using DalsaTix.Core.ImportExport.ContentTypes;
 
 namespace DalsaTix.Core.ImportExport
 {

@@ -28,7 +28,6 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Groupings;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Lookups;
-using DalsaTix.Core.Model.Permissions;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.References.DotNet;
 using DalsaTix.Core.Model.References.WebServices;
@@ -36,14 +35,11 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.Tags;
-using DalsaTix.Core.Model.Thirdparty.Microsoft.ActiveDirectory;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.SpaPackage;
 using DalsaTix.Core.Users;
-using DalsaTix.Exports;
-using DalsaTix.Thickclient.Core.Interfaces.Server.IWCF.OrganizationService;
 
 namespace DalsaTix.Core.ImportExport
 {

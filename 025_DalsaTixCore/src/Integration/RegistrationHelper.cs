@@ -17,7 +17,6 @@ namespace DalsaTix.Core.Integration
     using Microsoft.Xrm.Sdk.Discovery;
     using DalsaTix.Core.Model.Integration;
     using DalsaTix.Integration.Model;
-    using DalsaTix.Integration.Model.DynamicsCrm;
 
     #endregion//Using Directives
 

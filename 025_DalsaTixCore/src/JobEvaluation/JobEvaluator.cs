@@ -4,11 +4,8 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Activities;
-using DalsaTix.Core.Calendars;
 using DalsaTix.Core.CaseProcesses;
-using DalsaTix.Core.Cases;
 using DalsaTix.Core.DynamicResources;
-using DalsaTix.Core.Events;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.JobMilestone;
 using DalsaTix.Core.Model;
@@ -30,24 +27,19 @@ using DalsaTix.Core.Model.States;
 using DalsaTix.Core.Model.Variables;
 using System;
 using System.Linq;
-using DalsaTix.Core.Model.Web;
 using DalsaTix.Core.Model.VirtualFolders;
 using DalsaTix.Core.Nodes;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.ProcessAssembly;
 using DalsaTix.Core.Resource;
 using DalsaTix.Core.Rules;
-using DalsaTix.Core.Skins;
-using DalsaTix.Core.VirtualFolders;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Skins;
-using DalsaTix.Core.ServiceHost;
 using DalsaTix.Core.Variables;
 using System.Collections.Generic;
 using System.Data;
 using System.ServiceModel;
-using DalsaTix.Core.Model.Server.System;
 
 namespace DalsaTix.Core.JobEvaluation
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Agility.Common;
-using Agility.Common.Localization;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;

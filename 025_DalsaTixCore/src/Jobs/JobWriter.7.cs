@@ -10,14 +10,11 @@ namespace DalsaTix.Core.Jobs
     using System.Security.Principal;
     using System.Transactions;
 
-    using Agility.Common.Configuration;
     using Agility.Common.Validation;
     using DalsaTix.Common;
     using DalsaTix.Common.Configuration;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.MultiTenant;
-    using DalsaTix.Common.TransactionLogger;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Activities;
     using DalsaTix.Core.Model.Activities;

@@ -1,7 +1,6 @@
 using System.Transactions;
 using Agility.Common.Validation;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.Diagnostics;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Localization;
 using DalsaTix.Common.Utilities;
@@ -13,8 +12,6 @@ using DalsaTix.Core.Model.Licensing;
 using DalsaTix.Core.Model.Management;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Utilities;
-using Agility.Sdk.Model.Scaling;
 
 namespace DalsaTix.Core.Management;
 

@@ -2,14 +2,12 @@ using System;
 using System.IO;
 using System.Globalization;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.MessageConnectorService;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model.Capture;
 using System.ServiceModel;
 using System.Collections.Generic;
 using DalsaTix.Common;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Process;
 using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.MessageConnector

@@ -6,7 +6,6 @@ using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Variables;
-using Galtarix.Cpt.MessageConnector.CommonObjects;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

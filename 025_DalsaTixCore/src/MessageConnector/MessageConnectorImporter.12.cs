@@ -15,8 +15,6 @@ namespace DalsaTix.Core.MessageConnector
     using DalsaTix.Common.Logging;
     using DalsaTix.Common.Security;
     using DalsaTix.Core.Capture;
-    using DalsaTix.Core.ConfigurationService2;
-    using DalsaTix.Core.MessageConnectorService;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Email;

@@ -1,15 +1,9 @@
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Capture;
-using DalsaTix.Core.DataAccess;
-using DalsaTix.Core.Language;
-using DalsaTix.Core.MessageConnectorService;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Callas.Enums;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Email;
 using DalsaTix.Core.Model.MessageConnector;
-using DalsaTix.Core.Utility;
-using DalsaTix.Integration.Model.Core;
 using System;
 using System.Collections.Generic;
 using System.IO;

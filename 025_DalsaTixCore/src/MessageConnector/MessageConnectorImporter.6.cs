@@ -8,7 +8,6 @@ namespace DalsaTix.Core.MessageConnector
     using System.Linq;
     using System.Text;
     using System.Xml.Linq;
-    using DalsaTix.Core.MessageConnectorService;
 
     public partial class MessageConnectorImporter
     {

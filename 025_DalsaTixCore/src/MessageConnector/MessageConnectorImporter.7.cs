@@ -15,7 +15,6 @@ using DalsaTix.Common.Logging;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Capture;
-using DalsaTix.Core.MessageConnectorService;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Import;

@@ -12,12 +12,9 @@ namespace DalsaTix.Core.MessageConnector
     using System.Xml;
     using System.Xml.XPath;
     using DalsaTix.Common;
-    using DalsaTix.Common.Base64Streams;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Logging;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.MessageConnector.Properties;
-    using DalsaTix.Core.MessageConnectorService;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Capture.Import;
@@ -28,7 +25,6 @@ namespace DalsaTix.Core.MessageConnector
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.MessageConnector;
 
-    using DalsaTix.Integration.Common.Base64Streams;
     #endregion
 
     /// <summary>

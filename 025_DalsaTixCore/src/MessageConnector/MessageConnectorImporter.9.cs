@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using DalsaTix.Common.CaptureContext;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.MessageConnectorService;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.MessageConnector;
-using DalsaTix.Core.Model.Workflow;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 
 namespace DalsaTix.Core.MessageConnector

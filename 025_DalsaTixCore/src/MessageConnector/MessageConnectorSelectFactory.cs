@@ -3,7 +3,6 @@ namespace DalsaTix.Core.MessageConnector
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.MessageConnectorService;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;

@@ -11,7 +11,6 @@ using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Monitor;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.ResourceReaders;
 using ActivityState = DalsaTix.Core.Model.Enumerations.ActivityState;
 using JobState = DalsaTix.Core.Model.Enumerations.JobState;
 using OverrunAction = DalsaTix.Core.Model.Enumerations.OverrunAction;

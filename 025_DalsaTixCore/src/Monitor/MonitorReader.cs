@@ -1,9 +1,7 @@
 using System;
 using DalsaTix.Core.Capture;
-using DalsaTix.Core.Design;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.Locking;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Exception;
 using DalsaTix.Core.Model.Activities;
@@ -14,12 +12,9 @@ using DalsaTix.Core.Model.Exception;
 using DalsaTix.Core.Model.Factories;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.License;
 using DalsaTix.Core.Model.Monitor;
 
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Services;
-using DalsaTix.Core.Resources;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.WorkQueue;
 using System.Transactions;

@@ -8,20 +8,15 @@ namespace DalsaTix.Core.Nodes
     using Agility.Common.Validation;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Core.Exceptions;
     using DalsaTix.Core.Activities;
     using DalsaTix.Core.CaseProcesses;
-    using DalsaTix.Core.Groups;
-    using DalsaTix.Core.Interfaces.Business;
     using DalsaTix.Core.Jobs;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.BusinessRules;
     using DalsaTix.Core.Model.CaseProcesses;
-    using DalsaTix.Core.Model.Common.Errors;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.Groups;
     using DalsaTix.Core.Model.Interfaces;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Jobs;
@@ -35,7 +30,6 @@ namespace DalsaTix.Core.Nodes
     using DalsaTix.Core.Model.Resources;
     using System.Diagnostics.CodeAnalysis;
     using DalsaTix.Core.Processes;
-    using DalsaTix.Core.Model.ProcessSchema;
     using DalsaTix.Core.Variables;
     using System.Transactions;
     using System.Globalization;

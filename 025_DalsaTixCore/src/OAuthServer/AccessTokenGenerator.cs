@@ -6,7 +6,6 @@ using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
-using DalsaTix.Common.Web.Http;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Integration.OAuth;
 using DalsaTix.Core.Model;

@@ -1,8 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using Agility.Common.Validation;
-using DalsaTix.Common.Web.Http;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.ScriptActivities.Rest;
 using DalsaTix.Scripting;
 using NSwag;
 

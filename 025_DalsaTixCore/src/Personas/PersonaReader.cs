@@ -2,7 +2,6 @@ namespace DalsaTix.Core.Personas
 {
 using Agility.Common.Validation;
 using DalsaTix.Common.Database;
-using DalsaTix.Core.Interfaces;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
@@ -10,7 +9,6 @@ using DalsaTix.Core.Model.Personas;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Resources;
 using PersonaId = DalsaTix.Core.Model.Personas.PersonaIdentity;
 
 /// <summary>

@@ -2,13 +2,11 @@ namespace DalsaTix.Core.Personas
 {
 using Agility.Common.Validation;
 using DalsaTix.Common.Database;
-using DalsaTix.Core.Interfaces;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Personas;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Resources;
 using System.Diagnostics.CodeAnalysis;
 using Model;
 

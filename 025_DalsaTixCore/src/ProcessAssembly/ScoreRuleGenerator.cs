@@ -10,7 +10,6 @@ namespace DalsaTix.Core.ProcessAssembly
     using DalsaTix.Core.Model.ProcessAssembly;
     using DalsaTix.Core.Model.Rules;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Scripting.CodeStatementSupport;
 
     public partial class ScoreRuleGenerator : ProcessAssemblyGenerator
     {

@@ -12,7 +12,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Processes.Test;
 using DalsaTix.Core.Model.Resources;
 using CoreNodes = DalsaTix.Core.Model.Nodes;
-using DalsaTix.Common.Common;
 using DalsaTix.Core.Jobs;
 
 #endregion

@@ -6,7 +6,6 @@ namespace DalsaTix.Core.Processes
     
     using DalsaTix.Common;
     using DalsaTix.Common.Database;
-    using DalsaTix.Common.Transaction;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.BusinessRules;
     using DalsaTix.Core.Model.Capture.Import;
@@ -23,8 +22,6 @@ namespace DalsaTix.Core.Processes
     
     using Enumerations = DalsaTix.Core.Model.Enumerations;
     using Agility.Common;
-    using Agility.Common.Exception;
-    using DalsaTix.Common.Exception;
     using Agility.Common.Validation;
 
     /// <summary>

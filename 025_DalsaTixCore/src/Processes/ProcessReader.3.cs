@@ -11,37 +11,21 @@ using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Triggers;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Filters;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Interfaces.WorkflowRepository;
-using DalsaTix.Core.Model.External;
 using DalsaTix.Core.Model.CaseProcesses;
-using DalsaTix.Core.Model.Categories.Filters;
-using DalsaTix.Core.Model.Interceptor.Post;
-using DalsaTix.Core.Model.AuditHistory;
 using DalsaTix.Common;
-using DalsaTix.Core.Model.Userstateless;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Milestones;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.WorkstepInstances;
-using DalsaTix.Common.Extensions;
 using Agility.Common.Validation;
-using DalsaTix.Core.StatelessSession;
-using DalsaTix.Core.Authorization;
 using DalsaTix.Common.Logging;
-using DalsaTix.Core.ServiceSession;
-using DalsaTix.Core.Model.Services;
 using System.Transactions;
-using DalsaTix.Core.Model.Generic.Filters;
 using Trigger = DalsaTix.Core.Model.Triggers.Trigger;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.Model.Entities;
-using DalsaTix.Core.Abstractions.Interfaces;
-using DalsaTix.Core.Model.Server.SystemDataUpgrade;
 #pragma warning disable 612
 
 namespace DalsaTix.Core.Processes

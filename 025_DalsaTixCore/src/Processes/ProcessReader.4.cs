@@ -12,16 +12,11 @@ namespace DalsaTix.Core.Processes
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.Preferences;
     using DalsaTix.Core.Model.References.DotNet;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Skins;
-    using DalsaTix.Core.Model.Statistics;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Model.Barcodes;
     using DalsaTix.Core.Model.Processes;
-    using DalsaTix.Core.Model.Cases.Schemes;
-    using DalsaTix.Core.Model.Cases;
 
     /// <summary>
     /// Business Logic class to handle Read operations for processes, activities.

@@ -2,10 +2,8 @@ namespace DalsaTix.Core.Queries
 {
 using Agility.Common.Validation;
 using DalsaTix.Common.Database;
-using DalsaTix.Core.Interfaces;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Identity;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Queries;
 using DalsaTix.Core.Model.Resources;

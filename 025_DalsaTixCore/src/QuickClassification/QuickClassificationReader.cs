@@ -1,6 +1,4 @@
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Capture.Hierarchy;
-using DalsaTix.Core.Model.Reporting;
 
 namespace DalsaTix.Core.QuickClassification
 {

@@ -1,5 +1,4 @@
 using System.Linq;
-using Agility.Common.Diagnostics.ErrorTransfer;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Factories;

@@ -5,7 +5,6 @@ namespace DalsaTix.Core.Resource
     using DalsaTix.Common.Audit;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Notifications;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Audit;
     using DalsaTix.Core.Model;

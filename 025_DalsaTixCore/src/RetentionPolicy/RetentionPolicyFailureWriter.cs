@@ -14,7 +14,6 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.Processes.Test;
 using DalsaTix.Core.Model.QuickApps;
-using DalsaTix.Core.Model.CaseList;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.Capture.Variant;
 

@@ -8,7 +8,6 @@ using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Common.Assemblies;
 using DalsaTix.Common.Rules;
-using DalsaTix.Common.Validation;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.ProcessAssembly;

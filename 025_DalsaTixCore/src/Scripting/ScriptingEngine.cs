@@ -9,7 +9,6 @@ using System.Globalization;
 using System.Runtime.InteropServices;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Scripts;
 using DalsaTix.Core.Model.Variables;
 
 

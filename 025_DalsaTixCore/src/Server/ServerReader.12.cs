@@ -14,38 +14,19 @@ using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Configuration;
-using DalsaTix.Common.Extensions;
-using DalsaTix.Common.Exceptions;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Messaging;
 using DalsaTix.Core.Model.Queries;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Repositories;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Team;
-using DalsaTix.Core.Model.WebServices;
 using DalsaTix.Core.Model.Licensing;
 using DalsaTix.Core.Model.QuickApps;
-using DalsaTix.Core.Model.AI;
-using DalsaTix.Core.Model.Resources.ListEntry;
 using DalsaTix.Core.Resource;
 using DalsaTix.Core.Queries;
-using DalsaTix.Core.Extensions;
-using DalsaTix.Core.Model.Server.MobileCapture;
-using DalsaTix.Core.Model.Messaging.Email;
-using DalsaTix.Core.Model.Licensing.SharedData;
-using DalsaTix.Core.Model.MachineLearning;
-using DalsaTix.Core.Alert.v1;
 using DalsaTix.Core.Model.DeploymentSchedules;
 using DalsaTix.Core.Model.JobSchedulers;
-using DalsaTix.Core.Utility;
-using DalsaTix.Azure.Common.KeyVault;
-using DalsaTix.Common.SmartLicenseKeyExtensions;
-using Galtarix.CEBPM.BPM.Model;
 using System.ServiceModel.Description;
-using DalsaTix.Core.Model.Enumerations.CaptureThumbnails;
 
 #endregion
 

@@ -16,8 +16,6 @@ namespace DalsaTix.Core.Server
     using Model;
     using Model.Variables;
     using Model.References.WebServices;
-    using Model.Interfaces.Proxy;
-    using Model.Proxy;
     using Model.BusinessEvents;
     using Common.Database;
     using Agility.Common.Validation;

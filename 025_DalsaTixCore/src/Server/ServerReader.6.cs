@@ -18,7 +18,6 @@ namespace DalsaTix.Core.Server
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.Skins;
-    using DalsaTix.Core.Model.CaseManagement;
     using DalsaTix.Core.Model.WorkAllocation;
     using DalsaTix.Azure.Common;
     using DalsaTix.Core.Forms;

@@ -11,14 +11,11 @@ namespace DalsaTix.Core.Server
     using Core.Model.Capture.Validation;
     using Core.Model.Entities;
     using Core.Model.Enumerations;
-    using Core.Model.Export;
     using Core.Model.Factories;
     using Core.Model.Interfaces.Repository;
     using Core.Model.Navigation;
     using Core.Model.Resources;
     using Core.Model.Server;
-    using Core.Model.Server.BackendDesignProvider;
-    using Core.Model.Server.Scan;
     using Core.Model.Server.TextCodes;
     using Core.Model.Variables;
 
@@ -29,8 +26,6 @@ namespace DalsaTix.Core.Server
     using DalsaTix.Common.ErrorHandling;
 
     using Variables;
-    using Core.Model.Server.Integration;
-    using DalsaTix.Common.Communication;
 
 
     /// <summary>

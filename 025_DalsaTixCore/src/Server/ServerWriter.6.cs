@@ -14,36 +14,27 @@ using DalsaTix.Core.Integration;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Import;
-using DalsaTix.Core.Model.Cloud;
-using DalsaTix.Core.Model.Cloud.ClientManager;
 using DalsaTix.Core.Model.CloudOCR;
-using DalsaTix.Core.Model.Data;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Projects;
 using DalsaTix.Core.Model.QuickApps;
 using DalsaTix.Core.Model.RecentItems;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Security.CustomSecurity;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Server.Linking;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Resource;
 using DalsaTix.Integration.Common.Xml;
-using Galtarix.CEBPM.BpmDataLayer;
 
 namespace DalsaTix.Core.Server
 {
     using DalsaTix.Core.CustomSecureStorage;
 
     using Model.BusinessRules;
-    using Model.CloudConnector;
     using Model.Processes;
-    using Model.Projects.Ssdt;
 
     public partial class ServerWriter
     {

@@ -4,89 +4,46 @@ using System.Net.Mail;
 using System.Security.Cryptography;
 using System.Transactions;
 using DalsaTix.Common;
-using DalsaTix.Common.Auditing;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.DataLayer;
-using DalsaTix.Common.Data;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.IntegrationConnector;
-using DalsaTix.Common.IntegrationConnector.Common;
 using DalsaTix.Common.Logging;
-using DalsaTix.Common.Mail;
-using DalsaTix.Common.Serialization;
 using DalsaTix.Common.Xml;
 using DalsaTix.Common.Utilities;
 
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Batches;
 
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.FolderClassification;
-using DalsaTix.Core.Model.Capture.Indexing;
 using DalsaTix.Core.Model.Capture.PdfGeneration;
 using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.Capture.Separation;
-using DalsaTix.Core.Model.Comments;
 using DalsaTix.Core.Model.Constants;
-using DalsaTix.Core.Model.DataCenter;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Grouping;
-using DalsaTix.Core.Model.ImportExports;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Licensing;
-using DalsaTix.Core.Model.Licensing.StandardLicenses.RecoServer;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Projections;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Search;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Workflow;
 using DalsaTix.Core.Model.Capture.Export;
-using DalsaTix.Core.Model.Validation;
-using DalsaTix.Core.Model.Capture.Reporting;
 using DalsaTix.Core.Model.Documents;
 
-using DalsaTix.Core.License;
-using DalsaTix.Core.Projections;
-using DalsaTix.Core.Roles;
 using DalsaTix.Core.Tenants;
-using DalsaTix.Core.Resources;
-using DalsaTix.Core.TenantNotification;
-using DalsaTix.Core.Encryption;
 
 
 using DalsaTix.Core.ImportExport;
 using System.Diagnostics.CodeAnalysis;
-using Agility.Common.Streams;
 
 using System.Collections.Concurrent;
-using DalsaTix.Core.FileRegistrations;
-using DalsaTix.Core.SearchResults;
 using Agility.Common.Validation;
 using DalsaTix.Core.Capture;
-using DalsaTix.Common.OData;
-using DalsaTix.Core.ImportExport.TenantImport.WebExpress;
-using Agility.Common.Extensions;
 using DalsaTix.Core.Model.Interfaces.Capture;
-using DalsaTix.Core.Model.Globalization;
-using DalsaTix.Common.ObjectManagement;
-using DalsaTix.Core.Model.CaptureSettings.Common.ImageProcessingOptionsSets;
-using DalsaTix.Core.CaptureSettings.Common.ImageProcessingOptionsSets;
 using System.Security.Cryptography.X509Certificates;
 
-using DalsaTix.Core.Model.Licensing.StandardLicenses.ApplicationAdministrator;
-using DalsaTix.Core.Model.Licensing.StandardLicenses.ProfileConfigurationAdministrator;
-using DalsaTix.Core.Model.Licensing.StandardLicenses.CaptureAdministrator;
-using DalsaTix.Core.Model.Configurations.ProcessCompensation;
-using DalsaTix.Core.CaptureSettings.Common.ExtractionMethodConfigurations;
-using DalsaTix.Core.Model.Capture.Exporting;
-using DalsaTix.Core.Globalization;
-using DalsaTix.Core.Exporting;
 
 namespace DalsaTix.Core.Server
 {

@@ -10,7 +10,6 @@ using DalsaTix.Core.ProcessAssembly;
 using DalsaTix.Common.Assemblies;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.Utilities;
-using Agility.Common.Constants;
 
 namespace DalsaTix.Core.SkinAssembly
 {

@@ -1,20 +1,14 @@
 using System.IO;
 using System.Linq;
-using Agility.Common.Helpers;
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Core.DataAccess.SqlRepositories.Common;
 using DalsaTix.Core.Forms;
-using DalsaTix.Core.Localisation;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Address;
-using DalsaTix.Core.Model.Assemblies;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Messages;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Queries;
@@ -22,7 +16,6 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Core.Server;
-using DalsaTix.Common.Zip;
 using DalsaTix.Core.Model.Entities;
 
 namespace DalsaTix.Core.SpaPackage

@@ -2,11 +2,9 @@ using System.Globalization;
 using System.Linq;
 using System.Web.UI.WebControls;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Reverse;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Assets;
-using DalsaTix.Core.Bundling;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Assets;
@@ -15,23 +13,16 @@ using DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Capture.PdfGeneration;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.General;
-using DalsaTix.Core.Model.ImportConnectorDefinitions;
 using DalsaTix.Core.Model.Lookups;
 using DalsaTix.Core.Model.OAuthServer;
-using DalsaTix.Core.Model.OrchestrationQueues;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.UserQueues;
-using DalsaTix.Core.Model.UserRoles;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Core.OAuthServer;
 using DalsaTix.Core.Scripting;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.WorkQueueDefinitions;
-using DalsaTix.Data.Capture;
 
 namespace DalsaTix.Core.SpaPackage
 {

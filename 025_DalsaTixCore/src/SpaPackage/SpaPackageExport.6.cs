@@ -5,8 +5,6 @@ using System.Linq;
 using System.Xml;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.ImportExport.Composite;
-using DalsaTix.Core.ImportExport.Composite.Model;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Scanning;

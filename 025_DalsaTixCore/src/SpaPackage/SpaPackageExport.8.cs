@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Server;
-using DalsaTix.Scripting.Runtime;
 using Category = DalsaTix.Core.Model.Categories.Category;
 using Site = DalsaTix.Core.Model.Forms.Site;
 

@@ -8,64 +8,29 @@ using DalsaTix.Core.AIProxy;
 
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Forms;
-using DalsaTix.Core.AI;
 using DalsaTix.Core.Model.BusinessEvents;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Search;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.WorkAllocation;
-using DalsaTix.Core.Model.Workflow;
 using DalsaTix.Core.Model.Assets;
-using DalsaTix.Core.Model.Workflow.Graph;
-using DalsaTix.Core.Model.Library;
-using DalsaTix.Core.Model.Packages.Operations;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Caption;
-using DalsaTix.Core.Requests.UI;
-using DalsaTix.Core.Requests.Base;
-using DalsaTix.Core.Requests.Authentication;
-using DalsaTix.Core.Messages.Authentication;
 using DalsaTix.Common;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.BusinessObject;
 using DalsaTix.Core.Model.References.DotNet;
-using DalsaTix.Core.WorkAllocation;
-using DalsaTix.Core.Messages.Exporting;
-using DalsaTix.Core.Model.Data;
-using DalsaTix.Core.Model.Env;
-using DalsaTix.Core.Model.Integrations;
 using DalsaTix.Core.Model.Licensing;
 using DalsaTix.Core.Model.References;
-using DalsaTix.Core.Model.Settings;
-using DalsaTix.Core.References;
-using DalsaTix.Core.Requests.Export;
-using DalsaTix.Core.Requests.Forms;
-using DalsaTix.Core.Requests.BusinessEvents;
 
 using DalsaTix.Core.Resource;
-using DalsaTix.Core.Search;
-using DalsaTix.Core.Workflow;
-using DalsaTix.Scripting.Engine;
-using DalsaTix.Core.Instrumentation;
-using DalsaTix.Core.Workflow.Graph;
-using DalsaTix.Core.Model.Workflow.Import;
-using DalsaTix.Core.Requests.Workflow;
-using DalsaTix.Core.Requests.Env;
-using DalsaTix.Core.Models;
 using Workflow = DalsaTix.Core.Workflow;
 using Galtarix.CEBPM.DataLayer.Extensions;
 
 using System.Security.Policy;
-using DalsaTix.Core.Unity;
 using IAgilityServices = DalsaTix.Core.Unity.IAgilityServices;
 using System.CodeDom.Compiler;
 
-using DalsaTix.Core.Api.Business;
-using DalsaTix.Core.Model.Organization;
-using DalsaTix.Core.Model.SpaPackages.Legacy;
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Core.Requests.User;
 
 namespace DalsaTix.Core.SpaPackage
 {

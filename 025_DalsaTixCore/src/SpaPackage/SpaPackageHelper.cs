@@ -1,13 +1,11 @@
 namespace DalsaTix.Core.SpaPackage
 {
     using Agility.Common.Validation;
-    using Agility.Common.Validation.Exceptions;
     using DalsaTix.Core.Model.CaptureSolutions;
     using DalsaTix.Core.Model.SpaPackages;
     using System;
     using System.Data.Common;
     using System.Linq;
-    using Transformation.Security;
 
     public class SpaPackageHelper
     {

@@ -11,69 +11,37 @@ namespace DalsaTix.Core.SpaPackage
     using System.Security.Cryptography.X509Certificates;
     using System.Xml;
     using Agility.Common.Validation;
-    using Agility.Product.Reporting.Server.Core.Reporting;
     using DalsaTix.Common;
-    using DalsaTix.Common.Compatibility;
     using DalsaTix.Common.Configuration;
     using DalsaTix.Common.Constants;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Security;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.Compatibility;
-    using DalsaTix.Core.ExternalProgramCommands;
     using DalsaTix.Core.ImportExport;
-    using DalsaTix.Core.ExportWarning;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Agent;
-    using DalsaTix.Core.AgentDistribution;
     using DalsaTix.Core.Tenants;
-    using DalsaTix.Core.Model.Common.References;
-    using DalsaTix.Core.Model.DocumentClasses;
     using DalsaTix.Core.Model.Email;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.ExportWarning;
-    using DalsaTix.Core.Model.Guiconfig;
-    using DalsaTix.Core.Model.Integration.Database;
     using DalsaTix.Core.Model.Package;
     using DalsaTix.Core.Model.Processes;
-    using DalsaTix.Core.Model.Reporting;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.RestClient;
     using DalsaTix.Core.Model.Skins;
-    using DalsaTix.Core.Model.SoapClient;
     using DalsaTix.Core.Model.SpaPackages;
     using DalsaTix.Core.Model.WorkQueueDefinitions;
     using DalsaTix.Core.OAuthServer;
-    using DalsaTix.Core.OAuthServer.RestoreJob;
     using DalsaTix.Core.Reporting;
-    using DalsaTix.Core.Resources;
     using DalsaTix.Core.Security;
     using DalsaTix.Core.Server;
-    using DalsaTix.Core.Server.Model;
-    using DalsaTix.Core.Workflow;
     using Galtarix.TaldeRo.Install.Common;
 
     #region Extensions
 
     using DalsaTix.Core.Model.Capture.Import;
-    using DalsaTix.Core.Model.Import;
-    using DalsaTix.Core.Model.ProductVersion;
     using DalsaTix.Core.Model.Security;
     using DalsaTix.Core.Model.Users;
-    using DalsaTix.Core.Model.WebServices;
-    using DalsaTix.Core.Model.WebServices.EWS;
-    using DalsaTix.Core.Model.Workflow;
-    using DalsaTix.Core.Package;
-    using DalsaTix.Core.Permissions;
-    using DalsaTix.Core.Schemas;
-    using DalsaTix.Core.Specification;
-    using DalsaTix.Core.Webservices;
-    using DalsaTix.Core.Workflows;
-    using DalsaTix.Data;
     using DalsaTix.Integration.Model;
     using Constants = DalsaTix.Core.Constants;
-    using Root.Model.RestServiceAccount;
     #endregion extensions
     #endregion using directives
 

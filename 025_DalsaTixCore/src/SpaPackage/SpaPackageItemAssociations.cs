@@ -41,7 +41,6 @@ namespace DalsaTix.Core.SpaPackage
     using DalsaTix.Core.Model.Triggers;
     using DalsaTix.Core.Model.Variables;
     using DalsaTix.Core.Model.WorkQueueDefinitions;
-    using DalsaTix.Core.Skin;
     using DalsaTix.Core.ImportExport;
     using DalsaTix.Core.CustomActivityType;
     using DalsaTix.Core.Capture;

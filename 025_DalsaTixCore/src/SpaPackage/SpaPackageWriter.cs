@@ -5,7 +5,6 @@ namespace DalsaTix.Core.SpaPackage
     using Agility.Common.Validation;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Instrumentation;
     using DalsaTix.Common.Security;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model.Activities;

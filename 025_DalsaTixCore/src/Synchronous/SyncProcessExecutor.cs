@@ -1,5 +1,4 @@
 using Agility.Common.Validation;
-using Agility.Common.Validation.Exceptions;
 using DalsaTix.Common;
 using DalsaTix.Common.Assemblies;
 using DalsaTix.Common.ErrorHandling;

@@ -3,7 +3,6 @@ using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Nodes;
-using DalsaTix.Core.Resources;
 using Agility.Common.Validation;
 
 namespace DalsaTix.Core.Synchronous

@@ -2,7 +2,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Configuration;
 using DalsaTix.Core.Email;
 using DalsaTix.Core.Integration.OAuth;
 using DalsaTix.Core.Model.OAuthServer;

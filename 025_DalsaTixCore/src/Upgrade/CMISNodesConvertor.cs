@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Common.InternalServices;
-using DalsaTix.Core.Common;
 using DalsaTix.Core.Integration;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Integration;
-using DalsaTix.Core.Model.Names;
 
 namespace DalsaTix.Core.Upgrade
 {

@@ -1,17 +1,11 @@
 using System;
 using System.Text;
-using DalsaTix.Core.DataLayer;
 using DalsaTix.Common;
 using System.Net.Mail;
-using DalsaTix.Core.Model.Mail;
 using DalsaTix.Core.Model;
 
-using DalsaTix.Core.Model.Mail.Settings;
-using DalsaTix.Core.Model.Mail.Providers;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Folders;
 using DalsaTix.Core.Model.Documents;
-using DalsaTix.Core.Model.Repositories;
 using Agility.Sdk.Model.Document;
 using DalsaTix.Integration.Model;
 using DalsaTix.Integration.Common;

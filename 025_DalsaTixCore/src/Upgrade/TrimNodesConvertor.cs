@@ -1,5 +1,4 @@
 using DalsaTix.Common;
-using DalsaTix.Core.DataLayer;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Integration.Common;
@@ -7,22 +6,14 @@ using DalsaTix.Scripting;
 using Agility.Sdk.Model.Integration;
 using DalsaTix.Integration.Model;
 using DalsaTix.Core.Upgrade;
-using DalsaTix.Integration.Model.Threading;
 
 using System;
 using System.Security.Cryptography;
 using System.Transactions;
 
 using System.Net.Mail;
-using DalsaTix.Core.Model.Mail;
-using DalsaTix.Core.Model.Mail.Settings;
-using DalsaTix.Core.Model.Mail.Providers;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.NotificationHub;
 
-using DalsaTix.Scripting.EEOException;
-using DalsaTix.Core.Data;
-using Agility.Common.Encryption;
 #region Upgrade2024SL1.10
 namespace DalsaTix.Core.Upgrade
 {

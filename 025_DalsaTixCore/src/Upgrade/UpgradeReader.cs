@@ -1,7 +1,6 @@
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Capture.Export;
 using DalsaTix.Core.Model.Capture.Import;
-using DalsaTix.Core.Model.Environment;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Integration;
@@ -10,7 +9,6 @@ using DalsaTix.Core.Model.JobSchedulers;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.LinkedServers;
 using DalsaTix.Core.Model.References.WebServices;
-using DalsaTix.Core.Model.Repositories;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.SpaPackages;

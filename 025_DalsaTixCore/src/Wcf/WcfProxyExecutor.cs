@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.CodeDom;
 using System.CodeDom.Compiler;
 using Agility.Common.Validation;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.AssemblyGeneration;
 using System.ServiceModel;
 using System.Diagnostics.CodeAnalysis;

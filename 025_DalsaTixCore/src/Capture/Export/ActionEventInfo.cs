@@ -1,4 +1,3 @@
-using DalsaTix.Export.AscReleaseLib;
 
 namespace DalsaTix.Core.Capture.Export
 {

@@ -1,6 +1,5 @@
 using System.Transactions;
 using Agility.Common.Validation;
-using DalsaTix.Common.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Export;

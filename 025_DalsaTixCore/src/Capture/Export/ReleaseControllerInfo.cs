@@ -1,4 +1,3 @@
-using DalsaTix.Export.AscReleaseLib;
 using DalsaTix.Export.ReleaseAdapter;
 
 namespace DalsaTix.Core.Capture.Export

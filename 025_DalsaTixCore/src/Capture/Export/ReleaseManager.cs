@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Reports;
-using DalsaTix.Export.AscReleaseLib;
 using DalsaTix.Export.ImageAdapter;
 using DalsaTix.Export.ReleaseAdapter;
 using DalsaTix.Export.ReleaseSetupAdapter;

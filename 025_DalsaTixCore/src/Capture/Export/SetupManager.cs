@@ -8,10 +8,8 @@ namespace DalsaTix.Core.Capture.Export
     using System.Windows.Forms;
     using Agility.Common.Validation;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Core.Common.ErrorHandling;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Capture.Export;
-    using DalsaTix.Export.AscReleaseLib;
     using DalsaTix.Export.ReleaseSetupAdapter;
     using DalsaTix.Export.VariablesAdapter;
 

@@ -1,10 +1,8 @@
 namespace DalsaTix.Core.Forms.CodeCompilation {
     using Agility.Common.Validation;
-    using DalsaTix.Common.Components;
     using DalsaTix.Common.Constants;
     using DalsaTix.Core.Model.Constants;
     using DalsaTix.Core.Model.Forms;
-    using DalsaTix.Core.Model.Forms.CodeWriter;
     using DalsaTix.Core.AssemblyGeneration;
     using DalsaTix.Core.DataModel;
     using System;

@@ -14,7 +14,6 @@ using System.Linq;
 
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Integration.CCM.GlobalizedResources;
 using DalsaTix.Core.Integration.CCM.ServiceReferences;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Assets;

@@ -3,7 +3,6 @@ using System.ServiceModel;
 using Agility.Common.Validation;
 using DalsaTix.Core.Integration.CCM.ServiceReferences;
 using DalsaTix.Core.Model.Integration.CCM;
-using DalsaTix.Core.Model.Integration.CCM.EventHandler;
 
 namespace DalsaTix.Core.Integration.CCM
 {

@@ -22,8 +22,6 @@ namespace DalsaTix.Core.Integration.DynamicCrm
     using DalsaTix.Core.Server;
     using DalsaTix.Integration.Common;
     using DalsaTix.Integration.Model;
-    using DalsaTix.Integration.Model.DynamicsCrm;
-    using DalsaTix.Integration.Model.Exceptions;
     using DalsaTix.Integration.Model.Interfaces;
 
     using Microsoft.Xrm.Sdk;

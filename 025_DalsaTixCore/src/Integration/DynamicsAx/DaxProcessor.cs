@@ -18,13 +18,11 @@ using Agility.Common.Validation;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Integration;
-using DalsaTix.Core.Model.Integration.Dax;
 using DalsaTix.Core.Model.Interfaces.Integration;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Server;
-using DalsaTix.Integration.DotNet;
 
 namespace DalsaTix.Core.Integration.DynamicsAx
 {

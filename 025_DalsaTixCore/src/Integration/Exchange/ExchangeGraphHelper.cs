@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using DalsaTix.Common.Log;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.ThreadPools;
 using DalsaTix.Integration.Model.Integration;

@@ -5,7 +5,6 @@ using System.Security;
 using Microsoft.Exchange.WebServices.Data;
 
 using Agility.Common.Validation;
-using DalsaTix.Data;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Integration;

@@ -16,11 +16,9 @@ using DalsaTix.Core.Model.Interfaces.Integration;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.StagingManager;
 using DalsaTix.Core.Model.Synchronous;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Processes.Validation;
 
 namespace DalsaTix.Core.Integration.GenerativeAI
 {

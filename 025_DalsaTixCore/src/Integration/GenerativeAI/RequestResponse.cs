@@ -1,13 +1,9 @@
 using Agility.Common.Validation;
-using DalsaTix.AICommons;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.BusinessLogic.Integration.GenerativeAI;
 using DalsaTix.Core.Integration.AI;
-using DalsaTix.Core.Integration.Misc;
-using DalsaTix.Core.Integration.Misc.HttpGateway;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration.AI;
 using DalsaTix.Core.Model.Integration.AI.JsonClasses.ProxyService;

@@ -2,7 +2,6 @@ namespace DalsaTix.Core.Integration.OAuth
 {
     using Agility.Common;
     using Agility.Common.Validation;
-    using DalsaTix.Common.Diagnostics;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Http;
     using DalsaTix.Core.Model;

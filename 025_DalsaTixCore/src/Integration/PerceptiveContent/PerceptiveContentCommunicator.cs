@@ -12,7 +12,6 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
     using DalsaTix.Core.Model.Integration;
     using DalsaTix.Core.Model.Integration.PerceptiveContent;
     using DalsaTix.Core.Model.Integration.PerceptiveContent.API;
-    using DalsaTix.Core.Model.Integration.PerceptiveContent.Document;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;

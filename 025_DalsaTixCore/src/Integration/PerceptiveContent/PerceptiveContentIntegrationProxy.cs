@@ -3,7 +3,6 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Integration.PerceptiveContent.Utilities;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Integration.PerceptiveContent;
-using DalsaTix.Core.Model.Integration.PerceptiveContent.Document;
 using DalsaTix.Integration.Model.Interfaces;
 
 namespace DalsaTix.Core.Integration.PerceptiveContent;

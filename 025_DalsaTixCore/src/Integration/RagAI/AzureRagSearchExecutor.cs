@@ -14,7 +14,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.AIProxyServices;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration.GenerativeAI;
-using DalsaTix.Core.Model.Integration.GenerativeAI.Exceptions;
 using DalsaTix.Core.Model.Integration.RagAI;
 using DalsaTix.Core.Model.Integration.RagAI.JsonClasses;
 using DalsaTix.Core.Model.OAuthServer;

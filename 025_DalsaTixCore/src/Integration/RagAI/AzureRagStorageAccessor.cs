@@ -6,7 +6,6 @@ using DalsaTix.Common.Http;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Common.Localization;
 using DalsaTix.Core.Integration.GenerativeAI;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;

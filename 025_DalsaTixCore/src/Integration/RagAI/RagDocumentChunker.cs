@@ -1,8 +1,5 @@
 using Agility.Common.Validation;
 using DalsaTix.Core.AIProxy;
-using DalsaTix.Core.Configuration.Internal.Common;
-using DalsaTix.Core.DataBase.Current;
-using DalsaTix.Core.Documents;
 using DalsaTix.Core.Model.AIProxyServices;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration.RagAI;

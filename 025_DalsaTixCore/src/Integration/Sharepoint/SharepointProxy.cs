@@ -9,13 +9,11 @@ using System.Security.Cryptography;
 
 using Agility.Common;
 using Agility.Common.Validation;
-using Agility.Common.Tracing;
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.SecureStorage;
 using DalsaTix.Core.Server;
-using DalsaTix.Exceptions.Triggers;
 using DalsaTix.Common.ErrorHandling;
 
 

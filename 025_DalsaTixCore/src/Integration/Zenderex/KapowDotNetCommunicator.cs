@@ -19,12 +19,10 @@ namespace DalsaTix.Core.Integration.Zenderex
     using DalsaTix.Core.Model.OAuthServer;
     using DalsaTix.Core.Model.QuickRPA;
     using DalsaTix.Core.Model.Server;
-    using DalsaTix.Core.Model.StringTypes;
     using DalsaTix.Core.Server;
     using DalsaTix.Scripting.DotNetAssembly;
     using Com.KapowTech.RoboSuite.Api.Repository.Construct;
     using Com.KapowTech.RoboSuite.Api.Repository.Engine;
-    using GaltarixRpa;
 
     /// <summary>
     /// The .NET communicator.

@@ -5,11 +5,8 @@ using System.Collections.Generic;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Integration.Exceptions;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Model.Object.Process;
-using DalsaTix.Core.Model.Templates;
 using DalsaTix.Scripting.DotNetAssembly;
 
 using Microsoft.CSharp;

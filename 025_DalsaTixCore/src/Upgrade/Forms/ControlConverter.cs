@@ -8,21 +8,16 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Caching;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Common.DataTypes;
-using DalsaTix.Core.Model.Abstracts;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Nodes;
-using DalsaTix.Core.Model.Tasks;
 
 using DalsaTix.Core.Forms;
-using DalsaTix.Core.Forms.EntityForms;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 

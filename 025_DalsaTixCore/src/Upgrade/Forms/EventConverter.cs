@@ -18,7 +18,6 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.References.DotNet;
-using DalsaTix.Core.Model.References.RuleExec;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Model;
 using DalsaTix.Integration.Common.Xml;

@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 
 
-using TaldeRo.Legacy;
 
 using Agility.Common;
 using Agility.Common.Validation;
@@ -23,7 +22,6 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Upgrade.Forms.Controls;
 using DalsaTix.Core.Model.Entities;
 
 namespace DalsaTix.Core.Upgrade.Forms

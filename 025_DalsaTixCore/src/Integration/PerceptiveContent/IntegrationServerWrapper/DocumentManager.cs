@@ -5,7 +5,6 @@ using DalsaTix.Core.Integration.PerceptiveContent.Utilities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration.PerceptiveContent;
 using DalsaTix.Core.Model.Integration.PerceptiveContent.API;
-using DalsaTix.Core.Model.Integration.PerceptiveContent.Document;
 
 namespace DalsaTix.Core.Integration.PerceptiveContent.IntegrationServerWrapper
 {
