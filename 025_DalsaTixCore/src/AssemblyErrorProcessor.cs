@@ -73,7 +73,7 @@ namespace DalsaTix.Core
 		//These parameters are only set, never read.
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "ok")]
 		//Casting to the fault exception is not unnecessary, it is used to retrieve the underlying exception type.
-		public static void ProcessRuntimeException(Exception ex, List<RetryError> supportedExceptions, ref bool createProcess, ref bool executeAssembly, ref int currentThreadRetryCount)
+		public static void ProcessRuntimeException(System.Exception ex, List<RetryError> supportedExceptions, ref bool createProcess, ref bool executeAssembly, ref int currentThreadRetryCount)
 		{
 			try
 			{
@@ -189,7 +189,7 @@ namespace DalsaTix.Core
 		}
 
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1054:UriParametersShouldNotBeStrings", MessageId = "1#", Justification = "ok")]
-		public static void LogConnectionError(Exception ex, string endPointUrl)
+		public static void LogConnectionError(System.Exception ex, string endPointUrl)
 		{
 			// A null exception logs nothing.
 			if (ex != null)
@@ -202,7 +202,7 @@ namespace DalsaTix.Core
 		//This is code to log a script security violation.
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Common.Logging.Logger.LogMessage(System.String,DalsaTix.Common.Logging.LogCategory)")]
 		//This is code to log a script security violation.
-		private static void LogMessage(RetryError error, Exception ex, LogCategory logCategory)
+		private static void LogMessage(RetryError error, System.Exception ex, LogCategory logCategory)
 		{
 			string message = string.Empty;
 
@@ -232,7 +232,7 @@ namespace DalsaTix.Core
 			Logger.LogMessage("ScriptSecurity: " + message, logCategory);
 		}
 
-		private static void RetryCommunicationException(RetryError error, Exception ex, string exceptionCode, ref bool createProcess)
+		private static void RetryCommunicationException(RetryError error, System.Exception ex, string exceptionCode, ref bool createProcess)
 		{
 			// A true result from RetryProcess permits another attempt; RetryProcess is called
 			// before CurrentRetryCount is read for the log and the rethrow.

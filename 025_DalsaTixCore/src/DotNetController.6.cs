@@ -23,16 +23,6 @@ namespace DalsaTix.Core
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
     public partial class DotNetController
     {
-        private const string MemberType = "member";
-
-        private const string PropertyType = "property";
-
-        private const string Field = "field";
-
-        private const string GuidType = "Guid";
-
-        private const string SystemGuidType = "System.Guid";
-
         /// <summary>
         /// Formulates the param member.
         /// </summary>

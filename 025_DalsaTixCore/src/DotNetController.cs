@@ -729,7 +729,7 @@ namespace DalsaTix.Core
             "Microsoft.Design",
             "CA1006:DoNotNestGenericTypesInMemberSignatures",
             Justification = "Looks ok to caller for reuse methods")]
-        public JsonPayload GenerateSdkJsonPayloadForMethod(ClrComponentMethod componentMethod)
+        public Model.Server.JsonPayload GenerateSdkJsonPayloadForMethod(ClrComponentMethod componentMethod)
         {
             ArgumentValidator.ValidateForNotNull("ClrComponentMethod", componentMethod);
 

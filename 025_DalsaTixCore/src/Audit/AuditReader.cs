@@ -5,7 +5,6 @@ using DalsaTix.Common.Audit;
 using DalsaTix.Common.Database;
 using DalsaTix.Core.Model.Audit;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using System.Diagnostics.CodeAnalysis;

@@ -7,7 +7,6 @@ using DalsaTix.Common.Database;
 using DalsaTix.Core.Model.Audit;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.RetentionPolicy;
 using DalsaTix.Common;

@@ -320,7 +320,7 @@ namespace DalsaTix.Core.BusinessRules
             return processInit;
         }
         
-        private void SuspendRuleJobs(BusinessRuleLoggingData businessRuleLoggingData, string currentRuleJobId, Exception ex)
+        private void SuspendRuleJobs(BusinessRuleLoggingData businessRuleLoggingData, string currentRuleJobId, System.Exception ex)
         {
             if (businessRuleLoggingData != null && businessRuleLoggingData.LoggingStatus == RuleLoggingStatus.Enabled)
             {

@@ -60,7 +60,7 @@ namespace DalsaTix.Core.BusinessRules
         /// <param name="nodeType">Business rule node type</param>
         /// <param name="nodeName">Business rule node Name</param>
         /// <returns></returns>
-        public static Exception CreateExceptionWithRuleData(Exception exception, string jobId, string nodeId, string nodeType, string nodeName)
+        public static System.Exception CreateExceptionWithRuleData(System.Exception exception, string jobId, string nodeId, string nodeType, string nodeName)
         {
             BusinessRuleLoggingFailureCollection failureCollection = ExceptionHandler.GetCustomData(exception) as BusinessRuleLoggingFailureCollection;
             if (failureCollection == null)

@@ -17,7 +17,7 @@ namespace DalsaTix.Core.Capture
     /// Processes the Capture part of the API.
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "needed")]
-    public class CaptureRuntimeProcessor : CaptureProcessor
+    public partial class CaptureRuntimeProcessor : CaptureProcessor
     {
 
         /// <summary>

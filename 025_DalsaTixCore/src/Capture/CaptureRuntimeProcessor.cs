@@ -39,7 +39,7 @@ namespace DalsaTix.Core.Capture
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability",
         "CA1506:AvoidExcessiveClassCoupling", Justification = "needed")]
-    public class CaptureRuntimeProcessor : CaptureProcessor
+    public partial class CaptureRuntimeProcessor : CaptureProcessor
     {
         /// <summary>
         /// Default folder type that is empty and contains no fields.

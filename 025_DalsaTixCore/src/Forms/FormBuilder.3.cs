@@ -20,7 +20,6 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Controls.MobileControls;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Navigation;
     using DalsaTix.Core.Model.Processes;

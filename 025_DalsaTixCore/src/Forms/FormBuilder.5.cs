@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;

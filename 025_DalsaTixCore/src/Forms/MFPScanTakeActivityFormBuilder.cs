@@ -16,7 +16,6 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.BuildForms;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Processes;

@@ -8,7 +8,6 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Processes;

@@ -16,7 +16,6 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Integration.GenerativeAI;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Resources;

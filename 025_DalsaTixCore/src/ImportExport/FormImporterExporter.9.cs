@@ -28,7 +28,7 @@ using DalsaTix.Core.Upgrade.Forms;
 namespace DalsaTix.Core.ImportExport
 {
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "This is valid.")]
-    public class FormImporterExporter
+    public partial class FormImporterExporter
     {
         /// <summary>
         /// Shared input to both password routines: UpdateEncryptedData takes it as its first
@@ -36,12 +36,6 @@ namespace DalsaTix.Core.ImportExport
         /// same value, or re-encrypted passwords will not match.
         /// </summary>
         private const string WebServiceProtectionKey = "<web-service-protection-key>";
-
-        private FormInfo formInfo;
-        private LegacyFormInfo legacyFormInfo;
-        private IServerRepository serverRepository;
-        private ICustomActivityTypeRepository customActivityTypeRepository;
-        private ResourceIdentity resource;
 
         /// <summary>Attempt to update encrypted passwords</summary>
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "Required")]

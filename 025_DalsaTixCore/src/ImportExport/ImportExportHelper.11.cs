@@ -28,12 +28,10 @@ using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Capture.Projects;
-using DalsaTix.Core.Model.Capture.Actions;
 using Form = DalsaTix.Core.Model.Forms.Form;
 using DalsaTix.Core.Integration;
 using System.Linq;
 using System.ServiceModel;
-using DalsaTix.Core.Model.Capture.Actions.Mouse;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model.Authentication;
 

@@ -9,7 +9,6 @@ using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;

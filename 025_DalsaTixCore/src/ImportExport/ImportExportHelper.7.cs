@@ -17,7 +17,6 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.OAuthServer;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
@@ -161,7 +160,7 @@ namespace DalsaTix.Core.ImportExport
         /// <param name="overwrite">overwrite option</param>
         /// <param name="spaPackageImportResult">package import result</param>        
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "this is fine on Import")]        
-        public void SaveOAuthServer(ResourceIdentity resource, OAuthServer oAuthServer, bool overwrite, SpaPackageImportResult spaPackageImportResult)
+        public void SaveOAuthServer(ResourceIdentity resource, Model.OAuthServer.OAuthServer oAuthServer, bool overwrite, SpaPackageImportResult spaPackageImportResult)
         {
             ArgumentValidator.ValidateForNotNull("resource", resource);
             ArgumentValidator.ValidateForNotNull("oAuthServer", oAuthServer);            

@@ -38,8 +38,6 @@ namespace DalsaTix.Core.ImportExport
 {
 	public partial class ProcessesImporterExporter : IXmlConvertible
 	{
-		private ResourceIdentity resource;
-
 		/// <summary>
 		/// Collects every formatter referenced by capture fields into the caller's collection,
 		/// skipping fields with no formatter or a blank formatter Id. Does nothing when either

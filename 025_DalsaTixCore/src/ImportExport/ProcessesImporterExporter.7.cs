@@ -39,7 +39,6 @@ using DalsaTix.Core.Upgrade;
 using Galtarix.TaldeRo.Install.Common;
 using Microsoft.IdentityModel.Tokens;
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Core.Model.GlobalSettings;
 using SystemException = DalsaTix.Common.ErrorHandling.SystemException;
 
 

@@ -18,7 +18,6 @@ using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Export;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;

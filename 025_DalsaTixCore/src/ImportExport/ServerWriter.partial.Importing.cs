@@ -15,7 +15,6 @@ namespace DalsaTix.Core.ImportExport
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Forms;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Package;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;

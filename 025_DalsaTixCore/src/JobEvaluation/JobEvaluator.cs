@@ -163,7 +163,7 @@ namespace DalsaTix.Core.JobEvaluation
 		/// <returns>A flag to indicate whether the evaluation task should be scheduled again.</returns>
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "Reviewed")]
 		public static bool ProcessEvaluationException(
-				Exception exception,
+				System.Exception exception,
 				JobEvaluationInput input,
 				bool addEvaluationTask)
 		{
@@ -2083,7 +2083,7 @@ namespace DalsaTix.Core.JobEvaluation
 		public static void ProcessCompleteActivityFailure(
 				JobActivityIdentity jobActivityIdentity,
 				ResourceIdentity resource,
-				Exception ex)
+				System.Exception ex)
 		{
 			// Writes a note on the job with the sub-job failure text and then always throws.
 			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("jobActivityIdentity", jobActivityIdentity);

@@ -1093,7 +1093,7 @@ namespace DalsaTix.Core.Jobs
             return inputOutputVariables;
         }
 
-        public JobMilestone GetJobMilestone(JobIdentity jobIdentity, MilestoneIdentity milestoneIdentity)
+        public Model.Jobs.JobMilestone GetJobMilestone(JobIdentity jobIdentity, MilestoneIdentity milestoneIdentity)
         {
             ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
             ArgumentValidator.ValidateForNotNull("milestoneIdentity", milestoneIdentity);

@@ -155,7 +155,7 @@ namespace DalsaTix.Core.Jobs
         /// <param name="jobMilestone">Job Milestone to be modified</param>
         /// <param name="resourceIdentity">Resource Identity</param>
         /// <param name="getMilestoneScope">Should use scope from the server in calculation</param>
-        public void ModifyMilestoneActualDate(JobMilestone jobMilestone, ResourceIdentity resourceIdentity, bool getMilestoneScope)
+        public void ModifyMilestoneActualDate(Model.Jobs.JobMilestone jobMilestone, ResourceIdentity resourceIdentity, bool getMilestoneScope)
         {
             ArgumentValidator.ValidateForNotNull("milestone", jobMilestone);
             ArgumentValidator.ValidateStringForNotNullOrEmpty("milestoneName", jobMilestone.Name);
@@ -178,7 +178,7 @@ namespace DalsaTix.Core.Jobs
         /// Modify Job Milestone
         /// </summary>
         /// <param name="jobMilestone">Job Milestone to be modified</param>
-        public void ModifyMilestone(JobMilestone jobMilestone)
+        public void ModifyMilestone(Model.Jobs.JobMilestone jobMilestone)
         {
             ArgumentValidator.ValidateForNotNull("milestone", jobMilestone);
             ArgumentValidator.ValidateStringForNotNullOrEmpty("milestone", jobMilestone.Name);

@@ -85,7 +85,7 @@ namespace DalsaTix.Core.Jobs
         /// </summary>
         /// <param name="jobIdentity">The job identity.</param>
 		/// <param name="jobDocument">The document result</param>
-        public JobDocumentSetStatus AddJobDocument(JobIdentity jobIdentity, JobDocument jobDocument, DataModel documentSet, ProcessIdentity processIdentity)
+        public JobDocumentSetStatus AddJobDocument(JobIdentity jobIdentity, JobDocument jobDocument, Model.Server.DataModel documentSet, ProcessIdentity processIdentity)
         {
             JobDocumentSetStatus documentSetStatus;
 
@@ -147,7 +147,7 @@ namespace DalsaTix.Core.Jobs
         /// <param name="jobDocumentIdentity">The job document identity.</param>
         /// <param name="fields">The fields.</param>
         /// <returns>The updated job document set status</returns>
-        public JobDocumentSetStatus UpdateJobDocumentFields(JobIdentity jobIdentity, JobDocumentIdentity jobDocumentIdentity, DocumentSetDocTypeFieldCollection fields, DataModel documentSet, ProcessIdentity processIdentity)
+        public JobDocumentSetStatus UpdateJobDocumentFields(JobIdentity jobIdentity, JobDocumentIdentity jobDocumentIdentity, DocumentSetDocTypeFieldCollection fields, Model.Server.DataModel documentSet, ProcessIdentity processIdentity)
         {
             JobDocumentSetStatus documentSetStatus;
 

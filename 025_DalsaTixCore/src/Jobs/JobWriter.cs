@@ -235,7 +235,7 @@ namespace DalsaTix.Core.Jobs
         /// Reads inside its own transaction scope; the JobMilestone created first is always
         /// replaced by the repository result.
         /// </summary>
-        public JobMilestone GetJobMilestone(JobIdentity jobIdentity, MilestoneIdentity milestoneIdentity)
+        public Model.Jobs.JobMilestone GetJobMilestone(JobIdentity jobIdentity, MilestoneIdentity milestoneIdentity)
         {
             ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
             ArgumentValidator.ValidateForNotNull("milestoneIdentity", milestoneIdentity);

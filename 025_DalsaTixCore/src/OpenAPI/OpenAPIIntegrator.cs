@@ -321,7 +321,7 @@ namespace DalsaTix.Core.OpenAPI
         /// <param name="methodParameters">Method parameters</param>
         /// <returns>Output object</returns>
         [SuppressMessage("Microsoft.Performance", "CA1814:PreferJaggedArraysOverMultidimensional", Justification = "It is expected in this format while processing the outputs", MessageId = "Body")]
-        public static AssemblyOutput HandleOpenAPIServiceException(Exception exception, AssemblyMethodParameters methodParameters)
+        public static AssemblyOutput HandleOpenAPIServiceException(System.Exception exception, AssemblyMethodParameters methodParameters)
         {
             ArgumentValidator.ValidateForNotNull("exception", exception);
             ArgumentValidator.ValidateForNotNull("methodParameters", methodParameters);

@@ -10,7 +10,6 @@ namespace DalsaTix.Core.Resource
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Audit;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Security;
     using DalsaTix.Core.Personas;

@@ -12,7 +12,6 @@ namespace DalsaTix.Core.Resource
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Audit;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.OAuthServer;
     using DalsaTix.Core.Model.Processes;

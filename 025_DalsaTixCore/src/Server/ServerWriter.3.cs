@@ -35,7 +35,7 @@ namespace DalsaTix.Core.Server
     /// Defines the server Writer methods
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "For now it is ok")]
-    public class ServerWriter
+    public partial class ServerWriter
     {
         #region public methods
         

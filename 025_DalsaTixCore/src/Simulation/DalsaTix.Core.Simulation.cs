@@ -72,7 +72,7 @@ namespace DalsaTix.Core.Simulation
         }
 
 
-        public SimulationAssociatedProcessResultCollection GetAssociatedCreateNewJobResults(Simulation simulation)
+        public SimulationAssociatedProcessResultCollection GetAssociatedCreateNewJobResults(Model.Simulation.Simulation simulation)
         {
             SimulationAssociatedProcessResultCollection createNewJobCollection = null;
             using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
@@ -87,7 +87,7 @@ namespace DalsaTix.Core.Simulation
         }
 
 
-        public SimulationAssociatedProcessResultCollection GetAssociatedExceptionsResults(Simulation simulation)
+        public SimulationAssociatedProcessResultCollection GetAssociatedExceptionsResults(Model.Simulation.Simulation simulation)
         {
             SimulationAssociatedProcessResultCollection exceptionsCollection = null;
             using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
@@ -126,7 +126,7 @@ namespace DalsaTix.Core.Simulation
         }
 
 
-        public Simulation GetSimulation(SimulationIdentity simulationIdentity)
+        public Model.Simulation.Simulation GetSimulation(SimulationIdentity simulationIdentity)
         {
             Simulation simulation = null;
             using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))

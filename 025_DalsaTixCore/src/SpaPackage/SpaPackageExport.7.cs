@@ -27,7 +27,7 @@ namespace DalsaTix.Core.SpaPackage
     /// Represents methods for exporting SPA packages.
     /// </summary>
     [SuppressMessage( "Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required" )]
-    public class SpaPackageExport
+    public partial class SpaPackageExport
     {
         public Stream ExportBarcodePatchcodeProfilesPackage( Stream memoryStream, SpaPackageImportExportData spaPackageImportExportData, SpaPackageExportHelper spaPackageExportHelper)
         {

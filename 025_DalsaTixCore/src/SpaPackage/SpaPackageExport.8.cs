@@ -29,7 +29,7 @@ namespace DalsaTix.Core.SpaPackage
     /// is suppressed.
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required")]
-    public class SpaPackageExport
+    public partial class SpaPackageExport
     {
         /// <summary>
         /// Export categorios package.

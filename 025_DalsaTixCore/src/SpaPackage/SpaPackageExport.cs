@@ -27,22 +27,12 @@ using DalsaTix.Core.Model.Lookups;
 namespace DalsaTix.Core.SpaPackage
 {
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required")]
-    public class SpaPackageExport
+    public partial class SpaPackageExport
     {
         /// <summary>
         /// Returns if spa package is getting exported from source control or not
         /// </summary>
         public bool isSourceControlExport;
-
-        /// <summary>
-        /// Gets or sets Source Control item identities not checked out
-        /// </summary>
-        public SourceControlItemSummaryCollection sourceControlItemsNotCheckedOut;
-
-        /// <summary>
-        /// Import/Export Helper Object
-        /// </summary>
-        private ImportExportHelper importExportHelper;
 
         /// <summary>
         /// Retrieves the Business Rule Definitions

@@ -16,7 +16,6 @@ using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
@@ -36,21 +35,6 @@ namespace DalsaTix.Core.SpaPackage
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required")]
     public partial class SpaPackageImport
     {
-        /// <summary>
-        ///     The importExportHelper member.
-        /// </summary>
-        private ImportExportHelper importExportHelper;
-
-        /// <summary>
-        ///     The imported categories member.
-        /// </summary>
-        private ImportedElementsCollection importedCategories;
-
-        /// <summary>
-        ///     The imported resources member.
-        /// </summary>
-        private ImportedElementsCollection importedResources;
-
         /// <summary>
         /// Creates or modify existing category.
         /// </summary>

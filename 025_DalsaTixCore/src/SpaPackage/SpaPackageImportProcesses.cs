@@ -34,7 +34,6 @@ using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Variables;
 using DalsaTix.Core.Model.Processes.Test;
-using DalsaTix.Core.Model.GlobalSettings;
 
 
 #endregion Using Directives

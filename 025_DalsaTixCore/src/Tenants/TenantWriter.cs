@@ -501,7 +501,7 @@ namespace DalsaTix.Core.Tenants
         [System.Diagnostics.CodeAnalysis.SuppressMessage(
             "Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate",
             Justification = "this cannot be a property")]
-        public TransformationServer GetTransformationServerInstanceToPollCaptureActivity(TransServerNodeSyncType transServerNodeSyncType)
+        public Model.Server.TransformationServer GetTransformationServerInstanceToPollCaptureActivity(TransServerNodeSyncType transServerNodeSyncType)
         {
             // Reads through a transaction so the repository's choice of server commits as one
             // unit. If no server is chosen, null is returned.
@@ -525,7 +525,7 @@ namespace DalsaTix.Core.Tenants
         /// </summary>
         /// <param name="listToExclude">List of transformation server's to exclude</param>
         /// <param name="transServerNodeSyncType"></param>
-        public TransformationServer GetTransformationServerInstanceToPollCaptureActivityWithListToExclude(ICollection<TransformationServer> listToExclude, TransServerNodeSyncType transServerNodeSyncType)
+        public Model.Server.TransformationServer GetTransformationServerInstanceToPollCaptureActivityWithListToExclude(ICollection<Model.Server.TransformationServer> listToExclude, TransServerNodeSyncType transServerNodeSyncType)
         {
             // listToExclude is passed through unchecked; the repository decides how a null or
             // empty list is treated.

@@ -67,7 +67,7 @@ namespace DalsaTix.Core.TransformationServer
         /// Holds the exception from trial 1, so that when TransformationServerFault retries run out
         /// the reported error is the first one, not the last.
         /// </summary>
-        private Exception firstException;
+        private System.Exception firstException;
 
         public TransformationServerCommunicator()
         {
@@ -595,14 +595,14 @@ namespace DalsaTix.Core.TransformationServer
         }
 
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Common.Logging.Logger.LogMessage(System.String,DalsaTix.Common.Logging.LogCategory)", Justification = "Trace strings")]
-        private void HandleConnectionCloseException(Exception ex, string endpointUrl)
+        private void HandleConnectionCloseException(System.Exception ex, string endpointUrl)
         {
             Logger.LogMessage("Cannot close connection to Transformation service: " + endpointUrl + ". " + ex.Message, LogCategory.Warning);
             ExceptionHandler.LogException(ex);
         }
 
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Common.Logging.Logger.LogMessage(System.String,DalsaTix.Common.Logging.LogCategory)", Justification = "Trace strings")]
-        private void ProcessException(TransformationServerAction actionType, Exception ex, int callCount, Collection<TransformationServer> usedServers)
+        private void ProcessException(TransformationServerAction actionType, System.Exception ex, int callCount, Collection<TransformationServer> usedServers)
         {
             // Functional faults are final. TaskProcessingFault is never retried.
             // TransformationServerFault is final only for Quick actions and is retried for the

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core.Model.Enumerations;
 using System.Data.SqlClient;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Integration.CrmAction;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Common;
 

@@ -122,7 +122,7 @@ namespace DalsaTix.Core.Upgrade
 		/// </summary>
 		/// <param name="package">SpaPackage</param>
 		/// <exception cref="ArgumentValidationException">Exception when required parameteres are not properly specified.</exception>
-		public void UpdatePackageData(SpaPackage package)
+		public void UpdatePackageData(Model.SpaPackages.SpaPackage package)
 		{
 			// Validating Input
 			ArgumentValidator.ValidateForNotNull("package", package);

@@ -282,7 +282,7 @@ namespace DalsaTix.Core.Upgrades
         /// so the loop can continue. With an exception, it rethrows as a system exception, which
         /// ends the upgrade of this rule type.
         /// </summary>
-        private void BuildRuleValidationError(RuleMetaData ruleMetaData, Exception ex = null)
+        private void BuildRuleValidationError(RuleMetaData ruleMetaData, System.Exception ex = null)
         {
             // This is to handle the scenario, when it is not possible to upgrade the rule at all we should log an error. (eg: when the rule contains unterminated string as described in #26993)
             ProcessReader reader = new ProcessReader();

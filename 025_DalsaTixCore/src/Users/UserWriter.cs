@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.Authentication;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;

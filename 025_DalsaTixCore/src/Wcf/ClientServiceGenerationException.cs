@@ -13,7 +13,7 @@ namespace DalsaTix.Core.Wcf
     /// </summary>
     [Serializable, SuppressMessage("Microsoft.Design", "CA1032:ImplementStandardExceptionConstructors", Justification = "we need to port as it is, Hnece no changes are required.")]
     [SuppressMessage("Microsoft.Usage", "CA2240:ImplementISerializableCorrectly", Justification = "we need to port as it is, Hnece no changes are required.")]
-    public class ClientServiceGenerationException : Exception
+    public class ClientServiceGenerationException : System.Exception
     {
    
         public ClientServiceGenerationException() { }

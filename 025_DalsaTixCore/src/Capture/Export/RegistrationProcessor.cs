@@ -10,7 +10,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Capture.Export;
-using DalsaTix.Core.Model.GlobalSettings;
 using Microsoft.Win32;
 
 namespace DalsaTix.Core.Capture.Export
@@ -688,7 +687,7 @@ namespace DalsaTix.Core.Capture.Export
         /// <param name="innerException">The inner exception.</param>
         /// <exception cref="ErrorException"> always.</exception>
         /// <exception cref="UserFriendlyErrorException"> always.</exception> 
-        private static void ThrowRegistrationException(ErrorCode exceptionCode, Exception innerException)
+        private static void ThrowRegistrationException(ErrorCode exceptionCode, System.Exception innerException)
         {
             // Every path through this method ends in a throw, so code after a call to it is never
             // reached.

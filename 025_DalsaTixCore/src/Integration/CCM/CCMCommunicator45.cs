@@ -1131,7 +1131,7 @@ namespace DalsaTix.Core.Integration.CCM
             }
         }
 
-        void ProcessException( Exception ex )
+        void ProcessException( System.Exception ex )
         {
             // Matches the exact runtime type only, so subclasses of these exception types fall
             // through and the caller's bare rethrow passes them on unchanged. Each matching branch

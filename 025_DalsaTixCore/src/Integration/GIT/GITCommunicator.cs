@@ -358,7 +358,7 @@ namespace DalsaTix.Core.Integration.GIT
             }
             return false;
         }
-        private SourceControlItem populateSourceControlItem(string item, string searchText, string relativeFolder, Repository repo,
+        private SourceControlItem populateSourceControlItem(string item, string searchText, string relativeFolder, LibGit2Sharp.Repository repo,
             SourceControlItemSummaryCollection sourceControlItems, SourceControlItemType itemType, bool getItemXml)
         {
             SourceControlItemSummary sourceControlItemSummary = new SourceControlItemSummary();
@@ -815,7 +815,7 @@ namespace DalsaTix.Core.Integration.GIT
             return reader.GetResourceExtraSettings(resourceIdentity);
         }
 
-        private Repository GetRepository(string repositoryUrl, string branchName, string branchId, string gitAccessToken)
+        private LibGit2Sharp.Repository GetRepository(string repositoryUrl, string branchName, string branchId, string gitAccessToken)
         {
             Repository repository;
             try

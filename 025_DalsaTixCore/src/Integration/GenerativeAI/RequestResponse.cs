@@ -88,7 +88,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             return output;
         }
 
-        private OpenAIOutput ProcessException(OpenAIOutput output, string responseText, HttpStatusCode statusCode, Exception ex)
+        private OpenAIOutput ProcessException(OpenAIOutput output, string responseText, HttpStatusCode statusCode, System.Exception ex)
         {
             // 429 has no named HttpStatusCode member in .NET Framework 4.8, so it is compared as
             // an int.
@@ -780,7 +780,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             return (responseText, output);
         }
 
-        private bool ShouldLogException(Exception ex)
+        private bool ShouldLogException(System.Exception ex)
         {
             bool shouldLogException = true;
 

@@ -400,7 +400,7 @@ namespace DalsaTix.Core.Integration.RagAI
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "All errors are caught")]
-        private void ProcessExceptions(RequestInput requestInput, RagOutput output, string responseText, HttpStatusCode statusCode, int tooManyRequestSatusCode, Exception ex, bool isTungstenProvider)
+        private void ProcessExceptions(RequestInput requestInput, RagOutput output, string responseText, HttpStatusCode statusCode, int tooManyRequestSatusCode, System.Exception ex, bool isTungstenProvider)
         {
             // Called first so that, for JSON bodies, the error is logged once and a cleaned
             // message is available for every branch below.
@@ -529,7 +529,7 @@ namespace DalsaTix.Core.Integration.RagAI
             }
         }
 
-        private string GetErrorMessageFromResponseText(string responseText, Exception ex, bool getManyRequestErrorMessage = false)
+        private string GetErrorMessageFromResponseText(string responseText, System.Exception ex, bool getManyRequestErrorMessage = false)
         {
             string errorMessageResult = string.Empty;
             bool shouldLogException = ShouldLogException(ex);
@@ -578,7 +578,7 @@ namespace DalsaTix.Core.Integration.RagAI
             return errorMessageResult;
         }
 
-        private bool ShouldLogException(Exception ex)
+        private bool ShouldLogException(System.Exception ex)
         {
             bool shouldLogException = true;  // Assume we want to log by default
             // These error codes are not logged as faults.

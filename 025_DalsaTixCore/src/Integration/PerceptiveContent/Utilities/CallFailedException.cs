@@ -5,7 +5,7 @@ using DalsaTix.Core.Model.Constants;
 
 namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
 {
-    public class CallFailedException : Exception
+    public class CallFailedException : System.Exception
     {
         public IntegrationServerResponse<SerializedResponse> Response { get; private set; } 
         public int StatusCode { get; private set; } 
@@ -14,7 +14,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
         /// <summary>
         /// The exception supplies message text only; it is not kept as InnerException.
         /// </summary>
-        public CallFailedException(IntegrationServerResponse<SerializedResponse> response, Exception exception) : 
+        public CallFailedException(IntegrationServerResponse<SerializedResponse> response, System.Exception exception) : 
             base(ExtractErrorMessage(response, exception))
         {
             Response = response;
@@ -22,7 +22,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
             ErrorCode =  response.GetResponseHeader(PerceptiveContentConstants.ErrorCode);
         }
 
-        public CallFailedException(string message, Exception innerException) : base(message, innerException)
+        public CallFailedException(string message, System.Exception innerException) : base(message, innerException)
         {
         }
 
@@ -41,7 +41,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
         /// Header text wins even when empty, as ?? skips only null; otherwise a non-empty exception
         /// message is used, else the generic unknown-error text.
         /// </summary>
-        private static string ExtractErrorMessage(IntegrationServerResponse<SerializedResponse> response,Exception exception)
+        private static string ExtractErrorMessage(IntegrationServerResponse<SerializedResponse> response,System.Exception exception)
         {
             var errorMessage = response.GetResponseHeader(PerceptiveContentConstants.ErrorMessage);
 
