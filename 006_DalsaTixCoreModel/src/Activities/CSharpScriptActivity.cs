@@ -53,7 +53,7 @@ namespace DalsaTix.Core.Model.Activities
             this.NodeType = NodeType.CSharpActivity;
             this.PreloadScript = true;
             this.NodeColorGroup = NodeColorGroup.AutomaticGeneral;
-            this.Priority = Priority.Normal;
+            this.Priority = 1;
             this.Automatic = true;
         }
 

@@ -286,6 +286,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         AzureBlobStorageExport,
+        [EnumMember]
+        StraightThrough = 159
     }
 
     /// <summary>

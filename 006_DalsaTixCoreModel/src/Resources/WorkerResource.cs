@@ -63,7 +63,7 @@ namespace DalsaTix.Core.Model.Resources
 
             // This is written onto the caller's ResourceIdentity object, so that object's type
             // changes to Worker as well.
-            Identity.ResourceType = ResourceType.Worker;
+            Identity.ResourceType = Enumerations.ResourceType.Worker;
 
             WorkingGroup = new ResourceIdentity();
 
@@ -514,7 +514,7 @@ namespace DalsaTix.Core.Model.Resources
             
             // Identity must already exist when this runs; the base class is relied on to provide
             // it.
-            Identity.ResourceType = ResourceType.Worker;
+            Identity.ResourceType = Enumerations.ResourceType.Worker;
             WorkingGroup = new ResourceIdentity();
 
             GitUserSettings = new DalsaTix.Core.Model.Server.GITUserSettings();

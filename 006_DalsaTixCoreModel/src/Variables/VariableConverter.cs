@@ -1174,7 +1174,7 @@ namespace DalsaTix.Core.Model.Variables
         /// <param name="variableFormat">The variable format.</param>
         /// <returns>Converted value</returns>
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "we require false at very few places")]
-        public static object ConvertToUniversalTime(object value, VariableDateFormat variableFormat = VariableDateFormat.UniversalSortableDateFormat)
+        public static object ConvertToUniversalTime(this object value, VariableDateFormat variableFormat = VariableDateFormat.UniversalSortableDateFormat)
         {
             if (value != null && value is DateTime)
             {
