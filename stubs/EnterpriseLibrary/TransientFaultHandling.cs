@@ -515,8 +515,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
 
 namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data
 {
-    using System.Data.SqlClient;
-
     /// <summary>
     /// What a throttled cloud SQL database still accepts, as told by its throttling error.
     /// </summary>
@@ -547,7 +545,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling.Data
             return FromMessage(error != null ? error.Message : null);
         }
 
-        public static ThrottlingCondition FromError(SqlError error)
+        public static ThrottlingCondition FromError(System.Data.SqlClient.SqlError error)
         {
             return FromMessage(error != null ? error.Message : null);
         }
