@@ -253,6 +253,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Process,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Case,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Job
     }
 
     /// <summary>
@@ -285,7 +287,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Unknown,
         Wmp,
         Xls,
-        Xlsx
+        Xlsx,
+        gif,
+        jpeg,
+        png
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -904,5 +909,25 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.ComponentModel.Description("Search Rag Knowledge Base")]
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SearchRagKnowledgeBase = 162,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Exports = 163,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        CalculationNode = 164,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Default = 165,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Manual = 166,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        System = 167,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Automatic = 168,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Comment = 169,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Agent = 170,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Product = 171,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Mobile = 172
     }
 }
