@@ -152,7 +152,7 @@ namespace DalsaTix.Core
 					}
 				}
 			}
-			catch (Exception exception)
+			catch (System.Exception exception)
 			{
 				// User exceptions are the intended outcome and must reach the caller; any other
 				// failure inside this processing is only logged and swallowed, so the caller

@@ -326,7 +326,7 @@ namespace DalsaTix.Core
                         }
                     }
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     isSimpleType = true;
                 }
@@ -388,7 +388,7 @@ namespace DalsaTix.Core
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return null;
             }
@@ -454,7 +454,7 @@ namespace DalsaTix.Core
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return null;
             }

@@ -466,7 +466,7 @@ namespace DalsaTix.Core
 
                 webServiceHeaderProcessor.PopulateWebServiceHeaders(methodParameters, webServiceSettings, ref this.contextScope, webServiceSettings.WcfEnabled);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Reflection and activator failures wrap the real error, so the inner exception is
                 // rethrown in its place. This loses the outer stack trace.
@@ -545,7 +545,7 @@ namespace DalsaTix.Core
                 methodParameters.ProcessedVariables.Assembly = this.LoadAssembly((CompleteReferenceType)methodParameters.ClrCompRefType, methodParameters.ClrCompId);
                 methodParameters.ProcessedVariables.AssemblyTypes = methodParameters.ProcessedVariables.Assembly.GetTypes();
             }
-            catch (Exception excep)
+            catch (System.Exception excep)
             {
                 // Load failures are passed to the executor for handling. Execution then continues
                 // with whatever state the load left behind.
@@ -598,7 +598,7 @@ namespace DalsaTix.Core
 
                 output = executor.ExecuteMethod(methodParameters);
             }
-            catch (Exception x)
+            catch (System.Exception x)
             {
                 // The created object is disposed only on failure. On success it is left alive.
                 AssemblyHelper.DisposeObjectIfNeeded(methodParameters.ProcessedVariables.ObjCreated);

@@ -127,7 +127,7 @@ namespace DalsaTix.Core
                     comInputs = inputParams;
                 }
             }
-            catch( Exception ex )
+            catch( System.Exception ex )
             {
                 // Every failure in the mapping, including a cast error or an index error, is
                 // reported under this single error code.
@@ -937,7 +937,7 @@ namespace DalsaTix.Core
                         break;
                 }
             }
-            catch( Exception ex )
+            catch( System.Exception ex )
             {
                 // Every failure is reported under the column-not-found code, whatever its actual
                 // cause.
@@ -997,7 +997,7 @@ namespace DalsaTix.Core
                 }
                 dbInfo.ViewNames = procs;
             }
-            catch( Exception ex )
+            catch( System.Exception ex )
             {
                 throw ExceptionHandler.CreateUserException( ErrorCode.DatabaseColumnNotFound, ex );
             }

@@ -981,7 +981,7 @@ namespace DalsaTix.Core
 
                 objectComponentOutputs = outputValues;
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // Every failure, including the user exceptions thrown above, is wrapped again as
                 // an unhandled-error user exception.

@@ -308,7 +308,7 @@ namespace DalsaTix.Core
                             RestfulServiceHelper.DecryptRestfulActivityCertificatePassword(parameters, GlobalSettings.SecurityKey);
                             parameterMappingXml = RestfulServiceHelper.ConvertParametersToXml(parameters);
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             // Any failure while parsing, decrypting or re-serialising is surfaced
                             // as user error AGX0001, with the cause kept as the inner exception.
@@ -405,7 +405,7 @@ namespace DalsaTix.Core
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Errors raised through reflection arrive wrapped, so the inner exception is
                 // rethrown to give callers the error from the invoked code.

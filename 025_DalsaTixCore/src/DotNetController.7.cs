@@ -56,7 +56,7 @@ namespace DalsaTix.Core
                 {
                     if (!ValidateRuleOutputs(parameterMembers, objOutputs, ref listOutputParams, index, isInstanceCreated, clrTypeId, clrMethodId))
                     {
-                        throw new Exception("Number of mapped variables do not match the number of method parameters");
+                        throw new System.Exception("Number of mapped variables do not match the number of method parameters");
                     }
                 }
             }
@@ -626,7 +626,7 @@ namespace DalsaTix.Core
                                 }
                             }
                         }
-                        catch (Exception)
+                        catch (System.Exception)
                         {
                         }
                     }
@@ -723,7 +723,7 @@ namespace DalsaTix.Core
                                     }
                                 }
                             }
-                            catch (Exception)
+                            catch (System.Exception)
                             {
                             }
                             object outputVal = this.GetMemberValue(cmember, objDummyOutputs, memberPath, index);

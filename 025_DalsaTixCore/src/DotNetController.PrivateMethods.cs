@@ -147,7 +147,7 @@ namespace DalsaTix.Core
 
                 //This condition is for exceptions occured during code generation. Thus exception lists are concatenated.
                 StringBuilder exceptionDetails = new StringBuilder();
-                foreach (Exception ex in exception.InnerExceptions)
+                foreach (System.Exception ex in exception.InnerExceptions)
                 {
                     //We want exceptopn message from actual cause. Thus checking inner exception message first.
                     if (ex.InnerException != null)

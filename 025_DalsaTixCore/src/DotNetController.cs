@@ -313,7 +313,7 @@ namespace DalsaTix.Core
 
                 return outerNode.OuterXml.ToString();
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
 
@@ -644,10 +644,10 @@ namespace DalsaTix.Core
                 else
                 {
                     string message = "queryreturnsmultiplerows tag not found in DAS XML";
-                    throw ExceptionHandler.CreateSystemException(ErrorCode.DasXmlInvalid, new Exception(message));
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.DasXmlInvalid, new System.Exception(message));
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ExceptionThrowMessage, ex);
             }
@@ -863,7 +863,7 @@ namespace DalsaTix.Core
                 }
             }
 
-            return new JsonPayload(inParams, outParams);
+            return new Model.Server.JsonPayload(inParams, outParams);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace DalsaTix.Core
                 {
                     throw this.ReturnAggregateException(aggExp);
                 }
-                catch (Exception exp)
+                catch (System.Exception exp)
                 {
                     throw ExceptionHandler.ProcessExceptionAsFault(exp);
                 }
@@ -122,7 +122,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -160,7 +160,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -198,7 +198,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -236,7 +236,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -290,7 +290,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -342,7 +342,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -435,7 +435,7 @@ namespace DalsaTix.Core
 
 
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -485,7 +485,7 @@ namespace DalsaTix.Core
         private UserException ReturnAggregateException(AggregateException exception)
         {
             StringBuilder stringError = new StringBuilder();
-            foreach (Exception exp in exception.InnerExceptions)
+            foreach (System.Exception exp in exception.InnerExceptions)
             {
                 if (exp.InnerException != null)
                 {

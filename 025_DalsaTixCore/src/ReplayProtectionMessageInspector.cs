@@ -194,7 +194,7 @@ namespace DalsaTix.Core
                             reply.Headers.Add(MessageHeader.CreateHeader("RequestToken", string.Empty, token));
                             return;
                         }
-                        catch (Exception)
+                        catch (System.Exception)
                         {
                             // If the header cannot be added to the reply at this point,
                             // fall back on adding it directly to the response headers.

@@ -131,7 +131,7 @@ namespace DalsaTix.Core
 
                 return returnObject;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -373,7 +373,7 @@ namespace DalsaTix.Core
                 notifyEvent.WaitOne(ApplicationSettings.ExecutorProcessResponseTimeoutInMilliseconds);
                 this.ValidateProcessReturnCode(true);
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 Logger.LogMessage("ScriptSecurity: Critical error for tenant " + eventName, LogCategory.Information);
                 // Releasing the handle clears eventDoesNotExist, so the next call tries to open
@@ -437,9 +437,9 @@ namespace DalsaTix.Core
 
                 result = assemblyExecutorService.ExecuteMethod(tenantCode, captureSerializedContext, serializedMethodParameters, environmentName, serverOutputPath, scriptAssembly, trustedAssemblies);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
-                for (Exception e = ex; e != null; e = e.InnerException)
+                for (System.Exception e = ex; e != null; e = e.InnerException)
                 {
                     Logger.LogMessage("ScriptSecurity: Exception during WCF call, " + e.Message, LogCategory.Error);
                 }
@@ -461,7 +461,7 @@ namespace DalsaTix.Core
                     WcfExceptionHandler.CloseOrAbortServiceChannel(serverChannelFactory);
                     serverChannelFactory = null;
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     AssemblyErrorProcessor.LogConnectionError(e, assemblyExecutorServerEndpointUrl);
                 }
@@ -511,7 +511,7 @@ namespace DalsaTix.Core
                             process.Kill();
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         Logger.LogMessage("ScriptSecurity: Could not clean up zombie instance of tenant executor,  " + ex.Message, LogCategory.Information);
                     }
@@ -663,7 +663,7 @@ namespace DalsaTix.Core
                     notifyEvent = null;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage("ScriptSecurity: Exception while disposing notify event, " + ex.Message, LogCategory.Information);
             }
@@ -743,7 +743,7 @@ namespace DalsaTix.Core
                 // back to the executing assembly's name.
                 this.executableName = System.Reflection.Assembly.GetEntryAssembly().GetName().Name;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 if (string.IsNullOrEmpty(this.executableName))
                 {

@@ -193,7 +193,7 @@ namespace DalsaTix.Core.ActiveDirectory
                     return this.GetObject(entry.SchemaClassName, adsPath, getMembers);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 this.errors.AddError(ex.Message, adsPath);
             }
@@ -401,7 +401,7 @@ namespace DalsaTix.Core.ActiveDirectory
                 errors.AddError(ex.Message, currentPath);
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 errors.AddError(ex.Message, currentPath);
                 throw ExceptionHandler.CreateUserException(ErrorCode.NoUsersInResourceNameMode, ex);
@@ -790,7 +790,7 @@ namespace DalsaTix.Core.ActiveDirectory
                         break;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // The error is recorded with the path and rethrown. Search does not catch it, so
                 // during Synchronize one failing entry ends the run, while ProcessErrorObject

@@ -85,7 +85,7 @@ namespace DalsaTix.Core.ActiveDirectory
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Any failure, such as an unreachable domain or a bad port, is recorded against
                 // the original path. The method then still returns whatever dn and isGroup held at

@@ -108,7 +108,7 @@ namespace DalsaTix.Core.ActiveDirectory
                     output.Successful = activeDirectoryErrorList.Count <= 0;
                     output.ErrorXml = errorProcessor.ConvertADListToXml(activeDirectoryErrorList);
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     // Any exception in the steps above ends processing. Errors gathered so far are
                     // still serialised, and the result is marked critical.
@@ -178,7 +178,7 @@ namespace DalsaTix.Core.ActiveDirectory
                         output.Successful = true;
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     output.CriticalError = true;
                     output.CriticalErrorText = ex.Message;
@@ -284,7 +284,7 @@ namespace DalsaTix.Core.ActiveDirectory
                             RaiseErrorIfUserMovedToDifferentCategory(updatedGroup, group.OrganizationalUnitId, movedCategories);
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         if (errors != null)
                         {
@@ -396,7 +396,7 @@ namespace DalsaTix.Core.ActiveDirectory
                             RaiseErrorIfUserMovedToDifferentCategory(oldUser, user.OrganizationalUnitId, movedCategories);
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         if (errors != null)
                         {
@@ -447,7 +447,7 @@ namespace DalsaTix.Core.ActiveDirectory
                                 channelFactory.CreateChannel().DeleteResource(GlobalSettings.SystemSessionId, resourceIdentity, true, false);
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         // When deleting a worker fails and deactivation is enabled, the worker is
                         // deactivated instead. A deactivation failure is recorded as an error for
@@ -473,7 +473,7 @@ namespace DalsaTix.Core.ActiveDirectory
                 using (CoreServiceChannelFactory<Model.Interfaces.Services.IResourceService> channelFactory = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                     channelFactory.CreateChannel().DeactivateResource(GlobalSettings.SystemSessionId, deletedItem.Id, modifiedByResource);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 errors.AddError(ex.Message, deletedItem.Path, deletedItem);
             }
@@ -585,7 +585,7 @@ namespace DalsaTix.Core.ActiveDirectory
                         using (CoreServiceChannelFactory<Model.Interfaces.Services.ICategoryService> catChannelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
                             catChannelFactory.CreateChannel().AddCategory(GlobalSettings.SystemSessionId, newOrgCategory);
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         // A failed add also marks the id invalid, so children and resources are
                         // not attached to a category that was never created.
@@ -605,7 +605,7 @@ namespace DalsaTix.Core.ActiveDirectory
                         catChannelFactory.CreateChannel().UpdateCategory(GlobalSettings.SystemSessionId, orgCategory);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 //Use the inner exception message when there is one, otherwise the exception's own message
                 if (ex.InnerException != null && !string.IsNullOrEmpty(ex.InnerException.Message))

@@ -333,7 +333,7 @@ namespace DalsaTix.Core.Activities
             {
                 if (!string.IsNullOrEmpty(milestone.Identity.Name))
                 {
-                    JobMilestone jobMilestone = new JobMilestone(jobVariableOwnerId, milestone);
+                    Model.Jobs.JobMilestone jobMilestone = new Model.Jobs.JobMilestone(jobVariableOwnerId, milestone);
                     jobMilestone.ActualDate = DateTime.Now;
                     // The milestone's actual date is set to now without forcing an update of
                     // already-set times. Afterwards the escalation for the milestone is removed,

@@ -1914,7 +1914,7 @@ namespace DalsaTix.Core.Activities
 
                 AuditExecutor.AddActivityAuditLog(AuditEntryType.ActivityCancelled, jobIdentity.Id, resourceIdentity);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 AuditExecutor.AddActivityAuditLog(AuditEntryType.ActivityCancelFailed, jobActivityIdentity.JobId, resourceIdentity);
                 throw;

@@ -235,7 +235,7 @@ namespace DalsaTix.Core.Activities
             {
                 action();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionHandler.ProcessException(ex);
             }

@@ -97,7 +97,7 @@ namespace DalsaTix.Core.BusinessRules
                     businessRuleOutputs = ExecuteProcessRule(businessRule, inputs, dataFormat);
                 }
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.CreateUserExceptionWithCustomData((ErrorCode)ErrorCodes.ExternalCannotExecuteBusinessRule,
                     exception,
@@ -225,7 +225,7 @@ namespace DalsaTix.Core.BusinessRules
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 SuspendRuleJobs(businessRuleLoggingData, currentRuleJobId, ex);
                 throw;

@@ -106,7 +106,7 @@ namespace DalsaTix.Core.BusinessRules
                     jobWriter.AddRuleJob(resource, job, processVariables, loggingData);
                 }, RetryType.Database, databaseRetryCount);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }

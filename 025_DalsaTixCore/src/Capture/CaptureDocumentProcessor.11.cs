@@ -406,7 +406,7 @@ namespace DalsaTix.Core.Capture
             }
             else
             {
-                throw new Exception(string.Format(CultureInfo.CurrentCulture, ErrorStringResources.SpecifiedFieldWithNameOrIdCannotBeFound, fieldId));
+                throw new System.Exception(string.Format(CultureInfo.CurrentCulture, ErrorStringResources.SpecifiedFieldWithNameOrIdCannotBeFound, fieldId));
             }
 
             return false;

@@ -297,7 +297,7 @@ namespace DalsaTix.Core.Capture
                 {
                     AddBatchTimeoutWorkerTask(activityType, batchId, GlobalSettings.ServerSettings.ServerEntity.BatchTimeoutIntervalInMins);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     var userException = ex as UserException;
                     // A batch that already has a timeout task counts as a duplicate, not a

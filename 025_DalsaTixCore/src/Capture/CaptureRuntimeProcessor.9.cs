@@ -621,7 +621,7 @@ namespace DalsaTix.Core.Capture
 
                     binaryTransferSuccesful = true;
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     // Failures before the last attempt are swallowed and the loop retries at once,
                     // with no delay. Only the last failure escapes. A CommunicationException is

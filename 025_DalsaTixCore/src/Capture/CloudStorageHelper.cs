@@ -59,7 +59,7 @@ namespace DalsaTix.Core.Capture
           }
         }
       }
-      catch (Exception exception1)
+      catch (System.Exception exception1)
       {
         // The literal text "BlobName" is logged, not the blob's actual name.
         Logger.Log(LogMessage.BlobUploadFailed, LogCategory.Error, new[] { "BlobName", exception1.Message });
@@ -90,7 +90,7 @@ namespace DalsaTix.Core.Capture
           }
         }
       }
-      catch (Exception exception1)
+      catch (System.Exception exception1)
       {
         Logger.Log(LogMessage.BlobUploadFailed, LogCategory.Error, new[] { "BlobName", exception1.Message });
         throw;
@@ -156,7 +156,7 @@ namespace DalsaTix.Core.Capture
           }
         }
       }
-      catch (Exception exception1)
+      catch (System.Exception exception1)
       {
         // If any download fails the whole export fails, and no partial collection is returned.
         Logger.Log(LogMessage.BlobExportFailed, LogCategory.Error, new[] { exception1.Message });
@@ -202,7 +202,7 @@ namespace DalsaTix.Core.Capture
               }
               return blobData;
           }
-          catch (Exception exception1)
+          catch (System.Exception exception1)
           {
               Logger.Log(LogMessage.BlobExportFailed, LogCategory.Error, new[] { blobIdentity.BlobId.ToString(), exception1.Message });
               throw;

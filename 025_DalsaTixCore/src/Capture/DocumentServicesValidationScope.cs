@@ -151,7 +151,7 @@ namespace DalsaTix.Core.Capture
             {
                 theCall();
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Restores only on failure. After success the changed mode and key stay in place,
                 // and Dispose does not restore them.

@@ -1,3 +1,4 @@
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.TestingService2;
 using base64Binary = DalsaTix.Core.MessageConnectorService.base64Binary;
 

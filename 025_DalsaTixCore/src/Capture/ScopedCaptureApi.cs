@@ -320,7 +320,7 @@ namespace DalsaTix.Core.Capture
             {
                 theCall();
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 try
                 {

@@ -122,7 +122,7 @@ namespace DalsaTix.Core.CaptureSolutions
 					{
 						using(var oauthServices = CoreServicesCommunicator.CreateCoreOAuthServiceChannelFactory())
 						{
-							OAuthServer oAuthServer = oauthServices.CreateChannel().GetOAuthServer(sessionId, captureSolution.EmailImportSettings.OAuthServerIdentity, false);
+							Model.OAuthServer.OAuthServer oAuthServer = oauthServices.CreateChannel().GetOAuthServer(sessionId, captureSolution.EmailImportSettings.OAuthServerIdentity, false);
 							captureSolution.EmailImportSettings.OAuthServer = oAuthServer;
 							// The identity is replaced with the one the sign-in service returns
 							// rather than kept as stored, so later saves carry the service's
@@ -153,7 +153,7 @@ namespace DalsaTix.Core.CaptureSolutions
 							ImportExportHelper exportHelper = new ImportExportHelper();
 							captureSolution.AssociatedItems = exportHelper.GetAssociatedItemsUsedInProcess(process);
 						}
-						catch (Exception ex)
+						catch (System.Exception ex)
 						{
 							// The fault is recognised only by comparing its message text with the
 							// localized error string, so any change to that string's wording or to

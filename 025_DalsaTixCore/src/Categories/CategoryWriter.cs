@@ -277,7 +277,7 @@ namespace DalsaTix.Core.Categories
                     ts.Complete();
                 }                
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 // The inner exception's message is preferred because it usually carries the
                 // underlying database error. The category argument is empty since no single
@@ -355,7 +355,7 @@ namespace DalsaTix.Core.Categories
                                 }                                                                
                             }
                         }
-                        catch(Exception exp)
+                        catch(System.Exception exp)
                         {
                             // The exception is swallowed so the pass can still commit. The
                             // returned flag is then true, which makes the caller loop again.

@@ -244,7 +244,7 @@ namespace DalsaTix.Core.CloudExtract
                     }
                 }
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 Logger.LogErrorMessage("CreateCopyOfDocumentToBlobStorage() >> Exception occurred while creating the copy of the file.", exception);
                 ExceptionHandler.ProcessException(exception);
@@ -268,7 +268,7 @@ namespace DalsaTix.Core.CloudExtract
                 // the same serial number must be given as when the data was encrypted.
                 return JsonConverter.ConvertFromJson<CustomerLicenseData>(CryptoHelper.Decrypt(customerLicenseData, ConvertSerialNumberToHexString(licenseSerialNumber), "<ENCRYPTION_KEY>"));
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 // Any failure, from decryption or from the JSON conversion, reaches the caller
                 // only as ErrorDecryptingLicenseData with the cause attached.
@@ -388,13 +388,13 @@ namespace DalsaTix.Core.CloudExtract
                     // and only when both fail does the caller see an error.
                     licensingService.RequestActivationCode2(customerLicenseData.SerialNumber, customerLicenseData.ProductCode, customerLicenseData.MachineId, false, new Version(customerLicenseData.ServerVersion));
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     try
                     {
                         licensingService.ValidateWithTemp(customerLicenseData.SerialNumber, customerLicenseData.ProductCode, customerLicenseData.MachineId);
                     }
-                    catch (Exception exception2)
+                    catch (System.Exception exception2)
                     {
                         // Only the fallback's exception is kept as the cause; the first failure is
                         // dropped.

@@ -192,7 +192,7 @@ namespace DalsaTix.Core.CloudOCR
                 CloudOCRWriter writer = new CloudOCRWriter();
                 writer.AddVolumeUsed(apiKey, pageCountConsumed);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw DalsaTix.Common.ErrorHandling.ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }

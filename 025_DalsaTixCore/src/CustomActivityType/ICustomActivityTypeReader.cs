@@ -219,7 +219,7 @@ namespace DalsaTix.Core.CustomActivityType
                 // the new id.
                 category.Identity = categoryWriter.AddCategory(category, true);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // A unique or primary key violation from SQL Server means the category already
                 // exists, so it is read instead of treated as an error. Only the inner exception

@@ -75,7 +75,7 @@ namespace DalsaTix.Core.CustomProcess
             UseableResourcesXml usableResourcesXmlParam = new UseableResourcesXml();
             // Casts Resource to Resource, so any other runtime type throws InvalidCastException
             // before the rest of the element is built.
-            xmlActivityDataEle.AppendChild(usableResourcesXmlParam.GetXML(xmlMainDoc, ((Resource)objectMapInfo.Resource).Identity.Id, objectNode));
+            xmlActivityDataEle.AppendChild(usableResourcesXmlParam.GetXML(xmlMainDoc, ((Model.Resources.Resource)objectMapInfo.Resource).Identity.Id, objectNode));
 
             //dynamicresourcesdata..................................
             xmlChildEle = xmlMainDoc.CreateElement("dynamicresourcesdata");

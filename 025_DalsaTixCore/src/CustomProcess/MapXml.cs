@@ -254,7 +254,7 @@ namespace DalsaTix.Core.CustomProcess
                     throw ExceptionHandler.CreateUserException(CPErrorCode.InvalidEncryptedPassword); 
                 }
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.CreateUserException(CPErrorCode.KCC_ERR_CREATING_PROCESS_MAP, exception); 
             }

@@ -81,7 +81,7 @@ namespace DalsaTix.Core.CustomProcess
                 resourceIdentity = resourceReader.GetResourceId(resourceIdentity);
                 return resourceIdentity.Id;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // An exception from this fallback or from GetResourceForID is not caught here, so
                 // it reaches the caller as is.
@@ -137,7 +137,7 @@ namespace DalsaTix.Core.CustomProcess
                 processReader.GetLatestMapVersion(processIdentity, ProcessStatusType.Uploaded);
                 dblVersion = processIdentity.Version;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
 
@@ -165,7 +165,7 @@ namespace DalsaTix.Core.CustomProcess
             {
                 status = jobReader.GetJobStatus(jobIdentity);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
 
@@ -201,7 +201,7 @@ namespace DalsaTix.Core.CustomProcess
                 processId = _process.Id;
                 processVersion = _process.Version;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(
                                     DalsaTix.Common.ErrorHandling.ErrorCode.XMLMAPJOBNOTFOUND,
@@ -238,7 +238,7 @@ namespace DalsaTix.Core.CustomProcess
             {
                 processId = processReader.GetProcessIdFromProcessName(strProcessName);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
             return (string)processId;

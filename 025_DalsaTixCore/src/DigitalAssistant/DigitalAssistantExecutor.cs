@@ -142,7 +142,7 @@ namespace DalsaTix.Core.DigitalAssistant
                     if (!ExceptionHandler.IsNormalSystemError(nauEx.ErrorCode, true))
                         ExceptionHandler.ProcessException(nauEx);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     ExceptionHandler.ProcessException(ex);
                 }
@@ -403,7 +403,7 @@ namespace DalsaTix.Core.DigitalAssistant
                     outputs = serverChannel.EvaluateBusinessRule(GlobalSettings.SystemSessionId, businessRuleIdentity, inputs, true, DataFormat.Default, true);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Evaluation failures are not thrown. They are recorded as a note on the job and
                 // on the process, and the previous outputs are returned.

@@ -1108,7 +1108,7 @@ namespace DalsaTix.Core.DocumentSet
                                 {
                                     docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.BOOLEAN);
                                 }
-                                catch (Exception)
+                                catch (System.Exception)
                                 {
                                     // Any conversion failure is reported as an invalid boolean
                                     // value.
@@ -1122,7 +1122,7 @@ namespace DalsaTix.Core.DocumentSet
                                 {
                                     docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.FLOAT);
                                 }
-                                catch (Exception)
+                                catch (System.Exception)
                                 {
                                     // Any conversion failure is reported as an invalid number
                                     // value.
@@ -1136,7 +1136,7 @@ namespace DalsaTix.Core.DocumentSet
                                 {
                                     docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.DATETIME);
                                 }
-                                catch (Exception)
+                                catch (System.Exception)
                                 {
                                     // Any conversion failure is reported as an invalid date and
                                     // time value.

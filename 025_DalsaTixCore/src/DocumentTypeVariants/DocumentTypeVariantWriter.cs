@@ -218,7 +218,7 @@ namespace DalsaTix.Core.DocumentTypeVariants
 					transaction.Complete();
 				}
 			}
-			catch (Exception)
+			catch (System.Exception)
 			{
 				//If something wrong happened during process, we have to unlock DocVariant, so user can operate with this doc variant
 				if (variantIdentity != null)
@@ -320,7 +320,7 @@ namespace DalsaTix.Core.DocumentTypeVariants
 					transaction.Complete();
 				}
 			}
-			catch (Exception)
+			catch (System.Exception)
 			{
 				//If something wrong happened during process, we have to unlock DocVariant, so user can operate with this doc variant
 				if (variantIdentity != null && unlock)
@@ -507,7 +507,7 @@ namespace DalsaTix.Core.DocumentTypeVariants
 					transaction.Complete();
 				}
 			}
-			catch (Exception)
+			catch (System.Exception)
 			{
 				//If something wrong happened during process, we have to unlock DocVariant, so user can operate with this doc variant
 				if (variantIdentity != null && unlock)
@@ -565,7 +565,7 @@ namespace DalsaTix.Core.DocumentTypeVariants
 					transaction.Complete();
 				}
 			}
-			catch (Exception)
+			catch (System.Exception)
 			{
 				//If something wrong happened during process, we have to unlock DocVariant, so user can operate with this doc variant
 				if (!forceDelete && unlock)
@@ -683,7 +683,7 @@ namespace DalsaTix.Core.DocumentTypeVariants
 					transaction.Complete();
 				}
 			}
-			catch (Exception)
+			catch (System.Exception)
 			{
 				//If something wrong happened during process, we have to unlock DocVariant, so user can operate with this doc variant
 				if (activityVariant.DocumentVariantIdentity != null && unlock)
@@ -747,7 +747,7 @@ namespace DalsaTix.Core.DocumentTypeVariants
 					transaction.Complete();
 				}
 			}
-			catch (Exception)
+			catch (System.Exception)
 			{
 				//If something wrong happened during process, we have to unlock DocVariant, so user can operate with this doc variant
 				if (documentVariantIdentity != null && unlock)

@@ -131,7 +131,7 @@ namespace DalsaTix.Core.Email
                             smtp.Send(message);
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         Logger.Log(Common.Logging.LogMessage.Debug, Common.Logging.LogCategory.Activity, "EMail Exception: " + ex.StackTrace);
                         ExceptionHandler.ProcessException(ex);

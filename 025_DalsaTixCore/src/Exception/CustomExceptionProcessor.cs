@@ -552,7 +552,7 @@ namespace DalsaTix.Core.Exception
                 MilestoneIdentity milestone = new MilestoneIdentity();
                 milestone.Name = alertTask.Milestone;
                 JobReader jobReader = new JobReader();
-                JobMilestone jobMilestone = jobReader.GetJobMilestone(jobIdentity, milestone);
+                Model.Jobs.JobMilestone jobMilestone = jobReader.GetJobMilestone(jobIdentity, milestone);
 
                 if (jobMilestone != null)
                 {

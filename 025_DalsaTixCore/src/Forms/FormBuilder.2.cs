@@ -83,7 +83,7 @@ namespace DalsaTix.Core.Forms
 
             if (template.FormData != null && template.FormData.FormDataModels != null)
             {
-                foreach (DataModel dataModel in template.FormData.FormDataModels)
+                foreach (Model.Server.DataModel dataModel in template.FormData.FormDataModels)
                 {
                     // The owner id is read after ResetFormTemplateIds has run, so models are tied
                     // to the copy's form identity.

@@ -467,7 +467,7 @@ namespace DalsaTix.Core.ImportExport {
               {
                 SaveFormToRepository(formWriter, form, isFormTemplateImport, isSourceControlCheckout, rollbackLog);
               }
-              catch (Exception ex)
+              catch (System.Exception ex)
               {
                 // Any save failure becomes a per-form entry in the result instead of stopping the
                 // import, so the remaining forms still run.
@@ -530,7 +530,7 @@ namespace DalsaTix.Core.ImportExport {
                   }
                   SaveFormToRepository(formWriter, form, isFormTemplateImport, isSourceControlCheckout, rollbackLog);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                   var formImportError = new FormImportError();
                   if (ex is SystemException)
@@ -642,7 +642,7 @@ namespace DalsaTix.Core.ImportExport {
           PopulateNavigationFormWarnings(warnings, formsNavigationMenu);
         }
       }
-      catch (Exception)
+      catch (System.Exception)
       {
         throw;
       }

@@ -118,7 +118,7 @@ namespace DalsaTix.Core.ImportExport
                 AddRuleMapsToAssociatedProcessCollection(exportedForm);
                 AddCustomServicesToAssociatedProcessCollection(exportedForm);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

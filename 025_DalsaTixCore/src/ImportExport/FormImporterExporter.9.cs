@@ -658,7 +658,7 @@ namespace DalsaTix.Core.ImportExport
                     importErrorCollection.Add(warningIdentities);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 var importError = new FormImportError();
                 importError.Error = ex.Message;

@@ -125,7 +125,7 @@ namespace DalsaTix.Core.ImportExport
                     entityIdentity = serverReader.GetEntityDefinitionIdentity(entityIdentity); // throws error if not found in database
                     localisationIdentity.OwnerType = OwnerType.Entities;
                 }
-                catch (Exception) { }
+                catch (System.Exception) { }
             }
 
             if (localisationIdentity.OwnerType == OwnerType.Unknown)
@@ -150,7 +150,7 @@ namespace DalsaTix.Core.ImportExport
                     localisationIdentity.OwnerType = OwnerType.Process;
                     localisationIdentity.Version = processIdentity.Version;
                 }
-                catch (Exception) { }
+                catch (System.Exception) { }
             }
 
             if (localisationIdentity.OwnerType == OwnerType.Unknown)
@@ -164,7 +164,7 @@ namespace DalsaTix.Core.ImportExport
                     localisationIdentity.Version = processReader.GetLatestVersionForSkin(skinIdentity);
                     localisationIdentity.OwnerType = OwnerType.Skin;
                 }
-                catch (Exception) { }
+                catch (System.Exception) { }
             }
 
             // These fixed identifiers are checked only after every repository lookup has failed,
@@ -198,7 +198,7 @@ namespace DalsaTix.Core.ImportExport
                         localisationIdentity.OwnerType = OwnerType.WorkQueueDefinitions;
                     }
                 }
-                catch (Exception) { }
+                catch (System.Exception) { }
             }
         }
 

@@ -270,7 +270,7 @@ namespace DalsaTix.Core.ImportExport
                     spaPackageImportResult.TextCodes.Add(error);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 SpaPackageItemImportError<TextCode> error = new SpaPackageItemImportError<TextCode>();
                 error.Identity = textCode;

@@ -134,7 +134,7 @@ namespace DalsaTix.Core.ImportExport
                         }
                     }
                 }
-                catch (Exception error)
+                catch (System.Exception error)
                 {
                     var importError = new SpaPackageItemImportError<JobScheduleIdentity>();
 
@@ -166,7 +166,7 @@ namespace DalsaTix.Core.ImportExport
                         // last definition that was added, not from all of them.
                         data = writer.AddWorkQueueDefinition(workQueue, ShouldProcessCheckIn: true, overwrite, ref rollbackLog);
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         var importError = new SpaPackageItemImportError<WorkQueueDefinitionIdentity>();
 
@@ -216,7 +216,7 @@ namespace DalsaTix.Core.ImportExport
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<ThemeIdentity> error = new SpaPackageItemImportError<ThemeIdentity>();
 
@@ -292,7 +292,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.Sites.Add(error);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<SiteIdentity> error = new SpaPackageItemImportError<SiteIdentity>();
 
@@ -337,7 +337,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.ThreadPools.Add(error);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<ThreadPoolIdentity> error = new SpaPackageItemImportError<ThreadPoolIdentity>();
 
@@ -431,7 +431,7 @@ namespace DalsaTix.Core.ImportExport
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<PersonaIdentity> error = new SpaPackageItemImportError<PersonaIdentity>();
 

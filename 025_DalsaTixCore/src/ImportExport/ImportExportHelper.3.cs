@@ -115,7 +115,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.Queries.Add(importError);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     Model.SpaPackages.SpaPackageItemImportError<QueryIdentity> importError = new SpaPackageItemImportError<QueryIdentity>();
                     importError.Identity = query.Identity;
@@ -185,7 +185,7 @@ namespace DalsaTix.Core.ImportExport
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     Model.SpaPackages.SpaPackageItemImportError<Model.Checklists.ChecklistItemIdentity> importError = new Model.SpaPackages.SpaPackageItemImportError<Model.Checklists.ChecklistItemIdentity>();
                     importError.Identity = checklistItem.Identity;
@@ -247,7 +247,7 @@ namespace DalsaTix.Core.ImportExport
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     Model.SpaPackages.SpaPackageItemImportError<Model.Checklists.ChecklistTemplateIdentity> importError = new Model.SpaPackages.SpaPackageItemImportError<Model.Checklists.ChecklistTemplateIdentity>();
                     importError.Identity = checklistTemplate.Identity;
@@ -320,7 +320,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.Formatters.Add(importError);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     Model.SpaPackages.SpaPackageItemImportError<Model.Capture.Formatting.FormatterIdentity> importError = new Model.SpaPackages.SpaPackageItemImportError<Model.Capture.Formatting.FormatterIdentity>();
                     importError.Identity = new Model.Capture.Formatting.FormatterIdentity()
@@ -399,7 +399,7 @@ namespace DalsaTix.Core.ImportExport
                     spaPackageImportResult.FieldValidators.Add(importError);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Model.SpaPackages.SpaPackageItemImportError<Model.Capture.Validation.ValidatorIdentity> importError = new Model.SpaPackages.SpaPackageItemImportError<Model.Capture.Validation.ValidatorIdentity>();
                 importError.Identity = new Model.Capture.Validation.ValidatorIdentity()
@@ -504,7 +504,7 @@ namespace DalsaTix.Core.ImportExport
                         // SessionVariableAlreadyExists skips the variable without recording it.
                         continue;
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         //CCSR-35046/CCSR-35340 - Changed exception handling - won't process rest of the solution/package items when exception caught
                         if (isSpaPackageImport)

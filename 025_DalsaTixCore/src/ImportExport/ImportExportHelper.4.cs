@@ -140,7 +140,7 @@ namespace DalsaTix.Core.ImportExport
                             }
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         // Non-user exceptions in a package import become per-item errors and the
                         // import continues. In other imports they are rethrown unchanged.

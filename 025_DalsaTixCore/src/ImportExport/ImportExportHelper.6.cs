@@ -261,7 +261,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.RegularExpressions.Add(spaPackageImportError);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<RegularExpressionIdentity> spaPackageImportError = new SpaPackageItemImportError<RegularExpressionIdentity>();
                     spaPackageImportError.Identity = new RegularExpressionIdentity { Id = regularExpression.Identity.Id, Name = regularExpression.Identity.Name };
@@ -334,7 +334,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.CaptureControlLayouts.Add(spaPackageImportError);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<CaptureControlLayoutIdentity> spaPackageImportError = new SpaPackageItemImportError<CaptureControlLayoutIdentity>();
                     spaPackageImportError.Identity = new CaptureControlLayoutIdentity { Id = captureControlLayout.Identity.Id, Name = captureControlLayout.Identity.Name };
@@ -408,7 +408,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.ImportConnections.Add(spaPackageImportError);
                     }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // for other Exceptions, don't throw - handled gracefully
                 SpaPackageItemImportError<ImportConnectionIdentity> spaPackageImportError = new SpaPackageItemImportError<ImportConnectionIdentity>();

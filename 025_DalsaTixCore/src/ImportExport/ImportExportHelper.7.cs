@@ -138,7 +138,7 @@ namespace DalsaTix.Core.ImportExport
                     spaPackageImportResult.ImportSources.Add(importSourceError);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 SpaPackageItemImportError<ImportSourceIdentity> importSourceError = new SpaPackageItemImportError<ImportSourceIdentity>();
                 importSourceError.Identity = new ImportSourceIdentity { Id = importSource.Identity.Id, Name = importSource.Identity.Name };
@@ -170,7 +170,7 @@ namespace DalsaTix.Core.ImportExport
                 OAuthServerWriter writer = new OAuthServerWriter();
                 // A null return means the OAuth server did not exist before and was added. A
                 // non-null return is the prior state that the overwrite replaced.
-                OAuthServer originalOAuthServer = writer.AddOAuthServer(oAuthServer, resource.Id , overwrite, true);                
+                Model.OAuthServer.OAuthServer originalOAuthServer = writer.AddOAuthServer(oAuthServer, resource.Id , overwrite, true);                
                 // New servers are logged by identity only, while replaced ones are logged with
                 // their full original object so they can be restored.
                 if (originalOAuthServer == null)
@@ -217,7 +217,7 @@ namespace DalsaTix.Core.ImportExport
                 }
                     
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 SpaPackageItemImportError<OAuthServerIdentity> oAuthServerImportError =
                         new SpaPackageItemImportError<OAuthServerIdentity>();
@@ -268,7 +268,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.CurrencyCodes.Add(importDuplicateCurrencyItem);
                     });
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 SpaPackageItemImportError<CurrencyCode> currencyError =
                         new SpaPackageItemImportError<CurrencyCode>();
@@ -432,7 +432,7 @@ namespace DalsaTix.Core.ImportExport
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 if (exportTargetsAndEvents.AlertDefinitionData != null)
                 {
@@ -518,7 +518,7 @@ namespace DalsaTix.Core.ImportExport
                     eventAdded = true;
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // All failures, including session validation inside the try, become a false return
                 // with no detail recorded.
@@ -587,7 +587,7 @@ namespace DalsaTix.Core.ImportExport
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 targetAdded = false;
             }

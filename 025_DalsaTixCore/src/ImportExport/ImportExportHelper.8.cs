@@ -212,7 +212,7 @@ namespace DalsaTix.Core.ImportExport
                                 }
                             }
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             if (isSpaPackageImport)
                             {

@@ -92,7 +92,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.NoteTypes.Add(importError);
                     }
                 }
-                catch (Exception exception)
+                catch (System.Exception exception)
                 {
                     // Any non-user exception is stored as a plain error message, so one bad item
                     // does not stop the import.
@@ -161,7 +161,7 @@ namespace DalsaTix.Core.ImportExport
                     }
                 }
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 // A failure adds one error for the whole collection, with no Identity set.
                 var importError = new SpaPackageItemImportError<PageRendition>

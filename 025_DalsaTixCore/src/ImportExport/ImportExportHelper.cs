@@ -211,7 +211,7 @@ namespace DalsaTix.Core.ImportExport
                         }
                     }
                 }
-                catch (Exception expError)
+                catch (System.Exception expError)
                 {
                     SpaPackageItemImportError<LookupIdentity> lookupImportError = new SpaPackageItemImportError<LookupIdentity>();
                     lookupImportError.Identity = lookup.Identity;
@@ -274,7 +274,7 @@ namespace DalsaTix.Core.ImportExport
                     spaPackageImportResult.RollbackLog.NewItems.AddUniqueCustomServiceGroup(customServiceGroup.Identity);
                 }
             }
-            catch (Exception expError)
+            catch (System.Exception expError)
             {
                 SpaPackageItemImportError<CustomServiceGroupIdentity> errorcustomServiceGroup = new SpaPackageItemImportError<CustomServiceGroupIdentity>();
                 errorcustomServiceGroup.Identity = customServiceGroup.Identity;
@@ -332,7 +332,7 @@ namespace DalsaTix.Core.ImportExport
                     rollbackLog.NewItems.AddUniqueCustomService(customService.Identity);
                 }
             }
-            catch (Exception expError)
+            catch (System.Exception expError)
             {
                 SpaPackageItemImportError<CustomServiceIdentity> errorcustomService = new SpaPackageItemImportError<CustomServiceIdentity>();
                 errorcustomService.Identity = customService.Identity;
@@ -360,7 +360,7 @@ namespace DalsaTix.Core.ImportExport
                     // DataFormat.None and false are passed as fixed values on every import.
                     sWriter.AddEntityDefinition(entityDefinition, resource, isFromImport, overwrite, DataFormat.None, false);
                 }
-                catch (Exception expError)
+                catch (System.Exception expError)
                 {
                     SpaPackageItemImportError<SPPEntityDefinitionIdentity> definitionError = new SpaPackageItemImportError<SPPEntityDefinitionIdentity>();
                     definitionError.Identity = entityDefinition.Identity;
@@ -433,7 +433,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.RollbackLog.NewItems.AddUniqueDataModels(dataModelIdentityForSaveDataModel);
                     }
                 }
-                catch (Exception expError)
+                catch (System.Exception expError)
                 {
                     SpaPackageItemImportError<DataModelIdentity> errorDataModel = new SpaPackageItemImportError<DataModelIdentity>();
                     errorDataModel.Identity = dataModel.Identity;

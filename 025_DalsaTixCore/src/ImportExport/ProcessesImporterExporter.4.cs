@@ -285,7 +285,7 @@ namespace DalsaTix.Core.ImportExport
 								// or a single resource by IsGroupId.
 								if (sectionResource.ResourceId != "7DF43CCDF24611D2804B00104B71BD15")
 								{
-									Resource curResource = new Resource();
+									Model.Resources.Resource curResource = new Model.Resources.Resource();
 									curResource.Identity = new ResourceIdentity { Id = sectionResource.ResourceId };
 									curResource.Identity.ResourceType = sectionResource.IsGroupId ? ResourceType.Group : ResourceType.Resource;
 									// Resources are added without a uniqueness check, so a

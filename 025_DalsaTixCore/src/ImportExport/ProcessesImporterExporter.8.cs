@@ -526,7 +526,7 @@ namespace DalsaTix.Core.ImportExport
                 // callers can treat it like a single-process package.
                 exportHelper.Processes.Add(exportHelper.ParentProcess);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -579,7 +579,7 @@ namespace DalsaTix.Core.ImportExport
 
                 exportHelper.Processes.Add(exportHelper.ParentProcess);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

@@ -112,7 +112,7 @@ namespace DalsaTix.Core.ImportExport
                 {
                     captureImportResults.AddRange(captureConfigurationWriter.Import(captureDataExport));
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     var captureImportResult = new CaptureImportResult();
                     captureImportResult.ResultType = ImportResultType.Error;
@@ -132,7 +132,7 @@ namespace DalsaTix.Core.ImportExport
                 {
                     captureImportResults.AddRange(captureConfigurationWriter.Import(captureDataExport));
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     var captureImportResult = new CaptureImportResult();
                     captureImportResult.ResultType = ImportResultType.Error;

@@ -1098,7 +1098,7 @@ namespace DalsaTix.Core.ImportExport
 						}
 					}				
 				}
-				catch(Exception exception)
+				catch(System.Exception exception)
 				{
 					// Every failure, including the user exceptions created just above, is turned
 					// into a fault before it is rethrown.

@@ -212,7 +212,7 @@ namespace DalsaTix.Core.JobEvaluation
 					retVal = true;
 				}
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				ExceptionHandler.ProcessException(ex);
 			}

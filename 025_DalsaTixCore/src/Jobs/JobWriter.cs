@@ -240,7 +240,7 @@ namespace DalsaTix.Core.Jobs
             ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
             ArgumentValidator.ValidateForNotNull("milestoneIdentity", milestoneIdentity);
 
-            JobMilestone jobMilestone = new JobMilestone();
+            Model.Jobs.JobMilestone jobMilestone = new Model.Jobs.JobMilestone();
 
             using (TransactionScope tscope = TransactionFactory.CreateTransaction())
             {

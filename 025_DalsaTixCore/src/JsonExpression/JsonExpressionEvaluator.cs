@@ -48,7 +48,7 @@ namespace DalsaTix.Core.JsonExpression
                 // here but fails below because the object cast yields null.
                 jsonToken = Newtonsoft.Json.Linq.JToken.Parse(jsonValue);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 // Parse failures reuse the empty-value error code, passing the parser message as
                 // the detail.
@@ -102,7 +102,7 @@ namespace DalsaTix.Core.JsonExpression
                 // root array.
                 jsonObj = JObject.Parse(json);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ActivityProcessingJsonVariableGetValueUsingJsonExpressionEmptyJsonValue, exception, exception.Message);
             }

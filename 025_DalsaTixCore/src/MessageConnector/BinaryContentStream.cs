@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Globalization;
 using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model.Capture;
 using System.ServiceModel;

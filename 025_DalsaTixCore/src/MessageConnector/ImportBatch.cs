@@ -181,7 +181,7 @@ namespace DalsaTix.Core.MessageConnector
             {
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 StringBuilder text = new StringBuilder("An exception has been thrown during batch field processing " + ex.Message);
                 Logger.LogMessage(text.ToString(), LogCategory.Error);

@@ -165,7 +165,7 @@ namespace DalsaTix.Core.MessageConnector
             {
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 StringBuilder message = new StringBuilder(@"An exception has been thrown during document type look up. FormTypeName = " + this.document.FormTypeName + ", " + ex.Message);
                 Logger.LogMessage(message.ToString(), LogCategory.Error);
@@ -311,7 +311,7 @@ namespace DalsaTix.Core.MessageConnector
             {
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 StringBuilder message = new StringBuilder(@"An exception has been thrown during table fields mapping. FormTypeName = " + this.document.FormTypeName + ", " + ex.ToString());
                 Logger.LogMessage(message.ToString(), LogCategory.Error);
@@ -434,7 +434,7 @@ namespace DalsaTix.Core.MessageConnector
             {
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 StringBuilder message = new StringBuilder(@"An exception has been thrown during index fields mapping. FormTypeName = " + this.document.FormTypeName + ", " + ex.ToString());
                 Logger.LogMessage(message.ToString(), LogCategory.Error);

@@ -106,7 +106,7 @@ namespace DalsaTix.Core.MessageConnector
                 // unchanged. Anything else is logged and rewrapped below.
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 StringBuilder text = new StringBuilder("An exception has been thrown during folder look up. FolderClassName: " + folderObject.FolderClassName + ", " + ex.Message);
                 Logger.LogMessage(text.ToString(), LogCategory.Error);
@@ -185,7 +185,7 @@ namespace DalsaTix.Core.MessageConnector
             {
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 StringBuilder text = new StringBuilder("An exception has been thrown during folder look up. FolderClassName: " + folderObject.FolderClassName + ", " + ex.Message);
                 Logger.LogMessage(text.ToString(), LogCategory.Error);
@@ -334,7 +334,7 @@ namespace DalsaTix.Core.MessageConnector
             {
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // ex.ToString() includes the stack trace in the logged and rethrown text.
                 StringBuilder text = new StringBuilder("An exception has been thrown during folder mapping. FolderClassName: " + xmlFolder.FolderClassName + ", " + ex.ToString());

@@ -20,6 +20,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.MessageConnector;
 using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Integration.Model;
 using DalsaTix.Core.Model.Variables;
@@ -305,7 +306,7 @@ namespace DalsaTix.Core.MessageConnector
 				processWithDocuments.InputVariables = new JobVariableCollection();
 				CreateJobsForAnyFileNotInCaptureXml(service, processedFiles, response, jobVariableCollection, runtimeFolderFieldCollection, runtimeDocumentFieldCollection, processWithDocuments, messageImport, rootXml, processIdentity, ref jobIdList);
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
                 StringBuilder stringBuilder = new StringBuilder("Exception Occured in creating job: ");
                 stringBuilder.Append(ex.ToString());

@@ -5,6 +5,7 @@ using DalsaTix.Common.Logging;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.CaseProcesses;
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Enumerations;
@@ -390,7 +391,7 @@ namespace DalsaTix.Core.MessageConnector
                 // data and becomes the document's SourceFileId. It stays null if any step threw.
                 uploadedChunksDataId = captureDocumentService.MergeBinaryChunks(GlobalSettings.SystemSessionId, chunkId, mimeType);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 //error case of delete the binarychunks from file system which might have been written to file system in case of any error above
                 captureDocumentService.DeleteBinaryChunks(GlobalSettings.SystemSessionId, chunkId);
@@ -453,7 +454,7 @@ namespace DalsaTix.Core.MessageConnector
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Failures are logged and recorded, not rethrown. A null id tells the caller the
                 // upload did not happen.
@@ -568,7 +569,7 @@ namespace DalsaTix.Core.MessageConnector
                     chunkIndex++;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // On failure the bytes gathered so far are still returned, and the last error is
                 // recorded for the caller.

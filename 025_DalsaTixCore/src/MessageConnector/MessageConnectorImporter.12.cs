@@ -16,6 +16,7 @@ namespace DalsaTix.Core.MessageConnector
     using DalsaTix.Common.Security;
     using DalsaTix.Core.Capture;
     using DalsaTix.Core.Model;
+    using DalsaTix.Core.Worker.ConnectorService;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Email;
     using DalsaTix.Core.Model.Enumerations;

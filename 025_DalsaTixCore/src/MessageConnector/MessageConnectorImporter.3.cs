@@ -2,6 +2,7 @@ using DalsaTix.Common.Logging;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture.Import;
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.Model.Email;
 using DalsaTix.Core.Model.MessageConnector;
 using System;
@@ -222,7 +223,7 @@ namespace DalsaTix.Core.MessageConnector
 
                 TraceMessage(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Resolved archive path ...{0}", this.resolvedArchivePath), LogCategory.Error);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage(ex.Message, LogCategory.Error);
             }
@@ -327,7 +328,7 @@ namespace DalsaTix.Core.MessageConnector
                 this.resolvedArchivePath = archiveFolder;
                 TraceMessage(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Resolved archive fields path ...{0}", this.resolvedArchivePath), LogCategory.Error);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage(ex.Message, LogCategory.Error);
             }

@@ -8,6 +8,7 @@ using System.Xml;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model;
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Email;
 using DalsaTix.Core.Model.Factories;
@@ -389,7 +390,7 @@ namespace DalsaTix.Core.MessageConnector
                     serverIntegrationService.RaiseEvent(GlobalSettings.SystemSessionId, jobEvent);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage(ex.Message, LogCategory.Trace);
             }

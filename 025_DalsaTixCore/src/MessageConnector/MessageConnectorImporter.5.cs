@@ -9,6 +9,7 @@ namespace DalsaTix.Core.MessageConnector
     using DalsaTix.Common;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Logging;
+    using DalsaTix.Core.Worker.ConnectorService;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Enumerations;

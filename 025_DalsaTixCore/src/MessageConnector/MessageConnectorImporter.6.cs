@@ -8,6 +8,7 @@ namespace DalsaTix.Core.MessageConnector
     using System.Linq;
     using System.Text;
     using System.Xml.Linq;
+    using DalsaTix.Core.Worker.ConnectorService;
 
     public partial class MessageConnectorImporter
     {

@@ -15,6 +15,7 @@ using DalsaTix.Common.Logging;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Capture;
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Import;
@@ -607,7 +608,7 @@ namespace DalsaTix.Core.MessageConnector
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

@@ -17,6 +17,7 @@ namespace DalsaTix.Core.MessageConnector
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture;
+    using DalsaTix.Core.Worker.ConnectorService;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Capture.Scanning;
     using DalsaTix.Core.Model.Constants;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DalsaTix.Common.CaptureContext;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Constants;
@@ -177,7 +178,7 @@ namespace DalsaTix.Core.MessageConnector
                 }
 
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 this.SetLastError(e.ToString(), true);
                 throw;
@@ -302,7 +303,7 @@ namespace DalsaTix.Core.MessageConnector
                     importCaptureObjects.AddRange(importCaptureObjectsWithDocuments);
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 this.SetLastError(e.Message, true);
                 throw;
@@ -473,7 +474,7 @@ namespace DalsaTix.Core.MessageConnector
                 }
 
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 this.SetLastError(e.ToString(), true);
                 throw;

@@ -13,6 +13,7 @@ namespace DalsaTix.Core.MessageConnector
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.MessageConnector;
     using DalsaTix.Core.Scripting;
+    using DalsaTix.Core.Worker.ConnectorService;
     using DalsaTix.Core.TestingService2;
     using DalsaTix.Core.Worker.ThreadPools;
     using System;

@@ -3,6 +3,7 @@ namespace DalsaTix.Core.MessageConnector
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Enumerations;
+    using DalsaTix.Core.Worker.ConnectorService;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;

@@ -106,7 +106,7 @@ namespace DalsaTix.Core.OAuthServer
                 {
                     tokenInfo.IsServerEnabled = oAuthServer.AccessTokenInfo.IsServerEnabled = false;
                     tokenInfo.DisabledReason = oAuthServer.AccessTokenInfo.DisabledReason = faultedConfigurationPropertyName;
-                    ExceptionHandler.ProcessException(true, new Exception(Strings.GetString(StringName.InvalidOAuthServerConfiguration)));
+                    ExceptionHandler.ProcessException(true, new System.Exception(Strings.GetString(StringName.InvalidOAuthServerConfiguration)));
                 }
 
                 // The unlock always runs for non-resource tokens; on failure tokenInfo is still

@@ -270,7 +270,7 @@ namespace DalsaTix.Core.Processes
                     importProcessData.Processes.AddUnique(processIdentity);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Any failure, including the user exceptions above, reaches the caller unchanged
                 // and with its original stack trace.

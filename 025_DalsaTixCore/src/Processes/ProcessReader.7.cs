@@ -273,7 +273,7 @@ namespace DalsaTix.Core.Processes
                     allProcessesData.Processes.Add(processToImport);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

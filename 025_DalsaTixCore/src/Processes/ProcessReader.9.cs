@@ -217,7 +217,7 @@ namespace DalsaTix.Core.Processes
                 // caller passed in.
                 versionExists = DoesProcessMapVersionExists(processIdentity);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

@@ -1672,7 +1672,7 @@ namespace DalsaTix.Core.Processes
 		{
 			// Only the data model whose id equals the process id is checked for document set
 			// rules.
-			DataModel model = process.Data.ProcessDataModels.Find(dataModel => dataModel.Identity.Id == process.ProcessIdentity.Id);
+			Model.Server.DataModel model = process.Data.ProcessDataModels.Find(dataModel => dataModel.Identity.Id == process.ProcessIdentity.Id);
 
 			if (model != null)
 			{

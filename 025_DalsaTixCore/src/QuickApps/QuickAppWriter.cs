@@ -1336,7 +1336,7 @@ namespace DalsaTix.Core.QuickApps
                     {
                         existingAIProvider = channel.GetAIProvider(sessionId, new AIProviderIdentity() { Id = quickApp.AIAgentProvider.Id });
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         // A missing provider is recognised only by its error message text. Any
                         // other failure is rethrown.

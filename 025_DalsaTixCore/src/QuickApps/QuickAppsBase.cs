@@ -252,7 +252,7 @@ namespace DalsaTix.Core.QuickApps
                                 quickApp.AssociatedProcess = process;
                             }
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             // Only a process-not-found failure is turned into the
                             // quick-app-specific user error, and it is matched by comparing

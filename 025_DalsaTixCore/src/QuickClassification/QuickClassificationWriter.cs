@@ -154,7 +154,7 @@ namespace DalsaTix.Core.QuickClassification
                 info.PeerDocumentTypes = communicator.UploadClassificationTrainingDocuments(
                     folderId, classificationGroupIdentity.Id, info.PeerDocumentTypes);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Any failure in creating the folder or uploading is turned into a fault.
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);

@@ -163,7 +163,7 @@ namespace DalsaTix.Core.RestfulWebService
             {
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.RestWebServiceException, null, ex.Message, ex.Source, ex.Source);
             }

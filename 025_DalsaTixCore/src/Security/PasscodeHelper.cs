@@ -639,7 +639,7 @@ namespace DalsaTix.Core.Security
                     jobVariableCollection.Add(jobVariable);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Any conversion failure is reported as PasscodeNotificationFailed, and the
                 // original exception is not kept.
@@ -696,7 +696,7 @@ namespace DalsaTix.Core.Security
                     jobVariableCollection.Add(jobVariable);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.PasscodeNotificationFailed, null);
             }

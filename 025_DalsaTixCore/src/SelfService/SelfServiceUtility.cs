@@ -124,7 +124,7 @@ namespace DalsaTix.Core.SelfService
                     ), null, "text/html");
                 TenantHelper.SendEmail(salesEmail, tenant.Identity.Code + " " + SelfServiceConstants.RegisteredFromText, view);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage(SelfServiceConstants.ErrorWhileSendingEmailText + ex.Message, LogCategory.Information);
             }

@@ -333,7 +333,7 @@ namespace DalsaTix.Core.Server
                     // without skipping the backup server or the API keys.
                     serverSettings2.PrimaryProductLicenses = GetProductLicenses(serverSettings2.PrimaryLicenseServer, false);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     ExceptionHandler.ProcessException(ex);
                 }
@@ -352,7 +352,7 @@ namespace DalsaTix.Core.Server
                     serverSettings2.ServerSettings.ServerEntity.LicenseAPIKeys = licenseApiKeys;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // All failures are handled and logged here; nothing is rethrown to the caller.
                 ExceptionHandler.ProcessException(ex);

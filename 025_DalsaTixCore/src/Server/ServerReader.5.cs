@@ -284,7 +284,7 @@ namespace DalsaTix.Core.Server
                 }
                 return result;
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // Any failure, from either parse or from the decode, is rethrown as a single user
                 // exception, so callers never see the raw parser error.
@@ -474,7 +474,7 @@ namespace DalsaTix.Core.Server
 
                 return newValue;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 if (value != null)
                 {

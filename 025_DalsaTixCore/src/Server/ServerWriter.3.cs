@@ -246,7 +246,7 @@ namespace DalsaTix.Core.Server
                     }
                 }               
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Every failure, including the user exceptions thrown above and a null argument,
                 // leaves this method as a processed fault rather than as the original exception

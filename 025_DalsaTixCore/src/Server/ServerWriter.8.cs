@@ -422,7 +422,7 @@ namespace DalsaTix.Core.Server
                     // reset throws, the servers are not saved.
                     productLicenseHelper.SaveLicenseServers(licenseServers);
                 }
-                catch (Exception exp)
+                catch (System.Exception exp)
                 {
                     ExceptionHandler.ProcessException(exp);
                 }

@@ -41,7 +41,7 @@ namespace DalsaTix.Core.Server
                     return updateDataXml;
                 }
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 ExceptionHandler.ProcessException(exc);
             }
@@ -81,7 +81,7 @@ namespace DalsaTix.Core.Server
                     }
                 }
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 ExceptionHandler.ProcessException(exc);
             }

@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Simulation
 
         public Model.Simulation.Simulation GetSimulation(SimulationIdentity simulationIdentity)
         {
-            Simulation simulation = null;
+            Model.Simulation.Simulation simulation = null;
             using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
             {
                 ISimulationRepository repository = RepositoryFactory.CreateSimulationRepository();

@@ -247,7 +247,7 @@ namespace DalsaTix.Core.SpaPackage
 				{
                     if( spaPackageImportExportData != null)
                     {
-                        foreach( Resource resource in spaPackageExportHelper.WorkerResources)
+                        foreach( Model.Resources.Resource resource in spaPackageExportHelper.WorkerResources)
                         {
                             if( spaPackageImportExportData.Resources.Find( x => x.Identity.Id == resource.Identity.Id) == null)
                             {
@@ -261,7 +261,7 @@ namespace DalsaTix.Core.SpaPackage
 
                         // Groups are added after workers. If a group has the same Id as a worker
                         // already listed, the worker's entry stays and the group is skipped.
-                        foreach( Resource resource in spaPackageExportHelper.WorkerGroupResources)
+                        foreach( Model.Resources.Resource resource in spaPackageExportHelper.WorkerGroupResources)
                         {
                             if( spaPackageImportExportData.Resources.Find( x => x.Identity.Id == resource.Identity.Id) == null)
                             {

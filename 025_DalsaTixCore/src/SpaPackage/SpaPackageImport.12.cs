@@ -184,7 +184,7 @@ namespace DalsaTix.Core.SpaPackage
                                     importedCategoryItem.OriginalElementName = importedCategoryItem.ExistingElementName = addedCategory.Name;
                                     importedCategoryItem.Valid = true;
                                 }
-                                catch (Exception ex)
+                                catch (System.Exception ex)
                                 {
                                     SpaPackageItemImportError<CategoryIdentity> importWarning = new SpaPackageItemImportError<CategoryIdentity>();
                                     importWarning.Identity = new CategoryIdentity();
@@ -360,7 +360,7 @@ namespace DalsaTix.Core.SpaPackage
                             }
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         importedResource.OriginalElementId = portalResource.Identity.Id;
                         importedResource.OriginalElementName = portalResource.Identity.Name;
@@ -536,7 +536,7 @@ namespace DalsaTix.Core.SpaPackage
                             spaPackageImportResult.Resources.Add(resourceImportError);
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         SpaPackageItemImportError<ResourceIdentity> importWarning = new SpaPackageItemImportError<ResourceIdentity>();
                         importWarning.Identity = new ResourceIdentity() { Id = portalResource.Identity.Id, Name = portalResource.Identity.Name };

@@ -314,7 +314,7 @@ namespace DalsaTix.Core.SpaPackage
                                     spaPackageImportResult.BusinessRules.Add(bRImportError);
                                 }
                             }
-                            catch (Exception ex)
+                            catch (System.Exception ex)
                             {
                                 bRImportError.Identity = businessRule.Identity;
                                 bRImportError.Error = new ImportErrorsInfo();

@@ -405,7 +405,7 @@ namespace DalsaTix.Core.SpaPackage
                                 }
                               
                             }
-                            catch (Exception ex)
+                            catch (System.Exception ex)
                             {
                                 // Catch all THIS SHOULD NEVER HAPPEN
                                 SpaPackageItemImportError<ProcessIdentity> errorItem = new SpaPackageItemImportError<ProcessIdentity> { Identity = spaPackageItemImportOptions.Identity };

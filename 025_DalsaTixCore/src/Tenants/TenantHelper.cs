@@ -146,7 +146,7 @@ namespace DalsaTix.Core.Tenants
         private static string GetAccessToken()
         {
             string oAuthServerExcep = string.Empty;
-            var serverInfo = new OAuthServer();
+            var serverInfo = new Model.OAuthServer.OAuthServer();
             serverInfo.Identity.AccessTokenUrl = ApplicationSettings.SendMailOAuthAccessTokenUrl;
             serverInfo.Settings.ClientId = ApplicationSettings.SendMailOAuthClientId;
             serverInfo.Settings.ClientSecret = ApplicationSettings.SendMailOAuthClientSecret;

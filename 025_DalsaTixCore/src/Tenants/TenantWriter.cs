@@ -505,7 +505,7 @@ namespace DalsaTix.Core.Tenants
         {
             // Reads through a transaction so the repository's choice of server commits as one
             // unit. If no server is chosen, null is returned.
-            TransformationServer transformationServer = null;
+            Model.Server.TransformationServer transformationServer = null;
 
             using (TransactionScope transactionScope = TransactionFactory.CreateTransaction())
             {
@@ -529,7 +529,7 @@ namespace DalsaTix.Core.Tenants
         {
             // listToExclude is passed through unchecked; the repository decides how a null or
             // empty list is treated.
-            TransformationServer transformationServer = null;
+            Model.Server.TransformationServer transformationServer = null;
 
             using (TransactionScope transactionScope = TransactionFactory.CreateTransaction())
             {

@@ -548,7 +548,7 @@ namespace DalsaTix.Core.TransformationServer
                     methodToCall();
                     repeat = false;
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // If this returns instead of throwing, the call is repeated. Node switching or
                     // removal done in ProcessException decides where the repeat goes.

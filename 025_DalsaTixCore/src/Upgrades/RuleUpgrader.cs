@@ -106,7 +106,7 @@ namespace DalsaTix.Core.Upgrades
 
                 Logger.Log(LogMessage.Info002, LogCategory.Info, new object[] { ruleEditorType });
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.Log(LogMessage.Exception012, LogCategory.Exception, new object[] { ruleEditorType, ex.Message });
                 // The exception is rethrown after logging, so one failing rule type stops
@@ -229,7 +229,7 @@ namespace DalsaTix.Core.Upgrades
                         UpgradeWriter upgradeWriter = new UpgradeWriter();
                         upgradeWriter.UpgradeRuleOfType(ruleMetaData);
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         this.BuildRuleValidationError(ruleMetaData, ex);
                     }
@@ -271,7 +271,7 @@ namespace DalsaTix.Core.Upgrades
                 ruleMetaData.RuleType = ruleMetaData.RuleType;
                 upgradeWriter.UpgradeRuleOfType(ruleMetaData);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 this.BuildRuleValidationError(ruleMetaData, ex);
             }
@@ -361,7 +361,7 @@ namespace DalsaTix.Core.Upgrades
                 ruleMetaData.RuleType = RuleEditorType.PreconditionRule;
                 upgradeWriter.UpgradeRuleOfType(ruleMetaData);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 this.BuildRuleValidationError(ruleMetaData, ex);
             }
@@ -514,7 +514,7 @@ namespace DalsaTix.Core.Upgrades
                 ruleMetaData.RuleType = RuleEditorType.SkinRule;
                 upgradeWriter.UpgradeRuleOfType(ruleMetaData);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Unlike the other rule kinds, a failing skin rule ends the skin upgrade with a
                 // user error naming the skin.
@@ -561,7 +561,7 @@ namespace DalsaTix.Core.Upgrades
                             upgradeWriter.UpgradeRuleOfType(ruleMetaData);
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         this.BuildRuleValidationError(ruleMetaData, ex);
                     }
@@ -603,7 +603,7 @@ namespace DalsaTix.Core.Upgrades
                     UpgradeWriter upgradeWriter = new UpgradeWriter();
                     upgradeWriter.UpgradeRuleOfType(ruleMetaData);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     this.BuildRuleValidationError(ruleMetaData, ex);
                 }
@@ -666,7 +666,7 @@ namespace DalsaTix.Core.Upgrades
                     this.BuildRuleValidationError(ruleMetaData);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 this.BuildRuleValidationError(ruleMetaData, ex);
             }
@@ -724,7 +724,7 @@ namespace DalsaTix.Core.Upgrades
                     this.BuildRuleValidationError(ruleMetaData);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 this.BuildRuleValidationError(ruleMetaData, ex);
             }
@@ -745,7 +745,7 @@ namespace DalsaTix.Core.Upgrades
                 ruleMetaData.Rule.Script = this.ConvertParametersToXml(paramMappings);
                 upgradeWriter.UpgradeRuleOfType(ruleMetaData);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 this.BuildRuleValidationError(ruleMetaData, ex);
             }
@@ -853,7 +853,7 @@ namespace DalsaTix.Core.Upgrades
                         this.BuildRuleValidationError(rule);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     this.BuildRuleValidationError(rule, ex);
                 }

@@ -437,7 +437,7 @@ namespace DalsaTix.Core.Users
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return;
             }
@@ -713,7 +713,7 @@ namespace DalsaTix.Core.Users
                     assertion.PublicKeyType == AssertionPublicKeyType.UseJSONWebKeySet ? assertion.JSONWebKeySet : string.Empty,
                     assertion.PublicKeyType == AssertionPublicKeyType.UseCertificate ? assertion.Certificates.Where(x => !string.IsNullOrEmpty(x)) : null);
             }
-            catch (Exception error)
+            catch (System.Exception error)
             {
                 throw ExceptionHandler.CreateUserExceptionWithErrorMessage(
                     ErrorCode.OAuthInvalidExternalClientAccessToken,
@@ -780,7 +780,7 @@ namespace DalsaTix.Core.Users
                         // is rejected by the caller.
                         return !string.IsNullOrEmpty(resourceId) ? new ResourceIdentity { Id = resourceId } : null;
                     }
-                    catch (Exception error)
+                    catch (System.Exception error)
                     {
                         // The error is processed and logged before being rethrown as a user
                         // exception naming the process id.

@@ -863,7 +863,7 @@ namespace DalsaTix.Core.Variables
                             // value type.
                             UpdateVariablesInDatabase(job, newJobVariable);
                         }
-                        catch (Exception exception)
+                        catch (System.Exception exception)
                         {
                             VariableType variableType = VariableConverter.GetTypeOfValue(newJobVariable.Value, newJobVariable.VariableType);
                             throw ExceptionHandler.CreateUserException(ErrorCode.UpdateOutputParameterFailed, exception, newJobVariable.Id, variableType.ToString());

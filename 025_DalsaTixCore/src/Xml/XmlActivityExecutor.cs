@@ -121,7 +121,7 @@ namespace DalsaTix.Core.Xml
 
                 xmlDetails.XmlInputParameters = this.xmlInputVariables;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

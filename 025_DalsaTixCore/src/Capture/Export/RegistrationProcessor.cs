@@ -111,7 +111,7 @@ namespace DalsaTix.Core.Capture.Export
             {
                 RegisterModule(connector, register, true);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // When unregistering, a failure on one module is swallowed so that the other
                 // module still gets unregistered. When registering, the first failure stops
@@ -132,7 +132,7 @@ namespace DalsaTix.Core.Capture.Export
                     RegisterModule(connector, register, false);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 if (register)
                 {
@@ -218,7 +218,7 @@ namespace DalsaTix.Core.Capture.Export
                         RegisterOutOfProc(module, register);
                     }
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     // COM registration failed, so the file is tried as a .NET assembly instead.
                     // isDotNet becomes true only after RegAsm returns. If RegAsm also fails, its
@@ -275,7 +275,7 @@ namespace DalsaTix.Core.Capture.Export
                     regSvc.UnregisterAssembly(assembly);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Any failure here, including a failed load, is reported as a RegAsm error that
                 // carries the original exception.
@@ -315,7 +315,7 @@ namespace DalsaTix.Core.Capture.Export
                     CallRegFunction(library, true);
                 }
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 // This also catches the exceptions thrown inside this try, so their message ends
                 // up nested inside the register or unregister error.
@@ -521,7 +521,7 @@ namespace DalsaTix.Core.Capture.Export
                 // matches the module Rel.dll whatever folder it came from.
                 return valValue.EndsWith(file, StringComparison.OrdinalIgnoreCase);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Any failure here, such as a missing value, counts as "not associated" and
                 // surfaces as a script-not-found error.
@@ -559,7 +559,7 @@ namespace DalsaTix.Core.Capture.Export
                         // fails registration.
                         obj = Activator.CreateInstance(cls);
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         if (setupModule)
                         {

@@ -144,12 +144,12 @@ namespace DalsaTix.Core.Capture.Export
 
                     if (status == DorvolinInfoReturnValue.DorvolinInfoReturnvalueFailure)
                     {
-                        throw new Exception(message);
+                        throw new System.Exception(message);
                     }
 
                     if (!string.IsNullOrEmpty(LogUtil.LastError))
                     {
-                        throw new Exception(LogUtil.LastError);
+                        throw new System.Exception(LogUtil.LastError);
                     }
 
                     throw ExceptionHandler.CreateUserException(ErrorCode.UNKNOWN_RELEASE_EXCEPTION);
@@ -304,7 +304,7 @@ namespace DalsaTix.Core.Capture.Export
                                 valueAdapter.DataType = DataTypeCode.String;
                             }
                         }
-                        catch (Exception)
+                        catch (System.Exception)
                         {
                             valueAdapter.Value = string.Empty;
                             valueAdapter.DataType = DataTypeCode.Unknown;
@@ -353,7 +353,7 @@ namespace DalsaTix.Core.Capture.Export
             // images into this export.
             if (ImageServicesAdapter.documentImageDataMap.Count() > 0)
             {
-                throw new Exception("documentImageDataMap is not empty.");
+                throw new System.Exception("documentImageDataMap is not empty.");
             }
 
             this.releaseDataAdapter.ImageFiles.RemoveAll();
@@ -639,7 +639,7 @@ namespace DalsaTix.Core.Capture.Export
                                             stream.CopyTo(writer);
                                         }
                                     }
-                                    catch (Exception)
+                                    catch (System.Exception)
                                     {
                                         // Remove a partly written PDF so the File.Exists check
                                         // below does not export a truncated file.

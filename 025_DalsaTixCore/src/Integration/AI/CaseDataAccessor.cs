@@ -350,7 +350,7 @@ namespace DalsaTix.Core.Integration.AI
         private static void PopulateMilestones(CaseData caseData, JobProperties jobProperties)
         {
             caseData.MileStones = new BaseCollection<MilestoneDetails>();
-            foreach (JobMilestone item in jobProperties.Milestones)
+            foreach (Model.Jobs.JobMilestone item in jobProperties.Milestones)
             {
                 MilestoneDetails milestone = new MilestoneDetails();
                 milestone.Name = item.Name;

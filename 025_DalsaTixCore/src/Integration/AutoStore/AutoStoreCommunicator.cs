@@ -344,7 +344,7 @@ namespace DalsaTix.Core.Integration.AutoStore
                         rejectFailedDocument = true;
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     ExceptionHandler.ProcessException(ex);
                     rejectFailedDocument = true;

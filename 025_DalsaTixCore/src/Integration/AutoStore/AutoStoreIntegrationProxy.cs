@@ -47,7 +47,7 @@ namespace DalsaTix.Core.Integration.AutoStore
                 autostoreClient = new AutostoreClient(site.WebServiceUrl, authenticationType);
                 flag = autostoreClient.TestConnection();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Every failure is passed to the handler and swallowed, so the caller only ever
                 // sees false and never an exception.

@@ -81,7 +81,7 @@ namespace DalsaTix.Core.Integration.AutoStore
                 client.TestConncetion();
                 retVal = true;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 var userException = ExceptionHandler.CreateUserException(ErrorCode.FailedTestConnectionToAutoStore, ex);
                 ExceptionHandler.ProcessException(true, userException);
@@ -114,7 +114,7 @@ namespace DalsaTix.Core.Integration.AutoStore
 
                 retVal = client.SendDocumentToAs(docInfo, documentStream);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 var userException = ExceptionHandler.CreateUserException(ErrorCode.FailedToSendDocumentToAutoStore,
                     ex, documentId);

@@ -40,7 +40,7 @@ namespace DalsaTix.Core.Integration.AzureStorage
 
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Any failure, including a missing authorization setting or a bad credential, is
                 // logged and reported as an invalid site rather than thrown.

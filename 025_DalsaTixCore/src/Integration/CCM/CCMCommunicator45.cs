@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Integration.CCM
                     results.ErrorSummery = String.Empty;
                 }
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 results.IsValidSite = false;
                 results.ErrorSummery = e.Message;
@@ -159,7 +159,7 @@ namespace DalsaTix.Core.Integration.CCM
                     }
                 }
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -189,7 +189,7 @@ namespace DalsaTix.Core.Integration.CCM
                         client.DesignerListProjectsV2( PartnerId, CustomerId, "KTACCMInteractive", "V1", TraceJobId, out data );
                     }
                 }
-                ServiceReferences.projects projects = CCMSerializer.DeserializeResponse<ServiceReferences.projects>( data );
+                projects projects = CCMSerializer.DeserializeResponse<projects>( data );
                 // This assumes the response always has a project array. A missing array throws a
                 // NullReferenceException, which ProcessException does not remap.
                 foreach ( projectsProject project in projects.project )
@@ -197,7 +197,7 @@ namespace DalsaTix.Core.Integration.CCM
                     projectCollection.Add( new CCMProjectIdentity { Name = project.name } );
                 }
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -236,7 +236,7 @@ namespace DalsaTix.Core.Integration.CCM
                 }
                 xsd = CCMZipFileProcessor.ExtractXsdFromZipFile( data );
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -269,9 +269,9 @@ namespace DalsaTix.Core.Integration.CCM
 
                 // Both template listings make the same service call. This one drops pack
                 // templates, and GetDocumentPackTemplates drops plain document templates.
-                templates = CCMGeneralProcessor.RemovePackTemplates( CCMSerializer.DeserializeResponse<ServiceReferences.templates>( data ).template );
+                templates = CCMGeneralProcessor.RemovePackTemplates( CCMSerializer.DeserializeResponse<templates>( data ).template );
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -294,7 +294,7 @@ namespace DalsaTix.Core.Integration.CCM
             {
                 dataBackbone = CCMDataBackboneProcessor.GetDataBackboneFieldSetFromXSD( GetDataBackboneXSD( projectIdentity ) );
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -326,7 +326,7 @@ namespace DalsaTix.Core.Integration.CCM
                     projectDataCollection.Add( projectData );
                 }
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -377,7 +377,7 @@ namespace DalsaTix.Core.Integration.CCM
                     }
                 }
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -435,7 +435,7 @@ namespace DalsaTix.Core.Integration.CCM
                     }
                 }
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -479,9 +479,9 @@ namespace DalsaTix.Core.Integration.CCM
                     }
                 }
 
-                templates = CCMGeneralProcessor.RemoveDocumentTemplates( CCMSerializer.DeserializeResponse<ServiceReferences.templates>( data ).template );
+                templates = CCMGeneralProcessor.RemoveDocumentTemplates( CCMSerializer.DeserializeResponse<templates>( data ).template );
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -515,7 +515,7 @@ namespace DalsaTix.Core.Integration.CCM
                     }
                 }
 
-                ServiceReferences.letterbooks lbooks = CCMSerializer.DeserializeResponse<ServiceReferences.letterbooks>( data );
+                letterbooks lbooks = CCMSerializer.DeserializeResponse<letterbooks>( data );
 
                 if ( lbooks != null && lbooks.letterbook != null )
                 {
@@ -525,7 +525,7 @@ namespace DalsaTix.Core.Integration.CCM
                     }
                 }
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -588,7 +588,7 @@ namespace DalsaTix.Core.Integration.CCM
 
                 return session;
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -636,7 +636,7 @@ namespace DalsaTix.Core.Integration.CCM
                 }
                 return packData;
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -665,7 +665,7 @@ namespace DalsaTix.Core.Integration.CCM
                     }
                 }
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -704,7 +704,7 @@ namespace DalsaTix.Core.Integration.CCM
 
                 return distributeActivityOutput;
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -733,7 +733,7 @@ namespace DalsaTix.Core.Integration.CCM
                     }
                 }
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -771,7 +771,7 @@ namespace DalsaTix.Core.Integration.CCM
 
                 return outputData;
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -797,7 +797,7 @@ namespace DalsaTix.Core.Integration.CCM
                     }
                 }
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -825,7 +825,7 @@ namespace DalsaTix.Core.Integration.CCM
                 // The URL is null if the service returns none, and ToString then throws.
                 return url.ToString();
             }
-            catch ( Exception e )
+            catch ( System.Exception e )
             {
                 ProcessException( e );
                 throw;
@@ -1137,9 +1137,9 @@ namespace DalsaTix.Core.Integration.CCM
             // through and the caller's bare rethrow passes them on unchanged. Each matching branch
             // throws a wrapped system exception instead, which replaces the original rethrow in
             // every catch block that calls this.
-            if ( ex.GetType() == typeof( FaultException<AiaFaultV1>) )
+            if ( ex.GetType() == typeof( FaultException<DorvivioFaultV1>) )
             {
-                var error = ex as FaultException<AiaFaultV1>;
+                var error = ex as FaultException<DorvivioFaultV1>;
                 // Use FaultException's detail message and errorcode to get the ccm error code
                 if ( error.Detail.errorcode == "101" )
                 {

@@ -153,7 +153,7 @@ namespace DalsaTix.Core.Integration.CCM
 					dataBackbone.FieldSets.Add(dataBackboneFieldSet);
 				}
 			}
-			catch (Exception sysEx)
+			catch (System.Exception sysEx)
 			{
 				throw ExceptionHandler.CreateSystemException(ErrorCode.SystemXmlError, sysEx);
 			}

@@ -203,7 +203,7 @@ namespace DalsaTix.Core.Integration.Cmis
                     }
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // Every failure, including argument and connection errors inside the try, becomes
                 // a user exception with this error code.
@@ -267,7 +267,7 @@ namespace DalsaTix.Core.Integration.Cmis
                     folders = GetFoldersFromObjects(cmisObjectInFolderContainerTypes, repositoryFolder.Identity.RepositoryId, getChildren);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Any service failure produces an empty or partly built collection instead of an
                 // error, so callers cannot tell a failure from an empty folder.
@@ -335,7 +335,7 @@ namespace DalsaTix.Core.Integration.Cmis
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.IntegrationEventCategoryListError, ex, ex.Message);
             }
@@ -520,7 +520,7 @@ namespace DalsaTix.Core.Integration.Cmis
                 RepositoryService.cmisExtensionType extension = new RepositoryService.cmisExtensionType();
                 repositories = repositoryService.getRepositories(extension);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // The fault is processed and the method returns null, so callers treat an
                 // unreachable service the same as a site with no repositories.
@@ -627,7 +627,7 @@ namespace DalsaTix.Core.Integration.Cmis
                     return true;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Any failure, including a missing allowableActions, counts as "cannot add"
                 // instead of stopping the whole category listing.

@@ -81,7 +81,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
                     xdoc.Save(entityServices + "/" + entity.Guid + ".xsd");
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw new ArgumentException(ex.Message);
             }
@@ -125,7 +125,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
                     this.GetAttributesForComplexTypes(xDocument, complexTypeName, attributeCollection);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw new FileNotFoundException(ex.Message);
             }
@@ -251,7 +251,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
 
                 SetFieldValues(daxAction.DaxFields, daxEntity, daxAction.LogicalEntityName);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -304,7 +304,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
 
                         this.proxyFactory = null;
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         throw;
                     }
@@ -366,12 +366,12 @@ namespace DalsaTix.Core.Integration.DynamicsAx
 
                     return this.proxyService.CallMethod("delete", new[] { entityKey });
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     throw;
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return new DaxNodeResults();
             }
@@ -408,7 +408,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
                     {
                         this.GenerateServiceAssemblyAndXsd(daxAction, daxServiceAssemblyPath);
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         throw;
                     }
@@ -473,7 +473,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
 
                 return daxNodeResults;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return new DaxNodeResults()
                 {
@@ -832,7 +832,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
 
                 return entityKeyArray;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ex;
             }
@@ -879,7 +879,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
                 classType.GetMethod("set_CriteriaElement").Invoke(queryCriteria, new[] { criteriaElementArray });
                 return queryCriteria;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -1022,7 +1022,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
                     daxNodeResults.ResultsArray = dataTable;
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -1088,7 +1088,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
 
                 this.proxyFactory = null;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

@@ -117,7 +117,7 @@ namespace DalsaTix.Core.Integration.Exchange
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // On any failure the site's entry is dropped from the collection, so the next run
                 // starts with no sync position rather than resuming from a partly processed page;

@@ -382,7 +382,7 @@ namespace DalsaTix.Core.Integration.Exchange
                 sppEvent.Identity.IntegrationSiteIdentity.Location = emailMsg.Service.Url.OriginalString;
                 SetupSppWebService(sppEvent);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -524,7 +524,7 @@ namespace DalsaTix.Core.Integration.Exchange
                         workerTaskDataCollection.Add(workerTaskData);
                     }
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     int taskIndex = workerTaskDataCollection.FindIndex(item => item.SiteId == siteId);
                     if (taskIndex > -1)

@@ -44,7 +44,7 @@ namespace DalsaTix.Core.Integration.GIT
             Logger.LogMessage("Started Refreshing the git", LogCategory.Debug);
             ArgumentValidator.ValidateForNotNull("gitSettings", gitSettings);
 
-            Repository repository = null;
+            LibGit2Sharp.Repository repository = null;
             try
             {
                 if (!string.IsNullOrEmpty(gitSettings.RepositoryURL))
@@ -116,7 +116,7 @@ namespace DalsaTix.Core.Integration.GIT
                 }
                 Logger.LogMessage("Ended Refreshing the git", LogCategory.Debug);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage("Exception in Refreshing the git " + ex.ToString(), LogCategory.Debug);
                 if (ex.HResult == -2146233088)
@@ -142,7 +142,7 @@ namespace DalsaTix.Core.Integration.GIT
                 filePaths.Add(file);
                 CommitToRepository(gitSettings, filePaths, comment);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -150,7 +150,7 @@ namespace DalsaTix.Core.Integration.GIT
 
         private void CommitToRepository(GITSettings gitSettings, List<string> paths, string comment, List<string> fileToRemove = null)
         {
-            Repository repository = null;
+            LibGit2Sharp.Repository repository = null;
             try
             {
                 Logger.LogMessage("Entered Method Commit to repository ", LogCategory.Debug);
@@ -194,7 +194,7 @@ namespace DalsaTix.Core.Integration.GIT
 
                 Logger.LogMessage("Ended push to repository ", LogCategory.Debug);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
 
                 Logger.LogMessage("Exception  " + ex.ToString(), LogCategory.Debug);
@@ -258,7 +258,7 @@ namespace DalsaTix.Core.Integration.GIT
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 string message = ex.Message;
                 if (message == "this remote has never connected")
@@ -281,7 +281,7 @@ namespace DalsaTix.Core.Integration.GIT
 
             Refresh(gitSettings);
             string gitFolder = GetGITFolder(gitSettings);
-            Repository repository = GetRepository(gitSettings.RepositoryURL, gitSettings.Branch, gitSettings.BranchID, gitSettings.TokenSettings.AccessToken);
+            LibGit2Sharp.Repository repository = GetRepository(gitSettings.RepositoryURL, gitSettings.Branch, gitSettings.BranchID, gitSettings.TokenSettings.AccessToken);
 
             try
             {
@@ -817,7 +817,7 @@ namespace DalsaTix.Core.Integration.GIT
 
         private LibGit2Sharp.Repository GetRepository(string repositoryUrl, string branchName, string branchId, string gitAccessToken)
         {
-            Repository repository;
+            LibGit2Sharp.Repository repository;
             try
             {
                 GetFolderWithGitExtension(repositoryUrl, branchName, branchId,
@@ -854,14 +854,14 @@ namespace DalsaTix.Core.Integration.GIT
                     cloneOptions.CredentialsProvider = credentialsHandler;
                     Repository.Clone(repositoryUrl, repoLocation, cloneOptions);
 
-                    repository = new Repository(folderWithGitExtension);
+                    repository = new LibGit2Sharp.Repository(folderWithGitExtension);
                 }
                 else
                 {
-                    repository = new Repository(folderWithGitExtension);
+                    repository = new LibGit2Sharp.Repository(folderWithGitExtension);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

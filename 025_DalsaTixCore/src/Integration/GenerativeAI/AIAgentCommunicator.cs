@@ -146,7 +146,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                         output.AgentOutputVariables.Add(variable);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // With suspendJobOnError the exception reaches the caller. Otherwise the
                     // failure is returned as data, with ExecutionFailed set and the exception

@@ -76,7 +76,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                     // convert to appropriate data type here
                     response = DalsaTix.Core.Model.Variables.VariableConverter.ConvertVariableValue(result.ResponseText, AIVariableType.Convert(returnedType.Value), null, null, false, false, false, false, false, false, false);
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     result.ErrorMessage = result.ResponseText;
                     result.StatusCode = 500;
@@ -1330,7 +1330,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // BadRequest and Forbidden always map to the generic key-generation error, even if
                 // the body contains error details.

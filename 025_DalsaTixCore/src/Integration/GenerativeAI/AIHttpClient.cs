@@ -54,7 +54,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                     DalsaTix.Common.Logging.Logger.LogMessage("Request to " + requestUri.AbsoluteUri + " was canceled: " + ex.Message, LogCategory.Error);
                     throw;
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     DalsaTix.Common.Logging.Logger.LogMessage("Request to " + requestUri.AbsoluteUri + " failed: " + ex.Message, LogCategory.Error);
                     throw;
@@ -91,7 +91,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                         DalsaTix.Common.Logging.Logger.LogMessage($"Request to {requestUri.AbsoluteUri} timed out after {timeout} seconds: {ex.Message}", LogCategory.Error);
                         throw;
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         DalsaTix.Common.Logging.Logger.LogMessage("Request to " + requestUri.AbsoluteUri + " failed: " + ex.Message, LogCategory.Error);
                         throw;

@@ -199,7 +199,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                         response.StatusCode = Convert.ToInt16(job.ReturnedVariables.Find(x => x.VarId == outputVars[2].Id).Value, CultureInfo.InvariantCulture);
                         response.ErrorMessage = Convert.ToString(job.ReturnedVariables.Find(x => x.VarId == outputVars[3].Id).Value, CultureInfo.InvariantCulture);
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         // With suspendJobOnError the exception propagates to the job; otherwise
                         // the failure is reported in the output object.

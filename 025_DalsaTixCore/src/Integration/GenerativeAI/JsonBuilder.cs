@@ -75,7 +75,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 }
                 
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Any parse failure or missing key ends up here, so a reply missing
                 // "translations", "id" or "text" surfaces as a generic system error rather than a

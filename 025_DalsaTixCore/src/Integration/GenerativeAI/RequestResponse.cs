@@ -73,7 +73,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 output = HandleTimeout();
                 output.CompleteResponseText = responseText;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 output = ProcessException(output, responseText, statusCode, ex);
 
@@ -346,7 +346,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 Logger.LogMessage("Generative AI :: TaskCanceledException thrown :: Request timed out.");
                 output = HandleTimeout();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 output = ProcessException(output, responseText, statusCode, ex);
 

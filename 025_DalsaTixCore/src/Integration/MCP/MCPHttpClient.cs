@@ -53,7 +53,7 @@ namespace DalsaTix.Core.Integration.MCP
                 Logger.LogMessage($"Received response: {response.StatusCode}");
                 return response;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage($"Request to {url} failed: {ex.Message}");
                 // Rethrown unchanged after logging so callers see the original exception.
@@ -93,7 +93,7 @@ namespace DalsaTix.Core.Integration.MCP
                 Logger.LogMessage($"Request to {url} was canceled: {ex.Message}");
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage($"Request to {url} failed: {ex.Message}");
                 throw;

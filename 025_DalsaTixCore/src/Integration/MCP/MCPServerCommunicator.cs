@@ -118,7 +118,7 @@ namespace DalsaTix.Core.Integration.MCP
                     mcpOutput.ResponseText = responseString;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage($"Error in SendRequest: {ex.Message}");
                 throw;
@@ -190,7 +190,7 @@ namespace DalsaTix.Core.Integration.MCP
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage($"Error in SendRequestAsync: {ex.Message}");
                 throw;

@@ -254,7 +254,7 @@ namespace DalsaTix.Core.Integration.RagAI
                                     break;
                             }
                         }
-                        catch (Exception)
+                        catch (System.Exception)
                         {
                             if (isFromChatControl)
                             {

@@ -69,7 +69,7 @@ namespace DalsaTix.Core.Integration.RagAI
 				// TaskCanceledException.
 				throw;
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				// General exception handling
 				Logger.LogMessage($"Request to {requestUri.AbsoluteUri} failed: {ex.Message}", LogCategory.Error);
@@ -117,7 +117,7 @@ namespace DalsaTix.Core.Integration.RagAI
 					LogCategory.Error);
 				throw;
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				// General exception handling
 				Logger.LogMessage($"Request to {requestUri.AbsoluteUri} failed: {ex.Message}", LogCategory.Error);

@@ -159,7 +159,7 @@ namespace DalsaTix.Core.Integration.RagAI
                 // RequestTimeout rather than throwing.
                 output = HandleTimeout();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage($"GetResponse ProcessExceptions");
                 ProcessExceptions(requestInput, output, responseText, statusCode, tooManyRequestSatusCode, ex, isTungstenProvider);
@@ -370,7 +370,7 @@ namespace DalsaTix.Core.Integration.RagAI
                 timoutCts.Dispose();
                 output = HandleTimeout();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 timoutCts.Cancel();
                 timoutCts.Dispose();

@@ -37,7 +37,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                 // helper method with true to unregister.
                 helper.RegisterEvents(mappedIntegrationEvent, IntegrationSite, false);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw;
             }
@@ -83,7 +83,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Every failure, including argument problems inside the helper, is wrapped as a
                 // user exception carrying the original message.
@@ -166,7 +166,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                 // Same helper call as registration, with true selecting removal of the handler.
                 new DalsaTix.Integration.Sharepoint.SharePointHelper().RegisterEvents(mappedIntegrationEvent, IntegrationSite, true);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ;
             }
@@ -193,7 +193,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                     isValid = true;
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -266,7 +266,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                 IntegrationDataCollection integrationDataCollection = new DalsaTix.Integration.Sharepoint.SharePointHelper().GetIntegrationMetadata(GetIntegrationSite(integrationSite), integrationEvent, retrieveInputData);
                 return integrationDataCollection;
             }
-            catch(Exception ex)
+            catch(System.Exception ex)
             {
                     throw ExceptionHandler.CreateUserException(ErrorCode.METADATA_FETCH_FAILURE, ex,ex.Message);
             }

@@ -95,7 +95,7 @@ namespace DalsaTix.Core.Integration.Trim
                     result = channel.ListFilePlans(eventCategory, integrationSite.Identity.Location, integrationSite.IntegrationSiteSettings[0].Value);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Every failure, including the whitelist rejection and argument errors inside the
                 // try, is reported to the user under one error code, with the original message
@@ -121,7 +121,7 @@ namespace DalsaTix.Core.Integration.Trim
             if (category == null)
             {
                 // No inner exception is attached because there is no underlying failure to report.
-                throw ExceptionHandler.CreateUserException(ErrorCode.InvalidArgument, (Exception)null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.InvalidArgument, (System.Exception)null);
             }
 
             // Each event uses the same text for its display name and its runtime name. Handlers
@@ -195,7 +195,7 @@ namespace DalsaTix.Core.Integration.Trim
                     result = factory.CreateChannel().IsValidFilePlan(site.IntegrationSiteSettings[0].Value, site.Identity.Location);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -316,7 +316,7 @@ namespace DalsaTix.Core.Integration.Trim
                     return channel.GetRecordTypes(integrationSite.IntegrationSiteSettings[0].Value);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // A missing first setting, a whitelist rejection and service errors all map to
                 // TrimGetRecordTypesFailed.
@@ -369,7 +369,7 @@ namespace DalsaTix.Core.Integration.Trim
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Failures while splitting or while calling the service are reported under
                 // TrimGetMetadataFailed.

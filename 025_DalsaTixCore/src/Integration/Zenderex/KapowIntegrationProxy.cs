@@ -95,7 +95,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     returnProjectIdentityCollection = KapowCommunicatorFactory.CreateCommunicator(communicationType).GetProjects(site);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // The bare throw rethrows with the original stack trace, so this block does not
                 // change what the caller receives.
@@ -146,7 +146,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     returnRPAProjectIdentityCollection = KapowCommunicatorFactory.CreateCommunicator(communicationType).GetQuickRPAProjects(site);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -204,7 +204,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     returnRobotIdentityCollection = KapowCommunicatorFactory.CreateCommunicator(communicationType).GetRobots(site, projectIdentity);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -252,7 +252,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     returnRobotSummaryCollection = KapowCommunicatorFactory.CreateCommunicator(communicationType).GetQuickRpaRobots(site, projectIdentity, inputTypeName);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -309,7 +309,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     returnRobotSignature = KapowCommunicatorFactory.CreateCommunicator(communicationType).GetRobotSignature(site, projectIdentity, robotIdentity);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -361,7 +361,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                         multipleItemsReturned);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -413,7 +413,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                 }
 
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -484,7 +484,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                         robotInputCollection);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -539,7 +539,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                         queueTimeout, queuePriority, kapowRobotSignature, assemblyOutputHandler, robotHandler, controllerHandler, methodParameters);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -590,7 +590,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     isValidResult = KapowCommunicatorFactory.CreateCommunicator(communicationType).IsValidSite(site);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Exceptions from parsing or validation are rethrown, not turned into false.
                 throw;
@@ -639,7 +639,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // The bare throw rethrows with the original stack trace, so callers see the same
                 // exception as if there were no try block.

@@ -113,7 +113,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     projects = (RPAProjectIdentityCollection)projectArray;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // The exception is processed and then rethrown unchanged, so callers still receive
                 // the original failure.
@@ -207,7 +207,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     robots = (RPARobotSummaryCollection)robotObject;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionHandler.ProcessException(ex);
                 throw;
@@ -323,7 +323,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     signature.OutputDataModel.Description = "Output Local Data Model";
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionHandler.ProcessException(ex);
                 throw;
@@ -439,7 +439,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                 // scheduling.
                 outputValue = GetRobotResults(robotResult, webServiceUrl, credential).Result;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionHandler.ProcessException(ex);
                 throw;

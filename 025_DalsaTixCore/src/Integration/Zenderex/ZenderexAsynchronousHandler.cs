@@ -192,7 +192,7 @@ namespace DalsaTix.Core.Integration.Zenderex
             if (e != null)
             {
                 // Cast to Exception to read Message from the API exception type.
-                this.errorMessage = ((Exception)e).Message;
+                this.errorMessage = ((System.Exception)e).Message;
             }
             else
             {

@@ -39,11 +39,11 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
       // check if string follows the header encoding pattern
       if (!encoded.StartsWith(prefix, StringComparison.CurrentCultureIgnoreCase))
       {
-        throw new Exception("Invalid header format");
+        throw new System.Exception("Invalid header format");
       }
       if (!encoded.EndsWith(Postfix, StringComparison.OrdinalIgnoreCase))
       {
-        throw new Exception("Invalid header format");
+        throw new System.Exception("Invalid header format");
       }
 
       // remove prefix and postfix

@@ -16,7 +16,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
       var attrs = fi.GetCustomAttributes(typeof(MethodAttribute), false);
       if (attrs == null || attrs.Length == 0)
       {
-        throw new Exception("Unknown method type");
+        throw new System.Exception("Unknown method type");
       }
       // The first attribute is used when more than one is applied.
       return (attrs[0] as MethodAttribute).Method;
