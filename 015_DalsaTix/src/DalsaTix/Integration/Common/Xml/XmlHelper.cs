@@ -22,7 +22,7 @@ namespace DalsaTix.Integration.Common.Xml
         /// <param name="namespaceBindings">namespace information to add to dom document.</param>
         /// <returns>Xml dom document instance corresponding to xml string.</returns>
         [SuppressMessage("Microsoft.Design", "CA1059:MembersShouldNotExposeCertainConcreteTypes", MessageId = "System.Xml.XmlNode", Justification = "XmlDocument is required")]
-        public static XmlDocument GetXmlDocument(string xml, string namespaceBindings)
+        public static XmlDocument GetXmlDocument(string xml, string namespaceBindings = null)
         {
             XmlDocument xmlDoc = new XmlDocument();
             string xmlData = string.Empty;
