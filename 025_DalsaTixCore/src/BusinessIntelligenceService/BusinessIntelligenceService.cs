@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics.CodeAnalysis;
+using DalsaTix.Core.Model.Integration.Insight;
 using DalsaTix.Core.WcfDataService;
 using DalsaTix.Integration.Common.Xml;
 using DalsaTix.Core.Model.Forms;
