@@ -9,9 +9,7 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.BusinessRules;
-using DalsaTix.Core.BusinessRules.Manager;
 using DalsaTix.Core.CalculationNode;
-using DalsaTix.Core.Cases;
 using DalsaTix.Core.DataModel;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.Model;
@@ -1110,7 +1108,7 @@ namespace DalsaTix.Core.DocumentSet
                                 {
                                     docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.BOOLEAN);
                                 }
-                                catch (Exception)
+                                catch (System.Exception)
                                 {
                                     // Any conversion failure is reported as an invalid boolean
                                     // value.
@@ -1124,7 +1122,7 @@ namespace DalsaTix.Core.DocumentSet
                                 {
                                     docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.FLOAT);
                                 }
-                                catch (Exception)
+                                catch (System.Exception)
                                 {
                                     // Any conversion failure is reported as an invalid number
                                     // value.
@@ -1138,7 +1136,7 @@ namespace DalsaTix.Core.DocumentSet
                                 {
                                     docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.DATETIME);
                                 }
-                                catch (Exception)
+                                catch (System.Exception)
                                 {
                                     // Any conversion failure is reported as an invalid date and
                                     // time value.

@@ -10,7 +10,6 @@ namespace DalsaTix.Core.Forms
     using Agility.Common.Validation;
     using DalsaTix.Common.Constants;
     using DalsaTix.Common.Utilities;
-    using DalsaTix.Core.Exceptions.Forms;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.DotNet;
@@ -21,7 +20,6 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Controls.MobileControls;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Navigation;
     using DalsaTix.Core.Model.Processes;

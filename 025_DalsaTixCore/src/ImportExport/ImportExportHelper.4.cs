@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using System.Xml.Linq;
 
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Agents;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.Capture.Separation;
@@ -17,44 +16,20 @@ using DalsaTix.Core.Model.Capture.PdfGeneration;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles;
 using DalsaTix.Core.Model.Documents;
-using DalsaTix.Core.Model.Administration;
-using DalsaTix.Core.Model.Conversion;
-using DalsaTix.Core.Model.Customization;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.HumanTaskServices;
 using DalsaTix.Core.Model.Integration;
-using DalsaTix.Core.Model.Messaging;
-using DalsaTix.Core.Model.Notifications;
-using DalsaTix.Core.Model.Organization;
 using DalsaTix.Core.Model.Package;
-using DalsaTix.Core.Model.Presentation;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Realization;
 using DalsaTix.Core.Model.References;
-using DalsaTix.Core.Model.References.Fonts;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Resources.Users;
-using DalsaTix.Core.Model.Resources.Groups;
-using DalsaTix.Core.Model.Reporting;
 using DalsaTix.Core.Model.Scripting;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Sites;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.Serialized;
-using DalsaTix.Core.Model.Security.Vault;
-using DalsaTix.Core.FileTransfer.Common;
 using DalsaTix.Core.Server;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.LookupResolvers;
-using DalsaTix.Common.Utility;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Directory;
-using DSP.DSPFileSvcInf;
-using DalsaTix.Core.Model.Effects;
-using DalsaTix.Core.Model.HumanTask;
-using DalsaTix.Core.Model.Capture.Barcoding;
 
 namespace DalsaTix.Core.ImportExport
 {
@@ -165,7 +140,7 @@ namespace DalsaTix.Core.ImportExport
                             }
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         // Non-user exceptions in a package import become per-item errors and the
                         // import continues. In other imports they are rethrown unchanged.

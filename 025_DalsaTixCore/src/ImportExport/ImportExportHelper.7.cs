@@ -17,7 +17,6 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.OAuthServer;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
@@ -139,7 +138,7 @@ namespace DalsaTix.Core.ImportExport
                     spaPackageImportResult.ImportSources.Add(importSourceError);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 SpaPackageItemImportError<ImportSourceIdentity> importSourceError = new SpaPackageItemImportError<ImportSourceIdentity>();
                 importSourceError.Identity = new ImportSourceIdentity { Id = importSource.Identity.Id, Name = importSource.Identity.Name };
@@ -161,7 +160,7 @@ namespace DalsaTix.Core.ImportExport
         /// <param name="overwrite">overwrite option</param>
         /// <param name="spaPackageImportResult">package import result</param>        
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "this is fine on Import")]        
-        public void SaveOAuthServer(ResourceIdentity resource, OAuthServer oAuthServer, bool overwrite, SpaPackageImportResult spaPackageImportResult)
+        public void SaveOAuthServer(ResourceIdentity resource, Model.OAuthServer.OAuthServer oAuthServer, bool overwrite, SpaPackageImportResult spaPackageImportResult)
         {
             ArgumentValidator.ValidateForNotNull("resource", resource);
             ArgumentValidator.ValidateForNotNull("oAuthServer", oAuthServer);            
@@ -171,7 +170,7 @@ namespace DalsaTix.Core.ImportExport
                 OAuthServerWriter writer = new OAuthServerWriter();
                 // A null return means the OAuth server did not exist before and was added. A
                 // non-null return is the prior state that the overwrite replaced.
-                OAuthServer originalOAuthServer = writer.AddOAuthServer(oAuthServer, resource.Id , overwrite, true);                
+                Model.OAuthServer.OAuthServer originalOAuthServer = writer.AddOAuthServer(oAuthServer, resource.Id , overwrite, true);                
                 // New servers are logged by identity only, while replaced ones are logged with
                 // their full original object so they can be restored.
                 if (originalOAuthServer == null)
@@ -218,7 +217,7 @@ namespace DalsaTix.Core.ImportExport
                 }
                     
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 SpaPackageItemImportError<OAuthServerIdentity> oAuthServerImportError =
                         new SpaPackageItemImportError<OAuthServerIdentity>();
@@ -269,7 +268,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.CurrencyCodes.Add(importDuplicateCurrencyItem);
                     });
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 SpaPackageItemImportError<CurrencyCode> currencyError =
                         new SpaPackageItemImportError<CurrencyCode>();
@@ -433,7 +432,7 @@ namespace DalsaTix.Core.ImportExport
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 if (exportTargetsAndEvents.AlertDefinitionData != null)
                 {
@@ -519,7 +518,7 @@ namespace DalsaTix.Core.ImportExport
                     eventAdded = true;
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // All failures, including session validation inside the try, become a false return
                 // with no detail recorded.
@@ -588,7 +587,7 @@ namespace DalsaTix.Core.ImportExport
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 targetAdded = false;
             }

@@ -12,61 +12,26 @@ using DalsaTix.Common.ErrorHandling;
 using Agility.Common.Validation;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Xml;
-using DalsaTix.Common.UnitOfWorks;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Caching;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Export;
-using DalsaTix.Core.Model.Capture.SupportingClasses;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Global.Enums;
-using DalsaTix.Core.Model.Global.Interfaces;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.ServerRequests;
-using DalsaTix.Core.Model.ServerResponses;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Processes.CaptureProviders.TaldeRo;
-using DalsaTix.Core.Processes.CaptureProviders.TaldeRo.Transformation;
-using DalsaTix.Core.Processes.Interfaces;
 using DalsaTix.Core.Processes;
-using DalsaTix.Integration.Common.Enums;
 
-using DalsaTix.Core.FileServices.Entities;
-using DalsaTix.Core.FileServices;
 using Newtonsoft.Json;
-using DalsaTix.Common.Extensions;
 using System.Diagnostics.CodeAnalysis;
 using AI = DalsaTix.Core.ApplicationInternal;
-using DalsaTix.Core.Server.Plugins.TotalCache;
-using DalsaTix.Core.Server.Security.Plugins;
 using DalsaTix.Core.BusinessRules;
-using DalsaTix.Core.SPP;
-using DalsaTix.Core.WebConfiguration.Plugins;
-using DalsaTix.Core.Model.WebConfiguration.Plugins;
-using DalsaTix.Core.SPARuleDefinition;
-using DalsaTix.Common.GlobalSettings;
-using DalsaTix.Core.Scripting.SourceCode;
-using DalsaTix.Core.Model.Scripting.Language;
-using DalsaTix.Core.Server.Localization;
-using DalsaTix.Core.Model.Localization;
-using DalsaTix.Core.ControlData;
-using DalsaTix.Core.WebServices;
 using System.Threading.Tasks;
 using SPJ = System.Threading.Tasks.Task;
-using DalsaTix.Core.Model.FileServices;
-using DalsaTix.Core.UnitOfWorks;
-using DalsaTix.Core.Common.Identity;
-using DalsaTix.Core.Model.License;
 using DalsaTix.Common.Logging;
-using DalsaTix.Core.Model.Entities.ProcessInstance;
-using DalsaTix.Core.Processes.CaptureProviders.FolderAndEmail.ActivePositions.EvalExpression;
-using DalsaTix.Core.Processes.SchemaActions.Processors;
 
 namespace DalsaTix.Core.ImportExport
 {
@@ -561,7 +526,7 @@ namespace DalsaTix.Core.ImportExport
                 // callers can treat it like a single-process package.
                 exportHelper.Processes.Add(exportHelper.ParentProcess);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -614,7 +579,7 @@ namespace DalsaTix.Core.ImportExport
 
                 exportHelper.Processes.Add(exportHelper.ParentProcess);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

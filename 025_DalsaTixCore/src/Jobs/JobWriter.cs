@@ -235,12 +235,12 @@ namespace DalsaTix.Core.Jobs
         /// Reads inside its own transaction scope; the JobMilestone created first is always
         /// replaced by the repository result.
         /// </summary>
-        public JobMilestone GetJobMilestone(JobIdentity jobIdentity, MilestoneIdentity milestoneIdentity)
+        public Model.Jobs.JobMilestone GetJobMilestone(JobIdentity jobIdentity, MilestoneIdentity milestoneIdentity)
         {
             ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
             ArgumentValidator.ValidateForNotNull("milestoneIdentity", milestoneIdentity);
 
-            JobMilestone jobMilestone = new JobMilestone();
+            Model.Jobs.JobMilestone jobMilestone = new Model.Jobs.JobMilestone();
 
             using (TransactionScope tscope = TransactionFactory.CreateTransaction())
             {

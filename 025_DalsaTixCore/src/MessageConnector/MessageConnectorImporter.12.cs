@@ -15,9 +15,8 @@ namespace DalsaTix.Core.MessageConnector
     using DalsaTix.Common.Logging;
     using DalsaTix.Common.Security;
     using DalsaTix.Core.Capture;
-    using DalsaTix.Core.ConfigurationService2;
-    using DalsaTix.Core.MessageConnectorService;
     using DalsaTix.Core.Model;
+    using DalsaTix.Core.Worker.ConnectorService;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Email;
     using DalsaTix.Core.Model.Enumerations;

@@ -6,7 +6,6 @@ using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
-using DalsaTix.Common.Web.Http;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Integration.OAuth;
 using DalsaTix.Core.Model;
@@ -107,7 +106,7 @@ namespace DalsaTix.Core.OAuthServer
                 {
                     tokenInfo.IsServerEnabled = oAuthServer.AccessTokenInfo.IsServerEnabled = false;
                     tokenInfo.DisabledReason = oAuthServer.AccessTokenInfo.DisabledReason = faultedConfigurationPropertyName;
-                    ExceptionHandler.ProcessException(true, new Exception(Strings.GetString(StringName.InvalidOAuthServerConfiguration)));
+                    ExceptionHandler.ProcessException(true, new System.Exception(Strings.GetString(StringName.InvalidOAuthServerConfiguration)));
                 }
 
                 // The unlock always runs for non-resource tokens; on failure tokenInfo is still

@@ -4,10 +4,8 @@ using System.Xml.XPath;
 using System.Security.Cryptography.X509Certificates;
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Batches;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Queue;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
@@ -219,7 +217,7 @@ namespace DalsaTix.Core.Processes
                 // caller passed in.
                 versionExists = DoesProcessMapVersionExists(processIdentity);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

@@ -4,53 +4,26 @@ using System.Data.SqlClient;
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Transactions;
-using Agility.Common.Data;
-using Agility.Common.InternalModel.Capture.PageClassification.Dtc;
 using Agility.Common.Validation;
-using Agility.Licensing;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Utils;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Capture.Conversion;
-using DalsaTix.Core.Capture.DxiAdaptor;
-using DalsaTix.Core.Capture.Fields;
-using DalsaTix.Core.Capture.Images;
-using DalsaTix.Core.Capture.PageClassification;
-using DalsaTix.Core.Capture.PageClassification.Entities;
-using DalsaTix.Core.CaptureSettings;
-using DalsaTix.Core.CaptureSettings.Entities;
-using DalsaTix.Core.Common;
-using DalsaTix.Core.Configuration;
-using DalsaTix.Core.DataAccessLayer.Entity;
 using DalsaTix.Core.Integration;
-using DalsaTix.Core.Integration.Entities;
-using DalsaTix.Core.Integration.RemoteCallConfigurations;
-using DalsaTix.Core.Kapow.Entities;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Definitions;
-using DalsaTix.Core.Model.Definitions.Entities;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Server.Entities;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Policy;
-using DalsaTix.Core.Policy.Entities;
-using DalsaTix.Core.Process;
-using DalsaTix.Common.Parameters;
 using DalsaTix.Core.Model.JobSchedulers;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.References.DotNet;
 using DalsaTix.Core.SpaPackage;
 using System.Web;
-using Galtarix.DalsaTix.Common;
 using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Categories;
@@ -311,7 +284,7 @@ namespace DalsaTix.Core.Server
                 }
                 return result;
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // Any failure, from either parse or from the decode, is rethrown as a single user
                 // exception, so callers never see the raw parser error.
@@ -501,7 +474,7 @@ namespace DalsaTix.Core.Server
 
                 return newValue;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 if (value != null)
                 {

@@ -16,11 +16,9 @@ using DalsaTix.Core.Model.Interfaces.Integration;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.StagingManager;
 using DalsaTix.Core.Model.Synchronous;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Processes.Validation;
 
 namespace DalsaTix.Core.Integration.GenerativeAI
 {
@@ -148,7 +146,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                         output.AgentOutputVariables.Add(variable);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // With suspendJobOnError the exception reaches the caller. Otherwise the
                     // failure is returned as data, with ExecutionFailed set and the exception
