@@ -6,6 +6,7 @@ using Galtarix.Common.Logging;
 using System.Diagnostics.CodeAnalysis;
 using Galtarix.DORDALIX.DataManager.Coordinator;
 using System.Net;
+using Galtarix.DORDALIX.DataModel.Common.Settings;
 using Galtarix.DORDALIX.DataModel.Common.Setup;
 using Galtarix.DORDALIX.Utils;
 using Galtarix.DORDALIX.Utils.IO;

@@ -2,7 +2,7 @@ using System;
 
 namespace Galtarix.DORDALIX.Services.Implementation
 {
-    internal class Constants
+    internal class Constants : Galtarix.DORDALIX.WCF.Constants
     {
         [Obsolete("This is no longer used.  Sounds like the correct response, but clients check for ERROR_NONE", true)]
         public static short USER_AUTH_OK = 1;

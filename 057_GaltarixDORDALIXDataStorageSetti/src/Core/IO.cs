@@ -62,6 +62,13 @@ namespace Galtarix.DORDALIX.Utils.IO
             return Path.Combine("images", id);
         }
     }
+}
+
+namespace Galtarix.DORDALIX.DataModel.Common.Settings
+{
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Text;
 
     public class Property
     {

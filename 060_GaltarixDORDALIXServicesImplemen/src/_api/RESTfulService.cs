@@ -38,6 +38,7 @@ using Galtarix.DORDALIX.Destinations;
 using Galtarix.DORDALIX.Licensing;
 using Galtarix.DORDALIX.Reporting;
 using Galtarix.DORDALIX.Security;
+using Galtarix.DORDALIX.WCF;
 using Galtarix.DORDALIX.Services.Contracts._api;
 using Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers;
 using Galtarix.DORDALIX.Services.Implementation.Helper;

@@ -1,0 +1,10 @@
+namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.TransactionReview
+{
+    public class TransactionInfo
+    {
+    }
+
+    public class UserTransactionInfo
+    {
+    }
+}

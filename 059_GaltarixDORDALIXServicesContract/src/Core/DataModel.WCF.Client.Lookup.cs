@@ -1,0 +1,10 @@
+namespace Galtarix.DORDALIX.DataModel.WCF.Client.Lookup
+{
+    public class EmailFaxLookup
+    {
+    }
+
+    public class SharePointTermsLookup
+    {
+    }
+}

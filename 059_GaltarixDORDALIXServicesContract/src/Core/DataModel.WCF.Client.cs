@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.DataModel.WCF.Client
+{
+    public class ClientButton
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Galtarix.DORDALIX.DataModel.WCF.Content
+{
+    public class GenericResponse
+    {
+    }
+
+    public class RemotePage
+    {
+    }
+
+    public class RemotePageRequest
+    {
+    }
+}

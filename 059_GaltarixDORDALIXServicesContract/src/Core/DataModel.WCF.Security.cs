@@ -1,0 +1,10 @@
+namespace Galtarix.DORDALIX.DataModel.WCF.Security
+{
+    public class AuthenticateRequest
+    {
+    }
+
+    public class AuthenticateResponse
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Galtarix.DORDALIX.Services.Contracts.Administrative
+{
+    public interface IAdminFormService
+    {
+    }
+
+    public interface IAdminConsoleService
+    {
+    }
+
+    public interface IAdminDestinationService
+    {
+    }
+}

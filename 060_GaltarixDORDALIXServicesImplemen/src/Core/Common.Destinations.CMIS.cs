@@ -1,0 +1,10 @@
+namespace Galtarix.Common.Destinations.CMIS
+{
+    public class CmisCloudHelper
+    {
+    }
+
+    public class CmisDestination
+    {
+    }
+}

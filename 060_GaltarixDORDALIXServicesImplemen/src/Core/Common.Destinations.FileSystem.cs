@@ -1,0 +1,6 @@
+namespace Galtarix.Common.Destinations.FileSystem
+{
+    public class FileSystemDestination
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.Common.Destinations.GaltarixCapture
+{
+    public class GaltarixCaptureDestination
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.Common.Destinations
+{
+    public interface IDestination2
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.Common.ImageProcessing.PDF
+{
+    public class ImageOnlyPdfGenerator
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.Common.Utils.CertificateValidator
+{
+    public class CustomCertificateValidator
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.Common.Utils.Json
+{
+    public class JsonSerializerUtil
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.Common.Utils.Parsing.Http
+{
+    public class HttpAcceptLanguageParser
+    {
+    }
+}

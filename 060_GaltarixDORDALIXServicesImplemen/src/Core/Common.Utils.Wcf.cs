@@ -1,0 +1,6 @@
+namespace Galtarix.Common.Utils.Wcf
+{
+    public class WcfClient<T>
+    {
+    }
+}

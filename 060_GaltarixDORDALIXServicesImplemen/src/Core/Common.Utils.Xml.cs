@@ -1,0 +1,6 @@
+namespace Galtarix.Common.Utils.Xml
+{
+    public class XmlSerializerUtil
+    {
+    }
+}

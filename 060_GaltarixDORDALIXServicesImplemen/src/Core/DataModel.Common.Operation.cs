@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.DataModel.Common.Operation
+{
+    public class OperationAuditBase
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.DataModel.Common.Settings
+{
+    public interface IWebRedirector
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.DataModel.Common.Util
+{
+    public class TransactionUtil
+    {
+    }
+}

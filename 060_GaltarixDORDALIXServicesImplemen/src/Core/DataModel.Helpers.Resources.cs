@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.DataModel.Helpers.Resources
+{
+    public class DataModelHelperResources
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Galtarix.DORDALIX.DataStorage.Settings
+{
+    public class DisplaySettings
+    {
+    }
+
+    public class GridDisplaySettings
+    {
+    }
+
+    public class PreferenceScanSettings
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.Destinations.Coordinator
+{
+    public class DestinationCoordinator
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Galtarix.DORDALIX.Destinations.Coversheet
+{
+    public class Coversheet
+    {
+    }
+
+    public class CoversheetCreator
+    {
+    }
+}

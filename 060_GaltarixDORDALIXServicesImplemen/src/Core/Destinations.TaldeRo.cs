@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.Destinations.TaldeRo
+{
+    public class TaldeRoException : System.Exception
+    {
+    }
+}

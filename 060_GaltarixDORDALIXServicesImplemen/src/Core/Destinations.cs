@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.Destinations
+{
+    public class DordalixDestinationContext
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.HpClientRegister
+{
+    public class HpClientRegister
+    {
+    }
+}

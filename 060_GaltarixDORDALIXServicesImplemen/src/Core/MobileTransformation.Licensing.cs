@@ -1,0 +1,10 @@
+namespace Galtarix.MobileTransformation.Licensing
+{
+    public class LicenseRequest
+    {
+    }
+
+    public class LicenseResults
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Galtarix.DORDALIX.Notification
+{
+    public class NotificationManager
+    {
+    }
+
+    public class NotificationType
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.Queue
+{
+    public class QueueScheduler
+    {
+    }
+}

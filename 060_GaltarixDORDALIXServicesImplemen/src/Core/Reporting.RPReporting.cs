@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.Reporting.RPReporting
+{
+    public class Reporting
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Galtarix.DORDALIX.Services.Implementation.Administrative
+{
+    public class AdminDeviceService
+    {
+    }
+
+    public class AdminProfileService
+    {
+    }
+}

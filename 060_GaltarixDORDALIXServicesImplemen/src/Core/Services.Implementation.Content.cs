@@ -1,0 +1,10 @@
+namespace Galtarix.DORDALIX.Services.Implementation.Content
+{
+    public class ContentDocument
+    {
+    }
+
+    public class ContentPage
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.Services.Implementation.CustomVRS
+{
+    public class CustomVrsMapping
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.Services.Implementation.Legacy.Util
+{
+    public class JavaDeviceSSOUtil
+    {
+    }
+}

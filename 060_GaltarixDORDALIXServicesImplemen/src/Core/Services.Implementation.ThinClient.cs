@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
+{
+    public class ThinClientActivitiesPermissionsHelper
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.Utils.Error
+{
+    public class TASvrErrors
+    {
+    }
+}

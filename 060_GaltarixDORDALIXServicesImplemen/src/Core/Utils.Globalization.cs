@@ -1,0 +1,6 @@
+namespace Galtarix.DORDALIX.Utils.Globalization
+{
+    public class DordalixThreadCultureSwitch
+    {
+    }
+}
