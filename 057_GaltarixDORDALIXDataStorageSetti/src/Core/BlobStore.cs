@@ -52,6 +52,12 @@ namespace Galtarix.Common.DataStorage
         string GetBlobStorePath(string blobIdentifier);
         string GetBlobStoreDirectory(string blobIdentifier);
         void CopyLocalFileToBlob(string localPath, IBlobIdentifier blobIdentifier);
+
+        /// <summary>
+        /// Joins the chunks stored for a name (in name order) into one server blob named by the
+        /// name and extension, and returns its blob identifier and size.
+        /// </summary>
+        Tuple<string, long> CommitChunkBlob(string name, string extension, bool deleteChunks);
     }
 }
 
@@ -206,6 +212,30 @@ namespace Galtarix.DORDALIX.DataStorage
             var path = PathOf(blobIdentifier);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.Copy(localPath, path, true);
+        }
+
+        public Tuple<string, long> CommitChunkBlob(string name, string extension, bool deleteChunks)
+        {
+            var chunkFolder = Path.Combine(LocationFolder(BlobLocation.DORDALIXTempBlobStore), "chunks", name);
+            var chunks = Directory.Exists(chunkFolder) ? Directory.GetFiles(chunkFolder) : new string[0];
+            Array.Sort(chunks, StringComparer.Ordinal);
+            using (var handle = StoreBlob(BlobLocation.Server, name + extension))
+            {
+                foreach (var chunk in chunks)
+                {
+                    using (var input = File.OpenRead(chunk))
+                    {
+                        input.CopyTo(handle.Stream);
+                    }
+                }
+
+                if (deleteChunks && chunks.Length > 0)
+                {
+                    Directory.Delete(chunkFolder, true);
+                }
+
+                return Tuple.Create(handle.BlobIdentifier.BlobIdentifier, handle.Stream.Length);
+            }
         }
     }
 }

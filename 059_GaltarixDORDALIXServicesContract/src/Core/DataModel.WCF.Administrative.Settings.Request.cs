@@ -2,13 +2,18 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.Request
 {
     public class AdminSettingCreateRequest
     {
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminSetting AdminObject { get; set; }
     }
 
     public class AdminSettingsDeleteRequest
     {
+        public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminSetting> AdminObjects { get; set; }
     }
 
     public class AdminSettingsUpdateRequest
     {
+        public global::DummyNs.D__AdminSettingsUpdateRequest__AdminObjects AdminObjects { get; set; }
+        public global::DummyNs.D__AdminSettingsUpdateRequest__GeneralSettings GeneralSettings { get; set; }
+        public global::DummyNs.D__AdminSettingsUpdateRequest__RightFaxSettings RightFaxSettings { get; set; }
     }
 }

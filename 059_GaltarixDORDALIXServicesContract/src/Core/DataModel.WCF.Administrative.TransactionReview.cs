@@ -2,9 +2,26 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.TransactionReview
 {
     public class TransactionInfo
     {
+        public global::DummyNs.D__TransactionInfo__ProcessID ProcessID { get; set; }
+        public global::DummyNs.D__TransactionInfo__DestinationName DestinationName { get; set; }
+        public string JobName { get; set; }
+        public string DateCreated { get; set; }
+        public string StatusText { get; set; }
+        public int PageCount { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Process.StatusType State { get; set; }
+        public string TransactionID { get; set; }
+        public string FailureTime { get; set; }
+        public string Location { get; set; }
+        public global::DummyNs.D__TransactionInfo__Error Error { get; set; }
+        public global::DummyNs.D__TransactionInfo__StackTrace StackTrace { get; set; }
+        public string UserID { get; set; }
+        public global::DummyNs.D__TransactionInfo__OperationClass OperationClass { get; set; }
     }
 
     public class UserTransactionInfo
     {
+        public global::DummyNs.D__UserTransactionInfo__UserIdentity UserIdentity { get; set; }
+        public string UserName { get; set; }
+        public global::DummyNs.D__UserTransactionInfo__TransactionCount TransactionCount { get; set; }
     }
 }

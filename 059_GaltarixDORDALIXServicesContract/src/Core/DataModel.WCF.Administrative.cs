@@ -2,34 +2,80 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 {
     public class AdminDestination
     {
+        public bool UseAuthenticatedUserCredentials { get; set; }
+        public global::DummyNs.D__AdminDestination__ID ID { get; set; }
+        public string AuthPassword { get; set; }
     }
 
     public class AdminDestinationField
     {
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationFieldValue Value { get; set; }
+        public string Name { get; set; }
+        public string DisplayName { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationFieldType FieldType { get; set; }
+        public bool IsObscured { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationFieldValue DefaultValue { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationFieldValue UserValue { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationFieldValue> SuggestedValues { get; set; }
+        public bool IsVisibleInThinClient { get; set; }
+        public bool IsVisibleOnMfp { get; set; }
+        public bool IsVisibleOnMobile { get; set; }
+        public bool IsVisibleOnSummary { get; set; }
+        public global::DummyNs.D__AdminDestinationField__IsDynamic IsDynamic { get; set; }
+        public global::DummyNs.D__AdminDestinationField__IsManualEntryAllowed IsManualEntryAllowed { get; set; }
+        public global::DummyNs.D__AdminDestinationField__IsReadOnly IsReadOnly { get; set; }
+        public global::DummyNs.D__AdminDestinationField__IsRequired IsRequired { get; set; }
+        public global::DummyNs.D__AdminDestinationField__IsValidated IsValidated { get; set; }
+        public global::DummyNs.D__AdminDestinationField__LookupType LookupType { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.AdminDestinationFieldConstraints Constraints { get; set; }
+        public global::DummyNs.D__AdminDestinationField__IsLabel IsLabel { get; set; }
+        public global::DummyNs.D__AdminDestinationField__Color Color { get; set; }
     }
 
-    public class AdminDestinationFieldType
+    public enum AdminDestinationFieldType
     {
+        BooleanDataType,
+        IntegerDataType,
+        PathDataType,
+        StringDataType,
+        DateDataType,
+        FloatDataType,
+        DoubleDataType,
+        LongDataType,
+        EmailAddressDataType,
+        PhoneNumberDataType,
+        URLDataType,
+        TimeDataType,
     }
 
     public class AdminDestinationFieldValue
     {
+        public string Value { get; set; }
+        public string DisplayValue { get; set; }
     }
 
     public class AdminForm
     {
+        public global::DummyNs.D__AdminForm__ID ID { get; set; }
+        public global::DummyNs.D__AdminForm__Name Name { get; set; }
     }
 
     public class AdminObjectCreateResponse<T>
     {
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AdminObject { get; set; }
+        public int ErrorCode { get; set; }
+        public string ErrorMessage { get; set; }
     }
 
     public class AdminObjectDeleteResponse<T>
     {
+        public int ErrorCode { get; set; }
+        public string ErrorMessage { get; set; }
     }
 
     public class AdminObjectInfoResponse<T>
     {
+        public string ErrorMessage { get; set; }
     }
 
     public class AdminObjectListRequest<T>
@@ -38,42 +84,80 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminObjectListResponse<T>
     {
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.TransactionReview.TransactionInfo> AdminObjects { get; set; }
     }
 
     public class AdminObjectMulitpleInfoResponse
     {
+        public global::System.Collections.Generic.List<string> ObjectIDs { get; set; }
+        public global::DummyNs.D__AdminObjectMulitpleInfoResponse__ScanSettings ScanSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSettingFlags ScanSettingsCommon { get; set; }
     }
 
     public class AdminObjectUpdateMulitpleRequest
     {
+        public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ObjectIDs ObjectIDs { get; set; }
+        public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ExportSettings ExportSettings { get; set; }
+        public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ExportSettingsChanged ExportSettingsChanged { get; set; }
+        public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ScanSettings ScanSettings { get; set; }
+        public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ScanSettingsChanged ScanSettingsChanged { get; set; }
     }
 
     public class AdminPackage
     {
+        public string Name { get; set; }
+        public string Description { get; set; }
     }
 
     public class AdminPackageCreateRequest
     {
+        public global::DummyNs.D__AdminPackageCreateRequest__AdminObject AdminObject { get; set; }
+        public global::DummyNs.D__AdminPackageCreateRequest__AssociatedDestinations AssociatedDestinations { get; set; }
+        public global::DummyNs.D__AdminPackageCreateRequest__AssociatedShortcuts AssociatedShortcuts { get; set; }
     }
 
     public class AdminPackageImportRequest
     {
+        public string ArchivePath { get; set; }
+        public global::DummyNs.D__AdminPackageImportRequest__AdminObject AdminObject { get; set; }
+        public global::DummyNs.D__AdminPackageImportRequest__AssociatedDestinations AssociatedDestinations { get; set; }
+        public int ImportMode { get; set; }
+        public global::DummyNs.D__AdminPackageImportRequest__AssociatedShortcuts AssociatedShortcuts { get; set; }
     }
 
     public class AdminPackageImportResponse
     {
+        public global::System.Collections.Generic.IList<global::System.Collections.Generic.KeyValuePair<string, string>> Results { get; set; }
+        public int ErrorCode { get; set; }
+        public int ErrorLevel { get; set; }
+        public string ErrorMessage { get; set; }
     }
 
     public class AdminPackageInfoResponse
     {
+        public global::DummyNs.D__AdminPackageInfoResponse__AdminObject AdminObject { get; set; }
+        public global::DummyNs.D__AdminPackageInfoResponse__AvailableDestinations AvailableDestinations { get; set; }
+        public global::DummyNs.D__AdminPackageInfoResponse__AssociatedDestinations AssociatedDestinations { get; set; }
+        public global::DummyNs.D__AdminPackageInfoResponse__AvailableShortcuts AvailableShortcuts { get; set; }
+        public global::DummyNs.D__AdminPackageInfoResponse__AssociatedShortcuts AssociatedShortcuts { get; set; }
     }
 
     public class AdminPackageUpdateRequest
     {
+        public global::DummyNs.D__AdminPackageUpdateRequest__AdminObject AdminObject { get; set; }
+        public global::DummyNs.D__AdminPackageUpdateRequest__AssociatedDestinations AssociatedDestinations { get; set; }
+        public global::DummyNs.D__AdminPackageUpdateRequest__AssociatedShortcuts AssociatedShortcuts { get; set; }
     }
 
     public class AdminPackageUploadResponse
     {
+        public int ErrorCode { get; set; }
+        public int ErrorLevel { get; set; }
+        public string ErrorMessage { get; set; }
+        public string ArchivePath { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminPackage AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AssociatedDestinations { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AssociatedShortcuts { get; set; }
     }
 
     public class AdminProfile
@@ -94,46 +178,129 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminScanSetting
     {
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField ScanColorMode { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField ScanDpi { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PaperSize { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField SideMode { get; set; }
+        public global::DummyNs.D__AdminScanSetting__MaximizeQualityOverSpeedEnabled MaximizeQualityOverSpeedEnabled { get; set; }
+        public global::DummyNs.D__AdminScanSetting__DeskewEnabled DeskewEnabled { get; set; }
+        public global::DummyNs.D__AdminScanSetting__AutoCropEnabled AutoCropEnabled { get; set; }
+        public global::DummyNs.D__AdminScanSetting__BlankPageRemovalEnabled BlankPageRemovalEnabled { get; set; }
+        public global::DummyNs.D__AdminScanSetting__AutoOrientationEnabled AutoOrientationEnabled { get; set; }
+        public global::DummyNs.D__AdminScanSetting__FeederSource FeederSource { get; set; }
+        public global::DummyNs.D__AdminScanSetting__PageOrientation PageOrientation { get; set; }
     }
 
     public class AdminScanSettingFlags
     {
+        public bool MaximizeQualityOverSpeedEnabled { get; set; }
+        public bool PageOrientation { get; set; }
+        public bool PaperSize { get; set; }
+        public bool SaveOriginalImagesBeforeProcessing { get; set; }
+        public bool ScanColorMode { get; set; }
+        public bool ScanDpi { get; set; }
+        public bool ShortEdgeLength { get; set; }
+        public bool SideMode { get; set; }
+        public bool AutoCropEnabled { get; set; }
+        public bool AutoOrientationEnabled { get; set; }
+        public bool BlankPageRemovalEnabled { get; set; }
+        public bool DeskewEnabled { get; set; }
+        public bool EVRSSettings { get; set; }
+        public bool FeederSource { get; set; }
+        public bool InheritFromDestination { get; set; }
+        public bool LongEdgeLength { get; set; }
     }
 
     public class AdminShortcut
     {
+        public global::DummyNs.D__AdminShortcut__ID ID { get; set; }
     }
 
     public class AdminShortcutConfigRequest
     {
+        public global::DummyNs.D__AdminShortcutConfigRequest__DestinationID DestinationID { get; set; }
+        public global::System.Collections.Generic.ICollection<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
+        public global::DummyNs.D__AdminShortcutConfigRequest__CurrentField CurrentField { get; set; }
     }
 
     public class AdminShortcutConfigResponse
     {
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination Fields { get; set; }
+        public global::DummyNs.D__AdminShortcutConfigResponse__ScanSetting ScanSetting { get; set; }
+        public global::DummyNs.D__AdminShortcutConfigResponse__ExportSetting ExportSetting { get; set; }
+        public global::DummyNs.D__AdminShortcutConfigResponse__AllowCustomExportSettings AllowCustomExportSettings { get; set; }
+        public global::DummyNs.D__AdminShortcutConfigResponse__AllowEVRSExportSettings AllowEVRSExportSettings { get; set; }
+        public bool HasValidationScript { get; set; }
+        public int ErrorCode { get; set; }
+        public string ErrorMessage { get; set; }
     }
 
     public class AdminShortcutCreateRequest
     {
+        public global::DummyNs.D__AdminShortcutCreateRequest__HasValidationScript HasValidationScript { get; set; }
+        public global::DummyNs.D__AdminShortcutCreateRequest__AdminObject AdminObject { get; set; }
+        public global::DummyNs.D__AdminShortcutCreateRequest__AssociatedGroups AssociatedGroups { get; set; }
+        public global::DummyNs.D__AdminShortcutCreateRequest__AssociatedProfiles AssociatedProfiles { get; set; }
+        public string CustomIcon { get; set; }
+        public global::DummyNs.D__AdminShortcutCreateRequest__ExportSettings ExportSettings { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
+        public global::DummyNs.D__AdminShortcutCreateRequest__ScanSettings ScanSettings { get; set; }
     }
 
     public class AdminShortcutInfoResponse
     {
+        public global::DummyNs.D__AdminShortcutInfoResponse__AdminObject AdminObject { get; set; }
+        public global::DummyNs.D__AdminShortcutInfoResponse__AvailableProfiles AvailableProfiles { get; set; }
+        public global::DummyNs.D__AdminShortcutInfoResponse__AssociatedProfiles AssociatedProfiles { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AvailableGroups { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AssociatedGroups { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AvailableDestinations { get; set; }
+        public global::DummyNs.D__AdminShortcutInfoResponse__AllowCustomExportSettings AllowCustomExportSettings { get; set; }
+        public global::DummyNs.D__AdminShortcutInfoResponse__AllowEVRSExportSettings AllowEVRSExportSettings { get; set; }
+        public global::DummyNs.D__AdminShortcutInfoResponse__Fields Fields { get; set; }
+        public global::DummyNs.D__AdminShortcutInfoResponse__ScanSettings ScanSettings { get; set; }
+        public global::DummyNs.D__AdminShortcutInfoResponse__ExportSettings ExportSettings { get; set; }
+        public string CustomIcon { get; set; }
+        public global::DummyNs.D__AdminShortcutInfoResponse__HasValidationScript HasValidationScript { get; set; }
+        public int ErrorCode { get; set; }
+        public string ErrorMessage { get; set; }
     }
 
     public class AdminShortcutListResponse
     {
+        public global::DummyNs.D__AdminShortcutListResponse__AdminObjects AdminObjects { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AvailableDestinations { get; set; }
     }
 
     public class AdminShortcutUpdateRequest
     {
+        public global::DummyNs.D__AdminShortcutUpdateRequest__AdminObject AdminObject { get; set; }
+        public string CustomIcon { get; set; }
+        public global::DummyNs.D__AdminShortcutUpdateRequest__ExportSettings ExportSettings { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
+        public global::DummyNs.D__AdminShortcutUpdateRequest__ScanSettings ScanSettings { get; set; }
+        public global::DummyNs.D__AdminShortcutUpdateRequest__HasValidationScript HasValidationScript { get; set; }
+        public global::DummyNs.D__AdminShortcutUpdateRequest__AssociatedGroups AssociatedGroups { get; set; }
+        public global::DummyNs.D__AdminShortcutUpdateRequest__AssociatedProfiles AssociatedProfiles { get; set; }
     }
 
     public class AppInfoResponse
     {
+        public int activeCount { get; set; }
+        public int historyCount { get; set; }
     }
 
     public class ButtonConfigResponse
     {
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
+        public bool IsValid { get; set; }
+        public bool IsValidationFields { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
+        public bool ValidateBeforeSubmit { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.ScanSettingResponse ClientScanSetting { get; set; }
+        public string ErrorMessage { get; set; }
+        public int ErrorCode { get; set; }
     }
 
     public class ClientConfigurationRequest
@@ -142,78 +309,120 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class CoversheetRequest
     {
+        public global::DummyNs.D__CoversheetRequest__Button Button { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
     }
 
     public class CoversheetResponse
     {
+        public global::DummyNs.D__CoversheetResponse__CoversheetID CoversheetID { get; set; }
+        public global::DummyNs.D__CoversheetResponse__UserName UserName { get; set; }
+        public global::DummyNs.D__CoversheetResponse__Button Button { get; set; }
+        public string CreatedDate { get; set; }
+        public global::DummyNs.D__CoversheetResponse__barcodeImageHeight barcodeImageHeight { get; set; }
+        public global::DummyNs.D__CoversheetResponse__barcodeImageWidth barcodeImageWidth { get; set; }
     }
 
     public class DeleteSelectedResponse
     {
+        public int ErrorCode { get; set; }
+        public string ErrorMessage { get; set; }
+        public int itemsDeleted { get; set; }
     }
 
     public class DisplaySettingsRequest
     {
+        public global::DummyNs.D__DisplaySettingsRequest__DisplaySettings DisplaySettings { get; set; }
     }
 
     public class DisplaySettingsResponse
     {
+        public global::DummyNs.D__DisplaySettingsResponse__DisplaySettings DisplaySettings { get; set; }
     }
 
     public class GetDocumentListResponse
     {
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Thinclient.ContentTransaction> Transactions { get; set; }
     }
 
-    public class GetJobHistoryLogsResponse
-    {
-    }
 
     public class GetTransactionHistoryListResponse
     {
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Setup.TransactionHistory> JobHistory { get; set; }
     }
 
     public class GridDisplaySettingsRequest
     {
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.GridSetting GridDisplaySettings { get; set; }
     }
 
     public class GridDisplaySettingsResponse
     {
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.GridSetting GridDisplaySettings { get; set; }
     }
 
     public class JobSubmitRequest
     {
+        public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
+        public string TransactionUniqueID { get; set; }
+        public global::DummyNs.D__JobSubmitRequest__SaveOnly SaveOnly { get; set; }
+        public string Locale { get; set; }
     }
 
     public class LastSyncTimeResponse
     {
+        public string LastSyncTimeText { get; set; }
     }
 
     public class LocalizeResponse
     {
+        public global::System.Collections.Generic.IList<global::System.Collections.Generic.KeyValuePair<string, string>> localizedData { get; set; }
+        public string decimalPoint { get; set; }
+        public string thousandsSeparator { get; set; }
     }
 
     public class PageSubmitRequest
     {
+        public global::DummyNs.D__PageSubmitRequest__SelectedPages SelectedPages { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
+        public global::DummyNs.D__PageSubmitRequest__SaveOnly SaveOnly { get; set; }
     }
 
     public class PreferenceScanSettingsRequest
     {
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.PreferenceScanSetting ClientScanSettings { get; set; }
     }
 
     public class PreferenceScanSettingsResponse
     {
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.PreferenceScanSetting ClientScanSettings { get; set; }
     }
 
     public class ProxyServerSettingResponse
     {
+        public string ProxyServer { get; set; }
+        public int ProxyServerPort { get; set; }
+        public string ProxyServerProtocol { get; set; }
+        public string ProxyServerPath { get; set; }
+        public int ErrorCode { get; set; }
     }
 
     public class ScanSettingResponse
     {
+        public global::Galtarix.DORDALIX.DataModel.Common.Settings.Image.ScanSettings Settings { get; set; }
     }
 
     public class SessionIDResponse
     {
+        public global::DummyNs.D__SessionIDResponse__sessionID sessionID { get; set; }
+        public string UserName { get; set; }
+        public bool IsTaldeRoEnvironment { get; set; }
+        public string TaldeRoDeviceOnlineHelp { get; set; }
+        public bool AzureEnv { get; set; }
+        public int Timeout { get; set; }
+        public int KeepAliveInterval { get; set; }
     }
 
     public class SyncDataRequest
@@ -222,6 +431,9 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class SyncDataResponse
     {
+        public global::DummyNs.D__SyncDataResponse__SyncStatistics SyncStatistics { get; set; }
+        public string ErrorMessage { get; set; }
+        public int ErrorCode { get; set; }
     }
 
     public class SyncableDataModel
@@ -230,29 +442,39 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class ThinclientConfigurationResponse
     {
+        public global::System.Collections.Generic.List<string> PermissionList { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Thinclient.ThinclientButton> Buttons { get; set; }
     }
 
     public class TransactionUpdateRequest
     {
+        public global::DummyNs.D__TransactionUpdateRequest__ID ID { get; set; }
+        public global::DummyNs.D__TransactionUpdateRequest__Button Button { get; set; }
     }
 
-    public class UpdateTransactionRequest
-    {
-    }
 
-    public class UpdateTransactionResponse
-    {
-    }
 
     public class WebScanGetLicenseResponse
     {
+        public string key { get; set; }
+        public int ErrorCode { get; set; }
     }
 
     public class AdminObjectUpdateResponse<T>
     {
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminSetting AdminObject { get; set; }
+        public string ErrorMessage { get; set; }
+        public int ErrorCode { get; set; }
     }
 
     public class TaldeRoServiceHelper
     {
+        public static global::DummyNs.D__TaldeRoServiceHelper__GetAllForms GetAllForms(params object[] a) { return null; }
+        public static global::DummyNs.D__TaldeRoServiceHelper__GetSession GetSession(params object[] a) { return null; }
+        public static global::DummyNs.D__TaldeRoServiceHelper__TakeActivity TakeActivity(params object[] a) { return null; }
+        public static global::DummyNs.D__TaldeRoServiceHelper__GetFolderTypeID GetFolderTypeID(params object[] a) { return null; }
+        public static global::DummyNs.D__TaldeRoServiceHelper__GetDocumentTypeID GetDocumentTypeID(params object[] a) { return null; }
+        public static global::DummyNs.D__TaldeRoServiceHelper__CheckErrorConditions CheckErrorConditions(params object[] a) { return null; }
+        public static global::DummyNs.D__TaldeRoServiceHelper__GetEventName GetEventName(params object[] a) { return null; }
     }
 }

@@ -2,5 +2,15 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Client
 {
     public class ClientButton
     {
+        public int ButtonContext { get; set; }
+        public string ButtonID { get; set; }
+        public global::DummyNs.D__ClientButton__FormVersion FormVersion { get; set; }
+        public string DisplayName { get; set; }
+        public string[] Path { get; set; }
+        public global::DummyNs.D__ClientButton__DisplayPath DisplayPath { get; set; }
+        public string Name { get; set; }
+        public string IconUri { get; set; }
+        public global::DummyNs.D__ClientButton__ShowNotification ShowNotification { get; set; }
+        public global::DummyNs.D__ClientButton__HasValidationScript HasValidationScript { get; set; }
     }
 }

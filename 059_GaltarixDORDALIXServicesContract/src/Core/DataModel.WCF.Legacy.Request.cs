@@ -2,93 +2,248 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
 {
     public class JavaMfpCustomIconRequest
     {
+        public global::DummyNs.D__JavaMfpCustomIconRequest__User User { get; set; }
+        public string FileName { get; set; }
+        public global::DummyNs.D__JavaMfpCustomIconRequest__ButtonContext ButtonContext { get; set; }
+        public global::DummyNs.D__JavaMfpCustomIconRequest__DeviceVendor DeviceVendor { get; set; }
+        public global::DummyNs.D__JavaMfpCustomIconRequest__MaxWidth MaxWidth { get; set; }
+        public global::DummyNs.D__JavaMfpCustomIconRequest__MaxHeight MaxHeight { get; set; }
     }
 
     public class JavaMfpDocTrackingRequest
     {
+        public global::DummyNs.D__JavaMfpDocTrackingRequest__User User { get; set; }
     }
 
     public class JavaMfpGetAdvancedSettingsRequest
     {
+        public string AdvancedSettingsKey { get; set; }
+        public string AdvancedSettingsNamespace { get; set; }
     }
 
     public class JavaMfpGetAllUsersRequest
     {
+        public global::DummyNs.D__JavaMfpGetAllUsersRequest__User User { get; set; }
     }
 
     public class JavaMfpGetDynamicFieldsAndValidateRequest
     {
+        public string User { get; set; }
+        public string Language { get; set; }
+        public int Context { get; set; }
+        public string DeviceID { get; set; }
+        public string SessionID { get; set; }
+        public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField> IndexFields { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField CurrentField { get; set; }
+        public int ButtonContext { get; set; }
+        public string GlobalID { get; set; }
+        public string DeviceType { get; set; }
+        public global::DummyNs.D__JavaMfpGetDynamicFieldsAndValidateRequest__UserName UserName { get; set; }
+        public string DeviceHostname { get; set; }
+        public string DeviceIP { get; set; }
     }
 
     public class JavaMfpGetIndexFieldsRequest
     {
+        public string User { get; set; }
+        public string SessionID { get; set; }
+        public int ButtonContext { get; set; }
+        public string GlobalID { get; set; }
+        public string DeviceID { get; set; }
+        public string Language { get; set; }
+        public string DeviceType { get; set; }
+        public string DeviceHostname { get; set; }
+        public string DeviceIP { get; set; }
     }
 
     public class JavaMfpGetJobStatusRequest
     {
+        public global::DummyNs.D__JavaMfpGetJobStatusRequest__JobID JobID { get; set; }
     }
 
     public class JavaMfpGetProfileRequest
     {
+        public string User { get; set; }
+        public global::DummyNs.D__JavaMfpGetProfileRequest__Language Language { get; set; }
+        public string SessionID { get; set; }
+        public global::System.Collections.Generic.IEnumerable<string> CurrentProfileCategoryPath { get; set; }
+        public string DeviceVendor { get; set; }
     }
 
     public class JavaMfpGetScanSettingsRequest
     {
+        public global::DummyNs.D__JavaMfpGetScanSettingsRequest__User User { get; set; }
+        public global::DummyNs.D__JavaMfpGetScanSettingsRequest__ShortcutID ShortcutID { get; set; }
+        public global::DummyNs.D__JavaMfpGetScanSettingsRequest__ButtonContext ButtonContext { get; set; }
     }
 
     public class JavaMfpLicenseCheckRequest
     {
+        public global::DummyNs.D__JavaMfpLicenseCheckRequest__User User { get; set; }
+        public string SessionID { get; set; }
+        public global::DummyNs.D__JavaMfpLicenseCheckRequest__Language Language { get; set; }
     }
 
     public class JavaMfpLogRequest
     {
+        public global::DummyNs.D__JavaMfpLogRequest__DeviceVendor DeviceVendor { get; set; }
+        public global::DummyNs.D__JavaMfpLogRequest__DeviceName DeviceName { get; set; }
+        public string DeviceIP { get; set; }
+        public string Severity { get; set; }
+        public global::DummyNs.D__JavaMfpLogRequest__Message Message { get; set; }
+        public string StackTrace { get; set; }
+        public string DeviceMac { get; set; }
+        public string DeviceHostname { get; set; }
+        public string Language { get; set; }
     }
 
     public class JavaMfpLookupRequest
     {
+        public string User { get; set; }
+        public string ButtonID { get; set; }
+        public int ButtonContext { get; set; }
+        public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField> IndexFields { get; set; }
+        public string CurrentFieldName { get; set; }
+        public global::DummyNs.D__JavaMfpLookupRequest__LookupListName LookupListName { get; set; }
+        public string SearchString { get; set; }
+        public string SessionID { get; set; }
+        public string DeviceID { get; set; }
+        public string DeviceHostname { get; set; }
+        public string DeviceIP { get; set; }
+        public string Language { get; set; }
     }
 
     public class JavaMfpPingRequest
     {
+        public global::DummyNs.D__JavaMfpPingRequest__User User { get; set; }
+        public string Language { get; set; }
     }
 
     public class JavaMfpRequest
     {
+        public string DeviceIP { get; set; }
+        public string DeviceID { get; set; }
+        public string DeviceMac { get; set; }
+        public string DeviceModel { get; set; }
+        public string DeviceVendor { get; set; }
+        public global::DummyNs.D__JavaMfpRequest__ClientVersion ClientVersion { get; set; }
+        public string DeviceHostname { get; set; }
+        public string DeviceName { get; set; }
+        public global::DummyNs.D__JavaMfpRequest__LicenseModel LicenseModel { get; set; }
+        public global::DummyNs.D__JavaMfpRequest__User User { get; set; }
+        public string SessionID { get; set; }
+        public string Password { get; set; }
+        public static global::DummyNs.D__JavaMfpRequest__RequestContext RequestContext { get; set; }
     }
 
     public class JavaMfpScanActivityPostActionRequest
     {
+        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__ShortcutDestination ShortcutDestination { get; set; }
+        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__JobID JobID { get; set; }
+        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__DeviceID DeviceID { get; set; }
+        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__Canceled Canceled { get; set; }
+        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__Aborted Aborted { get; set; }
+        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__AbortReason AbortReason { get; set; }
+        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__Language Language { get; set; }
+        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__EventType EventType { get; set; }
     }
 
     public class JavaMfpSendImagesRequest
     {
+        public string DeviceIP { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaShortcutDestination ShortcutDestination { get; set; }
+        public string User { get; set; }
+        public string DeviceMac { get; set; }
+        public string DeviceID { get; set; }
+        public string DeviceHostname { get; set; }
+        public string JobID { get; set; }
+        public string Image { get; set; }
+        public int ImagePartNumber { get; set; }
+        public int PartNumber { get; set; }
+        public string DocumentNote { get; set; }
+        public string SessionID { get; set; }
+        public bool Done { get; set; }
+        public string Language { get; set; }
+        public string DeviceType { get; set; }
+        public global::DummyNs.D__JavaMfpSendImagesRequest__Password Password { get; set; }
     }
 
     public class JavaMfpSendToInboxRequest
     {
+        public global::DummyNs.D__JavaMfpSendToInboxRequest__User User { get; set; }
     }
 
     public class JavaMfpStartScanJobRequest
     {
+        public global::DummyNs.D__JavaMfpStartScanJobRequest__User User { get; set; }
+        public global::DummyNs.D__JavaMfpStartScanJobRequest__Language Language { get; set; }
+        public global::DummyNs.D__JavaMfpStartScanJobRequest__JobID JobID { get; set; }
     }
 
     public class JavaMfpSubmitRequest
     {
+        public int PartNumber { get; set; }
+        public int ImagePartNumber { get; set; }
+        public bool Done { get; set; }
+        public string Image { get; set; }
+        public global::System.IO.Stream ImageStream { get; set; }
+        public bool Canceled { get; set; }
+        public bool Aborted { get; set; }
+        public string JobID { get; set; }
+        public global::DummyNs.D__JavaMfpSubmitRequest__ImageType ImageType { get; set; }
+        public string GetFileExtension(params object[] a) { return null; }
+        public string DocumentNote { get; set; }
+        public string DeviceID { get; set; }
+        public string DeviceMac { get; set; }
+        public string DeviceIP { get; set; }
+        public string AbortReason { get; set; }
+        public string Language { get; set; }
+        public string DeviceType { get; set; }
+        public string PageList { get; set; }
+        public string DeviceVendor { get; set; }
+        public string DeviceHostname { get; set; }
+        public string SessionID { get; set; }
+        public string User { get; set; }
+        public global::DummyNs.D__JavaMfpSubmitRequest__Password Password { get; set; }
     }
 
     public class JavaMfpUserAuthRequest
     {
+        public string User { get; set; }
+        public global::DummyNs.D__JavaMfpUserAuthRequest__Language Language { get; set; }
+        public string Password { get; set; }
+        public string SessionID { get; set; }
+        public global::System.Collections.Generic.IEnumerable<string> CategoryPath { get; set; }
+        public string DeviceID { get; set; }
+        public string DeviceVendor { get; set; }
     }
 
     public class JavaMfpUserAuthSSORequest
     {
+        public string User { get; set; }
+        public global::DummyNs.D__JavaMfpUserAuthSSORequest__Password Password { get; set; }
     }
 
     public class JavaMfpValidateFormRequest
     {
+        public string User { get; set; }
+        public string UserName { get; set; }
+        public int Context { get; set; }
+        public string DeviceID { get; set; }
+        public string Language { get; set; }
+        public string SessionID { get; set; }
+        public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField> IndexFields { get; set; }
+        public int ButtonContext { get; set; }
+        public string ButtonID { get; set; }
+        public string DeviceType { get; set; }
+        public string DeviceMac { get; set; }
+        public string DeviceHostname { get; set; }
+        public string DeviceIP { get; set; }
     }
 
     public class JavaMfpValidateUserNameRequest
     {
+        public global::DummyNs.D__JavaMfpValidateUserNameRequest__User User { get; set; }
+        public global::DummyNs.D__JavaMfpValidateUserNameRequest__UserIDToValidate UserIDToValidate { get; set; }
     }
 }

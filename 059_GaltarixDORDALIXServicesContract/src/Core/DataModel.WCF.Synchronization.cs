@@ -2,6 +2,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Synchronization
 {
     public class FileIdentifierWrapper
     {
+        public string FileIndentifier { get; set; }
     }
 
     public class FileInformation
@@ -42,10 +43,12 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Synchronization
 
     public class VerifyOrphanTransactionRequest
     {
+        public global::DummyNs.D__VerifyOrphanTransactionRequest__PotentialOrphanGuids PotentialOrphanGuids { get; set; }
     }
 
     public class VerifyOrphanTransactionResponse
     {
+        public global::System.Collections.Generic.List<global::System.Guid> OrphansNotFound { get; set; }
     }
 
     public class WebSyncFaultException

@@ -2,45 +2,110 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Request
 {
     public class RESTfulEndJobRequest
     {
+        public string Locale { get; set; }
+        public string ClientID { get; set; }
+        public string SessionID { get; set; }
+        public global::DummyNs.D__RESTfulEndJobRequest__ShortcutID ShortcutID { get; set; }
+        public bool Cancelled { get; set; }
+        public bool Done { get; set; }
+        public bool Aborted { get; set; }
+        public string AbortedReason { get; set; }
     }
 
     public class RESTfulLogRequest
     {
+        public string Locale { get; set; }
+        public global::DummyNs.D__RESTfulLogRequest__Message Message { get; set; }
+        public string Severity { get; set; }
     }
 
     public class RESTfulLookupRequest
     {
+        public string Locale { get; set; }
+        public string ClientID { get; set; }
+        public string SessionID { get; set; }
+        public global::DummyNs.D__RESTfulLookupRequest__IndexFields IndexFields { get; set; }
+        public global::DummyNs.D__RESTfulLookupRequest__LookupType LookupType { get; set; }
     }
 
     public class RESTfulRegisterRequest
     {
+        public global::DummyNs.D__RESTfulRegisterRequest__Locale Locale { get; set; }
+        public string APIKey { get; set; }
+        public string Reserved { get; set; }
+        public string MACAddress { get; set; }
+        public string IPAddress { get; set; }
+        public string Name { get; set; }
+        public string HostName { get; set; }
+        public string UserName { get; set; }
+        public string Password { get; set; }
+        public string Model { get; set; }
+        public string Vendor { get; set; }
     }
 
     public class RESTfulSendImagesByPartRequest
     {
+        public string Locale { get; set; }
+        public string ClientID { get; set; }
+        public string SessionID { get; set; }
+        public global::DummyNs.D__RESTfulSendImagesByPartRequest__ShortcutID ShortcutID { get; set; }
+        public string Image { get; set; }
+        public string DocumentNote { get; set; }
+        public bool Done { get; set; }
     }
 
     public class RESTfulSendImagesRequest
     {
+        public string SessionID { get; set; }
+        public global::DummyNs.D__RESTfulSendImagesRequest__ShortcutID ShortcutID { get; set; }
+        public string ClientID { get; set; }
+        public string DocumentNote { get; set; }
+        public string Image { get; set; }
+        public string Locale { get; set; }
     }
 
     public class RESTfulStartJobRequest
     {
+        public string Locale { get; set; }
+        public string ClientID { get; set; }
+        public string SessionID { get; set; }
+        public string ShortcutID { get; set; }
+        public string JobID { get; set; }
+        public global::DummyNs.D__RESTfulStartJobRequest__IndexFields IndexFields { get; set; }
     }
 
     public class RESTfulUpdateDeviceInfoRequest
     {
+        public string Locale { get; set; }
+        public string HostName { get; set; }
+        public string IPAddress { get; set; }
+        public string MACAddress { get; set; }
+        public string Model { get; set; }
+        public string Name { get; set; }
+        public string Vendor { get; set; }
     }
 
     public class RESTfulUserLoginRequest
     {
+        public string Locale { get; set; }
+        public string UserName { get; set; }
+        public string Password { get; set; }
+        public string ClientID { get; set; }
     }
 
     public class RESTfulValidateFieldRequest
     {
+        public string Locale { get; set; }
+        public string ClientID { get; set; }
+        public string SessionID { get; set; }
+        public global::DummyNs.D__RESTfulValidateFieldRequest__IndexFields IndexFields { get; set; }
     }
 
     public class RESTfulValidateFormRequest
     {
+        public string Locale { get; set; }
+        public string ClientID { get; set; }
+        public string SessionID { get; set; }
+        public global::DummyNs.D__RESTfulValidateFormRequest__IndexFields IndexFields { get; set; }
     }
 }

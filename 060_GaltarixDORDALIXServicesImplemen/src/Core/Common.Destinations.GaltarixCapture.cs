@@ -2,5 +2,10 @@ namespace Galtarix.Common.Destinations.GaltarixCapture
 {
     public class GaltarixCaptureDestination
     {
+        public global::DummyNs.D__GaltarixCaptureDestination__FilterDestinations FilterDestinations(params object[] a) { return null; }
+        public global::DummyNs.D__GaltarixCaptureDestination__FilterShortcuts FilterShortcuts(params object[] a) { return null; }
+        public static global::DummyNs.D__GaltarixCaptureDestination__QualifiedFormTypeName QualifiedFormTypeName(params object[] a) { return null; }
+        public global::DummyNs.D__GaltarixCaptureDestination__GetPageLevelBarcodes GetPageLevelBarcodes(params object[] a) { return null; }
+        public global::DummyNs.D__GaltarixCaptureDestination__PerformPageLevelBarcodes PerformPageLevelBarcodes(params object[] a) { return null; }
     }
 }

@@ -2,6 +2,9 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
 {
     public class AuthCredential
     {
+        public string UserId { get; set; }
+        public bool AuthenticateOnly { get; set; }
+        public string Password { get; set; }
     }
 
     public class DordalixLegacyOperationAttribute : System.Attribute
@@ -14,23 +17,54 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
 
     public class Page
     {
+        public global::DummyNs.D__Page__Options Options { get; set; }
+        public global::System.Guid GlobalID { get; set; }
+        public int Ordinal { get; set; }
+        public string OriginalFile { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Document.PageCollection Document { get; set; }
+        public string ThumbnailFile { get; set; }
+        public string ProcessedFile { get; set; }
+        public string PreviewFile { get; set; }
     }
 
     public class PageCollection
     {
+        public string Note { get; set; }
+        public global::System.Guid GlobalID { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Document.Page> Pages { get; set; }
+        public int GetNextOrdinal(params object[] a) { return null; }
+        public string Name { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Document.Transaction Transaction { get; set; }
     }
 
     public class PartialPage
     {
+        public global::System.Guid GlobalID { get; set; }
+        public string FileBlobIdentifier { get; set; }
+        public global::System.Guid TransactionID { get; set; }
+        public int MessageNumber { get; set; }
+        public int ImagePartNumber { get; set; }
     }
 
     public class Transaction
     {
+        public string UniqueID { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Document.PageCollection> Documents { get; set; }
+        public global::System.Collections.Generic.List<string> AssociatedUsers { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Process.StatusType State { get; set; }
+        public global::System.Guid GlobalID { get; set; }
+        public string DestinationXml { get; set; }
+        public string Name { get; set; }
+        public string ShortcutID { get; set; }
+        public global::System.Guid DestinationID { get; set; }
+        public global::System.DateTime Created { get; set; }
+        public global::DummyNs.D__Transaction__CreatedBy CreatedBy { get; set; }
     }
 
 
     public class ImageRotator
     {
+        public global::DummyNs.D__ImageRotator__Rotate Rotate(params object[] a) { return null; }
         public enum Rotation
         {
             NONE,
@@ -42,17 +76,25 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
 
     public class DocumentServicesHelper
     {
+        public static global::DummyNs.D__DocumentServicesHelper__GetDocumentServiceAtomic GetDocumentServiceAtomic(params object[] a) { return null; }
     }
 
-    public class OperationClass
+    public enum OperationClass
     {
+        Export,
     }
 
     public class OperationDataXml
     {
+        public global::System.Guid TransactionID { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Process.ExportPackage ExportPackage { get; set; }
+        public global::DummyNs.D__OperationDataXml__UserIdentity UserIdentity { get; set; }
     }
 
     public class PageCreator
     {
+        public global::DummyNs.D__PageCreator__PreviewAndThumbnailImages PreviewAndThumbnailImages(params object[] a) { return null; }
+        public static bool IsPageEDoc(params object[] a) { return null; }
+        public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.DataModel.Common.Document.Page> CreatePages(params object[] a) { return null; }
     }
 }

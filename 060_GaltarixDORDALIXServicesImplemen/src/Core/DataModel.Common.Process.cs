@@ -2,26 +2,132 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
 {
     public class JobHistory
     {
+        public global::DummyNs.D__JobHistory__Status Status { get; set; }
+        public global::DummyNs.D__JobHistory__JobUniqueID JobUniqueID { get; set; }
+        public global::DummyNs.D__JobHistory__JobName JobName { get; set; }
+        public global::DummyNs.D__JobHistory__PageCount PageCount { get; set; }
+        public global::DummyNs.D__JobHistory__Source Source { get; set; }
+        public global::DummyNs.D__JobHistory__SourceType SourceType { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Process.JobHistoryType Type { get; set; }
+        public global::DummyNs.D__JobHistory__UserID UserID { get; set; }
+        public global::DummyNs.D__JobHistory__DateCreated DateCreated { get; set; }
+        public global::DummyNs.D__JobHistory__Created Created { get; set; }
+        public global::DummyNs.D__JobHistory__DateSubmitted DateSubmitted { get; set; }
+        public global::DummyNs.D__JobHistory__Updated Updated { get; set; }
+        public global::DummyNs.D__JobHistory__Description Description { get; set; }
+        public global::DummyNs.D__JobHistory__DestinationID DestinationID { get; set; }
+        public global::DummyNs.D__JobHistory__DestinationName DestinationName { get; set; }
+        public string DeviceID { get; set; }
+        public global::DummyNs.D__JobHistory__DeviceName DeviceName { get; set; }
+        public global::DummyNs.D__JobHistory__DeviceModel DeviceModel { get; set; }
     }
 
     public class JobHistoryLogItem
     {
+        public int ID { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__JobID JobID { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__JobName JobName { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__PageCount PageCount { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__Source Source { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__SourceType SourceType { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__Status Status { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__StatusDescription StatusDescription { get; set; }
+        public string Type { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__User User { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__Date Date { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__DateUpdated DateUpdated { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__LocalDate LocalDate { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__Description Description { get; set; }
+        public string DestinationName { get; set; }
+        public string DeviceID { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__DeviceName DeviceName { get; set; }
+        public global::DummyNs.D__JobHistoryLogItem__DeviceModel DeviceModel { get; set; }
+        public string LogItemLabel { get; set; }
+        public string LogItemDetail { get; set; }
     }
 
-    public class SourceType
+    public enum SourceType
     {
+        Email,
+        Fax,
+        File,
+        MFP,
+        Thinclient,
+        Client,
+        TaxStation,
+        SCAN,
+        ThinClient,
     }
 
-    public class StatusType
+    public enum StatusType
     {
+        Export,
+        Unknown,
+        Deleted,
+        ReadyForFormWork,
+        Cancelled,
+        Error,
+        Queued,
+        Failed,
+        Pending,
+        Uploading,
+        Processing,
+        Inbox,
+        Merged,
+        Completed,
+        Retry,
+        ValidationError,
+        Aborting,
+        AbortPending,
+        Canceling,
+        CancelPending,
+        RetryPending,
+        Retrying,
+        Sending,
+        Submitted,
+        UPLOADED,
+        SCANNED,
+        FAILED,
+        BLOCKED,
+        COMPLETED,
+        Active,
+        Scanning,
+        QueueFailed,
     }
 
     public class ExportPackage
     {
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField> RuntimeFields { get; set; }
+        public string ExportUserID { get; set; }
+        public string ExportPassword { get; set; }
+        public global::DummyNs.D__ExportPackage__ConnectionFields ConnectionFields { get; set; }
+        public string UniqueTypeID { get; set; }
+        public string Locale { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Settings.Scan.ScanSettingsXml ScanSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Settings.Export.ExportSettingsXml ExportSettings { get; set; }
+        public string FriendlyDestinationName { get; set; }
+        public global::System.Guid ShortcutID { get; set; }
+        public global::System.Guid DestinationID { get; set; }
+        public global::DummyNs.D__ExportPackage__SaveOriginals SaveOriginals { get; set; }
+        public global::System.Collections.Generic.Dictionary<string, string> PackageOptions { get; set; }
+        public global::DummyNs.D__ExportPackage__Session Session { get; set; }
+        public bool SkipVrs { get; set; }
+        public string MFPId { get; set; }
+        public string MFPVendor { get; set; }
+        public string MFPModel { get; set; }
+        public global::DummyNs.D__ExportPackage__ScanOperator ScanOperator { get; set; }
+        public string DeviceVendor { get; set; }
+        public string ToXmlDataContract(params object[] a) { return null; }
     }
 
-    public class JobHistoryType
+    public enum JobHistoryType
     {
+        MFP,
+        MFPInbox,
+        Unknown,
+        WITHSHORTCUT,
+        WITHOUTSHORTCUT,
+        DestinationPostProcessing,
     }
 
     public class DordalixOperationContext
@@ -30,25 +136,48 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
 
     public class NotificationWorkItemProcessor
     {
+        public static global::DummyNs.D__NotificationWorkItemProcessor__Instance Instance { get; set; }
     }
 
     public class Process
     {
+        public global::DummyNs.D__Process__ID ID { get; set; }
+        public global::DummyNs.D__Process__ErrorMessage ErrorMessage { get; set; }
+        public global::DummyNs.D__Process__StackTrace StackTrace { get; set; }
+        public string CreatedBy { get; set; }
+        public global::DummyNs.D__Process__CurrentOperationClass CurrentOperationClass { get; set; }
+        public string Payload { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Process.ProcessStatus Status { get; set; }
+        public global::DummyNs.D__Process__Updated Updated { get; set; }
+        public global::DummyNs.D__Process__Attempts Attempts { get; set; }
+        public string UniqueID { get; set; }
+        public int Priority { get; set; }
+        public global::System.DateTime Received { get; set; }
     }
 
     public class ProcessOptionsXml
     {
+        public static global::Galtarix.DORDALIX.DataModel.Common.Process.ProcessOptionsXml FromXml(params object[] a) { return null; }
     }
 
-    public class ProcessStatus
+    public enum ProcessStatus
     {
+        NotStarted,
+        Error,
+        Cancelled,
+        InProgress,
     }
 
     public class SyncHistory
     {
+        public global::Galtarix.DORDALIX.DataModel.Common.Process.SyncHistoryKey Key { get; set; }
+        public int TransactionCount { get; set; }
+        public global::System.DateTime LastSyncDate { get; set; }
     }
 
     public class SyncHistoryKey
     {
+        public string HostName { get; set; }
+        public string UserID { get; set; }
     }
 }

@@ -1,26 +1,62 @@
 namespace Galtarix.DORDALIX.DataModel.Common.Settings.Image
 {
-    public class ColorMode
+    public enum ColorMode
     {
+        Color,
+        Grayscale,
+        Mono,
+        ColorDetect,
+        AutoDetect,
+        Automatic,
+        ColorMode1BPP,
     }
 
-    public class FileType
+    public enum FileType
     {
+        PDF,
+        FileType_TIFF,
+        FileType_PDF,
+        FileType_JPEG,
     }
 
-    public class ImageDpi
+    public enum ImageDpi
     {
+        Dpi100,
+        Dpi200,
+        Dpi300,
+        Dpi400,
+        DpiAdaptive,
+        AutoDetect,
+        Disabled,
     }
 
     public class ImageNormalizer
     {
+        public bool IsMultipage(params object[] a) { return null; }
+        public long GetTiffMultiplePages(params object[] a) { return null; }
     }
 
     public class ScanSettings
     {
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField ScanColorMode { get; set; }
+        public global::DummyNs.D__ScanSettings__MaximizeQualityOverSpeedEnabled MaximizeQualityOverSpeedEnabled { get; set; }
+        public bool IgnoreBackgroundColorEnabled { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField ScanDpi { get; set; }
+        public global::DummyNs.D__ScanSettings__DeskewEnabled DeskewEnabled { get; set; }
+        public global::DummyNs.D__ScanSettings__AutoCropEnabled AutoCropEnabled { get; set; }
+        public global::DummyNs.D__ScanSettings__BlankPageRemovalEnabled BlankPageRemovalEnabled { get; set; }
+        public global::DummyNs.D__ScanSettings__AutoOrientationEnabled AutoOrientationEnabled { get; set; }
+        public bool DuplexEnabled { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PaperSize { get; set; }
+        public global::DummyNs.D__ScanSettings__FeederSource FeederSource { get; set; }
+        public global::DummyNs.D__ScanSettings__PageOrientation PageOrientation { get; set; }
     }
 
-    public class SideMode
+    public enum SideMode
     {
+        Simplex,
+        Duplex,
+        Undefined,
+        DuplexSideMode,
     }
 }

@@ -2,46 +2,128 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 {
     public class Destination
     {
+        public string UniqueTypeName { get; set; }
+        public global::System.Collections.Generic.IList<string> AssociatedGroups { get; set; }
+        public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.Common.Setup.Profile> AssociatedProfiles { get; set; }
+        public global::System.Guid GlobalID { get; set; }
+        public string Options { get; set; }
+        public string Name { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Settings.Scan.ScanSettingsXml ScanSetting { get; set; }
+        public global::DummyNs.D__Destination__Version Version { get; set; }
+        public global::DummyNs.D__Destination__DestinationOptions DestinationOptions { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Settings.Export.ExportSettingsXml ExportSetting { get; set; }
+        public static global::DummyNs.D__Destination__DESTINATION_TYPE_SHORTCUT DESTINATION_TYPE_SHORTCUT { get; set; }
     }
 
     public class Device
     {
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.DeviceType DeviceType { get; set; }
+        public bool IsMobile { get; set; }
+        public string Vendor { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.Profile Profile { get; set; }
+        public global::System.DateTime ActivatedTime { get; set; }
+        public bool Licensed { get; set; }
+        public string Model { get; set; }
+        public global::System.DateTime AccessedTime { get; set; }
+        public string HostName { get; set; }
+        public string DeviceID { get; set; }
+        public string MacAddress { get; set; }
+        public string DeviceName { get; set; }
+        public string IPAddress { get; set; }
+        public global::DummyNs.D__Device__LicenseModel LicenseModel { get; set; }
+        public global::DummyNs.D__Device__GlobalID GlobalID { get; set; }
+        public bool RequiresCanonLicense { get; set; }
+        public global::DummyNs.D__Device__Options Options { get; set; }
+        public string CreatedBy { get; set; }
     }
 
     public class Shortcut
     {
+        public global::System.Guid GlobalID { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.Destination Destination { get; set; }
+        public global::System.Collections.Generic.IList<string> AssociatedGroups { get; set; }
+        public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.Common.Setup.Profile> AssociatedProfiles { get; set; }
+        public string Name { get; set; }
+        public global::DummyNs.D__Shortcut__Version Version { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.ShortcutOptionsXml ShortcutOptions { get; set; }
+        public global::DummyNs.D__Shortcut__Options Options { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Settings.Scan.ScanSettingsXml ScanSetting { get; set; }
+        public global::DummyNs.D__Shortcut__ParentShortcut ParentShortcut { get; set; }
+        public global::DummyNs.D__Shortcut__ExportSetting ExportSetting { get; set; }
+        public string DisplayName { get; set; }
+        public string Namespace { get; set; }
+        public static global::DummyNs.D__Shortcut__DESTINATION_TYPE_SHORTCUT DESTINATION_TYPE_SHORTCUT { get; set; }
     }
 
     public class Profile
     {
+        public string Name { get; set; }
+        public global::DummyNs.D__Profile__ProfileOptionsXml ProfileOptionsXml { get; set; }
+        public global::DummyNs.D__Profile__AssociatedForms AssociatedForms { get; set; }
+        public bool AllowLogon { get; set; }
+        public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.Common.Setup.Destination> AssociatedDestinations { get; set; }
+        public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.Common.Setup.Shortcut> AssociatedShortcuts { get; set; }
     }
 
     public class Category
     {
+        public global::DummyNs.D__Category__GlobalID GlobalID { get; set; }
+        public global::DummyNs.D__Category__DisplayName DisplayName { get; set; }
     }
 
     public class ClientDevice
     {
+        public string DeviceModel { get; set; }
+        public string DeviceVendor { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.DeviceType DeviceType { get; set; }
+        public string DeviceID { get; set; }
+        public string DeviceMac { get; set; }
+        public string DeviceHostname { get; set; }
+        public string DeviceIP { get; set; }
+        public global::DummyNs.D__ClientDevice__ClientVersion ClientVersion { get; set; }
+        public string DeviceName { get; set; }
+        public global::DummyNs.D__ClientDevice__LicenseModel LicenseModel { get; set; }
     }
 
     public class MFPDevice
     {
+        public string MACAddress { get; set; }
+        public string HostName { get; set; }
+        public string IP { get; set; }
+        public string DeviceModel { get; set; }
+        public string DeviceName { get; set; }
     }
 
-    public class DeviceType
+    public enum DeviceType
     {
+        Thinclient,
+        MFP,
+        Mobile,
+        Mfp,
     }
 
     public class Package
     {
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.PackageAssociationsXml AssociationsXml { get; set; }
+        public string Name { get; set; }
+        public global::DummyNs.D__Package__GlobalID GlobalID { get; set; }
+        public global::DummyNs.D__Package__Version Version { get; set; }
+        public string Description { get; set; }
     }
 
-    public class ButtonType
+    public enum ButtonType
     {
+        Medium,
+        Button,
+        Logon,
+        Destination,
+        GlobalShortcut,
+        PersonalShortcut,
     }
 
     public enum LoginMethod
     {
+        LoginOptional,
         None,
         Password,
         BasicAuthentication,
@@ -50,30 +132,40 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class AdminCustomizations
     {
+        public global::System.Collections.Generic.List<string> IconList { get; set; }
     }
 
     public class AdminPermission
     {
+        public global::DummyNs.D__AdminPermission__DisplayName DisplayName { get; set; }
+        public string Name { get; set; }
     }
 
     public class AdminShortcutOptionsXml
     {
+        public global::DummyNs.D__AdminShortcutOptionsXml__Fields Fields { get; set; }
+        public bool HasValidationScript { get; set; }
     }
 
     public class BrivotixAppDeployer
     {
+        public static global::DummyNs.D__BrivotixAppDeployer__DeployBrivotixApp DeployBrivotixApp(params object[] a) { return null; }
     }
 
     public class ButtonConfigurationRequestUserCredential
     {
+        public string User { get; set; }
     }
 
     public class ButtonContext
     {
+        public static int Destination { get; set; }
+        public static int Shortcut { get; set; }
     }
 
     public class CaptureEnvironment
     {
+        public static bool IsCaptureInstalled { get; set; }
     }
 
     public class CertificateValidator
@@ -86,14 +178,21 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class CustomMetadataHelper
     {
+        public global::DummyNs.D__CustomMetadataHelper__MappingValues MappingValues(params object[] a) { return null; }
     }
 
     public class Customization
     {
+        public static global::System.Collections.Generic.List<string> GetIconList(params object[] a) { return null; }
+        public global::System.IO.Stream GetCustomizationIcon(params object[] a) { return null; }
+        public global::DummyNs.D__Customization__DeleteIcon DeleteIcon(params object[] a) { return null; }
+        public global::DummyNs.D__Customization__UploadCustomizationIcon UploadCustomizationIcon(params object[] a) { return null; }
     }
 
     public class DORDALIXBaseException : System.Exception
     {
+        public bool CanRetry { get; set; }
+        public int ErrorCode { get; set; }
     }
 
     public class DORDALIXInterfaceManager
@@ -106,30 +205,56 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class DestinationBase
     {
+        public global::DummyNs.D__DestinationBase__GetPageLevelBarcodes GetPageLevelBarcodes(params object[] a) { return null; }
+        public global::DummyNs.D__DestinationBase__PerformPageLevelBarcodes PerformPageLevelBarcodes(params object[] a) { return null; }
+        public global::DummyNs.D__DestinationBase__ExpandFieldMacros ExpandFieldMacros(params object[] a) { return null; }
+        public static global::DummyNs.D__DestinationBase__SetErrorMessage SetErrorMessage(params object[] a) { return null; }
+        public static global::DummyNs.D__DestinationBase__GetAllowSplitLoginPasswordField GetAllowSplitLoginPasswordField(params object[] a) { return null; }
     }
 
     public class DestinationContexts
     {
+        public static int Destination { get; set; }
+        public static int Shortcut { get; set; }
     }
 
     public class DestinationCredentials
     {
+        public static global::DummyNs.D__DestinationCredentials__GetSession GetSession(params object[] a) { return null; }
+        public static bool GetCache(params object[] a) { return null; }
+        public static global::DummyNs.D__DestinationCredentials__MakeCredentialsReadOnly MakeCredentialsReadOnly(params object[] a) { return null; }
+        public static global::DummyNs.D__DestinationCredentials__SetCache SetCache(params object[] a) { return null; }
+        public static global::DummyNs.D__DestinationCredentials__InvalidCredentialCleanUp InvalidCredentialCleanUp(params object[] a) { return null; }
+        public static global::DummyNs.D__DestinationCredentials__SetDefaultCredentials SetDefaultCredentials(params object[] a) { return null; }
+        public static global::DummyNs.D__DestinationCredentials__FieldsAreCredentialsOnly FieldsAreCredentialsOnly(params object[] a) { return null; }
+        public static global::Galtarix.DORDALIX.DataModel.Common.Security.UserSession GetUserSession(params object[] a) { return null; }
+        public static global::DummyNs.D__DestinationCredentials__SetErrorMessage SetErrorMessage(params object[] a) { return null; }
     }
 
     public class DestinationServiceHelper
     {
+        public static global::Galtarix.DORDALIX.DataModel.Common.Setup.Shortcut GetShortcut(params object[] a) { return null; }
+        public static global::Galtarix.DORDALIX.DataModel.Common.Setup.Destination GetDestination(params object[] a) { return null; }
+        public static global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton CreateClientButton(params object[] a) { return null; }
+        public static string GetShortcutID(params object[] a) { return null; }
+        public static global::DummyNs.D__DestinationServiceHelper__GetDestinationShortcut GetDestinationShortcut(params object[] a) { return null; }
     }
 
     public class DeviceConverter
     {
+        public static global::Galtarix.DORDALIX.DataModel.Common.Setup.ClientDevice Convert(params object[] a) { return null; }
     }
 
     public class DeviceLog
     {
+        public string LogContent { get; set; }
+        public string DeviceId { get; set; }
     }
 
     public class DeviceOptionsXml
     {
+        public int getLastScanPageRequestPartNumber(params object[] a) { return null; }
+        public global::DummyNs.D__DeviceOptionsXml__setLastScanPageRequestPartNumber setLastScanPageRequestPartNumber(params object[] a) { return null; }
     }
 
     public class DordalixLicenseException : System.Exception
@@ -138,6 +263,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class DordalixSettings
     {
+        public static global::DummyNs.D__DordalixSettings__Settings Settings { get; set; }
     }
 
     public class EmailAddressDataType
@@ -158,86 +284,136 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class HashCalculator
     {
+        public static global::DummyNs.D__HashCalculator__CalculateSha512HashBase64 CalculateSha512HashBase64(params object[] a) { return null; }
+        public static string CalculateMd5Hash(params object[] a) { return null; }
     }
 
     public class HpRegister
     {
+        public static global::DummyNs.D__HpRegister__Register Register(params object[] a) { return null; }
     }
 
     public interface IAdminAudit
     {
+        global::DummyNs.D__IAdminAudit__ClientPermissionsAddGroup ClientPermissionsAddGroup(params object[] a);
+        global::DummyNs.D__IAdminAudit__ClientPermissionsRemoveGroup ClientPermissionsRemoveGroup(params object[] a);
+        global::DummyNs.D__IAdminAudit__DestinationAddGroup DestinationAddGroup(params object[] a);
+        global::DummyNs.D__IAdminAudit__DestinationRemoveGroup DestinationRemoveGroup(params object[] a);
+        global::DummyNs.D__IAdminAudit__ShortcutAddGroup ShortcutAddGroup(params object[] a);
+        global::DummyNs.D__IAdminAudit__ShortcutRemoveGroup ShortcutRemoveGroup(params object[] a);
+        global::DummyNs.D__IAdminAudit__SettingsUpdate SettingsUpdate(params object[] a);
     }
 
     public interface IDestinationFactory
     {
+        global::Galtarix.Common.Destinations.IDestination2 InstantiateDestination(params object[] a);
+        global::DummyNs.D__IDestinationFactory__AllowSetupCredentials AllowSetupCredentials { get; set; }
+        global::DummyNs.D__IDestinationFactory__Name Name { get; set; }
     }
 
     public interface IGroupToken
     {
+        global::DummyNs.D__IGroupToken__Identity Identity { get; set; }
     }
 
     public interface IIdentityStore
     {
+        global::DummyNs.D__IIdentityStore__AllGroups AllGroups { get; set; }
+        global::DummyNs.D__IIdentityStore__UsersInGroup UsersInGroup(params object[] a);
+        global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Security.IAuthenticationToken> AllUsers { get; set; }
+        global::DummyNs.D__IIdentityStore__AggregateUsers AggregateUsers { get; set; }
+        global::DummyNs.D__IIdentityStore__GroupsWithUser GroupsWithUser(params object[] a);
     }
 
     public interface IKFSFormType
     {
+        global::DummyNs.D__IKFSFormType__FormTypeName FormTypeName { get; set; }
+        global::DummyNs.D__IKFSFormType__BatchClassName BatchClassName { get; set; }
+        bool IsLoosePages { get; set; }
     }
 
     public interface IKFSFormTypeManager
     {
+        global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.Common.Setup.IKFSFormType> RetrieveAllFormTypes(params object[] a);
     }
 
     public interface IKFSInterface
     {
+        global::Galtarix.DORDALIX.DataModel.Common.Setup.IKFSFormTypeManager FormTypeManager { get; set; }
     }
 
     public interface IKFSInterfaceManager
     {
+        global::Galtarix.DORDALIX.DataModel.Common.Setup.IKFSInterface DORDALIXInterface { get; set; }
     }
 
     public class ImageAnnotator
     {
+        public global::DummyNs.D__ImageAnnotator__AnnotateImage AnnotateImage(params object[] a) { return null; }
     }
 
     public class ImageRedactor
     {
+        public global::DummyNs.D__ImageRedactor__RedactImage RedactImage(params object[] a) { return null; }
     }
 
     public class ImageResizer
     {
+        public global::DummyNs.D__ImageResizer__CreateThumbnailBmp24Bpp CreateThumbnailBmp24Bpp(params object[] a) { return null; }
+        public global::DummyNs.D__ImageResizer__CreateThumbnail CreateThumbnail(params object[] a) { return null; }
     }
 
     public class ImageTagInfo
     {
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.TiffCompressionTag GetTiffCompression(params object[] a) { return null; }
     }
 
-    public class ItemType
+    public enum ItemType
     {
+        Manual,
     }
 
-    public class JavaButtonType
+    public enum JavaButtonType
     {
+        Icon,
+        Builtin,
     }
 
     public class JavaMfpSuggested
     {
+        public string Value { get; set; }
+        public string DisplayValue { get; set; }
     }
 
     public class JavaSearchListEntry
     {
+        public global::DummyNs.D__JavaSearchListEntry__Name Name { get; set; }
+        public global::DummyNs.D__JavaSearchListEntry__Description Description { get; set; }
+        public global::DummyNs.D__JavaSearchListEntry__Value Value { get; set; }
     }
 
     public class JobHistoryLogQuery
     {
+        public static global::DummyNs.D__JobHistoryLogQuery__Today Today { get; set; }
+        public static global::DummyNs.D__JobHistoryLogQuery__ByUser ByUser { get; set; }
+        public static global::DummyNs.D__JobHistoryLogQuery__PER_DEVICE PER_DEVICE { get; set; }
+        public static global::DummyNs.D__JobHistoryLogQuery__PER_SOURCE PER_SOURCE { get; set; }
+        public static global::DummyNs.D__JobHistoryLogQuery__PER_USER PER_USER { get; set; }
+        public static global::DummyNs.D__JobHistoryLogQuery__PER_USER_BY_SOURCE PER_USER_BY_SOURCE { get; set; }
+        public static global::DummyNs.D__JobHistoryLogQuery__UserLogsWithTodayCheck UserLogsWithTodayCheck { get; set; }
     }
 
     public class MultipartRequestParameter
     {
+        public string Value { get; set; }
     }
 
     public class MultipartRequestParser
     {
+        public global::DummyNs.D__MultipartRequestParser__ParseMultiPartRequest ParseMultiPartRequest(params object[] a) { return null; }
+        public global::DummyNs.D__MultipartRequestParser__RequestParameters RequestParameters { get; set; }
+        public global::DummyNs.D__MultipartRequestParser__StartFilePersistence StartFilePersistence { get; set; }
+        public global::DummyNs.D__MultipartRequestParser__EndFilePersistence EndFilePersistence { get; set; }
     }
 
     public class MultipartStreamCreationDelegate
@@ -246,26 +422,33 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class NameFormat
     {
+        public static global::DummyNs.D__NameFormat__MakeTransactionName MakeTransactionName(params object[] a) { return null; }
     }
 
     public class ObjectAssociationHelper
     {
+        public static global::DummyNs.D__ObjectAssociationHelper__FilterAndConvertAssociations FilterAndConvertAssociations(params object[] a) { return null; }
     }
 
     public class ObjectDatabaseAssociationHelper
     {
+        public static global::DummyNs.D__ObjectDatabaseAssociationHelper__FilterAndConvertAssociations FilterAndConvertAssociations(params object[] a) { return null; }
     }
 
     public class PackageAssociationsXml
     {
+        public global::DummyNs.D__PackageAssociationsXml__AssociatedDestinations AssociatedDestinations { get; set; }
+        public global::DummyNs.D__PackageAssociationsXml__AssociatedShortcuts AssociatedShortcuts { get; set; }
     }
 
     public class PageOptionsXml
     {
+        public global::DummyNs.D__PageOptionsXml__Thumbprint Thumbprint { get; set; }
     }
 
-    public class PaperSize
+    public enum PaperSize
     {
+        Letter,
     }
 
     public class PathDataType
@@ -274,6 +457,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class PermissionsResolver
     {
+        public static global::DummyNs.D__PermissionsResolver__GetUserPermissions GetUserPermissions(params object[] a) { return null; }
     }
 
     public class PhoneNumberDataType
@@ -286,26 +470,36 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class ProfileOptionsXml
     {
+        public int AutoLogoutTime { get; set; }
     }
 
     public class RESTfulIndexField
     {
+        public global::DummyNs.D__RESTfulIndexField__Name Name { get; set; }
     }
 
-    public class ResponseStatus
+    public enum ResponseStatus
     {
+        CouldNotAuthenticateUser,
     }
 
     public class ReturnCodes
     {
+        public static global::DummyNs.D__ReturnCodes__RespCodes RespCodes { get; set; }
     }
 
     public class Role
     {
+        public global::System.Guid GlobalID { get; set; }
+        public global::System.Collections.Generic.IList<string> AssociatedUsers { get; set; }
+        public global::System.Collections.Generic.IList<string> AssociatedGroups { get; set; }
+        public global::DummyNs.D__Role__Name Name { get; set; }
+        public string RoleOptionsXml { get; set; }
     }
 
     public class RoleOptions
     {
+        public global::DummyNs.D__RoleOptions__Permissions Permissions { get; set; }
     }
 
     public class SSOAuthentication
@@ -314,10 +508,21 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class ShortcutOptionsXml
     {
+        public global::DummyNs.D__ShortcutOptionsXml__ExportSettings ExportSettings { get; set; }
+        public global::DummyNs.D__ShortcutOptionsXml__HasValidationScript HasValidationScript { get; set; }
+        public bool IsVisibleOnThinClient { get; set; }
+        public global::DummyNs.D__ShortcutOptionsXml__IsVisibleOnMFP IsVisibleOnMFP { get; set; }
+        public global::DummyNs.D__ShortcutOptionsXml__IsVisibleOnMobile IsVisibleOnMobile { get; set; }
+        public global::DummyNs.D__ShortcutOptionsXml__AdvancedPermissions AdvancedPermissions { get; set; }
+        public global::System.Collections.Generic.ICollection<global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField> Fields { get; set; }
+        public global::DummyNs.D__ShortcutOptionsXml__ScanSettings ScanSettings { get; set; }
+        public string CustomIcon { get; set; }
     }
 
     public class SpaceChecker
     {
+        public string Path { get; set; }
+        public global::DummyNs.D__SpaceChecker__FreeBytesAvailable FreeBytesAvailable { get; set; }
     }
 
     public class StringDataType
@@ -326,18 +531,33 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class SystemResourceChecker
     {
+        public global::DummyNs.D__SystemResourceChecker__HasLowDiskSpace HasLowDiskSpace(params object[] a) { return null; }
     }
 
-    public class TiffCompressionTag
+    public enum TiffCompressionTag
     {
+        COMPRESSION_UNKNOWN,
+        COMPRESSION_CCITT3,
     }
 
     public class TransactionHistory
     {
+        public global::DummyNs.D__TransactionHistory__DateCreated DateCreated { get; set; }
+        public global::DummyNs.D__TransactionHistory__DateSubmitted DateSubmitted { get; set; }
+        public global::DummyNs.D__TransactionHistory__DestinationName DestinationName { get; set; }
+        public global::DummyNs.D__TransactionHistory__ID ID { get; set; }
+        public global::DummyNs.D__TransactionHistory__UserName UserName { get; set; }
+        public global::DummyNs.D__TransactionHistory__Pages Pages { get; set; }
+        public string Status { get; set; }
     }
 
     public class TransactionMetadata
     {
+        public string UniqueID { get; set; }
+        public global::System.DateTime StartTime { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Process.ExportPackage IndexData { get; set; }
+        public global::System.Guid DestinationID { get; set; }
+        public string ShortcutID { get; set; }
     }
 
     public class URLDataType
@@ -346,5 +566,18 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class UserInfoXml
     {
+        public static global::Galtarix.DORDALIX.DataModel.Common.Setup.UserInfoXml FromXml(params object[] a) { return null; }
+        public string PasswordSalt { get; set; }
+        public string PasswordHash { get; set; }
+        public global::System.DateTime LastLoginTime { get; set; }
+        public string ServerSessionID { get; set; }
+        public string ScanSettingsPreference { get; set; }
+        public string DisplaySettings { get; set; }
+        public string GridDisplaySettings { get; set; }
+        public string UserName { get; set; }
+        public global::System.Collections.Generic.IEnumerable<string> GroupIdentities { get; set; }
+        public string UserEmailAddress { get; set; }
+        public global::DummyNs.D__UserInfoXml__ToXml ToXml(params object[] a) { return null; }
+        public global::DummyNs.D__UserInfoXml__LastSyncTime LastSyncTime { get; set; }
     }
 }

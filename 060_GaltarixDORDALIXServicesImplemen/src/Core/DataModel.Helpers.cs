@@ -2,6 +2,21 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
 {
     public class DestinationField
     {
+        public bool IsDORDALIXFieldHideOnShortcut { get; set; }
+        public global::DummyNs.D__DestinationField__SetHiddenAndVisibleFields SetHiddenAndVisibleFields(params object[] a) { return null; }
+        public bool IsVisibleInThinClient { get; set; }
+        public bool IsVisibleOnMfp { get; set; }
+        public bool IsVisibleOnMobile { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Security.DestinationFieldValue Value { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.StringDataType DataType { get; set; }
+        public string Name { get; set; }
+        public global::DummyNs.D__DestinationField__IsManualEntryAllowed IsManualEntryAllowed { get; set; }
+        public global::DummyNs.D__DestinationField__SuggestedValues SuggestedValues { get; set; }
+        public string DisplayName { get; set; }
+        public bool IsReadOnly { get; set; }
+        public bool IsVisibleOnAdminConsole { get; set; }
+        public global::DummyNs.D__DestinationField__DefaultValue DefaultValue { get; set; }
+        public bool IsDynamic { get; set; }
     }
 
     public class DestinationFieldHelper
@@ -14,6 +29,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
 
     public class DestinationHelper
     {
+        public static global::DummyNs.D__DestinationHelper__ApplySettings ApplySettings(params object[] a) { return null; }
     }
 
     public class DestinationTypeHelper
@@ -54,5 +70,6 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
 
     public class PermissionConverter
     {
+        public static global::DummyNs.D__PermissionConverter__Instance Instance { get; set; }
     }
 }

@@ -2,6 +2,7 @@ namespace Galtarix.DORDALIX.Mfp.Discovery
 {
     public interface IMfpDiscoveryManager
     {
+        global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.DataModel.Common.Setup.MFPDevice> DiscoverMfpDevices(params object[] a);
     }
 
     public class DiscoveryException : System.Exception
@@ -10,5 +11,6 @@ namespace Galtarix.DORDALIX.Mfp.Discovery
 
     public class MfpDiscoveryManager
     {
+        public static global::Galtarix.DORDALIX.Mfp.Discovery.IMfpDiscoveryManager GetInstance(params object[] a) { return null; }
     }
 }

@@ -2,9 +2,18 @@ namespace Galtarix.DORDALIX.Services.Implementation.Content
 {
     public class ContentDocument
     {
+        public string ID { get; set; }
+        public string Name { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.Services.Implementation.Content.ContentPage> Pages { get; set; }
+        public int PageCount { get; set; }
+        public string Note { get; set; }
     }
 
     public class ContentPage
     {
+        public string ID { get; set; }
+        public string File { get; set; }
+        public bool eDoc { get; set; }
+        public int Ordinal { get; set; }
     }
 }

@@ -2,37 +2,49 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
 {
     public class DestinationXMLHelper
     {
+        public static global::DummyNs.D__DestinationXMLHelper__GetTransactionScanOperator GetTransactionScanOperator(params object[] a) { return null; }
+        public static global::DummyNs.D__DestinationXMLHelper__ClearIndexFields ClearIndexFields(params object[] a) { return null; }
     }
 
     public class DeviceReservedHelper
     {
+        public global::DummyNs.D__DeviceReservedHelper__Checksum Checksum { get; set; }
+        public global::DummyNs.D__DeviceReservedHelper__CalculateSha1Hash CalculateSha1Hash(params object[] a) { return null; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.DeviceType DeviceType { get; set; }
     }
 
     public class RESTfulAdminIndexFieldHelper
     {
+        public global::DummyNs.D__RESTfulAdminIndexFieldHelper__Convert Convert(params object[] a) { return null; }
     }
 
     public class RESTfulDestinationHelper
     {
+        public global::DummyNs.D__RESTfulDestinationHelper__Convert Convert(params object[] a) { return null; }
     }
 
     public class RESTfulGetJobHistoryLogsHelper
     {
+        public global::DummyNs.D__RESTfulGetJobHistoryLogsHelper__Convert Convert(params object[] a) { return null; }
     }
 
     public class RESTfulIndexFieldHelper
     {
+        public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField> Convert(params object[] a) { return null; }
     }
 
     public class RESTfulSearchListEntryHelper
     {
+        public global::DummyNs.D__RESTfulSearchListEntryHelper__Convert Convert(params object[] a) { return null; }
     }
 
     public class RESTfulShortcutDestinationHelper
     {
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.RESTfulShortcutDestination> Convert(params object[] a) { return null; }
     }
 
     public class RESTfulShortcutHelper
     {
+        public global::DummyNs.D__RESTfulShortcutHelper__Convert Convert(params object[] a) { return null; }
     }
 }

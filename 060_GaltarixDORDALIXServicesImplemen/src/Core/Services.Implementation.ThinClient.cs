@@ -2,5 +2,6 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
 {
     public class ThinClientActivitiesPermissionsHelper
     {
+        public static global::DummyNs.D__ThinClientActivitiesPermissionsHelper__Instance Instance { get; set; }
     }
 }

@@ -1,6 +1,11 @@
 namespace Galtarix.DORDALIX.Utils.Error
 {
-    public class TASvrErrors
+    public enum TASvrErrors
     {
+        TA_SUCCESS,
+        TA_RegisterError,
+        TA_LogonError,
+        TA_LicNotLicensed,
+        TA_AccountLockedError,
     }
 }
