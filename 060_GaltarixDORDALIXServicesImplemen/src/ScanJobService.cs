@@ -59,7 +59,6 @@ using Galtarix.DORDALIX.DataStorage.Database;
 using Galtarix.DORDALIX.DataStorage.Settings;
 using Galtarix.DORDALIX.BrivotixRegisterLib;
 using Galtarix.DORDALIX.Mfp.Discovery;
-using Galtarix.DORDALIX.Notification;
 using Galtarix.DORDALIX.Queue;
 using Galtarix.DORDALIX.Queue.Notifications;
 using Galtarix.DORDALIX.Reporting;

@@ -66,9 +66,17 @@ namespace Galtarix.DORDALIX.DataManager
             return Guid.TryParse(text, out guid) ? guid.ToString() : text;
         }
 
-        protected static T Read(string body)
+        protected T Read(string body)
         {
-            return body == null ? null : JsonConvert.DeserializeObject<T>(body, JsonSettings);
+            return body == null ? null : OnLoaded(JsonConvert.DeserializeObject<T>(body, JsonSettings));
+        }
+
+        /// <summary>
+        /// Lets a DAO join a loaded entity to the entities it refers to.
+        /// </summary>
+        protected virtual T OnLoaded(T modelObject)
+        {
+            return modelObject;
         }
 
         public virtual T CreateNewModelObject()
@@ -171,26 +179,6 @@ namespace Galtarix.DORDALIX.DataManager.Coordinator
     /// </summary>
     public partial class DAOClassFactory
     {
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IDestinationDAO GetDestinationDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IProfileDAO GetProfileDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IShortcutDAO GetShortcutDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IPackageDAO GetPackageDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IDeviceDAO GetDeviceDAO(params object[] a) { return null; }
-        public global::DummyNs.D__DAOClassFactory__GetNotificationDAO GetNotificationDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IRoleDAO GetRoleDAO(params object[] a) { return null; }
-        public global::DummyNs.D__DAOClassFactory__GetProcessDAO GetProcessDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.ITransactionDAO GetTransactionDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IJobHistoryDAO GetJobHistoryDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IUserInfoDAO GetUserInfoDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IPageCollectionDAO GetPageCollectionDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IPageDAO GetPageDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IDeviceSessionDAO GetDeviceSessionDAO(params object[] a) { return null; }
-        public global::DummyNs.D__DAOClassFactory__GetSessionDAO GetSessionDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IUserSessionDAO GetUserSessionDAO(params object[] a) { return null; }
-        public global::DummyNs.D__DAOClassFactory__GetDeviceLogDAO GetDeviceLogDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.IPartialPageDAO GetPartialPageDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.ICustomVrsMappingDAO GetCustomVrsMappingDAO(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataManager.Interfaces.ISyncHistoryDAO GetSyncHistoryDAO(params object[] a) { return null; }
         private static readonly DAOClassFactory _default = new DAOClassFactory();
 
         public static DAOClassFactory DefaultClassFactory

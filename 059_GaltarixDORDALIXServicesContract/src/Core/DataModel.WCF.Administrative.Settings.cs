@@ -63,8 +63,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
         public global::DummyNs.D__AdminSetting__IsObscured IsObscured { get; set; }
         public string Namespace { get; set; }
         public string Name { get; set; }
-        public global::DummyNs.D__AdminSetting__Description Description { get; set; }
-        public global::DummyNs.D__AdminSetting__Category Category { get; set; }
+        public string Description { get; set; }
+        public string Category { get; set; }
         public global::DummyNs.D__AdminSetting__IsAllowDownload IsAllowDownload { get; set; }
         public global::DummyNs.D__AdminSetting__IsAllowUpload IsAllowUpload { get; set; }
         public global::DummyNs.D__AdminSetting__IsKtaSupport IsKtaSupport { get; set; }

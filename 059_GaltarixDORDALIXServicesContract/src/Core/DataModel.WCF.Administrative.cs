@@ -96,7 +96,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminObjectUpdateMulitpleRequest
     {
-        public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ObjectIDs ObjectIDs { get; set; }
+        public global::System.Collections.Generic.IEnumerable<global::System.Guid> ObjectIDs { get; set; }
         public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ExportSettings ExportSettings { get; set; }
         public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ExportSettingsChanged ExportSettingsChanged { get; set; }
         public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ScanSettings ScanSettings { get; set; }
@@ -237,7 +237,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminShortcutCreateRequest
     {
-        public global::DummyNs.D__AdminShortcutCreateRequest__HasValidationScript HasValidationScript { get; set; }
+        public bool HasValidationScript { get; set; }
         public global::DummyNs.D__AdminShortcutCreateRequest__AdminObject AdminObject { get; set; }
         public global::DummyNs.D__AdminShortcutCreateRequest__AssociatedGroups AssociatedGroups { get; set; }
         public global::DummyNs.D__AdminShortcutCreateRequest__AssociatedProfiles AssociatedProfiles { get; set; }
@@ -261,7 +261,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public global::DummyNs.D__AdminShortcutInfoResponse__ScanSettings ScanSettings { get; set; }
         public global::DummyNs.D__AdminShortcutInfoResponse__ExportSettings ExportSettings { get; set; }
         public string CustomIcon { get; set; }
-        public global::DummyNs.D__AdminShortcutInfoResponse__HasValidationScript HasValidationScript { get; set; }
+        public bool HasValidationScript { get; set; }
         public int ErrorCode { get; set; }
         public string ErrorMessage { get; set; }
     }
@@ -279,7 +279,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public global::DummyNs.D__AdminShortcutUpdateRequest__ExportSettings ExportSettings { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public global::DummyNs.D__AdminShortcutUpdateRequest__ScanSettings ScanSettings { get; set; }
-        public global::DummyNs.D__AdminShortcutUpdateRequest__HasValidationScript HasValidationScript { get; set; }
+        public bool HasValidationScript { get; set; }
         public global::DummyNs.D__AdminShortcutUpdateRequest__AssociatedGroups AssociatedGroups { get; set; }
         public global::DummyNs.D__AdminShortcutUpdateRequest__AssociatedProfiles AssociatedProfiles { get; set; }
     }
@@ -384,7 +384,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class PageSubmitRequest
     {
-        public global::DummyNs.D__PageSubmitRequest__SelectedPages SelectedPages { get; set; }
+        public global::System.Collections.Generic.IEnumerable<global::System.Guid> SelectedPages { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public global::DummyNs.D__PageSubmitRequest__SaveOnly SaveOnly { get; set; }
@@ -416,7 +416,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class SessionIDResponse
     {
-        public global::DummyNs.D__SessionIDResponse__sessionID sessionID { get; set; }
+        public string sessionID { get; set; }
         public string UserName { get; set; }
         public bool IsTaldeRoEnvironment { get; set; }
         public string TaldeRoDeviceOnlineHelp { get; set; }
@@ -448,7 +448,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class TransactionUpdateRequest
     {
-        public global::DummyNs.D__TransactionUpdateRequest__ID ID { get; set; }
+        public string ID { get; set; }
         public global::DummyNs.D__TransactionUpdateRequest__Button Button { get; set; }
     }
 

@@ -7,7 +7,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Client
         public global::DummyNs.D__ClientButton__FormVersion FormVersion { get; set; }
         public string DisplayName { get; set; }
         public string[] Path { get; set; }
-        public global::DummyNs.D__ClientButton__DisplayPath DisplayPath { get; set; }
+        public string[] DisplayPath { get; set; }
         public string Name { get; set; }
         public string IconUri { get; set; }
         public global::DummyNs.D__ClientButton__ShowNotification ShowNotification { get; set; }

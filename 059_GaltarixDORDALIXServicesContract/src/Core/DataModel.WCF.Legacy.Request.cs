@@ -58,7 +58,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
 
     public class JavaMfpGetJobStatusRequest
     {
-        public global::DummyNs.D__JavaMfpGetJobStatusRequest__JobID JobID { get; set; }
+        public string JobID { get; set; }
     }
 
     public class JavaMfpGetProfileRequest
@@ -126,10 +126,10 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
         public string DeviceMac { get; set; }
         public string DeviceModel { get; set; }
         public string DeviceVendor { get; set; }
-        public global::DummyNs.D__JavaMfpRequest__ClientVersion ClientVersion { get; set; }
+        public string ClientVersion { get; set; }
         public string DeviceHostname { get; set; }
         public string DeviceName { get; set; }
-        public global::DummyNs.D__JavaMfpRequest__LicenseModel LicenseModel { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.DeviceLicenseType LicenseModel { get; set; }
         public global::DummyNs.D__JavaMfpRequest__User User { get; set; }
         public string SessionID { get; set; }
         public string Password { get; set; }

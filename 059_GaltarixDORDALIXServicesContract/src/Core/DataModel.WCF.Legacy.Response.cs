@@ -39,7 +39,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Response
 
     public class JavaMfpGetJobStatusResponse
     {
-        public global::DummyNs.D__JavaMfpGetJobStatusResponse__Received Received { get; set; }
+        public bool Received { get; set; }
     }
 
     public class JavaMfpGetProfileResponse
@@ -98,7 +98,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Response
         public short Result { get; set; }
         public string CorrectCaseUserDisplayName { get; set; }
         public string ErrorMessage { get; set; }
-        public global::DummyNs.D__JavaMfpUserAuthResponse__SessionID SessionID { get; set; }
+        public string SessionID { get; set; }
     }
 
     public class JavaMfpValidateFormResponse

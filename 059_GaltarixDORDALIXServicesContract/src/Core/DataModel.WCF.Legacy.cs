@@ -67,7 +67,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy
         public global::DummyNs.D__JavaShortcutDestination__FormVersion FormVersion { get; set; }
         public global::DummyNs.D__JavaShortcutDestination__HasValidationScript HasValidationScript { get; set; }
         public string[] CategoryPath { get; set; }
-        public global::DummyNs.D__JavaShortcutDestination__DisplayPath DisplayPath { get; set; }
+        public string[] DisplayPath { get; set; }
         public int LoginMethod { get; set; }
     }
 

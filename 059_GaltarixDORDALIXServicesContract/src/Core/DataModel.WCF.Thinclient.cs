@@ -22,7 +22,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
 
     public class DocumentMergeRequest
     {
-        public global::DummyNs.D__DocumentMergeRequest__TargetTransactionId TargetTransactionId { get; set; }
+        public string TargetTransactionId { get; set; }
         public global::DummyNs.D__DocumentMergeRequest__SourceTransactionIds SourceTransactionIds { get; set; }
     }
 
@@ -83,7 +83,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
 
     public class PageSplitRequest
     {
-        public global::DummyNs.D__PageSplitRequest__SelectedPages SelectedPages { get; set; }
+        public global::System.Collections.Generic.IEnumerable<global::System.Guid> SelectedPages { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
     }
 

@@ -78,7 +78,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Response
         public string CorrectCaseUserName { get; set; }
         public int ErrorCode { get; set; }
         public string ErrorMessage { get; set; }
-        public global::DummyNs.D__RESTfulUserLoginResponse__SessionID SessionID { get; set; }
+        public string SessionID { get; set; }
     }
 
     public class RESTfulValidateFieldResponse

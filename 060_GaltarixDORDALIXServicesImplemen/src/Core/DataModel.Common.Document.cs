@@ -15,10 +15,9 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
     {
     }
 
-    public class Page
+    public class Page : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
         public global::DummyNs.D__Page__Options Options { get; set; }
-        public global::System.Guid GlobalID { get; set; }
         public int Ordinal { get; set; }
         public string OriginalFile { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Document.PageCollection Document { get; set; }
@@ -27,32 +26,29 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
         public string PreviewFile { get; set; }
     }
 
-    public class PageCollection
+    public class PageCollection : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
         public string Note { get; set; }
-        public global::System.Guid GlobalID { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Document.Page> Pages { get; set; }
         public int GetNextOrdinal(params object[] a) { return null; }
         public string Name { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Document.Transaction Transaction { get; set; }
     }
 
-    public class PartialPage
+    public class PartialPage : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
-        public global::System.Guid GlobalID { get; set; }
         public string FileBlobIdentifier { get; set; }
         public global::System.Guid TransactionID { get; set; }
         public int MessageNumber { get; set; }
         public int ImagePartNumber { get; set; }
     }
 
-    public class Transaction
+    public class Transaction : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
         public string UniqueID { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Document.PageCollection> Documents { get; set; }
         public global::System.Collections.Generic.List<string> AssociatedUsers { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Process.StatusType State { get; set; }
-        public global::System.Guid GlobalID { get; set; }
         public string DestinationXml { get; set; }
         public string Name { get; set; }
         public string ShortcutID { get; set; }

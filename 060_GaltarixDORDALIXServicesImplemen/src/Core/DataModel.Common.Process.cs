@@ -1,22 +1,22 @@
 namespace Galtarix.DORDALIX.DataModel.Common.Process
 {
-    public class JobHistory
+    public class JobHistory : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
-        public global::DummyNs.D__JobHistory__Status Status { get; set; }
-        public global::DummyNs.D__JobHistory__JobUniqueID JobUniqueID { get; set; }
-        public global::DummyNs.D__JobHistory__JobName JobName { get; set; }
-        public global::DummyNs.D__JobHistory__PageCount PageCount { get; set; }
-        public global::DummyNs.D__JobHistory__Source Source { get; set; }
-        public global::DummyNs.D__JobHistory__SourceType SourceType { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Process.StatusType Status { get; set; }
+        public string JobUniqueID { get; set; }
+        public string JobName { get; set; }
+        public int PageCount { get; set; }
+        public string Source { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Process.SourceType SourceType { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Process.JobHistoryType Type { get; set; }
-        public global::DummyNs.D__JobHistory__UserID UserID { get; set; }
-        public global::DummyNs.D__JobHistory__DateCreated DateCreated { get; set; }
-        public global::DummyNs.D__JobHistory__Created Created { get; set; }
-        public global::DummyNs.D__JobHistory__DateSubmitted DateSubmitted { get; set; }
-        public global::DummyNs.D__JobHistory__Updated Updated { get; set; }
-        public global::DummyNs.D__JobHistory__Description Description { get; set; }
-        public global::DummyNs.D__JobHistory__DestinationID DestinationID { get; set; }
-        public global::DummyNs.D__JobHistory__DestinationName DestinationName { get; set; }
+        public string UserID { get; set; }
+        public global::System.DateTime DateCreated { get; set; }
+        public global::System.DateTime Created { get; set; }
+        public global::System.DateTime DateSubmitted { get; set; }
+        public global::System.DateTime Updated { get; set; }
+        public string Description { get; set; }
+        public global::System.Guid DestinationID { get; set; }
+        public string DestinationName { get; set; }
         public string DeviceID { get; set; }
         public global::DummyNs.D__JobHistory__DeviceName DeviceName { get; set; }
         public global::DummyNs.D__JobHistory__DeviceModel DeviceModel { get; set; }
@@ -25,19 +25,19 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
     public class JobHistoryLogItem
     {
         public int ID { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__JobID JobID { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__JobName JobName { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__PageCount PageCount { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__Source Source { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__SourceType SourceType { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__Status Status { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__StatusDescription StatusDescription { get; set; }
+        public string JobID { get; set; }
+        public string JobName { get; set; }
+        public int PageCount { get; set; }
+        public string Source { get; set; }
+        public string SourceType { get; set; }
+        public string Status { get; set; }
+        public string StatusDescription { get; set; }
         public string Type { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__User User { get; set; }
+        public string User { get; set; }
         public global::DummyNs.D__JobHistoryLogItem__Date Date { get; set; }
         public global::DummyNs.D__JobHistoryLogItem__DateUpdated DateUpdated { get; set; }
         public global::DummyNs.D__JobHistoryLogItem__LocalDate LocalDate { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__Description Description { get; set; }
+        public string Description { get; set; }
         public string DestinationName { get; set; }
         public string DeviceID { get; set; }
         public global::DummyNs.D__JobHistoryLogItem__DeviceName DeviceName { get; set; }
@@ -134,12 +134,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
     {
     }
 
-    public class NotificationWorkItemProcessor
-    {
-        public static global::DummyNs.D__NotificationWorkItemProcessor__Instance Instance { get; set; }
-    }
 
-    public class Process
+    public class Process : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
         public global::DummyNs.D__Process__ID ID { get; set; }
         public global::DummyNs.D__Process__ErrorMessage ErrorMessage { get; set; }
@@ -149,7 +145,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         public string Payload { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Process.ProcessStatus Status { get; set; }
         public global::DummyNs.D__Process__Updated Updated { get; set; }
-        public global::DummyNs.D__Process__Attempts Attempts { get; set; }
+        public int Attempts { get; set; }
         public string UniqueID { get; set; }
         public int Priority { get; set; }
         public global::System.DateTime Received { get; set; }
@@ -168,7 +164,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         InProgress,
     }
 
-    public class SyncHistory
+    public class SyncHistory : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
         public global::Galtarix.DORDALIX.DataModel.Common.Process.SyncHistoryKey Key { get; set; }
         public int TransactionCount { get; set; }

@@ -4,9 +4,9 @@ namespace Galtarix.DORDALIX.DataModel.Common.Security
     {
     }
 
-    public class DeviceSession
+    public class DeviceSession : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
-        public global::DummyNs.D__DeviceSession__Session Session { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Security.Session Session { get; set; }
         public global::DummyNs.D__DeviceSession__GetParameters GetParameters(params object[] a) { return null; }
         public global::DummyNs.D__DeviceSession__SetParameters SetParameters(params object[] a) { return null; }
         public string DeviceSessionID { get; set; }
@@ -56,9 +56,9 @@ namespace Galtarix.DORDALIX.DataModel.Common.Security
         public static string BuildGlobalIdString(params object[] a) { return null; }
     }
 
-    public class UserSession
+    public class UserSession : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
-        public global::DummyNs.D__UserSession__Session Session { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Security.Session Session { get; set; }
         public string Name { get; set; }
         public string UserID { get; set; }
         public string Identity { get; set; }
@@ -79,9 +79,9 @@ namespace Galtarix.DORDALIX.DataModel.Common.Security
         public global::Galtarix.DORDALIX.Security.DordalixSession.ModuleName Application { get; set; }
     }
 
-    public class UserInfo
+    public class UserInfo : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
-        public global::DummyNs.D__UserInfo__Options Options { get; set; }
+        public string Options { get; set; }
         public string UserID { get; set; }
         public string UserIdentity { get; set; }
     }
@@ -133,5 +133,16 @@ namespace Galtarix.DORDALIX.DataModel.Common.Security
     {
         public static global::DummyNs.D__UserSessionHelper__Delete Delete(params object[] a) { return null; }
         public static global::DummyNs.D__UserSessionHelper__Verify Verify(params object[] a) { return null; }
+    }
+}
+
+namespace Galtarix.DORDALIX.DataModel.Common.Security
+{
+    /// <summary>
+    /// A log-in session; device and user sessions refer to it.
+    /// </summary>
+    public class Session : Galtarix.DORDALIX.DataModel.Common.ModelObject
+    {
+        public System.Guid SessionID { get; set; }
     }
 }

@@ -9,7 +9,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Settings.Export
         public global::DummyNs.D__ExportSettingsXml__PdfCompressionFormat PdfCompressionFormat { get; set; }
         public global::DummyNs.D__ExportSettingsXml__PdfOcrAccuracy PdfOcrAccuracy { get; set; }
         public global::DummyNs.D__ExportSettingsXml__PdfOcrEnabled PdfOcrEnabled { get; set; }
-        public global::DummyNs.D__ExportSettingsXml__PdfOcrLanguage PdfOcrLanguage { get; set; }
+        public string PdfOcrLanguage { get; set; }
         public global::DummyNs.D__ExportSettingsXml__PdfTextPlacement PdfTextPlacement { get; set; }
         public global::DummyNs.D__ExportSettingsXml__PdfVersion PdfVersion { get; set; }
         public global::DummyNs.D__ExportSettingsXml__TiffCompressionMode TiffCompressionMode { get; set; }

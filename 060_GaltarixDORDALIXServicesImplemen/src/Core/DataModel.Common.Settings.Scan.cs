@@ -6,7 +6,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Settings.Scan
         public string Password { get; set; }
         public global::DummyNs.D__DestinationOptionsXml__IsVisibleOnMFP IsVisibleOnMFP { get; set; }
         public global::DummyNs.D__DestinationOptionsXml__IsVisibleOnMobile IsVisibleOnMobile { get; set; }
-        public global::DummyNs.D__DestinationOptionsXml__IsVisibleOnThinClient IsVisibleOnThinClient { get; set; }
+        public bool IsVisibleOnThinClient { get; set; }
         public global::DummyNs.D__DestinationOptionsXml__AdvancedPermissions AdvancedPermissions { get; set; }
         public bool UseAuthenticatedUserCredentials { get; set; }
         public global::DummyNs.D__DestinationOptionsXml__ScanSettings ScanSettings { get; set; }
@@ -34,7 +34,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Settings.Scan
         public global::DummyNs.D__ScanSettingsXml__AutoOrientation AutoOrientation { get; set; }
         public global::DummyNs.D__ScanSettingsXml__BlankPageRemoval BlankPageRemoval { get; set; }
         public global::DummyNs.D__ScanSettingsXml__Deskew Deskew { get; set; }
-        public global::DummyNs.D__ScanSettingsXml__EVRSSettings EVRSSettings { get; set; }
+        public string EVRSSettings { get; set; }
         public global::DummyNs.D__ScanSettingsXml__FeederSource FeederSource { get; set; }
         public global::DummyNs.D__ScanSettingsXml__InheritFromDestination InheritFromDestination { get; set; }
         public global::DummyNs.D__ScanSettingsXml__LongEdgeLength LongEdgeLength { get; set; }

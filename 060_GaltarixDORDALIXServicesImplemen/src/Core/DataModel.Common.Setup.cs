@@ -1,134 +1,15 @@
 namespace Galtarix.DORDALIX.DataModel.Common.Setup
 {
-    public class Destination
-    {
-        public string UniqueTypeName { get; set; }
-        public global::System.Collections.Generic.IList<string> AssociatedGroups { get; set; }
-        public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.Common.Setup.Profile> AssociatedProfiles { get; set; }
-        public global::System.Guid GlobalID { get; set; }
-        public string Options { get; set; }
-        public string Name { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Settings.Scan.ScanSettingsXml ScanSetting { get; set; }
-        public global::DummyNs.D__Destination__Version Version { get; set; }
-        public global::DummyNs.D__Destination__DestinationOptions DestinationOptions { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Settings.Export.ExportSettingsXml ExportSetting { get; set; }
-        public static global::DummyNs.D__Destination__DESTINATION_TYPE_SHORTCUT DESTINATION_TYPE_SHORTCUT { get; set; }
-    }
 
-    public class Device
-    {
-        public global::Galtarix.DORDALIX.DataModel.Common.Setup.DeviceType DeviceType { get; set; }
-        public bool IsMobile { get; set; }
-        public string Vendor { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Setup.Profile Profile { get; set; }
-        public global::System.DateTime ActivatedTime { get; set; }
-        public bool Licensed { get; set; }
-        public string Model { get; set; }
-        public global::System.DateTime AccessedTime { get; set; }
-        public string HostName { get; set; }
-        public string DeviceID { get; set; }
-        public string MacAddress { get; set; }
-        public string DeviceName { get; set; }
-        public string IPAddress { get; set; }
-        public global::DummyNs.D__Device__LicenseModel LicenseModel { get; set; }
-        public global::DummyNs.D__Device__GlobalID GlobalID { get; set; }
-        public bool RequiresCanonLicense { get; set; }
-        public global::DummyNs.D__Device__Options Options { get; set; }
-        public string CreatedBy { get; set; }
-    }
 
-    public class Shortcut
-    {
-        public global::System.Guid GlobalID { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Setup.Destination Destination { get; set; }
-        public global::System.Collections.Generic.IList<string> AssociatedGroups { get; set; }
-        public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.Common.Setup.Profile> AssociatedProfiles { get; set; }
-        public string Name { get; set; }
-        public global::DummyNs.D__Shortcut__Version Version { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Setup.ShortcutOptionsXml ShortcutOptions { get; set; }
-        public global::DummyNs.D__Shortcut__Options Options { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Settings.Scan.ScanSettingsXml ScanSetting { get; set; }
-        public global::DummyNs.D__Shortcut__ParentShortcut ParentShortcut { get; set; }
-        public global::DummyNs.D__Shortcut__ExportSetting ExportSetting { get; set; }
-        public string DisplayName { get; set; }
-        public string Namespace { get; set; }
-        public static global::DummyNs.D__Shortcut__DESTINATION_TYPE_SHORTCUT DESTINATION_TYPE_SHORTCUT { get; set; }
-    }
 
-    public class Profile
-    {
-        public string Name { get; set; }
-        public global::DummyNs.D__Profile__ProfileOptionsXml ProfileOptionsXml { get; set; }
-        public global::DummyNs.D__Profile__AssociatedForms AssociatedForms { get; set; }
-        public bool AllowLogon { get; set; }
-        public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.Common.Setup.Destination> AssociatedDestinations { get; set; }
-        public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.Common.Setup.Shortcut> AssociatedShortcuts { get; set; }
-    }
 
-    public class Category
-    {
-        public global::DummyNs.D__Category__GlobalID GlobalID { get; set; }
-        public global::DummyNs.D__Category__DisplayName DisplayName { get; set; }
-    }
 
-    public class ClientDevice
-    {
-        public string DeviceModel { get; set; }
-        public string DeviceVendor { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Setup.DeviceType DeviceType { get; set; }
-        public string DeviceID { get; set; }
-        public string DeviceMac { get; set; }
-        public string DeviceHostname { get; set; }
-        public string DeviceIP { get; set; }
-        public global::DummyNs.D__ClientDevice__ClientVersion ClientVersion { get; set; }
-        public string DeviceName { get; set; }
-        public global::DummyNs.D__ClientDevice__LicenseModel LicenseModel { get; set; }
-    }
 
-    public class MFPDevice
-    {
-        public string MACAddress { get; set; }
-        public string HostName { get; set; }
-        public string IP { get; set; }
-        public string DeviceModel { get; set; }
-        public string DeviceName { get; set; }
-    }
 
-    public enum DeviceType
-    {
-        Thinclient,
-        MFP,
-        Mobile,
-        Mfp,
-    }
 
-    public class Package
-    {
-        public global::Galtarix.DORDALIX.DataModel.Common.Setup.PackageAssociationsXml AssociationsXml { get; set; }
-        public string Name { get; set; }
-        public global::DummyNs.D__Package__GlobalID GlobalID { get; set; }
-        public global::DummyNs.D__Package__Version Version { get; set; }
-        public string Description { get; set; }
-    }
 
-    public enum ButtonType
-    {
-        Medium,
-        Button,
-        Logon,
-        Destination,
-        GlobalShortcut,
-        PersonalShortcut,
-    }
 
-    public enum LoginMethod
-    {
-        LoginOptional,
-        None,
-        Password,
-        BasicAuthentication,
-        SessionOnly,
-    }
 
     public class AdminCustomizations
     {
@@ -245,17 +126,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public static global::Galtarix.DORDALIX.DataModel.Common.Setup.ClientDevice Convert(params object[] a) { return null; }
     }
 
-    public class DeviceLog
-    {
-        public string LogContent { get; set; }
-        public string DeviceId { get; set; }
-    }
 
-    public class DeviceOptionsXml
-    {
-        public int getLastScanPageRequestPartNumber(params object[] a) { return null; }
-        public global::DummyNs.D__DeviceOptionsXml__setLastScanPageRequestPartNumber setLastScanPageRequestPartNumber(params object[] a) { return null; }
-    }
 
     public class DordalixLicenseException : System.Exception
     {
@@ -435,11 +306,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public static global::DummyNs.D__ObjectDatabaseAssociationHelper__FilterAndConvertAssociations FilterAndConvertAssociations(params object[] a) { return null; }
     }
 
-    public class PackageAssociationsXml
-    {
-        public global::DummyNs.D__PackageAssociationsXml__AssociatedDestinations AssociatedDestinations { get; set; }
-        public global::DummyNs.D__PackageAssociationsXml__AssociatedShortcuts AssociatedShortcuts { get; set; }
-    }
 
     public class PageOptionsXml
     {
@@ -468,10 +334,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     {
     }
 
-    public class ProfileOptionsXml
-    {
-        public int AutoLogoutTime { get; set; }
-    }
 
     public class RESTfulIndexField
     {
@@ -488,36 +350,12 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public static global::DummyNs.D__ReturnCodes__RespCodes RespCodes { get; set; }
     }
 
-    public class Role
-    {
-        public global::System.Guid GlobalID { get; set; }
-        public global::System.Collections.Generic.IList<string> AssociatedUsers { get; set; }
-        public global::System.Collections.Generic.IList<string> AssociatedGroups { get; set; }
-        public global::DummyNs.D__Role__Name Name { get; set; }
-        public string RoleOptionsXml { get; set; }
-    }
 
-    public class RoleOptions
-    {
-        public global::DummyNs.D__RoleOptions__Permissions Permissions { get; set; }
-    }
 
     public class SSOAuthentication
     {
     }
 
-    public class ShortcutOptionsXml
-    {
-        public global::DummyNs.D__ShortcutOptionsXml__ExportSettings ExportSettings { get; set; }
-        public global::DummyNs.D__ShortcutOptionsXml__HasValidationScript HasValidationScript { get; set; }
-        public bool IsVisibleOnThinClient { get; set; }
-        public global::DummyNs.D__ShortcutOptionsXml__IsVisibleOnMFP IsVisibleOnMFP { get; set; }
-        public global::DummyNs.D__ShortcutOptionsXml__IsVisibleOnMobile IsVisibleOnMobile { get; set; }
-        public global::DummyNs.D__ShortcutOptionsXml__AdvancedPermissions AdvancedPermissions { get; set; }
-        public global::System.Collections.Generic.ICollection<global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField> Fields { get; set; }
-        public global::DummyNs.D__ShortcutOptionsXml__ScanSettings ScanSettings { get; set; }
-        public string CustomIcon { get; set; }
-    }
 
     public class SpaceChecker
     {
@@ -544,40 +382,16 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     {
         public global::DummyNs.D__TransactionHistory__DateCreated DateCreated { get; set; }
         public global::DummyNs.D__TransactionHistory__DateSubmitted DateSubmitted { get; set; }
-        public global::DummyNs.D__TransactionHistory__DestinationName DestinationName { get; set; }
-        public global::DummyNs.D__TransactionHistory__ID ID { get; set; }
+        public string DestinationName { get; set; }
+        public string ID { get; set; }
         public global::DummyNs.D__TransactionHistory__UserName UserName { get; set; }
         public global::DummyNs.D__TransactionHistory__Pages Pages { get; set; }
         public string Status { get; set; }
     }
 
-    public class TransactionMetadata
-    {
-        public string UniqueID { get; set; }
-        public global::System.DateTime StartTime { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Process.ExportPackage IndexData { get; set; }
-        public global::System.Guid DestinationID { get; set; }
-        public string ShortcutID { get; set; }
-    }
 
     public class URLDataType
     {
     }
 
-    public class UserInfoXml
-    {
-        public static global::Galtarix.DORDALIX.DataModel.Common.Setup.UserInfoXml FromXml(params object[] a) { return null; }
-        public string PasswordSalt { get; set; }
-        public string PasswordHash { get; set; }
-        public global::System.DateTime LastLoginTime { get; set; }
-        public string ServerSessionID { get; set; }
-        public string ScanSettingsPreference { get; set; }
-        public string DisplaySettings { get; set; }
-        public string GridDisplaySettings { get; set; }
-        public string UserName { get; set; }
-        public global::System.Collections.Generic.IEnumerable<string> GroupIdentities { get; set; }
-        public string UserEmailAddress { get; set; }
-        public global::DummyNs.D__UserInfoXml__ToXml ToXml(params object[] a) { return null; }
-        public global::DummyNs.D__UserInfoXml__LastSyncTime LastSyncTime { get; set; }
-    }
 }

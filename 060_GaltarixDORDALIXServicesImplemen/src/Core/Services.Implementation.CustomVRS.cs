@@ -1,6 +1,6 @@
 namespace Galtarix.DORDALIX.Services.Implementation.CustomVRS
 {
-    public class CustomVrsMapping
+    public class CustomVrsMapping : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
         public string MAPPINGVENDOR { get; set; }
         public string MAPPINGMODEL { get; set; }

@@ -3,7 +3,6 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
   using System.IO;
   using Galtarix.Common.DataStorage;
   using Galtarix.DORDALIX.DataStorage;
-  using Galtarix.DORDALIX.Notification;
   using Galtarix.DORDALIX.Utils;
   using Galtarix.DORDALIX.Utils.Error;
 

@@ -47,7 +47,6 @@ using Galtarix.DORDALIX.Destinations.Coversheet;
 using Galtarix.DORDALIX.Licensing;
 using Galtarix.DORDALIX.LocalClient;
 using Galtarix.DORDALIX.LocalClient.Database;
-using Galtarix.DORDALIX.Notification;
 using Galtarix.DORDALIX.Services.Implementation.Content;
 using Galtarix.DORDALIX.Services.Implementation.Helper;
 using Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers;
