@@ -43,10 +43,20 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
 
     public class AdminNotificationInfoResponse
     {
+        public global::DummyNs.D__AdminNotificationInfoResponse__ReasonTypes ReasonTypes { get; set; }
+        public global::DummyNs.D__AdminNotificationInfoResponse__AvailableShortcuts AvailableShortcuts { get; set; }
+        public global::DummyNs.D__AdminNotificationInfoResponse__AvailableFormTypes AvailableFormTypes { get; set; }
+        public global::DummyNs.D__AdminNotificationInfoResponse__AdminObject AdminObject { get; set; }
+        public global::DummyNs.D__AdminNotificationInfoResponse__AssociatedShortcuts AssociatedShortcuts { get; set; }
+        public global::DummyNs.D__AdminNotificationInfoResponse__AssociatedFormTypes AssociatedFormTypes { get; set; }
     }
 
     public class AdminNotificationListResponse
     {
+        public global::DummyNs.D__AdminNotificationListResponse__AdminObjects AdminObjects { get; set; }
+        public global::DummyNs.D__AdminNotificationListResponse__Settings Settings { get; set; }
+        public int ErrorCode { get; set; }
+        public string ErrorMessage { get; set; }
     }
 
     public class AdminNotificationReasonType
@@ -55,6 +65,9 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
 
     public class AdminNotificationUpdateRequest
     {
+        public global::DummyNs.D__AdminNotificationUpdateRequest__AdminObject AdminObject { get; set; }
+        public global::DummyNs.D__AdminNotificationUpdateRequest__AssociatedShortcuts AssociatedShortcuts { get; set; }
+        public global::DummyNs.D__AdminNotificationUpdateRequest__AssociatedFormTypes AssociatedFormTypes { get; set; }
     }
 
     public class AdminSetting

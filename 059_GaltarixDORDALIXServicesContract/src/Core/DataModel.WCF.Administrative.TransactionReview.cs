@@ -20,8 +20,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.TransactionReview
 
     public class UserTransactionInfo
     {
-        public global::DummyNs.D__UserTransactionInfo__UserIdentity UserIdentity { get; set; }
+        public string UserIdentity { get; set; }
         public string UserName { get; set; }
-        public global::DummyNs.D__UserTransactionInfo__TransactionCount TransactionCount { get; set; }
+        public int TransactionCount { get; set; }
     }
 }

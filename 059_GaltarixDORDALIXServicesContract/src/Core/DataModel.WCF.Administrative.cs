@@ -2,6 +2,12 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 {
     public class AdminDestination
     {
+        public string AuthUser { get; set; }
+        public global::DummyNs.D__AdminDestination__Name Name { get; set; }
+        public bool IsVisibleOnThinClient { get; set; }
+        public global::DummyNs.D__AdminDestination__IsVisibleOnMFP IsVisibleOnMFP { get; set; }
+        public global::DummyNs.D__AdminDestination__IsVisibleOnMobile IsVisibleOnMobile { get; set; }
+        public global::DummyNs.D__AdminDestination__AdvancedPermission AdvancedPermission { get; set; }
         public bool UseAuthenticatedUserCredentials { get; set; }
         public global::DummyNs.D__AdminDestination__ID ID { get; set; }
         public string AuthPassword { get; set; }
@@ -50,6 +56,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminDestinationFieldValue
     {
+        public global::DummyNs.D__AdminDestinationFieldValue__IsValid IsValid { get; set; }
+        public string ValidationErrorMessage { get; set; }
         public string Value { get; set; }
         public string DisplayValue { get; set; }
     }
@@ -292,6 +300,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class ButtonConfigResponse
     {
+        public global::DummyNs.D__ButtonConfigResponse__ActivitiesPermission ActivitiesPermission { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public bool IsValid { get; set; }
@@ -316,7 +325,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     public class CoversheetResponse
     {
         public global::DummyNs.D__CoversheetResponse__CoversheetID CoversheetID { get; set; }
-        public global::DummyNs.D__CoversheetResponse__UserName UserName { get; set; }
+        public string UserName { get; set; }
         public global::DummyNs.D__CoversheetResponse__Button Button { get; set; }
         public string CreatedDate { get; set; }
         public global::DummyNs.D__CoversheetResponse__barcodeImageHeight barcodeImageHeight { get; set; }

@@ -2,6 +2,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Client
 {
     public class ClientButton
     {
+        public global::DummyNs.D__ClientButton__StaticIconUri StaticIconUri { get; set; }
+        public global::DummyNs.D__ClientButton__IsCoversheet IsCoversheet { get; set; }
         public int ButtonContext { get; set; }
         public string ButtonID { get; set; }
         public global::DummyNs.D__ClientButton__FormVersion FormVersion { get; set; }

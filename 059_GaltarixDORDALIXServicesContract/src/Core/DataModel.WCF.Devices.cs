@@ -21,7 +21,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Devices
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
         public bool ValidateBeforeSubmit { get; set; }
         public bool IsValidationFields { get; set; }
-        public global::DummyNs.D__ButtonConfigurationResponse__ErrorCode ErrorCode { get; set; }
+        public int ErrorCode { get; set; }
         public global::DummyNs.D__ButtonConfigurationResponse__ErrorKey ErrorKey { get; set; }
         public string ErrorMessage { get; set; }
     }

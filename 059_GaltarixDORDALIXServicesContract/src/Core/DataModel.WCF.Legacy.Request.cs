@@ -38,7 +38,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
         public int ButtonContext { get; set; }
         public string GlobalID { get; set; }
         public string DeviceType { get; set; }
-        public global::DummyNs.D__JavaMfpGetDynamicFieldsAndValidateRequest__UserName UserName { get; set; }
+        public string UserName { get; set; }
         public string DeviceHostname { get; set; }
         public string DeviceIP { get; set; }
     }
@@ -130,7 +130,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
         public string DeviceHostname { get; set; }
         public string DeviceName { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Setup.DeviceLicenseType LicenseModel { get; set; }
-        public global::DummyNs.D__JavaMfpRequest__User User { get; set; }
+        public string User { get; set; }
         public string SessionID { get; set; }
         public string Password { get; set; }
         public static global::DummyNs.D__JavaMfpRequest__RequestContext RequestContext { get; set; }
@@ -165,7 +165,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
         public bool Done { get; set; }
         public string Language { get; set; }
         public string DeviceType { get; set; }
-        public global::DummyNs.D__JavaMfpSendImagesRequest__Password Password { get; set; }
+        public string Password { get; set; }
     }
 
     public class JavaMfpSendToInboxRequest
@@ -204,7 +204,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
         public string DeviceHostname { get; set; }
         public string SessionID { get; set; }
         public string User { get; set; }
-        public global::DummyNs.D__JavaMfpSubmitRequest__Password Password { get; set; }
+        public string Password { get; set; }
     }
 
     public class JavaMfpUserAuthRequest

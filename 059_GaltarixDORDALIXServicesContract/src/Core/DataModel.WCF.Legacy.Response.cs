@@ -1,51 +1,38 @@
 namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Response
 {
-    public class JavaMfpCustomIconResponse
+    public class JavaMfpCustomIconResponse : JavaMfpResponse
     {
         public string Image { get; set; }
-        public int Result { get; set; }
-        public global::DummyNs.D__JavaMfpCustomIconResponse__ErrorMessage ErrorMessage { get; set; }
-        public global::DummyNs.D__JavaMfpCustomIconResponse__RetryOk RetryOk { get; set; }
     }
 
-    public class JavaMfpGetAdvancedSettingsResponse
+    public class JavaMfpGetAdvancedSettingsResponse : JavaMfpResponse
     {
         public string AdvancedSettingsValue { get; set; }
-        public string ErrorMessage { get; set; }
-        public short Result { get; set; }
     }
 
-    public class JavaMfpGetAllUsersResponse
+    public class JavaMfpGetAllUsersResponse : JavaMfpResponse
     {
-        public global::DummyNs.D__JavaMfpGetAllUsersResponse__Users Users { get; set; }
+        public global::System.Collections.Generic.List<string> Users { get; set; }
     }
 
-    public class JavaMfpGetDynamicFieldsAndValidateResponse
+    public class JavaMfpGetDynamicFieldsAndValidateResponse : JavaMfpResponse
     {
         public bool ValidateOnly { get; set; }
         public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField> IndexFields { get; set; }
-        public string ErrorMessage { get; set; }
-        public short Result { get; set; }
-        public global::DummyNs.D__JavaMfpGetDynamicFieldsAndValidateResponse__RetryOk RetryOk { get; set; }
     }
 
-    public class JavaMfpGetIndexFieldsResponse
+    public class JavaMfpGetIndexFieldsResponse : JavaMfpResponse
     {
         public global::DummyNs.D__JavaMfpGetIndexFieldsResponse__IndexFields IndexFields { get; set; }
-        public string ErrorMessage { get; set; }
-        public short Result { get; set; }
-        public global::DummyNs.D__JavaMfpGetIndexFieldsResponse__RetryOk RetryOk { get; set; }
     }
 
-    public class JavaMfpGetJobStatusResponse
+    public class JavaMfpGetJobStatusResponse : JavaMfpResponse
     {
         public bool Received { get; set; }
     }
 
-    public class JavaMfpGetProfileResponse
+    public class JavaMfpGetProfileResponse : JavaMfpResponse
     {
-        public short Result { get; set; }
-        public string ErrorMessage { get; set; }
         public string ProfileID { get; set; }
         public long ProfileTimestamp { get; set; }
         public string SessionID { get; set; }
@@ -55,25 +42,19 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Response
         public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaShortcutDestination[] Destinations { get; set; }
     }
 
-    public class JavaMfpGetScanSettingsResponse
+    public class JavaMfpGetScanSettingsResponse : JavaMfpResponse
     {
         public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaScanSettings ScanSettings { get; set; }
     }
 
-    public class JavaMfpLogResponse
+    public class JavaMfpLogResponse : JavaMfpResponse
     {
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Process.JobHistoryLogItem> Logs { get; set; }
-        public short Result { get; set; }
-        public string ErrorMessage { get; set; }
-        public global::DummyNs.D__JavaMfpLogResponse__RetryOk RetryOk { get; set; }
     }
 
-    public class JavaMfpLookupResponse
+    public class JavaMfpLookupResponse : JavaMfpResponse
     {
         public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.Common.Setup.JavaSearchListEntry> SearchResults { get; set; }
-        public global::DummyNs.D__JavaMfpLookupResponse__ErrorMessage ErrorMessage { get; set; }
-        public global::DummyNs.D__JavaMfpLookupResponse__RetryOk RetryOk { get; set; }
-        public int Result { get; set; }
     }
 
     public class JavaMfpResponse
@@ -84,32 +65,25 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Response
         public bool RetryOk { get; set; }
     }
 
-    public class JavaMfpStartScanJobResponse
+    public class JavaMfpStartScanJobResponse : JavaMfpResponse
     {
-        public short Result { get; set; }
-        public string ErrorMessage { get; set; }
         public global::DummyNs.D__JavaMfpStartScanJobResponse__JobID JobID { get; set; }
     }
 
-    public class JavaMfpUserAuthResponse
+    public class JavaMfpUserAuthResponse : JavaMfpResponse
     {
         public string CorrectCaseUserName { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaShortcutDestination> Shortcuts { get; set; }
-        public short Result { get; set; }
         public string CorrectCaseUserDisplayName { get; set; }
-        public string ErrorMessage { get; set; }
         public string SessionID { get; set; }
     }
 
-    public class JavaMfpValidateFormResponse
+    public class JavaMfpValidateFormResponse : JavaMfpResponse
     {
         public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField> IndexFields { get; set; }
-        public string ErrorMessage { get; set; }
-        public short Result { get; set; }
-        public global::DummyNs.D__JavaMfpValidateFormResponse__RetryOk RetryOk { get; set; }
     }
 
-    public class JavaMfpValidateUserNameResponse
+    public class JavaMfpValidateUserNameResponse : JavaMfpResponse
     {
         public bool Valid { get; set; }
         public global::DummyNs.D__JavaMfpValidateUserNameResponse__CorrectCaseUserName CorrectCaseUserName { get; set; }

@@ -88,6 +88,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.ScanJobs
 
     public class UpdateTransactionResponse
     {
+        public bool RetryOk { get; set; }
+        public string ErrorMessage { get; set; }
     }
 
     public class GetJobHistoryLogsResponse

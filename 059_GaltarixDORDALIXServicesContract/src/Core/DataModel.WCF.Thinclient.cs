@@ -6,10 +6,10 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.Services.Implementation.Content.ContentDocument> Documents { get; set; }
         public global::System.DateTime DateCreated { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> IndexFields { get; set; }
-        public global::DummyNs.D__ContentTransaction__HasError HasError { get; set; }
+        public bool HasError { get; set; }
         public string DestinationName { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Thinclient.ThinclientButton Button { get; set; }
-        public global::DummyNs.D__ContentTransaction__Name Name { get; set; }
+        public string Name { get; set; }
         public string Note { get; set; }
     }
 

@@ -68,16 +68,6 @@ namespace Galtarix.DORDALIX.WCF
         }
     }
 
-    public class WCFServiceBase
-    {
-        public static string GetClientIPAddress(params object[] a) { return null; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Security.UserSession VerifySession(params object[] a) { return null; }
-        public static string CalculateHash(params object[] a) { return null; }
-        public static global::Galtarix.DORDALIX.DataModel.Common.Security.UserSession CreateSession(params object[] a) { return null; }
-        public static string GetRemoteIPAddressStatic(params object[] a) { return null; }
-        public static global::DummyNs.D__WCFServiceBase__GetHostNameStatic GetHostNameStatic(params object[] a) { return null; }
-        public static global::DummyNs.D__WCFServiceBase__AuthenticateInternalStaticExistingSession AuthenticateInternalStaticExistingSession(params object[] a) { return null; }
-    }
 
     public static class MimeType
     {

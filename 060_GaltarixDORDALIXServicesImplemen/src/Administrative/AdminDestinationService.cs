@@ -20,7 +20,7 @@ using Galtarix.DORDALIX.DataModel.WCF.Administrative;
 using Galtarix.DORDALIX.DataModel.WCF.Administrative.Security;
 using Galtarix.DORDALIX.DataStorage;
 using Galtarix.DORDALIX.Destinations.Coordinator;
-using Galtarix.DORDALIX.Reporting.RPReporting;
+using Galtarix.DORDALIX.Reporting;
 using Galtarix.DORDALIX.Security;
 using Galtarix.DORDALIX.Utils.Error;
 using Galtarix.DORDALIX.DataModel.WCF;

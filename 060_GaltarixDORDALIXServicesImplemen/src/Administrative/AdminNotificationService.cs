@@ -10,7 +10,7 @@ using Galtarix.DORDALIX.DataModel.WCF.Administrative;
 using Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings;
 using Galtarix.DORDALIX.DataModel.WCF.Content;
 using Galtarix.DORDALIX.DataStorage.Settings;
-using Galtarix.DORDALIX.Reporting.RPReporting;
+using Galtarix.DORDALIX.Reporting;
 using Galtarix.DORDALIX.Services.Contracts.Administrative;
 using Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers;
 using Galtarix.DORDALIX.Services.Implementation.Resources;

@@ -24,6 +24,7 @@ namespace Galtarix.DORDALIX.DataManager.Interfaces
 
     public interface IDeviceDAO : IGenericDAO<Device>
     {
+        int DeleteExpiredDevices(TimeSpan threshold, DeviceType deviceType);
         Device GetDeviceByUniqueID(string deviceId);
         Device GetDeviceByMACAddress(string macAddress);
         Device GetDeviceByHostname(string hostName);
@@ -94,6 +95,7 @@ namespace Galtarix.DORDALIX.DataManager.Interfaces
 
     public interface IDeviceSessionDAO : IGenericDAO<DeviceSession>
     {
+        void UpdateTimestamp(DeviceSession deviceSession);
         DeviceSession GetDeviceSessionByUniqueID(string deviceSessionId);
         DeviceSession GetDeviceSessionByDeviceID(Device device);
         void DeleteOldSessions(DateTime olderThan);
@@ -101,6 +103,8 @@ namespace Galtarix.DORDALIX.DataManager.Interfaces
 
     public interface IUserSessionDAO : IGenericDAO<UserSession>
     {
+        void UpdateTimestamp(UserSession userSession);
+        UserSession UpdateWithMerge(UserSession userSession);
         UserSession GetUserSessionByUniqueID(string sessionId);
     }
 
@@ -112,6 +116,8 @@ namespace Galtarix.DORDALIX.DataManager.Interfaces
 
     public interface ITransactionDAO : IGenericDAO<Transaction>
     {
+        Dictionary<string, int> GetTranactionCountByUsers();
+        IList<Transaction> GetTransactionsByUserID(string userIdentity, IEnumerable<StatusType> states = null);
         Transaction GetTransactionByUniqueID(string uniqueId);
         int GetTransactionCountByUserIdentity(string userIdentity, IEnumerable<StatusType> states);
     }
@@ -135,6 +141,8 @@ namespace Galtarix.DORDALIX.DataManager.Interfaces
 
     public interface IJobHistoryDAO : IGenericDAO<JobHistory>
     {
+        void UpdateStatus(string jobUniqueId, StatusType status);
+        void UpdateJobName(string jobUniqueId, string jobName);
         JobHistory GetByJobUniqueID(string jobUniqueId);
 
         /// <summary>
@@ -216,6 +224,17 @@ namespace Galtarix.DORDALIX.DataManager
         {
             device.AccessedTime = DateTime.UtcNow;
             Update(device);
+        }
+
+        public int DeleteExpiredDevices(TimeSpan threshold, DeviceType deviceType)
+        {
+            var expired = GetAll().Where(d => d.DeviceType == deviceType && DateTime.UtcNow - d.AccessedTime > threshold).ToList();
+            foreach (var device in expired)
+            {
+                Delete(device);
+            }
+
+            return expired.Count;
         }
 
         public Tuple<int, int, bool> GetLicensedDeviceCounts(Guid currentDeviceId, TimeSpan? mobileDeviceSessionDuration)
@@ -337,6 +356,12 @@ namespace Galtarix.DORDALIX.DataManager
             return GetAll().Where(s => s.DeviceID == device.GlobalID).OrderByDescending(s => s.Updated).FirstOrDefault();
         }
 
+        public void UpdateTimestamp(DeviceSession deviceSession)
+        {
+            deviceSession.Updated = DateTime.UtcNow;
+            Update(deviceSession);
+        }
+
         public void DeleteOldSessions(DateTime olderThan)
         {
             foreach (var session in GetAll().Where(s => s.Updated < olderThan))
@@ -352,6 +377,12 @@ namespace Galtarix.DORDALIX.DataManager
         {
             Guid id;
             return Guid.TryParse(sessionId, out id) ? GetAll().FirstOrDefault(s => s.Session != null && s.Session.SessionID == id) : null;
+        }
+
+        public void UpdateTimestamp(UserSession userSession)
+        {
+            userSession.Updated = DateTime.UtcNow;
+            Update(userSession);
         }
     }
 
@@ -387,6 +418,19 @@ namespace Galtarix.DORDALIX.DataManager
         public Transaction GetTransactionByUniqueID(string uniqueId)
         {
             return GetAll().FirstOrDefault(t => t.UniqueID == uniqueId);
+        }
+
+        public Dictionary<string, int> GetTranactionCountByUsers()
+        {
+            return GetAll().Where(t => t.AssociatedUsers != null).SelectMany(t => t.AssociatedUsers)
+                .GroupBy(u => u, StringComparer.OrdinalIgnoreCase).ToDictionary(g => g.Key, g => g.Count());
+        }
+
+        public IList<Transaction> GetTransactionsByUserID(string userIdentity, IEnumerable<StatusType> states = null)
+        {
+            var set = states == null ? null : new HashSet<StatusType>(states);
+            return GetAll().Where(t => (set == null || set.Contains(t.State)) && t.AssociatedUsers != null && t.AssociatedUsers.Contains(userIdentity, StringComparer.OrdinalIgnoreCase))
+                .OrderByDescending(t => t.Created).ToList();
         }
 
         public int GetTransactionCountByUserIdentity(string userIdentity, IEnumerable<StatusType> states)
@@ -478,6 +522,27 @@ namespace Galtarix.DORDALIX.DataManager
             }
 
             Insert(history);
+        }
+
+        public void UpdateStatus(string jobUniqueId, StatusType status)
+        {
+            var history = GetByJobUniqueID(jobUniqueId);
+            if (history != null)
+            {
+                history.Status = status;
+                history.Updated = DateTime.UtcNow;
+                Update(history);
+            }
+        }
+
+        public void UpdateJobName(string jobUniqueId, string jobName)
+        {
+            var history = GetByJobUniqueID(jobUniqueId);
+            if (history != null)
+            {
+                history.JobName = jobName;
+                Update(history);
+            }
         }
 
         private IList<JobHistory> Latest(Func<JobHistory, bool> filter, int count)

@@ -1,11 +1,5 @@
 namespace Galtarix.DORDALIX.DataModel.Common.Document
 {
-    public class AuthCredential
-    {
-        public string UserId { get; set; }
-        public bool AuthenticateOnly { get; set; }
-        public string Password { get; set; }
-    }
 
     public class DordalixLegacyOperationAttribute : System.Attribute
     {
@@ -17,6 +11,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
 
     public class Page : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
+        public global::DummyNs.D__Page__PageCollectionID PageCollectionID { get; set; }
         public global::DummyNs.D__Page__Options Options { get; set; }
         public int Ordinal { get; set; }
         public string OriginalFile { get; set; }
@@ -28,6 +23,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
 
     public class PageCollection : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
+        public global::DummyNs.D__PageCollection__TransactionID TransactionID { get; set; }
         public string Note { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Document.Page> Pages { get; set; }
         public int GetNextOrdinal(params object[] a) { return null; }
@@ -54,7 +50,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
         public string ShortcutID { get; set; }
         public global::System.Guid DestinationID { get; set; }
         public global::System.DateTime Created { get; set; }
-        public global::DummyNs.D__Transaction__CreatedBy CreatedBy { get; set; }
+        public string CreatedBy { get; set; }
     }
 
 
@@ -84,7 +80,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
     {
         public global::System.Guid TransactionID { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Process.ExportPackage ExportPackage { get; set; }
-        public global::DummyNs.D__OperationDataXml__UserIdentity UserIdentity { get; set; }
+        public string UserIdentity { get; set; }
     }
 
     public class PageCreator

@@ -2,6 +2,12 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
 {
     public class JobHistory : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
+        public global::System.Guid TransactionID { get; set; }
+        public string UserName { get; set; }
+        public string UserIdentity { get; set; }
+        public string TransactionName { get; set; }
+        public string HostName { get; set; }
+        public string Module { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Process.StatusType Status { get; set; }
         public string JobUniqueID { get; set; }
         public string JobName { get; set; }
@@ -110,7 +116,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         public global::System.Guid DestinationID { get; set; }
         public global::DummyNs.D__ExportPackage__SaveOriginals SaveOriginals { get; set; }
         public global::System.Collections.Generic.Dictionary<string, string> PackageOptions { get; set; }
-        public global::DummyNs.D__ExportPackage__Session Session { get; set; }
+        public global::Galtarix.DORDALIX.Security.DordalixSession Session { get; set; }
         public bool SkipVrs { get; set; }
         public string MFPId { get; set; }
         public string MFPVendor { get; set; }
@@ -137,6 +143,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
 
     public class Process : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
+        public global::DummyNs.D__Process__Options Options { get; set; }
         public global::DummyNs.D__Process__ID ID { get; set; }
         public global::DummyNs.D__Process__ErrorMessage ErrorMessage { get; set; }
         public global::DummyNs.D__Process__StackTrace StackTrace { get; set; }
@@ -153,6 +160,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
 
     public class ProcessOptionsXml
     {
+        public bool InternalErrorNotificationSent { get; set; }
+        public global::DummyNs.D__ProcessOptionsXml__ToXml ToXml(params object[] a) { return null; }
         public static global::Galtarix.DORDALIX.DataModel.Common.Process.ProcessOptionsXml FromXml(params object[] a) { return null; }
     }
 

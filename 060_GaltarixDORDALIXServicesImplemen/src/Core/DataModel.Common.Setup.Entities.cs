@@ -402,6 +402,9 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     /// </summary>
     public class Notification : ModelObjectWithName
     {
+        public global::DummyNs.D__Notification__AssociatedShortcuts AssociatedShortcuts { get; set; }
+        public global::DummyNs.D__Notification__AssociatedFormTypes AssociatedFormTypes { get; set; }
+        public global::DummyNs.D__Notification__Reason Reason { get; set; }
         public NotificationType Type { get; set; }
         public bool Enabled { get; set; }
         public List<Guid> ShortcutIDs { get; set; }

@@ -153,27 +153,12 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     {
     }
 
-    public class HashCalculator
-    {
-        public static global::DummyNs.D__HashCalculator__CalculateSha512HashBase64 CalculateSha512HashBase64(params object[] a) { return null; }
-        public static string CalculateMd5Hash(params object[] a) { return null; }
-    }
 
     public class HpRegister
     {
         public static global::DummyNs.D__HpRegister__Register Register(params object[] a) { return null; }
     }
 
-    public interface IAdminAudit
-    {
-        global::DummyNs.D__IAdminAudit__ClientPermissionsAddGroup ClientPermissionsAddGroup(params object[] a);
-        global::DummyNs.D__IAdminAudit__ClientPermissionsRemoveGroup ClientPermissionsRemoveGroup(params object[] a);
-        global::DummyNs.D__IAdminAudit__DestinationAddGroup DestinationAddGroup(params object[] a);
-        global::DummyNs.D__IAdminAudit__DestinationRemoveGroup DestinationRemoveGroup(params object[] a);
-        global::DummyNs.D__IAdminAudit__ShortcutAddGroup ShortcutAddGroup(params object[] a);
-        global::DummyNs.D__IAdminAudit__ShortcutRemoveGroup ShortcutRemoveGroup(params object[] a);
-        global::DummyNs.D__IAdminAudit__SettingsUpdate SettingsUpdate(params object[] a);
-    }
 
     public interface IDestinationFactory
     {
@@ -182,19 +167,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         global::DummyNs.D__IDestinationFactory__Name Name { get; set; }
     }
 
-    public interface IGroupToken
-    {
-        global::DummyNs.D__IGroupToken__Identity Identity { get; set; }
-    }
 
-    public interface IIdentityStore
-    {
-        global::DummyNs.D__IIdentityStore__AllGroups AllGroups { get; set; }
-        global::DummyNs.D__IIdentityStore__UsersInGroup UsersInGroup(params object[] a);
-        global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Security.IAuthenticationToken> AllUsers { get; set; }
-        global::DummyNs.D__IIdentityStore__AggregateUsers AggregateUsers { get; set; }
-        global::DummyNs.D__IIdentityStore__GroupsWithUser GroupsWithUser(params object[] a);
-    }
 
     public interface IKFSFormType
     {
@@ -293,11 +266,12 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class NameFormat
     {
-        public static global::DummyNs.D__NameFormat__MakeTransactionName MakeTransactionName(params object[] a) { return null; }
+        public static string MakeTransactionName(params object[] a) { return null; }
     }
 
     public class ObjectAssociationHelper
     {
+        public static global::DummyNs.D__ObjectAssociationHelper__FilterAssociations FilterAssociations(params object[] a) { return null; }
         public static global::DummyNs.D__ObjectAssociationHelper__FilterAndConvertAssociations FilterAndConvertAssociations(params object[] a) { return null; }
     }
 
@@ -309,7 +283,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class PageOptionsXml
     {
-        public global::DummyNs.D__PageOptionsXml__Thumbprint Thumbprint { get; set; }
+        public global::DummyNs.D__PageOptionsXml__ToXml ToXml(params object[] a) { return null; }
+        public string Thumbprint { get; set; }
     }
 
     public enum PaperSize
@@ -321,10 +296,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     {
     }
 
-    public class PermissionsResolver
-    {
-        public static global::DummyNs.D__PermissionsResolver__GetUserPermissions GetUserPermissions(params object[] a) { return null; }
-    }
 
     public class PhoneNumberDataType
     {
@@ -365,6 +336,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class StringDataType
     {
+        public global::DummyNs.D__StringDataType__IsValid IsValid(params object[] a) { return null; }
     }
 
     public class SystemResourceChecker
@@ -384,8 +356,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public global::DummyNs.D__TransactionHistory__DateSubmitted DateSubmitted { get; set; }
         public string DestinationName { get; set; }
         public string ID { get; set; }
-        public global::DummyNs.D__TransactionHistory__UserName UserName { get; set; }
-        public global::DummyNs.D__TransactionHistory__Pages Pages { get; set; }
+        public string UserName { get; set; }
+        public int Pages { get; set; }
         public string Status { get; set; }
     }
 

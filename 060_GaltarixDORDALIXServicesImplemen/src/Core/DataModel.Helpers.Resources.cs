@@ -2,8 +2,8 @@ namespace Galtarix.DORDALIX.DataModel.Helpers.Resources
 {
     public class DataModelHelperResources
     {
-        public static global::DummyNs.D__DataModelHelperResources__Error_PDFAVersion13 Error_PDFAVersion13 { get; set; }
-        public static global::DummyNs.D__DataModelHelperResources__Error_PDFVersion13_14_JPEG2K Error_PDFVersion13_14_JPEG2K { get; set; }
+        public static string Error_PDFAVersion13 { get; set; }
+        public static string Error_PDFVersion13_14_JPEG2K { get; set; }
         public static global::DummyNs.D__DataModelHelperResources__ColorModeBlackAndWhite ColorModeBlackAndWhite { get; set; }
     }
 }

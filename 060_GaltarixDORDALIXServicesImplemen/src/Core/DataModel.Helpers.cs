@@ -46,6 +46,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
 
     public class NotificationHelper
     {
+        public static global::DummyNs.D__NotificationHelper___galtarixInternalerror _galtarixInternalerror { get; set; }
     }
 
     public class PackageHelper

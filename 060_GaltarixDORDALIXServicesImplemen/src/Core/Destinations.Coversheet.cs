@@ -2,7 +2,7 @@ namespace Galtarix.DORDALIX.Destinations.Coversheet
 {
     public class Coversheet
     {
-        public global::DummyNs.D__Coversheet__CreatedBy CreatedBy { get; set; }
+        public string CreatedBy { get; set; }
         public global::System.DateTime CreatedOn { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Process.ExportPackage Package { get; set; }
     }

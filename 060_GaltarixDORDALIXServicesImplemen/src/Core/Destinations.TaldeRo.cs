@@ -2,7 +2,7 @@ namespace Galtarix.DORDALIX.Destinations.TaldeRo
 {
     public class TaldeRoException : System.Exception
     {
-        public global::DummyNs.D__TaldeRoException__ErrorCode ErrorCode { get; set; }
+        public int ErrorCode { get; set; }
         public global::DummyNs.D__TaldeRoException__ErrorKey ErrorKey { get; set; }
     }
 }

@@ -13,6 +13,6 @@ namespace Galtarix.DORDALIX.Destinations
         public static long ListPage { get; set; }
         public static long NavigatingUpList { get; set; }
         public static long ActivityState { get; set; }
-        public global::DummyNs.D__DordalixDestinationContext__UserIdentity UserIdentity { get; set; }
+        public string UserIdentity { get; set; }
     }
 }

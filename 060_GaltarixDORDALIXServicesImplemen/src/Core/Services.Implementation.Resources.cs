@@ -11,7 +11,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Resources
 
     public class ServiceResources
     {
-        public static global::DummyNs.D__ServiceResources__ErrorMsgFieldInvalidEntry ErrorMsgFieldInvalidEntry { get; set; }
+        public static string ErrorMsgFieldInvalidEntry { get; set; }
         public static string ErrorMsgMissingRequireField { get; set; }
         public static string ErrorMsgFailDateValidation { get; set; }
         public static string ErrorMsgFailTypeValidation { get; set; }
@@ -20,22 +20,22 @@ namespace Galtarix.DORDALIX.Services.Implementation.Resources
         public static string ErrorMsgLowDiskSpace { get; set; }
         public static string ErrorMsgUsernameOrPasswordInvalid { get; set; }
         public static string ErrorMsgAccountIsLockedOut { get; set; }
-        public static global::DummyNs.D__ServiceResources__ErrorMsgSessionIDInvalid ErrorMsgSessionIDInvalid { get; set; }
-        public static global::DummyNs.D__ServiceResources__ErrorMsgDestinationShortcutInvalid ErrorMsgDestinationShortcutInvalid { get; set; }
-        public static global::DummyNs.D__ServiceResources__ErrorMsgJobIDInvalid ErrorMsgJobIDInvalid { get; set; }
+        public static string ErrorMsgSessionIDInvalid { get; set; }
+        public static string ErrorMsgDestinationShortcutInvalid { get; set; }
+        public static string ErrorMsgJobIDInvalid { get; set; }
         public static string ErrorMsgGeneral { get; set; }
-        public static global::DummyNs.D__ServiceResources__ErrorMsgNoClientIDSpecified ErrorMsgNoClientIDSpecified { get; set; }
-        public static global::DummyNs.D__ServiceResources__ErrorMsgValidateAPIKey ErrorMsgValidateAPIKey { get; set; }
-        public static global::DummyNs.D__ServiceResources__ErrorMsgNoAPIKeySpecified ErrorMsgNoAPIKeySpecified { get; set; }
+        public static string ErrorMsgNoClientIDSpecified { get; set; }
+        public static string ErrorMsgValidateAPIKey { get; set; }
+        public static string ErrorMsgNoAPIKeySpecified { get; set; }
         public static string ErrorMsgAPIKeyInvalid { get; set; }
-        public static global::DummyNs.D__ServiceResources__ErrorMsgExistingRegistrationFound ErrorMsgExistingRegistrationFound { get; set; }
-        public static global::DummyNs.D__ServiceResources__ErrorMsgNoUsernameSpecified ErrorMsgNoUsernameSpecified { get; set; }
-        public static global::DummyNs.D__ServiceResources__ErrorMsgNoExistingRegistrationFound ErrorMsgNoExistingRegistrationFound { get; set; }
+        public static string ErrorMsgExistingRegistrationFound { get; set; }
+        public static string ErrorMsgNoUsernameSpecified { get; set; }
+        public static string ErrorMsgNoExistingRegistrationFound { get; set; }
         public static string ErrorMsgInvalidPageIdNegative { get; set; }
         public static string ErrorMsgInvalidPageId { get; set; }
         public static string ErrorMsgInvalidPartIdNegative { get; set; }
         public static string ErrorMsgInvalidPartId { get; set; }
-        public static global::DummyNs.D__ServiceResources__ErrorMsgNoCurrentIndexFieldSpecified ErrorMsgNoCurrentIndexFieldSpecified { get; set; }
+        public static string ErrorMsgNoCurrentIndexFieldSpecified { get; set; }
         public static string ErrorMsgJobIdIsExisting { get; set; }
     }
 }

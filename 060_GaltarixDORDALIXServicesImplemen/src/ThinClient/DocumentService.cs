@@ -33,7 +33,6 @@ using Galtarix.DORDALIX.DataStorage.Settings;
 using Galtarix.DORDALIX.DataModel.Common.Process;
 using Galtarix.DORDALIX.Queue;
 using Galtarix.DORDALIX.Security;
-using Galtarix.DORDALIX.Reporting.RPReporting;
 using Galtarix.DORDALIX.Services.Contracts.ThinClient;
 using Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers;
 using Galtarix.DORDALIX.Services.Implementation.Content;

@@ -20,7 +20,6 @@ using Galtarix.Common.Utils.Xml;
 using Galtarix.Capture.Utils;
 using Galtarix.DORDALIX.DataModel.Common.Administrative;
 using Galtarix.DORDALIX.DataModel.Common.Document;
-using Galtarix.DORDALIX.DataModel.Common.Operation;
 using Galtarix.DORDALIX.DataModel.Common.Process;
 using Galtarix.DORDALIX.DataModel.Common.Security;
 using Galtarix.DORDALIX.DataModel.Common.Setup;
