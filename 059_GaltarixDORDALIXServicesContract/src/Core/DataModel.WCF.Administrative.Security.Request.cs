@@ -2,23 +2,23 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.Request
 {
     public class AdminGroupRequest
     {
-        public global::DummyNs.D__AdminGroupRequest__Group Group { get; set; }
+        public string Group { get; set; }
     }
 
     public class AdminGroupUpdateRequest
     {
-        public global::DummyNs.D__AdminGroupUpdateRequest__AssociatedPermissions AssociatedPermissions { get; set; }
-        public global::DummyNs.D__AdminGroupUpdateRequest__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminGroupUpdateRequest__AssociatedDestinations AssociatedDestinations { get; set; }
-        public global::DummyNs.D__AdminGroupUpdateRequest__AssociatedShortcuts AssociatedShortcuts { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminPermission> AssociatedPermissions { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AssociatedDestinations { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AssociatedShortcuts { get; set; }
     }
 
     public class AdminRoleUpdateRequest
     {
-        public global::DummyNs.D__AdminRoleUpdateRequest__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminRoleUpdateRequest__AssociatedGroups AssociatedGroups { get; set; }
-        public global::DummyNs.D__AdminRoleUpdateRequest__AssociatedUsers AssociatedUsers { get; set; }
-        public global::DummyNs.D__AdminRoleUpdateRequest__AssociatedPermissions AssociatedPermissions { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminRole AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AssociatedGroups { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminUser> AssociatedUsers { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminPermission> AssociatedPermissions { get; set; }
     }
 
     public class AdminSearchUserRequest
@@ -28,12 +28,12 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.Request
 
     public class AdminUserRequest
     {
-        public global::DummyNs.D__AdminUserRequest__User User { get; set; }
+        public string User { get; set; }
     }
 
     public class AdminUserUpdateRequest
     {
-        public global::DummyNs.D__AdminUserUpdateRequest__AssociatedPermissions AssociatedPermissions { get; set; }
-        public global::DummyNs.D__AdminUserUpdateRequest__AdminObject AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminPermission> AssociatedPermissions { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminUser AdminObject { get; set; }
     }
 }

@@ -2,7 +2,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.Response
 {
     public class AdminGroupResponse
     {
-        public global::DummyNs.D__AdminGroupResponse__Group Group { get; set; }
+        public string Group { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminObjectListResponse<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminUser> UsersInGroup { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AssociatedDestinations { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AvailableDestinations { get; set; }
@@ -14,13 +14,13 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.Response
 
     public class AdminRoleInfoResponse
     {
-        public global::DummyNs.D__AdminRoleInfoResponse__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminRoleInfoResponse__AssociatedUsers AssociatedUsers { get; set; }
-        public global::DummyNs.D__AdminRoleInfoResponse__AvailableUsers AvailableUsers { get; set; }
-        public global::DummyNs.D__AdminRoleInfoResponse__AssociatedGroups AssociatedGroups { get; set; }
-        public global::DummyNs.D__AdminRoleInfoResponse__AvailableGroups AvailableGroups { get; set; }
-        public global::DummyNs.D__AdminRoleInfoResponse__AssociatedActivities AssociatedActivities { get; set; }
-        public global::DummyNs.D__AdminRoleInfoResponse__AvailableActivities AvailableActivities { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminRole AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminUser> AssociatedUsers { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminUser> AvailableUsers { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AssociatedGroups { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AvailableGroups { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminPermission> AssociatedActivities { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminPermission> AvailableActivities { get; set; }
     }
 
     public class AdminSearchUserResponse
@@ -32,7 +32,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.Response
     {
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminRole> AssociatedThinClientPermissions { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminRole> AvailableThinClientPermissions { get; set; }
-        public global::DummyNs.D__AdminUserResponse__User User { get; set; }
+        public string User { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminObjectListResponse<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> MemberOfGroups { get; set; }
     }
 }

@@ -2,45 +2,45 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security
 {
     public class AdminDestinationConfigRequest
     {
-        public global::DummyNs.D__AdminDestinationConfigRequest__DestinationType DestinationType { get; set; }
-        public global::DummyNs.D__AdminDestinationConfigRequest__Fields Fields { get; set; }
+        public string DestinationType { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public global::DummyNs.D__AdminDestinationConfigRequest__CurrentField CurrentField { get; set; }
     }
 
     public class AdminDestinationConfigResponse
     {
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
-        public global::DummyNs.D__AdminDestinationConfigResponse__AllowCustomExportSettings AllowCustomExportSettings { get; set; }
-        public global::DummyNs.D__AdminDestinationConfigResponse__AllowEVRSExportSettings AllowEVRSExportSettings { get; set; }
-        public global::DummyNs.D__AdminDestinationConfigResponse__AllowSetupCredentials AllowSetupCredentials { get; set; }
+        public bool AllowCustomExportSettings { get; set; }
+        public bool AllowEVRSExportSettings { get; set; }
+        public bool AllowSetupCredentials { get; set; }
     }
 
     public class AdminDestinationCreateRequest
     {
-        public global::DummyNs.D__AdminDestinationCreateRequest__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminDestinationCreateRequest__ScanSettings ScanSettings { get; set; }
-        public global::DummyNs.D__AdminDestinationCreateRequest__ExportSettings ExportSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AdminObject { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
         public string CustomIcon { get; set; }
-        public global::DummyNs.D__AdminDestinationCreateRequest__AssociatedGroups AssociatedGroups { get; set; }
-        public global::DummyNs.D__AdminDestinationCreateRequest__AssociatedProfiles AssociatedProfiles { get; set; }
-        public global::DummyNs.D__AdminDestinationCreateRequest__Fields Fields { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AssociatedGroups { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AssociatedProfiles { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
     }
 
     public class AdminDestinationInfoResponse
     {
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AdminObject { get; set; }
         public global::DummyNs.D__AdminDestinationInfoResponse__DestinationTypes DestinationTypes { get; set; }
-        public global::DummyNs.D__AdminDestinationInfoResponse__Fields Fields { get; set; }
-        public global::DummyNs.D__AdminDestinationInfoResponse__AvailableProfiles AvailableProfiles { get; set; }
-        public global::DummyNs.D__AdminDestinationInfoResponse__AssociatedProfiles AssociatedProfiles { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AvailableProfiles { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AssociatedProfiles { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AvailableGroups { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AssociatedGroups { get; set; }
-        public global::DummyNs.D__AdminDestinationInfoResponse__ScanSettings ScanSettings { get; set; }
-        public global::DummyNs.D__AdminDestinationInfoResponse__ExportSettings ExportSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
         public string CustomIcon { get; set; }
-        public global::DummyNs.D__AdminDestinationInfoResponse__AllowCustomExportSettings AllowCustomExportSettings { get; set; }
-        public global::DummyNs.D__AdminDestinationInfoResponse__AllowEVRSExportSettings AllowEVRSExportSettings { get; set; }
-        public global::DummyNs.D__AdminDestinationInfoResponse__AllowSetupCredentials AllowSetupCredentials { get; set; }
+        public bool AllowCustomExportSettings { get; set; }
+        public bool AllowEVRSExportSettings { get; set; }
+        public bool AllowSetupCredentials { get; set; }
     }
 
     public class AdminDestinationType
@@ -50,16 +50,18 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security
     public class AdminDestinationUpdateRequest
     {
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AdminObject { get; set; }
-        public global::DummyNs.D__AdminDestinationUpdateRequest__ExportSettings ExportSettings { get; set; }
-        public global::DummyNs.D__AdminDestinationUpdateRequest__Fields Fields { get; set; }
-        public global::DummyNs.D__AdminDestinationUpdateRequest__ScanSettings ScanSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
         public string CustomIcon { get; set; }
-        public global::DummyNs.D__AdminDestinationUpdateRequest__AssociatedGroups AssociatedGroups { get; set; }
-        public global::DummyNs.D__AdminDestinationUpdateRequest__AssociatedProfiles AssociatedProfiles { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AssociatedGroups { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AssociatedProfiles { get; set; }
     }
 
     public class AdminGroup
     {
+        public string Identity { get; set; }
+        public string Name { get; set; }
     }
 
     public class AdminRole
@@ -68,5 +70,14 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security
 
     public class AdminUser
     {
+        public string Identity { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class AdminPermission
+    {
+        public global::System.Guid ID { get; set; }
+        public global::DummyNs.D__AdminPermission__DisplayName DisplayName { get; set; }
+        public string Name { get; set; }
     }
 }

@@ -2,18 +2,18 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
 {
     public class AdminExportSetting
     {
-        public global::DummyNs.D__AdminExportSetting__ConversionFileType ConversionFileType { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField ConversionFileType { get; set; }
         public bool UserOverrideEnabled { get; set; }
-        public global::DummyNs.D__AdminExportSetting__PdfOcrEnabled PdfOcrEnabled { get; set; }
-        public global::DummyNs.D__AdminExportSetting__JpegQuality JpegQuality { get; set; }
-        public global::DummyNs.D__AdminExportSetting__PdfVersion PdfVersion { get; set; }
-        public global::DummyNs.D__AdminExportSetting__PdfOcrTextPlacement PdfOcrTextPlacement { get; set; }
-        public global::DummyNs.D__AdminExportSetting__PdfOcrAccuracy PdfOcrAccuracy { get; set; }
-        public global::DummyNs.D__AdminExportSetting__PdfCompliance PdfCompliance { get; set; }
-        public global::DummyNs.D__AdminExportSetting__PdfCompressionFormat PdfCompressionFormat { get; set; }
-        public global::DummyNs.D__AdminExportSetting__TiffCompressionMode TiffCompressionMode { get; set; }
-        public global::DummyNs.D__AdminExportSetting__PdfOcrLanguage PdfOcrLanguage { get; set; }
-        public global::DummyNs.D__AdminExportSetting__TiffMultipage TiffMultipage { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfOcrEnabled { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField JpegQuality { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfVersion { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfOcrTextPlacement { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfOcrAccuracy { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfCompliance { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfCompressionFormat { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField TiffCompressionMode { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfOcrLanguage { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField TiffMultipage { get; set; }
     }
 
     public class AdminExportSettingFlags
@@ -39,21 +39,22 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
 
     public class AdminNotification
     {
+        public global::DummyNs.D__AdminNotification__Name Name { get; set; }
     }
 
     public class AdminNotificationInfoResponse
     {
         public global::DummyNs.D__AdminNotificationInfoResponse__ReasonTypes ReasonTypes { get; set; }
-        public global::DummyNs.D__AdminNotificationInfoResponse__AvailableShortcuts AvailableShortcuts { get; set; }
-        public global::DummyNs.D__AdminNotificationInfoResponse__AvailableFormTypes AvailableFormTypes { get; set; }
-        public global::DummyNs.D__AdminNotificationInfoResponse__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminNotificationInfoResponse__AssociatedShortcuts AssociatedShortcuts { get; set; }
-        public global::DummyNs.D__AdminNotificationInfoResponse__AssociatedFormTypes AssociatedFormTypes { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AvailableShortcuts { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminForm> AvailableFormTypes { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminNotification AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AssociatedShortcuts { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminForm> AssociatedFormTypes { get; set; }
     }
 
     public class AdminNotificationListResponse
     {
-        public global::DummyNs.D__AdminNotificationListResponse__AdminObjects AdminObjects { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminNotification> AdminObjects { get; set; }
         public global::DummyNs.D__AdminNotificationListResponse__Settings Settings { get; set; }
         public int ErrorCode { get; set; }
         public string ErrorMessage { get; set; }
@@ -65,27 +66,27 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
 
     public class AdminNotificationUpdateRequest
     {
-        public global::DummyNs.D__AdminNotificationUpdateRequest__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminNotificationUpdateRequest__AssociatedShortcuts AssociatedShortcuts { get; set; }
-        public global::DummyNs.D__AdminNotificationUpdateRequest__AssociatedFormTypes AssociatedFormTypes { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminNotification AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AssociatedShortcuts { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminForm> AssociatedFormTypes { get; set; }
     }
 
     public class AdminSetting
     {
         public string Value { get; set; }
-        public global::DummyNs.D__AdminSetting__IsObscured IsObscured { get; set; }
+        public bool IsObscured { get; set; }
         public string Namespace { get; set; }
         public string Name { get; set; }
         public string Description { get; set; }
         public string Category { get; set; }
-        public global::DummyNs.D__AdminSetting__IsAllowDownload IsAllowDownload { get; set; }
-        public global::DummyNs.D__AdminSetting__IsAllowUpload IsAllowUpload { get; set; }
-        public global::DummyNs.D__AdminSetting__IsKtaSupport IsKtaSupport { get; set; }
+        public bool IsAllowDownload { get; set; }
+        public bool IsAllowUpload { get; set; }
+        public bool IsKtaSupport { get; set; }
         public global::DummyNs.D__AdminSetting__UploadDialogBodyMessage UploadDialogBodyMessage { get; set; }
         public global::DummyNs.D__AdminSetting__UploadDialogTitle UploadDialogTitle { get; set; }
         public global::DummyNs.D__AdminSetting__UploadErrorMessate UploadErrorMessate { get; set; }
         public global::DummyNs.D__AdminSetting__UploadFileExtendtion UploadFileExtendtion { get; set; }
-        public global::DummyNs.D__AdminSetting__IsPreviewable IsPreviewable { get; set; }
+        public bool IsPreviewable { get; set; }
     }
 
     public class AdminSettingsResponse

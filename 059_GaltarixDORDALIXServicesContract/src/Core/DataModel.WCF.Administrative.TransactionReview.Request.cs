@@ -2,22 +2,22 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.TransactionReview.Reque
 {
     public class AdminDeleteProcessesRequest
     {
-        public global::DummyNs.D__AdminDeleteProcessesRequest__ProcessIDs ProcessIDs { get; set; }
+        public global::System.Collections.Generic.List<string> ProcessIDs { get; set; }
     }
 
     public class AdminDeleteTransactionsByUserIDsRequest
     {
-        public global::DummyNs.D__AdminDeleteTransactionsByUserIDsRequest__Users Users { get; set; }
+        public global::System.Collections.Generic.List<string> Users { get; set; }
     }
 
     public class AdminInboxProcessesRequest
     {
-        public global::DummyNs.D__AdminInboxProcessesRequest__ProcessIDs ProcessIDs { get; set; }
+        public global::System.Collections.Generic.List<string> ProcessIDs { get; set; }
         public string UserID { get; set; }
     }
 
     public class AdminRestartProcessesRequest
     {
-        public global::DummyNs.D__AdminRestartProcessesRequest__ProcessIDs ProcessIDs { get; set; }
+        public global::System.Collections.Generic.List<string> ProcessIDs { get; set; }
     }
 }

@@ -2,8 +2,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.TransactionReview
 {
     public class TransactionInfo
     {
-        public global::DummyNs.D__TransactionInfo__ProcessID ProcessID { get; set; }
-        public global::DummyNs.D__TransactionInfo__DestinationName DestinationName { get; set; }
+        public string ProcessID { get; set; }
+        public string DestinationName { get; set; }
         public string JobName { get; set; }
         public string DateCreated { get; set; }
         public string StatusText { get; set; }
@@ -12,8 +12,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.TransactionReview
         public string TransactionID { get; set; }
         public string FailureTime { get; set; }
         public string Location { get; set; }
-        public global::DummyNs.D__TransactionInfo__Error Error { get; set; }
-        public global::DummyNs.D__TransactionInfo__StackTrace StackTrace { get; set; }
+        public string Error { get; set; }
+        public string StackTrace { get; set; }
         public string UserID { get; set; }
         public global::DummyNs.D__TransactionInfo__OperationClass OperationClass { get; set; }
     }

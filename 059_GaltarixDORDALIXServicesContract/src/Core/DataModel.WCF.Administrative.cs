@@ -3,13 +3,13 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     public class AdminDestination
     {
         public string AuthUser { get; set; }
-        public global::DummyNs.D__AdminDestination__Name Name { get; set; }
+        public string Name { get; set; }
         public bool IsVisibleOnThinClient { get; set; }
-        public global::DummyNs.D__AdminDestination__IsVisibleOnMFP IsVisibleOnMFP { get; set; }
-        public global::DummyNs.D__AdminDestination__IsVisibleOnMobile IsVisibleOnMobile { get; set; }
+        public bool IsVisibleOnMFP { get; set; }
+        public bool IsVisibleOnMobile { get; set; }
         public global::DummyNs.D__AdminDestination__AdvancedPermission AdvancedPermission { get; set; }
         public bool UseAuthenticatedUserCredentials { get; set; }
-        public global::DummyNs.D__AdminDestination__ID ID { get; set; }
+        public string ID { get; set; }
         public string AuthPassword { get; set; }
     }
 
@@ -27,15 +27,15 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public bool IsVisibleOnMfp { get; set; }
         public bool IsVisibleOnMobile { get; set; }
         public bool IsVisibleOnSummary { get; set; }
-        public global::DummyNs.D__AdminDestinationField__IsDynamic IsDynamic { get; set; }
-        public global::DummyNs.D__AdminDestinationField__IsManualEntryAllowed IsManualEntryAllowed { get; set; }
-        public global::DummyNs.D__AdminDestinationField__IsReadOnly IsReadOnly { get; set; }
-        public global::DummyNs.D__AdminDestinationField__IsRequired IsRequired { get; set; }
-        public global::DummyNs.D__AdminDestinationField__IsValidated IsValidated { get; set; }
-        public global::DummyNs.D__AdminDestinationField__LookupType LookupType { get; set; }
+        public bool IsDynamic { get; set; }
+        public bool IsManualEntryAllowed { get; set; }
+        public bool IsReadOnly { get; set; }
+        public bool IsRequired { get; set; }
+        public bool IsValidated { get; set; }
+        public string LookupType { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.AdminDestinationFieldConstraints Constraints { get; set; }
-        public global::DummyNs.D__AdminDestinationField__IsLabel IsLabel { get; set; }
-        public global::DummyNs.D__AdminDestinationField__Color Color { get; set; }
+        public bool IsLabel { get; set; }
+        public string Color { get; set; }
     }
 
     public enum AdminDestinationFieldType
@@ -56,7 +56,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminDestinationFieldValue
     {
-        public global::DummyNs.D__AdminDestinationFieldValue__IsValid IsValid { get; set; }
+        public bool IsValid { get; set; }
         public string ValidationErrorMessage { get; set; }
         public string Value { get; set; }
         public string DisplayValue { get; set; }
@@ -64,8 +64,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminForm
     {
-        public global::DummyNs.D__AdminForm__ID ID { get; set; }
-        public global::DummyNs.D__AdminForm__Name Name { get; set; }
+        public string ID { get; set; }
+        public string Name { get; set; }
     }
 
     public class AdminObjectCreateResponse<T>
@@ -98,17 +98,17 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     public class AdminObjectMulitpleInfoResponse
     {
         public global::System.Collections.Generic.List<string> ObjectIDs { get; set; }
-        public global::DummyNs.D__AdminObjectMulitpleInfoResponse__ScanSettings ScanSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSettingFlags ScanSettingsCommon { get; set; }
     }
 
     public class AdminObjectUpdateMulitpleRequest
     {
         public global::System.Collections.Generic.IEnumerable<global::System.Guid> ObjectIDs { get; set; }
-        public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ExportSettings ExportSettings { get; set; }
-        public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ExportSettingsChanged ExportSettingsChanged { get; set; }
-        public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ScanSettings ScanSettings { get; set; }
-        public global::DummyNs.D__AdminObjectUpdateMulitpleRequest__ScanSettingsChanged ScanSettingsChanged { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
+        public bool ExportSettingsChanged { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
+        public bool ScanSettingsChanged { get; set; }
     }
 
     public class AdminPackage
@@ -119,18 +119,18 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminPackageCreateRequest
     {
-        public global::DummyNs.D__AdminPackageCreateRequest__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminPackageCreateRequest__AssociatedDestinations AssociatedDestinations { get; set; }
-        public global::DummyNs.D__AdminPackageCreateRequest__AssociatedShortcuts AssociatedShortcuts { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminPackage AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AssociatedDestinations { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AssociatedShortcuts { get; set; }
     }
 
     public class AdminPackageImportRequest
     {
         public string ArchivePath { get; set; }
-        public global::DummyNs.D__AdminPackageImportRequest__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminPackageImportRequest__AssociatedDestinations AssociatedDestinations { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminPackage AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AssociatedDestinations { get; set; }
         public int ImportMode { get; set; }
-        public global::DummyNs.D__AdminPackageImportRequest__AssociatedShortcuts AssociatedShortcuts { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AssociatedShortcuts { get; set; }
     }
 
     public class AdminPackageImportResponse
@@ -143,18 +143,18 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminPackageInfoResponse
     {
-        public global::DummyNs.D__AdminPackageInfoResponse__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminPackageInfoResponse__AvailableDestinations AvailableDestinations { get; set; }
-        public global::DummyNs.D__AdminPackageInfoResponse__AssociatedDestinations AssociatedDestinations { get; set; }
-        public global::DummyNs.D__AdminPackageInfoResponse__AvailableShortcuts AvailableShortcuts { get; set; }
-        public global::DummyNs.D__AdminPackageInfoResponse__AssociatedShortcuts AssociatedShortcuts { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminPackage AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AvailableDestinations { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AssociatedDestinations { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AvailableShortcuts { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AssociatedShortcuts { get; set; }
     }
 
     public class AdminPackageUpdateRequest
     {
-        public global::DummyNs.D__AdminPackageUpdateRequest__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminPackageUpdateRequest__AssociatedDestinations AssociatedDestinations { get; set; }
-        public global::DummyNs.D__AdminPackageUpdateRequest__AssociatedShortcuts AssociatedShortcuts { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminPackage AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AssociatedDestinations { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AssociatedShortcuts { get; set; }
     }
 
     public class AdminPackageUploadResponse
@@ -190,13 +190,13 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField ScanDpi { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PaperSize { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField SideMode { get; set; }
-        public global::DummyNs.D__AdminScanSetting__MaximizeQualityOverSpeedEnabled MaximizeQualityOverSpeedEnabled { get; set; }
-        public global::DummyNs.D__AdminScanSetting__DeskewEnabled DeskewEnabled { get; set; }
-        public global::DummyNs.D__AdminScanSetting__AutoCropEnabled AutoCropEnabled { get; set; }
-        public global::DummyNs.D__AdminScanSetting__BlankPageRemovalEnabled BlankPageRemovalEnabled { get; set; }
-        public global::DummyNs.D__AdminScanSetting__AutoOrientationEnabled AutoOrientationEnabled { get; set; }
-        public global::DummyNs.D__AdminScanSetting__FeederSource FeederSource { get; set; }
-        public global::DummyNs.D__AdminScanSetting__PageOrientation PageOrientation { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField MaximizeQualityOverSpeedEnabled { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField DeskewEnabled { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField AutoCropEnabled { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField BlankPageRemovalEnabled { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField AutoOrientationEnabled { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField FeederSource { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PageOrientation { get; set; }
     }
 
     public class AdminScanSettingFlags
@@ -221,12 +221,17 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminShortcut
     {
-        public global::DummyNs.D__AdminShortcut__ID ID { get; set; }
+        public bool IsVisibleOnThinClient { get; set; }
+        public bool IsVisibleOnMFP { get; set; }
+        public bool IsVisibleOnMobile { get; set; }
+        public global::DummyNs.D__AdminShortcut__AdvancedPermission AdvancedPermission { get; set; }
+        public global::DummyNs.D__AdminShortcut__Name Name { get; set; }
+        public string ID { get; set; }
     }
 
     public class AdminShortcutConfigRequest
     {
-        public global::DummyNs.D__AdminShortcutConfigRequest__DestinationID DestinationID { get; set; }
+        public string DestinationID { get; set; }
         public global::System.Collections.Generic.ICollection<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public global::DummyNs.D__AdminShortcutConfigRequest__CurrentField CurrentField { get; set; }
     }
@@ -234,10 +239,10 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     public class AdminShortcutConfigResponse
     {
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination Fields { get; set; }
-        public global::DummyNs.D__AdminShortcutConfigResponse__ScanSetting ScanSetting { get; set; }
-        public global::DummyNs.D__AdminShortcutConfigResponse__ExportSetting ExportSetting { get; set; }
-        public global::DummyNs.D__AdminShortcutConfigResponse__AllowCustomExportSettings AllowCustomExportSettings { get; set; }
-        public global::DummyNs.D__AdminShortcutConfigResponse__AllowEVRSExportSettings AllowEVRSExportSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSetting { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSetting { get; set; }
+        public bool AllowCustomExportSettings { get; set; }
+        public bool AllowEVRSExportSettings { get; set; }
         public bool HasValidationScript { get; set; }
         public int ErrorCode { get; set; }
         public string ErrorMessage { get; set; }
@@ -246,28 +251,28 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     public class AdminShortcutCreateRequest
     {
         public bool HasValidationScript { get; set; }
-        public global::DummyNs.D__AdminShortcutCreateRequest__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminShortcutCreateRequest__AssociatedGroups AssociatedGroups { get; set; }
-        public global::DummyNs.D__AdminShortcutCreateRequest__AssociatedProfiles AssociatedProfiles { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AssociatedGroups { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AssociatedProfiles { get; set; }
         public string CustomIcon { get; set; }
-        public global::DummyNs.D__AdminShortcutCreateRequest__ExportSettings ExportSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
-        public global::DummyNs.D__AdminShortcutCreateRequest__ScanSettings ScanSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
     }
 
     public class AdminShortcutInfoResponse
     {
-        public global::DummyNs.D__AdminShortcutInfoResponse__AdminObject AdminObject { get; set; }
-        public global::DummyNs.D__AdminShortcutInfoResponse__AvailableProfiles AvailableProfiles { get; set; }
-        public global::DummyNs.D__AdminShortcutInfoResponse__AssociatedProfiles AssociatedProfiles { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut AdminObject { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AvailableProfiles { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AssociatedProfiles { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AvailableGroups { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AssociatedGroups { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AvailableDestinations { get; set; }
-        public global::DummyNs.D__AdminShortcutInfoResponse__AllowCustomExportSettings AllowCustomExportSettings { get; set; }
-        public global::DummyNs.D__AdminShortcutInfoResponse__AllowEVRSExportSettings AllowEVRSExportSettings { get; set; }
-        public global::DummyNs.D__AdminShortcutInfoResponse__Fields Fields { get; set; }
-        public global::DummyNs.D__AdminShortcutInfoResponse__ScanSettings ScanSettings { get; set; }
-        public global::DummyNs.D__AdminShortcutInfoResponse__ExportSettings ExportSettings { get; set; }
+        public bool AllowCustomExportSettings { get; set; }
+        public bool AllowEVRSExportSettings { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
         public string CustomIcon { get; set; }
         public bool HasValidationScript { get; set; }
         public int ErrorCode { get; set; }
@@ -276,20 +281,20 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminShortcutListResponse
     {
-        public global::DummyNs.D__AdminShortcutListResponse__AdminObjects AdminObjects { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AdminObjects { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AvailableDestinations { get; set; }
     }
 
     public class AdminShortcutUpdateRequest
     {
-        public global::DummyNs.D__AdminShortcutUpdateRequest__AdminObject AdminObject { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut AdminObject { get; set; }
         public string CustomIcon { get; set; }
-        public global::DummyNs.D__AdminShortcutUpdateRequest__ExportSettings ExportSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
-        public global::DummyNs.D__AdminShortcutUpdateRequest__ScanSettings ScanSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
         public bool HasValidationScript { get; set; }
-        public global::DummyNs.D__AdminShortcutUpdateRequest__AssociatedGroups AssociatedGroups { get; set; }
-        public global::DummyNs.D__AdminShortcutUpdateRequest__AssociatedProfiles AssociatedProfiles { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AssociatedGroups { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AssociatedProfiles { get; set; }
     }
 
     public class AppInfoResponse
@@ -300,7 +305,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class ButtonConfigResponse
     {
-        public global::DummyNs.D__ButtonConfigResponse__ActivitiesPermission ActivitiesPermission { get; set; }
+        public string ActivitiesPermission { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public bool IsValid { get; set; }
@@ -324,12 +329,12 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class CoversheetResponse
     {
-        public global::DummyNs.D__CoversheetResponse__CoversheetID CoversheetID { get; set; }
+        public string CoversheetID { get; set; }
         public string UserName { get; set; }
         public global::DummyNs.D__CoversheetResponse__Button Button { get; set; }
         public string CreatedDate { get; set; }
-        public global::DummyNs.D__CoversheetResponse__barcodeImageHeight barcodeImageHeight { get; set; }
-        public global::DummyNs.D__CoversheetResponse__barcodeImageWidth barcodeImageWidth { get; set; }
+        public int barcodeImageHeight { get; set; }
+        public int barcodeImageWidth { get; set; }
     }
 
     public class DeleteSelectedResponse
@@ -375,7 +380,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public string TransactionUniqueID { get; set; }
-        public global::DummyNs.D__JobSubmitRequest__SaveOnly SaveOnly { get; set; }
+        public bool SaveOnly { get; set; }
         public string Locale { get; set; }
     }
 
@@ -396,7 +401,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public global::System.Collections.Generic.IEnumerable<global::System.Guid> SelectedPages { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
-        public global::DummyNs.D__PageSubmitRequest__SaveOnly SaveOnly { get; set; }
+        public bool SaveOnly { get; set; }
     }
 
     public class PreferenceScanSettingsRequest

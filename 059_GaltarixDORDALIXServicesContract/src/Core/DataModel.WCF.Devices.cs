@@ -8,8 +8,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Devices
         public string SessionID { get; set; }
         public string DeviceID { get; set; }
         public int DestinationContext { get; set; }
-        public global::DummyNs.D__ButtonConfigurationRequest__TransactionID TransactionID { get; set; }
-        public global::DummyNs.D__ButtonConfigurationRequest__SavedFields SavedFields { get; set; }
+        public string TransactionID { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> SavedFields { get; set; }
         public string Locale { get; set; }
     }
 
@@ -22,7 +22,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Devices
         public bool ValidateBeforeSubmit { get; set; }
         public bool IsValidationFields { get; set; }
         public int ErrorCode { get; set; }
-        public global::DummyNs.D__ButtonConfigurationResponse__ErrorKey ErrorKey { get; set; }
+        public string ErrorKey { get; set; }
         public string ErrorMessage { get; set; }
     }
 
@@ -46,7 +46,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Devices
         public string DeviceSessionID { get; set; }
         public string UserID { get; set; }
         public global::System.Collections.Generic.IEnumerable<string> CategoryPath { get; set; }
-        public global::DummyNs.D__DeviceConfigurationRequest__Language Language { get; set; }
+        public string Language { get; set; }
     }
 
     public class DeviceConfigurationResponse
@@ -59,7 +59,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Devices
         public string ErrorMessage { get; set; }
         public int ErrorCode { get; set; }
         public string SessionID { get; set; }
-        public global::DummyNs.D__DeviceConfigurationResponse__AutoLogoutTime AutoLogoutTime { get; set; }
+        public int AutoLogoutTime { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Setup.LoginMethod LoginMethod { get; set; }
     }
 
@@ -79,7 +79,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Devices
 
     public class FieldValidationRequest
     {
-        public global::DummyNs.D__FieldValidationRequest__Locale Locale { get; set; }
+        public string Locale { get; set; }
         public global::DummyNs.D__FieldValidationRequest__Field Field { get; set; }
     }
 

@@ -2,17 +2,17 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
 {
     public class JavaMfpCustomIconRequest
     {
-        public global::DummyNs.D__JavaMfpCustomIconRequest__User User { get; set; }
+        public string User { get; set; }
         public string FileName { get; set; }
-        public global::DummyNs.D__JavaMfpCustomIconRequest__ButtonContext ButtonContext { get; set; }
-        public global::DummyNs.D__JavaMfpCustomIconRequest__DeviceVendor DeviceVendor { get; set; }
-        public global::DummyNs.D__JavaMfpCustomIconRequest__MaxWidth MaxWidth { get; set; }
-        public global::DummyNs.D__JavaMfpCustomIconRequest__MaxHeight MaxHeight { get; set; }
+        public string ButtonContext { get; set; }
+        public string DeviceVendor { get; set; }
+        public int MaxWidth { get; set; }
+        public int MaxHeight { get; set; }
     }
 
     public class JavaMfpDocTrackingRequest
     {
-        public global::DummyNs.D__JavaMfpDocTrackingRequest__User User { get; set; }
+        public string User { get; set; }
     }
 
     public class JavaMfpGetAdvancedSettingsRequest
@@ -23,7 +23,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
 
     public class JavaMfpGetAllUsersRequest
     {
-        public global::DummyNs.D__JavaMfpGetAllUsersRequest__User User { get; set; }
+        public string User { get; set; }
     }
 
     public class JavaMfpGetDynamicFieldsAndValidateRequest
@@ -64,7 +64,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
     public class JavaMfpGetProfileRequest
     {
         public string User { get; set; }
-        public global::DummyNs.D__JavaMfpGetProfileRequest__Language Language { get; set; }
+        public string Language { get; set; }
         public string SessionID { get; set; }
         public global::System.Collections.Generic.IEnumerable<string> CurrentProfileCategoryPath { get; set; }
         public string DeviceVendor { get; set; }
@@ -72,25 +72,25 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
 
     public class JavaMfpGetScanSettingsRequest
     {
-        public global::DummyNs.D__JavaMfpGetScanSettingsRequest__User User { get; set; }
-        public global::DummyNs.D__JavaMfpGetScanSettingsRequest__ShortcutID ShortcutID { get; set; }
-        public global::DummyNs.D__JavaMfpGetScanSettingsRequest__ButtonContext ButtonContext { get; set; }
+        public string User { get; set; }
+        public string ShortcutID { get; set; }
+        public string ButtonContext { get; set; }
     }
 
     public class JavaMfpLicenseCheckRequest
     {
-        public global::DummyNs.D__JavaMfpLicenseCheckRequest__User User { get; set; }
+        public string User { get; set; }
         public string SessionID { get; set; }
-        public global::DummyNs.D__JavaMfpLicenseCheckRequest__Language Language { get; set; }
+        public string Language { get; set; }
     }
 
     public class JavaMfpLogRequest
     {
-        public global::DummyNs.D__JavaMfpLogRequest__DeviceVendor DeviceVendor { get; set; }
-        public global::DummyNs.D__JavaMfpLogRequest__DeviceName DeviceName { get; set; }
+        public string DeviceVendor { get; set; }
+        public string DeviceName { get; set; }
         public string DeviceIP { get; set; }
         public string Severity { get; set; }
-        public global::DummyNs.D__JavaMfpLogRequest__Message Message { get; set; }
+        public string Message { get; set; }
         public string StackTrace { get; set; }
         public string DeviceMac { get; set; }
         public string DeviceHostname { get; set; }
@@ -104,7 +104,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
         public int ButtonContext { get; set; }
         public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField> IndexFields { get; set; }
         public string CurrentFieldName { get; set; }
-        public global::DummyNs.D__JavaMfpLookupRequest__LookupListName LookupListName { get; set; }
+        public string LookupListName { get; set; }
         public string SearchString { get; set; }
         public string SessionID { get; set; }
         public string DeviceID { get; set; }
@@ -115,7 +115,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
 
     public class JavaMfpPingRequest
     {
-        public global::DummyNs.D__JavaMfpPingRequest__User User { get; set; }
+        public string User { get; set; }
         public string Language { get; set; }
     }
 
@@ -139,13 +139,13 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
     public class JavaMfpScanActivityPostActionRequest
     {
         public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__ShortcutDestination ShortcutDestination { get; set; }
-        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__JobID JobID { get; set; }
-        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__DeviceID DeviceID { get; set; }
-        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__Canceled Canceled { get; set; }
-        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__Aborted Aborted { get; set; }
-        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__AbortReason AbortReason { get; set; }
-        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__Language Language { get; set; }
-        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__EventType EventType { get; set; }
+        public string JobID { get; set; }
+        public string DeviceID { get; set; }
+        public bool Canceled { get; set; }
+        public bool Aborted { get; set; }
+        public string AbortReason { get; set; }
+        public string Language { get; set; }
+        public string EventType { get; set; }
     }
 
     public class JavaMfpSendImagesRequest
@@ -170,14 +170,14 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
 
     public class JavaMfpSendToInboxRequest
     {
-        public global::DummyNs.D__JavaMfpSendToInboxRequest__User User { get; set; }
+        public string User { get; set; }
     }
 
     public class JavaMfpStartScanJobRequest
     {
-        public global::DummyNs.D__JavaMfpStartScanJobRequest__User User { get; set; }
-        public global::DummyNs.D__JavaMfpStartScanJobRequest__Language Language { get; set; }
-        public global::DummyNs.D__JavaMfpStartScanJobRequest__JobID JobID { get; set; }
+        public string User { get; set; }
+        public string Language { get; set; }
+        public string JobID { get; set; }
     }
 
     public class JavaMfpSubmitRequest
@@ -190,7 +190,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
         public bool Canceled { get; set; }
         public bool Aborted { get; set; }
         public string JobID { get; set; }
-        public global::DummyNs.D__JavaMfpSubmitRequest__ImageType ImageType { get; set; }
+        public int ImageType { get; set; }
         public string GetFileExtension(params object[] a) { return null; }
         public string DocumentNote { get; set; }
         public string DeviceID { get; set; }
@@ -210,7 +210,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
     public class JavaMfpUserAuthRequest
     {
         public string User { get; set; }
-        public global::DummyNs.D__JavaMfpUserAuthRequest__Language Language { get; set; }
+        public string Language { get; set; }
         public string Password { get; set; }
         public string SessionID { get; set; }
         public global::System.Collections.Generic.IEnumerable<string> CategoryPath { get; set; }
@@ -221,7 +221,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
     public class JavaMfpUserAuthSSORequest
     {
         public string User { get; set; }
-        public global::DummyNs.D__JavaMfpUserAuthSSORequest__Password Password { get; set; }
+        public string Password { get; set; }
     }
 
     public class JavaMfpValidateFormRequest
@@ -243,7 +243,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
 
     public class JavaMfpValidateUserNameRequest
     {
-        public global::DummyNs.D__JavaMfpValidateUserNameRequest__User User { get; set; }
-        public global::DummyNs.D__JavaMfpValidateUserNameRequest__UserIDToValidate UserIDToValidate { get; set; }
+        public string User { get; set; }
+        public string UserIDToValidate { get; set; }
     }
 }

@@ -23,7 +23,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Response
 
     public class JavaMfpGetIndexFieldsResponse : JavaMfpResponse
     {
-        public global::DummyNs.D__JavaMfpGetIndexFieldsResponse__IndexFields IndexFields { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> IndexFields { get; set; }
     }
 
     public class JavaMfpGetJobStatusResponse : JavaMfpResponse
@@ -36,7 +36,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Response
         public string ProfileID { get; set; }
         public long ProfileTimestamp { get; set; }
         public string SessionID { get; set; }
-        public global::DummyNs.D__JavaMfpGetProfileResponse__AutoLogoutTime AutoLogoutTime { get; set; }
+        public int AutoLogoutTime { get; set; }
         public int LoginMethod { get; set; }
         public bool IsNotTrimString { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaShortcutDestination[] Destinations { get; set; }
@@ -67,7 +67,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Response
 
     public class JavaMfpStartScanJobResponse : JavaMfpResponse
     {
-        public global::DummyNs.D__JavaMfpStartScanJobResponse__JobID JobID { get; set; }
+        public string JobID { get; set; }
     }
 
     public class JavaMfpUserAuthResponse : JavaMfpResponse
@@ -86,6 +86,6 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Response
     public class JavaMfpValidateUserNameResponse : JavaMfpResponse
     {
         public bool Valid { get; set; }
-        public global::DummyNs.D__JavaMfpValidateUserNameResponse__CorrectCaseUserName CorrectCaseUserName { get; set; }
+        public string CorrectCaseUserName { get; set; }
     }
 }

@@ -2,7 +2,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy
 {
     public class AdminDestinationFieldConstraints
     {
-        public global::DummyNs.D__AdminDestinationFieldConstraints__MaxLength MaxLength { get; set; }
+        public int MaxLength { get; set; }
         public string Max { get; set; }
         public string Min { get; set; }
         public int Width { get; set; }
@@ -16,24 +16,24 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy
         public string DefaultValue { get; set; }
         public string UserValue { get; set; }
         public string Dordalix4DataType { get; set; }
-        public global::DummyNs.D__JavaIndexField__Validated Validated { get; set; }
+        public bool Validated { get; set; }
         public string DisplayLabel { get; set; }
         public bool Hidden { get; set; }
-        public global::DummyNs.D__JavaIndexField__SelectOnly SelectOnly { get; set; }
+        public bool SelectOnly { get; set; }
         public bool Obscured { get; set; }
-        public global::DummyNs.D__JavaIndexField__ReadOnly ReadOnly { get; set; }
-        public global::DummyNs.D__JavaIndexField__Required Required { get; set; }
-        public global::DummyNs.D__JavaIndexField__LookupType LookupType { get; set; }
+        public bool ReadOnly { get; set; }
+        public bool Required { get; set; }
+        public string LookupType { get; set; }
         public string ErrorMessage { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Setup.JavaMfpSuggested> SuggestedValues { get; set; }
         public bool ForBatchClass { get; set; }
-        public global::DummyNs.D__JavaIndexField__MaxLength MaxLength { get; set; }
+        public int MaxLength { get; set; }
         public string MaxValue { get; set; }
         public string MinValue { get; set; }
         public int Width { get; set; }
         public int Scale { get; set; }
-        public global::DummyNs.D__JavaIndexField__IsLabel IsLabel { get; set; }
-        public global::DummyNs.D__JavaIndexField__Color Color { get; set; }
+        public bool IsLabel { get; set; }
+        public string Color { get; set; }
         public string DataType { get; set; }
     }
 
@@ -62,10 +62,10 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy
         public string FormType { get; set; }
         public string IconName { get; set; }
         public int DestinationType { get; set; }
-        public global::DummyNs.D__JavaShortcutDestination__NotificationEnabled NotificationEnabled { get; set; }
+        public bool NotificationEnabled { get; set; }
         public int ShortcutTypeOrdinal { get; set; }
-        public global::DummyNs.D__JavaShortcutDestination__FormVersion FormVersion { get; set; }
-        public global::DummyNs.D__JavaShortcutDestination__HasValidationScript HasValidationScript { get; set; }
+        public string FormVersion { get; set; }
+        public bool HasValidationScript { get; set; }
         public string[] CategoryPath { get; set; }
         public string[] DisplayPath { get; set; }
         public int LoginMethod { get; set; }
@@ -74,8 +74,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy
     public class RESTfulShortcutDestination
     {
         public int ShortcutType { get; set; }
-        public global::DummyNs.D__RESTfulShortcutDestination__HasValidationScript HasValidationScript { get; set; }
-        public global::DummyNs.D__RESTfulShortcutDestination__FormVersion FormVersion { get; set; }
+        public bool HasValidationScript { get; set; }
+        public string FormVersion { get; set; }
     }
 
     public class RESTfulStatusTypeItem

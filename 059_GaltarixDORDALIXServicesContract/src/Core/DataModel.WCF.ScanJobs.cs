@@ -33,7 +33,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.ScanJobs
     {
         public global::Galtarix.DORDALIX.DataModel.Common.Setup.TransactionMetadata JobMetadata { get; set; }
         public string TransactionName { get; set; }
-        public global::DummyNs.D__StartTransactionRequest__Locale Locale { get; set; }
+        public string Locale { get; set; }
     }
 
     public class StartTransactionResponse
@@ -60,7 +60,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.ScanJobs
         public int ButtonContext { get; set; }
         public string ShortcutUniqueID { get; set; }
         public string DestinationUniqueID { get; set; }
-        public global::DummyNs.D__EndTransactionRequest__SaveOnly SaveOnly { get; set; }
+        public bool SaveOnly { get; set; }
     }
 
     public class EndTransactionResponse
@@ -72,16 +72,16 @@ namespace Galtarix.DORDALIX.DataModel.WCF.ScanJobs
 
     public class UpdateTransactionRequest
     {
-        public global::DummyNs.D__UpdateTransactionRequest__TransactionUniqueID TransactionUniqueID { get; set; }
-        public global::DummyNs.D__UpdateTransactionRequest__DeviceID DeviceID { get; set; }
+        public string TransactionUniqueID { get; set; }
+        public string DeviceID { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Process.SourceType SourceType { get; set; }
-        public global::DummyNs.D__UpdateTransactionRequest__Canceled Canceled { get; set; }
+        public bool Canceled { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Setup.ClientDevice DeviceInfo { get; set; }
-        public global::DummyNs.D__UpdateTransactionRequest__Aborted Aborted { get; set; }
-        public global::DummyNs.D__UpdateTransactionRequest__AbortedReason AbortedReason { get; set; }
-        public global::DummyNs.D__UpdateTransactionRequest__Locale Locale { get; set; }
-        public global::DummyNs.D__UpdateTransactionRequest__EventType EventType { get; set; }
-        public global::DummyNs.D__UpdateTransactionRequest__Fields Fields { get; set; }
+        public bool Aborted { get; set; }
+        public string AbortedReason { get; set; }
+        public string Locale { get; set; }
+        public string EventType { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public int ButtonContext { get; set; }
         public string ShortcutUniqueID { get; set; }
     }

@@ -4,7 +4,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Security
     {
         public string UserID { get; set; }
         public string Password { get; set; }
-        public global::DummyNs.D__AuthenticateRequest__SessionToken SessionToken { get; set; }
+        public string SessionToken { get; set; }
     }
 
     public class AuthenticateResponse

@@ -43,7 +43,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Synchronization
 
     public class VerifyOrphanTransactionRequest
     {
-        public global::DummyNs.D__VerifyOrphanTransactionRequest__PotentialOrphanGuids PotentialOrphanGuids { get; set; }
+        public global::System.Collections.Generic.List<string> PotentialOrphanGuids { get; set; }
     }
 
     public class VerifyOrphanTransactionResponse

@@ -15,7 +15,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
 
     public class DocumentAttributesRequest
     {
-        public global::DummyNs.D__DocumentAttributesRequest__DocumentID DocumentID { get; set; }
+        public string DocumentID { get; set; }
         public string Note { get; set; }
         public string Name { get; set; }
     }
@@ -23,7 +23,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
     public class DocumentMergeRequest
     {
         public string TargetTransactionId { get; set; }
-        public global::DummyNs.D__DocumentMergeRequest__SourceTransactionIds SourceTransactionIds { get; set; }
+        public global::System.Collections.Generic.List<string> SourceTransactionIds { get; set; }
     }
 
     public class LocalAuthenticateResponse
@@ -36,10 +36,10 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
 
     public class LookupRequest
     {
-        public global::DummyNs.D__LookupRequest__IndexFields IndexFields { get; set; }
-        public global::DummyNs.D__LookupRequest__LookupType LookupType { get; set; }
-        public global::DummyNs.D__LookupRequest__CurrentFieldName CurrentFieldName { get; set; }
-        public global::DummyNs.D__LookupRequest__SearchValue SearchValue { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> IndexFields { get; set; }
+        public string LookupType { get; set; }
+        public string CurrentFieldName { get; set; }
+        public string SearchValue { get; set; }
         public global::DummyNs.D__LookupRequest__Button Button { get; set; }
         public string UserID { get; set; }
     }
@@ -51,34 +51,34 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
 
     public class PageAnnotateRequest
     {
-        public global::DummyNs.D__PageAnnotateRequest__PageID PageID { get; set; }
-        public global::DummyNs.D__PageAnnotateRequest__Left Left { get; set; }
-        public global::DummyNs.D__PageAnnotateRequest__Top Top { get; set; }
-        public global::DummyNs.D__PageAnnotateRequest__Width Width { get; set; }
-        public global::DummyNs.D__PageAnnotateRequest__Height Height { get; set; }
-        public global::DummyNs.D__PageAnnotateRequest__Note Note { get; set; }
+        public string PageID { get; set; }
+        public int Left { get; set; }
+        public int Top { get; set; }
+        public int Width { get; set; }
+        public int Height { get; set; }
+        public string Note { get; set; }
     }
 
     public class PageOrderRequest
     {
         public byte[] PageCollectionID { get; set; }
-        public global::DummyNs.D__PageOrderRequest__PageOrderList PageOrderList { get; set; }
+        public global::System.Collections.Generic.List<string> PageOrderList { get; set; }
     }
 
     public class PageRedactRequest
     {
-        public global::DummyNs.D__PageRedactRequest__Color Color { get; set; }
-        public global::DummyNs.D__PageRedactRequest__PageID PageID { get; set; }
-        public global::DummyNs.D__PageRedactRequest__Top Top { get; set; }
-        public global::DummyNs.D__PageRedactRequest__Width Width { get; set; }
-        public global::DummyNs.D__PageRedactRequest__Height Height { get; set; }
-        public global::DummyNs.D__PageRedactRequest__Left Left { get; set; }
+        public string Color { get; set; }
+        public string PageID { get; set; }
+        public int Top { get; set; }
+        public int Width { get; set; }
+        public int Height { get; set; }
+        public int Left { get; set; }
     }
 
     public class PageRotateRequest
     {
         public string Rotation { get; set; }
-        public global::DummyNs.D__PageRotateRequest__PageID PageID { get; set; }
+        public string PageID { get; set; }
     }
 
     public class PageSplitRequest
@@ -93,13 +93,13 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
         public string ButtonID { get; set; }
         public string Name { get; set; }
         public string IconUri { get; set; }
-        public global::DummyNs.D__ThinclientButton__StaticIconUri StaticIconUri { get; set; }
-        public global::DummyNs.D__ThinclientButton__ShowNotification ShowNotification { get; set; }
-        public global::DummyNs.D__ThinclientButton__ActivitiesPermission ActivitiesPermission { get; set; }
+        public string StaticIconUri { get; set; }
+        public bool ShowNotification { get; set; }
+        public string ActivitiesPermission { get; set; }
         public bool PersonalShortcut { get; set; }
-        public global::DummyNs.D__ThinclientButton__HasValidationScript HasValidationScript { get; set; }
-        public global::DummyNs.D__ThinclientButton__FormVersion FormVersion { get; set; }
-        public global::DummyNs.D__ThinclientButton__IsCoversheet IsCoversheet { get; set; }
+        public bool HasValidationScript { get; set; }
+        public string FormVersion { get; set; }
+        public bool IsCoversheet { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Setup.ButtonType ButtonType { get; set; }
     }
 
@@ -112,7 +112,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
     {
         public string UserID { get; set; }
         public string Password { get; set; }
-        public global::DummyNs.D__LocalAuthenticateRequest__SessionToken SessionToken { get; set; }
+        public string SessionToken { get; set; }
         public string ServerSessionID { get; set; }
     }
 }

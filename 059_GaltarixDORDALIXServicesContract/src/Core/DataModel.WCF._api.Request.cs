@@ -5,7 +5,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Request
         public string Locale { get; set; }
         public string ClientID { get; set; }
         public string SessionID { get; set; }
-        public global::DummyNs.D__RESTfulEndJobRequest__ShortcutID ShortcutID { get; set; }
+        public string ShortcutID { get; set; }
         public bool Cancelled { get; set; }
         public bool Done { get; set; }
         public bool Aborted { get; set; }
@@ -15,7 +15,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Request
     public class RESTfulLogRequest
     {
         public string Locale { get; set; }
-        public global::DummyNs.D__RESTfulLogRequest__Message Message { get; set; }
+        public string Message { get; set; }
         public string Severity { get; set; }
     }
 
@@ -24,13 +24,13 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Request
         public string Locale { get; set; }
         public string ClientID { get; set; }
         public string SessionID { get; set; }
-        public global::DummyNs.D__RESTfulLookupRequest__IndexFields IndexFields { get; set; }
-        public global::DummyNs.D__RESTfulLookupRequest__LookupType LookupType { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> IndexFields { get; set; }
+        public string LookupType { get; set; }
     }
 
     public class RESTfulRegisterRequest
     {
-        public global::DummyNs.D__RESTfulRegisterRequest__Locale Locale { get; set; }
+        public string Locale { get; set; }
         public string APIKey { get; set; }
         public string Reserved { get; set; }
         public string MACAddress { get; set; }
@@ -48,7 +48,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Request
         public string Locale { get; set; }
         public string ClientID { get; set; }
         public string SessionID { get; set; }
-        public global::DummyNs.D__RESTfulSendImagesByPartRequest__ShortcutID ShortcutID { get; set; }
+        public string ShortcutID { get; set; }
         public string Image { get; set; }
         public string DocumentNote { get; set; }
         public bool Done { get; set; }
@@ -57,7 +57,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Request
     public class RESTfulSendImagesRequest
     {
         public string SessionID { get; set; }
-        public global::DummyNs.D__RESTfulSendImagesRequest__ShortcutID ShortcutID { get; set; }
+        public string ShortcutID { get; set; }
         public string ClientID { get; set; }
         public string DocumentNote { get; set; }
         public string Image { get; set; }
@@ -71,7 +71,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Request
         public string SessionID { get; set; }
         public string ShortcutID { get; set; }
         public string JobID { get; set; }
-        public global::DummyNs.D__RESTfulStartJobRequest__IndexFields IndexFields { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> IndexFields { get; set; }
     }
 
     public class RESTfulUpdateDeviceInfoRequest
@@ -98,7 +98,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Request
         public string Locale { get; set; }
         public string ClientID { get; set; }
         public string SessionID { get; set; }
-        public global::DummyNs.D__RESTfulValidateFieldRequest__IndexFields IndexFields { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> IndexFields { get; set; }
     }
 
     public class RESTfulValidateFormRequest
@@ -106,6 +106,6 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Request
         public string Locale { get; set; }
         public string ClientID { get; set; }
         public string SessionID { get; set; }
-        public global::DummyNs.D__RESTfulValidateFormRequest__IndexFields IndexFields { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> IndexFields { get; set; }
     }
 }

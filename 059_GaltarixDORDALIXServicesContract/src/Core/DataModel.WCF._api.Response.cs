@@ -97,7 +97,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Response
         {
         }
 
-        public global::DummyNs.D__RESTfulGetScanSettingsResponse__ScanSettings ScanSettings { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
     }
 
     public class RESTfulGetShortcutResponse : RESTfulResponse
@@ -111,8 +111,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Response
         {
         }
 
-        public global::DummyNs.D__RESTfulGetShortcutResponse__IndexFields IndexFields { get; set; }
-        public global::DummyNs.D__RESTfulGetShortcutResponse__ScanSettings ScanSettings { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> IndexFields { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.RESTfulShortcutDestination ShortcutDestination { get; set; }
     }
 
@@ -127,7 +127,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Response
         {
         }
 
-        public global::DummyNs.D__RESTfulGetShortcutVersionResponse__Version Version { get; set; }
+        public int Version { get; set; }
     }
 
     public class RESTfulLogResponse : RESTfulResponse

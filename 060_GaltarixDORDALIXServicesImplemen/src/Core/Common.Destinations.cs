@@ -2,8 +2,8 @@ namespace Galtarix.Common.Destinations
 {
     public interface IDestination2
     {
-        global::DummyNs.D__IDestination2__AllowCustomExportSettings AllowCustomExportSettings { get; set; }
-        global::DummyNs.D__IDestination2__AllowEVRSExportSettings AllowEVRSExportSettings { get; set; }
+        bool AllowCustomExportSettings { get; set; }
+        bool AllowEVRSExportSettings { get; set; }
         global::System.Collections.Generic.ICollection<global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField> GetConnectionFields(params object[] a);
         bool Connect(params object[] a);
         global::DummyNs.D__IDestination2__Disconnect Disconnect(params object[] a);

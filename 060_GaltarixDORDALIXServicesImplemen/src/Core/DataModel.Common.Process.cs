@@ -144,9 +144,9 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
     public class Process : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
         public global::DummyNs.D__Process__Options Options { get; set; }
-        public global::DummyNs.D__Process__ID ID { get; set; }
-        public global::DummyNs.D__Process__ErrorMessage ErrorMessage { get; set; }
-        public global::DummyNs.D__Process__StackTrace StackTrace { get; set; }
+        public string ID { get; set; }
+        public string ErrorMessage { get; set; }
+        public string StackTrace { get; set; }
         public string CreatedBy { get; set; }
         public global::DummyNs.D__Process__CurrentOperationClass CurrentOperationClass { get; set; }
         public string Payload { get; set; }

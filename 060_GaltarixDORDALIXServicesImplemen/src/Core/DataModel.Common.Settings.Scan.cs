@@ -4,8 +4,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Settings.Scan
     {
         public string UserName { get; set; }
         public string Password { get; set; }
-        public global::DummyNs.D__DestinationOptionsXml__IsVisibleOnMFP IsVisibleOnMFP { get; set; }
-        public global::DummyNs.D__DestinationOptionsXml__IsVisibleOnMobile IsVisibleOnMobile { get; set; }
+        public bool IsVisibleOnMFP { get; set; }
+        public bool IsVisibleOnMobile { get; set; }
         public bool IsVisibleOnThinClient { get; set; }
         public global::DummyNs.D__DestinationOptionsXml__AdvancedPermissions AdvancedPermissions { get; set; }
         public bool UseAuthenticatedUserCredentials { get; set; }
@@ -55,7 +55,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Settings.Scan
 
     public class RESTfulScanSettingsHelper
     {
-        public global::DummyNs.D__RESTfulScanSettingsHelper__Convert Convert(params object[] a) { return null; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting Convert(params object[] a) { return null; }
     }
 
     public enum ScanPageErrorCodes

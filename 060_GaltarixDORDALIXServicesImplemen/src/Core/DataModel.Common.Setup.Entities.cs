@@ -403,7 +403,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     public class Notification : ModelObjectWithName
     {
         public global::DummyNs.D__Notification__AssociatedShortcuts AssociatedShortcuts { get; set; }
-        public global::DummyNs.D__Notification__AssociatedFormTypes AssociatedFormTypes { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminForm> AssociatedFormTypes { get; set; }
         public global::DummyNs.D__Notification__Reason Reason { get; set; }
         public NotificationType Type { get; set; }
         public bool Enabled { get; set; }

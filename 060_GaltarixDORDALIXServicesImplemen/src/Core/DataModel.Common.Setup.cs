@@ -16,11 +16,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public global::System.Collections.Generic.List<string> IconList { get; set; }
     }
 
-    public class AdminPermission
-    {
-        public global::DummyNs.D__AdminPermission__DisplayName DisplayName { get; set; }
-        public string Name { get; set; }
-    }
 
     public class AdminShortcutOptionsXml
     {
@@ -163,7 +158,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     public interface IDestinationFactory
     {
         global::Galtarix.Common.Destinations.IDestination2 InstantiateDestination(params object[] a);
-        global::DummyNs.D__IDestinationFactory__AllowSetupCredentials AllowSetupCredentials { get; set; }
+        bool AllowSetupCredentials { get; set; }
         global::DummyNs.D__IDestinationFactory__Name Name { get; set; }
     }
 
@@ -277,7 +272,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class ObjectDatabaseAssociationHelper
     {
-        public static global::DummyNs.D__ObjectDatabaseAssociationHelper__FilterAndConvertAssociations FilterAndConvertAssociations(params object[] a) { return null; }
+        public static global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> FilterAndConvertAssociations(params object[] a) { return null; }
     }
 
 

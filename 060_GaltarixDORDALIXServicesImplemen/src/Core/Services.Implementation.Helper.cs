@@ -15,7 +15,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
 
     public class RESTfulAdminIndexFieldHelper
     {
-        public global::DummyNs.D__RESTfulAdminIndexFieldHelper__Convert Convert(params object[] a) { return null; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Convert(params object[] a) { return null; }
     }
 
     public class RESTfulDestinationHelper
