@@ -21,6 +21,15 @@ namespace Galtarix.DORDALIX.DataStorage.Database
         private readonly DbProviderFactory _factory;
         private readonly string _connectionString;
 
+        [ThreadStatic]
+        private static DbConnection _transactionConnection;
+
+        [ThreadStatic]
+        private static DbTransaction _transaction;
+
+        [ThreadStatic]
+        private static int _transactionDepth;
+
         private DordalixDatabase(ConnectionStringSettings settings)
         {
             _factory = DbProviderFactories.GetFactory(string.IsNullOrEmpty(settings.ProviderName) ? "System.Data.SqlClient" : settings.ProviderName);
@@ -50,12 +59,91 @@ namespace Galtarix.DORDALIX.DataStorage.Database
             }
         }
 
-        private DbConnection Open()
+        private DbConnection OpenConnection()
         {
             var connection = _factory.CreateConnection();
             connection.ConnectionString = _connectionString;
             connection.Open();
             return connection;
+        }
+
+        /// <summary>
+        /// The connection of the thread's open transaction (kept open until it ends), else a new
+        /// connection that the caller disposes.
+        /// </summary>
+        private DbConnection Open()
+        {
+            return _transaction != null ? new SharedConnection(_transactionConnection) : OpenConnection();
+        }
+
+        /// <summary>
+        /// Starts a transaction on this thread; nested calls join the outermost one, which alone
+        /// commits or rolls back.
+        /// </summary>
+        public void BeginTransaction()
+        {
+            if (_transactionDepth++ == 0)
+            {
+                _transactionConnection = OpenConnection();
+                _transaction = _transactionConnection.BeginTransaction();
+            }
+        }
+
+        public void EndTransaction(bool commit)
+        {
+            if (_transactionDepth == 0 || --_transactionDepth > 0)
+            {
+                return;
+            }
+
+            try
+            {
+                if (commit)
+                {
+                    _transaction.Commit();
+                }
+                else
+                {
+                    _transaction.Rollback();
+                }
+            }
+            finally
+            {
+                _transaction.Dispose();
+                _transactionConnection.Dispose();
+                _transaction = null;
+                _transactionConnection = null;
+            }
+        }
+
+        /// <summary>
+        /// The thread's transaction connection, which stays open when a command's using block ends.
+        /// </summary>
+        private sealed class SharedConnection : DbConnection
+        {
+            private readonly DbConnection _inner;
+
+            public SharedConnection(DbConnection inner)
+            {
+                _inner = inner;
+            }
+
+            public override string ConnectionString { get { return _inner.ConnectionString; } set { } }
+            public override string Database { get { return _inner.Database; } }
+            public override string DataSource { get { return _inner.DataSource; } }
+            public override string ServerVersion { get { return _inner.ServerVersion; } }
+            public override ConnectionState State { get { return _inner.State; } }
+            public override void ChangeDatabase(string databaseName) { _inner.ChangeDatabase(databaseName); }
+            public override void Close() { }
+            public override void Open() { }
+            protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) { return _transaction; }
+
+            protected override DbCommand CreateDbCommand()
+            {
+                var command = _inner.CreateCommand();
+                command.Transaction = _transaction;
+                return command;
+            }
         }
 
         private static DbCommand Command(DbConnection connection, string sql, params object[] namesAndValues)

@@ -1,19 +1,66 @@
+using System;
+using Galtarix.DORDALIX.DataStorage.Database;
+
 namespace Galtarix.DORDALIX.DataManager.Coordinator
 {
-    public class DordalixLicenseFactory
+    /// <summary>
+    /// A unit of work over the DORDALIX database: what the DAOs write inside it is kept only when
+    /// it is committed; disposing it uncommitted rolls the work back.
+    /// </summary>
+    public interface ITransactionContext : IDisposable
     {
-        public static global::Galtarix.DORDALIX.DataModel.Common.Security.IDordalixLicenseManager GetLicenseManager(params object[] a) { return null; }
+        void Commit();
+        void Rollback();
+
+        /// <summary>
+        /// Sends pending writes to the database (they are sent as they happen).
+        /// </summary>
+        void Flush();
     }
 
-    public interface ITransactionContext
+    public static class TransactionContextFactory
     {
-        global::DummyNs.D__ITransactionContext__Commit Commit(params object[] a);
-        global::DummyNs.D__ITransactionContext__Flush Flush(params object[] a);
-        global::DummyNs.D__ITransactionContext__Rollback Rollback(params object[] a);
-    }
+        public static ITransactionContext CreateTransactionContext()
+        {
+            return new TransactionContext();
+        }
 
-    public class TransactionContextFactory
-    {
-        public static global::Galtarix.DORDALIX.DataManager.Coordinator.ITransactionContext CreateTransactionContext(params object[] a) { return null; }
+        private sealed class TransactionContext : ITransactionContext
+        {
+            private bool _ended;
+
+            public TransactionContext()
+            {
+                DordalixDatabase.Instance.BeginTransaction();
+            }
+
+            private void End(bool commit)
+            {
+                if (!_ended)
+                {
+                    _ended = true;
+                    DordalixDatabase.Instance.EndTransaction(commit);
+                }
+            }
+
+            public void Commit()
+            {
+                End(true);
+            }
+
+            public void Rollback()
+            {
+                End(false);
+            }
+
+            public void Flush()
+            {
+            }
+
+            public void Dispose()
+            {
+                End(false);
+            }
+        }
     }
 }

@@ -10,10 +10,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Security
 
 
 
-    public class HttpAcceptLanguage
-    {
-        public global::System.Globalization.CultureInfo CultureInfo { get; set; }
-    }
 
 
     public class SearchListEntry
@@ -56,16 +52,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Security
     }
 
 
-    public interface IDordalixLicenseManager
-    {
-        bool EvaluationEnablesConcurrentMobileLicensing { get; set; }
-        bool IsConcurrentMobileLicensingEnabled { get; set; }
-        global::DummyNs.D__IDordalixLicenseManager__VerifyDeviceLicenses VerifyDeviceLicenses(params object[] a);
-        global::DummyNs.D__IDordalixLicenseManager__VerifyMobileDeviceLicenses VerifyMobileDeviceLicenses(params object[] a);
-        global::DummyNs.D__IDordalixLicenseManager__VerifyExplicitLicense VerifyExplicitLicense(params object[] a);
-        global::DummyNs.D__IDordalixLicenseManager__VerifyThinClientLicenses VerifyThinClientLicenses(params object[] a);
-        bool? HasLimitedUserLicense { get; set; }
-    }
 
     public class IntegratedWindowsAuthenticationListener
     {
@@ -77,10 +63,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Security
         public bool IsCultureAvalable(params object[] a) { return null; }
     }
 
-    public class SafeThreadCultureSwitch
-    {
-        public static global::DummyNs.D__SafeThreadCultureSwitch__PushCulture PushCulture(params object[] a) { return null; }
-    }
 
 }
 

@@ -123,9 +123,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
 
 
-    public class DordalixLicenseException : System.Exception
-    {
-    }
 
     public class DordalixSettings
     {

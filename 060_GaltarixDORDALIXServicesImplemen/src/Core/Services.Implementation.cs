@@ -8,10 +8,6 @@ namespace Galtarix.DORDALIX.Services.Implementation
         public static global::DummyNs.D__ClientButtonConverter__HasValidationScript HasValidationScript(params object[] a) { return null; }
     }
 
-    public class DORDALIXException : System.Exception
-    {
-        public int ErrorCode { get; set; }
-    }
 
     public class TaldeRoScanJobService
     {
