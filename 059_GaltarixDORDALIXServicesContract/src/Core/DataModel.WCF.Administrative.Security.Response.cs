@@ -25,7 +25,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.Response
 
     public class AdminSearchUserResponse
     {
-        public global::DummyNs.D__AdminSearchUserResponse__SearchUserResults SearchUserResults { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminUser> SearchUserResults { get; set; }
     }
 
     public class AdminUserResponse

@@ -4,7 +4,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security
     {
         public string DestinationType { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
-        public global::DummyNs.D__AdminDestinationConfigRequest__CurrentField CurrentField { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField CurrentField { get; set; }
     }
 
     public class AdminDestinationConfigResponse
@@ -45,6 +45,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security
 
     public class AdminDestinationType
     {
+        public string Name { get; set; }
+        public bool AllowSetupCredentials { get; set; }
     }
 
     public class AdminDestinationUpdateRequest
@@ -66,10 +68,14 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security
 
     public class AdminRole
     {
+        public string ID { get; set; }
+        public string Name { get; set; }
     }
 
     public class AdminUser
     {
+        public string UserID { get; set; }
+        public string EmailAddress { get; set; }
         public string Identity { get; set; }
         public string Name { get; set; }
     }

@@ -2,6 +2,11 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
 {
     public class AdminExportSetting
     {
+        public bool InheritFromDestination { get; set; }
+        public AdminDestinationField VrsAutoOrientationEnabled { get; set; }
+        public AdminDestinationField VrsBlankPageRemovalEnabled { get; set; }
+        public AdminDestinationField VrsCropEnabled { get; set; }
+        public AdminDestinationField VrsDeskewEnabled { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField ConversionFileType { get; set; }
         public bool UserOverrideEnabled { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfOcrEnabled { get; set; }
@@ -39,12 +44,15 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
 
     public class AdminNotification
     {
-        public global::DummyNs.D__AdminNotification__Name Name { get; set; }
+        public global::Galtarix.DORDALIX.Queue.Notifications.NotificationType Reason { get; set; }
+        public bool Enabled { get; set; }
+        public string ID { get; set; }
+        public string Name { get; set; }
     }
 
     public class AdminNotificationInfoResponse
     {
-        public global::DummyNs.D__AdminNotificationInfoResponse__ReasonTypes ReasonTypes { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminNotificationReasonType> ReasonTypes { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AvailableShortcuts { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminForm> AvailableFormTypes { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminNotification AdminObject { get; set; }
@@ -62,6 +70,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
 
     public class AdminNotificationReasonType
     {
+        public string Name { get; set; }
+        public bool Selected { get; set; }
     }
 
     public class AdminNotificationUpdateRequest

@@ -2,12 +2,14 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 {
     public class AdminDestination
     {
+        public string DestinationType { get; set; }
+        public string CustomIcon { get; set; }
         public string AuthUser { get; set; }
         public string Name { get; set; }
         public bool IsVisibleOnThinClient { get; set; }
         public bool IsVisibleOnMFP { get; set; }
         public bool IsVisibleOnMobile { get; set; }
-        public global::DummyNs.D__AdminDestination__AdvancedPermission AdvancedPermission { get; set; }
+        public global::System.Collections.Generic.List<string> AdvancedPermission { get; set; }
         public bool UseAuthenticatedUserCredentials { get; set; }
         public string ID { get; set; }
         public string AuthPassword { get; set; }
@@ -60,6 +62,9 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public string ValidationErrorMessage { get; set; }
         public string Value { get; set; }
         public string DisplayValue { get; set; }
+        public AdminDestinationFieldValue() { IsValid = true; }
+        public AdminDestinationFieldValue(string value) : this() { Value = value; DisplayValue = value; }
+        public AdminDestinationFieldValue(string value, string displayValue) : this() { Value = value; DisplayValue = displayValue; }
     }
 
     public class AdminForm
@@ -113,6 +118,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminPackage
     {
+        public int Version { get; set; }
+        public string ID { get; set; }
         public string Name { get; set; }
         public string Description { get; set; }
     }
@@ -170,6 +177,9 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminProfile
     {
+        public bool AllowLogon { get; set; }
+        public string ID { get; set; }
+        public string Name { get; set; }
     }
 
     public class AdminProfileCreateRequest
@@ -186,17 +196,26 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminScanSetting
     {
+        public bool InheritFromDestination { get; set; }
+        public AdminDestinationField ShortEdgeLength { get; set; }
+        public AdminDestinationField LongEdgeLength { get; set; }
+        public AdminDestinationField SaveOriginalImagesBeforeProcessing { get; set; }
+        public string EVRSSettings { get; set; }
+        public bool ColorModeUserChangeable { get; set; }
+        public bool ResolutionUserChangeable { get; set; }
+        public bool SidesUserChangeable { get; set; }
+        public bool PageSizeUserChangeable { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField ScanColorMode { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField ScanDpi { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PaperSize { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField SideMode { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField MaximizeQualityOverSpeedEnabled { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField DeskewEnabled { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField AutoCropEnabled { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField BlankPageRemovalEnabled { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField AutoOrientationEnabled { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField FeederSource { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PageOrientation { get; set; }
+        public AdminDestinationField MaximizeQualityOverSpeedEnabled { get; set; }
+        public AdminDestinationField DeskewEnabled { get; set; }
+        public AdminDestinationField AutoCropEnabled { get; set; }
+        public AdminDestinationField BlankPageRemovalEnabled { get; set; }
+        public AdminDestinationField AutoOrientationEnabled { get; set; }
+        public AdminDestinationField FeederSource { get; set; }
+        public AdminDestinationField PageOrientation { get; set; }
     }
 
     public class AdminScanSettingFlags
@@ -221,11 +240,14 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminShortcut
     {
+        public string DisplayName { get; set; }
+        public string DestinationID { get; set; }
+        public string CustomIcon { get; set; }
         public bool IsVisibleOnThinClient { get; set; }
         public bool IsVisibleOnMFP { get; set; }
         public bool IsVisibleOnMobile { get; set; }
-        public global::DummyNs.D__AdminShortcut__AdvancedPermission AdvancedPermission { get; set; }
-        public global::DummyNs.D__AdminShortcut__Name Name { get; set; }
+        public global::System.Collections.Generic.List<string> AdvancedPermission { get; set; }
+        public string Name { get; set; }
         public string ID { get; set; }
     }
 
@@ -233,7 +255,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     {
         public string DestinationID { get; set; }
         public global::System.Collections.Generic.ICollection<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
-        public global::DummyNs.D__AdminShortcutConfigRequest__CurrentField CurrentField { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField CurrentField { get; set; }
     }
 
     public class AdminShortcutConfigResponse

@@ -29,7 +29,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Devices
     public class ButtonOnValueChangeRequest
     {
         public string DeviceID { get; set; }
-        public global::DummyNs.D__ButtonOnValueChangeRequest__InitiatingField InitiatingField { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField InitiatingField { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
         public int Context { get; set; }
         public string UserID { get; set; }

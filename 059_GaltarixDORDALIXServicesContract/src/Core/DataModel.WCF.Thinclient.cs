@@ -40,13 +40,13 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
         public string LookupType { get; set; }
         public string CurrentFieldName { get; set; }
         public string SearchValue { get; set; }
-        public global::DummyNs.D__LookupRequest__Button Button { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
         public string UserID { get; set; }
     }
 
     public class LookupResponse
     {
-        public global::DummyNs.D__LookupResponse__LookupResults LookupResults { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Security.SearchListEntry> LookupResults { get; set; }
     }
 
     public class PageAnnotateRequest

@@ -106,7 +106,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField> RuntimeFields { get; set; }
         public string ExportUserID { get; set; }
         public string ExportPassword { get; set; }
-        public global::DummyNs.D__ExportPackage__ConnectionFields ConnectionFields { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField> ConnectionFields { get; set; }
         public string UniqueTypeID { get; set; }
         public string Locale { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Settings.Scan.ScanSettingsXml ScanSettings { get; set; }
@@ -114,7 +114,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         public string FriendlyDestinationName { get; set; }
         public global::System.Guid ShortcutID { get; set; }
         public global::System.Guid DestinationID { get; set; }
-        public global::DummyNs.D__ExportPackage__SaveOriginals SaveOriginals { get; set; }
+        public bool SaveOriginals { get; set; }
         public global::System.Collections.Generic.Dictionary<string, string> PackageOptions { get; set; }
         public global::Galtarix.DORDALIX.Security.DordalixSession Session { get; set; }
         public bool SkipVrs { get; set; }

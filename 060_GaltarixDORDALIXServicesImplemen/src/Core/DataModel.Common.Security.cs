@@ -1,12 +1,5 @@
 namespace Galtarix.DORDALIX.DataModel.Common.Security
 {
-    public class DestinationFieldValue
-    {
-        public string Value { get; set; }
-        public bool IsValid { get; set; }
-        public string DisplayValue { get; set; }
-        public string ValidationErrorMessage { get; set; }
-    }
 
 
 

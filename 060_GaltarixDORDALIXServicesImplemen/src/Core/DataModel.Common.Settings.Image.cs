@@ -1,34 +1,7 @@
 namespace Galtarix.DORDALIX.DataModel.Common.Settings.Image
 {
-    public enum ColorMode
-    {
-        Color,
-        Grayscale,
-        Mono,
-        ColorDetect,
-        AutoDetect,
-        Automatic,
-        ColorMode1BPP,
-    }
 
-    public enum FileType
-    {
-        PDF,
-        FileType_TIFF,
-        FileType_PDF,
-        FileType_JPEG,
-    }
 
-    public enum ImageDpi
-    {
-        Dpi100,
-        Dpi200,
-        Dpi300,
-        Dpi400,
-        DpiAdaptive,
-        AutoDetect,
-        Disabled,
-    }
 
     public class ImageNormalizer
     {
@@ -52,11 +25,4 @@ namespace Galtarix.DORDALIX.DataModel.Common.Settings.Image
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PageOrientation { get; set; }
     }
 
-    public enum SideMode
-    {
-        Simplex,
-        Duplex,
-        Undefined,
-        DuplexSideMode,
-    }
 }

@@ -313,7 +313,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public bool IsVisibleOnThinClient { get; set; }
 
         [DataMember]
-        public global::DummyNs.D__ShortcutOptionsXml__AdvancedPermissions AdvancedPermissions { get; set; }
+        public global::System.Collections.Generic.List<string> AdvancedPermissions { get; set; }
 
         [DataMember]
         public string CustomIcon { get; set; }
@@ -402,7 +402,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     /// </summary>
     public class Notification : ModelObjectWithName
     {
-        public global::DummyNs.D__Notification__AssociatedShortcuts AssociatedShortcuts { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Setup.Shortcut> AssociatedShortcuts { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminForm> AssociatedFormTypes { get; set; }
         public global::DummyNs.D__Notification__Reason Reason { get; set; }
         public NotificationType Type { get; set; }

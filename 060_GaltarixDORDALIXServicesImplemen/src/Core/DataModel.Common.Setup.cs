@@ -19,7 +19,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class AdminShortcutOptionsXml
     {
-        public global::DummyNs.D__AdminShortcutOptionsXml__Fields Fields { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField Fields { get; set; }
         public bool HasValidationScript { get; set; }
     }
 
@@ -156,7 +156,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     {
         global::Galtarix.Common.Destinations.IDestination2 InstantiateDestination(params object[] a);
         bool AllowSetupCredentials { get; set; }
-        global::DummyNs.D__IDestinationFactory__Name Name { get; set; }
+        string Name { get; set; }
     }
 
 
@@ -279,10 +279,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public string Thumbprint { get; set; }
     }
 
-    public enum PaperSize
-    {
-        Letter,
-    }
 
     public class PathDataType
     {

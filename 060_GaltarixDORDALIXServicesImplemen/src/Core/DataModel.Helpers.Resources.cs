@@ -4,6 +4,6 @@ namespace Galtarix.DORDALIX.DataModel.Helpers.Resources
     {
         public static string Error_PDFAVersion13 { get; set; }
         public static string Error_PDFVersion13_14_JPEG2K { get; set; }
-        public static global::DummyNs.D__DataModelHelperResources__ColorModeBlackAndWhite ColorModeBlackAndWhite { get; set; }
+        public static string ColorModeBlackAndWhite { get; set; }
     }
 }
