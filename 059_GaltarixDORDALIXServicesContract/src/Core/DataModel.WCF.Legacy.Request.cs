@@ -150,6 +150,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
 
     public class JavaMfpSendImagesRequest
     {
+        public global::System.IO.Stream ImageStream { get; set; }
         public string DeviceIP { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaShortcutDestination ShortcutDestination { get; set; }
         public string User { get; set; }

@@ -11,10 +11,20 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
 
     public class Page : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
-        public global::DummyNs.D__Page__PageCollectionID PageCollectionID { get; set; }
-        public global::DummyNs.D__Page__Options Options { get; set; }
+        private global::System.Guid _pageCollectionId;
+
+        /// <summary>
+        /// The page collection the page belongs to (that of Document when it is set).
+        /// </summary>
+        public global::System.Guid PageCollectionID
+        {
+            get { return Document != null ? Document.GlobalID : _pageCollectionId; }
+            set { _pageCollectionId = value; }
+        }
+        public string Options { get; set; }
         public int Ordinal { get; set; }
         public string OriginalFile { get; set; }
+        [global::Newtonsoft.Json.JsonIgnore]
         public global::Galtarix.DORDALIX.DataModel.Common.Document.PageCollection Document { get; set; }
         public string ThumbnailFile { get; set; }
         public string ProcessedFile { get; set; }
@@ -23,11 +33,28 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
 
     public class PageCollection : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
-        public global::DummyNs.D__PageCollection__TransactionID TransactionID { get; set; }
+        private global::System.Guid _transactionId;
+
+        /// <summary>
+        /// The transaction the collection belongs to (that of Transaction when it is set).
+        /// </summary>
+        public global::System.Guid TransactionID
+        {
+            get { return Transaction != null ? Transaction.GlobalID : _transactionId; }
+            set { _transactionId = value; }
+        }
         public string Note { get; set; }
+        [global::Newtonsoft.Json.JsonIgnore]
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Document.Page> Pages { get; set; }
-        public int GetNextOrdinal(params object[] a) { return null; }
+        /// <summary>
+        /// The ordinal after the last page's.
+        /// </summary>
+        public int GetNextOrdinal()
+        {
+            return Pages == null || Pages.Count == 0 ? 0 : global::System.Linq.Enumerable.Max(Pages, p => p.Ordinal) + 1;
+        }
         public string Name { get; set; }
+        [global::Newtonsoft.Json.JsonIgnore]
         public global::Galtarix.DORDALIX.DataModel.Common.Document.Transaction Transaction { get; set; }
     }
 
@@ -42,6 +69,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
     public class Transaction : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
         public string UniqueID { get; set; }
+        [global::Newtonsoft.Json.JsonIgnore]
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Document.PageCollection> Documents { get; set; }
         public global::System.Collections.Generic.List<string> AssociatedUsers { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Process.StatusType State { get; set; }

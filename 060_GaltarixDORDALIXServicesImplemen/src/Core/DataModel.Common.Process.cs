@@ -16,16 +16,16 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         public global::Galtarix.DORDALIX.DataModel.Common.Process.SourceType SourceType { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Process.JobHistoryType Type { get; set; }
         public string UserID { get; set; }
-        public global::System.DateTime DateCreated { get; set; }
+        public global::System.DateTime? DateCreated { get; set; }
         public global::System.DateTime Created { get; set; }
-        public global::System.DateTime DateSubmitted { get; set; }
+        public global::System.DateTime? DateSubmitted { get; set; }
         public global::System.DateTime Updated { get; set; }
         public string Description { get; set; }
         public global::System.Guid DestinationID { get; set; }
         public string DestinationName { get; set; }
         public string DeviceID { get; set; }
-        public global::DummyNs.D__JobHistory__DeviceName DeviceName { get; set; }
-        public global::DummyNs.D__JobHistory__DeviceModel DeviceModel { get; set; }
+        public string DeviceName { get; set; }
+        public string DeviceModel { get; set; }
     }
 
     public class JobHistoryLogItem
@@ -40,14 +40,14 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         public string StatusDescription { get; set; }
         public string Type { get; set; }
         public string User { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__Date Date { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__DateUpdated DateUpdated { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__LocalDate LocalDate { get; set; }
+        public global::System.DateTime Date { get; set; }
+        public global::System.DateTime DateUpdated { get; set; }
+        public string LocalDate { get; set; }
         public string Description { get; set; }
         public string DestinationName { get; set; }
         public string DeviceID { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__DeviceName DeviceName { get; set; }
-        public global::DummyNs.D__JobHistoryLogItem__DeviceModel DeviceModel { get; set; }
+        public string DeviceName { get; set; }
+        public string DeviceModel { get; set; }
         public string LogItemLabel { get; set; }
         public string LogItemDetail { get; set; }
     }
@@ -121,7 +121,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         public string MFPId { get; set; }
         public string MFPVendor { get; set; }
         public string MFPModel { get; set; }
-        public global::DummyNs.D__ExportPackage__ScanOperator ScanOperator { get; set; }
+        public string ScanOperator { get; set; }
         public string DeviceVendor { get; set; }
         public string ToXmlDataContract(params object[] a) { return null; }
     }
@@ -143,15 +143,15 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
 
     public class Process : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
-        public global::DummyNs.D__Process__Options Options { get; set; }
+        public string Options { get; set; }
         public string ID { get; set; }
         public string ErrorMessage { get; set; }
         public string StackTrace { get; set; }
         public string CreatedBy { get; set; }
-        public global::DummyNs.D__Process__CurrentOperationClass CurrentOperationClass { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Document.OperationClass CurrentOperationClass { get; set; }
         public string Payload { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Process.ProcessStatus Status { get; set; }
-        public global::DummyNs.D__Process__Updated Updated { get; set; }
+        public global::System.DateTime Updated { get; set; }
         public int Attempts { get; set; }
         public string UniqueID { get; set; }
         public int Priority { get; set; }
@@ -161,7 +161,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
     public class ProcessOptionsXml
     {
         public bool InternalErrorNotificationSent { get; set; }
-        public global::DummyNs.D__ProcessOptionsXml__ToXml ToXml(params object[] a) { return null; }
+        public string ToXml(params object[] a) { return null; }
         public static global::Galtarix.DORDALIX.DataModel.Common.Process.ProcessOptionsXml FromXml(params object[] a) { return null; }
     }
 

@@ -241,6 +241,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     [DataContract]
     public class ProfileOptionsXml
     {
+        public global::DummyNs.D__ProfileOptionsXml__CustomMetadataFields CustomMetadataFields { get; set; }
         [DataMember]
         public int AutoLogoutTime { get; set; }
 

@@ -54,7 +54,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class CustomMetadataHelper
     {
-        public global::DummyNs.D__CustomMetadataHelper__MappingValues MappingValues(params object[] a) { return null; }
+        public string MappingValues(params object[] a) { return null; }
     }
 
     public class Customization
@@ -275,7 +275,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class PageOptionsXml
     {
-        public global::DummyNs.D__PageOptionsXml__ToXml ToXml(params object[] a) { return null; }
+        public string ToXml(params object[] a) { return null; }
         public string Thumbprint { get; set; }
     }
 
@@ -340,8 +340,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class TransactionHistory
     {
-        public global::DummyNs.D__TransactionHistory__DateCreated DateCreated { get; set; }
-        public global::DummyNs.D__TransactionHistory__DateSubmitted DateSubmitted { get; set; }
+        public global::System.DateTime DateCreated { get; set; }
+        public global::System.DateTime DateSubmitted { get; set; }
         public string DestinationName { get; set; }
         public string ID { get; set; }
         public string UserName { get; set; }

@@ -237,7 +237,9 @@ namespace Galtarix.DORDALIX.Security
 {
     /// <summary>
     /// Who is working in the current request: set when a session is verified or a device signs in.
+    /// It travels with the export package of a job.
     /// </summary>
+    [DataContract]
     public class DordalixSession
     {
         public enum ModuleName
@@ -281,14 +283,23 @@ namespace Galtarix.DORDALIX.Security
             get { return CurrentSession.CurrentUserID; }
         }
 
+        [DataMember]
         public string CurrentUserName { get; private set; }
+        [DataMember]
         public string CurrentUserID { get; private set; }
+        [DataMember]
         public string CurrentUserIdentity { get; private set; }
+        [DataMember]
         public string CurrentUserPassword { get; private set; }
+        [DataMember]
         public string CurrentUserEmailAddress { get; private set; }
+        [DataMember]
         public string RemoteHostName { get; private set; }
+        [DataMember]
         public string RemoteIPAddress { get; private set; }
+        [DataMember]
         public ModuleName Module { get; private set; }
+        [DataMember]
         public List<string> Permissions { get; set; }
 
         /// <summary>

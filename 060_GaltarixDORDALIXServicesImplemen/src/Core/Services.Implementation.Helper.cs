@@ -2,7 +2,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
 {
     public class DestinationXMLHelper
     {
-        public static global::DummyNs.D__DestinationXMLHelper__GetTransactionScanOperator GetTransactionScanOperator(params object[] a) { return null; }
+        public static string GetTransactionScanOperator(params object[] a) { return null; }
         public static global::DummyNs.D__DestinationXMLHelper__ClearIndexFields ClearIndexFields(params object[] a) { return null; }
     }
 
