@@ -29,7 +29,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security
     public class AdminDestinationInfoResponse
     {
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AdminObject { get; set; }
-        public global::DummyNs.D__AdminDestinationInfoResponse__DestinationTypes DestinationTypes { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminDestinationType> DestinationTypes { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AvailableProfiles { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AssociatedProfiles { get; set; }
@@ -83,7 +83,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security
     public class AdminPermission
     {
         public global::System.Guid ID { get; set; }
-        public global::DummyNs.D__AdminPermission__DisplayName DisplayName { get; set; }
+        public string DisplayName { get; set; }
         public string Name { get; set; }
     }
 }

@@ -13,7 +13,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.Request
     public class AdminSettingsUpdateRequest
     {
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminSetting> AdminObjects { get; set; }
-        public global::DummyNs.D__AdminSettingsUpdateRequest__GeneralSettings GeneralSettings { get; set; }
-        public global::DummyNs.D__AdminSettingsUpdateRequest__RightFaxSettings RightFaxSettings { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> GeneralSettings { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> RightFaxSettings { get; set; }
     }
 }

@@ -63,7 +63,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
     public class AdminNotificationListResponse
     {
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminNotification> AdminObjects { get; set; }
-        public global::DummyNs.D__AdminNotificationListResponse__Settings Settings { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminSetting> Settings { get; set; }
         public int ErrorCode { get; set; }
         public string ErrorMessage { get; set; }
     }
@@ -92,10 +92,10 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
         public bool IsAllowDownload { get; set; }
         public bool IsAllowUpload { get; set; }
         public bool IsKtaSupport { get; set; }
-        public global::DummyNs.D__AdminSetting__UploadDialogBodyMessage UploadDialogBodyMessage { get; set; }
-        public global::DummyNs.D__AdminSetting__UploadDialogTitle UploadDialogTitle { get; set; }
-        public global::DummyNs.D__AdminSetting__UploadErrorMessate UploadErrorMessate { get; set; }
-        public global::DummyNs.D__AdminSetting__UploadFileExtendtion UploadFileExtendtion { get; set; }
+        public string UploadDialogBodyMessage { get; set; }
+        public string UploadDialogTitle { get; set; }
+        public string UploadErrorMessate { get; set; }
+        public string UploadFileExtendtion { get; set; }
         public bool IsPreviewable { get; set; }
     }
 
@@ -104,6 +104,6 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> GeneralSettings { get; set; }
         public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> RightFaxSettings { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Setup.AdminCustomizations Customizations { get; set; }
-        public global::DummyNs.D__AdminSettingsResponse__SettingsList SettingsList { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminSetting> SettingsList { get; set; }
     }
 }

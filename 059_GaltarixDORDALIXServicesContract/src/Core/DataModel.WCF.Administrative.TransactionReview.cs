@@ -15,7 +15,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.TransactionReview
         public string Error { get; set; }
         public string StackTrace { get; set; }
         public string UserID { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Document.OperationClass OperationClass { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Process.OperationClass OperationClass { get; set; }
     }
 
     public class UserTransactionInfo

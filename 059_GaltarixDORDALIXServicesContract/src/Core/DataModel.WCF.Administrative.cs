@@ -345,7 +345,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class CoversheetRequest
     {
-        public global::DummyNs.D__CoversheetRequest__Button Button { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
     }
 
@@ -353,7 +353,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     {
         public string CoversheetID { get; set; }
         public string UserName { get; set; }
-        public global::DummyNs.D__CoversheetResponse__Button Button { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
         public string CreatedDate { get; set; }
         public int barcodeImageHeight { get; set; }
         public int barcodeImageWidth { get; set; }
@@ -368,12 +368,12 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class DisplaySettingsRequest
     {
-        public global::DummyNs.D__DisplaySettingsRequest__DisplaySettings DisplaySettings { get; set; }
+        public global::Galtarix.DORDALIX.DataStorage.Settings.DisplaySettings DisplaySettings { get; set; }
     }
 
     public class DisplaySettingsResponse
     {
-        public global::DummyNs.D__DisplaySettingsResponse__DisplaySettings DisplaySettings { get; set; }
+        public global::Galtarix.DORDALIX.DataStorage.Settings.DisplaySettings DisplaySettings { get; set; }
     }
 
     public class GetDocumentListResponse
@@ -467,7 +467,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class SyncDataResponse
     {
-        public global::DummyNs.D__SyncDataResponse__SyncStatistics SyncStatistics { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Synchronization.SyncStatistics SyncStatistics { get; set; }
         public string ErrorMessage { get; set; }
         public int ErrorCode { get; set; }
     }
@@ -485,7 +485,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     public class TransactionUpdateRequest
     {
         public string ID { get; set; }
-        public global::DummyNs.D__TransactionUpdateRequest__Button Button { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
     }
 
 

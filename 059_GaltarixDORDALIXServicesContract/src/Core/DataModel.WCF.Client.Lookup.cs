@@ -2,10 +2,17 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Client.Lookup
 {
     public class EmailFaxLookup
     {
-        public int PerformLookup(params object[] a) { return null; }
+        public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.DataModel.WCF.Client.Lookup.SearchListEntry> PerformLookup(string lookupType, string currentFieldName, string searchValue) { return null; }
     }
 
     public class SharePointTermsLookup
     {
+    }
+
+    public class SearchListEntry
+    {
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public string Value { get; set; }
     }
 }

@@ -80,7 +80,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Devices
     public class FieldValidationRequest
     {
         public string Locale { get; set; }
-        public global::DummyNs.D__FieldValidationRequest__Field Field { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField Field { get; set; }
     }
 
     public class FieldValidationResponse

@@ -133,12 +133,19 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
         public string User { get; set; }
         public string SessionID { get; set; }
         public string Password { get; set; }
-        public static global::DummyNs.D__JavaMfpRequest__RequestContext RequestContext { get; set; }
+        /// <summary>
+        /// Where on the device a request comes from.
+        /// </summary>
+        public enum RequestContext
+        {
+            ButtonBar,
+            IndexFields,
+        }
     }
 
     public class JavaMfpScanActivityPostActionRequest
     {
-        public global::DummyNs.D__JavaMfpScanActivityPostActionRequest__ShortcutDestination ShortcutDestination { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaShortcutDestination ShortcutDestination { get; set; }
         public string JobID { get; set; }
         public string DeviceID { get; set; }
         public bool Canceled { get; set; }
@@ -192,7 +199,13 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
         public bool Aborted { get; set; }
         public string JobID { get; set; }
         public int ImageType { get; set; }
-        public string GetFileExtension(params object[] a) { return null; }
+        /// <summary>
+        /// The file extension of the image type (0 is TIFF, else JPEG).
+        /// </summary>
+        public string GetFileExtension()
+        {
+            return ImageType == 0 ? ".tif" : ".jpg";
+        }
         public string DocumentNote { get; set; }
         public string DeviceID { get; set; }
         public string DeviceMac { get; set; }

@@ -3,7 +3,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.ScanJobs
     public class GetJobHistoryLogsRequest
     {
         public string User { get; set; }
-        public global::DummyNs.D__GetJobHistoryLogsRequest__QueryType QueryType { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Setup.JobHistoryLogQuery QueryType { get; set; }
         public string Language { get; set; }
         public string DeviceID { get; set; }
         public string Source { get; set; }

@@ -46,7 +46,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
 
     public class LookupResponse
     {
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Security.SearchListEntry> LookupResults { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Client.Lookup.SearchListEntry> LookupResults { get; set; }
     }
 
     public class PageAnnotateRequest

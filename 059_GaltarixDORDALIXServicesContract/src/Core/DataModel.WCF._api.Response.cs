@@ -55,7 +55,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Response
         {
         }
 
-        public global::DummyNs.D__RESTfulGetJobHistoryLogsResponse__LogItems LogItems { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Process.JobHistoryLogItem> LogItems { get; set; }
     }
 
     public class RESTfulGetJobStatusResponse : RESTfulResponse
@@ -145,7 +145,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Response
 
     public class RESTfulLookupResponse
     {
-        public global::DummyNs.D__RESTfulLookupResponse__SearchResults SearchResults { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Client.Lookup.SearchListEntry> SearchResults { get; set; }
     }
 
     /// <summary>

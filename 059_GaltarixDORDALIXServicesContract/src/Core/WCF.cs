@@ -71,6 +71,23 @@ namespace Galtarix.DORDALIX.WCF
 
     public static class MimeType
     {
-        public static string Get(params object[] a) { return null; }
+        private static readonly global::System.Collections.Generic.Dictionary<string, string> Types = new global::System.Collections.Generic.Dictionary<string, string>(global::System.StringComparer.OrdinalIgnoreCase)
+        {
+            { "htm", "text/html" }, { "html", "text/html" }, { "css", "text/css" }, { "js", "application/javascript" },
+            { "json", "application/json" }, { "xml", "text/xml" }, { "txt", "text/plain" }, { "png", "image/png" },
+            { "gif", "image/gif" }, { "jpg", "image/jpeg" }, { "jpeg", "image/jpeg" }, { "tif", "image/tiff" },
+            { "tiff", "image/tiff" }, { "bmp", "image/bmp" }, { "ico", "image/x-icon" }, { "pdf", "application/pdf" },
+            { "zip", "application/zip" }, { "msi", "application/x-msi" },
+        };
+
+        /// <summary>
+        /// The MIME type of a file extension (with or without its dot); application/octet-stream
+        /// when unknown.
+        /// </summary>
+        public static string Get(string extension)
+        {
+            string type;
+            return Types.TryGetValue((extension ?? string.Empty).TrimStart('.'), out type) ? type : "application/octet-stream";
+        }
     }
 }

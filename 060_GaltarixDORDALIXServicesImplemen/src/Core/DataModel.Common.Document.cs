@@ -94,15 +94,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
         }
     }
 
-    public class DocumentServicesHelper
-    {
-        public static global::DummyNs.D__DocumentServicesHelper__GetDocumentServiceAtomic GetDocumentServiceAtomic(params object[] a) { return null; }
-    }
 
-    public enum OperationClass
-    {
-        Export,
-    }
 
     public class OperationDataXml
     {

@@ -148,7 +148,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         public string ErrorMessage { get; set; }
         public string StackTrace { get; set; }
         public string CreatedBy { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Document.OperationClass CurrentOperationClass { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.Common.Process.OperationClass CurrentOperationClass { get; set; }
         public string Payload { get; set; }
         public global::Galtarix.DORDALIX.DataModel.Common.Process.ProcessStatus Status { get; set; }
         public global::System.DateTime Updated { get; set; }
@@ -184,5 +184,10 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
     {
         public string HostName { get; set; }
         public string UserID { get; set; }
+    }
+
+    public enum OperationClass
+    {
+        Export,
     }
 }

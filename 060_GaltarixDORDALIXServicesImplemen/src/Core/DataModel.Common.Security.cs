@@ -5,9 +5,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Security
 
 
 
-    public class SearchListEntry
-    {
-    }
 
     public class TaldeRoDestination
     {

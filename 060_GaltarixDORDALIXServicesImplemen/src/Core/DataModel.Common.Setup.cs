@@ -116,10 +116,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public static global::DummyNs.D__DestinationServiceHelper__GetDestinationShortcut GetDestinationShortcut(params object[] a) { return null; }
     }
 
-    public class DeviceConverter
-    {
-        public static global::Galtarix.DORDALIX.DataModel.Common.Setup.ClientDevice Convert(params object[] a) { return null; }
-    }
 
 
 

@@ -858,4 +858,11 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
             return (ThinClientPermission)Enum.Parse(typeof(ThinClientPermission), permission, true);
         }
     }
+
+    public class DestinationXMLHelper
+    {
+        public static global::DummyNs.D__DestinationXMLHelper__SetTransactionScanOperator SetTransactionScanOperator(params object[] a) { return null; }
+        public static string GetTransactionScanOperator(params object[] a) { return null; }
+        public static global::DummyNs.D__DestinationXMLHelper__ClearIndexFields ClearIndexFields(params object[] a) { return null; }
+    }
 }

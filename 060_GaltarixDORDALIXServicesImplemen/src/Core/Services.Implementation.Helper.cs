@@ -1,10 +1,5 @@
 namespace Galtarix.DORDALIX.Services.Implementation.Helper
 {
-    public class DestinationXMLHelper
-    {
-        public static string GetTransactionScanOperator(params object[] a) { return null; }
-        public static global::DummyNs.D__DestinationXMLHelper__ClearIndexFields ClearIndexFields(params object[] a) { return null; }
-    }
 
     public class DeviceReservedHelper
     {

@@ -24,7 +24,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
                     }
                 }
                 
-                var options = UserSessionOptionsXml.FromXml(DataStorage.SecureDataHelper.DecryptXmlData(userSession.Options));
+                var options = UserSessionOptionsXml.FromXml(SecureDataHelper.DecryptXmlData(userSession.Options));
                 if (UserSessionRequiresLicense(options.Application, userSession.Updated))
                 {
                     thinClientLicensesUsed++;

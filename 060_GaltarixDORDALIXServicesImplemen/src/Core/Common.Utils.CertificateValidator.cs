@@ -1,6 +1,0 @@
-namespace Galtarix.Common.Utils.CertificateValidator
-{
-    public class CustomCertificateValidator
-    {
-    }
-}
