@@ -54,4 +54,15 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Synchronization
     public class WebSyncFaultException
     {
     }
+
+    /// <summary>
+    /// What one synchronisation of a local client did.
+    /// </summary>
+    public class SyncStatistics
+    {
+        public int UploadChangesApplied { get; set; }
+        public int DownloadChangesApplied { get; set; }
+        public global::System.DateTime SyncStartTime { get; set; }
+        public global::System.DateTime SyncEndTime { get; set; }
+    }
 }

@@ -13,7 +13,7 @@ namespace Galtarix.Common.Utils.Xml
     /// </summary>
     public static class XmlSerializerUtil
     {
-        public static string ToXmlDataContract<T>(T value)
+        public static string ToXmlDataContract<T>(this T value)
         {
             var serializer = new DataContractSerializer(typeof(T));
             var builder = new StringBuilder();
@@ -25,7 +25,7 @@ namespace Galtarix.Common.Utils.Xml
             return builder.ToString();
         }
 
-        public static T FromXmlDataContract<T>(string xml)
+        public static T FromXmlDataContract<T>(this string xml)
         {
             if (string.IsNullOrEmpty(xml))
             {

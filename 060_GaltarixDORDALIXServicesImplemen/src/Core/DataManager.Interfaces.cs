@@ -153,9 +153,9 @@ namespace Galtarix.DORDALIX.DataManager.Interfaces
             JobHistoryType type, SourceType sourceType, string description, DateTime updated, DateTime created, string hostName, string module);
 
         IList<JobHistory> GetItemsByDeviceID(string deviceId, int count);
-        IList<JobHistory> GetItemsBySource(SourceType source, int count);
+        IList<JobHistory> GetItemsBySource(string source, int count);
         IList<JobHistory> GetItemsByUser(string user, int count);
-        IList<JobHistory> GetItemsByUserBySource(string user, SourceType source, int count);
+        IList<JobHistory> GetItemsByUserBySource(string user, string source, int count);
     }
 
     public interface IProcessDAO : IGenericDAO<Process>
@@ -555,9 +555,9 @@ namespace Galtarix.DORDALIX.DataManager
             return Latest(h => h.DeviceID == deviceId, count);
         }
 
-        public IList<JobHistory> GetItemsBySource(SourceType source, int count)
+        public IList<JobHistory> GetItemsBySource(string source, int count)
         {
-            return Latest(h => h.SourceType == source, count);
+            return Latest(h => string.Equals(h.Source, source, StringComparison.OrdinalIgnoreCase), count);
         }
 
         public IList<JobHistory> GetItemsByUser(string user, int count)
@@ -565,9 +565,9 @@ namespace Galtarix.DORDALIX.DataManager
             return Latest(h => string.Equals(h.UserID, user, StringComparison.OrdinalIgnoreCase), count);
         }
 
-        public IList<JobHistory> GetItemsByUserBySource(string user, SourceType source, int count)
+        public IList<JobHistory> GetItemsByUserBySource(string user, string source, int count)
         {
-            return Latest(h => string.Equals(h.UserID, user, StringComparison.OrdinalIgnoreCase) && h.SourceType == source, count);
+            return Latest(h => string.Equals(h.UserID, user, StringComparison.OrdinalIgnoreCase) && string.Equals(h.Source, source, StringComparison.OrdinalIgnoreCase), count);
         }
     }
 

@@ -5,9 +5,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
     {
     }
 
-    public class NotificationEmailXml
-    {
-    }
 
     public class Page : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {

@@ -123,7 +123,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         public string MFPModel { get; set; }
         public string ScanOperator { get; set; }
         public string DeviceVendor { get; set; }
-        public string ToXmlDataContract(params object[] a) { return null; }
     }
 
     public enum JobHistoryType
@@ -189,5 +188,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
     public enum OperationClass
     {
         Export,
+        Notification,
     }
 }

@@ -94,18 +94,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public static int Shortcut { get; set; }
     }
 
-    public class DestinationCredentials
-    {
-        public static global::DummyNs.D__DestinationCredentials__GetSession GetSession(params object[] a) { return null; }
-        public static bool GetCache(params object[] a) { return null; }
-        public static global::DummyNs.D__DestinationCredentials__MakeCredentialsReadOnly MakeCredentialsReadOnly(params object[] a) { return null; }
-        public static global::DummyNs.D__DestinationCredentials__SetCache SetCache(params object[] a) { return null; }
-        public static global::DummyNs.D__DestinationCredentials__InvalidCredentialCleanUp InvalidCredentialCleanUp(params object[] a) { return null; }
-        public static global::DummyNs.D__DestinationCredentials__SetDefaultCredentials SetDefaultCredentials(params object[] a) { return null; }
-        public static global::DummyNs.D__DestinationCredentials__FieldsAreCredentialsOnly FieldsAreCredentialsOnly(params object[] a) { return null; }
-        public static global::Galtarix.DORDALIX.DataModel.Common.Security.UserSession GetUserSession(params object[] a) { return null; }
-        public static global::DummyNs.D__DestinationCredentials__SetErrorMessage SetErrorMessage(params object[] a) { return null; }
-    }
 
     public class DestinationServiceHelper
     {
@@ -219,21 +207,11 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class JavaSearchListEntry
     {
-        public global::DummyNs.D__JavaSearchListEntry__Name Name { get; set; }
-        public global::DummyNs.D__JavaSearchListEntry__Description Description { get; set; }
-        public global::DummyNs.D__JavaSearchListEntry__Value Value { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public string Value { get; set; }
     }
 
-    public class JobHistoryLogQuery
-    {
-        public static global::DummyNs.D__JobHistoryLogQuery__Today Today { get; set; }
-        public static global::DummyNs.D__JobHistoryLogQuery__ByUser ByUser { get; set; }
-        public static global::DummyNs.D__JobHistoryLogQuery__PER_DEVICE PER_DEVICE { get; set; }
-        public static global::DummyNs.D__JobHistoryLogQuery__PER_SOURCE PER_SOURCE { get; set; }
-        public static global::DummyNs.D__JobHistoryLogQuery__PER_USER PER_USER { get; set; }
-        public static global::DummyNs.D__JobHistoryLogQuery__PER_USER_BY_SOURCE PER_USER_BY_SOURCE { get; set; }
-        public static global::DummyNs.D__JobHistoryLogQuery__UserLogsWithTodayCheck UserLogsWithTodayCheck { get; set; }
-    }
 
     public class MultipartRequestParameter
     {
@@ -252,10 +230,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     {
     }
 
-    public class NameFormat
-    {
-        public static string MakeTransactionName(params object[] a) { return null; }
-    }
 
     public class ObjectAssociationHelper
     {

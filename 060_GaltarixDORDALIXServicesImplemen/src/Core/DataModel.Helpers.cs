@@ -850,7 +850,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
     public class PermissionConverter
     {
         public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.Security.ThinClientPermission> Values { get; set; }
-        public global::DummyNs.D__PermissionConverter__GetDisplayName GetDisplayName(params object[] a) { return null; }
+        public string GetDisplayName(params object[] a) { return null; }
         public static readonly PermissionConverter Instance = new PermissionConverter();
 
         public ThinClientPermission GetEnum(string permission)
@@ -859,10 +859,4 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
         }
     }
 
-    public class DestinationXMLHelper
-    {
-        public static global::DummyNs.D__DestinationXMLHelper__SetTransactionScanOperator SetTransactionScanOperator(params object[] a) { return null; }
-        public static string GetTransactionScanOperator(params object[] a) { return null; }
-        public static global::DummyNs.D__DestinationXMLHelper__ClearIndexFields ClearIndexFields(params object[] a) { return null; }
-    }
 }

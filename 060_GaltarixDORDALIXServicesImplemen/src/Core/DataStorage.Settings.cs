@@ -2,7 +2,10 @@ namespace Galtarix.DORDALIX.DataStorage.Settings
 {
     public class DisplaySettings
     {
-        public static global::DummyNs.D__DisplaySettings__FromXml FromXml(params object[] a) { return null; }
+        public string DateFormatDisplay { get; set; }
+        public string DateFormatValue { get; set; }
+        public string ToXml(params object[] a) { return null; }
+        public static global::Galtarix.DORDALIX.DataStorage.Settings.DisplaySettings FromXml(params object[] a) { return null; }
     }
 
     public class GridDisplaySettings

@@ -20,7 +20,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
 
     public class RESTfulGetJobHistoryLogsHelper
     {
-        public global::DummyNs.D__RESTfulGetJobHistoryLogsHelper__Convert Convert(params object[] a) { return null; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Process.JobHistoryLogItem> Convert(params object[] a) { return null; }
     }
 
     public class RESTfulIndexFieldHelper
@@ -30,7 +30,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
 
     public class RESTfulSearchListEntryHelper
     {
-        public global::DummyNs.D__RESTfulSearchListEntryHelper__Convert Convert(params object[] a) { return null; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Client.Lookup.SearchListEntry> Convert(params object[] a) { return null; }
     }
 
     public class RESTfulShortcutDestinationHelper
