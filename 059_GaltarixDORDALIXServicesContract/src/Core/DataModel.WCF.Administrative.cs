@@ -40,20 +40,64 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public string Color { get; set; }
     }
 
-    public enum AdminDestinationFieldType
+    /// <summary>
+    /// The data type of an index field, known by its name.
+    /// </summary>
+    public sealed class AdminDestinationFieldType : global::System.IEquatable<AdminDestinationFieldType>
     {
-        BooleanDataType,
-        IntegerDataType,
-        PathDataType,
-        StringDataType,
-        DateDataType,
-        FloatDataType,
-        DoubleDataType,
-        LongDataType,
-        EmailAddressDataType,
-        PhoneNumberDataType,
-        URLDataType,
-        TimeDataType,
+        public static readonly AdminDestinationFieldType BooleanDataType = new AdminDestinationFieldType("BooleanDataType");
+        public static readonly AdminDestinationFieldType IntegerDataType = new AdminDestinationFieldType("IntegerDataType");
+        public static readonly AdminDestinationFieldType PathDataType = new AdminDestinationFieldType("PathDataType");
+        public static readonly AdminDestinationFieldType StringDataType = new AdminDestinationFieldType("StringDataType");
+        public static readonly AdminDestinationFieldType DateDataType = new AdminDestinationFieldType("DateDataType");
+        public static readonly AdminDestinationFieldType FloatDataType = new AdminDestinationFieldType("FloatDataType");
+        public static readonly AdminDestinationFieldType DoubleDataType = new AdminDestinationFieldType("DoubleDataType");
+        public static readonly AdminDestinationFieldType LongDataType = new AdminDestinationFieldType("LongDataType");
+        public static readonly AdminDestinationFieldType EmailAddressDataType = new AdminDestinationFieldType("EmailAddressDataType");
+        public static readonly AdminDestinationFieldType PhoneNumberDataType = new AdminDestinationFieldType("PhoneNumberDataType");
+        public static readonly AdminDestinationFieldType URLDataType = new AdminDestinationFieldType("URLDataType");
+        public static readonly AdminDestinationFieldType TimeDataType = new AdminDestinationFieldType("TimeDataType");
+
+        public AdminDestinationFieldType()
+        {
+        }
+
+        private AdminDestinationFieldType(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; set; }
+
+        public bool Equals(AdminDestinationFieldType other)
+        {
+            return !ReferenceEquals(other, null) && string.Equals(Name, other.Name);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as AdminDestinationFieldType);
+        }
+
+        public override int GetHashCode()
+        {
+            return Name == null ? 0 : Name.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+
+        public static bool operator ==(AdminDestinationFieldType left, AdminDestinationFieldType right)
+        {
+            return ReferenceEquals(left, null) ? ReferenceEquals(right, null) : left.Equals(right);
+        }
+
+        public static bool operator !=(AdminDestinationFieldType left, AdminDestinationFieldType right)
+        {
+            return !(left == right);
+        }
     }
 
     public class AdminDestinationFieldValue

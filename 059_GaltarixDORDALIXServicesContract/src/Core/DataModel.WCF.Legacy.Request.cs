@@ -1,126 +1,89 @@
 namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
 {
-    public class JavaMfpCustomIconRequest
+    public class JavaMfpCustomIconRequest : JavaMfpRequest
     {
-        public string User { get; set; }
         public string FileName { get; set; }
         public string ButtonContext { get; set; }
-        public string DeviceVendor { get; set; }
         public int MaxWidth { get; set; }
         public int MaxHeight { get; set; }
     }
 
-    public class JavaMfpDocTrackingRequest
+    public class JavaMfpDocTrackingRequest : JavaMfpRequest
     {
-        public string User { get; set; }
     }
 
-    public class JavaMfpGetAdvancedSettingsRequest
+    public class JavaMfpGetAdvancedSettingsRequest : JavaMfpRequest
     {
         public string AdvancedSettingsKey { get; set; }
         public string AdvancedSettingsNamespace { get; set; }
     }
 
-    public class JavaMfpGetAllUsersRequest
+    public class JavaMfpGetAllUsersRequest : JavaMfpRequest
     {
-        public string User { get; set; }
     }
 
-    public class JavaMfpGetDynamicFieldsAndValidateRequest
+    public class JavaMfpGetDynamicFieldsAndValidateRequest : JavaMfpRequest
     {
-        public string User { get; set; }
-        public string Language { get; set; }
         public int Context { get; set; }
-        public string DeviceID { get; set; }
-        public string SessionID { get; set; }
         public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField> IndexFields { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField CurrentField { get; set; }
         public int ButtonContext { get; set; }
         public string GlobalID { get; set; }
         public string DeviceType { get; set; }
         public string UserName { get; set; }
-        public string DeviceHostname { get; set; }
-        public string DeviceIP { get; set; }
     }
 
-    public class JavaMfpGetIndexFieldsRequest
+    public class JavaMfpGetIndexFieldsRequest : JavaMfpRequest
     {
-        public string User { get; set; }
-        public string SessionID { get; set; }
         public int ButtonContext { get; set; }
         public string GlobalID { get; set; }
-        public string DeviceID { get; set; }
-        public string Language { get; set; }
         public string DeviceType { get; set; }
-        public string DeviceHostname { get; set; }
-        public string DeviceIP { get; set; }
     }
 
-    public class JavaMfpGetJobStatusRequest
+    public class JavaMfpGetJobStatusRequest : JavaMfpRequest
     {
         public string JobID { get; set; }
     }
 
-    public class JavaMfpGetProfileRequest
+    public class JavaMfpGetProfileRequest : JavaMfpRequest
     {
-        public string User { get; set; }
-        public string Language { get; set; }
-        public string SessionID { get; set; }
         public global::System.Collections.Generic.IEnumerable<string> CurrentProfileCategoryPath { get; set; }
-        public string DeviceVendor { get; set; }
     }
 
-    public class JavaMfpGetScanSettingsRequest
+    public class JavaMfpGetScanSettingsRequest : JavaMfpRequest
     {
-        public string User { get; set; }
         public string ShortcutID { get; set; }
         public string ButtonContext { get; set; }
     }
 
-    public class JavaMfpLicenseCheckRequest
+    public class JavaMfpLicenseCheckRequest : JavaMfpRequest
     {
-        public string User { get; set; }
-        public string SessionID { get; set; }
-        public string Language { get; set; }
     }
 
-    public class JavaMfpLogRequest
+    public class JavaMfpLogRequest : JavaMfpRequest
     {
-        public string DeviceVendor { get; set; }
-        public string DeviceName { get; set; }
-        public string DeviceIP { get; set; }
         public string Severity { get; set; }
         public string Message { get; set; }
         public string StackTrace { get; set; }
-        public string DeviceMac { get; set; }
-        public string DeviceHostname { get; set; }
-        public string Language { get; set; }
     }
 
-    public class JavaMfpLookupRequest
+    public class JavaMfpLookupRequest : JavaMfpRequest
     {
-        public string User { get; set; }
         public string ButtonID { get; set; }
         public int ButtonContext { get; set; }
         public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField> IndexFields { get; set; }
         public string CurrentFieldName { get; set; }
         public string LookupListName { get; set; }
         public string SearchString { get; set; }
-        public string SessionID { get; set; }
-        public string DeviceID { get; set; }
-        public string DeviceHostname { get; set; }
-        public string DeviceIP { get; set; }
-        public string Language { get; set; }
     }
 
-    public class JavaMfpPingRequest
+    public class JavaMfpPingRequest : JavaMfpRequest
     {
-        public string User { get; set; }
-        public string Language { get; set; }
     }
 
     public class JavaMfpRequest
     {
+        public string Language { get; set; }
         public string DeviceIP { get; set; }
         public string DeviceID { get; set; }
         public string DeviceMac { get; set; }
@@ -143,52 +106,31 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
         }
     }
 
-    public class JavaMfpScanActivityPostActionRequest
+    public class JavaMfpScanActivityPostActionRequest : JavaMfpRequest
     {
         public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaShortcutDestination ShortcutDestination { get; set; }
         public string JobID { get; set; }
-        public string DeviceID { get; set; }
         public bool Canceled { get; set; }
         public bool Aborted { get; set; }
         public string AbortReason { get; set; }
-        public string Language { get; set; }
         public string EventType { get; set; }
     }
 
-    public class JavaMfpSendImagesRequest
+    public class JavaMfpSendImagesRequest : JavaMfpSubmitRequest
     {
-        public global::System.IO.Stream ImageStream { get; set; }
-        public string DeviceIP { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaShortcutDestination ShortcutDestination { get; set; }
-        public string User { get; set; }
-        public string DeviceMac { get; set; }
-        public string DeviceID { get; set; }
-        public string DeviceHostname { get; set; }
-        public string JobID { get; set; }
-        public string Image { get; set; }
-        public int ImagePartNumber { get; set; }
-        public int PartNumber { get; set; }
-        public string DocumentNote { get; set; }
-        public string SessionID { get; set; }
-        public bool Done { get; set; }
-        public string Language { get; set; }
-        public string DeviceType { get; set; }
-        public string Password { get; set; }
     }
 
-    public class JavaMfpSendToInboxRequest
+    public class JavaMfpSendToInboxRequest : JavaMfpSubmitRequest
     {
-        public string User { get; set; }
     }
 
-    public class JavaMfpStartScanJobRequest
+    public class JavaMfpStartScanJobRequest : JavaMfpRequest
     {
-        public string User { get; set; }
-        public string Language { get; set; }
         public string JobID { get; set; }
     }
 
-    public class JavaMfpSubmitRequest
+    public class JavaMfpSubmitRequest : JavaMfpRequest
     {
         public int PartNumber { get; set; }
         public int ImagePartNumber { get; set; }
@@ -207,57 +149,32 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
             return ImageType == 0 ? ".tif" : ".jpg";
         }
         public string DocumentNote { get; set; }
-        public string DeviceID { get; set; }
-        public string DeviceMac { get; set; }
-        public string DeviceIP { get; set; }
         public string AbortReason { get; set; }
-        public string Language { get; set; }
         public string DeviceType { get; set; }
         public string PageList { get; set; }
-        public string DeviceVendor { get; set; }
-        public string DeviceHostname { get; set; }
-        public string SessionID { get; set; }
-        public string User { get; set; }
-        public string Password { get; set; }
     }
 
-    public class JavaMfpUserAuthRequest
+    public class JavaMfpUserAuthRequest : JavaMfpRequest
     {
-        public string User { get; set; }
-        public string Language { get; set; }
-        public string Password { get; set; }
-        public string SessionID { get; set; }
         public global::System.Collections.Generic.IEnumerable<string> CategoryPath { get; set; }
-        public string DeviceID { get; set; }
-        public string DeviceVendor { get; set; }
     }
 
-    public class JavaMfpUserAuthSSORequest
+    public class JavaMfpUserAuthSSORequest : JavaMfpUserAuthRequest
     {
-        public string User { get; set; }
-        public string Password { get; set; }
     }
 
-    public class JavaMfpValidateFormRequest
+    public class JavaMfpValidateFormRequest : JavaMfpRequest
     {
-        public string User { get; set; }
         public string UserName { get; set; }
         public int Context { get; set; }
-        public string DeviceID { get; set; }
-        public string Language { get; set; }
-        public string SessionID { get; set; }
         public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField> IndexFields { get; set; }
         public int ButtonContext { get; set; }
         public string ButtonID { get; set; }
         public string DeviceType { get; set; }
-        public string DeviceMac { get; set; }
-        public string DeviceHostname { get; set; }
-        public string DeviceIP { get; set; }
     }
 
-    public class JavaMfpValidateUserNameRequest
+    public class JavaMfpValidateUserNameRequest : JavaMfpRequest
     {
-        public string User { get; set; }
         public string UserIDToValidate { get; set; }
     }
 }

@@ -213,22 +213,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     }
 
 
-    public class MultipartRequestParameter
-    {
-        public string Value { get; set; }
-    }
 
-    public class MultipartRequestParser
-    {
-        public global::DummyNs.D__MultipartRequestParser__ParseMultiPartRequest ParseMultiPartRequest(params object[] a) { return null; }
-        public global::DummyNs.D__MultipartRequestParser__RequestParameters RequestParameters { get; set; }
-        public global::DummyNs.D__MultipartRequestParser__StartFilePersistence StartFilePersistence { get; set; }
-        public global::DummyNs.D__MultipartRequestParser__EndFilePersistence EndFilePersistence { get; set; }
-    }
 
-    public class MultipartStreamCreationDelegate
-    {
-    }
 
 
     public class ObjectAssociationHelper

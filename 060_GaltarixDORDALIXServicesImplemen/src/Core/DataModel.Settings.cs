@@ -218,3 +218,103 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
         [DataMember] public AdminDestinationFieldConstraints Constraints { get; set; }
     }
 }
+
+namespace Galtarix.DORDALIX.DataModel.Common.Settings.Scan
+{
+    using System.Linq;
+    using Galtarix.DORDALIX.DataModel.WCF.Administrative;
+    using Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers;
+
+    /// <summary>
+    /// The scan settings a user may change on the device, carried as "ScanSetting:" index fields
+    /// (the scan counterpart of the export settings override).
+    /// </summary>
+    public class ScanSettingsUserOverride
+    {
+        private const string Prefix = "ScanSetting:";
+
+        public struct ScanSettingsCache
+        {
+            public ICollection<DestinationField> ScanSettings;
+            public ICollection<DestinationField> NonScanSettings;
+        }
+
+        /// <summary>
+        /// Whether any scan setting is open to the user.
+        /// </summary>
+        public static bool IsUserOverride(AdminScanSetting scanSettings)
+        {
+            return scanSettings != null && (scanSettings.ColorModeUserChangeable || scanSettings.ResolutionUserChangeable ||
+                                            scanSettings.SidesUserChangeable || scanSettings.PageSizeUserChangeable);
+        }
+
+        /// <summary>
+        /// The fields with a field added for each changeable scan setting (unless already there).
+        /// </summary>
+        public ICollection<DestinationField> GetRuntimeFields(ScanSettingsXml scanSettings, ICollection<DestinationField> destFields)
+        {
+            var fields = new List<DestinationField>(destFields);
+            var admin = AdminScanSettingHelper.Instance.Convert(scanSettings);
+            if (admin == null)
+            {
+                return fields;
+            }
+
+            var changeable = new List<AdminDestinationField>();
+            if (admin.ColorModeUserChangeable)
+            {
+                changeable.Add(admin.ScanColorMode);
+            }
+
+            if (admin.ResolutionUserChangeable)
+            {
+                changeable.Add(admin.ScanDpi);
+            }
+
+            if (admin.SidesUserChangeable)
+            {
+                changeable.Add(admin.SideMode);
+            }
+
+            if (admin.PageSizeUserChangeable)
+            {
+                changeable.Add(admin.PaperSize);
+            }
+
+            foreach (var adminField in changeable)
+            {
+                var field = AdminDestinationFieldHelper.Instance.Convert(adminField);
+                field.Name = Prefix + field.Name;
+                field.IsRequired = true;
+                field.IsVisibleOnMfp = true;
+                if (fields.All(f => f.Name != field.Name))
+                {
+                    fields.Add(field);
+                }
+            }
+
+            return fields;
+        }
+
+        public ICollection<DestinationField> ValidateOnSubmission(ICollection<DestinationField> destFields)
+        {
+            return destFields;
+        }
+
+        public ScanSettingsCache CacheFields(ICollection<DestinationField> fields)
+        {
+            return new ScanSettingsCache
+            {
+                ScanSettings = new List<DestinationField>(fields.Where(a => a.Name.StartsWith(Prefix))),
+                NonScanSettings = new List<DestinationField>(fields.Where(a => !a.Name.StartsWith(Prefix))),
+            };
+        }
+
+        public ICollection<DestinationField> UncacheFields(ICollection<DestinationField> fields, ScanSettingsCache scanFieldsCache)
+        {
+            var allFields = new List<DestinationField>(fields);
+            allFields.AddRange(scanFieldsCache.ScanSettings);
+            return allFields;
+        }
+    }
+}

@@ -284,7 +284,7 @@ namespace Galtarix.DORDALIX.Security
         }
 
         [DataMember]
-        public string CurrentUserName { get; private set; }
+        public string CurrentUserName { get; set; }
         [DataMember]
         public string CurrentUserID { get; private set; }
         [DataMember]
@@ -294,9 +294,9 @@ namespace Galtarix.DORDALIX.Security
         [DataMember]
         public string CurrentUserEmailAddress { get; private set; }
         [DataMember]
-        public string RemoteHostName { get; private set; }
+        public string RemoteHostName { get; set; }
         [DataMember]
-        public string RemoteIPAddress { get; private set; }
+        public string RemoteIPAddress { get; set; }
         [DataMember]
         public ModuleName Module { get; private set; }
         [DataMember]

@@ -245,7 +245,7 @@ namespace Galtarix.DORDALIX.WCF
             return userSession;
         }
 
-        protected UserSession VerifySession(string sessionId)
+        public UserSession VerifySession(string sessionId)
         {
             return VerifySessionStatic(sessionId);
         }
