@@ -69,7 +69,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public bool Licensed { get; set; }
         public DeviceLicenseType LicenseModel { get; set; }
         public bool RequiresCanonLicense { get; set; }
-        public DateTime ActivatedTime { get; set; }
+        public DateTime? ActivatedTime { get; set; }
         public DateTime AccessedTime { get; set; }
         public string CreatedBy { get; set; }
 

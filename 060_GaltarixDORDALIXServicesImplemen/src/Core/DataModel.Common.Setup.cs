@@ -121,9 +121,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     {
     }
 
-    public class FileSizeFormatProvider
-    {
-    }
 
     public class GridSetting
     {
@@ -272,21 +269,12 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     }
 
 
-    public class SpaceChecker
-    {
-        public string Path { get; set; }
-        public global::DummyNs.D__SpaceChecker__FreeBytesAvailable FreeBytesAvailable { get; set; }
-    }
 
     public class StringDataType
     {
         public global::DummyNs.D__StringDataType__IsValid IsValid(params object[] a) { return null; }
     }
 
-    public class SystemResourceChecker
-    {
-        public global::DummyNs.D__SystemResourceChecker__HasLowDiskSpace HasLowDiskSpace(params object[] a) { return null; }
-    }
 
     public enum TiffCompressionTag
     {

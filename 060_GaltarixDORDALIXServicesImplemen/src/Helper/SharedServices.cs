@@ -24,7 +24,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
       // The image is refused before anything is stored when the system resource check does not
       // pass.
       var systemResourcesCheck = DordalixSystemResourceChecker.CheckSystemResources();
-      if (systemResourcesCheck.Code != SystemResourcesCheckResult.CheckResult.Pass)
+      if (systemResourcesCheck.Code != SystemResourcesCheckCode.Success)
       {
         throw new DORDALIXException(systemResourcesCheck.Error);
       }
