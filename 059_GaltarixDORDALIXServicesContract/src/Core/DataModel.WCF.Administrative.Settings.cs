@@ -9,8 +9,8 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
         public AdminDestinationField VrsDeskewEnabled { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField ConversionFileType { get; set; }
         public bool UserOverrideEnabled { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfOcrEnabled { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField JpegQuality { get; set; }
+        public bool PdfOcrEnabled { get; set; }
+        public int JpegQuality { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfVersion { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfOcrTextPlacement { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfOcrAccuracy { get; set; }
@@ -18,7 +18,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfCompressionFormat { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField TiffCompressionMode { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField PdfOcrLanguage { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField TiffMultipage { get; set; }
+        public bool TiffMultipage { get; set; }
     }
 
     public class AdminExportSettingFlags

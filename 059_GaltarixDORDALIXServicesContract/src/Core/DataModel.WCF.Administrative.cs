@@ -89,6 +89,19 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
             return Name;
         }
 
+        /// <summary>
+        /// Whether a value (invariant format) is a value of this type.
+        /// </summary>
+        public bool IsValid(string value)
+        {
+            return GetDestinationSchemaType(null).IsValid(value);
+        }
+
+        public DestinationSchemaType GetDestinationSchemaType(global::Galtarix.DORDALIX.DataModel.WCF.Legacy.AdminDestinationFieldConstraints constraints)
+        {
+            return new DestinationSchemaType(this, constraints);
+        }
+
         public static bool operator ==(AdminDestinationFieldType left, AdminDestinationFieldType right)
         {
             return ReferenceEquals(left, null) ? ReferenceEquals(right, null) : left.Equals(right);
@@ -556,5 +569,84 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public static global::DummyNs.D__TaldeRoServiceHelper__GetDocumentTypeID GetDocumentTypeID(params object[] a) { return null; }
         public static global::DummyNs.D__TaldeRoServiceHelper__CheckErrorConditions CheckErrorConditions(params object[] a) { return null; }
         public static global::DummyNs.D__TaldeRoServiceHelper__GetEventName GetEventName(params object[] a) { return null; }
+    }
+
+    /// <summary>
+    /// The data type of a field with its constraints (length and range), which checks values.
+    /// </summary>
+    public class DestinationSchemaType
+    {
+        private static readonly global::System.Globalization.CultureInfo Invariant = global::System.Globalization.CultureInfo.InvariantCulture;
+
+        public DestinationSchemaType(AdminDestinationFieldType type, global::Galtarix.DORDALIX.DataModel.WCF.Legacy.AdminDestinationFieldConstraints constraints)
+        {
+            Type = type;
+            Constraints = constraints;
+        }
+
+        public AdminDestinationFieldType Type { get; private set; }
+
+        public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.AdminDestinationFieldConstraints Constraints { get; private set; }
+
+        public bool IsValid(string value)
+        {
+            if (string.IsNullOrEmpty(value))
+            {
+                return true;
+            }
+
+            if (Constraints != null && Constraints.MaxLength > 0 && value.Length > Constraints.MaxLength)
+            {
+                return false;
+            }
+
+            double number;
+            if (Type == AdminDestinationFieldType.IntegerDataType || Type == AdminDestinationFieldType.LongDataType)
+            {
+                long whole;
+                return long.TryParse(value, global::System.Globalization.NumberStyles.Integer, Invariant, out whole) && InRange(whole);
+            }
+
+            if (Type == AdminDestinationFieldType.FloatDataType || Type == AdminDestinationFieldType.DoubleDataType)
+            {
+                return double.TryParse(value, global::System.Globalization.NumberStyles.Float, Invariant, out number) && InRange(number);
+            }
+
+            if (Type == AdminDestinationFieldType.BooleanDataType)
+            {
+                bool flag;
+                return bool.TryParse(value, out flag);
+            }
+
+            if (Type == AdminDestinationFieldType.DateDataType || Type == AdminDestinationFieldType.TimeDataType)
+            {
+                global::System.DateTime date;
+                return global::System.DateTime.TryParse(value, Invariant, global::System.Globalization.DateTimeStyles.None, out date);
+            }
+
+            if (Type == AdminDestinationFieldType.EmailAddressDataType)
+            {
+                return global::System.Text.RegularExpressions.Regex.IsMatch(value, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+            }
+
+            if (Type == AdminDestinationFieldType.URLDataType)
+            {
+                global::System.Uri uri;
+                return global::System.Uri.TryCreate(value, global::System.UriKind.Absolute, out uri);
+            }
+
+            return true;
+        }
+
+        private bool InRange(double value)
+        {
+            double bound;
+            if (Constraints != null && double.TryParse(Constraints.Min, global::System.Globalization.NumberStyles.Float, Invariant, out bound) && value < bound)
+            {
+                return false;
+            }
+
+            return Constraints == null || !double.TryParse(Constraints.Max, global::System.Globalization.NumberStyles.Float, Invariant, out bound) || value <= bound;
+        }
     }
 }

@@ -411,3 +411,16 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public List<Guid> ShortcutIDs { get; set; }
     }
 }
+
+namespace Galtarix.DORDALIX.DataModel.Common.Setup
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// The shortcut options as the admin console reads them (the same stored XML).
+    /// </summary>
+    [DataContract(Name = "ShortcutOptionsXml", Namespace = "http://schemas.datacontract.org/2004/07/Galtarix.DORDALIX.DataModel.Common.Setup")]
+    public class AdminShortcutOptionsXml : ShortcutOptionsXml
+    {
+    }
+}

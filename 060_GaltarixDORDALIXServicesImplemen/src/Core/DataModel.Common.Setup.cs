@@ -17,11 +17,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     }
 
 
-    public class AdminShortcutOptionsXml
-    {
-        public global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField Fields { get; set; }
-        public bool HasValidationScript { get; set; }
-    }
 
     public class BrivotixAppDeployer
     {

@@ -160,18 +160,18 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
             };
         }
 
-        public AdminDestinationField CreateField(string name, AdminDestinationField source, AdminDestinationFieldType fieldType)
+        public AdminDestinationField CreateField(string name, int value, AdminDestinationFieldType fieldType)
         {
-            return CreateField(name, source != null && source.Value != null ? source.Value.Value : null, null, fieldType);
+            return CreateField(name, value.ToString(CultureInfo.InvariantCulture), null, fieldType);
         }
 
         /// <summary>
-        /// A yes/no list field with the value of a boolean setting field.
+        /// A yes/no list field with a boolean value.
         /// </summary>
-        public AdminDestinationField CreateBoolDropdownField(string name, AdminDestinationField source)
+        public AdminDestinationField CreateBoolDropdownField(string name, bool value)
         {
             var values = new[] { bool.TrueString, bool.FalseString }.Select(v => new AdminDestinationFieldValue(v, DisplayNameOf(v))).ToList();
-            var field = CreateField(name, source != null && source.Value != null ? source.Value.Value : bool.FalseString, values, AdminDestinationFieldType.BooleanDataType);
+            var field = CreateField(name, value.ToString(), values, AdminDestinationFieldType.BooleanDataType);
             field.IsManualEntryAllowed = false;
             return field;
         }
@@ -391,13 +391,13 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
                 InheritFromDestination = model.InheritFromDestination,
                 UserOverrideEnabled = model.UserOverrideEnabled,
                 ConversionFileType = EnumField("FIELD_FILE_TYPE", model.ConversionFileType),
-                JpegQuality = TextField("FIELD_JPEG_QUALITY", model.JpegQuality.ToString(CultureInfo.InvariantCulture), AdminDestinationFieldType.IntegerDataType),
-                TiffMultipage = BoolField("FIELD_TIFF_MULTIPAGE", model.TiffMultipage),
+                JpegQuality = model.JpegQuality,
+                TiffMultipage = model.TiffMultipage,
                 TiffCompressionMode = TextField("FIELD_TIFF_COMPRESSION", model.TiffCompressionMode, AdminDestinationFieldType.StringDataType),
                 PdfVersion = EnumField("FIELD_PDF_VERSION", model.PdfVersion),
                 PdfCompliance = EnumField("FIELD_PDF_COMPLIANCE", model.PdfCompliance),
                 PdfCompressionFormat = EnumField("FIELD_PDF_COMPRESSION_FORMAT", model.PdfCompressionFormat),
-                PdfOcrEnabled = BoolField("FIELD_PDF_PERFORM_OCR", model.PdfOcrEnabled),
+                PdfOcrEnabled = model.PdfOcrEnabled,
                 PdfOcrLanguage = TextField("FIELD_PDF_OCR_LANGUAGE", model.PdfOcrLanguage, AdminDestinationFieldType.StringDataType),
                 PdfOcrAccuracy = TextField("FIELD_PDF_ACCURACY", model.PdfOcrAccuracy, AdminDestinationFieldType.StringDataType),
                 PdfOcrTextPlacement = TextField("FIELD_PDF_TEXT_PLACEMENT", model.PdfTextPlacement, AdminDestinationFieldType.StringDataType),
@@ -420,13 +420,13 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
                 InheritFromDestination = admin.InheritFromDestination,
                 UserOverrideEnabled = admin.UserOverrideEnabled,
                 ConversionFileType = EnumOf(admin.ConversionFileType, FileType.FileType_PDF),
-                JpegQuality = IntOf(admin.JpegQuality),
-                TiffMultipage = BoolOf(admin.TiffMultipage),
+                JpegQuality = admin.JpegQuality,
+                TiffMultipage = admin.TiffMultipage,
                 TiffCompressionMode = ValueOf(admin.TiffCompressionMode),
                 PdfVersion = EnumOf(admin.PdfVersion, PdfVersion.Version_14),
                 PdfCompliance = EnumOf(admin.PdfCompliance, PdfCompliance.None),
                 PdfCompressionFormat = EnumOf(admin.PdfCompressionFormat, PdfCompressionFormat.Pdf_JPEG),
-                PdfOcrEnabled = BoolOf(admin.PdfOcrEnabled),
+                PdfOcrEnabled = admin.PdfOcrEnabled,
                 PdfOcrLanguage = ValueOf(admin.PdfOcrLanguage),
                 PdfOcrAccuracy = ValueOf(admin.PdfOcrAccuracy),
                 PdfTextPlacement = ValueOf(admin.PdfOcrTextPlacement),
@@ -643,9 +643,9 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
             return shortcut;
         }
 
-        public ShortcutOptionsXml ConvertOptions(Shortcut shortcut)
+        public AdminShortcutOptionsXml ConvertOptions(Shortcut shortcut)
         {
-            return shortcut.ShortcutOptions;
+            return string.IsNullOrEmpty(shortcut.Options) ? new AdminShortcutOptionsXml() : XmlSerializerUtil.FromXmlDataContract<AdminShortcutOptionsXml>(shortcut.Options);
         }
 
         public void ConvertOptions(Shortcut shortcut, ShortcutOptionsXml options)

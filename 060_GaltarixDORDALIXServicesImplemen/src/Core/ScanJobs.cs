@@ -258,7 +258,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         /// the session's cache for the destination, else from the destination's own options, else
         /// from the current user. Returns true when the destination needs a log-in with them.
         /// </summary>
-        public static bool GetCache(string sessionId, Guid destinationId, DestinationOptionsXml options, IList<DestinationField> fields,
+        public static bool GetCache(string sessionId, Guid destinationId, DestinationOptionsXml options, ICollection<DestinationField> fields,
             ref string userName, ref string password, string deviceId)
         {
             var userField = fields == null ? null : fields.FirstOrDefault(f => f.Name == UserNameField);
