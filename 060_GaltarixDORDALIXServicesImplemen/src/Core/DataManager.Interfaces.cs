@@ -306,7 +306,7 @@ namespace Galtarix.DORDALIX.DataManager
 
         public IList<Notification> GetNotificationByType(NotificationType type)
         {
-            return GetAll().Where(n => n.Type == type).ToList();
+            return GetAll().Where(n => n.Reason == type).ToList();
         }
     }
 

@@ -241,12 +241,17 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     [DataContract]
     public class ProfileOptionsXml
     {
-        public global::DummyNs.D__ProfileOptionsXml__CustomMetadataFields CustomMetadataFields { get; set; }
         [DataMember]
         public int AutoLogoutTime { get; set; }
 
         [DataMember]
         public LoginMethod LoginMethod { get; set; }
+
+        /// <summary>
+        /// Values the devices of the profile put into index fields (by macro name).
+        /// </summary>
+        [DataMember]
+        public Dictionary<string, string> CustomMetadataFields { get; set; }
     }
 
     public class PackageAssociationsXml
@@ -405,8 +410,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     {
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Setup.Shortcut> AssociatedShortcuts { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminForm> AssociatedFormTypes { get; set; }
-        public global::DummyNs.D__Notification__Reason Reason { get; set; }
-        public NotificationType Type { get; set; }
+        public NotificationType Reason { get; set; }
         public bool Enabled { get; set; }
         public List<Guid> ShortcutIDs { get; set; }
     }
@@ -422,5 +426,26 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     [DataContract(Name = "ShortcutOptionsXml", Namespace = "http://schemas.datacontract.org/2004/07/Galtarix.DORDALIX.DataModel.Common.Setup")]
     public class AdminShortcutOptionsXml : ShortcutOptionsXml
     {
+    }
+}
+
+namespace Galtarix.DORDALIX.DataModel.Common.Setup
+{
+    using System.Collections.Generic;
+    using System.Text.RegularExpressions;
+
+    /// <summary>
+    /// Replaces the "%Name%" macros of a field value with the profile's custom metadata values.
+    /// </summary>
+    public class CustomMetadataHelper
+    {
+        public string MappingValues(string value, Dictionary<string, string> customMetadataFields)
+        {
+            return Regex.Replace(value, "%([^%]+)%", m =>
+            {
+                string mapped;
+                return customMetadataFields.TryGetValue(m.Groups[1].Value, out mapped) ? mapped : m.Value;
+            });
+        }
     }
 }

@@ -47,10 +47,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     {
     }
 
-    public class CustomMetadataHelper
-    {
-        public string MappingValues(params object[] a) { return null; }
-    }
 
     public class Customization
     {

@@ -744,7 +744,11 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
 
     public class NotificationHelper : ConvertHelper<Notification, AdminNotification>
     {
-        public static global::DummyNs.D__NotificationHelper___galtarixInternalerror _galtarixInternalerror { get; set; }
+        /// <summary>
+        /// The reason of the notification sent on internal errors (it cannot be deleted).
+        /// </summary>
+        public static readonly Queue.Notifications.NotificationType _galtarixInternalerror = Queue.Notifications.NotificationType.InternalError;
+
         private readonly INotificationDAO _dao;
 
         public NotificationHelper(INotificationDAO dao)
@@ -754,7 +758,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
 
         public override AdminNotification Convert(Notification model)
         {
-            return model == null ? null : new AdminNotification { ID = model.GlobalID.ToString(), Name = model.Name, Reason = model.Type, Enabled = model.Enabled };
+            return model == null ? null : new AdminNotification { ID = model.GlobalID.ToString(), Name = model.Name, Reason = model.Reason, Enabled = model.Enabled };
         }
 
         public override Notification Convert(AdminNotification admin)
@@ -767,7 +771,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
             Guid id;
             var notification = (Guid.TryParse(admin.ID, out id) ? _dao.Get(id) : null) ?? new Notification { GlobalID = id };
             notification.Name = admin.Name;
-            notification.Type = admin.Reason;
+            notification.Reason = admin.Reason;
             notification.Enabled = admin.Enabled;
             return notification;
         }
@@ -850,12 +854,24 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
     public class PermissionConverter
     {
         public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.Security.ThinClientPermission> Values { get; set; }
-        public string GetDisplayName(params object[] a) { return null; }
         public static readonly PermissionConverter Instance = new PermissionConverter();
 
         public ThinClientPermission GetEnum(string permission)
         {
             return (ThinClientPermission)Enum.Parse(typeof(ThinClientPermission), permission, true);
+        }
+
+        /// <summary>
+        /// The permission's name split into words ("PageRotate" is "Page Rotate").
+        /// </summary>
+        public string GetDisplayName(ThinClientPermission permission)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(permission.ToString(), "(?<=[a-z])(?=[A-Z])", " ");
+        }
+
+        public string GetDisplayName(string permission)
+        {
+            return GetDisplayName(GetEnum(permission));
         }
     }
 

@@ -193,7 +193,6 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
     [DataContract]
     public class DestinationField
     {
-        public global::DummyNs.D__DestinationField__SetHiddenAndVisibleFields SetHiddenAndVisibleFields(params object[] a) { return null; }
         [DataMember] public string Name { get; set; }
         [DataMember] public string DisplayName { get; set; }
         [DataMember] public AdminDestinationFieldType DataType { get; set; }
@@ -216,6 +215,17 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
         [DataMember] public bool IsVisibleOnSummary { get; set; }
         [DataMember] public bool IsDORDALIXFieldHideOnShortcut { get; set; }
         [DataMember] public AdminDestinationFieldConstraints Constraints { get; set; }
+
+        /// <summary>
+        /// Hides the field on shortcuts (or not) and shows or hides it on every client.
+        /// </summary>
+        public void SetHiddenAndVisibleFields(bool hideOnShortcut, bool visible)
+        {
+            IsDORDALIXFieldHideOnShortcut = hideOnShortcut;
+            IsVisibleOnMfp = visible;
+            IsVisibleOnMobile = visible;
+            IsVisibleInThinClient = visible;
+        }
     }
 }
 

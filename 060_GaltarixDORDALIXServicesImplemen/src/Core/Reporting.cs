@@ -123,11 +123,6 @@ namespace Galtarix.DORDALIX.Reporting
     /// </summary>
     public class OperationAuditBase : AuditWriter
     {
-        public global::DummyNs.D__OperationAuditBase__ImportPage ImportPage(params object[] a) { return null; }
-        public global::DummyNs.D__OperationAuditBase__RotatePage RotatePage(params object[] a) { return null; }
-        public global::DummyNs.D__OperationAuditBase__RedactPage RedactPage(params object[] a) { return null; }
-        public global::DummyNs.D__OperationAuditBase__AnnotatePage AnnotatePage(params object[] a) { return null; }
-        public global::DummyNs.D__OperationAuditBase__MergeDocument MergeDocument(params object[] a) { return null; }
         public OperationAuditBase(DordalixSession.ModuleName module, string hostName, string userId, string userName)
             : base(module, hostName, userId, userName)
         {
@@ -137,6 +132,11 @@ namespace Galtarix.DORDALIX.Reporting
         public void RenameDocument(PageCollection document) { Write("RenameDocument", "{0} {1}", document.GlobalID, document.Name); }
         public void SplitDocument(PageCollection source, PageCollection target, IEnumerable<Page> pages) { Write("SplitDocument", "{0} -> {1} ({2} pages)", source.GlobalID, target.GlobalID, pages.Count()); }
         public void ScanPage(Page page) { Write("ScanPage", "{0}", page.GlobalID); }
+        public void ImportPage(Page page) { Write("ImportPage", "{0}", page.GlobalID); }
+        public void RotatePage(Page page) { Write("RotatePage", "{0}", page.GlobalID); }
+        public void RedactPage(Page page) { Write("RedactPage", "{0}", page.GlobalID); }
+        public void AnnotatePage(Page page) { Write("AnnotatePage", "{0}", page.GlobalID); }
+        public void MergeDocument(PageCollection source, PageCollection target) { Write("MergeDocument", "{0} -> {1}", source.GlobalID, target.GlobalID); }
         public void ExportDocument(Transaction transaction, Destination destination, IEnumerable<DestinationField> fields) { Write("ExportDocument", "{0} -> {1}", transaction.UniqueID, destination != null ? destination.Name : null); }
     }
 

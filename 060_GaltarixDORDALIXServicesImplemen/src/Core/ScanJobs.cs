@@ -22,7 +22,6 @@ namespace Galtarix.DORDALIX.Queue
     /// </summary>
     public class QueueScheduler
     {
-        public global::DummyNs.D__QueueScheduler__SchedulePageDeletion SchedulePageDeletion(params object[] a) { return null; }
         private static readonly IGaltarixLogger Logger = GaltarixLogger.GetLoggerFor(typeof(QueueScheduler));
 
         public static readonly QueueScheduler Instance = new QueueScheduler();
@@ -79,6 +78,26 @@ namespace Galtarix.DORDALIX.Queue
         }
 
         /// <summary>
+        /// Removes a page and its image files.
+        /// </summary>
+        public void SchedulePageDeletion(Page page, bool deleteImages)
+        {
+            if (deleteImages)
+            {
+                var blobStore = DataStorage.BlobStoreFactory.CreateBlobStore();
+                foreach (var blob in new[] { page.OriginalFile, page.ProcessedFile, page.PreviewFile, page.ThumbnailFile })
+                {
+                    if (!string.IsNullOrEmpty(blob))
+                    {
+                        blobStore.DeleteBlob(blob);
+                    }
+                }
+            }
+
+            DAOClassFactory.DefaultClassFactory.GetPageDAO().Delete(page);
+        }
+
+        /// <summary>
         /// Removes a transaction with its documents, pages and waiting processes.
         /// </summary>
         public void ScheduleTransactionDeletion(Transaction transaction)
@@ -110,6 +129,7 @@ namespace Galtarix.DORDALIX.Queue.Notifications
     {
         WhenJobSubmitted,
         WhenJobFailed,
+        InternalError,
     }
 
     /// <summary>
@@ -133,7 +153,7 @@ namespace Galtarix.DORDALIX.Queue.Notifications
         public static IEnumerable<NotificationEmailXml> BuildTransactionReceivedNotification(IEnumerable<Notification> notifications, OperationDataXml data,
             Transaction transaction, int pageCount)
         {
-            return notifications.Where(n => n.Enabled).Select(n => new NotificationEmailXml
+            return notifications.Where(n => n.Enabled && n.Reason == NotificationType.WhenJobSubmitted).Select(n => new NotificationEmailXml
             {
                 NotificationID = n.GlobalID,
                 TransactionUniqueID = transaction.UniqueID,

@@ -13,12 +13,17 @@ namespace Galtarix.DORDALIX.Utils.Globalization
     /// </summary>
     public sealed class DordalixThreadCultureSwitch : IDisposable
     {
-        public static global::DummyNs.D__DordalixThreadCultureSwitch__Current Current { get; set; }
+        [ThreadStatic]
+        private static DordalixThreadCultureSwitch _current;
+
         private readonly CultureInfo _previousCulture;
         private readonly CultureInfo _previousUICulture;
+        private readonly DordalixThreadCultureSwitch _outer;
 
         private DordalixThreadCultureSwitch(CultureInfo culture, bool uiCultureOnly)
         {
+            _outer = _current;
+            _current = this;
             _previousCulture = Thread.CurrentThread.CurrentCulture;
             _previousUICulture = Thread.CurrentThread.CurrentUICulture;
             SupportedCulture = culture ?? _previousUICulture;
@@ -73,10 +78,29 @@ namespace Galtarix.DORDALIX.Utils.Globalization
             return new DordalixThreadCultureSwitch(CultureInfo.InvariantCulture, false);
         }
 
+        /// <summary>
+        /// The innermost switch of the thread; without one, the thread's culture as it is.
+        /// </summary>
+        public static DordalixThreadCultureSwitch Current
+        {
+            get { return _current ?? new DordalixThreadCultureSwitch(Thread.CurrentThread.CurrentUICulture, true, false); }
+        }
+
+        private DordalixThreadCultureSwitch(CultureInfo culture, bool uiCultureOnly, bool push)
+        {
+            _previousCulture = Thread.CurrentThread.CurrentCulture;
+            _previousUICulture = Thread.CurrentThread.CurrentUICulture;
+            SupportedCulture = culture;
+        }
+
         public void Dispose()
         {
             Thread.CurrentThread.CurrentCulture = _previousCulture;
             Thread.CurrentThread.CurrentUICulture = _previousUICulture;
+            if (_current == this)
+            {
+                _current = _outer;
+            }
         }
     }
 
