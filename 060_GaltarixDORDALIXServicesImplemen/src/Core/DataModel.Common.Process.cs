@@ -157,12 +157,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         public global::System.DateTime Received { get; set; }
     }
 
-    public class ProcessOptionsXml
-    {
-        public bool InternalErrorNotificationSent { get; set; }
-        public string ToXml(params object[] a) { return null; }
-        public static global::Galtarix.DORDALIX.DataModel.Common.Process.ProcessOptionsXml FromXml(params object[] a) { return null; }
-    }
 
     public enum ProcessStatus
     {

@@ -233,7 +233,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Settings.Scan
 {
     using System.Linq;
     using Galtarix.DORDALIX.DataModel.WCF.Administrative;
-    using Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers;
+    using Galtarix.DORDALIX.DataModel.Helpers;
 
     /// <summary>
     /// The scan settings a user may change on the device, carried as "ScanSetting:" index fields
@@ -264,7 +264,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Settings.Scan
         public ICollection<DestinationField> GetRuntimeFields(ScanSettingsXml scanSettings, ICollection<DestinationField> destFields)
         {
             var fields = new List<DestinationField>(destFields);
-            var admin = AdminScanSettingHelper.Instance.Convert(scanSettings);
+            var admin = new ScanSettingHelper(null).Convert(scanSettings);
             if (admin == null)
             {
                 return fields;
@@ -293,7 +293,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Settings.Scan
 
             foreach (var adminField in changeable)
             {
-                var field = AdminDestinationFieldHelper.Instance.Convert(adminField);
+                var field = new DestinationFieldHelper(null).Convert(adminField);
                 field.Name = Prefix + field.Name;
                 field.IsRequired = true;
                 field.IsVisibleOnMfp = true;

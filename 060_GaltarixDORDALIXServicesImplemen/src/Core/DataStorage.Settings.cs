@@ -1,24 +1,94 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Galtarix.Common.Utils.Xml;
+using Galtarix.DORDALIX.DataModel.Common.Setup;
+
+namespace Galtarix.DORDALIX.DataModel.Common.Setup
+{
+    /// <summary>
+    /// A user's saved layout of one grid of the thin client.
+    /// </summary>
+    [DataContract]
+    public class GridSetting
+    {
+    }
+
+    /// <summary>
+    /// A user's saved scan setting choice for one shortcut.
+    /// </summary>
+    [DataContract]
+    public class PreferenceScanSetting
+    {
+    }
+}
+
 namespace Galtarix.DORDALIX.DataStorage.Settings
 {
+    /// <summary>
+    /// A user's date display format in the thin client.
+    /// </summary>
+    [DataContract]
     public class DisplaySettings
     {
-        public string DateFormatDisplay { get; set; }
-        public string DateFormatValue { get; set; }
-        public string ToXml(params object[] a) { return null; }
-        public static global::Galtarix.DORDALIX.DataStorage.Settings.DisplaySettings FromXml(params object[] a) { return null; }
+        [DataMember] public string DateFormatDisplay { get; set; }
+        [DataMember] public string DateFormatValue { get; set; }
+
+        public static DisplaySettings FromXml(string xml)
+        {
+            return string.IsNullOrEmpty(xml) ? new DisplaySettings() : XmlSerializerUtil.FromXmlDataContract<DisplaySettings>(xml);
+        }
+
+        public string ToXml()
+        {
+            return XmlSerializerUtil.ToXmlDataContract(this);
+        }
     }
 
+    /// <summary>
+    /// A user's grid layouts, by grid.
+    /// </summary>
+    [DataContract]
     public class GridDisplaySettings
     {
-        public global::System.Collections.Generic.Dictionary<string, global::Galtarix.DORDALIX.DataModel.Common.Setup.GridSetting> GridSettings { get; set; }
-        public string ToXml(params object[] a) { return null; }
-        public static global::Galtarix.DORDALIX.DataStorage.Settings.GridDisplaySettings FromXml(params object[] a) { return null; }
+        public GridDisplaySettings()
+        {
+            GridSettings = new Dictionary<string, GridSetting>();
+        }
+
+        [DataMember] public Dictionary<string, GridSetting> GridSettings { get; set; }
+
+        public static GridDisplaySettings FromXml(string xml)
+        {
+            return string.IsNullOrEmpty(xml) ? new GridDisplaySettings() : XmlSerializerUtil.FromXmlDataContract<GridDisplaySettings>(xml);
+        }
+
+        public string ToXml()
+        {
+            return XmlSerializerUtil.ToXmlDataContract(this);
+        }
     }
 
+    /// <summary>
+    /// A user's scan setting choices, by shortcut.
+    /// </summary>
+    [DataContract]
     public class PreferenceScanSettings
     {
-        public static global::Galtarix.DORDALIX.DataStorage.Settings.PreferenceScanSettings FromXml(params object[] a) { return null; }
-        public global::System.Collections.Generic.Dictionary<string, global::Galtarix.DORDALIX.DataModel.Common.Setup.PreferenceScanSetting> Preferences { get; set; }
-        public string ToXml(params object[] a) { return null; }
+        public PreferenceScanSettings()
+        {
+            Preferences = new Dictionary<string, PreferenceScanSetting>();
+        }
+
+        [DataMember] public Dictionary<string, PreferenceScanSetting> Preferences { get; set; }
+
+        public static PreferenceScanSettings FromXml(string xml)
+        {
+            return string.IsNullOrEmpty(xml) ? new PreferenceScanSettings() : XmlSerializerUtil.FromXmlDataContract<PreferenceScanSettings>(xml);
+        }
+
+        public string ToXml()
+        {
+            return XmlSerializerUtil.ToXmlDataContract(this);
+        }
     }
 }

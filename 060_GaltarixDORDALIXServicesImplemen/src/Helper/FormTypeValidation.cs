@@ -23,9 +23,9 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
     using Galtarix.DORDALIX.DataModel.WCF.Thinclient;
     using Galtarix.DORDALIX.Destinations.Coversheet;
     using Galtarix.DORDALIX.DataModel.Common.Settings;
-    //TMPX using Galtarix.DORDALIX.Services.Common;
-    //TMPX using Galtarix.DORDALIX.Services.Common.Constants;
-    //TMPX using Galtarix.DORDALIX.Services.Common.Enums;
+    using Galtarix.DORDALIX.Services.Common;
+    using Galtarix.DORDALIX.Services.Common.Constants;
+    using Galtarix.DORDALIX.Services.Common.Enums;
     using Galtarix.DORDALIXLib;
     using System;
     using System.Collections.Generic;

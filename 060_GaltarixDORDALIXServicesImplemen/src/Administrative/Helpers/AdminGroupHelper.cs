@@ -10,8 +10,8 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers
 
     using Galtarix.DORDALIX.DataModel.Common;
     using Galtarix.DORDALIX.DataModel.WCF.Administrative.Statistics;
-    //TMPX using Galtarix.DORDALIX.Services.Common.Constants;
-    //TMPX using Galtarix.DORDALIX.Services.Common.Enums;
+    using Galtarix.DORDALIX.Services.Common.Constants;
+    using Galtarix.DORDALIX.Services.Common.Enums;
     using Galtarix.DORDALIX.DataModel.WCF.Administrative;
 
     /// <summary>

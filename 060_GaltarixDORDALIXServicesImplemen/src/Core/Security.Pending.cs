@@ -1,0 +1,7 @@
+namespace Galtarix.DORDALIX.Security
+{
+    public class LicenseProcessor
+    {
+        public global::Galtarix.MobileTransformation.Licensing.LicenseResults ProcessLicenseRequest(params object[] a) { return null; }
+    }
+}
