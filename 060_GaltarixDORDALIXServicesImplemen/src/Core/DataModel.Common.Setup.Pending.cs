@@ -42,17 +42,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     }
 
 
-    public interface IKFSFormType
-    {
-        global::DummyNs.D__IKFSFormType__FormTypeName FormTypeName { get; set; }
-        global::DummyNs.D__IKFSFormType__BatchClassName BatchClassName { get; set; }
-        bool IsLoosePages { get; set; }
-    }
 
-    public interface IKFSFormTypeManager
-    {
-        global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.Common.Setup.IKFSFormType> RetrieveAllFormTypes(params object[] a);
-    }
 
     public class ImageAnnotator
     {
