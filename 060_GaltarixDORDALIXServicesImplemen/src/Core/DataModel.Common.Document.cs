@@ -1,3 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Galtarix.DORDALIX.DataModel.Common;
+using Galtarix.DORDALIX.DataModel.Common.Process;
+using Newtonsoft.Json;
+
 namespace Galtarix.DORDALIX.DataModel.Common.Document
 {
 
@@ -6,14 +13,14 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
     }
 
 
-    public class Page : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
+    public class Page : ModelObject
     {
-        private global::System.Guid _pageCollectionId;
+        private Guid _pageCollectionId;
 
         /// <summary>
         /// The page collection the page belongs to (that of Document when it is set).
         /// </summary>
-        public global::System.Guid PageCollectionID
+        public Guid PageCollectionID
         {
             get { return Document != null ? Document.GlobalID : _pageCollectionId; }
             set { _pageCollectionId = value; }
@@ -21,60 +28,60 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
         public string Options { get; set; }
         public int Ordinal { get; set; }
         public string OriginalFile { get; set; }
-        [global::Newtonsoft.Json.JsonIgnore]
-        public global::Galtarix.DORDALIX.DataModel.Common.Document.PageCollection Document { get; set; }
+        [JsonIgnore]
+        public PageCollection Document { get; set; }
         public string ThumbnailFile { get; set; }
         public string ProcessedFile { get; set; }
         public string PreviewFile { get; set; }
     }
 
-    public class PageCollection : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
+    public class PageCollection : ModelObject
     {
-        private global::System.Guid _transactionId;
+        private Guid _transactionId;
 
         /// <summary>
         /// The transaction the collection belongs to (that of Transaction when it is set).
         /// </summary>
-        public global::System.Guid TransactionID
+        public Guid TransactionID
         {
             get { return Transaction != null ? Transaction.GlobalID : _transactionId; }
             set { _transactionId = value; }
         }
         public string Note { get; set; }
-        [global::Newtonsoft.Json.JsonIgnore]
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Document.Page> Pages { get; set; }
+        [JsonIgnore]
+        public List<Page> Pages { get; set; }
         /// <summary>
         /// The ordinal after the last page's.
         /// </summary>
         public int GetNextOrdinal()
         {
-            return Pages == null || Pages.Count == 0 ? 0 : global::System.Linq.Enumerable.Max(Pages, p => p.Ordinal) + 1;
+            return Pages == null || Pages.Count == 0 ? 0 : Pages.Max(p => p.Ordinal) + 1;
         }
         public string Name { get; set; }
-        [global::Newtonsoft.Json.JsonIgnore]
-        public global::Galtarix.DORDALIX.DataModel.Common.Document.Transaction Transaction { get; set; }
+        [JsonIgnore]
+        public Transaction Transaction { get; set; }
     }
 
-    public class PartialPage : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
+    public class PartialPage : ModelObject
     {
         public string FileBlobIdentifier { get; set; }
-        public global::System.Guid TransactionID { get; set; }
+        public Guid TransactionID { get; set; }
         public int MessageNumber { get; set; }
         public int ImagePartNumber { get; set; }
     }
 
-    public class Transaction : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
+    public class Transaction : ModelObject
     {
         public string UniqueID { get; set; }
-        [global::Newtonsoft.Json.JsonIgnore]
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Document.PageCollection> Documents { get; set; }
-        public global::System.Collections.Generic.List<string> AssociatedUsers { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Process.StatusType State { get; set; }
+        [JsonIgnore]
+        public List<PageCollection> Documents { get; set; }
+        public List<string> AssociatedUsers { get; set; }
+        public StatusType State { get; set; }
         public string DestinationXml { get; set; }
         public string Name { get; set; }
         public string ShortcutID { get; set; }
-        public global::System.Guid DestinationID { get; set; }
-        public global::System.DateTime Created { get; set; }
+        public Guid DestinationID { get; set; }
+        public DateTime Created { get; set; }
         public string CreatedBy { get; set; }
     }
 
@@ -84,8 +91,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Document
 
     public class OperationDataXml
     {
-        public global::System.Guid TransactionID { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Process.ExportPackage ExportPackage { get; set; }
+        public Guid TransactionID { get; set; }
+        public ExportPackage ExportPackage { get; set; }
         public string UserIdentity { get; set; }
     }
 

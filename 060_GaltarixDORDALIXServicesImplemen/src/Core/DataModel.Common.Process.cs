@@ -1,27 +1,35 @@
+using System;
+using System.Collections.Generic;
+using Galtarix.DORDALIX.DataModel.Common;
+using Galtarix.DORDALIX.DataModel.Common.Settings.Export;
+using Galtarix.DORDALIX.DataModel.Common.Settings.Scan;
+using Galtarix.DORDALIX.DataModel.Helpers;
+using Galtarix.DORDALIX.Security;
+
 namespace Galtarix.DORDALIX.DataModel.Common.Process
 {
-    public class JobHistory : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
+    public class JobHistory : ModelObject
     {
-        public global::System.Guid TransactionID { get; set; }
+        public Guid TransactionID { get; set; }
         public string UserName { get; set; }
         public string UserIdentity { get; set; }
         public string TransactionName { get; set; }
         public string HostName { get; set; }
         public string Module { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Process.StatusType Status { get; set; }
+        public StatusType Status { get; set; }
         public string JobUniqueID { get; set; }
         public string JobName { get; set; }
         public int PageCount { get; set; }
         public string Source { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Process.SourceType SourceType { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Process.JobHistoryType Type { get; set; }
+        public SourceType SourceType { get; set; }
+        public JobHistoryType Type { get; set; }
         public string UserID { get; set; }
-        public global::System.DateTime? DateCreated { get; set; }
-        public global::System.DateTime Created { get; set; }
-        public global::System.DateTime? DateSubmitted { get; set; }
-        public global::System.DateTime Updated { get; set; }
+        public DateTime? DateCreated { get; set; }
+        public DateTime Created { get; set; }
+        public DateTime? DateSubmitted { get; set; }
+        public DateTime Updated { get; set; }
         public string Description { get; set; }
-        public global::System.Guid DestinationID { get; set; }
+        public Guid DestinationID { get; set; }
         public string DestinationName { get; set; }
         public string DeviceID { get; set; }
         public string DeviceName { get; set; }
@@ -40,8 +48,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         public string StatusDescription { get; set; }
         public string Type { get; set; }
         public string User { get; set; }
-        public global::System.DateTime Date { get; set; }
-        public global::System.DateTime DateUpdated { get; set; }
+        public DateTime Date { get; set; }
+        public DateTime DateUpdated { get; set; }
         public string LocalDate { get; set; }
         public string Description { get; set; }
         public string DestinationName { get; set; }
@@ -103,20 +111,20 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
 
     public class ExportPackage
     {
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField> RuntimeFields { get; set; }
+        public List<DestinationField> RuntimeFields { get; set; }
         public string ExportUserID { get; set; }
         public string ExportPassword { get; set; }
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField> ConnectionFields { get; set; }
+        public List<DestinationField> ConnectionFields { get; set; }
         public string UniqueTypeID { get; set; }
         public string Locale { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Settings.Scan.ScanSettingsXml ScanSettings { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Settings.Export.ExportSettingsXml ExportSettings { get; set; }
+        public ScanSettingsXml ScanSettings { get; set; }
+        public ExportSettingsXml ExportSettings { get; set; }
         public string FriendlyDestinationName { get; set; }
-        public global::System.Guid ShortcutID { get; set; }
-        public global::System.Guid DestinationID { get; set; }
+        public Guid ShortcutID { get; set; }
+        public Guid DestinationID { get; set; }
         public bool SaveOriginals { get; set; }
-        public global::System.Collections.Generic.Dictionary<string, string> PackageOptions { get; set; }
-        public global::Galtarix.DORDALIX.Security.DordalixSession Session { get; set; }
+        public Dictionary<string, string> PackageOptions { get; set; }
+        public DordalixSession Session { get; set; }
         public bool SkipVrs { get; set; }
         public string MFPId { get; set; }
         public string MFPVendor { get; set; }
@@ -140,21 +148,21 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
     }
 
 
-    public class Process : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
+    public class Process : ModelObject
     {
         public string Options { get; set; }
         public string ID { get; set; }
         public string ErrorMessage { get; set; }
         public string StackTrace { get; set; }
         public string CreatedBy { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Process.OperationClass CurrentOperationClass { get; set; }
+        public OperationClass CurrentOperationClass { get; set; }
         public string Payload { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Common.Process.ProcessStatus Status { get; set; }
-        public global::System.DateTime Updated { get; set; }
+        public ProcessStatus Status { get; set; }
+        public DateTime Updated { get; set; }
         public int Attempts { get; set; }
         public string UniqueID { get; set; }
         public int Priority { get; set; }
-        public global::System.DateTime Received { get; set; }
+        public DateTime Received { get; set; }
     }
 
 
@@ -166,11 +174,11 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         InProgress,
     }
 
-    public class SyncHistory : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
+    public class SyncHistory : ModelObject
     {
-        public global::Galtarix.DORDALIX.DataModel.Common.Process.SyncHistoryKey Key { get; set; }
+        public SyncHistoryKey Key { get; set; }
         public int TransactionCount { get; set; }
-        public global::System.DateTime LastSyncDate { get; set; }
+        public DateTime LastSyncDate { get; set; }
     }
 
     public class SyncHistoryKey

@@ -7,6 +7,7 @@ using Galtarix.DORDALIX.DataModel.Common.Settings.Export;
 using Galtarix.DORDALIX.DataModel.Common.Settings.Scan;
 using Galtarix.DORDALIX.DataModel.Helpers;
 using Newtonsoft.Json;
+using Galtarix.DORDALIX.DataModel.WCF.Administrative;
 
 namespace Galtarix.DORDALIX.DataModel.Common
 {
@@ -319,7 +320,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public bool IsVisibleOnThinClient { get; set; }
 
         [DataMember]
-        public global::System.Collections.Generic.List<string> AdvancedPermissions { get; set; }
+        public List<string> AdvancedPermissions { get; set; }
 
         [DataMember]
         public string CustomIcon { get; set; }
@@ -408,8 +409,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     /// </summary>
     public class Notification : ModelObjectWithName
     {
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.Common.Setup.Shortcut> AssociatedShortcuts { get; set; }
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminForm> AssociatedFormTypes { get; set; }
+        public List<Shortcut> AssociatedShortcuts { get; set; }
+        public List<AdminForm> AssociatedFormTypes { get; set; }
         public NotificationType Reason { get; set; }
         public bool Enabled { get; set; }
         public List<Guid> ShortcutIDs { get; set; }

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace Galtarix.DORDALIX.DataModel.Common.Setup
 {
 
@@ -13,7 +16,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class AdminCustomizations
     {
-        public global::System.Collections.Generic.List<string> IconList { get; set; }
+        public List<string> IconList { get; set; }
     }
 
 
@@ -164,8 +167,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class TransactionHistory
     {
-        public global::System.DateTime DateCreated { get; set; }
-        public global::System.DateTime DateSubmitted { get; set; }
+        public DateTime DateCreated { get; set; }
+        public DateTime DateSubmitted { get; set; }
         public string DestinationName { get; set; }
         public string ID { get; set; }
         public string UserName { get; set; }

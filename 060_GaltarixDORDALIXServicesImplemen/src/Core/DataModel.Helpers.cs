@@ -853,7 +853,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
     /// </summary>
     public class PermissionConverter
     {
-        public global::System.Collections.Generic.IEnumerable<global::Galtarix.DORDALIX.Security.ThinClientPermission> Values { get; set; }
+        public IEnumerable<ThinClientPermission> Values { get; set; }
         public static readonly PermissionConverter Instance = new PermissionConverter();
 
         public ThinClientPermission GetEnum(string permission)

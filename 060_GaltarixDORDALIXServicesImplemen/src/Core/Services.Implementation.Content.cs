@@ -1,10 +1,12 @@
+using System.Collections.Generic;
+
 namespace Galtarix.DORDALIX.Services.Implementation.Content
 {
     public class ContentDocument
     {
         public string ID { get; set; }
         public string Name { get; set; }
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.Services.Implementation.Content.ContentPage> Pages { get; set; }
+        public List<ContentPage> Pages { get; set; }
         public int PageCount { get; set; }
         public string Note { get; set; }
     }

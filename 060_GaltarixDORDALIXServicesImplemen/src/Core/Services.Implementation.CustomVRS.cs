@@ -1,6 +1,8 @@
+using Galtarix.DORDALIX.DataModel.Common;
+
 namespace Galtarix.DORDALIX.Services.Implementation.CustomVRS
 {
-    public class CustomVrsMapping : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
+    public class CustomVrsMapping : ModelObject
     {
         public string Model { get; set; }
         public string Vendor { get; set; }

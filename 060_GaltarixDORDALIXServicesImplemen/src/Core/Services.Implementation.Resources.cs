@@ -1,3 +1,5 @@
+using System.Resources;
+
 namespace Galtarix.DORDALIX.Services.Implementation.Resources
 {
     public static class DataLayerSettings
@@ -6,7 +8,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Resources
 
     public class CommonResources
     {
-        public static global::System.Resources.ResourceManager ResourceManager { get; set; }
+        public static ResourceManager ResourceManager { get; set; }
     }
 
     public class ServiceResources
