@@ -2,24 +2,17 @@ using System;
 using System.IO;
 using System.Web;
 using Galtarix.CEBPM.DataLayer.Api;
-using Galtarix.CEBPM.DataLayer.Business;
 using Galtarix.CEBPM.DataLayer.Exceptions;
 using Galtarix.CEBPM.DataLayer.Imaging;
-using Galtarix.CEBPM.DataLayer.QUtility;
-using Galtarix.CEBPM.DataLayer.Reporting.ServiceInterface;
-using Galtarix.CEBPM.DataLayer.Service;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Caching;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Extensions;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Service;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Document = Galtarix.CEBPM.DataLayer.Api.IDocument;
-using ActionItem = Galtarix.CEBPM.DataLayer.Api.IActionItem;
 using Folder = Galtarix.CEBPM.DataLayer.Api.IFolder;
-using DocPage = Galtarix.CEBPM.DataLayer.Api.IDocPage;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices
 {

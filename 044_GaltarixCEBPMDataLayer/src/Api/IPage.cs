@@ -24,6 +24,10 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// </summary>
         bool SplitPage { get; set; }
         /// <summary>
+        /// Gets or sets whether the extraction engine skips OCR on the page.
+        /// </summary>
+        bool SuppressOcr { get; set; }
+        /// <summary>
         /// Gets or sets Rejected. Default field value
         /// </summary>
         bool Rejected { get; set; }
@@ -113,6 +117,15 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// Reads option removes and locks the page. After the changes have been made with UpdateTextLines method, the page should be committed via document commit method.
         /// </summary>
         void SetTextLines(IEnumerable<ITextLine> textLines);
+
+        /// <summary>Replaces the content classification results of the page.</summary>
+        void SetContentClassificationResults(IEnumerable<ClassificationResult> results);
+
+        /// <summary>Replaces the layout classification results of the page.</summary>
+        void SetLayoutClassificationResults(IEnumerable<ClassificationResult> results);
+
+        /// <summary>Replaces the TDS results of the page.</summary>
+        void SetTdsResults(IEnumerable<ClassificationResult> results);
 
         /// <summary>
         /// Makes changes permanent in the repository.

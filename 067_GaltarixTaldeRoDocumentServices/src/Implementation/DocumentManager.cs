@@ -5,13 +5,9 @@ using Galtarix.CEBPM.DataLayer.Extensions.Logical;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
-using Galtarix.CEBPM.Thinclient.DocumentServicesRule;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
-using Galtarix.TaldeRo.DocumentServices.Ocr;
-using Galtarix.TaldeRo.DocumentServices.Ocr.Eos;
-using OperationContext = Galtarix.TaldeRo.DocumentServices.Context.Implementation.OperationContext;
 using DocumentLoadOptions = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentLoadOptions;
 using DsFieldManager = Galtarix.CEBPM.ThinClient.DocumentServices.Manager.FieldManager;
 

@@ -2,10 +2,7 @@ using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Transactions;
 using DalsaTix.Common.Xml;
-using DalsaTix.Common.Xml.Conversions;
-using DalsaTix.Core.Model.Attributes;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles;
 using DalsaTix.Core.Model.Compare;
@@ -13,13 +10,13 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Nodes;
-using DalsaTix.Core.Model.SSRS;
 using DalsaTix.Core.Model.Variables;
 using System;
 using System.Collections;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Processes;
 
 namespace DalsaTix.Core.Model.Activities.CaptureActivities
 {

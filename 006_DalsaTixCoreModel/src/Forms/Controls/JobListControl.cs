@@ -5,10 +5,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
 
 	using Agility.Common.Validation;
 	using DalsaTix.Common.ErrorHandling;
-	using DalsaTix.Common.ErrorHandling.Resources;
-	using DalsaTix.Core.Model.Activities.Assignments;
 	using DalsaTix.Core.Model.Categories;
-	using DalsaTix.Core.Model.Controls;
 	using DalsaTix.Core.Model.Enumerations;
 	using DalsaTix.Core.Model.Factories;
 	using DalsaTix.Core.Model.Forms.Events;
@@ -18,6 +15,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
 	using DalsaTix.Core.Model.Queries;
 	using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Server;
+    using DalsaTix.Core.Model.Activities;
 
 	/// <summary>
 	/// Form control that lists jobs. It holds the job filters, a saved query to run, display
