@@ -1,0 +1,7 @@
+namespace Galtarix.Common.Destinations.CMIS
+{
+
+    public class CmisDestination
+    {
+    }
+}

@@ -1,0 +1,3 @@
+namespace Galtarix.Common.ImageProcessing.PDF
+{
+}

@@ -1,0 +1,8 @@
+namespace Galtarix.DORDALIX.Mfp.Discovery
+{
+
+    public class DiscoveryException : System.Exception
+    {
+    }
+
+}
