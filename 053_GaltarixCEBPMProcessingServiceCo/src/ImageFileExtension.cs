@@ -10,11 +10,11 @@ namespace Galtarix.CEBPM.ProcessingService.Core
         public static void SaveTiff(this ImageFile image, System.IO.Stream outStream, bool withCompression, int jpegQuality)
         {
             // Without compression, the JPEG quality argument is ignored.
-            TiffCompression compression = TiffCompression.None;
+            TiffCompression compression = TiffCompression.NoCompression;
             if(withCompression)
             {
                 // One-bit images use CCITT Group 4; every other depth uses JPEG.
-                compression = image.ColorDepth == 1 ? TiffCompression.Ccitt4Group : TiffCompression.Jpeg;
+                compression = image.ColorDepth == 1 ? TiffCompression.Group4 : TiffCompression.Jpeg;
             }
 
             ITiffCompressionSettings compressionSettings = CompressionSettings.Tiff.WithCompression(compression);

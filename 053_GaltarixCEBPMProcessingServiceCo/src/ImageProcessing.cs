@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using DalsaTix.Core.Model.Enums;
 using Aspose.Cells;
 using Aspose.Pdf;
 using Aspose.Pdf.Facades;

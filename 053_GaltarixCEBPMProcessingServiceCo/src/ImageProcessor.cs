@@ -11,6 +11,8 @@ using Galtarix.CEBPM.DataLayer.Imaging;
 using Galtarix.CEBPM.eVRSWrapper;
 using Galtarix.CEBPM.PdfSupport;
 using Galtarix.CEBPM.ProcessingService.Interfaces;
+using ImageInfo = Galtarix.CEBPM.ProcessingService.Interfaces.ImageInfo;
+using TiffCompression = Galtarix.CEBPM.ProcessingService.Interfaces.TiffCompression;
 
 namespace Galtarix.CEBPM.ProcessingService.Core
 {

@@ -43,7 +43,7 @@ namespace Aspose.Pdf
     }
 
     /// <summary>A pdf document being built; <see cref="Save"/> writes it.</summary>
-    public class Document
+    public partial class Document
     {
         private readonly PdfDocument _pdf = new PdfDocument();
 

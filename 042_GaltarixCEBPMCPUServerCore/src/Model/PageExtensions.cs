@@ -459,13 +459,13 @@ namespace Galtarix.CEBPM.CPUServer.Core.Model
       switch (rotation)
       {
         case RotationType.NoRotation:
-          return ImageRotation.NoRotation;
+          return ImageRotation.None;
         case RotationType.Rotate90:
-          return ImageRotation.Rotate90;
+          return ImageRotation.Left90;
         case RotationType.Rotate180:
           return ImageRotation.Rotate180;
         case RotationType.Rotate270:
-          return ImageRotation.Rotate270;
+          return ImageRotation.Right90;
         default:
           throw new ArgumentOutOfRangeException("rotation");
       }
