@@ -18,7 +18,7 @@ namespace DalsaTix.Common.Caching
         /// Assembly-qualified name loaded by Type.GetType; it resolves to null if the assembly or
         /// public key token does not match, and nothing in this file reads this constant.
         /// </summary>
-        private const string AzureCacheTypeName = "DalsaTix.Azure.Common.Caching.AzureCache, DalsaTix.Azure.Common, Version=1.0.0.0, Culture=neutral, PublicKeyToken=d86c87abe4a71948";
+        private const string AzureCacheTypeName = "DalsaTix.Azure.Common.Caching.AzureCache, Enterprise";
         /// <summary>
         /// Assembly-qualified name passed to Type.GetType when the configured cache type is Redis;
         /// the version and token must match the deployed assembly.

@@ -8,7 +8,7 @@ namespace DalsaTix.Common.Configuration
     /// </summary>
     public static class ConfigSettingsFactory
     {
-        private const string AzureConfigSettingsTypeName = "DalsaTix.Azure.Common.Configuration.AzureConfigSettings, DalsaTix.Azure.Common, Version=1.0.0.0, Culture=neutral, PublicKeyToken=d86c87abe4a71948";
+        private const string AzureConfigSettingsTypeName = "DalsaTix.Azure.Common.Configuration.AzureConfigSettings, Enterprise";
 
 
         /// <summary>
