@@ -63,6 +63,14 @@ namespace Galtarix.CEBPM.DataLayer.Imaging
         /// (Joint Photographic Experts Group) JPEG file format.
         /// .heif defines both an image codec and supports two container formats: QuickTime and the original AVC-based container.
         /// </summary>
-        Heif
+        Heif,
+        /// <summary>
+        /// HTML content, which is not an image.
+        /// </summary>
+        Html,
+        /// <summary>
+        /// No image format: the same as Unknown.
+        /// </summary>
+        None = Unknown
     }
 }

@@ -171,6 +171,15 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         #region ICollection
 
         /// <summary>
+        /// Adds the key-value pair to the underlying dictionary, as <see cref="Add(TKey, TValue)"/> does.
+        /// </summary>
+        /// <param name="item">The key-value pair to add.</param>
+        public void Add(KeyValuePair<TKey, TValue> item)
+        {
+            Add(item.Key, item.Value);
+        }
+
+        /// <summary>
         /// Determines whether the underlying dictionary contains an element with the specified key-value pair.
         /// </summary>
         /// <param name="item">The key-value to locate in the underlying dictionary.</param>

@@ -11,5 +11,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         NoPages = 0x01,
         Pages = 0x02,
         Words = 0x04,
+        /// <summary>
+        /// Load the sub-documents with the document.
+        /// </summary>
+        SubDocuments = 0x08,
     }
 }

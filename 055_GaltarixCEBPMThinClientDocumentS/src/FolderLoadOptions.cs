@@ -32,5 +32,17 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// Load the words with documents.
         /// </summary>
         Words = 0x20,
+        /// <summary>
+        /// Load the workflow details with the folder.
+        /// </summary>
+        Workflow = 0x40,
+        /// <summary>
+        /// Load the documents (files): the same as AllDocs.
+        /// </summary>
+        Files = AllDocs,
+        /// <summary>
+        /// Load the subfolders: the same as AllSubfolders.
+        /// </summary>
+        Subfolders = AllSubfolders,
     }
 }

@@ -8,7 +8,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
     /// </summary>
     [Serializable]
     [DataContract]
-    public class PageRectangle : DocumentServices.Layout
+    public class PageRectangle : Layout
     {
         [DataMember(Name = "p", Order = 1)]
         public Int32 PageIndex;

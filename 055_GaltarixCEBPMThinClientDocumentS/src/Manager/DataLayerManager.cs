@@ -1644,7 +1644,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             RemoveOrphans(orphans);
         }
 
-        private void RemoveOrphans(IReadOnlyCollection<IBinaryData> orphans)
+        private void RemoveOrphans(Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IBinaryData> orphans)
         {
             var bs = Repository.BinaryStorage;
             // The collection is copied to a list so it can be counted and sliced with GetRange.

@@ -901,7 +901,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             return ret.ToArray();
         }
 
-        internal static PropertyData GetDocumentProperty(IDocumentInfo dlDoc, FieldIdentity fieldIdentity, ref IReadOnlyCollection<IField> fields)
+        internal static PropertyData GetDocumentProperty(IDocumentInfo dlDoc, FieldIdentity fieldIdentity, ref Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IField> fields)
         {
             var ret = new PropertyData(fieldIdentity);
             try

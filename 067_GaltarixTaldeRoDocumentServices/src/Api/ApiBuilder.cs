@@ -10,6 +10,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using Galtarix.TaldeRo.DocumentServices.Reporting;
+using FolderLoadOptions = Galtarix.TaldeRo.DocumentServices.Context.FolderLoadOptions;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api
 {

@@ -2,6 +2,9 @@ using System.Collections.Generic;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
+using RotationType = Galtarix.CEBPM.DataLayer.Api.RotationType;
+using StreamData = Galtarix.CEBPM.ThinClient.DocumentServices.StreamData;
+using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api
 {

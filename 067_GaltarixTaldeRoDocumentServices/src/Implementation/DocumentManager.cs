@@ -84,7 +84,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Implementation
     /// Row and column below zero mean "whole"; row at least 0 with column below 0 returns one row,
     /// and both below 0 return the full table as a jagged array.
     /// </summary>
-    private static PropertyData GetDocumentPropertyImpl(IDocumentInfo dlDoc, FieldIdentity fieldIdentity, ref IReadOnlyCollection<IField> fields)
+    private static PropertyData GetDocumentPropertyImpl(IDocumentInfo dlDoc, FieldIdentity fieldIdentity, ref Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IField> fields)
     {
       object value;
       Type type;

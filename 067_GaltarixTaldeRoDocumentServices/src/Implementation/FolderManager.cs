@@ -7,6 +7,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using System;
+using FolderLoadOptions = Galtarix.TaldeRo.DocumentServices.Context.FolderLoadOptions;
 
 namespace Galtarix.TaldeRo.DocumentServices.Implementation
 {

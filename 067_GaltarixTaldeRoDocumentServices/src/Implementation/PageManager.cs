@@ -13,6 +13,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Manager;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Context;
+using PageModification = Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResult.PageModification;
 
 namespace Galtarix.TaldeRo.DocumentServices.Implementation
 {

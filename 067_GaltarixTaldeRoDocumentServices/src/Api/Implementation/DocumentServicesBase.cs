@@ -3,6 +3,8 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using System;
+using DocumentLoadOptions = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentLoadOptions;
+using FolderLoadOptions = Galtarix.CEBPM.ThinClient.DocumentServices.FolderLoadOptions;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
 {

@@ -1322,7 +1322,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                             {
                                 ImageIdentifier imageIdentifier = null;
 
-                                using (ImageFile thumbnailImage = SharedLogic.ImageManager.CreateThumbnail(imageFile))
+                                using (ImageFile thumbnailImage = ImageManager.CreateThumbnail(imageFile))
                                 using (Stream tiffStream = imageFile.ToStream(RepositoryImageFormat.Tiff))
                                 using (Stream pngStream = thumbnailImage.ToStream(RepositoryImageFormat.Png))
                                 {

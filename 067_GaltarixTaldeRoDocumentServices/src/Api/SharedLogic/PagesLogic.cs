@@ -10,6 +10,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using BatchEditResult = Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResult;
+using ImageManager = Galtarix.CEBPM.ThinClient.DocumentServices.Manager.ImageManager;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic
 {

@@ -8,6 +8,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation
     using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
     using Galtarix.TaldeRo.DocumentServices.Reporting;
+    using DocumentLoadOptions = Galtarix.TaldeRo.DocumentServices.Context.DocumentLoadOptions;
+    using FolderLoadOptions = Galtarix.TaldeRo.DocumentServices.Context.FolderLoadOptions;
 
     /// <summary>
     /// DataLayerAccessor provides access to underlying datalayer repository that stores TaldeRo objects.

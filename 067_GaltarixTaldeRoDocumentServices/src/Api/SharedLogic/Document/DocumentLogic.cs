@@ -15,6 +15,7 @@ using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
+using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
 using Galtarix.TaldeRo.DocumentServices.Licensing.Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
@@ -43,7 +44,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
     /// <param name="fields">The field collection cache.  This method sets this value if not already set, so
     /// that a caller may use multiple calls to this method while caching the field collection retrieval.</param>
     /// <returns>The property value or null if not found.</returns>
-    internal static PropertyData GetDocumentProperty(IDocumentInfo dlDoc, FieldIdentity fieldIdentity, ref IReadOnlyCollection<IField> fields)
+    internal static PropertyData GetDocumentProperty(IDocumentInfo dlDoc, FieldIdentity fieldIdentity, ref Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IField> fields)
     {
       var prop = new PropertyData(fieldIdentity);
       object value;

@@ -262,7 +262,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
             {"0", "0" }, {"1", "1" }, {"OFF", "0" }, {"ON", "1" },{"FALSE", "0" }, {"TRUE", "1" }
         };
 
-        internal static void UpdateFieldValue(IField field, FieldIdentityValuePair property, bool setExtractionConfident, ActivityType activity = ActivityType.None)
+        internal static void UpdateFieldValue(IField field, FieldIdentityValuePair property, bool setExtractionConfident, ActivityType activity = ActivityType.NoActivity)
         {
             if (field == null)
             {

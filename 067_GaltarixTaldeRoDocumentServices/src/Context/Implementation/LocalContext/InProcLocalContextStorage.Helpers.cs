@@ -5,7 +5,6 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
     using CEBPM.DataLayer.Api;
     using CEBPM.ThinClient.DocumentServices.Configuration;
 
-    [ExcludeFromCodeCoverage]
     internal partial class InProcLocalContextStorage
     {
         /// <summary>

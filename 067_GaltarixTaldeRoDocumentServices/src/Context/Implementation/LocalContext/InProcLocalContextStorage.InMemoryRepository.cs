@@ -9,7 +9,6 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
     using CEBPM.ThinClient.DocumentServices.Common.ValidationTools;
     using CEBPM.ThinClient.DocumentServices.Configuration;
 
-    [ExcludeFromCodeCoverage]
     internal partial class InProcLocalContextStorage
     {
         [DebuggerNonUserCode]

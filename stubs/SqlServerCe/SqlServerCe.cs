@@ -1,0 +1,187 @@
+// Stands in for SQL Server Compact (System.Data.SqlServerCe), which is Windows-only and served by
+// no registry. The local database file is kept by SQLite (Microsoft.Data.Sqlite) instead; only the
+// members the local database cache calls are here.
+using System;
+using System.Data;
+using System.Data.SqlTypes;
+using Microsoft.Data.Sqlite;
+
+namespace System.Data.SqlServerCe
+{
+    public class SqlCeException : Exception
+    {
+        public SqlCeException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Creates the database file named by the connection string's Data Source.
+    /// </summary>
+    public class SqlCeEngine : IDisposable
+    {
+        public string LocalConnectionString { get; set; }
+
+        /// <summary>
+        /// Fails when the file already exists, as the engine does.
+        /// </summary>
+        public void CreateDatabase()
+        {
+            var builder = new SqliteConnectionStringBuilder(SqlCeConnection.ToSqliteConnectionString(LocalConnectionString));
+            if (IO.File.Exists(builder.DataSource))
+            {
+                throw new SqlCeException("The database file already exists: " + builder.DataSource, null);
+            }
+            using (var connection = new SqliteConnection(builder.ConnectionString))
+            {
+                connection.Open();
+            }
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class SqlCeConnection : IDisposable
+    {
+        private readonly SqliteConnection _connection;
+
+        public SqlCeConnection(string connectionString)
+        {
+            _connection = new SqliteConnection(ToSqliteConnectionString(connectionString));
+        }
+
+        /// <summary>
+        /// Keeps only the Data Source of an SQL CE connection string.
+        /// </summary>
+        internal static string ToSqliteConnectionString(string connectionString)
+        {
+            var source = new Common.DbConnectionStringBuilder { ConnectionString = connectionString };
+            object dataSource;
+            if (!source.TryGetValue("Data Source", out dataSource))
+            {
+                source.TryGetValue("DataSource", out dataSource);
+            }
+            return new SqliteConnectionStringBuilder { DataSource = Convert.ToString(dataSource) }.ConnectionString;
+        }
+
+        public void Open()
+        {
+            _connection.Open();
+        }
+
+        public SqlCeCommand CreateCommand()
+        {
+            return new SqlCeCommand(_connection.CreateCommand());
+        }
+
+        public void Dispose()
+        {
+            _connection.Dispose();
+        }
+    }
+
+    public class SqlCeCommand : IDisposable
+    {
+        private readonly SqliteCommand _command;
+
+        internal SqlCeCommand(SqliteCommand command)
+        {
+            _command = command;
+            Parameters = new SqlCeParameterCollection(command.Parameters);
+        }
+
+        public string CommandText
+        {
+            get { return _command.CommandText; }
+            set { _command.CommandText = value; }
+        }
+
+        public SqlCeParameterCollection Parameters { get; private set; }
+
+        public int ExecuteNonQuery()
+        {
+            return _command.ExecuteNonQuery();
+        }
+
+        public object ExecuteScalar()
+        {
+            return _command.ExecuteScalar();
+        }
+
+        public SqlCeDataReader ExecuteReader()
+        {
+            return new SqlCeDataReader(_command.ExecuteReader());
+        }
+
+        public void Dispose()
+        {
+            _command.Dispose();
+        }
+    }
+
+    public class SqlCeParameterCollection
+    {
+        private readonly SqliteParameterCollection _parameters;
+
+        internal SqlCeParameterCollection(SqliteParameterCollection parameters)
+        {
+            _parameters = parameters;
+        }
+
+        public void AddWithValue(string parameterName, object value)
+        {
+            _parameters.AddWithValue(parameterName, value ?? DBNull.Value);
+        }
+
+        public void Clear()
+        {
+            _parameters.Clear();
+        }
+    }
+
+    public class SqlCeDataReader : IDisposable
+    {
+        private readonly SqliteDataReader _reader;
+
+        internal SqlCeDataReader(SqliteDataReader reader)
+        {
+            _reader = reader;
+        }
+
+        public bool Read()
+        {
+            return _reader.Read();
+        }
+
+        public string GetString(int ordinal)
+        {
+            return _reader.GetString(ordinal);
+        }
+
+        public SqlBinary GetSqlBinary(int ordinal)
+        {
+            return _reader.IsDBNull(ordinal) ? SqlBinary.Null : new SqlBinary((byte[])_reader.GetValue(ordinal));
+        }
+
+        /// <summary>
+        /// Ids are stored as their text or as their 16 bytes.
+        /// </summary>
+        public SqlGuid GetSqlGuid(int ordinal)
+        {
+            if (_reader.IsDBNull(ordinal))
+            {
+                return SqlGuid.Null;
+            }
+            object value = _reader.GetValue(ordinal);
+            var bytes = value as byte[];
+            return new SqlGuid(bytes != null ? new Guid(bytes) : Guid.Parse(Convert.ToString(value)));
+        }
+
+        public void Dispose()
+        {
+            _reader.Dispose();
+        }
+    }
+}
