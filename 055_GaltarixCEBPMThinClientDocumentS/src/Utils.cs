@@ -135,7 +135,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// Convert the nullable DateTime value from UTC time to Local
         /// </summary>
         /// <param name="timeInUtc"></param>
-        public static DateTime? ConvertToLocalTime(DateTime? timeInUtc)
+        public static DateTime? ConvertToLocalTime(this DateTime? timeInUtc)
         {
             return timeInUtc.HasValue ? ConvertToLocalTime(timeInUtc.Value) : default(DateTime?);
         }
@@ -305,7 +305,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 ((list1 != null) && (list2 != null) && (list1.Count == 0) && (list2.Count == 0)));
         }
 
-        public static bool IsNullOrEmpty<T>(ICollection<T> list)
+        public static bool IsNullOrEmpty<T>(this ICollection<T> list)
         {
             return list == null || list.Count == 0;
         }
@@ -343,6 +343,25 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             while (subfolder != null && (subfolder.Id == null || !IdEquals(subfolder.Id, baseFolderId)))
                 subfolder = subfolder.ParentFolder;
             return subfolder;
+        }
+
+        /// <summary>
+        /// A template's "[[Field]]" placeholders are replaced by the field values. Without a
+        /// template a folder is named by its custom (internal) name when it has one, and otherwise
+        /// a folder or document is named by its type name and its index among its siblings, as
+        /// "Invoice 2".
+        /// </summary>
+        internal static string GetDisplayName(bool isFolder, string nameTemplate, string internalName, string typeName, int index, IList<Field> fields)
+        {
+            if (!String.IsNullOrEmpty(nameTemplate))
+            {
+                return GetDisplayText(nameTemplate, fields);
+            }
+            if (isFolder && !String.IsNullOrEmpty(internalName))
+            {
+                return internalName;
+            }
+            return String.IsNullOrEmpty(typeName) ? index.ToString() : typeName + " " + index;
         }
 
         private static string GetDisplayText(string nameTemplate, IList<Field> fields)
@@ -390,7 +409,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <param name="stream"></param>
         /// <param name="isNewStream"></param>
         /// <returns></returns>
-        internal static Stream ToSeekableStream(Stream stream, out bool isNewStream)
+        internal static Stream ToSeekableStream(this Stream stream, out bool isNewStream)
         {
             Stream result;
             if (stream.CanSeek)
@@ -797,7 +816,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <typeparam name="T"></typeparam>
         /// <param name="value"></param>
         /// <returns></returns>
-        internal static T GetEnumValue<T>(object value) where T : struct
+        internal static T GetEnumValue<T>(this object value) where T : struct
         {
             if (value == null)
                 throw new ArgumentNullException("value");

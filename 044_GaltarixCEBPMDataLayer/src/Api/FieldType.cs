@@ -11,6 +11,27 @@ namespace Galtarix.CEBPM.DataLayer.Api
         Numeric = 2,
         Date = 3,
         Boolean = 4,
-        Table = 5
+        Table = 5,
+
+        /// <summary>A signature field.</summary>
+        FIELD_SIGNATURE = 6,
+
+        /// <summary>A field holding binary data.</summary>
+        Blob = 7,
+
+        /// <summary>A field of any other kind.</summary>
+        Other = 8,
+
+        /// <summary>The same as <see cref="Date"/>.</summary>
+        FIELD_DATETIME = Date,
+
+        /// <summary>The same as <see cref="Numeric"/>.</summary>
+        FIELD_DOUBLE = Numeric,
+
+        /// <summary>The same as <see cref="Numeric"/>.</summary>
+        Number = Numeric,
+
+        /// <summary>The same as <see cref="Boolean"/>.</summary>
+        FIELD_BOOLEAN = Boolean
     }
 }

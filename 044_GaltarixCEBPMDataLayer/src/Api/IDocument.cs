@@ -27,6 +27,11 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// </summary>
         bool IsReadOnly { get; }
         /// <summary>
+        /// Gets or sets the display name.
+        /// </summary>
+        new string DisplayName { get; set; }
+
+        /// <summary>
         /// Gets or sets SourceFile. Encapsulates actual file on disk.
         /// </summary>
         IBinaryData SourceFile { get; set; }

@@ -31,6 +31,11 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// </summary>
         IFieldCollection Fields { get; }
         /// <summary>
+        /// Gets or sets the display name.
+        /// </summary>
+        new string DisplayName { get; set; }
+
+        /// <summary>
         /// Gets or sets Description. Default field value
         /// </summary>
         string Description { get; set; }

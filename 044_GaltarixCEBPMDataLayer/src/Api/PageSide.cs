@@ -12,6 +12,14 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// <summary>
         /// Indicates that the page is from the back side of a sheet.
         /// </summary>
-        Back
+        Back,
+        /// <summary>
+        /// The same as <see cref="Front"/>.
+        /// </summary>
+        FrontSide = Front,
+        /// <summary>
+        /// The same as <see cref="Back"/>.
+        /// </summary>
+        BackSide = Back
     }
 }

@@ -268,6 +268,8 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
         public string DisplayName
         {
             get { return SynchronizationScope.Read(() => Entity.DisplayName); }
+
+            set { SynchronizationScope.Write(() => Entity.CachedName = value); }
         }
 
         /// <see cref="IRepositoryObject.ErrorDescription" />
