@@ -84,7 +84,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// opened with a write lock on the folder alone and without loading its documents, so the
         /// action must not rely on the folder's document list.
         /// </summary>
-        private void ModifyFolder(CommonInfo info, string folderId, Action<Folder> folderAction)
+        private void ModifyFolder(CommonInfo info, string folderId, Action<IFolder> folderAction)
         {
             IFolder dlParentFolder;
             var isg = SessionDataManager.GetSessionData(info);

@@ -245,7 +245,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 var movedDocuments = dlFolder.Documents.ToList();
 
                 dlToFolder.Merge(dlFolder);
-                DataLayerManager.SaveSession(sessionData, dlBase ?? dlToFolder);
+                DataLayerManager.SaveSessionFolder(sessionData, dlBase ?? dlToFolder);
 
                 IGaltarixReporting reporting = ReportingManager.OpenReportingBatchSession(sessionData, dlToFolder.RootFolder, dlToFolder);
                 reporting.ReportMergeFolders(movedDocuments);
@@ -339,7 +339,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 {
                     LogicalLayerApi.RestoreProblem(dlFolder);
                 }
-                DataLayerManager.SaveSession(sessionData, dlFolder, isAtomicFolderUpdate: IsAtomicOperation(sessionData.BatchId));
+                DataLayerManager.SaveSessionFolder(sessionData, dlFolder);
 
                 IGaltarixReporting reporting = ReportingManager.OpenReportingBatchSession(sessionData, dlFolder.RootFolder, dlFolder);
                 if (overrideProblem)

@@ -371,12 +371,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
         {
             switch (rotationType)
             {
-                case RotationType.Rotate90:
-                    return ImageRotation.Rotate90;
+                case RotationType.Left90:
+                    return ImageRotation.Left90;
                 case RotationType.Rotate180:
                     return ImageRotation.Rotate180;
-                case RotationType.Rotate270:
-                    return ImageRotation.Rotate270;
+                case RotationType.Right90:
+                    return ImageRotation.Right90;
                 default:
                     return ImageRotation.None;
             }
