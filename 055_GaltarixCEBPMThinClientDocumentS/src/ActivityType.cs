@@ -44,6 +44,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <summary>
         /// Transfer server
         /// </summary>
-        TransferServer = 9
+        TransferServer = 9,
+        Classification = 10,
+        Extraction = 11,
+        NewScanningAndExtraction = 12,
+        DocumentProcessingActivity = 13,
+        Session = 14,
+        DsGetDocument = 15,
+        Unknown = -1
     }
 }

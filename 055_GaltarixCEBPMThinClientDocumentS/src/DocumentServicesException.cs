@@ -34,6 +34,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
       /// <summary>
       /// Passes a null message so the text comes from the error code's message key.
       /// </summary>
+      public DocumentServicesException(DSErrorCode errorCode, Exception innerException)
+         : this(errorCode, message: null, innerException: innerException)
+      {
+      }
+
       public DocumentServicesException(DSErrorCode errorCode, object[] msgArgs)
          : this(errorCode, message: null, innerException: null, msgArgs: msgArgs)
       {

@@ -32,11 +32,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         public int TableColumn { get; set; }
 
         /// <summary>
-        /// Gets a value indicating whether a single table cell is identified.
+        /// Whether a single table cell is identified.
         /// </summary>
-        public bool IsTableCell
+        public bool IsTableCell()
         {
-            get { return TableRow >= 0 && TableColumn >= 0; }
+            return TableRow >= 0 && TableColumn >= 0;
         }
 
         public override string ToString()

@@ -32,6 +32,30 @@ namespace Galtarix.CEBPM.DataLayer.Api
         Number = Numeric,
 
         /// <summary>The same as <see cref="Boolean"/>.</summary>
-        FIELD_BOOLEAN = Boolean
+        FIELD_BOOLEAN = Boolean,
+
+        /// <summary>An image field.</summary>
+        Image = 9,
+
+        /// <summary>A text field.</summary>
+        Text = 10,
+
+        /// <summary>A field holding several values.</summary>
+        Array = 11,
+
+        /// <summary>A whole number field.</summary>
+        IntegerField = 12,
+
+        /// <summary>A currency amount: the same as <see cref="Numeric"/>.</summary>
+        Currency = Numeric,
+
+        /// <summary>The same as <see cref="Numeric"/>.</summary>
+        NumberField = Numeric,
+
+        /// <summary>The same as <see cref="Date"/>.</summary>
+        DateField = Date,
+
+        /// <summary>The same as <see cref="Boolean"/>.</summary>
+        CheckBox = Boolean
     }
 }

@@ -33,6 +33,9 @@ namespace Galtarix.CEBPM.DataLayer.Api
         NoOptions = None,
         SupervisedLearningClassification = GenericClassification,
         SupervisedLearningExtraction = GenericExtraction,
-        GenerateSpecificDocument = Specific
+        GenerateSpecificDocument = Specific,
+
+        /// <summary>No online learning: the same as <see cref="None"/>.</summary>
+        Disabled = None
     }
 }

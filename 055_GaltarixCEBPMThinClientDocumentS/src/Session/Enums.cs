@@ -23,7 +23,17 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
         /// <summary>
         /// The session was transfered to another host server
         /// </summary>
-        Transferred
+        Transferred,
+
+        /// <summary>
+        /// The session was committed
+        /// </summary>
+        Committed,
+
+        /// <summary>
+        /// The session was abandoned
+        /// </summary>
+        Abandoned
     }
 
     /// <summary>
@@ -63,6 +73,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
         /// <summary>
         /// Sessions will be stored in the database that backs the Galtarix CEBPM software
         /// </summary>
-        LocalDatabaseSessionStore
+        LocalDatabaseSessionStore,
+
+        /// <summary>
+        /// No session store or cache: the same as None
+        /// </summary>
+        NoCache = None
     }
 }

@@ -345,7 +345,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
         public void SetFolderAsReviewInvalid(string folderId, string errorMsg)
         {
             DataAccessor.DefineFolderActionOperation(DSErrorCode.GetFolderReviewInvalid, "SetFolderAsReviewInvalid for folder id = {0}", folderId)
-                .ProcessFolder(folderId, folder => FolderLogic.SetFolderState(folder, ActivityType.Reviewing, false, errorMsg))
+                .ProcessFolder(folderId, folder => FolderLogic.SetFolderState(folder, ActivityType.DocumentReviewActivity, false, errorMsg))
                 .Run();
         }
 
@@ -356,7 +356,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
         public void SetFolderAsReviewValid(string folderId)
         {
             DataAccessor.DefineFolderActionOperation(DSErrorCode.GetFolderReviewInvalid, "SetFolderAsReviewValid for folder id = {0}", folderId)
-                .ProcessFolder(folderId, folder => FolderLogic.SetFolderState(folder, ActivityType.Reviewing, true))
+                .ProcessFolder(folderId, folder => FolderLogic.SetFolderState(folder, ActivityType.DocumentReviewActivity, true))
                 .Run();
         }
 
@@ -482,11 +482,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                             switch (reviewData.Action)
                             {
                                 case FolderReviewAction.SetReviewValid:
-                                    FolderLogic.SetFolderState(folder, ActivityType.Reviewing, true, reviewData.ErrorDescription);
+                                    FolderLogic.SetFolderState(folder, ActivityType.DocumentReviewActivity, true, reviewData.ErrorDescription);
                                     break;
 
                                 case FolderReviewAction.SetReviewInvalid:
-                                    FolderLogic.SetFolderState(folder, ActivityType.Reviewing, false, reviewData.ErrorDescription);
+                                    FolderLogic.SetFolderState(folder, ActivityType.DocumentReviewActivity, false, reviewData.ErrorDescription);
                                     break;
 
                                 case FolderReviewAction.Override:
@@ -1930,7 +1930,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                 {
                     // Verification state is always written against the Verifying activity,
                     // whatever the current activity type is.
-                    FolderLogic.SetFolderFieldState(folder, fieldIdentity, ActivityType.Verifying, true, "");
+                    FolderLogic.SetFolderFieldState(folder, fieldIdentity, ActivityType.VerificationActivity, true, "");
                 })
                 .Run();
         }
@@ -1952,7 +1952,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                     })
                 .ProcessFolder(folderId, folder =>
                 {
-                    FolderLogic.SetFolderFieldState(folder, fieldIdentity, ActivityType.Verifying, false, "");
+                    FolderLogic.SetFolderFieldState(folder, fieldIdentity, ActivityType.VerificationActivity, false, "");
                 })
                 .Run();
         }

@@ -260,7 +260,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
     {
       // A verification activity only toggles the verified flag and records no validity or error
       // text.
-      if (activity == ActivityType.Verification)
+      if (activity == ActivityType.VerificationActivity)
       {
         SetFieldVerifiedFlag(dlDoc, fieldIdentity.FieldId, verified: flag);
         return;
@@ -330,7 +330,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
     internal static void UpdateFieldInMemory(IDocument dlDoc, FieldIdentity fieldIdentity, IField dlField, BaseField changedField, UpdateFieldAction fieldAction, ActivityType activityType)
     {
       var isTableCell = fieldIdentity.TableColumn >= 0;
-      var isVerify = (activityType == ActivityType.Verification || fieldAction == UpdateFieldAction.SetVerified || fieldAction == UpdateFieldAction.ClearVerified);
+      var isVerify = (activityType == ActivityType.VerificationActivity || fieldAction == UpdateFieldAction.SetVerified || fieldAction == UpdateFieldAction.ClearVerified);
       // Read-only fields are skipped entirely, both in memory and in field action processing.
       if (!dlField.IsReadOnly)
       {
@@ -411,7 +411,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
       {
         foreach (var verifiedEntry in fieldValidationData.FieldsVerified)
         {
-          SetDocumentFieldState(doc, verifiedEntry.Key, ActivityType.Verification, verifiedEntry.Value, "");
+          SetDocumentFieldState(doc, verifiedEntry.Key, ActivityType.VerificationActivity, verifiedEntry.Value, "");
         }
       }
     }
@@ -727,7 +727,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
             {
               newDoc.ReviewValid = splitDocumentInfo.ReviewValid.Value;
             }
-            if (accessor.ContextInfo.ActivityType == ActivityType.Verification)
+            if (accessor.ContextInfo.ActivityType == ActivityType.VerificationActivity)
             {
               LogicalLayerApi.EnsureConsistency(newDoc);
             }

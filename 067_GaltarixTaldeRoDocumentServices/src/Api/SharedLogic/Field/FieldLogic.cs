@@ -276,7 +276,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
                 // activity; in other activities they are written and marked verified.
                 bool verification = field.UseInVerification && field.VerificationMode == FieldVerificationMode.ManualVerificationOnly;
 
-                if (activity == ActivityType.Verification)
+                if (activity == ActivityType.VerificationActivity)
                 {
                     if (!verification)
                     {
@@ -457,7 +457,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
 			var isTableField = fieldIdentity.TableColumn >= 0;
 			// Verification activity, corrections and forced verification all count as verifying
 			// the change.
-			bool markVerified = activityType == ActivityType.Verification ||
+			bool markVerified = activityType == ActivityType.VerificationActivity ||
 				fieldAction == UpdateFieldAction.CorrectionsMade || fieldAction == UpdateFieldAction.ForceVerification;
 
 			//FIPs dont know Tables, so we need to handle the DataLayer Table manually

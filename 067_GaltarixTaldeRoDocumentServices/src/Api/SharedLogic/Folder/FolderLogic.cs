@@ -52,7 +52,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Folder
             // Verification tracks its own flag through SetFieldVerified and SetFieldNotVerified
             // and leaves the valid state alone; every other activity drives the valid state
             // instead.
-            if (activity == ActivityType.Verification)
+            if (activity == ActivityType.VerificationActivity)
             {
                 if (flag)
                 {
@@ -204,7 +204,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Folder
             var isTableField = fieldIdentity.TableColumn >= 0;
             // Confirm and Override are treated as verification even when the activity itself is
             // not verification.
-            var isVerificationActivity = activityType == ActivityType.Verification || fieldAction == UpdateFieldAction.Confirm || fieldAction == UpdateFieldAction.Override;
+            var isVerificationActivity = activityType == ActivityType.VerificationActivity || fieldAction == UpdateFieldAction.Confirm || fieldAction == UpdateFieldAction.Override;
             // Read-only fields are skipped without a word: neither the value update nor the field
             // action runs, and no error is raised.
             if (!dlField.IsReadOnly)
