@@ -901,7 +901,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         /// The factories set the error code, and optionally a scope log whose format arguments are
         /// passed as given. A null format means no logging.
         /// </summary>
-        public static ActionDocumentScope DefineDocumentActionOperation(IDataAccessor accessor, DSErrorCode errorCode,
+        public static ActionDocumentScope DefineDocumentActionOperation(this IDataAccessor accessor, DSErrorCode errorCode,
             string logFormatMsg = null, params object[] msgParams)
         {
             // The message is null, so failures report only the given error code until
@@ -913,7 +913,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
             return scope;
         }
 
-        public static ActionDocumentScope DefineDocumentActionOperation(IDataAccessor accessor,
+        public static ActionDocumentScope DefineDocumentActionOperation(this IDataAccessor accessor,
             string logFormatMsg = null, params object[] msgParams)
         {
             // Without a code, errors fall back to DocServicesAPIException.
@@ -924,7 +924,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
             return scope;
         }
 
-        public static DocumentScope<T> DefineDocumentOperation<T>(IDataAccessor accessor, DSErrorCode errorCode,
+        public static DocumentScope<T> DefineDocumentOperation<T>(this IDataAccessor accessor, DSErrorCode errorCode,
             string logFormatMsg, params object[] msgParams)
         {
             var scope = new DocumentScope<T>(accessor).WithErrorLocalization(errorCode, null);
@@ -934,7 +934,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
             return scope;
         }
 
-        public static DocumentScope<T> DefineDocumentOperation<T>(IDataAccessor accessor,
+        public static DocumentScope<T> DefineDocumentOperation<T>(this IDataAccessor accessor,
             string logFormatMsg, params object[] msgParams)
         {
             var scope = new DocumentScope<T>(accessor);
@@ -945,7 +945,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         }
 
         public static ActionFolderScope DefineFolderActionOperation(
-            IDataAccessor accessor, 
+            this IDataAccessor accessor, 
             DSErrorCode errorCode,
             string logFormatMsg = null, params object[] msgParams)
         {
@@ -957,7 +957,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         }
 
         public static ActionFolderScope DefineFolderActionOperation(
-            IDataAccessor accessor,
+            this IDataAccessor accessor,
             string logFormatMsg = null, params object[] msgParams)
         {
             var scope = new ActionFolderScope(accessor);
@@ -967,7 +967,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
             return scope;
         }
 
-        public static FolderScope<T> DefineFolderOperation<T>(IDataAccessor accessor, DSErrorCode errorCode,
+        public static FolderScope<T> DefineFolderOperation<T>(this IDataAccessor accessor, DSErrorCode errorCode,
             string logFormatMsg, params object[] msgParams)
         {
             var scope = new FolderScope<T>(accessor).WithErrorLocalization(errorCode, null);
@@ -977,7 +977,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
             return scope;
         }
 
-        public static FolderScope<T> DefineFolderOperation<T>(IDataAccessor accessor,
+        public static FolderScope<T> DefineFolderOperation<T>(this IDataAccessor accessor,
             string logFormatMsg, params object[] msgParams)
         {
             var scope = new FolderScope<T>(accessor);
