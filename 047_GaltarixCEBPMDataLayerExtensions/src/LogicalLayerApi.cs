@@ -187,7 +187,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Logical
         /// <param name="isSystemChange">If true this method saves original valid state of field if it wasn't saved before.</param>
         /// <exception cref="System.ArgumentNullException"><paramref name="document"/> is null.</exception>
         /// <exception cref="System.ArgumentException">this document does not have a field with the specified fieldId value</exception>        
-        public static void SetFieldValid(this IDocument document, string fieldId, bool isSystemChange)
+        public static void SetFieldValid(this IDocument document, string fieldId, bool isSystemChange = false)
         {
             if (document == null)
             {
@@ -246,7 +246,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Logical
         /// <param name="isSystemChange">If true this method saves original valid state of cell and its parent field if it wasn't saved before.</param>
         /// <exception cref="System.ArgumentNullException"><paramref name="document"/> is null.</exception>
         /// <exception cref="System.ArgumentException">this document does not have a field with the specified fieldId value</exception>
-        public static void SetTableCellValid(this IDocument document, string fieldId, int row, int column, bool isSystemChange)
+        public static void SetTableCellValid(this IDocument document, string fieldId, int row, int column, bool isSystemChange = false)
         {
             if (document == null)
             {
@@ -567,7 +567,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Logical
         /// <param name="isSystemChange">If true this method saves original valid state of field if it wasn't saved before.</param>
         /// <exception cref="System.ArgumentNullException"><paramref name="document"/> is null.</exception>
         /// <exception cref="System.ArgumentException">this document does not have a field with the specified fieldId value</exception>
-        public static void SetFieldInvalid(this IDocument document, string fieldId, string errorDescription, bool isSystemChange)
+        public static void SetFieldInvalid(this IDocument document, string fieldId, string errorDescription, bool isSystemChange = false)
         {
             if (document == null)
             {
@@ -648,7 +648,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Logical
         /// <param name="isSystemChange">If true this method saves original valid state of cell and its parent field if it wasn't saved before.</param>
         /// <exception cref="System.ArgumentNullException"><paramref name="document"/> is null.</exception>
         /// <exception cref="System.ArgumentException">this document does not have a field with the specified fieldId value</exception>
-        public static void SetTableCellInvalid(this IDocument document, string tableId, int row, int column, string errorDescription, bool isSystemChange)
+        public static void SetTableCellInvalid(this IDocument document, string tableId, int row, int column, string errorDescription, bool isSystemChange = false)
         {
             if (document == null)
             {

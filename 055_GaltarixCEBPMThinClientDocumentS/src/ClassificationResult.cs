@@ -28,7 +28,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// </summary>
         internal ClassificationResult(DataLayer.Api.ClassificationResult dlClassificationResult)
             : this(
-                dlClassificationResult.ResultType, dlClassificationResult.DocumentTypeId, dlClassificationResult.Confidence)
+                (int)dlClassificationResult.ResultType, dlClassificationResult.DocumentTypeId, dlClassificationResult.Confidence)
         {
         }
     }

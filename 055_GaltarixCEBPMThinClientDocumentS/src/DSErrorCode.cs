@@ -172,6 +172,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         UpdateDocumentType,
         UpdateDocumentVariant,
         UpdateFolderFieldProperties,
-        UpdateFolderPropertyValues
+        UpdateFolderPropertyValues,
+        DsUnsupportedDocumentTypeEditingServices
     }
 }

@@ -98,7 +98,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 { "D03C74648AA54281B6DC8891BA8BAB13", d=> d.ReviewForceValid},
                 { "5B83535412F142669762C8C08CFE690F", d=> d.Valid},
                 { "037EE38EF08F48B485DD62F0214E5C34", d=> d.Verified},
-                { "EEB1999168994F5FB9FF3B3048B4647D", d=> ToFields(d.LoadFields())},
+                { "EEB1999168994F5FB9FF3B3048B4647D", d=> ToFields(d.LoadFields(), false, ActivityType.NoActivity)},
                 { "9DE528380F6C4B5FBDB0825A2A3BC683", d=> d.Indivisible},
                 { "A6E9047F80954F12A9F17896705012C3", d=> d.Rejected},
                 { "66A8E1BB50B94C829C9016A5D34BB608", d=> d.OnlineLearningComments},
@@ -603,7 +603,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 Type = new DocumentType(dlDoc.DocumentType);
             }
 
-            SetFields(dlDoc.Fields);
+            SetFields(dlDoc.Fields, false);
             ReadOnly = dlDoc.Indivisible;
             Rejected = dlDoc.Rejected;
             RejectionReason = dlDoc.RejectionReason;

@@ -78,7 +78,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
             using (var stream = binaryWords.Download())
             {
-                var lines = ListSerializer.Deserialize<TextLine>(stream);
+                var lines = ListSerializer.Deserialize<DataLayer.Implementation.Data.TextLine>(stream);
 
                 var dlWords = new List<IWord>();
                 // Words are flattened in line order, so the returned list keeps the reading order
@@ -587,7 +587,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             ret.DocVerified = document.Verified;
             ret.DocErrorMsg = document.ErrorDescription;
             ret.DocClassificationUnconfident = document.ClassificationUnconfident;
-            ret.DocClassificationResults = document.ClassificationResults.ToList();
+            ret.DocClassificationResults = document.ClassificationResults.Select(r => new ClassificationResult(r)).ToList();
             ret.DocDisplayName = document.DisplayName;
             ret.OnlineLearningOptions = document.OnlineLearningOptions;
             ret.Id = document.Id;

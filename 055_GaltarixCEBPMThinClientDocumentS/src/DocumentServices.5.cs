@@ -49,7 +49,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
                 // For a document the folder may be null in atomic mode, so the base folder is
                 // saved instead; folders pass a null document.
-                DataLayerManager.SaveSession(sessionData, dlFolder ?? dlBaseFolder, null, isFolder ? null : dlDoc, null, updatesMade: false, dataUpdatesMade: docIdsUpdated);
+                DataLayerManager.SaveSession(sessionData, dlFolder ?? dlBaseFolder, null, isFolder ? null : dlDoc, null, commitToRepository: false, isSessionDataUpdated: docIdsUpdated);
             }
             finally
             {
@@ -114,7 +114,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
         public void SetFieldAsConfirmed(string batchId, string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field)
         {
-            InternalUpdateFieldInSession(SessionDataManager.GetSessionData(batchId, checkForNull: true), id, isFolder, fieldIdentity, field, UpdateFieldAction.Confirm, true);
+            InternalUpdateFieldInSession(SessionDataManager.GetSessionData(batchId, errorIfNotFound: true), id, isFolder, fieldIdentity, field, UpdateFieldAction.Confirm, true);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
         public void SetFieldAsForcedValid(string batchId, string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field)
         {
-            InternalUpdateFieldInSession(SessionDataManager.GetSessionData(batchId, checkForNull: true) , id, isFolder, fieldIdentity, field, UpdateFieldAction.ForceValid, true);
+            InternalUpdateFieldInSession(SessionDataManager.GetSessionData(batchId, errorIfNotFound: true) , id, isFolder, fieldIdentity, field, UpdateFieldAction.ForceValid, true);
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
         public void SetFieldAsVerified(string batchId, string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field)
         {
-            InternalUpdateFieldInSession(SessionDataManager.GetSessionData(batchId, checkForNull: true), id, isFolder, fieldIdentity, field, UpdateFieldAction.Verify);
+            InternalUpdateFieldInSession(SessionDataManager.GetSessionData(batchId, errorIfNotFound: true), id, isFolder, fieldIdentity, field, UpdateFieldAction.Verify);
         }
 
         /// <summary>
@@ -176,10 +176,10 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
         public void SetFieldAsUnverified(string batchId, string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field)
         {
-            InternalUpdateFieldInSession(SessionDataManager.GetSessionData(batchId, checkForNull: true), id, isFolder, fieldIdentity, field, UpdateFieldAction.Unverify);
+            InternalUpdateFieldInSession(SessionDataManager.GetSessionData(batchId, errorIfNotFound: true), id, isFolder, fieldIdentity, field, UpdateFieldAction.Unverify);
         }
 
-        private void InternalUpdateFieldInSession(InternalSessionData sessionData, string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field, UpdateFieldAction fieldAction, bool commitOnlyToMemoryCache = false, IDictionary<string, bool> activityVerificationStates = null)
+        private void InternalUpdateFieldInSession(InternalSessionData sessionData, string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field, UpdateFieldAction fieldAction = UpdateFieldAction.Update, bool commitOnlyToMemoryCache = false, IDictionary<string, bool> activityVerificationStates = null)
         {
             // Logging is enabled per entity and action, so the begin entry may be null; LogEnd is
             // still called with it in finally.
@@ -222,7 +222,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 }
                 // commitOnlyToMemoryCache keeps confirm and force-valid updates in the cache; the
                 // folder argument prefers the base folder here, unlike InternalUpdateFields.
-                DataLayerManager.SaveSession(sessionData, dlBaseFolder ?? dlFolder, null, isFolder ? null : dlDoc, null, updatesMade: false, dataUpdatesMade: dataUpdatesMade, commitOnlyToMemoryCache: commitOnlyToMemoryCache);
+                DataLayerManager.SaveSession(sessionData, dlBaseFolder ?? dlFolder, null, isFolder ? null : dlDoc, null, commitToRepository: false, isSessionDataUpdated: dataUpdatesMade, commitOnlyToMemoryCache: commitOnlyToMemoryCache);
             }
             catch (Exception e)
             {
@@ -372,10 +372,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             else
             {
                 dlFolder = null;
-                // The document is loaded without a write instance lock and without being added to
-                // the updated-doc list; callers register it in DocIdsToBeCommitted themselves so
-                // they can tell whether this call newly marked it.
-                dlDoc = DataLayerManager.GetSessionDocument(sessionData, id, out dlBase, instanceLockForWrite: false, addDocIdToUpdatedDocIdsIfNotPresent: false, lockType: null);
+                // The document is not added to the updated-doc list here; callers register it in
+                // DocIdsToBeCommitted themselves so they can tell whether this call newly marked it.
+                dlDoc = DataLayerManager.GetSessionDocument(sessionData, id, out dlBase);
                 // Outside an atomic operation the base folder doubles as the folder, so callers
                 // that save or clean up "dlFolder ?? dlBase" get a non-null folder for documents
                 // too.

@@ -22,7 +22,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
     {
         private void UpdateFieldValidationData(InternalSessionData sessionData, bool isFolder,
             IFolder dlBase, IFolder dlFolder, IDocument dlDoc, IFieldCollection fields, FieldValidationData fieldValidationData,
-            bool saveSession = true, bool commitDataLayerDocumentOrFolder = true, bool preserveDataLayerLock = false)
+            bool saveSession = true, bool commitDataLayerDocumentOrFolder = true, bool preserveDataLayerLock = false, bool skipValidationResultsUpdate = false)
         {
             Logger.MethodLogger ml = Logger.IsInformation() ? Logger.LogInfoBegin("DocumentServices.UpdateFieldValidationData sessionData[" + sessionData.BatchId + "] " + (isFolder ? "folderId=" : "docId=")
                 + (isFolder ? dlFolder.Id : dlDoc.Id) + " : num fieldValidationDataItems=" + fieldValidationData.FieldValidationDataItems.Count() + " fieldValidationResults=" + (fieldValidationData.ValidationResults != null ? "NOT NULL" : "NULL")) : null;
@@ -109,12 +109,15 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 }
                 if (isFolder)
                 {
-                    dlFolder.SetBinaryExtension(VALIDATION_RESULTS_EXT, validationResultsStream);
+                    if (!skipValidationResultsUpdate)
+                    {
+                        dlFolder.SetBinaryExtension(VALIDATION_RESULTS_EXT, validationResultsStream);
 
-                    // A null text result is stored as the NO_TEXT_VALIDATION_RESULTS marker
-                    // instead of null, and the summary readers turn that marker back into null, so
-                    // the two must stay in step.
-                    dlFolder.SetTextExtension(TEXT_VALIDATION_RESULTS_EXT, validationResultsText == null ? NO_TEXT_VALIDATION_RESULTS : validationResultsText);
+                        // A null text result is stored as the NO_TEXT_VALIDATION_RESULTS marker
+                        // instead of null, and the summary readers turn that marker back into null, so
+                        // the two must stay in step.
+                        dlFolder.SetTextExtension(TEXT_VALIDATION_RESULTS_EXT, validationResultsText == null ? NO_TEXT_VALIDATION_RESULTS : validationResultsText);
+                    }
                     LogicalLayerApi.EnsureConsistency(dlFolder);
                     if (saveSession)
                     {
@@ -127,9 +130,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 }
                 else
                 {
-                    dlDoc.SetBinaryExtension(VALIDATION_RESULTS_EXT, validationResultsStream);
+                    if (!skipValidationResultsUpdate)
+                    {
+                        dlDoc.SetBinaryExtension(VALIDATION_RESULTS_EXT, validationResultsStream);
 
-                    dlDoc.SetTextExtension(TEXT_VALIDATION_RESULTS_EXT, validationResultsText == null ? NO_TEXT_VALIDATION_RESULTS : validationResultsText);
+                        dlDoc.SetTextExtension(TEXT_VALIDATION_RESULTS_EXT, validationResultsText == null ? NO_TEXT_VALIDATION_RESULTS : validationResultsText);
+                    }
 
                     LogicalLayerApi.SetActivityVariantValidityStates(dlDoc, fieldValidationData.ActivityVariantValidityStates);
                     LogicalLayerApi.SetActivityVariantVerificationStates(dlDoc, fieldValidationData.ActivityVariantVerificationStates);
@@ -362,7 +368,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             if (!folderReviewValidationData.Any()) return;
 
             InternalSessionData sessionData = SessionDataManager.GetSessionData(info);
-            List<string> lockIds = Utils.EMPTY_STRING_LIST;
+            IList<string> lockIds = Utils.EMPTY_STRING_LIST;
 
             IFolder validationFolder;
             IFolder dlBase = !string.IsNullOrEmpty(baseFolderId)
@@ -567,7 +573,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 data.DocVerified = dlDoc.Verified;
                 data.DocErrorMsg = dlDoc.ErrorDescription;
                 data.DocClassificationUnconfident = dlDoc.ClassificationUnconfident;
-                data.DocClassificationResults = dlDoc.ClassificationResults.ToList();
+                data.DocClassificationResults = dlDoc.ClassificationResults.Select(r => new ClassificationResult(r)).ToList();
                 data.DocDisplayName = dlDoc.DisplayName;
                 data.OnlineLearningOptions = dlDoc.OnlineLearningOptions;
                 ActivityStatisticsManager.SetFieldsStatistics(data.DocFieldList, dlDoc);

@@ -733,7 +733,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 }
                 finally
                 {
-                    DataLayerManager.Cleanup(loadData.BatchId, dlDocument: dlDocument);
+                    DataLayerManager.Cleanup(loadData.BatchId, dlDoc: dlDocument);
                 }
             }
         }

@@ -113,7 +113,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                     finally
                     {
                         // The edited folder is handed to cleanup as the root folder.
-                        DataLayerManager.Cleanup(isg.BatchId, dlRootFolder: dlFolder);
+                        DataLayerManager.Cleanup(isg.BatchId, dlFolder: dlFolder);
                     }
                 }
             }

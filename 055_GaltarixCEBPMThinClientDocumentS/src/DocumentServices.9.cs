@@ -26,6 +26,19 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
         private static long _lastInstanceId;
 
+        /// <summary>
+        /// How many times an operation that failed on a concurrent transaction is tried again.
+        /// </summary>
+        private const int ConcurrentErrorRetryCount = 10;
+
+        /// <summary>
+        /// Extensions of a folder or document holding its field validation results; a null text
+        /// result is stored as NO_TEXT_VALIDATION_RESULTS.
+        /// </summary>
+        private const string VALIDATION_RESULTS_EXT = "KTA_FIELD_VALIDATION_RESULTS";
+        private const string TEXT_VALIDATION_RESULTS_EXT = "KTA_FIELD_TEXT_VALIDATION_RESULTS";
+        private const string NO_TEXT_VALIDATION_RESULTS = "NO_TEXT_VALIDATION_RESULTS";
+
         private readonly IDataLayerCache _cache;
 
         #region Construction
@@ -48,7 +61,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             _cache = DataLayerManager.Cache;
 
             ImageManager = new ImageManager(repository);
-            LicensingManager = new LicensingManager(new KSALicensing());
+            LicensingManager = LicensingManager.Instance;
             ReportingManager = new ReportingManager(DataLayerManager);
             OnlineLearningManager = new OnlineLearningManager(DataLayerManager);
             MaintenanceManager = new MaintenanceManager(repository);
@@ -151,6 +164,15 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         public ActivityType GetBatchActivityType(string batchId)
         {
             return SessionDataManager.GetSessionData(batchId, true).ActivityType;
+        }
+
+        /// <summary>
+        /// Reads the session's base folder with the given documents through the cache; a hybrid
+        /// cache copies what it finds only in its second level into memory.
+        /// </summary>
+        private void LoadFromCacheToMemory(InternalSessionData sessionData, ICollection<string> docIds)
+        {
+            _cache.GetBaseFolder(InternalSessionData.GetBaseFolderId(sessionData, true), docIds);
         }
 
         #endregion
@@ -333,24 +355,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             {
                 if (overrideProblem)
                 {
-                    LogicalLayerApi.OverrideProblem(dlFolder);
+                    PerformOverrideFolderProblem(sessionData, dlFolder, dlBase);
                 }
                 else
                 {
-                    LogicalLayerApi.RestoreProblem(dlFolder);
+                    PerformRestoreFolderProblem(sessionData, dlFolder);
                 }
                 DataLayerManager.SaveSessionFolder(sessionData, dlFolder);
-
-                IGaltarixReporting reporting = ReportingManager.OpenReportingBatchSession(sessionData, dlFolder.RootFolder, dlFolder);
-                if (overrideProblem)
-                {
-                    reporting.ReportOverrideFolderProblem(dlFolder.Id);
-                }
-                else
-                {
-                    reporting.ReportRestoreFolderProblem(dlFolder.Id);
-                }
-                ReportingManager.SaveReportingBatchSession(sessionData, reporting, true, null, null);
             }
             catch (Exception exception)
             {
@@ -361,6 +372,31 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             {
                 DataLayerManager.Cleanup(sessionData.BatchId, dlBase ?? dlFolder);
             }
+        }
+
+        /// <summary>
+        /// Overrides the folder's problem and reports it; the caller saves the folder. The folder
+        /// is reported in the root of the session base folder it was loaded with.
+        /// </summary>
+        private void PerformOverrideFolderProblem(InternalSessionData sessionData, IFolder dlFolder, IFolder dlBase)
+        {
+            LogicalLayerApi.OverrideProblem(dlFolder);
+
+            IGaltarixReporting reporting = ReportingManager.OpenReportingBatchSession(sessionData, dlFolder.RootFolder ?? (dlBase != null ? dlBase.RootFolder : null), dlFolder);
+            reporting.ReportOverrideFolderProblem(dlFolder.Id);
+            ReportingManager.SaveReportingBatchSession(sessionData, reporting, true, null, null);
+        }
+
+        /// <summary>
+        /// Restores the folder's problem and reports it; the caller saves the folder.
+        /// </summary>
+        private void PerformRestoreFolderProblem(InternalSessionData sessionData, IFolder dlFolder)
+        {
+            LogicalLayerApi.RestoreProblem(dlFolder);
+
+            IGaltarixReporting reporting = ReportingManager.OpenReportingBatchSession(sessionData, dlFolder.RootFolder, dlFolder);
+            reporting.ReportRestoreFolderProblem(dlFolder.Id);
+            ReportingManager.SaveReportingBatchSession(sessionData, reporting, true, null, null);
         }
 
         public void SetFolderFieldAsInvalid(CommonInfo info, string folderId, FieldIdentity fieldIdentity, string errorMsg)

@@ -130,9 +130,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             var folder = rep.GetFolderById(folderId);
             rep.MoveFolders(new[] { folderId }, toFolderId, insertIndex);
 
-            // Only documents directly in this folder chain are gathered. The flag tells the helper
-            // not to load further folders in the chain.
-            Utils.GetFolderDocuments(folder, docs, loadFoldersInChain: false);
+            // All documents of the folder and its subfolders are gathered, read-only ones too.
+            Utils.GetFolderDocuments(folder, docs, skipReadOnly: false);
 
             // The reporting session opens on the source batch root. If the folder is itself a
             // root, RootFolder is null and the folder is used instead.

@@ -23,7 +23,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 		/// </summary>
       /// <param name="msgArgs">arguments of a message</param>
       public DocumentServicesException(DSErrorCode errorCode = DSErrorCode.UNKNOWN_ERROR, string message = "",
-         Exception innerException = null, object[] msgArgs = null)
+         Exception innerException = null, params object[] msgArgs)
          : base(string.IsNullOrEmpty(message) ? AppendArgsToTCBundleKey(errorCode, msgArgs) : WrapMessageAndArgsAsTCBundleKey(message, msgArgs), innerException)
 		{
 			// Kept even when a custom message was given, so callers can branch on the code instead

@@ -169,13 +169,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                             {
                                 if (!inVerificationMode)
                                 {
-                                    field.UpdateDataLayer(dlField, setExtractionConfident);
+                                    field.UpdateDataLayer(dlField, dlField.FieldType, setExtractionConfident);
                                 }
                             }
                             else
                             {
                                 // it is more correcf here to update verified flag after setting value
-                                field.UpdateDataLayer(dlField, setExtractionConfident);
+                                field.UpdateDataLayer(dlField, dlField.FieldType, setExtractionConfident);
                                 // Outside verification the value is written first and the verified
                                 // flag set afterwards, so the flag reflects the value just stored.
                                 if (inVerificationMode)

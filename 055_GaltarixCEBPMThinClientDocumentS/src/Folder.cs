@@ -253,7 +253,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// </summary>
         private static object[][] ToDocumentsData(IFolderInfo dlFolder)
         {
-            IReadOnlyCollection<IDocumentInfo> documents = dlFolder.LoadDocuments();
+            Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IDocumentInfo> documents = dlFolder.LoadDocuments();
             return documents.Select(documentInfo => new object[]
             {
                 documentInfo.Id, documentInfo.DisplayName, documentInfo.DocumentType.Name
@@ -310,7 +310,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// </summary>
         private static object[][] ToSubFoldersData(IFolderInfo dlFolder)
         {
-            IReadOnlyCollection<IFolderInfo> subfolders = dlFolder.LoadSubfolders();
+            var subfolders = dlFolder.LoadSubfolders();
             return subfolders.Select(subfolderInfo => new object[]
             {
                 subfolderInfo.Id, subfolderInfo.DisplayName, subfolderInfo.FolderType.Name, subfolderInfo.SubfolderIds.Count

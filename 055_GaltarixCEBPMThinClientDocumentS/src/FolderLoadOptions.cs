@@ -36,6 +36,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// Load the workflow details with the folder.
         /// </summary>
         Workflow = 0x40,
+        Fields = 0x80,
         /// <summary>
         /// Load the documents (files): the same as AllDocs.
         /// </summary>

@@ -94,7 +94,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// </summary>
         /// <param name="dlRow">document layout table row from DataLayer.</param>
         /// <param name="resetDirty">if true, will reset all Dirty properties after copying data</param>
-        internal TableRow(ITableRow dlRow, int rowIndex, bool resetDirty, bool includeCells = true)
+        internal TableRow(ITableRow dlRow, int rowIndex = 0, bool resetDirty = false, bool includeCells = true)
             : base(dlRow.Height, dlRow.Width, dlRow.Left, dlRow.Top)
         {
             Id = dlRow.Id;

@@ -638,7 +638,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             return builder;
         }
 
-        public static string ToString<T>(IEnumerable<T> list)
+        public static string ToString<T>(this IEnumerable<T> list)
         {
             if (list == null)
                 return "null";

@@ -1,6 +1,4 @@
 using Galtarix.CEBPM.DataLayer.Api;
-using Document = Galtarix.CEBPM.DataLayer.Api.IDocument;
-using Folder = Galtarix.CEBPM.DataLayer.Api.IFolder;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices
 {
@@ -19,13 +17,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <summary>
         /// isReadOnly is passed through unchanged; the default opens the document for editing.
         /// </summary>
-        internal Document __GetSessionDocument__(string batchId, string docId, out Folder dlBase, bool isReadOnly = false)
+        internal IDocument __GetSessionDocument__(string batchId, string docId, out IFolder dlBase, bool isReadOnly = false)
         {
             return _ds.DataLayerManager.GetSessionDocument(_ds.SessionDataManager.GetSessionData(batchId), docId, out dlBase, isReadOnly);
         }
 
-        internal void __SaveSession__(string batchId, Folder dlFolder,
-                                            Folder toDlFolder, Document dlDoc, Document toDlDoc,
+        internal void __SaveSession__(string batchId, IFolder dlFolder,
+                                            IFolder toDlFolder, IDocument dlDoc, IDocument toDlDoc,
                                             bool commitToRepository = true, bool cacheTheSession = true)
         {
             _ds.DataLayerManager.SaveSession(_ds.SessionDataManager.GetSessionData(batchId), dlFolder,
@@ -35,12 +33,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <summary>
         /// Unlike the other save wrapper, commitToRepository defaults to false here.
         /// </summary>
-        internal void __SaveSessionFolder__(string batchId, Folder dlFolder, bool commitToRepository = false, bool isSessionDataUpdated = false)
+        internal void __SaveSessionFolder__(string batchId, IFolder dlFolder, bool commitToRepository = false, bool isSessionDataUpdated = false)
         {
             _ds.DataLayerManager.SaveSessionFolder(_ds.SessionDataManager.GetSessionData(batchId), dlFolder, commitToRepository, isSessionDataUpdated);
         }
 
-        internal Folder __GetDataLayerFolderById__(string batchId, string id)
+        internal IFolder __GetDataLayerFolderById__(string batchId, string id)
         {
             var isgData = _ds.SessionDataManager.GetSessionData(batchId);
             return _ds.DataLayerManager.GetDataLayerFolderById(isgData, id);

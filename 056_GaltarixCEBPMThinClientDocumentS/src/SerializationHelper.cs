@@ -73,7 +73,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common
             return ToJson(obj);
         }
 
-        public static string ToJson<T>(T obj) where T : class
+        public static string ToJson<T>(this T obj) where T : class
         {
             if (obj == null)
             {

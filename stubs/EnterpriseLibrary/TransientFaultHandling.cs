@@ -355,9 +355,14 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
             Current.ChangeDatabase(databaseName);
         }
 
-        public IDbCommand CreateCommand()
+        public SqlCommand CreateCommand()
         {
             return Current.CreateCommand();
+        }
+
+        IDbCommand IDbConnection.CreateCommand()
+        {
+            return CreateCommand();
         }
 
         /// <summary>Runs a command under the command retry policy, opening the connection first.</summary>
@@ -499,6 +504,20 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
         public RetryPolicy GetDefaultSqlCommandRetryPolicy()
         {
             return new RetryPolicy<SqlDatabaseTransientErrorDetectionStrategy>(GetRetryStrategy(_defaultStrategyName));
+        }
+    }
+
+    /// <summary>Runs SQL commands under the default command retry policy of the retry manager.</summary>
+    public static class SqlCommandExtensions
+    {
+        public static int ExecuteNonQueryWithRetry(this SqlCommand command)
+        {
+            return RetryManager.Instance.GetDefaultSqlCommandRetryPolicy().ExecuteAction(() => command.ExecuteNonQuery());
+        }
+
+        public static SqlDataReader ExecuteReaderWithRetry(this SqlCommand command)
+        {
+            return RetryManager.Instance.GetDefaultSqlCommandRetryPolicy().ExecuteAction(() => command.ExecuteReader());
         }
     }
 

@@ -94,7 +94,7 @@ namespace Galtarix.Reporting.Integration
         string Id { get; set; }
         string Name { get; set; }
         string JobId { get; set; }
-        string NodeId { get; set; }
+        short NodeId { get; set; }
         int EmbeddedProcessCount { get; set; }
     }
 
@@ -190,6 +190,7 @@ namespace Galtarix.Reporting.Integration
         void DeleteAnnotation(string docId, string pageId);
         void ExportDocument(string docId, string exportConnectorId, string exportedId);
         void ReplacePage(string pageId, string docId);
+        void SendPendingChanges();
     }
 
     public interface IBatchSession
@@ -335,7 +336,7 @@ namespace Galtarix.Reporting.Integration
             public string Id { get; set; }
             public string Name { get; set; }
             public string JobId { get; set; }
-            public string NodeId { get; set; }
+            public short NodeId { get; set; }
             public int EmbeddedProcessCount { get; set; }
         }
 
@@ -441,11 +442,14 @@ namespace Galtarix.Reporting.Integration
                 BatchInfo = batchInfo;
             }
 
+            private Edit _edit;
+
             public IBatchInfo BatchInfo { get; private set; }
 
+            /// <summary>The batch has one edit session, which holds the edits not sent yet.</summary>
             public IEdit GetEditSession()
             {
-                return new Edit(BatchInfo.Id);
+                return _edit ?? (_edit = new Edit(BatchInfo.Id));
             }
 
             public void StartDocumentReview(IRules rules)
@@ -474,6 +478,7 @@ namespace Galtarix.Reporting.Integration
         private class Edit : IEdit
         {
             private readonly string _batchId;
+            private readonly List<string> _pending = new List<string>();
 
             public Edit(string batchId)
             {
@@ -516,9 +521,19 @@ namespace Galtarix.Reporting.Integration
                 return ids == null ? string.Empty : string.Join(",", ids);
             }
 
+            /// <summary>Writes the edits made since the last call, in the order they were made.</summary>
+            public void SendPendingChanges()
+            {
+                foreach (var edit in _pending)
+                {
+                    Report("Batch {0}: {1}", _batchId, edit);
+                }
+                _pending.Clear();
+            }
+
             private void Event(string name, params string[] args)
             {
-                Report("Batch {0}: {1}({2})", _batchId, name, string.Join(", ", args));
+                _pending.Add(name + "(" + string.Join(", ", args) + ")");
             }
         }
     }

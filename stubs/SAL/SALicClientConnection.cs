@@ -11,9 +11,41 @@ namespace Galtarix.SAL.Client
         public bool Stateless { get; set; }
     }
 
+    /// <summary>The licence server a connection talks to.</summary>
+    public class SALicServerInfo
+    {
+        public string Name { get; set; }
+
+        public int PortNumber { get; set; }
+
+        public bool Enterprise { get; set; }
+    }
+
     public class SALicClientConnection : IDisposable
     {
         private SALicClientOptions options;
+
+        /// <summary>No licence server is ever reached.</summary>
+        public bool IsConnected
+        {
+            get { return false; }
+        }
+
+        public SALicServerInfo Server
+        {
+            get { throw NoServer(); }
+        }
+
+        public string GetExpireSoonWarning()
+        {
+            throw NoServer();
+        }
+
+        /// <summary>Uses volume units of a licence, the reserve licence taking over when it runs out; always refused.</summary>
+        public long UseVolumeLicenseWithRollover2(int licenseType, long units, out int reserveLicenseId, out long remainingReserveUnits, ref int reserveUnitsUsed)
+        {
+            throw NoServer();
+        }
 
         public string ServerBootGuid
         {

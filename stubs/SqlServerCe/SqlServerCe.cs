@@ -8,7 +8,10 @@ using Microsoft.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
 {
-    public class SqlCeException : Exception
+    /// <summary>
+    /// Its ErrorCode is E_FAIL (0x80004005), the code of a database file that already exists.
+    /// </summary>
+    public class SqlCeException : Common.DbException
     {
         public SqlCeException(string message, Exception innerException) : base(message, innerException)
         {

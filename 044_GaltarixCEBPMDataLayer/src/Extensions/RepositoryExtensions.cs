@@ -18,6 +18,23 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
         }
 
         /// <summary>
+        /// Determines whether the folder belongs to a repository that keeps its data in memory.
+        /// </summary>
+        public static bool IsInMemory(this IFolder folder)
+        {
+            var contextObject = folder as IContextObject;
+            return contextObject != null && contextObject.Context.Repository.IsInMemory();
+        }
+
+        /// <summary>
+        /// Determines whether the document belongs to a repository that keeps its data in memory.
+        /// </summary>
+        public static bool IsInMemory(this IDocument document)
+        {
+            return document.GetRepository().IsInMemory();
+        }
+
+        /// <summary>
         /// Gets the repository the document was opened from.
         /// </summary>
         public static IRepository GetRepository(this IDocument document)

@@ -14,7 +14,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
         /// Uses the process-wide default MemoryCache, so keys here share a namespace with any other
         /// user of MemoryCache.Default.
         /// </summary>
-        private static readonly ObjectCache Cache = MemoryCache.Default;
+        private static readonly ObjectCache Cache = System.Runtime.Caching.MemoryCache.Default;
         /// <summary>
         /// Hours of sliding expiration; an item is evicted after 2 hours without access.
         /// </summary>

@@ -18,7 +18,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
         /// Shares MemoryCache.Default with the rest of the process; _cachedIds records what this
         /// instance added so Dispose removes only those entries.
         /// </summary>
-        private readonly MemoryCache _inMemoryCache = MemoryCache.Default;
+        private readonly System.Runtime.Caching.MemoryCache _inMemoryCache = System.Runtime.Caching.MemoryCache.Default;
         /// <summary>
         /// HashSet is not thread-safe; an instance must not be used from several threads
         /// concurrently.

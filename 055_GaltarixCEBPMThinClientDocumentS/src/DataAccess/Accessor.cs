@@ -291,7 +291,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.DataAccess
 
                     IFolder batchFolder;
                     IDocument document = this.Accessor.DataLayerManager.GetSessionDocument(this.SessionData,
-                        this.DocId, out batchFolder, readOnly: so.IsReadOnlyAccess);
+                        this.DocId, out batchFolder, isReadOnly: so.IsReadOnlyAccess);
 
                     // Without WithReporting, the action gets a null reporting argument and no
                     // reporting session is saved in finally.
@@ -307,7 +307,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.DataAccess
 
                         if (!so.IsReadOnlyAccess && !this.CustomSaveSession)
                         {
-                            this.Accessor.DataLayerManager.SaveSession(this.SessionData, batchFolder, document: document,
+                            this.Accessor.DataLayerManager.SaveSession(this.SessionData, batchFolder, dlDoc: document,
                                 commitToRepository: so.CommitToRepository,
                                 isSessionDataUpdated: so.IsSessionDataUpdated,
                                 commitOnlyToMemoryCache: so.CommitOnlyToMemoryCache,
@@ -340,12 +340,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.DataAccess
                         if (galtarixReporting != null)
                         {
                             this.Accessor.ReportingManager.SaveReportingBatchSession(this.SessionData, galtarixReporting,
-                                document: document);
+                                repositoryObject: document);
                         }
 
                         // Cleanup runs on success and on failure, so locks taken by
                         // GetSessionDocument are always released.
-                        this.Accessor.DataLayerManager.Cleanup(this.SessionData.BatchId, document: document);
+                        this.Accessor.DataLayerManager.Cleanup(this.SessionData.BatchId, dlDoc: document);
 
                         if (this.ScopeLogger != null)
                         {
@@ -420,7 +420,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.DataAccess
 
                     IFolder batchFolder;
                     var folder = this.Accessor.DataLayerManager.GetSessionFolder(this.SessionData, this.FolderId,
-                        out batchFolder, lockTye, FolderLoadOptions.NoDocs);
+                        out batchFolder, lockTye, ThinClient.DocumentServices.FolderLoadOptions.NoDocs);
 
                     var galtarixReporting = this.DoReporting
                         ? this.Accessor.ReportingManager.OpenReportingBatchSession(this.SessionData,
@@ -459,7 +459,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.DataAccess
                         {
                             this.Accessor.ReportingManager.SaveReportingBatchSession(this.SessionData,
                                 galtarixReporting,
-                                folder: folder);
+                                repositoryObject: folder);
                         }
                         // When no batch folder was returned, the loaded folder is cleaned up
                         // instead.
@@ -514,7 +514,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.DataAccess
                 {
                     IFolder batchFolder;
                     IDocument document = this.Accessor.DataLayerManager.GetSessionDocument(this.SessionData,
-                        this.DocId, out batchFolder, readOnly: this.SaveSessionOption.IsReadOnlyAccess);
+                        this.DocId, out batchFolder, isReadOnly: this.SaveSessionOption.IsReadOnlyAccess);
 
                     var galtarixReporting = this.DoReporting
                         ? this.Accessor.ReportingManager.OpenReportingBatchSession(this.SessionData, document.RootFolder)
@@ -542,7 +542,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.DataAccess
 
                         if (!so.IsReadOnlyAccess && !this.CustomSaveSession)
                         {
-                            this.Accessor.DataLayerManager.SaveSession(this.SessionData, batchFolder, document: document,
+                            this.Accessor.DataLayerManager.SaveSession(this.SessionData, batchFolder, dlDoc: document,
                                 commitToRepository: so.CommitToRepository,
                                 isSessionDataUpdated: so.IsSessionDataUpdated,
                                 commitOnlyToMemoryCache: so.CommitOnlyToMemoryCache,
@@ -567,10 +567,10 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.DataAccess
                         if (galtarixReporting != null)
                         {
                             this.Accessor.ReportingManager.SaveReportingBatchSession(this.SessionData, galtarixReporting,
-                                document: document);
+                                repositoryObject: document);
                         }
 
-                        this.Accessor.DataLayerManager.Cleanup(this.SessionData.BatchId, document: document);
+                        this.Accessor.DataLayerManager.Cleanup(this.SessionData.BatchId, dlDoc: document);
 
                         if (this.ScopeLogger != null)
                         {

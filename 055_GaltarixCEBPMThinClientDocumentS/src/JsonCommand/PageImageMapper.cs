@@ -261,13 +261,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.JsonCommand
                         dlPage.SourceFile = _repository.BinaryStorage.Find(mappedPage.ImageId);
                         if (mappedPage.ThumbnailId != null)
                         {
-                            DocumentServices.Page.SetDataLayerThumbnail(dlPage, _repository, mappedPage.ThumbnailId);
+                            ThinClient.DocumentServices.Page.SetDataLayerThumbnail(dlPage, _repository, mappedPage.ThumbnailId);
                         }
                         // The original is stored only when both a rendition name and an original
                         // image id are present.
                         if (!String.IsNullOrEmpty(_originalImageRendition) && !String.IsNullOrEmpty(mappedPage.OriginalImageId))
                         {
-                            DocumentServices.Page.UpdatePageRendition(dlPage, _repository, _originalImageRendition, mappedPage.OriginalImageId);
+                            ThinClient.DocumentServices.Page.UpdatePageRendition(dlPage, _repository, _originalImageRendition, mappedPage.OriginalImageId);
                         }
                         
                     }

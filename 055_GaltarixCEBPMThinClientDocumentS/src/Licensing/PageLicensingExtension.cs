@@ -113,7 +113,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Licensing
         /// <returns>Count of added pages</returns>
         /// <exception cref="ArgumentNullException">Page parameter cannot be null</exception>
         /// <exception cref="DocumentServicesException">Invalid request or error occurred in licensing DLL</exception>
-        public static int UpdateImagingVolume(IEnumerable<IPage> pages)
+        public static int UpdateImagingVolume(this IEnumerable<IPage> pages)
         {
             var resultCount = 0;
 

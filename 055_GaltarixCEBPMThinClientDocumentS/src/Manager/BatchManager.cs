@@ -182,13 +182,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 					{
 						try
 						{
-							result.Folder = this.FolderManager.GetFolder(sessionData, data.BaseFolderId);
+							result.Folder = this.FolderManager.GetFolder(sessionData, data.BaseFolderId, !this.DataLayerManager.IsAtomicOperation(sessionData.BatchId));
 						}
 						catch (DocumentServicesException e)
 						{
 							if (e.ErrorCode.Equals(DSErrorCode.E_FOLDER_NOT_FOUND))
 							{
-								result.Folder = this.FolderManager.GetFolder(sessionData, data.BaseFolderId, autoCommitIfNotFound: true);
+								result.Folder = this.FolderManager.GetFolder(sessionData, data.BaseFolderId, !this.DataLayerManager.IsAtomicOperation(sessionData.BatchId), autoCommitIfNotFound: true);
 							}
 							else
 							{
@@ -431,7 +431,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 			}
 		}
 
-		internal string UnloadBatch(InternalSessionData sessionData, SessionState state, string json)
+		internal string UnloadBatch(InternalSessionData sessionData, SessionState state, string json = null)
 		{
 			string batchId = sessionData.BatchId;
 			string debugInfo = sessionData.DebugInfo;

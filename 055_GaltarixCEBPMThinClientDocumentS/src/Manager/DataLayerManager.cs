@@ -469,7 +469,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
         }
 
         internal IFolder GetDataLayerFolderById(InternalSessionData sessionData, string id, string lockId = "",
-            FolderLockType lockType = FolderLockType.None, bool isBaseFolder = false, IList<string> docIds = null, bool ignoreCache = false)
+            FolderLockType lockType = FolderLockType.None, bool isBaseFolder = false, IList<string> docIds = null, bool ignoreCache = false, bool autoCommit = false)
         {
             var logger =
                 Logger.IsInformation()
@@ -512,6 +512,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 if (dlFolder == null)
                 {
                     dlFolder = GetDataLayerRepositoryFolderById(sessionData, id, lockType, isBaseFolder);
+                }
+
+                // With autoCommit the loaded folder is committed at once, which stores its lock.
+                if (autoCommit)
+                {
+                    dlFolder.Commit(CommitBehavior.DontReleaseLock);
                 }
 
                 return dlFolder;
@@ -670,7 +676,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
         }
 
         public IDocument GetDataLayerDocumentById(InternalSessionData sessionData, string id, String lockId = "",
-            DocumentLockType lockType = DocumentLockType.None, bool setIfDiffBatchId = true, bool ignoreCache = false)
+            DocumentLockType lockType = DocumentLockType.None, bool setIfDiffBatchId = true, bool ignoreCache = false, bool autoCommit = false)
         {
             IFolder dlBase = null;
             IDocument dlDoc = null;
@@ -778,6 +784,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     }
                 }
             }
+            // With autoCommit the loaded document is committed at once, which stores its lock.
+            if (autoCommit)
+            {
+                dlDoc.Commit(CommitBehavior.DontReleaseLock);
+            }
+
             UpdateDocumentNamePattern(sessionData, dlDoc);
             return dlDoc;
         }
@@ -1151,9 +1163,24 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 
         #region commit methods
 
-        internal void SaveSession(InternalSessionData sessionData, IFolder dlFolder, IFolder toDlFolder, IDocument dlDoc, IDocument toDlDoc,
-            bool commitToRepository = false, bool isSessionDataUpdated = false, bool commitOnlyToMemoryCache = false, bool preserveDataLayerLock = false)
+        /// <summary>
+        /// Saves the folder, or the document when no folder is given. An atomic folder update is
+        /// committed to the repository; an atomic document operation saves the document even when
+        /// a folder is given; ignoreParentReload saves the folder itself instead of its base
+        /// folder; ignoreThisSaveInSynchMode skips the save when saves go straight to the
+        /// repository (no cache).
+        /// </summary>
+        internal void SaveSession(InternalSessionData sessionData, IFolder dlFolder, IFolder toDlFolder = null, IDocument dlDoc = null, IDocument toDlDoc = null,
+            bool commitToRepository = false, bool isSessionDataUpdated = false, bool commitOnlyToMemoryCache = false, bool preserveDataLayerLock = false,
+            bool isAtomicFolderUpdate = false, bool isDocumentOperationAtomicOperation = false, bool ignoreParentReload = false, bool ignoreThisSaveInSynchMode = false)
         {
+            if (ignoreThisSaveInSynchMode && !UseCache(sessionData))
+            {
+                return;
+            }
+
+            commitToRepository = commitToRepository || isAtomicFolderUpdate;
+
             var logger =
                 Logger.IsInformation()
                     ? Logger.LogInfoBegin("DataLayerManager.SaveSession[" + sessionData.BatchId + "] dlFolder=" + (dlFolder != null ? (dlFolder.Id ?? "dlFolder.Id is NULL") : "NULL") + " : toDlFolder=" + (toDlFolder != null ? (toDlFolder.Id ?? "toDlFolderId is NULL") : "NULL") +
@@ -1161,9 +1188,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                                           " : commitToRepository=" + commitToRepository + " : isSessionDataUpdated=" + isSessionDataUpdated + " : commitOnlyToMemoryCache=" + commitOnlyToMemoryCache, true)
                     : null;
 
-            if (dlFolder != null)
+            if (dlFolder != null && !(isDocumentOperationAtomicOperation && dlDoc != null))
             {
-                SaveSessionFolder(sessionData, dlFolder, commitToRepository, isSessionDataUpdated, commitOnlyToMemoryCache, preserveDataLayerLock);
+                SaveSessionFolder(sessionData, dlFolder, commitToRepository, isSessionDataUpdated, commitOnlyToMemoryCache, preserveDataLayerLock, ignoreParentReload);
             }
             else
             {
@@ -1174,7 +1201,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
         }
 
         internal void SaveSessionFolder(InternalSessionData sessionData, IFolder dlFolder, bool commitToRepository = false,
-            bool isSessionDataUpdated = false, bool commitOnlyToMemoryCache = false, bool preserveDataLayerLock = false)
+            bool isSessionDataUpdated = false, bool commitOnlyToMemoryCache = false, bool preserveDataLayerLock = false, bool ignoreParentReload = false)
         {
             if (!dlFolder.IsInMemory())
             {
@@ -1182,7 +1209,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 // In atomic batches a folder without an id (new) is saved through its parent.
                 // Otherwise the session base folder is saved, so the whole hierarchy goes to the
                 // cache or commit together.
-                var dlBase = isAtomic
+                var dlBase = ignoreParentReload ? dlFolder : isAtomic
                     ? (dlFolder.Id == null && dlFolder.ParentFolder != null) ? dlFolder.ParentFolder : dlFolder
                     : (dlFolder.ParentFolder != null ? Utils.FindBaseFolder(sessionData, dlFolder) : dlFolder);
                 if (Logger.IsDebug())
@@ -1369,7 +1396,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 
         public void CommitDocument(string batchId, string docId, string json = null, bool commitToDataLayer = false)
         {
-            CommitDocument(SessionDataManager.GetSessionData(batchId, useCached: true), docId, json, commitToDataLayer);
+            CommitDocument(SessionDataManager.GetSessionData(batchId), docId, json, commitToDataLayer);
         }
 
         internal IDocument CommitDocument(InternalSessionData sessionData, string docId, string json = null, bool commitToDataLayer = false)
@@ -1564,7 +1591,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             }
         }
 
-        internal void Cleanup(string batchId, IFolder dlFolder, IDocument dlDoc = null, IFolder toDlFolder = null, IDocument toDlDoc = null)
+        internal void Cleanup(string batchId, IFolder dlFolder = null, IDocument dlDoc = null, IFolder toDlFolder = null, IDocument toDlDoc = null)
         {
             // Locks are released here only for atomic batches. Non-atomic batches keep their locks
             // for the rest of the session.
@@ -1631,7 +1658,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
         internal void RemoveSessionOrphans(InternalSessionData sessionData)
         {
             var bs = Repository.BinaryStorage;
-            IReadOnlyCollection<IBinaryData> orphans = bs.FindSessionOrphans(sessionData.BatchId);
+            Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IBinaryData> orphans = bs.FindSessionOrphans(sessionData.BatchId);
 
             RemoveOrphans(orphans);
         }
@@ -1639,7 +1666,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
         internal void RemoveHierarchyOrphans(string id)
         {
             var bs = Repository.BinaryStorage;
-            IReadOnlyCollection<IBinaryData> orphans = bs.FindHierarchyOrphans(id);
+            Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IBinaryData> orphans = bs.FindHierarchyOrphans(id);
             
             RemoveOrphans(orphans);
         }

@@ -107,21 +107,21 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 
         #endregion
 
-        internal Document GetDocument(InternalSessionData sessionData, string docId)
+        internal Document GetDocument(InternalSessionData sessionData, string docId, bool autoCommitIfNotFound = false)
         {
             // Locks are taken only outside atomic mode, where this call loads and locks the
             // document itself.
-            return GetDocument(sessionData, docId, !DataLayerManager.IsAtomicOperation(sessionData.BatchId), false);
+            return GetDocument(sessionData, docId, !DataLayerManager.IsAtomicOperation(sessionData.BatchId), false, autoCommitIfNotFound);
         }
 
-        internal Document GetDocument(InternalSessionData sessionData, string docId, bool lockFlag, bool ignoreCache = false)
+        internal Document GetDocument(InternalSessionData sessionData, string docId, bool lockFlag, bool ignoreCache, bool autoCommit = false)
         {
             // Expect datalayer api to throw exception if unsuccessful.
             IDocument dlDoc = DataLayerManager.GetDataLayerDocumentById(
                 sessionData, docId,
                 lockFlag ? SessionDataManager.GetLockId(sessionData) : string.Empty,
                 lockFlag ? DocumentLockType.PessimisticNoLoad : DocumentLockType.Off,
-                true, ignoreCache);
+                true, ignoreCache, autoCommit);
             var ret = new Document(dlDoc, sessionData.ActivityType, DocumentLoadOptions.Pages);
             // The validity flag shown depends on the current activity type; see
             // GetValidInActivity.
@@ -820,9 +820,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 // autoDT decides ambiguity
                 dlDoc.ClassificationUnconfident = !classificationConfident;
                 // confidence level on remaining results has to be zero, and confidence level should be adjusted if document category is found
-                List<ClassificationResult> crs = dlDoc.ClassificationResults != null
+                List<DataLayer.Api.ClassificationResult> crs = dlDoc.ClassificationResults != null
                                                     ? dlDoc.ClassificationResults.ToList()
-                                                    : new List<ClassificationResult>();
+                                                    : new List<DataLayer.Api.ClassificationResult>();
                 int numCr = crs.Count();
                 bool crFound = false;
                 // Only the result for the new type keeps a confidence (confidenceLevel). All other
@@ -842,7 +842,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 // case when doc type was not found as a classification result is covered by this
                 if (!crFound)
                 {
-                    var cr = new ClassificationResult
+                    var cr = new DataLayer.Api.ClassificationResult
                     {
                         DocumentTypeId = dlDoc.DocumentType.Id,
                         Confidence = confidenceLevel,
@@ -884,7 +884,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
         {
             IList<PropertyData> ret = new List<PropertyData>();
             // The fields are loaded once and shared by reference across all lookups.
-            IReadOnlyCollection<IField> fields = InformationalObjectExtensions.LoadFields(dlDoc);
+            Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IField> fields = InformationalObjectExtensions.LoadFields(dlDoc);
             foreach (var pair in fieldIdentities)
             {
                 try
@@ -931,7 +931,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                                 {
                                     // A single cell - return its value directly.
                                     ITableColumn column = table.Columns[fieldIdentity.TableColumn];
-                                    propertyValue = row[fieldIdentity.TableColumn].GetFieldValue(
+                                    propertyValue = FieldManager.GetFieldValue(row[fieldIdentity.TableColumn], 
                                         column.ColumnType);
                                 }
                                 else
@@ -940,7 +940,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                                     object[] rowData = new object[row.Cells.Count];
                                     for (int j = 0; j < row.Cells.Count; j++)
                                     {
-                                        rowData[j] = row[j].GetFieldValue(table.Columns[j].ColumnType);
+                                        rowData[j] = FieldManager.GetFieldValue(row[j], table.Columns[j].ColumnType);
                                     }
                                     propertyValue = rowData;
                                 }
@@ -961,7 +961,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                                         tableData[j] = new object[columns.Count];
                                         for (int k = 0; k < columns.Count; k++)
                                         {
-                                            tableData[j][k] = rows[j][k].GetFieldValue(columns[k].ColumnType);
+                                            tableData[j][k] = FieldManager.GetFieldValue(rows[j][k], columns[k].ColumnType);
                                         }
                                     }
                                 }
@@ -971,7 +971,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                         else
                         {
                             // Regular field.
-                            propertyValue = dlField.GetFieldValue();
+                            propertyValue = FieldManager.GetFieldValue(dlField);
                         }
                     }
                 }
@@ -1015,7 +1015,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                         {
                             // A single cell - return its value directly.
                             ITableColumn column = table.Columns[fieldIdentity.TableColumn];
-                            row[fieldIdentity.TableColumn].UpdateFieldValue(column.ColumnType, propertyValue, textValue, true);
+                            FieldManager.UpdateFieldValue(row[fieldIdentity.TableColumn], column.ColumnType, propertyValue, textValue, true);
                         }
                         else
                         {
@@ -1033,7 +1033,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                             }
                             for (int j = 0; j < rowData.Length; j++)
                             {
-                                row[j].UpdateFieldValue(table.Columns[j].ColumnType, rowData[j], null, true);
+                                FieldManager.UpdateFieldValue(row[j], table.Columns[j].ColumnType, rowData[j], null, true);
                             }
                         }
                     }
@@ -1058,7 +1058,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 
                                 for (int k = 0; k < colCount; k++)
                                 {
-                                    row[k].UpdateFieldValue(table.Columns[k].ColumnType, propertyArray[j][k], null, true);
+                                    FieldManager.UpdateFieldValue(row[k], table.Columns[k].ColumnType, propertyArray[j][k], null, true);
                                 }
                             }
                         }
@@ -1067,7 +1067,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 else
                 {
                     // Non-table - just set the field value.
-                    field.UpdateFieldValue(propertyValue, textValue);
+                    FieldManager.UpdateFieldValue(field, propertyValue, textValue);
                 }
             }
         }
@@ -1123,8 +1123,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 // Get the document to move.
                 IDocument dlDoc = DataLayerManager.GetSessionDocument(sessionData,
                                                                       docId, out outermostFolder,
-                                                                      allowCached: false,
-                                                                      parentFolderId: toFolderId
+                                                                      destFolderId: toFolderId
                     );
 
                 fromDlFolder = dlDoc.ParentFolder;
@@ -1201,7 +1200,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 // Fetch the document
                 IDocument srcDlDoc = DataLayerManager.GetSessionDocument(sessionData,
                                                                          docId, out outermostFolder,
-                                                                         true, parentFolderId: toFolderId);
+                                                                         true, destFolderId: toFolderId);
                 bool isAtomic = DataLayerManager.IsAtomicOperation(sessionData.BatchId);
                 srcFolder = srcDlDoc.ParentFolder;
                 IDocument destDlDoc;
@@ -1791,7 +1790,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     IFolder dlParentFolder = DataLayerManager.GetSessionFolder(sessionData, dlCurrentDoc.ParentFolder.Id, out parentFolder, FolderLockType.PessimisticKeepRetainSubitemData, new[] { docId });
                     dlCurrentDoc = dlParentFolder.FindDocument(docId);
 
-                    var updatedFields = FieldManager.GetUpdatedFields(sessionData, dlParentFolder.Fields);
+                    var updatedFields = FieldManager.GetUpdatedFields(sessionData, dlParentFolder.Fields, true);
                     sessionData.Changes = new ChangeContainer(dlParentFolder.Id, updatedFields, null, null);
                     int docSplitCount = documentSplittingInfo.Count();
                     IPageCollection dlPages = dlCurrentDoc.Pages;
@@ -1906,8 +1905,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                         }
                         if (splitDocInfo.ConfidenceLevel != null)
                         {
-                            var crs = new List<ClassificationResult>();
-                            var cr = new ClassificationResult
+                            var crs = new List<DataLayer.Api.ClassificationResult>();
+                            var cr = new DataLayer.Api.ClassificationResult
                             {
                                 DocumentTypeId = newDoc.DocumentType.Id,
                                 Confidence = splitDocInfo.ConfidenceLevel.Value,
@@ -2275,7 +2274,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             var data = binaryData;
             if (data != null)
             {
-                var stream = streamProvider.GetNextStream(canSeek: false);
+                var stream = streamProvider.GetNextStream();
                 data.DownloadTo(stream);
                 streamProvider.CompleteStream(stream);
                 return new DocumentFileData

@@ -46,7 +46,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             ReportingManager = ds.ReportingManager;
         }
 
-        internal Folder GetFolder(InternalSessionData sessionData, string folderId, bool lockFlag, bool ignoreCache = false)
+        internal Folder GetFolder(InternalSessionData sessionData, string folderId, bool lockFlag, bool ignoreCache = false, bool autoCommitIfNotFound = false)
         {
             Logger.MethodLogger ml = Logger.IsDebug()
                 ? Logger.LogDebugBegin(new StringBuilder().Append("<").Append(InstanceId).Append("> ")
@@ -57,7 +57,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             // A lock id and a write lock are requested only when lockFlag is set. Otherwise the
             // folder is read with no lock.
             IFolder dlFolder = DataLayerManager.GetDataLayerFolderById(sessionData, folderId,
-                lockFlag ? SessionDataManager.GetLockId(sessionData) : string.Empty, lockFlag ? FolderLockType.Write : FolderLockType.None, ignoreCache: ignoreCache);
+                lockFlag ? SessionDataManager.GetLockId(sessionData) : string.Empty, lockFlag ? FolderLockType.Write : FolderLockType.None, ignoreCache: ignoreCache, autoCommit: autoCommitIfNotFound);
 
             Logger.LogEnd(ml);
             return new Folder(dlFolder, sessionData.ActivityType);
@@ -72,7 +72,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
         /// <returns></returns>
         internal BatchEditResults CreateEmptyFolder(InternalSessionData sessionData, string parentFolderId, int insertIndex = -1)
         {
-            return CreateFolder(sessionData, new Folder(string.Empty, parentFolderId, null, new List<Document>()), insertIndex, true);
+            return CreateFolder(sessionData, new Folder(string.Empty, parentFolderId, null, new List<Document>(), null), insertIndex, true);
         }
 
         internal BatchEditResults CreateFolder(InternalSessionData sessionData, Folder folder, int insertIndex = -1, bool cacheTheSession = true, IList<string> createdDocuments = null)
@@ -90,7 +90,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             var allt_start = sw.ElapsedMilliseconds;
             // An id that is not new is treated as an update of an existing folder, not as a
             // create.
-            if (!Utils.Utils.IsNew(folder.Id))
+            if (!Utils.IsNew(folder.Id))
             {
                 return UpdateFolder(sessionData, folder, createdDocuments);
             }
@@ -222,7 +222,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     // lookup that follows.
                     if (DataLayerManager.IsAtomicOperation(sessionData.BatchId))
                         dlBase = newFolder.ParentFolder;
-                    dlFolder = Utils.Utils.IdEquals(newFolder.ParentFolder.Id, dlBase.Id) ? dlBase : dlBase.FindSubfolder(newFolder.ParentFolder.Id);
+                    dlFolder = Utils.IdEquals(newFolder.ParentFolder.Id, dlBase.Id) ? dlBase : dlBase.FindSubfolder(newFolder.ParentFolder.Id);
                     // This lookup depends on newFolderIndex still pointing at the new folder after
                     // the save.
                     newFolder = dlFolder.Subfolders[newFolderIndex];
@@ -339,7 +339,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 dlFolder = DataLayerManager.GetSessionFolder(sessionData, folder.Id, out dlBase, FolderLockType.Write, docIds);
 
                 // New items need ids assigned before field updates and the save refer to them.
-                if (Utils.Utils.HasNew(folder))
+                if (Utils.HasNew(folder))
                     dlBase.Commit(CommitBehavior.CheckAndAssignTemporaryIds);
 
                 // were not supporting TypeXml definition here. If you need to create a base folder use CreateFolder instead
@@ -350,17 +350,17 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 dlBase.EnsureConsistency();
 
                 // need to make sure we save any preexisting removed folders on the dlBase
-                DataLayerManager.SaveSession(sessionData, dlFolder, null, null, null, Utils.Utils.HasNew(folder), false, false, false);
+                DataLayerManager.SaveSession(sessionData, dlFolder, null, null, null, Utils.HasNew(folder), false, false, false);
 
                 // since the foler ids don't come back from the backend we use the order we added them to populate the doc id on the return value.
                 if (createdDocuments != null && !DataLayerManager.IsAtomicOperation(sessionData.BatchId))
-                    Utils.Utils.GetNewDocIds(folder, createdDocuments);
+                    Utils.GetNewDocIds(folder, createdDocuments);
 
                 // After the save the folder is resolved again from the base, through its parent,
                 // unless it is the base itself.
-                if (!Utils.Utils.IdEquals(dlBase.Id, dlFolder.Id))
+                if (!Utils.IdEquals(dlBase.Id, dlFolder.Id))
                 {
-                    var dlFolderBase = Utils.Utils.IdEquals(dlFolder.ParentFolder.Id, dlBase.Id) ? dlBase : dlBase.FindSubfolder(dlFolder.ParentFolder.Id);
+                    var dlFolderBase = Utils.IdEquals(dlFolder.ParentFolder.Id, dlBase.Id) ? dlBase : dlBase.FindSubfolder(dlFolder.ParentFolder.Id);
                     dlFolder = dlFolderBase.FindSubfolder(dlFolder.Id);
                 }
 
@@ -557,7 +557,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     // once the root is gone.
                     List<IDocument> folderDocs = new List<IDocument>();
 
-                    Utils.Utils.GetFolderDocuments(dlFolder, folderDocs, false);
+                    Utils.GetFolderDocuments(dlFolder, folderDocs, false);
 
                     Repository.DeleteRootFolder(folderId);
 
@@ -588,7 +588,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 if (Cache != null)
                 {
                     // Reset the cached version of the root folder that has been removed
-                    if (isBaseFolder || Utils.Utils.IdEquals(dlBase.Id, folderId))
+                    if (isBaseFolder || Utils.IdEquals(dlBase.Id, folderId))
                     {
                         DataLayerManager.ResetFolder(sessionData, folderId, true);
                         sessionData.BaseFolderId = sessionData.NewBaseFolderId = null;
@@ -636,10 +636,10 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 List<IDocument> docs = new List<IDocument>();
                 // A move within the same parent is a reorder. Its documents are still collected
                 // for the move report.
-                if (Utils.Utils.IdEquals(dlFolder.Id, toFolderId))
+                if (Utils.IdEquals(dlFolder.Id, toFolderId))
                 {
                     // re-ordering folders within the same directory
-                    Utils.Utils.GetFolderDocuments(dlDestFolder, docs, false);
+                    Utils.GetFolderDocuments(dlDestFolder, docs, false);
                     if (DataLayerManager.IsAtomicOperation(batchId))
                         dlFolder = DataLayerManager.GetDataLayerFolderById(sessionData, dlFolder.Id, SessionDataManager.GetLockId(sessionData), FolderLockType.Write, false, null, false);
                     dlFolder.Subfolders.Move(oldIndex, insertIndex);
@@ -658,7 +658,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     // the documents of all its descendants.
                     IList<string> docIds = DataLayerManager.RetrieveDocsIDsForOffspring(dlDestFolder);
                     dlDestFolder = DataLayerManager.GetSessionFolder(sessionData, folderId, out dlBase, FolderLockType.Write, docIds);
-                    Utils.Utils.GetFolderDocuments(dlDestFolder, docs, false);
+                    Utils.GetFolderDocuments(dlDestFolder, docs, false);
                     dlFolder = dlDestFolder.ParentFolder;
                     // The reload returns new objects, so the parent and the old index are computed
                     // again from them.

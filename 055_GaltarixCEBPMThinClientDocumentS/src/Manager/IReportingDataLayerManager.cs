@@ -44,7 +44,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             string lockId = "",
             DocumentLockType lockType = default(DocumentLockType),
             bool setIfDiffBatchId = true,
-            bool ignoreCache = false);
+            bool ignoreCache = false,
+            bool autoCommit = false);
 
         /// <summary>
         /// Save session doc

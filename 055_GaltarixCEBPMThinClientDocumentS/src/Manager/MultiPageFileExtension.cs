@@ -20,7 +20,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             List<Stream> retStreamList = new List<Stream>();
             mpFile.Pages.ForEach(curImageFile => 
                 retStreamList.Add(
-                    curImageFile.ToStream(RepositoryImageFormat.PNG)));
+                    curImageFile.ToStream(RepositoryImageFormat.Png)));
             return retStreamList;
         }
     }

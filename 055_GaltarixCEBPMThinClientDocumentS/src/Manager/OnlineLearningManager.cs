@@ -8,6 +8,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
     using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
     using OnlineLearningExtension = Galtarix.CEBPM.DataLayer.Extensions.OnlineLearning;
+    using FolderLoadOptions = Galtarix.CEBPM.ThinClient.DocumentServices.FolderLoadOptions;
 
 
     /// <summary>
@@ -490,7 +491,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 
                     // Documents move only after the links are written, so a failed move still
                     // leaves originals pointing to copies in the temporary folder.
-                    _repository.MoveDocuments(tempRootFolder.DocumentIds, onlineLearningFolderId);
+                    _repository.MoveDocuments(tempRootFolder.DocumentIds, onlineLearningFolderId, -1);
                     Logger.LogInfo(String.Format("Removing temporary root folder {0}", tempRootFolder.Id));
                     _repository.DeleteRootFolder(tempRootFolder.Id);
                 }

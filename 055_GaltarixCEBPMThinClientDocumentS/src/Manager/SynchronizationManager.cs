@@ -304,7 +304,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             List<DL.IDocument> documents = new List<DL.IDocument>();
 
             // Gathers all documents under the folder so each one is reported as moved in.
-            Galtarix.CEBPM.DataLayer.Extensions.Logical.Utils.GetFolderDocuments(folder, documents, false);
+            Utils.GetFolderDocuments(folder, documents, false);
             GaltarixReporting reporting = GaltarixReporting.OpenBatchSession(sessionData, folder);
             reporting.ReportMoveFolderIn(documents);
 

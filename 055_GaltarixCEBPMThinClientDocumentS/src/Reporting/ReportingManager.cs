@@ -96,7 +96,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Reporting
         {
             // Always opens a new batch and replaces any session already attached to the session
             // data.
-            sessionData.Reporting = GaltarixReporting.OpenBatchSession(sessionData, root, createBatch: true, completeProcessing: completeProcessing);
+            sessionData.Reporting = GaltarixReporting.OpenBatchSession(sessionData, root, createNew: true, completeProcessing: completeProcessing);
             return sessionData.Reporting;
         }
 

@@ -33,7 +33,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
         /// <summary>
         /// The session was abandoned
         /// </summary>
-        Abandoned
+        Abandoned,
+
+        /// <summary>
+        /// The session is new
+        /// </summary>
+        New
     }
 
     /// <summary>
@@ -78,6 +83,16 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
         /// <summary>
         /// No session store or cache: the same as None
         /// </summary>
-        NoCache = None
+        NoCache = None,
+
+        /// <summary>
+        /// Sessions are stored by the session data manager itself, not by the reporting manager
+        /// </summary>
+        UseSessionDataManager,
+
+        /// <summary>
+        /// Sessions live in a single web request and are not stored
+        /// </summary>
+        SingleWeb
     }
 }

@@ -73,7 +73,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Implementation
         {
           // Fields start as null so the implementation loads them lazily, only when the id is not
           // a system property.
-          IReadOnlyCollection<IField> fields = null;
+          Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IField> fields = null;
           return GetDocumentPropertyImpl(doc, fieldIdentity, ref fields);
         })
         .Run();

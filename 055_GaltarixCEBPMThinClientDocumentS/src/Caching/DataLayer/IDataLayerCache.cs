@@ -58,7 +58,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer {
         /// <param name="id">Identifier of the document.</param>
         /// <param name="baseId">Identifier of the parent folder (of the document located in cache).</param>
         /// <returns>Document with pages associated from parent folder.</returns>
-        IDocument GetDocument(string id, string baseId);
+        IDocument GetDocument(string id, string baseId = null);
 
         /// <summary>
         /// Retrieves a document and its parent folder from cache.

@@ -23,7 +23,6 @@ using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Folder;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using Galtarix.TaldeRo.DocumentServices.Licensing;
-using Galtarix.TaldeRo.DocumentServices.Licensing.Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 
 using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
 using Field = Galtarix.CEBPM.ThinClient.DocumentServices.Field;

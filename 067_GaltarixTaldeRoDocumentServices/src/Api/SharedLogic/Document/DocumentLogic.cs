@@ -16,7 +16,6 @@ using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
-using Galtarix.TaldeRo.DocumentServices.Licensing.Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
 {

@@ -6,7 +6,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 
-namespace Galtarix.TaldeRo.DocumentServices.Licensing.Galtarix.CEBPM.ThinClient.DocumentServices.Licensing
+namespace Galtarix.CEBPM.ThinClient.DocumentServices.Licensing
 {
     /// <summary>
     /// Responsible for loading licensing
