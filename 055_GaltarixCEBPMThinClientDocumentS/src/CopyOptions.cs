@@ -11,5 +11,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         Default = 0x01,
         DocumentType = 0x02,
         All = 0x04,
+        DocumentProperties = 0x08,
     }
 }

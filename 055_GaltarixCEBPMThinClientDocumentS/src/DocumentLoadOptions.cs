@@ -15,5 +15,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// Load the sub-documents with the document.
         /// </summary>
         SubDocuments = 0x08,
+        Default = Pages,
+        DocumentProperties = NoPages,
+        Extended = Pages | Words,
     }
 }

@@ -45,5 +45,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// Load the subfolders: the same as AllSubfolders.
         /// </summary>
         Subfolders = AllSubfolders,
+        SubFolderSummary = Subfolders,
+        FolderSummary = Fields,
+        LoadDocuments = AllDocs,
     }
 }

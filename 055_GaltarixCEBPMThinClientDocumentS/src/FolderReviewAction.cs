@@ -9,6 +9,10 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 		OverrideProblem,
 		RestoreProblem,
 		Valid,
-		Invalid
+		Invalid,
+		SetReviewValid = Valid,
+		SetReviewInvalid = Invalid,
+		Override = OverrideProblem,
+		Restore = RestoreProblem
 	}
 }

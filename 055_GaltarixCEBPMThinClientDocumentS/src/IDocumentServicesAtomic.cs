@@ -216,8 +216,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
     }
 
     /// <summary>
-    /// The members have implicit values 0 to 4 in declaration order, so inserting one in the middle
-    /// renumbers the ones after it.
+    /// The members have implicit values 0 to 7 in declaration order, so inserting one in the middle
+    /// renumbers the ones after it; the last four are other names of earlier members.
     /// </summary>
     internal enum UpdateFieldAction
     {
@@ -225,7 +225,14 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         Confirm,
         ForceValid,
         Verify,
-        Unverify
+        Unverify,
+        None,
+        CorrectionsMade,
+        ForceVerification,
+        SetValue = Update,
+        Override = ForceValid,
+        SetVerified = Verify,
+        ClearVerified = Unverify
     }
 
     /// <summary>

@@ -18,6 +18,14 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
     /// </summary>
     public static class Utils
     {
+        /// <summary>
+        /// Keys of the client's message texts.
+        /// </summary>
+        public enum MsgCode
+        {
+            INVALID_FIELD_NAME
+        }
+
         public static readonly IList<string> EMPTY_STRING_LIST = new List<string>().AsReadOnly();
 
         public static readonly string MIMETYPE_PDF = DataLayer.Api.MimeType.Pdf.ContentType;
@@ -235,7 +243,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             GetFolderDocuments(folder, docs, doc => !skipReadOnly || !doc.IsReadOnly);
         }
 
-        internal static void GetFolderDocuments(IFolder folder, ICollection<IDocument> docs, Func<IDocument, bool> addCheckerFunc)
+        internal static void GetFolderDocuments(this IFolder folder, ICollection<IDocument> docs, Func<IDocument, bool> addCheckerFunc)
         {
             foreach (var subfolder in folder.Subfolders)
                 GetFolderDocuments(subfolder, docs, addCheckerFunc);
@@ -270,7 +278,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        public static bool IsNew(string id)
+        public static bool IsNew(this string id)
         {
             // Null, empty, NULL_ID ("-1") and the literal "DataLayer" all count as ids not yet
             // assigned. Comparison is case-sensitive, unlike IdEquals.
@@ -283,7 +291,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <param name="id1"></param>
         /// <param name="id2"></param>
         /// <returns></returns>
-        public static bool IdEquals(string id1, string id2)
+        public static bool IdEquals(this string id1, string id2)
         {
             // Ids compare case-insensitively, so "AB1" and "ab1" are equal.
             return string.Equals(id1, id2, StringComparison.OrdinalIgnoreCase);
@@ -334,7 +342,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <param name="sessionData"></param>
         /// <param name="dlFolder"></param>
         /// <returns></returns>
-        internal static IFolder FindBaseFolder(InternalSessionData sessionData, IFolder dlFolder)
+        internal static IFolder FindBaseFolder(this InternalSessionData sessionData, IFolder dlFolder)
         {
             // Climbs from dlFolder through its parents up to the base folder; returns null if that
             // folder is not an ancestor. Folders with null ids are passed over.
@@ -452,7 +460,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             return memStream.ToArray();
         }
 
-        public static string ToMimeType(string filetype)
+        public static string ToMimeType(this string filetype)
         {
             MimeType mimeType = MimeType.FromFileExtension(filetype);
             return mimeType.ContentType;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools
 {
@@ -7,12 +8,34 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools
     /// </summary>
     public class Checker
     {
+        private readonly bool _deferred;
+        private readonly List<IDeferredCheck> _checks = new List<IDeferredCheck>();
+
+        public Checker()
+        {
+        }
+
+        internal Checker(bool deferred)
+        {
+            _deferred = deferred;
+        }
+
         /// <summary>
         /// Starts the checks of one parameter.
         /// </summary>
         public ParameterChecker<T> Parameter<T>(T value, string name = null)
         {
-            return new ParameterChecker<T>(value, name);
+            var checker = new ParameterChecker<T>(value, name, _deferred);
+            _checks.Add(checker);
+            return checker;
+        }
+
+        /// <summary>
+        /// Raises the failure of the first parameter whose check failed.
+        /// </summary>
+        internal void ThrowIfFailed()
+        {
+            _checks.ForEach(c => c.ThrowIfFailed());
         }
     }
 
@@ -36,14 +59,16 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools
     {
         public static void Run(Action<Checker> validation)
         {
-            validation(new Checker());
+            var checker = new Checker(true);
+            validation(checker);
+            checker.ThrowIfFailed();
         }
 
         public static void Run(DSErrorCode errorCode, string userMessage, object[] messageArgs, Action<Checker> validation)
         {
             try
             {
-                validation(new Checker());
+                Run(validation);
             }
             catch (ArgumentException e)
             {

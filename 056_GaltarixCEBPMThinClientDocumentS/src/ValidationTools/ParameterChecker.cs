@@ -6,28 +6,61 @@ using System.Linq;
 namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools
 {
     /// <summary>
-    /// Checks of one parameter; each check throws an <see cref="ArgumentException"/> when it fails
-    /// and returns the checker otherwise, so checks can be chained.
+    /// A parameter checker whose failure is raised after all checks of an operation have run.
     /// </summary>
-    public class ParameterChecker<T>
+    internal interface IDeferredCheck
+    {
+        void ThrowIfFailed();
+    }
+
+    /// <summary>
+    /// Checks of one parameter, chained; a failed check raises an <see cref="ArgumentException"/>
+    /// and the checks after it are skipped. Inside an operation's validation the failure is raised
+    /// when the validation ends, so a WithMsg after the checks can still give its message.
+    /// </summary>
+    public class ParameterChecker<T> : IDeferredCheck
     {
         private readonly T _value;
         private readonly string _name;
+        private readonly bool _deferred;
+        private Exception _failure;
 
-        internal ParameterChecker(T value, string name)
+        internal ParameterChecker(T value, string name, bool deferred = false)
         {
             _value = value;
             _name = name;
+            _deferred = deferred;
             ExceptionFactory = new ExceptionFactory(name);
         }
 
         public ExceptionFactory ExceptionFactory { get; private set; }
 
+        /// <summary>
+        /// Replaces the message of a failed check before it is raised.
+        /// </summary>
+        public ParameterChecker<T> WithMsg(string message)
+        {
+            if (_failure != null)
+            {
+                _failure = new ArgumentException(message, _name, _failure);
+            }
+
+            return this;
+        }
+
+        void IDeferredCheck.ThrowIfFailed()
+        {
+            if (_failure != null)
+            {
+                throw _failure;
+            }
+        }
+
         public ParameterChecker<T> IsNotNull()
         {
-            if (_value == null)
+            if (_failure == null && _value == null)
             {
-                throw new ArgumentNullException(_name);
+                Fail(new ArgumentNullException(_name));
             }
 
             return this;
@@ -38,9 +71,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools
         {
             IsNotNull();
             var enumerable = _value as IEnumerable;
-            if (enumerable != null && !enumerable.Cast<object>().Any())
+            if (_failure == null && enumerable != null && !enumerable.Cast<object>().Any())
             {
-                ExceptionFactory.ThrowArgumentException(string.Format(CultureInfo.InvariantCulture, "{0} must not be empty.", _name));
+                Fail(new ArgumentException(string.Format(CultureInfo.InvariantCulture, "{0} must not be empty.", _name), _name));
             }
 
             return this;
@@ -48,9 +81,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools
 
         public ParameterChecker<T> IsNotNullOrWhiteSpace()
         {
-            if (string.IsNullOrWhiteSpace(_value as string))
+            if (_failure == null && string.IsNullOrWhiteSpace(_value as string))
             {
-                ExceptionFactory.ThrowArgumentException(string.Format(CultureInfo.InvariantCulture, "{0} must not be empty.", _name));
+                Fail(new ArgumentException(string.Format(CultureInfo.InvariantCulture, "{0} must not be empty.", _name), _name));
             }
 
             return this;
@@ -59,9 +92,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools
         /// <summary>Fails for negative numbers.</summary>
         public ParameterChecker<T> IsPositive()
         {
-            if (System.Convert.ToDouble(_value, CultureInfo.InvariantCulture) < 0)
+            if (_failure == null && System.Convert.ToDouble(_value, CultureInfo.InvariantCulture) < 0)
             {
-                throw new ArgumentOutOfRangeException(_name);
+                Fail(new ArgumentOutOfRangeException(_name));
             }
 
             return this;
@@ -69,9 +102,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools
 
         public ParameterChecker<T> IsGreaterThanZero()
         {
-            if (System.Convert.ToDouble(_value, CultureInfo.InvariantCulture) <= 0)
+            if (_failure == null && System.Convert.ToDouble(_value, CultureInfo.InvariantCulture) <= 0)
             {
-                throw new ArgumentOutOfRangeException(_name);
+                Fail(new ArgumentOutOfRangeException(_name));
             }
 
             return this;
@@ -81,9 +114,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools
         public ParameterChecker<T> IsValidId()
         {
             Guid id;
-            if (!Guid.TryParse(_value as string, out id))
+            if (_failure == null && !Guid.TryParse(_value as string, out id))
             {
-                ExceptionFactory.ThrowArgumentException(string.Format(CultureInfo.InvariantCulture, "{0} is not a valid id: {1}.", _name, _value));
+                Fail(new ArgumentException(string.Format(CultureInfo.InvariantCulture, "{0} is not a valid id: {1}.", _name, _value), _name));
             }
 
             return this;
@@ -93,12 +126,22 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools
         public ParameterChecker<T> ContainsAtLeast(int count)
         {
             var enumerable = _value as IEnumerable;
-            if (enumerable == null || enumerable.Cast<object>().Count() < count)
+            if (_failure == null && (enumerable == null || enumerable.Cast<object>().Count() < count))
             {
-                ExceptionFactory.ThrowArgumentException(string.Format(CultureInfo.InvariantCulture, "{0} must contain at least {1} items.", _name, count));
+                Fail(new ArgumentException(string.Format(CultureInfo.InvariantCulture, "{0} must contain at least {1} items.", _name, count), _name));
             }
 
             return this;
+        }
+
+        private void Fail(Exception failure)
+        {
+            if (!_deferred)
+            {
+                throw failure;
+            }
+
+            _failure = failure;
         }
     }
 }

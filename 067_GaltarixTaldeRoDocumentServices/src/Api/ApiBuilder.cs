@@ -11,6 +11,7 @@ using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using Galtarix.TaldeRo.DocumentServices.Reporting;
 using FolderLoadOptions = Galtarix.TaldeRo.DocumentServices.Context.FolderLoadOptions;
+using DocumentLoadOptions = Galtarix.TaldeRo.DocumentServices.Context.DocumentLoadOptions;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api
 {
@@ -968,7 +969,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         }
 
         public static FolderScope<T> DefineFolderOperation<T>(this IDataAccessor accessor, DSErrorCode errorCode,
-            string logFormatMsg, params object[] msgParams)
+            string logFormatMsg = null, params object[] msgParams)
         {
             var scope = new FolderScope<T>(accessor).WithErrorLocalization(errorCode, null);
 

@@ -21,6 +21,7 @@ using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using Galtarix.TaldeRo.DocumentServices.Context.InMemoryContext;
 using Galtarix.TaldeRo.DocumentServices.Licensing;
 using Page = Galtarix.CEBPM.ThinClient.DocumentServices.Page;
+using LicensingManager = Galtarix.CEBPM.ThinClient.DocumentServices.Licensing.LicensingManager;
 using FragmentException = Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions.DataFragmentException<Galtarix.CEBPM.ThinClient.DocumentServices.DSErrorCode>;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api
@@ -152,7 +153,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 		public static IThinClientService GetThinClientService(string batchId,
 				ConfigurationManager configMgr)
 		{
-			BatchDataAccessor accessor = new BatchDataAccessor(batchId, configMgr);
+			BatchDataAccessor accessor = new BatchDataAccessor(new CommonInfo { BatchId = batchId }, configMgr);
 			return new Implementation.ThinClientServiceImpl(accessor);
 		}
 	}	

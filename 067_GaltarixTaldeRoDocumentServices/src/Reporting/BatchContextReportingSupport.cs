@@ -31,7 +31,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Reporting
                 {
                     // Cached as non-durable; the session must be an InternalSessionData or the
                     // cast throws.
-                    SessionManager.PutSessionData((InternalSessionData)reporting.Session, durable: false);
+                    SessionManager.PutSessionData((InternalSessionData)reporting.Session, commitOnlyToMemoryCache: true);
                 }
             }
         }

@@ -1315,7 +1315,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
 
                         // Every frame of the multipage TIFF becomes one page. Each page stores a
                         // TIFF image and a PNG thumbnail in binary storage.
-                        using (var multiPageTiffFile = new MultipageFile(streamData.Stream, readOnly: false, validate: true))
+                        using (var multiPageTiffFile = new MultipageFile(streamData.Stream))
                         {
                             foreach (ImageFile imageFile in multiPageTiffFile.Pages)
                             {

@@ -8,6 +8,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Helpers;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Manager;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
@@ -16,6 +17,7 @@ using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
+using ClassificationResult = Galtarix.CEBPM.DataLayer.Api.ClassificationResult;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
 {
@@ -266,7 +268,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
       }
 
       var fieldId = fieldIdentity.FieldId;
-      var field = FieldLogic.GetDataLayerFieldByIdOrName(dlDoc.Fields, fieldId, throwIfNotFound: true);
+      var field = FieldLogic.GetDataLayerFieldByIdOrName(dlDoc.Fields, fieldId, throwException: true);
       // The identity may hold a name; the data layer calls below need the resolved id.
       fieldId = field.Id;  //Get the real field id.
       if (fieldIdentity.IsTableCell())
@@ -308,7 +310,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
     /// <param name="verified">The verified flag is set.</param>
     internal static void SetFieldVerifiedFlag(IDocument dlDoc, string fieldId, bool verified)
     {
-      var dlField = FieldLogic.GetDataLayerFieldByIdOrName(dlDoc.Fields, fieldId, throwIfNotFound: true);
+      var dlField = FieldLogic.GetDataLayerFieldByIdOrName(dlDoc.Fields, fieldId, throwException: true);
       fieldId = dlField.Id; //Get the real field id.
       if (verified)
         LogicalLayerApi.SetFieldVerified(dlDoc, fieldId);
@@ -365,7 +367,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
       var fieldValidationDataItemsGroups = from f in fieldValidationData.FieldValidationDataItems group f by f.FieldIdentity.FieldId;
       foreach (var fieldValidationDataItemGroup in fieldValidationDataItemsGroups)
       {
-        var dlField = FieldLogic.GetDataLayerFieldById(fields, fieldValidationDataItemGroup.Key, throwIfNotFound: true);
+        var dlField = FieldLogic.GetDataLayerFieldById(fields, fieldValidationDataItemGroup.Key, throwException: true);
         Field mdField = new Field(dlField, false, false, null); // memory document field copy for caching queried field values. 
         foreach (var senderField in fieldValidationDataItemGroup)
         {
@@ -539,7 +541,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
     {
       var repository = accessor.GetRepository();
       var isDataLayer = accessor is DataLayerAccessor;
-      var document = new Galtarix.CEBPM.ThinClient.DocumentServices.Document(parentId: string.IsNullOrWhiteSpace(parentId) ? (string)null : parentId);
+      var document = new Galtarix.CEBPM.ThinClient.DocumentServices.Document(null, string.IsNullOrWhiteSpace(parentId) ? (string)null : parentId, null, null, null);
       IList<Page> invalid;
       // The file stream is disposed right after the page data is set, before the data layer
       // document is created.
@@ -590,7 +592,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
           // Save the previous changes that have been made to document (changes till now are in the context of the new child document that is the context of current call).
           if (batchAccessor != null) //Updates context in session for reporting updates.
           {
-            var updatedFields = FieldManager.GetUpdatedFields(batchAccessor.Session, parentFolder.Fields, updateBatchedFolderFieldChanges: true);
+            var updatedFields = FieldManager.GetUpdatedFields(batchAccessor.Session, parentFolder.Fields, isFolder: true);
             string documentChangesContextId = (parentFolder).Id;
             batchAccessor.Session.Changes = new ChangeContainer(documentChangesContextId, updatedFields, null, null);
           }
@@ -749,7 +751,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
           {
             // Every result reports the same source document snapshot, and the page indices it
             // moved are added to it in split order.
-            var editResultOrg = new Galtarix.CEBPM.ThinClient.DocumentServices.Document(dlDoc, accessor.ContextInfo.ActivityType, DocumentLoadOptions.DocumentProperties, true);
+            var editResultOrg = new Galtarix.CEBPM.ThinClient.DocumentServices.Document(dlDoc, accessor.ContextInfo.ActivityType, Galtarix.CEBPM.ThinClient.DocumentServices.DocumentLoadOptions.DocumentProperties, true);
             int count = dataLayerSplitDocs.Count;
             for (var index = 0; index < count; index++)
             {

@@ -100,11 +100,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
                 case FieldType.Date:
                     // An explicit textValue is stored as given, while the typed value is parsed
                     // from value first, or from textValue when value is null.
-                    dlField.Text = GetFieldTextValue(value, textValue, out var dateValue);
+                    dlField.Text = GetFieldTextValue(value, textValue, out DateTime? dateValue);
                     dlField.DateValue = dateValue;
                     break;
                 case FieldType.Numeric:
-                    dlField.Text = GetFieldTextValue(value, textValue, out var doubleValue);
+                    dlField.Text = GetFieldTextValue(value, textValue, out double? doubleValue);
                     dlField.DoubleValue = doubleValue;
                     break;
                 // only update the string as string versions for these
@@ -130,11 +130,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
             switch (type)
             {
                 case FieldType.Date:
-                    field.Value = GetFieldTextValue(value, textValue, out var dateValue);
+                    field.Value = GetFieldTextValue(value, textValue, out DateTime? dateValue);
                     field.DateValue = dateValue;
                     break;
                 case FieldType.Numeric:
-                    field.Value = GetFieldTextValue(value, textValue, out var doubleValue);
+                    field.Value = GetFieldTextValue(value, textValue, out double? doubleValue);
                     field.DoubleValue = doubleValue;
                     break;
                 // only update the string as string versions for these
