@@ -1,0 +1,103 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.ThinClient.DocumentServices;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
+using Tests.DataLayer;
+using Xunit;
+
+namespace Tests.DocumentServices
+{
+    public class DocumentServicesTests
+    {
+        private readonly IRepository _repository = TestRepository.Open();
+        private readonly IDocument _document;
+        private readonly string _batchId = "batch-" + Guid.NewGuid();
+        private readonly IDocumentServices _services;
+        private readonly SessionInitResult _loaded;
+
+        private const string FolderTypeXml =
+            "<FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000010</Id><Name>Batch</Name><Version>1</Version></Identity>" +
+            "<ChildFolderTypes><FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000011</Id><Name>Section</Name><Version>1</Version></Identity></FolderType></ChildFolderTypes>" +
+            "</FolderType>";
+
+        /// <summary>A batch (root folder whose type allows subfolders) with one Invoice of one page, loaded for validation.</summary>
+        public DocumentServicesTests()
+        {
+            var root = _repository.CreateRootFolder();
+            root.SetFolderTypeFromXml(FolderTypeXml);
+            _document = root.CreateDocument();
+            _document.SetDocumentTypeFromXml(TestRepository.DocumentTypeXml);
+            _document.AddPage(_repository.BinaryStorage.Store(TestRepository.Image(), "image/png"));
+            root.Commit();
+            _services = DocumentServicesFactory.GetService(_batchId, _repository, Configuration());
+            _loaded = _services.LoadBatch(new SessionData(_batchId)
+            {
+                UserId = "user",
+                ActivityType = ActivityType.ValidationActivity,
+                BaseFolderId = _document.ParentFolder.Id,
+                FolderTypeXml = FolderTypeXml
+            }, null);
+        }
+
+        private CommonInfo Info
+        {
+            get { return new CommonInfo { BatchId = _batchId, UserId = "user", ActivityType = ActivityType.ValidationActivity }; }
+        }
+
+        [Fact]
+        public void LoadsABatchFromItsBaseFolder()
+        {
+            Assert.Equal(_document.ParentFolder.Id, _loaded.Folder.Id);
+            Assert.Equal(_document.Id, _loaded.Folder.Documents.Single().Id);
+            Assert.Equal("Invoice", _loaded.Folder.Documents.Single().TypeName);
+        }
+
+        [Fact]
+        public void MovesADocumentIntoANewSubfolder()
+        {
+            var subfolderId = _services.CreateEmptyFolder(Info, _loaded.Folder.Id).SourceResult.Folder.Id;
+
+            _services.MoveDocument(Info, _document.Id, subfolderId, 0);
+
+            Assert.Equal(_document.Id, _services.GetFolder(Info, subfolderId).Documents.Single().Id);
+            Assert.Empty(_services.GetFolder(Info, _loaded.Folder.Id).Documents);
+        }
+
+        [Fact]
+        public void MarksADocumentFieldInvalid()
+        {
+            var total = new FieldIdentity(TestRepository.Field(_document, "Total").Id);
+
+            _services.SetDocumentFieldAsInvalid(Info, _document.Id, total, "Total is missing");
+
+            var field = _services.GetDocument(Info, _document.Id).Fields.Single(f => f.Name == "Total");
+            Assert.False(field.Valid);
+            Assert.Equal("Total is missing", field.ErrorDescription);
+        }
+
+        [Fact]
+        public void GetsAPageImageResized()
+        {
+            string mimeType;
+            using (var stream = _services.GetImage(_batchId, _document.Id, _document.Pages[0].Id, out mimeType, 50, 25, "png"))
+            using (var image = new Bitmap(stream))
+            {
+                Assert.Equal("image/png", mimeType);
+                Assert.Equal(new Size(50, 25), image.Size);
+            }
+        }
+
+        private static ConfigurationManager Configuration()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "documentservices-test-" + Guid.NewGuid().ToString("N") + ".config");
+            File.WriteAllText(file, "<?xml version=\"1.0\"?><configuration><appSettings>" +
+                "<add key=\"TenantId\" value=\"tenant\" /><add key=\"DeploymentType\" value=\"live\" />" +
+                "</appSettings></configuration>");
+            return new ConfigurationManager(file);
+        }
+    }
+}

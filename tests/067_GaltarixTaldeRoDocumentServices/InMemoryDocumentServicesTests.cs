@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Security;
+using Galtarix.CEBPM.ThinClient.DocumentServices;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
+using Galtarix.TaldeRo.DocumentServices.Api;
+using DocumentServicesFactory = Galtarix.TaldeRo.DocumentServices.Api.DocumentServicesFactory;
+using Xunit;
+
+namespace Tests.TaldeRoDocumentServices
+{
+    public class InMemoryDocumentServicesTests
+    {
+        private const string FolderTypeXml =
+            "<FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000020</Id><Name>Batch</Name><Version>1</Version></Identity></FolderType>";
+
+        [Fact]
+        public void SerializedBatchDeserializesWithItsDocuments()
+        {
+            string contextKey;
+            var service = (IDocumentServicesInMemory)DocumentServicesFactory.InitializeInMemorySdkDocumentService(
+                new CommonInfo { UserId = "user", ActivityType = ActivityType.ValidationActivity }, Configuration(), out contextKey);
+            var created = service.CreateDocumentsInMemory(FolderTypeXml, null, new[] { new DocumentDataInput(), new DocumentDataInput() }).ToList();
+            var serialized = service.Serialize();
+
+            service.CreateDocumentsInMemory(FolderTypeXml, null, new DocumentDataInput[0]);
+            service.Deserialize(serialized);
+
+            var sdk = (ISdkService)service;
+            Assert.Equal(2, created.Count);
+            Assert.All(created, identity => Assert.Equal(identity.DocumentId, sdk.GetDocument(identity.DocumentId).Id));
+        }
+
+        private static ConfigurationManager Configuration()
+        {
+            var dataLayer = "<?xml version=\"1.0\"?><configuration><configSections>" +
+                "<section name=\"DataLayer\" type=\"Galtarix.CEBPM.DataLayer.Configuration.DataLayerConfiguration, Enterprise\" />" +
+                "</configSections><DataLayer><Repositories><Repository Id=\"Memory\" InMemory=\"true\" /></Repositories></DataLayer></configuration>";
+            var file = Path.Combine(Path.GetTempPath(), "taldero-documentservices-test-" + Guid.NewGuid().ToString("N") + ".config");
+            File.WriteAllText(file, "<?xml version=\"1.0\"?><configuration><appSettings>" +
+                "<add key=\"DeploymentType\" value=\"test-" + Guid.NewGuid().ToString("N") + "\" />" +
+                "<add key=\"InMemoryDocumentServerConnection\" value=\"" + SecurityElement.Escape(dataLayer) + "\" />" +
+                "</appSettings></configuration>");
+            return new ConfigurationManager(file);
+        }
+    }
+}
