@@ -91,6 +91,15 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
       // Adding a code to DSErrorCode without an entry here makes the exception constructor throw
       // when no message is passed.
       Messages.Add(DSErrorCode.CANNOT_GET_DOCUMENT, "CANNOT_GET_DOCUMENT");
+
+      // The codes after CANNOT_GET_DOCUMENT take their own names as message keys.
+      foreach (DSErrorCode code in System.Enum.GetValues(typeof(DSErrorCode)))
+      {
+        if (code > DSErrorCode.CANNOT_GET_DOCUMENT)
+        {
+          Messages.Add(code, code.ToString());
+        }
+      }
     }
 	}
 }

@@ -11,7 +11,12 @@ using Xunit;
 
 namespace Tests.DocumentServices
 {
-    public class DocumentServicesTests
+    /// <summary>
+    /// The services take the licence manager, which marks the app domain as the product's own;
+    /// the mark is taken off again after each test, which runs apart from the other licence tests.
+    /// </summary>
+    [Collection("LicenseProvider")]
+    public class DocumentServicesTests : IDisposable
     {
         private readonly IRepository _repository = TestRepository.Open();
         private readonly IDocument _document;
@@ -43,6 +48,11 @@ namespace Tests.DocumentServices
             }, null);
         }
 
+        public void Dispose()
+        {
+            AppDomain.CurrentDomain.SetData("Galtarix.EntryPublicKeyToken", null);
+        }
+
         private CommonInfo Info
         {
             get { return new CommonInfo { BatchId = _batchId, UserId = "user", ActivityType = ActivityType.ValidationActivity }; }
@@ -54,6 +64,14 @@ namespace Tests.DocumentServices
             Assert.Equal(_document.ParentFolder.Id, _loaded.Folder.Id);
             Assert.Equal(_document.Id, _loaded.Folder.Documents.Single().Id);
             Assert.Equal("Invoice", _loaded.Folder.Documents.Single().TypeName);
+        }
+
+        [Fact]
+        public void RefusesToLoadABatchTwice()
+        {
+            var again = Assert.Throws<DocumentServicesException>(() => _services.LoadBatch(new SessionData(_batchId) { UserId = "user" }, null));
+
+            Assert.Equal(DSErrorCode.E_BATCH_INITIALIZED, again.ErrorCode);
         }
 
         [Fact]

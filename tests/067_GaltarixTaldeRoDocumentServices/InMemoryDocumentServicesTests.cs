@@ -10,7 +10,12 @@ using Xunit;
 
 namespace Tests.TaldeRoDocumentServices
 {
-    public class InMemoryDocumentServicesTests
+    /// <summary>
+    /// The services take the licence manager, which marks the app domain as the product's own;
+    /// the mark is taken off again after each test, which runs apart from the other licence tests.
+    /// </summary>
+    [Collection("LicenseProvider")]
+    public class InMemoryDocumentServicesTests : IDisposable
     {
         private const string FolderTypeXml =
             "<FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000020</Id><Name>Batch</Name><Version>1</Version></Identity></FolderType>";
@@ -30,6 +35,11 @@ namespace Tests.TaldeRoDocumentServices
             var sdk = (ISdkService)service;
             Assert.Equal(2, created.Count);
             Assert.All(created, identity => Assert.Equal(identity.DocumentId, sdk.GetDocument(identity.DocumentId).Id));
+        }
+
+        public void Dispose()
+        {
+            AppDomain.CurrentDomain.SetData("Galtarix.EntryPublicKeyToken", null);
         }
 
         private static ConfigurationManager Configuration()
