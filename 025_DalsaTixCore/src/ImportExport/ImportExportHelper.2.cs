@@ -12,8 +12,6 @@ namespace DalsaTix.Core.ImportExport
     using System.Linq;
     using DalsaTix.Common;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Cleanup;
-    using DalsaTix.Core.Model.ExternalSystems;
     using DalsaTix.Core.Model.Jobs;
     using DalsaTix.Core.Model.JobSchedulers;
     using DalsaTix.Core.Model.Processes;
@@ -136,7 +134,7 @@ namespace DalsaTix.Core.ImportExport
                         }
                     }
                 }
-                catch (Exception error)
+                catch (System.Exception error)
                 {
                     var importError = new SpaPackageItemImportError<JobScheduleIdentity>();
 
@@ -168,7 +166,7 @@ namespace DalsaTix.Core.ImportExport
                         // last definition that was added, not from all of them.
                         data = writer.AddWorkQueueDefinition(workQueue, ShouldProcessCheckIn: true, overwrite, ref rollbackLog);
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         var importError = new SpaPackageItemImportError<WorkQueueDefinitionIdentity>();
 
@@ -218,7 +216,7 @@ namespace DalsaTix.Core.ImportExport
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<ThemeIdentity> error = new SpaPackageItemImportError<ThemeIdentity>();
 
@@ -294,7 +292,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.Sites.Add(error);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<SiteIdentity> error = new SpaPackageItemImportError<SiteIdentity>();
 
@@ -339,7 +337,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.ThreadPools.Add(error);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<ThreadPoolIdentity> error = new SpaPackageItemImportError<ThreadPoolIdentity>();
 
@@ -433,7 +431,7 @@ namespace DalsaTix.Core.ImportExport
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<PersonaIdentity> error = new SpaPackageItemImportError<PersonaIdentity>();
 

@@ -11,17 +11,10 @@ using DalsaTix.Core.Capture;
 using DalsaTix.Core.CaptureSolutions;
 using DalsaTix.Core.Categories;
 using DalsaTix.Core.Checklists;
-using DalsaTix.Core.CurrencyCodeCore;
 using DalsaTix.Core.DataModel;
-using DalsaTix.Core.Entities;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.ImportExport;
-using DalsaTix.Core.Lookups;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Capture.CaptureLayout;
-using DalsaTix.Core.Model.Capture.CaptureProjectConfigurations;
-using DalsaTix.Core.Model.Capture.Classification;
-using DalsaTix.Core.Model.Capture.Extraction;
 using DalsaTix.Core.Model.Capture.Variant;
 using DalsaTix.Core.Model.Capture.ManageConfigurableKeys;
 using DalsaTix.Core.Model.Enumerations;
@@ -41,21 +34,16 @@ using DalsaTix.Core.Model.Authentication;
 using KPS;
 using DalsaTix.Core.CustomActivityType;
 using DalsaTix.Core.DocumentTypeVariants;
-using DalsaTix.Core.Model.Capture.DocTypeSkipConditions;
 using DalsaTix.Core.Model.Capture.PdfGeneration;
-using DalsaTix.Core.PdfGeneration;
 using Galtarix.TaldeRo.Common;
 using Galtarix.TaldeRo.Common.Model;
 using Galtarix.TaldeRo.Common.Model.DeviceDataModels;
 using Galtarix.TaldeRo.Common.Interfaces.Device.Services;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Annotations;
-using DalsaTix.Core.Model.Capture.PageRenditions;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.ServiceClient.CaptureSolutions;
 using DalsaTix.Core.Model.WorkAllocation;
-using DalsaTix.Core.Model.AIProxy;
 using DalsaTix.Core.AIProxy;
 
 namespace DalsaTix.Core.ImportExport
@@ -1110,7 +1098,7 @@ namespace DalsaTix.Core.ImportExport
 						}
 					}				
 				}
-				catch(Exception exception)
+				catch(System.Exception exception)
 				{
 					// Every failure, including the user exceptions created just above, is turned
 					// into a fault before it is rethrown.

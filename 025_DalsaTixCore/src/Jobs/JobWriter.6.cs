@@ -8,26 +8,18 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Activities;
 using DalsaTix.Core.BusinessRules;
 using DalsaTix.Core.DocumentSet;
-using DalsaTix.Core.Execution;
-using DalsaTix.Core.Model.DataExport;
 using DalsaTix.Core.Model.DocumentSet;
-using DalsaTix.Core.Model.Execution;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Timers;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.ResourceManager;
 using DalsaTix.Core.Server;
-using DalsaTix.Core.Utilities;
 using DalsaTix.Core.Variables;
 using DalsaTix.Common;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Notifications;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.ThreadPools;
@@ -93,7 +85,7 @@ namespace DalsaTix.Core.Jobs
         /// </summary>
         /// <param name="jobIdentity">The job identity.</param>
 		/// <param name="jobDocument">The document result</param>
-        public JobDocumentSetStatus AddJobDocument(JobIdentity jobIdentity, JobDocument jobDocument, DataModel documentSet, ProcessIdentity processIdentity)
+        public JobDocumentSetStatus AddJobDocument(JobIdentity jobIdentity, JobDocument jobDocument, Model.Server.DataModel documentSet, ProcessIdentity processIdentity)
         {
             JobDocumentSetStatus documentSetStatus;
 
@@ -155,7 +147,7 @@ namespace DalsaTix.Core.Jobs
         /// <param name="jobDocumentIdentity">The job document identity.</param>
         /// <param name="fields">The fields.</param>
         /// <returns>The updated job document set status</returns>
-        public JobDocumentSetStatus UpdateJobDocumentFields(JobIdentity jobIdentity, JobDocumentIdentity jobDocumentIdentity, DocumentSetDocTypeFieldCollection fields, DataModel documentSet, ProcessIdentity processIdentity)
+        public JobDocumentSetStatus UpdateJobDocumentFields(JobIdentity jobIdentity, JobDocumentIdentity jobDocumentIdentity, DocumentSetDocTypeFieldCollection fields, Model.Server.DataModel documentSet, ProcessIdentity processIdentity)
         {
             JobDocumentSetStatus documentSetStatus;
 

@@ -19,25 +19,18 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.MessageConnector;
-using DalsaTix.Core.Model.Session;
-using DalsaTix.Core.MessageConnectorService;
 using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Integration.Model;
-using DalsaTix.Integration.Model.Impl;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Capture.Import;
-using DalsaTix.Core.Model.Export;
-using DalsaTix.Common.CaptureContext.PerformanceMonitoring;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core.Model.Factories;
-using Agility.Cloud.FoundationService;
 using System.IO.Compression;
 using DalsaTix.Common;
 using System.Web.Configuration;
-using DalsaTix.IdentityModel.Services;
 using DalsaTix.Core;
-using DalsaTix.Core.CaptureService;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using DalsaTix.Core.Model.Capture.Export;
@@ -313,7 +306,7 @@ namespace DalsaTix.Core.MessageConnector
 				processWithDocuments.InputVariables = new JobVariableCollection();
 				CreateJobsForAnyFileNotInCaptureXml(service, processedFiles, response, jobVariableCollection, runtimeFolderFieldCollection, runtimeDocumentFieldCollection, processWithDocuments, messageImport, rootXml, processIdentity, ref jobIdList);
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
                 StringBuilder stringBuilder = new StringBuilder("Exception Occured in creating job: ");
                 stringBuilder.Append(ex.ToString());

@@ -2,37 +2,21 @@ using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
-using DalsaTix.Common.Translation;
-using DalsaTix.Common.Utility;
 using DalsaTix.Core.Capture;
-using DalsaTix.Core.MessageConnectorService;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.AzureServicesProxy;
 using DalsaTix.Core.Model.CaseProcesses;
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Import;
-using DalsaTix.Core.Model.Configuration;
-using DalsaTix.Core.Model.DataHubObjects;
-using DalsaTix.Core.Model.Encryption;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Export;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Files;
-using DalsaTix.Core.Model.Identifiers;
-using DalsaTix.Core.Model.Interfaces.Database;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.MessageConnector;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.RemoteConfiguration;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Results;
 using DalsaTix.Core.Model.Search;
-using DalsaTix.Core.Model.TaskAssignment;
-using DalsaTix.Core.Model.Tenant;
-using DalsaTix.Core.Model.Validation;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Workflow;
 using DalsaTix.Integration.Common;
 using DalsaTix.Scripting;
 using System;
@@ -51,13 +35,10 @@ using System.Xml.Xsl;
 using xsl = System.Xml.Xsl;
 using Ref = System.Reflection;
 using System.Xml.Schema;
-using Agility.Sdk.Model.Streaming;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using FileObject = DalsaTix.Core.Model.Files.File;
 using File = System.IO.File;
-using DalsaTix.Core.Model.DynamicTransportConfigurations;
 using KTA.DocumentSecurity.FileEncryption;
-using DocumentServices.Modules.Services;
 
 namespace DalsaTix.Core.MessageConnector
 {
@@ -410,7 +391,7 @@ namespace DalsaTix.Core.MessageConnector
                 // data and becomes the document's SourceFileId. It stays null if any step threw.
                 uploadedChunksDataId = captureDocumentService.MergeBinaryChunks(GlobalSettings.SystemSessionId, chunkId, mimeType);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 //error case of delete the binarychunks from file system which might have been written to file system in case of any error above
                 captureDocumentService.DeleteBinaryChunks(GlobalSettings.SystemSessionId, chunkId);
@@ -473,7 +454,7 @@ namespace DalsaTix.Core.MessageConnector
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Failures are logged and recorded, not rethrown. A null id tells the caller the
                 // upload did not happen.
@@ -588,7 +569,7 @@ namespace DalsaTix.Core.MessageConnector
                     chunkIndex++;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // On failure the bytes gathered so far are still returned, and the last error is
                 // recorded for the caller.

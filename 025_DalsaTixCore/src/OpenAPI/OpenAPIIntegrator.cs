@@ -18,7 +18,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Authentication;
 using DalsaTix.Core.Model.DotNetController;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.OpenAPI;
 using DalsaTix.Core.Model.OAuthServer;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.RestfulWebService;
@@ -322,7 +321,7 @@ namespace DalsaTix.Core.OpenAPI
         /// <param name="methodParameters">Method parameters</param>
         /// <returns>Output object</returns>
         [SuppressMessage("Microsoft.Performance", "CA1814:PreferJaggedArraysOverMultidimensional", Justification = "It is expected in this format while processing the outputs", MessageId = "Body")]
-        public static AssemblyOutput HandleOpenAPIServiceException(Exception exception, AssemblyMethodParameters methodParameters)
+        public static AssemblyOutput HandleOpenAPIServiceException(System.Exception exception, AssemblyMethodParameters methodParameters)
         {
             ArgumentValidator.ValidateForNotNull("exception", exception);
             ArgumentValidator.ValidateForNotNull("methodParameters", methodParameters);

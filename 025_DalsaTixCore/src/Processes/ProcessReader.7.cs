@@ -25,12 +25,9 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.Transactions;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Process;
 using System.Diagnostics.CodeAnalysis;
 using Galtarix.TaldeRo.Install.Common;
-using Agility.Common.Database.Options;
 using DalsaTix.Core.Model.References.DotNet;
 using DalsaTix.Core.Server;
 using System.Xml;
@@ -276,7 +273,7 @@ namespace DalsaTix.Core.Processes
                     allProcessesData.Processes.Add(processToImport);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using DalsaTix.Common.Log;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.ThreadPools;
 using DalsaTix.Integration.Model.Integration;
@@ -118,7 +117,7 @@ namespace DalsaTix.Core.Integration.Exchange
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // On any failure the site's entry is dropped from the collection, so the next run
                 // starts with no sync position rather than resuming from a partly processed page;

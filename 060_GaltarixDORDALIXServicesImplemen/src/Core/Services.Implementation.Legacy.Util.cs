@@ -1,0 +1,3 @@
+namespace Galtarix.DORDALIX.Services.Implementation.Legacy.Util
+{
+}

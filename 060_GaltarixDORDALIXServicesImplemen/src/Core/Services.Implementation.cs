@@ -1,0 +1,5 @@
+namespace Galtarix.DORDALIX.Services.Implementation
+{
+
+
+}
