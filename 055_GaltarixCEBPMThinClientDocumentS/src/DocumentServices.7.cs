@@ -13,6 +13,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
+using BinaryData = Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData;
 using ThreadState = System.Threading.ThreadState;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices

@@ -1,6 +1,7 @@
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
+using BinaryData = Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -9,6 +9,7 @@ using Galtarix.CEBPM.DataLayer.Domain;
 using Galtarix.CEBPM.DataLayer.Exceptions;
 using Galtarix.CEBPM.DataLayer.Extensions;
 using Galtarix.CEBPM.DataLayer.Implementation;
+using BinaryData = Galtarix.CEBPM.DataLayer.Implementation.BinaryData;
 using Galtarix.CEBPM.DataLayer.Properties;
 
 namespace Galtarix.CEBPM.DataLayer.Caching

@@ -6,6 +6,7 @@ using System.Security;
 using Galtarix.CEBPM.ProcessingService.Interfaces;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
+using PdfMetadata = Galtarix.CEBPM.ProcessingService.Interfaces.PdfMetadata;
 
 namespace Galtarix.CEBPM.DataLayer.Imaging.PDF
 {
