@@ -73,7 +73,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Implementation
         {
           // Fields start as null so the implementation loads them lazily, only when the id is not
           // a system property.
-          IReadOnlyCollection<IField> fields = null;
+          Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IField> fields = null;
           return GetDocumentPropertyImpl(doc, fieldIdentity, ref fields);
         })
         .Run();
@@ -84,7 +84,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Implementation
     /// Row and column below zero mean "whole"; row at least 0 with column below 0 returns one row,
     /// and both below 0 return the full table as a jagged array.
     /// </summary>
-    private static PropertyData GetDocumentPropertyImpl(IDocumentInfo dlDoc, FieldIdentity fieldIdentity, ref IReadOnlyCollection<IField> fields)
+    private static PropertyData GetDocumentPropertyImpl(IDocumentInfo dlDoc, FieldIdentity fieldIdentity, ref Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IField> fields)
     {
       object value;
       Type type;

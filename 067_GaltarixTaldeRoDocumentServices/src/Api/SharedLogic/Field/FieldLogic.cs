@@ -100,11 +100,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
                 case FieldType.Date:
                     // An explicit textValue is stored as given, while the typed value is parsed
                     // from value first, or from textValue when value is null.
-                    dlField.Text = GetFieldTextValue(value, textValue, out var dateValue);
+                    dlField.Text = GetFieldTextValue(value, textValue, out DateTime? dateValue);
                     dlField.DateValue = dateValue;
                     break;
                 case FieldType.Numeric:
-                    dlField.Text = GetFieldTextValue(value, textValue, out var doubleValue);
+                    dlField.Text = GetFieldTextValue(value, textValue, out double? doubleValue);
                     dlField.DoubleValue = doubleValue;
                     break;
                 // only update the string as string versions for these
@@ -130,11 +130,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
             switch (type)
             {
                 case FieldType.Date:
-                    field.Value = GetFieldTextValue(value, textValue, out var dateValue);
+                    field.Value = GetFieldTextValue(value, textValue, out DateTime? dateValue);
                     field.DateValue = dateValue;
                     break;
                 case FieldType.Numeric:
-                    field.Value = GetFieldTextValue(value, textValue, out var doubleValue);
+                    field.Value = GetFieldTextValue(value, textValue, out double? doubleValue);
                     field.DoubleValue = doubleValue;
                     break;
                 // only update the string as string versions for these
@@ -262,7 +262,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
             {"0", "0" }, {"1", "1" }, {"OFF", "0" }, {"ON", "1" },{"FALSE", "0" }, {"TRUE", "1" }
         };
 
-        internal static void UpdateFieldValue(IField field, FieldIdentityValuePair property, bool setExtractionConfident, ActivityType activity = ActivityType.None)
+        internal static void UpdateFieldValue(IField field, FieldIdentityValuePair property, bool setExtractionConfident, ActivityType activity = ActivityType.NoActivity)
         {
             if (field == null)
             {
@@ -276,7 +276,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
                 // activity; in other activities they are written and marked verified.
                 bool verification = field.UseInVerification && field.VerificationMode == FieldVerificationMode.ManualVerificationOnly;
 
-                if (activity == ActivityType.Verification)
+                if (activity == ActivityType.VerificationActivity)
                 {
                     if (!verification)
                     {
@@ -457,7 +457,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
 			var isTableField = fieldIdentity.TableColumn >= 0;
 			// Verification activity, corrections and forced verification all count as verifying
 			// the change.
-			bool markVerified = activityType == ActivityType.Verification ||
+			bool markVerified = activityType == ActivityType.VerificationActivity ||
 				fieldAction == UpdateFieldAction.CorrectionsMade || fieldAction == UpdateFieldAction.ForceVerification;
 
 			//FIPs dont know Tables, so we need to handle the DataLayer Table manually
