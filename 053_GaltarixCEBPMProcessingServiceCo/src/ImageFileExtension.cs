@@ -7,7 +7,7 @@ namespace Galtarix.CEBPM.ProcessingService.Core
         /// <summary>
         /// Hepler method that saves Tiff with given configuration
         /// </summary>
-        public static void SaveTiff(this ImageFile image, System.IO.Stream outStream, bool withCompression, int jpegQuality)
+        public static void SaveTiff(this ImageFile image, System.IO.Stream outStream, bool withCompression, int jpegQuality = 75)
         {
             // Without compression, the JPEG quality argument is ignored.
             TiffCompression compression = TiffCompression.NoCompression;
@@ -24,7 +24,7 @@ namespace Galtarix.CEBPM.ProcessingService.Core
                 compressionSettings = compressionSettings.WithJpegQuality(jpegQuality);
             }
 
-            image.Save(outStream, RepositoryImageFormat.TIFF, compressionSettings);
+            image.Save(outStream, RepositoryImageFormat.Tiff, compressionSettings);
         }
     }
 }

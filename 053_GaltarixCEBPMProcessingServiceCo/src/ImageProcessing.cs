@@ -374,7 +374,7 @@ namespace Galtarix.CEBPM.ProcessingService.Core
                         // file per page beside the source. Each split page is matched to
                         // result.Pages by its Index, so both must count pages the same way from
                         // zero.
-                        var pdfPages = PdfUtils.Split(filePath, Path.GetDirectoryName(filePath));
+                        var pdfPages = PdfUtils.Split(filePath, Path.GetDirectoryName(filePath), passwords);
                         foreach (var pdfPage in pdfPages)
                         {
                             result.Pages[pdfPage.Index].PdfDataFilename = pdfPage.FilePath;
@@ -394,11 +394,11 @@ namespace Galtarix.CEBPM.ProcessingService.Core
         {
             // Both 1-bit and invalid depths map to black-and-white; every other depth renders
             // pages in colour.
-            var imageFormat = ColorFormat.Bw;
+            var imageFormat = ColorFormat.Gray8Bpp;
 
             if (bitDepth != PixelType.PixelType1BPP && bitDepth != PixelType.PixelTypeInvalid)
             {
-                imageFormat = ColorFormat.Color;
+                imageFormat = ColorFormat.Rgb24Bpp;
             }
 
             return imageFormat;
@@ -880,7 +880,7 @@ namespace Galtarix.CEBPM.ProcessingService.Core
                         // TIFF sources and any invalid-dpi image are re-encoded as TIFF in memory
                         // and reloaded with the requested resolutions. Other formats are handed to
                         // eVRS as a GDI bitmap.
-                        if (info.ImageFormat == RepositoryImageFormat.TIFF || invalidDpi)
+                        if (info.ImageFormat == RepositoryImageFormat.Tiff || invalidDpi)
                         {
                             using (var memoryStream = new MemoryStream())
                             {

@@ -76,7 +76,7 @@ namespace Aspose
                     foreach (var line in textPage.Lines)
                         Append(content, encoding, "(" + line.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)") + ") '\n");
                     Append(content, encoding, "ET");
-                    page.Contents.CreateSingleContent().Stream.Value = content.ToArray();
+                    page.Contents.AppendContent().CreateStream(content.ToArray());
                 }
 
                 document.Save(output, false);

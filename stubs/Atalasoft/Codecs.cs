@@ -159,10 +159,16 @@ namespace Atalasoft.Imaging.Codec
 
         public override AtalaImage Read(Stream stream, int frameIndex, ProgressEventHandler progress)
         {
-            using (var image = (Bitmap)Image.FromStream(new MemoryStream(ReadAll(stream))))
+            var data = ReadAll(stream);
+            using (var image = (Bitmap)Image.FromStream(new MemoryStream(data)))
             {
                 if (frameIndex > 0)
                     image.SelectActiveFrame(FrameDimension.Time, frameIndex);
+
+                // GDI+ on Mono does not read the resolution of a bitmap file: take it from its
+                // header (pixels per metre).
+                if (Type(data, data.Length) == ImageType.Bmp && data.Length >= 46 && BitConverter.ToInt32(data, 38) > 0 && BitConverter.ToInt32(data, 42) > 0)
+                    image.SetResolution((float)Math.Round(BitConverter.ToInt32(data, 38) * 0.0254), (float)Math.Round(BitConverter.ToInt32(data, 42) * 0.0254));
                 return AtalaImage.FromBitmap(image);
             }
         }

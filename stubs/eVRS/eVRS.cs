@@ -256,6 +256,16 @@ namespace Galtarix.CEBPM.eVRSWrapper
         {
             var stream = new MemoryStream();
             Bitmap.Save(stream, format == ImageOptions.ImageFileFormat.Tiff ? ImageFormat.Tiff : ImageFormat.Bmp);
+            if (format == ImageOptions.ImageFileFormat.Bmp)
+            {
+                // The image's resolution goes into the header (pixels per metre), which GDI+ leaves unset.
+                stream.Position = 38;
+                var writer = new BinaryWriter(stream);
+                writer.Write((int)Math.Round(Bitmap.HorizontalResolution / 0.0254));
+                writer.Write((int)Math.Round(Bitmap.VerticalResolution / 0.0254));
+                writer.Flush();
+            }
+
             stream.Position = 0;
             return stream;
         }

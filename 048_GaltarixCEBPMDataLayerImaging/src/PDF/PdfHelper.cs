@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Security;
-using Galtarix.CEBPM.ProcessingService.Interfaces;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 
@@ -40,7 +39,7 @@ namespace Galtarix.CEBPM.DataLayer.Imaging.PDF
         /// Writes the pages of the PDFs, in order and each turned by its rotation, as one PDF with
         /// the document information of the metadata.
         /// </summary>
-        public static void Merge((FileStream, ImageRotation)[] pages, Stream output, PdfMetadata metadata)
+        public static void Merge((FileStream, ImageRotation)[] pages, Stream output, ProcessingService.Interfaces.PdfMetadata metadata)
         {
             using (var merged = new PdfDocument())
             {
