@@ -89,13 +89,13 @@ namespace Galtarix.CEBPM.CPUServer.Core.FolderCache
             }
         }
 
-        private void MarkAsLocked()
+        public void MarkAsLocked()
         {
             int usageCount = Interlocked.Increment(ref _usageCount);
             Logger.LogVerbose("FolderCacheItem {0} usage count incremented to {1}", Identity, usageCount);
         }
 
-        private void MarkAsFree()
+        public void MarkAsFree()
         {
             // The timestamp is taken at release, so idle time is measured from the last handle
             // closing.

@@ -67,6 +67,16 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
         /// <summary>
         /// Each tenant is given a separate, existing process using a preconfigured user. Sandbox creation speed is fast (first thread).
         /// </summary>
-        PreconfiguredUsers
+        PreconfiguredUsers,
+
+        /// <summary>
+        /// No isolation between tenants: the single sandbox of <see cref="OneUser"/>.
+        /// </summary>
+        Disabled = OneUser,
+
+        /// <summary>
+        /// Full isolation: each tenant in processes of its own dynamic user, as <see cref="DynamicUsers"/>.
+        /// </summary>
+        Full = DynamicUsers
     }
 }

@@ -46,7 +46,12 @@ namespace Galtarix.CEBPM.CPUServer.Core.Settings
         /// Order defined by job due date, then priority. Due date first. As the highest value, any
         /// new member should take the next number so stored settings keep their meaning.
         /// </summary>
-        JobDueDatePriority = 7
+        JobDueDatePriority = 7,
+
+        /// <summary>
+        /// The activity that came last is taken first.
+        /// </summary>
+        Lifo = 8
     }
 
     /// <summary>

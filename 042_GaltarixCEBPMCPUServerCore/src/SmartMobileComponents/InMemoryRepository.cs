@@ -280,7 +280,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.SmartMobileComponents
             throw new NotImplementedException();
         }
 
-        public IReadOnlyCollection<IDocumentInfo> SearchForOldDocuments(DateTime unchangedSince, int? maximumResults)
+        public DataLayer.Api.IReadOnlyCollection<IDocumentInfo> SearchForOldDocuments(DateTime unchangedSince, int? maximumResults)
         {
             throw new NotImplementedException();
         }

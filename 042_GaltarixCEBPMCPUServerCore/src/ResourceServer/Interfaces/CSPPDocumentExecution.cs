@@ -1,14 +1,9 @@
 #region using
 
 using System;
-using Galtarix.CEBPM.BpmServerCommon;
-using Galtarix.CEBPM.CPUServer.Core.IntelligentQueues;
-using Galtarix.CEBPM.CPUServer.Core.Iq;
 using Galtarix.CEBPM.CPUServer.Core.Licensing;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools;
-using Galtarix.CEBPM.CPUServer.ServicesInterface.Iq;
 using Galtarix.CEBPM.DataLayer.Api;
-using Galtarix.CEBPM.Integration.ResourceServer;
 
 #endregion
 

@@ -150,7 +150,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityEx
                         }
                         else
                         {
-                            ExecutionStepCsSeparation step = execStep as ExecutionStepCsSeparation;
+                            ExecutionStepCSSeparation step = execStep as ExecutionStepCSSeparation;
                             // Barcode settings are merged into the latest image enhancement step
                             // already seen, and changing them here alters the settings object that
                             // step already holds. A separation step built before any image
@@ -246,7 +246,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityEx
                 (IExecutionStep)new ExecutionStepPreparePdfDocument(
                     this,
                     ActivitySettingsParser.ParsePdfPreparationSettings(settingsXml.ToString())),
-                (IExecutionStep)new ExecutionStepKttExtraction(this, new KttExecutionConfig(), reportingSession)
+                (IExecutionStep)new ExecutionStepKTTExtraction(this, new KTTExecutionConfig(), reportingSession)
             };
         }
 
@@ -278,7 +278,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityEx
         protected virtual IEnumerable<IExecutionStep> ParseClassificationExecutionStepCore(
             bool addExtractionToClassification, XElement settingsXml)
         {
-            KttExecutionConfig kttCfg = new KttExecutionConfig();
+            KTTExecutionConfig kttCfg = new KTTExecutionConfig();
             ReportingSession classificationSeparationReportingSession =
                 GetReportingSessionForStep(ModuleType.SeparationClassification, _serverName);
 
@@ -307,8 +307,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityEx
             // step is added.
             if(null != separationProfile)
             {
-                ExecutionStepCsSeparation separationStep =
-                    new ExecutionStepCsSeparation(
+                ExecutionStepCSSeparation separationStep =
+                    new ExecutionStepCSSeparation(
                         this,
                         separationProfile,
                         CaptureProjectServiceManager,
@@ -320,7 +320,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityEx
             }
             else if(kttCfg.IsKttSeparationEnabled)
             {
-                steps.Add((IExecutionStep)new ExecutionStepKttSeparation(this, kttCfg,
+                steps.Add((IExecutionStep)new ExecutionStepKTTSeparation(this, kttCfg,
                                                                          classificationSeparationReportingSession));
             }
 
@@ -336,7 +336,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityEx
                     // not possible to use documents db with project type union
                     // executing classification and extraction design in one step
                     steps.Add((IExecutionStep)
-                              new ExecutionStepKttClassificationExtraction(
+                              new ExecutionStepKTTClassificationExtraction(
                                   this,
                                   kttCfg,
                                   classificationSeparationReportingSession,
@@ -345,16 +345,16 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityEx
                 else
                 {
                     steps.Add((IExecutionStep)
-                              new ExecutionStepKttClassification(this, kttCfg, classificationSeparationReportingSession));
+                              new ExecutionStepKTTClassification(this, kttCfg, classificationSeparationReportingSession));
                     steps.Add((IExecutionStep)
-                              new ExecutionStepKttExtraction(this, new KttExecutionConfig(),
+                              new ExecutionStepKTTExtraction(this, new KTTExecutionConfig(),
                                                              extractionReportingSession));
                 }
             }
             else
             {
                 steps.Add((IExecutionStep)
-                          new ExecutionStepKttClassification(this, kttCfg, classificationSeparationReportingSession));
+                          new ExecutionStepKTTClassification(this, kttCfg, classificationSeparationReportingSession));
             }
 
             return steps;

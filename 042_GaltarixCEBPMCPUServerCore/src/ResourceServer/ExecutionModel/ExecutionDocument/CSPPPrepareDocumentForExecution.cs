@@ -11,6 +11,8 @@ using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Core.Execution;
 using Galtarix.CEBPM.ProcessingService.Interfaces;
 using PageInfo = Galtarix.CEBPM.ProcessingService.Interfaces.PageInfo;
+using TextLine = Galtarix.CEBPM.DataLayer.Implementation.Data.TextLine;
+using Word = Galtarix.CEBPM.DataLayer.Implementation.Data.Word;
 using Galtarix.CEBPM.CPUServer.Core.Model;
 using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel;

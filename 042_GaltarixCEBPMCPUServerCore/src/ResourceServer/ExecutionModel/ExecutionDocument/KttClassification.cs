@@ -31,11 +31,11 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
   /// saved to a folder on disk, processed there, and loaded back before being committed and
   /// reported.
   /// </summary>
-  public class KttClassificationExtractionBaseExecution : KttDocumentExecution
+  public class KTTClassificationExtractionBaseExecution : KTTDocumentExecution
   {
-    private readonly Logger _logger = Logger.GetAssemblyLogger<KttClassificationExtractionBaseExecution>();
+    private readonly Logger _logger = Logger.GetAssemblyLogger<KTTClassificationExtractionBaseExecution>();
 
-    public KttClassificationExtractionBaseExecution(KttExecutionStep parentStep, TransformationProjectData transProject, DynamicSpecificKnowledgebaseData dskb, IDocument document, IRepository repository, ICaptureProjectServiceManager manager, DateTime dueDate, short priority)
+    public KTTClassificationExtractionBaseExecution(KTTExecutionStep parentStep, TransformationProjectData transProject, DynamicSpecificKnowledgebaseData dskb, IDocument document, IRepository repository, ICaptureProjectServiceManager manager, DateTime dueDate, short priority)
       : base(parentStep, document, manager, dueDate, priority, repository)
     {
       Dskb = dskb;
@@ -186,7 +186,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
       bool validDocTypePresence = true;
       // Only a document that was classified in this run can lack a type here; for extraction
       // alone, the type is assumed to be present.
-      if (DoClassification && !KttDocumentExecution.IsClassifiedDocument(Document))
+      if (DoClassification && !KTTDocumentExecution.IsClassifiedDocument(Document))
       {
         _logger.LogInfo("Document type for document {0} was not determined during classification", Document.Id);
         validDocTypePresence = false;
@@ -333,7 +333,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
   /// <summary>
   /// KTT Classification only execution for new version of Task Execution pipeline (TE 2.0)
   /// </summary>
-  public class KttClassificationDocumentExecution : KttClassificationExtractionBaseExecution
+  public class KTTClassificationDocumentExecution : KTTClassificationExtractionBaseExecution
   {
     /// <summary>
     /// Constructor
@@ -346,7 +346,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
     /// <param name="manager"></param>
     /// <param name="dueDate"></param>
     /// <param name="priority"></param>
-    public KttClassificationDocumentExecution(KttExecutionStep parentStep, TransformationProjectData transProject, DynamicSpecificKnowledgebaseData dskb, IDocument document, IRepository repository, ICaptureProjectServiceManager manager, DateTime dueDate, short priority)
+    public KTTClassificationDocumentExecution(KTTExecutionStep parentStep, TransformationProjectData transProject, DynamicSpecificKnowledgebaseData dskb, IDocument document, IRepository repository, ICaptureProjectServiceManager manager, DateTime dueDate, short priority)
       : base(parentStep, transProject, dskb, document, repository, manager, dueDate, priority)
     {
       // Fixing the flags here keeps ValidateState satisfied apart from the classification
@@ -359,7 +359,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
   /// <summary>
   /// KTT Extraction only execution for new version of Task Execution pipeline (TE 2.0)
   /// </summary>
-  public class KttExtractionDocumentExecution : KttClassificationExtractionBaseExecution
+  public class KTTExtractionDocumentExecution : KTTClassificationExtractionBaseExecution
   {
     /// <summary>
     /// Constructor
@@ -370,7 +370,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
     /// <param name="manager"></param>
     /// <param name="dueDate"></param>
     /// <param name="priority"></param>
-    public KttExtractionDocumentExecution(KttExecutionStep parentStep, IDocument document, IRepository repository, ICaptureProjectServiceManager manager, DateTime dueDate, short priority)
+    public KTTExtractionDocumentExecution(KTTExecutionStep parentStep, IDocument document, IRepository repository, ICaptureProjectServiceManager manager, DateTime dueDate, short priority)
       : base(parentStep, null, null, document, repository, manager, dueDate, priority)
     {
       DoExtraction = true;

@@ -98,7 +98,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
                 using (new PerformanceExecutor("Get and lock folder from repository"))
                 {
                     folder = ParentActivity.Repository.GetFolderById(
-                        ParentActivity.InputDataObjectId, FolderLockType.Exclusive, CPUServerOptions.RepositoryLockId);
+                        ParentActivity.InputDataObjectId, FolderLockType.Exclusive, CPUServerOptions.ThisInstanceOfTs);
                 }
             }
             catch (RepositoryObjectLockException lockException)
@@ -209,7 +209,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
                     {
                         // Only a lock held under this server's lock id is released; a lock held by
                         // anyone else is left alone.
-                        if (folder.Locked && folder.LockedBy == CPUServerOptions.RepositoryLockId)
+                        if (folder.Locked && folder.LockedBy == CPUServerOptions.ThisInstanceOfTs)
                         {
                             _logger.LogInfo("Folder {0} remained locked. Try to unlock it", folder.Id);
                             ParentTask.Repository.UnlockFolder(folder);

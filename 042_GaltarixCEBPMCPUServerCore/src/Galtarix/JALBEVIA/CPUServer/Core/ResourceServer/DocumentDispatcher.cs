@@ -19,6 +19,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 	using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
 	using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools;
 	using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
+	using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 	/// <summary>
 	/// Dispatches tasks from sync and async workers
@@ -278,7 +279,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 		{
 			bool executionStarted = false;
 
-			var transformationDocumentExecution = nextDocForExecution as KttDocumentExecutionAbstract;
+			var transformationDocumentExecution = nextDocForExecution as KTTDocumentExecutionAbstract;
 			int processId = 0;
 			try
 			{
