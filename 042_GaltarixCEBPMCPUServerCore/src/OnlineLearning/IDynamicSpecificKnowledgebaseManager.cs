@@ -18,5 +18,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.OnlineLearning
         DynamicSpecificKnowledgebaseData GetLatestDskbExtensionForUpdate(IRepository repository, string ollFolderId, TenantInformation tenant);
 
         void UpdateDskbFromFolder(IRepository repository, string ollFolderId, DynamicSpecificKnowledgebaseData oldInfo);
+
+        /// <summary>A new, empty folder in the tenant's knowledge base cache, for a task to write into.</summary>
+        string GetEmptyTempFolder(string tenantCode);
     }
 }

@@ -145,7 +145,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
 
             try
             {
-                dskb = manager.GetLatestDSKBExtensionForRead(repository, project.Data.OnlineLearningFolderId, project.Identity.Tenant);
+                dskb = manager.GetLatestDskbExtensionForRead(repository, project.Data.OnlineLearningFolderId, project.Identity.Tenant);
 
                 // When no knowledge base is found, null is returned and nothing is locked.
                 if (dskb != null)

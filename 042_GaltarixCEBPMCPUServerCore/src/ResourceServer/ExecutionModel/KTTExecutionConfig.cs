@@ -8,7 +8,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
     /// <summary>
     /// What a KTT step runs with: the transformation project and its knowledge base, the
     /// classification group the activity names, and the PDF settings of a PDF generation. The
-    /// activity's settings parser fills it; disposing it releases the knowledge base.
+    /// activity's settings parser fills it; disposing it frees the knowledge base it holds locked.
     /// </summary>
     public class KTTExecutionConfig : IDisposable
     {
@@ -36,7 +36,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
         {
             if (DSKB != null)
             {
-                DSKB.Dispose();
+                DSKB.MarkAsFree();
                 DSKB = null;
             }
         }
