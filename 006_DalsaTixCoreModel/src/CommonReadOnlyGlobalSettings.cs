@@ -9,6 +9,7 @@ using DalsaTix.Common;
 using DalsaTix.Common.Xml;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Integration.Common.Utilities;
 
 namespace DalsaTix.Core.Model
 {

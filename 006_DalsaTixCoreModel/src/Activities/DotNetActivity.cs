@@ -31,6 +31,7 @@ using System.Xml.XPath;
 using System.Diagnostics.CodeAnalysis;
 using Newtonsoft.Json;
 using System.Xml.Linq;
+using DalsaTix.Core.Model.Integration;
 
 namespace DalsaTix.Core.Model.Activities
 {

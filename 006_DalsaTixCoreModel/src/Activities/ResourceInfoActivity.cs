@@ -24,6 +24,7 @@ namespace DalsaTix.Core.Model.Activities
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Variables;
+    using ResourceInfoIdType = DalsaTix.Core.Model.Enumerations.ResInfoIdType;
 
 
     /// <summary>

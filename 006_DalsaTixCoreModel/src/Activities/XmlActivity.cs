@@ -17,6 +17,8 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
+using XmlNodeActionTypes = DalsaTix.Core.Model.Enumerations.XmlActionType;
+using XmlOutputAction = DalsaTix.Core.Model.Enumerations.XmlActionOn;
 
 namespace DalsaTix.Core.Model.Activities
 {

@@ -33,7 +33,7 @@ namespace DalsaTix.Core.Model.Capture
             }
             // Type names are turned off so the JSON carries only the property names below, with no
             // .NET type metadata.
-            return JsonConvert.SerializeObject(docBarcodes, new JsonSerializerSettings { Formatting = Formatting.Indented, TypeNameHandling = TypeNameHandling.None });
+            return JsonConvert.SerializeObject(docBarcodes, new JsonSerializerSettings { Formatting = Newtonsoft.Json.Formatting.Indented, TypeNameHandling = TypeNameHandling.None });
         }
     }
 

@@ -286,8 +286,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         AzureBlobStorageExport,
-        [EnumMember]
-        StraightThrough = 159
+        StraightThrough = StraightThroughActivity
     }
 
     /// <summary>

@@ -43,7 +43,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("PdfaSecured")]
         PdfaSecured = 4,
-        [EnumMember]
-        Word = 5
+        Word = DocX
     }
 }

@@ -16,7 +16,6 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         Letterbook,
-        [EnumMember]
-        Document
+        Document = DocumentTemplate
     }
 }

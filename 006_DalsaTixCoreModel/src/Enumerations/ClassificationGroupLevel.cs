@@ -28,8 +28,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Activity = 2,
-        [EnumMember]
-        Inherit = 3,
+        Inherit = None,
         [EnumMember]
         Unknown = 4,
         [EnumMember]

@@ -15,6 +15,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         EmbeddedProcessPendingCompletion = 1,
         [EnumMember]
-        EmbeddedProcessRemoved = 3
+        EmbeddedProcessRemoved = 3,
+        Start = EmbeddedProcessActive,
+        Cancel = EmbeddedProcessPendingCompletion,
+        Exit = EmbeddedProcessRemoved
     }
 }

@@ -22,7 +22,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Optional,
         [EnumMember]
         ReadOnly,
-        [EnumMember]
-        NotSpecified = 1
+        NotSpecified = None
     }
 }

@@ -21,9 +21,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         GeneratedDocument,
-        [EnumMember]
-        GarrotixTemplate,
-        [EnumMember]
-        GarroTix
+
+        /// <summary>
+        /// Garrotix template (the names other callers use)
+        /// </summary>
+        GarrotixTemplate = Garrotix,
+        GarroTix = Garrotix
     }
 }

@@ -19,7 +19,6 @@ namespace DalsaTix.Core.Model.Enumerations
         WindowsAuthentication=2,
         [EnumMember]
         FederatedSecurity=3,
-        [EnumMember]
-        Default = 4
+        Default = NotSet
     }
 }

@@ -36,8 +36,7 @@ namespace DalsaTix.Core.Model.Enumerations
         LimitedToOnlineLearning = 5,
         [EnumMember]
         None = 6,
-        [EnumMember]
-        Read = 7
+        Read = ReadOnly
     }
 
    

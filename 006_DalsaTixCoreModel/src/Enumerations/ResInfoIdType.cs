@@ -28,6 +28,16 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To represent user can pass resource name.
         /// </summary>
         [EnumMember]
-        Name = 2
+        Name = 2,
+
+        /// <summary>
+        /// The internal id (the resource info activity's name).
+        /// </summary>
+        Id = InternalID,
+
+        /// <summary>
+        /// The email id (the resource info activity's name).
+        /// </summary>
+        Email = EmailAddress
     }
 }

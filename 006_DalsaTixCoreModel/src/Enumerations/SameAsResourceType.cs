@@ -37,7 +37,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Owner,
-        [EnumMember]
-        PreviousUser
+        PreviousUser = PreviousResource
     }
 }

@@ -20,7 +20,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         RaiseEvent,
         [EnumMember]
-        UpdateVariable
+        UpdateVariable,
+
+        /// <summary>
+        /// No test action.
+        /// </summary>
+        [EnumMember]
+        None
 
     }
 }

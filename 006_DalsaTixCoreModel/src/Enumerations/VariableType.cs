@@ -228,6 +228,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Number = 32781,
         [EnumMember]
-        Persona = 32782
+        Persona = 32782,
+        [EnumMember]
+        Table = 32783,
+        [EnumMember]
+        StringInIndexedFields = 32784,
+        [EnumMember]
+        VariableFolderName = 32785
     }
 }

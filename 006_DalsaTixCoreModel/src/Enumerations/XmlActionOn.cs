@@ -24,6 +24,26 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The original XML.
         /// </summary>
         [EnumMember]
-        XMLString
+        XMLString,
+
+        /// <summary>
+        /// The original XML (the executor's name).
+        /// </summary>
+        XML = XMLString,
+
+        /// <summary>
+        /// The current node (the activity's name).
+        /// </summary>
+        CurrentNode = Node,
+
+        /// <summary>
+        /// The attribute value (the activity's name).
+        /// </summary>
+        AttributeValue = Attribute,
+
+        /// <summary>
+        /// The source value as XML (the activity's name).
+        /// </summary>
+        SourceValueAsXml = XMLString
     }
 }

@@ -24,6 +24,21 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The modify action.
         /// </summary>
         [EnumMember]
-        ModifyAction
+        ModifyAction,
+
+        /// <summary>
+        /// The add action (the executor's name).
+        /// </summary>
+        Add = AddAction,
+
+        /// <summary>
+        /// The delete action (the executor's name).
+        /// </summary>
+        Delete = DeleteAction,
+
+        /// <summary>
+        /// The modify action (the executor's name).
+        /// </summary>
+        Modify = ModifyAction
     }
 }

@@ -32,7 +32,7 @@ namespace DalsaTix.Core.Model.Forms
             // events it counts as manual.
             foreach (FormEvent eachFormEvent in this.FormEvents)
             {
-                if (KCLEventName.OnStartup == eachFormEvent.EventType)
+                if (FormEventType.OnLoad == eachFormEvent.EventType)
                 {
                     foreach (FormActionSummary eachFormAction in eachFormEvent.Actions)
                     {

@@ -8,6 +8,7 @@ using DalsaTix.Core.Variables;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Queries;
+using JobSortOrder = DalsaTix.Core.Model.Enumerations.SortOrder;
 
 namespace DalsaTix.Core.Model.Jobs
 {

@@ -4,6 +4,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Processes.Test;
 using DalsaTix.Core.Model.Processes.Debug;
+using ActionType = DalsaTix.Core.Model.Enumerations.TestActionType;
 
 
 namespace DalsaTix.Core.Model.Jobs

@@ -654,7 +654,7 @@ namespace DalsaTix.Core.Model.Nodes
                         defaultExceptionActivityId = activityId;
                     }
 
-                    this.BranchingRules.DefaultNode = new Workflows.NodeIdentity();
+                    this.BranchingRules.DefaultNode = new NodeIdentity();
                     this.BranchingRules.DefaultNode.Id = (short)defaultExceptionActivityId;
                 }
             }

@@ -368,6 +368,67 @@ namespace DalsaTix.Core.Model.Nodes
         {
             this.FixedCost = activityDataNode.SelectSingleNode("fixedcost").ValueAsDouble;
         }
+        private void SetActivityInfo(XPathNavigator activityDataNode)
+        {
+            // The advanced workflow rules, as written under activityinfo; a missing element leaves
+            // the rules as they were.
+            XPathNavigator activityInfo = activityDataNode.SelectSingleNode(XmlTags.ActivityInfoTag);
+            if (activityInfo == null)
+            {
+                return;
+            }
+
+            AdvancedWorkflowRules rules = new AdvancedWorkflowRules();
+            rules.UseAdvanceWorkflowRules = ReadActivityInfoFlag(activityInfo, XmlTags.UseAdvWorkflowRulesTag);
+            rules.SequentialActivityAssignment = ReadActivityInfoFlag(activityInfo, XmlTags.SeqActivityAssignmentTag);
+            rules.ConcurrentActivityAccess = ReadActivityInfoFlag(activityInfo, XmlTags.ConcurrentActivityAccessTag);
+            rules.ExpandGroupResources = ReadActivityInfoFlag(activityInfo, XmlTags.ExpandGroupsTag);
+
+            XPathNavigator resourcesRequired = activityInfo.SelectSingleNode(XmlTags.NoOfUsableResourcesReqTag);
+            if (resourcesRequired != null && !string.IsNullOrEmpty(resourcesRequired.Value))
+            {
+                rules.NoOfResourcesRequired = Convert.ToInt16(resourcesRequired.Value, CultureInfo.InvariantCulture);
+            }
+
+            XPathNavigator resourcesRequiredVariable = activityInfo.SelectSingleNode(XmlTags.NoOfUsableResourcesReqVarIdTag);
+            if (resourcesRequiredVariable != null && !string.IsNullOrEmpty(resourcesRequiredVariable.Value))
+            {
+                rules.NoOfResourcesRequiredVariable = new VariableIdentity { Id = resourcesRequiredVariable.Value };
+            }
+
+            XPathNavigator exitCondition = activityInfo.SelectSingleNode(XmlTags.ExitConditionTag);
+            if (exitCondition != null)
+            {
+                rules.ExitCondition = exitCondition.Value;
+                rules.UseExitCondition = !string.IsNullOrEmpty(exitCondition.Value);
+            }
+
+            this.Resources.AdvanceWorkflowRules = rules;
+        }
+        private static bool ReadActivityInfoFlag(XPathNavigator activityInfo, string tag)
+        {
+            // Flags are written as 0 or 1; a missing or empty element reads as false.
+            XPathNavigator flag = activityInfo.SelectSingleNode(tag);
+            return flag != null && !string.IsNullOrEmpty(flag.Value) && Convert.ToInt16(flag.Value, CultureInfo.InvariantCulture) != 0;
+        }
+        private void SetActivityRuntimeSettings(XPathNavigator activityDataNode)
+        {
+            // The runtime settings are a set of ActivityRuntimeSetting flags stored as a number.
+            XPathNavigator runtimeSettings = activityDataNode.SelectSingleNode(XmlTags.ActivityRuntimeSettingsTag);
+            if (runtimeSettings != null && !string.IsNullOrEmpty(runtimeSettings.Value))
+            {
+                this.RuntimeSetting = (ActivityRuntimeSetting)Convert.ToInt16(runtimeSettings.Value, CultureInfo.InvariantCulture);
+            }
+        }
+        private void SetActivityPreConditions(XPathNavigator activityDataNode)
+        {
+            // Only the precondition text is read; its inputs are rebuilt from the text on save.
+            XPathNavigator preconditionText = activityDataNode.SelectSingleNode(XmlTags.PreconditionTextTag);
+            if (preconditionText != null && !string.IsNullOrEmpty(preconditionText.Value))
+            {
+                this.PreconditionText = preconditionText.Value;
+            }
+        }
         private void SetDynamicResources(XPathNavigator activityDataNode)
         {
 			ArgumentValidator.ValidateForNotNull("activityDataNode", activityDataNode);

@@ -20,6 +20,7 @@ using DalsaTix.Core.Model.Variables;
 using DotNetActivity = DalsaTix.Core.Model.Activities.DotNetActivity;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Integration.Garrotix;
+using GarrotixTemplateType = DalsaTix.Core.Model.Enumerations.GarrotixDocumentSigningTemplateType;
 #endregion Using Namespace(s);
 
 namespace DalsaTix.Core.Model.Nodes
@@ -1706,7 +1707,7 @@ namespace DalsaTix.Core.Model.Nodes
                             }
 
                             // Calculation Node
-                            if ((dotNetActivity.DesignTimeType == (short)ActivityDesignTimeType.CalculationNode))
+                            if ((dotNetActivity.DesignTimeType == (short)NodeType.ExpressionActivity))
                             {
                                 parameters parameterCollection = (parameters)XmlConverter.ConvertFromXml(dotNetActivity.ParamsMappingXML, typeof(parameters));
                                 Parameter calculationInputCollection = parameterCollection.param.Find(delegate (Ag.Core.Model.DotNet.Parameter x)

@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Model.ProcessAssembly
     using DalsaTix.Core.Model.Rules;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.Variables;
+    using JobVariableType = DalsaTix.Core.Model.Enumerations.VariableType;
 
     /// <summary>
     /// Collection for assembly input variables.

@@ -1184,7 +1184,7 @@ namespace DalsaTix.Core.Model.Processes
             this.Data.Settings.CaptureProcessSettings.AllowRotateReorderImportedImages = true;
 
             // Text Detection Mode
-            this.Data.Settings.CaptureProcessSettings.PdfTextExtractionMode = PdfTextDetectionMode.Hybrid;
+            this.Data.Settings.CaptureProcessSettings.PdfTextExtractionMode = (short)ExtractionBehaviorType.Automatic;
 
             // Thread Pool
             this.Data.ThreadPool = new ThreadPoolIdentity();

@@ -12,6 +12,8 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Common.Configuration;
 
 namespace DalsaTix.Core.Model.Validations
 {

@@ -13,6 +13,7 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
+using DalsaTix.Core.Model.Enumerations;
 
 namespace DalsaTix.Core.Model.Validations
 {

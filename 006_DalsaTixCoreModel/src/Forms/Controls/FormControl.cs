@@ -129,6 +129,14 @@ namespace DalsaTix.Core.Model.Forms.Controls
         }
 
         /// <summary>
+        /// The property a lambda such as () => this.Label reads, so its name need not be written out.
+        /// </summary>
+        protected static System.Reflection.MemberInfo GetProperty<T>(System.Linq.Expressions.Expression<System.Func<T>> property)
+        {
+            return ((System.Linq.Expressions.MemberExpression)property.Body).Member;
+        }
+
+        /// <summary>
         /// Gives the control a new id, as when it is copied within or between forms.
         /// </summary>
         public virtual void RegenerateControlId(Form form)

@@ -221,9 +221,9 @@ namespace DalsaTix.Core.Model.Forms.Controls
 						}
 						catch (UserException userException)
 						{
-							// A missing query is shown as "Unknown". Any other UserException
+							// A missing query (QueryNotFound from the repository) is shown as "Unknown". Any other UserException
 							// leaves Name as it was, and other exception types reach the caller.
-							if (userException.ErrorCode == UserErrorCodes.EntryNotFound)
+							if (userException.ErrorCode == ErrorCode.QueryNotFound)
 							{
 								this.initializeQuery.Name = "Unknown";
 							}

@@ -15,6 +15,7 @@ namespace DalsaTix.Core.Model.References.WebServices
     using File = System.IO.File;
     using Convert = System.Convert;
     using DalsaTix.Common.Security;
+    using DalsaTix.Core.Model.Processes;
 
     /// <summary>
     /// This class represents a WebService.

@@ -15,7 +15,6 @@ namespace DalsaTix.Core.Model.Enumerations
         BuiltInRag = 2,
         [EnumMember]
         None = 3,
-        [EnumMember]
-        RAG = 4
+        RAG = BuiltInRag
     }
 }

@@ -22,7 +22,6 @@ namespace DalsaTix.Core.Model.Enumerations
         UnKnown = 4,
         [EnumMember]
         Document = 5,
-        [EnumMember]
-        Unknown = 6
+        Unknown = UnKnown
     }
 }

@@ -71,12 +71,9 @@ namespace DalsaTix.Core.Model.Enumerations
         xps = 26,
         [EnumMember]
         json = 27,
-        [EnumMember]
-        GIF = 28,
-        [EnumMember]
-        JPEG = 29,
-        [EnumMember]
-        PNG = 30,
+        GIF = gif,
+        JPEG = jpeg,
+        PNG = png,
         [EnumMember]
         Undetermined = 31,
         [EnumMember]

@@ -45,12 +45,9 @@ namespace DalsaTix.Core.Model.Enumerations
         MCPServer = 17,
         [EnumMember]
         AIRag = 18,
-        [EnumMember]
-        ImportSettingConnections = 19,
-        [EnumMember]
-        WebServices = 20,
-        [EnumMember]
-        Git = 21,
+        ImportSettingConnections = ImportSettings,
+        WebServices = WebService,
+        Git = GIT,
         [EnumMember]
         Kapow = 22,
         [EnumMember]

@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Model.Integration.RagAI.JsonClasses.ProxyService
     {
 
       // Kept as a method so the serializer skips it.
-      return Xml.JsonConverter.ConvertToJson(this, false, false, false);
+      return DalsaTix.Common.Xml.JsonConverter.ConvertToJson(this, false, false, false);
     }
 
   }

@@ -11,6 +11,18 @@ namespace DalsaTix.Integration.Common.Utilities
     public static class RegistryAccessor
     {
         /// <summary>
+        /// Reads a string value under a key of the given registry root; null when the key or the
+        /// value is missing.
+        /// </summary>
+        public static string ReadFromRegistry(RegistryKey root, string location, string name)
+        {
+            using (RegistryKey key = root.OpenSubKey(location))
+            {
+                return key == null ? null : key.GetValue(name) as string;
+            }
+        }
+
+        /// <summary>
         /// To get the trim configuration file path using the INSTALLDIR value of the TRIM, HP TRIM or Content Manager setup subkey from LocalMachine registry.
         /// </summary>
         public static string TrimConfigFilePath

@@ -1,0 +1,52 @@
+#region Using Directives
+
+using System.Runtime.Serialization;
+
+using DalsaTix.Core.Model.Enumerations;
+
+#endregion
+
+namespace DalsaTix.Core.Model.Forms.Controls.CaptureControls
+{
+  /// <summary>
+  /// A CheckBoxControl bound to a capture field of the document or folder.
+  /// </summary>
+  [DataContract]
+  public class CheckBoxCaptureControl : CheckBoxControl
+  {
+    public CheckBoxCaptureControl()
+    {
+      this.ControlType = FormControlType.CaptureCheckBox;
+    }
+
+    public CheckBoxCaptureControl(FormIdentity formIdentity)
+      : base(formIdentity)
+    {
+      this.ControlType = FormControlType.CaptureCheckBox;
+    }
+
+    [DataMember]
+    public string FieldName { get; set; }
+
+    [DataMember]
+    public object FieldDefinition { get; set; }
+
+    [DataMember]
+    public object RuntimeField { get; set; }
+
+    [DataMember]
+    public bool ShowMiniViewer { get; set; }
+
+    [DataMember]
+    public int MiniViewerHeight { get; set; }
+
+    [DataMember]
+    public int MiniViewerWidth { get; set; }
+
+    [DataMember]
+    public MiniViewerPosition MiniViewerPosition { get; set; }
+
+    [DataMember]
+    public GeneralFormType GeneralFormType { get; set; }
+  }
+}
