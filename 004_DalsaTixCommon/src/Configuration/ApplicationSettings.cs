@@ -1239,6 +1239,34 @@ namespace DalsaTix.Common.Configuration
             get { return GetString("WebsiteBaseName", null); }
         }
 
+        public static short KnowledgeBaseThreadPoolSize
+        {
+            get { return GetInt16("KnowledgeBaseThreadPoolSize", 0); }
+        }
+
+        public static short ProcessActivitiesThreadPoolSize
+        {
+            get { return GetInt16("ProcessActivitiesThreadPoolSize", 0); }
+        }
+
+        public static bool RttsUseHostedAzureBlobStorage
+        {
+            get { return GetBoolean("RttsUseHostedAzureBlobStorage", false); }
+        }
+
+        /// <summary>
+        /// Comma-separated worker task types whose history is recorded (-1 for all).
+        /// </summary>
+        public static string SystemTasksHistoryToRecord
+        {
+            get { return GetString("SystemTasksHistoryToRecord", null); }
+        }
+
+        public static short SystemTaskThreadPoolSize
+        {
+            get { return GetInt16("SystemTaskThreadPoolSize", 0); }
+        }
+
         #region Reading
 
         private static string GetString(string name, string defaultValue)

@@ -4530,5 +4530,73 @@ namespace Agility.Common
         xStrInSkinBase = 1722,
 
         xStrProcess = 1723,
+
+        Default = 1724,
+
+        Equals = 1725,
+
+        STR_ActivityCompare_Cost = 1726,
+
+        STR_ActivityCompare_DARule = 1727,
+
+        STR_ActivityCompare_DARuleIn = 1728,
+
+        STR_ActivityCompare_DARuleOut = 1729,
+
+        STR_ActivityCompare_ExcludedResources = 1730,
+
+        STR_ActivityCompare_ExpandGroup = 1731,
+
+        STR_ActivityCompare_FixedCost = 1732,
+
+        STR_ActivityCompare_LagDuration = 1733,
+
+        STR_ActivityCompare_NegativeLag = 1734,
+
+        STR_ActivityCompare_Notifications = 1735,
+
+        STR_ActivityCompare_Priority = 1736,
+
+        STR_ActivityCompare_Resources = 1737,
+
+        STR_ActivityCompare_SameAsResource = 1738,
+
+        STR_ActivityCompare_SecurityLevel = 1739,
+
+        STR_ActivityCompare_Skill = 1740,
+
+        STR_ActivityCompare_TargetDuration = 1741,
+
+        STR_ActivityCompare_Triggers = 1742,
+
+        STR_ActivityCompare_UseExitCondition = 1743,
+
+        STR_ActivityCompare_UsePreviousUser = 1744,
+
+        STR_ActivityCompare_WorkflowRules = 1745,
+
+        STR_ActivityCompare_WorkflowRules_Access = 1746,
+
+        STR_ActivityCompare_WorkflowRules_NoOfResources = 1747,
+
+        STR_ActivityCompare_WorkflowRules_NoOfResourcesReqd = 1748,
+
+        STR_ActivityCompare_WorkflowRules_NoOfResourcesVar = 1749,
+
+        STR_ActivityCompare_WorkflowRules_UseExit = 1750,
+
+        STR_Activity_PendingDelay = 1751,
+
+        STR_ConfigurationValue_RAG = 1752,
+
+        STR_Disabled = 1753,
+
+        STR_Enabled = 1754,
+
+        STR_Job_AfterProcessing = 1755,
+
+        STR_Job_Dependents = 1756,
+
+        STR_WorkFlowCompare_Alerts = 1757,
     }
 }
