@@ -28,13 +28,13 @@ namespace Agility.Sdk.Model
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.NameValuePair ConvertToCoreModel()
+        public DalsaTix.Core.Model.NameValuePair ConvertToCoreModel()
         {
             // Null Name or Value is copied through without any check.
-            return new Server.Core.Model.NameValuePair { Name = this.Name, Value = this.Value };
+            return new DalsaTix.Core.Model.NameValuePair { Name = this.Name, Value = this.Value };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.NameValuePair coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.NameValuePair coreModelObject)
         {
             // A null core object throws before any field changes, so this instance is left
             // untouched.

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model
     /// and namespace.
     /// </summary>
     [CollectionDataContract(Name = "NameValuePairCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class NameValuePairCollection : BaseCollection<NameValuePair, Server.Core.Model.NameValuePair>
+    public class NameValuePairCollection : BaseCollection<NameValuePair, DalsaTix.Core.Model.NameValuePair>
     {
     }
 }

@@ -35,7 +35,7 @@ namespace
     /// </summary>
     [DataContract(
         Name = AgilityDataContractConstants.NameQuickAppAssociations,
-        Namespace = AgilityDataContractConstants.NamespaceSdkModel)]
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppAssociations : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppAssociations>
     {
         /// <summary>
@@ -153,7 +153,7 @@ namespace
                 var groups = this.DocumentGroups.ConvertToCoreModel();
                 // Unlike TakeActivityForms, the core model gets a freshly created collection that
                 // the converted groups are then added to.
-                coreModelQuickAppAssociations.DocumentGroups = new Server.Core.Model.Capture.DocumentGroupIdentityCollection();
+                coreModelQuickAppAssociations.DocumentGroups = new DalsaTix.Core.Model.Capture.DocumentGroupIdentityCollection();
 
                 foreach (var group in groups)
                 {

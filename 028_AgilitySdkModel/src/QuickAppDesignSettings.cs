@@ -20,7 +20,7 @@ namespace
     /// </summary>
     [DataContract(
         Name = AgilityDataContractConstants.NameQuickAppDesignSettings,
-        Namespace = AgilityDataContractConstants.NamespaceSdkModel)]
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppDesignSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppDesignSettings>
     {
         /// <summary>

@@ -32,7 +32,7 @@ namespace
     /// </summary>
     [DataContract(
         Name = AgilityDataContractConstants.NameQuickAppFilter,
-        Namespace = AgilityDataContractConstants.NamespaceSdkModel)]
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppFilter>
     {
         public QuickAppFilter()
@@ -83,7 +83,7 @@ namespace
                 SearchText = this.SearchText,
                 Status = this.Status,
                 UseStatus = this.UseStatus,
-                AppType = (Server.Core.Model.Enumerations.QuickAppType)this.AppType,
+                AppType = (DalsaTix.Core.Model.Enumerations.QuickAppType)this.AppType,
                 ApplyMaintenanceAccess = this.ApplyMaintenanceAccess,
                 ApplyCreationAccess = this.ApplyCreationAccess
 

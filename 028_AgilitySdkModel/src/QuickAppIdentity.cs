@@ -18,7 +18,7 @@ namespace
     /// </summary>
     [DataContract(
         Name = AgilityDataContractConstants.NameQuickAppIdentity,
-        Namespace = AgilityDataContractConstants.NamespaceSdkModel)]
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppIdentity>
     {
         public QuickAppIdentity()

@@ -20,7 +20,7 @@ namespace
     /// </summary>
     [DataContract(
         Name = AgilityDataContractConstants.NameQuickAppSearchItemsFilter,
-        Namespace = AgilityDataContractConstants.NamespaceSdkModel)]
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppSearchItemsFilter: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppSearchItemsFilter>
     {
         [DataMember(Name = AgilityDataContractConstants.NameName, Order = 0, IsRequired = false)]
@@ -53,7 +53,7 @@ namespace
             // LockedByResource.
             if (LockedByResource != null)
             {
-                filter.LockedByResource = new Server.Core.Model.Resources.ResourceIdentity();
+                filter.LockedByResource = new DalsaTix.Core.Model.Resources.ResourceIdentity();
                 filter.LockedByResource = LockedByResource.ConvertToCoreModel();
             }
             return filter;

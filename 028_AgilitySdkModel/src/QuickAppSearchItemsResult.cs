@@ -20,7 +20,7 @@ namespace
     /// </summary>
     [DataContract(
         Name = AgilityDataContractConstants.NameQuickAppSearchItemResult,
-        Namespace = AgilityDataContractConstants.NamespaceSdkModel)]
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppSearchItemResult: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppSearchItemResult>
     {
         [DataMember(Name = AgilityDataContractConstants.NameName, Order = 0, IsRequired = false)]
@@ -45,15 +45,15 @@ namespace
             searchResult.ItemType = (DalsaTix.Core.Model.Enumerations.QuickAppType)this.ItemType;
             if(this.QuickApp != null)
             {
-                searchResult.QuickApp = new Server.Core.Model.QuickApps.QuickAppSummary();
+                searchResult.QuickApp = new DalsaTix.Core.Model.QuickApps.QuickAppSummary();
                 searchResult.QuickApp = this.QuickApp.ConvertToCoreModel();
             }
             // Only the solution's id is sent to the core model, and other summary fields are
             // dropped. The Id must be non-null or conversion throws.
             if(this.CaptureSolution != null)
             {
-                searchResult.CaptureSolution = new Server.Core.Model.CaptureSolutions.CaptureSolutionSummary();
-                searchResult.CaptureSolution.Id = new Server.Core.Model.CaptureSolutions.CaptureSolutionIdentity();
+                searchResult.CaptureSolution = new DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionSummary();
+                searchResult.CaptureSolution.Id = new DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionIdentity();
                 searchResult.CaptureSolution.Id = this.CaptureSolution.Id.ConvertToCoreModel();
             }
             return searchResult;
@@ -82,7 +82,7 @@ namespace
     /// Collection contract used to send a list of search results in one message.
     /// </summary>
     [CollectionDataContract(
-    Namespace = AgilityDataContractConstants.NamespaceSdkModel,
+    Namespace = "http://www.galtarix.com/agility/services/sdk",
     Name = AgilityDataContractConstants.NameQuickAppSearchItemResultCollection)]
     public class QuickAppSearchItemResultCollection : BaseCollection<QuickAppSearchItemResult, DalsaTix.Core.Model.QuickApps.QuickAppSearchItemResult>
     {

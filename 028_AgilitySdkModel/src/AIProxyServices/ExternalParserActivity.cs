@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.AIProxyServices
     /// <summary>
     /// Defines an urlproxy service.
     /// </summary>
-    [DataContract(Name = "AIProxyService", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "AIProxyService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class AIProxyService : IExtensibleDataObject,
                                   ICoreModelConvertible<DalsaTix.Core.Model.AIProxyServices.AIProxyService>
     {
@@ -91,7 +91,7 @@ namespace Agility.Sdk.Model.AIProxyServices
     /// <summary>
     /// Represents a collection of Proxies
     /// </summary>
-    [CollectionDataContract(Name = "AIProxyServiceCollection", Namespace = Settings.TargetNamespace)]
+    [CollectionDataContract(Name = "AIProxyServiceCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class AIProxyServiceCollection : BaseCollection<AIProxyService, DalsaTix.Core.Model.AIProxyServices.AIProxyService>
     {
         /// <summary>

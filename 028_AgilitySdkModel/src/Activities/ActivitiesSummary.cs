@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Provides summary information about active activities.
     /// </summary>
-    [DataContract(Name = "ActivitiesSummary", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "ActivitiesSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivitiesSummary : IExtensibleDataObject,
                                        ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitiesSummary>
     {
@@ -116,7 +116,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Represents a collection of summary information about live activities.
     /// </summary>
-    [DataContract(Name = "JobsSummaryResults", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "JobsSummaryResults", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivitiesSummaryResults : IExtensibleDataObject,
                                    ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitiesSummaryResults>
     {

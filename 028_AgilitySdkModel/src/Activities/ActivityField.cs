@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Defines a query field for the Activityservice
     /// </summary>
-    [DataContract(Name = "ActivityField", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "ActivityField", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivityField : IExtensibleDataObject,
                                  ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivityField>
     {

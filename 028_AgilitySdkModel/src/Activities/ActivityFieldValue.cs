@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Defines a query field value for the Activityservice
     /// </summary>    
-    [DataContract(Name = "ActivityFieldValue", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "ActivityFieldValue", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivityFieldValue : IExtensibleDataObject,
                                        ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivityFieldValue>
     {

@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Represents a collection of activities.
     /// </summary>
-    [DataContract(Name = "ActivityList", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "ActivityList", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivityList : IExtensibleDataObject,
                                        ICoreModelConvertible<DalsaTix.Core.Model.Activities.JobActivities>
     {

@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Represents a collection of settings that can be used in the creation of a capture job.
     /// </summary>
-    [DataContract(Name = "ActivitySettings", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "ActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [KnownType(typeof(Agility.Sdk.Model.Activities.CaptureActivities.PdfActivitySettings))]
     [KnownType(typeof(Agility.Sdk.Model.Activities.CaptureActivities.DocumentReviewCaptureActivitySettings))]
     [KnownType(typeof(Agility.Sdk.Model.Activities.CaptureActivities.ImageProcessingActivitySettings))]
@@ -94,7 +94,7 @@ namespace Agility.Sdk.Model.Activities
         /// Converts the type to a core model object.
         /// </summary>
         /// <returns>A core model object.</returns>
-        public virtual CoreModel.ActivitySettings ConvertToCoreModel(Server.Core.Model.Activities.ActivitySettings coreModelObject)
+        public virtual CoreModel.ActivitySettings ConvertToCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings coreModelObject)
         {
             // A hook for subtypes. A subtype creates its own core object and passes it here so
             // base-level values can be applied. The same instance is returned, so the caller can

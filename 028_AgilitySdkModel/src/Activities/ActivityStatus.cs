@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Defines the available status properties for an activity.
     /// </summary>
-    [DataContract(Name = "ActivityStatus", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "ActivityStatus", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivityStatus : BaseEnum, ICoreModelConvertible<CoreModel.LiveActivityStatus>
     {
         #region ICoreModelConvertible<CoreModel.LiveActivityStatus> Members
@@ -39,7 +39,7 @@ namespace Agility.Sdk.Model.Activities
             // The number and its readable description are set together, so clients get display
             // text that matches Value.
             this.Value = (short) coreModelObject;
-            this.FormattedAsText = Server.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
+            this.FormattedAsText = DalsaTix.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
         }
 
         #endregion

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Defines the available types for an activity.
     /// </summary>
-    [DataContract(Name = "ActivityType", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "ActivityType", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivityType : BaseEnum, ICoreModelConvertible<CoreModel.ActivityType>
     {
         #region ICoreModelConvertible<CoreModel.ActivityType> Members
@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.Activities
             // The number and its readable description are set together, so FormattedAsText always
             // describes the current Value.
             Value = (short) coreModelObject;
-            FormattedAsText = Server.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
+            FormattedAsText = DalsaTix.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
         }
 
         #endregion

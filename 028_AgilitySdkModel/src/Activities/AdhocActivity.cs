@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Represents an ad hoc activity to be used when creating a new activity node.
     /// </summary>
-    [DataContract(Name = "AdhocActivity", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "AdhocActivity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1704:Correct spelling in method name", Justification = "For Now no change")]
     public class AdhocActivity : IExtensibleDataObject,
                                 ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivityOfType>

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Represents a alert to be used when creating a new activity node.
     /// </summary>
-    [DataContract(Name = "AlertActivity", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "AlertActivity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1704:Correct spelling in method name", Justification = "For Now no change")]
     public class AlertActivity : IExtensibleDataObject,
                                 ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivityOfType>

@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Represents the part a of CSJ activity's settings that can be used in the creation of CSJ activity.
     /// </summary>
-    [DataContract(Name = "CSJActivitySettings", Namespace = Settings.TargetNamespace)]
+    [DataContract(Name = "CSJActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CSJActivitySettings : ActivitySettings,
                                     IExtensibleDataObject,
                                     ICoreModelConvertible<CoreModel.ActivitySettings>

@@ -31,8 +31,8 @@ namespace Agility.Sdk.Model.Activities
         {
             // NodeType is the CSharpScriptNode member. NodeFactory needs it to build the core
             // CSharpScriptActivity that ConvertToCoreModel casts to.
-            this.NodeType = (short)Server.Core.Model.Enumerations.NodeType.CSharpScriptNode;
-            this.NodeColorGroup = (short)Server.Core.Model.Enumerations.NodeColorGroup.CSharpScriptNode;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.CSharpScriptNode;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.CSharpScriptNode;
         }
 
         /// <summary>
@@ -42,8 +42,8 @@ namespace Agility.Sdk.Model.Activities
         public CSharpScriptActivity(ProcessSummary process)
             : base(process)
         {
-            this.NodeType = (short)Server.Core.Model.Enumerations.NodeType.CSharpScriptNode;
-            this.NodeColorGroup = (short)Server.Core.Model.Enumerations.NodeColorGroup.CSharpScriptNode;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.CSharpScriptNode;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.CSharpScriptNode;
         }
 
         /// <summary>
@@ -120,9 +120,9 @@ namespace Agility.Sdk.Model.Activities
             // then copied as plain strings, with no rewriting.
             Node node = NodeFactory.CreateNode((NodeType)this.NodeType, this.Process.ConvertToCoreModel());
 
-            Server.Core.Model.Activities.CSharpScriptActivity cSharpScript = new Server.Core.Model.Activities.CSharpScriptActivity(this.Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Activities.CSharpScriptActivity cSharpScript = new DalsaTix.Core.Model.Activities.CSharpScriptActivity(this.Process.ConvertToCoreModel());
 
-            cSharpScript = (Server.Core.Model.Activities.CSharpScriptActivity)this.ConvertToCoreModel(node);
+            cSharpScript = (DalsaTix.Core.Model.Activities.CSharpScriptActivity)this.ConvertToCoreModel(node);
 
             cSharpScript.Script = this.Script;
             cSharpScript.StartMethod = this.StartMethod;
@@ -139,7 +139,7 @@ namespace Agility.Sdk.Model.Activities
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Server.Core.Model.Activities.CSharpScriptActivity cSharpScript = coreModelObject as Server.Core.Model.Activities.CSharpScriptActivity;
+            DalsaTix.Core.Model.Activities.CSharpScriptActivity cSharpScript = coreModelObject as DalsaTix.Core.Model.Activities.CSharpScriptActivity;
 
             // Base fields first. The cast above gives null if coreModelObject is not a core
             // CSharpScriptActivity.

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Activities
     /// Class to hold information of custom service
     /// </summary>
     [DataContract(Name = "CustomService", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomService : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.CustomService>
+    public class CustomService : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CustomService>
     {
         /// <summary>
         /// Default constructor.
@@ -70,9 +70,9 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model to core model.
         /// </summary>
         /// <returns>Core model of the CustomService.</returns>
-        public Server.Core.Model.Activities.CustomService ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.CustomService ConvertToCoreModel()
         {
-            Server.Core.Model.Activities.CustomService coreCustomService = new Server.Core.Model.Activities.CustomService();
+            DalsaTix.Core.Model.Activities.CustomService coreCustomService = new DalsaTix.Core.Model.Activities.CustomService();
 
             // Each null SDK part is skipped, and the core property keeps the value the core
             // constructor gave it.
@@ -107,7 +107,7 @@ namespace Agility.Sdk.Model.Activities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">Core model of custom service.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.CustomService coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CustomService coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A null core part leaves the matching SDK part unchanged. An object that is reused

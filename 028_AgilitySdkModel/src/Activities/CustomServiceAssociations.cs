@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Activities
     /// Class to hold custom service associations
     /// </summary>
     [DataContract(Name = "CustomServiceAssociations", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceAssociations : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.CustomServiceAssociations>
+    public class CustomServiceAssociations : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CustomServiceAssociations>
     {
         /// <summary>
         /// Default constructor.
@@ -51,9 +51,9 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model to core model.
         /// </summary>
         /// <returns>Core model of the CustomServiceAssociations.</returns>
-        public Server.Core.Model.Activities.CustomServiceAssociations ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.CustomServiceAssociations ConvertToCoreModel()
         {
-            Server.Core.Model.Activities.CustomServiceAssociations coreCustomServiceAssociations = new Server.Core.Model.Activities.CustomServiceAssociations();
+            DalsaTix.Core.Model.Activities.CustomServiceAssociations coreCustomServiceAssociations = new DalsaTix.Core.Model.Activities.CustomServiceAssociations();
 
             // A null collection is skipped, and the core collection stays as the core constructor
             // left it. AddRange appends, but each call starts from a new core object, so items are
@@ -75,7 +75,7 @@ namespace Agility.Sdk.Model.Activities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">Core model of custom service associations.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.CustomServiceAssociations coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CustomServiceAssociations coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A new collection replaces the current one, so earlier items are dropped. When the

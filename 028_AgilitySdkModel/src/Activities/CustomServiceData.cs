@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Activities
     /// Class to hold data of custom service
     /// </summary>
     [DataContract(Name = "CustomServiceData", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.CustomServiceData>
+    public class CustomServiceData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CustomServiceData>
     {
         /// <summary>
         /// Default constructor.
@@ -55,9 +55,9 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model to core model.
         /// </summary>
         /// <returns>Core model of the CustomServiceData.</returns>
-        public Server.Core.Model.Activities.CustomServiceData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.CustomServiceData ConvertToCoreModel()
         {
-            Server.Core.Model.Activities.CustomServiceData coreCustomServiceData = new Server.Core.Model.Activities.CustomServiceData();
+            DalsaTix.Core.Model.Activities.CustomServiceData coreCustomServiceData = new DalsaTix.Core.Model.Activities.CustomServiceData();
 
             // Owner is copied as it is and may be null on a deserialized object.
             coreCustomServiceData.Owner = Owner;
@@ -81,7 +81,7 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model from core.
         /// </summary>
         /// <param name="coreModelObject">Core model of custom service data.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.CustomServiceData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CustomServiceData coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Owner = coreModelObject.Owner;

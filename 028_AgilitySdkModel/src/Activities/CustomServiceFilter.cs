@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Activities
     /// Class to hold methods and properties for custom service filters
     /// </summary>
     [DataContract(Name = "CustomServiceFilter", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.CustomServiceFilter>
+    public class CustomServiceFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CustomServiceFilter>
     {
         /// <summary>
         /// Default constructor.
@@ -79,9 +79,9 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model to core model.
         /// </summary>
         /// <returns>Core model of the CustomServiceFilter.</returns>
-        public Server.Core.Model.Activities.CustomServiceFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.CustomServiceFilter ConvertToCoreModel()
         {
-            Server.Core.Model.Activities.CustomServiceFilter coreCustomServiceFilter = new Server.Core.Model.Activities.CustomServiceFilter();
+            DalsaTix.Core.Model.Activities.CustomServiceFilter coreCustomServiceFilter = new DalsaTix.Core.Model.Activities.CustomServiceFilter();
 
             // A null Category or group is skipped, and the core property keeps its core
             // constructor value.
@@ -101,10 +101,10 @@ namespace Agility.Sdk.Model.Activities
             // Status and AccessType travel as plain shorts. The enum casts do not check that the
             // number is a defined member, so any value passes through unchanged; for example, 99
             // stays 99.
-            coreCustomServiceFilter.Status = (Server.Core.Model.Enumerations.ProcessStatusType)Status;
+            coreCustomServiceFilter.Status = (DalsaTix.Core.Model.Enumerations.ProcessStatusType)Status;
             coreCustomServiceFilter.UseStatus = UseStatus;
             coreCustomServiceFilter.UseAccessToken = UseAccessToken;
-            coreCustomServiceFilter.AccessType = (Server.Core.Model.Enumerations.AccessType)AccessType;
+            coreCustomServiceFilter.AccessType = (DalsaTix.Core.Model.Enumerations.AccessType)AccessType;
 
             return coreCustomServiceFilter;
         }
@@ -113,7 +113,7 @@ namespace Agility.Sdk.Model.Activities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">Core model of custom service filter.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.CustomServiceFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CustomServiceFilter coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Category.ConvertFromCoreModel(coreModelObject.Category);

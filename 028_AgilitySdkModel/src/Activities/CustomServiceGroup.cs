@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Activities
     /// Class to hold properties of custom service group
     /// </summary>
     [DataContract(Name = "CustomServiceGroup", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceGroup : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.CustomServiceGroup>
+    public class CustomServiceGroup : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CustomServiceGroup>
     {
         #region Public properties
 
@@ -57,10 +57,10 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model to core model.
         /// </summary>
         /// <returns>Core model of the CustomServiceGroup.</returns>
-        public Server.Core.Model.Activities.CustomServiceGroup ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.CustomServiceGroup ConvertToCoreModel()
         {
             // This type has no constructor, so every reference property starts null.
-            Server.Core.Model.Activities.CustomServiceGroup coreModelObject = new Server.Core.Model.Activities.CustomServiceGroup();
+            DalsaTix.Core.Model.Activities.CustomServiceGroup coreModelObject = new DalsaTix.Core.Model.Activities.CustomServiceGroup();
             // Identity is required here, because a null Identity throws NullReferenceException.
             // Category and LastModifiedBy may be null.
             coreModelObject.Identity = this.Identity.ConvertToCoreModel();
@@ -81,7 +81,7 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model from core.
         /// </summary>
         /// <param name="coreModelObject">Core model of custom service group.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.CustomServiceGroup coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CustomServiceGroup coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Each part is rebuilt only when the core object supplies it. Otherwise the current

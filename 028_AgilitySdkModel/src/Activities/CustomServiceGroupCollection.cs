@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Activities
     /// Class to hold collections of custom service group
     /// </summary>
     [CollectionDataContract(Name = "CustomServiceGroupCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceGroupCollection : BaseCollection<CustomServiceGroup, Server.Core.Model.Activities.CustomServiceGroup>
+    public class CustomServiceGroupCollection : BaseCollection<CustomServiceGroup, DalsaTix.Core.Model.Activities.CustomServiceGroup>
     {
     }
 }

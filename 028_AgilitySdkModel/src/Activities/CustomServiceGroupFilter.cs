@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Activities
     /// Class to hold properties to set filter for custom service group
     /// </summary>
     [DataContract(Name = "CustomServiceGroupFilter", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceGroupFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.CustomServiceGroupFilter>
+    public class CustomServiceGroupFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CustomServiceGroupFilter>
     {
         /// <summary>
         /// Default constructor.
@@ -44,10 +44,10 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model to core model.
         /// </summary>
         /// <returns>Core model of the CustomServiceGroupFilter.</returns>
-        public Server.Core.Model.Activities.CustomServiceGroupFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.CustomServiceGroupFilter ConvertToCoreModel()
         {
             // A null Category becomes a null core Category. SearchText is passed on as it is.
-            return new Server.Core.Model.Activities.CustomServiceGroupFilter
+            return new DalsaTix.Core.Model.Activities.CustomServiceGroupFilter
             {
                 SearchText = this.SearchText,
                 Category = this.Category?.ConvertToCoreModel()
@@ -58,7 +58,7 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model from core.
         /// </summary>
         /// <param name="coreModelObject">Core model of custom service group filter.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.CustomServiceGroupFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CustomServiceGroupFilter coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.SearchText = coreModelObject.SearchText;

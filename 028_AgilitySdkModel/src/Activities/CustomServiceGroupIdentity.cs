@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Activities
     /// Class to hold identity of custom service group
     /// </summary>
     [DataContract(Name = "CustomServiceGroupIdentity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceGroupIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.CustomServiceGroupIdentity>
+    public class CustomServiceGroupIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CustomServiceGroupIdentity>
     {
         #region Public properties
 
@@ -36,11 +36,11 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model to core model.
         /// </summary>
         /// <returns>Core model of the CustomServiceGroupIdentity.</returns>
-        public Server.Core.Model.Activities.CustomServiceGroupIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.CustomServiceGroupIdentity ConvertToCoreModel()
         {
             // Id and Name are copied as they are, with no validation. There is no constructor, so
             // both are null on a new identity.
-            return new Server.Core.Model.Activities.CustomServiceGroupIdentity
+            return new DalsaTix.Core.Model.Activities.CustomServiceGroupIdentity
             {
                 Id = Id,
                 Name = Name
@@ -51,7 +51,7 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model from core.
         /// </summary>
         /// <param name="coreModelObject">Core model of custom service group identity.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.CustomServiceGroupIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CustomServiceGroupIdentity coreModelObject)
         {
             // The core object must not be null. Its Id and Name overwrite the current ones,
             // including with null.

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Activities
     /// Class to hold collections of custom service group identity 
     /// </summary>
     [CollectionDataContract(Name = "CustomServiceGroupIdentityCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceGroupIdentityCollection : BaseCollection<CustomServiceGroupIdentity, Server.Core.Model.Activities.CustomServiceGroupIdentity>
+    public class CustomServiceGroupIdentityCollection : BaseCollection<CustomServiceGroupIdentity, DalsaTix.Core.Model.Activities.CustomServiceGroupIdentity>
     {
     }
 }

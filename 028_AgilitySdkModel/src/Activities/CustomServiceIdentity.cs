@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Activities
     /// Class to hold identities of custom service
     /// </summary>
     [DataContract(Name = "CustomServiceIdentity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.CustomServiceIdentity>
+    public class CustomServiceIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CustomServiceIdentity>
     {
         /// <summary>
         /// Default constructor.
@@ -60,9 +60,9 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model to core model.
         /// </summary>
         /// <returns>Core model of the CustomServiceIdentity.</returns>
-        public Server.Core.Model.Activities.CustomServiceIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.CustomServiceIdentity ConvertToCoreModel()
         {
-            Server.Core.Model.Activities.CustomServiceIdentity coreCustomServiceIdentity = new Server.Core.Model.Activities.CustomServiceIdentity();
+            DalsaTix.Core.Model.Activities.CustomServiceIdentity coreCustomServiceIdentity = new DalsaTix.Core.Model.Activities.CustomServiceIdentity();
 
             // Id, Name and Version are copied as they are, and Version stays a double on both
             // sides.
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Activities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">Core model of custom service identity.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.CustomServiceIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CustomServiceIdentity coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Id = coreModelObject.Id;

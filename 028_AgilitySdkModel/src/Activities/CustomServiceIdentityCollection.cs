@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Activities
     /// Class to hold collection of custom service identity
     /// </summary>
     [CollectionDataContract(Name = "CustomServiceIdentityCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceIdentityCollection : BaseCollection<CustomServiceIdentity, Server.Core.Model.Activities.CustomServiceIdentity>
+    public class CustomServiceIdentityCollection : BaseCollection<CustomServiceIdentity, DalsaTix.Core.Model.Activities.CustomServiceIdentity>
     {
     }
 }

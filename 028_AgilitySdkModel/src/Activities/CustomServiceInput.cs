@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Activities
     [DataContract(Name = "CustomServiceInput", Namespace = "http://www.vendor.example/agility/services/sdk")]
     [XmlInclude(typeof(object[]))]
     [XmlInclude(typeof(object[][]))]
-    public class CustomServiceInput : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Activities.CustomServiceInput>
+    public class CustomServiceInput : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CustomServiceInput>
     {
         /// <summary>
         /// Only the Value property raises this event; Name and Type do not.
@@ -59,12 +59,12 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model to core model.
         /// </summary>
         /// <returns>Core model of the CustomServiceInput.</returns>
-        public Server.Core.Model.Activities.CustomServiceInput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.CustomServiceInput ConvertToCoreModel()
         {
-            return new Server.Core.Model.Activities.CustomServiceInput
+            return new DalsaTix.Core.Model.Activities.CustomServiceInput
             {
                 Name = this.Name,
-                Type = (Server.Core.Model.Enumerations.SimpleVariableType)this.Type,
+                Type = (DalsaTix.Core.Model.Enumerations.SimpleVariableType)this.Type,
                 Value = this.Value
             };
         }
@@ -73,7 +73,7 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model from core.
         /// </summary>
         /// <param name="coreModelObject">Core model of custom service input.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.CustomServiceInput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CustomServiceInput coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Name = coreModelObject.Name;

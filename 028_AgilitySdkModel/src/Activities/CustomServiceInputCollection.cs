@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Activities
     /// Represents the collection of CustomServiceInputs
     /// </summary>
     [CollectionDataContract(Name = "CustomServiceInputCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceInputCollection : BaseCollection<CustomServiceInput, Server.Core.Model.Activities.CustomServiceInput>
+    public class CustomServiceInputCollection : BaseCollection<CustomServiceInput, DalsaTix.Core.Model.Activities.CustomServiceInput>
     {
     }
 }

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Activities
     [DataContract(Name = "CustomServiceOutput", Namespace = "http://www.vendor.example/agility/services/sdk")]
     [XmlInclude(typeof(object[]))]
     [XmlInclude(typeof(object[][]))]
-    public class CustomServiceOutput : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.CustomServiceOutput>
+    public class CustomServiceOutput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CustomServiceOutput>
     {
         #region Public Properties
 
@@ -47,14 +47,14 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model to core model.
         /// </summary>
         /// <returns>Core model of the CustomServiceOutput.</returns>
-        public Server.Core.Model.Activities.CustomServiceOutput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.CustomServiceOutput ConvertToCoreModel()
         {
             // Value is passed by reference, so both models share the same object. Changing a
             // mutable value on one side shows on the other.
-            return new Server.Core.Model.Activities.CustomServiceOutput
+            return new DalsaTix.Core.Model.Activities.CustomServiceOutput
             {
                 Name = this.Name,
-                Type = (Server.Core.Model.Enumerations.SimpleVariableType)this.Type,
+                Type = (DalsaTix.Core.Model.Enumerations.SimpleVariableType)this.Type,
                 Value = this.Value
             };
         }
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.Activities
         /// Convert model from core.
         /// </summary>
         /// <param name="coreModelObject">Core model of custom service output.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.CustomServiceOutput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CustomServiceOutput coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Name = coreModelObject.Name;

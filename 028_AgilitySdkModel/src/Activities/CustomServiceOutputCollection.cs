@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Activities
     /// Represents the collection of CustomServiceOutput.
     /// </summary>
     [CollectionDataContract(Name = "CustomServiceOutputCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CustomServiceOutputCollection : BaseCollection<CustomServiceOutput, Server.Core.Model.Activities.CustomServiceOutput>
+    public class CustomServiceOutputCollection : BaseCollection<CustomServiceOutput, DalsaTix.Core.Model.Activities.CustomServiceOutput>
     {
         #region Public Methods
 

@@ -31,8 +31,8 @@ namespace Agility.Sdk.Model.Activities
         {
             // NodeType decides which core class NodeFactory creates, and ConvertToCoreModel casts
             // the result to the core DataAccessActivity.
-            this.NodeType = (short)Server.Core.Model.Enumerations.NodeType.DataAccessActivity;
-            this.NodeColorGroup = (short)Server.Core.Model.Enumerations.NodeColorGroup.DataAccessActivity;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.DataAccessActivity;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.DataAccessActivity;
         }
 
         /// <summary>
@@ -42,8 +42,8 @@ namespace Agility.Sdk.Model.Activities
         public DataAccessActivity(ProcessSummary process)
             : base(process)
         {
-            this.NodeType = (short)Server.Core.Model.Enumerations.NodeType.DataAccessActivity;
-            this.NodeColorGroup = (short)Server.Core.Model.Enumerations.NodeColorGroup.DataAccessActivity;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.DataAccessActivity;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.DataAccessActivity;
         }
 
         /// <summary>
@@ -100,9 +100,9 @@ namespace Agility.Sdk.Model.Activities
             // action type are then copied onto it.
             Node node = NodeFactory.CreateNode((NodeType)this.NodeType, this.Process.ConvertToCoreModel());
 
-            Server.Core.Model.Activities.DataAccessActivity dataAccessActivity = new Server.Core.Model.Activities.DataAccessActivity(this.Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Activities.DataAccessActivity dataAccessActivity = new DalsaTix.Core.Model.Activities.DataAccessActivity(this.Process.ConvertToCoreModel());
 
-            dataAccessActivity = (Server.Core.Model.Activities.DataAccessActivity)this.ConvertToCoreModel(node);
+            dataAccessActivity = (DalsaTix.Core.Model.Activities.DataAccessActivity)this.ConvertToCoreModel(node);
 
             dataAccessActivity.QueryStatement = this.QueryStatement;
             dataAccessActivity.ActionType = this.ActionType;
@@ -118,7 +118,7 @@ namespace Agility.Sdk.Model.Activities
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Server.Core.Model.Activities.DataAccessActivity dataAccess = coreModelObject as Server.Core.Model.Activities.DataAccessActivity;
+            DalsaTix.Core.Model.Activities.DataAccessActivity dataAccess = coreModelObject as DalsaTix.Core.Model.Activities.DataAccessActivity;
 
             // Base fields first. The cast above gives null if coreModelObject is not a core
             // DataAccessActivity.

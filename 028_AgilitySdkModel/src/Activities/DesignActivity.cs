@@ -29,8 +29,8 @@ namespace Agility.Sdk.Model.Activities
         {
             // ConvertToCoreModel relies on NodeType to make the factory build a core
             // DesignActivity, because its cast expects that type.
-            this.NodeType = (short)Server.Core.Model.Enumerations.NodeType.DesignActivity;
-            this.NodeColorGroup = (short)Server.Core.Model.Enumerations.NodeColorGroup.DesignActivity;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.DesignActivity;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.DesignActivity;
         }
 
         /// <summary>
@@ -40,8 +40,8 @@ namespace Agility.Sdk.Model.Activities
         public DesignActivity(ProcessSummary process)
             : base(process)
         {
-            this.NodeType = (short)Server.Core.Model.Enumerations.NodeType.DesignActivity;
-            this.NodeColorGroup = (short)Server.Core.Model.Enumerations.NodeColorGroup.DesignActivity;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.DesignActivity;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.DesignActivity;
         }
 
         /// <summary>
@@ -83,9 +83,9 @@ namespace Agility.Sdk.Model.Activities
             // ConvertToCoreModel(node). DesignInfo is then set on the cast result.
             Node node = NodeFactory.CreateNode((NodeType)this.NodeType, this.Process.ConvertToCoreModel());
 
-            Server.Core.Model.Activities.DesignActivity designActivity = new Server.Core.Model.Activities.DesignActivity(this.Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Activities.DesignActivity designActivity = new DalsaTix.Core.Model.Activities.DesignActivity(this.Process.ConvertToCoreModel());
 
-            designActivity = (Server.Core.Model.Activities.DesignActivity)this.ConvertToCoreModel(node);
+            designActivity = (DalsaTix.Core.Model.Activities.DesignActivity)this.ConvertToCoreModel(node);
 
             designActivity.DesignInfo = this.DesignInfo;
 
@@ -100,7 +100,7 @@ namespace Agility.Sdk.Model.Activities
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Server.Core.Model.Activities.DesignActivity design = coreModelObject as Server.Core.Model.Activities.DesignActivity;
+            DalsaTix.Core.Model.Activities.DesignActivity design = coreModelObject as DalsaTix.Core.Model.Activities.DesignActivity;
 
             // Base fields first, then DesignInfo from the cast core node. The cast gives null if
             // coreModelObject is a different node type.

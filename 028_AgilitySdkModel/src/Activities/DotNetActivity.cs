@@ -48,8 +48,8 @@ namespace Agility.Sdk.Model.Activities
         {
             // ConvertToCoreModel passes NodeType to NodeFactory and then casts the result to the
             // core DotNetActivity, so these two values have to stay the DotNetActivity members.
-            this.NodeType = (short)Server.Core.Model.Enumerations.NodeType.DotNetActivity;
-            this.NodeColorGroup = (short)Server.Core.Model.Enumerations.NodeColorGroup.DotNetActivity;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.DotNetActivity;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.DotNetActivity;
         }
 
         /// <summary>
@@ -61,8 +61,8 @@ namespace Agility.Sdk.Model.Activities
         {
             // Same as the parameterless constructor, so a node created with a parent process
             // converts the same way.
-            this.NodeType = (short)Server.Core.Model.Enumerations.NodeType.DotNetActivity;
-            this.NodeColorGroup = (short)Server.Core.Model.Enumerations.NodeColorGroup.DotNetActivity;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.DotNetActivity;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.DotNetActivity;
         }
 
         /// <summary>
@@ -235,9 +235,9 @@ namespace Agility.Sdk.Model.Activities
             // the factory to return the core DotNetActivity for this NodeType.
             Node node = NodeFactory.CreateNode((NodeType)this.NodeType, this.Process.ConvertToCoreModel());
 
-            Server.Core.Model.Activities.DotNetActivity activity = new Server.Core.Model.Activities.DotNetActivity(this.Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Activities.DotNetActivity activity = new DalsaTix.Core.Model.Activities.DotNetActivity(this.Process.ConvertToCoreModel());
 
-            activity = (Server.Core.Model.Activities.DotNetActivity)this.ConvertToCoreModel(node);
+            activity = (DalsaTix.Core.Model.Activities.DotNetActivity)this.ConvertToCoreModel(node);
 
             activity.AssemblyId = this.AssemblyId;
             activity.AssemblyLoadType = this.AssemblyLoadType;
@@ -299,7 +299,7 @@ namespace Agility.Sdk.Model.Activities
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Server.Core.Model.Activities.DotNetActivity dotNetActivity = coreModelObject as Server.Core.Model.Activities.DotNetActivity;
+            DalsaTix.Core.Model.Activities.DotNetActivity dotNetActivity = coreModelObject as DalsaTix.Core.Model.Activities.DotNetActivity;
 
             // The base fields are converted first. The property copies below then fill the
             // DotNet-specific values.
@@ -357,11 +357,11 @@ namespace Agility.Sdk.Model.Activities
         /// </summary>
         private void InitializeActivitySettings()
         {
-            if (this.NodeType == (short)Server.Core.Model.Enumerations.NodeType.CCMComposeActivity)
+            if (this.NodeType == (short)DalsaTix.Core.Model.Enumerations.NodeType.CCMComposeActivity)
             {
                 this.ActivitySettings = new CCMComposeActivityConfiguration();
             }
-            else if (this.NodeType == (short)Server.Core.Model.Enumerations.NodeType.CCMDistributeActivity)
+            else if (this.NodeType == (short)DalsaTix.Core.Model.Enumerations.NodeType.CCMDistributeActivity)
             {
                 this.ActivitySettings = new CCMDistributeActivityConfiguration();
             }
@@ -530,7 +530,7 @@ namespace Agility.Sdk.Model.Activities
             {
                 var sdkRule = new Agility.Sdk.Model.Rules.Rule();
 
-                Server.Core.Model.Rules.Rule rule = new Server.Core.Model.Rules.Rule();
+                DalsaTix.Core.Model.Rules.Rule rule = new DalsaTix.Core.Model.Rules.Rule();
 
                 using (TextReader tr = new StringReader(scriptText))
                 {

@@ -23,7 +23,7 @@ namespace Agility.Sdk.Model.Activities {
     /// <summary>
     /// The JobActivityFilter is used to pass activity selection criteria between the client and the server.
     /// </summary>
-    [DataContract(Name = "JobActivityFilter", Namespace = Constants.XmlNamespace)]
+    [DataContract(Name = "JobActivityFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobActivityFilter : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.JobActivityFilter> {
         private bool caseActivitiesOnly;
         private CaseIdentity caseIdentity;

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Extended version of JobActivityFilter containing EndDueDateTime, StatusFilter and JobIdsFilter properties.
     /// </summary>
-    [DataContract(Name = "JobActivityFilter2", Namespace = Constants.ServiceNamespace)]
+    [DataContract(Name = "JobActivityFilter2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobActivityFilter2 : JobActivityFilter
     {
         /// <summary>

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Activities {
     /// Represents the identity of a job activity.<br />
     /// Either the node ID or the node name is required.
     /// </summary>
-    [DataContract(Name = "JobActivityIdentity", Namespace = Constants.XmlNamespace)]
+    [DataContract(Name = "JobActivityIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobActivityIdentity : ICoreModelConvertible<DalsaTix.Core.Model.Activities.JobActivityIdentity> {
         /// <summary>
         /// Initializes a new instance of the <see cref="JobActivityIdentity"/> class.

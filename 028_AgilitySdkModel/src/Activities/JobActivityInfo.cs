@@ -7,12 +7,12 @@ namespace Agility.Sdk.Model.Activities
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Processes;
     using Agility.Sdk.Model.Resources;
-    using CoreModel = Server.Core.Model.Activities;
+    using CoreModel = DalsaTix.Core.Model.Activities;
 
     /// <summary>
     /// Activity Info.
     /// </summary>
-    [DataContract(Name = "JobActivityInfo", Namespace = Constants.ServiceNamespace)]
+    [DataContract(Name = "JobActivityInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public partial class JobActivityInfo : IExtensibleDataObject, ICoreModelConvertible<CoreModel.JobActivitySummary>
     {
          /// <summary>

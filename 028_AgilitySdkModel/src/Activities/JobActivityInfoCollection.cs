@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Activities
     /// JobActivityInfoCollection Datacontract provides a strongly typed collection of JobActivityInfo
     /// </summary>        
     [CollectionDataContract(Name = "JobActivityInfoCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobActivityInfoCollection : BaseCollection<JobActivityInfo, Server.Core.Model.Activities.JobActivitySummary>
+    public class JobActivityInfoCollection : BaseCollection<JobActivityInfo, DalsaTix.Core.Model.Activities.JobActivitySummary>
     {
     }
 }

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Activities {
     /// Describes information resulting from the processing of this activity for the certain user.<br />
     /// The properties are optional.
     /// </summary>
-    [DataContract(Name = "JobActivityOutput", Namespace = Constants.XmlNamespace)]
+    [DataContract(Name = "JobActivityOutput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobActivityOutput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.JobActivityOutput> {
         /// <summary>
         /// Gets or sets the cost of the activity.

@@ -3,12 +3,12 @@ namespace Agility.Sdk.Model.Activities
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using CoreModel = Server.Core.Model.Activities;
+    using CoreModel = DalsaTix.Core.Model.Activities;
 
     /// <summary>
     /// The job activity summary2.
     /// </summary>
-    [DataContract(Name = "JobActivitySummary2", Namespace = Constants.ServiceNamespace)]
+    [DataContract(Name = "JobActivitySummary2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobActivitySummary2 : JobActivitySummary, IExtensibleDataObject, ICoreModelConvertible<CoreModel.JobActivitySummary>
     {
         /// <summary>

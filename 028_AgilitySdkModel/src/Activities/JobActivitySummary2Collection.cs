@@ -1,12 +1,12 @@
 namespace Agility.Sdk.Model.Activities
 {
     using System.Runtime.Serialization;
-    using CoreModel = Server.Core.Model.Activities;
+    using CoreModel = DalsaTix.Core.Model.Activities;
 
     /// <summary>
     /// Job activity summary collection.
     /// </summary>
-    [CollectionDataContract(Name = "JobActivitySummary2Collection", Namespace = Constants.ServiceNamespace)]
+    [CollectionDataContract(Name = "JobActivitySummary2Collection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobActivitySummary2Collection : BaseCollection<JobActivitySummary2, CoreModel.JobActivitySummary>
     {
     }

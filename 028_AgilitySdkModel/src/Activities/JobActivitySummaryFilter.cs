@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Activities
     /// and each one that is set switches on a matching Use flag in the core model. The Int16
     /// members are always sent, with zero as their default.
     /// </summary>
-    [DataContract(Name = "JobActivitySummaryFilter", Namespace = Constants.ServiceNamespace)]
+    [DataContract(Name = "JobActivitySummaryFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobActivitySummaryFilter : IExtensibleDataObject, ICoreModelConvertible<CoreModel.JobActivitySummaryFilter>
     {
         

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Activities
     /// Contains information about an activity.
     /// </summary>
     [DataContract(Name = "JobActivityWithDocumentsOutput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobActivityWithDocumentsOutput : JobActivityOutput, ICoreModelConvertible<Server.Core.Model.Activities.JobActivityWithDocumentsOutput>, IExtensibleDataObject
+    public class JobActivityWithDocumentsOutput : JobActivityOutput, ICoreModelConvertible<DalsaTix.Core.Model.Activities.JobActivityWithDocumentsOutput>, IExtensibleDataObject
     {
         /// <summary>
         /// Constructor
@@ -26,22 +26,22 @@ namespace Agility.Sdk.Model.Activities
         public Sdk.Model.Capture.RuntimeDocumentCollection Documents { get; set; }
 
         /// <summary>
-        /// Converts the object to a Core.Model.JobActivityWithDocumentsOutput
+        /// Converts the object to a DalsaTix.Core.Model.JobActivityWithDocumentsOutput
         /// </summary>
-        public Server.Core.Model.Activities.JobActivityWithDocumentsOutput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.JobActivityWithDocumentsOutput ConvertToCoreModel()
         {
-            Server.Core.Model.Activities.JobActivityWithDocumentsOutput jawdo = new Server.Core.Model.Activities.JobActivityWithDocumentsOutput();
+            DalsaTix.Core.Model.Activities.JobActivityWithDocumentsOutput jawdo = new DalsaTix.Core.Model.Activities.JobActivityWithDocumentsOutput();
             // A null OutputVariables adds nothing, and the core object keeps whatever variable
             // list its own constructor gave it.
             if (this.OutputVariables != null)
-                foreach (Server.Core.Model.Variables.Variable v in this.OutputVariables.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Variables.Variable v in this.OutputVariables.ConvertToCoreModel())
                     jawdo.OutputVariables.Add(v);
             jawdo.Cost = this.Cost;
             jawdo.SetTime = this.SetTime;
 
             // Converted documents are appended to the core object's Documents collection, in the
             // order the SDK collection yields them.
-            foreach (Server.Core.Model.Capture.RuntimeDocument d in Documents.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Capture.RuntimeDocument d in Documents.ConvertToCoreModel())
                 jawdo.Documents.Add(d);
 
             return jawdo;
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Activities
         /// <summary>
         /// Converts to the current instance's values from the provided Core JobActivityWithDocumentsOutput object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.JobActivityWithDocumentsOutput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.JobActivityWithDocumentsOutput coreModelObject)
         {
             // Throws for a null argument before any state is touched.
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Activities
     /// LiveActivity Datacontract 
     /// </summary>
     [DataContract(Name = "LiveActivity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class LiveActivity : ICoreModelConvertible<Server.Core.Model.Activities.LiveActivity>
+    public class LiveActivity : ICoreModelConvertible<DalsaTix.Core.Model.Activities.LiveActivity>
     {
         /// <summary>
         /// Initializes a new instance of the LiveActivity class
@@ -330,13 +330,13 @@ namespace Agility.Sdk.Model.Activities
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <summary>
-        /// Converts to Core.Model.LiveActivity
+        /// Converts to DalsaTix.Core.Model.LiveActivity
         /// </summary>
-        public Server.Core.Model.Activities.LiveActivity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.LiveActivity ConvertToCoreModel()
         {
             // Builds a new core object on every call. Anything this method does not assign keeps
             // the value the core constructor gives it.
-            Server.Core.Model.Activities.LiveActivity coreLiveActivity = new Server.Core.Model.Activities.LiveActivity();
+            DalsaTix.Core.Model.Activities.LiveActivity coreLiveActivity = new DalsaTix.Core.Model.Activities.LiveActivity();
 
             // When Identity is null, the core object's Identity is left at its own default rather
             // than being set to null here.
@@ -347,8 +347,8 @@ namespace Agility.Sdk.Model.Activities
             // Both casts are unchecked. Any short value is accepted, including one with no named
             // member in the core enumeration, and it carries through as that raw number. For
             // example, 99 becomes (LiveActivityStatus)99.
-            coreLiveActivity.ActivityStatus = (Server.Core.Model.Enumerations.LiveActivityStatus)this.ActivityStatus;
-            coreLiveActivity.ActivityType = (Server.Core.Model.Enumerations.LiveActivityType)this.ActivityType;
+            coreLiveActivity.ActivityStatus = (DalsaTix.Core.Model.Enumerations.LiveActivityStatus)this.ActivityStatus;
+            coreLiveActivity.ActivityType = (DalsaTix.Core.Model.Enumerations.LiveActivityType)this.ActivityType;
             coreLiveActivity.UniqueId = this.UniqueId;
             // A null collection adds nothing. Each element is converted and appended to the
             // collection the core constructor created. Duplicates are neither merged nor removed,
@@ -441,9 +441,9 @@ namespace Agility.Sdk.Model.Activities
         }
 
         /// <summary>
-        /// Converts from Core.Model.LiveActivity
+        /// Converts from DalsaTix.Core.Model.LiveActivity
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.LiveActivity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.LiveActivity coreModelObject)
         {
             // Throws for a null argument before any member of this instance is changed.
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

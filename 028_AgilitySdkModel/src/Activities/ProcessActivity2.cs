@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Extended version of ProcessActivity containing HelpText property.
     /// </summary>
-    [DataContract(Name = "ProcessActivity2", Namespace = Constants.ServiceNamespace)]
+    [DataContract(Name = "ProcessActivity2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessActivity2 : ProcessActivity, IExtensibleDataObject, ICoreModelConvertible<CoreModel.ProcessActivity>
     {
         /// <summary>

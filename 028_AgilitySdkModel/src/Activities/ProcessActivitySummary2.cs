@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Extended version of ProcessActivitySummary containing Input and Output variables, CategoryIdentity and MFPReady properties.
     /// </summary>
-    [DataContract(Name = "ProcessActivitySummary2", Namespace = Constants.ServiceNamespace)]
+    [DataContract(Name = "ProcessActivitySummary2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessActivitySummary2 : ProcessActivitySummary, ICoreModelConvertible<CoreModel.ProcessActivitySummary>
     {
         /// <summary>

@@ -121,7 +121,7 @@ namespace Agility.Sdk.Model.Activities
             // NodeFactory builds a core node of the type held in NodeType, and the base conversion
             // fills it; the cast two lines down holds only while NodeType stays
             // ResourceInfoActivity.
-            CoreNode coreNode = NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
+            CoreNode coreNode = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
             // This instance is replaced on the next line, so only the factory-built node is
             // returned.
             var returnObject = new CoreResourceInfoActivity(this.Process.ConvertToCoreModel());

@@ -40,7 +40,7 @@ namespace Agility.Sdk.Model.Activities
             return new CoreScoreFilterInfo
             {
                 Value = this.Value,
-                Operator = (Server.Core.Model.Enumerations.OperatorType)this.Operator
+                Operator = (DalsaTix.Core.Model.Enumerations.OperatorType)this.Operator
             };
         }
 

@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Activities
         {
             // The core node is built from NodeType, and the cast below holds only while NodeType
             // stays SleepActivity.
-            CoreNode coreNode = NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
+            CoreNode coreNode = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
             // This instance is replaced on the next line by the result of the base conversion.
             var returnObject = new CoreSleepActivity(this.Process.ConvertToCoreModel());
             returnObject = (CoreSleepActivity)this.ConvertToCoreModel(coreNode);

@@ -166,7 +166,7 @@ namespace Agility.Sdk.Model.Activities
             // The Int16 status and type codes are cast straight to the core enums with no check
             // that each number is defined.
             returnObject.ActivitySlaStatus = (SlaStatusMode)this.ActivitySlaStatus;
-            returnObject.ActivityTypeFilters = (Server.Core.Model.Enumerations.ActivityTypeFilters)this.ActivityTypeFilters;
+            returnObject.ActivityTypeFilters = (DalsaTix.Core.Model.Enumerations.ActivityTypeFilters)this.ActivityTypeFilters;
             returnObject.JobSlaStatus = (SlaStatusMode)this.JobSlaStatus;
             returnObject.JobState = this.JobState;
             // Zero passes this check; only a negative count is rejected, and it throws before

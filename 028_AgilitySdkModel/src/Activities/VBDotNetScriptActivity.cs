@@ -122,7 +122,7 @@ namespace Agility.Sdk.Model.Activities
         {
             // The factory builds a core node of the type in NodeType and the base conversion fills
             // it; the cast below fails if NodeType was changed.
-            CoreNode coreNode = NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
+            CoreNode coreNode = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
             // This instance is replaced on the next line, so only the factory-built node is
             // returned.
             var returnObject = new CoreVBDotNetScriptActivity(this.Process.ConvertToCoreModel());

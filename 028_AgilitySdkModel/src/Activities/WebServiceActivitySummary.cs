@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Activities
     /// <summary>
     /// Process web activity summary.
     /// </summary>
-    [DataContract(Name = "WebServiceActivitySummary", Namespace = Constants.ServiceNamespace)]
+    [DataContract(Name = "WebServiceActivitySummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class WebServiceActivitySummary : IExtensibleDataObject, ICoreModelConvertible<CoreModel.WebServiceActivitySummary>
     {
         /// <summary>

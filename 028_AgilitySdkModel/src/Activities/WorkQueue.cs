@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Activities
     [XmlInclude(typeof(WorkQueue2))]
     [DataContract(Name = "WorkQueue", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1711:IdentifiersShouldNotHaveIncorrectSuffix", Justification = "This is a valid term for us")]
-    public class WorkQueue : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.WorkQueue>
+    public class WorkQueue : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.WorkQueue>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="WorkQueue"/> class.
@@ -106,25 +106,25 @@ namespace Agility.Sdk.Model.Activities
         /// Converts to core model.
         /// </summary>
         /// <returns>The core model work queue.</returns>
-        public Server.Core.Model.Activities.WorkQueue ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.WorkQueue ConvertToCoreModel()
         {
             // The core model's own collections are filled in place, which relies on them already
             // existing and being List instances, because the casts below throw
             // InvalidCastException otherwise.
-            Server.Core.Model.Activities.WorkQueue workQueue = new Server.Core.Model.Activities.WorkQueue();
+            DalsaTix.Core.Model.Activities.WorkQueue workQueue = new DalsaTix.Core.Model.Activities.WorkQueue();
 
             // ConvertToCoreModel on the summary collection must return a List of core summaries,
             // or this cast throws; an empty collection simply adds nothing.
-            foreach (Server.Core.Model.Activities.JobActivitySummary summary in (List<Server.Core.Model.Activities.JobActivitySummary>)this.JobActivitySummaryCollection.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Activities.JobActivitySummary summary in (List<DalsaTix.Core.Model.Activities.JobActivitySummary>)this.JobActivitySummaryCollection.ConvertToCoreModel())
             {
-                ((List<Server.Core.Model.Activities.JobActivitySummary>)workQueue.JobActivitySummaryCollection).Add(summary);
+                ((List<DalsaTix.Core.Model.Activities.JobActivitySummary>)workQueue.JobActivitySummaryCollection).Add(summary);
             }
 
             // The same List cast applies to the job identities, so both collections must hold
             // List-backed results for the conversion to succeed.
-            foreach (Server.Core.Model.Jobs.JobIdentity jobID in (List<Server.Core.Model.Jobs.JobIdentity>)JobIdentityCollection.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Jobs.JobIdentity jobID in (List<DalsaTix.Core.Model.Jobs.JobIdentity>)JobIdentityCollection.ConvertToCoreModel())
             {
-                ((List<Server.Core.Model.Jobs.JobIdentity>)workQueue.JobIdentityCollection).Add(jobID);
+                ((List<DalsaTix.Core.Model.Jobs.JobIdentity>)workQueue.JobIdentityCollection).Add(jobID);
             }
 
             // The nullable due dates are copied as they stand, so a null FirstDueDate here reaches
@@ -143,15 +143,15 @@ namespace Agility.Sdk.Model.Activities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.WorkQueue coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.WorkQueue coreModelObject)
         {
             // A null source throws before anything is touched, so the object is never left half
             // converted by a null argument.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The core collection is cast to BaseCollection of the core type; a core object
             // holding another collection type makes this throw.
-            this.JobActivitySummaryCollection.ConvertFromCoreModel((Server.Core.Model.BaseCollection<Server.Core.Model.Activities.JobActivitySummary>)coreModelObject.JobActivitySummaryCollection);
-            JobIdentityCollection.ConvertFromCoreModel((Server.Core.Model.BaseCollection<Server.Core.Model.Jobs.JobIdentity>)coreModelObject.JobIdentityCollection);
+            this.JobActivitySummaryCollection.ConvertFromCoreModel((DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Activities.JobActivitySummary>)coreModelObject.JobActivitySummaryCollection);
+            JobIdentityCollection.ConvertFromCoreModel((DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Jobs.JobIdentity>)coreModelObject.JobIdentityCollection);
             // The branches below only decide whether to substitute the current time; a null core
             // due date leads to MaxValue against MinValue, which never match, so null is copied
             // through.

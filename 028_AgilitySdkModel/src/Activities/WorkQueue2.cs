@@ -4,13 +4,13 @@ namespace Agility.Sdk.Model.Activities
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using CoreModel = Server.Core.Model.Activities;
+    using CoreModel = DalsaTix.Core.Model.Activities;
 
     /// <summary>
     /// Extended version of WorkQueue containing collection of JobActivitySummary2 objects.
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1711:IdentifiersShouldNotHaveIncorrectSuffix", Justification = "This is a valid term for us")]
-    [DataContract(Name = "WorkQueue2", Namespace = Constants.ServiceNamespace)]
+    [DataContract(Name = "WorkQueue2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class WorkQueue2 : WorkQueue, IExtensibleDataObject, ICoreModelConvertible<CoreModel.WorkQueue>
     {
         /// <summary>

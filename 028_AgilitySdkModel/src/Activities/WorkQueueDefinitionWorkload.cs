@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Activities
     /// Represents amounts of workload in the System related to a specific work queue.
     /// </summary>
     [DataContract(Name = "WorkQueueDefinitionWorkload", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class WorkQueueDefinitionWorkload : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.WorkQueueDefinitionWorkload>
+    public class WorkQueueDefinitionWorkload : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.WorkQueueDefinitionWorkload>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="WorkQueueDefinitionWorkload"/> class.
@@ -81,11 +81,11 @@ namespace Agility.Sdk.Model.Activities
         /// Converts to core model.
         /// </summary>
         /// <returns>Returns the current core model object.</returns>
-        public Server.Core.Model.Activities.WorkQueueDefinitionWorkload ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.WorkQueueDefinitionWorkload ConvertToCoreModel()
         {
             // Each total-seconds count is copied alongside its TimePeriod without being
             // recomputed, so the two can disagree if a caller sets only one of them.
-            return new Server.Core.Model.Activities.WorkQueueDefinitionWorkload()
+            return new DalsaTix.Core.Model.Activities.WorkQueueDefinitionWorkload()
             {
                 CombinedActivityCount = CombinedActivityCount,
                 CombinedWorkload = CombinedWorkload.ConvertToCoreModel(),
@@ -101,7 +101,7 @@ namespace Agility.Sdk.Model.Activities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.WorkQueueDefinitionWorkload coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.WorkQueueDefinitionWorkload coreModelObject)
         {
             // A null source throws before any property is assigned.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Activities
     /// work queue and its corresponding workload and some activity counts that would be handled by the work queue definitions.
     /// </summary>
     [CollectionDataContract(Name = "WorkQueueDefinitionWorkloadCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class WorkQueueDefinitionWorkloadCollection : BaseCollection<WorkQueueDefinitionWorkload, Server.Core.Model.Activities.WorkQueueDefinitionWorkload>
+    public class WorkQueueDefinitionWorkloadCollection : BaseCollection<WorkQueueDefinitionWorkload, DalsaTix.Core.Model.Activities.WorkQueueDefinitionWorkload>
     {
     }
 }

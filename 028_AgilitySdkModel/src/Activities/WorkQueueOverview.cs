@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Activities
     /// </summary>
     [DataContract(Name = "WorkQueueOverview", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1711:IdentifiersShouldNotHaveIncorrectSuffix", Justification = "This is a valid term for us")]
-    public class WorkQueueOverview : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.WorkQueueOverview>
+    public class WorkQueueOverview : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.WorkQueueOverview>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="WorkQueueOverview"/> class.
@@ -159,7 +159,7 @@ namespace Agility.Sdk.Model.Activities
         /// Converts to core model.
         /// </summary>
         /// <exception cref="NotSupportedException">Conversion to the core model is not supported.</exception>
-        public Server.Core.Model.Activities.WorkQueueOverview ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.WorkQueueOverview ConvertToCoreModel()
         {
             // The overview is one-way, read from the server only, so any attempt to send it back
             // as a core object throws NotSupportedException.
@@ -170,14 +170,14 @@ namespace Agility.Sdk.Model.Activities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.WorkQueueOverview coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.WorkQueueOverview coreModelObject)
         {
             // A null source throws before anything is assigned.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The core workload collection must be a BaseCollection of core
             // WorkQueueDefinitionWorkload, or this cast throws; each item becomes a
             // WorkQueueOverviewData.
-            WorkQueueDefinitionWorkloads.ConvertFromCoreModel((Server.Core.Model.BaseCollection<Server.Core.Model.Activities.WorkQueueDefinitionWorkload>)coreModelObject.WorkQueueDefinitionWorkloads);
+            WorkQueueDefinitionWorkloads.ConvertFromCoreModel((DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Activities.WorkQueueDefinitionWorkload>)coreModelObject.WorkQueueDefinitionWorkloads);
             CombinedActivityCount = coreModelObject.CombinedActivityCount;
             // Unlike WorkQueueDefinitionWorkload, there is no null guard on the core workloads, so
             // whatever TimePeriod.ConvertFromCoreModel does with null decides the outcome here.

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Activities
     /// Contains information about the work queues in the system.
     /// </summary>
     [DataContract(Name = "WorkqueueOverviewData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class WorkQueueOverviewData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.WorkQueueDefinitionWorkload>
+    public class WorkQueueOverviewData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.WorkQueueDefinitionWorkload>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="WorkQueueOverviewData"/> class.
@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.Activities
         /// Converts to core model.
         /// </summary>
         /// <exception cref="NotSupportedException">Conversion to the core model is not supported.</exception>
-        public Server.Core.Model.Activities.WorkQueueDefinitionWorkload ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.WorkQueueDefinitionWorkload ConvertToCoreModel()
         {
             // This data is only ever built from the core model, so converting back throws
             // NotSupportedException.
@@ -79,7 +79,7 @@ namespace Agility.Sdk.Model.Activities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.WorkQueueDefinitionWorkload coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.WorkQueueDefinitionWorkload coreModelObject)
         {
             // A null source throws before any property is assigned.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Activities
     /// RAG summary information for that work queue.
     /// </summary>
     [CollectionDataContract(Name = "WorkqueueOverviewDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class WorkQueueOverviewDataCollection : BaseCollection<WorkQueueOverviewData, Server.Core.Model.Activities.WorkQueueDefinitionWorkload>
+    public class WorkQueueOverviewDataCollection : BaseCollection<WorkQueueOverviewData, DalsaTix.Core.Model.Activities.WorkQueueDefinitionWorkload>
     {
     }
 }

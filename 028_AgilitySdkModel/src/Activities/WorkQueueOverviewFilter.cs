@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Activities
     [DataContract(Name = "WorkQueueOverviewFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1711:IdentifiersShouldNotHaveIncorrectSuffix", Justification = "This is a valid term for us")]
     [SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1623:PropertySummaryDocumentationMustMatchAccessors", Justification = "it is a proper for us.")]
-    public class WorkQueueOverviewFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.WorkQueueOverviewFilter>
+    public class WorkQueueOverviewFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.WorkQueueOverviewFilter>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="WorkQueueOverviewFilter"/> class.
@@ -86,11 +86,11 @@ namespace Agility.Sdk.Model.Activities
         /// Converts to core model.
         /// </summary>
         /// <returns>The core model work queue overview filter.</returns>
-        public Server.Core.Model.Activities.WorkQueueOverviewFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.WorkQueueOverviewFilter ConvertToCoreModel()
         {
             // Start and end dates are passed through as nullable values, with no check that the
             // start falls before the end.
-            return new Server.Core.Model.Activities.WorkQueueOverviewFilter()
+            return new DalsaTix.Core.Model.Activities.WorkQueueOverviewFilter()
             {
                 EndDate = EndDate,
                 GetCombinedWorkload = GetCombinedWorkload,
@@ -106,7 +106,7 @@ namespace Agility.Sdk.Model.Activities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.WorkQueueOverviewFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.WorkQueueOverviewFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The category is converted first, into the existing instance, so the filter's

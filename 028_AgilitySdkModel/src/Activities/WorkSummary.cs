@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Activities
     /// Represents the overview information of the processing happening in the system.
     /// </summary>
     [DataContract(Name = "WorkSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class WorkSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.WorkSummary>
+    public class WorkSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.WorkSummary>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="WorkSummary"/> class.
@@ -138,26 +138,26 @@ namespace Agility.Sdk.Model.Activities
         /// Converts to core model.
         /// </summary>
         /// <returns>The core model work summary.</returns>
-        public Server.Core.Model.Activities.WorkSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.Activities.WorkSummary ConvertToCoreModel()
         {
             // Time periods that are null on this contract stay null on the core object, and null
             // core periods are likewise skipped on the way back.
-            Server.Core.Model.Activities.WorkSummary workSummary = new Server.Core.Model.Activities.WorkSummary();
+            DalsaTix.Core.Model.Activities.WorkSummary workSummary = new DalsaTix.Core.Model.Activities.WorkSummary();
             if (WorkingTime != null)
             {
                 // The new TimePeriod is immediately overwritten by the converted value, so the
                 // result depends only on ConvertToCoreModel.
-                workSummary.WorkingTime = new Server.Core.Model.TimePeriod();
+                workSummary.WorkingTime = new DalsaTix.Core.Model.TimePeriod();
                 workSummary.WorkingTime = WorkingTime.ConvertToCoreModel();
             }
             if (Debits != null)
             {
-                workSummary.Debits = new Server.Core.Model.TimePeriod();
+                workSummary.Debits = new DalsaTix.Core.Model.TimePeriod();
                 workSummary.Debits = Debits.ConvertToCoreModel();
             }
             if (Credits != null)
             {
-                workSummary.Credits = new Server.Core.Model.TimePeriod();
+                workSummary.Credits = new DalsaTix.Core.Model.TimePeriod();
                 workSummary.Credits = Credits.ConvertToCoreModel();
             }
             // Counts are plain integers copied as they stand, so zero means either no activities
@@ -168,12 +168,12 @@ namespace Agility.Sdk.Model.Activities
             workSummary.CombinedActivitiesOverdue = CombinedActivitiesOverdue;
             if (IndividualWorkload != null)
             {
-                workSummary.IndividualWorkload = new Server.Core.Model.TimePeriod();
+                workSummary.IndividualWorkload = new DalsaTix.Core.Model.TimePeriod();
                 workSummary.IndividualWorkload = IndividualWorkload.ConvertToCoreModel();
             }
             if (CombinedWorkload != null)
             {
-                workSummary.CombinedWorkload = new Server.Core.Model.TimePeriod();
+                workSummary.CombinedWorkload = new DalsaTix.Core.Model.TimePeriod();
                 workSummary.CombinedWorkload = CombinedWorkload.ConvertToCoreModel();
             }
             workSummary.JobsPending = JobsPending;
@@ -182,7 +182,7 @@ namespace Agility.Sdk.Model.Activities
             workSummary.ActivitiesCompleted = ActivitiesCompleted;
             if (TimeSpentOnActivities != null)
             {
-                workSummary.TimeSpentOnActivities = new Server.Core.Model.TimePeriod();
+                workSummary.TimeSpentOnActivities = new DalsaTix.Core.Model.TimePeriod();
                 workSummary.TimeSpentOnActivities = TimeSpentOnActivities.ConvertToCoreModel();
             }
             workSummary.AlertsPending = AlertsPending;
@@ -194,7 +194,7 @@ namespace Agility.Sdk.Model.Activities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Activities.WorkSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.WorkSummary coreModelObject)
         {
             // A null source throws before any property is assigned.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

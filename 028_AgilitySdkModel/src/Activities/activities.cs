@@ -24,7 +24,7 @@ namespace Agility.Sdk.Model.Activities
     /// This class represents a Create Sub Job Activity
     /// </summary>
     [DataContract(Name = "CreateSubJobActivity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CreateSubJobActivity : ActivityNode, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    public class CreateSubJobActivity : ActivityNode, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         /// <summary>
         /// Holds the process the sub-job is started from. Its setter raises a change notification
@@ -241,20 +241,20 @@ namespace Agility.Sdk.Model.Activities
         /// InputMappedVariables and OutputMappedVariables must be non-null, or the loops below
         /// throw NullReferenceException.
         /// </summary>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
-            Server.Core.Model.Nodes.Node node = Server.Core.Model.Factories.NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)(int)this.NodeType, this.Process.ConvertToCoreModel());
-            Server.Core.Model.Activities.CreateSubJobActivity createNewJobActivity = new Server.Core.Model.Activities.CreateSubJobActivity(this.Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Nodes.Node node = DalsaTix.Core.Model.Factories.NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)(int)this.NodeType, this.Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Activities.CreateSubJobActivity createNewJobActivity = new DalsaTix.Core.Model.Activities.CreateSubJobActivity(this.Process.ConvertToCoreModel());
             // The base conversion result is cast to the core CreateSubJobActivity. If the factory
             // returns a different node type for this NodeType, the cast throws
             // InvalidCastException.
-            createNewJobActivity = (Server.Core.Model.Activities.CreateSubJobActivity)ConvertToCoreModel(node);
+            createNewJobActivity = (DalsaTix.Core.Model.Activities.CreateSubJobActivity)ConvertToCoreModel(node);
 
 
             // When ActivitySettings is null, the core object keeps whatever settings the base
             // conversion gave it.
             if (ActivitySettings != null)
-                createNewJobActivity.ActivitySettings = (Server.Core.Model.Activities.CSJActivitySettings)(ActivitySettings.ConvertToCoreModel());
+                createNewJobActivity.ActivitySettings = (DalsaTix.Core.Model.Activities.CSJActivitySettings)(ActivitySettings.ConvertToCoreModel());
 
             if (this.CreateSubJobProcess != null)
                 createNewJobActivity.CreateSubJobProcess = this.CreateSubJobProcess.ConvertToCoreModel();
@@ -262,7 +262,7 @@ namespace Agility.Sdk.Model.Activities
             // when it carries a non-empty inline value. For example, a mapping with a null target
             // and inline value "5" is kept, while one with an empty Id and no inline value is
             // dropped.
-            foreach (Server.Core.Model.Variables.VariableMapping v in this.InputMappedVariables.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Variables.VariableMapping v in this.InputMappedVariables.ConvertToCoreModel())
             {
                 if ((v.TargetVariable != null && v.TargetVariable.Identity != null && !string.IsNullOrEmpty(v.TargetVariable.Identity.Id)) || !string.IsNullOrEmpty(v.InlineValue))
                 {
@@ -271,7 +271,7 @@ namespace Agility.Sdk.Model.Activities
             }
             // An output mapping is kept only when it names a target variable with a non-empty Id.
             // Inline values do not count here, because an output needs a variable to write into.
-            foreach (Server.Core.Model.Variables.VariableMapping v in this.OutputMappedVariables.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Variables.VariableMapping v in this.OutputMappedVariables.ConvertToCoreModel())
             {
                 if (v.TargetVariable != null && v.TargetVariable.Identity != null && !string.IsNullOrEmpty(v.TargetVariable.Identity.Id))
                 {
@@ -290,7 +290,7 @@ namespace Agility.Sdk.Model.Activities
             createNewJobActivity.IsDynamicProcess = IsDynamicProcess;
             // This is a direct cast of the short. An unknown number becomes an unnamed enum value
             // rather than an error.
-            createNewJobActivity.CreateJobType = (Server.Core.Model.Enumerations.CreateJobType)this.CreateJobType;
+            createNewJobActivity.CreateJobType = (DalsaTix.Core.Model.Enumerations.CreateJobType)this.CreateJobType;
             createNewJobActivity.ReferenceType = this.ReferenceType;
             // UseAdvancedWorkflowRules is carried only by the sub-job activity.
             // CreateNewJobActivity has no such field.
@@ -303,10 +303,10 @@ namespace Agility.Sdk.Model.Activities
         /// other type makes the 'as' cast yield null, and the first member access then throws
         /// NullReferenceException.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            Server.Core.Model.Activities.CreateSubJobActivity createNewJobActivity = coreModelObject as Server.Core.Model.Activities.CreateSubJobActivity;
+            DalsaTix.Core.Model.Activities.CreateSubJobActivity createNewJobActivity = coreModelObject as DalsaTix.Core.Model.Activities.CreateSubJobActivity;
             // The base conversion runs after the cast but before any sub-job field is read, so
             // common node fields are set even if a later step throws.
             base.ConvertFromCoreModel(coreModelObject);
@@ -373,7 +373,7 @@ namespace Agility.Sdk.Model.Activities
     /// UseAdvancedWorkflowRules field and applies different mapping filters.
     /// </summary>
     [DataContract(Name = "CreateNewJobActivity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CreateNewJobActivity : ActivityNode, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    public class CreateNewJobActivity : ActivityNode, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
 
         private short createJobType;
@@ -538,28 +538,28 @@ namespace Agility.Sdk.Model.Activities
         /// InputMappedVariables, OutputMappedVariables and SelectedVariable must be non-null. None
         /// of them is checked before use.
         /// </summary>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
-            Server.Core.Model.Nodes.Node node = Server.Core.Model.Factories.NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)(int)this.NodeType, this.Process.ConvertToCoreModel());
-            Server.Core.Model.Activities.CreateNewJobActivity createNewJobActivity = new Server.Core.Model.Activities.CreateNewJobActivity(this.Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Nodes.Node node = DalsaTix.Core.Model.Factories.NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)(int)this.NodeType, this.Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Activities.CreateNewJobActivity createNewJobActivity = new DalsaTix.Core.Model.Activities.CreateNewJobActivity(this.Process.ConvertToCoreModel());
             // The cast requires the factory to return a core CreateNewJobActivity for
             // NodeType.CreateNewJobActivity. Otherwise it throws InvalidCastException.
-            createNewJobActivity = (Server.Core.Model.Activities.CreateNewJobActivity)ConvertToCoreModel(node);
+            createNewJobActivity = (DalsaTix.Core.Model.Activities.CreateNewJobActivity)ConvertToCoreModel(node);
 
             
             if (ActivitySettings != null)
-                createNewJobActivity.ActivitySettings = (Server.Core.Model.Activities.CNJActivitySettings)(ActivitySettings.ConvertToCoreModel());
+                createNewJobActivity.ActivitySettings = (DalsaTix.Core.Model.Activities.CNJActivitySettings)(ActivitySettings.ConvertToCoreModel());
 
             if (this.CreateJobProcess != null)
                 createNewJobActivity.CreateJobProcess = this.CreateJobProcess.ConvertToCoreModel();
             // Input mappings are copied without filtering, so entries with neither a target
             // variable nor an inline value still reach the core model.
-            foreach (Server.Core.Model.Variables.VariableMapping v in this.InputMappedVariables.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Variables.VariableMapping v in this.InputMappedVariables.ConvertToCoreModel())
             {
                 createNewJobActivity.InputMappedVariables.Add(v);
             }
             // Only output mappings whose target variable has a non-empty Id are kept.
-            foreach (Server.Core.Model.Variables.VariableMapping v in this.OutputMappedVariables.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Variables.VariableMapping v in this.OutputMappedVariables.ConvertToCoreModel())
             {
                 if (v.TargetVariable != null && v.TargetVariable.Identity != null && !string.IsNullOrEmpty(v.TargetVariable.Identity.Id))
                 {
@@ -575,7 +575,7 @@ namespace Agility.Sdk.Model.Activities
             if (this.CreateJobProcessNameVariable != null)
                 createNewJobActivity.CreateJobProcessNameVariable = this.CreateJobProcessNameVariable.ConvertToCoreModel();
             createNewJobActivity.IsDynamicProcess = IsDynamicProcess;
-            createNewJobActivity.CreateJobType = (Server.Core.Model.Enumerations.CreateJobType)this.CreateJobType;
+            createNewJobActivity.CreateJobType = (DalsaTix.Core.Model.Enumerations.CreateJobType)this.CreateJobType;
             createNewJobActivity.ReferenceType = this.ReferenceType;
             return createNewJobActivity;
         }
@@ -584,10 +584,10 @@ namespace Agility.Sdk.Model.Activities
         /// The node must be a core CreateNewJobActivity. With any other type the 'as' cast yields
         /// null, and the first member access throws.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            Server.Core.Model.Activities.CreateNewJobActivity createNewJobActivity = coreModelObject as Server.Core.Model.Activities.CreateNewJobActivity;
+            DalsaTix.Core.Model.Activities.CreateNewJobActivity createNewJobActivity = coreModelObject as DalsaTix.Core.Model.Activities.CreateNewJobActivity;
             base.ConvertFromCoreModel(coreModelObject);
 
             // copy  Activity Settings

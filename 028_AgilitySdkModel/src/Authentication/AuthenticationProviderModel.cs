@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Authentication
     /// so unknown members sent by a client are dropped on deserialization.
     /// </summary>
     [DataContract(Name = "AuthenticationProvider", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AuthenticationProvider : ICoreModelConvertible<Server.Core.Model.Authentication.AuthenticationProvider>
+    public class AuthenticationProvider : ICoreModelConvertible<DalsaTix.Core.Model.Authentication.AuthenticationProvider>
     {
         /// <summary>
         /// Defaults keep the nested objects non-null and the URLs and issuer empty, so
@@ -63,15 +63,15 @@ namespace Agility.Sdk.Model.Authentication
 
         #region ICoreModelConvertible Members
 
-        public Server.Core.Model.Authentication.AuthenticationProvider ConvertToCoreModel()
+        public DalsaTix.Core.Model.Authentication.AuthenticationProvider ConvertToCoreModel()
         {
             // Identity, LastModifiedResource and Settings are dereferenced without checks. If a
             // caller or deserializer leaves one null, this conversion throws
             // NullReferenceException.
-            Server.Core.Model.Authentication.AuthenticationProvider coreObject = new Server.Core.Model.Authentication.AuthenticationProvider()
+            DalsaTix.Core.Model.Authentication.AuthenticationProvider coreObject = new DalsaTix.Core.Model.Authentication.AuthenticationProvider()
             {
                 Certificate = this.Certificate,
-                EndpointType = (Server.Core.Model.Enumerations.AuthProviderEndpointType)this.EndpointType,
+                EndpointType = (DalsaTix.Core.Model.Enumerations.AuthProviderEndpointType)this.EndpointType,
                 EndpointUrl = this.EndpointUrl,
                 Identity = this.Identity.ConvertToCoreModel(),
                 IsActive = this.IsActive,
@@ -84,7 +84,7 @@ namespace Agility.Sdk.Model.Authentication
             return coreObject;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Authentication.AuthenticationProvider coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Authentication.AuthenticationProvider coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);            
 
@@ -124,7 +124,7 @@ namespace Agility.Sdk.Model.Authentication
     }
 
     [CollectionDataContract(Name = "AuthenticationProviderSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AuthenticationProviderSummaryCollection : BaseCollection<AuthenticationProviderSummary, Server.Core.Model.Authentication.AuthenticationProviderSummary>
+    public class AuthenticationProviderSummaryCollection : BaseCollection<AuthenticationProviderSummary, DalsaTix.Core.Model.Authentication.AuthenticationProviderSummary>
     {
     }    
 }

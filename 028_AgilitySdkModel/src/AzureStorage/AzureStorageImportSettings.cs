@@ -35,9 +35,9 @@ namespace Agility.Sdk.Model.AzureStorage
 
         #region ICoreModelConvertible Members
 
-        public Server.Core.Model.AzureStorage.AzureStorageImportSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.AzureStorage.AzureStorageImportSettings ConvertToCoreModel()
         {
-            var coreObject = new Server.Core.Model.AzureStorage.AzureStorageImportSettings();
+            var coreObject = new DalsaTix.Core.Model.AzureStorage.AzureStorageImportSettings();
             // A null site identity stays null on the core object rather than becoming an empty
             // identity.
             if(this.IntegrationSiteIdentity != null)
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.AzureStorage
             // so core code can tell "not set" from "no filters".
             if (this.BlobIndexTagFilters != null)
             {
-                coreObject.BlobIndexTagFilters = new Server.Core.Model.AzureStorage.BlobIndexTagFiltersCollection();
+                coreObject.BlobIndexTagFilters = new DalsaTix.Core.Model.AzureStorage.BlobIndexTagFiltersCollection();
                 foreach (var item in this.BlobIndexTagFilters)
                 {
                     coreObject.BlobIndexTagFilters.Add(item.ConvertToCoreModel());
@@ -59,7 +59,7 @@ namespace Agility.Sdk.Model.AzureStorage
             return coreObject;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.AzureStorage.AzureStorageImportSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.AzureStorage.AzureStorageImportSettings coreModelObject)
         {
             // Validation comes first, so the null check below only matters if the validator does
             // not throw.

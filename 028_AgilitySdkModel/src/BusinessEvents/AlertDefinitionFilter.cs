@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.BusinessEvents
    /// <summary>
    /// Alert Definition Filter
    /// </summary>
-   [DataContract(Name = "AlertDefinitionFilter", Namespace = SdkNamespaces.ModelNamespace)]
-   public class AlertDefinitionFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessEvents.AlertDefinitionFilter>
+   [DataContract(Name = "AlertDefinitionFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+   public class AlertDefinitionFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessEvents.AlertDefinitionFilter>
    {
       private CategoryIdentity categoryIdentity;
 
@@ -55,11 +55,11 @@ namespace Agility.Sdk.Model.BusinessEvents
       /// Converts the contract type to an object model type
       /// </summary>
       /// <returns>The alert definition filter in the core model representation</returns>
-      public Server.Core.Model.BusinessEvents.AlertDefinitionFilter ConvertToCoreModel()
+      public DalsaTix.Core.Model.BusinessEvents.AlertDefinitionFilter ConvertToCoreModel()
       {
          // This throws a NullReferenceException if CategoryIdentity was set to null, either
          // directly or by deserializing a message that lacks the member.
-         return new Server.Core.Model.BusinessEvents.AlertDefinitionFilter
+         return new DalsaTix.Core.Model.BusinessEvents.AlertDefinitionFilter
          {
             CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel(),
             SearchText = this.SearchText
@@ -70,7 +70,7 @@ namespace Agility.Sdk.Model.BusinessEvents
       /// Converts a core model type to a contract type
       /// </summary>
       /// <param name="coreModelObject">The core model representation of the alert defnition filter object</param>
-      public void ConvertFromCoreModel(Server.Core.Model.BusinessEvents.AlertDefinitionFilter coreModelObject)
+      public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessEvents.AlertDefinitionFilter coreModelObject)
       {
          ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
          // The existing CategoryIdentity instance is updated in place rather than replaced, so any

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.BusinessEvents
   /// Represents a business event.
   /// </summary>
   [DataContract(Name = "BusinessEvent", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class BusinessEvent : IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.BusinessEvents.BusinessEvent>
+  public class BusinessEvent : IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.BusinessEvents.BusinessEvent>
   {
     /// <summary>
     /// Initializes a new instance of the <see cref="BusinessEvent"/> class.

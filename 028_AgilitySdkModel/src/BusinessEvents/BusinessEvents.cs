@@ -371,12 +371,12 @@ namespace Agility.Sdk.Model.BusinessEvents
     }
 
     [CollectionDataContract(Name="EventProcessNodeMappingCollection", Namespace="http://www.vendor.example/agility/services/sdk")]
-    public class EventProcessNodeMappingCollection : BaseCollection<EventProcessNodeMapping, Server.Core.Model.BusinessEvents.EventProcessNodeMapping>
+    public class EventProcessNodeMappingCollection : BaseCollection<EventProcessNodeMapping, DalsaTix.Core.Model.BusinessEvents.EventProcessNodeMapping>
     {
     }
 
     [CollectionDataContract(Name="EventProcessDataMappingCollection",Namespace="http://www.vendor.example/agility/services/sdk")]
-    public class EventProcessDataMappingCollection : BaseCollection<EventProcessDataMapping, Server.Core.Model.BusinessEvents.EventProcessDataMapping>
+    public class EventProcessDataMappingCollection : BaseCollection<EventProcessDataMapping, DalsaTix.Core.Model.BusinessEvents.EventProcessDataMapping>
     {
     }
 

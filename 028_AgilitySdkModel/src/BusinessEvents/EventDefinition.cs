@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.BusinessEvents
   /// Represents a definition for an event.
   /// </summary>
   [DataContract(Name = "EventDefinition", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class EventDefinition : IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.BusinessEvents.EventDefinition>
+  public class EventDefinition : IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.BusinessEvents.EventDefinition>
   {
     /// <summary>
     /// Identity must never be null, because Id and Name read and write through it. LastModifiedBy

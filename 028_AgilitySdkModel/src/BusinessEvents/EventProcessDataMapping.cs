@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.BusinessEvents
   /// Represents a mapping between a business process and a business event.
   /// </summary>
   [DataContract(Name = "EventProcessDataMapping", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class EventProcessDataMapping : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.BusinessEvents.EventProcessDataMapping>
+  public class EventProcessDataMapping : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.BusinessEvents.EventProcessDataMapping>
   {
     /// <summary>
     /// Leaves every member null and is chained by the copy constructor. DataContractSerializer

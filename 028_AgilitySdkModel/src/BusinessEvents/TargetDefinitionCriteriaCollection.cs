@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.BusinessEvents
   /// Represents a collection of <see cref="TargetDefinitionCriteria"/>.
   /// </summary>
   [CollectionDataContract(Name = "TargetDefinitionCriteriaCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class TargetDefinitionCriteriaCollection : BaseCollection<TargetDefinitionCriteria, Server.Core.Model.BusinessEvents.TargetDefinitionCriteria>
+  public class TargetDefinitionCriteriaCollection : BaseCollection<TargetDefinitionCriteria, DalsaTix.Core.Model.BusinessEvents.TargetDefinitionCriteria>
   {
 
   }

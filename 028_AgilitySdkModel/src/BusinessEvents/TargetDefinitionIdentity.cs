@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.BusinessEvents
   /// Represents a definition for an event target.
   /// </summary>
   [DataContract(Name = "TargetDefinitionIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class TargetDefinitionIdentity : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.BusinessEvents.TargetDefinitionIdentity>
+  public class TargetDefinitionIdentity : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.BusinessEvents.TargetDefinitionIdentity>
   {
     /// <summary>
     /// Gets or sets the unique ID for the target definition.

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// Represents a business rule
     /// </summary>
     [DataContract(Name = "BusinessRule", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BusinessRule : IExtensibleDataObject, ICoreModelConvertible<Core.BusinessRules.BusinessRule>
+    public class BusinessRule : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.BusinessRule>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="BusinessRule"/> class.
@@ -98,9 +98,9 @@ namespace Agility.Sdk.Model.BusinessRules
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc/>
-        public Core.BusinessRules.BusinessRule ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.BusinessRule ConvertToCoreModel()
         {
-            Core.BusinessRules.BusinessRule result = new Core.BusinessRules.BusinessRule();
+            DalsaTix.Core.Model.BusinessRules.BusinessRule result = new DalsaTix.Core.Model.BusinessRules.BusinessRule();
             if (this.Identity != null)
             {
                 result.Identity = this.Identity.ConvertToCoreModel();
@@ -126,7 +126,7 @@ namespace Agility.Sdk.Model.BusinessRules
             result.LastModifiedUser = this.LastModifiedUser.Id;
             result.LastModifiedUserName = this.LastModifiedUser.Name;
             result.CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel();
-            result.RuleType = (Server.Core.Model.Enumerations.RuleType)this.RuleType;
+            result.RuleType = (DalsaTix.Core.Model.Enumerations.RuleType)this.RuleType;
             result.ProcessIdentity = this.ProcessIdentity.ConvertToCoreModel();
             if (this.LockedBy != null)
             {
@@ -137,7 +137,7 @@ namespace Agility.Sdk.Model.BusinessRules
         }
 
         /// <inheritdoc/>
-        public void ConvertFromCoreModel(Core.BusinessRules.BusinessRule coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.BusinessRule coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A null part on the core object leaves the matching member as it was, which after

@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// <summary>
     /// Represents the captured data for an associations on a business rule.
     /// </summary>
-    [DataContract(Name = "BusinessRuleAssociations", Namespace = CommonConstants.DataContractNamespace)]
-    public class BusinessRuleAssociations : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.BusinessRuleAssociations>
+    [DataContract(Name = "BusinessRuleAssociations", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class BusinessRuleAssociations : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.BusinessRuleAssociations>
     {
         /// <summary>
         /// These are plain backing fields and the properties add no logic. Setting a property to
@@ -129,9 +129,9 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current SDK model to a core model.
         /// </summary>
         /// <returns>The converted core model.</returns>
-        public Server.Core.Model.BusinessRules.BusinessRuleAssociations ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.BusinessRuleAssociations ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.BusinessRules.BusinessRuleAssociations();
+            var coreModelObject = new DalsaTix.Core.Model.BusinessRules.BusinessRuleAssociations();
             // Each identity collection converts as a whole and its items are then added one by
             // one. The core model exposes its own collections to fill rather than accepting
             // replacements. Items are added as they come, with no filtering of duplicates here.
@@ -184,7 +184,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Populates the SDK model from the specified core model.
         /// </summary>
         /// <param name="coreModelObject">The core model.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.BusinessRuleAssociations coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.BusinessRuleAssociations coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

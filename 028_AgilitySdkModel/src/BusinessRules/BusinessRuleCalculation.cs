@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// </summary>
     [DataContract(Name = "BusinessRuleCalculation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [XmlRoot("businessrulecalculation")]
-    public class BusinessRuleCalculation : IExtensibleDataObject, ICoreModelConvertible<Core.BusinessRules.BusinessRuleCalculation>
+    public class BusinessRuleCalculation : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.BusinessRuleCalculation>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="BusinessRuleCalculation"/> class.
@@ -58,15 +58,15 @@ namespace Agility.Sdk.Model.BusinessRules
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc/>
-        public Core.BusinessRules.BusinessRuleCalculation ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.BusinessRuleCalculation ConvertToCoreModel()
         {
             // Converted elements are added one by one to the collection the core object already
             // holds rather than assigned as a new collection; a null CalculationElements sends no
             // elements.
-            Core.BusinessRules.BusinessRuleCalculation result = new Core.BusinessRules.BusinessRuleCalculation();
+            DalsaTix.Core.Model.BusinessRules.BusinessRuleCalculation result = new DalsaTix.Core.Model.BusinessRules.BusinessRuleCalculation();
             if (this.CalculationElements != null)
             {
-                foreach (Core.BusinessRules.BusinessRuleCalculationElement coreElement in this.CalculationElements.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.BusinessRules.BusinessRuleCalculationElement coreElement in this.CalculationElements.ConvertToCoreModel())
                 {
                     result.CalculationElements.Add(coreElement);
                 }
@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.BusinessRules
         }
 
         /// <inheritdoc/>
-        public void ConvertFromCoreModel(Core.BusinessRules.BusinessRuleCalculation coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.BusinessRuleCalculation coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// Represents a BusinessRuleCalculation Collection
     /// </summary>
     [CollectionDataContract(Name = "BusinessRuleCalculationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BusinessRuleCalculationCollection : BaseCollection<BusinessRuleCalculation, Core.BusinessRules.BusinessRuleCalculation>
+    public class BusinessRuleCalculationCollection : BaseCollection<BusinessRuleCalculation, DalsaTix.Core.Model.BusinessRules.BusinessRuleCalculation>
     {
     }
 }

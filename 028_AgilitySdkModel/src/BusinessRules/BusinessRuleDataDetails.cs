@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// here.
     /// </summary>
     [DataContract(Name = "BusinessRuleDataDetails", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BusinessRuleDataDetails :  IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.BusinessRuleDataDetails>
+    public class BusinessRuleDataDetails :  IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.BusinessRuleDataDetails>
     {
         /// <summary>
         /// Both members are created so the conversions below can dereference them. Deserialization
@@ -36,9 +36,9 @@ namespace Agility.Sdk.Model.BusinessRules
 
         #region Interface Implementation
 
-        public Server.Core.Model.BusinessRules.BusinessRuleDataDetails ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.BusinessRuleDataDetails ConvertToCoreModel()
         {
-            var ret = new Server.Core.Model.BusinessRules.BusinessRuleDataDetails();
+            var ret = new DalsaTix.Core.Model.BusinessRules.BusinessRuleDataDetails();
             // The converted variables are written into the collection the new core object already
             // holds.
             this.BusinessData.ConvertCollectionToCoreModel(ret.BusinessData);
@@ -51,7 +51,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current CoreModel to an SDKModel
         /// </summary>
         /// <param name="coreModelObject">Core Model to be converted</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.BusinessRuleDataDetails coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.BusinessRuleDataDetails coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

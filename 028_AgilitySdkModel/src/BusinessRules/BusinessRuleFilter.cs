@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// Represents a filter for a GetBusinessRuleSummaries request
     /// </summary>
     [DataContract(Name = "BusinessRuleFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BusinessRuleFilter : IExtensibleDataObject, ICoreModelConvertible<Core.BusinessRules.BusinessRuleFilter>
+    public class BusinessRuleFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.BusinessRuleFilter>
     {
         /// <summary>
         /// The Order values fix the element sequence on the wire; changing them or the Name strings
@@ -110,18 +110,18 @@ namespace Agility.Sdk.Model.BusinessRules
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc/>
-        public Core.BusinessRules.BusinessRuleFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.BusinessRuleFilter ConvertToCoreModel()
         {
-            var result = new Core.BusinessRules.BusinessRuleFilter();
+            var result = new DalsaTix.Core.Model.BusinessRules.BusinessRuleFilter();
             // CategoryIdentity must be non-null here because it is converted without a check.
             result.CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel();
             result.SearchText = this.SearchText;
             // Status and RuleType travel as shorts and are cast unchecked to ProcessStatusType and
             // RuleTypeFilter, so out-of-range numbers pass through as they are.
-            result.Status = (Server.Core.Model.Enumerations.ProcessStatusType)this.Status;
+            result.Status = (DalsaTix.Core.Model.Enumerations.ProcessStatusType)this.Status;
             result.UseStatus = this.UseStatus;
             result.IgnoreMaintenanceAccess = this.IgnoreMaintenanceAccess;
-            result.RuleType = (Core.Enumerations.RuleTypeFilter)this.RuleType;
+            result.RuleType = (DalsaTix.Core.Model.Enumerations.RuleTypeFilter)this.RuleType;
             result.UseBusinessDataAccess = this.UseBusinessDataAccess;
             result.RulesWithBusinessDataOnly = this.RulesWithBusinessDataOnly;
             result.IgnoreACL = this.IgnoreACL;
@@ -129,7 +129,7 @@ namespace Agility.Sdk.Model.BusinessRules
         }
 
         /// <inheritdoc/>
-        public void ConvertFromCoreModel(Core.BusinessRules.BusinessRuleFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.BusinessRuleFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The existing CategoryIdentity is filled in place rather than replaced, so it must be

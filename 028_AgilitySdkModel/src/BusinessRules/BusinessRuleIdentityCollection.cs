@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// <summary>
     /// Represents a collection of BusinessRule.
     /// </summary>
-    [CollectionDataContract(Name = "BusinessRuleIdentityCollection", Namespace = CommonConstants.DataContractNamespace)]
-    public class BusinessRuleIdentityCollection : BaseCollection<BusinessRuleIdentity, Server.Core.Model.BusinessRules.BusinessRuleIdentity>
+    [CollectionDataContract(Name = "BusinessRuleIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class BusinessRuleIdentityCollection : BaseCollection<BusinessRuleIdentity, DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity>
     {
     }
 }

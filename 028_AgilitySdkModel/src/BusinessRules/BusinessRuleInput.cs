@@ -15,8 +15,8 @@ namespace Agility.Sdk.Model.BusinessRules
     [KnownType(typeof(object[]))]
     [XmlInclude(typeof(object[][]))]
     [KnownType(typeof(object[][]))]
-    [DataContract(Name = "BusinessRuleInput", Namespace = CommonConstants.DataContractNamespace)]
-    public class BusinessRuleInput : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.BusinessRules.BusinessRuleInput>
+    [DataContract(Name = "BusinessRuleInput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class BusinessRuleInput : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.BusinessRuleInput>
     {
         private ExtensionDataObject extensionDataObjectvalue;
         private object inputValue;
@@ -83,11 +83,11 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current SDK model to a core model.
         /// </summary>
         /// <returns>The converted core model.</returns>
-        public Server.Core.Model.BusinessRules.BusinessRuleInput ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.BusinessRuleInput ConvertToCoreModel()
         {
             // The short is cast to SimpleVariableType with no range check, so a number with no
             // matching enum member passes through unchanged.
-            return new Server.Core.Model.BusinessRules.BusinessRuleInput
+            return new DalsaTix.Core.Model.BusinessRules.BusinessRuleInput
             {
                 Name = this.Name,
                 Type = (SimpleVariableType)this.Type,
@@ -99,7 +99,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Populates the SDK model from the specified core model.
         /// </summary>
         /// <param name="coreModelObject">The core model.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.BusinessRuleInput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.BusinessRuleInput coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Name = coreModelObject.Name;

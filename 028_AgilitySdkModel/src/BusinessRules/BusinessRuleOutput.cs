@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.BusinessRules
     [KnownType(typeof(object[][]))]
     [XmlInclude(typeof(object[]))]
     [XmlInclude(typeof(object[][]))]
-    public class BusinessRuleOutput : IExtensibleDataObject, ICoreModelConvertible<Core.BusinessRules.BusinessRuleOutput>
+    public class BusinessRuleOutput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.BusinessRuleOutput>
     {
         /// <summary>
         /// Value is typed object, and object[] and object[][] payloads in it can be serialized only
@@ -63,23 +63,23 @@ namespace Agility.Sdk.Model.BusinessRules
         #endregion
 
         /// <inheritdoc/>
-        public Core.BusinessRules.BusinessRuleOutput ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.BusinessRuleOutput ConvertToCoreModel()
         {
-            var result = new Core.BusinessRules.BusinessRuleOutput();
+            var result = new DalsaTix.Core.Model.BusinessRules.BusinessRuleOutput();
             result.Name = this.Name;
             // Type travels as a short and the cast to SimpleVariableType is unchecked.
-            result.Type = (Server.Core.Model.Enumerations.SimpleVariableType)this.Type;
+            result.Type = (DalsaTix.Core.Model.Enumerations.SimpleVariableType)this.Type;
             result.Value = this.Value;
             return result;
         }
 
         /// <inheritdoc/>
-        public void ConvertFromCoreModel(Core.BusinessRules.BusinessRuleOutput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.BusinessRuleOutput coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Name = coreModelObject.Name;
             this.Type = (short)coreModelObject.Type;
-            if (coreModelObject.Type == Core.Enumerations.SimpleVariableType.CURRENCY)
+            if (coreModelObject.Type == DalsaTix.Core.Model.Enumerations.SimpleVariableType.CURRENCY)
             {
                 // Currency values become a culture-invariant string, so 1234.5 is sent as "1234.5"
                 // whatever the server culture, never "1234,5". Other types keep their runtime

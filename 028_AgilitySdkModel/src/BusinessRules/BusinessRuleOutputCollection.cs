@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// Represents a BusinessRuleOutput Collection
     /// </summary>
     [CollectionDataContract(Name = "BusinessRuleOutputCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BusinessRuleOutputCollection : BaseCollection<BusinessRuleOutput, Core.BusinessRules.BusinessRuleOutput>
+    public class BusinessRuleOutputCollection : BaseCollection<BusinessRuleOutput, DalsaTix.Core.Model.BusinessRules.BusinessRuleOutput>
     {
         /// <summary>
         /// Updates the business rule output collection based on specified order.

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// Represents the summary of a business rule
     /// </summary>
     [DataContract(Name = "BusinessRuleSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BusinessRuleSummary : IExtensibleDataObject, ICoreModelConvertible<Core.BusinessRules.BusinessRuleSummary>
+    public class BusinessRuleSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.BusinessRuleSummary>
     {
         /// <summary>
         /// Data member order here starts at 0 and runs to 6; this sequence and the Name strings
@@ -103,15 +103,15 @@ namespace Agility.Sdk.Model.BusinessRules
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc/>
-        public Core.BusinessRules.BusinessRuleSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.BusinessRuleSummary ConvertToCoreModel()
         {
-            var result = new Core.BusinessRules.BusinessRuleSummary();
+            var result = new DalsaTix.Core.Model.BusinessRules.BusinessRuleSummary();
             // ProcessIdentity and RuleIdentity must be non-null. LockedBy and LastModifiedBy are
             // optional, and when they are null the core object keeps whatever it was created with.
             result.ProcessIdentity = this.ProcessIdentity.ConvertToCoreModel();
             result.RuleType = this.RuleType;
             result.RuleIdentity = this.RuleIdentity.ConvertToCoreModel();
-            result.SourceControlStatus = (Core.Enumerations.SourceControlItemStatus)this.SourceControlStatus;
+            result.SourceControlStatus = (DalsaTix.Core.Model.Enumerations.SourceControlItemStatus)this.SourceControlStatus;
             if (this.LockedBy != null)
             {
                 result.LockedBy = this.LockedBy.ConvertToCoreModel();
@@ -126,7 +126,7 @@ namespace Agility.Sdk.Model.BusinessRules
         }
 
         /// <inheritdoc/>
-        public void ConvertFromCoreModel(Core.BusinessRules.BusinessRuleSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.BusinessRuleSummary coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Identities are filled in place, so the existing instances must exist. LastModifiedBy

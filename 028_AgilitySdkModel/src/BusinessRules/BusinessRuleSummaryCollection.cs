@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// Represents a Collection of BusinessRuleSummary
     /// </summary>
     [CollectionDataContract(Name = "BusinessRuleSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BusinessRuleSummaryCollection : BaseCollection<BusinessRuleSummary, Core.BusinessRules.BusinessRuleSummary>
+    public class BusinessRuleSummaryCollection : BaseCollection<BusinessRuleSummary, DalsaTix.Core.Model.BusinessRules.BusinessRuleSummary>
     {
     }
 }

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// <summary>
     /// Represents a decision table.
     /// </summary>
-    [DataContract(Name = "DecisionTable", Namespace = CommonConstants.DataContractNamespace)]
-    public class DecisionTable : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.DecisionTable>
+    [DataContract(Name = "DecisionTable", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DecisionTable : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.DecisionTable>
     {
         /// <summary>
         /// Initializes a new instance of the DecisionTable class 
@@ -62,12 +62,12 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current SDK model to a core model.
         /// </summary>
         /// <returns>The converted core model.</returns>
-        public Server.Core.Model.BusinessRules.DecisionTable ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.DecisionTable ConvertToCoreModel()
         {
             // All four members are dereferenced with no null check, so each must be set before
             // conversion. A deserialized table that lacks any of them fails here with
             // NullReferenceException.
-            var coreModelObject = new Server.Core.Model.BusinessRules.DecisionTable();
+            var coreModelObject = new DalsaTix.Core.Model.BusinessRules.DecisionTable();
             DecisionTableConditions.ConvertCollectionToCoreModel(coreModelObject.DecisionTableConditions);
             // The data and process objects are replaced with fresh core objects, while conditions
             // and variables are copied into collections the core constructor made.
@@ -81,7 +81,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Populates the SDK model from the specified core model.
         /// </summary>
         /// <param name="coreModelObject">The core model.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.DecisionTable coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.DecisionTable coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

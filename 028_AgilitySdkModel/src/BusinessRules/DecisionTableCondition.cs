@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// <summary>
     /// Represents the conditions in a an object that represents a decision table.
     /// </summary>
-    [DataContract(Name = "DecisionTableCondition", Namespace = CommonConstants.DataContractNamespace)]
-    public class DecisionTableCondition : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.DecisionTableCondition>
+    [DataContract(Name = "DecisionTableCondition", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DecisionTableCondition : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.DecisionTableCondition>
     {
         /// <summary>
         /// Initializes a new instance of the DecisionTableCondition class
@@ -69,9 +69,9 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current SDK model to a core model.
         /// </summary>
         /// <returns>The converted core model.</returns>
-        public Server.Core.Model.BusinessRules.DecisionTableCondition ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.DecisionTableCondition ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.BusinessRules.DecisionTableCondition();
+            var coreModelObject = new DalsaTix.Core.Model.BusinessRules.DecisionTableCondition();
             // A null SDK collection is skipped, so the core collection stays as the core
             // constructor created it.
             if (ConditionParts != null)
@@ -102,7 +102,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Populates the SDK model from the specified core model.
         /// </summary>
         /// <param name="coreModelObject">The core model.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.DecisionTableCondition coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.DecisionTableCondition coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

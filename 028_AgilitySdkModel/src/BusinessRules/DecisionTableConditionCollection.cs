@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// object model for DecisionTableCondition collection.
     /// </summary>
     [CollectionDataContract(Name = "DecisionTableConditionCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DecisionTableConditionCollection : BaseCollection<DecisionTableCondition, Server.Core.Model.BusinessRules.DecisionTableCondition>
+    public class DecisionTableConditionCollection : BaseCollection<DecisionTableCondition, DalsaTix.Core.Model.BusinessRules.DecisionTableCondition>
     {
         /// <summary>
         /// Initializes a new instance of DecisionTableConditionCollection class.

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// shorts and map to core enums.
     /// </summary>
     [DataContract(Name = "DecisionTableData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DecisionTableData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.DecisionTableData>
+    public class DecisionTableData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.DecisionTableData>
     {
         /// <summary>
         /// Initializes a new instance of the DecisionTableData class.
@@ -51,12 +51,12 @@ namespace Agility.Sdk.Model.BusinessRules
         #region Interface Implementation
 
         /// <summary>
-        /// Converts a Agility.Sdk.Model.BusinessRules.DecisionTableData to a Server.Core.Model.BusinessRules.DecisionTableData
+        /// Converts a Agility.Sdk.Model.BusinessRules.DecisionTableData to a DalsaTix.Core.Model.BusinessRules.DecisionTableData
         /// </summary>
-        /// <returns>Returns an instance Server.Core.Model.BusinessRules.DecisionTableData</returns>
-        public Server.Core.Model.BusinessRules.DecisionTableData ConvertToCoreModel()
+        /// <returns>Returns an instance DalsaTix.Core.Model.BusinessRules.DecisionTableData</returns>
+        public DalsaTix.Core.Model.BusinessRules.DecisionTableData ConvertToCoreModel()
         {
-            var ret = new Server.Core.Model.BusinessRules.DecisionTableData();
+            var ret = new DalsaTix.Core.Model.BusinessRules.DecisionTableData();
 
             // Both casts have no range check, so undefined numbers pass through.
             // CollectPolicyOperator is copied whatever the hit policy is.
@@ -72,7 +72,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current CoreModel to an SDKModel
         /// </summary>
         /// <param name="coreModelObject">Core Model to be converted</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.DecisionTableData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.DecisionTableData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.CollectPolicyOperator = (short)coreModelObject.CollectPolicyOperator;

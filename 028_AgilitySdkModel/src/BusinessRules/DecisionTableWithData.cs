@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// permission is sent as a short.
     /// </summary>
     [DataContract(Name = "DecisionTableWithData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DecisionTableWithData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.DecisionTableWithData>
+    public class DecisionTableWithData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.DecisionTableWithData>
     {
         public DecisionTableWithData()
         {
@@ -31,9 +31,9 @@ namespace Agility.Sdk.Model.BusinessRules
 
         #region Interface Implementation
 
-        public Server.Core.Model.BusinessRules.DecisionTableWithData ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.DecisionTableWithData ConvertToCoreModel()
         {
-            var ret = new Server.Core.Model.BusinessRules.DecisionTableWithData();
+            var ret = new DalsaTix.Core.Model.BusinessRules.DecisionTableWithData();
 
             ret.DecisionTable = this.DecisionTable.ConvertToCoreModel();
             // The short is cast to PermissionType without a range check, so undefined numbers pass
@@ -47,7 +47,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current CoreModel to an SDKModel
         /// </summary>
         /// <param name="coreModelObject">Core Model to be converted</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.DecisionTableWithData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.DecisionTableWithData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// <summary>
     /// Represents a digital assistant rule.
     /// </summary>
-    [DataContract(Name = "DigitalAssistantRule", Namespace = CommonConstants.DataContractNamespace)]
-    public class DigitalAssistantRule : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.DigitalAssistantRule>
+    [DataContract(Name = "DigitalAssistantRule", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DigitalAssistantRule : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.DigitalAssistantRule>
     {
         /// <summary>
         ///  Initializes a new instance of the DigitalAssistantRule class
@@ -48,11 +48,11 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current SDK model to a core model.
         /// </summary>
         /// <returns>The converted core model.</returns>
-        public Server.Core.Model.BusinessRules.DigitalAssistantRule ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.DigitalAssistantRule ConvertToCoreModel()
         {
             // The decision table converts in full, including the assistant configuration on each
             // of its conditions.
-            return new Server.Core.Model.BusinessRules.DigitalAssistantRule
+            return new DalsaTix.Core.Model.BusinessRules.DigitalAssistantRule
             {
                 DecisionTable = this.DecisionTable.ConvertToCoreModel(),
                 RuleIdentity = RuleIdentity.ConvertToCoreModel()
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Populates the SDK model from the specified core model.
         /// </summary>
         /// <param name="coreModelObject">The core model.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.DigitalAssistantRule coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.DigitalAssistantRule coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // DecisionTable and RuleIdentity are filled in place, so existing references to them

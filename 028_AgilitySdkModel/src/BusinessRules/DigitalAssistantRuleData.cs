@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// <summary>
     /// Represents a Digital Assistant rule data.
     /// </summary>
-    [DataContract(Name = "DigitalAssistantRuleData", Namespace = CommonConstants.DataContractNamespace)]
-    public class DigitalAssistantRuleData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.DigitalAssistantRuleData>
+    [DataContract(Name = "DigitalAssistantRuleData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DigitalAssistantRuleData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleData>
     {
         /// <summary>
         /// Initializes a new instance of the DigitalAssistantRuleData class
@@ -58,11 +58,11 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current SDK model to a core model.
         /// </summary>
         /// <returns>The converted core model.</returns>
-        public Server.Core.Model.BusinessRules.DigitalAssistantRuleData ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleData ConvertToCoreModel()
         {
             // The identifier strings pass through as they are, null included, and nothing is
             // validated.
-            return new Server.Core.Model.BusinessRules.DigitalAssistantRuleData
+            return new DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleData
             {
                 DigitalAssistantRuleId = this.DigitalAssistantRuleId,
                 ProcessId = ProcessId,
@@ -75,7 +75,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Populates the SDK model from the specified core model.
         /// </summary>
         /// <param name="coreModelObject">The core model.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.DigitalAssistantRuleData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleData coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             DigitalAssistantRuleId = coreModelObject.DigitalAssistantRuleId;

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// <summary>
     /// Represents a Digital Assistant rule data.
     /// </summary>
-    [DataContract(Name = "DigitalAssistantRuleDataConfiguration", Namespace = CommonConstants.DataContractNamespace)]
-    public class DigitalAssistantRuleDataConfiguration : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.DigitalAssistantRuleDataConfiguration>
+    [DataContract(Name = "DigitalAssistantRuleDataConfiguration", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DigitalAssistantRuleDataConfiguration : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleDataConfiguration>
     {
         /// <summary>
         /// Initializes a new instance of the DigitalAssistantRuleDataConfiguration class
@@ -48,11 +48,11 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current SDK model to a core model.
         /// </summary>
         /// <returns>The converted core model.</returns>
-        public Server.Core.Model.BusinessRules.DigitalAssistantRuleDataConfiguration ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleDataConfiguration ConvertToCoreModel()
         {
             // Both users are always converted. Unlike DecisionTableCondition, there is no path
             // that skips a null member.
-            return new Server.Core.Model.BusinessRules.DigitalAssistantRuleDataConfiguration
+            return new DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleDataConfiguration
             {
                 OnBehalfOfUser = OnBehalfOfUser.ConvertToCoreModel(),
                 ReassignToUser = ReassignToUser.ConvertToCoreModel()
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Populates the SDK model from the specified core model.
         /// </summary>
         /// <param name="coreModelObject">The core model.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.DigitalAssistantRuleDataConfiguration coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleDataConfiguration coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The core users are handed on unchecked, so ResourceIdentity.ConvertFromCoreModel

@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// <summary>
     /// Represents decision table mappings for Digital Assistant rules.
     /// </summary>
-    [DataContract(Name = "DigitalAssistantRuleMappings", Namespace = CommonConstants.DataContractNamespace)]
-    public class DigitalAssistantRuleMappings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.DigitalAssistantRuleMappings>
+    [DataContract(Name = "DigitalAssistantRuleMappings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DigitalAssistantRuleMappings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleMappings>
     {
         /// <summary>
         /// Initializes a new instance of the DigitalAssistantRuleMappings class
@@ -71,9 +71,9 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current SDK model to a core model.
         /// </summary>
         /// <returns>The converted core model.</returns>
-        public Server.Core.Model.BusinessRules.DigitalAssistantRuleMappings ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleMappings ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.BusinessRules.DigitalAssistantRuleMappings();
+            var coreModelObject = new DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleMappings();
             // Input and output mappings share one collection type, so swapping these arguments
             // would still compile and cross them silently. Only the matching names keep each side
             // paired.
@@ -93,7 +93,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Populates the SDK model from the specified core model.
         /// </summary>
         /// <param name="coreModelObject">The core model.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.DigitalAssistantRuleMappings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleMappings coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The core collections are passed through unchecked, so each collection's own

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// permission is sent as a short.
     /// </summary>
     [DataContract(Name = "DigitalAssistantRuleWithData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DigitalAssistantRuleWithData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.DigitalAssistantRuleWithData>
+    public class DigitalAssistantRuleWithData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleWithData>
     {
         public DigitalAssistantRuleWithData()
         {
@@ -31,11 +31,11 @@ namespace Agility.Sdk.Model.BusinessRules
 
         #region Interface Implementation
 
-        public Server.Core.Model.BusinessRules.DigitalAssistantRuleWithData ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleWithData ConvertToCoreModel()
         {
             // The short is cast to PermissionType without a range check, so undefined numbers pass
             // through unchanged.
-            var ret = new Server.Core.Model.BusinessRules.DigitalAssistantRuleWithData
+            var ret = new DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleWithData
             {
                 DigitalAssistantRule = DigitalAssistantRule.ConvertToCoreModel(),
                 MaintenanceAccessPermission = (DalsaTix.Core.Model.Enumerations.PermissionType)this.MaintenanceAccessPermission
@@ -47,7 +47,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the current CoreModel to an SDKModel
         /// </summary>
         /// <param name="coreModelObject">Core Model to be converted</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.DigitalAssistantRuleWithData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleWithData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// <summary>
     /// Represents a customized data object to evaluate business rule data.
     /// </summary>
-    [DataContract(Name = "EvaluateBusinessRuleData", Namespace = CommonConstants.DataContractNamespace)]
+    [DataContract(Name = "EvaluateBusinessRuleData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EvaluateBusinessRuleData : IExtensibleDataObject
     {
         /// <summary>

@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// Rule Condition.
     /// </summary>
     [XmlRoot(ElementName = "rulecondition")]
-    [DataContract(Name = "RuleCondition", Namespace = SdkNamespaces.ModelNamespace)]
-    public class RuleCondition : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.RuleCondition>
+    [DataContract(Name = "RuleCondition", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RuleCondition : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.RuleCondition>
     {
         /// <summary>
         /// Rule Condition Start Parenthesis.
@@ -84,14 +84,14 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the contract type to an object model type
         /// </summary>
         /// <returns>The Rule Condition in the object model representation</returns>
-        public Server.Core.Model.BusinessRules.RuleCondition ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.RuleCondition ConvertToCoreModel()
         {
             // A plain field-by-field copy. Id and Value are object-typed, so the core model
             // receives the same references rather than copies, and a mutable value placed there is
             // shared by both objects. ExtensionData is not carried over, so fields unknown to this
             // contract survive only on the contract object and are lost if the core model is later
             // converted back.
-            return new Server.Core.Model.BusinessRules.RuleCondition()
+            return new DalsaTix.Core.Model.BusinessRules.RuleCondition()
                 {
                     Id = Id,
                     StartParenthesis = StartParenthesis,
@@ -108,7 +108,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts an object model type to a contract type
         /// </summary>
         /// <param name="coreModelObject">The object model representation of the Rule Condition</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.RuleCondition coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.RuleCondition coreModelObject)
         {
             // A null core object is rejected here, before any field is touched, so a failed call
             // leaves this instance unchanged.

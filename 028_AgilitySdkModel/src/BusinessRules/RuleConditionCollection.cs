@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// <summary>
     /// RuleConditionCollection.
     /// </summary>
-    [CollectionDataContract(Name = "RuleConditionCollection", Namespace = SdkNamespaces.ModelNamespace)]
-    public class RuleConditionCollection : BaseCollection<RuleCondition, Server.Core.Model.BusinessRules.RuleCondition>
+    [CollectionDataContract(Name = "RuleConditionCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RuleConditionCollection : BaseCollection<RuleCondition, DalsaTix.Core.Model.BusinessRules.RuleCondition>
     {
     }
 }

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// Represents the RuleLoggingConfig configured in data db for a particular tenant
     /// </summary>
     [DataContract(Name = "RuleLoggingConfig", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class RuleLoggingConfig : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Core.BusinessRules.RuleLoggingConfig>
+    public class RuleLoggingConfig : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.RuleLoggingConfig>
     {
         /// <summary>
         /// Holds members sent by a newer version of the contract that this type does not know, so
@@ -124,21 +124,21 @@ namespace Agility.Sdk.Model.BusinessRules
         }
 
         /// <inheritdoc/>
-        public Core.BusinessRules.RuleLoggingConfig ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.RuleLoggingConfig ConvertToCoreModel()
         {
-            var result = new Core.BusinessRules.RuleLoggingConfig();
+            var result = new DalsaTix.Core.Model.BusinessRules.RuleLoggingConfig();
             result.Id = Id;
             result.Name = Name;
             result.Description = Description;
             // The cast is unchecked, so a short with no matching RuleLoggingStatus member passes
             // through as that number, and the reverse cast in ConvertFromCoreModel gives it back
             // unchanged.
-            result.Status = (Server.Core.Model.Enumerations.RuleLoggingStatus)Status;
+            result.Status = (DalsaTix.Core.Model.Enumerations.RuleLoggingStatus)Status;
             return result;
         }
 
         /// <inheritdoc/>
-        public void ConvertFromCoreModel(Core.BusinessRules.RuleLoggingConfig coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.RuleLoggingConfig coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Id = coreModelObject.Id;

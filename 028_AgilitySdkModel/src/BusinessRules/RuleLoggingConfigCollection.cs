@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.BusinessRules
     /// Represents the Collection of RuleLoggingConfig for a particular tenant
     /// </summary>
     [CollectionDataContract(Name = "RuleLoggingConfigCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class RuleLoggingConfigCollection : BaseCollection<RuleLoggingConfig, Core.BusinessRules.RuleLoggingConfig>
+    public class RuleLoggingConfigCollection : BaseCollection<RuleLoggingConfig, DalsaTix.Core.Model.BusinessRules.RuleLoggingConfig>
     {
     }
 }

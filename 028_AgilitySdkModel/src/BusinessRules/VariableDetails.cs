@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// Class The Variable Details.
     /// </summary>
     [XmlRoot(ElementName = "variabledetails")]
-    [DataContract(Name = "VariableDetails", Namespace = SdkNamespaces.ModelNamespace)]
-    public class VariableDetails : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.BusinessRules.VariableDetails>
+    [DataContract(Name = "VariableDetails", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class VariableDetails : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessRules.VariableDetails>
     {
         /// <summary>
         ///  Property Name
@@ -52,12 +52,12 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts the contract type to an object model type
         /// </summary>
         /// <returns>The Variable Details in the object model representation</returns>
-        public Server.Core.Model.BusinessRules.VariableDetails ConvertToCoreModel()
+        public DalsaTix.Core.Model.BusinessRules.VariableDetails ConvertToCoreModel()
         {
             // ExtensionData does not travel to the core model, so unknown members received from a
             // newer client are dropped from this point onward. DefaultValue is object-typed and is
             // handed over as the same reference.
-            return new Server.Core.Model.BusinessRules.VariableDetails
+            return new DalsaTix.Core.Model.BusinessRules.VariableDetails
                 {
                     DefaultValue = this.DefaultValue,
                     Description = this.Description,
@@ -70,7 +70,7 @@ namespace Agility.Sdk.Model.BusinessRules
         /// Converts an object model type to a contract type
         /// </summary>
         /// <param name="coreModelObject">The object model representation of the Variable Details</param>
-        public void ConvertFromCoreModel(Server.Core.Model.BusinessRules.VariableDetails coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessRules.VariableDetails coreModelObject)
         {
             // The argument is checked before any assignment, so an invalid call cannot leave this
             // object half-updated.

@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.BusinessRules
     /// <summary>
     /// Variable Details Collection.
     /// </summary>
-    [CollectionDataContract(Name = "VariableDetailsCollection", Namespace = SdkNamespaces.ModelNamespace)]
-    public class VariableDetailsCollection : BaseCollection<VariableDetails, Server.Core.Model.BusinessRules.VariableDetails>
+    [CollectionDataContract(Name = "VariableDetailsCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class VariableDetailsCollection : BaseCollection<VariableDetails, DalsaTix.Core.Model.BusinessRules.VariableDetails>
     {
     }
 }

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Calculations
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification = "needed")]
     [DataContract(Name = "CalculationNode", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CalculationNode : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Calculations.CalculationNode>
+    public class CalculationNode : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Calculations.CalculationNode>
     {
         /// <summary>
         /// Initializes a new instance of the CalculationNode class
@@ -55,12 +55,12 @@ namespace Agility.Sdk.Model.Calculations
         #region Interface Implementation
 
         /// <summary>
-        /// Converts a Agility.Sdk.Model.Calculation to a Server.Core.Model.Calculation
+        /// Converts a Agility.Sdk.Model.Calculation to a DalsaTix.Core.Model.Calculation
         /// </summary>
-        /// <returns>Returns an instance Server.Core.Model.Calculation</returns>
-        public Server.Core.Model.Calculations.CalculationNode ConvertToCoreModel()
+        /// <returns>Returns an instance DalsaTix.Core.Model.Calculation</returns>
+        public DalsaTix.Core.Model.Calculations.CalculationNode ConvertToCoreModel()
         {
-            var coreModelCalc = new Server.Core.Model.Calculations.CalculationNode();
+            var coreModelCalc = new DalsaTix.Core.Model.Calculations.CalculationNode();
 
             // A null identity leaves the core node's identity as the core constructor set it.
             if (this.ProcessActivityIdentity != null)
@@ -70,12 +70,12 @@ namespace Agility.Sdk.Model.Calculations
 
             // The core node always gets a new input collection. It is empty when this node has no
             // inputs.
-            coreModelCalc.InputVariables = new Server.Core.Model.Variables.VariableCollection();
+            coreModelCalc.InputVariables = new DalsaTix.Core.Model.Variables.VariableCollection();
             if (this.InputVariables != null)
             {
                 foreach (InputVariable inputVariable in this.InputVariables)
                 {
-                    var v = new Server.Core.Model.Variables.Variable();
+                    var v = new DalsaTix.Core.Model.Variables.Variable();
 
                     // Only the Id of the identity is copied. Other identity members keep their
                     // core defaults.
@@ -86,21 +86,21 @@ namespace Agility.Sdk.Model.Calculations
                     // null), goes to the last branch and is passed unchanged.
                     if (inputVariable.Value is ComplexVariableValue)
                     {
-                        var complexValue = new Server.Core.Model.Variables.ComplexVariableValue();
+                        var complexValue = new DalsaTix.Core.Model.Variables.ComplexVariableValue();
                         complexValue = ((ComplexVariableValue)inputVariable.Value).ConvertToCoreModel();
                         v.Value = complexValue;
                     }
                     else if (inputVariable.Value is XmlExpressionVariable)
                     {
-                        var xmlbody = new Server.Core.Model.Variables.XmlExpressionVariable();
+                        var xmlbody = new DalsaTix.Core.Model.Variables.XmlExpressionVariable();
                         // The as cast gives null if the converted object is not a core
                         // XmlExpressionVariable. In that case the variable's value becomes null.
-                        xmlbody = (object)((Sdk.Model.Variables.XmlExpressionVariable)(inputVariable.Value)).ConvertToCoreModel() as Server.Core.Model.Variables.XmlExpressionVariable;
+                        xmlbody = (object)((Sdk.Model.Variables.XmlExpressionVariable)(inputVariable.Value)).ConvertToCoreModel() as DalsaTix.Core.Model.Variables.XmlExpressionVariable;
                         v.Value = xmlbody;
                     }
                     else if (inputVariable.Value is JsonExpressionVariableValue)
                     {
-                        var jsonbody = new Server.Core.Model.Variables.JsonExpressionVariableValue();
+                        var jsonbody = new DalsaTix.Core.Model.Variables.JsonExpressionVariableValue();
                         jsonbody = ((JsonExpressionVariableValue)inputVariable.Value).ConvertToCoreModel();
                         v.Value = jsonbody; 
                     }
@@ -116,7 +116,7 @@ namespace Agility.Sdk.Model.Calculations
 
             // The core node always gets a new script collection. It is empty when this node's
             // collection is null.
-            coreModelCalc.CalculationScriptCollection = new Server.Core.Model.Calculations.CalculationScriptCollection();
+            coreModelCalc.CalculationScriptCollection = new DalsaTix.Core.Model.Calculations.CalculationScriptCollection();
             if (this.CalculationScriptCollection != null)
             {
                 this.CalculationScriptCollection.ConvertCollectionToCoreModel(coreModelCalc.CalculationScriptCollection);
@@ -129,7 +129,7 @@ namespace Agility.Sdk.Model.Calculations
         /// Converts the current CoreModel to an SDKModel
         /// </summary>
         /// <param name="coreModelObject">Core Model to be converted</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Calculations.CalculationNode coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Calculations.CalculationNode coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -151,7 +151,7 @@ namespace Agility.Sdk.Model.Calculations
 
                 // The core Value object is copied without any conversion back. A core complex, XML
                 // or JSON value therefore arrives here in its core type.
-                foreach (Server.Core.Model.Variables.Variable inputVariable in coreModelObject.InputVariables)
+                foreach (DalsaTix.Core.Model.Variables.Variable inputVariable in coreModelObject.InputVariables)
                 {
                     InputVariable v = new InputVariable
                     {
@@ -170,7 +170,7 @@ namespace Agility.Sdk.Model.Calculations
                 // Only Description, Script and UseBusinessCalendar are copied. Each script's
                 // TargetVariable stays the new empty OutputVariable from the CalculationScript
                 // constructor.
-                foreach (Server.Core.Model.Calculations.CalculationScript calculationScript in coreModelObject.CalculationScriptCollection)
+                foreach (DalsaTix.Core.Model.Calculations.CalculationScript calculationScript in coreModelObject.CalculationScriptCollection)
                 {
                     var cs = new CalculationScript();
                     cs.Description = calculationScript.Description;

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Calculations
     /// Script created primarily by users which can be targeted to particular <see cref="Variables.OutputVariable"/>.
     /// </summary>
     [DataContract(Name = "CalculationScript", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CalculationScript : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Calculations.CalculationScript>
+    public class CalculationScript : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Calculations.CalculationScript>
     {
         private string description;
 
@@ -121,12 +121,12 @@ namespace Agility.Sdk.Model.Calculations
         #region Interface Implementation
 
         /// <summary>
-        /// Converts a Agility.Sdk.Model.Calculation to a Server.Core.Model.Calculation
+        /// Converts a Agility.Sdk.Model.Calculation to a DalsaTix.Core.Model.Calculation
         /// </summary>
-        /// <returns>Returns an instance Server.Core.Model.Calculation</returns>
-        public Server.Core.Model.Calculations.CalculationScript ConvertToCoreModel()
+        /// <returns>Returns an instance DalsaTix.Core.Model.Calculation</returns>
+        public DalsaTix.Core.Model.Calculations.CalculationScript ConvertToCoreModel()
         {
-            var ret = new Server.Core.Model.Calculations.CalculationScript();
+            var ret = new DalsaTix.Core.Model.Calculations.CalculationScript();
 
             // TargetVariable is converted first and must be non-null at this point.
             ret.TargetVariable = this.TargetVariable.ConvertToCoreModel();
@@ -141,7 +141,7 @@ namespace Agility.Sdk.Model.Calculations
         /// Converts the current CoreModel to an SDKModel
         /// </summary>
         /// <param name="coreModelObject">Core Model to be converted</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Calculations.CalculationScript coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Calculations.CalculationScript coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Calculations
     /// A collection of CalculationScript
     /// </summary>
     [CollectionDataContract(Name = "CalculationScriptCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CalculationScriptCollection : BaseCollection<CalculationScript, Server.Core.Model.Calculations.CalculationScript>
+    public class CalculationScriptCollection : BaseCollection<CalculationScript, DalsaTix.Core.Model.Calculations.CalculationScript>
     {
         /// <summary>
         /// Initializes a new instance of CalculationScriptCollection class.

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Capture
     /// field initializers, so a received Action can hold null settings or a null Name when those
     /// members are omitted.
     /// </summary>
-    [DataContract(Name = "Action", Namespace = Namespaces.SdkObjectNamespace)]
+    [DataContract(Name = "Action", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Action : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<CoreActions.Action>
     {
         private string name = string.Empty;

@@ -6,9 +6,9 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Typed collection of Action, serialized under the contract name Actions in the SDK namespace.
     /// </summary>
-    [CollectionDataContract(Name = "Actions", Namespace = Namespaces.SdkObjectNamespace)]
+    [CollectionDataContract(Name = "Actions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1710:IdentifiersShouldHaveCorrectSuffix", Justification = "ok as per PAD")]
-    public class Actions : BaseCollection<Action, Server.Core.Model.Capture.Action>
+    public class Actions : BaseCollection<Action, DalsaTix.Core.Model.Capture.Action>
     {
         public Actions()
         {

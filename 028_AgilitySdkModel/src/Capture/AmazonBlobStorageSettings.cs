@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Capture
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification = "Required")]
     [DataContract(Name = "AmazonBlobStorageSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AmazonBlobStorageSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.AmazonBlobStorageSettings>
+    public class AmazonBlobStorageSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.AmazonBlobStorageSettings>
     {
         /// <summary>
         /// The AccessKey for accessing the Amazon Blob storage .
@@ -70,12 +70,12 @@ namespace Agility.Sdk.Model.Capture
         /// Converts the SDK model object into the corresponding core model object.
         /// </summary>
         /// <returns>A core product engine AmazonBlobStorageSettings object.</returns>
-        public Server.Core.Model.Capture.AmazonBlobStorageSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.AmazonBlobStorageSettings ConvertToCoreModel()
         {
             // The credentials and location values are copied as they are, with null or empty
             // allowed. AuthenticationType is passed through as a plain Int16, so the engine
             // decides what each value means.
-            Server.Core.Model.Capture.AmazonBlobStorageSettings coreResult = new Server.Core.Model.Capture.AmazonBlobStorageSettings()
+            DalsaTix.Core.Model.Capture.AmazonBlobStorageSettings coreResult = new DalsaTix.Core.Model.Capture.AmazonBlobStorageSettings()
             {
                 SecretKey = this.SecretKey,
                 AccessKey = this.AccessKey,
@@ -93,7 +93,7 @@ namespace Agility.Sdk.Model.Capture
         /// Converts the core model object into its corresponding SDK model object.
         /// </summary>
         /// <param name="coreModelObject">A core Product engine AmazonBlobStorageSettings object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.AmazonBlobStorageSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.AmazonBlobStorageSettings coreModelObject)
         {
             // ValidateForNotNull is called before the copy. The null check that follows only
             // matters if that call can return normally when given null.

@@ -5,8 +5,8 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 namespace Agility.Sdk.Model.Capture
 {
   /// <summary> Specifies custom Azure blob storage settings. </summary>
-  [DataContract(Name = "AzureBlobStorageSettings", Namespace = Constants.Namespace)]
-  public class AzureBlobStorageSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.AzureBlobStorageSettings>
+  [DataContract(Name = "AzureBlobStorageSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class AzureBlobStorageSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.AzureBlobStorageSettings>
   {
     /// <summary> Gets or sets the account connection string. </summary>
     /// <value> The account connection string. </value>
@@ -29,15 +29,15 @@ namespace Agility.Sdk.Model.Capture
     #region ICoreModelConvertible Members
 
     /// <inhertidoc />
-    public Server.Core.Model.Capture.AzureBlobStorageSettings ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.AzureBlobStorageSettings ConvertToCoreModel()
     {
       // Both values pass through unchanged, including null. Nothing here checks that the
       // connection string or container name is well formed.
-      return new Server.Core.Model.Capture.AzureBlobStorageSettings { AccountConnectionString = AccountConnectionString, ContainerName = ContainerName };
+      return new DalsaTix.Core.Model.Capture.AzureBlobStorageSettings { AccountConnectionString = AccountConnectionString, ContainerName = ContainerName };
     }
 
     /// <inhertidoc />
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.AzureBlobStorageSettings coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.AzureBlobStorageSettings coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Capture
   /// <summary>
   /// Represents a capture barcode
   /// </summary>
-  [DataContract(Name = "Barcode", Namespace = Constants.Namespace)]
-  public class Barcode : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Barcode>
+  [DataContract(Name = "Barcode", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class Barcode : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Barcode>
   {
     #region Constructors
     /// <summary>
@@ -76,12 +76,12 @@ namespace Agility.Sdk.Model.Capture
 
     #region ICoreModelConvertible Members
     /// <inhertidoc />
-    public Server.Core.Model.Capture.Barcode ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.Barcode ConvertToCoreModel()
     {
       // BarcodeOrientation and BarcodeType stay shorts on both sides, and no enum cast happens
       // here, so any short value passes through. PageIndex and PageId travel independently, and
       // nothing keeps them consistent with each other.
-      return new Server.Core.Model.Capture.Barcode()
+      return new DalsaTix.Core.Model.Capture.Barcode()
       {
         BarcodeOrientation = this.BarcodeOrientation,
         BarcodeType = this.BarcodeType,
@@ -96,7 +96,7 @@ namespace Agility.Sdk.Model.Capture
     }
 
     /// <inhertidoc />
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.Barcode coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Barcode coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

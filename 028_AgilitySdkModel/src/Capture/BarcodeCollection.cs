@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Capture
   /// <summary>
   /// Represents a collection of capture barcodes
   /// </summary>
-  [CollectionDataContract(Name = "BarcodeCollection", Namespace = Constants.Namespace)]
-  public class BarcodeCollection : BaseCollection<Barcode, Server.Core.Model.Capture.Barcode>
+  [CollectionDataContract(Name = "BarcodeCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class BarcodeCollection : BaseCollection<Barcode, DalsaTix.Core.Model.Capture.Barcode>
   {
     #region Contructor
     /// <summary>

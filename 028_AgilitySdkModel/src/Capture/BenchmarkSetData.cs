@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture
     /// Represents the body of a request to import Benchmark Set
     /// </summary>
     [MessageContract]
-    public class BenchmarkSetData : ICoreModelConvertible<Server.Core.Model.Capture.BenchmarkSetData>
+    public class BenchmarkSetData : ICoreModelConvertible<DalsaTix.Core.Model.Capture.BenchmarkSetData>
     {
         /// <summary>
         /// Gets or sets the session identifier
@@ -89,11 +89,11 @@ namespace Agility.Sdk.Model.Capture
         /// Convert from BenchmarkSetData to DalsaTix.Core.Model.Capture.BenchmarkSetData
         /// </summary>
         /// <returns>DalsaTix.Core.Model.Capture.BenchmarkSetData</returns>
-        public Server.Core.Model.Capture.BenchmarkSetData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.BenchmarkSetData ConvertToCoreModel()
         {
             // The stream reference itself is passed on, not copied. Whoever reads it consumes its
             // position, and nothing here disposes it.
-            Server.Core.Model.Capture.BenchmarkSetData coreModelObject = new Server.Core.Model.Capture.BenchmarkSetData
+            DalsaTix.Core.Model.Capture.BenchmarkSetData coreModelObject = new DalsaTix.Core.Model.Capture.BenchmarkSetData
             {
                 BenchmarkSetZip = this.BenchmarkSetZip,
                 SessionId = this.SessionId,
@@ -110,7 +110,7 @@ namespace Agility.Sdk.Model.Capture
         /// Convert from DalsaTix.Core.Model.Capture.BenchmarkSetData to BenchmarkSetData
         /// </summary>
         /// <param name="coreModelObject">DalsaTix.Core.Model.Capture.BenchmarkSetData</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.BenchmarkSetData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.BenchmarkSetData coreModelObject)
         {
             // The argument is checked before any property is read from it.
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

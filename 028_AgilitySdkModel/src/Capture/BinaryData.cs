@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Capture
   /// Represents a resource for capture. This is used to contain data, such as an image, that
   /// is downloaded by another client as part of a response to a request.
   /// </summary>
-  [DataContract(Name = "BinaryData", Namespace = Constants.Namespace)]
-  public class BinaryData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.BinaryData>
+  [DataContract(Name = "BinaryData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class BinaryData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.BinaryData>
   {
     #region Constructor
     /// <summary>
@@ -46,16 +46,16 @@ namespace Agility.Sdk.Model.Capture
     #region ICoreModelConvertible Members
 
     /// <inhertidoc />
-    public Server.Core.Model.Capture.BinaryData ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.BinaryData ConvertToCoreModel()
     {
       // The array reference is handed over as is, so the core object and this one share the same
       // bytes. A change made through either is visible in both. MimeType is not checked against
       // the content.
-      return new Server.Core.Model.Capture.BinaryData() { Data = Data, MimeType = MimeType };
+      return new DalsaTix.Core.Model.Capture.BinaryData() { Data = Data, MimeType = MimeType };
     }
 
     /// <inhertidoc />
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.BinaryData coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.BinaryData coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

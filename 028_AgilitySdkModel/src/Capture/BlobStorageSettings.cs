@@ -5,8 +5,8 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 namespace Agility.Sdk.Model.Capture
 {
   /// <summary> Specifies the blob storage settings used at the system level to override the basic configuration settings. </summary>
-  [DataContract(Name = "BlobStorageSettings", Namespace = Constants.Namespace)]
-  public class BlobStorageSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.BlobStorageSettings>
+  [DataContract(Name = "BlobStorageSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class BlobStorageSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.BlobStorageSettings>
   {
     #region Constructors
     /// <summary>
@@ -67,15 +67,15 @@ namespace Agility.Sdk.Model.Capture
     #region ICoreModelConvertible Members
 
     /// <inhertidoc />
-    public Server.Core.Model.Capture.BlobStorageSettings ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.BlobStorageSettings ConvertToCoreModel()
     {
       // StorageType is cast from short to BlobStorageType without a range check, so an undefined
       // number reaches the core object unchanged. Each nested settings object is converted by
       // calling into it, so all three must be non-null when this runs.
-      return new Server.Core.Model.Capture.BlobStorageSettings()
+      return new DalsaTix.Core.Model.Capture.BlobStorageSettings()
       {
         Id = Id,
-        StorageType = (Server.Core.Model.Enumerations.BlobStorageType) StorageType,
+        StorageType = (DalsaTix.Core.Model.Enumerations.BlobStorageType) StorageType,
         AzureSettings = AzureSettings.ConvertToCoreModel(),
         AmazonSettings = AmazonSettings.ConvertToCoreModel(),
         FileStreamStorageSettings = FileStreamStorageSettings.ConvertToCoreModel(),
@@ -84,7 +84,7 @@ namespace Agility.Sdk.Model.Capture
     }
 
     /// <inheritdoc />
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.BlobStorageSettings coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.BlobStorageSettings coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

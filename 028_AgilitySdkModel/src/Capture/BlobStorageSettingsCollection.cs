@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification="Required")]
     [CollectionDataContract(Name = "BlobStorageSettingsCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BlobStorageSettingsCollection : BaseCollection<BlobStorageSettings, Server.Core.Model.Capture.BlobStorageSettings>
+    public class BlobStorageSettingsCollection : BaseCollection<BlobStorageSettings, DalsaTix.Core.Model.Capture.BlobStorageSettings>
     {
         /// <summary>
         /// Default constructor.

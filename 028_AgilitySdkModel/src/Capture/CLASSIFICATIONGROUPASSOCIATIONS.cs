@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Capture
 	/// <summary>
 	/// Contains classification group associated with either processes or skin templates
 	/// </summary>
-	[DataContract(Namespace = Constants.NAMESPACE, Name = "ClassificationGroupAssociations")]
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ClassificationGroupAssociations")]
     public class ClassificationGroupAssociations : ICoreModelConvertible<CoreModelObject>
     {
         #region Constructors

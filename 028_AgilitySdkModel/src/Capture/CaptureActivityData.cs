@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Capture
   /// <summary>
   /// The input for a capture activity
   /// </summary>
-  [DataContract(Name = "CaptureActivityInputData", Namespace = Constants.Namespace)]
-  public class CaptureActivityData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.CaptureActivityData>
+  [DataContract(Name = "CaptureActivityInputData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class CaptureActivityData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.CaptureActivityData>
   {
     /// <summary>
     /// Gets or sets the folder id
@@ -53,13 +53,13 @@ namespace Agility.Sdk.Model.Capture
     #region ICoreModelConvertible Members
 
     /// <inhertidoc />
-    public Server.Core.Model.Capture.CaptureActivityData ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.CaptureActivityData ConvertToCoreModel()
     {
       // The contract name "CaptureActivityInputData" differs from the class name, and the member
       // names are camelCase. Clients depend on those exact strings. With no Order set,
       // DataContractSerializer writes these members alphabetically by name, not in declaration
       // order.
-      return new Server.Core.Model.Capture.CaptureActivityData()
+      return new DalsaTix.Core.Model.Capture.CaptureActivityData()
       {
         FolderId = this.FolderId,
         DocumentId = this.DocumentId,
@@ -70,7 +70,7 @@ namespace Agility.Sdk.Model.Capture
     }
 
     /// <inhertidoc />
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.CaptureActivityData coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureActivityData coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture
     /// </summary>
     [DataContract(Name = "CaptureActivityInitializationData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [KnownType(typeof(Galtarix.CEBPM.ThinClient.DocumentServices.Session.SessionInitResult))]
-    public class CaptureActivityInitializationData : Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Capture.CaptureActivityInitializationData>, IExtensibleDataObject
+    public class CaptureActivityInitializationData : Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Capture.CaptureActivityInitializationData>, IExtensibleDataObject
     {
 
         /// <summary>
@@ -120,9 +120,9 @@ namespace Agility.Sdk.Model.Capture
         /// Each typed member is converted by its own ConvertToCoreModel. The object members and the
         /// flag are assigned directly.
         /// </summary>
-        public Server.Core.Model.Capture.CaptureActivityInitializationData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.CaptureActivityInitializationData ConvertToCoreModel()
         {
-            return new Server.Core.Model.Capture.CaptureActivityInitializationData
+            return new DalsaTix.Core.Model.Capture.CaptureActivityInitializationData
             {
                 UsedDocumentTypes = (DalsaTix.Core.Model.Capture.DocumentTypeCollection)this.UsedDocumentTypes.ConvertToCoreModel(),
                 DocumentTypes = (DalsaTix.Core.Model.Capture.DocumentTypeCollection)this.DocumentTypes.ConvertToCoreModel(),
@@ -145,7 +145,7 @@ namespace Agility.Sdk.Model.Capture
         /// Only members that are non-null on the core object are converted. A null one leaves this
         /// instance's current value in place, so a reused instance keeps whatever it held before.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.CaptureActivityInitializationData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureActivityInitializationData coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             if (coreModelObject != null)

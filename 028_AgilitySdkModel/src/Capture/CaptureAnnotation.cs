@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Capture
   ///<summary>
   /// Represents a capture annotation
   ///</summary>
-  [DataContract(Name="CaptureAnnotation", Namespace = Constants.Namespace)]
-  public class CaptureAnnotation : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.CaptureAnnotation>
+  [DataContract(Name="CaptureAnnotation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class CaptureAnnotation : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.CaptureAnnotation>
   {
     #region Constructors
     /// <summary>
@@ -63,12 +63,12 @@ namespace Agility.Sdk.Model.Capture
 
     #region ICoreModelConvertible Members
     /// <inhertidoc />
-    public Server.Core.Model.Capture.CaptureAnnotation ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.CaptureAnnotation ConvertToCoreModel()
     {
       // A null Timestamp means no time was recorded and stays null in both directions rather than
       // becoming a default date. Left, Top and PageIndex are plain ints that read 0 when absent
       // from a message, which is the same as page 0 at the origin.
-      return new Server.Core.Model.Capture.CaptureAnnotation()
+      return new DalsaTix.Core.Model.Capture.CaptureAnnotation()
       {
         Author = this.Author,
         Text = this.Text,
@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.Capture
     }
 
     /// <inhertidoc />
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.CaptureAnnotation coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureAnnotation coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Capture
   ///<summary>
   /// Represents a collection of capture annotations
   ///</summary>
-  [CollectionDataContract(Name = "CaptureAnnotationCollection", Namespace = Constants.Namespace)]
-  public class CaptureAnnotationCollection : BaseCollection<CaptureAnnotation, Server.Core.Model.Capture.CaptureAnnotation>
+  [CollectionDataContract(Name = "CaptureAnnotationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class CaptureAnnotationCollection : BaseCollection<CaptureAnnotation, DalsaTix.Core.Model.Capture.CaptureAnnotation>
   {
     #region Contructor
     ///<summary>

@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Capture
   /// <summary>
   /// Represents the collection of folder or document types managed by a configuration.
   /// </summary>
-  [DataContract(Name = "CaptureConfigurationItems", Namespace = Constants.Namespace)]
-  public class CaptureConfigurationItems : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.CaptureConfigurationItems>
+  [DataContract(Name = "CaptureConfigurationItems", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class CaptureConfigurationItems : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.CaptureConfigurationItems>
   {
     #region Constructors
     /// <summary>
@@ -71,21 +71,21 @@ namespace Agility.Sdk.Model.Capture
 
     #region ICoreModelConvertible Members
     /// <inhertidoc />
-    public Server.Core.Model.Capture.CaptureConfigurationItems ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.CaptureConfigurationItems ConvertToCoreModel()
     {
-      Server.Core.Model.Capture.CaptureConfigurationItems coreObj = new Server.Core.Model.Capture.CaptureConfigurationItems();
+      DalsaTix.Core.Model.Capture.CaptureConfigurationItems coreObj = new DalsaTix.Core.Model.Capture.CaptureConfigurationItems();
       if (this.Folders != null)
       {
         // Converted items are appended in order to the core object's own collections. Folders are
         // handled before extraction groups.
-        foreach (Server.Core.Model.Capture.AssociatedFolderType converted in this.Folders.ConvertToCoreModel())
+        foreach (DalsaTix.Core.Model.Capture.AssociatedFolderType converted in this.Folders.ConvertToCoreModel())
         {
           coreObj.Folders.Add(converted);
         }
       }
       if (this.ExtractionGroups != null)
       {
-        foreach (Server.Core.Model.Capture.AssociatedDocumentType converted in this.ExtractionGroups.ConvertToCoreModel())
+        foreach (DalsaTix.Core.Model.Capture.AssociatedDocumentType converted in this.ExtractionGroups.ConvertToCoreModel())
         {
           coreObj.ExtractionGroups.Add(converted);
         }
@@ -96,7 +96,7 @@ namespace Agility.Sdk.Model.Capture
     /// <inhertidoc />
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required")]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Required")]
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.CaptureConfigurationItems coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureConfigurationItems coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Capture
   /// This class is used to represent the full configuration. Use <see cref="CaptureControlLayoutSummary" /> if
   /// part of the configuration, suitable for management interfaces.
   /// </summary>
-  [DataContract(Name = "CaptureControlLayout", Namespace = Constants.Namespace)]
-  public class CaptureControlLayout : ICoreModelConvertible<Server.Core.Model.Capture.CaptureControlLayout>
+  [DataContract(Name = "CaptureControlLayout", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class CaptureControlLayout : ICoreModelConvertible<DalsaTix.Core.Model.Capture.CaptureControlLayout>
   {
     #region Constructor
     /// <summary>
@@ -77,16 +77,16 @@ namespace Agility.Sdk.Model.Capture
 
     #region ICoreModelConvertible Members
     /// <inhertidoc />
-    public Server.Core.Model.Capture.CaptureControlLayout ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.CaptureControlLayout ConvertToCoreModel()
     {
       // Identity, Layout and LastModifiedResource are converted only when set. Otherwise the new
       // core object keeps whatever its own construction gives those members.
-      Server.Core.Model.Capture.CaptureControlLayout layout = new Server.Core.Model.Capture.CaptureControlLayout();
+      DalsaTix.Core.Model.Capture.CaptureControlLayout layout = new DalsaTix.Core.Model.Capture.CaptureControlLayout();
       if (this.Identity != null) layout.Identity = this.Identity.ConvertToCoreModel();
       // Both shorts are cast to their enums without validation, so a number with no defined member
       // passes through unchanged.
-      layout.CaptureControlType = (Server.Core.Model.Enumerations.FormControlType)this.CaptureControlType;
-      layout.LayoutType = (Server.Core.Model.Enumerations.CaptureControlLayoutType)this.LayoutType;
+      layout.CaptureControlType = (DalsaTix.Core.Model.Enumerations.FormControlType)this.CaptureControlType;
+      layout.LayoutType = (DalsaTix.Core.Model.Enumerations.CaptureControlLayoutType)this.LayoutType;
       layout.IsDefault = this.IsDefault;
       // Panels are written into the core object's own Layout collection rather than assigned as a
       // new collection.
@@ -98,7 +98,7 @@ namespace Agility.Sdk.Model.Capture
     }
 
     /// <inhertidoc />
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.CaptureControlLayout coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureControlLayout coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Capture
   /// <summary>
   /// Represents a unique identity for a capture control layout.
   /// </summary>
-  [DataContract(Name = "CaptureControlLayoutIdentity", Namespace = Constants.Namespace)]
-  public class CaptureControlLayoutIdentity : ICoreModelConvertible<Server.Core.Model.Capture.CaptureControlLayoutIdentity>
+  [DataContract(Name = "CaptureControlLayoutIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class CaptureControlLayoutIdentity : ICoreModelConvertible<DalsaTix.Core.Model.Capture.CaptureControlLayoutIdentity>
   {
     #region Constructor
     /// <summary>
@@ -40,13 +40,13 @@ namespace Agility.Sdk.Model.Capture
     #region ICoreModel Members
 
     /// <inhertidoc />
-    public Server.Core.Model.Capture.CaptureControlLayoutIdentity ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.CaptureControlLayoutIdentity ConvertToCoreModel()
     {
-      return new Server.Core.Model.Capture.CaptureControlLayoutIdentity() { Id = this.Id, Name = this.Name, };
+      return new DalsaTix.Core.Model.Capture.CaptureControlLayoutIdentity() { Id = this.Id, Name = this.Name, };
     }
 
     /// <inhertidoc />
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.CaptureControlLayoutIdentity coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureControlLayoutIdentity coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.Capture
   /// Represents a collection of capture control layout identities. These identities are the server id of the
   /// capture control layout, along with its name.
   /// </summary>
-  [CollectionDataContract(Name = "CaptureControlLayoutIdentityCollection", Namespace = Constants.Namespace)]
-  public class CaptureControlLayoutIdentityCollection : BaseCollection<CaptureControlLayoutIdentity, Server.Core.Model.Capture.CaptureControlLayoutIdentity>
+  [CollectionDataContract(Name = "CaptureControlLayoutIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class CaptureControlLayoutIdentityCollection : BaseCollection<CaptureControlLayoutIdentity, DalsaTix.Core.Model.Capture.CaptureControlLayoutIdentity>
   {
     #region Constructor
     /// <summary>

@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Capture
   /// in several variations. This class is used to represent part of the full configuration,
   /// suitable for management interfaces.
   /// </summary>
-  [DataContract(Name = "CaptureControlLayoutSummary", Namespace = Constants.Namespace)]
-  public class CaptureControlLayoutSummary : ICoreModelConvertible<Server.Core.Model.Capture.CaptureControlLayoutSummary>
+  [DataContract(Name = "CaptureControlLayoutSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class CaptureControlLayoutSummary : ICoreModelConvertible<DalsaTix.Core.Model.Capture.CaptureControlLayoutSummary>
   {
     #region Public Properties
     /// <summary>
@@ -36,22 +36,22 @@ namespace Agility.Sdk.Model.Capture
 
     #region ICoreModelConvertible Members
     /// <inhertidoc />
-    public Server.Core.Model.Capture.CaptureControlLayoutSummary ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.CaptureControlLayoutSummary ConvertToCoreModel()
     {
       // Unlike the full layout, only identity, control type and the default flag travel. Layout
       // type, panels and modification data are not part of a summary.
-      Server.Core.Model.Capture.CaptureControlLayoutSummary layout = new Server.Core.Model.Capture.CaptureControlLayoutSummary();
+      DalsaTix.Core.Model.Capture.CaptureControlLayoutSummary layout = new DalsaTix.Core.Model.Capture.CaptureControlLayoutSummary();
       if (this.Identity != null) layout.Identity = this.Identity.ConvertToCoreModel();
       // The short is cast to FormControlType without validation, so undefined numbers pass
       // through.
-      layout.CaptureControlType = (Server.Core.Model.Enumerations.FormControlType)this.CaptureControlType;
+      layout.CaptureControlType = (DalsaTix.Core.Model.Enumerations.FormControlType)this.CaptureControlType;
       layout.IsDefault = this.IsDefault;
 
       return layout;
     }
 
     /// <inhertidoc />
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.CaptureControlLayoutSummary coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureControlLayoutSummary coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

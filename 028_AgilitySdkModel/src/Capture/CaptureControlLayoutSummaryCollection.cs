@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.Capture
   /// Represents a collection of capture control layout summaries. This form of the collection is used for containment
   /// inside a configuration item, and is suitable for management APIs.
   /// </summary>
-  [CollectionDataContract(Name = "CaptureControlLayoutSummaryCollection", Namespace = Constants.Namespace)]
-  public class CaptureControlLayoutSummaryCollection : BaseCollection<CaptureControlLayoutSummary, Server.Core.Model.Capture.CaptureControlLayoutSummary>
+  [CollectionDataContract(Name = "CaptureControlLayoutSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class CaptureControlLayoutSummaryCollection : BaseCollection<CaptureControlLayoutSummary, DalsaTix.Core.Model.Capture.CaptureControlLayoutSummary>
   {
     #region Constructor
     /// <summary>

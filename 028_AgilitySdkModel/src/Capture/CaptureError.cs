@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Capture
   /// <summary>
   /// Represents information about an error that occurred during capture
   /// </summary>
-  [DataContract(Name = "CaptureError", Namespace = Constants.Namespace)]
-  public class CaptureError : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.CaptureError>
+  [DataContract(Name = "CaptureError", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class CaptureError : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.CaptureError>
   {
     #region Constructor
     /// <summary>
@@ -66,23 +66,23 @@ namespace Agility.Sdk.Model.Capture
     #region ICoreModelConvertible Members
 
     /// <inhertidoc />
-    public Server.Core.Model.Capture.CaptureError ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.CaptureError ConvertToCoreModel()
     {
       // Id holds the id of the document the error belongs to. CaptureItemType is cast without
       // validation, so undefined numbers pass through. Every member is optional on the wire, so a
       // message without ErrorNumber yields 0.
-      return new Server.Core.Model.Capture.CaptureError()
+      return new DalsaTix.Core.Model.Capture.CaptureError()
       {
         Id = this.Id,
         Name = this.Name,
-        CaptureItemType = (Server.Core.Model.Enumerations.CaptureItemType)this.CaptureItemType,
+        CaptureItemType = (DalsaTix.Core.Model.Enumerations.CaptureItemType)this.CaptureItemType,
         ErrorMessage = this.ErrorMessage,
         ErrorNumber = this.ErrorNumber
       };
     }
 
     /// <inhertidoc />
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.CaptureError coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureError coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Capture
   /// <summary>
   /// Represents a collection of capture errors
   /// </summary>
-  [CollectionDataContract(Name = "CaptureErrorCollection", Namespace = Constants.Namespace)]
-  public class CaptureErrorCollection : BaseCollection<CaptureError, Server.Core.Model.Capture.CaptureError>
+  [CollectionDataContract(Name = "CaptureErrorCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class CaptureErrorCollection : BaseCollection<CaptureError, DalsaTix.Core.Model.Capture.CaptureError>
   {
     #region Constructors
     /// <summary>

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture
     /// Both conversions copy all of them, whichever one the flag selects.
     /// </summary>
     [DataContract(Name = "CaptureFieldMapping", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CaptureFieldMapping : Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Capture.CaptureFieldMapping>
+    public class CaptureFieldMapping : Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Capture.CaptureFieldMapping>
     {
         private FieldIdentity fieldIdentity;
         private bool useInlineValue;
@@ -81,9 +81,9 @@ namespace Agility.Sdk.Model.Capture
 
         #region ICoreModelConvertible<CaptureFieldMapping> Members
 
-        public Server.Core.Model.Capture.CaptureFieldMapping ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.CaptureFieldMapping ConvertToCoreModel()
         {
-            return new Server.Core.Model.Capture.CaptureFieldMapping()
+            return new DalsaTix.Core.Model.Capture.CaptureFieldMapping()
             {
                 FieldIdentity = this.FieldIdentity.ConvertToCoreModel(),
                 UseInlineValue = this.UseInlineValue,
@@ -96,7 +96,7 @@ namespace Agility.Sdk.Model.Capture
         /// Converts into the existing FieldIdentity and MappedVariable instances rather than new
         /// ones, so both must be non-null when this is called.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.CaptureFieldMapping coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureFieldMapping coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -121,7 +121,7 @@ namespace Agility.Sdk.Model.Capture
     }
 
     [CollectionDataContract(Name = "CaptureFieldMappingCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CaptureFieldMappingCollection : BaseCollection<CaptureFieldMapping, Server.Core.Model.Capture.CaptureFieldMapping>
+    public class CaptureFieldMappingCollection : BaseCollection<CaptureFieldMapping, DalsaTix.Core.Model.Capture.CaptureFieldMapping>
     {
     }
 }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture
     /// the wire.
     /// </summary>
     [DataContract(Name = "CaptureForms", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CaptureForms : INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Capture.CaptureForms>, IExtensibleDataObject
+    public class CaptureForms : INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Capture.CaptureForms>, IExtensibleDataObject
     {
         private Agility.Sdk.Model.Forms.FormIdentity documentReviewForm;
         private Agility.Sdk.Model.Forms.FormIdentity scanForm;
@@ -85,9 +85,9 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// A null form is skipped, so the core object keeps its own default for that form.
         /// </summary>
-        public Server.Core.Model.Capture.CaptureForms ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.CaptureForms ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.CaptureForms captureForms = new Server.Core.Model.Capture.CaptureForms();
+            DalsaTix.Core.Model.Capture.CaptureForms captureForms = new DalsaTix.Core.Model.Capture.CaptureForms();
             if (this.DocumentReviewForm != null)
             {
                 captureForms.DocumentReviewForm = this.DocumentReviewForm.ConvertToCoreModel();
@@ -116,7 +116,7 @@ namespace Agility.Sdk.Model.Capture
         /// Writes into the existing form instances. A form that is null on the core object keeps
         /// its current value here, and a non-null core form needs a non-null instance on this side.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.CaptureForms coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureForms coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

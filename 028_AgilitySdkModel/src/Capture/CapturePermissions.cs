@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Capture
     /// default.
     /// </summary>
     [DataContract(Name = "CapturePermissions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CapturePermissions : Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Capture.CapturePermissions>,
+    public class CapturePermissions : Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Capture.CapturePermissions>,
                                             IExtensibleDataObject
     {
         public CapturePermissions()
@@ -111,9 +111,9 @@ namespace Agility.Sdk.Model.Capture
         /// Every flag has to be listed both here and in ConvertFromCoreModel. A flag missed in one
         /// direction silently arrives as false on the other side.
         /// </summary>
-        public Server.Core.Model.Capture.CapturePermissions ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.CapturePermissions ConvertToCoreModel()
         {
-            return new Server.Core.Model.Capture.CapturePermissions
+            return new DalsaTix.Core.Model.Capture.CapturePermissions
             {
                 Annotations = Annotations,
                 BatchEditingOperationsAccess = BatchEditingOperationsAccess,
@@ -143,7 +143,7 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Overwrites every flag. ExtensionData is left untouched.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.CapturePermissions coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CapturePermissions coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Annotations = coreModelObject.Annotations;

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture
     /// and the training set.
     /// </summary>
     [DataContract(Name = "CaptureProjectData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CaptureProjectData : Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Capture.CaptureProjectData>, IExtensibleDataObject
+    public class CaptureProjectData : Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Capture.CaptureProjectData>, IExtensibleDataObject
     {
         /// <summary>
         /// ProjectInfo must be non-null because both conversions use it. This constructor does not
@@ -63,9 +63,9 @@ namespace Agility.Sdk.Model.Capture
         /// The byte arrays are assigned by reference, not copied, so both objects share the same
         /// buffers.
         /// </summary>
-        public Server.Core.Model.Capture.CaptureProjectData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.CaptureProjectData ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.CaptureProjectData captureProjectData = new Server.Core.Model.Capture.CaptureProjectData();
+            DalsaTix.Core.Model.Capture.CaptureProjectData captureProjectData = new DalsaTix.Core.Model.Capture.CaptureProjectData();
             captureProjectData.ProjectInfo = this.ProjectInfo.ConvertToCoreModel();
             captureProjectData.ProjectFile = ProjectFile;
             captureProjectData.TrainingSetZip = TrainingSetZip;
@@ -78,7 +78,7 @@ namespace Agility.Sdk.Model.Capture
             return captureProjectData;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.CaptureProjectData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureProjectData coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -103,7 +103,7 @@ namespace Agility.Sdk.Model.Capture
     /// Serialized as a collection contract of CaptureProjectData items.
     /// </summary>
     [CollectionDataContract(Name = "CaptureProjectDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CaptureProjectDataCollection : BaseCollection<CaptureProjectData, Server.Core.Model.Capture.CaptureProjectData>
+    public class CaptureProjectDataCollection : BaseCollection<CaptureProjectData, DalsaTix.Core.Model.Capture.CaptureProjectData>
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Capture
 	/// <summary>
 	/// Contains the lists of capture configuration options
 	/// </summary>
-	[DataContract(Namespace = Constants.NAMESPACE, Name = "CaptureStorageSettings")]
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "CaptureStorageSettings")]
     public class CaptureStorageSettings : IExtensibleDataObject, ICoreModelConvertible<CoreModelObject>
     {
         #region Properties

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture
     [DataContract(
         Name = "ClassificationResult",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ClassificationResult : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.ClassificationResult>
+    public class ClassificationResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.ClassificationResult>
     {
         /// <summary>
         /// No defaults are set: Confidence starts at 0, ResultType at 0 and both strings at null.
@@ -48,17 +48,17 @@ namespace Agility.Sdk.Model.Capture
 
         #endregion       
         
-        #region ICoreModelConvertible<Server.Core.Model.Capture.ClassificationResult> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Capture.ClassificationResult> Members
 
         /// <summary>
         /// Converts this model to its core object representation
         /// </summary>
         /// <returns>Core ClassificationResult object</returns>
-        public Server.Core.Model.Capture.ClassificationResult ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.ClassificationResult ConvertToCoreModel()
         {
             // All four members are copied one to one. A null DocumentTypeId or DocumentTypeName
             // reaches the core object as null.
-            return new Server.Core.Model.Capture.ClassificationResult
+            return new DalsaTix.Core.Model.Capture.ClassificationResult
                               {
                                   Confidence = Confidence,
                                   DocumentTypeId = DocumentTypeId,
@@ -72,7 +72,7 @@ namespace Agility.Sdk.Model.Capture
         /// corresponding core object 
         /// </summary>
         /// <param name="coreModelObject">Core ClassificationResult object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.ClassificationResult coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.ClassificationResult coreModelObject)
         {
             // A null argument is rejected before any member is assigned.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

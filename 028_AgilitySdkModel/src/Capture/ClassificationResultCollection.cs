@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture
         Name = "ClassificationResultCollection", 
         Namespace = "http://www.galtarix.com/agility/services/sdk")]  
     public class ClassificationResultCollection :
-        BaseCollection<ClassificationResult, Server.Core.Model.Capture.ClassificationResult>
+        BaseCollection<ClassificationResult, DalsaTix.Core.Model.Capture.ClassificationResult>
     {
     }
 }

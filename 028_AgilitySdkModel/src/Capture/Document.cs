@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Capture
 {
     [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification = "Required")]
     [DataContract(Name = "Document", Namespace = "http://sdk.example/agility/services/sdk")]
-    public class Document : RuntimeFieldContainer, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.RuntimeFieldContainer>
+    public class Document : RuntimeFieldContainer, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.RuntimeFieldContainer>
     {
         /// <summary>
         /// Default constructor.
@@ -122,11 +122,11 @@ namespace Agility.Sdk.Model.Capture
         /// Convert this Document to the Core model version
         /// </summary>
         /// <returns>Core model instance of this object</returns>
-        public Server.Core.Model.Capture.RuntimeFieldContainer ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.RuntimeFieldContainer ConvertToCoreModel()
         {
             // A new core Document is built on each call, and Folder.ConvertToCoreModel depends on
             // that type when it casts the result.
-            var coreModelObject = new Server.Core.Model.Capture.Document();
+            var coreModelObject = new DalsaTix.Core.Model.Capture.Document();
 
             coreModelObject.NumKeyStrokes = this.NumKeyStrokes;
             coreModelObject.OnlineLearningComments = this.OnlineLearningComments;
@@ -155,9 +155,9 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Convert the Core model instance to this instance
         /// </summary>
-        /// <param name="coreModelObject">Core model instance of <see cref="Server.Core.Model.Capture.Document"/></param>
+        /// <param name="coreModelObject">Core model instance of <see cref="DalsaTix.Core.Model.Capture.Document"/></param>
         /// <exception cref="ArgumentNullException">If the coreModelObject is null</exception>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.RuntimeFieldContainer coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.RuntimeFieldContainer coreModelObject)
         {
             // Validation runs before the cast, so a null argument throws before any property of
             // this instance changes.
@@ -165,7 +165,7 @@ namespace Agility.Sdk.Model.Capture
 
             // Every document-specific value is read through this cast, so the argument must be a
             // core Document at runtime, not just any container.
-            var coreModel = coreModelObject as Server.Core.Model.Capture.Document;
+            var coreModel = coreModelObject as DalsaTix.Core.Model.Capture.Document;
 
             if (coreModelObject != null)
             {

@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Allows to specify that a specific document should be exported as a file
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "DocumentAsFileOptions")]
-    public class DocumentAsFileOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.DocumentAsFileOptions>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DocumentAsFileOptions")]
+    public class DocumentAsFileOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentAsFileOptions>
     {
         /// <summary>
         /// Describes where the export file should be created 
@@ -57,11 +57,11 @@ namespace Agility.Sdk.Model.Capture
         /// Convert from DocumentAsFileOptions to DalsaTix.Core.Model.Capture.DocumentAsFileOptions
         /// </summary>
         /// <returns>DalsaTix.Core.Model.Capture.DocumentAsFileOptions</returns>
-        public Server.Core.Model.Capture.DocumentAsFileOptions ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DocumentAsFileOptions ConvertToCoreModel()
         {
             // Unlike DocumentFileOptions, no value is validated before conversion, so FileType can
             // be any text.
-            Server.Core.Model.Capture.DocumentAsFileOptions coreModelObject = new Server.Core.Model.Capture.DocumentAsFileOptions
+            DalsaTix.Core.Model.Capture.DocumentAsFileOptions coreModelObject = new DalsaTix.Core.Model.Capture.DocumentAsFileOptions
             {
                 FileLocation = this.FileLocation,
                 FileName = this.FileName,
@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.Capture
         /// Convert from DalsaTix.Core.Model.Capture.DocumentAsFileOptions to DocumentAsFileOptions
         /// </summary>
         /// <param name="coreModelObject">DalsaTix.Core.Model.Capture.DocumentAsFileOptions</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DocumentAsFileOptions coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentAsFileOptions coreModelObject)
         {
             // The argument is checked before any property is read from it.
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

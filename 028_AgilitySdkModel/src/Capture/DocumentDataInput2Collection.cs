@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture
     [CollectionDataContract(
         Name = "DocumentDataInput2Collection",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentDataInput2Collection : BaseCollection<DocumentDataInput2, Server.Core.Model.Capture.DocumentDataInput>
+    public class DocumentDataInput2Collection : BaseCollection<DocumentDataInput2, DalsaTix.Core.Model.Capture.DocumentDataInput>
     {
         /// <summary>
         /// Default constructor

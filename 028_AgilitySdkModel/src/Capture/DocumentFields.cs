@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Capture
     [DataContract(
         Name = "DocumentFields",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentFields : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.DocumentFields>
+    public class DocumentFields : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentFields>
     {
         ///<summary>
         /// Constructor
@@ -50,15 +50,15 @@ namespace Agility.Sdk.Model.Capture
 
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Capture.DocumentFields> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentFields> Members
 
         /// <summary>
         /// Converts this model to its core object representation
         /// </summary>
         /// <returns>Core DocumentFields object</returns>
-        public Server.Core.Model.Capture.DocumentFields ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DocumentFields ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Capture.DocumentFields
+            var coreModelObject = new DalsaTix.Core.Model.Capture.DocumentFields
                                   {
                                       DocumentId = DocumentId                                      
                                   };
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Capture
         /// corresponding core object 
         /// </summary>
         /// <param name="coreModelObject">Core DocumentFields object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DocumentFields coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentFields coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             DocumentId = coreModelObject.DocumentId;

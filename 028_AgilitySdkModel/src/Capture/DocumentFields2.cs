@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Capture
     [DataContract(
         Name = "DocumentFields2",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentFields2 : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.DocumentFields2>
+    public class DocumentFields2 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentFields2>
     {
         ///<summary>
         /// Constructor
@@ -73,15 +73,15 @@ namespace Agility.Sdk.Model.Capture
 
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Capture.DocumentFields2> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentFields2> Members
 
         /// <summary>
         /// Converts this model to its core object representation
         /// </summary>
         /// <returns>Core DocumentFields2 object</returns>
-        public Server.Core.Model.Capture.DocumentFields2 ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DocumentFields2 ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Capture.DocumentFields2
+            var coreModelObject = new DalsaTix.Core.Model.Capture.DocumentFields2
             {
                 DocumentId = DocumentId
             };
@@ -90,7 +90,7 @@ namespace Agility.Sdk.Model.Capture
             // is converted on its own, and a null collection leaves the core property unset.
             if (ReturnedDocumentFields != null)
             {
-                coreModelObject.ReturnedDocumentFields = new Server.Core.Model.Capture.RuntimeField2Collection();
+                coreModelObject.ReturnedDocumentFields = new DalsaTix.Core.Model.Capture.RuntimeField2Collection();
                 ReturnedDocumentFields.ToList().ForEach(x => coreModelObject.ReturnedDocumentFields.Add(x.ConvertToCoreModel()));
             }
 
@@ -124,7 +124,7 @@ namespace Agility.Sdk.Model.Capture
         /// corresponding core object 
         /// </summary>
         /// <param name="coreModelObject">Core DocumentFields2 object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DocumentFields2 coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentFields2 coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture
     [CollectionDataContract(
         Name = "DocumentFields2Collection",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentFields2Collection : BaseCollection<DocumentFields2, Server.Core.Model.Capture.DocumentFields2>
+    public class DocumentFields2Collection : BaseCollection<DocumentFields2, DalsaTix.Core.Model.Capture.DocumentFields2>
     {
         /// <summary>
         /// Default constructor

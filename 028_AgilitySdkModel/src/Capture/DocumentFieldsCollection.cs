@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture
     [CollectionDataContract(
         Name = "DocumentFieldsCollection",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentFieldsCollection : BaseCollection<DocumentFields, Server.Core.Model.Capture.DocumentFields>
+    public class DocumentFieldsCollection : BaseCollection<DocumentFields, DalsaTix.Core.Model.Capture.DocumentFields>
     {
         /// <summary>
         /// Default constructor

@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents the export options for a document when generating a export file using ExportDocuments
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "DocumentFileOptions")]
-    public class DocumentFileOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.DocumentFileOptions>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DocumentFileOptions")]
+    public class DocumentFileOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentFileOptions>
     {
         /// <summary>
         /// Format in which the document should be exported
@@ -45,23 +45,23 @@ namespace Agility.Sdk.Model.Capture
         /// Convert from DocumentFileOptions to DalsaTix.Core.Model.Capture.DocumentFileOptions
         /// </summary>
         /// <returns>DalsaTix.Core.Model.Capture.DocumentFileOptions</returns>
-        public Server.Core.Model.Capture.DocumentFileOptions ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DocumentFileOptions ConvertToCoreModel()
         {
             // The allowed values come from the core enum on every call, so members added to it
             // become valid here without further change. Each member is cast to short, so the
             // enum's values must fit in a short.
             var possibleValues = Array.ConvertAll(
-                (Server.Core.Model.Enumerations.IncludeAnnotationOption[])Enum.GetValues(typeof(Server.Core.Model.Enumerations.IncludeAnnotationOption)),
+                (DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption[])Enum.GetValues(typeof(DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption)),
                 item => (short)item);
 
             // Validation must come before the cast below, because casting a short to an enum
             // accepts any number, including ones the enum does not define.
             Agility.Common.Validation.ArgumentValidator.ValidateAgainstPossibleValues<short>("IncludeAnnotations", this.IncludeAnnotations, possibleValues);
 
-            Server.Core.Model.Capture.DocumentFileOptions coreModelObject = new Server.Core.Model.Capture.DocumentFileOptions
+            DalsaTix.Core.Model.Capture.DocumentFileOptions coreModelObject = new DalsaTix.Core.Model.Capture.DocumentFileOptions
             {
                 FileType = this.FileType,
-                IncludeAnnotations = (Server.Core.Model.Enumerations.IncludeAnnotationOption)this.IncludeAnnotations
+                IncludeAnnotations = (DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption)this.IncludeAnnotations
             };
             return coreModelObject;
         }
@@ -70,7 +70,7 @@ namespace Agility.Sdk.Model.Capture
         /// Convert from DalsaTix.Core.Model.Capture.DocumentFileOptions to DocumentFileOptions
         /// </summary>
         /// <param name="coreModelObject">DalsaTix.Core.Model.Capture.DocumentFileOptions</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DocumentFileOptions coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentFileOptions coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

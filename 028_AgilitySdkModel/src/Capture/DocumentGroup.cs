@@ -13,8 +13,8 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents a Document Group
     /// </summary>        
-    [DataContract(Name = Constants.DataContract.DocumentGroup, Namespace = Constants.Namespaces.NamespaceAgilityServicesV1)]
-    public class DocumentGroup: IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.DocumentGroup>
+    [DataContract(Name = Constants.DataContract.DocumentGroup, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentGroup: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentGroup>
     {
         private string name;
         private bool isOnlineLearningEnabled;
@@ -200,9 +200,9 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Convert the object to a CoreModel object
         /// </summary>
-        public Server.Core.Model.Capture.DocumentGroup ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DocumentGroup ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.DocumentGroup coreModelObject = new Server.Core.Model.Capture.DocumentGroup();
+            DalsaTix.Core.Model.Capture.DocumentGroup coreModelObject = new DalsaTix.Core.Model.Capture.DocumentGroup();
             // Identity is converted without a null check, so it must be set before conversion.
             coreModelObject.Identity = this.Identity.ConvertToCoreModel();
             coreModelObject.Name = this.Name;                       
@@ -222,9 +222,9 @@ namespace Agility.Sdk.Model.Capture
 			// the collection conversion returns the base collection type.
 			if (this.DocumentTypes != null && this.DocumentTypes.Count> 0)
             {
-                Server.Core.Model.BaseCollection<Server.Core.Model.Capture.DocumentType> documentTypes = this.DocumentTypes.ConvertToCoreModel();
-                coreModelObject.DocumentTypes = new Server.Core.Model.Capture.DocumentTypeCollection();
-                foreach (Server.Core.Model.Capture.DocumentType documentType in documentTypes) 
+                DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Capture.DocumentType> documentTypes = this.DocumentTypes.ConvertToCoreModel();
+                coreModelObject.DocumentTypes = new DalsaTix.Core.Model.Capture.DocumentTypeCollection();
+                foreach (DalsaTix.Core.Model.Capture.DocumentType documentType in documentTypes) 
                 {
                     coreModelObject.DocumentTypes.Add(documentType);
                 }
@@ -255,9 +255,9 @@ namespace Agility.Sdk.Model.Capture
             // collection is empty. Only null is skipped.
             if (FuzzyDatabases != null)
             {
-                Server.Core.Model.BaseCollection<Server.Core.Model.Forms.Events.FuzzyDatabase> fuzzyDatabases = this.FuzzyDatabases.ConvertToCoreModel();
-                coreModelObject.FuzzyDatabases = new Server.Core.Model.Forms.Events.FuzzyDatabaseCollection();
-                foreach (Server.Core.Model.Forms.Events.FuzzyDatabase fuzzyDatabase in fuzzyDatabases)
+                DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Forms.Events.FuzzyDatabase> fuzzyDatabases = this.FuzzyDatabases.ConvertToCoreModel();
+                coreModelObject.FuzzyDatabases = new DalsaTix.Core.Model.Forms.Events.FuzzyDatabaseCollection();
+                foreach (DalsaTix.Core.Model.Forms.Events.FuzzyDatabase fuzzyDatabase in fuzzyDatabases)
                 {
                     coreModelObject.FuzzyDatabases.Add(fuzzyDatabase);
                 }
@@ -265,9 +265,9 @@ namespace Agility.Sdk.Model.Capture
 			// Access tokens follow the document types rule: null or empty means none are sent.
 			if (ResourceAccessTokens != null && ResourceAccessTokens.Count > 0)
             {
-                Server.Core.Model.BaseCollection<Server.Core.Model.Resources.ResourceAccess> resourceAccessTokens = this.ResourceAccessTokens.ConvertToCoreModel();
-                coreModelObject.ResourceAccessTokens = new Server.Core.Model.Resources.ResourceAccessCollection();
-                foreach (Server.Core.Model.Resources.ResourceAccess resourceAccess in resourceAccessTokens)
+                DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Resources.ResourceAccess> resourceAccessTokens = this.ResourceAccessTokens.ConvertToCoreModel();
+                coreModelObject.ResourceAccessTokens = new DalsaTix.Core.Model.Resources.ResourceAccessCollection();
+                foreach (DalsaTix.Core.Model.Resources.ResourceAccess resourceAccess in resourceAccessTokens)
                 {
                     coreModelObject.ResourceAccessTokens.Add(resourceAccess);
                 }
@@ -278,7 +278,7 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Build the object from a CoreModel object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DocumentGroup coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentGroup coreModelObject)
         {            
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Converts into the existing Identity, which must not be null. A core object without

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification="Required")]
     [CollectionDataContract(Name = "DocumentGroupBusinessRuleAssociationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentGroupBusinessRuleAssociationCollection : BaseCollection<DocumentGroupBusinessRuleAssociation, Server.Core.Model.Capture.DocumentGroupBusinessRuleAssociation>
+    public class DocumentGroupBusinessRuleAssociationCollection : BaseCollection<DocumentGroupBusinessRuleAssociation, DalsaTix.Core.Model.Capture.DocumentGroupBusinessRuleAssociation>
     {
 
     }

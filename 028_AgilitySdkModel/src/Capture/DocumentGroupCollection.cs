@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents a collection of DocumentGroup objects.
     /// </summary>
-    [CollectionDataContract(Name = Constants.DataContract.DocumentGroupCollection, Namespace = Constants.Namespaces.NamespaceAgilityServicesV1)]
-    public class DocumentGroupCollection : BaseCollection<DocumentGroup, Server.Core.Model.Capture.DocumentGroup>
+    [CollectionDataContract(Name = Constants.DataContract.DocumentGroupCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentGroupCollection : BaseCollection<DocumentGroup, DalsaTix.Core.Model.Capture.DocumentGroup>
     {
         /// <summary>
         /// Default constructor

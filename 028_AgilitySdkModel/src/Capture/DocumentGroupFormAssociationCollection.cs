@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification="Required")]
     [CollectionDataContract(Name = "DocumentGroupFormAssociationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentGroupFormAssociationCollection : BaseCollection<DocumentGroupFormAssociation, Server.Core.Model.Capture.DocumentGroupFormAssociation>
+    public class DocumentGroupFormAssociationCollection : BaseCollection<DocumentGroupFormAssociation, DalsaTix.Core.Model.Capture.DocumentGroupFormAssociation>
     {
 
     }

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents the identity of a document group
     /// </summary>    
-    [DataContract(Name = Constants.DataContract.DocumentGroupIdentity, Namespace = Constants.Namespaces.NamespaceAgilityServicesV1)]
-    public class DocumentGroupIdentity: IExtensibleDataObject,Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Capture.DocumentGroupIdentity>
+    [DataContract(Name = Constants.DataContract.DocumentGroupIdentity, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentGroupIdentity: IExtensibleDataObject,Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentGroupIdentity>
     {
         #region Constructors
 
@@ -59,11 +59,11 @@ namespace Agility.Sdk.Model.Capture
         /// Convert the document group identity to a matching Core Model object
         /// </summary>
         /// <returns>Converted Core Model object</returns>
-        public Server.Core.Model.Capture.DocumentGroupIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DocumentGroupIdentity ConvertToCoreModel()
         {
             // Copies all three values without validation, so an empty id or version 0 reaches the
             // core model unchanged.
-            var coreModelObject = new Server.Core.Model.Capture.DocumentGroupIdentity
+            var coreModelObject = new DalsaTix.Core.Model.Capture.DocumentGroupIdentity
             {
                 Id = this.Id,
                 Version = this.Version,
@@ -75,7 +75,7 @@ namespace Agility.Sdk.Model.Capture
         /// Build a document group identity object from a CoreModel object
         /// </summary>
         /// <param name="coreModelObject">Core Model object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DocumentGroupIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentGroupIdentity coreModelObject)
         {
             // Throws through the validator on null. Otherwise all three values are overwritten,
             // with null values included.

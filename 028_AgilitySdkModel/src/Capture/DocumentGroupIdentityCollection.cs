@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents a collection of DocumentGroupIdentity objects
     /// </summary>
-    [CollectionDataContract(Name = Constants.DataContract.DocumentGroupIdentityCollection, Namespace = Constants.Namespaces.NamespaceAgilityServicesV1)]
-    public class DocumentGroupIdentityCollection : BaseCollection<DocumentGroupIdentity, Server.Core.Model.Capture.DocumentGroupIdentity>
+    [CollectionDataContract(Name = Constants.DataContract.DocumentGroupIdentityCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentGroupIdentityCollection : BaseCollection<DocumentGroupIdentity, DalsaTix.Core.Model.Capture.DocumentGroupIdentity>
     {
         /// <summary>
         /// Default Constructor

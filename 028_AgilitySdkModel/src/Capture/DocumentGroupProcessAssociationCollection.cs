@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification="Required")]
     [CollectionDataContract(Name = "DocumentGroupProcessAssociationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentGroupProcessAssociationCollection : BaseCollection<DocumentGroupProcessAssociation, Server.Core.Model.Capture.DocumentGroupProcessAssociation>
+    public class DocumentGroupProcessAssociationCollection : BaseCollection<DocumentGroupProcessAssociation, DalsaTix.Core.Model.Capture.DocumentGroupProcessAssociation>
     {
 
     }

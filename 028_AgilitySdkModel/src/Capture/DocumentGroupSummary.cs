@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Summarized information for a document group
     /// </summary>
-    [DataContract(Name = Constants.DataContract.DocumentGroupSummary, Namespace = Constants.Namespaces.NamespaceAgilityServicesV1)]
-    public class DocumentGroupSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.DocumentGroupSummary>
+    [DataContract(Name = Constants.DataContract.DocumentGroupSummary, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentGroupSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentGroupSummary>
     {
         /// <summary>
         /// Default constructor
@@ -75,9 +75,9 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Convert the object to a CoreModel object
         /// </summary>
-        public Server.Core.Model.Capture.DocumentGroupSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DocumentGroupSummary ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.DocumentGroupSummary coreModelObject = new Server.Core.Model.Capture.DocumentGroupSummary();
+            DalsaTix.Core.Model.Capture.DocumentGroupSummary coreModelObject = new DalsaTix.Core.Model.Capture.DocumentGroupSummary();
             // Identity is converted without a null check, so it must be set.
             coreModelObject.Identity = Identity.ConvertToCoreModel();
             // Unchecked enum cast: any Int16 value passes through.
@@ -98,7 +98,7 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Build the object from a CoreModel object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DocumentGroupSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentGroupSummary coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Identity.ConvertFromCoreModel(coreModelObject.Identity);

@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents a collection of DocumentGroupSummary objects
     /// </summary>
-    [CollectionDataContract(Name = Constants.DataContract.DocumentGroupSummaryCollection, Namespace = Constants.Namespaces.NamespaceAgilityServicesV1)]
-    public class DocumentGroupSummaryCollection : BaseCollection<DocumentGroupSummary, Server.Core.Model.Capture.DocumentGroupSummary>
+    [CollectionDataContract(Name = Constants.DataContract.DocumentGroupSummaryCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentGroupSummaryCollection : BaseCollection<DocumentGroupSummary, DalsaTix.Core.Model.Capture.DocumentGroupSummary>
     {
         /// <summary>
         /// Default constructor

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Capture
     [DataContract(
         Name = "DocumentIdentity2",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentIdentity2 : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.DocumentIdentity>
+    public class DocumentIdentity2 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentIdentity>
     {
         /// <summary>
         /// The backing field lets the setter raise PropertyChanged on each assignment.
@@ -51,15 +51,15 @@ namespace Agility.Sdk.Model.Capture
                
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Capture.DocumentIdentity> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentIdentity> Members
 
 		/// <summary>
 		/// Converts this model to its core object representation
 		/// </summary>
 		/// <returns>Core Agility DocumentIdentity object</returns>
-		public Server.Core.Model.Capture.DocumentIdentity ConvertToCoreModel()
+		public DalsaTix.Core.Model.Capture.DocumentIdentity ConvertToCoreModel()
 		{
-			var coreModelObject = new Server.Core.Model.Capture.DocumentIdentity
+			var coreModelObject = new DalsaTix.Core.Model.Capture.DocumentIdentity
             {
 			    DocumentId = DocumentId
 			};
@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Capture
 		/// corresponding core object 
 		/// </summary>
 		/// <param name="coreModelObject">Core Agility DocumentIdentity object</param>
-		public void ConvertFromCoreModel(Server.Core.Model.Capture.DocumentIdentity coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentIdentity coreModelObject)
 		{
 		    // A null argument is rejected before DocumentId is touched, so no change event fires.
 		    ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

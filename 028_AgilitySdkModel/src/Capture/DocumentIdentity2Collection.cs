@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture
     [CollectionDataContract(
         Name = "DocumentIdentity2Collection",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentIdentity2Collection : BaseCollection<DocumentIdentity2, Server.Core.Model.Capture.DocumentIdentity>
+    public class DocumentIdentity2Collection : BaseCollection<DocumentIdentity2, DalsaTix.Core.Model.Capture.DocumentIdentity>
     {       
     }
 }

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents document image
     /// </summary>    
-    [DataContract(Name = Constants.DataContract.DocumentImage, Namespace = Constants.Namespaces.NamespaceAgilityServicesV1)]
-    public class DocumentImage : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.DocumentImage>
+    [DataContract(Name = Constants.DataContract.DocumentImage, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentImage : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentImage>
     {
         /// <summary>
         /// PropertyChanged holder for INotifyPropertyChanged
@@ -37,11 +37,11 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Convert the object to a CoreModel object
         /// </summary>
-        public Server.Core.Model.Capture.DocumentImage ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DocumentImage ConvertToCoreModel()
         {
             // Only MimeType and Image are carried, and neither is checked, so null content or a
             // null MIME type pass through.
-            Server.Core.Model.Capture.DocumentImage coreModelObject = new Server.Core.Model.Capture.DocumentImage();
+            DalsaTix.Core.Model.Capture.DocumentImage coreModelObject = new DalsaTix.Core.Model.Capture.DocumentImage();
             coreModelObject.MimeType = this.MimeType;
             coreModelObject.Image = this.Image;            
             return coreModelObject;
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Build the object from a CoreModel object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DocumentImage coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentImage coreModelObject)
         {
             // Throws through the validator on null. Otherwise both members are overwritten, with
             // null included.

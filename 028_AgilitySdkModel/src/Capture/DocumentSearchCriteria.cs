@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Capture
     /// Represents the search criteria for a list of documents
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification = "Required")]
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "DocumentSearchCriteria")]
-    public class DocumentSearchCriteria : ICoreModelConvertible<Server.Core.Model.Capture.DocumentSearchCriteria>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DocumentSearchCriteria")]
+    public class DocumentSearchCriteria : ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentSearchCriteria>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="DocumentSearchCriteria"/> class.
@@ -129,9 +129,9 @@ namespace Agility.Sdk.Model.Capture
         /// Convert from DocumentSearchCriteria to DalsaTix.Core.Model.Capture.DocumentSearchCriteria
         /// </summary>
         /// <returns>DalsaTix.Core.Model.Capture.DocumentSearchCriteria</returns>
-        public Server.Core.Model.Capture.DocumentSearchCriteria ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DocumentSearchCriteria ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.DocumentSearchCriteria coreModelObject = new Server.Core.Model.Capture.DocumentSearchCriteria();
+            DalsaTix.Core.Model.Capture.DocumentSearchCriteria coreModelObject = new DalsaTix.Core.Model.Capture.DocumentSearchCriteria();
             // The nullable values are copied as they stand, so a null filter reaches the core
             // model as null.
             coreModelObject.CreatedAtFrom = this.CreatedAtFrom;
@@ -157,7 +157,7 @@ namespace Agility.Sdk.Model.Capture
         /// Convert from DalsaTix.Core.Model.Capture.DocumentSearchCriteria to DocumentSearchCriteria
         /// </summary>
         /// <param name="coreModelObject">DalsaTix.Core.Model.Capture.DocumentSearchCriteria</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DocumentSearchCriteria coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentSearchCriteria coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

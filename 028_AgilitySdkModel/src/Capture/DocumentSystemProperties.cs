@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture
     [DataContract(
         Name = "DocumentSystemProperties",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentSystemProperties : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.DocumentSystemProperties>
+    public class DocumentSystemProperties : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentSystemProperties>
     {
         /// <summary>
         /// Every member uses Order = 1. DataContractSerializer orders members with equal Order by
@@ -143,18 +143,18 @@ namespace Agility.Sdk.Model.Capture
 
         #endregion       
         
-        #region ICoreModelConvertible<Server.Core.Model.Capture.DocumentSystemProperties> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentSystemProperties> Members
 
         /// <summary>
         /// Converts this model to its core object representation
         /// </summary>
         /// <returns>Core Agility DocumentSystemProperties object</returns>
-        public Server.Core.Model.Capture.DocumentSystemProperties ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DocumentSystemProperties ConvertToCoreModel()
         {
             // OnlineLearningOptions and MimeType are cast from short to core enums without a range
             // check. A short that matches no enum member passes through as an undefined enum
             // value.
-            return new Server.Core.Model.Capture.DocumentSystemProperties
+            return new DalsaTix.Core.Model.Capture.DocumentSystemProperties
               {                 
                   InstanceId = InstanceId,
                   Name = Name,
@@ -169,9 +169,9 @@ namespace Agility.Sdk.Model.Capture
                   Rejected = Rejected,
                   RejectedReason = RejectedReason,
                   IsReadOnly = IsReadOnly,
-                  OnlineLearningOptions = (Server.Core.Model.Enumerations.OnlineLearningOptions)OnlineLearningOptions,
+                  OnlineLearningOptions = (DalsaTix.Core.Model.Enumerations.OnlineLearningOptions)OnlineLearningOptions,
                   OnlineLearningComments = OnlineLearningComments,
-                  MimeType = (Server.Core.Model.Enumerations.MimeType)MimeType,
+                  MimeType = (DalsaTix.Core.Model.Enumerations.MimeType)MimeType,
                   ClassificationConfident = ClassificationConfident
               };
         }
@@ -181,7 +181,7 @@ namespace Agility.Sdk.Model.Capture
         /// corresponding core object 
         /// </summary>
         /// <param name="coreModelObject">Core Agility DocumentSystemProperties object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DocumentSystemProperties coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DocumentSystemProperties coreModelObject)
         {
             // A null argument is rejected before any property is assigned, so a failed call leaves
             // this object unchanged.

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Document type with its field groups. Id and Name have no defaults and stay null until set.
     /// </summary>
-    [DataContract(Name = "DocumentTypeSummary2", Namespace = Namespaces.SdkObjectNamespace)]
+    [DataContract(Name = "DocumentTypeSummary2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentTypeSummary2 : IExtensibleDataObject, ICoreModelConvertible<CoreActions.DocumentTypeSummary2>
     {
         public DocumentTypeSummary2()

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Capture
     /// Typed collection of DocumentTypeSummary2, paired with the core DocumentTypeSummary2 type for
     /// conversion.
     /// </summary>
-    [CollectionDataContract(Name = "DocumentTypeSummary2Collection", Namespace = Namespaces.SdkObjectNamespace)]
-    public class DocumentTypeSummary2Collection : BaseCollection<DocumentTypeSummary2, Server.Core.Model.Capture.DocumentTypeSummary2>
+    [CollectionDataContract(Name = "DocumentTypeSummary2Collection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentTypeSummary2Collection : BaseCollection<DocumentTypeSummary2, DalsaTix.Core.Model.Capture.DocumentTypeSummary2>
     {
         public DocumentTypeSummary2Collection()
         {

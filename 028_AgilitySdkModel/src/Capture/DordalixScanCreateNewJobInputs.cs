@@ -65,10 +65,10 @@ namespace Agility.Sdk.Model.Capture
     /// </summary>
     public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-    public Server.Core.Model.Capture.DordalixScanCreateNewJobInputs ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.DordalixScanCreateNewJobInputs ConvertToCoreModel()
     {
       // JobInitialization maps to the core ProcessInitialization even though the names differ.
-      Server.Core.Model.Capture.DordalixScanCreateNewJobInputs returnValue = new Server.Core.Model.Capture.DordalixScanCreateNewJobInputs()
+      DalsaTix.Core.Model.Capture.DordalixScanCreateNewJobInputs returnValue = new DalsaTix.Core.Model.Capture.DordalixScanCreateNewJobInputs()
       {
         CaseReference = this.CaseReference,
         ClassificationGroupId = this.ClassificationGroupId,
@@ -76,7 +76,7 @@ namespace Agility.Sdk.Model.Capture
         FolderTypeId = this.FolderTypeId,
         ProcessIdentity = this.ProcessIdentity.ConvertToCoreModel(),
         ProcessInitialization = this.JobInitialization.ConvertToCoreModel(),
-        ProcessType = (Server.Core.Model.Enumerations.ProcessType)this.ProcessType
+        ProcessType = (DalsaTix.Core.Model.Enumerations.ProcessType)this.ProcessType
       };
       // The fields are written into the collections returnValue already owns rather than replacing
       // them.
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Capture
       return returnValue;
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.DordalixScanCreateNewJobInputs coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DordalixScanCreateNewJobInputs coreModelObject)
     {
       // Throws on null before any member is touched.
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

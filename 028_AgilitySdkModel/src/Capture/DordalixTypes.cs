@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture
     /// Input for Field
     /// </summary>
     [DataContract(Name = "DordalixFieldInput", Namespace = "http://sdk.example/agility/services/sdk")]
-    public class DordalixFieldInput : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.DordalixFieldInput>
+    public class DordalixFieldInput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DordalixFieldInput>
     {
         /// <summary>
         /// Default constructor.
@@ -41,21 +41,21 @@ namespace Agility.Sdk.Model.Capture
         /// Convert this DordalixFieldInput to the Core model version
         /// </summary>
         /// <returns>Core model instance of this object</returns>
-        public Server.Core.Model.Capture.DordalixFieldInput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DordalixFieldInput ConvertToCoreModel()
         {
             // Only Id and Value cross over. ExtensionData, which holds members this contract
             // version does not know, stays on the contract object and is not carried into the core
             // model.
-            return new Server.Core.Model.Capture.DordalixFieldInput { Id = this.Id, Value = this.Value };
+            return new DalsaTix.Core.Model.Capture.DordalixFieldInput { Id = this.Id, Value = this.Value };
         }
 
 
         /// <summary>
         /// Convert the Core model instance to this instance
         /// </summary>
-        /// <param name="coreModelObject">Core model instance of <see cref="Server.Core.Model.Capture.DordalixFieldInput"/></param>
+        /// <param name="coreModelObject">Core model instance of <see cref="DalsaTix.Core.Model.Capture.DordalixFieldInput"/></param>
         /// <exception cref="ArgumentNullException">If the coreModelObject is null</exception>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DordalixFieldInput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DordalixFieldInput coreModelObject)
         {
             // Throws before any assignment, so a null argument leaves this instance unchanged.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Capture
     /// Input for InitialiseCreateNewJob
     /// </summary>
     [DataContract(Name = "DordalixInitializeCreateNewJobInputs", Namespace = "http://sdk.example/agility/services/sdk")]
-    public class DordalixInitializeCreateNewJobInputs : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.DordalixInitializeCreateNewJobInputs>
+    public class DordalixInitializeCreateNewJobInputs : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DordalixInitializeCreateNewJobInputs>
     {
         /// <summary>
         /// Default constructor.
@@ -108,11 +108,11 @@ namespace Agility.Sdk.Model.Capture
         /// Convert this DordalixInitializeCreateNewJobInputs to the Core model version
         /// </summary>
         /// <returns>Core model instance of this object</returns>
-        public Server.Core.Model.Capture.DordalixInitializeCreateNewJobInputs ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DordalixInitializeCreateNewJobInputs ConvertToCoreModel()
         {
             // The three ids are copied as they are, with no check here for null or empty values.
             // ExtensionData is not carried over.
-            return new Server.Core.Model.Capture.DordalixInitializeCreateNewJobInputs
+            return new DalsaTix.Core.Model.Capture.DordalixInitializeCreateNewJobInputs
             {
                 ClassificationGroupId = this.ClassificationGroupId,
                 DocumentTypeId = this.DocumentTypeId,
@@ -124,9 +124,9 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Convert the Core model instance to this instance
         /// </summary>
-        /// <param name="coreModelObject">Core model instance of <see cref="Server.Core.Model.Capture.DordalixInitializeCreateNewJobInputs"/></param>
+        /// <param name="coreModelObject">Core model instance of <see cref="DalsaTix.Core.Model.Capture.DordalixInitializeCreateNewJobInputs"/></param>
         /// <exception cref="ArgumentNullException">If the coreModelObject is null</exception>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DordalixInitializeCreateNewJobInputs coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DordalixInitializeCreateNewJobInputs coreModelObject)
         {
             // A null argument throws here, before any of the ids below is replaced.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
@@ -143,7 +143,7 @@ namespace Agility.Sdk.Model.Capture
     /// Outputs for InitialiseCreateNewJob
     /// </summary>
     [DataContract(Name = "DordalixInitializeCreateNewJobOutputs", Namespace = "http://sdk.example/agility/services/sdk")]
-    public class DordalixInitializeCreateNewJobOutputs : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.DordalixInitializeCreateNewJobOutputs>
+    public class DordalixInitializeCreateNewJobOutputs : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DordalixInitializeCreateNewJobOutputs>
     {
         /// <summary>
         /// Default constructor.
@@ -180,13 +180,13 @@ namespace Agility.Sdk.Model.Capture
         /// Convert this DordalixInitializeCreateNewJobsOutputs to the Core model version
         /// </summary>
         /// <returns>Core model instance of this object</returns>
-        public Server.Core.Model.Capture.DordalixInitializeCreateNewJobOutputs ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.DordalixInitializeCreateNewJobOutputs ConvertToCoreModel()
         {
             // Assignment order here does not affect the wire order, which the DataMember Order
             // values fix. BatchId and FolderId share Order 0, and the data contract serializer
             // orders equal values by member name, so the wire order is BatchId, FolderId,
             // DocumentId.
-            return new Server.Core.Model.Capture.DordalixInitializeCreateNewJobOutputs
+            return new DalsaTix.Core.Model.Capture.DordalixInitializeCreateNewJobOutputs
             {
                 BatchId = this.BatchId,
                 DocumentId = this.DocumentId,
@@ -198,9 +198,9 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Convert the Core model instance to this instance
         /// </summary>
-        /// <param name="coreModelObject">Core model instance of <see cref="Server.Core.Model.Capture.DordalixInitializeCreateNewJobOutputs"/></param>
+        /// <param name="coreModelObject">Core model instance of <see cref="DalsaTix.Core.Model.Capture.DordalixInitializeCreateNewJobOutputs"/></param>
         /// <exception cref="ArgumentNullException">If the coreModelObject is null</exception>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.DordalixInitializeCreateNewJobOutputs coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.DordalixInitializeCreateNewJobOutputs coreModelObject)
         {
             // A null argument throws here, before any of the ids below is replaced.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

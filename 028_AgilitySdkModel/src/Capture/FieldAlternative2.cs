@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture
     [DataContract(
         Name = "FieldAlternative2",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]        
-    public class FieldAlternative2 : FieldAlternative, ICoreModelConvertible<Server.Core.Model.Capture.FieldAlternative>
+    public class FieldAlternative2 : FieldAlternative, ICoreModelConvertible<DalsaTix.Core.Model.Capture.FieldAlternative>
     {
         public FieldAlternative2() { }
 
@@ -36,7 +36,7 @@ namespace Agility.Sdk.Model.Capture
         /// Converts this model to its core object representation
         /// </summary>
         /// <returns>Core TaldeRo FieldAlternative object</returns>
-        public new Server.Core.Model.Capture.FieldAlternative ConvertToCoreModel()
+        public new DalsaTix.Core.Model.Capture.FieldAlternative ConvertToCoreModel()
         {
             // This method hides the base one with new, so a call through a FieldAlternative
             // reference runs the base version and drops the four geometry values. The base fills
@@ -54,7 +54,7 @@ namespace Agility.Sdk.Model.Capture
         /// corresponding core object 
         /// </summary>
         /// <param name="coreModelObject">Core TaldeRo FieldAlternative object</param>
-        public new void ConvertFromCoreModel(Server.Core.Model.Capture.FieldAlternative coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.FieldAlternative coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Validation comes first so that base.ConvertFromCoreModel is never reached with null.

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture
     [CollectionDataContract(
         Name = "FieldAlternative2Collection",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class FieldAlternative2Collection : BaseCollection<FieldAlternative2, Server.Core.Model.Capture.FieldAlternative>
+    public class FieldAlternative2Collection : BaseCollection<FieldAlternative2, DalsaTix.Core.Model.Capture.FieldAlternative>
     {
     }
 }

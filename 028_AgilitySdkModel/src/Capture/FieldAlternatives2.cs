@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture
     [DataContract(
         Name = "FieldAlternatives2",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class FieldAlternatives2 : FieldAlternatives, ICoreModelConvertible<Server.Core.Model.Capture.FieldAlternatives>
+    public class FieldAlternatives2 : FieldAlternatives, ICoreModelConvertible<DalsaTix.Core.Model.Capture.FieldAlternatives>
     {        
         /// <summary>
         /// Both conversion methods use DocumentFieldAlternatives2 without a null check, so it must
@@ -34,7 +34,7 @@ namespace Agility.Sdk.Model.Capture
         /// Converts this model to its core object representation
         /// </summary>
         /// <returns>Core TaldeRo FieldAlternatives object</returns>
-        public new Server.Core.Model.Capture.FieldAlternatives ConvertToCoreModel()
+        public new DalsaTix.Core.Model.Capture.FieldAlternatives ConvertToCoreModel()
         {
             var coreModelObject = base.ConvertToCoreModel();
 
@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.Capture
         /// corresponding core object 
         /// </summary>
         /// <param name="coreModelObject">Core TaldeRo FieldAlternatives object</param>
-        public new void ConvertFromCoreModel(Server.Core.Model.Capture.FieldAlternatives coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.FieldAlternatives coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);            

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture
     [CollectionDataContract(
         Name = "FieldAlternatives2Collection",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class FieldAlternatives2Collection : BaseCollection<FieldAlternatives2, Server.Core.Model.Capture.FieldAlternatives>
+    public class FieldAlternatives2Collection : BaseCollection<FieldAlternatives2, DalsaTix.Core.Model.Capture.FieldAlternatives>
     {        
     }
 }

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Capture
     /// Typed collection of FieldAttribute, paired with the core FieldAttribute type and serialized
     /// as FieldAttributeCollection.
     /// </summary>
-    [CollectionDataContract(Name = "FieldAttributeCollection", Namespace = Namespaces.SdkObjectNamespace)]
-    public class FieldAttributeCollection : BaseCollection<FieldAttribute, Server.Core.Model.Capture.FieldAttribute>
+    [CollectionDataContract(Name = "FieldAttributeCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FieldAttributeCollection : BaseCollection<FieldAttribute, DalsaTix.Core.Model.Capture.FieldAttribute>
     {
         public FieldAttributeCollection()
         {

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Id and name of a field group, with no members of its own.
     /// </summary>
-    [DataContract(Name = "FieldGroupSummary", Namespace = Namespaces.SdkObjectNamespace)]
+    [DataContract(Name = "FieldGroupSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldGroupSummary : IExtensibleDataObject, ICoreModelConvertible<CoreActions.FieldGroupSummary>
     {
         /// <summary>

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Capture
     /// Typed collection of FieldGroupSummary, paired with the core FieldGroupSummary type for
     /// conversion.
     /// </summary>
-    [CollectionDataContract(Name = "FieldGroupSummaryCollection", Namespace = Namespaces.SdkObjectNamespace)]
-    public class FieldGroupSummaryCollection : BaseCollection<FieldGroupSummary, Server.Core.Model.Capture.FieldGroupSummary>
+    [CollectionDataContract(Name = "FieldGroupSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FieldGroupSummaryCollection : BaseCollection<FieldGroupSummary, DalsaTix.Core.Model.Capture.FieldGroupSummary>
     {
         public FieldGroupSummaryCollection()
         {

@@ -76,11 +76,11 @@ namespace Agility.Sdk.Model.Capture
         /// <returns>Returns a core model.</returns>
         public DalsaTix.Core.Model.Capture.FieldPropertiesIdentity ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.FieldPropertiesIdentity field = new Server.Core.Model.Capture.FieldPropertiesIdentity();
+            DalsaTix.Core.Model.Capture.FieldPropertiesIdentity field = new DalsaTix.Core.Model.Capture.FieldPropertiesIdentity();
             if (Identity != null) { field.Identity = this.Identity.ConvertToCoreModel(); }
             // FieldSystemProperties is read here without a null check, so it must be set before
             // converting.
-            foreach (Server.Core.Model.Capture.FieldSystemPropertyIdentity property in this.FieldSystemProperties.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Capture.FieldSystemPropertyIdentity property in this.FieldSystemProperties.ConvertToCoreModel())
             {
                 // The carrier's FieldSystemProperties maps onto the core model's SystemProperties.
                 field.SystemProperties.Add(property);

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Capture
     /// setter raises PropertyChanged with the property's own name, so renaming a property means
     /// renaming that string too.
     /// </summary>
-    [DataContract(Name = "FieldRegularExpression", Namespace = Namespaces.SdkObjectNamespace)]
+    [DataContract(Name = "FieldRegularExpression", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldRegularExpression : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<CoreCapture.FieldRegularExpression>
     {
         private RegularExpression2 format;

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Capture
     /// Typed collection of FieldRegularExpression, paired with the core FieldRegularExpression type
     /// for conversion.
     /// </summary>
-    [CollectionDataContract(Name = "FieldRegularExpressionCollection", Namespace = Namespaces.SdkObjectNamespace)]
-    public class FieldRegularExpressionCollection : BaseCollection<FieldRegularExpression, Server.Core.Model.Capture.FieldRegularExpression>
+    [CollectionDataContract(Name = "FieldRegularExpressionCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FieldRegularExpressionCollection : BaseCollection<FieldRegularExpression, DalsaTix.Core.Model.Capture.FieldRegularExpression>
     {
         public FieldRegularExpressionCollection()
         {

@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Typed collection of FieldSummary, paired with the core FieldSummary type for conversion.
     /// </summary>
-    [CollectionDataContract(Name = "FieldSummaryCollection", Namespace = Namespaces.SdkObjectNamespace)]
-    public class FieldSummaryCollection : BaseCollection<FieldSummary, Server.Core.Model.Capture.FieldSummary>
+    [CollectionDataContract(Name = "FieldSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FieldSummaryCollection : BaseCollection<FieldSummary, DalsaTix.Core.Model.Capture.FieldSummary>
     {
         public FieldSummaryCollection()
         {

@@ -152,7 +152,7 @@ namespace Agility.Sdk.Model.Capture
             // alternatives are not touched.
             if (DocumentFieldAlternatives != null)
             {
-                foreach (Server.Core.Model.Capture.FieldAlternative fieldAlternative in this.DocumentFieldAlternatives.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Capture.FieldAlternative fieldAlternative in this.DocumentFieldAlternatives.ConvertToCoreModel())
                 {
                     fieldSystemProperties.DocumentFieldAlternatives.Add(fieldAlternative);
                 }

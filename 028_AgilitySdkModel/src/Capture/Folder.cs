@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Capture
     /// namespace identify the type on the wire, and changing them breaks existing clients.
     /// </summary>
     [DataContract(Name = "Folder", Namespace = "http://sdk.example/agility/services/sdk")]
-    public class Folder : RuntimeFieldContainer, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.RuntimeFieldContainer>
+    public class Folder : RuntimeFieldContainer, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.RuntimeFieldContainer>
     {
         /// <summary>
         /// Default constructor.
@@ -76,11 +76,11 @@ namespace Agility.Sdk.Model.Capture
         /// Convert this Folder to the Core model version
         /// </summary>
         /// <returns>Core model instance of this object</returns>
-        public Server.Core.Model.Capture.RuntimeFieldContainer ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.RuntimeFieldContainer ConvertToCoreModel()
         {
             // A core Folder is built even though the return type is the base container, so callers
             // may cast the result back, as the child loop below does.
-            var coreModelObject = new Server.Core.Model.Capture.Folder();
+            var coreModelObject = new DalsaTix.Core.Model.Capture.Folder();
 
             //base class
             coreModelObject.Id = this.Id;
@@ -100,12 +100,12 @@ namespace Agility.Sdk.Model.Capture
 
             // The core Fields collection is always created here, so the core object returned by
             // this method never has a null Fields list.
-            coreModelObject.Fields = new Server.Core.Model.Capture.RuntimeFieldDataCollection();
+            coreModelObject.Fields = new DalsaTix.Core.Model.Capture.RuntimeFieldDataCollection();
             Fields.ConvertCollectionToCoreModel(coreModelObject.Fields);
 
             // Documents is always non-null on the core side and stays empty when this folder has
             // no documents.
-            coreModelObject.Documents = new Server.Core.Model.Capture.DocumentCollection();
+            coreModelObject.Documents = new DalsaTix.Core.Model.Capture.DocumentCollection();
             if (Documents != null && Documents.Count > 0)
             {
                 foreach (var doc in Documents)
@@ -117,7 +117,7 @@ namespace Agility.Sdk.Model.Capture
                     {
                         // The cast holds because Document.ConvertToCoreModel always builds a core
                         // Document.
-                        coreModelObject.Documents.Add((Server.Core.Model.Capture.Document)o);
+                        coreModelObject.Documents.Add((DalsaTix.Core.Model.Capture.Document)o);
                     }
                 }
             }
@@ -125,7 +125,7 @@ namespace Agility.Sdk.Model.Capture
             // Copied as given, not counted from Documents, so it can differ from the number of
             // converted entries.
             coreModelObject.NumberOfDocuments = this.NumberOfDocuments;
-            coreModelObject.Folders = new Server.Core.Model.Capture.FolderCollection();
+            coreModelObject.Folders = new DalsaTix.Core.Model.Capture.FolderCollection();
             if (Folders != null && Folders.Count > 0)
             {
                 foreach (var folder in Folders)
@@ -133,7 +133,7 @@ namespace Agility.Sdk.Model.Capture
                     var f = folder.ConvertToCoreModel();
                     if (f != null)
                     {
-                        coreModelObject.Folders.Add((Server.Core.Model.Capture.Folder)f);
+                        coreModelObject.Folders.Add((DalsaTix.Core.Model.Capture.Folder)f);
                     }
                 }
             }
@@ -145,15 +145,15 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Convert the Core model instance to this instance
         /// </summary>
-        /// <param name="coreModelObject">Core model instance of <see cref="Server.Core.Model.Capture.Folder"/></param>
+        /// <param name="coreModelObject">Core model instance of <see cref="DalsaTix.Core.Model.Capture.Folder"/></param>
         /// <exception cref="ArgumentNullException">If the coreModelObject is null</exception>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.RuntimeFieldContainer coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.RuntimeFieldContainer coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Level, dates, folder type and child lists are read through this cast, so the
             // argument must be a core Folder at runtime, not just any container.
-            var coreModel = coreModelObject as Server.Core.Model.Capture.Folder;
+            var coreModel = coreModelObject as DalsaTix.Core.Model.Capture.Folder;
 
             //base class
             this.Id = coreModelObject.Id;

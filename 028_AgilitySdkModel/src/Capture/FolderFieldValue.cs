@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Capture
     /// is provided by a <see cref="FolderFieldDefinition"/> contract.
     /// </summary>
     [DataContract(Name = "FolderFieldValue", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class FolderFieldValue : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.FolderFieldValue>
+    public class FolderFieldValue : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.FolderFieldValue>
     {
         #region Public Constructor
 
@@ -76,7 +76,7 @@ namespace Agility.Sdk.Model.Capture
         /// A reference to a <see cref="DalsaTix.Core.Model.Capture.FolderFieldValue"/>
         /// converted from this SDK contract.
         /// </returns>
-        public Server.Core.Model.Capture.FolderFieldValue ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.FolderFieldValue ConvertToCoreModel()
         {
             // Only Value is carried over; ExtensionData stays with this contract.
             return new DalsaTix.Core.Model.Capture.FolderFieldValue()
@@ -97,7 +97,7 @@ namespace Agility.Sdk.Model.Capture
         /// A reference to a <see cref="DalsaTix.Core.Model.Capture.FolderFieldValue"/> that
         /// is to be converted to this SDK contract.
         /// </param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.FolderFieldValue coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.FolderFieldValue coreModelObject)
         {
             // A null source is rejected here, before Value is overwritten, so a failed call leaves
             // this contract unchanged.

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture
   /// Serialized as a list of LockedItem. The second type argument is the core counterpart.
   /// </summary>
   [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class LockedItemCollection : BaseCollection<LockedItem, Server.Core.Model.Capture.LockedItem>
+  public class LockedItemCollection : BaseCollection<LockedItem, DalsaTix.Core.Model.Capture.LockedItem>
   {
     public LockedItemCollection()
       : base()

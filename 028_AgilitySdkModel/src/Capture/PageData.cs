@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture
   /// </summary>
   [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification = "Required")]
   [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class PageData : System.ComponentModel.INotifyPropertyChanged, Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Capture.PageData>
+  public class PageData : System.ComponentModel.INotifyPropertyChanged, Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Capture.PageData>
   {
     public PageData()
     {
@@ -41,9 +41,9 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Data is copied by reference, so this object and the core object share one byte array.
     /// </summary>
-    public Server.Core.Model.Capture.PageData ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.PageData ConvertToCoreModel()
     {
-      Server.Core.Model.Capture.PageData returnValue = new Server.Core.Model.Capture.PageData();
+      DalsaTix.Core.Model.Capture.PageData returnValue = new DalsaTix.Core.Model.Capture.PageData();
       returnValue.MimeType = this.MimeType;
       returnValue.Data = this.Data;
       returnValue.Base64Data = this.Base64Data;
@@ -56,7 +56,7 @@ namespace Agility.Sdk.Model.Capture
       return returnValue;
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.PageData coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.PageData coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
       if (coreModelObject != null)

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture
   /// Serialized as a list of PageData. The second type argument is the core counterpart.
   /// </summary>
   [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class PageDataCollection : BaseCollection<PageData, Server.Core.Model.Capture.PageData>
+  public class PageDataCollection : BaseCollection<PageData, DalsaTix.Core.Model.Capture.PageData>
   {
     public PageDataCollection()
       : base()

@@ -64,13 +64,13 @@ namespace Agility.Sdk.Model.Capture
         /// <returns>Returns a core model.</returns>
         public DalsaTix.Core.Model.Capture.PagePropertiesIdentity ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.PagePropertiesIdentity page = new Server.Core.Model.Capture.PagePropertiesIdentity();
+            DalsaTix.Core.Model.Capture.PagePropertiesIdentity page = new DalsaTix.Core.Model.Capture.PagePropertiesIdentity();
             page.Id = this.Id;
             // A null collection converts to a page identity with no system properties instead of
             // throwing.
             if (SystemProperties != null)
             {
-                foreach (Server.Core.Model.Capture.FieldSystemPropertyIdentity property in this.SystemProperties.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Capture.FieldSystemPropertyIdentity property in this.SystemProperties.ConvertToCoreModel())
                 {
                     page.SystemProperties.Add(property);
                 }

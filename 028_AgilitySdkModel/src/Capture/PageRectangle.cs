@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.Capture
             // No constructor sets values, so a new rectangle is all zeros: page 0 at the origin
             // with no size. The wire order follows the declarations: PageIndex, Top, Left, Height,
             // Width.
-            return new Server.Core.Model.Capture.PageRectangle()
+            return new DalsaTix.Core.Model.Capture.PageRectangle()
             {
                 PageIndex = this.PageIndex,
                 Top = this.Top,

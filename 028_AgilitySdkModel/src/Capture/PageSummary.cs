@@ -70,12 +70,12 @@ namespace Agility.Sdk.Model.Capture
             // Through an ImageSummary reference, or ICoreModelConvertible of ImageSummary, the
             // base version runs and returns an ImageSummary without Index, SheetId, IsFront,
             // RotationType or Barcodes.
-            DalsaTix.Core.Model.Capture.PageSummary page = new Server.Core.Model.Capture.PageSummary();
+            DalsaTix.Core.Model.Capture.PageSummary page = new DalsaTix.Core.Model.Capture.PageSummary();
             // A received summary without a Barcodes element holds null, because constructors are
             // skipped. The core page then gets no barcodes.
             if(Barcodes != null)
             {
-                foreach (Server.Core.Model.Capture.Barcode barcode in this.Barcodes.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Capture.Barcode barcode in this.Barcodes.ConvertToCoreModel())
                 {
                     page.Barcodes.Add(barcode);
                 }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture {
     /// The message used for project importing and exporting via Sdk API
     /// </summary>
     [MessageContract]
-    public class ProjectData: ICoreModelConvertible<Server.Core.Model.Capture.ProjectData> {
+    public class ProjectData: ICoreModelConvertible<DalsaTix.Core.Model.Capture.ProjectData> {
 
         /// <summary>
         /// Gets or sets the session identifier associated with this instance.
@@ -40,8 +40,8 @@ namespace Agility.Sdk.Model.Capture {
         /// dereferenced without a null check. The zip stream is handed over as the same instance,
         /// so the caller and the core model share one stream position.
         /// </summary>
-        public Server.Core.Model.Capture.ProjectData ConvertToCoreModel() {
-            return new Server.Core.Model.Capture.ProjectData {
+        public DalsaTix.Core.Model.Capture.ProjectData ConvertToCoreModel() {
+            return new DalsaTix.Core.Model.Capture.ProjectData {
                 ProjectDefinition = this.ProjectDefinition.ConvertToCoreModel(),
                 ProjectFolderZipStream = this.ProjectFolderZipStream,
                 SessionId = this.SessionId,
@@ -54,7 +54,7 @@ namespace Agility.Sdk.Model.Capture {
         /// passed on to ProjectDefinition.ConvertFromCoreModel, which rejects it through its own
         /// null validation.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.ProjectData coreModelObject) {
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.ProjectData coreModelObject) {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A message built by WCF from headers may leave ProjectDefinition null, so one is
             // created before it is filled.

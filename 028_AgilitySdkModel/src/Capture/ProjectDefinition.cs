@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture {
     /// The project definition
     /// </summary>
     [DataContract(Name =  "ProjectDefinition", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ProjectDefinition: IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Projects.ProjectDefinition> {
+    public class ProjectDefinition: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Projects.ProjectDefinition> {
 
         /// <summary>
         /// Info is created up front because Identity and Name read through it. Those accessors
@@ -64,9 +64,9 @@ namespace Agility.Sdk.Model.Capture {
         /// separate identity objects. Both are built from the same Info.Identity, so they hold
         /// equal values.
         /// </summary>
-        public Server.Core.Model.Capture.Projects.ProjectDefinition ConvertToCoreModel() {
+        public DalsaTix.Core.Model.Capture.Projects.ProjectDefinition ConvertToCoreModel() {
 
-            return new Server.Core.Model.Capture.Projects.ProjectDefinition {
+            return new DalsaTix.Core.Model.Capture.Projects.ProjectDefinition {
                 Info = this.Info.ConvertToCoreModel(),
                 Identity = this.Identity.ConvertToCoreModel(),
                 Name = this.Name,
@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.Capture {
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Projects.ProjectDefinition coreModelObject) {
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Projects.ProjectDefinition coreModelObject) {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // A fresh ProjectInfo replaces any existing one, so no stale fields from an earlier

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Capture {
     /// The project identity
     /// </summary>
     [DataContract(Name = "ProjectIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ProjectIdentity: IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Projects.ProjectIdentity> {
+    public class ProjectIdentity: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Projects.ProjectIdentity> {
         
 
         /// <summary>
@@ -49,9 +49,9 @@ namespace Agility.Sdk.Model.Capture {
         /// <summary>
         /// This is a flat value copy with no nested objects, so it never fails on null Id or Name.
         /// </summary>
-        public Server.Core.Model.Capture.Projects.ProjectIdentity ConvertToCoreModel() {
+        public DalsaTix.Core.Model.Capture.Projects.ProjectIdentity ConvertToCoreModel() {
 
-            return new Server.Core.Model.Capture.Projects.ProjectIdentity() {
+            return new DalsaTix.Core.Model.Capture.Projects.ProjectIdentity() {
 
                 Id = this.Id,
                 Name = this.Name,
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.Capture {
         /// Copies the three fields only. Any ExtensionData collected from the wire is kept as it
         /// is.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Projects.ProjectIdentity coreModelObject) {
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Projects.ProjectIdentity coreModelObject) {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.Id = coreModelObject.Id;

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture {
     /// The project information
     /// </summary>
     [DataContract(Name = "ProjectInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ProjectInfo: IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Projects.ProjectInfo> {
+    public class ProjectInfo: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Projects.ProjectInfo> {
         
 
         /// <summary>
@@ -260,9 +260,9 @@ namespace Agility.Sdk.Model.Capture {
         /// without checks. The Int16 fields are cast straight to server enums, so a value outside
         /// an enum's defined members passes through unchanged and is not checked.
         /// </summary>
-        public Server.Core.Model.Capture.Projects.ProjectInfo ConvertToCoreModel() {
+        public DalsaTix.Core.Model.Capture.Projects.ProjectInfo ConvertToCoreModel() {
 
-            var coreProjectInfo = new Server.Core.Model.Capture.Projects.ProjectInfo {
+            var coreProjectInfo = new DalsaTix.Core.Model.Capture.Projects.ProjectInfo {
                 Identity = this.Identity.ConvertToCoreModel(),
                 Name = this.Name,
                 Category = this.Category.ConvertToCoreModel(),
@@ -271,11 +271,11 @@ namespace Agility.Sdk.Model.Capture {
                 IsSeparationEnabled = this.IsSeparationEnabled,
                 LastModifiedProjectFile = this.LastModifiedProjectFile,
                 LastModifiedProjectFolderZip = this.LastModifiedProjectFolderZip,
-                ProjectType = (Server.Core.Model.Capture.Projects.ProjectType)this.ProjectType,
-                Status = (Server.Core.Model.Enumerations.CaptureItemStatus)this.Status,
+                ProjectType = (DalsaTix.Core.Model.Capture.Projects.ProjectType)this.ProjectType,
+                Status = (DalsaTix.Core.Model.Enumerations.CaptureItemStatus)this.Status,
                 OnlineLearningFolderId = this.OnlineLearningFolderId,
                 IsSimpleProject = this.IsSimpleProject,
-                UsedLicenseFeatures = (Server.Core.Model.Enumerations.ProjectLicenseFeatures)this.UsedLicenseFeatures,
+                UsedLicenseFeatures = (DalsaTix.Core.Model.Enumerations.ProjectLicenseFeatures)this.UsedLicenseFeatures,
                 ConfigurationSet = this.ConfigurationSet,
                 IsReadOnly = this.IsReadOnly,
                 DoUpgrade = this.DoUpgrade,
@@ -283,8 +283,8 @@ namespace Agility.Sdk.Model.Capture {
                 IsLimitedToOnlineLearning = this.IsLimitedToOnlineLearning,
                 IsCaptureSolutionProject = this.IsCaptureSolutionProject,
                 QuickClassificationBaseDocTypeId = this.QuickClassificationBaseDocTypeId,
-                SourceControlStatus = (Server.Core.Model.Enumerations.SourceControlItemStatus)this.SourceControlStatus,
-                GenerativeAIClassificationType = (Server.Core.Model.Enumerations.GenerativeAIClassificationType)this.GenerativeAIClassificationType
+                SourceControlStatus = (DalsaTix.Core.Model.Enumerations.SourceControlItemStatus)this.SourceControlStatus,
+                GenerativeAIClassificationType = (DalsaTix.Core.Model.Enumerations.GenerativeAIClassificationType)this.GenerativeAIClassificationType
             };
 
             // The result is appended to the list that the core ProjectInfo exposes, not assigned
@@ -313,7 +313,7 @@ namespace Agility.Sdk.Model.Capture {
         /// non-null before these lines run. A null core Identity is passed on to ProjectIdentity's
         /// own null validation.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Projects.ProjectInfo coreModelObject) {
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Projects.ProjectInfo coreModelObject) {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
             this.Name = coreModelObject.Name;

@@ -7,6 +7,6 @@ namespace Agility.Sdk.Model.Capture {
     /// ProjectInfoCollection entity data model
     /// </summary>
     [CollectionDataContract(Name = "ProjectInfoCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ProjectInfoCollection : BaseCollection<ProjectInfo, Server.Core.Model.Capture.Projects.ProjectInfo> { }
+    public class ProjectInfoCollection : BaseCollection<ProjectInfo, DalsaTix.Core.Model.Capture.Projects.ProjectInfo> { }
 
 }

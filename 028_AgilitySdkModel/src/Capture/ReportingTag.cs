@@ -22,16 +22,16 @@ namespace Agility.Sdk.Model.Capture
 
     #region ICoreModelConvertible<ReportingTag> Members
 
-    public Server.Core.Model.Capture.ReportingTag ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.ReportingTag ConvertToCoreModel()
     {
-      return new Server.Core.Model.Capture.ReportingTag
+      return new DalsaTix.Core.Model.Capture.ReportingTag
       {
         Id = this.Id,
         Name = this.Name
       };
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.ReportingTag coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.ReportingTag coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

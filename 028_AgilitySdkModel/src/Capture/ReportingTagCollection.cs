@@ -4,7 +4,7 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 namespace Agility.Sdk.Model.Capture
 {
   [CollectionDataContract(Name = "ReportingTagCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class ReportingTagCollection : BaseCollection<ReportingTag, Server.Core.Model.Capture.ReportingTag>
+  public class ReportingTagCollection : BaseCollection<ReportingTag, DalsaTix.Core.Model.Capture.ReportingTag>
   {
     public ReportingTagCollection()
       : base()

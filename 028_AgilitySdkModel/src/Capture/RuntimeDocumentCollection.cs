@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture
   /// Serialized as a list of RuntimeDocument. The second type argument is the core counterpart.
   /// </summary>
   [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class RuntimeDocumentCollection : BaseCollection<RuntimeDocument, Server.Core.Model.Capture.RuntimeDocument>
+  public class RuntimeDocumentCollection : BaseCollection<RuntimeDocument, DalsaTix.Core.Model.Capture.RuntimeDocument>
   {
     public RuntimeDocumentCollection()
       : base()

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture
   /// from the core RuntimeFieldContainer.
   /// </summary>
   [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class RuntimeFieldContainer : IExtensibleDataObject, Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Capture.RuntimeFieldContainer>
+  public class RuntimeFieldContainer : IExtensibleDataObject, Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Capture.RuntimeFieldContainer>
   {
     public RuntimeFieldContainer() { }
     #region Properties
@@ -62,9 +62,9 @@ namespace Agility.Sdk.Model.Capture
     /// </summary>
     public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-    public Server.Core.Model.Capture.RuntimeFieldContainer ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.RuntimeFieldContainer ConvertToCoreModel()
     {
-      Server.Core.Model.Capture.RuntimeFieldContainer returnValue = new Server.Core.Model.Capture.RuntimeFieldContainer();
+      DalsaTix.Core.Model.Capture.RuntimeFieldContainer returnValue = new DalsaTix.Core.Model.Capture.RuntimeFieldContainer();
       returnValue.ErrorDescription = this.ErrorDescription;
       // When Fields is null, returnValue.Fields is left as the core constructor made it.
       if (this.Fields != null)
@@ -82,7 +82,7 @@ namespace Agility.Sdk.Model.Capture
       return returnValue;
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.RuntimeFieldContainer coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.RuntimeFieldContainer coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

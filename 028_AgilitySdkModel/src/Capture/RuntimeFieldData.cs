@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture {
     /// Custom data object for RuntimeFieldData entity.
     /// </summary>
     [DataContract(Name = "RuntimeFieldData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class RuntimeFieldData : RuntimeField, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.RuntimeFieldData> {
+    public class RuntimeFieldData : RuntimeField, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.RuntimeFieldData> {
         
 
         /// <summary>
@@ -184,8 +184,8 @@ namespace Agility.Sdk.Model.Capture {
         /// Name and Value come from the RuntimeField base. Id is not copied to the core model, even
         /// though ConvertFromCoreModel reads it.
         /// </summary>
-        public Server.Core.Model.Capture.RuntimeFieldData ConvertToCoreModel() {
-            var coreModel = new Server.Core.Model.Capture.RuntimeFieldData {
+        public DalsaTix.Core.Model.Capture.RuntimeFieldData ConvertToCoreModel() {
+            var coreModel = new DalsaTix.Core.Model.Capture.RuntimeFieldData {
                 Confidence = this.Confidence,
                 Inherited = this.Inherited,
                 IsFolder = this.IsFolder,
@@ -213,7 +213,7 @@ namespace Agility.Sdk.Model.Capture {
         /// Fills this object from a core model. It copies Id and the base Name and Value, and
         /// overwrites every scalar field.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.RuntimeFieldData coreModelObject) {
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.RuntimeFieldData coreModelObject) {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Confidence = coreModelObject.Confidence;
             this.Inherited = coreModelObject.Inherited;

@@ -7,5 +7,5 @@ namespace Agility.Sdk.Model.Capture {
     /// RuntimeFieldDataCollection data contract collection.
     /// </summary>
     [CollectionDataContract(Name = "RuntimeFieldDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class RuntimeFieldDataCollection : BaseCollection<RuntimeFieldData, Server.Core.Model.Capture.RuntimeFieldData> {}
+    public class RuntimeFieldDataCollection : BaseCollection<RuntimeFieldData, DalsaTix.Core.Model.Capture.RuntimeFieldData> {}
 }

@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Capture
     }
 
     [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class RuntimeFieldIdentityCollection : BaseCollection<RuntimeFieldIdentity, Server.Core.Model.Capture.RuntimeFieldIdentity>
+    public class RuntimeFieldIdentityCollection : BaseCollection<RuntimeFieldIdentity, DalsaTix.Core.Model.Capture.RuntimeFieldIdentity>
     {
     }
 }

@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Capture
     /// Collection of field values.
     /// </summary>
     [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class RuntimeFieldValueCollection : BaseCollection<RuntimeFieldValue, Server.Core.Model.Capture.RuntimeFieldValue>
+    public class RuntimeFieldValueCollection : BaseCollection<RuntimeFieldValue, DalsaTix.Core.Model.Capture.RuntimeFieldValue>
     {
     }
 }

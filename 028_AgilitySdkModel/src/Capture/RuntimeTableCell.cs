@@ -162,7 +162,7 @@ namespace Agility.Sdk.Model.Capture
     /// RuntimeTableCell elements in one XML namespace.
     /// </summary>
     [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class RuntimeTableCellCollection : BaseCollection<RuntimeTableCell, Server.Core.Model.Capture.RuntimeTableCell>
+    public class RuntimeTableCellCollection : BaseCollection<RuntimeTableCell, DalsaTix.Core.Model.Capture.RuntimeTableCell>
     {
     }
 }

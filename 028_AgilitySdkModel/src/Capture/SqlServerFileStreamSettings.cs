@@ -67,7 +67,7 @@ namespace Agility.Sdk.Model.Capture
         {
             // All four settings are copied without checks. A zero or negative threshold and null
             // or empty names or paths reach the engine unchanged.
-            DalsaTix.Core.Model.Capture.SqlServerFileStreamSettings coreResult = new Server.Core.Model.Capture.SqlServerFileStreamSettings()
+            DalsaTix.Core.Model.Capture.SqlServerFileStreamSettings coreResult = new DalsaTix.Core.Model.Capture.SqlServerFileStreamSettings()
             {
                 Enabled = this.Enabled,
                 BinarySizeThresholdKb = this.BinarySizeThresholdKb,

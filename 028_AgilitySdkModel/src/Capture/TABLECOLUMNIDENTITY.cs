@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Capture
 	/// <summary>
 	/// Defines table column identity properties
 	/// </summary>
-	[DataContract(Namespace = Constants.NAMESPACE, Name = "TableColumnIdentity")]
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TableColumnIdentity")]
     public class TableColumnIdentity : IExtensibleDataObject, ICoreModelConvertible<CoreModelObject>
     {
         /// <summary>

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Capture
 	/// <summary>
 	/// Represents the custom zoom for a verification Table Column.
 	/// </summary>
-	[DataContract(Namespace = Constants.NAMESPACE, Name = "TableColumnCustomZoom")]
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TableColumnCustomZoom")]
     public class TableColumnCustomZoom : IExtensibleDataObject, ICoreModelConvertible<CoreModelObject>
     {
         /// <summary>

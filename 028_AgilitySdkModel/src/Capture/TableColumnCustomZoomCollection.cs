@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture
 	/// <summary>
 	/// Represents a collection of TableColumnCustomZoom instances
 	/// </summary>
-	[CollectionDataContract(Namespace = Constants.NAMESPACE, Name = "TableColumnCustomZoomCollection")]
+	[CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TableColumnCustomZoomCollection")]
     public class TableColumnCustomZoomCollection : BaseCollection<TableColumnCustomZoom, CoreModel.Capture.TableColumnCustomZoom>
     {
 		#region Constructors

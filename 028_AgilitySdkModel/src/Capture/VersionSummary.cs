@@ -11,14 +11,14 @@ namespace Agility.Sdk.Model.Capture
   /// model.
   /// </summary>
   [DataContract(Name = "VersionSummary", Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class VersionSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.VersionSummary>
+  public class VersionSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.VersionSummary>
   {
     #region ICoreModelConvertible<VersionSummary> Members
 
-    public Server.Core.Model.Capture.VersionSummary ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.VersionSummary ConvertToCoreModel()
     {
       // LastModifiedBy is converted rather than copied, so it must be non-null here.
-      return new Server.Core.Model.Capture.VersionSummary
+      return new DalsaTix.Core.Model.Capture.VersionSummary
       {
         LastModifiedBy = this.LastModifiedBy.ConvertToCoreModel(),
         LastModifiedDate = this.LastModifiedDate,
@@ -27,7 +27,7 @@ namespace Agility.Sdk.Model.Capture
       };
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.VersionSummary coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.VersionSummary coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

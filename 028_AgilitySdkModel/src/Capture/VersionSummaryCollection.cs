@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture
   /// unchanged.
   /// </summary>
   [CollectionDataContract(Name = "VersionSummaryCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class VersionSummaryCollection : BaseCollection<VersionSummary, Server.Core.Model.Capture.VersionSummary>
+  public class VersionSummaryCollection : BaseCollection<VersionSummary, DalsaTix.Core.Model.Capture.VersionSummary>
   {
     public VersionSummaryCollection()
       : base()

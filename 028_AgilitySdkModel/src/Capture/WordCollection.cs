@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture
   /// unchanged.
   /// </summary>
   [CollectionDataContract(Name = "WordCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class WordCollection : BaseCollection<Word, Server.Core.Model.Capture.Word>
+  public class WordCollection : BaseCollection<Word, DalsaTix.Core.Model.Capture.Word>
   {
     public WordCollection()
       : base()

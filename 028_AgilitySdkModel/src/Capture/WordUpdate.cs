@@ -13,9 +13,9 @@ namespace Agility.Sdk.Model.Capture
   {
     #region ICoreModelConvertible<WordUpdate> Members
 
-    public Server.Core.Model.Capture.WordUpdate ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.WordUpdate ConvertToCoreModel()
     {
-      return new Server.Core.Model.Capture.WordUpdate
+      return new DalsaTix.Core.Model.Capture.WordUpdate
       {
         LineIndex = this.LineIndex,
         IndexInTextLine = this.IndexInTextLine,
@@ -23,7 +23,7 @@ namespace Agility.Sdk.Model.Capture
       };
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.WordUpdate coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.WordUpdate coreModelObject)
     {
       // A null core object is rejected before any field is touched, so a failed call leaves this
       // object unchanged.

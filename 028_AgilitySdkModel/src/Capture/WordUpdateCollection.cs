@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture
   /// unchanged.
   /// </summary>
   [CollectionDataContract(Name = "WordUpdateCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class WordUpdateCollection : BaseCollection<WordUpdate, Server.Core.Model.Capture.WordUpdate>
+  public class WordUpdateCollection : BaseCollection<WordUpdate, DalsaTix.Core.Model.Capture.WordUpdate>
   {
     public WordUpdateCollection()
       : base()

@@ -8,7 +8,7 @@ using ServerSettings = DalsaTix.Core.Model.Enumerations;
 namespace Agility.Sdk.Model.Capture
 {
   [DataContract(Name = "ZoomArea", Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class ZoomArea : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.ZoomArea>
+  public class ZoomArea : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.ZoomArea>
   {
     #region ICoreModelConvertible<ZoomArea> Members
 
@@ -16,9 +16,9 @@ namespace Agility.Sdk.Model.Capture
     /// PageMode and Region travel as short and are cast to the core enums without checking for a
     /// defined member, so an unknown number passes through as it is.
     /// </summary>
-    public Server.Core.Model.Capture.ZoomArea ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.ZoomArea ConvertToCoreModel()
     {
-      return new Server.Core.Model.Capture.ZoomArea
+      return new DalsaTix.Core.Model.Capture.ZoomArea
       {
         PageMode = (ServerSettings.ZoomAreaPageMode)this.PageMode,
         PageNumber = this.PageNumber,
@@ -28,7 +28,7 @@ namespace Agility.Sdk.Model.Capture
       };
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.ZoomArea coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.ZoomArea coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

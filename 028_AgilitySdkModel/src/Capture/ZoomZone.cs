@@ -8,13 +8,13 @@ namespace Agility.Sdk.Model.Capture
   /// All three values copy straight across both ways. Level stays null if it was null.
   /// </summary>
   [DataContract(Name = "ZoomZone", Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class ZoomZone : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.ZoomZone>
+  public class ZoomZone : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.ZoomZone>
   {
     #region ICoreModelConvertible<ZoomZone> Members
 
-    public Server.Core.Model.Capture.ZoomZone ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.ZoomZone ConvertToCoreModel()
     {
-      return new Server.Core.Model.Capture.ZoomZone
+      return new DalsaTix.Core.Model.Capture.ZoomZone
       {
         ZoomToFit = this.ZoomToFit,
         Level = this.Level,
@@ -25,7 +25,7 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// A null core object throws before any assignment, so this object is never left half updated.
     /// </summary>
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.ZoomZone coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.ZoomZone coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

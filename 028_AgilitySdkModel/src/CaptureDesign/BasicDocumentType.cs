@@ -20,7 +20,7 @@ namespace Agility.Sdk.Model.CaptureDesign
     /// incoming members are kept in ExtensionData.
     /// </summary>
     [DataContract(Name = "BasicDocumentType", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BasicDocumentType : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.CaptureDesign.BasicDocumentType>
+    public class BasicDocumentType : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.CaptureDesign.BasicDocumentType>
     {
         /// <summary>
         /// Initializes a new instance of the BasicDocumentType class.
@@ -75,14 +75,14 @@ namespace Agility.Sdk.Model.CaptureDesign
         #region Interface Implementation
 
         /// <summary>
-        /// Converts a Agility.Sdk.Model.CaptureDesign.BasicDocumentType to a Server.Core.Model.CaptureDesign.BasicDocumentType
+        /// Converts a Agility.Sdk.Model.CaptureDesign.BasicDocumentType to a DalsaTix.Core.Model.CaptureDesign.BasicDocumentType
         /// </summary>
-        /// <returns>Returns an instance Server.Core.Model.CaptureDesign.BasicDocumentType</returns>
-        public Server.Core.Model.CaptureDesign.BasicDocumentType ConvertToCoreModel()
+        /// <returns>Returns an instance DalsaTix.Core.Model.CaptureDesign.BasicDocumentType</returns>
+        public DalsaTix.Core.Model.CaptureDesign.BasicDocumentType ConvertToCoreModel()
         {
             // Only the scalar members are copied here. The field groups are converted separately
             // below.
-            Server.Core.Model.CaptureDesign.BasicDocumentType coreModelSecurityGroup = new Server.Core.Model.CaptureDesign.BasicDocumentType
+            DalsaTix.Core.Model.CaptureDesign.BasicDocumentType coreModelSecurityGroup = new DalsaTix.Core.Model.CaptureDesign.BasicDocumentType
             {
                 Id = this.Id,
                 Name = this.Name,
@@ -98,7 +98,7 @@ namespace Agility.Sdk.Model.CaptureDesign
                 this.BasicFieldGroups = new BasicFieldGroupCollection();
             }
 
-            BaseCollection<Server.Core.Model.CaptureDesign.BasicFieldGroup> newBasicDocumentTypeTables =
+            BaseCollection<DalsaTix.Core.Model.CaptureDesign.BasicFieldGroup> newBasicDocumentTypeTables =
                 this.BasicFieldGroups.ConvertToCoreModel();
             // The groups are appended to the collection the new core object already holds, not
             // assigned as a new collection.
@@ -111,7 +111,7 @@ namespace Agility.Sdk.Model.CaptureDesign
         /// Converts the current CoreModel to an SDKModel
         /// </summary>
         /// <param name="coreModelObject">Core Model to be converted</param>
-        public void ConvertFromCoreModel(Server.Core.Model.CaptureDesign.BasicDocumentType coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureDesign.BasicDocumentType coreModelObject)
         {
             // Throws before anything is copied, so a null argument leaves this instance unchanged.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.CaptureDesign
     /// object model for Basic document type collection.
     /// </summary>
     [CollectionDataContract(Name = "BasicDocumentTypeCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BasicDocumentTypeCollection : BaseCollection<BasicDocumentType, Server.Core.Model.CaptureDesign.BasicDocumentType>
+    public class BasicDocumentTypeCollection : BaseCollection<BasicDocumentType, DalsaTix.Core.Model.CaptureDesign.BasicDocumentType>
     {
         /// <summary>
         /// Initializes a new instance of BasicDocumentTypeCollection class.

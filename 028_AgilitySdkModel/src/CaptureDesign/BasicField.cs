@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.CaptureDesign
     /// so a message missing either of them fails deserialization.
     /// </summary>
     [DataContract(Name = "BasicField", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BasicField : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.CaptureDesign.BasicField>
+    public class BasicField : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.CaptureDesign.BasicField>
     {
         /// <summary>
         /// Initializes a new instance of the BasicField class.
@@ -100,14 +100,14 @@ namespace Agility.Sdk.Model.CaptureDesign
         #region Interface Implementation
 
         /// <summary>
-        /// Converts a Agility.Sdk.Model.CaptureDesign.Field to a Server.Core.Model.CaptureDesign.Field
+        /// Converts a Agility.Sdk.Model.CaptureDesign.Field to a DalsaTix.Core.Model.CaptureDesign.Field
         /// </summary>
-        /// <returns>Returns an instance Server.Core.Model.CaptureDesign.Field</returns>
-        public Server.Core.Model.CaptureDesign.BasicField ConvertToCoreModel()
+        /// <returns>Returns an instance DalsaTix.Core.Model.CaptureDesign.Field</returns>
+        public DalsaTix.Core.Model.CaptureDesign.BasicField ConvertToCoreModel()
         {
             // DefaultValue is assigned as is, so its runtime type must be one the core model and
             // the serializer can handle.
-            Server.Core.Model.CaptureDesign.BasicField coreModelBasicField = new Server.Core.Model.CaptureDesign.BasicField
+            DalsaTix.Core.Model.CaptureDesign.BasicField coreModelBasicField = new DalsaTix.Core.Model.CaptureDesign.BasicField
             {
                 Id = this.Id,
                 Name = this.Name,
@@ -125,7 +125,7 @@ namespace Agility.Sdk.Model.CaptureDesign
             {
                 // Convert the collection
                 var tmp = this.TableColumns.ConvertToCoreModel();
-                coreModelBasicField.TableColumns = new Server.Core.Model.CaptureDesign.BasicFieldCollection();
+                coreModelBasicField.TableColumns = new DalsaTix.Core.Model.CaptureDesign.BasicFieldCollection();
                 coreModelBasicField.TableColumns.AddRange(tmp);
             }
 
@@ -136,7 +136,7 @@ namespace Agility.Sdk.Model.CaptureDesign
         /// Converts the current CoreModel to an SDKModel
         /// </summary>
         /// <param name="coreModelObject">Core Model to be converted</param>
-        public void ConvertFromCoreModel(Server.Core.Model.CaptureDesign.BasicField coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureDesign.BasicField coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

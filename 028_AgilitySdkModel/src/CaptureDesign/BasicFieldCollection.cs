@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.CaptureDesign
     /// object model for Basic field collection.
     /// </summary>
     [CollectionDataContract(Name = "BasicFieldCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BasicFieldCollection : BaseCollection<BasicField, Server.Core.Model.CaptureDesign.BasicField>
+    public class BasicFieldCollection : BaseCollection<BasicField, DalsaTix.Core.Model.CaptureDesign.BasicField>
     {
         /// <summary>
         /// Initializes a new instance of BasicFieldCollection class.

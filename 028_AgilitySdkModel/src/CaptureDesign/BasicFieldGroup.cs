@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.CaptureDesign
     /// IsRequired, so a message missing either of them fails deserialization.
     /// </summary>
     [DataContract(Name = "BasicFieldGroup", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BasicFieldGroup : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.CaptureDesign.BasicFieldGroup>
+    public class BasicFieldGroup : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.CaptureDesign.BasicFieldGroup>
     {
         /// <summary>
         /// Initializes a new instance of the BasicFieldGroup class.
@@ -43,12 +43,12 @@ namespace Agility.Sdk.Model.CaptureDesign
         #region Interface Implementation
 
         /// <summary>
-        /// Converts a Agility.Sdk.Model.CaptureDesign.BasicFieldGroup to a Server.Core.Model.CaptureDesign.BasicFieldGroup
+        /// Converts a Agility.Sdk.Model.CaptureDesign.BasicFieldGroup to a DalsaTix.Core.Model.CaptureDesign.BasicFieldGroup
         /// </summary>
-        /// <returns>Returns an instance Server.Core.Model.CaptureDesign.BasicFieldGroup</returns>
-        public Server.Core.Model.CaptureDesign.BasicFieldGroup ConvertToCoreModel()
+        /// <returns>Returns an instance DalsaTix.Core.Model.CaptureDesign.BasicFieldGroup</returns>
+        public DalsaTix.Core.Model.CaptureDesign.BasicFieldGroup ConvertToCoreModel()
         {
-            Server.Core.Model.CaptureDesign.BasicFieldGroup coreModelTableGroup = new Server.Core.Model.CaptureDesign.BasicFieldGroup
+            DalsaTix.Core.Model.CaptureDesign.BasicFieldGroup coreModelTableGroup = new DalsaTix.Core.Model.CaptureDesign.BasicFieldGroup
             {
                 Id = this.Id,
                 Name = this.Name
@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.CaptureDesign
                 this.BasicFields = new BasicFieldCollection();
             }
 
-            BaseCollection<Server.Core.Model.CaptureDesign.BasicField> basicFields = this.BasicFields.ConvertToCoreModel();
+            BaseCollection<DalsaTix.Core.Model.CaptureDesign.BasicField> basicFields = this.BasicFields.ConvertToCoreModel();
             // The fields are appended to the collection the new core group already holds.
             coreModelTableGroup.BasicFields.AddRange(basicFields);
 
@@ -72,7 +72,7 @@ namespace Agility.Sdk.Model.CaptureDesign
         /// Converts the current CoreModel to an SDKModel
         /// </summary>
         /// <param name="coreModelObject">Core Model to be converted</param>
-        public void ConvertFromCoreModel(Server.Core.Model.CaptureDesign.BasicFieldGroup coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureDesign.BasicFieldGroup coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.CaptureDesign
     /// object model for Basic table group collection.
     /// </summary>
     [CollectionDataContract(Name = "BasicFieldGroupCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BasicFieldGroupCollection : BaseCollection<BasicFieldGroup, Server.Core.Model.CaptureDesign.BasicFieldGroup>
+    public class BasicFieldGroupCollection : BaseCollection<BasicFieldGroup, DalsaTix.Core.Model.CaptureDesign.BasicFieldGroup>
     {
         /// <summary>
         /// Initializes a new instance of BasicFieldGroupCollection class.

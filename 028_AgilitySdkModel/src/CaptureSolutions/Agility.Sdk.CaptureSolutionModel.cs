@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     [DataContract(Name = "TrainingResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TrainingResult
         : IExtensibleDataObject,
-        Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.CaptureSolutions.TrainingResult>
+        Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.TrainingResult>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="TrainingResult"/> class.
@@ -57,9 +57,9 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// Builds a new core object; Notes on the core object is appended to, so it is assumed to
         /// be created by the core type itself.
         /// </summary>
-        public Server.Core.Model.CaptureSolutions.TrainingResult ConvertToCoreModel()
+        public DalsaTix.Core.Model.CaptureSolutions.TrainingResult ConvertToCoreModel()
         {
-            var coreObject = new Server.Core.Model.CaptureSolutions.TrainingResult()
+            var coreObject = new DalsaTix.Core.Model.CaptureSolutions.TrainingResult()
             {
                 Quality = this.Quality
             };
@@ -81,7 +81,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// Copies core values onto this instance. Notes is appended to rather than replaced, so
         /// calling this twice on the same instance duplicates every note.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.CaptureSolutions.TrainingResult coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.TrainingResult coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -109,7 +109,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     [DataContract(Name = "CaptureSolutionArtefacts", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CaptureSolutionArtefacts
         : IExtensibleDataObject,
-        Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.CaptureSolutions.CaptureSolutionArtefacts>
+        Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionArtefacts>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="CaptureSolutionArtefacts"/> class.
@@ -150,14 +150,14 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// dereferenced without a null check, so a message that omits any of them throws here;
         /// FormIdentities alone is guarded.
         /// </summary>
-        public Server.Core.Model.CaptureSolutions.CaptureSolutionArtefacts ConvertToCoreModel()
+        public DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionArtefacts ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.CaptureSolutions.CaptureSolutionArtefacts();
+            var coreModelObject = new DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionArtefacts();
             coreModelObject.ClassificationGroupIdentity = this.ClassificationGroupIdentity.ConvertToCoreModel();
             coreModelObject.ExtractionGroupIdentity = this.ExtractionGroupIdentity.ConvertToCoreModel();
             // The core form collection is always created, so a missing FormIdentities becomes an
             // empty collection rather than null.
-            coreModelObject.FormIdentities = new Server.Core.Model.Forms.FormIdentityCollection();
+            coreModelObject.FormIdentities = new DalsaTix.Core.Model.Forms.FormIdentityCollection();
             if (this.FormIdentities != null)
             {
                 coreModelObject.FormIdentities.AddRange(this.FormIdentities.ConvertToCoreModel());
@@ -170,7 +170,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// Converts into the identity objects already held by this instance, so it relies on them
         /// being non-null; a deserialised instance with an omitted member throws here.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.CaptureSolutions.CaptureSolutionArtefacts coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionArtefacts coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -214,7 +214,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// DeleteArtefactOptions reference the base version runs. The two extra members are not
         /// carried into the core model here.
         /// </summary>
-        public new Server.Core.Model.CaptureSolutions.DeleteArtefactOptions ConvertToCoreModel()
+        public new DalsaTix.Core.Model.CaptureSolutions.DeleteArtefactOptions ConvertToCoreModel()
         {
             return base.ConvertToCoreModel();
         }
@@ -223,7 +223,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// Only the base members are read from the core object; Status and
         /// ReleaseAssociatedClassificationGroups keep their current values.
         /// </summary>
-        public new void ConvertFromCoreModel(Server.Core.Model.CaptureSolutions.DeleteArtefactOptions coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.DeleteArtefactOptions coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -242,7 +242,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     [DataContract(Name = "DocumentField", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentField
         : IExtensibleDataObject,
-        Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.CaptureSolutions.DocumentField>
+        Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.DocumentField>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="DocumentField"/> class.
@@ -360,13 +360,13 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// Builds a new core field from this contract. Collections that arrive null become empty on
         /// the core side, and FormatterIdentity stays unset when absent.
         /// </summary>
-        public Server.Core.Model.CaptureSolutions.DocumentField ConvertToCoreModel()
+        public DalsaTix.Core.Model.CaptureSolutions.DocumentField ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.CaptureSolutions.DocumentField();
+            var coreModelObject = new DalsaTix.Core.Model.CaptureSolutions.DocumentField();
 
             coreModelObject.Name = this.Name;
             coreModelObject.DisplayName = this.DisplayName;
-            coreModelObject.FieldType = (Server.Core.Model.Enumerations.CaptureFieldType)this.FieldType;
+            coreModelObject.FieldType = (DalsaTix.Core.Model.Enumerations.CaptureFieldType)this.FieldType;
 
             if (this.FormatterIdentity != null)
             {
@@ -390,7 +390,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
 
             // BarcodeTypeIds is always a fresh core collection, so a null here gives an empty
             // list.
-            coreModelObject.BarcodeTypeIds = new Server.Core.Model.StringCollection();
+            coreModelObject.BarcodeTypeIds = new DalsaTix.Core.Model.StringCollection();
             if (this.BarcodeTypeIds != null)
             {
                 coreModelObject.BarcodeTypeIds.AddRange(this.BarcodeTypeIds);
@@ -440,7 +440,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
             coreModelObject.RequireManualFieldConfirmation = this.RequireManualFieldConfirmation;
             coreModelObject.AlwaysValid = this.AlwaysValid;
             // Validators is always a fresh core collection, so a null here gives an empty list.
-            coreModelObject.Validators = new Server.Core.Model.Capture.Validation.ValidatorIdentityCollection();
+            coreModelObject.Validators = new DalsaTix.Core.Model.Capture.Validation.ValidatorIdentityCollection();
             if (this.Validators != null)
             {
                 var coreModalList = this.Validators.ConvertToCoreModel();
@@ -454,7 +454,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// Copies a core field onto this instance. BarcodeTypeIds is replaced, but Keywords and
         /// Columns are appended to, so reusing an instance accumulates duplicates in those two.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.CaptureSolutions.DocumentField coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.DocumentField coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -540,7 +540,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     /// </summary>
     [CollectionDataContract(Name = "DocumentFieldCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentFieldCollection
-        : BaseCollection<DocumentField, Server.Core.Model.CaptureSolutions.DocumentField>
+        : BaseCollection<DocumentField, DalsaTix.Core.Model.CaptureSolutions.DocumentField>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="DocumentFieldCollection"/> class.
@@ -557,7 +557,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     [DataContract(Name = "DocumentReviewStep", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentReviewStep
         : CaptureSolutionStep,
-        Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.CaptureSolutions.CaptureSolutionStep>
+        Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionStep>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="DocumentReviewStep"/> class.
@@ -572,17 +572,17 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// AssignedResources on the returned core step is added to directly, so it is assumed to be
         /// created by the core type.
         /// </summary>
-        public override Server.Core.Model.CaptureSolutions.CaptureSolutionStep ConvertToCoreModel()
+        public override DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionStep ConvertToCoreModel()
         {
 
-            Server.Core.Model.CaptureSolutions.DocumentReviewStep returnValue = new Server.Core.Model.CaptureSolutions.DocumentReviewStep();
+            DalsaTix.Core.Model.CaptureSolutions.DocumentReviewStep returnValue = new DalsaTix.Core.Model.CaptureSolutions.DocumentReviewStep();
 
             returnValue.Enabled = this.Enabled;
             returnValue.ExpectedDuration = this.ExpectedDuration;
 
             if (this.AssignedResources != null)
             {
-                foreach (Server.Core.Model.Resources.ResourceIdentity resourceIdentity in this.AssignedResources.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Resources.ResourceIdentity resourceIdentity in this.AssignedResources.ConvertToCoreModel())
                 {
                     returnValue.AssignedResources.Add(resourceIdentity);
                 }
@@ -599,7 +599,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// <summary>
         /// Accepts any core CaptureSolutionStep and reads only the members shared by all steps.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.CaptureSolutions.CaptureSolutionStep coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionStep coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     /// Represents information about an executed project export.
     /// </summary>
     [KnownType(typeof(CaptureSolutionExportInfo))]
-    [DataContract(Name = AgilityConstants.QName.Concrete.CaptureSolutionExportInfo, Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [DataContract(Name = AgilityConstants.QName.Concrete.CaptureSolutionExportInfo, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CaptureSolutionExportInfo : IExtensibleDataObject,
                                              ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionExportInfo>
     {
@@ -128,7 +128,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     /// <summary>
     /// Validation step definition
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.ValidationStep, Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [DataContract(Name = AgilityConstants.QName.Concrete.ValidationStep, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ValidationStep : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.ValidationStep>
     {
         /// <summary>
@@ -227,7 +227,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     /// <summary>
     /// Contains information for verification step.
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.VerificationStep, Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [DataContract(Name = AgilityConstants.QName.Concrete.VerificationStep, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class VerificationStep : CaptureSolutionStep, ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionStep>
     {
         /// <summary>

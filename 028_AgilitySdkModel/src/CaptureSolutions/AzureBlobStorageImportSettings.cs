@@ -56,8 +56,8 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.CaptureSolutions.AzureBlobStorageImportSettings ConvertToCoreModel() =>
-            new Server.Core.Model.CaptureSolutions.AzureBlobStorageImportSettings()
+        public DalsaTix.Core.Model.CaptureSolutions.AzureBlobStorageImportSettings ConvertToCoreModel() =>
+            new DalsaTix.Core.Model.CaptureSolutions.AzureBlobStorageImportSettings()
             {
                 MessageConnectorPoolId = this.MessageConnectorPoolId,
                 StorageAccountName = this.StorageAccountName,
@@ -70,7 +70,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
                 EnabledChanged = this.EnabledChanged,
             };
 
-        public void ConvertFromCoreModel(Server.Core.Model.CaptureSolutions.AzureBlobStorageImportSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.AzureBlobStorageImportSettings coreModelObject)
         {
             // Only the argument is checked; null strings inside it are copied as they are.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);

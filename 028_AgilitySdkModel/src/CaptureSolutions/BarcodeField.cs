@@ -49,8 +49,8 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// Converts the current object to a core model object.
         /// </summary>
         /// <returns>The converted object.</returns>
-        public Server.Core.Model.CaptureSolutions.BarcodeField ConvertToCoreModel() =>
-            new Server.Core.Model.CaptureSolutions.BarcodeField()
+        public DalsaTix.Core.Model.CaptureSolutions.BarcodeField ConvertToCoreModel() =>
+            new DalsaTix.Core.Model.CaptureSolutions.BarcodeField()
             {
                 Name = this.Name,
                 BarcodeTypeId = this.BarcodeTypeId,
@@ -66,7 +66,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// Converts the specified object from the given core model object.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.CaptureSolutions.BarcodeField coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.BarcodeField coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

@@ -153,7 +153,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
             if (this.ExtractedFields != null)
             {
                 var convertedExtractedFields = ExtractedFields.ConvertToCoreModel();
-                result.ExtractedFields = new Server.Core.Model.CaptureSolutions.Extraction.FieldCollection();
+                result.ExtractedFields = new DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldCollection();
                 result.ExtractedFields.AddRange(convertedExtractedFields);
             }
 
@@ -162,7 +162,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
             if (this.FieldConflicts != null)
             {
                 var convertedFieldConflicts = FieldConflicts.ConvertToCoreModel();
-                result.FieldConflicts = new Server.Core.Model.CaptureSolutions.Extraction.FieldConflictCollection();
+                result.FieldConflicts = new DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldConflictCollection();
                 result.FieldConflicts.AddRange(convertedFieldConflicts);
             }
 
@@ -184,7 +184,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
             // FieldWarnings always reach the core model as a list, empty when the source had none,
             // unlike ExtractedFields.
             var convertedFieldWarnings = FieldWarnings.ConvertToCoreModel();
-            result.FieldWarnings = new Server.Core.Model.CaptureSolutions.Extraction.FieldWarningCollection();
+            result.FieldWarnings = new DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldWarningCollection();
             result.FieldWarnings.AddRange(convertedFieldWarnings);
 
             if (this.AutoExtractFields == null)
@@ -214,7 +214,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
             // is modified too.
             if (coreModelObject.Fields == null)
             {
-                coreModelObject.Fields = new Server.Core.Model.CaptureSolutions.Extraction.FieldCollection();
+                coreModelObject.Fields = new DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldCollection();
             }
 
             if (this.Fields == null)
@@ -265,7 +265,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
 
             if (coreModelObject.BarcodeFields == null)
             {
-                coreModelObject.BarcodeFields = new Server.Core.Model.CaptureSolutions.BarcodeFieldCollection();
+                coreModelObject.BarcodeFields = new DalsaTix.Core.Model.CaptureSolutions.BarcodeFieldCollection();
             }
 
             if (this.BarcodeFields == null)
@@ -277,7 +277,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
 
             if (coreModelObject.FieldWarnings == null)
             {
-                coreModelObject.FieldWarnings = new Server.Core.Model.CaptureSolutions.Extraction.FieldWarningCollection();
+                coreModelObject.FieldWarnings = new DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldWarningCollection();
             }
 
             // Always a new, possibly empty collection, so FieldWarnings is never null after this
@@ -298,7 +298,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     }
 
     [CollectionDataContract(Name = "CaptureDocumentCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CaptureDocumentCollection : BaseCollection<CaptureDocument, Server.Core.Model.CaptureSolutions.CaptureDocument>
+    public class CaptureDocumentCollection : BaseCollection<CaptureDocument, DalsaTix.Core.Model.CaptureSolutions.CaptureDocument>
     {
         public CaptureDocumentCollection() : base()
         {

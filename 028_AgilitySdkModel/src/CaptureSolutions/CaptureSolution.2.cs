@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
 	/// Document type class
 	///</summary>
 	[DataContract(Name = "DocumentType", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class DocumentType : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.CaptureSolutions.DocumentType>
+	public class DocumentType : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.DocumentType>
 	{
 		#region Constructors
 
@@ -156,7 +156,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
 		///<returns>Core Model object, having same property data as this object</returns>
 		public DalsaTix.Core.Model.CaptureSolutions.DocumentType ConvertToCoreModel()
 		{
-			Server.Core.Model.CaptureSolutions.DocumentType coreModelObject;
+			DalsaTix.Core.Model.CaptureSolutions.DocumentType coreModelObject;
 
 			coreModelObject = new DalsaTix.Core.Model.CaptureSolutions.DocumentType();
 
@@ -169,11 +169,11 @@ namespace Agility.Sdk.Model.CaptureSolutions
 				this.Fields = new Sdk.Model.CaptureSolutions.DocumentFieldCollection();
 			// Items are added one by one into the collection the core object already owns, instead
 			// of assigning a new collection, so the core object keeps its own collection instance.
-			foreach(Server.Core.Model.CaptureSolutions.DocumentField coreModelObject2 in this.Fields.ConvertToCoreModel())
+			foreach(DalsaTix.Core.Model.CaptureSolutions.DocumentField coreModelObject2 in this.Fields.ConvertToCoreModel())
 				coreModelObject.Fields.Add(coreModelObject2);
 			if (this.Documents == null)
 				this.Documents = new Sdk.Model.CaptureSolutions.CaptureDocumentCollection();
-			foreach(Server.Core.Model.CaptureSolutions.CaptureDocument coreModelObject3 in this.Documents.ConvertToCoreModel())
+			foreach(DalsaTix.Core.Model.CaptureSolutions.CaptureDocument coreModelObject3 in this.Documents.ConvertToCoreModel())
 				coreModelObject.Documents.Add(coreModelObject3);
 			// Optional members are converted only when present; otherwise the core object keeps
 			// whatever default its own constructor gives them.
@@ -191,9 +191,9 @@ namespace Agility.Sdk.Model.CaptureSolutions
 				// FieldReportCollection is built and filled from it; the core FieldReports stays
 				// null when the SDK side is null, keeping "no reports" distinct from "empty
 				// reports".
-				Server.Core.Model.BaseCollection<Server.Core.Model.CaptureSolutions.Extraction.FieldReport> fieldReportCollection = this.FieldReports.ConvertToCoreModel();
+				DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldReport> fieldReportCollection = this.FieldReports.ConvertToCoreModel();
 
-				coreModelObject.FieldReports = new Server.Core.Model.CaptureSolutions.Extraction.FieldReportCollection();
+				coreModelObject.FieldReports = new DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldReportCollection();
 				coreModelObject.FieldReports.AddRange(fieldReportCollection);
 			}
 			coreModelObject.IsDefaultDocumentType = this.IsDefaultDocumentType;
@@ -206,7 +206,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
 				this.TestDocuments = new Sdk.Model.CaptureSolutions.CaptureDocumentCollection();
 			// This converts TestDocuments the same way as Documents, and items go into the core
 			// object's existing TestDocuments collection.
-			foreach (Server.Core.Model.CaptureSolutions.CaptureDocument coreModelObject2 in this.TestDocuments.ConvertToCoreModel())
+			foreach (DalsaTix.Core.Model.CaptureSolutions.CaptureDocument coreModelObject2 in this.TestDocuments.ConvertToCoreModel())
 				coreModelObject.TestDocuments.Add(coreModelObject2);
 			// DetectTables, PredefinedDocumentTypeName and IsPremiumDocumentType are not set by
 			// the constructor, so they start at their type defaults; only DetectTables is copied
@@ -304,7 +304,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
 	/// ExtractionStep
 	///</summary>
 	[DataContract(Name = "ExtractionStep", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class ExtractionStep : CaptureSolutionStep, ICoreModelConvertible<Server.Core.Model.CaptureSolutions.CaptureSolutionStep>
+	public class ExtractionStep : CaptureSolutionStep, ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionStep>
 	{
 
 		#region Constructors
@@ -328,7 +328,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
 		{
 			// Only the base-class step properties exist on this step, so the conversion copies
 			// Enabled, ExpectedDuration and AssignedResources and nothing else.
-			Server.Core.Model.CaptureSolutions.ExtractionStep coreModelObject;
+			DalsaTix.Core.Model.CaptureSolutions.ExtractionStep coreModelObject;
 
 			coreModelObject = new DalsaTix.Core.Model.CaptureSolutions.ExtractionStep();
 			{
@@ -340,7 +340,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
 				// core default when the SDK side is null.
 				if (this.AssignedResources != null)
 				{
-					foreach (Server.Core.Model.Resources.ResourceIdentity coreModelObject2 in this.AssignedResources.ConvertToCoreModel())
+					foreach (DalsaTix.Core.Model.Resources.ResourceIdentity coreModelObject2 in this.AssignedResources.ConvertToCoreModel())
 						coreModelObject.AssignedResources.Add(coreModelObject2);
 				}
 				#endregion

@@ -496,7 +496,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
             // Fields are copied in a fixed sequence. Several steps below replace a null property
             // on this SDK instance with an empty object before converting it, so calling this
             // method can change the caller's object.
-            var coreModelObject = new Server.Core.Model.CaptureSolutions.CaptureSolution();
+            var coreModelObject = new DalsaTix.Core.Model.CaptureSolutions.CaptureSolution();
 
             coreModelObject.Id = this.Id;
             coreModelObject.Name = this.Name;
@@ -581,7 +581,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
             // two items.
             if (coreResIdentity.Count > 0)
             {
-                coreModelObject.DownloadZipResources = new Server.Core.Model.Resources.ResourceIdentityCollection();
+                coreModelObject.DownloadZipResources = new DalsaTix.Core.Model.Resources.ResourceIdentityCollection();
                 foreach (var res in coreResIdentity)
                 {
                     coreModelObject.DownloadZipResources.Add(res);
@@ -632,7 +632,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
             }
 
             coreModelObject.ExportFieldDataFormat =
-                (Server.Core.Model.Enumerations.ExportCaptureFieldDataFormat)this.ExportFieldDataFormat;
+                (DalsaTix.Core.Model.Enumerations.ExportCaptureFieldDataFormat)this.ExportFieldDataFormat;
             coreModelObject.EnablePdfGeneration = this.EnablePdfGeneration;
 
             if (this.PdfGenerationProfile != null)

@@ -92,9 +92,9 @@ namespace Agility.Sdk.Model.CaptureSolutions
         }
 
         /// <inheritdoc/>
-        public Server.Core.Model.CaptureSolutions.CaptureSolutionFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionFilter ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.CaptureSolutions.CaptureSolutionFilter();
+            var coreModelObject = new DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionFilter();
 
             // Throws if CategoryIdentity has been set to null. All other fields are plain value or
             // string copies.

@@ -58,10 +58,10 @@ namespace Agility.Sdk.Model.CaptureSolutions
         }
 
         /// <inheritdoc/>
-        public Server.Core.Model.CaptureSolutions.CaptureSolutionIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionIdentity ConvertToCoreModel()
         {
             // A plain field copy. Null Id or Name values pass through unchanged.
-            var coreModelObject = new Server.Core.Model.CaptureSolutions.CaptureSolutionIdentity();
+            var coreModelObject = new DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionIdentity();
             
             coreModelObject.Id = this.Id;
             coreModelObject.Name = this.Name;

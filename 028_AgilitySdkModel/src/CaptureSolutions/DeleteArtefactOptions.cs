@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
   /// <summary>
   /// The various custom delete options when deleting artefacts.
   /// </summary>
-  [DataContract(Name = "DeleteArtefactOptions", Namespace = Constants.XmlNamespace)]
+  [DataContract(Name = "DeleteArtefactOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   public class DeleteArtefactOptions : IExtensibleDataObject, ICoreModelConvertible<CoreCaptureSolutions.DeleteArtefactOptions>
   {
     /// <summary>

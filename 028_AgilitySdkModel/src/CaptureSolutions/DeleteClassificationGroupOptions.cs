@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
   /// <summary>
   /// The various custom delete options for when deleting a classification group.
   /// </summary>
-  [DataContract(Name = "DeleteClassificationGroupOptions", Namespace = Constants.XmlNamespace)]
+  [DataContract(Name = "DeleteClassificationGroupOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   public class DeleteClassificationGroupOptions : DeleteArtefactOptions
   {
     /// <summary>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
   /// <summary>
   /// The various custom delete options for when deleting a document group.
   /// </summary>
-  [DataContract(Name = "DeleteDocumentGroupOptions", Namespace = Constants.XmlNamespace)]
+  [DataContract(Name = "DeleteDocumentGroupOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   public class DeleteDocumentGroupOptions : DeleteArtefactOptions
   {
     /// <summary>

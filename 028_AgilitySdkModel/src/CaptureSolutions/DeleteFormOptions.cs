@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
   /// <summary>
   /// The various custom delete options for when deleting a form.
   /// </summary>
-  [DataContract(Name = "DeleteFormOptions", Namespace = Constants.XmlNamespace)]
+  [DataContract(Name = "DeleteFormOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   public class DeleteFormOptions : DeleteArtefactOptions
   {
     /// <summary>

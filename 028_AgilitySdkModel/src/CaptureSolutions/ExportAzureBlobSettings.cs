@@ -35,10 +35,10 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// <summary>
         /// A null site identity is left unset in the result rather than sent as an empty identity.
         /// </summary>
-        public Server.Core.Model.CaptureSolutions.ExportAzureBlobSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.CaptureSolutions.ExportAzureBlobSettings ConvertToCoreModel()
         {
-            Server.Core.Model.CaptureSolutions.ExportAzureBlobSettings result =
-                new Server.Core.Model.CaptureSolutions.ExportAzureBlobSettings();
+            DalsaTix.Core.Model.CaptureSolutions.ExportAzureBlobSettings result =
+                new DalsaTix.Core.Model.CaptureSolutions.ExportAzureBlobSettings();
 
             if (this.IntegrationSiteIdentity != null)
             {
@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
             return result;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.CaptureSolutions.ExportAzureBlobSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.ExportAzureBlobSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
   /// <summary>
   /// A workflow step that provides functionality for validation the extracted data.
   /// </summary>
-  [DataContract(Name = "MultiStepValidation", Namespace = Constants.XmlNamespace)]
+  [DataContract(Name = "MultiStepValidation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", Justification = "ok")]
   [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", Justification = "ok")]
   public class MultiStepValidation : CaptureSolutionStep, ICoreModelConvertible<CoreCaptureSolutions.CaptureSolutionStep>

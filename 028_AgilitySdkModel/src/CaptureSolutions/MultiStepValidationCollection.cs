@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
   /// <summary>
   /// A specialized collection for MultiStepValidation entities.
   /// </summary>
-  [CollectionDataContract(Name = "MultiStepValidationCollection", Namespace = Constants.XmlNamespace)]
+  [CollectionDataContract(Name = "MultiStepValidationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", Justification = "ok")]
   [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", Justification = "ok")]
   public class MultiStepValidationCollection : BaseCollection<MultiStepValidation, CoreCaptureSolutions.CaptureSolutionStep>

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
   /// <summary>
   /// A workflow step that provides functionality for one or more rescanning points.
   /// </summary>
-  [DataContract(Name = "RescanStep", Namespace = Constants.XmlNamespace)]
+  [DataContract(Name = "RescanStep", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   public class RescanStep : CaptureSolutionStep, ICoreModelConvertible<CoreCaptureSolutions.CaptureSolutionStep>
   {
     /// <summary>

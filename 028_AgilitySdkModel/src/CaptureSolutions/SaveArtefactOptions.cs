@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
   /// <summary>
   /// The various custom save options when saving artefacts.
   /// </summary>
-  [DataContract(Name = "SaveArtefactOptions", Namespace = Constants.XmlNamespace)]
+  [DataContract(Name = "SaveArtefactOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   public class SaveArtefactOptions : IExtensibleDataObject, ICoreModelConvertible<CoreCaptureSolutions.SaveArtefactOptions>
   {
     /// <summary>

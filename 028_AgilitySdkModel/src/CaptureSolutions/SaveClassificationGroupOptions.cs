@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
   /// <summary>
   /// The various custom save options for when saving a classification group.
   /// </summary>
-  [DataContract(Name = "SaveClassificationGroupOptions", Namespace = Constants.XmlNamespace)]
+  [DataContract(Name = "SaveClassificationGroupOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   public class SaveClassificationGroupOptions : SaveArtefactOptions
   {
     /// <summary>

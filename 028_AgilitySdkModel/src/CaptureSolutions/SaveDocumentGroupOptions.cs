@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
   /// <summary>
   /// The various custom save options for when saving a document group.
   /// </summary>
-  [DataContract(Name = "SaveDocumentGroupOptions", Namespace = Constants.XmlNamespace)]
+  [DataContract(Name = "SaveDocumentGroupOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   public class SaveDocumentGroupOptions : SaveArtefactOptions
   {
     /// <summary>

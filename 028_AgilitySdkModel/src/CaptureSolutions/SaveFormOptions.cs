@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
   /// <summary>
   /// The various custom save options for when saving a form.
   /// </summary>
-  [DataContract(Name = "SaveFormOptions", Namespace = Constants.XmlNamespace)]
+  [DataContract(Name = "SaveFormOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   public class SaveFormOptions : SaveArtefactOptions
   {
     /// <summary>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Checklists
     /// Represents a collection of checklist templates and checklist items.
     /// </summary>
     [DataContract(Name = "ChecklistsData", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class ChecklistsData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Checklists.ChecklistsData>
+    public class ChecklistsData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Checklists.ChecklistsData>
     {
         /// <summary>
         /// Holds members the contract does not know, so data from a newer version survives a read
@@ -71,12 +71,12 @@ namespace Agility.Sdk.Model.Checklists
         /// <returns>
         /// Core model object.
         /// </returns>
-        public Server.Core.Model.Checklists.ChecklistsData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Checklists.ChecklistsData ConvertToCoreModel()
         {
             // Builds a new core object and copies entries into its collections one by one. Both
             // SDK collections must be set before calling, because neither is checked for null
             // here.
-            var coreModelObject = new Server.Core.Model.Checklists.ChecklistsData();
+            var coreModelObject = new DalsaTix.Core.Model.Checklists.ChecklistsData();
             foreach (var checklistItem in ChecklistItems.ConvertToCoreModel())
             {
                 coreModelObject.ChecklistItems.Add(checklistItem);
@@ -95,7 +95,7 @@ namespace Agility.Sdk.Model.Checklists
         /// Converts core model object to the corresponding SDK object.
         /// </summary>
         /// <param name="coreModelObject">Core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Checklists.ChecklistsData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Checklists.ChecklistsData coreModelObject)
         {
             // The argument is checked first, so a null argument fails here and not partway through
             // the copy.

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Client
   /// </summary>
   [DataContract(
     Name = "ClientSession2",
-    Namespace = Namespaces.Agility_Services_Sdk
+    Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   public class ClientSession2
     : ICoreModelConvertible<ClientSession>

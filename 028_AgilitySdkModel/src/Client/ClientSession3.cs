@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Client
   [KnownType(typeof(ClientSession2))]
   [DataContract(
     Name = "ClientSession3",
-    Namespace = Namespaces.Agility_Services_Sdk
+    Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   public class ClientSession3
     : ClientSession2

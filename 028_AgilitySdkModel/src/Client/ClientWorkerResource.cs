@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Client
   /// </summary>
   [DataContract(
     Name = "ClientWorkerResource",
-    Namespace = Namespaces.Agility_Services_Sdk
+    Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   public class ClientWorkerResource
     : ICoreModelConvertible<DalsaTix.Core.Model.Client.ClientWorkerResource>

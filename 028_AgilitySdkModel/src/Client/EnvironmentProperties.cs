@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Client
   /// </summary>
   [DataContract(
     Name = "EnvironmentProperties",
-    Namespace = Namespaces.Agility_Services_Sdk
+    Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   public class EnvironmentProperties
     : ICoreModelConvertible<DalsaTix.Core.Model.Client.EnvironmentProperties>

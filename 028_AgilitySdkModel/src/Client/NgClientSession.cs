@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Client
   /// 
   [DataContract(
     Name = "NgClientSession",
-    Namespace = Namespaces.Agility_Services_Sdk
+    Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "Ng", Justification = "This should be Ng")]                  
   public class NgClientSession

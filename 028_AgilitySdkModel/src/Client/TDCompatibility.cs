@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Client
   /// </summary>
   [DataContract(
     Name = "TDCompatibility",
-    Namespace = Namespaces.Agility_Services_Sdk
+    Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   public class TDCompatibility
     : IExtensibleDataObject

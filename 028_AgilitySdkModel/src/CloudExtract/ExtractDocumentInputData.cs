@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.CloudExtract
   /// The constructor does not run during data contract deserialization. An absent FieldsToExtract
   /// therefore comes back null, not empty.
   /// </summary>
-  [DataContract(Name = "ExtractDocumentInputData", Namespace = Namespaces.Agility_Services_Sdk)]
+  [DataContract(Name = "ExtractDocumentInputData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 
   public class ExtractDocumentInputData
   {

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.CloudExtract
   /// </summary>
   [DataContract(
     Name = "ExtractedDocumentField",
-    Namespace = Namespaces.Agility_Services_Sdk
+    Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   public class ExtractedDocumentField
   {
@@ -56,7 +56,7 @@ namespace Agility.Sdk.Model.CloudExtract
   /// </summary>
   [DataContract(
     Name = "ExtractedDocumentFieldAlternative",
-    Namespace = Namespaces.Agility_Services_Sdk
+    Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   public class ExtractedDocumentFieldAlternative
   {
@@ -86,7 +86,7 @@ namespace Agility.Sdk.Model.CloudExtract
   /// </summary>
   [CollectionDataContract(
     Name = "ExtractedDocumentFieldCollection",
-    Namespace = Namespaces.Agility_Services_Sdk
+    Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   public class ExtractedDocumentFieldCollection
     : DalsaTix.Core.Model.BaseCollection<ExtractedDocumentField>
@@ -100,7 +100,7 @@ namespace Agility.Sdk.Model.CloudExtract
   /// </summary>
   [DataContract(
     Name = "ExtractedTableCell",
-    Namespace = Namespaces.Agility_Services_Sdk
+    Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   public class ExtractedTableCell
   {

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.CloudExtract
   [JsonObject(ItemTypeNameHandling = TypeNameHandling.None)]
   [DataContract(
      Name = "Field",
-     Namespace = Namespaces.Agility_Services_Sdk
+     Namespace = "http://www.galtarix.com/agility/services/sdk"
    )]
    public class Field
      : IExtensibleDataObject

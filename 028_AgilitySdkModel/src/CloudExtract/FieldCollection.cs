@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.CloudExtract
   [JsonObject(ItemTypeNameHandling = TypeNameHandling.None)]
   [CollectionDataContract(
     Name = "FieldCollection",
-    Namespace = Namespaces.Agility_Services_Sdk
+    Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   public class FieldCollection
     : BaseCollection<Field, DalsaTix.Core.Model.CloudExtract.Field>

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.CollaborationNodes
     /// All conversion and list behaviour comes from BaseCollection. This type only fixes the
     /// element types and the wire contract name.
     /// </summary>
-    [CollectionDataContract(Name = "CollaborationNodeIdentityCollection", Namespace = Constants.ServicesNamespace)]
+    [CollectionDataContract(Name = "CollaborationNodeIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CollaborationNodeIdentityCollection : BaseCollection<CollaborationNodeIdentity, CoreModel.CollaborationNodeIdentity>
     {
     }

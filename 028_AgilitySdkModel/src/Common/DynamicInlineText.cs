@@ -101,22 +101,22 @@ namespace Agility.Sdk.Model.Common
             this.VariablesInOrder.ConvertFromCoreModel(coreModelObject.VariablesInOrder);
         }
 
-        public virtual Server.Core.Model.Rules.Rule ConvertToRule()
+        public virtual DalsaTix.Core.Model.Rules.Rule ConvertToRule()
         {
-            var rule = new Server.Core.Model.Rules.Rule();
+            var rule = new DalsaTix.Core.Model.Rules.Rule();
 
             rule.Script = this.Text;
             foreach (var variable in this.VariablesInOrder)
             {
                 // Only Id is carried into each input. Position in VariablesInOrder becomes
                 // position in RuleInputs.
-                rule.RuleInputs.Add(new Server.Core.Model.Rules.RuleInput() { Id = variable.Id });
+                rule.RuleInputs.Add(new DalsaTix.Core.Model.Rules.RuleInput() { Id = variable.Id });
             }
 
             return rule;
         }
 
-        public virtual void ConvertFromRule(Server.Core.Model.Rules.Rule coreModelObject)
+        public virtual void ConvertFromRule(DalsaTix.Core.Model.Rules.Rule coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -128,7 +128,7 @@ namespace Agility.Sdk.Model.Common
             if (coreModelObject.RuleInputs != null)
             {
                 this.VariablesInOrder = new SDKModel.Variables.VariableIdentityCollection();
-                foreach (Server.Core.Model.Rules.RuleInput ruleInput in coreModelObject.RuleInputs)
+                foreach (DalsaTix.Core.Model.Rules.RuleInput ruleInput in coreModelObject.RuleInputs)
                 {
                     this.VariablesInOrder.Add(new SDKModel.Variables.VariableIdentity() { Id = ruleInput.Id });
                 }

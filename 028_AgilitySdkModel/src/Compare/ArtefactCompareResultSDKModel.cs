@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Compare
     /// <summary>
     /// Comparison result for one node: its grouping plus one child result per compared property.
     /// </summary>
-    [DataContract(Name = "ArtefactCompareResult", Namespace = Constants.ServicesNamespace)]
+    [DataContract(Name = "ArtefactCompareResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ArtefactCompareResult : IExtensibleDataObject, ICoreModelConvertible<CoreModel.ArtefactCompareResult>
     {
         [DataMember(Name = "Grouping", IsRequired = false, Order = 0)]
@@ -48,7 +48,7 @@ namespace Agility.Sdk.Model.Compare
         }
     }
 
-    [CollectionDataContract(Name = "ArtefactCompareResultCollection", Namespace = Constants.ServicesNamespace)]
+    [CollectionDataContract(Name = "ArtefactCompareResultCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ArtefactCompareResultCollection : BaseCollection<ArtefactCompareResult, CoreModel.ArtefactCompareResult>
     {
 

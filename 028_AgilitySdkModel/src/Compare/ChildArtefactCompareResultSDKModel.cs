@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Compare
     /// <summary>
     /// One compared property: the two values being compared and a status code.
     /// </summary>
-    [DataContract(Name = "ChildArtefactCompareResult", Namespace = Constants.ServicesNamespace)]
+    [DataContract(Name = "ChildArtefactCompareResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ChildArtefactCompareResult : IExtensibleDataObject, ICoreModelConvertible<CoreModel.ChildArtefactCompareResult>
     {
         [DataMember(Name = "PropertyName", IsRequired = false, Order = 0)]
@@ -54,7 +54,7 @@ namespace Agility.Sdk.Model.Compare
         }
     }
 
-    [CollectionDataContract(Name = "ChildArtefactCompareResultCollection", Namespace = Constants.ServicesNamespace)]
+    [CollectionDataContract(Name = "ChildArtefactCompareResultCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ChildArtefactCompareResultCollection : BaseCollection<ChildArtefactCompareResult, CoreModel.ChildArtefactCompareResult>
     {
 

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Component
   /// <summary>
   ///  Server Domain Object class that contains the opcode methods.
   /// </summary>
-  [DataContract(Name="ClrComponent", Namespace=Constants.NamespaceUri)]
-  public class ClrComponent : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Component.ClrComponent>
+  [DataContract(Name="ClrComponent", Namespace="http://www.galtarix.com/agility/services/sdk")]
+  public class ClrComponent : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Component.ClrComponent>
   {
     public ClrComponent()
     {
@@ -57,9 +57,9 @@ namespace Agility.Sdk.Model.Component
     /// Returns a default core object; none of the properties above are copied, so values set here
     /// do not reach the server model.
     /// </summary>
-    public Server.Core.Model.Component.ClrComponent ConvertToCoreModel()
+    public DalsaTix.Core.Model.Component.ClrComponent ConvertToCoreModel()
     {
-      Server.Core.Model.Component.ClrComponent serverDomainObject = new Server.Core.Model.Component.ClrComponent();
+      DalsaTix.Core.Model.Component.ClrComponent serverDomainObject = new DalsaTix.Core.Model.Component.ClrComponent();
       return serverDomainObject;
     }
 
@@ -67,7 +67,7 @@ namespace Agility.Sdk.Model.Component
     /// <summary>
     /// Populates nothing, and a null argument is accepted without error.
     /// </summary>
-    public void ConvertFromCoreModel(Server.Core.Model.Component.ClrComponent coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Component.ClrComponent coreModelObject)
     {
     }
   }
@@ -75,8 +75,8 @@ namespace Agility.Sdk.Model.Component
   /// <summary>
   ///  Data Transfer Object class that contains the opcode methods.
   /// </summary>
-  [DataContract(Name="ClrComponentMethod", Namespace=Constants.NamespaceUri)]
-  public class ClrComponentMethod : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Component.ClrComponentMethod>
+  [DataContract(Name="ClrComponentMethod", Namespace="http://www.galtarix.com/agility/services/sdk")]
+  public class ClrComponentMethod : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Component.ClrComponentMethod>
   {
     public ClrComponentMethod()
     {
@@ -112,9 +112,9 @@ namespace Agility.Sdk.Model.Component
     /// <summary>
     /// Returns a default core object with no fields copied.
     /// </summary>
-    public Server.Core.Model.Component.ClrComponentMethod ConvertToCoreModel()
+    public DalsaTix.Core.Model.Component.ClrComponentMethod ConvertToCoreModel()
     {
-      Server.Core.Model.Component.ClrComponentMethod serverDomainObject = new Server.Core.Model.Component.ClrComponentMethod();
+      DalsaTix.Core.Model.Component.ClrComponentMethod serverDomainObject = new DalsaTix.Core.Model.Component.ClrComponentMethod();
       return serverDomainObject;
     }
 
@@ -122,7 +122,7 @@ namespace Agility.Sdk.Model.Component
     /// <summary>
     /// Leaves this object unchanged whatever is passed, including null.
     /// </summary>
-    public void ConvertFromCoreModel(Server.Core.Model.Component.ClrComponentMethod coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Component.ClrComponentMethod coreModelObject)
     {
     }
   }
@@ -131,16 +131,16 @@ namespace Agility.Sdk.Model.Component
   /// A collection of DotNetClass data transfer objects.
   ///</summary>
   [CollectionDataContract(Name="DotNetClassCollection",
-    Namespace=Constants.NamespaceUri)]
-  public class DotNetClassCollection : BaseCollection<DotNetClass, Server.Core.Model.Component.DotNetClass> 
+    Namespace="http://www.galtarix.com/agility/services/sdk")]
+  public class DotNetClassCollection : BaseCollection<DotNetClass, DalsaTix.Core.Model.Component.DotNetClass> 
   { 
   }
 
   /// <summary>
   /// Server Domain Object class that contains the opcode methods.
   /// </summary>
-  [DataContract(Name = "DotNetClass", Namespace = Constants.NamespaceUri)]
-  public class DotNetClass : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Component.DotNetClass>
+  [DataContract(Name = "DotNetClass", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class DotNetClass : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Component.DotNetClass>
   {
     public DotNetClass()
     {
@@ -169,13 +169,13 @@ namespace Agility.Sdk.Model.Component
     /// <summary>
     /// Only Members is converted; ClassIdentity is not carried to the core model.
     /// </summary>
-    public Server.Core.Model.Component.DotNetClass ConvertToCoreModel()
+    public DalsaTix.Core.Model.Component.DotNetClass ConvertToCoreModel()
     {
-      var serverDomainObject = new Server.Core.Model.Component.DotNetClass();
+      var serverDomainObject = new DalsaTix.Core.Model.Component.DotNetClass();
       // A null member list stays null on the core side instead of becoming an empty collection.
       if (this.Members != null)
       {
-        serverDomainObject.Members = new Server.Core.Model.Component.DotNetMemberCollection();
+        serverDomainObject.Members = new DalsaTix.Core.Model.Component.DotNetMemberCollection();
         this.Members.ConvertCollectionToCoreModel(serverDomainObject.Members);
       }
 
@@ -183,7 +183,7 @@ namespace Agility.Sdk.Model.Component
     }
 
 
-    public void ConvertFromCoreModel(Server.Core.Model.Component.DotNetClass coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Component.DotNetClass coreModelObject)
     {
       // A null source is tolerated and leaves this object as it was, unlike the summary DTO, which
       // throws.
@@ -201,8 +201,8 @@ namespace Agility.Sdk.Model.Component
   /// A collection of DotNetMember data transfer objects.
   ///</summary>
   [CollectionDataContract(Name="DotNetMemberCollection",
-    Namespace=Constants.NamespaceUri)]
-  public class DotNetMemberCollection : BaseCollection<DotNetMember, Server.Core.Model.Component.DotNetMember> 
+    Namespace="http://www.galtarix.com/agility/services/sdk")]
+  public class DotNetMemberCollection : BaseCollection<DotNetMember, DalsaTix.Core.Model.Component.DotNetMember> 
   { 
   }
 
@@ -210,8 +210,8 @@ namespace Agility.Sdk.Model.Component
   /// A collection of DotNetMethod data transfer objects.
   ///</summary>
   [CollectionDataContract(Name="DotNetMethodCollection",
-    Namespace=Constants.NamespaceUri)]
-  public class DotNetMethodCollection : BaseCollection<DotNetMethod, Server.Core.Model.Component.ClrComponentMethod> 
+    Namespace="http://www.galtarix.com/agility/services/sdk")]
+  public class DotNetMethodCollection : BaseCollection<DotNetMethod, DalsaTix.Core.Model.Component.ClrComponentMethod> 
   { 
   }
 
@@ -219,8 +219,8 @@ namespace Agility.Sdk.Model.Component
   /// A collection of DotNetParameter data transfer objects.
   ///</summary>
   [CollectionDataContract(Name="DotNetParameterCollection",
-    Namespace=Constants.NamespaceUri)]
-  public class DotNetParameterCollection : BaseCollection<DotNetParameter, Server.Core.Model.Component.DotNetParameter> 
+    Namespace="http://www.galtarix.com/agility/services/sdk")]
+  public class DotNetParameterCollection : BaseCollection<DotNetParameter, DalsaTix.Core.Model.Component.DotNetParameter> 
   { 
   }
 }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Component
     /// matching this type.
     /// </summary>
     [DataContract(Name = "DotNetClassIdentity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class DotNetClassIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Component.DotNetClassIdentity>
+    public class DotNetClassIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Component.DotNetClassIdentity>
     {
         public DotNetClassIdentity()
         {
@@ -34,9 +34,9 @@ namespace Agility.Sdk.Model.Component
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.Component.DotNetClassIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Component.DotNetClassIdentity ConvertToCoreModel()
         {
-            return new Server.Core.Model.Component.DotNetClassIdentity()
+            return new DalsaTix.Core.Model.Component.DotNetClassIdentity()
             {
                 ComponentId = this.ComponentId,
                 ComponentReferenceType = this.ComponentReferenceType,
@@ -45,7 +45,7 @@ namespace Agility.Sdk.Model.Component
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Component.DotNetClassIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Component.DotNetClassIdentity coreModelObject)
         {
             // A null source is ignored and leaves every current value untouched.
             if (coreModelObject != null)

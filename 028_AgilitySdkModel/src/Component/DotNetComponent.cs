@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Component
     /// Contract name and namespace must stay fixed for existing clients to deserialize this type.
     /// </summary>
     [DataContract(Name = "DotNetComponent", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class DotNetComponent : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Component.ClrComponent>
+    public class DotNetComponent : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Component.ClrComponent>
     {
         public DotNetComponent()
         {
@@ -33,11 +33,11 @@ namespace Agility.Sdk.Model.Component
         /// Requires DotNetComponentIdentity to be non-null; every identity field is read from it
         /// without a check.
         /// </summary>
-        public Server.Core.Model.Component.ClrComponent ConvertToCoreModel()
+        public DalsaTix.Core.Model.Component.ClrComponent ConvertToCoreModel()
         {
             // MethodsInfo is always null, so DotNetMethodCollection never reaches the core model
             // from here.
-            return new Server.Core.Model.Component.ClrComponent()
+            return new DalsaTix.Core.Model.Component.ClrComponent()
             {
                 AssemblyFullName = this.AssemblyFullName,
                 CompleteReferenceType = this.DotNetComponentIdentity.CompleteReferenceType,
@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Component
         /// <summary>
         /// A null source is ignored and leaves this object as it was.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Component.ClrComponent coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Component.ClrComponent coreModelObject)
         {
             if (coreModelObject != null)
             {

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Component
     /// their defaults after ConvertToCoreModel.
     /// </summary>
     [DataContract(Name = "DotNetComponentIdentity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class DotNetComponentIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Component.ClrComponent>
+    public class DotNetComponentIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Component.ClrComponent>
     {
         public DotNetComponentIdentity()
         {
@@ -43,9 +43,9 @@ namespace Agility.Sdk.Model.Component
         public decimal? AssemblyDotNetVersion { get; set; }
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.Component.ClrComponent ConvertToCoreModel()
+        public DalsaTix.Core.Model.Component.ClrComponent ConvertToCoreModel()
         {
-            return new Server.Core.Model.Component.ClrComponent()
+            return new DalsaTix.Core.Model.Component.ClrComponent()
             {
                 CompleteReferenceType = this.CompleteReferenceType,
                 ComponentId = this.ComponentId,
@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.Component
         /// A null source is ignored; otherwise all seven fields are overwritten, and
         /// AssemblyDotNetVersion becomes null when the source has none.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Component.ClrComponent coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Component.ClrComponent coreModelObject)
         {
             if (coreModelObject != null)
             {

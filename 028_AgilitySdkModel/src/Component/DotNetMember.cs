@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Component
     /// Contract name and namespace are part of the wire format and must not change.
     /// </summary>
     [DataContract(Name = "DotNetMember", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class DotNetMember : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Component.DotNetMember>
+    public class DotNetMember : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Component.DotNetMember>
     {
         public DotNetMember()
         {
@@ -33,9 +33,9 @@ namespace Agility.Sdk.Model.Component
         /// Copies all five fields one to one; a new field must be added here and in
         /// ConvertFromCoreModel to survive a round trip.
         /// </summary>
-        public Server.Core.Model.Component.DotNetMember ConvertToCoreModel()
+        public DalsaTix.Core.Model.Component.DotNetMember ConvertToCoreModel()
         {
-            return new Server.Core.Model.Component.DotNetMember()
+            return new DalsaTix.Core.Model.Component.DotNetMember()
             {
                 Name = this.Name,
                 FieldType = this.FieldType,
@@ -45,7 +45,7 @@ namespace Agility.Sdk.Model.Component
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Component.DotNetMember coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Component.DotNetMember coreModelObject)
         {
             // A null source is ignored and leaves the member unchanged.
             if (coreModelObject != null)

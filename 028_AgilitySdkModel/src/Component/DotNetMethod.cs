@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 namespace Agility.Sdk.Model.Component
 {
     [DataContract(Name = "DotNetMethod", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class DotNetMethod : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Component.ClrComponentMethod>
+    public class DotNetMethod : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Component.ClrComponentMethod>
     {
         public DotNetMethod()
         {
@@ -24,9 +24,9 @@ namespace Agility.Sdk.Model.Component
         /// Requires DotNetMethodIdentity to be non-null. MethodReferenceType becomes
         /// CompleteReferenceType, and Parameters are not passed to the core model.
         /// </summary>
-        public Server.Core.Model.Component.ClrComponentMethod ConvertToCoreModel()
+        public DalsaTix.Core.Model.Component.ClrComponentMethod ConvertToCoreModel()
         {
-            return new Server.Core.Model.Component.ClrComponentMethod
+            return new DalsaTix.Core.Model.Component.ClrComponentMethod
             {
                 CompleteReferenceType = this.DotNetMethodIdentity.MethodReferenceType,
                 MethodId = this.DotNetMethodIdentity.MethodId,
@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.Component
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Component.ClrComponentMethod coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Component.ClrComponentMethod coreModelObject)
         {
             // A null source is ignored and leaves this method unchanged.
             if (coreModelObject != null)

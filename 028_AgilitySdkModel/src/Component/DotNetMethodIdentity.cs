@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Component
     /// current contract.
     /// </summary>
     [DataContract(Name = "DotNetMethodIdentity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class DotNetMethodIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Component.ClrComponentMethod>
+    public class DotNetMethodIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Component.ClrComponentMethod>
     {
         public DotNetMethodIdentity()
         {
@@ -45,9 +45,9 @@ namespace Agility.Sdk.Model.Component
         /// <summary>
         /// Fills only the identity fields of ClrComponentMethod; parameter info is not set here.
         /// </summary>
-        public Server.Core.Model.Component.ClrComponentMethod ConvertToCoreModel()
+        public DalsaTix.Core.Model.Component.ClrComponentMethod ConvertToCoreModel()
         {
-            return new Server.Core.Model.Component.ClrComponentMethod()
+            return new DalsaTix.Core.Model.Component.ClrComponentMethod()
             {
                 CompleteReferenceType = this.MethodReferenceType,
                 MethodId = this.MethodId,
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.Component
         /// A null source is ignored; otherwise every field is overwritten, and
         /// AssemblyDotNetVersion becomes null when the source has none.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Component.ClrComponentMethod coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Component.ClrComponentMethod coreModelObject)
         {
             if (coreModelObject != null)
             {

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Component
     /// Contract name and namespace are part of the wire format.
     /// </summary>
     [DataContract(Name = "DotNetParameter", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class DotNetParameter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Component.DotNetParameter>
+    public class DotNetParameter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Component.DotNetParameter>
     {
         public DotNetParameter()
         {
@@ -33,9 +33,9 @@ namespace Agility.Sdk.Model.Component
         /// Unqualified names here are this object's properties; the initializer copies them into
         /// the new core object.
         /// </summary>
-        public Server.Core.Model.Component.DotNetParameter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Component.DotNetParameter ConvertToCoreModel()
         {
-            return new Server.Core.Model.Component.DotNetParameter
+            return new DalsaTix.Core.Model.Component.DotNetParameter
             {
                 Name = Name,
                 ParameterTypeFullName = ParameterTypeFullName,
@@ -48,7 +48,7 @@ namespace Agility.Sdk.Model.Component
         /// <summary>
         /// Mirrors ConvertToCoreModel with the same five fields, so a round trip keeps all of them.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Component.DotNetParameter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Component.DotNetParameter coreModelObject)
         {
             // A null source is ignored.
             if (coreModelObject != null)

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.CurrencyCodes
     /// Currency as sent over the services. Only Code, Name and Symbol raise PropertyChanged.
     /// LastModifiedDate and LastModifiedUser change silently.
     /// </summary>
-    [DataContract(Name = "CurrencyCode", Namespace = Constants.ServicesNamespace)]
+    [DataContract(Name = "CurrencyCode", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CurrencyCode : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<CoreModel.CurrencyCode>
     {
         private string code;
@@ -129,7 +129,7 @@ namespace Agility.Sdk.Model.CurrencyCodes
         }
     }
 
-    [CollectionDataContract(Name = "CurrencyCodeCollection", Namespace = Constants.ServicesNamespace)]
+    [CollectionDataContract(Name = "CurrencyCodeCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CurrencyCodeCollection : BaseCollection<CurrencyCode, CoreModel.CurrencyCode>
     {
         public CurrencyCodeCollection()

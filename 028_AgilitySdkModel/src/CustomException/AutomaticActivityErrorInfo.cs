@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.CustomException
     /// Error details for a failed automatic activity. Enum values cross the wire as plain numbers:
     /// ActivityType and ErrorCode as int, DesignTimeType as Int16.
     /// </summary>
-    [DataContract(Name = "AutomaticActivityErrorInfo", Namespace = Constants.ServicesNamespace)]
+    [DataContract(Name = "AutomaticActivityErrorInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class AutomaticActivityErrorInfo: IExtensibleDataObject, ICoreModelConvertible<CoreModel.AutomaticActivityErrorInfo>
     {
         public AutomaticActivityErrorInfo()

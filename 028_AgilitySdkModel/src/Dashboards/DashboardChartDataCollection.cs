@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Encapsulates a collection of dashboard chart data points.
     /// </summary>
-    [CollectionDataContract(Name = ModelConstants.DashboardChartDataCollection, Namespace = ModelConstants.SdkNamespace)]
-    public class DashboardChartDataCollection : BaseCollection<DashboardChartData, Server.Core.Model.Dashboards.DashboardChartData>
+    [CollectionDataContract(Name = ModelConstants.DashboardChartDataCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DashboardChartDataCollection : BaseCollection<DashboardChartData, DalsaTix.Core.Model.Dashboards.DashboardChartData>
     {
     }
 }

@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Encapsulates a collection of dashboard columns.
     /// </summary>
-    [CollectionDataContract(Name = ModelConstants.DashboardColumnCollection, Namespace = ModelConstants.SdkNamespace)]
-    public class DashboardColumnCollection : BaseCollection<DashboardColumn, Server.Core.Model.Dashboards.DashboardColumn>
+    [CollectionDataContract(Name = ModelConstants.DashboardColumnCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DashboardColumnCollection : BaseCollection<DashboardColumn, DalsaTix.Core.Model.Dashboards.DashboardColumn>
     {
     }
 }

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Class that provides a Dashboard together with its controls and views.
     /// </summary>
-    [DataContract(Namespace = Constants.DataContractNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardControlView : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.DashboardControlViewEntity>
     {
         #region Constructors
@@ -87,7 +87,7 @@ namespace Agility.Sdk.Model.Dashboards
             #region Populate DashboardControlViewEntity
 
             DalsaTix.Core.Model.Dashboards.DashboardControlViewEntity coreObject
-                = new Server.Core.Model.Dashboards.DashboardControlViewEntity();
+                = new DalsaTix.Core.Model.Dashboards.DashboardControlViewEntity();
 
             // Dashboard, DashboardControls and DashboardViews are used without null checks, so all
             // three must be set before converting.

@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Filter Object.
     /// </summary>
-    [DataContract(Namespace = Constants.DataContractNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.DashboardIdentityEntity>
     {
         #region Constructors
@@ -118,7 +118,7 @@ namespace Agility.Sdk.Model.Dashboards
         {
 
             DalsaTix.Core.Model.Dashboards.DashboardIdentityEntity coreObject
-                = new Server.Core.Model.Dashboards.DashboardIdentityEntity();
+                = new DalsaTix.Core.Model.Dashboards.DashboardIdentityEntity();
 
             // A null category is left unset on the core object rather than sent as an empty
             // identity.
@@ -130,7 +130,7 @@ namespace Agility.Sdk.Model.Dashboards
 
             // The cast does not check range. Any short value, including ones that match no named
             // enum member, is carried across as is.
-            coreObject.Status = (Server.Core.Model.Enumerations.DashboardStatus) this.Status;
+            coreObject.Status = (DalsaTix.Core.Model.Enumerations.DashboardStatus) this.Status;
             coreObject.UseStatus = this.UseStatus;
             coreObject.AccessType = this.AccessType;
             // Same rule as the category: a null resource is not sent.

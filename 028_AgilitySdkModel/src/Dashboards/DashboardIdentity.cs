@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Used to uniquely reference a DashboardEntity
     /// </summary>
-    [DataContract(Namespace = Constants.DataContractNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.DashboardRefEntity>
     {
         #region Constructors

@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Dashboards
 	/// <summary>
 	/// Encapsulates a collection of dashboard identities.
 	/// </summary>
-	[CollectionDataContract(Name = ModelConstants.DashboardIdentityCollection, Namespace = ModelConstants.SdkNamespace)]
-	public class DashboardIdentityCollection : BaseCollection<DashboardIdentity, Server.Core.Model.Dashboards.DashboardRefEntity>
+	[CollectionDataContract(Name = ModelConstants.DashboardIdentityCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	public class DashboardIdentityCollection : BaseCollection<DashboardIdentity, DalsaTix.Core.Model.Dashboards.DashboardRefEntity>
     {
     }
 }

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// Portal Dashboard JobList class.
     /// </summary>
     [DataContract(Name = "DashboardJobListPortal", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DashboardJobListPortal : JobListControl, IExtensibleDataObject, ICoreModelConvertible<Core.Model.Forms.Controls.FormControl>
+    public class DashboardJobListPortal : JobListControl, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         /// <summary>
         /// Gets or sets a value indicating whether to use job ID.
@@ -144,17 +144,17 @@ namespace Agility.Sdk.Model.Dashboards
 
         /// <inheritdoc/>
         [SuppressMessage("Microsoft.Performance", "CA1804:RemoveUnusedLocals", MessageId = "coreModelWorkQueueControl", Justification = "Temparaly suprressing")]
-        public override Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
             // FormIdentity, Margin, Font and Score are converted without a null check, so each
             // must be set before calling this method or a NullReferenceException follows; the
             // other reference members are passed on as null when missing.
-            Core.Model.Dashboards.DashboardJobListPortal coreModelWorkQueueControl = new Core.Model.Dashboards.DashboardJobListPortal()
+            DalsaTix.Core.Model.Dashboards.DashboardJobListPortal coreModelWorkQueueControl = new DalsaTix.Core.Model.Dashboards.DashboardJobListPortal()
             {
                 Id = this.Id,
                 Name = this.Name,
                 FormIdentity = this.FormIdentity.ConvertToCoreModel(),
-                ControlType = (Core.Model.Enumerations.FormControlType)this.ControlType,
+                ControlType = (DalsaTix.Core.Model.Enumerations.FormControlType)this.ControlType,
                 Margin = this.Margin.ConvertToCoreModel(),
                 Width = this.Width,
                 Height = this.Height,
@@ -166,10 +166,10 @@ namespace Agility.Sdk.Model.Dashboards
                 BorderColor = this.BorderColor,
                 BorderWidth = this.BorderWidth,
                 Font = this.Font.ConvertToCoreModel(),
-                BorderStyle = (Core.Model.Enumerations.BorderStyle)this.BorderStyle,
+                BorderStyle = (DalsaTix.Core.Model.Enumerations.BorderStyle)this.BorderStyle,
                 JobPriority = this.JobPriority,
                 Process = this.Process == null ? null : this.Process.ConvertToCoreModel(),
-                JobSLA = (Core.Model.Enumerations.SLA)this.JobSLA,
+                JobSLA = (DalsaTix.Core.Model.Enumerations.SLA)this.JobSLA,
                 CaseReference = this.CaseReference == null ? null : this.CaseReference.ConvertToCoreModel(),
                 JobId = this.JobId == null ? null : this.JobId.ConvertToCoreModel(),
                 JobState = this.JobState == null ? null : this.JobState.ConvertToCoreModel(),
@@ -218,7 +218,7 @@ namespace Agility.Sdk.Model.Dashboards
         }
 
         /// <inheritdoc/>
-        public override void ConvertFromCoreModel(Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             // Throws for a null argument before the cast, so a null here is always reported as an
             // argument error.
@@ -226,7 +226,7 @@ namespace Agility.Sdk.Model.Dashboards
             // The "as" cast yields null when the core control is some other FormControl type; the
             // base conversion and the reads that follow then fail instead of reporting a type
             // mismatch, so callers must pass a core DashboardJobListPortal.
-            Core.Model.Dashboards.DashboardJobListPortal coreModelDashboardJobListPortal = coreModelObject as Core.Model.Dashboards.DashboardJobListPortal;
+            DalsaTix.Core.Model.Dashboards.DashboardJobListPortal coreModelDashboardJobListPortal = coreModelObject as DalsaTix.Core.Model.Dashboards.DashboardJobListPortal;
             // The base class fills the shared job list control members first; the lines below add
             // only the settings specific to this dashboard.
             base.ConvertFromCoreModel(coreModelDashboardJobListPortal);

@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Class for Resource Type Dashboard Entity.
     /// </summary>
-    [DataContract(Namespace = Constants.DataContractNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardResource : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.DashboardResourcesEntity>
     {
         #region Constructors
@@ -126,7 +126,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Strongly-typed Collection of Dashboard Resources.
     /// </summary>
-    [CollectionDataContract(Namespace = Constants.DataContractNamespace)]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardResourceCollection : BaseCollection
         <DashboardResource, DalsaTix.Core.Model.Dashboards.DashboardResourcesEntity>
     { }

@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Class that provides summary data for a DashboardSummaryEntity on the server.
     /// </summary>
-    [DataContract(Namespace = Constants.DataContractNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.DashboardSummaryEntity>
     {
         #region Constructors
@@ -123,7 +123,7 @@ namespace Agility.Sdk.Model.Dashboards
             #region Populate DashboardEntity
 
             DalsaTix.Core.Model.Dashboards.DashboardSummaryEntity coreObject
-                = new Server.Core.Model.Dashboards.DashboardSummaryEntity();
+                = new DalsaTix.Core.Model.Dashboards.DashboardSummaryEntity();
 
             coreObject.CategoryId = this.CategoryId;
             // Id and Name are written both at the top level and inside Ref. Both come from the
@@ -133,7 +133,7 @@ namespace Agility.Sdk.Model.Dashboards
             coreObject.Ref = this.Ref.ConvertToCoreModel();
 
               // The cast does not check range, so any short value passes.
-              coreObject.Status = (Server.Core.Model.Enumerations.DashboardStatus)this.Status;
+              coreObject.Status = (DalsaTix.Core.Model.Enumerations.DashboardStatus)this.Status;
 
             // AccessRights must be non-null. An empty collection adds nothing.
             foreach (var accessRight in this.AccessRights.ConvertToCoreModel())
@@ -172,7 +172,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Strongly-typed Collection of Dashboard Summaries.
     /// </summary>
-    [CollectionDataContract(Namespace = Constants.DataContractNamespace)]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardSummaryCollection : BaseCollection
         <DashboardSummary, DalsaTix.Core.Model.Dashboards.DashboardSummaryEntity>
     { }

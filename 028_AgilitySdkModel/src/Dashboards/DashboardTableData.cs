@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Dashboards
 	/// <summary>
 	/// Represents dashboard table data.
 	/// </summary>
-	[DataContract(Name = ModelConstants.DashboardTableData, Namespace = ModelConstants.SdkNamespace)]
-	public class DashboardTableData : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Dashboards.DashboardTableData>
+	[DataContract(Name = ModelConstants.DashboardTableData, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	public class DashboardTableData : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.DashboardTableData>
 	{
 		#region Properties
 
@@ -67,9 +67,9 @@ namespace Agility.Sdk.Model.Dashboards
 		/// Converts this SDK type to its core model counterpart.
 		/// </summary>
 		/// <returns></returns>
-		public Server.Core.Model.Dashboards.DashboardTableData ConvertToCoreModel()
+		public DalsaTix.Core.Model.Dashboards.DashboardTableData ConvertToCoreModel()
 		{
-			var coreModelData = new Server.Core.Model.Dashboards.DashboardTableData();
+			var coreModelData = new DalsaTix.Core.Model.Dashboards.DashboardTableData();
 			// Items are appended to the collections the core object already holds rather than
 			// replacing them, so the result keeps the SDK order of headers and rows.
 			foreach (var dashboardTableDataColumn in this.HeaderEnums.ConvertToCoreModel())
@@ -87,7 +87,7 @@ namespace Agility.Sdk.Model.Dashboards
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-		public void ConvertFromCoreModel(Server.Core.Model.Dashboards.DashboardTableData coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Dashboards.DashboardTableData coreModelObject)
         {
 			// Only the argument is checked; null header or row collections on the core object are
 			// passed on to the collection conversion as they are.

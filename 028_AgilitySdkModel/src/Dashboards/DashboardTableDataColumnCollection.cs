@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Dashboards
 	/// <summary>
 	/// Encapsulates a collection of dashboard table data columns.
 	/// </summary>
-	[CollectionDataContract(Name = ModelConstants.DashboardTableDataColumnCollection, Namespace = ModelConstants.SdkNamespace)]
-	public class DashboardTableDataColumnCollection : BaseCollection<DashboardTableDataColumn, Server.Core.Model.Dashboards.DashboardTableDataColumn>
+	[CollectionDataContract(Name = ModelConstants.DashboardTableDataColumnCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	public class DashboardTableDataColumnCollection : BaseCollection<DashboardTableDataColumn, DalsaTix.Core.Model.Dashboards.DashboardTableDataColumn>
 	{
 	}
 }

@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Dashboards
 	/// <summary>
 	/// Represents a single dashboard table data row.
 	/// </summary>
-	[DataContract(Name = ModelConstants.DashboardTableDataRow, Namespace = ModelConstants.SdkNamespace)]
-	public class DashboardTableDataRow : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Dashboards.DashboardTableDataRow>
+	[DataContract(Name = ModelConstants.DashboardTableDataRow, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	public class DashboardTableDataRow : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.DashboardTableDataRow>
 	{
 		#region Properties
 
@@ -48,9 +48,9 @@ namespace Agility.Sdk.Model.Dashboards
 		/// Converts this SDK type to its core model counterpart.
 		/// </summary>
 		/// <returns></returns>
-		public Server.Core.Model.Dashboards.DashboardTableDataRow ConvertToCoreModel()
+		public DalsaTix.Core.Model.Dashboards.DashboardTableDataRow ConvertToCoreModel()
 		{
-			var coreModelData = new Server.Core.Model.Dashboards.DashboardTableDataRow();
+			var coreModelData = new DalsaTix.Core.Model.Dashboards.DashboardTableDataRow();
 			// Columns are appended in order to the core row's own collection, which keeps the cell
 			// order that lines them up with the table headers.
 			foreach (var dashboardTableDataColumn in this.Columns.ConvertToCoreModel())
@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.Dashboards
 		/// Converts from core model.
 		/// </summary>
 		/// <param name="coreModelObject">The core model object.</param>
-		public void ConvertFromCoreModel(Server.Core.Model.Dashboards.DashboardTableDataRow coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Dashboards.DashboardTableDataRow coreModelObject)
 		{
 			// Only the row itself is checked; its column collection goes to the collection
 			// conversion as it is, null or not.
@@ -79,8 +79,8 @@ namespace Agility.Sdk.Model.Dashboards
 	/// <summary>
 	/// Encapsulates a collection of dashboard table row.
 	/// </summary>
-	[CollectionDataContract(Name = ModelConstants.DashboardTableDataRowCollection, Namespace = ModelConstants.SdkNamespace)]
-    public class DashboardTableDataRowCollection : BaseCollection<DashboardTableDataRow, Server.Core.Model.Dashboards.DashboardTableDataRow>
+	[CollectionDataContract(Name = ModelConstants.DashboardTableDataRowCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DashboardTableDataRowCollection : BaseCollection<DashboardTableDataRow, DalsaTix.Core.Model.Dashboards.DashboardTableDataRow>
     {
     }
 }

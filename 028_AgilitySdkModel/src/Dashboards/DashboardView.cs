@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// DataMember properties, while [Serializable] serialization uses the fields.
     /// </summary>
     [Serializable]
-    [DataContract(Namespace = Constants.DataContractNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardView : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.DashboardViewEntity> 
     {
         /// <summary>
@@ -155,12 +155,12 @@ namespace Agility.Sdk.Model.Dashboards
 
         public DalsaTix.Core.Model.Dashboards.DashboardViewEntity ConvertToCoreModel()
         {
-            DalsaTix.Core.Model.Dashboards.DashboardViewEntity coreObject = new Server.Core.Model.Dashboards.DashboardViewEntity();
+            DalsaTix.Core.Model.Dashboards.DashboardViewEntity coreObject = new DalsaTix.Core.Model.Dashboards.DashboardViewEntity();
             // DashboardViewIdentity, Metadata and ResourceIdentity are used without null checks,
             // so all three must be set. The default constructor does not set ResourceIdentity.
             coreObject.DashboardViewRefEntity = this.DashboardViewIdentity.ConvertToCoreModel();
             // The cast does not check range.
-            coreObject.DataType = (Server.Core.Model.Enumerations.DataType)this.DataType;
+            coreObject.DataType = (DalsaTix.Core.Model.Enumerations.DataType)this.DataType;
             coreObject.MetaData = this.Metadata.ConvertToCoreModel();
             coreObject.ResourceRefEntity = this.ResourceIdentity.ConvertToCoreModel();
             // StaticFilterData is optional: null converts to no entries.
@@ -199,7 +199,7 @@ namespace Agility.Sdk.Model.Dashboards
         #endregion
     }
 
-    [CollectionDataContract(Namespace = Constants.DataContractNamespace)]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardViewCollection : BaseCollection
         <DashboardView, DalsaTix.Core.Model.Dashboards.DashboardViewEntity>
     {

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Reference object to uniquely identify a DashboardViewEntity
     /// </summary>
-    [DataContract(Namespace = Constants.DataContractNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardViewIdentity : IExtensibleDataObject, ICoreModelConvertible
         <DalsaTix.Core.Model.Dashboards.DashboardViewRefEntity>
     {

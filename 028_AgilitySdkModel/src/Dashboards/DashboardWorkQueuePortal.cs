@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Represents a work queue portal dashboard.
     /// </summary>
-    [DataContract(Name = ModelConstants.DashboardWorkQueuePortal, Namespace = ModelConstants.SdkNamespace)]
-    public class DashboardWorkQueuePortal : WorkQueueControl, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    [DataContract(Name = ModelConstants.DashboardWorkQueuePortal, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DashboardWorkQueuePortal : WorkQueueControl, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Properties
 
@@ -99,11 +99,11 @@ namespace Agility.Sdk.Model.Dashboards
         /// <returns>Core entity</returns>
         [SuppressMessage("Microsoft.Performance",
             "CA1804:RemoveUnusedLocals", MessageId = "coreModelWorkQueueControl", Justification = "Temparaly suprressing")]
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
             // The core object is created directly as the dashboard portal type, so the server
             // receives the derived type and can read the Use flags set at the end of this method.
-            var coreModelWorkQueueControl = new Server.Core.Model.Dashboards.DashboardWorkQueuePortal
+            var coreModelWorkQueueControl = new DalsaTix.Core.Model.Dashboards.DashboardWorkQueuePortal
                                   {
                                       Id = Id,
                                       Name = Name,
@@ -120,7 +120,7 @@ namespace Agility.Sdk.Model.Dashboards
                                       BorderColor = BorderColor,
                                       BorderWidth = BorderWidth,
                                       Font = Font.ConvertToCoreModel(),
-                                      BorderStyle = (Server.Core.Model.Enumerations.BorderStyle)((int)BorderStyle),
+                                      BorderStyle = (DalsaTix.Core.Model.Enumerations.BorderStyle)((int)BorderStyle),
                                   };
 
             // Nested settings are converted only when present; a null here leaves the core
@@ -181,7 +181,7 @@ namespace Agility.Sdk.Model.Dashboards
             // Sort column and order are also mapped by integer value; a value with no matching
             // core member still casts and is carried through unchecked.
             coreModelWorkQueueControl.SortColumn = (WorkQueueColumn)((int)SortColumn);
-            coreModelWorkQueueControl.SortOrder = (Server.Core.Model.Enumerations.SortOrder)((int)SortOrder);
+            coreModelWorkQueueControl.SortOrder = (DalsaTix.Core.Model.Enumerations.SortOrder)((int)SortOrder);
             coreModelWorkQueueControl.AllowAnyResourceSelection = AllowAnyResourceSelection;
             coreModelWorkQueueControl.AllowSubordinateResourceSelection = AllowSubordinateResourceSelection;
             coreModelWorkQueueControl.SubordinateLevel = (SubordinateLevel)((int)SubordinateLevel);
@@ -249,7 +249,7 @@ namespace Agility.Sdk.Model.Dashboards
         /// Converts from Core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             // A null argument is rejected before the cast, so the null handling below concerns
             // only the wrong type.
@@ -258,7 +258,7 @@ namespace Agility.Sdk.Model.Dashboards
             // The "as" cast yields null when the core control is some other control type rather
             // than a dashboard portal, and the base conversion and the flag reads below then
             // receive that null.
-            var coreModelObjectWorkQueueControl = coreModelObject as Server.Core.Model.Dashboards.DashboardWorkQueuePortal;
+            var coreModelObjectWorkQueueControl = coreModelObject as DalsaTix.Core.Model.Dashboards.DashboardWorkQueuePortal;
 
             // The inherited work queue values are filled in by the base class before the
             // dashboard-only flags are read.

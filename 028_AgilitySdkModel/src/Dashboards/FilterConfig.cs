@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// Information for Specific FilterField.
     /// </summary>
     [Serializable]
-    [DataContract(Namespace = Constants.DataContractNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [KnownType(typeof(DateTime))]
     [KnownType(typeof(ProcessIdentity))]
     [KnownType(typeof(ResourceIdentity))]
@@ -152,7 +152,7 @@ namespace Agility.Sdk.Model.Dashboards
         #endregion
     }
 
-    [CollectionDataContract(Namespace = Constants.DataContractNamespace)]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FilterConfigCollection : BaseCollection<FilterConfig, DalsaTix.Core.Model.Dashboards.FilterConfig>
     { }
 }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// SDK Layout class
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification = "This is class")]
-    [DataContract(Namespace = Constants.SdkNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Layout : IExtensibleDataObject,
         ICoreModelConvertible<CoreModel.Dashboards.Layout>
     {

@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// SDK LayoutCollection Class
     /// </summary>
-    [CollectionDataContract(Namespace = Constants.SdkNamespace)]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LayoutCollection : BaseCollection<Layout,DalsaTix.Core.Model.Dashboards.Layout>
     {
     }

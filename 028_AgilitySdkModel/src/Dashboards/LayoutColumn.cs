@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// SDK LayoutColumn class
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LayoutColumn : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Dashboards.LayoutColumn>
     {
         private LayoutControl layoutControl;

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// SDK LayoutControl class
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LayoutControl : IExtensibleDataObject,
         ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.LayoutControl>
     {

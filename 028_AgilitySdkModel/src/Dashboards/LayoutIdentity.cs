@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// SDK LayoutIdentity Class
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LayoutIdentity : IExtensibleDataObject, ICoreModelConvertible<LayoutRefEntity>
     {
         private ExtensionDataObject extensionDataObjectvalue;

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// Dashboard row as sent over the services. IExtensibleDataObject keeps members this contract
     /// does not know, so a newer payload can be read and sent back without losing them.
     /// </summary>
-    [DataContract(Name = "LayoutRow", Namespace = Constants.ServicesNamespace)]
+    [DataContract(Name = "LayoutRow", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LayoutRow : IExtensibleDataObject, ICoreModelConvertible<CoreModel.LayoutRow>
     {
         private ExtensionDataObject extensionDataObjectvalue;
@@ -77,7 +77,7 @@ namespace Agility.Sdk.Model.Dashboards
         }
     }
 
-    [CollectionDataContract(Name = "LayoutRowCollection", Namespace = Constants.ServicesNamespace)]
+    [CollectionDataContract(Name = "LayoutRowCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LayoutRowCollection : BaseCollection<LayoutRow, CoreModel.LayoutRow>
     {
         public LayoutRowCollection()

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// SDK LayoutTemplate class as per design
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LayoutTemplate : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.LayoutTemplate>
     {
         /// <summary>

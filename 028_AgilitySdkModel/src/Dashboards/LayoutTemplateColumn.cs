@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// LayouTemplate Column.
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LayoutTemplateColumn : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.LayoutTemplateColumn>
     {
         private ExtensionDataObject extensionDataObjectvalue;

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// SDK LayoutTemplateIdentity class.
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LayoutTemplateIdentity : IExtensibleDataObject,
         ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.LayoutTemplateRefEntity>
     {

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// LayouttemplateRow.
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LayoutTemplateRow : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.LayoutTemplateRow>
     {
         private ExtensionDataObject extensionDataObjectvalue;

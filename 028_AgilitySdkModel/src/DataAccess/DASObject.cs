@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.DataAccess
     /// </summary>
     [DataContract(Name = "DASObject", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "DAS", Justification = "DAS is a technology platform")]
-    public class DASObject : IExtensibleDataObject, ICoreModelConvertible<Core.Model.DAS.DASObject>
+    public class DASObject : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.DAS.DASObject>
     {
         /// <summary>
         /// Gets or sets name.
@@ -28,11 +28,11 @@ namespace Agility.Sdk.Model.DataAccess
         /// Convert to core model object method
         /// </summary>
         /// <returns>Returns Core model object.</returns>
-        public Core.Model.DAS.DASObject ConvertToCoreModel()
+        public DalsaTix.Core.Model.DAS.DASObject ConvertToCoreModel()
         {
             // Only Name crosses to the core model; ExtensionData, which holds unknown members kept
             // from deserialization, is not carried over.
-            return new Core.Model.DAS.DASObject()
+            return new DalsaTix.Core.Model.DAS.DASObject()
             {
                 Name = this.Name
             };
@@ -42,7 +42,7 @@ namespace Agility.Sdk.Model.DataAccess
         /// Convert from core model object method
         /// </summary>
         /// <param name="coreModelObject">core model object</param>
-        public void ConvertFromCoreModel(Core.Model.DAS.DASObject coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.DAS.DASObject coreModelObject)
         {
             // Throws for a null argument, so Name is never cleared by a missing core object.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.DataAccess
     /// </summary>
     [CollectionDataContract(Name = "DASObjectCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "DAS", Justification = "DAS is a technology platform")]
-    public class DASObjectCollection : BaseCollection<DASObject, Core.Model.DAS.DASObject>
+    public class DASObjectCollection : BaseCollection<DASObject, DalsaTix.Core.Model.DAS.DASObject>
     {
     }
 }

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.DataAccess
     [CollectionDataContract(Name = "DASParamValueCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Param", Justification = "This is valid.")]
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "DAS", Justification = "DAS is a technology platform")]
-    public class DASParamValueCollection : BaseCollection<DASParamValue, Core.Model.DAS.DASParamValue>
+    public class DASParamValueCollection : BaseCollection<DASParamValue, DalsaTix.Core.Model.DAS.DASParamValue>
     {
     }
 }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.DataAccess
     /// </summary>
     [DataContract(Name = "StoredProcResults", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "DAS", Justification = "DAS is a technology platform")]
-    public class StoredProcResults : ICoreModelConvertible<Core.Model.DAS.StoredProcResults>
+    public class StoredProcResults : ICoreModelConvertible<DalsaTix.Core.Model.DAS.StoredProcResults>
     {
         /// <summary>
         /// Gets or sets stored procedure returned results
@@ -36,11 +36,11 @@ namespace Agility.Sdk.Model.DataAccess
         /// Convert to core model object method
         /// </summary>
         /// <returns>Returns Core model object.</returns>
-        public Core.Model.DAS.StoredProcResults ConvertToCoreModel()
+        public DalsaTix.Core.Model.DAS.StoredProcResults ConvertToCoreModel()
         {
             // The result set is assigned by reference, not copied, so the core object and this
             // object share the same DataSet instance afterwards.
-            Core.Model.DAS.StoredProcResults coreModelObject = new Core.Model.DAS.StoredProcResults()
+            DalsaTix.Core.Model.DAS.StoredProcResults coreModelObject = new DalsaTix.Core.Model.DAS.StoredProcResults()
             {
                 Resultset = this.Resultset
             };
@@ -52,7 +52,7 @@ namespace Agility.Sdk.Model.DataAccess
                 // Each converted value is appended to the core object's existing outParamInfo
                 // collection, so that collection must already exist when the object is
                 // constructed.
-                foreach (Core.Model.DAS.DASParamValue paramValue in this.OutParamInfo.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.DAS.DASParamValue paramValue in this.OutParamInfo.ConvertToCoreModel())
                 {
                     coreModelObject.outParamInfo.Add(paramValue);
                 }
@@ -65,7 +65,7 @@ namespace Agility.Sdk.Model.DataAccess
         /// Convert from core model object method
         /// </summary>
         /// <param name="coreModelObject">core model object</param>
-        public void ConvertFromCoreModel(Core.Model.DAS.StoredProcResults coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.DAS.StoredProcResults coreModelObject)
         {
             // Throws for a null argument before any field is touched, so a failed call leaves this
             // object unchanged.

@@ -3,12 +3,12 @@ namespace Agility.Sdk.Model.Devices
     using System.Runtime.Serialization;
     using Interfaces.CoreModelConversion;
     using Agility.Common.Validation;
-    using Core = Server.Core.Model.Devices;
+    using Core = DalsaTix.Core.Model.Devices;
 
     /// <summary>
     /// A device log object
     /// </summary>
-    [DataContract(Name = "DeviceLog", Namespace = GlobalConstants.SdkNamespace)]
+    [DataContract(Name = "DeviceLog", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DeviceLog : IExtensibleDataObject, ICoreModelConvertible<Core.DeviceLog>
     {
         /// <summary>
@@ -47,7 +47,7 @@ namespace Agility.Sdk.Model.Devices
         /// <summary>
         /// Converts the object to its Core Model equivalent.
         /// </summary>
-        /// <returns>Core Model equivalent of type Core.Model.Devices.DeviceLog</returns>
+        /// <returns>Core Model equivalent of type DalsaTix.Core.Model.Devices.DeviceLog</returns>
         public Core.DeviceLog ConvertToCoreModel()
         {
             // The package XML strings are copied as they are, null included; they are not parsed
@@ -72,7 +72,7 @@ namespace Agility.Sdk.Model.Devices
         /// <summary>
         /// Gets the data from Core Model equivalent.
         /// </summary>
-        /// <param name="coreModelObject">Core Model equivalent object of type Core.Model.Devices.DeviceLog</param>
+        /// <param name="coreModelObject">Core Model equivalent object of type DalsaTix.Core.Model.Devices.DeviceLog</param>
         /// <remarks>Validates the Core Model equivalent object for not null.</remarks>
         public void ConvertFromCoreModel(Core.DeviceLog coreModelObject)
         {

@@ -1,11 +1,11 @@
 namespace Agility.Sdk.Model.Devices
 {
     using System.Runtime.Serialization;
-    using Core = Server.Core.Model.Devices;
+    using Core = DalsaTix.Core.Model.Devices;
     /// <summary>
     /// Class used to represent a collection of DeviceOverridableSettings objects in the SDK.
     /// </summary>
-    [CollectionDataContract(Name = "DeviceOverridableSettingsCollection", Namespace = GlobalConstants.SdkNamespace)]
+    [CollectionDataContract(Name = "DeviceOverridableSettingsCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DeviceOverridableSettingsCollection : BaseCollection<DeviceOverridableSettings, Core.DeviceOverridableSettings>
     {
         /// <summary>

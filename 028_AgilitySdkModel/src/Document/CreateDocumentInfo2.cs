@@ -4,7 +4,7 @@ using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Document
 {
-    [DataContract(Name = "CreateDocumentInfo2", Namespace = Namespaces.ServiceModelNamespace)]
+    [DataContract(Name = "CreateDocumentInfo2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CreateDocumentInfo2 : CreateDocumentInfo
     {
         public CreateDocumentInfo2() { }
@@ -20,14 +20,14 @@ namespace Agility.Sdk.Model.Document
         /// This hides the base method rather than overriding it. A call through a
         /// CreateDocumentInfo reference runs the base version and drops LoadFromStore.
         /// </summary>
-        public new Core.Document.CreateDocumentInfo ConvertToCoreModel()
+        public new DalsaTix.Core.Model.Document.CreateDocumentInfo ConvertToCoreModel()
         {
-            Core.Document.CreateDocumentInfo obj = base.ConvertToCoreModel();
+            DalsaTix.Core.Model.Document.CreateDocumentInfo obj = base.ConvertToCoreModel();
             obj.LoadFromStore = this.LoadFromStore;
             return obj;
         }
 
-        public new void ConvertFromCoreModel(Core.Document.CreateDocumentInfo coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Document.CreateDocumentInfo coreModelObject)
         {
             // The check runs before anything is copied, including the base members.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Document
     /// The CreateDocumentResult class describes certain return values after successfully
     /// passing control to a local processing unit (NTS/JPP).
     /// </summary>
-    [DataContract(Name = "CreateDocumentResult", Namespace = Namespaces.ServiceModelNamespace)]
-    public class CreateDocumentResult : IExtensibleDataObject, ICoreModelConvertible<Core.Document.CreateDocumentResult>
+    [DataContract(Name = "CreateDocumentResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class CreateDocumentResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Document.CreateDocumentResult>
     {
         /// <summary>
         /// Order fixes the serialized sequence: HtmlOutput first, then DocumentId.
@@ -32,9 +32,9 @@ namespace Agility.Sdk.Model.Document
         /// There is no argument check here. A new core object is always returned, with both values
         /// copied as they are.
         /// </summary>
-        public Core.Document.CreateDocumentResult ConvertToCoreModel()
+        public DalsaTix.Core.Model.Document.CreateDocumentResult ConvertToCoreModel()
         {
-            Core.Document.CreateDocumentResult obj = new Core.Document.CreateDocumentResult();
+            DalsaTix.Core.Model.Document.CreateDocumentResult obj = new DalsaTix.Core.Model.Document.CreateDocumentResult();
 
             obj.DocumentId = this.DocumentId;
             obj.HtmlOutput = this.HtmlOutput;
@@ -42,7 +42,7 @@ namespace Agility.Sdk.Model.Document
             return obj;
         }
 
-        public void ConvertFromCoreModel(Core.Document.CreateDocumentResult coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Document.CreateDocumentResult coreModelObject)
         {
             // Unlike ConvertToCoreModel, this direction checks its input before copying.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -4,11 +4,11 @@ namespace Agility.Sdk.Model.DocumentContainer
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
     using Interfaces.CoreModelConversion;
-    using Core = Server.Core.Model.DocumentContainer;
+    using Core = DalsaTix.Core.Model.DocumentContainer;
     /// <summary>
     /// A class representing a DocumentContainerIdentity.
     /// </summary>
-    [DataContract(Name = "DocumentContainerIdentity", Namespace = GlobalConstants.SdkNamespace)]
+    [DataContract(Name = "DocumentContainerIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentContainerIdentity : IExtensibleDataObject, INotifyPropertyChanged,
         ICoreModelConvertible<Core.DocumentContainerIdentity>
     {
@@ -74,8 +74,8 @@ namespace Agility.Sdk.Model.DocumentContainer
         /// <summary>
         /// Converts the object to its Core Model equivalent.
         /// </summary>
-        /// <returns>Core Model equivalent of type Server.Core.Model.DocumentContainer.DocumentContainerIdentity.</returns>
-        public Server.Core.Model.DocumentContainer.DocumentContainerIdentity ConvertToCoreModel()
+        /// <returns>Core Model equivalent of type DalsaTix.Core.Model.DocumentContainer.DocumentContainerIdentity.</returns>
+        public DalsaTix.Core.Model.DocumentContainer.DocumentContainerIdentity ConvertToCoreModel()
         {
             // A plain field copy in which a null Id or Name passes through as null.
             var coreModelObject = new Core.DocumentContainerIdentity
@@ -91,8 +91,8 @@ namespace Agility.Sdk.Model.DocumentContainer
         /// <summary>
         /// Converts from its Core Model equivalent to the SDK model equivalent (current object).
         /// </summary>
-        /// <param name="coreModelObject">The Server.Core.Model.DocumentContainer.DocumentContainerIdentity core model object to convert from.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.DocumentContainer.DocumentContainerIdentity coreModelObject)
+        /// <param name="coreModelObject">The DalsaTix.Core.Model.DocumentContainer.DocumentContainerIdentity core model object to convert from.</param>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.DocumentContainer.DocumentContainerIdentity coreModelObject)
         {
             // A null argument stops the conversion before any property is assigned, so the
             // identity is left unchanged.

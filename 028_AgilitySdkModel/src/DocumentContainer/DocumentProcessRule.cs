@@ -13,9 +13,9 @@ namespace Agility.Sdk.Model.DocumentContainer
     /// <summary>
     /// A class representing a DocumentProcessRule.
     /// </summary>
-    [DataContract(Name = "DocumentProcessRule", Namespace = GlobalConstants.SdkNamespace)]
+    [DataContract(Name = "DocumentProcessRule", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentProcessRule : IExtensibleDataObject, INotifyPropertyChanged,
-        ICoreModelConvertible<Server.Core.Model.DocumentContainer.DocumentProcessRule>
+        ICoreModelConvertible<DalsaTix.Core.Model.DocumentContainer.DocumentProcessRule>
 	{
         private string name;
         private DocumentTypeIdentity documentType;
@@ -201,13 +201,13 @@ namespace Agility.Sdk.Model.DocumentContainer
         /// <summary>
         /// Converts the object to its Core Model equivalent.
         /// </summary>
-        /// <returns>Core Model equivalent of type Server.Core.Model.DocumentContainer.DocumentProcessRule.</returns>
-        public Server.Core.Model.DocumentContainer.DocumentProcessRule ConvertToCoreModel()
+        /// <returns>Core Model equivalent of type DalsaTix.Core.Model.DocumentContainer.DocumentProcessRule.</returns>
+        public DalsaTix.Core.Model.DocumentContainer.DocumentProcessRule ConvertToCoreModel()
         {
             // Core members whose SDK source is null are never assigned here and keep whatever the
             // core constructor gives them. Name, Description and RestrictedDocument are copied as
             // they are, null included.
-            var coreModelObject = new Server.Core.Model.DocumentContainer.DocumentProcessRule()
+            var coreModelObject = new DalsaTix.Core.Model.DocumentContainer.DocumentProcessRule()
             {
                 Name = this.Name,
                 RestrictedDocument = this.RestrictedDocument
@@ -238,9 +238,9 @@ namespace Agility.Sdk.Model.DocumentContainer
         /// <summary>
         /// Gets the data from Core Model equivalent.
         /// </summary>
-        /// <param name="coreModelObject">Core Model equivalent object of type Server.Core.Model.DocumentContainer.DocumentProcessRule.</param>
+        /// <param name="coreModelObject">Core Model equivalent object of type DalsaTix.Core.Model.DocumentContainer.DocumentProcessRule.</param>
         /// <remarks>Validates the Core Model equivalent object for not null.</remarks>
-        public void ConvertFromCoreModel(Server.Core.Model.DocumentContainer.DocumentProcessRule coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.DocumentContainer.DocumentProcessRule coreModelObject)
         {
             // A null argument stops the conversion before any property is assigned, so this object
             // is left unchanged.

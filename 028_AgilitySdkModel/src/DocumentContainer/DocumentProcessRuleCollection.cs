@@ -1,12 +1,12 @@
 namespace Agility.Sdk.Model.DocumentContainer
 {
     using System.Runtime.Serialization;
-    using Core = Server.Core.Model.DocumentContainer;
+    using Core = DalsaTix.Core.Model.DocumentContainer;
 
     /// <summary>
     /// A collection of DocumentProcessRule objects.
     /// </summary>
-    [CollectionDataContract(Name = "DocumentProcessRuleCollection", Namespace = GlobalConstants.SdkNamespace)]
+    [CollectionDataContract(Name = "DocumentProcessRuleCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentProcessRuleCollection : BaseCollection<DocumentProcessRule, Core.DocumentProcessRule>
 	{
 

@@ -9,9 +9,9 @@ namespace Agility.Sdk.Model.DocumentContainer
     /// <summary>
     /// A class representing a DocumentProcessRuleData.
     /// </summary>
-    [DataContract(Name = "DocumentProcessRuleData", Namespace = GlobalConstants.SdkNamespace)]
+    [DataContract(Name = "DocumentProcessRuleData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentProcessRuleData : IExtensibleDataObject, INotifyPropertyChanged,
-        ICoreModelConvertible<Server.Core.Model.DocumentContainer.DocumentProcessRuleData>
+        ICoreModelConvertible<DalsaTix.Core.Model.DocumentContainer.DocumentProcessRuleData>
     {
         private DocumentProcessBasicRule documentProcessBasicRule;
         private DocumentProcessBusinessRule documentProcessBusinessRule;
@@ -75,12 +75,12 @@ namespace Agility.Sdk.Model.DocumentContainer
         /// <summary>
         /// Converts the object to its Core Model equivalent.
         /// </summary>
-        /// <returns>Core Model equivalent of type Server.Core.Model.DocumentContainer.DocumentProcessRuleData</returns>
-        public Server.Core.Model.DocumentContainer.DocumentProcessRuleData ConvertToCoreModel()
+        /// <returns>Core Model equivalent of type DalsaTix.Core.Model.DocumentContainer.DocumentProcessRuleData</returns>
+        public DalsaTix.Core.Model.DocumentContainer.DocumentProcessRuleData ConvertToCoreModel()
         {
             // Always returns a new core object, even when both members are null, so the caller
             // never gets null back.
-            var coreModelObject = new Server.Core.Model.DocumentContainer.DocumentProcessRuleData();
+            var coreModelObject = new DalsaTix.Core.Model.DocumentContainer.DocumentProcessRuleData();
             if (this.DocumentProcessBasicRule != null)
                 coreModelObject.DocumentProcessBasicRule = this.DocumentProcessBasicRule.ConvertToCoreModel();
             if (this.DocumentProcessBusinessRule != null)
@@ -92,8 +92,8 @@ namespace Agility.Sdk.Model.DocumentContainer
         /// <summary>
         /// Converts from its Core Model equivalent to the SDK model equivalent (current object).
         /// </summary>
-        /// <param name="coreModelObject">The Server.Core.Model.DocumentContainer.DocumentProcessRuleData core model object to convert from.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.DocumentContainer.DocumentProcessRuleData coreModelObject)
+        /// <param name="coreModelObject">The DalsaTix.Core.Model.DocumentContainer.DocumentProcessRuleData core model object to convert from.</param>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.DocumentContainer.DocumentProcessRuleData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

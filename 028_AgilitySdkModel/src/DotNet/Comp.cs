@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.DotNet
     /// clients.
     /// </summary>
     [DataContract(Name = "ArrayElementField", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ArrayElementField : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.DotNet.ArrayElementField>
+    public class ArrayElementField : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.DotNet.ArrayElementField>
     {
         [DataMember(IsRequired = false, Name = "name")]
         public string Name { get; set; }
@@ -44,9 +44,9 @@ namespace Agility.Sdk.Model.DotNet
 
         #region ICoreModelConvertible Members
 
-        public Server.Core.Model.DotNet.ArrayElementField ConvertToCoreModel()
+        public DalsaTix.Core.Model.DotNet.ArrayElementField ConvertToCoreModel()
         {
-            return new Server.Core.Model.DotNet.ArrayElementField
+            return new DalsaTix.Core.Model.DotNet.ArrayElementField
             {
                 Field = Field,
                 FieldType = FieldType,
@@ -56,7 +56,7 @@ namespace Agility.Sdk.Model.DotNet
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.DotNet.ArrayElementField coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.DotNet.ArrayElementField coreModelObject)
         {
             // A null source leaves the current values unchanged rather than throwing.
             if (coreModelObject != null)
@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.DotNet
 
     [DataContract(Name = "MethodIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class MethodIdentity : IExtensibleDataObject
-        , ICoreModelConvertible<Server.Core.Model.DotNet.MethodIdentity>
+        , ICoreModelConvertible<DalsaTix.Core.Model.DotNet.MethodIdentity>
     {
         /// <summary>
         /// DataContractSerializer does not run this constructor when deserializing, so setup placed
@@ -95,16 +95,16 @@ namespace Agility.Sdk.Model.DotNet
         public short DuplicateMethodNo { get; set; }
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.DotNet.MethodIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.DotNet.MethodIdentity ConvertToCoreModel()
         {
-            return new Server.Core.Model.DotNet.MethodIdentity
+            return new DalsaTix.Core.Model.DotNet.MethodIdentity
             {
                 MethodName = MethodName,
                 DuplicateMethodNo = DuplicateMethodNo
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.DotNet.MethodIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.DotNet.MethodIdentity coreModelObject)
         {
             if (coreModelObject != null)
             {

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.DotNet
     /// <summary>
     /// Collection contract, so members serialize as a list under this name.
     /// </summary>
-    [CollectionDataContract(Name = "MemberCollection", Namespace = Namespaces.ServiceModelNamespace)]
+    [CollectionDataContract(Name = "MemberCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
    
     public class MemberCollection : BaseCollection<Member, Core.Member>
     {

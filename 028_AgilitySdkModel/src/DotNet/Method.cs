@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.DotNet
     /// <summary>
     /// This class is a serializable class for method.
     /// </summary>
-    [DataContract(Name = "Method", Namespace = Namespaces.ServiceModelNamespace)]
+    [DataContract(Name = "Method", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Method : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Core.Method>
     {
         /// <summary>

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.DotNet
     /// Describes a method signature: name, parameters, return parameter and return type. Unlike
     /// Method, its members use the default data member names.
     /// </summary>
-    [DataContract(Name = "MethodInfo", Namespace = Namespaces.ServiceModelNamespace)]
+    [DataContract(Name = "MethodInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class MethodInfo : IExtensibleDataObject, ICoreModelConvertible<Core.MethodInfo>
     {
         [DataMember]

@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.DotNet
     /// <summary>
     /// Class for formula parameter.
     /// </summary>
-    [DataContract(Name = "param", Namespace = Namespaces.ServiceModelNamespace)]
+    [DataContract(Name = "param", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Parameter : IExtensibleDataObject, ICoreModelConvertible<Core.Parameter>
     {
         /// <summary>
@@ -507,7 +507,7 @@ namespace Agility.Sdk.Model.DotNet
     /// <summary>
     /// Collection of Parameter objects.
     /// </summary>
-    [CollectionDataContract(Name = "ParameterCollection", Namespace = Namespaces.ServiceModelNamespace)]
+    [CollectionDataContract(Name = "ParameterCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ParameterCollection : BaseCollection<Parameter, Core.Parameter>
     {
         #region Construction

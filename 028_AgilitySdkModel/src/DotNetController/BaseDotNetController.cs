@@ -237,9 +237,9 @@ namespace Agility.Sdk.Model.DotNetController {
     
     /// <summary>
     /// Class ParamCollection.
-    /// Implements the <see cref="Sdk.BaseCollection{Sdk.DotNetController.Param, Server.Core.Model.DotNetController.param}" />
+    /// Implements the <see cref="Sdk.BaseCollection{Sdk.DotNetController.Param, DalsaTix.Core.Model.DotNetController.param}" />
     /// </summary>
-    /// <seealso cref="Sdk.BaseCollection{Sdk.DotNetController.Param, Server.Core.Model.DotNetController.param}" />
+    /// <seealso cref="Sdk.BaseCollection{Sdk.DotNetController.Param, DalsaTix.Core.Model.DotNetController.param}" />
     [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("StyleCop.CSharp.NamingRules", "SA1300:ElementMustBeginWithUpperCaseLetter", Justification="it is a proper name for us.")]
     [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Naming", "CA1704:Correctthespelling", Justification="arrayelement is a proper name for us.")]
     [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Naming", "CA1709:CorrectTheCasing", Justification="arrayelement is a proper name for us.")]

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Email
     /// <summary>
     /// Email attachment settings
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "EmailAttachment")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "EmailAttachment")]
     public class EmailAttachment : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Email.EmailAttachment>
     {
         private short type;

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Email
     /// <summary>
     /// Collection of <see cref="EmailAttachment"/> objects.
     /// </summary>
-    [CollectionDataContract(Namespace = Constants.SdkNamespace, Name = "EmailAttachmentCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "EmailAttachmentCollection")]
     public class EmailAttachmentCollection : BaseCollection<EmailAttachment, Core::EmailAttachment>
     {
     }

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Email
     /// <summary>
     /// Email information class
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "EmailData")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "EmailData")]
     public class EmailInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Email.EmailInfo>
     {
         /// <summary>
@@ -391,8 +391,8 @@ namespace Agility.Sdk.Model.Email
 
             // Body and Subject become rules whose Script is the raw text. Each input variable
             // becomes a RuleInput carrying its Id and Value.
-            coreModelObject.Body = new Core.Rules.Rule { Script = this.Body };
-            coreModelObject.Body.RuleInputs = new Core.Rules.RuleInputCollection();
+            coreModelObject.Body = new DalsaTix.Core.Model.Rules.Rule { Script = this.Body };
+            coreModelObject.Body.RuleInputs = new DalsaTix.Core.Model.Rules.RuleInputCollection();
 
             // Unlike the recipient collections, null variable collections are allowed. The rule
             // then keeps an empty RuleInputs collection rather than null.
@@ -400,27 +400,27 @@ namespace Agility.Sdk.Model.Email
             {
                 foreach (InputVariable variable in this.BodyVariables)
                 {
-                    coreModelObject.Body.RuleInputs.Add(new Core.Rules.RuleInput { Id = variable.Id, Value = variable.Value });
+                    coreModelObject.Body.RuleInputs.Add(new DalsaTix.Core.Model.Rules.RuleInput { Id = variable.Id, Value = variable.Value });
                 }
             }
 
-            coreModelObject.Subject = new Core.Rules.Rule { Script = this.Subject };
-            coreModelObject.Subject.RuleInputs = new Core.Rules.RuleInputCollection();
+            coreModelObject.Subject = new DalsaTix.Core.Model.Rules.Rule { Script = this.Subject };
+            coreModelObject.Subject.RuleInputs = new DalsaTix.Core.Model.Rules.RuleInputCollection();
 
             if (this.SubjectVariables != null)
             {
                 foreach (InputVariable variable in this.SubjectVariables)
                 {
-                    coreModelObject.Subject.RuleInputs.Add(new Core.Rules.RuleInput { Id = variable.Id, Value = variable.Value });
+                    coreModelObject.Subject.RuleInputs.Add(new DalsaTix.Core.Model.Rules.RuleInput { Id = variable.Id, Value = variable.Value });
                 }
             }
 
             // These casts are not range-checked. A short outside the documented values (0 or 1 for
             // format, 0 to 2 for importance) still becomes an enum value, even one the enum does
             // not define.
-            coreModelObject.Format = (Server.Core.Model.Enumerations.EmailFormat)this.Format;
+            coreModelObject.Format = (DalsaTix.Core.Model.Enumerations.EmailFormat)this.Format;
             coreModelObject.DynamicFormat = this.DynamicFormat;
-            coreModelObject.Importance = (Server.Core.Model.Enumerations.EmailPriority)this.Importance;
+            coreModelObject.Importance = (DalsaTix.Core.Model.Enumerations.EmailPriority)this.Importance;
             coreModelObject.DynamicImportance = this.DynamicImportance;
 
             return coreModelObject;
@@ -450,7 +450,7 @@ namespace Agility.Sdk.Model.Email
                         // dropped. Each new variable gets only the RuleInput Id, and its Value
                         // stays at its default.
                         this.BodyVariables = new InputVariableCollection();
-                        foreach (Core.Rules.RuleInput i in coreModelObject.Body.RuleInputs)
+                        foreach (DalsaTix.Core.Model.Rules.RuleInput i in coreModelObject.Body.RuleInputs)
                         {
                             InputVariable coreItem = new InputVariable();
                             coreItem.Id = i.Id;
@@ -471,7 +471,7 @@ namespace Agility.Sdk.Model.Email
                     if (coreModelObject.Subject.RuleInputs != null)
                     {
                         this.SubjectVariables = new InputVariableCollection();
-                        foreach (Core.Rules.RuleInput i in coreModelObject.Subject.RuleInputs)
+                        foreach (DalsaTix.Core.Model.Rules.RuleInput i in coreModelObject.Subject.RuleInputs)
                         {
                             InputVariable coreItem = new InputVariable();
                             coreItem.Id = i.Id;

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Email
     /// <summary>
     /// Server settings for Email Step.
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "EmailServerSettings")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "EmailServerSettings")]
     public class EmailServerSettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Email.EmailServerSettings>
     {
         private string smtpServerName;

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Email
     /// Email recipient
     /// </summary>
     [Serializable]
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "Recipient")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "Recipient")]
     public class Recipient : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Email.Recipient>
     {
         private short type;

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Email
     /// Collection of <see cref="Recipient"/> objects.
     /// </summary>
     [Serializable]
-    [CollectionDataContract(Namespace = Constants.SdkNamespace, Name = "RecipientCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "RecipientCollection")]
     public class RecipientCollection : BaseCollection<Recipient, Core::Recipient>
     {
     }

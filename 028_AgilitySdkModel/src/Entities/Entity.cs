@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Represents the Entity for an  EntityDefinition
     /// </summary>
-    [DataContract(Name = DataContractConstants.Entity, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = DataContractConstants.Entity, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Entity : IExtensibleDataObject, ICoreModelConvertible<SPPEntity>
     {
         /// <summary>

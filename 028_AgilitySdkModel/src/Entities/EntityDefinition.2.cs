@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Represents an Entity Definition
     /// </summary>
-    [DataContract(Name = DataContractConstants.EntityDefinition, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = DataContractConstants.EntityDefinition, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EntityDefinition : IExtensibleDataObject, INotifyPropertyChanged
         , ICoreModelConvertible<SPPEntityDefinition>
     {
@@ -189,7 +189,7 @@ namespace Agility.Sdk.Model.Entities
         /// <returns>SPPEntityDefinition.</returns>
         public SPPEntityDefinition ConvertToCoreModel()
         {
-            SPPEntityDefinition sppEntityDefinition = new Server.Core.Model.Entities.SPPEntityDefinition();
+            SPPEntityDefinition sppEntityDefinition = new DalsaTix.Core.Model.Entities.SPPEntityDefinition();
             sppEntityDefinition.AuditLog = this.AuditLog;
             // Category, Entity and EntityDefinitionIdentity are dereferenced without a check.
             // Setting any of them to null before converting makes this method fail.

@@ -12,13 +12,13 @@ namespace Agility.Sdk.Model.Entities
     /// the shared namespace.
     /// </summary>
     [CollectionDataContract(Name = "EntityDefinitionCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class EntityDefinitionCollection : BaseCollection<EntityDefinition, Server.Core.Model.Entities.SPPEntityDefinition>
+    public class EntityDefinitionCollection : BaseCollection<EntityDefinition, DalsaTix.Core.Model.Entities.SPPEntityDefinition>
     {
 
     }
 
     [CollectionDataContract(Name = "EntityDefinitionIdentityCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class EntityDefinitionIdentityCollection : BaseCollection<EntityDefinitionIdentity, Server.Core.Model.Entities.SPPEntityDefinitionIdentity>
+    public class EntityDefinitionIdentityCollection : BaseCollection<EntityDefinitionIdentity, DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentity>
     {
         
     }
@@ -28,13 +28,13 @@ namespace Agility.Sdk.Model.Entities
     /// contract name.
     /// </summary>
     [CollectionDataContract(Name = "StringMappingCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class StringMappingCollection : BaseCollection<StringMapping, Server.Core.Model.Entities.StringMappingEntity>
+    public class StringMappingCollection : BaseCollection<StringMapping, DalsaTix.Core.Model.Entities.StringMappingEntity>
     {
     }
 
     [DataContract(Name = "StringMapping", Namespace = "http://www.vendor.example/agility/services/sdk")]
     [Serializable]
-    public class StringMapping : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Entities.StringMappingEntity>
+    public class StringMapping : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Entities.StringMappingEntity>
     {
         #region Data Members
 
@@ -66,14 +66,14 @@ namespace Agility.Sdk.Model.Entities
         #endregion
 
         #region ICoreModelConvertible
-        public Server.Core.Model.Entities.StringMappingEntity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Entities.StringMappingEntity ConvertToCoreModel()
         {
             // Member names differ between the two models: ControlId maps to ControlID and
             // VariableId to VarId. Keep both directions in step when renaming.
-            return new Server.Core.Model.Entities.StringMappingEntity { ControlID = this.ControlId, Property = this.Property, StringId = this.StringId, VarId = this.VariableId };
+            return new DalsaTix.Core.Model.Entities.StringMappingEntity { ControlID = this.ControlId, Property = this.Property, StringId = this.StringId, VarId = this.VariableId };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Entities.StringMappingEntity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Entities.StringMappingEntity coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.ControlId = coreModelObject.ControlID;
@@ -89,7 +89,7 @@ namespace Agility.Sdk.Model.Entities
     /// Binds DataField to DataFieldEntity under the DataFieldCollection contract name.
     /// </summary>
     [CollectionDataContract(Name = "DataFieldCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class DataFieldCollection : BaseCollection<DataField, Server.Core.Model.Entities.DataFieldEntity>
+    public class DataFieldCollection : BaseCollection<DataField, DalsaTix.Core.Model.Entities.DataFieldEntity>
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Identity definition for the  EntityDefinition.
     /// </summary>
-    [DataContract(Name = DataContractConstants.EntityDefinitionIdentity, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = DataContractConstants.EntityDefinitionIdentity, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EntityDefinitionIdentity : IExtensibleDataObject, ICoreModelConvertible<SPPEntityDefinitionIdentity>
     {
         /// <summary>

@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Represents the Relationship for an  Entity Definition
     /// </summary>
-    [DataContract(Name = DataContractConstants.EntityDefinitionRelationship, Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class EntityDefinitionRelationship : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Entities.EntityDefinitionRelationship>
+    [DataContract(Name = DataContractConstants.EntityDefinitionRelationship, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class EntityDefinitionRelationship : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Entities.EntityDefinitionRelationship>
     {
         /// <summary>
         /// The extension data object value.
@@ -80,11 +80,11 @@ namespace Agility.Sdk.Model.Entities
         /// Converts to core model.
         /// </summary>
         /// <returns>EntityDefinitionRelationship.</returns>
-        public Server.Core.Model.Entities.EntityDefinitionRelationship ConvertToCoreModel()
+        public DalsaTix.Core.Model.Entities.EntityDefinitionRelationship ConvertToCoreModel()
         {
             // The core type has the same simple name as this class, so it is qualified to avoid
             // resolving to the SDK type.
-            var entityDefinitionRelationship = new Server.Core.Model.Entities.EntityDefinitionRelationship();
+            var entityDefinitionRelationship = new DalsaTix.Core.Model.Entities.EntityDefinitionRelationship();
             entityDefinitionRelationship.FromEntityId = this.FromEntityId;
             entityDefinitionRelationship.AttributeId = this.AttributeId;
             entityDefinitionRelationship.ToEntityId = this.ToEntityId;
@@ -98,7 +98,7 @@ namespace Agility.Sdk.Model.Entities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Entities.EntityDefinitionRelationship coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Entities.EntityDefinitionRelationship coreModelObject)
         {
             // The argument is checked before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

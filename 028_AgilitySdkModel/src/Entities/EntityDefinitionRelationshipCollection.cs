@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Defines an SDK Model EntityDefinitionRelationship collection type.
     /// </summary>
-    [CollectionDataContract(Name = "EntityDefinitionRelationshipCollection", Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class EntityDefinitionRelationshipCollection : BaseCollection<EntityDefinitionRelationship, Server.Core.Model.Entities.EntityDefinitionRelationship>
+    [CollectionDataContract(Name = "EntityDefinitionRelationshipCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class EntityDefinitionRelationshipCollection : BaseCollection<EntityDefinitionRelationship, DalsaTix.Core.Model.Entities.EntityDefinitionRelationship>
     {
     }
 }

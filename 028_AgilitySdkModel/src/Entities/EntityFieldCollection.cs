@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Defines an SDK Model EntityField collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.EntityFieldCollection, Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class EntityFieldCollection : BaseCollection<EntityField, Server.Core.Model.Entities.EntityField>
+    [CollectionDataContract(Name = DataContractConstants.EntityFieldCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class EntityFieldCollection : BaseCollection<EntityField, DalsaTix.Core.Model.Entities.EntityField>
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Identity Definition for  Entity.
     /// </summary>
-    [DataContract(Name = DataContractConstants.EntityIdentity, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = DataContractConstants.EntityIdentity, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EntityIdentity : IExtensibleDataObject, ICoreModelConvertible<EntityRef>
     {
         /// <summary>

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Entities
     /// </summary>
     [DataContract(Name = "EntityInstance", Namespace = "http://www.vendor.example/agility/services/sdk")]
     [Serializable]
-    public class EntityInstance : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Entities.SPPEntityInstance>
+    public class EntityInstance : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Entities.SPPEntityInstance>
     {
         #region Construction
         public EntityInstance()
@@ -74,9 +74,9 @@ namespace Agility.Sdk.Model.Entities
         #endregion
 
         #region ICoreModelConvertible
-        public Server.Core.Model.Entities.SPPEntityInstance ConvertToCoreModel()
+        public DalsaTix.Core.Model.Entities.SPPEntityInstance ConvertToCoreModel()
         {
-            Server.Core.Model.Entities.SPPEntityInstance coreModelObject = new Server.Core.Model.Entities.SPPEntityInstance();
+            DalsaTix.Core.Model.Entities.SPPEntityInstance coreModelObject = new DalsaTix.Core.Model.Entities.SPPEntityInstance();
             // Identity and Entity are used without a null check, unlike LastModifiedUser and
             // EntityDefinitionIdentity below, so both must be set before converting.
             coreModelObject.Identity = this.Identity.ConvertToCoreModel();
@@ -95,7 +95,7 @@ namespace Agility.Sdk.Model.Entities
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Entities.SPPEntityInstance coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Entities.SPPEntityInstance coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A null core Identity reaches the not-null check in EntityInstanceIdentity and is
@@ -123,14 +123,14 @@ namespace Agility.Sdk.Model.Entities
     /// Only binds the element and core types under its own contract name; the body adds nothing.
     /// </summary>
     [CollectionDataContract(Name = "EntityInstanceIdentityCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class EntityInstanceIdentityCollection : BaseCollection<EntityInstanceIdentity, Server.Core.Model.Entities.SPPEntityInstanceIdentity>
+    public class EntityInstanceIdentityCollection : BaseCollection<EntityInstanceIdentity, DalsaTix.Core.Model.Entities.SPPEntityInstanceIdentity>
     {
 
     }
 
     [DataContract(Name = "EntityInstanceIdentity", Namespace = "http://www.vendor.example/agility/services/sdk")]
     [Serializable]
-    public class EntityInstanceIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Entities.SPPEntityInstanceIdentity>
+    public class EntityInstanceIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Entities.SPPEntityInstanceIdentity>
     {
         #region Data Members
         [DataMember(Name = "Id", Order = 1, IsRequired = false)]
@@ -148,12 +148,12 @@ namespace Agility.Sdk.Model.Entities
         #endregion
 
         #region ICoreModelConvertible
-        public Server.Core.Model.Entities.SPPEntityInstanceIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Entities.SPPEntityInstanceIdentity ConvertToCoreModel()
         {
-            return  new Server.Core.Model.Entities.SPPEntityInstanceIdentity { Id = Id };
+            return  new DalsaTix.Core.Model.Entities.SPPEntityInstanceIdentity { Id = Id };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Entities.SPPEntityInstanceIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Entities.SPPEntityInstanceIdentity coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Id = coreModelObject.Id;
@@ -163,7 +163,7 @@ namespace Agility.Sdk.Model.Entities
 
     [DataContract(Name = "EntityFilter", Namespace = "http://www.vendor.example/agility/services/sdk")]
     [Serializable]
-    public class EntityFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Entities.EntityFilter>
+    public class EntityFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Entities.EntityFilter>
     {
         #region Construction
         public EntityFilter()
@@ -191,9 +191,9 @@ namespace Agility.Sdk.Model.Entities
         #endregion
 
         #region ICoreModelConvertible
-        public Server.Core.Model.Entities.EntityFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Entities.EntityFilter ConvertToCoreModel()
         {
-            Server.Core.Model.Entities.EntityFilter coreModelObject = new Server.Core.Model.Entities.EntityFilter();
+            DalsaTix.Core.Model.Entities.EntityFilter coreModelObject = new DalsaTix.Core.Model.Entities.EntityFilter();
 
             // SearchText is copied only together with a category, so a filter with a null Category
             // converts to an empty core filter whatever its text.
@@ -206,7 +206,7 @@ namespace Agility.Sdk.Model.Entities
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Entities.EntityFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Entities.EntityFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -226,7 +226,7 @@ namespace Agility.Sdk.Model.Entities
 
     [DataContract(Name = "StringMappings", Namespace = "http://www.vendor.example/agility/services/sdk")]
     [Serializable]
-    public class StringMappingsEntity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Entities.StringMappingsEntity>
+    public class StringMappingsEntity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Entities.StringMappingsEntity>
     {
         #region Construction 
         public StringMappingsEntity()
@@ -254,9 +254,9 @@ namespace Agility.Sdk.Model.Entities
         #endregion
 
         #region ICoreModelConvertible
-        public Server.Core.Model.Entities.StringMappingsEntity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Entities.StringMappingsEntity ConvertToCoreModel()
         {
-            Server.Core.Model.Entities.StringMappingsEntity coreModelObject = new Server.Core.Model.Entities.StringMappingsEntity();
+            DalsaTix.Core.Model.Entities.StringMappingsEntity coreModelObject = new DalsaTix.Core.Model.Entities.StringMappingsEntity();
 
             // Mappings are appended one by one to the new core object's collection. StringMappings
             // must not be null, which it can be after deserializing a message without that
@@ -269,7 +269,7 @@ namespace Agility.Sdk.Model.Entities
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Entities.StringMappingsEntity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Entities.StringMappingsEntity coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.StringMappings.ConvertFromCoreModel(coreModelObject.StringMappings);

@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.Entities
   /// <summary>
   /// Represents a field list. 
   /// </summary>
-  [CollectionDataContract(Name = "FieldCollection", Namespace = AgilitySdkConstants.Namespace)]
-  public class FieldCollection : BaseCollection<EntityField, Server.Core.Model.Entities.EntityField>
+  [CollectionDataContract(Name = "FieldCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class FieldCollection : BaseCollection<EntityField, DalsaTix.Core.Model.Entities.EntityField>
   {
   }
 }

@@ -95,7 +95,7 @@ namespace Agility.Sdk.Model.Forms
             // it.
             if (this.ExportedProcesses != null)
             {
-                coreModel.ExportedProcesses = new Server.Core.Model.Processes.ExportedProcessCollection();
+                coreModel.ExportedProcesses = new DalsaTix.Core.Model.Processes.ExportedProcessCollection();
                 this.ExportedProcesses.ConvertCollectionToCoreModel(coreModel.ExportedProcesses);
             }
 

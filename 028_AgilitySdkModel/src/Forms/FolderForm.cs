@@ -45,7 +45,7 @@ namespace Agility.Sdk.Model.Forms
             
             // This class sets no FormType default, so the factory receives whatever FormType
             // holds. FormIdentity must not be null.
-            DalsaTix.Core.Model.Forms.Form ecm = DalsaTix.Core.Model.Forms.FormFactory.CreateForm((Server.Core.Model.Enumerations.FormType)(int)this.FormType, this.FormIdentity.Name, DalsaTix.Common.FormTargetDevice.Standard);
+            DalsaTix.Core.Model.Forms.Form ecm = DalsaTix.Core.Model.Forms.FormFactory.CreateForm((DalsaTix.Core.Model.Enumerations.FormType)(int)this.FormType, this.FormIdentity.Name, DalsaTix.Common.FormTargetDevice.Standard);
             // The instance created above is discarded. The cast throws InvalidCastException if the
             // factory result is not a core FolderForm.
             folder = (DalsaTix.Core.Model.Forms.FolderForm)this.ConvertToCoreModel(ecm);

@@ -5,7 +5,7 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.ComponentModel;
 using System;
 namespace Agility.Sdk.Model.Forms {
-	[DataContract(Name = "FormColumn", Namespace = ModelConstants.SdkModelNamespace)]
+	[DataContract(Name = "FormColumn", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class FormColumn : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.FormColumn> {
 
 		#region Constructor(s)
@@ -150,10 +150,10 @@ namespace Agility.Sdk.Model.Forms {
 			}
 		}
 
-		#region ICoreModelConvertible<Server.Core.Model.Forms.FormColumn> Members
+		#region ICoreModelConvertible<DalsaTix.Core.Model.Forms.FormColumn> Members
 
 		public virtual DalsaTix.Core.Model.Forms.FormColumn ConvertToCoreModel () {
-			DalsaTix.Core.Model.Forms.FormColumn formColumn = new Server.Core.Model.Forms.FormColumn ();
+			DalsaTix.Core.Model.Forms.FormColumn formColumn = new DalsaTix.Core.Model.Forms.FormColumn ();
 
 			formColumn.Id = Id;
 			formColumn.DisplayIndex = DisplayIndex;

@@ -4,7 +4,7 @@ namespace Agility.Sdk.Model.Forms {
 	/// <summary>
 	/// WCF collection of SDK form columns, each convertible to its server core column.
 	/// </summary>
-	[CollectionDataContract(Name = "FormColumnCollection", Namespace = ModelConstants.SdkModelNamespace)]
+	[CollectionDataContract(Name = "FormColumnCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class FormColumnCollection : BaseCollection<FormColumn, DalsaTix.Core.Model.Forms.FormColumn> {		
 		
 		#region Constructor(s)

@@ -2,7 +2,7 @@ using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Forms;
 using System.Diagnostics.CodeAnalysis;
 namespace Agility.Sdk.Model.Forms {
-    [DataContract(Name = "FormFactory", Namespace = ModelConstants.SdkModelNamespace)]
+    [DataContract(Name = "FormFactory", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public static class FormFactory {
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "ok")]
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "ok")]

@@ -93,7 +93,7 @@ namespace Agility.Sdk.Model.Forms
         /// <returns>The created core model item.</returns>
         public DalsaTix.Core.Model.Forms.FormSummary2 ConvertToCoreModel()
         {
-            DalsaTix.Core.Model.Forms.FormSummary2 coreModel = new Server.Core.Model.Forms.FormSummary2();
+            DalsaTix.Core.Model.Forms.FormSummary2 coreModel = new DalsaTix.Core.Model.Forms.FormSummary2();
 
             // Each nested identity is converted only when it is set. A null leaves the matching
             // core property as the core constructor set it.

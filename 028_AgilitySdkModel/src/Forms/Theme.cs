@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Forms
     /// Data contract to source/contain the  Theme information.
     /// </summary>
     [DataContract(Name = "Theme", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class Theme : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Forms.Theme>
+    public class Theme : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Forms.Theme>
     {
         /// <summary>
         /// Only seven properties have backing fields and raise PropertyChanged: CategoryIdentity,
@@ -618,7 +618,7 @@ namespace Agility.Sdk.Model.Forms
 
             if (CategoryIdentity != null)
             {
-                theme.CategoryIdentity = new Server.Core.Model.Categories.CategoryIdentity();
+                theme.CategoryIdentity = new DalsaTix.Core.Model.Categories.CategoryIdentity();
                 theme.CategoryIdentity = CategoryIdentity.ConvertToCoreModel();
             }
 

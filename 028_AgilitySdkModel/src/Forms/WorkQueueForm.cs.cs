@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Forms
     /// <summary>
     ///     A Work Queue Form type has been provided for backwards compatibility to 7.4 and use with the Lookup Activity.
     /// </summary>
-    [DataContract(Name = "WorkQueueForm", Namespace = Namespaces.SdkNamespace)]
-    public class WorkQueueForm : Form, ICoreModelConvertible<Server.Core.Model.Forms.Form>
+    [DataContract(Name = "WorkQueueForm", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkQueueForm : Form, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Form>
     {
         private WorkQueueDefinitionIdentity workType;
 
@@ -37,13 +37,13 @@ namespace Agility.Sdk.Model.Forms
         }
 
         /// <inheritdoc />
-        public override Server.Core.Model.Forms.Form ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Form ConvertToCoreModel()
         {
-            var coreModel = new Server.Core.Model.Forms.WorkQueueForm();
+            var coreModel = new DalsaTix.Core.Model.Forms.WorkQueueForm();
             // The factory builds the core form from FormType and the form name for the Windows
             // target, and the base conversion fills it. FormIdentity must be set, and the factory
             // must return a core WorkQueueForm for this FormType, or the cast throws.
-            coreModel = (Server.Core.Model.Forms.WorkQueueForm)ConvertToCoreModel((Server.Core.Model.Forms.WorkQueueForm)FormFactory.CreateForm((Server.Core.Model.Enumerations.FormType)FormType, this.FormIdentity.Name, Server.Common.FormTargetDevice.Windows));
+            coreModel = (DalsaTix.Core.Model.Forms.WorkQueueForm)ConvertToCoreModel((DalsaTix.Core.Model.Forms.WorkQueueForm)FormFactory.CreateForm((DalsaTix.Core.Model.Enumerations.FormType)FormType, this.FormIdentity.Name, Server.Common.FormTargetDevice.Windows));
 
             if (WorkType != null)
             { coreModel.WorkType = WorkType.ConvertToCoreModel(); }
@@ -52,7 +52,7 @@ namespace Agility.Sdk.Model.Forms
         }
 
         /// <inheritdoc />
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Form coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Form coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             // The base conversion copies the inherited form properties first; only WorkType is
@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.Forms
 
             // The argument must be a core WorkQueueForm. For any other Form the cast gives null
             // and the next line throws NullReferenceException.
-            var castCoreModelObject = coreModelObject as Server.Core.Model.Forms.WorkQueueForm;
+            var castCoreModelObject = coreModelObject as DalsaTix.Core.Model.Forms.WorkQueueForm;
 
             // A null core WorkType leaves the current WorkType unchanged rather than clearing it.
             if (castCoreModelObject.WorkType != null)

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides contract for the CrmField
     /// </summary>
-    [DataContract(Name = "CrmField", Namespace = Constants.NamespaceConstants.Schema)]
+    [DataContract(Name = "CrmField", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CrmField : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Integration.CrmField>
     {
         private string attributeName;

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Integration
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Processes;
 
-    [CollectionDataContractAttribute(Name = "CrmFieldCollection", Namespace = Constants.NamespaceConstants.Schema)]
+    [CollectionDataContractAttribute(Name = "CrmFieldCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CrmFieldCollection : BaseCollection<CrmField, DalsaTix.Core.Model.Integration.CrmField>
     {
         /// <summary>

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides the data contract for the CrmOrganisation
     /// </summary>
-    [DataContract(Name = "CrmOrganisation", Namespace = Constants.NamespaceConstants.Schema)]
+    [DataContract(Name = "CrmOrganisation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Organisation", Justification = "Valid Data")]
     public class CrmOrganisation : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Integration.CrmOrganisation>
     {

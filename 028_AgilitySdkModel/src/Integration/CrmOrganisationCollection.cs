@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides contract for the CrmOrganisation collection.
     /// </summary>
-    [CollectionDataContractAttribute(Name = "CrmOrganisationCollection", Namespace = Constants.NamespaceConstants.Schema)]
+    [CollectionDataContractAttribute(Name = "CrmOrganisationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Organisation", Justification = "Valid Data")]
     public class CrmOrganisationCollection : BaseCollection<CrmOrganisation, DalsaTix.Core.Model.Integration.CrmOrganisation>
     {

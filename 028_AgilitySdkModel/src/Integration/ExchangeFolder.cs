@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Integration
     /// This class does not implement IExtensibleDataObject, so members the contract does not know
     /// are dropped on a round trip.
     /// </summary>
-    [DataContract(Name = "ExchangeFolder ", Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = "ExchangeFolder ", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ExchangeFolder : ICoreModelConvertible<Server.Integration.Model.Integration.ExchangeFolder>
     {
         /// <summary>

@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model FieldData.
     /// </summary>
-    [DataContract(Name = DataContractConstants.FieldData, Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class FieldData : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.FieldData>
+    [DataContract(Name = DataContractConstants.FieldData, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FieldData : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.FieldData>
     {
         /// <summary>
         /// Occurs when a property value changes.
@@ -60,11 +60,11 @@ namespace Agility.Sdk.Model.Integration
         /// Converts to CoreModelEntity.
         /// </summary>
         /// <returns>Returns the Core Model Entity Object.</returns>
-        public Server.Core.Model.Integration.FieldData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.FieldData ConvertToCoreModel()
         {
-            // The core type lives in Server.Core.Model.Integration, not the
+            // The core type lives in DalsaTix.Core.Model.Integration, not the
             // Server.Integration.Model namespace that ExchangeFolder maps to.
-            Server.Core.Model.Integration.FieldData FieldData = new Server.Core.Model.Integration.FieldData();
+            DalsaTix.Core.Model.Integration.FieldData FieldData = new DalsaTix.Core.Model.Integration.FieldData();
             FieldData.Id = this.Id;
             FieldData.Name = this.Name;
             FieldData.AdditionalInfo = this.AdditionalInfo;
@@ -76,7 +76,7 @@ namespace Agility.Sdk.Model.Integration
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.FieldData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.FieldData coreModelObject)
         {
             // The argument is checked before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model FieldData collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.FieldDataCollection, Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class FieldDataCollection : BaseCollection<FieldData, Server.Core.Model.Integration.FieldData>
+    [CollectionDataContract(Name = DataContractConstants.FieldDataCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FieldDataCollection : BaseCollection<FieldData, DalsaTix.Core.Model.Integration.FieldData>
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides contract for the FilePlan
     /// </summary>
-    [DataContract(Name = "FilePlan", Namespace = Constants.NamespaceConstants.Schema)]
+    [DataContract(Name = "FilePlan", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FilePlan : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<CoreModel.Integration.FilePlan>
     {
         /// <summary>

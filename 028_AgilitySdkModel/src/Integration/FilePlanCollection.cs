@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides contract for the FilePlan collection.
     /// </summary>
-    [CollectionDataContractAttribute(Name = "FilePlanCollection", Namespace = Constants.NamespaceConstants.Schema)]
+    [CollectionDataContractAttribute(Name = "FilePlanCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FilePlanCollection : BaseCollection<FilePlan, DalsaTix.Core.Model.Integration.FilePlan>
     {
         /// <summary>

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides contract for the IntegrationAddInIdentity
     /// </summary>
-    [DataContract(Name = "IntegrationAddInIdentity", Namespace = Constants.NamespaceConstants.Schema)]
+    [DataContract(Name = "IntegrationAddInIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationAddInIdentity : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Integration.IntegrationAddInIdentity>
     {
         /// <summary>

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model Integration Association.
     /// </summary>
-    [DataContract(Name = DataContractConstants.IntegrationAssociation, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = DataContractConstants.IntegrationAssociation, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationAssociation : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<global::DalsaTix.Core.Model.Integration.IntegrationAssociation>
     {
         /// <summary>
@@ -87,7 +87,7 @@ namespace Agility.Sdk.Model.Integration
         /// <returns>DalsaTix.Core.Model.Integration.IntegrationAssociation.</returns>
         public global::DalsaTix.Core.Model.Integration.IntegrationAssociation ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.IntegrationAssociation integrationAssociationCore = new Server.Core.Model.Integration.IntegrationAssociation();
+            DalsaTix.Core.Model.Integration.IntegrationAssociation integrationAssociationCore = new DalsaTix.Core.Model.Integration.IntegrationAssociation();
 
             // Identity is dereferenced without a check.
             integrationAssociationCore.Identity = this.Identity.ConvertToCoreModel();
@@ -101,7 +101,7 @@ namespace Agility.Sdk.Model.Integration
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.IntegrationAssociation coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.IntegrationAssociation coreModelObject)
         {
             // The argument is checked first. The nested core Identity is validated by
             // IntegrationAssociationIdentity.ConvertFromCoreModel.

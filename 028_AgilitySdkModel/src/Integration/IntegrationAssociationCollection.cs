@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model IntegrationAssociation collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.IntegrationAssociationCollection, Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class IntegrationAssociationCollection : BaseCollection<IntegrationAssociation, Server.Core.Model.Integration.IntegrationAssociation>
+    [CollectionDataContract(Name = DataContractConstants.IntegrationAssociationCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class IntegrationAssociationCollection : BaseCollection<IntegrationAssociation, DalsaTix.Core.Model.Integration.IntegrationAssociation>
     {
     }
 }

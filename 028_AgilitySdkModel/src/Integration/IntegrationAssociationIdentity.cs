@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Contains Identification information related to an Integration Site Association Collection.
     /// </summary>
-    [DataContract(Name = DataContractConstants.IntegrationAssociationIdentity, Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class IntegrationAssociationIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.IntegrationAssociationIdentity>
+    [DataContract(Name = DataContractConstants.IntegrationAssociationIdentity, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class IntegrationAssociationIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity>
     {
         /// <summary>
         /// The instance of ExtensionDataObject.
@@ -60,10 +60,10 @@ namespace Agility.Sdk.Model.Integration
         /// Converts to core model.
         /// </summary>
         /// <returns>DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity.</returns>
-        public Server.Core.Model.Integration.IntegrationAssociationIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity ConvertToCoreModel()
         {
             // A new core object is built on each call. Later changes here do not reach it.
-            Server.Core.Model.Integration.IntegrationAssociationIdentity integrationAssociationIdentity = new Server.Core.Model.Integration.IntegrationAssociationIdentity();
+            DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity integrationAssociationIdentity = new DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity();
             integrationAssociationIdentity.Id = this.Id;
             integrationAssociationIdentity.Name = this.Name;
 
@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.Integration
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.IntegrationAssociationIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity coreModelObject)
         {
             // The argument is checked before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides the data contract for the integrationdata model object
     /// </summary>
-    [DataContract(Name = "IntegrationData", Namespace = Constants.NamespaceConstants.Schema)]
+    [DataContract(Name = "IntegrationData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationData : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<CoreModel.Integration.IntegrationData>
     {
         /// <summary>

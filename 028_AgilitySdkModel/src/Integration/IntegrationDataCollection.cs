@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides contract for the integration data collection.
     /// </summary>
-    [CollectionDataContractAttribute(Name = "IntegrationDataCollection", Namespace = Constants.NamespaceConstants.Schema)]
+    [CollectionDataContractAttribute(Name = "IntegrationDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationDataCollection : BaseCollection<IntegrationData, DalsaTix.Core.Model.Integration.IntegrationData>
     {
         /// <summary>

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides the data contract for the integrationeventdata model object
     /// </summary>
-    [DataContract(Name = "IntegrationEvent", Namespace = Constants.NamespaceConstants.Schema)]
+    [DataContract(Name = "IntegrationEvent", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationEvent : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Integration.IntegrationEvent>
     {
         /// <summary>

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides the data contract for the IntegrationEventAction
     /// </summary>
-    [DataContract(Name = "IntegrationEventAction", Namespace = Constants.NamespaceConstants.Schema)]
+    [DataContract(Name = "IntegrationEventAction", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationEventAction : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Integration.IntegrationEventAction>
     {
         /// <summary>

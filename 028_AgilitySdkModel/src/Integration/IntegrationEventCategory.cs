@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides the data contract for the IntegrationEventCategory
     /// </summary>
-    [DataContract(Name = "IntegrationEventCategory", Namespace = Constants.NamespaceConstants.Schema)]
+    [DataContract(Name = "IntegrationEventCategory", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationEventCategory : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Integration.IntegrationEventCategory>
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides contract for the integration event category collection.
     /// </summary>
-    [CollectionDataContractAttribute(Name = "IntegrationEventCategoryCollection", Namespace = Constants.NamespaceConstants.Schema)]
+    [CollectionDataContractAttribute(Name = "IntegrationEventCategoryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationEventCategoryCollection : BaseCollection<IntegrationEventCategory, DalsaTix.Core.Model.Integration.IntegrationEventCategory>
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides contract for the integration event collection.
     /// </summary>
-    [CollectionDataContractAttribute(Name = "IntegrationEventCollection", Namespace = Constants.NamespaceConstants.Schema)]
+    [CollectionDataContractAttribute(Name = "IntegrationEventCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationEventCollection : BaseCollection<IntegrationEvent, DalsaTix.Core.Model.Integration.IntegrationEvent>
     {
         /// <summary>

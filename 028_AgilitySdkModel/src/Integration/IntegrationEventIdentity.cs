@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class provides the data contract for the Integration Event Data Identity
     /// </summary>
-    [DataContract(Name = "IntegrationEventIdentity", Namespace = Constants.NamespaceConstants.Schema)]
+    [DataContract(Name = "IntegrationEventIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationEventIdentity : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Integration.IntegrationEventIdentity>
     {
         /// <summary>

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// The Web Services interface configuration parameters describing the event source systems that can perform interface services.
     /// </summary>
-    [DataContract(Name = "IntegrationEventSource", Namespace = SdkUri.Value)]
+    [DataContract(Name = "IntegrationEventSource", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationEventSource
         : IExtensibleDataObject
         , INotifyPropertyChanged

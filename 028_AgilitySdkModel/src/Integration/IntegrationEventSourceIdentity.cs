@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// The Web Services event source identity.
     /// </summary>
-    [DataContract(Name = "IntegrationEventSourceIdentity", Namespace = SdkUri.Value)]
+    [DataContract(Name = "IntegrationEventSourceIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationEventSourceIdentity : IExtensibleDataObject, ICoreModelConvertible<Cor.IntegrationEventSourceIdentity>
     {
         #region data

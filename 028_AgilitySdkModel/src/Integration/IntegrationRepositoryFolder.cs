@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// The Web Services interface for defining a repository folder structure in the Repository Folder connector implementation.
     /// </summary>
-    [DataContract(Name = "IntegrationRepositoryFolder", Namespace = SdkUri.Value)]
+    [DataContract(Name = "IntegrationRepositoryFolder", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationRepositoryFolder : IExtensibleDataObject, ICoreModelConvertible<Cor.IntegrationRepositoryFolder>
     {
         #region data

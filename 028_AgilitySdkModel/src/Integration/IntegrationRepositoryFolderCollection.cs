@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines a collection of IntegrationRepositoryFolder Model objects.
     /// </summary>
-    [CollectionDataContract(Name = "IntegrationRepositoryFolderCollection", Namespace = SdkUri.Value)]
+    [CollectionDataContract(Name = "IntegrationRepositoryFolderCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationRepositoryFolderCollection : BaseCollection<IntegrationRepositoryFolder, Cor.IntegrationRepositoryFolder>
     {
         /// <summary>

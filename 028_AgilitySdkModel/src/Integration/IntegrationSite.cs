@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Integration site.
     /// </summary>
-    [DataContract(Name = "IntegrationSite", Namespace = SdkUri.Value)]
+    [DataContract(Name = "IntegrationSite", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationSite : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Cor.IntegrationSite> {
         #region data
         /// <summary>

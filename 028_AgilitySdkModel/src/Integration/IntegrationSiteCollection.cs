@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines a collection of IntegrationSiteModel objects.
     /// </summary>
-    [CollectionDataContract(Name = "IntegrationSiteCollection", Namespace = SdkUri.Value)]
+    [CollectionDataContract(Name = "IntegrationSiteCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationSiteCollection : BaseCollection<IntegrationSite, Cor.IntegrationSite>
     {
         /// <summary>

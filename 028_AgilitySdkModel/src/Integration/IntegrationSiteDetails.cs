@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model IntegrationSiteDetails.
     /// </summary>
-    [DataContract(Name = DataContractConstants.IntegrationSiteDetails, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = DataContractConstants.IntegrationSiteDetails, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [KnownType(typeof(IntegrationSiteDetails))]
     [XmlInclude(typeof(IntegrationSiteDetails))] 
     public class IntegrationSiteDetails : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<global::DalsaTix.Core.Model.Integration.IntegrationSiteDetails>
@@ -73,7 +73,7 @@ namespace Agility.Sdk.Model.Integration
         public global::DalsaTix.Core.Model.Integration.IntegrationSiteDetails ConvertToCoreModel()
         {
             // A new core object is built on each call. Only the two strings are copied.
-            Server.Core.Model.Integration.IntegrationSiteDetails integrationSiteCore = new Server.Core.Model.Integration.IntegrationSiteDetails();
+            DalsaTix.Core.Model.Integration.IntegrationSiteDetails integrationSiteCore = new DalsaTix.Core.Model.Integration.IntegrationSiteDetails();
             integrationSiteCore.Id = this.Id;
             integrationSiteCore.Name = this.Name;
 
@@ -84,7 +84,7 @@ namespace Agility.Sdk.Model.Integration
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.IntegrationSiteDetails coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.IntegrationSiteDetails coreModelObject)
         {
             // The argument is checked before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

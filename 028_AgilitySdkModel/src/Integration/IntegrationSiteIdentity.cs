@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Integration
     /// </summary>
     [XmlInclude(typeof(IntegrationSiteIdentity2))]
     [KnownType(typeof(IntegrationSiteIdentity2))]
-    [DataContract(Name = "IntegrationSiteIdentity", Namespace = SdkUri.Value)]
+    [DataContract(Name = "IntegrationSiteIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationSiteIdentity
         : INotifyPropertyChanged
         , IExtensibleDataObject

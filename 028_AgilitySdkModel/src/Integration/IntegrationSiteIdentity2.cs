@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an Custom SDK Model IntegrationSiteIdentity2.
     /// </summary>
-    [DataContract(Name = DataContractConstants.IntegrationSiteIdentity2, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = DataContractConstants.IntegrationSiteIdentity2, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationSiteIdentity2 : IntegrationSiteIdentity, INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<global::DalsaTix.Core.Model.Integration.IntegrationSiteIdentity>
     {
         /// <summary>
@@ -57,7 +57,7 @@ namespace Agility.Sdk.Model.Integration
             // These methods hide the base ones with new. The class lists ICoreModelConvertible
             // again, so calls through the interface reach them. A call through a reference typed
             // as IntegrationSiteIdentity runs the base method instead.
-            Server.Core.Model.Integration.IntegrationSiteIdentity integrationSiteCore = new Server.Core.Model.Integration.IntegrationSiteIdentity();
+            DalsaTix.Core.Model.Integration.IntegrationSiteIdentity integrationSiteCore = new DalsaTix.Core.Model.Integration.IntegrationSiteIdentity();
 
             integrationSiteCore.Name = Name;
             integrationSiteCore.Id = Id;
@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Integration
             // When AddInId is null, the core AddInId is left as the core constructor set it.
             if (AddInId != null)
             {
-                integrationSiteCore.AddInId = new Server.Core.Model.Integration.IntegrationAddInIdentity();
+                integrationSiteCore.AddInId = new DalsaTix.Core.Model.Integration.IntegrationAddInIdentity();
                 integrationSiteCore.AddInId = AddInId.ConvertToCoreModel();
             }
             // The Int16 to ProcessReferenceType cast is not range-checked, so any value passes
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Integration
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public new void ConvertFromCoreModel(Server.Core.Model.Integration.IntegrationSiteIdentity coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.IntegrationSiteIdentity coreModelObject)
         {
             // The argument is checked before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
@@ -117,7 +117,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model IntegrationSiteIdentity2 collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.IntegrationSiteIdentity2Collection, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [CollectionDataContract(Name = DataContractConstants.IntegrationSiteIdentity2Collection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationSiteIdentity2Collection : BaseCollection<IntegrationSiteIdentity2, global::DalsaTix.Core.Model.Integration.IntegrationSiteIdentity>
     {
     }

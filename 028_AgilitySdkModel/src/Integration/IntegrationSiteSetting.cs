@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Describes a usc sever setting.
     /// </summary>
-    [DataContract(Name = "IntegrationSiteSetting", Namespace = SdkUri.Value)]
+    [DataContract(Name = "IntegrationSiteSetting", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationSiteSetting
         : INotifyPropertyChanged
         , IExtensibleDataObject
@@ -79,10 +79,10 @@ namespace Agility.Sdk.Model.Integration
         /// Convert from Sdk to Core.
         /// </summary>
         /// <returns>Core access.</returns>
-        public Server.Core.Model.Integration.IntegrationSiteSetting ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.IntegrationSiteSetting ConvertToCoreModel()
         {
             // All three strings are copied directly, including nulls.
-            return new Server.Core.Model.Integration.IntegrationSiteSetting()
+            return new DalsaTix.Core.Model.Integration.IntegrationSiteSetting()
             {
                 Description = this.Description,
                 Name = this.Name,
@@ -94,7 +94,7 @@ namespace Agility.Sdk.Model.Integration
         /// Convert from Core to Sdk model.
         /// </summary>
         /// <param name="coreModelObject">The Core access object to convert.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.IntegrationSiteSetting coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.IntegrationSiteSetting coreModelObject)
         {
             // Throws on null before any member is changed.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
@@ -128,8 +128,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines a collection of IntegrationSiteSetting objects.
     /// </summary>
-    [CollectionDataContract(Name = "IntegrationSiteSettingCollection", Namespace = SdkUri.Value)]
-    public class IntegrationSiteSettingCollection : BaseCollection<IntegrationSiteSetting, Server.Core.Model.Integration.IntegrationSiteSetting>
+    [CollectionDataContract(Name = "IntegrationSiteSettingCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class IntegrationSiteSettingCollection : BaseCollection<IntegrationSiteSetting, DalsaTix.Core.Model.Integration.IntegrationSiteSetting>
     {
         /// <summary>
         /// IntegrationSiteSettingCollection Constructor.

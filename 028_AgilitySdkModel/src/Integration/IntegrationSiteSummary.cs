@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// USC Server Settigns Summary is a lightweight object to obtain sever settings with lower data volume.  This object will help developers use less bandwidth.
     /// </summary>
-    [DataContract(Name = "IntegrationSiteSummary", Namespace = SdkUri.Value)]
+    [DataContract(Name = "IntegrationSiteSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationSiteSummary
         : INotifyPropertyChanged
         , IExtensibleDataObject

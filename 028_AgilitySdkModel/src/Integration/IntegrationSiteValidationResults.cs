@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// The results of validating an integration site.
     /// </summary>
-    [DataContract(Name = "IntegrationSiteValidationResults", Namespace = SdkUri.Value)]
+    [DataContract(Name = "IntegrationSiteValidationResults", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationSiteValidationResults : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.IntegrationSiteValidationResults>
     {
         #region data
@@ -71,10 +71,10 @@ namespace Agility.Sdk.Model.Integration
         /// Convert to core object.
         /// </summary>
         /// <returns>The core model of this object.</returns>
-        public Server.Core.Model.Integration.IntegrationSiteValidationResults ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.IntegrationSiteValidationResults ConvertToCoreModel()
         {
             // Both values are copied as they are. A null summary stays null.
-            return new Server.Core.Model.Integration.IntegrationSiteValidationResults
+            return new DalsaTix.Core.Model.Integration.IntegrationSiteValidationResults
             {
                 IsValidSite = this.IsValidSite,
                 ErrorSummery = this.ErrorSummery
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Integration
         /// Converts core validation results into an sdk object.
         /// </summary>
         /// <param name="coreModelObject">The core model validation results.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.IntegrationSiteValidationResults coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.IntegrationSiteValidationResults coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

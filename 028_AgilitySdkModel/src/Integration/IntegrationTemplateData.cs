@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Integration
     /// This class has the contract definition of Integration Template
     /// Represents the integration template data.
     /// </summary>
-    [DataContract(Name = "IntegrationTemplateData", Namespace = SchemaNames.SDKNamespace)]
-    public class IntegrationTemplateData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.IntegrationTemplateData>
+    [DataContract(Name = "IntegrationTemplateData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class IntegrationTemplateData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.IntegrationTemplateData>
     {
         /// <summary>
         /// ExtensionDataObject
@@ -78,12 +78,12 @@ namespace Agility.Sdk.Model.Integration
         /// <returns>
         /// Instance of C# Model
         /// </returns>
-        public Server.Core.Model.Integration.IntegrationTemplateData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.IntegrationTemplateData ConvertToCoreModel()
         {
             // TemplateTitle is serialized under the name "Identity" and TemplateName under
             // "TemplateName". The wire names come from the DataMember attributes, so renaming a
             // property does not change the contract.
-            return new Server.Core.Model.Integration.IntegrationTemplateData
+            return new DalsaTix.Core.Model.Integration.IntegrationTemplateData
             {
                 TemplateName = this.TemplateName,
                 TemplateTitle = this.TemplateTitle
@@ -96,7 +96,7 @@ namespace Agility.Sdk.Model.Integration
         /// <param name="coreModelObject">
         /// The core model object.
         /// </param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.IntegrationTemplateData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.IntegrationTemplateData coreModelObject)
         {
             // Rejects a null source before any field is copied, so a failed call leaves this
             // object as it was.

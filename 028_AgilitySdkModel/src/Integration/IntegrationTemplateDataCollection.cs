@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Integration
     /// <remarks>
     /// Extends BaseCollection.
     /// </remarks>
-    [CollectionDataContract(Name = "IntegrationTemplateDataCollection", Namespace = SchemaNames.SDKNamespace)]
-    public class IntegrationTemplateDataCollection : BaseCollection<IntegrationTemplateData, Server.Core.Model.Integration.IntegrationTemplateData>
+    [CollectionDataContract(Name = "IntegrationTemplateDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class IntegrationTemplateDataCollection : BaseCollection<IntegrationTemplateData, DalsaTix.Core.Model.Integration.IntegrationTemplateData>
     {
     }
 }

@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     ///  Represents the contract definition of Integration Variable.
     /// </summary>
-    [DataContract(Name = "IntegrationVariable", Namespace = SchemaNames.SDKNamespace)]
-    public class IntegrationVariable : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.IntegrationVariable>
+    [DataContract(Name = "IntegrationVariable", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class IntegrationVariable : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.IntegrationVariable>
     {
         /// <summary>
         /// Gets or sets the name of the Integration Variable.
@@ -47,11 +47,11 @@ namespace Agility.Sdk.Model.Integration
         /// Converts data contract to core model value.
         /// </summary>
         /// <returns>Instance of C# Model</returns>
-        public Server.Core.Model.Integration.IntegrationVariable ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.IntegrationVariable ConvertToCoreModel()
         {
             // Type is passed through as the raw short, with no range check. Value is the same
             // object reference, not a copy.
-            return new Server.Core.Model.Integration.IntegrationVariable()
+            return new DalsaTix.Core.Model.Integration.IntegrationVariable()
             {
                 Name = this.Name,
                 Type = this.Type,
@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.Integration
         /// The core model object. 
         /// It should not be null.
         /// </param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.IntegrationVariable coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.IntegrationVariable coreModelObject)
         {
             // Rejects a null source before any field is copied, so a failed call leaves this
             // object as it was.

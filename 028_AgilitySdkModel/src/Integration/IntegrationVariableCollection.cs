@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Represents the collection of Integration Variable.
     /// </summary>
-    [CollectionDataContract(Name = "IntegrationVariableCollection", Namespace = SchemaNames.SDKNamespace)]
-    public class IntegrationVariableCollection : BaseCollection<IntegrationVariable, Server.Core.Model.Integration.IntegrationVariable>
+    [CollectionDataContract(Name = "IntegrationVariableCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class IntegrationVariableCollection : BaseCollection<IntegrationVariable, DalsaTix.Core.Model.Integration.IntegrationVariable>
     {
     }
 }

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Integration
     /// the class is renamed.
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Kapow", Justification = "OK")]
-    [DataContract(Name = "KapowProjectIdentity", Namespace = SchemaNames.SDKNamespace)]
+    [DataContract(Name = "KapowProjectIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class KapowProjectIdentity :
         IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.Kapow.KapowProjectIdentity>
     {
@@ -67,10 +67,10 @@ namespace Agility.Sdk.Model.Integration
         /// to Core Model Model (Server side Object)
         /// </summary>
         /// <returns>Instance of C# Model</returns>
-        public Server.Core.Model.Integration.Kapow.KapowProjectIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.Kapow.KapowProjectIdentity ConvertToCoreModel()
         {
             // Builds a new core object on every call and leaves this object unchanged.
-            return new Server.Core.Model.Integration.Kapow.KapowProjectIdentity()
+            return new DalsaTix.Core.Model.Integration.Kapow.KapowProjectIdentity()
             {
                 Name = this.Name
             };

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Integration
     /// attribute.
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Kapow", Justification = "OK")]
-    [CollectionDataContract(Name = "KapowProjectIdentityCollection", Namespace = SchemaNames.SDKNamespace)]
+    [CollectionDataContract(Name = "KapowProjectIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class KapowProjectIdentityCollection : BaseCollection<KapowProjectIdentity, DalsaTix.Core.Model.Integration.Kapow.KapowProjectIdentity>
     {
     }

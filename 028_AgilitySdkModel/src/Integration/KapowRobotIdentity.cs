@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Integration
     /// class is renamed.
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Kapow", Justification = "OK")]
-    [DataContract(Name = "KapowRobotIdentity", Namespace = SchemaNames.SDKNamespace)]
+    [DataContract(Name = "KapowRobotIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class KapowRobotIdentity :
         IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.Kapow.KapowRobotIdentity>
     {
@@ -68,15 +68,15 @@ namespace Agility.Sdk.Model.Integration
         /// to Core Model Model (Server side Object)
         /// </summary>
         /// <returns>Instance of C# Model</returns>
-        public Server.Core.Model.Integration.Kapow.KapowRobotIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.Kapow.KapowRobotIdentity ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.Kapow.KapowRobotIdentity kapowRobotIdentity = new Server.Core.Model.Integration.Kapow.KapowRobotIdentity();
+            DalsaTix.Core.Model.Integration.Kapow.KapowRobotIdentity kapowRobotIdentity = new DalsaTix.Core.Model.Integration.Kapow.KapowRobotIdentity();
 
             // When Project is null, the core robot's Project is left at whatever the core
             // constructor gives it.
             if (this.Project != null)
             {
-                kapowRobotIdentity.Project = new Server.Core.Model.Integration.Kapow.KapowProjectIdentity();
+                kapowRobotIdentity.Project = new DalsaTix.Core.Model.Integration.Kapow.KapowProjectIdentity();
                 kapowRobotIdentity.Project = this.Project.ConvertToCoreModel();
             }
 

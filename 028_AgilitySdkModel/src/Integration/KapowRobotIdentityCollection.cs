@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Integration
     /// attribute.
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Kapow", Justification = "OK")]
-    [CollectionDataContract(Name = "KapowRobotIdentityCollection", Namespace = SchemaNames.SDKNamespace)]
+    [CollectionDataContract(Name = "KapowRobotIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class KapowRobotIdentityCollection : BaseCollection<KapowRobotIdentity, DalsaTix.Core.Model.Integration.Kapow.KapowRobotIdentity>
     {
     }

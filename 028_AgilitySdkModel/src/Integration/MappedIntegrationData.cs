@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Represents the Mapping between Event Parameter and Action Input/Output.
     /// </summary>
-    [DataContract(Name = "MappedIntegrationData", Namespace = SchemaNames.SDKNamespace)]
-    public class MappedIntegrationData : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Integration.MappedIntegrationData>
+    [DataContract(Name = "MappedIntegrationData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class MappedIntegrationData : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Integration.MappedIntegrationData>
     {
 
         /// <summary>
@@ -112,11 +112,11 @@ namespace Agility.Sdk.Model.Integration
         /// <returns>
         /// Mapped Integration Data
         /// </returns>
-        public Server.Core.Model.Integration.MappedIntegrationData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.MappedIntegrationData ConvertToCoreModel()
         {
             // The cast from short to DataMappingType does not check that the number is a defined
             // enum member, so an unknown value passes through unchanged.
-            var mappedIntegrationData = new Server.Core.Model.Integration.MappedIntegrationData()
+            var mappedIntegrationData = new DalsaTix.Core.Model.Integration.MappedIntegrationData()
             {
                 LiteralValue = this.LiteralValue,
                 MappingDataId = this.MappingDataId,
@@ -126,7 +126,7 @@ namespace Agility.Sdk.Model.Integration
             // A null Data leaves the core Data at whatever the core constructor gives it.
             if (this.Data != null)
             {
-                mappedIntegrationData.Data = new Server.Core.Model.Integration.IntegrationData();
+                mappedIntegrationData.Data = new DalsaTix.Core.Model.Integration.IntegrationData();
                 mappedIntegrationData.Data = this.Data.ConvertToCoreModel();
             }
 
@@ -138,7 +138,7 @@ namespace Agility.Sdk.Model.Integration
         /// This method is used to convert server object (Core Model) to SDK model (Client side object).
         /// </summary>
         /// <param name="coreModelObject">the core model object is not null</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.MappedIntegrationData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.MappedIntegrationData coreModelObject)
         {
             // Rejects a null source before any field is copied.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// The Mapped Integration Data Collection.
     /// </summary>
-    [CollectionDataContract(Name = "MappedIntegrationDataCollection", Namespace = SchemaNames.SDKNamespace)]
-    public class MappedIntegrationDataCollection : BaseCollection<MappedIntegrationData, Server.Core.Model.Integration.MappedIntegrationData>
+    [CollectionDataContract(Name = "MappedIntegrationDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class MappedIntegrationDataCollection : BaseCollection<MappedIntegrationData, DalsaTix.Core.Model.Integration.MappedIntegrationData>
     {
     }
 }

@@ -13,8 +13,8 @@ namespace Agility.Sdk.Model.Integration
     /// Links one integration event to one action, together with the data mappings between them and
     /// who last changed it and when.
     /// </summary>
-    [DataContract(Name = "MappedIntegrationEvent", Namespace = SchemaNames.SDKNamespace)]
-    public class MappedIntegrationEvent : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Integration.MappedIntegrationEvent>
+    [DataContract(Name = "MappedIntegrationEvent", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class MappedIntegrationEvent : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Integration.MappedIntegrationEvent>
     {
 
         private IntegrationEvent integrationEvent;
@@ -139,11 +139,11 @@ namespace Agility.Sdk.Model.Integration
             "CA1500:VariableNamesShouldNotMatchFieldNames",
             MessageId = "data",
             Justification = "required")]
-        public Server.Core.Model.Integration.MappedIntegrationEvent ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.MappedIntegrationEvent ConvertToCoreModel()
         {
             // Each reference member is converted only when it is not null. A skipped member keeps
             // the core constructor's value.
-            var mappedIntegrationEvent = new Server.Core.Model.Integration.MappedIntegrationEvent();
+            var mappedIntegrationEvent = new DalsaTix.Core.Model.Integration.MappedIntegrationEvent();
 
             if (this.Action != null)
             {
@@ -174,7 +174,7 @@ namespace Agility.Sdk.Model.Integration
             {
                 // Items are appended to the core event's own Data list rather than replacing it,
                 // so that list must already exist on a new core event.
-                foreach (Server.Core.Model.Integration.MappedIntegrationData data in this.Data.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Integration.MappedIntegrationData data in this.Data.ConvertToCoreModel())
                 {
                     mappedIntegrationEvent.Data.Add(data);
                 }
@@ -187,7 +187,7 @@ namespace Agility.Sdk.Model.Integration
         /// This method is used to convert server object (Core Model) to SDK model (Client side object).
         /// </summary>
         /// <param name="coreModelObject">the core model object is not null</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.MappedIntegrationEvent coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.MappedIntegrationEvent coreModelObject)
         {
             // Rejects a null source before any member is changed.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

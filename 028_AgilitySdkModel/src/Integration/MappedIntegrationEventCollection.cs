@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Represents a MappedIntegrationEventCollection object.
     /// </summary> 
-    [CollectionDataContract(Name = "MappedIntegrationEventCollection", Namespace = SchemaNames.SDKNamespace)]
+    [CollectionDataContract(Name = "MappedIntegrationEventCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class MappedIntegrationEventCollection : BaseCollection<MappedIntegrationEvent, DalsaTix.Core.Model.Integration.MappedIntegrationEvent>
     {
     }

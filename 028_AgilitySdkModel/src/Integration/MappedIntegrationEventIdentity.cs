@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Integration
     /// Wraps only the string Id of a mapped event. The constructor sets nothing, so Id is null
     /// until it is assigned or received.
     /// </summary>
-    [DataContract(Name = "MappedIntegrationEventIdentity", Namespace = SchemaNames.SDKNamespace)]
-    public class MappedIntegrationEventIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.MappedIntegrationEventIdentity>
+    [DataContract(Name = "MappedIntegrationEventIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class MappedIntegrationEventIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.MappedIntegrationEventIdentity>
     {
         private ExtensionDataObject extensionDataObjectvalue;
 
@@ -52,10 +52,10 @@ namespace Agility.Sdk.Model.Integration
         /// <returns>
         /// Mapped Integration Event Identity
         /// </returns>
-        public Server.Core.Model.Integration.MappedIntegrationEventIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.MappedIntegrationEventIdentity ConvertToCoreModel()
         {
             // Builds a new core identity on every call and leaves this object unchanged.
-            return new Server.Core.Model.Integration.MappedIntegrationEventIdentity()
+            return new DalsaTix.Core.Model.Integration.MappedIntegrationEventIdentity()
             {
                 Id = this.Id
             };
@@ -73,7 +73,7 @@ namespace Agility.Sdk.Model.Integration
         /// The core model object. 
         /// It should not be null.
         /// </param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.MappedIntegrationEventIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.MappedIntegrationEventIdentity coreModelObject)
         {
             // Rejects a null source. The Id is then copied as-is, null included.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// This class has the contract definition of raise dax event
     /// </summary>
-    [DataContract(Name = "RaiseDaxEventData", Namespace = SchemaNames.SDKNamespace)]
-    public class RaiseDaxEventData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.RaiseDaxEventData>
+    [DataContract(Name = "RaiseDaxEventData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RaiseDaxEventData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RaiseDaxEventData>
     {
         /// <summary>
         /// Sets nothing, so numeric members start at 0 and strings at null. DaxInstanceName uses
@@ -82,11 +82,11 @@ namespace Agility.Sdk.Model.Integration
         /// <summary>
         /// Builds a new core object on every call and leaves this object unchanged.
         /// </summary>
-        public Server.Core.Model.Integration.RaiseDaxEventData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RaiseDaxEventData ConvertToCoreModel()
         {
             // Fields are copied one-to-one with no checks. An unset TableId or RecordId arrives as
             // 0. The record and field strings are passed through without being parsed.
-            return new Server.Core.Model.Integration.RaiseDaxEventData()
+            return new DalsaTix.Core.Model.Integration.RaiseDaxEventData()
             {
                 ActionType = this.ActionType,
                 DaxInstanceName = this.DaxInstanceName,
@@ -111,7 +111,7 @@ namespace Agility.Sdk.Model.Integration
         /// The core model object. 
         /// It should not be null.
         /// </param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.RaiseDaxEventData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RaiseDaxEventData coreModelObject)
         {
             // Rejects a null source before any field is copied, so a failed call leaves this
             // object as it was.

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Holds a document path with its document id and file type.
     /// </summary>
-    [DataContract(Name = "SourceDocument", Namespace = SchemaNames.SDKNamespace)]
-    public class SourceDocument : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.SourceDocument>
+    [DataContract(Name = "SourceDocument", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceDocument : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.SourceDocument>
     {
 
         [DataMember(Name = "Path", Order = 1, IsRequired = false)]
@@ -42,10 +42,10 @@ namespace Agility.Sdk.Model.Integration
 
         #region Convert to Core Model
 
-        public Server.Core.Model.Integration.SourceDocument ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.SourceDocument ConvertToCoreModel()
         {
             // Builds a new core object on every call. Null strings stay null.
-            return new Server.Core.Model.Integration.SourceDocument()
+            return new DalsaTix.Core.Model.Integration.SourceDocument()
             {
                 DocumentId = this.DocumentId,
                 Path = this.Path,
@@ -66,7 +66,7 @@ namespace Agility.Sdk.Model.Integration
         /// The core model object. 
         /// It should not be null.
         /// </param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.SourceDocument coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.SourceDocument coreModelObject)
         {
             // Rejects a null source before any field is copied.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Holds a document as raw bytes, with its type and title.
     /// </summary>
-    [DataContract(Name = "TrimDocument", Namespace = SchemaNames.SDKNamespace)]
-    public class TrimDocument : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.TrimDocument>
+    [DataContract(Name = "TrimDocument", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TrimDocument : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.TrimDocument>
     {
         private ExtensionDataObject extensionDataObjectvalue;
 
@@ -80,11 +80,11 @@ namespace Agility.Sdk.Model.Integration
         /// <returns>
         /// Instance of C# Model
         /// </returns>
-        public Server.Core.Model.Integration.TrimDocument ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.TrimDocument ConvertToCoreModel()
         {
             // DocumentStream is passed through unchecked, so a null or empty array reaches the
             // core model as it is.
-            return new Server.Core.Model.Integration.TrimDocument
+            return new DalsaTix.Core.Model.Integration.TrimDocument
             {
                 DocumentStream = this.DocumentStream,
                 Title = this.Title,
@@ -104,7 +104,7 @@ namespace Agility.Sdk.Model.Integration
         /// The core model object. 
         /// It should not be null.
         /// </param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.TrimDocument
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.TrimDocument
             coreModelObject)
         {
             // Rejects a null source before any field is copied, so a failed call leaves this

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// Full job schedule as read back from the server, including run state such as NextDueDate,
     /// processed count and the lock owner.
     /// </summary>
-    [DataContract(Namespace = ModelConstants.SdkNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobSchedule: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.JobSchedulers.JobSchedule>
     {
         /// <summary>
@@ -113,7 +113,7 @@ namespace Agility.Sdk.Model.JobSchedulers
 
             if (Category != null)
             {
-                coreObject.Category = new Server.Core.Model.Categories.CategoryIdentity();
+                coreObject.Category = new DalsaTix.Core.Model.Categories.CategoryIdentity();
                 coreObject.Category = Category.ConvertToCoreModel();
             }
             if (Process != null)
@@ -144,7 +144,7 @@ namespace Agility.Sdk.Model.JobSchedulers
                         Value = variable.TargetVariable.Value,
                         VariableType = variable.SourceVariable.VariableType
                     }.ConvertToCoreModel();
-                    q.VariableToUse = new Server.Core.Model.Variables.VariableIdentity();
+                    q.VariableToUse = new DalsaTix.Core.Model.Variables.VariableIdentity();
                     q.VariableToUse.DisplayName = variable.TargetVariable.Identity.Name;
                     q.VariableToUse.Id = variable.TargetVariable.Identity.Id;
                     coreInitParams.Add(q);
@@ -171,7 +171,7 @@ namespace Agility.Sdk.Model.JobSchedulers
             // the converted one.
             if(LockedBy!=null)
             {
-                coreObject.LockedBy = new Server.Core.Model.Resources.ResourceIdentity();
+                coreObject.LockedBy = new DalsaTix.Core.Model.Resources.ResourceIdentity();
                 coreObject.LockedBy = LockedBy.ConvertToCoreModel();
             }
             if(this.ScheduleSettings!=null)
@@ -206,9 +206,9 @@ namespace Agility.Sdk.Model.JobSchedulers
             var coreInitParams = new VariableMappingCollection();
             if (coreModelObject.InitParameters != null)
             {
-                foreach (Server.Core.Model.Variables.Variable variable in coreModelObject.InitParameters)
+                foreach (DalsaTix.Core.Model.Variables.Variable variable in coreModelObject.InitParameters)
                 {
-                    var sourceVariable = new Server.Core.Model.Variables.VariableSummary();
+                    var sourceVariable = new DalsaTix.Core.Model.Variables.VariableSummary();
                     sourceVariable.Identity = variable.Identity;
                     sourceVariable .Category=variable.Category;
                     sourceVariable.Dynamic = variable.Dynamic;
@@ -216,9 +216,9 @@ namespace Agility.Sdk.Model.JobSchedulers
                     sourceVariable.Grouping = variable.Grouping;
                     sourceVariable.VariableType = variable.VariableType;
 
-                    var targetVariable = new Server.Core.Model.Variables.VariableSummary();
+                    var targetVariable = new DalsaTix.Core.Model.Variables.VariableSummary();
                     // Throws if a core variable has no VariableToUse.
-                    targetVariable.Identity = new Server.Core.Model.Variables.VariableIdentity() { Id = variable.VariableToUse.Id, DisplayName = variable.VariableToUse.DisplayName };
+                    targetVariable.Identity = new DalsaTix.Core.Model.Variables.VariableIdentity() { Id = variable.VariableToUse.Id, DisplayName = variable.VariableToUse.DisplayName };
                     targetVariable.Value = variable.Value;
 
                     

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// Collection contract; the base type supplies conversion to and from the core schedule
     /// collection.
     /// </summary>
-    [CollectionDataContract(Namespace = ModelConstants.SdkNamespace, Name = "JobScheduleCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "JobScheduleCollection")]
     public class JobScheduleCollection : BaseCollection<JobSchedule, DalsaTix.Core.Model.JobSchedulers.JobSchedule>
     {
     }

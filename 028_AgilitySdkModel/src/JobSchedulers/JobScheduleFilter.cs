@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// <summary>
     /// Filter used to select job schedules, optionally by category and schedule type.
     /// </summary>
-    [DataContract(Name = "JobScheduleFilter", Namespace = ModelConst.ModelNamespace)]
+    [DataContract(Name = "JobScheduleFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobScheduleFilter : IExtensibleDataObject, ICoreModelConvertible<CoreJobSchedulers.JobScheduleFilter>
     {
 
@@ -59,7 +59,7 @@ namespace Agility.Sdk.Model.JobSchedulers
                 coreJobScheduleFilter.Category = Category.ConvertToCoreModel();
                 // The short is cast straight to the enum with no range check, so an undefined
                 // number passes through unchanged.
-                coreJobScheduleFilter.ScheduleType = (Server.Core.Model.Enumerations.ScheduleType)ScheduleType;
+                coreJobScheduleFilter.ScheduleType = (DalsaTix.Core.Model.Enumerations.ScheduleType)ScheduleType;
             }
             return coreJobScheduleFilter;
         }

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// <summary>
     /// Identity of a job schedule; both Id and ScheduleId are marked as identity members.
     /// </summary>
-    [DataContract(Namespace = ModelConstants.SdkNamespace, Name = "JobScheduleIdentity")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "JobScheduleIdentity")]
     public class JobScheduleIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.JobSchedulers.JobScheduleIdentity>
     {
         private int id;

@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// Service-facing summary of a job schedule, converted to and from the server model. Reference
     /// members that are null on one side stay null on the other.
     /// </summary>
-    [DataContract(Name = "JobScheduleSummary", Namespace = ModelConst.ModelNamespace)]
+    [DataContract(Name = "JobScheduleSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobScheduleSummary : IExtensibleDataObject, ICoreModelConvertible<CoreJobSchedulers.JobScheduleSummary>
     {
 

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// Container for a page of job schedules plus the last schedule returned.
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification = "required")]
-    [DataContract(Namespace = ModelConstants.SdkNamespace, Name = "JobSchedules")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "JobSchedules")]
     public class JobSchedules : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.JobSchedulers.JobSchedules>
     {
         /// <summary>

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// Request object for creating a schedule. Start parameters travel as variable mappings and
     /// become core variables carrying a VariableToUse reference.
     /// </summary>
-    [DataContract(Name = "NewSchedule", Namespace = ModelConst.ModelNamespace)]
+    [DataContract(Name = "NewSchedule", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class NewSchedule : IExtensibleDataObject, ICoreModelConvertible<CoreJobSchedulers.NewSchedule>
     {
 
@@ -33,7 +33,7 @@ namespace Agility.Sdk.Model.JobSchedulers
         [DataMember(Name = "ScheduleName", IsRequired = false)]
         public string ScheduleName { get; set; }
         [DataMember(Name="ScheduleType", IsRequired = false)]
-        public Server.Core.Model.Enumerations.ScheduleType ScheduleType { get; set; }
+        public DalsaTix.Core.Model.Enumerations.ScheduleType ScheduleType { get; set; }
         [DataMember(Name = "Category", IsRequired = false)]
         public CategoryIdentity Category { get; set; }
         [DataMember(Name = "BusinessProcessId", IsRequired = false)]
@@ -87,7 +87,7 @@ namespace Agility.Sdk.Model.JobSchedulers
         /// Every scalar is copied as is. Only Category, InitParameters and ScheduleSettings get
         /// special handling.
         /// </summary>
-        public Server.Core.Model.JobSchedulers.NewSchedule ConvertToCoreModel()
+        public DalsaTix.Core.Model.JobSchedulers.NewSchedule ConvertToCoreModel()
         {
             var coreModel = new CoreJobSchedulers.NewSchedule();
             if (Category != null)
@@ -155,7 +155,7 @@ namespace Agility.Sdk.Model.JobSchedulers
         /// The core object must not be null. A null Category or ScheduleSettings leaves the current
         /// value untouched.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.JobSchedulers.NewSchedule coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.JobSchedulers.NewSchedule coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             if (coreModelObject.Category != null)

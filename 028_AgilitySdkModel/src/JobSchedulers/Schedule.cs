@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// Full schedule definition exchanged with clients. It adds identity, process name,
     /// modification date and lock holder to the NewSchedule fields.
     /// </summary>
-    [DataContract(Name = "Schedule", Namespace = ModelConst.ModelNamespace)]
+    [DataContract(Name = "Schedule", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Schedule : IExtensibleDataObject, ICoreModelConvertible<CoreJobSchedulers.Schedule>
     {
         #region Constructor

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// Identifies a schedule by id, name and schedule type, which travels as a short and maps to
     /// the core enum.
     /// </summary>
-    [DataContract(Name = "ScheduleIdentity", Namespace = ModelConst.ModelNamespace)]
+    [DataContract(Name = "ScheduleIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ScheduleIdentity : IExtensibleDataObject, ICoreModelConvertible<CoreJobSchedulers.ScheduleIdentity>
     {
         #region fields
@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.JobSchedulers
             }
             returnValue.Name = Name;
             // Cast with no range check; an undefined number reaches the core model unchanged.
-            returnValue.ScheduleType = (Server.Core.Model.Enumerations.ScheduleType)ScheduleType;
+            returnValue.ScheduleType = (DalsaTix.Core.Model.Enumerations.ScheduleType)ScheduleType;
             return returnValue;
         }
 

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// <summary>
     /// Wrapper for per-schedule settings; it currently carries deployment settings only.
     /// </summary>
-    [DataContract(Name = "ScheduleSettings", Namespace = ModelConst.ModelNamespace)]
+    [DataContract(Name = "ScheduleSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ScheduleSettings : IExtensibleDataObject, ICoreModelConvertible<CoreJobSchedulers.ScheduleSettings>
     {
         public ScheduleSettings()

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// Wire contract for updating a recurring schedule; every member is optional, so a missing
     /// element leaves the property at its constructor or type default.
     /// </summary>
-    [DataContract(Namespace = ModelConstants.SdkNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class UpdatedSchedule : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.JobSchedulers.UpdatedSchedule>
     {
         /// <summary>
@@ -99,7 +99,7 @@ namespace Agility.Sdk.Model.JobSchedulers
             // line is replaced at once by the converted one.
             if (Category != null)
             {
-                coreObject.Category = new Server.Core.Model.Categories.CategoryIdentity();
+                coreObject.Category = new DalsaTix.Core.Model.Categories.CategoryIdentity();
                 coreObject.Category = Category.ConvertToCoreModel();
             }            
             
@@ -130,7 +130,7 @@ namespace Agility.Sdk.Model.JobSchedulers
                     }.ConvertToCoreModel();
                    // The target identity is carried as VariableToUse; its Name becomes
                    // DisplayName, so a null TargetVariable or Identity throws here.
-                   q.VariableToUse = new Server.Core.Model.Variables.VariableIdentity();
+                   q.VariableToUse = new DalsaTix.Core.Model.Variables.VariableIdentity();
                    q.VariableToUse.DisplayName = variable.TargetVariable.Identity.Name;
                    q.VariableToUse.Id = variable.TargetVariable.Identity.Id;
                    coreInitParams.Add(q);
@@ -189,9 +189,9 @@ namespace Agility.Sdk.Model.JobSchedulers
             {
                 // Reverses ConvertToCoreModel: the variable's own fields form the source summary,
                 // VariableToUse plus Value form the target summary.
-                foreach (Server.Core.Model.Variables.Variable variable in coreModelObject.InitParameters)
+                foreach (DalsaTix.Core.Model.Variables.Variable variable in coreModelObject.InitParameters)
                 {
-                    var sourceVariable = new Server.Core.Model.Variables.VariableSummary();
+                    var sourceVariable = new DalsaTix.Core.Model.Variables.VariableSummary();
                     sourceVariable.Identity = variable.Identity;
                     sourceVariable.Category = variable.Category;
                     sourceVariable.Dynamic = variable.Dynamic;
@@ -199,10 +199,10 @@ namespace Agility.Sdk.Model.JobSchedulers
                     sourceVariable.Grouping = variable.Grouping;
                     sourceVariable.VariableType = variable.VariableType;
 
-                    var targetVariable = new Server.Core.Model.Variables.VariableSummary();
+                    var targetVariable = new DalsaTix.Core.Model.Variables.VariableSummary();
                     // Throws if a core variable has no VariableToUse, since it is dereferenced
                     // unconditionally.
-                    targetVariable.Identity = new Server.Core.Model.Variables.VariableIdentity() { Id = variable.VariableToUse.Id, DisplayName = variable.VariableToUse.DisplayName };
+                    targetVariable.Identity = new DalsaTix.Core.Model.Variables.VariableIdentity() { Id = variable.VariableToUse.Id, DisplayName = variable.VariableToUse.DisplayName };
                     targetVariable.Value = variable.Value;
 
 

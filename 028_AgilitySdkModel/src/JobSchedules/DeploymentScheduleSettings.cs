@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.JobSchedules
     /// wire contract, so changing either breaks existing clients.
     /// </summary>
     [DataContract(Name = "DeploymentScheduleSettings", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class DeploymentScheduleSettings : IExtensibleDataObject, ICoreModelConvertible<Core.JobSchedulers.DeploymentScheduleSettings>
+    public class DeploymentScheduleSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.JobSchedulers.DeploymentScheduleSettings>
     {
         /// <summary>
         /// The Order values fix the serialized element order, so new members need higher Order
@@ -38,9 +38,9 @@ namespace Agility.Sdk.Model.JobSchedules
         /// Builds a new core object. Import options are flattened into a single core
         /// DeploymentImportOptions object, and timeout and flags are always copied.
         /// </summary>
-        public Core.JobSchedulers.DeploymentScheduleSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.JobSchedulers.DeploymentScheduleSettings ConvertToCoreModel()
         {
-            Core.JobSchedulers.DeploymentScheduleSettings coreObj = new Core.JobSchedulers.DeploymentScheduleSettings();
+            DalsaTix.Core.Model.JobSchedulers.DeploymentScheduleSettings coreObj = new DalsaTix.Core.Model.JobSchedulers.DeploymentScheduleSettings();
 
             if (DeploymentSettings != null)
             {
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.JobSchedules
                 // Otherwise the core DeploymentImportOptions stays at its constructor value.
                 if(DeploymentSettings.ImportOptions != null)
                 {
-                    coreObj.DeploymentImportOptions = new Core.SpaPackages.DeploymentImportOptions();
+                    coreObj.DeploymentImportOptions = new DalsaTix.Core.Model.SpaPackages.DeploymentImportOptions();
 
                     // Form and process sub-options are optional. When one is null, its core fields
                     // keep their defaults rather than being cleared.
@@ -89,7 +89,7 @@ namespace Agility.Sdk.Model.JobSchedules
         /// Fills this instance from the core object. Existing DeploymentSettings is replaced only
         /// when the core object carries deployment settings.
         /// </summary>
-        public void ConvertFromCoreModel(Core.JobSchedulers.DeploymentScheduleSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.JobSchedulers.DeploymentScheduleSettings coreModelObject)
         {
             // A null core object fails validation here instead of returning an empty result.
             Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);

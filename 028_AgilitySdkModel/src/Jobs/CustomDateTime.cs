@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Jobs
     /// <summary>
     /// Represents a custom date and time.
     /// </summary>
-    [DataContract(Name = "CustomDateTime", Namespace = SDKConstants.DataContractNamespaceUri)]
-    public class CustomDateTime : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.CustomDateTime>
+    [DataContract(Name = "CustomDateTime", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class CustomDateTime : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.CustomDateTime>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="CustomDateTime"/> class.
@@ -49,11 +49,11 @@ namespace Agility.Sdk.Model.Jobs
         /// Converts the custom object to core model object
         /// </summary>
         /// <returns>The converted core model object.</returns>
-        public Server.Core.Model.Jobs.CustomDateTime ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.CustomDateTime ConvertToCoreModel()
         {
             // All three members are value types and copied as they are; nothing here checks that
             // Hours and Minutes form a valid time.
-            Server.Core.Model.Jobs.CustomDateTime customDateTime = new Server.Core.Model.Jobs.CustomDateTime();
+            DalsaTix.Core.Model.Jobs.CustomDateTime customDateTime = new DalsaTix.Core.Model.Jobs.CustomDateTime();
 
             // Date, Hours and Minutes are kept separate, so the date part is not combined with the
             // hours and minutes here.
@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.Jobs
         /// Converts the core model object to custom object
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.CustomDateTime coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.CustomDateTime coreModelObject)
         {
             // Values copy straight back, so a round trip keeps them unchanged, including
             // out-of-range hours or minutes.

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Jobs
     /// <summary>
     /// Represents Job Breakpoint information.
     /// </summary>
-    [DataContract(Name = "JobBreakpoint", Namespace = SDKConstants.DataContractNamespaceUri)]
+    [DataContract(Name = "JobBreakpoint", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobBreakpoint : IExtensibleDataObject, ICoreModelConvertible<CoreJobModel.JobBreakpoint>
     {
         /// <summary>
@@ -65,11 +65,11 @@ namespace Agility.Sdk.Model.Jobs
     /// <summary>
     /// Represents Job Count information.
     /// </summary>
-    [DataContract(Name = "JobCount2", Namespace = SDKConstants.DataContractNamespaceUri)]
+    [DataContract(Name = "JobCount2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobCount2 : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<CoreJobModel.JobCount>
     {
         /// <summary>
-        /// Gets or sets the Server.Core.Model.Enumerations.JobStatus type for the referenced type, Status.
+        /// Gets or sets the DalsaTix.Core.Model.Enumerations.JobStatus type for the referenced type, Status.
         /// </summary>
         [DataMember(Name = "Status", Order = 1, IsRequired = false)]
         public short Status { get; set; }
@@ -96,7 +96,7 @@ namespace Agility.Sdk.Model.Jobs
 
             // The short is cast to the enum without a range check, so an unknown number passes
             // through as an undefined JobStatus value.
-            coreModelObject.Status = (Server.Core.Model.Enumerations.JobStatus)this.Status;
+            coreModelObject.Status = (DalsaTix.Core.Model.Enumerations.JobStatus)this.Status;
             coreModelObject.Count = this.Count;
             return coreModelObject;
         }
@@ -117,7 +117,7 @@ namespace Agility.Sdk.Model.Jobs
     /// <summary>
     /// Collection of <see cref="JobBreakpoint"/> objects.
     /// </summary>
-    [CollectionDataContract(Name = "JobBreakpointCollection", Namespace = SDKConstants.DataContractNamespaceUri)]
+    [CollectionDataContract(Name = "JobBreakpointCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobBreakpointCollection : BaseCollection<Model.Jobs.JobBreakpoint, CoreJobModel.JobBreakpoint>
     {
     }
@@ -125,7 +125,7 @@ namespace Agility.Sdk.Model.Jobs
     /// <summary>
     /// Collection of <see cref="JobCount2"/> objects.
     /// </summary>
-    [CollectionDataContract(Name = "JobCount2Collection", Namespace = SDKConstants.DataContractNamespaceUri)]
+    [CollectionDataContract(Name = "JobCount2Collection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobCount2Collection : BaseCollection<Model.Jobs.JobCount2, CoreJobModel.JobCount>
     {
     }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Jobs
     /// Wraps the server's job document status as a short value plus display text.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobDocumentStatus : BaseEnum, ICoreModelConvertible<Server.Core.Model.Enumerations.JobDocumentStatus>
+    public class JobDocumentStatus : BaseEnum, ICoreModelConvertible<DalsaTix.Core.Model.Enumerations.JobDocumentStatus>
     {
         public JobDocumentStatus()
         {
@@ -18,17 +18,17 @@ namespace Agility.Sdk.Model.Jobs
         public ExtensionDataObject ExtensionData
         { get; set; }
 
-        public Server.Core.Model.Enumerations.JobDocumentStatus ConvertToCoreModel()
+        public DalsaTix.Core.Model.Enumerations.JobDocumentStatus ConvertToCoreModel()
         {
             // Cast back without checking that the value exists in the server enum.
-            return (Server.Core.Model.Enumerations.JobDocumentStatus)this.Value;
+            return (DalsaTix.Core.Model.Enumerations.JobDocumentStatus)this.Value;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Enumerations.JobDocumentStatus coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Enumerations.JobDocumentStatus coreModelObject)
         {
             this.Value = (short)coreModelObject;
             // The display text comes from the enum description on the server.
-            this.FormattedAsText = Server.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
+            this.FormattedAsText = DalsaTix.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
         }
     }
 }

@@ -10,8 +10,8 @@ namespace   Agility.Sdk.Model.Jobs
     /// <summary>
     ///  Defines an event that is raised by the DalsaTix when a job status gets updated
     /// </summary>
-    [DataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="JobEvent")]
-    public class JobEvent : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobEvent>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="JobEvent")]
+    public class JobEvent : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobEvent>
     {
         private ExtensionDataObject extensionDataObjectvalue;
         
@@ -54,11 +54,11 @@ namespace   Agility.Sdk.Model.Jobs
         }
         
         /// <inheritdoc />
-        public Server.Core.Model.Jobs.JobEvent ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobEvent ConvertToCoreModel()
         {
             // The SDK Name maps to the core Event and to the wire name "Event", so renaming either
             // side changes the contract.
-            return new Server.Core.Model.Jobs.JobEvent()
+            return new DalsaTix.Core.Model.Jobs.JobEvent()
             {
                  Event = this.Name,
                  Source = this.Source,
@@ -67,7 +67,7 @@ namespace   Agility.Sdk.Model.Jobs
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobEvent coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobEvent coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Name = coreModelObject.Event;

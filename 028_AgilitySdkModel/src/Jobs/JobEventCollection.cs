@@ -7,8 +7,8 @@ namespace  Agility.Sdk.Model.Jobs
     /// <summary>
     /// Defines a collection of job events.
     /// </summary>
-    [CollectionDataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="JobEventCollection")]
-    public class JobEventCollection : BaseCollection<JobEvent, Server.Core.Model.Jobs.JobEvent>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="JobEventCollection")]
+    public class JobEventCollection : BaseCollection<JobEvent, DalsaTix.Core.Model.Jobs.JobEvent>
     {
     }
 }

@@ -17,8 +17,8 @@ namespace Agility.Sdk.Model.Jobs
     /// Defines the history stamp a job can have.
     /// </summary>
 
-    [DataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="JobHistory")]
-    public class JobHistory : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobHistory>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="JobHistory")]
+    public class JobHistory : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobHistory>
     {
 
         private ExtensionDataObject extensionDataObjectvalue;
@@ -247,14 +247,14 @@ namespace Agility.Sdk.Model.Jobs
         /// <summary>
         /// Get the core model representation of this object.
         /// </summary>
-        public Server.Core.Model.Jobs.JobHistory ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobHistory ConvertToCoreModel()
         {
             // Every member of the reference-typed SDK graph is dereferenced here without a null
             // check, so Node, NodeType, PerformingResource, Process, Status, ActivityType and all
             // five TimePeriod properties must be set before converting. An instance built with the
             // parameterless constructor leaves Node, PerformingResource, Process and the
             // TimePeriods null.
-            return new Server.Core.Model.Jobs.JobHistory()
+            return new DalsaTix.Core.Model.Jobs.JobHistory()
             {
                 SubJobId = SubJobId,
                 StartedSubJobId = StartedSubJobId,
@@ -266,10 +266,10 @@ namespace Agility.Sdk.Model.Jobs
                 Process = Process.ConvertToCoreModel(),
                 Cost = Cost,
                 ExpectedCost = ExpectedCost,
-                Status = (Server.Core.Model.Enumerations.JobHistoryStatus)Status.Value,
+                Status = (DalsaTix.Core.Model.Enumerations.JobHistoryStatus)Status.Value,
                 DueDate = DueDate,
                 Overrun = Overrun,
-                ActivityType = (Server.Core.Model.Enumerations.LiveActivityType) ActivityType.Value,
+                ActivityType = (DalsaTix.Core.Model.Enumerations.LiveActivityType) ActivityType.Value,
                 TimeSpentInSeconds = (long)TimeSpent.ConvertToCoreModel().Seconds,
                 WorkingTimeSpentInSeconds = (long)WorkingTimeSpent.ConvertToCoreModel().Seconds,
                 TimePendingInSeconds = TimePending.ConvertToCoreModel().Seconds,
@@ -285,7 +285,7 @@ namespace Agility.Sdk.Model.Jobs
         /// Set the object state from the Core Framework Model Object.
         /// </summary>
         /// <param name="coreModelObject">The Core Framework Model Object for the job history</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobHistory coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobHistory coreModelObject)
         {
             // A null source throws here before any property is touched, so the object is never
             // left half-populated by a null argument.
@@ -317,12 +317,12 @@ namespace Agility.Sdk.Model.Jobs
                 // Values below 10001 are cast straight to the enumeration, and the activity
                 // description is derived from both the activity type and the node type.
                 NodeType.ConvertFromCoreModel(
-                    (Server.Core.Model.Enumerations.NodeType) coreModelObject.NodeType);
+                    (DalsaTix.Core.Model.Enumerations.NodeType) coreModelObject.NodeType);
                 //We need to include the node type because the activity type may be defined on the base of the node type
                 //This value will only be used when the history entry doesn't take an ActivityType in Service
                 //such as POWERDOC_UPDATE
                 ActivityType.FormattedAsText = EnumDescriptor.GetEnumDescriptionForLiveActivityType(
-                   coreModelObject.ActivityType, (Server.Core.Model.Enumerations.NodeType)coreModelObject.NodeType);
+                   coreModelObject.ActivityType, (DalsaTix.Core.Model.Enumerations.NodeType)coreModelObject.NodeType);
             }
 
             // When the core object has no Resource, Node or Process, the existing SDK values are
@@ -354,7 +354,7 @@ namespace Agility.Sdk.Model.Jobs
             Overrun = coreModelObject.Overrun;
             // The value is mapped from the live activity type and narrowed to short. The
             // FormattedAsText set earlier is left in place.
-            ActivityType.Value = (short)Server.Core.Model.Enumerations.Enums.GetActivityTypeFromLiveActivityType(coreModelObject.ActivityType);
+            ActivityType.Value = (short)DalsaTix.Core.Model.Enumerations.Enums.GetActivityTypeFromLiveActivityType(coreModelObject.ActivityType);
             // The long second counts are truncated to int. Durations beyond int.MaxValue seconds,
             // about 68 years, wrap around.
             TimeSpent = new TimePeriod((int)coreModelObject.TimeSpentInSeconds);

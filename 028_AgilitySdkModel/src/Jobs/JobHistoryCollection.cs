@@ -8,8 +8,8 @@ namespace  Agility.Sdk.Model.Jobs
     /// <summary>
     /// Defines a collection of job history stamps.
     /// </summary>
-    [CollectionDataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="JobHistoryCollection")]
-    public class JobHistoryCollection : BaseCollection<JobHistory, Server.Core.Model.Jobs.JobHistory>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="JobHistoryCollection")]
+    public class JobHistoryCollection : BaseCollection<JobHistory, DalsaTix.Core.Model.Jobs.JobHistory>
     {
     }
 }

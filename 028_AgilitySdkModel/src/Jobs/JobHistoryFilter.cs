@@ -10,8 +10,8 @@ namespace  Agility.Sdk.Model.Jobs
     /// <summary>
     /// Defines filter parameters for retrieving job history events.
     /// </summary>
-    [DataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="JobHistoryFilter")]
-    public class JobHistoryFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobHistoryFilter>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="JobHistoryFilter")]
+    public class JobHistoryFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobHistoryFilter>
     {
 
         private ExtensionDataObject extensionDataObjectvalue;
@@ -63,9 +63,9 @@ namespace  Agility.Sdk.Model.Jobs
         }
         
         /// <inheritdoc />
-        public Server.Core.Model.Jobs.JobHistoryFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobHistoryFilter ConvertToCoreModel()
         {
-            var jobHistoryFilter = new Server.Core.Model.Jobs.JobHistoryFilter();
+            var jobHistoryFilter = new DalsaTix.Core.Model.Jobs.JobHistoryFilter();
             jobHistoryFilter.AssociatedJobs = AssociatedJobs;
 
             // If ActivityType is null, the core filter keeps its own default instead of -1. That
@@ -81,7 +81,7 @@ namespace  Agility.Sdk.Model.Jobs
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobHistoryFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobHistoryFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             AssociatedJobs = coreModelObject.AssociatedJobs;

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Jobs
     /// contract can carry it.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobHistoryStatus : BaseEnum, ICoreModelConvertible<Server.Core.Model.Enumerations.JobHistoryStatus>
+    public class JobHistoryStatus : BaseEnum, ICoreModelConvertible<DalsaTix.Core.Model.Enumerations.JobHistoryStatus>
     {
         public JobHistoryStatus()
         {
@@ -18,19 +18,19 @@ namespace Agility.Sdk.Model.Jobs
         public ExtensionDataObject ExtensionData
         { get; set; }
 
-        public Server.Core.Model.Enumerations.JobHistoryStatus ConvertToCoreModel()
+        public DalsaTix.Core.Model.Enumerations.JobHistoryStatus ConvertToCoreModel()
         {
             // The stored short is cast straight back; a value with no matching server member still
             // casts without error.
-            return (Server.Core.Model.Enumerations.JobHistoryStatus)Value;
+            return (DalsaTix.Core.Model.Enumerations.JobHistoryStatus)Value;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Enumerations.JobHistoryStatus coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Enumerations.JobHistoryStatus coreModelObject)
         {
             Value = (short)coreModelObject;
             // The text is read from the server enum's description each time a value is converted
             // in.
-            FormattedAsText = Server.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
+            FormattedAsText = DalsaTix.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Jobs
     ///     Provides a collection
     ///     of SDK JobIdentity objects.
     /// </summary>
-    [CollectionDataContract(Name = "JobIdentityCollection", Namespace = Constants.Namespace)]
+    [CollectionDataContract(Name = "JobIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobIdentityCollection : BaseCollection<JobIdentity, DalsaTix.Core.Model.Jobs.JobIdentity>
     {
     }

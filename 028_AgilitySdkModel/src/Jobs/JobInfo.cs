@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Jobs
     /// The job info data contract.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobInfo : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobSummary>
+    public class JobInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobSummary>
     {
         #region Constructor
 
@@ -85,12 +85,12 @@ namespace Agility.Sdk.Model.Jobs
         /// <summary>
         /// This summary goes one way only, from server to contract; calling this always throws.
         /// </summary>
-        public Server.Core.Model.Jobs.JobSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobSummary ConvertToCoreModel()
         {
             throw new NotImplementedException();
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobSummary coreModelObject)
         {
             // Throws for a null summary before any nested object is touched.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -91,7 +91,7 @@ namespace Agility.Sdk.Model.Jobs
         /// Converts the actual Model from Core Model
         /// </summary>
         /// <param name="coreModelObject">The Core Model</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessInitialization coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessInitialization coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             

@@ -9,8 +9,8 @@ namespace  Agility.Sdk.Model.Jobs
     /// <summary>
     /// Collection of jobs and job counts.
     /// </summary>
-    [DataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="JobList")]
-    public class JobList : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobList>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="JobList")]
+    public class JobList : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobList>
     {
         private ExtensionDataObject extensionDataObjectvalue;
 
@@ -48,9 +48,9 @@ namespace  Agility.Sdk.Model.Jobs
         }
 
         /// <inheritdoc />
-        public Server.Core.Model.Jobs.JobList ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobList ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Jobs.JobList();
+            var coreModelObject = new DalsaTix.Core.Model.Jobs.JobList();
             // Jobs must be non-null here. The constructor sets it, but a deserialised or
             // caller-assigned null would throw.
             foreach (var job in Jobs.ConvertToCoreModel())
@@ -64,7 +64,7 @@ namespace  Agility.Sdk.Model.Jobs
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobList coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobList coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

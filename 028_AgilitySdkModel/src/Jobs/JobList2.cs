@@ -19,9 +19,9 @@ namespace Agility.Sdk.Model.Jobs
         [DataMember(Order = 3, IsRequired = false)]
         public MetaFieldDetailsCollection JobMetaDetails { get; set; }
 
-        public new Server.Core.Model.Jobs.JobList ConvertToCoreModel()
+        public new DalsaTix.Core.Model.Jobs.JobList ConvertToCoreModel()
         {
-            Server.Core.Model.Jobs.JobList createdCoreModel = base.ConvertToCoreModel();
+            DalsaTix.Core.Model.Jobs.JobList createdCoreModel = base.ConvertToCoreModel();
             // Metadata entries are appended after the base list is built, so they follow whatever
             // the base conversion added.
             foreach (var coreModelJobMetaData in JobMetaDetails.ConvertToCoreModel())
@@ -31,7 +31,7 @@ namespace Agility.Sdk.Model.Jobs
             return createdCoreModel;
         }
 
-        public new void ConvertFromCoreModel(Server.Core.Model.Jobs.JobList coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobList coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The base fields are filled before the metadata details.

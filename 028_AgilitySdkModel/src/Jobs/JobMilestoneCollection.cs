@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Jobs
     ///     Provides a collection
     ///     of SDK JobMilestone objects.
     /// </summary>
-    [CollectionDataContract(Name = "JobMilestoneCollection", Namespace = Constants.Namespace)]
+    [CollectionDataContract(Name = "JobMilestoneCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobMilestoneCollection : BaseCollection<JobMilestone, DalsaTix.Core.Model.Jobs.JobMilestone>
     {
     }

@@ -10,8 +10,8 @@ namespace   Agility.Sdk.Model.Jobs
     /// <summary>
     ///  Defines a booked note associated with a job.
     /// </summary>
-    [DataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="JobNote")]
-    public class JobNote : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobNote>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="JobNote")]
+    public class JobNote : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobNote>
     {
         private ExtensionDataObject extensionDataObjectvalue;
         
@@ -69,9 +69,9 @@ namespace   Agility.Sdk.Model.Jobs
         }
         
         /// <inheritdoc />
-        public Server.Core.Model.Jobs.JobNote ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobNote ConvertToCoreModel()
         {
-            var jobNote = new Server.Core.Model.Jobs.JobNote();
+            var jobNote = new DalsaTix.Core.Model.Jobs.JobNote();
             jobNote.CreationDate = this.CreatedDateTime;
             jobNote.JobNoteText = this.NoteText;
             if(Resource != null)
@@ -86,7 +86,7 @@ namespace   Agility.Sdk.Model.Jobs
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobNote coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobNote coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

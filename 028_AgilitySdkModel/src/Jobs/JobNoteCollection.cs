@@ -7,8 +7,8 @@ namespace   Agility.Sdk.Model.Jobs
     /// <summary>
     /// Defines the collection of booked notes associated with a job.
     /// </summary>
-    [CollectionDataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="JobNoteCollection")]
-    public class JobNoteCollection : BaseCollection<JobNote, Server.Core.Model.Jobs.JobNote>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="JobNoteCollection")]
+    public class JobNoteCollection : BaseCollection<JobNote, DalsaTix.Core.Model.Jobs.JobNote>
     {
     }
 }

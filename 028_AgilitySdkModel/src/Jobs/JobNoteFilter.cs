@@ -12,8 +12,8 @@ namespace  Agility.Sdk.Model.Jobs
     /// <summary>
     /// Defines the filter parameters for retrieving job notes from a job.
     /// </summary>
-    [DataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="JobNoteFilter")]
-    public class JobNoteFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobNoteFilter>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="JobNoteFilter")]
+    public class JobNoteFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobNoteFilter>
     {
         private ExtensionDataObject extensionDataObjectvalue;
         
@@ -56,10 +56,10 @@ namespace  Agility.Sdk.Model.Jobs
         }
         
         /// <inheritdoc />
-        public Server.Core.Model.Jobs.JobNoteFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobNoteFilter ConvertToCoreModel()
         {
             // UseNoteType is always sent as false, regardless of whether NoteTypeId is set.
-            var jobNoteFilter = new Server.Core.Model.Jobs.JobNoteFilter();
+            var jobNoteFilter = new DalsaTix.Core.Model.Jobs.JobNoteFilter();
 
             jobNoteFilter.NoteTypeId = NoteTypeId;
             // Without a Resource, ResourceId is left at the core default. ResourceFilter is still
@@ -68,14 +68,14 @@ namespace  Agility.Sdk.Model.Jobs
                 jobNoteFilter.ResourceId = Resource.Id;
             // The short is cast to the core enumeration with no range check, so any value passes
             // through.
-            jobNoteFilter.ResourceFilter = (Server.Core.Model.Enumerations.ResourceFilterType)ResourceFilter;
+            jobNoteFilter.ResourceFilter = (DalsaTix.Core.Model.Enumerations.ResourceFilterType)ResourceFilter;
             jobNoteFilter.UseNoteType = false;
 
             return jobNoteFilter;
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobNoteFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobNoteFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             NoteTypeId = coreModelObject.NoteTypeId;

@@ -15,8 +15,8 @@ namespace Agility.Sdk.Model.Jobs
     /// <summary>
     ///     Properties associated with an SDK Job object.
     /// </summary>
-    [DataContract(Name = "JobProperties", Namespace = Constants.Namespace)]
-    public class JobProperties : IExtensibleDataObject, ICoreModelConvertible<Core.Jobs.JobProperties>
+    [DataContract(Name = "JobProperties", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class JobProperties : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobProperties>
     {
         /// <summary>
         /// This field holds members from a newer contract version that this class does not know. It
@@ -257,12 +257,12 @@ namespace Agility.Sdk.Model.Jobs
         ///     Convert current SDK model to be a core model.
         /// </summary>
         /// <returns>Instance of Core.JobProperties class.</returns>
-        public Core.Jobs.JobProperties ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobProperties ConvertToCoreModel()
         {
             // Each SDK member is converted separately into a new core object. Members that are
             // null on this object will throw, so this relies on the constructor defaults or on the
             // caller having set them.
-            var result = new Core.Jobs.JobProperties();
+            var result = new DalsaTix.Core.Model.Jobs.JobProperties();
 
             result.ProcessIdentity = ProcessIdentity.ConvertToCoreModel();
             result.Creator = Creator.ConvertToCoreModel();
@@ -284,11 +284,11 @@ namespace Agility.Sdk.Model.Jobs
             result.JobSpend = Spend;
             // This cast is numeric only. The SDK and core JobStatus values must keep the same
             // numbers, or statuses map silently to the wrong member.
-            result.JobStatus = (Core.Enumerations.JobStatus)Status.Value;
+            result.JobStatus = (DalsaTix.Core.Model.Enumerations.JobStatus)Status.Value;
             result.JobState = State;
             // This is a numeric cast like JobStatus, so the JobType numbering must match between
             // the SDK and core.
-            result.JobType = (Core.Enumerations.JobType)JobType.Value;
+            result.JobType = (DalsaTix.Core.Model.Enumerations.JobType)JobType.Value;
             //Conversion from SDK model Timeperiod to core model TimeSpan
             result.TimeSpentInSecs = TimeSpent.ConvertToCoreModel().Seconds;
             result.StartTime = StartDateTime;
@@ -297,7 +297,7 @@ namespace Agility.Sdk.Model.Jobs
             result.SLAStatus.Level = SLAStatus.Value;
             result.SLAStatus.Name = SLAStatus.FormattedAsText;
             result.SLAStatus.ImagePath = SLAStatus.ImagePath;
-            result.Variables = new Core.Variables.VariableCollection();
+            result.Variables = new DalsaTix.Core.Model.Variables.VariableCollection();
             result.Variables = Variables.ConvertToVariableCoreModel();
             result.Score = Score;
             result.ReasonForHold = HoldReason;
@@ -311,9 +311,9 @@ namespace Agility.Sdk.Model.Jobs
             }
 
 
-            // The loop variable is typed explicitly, so each element is cast to Core.Jobs.JobEvent
+            // The loop variable is typed explicitly, so each element is cast to DalsaTix.Core.Model.Jobs.JobEvent
             // and an element of another type throws InvalidCastException.
-            foreach (Core.Jobs.JobEvent jobEvent in Events.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Jobs.JobEvent jobEvent in Events.ConvertToCoreModel())
             {
                 result.Events.Add(jobEvent);
             }
@@ -330,12 +330,12 @@ namespace Agility.Sdk.Model.Jobs
 
             // Roles get a new core collection and are rebuilt one by one because role type and
             // dynamic role id need handling that a plain collection conversion does not give.
-            result.Roles = new Core.Roles.RoleCollection();
+            result.Roles = new DalsaTix.Core.Model.Roles.RoleCollection();
             foreach (JobRole role in Roles)
             {
-                var r = new Core.Roles.Role();
+                var r = new DalsaTix.Core.Model.Roles.Role();
                 // This is a numeric cast, so SDK and core role type numbers must stay aligned.
-                r.RoleType = (Core.Enumerations.RoleType)role.RoleType.Value;
+                r.RoleType = (DalsaTix.Core.Model.Enumerations.RoleType)role.RoleType.Value;
                 r.Identity = role.Identity.ConvertToCoreModel();
                 // The associated resources are written into the collection owned by the new core
                 // role rather than assigned.
@@ -358,7 +358,7 @@ namespace Agility.Sdk.Model.Jobs
         ///     Convert from CoreModel to current SDK Model assigning to the caller object.
         /// </summary>
         /// <param name="coreModelObject">CoreModel to be converted.</param>
-        public void ConvertFromCoreModel(Core.Jobs.JobProperties coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobProperties coreModelObject)
         {
             // The null check runs before any assignment, so a null argument leaves this object
             // untouched.
@@ -409,7 +409,7 @@ namespace Agility.Sdk.Model.Jobs
 
             if (coreModelObject.Roles != null)
             {
-                foreach (Core.Roles.Role role in coreModelObject.Roles)
+                foreach (DalsaTix.Core.Model.Roles.Role role in coreModelObject.Roles)
                 {
                     // The new JobRole must already hold Identity and AssociatedResources
                     // instances, because they are filled in place.

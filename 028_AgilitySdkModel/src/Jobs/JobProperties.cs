@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Jobs
     ///   This Class represents the JobProperties data structure.
     /// </summary>
     [DataContract(Name = "JobProperties3", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobProperties3 : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobProperties>
+    public class JobProperties3 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobProperties>
     {
         /// <summary>
         /// Constructor
@@ -266,9 +266,9 @@ namespace Agility.Sdk.Model.Jobs
         /// </summary>
         /// <returns>An object of type Server model</returns>
         [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
-        public Server.Core.Model.Jobs.JobProperties ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobProperties ConvertToCoreModel()
         {
-            var helper = new Server.Core.Model.Jobs.JobProperties();
+            var helper = new DalsaTix.Core.Model.Jobs.JobProperties();
             // ProcessIdentity, Creator, AssociatedCase, ExpectedDuration, Owner, Status, JobType,
             // TimeSpent, SLAStatus, Variables, Milestones, Events and Roles are all dereferenced
             // without null checks. Every one of them must be non-null before this method runs.
@@ -301,7 +301,7 @@ namespace Agility.Sdk.Model.Jobs
             helper.SLAStatus.Level = SLAStatus.Value;
             helper.SLAStatus.ImagePath = SLAStatus.ImagePath;
             helper.SLAStatus.Name = SLAStatus.FormattedAsText;
-            helper.Variables = new Server.Core.Model.Variables.VariableCollection();
+            helper.Variables = new DalsaTix.Core.Model.Variables.VariableCollection();
             helper.Variables = Variables.ConvertToVariableCoreModel();
             helper.Score = Score;
             helper.ReasonForHold = HoldReason;
@@ -337,10 +337,10 @@ namespace Agility.Sdk.Model.Jobs
             // Each JobRole3 is turned into a core Role by hand because the core RoleCollection
             // holds Role, not the JobRole that JobRole3.ConvertToCoreModel returns. DynamicRoleId
             // is not part of this mapping.
-            helper.Roles = new Server.Core.Model.Roles.RoleCollection();
+            helper.Roles = new DalsaTix.Core.Model.Roles.RoleCollection();
             foreach (JobRole3 jRole in Roles)
             {
-                var coreRole = new Server.Core.Model.Roles.Role();
+                var coreRole = new DalsaTix.Core.Model.Roles.Role();
                 coreRole.RoleType = (core.RoleType)jRole.RoleType.Value;
                 coreRole.Identity = jRole.Identity.ConvertToCoreModel();
                 // Fills the AssociatedResources collection of the new core role rather than
@@ -362,7 +362,7 @@ namespace Agility.Sdk.Model.Jobs
         /// </summary>
         /// <param name="coreModelObject">object to be converted</param>
         [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobProperties coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobProperties coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Nested identities are replaced only when the core object has them. When a core value
@@ -469,7 +469,7 @@ namespace Agility.Sdk.Model.Jobs
     /// This Class represents the JobRole data structure.
     /// </summary>
     [DataContract(Name = "JobRole3", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobRole3 : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobRole>
+    public class JobRole3 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobRole>
     {
         /// <summary>
         /// Constructor
@@ -515,9 +515,9 @@ namespace Agility.Sdk.Model.Jobs
         /// This method converts the object to server model.
         /// </summary>
         /// <returns>An object of type Server model</returns>
-        public Server.Core.Model.Jobs.JobRole ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobRole ConvertToCoreModel()
         {
-            var helper = new Server.Core.Model.Jobs.JobRole();
+            var helper = new DalsaTix.Core.Model.Jobs.JobRole();
             // RoleData on the new core JobRole is written into directly rather than replaced. The
             // enum cast passes unmatched numeric values through unchanged.
             helper.RoleData.RoleType = (core.RoleType)RoleType.Value;
@@ -535,7 +535,7 @@ namespace Agility.Sdk.Model.Jobs
         /// This method converts the object to sdk model.
         /// </summary>
         /// <param name="coreModelObject">object to be converted</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobRole coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobRole coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // RoleType is replaced with a new instance, while Identity and AssociatedResources are
@@ -553,7 +553,7 @@ namespace Agility.Sdk.Model.Jobs
     ///   This Class represents the model for the Collection of JobRoles.
     /// </summary>
     [CollectionDataContract(Name = "JobRole3Collection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobRole3Collection : BaseCollection<JobRole3, Server.Core.Model.Jobs.JobRole>
+    public class JobRole3Collection : BaseCollection<JobRole3, DalsaTix.Core.Model.Jobs.JobRole>
     {
     }
 }

@@ -36,7 +36,7 @@ namespace Agility.Sdk.Model.Jobs
 
         #endregion Properties
 
-        public new Server.Core.Model.Jobs.JobProperties ConvertToCoreModel()
+        public new DalsaTix.Core.Model.Jobs.JobProperties ConvertToCoreModel()
         {
             var coreJob = base.ConvertToCoreModel();
             coreJob.JobLanguage = Language;
@@ -46,7 +46,7 @@ namespace Agility.Sdk.Model.Jobs
             return coreJob;
         }
 
-        public new void ConvertFromCoreModel(Server.Core.Model.Jobs.JobProperties coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobProperties coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

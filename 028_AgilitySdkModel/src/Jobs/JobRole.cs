@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Jobs
     /// This class represents the relationship between a role and a process.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobRole : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobRole>
+    public class JobRole : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobRole>
     {
         #region Constructor
 
@@ -57,13 +57,13 @@ namespace Agility.Sdk.Model.Jobs
         /// Builds a fresh server role, and its RoleData and resource list are expected to exist
         /// already.
         /// </summary>
-        public Server.Core.Model.Jobs.JobRole ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobRole ConvertToCoreModel()
         {
-            var jobRole = new Server.Core.Model.Jobs.JobRole();
+            var jobRole = new DalsaTix.Core.Model.Jobs.JobRole();
 
             // The short is cast straight to the server enum, so values it does not define pass
             // through unchecked.
-            jobRole.RoleData.RoleType = (Server.Core.Model.Enumerations.RoleType)this.RoleType.Value;
+            jobRole.RoleData.RoleType = (DalsaTix.Core.Model.Enumerations.RoleType)this.RoleType.Value;
             jobRole.RoleData.Identity = this.Identity.ConvertToCoreModel();
             foreach (var jobRoleAssociatedResource in this.AssociatedResources.ConvertToCoreModel())
             {
@@ -73,7 +73,7 @@ namespace Agility.Sdk.Model.Jobs
             return jobRole;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobRole coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobRole coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -21,7 +21,7 @@ namespace Agility.Sdk.Model.Jobs
         [DataMember(Order = 4, IsRequired = false)]
         public string DynamicRoleId { get; set; }
 
-        public new Server.Core.Model.Jobs.JobRole ConvertToCoreModel()
+        public new DalsaTix.Core.Model.Jobs.JobRole ConvertToCoreModel()
         {
             // The base builds the role data, then only the dynamic id is set on it.
             var jobRole = base.ConvertToCoreModel();
@@ -29,7 +29,7 @@ namespace Agility.Sdk.Model.Jobs
             return jobRole;
         }
 
-        public new void ConvertFromCoreModel(Server.Core.Model.Jobs.JobRole coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobRole coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

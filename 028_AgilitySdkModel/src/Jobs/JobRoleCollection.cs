@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Jobs
     /// Holds JobRole items, converted one by one by BaseCollection.
     /// </summary>
     [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobRoleCollection : BaseCollection<JobRole, Server.Core.Model.Jobs.JobRole>
+    public class JobRoleCollection : BaseCollection<JobRole, DalsaTix.Core.Model.Jobs.JobRole>
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Jobs
     /// Wraps the server's job status as a short value plus display text.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobStatus : BaseEnum, ICoreModelConvertible<Server.Core.Model.Enumerations.JobStatus>
+    public class JobStatus : BaseEnum, ICoreModelConvertible<DalsaTix.Core.Model.Enumerations.JobStatus>
     {
         public JobStatus()
         {
@@ -17,17 +17,17 @@ namespace Agility.Sdk.Model.Jobs
         public ExtensionDataObject ExtensionData
         { get; set; }
 
-        public Server.Core.Model.Enumerations.JobStatus ConvertToCoreModel()
+        public DalsaTix.Core.Model.Enumerations.JobStatus ConvertToCoreModel()
         {
             // Unknown short values are cast without error.
-            return (Server.Core.Model.Enumerations.JobStatus)Value;
+            return (DalsaTix.Core.Model.Enumerations.JobStatus)Value;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Enumerations.JobStatus coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Enumerations.JobStatus coreModelObject)
         {
             Value = (short)coreModelObject;
             // The text always follows the server enum's description.
-            FormattedAsText = Server.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
+            FormattedAsText = DalsaTix.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
         }
     }
 }

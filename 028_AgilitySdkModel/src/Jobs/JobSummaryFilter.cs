@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Jobs
     /// Describes a summary query: how to group, what to aggregate, and which jobs to include.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobSummaryFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobSummaryFilter>
+    public class JobSummaryFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobSummaryFilter>
     {
         public JobSummaryFilter()
         {
@@ -92,9 +92,9 @@ namespace Agility.Sdk.Model.Jobs
             set;
         }
 
-        public Server.Core.Model.Jobs.JobSummaryFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobSummaryFilter ConvertToCoreModel()
         {
-            Server.Core.Model.Jobs.JobSummaryFilter core = new Server.Core.Model.Jobs.JobSummaryFilter();
+            DalsaTix.Core.Model.Jobs.JobSummaryFilter core = new DalsaTix.Core.Model.Jobs.JobSummaryFilter();
             core.GroupByStandardField = this.GroupByStandardField;
             core.UseAdditionalGroupByStandardField = this.UseAdditionalGroupByStandardField;
             core.AdditionalGroupByStandardField = this.AdditionalGroupByStandardField;
@@ -109,7 +109,7 @@ namespace Agility.Sdk.Model.Jobs
             return core;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobSummaryFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobSummaryFilter coreModelObject)
         {
             // Throws on null before any field is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

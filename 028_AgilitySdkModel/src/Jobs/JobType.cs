@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Jobs
     /// Wraps the server's job type as a short value plus display text.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobType : BaseEnum, ICoreModelConvertible<Server.Core.Model.Enumerations.JobType>
+    public class JobType : BaseEnum, ICoreModelConvertible<DalsaTix.Core.Model.Enumerations.JobType>
     {
         public JobType()
         {
@@ -17,17 +17,17 @@ namespace Agility.Sdk.Model.Jobs
         public ExtensionDataObject ExtensionData
         { get; set; }
 
-        public Server.Core.Model.Enumerations.JobType ConvertToCoreModel()
+        public DalsaTix.Core.Model.Enumerations.JobType ConvertToCoreModel()
         {
             // Cast directly; values with no enum member are not rejected.
-            return (Server.Core.Model.Enumerations.JobType)Value;
+            return (DalsaTix.Core.Model.Enumerations.JobType)Value;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Enumerations.JobType coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Enumerations.JobType coreModelObject)
         {
             Value = (short)coreModelObject;
             // Display text comes from the enum description.
-            FormattedAsText = Server.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
+            FormattedAsText = DalsaTix.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
         }
     }
 }

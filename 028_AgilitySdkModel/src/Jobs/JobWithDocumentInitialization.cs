@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Jobs
     /// document variant of process initialization.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobWithDocumentInitialization : JobInitialization, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ProcessWithDocumentInitialization>
+    public class JobWithDocumentInitialization : JobInitialization, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessWithDocumentInitialization>
     {
         public JobWithDocumentInitialization()
         {
@@ -30,11 +30,11 @@ namespace Agility.Sdk.Model.Jobs
 
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.Processes.ProcessWithDocumentInitialization ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ProcessWithDocumentInitialization ConvertToCoreModel()
         {
             // Built directly, not from the base conversion, so only input variables, start date,
             // document and the store flag are carried.
-            var core = new Server.Core.Model.Processes.ProcessWithDocumentInitialization();
+            var core = new DalsaTix.Core.Model.Processes.ProcessWithDocumentInitialization();
             if (this.InputVariables != null)
             {
                 // A null InputVariables list is skipped and leaves the server's list empty.
@@ -45,12 +45,12 @@ namespace Agility.Sdk.Model.Jobs
             }
             core.StartDate = this.StartDate;
             if (this.Document != null)
-                ((Server.Core.Model.Processes.ProcessWithDocumentInitialization)core).Document = this.Document.ConvertToCoreModel();
+                ((DalsaTix.Core.Model.Processes.ProcessWithDocumentInitialization)core).Document = this.Document.ConvertToCoreModel();
             core.StoreFolderAndDocuments = this.StoreFolderAndDocuments;
             return core;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessWithDocumentInitialization coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessWithDocumentInitialization coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Only the document and store flag are read back; input variables and start date are

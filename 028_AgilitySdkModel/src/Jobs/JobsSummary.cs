@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Jobs
     /// One grouped row of a jobs summary, with up to two group keys and an aggregate.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobsSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobsSummary>
+    public class JobsSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobsSummary>
     {
         /// <summary>
         /// These are typed as object, so only types known to the serializer can travel in them.
@@ -59,12 +59,12 @@ namespace Agility.Sdk.Model.Jobs
         /// <summary>
         /// Summary rows only come from the server; calling this always throws.
         /// </summary>
-        public Server.Core.Model.Jobs.JobsSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobsSummary ConvertToCoreModel()
         {
             throw new NotImplementedException();
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobsSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobsSummary coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Values are copied as references with no conversion.

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Jobs
     /// A summary row with a single group key.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobsSummary2 : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobsSummary2>
+    public class JobsSummary2 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobsSummary2>
     {
         #region Properties
 
@@ -49,12 +49,12 @@ namespace Agility.Sdk.Model.Jobs
         /// <summary>
         /// One way only, server to contract; this always throws.
         /// </summary>
-        public Server.Core.Model.Jobs.JobsSummary2 ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobsSummary2 ConvertToCoreModel()
         {
             throw new NotImplementedException();
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobsSummary2 coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobsSummary2 coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Only the three values are copied, and they are passed as objects without conversion.

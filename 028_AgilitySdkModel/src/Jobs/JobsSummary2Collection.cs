@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Jobs
     /// A collection of JobsSummary2 rows.
     /// </summary>
     [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobsSummary2Collection : BaseCollection<JobsSummary2, Server.Core.Model.Jobs.JobsSummary2>
+    public class JobsSummary2Collection : BaseCollection<JobsSummary2, DalsaTix.Core.Model.Jobs.JobsSummary2>
     {
     }
 }

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Jobs
     /// A collection of JobsSummary rows.
     /// </summary>
     [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobsSummaryCollection : BaseCollection<JobsSummary, Server.Core.Model.Jobs.JobsSummary>
+    public class JobsSummaryCollection : BaseCollection<JobsSummary, DalsaTix.Core.Model.Jobs.JobsSummary>
     {
     }
 }

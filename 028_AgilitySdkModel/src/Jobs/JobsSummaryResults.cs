@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Jobs
     /// One page of summary rows together with the overall count.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobsSummaryResults : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.JobsSummaryResults>
+    public class JobsSummaryResults : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobsSummaryResults>
     {
         public JobsSummaryResults()
         {
@@ -31,19 +31,19 @@ namespace Agility.Sdk.Model.Jobs
         public ExtensionDataObject ExtensionData { get; set; }
 
         #region ICoreModelConvertible<JobsSummaryResults> members
-        public Server.Core.Model.Jobs.JobsSummaryResults ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.JobsSummaryResults ConvertToCoreModel()
         {
             // Rows are copied field by field instead of through JobsSummary2.ConvertToCoreModel,
             // which always throws.
-            Server.Core.Model.Jobs.JobsSummaryResults coreResults = new Server.Core.Model.Jobs.JobsSummaryResults();
+            DalsaTix.Core.Model.Jobs.JobsSummaryResults coreResults = new DalsaTix.Core.Model.Jobs.JobsSummaryResults();
             // A null QueryResults leaves the server's list at its default; an empty one yields an
             // empty list.
             if (this.QueryResults != null)
             {
-                coreResults.QueryResults = new Server.Core.Model.Jobs.JobsSummary2Collection();
+                coreResults.QueryResults = new DalsaTix.Core.Model.Jobs.JobsSummary2Collection();
                 foreach (var item in this.QueryResults)
                 {
-                    Server.Core.Model.Jobs.JobsSummary2 coreObj = new Server.Core.Model.Jobs.JobsSummary2();
+                    DalsaTix.Core.Model.Jobs.JobsSummary2 coreObj = new DalsaTix.Core.Model.Jobs.JobsSummary2();
                     coreObj.AggregateValue = item.AggregateValue;
                     coreObj.GroupByHiddenValue = item.GroupByHiddenValue;
                     coreObj.GroupByValue = item.GroupByValue;
@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Jobs
             return coreResults;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.JobsSummaryResults coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobsSummaryResults coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             if (coreModelObject.QueryResults !=  null)

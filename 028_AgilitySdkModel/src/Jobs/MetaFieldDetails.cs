@@ -8,8 +8,8 @@ namespace  Agility.Sdk.Model.Jobs
     /// <summary>
     /// Defines a job meta field and its position in the job details section.
     /// </summary>
-    [DataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="MetaFieldDetails")]
-    public class MetaFieldDetails : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.MetaFieldDetails>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="MetaFieldDetails")]
+    public class MetaFieldDetails : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.MetaFieldDetails>
     {
         private ExtensionDataObject extensionDataObjectvalue;
         
@@ -53,11 +53,11 @@ namespace  Agility.Sdk.Model.Jobs
         #region ICoreModelConvertible<MetaFieldDetails> Members
 
         /// <inheritdoc />
-        public Server.Core.Model.Jobs.MetaFieldDetails ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.MetaFieldDetails ConvertToCoreModel()
         {
             // All three fields are copied as they are. FieldPosition is not checked for range or
             // duplicates here.
-            return new Server.Core.Model.Jobs.MetaFieldDetails()
+            return new DalsaTix.Core.Model.Jobs.MetaFieldDetails()
             {
                 FieldName = FieldName,
                 FieldType = FieldType,
@@ -66,7 +66,7 @@ namespace  Agility.Sdk.Model.Jobs
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.MetaFieldDetails coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.MetaFieldDetails coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -7,8 +7,8 @@ namespace  Agility.Sdk.Model.Jobs
     /// <summary>
     /// Defines a collection of job meta field details.
     /// </summary>
-    [CollectionDataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="MetaFieldDetailsCollection")]
-    public class MetaFieldDetailsCollection : BaseCollection<MetaFieldDetails, Server.Core.Model.Jobs.MetaFieldDetails>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="MetaFieldDetailsCollection")]
+    public class MetaFieldDetailsCollection : BaseCollection<MetaFieldDetails, DalsaTix.Core.Model.Jobs.MetaFieldDetails>
     {
     }
 }

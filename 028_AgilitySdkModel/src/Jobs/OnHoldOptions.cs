@@ -10,8 +10,8 @@ namespace   Agility.Sdk.Model.Jobs
     /// <summary>
     /// Defines parameters that control how a job is placed on hold.
     /// </summary>
-    [DataContract(Namespace = SdkServicesConstants.SdkNamespace, Name="OnHoldOptions")]
-    public class OnHoldOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Jobs.OnHoldOptions>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name="OnHoldOptions")]
+    public class OnHoldOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.OnHoldOptions>
     {
         private ExtensionDataObject extensionDataObjectvalue;
         
@@ -83,24 +83,24 @@ namespace   Agility.Sdk.Model.Jobs
         }
         
         /// <inheritdoc />
-        public Server.Core.Model.Jobs.OnHoldOptions ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.OnHoldOptions ConvertToCoreModel()
         {
                         // ActivationDate is copied even for holds where it may not apply. A
                         // default DateTime goes across when it was never set.
-                        return new Server.Core.Model.Jobs.OnHoldOptions() 
+                        return new DalsaTix.Core.Model.Jobs.OnHoldOptions() 
                         { 
                              ActivationDate = ActivationDate,
                              ActivationPeriodDays = ActivationPeriodDays,
                              ActivationPeriodHours = ActivationPeriodHours,
                              ActivationPeriodWeeks = ActivationPeriodWeeks,
-                             HoldType = (Server.Core.Model.Enumerations.HoldType)this.OnHoldType,
+                             HoldType = (DalsaTix.Core.Model.Enumerations.HoldType)this.OnHoldType,
                              ReasonForHold = ReasonForHold,
                              PlaceOnHoldAllAssociatedJobs = PlaceOnHoldAllAssociatedJobs
                         };
         }
         
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Server.Core.Model.Jobs.OnHoldOptions coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.OnHoldOptions coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -126,7 +126,7 @@ namespace Agility.Sdk.Model.Jobs
             {
                 // RoleType.Value is cast to int and then to the core enum, so the two enums must
                 // share numeric values.
-                var modelRole = new Server.Core.Model.Roles.Role()
+                var modelRole = new DalsaTix.Core.Model.Roles.Role()
                 {
                     RoleType = (ServerModel.Enumerations.RoleType)(int)role.RoleType.Value,
                     Identity = role.Identity.ConvertToCoreModel()

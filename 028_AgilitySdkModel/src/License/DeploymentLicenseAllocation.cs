@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.License
     /// <summary>
     /// used to hold deployment license information.
     /// </summary>
-    [DataContract(Name = "DeploymentLicenseAllocation", Namespace = DataContracts.AgilitySDKNamespace)]
+    [DataContract(Name = "DeploymentLicenseAllocation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DeploymentLicenseAllocation : ICoreModelConvertible<DalsaTix.Core.Model.Licensing.DeploymentLicenseAllocation>, INotifyPropertyChanged, IExtensibleDataObject
     {
         /// <summary>

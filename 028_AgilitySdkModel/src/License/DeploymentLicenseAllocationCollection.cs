@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.License
     /// <summary>
     /// A collection of deployment licenses.
     /// </summary>
-    [CollectionDataContract(Name = "DeploymentLicenseAllocationCollection", Namespace = DataContracts.AgilitySDKNamespace)]
+    [CollectionDataContract(Name = "DeploymentLicenseAllocationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DeploymentLicenseAllocationCollection : BaseCollection<DeploymentLicenseAllocation, DalsaTix.Core.Model.Licensing.DeploymentLicenseAllocation>
     {
     }

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.License
     /// <summary>
     /// used to hold deployment license server information.
     /// </summary>
-    [DataContract(Name = "DeploymentLicenseServers", Namespace = DataContracts.AgilitySDKNamespace)]
+    [DataContract(Name = "DeploymentLicenseServers", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DeploymentLicenseServers : ICoreModelConvertible<DalsaTix.Core.Model.Licensing.DeploymentLicenseServers>, INotifyPropertyChanged, IExtensibleDataObject
     {
         /// <summary>

@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.License
     /// <summary>
     /// A collection of deployment license servers.
     /// </summary>
-    [CollectionDataContract(Name = "DeploymentLicenseServersCollection", Namespace = DataContracts.AgilitySDKNamespace)]
+    [CollectionDataContract(Name = "DeploymentLicenseServersCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DeploymentLicenseServersCollection : BaseCollection<DeploymentLicenseServers, DalsaTix.Core.Model.Licensing.DeploymentLicenseServers>
     {
     }

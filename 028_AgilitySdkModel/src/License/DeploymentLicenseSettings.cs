@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.License
     /// <summary>
     /// used to hold deployment license settings information.
     /// </summary>
-    [DataContract(Name = "DeploymentLicenseSettings", Namespace = DataContracts.AgilitySDKNamespace)]
+    [DataContract(Name = "DeploymentLicenseSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DeploymentLicenseSettings : ICoreModelConvertible<DalsaTix.Core.Model.Licensing.DeploymentLicenseSettings>, INotifyPropertyChanged, IExtensibleDataObject
     {
         /// <summary>

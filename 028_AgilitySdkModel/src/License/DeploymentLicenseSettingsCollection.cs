@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.License
     /// <summary>
     /// A collection of deployment licenses settings.
     /// </summary>
-    [CollectionDataContract(Name = "DeploymentLicenseSettingsCollection", Namespace = DataContracts.AgilitySDKNamespace)]
+    [CollectionDataContract(Name = "DeploymentLicenseSettingsCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DeploymentLicenseSettingsCollection : BaseCollection<DeploymentLicenseSettings, DalsaTix.Core.Model.Licensing.DeploymentLicenseSettings>
     {
     }

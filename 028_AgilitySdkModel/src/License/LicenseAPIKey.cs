@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.License
   /// SDK class to handle API Keys.
   /// </summary>
   [DataContract(Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class LicenseAPIKey : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Licensing.LicenseAPIKey>
+  public class LicenseAPIKey : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseAPIKey>
   {
     #region Ctor
     /// <summary>
@@ -36,7 +36,7 @@ namespace Agility.Sdk.Model.License
 
     #endregion
 
-    #region ICoreModelConvertible<Server.Core.Model.Licensing.LicenseAPIKey> Members
+    #region ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseAPIKey> Members
 
     /// <summary>
     /// 
@@ -47,9 +47,9 @@ namespace Agility.Sdk.Model.License
     /// <summary>
     /// The three string references pass across as they are, and null stays null.
     /// </summary>
-    public virtual Server.Core.Model.Licensing.LicenseAPIKey ConvertToCoreModel()
+    public virtual DalsaTix.Core.Model.Licensing.LicenseAPIKey ConvertToCoreModel()
     {
-      return new Server.Core.Model.Licensing.LicenseAPIKey()
+      return new DalsaTix.Core.Model.Licensing.LicenseAPIKey()
              {
                Id = Id,
                Name = Name,
@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.License
     /// <summary>
     /// Null members on the core object arrive here as null. No defaults are substituted.
     /// </summary>
-    public virtual void ConvertFromCoreModel(Server.Core.Model.Licensing.LicenseAPIKey coreModelObject)
+    public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Licensing.LicenseAPIKey coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.License
   /// </summary>
   [DataContract(Namespace = "http://www.vendor.example/agility/services/sdk")]
   [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Expirable", Justification = "ok")]
-  public class LicenseClientExpirableVolume : ICoreModelConvertible<Server.Core.Model.Licensing.LicenseClientExpirableVolume>, IExtensibleDataObject
+  public class LicenseClientExpirableVolume : ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseClientExpirableVolume>, IExtensibleDataObject
   {
     #region Membervariable
 
@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.License
     }
     #endregion
 
-    #region ICoreModelConvertible<Server.Core.Model.Licensing.LicenseClientExpirableVolume> Members
+    #region ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseClientExpirableVolume> Members
 
     /// <summary>
     /// 
@@ -92,9 +92,9 @@ namespace Agility.Sdk.Model.License
     /// Builds a new core object on every call and copies only value types, so later changes here do
     /// not reach it.
     /// </summary>
-    public virtual Server.Core.Model.Licensing.LicenseClientExpirableVolume ConvertToCoreModel()
+    public virtual DalsaTix.Core.Model.Licensing.LicenseClientExpirableVolume ConvertToCoreModel()
     {
-      return new Server.Core.Model.Licensing.LicenseClientExpirableVolume()
+      return new DalsaTix.Core.Model.Licensing.LicenseClientExpirableVolume()
       {
         Expires = Expires,
         VolumeCurrent = VolumeCurrent,
@@ -106,7 +106,7 @@ namespace Agility.Sdk.Model.License
     /// The null check runs before any assignment. All three values are then overwritten, with none
     /// kept from before.
     /// </summary>
-    public virtual void ConvertFromCoreModel(Server.Core.Model.Licensing.LicenseClientExpirableVolume coreModelObject)
+    public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Licensing.LicenseClientExpirableVolume coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

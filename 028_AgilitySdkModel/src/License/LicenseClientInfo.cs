@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.License
   /// The LicenseClientInfo object for communication using the SDK
   /// </summary>
   [DataContract(Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class LicenseClientInfo : ICoreModelConvertible<Server.Core.Model.Licensing.LicenseClientInfo>, IExtensibleDataObject
+  public class LicenseClientInfo : ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseClientInfo>, IExtensibleDataObject
   {
     #region Membervariable
 
@@ -314,7 +314,7 @@ namespace Agility.Sdk.Model.License
 
     #endregion
 
-    #region ICoreModelConvertible<Server.Core.Model.Licensing.LicenseClientInfo> Members
+    #region ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseClientInfo> Members
 
     /// <summary>
     /// 
@@ -327,9 +327,9 @@ namespace Agility.Sdk.Model.License
     /// object already exposes, and none is created here. If the core object left one null, Add
     /// would throw.
     /// </summary>
-    public virtual Server.Core.Model.Licensing.LicenseClientInfo ConvertToCoreModel()
+    public virtual DalsaTix.Core.Model.Licensing.LicenseClientInfo ConvertToCoreModel()
     {
-      var licenseClientInfo = new Server.Core.Model.Licensing.LicenseClientInfo();
+      var licenseClientInfo = new DalsaTix.Core.Model.Licensing.LicenseClientInfo();
       licenseClientInfo.AbsoluteVolumeCurrent = AbsoluteVolumeCurrent;
       licenseClientInfo.AbsoluteVolumeMax = AbsoluteVolumeMax;
       licenseClientInfo.Expires = Expires;
@@ -388,7 +388,7 @@ namespace Agility.Sdk.Model.License
     /// non-null. A null core list leaves this object's current list in place, so a reused instance
     /// keeps its old entries.
     /// </summary>
-    public virtual void ConvertFromCoreModel(Server.Core.Model.Licensing.LicenseClientInfo coreModelObject)
+    public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Licensing.LicenseClientInfo coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -399,7 +399,7 @@ namespace Agility.Sdk.Model.License
         // A fresh list every time, so this object never shares a list instance with the core
         // object.
         ExpirableVolumes = new List<LicenseClientExpirableVolume>();
-        foreach (Server.Core.Model.Licensing.LicenseClientExpirableVolume expirableVolume in coreModelObject.ExpirableVolumes)
+        foreach (DalsaTix.Core.Model.Licensing.LicenseClientExpirableVolume expirableVolume in coreModelObject.ExpirableVolumes)
         {
           var volume = new LicenseClientExpirableVolume();
           // Each entry goes through the item's own conversion, which checks that entry for null
@@ -422,7 +422,7 @@ namespace Agility.Sdk.Model.License
       if (coreModelObject.ReserveFeatures != null)
       {
         ReserveFeatures = new List<LicenseClientReserveFeature>();
-        foreach (Server.Core.Model.Licensing.LicenseClientReserveFeature reserveFeature in coreModelObject.ReserveFeatures)
+        foreach (DalsaTix.Core.Model.Licensing.LicenseClientReserveFeature reserveFeature in coreModelObject.ReserveFeatures)
         {
           var feature = new LicenseClientReserveFeature();
           feature.ConvertFromCoreModel(reserveFeature);
@@ -440,7 +440,7 @@ namespace Agility.Sdk.Model.License
       if (coreModelObject.TermLicenses != null)
       {
         TermLicenses = new List<LicenseClientTermLicense>();
-        foreach (Server.Core.Model.Licensing.LicenseClientTermLicense reserveFeature in coreModelObject.TermLicenses)
+        foreach (DalsaTix.Core.Model.Licensing.LicenseClientTermLicense reserveFeature in coreModelObject.TermLicenses)
         {
           var feature = new LicenseClientTermLicense();
           feature.ConvertFromCoreModel(reserveFeature);

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.License
   /// SDK Class to hold information about a reserved feature for a license.
   /// </summary>
   [DataContract(Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class LicenseClientReserveFeature : ICoreModelConvertible<Server.Core.Model.Licensing.LicenseClientReserveFeature>, IExtensibleDataObject
+  public class LicenseClientReserveFeature : ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseClientReserveFeature>, IExtensibleDataObject
   {
     #region Membervariable
 
@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.License
     }
     #endregion
 
-    #region ICoreModelConvertible<Server.Core.Model.Licensing.LicenseClientReserveFeature> Members
+    #region ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseClientReserveFeature> Members
 
     /// <summary>
     /// 
@@ -76,9 +76,9 @@ namespace Agility.Sdk.Model.License
     /// Returns a new core object holding copies of the two values. Nothing is shared with this
     /// instance.
     /// </summary>
-    public virtual Server.Core.Model.Licensing.LicenseClientReserveFeature ConvertToCoreModel()
+    public virtual DalsaTix.Core.Model.Licensing.LicenseClientReserveFeature ConvertToCoreModel()
     {
-      return new Server.Core.Model.Licensing.LicenseClientReserveFeature()
+      return new DalsaTix.Core.Model.Licensing.LicenseClientReserveFeature()
       {
         Expires = Expires,
         FeatureCountCurrent = FeatureCountCurrent
@@ -89,7 +89,7 @@ namespace Agility.Sdk.Model.License
     /// <summary>
     /// The null check comes before either value is overwritten.
     /// </summary>
-    public virtual void ConvertFromCoreModel(Server.Core.Model.Licensing.LicenseClientReserveFeature coreModelObject)
+    public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Licensing.LicenseClientReserveFeature coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.License
   /// SDK Class to hold information about a term license for a client license.
   /// </summary>
   [DataContract(Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class LicenseClientTermLicense : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Licensing.LicenseClientTermLicense>
+  public class LicenseClientTermLicense : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseClientTermLicense>
   {
     /// <summary>
     /// The serializer does not call this when reading a message. ReserveFeatures starts as null
@@ -60,9 +60,9 @@ namespace Agility.Sdk.Model.License
     /// ReserveFeatures entries are appended to the core object's own list, which is not created
     /// here. If that list is null, Add throws.
     /// </summary>
-    public virtual Server.Core.Model.Licensing.LicenseClientTermLicense ConvertToCoreModel()
+    public virtual DalsaTix.Core.Model.Licensing.LicenseClientTermLicense ConvertToCoreModel()
     {
-      var clientTermLicense =  new Server.Core.Model.Licensing.LicenseClientTermLicense()
+      var clientTermLicense =  new DalsaTix.Core.Model.Licensing.LicenseClientTermLicense()
       {
         StartDate = StartDate,
         EndDate = EndDate,
@@ -90,7 +90,7 @@ namespace Agility.Sdk.Model.License
     /// Scalars are always overwritten. ReserveFeatures is replaced only when the core list is
     /// non-null, otherwise the current list stays.
     /// </summary>
-    public virtual void ConvertFromCoreModel(Server.Core.Model.Licensing.LicenseClientTermLicense coreModelObject)
+    public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Licensing.LicenseClientTermLicense coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -105,7 +105,7 @@ namespace Agility.Sdk.Model.License
       {
         // A fresh list each time, so no list instance is shared with the core object.
         ReserveFeatures = new List<LicenseClientReserveFeature>();
-        foreach (Server.Core.Model.Licensing.LicenseClientReserveFeature reserveFeature in coreModelObject.ReserveFeatures)
+        foreach (DalsaTix.Core.Model.Licensing.LicenseClientReserveFeature reserveFeature in coreModelObject.ReserveFeatures)
         {
           var feature = new LicenseClientReserveFeature();
           feature.ConvertFromCoreModel(reserveFeature);

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.License
     /// use the current names.
     /// </summary>
     [DataContract(Namespace = "http://www.vendor.example/agility/services/sdk", Name = "LicenseDetails")]
-    public class LicenseDetails : INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Licensing.LicenseDetails>, IExtensibleDataObject
+    public class LicenseDetails : INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseDetails>, IExtensibleDataObject
     {
         #region Attributes
         private string serialNumber = null;
@@ -72,9 +72,9 @@ namespace Agility.Sdk.Model.License
         #endregion
 
         #region ICoreModelConvertible Members
-        public virtual Server.Core.Model.Licensing.LicenseDetails ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Licensing.LicenseDetails ConvertToCoreModel()
         {
-            return new Server.Core.Model.Licensing.LicenseDetails()
+            return new DalsaTix.Core.Model.Licensing.LicenseDetails()
             {
                 MachineId = this.MachineId,
                 ProductCode = this.ProductCode,
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.License
             };
         }
 
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Licensing.LicenseDetails coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Licensing.LicenseDetails coreModelObject)
         {
             // Null is rejected before any property is touched, so a failed call leaves this object
             // as it was.

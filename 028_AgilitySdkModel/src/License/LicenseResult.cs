@@ -35,9 +35,9 @@ namespace Agility.Sdk.Model.License
     /// Has the same shape as the ICoreModelConvertible methods, but the class does not declare that
     /// interface. Callers reach it only through LicenseResult itself.
     /// </summary>
-    public virtual Server.Core.Model.Licensing.LicenseResult ConvertToCoreModel()
+    public virtual DalsaTix.Core.Model.Licensing.LicenseResult ConvertToCoreModel()
     {
-      return new Server.Core.Model.Licensing.LicenseResult()
+      return new DalsaTix.Core.Model.Licensing.LicenseResult()
       {
         Available = Available,
         Challenge = Challenge,
@@ -48,7 +48,7 @@ namespace Agility.Sdk.Model.License
     /// <summary>
     /// The null check runs before any of the three values is overwritten.
     /// </summary>
-    public virtual void ConvertFromCoreModel(Server.Core.Model.Licensing.LicenseResult coreModelObject)
+    public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Licensing.LicenseResult coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
       Available = coreModelObject.Available;

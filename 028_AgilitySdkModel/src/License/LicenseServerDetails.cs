@@ -6,7 +6,7 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 namespace Agility.Sdk.Model.License
 {
   [DataContract(Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class LicenseServerDetails : INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Licensing.LicenseServerDetails>, IExtensibleDataObject
+  public class LicenseServerDetails : INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseServerDetails>, IExtensibleDataObject
   {
     #region Membervariable
 
@@ -66,7 +66,7 @@ namespace Agility.Sdk.Model.License
     }
     #endregion
 
-    #region ICoreModelConvertible<Server.Core.Model.Licensing.LicenseServerDetails> Members
+    #region ICoreModelConvertible<DalsaTix.Core.Model.Licensing.LicenseServerDetails> Members
 
     /// <summary>
     /// 
@@ -74,9 +74,9 @@ namespace Agility.Sdk.Model.License
     /// </summary>
     public ExtensionDataObject ExtensionData { get;  set; }
 
-    public virtual Server.Core.Model.Licensing.LicenseServerDetails ConvertToCoreModel()
+    public virtual DalsaTix.Core.Model.Licensing.LicenseServerDetails ConvertToCoreModel()
     {
-      return new Server.Core.Model.Licensing.LicenseServerDetails()
+      return new DalsaTix.Core.Model.Licensing.LicenseServerDetails()
       {
         Challenge = Challenge,
         LicenseServerKey = LicenseServerKey
@@ -84,7 +84,7 @@ namespace Agility.Sdk.Model.License
       };
     }
 
-    public virtual void ConvertFromCoreModel(Server.Core.Model.Licensing.LicenseServerDetails coreModelObject)
+    public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Licensing.LicenseServerDetails coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
   

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.License
     /// keeps Available within 0..Maximum, or the start date before the expiration date.
     /// </summary>
     [DataContract(Namespace = "http://www.vendor.example/agility/services/sdk", Name = "StationLicense")]
-    public class StationLicense : INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Licensing.StationLicense>, IExtensibleDataObject
+    public class StationLicense : INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Licensing.StationLicense>, IExtensibleDataObject
     {
         #region Attributes
         private long available;
@@ -85,11 +85,11 @@ namespace Agility.Sdk.Model.License
         #endregion
 
         #region ICoreModelConvertible Members
-        public virtual Server.Core.Model.Licensing.StationLicense ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Licensing.StationLicense ConvertToCoreModel()
         {
             // A new core object is built on every call, so later changes to it do not reach this
             // instance.
-            return new Server.Core.Model.Licensing.StationLicense()
+            return new DalsaTix.Core.Model.Licensing.StationLicense()
             {
                 LicenseId = this.LicenseId,
                 Name = this.Name,
@@ -100,7 +100,7 @@ namespace Agility.Sdk.Model.License
             };
         }
 
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Licensing.StationLicense coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Licensing.StationLicense coreModelObject)
         {
             // Null is rejected before any field changes.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

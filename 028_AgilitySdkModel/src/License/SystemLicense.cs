@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.License
     /// here checks that StartDate comes before ExpirationDate.
     /// </summary>
     [DataContract(Namespace = "http://www.vendor.example/agility/services/sdk", Name = "SystemLicense")]
-    public class SystemLicense : INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Licensing.SystemLicense>, IExtensibleDataObject
+    public class SystemLicense : INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Licensing.SystemLicense>, IExtensibleDataObject
     {
         #region Attributes
         private DateTime? expirationDate = null;
@@ -70,9 +70,9 @@ namespace Agility.Sdk.Model.License
         #endregion
 
         #region ICoreModelConvertible Members
-        public virtual Server.Core.Model.Licensing.SystemLicense ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Licensing.SystemLicense ConvertToCoreModel()
         {
-            return new Server.Core.Model.Licensing.SystemLicense()
+            return new DalsaTix.Core.Model.Licensing.SystemLicense()
             {
                 Name = this.Name,
                 ExpirationDate = this.ExpirationDate,
@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.License
             };
         }
 
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Licensing.SystemLicense coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Licensing.SystemLicense coreModelObject)
         {
             // Null is rejected first, so no partial update and no change events happen on failure.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

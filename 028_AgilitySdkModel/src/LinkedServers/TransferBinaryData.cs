@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.LinkedServers
     /// <summary>
     /// class for storing the request to transfer the binary data.
     /// </summary>
-    [DataContract(Name = "TransferBinaryData", Namespace = DataContracts.AgilitySDKNamespace)]
+    [DataContract(Name = "TransferBinaryData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TransferBinaryData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.LinkedServers.TransferBinaryData>
     {
         /// <summary>

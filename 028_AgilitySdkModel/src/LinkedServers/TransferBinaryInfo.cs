@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.LinkedServers
     /// <summary>
     /// used to hold the transfer binary info.
     /// </summary>
-    [DataContract(Name = "TransferBinaryInfo", Namespace = DataContracts.AgilitySDKNamespace)]
+    [DataContract(Name = "TransferBinaryInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TransferBinaryInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.LinkedServers.TransferBinaryInfo>
     {
         /// <summary>

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.LinkedServers
     /// <summary>
     /// used to hold the transformation info.
     /// </summary>
-    [DataContract(Name = "TransformationInfo", Namespace = DataContracts.AgilitySDKNamespace)]
+    [DataContract(Name = "TransformationInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TransformationInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.LinkedServers.TransformationInfo>
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.LinkedServers
     /// <summary>
     /// used to hold user credentials.
     /// </summary>
-    [DataContract(Name = "UserCredentials", Namespace = DataContracts.AgilitySDKNamespace)]
+    [DataContract(Name = "UserCredentials", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class UserCredentials : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.LinkedServers.UserCredentials>
     {
         /// <summary>

@@ -12,11 +12,11 @@ using CoreModel = DalsaTix.Core.Model.Lookups;
 namespace Agility.Sdk.Model.Lookups
 {
     [CollectionDataContract(Name = "LookupSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class LookupSummaryCollection : BaseCollection<LookupSummary, Core.Model.Lookups.LookupSummary>
+    public class LookupSummaryCollection : BaseCollection<LookupSummary, DalsaTix.Core.Model.Lookups.LookupSummary>
     {}
 
     [DataContract(Name = "LookupSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class LookupSummary : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Lookups.LookupSummary>
+    public class LookupSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Lookups.LookupSummary>
     {
         public LookupSummary()
         {}
@@ -45,18 +45,18 @@ namespace Agility.Sdk.Model.Lookups
         /// Identity and LastModifiedUser are copied only when set. A null one leaves the core
         /// object's member as its constructor made it.
         /// </summary>
-        public Core.Model.Lookups.LookupSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.Lookups.LookupSummary ConvertToCoreModel()
         {
-            Core.Model.Lookups.LookupSummary coreModelObject = new Core.Model.Lookups.LookupSummary();
+            DalsaTix.Core.Model.Lookups.LookupSummary coreModelObject = new DalsaTix.Core.Model.Lookups.LookupSummary();
             if (this.Identity != null)
             {
-                coreModelObject.Identity = new Core.Model.Lookups.LookupIdentity();
+                coreModelObject.Identity = new DalsaTix.Core.Model.Lookups.LookupIdentity();
                 coreModelObject.Identity = Identity.ConvertToCoreModel();
             }
 
             if (this.LastModifiedUser != null)
             {
-                coreModelObject.LastModifiedUser = new Core.Model.Resources.ResourceIdentity();
+                coreModelObject.LastModifiedUser = new DalsaTix.Core.Model.Resources.ResourceIdentity();
                 coreModelObject.LastModifiedUser = LastModifiedUser.ConvertToCoreModel();
             }
             coreModelObject.LastModifiedDate = this.LastModifiedDate;
@@ -65,7 +65,7 @@ namespace Agility.Sdk.Model.Lookups
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Core.Model.Lookups.LookupSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Lookups.LookupSummary coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -96,7 +96,7 @@ namespace Agility.Sdk.Model.Lookups
     /// has null instead.
     /// </summary>
     [DataContract(Name = "LookupFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class LookupFilter : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Lookups.LookupFilter>
+    public class LookupFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Lookups.LookupFilter>
     {
         public LookupFilter()
         {
@@ -115,20 +115,20 @@ namespace Agility.Sdk.Model.Lookups
         public ExtensionDataObject ExtensionData { get; set; }
         #region Public Methods
 
-        public Core.Model.Lookups.LookupFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Lookups.LookupFilter ConvertToCoreModel()
         {
-            Core.Model.Lookups.LookupFilter coreModelObject = new Core.Model.Lookups.LookupFilter();
+            DalsaTix.Core.Model.Lookups.LookupFilter coreModelObject = new DalsaTix.Core.Model.Lookups.LookupFilter();
             // The core filter gets a Category only when one is set here.
             if (this.Category != null)
             {
-                coreModelObject.Category = new Core.Model.Categories.CategoryIdentity();
+                coreModelObject.Category = new DalsaTix.Core.Model.Categories.CategoryIdentity();
                 coreModelObject.Category = Category.ConvertToCoreModel();
             }
             coreModelObject.SearchText = this.SearchText;
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Core.Model.Lookups.LookupFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Lookups.LookupFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Management
     /// message is read and written back.
     /// </summary>
     [DataContractAttribute(Name = "CoreWorkerServiceProfile", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CoreWorkerServiceProfile : ICoreModelConvertible<Core.Model.Management.CoreWorkerServiceProfile>
+    public class CoreWorkerServiceProfile : ICoreModelConvertible<DalsaTix.Core.Model.Management.CoreWorkerServiceProfile>
     {
         #region Data Members
 
@@ -119,9 +119,9 @@ namespace Agility.Sdk.Model.Management
         /// here, so the core model receives whatever numbers the caller supplied, including zero or
         /// negative ones.
         /// </summary>
-        public Core.Model.Management.CoreWorkerServiceProfile ConvertToCoreModel()
+        public DalsaTix.Core.Model.Management.CoreWorkerServiceProfile ConvertToCoreModel()
         {
-            Core.Model.Management.CoreWorkerServiceProfile coreModelObject = new Core.Model.Management.CoreWorkerServiceProfile();
+            DalsaTix.Core.Model.Management.CoreWorkerServiceProfile coreModelObject = new DalsaTix.Core.Model.Management.CoreWorkerServiceProfile();
 
             // A null Identity leaves the core object's Identity as its constructor set it.
             if (this.Identity != null)
@@ -137,7 +137,7 @@ namespace Agility.Sdk.Model.Management
             // being non-null after construction. A null collection here adds nothing.
             if (this.CustomJobThreadPools != null)
             {
-                foreach (Core.Model.Server.JobThreadPoolSettings jobThreadPoolSettings in this.CustomJobThreadPools.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Server.JobThreadPoolSettings jobThreadPoolSettings in this.CustomJobThreadPools.ConvertToCoreModel())
                 {
                     coreModelObject.CustomJobThreadPools.Add(jobThreadPoolSettings);
                 }
@@ -172,7 +172,7 @@ namespace Agility.Sdk.Model.Management
         /// only when the core object has them. Otherwise this instance keeps its earlier values, so
         /// an instance reused across profiles can carry stale sub-objects.
         /// </summary>
-        public void ConvertFromCoreModel(Core.Model.Management.CoreWorkerServiceProfile coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Management.CoreWorkerServiceProfile coreModelObject)
         {
             // Rejects a null core object before any member is touched, so a failed call leaves
             // this instance unchanged.

@@ -13,8 +13,8 @@ namespace Agility.Sdk.Model.Management
     /// <summary>
     /// This class is used in GetMachineServiceProfile and GetMachineCoreWorkerServiceProfile service methods
     /// </summary>
-    [DataContract(Name = MachineCoreWorkerServiceProfile.DataContractName, Namespace = Constants.CoreModelNamespace)]
-    public class MachineCoreWorkerServiceProfile : ICoreModelConvertible<Core.Management.MachineCoreWorkerServiceProfile>
+    [DataContract(Name = MachineCoreWorkerServiceProfile.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class MachineCoreWorkerServiceProfile : ICoreModelConvertible<DalsaTix.Core.Model.Management.MachineCoreWorkerServiceProfile>
     {
         #region Constants.
 
@@ -70,9 +70,9 @@ namespace Agility.Sdk.Model.Management
         /// <returns>
         /// Returns the converted server object that can be consumed by the server's business layer.
         /// </returns>
-        public Core.Management.MachineCoreWorkerServiceProfile ConvertToCoreModel()
+        public DalsaTix.Core.Model.Management.MachineCoreWorkerServiceProfile ConvertToCoreModel()
         {
-            var returnValue = new Core.Management.MachineCoreWorkerServiceProfile();
+            var returnValue = new DalsaTix.Core.Model.Management.MachineCoreWorkerServiceProfile();
           
             if (this.Profile != null)
             {
@@ -93,7 +93,7 @@ namespace Agility.Sdk.Model.Management
         /// <param name="coreModelObject">
         /// The server object to convert and use for initializing the SDK object.
         /// </param>
-        public void ConvertFromCoreModel(Core.Management.MachineCoreWorkerServiceProfile coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Management.MachineCoreWorkerServiceProfile coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
           

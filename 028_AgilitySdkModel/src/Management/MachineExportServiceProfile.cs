@@ -13,8 +13,8 @@ namespace Agility.Sdk.Model.Management
     /// <summary>
     /// This class is used in GetMachineServiceProfile and GetMachineExportServiceProfile service methods
     /// </summary>
-    [DataContract(Name = MachineExportServiceProfile.DataContractName, Namespace = Constants.CoreModelNamespace)]
-    public class MachineExportServiceProfile : ICoreModelConvertible<Core.Management.MachineExportServiceProfile>
+    [DataContract(Name = MachineExportServiceProfile.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class MachineExportServiceProfile : ICoreModelConvertible<DalsaTix.Core.Model.Management.MachineExportServiceProfile>
     {
         #region Constants.
 
@@ -68,9 +68,9 @@ namespace Agility.Sdk.Model.Management
         /// <returns>
         /// Returns the converted server object that can be consumed by the server's business layer.
         /// </returns>
-        public Core.Management.MachineExportServiceProfile ConvertToCoreModel()
+        public DalsaTix.Core.Model.Management.MachineExportServiceProfile ConvertToCoreModel()
         {
-            var returnValue = new Core.Management.MachineExportServiceProfile();
+            var returnValue = new DalsaTix.Core.Model.Management.MachineExportServiceProfile();
                                   
             if (this.Profile != null)
             {
@@ -90,7 +90,7 @@ namespace Agility.Sdk.Model.Management
         /// <param name="coreModelObject">
         /// The server object to convert and use for initializing the SDK object.
         /// </param>
-        public void ConvertFromCoreModel(Core.Management.MachineExportServiceProfile coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Management.MachineExportServiceProfile coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
                     

@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Management
     /// <summary>
     /// This class is used in GetMachineServiceProfile service method
     /// </summary>
-    [DataContract(Name = MachineServiceProfile.DataContractName, Namespace = Constants.CoreModelNamespace)]
-    public class MachineServiceProfile : ICoreModelConvertible<Core.Management.MachineServiceProfile>
+    [DataContract(Name = MachineServiceProfile.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class MachineServiceProfile : ICoreModelConvertible<DalsaTix.Core.Model.Management.MachineServiceProfile>
     {
         #region Constructors.
 
@@ -87,9 +87,9 @@ namespace Agility.Sdk.Model.Management
         /// <returns>
         /// Returns the converted server object that can be consumed by the server's business layer.
         /// </returns>
-        public Core.Management.MachineServiceProfile ConvertToCoreModel()
+        public DalsaTix.Core.Model.Management.MachineServiceProfile ConvertToCoreModel()
         {
-            var returnValue = new Core.Management.MachineServiceProfile();
+            var returnValue = new DalsaTix.Core.Model.Management.MachineServiceProfile();
                         
             if (this.Identity != null)
             {
@@ -113,7 +113,7 @@ namespace Agility.Sdk.Model.Management
         /// <param name="coreModelObject">
         /// The server object to convert and use for initializing the SDK object.
         /// </param>
-        public void ConvertFromCoreModel(Core.Management.MachineServiceProfile coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Management.MachineServiceProfile coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
                    

@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Management
     /// <summary>
     /// Represents a collection of MachineServiceProfile instances.
     /// </summary>
-    [CollectionDataContract(Name = MachineServiceProfileCollection.DataContractName, Namespace = Constants.CoreModelNamespace)]
-    public class MachineServiceProfileCollection : BaseCollection<MachineServiceProfile, Core.Management.MachineServiceProfile>
+    [CollectionDataContract(Name = MachineServiceProfileCollection.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class MachineServiceProfileCollection : BaseCollection<MachineServiceProfile, DalsaTix.Core.Model.Management.MachineServiceProfile>
     {
         #region CollectionDataContract Name.
 

@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Management
     /// <summary>
     /// This class is used in GetMachineServiceProfile service method
     /// </summary>
-    [DataContract(Name = MachineServiceProfileFilter.DataContractName, Namespace = Constants.CoreModelNamespace)]
-    public class MachineServiceProfileFilter : ICoreModelConvertible<Core.Management.MachineServiceProfileFilter>
+    [DataContract(Name = MachineServiceProfileFilter.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class MachineServiceProfileFilter : ICoreModelConvertible<DalsaTix.Core.Model.Management.MachineServiceProfileFilter>
     {      
         #region Constants.
         /// <summary>
@@ -53,11 +53,11 @@ namespace Agility.Sdk.Model.Management
         /// <returns>
         /// Returns the converted server object that can be consumed by the server's business layer.
         /// </returns>
-        public Core.Management.MachineServiceProfileFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Management.MachineServiceProfileFilter ConvertToCoreModel()
         {
-            var returnValue = new Core.Management.MachineServiceProfileFilter();
+            var returnValue = new DalsaTix.Core.Model.Management.MachineServiceProfileFilter();
           
-            returnValue.ServiceType = (Core.Enumerations.ServiceType)this.ServiceType;            
+            returnValue.ServiceType = (DalsaTix.Core.Model.Enumerations.ServiceType)this.ServiceType;            
             returnValue.MachineId = this.MachineId;
             
             return returnValue;
@@ -70,7 +70,7 @@ namespace Agility.Sdk.Model.Management
         /// <param name="coreModelObject">
         /// The server object to convert and use for initializing the SDK object.
         /// </param>
-        public void ConvertFromCoreModel(Core.Management.MachineServiceProfileFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Management.MachineServiceProfileFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
                     

@@ -13,8 +13,8 @@ namespace Agility.Sdk.Model.Management
     /// <summary>
     /// This class is used in GetMachineServiceProfile and GetMachineTransServerServiceProfile service methods
     /// </summary>
-    [DataContract(Name = MachineTransServerServiceProfile.DataContractName, Namespace = Constants.CoreModelNamespace)]
-    public class MachineTransServerServiceProfile : ICoreModelConvertible<Core.Management.MachineTransServerServiceProfile>
+    [DataContract(Name = MachineTransServerServiceProfile.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class MachineTransServerServiceProfile : ICoreModelConvertible<DalsaTix.Core.Model.Management.MachineTransServerServiceProfile>
     {
         #region Constants.
 
@@ -70,9 +70,9 @@ namespace Agility.Sdk.Model.Management
         /// <returns>
         /// Returns the converted server object that can be consumed by the server's business layer.
         /// </returns>
-        public Core.Management.MachineTransServerServiceProfile ConvertToCoreModel()
+        public DalsaTix.Core.Model.Management.MachineTransServerServiceProfile ConvertToCoreModel()
         {
-            var returnValue = new Core.Management.MachineTransServerServiceProfile();
+            var returnValue = new DalsaTix.Core.Model.Management.MachineTransServerServiceProfile();
                                
             if (this.Profile != null)
             {
@@ -92,7 +92,7 @@ namespace Agility.Sdk.Model.Management
         /// <param name="coreModelObject">
         /// The server object to convert and use for initializing the SDK object.
         /// </param>
-        public void ConvertFromCoreModel(Core.Management.MachineTransServerServiceProfile coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Management.MachineTransServerServiceProfile coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
                        

@@ -13,14 +13,14 @@ namespace Agility.Sdk.Model.Management
     /// BaseCollection.
     /// </summary>
     [CollectionDataContract(Name = "ServiceProfileSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ServiceProfileSummaryCollection : BaseCollection<ServiceProfileSummary, Core.Model.Management.ServiceProfileSummary>
+    public class ServiceProfileSummaryCollection : BaseCollection<ServiceProfileSummary, DalsaTix.Core.Model.Management.ServiceProfileSummary>
     {}
     #endregion ServiceProfileSummaryCollection
 
     #region WorkerTaskHistorySettings
 
     [DataContract(Name = "WorkerTaskHistorySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class WorkerTaskHistorySettings : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Management.WorkerTaskHistorySettings>
+    public class WorkerTaskHistorySettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Management.WorkerTaskHistorySettings>
     {
         /// <summary>
         /// This constructor runs only for instances created in code. The serializer skips it, so a
@@ -48,12 +48,12 @@ namespace Agility.Sdk.Model.Management
 
         #region Public Methods
 
-        public Core.Model.Management.WorkerTaskHistorySettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Management.WorkerTaskHistorySettings ConvertToCoreModel()
         {
             // The short code is cast straight to the enum, so an undefined number is passed
             // through unchanged rather than rejected.
-            Core.Model.Management.WorkerTaskHistorySettings coreModelObject =
-                new Core.Model.Management.WorkerTaskHistorySettings()
+            DalsaTix.Core.Model.Management.WorkerTaskHistorySettings coreModelObject =
+                new DalsaTix.Core.Model.Management.WorkerTaskHistorySettings()
                 {
                     TaskType = (WorkerTaskType)this.TaskType.TaskType,
                     RetentionPeriodInSeconds = this.RetentionPeriodInSeconds
@@ -62,7 +62,7 @@ namespace Agility.Sdk.Model.Management
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Core.Model.Management.WorkerTaskHistorySettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Management.WorkerTaskHistorySettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Restores TaskType for instances the serializer built without running the
@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.Management
     }
 
     [CollectionDataContract(Name = "WorkerTaskHistorySettingsCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class WorkerTaskHistorySettingsCollection : BaseCollection<WorkerTaskHistorySettings, Core.Model.Management.WorkerTaskHistorySettings>
+    public class WorkerTaskHistorySettingsCollection : BaseCollection<WorkerTaskHistorySettings, DalsaTix.Core.Model.Management.WorkerTaskHistorySettings>
     {}
     
     #endregion WorkerTaskHistorySettings

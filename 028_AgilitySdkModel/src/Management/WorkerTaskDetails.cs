@@ -13,8 +13,8 @@ namespace Agility.Sdk.Model.Management
     /// <summary>
     /// Represents the details of a worker task.
     /// </summary>
-    [DataContract(Name = WorkerTaskDetails.DataContractName, Namespace = Constants.CoreModelNamespace)]
-    public class WorkerTaskDetails : IExtensibleDataObject, ICoreModelConvertible<Core.Management.WorkerTaskDetails>
+    [DataContract(Name = WorkerTaskDetails.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkerTaskDetails : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Management.WorkerTaskDetails>
     {
         #region Constructors.
 
@@ -101,11 +101,11 @@ namespace Agility.Sdk.Model.Management
         /// <returns>
         /// Returns the converted server object that can be consumed by the server's business layer.
         /// </returns>
-        public Core.Management.WorkerTaskDetails ConvertToCoreModel()
+        public DalsaTix.Core.Model.Management.WorkerTaskDetails ConvertToCoreModel()
         {
             // The dates are copied as is. Nothing here requires created, taken and completed to be
             // in time order.
-            var returnValue = new Core.Management.WorkerTaskDetails()
+            var returnValue = new DalsaTix.Core.Model.Management.WorkerTaskDetails()
             {
                 WorkerTaskIdentity = this.WorkerTaskIdentity.ConvertToCoreModel(), 
                 CreatedDateTime = this.CreatedDateTime,
@@ -123,7 +123,7 @@ namespace Agility.Sdk.Model.Management
         /// <param name="coreModelObject">
         /// The server object to convert and use for initializing the SDK object.
         /// </param>
-        public void ConvertFromCoreModel(Core.Management.WorkerTaskDetails coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Management.WorkerTaskDetails coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // WorkerTaskIdentity is filled in place. The server's identity is passed on without a

@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Management
     /// <summary>
     /// Represents the worker task details list.
     /// </summary>
-    [CollectionDataContract(Name = WorkerTaskDetailsCollection.DataContractName, Namespace = Constants.CoreModelNamespace)]
-    public class WorkerTaskDetailsCollection : BaseCollection<WorkerTaskDetails, Core.Management.WorkerTaskDetails>
+    [CollectionDataContract(Name = WorkerTaskDetailsCollection.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkerTaskDetailsCollection : BaseCollection<WorkerTaskDetails, DalsaTix.Core.Model.Management.WorkerTaskDetails>
     {
         #region CollectionDataContract Name.
 

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Navigation
     /// <summary>
     /// Represent a treenode in the navigation tree.
     /// </summary>
-    [DataContract(Name = TreeNode.DataContractName, Namespace = Constants.CoreModelNamespace)]
+    [DataContract(Name = TreeNode.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TreeNode : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Navigation.treenode>
     {
         #region Constructors.

@@ -505,7 +505,7 @@ namespace Agility.Sdk.Model.Navigation
 				}
 			}
             // Reads fields rather than properties; the values are the same.
-            entity.loadtype = (Server.Core.Model.Enumerations.LoadType)this.loadType;
+            entity.loadtype = (DalsaTix.Core.Model.Enumerations.LoadType)this.loadType;
             entity.refreshcontent = this.refreshContent;
             entity.LoadImageFromStore = this.loadImageFromStore;
             entity.formid = this.formid;

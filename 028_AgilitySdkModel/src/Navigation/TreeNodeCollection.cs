@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Navigation
     /// <summary>
     /// Type safe collection of TreeNode.
     /// </summary>
-    [CollectionDataContract(Name = TreeNodeCollection.DataContractName, Namespace = Constants.CoreModelNamespace)]
+    [CollectionDataContract(Name = TreeNodeCollection.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TreeNodeCollection : BaseCollection<TreeNode, DalsaTix.Core.Model.Navigation.treenode>
     {
         #region CollectionDataContract Name.

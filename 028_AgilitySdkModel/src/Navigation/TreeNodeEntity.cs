@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Navigation
     /// <summary>
     /// Represent a navigation menu tab.
     /// </summary>
-    [DataContract(Name = TreeNodeEntity.DataContractName, Namespace = Constants.CoreModelNamespace)]
+    [DataContract(Name = TreeNodeEntity.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TreeNodeEntity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Navigation.treenodeentity>
     {
         #region Constructors.

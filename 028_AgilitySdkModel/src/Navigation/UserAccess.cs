@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Navigation
     /// <summary>
     /// Represents user access permission collection.
     /// </summary>
-    [DataContract(Name = UserAccess.DataContractName, Namespace = Constants.CoreModelNamespace)]
+    [DataContract(Name = UserAccess.DataContractName, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class UserAccess : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Navigation.useraccess>
     {
         #region Constructors.

@@ -9,11 +9,11 @@ namespace Agility.Sdk.Model.Nlp
     /// Static collection class for entities.
     /// </summary>
     [CollectionDataContract(Name = "NamedEntityCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class NamedEntityCollection : BaseCollection<NamedEntity, Server.Core.Model.Nlp.NamedEntity> { }
+    public class NamedEntityCollection : BaseCollection<NamedEntity, DalsaTix.Core.Model.Nlp.NamedEntity> { }
 
 	// Class to represent the NamedEntity.
 	[DataContract(Name = "NamedEntity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-	public class NamedEntity: IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Nlp.NamedEntity>
+	public class NamedEntity: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Nlp.NamedEntity>
 	{
 		/// <summary>
 		/// The Text of NamedEntity.
@@ -119,8 +119,8 @@ namespace Agility.Sdk.Model.Nlp
 			entity.Text = this.Text;
 			// Enum casts in C# do not check the value, so an int with no matching NlpEntityType or
 			// NlpEntitySubtype member still converts and carries through unchanged.
-			entity.Type = (Server.Core.Model.Enumerations.NlpEntityType)this.Type;
-			entity.Subtype = (Server.Core.Model.Enumerations.NlpEntitySubtype)this.Subtype;
+			entity.Type = (DalsaTix.Core.Model.Enumerations.NlpEntityType)this.Type;
+			entity.Subtype = (DalsaTix.Core.Model.Enumerations.NlpEntitySubtype)this.Subtype;
 			entity.Salience = this.Salience;
 			entity.Sentiment = this.Sentiment;
 			// A null Mentions or LinkedData is skipped; the core entity keeps whatever collection
@@ -181,7 +181,7 @@ namespace Agility.Sdk.Model.Nlp
 			foreach (var item in coreModelObject.LinkedData)
 			{
 				var annotation = new NlpAnnotation();
-				annotation.ConvertFromCoreModel(item as Server.Core.Model.Nlp.NlpAnnotation);
+				annotation.ConvertFromCoreModel(item as DalsaTix.Core.Model.Nlp.NlpAnnotation);
 				this.LinkedData.Add(annotation);
 			}
 		}

@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Nodes
     KnownType(typeof(Activities.CaptureActivities.OCRActivity))]
     [XmlInclude(typeof(Activities.CaptureActivities.ImageQualityAnalysisActivity)),
     KnownType(typeof(Activities.CaptureActivities.ImageQualityAnalysisActivity))]
-    public class ActivityNode : Node, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    public class ActivityNode : Node, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         private short priority;
         private bool usePreviousUser;
@@ -702,13 +702,13 @@ namespace Agility.Sdk.Model.Nodes
         // lets the base class fill in the shared fields. The cast to the server ActivityNode
         // assumes the factory returns that type for this NodeType. The empty instance created just
         // before is replaced at once and never used.
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
-            var coreModel = new Server.Core.Model.Nodes.ActivityNode();
+            var coreModel = new DalsaTix.Core.Model.Nodes.ActivityNode();
 
-            var node = Server.Core.Model.Factories.NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)(int)NodeType, Process.ConvertToCoreModel(), null);
+            var node = DalsaTix.Core.Model.Factories.NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)(int)NodeType, Process.ConvertToCoreModel(), null);
 
-            coreModel = (Server.Core.Model.Nodes.ActivityNode)base.ConvertToCoreModel(node);
+            coreModel = (DalsaTix.Core.Model.Nodes.ActivityNode)base.ConvertToCoreModel(node);
             coreModel.UsePreviousUser = UsePreviousUser;
             coreModel.SkillLevel = SkillLevel;
             coreModel.SecurityLevel = SecurityLevel;
@@ -727,7 +727,7 @@ namespace Agility.Sdk.Model.Nodes
             // Short fields are converted to server enums through int using their numeric value
             // alone. No range check is done, so an undefined number becomes an undefined enum
             // value rather than an error.
-            coreModel.RuntimeSetting = (Server.Core.Model.Enumerations.ActivityRuntimeSetting)(int)RuntimeSetting;
+            coreModel.RuntimeSetting = (DalsaTix.Core.Model.Enumerations.ActivityRuntimeSetting)(int)RuntimeSetting;
             coreModel.NegativeDuration = NegativeDuration;
             coreModel.TargetTimeVaried = TargetTimeVaried;
             coreModel.Rag = Rag.ConvertToCoreModel();
@@ -807,9 +807,9 @@ namespace Agility.Sdk.Model.Nodes
             coreModel.Purpose = Purpose;
             coreModel.HelpText = HelpText;
             coreModel.TaskId = TaskId;
-            coreModel.MFPReady = (Server.Core.Model.Enumerations.MFPReady)(int)MFPReady;
+            coreModel.MFPReady = (DalsaTix.Core.Model.Enumerations.MFPReady)(int)MFPReady;
             coreModel.ResetLimit = ResetLimit;
-            coreModel.ActivityTimedOutAction = (Server.Core.Model.Enumerations.ActivityTimedOutAction)(int)ActivityTimedOutAction;
+            coreModel.ActivityTimedOutAction = (DalsaTix.Core.Model.Enumerations.ActivityTimedOutAction)(int)ActivityTimedOutAction;
             coreModel.SuspendReasonText = SuspendReasonText;
             coreModel.SuspendReasonVarId = SuspendReasonVarId;
 
@@ -841,13 +841,13 @@ namespace Agility.Sdk.Model.Nodes
         // with ConvertActivityInputOutputVariableToVariableCoreModel instead of
         // ConvertToCoreModel. The argument must convert to a server ActivityNode, or the cast
         // throws.
-        public Server.Core.Model.Nodes.Node ConvertToCoreModel(Server.Core.Model.Nodes.Node coreModelNodeObject)
+        public DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelNodeObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelNodeObject), coreModelNodeObject);
 
-            var coreModel = new Server.Core.Model.Nodes.ActivityNode();
+            var coreModel = new DalsaTix.Core.Model.Nodes.ActivityNode();
 
-            coreModel = (Server.Core.Model.Nodes.ActivityNode)base.ConvertToCoreModel(coreModelNodeObject);
+            coreModel = (DalsaTix.Core.Model.Nodes.ActivityNode)base.ConvertToCoreModel(coreModelNodeObject);
             coreModel.UsePreviousUser = UsePreviousUser;
             coreModel.SkillLevel = SkillLevel;
             coreModel.SecurityLevel = SecurityLevel;
@@ -878,7 +878,7 @@ namespace Agility.Sdk.Model.Nodes
 
             coreModel.AssociatedFile = AssociatedFile;
             coreModel.Description = Description;
-            coreModel.RuntimeSetting = (Server.Core.Model.Enumerations.ActivityRuntimeSetting)(int)RuntimeSetting;
+            coreModel.RuntimeSetting = (DalsaTix.Core.Model.Enumerations.ActivityRuntimeSetting)(int)RuntimeSetting;
             coreModel.NegativeDuration = NegativeDuration;
             coreModel.TargetTimeVaried = TargetTimeVaried;
             coreModel.Rag = Rag.ConvertToCoreModel();
@@ -951,9 +951,9 @@ namespace Agility.Sdk.Model.Nodes
             coreModel.Purpose = Purpose;
             coreModel.HelpText = HelpText;
             coreModel.TaskId = TaskId;
-            coreModel.MFPReady = (Server.Core.Model.Enumerations.MFPReady)(int)MFPReady;
+            coreModel.MFPReady = (DalsaTix.Core.Model.Enumerations.MFPReady)(int)MFPReady;
             coreModel.ResetLimit = ResetLimit;
-            coreModel.ActivityTimedOutAction = (Server.Core.Model.Enumerations.ActivityTimedOutAction)(int)ActivityTimedOutAction;
+            coreModel.ActivityTimedOutAction = (DalsaTix.Core.Model.Enumerations.ActivityTimedOutAction)(int)ActivityTimedOutAction;
             coreModel.SuspendReasonText = SuspendReasonText;
             coreModel.SuspendReasonVarId = SuspendReasonVarId;
 
@@ -980,11 +980,11 @@ namespace Agility.Sdk.Model.Nodes
         // cast throws InvalidCastException. Most nested members are filled in place through
         // ConvertFromCoreModel on the objects Initialize created, not replaced. If one of them has
         // been set to null, this throws.
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);
-            var node = (Server.Core.Model.Nodes.ActivityNode)coreModelObject;
+            var node = (DalsaTix.Core.Model.Nodes.ActivityNode)coreModelObject;
             UsePreviousUser = node.UsePreviousUser;
             SkillLevel = node.SkillLevel;
             SecurityLevel = node.SecurityLevel;
@@ -1021,11 +1021,11 @@ namespace Agility.Sdk.Model.Nodes
                 try
                 {
                     Rule rule = new Rule();
-                    Server.Core.Model.Rules.Rule coreModelRule = new Server.Core.Model.Rules.Rule();
+                    DalsaTix.Core.Model.Rules.Rule coreModelRule = new DalsaTix.Core.Model.Rules.Rule();
                     using (System.IO.TextReader reader = new System.IO.StringReader(node.PreconditionText))
                     {
                         System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(coreModelRule.GetType());
-                        coreModelRule = (Server.Core.Model.Rules.Rule)serializer.Deserialize(reader);
+                        coreModelRule = (DalsaTix.Core.Model.Rules.Rule)serializer.Deserialize(reader);
                     }
                     rule.ConvertFromCoreModel(coreModelRule);
                     PreconditionText = JsonConvert.SerializeObject(rule);

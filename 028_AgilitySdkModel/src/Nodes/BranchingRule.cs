@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Nodes
     /// held here as JSON and sent to the server as rule script text.
     /// </summary>
     [DataContract(Name = "BranchingRule", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BranchingRule : INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Nodes.BranchingRule>
+    public class BranchingRule : INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.BranchingRule>
     {
         #region Member variables 
         private ExtensionDataObject extensionDataObjectvalue;
@@ -94,9 +94,9 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts to core model.
         /// </summary>
         /// <returns></returns>
-        public Server.Core.Model.Nodes.BranchingRule ConvertToCoreModel()
+        public DalsaTix.Core.Model.Nodes.BranchingRule ConvertToCoreModel()
         {
-            Server.Core.Model.Nodes.BranchingRule coreModelObject = new Server.Core.Model.Nodes.BranchingRule();
+            DalsaTix.Core.Model.Nodes.BranchingRule coreModelObject = new DalsaTix.Core.Model.Nodes.BranchingRule();
             // Assumes DestinationNode is not null, as the constructor leaves it.
             coreModelObject.DestinationNode = this.DestinationNode.ConvertToCoreModel();
 
@@ -124,7 +124,7 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Nodes.BranchingRule coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.BranchingRule coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -138,7 +138,7 @@ namespace Agility.Sdk.Model.Nodes
                 try
                 {
                     Rules.Rule sdkRuleText = new Rules.Rule();
-                    Server.Core.Model.Rules.Rule coreModelRuleText = new Server.Core.Model.Rules.Rule();
+                    DalsaTix.Core.Model.Rules.Rule coreModelRuleText = new DalsaTix.Core.Model.Rules.Rule();
 
                     // The core condition is stored as XML. It is read back into the server rule
                     // type, converted to the SDK rule and kept as JSON. Malformed XML makes the
@@ -146,7 +146,7 @@ namespace Agility.Sdk.Model.Nodes
                     using (System.IO.TextReader txtReader = new System.IO.StringReader(coreModelObject.ConditionText))
                     {
                         System.Xml.Serialization.XmlSerializer deSerializedMessage = new System.Xml.Serialization.XmlSerializer(coreModelRuleText.GetType());
-                        coreModelRuleText = (Server.Core.Model.Rules.Rule)deSerializedMessage.Deserialize(txtReader);
+                        coreModelRuleText = (DalsaTix.Core.Model.Rules.Rule)deSerializedMessage.Deserialize(txtReader);
                     }
 
                     sdkRuleText.ConvertFromCoreModel(coreModelRuleText);

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Nodes
     /// </summary>
     [CollectionDataContract(
         Name = "BranchingRuleCollection",
-        Namespace = SdkNamespaceConstants.SdkDataContractNamespace)]
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class BranchingRuleCollection : BaseCollection<BranchingRule, DalsaTix.Core.Model.Nodes.BranchingRule>
     {
     }

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Nodes
     /// once all the rules have been evaluated.
     /// </summary>
     [DataContract(Name = "BranchingRules", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BranchingRules : INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Nodes.BranchingRules>
+    public class BranchingRules : INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.BranchingRules>
     {
         #region Member variables 
         private ExtensionDataObject extensionDataObjectvalue;
@@ -104,13 +104,13 @@ namespace Agility.Sdk.Model.Nodes
         /// Returns an object that represents the core model object
         /// </summary>
         /// <returns></returns>
-        public Server.Core.Model.Nodes.BranchingRules ConvertToCoreModel()
+        public DalsaTix.Core.Model.Nodes.BranchingRules ConvertToCoreModel()
         {
-            Server.Core.Model.Nodes.BranchingRules coreModelObject = new Server.Core.Model.Nodes.BranchingRules();
+            DalsaTix.Core.Model.Nodes.BranchingRules coreModelObject = new DalsaTix.Core.Model.Nodes.BranchingRules();
 
             // Unlike DefaultNode and OutcomeNodes, Rules is not null-checked here, so it must be
             // set before conversion.
-            foreach (Server.Core.Model.Nodes.BranchingRule item in this.Rules.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Nodes.BranchingRule item in this.Rules.ConvertToCoreModel())
             {
                 coreModelObject.Rules.Add(item);
             }
@@ -122,7 +122,7 @@ namespace Agility.Sdk.Model.Nodes
 
             if (this.OutcomeNodes != null)
             {
-                foreach (Server.Core.Model.Nodes.NodeSummary item in this.OutcomeNodes.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Nodes.NodeSummary item in this.OutcomeNodes.ConvertToCoreModel())
                 {
                     coreModelObject.OutcomeNodes.Add(item);
                 }
@@ -139,7 +139,7 @@ namespace Agility.Sdk.Model.Nodes
         /// to the core model object's properties
         /// </summary>
         /// <param name="coreModelObject"></param>
-        public void ConvertFromCoreModel(Server.Core.Model.Nodes.BranchingRules coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.BranchingRules coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -24,7 +24,7 @@ namespace Agility.Sdk.Model.Nodes
     /// </summary>
     [DataContract(
      Name = "DecisionNode",
-     Namespace = SdkNamespaceConstants.SdkDataContractNamespace)]
+     Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DecisionNode : Node, INotifyPropertyChanged, ICoreModelConvertible<NodeEntity.Node>
     {
         private NodeIdentity truePath;
@@ -235,7 +235,7 @@ namespace Agility.Sdk.Model.Nodes
                 foreach (var variable in rule.RuleInputs)
                 {
                     // There is no duplicate check, so an input listed twice becomes two variables.
-                    node.InputVariables.Add(new Server.Core.Model.Variables.Variable { Identity = new VariableIdentity { Id = variable.Id } });
+                    node.InputVariables.Add(new DalsaTix.Core.Model.Variables.Variable { Identity = new VariableIdentity { Id = variable.Id } });
                 }
             }
 
@@ -273,7 +273,7 @@ namespace Agility.Sdk.Model.Nodes
             try
             {
                 RuleModel.Rule sdkRule = new RuleModel.Rule();
-                DalsaTix.Core.Model.Rules.Rule coreRule = new Server.Core.Model.Rules.Rule();
+                DalsaTix.Core.Model.Rules.Rule coreRule = new DalsaTix.Core.Model.Rules.Rule();
 
                 // The entity stores the rule as XML while the SDK holds it as JSON. The XML is
                 // deserialized to the core rule, converted to the SDK rule and serialized with
@@ -284,7 +284,7 @@ namespace Agility.Sdk.Model.Nodes
                     using (TextReader reader = new StringReader(decisionNode.DecisionText))
                     {
                         XmlSerializer xmlSerializer = new XmlSerializer(coreRule.GetType());
-                        coreRule = (Server.Core.Model.Rules.Rule)xmlSerializer.Deserialize(reader);
+                        coreRule = (DalsaTix.Core.Model.Rules.Rule)xmlSerializer.Deserialize(reader);
                     }
                     sdkRule.ConvertFromCoreModel(coreRule);
                     this.DecisionText = JsonConvert.SerializeObject(sdkRule);

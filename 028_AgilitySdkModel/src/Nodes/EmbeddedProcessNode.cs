@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Nodes
     /// This class inherits the base node.
     /// </summary>
     [DataContract(Name = "EmbeddedProcessNode", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class EmbeddedProcessNode : Node, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    public class EmbeddedProcessNode : Node, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         #region Member variables 
 
@@ -126,16 +126,16 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts to core model.
         /// </summary>
         /// <returns></returns>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
             // NodeType is cast through int to the server enumeration, so both enumerations must
             // share numeric values. The base overload then fills in the common node fields.
-            Server.Core.Model.Nodes.Node coreModelObject = Server.Core.Model.Factories.NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)(int)NodeType, Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Nodes.Node coreModelObject = DalsaTix.Core.Model.Factories.NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)(int)NodeType, Process.ConvertToCoreModel());
             coreModelObject = ConvertToCoreModel(coreModelObject);
 
             // Throws InvalidCastException if NodeType maps to a node class other than the server's
             // EmbeddedProcessNode.
-            Server.Core.Model.Nodes.EmbeddedProcessNode embeddedProcessNode = (Server.Core.Model.Nodes.EmbeddedProcessNode)coreModelObject;
+            DalsaTix.Core.Model.Nodes.EmbeddedProcessNode embeddedProcessNode = (DalsaTix.Core.Model.Nodes.EmbeddedProcessNode)coreModelObject;
 
             // This Id assignment only lasts when ProcessIdentity is null. Otherwise the whole
             // identity is replaced just below.
@@ -166,14 +166,14 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Base fields are read first. coreModelObject must be a server EmbeddedProcessNode;
             // any other node type leaves embeddedProcessNode null.
             base.ConvertFromCoreModel(coreModelObject);
 
-            Server.Core.Model.Nodes.EmbeddedProcessNode embeddedProcessNode = coreModelObject as Server.Core.Model.Nodes.EmbeddedProcessNode;
+            DalsaTix.Core.Model.Nodes.EmbeddedProcessNode embeddedProcessNode = coreModelObject as DalsaTix.Core.Model.Nodes.EmbeddedProcessNode;
 
             // EmbeddedName mirrors the process identity Id, matching what ConvertToCoreModel
             // writes.

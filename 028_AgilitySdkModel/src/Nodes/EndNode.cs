@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Nodes
     /// This class inherits the base node.
     /// </summary>
     [DataContract(Name = "EndNode", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class EndNode : Node, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    public class EndNode : Node, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         #region Public methods
         /// <summary>
@@ -52,16 +52,16 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts to core model.
         /// </summary>
         /// <returns></returns>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
             // NodeType goes through int into the server enumeration, so numeric values must match.
             // The base overload fills in the common fields.
-            Server.Core.Model.Nodes.Node coreModelObject = Server.Core.Model.Factories.NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)(int)NodeType, Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Nodes.Node coreModelObject = DalsaTix.Core.Model.Factories.NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)(int)NodeType, Process.ConvertToCoreModel());
             coreModelObject = ConvertToCoreModel(coreModelObject);
 
             // The cast throws InvalidCastException when NodeType maps to anything other than the
             // server's EndNode.
-            Server.Core.Model.Nodes.EndNode endNode = (Server.Core.Model.Nodes.EndNode)coreModelObject;
+            DalsaTix.Core.Model.Nodes.EndNode endNode = (DalsaTix.Core.Model.Nodes.EndNode)coreModelObject;
 
             return endNode;
         }
@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Nodes
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
         [SuppressMessage("Microsoft.Performance", "CA1804: Remove unused locals", Scope = "class", Justification = "Need to declare member")]
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // An end node has no fields of its own, so the base conversion is all that runs.

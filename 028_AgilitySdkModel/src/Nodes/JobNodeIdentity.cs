@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Nodes
     /// EmbeddedProcessCount are short, so their values are limited to -32768 through 32767.
     /// </summary>
     [DataContract(Name = "JobNodeIdentity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class JobNodeIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Nodes.JobNodeIdentity>
+    public class JobNodeIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.JobNodeIdentity>
     {
         #region Class Variables
 
@@ -111,11 +111,11 @@ namespace Agility.Sdk.Model.Nodes
         /// This method converts the Data Contract Object to the Agility Sever Core Model object for this class.
         /// </summary>
         /// <returns>Returns the coreModelObject as a JobNodeIdentity as a Core Model Object.</returns>
-        public Server.Core.Model.Nodes.JobNodeIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Nodes.JobNodeIdentity ConvertToCoreModel()
         {
             // Copies all four members without checks, so a null JobId or NodeName and zero counts
             // go through unchanged.
-            var coreModelObject = new Server.Core.Model.Nodes.JobNodeIdentity
+            var coreModelObject = new DalsaTix.Core.Model.Nodes.JobNodeIdentity
             {
                 NodeId = NodeId,
                 EmbeddedProcessCount = EmbeddedProcessCount,
@@ -130,7 +130,7 @@ namespace Agility.Sdk.Model.Nodes
         /// This method converts the server core model object for this class to the Data Contract Object.
         /// </summary>
         /// <param name="coreModelObject">A JobNodeIdentity as a Core Model opbject to convert.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Nodes.JobNodeIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.JobNodeIdentity coreModelObject)
         {
             //Validate passed Argument.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

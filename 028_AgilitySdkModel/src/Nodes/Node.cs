@@ -95,7 +95,7 @@ namespace Agility.Sdk.Model.Nodes
     [KnownType(typeof (ImageQualityAnalysisActivity))]
     [DataContract(Name = "Node", Namespace = "http://www.vendor.example/agility/services/sdk")]
     public class Node : IExtensibleDataObject, INotifyPropertyChanged,
-                        ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+                        ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         // Every subtype that may travel where a Node is declared must appear in the XmlInclude
         // list for XmlSerializer and in the KnownType list for DataContractSerializer, because
@@ -971,31 +971,31 @@ namespace Agility.Sdk.Model.Nodes
         /// <summary>
         ///     Converts to core model.
         /// </summary>
-        /// <returns>Server.Core.Model.Nodes.Node.</returns>
-        public virtual Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        /// <returns>DalsaTix.Core.Model.Nodes.Node.</returns>
+        public virtual DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
             // Identity, the three relationship collections, both milestones, States, both fire
             // events, Annotations, Attachments, SwimLane, CollaborationNodes and GroupArtifacts
             // are used here with no null checks. Only BranchingRules is tested. The constructor
             // supplies all of them, but a node built from a message that leaves one out does not.
-            var newCoreModel = new Server.Core.Model.Nodes.Node();
+            var newCoreModel = new DalsaTix.Core.Model.Nodes.Node();
 
             // Basic Node Properties
             newCoreModel.Identity = Identity.ConvertToCoreModel();
             // Casting a short to an enum does no range check. A number with no named member passes
             // through unchanged, and the same holds for every enum cast in the conversions.
-            newCoreModel.NodeType = (Server.Core.Model.Enumerations.NodeType) NodeType;
+            newCoreModel.NodeType = (DalsaTix.Core.Model.Enumerations.NodeType) NodeType;
 
             // Relationships
-            foreach (Server.Core.Model.Nodes.NodeSummary origin in Origins.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Nodes.NodeSummary origin in Origins.ConvertToCoreModel())
             {
                 newCoreModel.Origins.Add(origin);
             }
-            foreach (Server.Core.Model.Nodes.NodeSummary dependant in Dependants.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Nodes.NodeSummary dependant in Dependants.ConvertToCoreModel())
             {
                 newCoreModel.Dependants.Add(dependant);
             }
-            foreach (Server.Core.Model.Nodes.NodeSummary destination in Destinations.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Nodes.NodeSummary destination in Destinations.ConvertToCoreModel())
             {
                 newCoreModel.Destinations.Add(destination);
             }
@@ -1007,14 +1007,14 @@ namespace Agility.Sdk.Model.Nodes
             newCoreModel.DesignTimeSettingsXml = DesignTimeSettingsXml;
 
             foreach (
-                Server.Core.Model.States.StateSummary state in States.ConvertToCoreModel())
+                DalsaTix.Core.Model.States.StateSummary state in States.ConvertToCoreModel())
                 newCoreModel.States.Add(state);
             newCoreModel.MilestoneAvailable = MilestoneAvailable.ConvertToCoreModel();
             newCoreModel.MilestoneAvailable = MilestoneAvailable.ConvertToCoreModel();
             newCoreModel.AvailableFireEvent = AvailableFireEvent.ConvertToCoreModel();
             newCoreModel.CompletedFireEvent = CompletedFireEvent.ConvertToCoreModel();
             // Process Step State
-            newCoreModel.Status = (Server.Core.Model.Enumerations.NodeStatus) Status;
+            newCoreModel.Status = (DalsaTix.Core.Model.Enumerations.NodeStatus) Status;
 
             // Node Data
             newCoreModel.HelpText = HelpText;
@@ -1031,9 +1031,9 @@ namespace Agility.Sdk.Model.Nodes
             newCoreModel.IsLibraryItem = IsLibraryItem;
             newCoreModel.LibraryItemName = LibraryItemName;
             newCoreModel.ActivationProbability = ActivationProbability;
-            newCoreModel.TitlePosition = (Server.Core.Model.Enumerations.TextPosition) TitlePosition;
+            newCoreModel.TitlePosition = (DalsaTix.Core.Model.Enumerations.TextPosition) TitlePosition;
             newCoreModel.NodeDescription = NodeDescription;
-            newCoreModel.TextPosition = (Server.Core.Model.Enumerations.TextPosition) TextPosition;
+            newCoreModel.TextPosition = (DalsaTix.Core.Model.Enumerations.TextPosition) TextPosition;
             newCoreModel.ConditionPathDescription = ConditionPathDescription;
             newCoreModel.TrackVariableChanges = ShouldTrackVariableChanges;
 
@@ -1047,15 +1047,15 @@ namespace Agility.Sdk.Model.Nodes
             newCoreModel.MobileFriendly = MobileFriendly;
             newCoreModel.PartialCompletion = PartialCompletion;
             newCoreModel.RuntimeSettings = RuntimeSettings;
-            newCoreModel.StartNodeEventType = (Server.Core.Model.Enumerations.StartNodeEventType) StartNodeEventType;
-            newCoreModel.EndNodeEventType = (Server.Core.Model.Enumerations.EndNodeEventType) EndNodeEventType;
+            newCoreModel.StartNodeEventType = (DalsaTix.Core.Model.Enumerations.StartNodeEventType) StartNodeEventType;
+            newCoreModel.EndNodeEventType = (DalsaTix.Core.Model.Enumerations.EndNodeEventType) EndNodeEventType;
 
-            foreach (Server.Core.Model.Annotations.Annotation annotation in Annotations.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Annotations.Annotation annotation in Annotations.ConvertToCoreModel())
             {
                 newCoreModel.Annotations.Add(annotation);
             }
 
-            foreach (Server.Core.Model.Attachments.Attachment attachment in Attachments.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Attachments.Attachment attachment in Attachments.ConvertToCoreModel())
             {
                 newCoreModel.Attachments.Add(attachment);
             }
@@ -1063,20 +1063,20 @@ namespace Agility.Sdk.Model.Nodes
             newCoreModel.SwimLane = SwimLane.ConvertToCoreModel();
 
             foreach (
-                Server.Core.Model.CollaborationNodes.CollaborationNode collaborationNode in
+                DalsaTix.Core.Model.CollaborationNodes.CollaborationNode collaborationNode in
                     CollaborationNodes.ConvertToCoreModel())
             {
                 newCoreModel.CollaborationNodes.Add(collaborationNode);
             }
 
-            foreach (Server.Core.Model.GroupArtifacts.GroupArtifact groupArtifact in GroupArtifacts.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.GroupArtifacts.GroupArtifact groupArtifact in GroupArtifacts.ConvertToCoreModel())
             {
                 newCoreModel.GroupArtifacts.Add(groupArtifact);
             }
             newCoreModel.ShouldEvaluateScoreWhenAvailable = ShouldEvaluateScoreWhenAvailable;
             newCoreModel.ShouldEvaluateScoreWhenCompleted = ShouldEvaluateScoreWhenCompleted;
             newCoreModel.DesignTimeType = DesignTimeType;
-            newCoreModel.NodeColorGroup = (Server.Core.Model.Enumerations.NodeColorGroup) NodeColorGroup;
+            newCoreModel.NodeColorGroup = (DalsaTix.Core.Model.Enumerations.NodeColorGroup) NodeColorGroup;
             newCoreModel.InheritNodeGroupColorFromSystem = InheritNodeGroupColorFromSystem;
 
             return newCoreModel;
@@ -1086,8 +1086,8 @@ namespace Agility.Sdk.Model.Nodes
         ///     Converts to core model.
         /// </summary>
         /// <param name="coreNode">The core node.</param>
-        /// <returns>Server.Core.Model.Nodes.Node.</returns>
-        public Server.Core.Model.Nodes.Node ConvertToCoreModel(Server.Core.Model.Nodes.Node coreNode)
+        /// <returns>DalsaTix.Core.Model.Nodes.Node.</returns>
+        public DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel(DalsaTix.Core.Model.Nodes.Node coreNode)
         {
             // This writes into the caller's node and returns that same instance. Unlike the
             // parameterless overload, it skips null States, milestones, fire events and SwimLane,
@@ -1097,21 +1097,21 @@ namespace Agility.Sdk.Model.Nodes
 
             // Basic Node Properties
             coreNode.Identity = Identity.ConvertToCoreModel();
-            coreNode.NodeType = (Server.Core.Model.Enumerations.NodeType) NodeType;
+            coreNode.NodeType = (DalsaTix.Core.Model.Enumerations.NodeType) NodeType;
 
             // Relationships
-            foreach (Server.Core.Model.Nodes.NodeSummary origin in Origins.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Nodes.NodeSummary origin in Origins.ConvertToCoreModel())
             {
                 // Converted items are appended to the target's existing collections. Entries
                 // already there are kept, and converting into the same target twice adds every
                 // item twice.
                 coreNode.Origins.Add(origin);
             }
-            foreach (Server.Core.Model.Nodes.NodeSummary dependant in Dependants.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Nodes.NodeSummary dependant in Dependants.ConvertToCoreModel())
             {
                 coreNode.Dependants.Add(dependant);
             }
-            foreach (Server.Core.Model.Nodes.NodeSummary destination in Destinations.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Nodes.NodeSummary destination in Destinations.ConvertToCoreModel())
             {
                 coreNode.Destinations.Add(destination);
             }
@@ -1122,7 +1122,7 @@ namespace Agility.Sdk.Model.Nodes
             if (States != null)
             {
                 foreach (
-                    Server.Core.Model.States.StateSummary state in States.ConvertToCoreModel())
+                    DalsaTix.Core.Model.States.StateSummary state in States.ConvertToCoreModel())
                     coreNode.States.Add(state);
             }
             if (MilestoneAvailable != null)
@@ -1143,7 +1143,7 @@ namespace Agility.Sdk.Model.Nodes
             }
 
             // Process Step State
-            coreNode.Status = (Server.Core.Model.Enumerations.NodeStatus) Status;
+            coreNode.Status = (DalsaTix.Core.Model.Enumerations.NodeStatus) Status;
 
             // Node Data
             coreNode.HelpText = HelpText;
@@ -1159,9 +1159,9 @@ namespace Agility.Sdk.Model.Nodes
             coreNode.LibraryItemName = LibraryItemName;
             coreNode.ActivationProbability = ActivationProbability;
             // TitlePosition and TextPosition both map to the same core TextPosition enumeration.
-            coreNode.TitlePosition = (Server.Core.Model.Enumerations.TextPosition) TitlePosition;
+            coreNode.TitlePosition = (DalsaTix.Core.Model.Enumerations.TextPosition) TitlePosition;
             coreNode.NodeDescription = NodeDescription;
-            coreNode.TextPosition = (Server.Core.Model.Enumerations.TextPosition) TextPosition;
+            coreNode.TextPosition = (DalsaTix.Core.Model.Enumerations.TextPosition) TextPosition;
             coreNode.ConditionPathDescription = ConditionPathDescription;
             coreNode.TrackVariableChanges = ShouldTrackVariableChanges;
 
@@ -1175,15 +1175,15 @@ namespace Agility.Sdk.Model.Nodes
             coreNode.MobileFriendly = MobileFriendly;
             coreNode.PartialCompletion = PartialCompletion;
             coreNode.RuntimeSettings = RuntimeSettings;
-            coreNode.StartNodeEventType = (Server.Core.Model.Enumerations.StartNodeEventType) StartNodeEventType;
-            coreNode.EndNodeEventType = (Server.Core.Model.Enumerations.EndNodeEventType) EndNodeEventType;
+            coreNode.StartNodeEventType = (DalsaTix.Core.Model.Enumerations.StartNodeEventType) StartNodeEventType;
+            coreNode.EndNodeEventType = (DalsaTix.Core.Model.Enumerations.EndNodeEventType) EndNodeEventType;
 
-            foreach (Server.Core.Model.Annotations.Annotation annotation in Annotations.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Annotations.Annotation annotation in Annotations.ConvertToCoreModel())
             {
                 coreNode.Annotations.Add(annotation);
             }
 
-            foreach (Server.Core.Model.Attachments.Attachment attachment in Attachments.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Attachments.Attachment attachment in Attachments.ConvertToCoreModel())
             {
                 coreNode.Attachments.Add(attachment);
             }
@@ -1195,20 +1195,20 @@ namespace Agility.Sdk.Model.Nodes
             }
 
             foreach (
-                Server.Core.Model.CollaborationNodes.CollaborationNode collaborationNode in
+                DalsaTix.Core.Model.CollaborationNodes.CollaborationNode collaborationNode in
                     CollaborationNodes.ConvertToCoreModel())
             {
                 coreNode.CollaborationNodes.Add(collaborationNode);
             }
 
-            foreach (Server.Core.Model.GroupArtifacts.GroupArtifact groupArtifact in GroupArtifacts.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.GroupArtifacts.GroupArtifact groupArtifact in GroupArtifacts.ConvertToCoreModel())
             {
                 coreNode.GroupArtifacts.Add(groupArtifact);
             }
             coreNode.ShouldEvaluateScoreWhenAvailable = ShouldEvaluateScoreWhenAvailable;
             coreNode.ShouldEvaluateScoreWhenCompleted = ShouldEvaluateScoreWhenCompleted;
             coreNode.DesignTimeType = DesignTimeType;
-            coreNode.NodeColorGroup = (Server.Core.Model.Enumerations.NodeColorGroup) NodeColorGroup;
+            coreNode.NodeColorGroup = (DalsaTix.Core.Model.Enumerations.NodeColorGroup) NodeColorGroup;
             coreNode.InheritNodeGroupColorFromSystem = InheritNodeGroupColorFromSystem;
 
             return coreNode;
@@ -1218,7 +1218,7 @@ namespace Agility.Sdk.Model.Nodes
         ///     Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             // Nested members are filled by calling ConvertFromCoreModel on the objects this node
             // already holds, so those objects must exist, as the constructor ensures. A null
@@ -1398,17 +1398,17 @@ namespace Agility.Sdk.Model.Nodes
             // limit and is kept.
             switch (Identity.NodeType)
             {
-                case (int) Server.Core.Model.Enumerations.NodeType.Decision:
+                case (int) DalsaTix.Core.Model.Enumerations.NodeType.Decision:
                     //Decision is has set default size of: 30x30
                     Width = Width < 30 ? 30 : Width;
                     Height = Height < 30 ? 30 : Height;
                     break;
-                case (int) Server.Core.Model.Enumerations.NodeType.EmbeddedProcess:
+                case (int) DalsaTix.Core.Model.Enumerations.NodeType.EmbeddedProcess:
                     //EmbeddedProcess is has set default size of: 30x30
                     Width = Width < 30 ? 30 : Width;
                     Height = Height < 30 ? 30 : Height;
                     break;
-                case (int) Server.Core.Model.Enumerations.NodeType.Start:
+                case (int) DalsaTix.Core.Model.Enumerations.NodeType.Start:
                     //StartNode is has set default size of: 60x60
                     Width = Width < 60 ? 60 : Width;
                     Height = Height < 60 ? 60 : Height;

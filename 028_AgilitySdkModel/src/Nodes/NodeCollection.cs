@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Nodes
     /// This class is used to support a collection of nodes.
     /// </summary>
     [CollectionDataContract(Name = "NodeCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class NodeCollection : BaseCollection<Node, Server.Core.Model.Nodes.Node>
+    public class NodeCollection : BaseCollection<Node, DalsaTix.Core.Model.Nodes.Node>
     {
     }
 }

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Nodes
     /// </summary>
     [DataContract(
     Name = "NodeIdentity",
-    Namespace = SdkNamespaceConstants.SdkDataContractNamespace)]
+    Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class NodeIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<NodeEntity.NodeIdentity>
     {
         /// <summary>

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Nodes
   /// </summary>
   [DataContract(Name = "NodeIdentity2",
     Namespace = "http://www.docvendor.example/agility/services/sdk")]
-  public class NodeIdentity2 : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Nodes.NodeIdentity>
+  public class NodeIdentity2 : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.NodeIdentity>
   {
     #region Member Variables
 
@@ -102,9 +102,9 @@ namespace Agility.Sdk.Model.Nodes
     /// Convert to core model.
     /// </summary>
     /// <returns>Core model object.</returns>
-    public Server.Core.Model.Nodes.NodeIdentity ConvertToCoreModel()
+    public DalsaTix.Core.Model.Nodes.NodeIdentity ConvertToCoreModel()
     {
-      return new Server.Core.Model.Nodes.NodeIdentity()
+      return new DalsaTix.Core.Model.Nodes.NodeIdentity()
       {
         Id = this.Id,
         Name = this.Name
@@ -115,7 +115,7 @@ namespace Agility.Sdk.Model.Nodes
     /// Convert from core model.
     /// </summary>
     /// <param name="coreModelObject">Core model object.</param>
-    public void ConvertFromCoreModel(Server.Core.Model.Nodes.NodeIdentity coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.NodeIdentity coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

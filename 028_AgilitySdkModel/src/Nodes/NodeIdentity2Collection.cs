@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Nodes
   /// </summary>
   [CollectionDataContract(Name = "NodeIdentity2Collection",
     Namespace = "http://www.docvendor.example/agility/services/sdk")]
-  public class NodeIdentity2Collection : BaseCollection<NodeIdentity2, Server.Core.Model.Nodes.NodeIdentity>
+  public class NodeIdentity2Collection : BaseCollection<NodeIdentity2, DalsaTix.Core.Model.Nodes.NodeIdentity>
   {
   }
 }

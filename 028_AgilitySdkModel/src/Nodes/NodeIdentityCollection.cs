@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Nodes
     /// This class is used to support a collection of node identities.
     /// </summary>
     [CollectionDataContract(Name = "NodeIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class NodeIdentityCollection : BaseCollection<NodeIdentity, Server.Core.Model.Nodes.NodeIdentity>
+    public class NodeIdentityCollection : BaseCollection<NodeIdentity, DalsaTix.Core.Model.Nodes.NodeIdentity>
     {
     }
 }

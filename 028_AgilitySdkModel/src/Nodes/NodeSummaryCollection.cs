@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Nodes
     /// </summary>
     [CollectionDataContract(
         Name = "NodeSummaryCollection",
-        Namespace = SdkNamespaceConstants.SdkDataContractNamespace)]
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class NodeSummaryCollection : BaseCollection<NodeSummary, DalsaTix.Core.Model.Nodes.NodeSummary>
     {
     }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Nodes
     /// This class is used to support an activity precondition.
     /// </summary>
     [DataContract(Name = "ActivityPrecondition", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ActivityPrecondition : ICoreModelConvertible<Server.Core.Model.Nodes.ActivityPrecondition>
+    public class ActivityPrecondition : ICoreModelConvertible<DalsaTix.Core.Model.Nodes.ActivityPrecondition>
     {
         #region Member variables 
         /// <summary>
@@ -175,11 +175,11 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts to core model.
         /// </summary>
         /// <returns></returns>
-        public Server.Core.Model.Nodes.ActivityPrecondition ConvertToCoreModel()
+        public DalsaTix.Core.Model.Nodes.ActivityPrecondition ConvertToCoreModel()
         {
             // Strings and Position are copied directly. Each identity is converted only when set,
             // so a null one leaves the core object's default.
-            Server.Core.Model.Nodes.ActivityPrecondition coreModelObject = new Server.Core.Model.Nodes.ActivityPrecondition();
+            DalsaTix.Core.Model.Nodes.ActivityPrecondition coreModelObject = new DalsaTix.Core.Model.Nodes.ActivityPrecondition();
             coreModelObject.Position = this.Position;
             coreModelObject.OpenBrackets = this.OpenBrackets;
 
@@ -211,7 +211,7 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Nodes.ActivityPrecondition coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.ActivityPrecondition coreModelObject)
         {
             // Throws for a null argument before any property is touched.
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
@@ -273,7 +273,7 @@ namespace Agility.Sdk.Model.Nodes
     /// This class is used to support a collection of activity preconditions.
     /// </summary>
     [CollectionDataContract(Name = "ActivityPreconditionCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ActivityPreconditionCollection : BaseCollection<ActivityPrecondition, Server.Core.Model.Nodes.ActivityPrecondition>
+    public class ActivityPreconditionCollection : BaseCollection<ActivityPrecondition, DalsaTix.Core.Model.Nodes.ActivityPrecondition>
     {
     }
 }

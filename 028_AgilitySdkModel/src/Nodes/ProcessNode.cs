@@ -350,7 +350,7 @@ namespace Agility.Sdk.Model.Nodes
     /// response to the calling application.
     /// </summary>
     [DataContract(Name = "NodeType", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class NodeType : BaseEnum, ICoreModelConvertible<Server.Core.Model.Enumerations.NodeType>
+    public class NodeType : BaseEnum, ICoreModelConvertible<DalsaTix.Core.Model.Enumerations.NodeType>
     {
         /// <summary>
         /// The Constructor for the detail class.
@@ -380,17 +380,17 @@ namespace Agility.Sdk.Model.Nodes
         /// This method converts the Data Contract Object to the Agility Sever Core Model object for this class
         /// </summary>
         /// <returns>Returns a NodeType as a Core Model Object.</returns>
-        public Server.Core.Model.Enumerations.NodeType ConvertToCoreModel()
+        public DalsaTix.Core.Model.Enumerations.NodeType ConvertToCoreModel()
         {
             // Create an Agility Core Model object.
-            return (Server.Core.Model.Enumerations.NodeType)this.Value;
+            return (DalsaTix.Core.Model.Enumerations.NodeType)this.Value;
         }
 
         /// <summary>
         /// This method converts the server core model object for this class to the Data Contract Object.
         /// </summary>
         /// <param name="coreModelObject">A NodeType as a Core Model opbject to convert.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Enumerations.NodeType coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Enumerations.NodeType coreModelObject)
         {
             // The core enum value is narrowed to short, and FormattedAsText comes from its
             // description.
@@ -414,7 +414,7 @@ namespace Agility.Sdk.Model.Nodes
             }
             else
             {
-                this.FormattedAsText = EnumDescriptor.GetDescription((Server.Core.Model.Enumerations.NodeType)coreModelObject);
+                this.FormattedAsText = EnumDescriptor.GetDescription((DalsaTix.Core.Model.Enumerations.NodeType)coreModelObject);
             }
         }
 
@@ -423,7 +423,7 @@ namespace Agility.Sdk.Model.Nodes
         /// Data Contract Object
         /// </summary>
         /// <param name="coreModelObject">A NodeTypeInfo as a Core Model opbject to convert.</param>
-        public void ConvertFromNodeTypeInfo(Server.Core.Model.Server.NodeTypeInfo coreModelObject)
+        public void ConvertFromNodeTypeInfo(DalsaTix.Core.Model.Server.NodeTypeInfo coreModelObject)
         {
             // A null argument leaves the object unchanged and throws nothing, unlike the other
             // conversions, which validate their argument.

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Nodes
   /// </summary>
   [CollectionDataContract(Name = "ProcessNodeCollection",
     Namespace = "http://www.docvendor.example/agility/services/sdk")]
-  public class ProcessNodeCollection : BaseCollection<ProcessNode, Server.Core.Model.Nodes.ActivityNode>
+  public class ProcessNodeCollection : BaseCollection<ProcessNode, DalsaTix.Core.Model.Nodes.ActivityNode>
   {
   }
 }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Nodes
     /// four members one to one, so a round trip returns the same values.
     /// </summary>
     [DataContract(Name = "ProcessNodeIdentity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class ProcessNodeIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Nodes.ProcessNodeIdentity>
+    public class ProcessNodeIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.ProcessNodeIdentity>
     {
         /// <summary>
         /// Members start at their defaults, which are null strings and a zero Version and NodeId.
@@ -89,11 +89,11 @@ namespace Agility.Sdk.Model.Nodes
         /// This method converts the Data Contract Object to the Agility Sever Core Model object for this class.
         /// </summary>
         /// <returns>Returns the coreModelObject as a ProcessNodeIdentity as a Core Model Object.</returns>
-        public Server.Core.Model.Nodes.ProcessNodeIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Nodes.ProcessNodeIdentity ConvertToCoreModel()
         {
             // Nothing is validated here, so a null ProcessId or NodeName and a zero NodeId or
             // Version pass straight to the core object.
-            var coreModelObject = new Server.Core.Model.Nodes.ProcessNodeIdentity
+            var coreModelObject = new DalsaTix.Core.Model.Nodes.ProcessNodeIdentity
             {
                 ProcessId = ProcessId,
                 Version = Version,
@@ -108,7 +108,7 @@ namespace Agility.Sdk.Model.Nodes
         /// This method converts the server core model object for this class to the Data Contract Object.
         /// </summary>
         /// <param name="coreModelObject">A ProcessNodeIdentity as a Core Model opbject to convert.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Nodes.ProcessNodeIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.ProcessNodeIdentity coreModelObject)
         {
             //Validate passed Argument.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

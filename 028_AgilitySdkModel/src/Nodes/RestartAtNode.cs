@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Nodes
     /// This class is used to represent a restart at node.
     /// </summary>
     [DataContract(Name = "RestartAtNode", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class RestartAtNode : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Nodes.RestartAtNode>
+    public class RestartAtNode : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.RestartAtNode>
     {
         #region Member variables
         private short id;
@@ -116,14 +116,14 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts to core model.
         /// </summary>
         /// <returns></returns>
-        public Server.Core.Model.Nodes.RestartAtNode ConvertToCoreModel()
+        public DalsaTix.Core.Model.Nodes.RestartAtNode ConvertToCoreModel()
         {
-            Server.Core.Model.Nodes.RestartAtNode coreModelObject = new Server.Core.Model.Nodes.RestartAtNode();
+            DalsaTix.Core.Model.Nodes.RestartAtNode coreModelObject = new DalsaTix.Core.Model.Nodes.RestartAtNode();
             coreModelObject.Id = this.Id;
             coreModelObject.Name = this.Name;
             // NodeType is widened from short through int to the server enumeration, so no value is
             // lost in this direction.
-            coreModelObject.NodeType = (Server.Core.Model.Enumerations.NodeType)(int)this.NodeType;
+            coreModelObject.NodeType = (DalsaTix.Core.Model.Enumerations.NodeType)(int)this.NodeType;
 
             if (this.ProcessIdentity != null)
                 coreModelObject.ProcessIdentity = this.ProcessIdentity.ConvertToCoreModel();
@@ -140,7 +140,7 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Nodes.RestartAtNode coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.RestartAtNode coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Nodes
     /// Class object to represent the Scripting Language.
     /// </summary>
     [DataContract(Name = "ScriptingLanguageIdentity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class ScriptingLanguageIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Scripting.ScriptingLanguageIdentity>
+    public class ScriptingLanguageIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Scripting.ScriptingLanguageIdentity>
     {
         /// <summary>
         /// Gets or sets the progid for the running scripting language
@@ -30,11 +30,11 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts to coremodel.
         /// </summary>
         /// <returns></returns>
-        public Server.Core.Model.Scripting.ScriptingLanguageIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Scripting.ScriptingLanguageIdentity ConvertToCoreModel()
         {
             // The core model receives the same ProgId reference, null included, and nothing is
             // checked on this side.
-            Server.Core.Model.Scripting.ScriptingLanguageIdentity domainObject = new Server.Core.Model.Scripting.ScriptingLanguageIdentity
+            DalsaTix.Core.Model.Scripting.ScriptingLanguageIdentity domainObject = new DalsaTix.Core.Model.Scripting.ScriptingLanguageIdentity
             {
                 ProgId = this.ProgId
             };
@@ -46,7 +46,7 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts from coremodel object.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Scripting.ScriptingLanguageIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Scripting.ScriptingLanguageIdentity coreModelObject)
         {
             // A null source stops at this check before any field is touched, so ProgId keeps its
             // earlier value.

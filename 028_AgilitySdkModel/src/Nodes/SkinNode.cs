@@ -21,7 +21,7 @@ namespace Agility.Sdk.Model.Nodes
     
     [DataContract(
      Name = "SkinNode",
-     Namespace = SdkNamespaceConstants.SdkDataContractNamespace)]
+     Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SkinNode : IExtensibleDataObject,  ICoreModelConvertible<NodeEntity.SkinNodeEntity>
     {
         /// <summary>

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Nodes
     /// </summary>
     [CollectionDataContract(
         Name = "SkinNodeCollection",
-        Namespace = SdkNamespaceConstants.SdkDataContractNamespace)]
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SkinNodeCollection : BaseCollection<SkinNode, SkinNodeEntity>
     {
     }

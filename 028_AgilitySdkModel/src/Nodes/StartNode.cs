@@ -15,8 +15,8 @@ namespace Agility.Sdk.Model.Nodes
     /// </summary>
     [DataContract(
         Name = "StartNode",
-        Namespace = SdkNamespaceConstants.SdkDataContractNamespace)]
-    public class StartNode : Node, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class StartNode : Node, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="StartNode" /> class.
@@ -53,17 +53,17 @@ namespace Agility.Sdk.Model.Nodes
         /// Converts to core model.
         /// </summary>
         /// <returns>returns <see cref="DalsaTix.Core.Model.Nodes.Node"/></returns>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
             // Process must be set, because it is converted without a null check. NodeType must
             // hold the start node value: the factory builds the entity from it, and the cast below
             // throws InvalidCastException for any other node kind.
-            var startNode = NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
+            var startNode = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
             // Shared node properties are applied by the base overload, and this class adds nothing
             // of its own.
             startNode = this.ConvertToCoreModel(startNode);
 
-            return (Server.Core.Model.Nodes.StartNode)startNode;
+            return (DalsaTix.Core.Model.Nodes.StartNode)startNode;
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Agility.Sdk.Model.Nodes
             "CA1804: Remove unused locals",
             Scope = "class",
             Justification = "Need to declare member")]
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.OAuthServer
 /// <summary>
 /// Carries the state and code verifier/challenge values between service callers and the core model.
 /// </summary>
-[DataContract(Name = "AuthorizationParams", Namespace = DataContractConstants.Namespace)]
+[DataContract(Name = "AuthorizationParams", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class AuthorizationParams
     : IExtensibleDataObject
     , ICoreModelConvertible<CoreModelObject>

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.OAuthServer
 /// <summary>
 /// Settings for building an assertion, including certificate data and custom claims.
 /// </summary>
-[DataContract(Name = "OAuthAssertionSettings", Namespace = DataContractConstants.Namespace)]
+[DataContract(Name = "OAuthAssertionSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class OAuthAssertionSettings
     : IExtensibleDataObject
     , ICoreModelConvertible<CoreModelObject>

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.OAuthServer
 /// <summary>
 /// A single custom name/value claim added to an assertion.
 /// </summary>
-[DataContract(Name = "OAuthClaim", Namespace = DataContractConstants.Namespace)]
+[DataContract(Name = "OAuthClaim", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class OAuthClaim
     : IExtensibleDataObject
     , ICoreModelConvertible<CoreModelObject>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.OAuthServer
 /// <summary>
 /// Wire form of a claim list; item conversion comes from BaseCollection.
 /// </summary>
-[CollectionDataContract(Name = "OAuthClaimCollection", Namespace = DataContractConstants.Namespace)]
+[CollectionDataContract(Name = "OAuthClaimCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class OAuthClaimCollection
     : BaseCollection<ItemSdkModelObject, ItemCoreModelObject>
 {

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.OAuthServer
 /// <summary>
 /// An OAuth client registration, including its secret, token lifetime and settings.
 /// </summary>
-[DataContract(Name = "OAuthClient", Namespace = DataContractConstants.Namespace)]
+[DataContract(Name = "OAuthClient", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class OAuthClient
     : IExtensibleDataObject
     , ICoreModelConvertible<CoreModelObject>

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.OAuthServer
 /// Settings for checking incoming client assertions: the expected claims, the verification method
 /// and the key material.
 /// </summary>
-[DataContract(Name = "OAuthClientAssertionSettings", Namespace = DataContractConstants.Namespace)]
+[DataContract(Name = "OAuthClientAssertionSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class OAuthClientAssertionSettings
     : IExtensibleDataObject
     , ICoreModelConvertible<CoreModelObject>

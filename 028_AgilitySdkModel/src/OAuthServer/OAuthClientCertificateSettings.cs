@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.OAuthServer
 /// <summary>
 /// Holds only the certificate thumbprint for a client.
 /// </summary>
-[DataContract(Name = "OAuthClientCertificateSettings", Namespace = DataContractConstants.Namespace)]
+[DataContract(Name = "OAuthClientCertificateSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class OAuthClientCertificateSettings
     : IExtensibleDataObject
     , ICoreModelConvertible<CoreModelObject>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.OAuthServer
 /// <summary>
 /// Wire form of a client list; item conversion comes from BaseCollection.
 /// </summary>
-[CollectionDataContract(Name = "OAuthClientCollection", Namespace = DataContractConstants.Namespace)]
+[CollectionDataContract(Name = "OAuthClientCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class OAuthClientCollection
     : BaseCollection<ItemSdkModelObject, ItemCoreModelObject>
 {

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.OAuthServer
   /// </summary>
   [DataContract(Name = "OAuthServerSummary",
     Namespace = "http://www.docvendor.example/agility/services/sdk")]
-  public class OAuthServerSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.OAuthServer.OAuthServerSummary>
+  public class OAuthServerSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.OAuthServer.OAuthServerSummary>
   {
     #region Type Properties
 
@@ -41,11 +41,11 @@ namespace Agility.Sdk.Model.OAuthServer
     /// Convert to core model.
     /// </summary>
     /// <returns>Core model object.</returns>
-    public Server.Core.Model.OAuthServer.OAuthServerSummary ConvertToCoreModel()
+    public DalsaTix.Core.Model.OAuthServer.OAuthServerSummary ConvertToCoreModel()
     {
       // A missing identity maps to null instead of an empty identity, and ExtensionData is not
       // carried into the core model.
-      return new Server.Core.Model.OAuthServer.OAuthServerSummary
+      return new DalsaTix.Core.Model.OAuthServer.OAuthServerSummary
       {
         Identity = this.Identity != null ? this.Identity.ConvertToCoreModel() : null,
         IsDisabled = this.IsDisabled
@@ -56,7 +56,7 @@ namespace Agility.Sdk.Model.OAuthServer
     /// Convert from core model.
     /// </summary>
     /// <param name="coreModelObject">Core model object.</param>
-    public void ConvertFromCoreModel(Server.Core.Model.OAuthServer.OAuthServerSummary coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.OAuthServer.OAuthServerSummary coreModelObject)
     {
       // The source is checked before any of its members are read.
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

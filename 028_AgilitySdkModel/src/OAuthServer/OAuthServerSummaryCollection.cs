@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.OAuthServer
   /// </summary>
   [CollectionDataContract(Name = "OAuthServerSummaryCollection",
     Namespace = "http://www.docvendor.example/agility/services/sdk")]
-  public class OAuthServerSummaryCollection : BaseCollection<OAuthServerSummary, Server.Core.Model.OAuthServer.OAuthServerSummary>
+  public class OAuthServerSummaryCollection : BaseCollection<OAuthServerSummary, DalsaTix.Core.Model.OAuthServer.OAuthServerSummary>
   {
   }
 }

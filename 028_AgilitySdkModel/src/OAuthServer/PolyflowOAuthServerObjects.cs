@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.OAuthServer
     /// clients, while ExtensionData round-trips unknown members sent by newer peers.
     /// </summary>
     [DataContract(Name="OAuthClientSettings", Namespace="http://www.galtarix.com/agility/services/sdk")]
-    public class OAuthClientSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.OAuthServer.OAuthClientSettings>
+    public class OAuthClientSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.OAuthServer.OAuthClientSettings>
     {
         /// <summary>
         /// This default exists only for objects built with new. Deserialization skips constructors,
@@ -57,7 +57,7 @@ namespace Agility.Sdk.Model.OAuthServer
         /// Copies every member from a non-null core object. Nested objects and collections are
         /// rebuilt only when the core side has them; otherwise the current values are kept.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.OAuthServer.OAuthClientSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.OAuthServer.OAuthClientSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The enum-to-short cast keeps the numeric value. Core and contract must share the
@@ -86,9 +86,9 @@ namespace Agility.Sdk.Model.OAuthServer
             }
         }
 
-        public Server.Core.Model.OAuthServer.OAuthClientSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.OAuthServer.OAuthClientSettings ConvertToCoreModel()
         {
-            Server.Core.Model.OAuthServer.OAuthClientSettings coreModelObject = new Server.Core.Model.OAuthServer.OAuthClientSettings();
+            DalsaTix.Core.Model.OAuthServer.OAuthClientSettings coreModelObject = new DalsaTix.Core.Model.OAuthServer.OAuthClientSettings();
             // Casting a short to an enum does not check the value. A number with no matching
             // member passes through unchanged, and its meaning is left to the core model.
             coreModelObject.AuthenticationMethodType = (OAuthClientAuthenticationMethodType)AuthenticationMethodType;
@@ -103,7 +103,7 @@ namespace Agility.Sdk.Model.OAuthServer
             // null, while an empty list becomes an empty core collection.
             if(Certificates != null)
             {
-                coreModelObject.Certificates = new Server.Core.Model.OAuthServer.OAuthClientCertificateSettingsCollection();
+                coreModelObject.Certificates = new DalsaTix.Core.Model.OAuthServer.OAuthClientCertificateSettingsCollection();
                 Certificates.ConvertCollectionToCoreModel(coreModelObject.Certificates);
             }
             return coreModelObject;
@@ -111,7 +111,7 @@ namespace Agility.Sdk.Model.OAuthServer
     }
 
     [DataContract(Name="OAuthServer", Namespace="http://www.galtarix.com/agility/services/sdk")]
-    public class OAuthServer : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.OAuthServer.OAuthServer>
+    public class OAuthServer : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.OAuthServer.OAuthServer>
     {
         [DataMember(Name="Identity", Order=1, IsRequired=false)]
         public OAuthServerIdentity Identity { get; set; }
@@ -140,9 +140,9 @@ namespace Agility.Sdk.Model.OAuthServer
         /// Only the code, verifier, identity, settings and category are copied into the core
         /// object. IsDisabled and DisabledReason are filled only when reading from the core model.
         /// </summary>
-        public Server.Core.Model.OAuthServer.OAuthServer ConvertToCoreModel()
+        public DalsaTix.Core.Model.OAuthServer.OAuthServer ConvertToCoreModel()
         {
-            return new Server.Core.Model.OAuthServer.OAuthServer
+            return new DalsaTix.Core.Model.OAuthServer.OAuthServer
             {
                 AuthorizationCode = this.AuthorizationCode,
                 CodeVerifier = this.CodeVerifier,
@@ -156,7 +156,7 @@ namespace Agility.Sdk.Model.OAuthServer
         /// Requires a non-null source. Scalar members are always overwritten, including with null
         /// strings, while nested members change only when present.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.OAuthServer.OAuthServer coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.OAuthServer.OAuthServer coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.AuthorizationCode = coreModelObject.AuthorizationCode;
@@ -191,7 +191,7 @@ namespace Agility.Sdk.Model.OAuthServer
     }
 
     [DataContract(Name="OAuthServerIdentity", Namespace="http://www.galtarix.com/agility/services/sdk")]
-    public class OAuthServerIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.OAuthServer.OAuthServerIdentity>
+    public class OAuthServerIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.OAuthServer.OAuthServerIdentity>
     {
         [DataMember(Name="Id", Order=1, IsRequired=false)]
         public string Id { get; set; }
@@ -207,16 +207,16 @@ namespace Agility.Sdk.Model.OAuthServer
         /// <summary>
         /// A flat copy of the three strings. Nulls pass through unchanged.
         /// </summary>
-        public Server.Core.Model.OAuthServer.OAuthServerIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.OAuthServer.OAuthServerIdentity ConvertToCoreModel()
         {
-            return new Server.Core.Model.OAuthServer.OAuthServerIdentity{
+            return new DalsaTix.Core.Model.OAuthServer.OAuthServerIdentity{
                 Id = this.Id,
                 Name=this.Name,
                 AccessTokenUrl=this.AccessTokenUrl
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.OAuthServer.OAuthServerIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.OAuthServer.OAuthServerIdentity coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Id = coreModelObject.Id;
@@ -230,17 +230,17 @@ namespace Agility.Sdk.Model.OAuthServer
     /// contract name of the list.
     /// </summary>
     [CollectionDataContract(Name="OAuthClientCertificateSettingsCollection", Namespace="http://www.galtarix.com/agility/services/sdk")]
-    public class OAuthClientCertificateSettingsCollection : BaseCollection<OAuthClientCertificateSettings, Server.Core.Model.OAuthServer.OAuthClientCertificateSettings>
+    public class OAuthClientCertificateSettingsCollection : BaseCollection<OAuthClientCertificateSettings, DalsaTix.Core.Model.OAuthServer.OAuthClientCertificateSettings>
     {
     }
 
     [CollectionDataContract(Name="OAuthServerIdentityCollection", Namespace="http://www.galtarix.com/agility/services/sdk")]
-    public class OAuthServerIdentityCollection : BaseCollection<OAuthServerIdentity, Server.Core.Model.OAuthServer.OAuthServerIdentity>
+    public class OAuthServerIdentityCollection : BaseCollection<OAuthServerIdentity, DalsaTix.Core.Model.OAuthServer.OAuthServerIdentity>
     {
     }
 
     [DataContract(Name="OAuthServerSettings", Namespace="http://www.galtarix.com/agility/services/sdk")]
-    public class OAuthServerSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.OAuthServer.OAuthServerSettings>
+    public class OAuthServerSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.OAuthServer.OAuthServerSettings>
     {
         /// <summary>
         /// DataContractSerializer does not run this constructor when it deserializes, so these true
@@ -341,9 +341,9 @@ namespace Agility.Sdk.Model.OAuthServer
         /// are, and the short-typed GrantType and AuthenticationMethodType are cast to their core
         /// enums without range checks.
         /// </summary>
-        public Server.Core.Model.OAuthServer.OAuthServerSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.OAuthServer.OAuthServerSettings ConvertToCoreModel()
         {
-            Server.Core.Model.OAuthServer.OAuthServerSettings coreModelObject = new Server.Core.Model.OAuthServer.OAuthServerSettings();
+            DalsaTix.Core.Model.OAuthServer.OAuthServerSettings coreModelObject = new DalsaTix.Core.Model.OAuthServer.OAuthServerSettings();
             coreModelObject.ClientId = this.ClientId;
             coreModelObject.ClientSecret = this.ClientSecret;
             // ClientSecretChanged travels with the secret so the core side can tell a new secret
@@ -367,12 +367,12 @@ namespace Agility.Sdk.Model.OAuthServer
             // collection here leaves the core member at its default.
             if(PostParameters != null)
             {
-                coreModelObject.PostParameters = new Server.Core.Model.NameValuePairCollection();
+                coreModelObject.PostParameters = new DalsaTix.Core.Model.NameValuePairCollection();
                 PostParameters.ConvertCollectionToCoreModel(coreModelObject.PostParameters);
             }
             if(QueryParameters != null)
             {
-                coreModelObject.QueryParameters = new Server.Core.Model.NameValuePairCollection();
+                coreModelObject.QueryParameters = new DalsaTix.Core.Model.NameValuePairCollection();
                 QueryParameters.ConvertCollectionToCoreModel(coreModelObject.QueryParameters);
             }
             coreModelObject.AccessScope = this.AccessScope;
@@ -384,7 +384,7 @@ namespace Agility.Sdk.Model.OAuthServer
             coreModelObject.UseUrlSafeBase64Encoding = UseUrlSafeBase64Encoding;
             if(CustomHeaders != null)
             {
-                coreModelObject.CustomHeaders = new Server.Core.Model.References.WebServices.HttpHeaderCollection();
+                coreModelObject.CustomHeaders = new DalsaTix.Core.Model.References.WebServices.HttpHeaderCollection();
                 CustomHeaders.ConvertCollectionToCoreModel(coreModelObject.CustomHeaders);
             }
             return coreModelObject;
@@ -394,7 +394,7 @@ namespace Agility.Sdk.Model.OAuthServer
         /// Mirrors ConvertToCoreModel member for member. Members added to one direction need
         /// matching handling in the other, or round trips lose them.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.OAuthServer.OAuthServerSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.OAuthServer.OAuthServerSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.ClientId = coreModelObject.ClientId;

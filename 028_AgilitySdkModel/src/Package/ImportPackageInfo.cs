@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Package
     /// <summary>
     /// Class that holds Process and Form information used on Import
     /// </summary>
-    [DataContract(Namespace = AgilitySDKConstants.AgilityServicesNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ImportPackageInfo : ICoreModelConvertible<DalsaTix.Core.Model.Package.ImportPackageInfo>, IExtensibleDataObject
     {
         /// <summary>

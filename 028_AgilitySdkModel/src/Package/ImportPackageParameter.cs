@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Package
     /// <summary>
     /// Class that holds Process or Form information to import
     /// </summary>
-    [DataContract(Namespace = AgilitySDKConstants.AgilityServicesNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ImportPackageParameter :  ICoreModelConvertible<DalsaTix.Core.Model.Package.ImportPackageParameter>
     {
         /// <summary>

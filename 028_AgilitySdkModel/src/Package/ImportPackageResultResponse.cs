@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Package
     /// <summary>
     /// Class that holds the errors and warnings reported on Import
     /// </summary>
-    [DataContract(Namespace = AgilitySDKConstants.AgilityServicesNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ImportPackageResultResponse : ICoreModelConvertible<DalsaTix.Core.Model.Package.ImportPackageResultResponse>
     {
         /// <summary>

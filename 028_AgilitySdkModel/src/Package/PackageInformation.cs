@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Package
 /// <summary>
 /// The PackageInformation is used to represent the exported contents of a package.
 /// </summary>
-[DataContract(Name = "PackageInformation", Namespace = DataContractConstants.Namespace)]
+[DataContract(Name = "PackageInformation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class PackageInformation
     : ICoreModelConvertible<CoreModelObject>
     , IExtensibleDataObject
@@ -253,7 +253,7 @@ public class PackageInformation
 /// Extends the package contract with capture projects under its own contract name, so older callers
 /// can keep using PackageInformation.
 /// </summary>
-[DataContract(Name = "PackageInformation2", Namespace = DataContractConstants.Namespace)]
+[DataContract(Name = "PackageInformation2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class PackageInformation2
     : PackageInformation
     , ICoreModelConvertible<CoreModelObject>

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Pools
 	/// them breaks clients built against it.
 	/// </summary>
 	[DataContract(Name = "Pool", Namespace = "http://www.vendor.example/agility/services/sdk")]
-	public class Pool : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Pools.Pool>
+	public class Pool : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Pools.Pool>
 	{
 		ExtensionDataObject extensionDataObjectvalue;
 		double height;
@@ -155,9 +155,9 @@ namespace Agility.Sdk.Model.Pools
 			}
 		}
 
-		public Server.Core.Model.Pools.Pool ConvertToCoreModel()
+		public DalsaTix.Core.Model.Pools.Pool ConvertToCoreModel()
 		{
-			Server.Core.Model.Pools.Pool pool = new Server.Core.Model.Pools.Pool();
+			DalsaTix.Core.Model.Pools.Pool pool = new DalsaTix.Core.Model.Pools.Pool();
 			pool.Height = this.Height;
 			pool.Width = this.Width;
 			pool.PoolXPosition = this.PoolXPosition;
@@ -173,7 +173,7 @@ namespace Agility.Sdk.Model.Pools
 			return pool;
 		}
 
-		public void ConvertFromCoreModel(Server.Core.Model.Pools.Pool coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Pools.Pool coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -202,7 +202,7 @@ namespace Agility.Sdk.Model.Pools
 	}
 
 	[CollectionDataContract(Name = "PoolCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-	public class PoolCollection : BaseCollection<Pool, Server.Core.Model.Pools.Pool>
+	public class PoolCollection : BaseCollection<Pool, DalsaTix.Core.Model.Pools.Pool>
 	{
 	}
 }

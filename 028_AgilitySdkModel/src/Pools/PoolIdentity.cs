@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 namespace Agility.Sdk.Model.Pools
 {
 	[DataContract(Name="PoolIdentity", Namespace = "http://www.vendor.example/agility/services/sdk")]
-	public class PoolIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Pools.PoolIdentity>
+	public class PoolIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Pools.PoolIdentity>
 	{
 		ExtensionDataObject extensionDataObjectvalue;
 		string name;
@@ -49,9 +49,9 @@ namespace Agility.Sdk.Model.Pools
 			}
 		}
 
-		public Server.Core.Model.Pools.PoolIdentity ConvertToCoreModel()
+		public DalsaTix.Core.Model.Pools.PoolIdentity ConvertToCoreModel()
 		{
-			return new Server.Core.Model.Pools.PoolIdentity
+			return new DalsaTix.Core.Model.Pools.PoolIdentity
 				{
 					Id = this.Id,
 					Name = this.Name,
@@ -59,7 +59,7 @@ namespace Agility.Sdk.Model.Pools
 				};
 		}
 
-		public void ConvertFromCoreModel(Server.Core.Model.Pools.PoolIdentity coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Pools.PoolIdentity coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

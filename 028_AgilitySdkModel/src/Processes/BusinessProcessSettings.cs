@@ -12,11 +12,11 @@ namespace Agility.Sdk.Model.Processes
     /// </summary>
     #region DataContract
 
-    [DataContract(Name = "BusinessProcessSettings", Namespace = ModelConstants.SdkNameSpace)]
+    [DataContract(Name = "BusinessProcessSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 
     #endregion DataContract
 
-    public class BusinessProcessSettings : IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Processes.BusinessProcessSettings>
+    public class BusinessProcessSettings : IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Processes.BusinessProcessSettings>
     {
         /// <summary>
         /// Deserialization bypasses this constructor, so any member absent from a message stays
@@ -134,9 +134,9 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// Converts the transport object into a Core Model Version
         /// </summary>
-        public Server.Core.Model.Processes.BusinessProcessSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.BusinessProcessSettings ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Processes.BusinessProcessSettings();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.BusinessProcessSettings();
             // A null member leaves the matching core property at whatever the core constructor
             // set.
             if (CaptureProcessSettings != null)
@@ -164,7 +164,7 @@ namespace Agility.Sdk.Model.Processes
 
             return coreModelObject;
         }
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.BusinessProcessSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.BusinessProcessSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

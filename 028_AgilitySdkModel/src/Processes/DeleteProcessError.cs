@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Processes
     /// One failure from a delete request: the message and the process it concerns. ErrorMessage is
     /// copied as is, null included.
     /// </summary>
-    [DataContract(Name = "DeleteProcessError", Namespace = Constants.Namespace)]
-    public class DeleteProcessError : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.DeleteProcessError>
+    [DataContract(Name = "DeleteProcessError", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DeleteProcessError : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.DeleteProcessError>
     {
         public DeleteProcessError()
         {
@@ -51,15 +51,15 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts this data contract object to the corresponding core model object
         /// </summary>
-        public Server.Core.Model.Processes.DeleteProcessError ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.DeleteProcessError ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Processes.DeleteProcessError();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.DeleteProcessError();
             coreModelObject.ErrorMessage = this.ErrorMessage;
             // Process is converted only when set. A null Process leaves the core Process
             // unassigned instead of creating an empty one.
             if (this.Process != null)
             {
-                coreModelObject.Process = new Server.Core.Model.Processes.ProcessIdentity();
+                coreModelObject.Process = new DalsaTix.Core.Model.Processes.ProcessIdentity();
                 coreModelObject.Process = this.Process.ConvertToCoreModel();
             }
             return coreModelObject;
@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts data from the core model object to this data contract object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.DeleteProcessError coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.DeleteProcessError coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.ErrorMessage = coreModelObject.ErrorMessage;

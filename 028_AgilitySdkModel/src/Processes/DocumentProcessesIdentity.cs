@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Processes
     /// boundary and mapped to and from the server's DocumentProcessesIdentity.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DocumentProcessesIdentity")]
-    public class DocumentProcessesIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.DocumentProcessesIdentity>
+    public class DocumentProcessesIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.DocumentProcessesIdentity>
     {
         #region Constructors
 
@@ -149,14 +149,14 @@ namespace Agility.Sdk.Model.Processes
         /// <returns>
         /// Equivalent DocumentProcessesIdentity Core.Model object.
         /// </returns>
-        public Server.Core.Model.Processes.DocumentProcessesIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.DocumentProcessesIdentity ConvertToCoreModel()
         {
             // The three shorts are cast straight to the server enums. The cast is unchecked, so a
             // number with no defined member still goes through as that raw value.
-            var identity = new Server.Core.Model.Processes.DocumentProcessesIdentity
+            var identity = new DalsaTix.Core.Model.Processes.DocumentProcessesIdentity
             {
                 AssociatedDataToDocument = (AssociatedProcessDataToDocument)AssociatedDataToDocument,
-                DataToDocument = (Server.Core.Model.Enumerations.ProcessDataToDocument)DataToDocument, 
+                DataToDocument = (DalsaTix.Core.Model.Enumerations.ProcessDataToDocument)DataToDocument, 
                 OutputFormat = (ProcessDocumentOutputFormat)OutputFormat, 
                 RightHeaderText = RightHeaderText, RightHeaderImageURL = RightHeaderImageUrl, 
                 RightFooterText = RightFooterText, RightFooterImageURL = RightFooterImageUrl
@@ -191,7 +191,7 @@ namespace Agility.Sdk.Model.Processes
         /// <exception cref="ArgumentNullException">
         /// <paramref name="coreModelObject"/> is null.
         /// </exception>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.DocumentProcessesIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.DocumentProcessesIdentity coreModelObject)
         {
             // Fails fast with ArgumentNullException before any property of this object is changed.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

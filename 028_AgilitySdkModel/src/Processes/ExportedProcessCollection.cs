@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.Processes
     /// <summary>
     /// Wire name of the collection. Changing it breaks existing clients of the contract.
     /// </summary>
-    [CollectionDataContract(Name = "ExportedProcessCollection", Namespace = Constants.Namespace)]
-    public class ExportedProcessCollection : BaseCollection<ExportedProcess, Server.Core.Model.Processes.ExportedProcess>
+    [CollectionDataContract(Name = "ExportedProcessCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ExportedProcessCollection : BaseCollection<ExportedProcess, DalsaTix.Core.Model.Processes.ExportedProcess>
     {
     }
 }

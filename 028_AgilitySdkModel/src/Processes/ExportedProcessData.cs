@@ -11,10 +11,10 @@ namespace Agility.Sdk.Model.Processes
     /// </summary>
     #region DataContract
 
-    [DataContract(Name = "ExportedProcessData", Namespace = ModelConstants.SdkNameSpace)]
+    [DataContract(Name = "ExportedProcessData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     #endregion  DataContract
 
-    public class ExportedProcessData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ExportedProcessData>
+    public class ExportedProcessData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ExportedProcessData>
     {
         /// <summary>
         /// No collections are created here, so both stay null until they are assigned or filled by
@@ -51,9 +51,9 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// Converts the transport object into a Core Model Version
         /// </summary>
-        public Server.Core.Model.Processes.ExportedProcessData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ExportedProcessData ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Processes.ExportedProcessData();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.ExportedProcessData();
             // Both collections are used without null checks, so they must be set before
             // converting. Empty collections yield empty core collections.
             ExportedProcessCollection.ConvertCollectionToCoreModel(coreModelObject.ExportedProcessCollection);
@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.Processes
             return coreModelObject;
 
         }
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ExportedProcessData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ExportedProcessData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // This fills the existing transport collections in place. Assign them first, since the

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Processes
     /// SDK Model ExportedProcessDocument class.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ExportedProcessDocument")]
-    public class ExportedProcessDocument : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ExportedProcessDocument>
+    public class ExportedProcessDocument : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ExportedProcessDocument>
     {
         #region Constructors
 
@@ -59,11 +59,11 @@ namespace Agility.Sdk.Model.Processes
         /// <returns>
         /// Equivalent ExportedProcessDocument Core.Model object.
         /// </returns>
-        public Server.Core.Model.Processes.ExportedProcessDocument ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ExportedProcessDocument ConvertToCoreModel()
         {
             // This relies on the server object's constructor creating its ExportedProcesses
             // collection, since items are copied into it.
-            var exportedProcessDocument = new Server.Core.Model.Processes.ExportedProcessDocument();
+            var exportedProcessDocument = new DalsaTix.Core.Model.Processes.ExportedProcessDocument();
             // There is no null guard. If deserialization left ExportedProcesses null because the
             // element was sent as nil, this call throws.
             ExportedProcesses.ConvertCollectionToCoreModel(exportedProcessDocument.ExportedProcesses);
@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.Processes
         /// <exception cref="ArgumentNullException">
         /// <paramref name="coreModelObject"/> is null.
         /// </exception>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ExportedProcessDocument coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ExportedProcessDocument coreModelObject)
         {
             // Fails fast with ArgumentNullException before ExportedProcesses or Xml is touched.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

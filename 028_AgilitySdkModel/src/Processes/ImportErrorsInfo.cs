@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Processes
     /// Client-side contract for one group of import errors. It round-trips to the core
     /// ImportErrorsInfo.
     /// </summary>
-    [DataContract(Name = "ImportErrorsInfo", Namespace = GlobalValues.ServicesNamespace)]
+    [DataContract(Name = "ImportErrorsInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ImportErrorsInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ImportErrorsInfo>
     {
         #region Public properties

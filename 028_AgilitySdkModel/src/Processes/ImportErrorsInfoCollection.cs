@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Processes
     /// Wire list of ImportErrorsInfo. BaseCollection pairs each item with its core type for
     /// conversion.
     /// </summary>
-    [CollectionDataContract(Name = "ImportErrorsInfoCollection", Namespace = GlobalValues.ServicesNamespace)]
+    [CollectionDataContract(Name = "ImportErrorsInfoCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ImportErrorsInfoCollection : BaseCollection<ImportErrorsInfo, DalsaTix.Core.Model.Processes.ImportErrorsInfo>
     {
 

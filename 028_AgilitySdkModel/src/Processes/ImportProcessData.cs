@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Processes
     /// Summary of an import: the parent process, whether categories or resources are present, and
     /// the child processes it carried.
     /// </summary>
-    [DataContract(Name = "ImportProcessData", Namespace = Constants.Namespace)]
-    public class ImportProcessData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ImportProcessData>
+    [DataContract(Name = "ImportProcessData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ImportProcessData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ImportProcessData>
     {
         /// <summary>
         /// constructor
@@ -83,18 +83,18 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts this data contract object to the corresponding core model object
         /// </summary>
-        public Server.Core.Model.Processes.ImportProcessData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ImportProcessData ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Processes.ImportProcessData();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.ImportProcessData();
             coreModelObject.ParentProcess = this.ParentProcess.ConvertToCoreModel();
             coreModelObject.HasCategories = this.HasCategories;
             coreModelObject.HasResources = this.HasResources;
             // Both casts assume the collections are List<ProcessIdentity>; any other type throws
             // InvalidCastException. Items are appended, so entries already in the core Processes
             // are kept.
-            foreach (Server.Core.Model.Processes.ProcessIdentity processIdentity in (List<Server.Core.Model.Processes.ProcessIdentity>)this.Processes.ConvertToCoreModel() )
+            foreach (DalsaTix.Core.Model.Processes.ProcessIdentity processIdentity in (List<DalsaTix.Core.Model.Processes.ProcessIdentity>)this.Processes.ConvertToCoreModel() )
             {
-                ((List<Server.Core.Model.Processes.ProcessIdentity>)coreModelObject.Processes).Add(processIdentity);
+                ((List<DalsaTix.Core.Model.Processes.ProcessIdentity>)coreModelObject.Processes).Add(processIdentity);
             }
             return coreModelObject;
         }
@@ -102,7 +102,7 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts data from the core model object to this data contract object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ImportProcessData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ImportProcessData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.ParentProcess.ConvertFromCoreModel(coreModelObject.ParentProcess);
@@ -110,7 +110,7 @@ namespace Agility.Sdk.Model.Processes
             this.HasResources = coreModelObject.HasResources;
             // A null or empty core list leaves Processes as it was. Only a non-empty one is
             // converted into the existing collection.
-            if (coreModelObject.Processes != null && ((List<Server.Core.Model.Processes.ProcessIdentity>)coreModelObject.Processes).Count > 0)
+            if (coreModelObject.Processes != null && ((List<DalsaTix.Core.Model.Processes.ProcessIdentity>)coreModelObject.Processes).Count > 0)
             {
                 this.Processes.ConvertFromCoreModel(coreModelObject.Processes);
             }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Processes
     /// Wire list of ImportProcessData, paired with the core type so BaseCollection can convert each
     /// item.
     /// </summary>
-    [CollectionDataContract(Name = "ImportProcessDataCollection", Namespace = GlobalValues.ServicesNamespace)]
+    [CollectionDataContract(Name = "ImportProcessDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ImportProcessDataCollection : BaseCollection<ImportProcessData, DalsaTix.Core.Model.Processes.ImportProcessData>
     {
 

@@ -9,9 +9,9 @@ namespace Agility.Sdk.Model.Processes
     /// Holds Metadata of the process imported
     /// </summary>
     #region DataContract
-    [DataContract(Name = "ImportProcessInfo", Namespace = ModelConstants.SdkNameSpace)]
+    [DataContract(Name = "ImportProcessInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     #endregion  DataContract
-    public class ImportProcessInfo : ICoreModelConvertible<Server.Core.Model.Processes.ImportProcessInfo>, IExtensibleDataObject
+    public class ImportProcessInfo : ICoreModelConvertible<DalsaTix.Core.Model.Processes.ImportProcessInfo>, IExtensibleDataObject
     {
         public ImportProcessInfo()
         {
@@ -46,16 +46,16 @@ namespace Agility.Sdk.Model.Processes
         }
         #endregion
 
-        public virtual Server.Core.Model.Processes.ImportProcessInfo ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Processes.ImportProcessInfo ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Processes.ImportProcessInfo();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.ImportProcessInfo();
             if (ImportProcessDataCollection != null)
             {
                 // The collection is created on demand, so the entries below always have a target
                 // whatever the core constructor leaves in place.
                 if (coreModelObject.ImportProcessDataCollection == null)
                 {
-                    coreModelObject.ImportProcessDataCollection = new Server.Core.Model.Processes.ImportProcessDataCollection();
+                    coreModelObject.ImportProcessDataCollection = new DalsaTix.Core.Model.Processes.ImportProcessDataCollection();
                 }
                 ImportProcessDataCollection.ConvertCollectionToCoreModel(coreModelObject.ImportProcessDataCollection);
             }
@@ -65,7 +65,7 @@ namespace Agility.Sdk.Model.Processes
             return coreModelObject;
         }
 
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Processes.ImportProcessInfo coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ImportProcessInfo coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // This always starts from a fresh collection, so earlier entries are discarded. A null

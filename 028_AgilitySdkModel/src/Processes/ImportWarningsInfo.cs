@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Processes
     /// Client contract for one group of import warnings. It mirrors ImportErrorsInfo but has no
     /// failure reason.
     /// </summary>
-    [DataContract(Name = "ImportWarningsInfo", Namespace = GlobalValues.ServicesNamespace)]
+    [DataContract(Name = "ImportWarningsInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ImportWarningsInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ImportWarningsInfo>
     {
         #region Public properties

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Processes
     /// Wire list of ImportWarningsInfo. BaseCollection converts each item to and from the core
     /// type.
     /// </summary>
-    [CollectionDataContract(Name = "ImportWarningsInfoCollection", Namespace = GlobalValues.ServicesNamespace)]
+    [CollectionDataContract(Name = "ImportWarningsInfoCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ImportWarningsInfoCollection : BaseCollection<ImportWarningsInfo, DalsaTix.Core.Model.Processes.ImportWarningsInfo>
     {
 

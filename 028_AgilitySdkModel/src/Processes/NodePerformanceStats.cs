@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Processes
     /// Timing and SLA figures for one node of a process. The server supplies the values and this
     /// class only copies them. Nothing here computes, rounds or range-checks them.
     /// </summary>
-    [DataContract(Name = "NodePerformanceStats", Namespace = Constants.Namespace)]
-    public class NodePerformanceStats : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.NodePerformanceStats>
+    [DataContract(Name = "NodePerformanceStats", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class NodePerformanceStats : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.NodePerformanceStats>
     {
         /// <summary>
         ///  the percentage of the number of occurrences in jobs. this is for when there are more vertex statistics.
@@ -100,11 +100,11 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts this data contract object to the corresponding core model object
         /// </summary>
-        public Server.Core.Model.Processes.NodePerformanceStats ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.NodePerformanceStats ConvertToCoreModel()
         {
             // Straight copy of members. Both conversions must list the same seven members, or one
             // is lost in that direction.
-            var coreModelObject = new Server.Core.Model.Processes.NodePerformanceStats();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.NodePerformanceStats();
             coreModelObject.PercentageOfOccurrencesInJobs = this.PercentageOfOccurrencesInJobs;
             coreModelObject.PercentageWithinDuration = this.PercentageWithinDuration;
             coreModelObject.AverageDurationInSeconds = this.AverageDurationInSeconds;
@@ -118,7 +118,7 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts data from the core model object to this data contract object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.NodePerformanceStats coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.NodePerformanceStats coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.PercentageOfOccurrencesInJobs = coreModelObject.PercentageOfOccurrencesInJobs;

@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.Processes
     /// <summary>
     /// Wire name of the collection. Changing it breaks existing clients of the contract.
     /// </summary>
-    [CollectionDataContract(Name = "NodePerformanceStatsCollection", Namespace = Constants.Namespace)]
-    public class NodePerformanceStatsCollection : BaseCollection<NodePerformanceStats, Server.Core.Model.Processes.NodePerformanceStats>
+    [CollectionDataContract(Name = "NodePerformanceStatsCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class NodePerformanceStatsCollection : BaseCollection<NodePerformanceStats, DalsaTix.Core.Model.Processes.NodePerformanceStats>
     {
     }
 }

@@ -16,8 +16,8 @@ namespace Agility.Sdk.Model.Processes
     ///   Represents the information needed to return an error generated when a
     ///   process is precompiled.
     /// </summary>
-    [DataContract (Name = "PrecompileProcessError", Namespace = ServiceConstants.WebServiceNameSpace)]
-    public class PrecompileResults : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.PrecompileResults>
+    [DataContract (Name = "PrecompileProcessError", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class PrecompileResults : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.PrecompileResults>
     {
         #region Constructors
         /// <summary>
@@ -55,11 +55,11 @@ namespace Agility.Sdk.Model.Processes
         /// <returns>
         ///   <see cref="PrecompileResults" />
         /// </returns>
-        public Server.Core.Model.Processes.PrecompileResults ConvertToCoreModel ()
+        public DalsaTix.Core.Model.Processes.PrecompileResults ConvertToCoreModel ()
         {
             // The core object is created before the null check so a missing error collection still
             // yields a result carrying only the success flag.
-            var coreModel = new Server.Core.Model.Processes.PrecompileResults ();
+            var coreModel = new DalsaTix.Core.Model.Processes.PrecompileResults ();
 
             coreModel.Succeeded = Succeeded;
             if (CompilerErrors != null)
@@ -82,7 +82,7 @@ namespace Agility.Sdk.Model.Processes
         ///   <see cref="DalsaTixErrorCodes.NullArgumentForField" />. Raised if
         ///   the foundation object is null.
         /// </exception>
-        public void ConvertFromCoreModel (Server.Core.Model.Processes.PrecompileResults coreModelObject)
+        public void ConvertFromCoreModel (DalsaTix.Core.Model.Processes.PrecompileResults coreModelObject)
         {
             // A null argument is rejected here before any property is read, so nothing on this
             // object changes on failure.

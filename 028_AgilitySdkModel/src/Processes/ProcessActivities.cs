@@ -17,8 +17,8 @@ namespace Agility.Sdk.Model.Processes
     ///   IProcess.GetActivitiesByParentProcessIdenitity() action, abstracting the relevant Activity
     ///   information and their corresponding Status'
     /// </summary>
-    [DataContract(Name = "ProcessActivities", Namespace = ServiceConstants.WebServiceNameSpace)]
-    public class ProcessActivities : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ProcessActivities>
+    [DataContract(Name = "ProcessActivities", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessActivities : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessActivities>
     {
         #region Public Properties
 
@@ -52,9 +52,9 @@ namespace Agility.Sdk.Model.Processes
 
         #region ICoreModelConvertible<T> Members
 
-        public Server.Core.Model.Processes.ProcessActivities ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ProcessActivities ConvertToCoreModel()
         {
-            var result = new Server.Core.Model.Processes.ProcessActivities();
+            var result = new DalsaTix.Core.Model.Processes.ProcessActivities();
             // The identity is only converted when present; otherwise the core object keeps its own
             // default identity.
             if (ParentProcessIdentity != null)
@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Processes
         /// Converts into the existing members rather than replacing them; a member that is null on
         /// this object is left null and its core data is dropped.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessActivities coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessActivities coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             if (ParentProcessIdentity != null)
@@ -86,7 +86,7 @@ namespace Agility.Sdk.Model.Processes
     /// <summary>
     ///   Represents a Collection of Process Activity objects
     /// </summary>
-    [CollectionDataContract (Name = "ProcessActivitiesCollection", Namespace = ServiceConstants.WebServiceNameSpace)]
+    [CollectionDataContract (Name = "ProcessActivitiesCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessActivitiesCollection :
         BaseCollection<ProcessActivities, DalsaTix.Core.Model.Processes.ProcessActivities>
     { }

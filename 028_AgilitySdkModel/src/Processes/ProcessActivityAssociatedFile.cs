@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Processes
     /// Links a file to a process activity, with an optional second activity identity in
     /// OldProcessActivity.
     /// </summary>
-    [DataContract(Name = "ProcessActivityAssociatedFile", Namespace = GlobalValues.ServicesNamespace)]
+    [DataContract(Name = "ProcessActivityAssociatedFile", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessActivityAssociatedFile : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessActivityAssociatedFile>
     {
         #region Public properties

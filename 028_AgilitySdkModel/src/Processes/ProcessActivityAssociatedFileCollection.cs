@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Processes
     /// The contract name ends in a space. That space is part of the serialized name, so both ends
     /// must keep it exactly as written.
     /// </summary>
-    [CollectionDataContract(Name = "ProcessActivityAssociatedFileCollection ", Namespace = GlobalValues.ServicesNamespace)]
+    [CollectionDataContract(Name = "ProcessActivityAssociatedFileCollection ", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessActivityAssociatedFileCollection : BaseCollection<ProcessActivityAssociatedFile, DalsaTix.Core.Model.Processes.ProcessActivityAssociatedFile>
     {
     }

@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Processes
     /// <summary>
     /// Holds Settings for Process Associated Form Information.
     /// </summary>
-    [DataContract(Name = "ProcessAssociatedForm", Namespace = ModelConstants.SdkNameSpace)]
-    public class ProcessAssociatedForm : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ProcessAssociatedForm>
+    [DataContract(Name = "ProcessAssociatedForm", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessAssociatedForm : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessAssociatedForm>
     {
 
         #region DataMembers
@@ -40,9 +40,9 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// Converts the transport object into a Core Model Version
         /// </summary>
-        public Server.Core.Model.Processes.ProcessAssociatedForm ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ProcessAssociatedForm ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Processes.ProcessAssociatedForm();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.ProcessAssociatedForm();
             coreModelObject.AssociatedFormName = AssociatedFormName;
             // A null identity is left unset on the core object rather than converted.
             if (FormIdentity != null)
@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// Converts the Core Model Version into a transport object 
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessAssociatedForm coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessAssociatedForm coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Processes
     /// <summary>
     /// Carries document output text together with the identities of the processes it covers.
     /// </summary>
-    [DataContract(Name = "ProcessDocument", Namespace = GlobalValues.ServicesNamespace)]
+    [DataContract(Name = "ProcessDocument", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessDocument : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessDocument>
     {
         #region Public Events

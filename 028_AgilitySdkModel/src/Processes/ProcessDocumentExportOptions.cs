@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Processes
     /// Options for exporting process documents: which processes, which related data to include, the
     /// output format and the target path.
     /// </summary>
-    [DataContract(Name = "ProcessDocumentExportOptions", Namespace = GlobalValues.ServicesNamespace)]
+    [DataContract(Name = "ProcessDocumentExportOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessDocumentExportOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessDocumentExportOptions>
     {
         #region Public properties

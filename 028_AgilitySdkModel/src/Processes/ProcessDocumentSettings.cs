@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Processes
     /// Header, footer, title and output choices for generating process documentation. Every setter
     /// raises PropertyChanged, so bound views follow changes.
     /// </summary>
-    [DataContract(Name = "ProcessDocumentSettings", Namespace = GlobalValues.ServicesNamespace)]
+    [DataContract(Name = "ProcessDocumentSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessDocumentSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessDocumentSettings>
     {
         #region Members

@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Processes
     /// on the wire, so reordering or renaming members breaks clients already built against this
     /// contract.
     /// </summary>
-    [DataContract(Name = "ProcessExportOptions", Namespace = Constants.Namespace)]
-    public class ProcessExportOptions : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Processes.ProcessExportOptions>
+    [DataContract(Name = "ProcessExportOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessExportOptions : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessExportOptions>
     {
         private bool exportResources;
         private bool exportGroupResourceMembers;
@@ -205,11 +205,11 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts this data contract object to the corresponding core model object
         /// </summary>
-        public virtual Server.Core.Model.Processes.ProcessExportOptions ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Processes.ProcessExportOptions ConvertToCoreModel()
         {
             // Every member is mapped one to one. A new option must be added here and in
             // ConvertFromCoreModel, or it does not cross in that direction.
-            var coreModelObject = new Server.Core.Model.Processes.ProcessExportOptions();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.ProcessExportOptions();
             coreModelObject.ExportCaseFragments = this.ExportCaseFragments;
             coreModelObject.ExportCategories = this.ExportCategories;
             coreModelObject.ExportDotNetReferencesWithPath = this.ExportDotNetReferencesWithPath;
@@ -220,7 +220,7 @@ namespace Agility.Sdk.Model.Processes
             coreModelObject.ExportTemplateSkins = this.ExportTemplateSkins;
             // Cast without a check: any short reaches the core model as is, even one with no
             // matching ProcessExportType member.
-            coreModelObject.ExportType = (Server.Core.Model.Enumerations.ProcessExportType)this.ExportType;
+            coreModelObject.ExportType = (DalsaTix.Core.Model.Enumerations.ProcessExportType)this.ExportType;
             coreModelObject.GeneralizedExport = this.GeneralizedExport;
             coreModelObject.WithCategoryParentage = this.WithCategoryParentage;
 
@@ -230,7 +230,7 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts data from the core model object to this data contract object
         /// </summary>
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessExportOptions coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessExportOptions coreModelObject)
         {
             // Both conversions are virtual. An override that does not call the base skips every
             // member mapped here.

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Processes
     /// Import outcome for one file: the process identity it relates to, plus grouped warnings and
     /// errors.
     /// </summary>
-    [DataContract(Name = "ProcessImportError", Namespace = GlobalValues.ServicesNamespace)]
+    [DataContract(Name = "ProcessImportError", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessImportError : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessImportError>
     {
         #region Public properties

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Processes
     /// <summary>
     /// Wire list of per-file import results. BaseCollection converts each ProcessImportError item.
     /// </summary>
-    [CollectionDataContract(Name = "ProcessImportErrorCollection", Namespace = GlobalValues.ServicesNamespace)]
+    [CollectionDataContract(Name = "ProcessImportErrorCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessImportErrorCollection : BaseCollection<ProcessImportError, DalsaTix.Core.Model.Processes.ProcessImportError>
     {
     }

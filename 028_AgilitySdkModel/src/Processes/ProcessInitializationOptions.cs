@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Processes
     /// Without IExtensibleDataObject, elements from a newer contract version are dropped on
     /// deserialization and are not sent back.
     /// </summary>
-    [DataContract(Name = "ProcessInitializationOptions", Namespace = GlobalValues.ServicesNamespace)]
+    [DataContract(Name = "ProcessInitializationOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessInitializationOptions
     {
         #region Public Properties

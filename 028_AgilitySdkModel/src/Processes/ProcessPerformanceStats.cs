@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Processes
     /// Aggregated cost and duration figures for a process, with an optional per-node breakdown in
     /// NodeStatistics.
     /// </summary>
-    [DataContract(Name = "ProcessPerformanceStats", Namespace = Constants.Namespace)]
-    public class ProcessPerformanceStats : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ProcessPerformanceStats>
+    [DataContract(Name = "ProcessPerformanceStats", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessPerformanceStats : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessPerformanceStats>
     {
         /// <summary>
         /// average cost for process across all server(s)
@@ -109,9 +109,9 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts this data contract object to the corresponding core model object
         /// </summary>
-        public Server.Core.Model.Processes.ProcessPerformanceStats ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ProcessPerformanceStats ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Processes.ProcessPerformanceStats();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.ProcessPerformanceStats();
             coreModelObject.AverageCost = this.AverageCost;
             coreModelObject.AverageDurationInSeconds = this.AverageDurationInSeconds;
             coreModelObject.JobsInRange = this.JobsInRange;
@@ -123,7 +123,7 @@ namespace Agility.Sdk.Model.Processes
             {
                 // The core collection is created here first, because ConvertCollectionToCoreModel
                 // fills the collection it is given and does not return a new one.
-                coreModelObject.NodeStatistics = new Server.Core.Model.Processes.NodePerformanceStatsCollection();
+                coreModelObject.NodeStatistics = new DalsaTix.Core.Model.Processes.NodePerformanceStatsCollection();
                 this.NodeStatistics.ConvertCollectionToCoreModel(coreModelObject.NodeStatistics);
             }
             return coreModelObject;
@@ -132,7 +132,7 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts data from the core model object to this data contract object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessPerformanceStats coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessPerformanceStats coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.AverageCost = coreModelObject.AverageCost;

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Processes
     /// Selects which jobs of a process feed the performance statistics. It holds a version range,
     /// an optional cap on the latest jobs, an optional date window and an optional node list.
     /// </summary>
-    [DataContract(Name = "ProcessPerformanceStatsFilter", Namespace = Constants.Namespace)]
-    public class ProcessPerformanceStatsFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ProcessPerformanceStatsFilter>
+    [DataContract(Name = "ProcessPerformanceStatsFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessPerformanceStatsFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessPerformanceStatsFilter>
     {
         /// <summary>
         ///  the process that needs to be filtered
@@ -121,9 +121,9 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts this data contract object to the corresponding core model object
         /// </summary>
-        public Server.Core.Model.Processes.ProcessPerformanceStatsFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ProcessPerformanceStatsFilter ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Processes.ProcessPerformanceStatsFilter();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.ProcessPerformanceStatsFilter();
             // A null Process is skipped here. ConvertFromCoreModel creates one when it is missing,
             // so after that call Process is never null.
             if (this.Process != null)
@@ -141,7 +141,7 @@ namespace Agility.Sdk.Model.Processes
             {
                 // The core collection is created first, because ConvertCollectionToCoreModel fills
                 // the collection it is given.
-                coreModelObject.Nodes = new Server.Core.Model.Nodes.NodeIdentityCollection();
+                coreModelObject.Nodes = new DalsaTix.Core.Model.Nodes.NodeIdentityCollection();
                 this.Nodes.ConvertCollectionToCoreModel(coreModelObject.Nodes);
             }
             return coreModelObject;
@@ -150,7 +150,7 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts data from the core model object to this data contract object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessPerformanceStatsFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessPerformanceStatsFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // An existing Process is reused and overwritten. The core Process is passed on even

@@ -12,10 +12,10 @@ namespace Agility.Sdk.Model.Processes
     /// </summary>
     #region DataContract
 
-    [DataContract(Name = "ProcessRollbackLogData", Namespace = ModelConstants.SdkNameSpace)]
+    [DataContract(Name = "ProcessRollbackLogData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     #endregion  DataContract
 
-    public class ProcessRollbackLogData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ProcessRollbackLogData>
+    public class ProcessRollbackLogData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessRollbackLogData>
     {
         /// <summary>
         /// Deserialization does not run this constructor, so members missing from a message stay
@@ -74,9 +74,9 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// Converts the transport object into a Core Model Version
         /// </summary>
-        public Server.Core.Model.Processes.ProcessRollbackLogData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ProcessRollbackLogData ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Processes.ProcessRollbackLogData();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.ProcessRollbackLogData();
             // ProcessIdentity is converted without a null check, so it must be set before this
             // call. The collections below are skipped when null.
             coreModelObject.ProcessIdentity = ProcessIdentity.ConvertToCoreModel();
@@ -115,7 +115,7 @@ namespace Agility.Sdk.Model.Processes
             }
             return coreModelObject;
         }
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessRollbackLogData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessRollbackLogData coreModelObject)
         {
             // Each member is filled in place rather than replaced, so this object's properties
             // must be non-null, as the constructor leaves them. A null member on the source leaves

@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Processes
     /// Criteria for listing process templates: an optional category and free search text. The wire
     /// name of Category is lower-case "category", and changing that Name breaks existing messages.
     /// </summary>
-    [DataContract(Name = "ProcessTemplateFilter", Namespace = Constants.Namespace)]
-    public class ProcessTemplateFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ProcessTemplateFilter>
+    [DataContract(Name = "ProcessTemplateFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessTemplateFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessTemplateFilter>
     {
         /// <summary>
         /// The category by which to filter the process templates
@@ -45,14 +45,14 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts this data contract object to the corresponding core model object
         /// </summary>
-        public Server.Core.Model.Processes.ProcessTemplateFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ProcessTemplateFilter ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Processes.ProcessTemplateFilter();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.ProcessTemplateFilter();
             // Category is converted only when set. A null Category leaves the core Category
             // unassigned.
             if (this.Category != null)
             {
-                coreModelObject.Category = new Server.Core.Model.Categories.CategoryIdentity();
+                coreModelObject.Category = new DalsaTix.Core.Model.Categories.CategoryIdentity();
                 coreModelObject.Category = this.Category.ConvertToCoreModel();
             }
             // A null SearchText passes through as null.
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.Processes
         /// <summary>
         /// converts data from the core model object to this data contract object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessTemplateFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessTemplateFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
            

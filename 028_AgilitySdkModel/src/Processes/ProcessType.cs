@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Processes
     /// <summary>
     /// Numeric process-type value sent on the wire. Its members come from BaseEnum.
     /// </summary>
-    [DataContract(Name = "ProcessType", Namespace = Constants.Namespace)]
-    public class ProcessType : BaseEnum, ICoreModelConvertible<Server.Core.Model.Enumerations.ProcessType>
+    [DataContract(Name = "ProcessType", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessType : BaseEnum, ICoreModelConvertible<DalsaTix.Core.Model.Enumerations.ProcessType>
     {
         public ProcessType() { }
 
@@ -23,17 +23,17 @@ namespace Agility.Sdk.Model.Processes
         /// Plain cast of Value to the core enum. C# does not check enum casts, so a number with no
         /// named member passes through unchanged.
         /// </summary>
-        public  Server.Core.Model.Enumerations.ProcessType ConvertToCoreModel()
+        public  DalsaTix.Core.Model.Enumerations.ProcessType ConvertToCoreModel()
         {
-            return (Server.Core.Model.Enumerations.ProcessType)this.Value;
+            return (DalsaTix.Core.Model.Enumerations.ProcessType)this.Value;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Enumerations.ProcessType coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Enumerations.ProcessType coreModelObject)
         {
             this.Value = (short)coreModelObject;
             // FormattedAsText is filled only in this direction. ConvertToCoreModel reads Value
             // alone.
-            FormattedAsText = Server.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
+            FormattedAsText = DalsaTix.Core.Model.EnumDescriptor.GetDescription(coreModelObject);
         }
         
     }

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Processes
     /// Filter on process versions by access type, status and whether the newest version is left
     /// out. Values travel as shorts and are cast to core enums during conversion.
     /// </summary>
-    [DataContract(Name = "ProcessVersionFilter", Namespace = Constants.Namespace)]
-    public class ProcessVersionFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ProcessVersionFilter>
+    [DataContract(Name = "ProcessVersionFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessVersionFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessVersionFilter>
     {
         private short status;
         private bool excludeLatestVersion;
@@ -81,18 +81,18 @@ namespace Agility.Sdk.Model.Processes
             set;
         }
 
-        public Server.Core.Model.Processes.ProcessVersionFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ProcessVersionFilter ConvertToCoreModel()
         {
-            Server.Core.Model.Processes.ProcessVersionFilter processVersionFilter = new Server.Core.Model.Processes.ProcessVersionFilter();
+            DalsaTix.Core.Model.Processes.ProcessVersionFilter processVersionFilter = new DalsaTix.Core.Model.Processes.ProcessVersionFilter();
             // The shorts are cast to the core enums without a check. An unmatched number becomes
             // an unnamed enum value, not an error.
-            processVersionFilter.AccessType = (Server.Core.Model.Enumerations.AccessType)this.AccessType;
-            processVersionFilter.Status = (Server.Core.Model.Enumerations.ProcessStatusType)this.Status;
+            processVersionFilter.AccessType = (DalsaTix.Core.Model.Enumerations.AccessType)this.AccessType;
+            processVersionFilter.Status = (DalsaTix.Core.Model.Enumerations.ProcessStatusType)this.Status;
             processVersionFilter.ExcludeLatestVersion = this.ExcludeLatestVersion;
             return processVersionFilter;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessVersionFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessVersionFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.AccessType = (short)coreModelObject.AccessType;

@@ -17,8 +17,8 @@ namespace Agility.Sdk.Model.Processes
     /// SDK version of core model ProcessViewerData.  The core model's IList 
     /// members have been replaced with agility Collections.
     /// </summary>
-    [DataContract(Name = "ProcessViewerData2", Namespace = ServiceConstants.WebServiceNameSpace)]
-    public class ProcessViewerData2 : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ProcessViewerData>
+    [DataContract(Name = "ProcessViewerData2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessViewerData2 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessViewerData>
     {
         /// <summary>
         /// JobProperties starts non-null for new objects; deserialization skips this constructor,
@@ -74,9 +74,9 @@ namespace Agility.Sdk.Model.Processes
         /// Breakpoints and VariablesUsedInJob are only carried from the core model to this object,
         /// never back.
         /// </summary>
-        public Server.Core.Model.Processes.ProcessViewerData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ProcessViewerData ConvertToCoreModel()
         {
-            var viewerData = new Server.Core.Model.Processes.ProcessViewerData();
+            var viewerData = new DalsaTix.Core.Model.Processes.ProcessViewerData();
 
             viewerData.MapData = this.MapDataXml;
             viewerData.HasCustomizeAccess = this.HasCustomizeAccess;
@@ -86,14 +86,14 @@ namespace Agility.Sdk.Model.Processes
             if (this.SubJobProperties != null)
                 viewerData.SubJobProperties = this.SubJobProperties.ConvertToCoreModel();
             // Convert to Job Identity in place of JobId to provide Site Id context information
-            viewerData.JobIdentity = new Server.Core.Model.Jobs.JobIdentity { Id = this.JobId };
+            viewerData.JobIdentity = new DalsaTix.Core.Model.Jobs.JobIdentity { Id = this.JobId };
             if (this.ProcessDebugInfo != null)
                 viewerData.ProcessDebugInfo = this.ProcessDebugInfo.ConvertToCoreModel();
 
             return viewerData;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessViewerData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessViewerData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.MapDataXml = coreModelObject.MapData;

@@ -11,8 +11,8 @@ using DalsaTix.Common;
 
 namespace Agility.Sdk.Model.Processes
 {
-    [DataContract(Name = "ProcessesSummaryFilter", Namespace = ServiceConstants.WebServiceNameSpace)]
-    public class ProcessesSummaryFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.ProcessesSummaryFilter>
+    [DataContract(Name = "ProcessesSummaryFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessesSummaryFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessesSummaryFilter>
     {
         #region Public Properties
 
@@ -48,20 +48,20 @@ namespace Agility.Sdk.Model.Processes
         /// Category is only converted when set, so a null category leaves the core filter's default
         /// in place.
         /// </summary>
-        public Server.Core.Model.Processes.ProcessesSummaryFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.ProcessesSummaryFilter ConvertToCoreModel()
         {
-            var result = new Server.Core.Model.Processes.ProcessesSummaryFilter();
+            var result = new DalsaTix.Core.Model.Processes.ProcessesSummaryFilter();
             // Numeric cast only; no range check is made against the enumeration.
-            result.AccessType = (Server.Core.Model.Enumerations.AccessType)this.AccessType;
+            result.AccessType = (DalsaTix.Core.Model.Enumerations.AccessType)this.AccessType;
             if (this.Category != null)
                 result.Category = this.Category.ConvertToCoreModel();
             result.UseProcessType = UseProcessType;
-            result.ProcessType = (Server.Core.Model.Enumerations.ProcessType)this.ProcessType;
+            result.ProcessType = (DalsaTix.Core.Model.Enumerations.ProcessType)this.ProcessType;
 
             return result;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.ProcessesSummaryFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessesSummaryFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.AccessType = (short)coreModelObject.AccessType;

@@ -5,8 +5,8 @@ using DalsaTix.Common;
 
 namespace Agility.Sdk.Model.Processes
 {
-    [DataContract(Name = "RevertProcessOptions", Namespace = ServiceConstants.WebServiceNameSpace)]
-    public class RevertProcessOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.RevertProcessOptions>
+    [DataContract(Name = "RevertProcessOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RevertProcessOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.RevertProcessOptions>
     {
         /// <summary>
         /// Stored as a short for the wire and cast to the core RevertStatus enumeration on
@@ -41,16 +41,16 @@ namespace Agility.Sdk.Model.Processes
         /// Both values are copied directly; the status cast accepts any short, including ones with
         /// no matching enumeration member.
         /// </summary>
-        public Server.Core.Model.Processes.RevertProcessOptions ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.RevertProcessOptions ConvertToCoreModel()
         {
-            return new Server.Core.Model.Processes.RevertProcessOptions
+            return new DalsaTix.Core.Model.Processes.RevertProcessOptions
                        {
-                           ProcessStatus = (Server.Core.Model.Enumerations.RevertStatus)this.ProcessStatus,
+                           ProcessStatus = (DalsaTix.Core.Model.Enumerations.RevertStatus)this.ProcessStatus,
                            IgnoreDuplicateProcessName = this.IgnoreDuplicateProcessName
                        };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.RevertProcessOptions coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.RevertProcessOptions coreModelObject)
         {
             // The null check runs first so neither field changes when the argument is missing.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

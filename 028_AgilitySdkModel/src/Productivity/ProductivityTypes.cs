@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Productivity
 {
     /// <remarks/>
     [DataContract(Namespace="http://www.galtarix.com/agility/services/sdk")]
-    public class ResourceProductivityInfo : Interfaces.CoreModelConversion.ICoreModelConvertible<Core.Productivity.ResourceProductivityInfo>, IExtensibleDataObject
+    public class ResourceProductivityInfo : Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Productivity.ResourceProductivityInfo>, IExtensibleDataObject
     {
         /// <remarks/>
         [DataMember(Name="ActivitiesCompletedActualDuration", IsRequired=false, Order=1)]
@@ -39,11 +39,11 @@ namespace Agility.Sdk.Model.Productivity
         /// Privides a mechanism to convert to core model object (for NCore usage).
         /// </summary>
         /// <returns></returns>
-        public virtual Core.Productivity.ResourceProductivityInfo ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Productivity.ResourceProductivityInfo ConvertToCoreModel()
         {
             // All four nested objects must be non-null here; unlike the other converters, this one
             // has no null checks.
-            return new Core.Productivity.ResourceProductivityInfo
+            return new DalsaTix.Core.Model.Productivity.ResourceProductivityInfo
             {
                 ActivitiesCompletedActualDuration = ActivitiesCompletedActualDuration.ConvertToCoreModel(),
                 ActivitiesCompletedTargetDuration = ActivitiesCompletedTargetDuration.ConvertToCoreModel(),
@@ -57,7 +57,7 @@ namespace Agility.Sdk.Model.Productivity
         /// Converts from core model object.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public virtual void ConvertFromCoreModel(Core.Productivity.ResourceProductivityInfo coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Productivity.ResourceProductivityInfo coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -87,11 +87,11 @@ namespace Agility.Sdk.Model.Productivity
 
     /// <remarks/>
     [CollectionDataContract(Namespace="http://www.galtarix.com/agility/services/sdk")]
-    public class ResourceProductivityInfoCollection : BaseCollection<ResourceProductivityInfo, Core.Productivity.ResourceProductivityInfo> {}
+    public class ResourceProductivityInfoCollection : BaseCollection<ResourceProductivityInfo, DalsaTix.Core.Model.Productivity.ResourceProductivityInfo> {}
 
     /// <remarks/>
     [DataContract(Namespace="http://www.galtarix.com/agility/services/sdk")]
-    public class TeamProductivityInfo : Interfaces.CoreModelConversion.ICoreModelConvertible<Core.Productivity.TeamProductivityInfo>, IExtensibleDataObject
+    public class TeamProductivityInfo : Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Productivity.TeamProductivityInfo>, IExtensibleDataObject
     {
         /// <remarks/>
         [DataMember(Name="LoanedResourcesInfo", IsRequired=false, Order=1)]
@@ -115,13 +115,13 @@ namespace Agility.Sdk.Model.Productivity
         /// Privides a mechanism to convert to core model object (for NCore usage).
         /// </summary>
         /// <returns></returns>
-        public virtual Core.Productivity.TeamProductivityInfo ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Productivity.TeamProductivityInfo ConvertToCoreModel()
         {
-            Core.Productivity.TeamProductivityInfo coreModelObject = new Core.Productivity.TeamProductivityInfo();
+            DalsaTix.Core.Model.Productivity.TeamProductivityInfo coreModelObject = new DalsaTix.Core.Model.Productivity.TeamProductivityInfo();
 
             if (this.LoanedResourcesInfo != null)
             {
-                coreModelObject.LoanedResourcesInfo = new Core.Productivity.ResourceProductivityInfoCollection();
+                coreModelObject.LoanedResourcesInfo = new DalsaTix.Core.Model.Productivity.ResourceProductivityInfoCollection();
                 // Items are written into the freshly created core collection passed in, so nothing
                 // is left over from before.
                 this.LoanedResourcesInfo.ConvertCollectionToCoreModel(coreModelObject.LoanedResourcesInfo);
@@ -129,7 +129,7 @@ namespace Agility.Sdk.Model.Productivity
 
             if (this.TeamResourcesInfo != null)
             {
-                coreModelObject.TeamResourcesInfo = new Core.Productivity.ResourceProductivityInfoCollection();
+                coreModelObject.TeamResourcesInfo = new DalsaTix.Core.Model.Productivity.ResourceProductivityInfoCollection();
                 this.TeamResourcesInfo.ConvertCollectionToCoreModel(coreModelObject.TeamResourcesInfo);
             }
 
@@ -144,7 +144,7 @@ namespace Agility.Sdk.Model.Productivity
         /// Converts from core model object.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public virtual void ConvertFromCoreModel(Core.Productivity.TeamProductivityInfo coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Productivity.TeamProductivityInfo coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

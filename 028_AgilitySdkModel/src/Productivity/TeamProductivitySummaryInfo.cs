@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Productivity
   /// <summary>
   /// Rolled up information for productivity for the current set of filters
   /// </summary>
-  [DataContract(Name="TeamProductivitySummaryInfo", Namespace = Constants.NamespaceUri)]
-  public class TeamProductivitySummaryInfo: ICoreModelConvertible<Server.Core.Model.Productivity.TeamProductivitySummaryInfo>, IExtensibleDataObject
+  [DataContract(Name="TeamProductivitySummaryInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+  public class TeamProductivitySummaryInfo: ICoreModelConvertible<DalsaTix.Core.Model.Productivity.TeamProductivitySummaryInfo>, IExtensibleDataObject
   {
     /// <summary>
     /// Default Constructor
@@ -92,9 +92,9 @@ namespace Agility.Sdk.Model.Productivity
     /// Creates a DalsaTix core domain model object from this instance of this data transfer object.
     /// </summary>
     /// <returns>A DalsaTix core domain model object.</returns>
-    public virtual Server.Core.Model.Productivity.TeamProductivitySummaryInfo ConvertToCoreModel()
+    public virtual DalsaTix.Core.Model.Productivity.TeamProductivitySummaryInfo ConvertToCoreModel()
     {
-      Server.Core.Model.Productivity.TeamProductivitySummaryInfo coreModelObject = new Server.Core.Model.Productivity.TeamProductivitySummaryInfo();
+      DalsaTix.Core.Model.Productivity.TeamProductivitySummaryInfo coreModelObject = new DalsaTix.Core.Model.Productivity.TeamProductivitySummaryInfo();
 
       // Each nested value is converted only when present, so a null here leaves the matching core
       // property at whatever the core constructor set.
@@ -124,7 +124,7 @@ namespace Agility.Sdk.Model.Productivity
     /// Populates this instance of this data transfer object with the values from the specified DalsaTix core model object.
     /// </summary>
     /// <param name="coreModelObject">The DalsaTix core domain model object from which to populate this data transfer object.</param>
-    public virtual void ConvertFromCoreModel(Server.Core.Model.Productivity.TeamProductivitySummaryInfo coreModelObject)
+    public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Productivity.TeamProductivitySummaryInfo coreModelObject)
     {
       // Throws for a null source before any property is touched, so a failed call never leaves
       // this object half populated.

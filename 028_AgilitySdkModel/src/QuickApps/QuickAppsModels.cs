@@ -29,7 +29,7 @@ namespace Agility.Sdk.Model.QuickApps
     /// Filter for listing exposed processes; by default all processes are included, not just
     /// synchronous ones.
     /// </summary>
-    [DataContract(Name = "ExposedProcessesFilter", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [DataContract(Name = "ExposedProcessesFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ExposedProcessesFilter : IExtensibleDataObject, ICoreModelConvertible<core.QuickApps.ExposedProcessesFilter>
     {
         public ExposedProcessesFilter()
@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.QuickApps
     /// Marks a process variable by its id as key data and records where it is used: work queue
     /// queries, job queries, or the work type.
     /// </summary>
-    [DataContract(Name = "KeyDataField", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [DataContract(Name = "KeyDataField", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class KeyDataField : IExtensibleDataObject, ICoreModelConvertible<core.QuickApps.KeyDataField>
     {
         public KeyDataField()
@@ -105,13 +105,13 @@ namespace Agility.Sdk.Model.QuickApps
         }
     }
 
-    [CollectionDataContract(Name = "KeyDataFieldCollection", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [CollectionDataContract(Name = "KeyDataFieldCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class KeyDataFieldCollection : BaseCollection<KeyDataField, core.QuickApps.KeyDataField>
     {
         public KeyDataFieldCollection() : base() { }
     }
 
-    [CollectionDataContract(Name = "QuickAppIdentityCollection", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [CollectionDataContract(Name = "QuickAppIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppIdentityCollection : BaseCollection<QuickAppIdentity, core.QuickApps.QuickAppIdentity>
     {
         public QuickAppIdentityCollection() : base() { }
@@ -121,7 +121,7 @@ namespace Agility.Sdk.Model.QuickApps
     /// Wire contract for a lightweight app, holding its identity, associated process, design
     /// settings, ownership stamps and an optional AI agent provider.
     /// </summary>
-    [DataContract(Name = "QuickApp", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [DataContract(Name = "QuickApp", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickApp : IExtensibleDataObject, ICoreModelConvertible<core.QuickApps.QuickApp>
     {
         public QuickApp()
@@ -275,7 +275,7 @@ namespace Agility.Sdk.Model.QuickApps
     /// Access settings for an app: its default access rules and the current user's permission
     /// level; this type does not implement IExtensibleDataObject, so unknown members are dropped.
     /// </summary>
-    [DataContract(Name = "QuickAppAccessSettings", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [DataContract(Name = "QuickAppAccessSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppAccessSettings : ICoreModelConvertible<core.QuickApps.QuickAppAccessSettings>
     {
         public QuickAppAccessSettings()

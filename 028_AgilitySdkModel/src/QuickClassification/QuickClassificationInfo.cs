@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.QuickClassification
     /// Document classification setup: the base type, every type and its peer types, the target
     /// group, the classification group and the training folder.
     /// </summary>
-    [DataContract(Name = "QuickClassificationInfo", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [DataContract(Name = "QuickClassificationInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickClassificationInfo : IExtensibleDataObject, ICoreModelConvertible<coreClassification.QuickClassificationInfo>
     {
         /// <summary>

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.QuickRPA
     /// Wire contract for a robotic process automation project reference, carrying only its name,
     /// and converting to and from the server's core identity.
     /// </summary>
-    [DataContract(Name = "RPAProjectIdentity", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [DataContract(Name = "RPAProjectIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RPAProjectIdentity : IExtensibleDataObject, ICoreModelConvertible<core.QuickRPA.RPAProjectIdentity>
     {
         private string name;
@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.QuickRPA
     /// Serializable list of project identities whose element conversion is handled by the shared
     /// base collection.
     /// </summary>
-    [CollectionDataContract(Name = "RPAProjectIdentityCollection", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [CollectionDataContract(Name = "RPAProjectIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RPAProjectIdentityCollection : BaseCollection<RPAProjectIdentity, core.QuickRPA.RPAProjectIdentity>
     {
         public RPAProjectIdentityCollection() : base() { }
@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.QuickRPA
     /// <summary>
     /// Wire contract for a robot reference by name, shaped the same way as the project identity.
     /// </summary>
-    [DataContract(Name = "RPARobotIdentity", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [DataContract(Name = "RPARobotIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RPARobotIdentity : IExtensibleDataObject, ICoreModelConvertible<core.QuickRPA.RPARobotIdentity>
     {
         public RPARobotIdentity()
@@ -95,7 +95,7 @@ namespace Agility.Sdk.Model.QuickRPA
     /// Everything needed to run one robot: the integration site, the project, the robot, and how
     /// input data is passed and returned.
     /// </summary>
-    [DataContract(Name = "RPARobotSettings", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [DataContract(Name = "RPARobotSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RPARobotSettings : IExtensibleDataObject, ICoreModelConvertible<core.QuickRPA.RPARobotSettings>
     {
         /// <summary>
@@ -165,7 +165,7 @@ namespace Agility.Sdk.Model.QuickRPA
     /// <summary>
     /// A robot's public shape: name, description, and the data models it takes in and gives back.
     /// </summary>
-    [DataContract(Name = "RPARobotSignature", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [DataContract(Name = "RPARobotSignature", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RPARobotSignature : IExtensibleDataObject, ICoreModelConvertible<core.QuickRPA.RPARobotSignature>
     {
         public RPARobotSignature()
@@ -213,7 +213,7 @@ namespace Agility.Sdk.Model.QuickRPA
     /// Lightweight listing entry for a robot, holding its identity and an icon encoded as Base64
     /// text.
     /// </summary>
-    [DataContract(Name = "RPARobotSummary", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [DataContract(Name = "RPARobotSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RPARobotSummary : IExtensibleDataObject, ICoreModelConvertible<core.QuickRPA.RPARobotSummary>
     {
         public RPARobotSummary()
@@ -248,7 +248,7 @@ namespace Agility.Sdk.Model.QuickRPA
     /// <summary>
     /// Serializable list of robot summaries converted element by element by the base collection.
     /// </summary>
-    [CollectionDataContract(Name = "RPARobotSummaryCollection", Namespace = Constants.WebHosting.SdkWcfDataSchema)]
+    [CollectionDataContract(Name = "RPARobotSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RPARobotSummaryCollection : BaseCollection<RPARobotSummary, core.QuickRPA.RPARobotSummary>
     {
         public RPARobotSummaryCollection() : base() { }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.RecentItems
     /// One entry of a user's recently accessed items. The constructor creates Identity and
     /// LastAccessedResource because both conversions dereference them without null checks.
     /// </summary>
-    [DataContract(Name = "RecentItem", Namespace = ModelConstants.Namespace)]
+    [DataContract(Name = "RecentItem", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RecentItem : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.RecentItems.RecentItem>
     {
         public RecentItem()
@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.RecentItems
         }
     }
 
-    [DataContract(Name = "RecentItemFilter", Namespace = ModelConstants.Namespace)]
+    [DataContract(Name = "RecentItemFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RecentItemFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.RecentItems.RecentItemFilter>
     {
         /// <summary>
@@ -110,7 +110,7 @@ namespace Agility.Sdk.Model.RecentItems
         
     }
 
-    [DataContract(Name = "RecentItemIdentity", Namespace = ModelConstants.Namespace)]
+    [DataContract(Name = "RecentItemIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RecentItemIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.RecentItems.RecentItemIdentity>
     {
         /// <summary>
@@ -148,7 +148,7 @@ namespace Agility.Sdk.Model.RecentItems
         }
     }
 
-    [CollectionDataContract(Name = "RecentItemCollection", Namespace = ModelConstants.Namespace)]
+    [CollectionDataContract(Name = "RecentItemCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RecentItemCollection : BaseCollection<RecentItem, DalsaTix.Core.Model.RecentItems.RecentItem>
     {
     }

@@ -212,9 +212,9 @@ namespace Agility.Sdk.Model.Reports {
     
     /// <summary>
     /// Class ReportImportErrorCollection.
-    /// Implements the <see cref="Sdk.BaseCollection{Reports.ReportImportError, Server.Core.Model.Reports.ReportImportError}" />
+    /// Implements the <see cref="Sdk.BaseCollection{Reports.ReportImportError, DalsaTix.Core.Model.Reports.ReportImportError}" />
     /// </summary>
-    /// <seealso cref="Sdk.BaseCollection{Reports.ReportImportError, Server.Core.Model.Reports.ReportImportError}" />
+    /// <seealso cref="Sdk.BaseCollection{Reports.ReportImportError, DalsaTix.Core.Model.Reports.ReportImportError}" />
     [CollectionDataContractAttribute(Name="ReportImportErrorCollection", Namespace="http://www.galtarix.com/agility/services/sdk")]
     public class ReportImportErrorCollection : Agility.Sdk.Model.BaseCollection<ReportImportError, DalsaTix.Core.Model.Reports.ReportImportError> {
         

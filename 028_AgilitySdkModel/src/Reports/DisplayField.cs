@@ -94,7 +94,7 @@ namespace Agility.Sdk.Model.Reports
         /// Copies the inherited ReportField members one by one rather than calling a base
         /// conversion, so a member added to ReportField must be added here too.
         /// </summary>
-        public Server.Core.Model.Server.DisplayField ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.DisplayField ConvertToCoreModel()
         {
             CoreModel::DisplayField displayField = new CoreModel::DisplayField();
 

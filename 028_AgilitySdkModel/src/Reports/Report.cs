@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Reports
     /// <summary>
     ///   Report containing information regarding the various metric reports applied on current instance.
     /// </summary>
-    [DataContract(Namespace = GlobalConstants.ServicesNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Report : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.Report>
     {
         /// <summary>
@@ -348,7 +348,7 @@ namespace Agility.Sdk.Model.Reports
             {
                 // As with the display fields, the placeholder identity is overwritten by the
                 // converted LockedBy on the next line.
-                report.LockedBy = new Server.Core.Model.Resources.ResourceIdentity();
+                report.LockedBy = new DalsaTix.Core.Model.Resources.ResourceIdentity();
                 report.LockedBy = LockedBy.ConvertToCoreModel();
             }
 
@@ -503,7 +503,7 @@ namespace Agility.Sdk.Model.Reports
     ///   Represents the ReportACL.
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "ACL", Justification = "ACL is a technology platform")]
-    [DataContract(Namespace = GlobalConstants.ServicesNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ReportACL : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.ReportACLs>
     {
         /// <summary>
@@ -554,7 +554,7 @@ namespace Agility.Sdk.Model.Reports
         {
             // Builds a fresh core access entry. AccessType and Mode are always copied, and the
             // resource fields only when Resource is set.
-            DalsaTix.Core.Model.Server.ReportACLs reportAclObj = new Server.Core.Model.Server.ReportACLs();
+            DalsaTix.Core.Model.Server.ReportACLs reportAclObj = new DalsaTix.Core.Model.Server.ReportACLs();
             reportAclObj.AccessType = this.AccessType;
             if (Resource != null)
             {
@@ -589,7 +589,7 @@ namespace Agility.Sdk.Model.Reports
     ///   Represents a collection of ReportACL.
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "ACL", Justification = "ACL is a technology platform")]
-    [CollectionDataContract(Name = "ReportACLCollection", Namespace = GlobalConstants.ServicesNamespace)]
+    [CollectionDataContract(Name = "ReportACLCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ReportACLCollection : BaseCollection<ReportACL, DalsaTix.Core.Model.Server.ReportACLs>
     {
     }

@@ -31,9 +31,9 @@ namespace Agility.Sdk.Model.Reports
 		/// </summary>
 		public ExtensionDataObject ExtensionData { get; set; }
 
-		public Server.Core.Model.Reports.ReportFilter ConvertToCoreModel()
+		public DalsaTix.Core.Model.Reports.ReportFilter ConvertToCoreModel()
 		{
-			var coreObject = new Server.Core.Model.Reports.ReportFilter();
+			var coreObject = new DalsaTix.Core.Model.Reports.ReportFilter();
 			// When absent from a request, Status deserializes as 0 and is passed on as 0.
 			coreObject.Status = this.Status;
 			// A null identity leaves the core filter's CategoryIdentity at its default.
@@ -45,7 +45,7 @@ namespace Agility.Sdk.Model.Reports
 			return coreObject;
 		}
 
-		public void ConvertFromCoreModel(Server.Core.Model.Reports.ReportFilter coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Reports.ReportFilter coreModelObject)
 		{
 			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -214,12 +214,12 @@ namespace Agility.Sdk.Model.Resources
                 try
                 {
                     Rule rule = new Rule();
-                    Server.Core.Model.Rules.Rule mRule = new Server.Core.Model.Rules.Rule();
+                    DalsaTix.Core.Model.Rules.Rule mRule = new DalsaTix.Core.Model.Rules.Rule();
                     using (System.IO.TextReader reader = new System.IO.StringReader(coreModelObject.ExitCondition))
                     using (System.Xml.XmlReader xmlReader = System.Xml.XmlReader.Create(reader, new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Prohibit, XmlResolver = null }))
                     {
                         System.Xml.Serialization.XmlSerializer ser = new System.Xml.Serialization.XmlSerializer(mRule.GetType());
-                        mRule = (Server.Core.Model.Rules.Rule)ser.Deserialize(xmlReader);
+                        mRule = (DalsaTix.Core.Model.Rules.Rule)ser.Deserialize(xmlReader);
                     }
                     rule.ConvertFromCoreModel(mRule);
                     // The core rule read from XML is converted to an SDK Rule and stored as its

@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// this class is used in Web Service request and response
     /// </summary>
-    [DataContract(Namespace = SDKConstants.DefaultNamespace, Name = "AvailableResources")]
-    public class AvailableResources : IExtensibleDataObject, ICoreModelConvertible<Core.Resources.AvailableResources>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "AvailableResources")]
+    public class AvailableResources : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.AvailableResources>
     {
         /// <summary>
         /// Constructor AvailableResources
@@ -52,24 +52,24 @@ namespace Agility.Sdk.Model.Resources
         /// <summary>
         /// Core Object Mapping - To Convert SDK's Available Resources into Core's Available Resources
         /// </summary>
-        /// <returns>Core.Resources.AvailableResources</returns>
-        public Core.Resources.AvailableResources ConvertToCoreModel()
+        /// <returns>DalsaTix.Core.Model.Resources.AvailableResources</returns>
+        public DalsaTix.Core.Model.Resources.AvailableResources ConvertToCoreModel()
         {
-            Core.Resources.AvailableResources availableResources = new Core.Resources.AvailableResources();
+            DalsaTix.Core.Model.Resources.AvailableResources availableResources = new DalsaTix.Core.Model.Resources.AvailableResources();
             // A null or empty collection is skipped, so the core object keeps whatever collections
             // its own constructor gives it rather than receiving null.
             if (this.OnLoanResources != null && this.OnLoanResources.Count > 0)
             {
                 // Items are appended one by one into the core object's existing collections, so
                 // the core collection instances are kept.
-                foreach (Core.Resources.OnLoanResourceAvailability onLoanResourceAvailability in this.OnLoanResources.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Resources.OnLoanResourceAvailability onLoanResourceAvailability in this.OnLoanResources.ConvertToCoreModel())
                 {
                     availableResources.OnLoanResources.Add(onLoanResourceAvailability);
                 }
             }
             if (this.AvailableTeamResources != null && this.AvailableTeamResources.Count > 0)
             {
-                foreach (Core.Resources.ResourceAvailability resourceAvailability in this.AvailableTeamResources.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Resources.ResourceAvailability resourceAvailability in this.AvailableTeamResources.ConvertToCoreModel())
                 {
                     availableResources.AvailableTeamResources.Add(resourceAvailability);
                 }
@@ -80,9 +80,9 @@ namespace Agility.Sdk.Model.Resources
         /// <summary>
         /// Core Object Mapping - To Convert Core's Available Resources into SDK's Available Resources
         /// </summary>
-        /// <param name="coreModelObject">Core.Resources.AvailableResources</param>
+        /// <param name="coreModelObject">DalsaTix.Core.Model.Resources.AvailableResources</param>
         /// <returns>void</returns>
-        public void ConvertFromCoreModel(Core.Resources.AvailableResources coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.AvailableResources coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A null core collection leaves the matching SDK collection as it was instead of

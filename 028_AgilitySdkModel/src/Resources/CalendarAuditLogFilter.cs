@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// SDK object to hold resource Name to search.
     /// </summary>
-    [DataContract(Namespace = SDKConstants.DefaultNamespace, Name = "CalendarAuditLogFilter")]
-    public class CalendarAuditLogFilter : IExtensibleDataObject, ICoreModelConvertible<Core.Resources.CalendarAuditLogFilter>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "CalendarAuditLogFilter")]
+    public class CalendarAuditLogFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.CalendarAuditLogFilter>
     {
         /// <summary>
         /// Default Constructor
@@ -44,12 +44,12 @@ namespace Agility.Sdk.Model.Resources
         /// <summary>
         /// Core Object Mapping - To Convert SDK object into Core object
         /// </summary>
-        /// <returns>Core.Resources.CalendarAuditLogFilter</returns>
-        public Core.Resources.CalendarAuditLogFilter ConvertToCoreModel()
+        /// <returns>DalsaTix.Core.Model.Resources.CalendarAuditLogFilter</returns>
+        public DalsaTix.Core.Model.Resources.CalendarAuditLogFilter ConvertToCoreModel()
         {
             // A null ResourceIdentity stays null in the core filter, and null dates pass through
             // unchanged, so the filter stays optional in every part.
-            var coreModelObject = new Core.Resources.CalendarAuditLogFilter
+            var coreModelObject = new DalsaTix.Core.Model.Resources.CalendarAuditLogFilter
                                    {
                                        ResourceIdentity = this.ResourceIdentity != null ? this.ResourceIdentity.ConvertToCoreModel() : null,
                                        FromDate = FromDate,
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.Resources
         /// </summary>
         /// <param name="coreModelObject">Core calendar audit log filter</param>
         /// <returns>void</returns>
-        public void ConvertFromCoreModel(Core.Resources.CalendarAuditLogFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.CalendarAuditLogFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // This direction always produces a ResourceIdentity, even when the core identity is

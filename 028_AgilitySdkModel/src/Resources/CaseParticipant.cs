@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility Case Participant
     /// </summary>
-    [DataContract(Name = "CaseParticipant", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "CaseParticipant", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CaseParticipant : IExtensibleDataObject, ICoreModelConvertible<Resource>
     {
         /// <summary>

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility Case Participant extended with LastModifiedDate and PhoneNumber
     /// </summary>
-    [DataContract(Name = "CaseParticipant2", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "CaseParticipant2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CaseParticipant2 : CaseParticipant, ICoreModelConvertible<Resource>
     {
         /// <summary>

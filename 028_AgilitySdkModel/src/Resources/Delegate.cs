@@ -15,8 +15,8 @@ namespace Agility.Sdk.Model.Resources
     [SuppressMessage("Microsoft.Naming", "CA1704:Correct spelling in method name", Justification = "For Now no change in method name")]
     [SuppressMessage("Microsoft.Naming", "CA1711:Correct Class in return typr name", Justification = "System Delegate class has to be used with SDK delegate")]
     [SuppressMessage("Microsoft.Naming", "CA1716:Correct Class in return typr name", Justification = "System Delegate class has to be used with SDK delegate")]
-    [DataContract(Namespace = SDKConstants.DefaultNamespace, Name = "Delegate")]
-    public class Delegate : IExtensibleDataObject, ICoreModelConvertible<Core.Resources.Delegate>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "Delegate")]
+    public class Delegate : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.Delegate>
     {
         /// <summary>
         /// Default Constructor
@@ -86,12 +86,12 @@ namespace Agility.Sdk.Model.Resources
         /// <summary>
         /// Core Object Mapping - To Convert SDK object into Core object
         /// </summary>
-        /// <returns>Core.Resources.Delegate</returns>
-        public Core.Resources.Delegate ConvertToCoreModel()
+        /// <returns>DalsaTix.Core.Model.Resources.Delegate</returns>
+        public DalsaTix.Core.Model.Resources.Delegate ConvertToCoreModel()
         {
             // Each identity is converted only when present, so a null SDK identity leaves the core
             // property at its default rather than failing.
-            var coreModelObject = new Core.Resources.Delegate();
+            var coreModelObject = new DalsaTix.Core.Model.Resources.Delegate();
             if (this.Delegator != null)
             {
                 coreModelObject.Delegator = this.Delegator.ConvertToCoreModel();
@@ -120,7 +120,7 @@ namespace Agility.Sdk.Model.Resources
         /// </summary>
         /// <param name="coreModelObject">Core Delegate</param>
         /// <returns>void</returns>
-        public void ConvertFromCoreModel(Core.Resources.Delegate coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.Delegate coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // This path relies on the constructor having created the four identities. A

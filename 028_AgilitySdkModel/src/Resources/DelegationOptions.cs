@@ -58,9 +58,9 @@ namespace Agility.Sdk.Model.Resources
             get; set;
         }
 
-        public Server.Core.Model.Resources.DelegationOptions ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.DelegationOptions ConvertToCoreModel()
         {
-            return new Server.Core.Model.Resources.DelegationOptions
+            return new DalsaTix.Core.Model.Resources.DelegationOptions
             {
                 Overwrite = this.Overwrite,
                 EndDate = this.EndDate
@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Resources
         /// EndDate is copied before Overwrite, so a handler reacting to the Overwrite notification
         /// already sees the new EndDate. No notification fires if Overwrite is unchanged.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.DelegationOptions coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.DelegationOptions coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

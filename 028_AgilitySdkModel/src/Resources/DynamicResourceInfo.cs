@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// class which holds the information about the Dynamic Resource.
     /// </summary>
-    [DataContract(Namespace = SDKConstants.DefaultNamespace, Name = "DynamicResourceInfo")]
-    public class DynamicResourceInfo : IExtensibleDataObject, ICoreModelConvertible<Core.Resources.DynamicResourceInfo>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DynamicResourceInfo")]
+    public class DynamicResourceInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.DynamicResourceInfo>
     {
         /// <summary>
         /// this property holds dynamic resource entity.
@@ -39,12 +39,12 @@ namespace Agility.Sdk.Model.Resources
         /// <summary>
         /// Core Object Mapping - To Convert SDK's DynamicResourceInfo into Core's DynamicResourceInfo
         /// </summary>
-        /// <returns>Core.Resources.DynamicResourceInfo</returns>
-        public Core.Resources.DynamicResourceInfo ConvertToCoreModel()
+        /// <returns>DalsaTix.Core.Model.Resources.DynamicResourceInfo</returns>
+        public DalsaTix.Core.Model.Resources.DynamicResourceInfo ConvertToCoreModel()
         {
             // Both values are copied as they stand, with the XML string left unparsed and
             // unchecked.
-            Core.Resources.DynamicResourceInfo dynamicResourceInfo = new Core.Resources.DynamicResourceInfo
+            DalsaTix.Core.Model.Resources.DynamicResourceInfo dynamicResourceInfo = new DalsaTix.Core.Model.Resources.DynamicResourceInfo
                                                                            {
                                                                                DynamicResourceAsXml = DynamicResourceAsXml,
                                                                                NoOfResourcesLeft = NoOfResourcesLeft
@@ -55,9 +55,9 @@ namespace Agility.Sdk.Model.Resources
         /// <summary>
         /// Core Object Mapping - To Convert Core's DynamicResourceInfo into SDK's DynamicResourceInfo
         /// </summary>
-        /// <param name="coreModelObject">Core.Resources.DynamicResourceInfo</param>
+        /// <param name="coreModelObject">DalsaTix.Core.Model.Resources.DynamicResourceInfo</param>
         /// <returns>void</returns>
-        public void ConvertFromCoreModel(Core.Resources.DynamicResourceInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.DynamicResourceInfo coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.DynamicResourceAsXml = coreModelObject.DynamicResourceAsXml;

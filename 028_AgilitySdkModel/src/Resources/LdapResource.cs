@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility Ldap Resource
     /// </summary>
-    [DataContract(Name="LdapResource", Namespace=Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name="LdapResource", Namespace="http://www.galtarix.com/agility/services/sdk")]
     public class LdapResource : IExtensibleDataObject
     {
 

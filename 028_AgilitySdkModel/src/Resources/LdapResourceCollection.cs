@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility Ldap Resource Collection
     /// </summary>
-    [CollectionDataContract(Name="LdapResourceCollection", Namespace=Constants.SERVICES_NAMESPACE)]
+    [CollectionDataContract(Name="LdapResourceCollection", Namespace="http://www.galtarix.com/agility/services/sdk")]
     public class LdapResourceCollection : List<LdapResource>
     {
     }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Resources
     /// Agility Ldap Synchronization
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Synchonization", Justification = "as per arch suggestion")]
-    [DataContract(Name = "LdapSynchonizationErrors", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "LdapSynchonizationErrors", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LdapSynchonizationErrors : IExtensibleDataObject, ICoreModelConvertible<LdapErrorProcessingResult>
     {
         /// <summary> Successful </summary> 

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility Ldap Synchronization
     /// </summary>
-    [DataContract(Name = "LdapSynchronizationData", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "LdapSynchronizationData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LdapSynchronizationData : IExtensibleDataObject, ICoreModelConvertible<LdapErrorData>
     {
         /// <summary>

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility Ldap Synchronization
     /// </summary>
-    [DataContract(Name = "LdapSynchronizationResult", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "LdapSynchronizationResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LdapSynchronizationResult : IExtensibleDataObject, ICoreModelConvertible<ActiveDirectorySynchronizationResult>
     {
         /// <summary>

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility Ldap Synchronization
     /// </summary>
-    [DataContract(Name = "LdapSynchronizationSettings", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "LdapSynchronizationSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LdapSynchronizationSettings : IExtensibleDataObject, ICoreModelConvertible<ActiveDirectorySynchronizationInput>
     {
         /// <summary>

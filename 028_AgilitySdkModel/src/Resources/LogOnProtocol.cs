@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility LogOnProtocol enumeration
     /// </summary>
-    [DataContract(Name = "LogOnProtocol", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "LogOnProtocol", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LogOnProtocol : BaseEnum, ICoreModelConvertible<DalsaTix.Core.Model.Enumerations.LogOnProtocol>
     {
         public DalsaTix.Core.Model.Enumerations.LogOnProtocol ConvertToCoreModel()

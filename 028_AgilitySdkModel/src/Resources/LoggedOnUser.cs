@@ -9,16 +9,16 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// holds information about logon user 
     /// </summary>
-    [CollectionDataContract(Namespace = SDKConstants.DefaultNamespace, Name = "LoggedOnUserCollection")]
-    public class LoggedOnUserCollection : BaseCollection<LoggedOnUser, Core.Resources.LoggedOnUser>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "LoggedOnUserCollection")]
+    public class LoggedOnUserCollection : BaseCollection<LoggedOnUser, DalsaTix.Core.Model.Resources.LoggedOnUser>
     {
     }
 
     /// <summary>
     /// holds information about logon user
     /// </summary>
-    [DataContract(Namespace = SDKConstants.DefaultNamespace, Name = "LoggedOnUser")]
-    public class LoggedOnUser : IExtensibleDataObject, ICoreModelConvertible<Core.Resources.LoggedOnUser>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "LoggedOnUser")]
+    public class LoggedOnUser : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.LoggedOnUser>
     {
         /// <summary>
         /// ResourceIdentity class
@@ -67,13 +67,13 @@ namespace Agility.Sdk.Model.Resources
         /// <summary>
         /// Core Object Mapping - To Convert SDK object into Core object
         /// </summary>
-        /// <returns>Returns Object of Core.Resources.LoggedOnUser</returns>
-        public Core.Resources.LoggedOnUser ConvertToCoreModel()
+        /// <returns>Returns Object of DalsaTix.Core.Model.Resources.LoggedOnUser</returns>
+        public DalsaTix.Core.Model.Resources.LoggedOnUser ConvertToCoreModel()
         {
             // Resource and LogOnProtocol are dereferenced without a null check, so a user missing
             // either one throws here. The core model keeps only the resource name, so the
             // identity's Id and type are lost in this direction.
-            Core.Resources.LoggedOnUser coreModelObject = new Core.Resources.LoggedOnUser()
+            DalsaTix.Core.Model.Resources.LoggedOnUser coreModelObject = new DalsaTix.Core.Model.Resources.LoggedOnUser()
             {
                 ResourceName = this.Resource.ConvertToCoreModel().Name,
                 NTName = this.UserId,
@@ -89,9 +89,9 @@ namespace Agility.Sdk.Model.Resources
         /// <summary>
         /// Core Object Mapping - To Convert Core object into SDK object
         /// </summary>
-        /// <param name="coreModelObject">Core.Resources.LoggedOnUser object</param>
+        /// <param name="coreModelObject">DalsaTix.Core.Model.Resources.LoggedOnUser object</param>
         /// <returns>void</returns>
-        public void ConvertFromCoreModel(Core.Resources.LoggedOnUser coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.LoggedOnUser coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A new identity is built from the core name, id and type, with the type narrowed to

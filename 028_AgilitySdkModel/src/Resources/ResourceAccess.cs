@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Defines the access a resource has.
     /// </summary>
-    [DataContract(Name = "ResourceAccess", Namespace = Constants.Sdk)]
-    public class ResourceAccess : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Resources.ResourceAccess>
+    [DataContract(Name = "ResourceAccess", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ResourceAccess : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.ResourceAccess>
     {
         /// <summary>
         /// Attributes
@@ -108,15 +108,15 @@ namespace Agility.Sdk.Model.Resources
         /// Convert to core model.
         /// </summary>
         /// <returns>Resource Access.</returns>
-        public Server.Core.Model.Resources.ResourceAccess ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.ResourceAccess ConvertToCoreModel()
         {
-            Server.Core.Model.Resources.ResourceAccess access = new Server.Core.Model.Resources.ResourceAccess();
+            DalsaTix.Core.Model.Resources.ResourceAccess access = new DalsaTix.Core.Model.Resources.ResourceAccess();
             // ResourceIdentity is dereferenced without a check here, so it must be non-null.
             access.ResourceIdentity = this.ResourceIdentity.ConvertToCoreModel();
             // An enum cast does not validate. Any short, say 99, becomes an AccessType value even
             // if no member has it.
-            access.AccessType = (Server.Core.Model.Enumerations.AccessType)this.AccessType;
-            access.PermissionType = (Server.Core.Model.Enumerations.PermissionType)this.PermissionType;
+            access.AccessType = (DalsaTix.Core.Model.Enumerations.AccessType)this.AccessType;
+            access.PermissionType = (DalsaTix.Core.Model.Enumerations.PermissionType)this.PermissionType;
             
             return access;
         }
@@ -125,7 +125,7 @@ namespace Agility.Sdk.Model.Resources
         /// Convert from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.ResourceAccess coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceAccess coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The existing ResourceIdentity is filled in place, so no ResourceIdentity change

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// defines a collection of resource access objects
     /// </summary>
-    [CollectionDataContract(Name = "ResourceAccessCollection", Namespace = Constants.Sdk)]
-    public class ResourceAccessCollection : BaseCollection<ResourceAccess, Server.Core.Model.Resources.ResourceAccess>
+    [CollectionDataContract(Name = "ResourceAccessCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ResourceAccessCollection : BaseCollection<ResourceAccess, DalsaTix.Core.Model.Resources.ResourceAccess>
     {
     }
 }

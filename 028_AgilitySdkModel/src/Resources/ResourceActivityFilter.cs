@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility ResourceActivityFilter
     /// </summary>
-    [DataContract(Name = "ResourceActivityFilter", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "ResourceActivityFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ResourceActivityFilter
     {
         /// <summary> The Resource identity </summary> 

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Resource Filter Object
     /// </summary>
-    [DataContract(Name = "ResourceFilter", Namespace = Constants.Sdk)]
-    public class ResourceFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Resources.ResourceFilter>
+    [DataContract(Name = "ResourceFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ResourceFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.ResourceFilter>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="ResourceFilter"/> class.
@@ -91,10 +91,10 @@ namespace Agility.Sdk.Model.Resources
         /// Convert to core model.
         /// </summary>
         /// <returns>ResourceFilter.</returns>
-        public Server.Core.Model.Resources.ResourceFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.ResourceFilter ConvertToCoreModel()
         {
-            Server.Core.Model.Resources.ResourceFilter filter =
-                    new Server.Core.Model.Resources.ResourceFilter();
+            DalsaTix.Core.Model.Resources.ResourceFilter filter =
+                    new DalsaTix.Core.Model.Resources.ResourceFilter();
             // These null checks cover deserialized filters whose identity elements were absent.
             // The core filter then keeps whatever its own constructor gave these members.
             if (this.ResourceIdentity != null)
@@ -118,7 +118,7 @@ namespace Agility.Sdk.Model.Resources
         /// Convert from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.ResourceFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceFilter coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The nested identities are filled in place rather than replaced, so ResourceIdentity

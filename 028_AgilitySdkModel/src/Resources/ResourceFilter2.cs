@@ -14,8 +14,8 @@ namespace Agility.Sdk.Model.Resources
     /// </summary>
     [XmlInclude(typeof(ResourceFilter))]
     [KnownType(typeof(ResourceFilter))]
-    [DataContract(Name = "ResourceFilter2", Namespace = Constants.SERVICES_NAMESPACE)]
-    public class ResourceFilter2 : ResourceFilter, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Resources.ResourceFilter>
+    [DataContract(Name = "ResourceFilter2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ResourceFilter2 : ResourceFilter, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.ResourceFilter>
     {
         public ResourceFilter2()
         {
@@ -48,9 +48,9 @@ namespace Agility.Sdk.Model.Resources
         [DataMember(Name = "GetRuntimeResources", Order = 7, IsRequired = false)]
         public Boolean GetRuntimeResources { get; set; }
 
-        public Server.Core.Model.Resources.ResourceFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.ResourceFilter ConvertToCoreModel()
         {
-            var result = new Server.Core.Model.Resources.ResourceFilter();
+            var result = new DalsaTix.Core.Model.Resources.ResourceFilter();
             // Null SDK identities leave the core filter's identities at their defaults instead of
             // failing.
             if (this.ResourceIdentity != null)
@@ -82,7 +82,7 @@ namespace Agility.Sdk.Model.Resources
             return result;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.ResourceFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Defines the icon image Urls for resources
     /// </summary>
-    [DataContract(Name = "ResourceIconSettings", Namespace = Constants.Sdk)]
-    public class ResourceIconSettings: IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Resources.ResourceIconSettings>
+    [DataContract(Name = "ResourceIconSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ResourceIconSettings: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.ResourceIconSettings>
     {
         /// <summary>
         /// Gets or sets the icon url for worker resource.
@@ -46,11 +46,11 @@ namespace Agility.Sdk.Model.Resources
         /// Converts to core model.
         /// </summary>
         /// <returns></returns>
-        public Server.Core.Model.Resources.ResourceIconSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.ResourceIconSettings ConvertToCoreModel()
         {
             // No constructor sets these, so all three URLs default to null, and a null passes
             // through both conversions unchanged.
-            Server.Core.Model.Resources.ResourceIconSettings resourceIconSettings = new Server.Core.Model.Resources.ResourceIconSettings();
+            DalsaTix.Core.Model.Resources.ResourceIconSettings resourceIconSettings = new DalsaTix.Core.Model.Resources.ResourceIconSettings();
             // Both objects end up holding the same Uri instances. Uri is immutable, so sharing
             // them lets neither side alter the other's value.
             resourceIconSettings.WorkerResourceIconUrl = this.WorkerResourceIconUrl;
@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.Resources
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.ResourceIconSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceIconSettings coreModelObject)
         {
             // The source must not be null. Fields are copied only after this check.
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -15,9 +15,9 @@ namespace Agility.Sdk.Model.Resources
     /// <remarks>
     /// This object is used to identify resource objects like groups, worker, etc.
     /// </remarks>
-    [DataContract(Name="ResourceIdentity", Namespace = Constants.Sdk)]
+    [DataContract(Name="ResourceIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class ResourceIdentity : INotifyPropertyChanged,
-		ICoreModelConvertible<Server.Core.Model.Resources.ResourceIdentity>
+		ICoreModelConvertible<DalsaTix.Core.Model.Resources.ResourceIdentity>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="ResourceIdentity"/> class.
@@ -99,12 +99,12 @@ namespace Agility.Sdk.Model.Resources
         /// Converts to core model.
         /// </summary>
         /// <returns></returns>
-        public Server.Core.Model.Resources.ResourceIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.ResourceIdentity ConvertToCoreModel()
         {
-            Server.Core.Model.Resources.ResourceIdentity resourceIdentity = new Server.Core.Model.Resources.ResourceIdentity();
+            DalsaTix.Core.Model.Resources.ResourceIdentity resourceIdentity = new DalsaTix.Core.Model.Resources.ResourceIdentity();
             resourceIdentity.Id = this.Id;
             resourceIdentity.Name = this.Name;
-            resourceIdentity.ResourceType = Server.Core.Model.Enumerations.Enums.ConvertToEnum<ResourceType>(this.ResourceType);
+            resourceIdentity.ResourceType = DalsaTix.Core.Model.Enumerations.Enums.ConvertToEnum<ResourceType>(this.ResourceType);
             return resourceIdentity;
 		}
 
@@ -112,7 +112,7 @@ namespace Agility.Sdk.Model.Resources
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.ResourceIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceIdentity coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // During this copy only Name can raise PropertyChanged, and only when the new name

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Collection of resource identity objects
     /// </summary>
-    [CollectionDataContract(Name = "ResourceIdentityCollection", Namespace = Constants.Sdk)]
-    public class ResourceIdentityCollection : BaseCollection<ResourceIdentity, Server.Core.Model.Resources.ResourceIdentity>
+    [CollectionDataContract(Name = "ResourceIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ResourceIdentityCollection : BaseCollection<ResourceIdentity, DalsaTix.Core.Model.Resources.ResourceIdentity>
     {
     }
 }

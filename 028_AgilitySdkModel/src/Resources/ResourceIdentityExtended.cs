@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Resources
     /// </summary>
     [XmlInclude(typeof(ResourceIdentity))]
     [KnownType(typeof(ResourceIdentity))]
-    [DataContract(Name = "ResourceIdentity2", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "ResourceIdentity2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ResourceIdentity2 : ResourceIdentity, IExtensibleDataObject, ICoreModelConvertible<DataModel.ResourceIdentity>
     {
         /// <summary> Email address of resource </summary> 
@@ -57,6 +57,6 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// ResourceIdentity2 Collection
     /// </summary>
-    [CollectionDataContract(Name = "ResourceIdentity2Collection", Namespace = Constants.SERVICES_NAMESPACE)]
+    [CollectionDataContract(Name = "ResourceIdentity2Collection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ResourceIdentity2Collection : BaseCollection<ResourceIdentity2, DataModel.ResourceIdentity> { }
 }

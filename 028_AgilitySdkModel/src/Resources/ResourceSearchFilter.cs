@@ -72,7 +72,7 @@ namespace Agility.Sdk.Model.Resources
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
 
-        #region ICoreModelConvertible<Server.Core.Model.Resources.ResourceSearchFilter> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Resources.ResourceSearchFilter> Members
 
         /// <summary>
         /// Converts this SDK model object instance to an AMS core model object instance.

@@ -16,8 +16,8 @@ namespace Agility.Sdk.Model.Resources
     /// <remarks>
     /// This object is used to hold key information about a resource.
     /// </remarks>
-    [DataContract(Name = "ResourceSummary", Namespace = Constants.Sdk)]
-	public class ResourceSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Resources.ResourceSummary>
+    [DataContract(Name = "ResourceSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	public class ResourceSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.ResourceSummary>
 	{
 		/// <summary>
 		/// Initializes a new instance of the <see cref="ResourceSummary"/> class.
@@ -139,11 +139,11 @@ namespace Agility.Sdk.Model.Resources
         /// Converts to core model.
         /// </summary>
         /// <returns>ResourceSummary.</returns>
-		public Server.Core.Model.Resources.ResourceSummary ConvertToCoreModel()
+		public DalsaTix.Core.Model.Resources.ResourceSummary ConvertToCoreModel()
 		{
             // Identity and Category are converted into new core objects. URLs and strings are
             // passed by reference.
-            return new Server.Core.Model.Resources.ResourceSummary
+            return new DalsaTix.Core.Model.Resources.ResourceSummary
                        {
                            Identity = this.Identity.ConvertToCoreModel(),
                            Category = this.Category.ConvertToCoreModel(),
@@ -163,7 +163,7 @@ namespace Agility.Sdk.Model.Resources
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.ResourceSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceSummary coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Identity and Category are filled in place, so both must be non-null here.

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Collection of resource summary objects
     /// </summary>
-    [CollectionDataContract(Name = "ResourceSummaryCollection", Namespace = Constants.Sdk)]
-    public class ResourceSummaryCollection : BaseCollection<ResourceSummary, Server.Core.Model.Resources.ResourceSummary>
+    [CollectionDataContract(Name = "ResourceSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ResourceSummaryCollection : BaseCollection<ResourceSummary, DalsaTix.Core.Model.Resources.ResourceSummary>
     {
     }
 }

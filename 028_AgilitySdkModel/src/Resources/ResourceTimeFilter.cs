@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility ResourceTimeFilter
     /// </summary>
-    [DataContract(Name = "ResourceTimeFilter", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "ResourceTimeFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ResourceTimeFilter
     {
         /// <summary> The Resource identity </summary> 

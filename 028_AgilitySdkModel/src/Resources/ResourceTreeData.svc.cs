@@ -102,7 +102,7 @@ using Core = DalsaTix.Core;
         var partsWs = this.Roles.ConvertToCoreModel();
         // The explicit element type casts each converted item. An element of another type would
         // throw InvalidCastException here.
-        foreach (Core.Model.Roles.Role someRole in partsWs)
+        foreach (DalsaTix.Core.Model.Roles.Role someRole in partsWs)
         {
           coreData.Roles.Add(someRole);
         }
@@ -112,7 +112,7 @@ using Core = DalsaTix.Core;
       {
         //Convert the resources
         var partsWs = this.Resources.ConvertToCoreModel();
-        foreach (Core.Model.Resources.ResourceSummary someResource in partsWs)
+        foreach (DalsaTix.Core.Model.Resources.ResourceSummary someResource in partsWs)
         {
           coreData.Resources.Add(someResource);
         }
@@ -122,7 +122,7 @@ using Core = DalsaTix.Core;
       {
         //Convert the resources
         var partsWs = GroupResources.ConvertToCoreModel();
-        foreach (Core.Model.Resources.ResourceSummary someResource in partsWs)
+        foreach (DalsaTix.Core.Model.Resources.ResourceSummary someResource in partsWs)
         {
           coreData.GroupResources.Add(someResource);
         }//foreach resource
@@ -132,7 +132,7 @@ using Core = DalsaTix.Core;
       {
         //Convert the resources
         var partsWs = ExternalResources.ConvertToCoreModel();
-        foreach (Core.Model.Resources.ResourceSummary someResource in partsWs)
+        foreach (DalsaTix.Core.Model.Resources.ResourceSummary someResource in partsWs)
         {
           coreData.ExternalResources.Add(someResource);
         }//foreach resource
@@ -141,7 +141,7 @@ using Core = DalsaTix.Core;
       if (this.Subordinates != null && this.Subordinates.Count > 0)
       {
         var partsWs = this.Subordinates.ConvertToCoreModel();
-        foreach (Core.Model.Resources.Subordinate part1 in partsWs)
+        foreach (DalsaTix.Core.Model.Resources.Subordinate part1 in partsWs)
         {
           coreData.Subordinates.Add(part1);
         }

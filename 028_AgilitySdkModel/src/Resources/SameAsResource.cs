@@ -87,7 +87,7 @@ namespace Agility.Sdk.Model.Resources
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
 
-        #region ICoreModelConvertible<Server.Core.Model.Resources.SameAsResource> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Resources.SameAsResource> Members
 
         /// <summary>
         /// Converts this SDK model object instance to an AMS core model object instance.

@@ -65,17 +65,17 @@ namespace Agility.Sdk.Model.Resources
       {
         // This instance is overwritten on the next line. The result is always the converted
         // identity.
-        convertedObject.Identity = new Core.Model.Resources.ResourceIdentity();
+        convertedObject.Identity = new DalsaTix.Core.Model.Resources.ResourceIdentity();
         convertedObject.Identity = this.Identity.ConvertToCoreModel();
       }
       if (this.LastModifiedBy != null)
       {
-        convertedObject.LastModifiedBy = new Core.Model.Resources.ResourceIdentity();
+        convertedObject.LastModifiedBy = new DalsaTix.Core.Model.Resources.ResourceIdentity();
         convertedObject.LastModifiedBy = this.LastModifiedBy.ConvertToCoreModel();
       }
       if (this.Process != null)
       {
-        convertedObject.Process = new Core.Model.Processes.ProcessIdentity();
+        convertedObject.Process = new DalsaTix.Core.Model.Processes.ProcessIdentity();
         convertedObject.Process = this.Process.ConvertToCoreModel();
       }
 

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Defines a subordinate that a supervisor can assign work to.
     /// </summary>
-    [DataContract(Name = "Subordinate", Namespace = Constants.Sdk)]
-    public class Subordinate : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Resources.Subordinate>
+    [DataContract(Name = "Subordinate", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class Subordinate : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.Subordinate>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="Subordinate"/> class.
@@ -66,9 +66,9 @@ namespace Agility.Sdk.Model.Resources
         /// Convert to core model.
         /// </summary>
         /// <returns>Subordinate.</returns>
-        public Server.Core.Model.Resources.Subordinate ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.Subordinate ConvertToCoreModel()
         {
-            Server.Core.Model.Resources.Subordinate subordinate = new Server.Core.Model.Resources.Subordinate();
+            DalsaTix.Core.Model.Resources.Subordinate subordinate = new DalsaTix.Core.Model.Resources.Subordinate();
             // Identity and Server are dereferenced without checks, so both must be non-null. That
             // holds after new, but not after deserializing a message that lacks them.
             subordinate.Identity = this.Identity.ConvertToCoreModel();
@@ -82,7 +82,7 @@ namespace Agility.Sdk.Model.Resources
         /// Convert from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.Subordinate coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.Subordinate coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Both nested objects are filled in place rather than replaced.

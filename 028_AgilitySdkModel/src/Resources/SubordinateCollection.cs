@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Collection of subordinate objects
     /// </summary>
-    [CollectionDataContract(Name = "SubordinateCollection", Namespace = Constants.Sdk)]
-    public class SubordinateCollection : BaseCollection<Subordinate, Server.Core.Model.Resources.Subordinate>
+    [CollectionDataContract(Name = "SubordinateCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SubordinateCollection : BaseCollection<Subordinate, DalsaTix.Core.Model.Resources.Subordinate>
     {
     }
 }

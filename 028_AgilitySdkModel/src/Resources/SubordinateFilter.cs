@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Defines subordinate resource search criteria
     /// </summary>
-    [DataContract(Name = "SubordinateFilter", Namespace = Constants.Sdk)]
-    public class SubordinateFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Resources.SubordinateFilter>
+    [DataContract(Name = "SubordinateFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SubordinateFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.SubordinateFilter>
     {
         /// <summary>
         /// Gets or sets a value indicating whether [include user].
@@ -60,13 +60,13 @@ namespace Agility.Sdk.Model.Resources
         /// Convert to core model.
         /// </summary>
         /// <returns>SubordinateFilter.</returns>
-        public Server.Core.Model.Resources.SubordinateFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.SubordinateFilter ConvertToCoreModel()
         {
             // No constructor sets these flags, so each is false both from new and when its element
             // is absent from a message. A default filter therefore turns every option off. A new
             // flag has to be added to both conversion methods and given its own Order before it
             // travels.
-            Server.Core.Model.Resources.SubordinateFilter filter = new Server.Core.Model.Resources.SubordinateFilter();
+            DalsaTix.Core.Model.Resources.SubordinateFilter filter = new DalsaTix.Core.Model.Resources.SubordinateFilter();
             filter.IncludeUser = this.IncludeUser;
             filter.GetIndirectSubordinates = this.GetIndirectSubordinates;
             filter.UseGroupSubordinates = this.UseGroupSubordinates;
@@ -78,7 +78,7 @@ namespace Agility.Sdk.Model.Resources
         /// Convert from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.SubordinateFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.SubordinateFilter coreModelObject)
         {
             // The source must not be null. The order in which the four flags are assigned has no
             // effect.

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Defines supervisor resources search criteria.
     /// </summary>
-    [DataContract(Name = "SupervisorFilter", Namespace = Constants.Sdk)]
-    public class SupervisorFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Resources.SupervisorFilter>
+    [DataContract(Name = "SupervisorFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SupervisorFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.SupervisorFilter>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="SupervisorFilter"/> class.
@@ -57,9 +57,9 @@ namespace Agility.Sdk.Model.Resources
         /// Convert to core model.
         /// </summary>
         /// <returns>SupervisorFilter.</returns>
-        public Server.Core.Model.Resources.SupervisorFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.SupervisorFilter ConvertToCoreModel()
         {
-            Server.Core.Model.Resources.SupervisorFilter filter = new Server.Core.Model.Resources.SupervisorFilter();
+            DalsaTix.Core.Model.Resources.SupervisorFilter filter = new DalsaTix.Core.Model.Resources.SupervisorFilter();
             // ResourceIdentity is dereferenced without a check and must be non-null. A null
             // CategoryIdentity is simply left off the core filter.
             filter.ResourceIdentity = this.ResourceIdentity.ConvertToCoreModel();
@@ -75,7 +75,7 @@ namespace Agility.Sdk.Model.Resources
         /// Convert from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.SupervisorFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.SupervisorFilter coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Both nested identities are filled in place, so neither may be null when this runs.

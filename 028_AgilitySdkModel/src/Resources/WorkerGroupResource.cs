@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Main data object for worker group resources.
     /// </summary>
-    [DataContract(Name = "WorkerGroupResource", Namespace = Constants.Sdk)]
-    public class WorkerGroupResource : Resource, ICoreModelConvertible<Server.Core.Model.Resources.Resource>
+    [DataContract(Name = "WorkerGroupResource", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkerGroupResource : Resource, ICoreModelConvertible<DalsaTix.Core.Model.Resources.Resource>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="WorkerGroupResource"/> class.
@@ -41,12 +41,12 @@ namespace Agility.Sdk.Model.Resources
         /// Convert to core model.
         /// </summary>
         /// <returns>Resource.</returns>
-        public override Server.Core.Model.Resources.Resource ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Resources.Resource ConvertToCoreModel()
         {
             // The derived core type is built here and returned typed as the base core Resource.
             // UpdateGroupMembers is set on every conversion, whether AssociatedResources is null,
             // empty or filled.
-            Server.Core.Model.Resources.WorkerGroupResource resource = new Server.Core.Model.Resources.WorkerGroupResource();
+            DalsaTix.Core.Model.Resources.WorkerGroupResource resource = new DalsaTix.Core.Model.Resources.WorkerGroupResource();
             // Set Update Group Members to true
             resource.UpdateGroupMembers = true;
             // Identity must be non-null. Category, Supervisor, LastModifiedUser,
@@ -75,7 +75,7 @@ namespace Agility.Sdk.Model.Resources
             {
                 // Items are appended, so the core object's AssociatedResources must already exist,
                 // and whatever it already holds is kept.
-                foreach (Server.Core.Model.Resources.ResourceIdentity resourceIdentity in
+                foreach (DalsaTix.Core.Model.Resources.ResourceIdentity resourceIdentity in
                         AssociatedResources.ConvertToCoreModel())
                 {
                     resource.AssociatedResources.Add(resourceIdentity);
@@ -87,7 +87,7 @@ namespace Agility.Sdk.Model.Resources
             }
             if (this.ExtensionFields != null)
             {
-                foreach (Server.Core.Model.Resources.ResourceExtensionField extensionField in
+                foreach (DalsaTix.Core.Model.Resources.ResourceExtensionField extensionField in
                       this.ExtensionFields.ConvertToCoreModel())
                 {
                     resource.ExtensionFields.Add(extensionField);
@@ -100,12 +100,12 @@ namespace Agility.Sdk.Model.Resources
         /// Convert from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Resources.Resource coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.Resource coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // This cast throws InvalidCastException for any core Resource that is not a
             // WorkerGroupResource, before any field is copied.
-            Server.Core.Model.Resources.WorkerGroupResource groupResource = (Server.Core.Model.Resources.WorkerGroupResource)coreModelObject;
+            DalsaTix.Core.Model.Resources.WorkerGroupResource groupResource = (DalsaTix.Core.Model.Resources.WorkerGroupResource)coreModelObject;
             // Identity, Category, Supervisor, AssociatedResources and ExtensionFields are filled
             // in place and must be non-null.
             this.Identity.ConvertFromCoreModel(coreModelObject.Identity);

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Collection of worker group resource objects
     /// </summary>
-    [CollectionDataContract(Name = "WorkerGroupResourceCollection", Namespace = Constants.Sdk)]
-    public class WorkerGroupResourceCollection : BaseCollection<WorkerGroupResource, Server.Core.Model.Resources.Resource>
+    [CollectionDataContract(Name = "WorkerGroupResourceCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkerGroupResourceCollection : BaseCollection<WorkerGroupResource, DalsaTix.Core.Model.Resources.Resource>
     {
     }
 }

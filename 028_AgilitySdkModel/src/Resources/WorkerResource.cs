@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Resources
     /// Class representing the Agility worker resource contract.
     /// This class is the  representation of a worker resource loaded from the worker resources table in the database.
     /// </summary>
-    [DataContract(Namespace = Constants.TargetNamespace, Name = "WorkerResource")]
-    public class WorkerResource : Resource, ICoreModelConvertible<Server.Core.Model.Resources.Resource>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "WorkerResource")]
+    public class WorkerResource : Resource, ICoreModelConvertible<DalsaTix.Core.Model.Resources.Resource>
     {
         #region Private class attributes
         private string password = null;
@@ -206,12 +206,12 @@ namespace Agility.Sdk.Model.Resources
         /// Converts a Worker Resource object to the Core Model object.
         /// </summary>
         /// <returns>The Core Model worker resource object.</returns>
-        public override Server.Core.Model.Resources.Resource ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Resources.Resource ConvertToCoreModel()
         {
             // Builds the core worker subtype but returns it as the base Resource.
             // ConvertFromCoreModel casts back to that subtype, so a round trip keeps the
             // worker-only fields.
-            var result = new Server.Core.Model.Resources.WorkerResource();
+            var result = new DalsaTix.Core.Model.Resources.WorkerResource();
 
             // Identity and Category are converted without a null check. They rely on the
             // constructor's instances, so setting either to null makes this throw
@@ -235,7 +235,7 @@ namespace Agility.Sdk.Model.Resources
             // A plain numeric cast with no range check. A period number with no named PeriodType
             // member passes through as an unnamed enum value, and the reverse cast below restores
             // the same number.
-            result.VariableCostPeriod = (Server.Core.Model.Enumerations.PeriodType)VariableCostPeriod;
+            result.VariableCostPeriod = (DalsaTix.Core.Model.Enumerations.PeriodType)VariableCostPeriod;
             if (WorkingCategory != null)
                 result.WorkingCategory = WorkingCategory.ConvertToCoreModel();
             result.Password = Password;
@@ -246,7 +246,7 @@ namespace Agility.Sdk.Model.Resources
             result.StartDate = StartDate;
             result.EndDate = EndDate;
             result.PasswordChanged = PasswordChanged;
-            var extentionfields = new Server.Core.Model.BaseCollection<Server.Core.Model.Resources.ResourceExtensionField>();
+            var extentionfields = new DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Resources.ResourceExtensionField>();
             // Converted fields are appended to result.ExtensionFields, which must already exist on
             // the new core object. A null ExtensionFields here copies no fields.
             if (ExtensionFields != null)
@@ -264,7 +264,7 @@ namespace Agility.Sdk.Model.Resources
         /// Converts a Core Model Worker Resource object to the WCF SDK Worker Resource object
         /// </summary>
         /// <param name="coreModelObject">Core Model object to be converted to the WCF SDK object</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Resources.Resource coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.Resource coreModelObject)
         {
             // Rejects null before the cast, so a null argument fails validation rather than
             // failing with a cast or dereference error.
@@ -273,7 +273,7 @@ namespace Agility.Sdk.Model.Resources
             // Direct cast: a core Resource that is not a WorkerResource throws
             // InvalidCastException. Base fields are read from coreModelObject and worker-only
             // fields from source.
-            var source = (Server.Core.Model.Resources.WorkerResource)coreModelObject;
+            var source = (DalsaTix.Core.Model.Resources.WorkerResource)coreModelObject;
             // Converted in place with no null check on either side, so both this.Identity and the
             // source identity must be present.
             Identity.ConvertFromCoreModel(coreModelObject.Identity);
@@ -324,16 +324,16 @@ namespace Agility.Sdk.Model.Resources
     /// Class representing the Agility worker resource document contract.
     /// This class is the  representation of a collection worker resources loaded from the worker resources collection table in the database.
     /// </summary>
-    [CollectionDataContract(Namespace = Constants.TargetNamespace, Name = "WorkerResourceCollection")]
-    public class WorkerResourceCollection : BaseCollection<WorkerResource, Server.Core.Model.Resources.Resource>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "WorkerResourceCollection")]
+    public class WorkerResourceCollection : BaseCollection<WorkerResource, DalsaTix.Core.Model.Resources.Resource>
     {
     }
 
     /// <summary>
     /// Class representing the Agility work pattern identity object
     /// </summary>
-    [DataContract(Namespace = Constants.TargetNamespace, Name = "WorkPattern")]
-    public class WorkPatternIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Resources.WorkPattern>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "WorkPattern")]
+    public class WorkPatternIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.WorkPattern>
     {
         #region Public Properties & Methods
 
@@ -358,11 +358,11 @@ namespace Agility.Sdk.Model.Resources
         /// Converts the WCF SDK WorkPattern identity object to the Core Model WorkPattern identity object
         /// </summary>
         /// <returns>The Core Model WorkPattern identity object</returns>
-        public Server.Core.Model.Resources.WorkPattern ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.WorkPattern ConvertToCoreModel()
         {
             // Copies only Id and Name. ExtensionData from unknown members is not carried into the
             // core model.
-            return new Server.Core.Model.Resources.WorkPattern
+            return new DalsaTix.Core.Model.Resources.WorkPattern
             {
                 Id = this.Id,
                 Name = this.Name
@@ -373,7 +373,7 @@ namespace Agility.Sdk.Model.Resources
         /// Converts the Core Model WorkPattern identity object to the WCF SDK WorkPattern identity object
         /// </summary>
         /// <param name="coreModelObject">Core Model object to be converted to the WCF SDK object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.WorkPattern coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.WorkPattern coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -387,8 +387,8 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Class representing the Agility work pattern date audit log entry object
     /// </summary>
-    [DataContract(Namespace = Constants.TargetNamespace, Name = "WorkPatternAuditLogEntry")]
-    public class WorkPatternAuditLogEntry : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Resources.WorkPatternAuditLogEntry>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "WorkPatternAuditLogEntry")]
+    public class WorkPatternAuditLogEntry : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.WorkPatternAuditLogEntry>
     {
         #region Public Properties & Methods
 
@@ -440,9 +440,9 @@ namespace Agility.Sdk.Model.Resources
         /// Converts the WCF SDK WorkPatternAuditLogEntry object to the Core Model WorkPatternAuditLogEntry object
         /// </summary>
         /// <returns>The Core Model WorkPatternAuditLogEntry object</returns>
-        public Server.Core.Model.Resources.WorkPatternAuditLogEntry ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.WorkPatternAuditLogEntry ConvertToCoreModel()
         {
-            return new Server.Core.Model.Resources.WorkPatternAuditLogEntry
+            return new DalsaTix.Core.Model.Resources.WorkPatternAuditLogEntry
             {
                 Date = this.Date,
                 ResourceName = this.ResourceName,
@@ -457,7 +457,7 @@ namespace Agility.Sdk.Model.Resources
         /// Converts the Core Model WorkPatternAuditLogEntry object to the WCF SDK WorkPatternAuditLogEntry object
         /// </summary>
         /// <param name="coreModelObject">Core Model object to be converted to the WCF SDK object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.WorkPatternAuditLogEntry coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.WorkPatternAuditLogEntry coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -477,16 +477,16 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Class representing the Agility work pattern date audit log entry collection
     /// </summary>
-    [CollectionDataContract(Namespace = Constants.TargetNamespace, Name = "WorkPatternAuditLogEntryCollection")]
-    public class WorkPatternAuditLogEntryCollection : BaseCollection<WorkPatternAuditLogEntry, Server.Core.Model.Resources.WorkPatternAuditLogEntry>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "WorkPatternAuditLogEntryCollection")]
+    public class WorkPatternAuditLogEntryCollection : BaseCollection<WorkPatternAuditLogEntry, DalsaTix.Core.Model.Resources.WorkPatternAuditLogEntry>
     {
     }
 
     /// <summary>
     /// Class representing the Agility work pattern identity collection object
     /// </summary>
-    [CollectionDataContract(Namespace = Constants.TargetNamespace, Name = "WorkPatternCollection")]
-    public class WorkPatternIdentityCollection : BaseCollection<WorkPatternIdentity, Server.Core.Model.Resources.WorkPattern>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "WorkPatternCollection")]
+    public class WorkPatternIdentityCollection : BaseCollection<WorkPatternIdentity, DalsaTix.Core.Model.Resources.WorkPattern>
     {
     }    
 }

@@ -4,7 +4,7 @@ namespace Agility.Sdk.Model.RetentionPolicy
     using System.Runtime.Serialization;
     using System.ComponentModel;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using CoreModel = Server.Core.Model.RetentionPolicy;
+    using CoreModel = DalsaTix.Core.Model.RetentionPolicy;
     using Agility.Common.Validation;
 
     /// <summary>
@@ -151,7 +151,7 @@ namespace Agility.Sdk.Model.RetentionPolicy
             }
             // The cast is unchecked, so an unknown mode number becomes an undefined RetentionMode
             // value.
-            coreModelObject.RetentionMode = (Server.Core.Model.Enumerations.RetentionMode)this.RetentionMode;
+            coreModelObject.RetentionMode = (DalsaTix.Core.Model.Enumerations.RetentionMode)this.RetentionMode;
             // The flag and the duration are sent independently. A policy kept forever still
             // carries its duration, for example the default of one year.
             coreModelObject.KeepDocumentsForever = this.KeepDocumentsForever;

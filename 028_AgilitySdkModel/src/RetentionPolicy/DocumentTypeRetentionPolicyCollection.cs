@@ -1,8 +1,8 @@
 namespace Agility.Sdk.Model.RetentionPolicy
 {
     using System.Runtime.Serialization;
-    using CoreModel = Server.Core.Model.RetentionPolicy;
-    using CoreConstants = Server.Core.Model.Enumerations;
+    using CoreModel = DalsaTix.Core.Model.RetentionPolicy;
+    using CoreConstants = DalsaTix.Core.Model.Enumerations;
     using Agility.Common.Validation;
 
     /// <summary>

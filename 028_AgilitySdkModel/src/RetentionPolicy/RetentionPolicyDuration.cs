@@ -4,7 +4,7 @@ namespace Agility.Sdk.Model.RetentionPolicy
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using CoreModel = Server.Core.Model.RetentionPolicy;
+    using CoreModel = DalsaTix.Core.Model.RetentionPolicy;
 
     /// <summary>
     /// Represents the retention policy duration. This class is not inherited.

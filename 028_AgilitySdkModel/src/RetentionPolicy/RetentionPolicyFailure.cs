@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.RetentionPolicy
     using Agility.Common.Validation;
     using DalsaTix.Common.RetentionPolicy;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using CoreConstants = Server.Core.Model.Enumerations;
-    using CoreModel = Server.Core.Model.RetentionPolicy;
+    using CoreConstants = DalsaTix.Core.Model.Enumerations;
+    using CoreModel = DalsaTix.Core.Model.RetentionPolicy;
 
     /// <summary>
     /// Represents the retention policy failure. This class is not inherited.

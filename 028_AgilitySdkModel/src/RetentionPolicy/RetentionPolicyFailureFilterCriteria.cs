@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.RetentionPolicy
 
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using CoreModel = Server.Core.Model.RetentionPolicy;
+    using CoreModel = DalsaTix.Core.Model.RetentionPolicy;
     using DalsaTix.Common.RetentionPolicy;
 
     /// <summary>

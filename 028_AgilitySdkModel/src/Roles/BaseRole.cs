@@ -451,9 +451,9 @@ namespace Agility.Sdk.Model.Roles {
     
     /// <summary>
     /// Class RoleCollection.
-    /// Implements the <see cref="Sdk.BaseCollection{Roles.Role, Server.Core.Model.Roles.Role}" />
+    /// Implements the <see cref="Sdk.BaseCollection{Roles.Role, DalsaTix.Core.Model.Roles.Role}" />
     /// </summary>
-    /// <seealso cref="Sdk.BaseCollection{Roles.Role, Server.Core.Model.Roles.Role}" />
+    /// <seealso cref="Sdk.BaseCollection{Roles.Role, DalsaTix.Core.Model.Roles.Role}" />
     [CollectionDataContractAttribute(Name="RoleCollection", Namespace="http://www.galtarix.com/agility/services/sdk")]
     public class RoleCollection : Agility.Sdk.Model.BaseCollection<Role, DalsaTix.Core.Model.Roles.Role> {
         

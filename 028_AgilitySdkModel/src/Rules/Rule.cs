@@ -7,11 +7,11 @@ namespace Agility.Sdk.Model.Rules
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Newtonsoft.Json;
-    using Core = Server.Core.Model.Rules;
+    using Core = DalsaTix.Core.Model.Rules;
     using System.Xml;
     using System.Xml.Serialization;
     using System.Globalization;
-    using CoreConstants = Server.Core.Model.Enumerations;
+    using CoreConstants = DalsaTix.Core.Model.Enumerations;
 
     /// <summary>
     /// The business rule contract that wraps the core model business rule.
@@ -20,7 +20,7 @@ namespace Agility.Sdk.Model.Rules
         Namespace = "http://www.agility-services.example/agility/services/sdk",
         Name = "Rule")]
     [Serializable]
-    public class Rule : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Rules.Rule>
+    public class Rule : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Rules.Rule>
     {
         /// <summary> 
         /// Initializes a new instance of the <see cref="Rule"/> class. 
@@ -104,10 +104,10 @@ namespace Agility.Sdk.Model.Rules
         }
 
         /// <inheritdoc />
-        public Server.Core.Model.Rules.Rule ConvertToCoreModel()
+        public DalsaTix.Core.Model.Rules.Rule ConvertToCoreModel()
         {
             var rule =
-                new Server.Core.Model.Rules.Rule();
+                new DalsaTix.Core.Model.Rules.Rule();
 
             // Null inputs are skipped, leaving the core rule's own input list as it was created.
             if (RuleInputs != null)
@@ -128,7 +128,7 @@ namespace Agility.Sdk.Model.Rules
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Server.Core.Model.Rules.Rule coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Rules.Rule coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

@@ -5,9 +5,9 @@ namespace Agility.Sdk.Model.Rules
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Newtonsoft.Json;
-    using Core = Server.Core.Model.Rules;
+    using Core = DalsaTix.Core.Model.Rules;
     using System.Xml.Serialization;
-    using CoreConstants = Server.Core.Model.Enumerations;
+    using CoreConstants = DalsaTix.Core.Model.Enumerations;
 
     /// <summary>
     /// The business rule input contract that wraps the core model business rule input.
@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Rules
     [DataContract(
         Namespace = "http://www.agility-services.example/agility/services/sdk",
         Name = "RuleInput")]
-    public class RuleInput : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Rules.RuleInput>
+    public class RuleInput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Rules.RuleInput>
     {
         /// <summary> 
         /// Initializes a new instance of the <see cref="RuleInput"/> class. 
@@ -57,13 +57,13 @@ namespace Agility.Sdk.Model.Rules
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Server.Core.Model.Rules.RuleInput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Rules.RuleInput ConvertToCoreModel()
         {
             // Scope and RuleInputType are cast unchecked. An unknown number arrives as an
             // undefined SourceControlType or VariableType value, not as an error. Note that the
             // contract name RuleInputType maps to the core name VariableType.
             return
-                new Server.Core.Model.Rules.RuleInput
+                new DalsaTix.Core.Model.Rules.RuleInput
                 {
                     Id = Id,
                     Scope = (CoreConstants.SourceControlType)Scope,
@@ -72,7 +72,7 @@ namespace Agility.Sdk.Model.Rules
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Server.Core.Model.Rules.RuleInput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Rules.RuleInput coreModelObject)
         {
             // The check comes before any assignment, so a null source leaves this input unchanged.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);

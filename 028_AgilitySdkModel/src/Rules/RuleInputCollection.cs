@@ -1,7 +1,7 @@
 namespace Agility.Sdk.Model.Rules
 {
     using System.Runtime.Serialization;
-    using Core = Server.Core.Model.Rules;
+    using Core = DalsaTix.Core.Model.Rules;
 
     /// <summary>
     /// The business rule input collection.

@@ -6,9 +6,9 @@ namespace Agility.Sdk.Model.Rules
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Newtonsoft.Json;
-    using Core = Server.Core.Model.Rules;
+    using Core = DalsaTix.Core.Model.Rules;
     using System.Xml.Serialization;
-    using CoreConstants = Server.Core.Model.Enumerations;
+    using CoreConstants = DalsaTix.Core.Model.Enumerations;
     using System.ComponentModel.DataAnnotations;
 
     /// <summary>
@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Rules
     [DataContract(
         Namespace = "http://www.agility-services.example/agility/services/sdk",
         Name = "RuleValidationResult")]
-    public class RuleValidationResult : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Variables.ConditionValidationResult>
+    public class RuleValidationResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Variables.ConditionValidationResult>
     {
         /// <summary>
         /// Gets or sets a value to denote whether the rule was validated correctly.
@@ -43,12 +43,12 @@ namespace Agility.Sdk.Model.Rules
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Server.Core.Model.Variables.ConditionValidationResult ConvertToCoreModel()
+        public DalsaTix.Core.Model.Variables.ConditionValidationResult ConvertToCoreModel()
         {
             // Both members are copied as they are, so an invalid result with a null ErrorMessage
             // stays that way in the core result, and a valid result can still carry a message.
             return
-                new Server.Core.Model.Variables.ConditionValidationResult
+                new DalsaTix.Core.Model.Variables.ConditionValidationResult
                     {
                         IsValid = IsValid,
                         ErrorMessage = ErrorMessage
@@ -56,7 +56,7 @@ namespace Agility.Sdk.Model.Rules
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Server.Core.Model.Variables.ConditionValidationResult coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Variables.ConditionValidationResult coreModelObject)
         {
             // The check comes before any assignment, so a null source never leaves this result
             // half overwritten. Both members are then replaced and nothing is merged.

@@ -1,7 +1,7 @@
 namespace Agility.Sdk.Model.Rules
 {
     using System.Runtime.Serialization;
-    using Core = Server.Core.Model.Variables;
+    using Core = DalsaTix.Core.Model.Variables;
 
     /// <summary>
     /// The rule validation result collection.

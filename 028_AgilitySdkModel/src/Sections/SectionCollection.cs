@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Sections
     /// Fixes the wire name. Items convert to and from SectionEntity in the core model.
     /// </summary>
     [CollectionDataContract(Name = "SectionCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SectionCollection : BaseCollection<Section, Server.Core.Model.Sections.SectionEntity>
+    public class SectionCollection : BaseCollection<Section, DalsaTix.Core.Model.Sections.SectionEntity>
     {
         #region Public Constructors
 

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Sections
     /// Fixes the wire name. Items convert to and from SectionResources in the core model.
     /// </summary>
     [CollectionDataContract(Name = "SectionResourceCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SectionResourceCollection : BaseCollection<SectionResource, Server.Core.Model.Sections.SectionResources>
+    public class SectionResourceCollection : BaseCollection<SectionResource, DalsaTix.Core.Model.Sections.SectionResources>
     {
         #region Public Constructors
 

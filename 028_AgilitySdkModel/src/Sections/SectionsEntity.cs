@@ -6,7 +6,7 @@ using Agility.Common.Validation;
 namespace Agility.Sdk.Model.Sections
 {
     [DataContract(Name = "SectionsEntity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SectionsEntity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Sections.SectionsEntity>
+    public class SectionsEntity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Sections.SectionsEntity>
     {
         private ExtensionDataObject extensionDataObjectvalue;
 
@@ -25,9 +25,9 @@ namespace Agility.Sdk.Model.Sections
             set => this.extensionDataObjectvalue = value;
         }
 
-        public Server.Core.Model.Sections.SectionsEntity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Sections.SectionsEntity ConvertToCoreModel()
         {
-            Server.Core.Model.Sections.SectionsEntity coreSections = new Server.Core.Model.Sections.SectionsEntity();
+            DalsaTix.Core.Model.Sections.SectionsEntity coreSections = new DalsaTix.Core.Model.Sections.SectionsEntity();
 
             // Items are added to the core entity's own Sections in enumeration order.
             foreach (var item in this.Sections.ConvertToCoreModel())
@@ -38,7 +38,7 @@ namespace Agility.Sdk.Model.Sections
             return coreSections;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Sections.SectionsEntity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Sections.SectionsEntity coreModelObject)
         {
             // Null is rejected before anything changes, so Sections stays as it was.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Server
     /// AddIn entity.
     /// </summary>
     [DataContract(Name = "AddIn", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AddIn : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Server.AddIn>
+    public class AddIn : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.AddIn>
     {
         /// <summary>
         /// Gets or sets the add-In's identity.
@@ -69,13 +69,13 @@ namespace Agility.Sdk.Model.Server
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Core.Model.Server.AddIn ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.AddIn ConvertToCoreModel()
         {
             // AddInIdentity must be non-null here, because it is dereferenced three times. The
             // core Id and Name are taken from the identity, so they always match it. AddInType is
             // cast straight to the core enum, so a number with no matching member is passed on
             // rather than rejected.
-            return new Core.Model.Server.AddIn
+            return new DalsaTix.Core.Model.Server.AddIn
             {
                 AddInIdentity = this.AddInIdentity.ConvertToCoreModel(),
                 Id = this.AddInIdentity.Id,
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Server
                 AssemblyName = this.AssemblyName,
                 DisplayName = this.DisplayName,
                 Name = this.AddInIdentity.Name,
-                AddInType = (Core.Model.Enumerations.AddInType)this.AddInType,
+                AddInType = (DalsaTix.Core.Model.Enumerations.AddInType)this.AddInType,
                 ClassName = this.ClassName,
                 Private = this.Private,
                 FilePath = this.FilePath,
@@ -92,7 +92,7 @@ namespace Agility.Sdk.Model.Server
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Core.Model.Server.AddIn coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.AddIn coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             // An existing identity is reused and overwritten in place, not replaced. Any reference
@@ -121,7 +121,7 @@ namespace Agility.Sdk.Model.Server
     /// Clients see the contract name AddInCollection. Renaming it changes the wire contract.
     /// </summary>
     [CollectionDataContract(Name = "AddInCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AddInCollection : BaseCollection<AddIn, Core.Model.Server.AddIn>
+    public class AddInCollection : BaseCollection<AddIn, DalsaTix.Core.Model.Server.AddIn>
     {
     }
 }

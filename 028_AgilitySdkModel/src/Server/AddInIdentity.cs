@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Server
     /// breaking clients.
     /// </summary>
     [DataContract(Name = "AddInRef", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AddInIdentity : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Server.AddInIdentity>
+    public class AddInIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.AddInIdentity>
     {
         /// <summary>
         /// Gets or sets ID
@@ -29,9 +29,9 @@ namespace Agility.Sdk.Model.Server
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Core.Model.Server.AddInIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.AddInIdentity ConvertToCoreModel()
         {
-            return new Core.Model.Server.AddInIdentity
+            return new DalsaTix.Core.Model.Server.AddInIdentity
             {
                 Id = this.Id,
                 Name = this.Name
@@ -39,7 +39,7 @@ namespace Agility.Sdk.Model.Server
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Core.Model.Server.AddInIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.AddInIdentity coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             this.Id = coreModelObject.Id;

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Server
     /// Cache settings entity
     /// </summary>
     [DataContract(Name = "CacheSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CacheSettings : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Server.CacheSettings>
+    public class CacheSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.CacheSettings>
     {
         /// <summary>
         /// Count of an item retries to cache
@@ -21,18 +21,18 @@ namespace Agility.Sdk.Model.Server
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Core.Model.Server.CacheSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.CacheSettings ConvertToCoreModel()
         {
             // There is no range check. Zero and negative retry counts are valid for a short and
             // pass through unchanged.
-            return new Core.Model.Server.CacheSettings
+            return new DalsaTix.Core.Model.Server.CacheSettings
             {
                 AutoRetryCount = this.AutoRetryCount
             };
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Core.Model.Server.CacheSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.CacheSettings coreModelObject)
         {
             // The argument is checked before the count is assigned, so a null core object never
             // reaches the assignment.

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Server
     /// The culture object
     /// </summary>
     [DataContract(Name = "Culture", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class Culture : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Server.Culture>
+    public class Culture : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.Culture>
     {
         /// <summary>
         /// Gets or sets the name of the culture
@@ -27,11 +27,11 @@ namespace Agility.Sdk.Model.Server
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Core.Model.Server.Culture ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.Culture ConvertToCoreModel()
         {
             // Both names travel exactly as given. Nothing here checks that Name identifies a known
             // culture or that DisplayName matches it.
-            return new Core.Model.Server.Culture
+            return new DalsaTix.Core.Model.Server.Culture
             {
                 Name = this.Name,
                 DisplayName = this.DisplayName
@@ -39,7 +39,7 @@ namespace Agility.Sdk.Model.Server
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Core.Model.Server.Culture coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.Culture coreModelObject)
         {
             // The argument is checked before either name is assigned.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
@@ -52,7 +52,7 @@ namespace Agility.Sdk.Model.Server
     /// Clients see the contract name CultureCollection. Renaming it changes the wire contract.
     /// </summary>
     [CollectionDataContract(Name = "CultureCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CultureCollection : BaseCollection<Culture, Core.Model.Server.Culture>
+    public class CultureCollection : BaseCollection<Culture, DalsaTix.Core.Model.Server.Culture>
     {
     }
 }

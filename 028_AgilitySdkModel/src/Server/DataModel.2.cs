@@ -15,7 +15,7 @@ using CoreModel = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Server
 {
-    [DataContract(Namespace = SdkNamespaceDescriptor.Name, Name = "DataModelSummary")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DataModelSummary")]
     public class DataModelSummary : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Server.DataModelSummary>
     {
         [DataMember(Name = "Identity", Order = 1, IsRequired = false)]
@@ -186,14 +186,14 @@ namespace Agility.Sdk.Model.Server
 
     }
 
-    [CollectionDataContract(Name = "DataModelVersionCollection", Namespace = SdkNamespaceDescriptor.Name)]
+    [CollectionDataContract(Name = "DataModelVersionCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DataModelVersionCollection : BaseCollection<DataModelVersion, CoreModel.Server.DataModelVersion>
     {
 
     }
 
     /// <summary>Represents an instance of a data model.</summary>
-    [DataContract(Namespace = SdkNamespaceDescriptor.Name, Name = "DataObject")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DataObject")]
     public class DataObject : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Server.DataObject>
     {
         [DataMember(Name = "ModelIdentity", Order = 1, IsRequired = false)]
@@ -261,13 +261,13 @@ namespace Agility.Sdk.Model.Server
             this.ModelObjectType = coreModelObject.ModelObjectType;
         }
     }
-    [CollectionDataContract(Name = "DataObjectArrayFieldCollection", Namespace = SdkNamespaceDescriptor.Name)]
+    [CollectionDataContract(Name = "DataObjectArrayFieldCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DataObjectArrayFieldCollection : BaseCollection<DataObjectArrayField, CoreModel.Server.DataObjectArrayField>
     {
     }
 
     /// <summary>Represents an array field nested inside of a data (field).</summary>
-    [DataContract(Namespace = SdkNamespaceDescriptor.Name, Name = "DataObjectArrayField")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DataObjectArrayField")]
     public class DataObjectArrayField : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Server.DataObjectArrayField>
     {
         /// <summary>

@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Server
     /// <summary>
     /// An object that represents the datamodel
     /// </summary>
-    [DataContract(Name = "DataModel", Namespace = SdkModelConstants.NameSpace)]
+    [DataContract(Name = "DataModel", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class DataModel: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.DataModel>
 	{
 		/// <summary>

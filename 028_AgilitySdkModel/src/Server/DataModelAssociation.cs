@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Server
     /// <summary>
     /// An object that represents the datamodel association
     /// </summary>
-    [DataContract(Name = "DataModelAssociation", Namespace = SdkModelConstants.NameSpace)]
+    [DataContract(Name = "DataModelAssociation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class DataModelAssociation: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.DataModelAssociation>
 	{
 		/// <summary>
@@ -92,7 +92,7 @@ namespace Agility.Sdk.Model.Server
     /// <summary>
     /// Collection of Data Model Association 
     /// </summary>
-    [CollectionDataContract(Name = "DataModelAssociationCollection", Namespace = SdkModelConstants.NameSpace)]
+    [CollectionDataContract(Name = "DataModelAssociationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DataModelAssociationCollection : BaseCollection<DataModelAssociation, DalsaTix.Core.Model.Server.DataModelAssociation>
     {
     }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Server
     /// <summary>
     /// Collection of Data Models
     /// </summary>
-    [CollectionDataContract(Name = "DataModelCollection", Namespace = SdkModelConstants.NameSpace)]
+    [CollectionDataContract(Name = "DataModelCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DataModelCollection : BaseCollection<DataModel, DalsaTix.Core.Model.Server.DataModel>
     {
     }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Server
     /// <summary>
     /// An object that represents the datamodel data
     /// </summary>
-    [DataContract(Name = "DataModelData", Namespace = SdkModelConstants.NameSpace)]
+    [DataContract(Name = "DataModelData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class DataModelData: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.DataModelData>
 	{
 		/// <summary>

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
     /// An object that represents the datamodel field
     /// </summary>
-    [DataContract(Name = "DataModelField", Namespace = SdkModelConstants.NameSpace)]
+    [DataContract(Name = "DataModelField", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class DataModelField: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.DataModelField>
 	{
         /// <summary>
@@ -206,7 +206,7 @@ namespace Agility.Sdk.Model.Server
     /// <summary>
     /// Collection of Data Model Fields 
     /// </summary>
-    [CollectionDataContract(Name = "DataModelFieldCollection", Namespace = SdkModelConstants.NameSpace)]
+    [CollectionDataContract(Name = "DataModelFieldCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DataModelFieldCollection : BaseCollection<DataModelField, DalsaTix.Core.Model.Server.DataModelField>
     {
     }

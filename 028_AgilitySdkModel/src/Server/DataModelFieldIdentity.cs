@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Server
     /// <summary>
     /// An object that represents the datamodel field identity
     /// </summary>
-    [DataContract(Name = "DataModelFieldIdentity", Namespace = SdkModelConstants.NameSpace)]
+    [DataContract(Name = "DataModelFieldIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class DataModelFieldIdentity: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.DataModelFieldIdentity>
 	{
 		/// <summary>

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Server
     /// <summary>
     /// An object that represents the datamodel filter
     /// </summary>
-    [DataContract(Name = "DataModelFilter", Namespace = SdkModelConstants.NameSpace)]
+    [DataContract(Name = "DataModelFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class DataModelFilter: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.DataModelFilter>
 	{
 		/// <summary>

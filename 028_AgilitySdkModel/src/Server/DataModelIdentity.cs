@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
     /// An object that represents the datamodel identity
 	/// </summary>
-    [DataContract(Name = "DataModelIdentity", Namespace = SdkModelConstants.NameSpace)]
+    [DataContract(Name = "DataModelIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class DataModelIdentity: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.DataModelIdentity>
 	{
 		/// <summary>
@@ -99,7 +99,7 @@ namespace Agility.Sdk.Model.Server
     /// <summary>
     /// Collection of Data Model Identity 
     /// </summary>
-    [CollectionDataContract(Name = "DataModelIdentityCollection", Namespace = SdkModelConstants.NameSpace)]
+    [CollectionDataContract(Name = "DataModelIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DataModelIdentityCollection : BaseCollection<DataModelIdentity, DalsaTix.Core.Model.Server.DataModelIdentity>
     {
     }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Server
     /// The IntegrationSiteId object.
     /// </summary>
     [DataContract(Name = "IntegrationSiteIdDetails", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class IntegrationSiteIdDetails : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Server.IntegrationSiteIdDetails>
+    public class IntegrationSiteIdDetails : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.IntegrationSiteIdDetails>
     {
         /// <inheritdoc/>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -27,11 +27,11 @@ namespace Agility.Sdk.Model.Server
         public string SiteGuid { get; set; }
 
         /// <inheritdoc />
-        public Core.Model.Server.IntegrationSiteIdDetails ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.IntegrationSiteIdDetails ConvertToCoreModel()
         {
             // SiteId and SiteGuid are copied independently. Nothing here checks that they refer to
             // the same site, and SiteGuid stays a string with no format check.
-            return new Core.Model.Server.IntegrationSiteIdDetails
+            return new DalsaTix.Core.Model.Server.IntegrationSiteIdDetails
             {
                 SiteGuid = this.SiteGuid,
                 SiteId = this.SiteId
@@ -39,7 +39,7 @@ namespace Agility.Sdk.Model.Server
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Core.Model.Server.IntegrationSiteIdDetails coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.IntegrationSiteIdDetails coreModelObject)
         {
             // The argument is checked before either member is assigned.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.Server
     /// wire contract.
     /// </summary>
     [CollectionDataContract(Name = "IntegrationSiteIdDetailsCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class IntegrationSiteIdDetailsCollection : BaseCollection<IntegrationSiteIdDetails, Core.Model.Server.IntegrationSiteIdDetails>
+    public class IntegrationSiteIdDetailsCollection : BaseCollection<IntegrationSiteIdDetails, DalsaTix.Core.Model.Server.IntegrationSiteIdDetails>
     {
     }
 }

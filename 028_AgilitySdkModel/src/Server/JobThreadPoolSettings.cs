@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
 	/// This class holds the job thread pool settings.
 	/// </summary>
-	[DataContract(Name = nameof(JobThreadPoolSettings), Namespace = GaltarixAppServerService.NAMESPACE)]
+	[DataContract(Name = nameof(JobThreadPoolSettings), Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class JobThreadPoolSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.JobThreadPoolSettings>
 	{
 		/// <summary>

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
 	/// This class holds a collection of Agility machines.
 	/// </summary>
-	[CollectionDataContract(Name = nameof(MachineCollection), Namespace = GaltarixAppServerService.NAMESPACE)]
+	[CollectionDataContract(Name = nameof(MachineCollection), Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class MachineCollection : BaseCollection<Machine, CoreMachine>
     {
 		/// <summary>

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Server
     /// Represents user note
     /// </summary>
     [DataContract(Name = "Note", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class Note : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Server.Note>
+    public class Note : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.Note>
     {       
         /// <summary>
         /// Gets or sets string ID of the note
@@ -101,12 +101,12 @@ namespace Agility.Sdk.Model.Server
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Core.Model.Server.Note ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.Note ConvertToCoreModel()
         {
             // This is a straight member copy. Status stays a plain short on both sides, unlike
             // NoteFilter, which casts its status to an enum. The dates are not nullable, so a note
             // with no dates set sends DateTime.MinValue for both.
-            return new Core.Model.Server.Note
+            return new DalsaTix.Core.Model.Server.Note
             {
                 Id = this.Id,
                 OwnerId = this.OwnerId,
@@ -126,7 +126,7 @@ namespace Agility.Sdk.Model.Server
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Core.Model.Server.Note coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.Note coreModelObject)
         {
             // The argument is checked before any of the fourteen members is assigned.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
@@ -157,7 +157,7 @@ namespace Agility.Sdk.Model.Server
     /// Clients see the contract name NoteCollection. Renaming it changes the wire contract.
     /// </summary>
     [CollectionDataContract(Name = "NoteCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class NoteCollection : BaseCollection<Note, Core.Model.Server.Note>
+    public class NoteCollection : BaseCollection<Note, DalsaTix.Core.Model.Server.Note>
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Server
     /// modification date range can be omitted, and a null bound is sent as null.
     /// </summary>
     [DataContract(Name = "NoteFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class NoteFilter : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Server.NoteFilter>
+    public class NoteFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.NoteFilter>
     {
         /// <summary>
         /// Gets or sets a value indicating what note status to search for (Any, Active or Inactive)
@@ -35,20 +35,20 @@ namespace Agility.Sdk.Model.Server
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Core.Model.Server.NoteFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.NoteFilter ConvertToCoreModel()
         {
             // NoteStatus is cast to the core enum without a range check. A number with no defined
             // member is passed on as is.
-            return new Core.Model.Server.NoteFilter
+            return new DalsaTix.Core.Model.Server.NoteFilter
             {
-                NoteStatus = (Core.Model.Enumerations.NoteStatus)this.NoteStatus,
+                NoteStatus = (DalsaTix.Core.Model.Enumerations.NoteStatus)this.NoteStatus,
                 From = this.From,
                 To = this.To
             };
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Core.Model.Server.NoteFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.NoteFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             // The enum is narrowed back to short, so the wire carries only its numeric value.

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Server
     /// Represents noteinfo
     /// </summary>
     [DataContract(Name = "NoteInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class NoteInfo : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Server.NoteInfo>
+    public class NoteInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.NoteInfo>
     {
         /// <summary>
         /// Gets or sets note text
@@ -27,10 +27,10 @@ namespace Agility.Sdk.Model.Server
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Core.Model.Server.NoteInfo ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.NoteInfo ConvertToCoreModel()
         {
             // Both members are passed on unchanged. Null or empty note text is not rejected here.
-            return new Core.Model.Server.NoteInfo
+            return new DalsaTix.Core.Model.Server.NoteInfo
             {
                 NoteText = this.NoteText,
                 TypeId = this.TypeId
@@ -38,7 +38,7 @@ namespace Agility.Sdk.Model.Server
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Core.Model.Server.NoteInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.NoteInfo coreModelObject)
         {
             // The argument is checked before any member is assigned. A null core object is
             // rejected, unlike VBScriptValidationResult, which ignores it.

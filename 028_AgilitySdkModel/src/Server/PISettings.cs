@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Server
     /// Polymorphic instance server settings
     /// </summary>
     [DataContract(Name = "PISettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class PISettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Core.Model.Server.PISettings>
+    public class PISettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Server.PISettings>
     {
         /// <summary>
         /// This is the backing field for PiJobCategory, the only member that raises
@@ -45,18 +45,18 @@ namespace Agility.Sdk.Model.Server
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Core.Model.Server.PISettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.PISettings ConvertToCoreModel()
         {
             // The cast to PIJobCategory does not check that the short is a defined member. An
             // undefined number is passed on as is.
-            return new Core.Model.Server.PISettings
+            return new DalsaTix.Core.Model.Server.PISettings
             {
-                PiJobCategory = (Core.Model.Enumerations.PIJobCategory)this.PiJobCategory
+                PiJobCategory = (DalsaTix.Core.Model.Enumerations.PIJobCategory)this.PiJobCategory
             };
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Core.Model.Server.PISettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.PISettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             this.PiJobCategory = (short)coreModelObject.PiJobCategory;

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
 	/// This class holds the RTTS warm up settings.
 	/// </summary>
-	[DataContract(Name = nameof(RTTSWarmUpSettings), Namespace = GaltarixAppServerService.NAMESPACE)]
+	[DataContract(Name = nameof(RTTSWarmUpSettings), Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class RTTSWarmUpSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.RTTSWarmUpSettings>
 	{
 		/// <summary>

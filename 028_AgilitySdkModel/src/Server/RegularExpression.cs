@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Server
     /// <summary>
     /// Represents the RegularExpression class.
     /// </summary>
-   [DataContract(Name = "RegularExpression", Namespace = Constants.SdkNamespace)]
+   [DataContract(Name = "RegularExpression", Namespace = "http://www.galtarix.com/agility/services/sdk")]
    public class RegularExpression : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.RegularExpression>
    {
       /// <summary>

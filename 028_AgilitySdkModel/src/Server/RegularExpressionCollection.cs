@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Server
   /// <summary>
   /// Represents the RegularExpressionCollection class.
   /// </summary>
-  [CollectionDataContract(Name = "RegularExpressionCollection", Namespace = Constants.SdkNamespace)]
+  [CollectionDataContract(Name = "RegularExpressionCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   public class RegularExpressionCollection : BaseCollection<RegularExpression, DalsaTix.Core.Model.Server.RegularExpression>
   {
   }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Server
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "SLA", Justification = "valid term for us")]
     [DataContract(Name = "SLAStatus", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SLAStatus : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Core.Model.Server.SLAStatus>
+    public class SLAStatus : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.SLAStatus>
     {
         /// <summary>
         /// Only Level and Name have backing fields, because only they raise PropertyChanged.
@@ -77,10 +77,10 @@ namespace Agility.Sdk.Model.Server
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Core.Model.Server.SLAStatus ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.SLAStatus ConvertToCoreModel()
         {
             // This reads through the getters, so converting to the core model raises no events.
-            return new Core.Model.Server.SLAStatus
+            return new DalsaTix.Core.Model.Server.SLAStatus
             {
                 Level = this.Level,
                 IsIncluded = this.IsIncluded,
@@ -90,7 +90,7 @@ namespace Agility.Sdk.Model.Server
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Core.Model.Server.SLAStatus coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.SLAStatus coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             // Level and Name are assigned through their setters, so converting from the core model
@@ -123,7 +123,7 @@ namespace Agility.Sdk.Model.Server
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "SLA", Justification = "valid term for us")]
     [CollectionDataContract(Name = "SLAStatusCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SLAStatusCollection : BaseCollection<SLAStatus, Core.Model.Server.SLAStatus>
+    public class SLAStatusCollection : BaseCollection<SLAStatus, DalsaTix.Core.Model.Server.SLAStatus>
     {
     }
 }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
 	/// This class defines a service type.
 	/// </summary>
-	[DataContract(Name = nameof(ServiceType), Namespace = GaltarixAppServerService.NAMESPACE)]
+	[DataContract(Name = nameof(ServiceType), Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class ServiceType : BaseEnum, ICoreModelConvertible<DalsaTix.Core.Model.Enumerations.ServiceType>
 	{
 		/// <summary>

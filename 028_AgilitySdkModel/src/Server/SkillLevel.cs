@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Server
     /// <summary>
     /// Represents the SkillLevel class.
     /// </summary>
-   [DataContract(Name = "SkillLevel", Namespace = Constants.SdkNamespace)]
+   [DataContract(Name = "SkillLevel", Namespace = "http://www.galtarix.com/agility/services/sdk")]
    public class SkillLevel : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.SkillLevel>
    {
       private short level;

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Server
     /// contract.
     /// </summary>
     [CollectionDataContract(Name = "SkillLevelCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SkillLevelCollection : BaseCollection<SkillLevel, Core.Model.Server.SkillLevel>
+    public class SkillLevelCollection : BaseCollection<SkillLevel, DalsaTix.Core.Model.Server.SkillLevel>
     {
     }
 }

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
 	/// This class defines station license usage.
 	/// </summary>
-	[DataContract(Name = nameof(StationLicenseUsage), Namespace = GaltarixAppServerService.NAMESPACE)]
+	[DataContract(Name = nameof(StationLicenseUsage), Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class StationLicenseUsage : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.StationLicenseUsage>
 	{
 		/// <summary>

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
 	/// This class holds a collection of LocalisedString objects.
 	/// </summary>
-	[DataContract(Name = nameof(TranslatedStrings), Namespace = GaltarixAppServerService.NAMESPACE)]
+	[DataContract(Name = nameof(TranslatedStrings), Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class TranslatedStrings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.TranslatedStrings>
 	{
 		/// <summary>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Server
     /// Result of VBScript text validation
     /// </summary>
     [DataContract(Name = "VBScriptValidationResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class VBScriptValidationResult : IExtensibleDataObject, ICoreModelConvertible<Core.Model.Server.VBScriptValidationResult>
+    public class VBScriptValidationResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.VBScriptValidationResult>
     {
         /// <summary>
         /// Gets or sets error message
@@ -38,9 +38,9 @@ namespace Agility.Sdk.Model.Server
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc />
-        public Core.Model.Server.VBScriptValidationResult ConvertToCoreModel()
+        public DalsaTix.Core.Model.Server.VBScriptValidationResult ConvertToCoreModel()
         {
-            return new Core.Model.Server.VBScriptValidationResult
+            return new DalsaTix.Core.Model.Server.VBScriptValidationResult
             {
                 CharPosition = this.CharPosition,
                 ErrorMessage = this.ErrorMessage,
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Server
         }
 
         /// <inheritdoc />
-        public void ConvertFromCoreModel(Core.Model.Server.VBScriptValidationResult coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.VBScriptValidationResult coreModelObject)
         {
             // Unlike the other types here, a null core object is ignored rather than checked. The
             // call then returns and leaves every member at its current value.

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
 	/// This class defines volume license usage.
 	/// </summary>
-	[DataContract(Name = nameof(VolumeLicenseUsage), Namespace = GaltarixAppServerService.NAMESPACE)]
+	[DataContract(Name = nameof(VolumeLicenseUsage), Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class VolumeLicenseUsage : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.VolumeLicenseUsage>
 	{
 		/// <summary>

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
 	/// This class holds whitelist information.
 	/// </summary>
-	[DataContract(Name = nameof(Whitelists), Namespace = GaltarixAppServerService.NAMESPACE)]
+	[DataContract(Name = nameof(Whitelists), Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class Whitelists : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.Whitelists>
 	{
 		private StringCollection urls;

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
 	/// This class defines an Agility worker task type.
 	/// </summary>
-	[DataContract(Name = nameof(WorkerTaskType), Namespace = GaltarixAppServerService.NAMESPACE)]
+	[DataContract(Name = nameof(WorkerTaskType), Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class WorkerTaskType : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.CoreWorkerTaskType>
 	{
 		/// <summary>

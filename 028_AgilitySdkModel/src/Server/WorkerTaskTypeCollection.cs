@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Server
 	/// <summary>
 	/// This class holds a collection of Agility worker task types.
 	/// </summary>
-	[CollectionDataContract(Name = nameof(WorkerTaskTypeCollection), Namespace = GaltarixAppServerService.NAMESPACE)]
+	[CollectionDataContract(Name = nameof(WorkerTaskTypeCollection), Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class WorkerTaskTypeCollection : BaseCollection<WorkerTaskType, DalsaTix.Core.Model.Server.CoreWorkerTaskType>
     {
 		/// <summary>

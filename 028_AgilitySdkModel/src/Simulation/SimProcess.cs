@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Simulation
     /// <summary>
     /// This class holds the simulation ProcessID and NodeID in where simuliation is supposed to be done.
     /// </summary>
-    [DataContract(Name = "SimulationProcess", Namespace = ModelConstants.ServicesModelXmlNameSpace)]
+    [DataContract(Name = "SimulationProcess", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationProcess : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<ModelProcessMap>
     {
         #region Constructors
@@ -248,7 +248,7 @@ namespace Agility.Sdk.Model.Simulation
     /// <summary>
     /// Represents a collection of SimulationProcess
     /// </summary>
-    [CollectionDataContract(Name = "SimulationProcessCollection", Namespace = ModelConstants.ServicesModelXmlNameSpace)]
+    [CollectionDataContract(Name = "SimulationProcessCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationProcessCollection : BaseCollection<SimulationProcess, ModelProcessMap>
     {
     }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Simulation
     /// <summary>
     /// This class holds the simulation Process Workload properties
     /// </summary>
-    [DataContract(Name = "SimulationProcessWorkload", Namespace = ModelConstants.ServicesModelXmlNameSpace)]
+    [DataContract(Name = "SimulationProcessWorkload", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationProcessWorkload : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<ModelProcessMapWorkload>
     {
         #region Constructors
@@ -243,7 +243,7 @@ namespace Agility.Sdk.Model.Simulation
     /// <summary>
     /// Represents a collection of SimulationProcessWorkload
     /// </summary>
-    [CollectionDataContract(Name = "SimulationProcessWorkloadCollection", Namespace = ModelConstants.ServicesModelXmlNameSpace)]
+    [CollectionDataContract(Name = "SimulationProcessWorkloadCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationProcessWorkloadCollection : BaseCollection<SimulationProcessWorkload, ModelProcessMapWorkload>
     {
     }

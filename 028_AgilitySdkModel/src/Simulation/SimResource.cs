@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Simulation
     /// <summary>
     /// This class holds simulation resource productivity and schedule.
     /// </summary>
-    [DataContract(Name = "SimulationResource", Namespace = ModelConstants.ServicesModelXmlNameSpace)]
+    [DataContract(Name = "SimulationResource", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationResource : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<ModelSimResource>
     {
         #region Constructors
@@ -136,7 +136,7 @@ namespace Agility.Sdk.Model.Simulation
     /// <summary>
     /// Represents a collection of SimulationResource
     /// </summary>
-    [CollectionDataContract(Name = "SimulationResourceCollection", Namespace = ModelConstants.ServicesModelXmlNameSpace)]
+    [CollectionDataContract(Name = "SimulationResourceCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationResourceCollection : BaseCollection<SimulationResource, ModelSimResource>
     {
     }

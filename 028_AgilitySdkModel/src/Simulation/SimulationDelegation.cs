@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Simulation
     /// <summary>
     /// This class holds the Simulation Delegation properties.
     /// </summary>
-    [DataContract(Name = "SimulationResourceDelegation", Namespace = ModelConstants.ServicesModelXmlNameSpace)]
+    [DataContract(Name = "SimulationResourceDelegation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationResourceDelegation : IExtensibleDataObject, ICoreModelConvertible<ModelSimDelegation>
     {
         #region Constructors
@@ -117,7 +117,7 @@ namespace Agility.Sdk.Model.Simulation
     /// <summary>
     /// Represents a collection of SimulationResourceDelegation
     /// </summary>
-    [CollectionDataContract(Name = "SimulationResourceDelegationCollection", Namespace = ModelConstants.ServicesModelXmlNameSpace)]
+    [CollectionDataContract(Name = "SimulationResourceDelegationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationResourceDelegationCollection : BaseCollection<SimulationResourceDelegation, ModelSimDelegation>
     {
     }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Simulation
     /// <summary>
     /// This holds the Simulation Resource schedule properties
     /// </summary>
-    [DataContract(Name = "SimulationResourceSchedule", Namespace = ModelConstants.ServicesModelXmlNameSpace)]
+    [DataContract(Name = "SimulationResourceSchedule", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationResourceSchedule : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<ModelSimResourceSchedule>
     {
         #region Constructors
@@ -175,7 +175,7 @@ namespace Agility.Sdk.Model.Simulation
     /// <summary>
     /// Represents a collection of SimulationResourceSchedule
     /// </summary>
-    [CollectionDataContract(Name = "SimulationResourceScheduleCollection", Namespace = ModelConstants.ServicesModelXmlNameSpace)]
+    [CollectionDataContract(Name = "SimulationResourceScheduleCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationResourceScheduleCollection : BaseCollection<SimulationResourceSchedule, ModelSimResourceSchedule>
     {
     }

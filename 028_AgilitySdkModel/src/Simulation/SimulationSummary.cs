@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Simulation
   /// <summary>
     ///   Represents simulation summary.
     /// </summary>
-    [DataContract(Name = "SimulationSummary", Namespace = AgilitySdkConstants.Namespace)]
+    [DataContract(Name = "SimulationSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationSummary : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<SimSummary>
     {
         private SimulationIdentity identity;

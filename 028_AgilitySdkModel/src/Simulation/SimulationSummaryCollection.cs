@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Simulation
   /// <summary>
   /// Represents a <see cref="SimulationSummary"/> objects collection.
   /// </summary>
-  [CollectionDataContract(Name = "SimulationSummaryCollection", Namespace = AgilitySdkConstants.Namespace)]
+  [CollectionDataContract(Name = "SimulationSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   public class SimulationSummaryCollection : BaseCollection<SimulationSummary, SimSummary>
   {
   }

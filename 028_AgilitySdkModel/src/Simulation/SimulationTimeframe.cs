@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Simulation
     /// <summary>
     ///   Represents simulation timeframe.
     /// </summary>
-    [DataContract(Name = "SimulationTimeframe", Namespace = AgilitySdkConstants.Namespace)]
+    [DataContract(Name = "SimulationTimeframe", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationTimeframe : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<SimTimeframe>
     {
         /// <summary>

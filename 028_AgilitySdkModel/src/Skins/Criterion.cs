@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Skins
         /// Converts this model type into the core model equivalent.
         /// </summary>
         /// <returns>The core model equivalent of this type.</returns>
-        public Server.Core.Model.Skins.criterion ConvertToCoreModel()
+        public DalsaTix.Core.Model.Skins.criterion ConvertToCoreModel()
         {
             // The core type spells the id member varid; the mapping both ways depends on that
             // exact name.

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Skins
     /// Skin Evaluation options that little bit more extended of a Skin Evaluation
     /// </summary>
     [DataContract(Name = "SkinEvaluationOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SkinEvaluationOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Skins.SkinEvaluationOptions>
+    public class SkinEvaluationOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Skins.SkinEvaluationOptions>
     {
         /// <summary>
         /// Gets or sets a value indicating whether to update variable values
@@ -32,11 +32,11 @@ namespace Agility.Sdk.Model.Skins
         /// Converts this model type into the core model equivalent.
         /// </summary>
         /// <returns>The core model equivalent of this type.</returns>
-        public Server.Core.Model.Skins.SkinEvaluationOptions ConvertToCoreModel()
+        public DalsaTix.Core.Model.Skins.SkinEvaluationOptions ConvertToCoreModel()
         {
             // Both flags default to false, so an options object that was never set asks for
             // neither variable updates nor live activity updates.
-            var convertedObject = new Server.Core.Model.Skins.SkinEvaluationOptions
+            var convertedObject = new DalsaTix.Core.Model.Skins.SkinEvaluationOptions
             {
                 UpdateVariableValues = this.UpdateVariableValues,
                 UpdateLiveActivities = this.UpdateLiveActivities
@@ -49,7 +49,7 @@ namespace Agility.Sdk.Model.Skins
         /// Converts the core module type into this instance.
         /// </summary>
         /// <param name="coreModelObject">The core model instance to convert this instance from.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Skins.SkinEvaluationOptions coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Skins.SkinEvaluationOptions coreModelObject)
         {
             // Throws for a null source before either flag is copied.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Skins
     /// <summary>
     /// The SDK version of the <see cref="DalsaTix.Core.Model.Skins.SkinFilter"/> class.
     /// </summary>
-    [DataContract(Name = "SkinFilter", Namespace = Constants.UriNamespace)]
+    [DataContract(Name = "SkinFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SkinFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Skins.SkinFilter>
     {
         /// <summary>

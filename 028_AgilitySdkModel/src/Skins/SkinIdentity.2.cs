@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Skins
     /// class that holds information about the Skin like name , identity ,version
     /// </summary>
     [DataContract(Name = "SkinIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SkinIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Skins.SkinIdentity>
+    public class SkinIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Skins.SkinIdentity>
     {
         /// <summary>
         /// Gets or sets the skin id which uniquely identifies the skin object
@@ -50,11 +50,11 @@ namespace Agility.Sdk.Model.Skins
         /// Converts this model type into the core model equivalent.
         /// </summary>
         /// <returns>The core model equivalent of this type.</returns>
-        public Server.Core.Model.Skins.SkinIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Skins.SkinIdentity ConvertToCoreModel()
         {
             // Id and Version are the members marked as identity; Name is carried along but is not
             // one of them.
-            var convertedObject = new Server.Core.Model.Skins.SkinIdentity();
+            var convertedObject = new DalsaTix.Core.Model.Skins.SkinIdentity();
 
             convertedObject.Id = this.Id;
             convertedObject.Name = this.Name;
@@ -67,7 +67,7 @@ namespace Agility.Sdk.Model.Skins
         /// Converts the core module type into this instance.
         /// </summary>
         /// <param name="coreModelObject">The core model instance to convert this instance from.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Skins.SkinIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Skins.SkinIdentity coreModelObject)
         {
             // Throws for a null source; all three members are then overwritten, including with
             // null or 0.

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Skins
     /// Class representing list of skins
     /// </summary>
     [CollectionDataContract(Name = "SkinIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SkinIdentityCollection : BaseCollection<SkinIdentity, Server.Core.Model.Skins.SkinIdentity>
+    public class SkinIdentityCollection : BaseCollection<SkinIdentity, DalsaTix.Core.Model.Skins.SkinIdentity>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="SkinIdentityCollection"/> class.
@@ -25,7 +25,7 @@ namespace Agility.Sdk.Model.Skins
     /// SkinSummary2 class which contains Skin information including process and category
     /// </summary>
     [DataContract(Name = "SkinSummary2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SkinSummary2 : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Skins.SkinSummary2>
+    public class SkinSummary2 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Skins.SkinSummary2>
     {
         /// <summary>Extension data object</summary>
         ExtensionDataObject extensionDataObjectvalue;
@@ -138,11 +138,11 @@ namespace Agility.Sdk.Model.Skins
         /// Converts this model type into the core model equivalent.
         /// </summary>
         /// <returns>The core model equivalent of this type.</returns>
-        public Server.Core.Model.Skins.SkinSummary2 ConvertToCoreModel()
+        public DalsaTix.Core.Model.Skins.SkinSummary2 ConvertToCoreModel()
         {
             // Reference members left null here are simply skipped, so the core object keeps
             // whatever its own constructor assigns for them.
-            var convertedObject = new Server.Core.Model.Skins.SkinSummary2();
+            var convertedObject = new DalsaTix.Core.Model.Skins.SkinSummary2();
 
             if (this.SkinIdentity != null)
                 convertedObject.SkinIdentity = SkinIdentity.ConvertToCoreModel();
@@ -173,7 +173,7 @@ namespace Agility.Sdk.Model.Skins
         /// Converts the core module type into this instance.
         /// </summary>
         /// <param name="coreModelObject">The core model instance to convert this instance from.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Skins.SkinSummary2 coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Skins.SkinSummary2 coreModelObject)
         {
             // Throws for a null source before any member is touched, so a failed call leaves this
             // instance unchanged.
@@ -223,7 +223,7 @@ namespace Agility.Sdk.Model.Skins
     /// Collection class for SkinSummary2
     /// </summary>
     [CollectionDataContract(Name = "SkinSummary2Collection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SkinSummary2Collection : BaseCollection<SkinSummary2, Server.Core.Model.Skins.SkinSummary2>
+    public class SkinSummary2Collection : BaseCollection<SkinSummary2, DalsaTix.Core.Model.Skins.SkinSummary2>
     {
         /// <summary>
         /// Initializes a new instance of the SkinSummary2s class.
@@ -237,7 +237,7 @@ namespace Agility.Sdk.Model.Skins
     /// Skin class which contains skin details like name, identity, version, locked resource,category of skin etc
     /// </summary>
     [DataContract(Name = "Skin", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class Skin : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Skins.Skin>
+    public class Skin : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Skins.Skin>
     {
         /// <summary>Skin name</summary>
         string skinName;
@@ -524,11 +524,11 @@ namespace Agility.Sdk.Model.Skins
         /// Converts this model type into the core model equivalent.
         /// </summary>
         /// <returns>The core model equivalent of this type.</returns>
-        public Server.Core.Model.Skins.Skin ConvertToCoreModel()
+        public DalsaTix.Core.Model.Skins.Skin ConvertToCoreModel()
         {
             // Scalars and dates are copied unconditionally; reference members are converted only
             // when non-null, otherwise the core object's own defaults stay.
-            var convertedObject = new Server.Core.Model.Skins.Skin();
+            var convertedObject = new DalsaTix.Core.Model.Skins.Skin();
 
             convertedObject.SkinId = this.SkinId;
             convertedObject.ProcessId = this.ProcessId;
@@ -566,7 +566,7 @@ namespace Agility.Sdk.Model.Skins
             {
                 // A new core collection is built and filled item by item from the converted list,
                 // so the core object does not share the list returned by the conversion.
-                convertedObject.SkinProcessVariables = new Server.Core.Model.Variables.SkinVariableCollection();
+                convertedObject.SkinProcessVariables = new DalsaTix.Core.Model.Variables.SkinVariableCollection();
                 foreach (var variableCoreModel in this.SkinProcessVariables.ConvertToCoreModel())
                 {
                     convertedObject.SkinProcessVariables.Add(variableCoreModel);
@@ -591,7 +591,7 @@ namespace Agility.Sdk.Model.Skins
             {
                 // Replaces any collection the core constructor made, so the result holds only the
                 // converted rules.
-                convertedObject.DocumentProcessRules = new Server.Core.Model.DocumentContainer.DocumentProcessRuleCollection();
+                convertedObject.DocumentProcessRules = new DalsaTix.Core.Model.DocumentContainer.DocumentProcessRuleCollection();
                 foreach (var docRule in DocumentProcessRules.ConvertToCoreModel())
                 {
                     convertedObject.DocumentProcessRules.Add(docRule);
@@ -610,7 +610,7 @@ namespace Agility.Sdk.Model.Skins
         /// Converts the core module type into this instance.
         /// </summary>
         /// <param name="coreModelObject">The core model instance to convert this instance from.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Skins.Skin coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Skins.Skin coreModelObject)
         {
             // Throws for a null source before any member is copied, so a failed call leaves this
             // instance unchanged.
@@ -722,7 +722,7 @@ namespace Agility.Sdk.Model.Skins
     /// Class representing list of skins
     /// </summary>
     [CollectionDataContract(Name = "SkinCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SkinCollection : BaseCollection<Skin, Server.Core.Model.Skins.Skin>
+    public class SkinCollection : BaseCollection<Skin, DalsaTix.Core.Model.Skins.Skin>
     {
         /// <summary>
         /// Initializes a new instance of the SkinCollection class.

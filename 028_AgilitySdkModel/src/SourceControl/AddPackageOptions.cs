@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Specifies the import or export options for adding a SourceControlPackage.
     /// </summary>
-    [DataContract(Name = "AddPackageOptions", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class AddPackageOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.AddPackageOptions>
+    [DataContract(Name = "AddPackageOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class AddPackageOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.AddPackageOptions>
     {
         #region Properties
         
@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.AddPackageOptions ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.AddPackageOptions addPackageOptions = new Server.Core.Model.SourceControl.AddPackageOptions();
+            DalsaTix.Core.Model.SourceControl.AddPackageOptions addPackageOptions = new DalsaTix.Core.Model.SourceControl.AddPackageOptions();
             addPackageOptions.SetAsWorkingFolder = SetAsWorkingFolder;
             
             return addPackageOptions;

@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Specifies the options used for performing a checkin operation on a source control item.
     /// </summary>
-    [DataContract(Name = "CheckinOptions", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class CheckinOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.CheckinOptions>
+    [DataContract(Name = "CheckinOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class CheckinOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.CheckinOptions>
     {
         #region Properties
         /// <summary>
@@ -41,7 +41,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.CheckinOptions ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.CheckinOptions checkinOptions = new Server.Core.Model.SourceControl.CheckinOptions();
+            DalsaTix.Core.Model.SourceControl.CheckinOptions checkinOptions = new DalsaTix.Core.Model.SourceControl.CheckinOptions();
             checkinOptions.KeepCheckedOut = KeepCheckedOut;
             checkinOptions.CheckInAssociatedItems = CheckInAssociatedItems;
 

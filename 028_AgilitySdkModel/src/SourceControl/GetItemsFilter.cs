@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Filters the source control items to be retrieved.
     /// </summary>
-    [DataContract(Name = "GetItemsFilter", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class GetItemsFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.GetItemsFilter>
+    [DataContract(Name = "GetItemsFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class GetItemsFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.GetItemsFilter>
     {
         #region Properties
         /// <summary>
@@ -42,7 +42,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.GetItemsFilter ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.GetItemsFilter getItemsFilter = new Server.Core.Model.SourceControl.GetItemsFilter();
+            DalsaTix.Core.Model.SourceControl.GetItemsFilter getItemsFilter = new DalsaTix.Core.Model.SourceControl.GetItemsFilter();
             getItemsFilter.Name = Name;
             getItemsFilter.WorkingFolder = WorkingFolder;
             

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Specifies the options to be used while performing GetLatest or CheckOut operations on a source control item.
     /// </summary>
-    [DataContract(Name = "SourceControlActionOptions", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class SourceControlActionOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.SourceControlActionOptions>
+    [DataContract(Name = "SourceControlActionOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceControlActionOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.SourceControlActionOptions>
     {
         #region Properties
 
@@ -62,12 +62,12 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.SourceControlActionOptions ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.SourceControlActionOptions sourceControlActionOptions = new Server.Core.Model.SourceControl.SourceControlActionOptions();
+            DalsaTix.Core.Model.SourceControl.SourceControlActionOptions sourceControlActionOptions = new DalsaTix.Core.Model.SourceControl.SourceControlActionOptions();
             sourceControlActionOptions.WorkingFolder = WorkingFolder;
             sourceControlActionOptions.GetAssociatedItems = GetAssociatedItems;            
             // An unchecked cast, so an ActionType with no matching SourceControlActionType member
             // is sent as its raw number.
-            sourceControlActionOptions.ActionType = (Server.Core.Model.Enumerations.SourceControlActionType)ActionType;
+            sourceControlActionOptions.ActionType = (DalsaTix.Core.Model.Enumerations.SourceControlActionType)ActionType;
           
             // A null CheckinOptions leaves the core model's CheckinOptions unassigned.
             if (CheckinOptions != null)

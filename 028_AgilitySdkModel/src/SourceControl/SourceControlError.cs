@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// SourceControlError indicates the errors captured while Importing or Exporting source control items.
     /// </summary>
-    [DataContract(Name = "SourceControlError", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class SourceControlError : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.SourceControlError>
+    [DataContract(Name = "SourceControlError", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceControlError : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.SourceControlError>
     {
         #region Properties
 
@@ -49,7 +49,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.SourceControlError ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.SourceControlError sourceControlError = new Server.Core.Model.SourceControl.SourceControlError()
+            DalsaTix.Core.Model.SourceControl.SourceControlError sourceControlError = new DalsaTix.Core.Model.SourceControl.SourceControlError()
             {
                 ItemName = this.ItemName,
                 Type = (SourceControlItemType)this.Type,
@@ -77,7 +77,7 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// SourceControlErrorCollection is a collection of SourceControlError objects.
     /// </summary>
-    [CollectionDataContract(Name = "SourceControlErrorCollection", Namespace = TypeConstants.WebServicesNamespaceBase)]
+    [CollectionDataContract(Name = "SourceControlErrorCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SourceControlErrorCollection : BaseCollection<SourceControlError, DalsaTix.Core.Model.SourceControl.SourceControlError>
     {
 

@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Represents the outcome of the Import and Export operations on the source control items.
     /// </summary>
-    [DataContract(Name = "SourceControlImportExportResult", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class SourceControlImportExportResult : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.SourceControlImportExportResult>
+    [DataContract(Name = "SourceControlImportExportResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceControlImportExportResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.SourceControlImportExportResult>
     {
         #region Properties
 
@@ -35,10 +35,10 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.SourceControlImportExportResult ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.SourceControlImportExportResult sourceControlImportExportResult = new Server.Core.Model.SourceControl.SourceControlImportExportResult();
+            DalsaTix.Core.Model.SourceControl.SourceControlImportExportResult sourceControlImportExportResult = new DalsaTix.Core.Model.SourceControl.SourceControlImportExportResult();
             if (this.Errors != null)
             {
-                sourceControlImportExportResult.Errors = new Server.Core.Model.SourceControl.SourceControlErrorCollection();
+                sourceControlImportExportResult.Errors = new DalsaTix.Core.Model.SourceControl.SourceControlErrorCollection();
                 this.Errors.ConvertCollectionToCoreModel(sourceControlImportExportResult.Errors);
             }
             return sourceControlImportExportResult;

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Represents an item in SourceControl.
     /// </summary>
-    [DataContract(Name = "SourceControlItem", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class SourceControlItem : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.SourceControlItem>
+    [DataContract(Name = "SourceControlItem", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceControlItem : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.SourceControlItem>
     {
         #region Constructors
         /// <summary>
@@ -73,11 +73,11 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.SourceControlItem ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.SourceControlItem sourceControlItem = new Server.Core.Model.SourceControl.SourceControlItem()
+            DalsaTix.Core.Model.SourceControl.SourceControlItem sourceControlItem = new DalsaTix.Core.Model.SourceControl.SourceControlItem()
             {
                 Identity = Identity != null ? Identity.ConvertToCoreModel() : null,
                 ItemXml = ItemXml,
-                Type = (Server.Core.Model.Enumerations.SourceControlItemType)Type,
+                Type = (DalsaTix.Core.Model.Enumerations.SourceControlItemType)Type,
                 Comment = Comment,
                 ResourceId = ResourceId != null ? ResourceId.ConvertToCoreModel() : null
             };

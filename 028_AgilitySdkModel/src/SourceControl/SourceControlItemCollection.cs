@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Represents a collection of SourceControlItems
     /// </summary>
-    [CollectionDataContract(Name = "SourceControlItemCollection", Namespace = TypeConstants.WebServicesNamespaceBase)]
+    [CollectionDataContract(Name = "SourceControlItemCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SourceControlItemCollection : BaseCollection<SourceControlItem, SourceControlItemCoreModel>
     {
     }

@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Filters the Source Control Items to be retrieved.
     /// </summary>
-    [DataContract(Name = "SourceControlItemFilter", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class SourceControlItemFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.SourceControlItemFilter>
+    [DataContract(Name = "SourceControlItemFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceControlItemFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.SourceControlItemFilter>
     {
         #region Properties
         /// <summary>
@@ -48,16 +48,16 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.SourceControlItemFilter ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.SourceControlItemFilter sourceControlItemFilter = new Server.Core.Model.SourceControl.SourceControlItemFilter();
+            DalsaTix.Core.Model.SourceControl.SourceControlItemFilter sourceControlItemFilter = new DalsaTix.Core.Model.SourceControl.SourceControlItemFilter();
             sourceControlItemFilter.Name = Name;
             // An unchecked cast, so an ItemType with no matching SourceControlItemType member is
             // sent as its raw number. The default is 0.
-            sourceControlItemFilter.ItemType = (Server.Core.Model.Enumerations.SourceControlItemType)ItemType;
+            sourceControlItemFilter.ItemType = (DalsaTix.Core.Model.Enumerations.SourceControlItemType)ItemType;
             // With a null CheckedOutByResource, the core filter's CheckedOutByResource is never
             // assigned here.
             if (CheckedOutByResource != null)
             {
-                sourceControlItemFilter.CheckedOutByResource = new Server.Core.Model.Resources.ResourceIdentity();
+                sourceControlItemFilter.CheckedOutByResource = new DalsaTix.Core.Model.Resources.ResourceIdentity();
                 sourceControlItemFilter.CheckedOutByResource = CheckedOutByResource.ConvertToCoreModel();
             }
             return sourceControlItemFilter;

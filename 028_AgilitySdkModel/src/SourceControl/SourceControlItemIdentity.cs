@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Represents a unique source control item
     /// </summary>
-    [DataContract(Name = "SourceControlItemIdentity", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class SourceControlItemIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.SourceControlItemIdentity>
+    [DataContract(Name = "SourceControlItemIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceControlItemIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.SourceControlItemIdentity>
     {
 
         #region Properties
@@ -48,7 +48,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.SourceControlItemIdentity ConvertToCoreModel()
         {
-            return new Server.Core.Model.SourceControl.SourceControlItemIdentity()
+            return new DalsaTix.Core.Model.SourceControl.SourceControlItemIdentity()
             {
                 Id = this.Id,
                 Name = this.Name,

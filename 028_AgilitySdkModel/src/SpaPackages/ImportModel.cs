@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.SpaPackages
     /// </summary>
     /// <seealso cref="System.Runtime.Serialization.IExtensibleDataObject" />
     [DataContract(Name = "SpaPackageInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SpaPackageInfo : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SpaPackages.SpaPackageInfo>
+    public class SpaPackageInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.SpaPackageInfo>
     {
         #region Constructors / Destructors / Clone
 
@@ -60,11 +60,11 @@ namespace Agility.Sdk.Model.SpaPackages
         /// This object converted to a Server Core corresponding api version.
         /// </returns>
         [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Ok")]
-        public Server.Core.Model.SpaPackages.SpaPackageInfo ConvertToCoreModel()
+        public DalsaTix.Core.Model.SpaPackages.SpaPackageInfo ConvertToCoreModel()
         {
             // Plain copy of the XML string: a null PackageInfoXml stays null on the core side, and
             // nothing here parses or checks the XML.
-            var coreModel = new Server.Core.Model.SpaPackages.SpaPackageInfo
+            var coreModel = new DalsaTix.Core.Model.SpaPackages.SpaPackageInfo
                 {
 	                PackageInfoXml = PackageInfoXml
                 };
@@ -76,7 +76,7 @@ namespace Agility.Sdk.Model.SpaPackages
         /// </summary>
         /// <param name="coreModelObject">The Core model object to configure this SDK instance with.</param>
         [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Ok")]
-        public void ConvertFromCoreModel(Server.Core.Model.SpaPackages.SpaPackageInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.SpaPackageInfo coreModelObject)
         {
             // The null check runs before any property is read, so a null argument stops the call
             // before this instance changes.
@@ -95,7 +95,7 @@ namespace Agility.Sdk.Model.SpaPackages
     /// Defines a SPA package item.
     /// </summary>
     [DataContract(Name = "SpaPackageItem", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SpaPackageItem : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SpaPackages.SpaPackageItem>
+    public class SpaPackageItem : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.SpaPackageItem>
     {
         #region Constructors / Destructors / Clone
         /// <summary>
@@ -143,20 +143,20 @@ namespace Agility.Sdk.Model.SpaPackages
         /// Converts to core model.
         /// </summary>
         /// <returns>The core model.</returns>
-        public Server.Core.Model.SpaPackages.SpaPackageItem ConvertToCoreModel()
+        public DalsaTix.Core.Model.SpaPackages.SpaPackageItem ConvertToCoreModel()
         {
-            var coreModel = new Server.Core.Model.SpaPackages.SpaPackageItem();
+            var coreModel = new DalsaTix.Core.Model.SpaPackages.SpaPackageItem();
 
             // The cast does no range check, so any short is accepted: 99 becomes enum value 99
             // even if no member has that value. The step through int does not change the number.
-            coreModel.ItemType = (Server.Core.Model.Enumerations.SpaPackageItemType)(int)ItemType;
+            coreModel.ItemType = (DalsaTix.Core.Model.Enumerations.SpaPackageItemType)(int)ItemType;
 
 	        // A null ItemIds is not converted, so the core object keeps whatever ItemIds it was
 	        // created with. An empty list gives an empty core collection, which is not the same as
 	        // null.
 	        if(ItemIds != null)
 	        {
-		        coreModel.ItemIds = new Server.Core.Model.StringCollection();
+		        coreModel.ItemIds = new DalsaTix.Core.Model.StringCollection();
 
 		        // Ids are copied one at a time, in enumeration order, into a new core collection.
 		        // Later changes to this list therefore do not reach the core object.
@@ -173,7 +173,7 @@ namespace Agility.Sdk.Model.SpaPackages
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.SpaPackages.SpaPackageItem coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.SpaPackageItem coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -203,7 +203,7 @@ namespace Agility.Sdk.Model.SpaPackages
     /// </summary>
     /// <typeparam name="TIdentityClass">The import error identity class</typeparam>
     [DataContract(Name = "SpaPackageItemImportError{0}", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SpaPackageItemImportError<TIdentityClass> : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SpaPackages.SpaPackageItemImportError<TIdentityClass>>
+    public class SpaPackageItemImportError<TIdentityClass> : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportError<TIdentityClass>>
     {
         #region Constructors / Destructors / Clone
 
@@ -268,12 +268,12 @@ namespace Agility.Sdk.Model.SpaPackages
         /// Converts to core model.
         /// </summary>
         /// <returns>The core model object.</returns>
-        public Server.Core.Model.SpaPackages.SpaPackageItemImportError<TIdentityClass> ConvertToCoreModel()
+        public DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportError<TIdentityClass> ConvertToCoreModel()
         {
             // Identity is assigned, not cloned, so for a reference-type TIdentityClass both models
             // share one instance. Error and Warning are converted only when present, and null
             // stays null.
-            var coreModel = new Server.Core.Model.SpaPackages.SpaPackageItemImportError<TIdentityClass>
+            var coreModel = new DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportError<TIdentityClass>
             {
                 Identity = Identity,
                 Duplicate = Duplicate,
@@ -287,7 +287,7 @@ namespace Agility.Sdk.Model.SpaPackages
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.SpaPackages.SpaPackageItemImportError<TIdentityClass> coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportError<TIdentityClass> coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Identity = coreModelObject.Identity;
@@ -330,7 +330,7 @@ namespace Agility.Sdk.Model.SpaPackages
     /// </summary>
     /// <typeparam name="TIdentityClass">The import options identity class</typeparam>
     [DataContract(Name = "SpaPackageItemImportOptions{0}", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SpaPackageItemImportOptions<TIdentityClass> : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SpaPackages.SpaPackageItemImportOptions<TIdentityClass>>
+    public class SpaPackageItemImportOptions<TIdentityClass> : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportOptions<TIdentityClass>>
     {
         #region Constructors / Destructors / Clone
 
@@ -377,11 +377,11 @@ namespace Agility.Sdk.Model.SpaPackages
         /// Converts to core model.
         /// </summary>
         /// <returns>The core model object.</returns>
-        public Server.Core.Model.SpaPackages.SpaPackageItemImportOptions<TIdentityClass> ConvertToCoreModel()
+        public DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportOptions<TIdentityClass> ConvertToCoreModel()
         {
             // Both members map one to one. A reference-type Identity is shared with the core
             // object, not copied.
-            var coreModel = new Server.Core.Model.SpaPackages.SpaPackageItemImportOptions<TIdentityClass>
+            var coreModel = new DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportOptions<TIdentityClass>
             {
                 Identity = Identity,
                 OverwriteExisting = OverwriteExisting
@@ -393,7 +393,7 @@ namespace Agility.Sdk.Model.SpaPackages
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.SpaPackages.SpaPackageItemImportOptions<TIdentityClass> coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportOptions<TIdentityClass> coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // This is a plain assignment, as in ConvertToCoreModel, so a reference-type identity
@@ -429,9 +429,9 @@ namespace Agility.Sdk.Model.SpaPackages
     /// <summary>
     /// Defines a collection of SPA package item.
     /// </summary>
-    /// <seealso cref="BaseCollection{SpaPackageItem, Server.Core.Model.SpaPackages.SpaPackageItem}" />
+    /// <seealso cref="BaseCollection{SpaPackageItem, DalsaTix.Core.Model.SpaPackages.SpaPackageItem}" />
     [CollectionDataContract(Name = "SpaPackageItemCollection", Namespace="http://www.galtarix.com/agility/services/sdk")]
-	public class SpaPackageItemCollection : BaseCollection<SpaPackageItem, Server.Core.Model.SpaPackages.SpaPackageItem>
+	public class SpaPackageItemCollection : BaseCollection<SpaPackageItem, DalsaTix.Core.Model.SpaPackages.SpaPackageItem>
 	{
 
 	}
@@ -441,9 +441,9 @@ namespace Agility.Sdk.Model.SpaPackages
     /// <summary>
     /// Defines a collection of SpaPackageIdentitys.
     /// </summary>
-    /// <seealso cref="BaseCollection{SpaPackageIdentity, Server.Core.Model.SpaPackages.SpaPackageIdentity}" />
+    /// <seealso cref="BaseCollection{SpaPackageIdentity, DalsaTix.Core.Model.SpaPackages.SpaPackageIdentity}" />
     [CollectionDataContract(Name = "SpaPackageIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class SpaPackageIdentityCollection : BaseCollection<SpaPackageIdentity, Server.Core.Model.SpaPackages.SpaPackageIdentity>
+	public class SpaPackageIdentityCollection : BaseCollection<SpaPackageIdentity, DalsaTix.Core.Model.SpaPackages.SpaPackageIdentity>
 	{
 
 	}
@@ -453,9 +453,9 @@ namespace Agility.Sdk.Model.SpaPackages
     /// <summary>
     /// Defines a collection of SpaPackageSummary configurations.
     /// </summary>
-    /// <seealso cref="BaseCollection{SpaPackageSummary, Server.Core.Model.SpaPackages.SpaPackageSummary}" />
+    /// <seealso cref="BaseCollection{SpaPackageSummary, DalsaTix.Core.Model.SpaPackages.SpaPackageSummary}" />
     [CollectionDataContract(Name = "SpaPackageSummaryCollection", Namespace="http://www.galtarix.com/agility/services/sdk")]
-	public class SpaPackageSummaryCollection : BaseCollection<SpaPackageSummary, Server.Core.Model.SpaPackages.SpaPackageSummary>
+	public class SpaPackageSummaryCollection : BaseCollection<SpaPackageSummary, DalsaTix.Core.Model.SpaPackages.SpaPackageSummary>
 	{
 	}
 	#endregion

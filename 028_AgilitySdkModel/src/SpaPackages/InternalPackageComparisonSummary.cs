@@ -99,7 +99,7 @@ namespace Agility.Sdk.Model.SpaPackages
 			return result;
 		}
 
-		public void ConvertFromCoreModel(Server.Core.Model.SpaPackages.PackageComparisonSummary<TCoreIdentityClass> coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.PackageComparisonSummary<TCoreIdentityClass> coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

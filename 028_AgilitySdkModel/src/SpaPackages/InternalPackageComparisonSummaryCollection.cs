@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.SpaPackages
     [CollectionDataContract(Name = "InternalPackageComparisonSummaryCollection{0}",
                             Namespace = "http://www.galtarix.com/agility/services/sdk")]
     internal class InternalPackageComparisonSummaryCollection<TSdkIdentityClass, TCoreIdentityClass>
-        : BaseCollection<InternalPackageComparisonSummary<TSdkIdentityClass, TCoreIdentityClass>, Server.Core.Model.SpaPackages.PackageComparisonSummary<TCoreIdentityClass>>
+        : BaseCollection<InternalPackageComparisonSummary<TSdkIdentityClass, TCoreIdentityClass>, DalsaTix.Core.Model.SpaPackages.PackageComparisonSummary<TCoreIdentityClass>>
         where TSdkIdentityClass : class, ICoreModelConvertible<TCoreIdentityClass>, new()
         where TCoreIdentityClass : class
     {

@@ -58,7 +58,7 @@ namespace Agility.Sdk.Model.SpaPackages
 		/// </summary>
 		public DalsaTix.Core.Model.SpaPackages.ItemAssociationsOptions ConvertToCoreModel()
 		{
-			return new Server.Core.Model.SpaPackages.ItemAssociationsOptions()
+			return new DalsaTix.Core.Model.SpaPackages.ItemAssociationsOptions()
 			{
 				ShowCategoryAssociations = this.ShowCategoryAssociations,
 				ShowProcessAssociations = this.ShowProcessAssociations,
@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.SpaPackages
 			};
 		}
 
-		public void ConvertFromCoreModel(Server.Core.Model.SpaPackages.ItemAssociationsOptions coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.ItemAssociationsOptions coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

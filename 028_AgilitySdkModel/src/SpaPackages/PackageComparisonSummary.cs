@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.SpaPackages
 		{
 			return new DalsaTix.Core.Model.SpaPackages.PackageComparisonSummary<TIdentityClass>()
 			{
-				ItemState = (Server.Core.Model.Enumerations.PackageItemState)this.ItemState,
+				ItemState = (DalsaTix.Core.Model.Enumerations.PackageItemState)this.ItemState,
 				LeftItem = this.LeftItem,
 				LeftItemLastModifiedDate = new DateTime?(this.LeftItemLastModifiedDate.Value),
 				LeftItemLastModifiedResource = this.LeftItemLastModifiedResource.ConvertToCoreModel(),
@@ -88,7 +88,7 @@ namespace Agility.Sdk.Model.SpaPackages
 		/// Both resource properties must be non-null, since they are filled in place; the date
 		/// copies keep null.
 		/// </summary>
-		public void ConvertFromCoreModel(Server.Core.Model.SpaPackages.PackageComparisonSummary<TIdentityClass> coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.PackageComparisonSummary<TIdentityClass> coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

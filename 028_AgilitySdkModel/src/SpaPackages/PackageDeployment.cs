@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.SpaPackages
 {
     [KnownType(typeof (PackageDeployment))]
     [DataContract(Name = "PackageDeployment", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class PackageDeployment : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.SpaPackages.PackageDeployment>
+    public class PackageDeployment : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.PackageDeployment>
     {
         private PackageDeploymentIdentity identity;
         private string description;
@@ -65,9 +65,9 @@ namespace Agility.Sdk.Model.SpaPackages
         /// Identity and PackageDeploymentItems must be non-null here, or the conversion throws
         /// NullReferenceException.
         /// </summary>
-        public Server.Core.Model.SpaPackages.PackageDeployment ConvertToCoreModel()
+        public DalsaTix.Core.Model.SpaPackages.PackageDeployment ConvertToCoreModel()
         {
-            var result = new Server.Core.Model.SpaPackages.PackageDeployment();
+            var result = new DalsaTix.Core.Model.SpaPackages.PackageDeployment();
             result.Identity = Identity.ConvertToCoreModel();
             result.Description = Description;
             result.PackageDeploymentItems = PackageDeploymentItems.ConvertToCoreModel();
@@ -79,7 +79,7 @@ namespace Agility.Sdk.Model.SpaPackages
         /// keeps caller references valid, and no Identity or PackageDeploymentItems change event is
         /// raised on this object.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.SpaPackages.PackageDeployment coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.PackageDeployment coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

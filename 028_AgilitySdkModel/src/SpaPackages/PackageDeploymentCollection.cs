@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.SpaPackages
     /// </summary>
     [CollectionDataContract(Name = "PackageDeploymentCollection",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class PackageDeploymentCollection : BaseCollection<PackageDeployment, Server.Core.Model.SpaPackages.PackageDeployment>
+    public class PackageDeploymentCollection : BaseCollection<PackageDeployment, DalsaTix.Core.Model.SpaPackages.PackageDeployment>
     {
     }
 }

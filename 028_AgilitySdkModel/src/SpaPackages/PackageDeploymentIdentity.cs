@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.SpaPackages
 {
     [KnownType(typeof(PackageDeploymentIdentity))]
     [DataContract(Name = "PackageDeploymentIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class PackageDeploymentIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.SpaPackages.PackageDeploymentIdentity>
+    public class PackageDeploymentIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.PackageDeploymentIdentity>
     {
         private string id;
         private string name;
@@ -53,9 +53,9 @@ namespace Agility.Sdk.Model.SpaPackages
         /// Returns a new core object on each call. Id and Name are copied as they stand, including
         /// null after deserialization.
         /// </summary>
-        public Server.Core.Model.SpaPackages.PackageDeploymentIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.SpaPackages.PackageDeploymentIdentity ConvertToCoreModel()
         {
-            var result = new Server.Core.Model.SpaPackages.PackageDeploymentIdentity();
+            var result = new DalsaTix.Core.Model.SpaPackages.PackageDeploymentIdentity();
             result.Id = Id;
             result.Name = Name;
             return result;
@@ -65,7 +65,7 @@ namespace Agility.Sdk.Model.SpaPackages
         /// Each assignment raises PropertyChanged, so subscribers see two notifications per
         /// conversion.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.SpaPackages.PackageDeploymentIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.PackageDeploymentIdentity coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.SpaPackages
     /// </summary>
     [CollectionDataContract(Name = "PackageDeploymentIdentityCollection",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class PackageDeploymentIdentityCollection : BaseCollection<PackageDeploymentIdentity, Server.Core.Model.SpaPackages.PackageDeploymentIdentity>
+    public class PackageDeploymentIdentityCollection : BaseCollection<PackageDeploymentIdentity, DalsaTix.Core.Model.SpaPackages.PackageDeploymentIdentity>
     {
     }
 }

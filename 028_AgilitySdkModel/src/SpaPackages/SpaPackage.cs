@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.SpaPackages
 	/// Name and Order make up the wire format shared with the service, so renaming or reordering
 	/// them breaks existing clients.
 	/// </summary>
-	[DataContract(Name = "SpaPackage", Namespace = TypeConstants.WebServicesNamespaceBase)]
+	[DataContract(Name = "SpaPackage", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	[KnownType(typeof(SpaPackage))]
 	public class SpaPackage : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<SpaPackageCoreModel>
 	{

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.SpaPackages
 	/// Identity of a single-page app package: Id, Name and a numeric Version. Member names and
 	/// orders are part of the wire contract.
 	/// </summary>
-	[DataContract(Name = "SpaPackageIdentity", Namespace = TypeConstants.WebServicesNamespaceBase)]
+	[DataContract(Name = "SpaPackageIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	[KnownType(typeof(SpaPackageIdentity))]
 	public class SpaPackageIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<SpaPackageIdentityCoreModel>
 	{

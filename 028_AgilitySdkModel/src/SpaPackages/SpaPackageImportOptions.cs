@@ -66,7 +66,7 @@ namespace Agility.Sdk.Model.SpaPackages
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SpaPackageImportOptions
         : IExtensibleDataObject, INotifyPropertyChanged,
-        ICoreModelConvertible<Core.Model.SpaPackages.SpaPackageImportOptions>
+        ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.SpaPackageImportOptions>
     {
         /// <summary>
         /// Builds the public members first, then the internal collections the conversion methods
@@ -751,92 +751,92 @@ namespace Agility.Sdk.Model.SpaPackages
         /// they hold carries over from one conversion to the core model into the next.
         /// </summary>
         private InternalSpaPackageItemImportOptionsCollection<ProcessIdentity,
-            Core.Model.Processes.ProcessIdentity> _Processes { get; set; }
+            DalsaTix.Core.Model.Processes.ProcessIdentity> _Processes { get; set; }
 
-        private InternalSpaPackageItemImportOptionsCollection<SkinIdentity, Core.Model.Skins.SkinIdentity> _Skins
+        private InternalSpaPackageItemImportOptionsCollection<SkinIdentity, DalsaTix.Core.Model.Skins.SkinIdentity> _Skins
         { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<WorkAllocationRuleIdentity,
-            Core.Model.WorkAllocation.WorkAllocationRuleIdentity> _WorkAllocationRules { get; set; }
+            DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentity> _WorkAllocationRules { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<BusinessRuleIdentity,
-            Core.Model.BusinessRules.BusinessRuleIdentity> _BusinessRules { get; set; }
+            DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity> _BusinessRules { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<VariableIdentity,
-            Core.Model.Variables.VariableIdentity> _ServerVariables { get; set; }
+            DalsaTix.Core.Model.Variables.VariableIdentity> _ServerVariables { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<SessionVariableIdentity,
-            Core.Model.Variables.SessionVariableIdentity> _GlobalVariables { get; set; }
+            DalsaTix.Core.Model.Variables.SessionVariableIdentity> _GlobalVariables { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<SessionVariable,
-            Core.Model.Variables.SessionVariable> _GlobalVariablesCollection { get; set; }
+            DalsaTix.Core.Model.Variables.SessionVariable> _GlobalVariablesCollection { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<ServerVariable,
-            Core.Model.Variables.Variable> _ServerVariablesCollection { get; set; }
+            DalsaTix.Core.Model.Variables.Variable> _ServerVariablesCollection { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<AssetIdentity,
-            Core.Model.Assets.AssetIdentity> _Assets { get; set; }
+            DalsaTix.Core.Model.Assets.AssetIdentity> _Assets { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<DotNetReferenceIdentity,
-            Core.Model.References.DotNet.DotNetReferenceIdentity> _DotNetReferences { get; set; }
+            DalsaTix.Core.Model.References.DotNet.DotNetReferenceIdentity> _DotNetReferences { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<FormIdentity,
-            Core.Model.Forms.FormIdentity> _Forms { get; set; }
+            DalsaTix.Core.Model.Forms.FormIdentity> _Forms { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<SiteIdentity,
-            Core.Model.Forms.SiteIdentity> _Sites { get; set; }
+            DalsaTix.Core.Model.Forms.SiteIdentity> _Sites { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<ThemeIdentity,
-            Core.Model.Forms.ThemeIdentity> _Themes { get; set; }
+            DalsaTix.Core.Model.Forms.ThemeIdentity> _Themes { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<NavigationMenuIdentity,
-            Core.Model.Navigation.NavigationMenuIdentity> _Navigations { get; set; }
+            DalsaTix.Core.Model.Navigation.NavigationMenuIdentity> _Navigations { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<LookupIdentity,
-            Core.Model.Lookups.LookupIdentity> _Lookups { get; set; }
+            DalsaTix.Core.Model.Lookups.LookupIdentity> _Lookups { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<ResourceIdentity,
-            Core.Model.Resources.ResourceIdentity> _Resources { get; set; }
+            DalsaTix.Core.Model.Resources.ResourceIdentity> _Resources { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<EntityDefinitionIdentity,
-            Core.Model.Entities.SPPEntityDefinitionIdentity> _Entities { get; set; }
+            DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentity> _Entities { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<WorkQueueDefinitionIdentity,
-            Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity> _WorkTypes { get; set; }
+            DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity> _WorkTypes { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<ChecklistTemplateIdentity,
-            Core.Model.Checklists.ChecklistTemplateIdentity> _CheckLists { get; set; }
+            DalsaTix.Core.Model.Checklists.ChecklistTemplateIdentity> _CheckLists { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<ChecklistItemIdentity,
-            Core.Model.Checklists.ChecklistItemIdentity> _ChecklistItems { get; set; }
+            DalsaTix.Core.Model.Checklists.ChecklistItemIdentity> _ChecklistItems { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<FolderTypeIdentity,
-            Core.Model.Capture.FolderTypeIdentity> _Folders { get; set; }
+            DalsaTix.Core.Model.Capture.FolderTypeIdentity> _Folders { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<DocumentGroupIdentity,
-            Core.Model.Capture.DocumentGroupIdentity> _ExtractionGroups { get; set; }
+            DalsaTix.Core.Model.Capture.DocumentGroupIdentity> _ExtractionGroups { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<ClassificationGroupIdentity,
-            Core.Model.Capture.ClassificationGroupIdentity> _ClassificationGroups { get; set; }
+            DalsaTix.Core.Model.Capture.ClassificationGroupIdentity> _ClassificationGroups { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<FormatterIdentity,
-            Core.Model.Capture.Formatting.FormatterIdentity> _Formatters { get; set; }
+            DalsaTix.Core.Model.Capture.Formatting.FormatterIdentity> _Formatters { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<ValidatorIdentity,
-            Core.Model.Capture.Validation.ValidatorIdentity> _FieldValidators
+            DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity> _FieldValidators
         { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<EventDefinitionIdentity,
-            Core.Model.BusinessEvents.EventDefinitionIdentity> _Events { get; set; }
+            DalsaTix.Core.Model.BusinessEvents.EventDefinitionIdentity> _Events { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<TargetDefinitionIdentity,
-            Core.Model.BusinessEvents.TargetDefinitionIdentity> _Targets { get; set; }
+            DalsaTix.Core.Model.BusinessEvents.TargetDefinitionIdentity> _Targets { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<AlertDefinitionIdentity,
-            Core.Model.BusinessEvents.AlertDefinitionIdentity> _Alerts { get; set; }
+            DalsaTix.Core.Model.BusinessEvents.AlertDefinitionIdentity> _Alerts { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<CategoryIdentity,
-            Core.Model.Categories.CategoryIdentity> _Categories { get; set; }
+            DalsaTix.Core.Model.Categories.CategoryIdentity> _Categories { get; set; }
 
         /// <summary>
         /// A [DataMember] without Name or Order puts this private collection into the contract
@@ -846,22 +846,22 @@ namespace Agility.Sdk.Model.SpaPackages
         /// </summary>
         [DataMember]
         private InternalSpaPackageItemImportOptionsCollection<ScanVrsProfileIdentity,
-            Core.Model.Capture.Scanning.ScanVrsProfileIdentity> _ScanVrsProfiles { get; set; }
+            DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfileIdentity> _ScanVrsProfiles { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<SeparationProfileIdentity,
-            Core.Model.Capture.Separation.SeparationProfileIdentity> _SeparationProfiles { get; set; }
+            DalsaTix.Core.Model.Capture.Separation.SeparationProfileIdentity> _SeparationProfiles { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<PdfGenerationProfileIdentity,
-            Core.Model.Capture.PdfGeneration.PdfGenerationProfileIdentity> _PdfGenerationProfiles { get; set; }
+            DalsaTix.Core.Model.Capture.PdfGeneration.PdfGenerationProfileIdentity> _PdfGenerationProfiles { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<DocumentConversionProfileIdentity,
-            Core.Model.Capture.Import.DocumentConversionProfileIdentity> _DocumentConversionProfiles { get; set; }
+            DalsaTix.Core.Model.Capture.Import.DocumentConversionProfileIdentity> _DocumentConversionProfiles { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<ProjectIdentity,
-            Core.Model.Capture.Projects.ProjectIdentity> _ProjectsInfo { get; set; }
+            DalsaTix.Core.Model.Capture.Projects.ProjectIdentity> _ProjectsInfo { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<JobScheduleIdentity,
-            Core.Model.JobSchedulers.JobScheduleIdentity> _JobSchedules { get; set; }
+            DalsaTix.Core.Model.JobSchedulers.JobScheduleIdentity> _JobSchedules { get; set; }
 
         /// <summary>
         /// Part of the contract under its member name, like _ScanVrsProfiles, and written ahead of
@@ -869,84 +869,84 @@ namespace Agility.Sdk.Model.SpaPackages
         /// </summary>
         [DataMember]
         private InternalSpaPackageItemImportOptionsCollection<
-            RegularExpressionIdentity, Core.Model.Server.RegularExpressionIdentity> _RegularExpressions { get; set; }
+            RegularExpressionIdentity, DalsaTix.Core.Model.Server.RegularExpressionIdentity> _RegularExpressions { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<PersonaIdentity,
-            Core.Model.Personas.PersonaIdentity> _Personas { get; set; }
+            DalsaTix.Core.Model.Personas.PersonaIdentity> _Personas { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<ThreadPoolIdentity,
-            Core.Model.Processes.ThreadPoolIdentity> _ThreadPools { get; set; }
+            DalsaTix.Core.Model.Processes.ThreadPoolIdentity> _ThreadPools { get; set; }
 
         [DataMember]
         private InternalSpaPackageItemImportOptionsCollection<QueryInfo,
-            Core.Model.Queries.QueryInfo> _Queries { get; set; }
+            DalsaTix.Core.Model.Queries.QueryInfo> _Queries { get; set; }
 
         [DataMember]
         private InternalSpaPackageItemImportOptionsCollection<FormTemplateIdentity,
-            Core.Model.Forms.FormTemplateIdentity> _FormTemplates { get; set; }
+            DalsaTix.Core.Model.Forms.FormTemplateIdentity> _FormTemplates { get; set; }
 
         [DataMember]
-        private InternalSpaPackageItemImportOptionsCollection<AssetIdentity, Core.Model.Assets.AssetIdentity> _MiscellaneousFiles
+        private InternalSpaPackageItemImportOptionsCollection<AssetIdentity, DalsaTix.Core.Model.Assets.AssetIdentity> _MiscellaneousFiles
         {
             get; set;
         }
 
         [DataMember]
-        private InternalSpaPackageItemImportOptionsCollection<SpaPackageIdentity, Core.Model.SpaPackages.SpaPackageIdentity>
+        private InternalSpaPackageItemImportOptionsCollection<SpaPackageIdentity, DalsaTix.Core.Model.SpaPackages.SpaPackageIdentity>
             _Packages { get; set; }
 
         [DataMember]
-        private InternalSpaPackageItemImportOptionsCollection<WebServiceReferenceIdentity, Core.Model.References.WebServices.WebServiceIdentity> _WebServices
+        private InternalSpaPackageItemImportOptionsCollection<WebServiceReferenceIdentity, DalsaTix.Core.Model.References.WebServices.WebServiceIdentity> _WebServices
         {
             get; set;
         }
 
         [DataMember]
-        private InternalSpaPackageItemImportOptionsCollection<WebServiceReference, Core.Model.References.WebServices.WebService> _WebServiceReferences
+        private InternalSpaPackageItemImportOptionsCollection<WebServiceReference, DalsaTix.Core.Model.References.WebServices.WebService> _WebServiceReferences
         {
             get; set;
         }
 
         [DataMember]
-        private InternalSpaPackageItemImportOptionsCollection<DeviceOverridableSettings, Core.Model.Devices.DeviceOverridableSettings> _DeviceSettings
+        private InternalSpaPackageItemImportOptionsCollection<DeviceOverridableSettings, DalsaTix.Core.Model.Devices.DeviceOverridableSettings> _DeviceSettings
         {
             get; set;
         }
 
         [DataMember]
         private InternalSpaPackageItemImportOptionsCollection<ConnectorDeploymentProperty,
-            Core.Model.Capture.Export.ConnectorDeploymentProperty> _ExportConnectorDeploymentProperties { get; set; }
+            DalsaTix.Core.Model.Capture.Export.ConnectorDeploymentProperty> _ExportConnectorDeploymentProperties { get; set; }
 
         [DataMember]
         private InternalSpaPackageItemImportOptionsCollection<CaptureControlLayoutIdentity,
-            Core.Model.Capture.CaptureControlLayoutIdentity> _CaptureControlLayouts { get; set; }
+            DalsaTix.Core.Model.Capture.CaptureControlLayoutIdentity> _CaptureControlLayouts { get; set; }
 
         [DataMember]
-        private InternalSpaPackageItemImportOptionsCollection<CustomServiceIdentity, Core.Model.Activities.CustomServiceIdentity> _CustomServices
+        private InternalSpaPackageItemImportOptionsCollection<CustomServiceIdentity, DalsaTix.Core.Model.Activities.CustomServiceIdentity> _CustomServices
         { get; set; }
 
         [DataMember]
-        private InternalSpaPackageItemImportOptionsCollection<CustomServiceGroupIdentity, Core.Model.Activities.CustomServiceGroupIdentity> _CustomServiceGroups
+        private InternalSpaPackageItemImportOptionsCollection<CustomServiceGroupIdentity, DalsaTix.Core.Model.Activities.CustomServiceGroupIdentity> _CustomServiceGroups
         {
             get; set;
         }
 
         [DataMember]
         private InternalSpaPackageItemImportOptionsCollection<ImportConnectionIdentity,
-            Core.Model.Capture.Import.ImportConnectionIdentity> _ImportConnections { get; set; }
+            DalsaTix.Core.Model.Capture.Import.ImportConnectionIdentity> _ImportConnections { get; set; }
 
         [DataMember]
         private InternalSpaPackageItemImportOptionsCollection<ImportSourceSummary,
-            Core.Model.Capture.Import.ImportSourceSummary> _ImportSources { get; set; }
+            DalsaTix.Core.Model.Capture.Import.ImportSourceSummary> _ImportSources { get; set; }
 
         [DataMember]
         private InternalSpaPackageItemImportOptionsCollection<OAuthServer.OAuthServer,
-            Core.Model.OAuthServer.OAuthServer> _OAuthServers { get; set; }
+            DalsaTix.Core.Model.OAuthServer.OAuthServer> _OAuthServers { get; set; }
 
         [DataMember]
-        private InternalSpaPackageItemImportOptionsCollection<DataModelIdentity, Core.Model.Server.DataModelIdentity> _DataModels { get; set; }
+        private InternalSpaPackageItemImportOptionsCollection<DataModelIdentity, DalsaTix.Core.Model.Server.DataModelIdentity> _DataModels { get; set; }
 
-        private InternalSpaPackageItemImportOptionsCollection<AIProviderIdentity, Core.Model.Integration.GenerativeAI.AIProviderIdentity> _AIAgentProviders { get; set; }
+        private InternalSpaPackageItemImportOptionsCollection<AIProviderIdentity, DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderIdentity> _AIAgentProviders { get; set; }
 
         /// <summary>
         /// Builds a new core object from the public members. As a side effect it rebuilds and
@@ -957,12 +957,12 @@ namespace Agility.Sdk.Model.SpaPackages
             "Microsoft.Maintainability",
             "CA1506:AvoidExcessiveClassCoupling",
             Justification = "Ok")]
-        public Core.Model.SpaPackages.SpaPackageImportOptions ConvertToCoreModel()
+        public DalsaTix.Core.Model.SpaPackages.SpaPackageImportOptions ConvertToCoreModel()
         {
             // A new core object is created on every call. The core object holds no reference back
             // to this SDK object afterwards, so later SDK changes need another conversion.
             var coreObject
-                = new Core.Model.SpaPackages.SpaPackageImportOptions();
+                = new DalsaTix.Core.Model.SpaPackages.SpaPackageImportOptions();
 
             // Rebuilding the internal collections first throws away whatever they held. That
             // includes items read into the private [DataMember] collections during deserialization
@@ -1223,11 +1223,11 @@ namespace Agility.Sdk.Model.SpaPackages
             // SystemExportOptions, CaptureSolution and QuickApp follow the same pattern below.
             coreObject.ProcessImportOptions = ProcessImportOptions != null
                 ? ProcessImportOptions.ConvertToCoreModel()
-                : new Core.Model.Processes.ProcessImportOptions();
+                : new DalsaTix.Core.Model.Processes.ProcessImportOptions();
 
             coreObject.FormImportOptions = FormImportOptions != null
                 ? FormImportOptions.ConvertToCoreModel()
-                : new Core.Model.Forms.FormImportOptions();
+                : new DalsaTix.Core.Model.Forms.FormImportOptions();
 
             // Overwrite flags are copied as is, with no dependency between them. Each defaults to
             // false on a fresh object.
@@ -1239,11 +1239,11 @@ namespace Agility.Sdk.Model.SpaPackages
 
             coreObject.SystemExportOptions =
                 SystemExportOptions != null ? SystemExportOptions.ConvertToCoreModel()
-                : new Core.Model.Server.SystemExportOptions();
+                : new DalsaTix.Core.Model.Server.SystemExportOptions();
 
             // Plain numeric cast with no range check. A short that matches no enum member passes
             // through as an undefined enum value. A fresh object sends 0, the enum's zero value.
-            coreObject.SpaPackageImportType = (Core.Model.Enumerations.SpaPackageImportType)SpaPackageImportType;
+            coreObject.SpaPackageImportType = (DalsaTix.Core.Model.Enumerations.SpaPackageImportType)SpaPackageImportType;
 
             _DeviceSettings.AddToCollection(DeviceSettings);
 
@@ -1254,7 +1254,7 @@ namespace Agility.Sdk.Model.SpaPackages
             // started with.
             if (SelectedDeployment != null)
             {
-                coreObject.SelectedDeployment = new Core.Model.SpaPackages.PackageDeployment();
+                coreObject.SelectedDeployment = new DalsaTix.Core.Model.SpaPackages.PackageDeployment();
                 coreObject.SelectedDeployment = SelectedDeployment.ConvertToCoreModel();
             }
 
@@ -1273,7 +1273,7 @@ namespace Agility.Sdk.Model.SpaPackages
             // A null CaptureSolution becomes an empty core CaptureSolution. Coming back, such an
             // empty solution has no Id and is skipped.
             coreObject.CaptureSolution = CaptureSolution != null ? CaptureSolution.ConvertToCoreModel() :
-            new Core.Model.CaptureSolutions.CaptureSolution();
+            new DalsaTix.Core.Model.CaptureSolutions.CaptureSolution();
 
             _ImportConnections.AddToCollection(ImportConnections);
             coreObject.ImportConnections
@@ -1294,7 +1294,7 @@ namespace Agility.Sdk.Model.SpaPackages
             // A null QuickApp becomes an empty core QuickAppIdentity, so the core QuickApp is
             // never null after this line.
             coreObject.QuickApp = QuickApp != null ? QuickApp.ConvertToCoreModel() :
-                new Core.Model.QuickApps.QuickAppIdentity();
+                new DalsaTix.Core.Model.QuickApps.QuickAppIdentity();
 
             // This is the only collection checked for null before it is added. When
             // AIAgentProviders is null, the core AIAgentProviders is left untouched.
@@ -1312,7 +1312,7 @@ namespace Agility.Sdk.Model.SpaPackages
            "CA1506:AvoidExcessiveClassCoupling",
            Justification = "Ok")]
         public void ConvertFromCoreModel(
-            Core.Model.SpaPackages.SpaPackageImportOptions coreModelObject)
+            DalsaTix.Core.Model.SpaPackages.SpaPackageImportOptions coreModelObject)
         {
             // Throws for a null argument before any member is changed, so a rejected call leaves
             // this object as it was.
@@ -1582,144 +1582,144 @@ namespace Agility.Sdk.Model.SpaPackages
             // internal collection not created here is null when the conversions call into it,
             // which throws a NullReferenceException.
             _Processes = new InternalSpaPackageItemImportOptionsCollection<ProcessIdentity,
-                Core.Model.Processes.ProcessIdentity>();
+                DalsaTix.Core.Model.Processes.ProcessIdentity>();
             _Assets = new InternalSpaPackageItemImportOptionsCollection<AssetIdentity,
-                Core.Model.Assets.AssetIdentity>();
+                DalsaTix.Core.Model.Assets.AssetIdentity>();
 
             _DotNetReferences =
                 new InternalSpaPackageItemImportOptionsCollection<
                     DotNetReferenceIdentity,
-                    Core.Model.References.DotNet.
+                    DalsaTix.Core.Model.References.DotNet.
                         DotNetReferenceIdentity>();
 
             _Alerts = new InternalSpaPackageItemImportOptionsCollection<AlertDefinitionIdentity,
-                Core.Model.BusinessEvents.AlertDefinitionIdentity>();
+                DalsaTix.Core.Model.BusinessEvents.AlertDefinitionIdentity>();
             _BusinessRules = new InternalSpaPackageItemImportOptionsCollection<BusinessRuleIdentity,
-                Core.Model.BusinessRules.BusinessRuleIdentity>();
+                DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity>();
             _Categories = new InternalSpaPackageItemImportOptionsCollection<CategoryIdentity,
-                Core.Model.Categories.CategoryIdentity>();
+                DalsaTix.Core.Model.Categories.CategoryIdentity>();
             _ChecklistItems = new InternalSpaPackageItemImportOptionsCollection<ChecklistItemIdentity,
-                Core.Model.Checklists.ChecklistItemIdentity>();
+                DalsaTix.Core.Model.Checklists.ChecklistItemIdentity>();
             _CheckLists = new InternalSpaPackageItemImportOptionsCollection<ChecklistTemplateIdentity,
-                Core.Model.Checklists.ChecklistTemplateIdentity>();
+                DalsaTix.Core.Model.Checklists.ChecklistTemplateIdentity>();
             _ClassificationGroups = new InternalSpaPackageItemImportOptionsCollection<ClassificationGroupIdentity,
-                Core.Model.Capture.ClassificationGroupIdentity>();
+                DalsaTix.Core.Model.Capture.ClassificationGroupIdentity>();
             _Entities = new
                 InternalSpaPackageItemImportOptionsCollection<
                     EntityDefinitionIdentity,
-                    Core.Model.Entities.SPPEntityDefinitionIdentity>();
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentity>();
             _Events = new InternalSpaPackageItemImportOptionsCollection<EventDefinitionIdentity,
-                Core.Model.BusinessEvents.EventDefinitionIdentity>();
+                DalsaTix.Core.Model.BusinessEvents.EventDefinitionIdentity>();
 
             _ExtractionGroups =
                 new InternalSpaPackageItemImportOptionsCollection<DocumentGroupIdentity,
-                    Core.Model.Capture.DocumentGroupIdentity>();
+                    DalsaTix.Core.Model.Capture.DocumentGroupIdentity>();
             _Folders = new InternalSpaPackageItemImportOptionsCollection<FolderTypeIdentity,
-                Core.Model.Capture.FolderTypeIdentity>();
+                DalsaTix.Core.Model.Capture.FolderTypeIdentity>();
             _Formatters = new InternalSpaPackageItemImportOptionsCollection<FormatterIdentity,
-                Core.Model.Capture.Formatting.FormatterIdentity>();
+                DalsaTix.Core.Model.Capture.Formatting.FormatterIdentity>();
             _FieldValidators = new InternalSpaPackageItemImportOptionsCollection<ValidatorIdentity,
-                Core.Model.Capture.Validation.ValidatorIdentity>();
+                DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity>();
             _Forms = new InternalSpaPackageItemImportOptionsCollection<FormIdentity,
-                Core.Model.Forms.FormIdentity>();
-            _GlobalVariables = new InternalSpaPackageItemImportOptionsCollection<SessionVariableIdentity, Core.Model.Variables.SessionVariableIdentity>();
+                DalsaTix.Core.Model.Forms.FormIdentity>();
+            _GlobalVariables = new InternalSpaPackageItemImportOptionsCollection<SessionVariableIdentity, DalsaTix.Core.Model.Variables.SessionVariableIdentity>();
             // Paired with _GlobalVariables, but holds whole session variables rather than
             // identities.
-            _GlobalVariablesCollection = new InternalSpaPackageItemImportOptionsCollection<SessionVariable, Core.Model.Variables.SessionVariable>();
+            _GlobalVariablesCollection = new InternalSpaPackageItemImportOptionsCollection<SessionVariable, DalsaTix.Core.Model.Variables.SessionVariable>();
             _JobSchedules =
                 new InternalSpaPackageItemImportOptionsCollection<JobScheduleIdentity,
-                    Core.Model.JobSchedulers.JobScheduleIdentity>();
+                    DalsaTix.Core.Model.JobSchedulers.JobScheduleIdentity>();
             _Lookups = new InternalSpaPackageItemImportOptionsCollection<LookupIdentity,
-                Core.Model.Lookups.LookupIdentity>();
+                DalsaTix.Core.Model.Lookups.LookupIdentity>();
             _Navigations =
                 new InternalSpaPackageItemImportOptionsCollection<NavigationMenuIdentity,
-                    Core.Model.Navigation.NavigationMenuIdentity>();
+                    DalsaTix.Core.Model.Navigation.NavigationMenuIdentity>();
             _PdfGenerationProfiles =
                 new InternalSpaPackageItemImportOptionsCollection<
                     PdfGenerationProfileIdentity,
-                    Core.Model.Capture.PdfGeneration.
+                    DalsaTix.Core.Model.Capture.PdfGeneration.
                     PdfGenerationProfileIdentity>();
-            _Personas = new InternalSpaPackageItemImportOptionsCollection<PersonaIdentity, Core.Model.Personas.PersonaIdentity>();
+            _Personas = new InternalSpaPackageItemImportOptionsCollection<PersonaIdentity, DalsaTix.Core.Model.Personas.PersonaIdentity>();
             _RegularExpressions =
                 new InternalSpaPackageItemImportOptionsCollection<
                     RegularExpressionIdentity,
-                    Core.Model.Server.
+                    DalsaTix.Core.Model.Server.
                     RegularExpressionIdentity>();
             _Resources = new InternalSpaPackageItemImportOptionsCollection<ResourceIdentity,
-                Core.Model.Resources.ResourceIdentity>();
+                DalsaTix.Core.Model.Resources.ResourceIdentity>();
             _CaptureControlLayouts =
                 new InternalSpaPackageItemImportOptionsCollection<CaptureControlLayoutIdentity,
-                    Core.Model.Capture.CaptureControlLayoutIdentity>();
+                    DalsaTix.Core.Model.Capture.CaptureControlLayoutIdentity>();
 
             _ScanVrsProfiles = new InternalSpaPackageItemImportOptionsCollection<ScanVrsProfileIdentity,
-                Core.Model.Capture.Scanning.ScanVrsProfileIdentity>();
+                DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfileIdentity>();
 
             _SeparationProfiles =
                 new InternalSpaPackageItemImportOptionsCollection<SeparationProfileIdentity,
-                    Core.Model.Capture.Separation.SeparationProfileIdentity>();
+                    DalsaTix.Core.Model.Capture.Separation.SeparationProfileIdentity>();
 
             _ServerVariables = new InternalSpaPackageItemImportOptionsCollection<VariableIdentity,
-                Core.Model.Variables.VariableIdentity>();
+                DalsaTix.Core.Model.Variables.VariableIdentity>();
 
             // Maps SDK ServerVariable to core Variable. The type names differ on purpose of the
             // core model, so keep this pairing when editing.
-            _ServerVariablesCollection = new InternalSpaPackageItemImportOptionsCollection<ServerVariable, Core.Model.Variables.Variable>();
+            _ServerVariablesCollection = new InternalSpaPackageItemImportOptionsCollection<ServerVariable, DalsaTix.Core.Model.Variables.Variable>();
             
             _Sites = new InternalSpaPackageItemImportOptionsCollection<SiteIdentity,
-                Core.Model.Forms.SiteIdentity>();
+                DalsaTix.Core.Model.Forms.SiteIdentity>();
             _Skins = new InternalSpaPackageItemImportOptionsCollection<SkinIdentity,
-                Core.Model.Skins.SkinIdentity>();
+                DalsaTix.Core.Model.Skins.SkinIdentity>();
             _Targets = new InternalSpaPackageItemImportOptionsCollection<TargetDefinitionIdentity,
-                Core.Model.BusinessEvents.TargetDefinitionIdentity>();
+                DalsaTix.Core.Model.BusinessEvents.TargetDefinitionIdentity>();
             _Themes = new InternalSpaPackageItemImportOptionsCollection<ThemeIdentity,
-                Core.Model.Forms.ThemeIdentity>();
+                DalsaTix.Core.Model.Forms.ThemeIdentity>();
             _ThreadPools = new InternalSpaPackageItemImportOptionsCollection<ThreadPoolIdentity,
-                Core.Model.Processes.ThreadPoolIdentity>();
+                DalsaTix.Core.Model.Processes.ThreadPoolIdentity>();
             _WorkAllocationRules =
                 new InternalSpaPackageItemImportOptionsCollection<WorkAllocationRuleIdentity,
-                    Core.Model.WorkAllocation.WorkAllocationRuleIdentity>();
+                    DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentity>();
             _WorkTypes = new InternalSpaPackageItemImportOptionsCollection<WorkQueueDefinitionIdentity,
-                Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity>();
+                DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity>();
             _Queries = new InternalSpaPackageItemImportOptionsCollection<QueryInfo,
-                Core.Model.Queries.QueryInfo>();
+                DalsaTix.Core.Model.Queries.QueryInfo>();
             _FormTemplates = new InternalSpaPackageItemImportOptionsCollection<FormTemplateIdentity,
-                Core.Model.Forms.FormTemplateIdentity>();
-            _MiscellaneousFiles = new InternalSpaPackageItemImportOptionsCollection<AssetIdentity, Core.Model.Assets.AssetIdentity>();
-            _Packages = new InternalSpaPackageItemImportOptionsCollection<SpaPackageIdentity, Core.Model.SpaPackages.SpaPackageIdentity>();
-            _WebServices = new InternalSpaPackageItemImportOptionsCollection<WebServiceReferenceIdentity, Core.Model.References.WebServices.WebServiceIdentity>();
-            _WebServiceReferences = new InternalSpaPackageItemImportOptionsCollection<WebServiceReference, Core.Model.References.WebServices.WebService>();
-            _DeviceSettings = new InternalSpaPackageItemImportOptionsCollection<DeviceOverridableSettings, Core.Model.Devices.DeviceOverridableSettings>();
+                DalsaTix.Core.Model.Forms.FormTemplateIdentity>();
+            _MiscellaneousFiles = new InternalSpaPackageItemImportOptionsCollection<AssetIdentity, DalsaTix.Core.Model.Assets.AssetIdentity>();
+            _Packages = new InternalSpaPackageItemImportOptionsCollection<SpaPackageIdentity, DalsaTix.Core.Model.SpaPackages.SpaPackageIdentity>();
+            _WebServices = new InternalSpaPackageItemImportOptionsCollection<WebServiceReferenceIdentity, DalsaTix.Core.Model.References.WebServices.WebServiceIdentity>();
+            _WebServiceReferences = new InternalSpaPackageItemImportOptionsCollection<WebServiceReference, DalsaTix.Core.Model.References.WebServices.WebService>();
+            _DeviceSettings = new InternalSpaPackageItemImportOptionsCollection<DeviceOverridableSettings, DalsaTix.Core.Model.Devices.DeviceOverridableSettings>();
             _ExportConnectorDeploymentProperties = new InternalSpaPackageItemImportOptionsCollection<ConnectorDeploymentProperty,
-                Core.Model.Capture.Export.ConnectorDeploymentProperty>();
+                DalsaTix.Core.Model.Capture.Export.ConnectorDeploymentProperty>();
             _DocumentConversionProfiles = new InternalSpaPackageItemImportOptionsCollection<DocumentConversionProfileIdentity,
-                Core.Model.Capture.Import.DocumentConversionProfileIdentity>();
+                DalsaTix.Core.Model.Capture.Import.DocumentConversionProfileIdentity>();
 
             _CustomServiceGroups = new InternalSpaPackageItemImportOptionsCollection<CustomServiceGroupIdentity,
-                Core.Model.Activities.CustomServiceGroupIdentity>();
+                DalsaTix.Core.Model.Activities.CustomServiceGroupIdentity>();
             _CustomServices =
                 new InternalSpaPackageItemImportOptionsCollection<
                     CustomServiceIdentity,
-                    Core.Model.Activities.
+                    DalsaTix.Core.Model.Activities.
                     CustomServiceIdentity>();
             _ImportConnections =
                 new InternalSpaPackageItemImportOptionsCollection<ImportConnectionIdentity,
-                    Core.Model.Capture.Import.ImportConnectionIdentity>();
+                    DalsaTix.Core.Model.Capture.Import.ImportConnectionIdentity>();
 
             _ImportSources =
                 new InternalSpaPackageItemImportOptionsCollection<ImportSourceSummary,
-                    Core.Model.Capture.Import.ImportSourceSummary>();
+                    DalsaTix.Core.Model.Capture.Import.ImportSourceSummary>();
 
             _OAuthServers =
                 new InternalSpaPackageItemImportOptionsCollection<OAuthServer.OAuthServer,
-                    Core.Model.OAuthServer.OAuthServer>();
+                    DalsaTix.Core.Model.OAuthServer.OAuthServer>();
 
             _DataModels =
                 new InternalSpaPackageItemImportOptionsCollection<DataModelIdentity,
-                    Core.Model.Server.DataModelIdentity>();
+                    DalsaTix.Core.Model.Server.DataModelIdentity>();
 
            _AIAgentProviders =
                 new InternalSpaPackageItemImportOptionsCollection<AIProviderIdentity,
-                    Core.Model.Integration.GenerativeAI.AIProviderIdentity>();
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderIdentity>();
         }
 
         [SuppressMessage(

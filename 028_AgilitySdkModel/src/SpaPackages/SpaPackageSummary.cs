@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.SpaPackages
 	/// </summary>
 	[KnownType(typeof(SpaPackageSummary))]
 	[DataContract(Name = "SpaPackageSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class SpaPackageSummary : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.SpaPackages.SpaPackageSummary>
+	public class SpaPackageSummary : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.SpaPackageSummary>
 	{
 		#region Fields
 
@@ -302,9 +302,9 @@ namespace Agility.Sdk.Model.SpaPackages
 		/// Converts to core model.
 		/// </summary>
 		/// <returns>The converted spa package model.</returns>
-		public Server.Core.Model.SpaPackages.SpaPackageSummary ConvertToCoreModel()
+		public DalsaTix.Core.Model.SpaPackages.SpaPackageSummary ConvertToCoreModel()
 		{
-			var coreModel = new Server.Core.Model.SpaPackages.SpaPackageSummary();
+			var coreModel = new DalsaTix.Core.Model.SpaPackages.SpaPackageSummary();
 			// SpaPackageIdentity, CategoryIdentity and LastModifiedResource are dereferenced
 			// without checks, so they must be non-null here. LockedBy and ResourceAccessTokens are
 			// the only members treated as optional.
@@ -342,7 +342,7 @@ namespace Agility.Sdk.Model.SpaPackages
 		/// Converts from core model.
 		/// </summary>
 		/// <param name="coreModelObject">The core model object.</param>
-		public void ConvertFromCoreModel(Server.Core.Model.SpaPackages.SpaPackageSummary coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.SpaPackageSummary coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

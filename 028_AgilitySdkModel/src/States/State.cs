@@ -360,7 +360,7 @@ namespace Agility.Sdk.Model.States
                 var list = this.CreateJobInitParameters.ConvertToCoreModel();
                 if (list != null && list.Count > 0)
                 {
-                    targetAction.CreateJobInitParameters = new Server.Core.Model.Variables.VariableMappingCollection();
+                    targetAction.CreateJobInitParameters = new DalsaTix.Core.Model.Variables.VariableMappingCollection();
                     foreach (var item in list)
                     {
                         targetAction.CreateJobInitParameters.Add(item);
@@ -389,7 +389,7 @@ namespace Agility.Sdk.Model.States
                 var list = this.EventProcessInitParameters.ConvertToCoreModel();
                 if (list != null && list.Count > 0)
                 {
-                    targetAction.EventProcessInitParameters = new Server.Core.Model.BusinessEvents.EventDefinitionDataMappingCollection();
+                    targetAction.EventProcessInitParameters = new DalsaTix.Core.Model.BusinessEvents.EventDefinitionDataMappingCollection();
                     foreach (var item in list)
                     {
                         targetAction.EventProcessInitParameters.Add(item);

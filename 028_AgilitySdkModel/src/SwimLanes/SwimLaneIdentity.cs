@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.SwimLanes
     /// Changing them breaks existing clients.
     /// </summary>
     [DataContract(Name = "SwimLaneIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SwimLaneIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.SwimLanes.SwimLaneIdentity>
+    public class SwimLaneIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.SwimLanes.SwimLaneIdentity>
     {
         private string name;
         private double height;
@@ -76,9 +76,9 @@ namespace Agility.Sdk.Model.SwimLanes
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.SwimLanes.SwimLaneIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.SwimLanes.SwimLaneIdentity ConvertToCoreModel()
         {
-            return new Server.Core.Model.SwimLanes.SwimLaneIdentity
+            return new DalsaTix.Core.Model.SwimLanes.SwimLaneIdentity
             {
                 Index = this.Index,
                 Name = this.Name,
@@ -87,7 +87,7 @@ namespace Agility.Sdk.Model.SwimLanes
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.SwimLanes.SwimLaneIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.SwimLanes.SwimLaneIdentity coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -7,10 +7,10 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Represents a row of "Activity Data Values".
     /// </summary>
-    [DataContract(Name = "ActivityDataValues", Namespace = Constants.NAMESPACE)]
+    [DataContract(Name = "ActivityDataValues", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivityDataValues :
         IExtensibleDataObject,
-        ICoreModelConvertible<Server.Core.Model.Tenants.ActivityDataValues>
+        ICoreModelConvertible<DalsaTix.Core.Model.Tenants.ActivityDataValues>
     {
         /// <summary>
         /// Members are written in Order sequence. Changing a Name or an Order changes the wire
@@ -41,26 +41,26 @@ namespace Agility.Sdk.Model.Tenants
         /// <summary>
         /// See <see cref="ICoreModelConvertible{CORE_MODEL_OBJECT_TYPE}.ConvertToCoreModel" />
         /// </summary>
-        public Server.Core.Model.Tenants.ActivityDataValues ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.ActivityDataValues ConvertToCoreModel()
         {
             // Always builds a new core object, so later changes to it never reach this contract
             // instance.
-            Server.Core.Model.Tenants.ActivityDataValues coreModelObject = new Server.Core.Model.Tenants.ActivityDataValues();
+            DalsaTix.Core.Model.Tenants.ActivityDataValues coreModelObject = new DalsaTix.Core.Model.Tenants.ActivityDataValues();
 
             coreModelObject.IsCaptureActivity = this.IsCaptureActivity;
             // A null Values stays null on the core object. It does not become an empty collection.
             if (this.Values != null)
             {
-                coreModelObject.Values = new Server.Core.Model.Tenants.DataValueCollection();
+                coreModelObject.Values = new DalsaTix.Core.Model.Tenants.DataValueCollection();
 
                 // The cast throws InvalidCastException unless both collections are List of core
                 // DataValue. Items are added one by one in their existing order.
-                foreach (Server.Core.Model.Tenants.DataValue valueItem in (List<Server.Core.Model.Tenants.DataValue>)this.Values.ConvertToCoreModel())
-                    ((List<Server.Core.Model.Tenants.DataValue>)coreModelObject.Values).Add(valueItem);
+                foreach (DalsaTix.Core.Model.Tenants.DataValue valueItem in (List<DalsaTix.Core.Model.Tenants.DataValue>)this.Values.ConvertToCoreModel())
+                    ((List<DalsaTix.Core.Model.Tenants.DataValue>)coreModelObject.Values).Add(valueItem);
             }
             // The short is cast straight to LiveActivityStatus with no range check. A number with
             // no named member passes through unchanged.
-            coreModelObject.Status = (Server.Core.Model.Enumerations.LiveActivityStatus)this.Status;
+            coreModelObject.Status = (DalsaTix.Core.Model.Enumerations.LiveActivityStatus)this.Status;
 
             return coreModelObject;
         }
@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.Tenants
         /// <summary>
         /// See <see cref="ICoreModelConvertible{CORE_MODEL_OBJECT_TYPE}.ConvertFromCoreModel" />
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.ActivityDataValues coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.ActivityDataValues coreModelObject)
         {
             // A null argument throws here, before any property of this object is overwritten.
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);

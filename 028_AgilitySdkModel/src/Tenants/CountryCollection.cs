@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     ///     This class is a property to be added to other classes.
     /// </summary>
-    [DataContract(Name = "Country", Namespace = SdkInstanceContext.ServiceNameSpace)]
+    [DataContract(Name = "Country", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Country : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<CoreModel.Tenants.Country>
     {
         #region Implementation of INotifyPropertyChanged
@@ -107,7 +107,7 @@ namespace Agility.Sdk.Model.Tenants
     ///     Defines a collection of 'Country'
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "Country", Justification = "valid term for us")]
-    [CollectionDataContract(Name = "CountryCollection", Namespace = SdkInstanceContext.ServiceNameSpace)]
+    [CollectionDataContract(Name = "CountryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CountryCollection : BaseCollection<Country, CoreModel.Tenants.Country>
     {
     }

@@ -82,7 +82,7 @@ namespace Agility.Sdk.Model.Tenants
             // reference.
             if (AdditionalDeployments != null)
             {
-                coreModelObject.AdditionalDeployments = new Server.Core.Model.Tenants.AdditionalDeploymentCollection();
+                coreModelObject.AdditionalDeployments = new DalsaTix.Core.Model.Tenants.AdditionalDeploymentCollection();
                 foreach (var item in AdditionalDeployments.ConvertToCoreModel())
                 {
                     coreModelObject.AdditionalDeployments.Add(item);

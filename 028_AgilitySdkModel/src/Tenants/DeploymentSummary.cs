@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Tenants
     /// </summary>
     public class DeploymentSummary :
         IExtensibleDataObject,
-        ICoreModelConvertible<Server.Core.Model.Tenants.DeploymentSummary>
+        ICoreModelConvertible<DalsaTix.Core.Model.Tenants.DeploymentSummary>
     {
         #region IExtensibleDataObject implementation
 
@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.Tenants
         /// </summary>
         public DalsaTix.Core.Model.Tenants.DeploymentSummary ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Tenants.DeploymentSummary
+            var coreModelObject = new DalsaTix.Core.Model.Tenants.DeploymentSummary
             {
                 ProductVersion = this.ProductVersion,
                 HostName = this.HostName,
@@ -73,7 +73,7 @@ namespace Agility.Sdk.Model.Tenants
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.DeploymentSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.DeploymentSummary coreModelObject)
         {
             // A null argument throws before any field is assigned, so a rejected call leaves this
             // object unchanged.

@@ -6,10 +6,10 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Pairs an Interval time period with a retention period held in seconds.
     /// </summary>
-    [DataContract(Name = "DocumentVolumeUsedSettings", Namespace = Constants.NAMESPACE)]
+    [DataContract(Name = "DocumentVolumeUsedSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentVolumeUsedSettings :
         IExtensibleDataObject,
-        ICoreModelConvertible<Server.Core.Model.Tenants.DocumentVolumeUsedSettings>
+        ICoreModelConvertible<DalsaTix.Core.Model.Tenants.DocumentVolumeUsedSettings>
     {
         #region Constructors
 
@@ -36,16 +36,16 @@ namespace Agility.Sdk.Model.Tenants
 
         #region ICoreModelConvertible implementation
 
-        public Server.Core.Model.Tenants.DocumentVolumeUsedSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.DocumentVolumeUsedSettings ConvertToCoreModel()
         {
-            Server.Core.Model.Tenants.DocumentVolumeUsedSettings coreModelObject =
-                new Server.Core.Model.Tenants.DocumentVolumeUsedSettings();
+            DalsaTix.Core.Model.Tenants.DocumentVolumeUsedSettings coreModelObject =
+                new DalsaTix.Core.Model.Tenants.DocumentVolumeUsedSettings();
 
             // A null Interval stays null on the core object. RetentionPeriodInSeconds is always
             // copied, and is 0 if it was never set.
             if (this.Interval != null)
             {
-                coreModelObject.Interval = new Server.Core.Model.TimePeriod();
+                coreModelObject.Interval = new DalsaTix.Core.Model.TimePeriod();
                 coreModelObject.Interval = this.Interval.ConvertToCoreModel();
             }
             coreModelObject.RetentionPeriodInSeconds = this.RetentionPeriodInSeconds;
@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.Tenants
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.DocumentVolumeUsedSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.DocumentVolumeUsedSettings coreModelObject)
         {
             // A null argument throws before Interval or RetentionPeriodInSeconds change.
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);

@@ -6,10 +6,10 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Represents an email domain
     /// </summary>
-    [DataContract(Name = "EmailDomain", Namespace = Constants.NAMESPACE)]
+    [DataContract(Name = "EmailDomain", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EmailDomain :
         IExtensibleDataObject,
-        ICoreModelConvertible<Server.Core.Model.Tenants.EmailDomain>
+        ICoreModelConvertible<DalsaTix.Core.Model.Tenants.EmailDomain>
     {
         #region Constructors
 
@@ -46,10 +46,10 @@ namespace Agility.Sdk.Model.Tenants
         /// Copies Id and DomainName unchanged. The domain name is not format-checked here, so empty
         /// or null values pass through.
         /// </summary>
-        public Server.Core.Model.Tenants.EmailDomain ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.EmailDomain ConvertToCoreModel()
         {
             var coreModelObject =
-                new Server.Core.Model.Tenants.EmailDomain
+                new DalsaTix.Core.Model.Tenants.EmailDomain
                 {
                     Id = this.Id,
                     DomainName = this.DomainName
@@ -62,7 +62,7 @@ namespace Agility.Sdk.Model.Tenants
         /// A null argument throws before Id or DomainName is assigned, so a rejected call changes
         /// nothing on this object.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.EmailDomain coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.EmailDomain coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
 

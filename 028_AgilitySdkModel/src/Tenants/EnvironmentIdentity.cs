@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Tenants
     /// </summary>
     public class EnvironmentIdentity :
         IExtensibleDataObject,
-        ICoreModelConvertible<Server.Core.Model.Tenants.EnvironmentIdentity>
+        ICoreModelConvertible<DalsaTix.Core.Model.Tenants.EnvironmentIdentity>
     {
         #region Constructors
 
@@ -50,9 +50,9 @@ namespace Agility.Sdk.Model.Tenants
         /// Copies Id and Name unchanged. Uniqueness of Id is not checked here, and null values pass
         /// through.
         /// </summary>
-        public Server.Core.Model.Tenants.EnvironmentIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.EnvironmentIdentity ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Tenants.EnvironmentIdentity
+            var coreModelObject = new DalsaTix.Core.Model.Tenants.EnvironmentIdentity
             {
                 Id = this.Id,
                 Name = this.Name
@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.Tenants
         /// <summary>
         /// The argument is validated first, so a null throws before Id or Name changes.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.EnvironmentIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.EnvironmentIdentity coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
 

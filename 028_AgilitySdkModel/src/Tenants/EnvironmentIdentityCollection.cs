@@ -6,9 +6,9 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Adds no members of its own. All behaviour is inherited from BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "EnvironmentIdentityCollection", Namespace = Constants.NAMESPACE)]
+    [CollectionDataContract(Name = "EnvironmentIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EnvironmentIdentityCollection : 
-        BaseCollection<Sdk.Model.Tenants.EnvironmentIdentity, Server.Core.Model.Tenants.EnvironmentIdentity>
+        BaseCollection<Sdk.Model.Tenants.EnvironmentIdentity, DalsaTix.Core.Model.Tenants.EnvironmentIdentity>
     {
     }
 }

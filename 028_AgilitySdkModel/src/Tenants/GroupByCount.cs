@@ -9,9 +9,9 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// This class defines returned information about the activity status details.
     /// </summary>
-    [DataContract(Name = "GroupByCount", Namespace = SdkGlobalConstants.NamespaceValue)]
+    [DataContract(Name = "GroupByCount", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Business rules require this complexity.")]
-    public class GroupByCount : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Tenants.GroupByCount>
+    public class GroupByCount : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Tenants.GroupByCount>
     {
         /// <summary>
         /// Maps to GroupByValue

@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Tenants
     /// Represents a collection of GroupByCount objects.
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Business rules require this complexity.")]
-    [CollectionDataContract(Name = "GroupByCountCollection", Namespace = SdkGlobalConstants.NamespaceValue)]
-    public class GroupByCountCollection : BaseCollection<GroupByCount, Server.Core.Model.Tenants.GroupByCount>
+    [CollectionDataContract(Name = "GroupByCountCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class GroupByCountCollection : BaseCollection<GroupByCount, DalsaTix.Core.Model.Tenants.GroupByCount>
     {
     }
 }

@@ -6,10 +6,10 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Represents settings for configuring email-based license alerts/notifications
     /// </summary>
-    [DataContract(Name = "LicenseNotificationSettings", Namespace = Constants.NAMESPACE)]
+    [DataContract(Name = "LicenseNotificationSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LicenseNotificationSettings :
         IExtensibleDataObject,
-        ICoreModelConvertible<Server.Core.Model.Tenants.LicenseNotificationSettings>
+        ICoreModelConvertible<DalsaTix.Core.Model.Tenants.LicenseNotificationSettings>
     {
         #region Constructors
 
@@ -39,9 +39,9 @@ namespace Agility.Sdk.Model.Tenants
         /// The address is copied unvalidated. A distribution list address or an empty string passes
         /// through as given.
         /// </summary>
-        public Server.Core.Model.Tenants.LicenseNotificationSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.LicenseNotificationSettings ConvertToCoreModel()
         {
-            return new Server.Core.Model.Tenants.LicenseNotificationSettings
+            return new DalsaTix.Core.Model.Tenants.LicenseNotificationSettings
             {
                 EmailAddress = this.EmailAddress
             };
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Tenants
         /// <summary>
         /// A null argument throws before EmailAddress is assigned.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.LicenseNotificationSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.LicenseNotificationSettings coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
             this.EmailAddress = coreModelObject.EmailAddress;

@@ -6,10 +6,10 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// A single labelled number. A list of these forms the Values of an ActivityDataValues row.
     /// </summary>
-    [DataContract(Name = "DataValue", Namespace = Constants.NAMESPACE)]
+    [DataContract(Name = "DataValue", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DataValue :
         IExtensibleDataObject,
-        ICoreModelConvertible<Server.Core.Model.Tenants.DataValue>
+        ICoreModelConvertible<DalsaTix.Core.Model.Tenants.DataValue>
     {
         [DataMember(Name = "LabelText", Order = 0, IsRequired = false)]
         public string LabelText { get; set; }
@@ -27,9 +27,9 @@ namespace Agility.Sdk.Model.Tenants
         public ExtensionDataObject ExtensionData { get; set; }
 
 
-        public Server.Core.Model.Tenants.DataValue ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.DataValue ConvertToCoreModel()
         {
-            return new Server.Core.Model.Tenants.DataValue
+            return new DalsaTix.Core.Model.Tenants.DataValue
             {
                 LabelText = this.LabelText,
                 Value = this.Value
@@ -39,7 +39,7 @@ namespace Agility.Sdk.Model.Tenants
         /// <summary>
         /// A null argument throws before LabelText or Value changes.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.DataValue coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.DataValue coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
 
@@ -51,18 +51,18 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// The element type of ActivityDataValues.Values. It adds nothing beyond BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "DataValueCollection", Namespace = Constants.NAMESPACE)]
+    [CollectionDataContract(Name = "DataValueCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DataValueCollection :
-        BaseCollection<DataValue, Server.Core.Model.Tenants.DataValue>
+        BaseCollection<DataValue, DalsaTix.Core.Model.Tenants.DataValue>
     {
     }
 
     /// <summary>
     /// Holds several ActivityDataValues rows, one per element.
     /// </summary>
-    [CollectionDataContract(Name = "ActivityDataValuesCollection", Namespace = Constants.NAMESPACE)]
+    [CollectionDataContract(Name = "ActivityDataValuesCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivityDataValuesCollection :
-        BaseCollection<ActivityDataValues, Server.Core.Model.Tenants.ActivityDataValues>
+        BaseCollection<ActivityDataValues, DalsaTix.Core.Model.Tenants.ActivityDataValues>
     {
     }
 }

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Tenants
     /// This type does not implement IExtensibleDataObject. Unknown incoming members are dropped
     /// when it is deserialized.
     /// </summary>
-    [DataContract(Name = "SelfServiceLicense", Namespace = Constants.NAMESPACE)]
-    public class SelfServiceLicense : ICoreModelConvertible<Server.Core.Model.Tenants.SelfServiceLicense>
+    [DataContract(Name = "SelfServiceLicense", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SelfServiceLicense : ICoreModelConvertible<DalsaTix.Core.Model.Tenants.SelfServiceLicense>
     {
         [DataMember(Name = "ProductCode", Order = 0, IsRequired = false)]
         public string ProductCode { get; set; }
@@ -30,9 +30,9 @@ namespace Agility.Sdk.Model.Tenants
         /// All four strings are copied unchanged. SerialNumber and TenantCode are not
         /// format-checked here.
         /// </summary>
-        public Server.Core.Model.Tenants.SelfServiceLicense ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.SelfServiceLicense ConvertToCoreModel()
         {
-            return new Server.Core.Model.Tenants.SelfServiceLicense
+            return new DalsaTix.Core.Model.Tenants.SelfServiceLicense
             {
                 ProductCode = this.ProductCode,
                 SerialNumber = this.SerialNumber,
@@ -45,7 +45,7 @@ namespace Agility.Sdk.Model.Tenants
         /// A null argument throws before any field is assigned, so a rejected call leaves the
         /// license as it was.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.SelfServiceLicense coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.SelfServiceLicense coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
 
@@ -59,8 +59,8 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Adds no members of its own. All behaviour is inherited from BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "SelfServiceLicenseCollection", Namespace = Constants.NAMESPACE)]
-    public class SelfServiceLicenseCollection : BaseCollection<SelfServiceLicense, Server.Core.Model.Tenants.SelfServiceLicense>
+    [CollectionDataContract(Name = "SelfServiceLicenseCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SelfServiceLicenseCollection : BaseCollection<SelfServiceLicense, DalsaTix.Core.Model.Tenants.SelfServiceLicense>
     {
     }
 }

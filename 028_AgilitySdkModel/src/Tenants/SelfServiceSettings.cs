@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Tenants
     /// This type does not implement IExtensibleDataObject. Members that a newer sender adds are
     /// dropped when it is deserialized.
     /// </summary>
-    [DataContract(Name = "SelfServiceSettings", Namespace = Constants.NAMESPACE)]
-    public class SelfServiceSettings : ICoreModelConvertible<Server.Core.Model.Tenants.SelfServiceSettings>
+    [DataContract(Name = "SelfServiceSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SelfServiceSettings : ICoreModelConvertible<DalsaTix.Core.Model.Tenants.SelfServiceSettings>
     {
         [DataMember(Name = "SalesEmailAddress", Order = 0, IsRequired = false)]
         public string SalesEmailAddress { get; set; }
@@ -30,9 +30,9 @@ namespace Agility.Sdk.Model.Tenants
         /// All four strings are copied unchanged, including null. No id is checked against existing
         /// records here.
         /// </summary>
-        public Server.Core.Model.Tenants.SelfServiceSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.SelfServiceSettings ConvertToCoreModel()
         {
-            return new Server.Core.Model.Tenants.SelfServiceSettings
+            return new DalsaTix.Core.Model.Tenants.SelfServiceSettings
             {
                 SalesEmailAddress = this.SalesEmailAddress,
                 DataCenterId = this.DataCenterId,
@@ -44,7 +44,7 @@ namespace Agility.Sdk.Model.Tenants
         /// <summary>
         /// A null argument throws before any of the four fields is overwritten.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.SelfServiceSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.SelfServiceSettings coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
 

@@ -182,7 +182,7 @@ namespace Agility.Sdk.Model.Tenants
             coreModelObject.TenantDBServerIdentity = this.TenantDBServerIdentity.ConvertToCoreModel();
             // The enum cast does no range check. A short with no matching IgnoreErrorType member
             // is passed on as it is.
-            coreModelObject.IgnoreError = (Server.Core.Model.Enumerations.IgnoreErrorType)IgnoreError;
+            coreModelObject.IgnoreError = (DalsaTix.Core.Model.Enumerations.IgnoreErrorType)IgnoreError;
             coreModelObject.ActionStatusMessage = this.ActionStatusMessage;
             if(ProductLicenses != null)
             coreModelObject.ProductLicenses = this.ProductLicenses.ConvertToCoreModel();
@@ -224,7 +224,7 @@ namespace Agility.Sdk.Model.Tenants
             if (this.TenantMiscEnvDataCollection != null && this.TenantMiscEnvDataCollection.Count > 0)
             {
                 var miscEnvDataColl = this.TenantMiscEnvDataCollection.ConvertToCoreModel();
-                coreModelObject.TenantMiscEnvDataCollection = new Server.Core.Model.Tenants.TenantMiscEnvDataCollection();
+                coreModelObject.TenantMiscEnvDataCollection = new DalsaTix.Core.Model.Tenants.TenantMiscEnvDataCollection();
                 foreach (var item in miscEnvDataColl)
                     coreModelObject.TenantMiscEnvDataCollection.Add(item);
             }

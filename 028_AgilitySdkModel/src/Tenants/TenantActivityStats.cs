@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Tenants
     /// A class that represents the activity statistics of a tenant.
     /// </summary>
     [DataContract(Name = "TenantActivityStats", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class TenantActivityStats : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Tenants.TenantActivityStats>
+    public class TenantActivityStats : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantActivityStats>
     {
         /// <summary>
         /// Tenant activity statistics for capture activities 
@@ -79,9 +79,9 @@ namespace Agility.Sdk.Model.Tenants
         /// type's defaults instead of being converted, so a partially filled request maps to a
         /// partially filled core model.
         /// </summary>
-        public Server.Core.Model.Tenants.TenantActivityStats ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.TenantActivityStats ConvertToCoreModel()
         {
-            Server.Core.Model.Tenants.TenantActivityStats result = new Server.Core.Model.Tenants.TenantActivityStats();
+            DalsaTix.Core.Model.Tenants.TenantActivityStats result = new DalsaTix.Core.Model.Tenants.TenantActivityStats();
 
             // Every member is optional in the contract (IsRequired = false), so any of them may
             // arrive null from a client and must be skipped rather than dereferenced.
@@ -135,7 +135,7 @@ namespace Agility.Sdk.Model.Tenants
         /// core object keep whatever value this instance already had, so reuse of an instance can
         /// carry stale values forward.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.TenantActivityStats coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.TenantActivityStats coreModelObject)
         {
             // A null core object is rejected here before any member is touched, so a failed call
             // leaves this instance unchanged.

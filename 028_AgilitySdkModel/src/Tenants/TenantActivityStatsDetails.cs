@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Defines the return type for the TenantActivityStats method.
     /// </summary>
-    [DataContract(Name = "TenantActivityStatsDetails", Namespace = SdkGlobalConstants.NamespaceValue)]
-    public class TenantActivityStatsDetails : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Tenants.TenantActivityStatsDetails>
+    [DataContract(Name = "TenantActivityStatsDetails", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TenantActivityStatsDetails : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantActivityStatsDetails>
     {
         /// <summary>
         /// Count of Activities by Machine.
@@ -124,12 +124,12 @@ namespace Agility.Sdk.Model.Tenants
             // directly to the core property.
             if (this.CountByMachine != null)
             {
-                coreModel.CountByMachine = new Server.Core.Model.Tenants.GroupByCountCollection();
+                coreModel.CountByMachine = new DalsaTix.Core.Model.Tenants.GroupByCountCollection();
 
                 // Each item is added in the order the SDK collection's conversion returns it. No
                 // deduplication or filtering happens here, so repeated group values pass through
                 // unchanged.
-                foreach (Server.Core.Model.Tenants.GroupByCount item in this.CountByMachine.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Tenants.GroupByCount item in this.CountByMachine.ConvertToCoreModel())
                 {
                     coreModel.CountByMachine.Add(item);
                 }
@@ -139,9 +139,9 @@ namespace Agility.Sdk.Model.Tenants
             // collection still produces an empty, non-null core collection.
             if (this.CountByTenant != null)
             {
-                coreModel.CountByTenant = new Server.Core.Model.Tenants.GroupByCountCollection();
+                coreModel.CountByTenant = new DalsaTix.Core.Model.Tenants.GroupByCountCollection();
 
-                foreach (Server.Core.Model.Tenants.GroupByCount item in this.CountByTenant.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Tenants.GroupByCount item in this.CountByTenant.ConvertToCoreModel())
                 {
                     coreModel.CountByTenant.Add(item);
                 }
@@ -149,9 +149,9 @@ namespace Agility.Sdk.Model.Tenants
 
             if (this.CountByDeployment != null)
             {
-                coreModel.CountByDeployment = new Server.Core.Model.Tenants.GroupByCountCollection();
+                coreModel.CountByDeployment = new DalsaTix.Core.Model.Tenants.GroupByCountCollection();
 
-                foreach (Server.Core.Model.Tenants.GroupByCount item in this.CountByDeployment.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Tenants.GroupByCount item in this.CountByDeployment.ConvertToCoreModel())
                 {
                     coreModel.CountByDeployment.Add(item);
                 }
@@ -159,9 +159,9 @@ namespace Agility.Sdk.Model.Tenants
 
             if (this.CountByType != null)
             {
-                coreModel.CountByType = new Server.Core.Model.Tenants.GroupByCountCollection();
+                coreModel.CountByType = new DalsaTix.Core.Model.Tenants.GroupByCountCollection();
 
-                foreach (Server.Core.Model.Tenants.GroupByCount item in this.CountByType.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Tenants.GroupByCount item in this.CountByType.ConvertToCoreModel())
                 {
                     coreModel.CountByType.Add(item);
                 }
@@ -169,9 +169,9 @@ namespace Agility.Sdk.Model.Tenants
 
             if (this.CountByEnvironment != null)
             {
-                coreModel.CountByEnvironment = new Server.Core.Model.Tenants.GroupByCountCollection();
+                coreModel.CountByEnvironment = new DalsaTix.Core.Model.Tenants.GroupByCountCollection();
 
-                foreach (Server.Core.Model.Tenants.GroupByCount item in this.CountByEnvironment.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Tenants.GroupByCount item in this.CountByEnvironment.ConvertToCoreModel())
                 {
                     coreModel.CountByEnvironment.Add(item);
                 }
@@ -181,9 +181,9 @@ namespace Agility.Sdk.Model.Tenants
             // any subset may be present.
             if (this.CountByStatus != null)
             {
-                coreModel.CountByStatus = new Server.Core.Model.Tenants.GroupByCountCollection();
+                coreModel.CountByStatus = new DalsaTix.Core.Model.Tenants.GroupByCountCollection();
 
-                foreach (Server.Core.Model.Tenants.GroupByCount item in this.CountByStatus.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Tenants.GroupByCount item in this.CountByStatus.ConvertToCoreModel())
                 {
                     coreModel.CountByStatus.Add(item);
                 }

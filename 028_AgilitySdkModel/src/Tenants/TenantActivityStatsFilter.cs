@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Defines the parameters of the TenantActivityStats method.
     /// </summary>
-    [DataContract(Name = "TenantActivityStatsFilter", Namespace = SdkGlobalConstants.NamespaceValue)]
-    public class TenantActivityStatsFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Tenants.TenantActivityStatsFilter>
+    [DataContract(Name = "TenantActivityStatsFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TenantActivityStatsFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantActivityStatsFilter>
     {
         /// <summary>
         /// Maps to Core TenantActivityStatsFilter MachineName.
@@ -217,7 +217,7 @@ namespace Agility.Sdk.Model.Tenants
                 // The new instance created here is immediately replaced by the converted result on
                 // the next line, so the value that reaches the server is the one from
                 // ConvertToCoreModel.
-                coreModel.DataCenter = new Server.Core.Model.Tenants.DataCenterIdentity();
+                coreModel.DataCenter = new DalsaTix.Core.Model.Tenants.DataCenterIdentity();
                 coreModel.DataCenter = this.DataCenter.ConvertToCoreModel();
             }
 

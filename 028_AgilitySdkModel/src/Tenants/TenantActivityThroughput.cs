@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Defines the return type for the TenantActivityThroughput method.
     /// </summary>
-    [DataContract(Name = "TenantActivityThroughput", Namespace = SdkGlobalConstants.NamespaceValue)]
-    public class TenantActivityThroughput : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Tenants.TenantActivityThroughput>
+    [DataContract(Name = "TenantActivityThroughput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TenantActivityThroughput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantActivityThroughput>
     {
         /// <summary>
         /// Throughout Data Values.
@@ -38,9 +38,9 @@ namespace Agility.Sdk.Model.Tenants
             { 
                 // The converted items are copied into a new core collection, in the order the SDK
                 // collection's conversion returns them.
-                coreModel.Values = new Server.Core.Model.Tenants.ActivityDataValuesCollection();
+                coreModel.Values = new DalsaTix.Core.Model.Tenants.ActivityDataValuesCollection();
 
-                foreach (Server.Core.Model.Tenants.ActivityDataValues item in this.Values.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Tenants.ActivityDataValues item in this.Values.ConvertToCoreModel())
                 {
                     coreModel.Values.Add(item);
                 }

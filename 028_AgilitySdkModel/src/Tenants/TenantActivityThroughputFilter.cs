@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Defines the parameters of the TenantActivityThroughput method.
     /// </summary>
-    [DataContract(Name = "TenantActivityThroughputFilter", Namespace = SdkGlobalConstants.NamespaceValue)]
-    public class TenantActivityThroughputFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Tenants.TenantActivityThroughputFilter>
+    [DataContract(Name = "TenantActivityThroughputFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TenantActivityThroughputFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantActivityThroughputFilter>
     {
         /// <summary>
         /// The interval time period to get details.  Includes the duration value and the time unit type.
@@ -89,7 +89,7 @@ namespace Agility.Sdk.Model.Tenants
             {
                 // This instance is overwritten on the next line by the converted DataCenter, so
                 // only the converted value survives.
-                coreModel.DataCenter = new Server.Core.Model.Tenants.DataCenterIdentity();
+                coreModel.DataCenter = new DalsaTix.Core.Model.Tenants.DataCenterIdentity();
                 coreModel.DataCenter = this.DataCenter.ConvertToCoreModel();
             }
 
@@ -131,8 +131,8 @@ namespace Agility.Sdk.Model.Tenants
     /// This contract pairs a sampling interval with a retention period given in whole seconds, for
     /// example 86400 for one day.
     /// </summary>
-    [DataContract(Name = "LoggedOnUserCountSettings", Namespace = SdkGlobalConstants.NamespaceValue)]
-    public class LoggedOnUserCountSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Tenants.LoggedOnUserCountSettings>
+    [DataContract(Name = "LoggedOnUserCountSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class LoggedOnUserCountSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Tenants.LoggedOnUserCountSettings>
     {
         public LoggedOnUserCountSettings() { }
 
@@ -157,15 +157,15 @@ namespace Agility.Sdk.Model.Tenants
         /// Converts the SDK model to core model.
         /// </summary>
         /// <returns>The Core Model</returns>
-        public Server.Core.Model.Tenants.LoggedOnUserCountSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.LoggedOnUserCountSettings ConvertToCoreModel()
         {
-            Server.Core.Model.Tenants.LoggedOnUserCountSettings coreModel =  new Server.Core.Model.Tenants.LoggedOnUserCountSettings();
+            DalsaTix.Core.Model.Tenants.LoggedOnUserCountSettings coreModel =  new DalsaTix.Core.Model.Tenants.LoggedOnUserCountSettings();
 
             if (this.Interval != null)
             {
                 // This placeholder instance is replaced immediately by the converted interval on
                 // the next line.
-                coreModel.Interval = new Server.Core.Model.TimePeriod();
+                coreModel.Interval = new DalsaTix.Core.Model.TimePeriod();
                 coreModel.Interval = this.Interval.ConvertToCoreModel();
             }
 
@@ -180,7 +180,7 @@ namespace Agility.Sdk.Model.Tenants
         /// Converts the core model to the SDK model.
         /// </summary>
         /// <param name="coreModelObject">The core model.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.LoggedOnUserCountSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.LoggedOnUserCountSettings coreModelObject)
         {
             // A null argument throws first. A null core Interval then leaves this instance's
             // Interval unchanged, while the retention is always overwritten.

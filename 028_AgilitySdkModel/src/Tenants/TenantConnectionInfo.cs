@@ -15,8 +15,8 @@ namespace Agility.Sdk.Model.Tenants
     /// In most instances a collection of TenantConnectionInfo should be passed as it will have a complete set of SEARCHABLE Databases
     /// If no entry if available for a database then its assumed that the object is not active.
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "TenantConnectionInfo")]
-    public class TenantConnectionInfo : IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Tenants.TenantConnectionInfo>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TenantConnectionInfo")]
+    public class TenantConnectionInfo : IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantConnectionInfo>
     {
         /// <summary>
         /// Holds members from a newer contract version that this type does not know. Keeping them
@@ -68,11 +68,11 @@ namespace Agility.Sdk.Model.Tenants
         /// <summary>
         /// Converts the object to Core Model data
         /// </summary>
-        public Server.Core.Model.Tenants.TenantConnectionInfo ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.TenantConnectionInfo ConvertToCoreModel()
         {
             // A field-for-field copy. The password goes across unchanged, so the core object
             // carries the same secret as this one.
-            var coreModelObject = new Server.Core.Model.Tenants.TenantConnectionInfo
+            var coreModelObject = new DalsaTix.Core.Model.Tenants.TenantConnectionInfo
                 {
                    TenantPassword= TenantPassword,
                      TenantConnectionString= TenantConnectionString
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Tenants
         /// <summary>
         /// Sets the object based on Core Model data
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.TenantConnectionInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.TenantConnectionInfo coreModelObject)
         {
             // Validation runs before any assignment, so no property is overwritten before the
             // source has been checked.

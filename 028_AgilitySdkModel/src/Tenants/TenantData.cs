@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Tenant Data Class
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "TenantData")]
-    public class TenantData : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Tenants.TenantData>
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TenantData")]
+    public class TenantData : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantData>
     {
         /// <summary>
         /// The Company Name associated with the Tenant 
@@ -225,11 +225,11 @@ namespace Agility.Sdk.Model.Tenants
         /// <summary>
         /// Converts the object to Core Model data
         /// </summary>
-        public Server.Core.Model.Tenants.TenantData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.TenantData ConvertToCoreModel()
         {
             // Builds a new core object on each call. Nested environments are converted into fresh
             // core collections rather than shared with this object.
-            var coreModelObject = new Server.Core.Model.Tenants.TenantData();
+            var coreModelObject = new DalsaTix.Core.Model.Tenants.TenantData();
 
             coreModelObject.CompanyName = this.CompanyName;
             coreModelObject.CompanyAddress = this.CompanyAddress;
@@ -243,7 +243,7 @@ namespace Agility.Sdk.Model.Tenants
 
             // DevEnvironments is always created, so the core object gets an empty collection
             // rather than null when this side has none.
-            coreModelObject.DevEnvironments = new Server.Core.Model.Tenants.TenantDevEnvironmentCollection();
+            coreModelObject.DevEnvironments = new DalsaTix.Core.Model.Tenants.TenantDevEnvironmentCollection();
             if (this.DevEnvironments != null)
             {
                 foreach (var devEnvironment in this.DevEnvironments.ConvertToCoreModel())
@@ -256,7 +256,7 @@ namespace Agility.Sdk.Model.Tenants
             // DevEnvironments. Readers of the core model must handle both null and empty.
             if (this.AdditionalEnvironments != null)
             {
-                coreModelObject.AdditionalEnvironments = new Server.Core.Model.Tenants.TenantEnvironmentCollection();
+                coreModelObject.AdditionalEnvironments = new DalsaTix.Core.Model.Tenants.TenantEnvironmentCollection();
                 foreach (var envItem in this.AdditionalEnvironments.ConvertToCoreModel())
                 {
                     coreModelObject.AdditionalEnvironments.Add(envItem);
@@ -280,7 +280,7 @@ namespace Agility.Sdk.Model.Tenants
         /// <summary>
         /// Sets the object based on Core Model data
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.TenantData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.TenantData coreModelObject)
         {
             // Checked before any property is assigned, so nothing is changed until the source has
             // been validated.

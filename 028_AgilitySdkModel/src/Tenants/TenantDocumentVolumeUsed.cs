@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Tenants
     /// Wire contract for a tenant's document volume history. It pairs a series of data values with
     /// the most recent count.
     /// </summary>
-    [DataContract(Name = "TenantDocumentVolumeUsed", Namespace = Constants.Namespaces.DataContracts)]
+    [DataContract(Name = "TenantDocumentVolumeUsed", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantDocumentVolumeUsed : IExtensibleDataObject, ICoreModelConvertible<CoreTenant.TenantDocumentVolumeUsed>
     {
         /// <summary>

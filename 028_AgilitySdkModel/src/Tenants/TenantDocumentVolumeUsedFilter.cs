@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Tenants
     /// Filter for document volume queries. Every member is optional, and a null member is passed to
     /// the core filter as null.
     /// </summary>
-    [DataContract(Name = "TenantLoggedOnUserCountFilter", Namespace = Constants.Namespaces.DataContracts)]
+    [DataContract(Name = "TenantLoggedOnUserCountFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantDocumentVolumeUsedFilter : IExtensibleDataObject, ICoreModelConvertible<CoreTenant.TenantDocumentVolumeUsedFilter>
     {
         [DataMember(Name = "TenantCode", Order = 0, IsRequired = false)]

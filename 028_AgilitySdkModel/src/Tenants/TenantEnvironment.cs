@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Tenant Environment Class. 
     /// </summary>
-    public class TenantEnvironment : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Tenants.TenantEnvironment>
+    public class TenantEnvironment : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantEnvironment>
     {
         #region IExtensibleDataObject Members
 
@@ -193,9 +193,9 @@ namespace Agility.Sdk.Model.Tenants
         /// Each nested object is converted only when present. A null here leaves the core property
         /// at whatever the core constructor gives it.
         /// </summary>
-        public Server.Core.Model.Tenants.TenantEnvironment ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.TenantEnvironment ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Tenants.TenantEnvironment();
+            var coreModelObject = new DalsaTix.Core.Model.Tenants.TenantEnvironment();
 
             if(this.EnvironmentIdentity != null)
             {
@@ -224,8 +224,8 @@ namespace Agility.Sdk.Model.Tenants
             coreModelObject.AssociatedDeploymentName = this.AssociatedDeploymentName;
             // Short-to-enum casts do not validate, so an out-of-range number reaches the core
             // model as is.
-            coreModelObject.Status = (Server.Core.Model.Enumerations.TenantStatus)this.Status;
-            coreModelObject.UpgradeStatus = (Server.Core.Model.Enumerations.UpgradeScriptOption)this.UpgradeStatus;
+            coreModelObject.Status = (DalsaTix.Core.Model.Enumerations.TenantStatus)this.Status;
+            coreModelObject.UpgradeStatus = (DalsaTix.Core.Model.Enumerations.UpgradeScriptOption)this.UpgradeStatus;
             coreModelObject.ActionStatusMessage = this.ActionStatusMessage;
 
             coreModelObject.AdministratorUserId = this.AdministratorUserId;
@@ -238,14 +238,14 @@ namespace Agility.Sdk.Model.Tenants
 
             if(this.TenantReportingSettings != null)
             {
-                coreModelObject.TenantReportingSettings = new Server.Core.Model.Tenants.TenantReportingSettings();
+                coreModelObject.TenantReportingSettings = new DalsaTix.Core.Model.Tenants.TenantReportingSettings();
                 coreModelObject.TenantReportingSettings = this.TenantReportingSettings.ConvertToCoreModel();  
             }
 
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.TenantEnvironment coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.TenantEnvironment coreModelObject)
         {
             // Checked before any property is assigned, so nothing is changed until the source has
             // been validated.
@@ -319,8 +319,8 @@ namespace Agility.Sdk.Model.Tenants
     /// The contract name is fixed in the attribute, so renaming the class does not change the
     /// serialized form.
     /// </summary>
-    [CollectionDataContract(Namespace = Constants.SdkNamespace, Name = "TenantEnvironmentCollection")]
-    public class TenantEnvironmentCollection : BaseCollection<TenantEnvironment, Server.Core.Model.Tenants.TenantEnvironment>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TenantEnvironmentCollection")]
+    public class TenantEnvironmentCollection : BaseCollection<TenantEnvironment, DalsaTix.Core.Model.Tenants.TenantEnvironment>
     {
     }
 }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Tenants
     /// Retention and recording settings for tenant history. All periods are in seconds; for
     /// example, 86400 means one day.
     /// </summary>
-    [DataContract(Name = "TenantHistorySettings", Namespace = Constants.Namespaces.DataContracts)]
+    [DataContract(Name = "TenantHistorySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantHistorySettings : IExtensibleDataObject, ICoreModelConvertible<CoreTenant.TenantHistorySettings>
     {
         /// <summary>
@@ -70,12 +70,12 @@ namespace Agility.Sdk.Model.Tenants
             }
             if(this.LoggedOnUserCountSettings!= null)
             {
-                item.LoggedOnUserCountSettings = new Core.Tenants.LoggedOnUserCountSettings();
+                item.LoggedOnUserCountSettings = new DalsaTix.Core.Model.Tenants.LoggedOnUserCountSettings();
                 item.LoggedOnUserCountSettings = this.LoggedOnUserCountSettings.ConvertToCoreModel();
             }
             if(this.DocumentVolumeUsedSettings != null)
             {
-                item.DocumentVolumeUsedSettings = new Core.Tenants.DocumentVolumeUsedSettings();
+                item.DocumentVolumeUsedSettings = new DalsaTix.Core.Model.Tenants.DocumentVolumeUsedSettings();
                 item.DocumentVolumeUsedSettings = this.DocumentVolumeUsedSettings.ConvertToCoreModel();
             }
             

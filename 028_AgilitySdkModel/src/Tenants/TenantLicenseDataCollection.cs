@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Tenant License Data Class
     /// </summary>
-    public class TenantLicenseData : System.Runtime.Serialization.IExtensibleDataObject , Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Tenants.TenantLicenseData>
+    public class TenantLicenseData : System.Runtime.Serialization.IExtensibleDataObject , Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantLicenseData>
     {
         public TenantLicenseData()
         {
@@ -48,9 +48,9 @@ namespace Agility.Sdk.Model.Tenants
         #region Conversion Methods
 
 
-        public Server.Core.Model.Tenants.TenantLicenseData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.TenantLicenseData ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Tenants.TenantLicenseData
+            var coreModelObject = new DalsaTix.Core.Model.Tenants.TenantLicenseData
             {
             };
 
@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.Tenants
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.TenantLicenseData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.TenantLicenseData coreModelObject)
         {
             // The source is checked before LicenseData is assigned. Afterwards this object shares
             // the core object's array rather than a copy.
@@ -84,8 +84,8 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Tenant License Data Class Collection
     /// </summary>
-    [CollectionDataContract(Namespace = Constants.SdkNamespace, Name = "TenantLicenseDataCollection")]
-    public class TenantLicenseDataCollection : BaseCollection<TenantLicenseData,Server.Core.Model.Tenants.TenantLicenseData>
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TenantLicenseDataCollection")]
+    public class TenantLicenseDataCollection : BaseCollection<TenantLicenseData,DalsaTix.Core.Model.Tenants.TenantLicenseData>
     {
      }
 }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// One licence nearing expiry, identified by its data centre, tenant and environment.
     /// </summary>
-    [DataContract(Name = "TenantLicenseExpiring", Namespace = Constants.Namespaces.DataContracts)]
+    [DataContract(Name = "TenantLicenseExpiring", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantLicenseExpiring : IExtensibleDataObject, ICoreModelConvertible<CoreTenant.TenantLicenseExpiring>
     {
         /// <summary>

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Tenants
     /// Wire collection of expiring licences. Conversion to and from core items is inherited from
     /// BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "TenantLicenseExpiringCollection", Namespace = Constants.Namespaces.DataContracts)]
+    [CollectionDataContract(Name = "TenantLicenseExpiringCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantLicenseExpiringCollection : BaseCollection<TenantLicenseExpiring, CoreTenants.TenantLicenseExpiring>
     {
     }

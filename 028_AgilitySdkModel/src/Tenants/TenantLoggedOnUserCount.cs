@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Tenants
     /// Wire contract for logged-on user counts. It has the same shape as the document volume
     /// contract: a value series plus the latest count.
     /// </summary>
-    [DataContract(Name = "TenantLoggedOnUserCount", Namespace = Constants.Namespaces.DataContracts)]
+    [DataContract(Name = "TenantLoggedOnUserCount", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantLoggedOnUserCount : IExtensibleDataObject, ICoreModelConvertible<CoreTenant.TenantLoggedOnUserCount>
     {
         #region Properties
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Tenants
             var item = new CoreTenant.TenantLoggedOnUserCount();
             if (Values != null)
             {
-                item.Values = new Core.Tenants.DataValueCollection();
+                item.Values = new DalsaTix.Core.Model.Tenants.DataValueCollection();
                 foreach (var value in Values.ConvertToCoreModel())
                     item.Values.Add(value);
             }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Tenants
     /// Filter for logged-on user count queries. Every member is optional, and null members are
     /// passed on as null.
     /// </summary>
-    [DataContract(Name = "TenantLoggedOnUserCountFilter", Namespace = Constants.Namespaces.DataContracts)]
+    [DataContract(Name = "TenantLoggedOnUserCountFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantLoggedOnUserCountFilter : IExtensibleDataObject, ICoreModelConvertible<CoreTenant.TenantLoggedOnUserCountFilter>
     {
         #region Properties

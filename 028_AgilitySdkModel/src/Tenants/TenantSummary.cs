@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// A tenant summary.
     /// </summary>
-    [DataContract(Name = "TenantSummary", Namespace = Constants.UriNamespace)]
+    [DataContract(Name = "TenantSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantSummary : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantSummary>
     {
         #region Implementation of INotifyPropertyChanged

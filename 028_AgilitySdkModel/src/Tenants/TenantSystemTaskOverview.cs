@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Tenants
     /// Flat overview row for one system task. Every field is a plain value, so conversion is a
     /// straight copy.
     /// </summary>
-    [DataContract(Name = "TenantSystemTaskOverview", Namespace = Constants.Namespaces.DataContracts)]
+    [DataContract(Name = "TenantSystemTaskOverview", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantSystemTaskOverview : IExtensibleDataObject, ICoreModelConvertible<CoreTenant.TenantSystemTaskOverview>
     {
         [DataMember(Name = "TaskName", Order = 0, IsRequired = false)]

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Wire collection of system task overview rows. Conversion is inherited from BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "TenantSystemTaskOverviewCollection", Namespace = Constants.Namespaces.DataContracts)]
+    [CollectionDataContract(Name = "TenantSystemTaskOverviewCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantSystemTaskOverviewCollection : BaseCollection<TenantSystemTaskOverview, CoreTenants.TenantSystemTaskOverview>
     {
     }

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Tenants
     /// Filter for system task overviews. It has no Interval, unlike the other tenant filters, and
     /// it adds MachineName.
     /// </summary>
-    [DataContract(Name = "TenantSystemTaskOverviewFilter", Namespace = Constants.Namespaces.DataContracts)]
+    [DataContract(Name = "TenantSystemTaskOverviewFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantSystemTaskOverviewFilter : IExtensibleDataObject, ICoreModelConvertible<CoreTenant.TenantSystemTaskOverviewFilter>
     {
         [DataMember(Name = "TenantCode", Order = 0, IsRequired = false)]

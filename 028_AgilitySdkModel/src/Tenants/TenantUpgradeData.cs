@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.Tenants
 {
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "TenantUpgradeData")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TenantUpgradeData")]
     public class TenantUpgradeData : Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantUpgradeData>
     {
         /// <summary>
@@ -69,11 +69,11 @@ namespace Agility.Sdk.Model.Tenants
         {
             // TenantIdentity and TenantDBServer are dereferenced unchecked, so both must be
             // non-null before calling. The constructor guarantees this for objects built in code.
-            var coreModelObject = new Server.Core.Model.Tenants.TenantUpgradeData
+            var coreModelObject = new DalsaTix.Core.Model.Tenants.TenantUpgradeData
             {
                 TenantIdentity = this.TenantIdentity.ConvertToCoreModel(),
                 TenantDBServer = this.TenantDBServer.ConvertToCoreModel(),
-                TenantUpgradeOption = (Server.Core.Model.Enumerations.TenantUpgradeOption)this.TenantUpgradeOption,
+                TenantUpgradeOption = (DalsaTix.Core.Model.Enumerations.TenantUpgradeOption)this.TenantUpgradeOption,
                 DeploymentName = this.DeploymentName
             };
             return coreModelObject;

@@ -7,7 +7,7 @@ using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.Tenants
 {
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "TenantUpgradeDetails")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TenantUpgradeDetails")]
     public class TenantUpgradeDetails : Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantUpgradeDetails>
     {
         /// <summary>
@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.Tenants
         /// </summary>
         public DalsaTix.Core.Model.Tenants.TenantUpgradeDetails ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Tenants.TenantUpgradeDetails();
+            var coreModelObject = new DalsaTix.Core.Model.Tenants.TenantUpgradeDetails();
 
             // Upgrade Data
             if(this.TenantUpgradeDataCollection != null)
@@ -76,7 +76,7 @@ namespace Agility.Sdk.Model.Tenants
             }
 
             // The short is cast to UpgradeScriptOption without a range check.
-            coreModelObject.UpgradeScriptOption = (Server.Core.Model.Enumerations.UpgradeScriptOption)this.UpgradeScriptOption;
+            coreModelObject.UpgradeScriptOption = (DalsaTix.Core.Model.Enumerations.UpgradeScriptOption)this.UpgradeScriptOption;
 
             coreModelObject.ProductVersion = this.ProductVersion;
 

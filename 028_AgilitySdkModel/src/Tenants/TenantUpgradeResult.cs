@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Upgrade Results
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "TenantUpgradeResult")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TenantUpgradeResult")]
     public class TenantUpgradeResult : Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantUpgradeResult>
     {
         /// <summary>
@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.Tenants
         {
             // TenantIdentity and TenantStatuses are dereferenced unchecked, so both must be
             // non-null before calling. The constructor guarantees this for objects built in code.
-            var coreModelObject = new Server.Core.Model.Tenants.TenantUpgradeResult
+            var coreModelObject = new DalsaTix.Core.Model.Tenants.TenantUpgradeResult
             {
                 TenantIdentity = this.TenantIdentity.ConvertToCoreModel(),
                 TenantStatuses = this.TenantStatuses.ConvertToCoreModel(),

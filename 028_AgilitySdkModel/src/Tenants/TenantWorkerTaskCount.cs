@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Count of one named worker task for one tenant.
     /// </summary>
-    [DataContract(Name = "TenantWorkerTaskCount", Namespace = Constants.Namespaces.DataContracts)]
+    [DataContract(Name = "TenantWorkerTaskCount", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantWorkerTaskCount : IExtensibleDataObject, ICoreModelConvertible<CoreTenant.TenantWorkerTaskCount>
     {
         [DataMember(Name = "TenantCode", Order = 0, IsRequired = false)]

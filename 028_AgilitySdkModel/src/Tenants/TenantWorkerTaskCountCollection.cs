@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Tenants
     /// Wire collection of per-tenant worker task counts. Conversion is inherited from
     /// BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "TenantWorkerTaskCountCollection", Namespace = Constants.Namespaces.DataContracts)]
+    [CollectionDataContract(Name = "TenantWorkerTaskCountCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantWorkerTaskCountCollection : BaseCollection<TenantWorkerTaskCount, CoreTenants.TenantWorkerTaskCount>
     {
     }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Wraps the worker task counts so that a null list can be told apart from an empty one.
     /// </summary>
-    [DataContract(Name = "TenantWorkerTaskOverview", Namespace = Constants.Namespaces.DataContracts)]
+    [DataContract(Name = "TenantWorkerTaskOverview", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantWorkerTaskOverview : IExtensibleDataObject, ICoreModelConvertible<CoreTenant.TenantWorkerTaskOverview>
     {
         [DataMember(Name = "TenantWorkerTaskCounts", Order = 0, IsRequired = false)]

@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     ///     Defines properties that will be used to filter the WorkerTaskStatus objects that are being requested
     /// </summary>
-    [DataContract(Name = "WorkerTaskOverviewFilter", Namespace = SdkInstanceContext.ServiceNameSpace)]
+    [DataContract(Name = "WorkerTaskOverviewFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class WorkerTaskOverviewFilter : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Tenants.WorkerTaskOverviewFilter>
     {
         /// <summary>
@@ -124,7 +124,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     ///     Defines a collection of 'WorkerTaskHistorySettings'
     /// </summary>
-    [CollectionDataContract(Name = "TenantWorkerTaskHistorySettingsCollection", Namespace = SdkInstanceContext.ServiceNameSpace)]
+    [CollectionDataContract(Name = "TenantWorkerTaskHistorySettingsCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantWorkerTaskHistorySettingsCollection : BaseCollection<TenantWorkerTaskHistorySettings, CoreModel.Tenants.TenantWorkerTaskHistorySettings>
     {
     }
@@ -266,7 +266,7 @@ namespace Agility.Sdk.Model.Tenants
     ///     Defines all of the properties that are used for general system management
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multi", Justification = "this is ok")]
-    [DataContract(Name = "MultiTenancySystemSettings", Namespace = SdkInstanceContext.ServiceNameSpace)]
+    [DataContract(Name = "MultiTenancySystemSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class MultiTenancySystemSettings : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Tenants.MultiTenancySystemSettings>
     {
         /// <summary>
@@ -616,7 +616,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     ///     Defines the properties of a notification that is displayed at logon
     /// </summary>
-    [DataContract(Name = "LogonNotification", Namespace = SdkInstanceContext.ServiceNameSpace)]
+    [DataContract(Name = "LogonNotification", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LogonNotification : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Tenants.LogonNotification>
     {
         /// <summary>
@@ -674,7 +674,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     ///     Defines the attributes for a MultiTenantServiceProfile
     /// </summary>
-    [DataContract(Name = "MultiTenantServiceProfile", Namespace = SdkInstanceContext.ServiceNameSpace)]
+    [DataContract(Name = "MultiTenantServiceProfile", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class MultiTenantServiceProfile : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Tenants.MultiTenantServiceProfile>
     {
         /// <summary>
@@ -782,7 +782,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     ///     Class that defines a StorageAccount.
     /// </summary>
-    [DataContract(Name = "StorageAccount", Namespace = SdkInstanceContext.ServiceNameSpace)]
+    [DataContract(Name = "StorageAccount", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class StorageAccount : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Tenants.StorageAccount>
     {
         /// <summary>
@@ -857,7 +857,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     ///     Defines a collection of 'StorageAccountIdentity'
     /// </summary>
-    [CollectionDataContract(Name = "StorageAccountIdentityCollection", Namespace = SdkInstanceContext.ServiceNameSpace)]
+    [CollectionDataContract(Name = "StorageAccountIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class StorageAccountIdentityCollection : BaseCollection<StorageAccountIdentity, CoreModel.Tenants.StorageAccountIdentity>
     {
     }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Used to mape <see cref="DalsaTix.Core.Model.Tenants.WorkerTaskDataValues"/> with the SDK model.
     /// </summary>
-    [DataContract(Name = "WorkerTaskDataValues", Namespace = Constants.UriNamespace)]
+    [DataContract(Name = "WorkerTaskDataValues", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class WorkerTaskDataValues : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Tenants.WorkerTaskDataValues>
     {
         /// <summary>

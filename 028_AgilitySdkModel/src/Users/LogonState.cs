@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Users
     /// existing clients.
     /// </summary>
     [DataContract(Name = "LogonState", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class LogonState : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Users.LogonState>
+    public class LogonState : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Users.LogonState>
     {
         private string formName;
         private short logonStateType;        
@@ -57,7 +57,7 @@ namespace Agility.Sdk.Model.Users
                 };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Users.LogonState coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Users.LogonState coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.FormName = coreModelObject.FormName;

@@ -25,7 +25,7 @@ namespace Agility.Sdk.Model.Users
         /// Hiding with new means a call through a Session reference skips these two fields. The
         /// base converts first, then they are added to its result.
         /// </summary>
-        public new Server.Core.Model.Users.Session ConvertToCoreModel()
+        public new DalsaTix.Core.Model.Users.Session ConvertToCoreModel()
         {
             var convertedModel = base.ConvertToCoreModel();
             convertedModel.ReserveLicenseUsed = ReserveLicenseUsed;
@@ -33,7 +33,7 @@ namespace Agility.Sdk.Model.Users
             return convertedModel;
         }
 
-        public new void ConvertFromCoreModel(Server.Core.Model.Users.Session coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Users.Session coreModelObject)
         {
             // The base conversion runs first so the two flags set below are not overwritten by it.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Users
     /// Session2 reference yields a Session, not a TenantSession.
     /// </summary>
     [DataContract(Name = "TenantSession", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class TenantSession : Session2, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Users.TenantSession>
+    public class TenantSession : Session2, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Users.TenantSession>
     {
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "DataCenter", Justification = "ok")]
         [DataMember(Name = "DataCenterSystemSessionId", Order = 0, IsRequired = false)]
@@ -38,11 +38,11 @@ namespace Agility.Sdk.Model.Users
         [DataMember(Name = "IsSelfServiceMode", Order = 6, IsRequired = false)]
         public bool IsSelfServiceMode { get; set; }
 
-        public Server.Core.Model.Users.TenantSession ConvertToCoreModel()
+        public DalsaTix.Core.Model.Users.TenantSession ConvertToCoreModel()
         {
             // This builds the core object directly instead of calling the base conversion. Only
             // the session fields listed here are set, and any other core field keeps its default.
-            return new Server.Core.Model.Users.TenantSession
+            return new DalsaTix.Core.Model.Users.TenantSession
                    {
                        IsAzure = this.IsAzure,
                        IsLicenseActivated = this.IsLicenseActivated,
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.Users
         /// TenantSession resolves here. The base fills the shared session fields first, then the
         /// tenant fields follow.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Users.TenantSession coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Users.TenantSession coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Users
     /// will not see updates.
     /// </summary>
     [DataContract(Name = "UserEmailIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class UserEmailIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Users.UserEmailIdentity>
+    public class UserEmailIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Users.UserEmailIdentity>
     {        
 		public UserEmailIdentity()
         {            
@@ -24,11 +24,11 @@ namespace Agility.Sdk.Model.Users
         
         public ExtensionDataObject ExtensionData { get; set; } // Place holder for future properties
 
-        public Server.Core.Model.Users.UserEmailIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Users.UserEmailIdentity ConvertToCoreModel()
         {
             // LogOnProtocol is cast without a range check. A number with no matching member
             // converts as an undefined enum value. A null EmailAddress passes through as null.
-            return new Server.Core.Model.Users.UserEmailIdentity
+            return new DalsaTix.Core.Model.Users.UserEmailIdentity
             {
                    EmailAddress = this.EmailAddress,
                    LogOnProtocol = (DalsaTix.Core.Model.Enumerations.LogOnProtocol) this.LogOnProtocol,
@@ -36,7 +36,7 @@ namespace Agility.Sdk.Model.Users
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Users.UserEmailIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Users.UserEmailIdentity coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.EmailAddress = coreModelObject.EmailAddress;                        

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Users
     /// This raises no change notifications. UserId starts null, and LogOnProtocol starts at 0.
     /// </summary>
     [DataContract(Name = "UserIdentity2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class UserIdentity2 : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Users.UserIdentity2>
+    public class UserIdentity2 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Users.UserIdentity2>
     {
         public UserIdentity2()
         {
@@ -24,18 +24,18 @@ namespace Agility.Sdk.Model.Users
         
         public ExtensionDataObject ExtensionData { get; set; } // Place holder for future properties
         
-        public Server.Core.Model.Users.UserIdentity2 ConvertToCoreModel()
+        public DalsaTix.Core.Model.Users.UserIdentity2 ConvertToCoreModel()
         {
             // LogOnProtocol is cast unchecked, so any short converts even without a matching enum
             // member.
-            return new Server.Core.Model.Users.UserIdentity2
+            return new DalsaTix.Core.Model.Users.UserIdentity2
             {
                    UserId = this.UserId,
                    LogOnProtocol = (DalsaTix.Core.Model.Enumerations.LogOnProtocol) this.LogOnProtocol                   
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Users.UserIdentity2 coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Users.UserIdentity2 coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.UserId = coreModelObject.UserId;                        

@@ -19,12 +19,12 @@ namespace Agility.Sdk.Model.Users
         /// Session2 or Session reference runs that type's method. Here both only forward, so the
         /// result is the same.
         /// </summary>
-        public new Server.Core.Model.Users.Session ConvertToCoreModel()
+        public new DalsaTix.Core.Model.Users.Session ConvertToCoreModel()
         {
             return base.ConvertToCoreModel();
         }
 
-        public new void ConvertFromCoreModel(Server.Core.Model.Users.Session coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Users.Session coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Users
     /// survive a round trip.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class UserSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Users.UserSettings>
+    public class UserSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Users.UserSettings>
     {
         #region Constructor
 
@@ -71,16 +71,16 @@ namespace Agility.Sdk.Model.Users
        
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Users.UserSettings> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Users.UserSettings> Members
 
         /// <summary>
         /// converts to core model
         /// </summary>
-        public Server.Core.Model.Users.UserSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Users.UserSettings ConvertToCoreModel()
         {
             // Items are added one at a time to the collections of the new core object rather than
             // assigning whole collections.
-            var result = new Server.Core.Model.Users.UserSettings();
+            var result = new DalsaTix.Core.Model.Users.UserSettings();
             var desktops = Desktops.ConvertToCoreModel();
             foreach (var item in desktops)
                 result.Desktops.Add(item);
@@ -104,7 +104,7 @@ namespace Agility.Sdk.Model.Users
         /// <summary>
         /// converts from core model
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Users.UserSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Users.UserSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

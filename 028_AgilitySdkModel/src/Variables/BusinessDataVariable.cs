@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Variables
 	/// <summary>
 	/// Represents an typed set of process business data
 	/// </summary> 
-	[DataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE, 
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", 
 	Name = "BusinessDataVariable")]
 	public class BusinessDataVariable : ICoreModelConvertible<DalsaTix.Core.Model.Variables.BusinessDataVariable>
 	{
@@ -117,7 +117,7 @@ namespace Agility.Sdk.Model.Variables
 			this.Value = coreModelObject.Value;
 			// A new VariableType is built on each call. FormattedAsText holds the enum's
 			// description text and is filled only in this direction.
-			this.VariableType = new VariableType() { Value = (short)coreModelObject.VariableType, FormattedAsText = Server.Core.Model.EnumDescriptor.GetDescription(coreModelObject.VariableType) };
+			this.VariableType = new VariableType() { Value = (short)coreModelObject.VariableType, FormattedAsText = DalsaTix.Core.Model.EnumDescriptor.GetDescription(coreModelObject.VariableType) };
 			this.DecimalPrecision = coreModelObject.DecimalPrecision;
 			this.Description = coreModelObject.Description;
 			this.IsDateExpression = coreModelObject.IsDateExpression;
@@ -127,13 +127,13 @@ namespace Agility.Sdk.Model.Variables
 	/// <summary>
 	/// defines a BusinessDataVariable Collection implementation
 	/// </summary>
-	[CollectionDataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE, Name = "BusinessDataVariableCollection")]
+	[CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "BusinessDataVariableCollection")]
 	public class BusinessDataVariableCollection : BaseCollection<BusinessDataVariable, DalsaTix.Core.Model.Variables.BusinessDataVariable> { }
 
 	/// <summary>
 	/// Variable List Object
 	/// </summary>
-	[CollectionDataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE,
+	[CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk",
 	Name = "VariableValue3Collection")]
 	public class VariableValue3Collection : BaseCollection<VariableValue3, DalsaTix.Core.Model.Variables.VariableValue>
 	{
@@ -197,7 +197,7 @@ namespace Agility.Sdk.Model.Variables
 	[KnownType(typeof(object[]))]
 	[XmlInclude(typeof(object[][]))]
 	[XmlInclude(typeof(object[]))]
-	[DataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE,
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk",
 	Name = "VariableValue3")]
 	public class VariableValue3 : VariableValue2, ICoreModelConvertible<DalsaTix.Core.Model.Variables.VariableValue>
 	{

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Represents information on Complex Variable column
     /// </summary>
-    [DataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVarColumn")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ComplexVarColumn")]
     public class ComplexVarColumn : IExtensibleDataObject, ICoreModelConvertible<ServerModel.ComplexVarColumn>
     {
         #region Private Fields
@@ -121,7 +121,7 @@ namespace Agility.Sdk.Model.Variables
             colum.Value = this.Value;
 
             // ColumnType is cast to the general VariableType enum with no range check.
-            colum.ColumnType = (Server.Core.Model.Enumerations.VariableType)this.ColumnType; 
+            colum.ColumnType = (DalsaTix.Core.Model.Enumerations.VariableType)this.ColumnType; 
             colum.ColumnName = this.ColumnName;
 
             // A null or empty DisplayName falls back to ColumnName. For example, ColumnName

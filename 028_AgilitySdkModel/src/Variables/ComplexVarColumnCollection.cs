@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Type-safe strongly typed collection of ComplexVarColumn.
     /// </summary>
-    [CollectionDataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVarColumnCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ComplexVarColumnCollection")]
     public class ComplexVarColumnCollection : BaseCollection<ComplexVarColumn, ServerModel.ComplexVarColumn>
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Represents information on Complex Variable column mapping
     /// </summary>
-    [DataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVarColumnMapping")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ComplexVarColumnMapping")]
     public class ComplexVarColumnMapping : IExtensibleDataObject, ICoreModelConvertible<ServerModel.ComplexVarColumnMapping>
     {
         #region Private Fields.

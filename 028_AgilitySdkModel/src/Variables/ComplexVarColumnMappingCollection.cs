@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Type-safe strongly typed collection of ComplexVarColumnMapping.
     /// </summary>
-    [CollectionDataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVarColumnMappingCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ComplexVarColumnMappingCollection")]
     public class ComplexVarColumnMappingCollection : BaseCollection<ComplexVarColumnMapping, ServerModel.ComplexVarColumnMapping>
     {
         /// <summary>

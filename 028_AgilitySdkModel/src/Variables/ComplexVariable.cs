@@ -4,15 +4,15 @@ namespace Agility.Sdk.Model.Variables
 
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using Server.Core.Model.Factories;    
+    using DalsaTix.Core.Model.Factories;    
 
-    using ServerModel = Server.Core.Model.Variables;
+    using ServerModel = DalsaTix.Core.Model.Variables;
 
     /// <summary>
     /// Represents a complex variable. This variable type can store a table of data, held in the
     /// <see cref="ComplexVariableValue"/>'s "Rows" property.
     /// </summary>
-    [DataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVariable")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ComplexVariable")]
     public class ComplexVariable : Variable, IExtensibleDataObject, ICoreModelConvertible<ServerModel.Variable>
     {
         /// <summary>
@@ -39,14 +39,14 @@ namespace Agility.Sdk.Model.Variables
             // requires it to return a core ComplexVariable, and ProcessSummary must be non-null
             // here.
             ServerModel.Variable coreModelObject
-                = VariableFactory.CreateVariable((Server.Core.Model.Enumerations.VariableType)this.VariableType, this.ProcessSummary.ConvertToCoreModel());
+                = VariableFactory.CreateVariable((DalsaTix.Core.Model.Enumerations.VariableType)this.VariableType, this.ProcessSummary.ConvertToCoreModel());
 
             // From here on, the object returned by this overload is the one that is used.
             coreModelObject = this.ConvertToCoreModel(coreModelObject);
 
             this.ComplexValue = coreModelObject.Value as ComplexVariableValue;
 
-            var complexVariable = (Server.Core.Model.Variables.ComplexVariable)coreModelObject;
+            var complexVariable = (DalsaTix.Core.Model.Variables.ComplexVariable)coreModelObject;
 
             // The table is converted only when ComplexValue is set. It is then stored both as
             // ComplexValue and as the general Value, so both core properties refer to one object.
@@ -70,7 +70,7 @@ namespace Agility.Sdk.Model.Variables
 
             // The argument must be a core ComplexVariable: "as" gives null for any other type, and
             // that null is dereferenced below.
-            var complexVariable = coreModelObject as Server.Core.Model.Variables.ComplexVariable;
+            var complexVariable = coreModelObject as DalsaTix.Core.Model.Variables.ComplexVariable;
            
             // The base members are converted first, so the assignment to Value below overrides
             // whatever the base set.

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Represents a Complex variable cell (a single unit within a Table/Complex variable).
     /// </summary>
-    [DataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVariableCell")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ComplexVariableCell")]
     public class ComplexVariableCell : IExtensibleDataObject, ICoreModelConvertible<ServerModel.ComplexVariableCell>
     {
         #region Private Fields
@@ -140,7 +140,7 @@ namespace Agility.Sdk.Model.Variables
             }
 
             // The Int16 is cast to VariableType with no range check.
-            complexVariableCell.VariableType = (Server.Core.Model.Enumerations.VariableType)this.VariableType;
+            complexVariableCell.VariableType = (DalsaTix.Core.Model.Enumerations.VariableType)this.VariableType;
             // ExplicitValue is shared with the core cell by reference, not copied.
             complexVariableCell.ExplicitValue = this.ExplicitValue;
             complexVariableCell.ColumnDisplayName = this.ColumnDisplayName;

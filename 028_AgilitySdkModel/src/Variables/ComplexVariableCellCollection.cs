@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Collection of <see cref="ComplexVariableCell"/>s.
     /// </summary>
-    [CollectionDataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVariableCellCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ComplexVariableCellCollection")]
     public class ComplexVariableCellCollection : BaseCollection<ComplexVariableCell, ServerModel.ComplexVariableCell>
     {
         /// <summary>

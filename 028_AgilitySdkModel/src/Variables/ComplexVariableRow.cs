@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Represents a complex variable row. Contains cells of complex variable.
     /// </summary>
-    [DataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVariableRow")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ComplexVariableRow")]
     public class ComplexVariableRow : IExtensibleDataObject, ICoreModelConvertible<ServerModel.ComplexVariableRow>
     {
         #region Private Fields

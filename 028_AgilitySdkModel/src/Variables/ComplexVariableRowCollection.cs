@@ -1,12 +1,12 @@
 namespace Agility.Sdk.Model.Variables
 {
     using System.Runtime.Serialization;
-    using ServerModel = Server.Core.Model.Variables;
+    using ServerModel = DalsaTix.Core.Model.Variables;
 
     /// <summary>
     /// Collection of <see cref="ComplexVariableRow"/>s.
     /// </summary>
-    [CollectionDataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVariableRowCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ComplexVariableRowCollection")]
     public class ComplexVariableRowCollection : BaseCollection<ComplexVariableRow, ServerModel.ComplexVariableRow>
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Complex variable value. Contains the list (row collection) of complex variable rows.
     /// </summary>
-    [DataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ComplexVariableValue")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ComplexVariableValue")]
     public class ComplexVariableValue : IExtensibleDataObject, ICoreModelConvertible<ServerModel.ComplexVariableValue>
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Represents information about result of validation of a variable condition.
     /// </summary>
-    [DataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "ConditionValidationResult")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ConditionValidationResult")]
     public class ConditionValidationResult : IExtensibleDataObject, ICoreModelConvertible<ServerModel.ConditionValidationResult>
     {
         /// <summary>

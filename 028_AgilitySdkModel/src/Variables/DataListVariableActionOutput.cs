@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Variables
     /// Provides information on how the response output of an service is mapped to the file datalist variable.
     /// </summary>
     [DataContract]
-    public class DataListVariableActionOutput : ICoreModelConvertible<Server.Core.Model.Variables.DataListVariableActionOutput>
+    public class DataListVariableActionOutput : ICoreModelConvertible<DalsaTix.Core.Model.Variables.DataListVariableActionOutput>
     {
         #region Constructor
 
@@ -50,9 +50,9 @@ namespace Agility.Sdk.Model.Variables
         /// Converts a SDK model object to its corresponding core model object.
         /// </summary>
         /// <returns>Corresponding core model object to this SDK model object.</returns>
-        public Server.Core.Model.Variables.DataListVariableActionOutput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Variables.DataListVariableActionOutput ConvertToCoreModel()
         {
-            Server.Core.Model.Variables.DataListVariableActionOutput output = new Server.Core.Model.Variables.DataListVariableActionOutput();
+            DalsaTix.Core.Model.Variables.DataListVariableActionOutput output = new DalsaTix.Core.Model.Variables.DataListVariableActionOutput();
 
             output.RowCount = this.RowCount;
             output.DataListVariableValue = this.DataListVariableValue;
@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.Variables
         /// Initialises the SDK model object with the contents of the core model object.
         /// </summary>
         /// <param name="coreModelObject">The core model object that the SDK model object should be initialised with.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Variables.DataListVariableActionOutput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Variables.DataListVariableActionOutput coreModelObject)
         {
             // Throws before any member is touched, so a null argument leaves this instance as it
             // was.

@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Variables
     /// A Document Variable is a Business Process Variable that enables you to control the content and properties of a Document that is part of a business case.
     /// </remarks>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentVariableValue : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Variables.DocumentVariableValue>
+    public class DocumentVariableValue : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Variables.DocumentVariableValue>
     {
         #region Public Members
 
@@ -53,13 +53,13 @@ namespace Agility.Sdk.Model.Variables
         /// Converts from a value type of this object model to a value type of the Core Model.
         /// </summary>
         /// <returns>A value type of the Core Model.</returns>        
-        public Server.Core.Model.Variables.DocumentVariableValue ConvertToCoreModel()
+        public DalsaTix.Core.Model.Variables.DocumentVariableValue ConvertToCoreModel()
         {
             // Copies the three strings by reference into a new core object, so null members stay
             // null. Every DataMember here has IsRequired = false, so a message that omits one
             // deserializes to null and is handed on unchanged. ExtensionData is not carried
             // across, and unknown members received from a newer peer never reach the core model.
-            return new Server.Core.Model.Variables.DocumentVariableValue { DocumentType = DocumentType, InstanceId = InstanceId, DocumentName = DocumentName };
+            return new DalsaTix.Core.Model.Variables.DocumentVariableValue { DocumentType = DocumentType, InstanceId = InstanceId, DocumentName = DocumentName };
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Agility.Sdk.Model.Variables
         /// <exception cref="System.ArgumentNullException">
         /// Thrown if the method input parameter identified by <c>coreModelObject</c> is NULL.
         /// </exception>
-        public void ConvertFromCoreModel(Server.Core.Model.Variables.DocumentVariableValue coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Variables.DocumentVariableValue coreModelObject)
         {
             // Throws ArgumentNullException before any property is assigned, so a failed call
             // leaves this instance unchanged.

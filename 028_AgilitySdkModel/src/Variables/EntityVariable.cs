@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Variables
 	/// <summary>
 	/// Represents a complex set of process data
 	/// </summary>
-	[DataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE, 
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", 
 	Name = "EntityVariable")]
 	public class EntityVariable : Variable, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Variables.Variable>
 	{

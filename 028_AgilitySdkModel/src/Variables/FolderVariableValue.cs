@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Variables
     /// A Folder Variable is a Business Process Variable that enables you to control the content and properties of a Folder that is part of a business case.
     /// </remarks>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class FolderVariableValue : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Variables.FolderVariableValue>
+    public class FolderVariableValue : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Variables.FolderVariableValue>
     {
         #region Public Members
 
@@ -51,12 +51,12 @@ namespace Agility.Sdk.Model.Variables
         /// Converts from a value type of this object model to a value type of the Core Model.
         /// </summary>
         /// <returns>A value type of the Core Model.</returns>        
-        public Server.Core.Model.Variables.FolderVariableValue ConvertToCoreModel()
+        public DalsaTix.Core.Model.Variables.FolderVariableValue ConvertToCoreModel()
         {
             // Builds a fresh core object on each call and copies the three strings by reference.
             // Members omitted from a message are null and pass through as null. ExtensionData is
             // not copied, so unknown members never reach the core model.
-            return new Server.Core.Model.Variables.FolderVariableValue { FolderType = FolderType, InstanceId = InstanceId, FolderName = FolderName };
+            return new DalsaTix.Core.Model.Variables.FolderVariableValue { FolderType = FolderType, InstanceId = InstanceId, FolderName = FolderName };
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace Agility.Sdk.Model.Variables
         /// <exception cref="System.ArgumentNullException">
         /// Thrown if the method input parameter identified by <c>coreModelObject</c> is NULL.
         /// </exception>
-        public void ConvertFromCoreModel(Server.Core.Model.Variables.FolderVariableValue coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Variables.FolderVariableValue coreModelObject)
         {
             // Validation runs first, so a null argument throws ArgumentNullException with no
             // property overwritten.

@@ -130,23 +130,23 @@ namespace Agility.Sdk.Model.Variables
 
             if (this.Value is ComplexVariableValue)
             {
-                Server.Core.Model.Variables.ComplexVariableValue coreComplexVariableValue = new Server.Core.Model.Variables.ComplexVariableValue();
+                DalsaTix.Core.Model.Variables.ComplexVariableValue coreComplexVariableValue = new DalsaTix.Core.Model.Variables.ComplexVariableValue();
                 coreComplexVariableValue = ((ComplexVariableValue)this.Value).ConvertToCoreModel();
                 jobVar.Value = coreComplexVariableValue;
             }
 
             if (this.Value is XmlExpressionVariable)
             {
-                Server.Core.Model.Variables.XmlExpressionVariable coreXmlVariable = new Server.Core.Model.Variables.XmlExpressionVariable();
+                DalsaTix.Core.Model.Variables.XmlExpressionVariable coreXmlVariable = new DalsaTix.Core.Model.Variables.XmlExpressionVariable();
                 // This cast assumes the conversion returns a core XmlExpressionVariable. Any other
                 // result throws InvalidCastException.
-                coreXmlVariable = (Server.Core.Model.Variables.XmlExpressionVariable)((XmlExpressionVariable)this.Value).ConvertToCoreModel();
+                coreXmlVariable = (DalsaTix.Core.Model.Variables.XmlExpressionVariable)((XmlExpressionVariable)this.Value).ConvertToCoreModel();
                 jobVar.Value = coreXmlVariable;
             }
 
             if (this.Value is JsonExpressionVariableValue)
             {
-                Server.Core.Model.Variables.JsonExpressionVariableValue coreJsonVariable = new Server.Core.Model.Variables.JsonExpressionVariableValue();
+                DalsaTix.Core.Model.Variables.JsonExpressionVariableValue coreJsonVariable = new DalsaTix.Core.Model.Variables.JsonExpressionVariableValue();
                 coreJsonVariable = ((JsonExpressionVariableValue)this.Value).ConvertToCoreModel();
                 jobVar.Value = coreJsonVariable;
             }

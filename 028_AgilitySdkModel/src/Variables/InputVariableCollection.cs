@@ -28,9 +28,9 @@ namespace Agility.Sdk.Model.Variables
         /// Convert the Object model INputVariableCollection to CoreModel VariableCollection
         /// </summary>
         /// <returns>The Core Model variable collection.</returns>
-        public Server.Core.Model.Variables.VariableCollection ConvertToVariableCoreModel()
+        public DalsaTix.Core.Model.Variables.VariableCollection ConvertToVariableCoreModel()
         {
-            Server.Core.Model.Variables.VariableCollection variables = new Server.Core.Model.Variables.VariableCollection();
+            DalsaTix.Core.Model.Variables.VariableCollection variables = new DalsaTix.Core.Model.Variables.VariableCollection();
 
             // Each item becomes a Variable with a new identity and the type Simple. Values are
             // copied by reference, without the wrapper conversion that
@@ -38,11 +38,11 @@ namespace Agility.Sdk.Model.Variables
             // collection.
             foreach (InputVariable vars in this)
             {
-                Server.Core.Model.Variables.Variable vc = new Server.Core.Model.Variables.Variable();
-                vc.Identity = new Server.Core.Model.Variables.VariableIdentity();
+                DalsaTix.Core.Model.Variables.Variable vc = new DalsaTix.Core.Model.Variables.Variable();
+                vc.Identity = new DalsaTix.Core.Model.Variables.VariableIdentity();
                 vc.Identity.Id = vars.Id;
                 vc.Value = vars.Value;
-                vc.VariableType = Server.Core.Model.Enumerations.VariableType.Simple;
+                vc.VariableType = DalsaTix.Core.Model.Enumerations.VariableType.Simple;
                 variables.Add(vc);
             }
 
@@ -53,14 +53,14 @@ namespace Agility.Sdk.Model.Variables
         /// Convert the VariableCollection coreModel to object model InputVariableCollection
         /// </summary>
         /// <param name="coreModelObject">The Core Model variable collection to be converted.</param>
-        public void ConvertFromVariableCoreModel(Server.Core.Model.Variables.VariableCollection coreModelObject)
+        public void ConvertFromVariableCoreModel(DalsaTix.Core.Model.Variables.VariableCollection coreModelObject)
         {
             // This string is the parameter name reported in the ArgumentNullException.
             ArgumentValidator.ValidateForNotNull("Core Model VariableCollection", coreModelObject);
 
             // Items are appended and existing entries are kept, so converting the same core
             // collection twice repeats every entry.
-            foreach (Server.Core.Model.Variables.Variable coreVariable in coreModelObject)
+            foreach (DalsaTix.Core.Model.Variables.Variable coreVariable in coreModelObject)
             {
                 InputVariable objSdkVariable = new InputVariable();
                 // A variable with no identity keeps the empty Id that the InputVariable

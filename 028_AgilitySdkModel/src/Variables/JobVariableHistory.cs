@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Represents a History of Variable Data
     /// </summary> 
-    [DataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE,
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk",
     Name = "JobVariableHistory")]
     public class JobVariableHistory : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Variables.JobVariableHistory>
     {
@@ -185,6 +185,6 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
 	/// defines a JobVariableHistory Collection implementation
 	/// </summary>
-	[CollectionDataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE, Name = "JobVariableHistoryCollection")]
+	[CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "JobVariableHistoryCollection")]
     public class JobVariableHistoryCollection : BaseCollection<JobVariableHistory, DalsaTix.Core.Model.Variables.JobVariableHistory> { }
 }

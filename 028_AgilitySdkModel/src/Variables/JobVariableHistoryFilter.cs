@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Defines a JobVariableHistoryFilter
     /// </summary>
-    [DataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE, Name = "JobVariableHistoryFilter")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "JobVariableHistoryFilter")]
     public class JobVariableHistoryFilter : ICoreModelConvertible<DalsaTix.Core.Model.Variables.JobVariableHistoryFilter>, IExtensibleDataObject
     {
         /// <summary>

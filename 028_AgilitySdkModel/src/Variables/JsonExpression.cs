@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Variables
 	/// </summary>
 	[KnownType(typeof(VariableIdentity2))]
 	[XmlInclude(typeof(VariableIdentity2))]
-	[DataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE,
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk",
 	Name = "JsonExpression")]
 	public class JsonExpression : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Variables.JsonExpression>
 	{

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Variables
 	/// <summary>
 	/// Represents a set by name variable used to share data between Agility.
 	/// </summary>
-	[DataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE,
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk",
 	Name = "SessionVariable")]
 	public class SessionVariable : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Variables.SessionVariable>
 	{
@@ -225,14 +225,14 @@ namespace Agility.Sdk.Model.Variables
 	/// <summary>
 	/// defines an SessionVariable Collection implemenation
 	/// </summary>
-	[CollectionDataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE, Name = "SessionVariableCollection")]
+	[CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "SessionVariableCollection")]
 	public class SessionVariableCollection : BaseCollection<SessionVariable, DalsaTix.Core.Model.Variables.SessionVariable>
 	{ }
 
 	/// <summary>
 	/// Defines a SessionVariableIdentity
 	/// </summary>
-	[DataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE,
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk",
 	Name = "SessionVariableIdentity")]
 	public class SessionVariableIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Variables.SessionVariableIdentity>
 	{
@@ -298,7 +298,7 @@ namespace Agility.Sdk.Model.Variables
 		/// Converts core model identity object to api version.
 		/// </summary>
 		/// <param name="coreModelObject">Core model identity object.</param>
-		public void ConvertFromCoreModel(Server.Core.Model.Variables.SessionVariableIdentity coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Variables.SessionVariableIdentity coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			Id = coreModelObject.Id;

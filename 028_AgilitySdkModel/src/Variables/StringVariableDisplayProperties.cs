@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     ///  Lets users add a string variable to the form.
     /// </summary>
-    [DataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "StringVariableDisplayProperties")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "StringVariableDisplayProperties")]
     public class StringVariableDisplayProperties : IExtensibleDataObject, ICoreModelConvertible<ServerModel.StringVariableDisplayProperties>
     {
         /// <summary>
@@ -75,7 +75,7 @@ namespace Agility.Sdk.Model.Variables
             var returnValue = new ServerModel.StringVariableDisplayProperties();
             // The Int16 is cast straight to the core enum with no range check, so a number that
             // names no member passes through unchanged.
-            returnValue.VariableControlType = (Server.Core.Model.Enumerations.VariableControlType)this.VariableControlType;
+            returnValue.VariableControlType = (DalsaTix.Core.Model.Enumerations.VariableControlType)this.VariableControlType;
             returnValue.MaxNumberOfCharacters = this.MaxNumberOfCharacters;
             returnValue.Mandatory = this.Mandatory;
 
@@ -85,9 +85,9 @@ namespace Agility.Sdk.Model.Variables
             {
                 // The conversion yields a base collection, so its items are copied one by one, in
                 // order, into a new StaticDataItemCollection.
-                Server.Core.Model.BaseCollection<Server.Core.Model.Forms.Controls.StaticDataItem> staticData = this.StaticData.ConvertToCoreModel();
-                returnValue.StaticData = new Server.Core.Model.Forms.Controls.StaticDataItemCollection();
-                foreach (Server.Core.Model.Forms.Controls.StaticDataItem item in staticData)
+                DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Forms.Controls.StaticDataItem> staticData = this.StaticData.ConvertToCoreModel();
+                returnValue.StaticData = new DalsaTix.Core.Model.Forms.Controls.StaticDataItemCollection();
+                foreach (DalsaTix.Core.Model.Forms.Controls.StaticDataItem item in staticData)
                 {
                     returnValue.StaticData.Add(item);
                 }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Represents information on how to update a complex variable.
     /// </summary>
-    [DataContract(Namespace = ServicesConstants.DefaultServicesNameSpace, Name = "UpdateComplexVariableAction")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "UpdateComplexVariableAction")]
     public class UpdateComplexVariableAction : IExtensibleDataObject, ICoreModelConvertible<ServerModel.UpdateComplexVariableAction>
     {
         #region Private Fields
@@ -157,7 +157,7 @@ namespace Agility.Sdk.Model.Variables
 
             // Action travels as an Int16 and is cast with no check into
             // UpdateComplexVariableActionType.
-            updateComplexVariableAction.Action = (Server.Core.Model.Enumerations.UpdateComplexVariableActionType)this.Action;            
+            updateComplexVariableAction.Action = (DalsaTix.Core.Model.Enumerations.UpdateComplexVariableActionType)this.Action;            
 
             // The value object is shared with the core object, not cloned.
             updateComplexVariableAction.ComplexVariableValue = this.ComplexVariableValue;

@@ -20,7 +20,7 @@ namespace Agility.Sdk.Model.Variables
     /// You can use the UpdateDataList action to validate your data against custom validations prior to updating the row data in the Data List.
     /// </remarks>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class UpdateDataListVariableAction : ICoreModelConvertible<Server.Core.Model.Variables.UpdateDataListVariableAction>
+    public class UpdateDataListVariableAction : ICoreModelConvertible<DalsaTix.Core.Model.Variables.UpdateDataListVariableAction>
     {
         /// <summary>
         /// Action is held as Int16 and cast numerically to the core enum on conversion, with no
@@ -140,12 +140,12 @@ namespace Agility.Sdk.Model.Variables
         /// Converts from a value type of this object model to a value type of the Core Model.
         /// </summary>
         /// <returns>A value type of the Core Model.</returns>        
-        public Server.Core.Model.Variables.UpdateDataListVariableAction ConvertToCoreModel()
+        public DalsaTix.Core.Model.Variables.UpdateDataListVariableAction ConvertToCoreModel()
         {
             // A new core item is filled on each call. Action is cast straight to the core enum,
             // and FieldData and SearchCriteria are written into the collections the core item
             // already holds rather than assigned.
-            Server.Core.Model.Variables.UpdateDataListVariableAction coreItem = new Server.Core.Model.Variables.UpdateDataListVariableAction();
+            DalsaTix.Core.Model.Variables.UpdateDataListVariableAction coreItem = new DalsaTix.Core.Model.Variables.UpdateDataListVariableAction();
             // Now we copy the properties from our object to the Core Model of the same name and type.
             //
             // NOTE: As a general rule, only change code within a 'CONVERSION MODIFICATION' area to add/remove properties.
@@ -156,7 +156,7 @@ namespace Agility.Sdk.Model.Variables
             //        special handling ie. anything not a string or base data type
             //        or needs a UI support attribute or to be marked mandatory.
 
-            coreItem.Action = (Server.Core.Model.Enumerations.UpdateDataListVariableActionType)this.Action;
+            coreItem.Action = (DalsaTix.Core.Model.Enumerations.UpdateDataListVariableActionType)this.Action;
             // DataListVariableValue is passed by reference and not converted, whatever type it
             // holds.
             coreItem.DataListVariableValue = this.DataListVariableValue;
@@ -195,7 +195,7 @@ namespace Agility.Sdk.Model.Variables
         /// <exception cref="System.ArgumentNullException">
         /// Thrown if the method input parameter identified by <c>coreModelObject</c> is NULL.
         /// </exception>
-        public void ConvertFromCoreModel(Server.Core.Model.Variables.UpdateDataListVariableAction coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Variables.UpdateDataListVariableAction coreModelObject)
         {
             // Throws before any member is touched, so a null argument leaves this instance
             // unchanged.

@@ -96,7 +96,7 @@ namespace Agility.Sdk.Model.Variables
     }
 
 	[CollectionDataContract(Name = "VariableIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class VariableIdentityCollection: BaseCollection<VariableIdentity, Server.Core.Model.Variables.VariableIdentity> 
+    public class VariableIdentityCollection: BaseCollection<VariableIdentity, DalsaTix.Core.Model.Variables.VariableIdentity> 
     {
     }
 }

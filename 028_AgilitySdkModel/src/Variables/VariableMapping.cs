@@ -104,7 +104,7 @@ namespace Agility.Sdk.Model.Variables
 
         #region "Methods"
 
-        public Server.Core.Model.Variables.VariableMapping ConvertToCoreModel()
+        public DalsaTix.Core.Model.Variables.VariableMapping ConvertToCoreModel()
         {
             DalsaTix.Core.Model.Variables.VariableMapping cm = new DalsaTix.Core.Model.Variables.VariableMapping();
 
@@ -120,7 +120,7 @@ namespace Agility.Sdk.Model.Variables
             return cm;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Variables.VariableMapping coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Variables.VariableMapping coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

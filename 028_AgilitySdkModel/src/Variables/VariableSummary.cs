@@ -166,9 +166,9 @@ namespace Agility.Sdk.Model.Variables
         public ExtensionDataObject ExtensionData { get; set; }
         // Place holder for future properties
         
-        public Server.Core.Model.Variables.VariableSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.Variables.VariableSummary ConvertToCoreModel()
         {
-            Server.Core.Model.Variables.VariableSummary cm = new DalsaTix.Core.Model.Variables.VariableSummary();
+            DalsaTix.Core.Model.Variables.VariableSummary cm = new DalsaTix.Core.Model.Variables.VariableSummary();
             if (this.Identity != null)
             {
                 cm.Identity = this.Identity.ConvertToCoreModel();
@@ -241,7 +241,7 @@ namespace Agility.Sdk.Model.Variables
             return cm;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Variables.VariableSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Variables.VariableSummary coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Variables
 	/// <summary>
 	/// Defines a Variable Value.
 	/// </summary>
-	[DataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE,
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk",
 	Name = "VariableValue2")]
 	public class VariableValue2 : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Variables.VariableValue>
 	{
@@ -86,7 +86,7 @@ namespace Agility.Sdk.Model.Variables
 	/// <summary>
 	/// Defines a List of Variable Values.
 	/// </summary>
-	[CollectionDataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE,
+	[CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk",
 	Name = "VariableValue2Collection")]
 	public class VariableValue2Collection : BaseCollection<VariableValue2, DalsaTix.Core.Model.Variables.VariableValue>
 	{

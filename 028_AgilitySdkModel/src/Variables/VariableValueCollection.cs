@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Variables
 	[XmlInclude(typeof(object[][]))]
 	[XmlInclude(typeof(object[]))]
 	[XmlInclude(typeof(ComplexVariableValue))]
-	[CollectionDataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE,
+	[CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk",
 	Name = "VariableValueCollection")]
 	public class VariableValueCollection : BaseCollection<VariableValue, DalsaTix.Core.Model.Variables.VariableValue>
 	{
@@ -86,7 +86,7 @@ namespace Agility.Sdk.Model.Variables
 	[XmlInclude(typeof(object[][]))]
 	[XmlInclude(typeof(object[]))]
 	[XmlInclude(typeof(ComplexVariableValue))]
-	[DataContract(Namespace = Agility.Sdk.Model.SdkNamespaces.SDKNAMESPACE,
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk",
 	Name = "VariableValue")]
 	public class VariableValue : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Variables.VariableValue>
 	{

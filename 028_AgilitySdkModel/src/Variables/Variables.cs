@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Variables
     /// model. The contract name and namespace are part of the service contract, so changing them
     /// breaks existing clients.
     /// </summary>
-    [DataContract(Namespace = Constants.SdkServices.Namespace.Uri, Name = "SessionVariableAssociation")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "SessionVariableAssociation")]
     public class SessionVariableAssociation : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Variables.SessionVariableAssociation>
     {
         public SessionVariableAssociation()
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Variables
         #endregion
     }
 
-    [CollectionDataContract(Namespace = Constants.SdkServices.Namespace.Uri, Name = "SessionVariableAssociationCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "SessionVariableAssociationCollection")]
     public class SessionVariableAssociationCollection : BaseCollection<SessionVariableAssociation, CoreModel.Variables.SessionVariableAssociation>
     {
         public SessionVariableAssociationCollection()
@@ -96,7 +96,7 @@ namespace Agility.Sdk.Model.Variables
     /// Display settings for a variable's input field, such as the label, value and date limits,
     /// precision and string options.
     /// </summary>
-    [DataContract(Namespace = Constants.SdkServices.Namespace.Uri, Name = "VariableDisplayProperties")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "VariableDisplayProperties")]
     public class VariableDisplayProperties : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Variables.VariableDisplayProperties>
     {
         public VariableDisplayProperties()
@@ -266,7 +266,7 @@ namespace Agility.Sdk.Model.Variables
         #endregion
     }
 
-    [CollectionDataContract(Namespace = Constants.SdkServices.Namespace.Uri, Name = "VariableDisplayPropertiesCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "VariableDisplayPropertiesCollection")]
     public class VariableDisplayPropertiesCollection : BaseCollection<VariableDisplayProperties, CoreModel.Variables.VariableDisplayProperties>
     {
         public VariableDisplayPropertiesCollection()
@@ -279,7 +279,7 @@ namespace Agility.Sdk.Model.Variables
     /// Extends VariableIdentity with a version and an owner. It has its own contract name so both
     /// shapes can exist on the wire.
     /// </summary>
-    [DataContract(Namespace = Constants.SdkServices.Namespace.Uri, Name = "VariableIdentity2")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "VariableIdentity2")]
     public class VariableIdentity2 : VariableIdentity, IExtensibleDataObject, ICoreModelConvertible<CoreModel.Variables.VariableIdentity>
     {
         public VariableIdentity2()
@@ -331,7 +331,7 @@ namespace Agility.Sdk.Model.Variables
     /// <summary>
     /// Variable type carried as the BaseEnum value and text pair.
     /// </summary>
-    [DataContract(Namespace = Constants.SdkServices.Namespace.Uri, Name = "VariableType")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "VariableType")]
     public class VariableType : BaseEnum, ICoreModelConvertible<CoreModel.Enumerations.VariableType>
     {
         public VariableType()

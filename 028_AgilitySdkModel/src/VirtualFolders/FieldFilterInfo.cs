@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.VirtualFolders
     /// A virtual folder field condition. Unlike WorkTypeFilter, the value is passed through as an
     /// object with no string conversion.
     /// </summary>
-    [DataContract(Name = "FieldFilterInfo", Namespace = Constants.SdkNamespace)]
-    public class FieldFilterInfo : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.VirtualFolders.FieldFilterInfo>
+    [DataContract(Name = "FieldFilterInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FieldFilterInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo>
     {
         #region Properties
         [DataMember(Name = "Name", Order = 0, IsRequired = false)]
@@ -25,9 +25,9 @@ namespace Agility.Sdk.Model.VirtualFolders
         #region ICoreModelConvertible implementation
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.VirtualFolders.FieldFilterInfo ConvertToCoreModel()
+        public DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo ConvertToCoreModel()
         {
-            var fieldFilterInfo = new Server.Core.Model.VirtualFolders.FieldFilterInfo
+            var fieldFilterInfo = new DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo
                                      {
                                          Name = Name,
                                          Operator = Operator,
@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.VirtualFolders
             return fieldFilterInfo;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.VirtualFolders.FieldFilterInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Name = coreModelObject.Name;

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.VirtualFolders
     /// <summary>
     /// One entry of a folder listing, combining folder ids, document details and field values.
     /// </summary>
-    [DataContract(Name = "VirtualFolderContent", Namespace = Constants.SdkNamespace)]
-    public class VirtualFolderContent : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.VirtualFolders.VirtualFolderContent>
+    [DataContract(Name = "VirtualFolderContent", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class VirtualFolderContent : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.VirtualFolders.VirtualFolderContent>
     {
         #region Constructors
         public VirtualFolderContent()
@@ -48,9 +48,9 @@ namespace Agility.Sdk.Model.VirtualFolders
         /// The nested object initializers assign into Subfolder and ParentFolder, which the core
         /// constructor must have created; a null there throws here.
         /// </summary>
-        public Server.Core.Model.VirtualFolders.VirtualFolderContent ConvertToCoreModel()
+        public DalsaTix.Core.Model.VirtualFolders.VirtualFolderContent ConvertToCoreModel()
         {
-            var contentData = new Server.Core.Model.VirtualFolders.VirtualFolderContent
+            var contentData = new DalsaTix.Core.Model.VirtualFolders.VirtualFolderContent
                                   {
                                       Subfolder = { FolderId = FolderId },
                                       DocumentDescription = DocumentDescription,
@@ -69,7 +69,7 @@ namespace Agility.Sdk.Model.VirtualFolders
             return contentData;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.VirtualFolders.VirtualFolderContent coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.VirtualFolders.VirtualFolderContent coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -2,7 +2,7 @@ using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.VirtualFolders
 {
-    [CollectionDataContract(Name = "VirtualFolderContentCollection", Namespace = Constants.SdkNamespace)]
-    public class VirtualFolderContentCollection : BaseCollection<VirtualFolderContent, Server.Core.Model.VirtualFolders.VirtualFolderContent>
+    [CollectionDataContract(Name = "VirtualFolderContentCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class VirtualFolderContentCollection : BaseCollection<VirtualFolderContent, DalsaTix.Core.Model.VirtualFolders.VirtualFolderContent>
     { }
 }

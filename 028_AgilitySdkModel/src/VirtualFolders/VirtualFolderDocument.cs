@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.VirtualFolders
     /// <summary>
     /// A document with its index data, exchanged with the core model.
     /// </summary>
-    [DataContract(Name = "VirtualFolderDocument", Namespace = Constants.SdkNamespace)]
-    public class VirtualFolderDocument : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.VirtualFolders.VirtualFolderDocument>
+    [DataContract(Name = "VirtualFolderDocument", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class VirtualFolderDocument : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.VirtualFolders.VirtualFolderDocument>
     {
         #region Constructors
         public VirtualFolderDocument()
@@ -38,9 +38,9 @@ namespace Agility.Sdk.Model.VirtualFolders
         #region ICoreModelConvertible implementation
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.VirtualFolders.VirtualFolderDocument ConvertToCoreModel()
+        public DalsaTix.Core.Model.VirtualFolders.VirtualFolderDocument ConvertToCoreModel()
         {
-            var documentData = new Server.Core.Model.VirtualFolders.VirtualFolderDocument
+            var documentData = new DalsaTix.Core.Model.VirtualFolders.VirtualFolderDocument
             {
                 Name = Name,
                 Reference = Reference,
@@ -56,7 +56,7 @@ namespace Agility.Sdk.Model.VirtualFolders
             return documentData;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.VirtualFolders.VirtualFolderDocument coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.VirtualFolders.VirtualFolderDocument coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Widgets
     /// DataMember attribute, so it is never serialized and arrives as zero on the far side.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DesktopInfo : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Widgets.DesktopInfo>
+    public class DesktopInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Widgets.DesktopInfo>
     {
         #region Constructor
 
@@ -66,21 +66,21 @@ namespace Agility.Sdk.Model.Widgets
 
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Widgets.DesktopInfo> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Widgets.DesktopInfo> Members
 
         /// <summary>
         /// converts to core model
         /// </summary>
-        public Server.Core.Model.Widgets.DesktopInfo ConvertToCoreModel()
+        public DalsaTix.Core.Model.Widgets.DesktopInfo ConvertToCoreModel()
         {
             // ViewType is cast straight to the core enum, so the short must match one of that
             // enum's underlying values; for example 2 becomes the member whose value is 2.
-            var result = new Server.Core.Model.Widgets.DesktopInfo
+            var result = new DalsaTix.Core.Model.Widgets.DesktopInfo
                              {
                                  Description = Description,
                                
                                  Name = Name,
-                                 ViewType = (Server.Core.Model.Enumerations.ViewType) ViewType
+                                 ViewType = (DalsaTix.Core.Model.Enumerations.ViewType) ViewType
                              };
 
             // Widgets are copied one by one into the collection of the new core object.
@@ -95,7 +95,7 @@ namespace Agility.Sdk.Model.Widgets
         /// <summary>
         /// converts from core model
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Widgets.DesktopInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Widgets.DesktopInfo coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Widgets
     /// DesktopInfo collection
     /// </summary>
     [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DesktopInfoCollection : BaseCollection<DesktopInfo, Server.Core.Model.Widgets.DesktopInfo>
+    public class DesktopInfoCollection : BaseCollection<DesktopInfo, DalsaTix.Core.Model.Widgets.DesktopInfo>
     {
 
     }

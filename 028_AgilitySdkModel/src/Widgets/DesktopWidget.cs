@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Widgets
     /// directions.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DesktopWidget : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Widgets.DesktopWidget>
+    public class DesktopWidget : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Widgets.DesktopWidget>
     {
         #region Properties
 
@@ -70,14 +70,14 @@ namespace Agility.Sdk.Model.Widgets
 
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Widgets.DesktopWidget> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Widgets.DesktopWidget> Members
 
         /// <summary>
         /// converts to core model
         /// </summary>
-        public Server.Core.Model.Widgets.DesktopWidget ConvertToCoreModel()
+        public DalsaTix.Core.Model.Widgets.DesktopWidget ConvertToCoreModel()
         {
-            var result = new Server.Core.Model.Widgets.DesktopWidget
+            var result = new DalsaTix.Core.Model.Widgets.DesktopWidget
                              {
                                  Height = Height,
                                  NeedsSaved = NeedsSaved,
@@ -107,7 +107,7 @@ namespace Agility.Sdk.Model.Widgets
         /// <summary>
         /// converts from core model
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Widgets.DesktopWidget coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Widgets.DesktopWidget coreModelObject)
         {
             // Throws when coreModelObject is null, before any property is changed.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

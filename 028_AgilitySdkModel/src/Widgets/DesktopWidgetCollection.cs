@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Widgets
     /// desktop widget collection
     /// </summary>
     [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DesktopWidgetCollection : BaseCollection<DesktopWidget, Server.Core.Model.Widgets.DesktopWidget>
+    public class DesktopWidgetCollection : BaseCollection<DesktopWidget, DalsaTix.Core.Model.Widgets.DesktopWidget>
     {
     }
 }

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Widgets
     /// members held in ExtensionData survive a round trip.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class MobileDeviceSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Widgets.MobileDeviceSettings>
+    public class MobileDeviceSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Widgets.MobileDeviceSettings>
     {
         #region Properties
 
@@ -20,21 +20,21 @@ namespace Agility.Sdk.Model.Widgets
 
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Widgets.MobileDeviceSettings> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Widgets.MobileDeviceSettings> Members
 
         /// <summary>
         /// converts to core model
         /// </summary>
-        public Server.Core.Model.Widgets.MobileDeviceSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Widgets.MobileDeviceSettings ConvertToCoreModel()
         {
             // A new empty core object is returned because there are no fields to copy.
-            return new Server.Core.Model.Widgets.MobileDeviceSettings();
+            return new DalsaTix.Core.Model.Widgets.MobileDeviceSettings();
         }
 
         /// <summary>
         /// converts from core model
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Widgets.MobileDeviceSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Widgets.MobileDeviceSettings coreModelObject)
         {
             // Only the argument is checked; there is nothing to copy from it.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

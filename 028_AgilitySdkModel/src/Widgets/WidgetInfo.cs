@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Widgets
     /// directions with no checks on their values.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class WidgetInfo : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Widgets.WidgetInfo>
+    public class WidgetInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Widgets.WidgetInfo>
     {
         #region Properties
 
@@ -85,16 +85,16 @@ namespace Agility.Sdk.Model.Widgets
 
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Widgets.WidgetInfo> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Widgets.WidgetInfo> Members
 
         /// <summary>
         /// converts to core model
         /// </summary>
-        public Server.Core.Model.Widgets.WidgetInfo ConvertToCoreModel()
+        public DalsaTix.Core.Model.Widgets.WidgetInfo ConvertToCoreModel()
         {
             // Strings and the Uri are assigned by reference; none of them are parsed or checked
             // here, so null or malformed values pass through as they are.
-            return new Server.Core.Model.Widgets.WidgetInfo
+            return new DalsaTix.Core.Model.Widgets.WidgetInfo
                        {
                            AssemblyName = AssemblyName,
                            AssemblyUrl = AssemblyUrl,
@@ -112,7 +112,7 @@ namespace Agility.Sdk.Model.Widgets
         /// <summary>
         /// converts from core model
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Widgets.WidgetInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Widgets.WidgetInfo coreModelObject)
         {
             // Throws when coreModelObject is null, before any member of this instance is
             // overwritten.

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Widgets
     /// widget info collection
     /// </summary>
     [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class WidgetInfoCollection : BaseCollection<WidgetInfo, Server.Core.Model.Widgets.WidgetInfo>
+    public class WidgetInfoCollection : BaseCollection<WidgetInfo, DalsaTix.Core.Model.Widgets.WidgetInfo>
     {
     }
 }

@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.WorkAllocation
     /// Full work allocation rule with its rule data rows; converts to the core
     /// WorkAllocationRuleEntity.
     /// </summary>
-    [DataContract(Name = "WorkAllocationRule", Namespace = Constants.SdkNamespace)]
-    public class WorkAllocationRule : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.WorkAllocation.WorkAllocationRuleEntity>
+    [DataContract(Name = "WorkAllocationRule", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkAllocationRule : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleEntity>
     {
         #region Constructors
         /// <summary>
@@ -59,10 +59,10 @@ namespace Agility.Sdk.Model.WorkAllocation
         /// Identity is converted without a null check, so it must be set before calling; Category,
         /// LastModifiedResource and RuleData are optional.
         /// </summary>
-        public Server.Core.Model.WorkAllocation.WorkAllocationRuleEntity ConvertToCoreModel()
+        public DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleEntity ConvertToCoreModel()
         {
-            var workAllocationEntity = new Server.Core.Model.WorkAllocation.WorkAllocationRuleEntity();
-            workAllocationEntity.Identity = ((ICoreModelConvertible<Server.Core.Model.WorkAllocation.WorkAllocationRuleIdentity>)(this.Identity)).ConvertToCoreModel();
+            var workAllocationEntity = new DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleEntity();
+            workAllocationEntity.Identity = ((ICoreModelConvertible<DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentity>)(this.Identity)).ConvertToCoreModel();
 				
 			workAllocationEntity.Id = this.Id;
 			workAllocationEntity.Name = this.Name;
@@ -81,7 +81,7 @@ namespace Agility.Sdk.Model.WorkAllocation
 			// When RuleData is null the core entity's RuleData is left as its own default.
 			if (this.RuleData != null)
 			{
-				workAllocationEntity.RuleData = new Server.Core.Model.WorkAllocation.WorkAllocationRuleDataCollection();
+				workAllocationEntity.RuleData = new DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleDataCollection();
 				foreach (var _RuleData in this.RuleData.ConvertToCoreModel())
 				{
 					workAllocationEntity.RuleData.Add(_RuleData);
@@ -94,7 +94,7 @@ namespace Agility.Sdk.Model.WorkAllocation
         /// Category and LastModifiedResource are always created here, even when the core values
         /// behind them are null.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.WorkAllocation.WorkAllocationRuleEntity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleEntity coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             

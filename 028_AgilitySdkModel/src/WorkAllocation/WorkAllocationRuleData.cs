@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.WorkAllocation
     /// One rule data row of a work allocation rule. The constructor pre-creates the nested objects
     /// so both conversions can dereference them without null checks.
     /// </summary>
-    [DataContract(Name = "WorkAllocationRuleData", Namespace = Constants.SdkNamespace)]
-    public class WorkAllocationRuleData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.WorkAllocation.WorkAllocationRuleData>
+    [DataContract(Name = "WorkAllocationRuleData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkAllocationRuleData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleData>
     {
         #region Constructor
 
@@ -90,9 +90,9 @@ namespace Agility.Sdk.Model.WorkAllocation
         /// Dereferences FilterDetails, WorkQueueDefinition and WorkQueueQueryIdentity directly, so
         /// a caller or deserialized payload that sets any of them to null makes this throw.
         /// </summary>
-        public Server.Core.Model.WorkAllocation.WorkAllocationRuleData ConvertToCoreModel()
+        public DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleData ConvertToCoreModel()
         {
-            var workAllocationRuleData = new Server.Core.Model.WorkAllocation.WorkAllocationRuleData
+            var workAllocationRuleData = new DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleData
                 {
                     ActivityName = ActivityName, 
                     ActivityPriority = ActivityPriority, 
@@ -104,7 +104,7 @@ namespace Agility.Sdk.Model.WorkAllocation
                     RulePriority = RulePriority, 
                     State = State, 
                     Type = Type, 
-                    PriorityType = (Server.Core.Model.Enumerations.PriorityDueDateType) PriorityType,
+                    PriorityType = (DalsaTix.Core.Model.Enumerations.PriorityDueDateType) PriorityType,
                     JobPriority = JobPriority,
                     WorkType = WorkQueueDefinition.Id,
                     WorkQueueQueryIdentity = this.WorkQueueQueryIdentity.ConvertToCoreModel(),
@@ -117,7 +117,7 @@ namespace Agility.Sdk.Model.WorkAllocation
         /// Nested objects are filled in place rather than replaced, so values already held are kept
         /// when the core side has nothing for them.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.WorkAllocation.WorkAllocationRuleData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             ActivityName = coreModelObject.ActivityName;

@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.WorkAllocation
     /// Carries only the rule's Id and Name, as the lightweight reference used inside rules and
     /// summaries.
     /// </summary>
-    [DataContract(Name = "WorkAllocationRuleIdentity", Namespace = Constants.SdkNamespace)]
-    public class WorkAllocationRuleIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.WorkAllocation.WorkAllocationRuleIdentity>
+    [DataContract(Name = "WorkAllocationRuleIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkAllocationRuleIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentity>
     {
         #region Properties
 
@@ -29,9 +29,9 @@ namespace Agility.Sdk.Model.WorkAllocation
         #region ICoreModelConvertible implementation
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.WorkAllocation.WorkAllocationRuleIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentity ConvertToCoreModel()
         {
-            var workAllocationRuleIdentity = new Server.Core.Model.WorkAllocation.WorkAllocationRuleIdentity
+            var workAllocationRuleIdentity = new DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentity
             {
                 Id = Id,
                 Name = Name,
@@ -44,7 +44,7 @@ namespace Agility.Sdk.Model.WorkAllocation
         /// Overwrites both fields from the core object; throws through ArgumentValidator when the
         /// argument is null.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.WorkAllocation.WorkAllocationRuleIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentity coreModelObject)
         {
 
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.WorkAllocation
     /// Serialized as a list of WorkAllocationRuleIdentity items; element conversion is left to
     /// BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "WorkAllocationRuleIdentityCollection", Namespace = Constants.SdkNamespace)]
-    public class WorkAllocationRuleIdentityCollection : BaseCollection<WorkAllocationRuleIdentity, Server.Core.Model.WorkAllocation.WorkAllocationRuleIdentity>
+    [CollectionDataContract(Name = "WorkAllocationRuleIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkAllocationRuleIdentityCollection : BaseCollection<WorkAllocationRuleIdentity, DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentity>
     { }
 }

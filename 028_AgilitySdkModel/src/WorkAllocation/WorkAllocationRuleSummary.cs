@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.WorkAllocation
     /// List-view form of a rule, without rule data. The constructor pre-creates the nested
     /// identities so ConvertFromCoreModel can fill them in place.
     /// </summary>
-    [DataContract(Name = "WorkAllocationRuleSummary", Namespace = Constants.SdkNamespace)]
-    public class WorkAllocationRuleSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.WorkAllocation.WorkAllocationRuleSummary>
+    [DataContract(Name = "WorkAllocationRuleSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkAllocationRuleSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleSummary>
     {
         #region Constructors
         public WorkAllocationRuleSummary()
@@ -48,20 +48,20 @@ namespace Agility.Sdk.Model.WorkAllocation
         /// Each nested identity is converted only when present, so a null member leaves the core
         /// default in place.
         /// </summary>
-        public Server.Core.Model.WorkAllocation.WorkAllocationRuleSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleSummary ConvertToCoreModel()
         {
-            var workAllocationRuleSummary = new Server.Core.Model.WorkAllocation.WorkAllocationRuleSummary();
+            var workAllocationRuleSummary = new DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleSummary();
             if (Category != null)
             {
-				workAllocationRuleSummary.Category = ((ICoreModelConvertible<Server.Core.Model.Categories.CategoryIdentity>)(this.Category)).ConvertToCoreModel();
+				workAllocationRuleSummary.Category = ((ICoreModelConvertible<DalsaTix.Core.Model.Categories.CategoryIdentity>)(this.Category)).ConvertToCoreModel();
 			}
 			if (Identity != null)
             {
-				workAllocationRuleSummary.Identity = ((ICoreModelConvertible<Server.Core.Model.WorkAllocation.WorkAllocationRuleIdentity>)(this.Identity)).ConvertToCoreModel();
+				workAllocationRuleSummary.Identity = ((ICoreModelConvertible<DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentity>)(this.Identity)).ConvertToCoreModel();
 			}
 			if (this.LastModifiedResource != null)
 			{
-                workAllocationRuleSummary.LastModifiedResource = ((ICoreModelConvertible<Server.Core.Model.Resources.ResourceIdentity>)(this.LastModifiedResource)).ConvertToCoreModel();
+                workAllocationRuleSummary.LastModifiedResource = ((ICoreModelConvertible<DalsaTix.Core.Model.Resources.ResourceIdentity>)(this.LastModifiedResource)).ConvertToCoreModel();
 			}
 			workAllocationRuleSummary.LastModifiedDate = this.LastModifiedDate;
 			workAllocationRuleSummary.Description = this.Description;
@@ -73,7 +73,7 @@ namespace Agility.Sdk.Model.WorkAllocation
         /// checks test this object's own members, which the constructor makes non-null. A null core
         /// Identity or LastModifiedResource is therefore still passed into ConvertFromCoreModel.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.WorkAllocation.WorkAllocationRuleSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleSummary coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             if (coreModelObject.Category != null)

@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.WorkAllocation
     /// <summary>
     /// Serialized list of rule summaries; element conversion is left to BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "WorkAllocationRuleSummaryCollection", Namespace = Constants.SdkNamespace)]
-    public class WorkAllocationRuleSummaryCollection : BaseCollection<WorkAllocationRuleSummary, Server.Core.Model.WorkAllocation.WorkAllocationRuleSummary>
+    [CollectionDataContract(Name = "WorkAllocationRuleSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkAllocationRuleSummaryCollection : BaseCollection<WorkAllocationRuleSummary, DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleSummary>
     { }
 }

@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.WorkAllocation
     /// <summary>
     /// A single name, operator and value condition within a rule's filter configuration.
     /// </summary>
-    [DataContract(Name = "WorkTypeFilter", Namespace = Constants.SdkNamespace)]
-    public class WorkTypeFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.WorkAllocation.WorkTypeFilter>
+    [DataContract(Name = "WorkTypeFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkTypeFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.WorkAllocation.WorkTypeFilter>
     {
         #region Constructors
         public WorkTypeFilter()
@@ -48,9 +48,9 @@ namespace Agility.Sdk.Model.WorkAllocation
         /// The value is turned into a string with the invariant culture, so numbers and dates get
         /// the same text on every server locale. For example, 1.5 becomes "1.5" and not "1,5".
         /// </summary>
-        public Server.Core.Model.WorkAllocation.WorkTypeFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.WorkAllocation.WorkTypeFilter ConvertToCoreModel()
         {
-            var workTypeFilter = new Server.Core.Model.WorkAllocation.WorkTypeFilter
+            var workTypeFilter = new DalsaTix.Core.Model.WorkAllocation.WorkTypeFilter
                 {
                     Name = Name, 
                     Operator = Operator, 
@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.WorkAllocation
             return workTypeFilter;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.WorkAllocation.WorkTypeFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.WorkAllocation.WorkTypeFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Name = coreModelObject.Name;

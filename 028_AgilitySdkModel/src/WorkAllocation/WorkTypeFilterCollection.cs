@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.WorkAllocation
     /// <summary>
     /// Serialized list of filters; element conversion is left to BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "WorkTypeFilterCollection", Namespace = Constants.SdkNamespace)]
-    public class WorkTypeFilterCollection : BaseCollection<WorkTypeFilter, Server.Core.Model.WorkAllocation.WorkTypeFilter>
+    [CollectionDataContract(Name = "WorkTypeFilterCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkTypeFilterCollection : BaseCollection<WorkTypeFilter, DalsaTix.Core.Model.WorkAllocation.WorkTypeFilter>
     { }
 }

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.WorkAllocation
     /// <summary>
     /// A set of filters plus a short operator that combines them.
     /// </summary>
-    [DataContract(Name = "WorkTypeFilterConfiguration", Namespace = Constants.SdkNamespace)]
-    public class WorkTypeFilterConfiguration : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.WorkAllocation.WorkTypeFilterConfiguration>
+    [DataContract(Name = "WorkTypeFilterConfiguration", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WorkTypeFilterConfiguration : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.WorkAllocation.WorkTypeFilterConfiguration>
     {
         #region Constructors
         public WorkTypeFilterConfiguration()
@@ -33,9 +33,9 @@ namespace Agility.Sdk.Model.WorkAllocation
         /// Assumes Filter is non-null and that the core configuration creates its own Filter list,
         /// since items are added to it directly.
         /// </summary>
-        public Server.Core.Model.WorkAllocation.WorkTypeFilterConfiguration ConvertToCoreModel()
+        public DalsaTix.Core.Model.WorkAllocation.WorkTypeFilterConfiguration ConvertToCoreModel()
         {
-            var workTypeFilterConfiguration = new Server.Core.Model.WorkAllocation.WorkTypeFilterConfiguration();
+            var workTypeFilterConfiguration = new DalsaTix.Core.Model.WorkAllocation.WorkTypeFilterConfiguration();
             
             foreach (var _Filter in Filter.ConvertToCoreModel())
             {
@@ -45,7 +45,7 @@ namespace Agility.Sdk.Model.WorkAllocation
             return workTypeFilterConfiguration;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.WorkAllocation.WorkTypeFilterConfiguration coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.WorkAllocation.WorkTypeFilterConfiguration coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             

@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
 	/// Represents settings for Composite Activity
 	/// </summary>
 	[DataContract(Name = "CompositeActivity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class CompositeActivity : ActivityNode, INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+	public class CompositeActivity : ActivityNode, INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
 	{
 		#region Private Data Members
 
@@ -243,29 +243,29 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
 		/// This method converts SDK object to Core model
 		/// </summary>
 		/// <returns>Returns CompositeActivity object for server model</returns>
-		public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+		public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
 		{
 			// NodeType selects the core node type, and Process must be non-null because it is
 			// converted unconditionally.
-			var coreModelObj = (Server.Core.Model.Activities.CaptureActivities.CompositeActivity)NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
+			var coreModelObj = (DalsaTix.Core.Model.Activities.CaptureActivities.CompositeActivity)NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
 			// The base conversion copies the common node fields into the node the factory created.
-			coreModelObj = (Server.Core.Model.Activities.CaptureActivities.CompositeActivity)this.ConvertToCoreModel(coreModelObj);
+			coreModelObj = (DalsaTix.Core.Model.Activities.CaptureActivities.CompositeActivity)this.ConvertToCoreModel(coreModelObj);
 			if (this.ActivitySettings != null)
-				coreModelObj.ActivitySettings = (Server.Core.Model.Activities.CompositeCaptureActivitySettings)this.ActivitySettings.ConvertToCoreModel();
+				coreModelObj.ActivitySettings = (DalsaTix.Core.Model.Activities.CompositeCaptureActivitySettings)this.ActivitySettings.ConvertToCoreModel();
 			if (this.CreateJobProcess != null)
 				coreModelObj.CreateJobProcess = this.CreateJobProcess.ConvertToCoreModel();
 			if (this.InputMappedVariables != null)
 			{
 				// Mappings are appended to the new node's collections rather than replacing them.
 				// Any entries the factory created stay in front of them.
-				foreach (Server.Core.Model.Variables.VariableMapping vMap in this.InputMappedVariables.ConvertToCoreModel())
+				foreach (DalsaTix.Core.Model.Variables.VariableMapping vMap in this.InputMappedVariables.ConvertToCoreModel())
 				{
 					coreModelObj.InputMappedVariables.Add(vMap);
 				}
 			}
 			if (this.OutputMappedVariables != null)
 			{
-				foreach (Server.Core.Model.Variables.VariableMapping vMap in this.OutputMappedVariables.ConvertToCoreModel())
+				foreach (DalsaTix.Core.Model.Variables.VariableMapping vMap in this.OutputMappedVariables.ConvertToCoreModel())
 				{
 					coreModelObj.OutputMappedVariables.Add(vMap);
 				}
@@ -283,13 +283,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
 		/// This method converts Core model object to  SDK model
 		/// </summary>
 		/// <param name="coreModelObject">object of core model object</param>
-		public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+		public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			// The base fields are converted from the uncast node first. The composite-specific
 			// fields follow.
 			base.ConvertFromCoreModel(coreModelObject);
-			var coreModelObj = coreModelObject as Server.Core.Model.Activities.CaptureActivities.CompositeActivity;
+			var coreModelObj = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.CompositeActivity;
 			// Each sub-object is filled in place, relying on the constructor having created it. A
 			// null in the core object leaves the SDK value untouched.
 			if (coreModelObj.ActivitySettings != null)

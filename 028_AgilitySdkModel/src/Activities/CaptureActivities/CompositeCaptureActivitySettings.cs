@@ -109,14 +109,14 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
 			coreModelObj = (DalsaTix.Core.Model.Activities.CompositeCaptureActivitySettings)base.ConvertToCoreModel(coreModelObj);
 			// The core Actions is always non-null. It is empty when the SDK collection is null or
 			// has no items, and conversion runs only for a non-empty collection.
-			coreModelObj.Actions = new Server.Core.Model.Capture.Actions();
+			coreModelObj.Actions = new DalsaTix.Core.Model.Capture.Actions();
 			if (this.Actions != null && this.Actions.Count > 0)
 			{
 				var actionCollection = this.Actions.ConvertToCoreModel();
-				coreModelObj.Actions = new Server.Core.Model.Capture.Actions();
+				coreModelObj.Actions = new DalsaTix.Core.Model.Capture.Actions();
 				// The converted actions are added one by one, in the order the converted
 				// collection yields them.
-				foreach (Server.Core.Model.Capture.Action action in actionCollection)
+				foreach (DalsaTix.Core.Model.Capture.Action action in actionCollection)
 				{
 					coreModelObj.Actions.Add(action);
 				}

@@ -13,8 +13,8 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// <summary>
     /// A container for Document Review capture activities.
     /// </summary>
-    [DataContract(Name = "DocumentReviewCaptureActivity", Namespace = Constants.NAMESPACE_URL)]
-    public class DocumentReviewCaptureActivity : ActivityNode, INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    [DataContract(Name = "DocumentReviewCaptureActivity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentReviewCaptureActivity : ActivityNode, INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         #region Constructors
 
@@ -25,7 +25,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// </summary>
         public DocumentReviewCaptureActivity()
         {
-            NodeType = (short)Server.Core.Model.Enumerations.NodeType.DocumentReviewCaptureActivity;
+            NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.DocumentReviewCaptureActivity;
             // Every property on this class casts ActivitySettings to
             // DocumentReviewCaptureActivitySettings, so the settings must exist and be of that
             // type before any property is read.
@@ -38,7 +38,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         {
             // Nodes created for a process get the V2 node type, unlike nodes built by the
             // parameterless constructor.
-            NodeType = (short)Server.Core.Model.Enumerations.NodeType.DocumentReviewCaptureActivityV2;
+            NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.DocumentReviewCaptureActivityV2;
             ActivitySettings = new DocumentReviewCaptureActivitySettings();
 
             NodeColorGroup = (byte)DalsaTix.Core.Model.Enumerations.NodeColorGroup.CaptureActivity;
@@ -197,7 +197,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// <summary>
         /// Gets or sets the VarId of the destination variable
         /// that receives the selected classification group
-        /// when <see cref="Server.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity"/> is configured
+        /// when <see cref="DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity"/> is configured
         /// to "Create a new job based on document class."
         /// </summary>
         /// <value>
@@ -238,28 +238,28 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// DocumentReviewCaptureActivity. If the factory returns another type for NodeType, the
         /// cast throws InvalidCastException.
         /// </summary>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
-            Server.Core.Model.Nodes.Node node = NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)NodeType, Process.ConvertToCoreModel(), null);
+            DalsaTix.Core.Model.Nodes.Node node = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)NodeType, Process.ConvertToCoreModel(), null);
 
             // The object built here is replaced on the next line, so its constructor only runs
             // Process.ConvertToCoreModel once more.
-            Server.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivity activity = new Server.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivity(Process.ConvertToCoreModel(), null);
+            DalsaTix.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivity activity = new DalsaTix.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivity(Process.ConvertToCoreModel(), null);
 
-            activity = (Server.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivity)this.ConvertToCoreModel(node);
+            activity = (DalsaTix.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivity)this.ConvertToCoreModel(node);
             // The settings are converted after the base mapping, so they replace whatever settings
             // the base conversion assigned.
-            activity.ActivitySettings = (Server.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivitySettings)ActivitySettings.ConvertToCoreModel();
+            activity.ActivitySettings = (DalsaTix.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivitySettings)ActivitySettings.ConvertToCoreModel();
 
             return activity;
         }
 
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A node that is not a DocumentReviewCaptureActivity becomes null here, and reading
             // its ActivitySettings below then throws.
-            Server.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivity documentReviewCaptureActivity = coreModelObject as Server.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivity;
+            DalsaTix.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivity documentReviewCaptureActivity = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.DocumentReviewCaptureActivity;
 
             base.ConvertFromCoreModel(coreModelObject);
 

@@ -17,8 +17,8 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// <summary>
     /// An extraction capture activity
     /// </summary>
-    [DataContract(Name = "ExtractionCaptureActivity", Namespace = Constants.NAMESPACE_URL)]
-    public class ExtractionCaptureActivity : ActivityNode, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    [DataContract(Name = "ExtractionCaptureActivity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ExtractionCaptureActivity : ActivityNode, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         private ProcessIdentity createJobProcess;
         private VariableMappingCollection inputMappedVariables;
@@ -197,19 +197,19 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// The node is built by NodeFactory from NodeType and cast to ExtractionCaptureActivity, so
         /// NodeType must resolve to that server type or the cast throws.
         /// </summary>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
-            Server.Core.Model.Nodes.Node node = NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)NodeType, Process.ConvertToCoreModel(), null);
+            DalsaTix.Core.Model.Nodes.Node node = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)NodeType, Process.ConvertToCoreModel(), null);
 
             // This instance is replaced by the cast result on the next line; only its
             // constructor's call to Process.ConvertToCoreModel has an effect.
-            Server.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity activity = new Server.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity(Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity activity = new DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity(Process.ConvertToCoreModel());
 
-            activity = (Server.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity)this.ConvertToCoreModel(node);
+            activity = (DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity)this.ConvertToCoreModel(node);
 
             if (this.ActivitySettings != null)
             {
-                activity.ActivitySettings = (Server.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivitySettings)ActivitySettings.ConvertToCoreModel();
+                activity.ActivitySettings = (DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivitySettings)ActivitySettings.ConvertToCoreModel();
             }
 
             if (CreateJobProcess != null)
@@ -242,18 +242,18 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
 
             // The short is cast to CreateJobType without a range check; ReferenceType is copied as
             // a plain short.
-            activity.CreateJobType = (Server.Core.Model.Enumerations.CreateJobType)CreateJobType;
+            activity.CreateJobType = (DalsaTix.Core.Model.Enumerations.CreateJobType)CreateJobType;
             activity.ReferenceType = ReferenceType;
 
             return activity;
         }
 
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // For a node of another type the "as" cast gives null, and the first property read
             // below throws.
-            Server.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity extractionCaptureActivity = coreModelObject as Server.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity;
+            DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity extractionCaptureActivity = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity;
 
             base.ConvertFromCoreModel(coreModelObject);
 
@@ -304,7 +304,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             // Both constructors assign the same node type here, unlike
             // DocumentReviewCaptureActivity, which picks a different type depending on the
             // constructor.
-            NodeType = (short)Server.Core.Model.Enumerations.NodeType.ExtractionCaptureActivity;
+            NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.ExtractionCaptureActivity;
             NodeColorGroup = (byte)DalsaTix.Core.Model.Enumerations.NodeColorGroup.CaptureEngineActivity;
             ActivitySettings = new ExtractionCaptureActivitySettings();
         }

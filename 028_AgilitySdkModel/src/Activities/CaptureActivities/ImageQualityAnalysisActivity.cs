@@ -26,7 +26,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         public ImageQualityAnalysisActivity()
         {
             // This node always has a type of ImageQualityAnalysisActivity
-            NodeType = (Int16)Server.Core.Model.Enumerations.NodeType.ImageQualityAnalysisActivity;
+            NodeType = (Int16)DalsaTix.Core.Model.Enumerations.NodeType.ImageQualityAnalysisActivity;
 
             // Construct the default activity settings deriving type for this activity
             this.ActivitySettings = new ImageQualityAnalysisActivitySettings();
@@ -43,7 +43,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             : base(process)
         {
             // This node always has a type of ImageQualityAnalysisActivity
-            NodeType = (Int16)Server.Core.Model.Enumerations.NodeType.ImageQualityAnalysisActivity;
+            NodeType = (Int16)DalsaTix.Core.Model.Enumerations.NodeType.ImageQualityAnalysisActivity;
 
             // Construct the default activity settings deriving type for this activity
             this.ActivitySettings = new ImageQualityAnalysisActivitySettings();
@@ -140,18 +140,18 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Returns this object converted to a Core model object
         /// </summary>
         /// <returns>A Core object representative of this object</returns>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
             // The core node is built from NodeType, which the constructors fix, so the factory
             // receives the image-quality node type. Process must be set, otherwise
             // Process.ConvertToCoreModel() dereferences null.
-            Server.Core.Model.Nodes.Node retVal = NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)NodeType, Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Nodes.Node retVal = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)NodeType, Process.ConvertToCoreModel());
 
             // The base conversion maps the shared node fields; the cast assumes the factory
             // returned the core image-quality type for this NodeType.
-            Server.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivity convertedRetval = (Server.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivity)ConvertToCoreModel(retVal);
+            DalsaTix.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivity convertedRetval = (DalsaTix.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivity)ConvertToCoreModel(retVal);
             // set properties here that are exposed on this derived object
-            convertedRetval.ActivitySettings = (Server.Core.Model.Activities.ActivitySettings)(((ImageQualityAnalysisActivitySettings)this.ActivitySettings).ConvertToCoreModel());
+            convertedRetval.ActivitySettings = (DalsaTix.Core.Model.Activities.ActivitySettings)(((ImageQualityAnalysisActivitySettings)this.ActivitySettings).ConvertToCoreModel());
             // Settings are converted separately and replace whatever the base conversion left on
             // the core node.
             return convertedRetval;
@@ -162,7 +162,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// object will be initialized to default values on this object.
         /// </summary>
         /// <param name="coreModelObject">A Core model object with data to be loaded into this object instance</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             // A null argument is rejected here, but a node of another type passes and turns the
             // cast below into null.
@@ -170,7 +170,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
 
             // An "as" cast is used, so a non-matching core node becomes null and fails only when
             // its ActivitySettings are read below.
-            Server.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivity imageQualityAnalysisActivity = coreModelObject as Server.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivity;
+            DalsaTix.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivity imageQualityAnalysisActivity = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivity;
 
             // convert base
             base.ConvertFromCoreModel(coreModelObject);

@@ -70,13 +70,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// and vice-versa. It represents the Core model in the Sdk syntax without any 
         /// validation or checking on either side and simply copies members into the target.
         /// </summary>
-        public override Server.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
         {
             // A new core settings object is created and passed to the base so the shared settings
             // members are mapped before the specific ones.
-            Server.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivitySettings retVal = new Server.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivitySettings();
+            DalsaTix.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivitySettings retVal = new DalsaTix.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivitySettings();
             // Send control to base class for the first round of mapping of properties that match/save naming conventions
-            retVal = (Server.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivitySettings)(base.ConvertToCoreModel(retVal));
+            retVal = (DalsaTix.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivitySettings)(base.ConvertToCoreModel(retVal));
             retVal.BlurThreshold = this.BlurThreshold;
             retVal.BlurPercentThreshold = this.BlurPercentThreshold;
             retVal.UnderSaturationThreshold = this.UnderSaturationThreshold;
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             retVal.OversaturationPercentThreshold = this.OversaturationPercentThreshold;
             // A plain numeric cast; a value with no matching enumeration member is passed through
             // unchanged rather than rejected.
-            retVal.RejectDocumentsOnExceptions = (Server.Core.Model.Enumerations.RejectDocumentsOnExceptionsType)this.RejectDocumentsOnExceptions;
+            retVal.RejectDocumentsOnExceptions = (DalsaTix.Core.Model.Enumerations.RejectDocumentsOnExceptionsType)this.RejectDocumentsOnExceptions;
 
             return retVal;
         }
@@ -96,13 +96,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// validation or checking on either side and simply copies members into the target.
         /// </summary>
         /// <param name="coreModelObject">A Core model object to be transformed into the Sdk Model and assigned to this instance</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Activities.ActivitySettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // With an "as" cast, a settings object of another type becomes null; the reads below
             // then throw NullReferenceException.
-            Server.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivitySettings imageQualityAnalysisActivitySettings = coreModelObject as Server.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivitySettings;
+            DalsaTix.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivitySettings imageQualityAnalysisActivitySettings = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.ImageQualityAnalysisActivitySettings;
 
             // convert base
             base.ConvertFromCoreModel(imageQualityAnalysisActivitySettings);

@@ -26,7 +26,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         public OCRActivity()
         {
             // This node always has a type of OCRActivity
-            NodeType = (Int16)Server.Core.Model.Enumerations.NodeType.OCRActivity;
+            NodeType = (Int16)DalsaTix.Core.Model.Enumerations.NodeType.OCRActivity;
 
             // Construct the default activity settings deriving type for this activity
             this.ActivitySettings = new OCRActivitySettings();
@@ -43,7 +43,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             : base(process)
         {
             // This node always has a type of OCRActivity
-            NodeType = (Int16)Server.Core.Model.Enumerations.NodeType.OCRActivity;
+            NodeType = (Int16)DalsaTix.Core.Model.Enumerations.NodeType.OCRActivity;
 
             // Construct the default activity settings deriving type for this activity
             this.ActivitySettings = new OCRActivitySettings();
@@ -159,15 +159,15 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Returns this object converted to a Core model object
         /// </summary>
         /// <returns>A Core object representative of this object</returns>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
             // Process must be non-null, because its core conversion is called to build the node.
-            Server.Core.Model.Nodes.Node retVal = NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)NodeType, Process.ConvertToCoreModel());
+            DalsaTix.Core.Model.Nodes.Node retVal = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)NodeType, Process.ConvertToCoreModel());
 
             // The cast assumes the factory returns the core OCR node for the fixed NodeType.
-            Server.Core.Model.Activities.CaptureActivities.OCRActivity convertedRetval = (Server.Core.Model.Activities.CaptureActivities.OCRActivity)ConvertToCoreModel(retVal);
+            DalsaTix.Core.Model.Activities.CaptureActivities.OCRActivity convertedRetval = (DalsaTix.Core.Model.Activities.CaptureActivities.OCRActivity)ConvertToCoreModel(retVal);
             // set properties here that are exposed on this derived object
-            convertedRetval.ActivitySettings = (Server.Core.Model.Activities.ActivitySettings)(((OCRActivitySettings)this.ActivitySettings).ConvertToCoreModel());
+            convertedRetval.ActivitySettings = (DalsaTix.Core.Model.Activities.ActivitySettings)(((OCRActivitySettings)this.ActivitySettings).ConvertToCoreModel());
             // The settings are assigned after the base mapping, so the converted OCR settings are
             // what the core node carries.
             return convertedRetval;
@@ -178,13 +178,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// object will be initialized to default values on this object.
         /// </summary>
         /// <param name="coreModelObject">A Core model object with data to be loaded into this object instance</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             // Only null is rejected; a node of another type is handled by the "as" cast below.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // A non-OCR core node yields null here and throws when its ActivitySettings are read.
-            Server.Core.Model.Activities.CaptureActivities.OCRActivity oCRActivity = coreModelObject as Server.Core.Model.Activities.CaptureActivities.OCRActivity;
+            DalsaTix.Core.Model.Activities.CaptureActivities.OCRActivity oCRActivity = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.OCRActivity;
 
             // convert base
             base.ConvertFromCoreModel(coreModelObject);

@@ -67,13 +67,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// and vice-versa. It represents the Core model in the Sdk syntax without any 
         /// validation or checking on either side and simply copies members into the target.
         /// </summary>
-        public override Server.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
         {
             // The base maps the shared settings members first; the OCR-specific members are copied
             // after.
-            Server.Core.Model.Activities.CaptureActivities.OCRActivitySettings retVal = new Server.Core.Model.Activities.CaptureActivities.OCRActivitySettings();
+            DalsaTix.Core.Model.Activities.CaptureActivities.OCRActivitySettings retVal = new DalsaTix.Core.Model.Activities.CaptureActivities.OCRActivitySettings();
             // Send control to base class for the first round of mapping of properties that match/save naming conventions
-            retVal = (Server.Core.Model.Activities.CaptureActivities.OCRActivitySettings)(base.ConvertToCoreModel(retVal));
+            retVal = (DalsaTix.Core.Model.Activities.CaptureActivities.OCRActivitySettings)(base.ConvertToCoreModel(retVal));
             // A null variable is skipped, so the core member keeps whatever the new core object or
             // the base mapping left in it.
             if (this.DetectOrientationVariable != null)
@@ -90,20 +90,20 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             }
             retVal.DetectOrientation = this.DetectOrientation;
             // The short is cast straight to the core enumeration and is not range-checked.
-            retVal.OCRMode = (Server.Core.Model.Enumerations.OCRMode)this.OCRMode;
+            retVal.OCRMode = (DalsaTix.Core.Model.Enumerations.OCRMode)this.OCRMode;
             retVal.Language = this.Language;
             if (this.CreatePerfectedImageVariable != null)
             {
                 // This VariableIdentity is replaced at once by the converted value on the next
                 // line.
-                retVal.CreatePerfectedImageVariable = new Server.Core.Model.Variables.VariableIdentity();
+                retVal.CreatePerfectedImageVariable = new DalsaTix.Core.Model.Variables.VariableIdentity();
                 retVal.CreatePerfectedImageVariable = this.CreatePerfectedImageVariable.ConvertToCoreModel();
             }
             retVal.CreatePerfectedImage = this.CreatePerfectedImage;
             retVal.ProviderName = this.ProviderName;
             if (this.StoreRawJsonResultsVariable != null)
             {
-                retVal.StoreRawJsonResultsVariable = new Server.Core.Model.Variables.VariableIdentity();
+                retVal.StoreRawJsonResultsVariable = new DalsaTix.Core.Model.Variables.VariableIdentity();
                 retVal.StoreRawJsonResultsVariable = this.StoreRawJsonResultsVariable.ConvertToCoreModel();
             }
             retVal.StoreRawJsonResults = this.StoreRawJsonResults;
@@ -117,13 +117,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// validation or checking on either side and simply copies members into the target.
         /// </summary>
         /// <param name="coreModelObject">A Core model object to be transformed into the Sdk Model and assigned to this instance</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Activities.ActivitySettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings coreModelObject)
         {
             // Only null is rejected; a settings object of another type becomes null through the
             // cast below.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Server.Core.Model.Activities.CaptureActivities.OCRActivitySettings oCRActivitySettings = coreModelObject as Server.Core.Model.Activities.CaptureActivities.OCRActivitySettings;
+            DalsaTix.Core.Model.Activities.CaptureActivities.OCRActivitySettings oCRActivitySettings = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.OCRActivitySettings;
 
             // convert base
             base.ConvertFromCoreModel(oCRActivitySettings);

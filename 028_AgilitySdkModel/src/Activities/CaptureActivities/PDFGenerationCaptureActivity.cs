@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// </summary>
     [DataContract(Name = "PDFGenerationCaptureActivity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1709:Correct spelling in method name", Justification = "For Now no change in method name")]
-    public class PDFGenerationCaptureActivity : ActivityNode, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    public class PDFGenerationCaptureActivity : ActivityNode, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         
         /// <summary>
@@ -177,21 +177,21 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Builds the server node through NodeFactory using NodeType, then fills in the members
         /// this class adds. Process must be set, or Process.ConvertToCoreModel throws.
         /// </summary>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {                             
-            Server.Core.Model.Nodes.Node genericNode = NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)NodeType, Process.ConvertToCoreModel(), null);
+            DalsaTix.Core.Model.Nodes.Node genericNode = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)NodeType, Process.ConvertToCoreModel(), null);
             // This instance is replaced by the next line's result, which is cast from the base
             // conversion of the factory node. That cast fails unless the factory produced a PDF
             // generation activity for NodeType 41.
-            var pdfgenerationCaptureactivity = new Server.Core.Model.Activities.CaptureActivities.PDFGenerationCaptureActivity(Process.ConvertToCoreModel());
-            pdfgenerationCaptureactivity = (Server.Core.Model.Activities.CaptureActivities.PDFGenerationCaptureActivity)ConvertToCoreModel(genericNode);
+            var pdfgenerationCaptureactivity = new DalsaTix.Core.Model.Activities.CaptureActivities.PDFGenerationCaptureActivity(Process.ConvertToCoreModel());
+            pdfgenerationCaptureactivity = (DalsaTix.Core.Model.Activities.CaptureActivities.PDFGenerationCaptureActivity)ConvertToCoreModel(genericNode);
             if (ActivitySettings != null)
             {
-                pdfgenerationCaptureactivity.ActivitySettings = (Server.Core.Model.Activities.PdfActivitySettings)ActivitySettings.ConvertToCoreModel();
+                pdfgenerationCaptureactivity.ActivitySettings = (DalsaTix.Core.Model.Activities.PdfActivitySettings)ActivitySettings.ConvertToCoreModel();
             }
             if (CreateJobProcess != null)
             {
-                pdfgenerationCaptureactivity.CreateJobProcess = (Server.Core.Model.Processes.ProcessIdentity)CreateJobProcess.ConvertToCoreModel();
+                pdfgenerationCaptureactivity.CreateJobProcess = (DalsaTix.Core.Model.Processes.ProcessIdentity)CreateJobProcess.ConvertToCoreModel();
             }
             if (InputMappedVariables != null)
             {
@@ -211,11 +211,11 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             }
             if (SelectedVariable != null)
             {
-                pdfgenerationCaptureactivity.SelectedVariable = (Server.Core.Model.Variables.VariableIdentity)SelectedVariable.ConvertToCoreModel();
+                pdfgenerationCaptureactivity.SelectedVariable = (DalsaTix.Core.Model.Variables.VariableIdentity)SelectedVariable.ConvertToCoreModel();
             }
             // The short is cast directly to the server enum, with no range check. Values with no
             // matching member are carried through unchanged.
-            pdfgenerationCaptureactivity.CreateJobType = (Server.Core.Model.Enumerations.CreateJobType)CreateJobType;
+            pdfgenerationCaptureactivity.CreateJobType = (DalsaTix.Core.Model.Enumerations.CreateJobType)CreateJobType;
             pdfgenerationCaptureactivity.ReferenceType = ReferenceType;
             return pdfgenerationCaptureactivity;
         }
@@ -224,13 +224,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Copies server state into the existing nested objects in place. The defaults set by the
         /// constructor are what keep those objects non-null.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);
             // The `as` cast returns null for any other node type, and the next access then throws
             // NullReferenceException instead of a clearer error.
-            var pdfgenerationCaptureactivity = coreModelObject as Server.Core.Model.Activities.CaptureActivities.PDFGenerationCaptureActivity;
+            var pdfgenerationCaptureactivity = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.PDFGenerationCaptureActivity;
             if (pdfgenerationCaptureactivity.ActivitySettings != null)
             {
                 this.ActivitySettings.ConvertFromCoreModel(pdfgenerationCaptureactivity.ActivitySettings);
@@ -251,7 +251,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             }
             if (pdfgenerationCaptureactivity.SelectedVariable != null)
             {
-                SelectedVariable.ConvertFromCoreModel((Server.Core.Model.Variables.VariableIdentity)pdfgenerationCaptureactivity.SelectedVariable);
+                SelectedVariable.ConvertFromCoreModel((DalsaTix.Core.Model.Variables.VariableIdentity)pdfgenerationCaptureactivity.SelectedVariable);
             }
             // This is the reverse of the enum cast in ConvertToCoreModel, so a value makes the
             // round trip unchanged.

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// <summary>
     /// Class which represents PDF activity settings
     /// </summary>
-    [DataContract(Name = "PdfActivitySettings", Namespace = ModelConstants.ServiceNameSpace)]
+    [DataContract(Name = "PdfActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:Correct spelling in method name", Justification = "For Now no change in method name")]
     public class PdfActivitySettings : ActivitySettings
     {
@@ -201,8 +201,8 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// <returns>Core model activity settings.</returns>
         public override DalsaTix.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
         {
-            var core = new Server.Core.Model.Activities.PdfActivitySettings();
-            core = (Server.Core.Model.Activities.PdfActivitySettings)base.ConvertToCoreModel(core);
+            var core = new DalsaTix.Core.Model.Activities.PdfActivitySettings();
+            core = (DalsaTix.Core.Model.Activities.PdfActivitySettings)base.ConvertToCoreModel(core);
             // Null values are skipped, so the core object keeps whatever its own constructor
             // assigned for that field instead of receiving null.
             if (Application != null)
@@ -244,7 +244,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             core.RetainOriginalPdfMetadata = RetainOriginalPdfMetadata;
             // The Int16 is cast straight to the core enum without a range check, so a value the
             // enum does not name passes through unchanged.
-            core.RejectDocumentsOnExceptions = (Server.Core.Model.Enumerations.RejectDocumentsOnExceptionsType)RejectDocumentsOnExceptions;
+            core.RejectDocumentsOnExceptions = (DalsaTix.Core.Model.Enumerations.RejectDocumentsOnExceptionsType)RejectDocumentsOnExceptions;
             return core;
         }
 
@@ -252,14 +252,14 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Convert from Core Model
         /// </summary>
         /// <param name="coreModelObject">Core Model object</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Activities.ActivitySettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);
 
             // Any other core settings type gives null here, and the next line throws
             // NullReferenceException.
-            var source = coreModelObject as Server.Core.Model.Activities.PdfActivitySettings;
+            var source = coreModelObject as DalsaTix.Core.Model.Activities.PdfActivitySettings;
             // These targets are filled in place, so a null set earlier through a property setter
             // throws here; the core values are passed in without a null check.
             Application.ConvertFromCoreModel(source.Application);

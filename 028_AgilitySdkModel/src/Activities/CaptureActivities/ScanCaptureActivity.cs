@@ -20,7 +20,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// Defines the Scan Capture Activity
     /// </summary>
     [DataContract(Name = "ScanCaptureActivity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ScanCaptureActivity : ActivityNode, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    public class ScanCaptureActivity : ActivityNode, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         #region Constructors
 
@@ -513,7 +513,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         {
             // The Process is converted to the core model here and again on the next line; both
             // calls must succeed, so Process must not be null.
-            Server.Core.Model.Nodes.Node coreModelStep = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
+            DalsaTix.Core.Model.Nodes.Node coreModelStep = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
             // This instance is overwritten by the cast result below and is not returned.
             DalsaTix.Core.Model.Activities.CaptureActivities.ScanCaptureActivity coreModelObject = new DalsaTix.Core.Model.Activities.CaptureActivities.ScanCaptureActivity(this.Process.ConvertToCoreModel());
 
@@ -521,7 +521,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             coreModelObject = (DalsaTix.Core.Model.Activities.CaptureActivities.ScanCaptureActivity)ConvertToCoreModel(coreModelStep);
 
             //Convert specific
-            coreModelObject.ActivitySettings = (Server.Core.Model.Activities.ActivitySettings)this.ActivitySettings.ConvertToCoreModel();
+            coreModelObject.ActivitySettings = (DalsaTix.Core.Model.Activities.ActivitySettings)this.ActivitySettings.ConvertToCoreModel();
 
             // The returned node carries the base properties from ConvertToCoreModel(coreModelStep)
             // plus the converted settings.

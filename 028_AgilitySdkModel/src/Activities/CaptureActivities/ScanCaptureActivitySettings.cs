@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// rendition levels and the editing permissions granted to users.
     /// </summary>
     [DataContract(Name = "ScanCaptureActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ScanCaptureActivitySettings : ActivitySettings, ICoreModelConvertible<Server.Core.Model.Activities.ActivitySettings>
+    public class ScanCaptureActivitySettings : ActivitySettings, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>
     {
 
         /// <summary>
@@ -103,14 +103,14 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Reference members are copied only when they are non-null, so null members leave the
         /// server defaults in place. Value members are always copied.
         /// </summary>
-        public override Server.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
         {
-            var scancaptureactivitySettings = new Server.Core.Model.Activities.CaptureActivities.ScanCaptureActivitySettings();
+            var scancaptureactivitySettings = new DalsaTix.Core.Model.Activities.CaptureActivities.ScanCaptureActivitySettings();
             scancaptureactivitySettings =
-               (Server.Core.Model.Activities.CaptureActivities.ScanCaptureActivitySettings)base.ConvertToCoreModel(scancaptureactivitySettings);
+               (DalsaTix.Core.Model.Activities.CaptureActivities.ScanCaptureActivitySettings)base.ConvertToCoreModel(scancaptureactivitySettings);
             if (ClassificationGroup != null)
             {
-                scancaptureactivitySettings.ClassificationGroup = (Server.Core.Model.Capture.ClassificationGroupIdentity)ClassificationGroup.ConvertToCoreModel();
+                scancaptureactivitySettings.ClassificationGroup = (DalsaTix.Core.Model.Capture.ClassificationGroupIdentity)ClassificationGroup.ConvertToCoreModel();
             }
             scancaptureactivitySettings.ClassificationGroupVarId = this.ClassificationGroupVarId;
             // An empty collection is treated the same as null: the server's ScanVrsProfiles keeps
@@ -118,7 +118,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             if (ScanVrsProfiles != null && ScanVrsProfiles.Count > 0)
             {
                 var scanvrsprofilescore = ScanVrsProfiles.ConvertToCoreModel();
-                scancaptureactivitySettings.ScanVrsProfiles = new Server.Core.Model.Capture.Scanning.ScanVrsProfileIdentityCollection();
+                scancaptureactivitySettings.ScanVrsProfiles = new DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfileIdentityCollection();
                 foreach (var scanvrsprofile in scanvrsprofilescore)
                 {
                     scancaptureactivitySettings.ScanVrsProfiles.Add(scanvrsprofile);
@@ -126,23 +126,23 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             }
             if (SeparationProfile != null)
             {
-                scancaptureactivitySettings.SeparationProfile = (Server.Core.Model.Capture.Separation.SeparationProfileIdentity)SeparationProfile.ConvertToCoreModel();
+                scancaptureactivitySettings.SeparationProfile = (DalsaTix.Core.Model.Capture.Separation.SeparationProfileIdentity)SeparationProfile.ConvertToCoreModel();
             }
             if (BarcodePatchcodeProfile != null)
             {
-                scancaptureactivitySettings.BarcodePatchcodeProfile = (Server.Core.Model.Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfileIdentity)BarcodePatchcodeProfile.ConvertToCoreModel();
+                scancaptureactivitySettings.BarcodePatchcodeProfile = (DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfileIdentity)BarcodePatchcodeProfile.ConvertToCoreModel();
             }
             if (DefaultScanVrsProfile != null)
             {
-                scancaptureactivitySettings.DefaultScanVrsProfile = (Server.Core.Model.Capture.Scanning.ScanVrsProfileIdentity)DefaultScanVrsProfile.ConvertToCoreModel();
+                scancaptureactivitySettings.DefaultScanVrsProfile = (DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfileIdentity)DefaultScanVrsProfile.ConvertToCoreModel();
             }
             scancaptureactivitySettings.ProcessLevel = ProcessLevel;
             // Level and option shorts are cast directly to server enums with no validation, so
             // unknown values pass through.
-            scancaptureactivitySettings.ClassificationGroupLevel = (Server.Core.Model.Enumerations.ClassificationGroupLevel)ClassificationGroupLevel;
+            scancaptureactivitySettings.ClassificationGroupLevel = (DalsaTix.Core.Model.Enumerations.ClassificationGroupLevel)ClassificationGroupLevel;
             // The names differ between the two models here: PageRenditionLevel maps to
             // RenditionLevel, and ScannedImagePageRendition maps to PageRendition.
-            scancaptureactivitySettings.RenditionLevel = (Server.Core.Model.Enumerations.RenditionLevel)PageRenditionLevel;
+            scancaptureactivitySettings.RenditionLevel = (DalsaTix.Core.Model.Enumerations.RenditionLevel)PageRenditionLevel;
             scancaptureactivitySettings.SaveScannedImageAsPageRendition = SaveScannedImageAsPageRendition;
             scancaptureactivitySettings.PageRendition = ScannedImagePageRendition;
             scancaptureactivitySettings.DefaultDisplayPageRendition = DefaultDisplayPageRendition;
@@ -152,7 +152,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             scancaptureactivitySettings.AllowRotateReorderImportedImages = AllowRotateReorderImportedImages;
             scancaptureactivitySettings.AllowSplitMergeDeleteImportedDocument = AllowSplitMergeDeleteImportedDocument;
             scancaptureactivitySettings.ScanCaptureOption =
-                (Server.Core.Model.Enumerations.ScanCaptureOption)ScanCaptureOption;
+                (DalsaTix.Core.Model.Enumerations.ScanCaptureOption)ScanCaptureOption;
             if (AfterScanEvent != null)
             {
                 scancaptureactivitySettings.AfterScanEvent = AfterScanEvent.ConvertToCoreModel();
@@ -164,12 +164,12 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Unlike the PDF node, most reference members are rebuilt here as new instances rather
         /// than filled in place. ScanVrsProfiles and AfterScanEvent are filled in place.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Activities.ActivitySettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings coreModelObject)
         {            
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A non-scan settings object becomes null through the `as` cast. It is passed to the
             // base conversion and fails on first use.
-            var scanCaptureActivitySettings = coreModelObject as Server.Core.Model.Activities.CaptureActivities.ScanCaptureActivitySettings;
+            var scanCaptureActivitySettings = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.ScanCaptureActivitySettings;
             base.ConvertFromCoreModel(scanCaptureActivitySettings);
             if (scanCaptureActivitySettings.ClassificationGroup != null)
             {

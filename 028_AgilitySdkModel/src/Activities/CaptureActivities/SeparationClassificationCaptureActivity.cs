@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// Models the separation-classification operation
     /// </summary>
     [DataContract(Name = "SeparationClassificationCaptureActivity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SeparationClassificationCaptureActivity : ActivityNode, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    public class SeparationClassificationCaptureActivity : ActivityNode, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         #region Private Fields
 
@@ -323,10 +323,10 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Converts to core model.
         /// </summary>
         /// <returns>The core object</returns>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
             // Process is converted twice here and in the next line, so it must not be null.
-            Server.Core.Model.Nodes.Node coreModelStep = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
+            DalsaTix.Core.Model.Nodes.Node coreModelStep = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
             // Replaced by the cast result below; its initial state is not used.
             DalsaTix.Core.Model.Activities.CaptureActivities.SeparationClassificationCaptureActivity coreModelObject = new DalsaTix.Core.Model.Activities.CaptureActivities.SeparationClassificationCaptureActivity(this.Process.ConvertToCoreModel());
 
@@ -334,7 +334,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             coreModelObject = (DalsaTix.Core.Model.Activities.CaptureActivities.SeparationClassificationCaptureActivity)this.ConvertToCoreModel(coreModelStep);
 
             //Convert specific
-            coreModelObject.ActivitySettings = (Server.Core.Model.Activities.ActivitySettings)this.ActivitySettings.ConvertToCoreModel();
+            coreModelObject.ActivitySettings = (DalsaTix.Core.Model.Activities.ActivitySettings)this.ActivitySettings.ConvertToCoreModel();
 
             // Each node-level member is copied only when non-null, so a null member leaves the
             // core object's default value.

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// contract order jumps from 3 to 5.
     /// </summary>
     [DataContract(Name = "SeparationClassificationCaptureActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SeparationClassificationCaptureActivitySettings : ActivitySettings, ICoreModelConvertible<Server.Core.Model.Activities.ActivitySettings>
+    public class SeparationClassificationCaptureActivitySettings : ActivitySettings, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>
     {
 
         private Int16 _classificationGroupLevel;
@@ -60,22 +60,22 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Only non-null identities are converted. The level and reject option are cast directly to
         /// server enums without range checks.
         /// </summary>
-        public override Server.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
         {
-            var separationclassificationcaptureactivitysettings = new Server.Core.Model.Activities.CaptureActivities.SeparationClassificationCaptureActivitySettings();
-            separationclassificationcaptureactivitysettings = (Server.Core.Model.Activities.CaptureActivities.SeparationClassificationCaptureActivitySettings)base.ConvertToCoreModel(separationclassificationcaptureactivitysettings);
+            var separationclassificationcaptureactivitysettings = new DalsaTix.Core.Model.Activities.CaptureActivities.SeparationClassificationCaptureActivitySettings();
+            separationclassificationcaptureactivitysettings = (DalsaTix.Core.Model.Activities.CaptureActivities.SeparationClassificationCaptureActivitySettings)base.ConvertToCoreModel(separationclassificationcaptureactivitysettings);
             if (ClassificationGroup != null)
             {
-                separationclassificationcaptureactivitysettings.ClassificationGroup = (Server.Core.Model.Capture.ClassificationGroupIdentity)ClassificationGroup.ConvertToCoreModel();
+                separationclassificationcaptureactivitysettings.ClassificationGroup = (DalsaTix.Core.Model.Capture.ClassificationGroupIdentity)ClassificationGroup.ConvertToCoreModel();
             }
             if (SeparationProfile != null)
             {
-                separationclassificationcaptureactivitysettings.SeparationProfile = (Server.Core.Model.Capture.Separation.SeparationProfileIdentity)SeparationProfile.ConvertToCoreModel();
+                separationclassificationcaptureactivitysettings.SeparationProfile = (DalsaTix.Core.Model.Capture.Separation.SeparationProfileIdentity)SeparationProfile.ConvertToCoreModel();
             }
             separationclassificationcaptureactivitysettings.ProcessLevel = ProcessLevel;
-            separationclassificationcaptureactivitysettings.ClassificationGroupLevel = (Server.Core.Model.Enumerations.ClassificationGroupLevel)ClassificationGroupLevel;
+            separationclassificationcaptureactivitysettings.ClassificationGroupLevel = (DalsaTix.Core.Model.Enumerations.ClassificationGroupLevel)ClassificationGroupLevel;
             separationclassificationcaptureactivitysettings.ClassificationGroupVarId = ClassificationGroupVarId;
-            separationclassificationcaptureactivitysettings.RejectDocumentsOnExceptions = (Server.Core.Model.Enumerations.RejectDocumentsOnExceptionsType)RejectDocumentsOnExceptions;
+            separationclassificationcaptureactivitysettings.RejectDocumentsOnExceptions = (DalsaTix.Core.Model.Enumerations.RejectDocumentsOnExceptionsType)RejectDocumentsOnExceptions;
             return separationclassificationcaptureactivitysettings;
         }
 
@@ -83,12 +83,12 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Identities are created fresh only when the server has them. A null on the server side
         /// leaves the current value on this object unchanged.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Activities.ActivitySettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A settings object of another type becomes null through the `as` cast, and the
             // conversion then throws NullReferenceException.
-            var separationclassificationcaptureactivitysettings = coreModelObject as Server.Core.Model.Activities.CaptureActivities.SeparationClassificationCaptureActivitySettings;
+            var separationclassificationcaptureactivitysettings = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.SeparationClassificationCaptureActivitySettings;
             base.ConvertFromCoreModel(separationclassificationcaptureactivitysettings);
             if (separationclassificationcaptureactivitysettings.ClassificationGroup != null)
             {

@@ -12,15 +12,15 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// <summary>
     /// This class represents the validation capture activity node. This class inherits ActivityNode.
     /// </summary>
-    [DataContract(Name = "ValidationCaptureActivity", Namespace = ModelConstants.ServiceNameSpace)]
-    public class ValidationCaptureActivity : ActivityNode, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    [DataContract(Name = "ValidationCaptureActivity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ValidationCaptureActivity : ActivityNode, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         /// <summary>
         /// Initializes a new instance of the ValidationCaptureActivity class.
         /// </summary>
         public ValidationCaptureActivity()
         {
-            NodeType = Server.Core.Model.Enumerations.NodeType.ValidationCaptureActivity;
+            NodeType = DalsaTix.Core.Model.Enumerations.NodeType.ValidationCaptureActivity;
             // Every property below casts ActivitySettings to ValidationCaptureActivitySettings, so
             // this must stay that type; replacing it with another settings type makes every getter
             // and setter throw InvalidCastException.
@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         public ValidationCaptureActivity(ProcessSummary process)
             : base(process)
         {
-            NodeType = Server.Core.Model.Enumerations.NodeType.ValidationCaptureActivity;
+            NodeType = DalsaTix.Core.Model.Enumerations.NodeType.ValidationCaptureActivity;
             // The base constructor runs first, so any settings it assigns are replaced here by a
             // fresh ValidationCaptureActivitySettings.
             ActivitySettings = new ValidationCaptureActivitySettings();
@@ -226,21 +226,21 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Converts SDK ValidationCaptureActivity node to Core model.
         /// </summary>
         /// <returns>Core model object Node.</returns>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
             // The factory builds the core node from the cast NodeType and the converted process;
             // Process must not be null here, or conversion throws before the node exists.
             var node = NodeFactory.CreateNode(
-                (Server.Core.Model.Enumerations.NodeType)NodeType,
+                (DalsaTix.Core.Model.Enumerations.NodeType)NodeType,
                 Process.ConvertToCoreModel(),
-                null) as Server.Core.Model.Activities.CaptureActivities.ValidationCaptureActivity;
+                null) as DalsaTix.Core.Model.Activities.CaptureActivities.ValidationCaptureActivity;
 
             // Shared node fields are copied by the base conversion first; settings are assigned
             // afterwards, so any settings the base step set are overwritten.
-            node = (Server.Core.Model.Activities.CaptureActivities.ValidationCaptureActivity)ConvertToCoreModel(node);
+            node = (DalsaTix.Core.Model.Activities.CaptureActivities.ValidationCaptureActivity)ConvertToCoreModel(node);
             // The settings must still be ValidationCaptureActivitySettings, whose conversion
             // yields the core settings stored on the node.
-            node.ActivitySettings = (Server.Core.Model.Activities.ActivitySettings)((ValidationCaptureActivitySettings)ActivitySettings).ConvertToCoreModel();
+            node.ActivitySettings = (DalsaTix.Core.Model.Activities.ActivitySettings)((ValidationCaptureActivitySettings)ActivitySettings).ConvertToCoreModel();
 
             return node;
         }
@@ -249,13 +249,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Converts Core model ValidationCaptureActivity node to SDK.
         /// </summary>
         /// <param name="coreModelObject">Core model object Node.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The as-cast gives null for any other core node type, and the settings call below
             // then throws NullReferenceException.
-            var validationCaptureActivity = coreModelObject as Server.Core.Model.Activities.CaptureActivities.ValidationCaptureActivity;
+            var validationCaptureActivity = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.ValidationCaptureActivity;
 
             base.ConvertFromCoreModel(coreModelObject);
             // Settings are filled in place into the existing ActivitySettings object instead of

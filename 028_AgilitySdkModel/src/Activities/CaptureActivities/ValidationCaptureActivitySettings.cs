@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// <summary>
     /// A container for Validation capture activity node settings.
     /// </summary>
-    [DataContract(Name = "ValidationCaptureActivitySettings", Namespace = Constants.NAMESPACE_URL)]
-    public class ValidationCaptureActivitySettings : ActivitySettings, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.ActivitySettings>
+    [DataContract(Name = "ValidationCaptureActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ValidationCaptureActivitySettings : ActivitySettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>
     {
         /// <summary>
         /// New instances start with -1 as the display rendition and inherit document modify
@@ -103,7 +103,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// <summary>
         /// Gets or sets the VarId of the destination variable
         /// that receives the selected classification group
-        /// when <see cref="Server.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity"/> is configured
+        /// when <see cref="DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivity"/> is configured
         /// to "Create a new job based on document class."
         /// </summary>
         /// <value>
@@ -118,14 +118,14 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Builds the server-side settings by letting the base class fill the shared members first,
         /// then copying the validation-specific members over them.
         /// </summary>
-        public override Server.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
         {
-            Server.Core.Model.Activities.CaptureActivities.ValidationCaptureActivitySettings settings =
-                new Server.Core.Model.Activities.CaptureActivities.ValidationCaptureActivitySettings();
+            DalsaTix.Core.Model.Activities.CaptureActivities.ValidationCaptureActivitySettings settings =
+                new DalsaTix.Core.Model.Activities.CaptureActivities.ValidationCaptureActivitySettings();
 
             // The base call must run before the assignments below, so the validation-specific
             // members are set last and the base cannot overwrite them.
-            settings = (Server.Core.Model.Activities.CaptureActivities.ValidationCaptureActivitySettings)base.ConvertToCoreModel(settings);
+            settings = (DalsaTix.Core.Model.Activities.CaptureActivities.ValidationCaptureActivitySettings)base.ConvertToCoreModel(settings);
 
             // With no classification group the server field stays at its constructor value rather
             // than being set to a converted empty identity.
@@ -138,7 +138,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             settings.ProcessLevel = this.ProcessLevel;
             // The short is cast straight to the server enumeration, so a value outside the defined
             // members passes through without a check.
-            settings.ClassificationGroupLevel = (Server.Core.Model.Enumerations.ClassificationGroupLevel)this.ClassificationGroupLevel;
+            settings.ClassificationGroupLevel = (DalsaTix.Core.Model.Enumerations.ClassificationGroupLevel)this.ClassificationGroupLevel;
             settings.InheritDocumentModifySettings = this.InheritDocumentModifySettings;
             settings.AllowRotateReorderImportedImages = this.AllowRotateReorderImportedImages;
             settings.AllowSplitMergeDeleteImportedDocument = this.AllowSplitMergeDeleteImportedDocument;
@@ -152,13 +152,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Activities.ActivitySettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings coreModelObject)
         {
             // Only null is rejected here. A core object of a different settings type makes the
             // "as" cast below yield null, and the base call and property reads then receive or
             // dereference that null.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            Server.Core.Model.Activities.CaptureActivities.ValidationCaptureActivitySettings settings = coreModelObject as Server.Core.Model.Activities.CaptureActivities.ValidationCaptureActivitySettings;
+            DalsaTix.Core.Model.Activities.CaptureActivities.ValidationCaptureActivitySettings settings = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.ValidationCaptureActivitySettings;
 
             base.ConvertFromCoreModel(settings);
 

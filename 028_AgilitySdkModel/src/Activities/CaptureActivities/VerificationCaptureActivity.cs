@@ -10,15 +10,15 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// <summary>
     /// This class represents the verification capture activity node. This class inherits ActivityNode.
     /// </summary>
-    [DataContract(Name = "VerificationCaptureActivity", Namespace = ModelConstants.ServiceNameSpace)]
-    public class VerificationCaptureActivity : ActivityNode, ICoreModelConvertible<Server.Core.Model.Nodes.Node>
+    [DataContract(Name = "VerificationCaptureActivity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class VerificationCaptureActivity : ActivityNode, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.Node>
     {
         /// <summary>
         /// Initializes a new instance of the VerificationCaptureActivity class.
         /// </summary>
         public VerificationCaptureActivity()
         {
-            NodeType = Server.Core.Model.Enumerations.NodeType.VerificationCaptureActivity;
+            NodeType = DalsaTix.Core.Model.Enumerations.NodeType.VerificationCaptureActivity;
             // The properties below cast ActivitySettings to VerificationCaptureActivitySettings,
             // so it must keep that type or they throw InvalidCastException.
             ActivitySettings = new VerificationCaptureActivitySettings();
@@ -32,7 +32,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         public VerificationCaptureActivity(ProcessSummary process)
             : base(process)
         {
-            NodeType = Server.Core.Model.Enumerations.NodeType.VerificationCaptureActivity;
+            NodeType = DalsaTix.Core.Model.Enumerations.NodeType.VerificationCaptureActivity;
             // The base constructor runs first; its settings are replaced here, matching the
             // parameterless constructor.
             ActivitySettings = new VerificationCaptureActivitySettings();
@@ -91,17 +91,17 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Converts SDK VerificationCaptureActivity node to Core model.
         /// </summary>
         /// <returns>Core model object Node.</returns>
-        public override Server.Core.Model.Nodes.Node ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Nodes.Node ConvertToCoreModel()
         {
             var node = NodeFactory.CreateNode(
-                (Server.Core.Model.Enumerations.NodeType)NodeType,
+                (DalsaTix.Core.Model.Enumerations.NodeType)NodeType,
                 Process.ConvertToCoreModel(),
-                null) as Server.Core.Model.Activities.CaptureActivities.VerificationCaptureActivity;
+                null) as DalsaTix.Core.Model.Activities.CaptureActivities.VerificationCaptureActivity;
 
             // Base node fields are converted first, then the settings are assigned, so the
             // settings conversion decides the final core settings.
-            node = (Server.Core.Model.Activities.CaptureActivities.VerificationCaptureActivity)ConvertToCoreModel(node);
-            node.ActivitySettings = (Server.Core.Model.Activities.ActivitySettings)((VerificationCaptureActivitySettings)ActivitySettings).ConvertToCoreModel();
+            node = (DalsaTix.Core.Model.Activities.CaptureActivities.VerificationCaptureActivity)ConvertToCoreModel(node);
+            node.ActivitySettings = (DalsaTix.Core.Model.Activities.ActivitySettings)((VerificationCaptureActivitySettings)ActivitySettings).ConvertToCoreModel();
 
             return node;
         }
@@ -110,13 +110,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// Converts Core model VerificationCaptureActivity node to SDK.
         /// </summary>
         /// <param name="coreModelObject">Core model object Node.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Nodes.Node coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.Node coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // A core node of another type gives null here and makes the settings conversion below
             // throw.
-            var verificationCaptureActivity = coreModelObject as Server.Core.Model.Activities.CaptureActivities.VerificationCaptureActivity;
+            var verificationCaptureActivity = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.VerificationCaptureActivity;
 
             base.ConvertFromCoreModel(coreModelObject);
             ActivitySettings.ConvertFromCoreModel(verificationCaptureActivity.ActivitySettings);

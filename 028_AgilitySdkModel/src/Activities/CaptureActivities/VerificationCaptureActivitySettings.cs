@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// This class represents the Application model hierarchy specific
     /// to Verification activity nodes.
     /// </summary>
-    [DataContract(Name = "VerificationCaptureActivitySettings", Namespace = Constants.NAMESPACE_URL)]
-    public class VerificationCaptureActivitySettings : ActivitySettings, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Activities.ActivitySettings>
+    [DataContract(Name = "VerificationCaptureActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class VerificationCaptureActivitySettings : ActivitySettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>
     {
         /// <summary>
         /// Only the display rendition has a non-zero default;
@@ -46,12 +46,12 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// The base fills the common settings first; the two verification members are then written
         /// on top of them.
         /// </summary>
-        public override Server.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
         {
-            Server.Core.Model.Activities.CaptureActivities.VerificationCaptureActivitySettings settings =
-                new Server.Core.Model.Activities.CaptureActivities.VerificationCaptureActivitySettings();
+            DalsaTix.Core.Model.Activities.CaptureActivities.VerificationCaptureActivitySettings settings =
+                new DalsaTix.Core.Model.Activities.CaptureActivities.VerificationCaptureActivitySettings();
 
-            settings = (Server.Core.Model.Activities.CaptureActivities.VerificationCaptureActivitySettings)base.ConvertToCoreModel(settings);
+            settings = (DalsaTix.Core.Model.Activities.CaptureActivities.VerificationCaptureActivitySettings)base.ConvertToCoreModel(settings);
             settings.AllowCompleteActivityWithInvalidFields = AllowCompleteActivityWithInvalidFields;
             settings.DefaultDisplayPageRendition = DefaultDisplayPageRendition;
             return settings;
@@ -61,10 +61,10 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// A non-verification settings object passes the null check but becomes null through the
         /// "as" cast, and the base call and reads below then use that null.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Activities.ActivitySettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            Server.Core.Model.Activities.CaptureActivities.VerificationCaptureActivitySettings settings = coreModelObject as Server.Core.Model.Activities.CaptureActivities.VerificationCaptureActivitySettings;
+            DalsaTix.Core.Model.Activities.CaptureActivities.VerificationCaptureActivitySettings settings = coreModelObject as DalsaTix.Core.Model.Activities.CaptureActivities.VerificationCaptureActivitySettings;
 
             base.ConvertFromCoreModel(settings);
 

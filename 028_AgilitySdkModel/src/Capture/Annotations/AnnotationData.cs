@@ -29,7 +29,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
     [XmlInclude(typeof(StickyNoteAnnotationData))]
     [KnownType(typeof(StickyNoteAnnotationData))]
     [DataContract(Name = "AnnotationData", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class AnnotationData : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Annotations.AnnotationData>
+    public class AnnotationData : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Annotations.AnnotationData>
     {
         public AnnotationData()
             : base()
@@ -62,7 +62,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
         /// Returns null for a plain AnnotationData. Each subclass overrides this to build its own
         /// core subtype and fills the shared members through the overload below.
         /// </summary>
-        public virtual Server.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
         {
             return null;
         }
@@ -72,7 +72,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
         /// instance. A caller can therefore cast the result back to the subtype it passed in.
         /// Throws when the object is null.
         /// </summary>
-        public Server.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel(Server.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
+        public DalsaTix.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel(DalsaTix.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -89,7 +89,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
         /// different kind throws InvalidCastException. This base version copies only the shared
         /// members.
         /// </summary>
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -120,7 +120,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
     /// element name clients see.
     /// </summary>
     [CollectionDataContract(Name = "AnnotationDataCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class AnnotationDataCollection : BaseCollection<AnnotationData, Server.Core.Model.Capture.Annotations.AnnotationData>
+    public class AnnotationDataCollection : BaseCollection<AnnotationData, DalsaTix.Core.Model.Capture.Annotations.AnnotationData>
     {
         public AnnotationDataCollection() : base(){}
     }
@@ -131,7 +131,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
     /// Represents the font properties of a text annotation.
     /// </summary>
     [DataContract(Name = "AnnotationFont", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class AnnotationFont : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Annotations.AnnotationFont>
+    public class AnnotationFont : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Annotations.AnnotationFont>
     {
         public AnnotationFont()
             : base()
@@ -174,9 +174,9 @@ namespace Agility.Sdk.Model.Capture.Annotations
         /// No null handling is needed here: every member is a value type or a string, and a null
         /// Name is copied as null.
         /// </summary>
-        public Server.Core.Model.Capture.Annotations.AnnotationFont ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Annotations.AnnotationFont ConvertToCoreModel()
         {
-            return new Server.Core.Model.Capture.Annotations.AnnotationFont()
+            return new DalsaTix.Core.Model.Capture.Annotations.AnnotationFont()
             {
                 Bold = this.Bold,
                 Italic = this.Italic,
@@ -186,7 +186,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Annotations.AnnotationFont coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Annotations.AnnotationFont coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -204,7 +204,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
     /// Represents the properties of the ends of an annotation line.
     /// </summary>
     [DataContract(Name = "AnnotationLineCap", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class AnnotationLineCap : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Annotations.AnnotationLineCap>
+    public class AnnotationLineCap : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Annotations.AnnotationLineCap>
     {
         public AnnotationLineCap()
             : base()
@@ -225,16 +225,16 @@ namespace Agility.Sdk.Model.Capture.Annotations
 
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.Capture.Annotations.AnnotationLineCap ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Annotations.AnnotationLineCap ConvertToCoreModel()
         {
-            return new Server.Core.Model.Capture.Annotations.AnnotationLineCap()
+            return new DalsaTix.Core.Model.Capture.Annotations.AnnotationLineCap()
             {
                 Style = this.Style,
                 Size = this.Size
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Annotations.AnnotationLineCap coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Annotations.AnnotationLineCap coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -249,7 +249,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
     /// Repesents the properties of a pen used to paint an annoation.
     /// </summary>
     [DataContract(Name = "AnnotationPen", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class AnnotationPen : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Annotations.AnnotationPen>
+    public class AnnotationPen : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Annotations.AnnotationPen>
     {
         public AnnotationPen()
             : base()
@@ -286,9 +286,9 @@ namespace Agility.Sdk.Model.Capture.Annotations
         /// A cap left null stays unassigned on the core pen rather than being replaced by a default
         /// cap.
         /// </summary>
-        public Server.Core.Model.Capture.Annotations.AnnotationPen ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Annotations.AnnotationPen ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Annotations.AnnotationPen corePen = new Server.Core.Model.Capture.Annotations.AnnotationPen();
+            DalsaTix.Core.Model.Capture.Annotations.AnnotationPen corePen = new DalsaTix.Core.Model.Capture.Annotations.AnnotationPen();
             corePen.Color = this.Color;
             corePen.Width = this.Width;
             if (this.StartCap != null)
@@ -302,7 +302,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
             return corePen;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Annotations.AnnotationPen coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Annotations.AnnotationPen coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -329,7 +329,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
     /// Represents annotation properties stored in a freehand annotation.
     /// </summary>
     [DataContract(Name = "FreehandAnnotationData", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class FreehandAnnotationData : AnnotationData, ICoreModelConvertible<Server.Core.Model.Capture.Annotations.AnnotationData>
+    public class FreehandAnnotationData : AnnotationData, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Annotations.AnnotationData>
     {
         public FreehandAnnotationData()
             : base()
@@ -352,12 +352,12 @@ namespace Agility.Sdk.Model.Capture.Annotations
         /// Creates the core freehand type, fills the shared members through the base overload, then
         /// adds the outline and points.
         /// </summary>
-        public override Server.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Annotations.FreehandAnnotationData coreModelObject = new Server.Core.Model.Capture.Annotations.FreehandAnnotationData();
+            DalsaTix.Core.Model.Capture.Annotations.FreehandAnnotationData coreModelObject = new DalsaTix.Core.Model.Capture.Annotations.FreehandAnnotationData();
 
             // Set values in base object first
-            coreModelObject = (Server.Core.Model.Capture.Annotations.FreehandAnnotationData)base.ConvertToCoreModel(coreModelObject);
+            coreModelObject = (DalsaTix.Core.Model.Capture.Annotations.FreehandAnnotationData)base.ConvertToCoreModel(coreModelObject);
             if (this.Outline != null)
             {
                 coreModelObject.Outline = this.Outline.ConvertToCoreModel();
@@ -372,13 +372,13 @@ namespace Agility.Sdk.Model.Capture.Annotations
             return coreModelObject;
         }
 
-        public override void ConvertFromCoreModel(Server.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Casting before any assignment means a core annotation of another kind throws
             // InvalidCastException before this object is changed.
-            Server.Core.Model.Capture.Annotations.FreehandAnnotationData core = (Server.Core.Model.Capture.Annotations.FreehandAnnotationData)coreModelObject;
+            DalsaTix.Core.Model.Capture.Annotations.FreehandAnnotationData core = (DalsaTix.Core.Model.Capture.Annotations.FreehandAnnotationData)coreModelObject;
             base.ConvertFromCoreModel(core);
             if (core.Outline != null)
             {
@@ -397,7 +397,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
     /// Represents annotation properties stored in a highlight annotation.
     /// </summary>
     [DataContract(Name = "HighlightAnnotationData", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class HighlightAnnotationData : AnnotationData, ICoreModelConvertible<Server.Core.Model.Capture.Annotations.AnnotationData>
+    public class HighlightAnnotationData : AnnotationData, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Annotations.AnnotationData>
     {
         public HighlightAnnotationData()
             : base()
@@ -414,25 +414,25 @@ namespace Agility.Sdk.Model.Capture.Annotations
         /// The base overload returns the instance it was given, so casting back to the highlight
         /// type always succeeds.
         /// </summary>
-        public override Server.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Annotations.HighlightAnnotationData coreModelData = new Server.Core.Model.Capture.Annotations.HighlightAnnotationData();
+            DalsaTix.Core.Model.Capture.Annotations.HighlightAnnotationData coreModelData = new DalsaTix.Core.Model.Capture.Annotations.HighlightAnnotationData();
 
             // Set values in base object first
-            coreModelData = (Server.Core.Model.Capture.Annotations.HighlightAnnotationData)base.ConvertToCoreModel(coreModelData);
+            coreModelData = (DalsaTix.Core.Model.Capture.Annotations.HighlightAnnotationData)base.ConvertToCoreModel(coreModelData);
             // Fill is a Color struct, so it is always copied, including Color.Empty.
             coreModelData.Fill = this.Fill;
 
             return coreModelData;
         }
 
-        public override void ConvertFromCoreModel(Server.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The cast comes first, so a non-highlight core object fails before any member of this
             // object is changed.
-            Server.Core.Model.Capture.Annotations.HighlightAnnotationData core = (Server.Core.Model.Capture.Annotations.HighlightAnnotationData)coreModelObject;
+            DalsaTix.Core.Model.Capture.Annotations.HighlightAnnotationData core = (DalsaTix.Core.Model.Capture.Annotations.HighlightAnnotationData)coreModelObject;
             base.ConvertFromCoreModel(core);
             this.Fill = core.Fill;
         }
@@ -444,7 +444,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
     /// Represents annotation properties stored in line annotations.
     /// </summary>
     [DataContract(Name = "LineAnnotationData", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class LineAnnotationData : AnnotationData, ICoreModelConvertible<Server.Core.Model.Capture.Annotations.AnnotationData>
+    public class LineAnnotationData : AnnotationData, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Annotations.AnnotationData>
     {
         public LineAnnotationData()
             : base()
@@ -469,12 +469,12 @@ namespace Agility.Sdk.Model.Capture.Annotations
         [DataMember(Name = "Outline", Order = 3, IsRequired = false)]
         public AnnotationPen Outline { get; set; }
 
-        public override Server.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Annotations.LineAnnotationData coreModelData = new Server.Core.Model.Capture.Annotations.LineAnnotationData();
+            DalsaTix.Core.Model.Capture.Annotations.LineAnnotationData coreModelData = new DalsaTix.Core.Model.Capture.Annotations.LineAnnotationData();
 
             // Set values in base object first
-            coreModelData = (Server.Core.Model.Capture.Annotations.LineAnnotationData)base.ConvertToCoreModel(coreModelData);
+            coreModelData = (DalsaTix.Core.Model.Capture.Annotations.LineAnnotationData)base.ConvertToCoreModel(coreModelData);
             // Start and end points are copied as given; they are not derived from Location or
             // Size.
             coreModelData.StartPoint = this.StartPoint;
@@ -491,13 +491,13 @@ namespace Agility.Sdk.Model.Capture.Annotations
         /// Populate this object's properties with the specified core object's properties.
         /// </summary>
         /// <param name="coreModelObject">Core object instance / source.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // A core object of another annotation kind throws InvalidCastException here, before
             // the base members are copied.
-            Server.Core.Model.Capture.Annotations.LineAnnotationData core = (Server.Core.Model.Capture.Annotations.LineAnnotationData)coreModelObject;
+            DalsaTix.Core.Model.Capture.Annotations.LineAnnotationData core = (DalsaTix.Core.Model.Capture.Annotations.LineAnnotationData)coreModelObject;
             base.ConvertFromCoreModel(core);
             this.StartPoint = core.StartPoint;
             this.EndPoint = core.EndPoint;
@@ -515,7 +515,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
     /// Represents annotation properties stored in redaction annotations.
     /// </summary>
     [DataContract(Name = "RedactionAnnotationData", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class RedactionAnnotationData : AnnotationData, ICoreModelConvertible<Server.Core.Model.Capture.Annotations.AnnotationData>
+    public class RedactionAnnotationData : AnnotationData, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Annotations.AnnotationData>
     {
         public RedactionAnnotationData()
             : base()
@@ -534,12 +534,12 @@ namespace Agility.Sdk.Model.Capture.Annotations
         [DataMember(Name = "Outline", Order = 2, IsRequired = false)]
         public AnnotationPen Outline { get; set; }
 
-        public override Server.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Annotations.RedactionAnnotationData coreModelData = new Server.Core.Model.Capture.Annotations.RedactionAnnotationData();
+            DalsaTix.Core.Model.Capture.Annotations.RedactionAnnotationData coreModelData = new DalsaTix.Core.Model.Capture.Annotations.RedactionAnnotationData();
             // The base overload returns the same instance, so this cast back to the redaction type
             // always succeeds.
-            coreModelData = (Server.Core.Model.Capture.Annotations.RedactionAnnotationData)base.ConvertToCoreModel(coreModelData);
+            coreModelData = (DalsaTix.Core.Model.Capture.Annotations.RedactionAnnotationData)base.ConvertToCoreModel(coreModelData);
 
             // Fill is copied even when Outline is null; the two are independent.
             coreModelData.Fill = this.Fill;
@@ -551,13 +551,13 @@ namespace Agility.Sdk.Model.Capture.Annotations
             return coreModelData;
         }
 
-        public override void ConvertFromCoreModel(Server.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Casting first means a core object of another kind fails before any member of this
             // object is changed.
-            Server.Core.Model.Capture.Annotations.RedactionAnnotationData core = (Server.Core.Model.Capture.Annotations.RedactionAnnotationData)coreModelObject;
+            DalsaTix.Core.Model.Capture.Annotations.RedactionAnnotationData core = (DalsaTix.Core.Model.Capture.Annotations.RedactionAnnotationData)coreModelObject;
             base.ConvertFromCoreModel(core);
             this.Fill = core.Fill;
             if (core.Outline != null)
@@ -574,7 +574,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
     /// Represents annotation properties stored in sticky note annotations.
     /// </summary>
     [DataContract(Name = "StickyNoteAnnotationData", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class StickyNoteAnnotationData : AnnotationData, ICoreModelConvertible<Server.Core.Model.Capture.Annotations.AnnotationData>
+    public class StickyNoteAnnotationData : AnnotationData, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Annotations.AnnotationData>
     {
         public StickyNoteAnnotationData()
             : base()
@@ -599,12 +599,12 @@ namespace Agility.Sdk.Model.Capture.Annotations
         [DataMember(Name = "Timestamp", Order = 3, IsRequired = false)]
         public DateTime? Timestamp { get; set; }
 
-        public override Server.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Annotations.StickyNoteAnnotationData coreModelObject = new Server.Core.Model.Capture.Annotations.StickyNoteAnnotationData();
+            DalsaTix.Core.Model.Capture.Annotations.StickyNoteAnnotationData coreModelObject = new DalsaTix.Core.Model.Capture.Annotations.StickyNoteAnnotationData();
 
             // Set values in base object first
-            coreModelObject = (Server.Core.Model.Capture.Annotations.StickyNoteAnnotationData)base.ConvertToCoreModel(coreModelObject);
+            coreModelObject = (DalsaTix.Core.Model.Capture.Annotations.StickyNoteAnnotationData)base.ConvertToCoreModel(coreModelObject);
             coreModelObject.Author = this.Author;
             coreModelObject.Text = this.Text;
             // A null Timestamp is passed through as null.
@@ -613,12 +613,12 @@ namespace Agility.Sdk.Model.Capture.Annotations
             return coreModelObject;
         }
 
-        public override void ConvertFromCoreModel(Server.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Throws InvalidCastException when given a core annotation that is not a sticky note.
-            Server.Core.Model.Capture.Annotations.StickyNoteAnnotationData core = (Server.Core.Model.Capture.Annotations.StickyNoteAnnotationData)coreModelObject;
+            DalsaTix.Core.Model.Capture.Annotations.StickyNoteAnnotationData core = (DalsaTix.Core.Model.Capture.Annotations.StickyNoteAnnotationData)coreModelObject;
             base.ConvertFromCoreModel(core);
             this.Author = core.Author;
             this.Text = core.Text;
@@ -632,7 +632,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
     /// Represents annotation properties stored in text annotations.
     /// </summary>
     [DataContract(Name = "TextAnnotationData", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class TextAnnotationData : AnnotationData, ICoreModelConvertible<Server.Core.Model.Capture.Annotations.AnnotationData>
+    public class TextAnnotationData : AnnotationData, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Annotations.AnnotationData>
     {
         public TextAnnotationData()
             : base()
@@ -663,12 +663,12 @@ namespace Agility.Sdk.Model.Capture.Annotations
         [DataMember(Name = "Font", Order = 4, IsRequired = false)]
         public AnnotationFont Font { get; set; }
 
-        public override Server.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Capture.Annotations.AnnotationData ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Annotations.TextAnnotationData coreModelData = new Server.Core.Model.Capture.Annotations.TextAnnotationData();
+            DalsaTix.Core.Model.Capture.Annotations.TextAnnotationData coreModelData = new DalsaTix.Core.Model.Capture.Annotations.TextAnnotationData();
 
             // Set values in base object first
-            coreModelData = (Server.Core.Model.Capture.Annotations.TextAnnotationData)base.ConvertToCoreModel(coreModelData);
+            coreModelData = (DalsaTix.Core.Model.Capture.Annotations.TextAnnotationData)base.ConvertToCoreModel(coreModelData);
             coreModelData.Text = this.Text;
             coreModelData.Fill = this.Fill;
             // Outline and Font are each optional and converted only when set, while Text and Fill
@@ -685,13 +685,13 @@ namespace Agility.Sdk.Model.Capture.Annotations
             return coreModelData;
         }
 
-        public override void ConvertFromCoreModel(Server.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Annotations.AnnotationData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Throws InvalidCastException when given a core annotation that is not a text
             // annotation. Nothing on this object is changed before that point.
-            Server.Core.Model.Capture.Annotations.TextAnnotationData core = (Server.Core.Model.Capture.Annotations.TextAnnotationData)coreModelObject;
+            DalsaTix.Core.Model.Capture.Annotations.TextAnnotationData core = (DalsaTix.Core.Model.Capture.Annotations.TextAnnotationData)coreModelObject;
             base.ConvertFromCoreModel(core);
             this.Text = core.Text;
             this.Fill = core.Fill;

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Capture.Export
     /// in both directions.
     /// </summary>
     [DataContract(Name = "ExportConnectorInput", Namespace = "http://services.example/agility/services/sdk")]
-	public class ExportConnectorInput : Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Capture.Export.ExportConnectorInput>
+	public class ExportConnectorInput : Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Capture.Export.ExportConnectorInput>
 	{
 		/// <summary>
 		/// These defaults apply only to instances built in code. DataContractSerializer skips
@@ -108,13 +108,13 @@ namespace Agility.Sdk.Model.Capture.Export
 			sdkInput.PageRenditionNumber = PageRenditionNumber;
 			// The casts are not range-checked. A value such as 99 reaches the core enum unchanged,
 			// and the reverse casts bring it back as the same number.
-			sdkInput.ExportOrder = (Server.Core.Model.Enumerations.ExportOrder)ExportOrder;
+			sdkInput.ExportOrder = (DalsaTix.Core.Model.Enumerations.ExportOrder)ExportOrder;
 			sdkInput.ExportSourceDocument = ExportSourceDocument;
 			sdkInput.ExportPageImage = ExportPageImage;
 			sdkInput.MarkCompleted = MarkCompleted;
-			sdkInput.IncludeAnnotations = (Server.Core.Model.Enumerations.IncludeAnnotationOption)IncludeAnnotations;
+			sdkInput.IncludeAnnotations = (DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption)IncludeAnnotations;
 			sdkInput.StopOnError = StopOnError;
-			sdkInput.ErrorHandling = (Server.Core.Model.Enumerations.ErrorHandling)ErrorHandling;
+			sdkInput.ErrorHandling = (DalsaTix.Core.Model.Enumerations.ErrorHandling)ErrorHandling;
 
 			return sdkInput;
 		}

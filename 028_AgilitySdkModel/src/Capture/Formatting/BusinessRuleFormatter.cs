@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
     /// Agility UI Designer: Resource tree: Formatter -> New Formatter -> Formatter Dropdown-> Business Rule Formatter.
     /// </para>
     /// </summary>
-    [DataContract(Namespace = Namespaces.ServiceNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class BusinessRuleFormatter : Formatter, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Formatting.Formatter>
     {
         /// <summary>

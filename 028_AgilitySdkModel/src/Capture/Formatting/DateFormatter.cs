@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
     /// Agility UI Designer: Resource tree: Formatter -> New Formatter -> Formatter Dropdown-> Date Formatter.
     /// </para>
     /// </summary>
-    [DataContract(Namespace = Namespaces.ServiceNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DateFormatter : Formatter, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Formatting.Formatter>
     {
         //Variable declaration for setting the date range

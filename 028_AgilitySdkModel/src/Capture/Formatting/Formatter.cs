@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
     [KnownType(typeof(DateFormatter))]
     [XmlInclude(typeof(PercentageFormatter))]
     [KnownType(typeof(PercentageFormatter))]
-    [DataContract(Namespace = Namespaces.ServiceNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Formatter : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Formatting.Formatter>
     {
         /// <summary>

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
     /// Agility UI Designer: Resource tree: Formatter -> New Formatter -> Formatter Dropdown.
     /// </para>
     /// </summary>
-    [CollectionDataContract(Namespace = Namespaces.ServiceNamespace)]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FormatterCollection : BaseCollection<Formatter, DalsaTix.Core.Model.Capture.Formatting.Formatter>
     {
     }

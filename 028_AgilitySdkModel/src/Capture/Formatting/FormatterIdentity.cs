@@ -20,7 +20,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
     /// Layout Document  Field’s property.
     /// </para>
     /// </summary>
-    [DataContract(Namespace = Namespaces.ServiceNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FormatterIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Formatting.FormatterIdentity>
     {
         /// <summary>

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
     /// <summary>
     /// Represents a list of <see cref="FormatterIdentity"/> objects.
     /// </summary>
-    [CollectionDataContract(Namespace = Namespaces.ServiceNamespace)]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FormatterIdentityCollection : BaseCollection<Sdk.Model.Capture.Formatting.FormatterIdentity, DalsaTix.Core.Model.Capture.Formatting.FormatterIdentity>
     {
     }

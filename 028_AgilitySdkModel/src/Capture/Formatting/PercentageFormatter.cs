@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
     /// Agility UI Designer: Resource tree: Formatter -> New Formatter -> Formatter Dropdown -> Percentage Formatter.
     /// </para>
     /// </summary>
-    [DataContract(Namespace = Namespaces.ServiceNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class PercentageFormatter : Formatter, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Formatting.Formatter>
     {
         /// <summary>

@@ -40,9 +40,9 @@ namespace Agility.Sdk.Model.Capture.ImageRedaction
     public ExtensionDataObject ExtensionData
     { get; set; }
 
-    public Server.Core.Model.Capture.ImageRedaction.ImageRedactionZone ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.ImageRedaction.ImageRedactionZone ConvertToCoreModel()
     {
-      return new Server.Core.Model.Capture.ImageRedaction.ImageRedactionZone
+      return new DalsaTix.Core.Model.Capture.ImageRedaction.ImageRedactionZone
       {
         ColorOfZone = this.ColorOfZone,
         DocumentPageNumber = this.DocumentPageNumber,
@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.Capture.ImageRedaction
       };
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.ImageRedaction.ImageRedactionZone coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.ImageRedaction.ImageRedactionZone coreModelObject)
     {
       // A null core object throws before any assignment, so this zone is never left half updated.
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Capture.Import
 	/// </summary>
 	[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "SMTP", Justification = "Ok")]
 	[DataContract(Name = "SMTPImportSourceSettings", Namespace = "http://services.example/agility/services/sdk")]
-	public class SMTPImportSourceSettings : ActiveImportSourceSettings, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Capture.Import.ImportSourceSettings>
+	public class SMTPImportSourceSettings : ActiveImportSourceSettings, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportSourceSettings>
 	{
 		private string emailAddress;
 		[DataMember(Name = "EmailAddress", Order = 1, IsRequired = false)]
@@ -42,7 +42,7 @@ namespace Agility.Sdk.Model.Capture.Import
 			set { prependEmailMetadata = value; OnPropertyChanged("PrependEmailMetadata"); }
 		}
 
-		public override Server.Core.Model.Capture.Import.ImportSourceSettings ConvertToCoreModel()
+		public override DalsaTix.Core.Model.Capture.Import.ImportSourceSettings ConvertToCoreModel()
 		{
 			var sdkImportSourceSettings = new OriginalSdkModelNameSpace.SMTPImportSourceSettings();
 
@@ -56,7 +56,7 @@ namespace Agility.Sdk.Model.Capture.Import
 			return sdkImportSourceSettings;
 		}
 
-		public override void ConvertFromCoreModel(Server.Core.Model.Capture.Import.ImportSourceSettings coreModelObject)
+		public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.ImportSourceSettings coreModelObject)
 		{
 			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture.Import
     /// This class represents the ArchivingSettings
     /// </summary>
 	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class ArchivingSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Import.ArchivingSettings>
+	public class ArchivingSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ArchivingSettings>
 	{
         #region Fields
         /// <summary>
@@ -131,17 +131,17 @@ namespace Agility.Sdk.Model.Capture.Import
         public ExtensionDataObject ExtensionData { get; set; }
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Capture.Import.ArchivingSettings> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ArchivingSettings> Members
 
         /// <summary>
         /// Converts this object to an equivalent core model object
         /// </summary>
-        public Server.Core.Model.Capture.Import.ArchivingSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Import.ArchivingSettings ConvertToCoreModel()
         {
             // This is a straight field-by-field copy with no validation. Empty or null folder and
             // prefix values pass through unchanged, and the flags are copied independently, so
             // several formats may be set at once.
-            return new Server.Core.Model.Capture.Import.ArchivingSettings()
+            return new DalsaTix.Core.Model.Capture.Import.ArchivingSettings()
             {
                 ArchiveFolder = this.ArchiveFolder,
                 FormatAsFile = this.FormatAsFile,
@@ -154,7 +154,7 @@ namespace Agility.Sdk.Model.Capture.Import
         /// <summary>
         /// Converts from an equivilant core model object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Import.ArchivingSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.ArchivingSettings coreModelObject)
         {
             // Throws before any field is touched, so a null argument leaves this instance
             // unchanged.

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Capture.Import
     /// This class represents the ImportActionSettings
     /// </summary>
 	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ImportActionSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Import.ImportActionSettings>
+    public class ImportActionSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportActionSettings>
 	{
         #region Fields
         /// <summary>
@@ -127,14 +127,14 @@ namespace Agility.Sdk.Model.Capture.Import
 
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Capture.Import.ImportActionSettings> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportActionSettings> Members
 
         /// <summary>
         /// Converts this object to an equivalent core model object
         /// </summary>
-        public Server.Core.Model.Capture.Import.ImportActionSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Import.ImportActionSettings ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Import.ImportActionSettings jobSettings = new Server.Core.Model.Capture.Import.ImportActionSettings();
+            DalsaTix.Core.Model.Capture.Import.ImportActionSettings jobSettings = new DalsaTix.Core.Model.Capture.Import.ImportActionSettings();
 
             jobSettings.CaseRefRegularExpression = this.CaseRefRegularExpression;
             jobSettings.CaseRefXSLExpression = this.CaseRefXSLExpression;
@@ -152,13 +152,13 @@ namespace Agility.Sdk.Model.Capture.Import
                 jobSettings.CreateJobProcess = this.CreateJobProcess.ConvertToCoreModel();
             if (MappedVariables != null)
             {
-                Server.Core.Model.BaseCollection<Server.Core.Model.Capture.Import.ImportVariableMapping> mappedVariables = this.MappedVariables.ConvertToCoreModel();
+                DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Capture.Import.ImportVariableMapping> mappedVariables = this.MappedVariables.ConvertToCoreModel();
                 // The core collection is created here only if its constructor left it null.
                 // Mappings are then appended one by one rather than replacing the collection.
                 if (jobSettings.MappedVariables == null)
-                    jobSettings.MappedVariables = new Server.Core.Model.Capture.Import.ImportVariableMappingCollection();
+                    jobSettings.MappedVariables = new DalsaTix.Core.Model.Capture.Import.ImportVariableMappingCollection();
 
-                foreach (Server.Core.Model.Capture.Import.ImportVariableMapping var in mappedVariables)
+                foreach (DalsaTix.Core.Model.Capture.Import.ImportVariableMapping var in mappedVariables)
                     jobSettings.MappedVariables.Add(var);
             }
             return jobSettings;
@@ -167,7 +167,7 @@ namespace Agility.Sdk.Model.Capture.Import
         /// <summary>
         /// Converts from an equivilant core model object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Import.ImportActionSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.ImportActionSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             

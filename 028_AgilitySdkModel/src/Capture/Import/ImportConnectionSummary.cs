@@ -4,14 +4,14 @@ namespace Agility.Sdk.Model.Capture.Import
 {
     using Agility.Common.Validation;
     using Model.Interfaces.CoreModelConversion;
-    using Server.Core.Model.Capture.Import;
+    using DalsaTix.Core.Model.Capture.Import;
 
 
     /// <summary>
     /// This class represents the ImportConnectionSummary
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ImportConnectionSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Import.ImportConnectionSummary>
+    public class ImportConnectionSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportConnectionSummary>
     {
         /// <summary>
         /// The connector collection starts empty and non-null. The pool identity stays null until
@@ -52,14 +52,14 @@ namespace Agility.Sdk.Model.Capture.Import
 
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Capture.Import.ImportConnectionSummary> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportConnectionSummary> Members
 
         /// <summary>
         /// Converts this object to an equivalent core model object
         /// </summary>
-        public Server.Core.Model.Capture.Import.ImportConnectionSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Import.ImportConnectionSummary ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Import.ImportConnectionSummary obj = new Server.Core.Model.Capture.Import.ImportConnectionSummary()
+            DalsaTix.Core.Model.Capture.Import.ImportConnectionSummary obj = new DalsaTix.Core.Model.Capture.Import.ImportConnectionSummary()
             {
                 ConnectionMode = this.ConnectionMode,
                 ConnectorType = this.ConnectorType
@@ -73,9 +73,9 @@ namespace Agility.Sdk.Model.Capture.Import
             // collection already exists after the core constructor runs.
             if (this.MessageConnectorCollection != null)
             {
-                Server.Core.Model.BaseCollection<Server.Core.Model.Capture.Import.ImportMessageConnector> msgConnectors = this.MessageConnectorCollection.ConvertToCoreModel();
+                DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Capture.Import.ImportMessageConnector> msgConnectors = this.MessageConnectorCollection.ConvertToCoreModel();
                 if (msgConnectors != null)
-                    foreach (Server.Core.Model.Capture.Import.ImportMessageConnector msgConnector in msgConnectors)
+                    foreach (DalsaTix.Core.Model.Capture.Import.ImportMessageConnector msgConnector in msgConnectors)
                         obj.MessageConnectorCollection.Add(msgConnector);
             }
 
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Capture.Import
         /// <summary>
         /// Converts from an equivilant core model object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Import.ImportConnectionSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.ImportConnectionSummary coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

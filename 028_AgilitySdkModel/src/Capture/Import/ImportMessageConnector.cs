@@ -3,10 +3,10 @@ using System.Runtime.Serialization;
 namespace Agility.Sdk.Model.Capture.Import
 {
     using Agility.Common.Validation;
-    using Server.Core.Model.Enumerations;
+    using DalsaTix.Core.Model.Enumerations;
     using Model.Interfaces.CoreModelConversion;
 
-	using obj = Server.Core.Model.Capture.Import;
+	using obj = DalsaTix.Core.Model.Capture.Import;
 
     /// <summary>
     /// This class represents the ImportMessageConnector
@@ -98,7 +98,7 @@ namespace Agility.Sdk.Model.Capture.Import
 
         #endregion
 
-		#region ICoreModelConvertible<Server.Core.Model.Capture.Import.ImportMessageConnector> Members
+		#region ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportMessageConnector> Members
 
         /// <summary>
         /// Converts this object to an equivalent core model object

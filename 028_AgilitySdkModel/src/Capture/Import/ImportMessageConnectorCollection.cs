@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture.Import
     /// This class represents a collection of ImportMessageConnector objects
     /// </summary>
     [CollectionDataContract(Name = "ImportMessageConnectorCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ImportMessageConnectorCollection : BaseCollection<ImportMessageConnector, Server.Core.Model.Capture.Import.ImportMessageConnector>
+    public class ImportMessageConnectorCollection : BaseCollection<ImportMessageConnector, DalsaTix.Core.Model.Capture.Import.ImportMessageConnector>
     {
     }
 }

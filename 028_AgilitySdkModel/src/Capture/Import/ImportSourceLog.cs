@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture.Import
     /// This class represents the ImportSourceLog
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ImportSourceLog : ImportSource, ICoreModelConvertible<Server.Core.Model.Capture.Import.ImportSource>
+    public class ImportSourceLog : ImportSource, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportSource>
     {
         /// <summary>
         /// Adds only the connection identity to the members inherited from ImportSource.
@@ -22,14 +22,14 @@ namespace Agility.Sdk.Model.Capture.Import
         [DataMember(Name = "ImportConnectionIdentity", Order = 0, IsRequired = false)]
         public ImportConnectionIdentity ImportConnectionIdentity { get; set; }
 
-        #region ICoreModelConvertible<Server.Core.Model.Capture.Import.ImportSource> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportSource> Members
 
         /// <summary>
         /// Converts this object to an equivalent core model object
         /// </summary>
-        public new Server.Core.Model.Capture.Import.ImportSource ConvertToCoreModel()
+        public new DalsaTix.Core.Model.Capture.Import.ImportSource ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Import.ImportSource importSource = base.ConvertToCoreModel();
+            DalsaTix.Core.Model.Capture.Import.ImportSource importSource = base.ConvertToCoreModel();
 
             if (this.ImportConnectionIdentity != null)
                 importSource.ImportConnectionIdentity = this.ImportConnectionIdentity.ConvertToCoreModel();
@@ -40,7 +40,7 @@ namespace Agility.Sdk.Model.Capture.Import
         /// <summary>
         /// Converts from an equivilant core model object
         /// </summary>
-        public new void ConvertFromCoreModel(Server.Core.Model.Capture.Import.ImportSource coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.ImportSource coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

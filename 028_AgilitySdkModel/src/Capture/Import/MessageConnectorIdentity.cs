@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture.Import
     /// This class represents the MessageConnectorIdentity
     /// </summary>
 	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class MessageConnectorIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Import.MessageConnectorIdentity>
+    public class MessageConnectorIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.MessageConnectorIdentity>
     {
         #region Constructor
 
@@ -40,16 +40,16 @@ namespace Agility.Sdk.Model.Capture.Import
 
         #endregion
 
-		#region ICoreModelConvertible<Server.Core.Model.Capture.Import.MessageConnectorIdentity> Members
+		#region ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.MessageConnectorIdentity> Members
 
         /// <summary>
         /// Converts this object to an equivalent core model object
         /// </summary>
-        public Server.Core.Model.Capture.Import.MessageConnectorIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Import.MessageConnectorIdentity ConvertToCoreModel()
 		{
             // This is a plain copy with no checks, so a null Id or Name is passed to the core
             // model unchanged.
-            return new Server.Core.Model.Capture.Import.MessageConnectorIdentity()
+            return new DalsaTix.Core.Model.Capture.Import.MessageConnectorIdentity()
             {
                 Id = this.Id,
                 Name = this.Name
@@ -59,7 +59,7 @@ namespace Agility.Sdk.Model.Capture.Import
         /// <summary>
         /// Converts from an equivilant core model object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Import.MessageConnectorIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.MessageConnectorIdentity coreModelObject)
         {
             // Throws on null before either member is overwritten.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

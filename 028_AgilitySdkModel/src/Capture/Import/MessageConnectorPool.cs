@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Capture.Import
 	using Model.Interfaces.CoreModelConversion;
 	using Model.Tenants;
 
-	using obj = Server.Core.Model.Capture.Import;
+	using obj = DalsaTix.Core.Model.Capture.Import;
 
     /// <summary>
     /// This class represents the MessageConnectorPool
@@ -58,7 +58,7 @@ namespace Agility.Sdk.Model.Capture.Import
 
         #endregion
 
-		#region ICoreModelConvertible<Server.Core.Model.Capture.Import.MessageConnectorPool> Members
+		#region ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.MessageConnectorPool> Members
 
         /// <summary>
         /// Converts this object to an equivalent core model object
@@ -72,7 +72,7 @@ namespace Agility.Sdk.Model.Capture.Import
 			// Requires Identity and MessageConnectorCollection to be non-null. A null in either
 			// throws here.
 			obj.Identity = this.Identity.ConvertToCoreModel();
-			Server.Core.Model.BaseCollection<obj.ImportMessageConnector> connectors = this.MessageConnectorCollection.ConvertToCoreModel();
+			DalsaTix.Core.Model.BaseCollection<obj.ImportMessageConnector> connectors = this.MessageConnectorCollection.ConvertToCoreModel();
 			foreach (obj.ImportMessageConnector connector in connectors)
 				obj.MessageConnectorCollection.Add(connector);
 			// DataCenterIdentity is optional, and when it is null the core default is kept.
@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.Capture.Import
 				obj.DataCenterIdentity = this.DataCenterIdentity.ConvertToCoreModel();
 			// The short status is cast to the enum with no range check, so undefined values pass
 			// through.
-			obj.Status = (Server.Core.Model.Enumerations.MessageConnectorPoolStatus)this.Status;
+			obj.Status = (DalsaTix.Core.Model.Enumerations.MessageConnectorPoolStatus)this.Status;
 
             return obj;
         }

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture.Import
     /// This class represents a collection of MessageConnectorPool objects
     /// </summary>
     [CollectionDataContract(Name = "MessageConnectorPoolCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class MessageConnectorPoolCollection : BaseCollection<MessageConnectorPool, Server.Core.Model.Capture.Import.MessageConnectorPool>
+	public class MessageConnectorPoolCollection : BaseCollection<MessageConnectorPool, DalsaTix.Core.Model.Capture.Import.MessageConnectorPool>
     {
     }
 }

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture.Import
     /// This class represents the SkipFileInfo
     /// </summary>
 	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SkipFileInfo : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Import.SkipFileInfo>
+    public class SkipFileInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.SkipFileInfo>
 	{
         /// <summary>
         /// All members keep their type defaults: null extension, 0 operator, 0 size.
@@ -41,17 +41,17 @@ namespace Agility.Sdk.Model.Capture.Import
 
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Capture.Import.SkipFileInfo> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.SkipFileInfo> Members
 
         /// <summary>
         /// Converts this object to an equivalent core model object
         /// </summary>
-        public Server.Core.Model.Capture.Import.SkipFileInfo ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Import.SkipFileInfo ConvertToCoreModel()
         {
             // OperatorValue is cast to the enum without a range check. Any short value, including
             // an undefined one, passes through unchanged, and the reverse cast below returns the
             // same number.
-            return new Server.Core.Model.Capture.Import.SkipFileInfo()
+            return new DalsaTix.Core.Model.Capture.Import.SkipFileInfo()
             {
                 FileExtension = this.FileExtension,
                 OperatorValue = (DocumentConversionOperatorType)this.OperatorValue,
@@ -62,7 +62,7 @@ namespace Agility.Sdk.Model.Capture.Import
         /// <summary>
         /// Converts from an equivilant core model object
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Import.SkipFileInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.SkipFileInfo coreModelObject)
         {
             // Throws on null before any member is changed.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture.Import
     /// This class represents a collection of SkipFileInfo objects
     /// </summary>
     [CollectionDataContract(Name = "SkipFileInfoCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SkipFileInfoCollection : BaseCollection<SkipFileInfo, Server.Core.Model.Capture.Import.SkipFileInfo>
+    public class SkipFileInfoCollection : BaseCollection<SkipFileInfo, DalsaTix.Core.Model.Capture.Import.SkipFileInfo>
     {
 
     }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Capture.Pdf
     /// Represents a bookmark in a PDF document.
     /// </summary>
     [DataContract(Name = "PdfBookmark", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class PdfBookmark: IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Pdf.PdfBookmark>
+    public class PdfBookmark: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Pdf.PdfBookmark>
     {
         public PdfBookmark()
             : base()
@@ -42,12 +42,12 @@ namespace Agility.Sdk.Model.Capture.Pdf
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.Capture.Pdf.PdfBookmark ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Pdf.PdfBookmark ConvertToCoreModel()
         {
             // Color travels as one packed 32-bit ARGB int. For example, 0xFF0000FF splits into
             // alpha 255, red 0, green 0, blue 255. A known color such as Color.Red comes back
             // unnamed, so it does not compare equal to Color.Red even though the channels match.
-            return new Server.Core.Model.Capture.Pdf.PdfBookmark
+            return new DalsaTix.Core.Model.Capture.Pdf.PdfBookmark
             {
                 Text = this.Text,
                 Color = System.Drawing.Color.FromArgb(this.Color),
@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Capture.Pdf
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Pdf.PdfBookmark coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Pdf.PdfBookmark coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -73,7 +73,7 @@ namespace Agility.Sdk.Model.Capture.Pdf
     /// element name clients see.
     /// </summary>
     [CollectionDataContract(Name = "PdfBookmarkCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class PdfBookmarkCollection : BaseCollection<PdfBookmark, Server.Core.Model.Capture.Pdf.PdfBookmark>
+    public class PdfBookmarkCollection : BaseCollection<PdfBookmark, DalsaTix.Core.Model.Capture.Pdf.PdfBookmark>
     {
         public PdfBookmarkCollection() : base(){}
     }
@@ -81,7 +81,7 @@ namespace Agility.Sdk.Model.Capture.Pdf
 
     #region PdfBookmarksOptions
     [DataContract(Name = "PdfBookmarksOptions", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class PdfBookmarksOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Pdf.PdfBookmarksOptions>
+    public class PdfBookmarksOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Pdf.PdfBookmarksOptions>
     {
         /// <summary>
         /// Indicates whether or not existing bookmarks should be cleared.
@@ -100,16 +100,16 @@ namespace Agility.Sdk.Model.Capture.Pdf
         /// <summary>
         /// InsertIndex is copied without any range check.
         /// </summary>
-        public Server.Core.Model.Capture.Pdf.PdfBookmarksOptions ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Pdf.PdfBookmarksOptions ConvertToCoreModel()
         {
-            return new Server.Core.Model.Capture.Pdf.PdfBookmarksOptions()
+            return new DalsaTix.Core.Model.Capture.Pdf.PdfBookmarksOptions()
             {
                 ClearExisting = this.ClearExisting,
                 InsertIndex = this.InsertIndex,
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Pdf.PdfBookmarksOptions coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Pdf.PdfBookmarksOptions coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

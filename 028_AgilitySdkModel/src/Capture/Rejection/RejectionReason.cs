@@ -17,13 +17,13 @@ namespace Agility.Sdk.Model.Capture.Rejection
   {
     #region ICoreModelConvertible<RejectionReason> Members
 
-    public Server.Core.Model.Capture.Rejection.RejectionReason ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.Rejection.RejectionReason ConvertToCoreModel()
     {
-      return new Server.Core.Model.Capture.Rejection.RejectionReason
+      return new DalsaTix.Core.Model.Capture.Rejection.RejectionReason
       {
        };
     }
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.Rejection.RejectionReason coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Rejection.RejectionReason coreModelObject)
     {
       // A null core object is rejected here, as in the other convertibles in this model.
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

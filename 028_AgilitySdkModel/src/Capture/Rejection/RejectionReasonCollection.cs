@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Capture.Rejection
   /// unchanged for clients.
   /// </summary>
   [CollectionDataContract(Name = "RejectionReasonCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class RejectionReasonCollection : BaseCollection<RejectionReason, Server.Core.Model.Capture.Rejection.RejectionReason>
+  public class RejectionReasonCollection : BaseCollection<RejectionReason, DalsaTix.Core.Model.Capture.Rejection.RejectionReason>
   {
     public RejectionReasonCollection()
       : base()

@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Capture.Separation
     /// folders and processes with a particular Separation profile
     /// </summary>
     [DataContract(Name = "SeparationProfileAssociations", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SeparationProfileAssociations : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Separation.SeparationProfileAssociations>
+    public class SeparationProfileAssociations : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Separation.SeparationProfileAssociations>
     {
         #region Constructor
         /// <summary>
@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Capture.Separation
         /// Convert to Core Model 
         /// </summary>
         /// <returns>Null</returns>
-        public Server.Core.Model.Capture.Separation.SeparationProfileAssociations ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Separation.SeparationProfileAssociations ConvertToCoreModel()
         {
             return null;
         }
@@ -65,7 +65,7 @@ namespace Agility.Sdk.Model.Capture.Separation
         /// Copy the values from the core object to this instance.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Separation.SeparationProfileAssociations coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Separation.SeparationProfileAssociations coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A null core collection leaves the current contents untouched instead of clearing
@@ -86,7 +86,7 @@ namespace Agility.Sdk.Model.Capture.Separation
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:Correct the Spelling", Justification = "This name should be required")]
     [DataContract(Name = "SeparationProfileSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SeparationProfileSummary : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Separation.SeparationProfileSummary>
+    public class SeparationProfileSummary : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Separation.SeparationProfileSummary>
     {
         #region Private Variables
         /// <summary>
@@ -192,16 +192,16 @@ namespace Agility.Sdk.Model.Capture.Separation
         /// Convert the instance of this class to core model object instance.
         /// </summary>
         /// <returns>The core model object.</returns>
-        public Server.Core.Model.Capture.Separation.SeparationProfileSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Separation.SeparationProfileSummary ConvertToCoreModel()
         {
             // Identity must be non-null, because the initializer calls
             // Identity.ConvertToCoreModel() without a guard. PermissionType is a plain numeric
             // cast, so any short is accepted whether or not the enum names it.
-            return new Server.Core.Model.Capture.Separation.SeparationProfileSummary()
+            return new DalsaTix.Core.Model.Capture.Separation.SeparationProfileSummary()
             {
                 Identity = this.Identity.ConvertToCoreModel(),
                 Description = this.Description,
-                PermissionType = (Server.Core.Model.Enumerations.PermissionType)this.PermissionType
+                PermissionType = (DalsaTix.Core.Model.Enumerations.PermissionType)this.PermissionType
             };
         }
 
@@ -209,7 +209,7 @@ namespace Agility.Sdk.Model.Capture.Separation
         /// Copy the values from the core object to this instance.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Separation.SeparationProfileSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Separation.SeparationProfileSummary coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -228,7 +228,7 @@ namespace Agility.Sdk.Model.Capture.Separation
     /// Collection that contains the Separation profile objects
     /// </summary>
     [CollectionDataContract(Name = "SeparationProfileSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SeparationProfileSummaryCollection : BaseCollection<SeparationProfileSummary, Server.Core.Model.Capture.Separation.SeparationProfileSummary>
+    public class SeparationProfileSummaryCollection : BaseCollection<SeparationProfileSummary, DalsaTix.Core.Model.Capture.Separation.SeparationProfileSummary>
     {
     }
 
@@ -239,7 +239,7 @@ namespace Agility.Sdk.Model.Capture.Separation
     /// Contains all the settings for document separation
     /// </summary>
     [DataContract(Name = "DocumentSeparationSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentSeparationSettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Separation.DocumentSeparationSettings>
+    public class DocumentSeparationSettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Separation.DocumentSeparationSettings>
     {
         #region Private Variables
         /// <summary>
@@ -556,13 +556,13 @@ namespace Agility.Sdk.Model.Capture.Separation
         /// Convert to Core Model 
         /// </summary>
         /// <returns>Core object with associated in it</returns>
-        public Server.Core.Model.Capture.Separation.DocumentSeparationSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Separation.DocumentSeparationSettings ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Separation.DocumentSeparationSettings result = new Server.Core.Model.Capture.Separation.DocumentSeparationSettings();
+            DalsaTix.Core.Model.Capture.Separation.DocumentSeparationSettings result = new DalsaTix.Core.Model.Capture.Separation.DocumentSeparationSettings();
 
             // Short-to-enum casts do no range check. A value with no named member is carried into
             // the core model unchanged.
-            result.DocumentSeparation = (Server.Core.Model.Enumerations.CaptureDocumentSeparation)this.DocumentSeparation;
+            result.DocumentSeparation = (DalsaTix.Core.Model.Enumerations.CaptureDocumentSeparation)this.DocumentSeparation;
             // Skipped when null, so a deserialized instance without BarcodeTypes converts to a
             // core object whose list holds nothing from here. The core object's own collection
             // must already exist for AddRange.
@@ -570,12 +570,12 @@ namespace Agility.Sdk.Model.Capture.Separation
             {
                 result.BarcodeTypes.AddRange(BarcodeTypes);
             }
-            result.PatchCodeType = (Server.Core.Model.Enumerations.CapturePatchCodeType)this.PatchCodeType;
+            result.PatchCodeType = (DalsaTix.Core.Model.Enumerations.CapturePatchCodeType)this.PatchCodeType;
             if (this.PatchcodeTypes !=null)
             {
                 result.PatchcodeTypes.AddRange(this.PatchcodeTypes);
             }
-            result.StartNewDocumentWhen = (Server.Core.Model.Enumerations.CaptureBarcodeSeparationCreate)this.StartNewDocumentWhen;
+            result.StartNewDocumentWhen = (DalsaTix.Core.Model.Enumerations.CaptureBarcodeSeparationCreate)this.StartNewDocumentWhen;
             result.BarcodeSeparation = this.BarcodeSeparation;
             result.PatchCodeSeparation = this.PatchCodeSeparation;
             result.BarcodeChecksum = this.BarcodeChecksum;
@@ -592,7 +592,7 @@ namespace Agility.Sdk.Model.Capture.Separation
         /// Copy the values from the core object to this instance.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Separation.DocumentSeparationSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Separation.DocumentSeparationSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -655,7 +655,7 @@ namespace Agility.Sdk.Model.Capture.Separation
     /// Contains all the settings for folder separation
     /// </summary>
     [DataContract(Name = "FolderSeparationSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class FolderSeparationSettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Separation.FolderSeparationSettings>
+    public class FolderSeparationSettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Separation.FolderSeparationSettings>
     {
         #region Private Variables
         /// <summary>
@@ -939,25 +939,25 @@ namespace Agility.Sdk.Model.Capture.Separation
         /// Convert to Core Model 
         /// </summary>
         /// <returns>Core object with associated in it</returns>
-        public Server.Core.Model.Capture.Separation.FolderSeparationSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Separation.FolderSeparationSettings ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Separation.FolderSeparationSettings result = new Server.Core.Model.Capture.Separation.FolderSeparationSettings();
+            DalsaTix.Core.Model.Capture.Separation.FolderSeparationSettings result = new DalsaTix.Core.Model.Capture.Separation.FolderSeparationSettings();
 
             // The short is cast to CaptureFolderSeparation with no range check.
-            result.FolderSeparation = (Server.Core.Model.Enumerations.CaptureFolderSeparation)this.FolderSeparation;
+            result.FolderSeparation = (DalsaTix.Core.Model.Enumerations.CaptureFolderSeparation)this.FolderSeparation;
             // Null collections are skipped, so the new core object's lists get nothing from here.
             if (this.BarcodeTypes != null)
             {
                 result.BarcodeTypes.AddRange(this.BarcodeTypes);
             }
-            result.PatchCodeType = (Server.Core.Model.Enumerations.CapturePatchCodeType)this.PatchCodeType;
+            result.PatchCodeType = (DalsaTix.Core.Model.Enumerations.CapturePatchCodeType)this.PatchCodeType;
             if (this.PatchcodeTypes != null)
             {
                 result.PatchcodeTypes.AddRange(this.PatchcodeTypes);
             }
             // Uses the same CaptureBarcodeSeparationCreate enum as StartNewDocumentWhen does in
             // DocumentSeparationSettings.
-            result.CreateNewFolderWhen = (Server.Core.Model.Enumerations.CaptureBarcodeSeparationCreate)this.CreateNewFolderWhen;
+            result.CreateNewFolderWhen = (DalsaTix.Core.Model.Enumerations.CaptureBarcodeSeparationCreate)this.CreateNewFolderWhen;
             result.BarcodeSeparation = this.BarcodeSeparation;
             result.PatchCodeSeparation = this.PatchCodeSeparation;
             result.BarcodeChecksum = this.BarcodeChecksum;
@@ -973,7 +973,7 @@ namespace Agility.Sdk.Model.Capture.Separation
         /// Copy the values from the core object to this instance.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Separation.FolderSeparationSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Separation.FolderSeparationSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

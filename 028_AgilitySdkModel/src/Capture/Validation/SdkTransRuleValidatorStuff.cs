@@ -39,7 +39,7 @@ namespace Agility.Sdk.Model.Capture.Validation
     [KnownType(typeof(StandardValidator))]
 
     [DataContract(Name = "Validator", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class Validator : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Validation.Validator>
+    public class Validator : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Validation.Validator>
     {
         /// <summary>
         /// Every subtype that may travel where Validator is declared must be listed in both
@@ -99,7 +99,7 @@ namespace Agility.Sdk.Model.Capture.Validation
         /// This method only returns null. It should be overriden by all inheritors
         /// </summary>
         /// <returns>Null</returns>
-        public virtual Server.Core.Model.Capture.Validation.Validator ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Capture.Validation.Validator ConvertToCoreModel()
         {
             return null;
         }
@@ -109,7 +109,7 @@ namespace Agility.Sdk.Model.Capture.Validation
         /// </summary>
         /// <param name="coreValidatorObject">Validator core model</param>
         /// <returns>Core entity</returns>
-        public Server.Core.Model.Capture.Validation.Validator ConvertToCoreModel(Server.Core.Model.Capture.Validation.Validator coreValidatorObject)
+        public DalsaTix.Core.Model.Capture.Validation.Validator ConvertToCoreModel(DalsaTix.Core.Model.Capture.Validation.Validator coreValidatorObject)
         {
             // Only the base part is filled: a derived type creates its own core object, passes it
             // in and sets the rest. Identity must be non-null, or the next line throws
@@ -125,7 +125,7 @@ namespace Agility.Sdk.Model.Capture.Validation
         /// This is class is same as base class thus derived classes doesnt need to override
         /// </summary>
         /// <param name="coreModelObject">Instance of the core model class.</param>
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Capture.Validation.Validator coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Validation.Validator coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Fills the existing Identity instead of assigning a new one. Handlers attached to
@@ -157,7 +157,7 @@ namespace Agility.Sdk.Model.Capture.Validation
     /// The collection contract name and namespace are part of the wire format that clients bind to.
     /// </summary>
     [CollectionDataContract(Name = "ValidatorCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ValidatorCollection : BaseCollection<Validator, Server.Core.Model.Capture.Validation.Validator>
+    public class ValidatorCollection : BaseCollection<Validator, DalsaTix.Core.Model.Capture.Validation.Validator>
     {
     }
 
@@ -171,7 +171,7 @@ namespace Agility.Sdk.Model.Capture.Validation
     /// Class that represents the identity of an Validator
     /// </summary>
     [DataContract(Name = "ValidatorIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ValidatorIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Validation.ValidatorIdentity>
+    public class ValidatorIdentity : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity>
     {
         #region Private Variables
         private string id;
@@ -249,15 +249,15 @@ namespace Agility.Sdk.Model.Capture.Validation
 
         #endregion
 
-        #region ICoreModelConvertible<Server.Core.Model.Capture.Validation.ValidatorIdentity> Members
+        #region ICoreModelConvertible<DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity> Members
 
         /// <summary>
         /// Convert to core model object
         /// </summary>
         /// <returns>Core model object</returns>
-        public Server.Core.Model.Capture.Validation.ValidatorIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Validation.ValidatorIdentity result = new Server.Core.Model.Capture.Validation.ValidatorIdentity();
+            DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity result = new DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity();
 
             // Copied as is, so a null Id or Name reaches the core object as null.
             result.Id = Id;
@@ -270,7 +270,7 @@ namespace Agility.Sdk.Model.Capture.Validation
         /// Convert from core model object
         /// </summary>
         /// <param name="coreModelObject">Core model object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Validation.ValidatorIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -302,7 +302,7 @@ namespace Agility.Sdk.Model.Capture.Validation
     /// Collection that contains the ValidatorIdentity objects
     /// </summary>
     [CollectionDataContract(Name = "ValidatorIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ValidatorIdentityCollection : BaseCollection<ValidatorIdentity, Server.Core.Model.Capture.Validation.ValidatorIdentity>
+    public class ValidatorIdentityCollection : BaseCollection<ValidatorIdentity, DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity>
     {
     }
 

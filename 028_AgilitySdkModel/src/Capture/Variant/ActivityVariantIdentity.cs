@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// Agility implementation of an ActivityVariant Identity.
 	/// </summary>
 	[DataContract(Name = "ActivityVariantIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class ActivityVariantIdentity: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Variant.ActivityVariantIdentity>
+	public class ActivityVariantIdentity: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.ActivityVariantIdentity>
 	{
 		#region Constructors
 
@@ -68,9 +68,9 @@ namespace Agility.Sdk.Model.Capture.Variant
 
         #region Implementation of ICoreModelConvertible<ActivityVariantIdentity>
 
-        public  Server.Core.Model.Capture.Variant.ActivityVariantIdentity ConvertToCoreModel()
+        public  DalsaTix.Core.Model.Capture.Variant.ActivityVariantIdentity ConvertToCoreModel()
 		{
-			return new Server.Core.Model.Capture.Variant.ActivityVariantIdentity
+			return new DalsaTix.Core.Model.Capture.Variant.ActivityVariantIdentity
 			{
 				Id =  this.Id,
 				Name = this.Name,
@@ -81,7 +81,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 		/// Assigns through the properties, so listeners get one Id notification and then one Name
 		/// notification.
 		/// </summary>
-		public  void ConvertFromCoreModel(Server.Core.Model.Capture.Variant.ActivityVariantIdentity coreModelObject)
+		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.ActivityVariantIdentity coreModelObject)
 		{
 			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.Id = coreModelObject.Id;

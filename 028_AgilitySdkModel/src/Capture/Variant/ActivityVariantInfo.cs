@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// Includes Document Variant.
 	/// </summary>
 	[DataContract(Name = "ActivityVariantInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class ActivityVariantInfo: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Variant.ActivityVariantInfo>
+	public class ActivityVariantInfo: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.ActivityVariantInfo>
 	{
 		#region Constructors
 
@@ -76,9 +76,9 @@ namespace Agility.Sdk.Model.Capture.Variant
 
 		#region Implemenation of ICoreModelConvertible<ActivityVariantInfo>
 
-		public  Server.Core.Model.Capture.Variant.ActivityVariantInfo ConvertToCoreModel()
+		public  DalsaTix.Core.Model.Capture.Variant.ActivityVariantInfo ConvertToCoreModel()
 		{
-			var returnValue = new Server.Core.Model.Capture.Variant.ActivityVariantInfo
+			var returnValue = new DalsaTix.Core.Model.Capture.Variant.ActivityVariantInfo
 			{
 				DocumentVariantName =  this.DocumentVariantName,
 				ActivityVariantName = this.ActivityVariantName,
@@ -90,7 +90,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 			return returnValue;
 		}
 
-		public  void ConvertFromCoreModel(Server.Core.Model.Capture.Variant.ActivityVariantInfo coreModelObject)
+		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.ActivityVariantInfo coreModelObject)
 		{
 			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.DocumentVariantName = coreModelObject.DocumentVariantName;

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// A summary of the Activity Variant information.
 	/// </summary>
 	[DataContract(Name = "ActivityVariantSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class ActivityVariantSummary: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Variant.ActivityVariantSummary>
+	public class ActivityVariantSummary: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.ActivityVariantSummary>
 	{
 		#region Constructors
 
@@ -85,16 +85,16 @@ namespace Agility.Sdk.Model.Capture.Variant
 		/// Each identity converts itself, so the core object gets new identity objects rather than
 		/// shared ones.
 		/// </summary>
-		public  Server.Core.Model.Capture.Variant.ActivityVariantSummary ConvertToCoreModel()
+		public  DalsaTix.Core.Model.Capture.Variant.ActivityVariantSummary ConvertToCoreModel()
 		{
-			return new Server.Core.Model.Capture.Variant.ActivityVariantSummary
+			return new DalsaTix.Core.Model.Capture.Variant.ActivityVariantSummary
 			{
 				ActivityVariantIdentity =  this.ActivityVariantIdentity.ConvertToCoreModel(),
 				VariantIdentity = this.VariantIdentity.ConvertToCoreModel(),
 			};
 		}
 
-		public  void ConvertFromCoreModel(Server.Core.Model.Capture.Variant.ActivityVariantSummary coreModelObject)
+		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.ActivityVariantSummary coreModelObject)
 		{
 			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			// Updates the existing identity objects in place, so listeners on this summary see no

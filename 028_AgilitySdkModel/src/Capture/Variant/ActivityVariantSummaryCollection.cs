@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// A collection of <see cref="ActivityVariantSummary"/>
 	/// </summary>
 	[CollectionDataContract(Name = "ActivityVariantSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class ActivityVariantSummaryCollection : BaseCollection<ActivityVariantSummary, Server.Core.Model.Capture.Variant.ActivityVariantSummary>
+	public class ActivityVariantSummaryCollection : BaseCollection<ActivityVariantSummary, DalsaTix.Core.Model.Capture.Variant.ActivityVariantSummary>
 	{
 		#region Constructors
 

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture.Variant
     /// a batch run.  The available fields are shared across all members of the group and are only be known after classification of the
     /// document. The value of this property is retrieved on the Document/FieldMetadata node in the resulting Agility Schema XML file.
     /// </summary>
-    [DataContract(Namespace = Namespaces.ServiceNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class AvailableVariantField : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.AvailableVariantField>
     {
         /// <summary>
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Capture.Variant
         /// <summary>
         /// Takes the given coreModelObject and converts it into instance variables of this SDK object.
         /// </summary>
-        /// <param name="coreModelObject">A capture <see cref="Server.Core.Model.Capture.Variant.AvailableVariantField" /> object to convert.</param>
+        /// <param name="coreModelObject">A capture <see cref="DalsaTix.Core.Model.Capture.Variant.AvailableVariantField" /> object to convert.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.AvailableVariantField coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture.Variant
     /// <summary>
     /// Defines a collection of <see cref="AvailableVariantField"/> objects.
     /// </summary>
-    [CollectionDataContract(Namespace = Namespaces.ServiceNamespace)]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class AvailableVariantFieldCollection : BaseCollection<AvailableVariantField, DalsaTix.Core.Model.Capture.Variant.AvailableVariantField>
     {
     }

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// An instance of Variant to apply to an Activity Variant for a specific Document Version when used within an DocumentVariant.
 	/// </summary>
 	[DataContract(Name = "DocumentTypeActivityVariant", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class DocumentTypeActivityVariant: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Variant.DocumentTypeActivityVariant>
+	public class DocumentTypeActivityVariant: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.DocumentTypeActivityVariant>
 	{
 		#region Constructors
 
@@ -78,11 +78,11 @@ namespace Agility.Sdk.Model.Capture.Variant
 		
 		#region Implementation of ICoreModelConvertible<DocumentTypeActivityVariant>
 
-		public  Server.Core.Model.Capture.Variant.DocumentTypeActivityVariant ConvertToCoreModel()
+		public  DalsaTix.Core.Model.Capture.Variant.DocumentTypeActivityVariant ConvertToCoreModel()
 		{
 			// Identities are converted into new core objects. Ignored fields are copied into the
 			// collection the core object already holds, which must exist after its construction.
-			var returnValue = new Server.Core.Model.Capture.Variant.DocumentTypeActivityVariant
+			var returnValue = new DalsaTix.Core.Model.Capture.Variant.DocumentTypeActivityVariant
 			{
 				DocumentVariantIdentity =  this.DocumentVariantIdentity.ConvertToCoreModel(),
 				ActivityVariantIdentity = this.ActivityVariantIdentity.ConvertToCoreModel(),
@@ -92,7 +92,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 			return returnValue;
 		}
 
-		public  void ConvertFromCoreModel(Server.Core.Model.Capture.Variant.DocumentTypeActivityVariant coreModelObject)
+		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.DocumentTypeActivityVariant coreModelObject)
 		{
 			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			// Identities and the collection are updated in place, so this object raises no

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// A collection of <see cref="DocumentTypeActivityVariant"/>
 	/// </summary>
 	[CollectionDataContract(Name = "DocumentTypeActivityVariantCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class DocumentTypeActivityVariantCollection : BaseCollection<DocumentTypeActivityVariant, Server.Core.Model.Capture.Variant.DocumentTypeActivityVariant>
+	public class DocumentTypeActivityVariantCollection : BaseCollection<DocumentTypeActivityVariant, DalsaTix.Core.Model.Capture.Variant.DocumentTypeActivityVariant>
 	{
 		#region Constructors
 

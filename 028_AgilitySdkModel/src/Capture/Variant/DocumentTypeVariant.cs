@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// An instance of Variant to apply to values related to the Document Version.
 	/// </summary>
 	[DataContract(Name = "DocumentTypeVariant", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class DocumentTypeVariant: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Variant.DocumentTypeVariant>
+	public class DocumentTypeVariant: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.DocumentTypeVariant>
 	{
 		#region Constructors
 
@@ -139,11 +139,11 @@ namespace Agility.Sdk.Model.Capture.Variant
 		
 		#region Implementation of ICoreModelConvertible<DocumentTypeVariant>
 
-		public  Server.Core.Model.Capture.Variant.DocumentTypeVariant ConvertToCoreModel()
+		public  DalsaTix.Core.Model.Capture.Variant.DocumentTypeVariant ConvertToCoreModel()
 		{
 			// Identities and LockedBy become new core objects. Both collections are filled into
 			// the ones the core object already holds, so those must exist after its construction.
-			var returnValue = new Server.Core.Model.Capture.Variant.DocumentTypeVariant
+			var returnValue = new DalsaTix.Core.Model.Capture.Variant.DocumentTypeVariant
 			{
 				VariantIdentity =  this.VariantIdentity.ConvertToCoreModel(),
 				Description = this.Description,
@@ -157,7 +157,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 			return returnValue;
 		}
 
-		public  void ConvertFromCoreModel(Server.Core.Model.Capture.Variant.DocumentTypeVariant coreModelObject)
+		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.DocumentTypeVariant coreModelObject)
 		{
 			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			// Nested members are updated in place, so listeners on this object see only

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// A collection of <see cref="DocumentTypeVariant"/>
 	/// </summary>
 	[CollectionDataContract(Name = "DocumentTypeVariantCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class DocumentTypeVariantCollection : BaseCollection<DocumentTypeVariant, Server.Core.Model.Capture.Variant.DocumentTypeVariant>
+	public class DocumentTypeVariantCollection : BaseCollection<DocumentTypeVariant, DalsaTix.Core.Model.Capture.Variant.DocumentTypeVariant>
 	{
 		#region Constructors
 

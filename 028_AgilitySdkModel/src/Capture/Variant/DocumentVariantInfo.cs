@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// A variant for an ActivityVariant within a DocumentTypeVariant.
 	/// </summary>
 	[DataContract(Name = "DocumentVariantInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class DocumentVariantInfo: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Variant.DocumentVariantInfo>
+	public class DocumentVariantInfo: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.DocumentVariantInfo>
 	{
 		#region Constructors
 
@@ -99,11 +99,11 @@ namespace Agility.Sdk.Model.Capture.Variant
 
 		#region Implemenation of ICoreModelConvertible<DocumentVariantInfo>
 
-		public  Server.Core.Model.Capture.Variant.DocumentVariantInfo ConvertToCoreModel()
+		public  DalsaTix.Core.Model.Capture.Variant.DocumentVariantInfo ConvertToCoreModel()
 		{
 			// LockedBy must be non-null here because it is converted unconditionally, while
 			// ConvertFromCoreModel accepts a core object with no lock.
-			var returnValue = new Server.Core.Model.Capture.Variant.DocumentVariantInfo
+			var returnValue = new DalsaTix.Core.Model.Capture.Variant.DocumentVariantInfo
 			{
 				Name =  this.Name,
 				Description = this.Description,
@@ -115,7 +115,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 			return returnValue;
 		}
 
-		public  void ConvertFromCoreModel(Server.Core.Model.Capture.Variant.DocumentVariantInfo coreModelObject)
+		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.DocumentVariantInfo coreModelObject)
 		{
 			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.Name = coreModelObject.Name;

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// Options enumerating extra actions to be performed when saving a Document Version Variant.
 	/// </summary>
 	[DataContract(Name = "DocumentVariantOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class DocumentVariantOptions: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Variant.DocumentVariantOptions>
+	public class DocumentVariantOptions: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.DocumentVariantOptions>
 	{
 		#region Constructors
 
@@ -47,9 +47,9 @@ namespace Agility.Sdk.Model.Capture.Variant
 
 		#region Implemenation of ICoreModelConvertible<DocumentVariantOptions>
 
-		public  Server.Core.Model.Capture.Variant.DocumentVariantOptions ConvertToCoreModel()
+		public  DalsaTix.Core.Model.Capture.Variant.DocumentVariantOptions ConvertToCoreModel()
 		{
-			return new Server.Core.Model.Capture.Variant.DocumentVariantOptions
+			return new DalsaTix.Core.Model.Capture.Variant.DocumentVariantOptions
 			{
 				IncludeInChildren =  this.IncludeInChildren,
 			};
@@ -59,7 +59,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 		/// Only IncludeInChildren is copied. ExtensionData stays as it is and never reaches the
 		/// core model.
 		/// </summary>
-		public  void ConvertFromCoreModel(Server.Core.Model.Capture.Variant.DocumentVariantOptions coreModelObject)
+		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.DocumentVariantOptions coreModelObject)
 		{
 			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.IncludeInChildren = coreModelObject.IncludeInChildren;

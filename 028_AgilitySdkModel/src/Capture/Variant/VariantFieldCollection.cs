@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture.Variant
     /// <summary>
     /// Defines a collection of <see cref="VariantField"/> objects.
     /// </summary>
-    [CollectionDataContract(Namespace = Namespaces.ServiceNamespace)]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class VariantFieldCollection : BaseCollection<VariantField, DalsaTix.Core.Model.Capture.Variant.VariantField>
     {
     }

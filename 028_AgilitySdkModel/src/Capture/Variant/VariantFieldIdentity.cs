@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Capture.Variant
    /// <summary>
    /// Defines a data model to contain the identity of a variant field.
    /// </summary>
-    [DataContract(Namespace = Namespaces.ServiceNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class VariantFieldIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.VariantFieldIdentity>
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// Describes a field in a variant.
 	/// </summary>
 	[DataContract(Name = "VariantFieldSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class VariantFieldSummary: IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Variant.VariantFieldSummary>
+	public class VariantFieldSummary: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.VariantFieldSummary>
 	{
 		#region Constructors
 
@@ -50,16 +50,16 @@ namespace Agility.Sdk.Model.Capture.Variant
 		/// Copies both values into a new core object. ExtensionData is not carried over, so unknown
 		/// members are lost on this path.
 		/// </summary>
-		public  Server.Core.Model.Capture.Variant.VariantFieldSummary ConvertToCoreModel()
+		public  DalsaTix.Core.Model.Capture.Variant.VariantFieldSummary ConvertToCoreModel()
 		{
-			return new Server.Core.Model.Capture.Variant.VariantFieldSummary
+			return new DalsaTix.Core.Model.Capture.Variant.VariantFieldSummary
 			{
 				Name =  this.Name,
 				Ignored = this.Ignored,
 			};
 		}
 
-		public  void ConvertFromCoreModel(Server.Core.Model.Capture.Variant.VariantFieldSummary coreModelObject)
+		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.VariantFieldSummary coreModelObject)
 		{
 			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.Name = coreModelObject.Name;

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// A collection of <see cref="VariantFieldSummary"/>
 	/// </summary>
 	[CollectionDataContract(Name = "VariantFieldSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class VariantFieldSummaryCollection : BaseCollection<VariantFieldSummary, Server.Core.Model.Capture.Variant.VariantFieldSummary>
+	public class VariantFieldSummaryCollection : BaseCollection<VariantFieldSummary, DalsaTix.Core.Model.Capture.Variant.VariantFieldSummary>
 	{
 		#region Constructors
 

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// Agility implementation of a Variant Identity.
 	/// </summary>
 	[DataContract(Name = "VariantIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class VariantIdentity: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Capture.Variant.VariantIdentity>
+	public class VariantIdentity: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.VariantIdentity>
 	{
 		#region Constructors
 
@@ -78,9 +78,9 @@ namespace Agility.Sdk.Model.Capture.Variant
         
         #region Implementation of ICoreModelConvertible<VariantIdentity>
 
-        public Server.Core.Model.Capture.Variant.VariantIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Variant.VariantIdentity ConvertToCoreModel()
 		{
-			return new Server.Core.Model.Capture.Variant.VariantIdentity
+			return new DalsaTix.Core.Model.Capture.Variant.VariantIdentity
 			{
 				Id = this.Id,
 				Version = this.Version,
@@ -92,7 +92,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 		/// Rejects a null core object, so parents that convert nested identities fail here when the
 		/// core side lacks one.
 		/// </summary>
-		public  void ConvertFromCoreModel(Server.Core.Model.Capture.Variant.VariantIdentity coreModelObject)
+		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.VariantIdentity coreModelObject)
 		{
 			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.Id = coreModelObject.Id;

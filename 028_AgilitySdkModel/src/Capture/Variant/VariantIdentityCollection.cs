@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 	/// A collection of <see cref="VariantIdentity"/>
 	/// </summary>
 	[CollectionDataContract(Name = "VariantIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class VariantIdentityCollection : BaseCollection<VariantIdentity, Server.Core.Model.Capture.Variant.VariantIdentity>
+	public class VariantIdentityCollection : BaseCollection<VariantIdentity, DalsaTix.Core.Model.Capture.Variant.VariantIdentity>
 	{
 		#region Constructors
 

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Capture.Variant
     /// that sequence.
     /// </summary>
     [DataContract(Name = "VariantSummary", Namespace = "http://www.vendor.example/agility/services/sdk")] 
-    public class VariantSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Capture.Variant.VariantSummary>
+    public class VariantSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.VariantSummary>
     {
         /// <summary>
         /// The three identities are created here because ConvertFromCoreModel fills them in place
@@ -56,9 +56,9 @@ namespace Agility.Sdk.Model.Capture.Variant
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.Capture.Variant.VariantSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.Capture.Variant.VariantSummary ConvertToCoreModel()
         {
-            Server.Core.Model.Capture.Variant.VariantSummary variantSummary = new Server.Core.Model.Capture.Variant.VariantSummary();
+            DalsaTix.Core.Model.Capture.Variant.VariantSummary variantSummary = new DalsaTix.Core.Model.Capture.Variant.VariantSummary();
             // VariantIdentity is converted without a null check, so it must be set. The
             // constructor ensures this unless a caller later clears it.
             variantSummary.VariantIdentity = this.VariantIdentity.ConvertToCoreModel();
@@ -75,7 +75,7 @@ namespace Agility.Sdk.Model.Capture.Variant
             return variantSummary;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Capture.Variant.VariantSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.VariantSummary coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The identities are filled in place, so each target object must be non-null whenever
@@ -96,7 +96,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 
     #region VariantSummaryCollection
     [CollectionDataContract(Name = "VariantSummaryCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class VariantSummaryCollection : BaseCollection<VariantSummary, Server.Core.Model.Capture.Variant.VariantSummary>
+    public class VariantSummaryCollection : BaseCollection<VariantSummary, DalsaTix.Core.Model.Capture.Variant.VariantSummary>
     {
         public VariantSummaryCollection() : base(){}
     }

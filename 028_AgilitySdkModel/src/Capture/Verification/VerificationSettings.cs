@@ -33,18 +33,18 @@ namespace Agility.Sdk.Model.Capture.Verification
     /// VerificationMode travels as short and is cast to the core enum without checking for a
     /// defined member, so unknown values pass through.
     /// </summary>
-    public Server.Core.Model.Capture.Verification.VerificationSettings ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.Verification.VerificationSettings ConvertToCoreModel()
     {
-      return new Server.Core.Model.Capture.Verification.VerificationSettings
+      return new DalsaTix.Core.Model.Capture.Verification.VerificationSettings
       {
         IsVerificationDisplayField = this.IsVerificationDisplayField,
-        VerificationMode = (Server.Core.Model.Enumerations.CaptureFieldVerificationMode)this.VerificationMode,
+        VerificationMode = (DalsaTix.Core.Model.Enumerations.CaptureFieldVerificationMode)this.VerificationMode,
         CanChangeFieldValue= this.CanChangeFieldValue,
         ShowFieldValueIfNoMatch=this.ShowFieldValueIfNoMatch
       };
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.Verification.VerificationSettings coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Verification.VerificationSettings coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// <summary>
     /// Contains field extraction report details.
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.FieldReport, Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [DataContract(Name = AgilityConstants.QName.Concrete.FieldReport, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldReport : IExtensibleDataObject,
         ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldReport>
     {
@@ -136,7 +136,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// <summary>
     /// Represents a collection of <see cref="FieldReport"/> instances
     /// </summary>
-    [CollectionDataContract(Name = AgilityConstants.QName.Concrete.FieldReportCollection, Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [CollectionDataContract(Name = AgilityConstants.QName.Concrete.FieldReportCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldReportCollection : BaseCollection<FieldReport, DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldReport>
     {
         /// <summary>
@@ -150,7 +150,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// <summary>
     /// Represnets a collection of <see cref="FieldWarnings"/> items.
     /// </summary>
-    [CollectionDataContract(Name = AgilityConstants.QName.Concrete.FieldWarningCollection, Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [CollectionDataContract(Name = AgilityConstants.QName.Concrete.FieldWarningCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldWarningCollection : BaseCollection<FieldWarnings, DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldWarnings>
     {
         /// <summary>
@@ -165,7 +165,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// <summary>
     /// Contains field extraction warnings.
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.FieldWarnings, Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [DataContract(Name = AgilityConstants.QName.Concrete.FieldWarnings, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldWarnings : IExtensibleDataObject,
         ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldWarnings>
     {
@@ -242,7 +242,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// <summary>
     /// Specifies immediate table cell details.
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.TableCell, Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [DataContract(Name = AgilityConstants.QName.Concrete.TableCell, Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TableCell : IExtensibleDataObject,
         ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.Extraction.TableCell>
     {

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// Defines the results returned from TrainAndExtract request.
     /// </summary>
     [DataContract(Name = "DocumentTrainAndExtractResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentTrainAndExtractResult : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.CaptureSolutions.Extraction.DocumentTrainAndExtractResult>
+    public class DocumentTrainAndExtractResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.Extraction.DocumentTrainAndExtractResult>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="DocumentTrainAndExtractResult"/> class.
@@ -77,9 +77,9 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <summary>
         /// <see cref="ICoreModelConvertible{T}.ConvertToCoreModel"/>
         /// </summary>
-        public Server.Core.Model.CaptureSolutions.Extraction.DocumentTrainAndExtractResult ConvertToCoreModel()
+        public DalsaTix.Core.Model.CaptureSolutions.Extraction.DocumentTrainAndExtractResult ConvertToCoreModel()
         {
-            var modelResult = new Server.Core.Model.CaptureSolutions.Extraction.DocumentTrainAndExtractResult();
+            var modelResult = new DalsaTix.Core.Model.CaptureSolutions.Extraction.DocumentTrainAndExtractResult();
 
             modelResult.DocumentId = this.DocumentId;
             // ExtractedFields and FieldConflicts are converted without a null check, so both must
@@ -116,7 +116,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <summary>
         /// <see cref="ICoreModelConvertible{T}.ConvertFromCoreModel"/>
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.CaptureSolutions.Extraction.DocumentTrainAndExtractResult coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.Extraction.DocumentTrainAndExtractResult coreModelObject)
         {
             // Rejects a null core object before any property is read, so a failed call leaves this
             // instance unchanged.

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// Represents the collection of train and extract results.
     /// </summary>
     [CollectionDataContract(Name = "DocumentTrainAndExtractResultCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentTrainAndExtractResultCollection : BaseCollection<DocumentTrainAndExtractResult, Server.Core.Model.CaptureSolutions.Extraction.DocumentTrainAndExtractResult>
+    public class DocumentTrainAndExtractResultCollection : BaseCollection<DocumentTrainAndExtractResult, DalsaTix.Core.Model.CaptureSolutions.Extraction.DocumentTrainAndExtractResult>
     {
     }
 }

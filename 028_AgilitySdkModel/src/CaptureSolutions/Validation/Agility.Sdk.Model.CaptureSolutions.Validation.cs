@@ -23,7 +23,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Validation
     /// Artefact types travel as short codes on the wire and are converted to and from the core
     /// enumeration by plain casts.
     /// </summary>
-    [DataContract(Name = "CaptureSolutionValidationResult", Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [DataContract(Name = "CaptureSolutionValidationResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CaptureSolutionValidationResult : IExtensibleDataObject,
                                       ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.Validation.CaptureSolutionValidationResult>
     {

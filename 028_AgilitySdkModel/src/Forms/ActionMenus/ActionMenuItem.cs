@@ -107,9 +107,9 @@ public class ActionMenuItem : IExtensibleDataObject, INotifyPropertyChanged, ICo
     /// ActionMenuItemIdentity and Confirmation must be non-null here, since both are dereferenced
     /// without checks.
     /// </summary>
-    public Server.Core.Model.Forms.ActionMenus.ActionMenuItem ConvertToCoreModel()
+    public DalsaTix.Core.Model.Forms.ActionMenus.ActionMenuItem ConvertToCoreModel()
     {
-        var core = new Server.Core.Model.Forms.ActionMenus.ActionMenuItem();
+        var core = new DalsaTix.Core.Model.Forms.ActionMenus.ActionMenuItem();
         core.ActionMenuItemIdentity = ActionMenuItemIdentity.ConvertToCoreModel();
         core.Name = this.Name;
 
@@ -129,7 +129,7 @@ public class ActionMenuItem : IExtensibleDataObject, INotifyPropertyChanged, ICo
     /// Identity and Actions are replaced with new objects, but Confirmation is updated in place, so
     /// references held to the existing Confirmation stay valid.
     /// </summary>
-    public void ConvertFromCoreModel(Server.Core.Model.Forms.ActionMenus.ActionMenuItem coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.ActionMenus.ActionMenuItem coreModelObject)
     {
         Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
         this.ActionMenuItemIdentity = new ActionMenuItemIdentity();

@@ -7,7 +7,7 @@ using DalsaTix.Core.Model.Forms.ActionMenus;
 /// Pairs the SDK item type with its core counterpart as the BaseCollection type arguments.
 /// </summary>
 [CollectionDataContract(Name = "ActionMenuItemCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-public class ActionMenuItemCollection : BaseCollection<ActionMenuItem, Server.Core.Model.Forms.ActionMenus.ActionMenuItem>
+public class ActionMenuItemCollection : BaseCollection<ActionMenuItem, DalsaTix.Core.Model.Forms.ActionMenus.ActionMenuItem>
 {
     public ActionMenuItemCollection() :base()
     {

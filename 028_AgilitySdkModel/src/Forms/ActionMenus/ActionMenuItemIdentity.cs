@@ -56,15 +56,15 @@ public class ActionMenuItemIdentity : IExtensibleDataObject, INotifyPropertyChan
     /// <summary>
     /// Copies both strings as they are, so nulls pass through unchanged.
     /// </summary>
-    public Server.Core.Model.Forms.ActionMenus.ActionMenuItemIdentity ConvertToCoreModel()
+    public DalsaTix.Core.Model.Forms.ActionMenus.ActionMenuItemIdentity ConvertToCoreModel()
     {
-        return new Server.Core.Model.Forms.ActionMenus.ActionMenuItemIdentity() { Id = this.Id, Name = this.Name };
+        return new DalsaTix.Core.Model.Forms.ActionMenus.ActionMenuItemIdentity() { Id = this.Id, Name = this.Name };
     }
 
     /// <summary>
     /// Both setters raise PropertyChanged on every call, even when the values are equal.
     /// </summary>
-    public void ConvertFromCoreModel(Server.Core.Model.Forms.ActionMenus.ActionMenuItemIdentity coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.ActionMenus.ActionMenuItemIdentity coreModelObject)
     {
         ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
         this.Id = coreModelObject.Id;

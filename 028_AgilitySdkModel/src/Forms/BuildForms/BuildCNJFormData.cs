@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
    /// </summary>
    [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "CNJ", Justification = "This is OK")]
    [DataContract(Name = "BuildCNJFormData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-   public class BuildCNJFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Core.Forms.BuildForms.BuildFormData>
+   public class BuildCNJFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormData>
     {
         #region Private Variables
         /// <summary>
@@ -49,14 +49,14 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Convert to core model object.
         /// </summary>
         /// <returns>core model build cnj form data</returns>
-        public override Core.Forms.BuildForms.BuildFormData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
         {         
 
             // The core object is created as the derived type first, so the shared base overload
             // fills the common options into it and hands back the same instance. That is why the
             // cast back to the CNJ type holds.
-            Core.Forms.BuildForms.BuildCNJFormData cnjFormData = new Core.Forms.BuildForms.BuildCNJFormData();
-            cnjFormData = (Core.Forms.BuildForms.BuildCNJFormData)this.ConvertToCoreModel((Core.Forms.BuildForms.BuildFormData)cnjFormData);
+            DalsaTix.Core.Model.Forms.BuildForms.BuildCNJFormData cnjFormData = new DalsaTix.Core.Model.Forms.BuildForms.BuildCNJFormData();
+            cnjFormData = (DalsaTix.Core.Model.Forms.BuildForms.BuildCNJFormData)this.ConvertToCoreModel((DalsaTix.Core.Model.Forms.BuildForms.BuildFormData)cnjFormData);
 
             if (this.Processes != null)
             {
@@ -67,7 +67,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
                     // constructor set.
                     if (cnjFormData.Processes == null)
                     {
-                        cnjFormData.Processes = new Core.Processes.ProcessSummaryCollection();
+                        cnjFormData.Processes = new DalsaTix.Core.Model.Processes.ProcessSummaryCollection();
                     }
                     cnjFormData.Processes.Add(cnjProc);
                 }
@@ -80,11 +80,11 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// to convert from core model
         /// </summary>
         /// <param name="coreModelObject">coreModelObject</param>
-        public override void ConvertFromCoreModel(Core.Forms.BuildForms.BuildFormData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Core.Forms.BuildForms.BuildCNJFormData coreFormData = coreModelObject as Core.Forms.BuildForms.BuildCNJFormData;
+            DalsaTix.Core.Model.Forms.BuildForms.BuildCNJFormData coreFormData = coreModelObject as DalsaTix.Core.Model.Forms.BuildForms.BuildCNJFormData;
 
             // The shared base options are copied before the process list.
             base.ConvertFromCoreModel(coreModelObject);

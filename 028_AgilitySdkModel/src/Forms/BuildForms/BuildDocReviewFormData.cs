@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     /// Build docReview Helper class.
     /// </summary>
     [DataContract(Name = "BuildDocReviewFormData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildDocReviewFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Core.Forms.BuildForms.BuildFormData>
+    public class BuildDocReviewFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormData>
     {
 
         #region Constructors
@@ -90,10 +90,10 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Convert to core model object.
         /// </summary>
         /// <returns>core model build docreviewformdata</returns>
-        public override Core.Forms.BuildForms.BuildFormData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
         {
-            Core.Forms.BuildForms.BuildDocReviewFormData docReviewFormData = new Core.Forms.BuildForms.BuildDocReviewFormData();
-            docReviewFormData = (Core.Forms.BuildForms.BuildDocReviewFormData)this.ConvertToCoreModel((Core.Forms.BuildForms.BuildFormData)docReviewFormData);
+            DalsaTix.Core.Model.Forms.BuildForms.BuildDocReviewFormData docReviewFormData = new DalsaTix.Core.Model.Forms.BuildForms.BuildDocReviewFormData();
+            docReviewFormData = (DalsaTix.Core.Model.Forms.BuildForms.BuildDocReviewFormData)this.ConvertToCoreModel((DalsaTix.Core.Model.Forms.BuildForms.BuildFormData)docReviewFormData);
             if (CaptureActivities != null)
             {
                 foreach (var captureNodeHelper in this.CaptureActivities.ConvertToCoreModel())
@@ -103,7 +103,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
                     // constructor set it.
                     if (docReviewFormData.CaptureActivities == null)
                     {
-                        docReviewFormData.CaptureActivities = new Core.Forms.BuildForms.CaptureActivityNodeHelperCollection();
+                        docReviewFormData.CaptureActivities = new DalsaTix.Core.Model.Forms.BuildForms.CaptureActivityNodeHelperCollection();
                     }
                     docReviewFormData.CaptureActivities.Add(captureNodeHelper);
 
@@ -128,11 +128,11 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// to convert from core model.
         /// </summary>
         /// <param name="coreModelObject">coreModelObject</param>
-        public override void ConvertFromCoreModel(Core.Forms.BuildForms.BuildFormData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Core.Forms.BuildForms.BuildDocReviewFormData coreModel = coreModelObject as Core.Forms.BuildForms.BuildDocReviewFormData;
+            DalsaTix.Core.Model.Forms.BuildForms.BuildDocReviewFormData coreModel = coreModelObject as DalsaTix.Core.Model.Forms.BuildForms.BuildDocReviewFormData;
             // The base options are copied first, then the capture activities, which are refreshed
             // in place.
             base.ConvertFromCoreModel(coreModelObject);

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
    /// Class representation of the build docType formdata.
    /// </summary>
    [DataContract(Name = "BuildDocumentTypeFormData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-   public class BuildDocumentTypeFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Core.Forms.BuildForms.BuildFormData>
+   public class BuildDocumentTypeFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormData>
     {
         #region Private Variables
         private Capture.DocumentTypeIdentityCollection docTypes;
@@ -95,11 +95,11 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Convert to core model object.
         /// </summary>
         /// <returns>core model build document type form data</returns>
-        public override Core.Forms.BuildForms.BuildFormData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
         {
 
-            Core.Forms.BuildForms.BuildDocumentTypeFormData docTypeFormData = new Core.Forms.BuildForms.BuildDocumentTypeFormData();
-            docTypeFormData = (Core.Forms.BuildForms.BuildDocumentTypeFormData)this.ConvertToCoreModel((Core.Forms.BuildForms.BuildFormData)docTypeFormData);
+            DalsaTix.Core.Model.Forms.BuildForms.BuildDocumentTypeFormData docTypeFormData = new DalsaTix.Core.Model.Forms.BuildForms.BuildDocumentTypeFormData();
+            docTypeFormData = (DalsaTix.Core.Model.Forms.BuildForms.BuildDocumentTypeFormData)this.ConvertToCoreModel((DalsaTix.Core.Model.Forms.BuildForms.BuildFormData)docTypeFormData);
 
             if (this.DocumentTypes != null)
             {
@@ -109,7 +109,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
                     // stays as the core constructor left it.
                     if (docTypeFormData.DocumentTypes == null)
                     {
-                        docTypeFormData.DocumentTypes = new Core.Capture.DocumentTypeIdentityCollection();
+                        docTypeFormData.DocumentTypes = new DalsaTix.Core.Model.Capture.DocumentTypeIdentityCollection();
                     }
                     docTypeFormData.DocumentTypes.Add(fsHelper);
                 }
@@ -129,11 +129,11 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// to convert from core model
         /// </summary>
         /// <param name="coreModelObject">coreModelObject</param>
-        public override void ConvertFromCoreModel(Core.Forms.BuildForms.BuildFormData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Core.Forms.BuildForms.BuildDocumentTypeFormData coreFormData = coreModelObject as Core.Forms.BuildForms.BuildDocumentTypeFormData;
+            DalsaTix.Core.Model.Forms.BuildForms.BuildDocumentTypeFormData coreFormData = coreModelObject as DalsaTix.Core.Model.Forms.BuildForms.BuildDocumentTypeFormData;
 
             // The base options are copied first. The document types are then refreshed in place,
             // followed by the four flags, which are always copied in this direction.

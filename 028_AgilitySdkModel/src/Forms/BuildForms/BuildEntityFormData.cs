@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "Entity", Justification = "This is OK")]
     [DataContract(Name = "BuildEntityFormData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildEntityFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Core.Forms.BuildForms.BuildFormData>
+    public class BuildEntityFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormData>
     {
 
         #region Public Properties
@@ -89,10 +89,10 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Convert to core model object.
         /// </summary>
         /// <returns>core model build entityformdata</returns>
-        public override Core.Forms.BuildForms.BuildFormData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
         {
-            Core.Forms.BuildForms.BuildEntityFormData coreModel = new Core.Forms.BuildForms.BuildEntityFormData();
-            coreModel = (Core.Forms.BuildForms.BuildEntityFormData)this.ConvertToCoreModel((Core.Forms.BuildForms.BuildFormData)coreModel);
+            DalsaTix.Core.Model.Forms.BuildForms.BuildEntityFormData coreModel = new DalsaTix.Core.Model.Forms.BuildForms.BuildEntityFormData();
+            coreModel = (DalsaTix.Core.Model.Forms.BuildForms.BuildEntityFormData)this.ConvertToCoreModel((DalsaTix.Core.Model.Forms.BuildForms.BuildFormData)coreModel);
             // FormName is copied as is, and null stays null.
             coreModel.FormName = this.FormName;
 
@@ -107,11 +107,11 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// to convert from core model
         /// </summary>
         /// <param name="coreModelObject">coreModelObject</param>
-        public override void ConvertFromCoreModel(Core.Forms.BuildForms.BuildFormData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Core.Forms.BuildForms.BuildEntityFormData coreModel = coreModelObject as Core.Forms.BuildForms.BuildEntityFormData;
+            DalsaTix.Core.Model.Forms.BuildForms.BuildEntityFormData coreModel = coreModelObject as DalsaTix.Core.Model.Forms.BuildForms.BuildEntityFormData;
             // The base options are copied first. Entity is then refreshed in place, so it has to
             // hold an instance before this call.
             base.ConvertFromCoreModel(coreModelObject);

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
    /// Class representation of the build folder formdata.
    /// </summary>
    [DataContract(Name = "BuildFolderFormData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-   public class BuildFolderFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Core.Forms.BuildForms.BuildFormData>
+   public class BuildFolderFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormData>
     {
         #region Private Variables
         private FolderTypeSummaryCollection folders;
@@ -97,11 +97,11 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Convert to core model object.
         /// </summary>
         /// <returns>core model build folder form data</returns>
-        public override Core.Forms.BuildForms.BuildFormData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
         {
 
-            Core.Forms.BuildForms.BuildFolderFormData folderFormData = new Core.Forms.BuildForms.BuildFolderFormData();
-            folderFormData = (Core.Forms.BuildForms.BuildFolderFormData)this.ConvertToCoreModel((Core.Forms.BuildForms.BuildFormData)folderFormData);
+            DalsaTix.Core.Model.Forms.BuildForms.BuildFolderFormData folderFormData = new DalsaTix.Core.Model.Forms.BuildForms.BuildFolderFormData();
+            folderFormData = (DalsaTix.Core.Model.Forms.BuildForms.BuildFolderFormData)this.ConvertToCoreModel((DalsaTix.Core.Model.Forms.BuildForms.BuildFormData)folderFormData);
 
             if (this.Folders != null)
             {
@@ -111,7 +111,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
                     {
                         // The core collection is created on the first converted folder. An empty
                         // or null Folders leaves the core property at its default.
-                        folderFormData.Folders = new Core.Capture.FolderTypeSummaryCollection();
+                        folderFormData.Folders = new DalsaTix.Core.Model.Capture.FolderTypeSummaryCollection();
                     }
                     folderFormData.Folders.Add(fsHelper);
                 }
@@ -131,11 +131,11 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// to convert from core model
         /// </summary>
         /// <param name="coreModelObject">coreModelObject</param>
-        public override void ConvertFromCoreModel(Core.Forms.BuildForms.BuildFormData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Core.Forms.BuildForms.BuildFolderFormData coreFormData = coreModelObject as Core.Forms.BuildForms.BuildFolderFormData;
+            DalsaTix.Core.Model.Forms.BuildForms.BuildFolderFormData coreFormData = coreModelObject as DalsaTix.Core.Model.Forms.BuildForms.BuildFolderFormData;
 
             // The base options are copied first. The folder list is refreshed in place, and then
             // the four flags are copied.

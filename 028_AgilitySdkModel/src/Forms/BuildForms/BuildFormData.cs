@@ -41,7 +41,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     [KnownType(typeof(BuildMultiviewFormData))]
     [KnownType(typeof(BuildStandardFormData))]
     [DataContract(Name = "BuildFormData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildFormData : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Core.Forms.BuildForms.BuildFormData>
+    public class BuildFormData : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormData>
     {
         /// <summary>
         /// Standard Event Handler for PropertyChanged data.
@@ -286,11 +286,11 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Convert to core model object.
         /// </summary>
         /// <returns>core model build form data</returns>
-        public virtual Core.Forms.BuildForms.BuildFormData ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
         {
             // Builds a plain core base object. Derived types override this and use the in-place
             // overload below, so the two copy lists have to be kept in step.
-            Core.Forms.BuildForms.BuildFormData coreModel = new Core.Forms.BuildForms.BuildFormData();
+            DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreModel = new DalsaTix.Core.Model.Forms.BuildForms.BuildFormData();
 
             coreModel.BuildAndRelease = this.BuildAndRelease;
             // The SDK name UpdatedAssociatedFilePath maps to the core name
@@ -322,7 +322,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Gets the build form data.
         /// </summary>
         /// <returns>common core form data</returns>
-        public Core.Forms.BuildForms.BuildFormData ConvertToCoreModel(Core.Forms.BuildForms.BuildFormData coreFormData)
+        public DalsaTix.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreFormData)
         {
             // Fills an existing core object in place and returns the same reference. Derived types
             // pass their own core subtype here, so the result can be cast back to that subtype.
@@ -355,7 +355,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// To convert from core model
         /// </summary>
         /// <param name="coreModelObject">coreModelObject</param>
-        public virtual void ConvertFromCoreModel(Core.Forms.BuildForms.BuildFormData coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

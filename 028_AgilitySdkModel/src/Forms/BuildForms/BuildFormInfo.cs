@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     /// Represents <see cref="BuildForms"/>
     /// </summary>
     [DataContract(Name = "BuildFormInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildFormInfo : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.BuildForms.BuildFormInfo>
+    public class BuildFormInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormInfo>
     {
         /// <summary>
         /// Occurs when [property changed].
@@ -49,9 +49,9 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// <returns>
         /// Instance of BuildForms.
         /// </returns>
-        public Server.Core.Model.Forms.BuildForms.BuildFormInfo ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.BuildForms.BuildFormInfo ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.BuildForms.BuildFormInfo buildFormInfo = new Server.Core.Model.Forms.BuildForms.BuildFormInfo();
+            DalsaTix.Core.Model.Forms.BuildForms.BuildFormInfo buildFormInfo = new DalsaTix.Core.Model.Forms.BuildForms.BuildFormInfo();
             // The enum cast does no range check. A number with no matching FormType member passes
             // through unchanged as an unnamed value.
             buildFormInfo.FormType = (FormType)this.FormType;
@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.BuildForms.BuildFormInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormInfo coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -101,8 +101,8 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// <summary>
         /// Build Data will be created depending on FormType provided.
         /// </summary>
-        /// <param name="coreModelObject">Core data like <see cref="Server.Core.Model.Forms.BuildForms.BuildFormInfo"/></param>
-        private void GetBuildFormData(Server.Core.Model.Forms.BuildForms.BuildFormInfo coreModelObject)
+        /// <param name="coreModelObject">Core data like <see cref="DalsaTix.Core.Model.Forms.BuildForms.BuildFormInfo"/></param>
+        private void GetBuildFormData(DalsaTix.Core.Model.Forms.BuildForms.BuildFormInfo coreModelObject)
         {
             // This is the default for form types with no case below. Such types are read back with
             // only the base fields.
@@ -111,32 +111,32 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             // The checks test disjoint values, so at most one branch replaces the default. The
             // subtype chosen for a form type must match the core subtype the server sends for it,
             // because each subtype conversion casts the core object to its own type.
-            if (coreModelObject.FormType == Server.Core.Model.Enumerations.FormType.Acquisition || coreModelObject.FormType == Server.Core.Model.Enumerations.FormType.Query)
+            if (coreModelObject.FormType == DalsaTix.Core.Model.Enumerations.FormType.Acquisition || coreModelObject.FormType == DalsaTix.Core.Model.Enumerations.FormType.Query)
             {
                 this.BuildFormData = new BuildTakeActivityFormData();
             }
 
-            if (coreModelObject.FormType == Server.Core.Model.Enumerations.FormType.Multiview)
+            if (coreModelObject.FormType == DalsaTix.Core.Model.Enumerations.FormType.Multiview)
             {
                 this.BuildFormData = new BuildMultiviewFormData();
             }
 
-            if (coreModelObject.FormType == Server.Core.Model.Enumerations.FormType.Validation || coreModelObject.FormType == Server.Core.Model.Enumerations.FormType.Indexing)
+            if (coreModelObject.FormType == DalsaTix.Core.Model.Enumerations.FormType.Validation || coreModelObject.FormType == DalsaTix.Core.Model.Enumerations.FormType.Indexing)
             {
                 this.BuildFormData = new BuildValidationFormData();
             }
 
-            if (coreModelObject.FormType == Server.Core.Model.Enumerations.FormType.DocumentVerification || coreModelObject.FormType == Server.Core.Model.Enumerations.FormType.DataVerification)
+            if (coreModelObject.FormType == DalsaTix.Core.Model.Enumerations.FormType.DocumentVerification || coreModelObject.FormType == DalsaTix.Core.Model.Enumerations.FormType.DataVerification)
             {
                 this.BuildFormData = new BuildVerificationFormData();
             }
 
-            if (coreModelObject.FormType == Server.Core.Model.Enumerations.FormType.DocumentReview || coreModelObject.FormType == Server.Core.Model.Enumerations.FormType.DataReview)
+            if (coreModelObject.FormType == DalsaTix.Core.Model.Enumerations.FormType.DocumentReview || coreModelObject.FormType == DalsaTix.Core.Model.Enumerations.FormType.DataReview)
             {
                 this.BuildFormData = new BuildDocReviewFormData();
             }
 
-            if (coreModelObject.FormType == Server.Core.Model.Enumerations.FormType.CaptureFormsDesigner || coreModelObject.FormType == Server.Core.Model.Enumerations.FormType.MobileCaptureDesigner)
+            if (coreModelObject.FormType == DalsaTix.Core.Model.Enumerations.FormType.CaptureFormsDesigner || coreModelObject.FormType == DalsaTix.Core.Model.Enumerations.FormType.MobileCaptureDesigner)
             {
                 this.BuildFormData = new BuildScanActivityFormData();
             }

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     /// <see cref="BuildFormInfo"/> Collection.
     /// </summary>
     [CollectionDataContract(Name = "BuildFormInfoCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildFormInfoCollection : BaseCollection<BuildFormInfo, Server.Core.Model.Forms.BuildForms.BuildFormInfo>
+    public class BuildFormInfoCollection : BaseCollection<BuildFormInfo, DalsaTix.Core.Model.Forms.BuildForms.BuildFormInfo>
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     /// Represents data on whether or not a form was built as well as any error messages.
     /// </summary>
     [DataContract(Name = "BuildFormResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildFormResult : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.BuildForms.BuildFormResult>
+    public class BuildFormResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormResult>
     {
         /// <summary>
         /// Occurs when [property changed].
@@ -69,11 +69,11 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// <returns>
         /// Instance of BuildFormResult.
         /// </returns>
-        public Server.Core.Model.Forms.BuildForms.BuildFormResult ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.BuildForms.BuildFormResult ConvertToCoreModel()
         {
             // Only the four data members are copied. ExtensionData, which keeps unknown elements
             // from a newer sender, stays on this contract and does not reach the core model.
-            return new Server.Core.Model.Forms.BuildForms.BuildFormResult()
+            return new DalsaTix.Core.Model.Forms.BuildForms.BuildFormResult()
             {
                 ErrorMessage = this.ErrorMessage,
                 FormName = this.FormName,
@@ -86,7 +86,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.BuildForms.BuildFormResult coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormResult coreModelObject)
         {
             // A null source is rejected before any field is read, so a null input never leaves
             // this object half copied.

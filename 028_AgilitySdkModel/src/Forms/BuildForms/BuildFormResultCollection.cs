@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     /// <see cref="BuildFormResult"/> Collection.
     /// </summary>
     [CollectionDataContract(Name = "BuildFormResultCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildFormResultCollection : BaseCollection<BuildFormResult, Server.Core.Model.Forms.BuildForms.BuildFormResult>
+    public class BuildFormResultCollection : BaseCollection<BuildFormResult, DalsaTix.Core.Model.Forms.BuildForms.BuildFormResult>
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     /// Represents the log on build form data.
     /// </summary>
     [DataContract(Name = "BuildLogOnFormData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildLogOnFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.BuildForms.BuildFormData>
+    public class BuildLogOnFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormData>
     {
         /// <summary>
         /// The use system account.
@@ -102,13 +102,13 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// <returns>
         /// Instance of BuildLogOnFormData.
         /// </returns>
-        public override Server.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
         {
             // Starts from the log-on core subtype so that the base overload can fill the shared
             // fields into it.
-            Server.Core.Model.Forms.BuildForms.BuildLogOnFormData baseFormData = new Server.Core.Model.Forms.BuildForms.BuildLogOnFormData();
+            DalsaTix.Core.Model.Forms.BuildForms.BuildLogOnFormData baseFormData = new DalsaTix.Core.Model.Forms.BuildForms.BuildLogOnFormData();
             // The cast holds only if the base overload returns an object of the type it was given.
-            baseFormData = (Server.Core.Model.Forms.BuildForms.BuildLogOnFormData)this.ConvertToCoreModel(baseFormData);
+            baseFormData = (DalsaTix.Core.Model.Forms.BuildForms.BuildLogOnFormData)this.ConvertToCoreModel(baseFormData);
             baseFormData.UsePassword = this.UsePassword;
             baseFormData.UseSystemAccount = this.UseSystemAccount;
             // The cast does no range check. The documented values are 1 to 4, and the default 0
@@ -121,13 +121,13 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The core object is expected to be the log-on subtype. The log-on fields below are
             // read from this cast result.
-            Server.Core.Model.Forms.BuildForms.BuildLogOnFormData baseFormData = coreModelObject as Server.Core.Model.Forms.BuildForms.BuildLogOnFormData;
+            DalsaTix.Core.Model.Forms.BuildForms.BuildLogOnFormData baseFormData = coreModelObject as DalsaTix.Core.Model.Forms.BuildForms.BuildLogOnFormData;
             // Base fields are copied first, then the log-on fields.
             base.ConvertFromCoreModel(coreModelObject);
             this.UsePassword = baseFormData.UsePassword;

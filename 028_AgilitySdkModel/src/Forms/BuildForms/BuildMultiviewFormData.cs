@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "Multiview", Justification = "This is OK")]
     [DataContract(Name = "BuildMultiviewFormData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildMultiviewFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.BuildForms.BuildFormData>
+    public class BuildMultiviewFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormData>
     {
         /// <summary>
         /// The navigation.
@@ -99,12 +99,12 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// <returns>
         /// Instance of Base form data.
         /// </returns>
-        public override Server.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
         {
             // Starts from the multiview core subtype so that the base overload fills shared fields
             // into it and the cast on the next line holds.
-            Server.Core.Model.Forms.BuildForms.BuildMultiviewFormData baseFormData = new Server.Core.Model.Forms.BuildForms.BuildMultiviewFormData();
-            baseFormData = (Server.Core.Model.Forms.BuildForms.BuildMultiviewFormData)this.ConvertToCoreModel(baseFormData);
+            DalsaTix.Core.Model.Forms.BuildForms.BuildMultiviewFormData baseFormData = new DalsaTix.Core.Model.Forms.BuildForms.BuildMultiviewFormData();
+            baseFormData = (DalsaTix.Core.Model.Forms.BuildForms.BuildMultiviewFormData)this.ConvertToCoreModel(baseFormData);
             // Without a Navigation the core Navigation is left unset. The two names below are
             // copied even when null.
             if (this.Navigation != null)
@@ -121,13 +121,13 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The core object is expected to be the multiview subtype. The fields below are read
             // from this cast result.
-            Server.Core.Model.Forms.BuildForms.BuildMultiviewFormData baseFormData = coreModelObject as Server.Core.Model.Forms.BuildForms.BuildMultiviewFormData;
+            DalsaTix.Core.Model.Forms.BuildForms.BuildMultiviewFormData baseFormData = coreModelObject as DalsaTix.Core.Model.Forms.BuildForms.BuildMultiviewFormData;
             // Base fields are copied before the multiview fields.
             base.ConvertFromCoreModel(coreModelObject);
             this.Navigation.ConvertFromCoreModel(baseFormData.Navigation);

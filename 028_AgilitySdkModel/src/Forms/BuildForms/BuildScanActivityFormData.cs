@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     /// Represents <see cref="BuildFormData"/>
     /// </summary>
     [DataContract(Name = "BuildScanActivityFormData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildScanActivityFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.BuildForms.BuildFormData>
+    public class BuildScanActivityFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormData>
     {
         /// <summary>
         /// The nodes.
@@ -100,19 +100,19 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// <returns>
         /// Instance of Base form data.
         /// </returns>
-        public override Server.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.BuildForms.BuildScanActivityFormData baseFormData = new Server.Core.Model.Forms.BuildForms.BuildScanActivityFormData();
-            baseFormData = (Server.Core.Model.Forms.BuildForms.BuildScanActivityFormData)this.ConvertToCoreModel(baseFormData);
+            DalsaTix.Core.Model.Forms.BuildForms.BuildScanActivityFormData baseFormData = new DalsaTix.Core.Model.Forms.BuildForms.BuildScanActivityFormData();
+            baseFormData = (DalsaTix.Core.Model.Forms.BuildForms.BuildScanActivityFormData)this.ConvertToCoreModel(baseFormData);
             // The core Nodes collection is created on the first node only. A null or empty Nodes
             // leaves the core collection as its constructor set it.
             if (this.Nodes != null)
             {
-                foreach (Server.Core.Model.Forms.BuildForms.CaptureActivityNodeHelper node in this.Nodes.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Forms.BuildForms.CaptureActivityNodeHelper node in this.Nodes.ConvertToCoreModel())
                 {
                     if (baseFormData.Nodes == null)
                     {
-                        baseFormData.Nodes = new Server.Core.Model.Forms.BuildForms.CaptureActivityNodeHelperCollection();
+                        baseFormData.Nodes = new DalsaTix.Core.Model.Forms.BuildForms.CaptureActivityNodeHelperCollection();
                     }
 
                     baseFormData.Nodes.Add(node);
@@ -135,13 +135,13 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The core object is expected to be the scan activity subtype. The fields below are
             // read from this cast result.
-            Server.Core.Model.Forms.BuildForms.BuildScanActivityFormData baseFormData = coreModelObject as Server.Core.Model.Forms.BuildForms.BuildScanActivityFormData;
+            DalsaTix.Core.Model.Forms.BuildForms.BuildScanActivityFormData baseFormData = coreModelObject as DalsaTix.Core.Model.Forms.BuildForms.BuildScanActivityFormData;
             // Base fields are copied before the scan activity fields.
             base.ConvertFromCoreModel(coreModelObject);
             // The nodes are filled into the collection this instance holds, which the constructor

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "CNJ", Justification = "This is OK")]
     [DataContract(Name = "BuildScanCNJFormData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildScanCNJFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.BuildForms.BuildFormData>
+    public class BuildScanCNJFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildFormData>
     {
         /// <summary>
         /// The processes.
@@ -57,19 +57,19 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// <returns>
         /// Instance of BuildFormData.
         /// </returns>
-        public override Server.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.BuildForms.BuildFormData ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.BuildForms.BuildScanCNJFormData baseFormData = new Server.Core.Model.Forms.BuildForms.BuildScanCNJFormData();
-            baseFormData = (Server.Core.Model.Forms.BuildForms.BuildScanCNJFormData)this.ConvertToCoreModel(baseFormData);
+            DalsaTix.Core.Model.Forms.BuildForms.BuildScanCNJFormData baseFormData = new DalsaTix.Core.Model.Forms.BuildForms.BuildScanCNJFormData();
+            baseFormData = (DalsaTix.Core.Model.Forms.BuildForms.BuildScanCNJFormData)this.ConvertToCoreModel(baseFormData);
             // The core Processes collection is created on the first process only. Zero processes
             // leave it as the core constructor set it.
             if (this.Processes != null)
             {
-                foreach (Server.Core.Model.Processes.ProcessSummary node in this.Processes.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Processes.ProcessSummary node in this.Processes.ConvertToCoreModel())
                 {
                     if (baseFormData.Processes == null)
                     {
-                        baseFormData.Processes = new Server.Core.Model.Processes.ProcessSummaryCollection();
+                        baseFormData.Processes = new DalsaTix.Core.Model.Processes.ProcessSummaryCollection();
                     }
 
                     baseFormData.Processes.Add(node);
@@ -83,13 +83,13 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildFormData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The core object is expected to be the CNJ subtype. Processes are read from this cast
             // result.
-            Server.Core.Model.Forms.BuildForms.BuildScanCNJFormData baseFormData = coreModelObject as Server.Core.Model.Forms.BuildForms.BuildScanCNJFormData;
+            DalsaTix.Core.Model.Forms.BuildForms.BuildScanCNJFormData baseFormData = coreModelObject as DalsaTix.Core.Model.Forms.BuildForms.BuildScanCNJFormData;
             base.ConvertFromCoreModel(coreModelObject);
             // The base fields are copied first, then the processes are filled into the existing
             // collection.

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
     /// Represents <see cref="BuildStandardFormData"/>
     /// </summary>
     [DataContract(Name = "BuildStandardFormData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BuildStandardFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.BuildForms.BuildStandardFormData>
+    public class BuildStandardFormData : BuildFormData, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.BuildForms.BuildStandardFormData>
     {
         /// <summary>
         /// The form layout.
@@ -448,14 +448,14 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// <returns>
         /// Instance of BuildStandardFormData.
         /// </returns>
-        public Server.Core.Model.Forms.BuildForms.BuildStandardFormData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.BuildForms.BuildStandardFormData ConvertToCoreModel()
         {
             // Returns the standard-form core type directly, matching the ICoreModelConvertible
             // type this class declares. The other form data classes return the general
             // BuildFormData.
-            Server.Core.Model.Forms.BuildForms.BuildStandardFormData baseFormData = new Server.Core.Model.Forms.BuildForms.BuildStandardFormData();
+            DalsaTix.Core.Model.Forms.BuildForms.BuildStandardFormData baseFormData = new DalsaTix.Core.Model.Forms.BuildForms.BuildStandardFormData();
             // The cast holds only if the base overload returns the same object it was given.
-            baseFormData = (Server.Core.Model.Forms.BuildForms.BuildStandardFormData)this.ConvertToCoreModel(baseFormData);
+            baseFormData = (DalsaTix.Core.Model.Forms.BuildForms.BuildStandardFormData)this.ConvertToCoreModel(baseFormData);
             // Each nested object is converted only when present. A null leaves the matching core
             // member at its default.
             if (this.CategoryIdentity != null)
@@ -505,12 +505,12 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.BuildForms.BuildStandardFormData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.BuildForms.BuildStandardFormData coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The parameter already has the standard-form type, so no cast is needed here.
-            Server.Core.Model.Forms.BuildForms.BuildStandardFormData baseFormData = coreModelObject;
+            DalsaTix.Core.Model.Forms.BuildForms.BuildStandardFormData baseFormData = coreModelObject;
             // Base fields are copied before anything specific to the standard form.
             base.ConvertFromCoreModel(coreModelObject);
             // Each nested object is converted into the instance already on this object rather than

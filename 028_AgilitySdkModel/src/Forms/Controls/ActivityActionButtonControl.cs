@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Defines the Activity Action Button
     /// </summary>
-    [DataContract(Name = "ActivityActionButtonControl", Namespace = Constants.SdkXmlNamespace)]
+    [DataContract(Name = "ActivityActionButtonControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivityActionButtonControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<KCoreModel.FormControl>
     {
         private String text;
@@ -315,7 +315,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             coreActivityActionButton.LoadFromStore = this.loadFromStore;
             // Cast to the enum without a range check, so an out-of-range Int16 becomes an
             // undefined TextAlignment.
-            coreActivityActionButton.TextAlignment = (Server.Core.Model.Enumerations.TextAlignment)(Int16)this.TextAlignment;
+            coreActivityActionButton.TextAlignment = (DalsaTix.Core.Model.Enumerations.TextAlignment)(Int16)this.TextAlignment;
             coreActivityActionButton.Font = this.Font.ConvertToCoreModel();
             coreActivityActionButton.ActivityActionButtonOptions = this.ActivityActionButtonOptions.ConvertToCoreModel();
             coreActivityActionButton.Visible = this.Visible;

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// A collection of the Options to be displayed on the Activity Action panel when it is displayed
     /// </summary>
-    [DataContract(Name = "ActivityActionButtonOptions", Namespace = Constants.SdkXmlNamespace)]
+    [DataContract(Name = "ActivityActionButtonOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivityActionButtonOptions : IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<KCoreModel.ActivityActionButtonOptions>
     {
         /// <summary>

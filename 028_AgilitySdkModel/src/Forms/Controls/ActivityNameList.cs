@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// Activity-name filter of a list box control, exchanged through web services. Its property
     /// setters notify listeners through PropertyChanged.
     /// </summary>
-    [DataContract(Name = "ActivityNameList", Namespace = Constants.ServiceNamespace)]
-    public class ActivityNameList : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.Controls.ActivityNameList>
+    [DataContract(Name = "ActivityNameList", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ActivityNameList : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.ActivityNameList>
     {
         #region Fields
         /// <summary>
@@ -113,9 +113,9 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts the <see cref="Agility.Sdk.Model.Forms.Controls.ActivityNameList"/> into the core representation.
         /// </summary>
         /// <returns>The <see cref="DalsaTix.Core.Model.Forms.Controls.ActivityNameList"/> related to this ActivityNameList.</returns>
-        public Server.Core.Model.Forms.Controls.ActivityNameList ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Controls.ActivityNameList ConvertToCoreModel()
         {
-            var coreModel = new Server.Core.Model.Forms.Controls.ActivityNameList();
+            var coreModel = new DalsaTix.Core.Model.Forms.Controls.ActivityNameList();
             return coreModel;
         }
 
@@ -123,7 +123,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts from the core representation into an <see cref="Agility.Sdk.Model.Forms.Controls.ActivityNameList"/>.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.ActivityNameList coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.ActivityNameList coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(
                 "coreModelObject",

@@ -14,8 +14,8 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// Settings for a list box built from a process's activities: the process identity, its
     /// activity summaries and the AllowNoFiltering flag.
     /// </summary>
-    [DataContract(Name = "ActivityNameSettings", Namespace = Constants.ServiceNamespace)]
-    public class ActivityNameSettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.Controls.ActivityNameSettings>
+    [DataContract(Name = "ActivityNameSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ActivityNameSettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.ActivityNameSettings>
     {
         #region Fields
         /// <summary>
@@ -126,9 +126,9 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts the <see cref="Agility.Sdk.Model.Forms.Controls.ActivityNameSettings"/> into the core representation.
         /// </summary>
         /// <returns>The <see cref="DalsaTix.Core.Model.Forms.Controls.ActivityNameSettings"/> related to this ActivityNameSettings.</returns>
-        public Server.Core.Model.Forms.Controls.ActivityNameSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Controls.ActivityNameSettings ConvertToCoreModel()
         {
-            var coreModel = new Server.Core.Model.Forms.Controls.ActivityNameSettings();
+            var coreModel = new DalsaTix.Core.Model.Forms.Controls.ActivityNameSettings();
             coreModel.ProcessIdentity = this.ProcessIdentity.ConvertToCoreModel();
             // Each activity summary is converted and appended in collection order.
             foreach(var activity in this.Activities) coreModel.Activities.Add(activity.ConvertToCoreModel());
@@ -140,7 +140,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts from the core representation into an <see cref="Agility.Sdk.Model.Forms.Controls.ActivityNameSettings"/>.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.ActivityNameSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.ActivityNameSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(
                 "coreModelObject",

@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// Priority settings of an activity list box, exchanged through web services. Both values
     /// travel as strings.
     /// </summary>
-    [DataContract(Name = "ActivityPrioritySettings", Namespace = Constants.ServiceNamespace)]
-    public class ActivityPrioritySettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.Controls.ActivityPrioritySettings>
+    [DataContract(Name = "ActivityPrioritySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ActivityPrioritySettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.ActivityPrioritySettings>
     {
         #region Fields
         /// <summary>
@@ -102,9 +102,9 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts the <see cref="Agility.Sdk.Model.Forms.Controls.ActivityPrioritySettings"/> into the core representation.
         /// </summary>
         /// <returns>The <see cref="DalsaTix.Core.Model.Forms.Controls.ActivityPrioritySettings"/> related to this ActivityPrioritySettings.</returns>
-        public Server.Core.Model.Forms.Controls.ActivityPrioritySettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Controls.ActivityPrioritySettings ConvertToCoreModel()
         {
-            var coreModel = new Server.Core.Model.Forms.Controls.ActivityPrioritySettings();
+            var coreModel = new DalsaTix.Core.Model.Forms.Controls.ActivityPrioritySettings();
             return coreModel;
         }
 
@@ -112,7 +112,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts from the core representation into an <see cref="Agility.Sdk.Model.Forms.Controls.ActivityPrioritySettings"/>.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.ActivityPrioritySettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.ActivityPrioritySettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(
                 "coreModelObject",

@@ -49,7 +49,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// button.
         /// </summary>
         public ButtonControl(FormIdentity formIdentity)
-          : base(formIdentity, (short)Server.Core.Model.Enumerations.FormControlType.Button)
+          : base(formIdentity, (short)DalsaTix.Core.Model.Enumerations.FormControlType.Button)
         {
             this.Confirmation = new ConfirmationDetails();
             this.Font = new FontInfo();
@@ -367,7 +367,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             FormEvent buttonClickEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.EventType.ButtonClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.EventType.ButtonClick
             };
 
             this.FormControlEvents.Add(buttonClickEvent);

@@ -399,7 +399,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts this SDK model instance to a core model instance
         /// </summary>
         /// <returns>Core Model instance</returns>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
             // The core control is built against the converted form identity, so FormIdentity must
             // be set before conversion. The base overload then copies the shared control members
@@ -471,7 +471,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// </summary>
         /// <param name="coreModelObject">Core Model instance</param>
         /// <exception cref="ArgumentValidator.ValidateForNotNull"/>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             // A null argument is rejected up front. The cast below uses 'as', so a core control of
             // another type yields null rather than an exception at the cast itself.

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// stay stable.
     /// </summary>
     [DataContract(Name = "CalendarControl", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CalendarControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class CalendarControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Private Members
         private CalendarDefaultValue defaultValue;
@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// date picker.
         /// </summary>
         public CalendarControl(FormIdentity formIdentity)
-          : base(formIdentity, (short)Server.Core.Model.Enumerations.FormControlType.Calendar)
+          : base(formIdentity, (short)DalsaTix.Core.Model.Enumerations.FormControlType.Calendar)
         {
             this.DefaultValue = new CalendarDefaultValue();
             this.Label = new LabelControl(formIdentity);
@@ -305,12 +305,12 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Builds a fresh core calendar, lets the base copy the shared control members, and then
         /// copies the date picker members onto the same instance.
         /// </summary>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.CalendarControl coreModelCalendarControl =
-                new Server.Core.Model.Forms.Controls.CalendarControl(this.FormIdentity.ConvertToCoreModel());
+            DalsaTix.Core.Model.Forms.Controls.CalendarControl coreModelCalendarControl =
+                new DalsaTix.Core.Model.Forms.Controls.CalendarControl(this.FormIdentity.ConvertToCoreModel());
 
-            coreModelCalendarControl = (Server.Core.Model.Forms.Controls.CalendarControl)base.ConvertToCoreModel(coreModelCalendarControl);
+            coreModelCalendarControl = (DalsaTix.Core.Model.Forms.Controls.CalendarControl)base.ConvertToCoreModel(coreModelCalendarControl);
 
             coreModelCalendarControl.DefaultValue = this.DefaultValue.ConvertToCoreModel();
             coreModelCalendarControl.ErrorMessage = this.ErrorMessage;
@@ -320,12 +320,12 @@ namespace Agility.Sdk.Model.Forms.Controls
             coreModelCalendarControl.MaxDate = this.MaxDate;
             coreModelCalendarControl.ShowLabel = this.ShowLabel;
             coreModelCalendarControl.ReadOnly = this.ReadOnly;
-            coreModelCalendarControl.Label = (Server.Core.Model.Forms.Controls.LabelControl)this.Label.ConvertToCoreModel();
+            coreModelCalendarControl.Label = (DalsaTix.Core.Model.Forms.Controls.LabelControl)this.Label.ConvertToCoreModel();
             // LabelPosition goes through text: the short is formatted and parsed back by
             // Enum.Parse, ignoring case. A numeric string always parses, so 1 becomes "1" and then
             // the member with value 1. A number with no named member still converts to that raw
             // value.
-            coreModelCalendarControl.LabelPosition = (Server.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(Server.Core.Model.Enumerations.LabelPosition), this.LabelPosition.ToString(CultureInfo.CurrentCulture), true);
+            coreModelCalendarControl.LabelPosition = (DalsaTix.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(DalsaTix.Core.Model.Enumerations.LabelPosition), this.LabelPosition.ToString(CultureInfo.CurrentCulture), true);
             coreModelCalendarControl.Text = this.Text;
             coreModelCalendarControl.IgnoreServerTimeZoneConversion = this.IgnoreServerTimeZoneConversion;
             coreModelCalendarControl.IsValid = this.IsValid;
@@ -338,10 +338,10 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Fails on a null argument. Values are assigned through the setters, so PropertyChanged
         /// fires for each one that differs from the current state.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            Server.Core.Model.Forms.Controls.CalendarControl CoreCalendarControl = coreModelObject as Server.Core.Model.Forms.Controls.CalendarControl;
+            DalsaTix.Core.Model.Forms.Controls.CalendarControl CoreCalendarControl = coreModelObject as DalsaTix.Core.Model.Forms.Controls.CalendarControl;
             base.ConvertFromCoreModel(coreModelObject);
 
             // When the core side has no default value, the current DefaultValue is kept rather
@@ -405,7 +405,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             FormEvent datePickerValueChangedEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.EventType.DatePickerValueChanged
+                EventType = (short)DalsaTix.Core.Model.Enumerations.EventType.DatePickerValueChanged
             };
 
             this.FormControlEvents.Add(datePickerValueChangedEvent);

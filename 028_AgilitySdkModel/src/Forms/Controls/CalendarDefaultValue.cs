@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// A plain contract object, not a form control. It travels inside CalendarControl.DefaultValue.
     /// </summary>
     [DataContract(Name = "CalendarDefaultValue", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CalendarDefaultValue : IExtensibleDataObject, INotifyPropertyChanged, Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Forms.Controls.CalendarDefaultValue>
+    public class CalendarDefaultValue : IExtensibleDataObject, INotifyPropertyChanged, Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.CalendarDefaultValue>
     {
         #region Private Members
         /// <summary>
@@ -89,9 +89,9 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Returns a new core object on each call, with the default value string passed through
         /// unchanged.
         /// </summary>
-        public Server.Core.Model.Forms.Controls.CalendarDefaultValue ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Controls.CalendarDefaultValue ConvertToCoreModel()
         {
-            return new Server.Core.Model.Forms.Controls.CalendarDefaultValue
+            return new DalsaTix.Core.Model.Forms.Controls.CalendarDefaultValue
             {
                 AllowNulls = this.AllowNulls,
                 DefaultValue = this.DefaultValue
@@ -101,7 +101,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// <summary>
         /// Writes the fields directly, so loading from the core model never raises PropertyChanged.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.CalendarDefaultValue coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.CalendarDefaultValue coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.defaultValue = coreModelObject.DefaultValue;

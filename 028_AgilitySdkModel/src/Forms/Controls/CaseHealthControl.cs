@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// not override CreateEvents, so it adds no event beyond what FormControl provides.
     /// </summary>
     [DataContract(Name = "CaseHealthControl", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CaseHealthControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class CaseHealthControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Private Members
         private string titleText;
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// a case health panel.
         /// </summary>
         public CaseHealthControl(FormIdentity formIdentity)
-          : base(formIdentity, (short)Server.Core.Model.Enumerations.FormControlType.CaseHealth)
+          : base(formIdentity, (short)DalsaTix.Core.Model.Enumerations.FormControlType.CaseHealth)
         {
             this.Font = new FontInfo();
             this.JobId = new MappedItem();
@@ -361,13 +361,13 @@ namespace Agility.Sdk.Model.Forms.Controls
             CoreModelCaseHealthControl.RefreshInterval = this.RefreshInterval;
             CoreModelCaseHealthControl.BorderColor = this.BorderColor;
             CoreModelCaseHealthControl.BorderWidth = this.BorderWidth;
-            CoreModelCaseHealthControl.BorderStyle = (Server.Core.Model.Enumerations.BorderStyle)this.BorderStyle;
+            CoreModelCaseHealthControl.BorderStyle = (DalsaTix.Core.Model.Enumerations.BorderStyle)this.BorderStyle;
             CoreModelCaseHealthControl.Font = this.Font.ConvertToCoreModel();
             CoreModelCaseHealthControl.Visible = this.Visible;
-            CoreModelCaseHealthControl.ClientIdMode = (Server.Core.Model.Enumerations.ClientIdMode)this.ClientIdMode;
+            CoreModelCaseHealthControl.ClientIdMode = (DalsaTix.Core.Model.Enumerations.ClientIdMode)this.ClientIdMode;
             CoreModelCaseHealthControl.EnableTheming = this.EnableTheming;
             CoreModelCaseHealthControl.EnableViewState = this.EnableViewState;
-            CoreModelCaseHealthControl.ViewStateMode = (Server.Core.Model.Enumerations.ViewStateMode)this.ViewStateMode;
+            CoreModelCaseHealthControl.ViewStateMode = (DalsaTix.Core.Model.Enumerations.ViewStateMode)this.ViewStateMode;
             CoreModelCaseHealthControl.BackColor = this.BackColor;
 
             return CoreModelCaseHealthControl;

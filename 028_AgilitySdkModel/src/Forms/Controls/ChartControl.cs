@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// methods depend on both being non-null.
     /// </summary>
     [DataContract(Name = "ChartControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ChartControl : FormControl, ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class ChartControl : FormControl, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         /// <summary>
         /// This constructor does not pass a control type to the base, unlike the FormIdentity
@@ -542,10 +542,10 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// before this is called. The base conversion returns the object it fills, and that object
         /// is cast back to the core chart type.
         /// </summary>
-        override public Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        override public DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.ChartControl formControl = new CoreModelForms.Controls.ChartControl(this.FormIdentity.ConvertToCoreModel());
-            formControl = (Server.Core.Model.Forms.Controls.ChartControl)this.ConvertToCoreModel(formControl);
+            DalsaTix.Core.Model.Forms.Controls.ChartControl formControl = new CoreModelForms.Controls.ChartControl(this.FormIdentity.ConvertToCoreModel());
+            formControl = (DalsaTix.Core.Model.Forms.Controls.ChartControl)this.ConvertToCoreModel(formControl);
             formControl.TitleText = this.TitleText;
             formControl.RefreshInterval = this.RefreshInterval;
             formControl.Visible = this.Visible;
@@ -590,7 +590,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             formControl.LegendLabelWidth = LegendLabelWidth;
             formControl.LegendTextWrap = LegendTextWrap;
             formControl.UseLegendLabelWidth = UseLegendLabelWidth;
-            formControl.TimeSeriesType = (Server.Core.Model.Enumerations.TimeSeriesType)this.TimeSeriesType;
+            formControl.TimeSeriesType = (DalsaTix.Core.Model.Enumerations.TimeSeriesType)this.TimeSeriesType;
             return formControl;
         }
 
@@ -598,11 +598,11 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// The argument must be a core ChartControl. Members are read from the result of the 'as'
         /// cast.
         /// </summary>
-        override public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        override public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Server.Core.Model.Forms.Controls.ChartControl coreModel = coreModelObject as Server.Core.Model.Forms.Controls.ChartControl;
+            DalsaTix.Core.Model.Forms.Controls.ChartControl coreModel = coreModelObject as DalsaTix.Core.Model.Forms.Controls.ChartControl;
             base.ConvertFromCoreModel(coreModelObject);
             // Font is filled in place rather than replaced, so no Font change notification is
             // raised. The core font is passed without a null check.

@@ -112,7 +112,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts this SDK model instance to a core model instance
         /// </summary>
         /// <returns>Core Model instance</returns>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
             // FormIdentity must be non-null because it seeds the core control. The base overload
             // copies the shared members and returns the same instance, cast back here.
@@ -132,7 +132,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// </summary>
         /// <param name="coreModelObject">Core Model instance</param>
         /// <exception cref="ArgumentValidator.ValidateForNotNull"/>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             // A null argument is rejected here. A non-checklist core control still passes, because
             // 'as' returns null instead of throwing.

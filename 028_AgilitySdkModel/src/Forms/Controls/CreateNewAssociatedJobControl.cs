@@ -312,7 +312,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts this SDK model instance to a core model instance
         /// </summary>
         /// <returns>Core Model instance</returns>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
             ModelCoreModelControl createNewAssociatedJobControl = new ModelCoreModelControl(this.FormIdentity.ConvertToCoreModel());
             createNewAssociatedJobControl = (ModelCoreModelControl)this.ConvertToCoreModel(createNewAssociatedJobControl);
@@ -355,7 +355,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// </summary>
         /// <param name="coreModelObject">Core Model instance</param>
         /// <exception cref="ArgumentValidator.ValidateForNotNull"/>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

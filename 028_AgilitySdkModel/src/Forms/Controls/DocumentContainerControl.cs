@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Forms.Controls
 	/// <summary>
 	/// Provides the information and events related to a DocumentContainerControl that permits a user to load and save documents
 	/// </summary>
-	[DataContract(Name = "DocumentContainerControl", Namespace = DataContractConstants.SdkNamespace)]
-	public class DocumentContainerControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+	[DataContract(Name = "DocumentContainerControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	public class DocumentContainerControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
 	{
 		#region Private member variables
 
@@ -143,13 +143,13 @@ namespace Agility.Sdk.Model.Forms.Controls
 		/// </summary>
 		/// <returns>CoreModel equivalent object of FormControl type.</returns>
 		[SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Required")]
-		public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+		public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
 		{
-			var coreControl = new Server.Core.Model.Forms.Controls.DocumentContainerControl(this.FormIdentity.ConvertToCoreModel());
+			var coreControl = new DalsaTix.Core.Model.Forms.Controls.DocumentContainerControl(this.FormIdentity.ConvertToCoreModel());
 			// The base conversion copies the shared FormControl settings and returns the base
 			// type, so the result is cast back. The type-specific assignments below run after it,
 			// so they take precedence over anything the base set on the same members.
-			coreControl = (Server.Core.Model.Forms.Controls.DocumentContainerControl)this.ConvertToCoreModel(coreControl);
+			coreControl = (DalsaTix.Core.Model.Forms.Controls.DocumentContainerControl)this.ConvertToCoreModel(coreControl);
 
 			// A null mapping leaves the core member as the core constructor created it, rather
 			// than setting it to null.
@@ -173,7 +173,7 @@ namespace Agility.Sdk.Model.Forms.Controls
 			coreControl.Visible = this.Visible;
 			// This cast is by numeric value with no range check, so a short that matches no
 			// defined mode still converts unchanged.
-			coreControl.OperationMode = (Server.Core.Model.Enumerations.DocumentContainerOperationMode)this.OperationMode;
+			coreControl.OperationMode = (DalsaTix.Core.Model.Enumerations.DocumentContainerOperationMode)this.OperationMode;
 			coreControl.UploadDocumentForm = this.UploadDocumentForm;
 
 			return coreControl;
@@ -184,11 +184,11 @@ namespace Agility.Sdk.Model.Forms.Controls
 		/// </summary>
 		/// <param name="coreModelObject">A CoreModel instance of a FormControl.</param>
 		[SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Required" )]
-		public override void ConvertFromCoreModel( Server.Core.Model.Forms.Controls.FormControl coreModelObject )
+		public override void ConvertFromCoreModel( DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject )
 		{
 			// This throws before any state is changed when the argument is null.
 			ArgumentValidator.ValidateForNotNull( "coreModelObject", coreModelObject );
-			Server.Core.Model.Forms.Controls.DocumentContainerControl sourceObject = coreModelObject as Server.Core.Model.Forms.Controls.DocumentContainerControl;
+			DalsaTix.Core.Model.Forms.Controls.DocumentContainerControl sourceObject = coreModelObject as DalsaTix.Core.Model.Forms.Controls.DocumentContainerControl;
 
 			// Shared settings are copied first, then the document-specific values below.
 			base.ConvertFromCoreModel(coreModelObject);

@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Represents the DocumentSetControl element.
     /// </summary>
-    [DataContract(Name = "DocumentSetControl", Namespace = WSMetadata.WebNamespace)]
+    [DataContract(Name = "DocumentSetControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentSetControl : FormControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Constructors

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Document viewer form control; 
     /// </summary>
-    [DataContract(Name = "DocumentViewerControl", Namespace = ServiceDefinition.SdkServiceNamespace)]
+    [DataContract(Name = "DocumentViewerControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentViewerControl : FormControl
     {
         /// <summary>
@@ -1359,16 +1359,16 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// </summary>
         /// <returns>Core model</returns>
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Required")]
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
             // The core control is created with the converted form identity. The base overload then
             // copies the common FormControl members into it and returns it as the base type, which
             // is why it is cast back.
-            Server.Core.Model.Forms.Controls.DocumentViewerControl  result = new  Server.Core.Model.Forms.Controls.DocumentViewerControl(FormIdentity.ConvertToCoreModel());
+            DalsaTix.Core.Model.Forms.Controls.DocumentViewerControl  result = new  DalsaTix.Core.Model.Forms.Controls.DocumentViewerControl(FormIdentity.ConvertToCoreModel());
 
             // The returned object is the same core instance that was passed in, now carrying the
             // base members.
-            result = (Server.Core.Model.Forms.Controls.DocumentViewerControl)ConvertToCoreModel(result);
+            result = (DalsaTix.Core.Model.Forms.Controls.DocumentViewerControl)ConvertToCoreModel(result);
 
             // Plain values are copied unconditionally. A null Text is passed through as null.
             result.Text = Text;
@@ -1543,7 +1543,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             {
                 // This instance is immediately overwritten by the converted value on the next
                 // line, so only the converted object reaches the result.
-                result.UndockImage = new Server.Core.Model.Forms.Controls.ImageSettings();
+                result.UndockImage = new DalsaTix.Core.Model.Forms.Controls.ImageSettings();
                 result.UndockImage = UndockImage.ConvertToCoreModel();
             }
             // Permanent redaction and mask settings follow the same rule: flags are always copied,
@@ -1594,14 +1594,14 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// </summary>
         /// <param name="coreModelObject">The core model object</param>
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Required")]
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             // The null check only covers the argument itself. The cast below uses "as", so every
             // member read after it assumes the argument is a core DocumentViewerControl; passing
             // any other core control type leaves obj null.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Server.Core.Model.Forms.Controls.DocumentViewerControl obj = coreModelObject as Server.Core.Model.Forms.Controls.DocumentViewerControl;
+            DalsaTix.Core.Model.Forms.Controls.DocumentViewerControl obj = coreModelObject as DalsaTix.Core.Model.Forms.Controls.DocumentViewerControl;
 
             // The base members are copied first, and the viewer-specific values are then applied
             // on top of them.

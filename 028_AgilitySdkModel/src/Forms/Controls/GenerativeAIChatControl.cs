@@ -20,7 +20,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// GenerativeAIChatControl.
     /// </summary>
-    [DataContract(Name = "GenerativeAIChatControl", Namespace = WSMetadata.WebNamespace)]
+    [DataContract(Name = "GenerativeAIChatControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class GenerativeAIChatControl : FormControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Constructors

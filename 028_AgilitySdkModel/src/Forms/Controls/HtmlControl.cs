@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Represents the HtmlControl element.
     /// </summary>
-    [DataContract(Name = "HtmlControl", Namespace = WSMetadata.WebNamespace)]
+    [DataContract(Name = "HtmlControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class HtmlControl : FormControl, System.Runtime.Serialization.IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Constructors

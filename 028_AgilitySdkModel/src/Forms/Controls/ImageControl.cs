@@ -182,7 +182,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             {
                 // The converted settings are added one by one into the core control's collection,
                 // so any entries the core constructor created are kept rather than replaced.
-                foreach (Server.Core.Model.Forms.Controls.ImageSettings settings in (System.Collections.Generic.List<DalsaTix.Core.Model.Forms.Controls.ImageSettings>)this.ImageSettings.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Forms.Controls.ImageSettings settings in (System.Collections.Generic.List<DalsaTix.Core.Model.Forms.Controls.ImageSettings>)this.ImageSettings.ConvertToCoreModel())
                 {
                     // The core collection is created only when there is at least one setting to
                     // add; an empty SDK collection leaves the core value as the constructor left

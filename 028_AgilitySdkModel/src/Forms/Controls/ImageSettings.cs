@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Represent Image Settings on the Form Control.
     /// </summary>
-    [DataContract(Name = "ImageSettings", Namespace = Constants.SdkXmlNamespace)]
+    [DataContract(Name = "ImageSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ImageSettings : IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<KCoreModel.ImageSettings>
     {
         private Boolean loadFromStore;
@@ -136,7 +136,7 @@ namespace Agility.Sdk.Model.Forms.Controls
                 ImageSource = this.ImageSource,
                 LoadFromStore = this.loadFromStore,
                 AlternateText = this.AlternateText,
-                WebCaptureButtonTheme = (Server.Core.Model.Enumerations.WebCaptureButtonTheme)this.WebCaptureButtonTheme
+                WebCaptureButtonTheme = (DalsaTix.Core.Model.Enumerations.WebCaptureButtonTheme)this.WebCaptureButtonTheme
             };
         }
 

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Defines the Job Action Button
     /// </summary>
-    [DataContract(Name = "JobActionButtonControl", Namespace = Constants.SdkXmlNamespace)]
+    [DataContract(Name = "JobActionButtonControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobActionButtonControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<KCoreModel.FormControl>
     {
         private String text;
@@ -256,7 +256,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             coreJobActionButton.ImagePath = this.ImagePath;
             coreJobActionButton.LoadFromStore = this.loadFromStore;
             // An Int16 outside the enum's defined values is carried over unchecked.
-            coreJobActionButton.TextAlignment = (Server.Core.Model.Enumerations.TextAlignment)(Int16)this.TextAlignment;
+            coreJobActionButton.TextAlignment = (DalsaTix.Core.Model.Enumerations.TextAlignment)(Int16)this.TextAlignment;
             coreJobActionButton.Font = this.Font.ConvertToCoreModel();
             coreJobActionButton.JobActionButtonOptions = this.JobActionButtonOptions.ConvertToCoreModel();
             // Null ids are skipped, leaving the core object's defaults in place.

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms.Controls
    /// Mapping for a list control.
    /// </summary>
    [DataContract(Name = "MappingDetails", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-   public class MappingDetails : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.Controls.MappingDetails>
+   public class MappingDetails : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.MappingDetails>
    {
       /// <summary>
       /// Object data extension
@@ -90,10 +90,10 @@ namespace Agility.Sdk.Model.Forms.Controls
       /// ConvertToCoreModel
       /// </summary>
       /// <returns>MappingDetails</returns>
-      public Server.Core.Model.Forms.Controls.MappingDetails ConvertToCoreModel()
+      public DalsaTix.Core.Model.Forms.Controls.MappingDetails ConvertToCoreModel()
       {
          // Both strings are copied as they are. Null stays null and empty stays empty.
-         var retVal = new Server.Core.Model.Forms.Controls.MappingDetails
+         var retVal = new DalsaTix.Core.Model.Forms.Controls.MappingDetails
           {
              Source = Source,
              Value = Value
@@ -105,7 +105,7 @@ namespace Agility.Sdk.Model.Forms.Controls
       /// ConvertFromCoreModel
       /// </summary>
       /// <param name="coreModelObject">MappingDetails</param>
-      public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.MappingDetails coreModelObject)
+      public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.MappingDetails coreModelObject)
       {
          Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

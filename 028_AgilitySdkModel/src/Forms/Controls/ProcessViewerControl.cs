@@ -35,7 +35,7 @@ namespace Agility.Sdk.Model.Forms.Controls
    /// The Height property specifies the height of the diagram area in pixels.
    /// </summary>
    [DataContract(Name = "ProcessViewerControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-   public class ProcessViewerControl : FormControl, ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+   public class ProcessViewerControl : FormControl, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
    {
       /// <summary>
       /// SessionId, Version and ViewId are MappedItem objects rather than plain values.

@@ -353,7 +353,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// Pairs each SDK control with its server model type through the base collection.
     /// </summary>
     [CollectionDataContract( Name = "RadioButtonControlCollection", Namespace = "http://www.galtarix.com/agility/services/sdk" )]
-    public class RadioButtonControlCollection : BaseCollection<RadioButtonControl, Server.Core.Model.Forms.Controls.RadioButtonControl>
+    public class RadioButtonControlCollection : BaseCollection<RadioButtonControl, DalsaTix.Core.Model.Forms.Controls.RadioButtonControl>
     {
         public RadioButtonControlCollection()
         {

@@ -260,7 +260,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             var coreTabCollection = this.Tabs.ConvertToCoreModel();
             // Replaces any tabs already on the core object. Tabs are then added in the order the
             // SDK collection enumerates them.
-            coreModelObject.Tabs = new Server.Core.Model.Forms.Controls.TabControlItemCollection();
+            coreModelObject.Tabs = new DalsaTix.Core.Model.Forms.Controls.TabControlItemCollection();
             foreach (var coreTab in coreTabCollection)
             {
                 coreModelObject.Tabs.Add(coreTab);

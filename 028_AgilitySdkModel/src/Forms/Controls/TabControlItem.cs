@@ -277,7 +277,7 @@ namespace Agility.Sdk.Model.Forms.Controls
                     // ConvertFromCoreModel skips null on the way back.
                     if (coreModelObject.FormControlEvents == null)
                     {
-                        coreModelObject.FormControlEvents = new Server.Core.Model.Forms.Events.FormEventCollection();
+                        coreModelObject.FormControlEvents = new DalsaTix.Core.Model.Forms.Events.FormEventCollection();
                     }
                     coreModelObject.FormControlEvents.Add(e);
                 }

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// and columns. Property setters raise change notification, and the class converts to and from
     /// the server's core table control.
     /// </summary>
-    [DataContract(Name = "TableControl", Namespace = Constants.Namespace)]
+    [DataContract(Name = "TableControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TableControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         /// <summary>

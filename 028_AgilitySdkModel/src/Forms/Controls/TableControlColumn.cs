@@ -25,9 +25,9 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// type through a round trip.
     /// </summary>
     [KnownType(typeof(TouchTableControlColumn))]
-    [DataContract(Name = "TableControlColumn", Namespace = Constants.ServiceNamespace)]
+    [DataContract(Name = "TableControlColumn", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [XmlInclude(typeof(TouchTableControlColumn))]
-    public class TableControlColumn : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Controls.TableControlColumn>
+    public class TableControlColumn : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.TableControlColumn>
     {
         #region private members
         private ExtensionDataObject extensionDataObjectvalue;
@@ -587,11 +587,11 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts a TableControlColumn (SDK Layer version) to and instance of core version.
         /// </summary>
         /// <returns></returns>
-        public virtual Server.Core.Model.Forms.Controls.TableControlColumn ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Forms.Controls.TableControlColumn ConvertToCoreModel()
         {
             // Builds a fresh core column and fills it through the overload below. A derived type
             // that overrides that overload therefore changes this result too.
-            var coreTableControlColumn = new Server.Core.Model.Forms.Controls.TableControlColumn();
+            var coreTableControlColumn = new DalsaTix.Core.Model.Forms.Controls.TableControlColumn();
             this.ConvertToCoreModel(
                 coreTableControlColumn);
             return coreTableControlColumn;
@@ -601,13 +601,13 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts a TableControlColumn (SDK Layer version) to and instance of core version.
         /// </summary>
         /// <param name="coreColumn">The core model TableControlColumn object.</param>
-        public virtual void ConvertToCoreModel(Server.Core.Model.Forms.Controls.TableControlColumn coreColumn)
+        public virtual void ConvertToCoreModel(DalsaTix.Core.Model.Forms.Controls.TableControlColumn coreColumn)
         {
             ArgumentValidator.ValidateForNotNull(
                 "coreColumn",
                 coreColumn);
 
-            Server.Core.Model.Forms.Controls.TableControlColumn coreTableControlColumn = coreColumn;
+            DalsaTix.Core.Model.Forms.Controls.TableControlColumn coreTableControlColumn = coreColumn;
 
             // Identity is read without a null check, so it must be set before conversion; the
             // constructor sets it.
@@ -648,12 +648,12 @@ namespace Agility.Sdk.Model.Forms.Controls
             }
 
             // StaticData is enumerated without a null check, so it must be set.
-            Server.Core.Model.BaseCollection<Server.Core.Model.Forms.Controls.StaticDataItem> staticDataCollection = this.StaticData.ConvertToCoreModel();
+            DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Forms.Controls.StaticDataItem> staticDataCollection = this.StaticData.ConvertToCoreModel();
 
             // A new collection replaces the core one, so converting into the same core column
             // twice does not duplicate the static items.
-            coreTableControlColumn.StaticData = new Server.Core.Model.Forms.Controls.StaticDataItemCollection();
-            foreach (Server.Core.Model.Forms.Controls.StaticDataItem staticData in staticDataCollection)
+            coreTableControlColumn.StaticData = new DalsaTix.Core.Model.Forms.Controls.StaticDataItemCollection();
+            foreach (DalsaTix.Core.Model.Forms.Controls.StaticDataItem staticData in staticDataCollection)
             {
                 coreTableControlColumn.StaticData.Add(staticData);
             }
@@ -666,7 +666,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             #region Custom Dropdown
             // The short is cast to the core Display enumeration without a range check, so a number
             // the enumeration does not define passes through unchanged.
-            coreTableControlColumn.Display = (Server.Core.Model.Enumerations.Display)this.Display;
+            coreTableControlColumn.Display = (DalsaTix.Core.Model.Enumerations.Display)this.Display;
             coreTableControlColumn.TextColumnWidth = this.TextColumnWidth;
             coreTableControlColumn.ValueColumnWidth = this.ValueColumnWidth;
             coreTableControlColumn.ShowAsImage = this.ShowAsImage;
@@ -687,7 +687,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             {
                 // The converted value is cast to the core CustomActionButton type, so it must be
                 // that type or derive from it; otherwise the cast throws InvalidCastException.
-                coreTableControlColumn.CustomActionButtonConfiguration = (Server.Core.Model.Forms.Controls.CustomActionButton)this.CustomActionButtonConfiguration.ConvertToCoreModel();
+                coreTableControlColumn.CustomActionButtonConfiguration = (DalsaTix.Core.Model.Forms.Controls.CustomActionButton)this.CustomActionButtonConfiguration.ConvertToCoreModel();
             }
 
             coreTableControlColumn.DisplayDateWithoutTime = this.DisplayDateWithoutTime;
@@ -712,7 +712,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts to SDK model object from Core model object. 
         /// </summary>
         /// <param name="coreModelObject">The core model.</param>
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.TableControlColumn coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.TableControlColumn coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(
                 "coreModelObject",

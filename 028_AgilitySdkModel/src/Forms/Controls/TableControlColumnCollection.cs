@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// Serialized as a list named TableControlColumnCollection. The two type arguments pair each
     /// SDK column with its core counterpart for conversion.
     /// </summary>
-    [CollectionDataContract(Name = "TableControlColumnCollection", Namespace = Constants.ServiceNamespace)]
+    [CollectionDataContract(Name = "TableControlColumnCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TableControlColumnCollection : BaseCollection<TableControlColumn, DalsaTix.Core.Model.Forms.Controls.TableControlColumn>
     {
         /// <summary>

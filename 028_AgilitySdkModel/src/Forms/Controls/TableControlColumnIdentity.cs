@@ -13,8 +13,8 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Defines the Identifier of a Table Column such as its ID.
     /// </summary>
-    [DataContract(Name = "TableControlColumnIdentity", Namespace = Constants.ServiceNamespace)]    
-    public class TableControlColumnIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Controls.TableControlColumnIdentity>
+    [DataContract(Name = "TableControlColumnIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]    
+    public class TableControlColumnIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.TableControlColumnIdentity>
     {
         #region Fields
 
@@ -66,17 +66,17 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Converts to core model.
         /// </summary>
         /// <returns></returns>            
-        public Server.Core.Model.Forms.Controls.TableControlColumnIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Controls.TableControlColumnIdentity ConvertToCoreModel()
         {            
             // Only Id is carried over, and a new core identity is returned on every call.
-            return new Server.Core.Model.Forms.Controls.TableControlColumnIdentity(){Id = this.Id};
+            return new DalsaTix.Core.Model.Forms.Controls.TableControlColumnIdentity(){Id = this.Id};
         }
 
         /// <summary>
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>                    
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.TableControlColumnIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.TableControlColumnIdentity coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(
             "coreModelObject",

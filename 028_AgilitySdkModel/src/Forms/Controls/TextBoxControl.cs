@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// A Text Box control for any form.
     /// </summary>
-    [DataContract(Name = "TextBoxControl", Namespace = Constants.Namespace)]
+    [DataContract(Name = "TextBoxControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [KnownType(typeof(TouchTextBoxControl))]
     [XmlInclude(typeof(TouchTextBoxControl))]
     public class TextBoxControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<CoreModel.Forms.Controls.FormControl>

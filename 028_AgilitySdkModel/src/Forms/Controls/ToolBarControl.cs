@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     [KnownType(typeof(TouchToolBarControl))]
     [XmlInclude(typeof(TouchToolBarControl))]
     [DataContract(Name = "ToolBarControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ToolBarControl : FormControl, ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class ToolBarControl : FormControl, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region CTORS
 
@@ -119,9 +119,9 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Creates an empty core toolbar and fills it through the typed overload, so both entry
         /// points share one mapping.
         /// </summary>
-        override public Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        override public DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.ToolBarControl formControl = new Server.Core.Model.Forms.Controls.ToolBarControl();
+            DalsaTix.Core.Model.Forms.Controls.ToolBarControl formControl = new DalsaTix.Core.Model.Forms.Controls.ToolBarControl();
             ConvertToCoreModel(formControl);
             return formControl;
         }
@@ -130,7 +130,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Base members are copied first, then the toolbar's own members. A subclass that overrides
         /// this keeps that order by calling this method before adding its own fields.
         /// </summary>
-        public void ConvertToCoreModel(Server.Core.Model.Forms.Controls.ToolBarControl coreModelObject)
+        public void ConvertToCoreModel(DalsaTix.Core.Model.Forms.Controls.ToolBarControl coreModelObject)
         {
             base.ConvertToCoreModel(coreModelObject);
 
@@ -138,7 +138,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             // (for example a menu item) is added as a null entry rather than being skipped. Items
             // are appended to whatever the target collection already holds, so converting into a
             // reused object accumulates buttons.
-            this.ChildItems.ConvertToCoreModel().ForEach(x => coreModelObject.ChildItems.Add(x as Server.Core.Model.Forms.Controls.ToolBarButton));
+            this.ChildItems.ConvertToCoreModel().ForEach(x => coreModelObject.ChildItems.Add(x as DalsaTix.Core.Model.Forms.Controls.ToolBarButton));
             coreModelObject.BackgroundColor = this.BackgroundColor;
             coreModelObject.DefaultItemWidth = this.DefaultItemWidth;
         }
@@ -147,11 +147,11 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// The argument must be a core ToolBarControl. The 'as' cast yields null for any other
         /// FormControl, and the members are read from that result.
         /// </summary>
-        override public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        override public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            Server.Core.Model.Forms.Controls.ToolBarControl coreModel = coreModelObject as Server.Core.Model.Forms.Controls.ToolBarControl;
+            DalsaTix.Core.Model.Forms.Controls.ToolBarControl coreModel = coreModelObject as DalsaTix.Core.Model.Forms.Controls.ToolBarControl;
             // The base conversion runs before the toolbar members, mirroring ConvertToCoreModel.
             base.ConvertFromCoreModel(coreModelObject);
 
@@ -174,7 +174,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     [KnownType(typeof(ToolBarMenuItem))]
     [XmlInclude(typeof(ToolBarMenuItem))]
     [DataContract(Name = "ToolBarControlItem", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ToolBarControlItem : FormControl, ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class ToolBarControlItem : FormControl, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         public ToolBarControlItem()
         { }
@@ -369,9 +369,9 @@ namespace Agility.Sdk.Model.Forms.Controls
             }
         }
 
-        override public Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        override public DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.ToolBarControlItem formControl = new Server.Core.Model.Forms.Controls.ToolBarControlItem();
+            DalsaTix.Core.Model.Forms.Controls.ToolBarControlItem formControl = new DalsaTix.Core.Model.Forms.Controls.ToolBarControlItem();
             ConvertToCoreModel(formControl);
             return formControl;
         }
@@ -380,7 +380,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Confirmation and Font are optional. When they are null the core object's own values are
         /// left as they were, rather than being cleared.
         /// </summary>
-        public void ConvertToCoreModel(Server.Core.Model.Forms.Controls.ToolBarControlItem coreModelObject)
+        public void ConvertToCoreModel(DalsaTix.Core.Model.Forms.Controls.ToolBarControlItem coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -409,12 +409,12 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// The argument must be a core ToolBarControlItem or a subtype. Members are read from the
         /// result of the 'as' cast.
         /// </summary>
-        override public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        override public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);
 
-            Server.Core.Model.Forms.Controls.ToolBarControlItem toolBarControlItem = coreModelObject as Server.Core.Model.Forms.Controls.ToolBarControlItem;
+            DalsaTix.Core.Model.Forms.Controls.ToolBarControlItem toolBarControlItem = coreModelObject as DalsaTix.Core.Model.Forms.Controls.ToolBarControlItem;
             this.Text = toolBarControlItem.Text;
             this.CausesValidation = toolBarControlItem.CausesValidation;
             // When the core object has no confirmation, the current Confirmation is kept rather

@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Represents the ConditionalColor control element.
     /// </summary>
-    [DataContract(Name = "ConditionalColor", Namespace = WSMetadata.WebNamespace)]
+    [DataContract(Name = "ConditionalColor", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ConditionalColor : System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.ConditionalColor>
     {
         /// <summary>
@@ -205,7 +205,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Represents the ConditionalColorCollection collection.
     /// </summary>
-    [CollectionDataContract(Name = "ConditionalColorCollection", Namespace = WSMetadata.WebNamespace)]
+    [CollectionDataContract(Name = "ConditionalColorCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ConditionalColorCollection : BaseCollection<ConditionalColor, DalsaTix.Core.Model.Forms.Controls.ConditionalColor>
     {
         #region Constructors

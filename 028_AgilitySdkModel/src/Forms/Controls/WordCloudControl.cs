@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// A version of the WordCloud Control
     /// </summary>
-    [DataContract(Name = "WordCloudControl", Namespace = WSMetadata.WebNamespace)]
+    [DataContract(Name = "WordCloudControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class WordCloudControl : FormControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Constructors

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Forms.Controls
 
     /// <summary>Represents a work queue control.</summary>
     [DataContract(Name = "WorkQueueControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class WorkQueueControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class WorkQueueControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         /// <summary>
         /// Parameterless defaults: retrieve 50 activities, show 10 per page, and expand the query
@@ -1396,12 +1396,12 @@ namespace Agility.Sdk.Model.Forms.Controls
         {
             //call the base type ConvertToCoreModel method to copy the values from 
             //the child class (WorkQueueControl) into the core model base object (FormControl)
-            var coreModelObject = new Server.Core.Model.Forms.Controls.WorkQueueControl(
+            var coreModelObject = new DalsaTix.Core.Model.Forms.Controls.WorkQueueControl(
                  this.FormIdentity.ConvertToCoreModel());
 
             // The base ConvertToCoreModel must return the same core WorkQueueControl type,
             // otherwise this cast throws InvalidCastException.
-            coreModelObject = (Server.Core.Model.Forms.Controls.WorkQueueControl)this.ConvertToCoreModel(coreModelObject);
+            coreModelObject = (DalsaTix.Core.Model.Forms.Controls.WorkQueueControl)this.ConvertToCoreModel(coreModelObject);
 
             //set core model properties for the core model object
             coreModelObject.AutomaticallyPopulate = false;
@@ -1416,7 +1416,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             coreModelObject.Font = Font.ConvertToCoreModel();
             // The numeric short values cross directly into core enums. A value the enum does not
             // define is still carried through, and no exception is raised.
-            coreModelObject.BorderStyle = (Server.Core.Model.Enumerations.BorderStyle)BorderStyle;
+            coreModelObject.BorderStyle = (DalsaTix.Core.Model.Enumerations.BorderStyle)BorderStyle;
 
             // When this or any other guarded nested object is null, the core property keeps
             // whatever value the core constructor gave it.
@@ -1424,18 +1424,18 @@ namespace Agility.Sdk.Model.Forms.Controls
             {
                 coreModelObject.ActivityNameSettings = this.ActivityNameSettings.ConvertToCoreModel();
             }
-            coreModelObject.ActivityType = (Server.Core.Model.Enumerations.ActivityTypeFilters)ActivityType;
+            coreModelObject.ActivityType = (DalsaTix.Core.Model.Enumerations.ActivityTypeFilters)ActivityType;
             coreModelObject.CaseTasksOnly = CaseTasksOnly;
             coreModelObject.Priority = Priority;
-            coreModelObject.AssignedTo = (Server.Core.Model.Enumerations.ActivityAssignedTo)AssignedTo;
-            coreModelObject.ActivitySLA = (Server.Core.Model.Enumerations.SLA)ActivitySLA;
-            coreModelObject.ActivityStatus = (Server.Core.Model.Enumerations.WorkQueueActivityStatus)ActivityStatus;
+            coreModelObject.AssignedTo = (DalsaTix.Core.Model.Enumerations.ActivityAssignedTo)AssignedTo;
+            coreModelObject.ActivitySLA = (DalsaTix.Core.Model.Enumerations.SLA)ActivitySLA;
+            coreModelObject.ActivityStatus = (DalsaTix.Core.Model.Enumerations.WorkQueueActivityStatus)ActivityStatus;
             if (this.DueDateSettings != null)
             {
                 coreModelObject.DueDateSettings = this.DueDateSettings.ConvertToCoreModel();
             }
             coreModelObject.Process = Process;
-            coreModelObject.JobSLA = (Server.Core.Model.Enumerations.SLA)JobSLA;
+            coreModelObject.JobSLA = (DalsaTix.Core.Model.Enumerations.SLA)JobSLA;
             if (CaseReference != null)
             {
                 coreModelObject.CaseReference = CaseReference.ConvertToCoreModel();
@@ -1458,11 +1458,11 @@ namespace Agility.Sdk.Model.Forms.Controls
             coreModelObject.ShowHeader = ShowHeader;
             coreModelObject.HeaderLabel = HeaderLabel;
             coreModelObject.ShowAlternateRowColor = ShowAlternateRowColor;
-            coreModelObject.SortColumn = (Server.Core.Model.Enumerations.WorkQueueColumn)SortColumn;
-            coreModelObject.SortOrder = (Server.Core.Model.Enumerations.SortOrder)SortOrder;
+            coreModelObject.SortColumn = (DalsaTix.Core.Model.Enumerations.WorkQueueColumn)SortColumn;
+            coreModelObject.SortOrder = (DalsaTix.Core.Model.Enumerations.SortOrder)SortOrder;
             coreModelObject.AllowAnyResourceSelection = AllowAnyResourceSelection;
             coreModelObject.AllowSubordinateResourceSelection = AllowSubordinateResourceSelection;
-            coreModelObject.SubordinateLevel = (Server.Core.Model.Enumerations.SubordinateLevel)SubordinateLevel;
+            coreModelObject.SubordinateLevel = (DalsaTix.Core.Model.Enumerations.SubordinateLevel)SubordinateLevel;
             coreModelObject.AllowAutoComplete = AllowAutoComplete;
             coreModelObject.AllowReassign = AllowReassign;
             // ExcludeEveryoneGroup is an auto-property, so changing it never raised
@@ -1508,7 +1508,7 @@ namespace Agility.Sdk.Model.Forms.Controls
                 coreModelObject.ResourceId = ResourceId.ConvertToCoreModel();
             }
             coreModelObject.ShowQueryEditor = ShowQueryEditor;
-            coreModelObject.QueryType = (Server.Core.Model.Enumerations.QueryAccessType)QueryType;
+            coreModelObject.QueryType = (DalsaTix.Core.Model.Enumerations.QueryAccessType)QueryType;
             if (InitializeQuery != null)
             {
                 coreModelObject.InitializeQuery = InitializeQuery.ConvertToCoreModel();
@@ -1518,7 +1518,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             // ShowQueryListExpanded and QueryDisplayType are auto-properties without change
             // notification. QueryDisplayType is cast to the core enum without a range check.
             coreModelObject.ShowQueryListExpanded = ShowQueryListExpanded;
-            coreModelObject.QueryDisplayType = (Server.Core.Model.Enumerations.QueryDisplayType)QueryDisplayType;
+            coreModelObject.QueryDisplayType = (DalsaTix.Core.Model.Enumerations.QueryDisplayType)QueryDisplayType;
             coreModelObject.SortingWorkTypeField = SortingWorkTypeField;
 
             return coreModelObject;
@@ -1537,7 +1537,7 @@ namespace Agility.Sdk.Model.Forms.Controls
 
             // This conversion expects a core WorkQueueControl. The as cast yields null for any
             // other FormControl type, and the member reads below depend on it being non-null.
-            var _core = coreModelObject as Server.Core.Model.Forms.Controls.WorkQueueControl;
+            var _core = coreModelObject as DalsaTix.Core.Model.Forms.Controls.WorkQueueControl;
 
             //call the base type ConvertFromCoreModel method to copy the values from the 
             //core model object (WorkQueueControl) into the sdk child class (FormControl)

@@ -59,9 +59,9 @@ namespace Agility.Sdk.Model.Forms.Controls
         public ExtensionDataObject ExtensionData { get; set; }
 
         #region Core Model Conversion
-        public Server.Core.Model.Forms.Controls.WorkQueueMetadataInfo ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Controls.WorkQueueMetadataInfo ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.WorkQueueMetadataInfo coreModelObject = new Server.Core.Model.Forms.Controls.WorkQueueMetadataInfo();
+            DalsaTix.Core.Model.Forms.Controls.WorkQueueMetadataInfo coreModelObject = new DalsaTix.Core.Model.Forms.Controls.WorkQueueMetadataInfo();
 
             if (this.Identity != null)
             {
@@ -76,7 +76,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.WorkQueueMetadataInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.WorkQueueMetadataInfo coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -53,9 +53,9 @@ namespace Agility.Sdk.Model.Forms.Controls
         public ExtensionDataObject ExtensionData { get; set; }
 
         #region Core Model Conversion
-        public Server.Core.Model.Forms.Controls.WorkQueueInfo ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Controls.WorkQueueInfo ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.WorkQueueInfo coreModelObject = new Server.Core.Model.Forms.Controls.WorkQueueInfo();
+            DalsaTix.Core.Model.Forms.Controls.WorkQueueInfo coreModelObject = new DalsaTix.Core.Model.Forms.Controls.WorkQueueInfo();
 
             if (this.Identity != null)
             {
@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             return coreModelObject;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.WorkQueueInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.WorkQueueInfo coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -151,7 +151,7 @@ namespace Agility.Sdk.Model.Forms.Events
         public MFPScanAction()
         {
             this.Identity = new FormActionIdentity();
-            this.Identity.ActionType = Server.Core.Model.Enumerations.FormActionType.MFPScan;
+            this.Identity.ActionType = DalsaTix.Core.Model.Enumerations.FormActionType.MFPScan;
             // Set the default value to server.
             this.CompleteOnServer = true;
         }
@@ -177,9 +177,9 @@ namespace Agility.Sdk.Model.Forms.Events
         /// Builds a new core scan action. The base members are filled first, then each scan member;
         /// a null SDK member leaves the matching core member at its default.
         /// </summary>
-        public override Server.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
         {
-            var rtnval = new Server.Core.Model.Forms.Events.MFPScanAction();
+            var rtnval = new DalsaTix.Core.Model.Forms.Events.MFPScanAction();
 
             base.ConvertToCoreModel(rtnval);
             if (this.DocumentId != null)
@@ -211,10 +211,10 @@ namespace Agility.Sdk.Model.Forms.Events
         /// The argument must be a core MFPScanAction. Another FormAction subtype makes the "as"
         /// cast yield null, and the member reads below then throw.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            var realType = coreModelObject as Server.Core.Model.Forms.Events.MFPScanAction;
+            var realType = coreModelObject as DalsaTix.Core.Model.Forms.Events.MFPScanAction;
 
             base.ConvertFromCoreModel(coreModelObject);
             // A null core member leaves the current SDK value in place rather than clearing it, so
@@ -252,9 +252,9 @@ namespace Agility.Sdk.Model.Forms.Events
         /// Fills a core scan action supplied by the caller instead of creating one. The base
         /// conversion result is cast back, so it must be an MFPScanAction.
         /// </summary>
-        protected void ConvertToCoreModel(Server.Core.Model.Forms.Events.MFPScanAction coreModelObject)
+        protected void ConvertToCoreModel(DalsaTix.Core.Model.Forms.Events.MFPScanAction coreModelObject)
         {
-            coreModelObject = (Server.Core.Model.Forms.Events.MFPScanAction)base.ConvertToCoreModel(coreModelObject);
+            coreModelObject = (DalsaTix.Core.Model.Forms.Events.MFPScanAction)base.ConvertToCoreModel(coreModelObject);
             if (this.DocumentId != null)
             {
                 coreModelObject.DocumentId = this.DocumentId.ConvertToCoreModel();
@@ -296,16 +296,16 @@ namespace Agility.Sdk.Model.Forms.Events
         {
         }
 
-        public override Server.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Events.KapowAction coreKapowAction = new Server.Core.Model.Forms.Events.KapowAction();
+            DalsaTix.Core.Model.Forms.Events.KapowAction coreKapowAction = new DalsaTix.Core.Model.Forms.Events.KapowAction();
             // The base conversion fills the supplied instance. Its result is cast back, so it must
             // still be a core KapowAction.
-            coreKapowAction = (Server.Core.Model.Forms.Events.KapowAction)base.ConvertToCoreModel(coreKapowAction);
+            coreKapowAction = (DalsaTix.Core.Model.Forms.Events.KapowAction)base.ConvertToCoreModel(coreKapowAction);
             return coreKapowAction;
         }
 
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);
@@ -320,7 +320,7 @@ namespace Agility.Sdk.Model.Forms.Events
     /// Plain user name and password pair, converted field by field to the core Credentials.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "Credentials")]
-    public class Credentials : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Events.Credentials>
+    public class Credentials : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.Credentials>
     {
         public Credentials()
         {
@@ -350,17 +350,17 @@ namespace Agility.Sdk.Model.Forms.Events
             set;
         }
 
-        public Server.Core.Model.Forms.Events.Credentials ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Events.Credentials ConvertToCoreModel()
         {
             // Null user name or password values are copied as they are; no defaults are applied.
-            Server.Core.Model.Forms.Events.Credentials rtnval = new Server.Core.Model.Forms.Events.Credentials();
+            DalsaTix.Core.Model.Forms.Events.Credentials rtnval = new DalsaTix.Core.Model.Forms.Events.Credentials();
             rtnval.UserName = this.UserName;
             rtnval.Password = this.Password;
 
             return rtnval;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Events.Credentials coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.Credentials coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.UserName = coreModelObject.UserName;
@@ -409,9 +409,9 @@ namespace Agility.Sdk.Model.Forms.Events
         /// The base members are copied one by one here instead of through the base conversion. A
         /// new base member must therefore be added here as well.
         /// </summary>
-        public override Server.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Events.JavaScriptAction rtnval = new Server.Core.Model.Forms.Events.JavaScriptAction();
+            DalsaTix.Core.Model.Forms.Events.JavaScriptAction rtnval = new DalsaTix.Core.Model.Forms.Events.JavaScriptAction();
             rtnval.Identity = this.Identity.ConvertToCoreModel();
             rtnval.Method = this.Method.ConvertToCoreModel();
             rtnval.Description = this.Description;
@@ -422,11 +422,11 @@ namespace Agility.Sdk.Model.Forms.Events
             // empty SDK collection leaves the core member null.
             if (this.Languages != null)
             {
-                foreach (Server.Core.Model.Forms.Events.EventLanguage l in this.Languages.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Forms.Events.EventLanguage l in this.Languages.ConvertToCoreModel())
                 {
                     if (rtnval.Languages == null)
                     {
-                        rtnval.Languages = new Server.Core.Model.Forms.Events.EventLanguageCollection();
+                        rtnval.Languages = new DalsaTix.Core.Model.Forms.Events.EventLanguageCollection();
                     }
 
                     rtnval.Languages.Add(l);
@@ -442,10 +442,10 @@ namespace Agility.Sdk.Model.Forms.Events
         /// The argument must be a core JavaScriptAction, or the cast yields null and the reads
         /// below throw. Languages must already be non-null on this instance.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            Server.Core.Model.Forms.Events.JavaScriptAction realType = coreModelObject as Server.Core.Model.Forms.Events.JavaScriptAction;
+            DalsaTix.Core.Model.Forms.Events.JavaScriptAction realType = coreModelObject as DalsaTix.Core.Model.Forms.Events.JavaScriptAction;
             this.Languages.ConvertFromCoreModel(realType.Languages);
             this.Description = realType.Description;
             this.Identity.ConvertFromCoreModel(realType.Identity);
@@ -463,7 +463,7 @@ namespace Agility.Sdk.Model.Forms.Events
     /// defaults so that a new instance serializes an empty host and empty credentials.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "FuzzyDatabaseHost")]
-    public class FuzzyDatabaseHost : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Events.FuzzyDatabaseHost>
+    public class FuzzyDatabaseHost : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.FuzzyDatabaseHost>
     {
         public FuzzyDatabaseHost()
         {
@@ -495,9 +495,9 @@ namespace Agility.Sdk.Model.Forms.Events
             set;
         }
 
-        public Server.Core.Model.Forms.Events.FuzzyDatabaseHost ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Events.FuzzyDatabaseHost ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Events.FuzzyDatabaseHost rtnval = new Server.Core.Model.Forms.Events.FuzzyDatabaseHost();
+            DalsaTix.Core.Model.Forms.Events.FuzzyDatabaseHost rtnval = new DalsaTix.Core.Model.Forms.Events.FuzzyDatabaseHost();
             rtnval.HostName = this.HostName;
             // Null credentials are skipped, which leaves the core Credentials at its default.
             if (this.Credentials != null)
@@ -508,7 +508,7 @@ namespace Agility.Sdk.Model.Forms.Events
             return rtnval;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FuzzyDatabaseHost coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FuzzyDatabaseHost coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.HostName = coreModelObject.HostName;
@@ -569,12 +569,12 @@ namespace Agility.Sdk.Model.Forms.Events
 
         public HideActionMenuAction()
         {
-            this.Identity.ActionType = Server.Core.Model.Enumerations.FormActionType.HideActionMenu;
+            this.Identity.ActionType = DalsaTix.Core.Model.Enumerations.FormActionType.HideActionMenu;
         }
 
-        public override Server.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Events.HideActionMenuAction rtnVal = new Server.Core.Model.Forms.Events.HideActionMenuAction();
+            DalsaTix.Core.Model.Forms.Events.HideActionMenuAction rtnVal = new DalsaTix.Core.Model.Forms.Events.HideActionMenuAction();
             // The base members are filled into the new instance before the menu identity is set.
             this.ConvertToCoreModel(rtnVal);
             // ActionMenuIdentity must be set before conversion, because it is dereferenced here
@@ -587,11 +587,11 @@ namespace Agility.Sdk.Model.Forms.Events
         /// The argument must be a core HideActionMenuAction carrying a menu identity. A fresh SDK
         /// identity is always created, replacing any earlier one.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);
-            Server.Core.Model.Forms.Events.HideActionMenuAction realType = coreModelObject as Server.Core.Model.Forms.Events.HideActionMenuAction;
+            DalsaTix.Core.Model.Forms.Events.HideActionMenuAction realType = coreModelObject as DalsaTix.Core.Model.Forms.Events.HideActionMenuAction;
             this.ActionMenuIdentity = new ActionMenuIdentity();
             this.ActionMenuIdentity.ConvertFromCoreModel(realType.ActionMenuIdentity);
         }
@@ -623,12 +623,12 @@ namespace Agility.Sdk.Model.Forms.Events
 
         public ShowActionMenuAction()
         {
-            this.Identity.ActionType = Server.Core.Model.Enumerations.FormActionType.ShowActionMenu;
+            this.Identity.ActionType = DalsaTix.Core.Model.Enumerations.FormActionType.ShowActionMenu;
         }
 
-        public override Server.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Events.ShowActionMenuAction rtnVal = new Server.Core.Model.Forms.Events.ShowActionMenuAction();
+            DalsaTix.Core.Model.Forms.Events.ShowActionMenuAction rtnVal = new DalsaTix.Core.Model.Forms.Events.ShowActionMenuAction();
             this.ConvertToCoreModel(rtnVal);
             // ActionMenuIdentity must be non-null before conversion, because it is dereferenced
             // here without a check.
@@ -639,11 +639,11 @@ namespace Agility.Sdk.Model.Forms.Events
         /// <summary>
         /// The argument must be a core ShowActionMenuAction whose menu identity is set.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);
-            Server.Core.Model.Forms.Events.ShowActionMenuAction realType = coreModelObject as Server.Core.Model.Forms.Events.ShowActionMenuAction;
+            DalsaTix.Core.Model.Forms.Events.ShowActionMenuAction realType = coreModelObject as DalsaTix.Core.Model.Forms.Events.ShowActionMenuAction;
             this.ActionMenuIdentity = new ActionMenuIdentity();
             this.ActionMenuIdentity.ConvertFromCoreModel(realType.ActionMenuIdentity);
         }
@@ -750,12 +750,12 @@ namespace Agility.Sdk.Model.Forms.Events
             this.UseSiteNavigation = true;
         }
 
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A direct cast is used here, so a core object of another type throws
             // InvalidCastException at this point rather than a null reference later.
-            Server.Core.Model.Forms.Events.ShowNavigationAction realType = (Server.Core.Model.Forms.Events.ShowNavigationAction)coreModelObject;
+            DalsaTix.Core.Model.Forms.Events.ShowNavigationAction realType = (DalsaTix.Core.Model.Forms.Events.ShowNavigationAction)coreModelObject;
             this.Identity.ConvertFromCoreModel(realType.Identity);
             this.Languages.ConvertFromCoreModel(realType.Languages);
             this.Description = realType.Description;
@@ -776,12 +776,12 @@ namespace Agility.Sdk.Model.Forms.Events
             this.SiteNavigationToUse = (short)realType.SiteNavigationToUse;
         }
 
-        public override Server.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Events.ShowNavigationAction rtnVal = new Server.Core.Model.Forms.Events.ShowNavigationAction();
+            DalsaTix.Core.Model.Forms.Events.ShowNavigationAction rtnVal = new DalsaTix.Core.Model.Forms.Events.ShowNavigationAction();
             rtnVal.Identity = this.Identity.ConvertToCoreModel();
             rtnVal.Description = this.Description;
-            rtnVal.MenuDirection = (Server.Core.Model.Enumerations.MenuDirection)this.MenuDirection;
+            rtnVal.MenuDirection = (DalsaTix.Core.Model.Enumerations.MenuDirection)this.MenuDirection;
             if (this.NavigationMenuIdentity != null)
             {
                 rtnVal.NavigationMenuIdentity = this.NavigationMenuIdentity.ConvertToCoreModel();
@@ -793,11 +793,11 @@ namespace Agility.Sdk.Model.Forms.Events
             // when at least one language exists.
             if (this.Languages != null)
             {
-                foreach (Server.Core.Model.Forms.Events.EventLanguage l in this.Languages.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Forms.Events.EventLanguage l in this.Languages.ConvertToCoreModel())
                 {
                     if (rtnVal.Languages == null)
                     {
-                        rtnVal.Languages = new Server.Core.Model.Forms.Events.EventLanguageCollection();
+                        rtnVal.Languages = new DalsaTix.Core.Model.Forms.Events.EventLanguageCollection();
                     }
 
                     rtnVal.Languages.Add(l);
@@ -835,9 +835,9 @@ namespace Agility.Sdk.Model.Forms.Events
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "RefreshPageRenditionAction")]
     public class RefreshPageRenditionAction : FormAction
     {
-        public override Server.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Events.RefreshPageRenditionAction rtnVal = new Server.Core.Model.Forms.Events.RefreshPageRenditionAction();
+            DalsaTix.Core.Model.Forms.Events.RefreshPageRenditionAction rtnVal = new DalsaTix.Core.Model.Forms.Events.RefreshPageRenditionAction();
             // Identity and Method are dereferenced here, so both must be non-null.
             rtnVal.Identity = this.Identity.ConvertToCoreModel();
             rtnVal.Method = this.Method.ConvertToCoreModel();
@@ -845,11 +845,11 @@ namespace Agility.Sdk.Model.Forms.Events
             rtnVal.ExcludeFromVariablesDeployedForm = this.ExcludeFromVariablesDeployedForm;
             if (this.Languages != null)
             {
-                foreach (Server.Core.Model.Forms.Events.EventLanguage l in this.Languages.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Forms.Events.EventLanguage l in this.Languages.ConvertToCoreModel())
                 {
                     if (rtnVal.Languages == null)
                     {
-                        rtnVal.Languages = new Server.Core.Model.Forms.Events.EventLanguageCollection();
+                        rtnVal.Languages = new DalsaTix.Core.Model.Forms.Events.EventLanguageCollection();
                     }
 
                     rtnVal.Languages.Add(l);
@@ -863,10 +863,10 @@ namespace Agility.Sdk.Model.Forms.Events
         /// The argument must be a core RefreshPageRenditionAction, or the cast yields null and the
         /// reads below throw.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            Server.Core.Model.Forms.Events.RefreshPageRenditionAction realType = coreModelObject as Server.Core.Model.Forms.Events.RefreshPageRenditionAction;
+            DalsaTix.Core.Model.Forms.Events.RefreshPageRenditionAction realType = coreModelObject as DalsaTix.Core.Model.Forms.Events.RefreshPageRenditionAction;
             this.Identity.ConvertFromCoreModel(realType.Identity);
             this.Method.ConvertFromCoreModel(realType.Method);
             this.Description = realType.Description;
@@ -886,20 +886,20 @@ namespace Agility.Sdk.Model.Forms.Events
         /// Only the identity, method, description and languages take part in conversion for this
         /// action.
         /// </summary>
-        public override Server.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Events.SearchDaxEntityAction rtnVal = new Server.Core.Model.Forms.Events.SearchDaxEntityAction();
+            DalsaTix.Core.Model.Forms.Events.SearchDaxEntityAction rtnVal = new DalsaTix.Core.Model.Forms.Events.SearchDaxEntityAction();
             rtnVal.Identity = this.Identity.ConvertToCoreModel();
             rtnVal.Method = this.Method.ConvertToCoreModel();
             rtnVal.Description = this.Description;
 
             if (this.Languages != null)
             {
-                foreach (Server.Core.Model.Forms.Events.EventLanguage l in this.Languages.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Forms.Events.EventLanguage l in this.Languages.ConvertToCoreModel())
                 {
                     if (rtnVal.Languages == null)
                     {
-                        rtnVal.Languages = new Server.Core.Model.Forms.Events.EventLanguageCollection();
+                        rtnVal.Languages = new DalsaTix.Core.Model.Forms.Events.EventLanguageCollection();
                     }
 
                     rtnVal.Languages.Add(l);
@@ -913,7 +913,7 @@ namespace Agility.Sdk.Model.Forms.Events
         /// Only base FormAction members are read here, so any core FormAction subtype is accepted
         /// without a cast.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Identity.ConvertFromCoreModel(coreModelObject.Identity);

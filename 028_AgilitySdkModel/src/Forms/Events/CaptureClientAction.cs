@@ -66,13 +66,13 @@ public class CaptureClientAction : FormAction, IExtensibleDataObject, ICoreModel
         return core;
     }
 
-    public override void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+    public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
     {
         Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
         // The language, description and identity targets are filled in place, so they must already
         // exist.
-        var coreModel = coreModelObject as Server.Core.Model.Forms.Events.CaptureClientAction;
+        var coreModel = coreModelObject as DalsaTix.Core.Model.Forms.Events.CaptureClientAction;
         this.Languages.ConvertFromCoreModel(coreModel.Languages);
         this.Description = coreModel.Description;
         this.Identity.ConvertFromCoreModel(coreModel.Identity);

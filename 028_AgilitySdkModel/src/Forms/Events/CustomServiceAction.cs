@@ -48,7 +48,7 @@ public class CustomServiceAction : FormAction, IExtensibleDataObject, ICoreModel
     /// <summary>
     /// Method, Identity and Languages are updated in place and not replaced.
     /// </summary>
-    public override void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+    public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
     {
         Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
         this.Method.ConvertFromCoreModel(coreModelObject.Method);

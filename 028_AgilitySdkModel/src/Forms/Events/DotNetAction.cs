@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Forms.Events
     /// The DotNetAction contract model provides users with the ability to execute .net class
     /// that implements custom logic.
     /// </summary>
-    [DataContract(Name = "DotNetAction", Namespace = Constants.TnsSdkUri)]
+    [DataContract(Name = "DotNetAction", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DotNetAction : FormAction, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.FormAction>
     {
         #region Constructors and Destructors

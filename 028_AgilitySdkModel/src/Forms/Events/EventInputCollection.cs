@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Forms.Events
     /// Wire contract for a list of event inputs; converting to and from the server model is
     /// inherited from BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "EventInputCollection", Namespace = Agility.Sdk.Model.Constants.TnsSdkUri)]
+    [CollectionDataContract(Name = "EventInputCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EventInputCollection : BaseCollection<EventInput, DalsaTix.Core.Model.Forms.Events.EventInput>
     {
         #region Constructors and Destructors

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Forms.Events
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
-    using Server.Core.Model.Forms.Events;
+    using DalsaTix.Core.Model.Forms.Events;
 
     #endregion Using Directives
 
@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Forms.Events
     /// Wire contract pairing an event name with its inputs; extension data keeps unknown members
     /// across a round trip.
     /// </summary>
-    [DataContract(Name = "EventInputData", Namespace = Constants.TnsSdkUri)]
+    [DataContract(Name = "EventInputData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EventInputData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.EventInputData>
     {
         #region Fields
@@ -95,13 +95,13 @@ namespace Agility.Sdk.Model.Forms.Events
         /// <summary>
         ///     Convert this API model into the API object.
         /// </summary>
-        public Server.Core.Model.Forms.Events.EventInputData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Events.EventInputData ConvertToCoreModel()
         {
-            var coreModel = new Server.Core.Model.Forms.Events.EventInputData();
+            var coreModel = new DalsaTix.Core.Model.Forms.Events.EventInputData();
             coreModel.EventName = EventName;
             // Items are appended to the core model's existing EventInputs rather than replacing
             // the collection, so its type is kept.
-            foreach (Server.Core.Model.Forms.Events.EventInput eventInput in
+            foreach (DalsaTix.Core.Model.Forms.Events.EventInput eventInput in
                 EventInputs.ConvertToCoreModel())
             {
                 coreModel.EventInputs.Add(eventInput);
@@ -113,7 +113,7 @@ namespace Agility.Sdk.Model.Forms.Events
         /// <summary>
         ///     Convert this API model from the API object.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Events.EventInputData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.EventInputData coreModelObject)
         {
             // Validation
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

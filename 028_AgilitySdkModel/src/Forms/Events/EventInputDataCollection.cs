@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Forms.Events
     /// Wire contract for a list of EventInputData items; conversion is inherited from
     /// BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "EventInputDataCollection", Namespace = Agility.Sdk.Model.Constants.TnsSdkUri)]
+    [CollectionDataContract(Name = "EventInputDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EventInputDataCollection : BaseCollection<EventInputData, DalsaTix.Core.Model.Forms.Events.EventInputData>
     {
         #region Constructors and Destructors

@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Forms.Events
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
-    using Server.Core.Model.Enumerations;
-    using Server.Core.Model.Forms.Events;
+    using DalsaTix.Core.Model.Enumerations;
+    using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.Integration.Common.Utilities.Json;
 
     #endregion Using Directives
@@ -21,11 +21,11 @@ namespace Agility.Sdk.Model.Forms.Events
     /// OutputData is typed object, so DBNull, object arrays and jagged object arrays are declared
     /// known types for the serializer to accept them.
     /// </summary>
-    [DataContract(Name = "EventOutput", Namespace = Constants.TnsSdkUri)]
+    [DataContract(Name = "EventOutput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [KnownType(typeof(DBNull))]
     [KnownType(typeof(object[]))]
     [KnownType(typeof(object[][]))]
-    public class EventOutput : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Events.EventOutput>
+    public class EventOutput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.EventOutput>
     {
         #region Fields
 
@@ -181,11 +181,11 @@ namespace Agility.Sdk.Model.Forms.Events
         /// <summary>
         ///     Convert this API model into the API object.
         /// </summary>
-        public Server.Core.Model.Forms.Events.EventOutput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Events.EventOutput ConvertToCoreModel()
         {
             // DestinationType and SelectionMode are cast without range checks, so values outside
             // the enums are copied as they are.
-            return new Server.Core.Model.Forms.Events.EventOutput
+            return new DalsaTix.Core.Model.Forms.Events.EventOutput
                        {
                            OutputData = OutputData,
                            Destination = Destination,
@@ -199,7 +199,7 @@ namespace Agility.Sdk.Model.Forms.Events
         /// <summary>
         ///     Convert this API model from the API object.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Events.EventOutput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.EventOutput coreModelObject)
         {
             // Validation
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

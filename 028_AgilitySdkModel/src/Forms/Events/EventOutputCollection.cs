@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Forms.Events
     /// <summary>
     /// Wire contract for a list of event outputs; conversion is inherited from BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "EventOutputCollection", Namespace = Agility.Sdk.Model.Constants.TnsSdkUri)]
+    [CollectionDataContract(Name = "EventOutputCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EventOutputCollection : BaseCollection<EventOutput, DalsaTix.Core.Model.Forms.Events.EventOutput>
     {
         #region Constructors and Destructors

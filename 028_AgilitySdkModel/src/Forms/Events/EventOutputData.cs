@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms.Events
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
-    using Server.Core.Model.Forms.Events;
+    using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.Integration.Common.Utilities.Json;
     using Agility.Sdk.Model.Capture;
     using Agility.Sdk.Model.Jobs;
@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Forms.Events
 
     // Outputs in this payload can carry the job, capture, validation, batch-edit, document and
     // folder types listed below; each one must be declared as a known type or serialization fails.
-    [DataContract(Name = "EventOutputData", Namespace = Constants.TnsSdkUri)]
+    [DataContract(Name = "EventOutputData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [KnownType(typeof(DBNull))]
     #region Known Types
     [KnownType(typeof(JobActivitySummaryCollection))]
@@ -33,7 +33,7 @@ namespace Agility.Sdk.Model.Forms.Events
     [KnownType(typeof(Document))]
     [KnownType(typeof(Folder))]
     #endregion Known Types
-    public class EventOutputData : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Events.EventOutputData>
+    public class EventOutputData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.EventOutputData>
     {
         #region Fields
 
@@ -95,11 +95,11 @@ namespace Agility.Sdk.Model.Forms.Events
         /// <summary>
         ///     Convert this API model into the API object.
         /// </summary>
-        public Server.Core.Model.Forms.Events.EventOutputData ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Events.EventOutputData ConvertToCoreModel()
         {
-            var coreModel = new Server.Core.Model.Forms.Events.EventOutputData();
+            var coreModel = new DalsaTix.Core.Model.Forms.Events.EventOutputData();
             // Appends to the core model's own collection and does not assign a new one.
-            foreach (Server.Core.Model.Forms.Events.EventOutput eventOutput in this.EventOutputs.ConvertToCoreModel())
+            foreach (DalsaTix.Core.Model.Forms.Events.EventOutput eventOutput in this.EventOutputs.ConvertToCoreModel())
             {
                 coreModel.EventOutputs.Add(eventOutput);
             }
@@ -110,7 +110,7 @@ namespace Agility.Sdk.Model.Forms.Events
         /// <summary>
         ///     Convert this API model from the API object.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Events.EventOutputData coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.EventOutputData coreModelObject)
         {
             // Validation
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Forms.Events
     /// Wire contract for a list of EventOutputData items; conversion is inherited from
     /// BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "EventOutputDataCollection", Namespace = Agility.Sdk.Model.Constants.TnsSdkUri)]
+    [CollectionDataContract(Name = "EventOutputDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EventOutputDataCollection : BaseCollection<EventOutputData, DalsaTix.Core.Model.Forms.Events.EventOutputData>
     {
         #region Constructors and Destructors

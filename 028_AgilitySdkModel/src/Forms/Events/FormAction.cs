@@ -114,8 +114,8 @@ namespace Agility.Sdk.Model.Forms.Events
     [KnownType(typeof(FormVariantAction))]
     [KnownType(typeof(CaptureClientAction))]
     [KnownType(typeof(GenerativeAIAction))]
-    [DataContractAttribute( Name = "FormAction",Namespace = Constants.WCF_URI )]
-    public class FormAction : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.Events.FormAction>
+    [DataContractAttribute( Name = "FormAction",Namespace = "http://www.galtarix.com/agility/services/sdk" )]
+    public class FormAction : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.FormAction>
     {
         /// <summary>
         /// DataContractSerializer runs neither constructors nor field initializers. After
@@ -262,9 +262,9 @@ namespace Agility.Sdk.Model.Forms.Events
         /// Identity and Method must be non-null here, since only FiringCondition and Languages are
         /// checked. Subclasses override this to build their own core type.
         /// </summary>
-        public virtual Server.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Events.FormAction returnValue = new Server.Core.Model.Forms.Events.FormAction();
+            DalsaTix.Core.Model.Forms.Events.FormAction returnValue = new DalsaTix.Core.Model.Forms.Events.FormAction();
             returnValue.Identity = this.Identity.ConvertToCoreModel();
             returnValue.Method = this.Method.ConvertToCoreModel();
             returnValue.Description = this.Description;
@@ -275,7 +275,7 @@ namespace Agility.Sdk.Model.Forms.Events
             returnValue.ExcludeFromVariablesDeployedForm = this.ExcludeFromVariablesDeployedForm;
             // FiringCondition on the result is always a fresh collection, and it stays empty when
             // this one is null or empty.
-            returnValue.FiringCondition = new Server.Core.Model.Forms.ConditionCollection();
+            returnValue.FiringCondition = new DalsaTix.Core.Model.Forms.ConditionCollection();
             if (FiringCondition != null && FiringCondition.Count > 0)
             {
                 foreach (Condition condition in FiringCondition)
@@ -283,15 +283,15 @@ namespace Agility.Sdk.Model.Forms.Events
                     // The short codes are cast to core enums without a range check. An unknown
                     // code arrives as an undefined enum value rather than failing.
                     returnValue.FiringCondition.Add(
-                        new Server.Core.Model.Forms.Condition
+                        new DalsaTix.Core.Model.Forms.Condition
                         {
-                            ControlType = (Server.Core.Model.Enumerations.SourceControlType)condition.ControlType,
+                            ControlType = (DalsaTix.Core.Model.Enumerations.SourceControlType)condition.ControlType,
                             EndParenthesis = condition.EndParenthesis,
-                            FieldType = (Server.Core.Model.Enumerations.SourceDataType)condition.FieldType,
+                            FieldType = (DalsaTix.Core.Model.Enumerations.SourceDataType)condition.FieldType,
                             Id = (long)condition.Id,
                             LogicalOperator = condition.LogicalOperator,
                             Operator = condition.Operator,
-                            Source = (Server.Core.Model.Enumerations.ValueSource)condition.Source,
+                            Source = (DalsaTix.Core.Model.Enumerations.ValueSource)condition.Source,
                             StartParenthesis = condition.StartParenthesis,
                             Value = condition.Value,
                         });
@@ -305,7 +305,7 @@ namespace Agility.Sdk.Model.Forms.Events
                 {
                     if (returnValue.Languages == null)
                     {
-                        returnValue.Languages = new Server.Core.Model.Forms.Events.EventLanguageCollection();
+                        returnValue.Languages = new DalsaTix.Core.Model.Forms.Events.EventLanguageCollection();
                     }
                     returnValue.Languages.Add(@event);
                 }
@@ -318,7 +318,7 @@ namespace Agility.Sdk.Model.Forms.Events
         /// here keep their values. This method is not virtual, so subclass members are never
         /// written through it.
         /// </summary>
-        public Server.Core.Model.Forms.Events.FormAction ConvertToCoreModel(Server.Core.Model.Forms.Events.FormAction coreFormAction)
+        public DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreFormAction)
         {
             ArgumentValidator.ValidateForNotNull("coreFormControl", coreFormAction);
 
@@ -331,21 +331,21 @@ namespace Agility.Sdk.Model.Forms.Events
             coreFormAction.ReturnOutputsWithoutProcessing = this.ReturnOutputsWithoutProcessing;
             coreFormAction.ExcludeFromVariablesDeployedForm = this.ExcludeFromVariablesDeployedForm;
             // Any conditions already on the target are discarded and replaced.
-            coreFormAction.FiringCondition = new Server.Core.Model.Forms.ConditionCollection();
+            coreFormAction.FiringCondition = new DalsaTix.Core.Model.Forms.ConditionCollection();
             if (FiringCondition != null && FiringCondition.Count > 0)
             {
                 foreach (Condition condition in FiringCondition)
                 {
                     coreFormAction.FiringCondition.Add(
-                        new Server.Core.Model.Forms.Condition
+                        new DalsaTix.Core.Model.Forms.Condition
                         {
-                            ControlType = (Server.Core.Model.Enumerations.SourceControlType)condition.ControlType,
+                            ControlType = (DalsaTix.Core.Model.Enumerations.SourceControlType)condition.ControlType,
                             EndParenthesis = condition.EndParenthesis,
-                            FieldType = (Server.Core.Model.Enumerations.SourceDataType)condition.FieldType,
+                            FieldType = (DalsaTix.Core.Model.Enumerations.SourceDataType)condition.FieldType,
                             Id = (long)condition.Id,
                             LogicalOperator = condition.LogicalOperator,
                             Operator = condition.Operator,
-                            Source = (Server.Core.Model.Enumerations.ValueSource)condition.Source,
+                            Source = (DalsaTix.Core.Model.Enumerations.ValueSource)condition.Source,
                             StartParenthesis = condition.StartParenthesis,
                             Value = condition.Value,
                         });
@@ -359,7 +359,7 @@ namespace Agility.Sdk.Model.Forms.Events
                 {
                     if (coreFormAction.Languages == null)
                     {
-                        coreFormAction.Languages = new Server.Core.Model.Forms.Events.EventLanguageCollection();
+                        coreFormAction.Languages = new DalsaTix.Core.Model.Forms.Events.EventLanguageCollection();
                     }
 
                     coreFormAction.Languages.Add(@event);
@@ -373,7 +373,7 @@ namespace Agility.Sdk.Model.Forms.Events
         /// be non-null. An instance built by the constructor meets this. A deserialized one whose
         /// message lacked those elements does not.
         /// </summary>
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
@@ -390,7 +390,7 @@ namespace Agility.Sdk.Model.Forms.Events
             this.FiringCondition = new ConditionCollection();
             if (coreModelObject.FiringCondition != null && coreModelObject.FiringCondition.Count > 0)
             {
-                foreach (Server.Core.Model.Forms.Condition condition in coreModelObject.FiringCondition)
+                foreach (DalsaTix.Core.Model.Forms.Condition condition in coreModelObject.FiringCondition)
                 {
                     // Core enum values are narrowed to the short codes the contract carries.
                     this.FiringCondition.Add(
@@ -427,14 +427,14 @@ namespace Agility.Sdk.Model.Forms.Events
 
     /// <summary>
     /// Class for a collection of FormAction entities.
-    /// Inherits from <code>BaseCollection&lt;FormAction,Server.Core.Model.Forms.Events.FormAction&gt;</code>.
+    /// Inherits from <code>BaseCollection&lt;FormAction,DalsaTix.Core.Model.Forms.Events.FormAction&gt;</code>.
     /// </summary>
-    [CollectionDataContractAttribute( Name="FormActionCollection",Namespace=Constants.WCF_URI)]
-    public class FormActionCollection : BaseCollection<FormAction, Server.Core.Model.Forms.Events.FormAction>
+    [CollectionDataContractAttribute( Name="FormActionCollection",Namespace="http://www.galtarix.com/agility/services/sdk")]
+    public class FormActionCollection : BaseCollection<FormAction, DalsaTix.Core.Model.Forms.Events.FormAction>
     {
     }
 
-    [DataContractAttribute(Name = "FormActionFactory", Namespace = Constants.WCF_URI)]
+    [DataContractAttribute(Name = "FormActionFactory", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public static class FormActionFactory
     {
         /// <summary>
@@ -447,37 +447,37 @@ namespace Agility.Sdk.Model.Forms.Events
 
             switch (formEventType)
             {
-                case (short)Server.Core.Model.Enumerations.FormEventTypes.DatabaseQuery:
+                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.DatabaseQuery:
                     formEvent = new DBQueryAction();
                     break;
-                case (short)Server.Core.Model.Enumerations.FormEventTypes.DisplayRule:
+                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.DisplayRule:
                     formEvent = new DisplayRuleAction();
                     break;
-                case (short)Server.Core.Model.Enumerations.FormEventTypes.DotNet:
+                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.DotNet:
                     formEvent = new DotNetAction();
                     break;
-                case (short)Server.Core.Model.Enumerations.FormEventTypes.Redirect:
+                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.Redirect:
                     formEvent = new RedirectAction();
                     break;
-                case (short)Server.Core.Model.Enumerations.FormEventTypes.SamePage:
+                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.SamePage:
                     formEvent = new SamePageAction();
                     break;
-                case (short)Server.Core.Model.Enumerations.FormEventTypes.WebService:
+                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.WebService:
                     formEvent = new WebServiceAction();
                     break;
-                case (short)Server.Core.Model.Enumerations.FormEventTypes.Clear:
+                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.Clear:
                     formEvent = new ClearAction();
                     break;
-                case (short)Server.Core.Model.Enumerations.FormEventTypes.Close:
+                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.Close:
                     formEvent = new CloseAction();
                     break;
-                case (short)Server.Core.Model.Enumerations.FormEventTypes.BusinessRule:
+                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.BusinessRule:
                     formEvent = new BusinessRuleAction();
                     break;
-                case (short)Server.Core.Model.Enumerations.FormEventTypes.RestfulService:
+                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.RestfulService:
                     formEvent = new RestfulServiceAction();
                     break;
-                case (short)Server.Core.Model.Enumerations.FormEventTypes.UpdateControl:
+                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.UpdateControl:
                     formEvent = new UpdateControlAction();
                     break;
                 default:
@@ -490,8 +490,8 @@ namespace Agility.Sdk.Model.Forms.Events
     /// <summary>
     /// Carries no change notification, and the setters only store the value.
     /// </summary>
-    [DataContractAttribute( Name="EventInput",Namespace=Constants.WCF_URI)]
-    public class EventInput : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Events.EventInput>
+    [DataContractAttribute( Name="EventInput",Namespace="http://www.galtarix.com/agility/services/sdk")]
+    public class EventInput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.EventInput>
     {
         public EventInput()
         {
@@ -617,16 +617,16 @@ namespace Agility.Sdk.Model.Forms.Events
         /// The core object shares the same InputData reference, and nothing is cloned. The short
         /// codes become core enums without a range check.
         /// </summary>
-        public Server.Core.Model.Forms.Events.EventInput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Events.EventInput ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Events.EventInput returnValue = new Server.Core.Model.Forms.Events.EventInput();
+            DalsaTix.Core.Model.Forms.Events.EventInput returnValue = new DalsaTix.Core.Model.Forms.Events.EventInput();
 
             returnValue.InputData = InputData;
             returnValue.Name = Name;
-            returnValue.Source = (Server.Core.Model.Enumerations.ParameterSource)Source;
-            returnValue.SelectionMode = (Server.Core.Model.Enumerations.SelectionMode)SelectionMode;
+            returnValue.Source = (DalsaTix.Core.Model.Enumerations.ParameterSource)Source;
+            returnValue.SelectionMode = (DalsaTix.Core.Model.Enumerations.SelectionMode)SelectionMode;
             returnValue.IsNullable = IsNullable;
-            returnValue.TextBoxControlFieldType = (Server.Core.Model.Enumerations.FieldTypesTextBox)TextBoxControlFieldType;
+            returnValue.TextBoxControlFieldType = (DalsaTix.Core.Model.Enumerations.FieldTypesTextBox)TextBoxControlFieldType;
 
             return returnValue;
         }
@@ -635,7 +635,7 @@ namespace Agility.Sdk.Model.Forms.Events
         /// Enum values become short codes. If an enum's underlying type is wider than short, values
         /// outside the short range wrap, since the cast is unchecked by default.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Events.EventInput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.EventInput coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

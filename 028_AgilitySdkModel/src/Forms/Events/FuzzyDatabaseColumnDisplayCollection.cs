@@ -10,7 +10,7 @@ using CoreModels = DalsaTix.Core.Model;
 /// BaseCollection type arguments.
 /// </summary>
 [CollectionDataContract(Name = "FuzzyDatabaseColumnDisplayCollection", Namespace= "http://www.vendor.example/agility/services/sdk")]
-public class FuzzyDatabaseColumnDisplayCollection : BaseCollection<FuzzyDatabaseColumnDisplay, Server.Core.Model.Forms.Events.FuzzyDatabaseColumnDisplay>
+public class FuzzyDatabaseColumnDisplayCollection : BaseCollection<FuzzyDatabaseColumnDisplay, DalsaTix.Core.Model.Forms.Events.FuzzyDatabaseColumnDisplay>
 {
     public FuzzyDatabaseColumnDisplayCollection() :base()
     {

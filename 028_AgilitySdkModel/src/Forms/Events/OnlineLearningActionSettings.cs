@@ -9,7 +9,7 @@ using Agility.Sdk.Model.Forms.Controls;
 /// ExtensionData keeps unknown members from newer contract versions across a round trip.
 /// </summary>
 [DataContract(Name = "OnlineLearningActionSettings", Namespace= "http://www.vendor.example/agility/services/sdk")]
-public class OnlineLearningActionSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Events.OnlineLearningActionSettings> 
+public class OnlineLearningActionSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.OnlineLearningActionSettings> 
 {
     public OnlineLearningActionSettings()
     {
@@ -23,9 +23,9 @@ public class OnlineLearningActionSettings : IExtensibleDataObject, ICoreModelCon
 
     public ExtensionDataObject ExtensionData { get; set; }
 
-    public Server.Core.Model.Forms.Events.OnlineLearningActionSettings ConvertToCoreModel()
+    public DalsaTix.Core.Model.Forms.Events.OnlineLearningActionSettings ConvertToCoreModel()
     {
-        var core = new Server.Core.Model.Forms.Events.OnlineLearningActionSettings();
+        var core = new DalsaTix.Core.Model.Forms.Events.OnlineLearningActionSettings();
 
         // A null DocumentId leaves the core property at its default.
         if (this.DocumentId != null)
@@ -39,7 +39,7 @@ public class OnlineLearningActionSettings : IExtensibleDataObject, ICoreModelCon
         return core;
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Forms.Events.OnlineLearningActionSettings coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.OnlineLearningActionSettings coreModelObject)
     {
         Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -4,7 +4,7 @@ using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Forms.Events
 {
-    [DataContractAttribute(Name = "RedirectAction", Namespace = Constants.WCF_URI)]
+    [DataContractAttribute(Name = "RedirectAction", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RedirectAction : FormAction
     {
         public RedirectAction()
@@ -24,9 +24,9 @@ namespace Agility.Sdk.Model.Forms.Events
         /// ProcessReturnData and Languages. Method, FiringCondition and the other flags stay at the
         /// core RedirectAction's defaults.
         /// </summary>
-        public override Server.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Events.RedirectAction returnValue = new Server.Core.Model.Forms.Events.RedirectAction();
+            DalsaTix.Core.Model.Forms.Events.RedirectAction returnValue = new DalsaTix.Core.Model.Forms.Events.RedirectAction();
             returnValue.Identity = this.Identity.ConvertToCoreModel();
             returnValue.Description = this.Description;
             returnValue.ExcludeFromVariablesDeployedForm = this.ExcludeFromVariablesDeployedForm;
@@ -46,7 +46,7 @@ namespace Agility.Sdk.Model.Forms.Events
                 {
                     if (returnValue.Languages == null)
                     {
-                        returnValue.Languages = new Server.Core.Model.Forms.Events.EventLanguageCollection();
+                        returnValue.Languages = new DalsaTix.Core.Model.Forms.Events.EventLanguageCollection();
                     }
                     returnValue.Languages.Add(@event);
                 }
@@ -55,12 +55,12 @@ namespace Agility.Sdk.Model.Forms.Events
             return returnValue;
         }
 
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Events.FormAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The argument must be a core RedirectAction. For any other type the as-cast gives
             // null, and the first member access below throws.
-            Server.Core.Model.Forms.Events.RedirectAction redirectAction = coreModelObject as Server.Core.Model.Forms.Events.RedirectAction;
+            DalsaTix.Core.Model.Forms.Events.RedirectAction redirectAction = coreModelObject as DalsaTix.Core.Model.Forms.Events.RedirectAction;
             this.Description = coreModelObject.Description;
             // When the core side has no Redirect or ProcessReturnData, the local one is left as it
             // was rather than cleared.

@@ -46,9 +46,9 @@ public class ToastMessageSettings : ICoreModelConvertible<DalsaTix.Core.Model.Fo
     [DataMember(Name = "ShowInToast", IsRequired = false, EmitDefaultValue = true, Order = 2)]
     public bool ShowInToast { get; set; }
 
-    public Server.Core.Model.Forms.Events.ToastMessageSettings ConvertToCoreModel()
+    public DalsaTix.Core.Model.Forms.Events.ToastMessageSettings ConvertToCoreModel()
     {
-        Server.Core.Model.Forms.Events.ToastMessageSettings toastMessageSettings = new Server.Core.Model.Forms.Events.ToastMessageSettings();
+        DalsaTix.Core.Model.Forms.Events.ToastMessageSettings toastMessageSettings = new DalsaTix.Core.Model.Forms.Events.ToastMessageSettings();
 
         toastMessageSettings.Text = this.Text;
 
@@ -57,14 +57,14 @@ public class ToastMessageSettings : ICoreModelConvertible<DalsaTix.Core.Model.Fo
         if (Actions != null)
         {
             // Get the converted SDK actions to core model actions
-            List<Server.Core.Model.Forms.Events.FormActionSummary> actionsAssociated = Actions.ConvertToCoreModel();
+            List<DalsaTix.Core.Model.Forms.Events.FormActionSummary> actionsAssociated = Actions.ConvertToCoreModel();
 
-            foreach (Server.Core.Model.Forms.Events.FormActionSummary coreModelAction in actionsAssociated)
+            foreach (DalsaTix.Core.Model.Forms.Events.FormActionSummary coreModelAction in actionsAssociated)
             {
                 //Add the core model actions to the ToastMessageSettings
                 if (toastMessageSettings.Actions == null)
                 {
-                    toastMessageSettings.Actions = new Server.Core.Model.Forms.Events.FormActionSummaryCollection();
+                    toastMessageSettings.Actions = new DalsaTix.Core.Model.Forms.Events.FormActionSummaryCollection();
                 }
 
                 toastMessageSettings.Actions.Add(coreModelAction);
@@ -76,7 +76,7 @@ public class ToastMessageSettings : ICoreModelConvertible<DalsaTix.Core.Model.Fo
         return toastMessageSettings;
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Forms.Events.ToastMessageSettings coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.ToastMessageSettings coreModelObject)
     {
         Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

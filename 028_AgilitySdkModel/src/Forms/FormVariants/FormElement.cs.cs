@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Forms.FormVariants
     /// <summary>
     /// Value Type for form element
     /// </summary>
-    [DataContract(Name = "FormElement", Namespace = Namespaces.SdkNamespace)]
+    [DataContract(Name = "FormElement", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FormElement : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.FormVariants.FormElement>
     {
         private ExtensionDataObject extensionDataObjectvalue;
@@ -56,9 +56,9 @@ namespace Agility.Sdk.Model.Forms.FormVariants
         /// Converts this object into an equivalent core model object.
         /// </summary>
         /// <returns>A core model object.</returns>
-        public Server.Core.Model.Forms.FormVariants.FormElement ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.FormVariants.FormElement ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.FormVariants.FormElement coreModel = new Server.Core.Model.Forms.FormVariants.FormElement();
+            DalsaTix.Core.Model.Forms.FormVariants.FormElement coreModel = new DalsaTix.Core.Model.Forms.FormVariants.FormElement();
             // Name is copied as it is; null and empty strings pass through.
             coreModel.Name = Name;
             return coreModel;
@@ -69,7 +69,7 @@ namespace Agility.Sdk.Model.Forms.FormVariants
         /// Converts a core model object into it's model class equivalent.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.FormVariants.FormElement coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.FormVariants.FormElement coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             // This goes through the property setter, so converting raises PropertyChanged for

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms.FormVariants
     /// <summary>
     /// Value Type for form element
     /// </summary>
-    [DataContract(Name = "FormElement2", Namespace = Namespaces.SdkNamespace)]
+    [DataContract(Name = "FormElement2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FormElement2 : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.FormVariants.FormElement2>
     {
         private ExtensionDataObject extensionDataObjectvalue;
@@ -96,14 +96,14 @@ namespace Agility.Sdk.Model.Forms.FormVariants
         /// Converts this object into an equivalent core model object.
         /// </summary>
         /// <returns>A core model object.</returns>
-        public Server.Core.Model.Forms.FormVariants.FormElement2 ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.FormVariants.FormElement2 ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.FormVariants.FormElement2 coreModel = new Server.Core.Model.Forms.FormVariants.FormElement2();
+            DalsaTix.Core.Model.Forms.FormVariants.FormElement2 coreModel = new DalsaTix.Core.Model.Forms.FormVariants.FormElement2();
             coreModel.Id = Id;
             coreModel.Name = Name;
             // The cast is by number with no range check. A short with no named FormControlType
             // member still converts, to an undefined enum value.
-            coreModel.ControlType = (Server.Core.Model.Enumerations.FormControlType)ControlType;
+            coreModel.ControlType = (DalsaTix.Core.Model.Enumerations.FormControlType)ControlType;
             return coreModel;
         }
 
@@ -112,7 +112,7 @@ namespace Agility.Sdk.Model.Forms.FormVariants
         /// Converts a core model object into it's model class equivalent.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.FormVariants.FormElement2 coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.FormVariants.FormElement2 coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             // Each setter raises its own PropertyChanged event, in the order Id, Name,

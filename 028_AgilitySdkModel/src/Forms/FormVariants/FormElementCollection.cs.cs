@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.Forms.FormVariants
     /// <summary>
     /// Collection of form elements.
     /// </summary>
-    [CollectionDataContract(Name = "FormElementCollection", Namespace = Namespaces.SdkNamespace)]
-    public class FormElementCollection : BaseCollection<FormElement, Server.Core.Model.Forms.FormVariants.FormElement>
+    [CollectionDataContract(Name = "FormElementCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FormElementCollection : BaseCollection<FormElement, DalsaTix.Core.Model.Forms.FormVariants.FormElement>
     {
     }
 }

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Forms.FormVariants
     /// <summary>
     /// Providing a summary of a form variant
     /// </summary>
-    [DataContract(Name = "FormVariantSummary", Namespace = Namespaces.SdkNamespace)]
-    public class FormVariantSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.FormVariants.FormVariantSummary>
+    [DataContract(Name = "FormVariantSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FormVariantSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.FormVariants.FormVariantSummary>
     {
         /// <summary>
         /// This holds members the contract does not declare, so they survive a deserialize and
@@ -81,9 +81,9 @@ namespace Agility.Sdk.Model.Forms.FormVariants
         /// Converts this object into an equivalent core model object.
         /// </summary>
         /// <returns>A core model object.</returns>
-        public Server.Core.Model.Forms.FormVariants.FormVariantSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.FormVariants.FormVariantSummary ConvertToCoreModel()
         {
-            var coreModel = new Server.Core.Model.Forms.FormVariants.FormVariantSummary();
+            var coreModel = new DalsaTix.Core.Model.Forms.FormVariants.FormVariantSummary();
 
             // A null identity leaves the matching core property at its default.
             if (VariantIdentity != null)
@@ -100,7 +100,7 @@ namespace Agility.Sdk.Model.Forms.FormVariants
         /// Converts a core model object into it's model class equivalent.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.FormVariants.FormVariantSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.FormVariants.FormVariantSummary coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 

@@ -25,7 +25,7 @@ namespace Agility.Sdk.Model.Integration.CCM
     /// <summary>
     /// Class that represents the configuration of a compose activity
     /// </summary>
-    [DataContract(Name = "CCMComposeActivityConfiguration", Namespace = DataContractNamespaces.SDK_1_0)]
+    [DataContract(Name = "CCMComposeActivityConfiguration", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CCMComposeActivityConfiguration : ActivitySettings, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>
     {
         /// <summary>
@@ -232,12 +232,12 @@ namespace Agility.Sdk.Model.Integration.CCM
 
         #region Conversion Methods
 
-        public override Server.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.CCM.CCMComposeActivityConfiguration ccmComposeActivityConfigurationObject = new Server.Core.Model.Integration.CCM.CCMComposeActivityConfiguration();
+            DalsaTix.Core.Model.Integration.CCM.CCMComposeActivityConfiguration ccmComposeActivityConfigurationObject = new DalsaTix.Core.Model.Integration.CCM.CCMComposeActivityConfiguration();
             // The instance passed to the base converter is a core CCMComposeActivityConfiguration.
             // The cast therefore holds as long as the base fills and returns the same object.
-            ccmComposeActivityConfigurationObject = (Server.Core.Model.Integration.CCM.CCMComposeActivityConfiguration)base.ConvertToCoreModel(ccmComposeActivityConfigurationObject);
+            ccmComposeActivityConfigurationObject = (DalsaTix.Core.Model.Integration.CCM.CCMComposeActivityConfiguration)base.ConvertToCoreModel(ccmComposeActivityConfigurationObject);
             ccmComposeActivityConfigurationObject.StorePackage = this.StorePackage;
             ccmComposeActivityConfigurationObject.TrackingId = this.TrackingId;
             ccmComposeActivityConfigurationObject.DataBackboneXml = this.DataBackboneXml;
@@ -257,7 +257,7 @@ namespace Agility.Sdk.Model.Integration.CCM
             // unlike OrganisationalMetaData below, so both must be non-null.
             foreach (CCMDocumentConfiguration ccmDocumentConfigurationObject in this.DocumentsConfiguration)
             {
-                Server.Core.Model.Integration.CCM.CCMDocumentConfiguration ccmDocumentConfigurationCoreObject = new Server.Core.Model.Integration.CCM.CCMDocumentConfiguration();
+                DalsaTix.Core.Model.Integration.CCM.CCMDocumentConfiguration ccmDocumentConfigurationCoreObject = new DalsaTix.Core.Model.Integration.CCM.CCMDocumentConfiguration();
                 ccmDocumentConfigurationCoreObject = ccmDocumentConfigurationObject.ConvertToCoreModel();
 
                 // Items are appended in enumeration order, so the core list keeps the SDK order.
@@ -268,7 +268,7 @@ namespace Agility.Sdk.Model.Integration.CCM
             {
                 foreach (OrganisationalMetaData organisationalMetaDataObject in this.OrganisationalMetaData)
                 {
-                    Server.Core.Model.Integration.CCM.OrganisationalMetaData organisationalMetaDataCoreObject = new Server.Core.Model.Integration.CCM.OrganisationalMetaData();
+                    DalsaTix.Core.Model.Integration.CCM.OrganisationalMetaData organisationalMetaDataCoreObject = new DalsaTix.Core.Model.Integration.CCM.OrganisationalMetaData();
                     organisationalMetaDataCoreObject = organisationalMetaDataObject.ConvertToCoreModel();
 
                     ccmComposeActivityConfigurationObject.OrganisationalMetaData.Add(organisationalMetaDataCoreObject);
@@ -277,7 +277,7 @@ namespace Agility.Sdk.Model.Integration.CCM
 
             foreach (CCMImportSlotDocument ccmImportSlotDocumentObject in this.ImportSlotDocuments)
             {
-                Server.Core.Model.Integration.CCM.CCMImportSlotDocument ccmImportSlotDocumentCoreObject = new Server.Core.Model.Integration.CCM.CCMImportSlotDocument();
+                DalsaTix.Core.Model.Integration.CCM.CCMImportSlotDocument ccmImportSlotDocumentCoreObject = new DalsaTix.Core.Model.Integration.CCM.CCMImportSlotDocument();
                 ccmImportSlotDocumentCoreObject = ccmImportSlotDocumentObject.ConvertToCoreModel();
 
                 ccmComposeActivityConfigurationObject.ImportSlotDocuments.Add(ccmImportSlotDocumentCoreObject);
@@ -290,7 +290,7 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// Converts a core model object into an SDK model representation.
         /// </summary>
         /// <param name="coreModelObject">The activity settings core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Activities.ActivitySettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings coreModelObject)
         {
             // A null core object is rejected before the base fields are copied.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
@@ -299,7 +299,7 @@ namespace Agility.Sdk.Model.Integration.CCM
 
             // The core object must be a core CCMComposeActivityConfiguration, because the result
             // of this as-cast is read directly below.
-            var configurationComposeActivity = coreModelObject as Server.Core.Model.Integration.CCM.CCMComposeActivityConfiguration;
+            var configurationComposeActivity = coreModelObject as DalsaTix.Core.Model.Integration.CCM.CCMComposeActivityConfiguration;
             this.StorePackage = configurationComposeActivity.StorePackage;
             this.TrackingId = configurationComposeActivity.TrackingId;
             this.DataBackboneXml = configurationComposeActivity.DataBackboneXml;

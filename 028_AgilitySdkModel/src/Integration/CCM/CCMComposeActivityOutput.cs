@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Integration.CCM
     /// Represents output of the compose activity with its data backbone.
     /// </summary>
     [DataContract(Name = "CCMComposeActivityOutput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CCMComposeActivityOutput : ICoreModelConvertible<Server.Core.Model.Integration.CCM.CCMComposeActivityOutput>
+    public class CCMComposeActivityOutput : ICoreModelConvertible<DalsaTix.Core.Model.Integration.CCM.CCMComposeActivityOutput>
     {
         #region Constructor
 
@@ -69,11 +69,11 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// <summary>
         /// Converts current instance to core model object.
         /// </summary>
-        public Server.Core.Model.Integration.CCM.CCMComposeActivityOutput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.CCM.CCMComposeActivityOutput ConvertToCoreModel()
         {
             // Strings are copied as they are, so null values pass through to the core object
             // unchanged.
-            return new Server.Core.Model.Integration.CCM.CCMComposeActivityOutput
+            return new DalsaTix.Core.Model.Integration.CCM.CCMComposeActivityOutput
             {
                 DataBackboneXml = this.DataBackboneXml,
                 PackageId = this.PackageId,
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// <summary>
         /// Converts from core model object.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.CCM.CCMComposeActivityOutput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.CCM.CCMComposeActivityOutput coreModelObject)
         {
             // Throws before any property is assigned, so a null source leaves this instance
             // untouched.

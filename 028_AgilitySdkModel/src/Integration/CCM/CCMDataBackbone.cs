@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Integration.CCM
     /// Represents data backbone.
     /// </summary>
     [DataContract(Name = "CCMDataBackbone", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CCMDataBackbone : ICoreModelConvertible<Server.Core.Model.Integration.CCM.CCMDataBackbone>
+    public class CCMDataBackbone : ICoreModelConvertible<DalsaTix.Core.Model.Integration.CCM.CCMDataBackbone>
     {
         #region Constructor
 
@@ -65,9 +65,9 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// <summary>
         /// Converts current instance to core model object.
         /// </summary>
-        public Server.Core.Model.Integration.CCM.CCMDataBackbone ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.CCM.CCMDataBackbone ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.CCM.CCMDataBackbone coreModelObject = new Server.Core.Model.Integration.CCM.CCMDataBackbone();
+            DalsaTix.Core.Model.Integration.CCM.CCMDataBackbone coreModelObject = new DalsaTix.Core.Model.Integration.CCM.CCMDataBackbone();
 
             // A null or empty collection leaves the core FieldSets unassigned rather than set to
             // an empty collection.
@@ -75,7 +75,7 @@ namespace Agility.Sdk.Model.Integration.CCM
             {
                 var fieldSets = this.FieldSets.ConvertToCoreModel();
 
-                coreModelObject.FieldSets = new Server.Core.Model.Integration.CCM.CCMDataBackboneFieldSetCollection();
+                coreModelObject.FieldSets = new DalsaTix.Core.Model.Integration.CCM.CCMDataBackboneFieldSetCollection();
                 foreach (var fieldSet in fieldSets)
                 {
                     coreModelObject.FieldSets.Add(fieldSet);
@@ -89,7 +89,7 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// <summary>
         /// Converts from core model object.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.CCM.CCMDataBackbone coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.CCM.CCMDataBackbone coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

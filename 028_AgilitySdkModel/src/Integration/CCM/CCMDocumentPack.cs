@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Integration.CCM
     /// <summary>
     /// Represents a grouping of documents in CCM, similar to a Document Package in TaldeRo.
     /// </summary>
-    [DataContract(Name = "CCMPack", Namespace = SDKConstants.sdkNamespace)]
+    [DataContract(Name = "CCMPack", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CCMDocumentPack :
         ICoreModelConvertible<DalsaTix.Core.Model.Integration.CCM.CCMDocumentPack>
     {
@@ -88,16 +88,16 @@ namespace Agility.Sdk.Model.Integration.CCM
 
         #region ICoreModelConvertible methods
 
-        public Server.Core.Model.Integration.CCM.CCMDocumentPack ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.CCM.CCMDocumentPack ConvertToCoreModel()
         {
-            var pack = new Server.Core.Model.Integration.CCM.CCMDocumentPack();
+            var pack = new DalsaTix.Core.Model.Integration.CCM.CCMDocumentPack();
             pack.Identity = this.Identity.ConvertToCoreModel();
 
             // Template identities are converted and appended in enumeration order, which keeps the
             // SDK order in the core pack.
             foreach (var template in this.DocumentTemplates)
             {
-                var coreIdentity = new Server.Core.Model.Integration.CCM.CCMDocumentTemplateIdentity();
+                var coreIdentity = new DalsaTix.Core.Model.Integration.CCM.CCMDocumentTemplateIdentity();
                 coreIdentity = template.ConvertToCoreModel();
 
                 pack.DocumentTemplates.Add(coreIdentity);
@@ -106,7 +106,7 @@ namespace Agility.Sdk.Model.Integration.CCM
             return pack;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.CCM.CCMDocumentPack coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.CCM.CCMDocumentPack coreModelObject)
         {
             // coreModelObject must not be null.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

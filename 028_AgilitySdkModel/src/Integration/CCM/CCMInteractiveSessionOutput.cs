@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Integration.CCM
     /// <summary>
     /// Represents the result from running an interactive session of the CCM document action.
     /// </summary>
-    [DataContract(Name = "CCMInteractiveSessionOutput", Namespace = SDKConstants.sdkNamespace)]
+    [DataContract(Name = "CCMInteractiveSessionOutput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CCMInteractiveSessionOutput :
         ICoreModelConvertible<DalsaTix.Core.Model.Integration.CCM.CCMInteractiveSessionOutput>
     {
@@ -134,7 +134,7 @@ namespace Agility.Sdk.Model.Integration.CCM
 
         #region ICoreModelConvertible methods
 
-        public Server.Core.Model.Integration.CCM.CCMInteractiveSessionOutput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.CCM.CCMInteractiveSessionOutput ConvertToCoreModel()
         {
             // Only DataBackboneXml and PackageId cross to the core model. Documents and FolderId
             // are not copied in either direction.
@@ -149,7 +149,7 @@ namespace Agility.Sdk.Model.Integration.CCM
             return output;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.CCM.CCMInteractiveSessionOutput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.CCM.CCMInteractiveSessionOutput coreModelObject)
         {
             // coreModelObject must not be null.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Integration.CCM
     /// <summary>
     /// Configuration for the CCMInteractiveSession integration block that defines where data from the CCMDocumentAction was stored.
     /// </summary>
-    [DataContract(Name = "CCMInteractiveSessionSettings", Namespace = SDKConstants.sdkNamespace)]
+    [DataContract(Name = "CCMInteractiveSessionSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CCMInteractiveSessionSettings :
         ICoreModelConvertible<DalsaTix.Core.Model.Integration.CCM.CCMInteractiveSessionSettings>
     {
@@ -102,11 +102,11 @@ namespace Agility.Sdk.Model.Integration.CCM
 
         #region ICoreModelConvertible methods
 
-        public Server.Core.Model.Integration.CCM.CCMInteractiveSessionSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.CCM.CCMInteractiveSessionSettings ConvertToCoreModel()
         {
             // The short is cast to CCMModeOfOperation without a range check, so a number that
             // names no defined member passes through as an undefined enum value.
-            return new Server.Core.Model.Integration.CCM.CCMInteractiveSessionSettings()
+            return new DalsaTix.Core.Model.Integration.CCM.CCMInteractiveSessionSettings()
             {
                 StorePack = this.StorePack,
                 PackId = this.PackId,
@@ -114,7 +114,7 @@ namespace Agility.Sdk.Model.Integration.CCM
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.CCM.CCMInteractiveSessionSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.CCM.CCMInteractiveSessionSettings coreModelObject)
         {
             // coreModelObject must not be null. The check runs before any property is assigned.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Integration.CCM
     /// <summary>
     /// Configuration settings required to start an interactive session.
     /// </summary>
-    [DataContract(Name = "CCMInteractiveSessionStartSettings", Namespace = SDKConstants.sdkNamespace)]
+    [DataContract(Name = "CCMInteractiveSessionStartSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CCMInteractiveSessionStartSettings
     {
         #region Constructors
@@ -61,15 +61,15 @@ namespace Agility.Sdk.Model.Integration.CCM
 
         #region ICoreModelConvertible methods
 
-        public Server.Core.Model.Integration.CCM.CCMInteractiveSessionStartSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.CCM.CCMInteractiveSessionStartSettings ConvertToCoreModel()
         {
-            var obj = new Server.Core.Model.Integration.CCM.CCMInteractiveSessionStartSettings();
+            var obj = new DalsaTix.Core.Model.Integration.CCM.CCMInteractiveSessionStartSettings();
 
             // Each document is converted and appended in enumeration order, so the core collection
             // keeps the SDK order.
             foreach (var doc in this.DocumentsConfiguration)
             {
-                var coreDocFormObj = new Server.Core.Model.Integration.CCM.CCMDocumentFormConfiguration();
+                var coreDocFormObj = new DalsaTix.Core.Model.Integration.CCM.CCMDocumentFormConfiguration();
                 coreDocFormObj = doc.ConvertToCoreModel();
 
                 obj.DocumentsConfiguration.Add(coreDocFormObj);
@@ -78,7 +78,7 @@ namespace Agility.Sdk.Model.Integration.CCM
             return obj;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.CCM.CCMInteractiveSessionStartSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.CCM.CCMInteractiveSessionStartSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Integration.CCM
     /// <summary>
     /// Identity for a letterbook.
     /// </summary>
-    [DataContract(Name = "CCMLetterbookIdentity", Namespace = SDKConstants.sdkNamespace)]
+    [DataContract(Name = "CCMLetterbookIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CCMLetterbookIdentity : INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Integration.CCM.CCMLetterbookIdentity>
     {
         #region Constructors
@@ -59,16 +59,16 @@ namespace Agility.Sdk.Model.Integration.CCM
 
         #region ICoreModelConvertible methods
 
-        public Server.Core.Model.Integration.CCM.CCMLetterbookIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.CCM.CCMLetterbookIdentity ConvertToCoreModel()
         {
             // Name is copied as it is, and null or empty values pass through unchecked.
-            return new Server.Core.Model.Integration.CCM.CCMLetterbookIdentity()
+            return new DalsaTix.Core.Model.Integration.CCM.CCMLetterbookIdentity()
             {
                 Name = this.Name
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.CCM.CCMLetterbookIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.CCM.CCMLetterbookIdentity coreModelObject)
         {
             // coreModelObject must not be null.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -5,8 +5,8 @@ namespace Agility.Sdk.Model.Integration.CCM
     /// <summary>
     /// Collection of letterbooks .
     /// </summary>
-    [CollectionDataContract(Name = "CCMLetterbookIdentityCollection", Namespace = SDKConstants.sdkNamespace)]
-    public class CCMLetterbookIdentityCollection : BaseCollection <CCMLetterbookIdentity, Server.Core.Model.Integration.CCM.CCMLetterbookIdentity>
+    [CollectionDataContract(Name = "CCMLetterbookIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class CCMLetterbookIdentityCollection : BaseCollection <CCMLetterbookIdentity, DalsaTix.Core.Model.Integration.CCM.CCMLetterbookIdentity>
     {
         /// <summary>
         /// Initializes a new instance of the CCMLetterbookIdentityCollection class.

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Integration.CCM
     /// <summary>
     /// The configuration for the CCM Output Management Document Action.
     /// </summary>
-    [DataContract(Name = "CCMOutputManagementConfiguration", Namespace = SDKConstants.sdkNamespace)]
+    [DataContract(Name = "CCMOutputManagementConfiguration", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CCMOutputManagementConfiguration :
         ICoreModelConvertible<DalsaTix.Core.Model.Integration.CCM.CCMOutputManagementConfiguration>
     {
@@ -65,10 +65,10 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// Converts the sdk class to a core model class.
         /// </summary>
         /// <returns>Returns a core model corresponding to the CCM primary and secondary detail.</returns>
-        public Server.Core.Model.Integration.CCM.CCMOutputManagementConfiguration ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.CCM.CCMOutputManagementConfiguration ConvertToCoreModel()
 
         {
-            var config = new Server.Core.Model.Integration.CCM.CCMOutputManagementConfiguration();
+            var config = new DalsaTix.Core.Model.Integration.CCM.CCMOutputManagementConfiguration();
 
             config.ImportCorrespondenceReference = ImportCorrespondenceReference;
             config.ImportRequestReference = ImportRequestReference;
@@ -95,7 +95,7 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// Converts the core model class to a sdk model.
         /// </summary>
         /// <param name="coreModelObject">The core model Output Reference.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.CCM.CCMOutputManagementConfiguration coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.CCM.CCMOutputManagementConfiguration coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

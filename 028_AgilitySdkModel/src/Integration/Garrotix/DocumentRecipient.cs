@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Integration.Garrotix
     /// <summary>
     /// Defines a recipient of a garrotix document
     /// </summary>
-    [DataContract(Name = "DocumentRecipient", Namespace = ModelConstants.ServiceNamespace)]
-    public class DocumentRecipient : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.Garrotix.DocumentRecipient>
+    [DataContract(Name = "DocumentRecipient", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentRecipient : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.Garrotix.DocumentRecipient>
     {
         /// <summary>
         /// Data members are ordered 1 to 6 on the wire. ExtensionData preserves members this
@@ -104,11 +104,11 @@ namespace Agility.Sdk.Model.Integration.Garrotix
         /// Converts the SDK model object to a core model object.
         /// </summary>
         /// <returns>Core model object.</returns>
-        public Server.Core.Model.Integration.Garrotix.DocumentRecipient ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.Garrotix.DocumentRecipient ConvertToCoreModel()
         {
             // Builds a new core recipient. A null EmailAddress or DisplayName leaves the matching
             // core member at its starting value.
-            var result = new Server.Core.Model.Integration.Garrotix.DocumentRecipient();
+            var result = new DalsaTix.Core.Model.Integration.Garrotix.DocumentRecipient();
 
             result.Name = this.Name;
             result.Id = this.Id;
@@ -120,7 +120,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
             // The explicit cast does no range check. Any short passes through unchanged, including
             // one that matches no SignDocRecipientRoleType member; for example, 99 becomes
             // (SignDocRecipientRoleType)99.
-            result.RoleType = (Server.Core.Model.Enumerations.SignDocRecipientRoleType)RoleType;
+            result.RoleType = (DalsaTix.Core.Model.Enumerations.SignDocRecipientRoleType)RoleType;
             if (DisplayName != null)
             {
                 result.DisplayName = DisplayName.ConvertToCoreModel();
@@ -133,7 +133,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
         /// Converts the core model object into the current SDK model object
         /// </summary>
         /// <param name="coreModelObject">Core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.Garrotix.DocumentRecipient coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.Garrotix.DocumentRecipient coreModelObject)
         {
             // Name, Id, Optional and RoleType are always overwritten. EmailAddress and DisplayName
             // are replaced only when the core values are non-null; otherwise the current ones

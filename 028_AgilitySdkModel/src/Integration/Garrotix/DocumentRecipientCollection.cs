@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.Integration.Garrotix
     /// <summary>
     /// Represents a collection of DocumentRecipient objects
     /// </summary>
-    [CollectionDataContract(Name = "DocumentRecipientCollection", Namespace = ModelConstants.ServiceNamespace)]
-    public class DocumentRecipientCollection : BaseCollection<DocumentRecipient, Server.Core.Model.Integration.Garrotix.DocumentRecipient>
+    [CollectionDataContract(Name = "DocumentRecipientCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DocumentRecipientCollection : BaseCollection<DocumentRecipient, DalsaTix.Core.Model.Integration.Garrotix.DocumentRecipient>
     {
         /// <summary>
         /// Initializes a new virgin instance of the <see cref="DocumentRecipientCollection"/> class.

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
   /// </summary>
   [DataContract(Name = "GarrotixUserSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
   [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", Justification = "Needed", MessageId = "Garrotix")]
-  public class GarrotixUserSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.Garrotix.GarrotixUserSettings>
+  public class GarrotixUserSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.Garrotix.GarrotixUserSettings>
   {
     /// <summary>
     /// Initializes a new instance of the <see cref="GarrotixUserSettings"/> class.
@@ -44,11 +44,11 @@ namespace Agility.Sdk.Model.Integration.Garrotix
     /// <returns>
     /// The Core model that represents the current SDK model.
     /// </returns>
-    public Server.Core.Model.Integration.Garrotix.GarrotixUserSettings ConvertToCoreModel()
+    public DalsaTix.Core.Model.Integration.Garrotix.GarrotixUserSettings ConvertToCoreModel()
     {
       // Both strings pass through unchanged, null included, so an unset subject or message stays
       // unset in the core model.
-      return new Server.Core.Model.Integration.Garrotix.GarrotixUserSettings
+      return new DalsaTix.Core.Model.Integration.Garrotix.GarrotixUserSettings
         {
           EmailSubject = this.EmailSubject,
           EmailMessage = this.EmailMessage
@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
     /// </summary>
     /// <param name="coreModelObject">The core model object.</param>
     [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", Justification = "Needed", MessageId = "0")]
-    public void ConvertFromCoreModel(Server.Core.Model.Integration.Garrotix.GarrotixUserSettings coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.Garrotix.GarrotixUserSettings coreModelObject)
     {
       // No null check here; a null coreModelObject throws NullReferenceException on first access.
       this.EmailSubject = coreModelObject.EmailSubject;

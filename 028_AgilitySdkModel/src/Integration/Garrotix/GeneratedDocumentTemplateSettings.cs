@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Integration.Garrotix
     /// <summary>
     /// Defines the settings for a generated document template
     /// </summary>
-    [DataContract(Name = "GeneratedDocumentTemplateSettings", Namespace = ModelConstants.ServiceNamespace)]
-    public class GeneratedDocumentTemplateSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings>
+    [DataContract(Name = "GeneratedDocumentTemplateSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class GeneratedDocumentTemplateSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings>
     {
         /// <summary>
         /// Holds the email subject and body as DynamicInlineText and converts them through
@@ -133,9 +133,9 @@ namespace Agility.Sdk.Model.Integration.Garrotix
         /// Converts the SDK model object to a core model object.
         /// </summary>
         /// <returns>Core model object.</returns>
-        public virtual Server.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings ConvertToCoreModel()
         {
-            var result = new Server.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings();
+            var result = new DalsaTix.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings();
 
             result.DocumentTemplateName = this.DocumentTemplateName;
             // Writes into result.Recipients instead of assigning a collection, and the same is
@@ -148,7 +148,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
             this.SigningMethods.ConvertCollectionToCoreModel(result.SigningMethods);
             // No check is made that the short names a GarrotixDocumentSigningOrder member; any
             // value passes through unchanged.
-            result.SigningOrder = (Server.Core.Model.Enumerations.GarrotixDocumentSigningOrder)this.SigningOrder;
+            result.SigningOrder = (DalsaTix.Core.Model.Enumerations.GarrotixDocumentSigningOrder)this.SigningOrder;
             // A null EmailBody or EmailSubject leaves the matching core rule at its starting
             // value.
             if (EmailBody != null)
@@ -166,7 +166,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
         /// Converts the core model object into the current SDK model object
         /// </summary>
         /// <param name="coreModelObject">Core model object.</param>
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings coreModelObject)
         {
             // Recipients and SigningMethods are refilled in place, so they must be non-null. A
             // null EmailSubject or EmailBody stays null and its core rule is not read. A null core

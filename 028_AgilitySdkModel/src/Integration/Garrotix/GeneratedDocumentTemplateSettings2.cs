@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Integration.Garrotix
     /// <summary>
     /// Defines the settings for a generated document template
     /// </summary>
-    [DataContract(Name = "GeneratedDocumentTemplateSettings2", Namespace = ModelConstants.ServiceNamespace)]
-    public class GeneratedDocumentTemplateSettings2 : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings>
+    [DataContract(Name = "GeneratedDocumentTemplateSettings2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class GeneratedDocumentTemplateSettings2 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings>
     {
         /// <summary>
         /// Maps to the same core GeneratedDocumentTemplateSettings as
@@ -135,9 +135,9 @@ namespace Agility.Sdk.Model.Integration.Garrotix
         /// Converts the SDK model object to a core model object.
         /// </summary>
         /// <returns>Core model object.</returns>
-        public Server.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings ConvertToCoreModel()
         {
-            var result = new Server.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings();
+            var result = new DalsaTix.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings();
 
             result.DocumentTemplateName = this.DocumentTemplateName;
             // Fills the core object's own Recipients collection instead of assigning one, so
@@ -151,7 +151,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
             this.SigningMethods.ConvertCollectionToCoreModel(result.SigningMethods);
             // The cast does not check that SigningOrder names a GarrotixDocumentSigningOrder value;
             // any short passes through.
-            result.SigningOrder = (Server.Core.Model.Enumerations.GarrotixDocumentSigningOrder)this.SigningOrder;
+            result.SigningOrder = (DalsaTix.Core.Model.Enumerations.GarrotixDocumentSigningOrder)this.SigningOrder;
             // A null rule leaves the matching core rule at its starting value.
             if (EmailSubject != null)
             {
@@ -168,7 +168,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
         /// Converts the core model object into the current SDK model object
         /// </summary>
         /// <param name="coreModelObject">Core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings coreModelObject)
         {
             // Recipients and SigningMethods are refilled in place, and EmailBody and EmailSubject
             // are converted into, so all four must be non-null before this call. InputDocument

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// newer payload does not drop them.
     /// </summary>
     [DataContract(Name = "AIAgentInputOutputVariables", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIAgentInputOutputVariables : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIAgentInputOutputVariables>
+    public class AIAgentInputOutputVariables : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIAgentInputOutputVariables>
     {
         /// <summary>
         /// Two way: variables for both input and output.
@@ -32,9 +32,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts an sdk object to a core model object
         /// </summary>
         /// <returns>Core Model object</returns>
-        public Server.Core.Model.Integration.GenerativeAI.AIAgentInputOutputVariables ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.AIAgentInputOutputVariables ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.GenerativeAI.AIAgentInputOutputVariables returnObject = new Server.Core.Model.Integration.GenerativeAI.AIAgentInputOutputVariables();
+            DalsaTix.Core.Model.Integration.GenerativeAI.AIAgentInputOutputVariables returnObject = new DalsaTix.Core.Model.Integration.GenerativeAI.AIAgentInputOutputVariables();
 
             // A null collection is skipped, and the core object keeps its own collection, created
             // by its constructor. Items are appended into that collection instead of replacing it.
@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts a core model object to an sdk object
         /// </summary>
         /// <param name="coreModelObject">Core Model Object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIAgentInputOutputVariables coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIAgentInputOutputVariables coreModelObject)
         {
             // Unlike most converters here, a null source is accepted and leaves this object
             // untouched, without throwing.

@@ -65,7 +65,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
             base.ConvertFromCoreModel(coreModelObject);
 
             // down cast from base type to CL type to get at the properties
-            Server.Core.Model.Integration.GenerativeAI.AIAgentProviderSettings clProviderSettings = coreModelObject as Server.Core.Model.Integration.GenerativeAI.AIAgentProviderSettings;
+            DalsaTix.Core.Model.Integration.GenerativeAI.AIAgentProviderSettings clProviderSettings = coreModelObject as DalsaTix.Core.Model.Integration.GenerativeAI.AIAgentProviderSettings;
 
             // This assumes the source really is the core AIAgentProviderSettings. The 'as' cast
             // yields null for any other settings type.

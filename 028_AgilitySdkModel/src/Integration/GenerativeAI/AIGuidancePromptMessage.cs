@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// travels as a short.
     /// </summary>
     [DataContract(Name = "AIGuidancePromptMessage", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIGuidancePromptMessage : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIGuidancePromptMessage>
+    public class AIGuidancePromptMessage : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIGuidancePromptMessage>
     {
         [DataMember(Name = "Role", Order = 0, IsRequired = false)]
         public string Role { get; set; }
@@ -32,9 +32,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts an sdk object to a core model object
         /// </summary>
         /// <returns>Core Model object</returns>
-        public Server.Core.Model.Integration.GenerativeAI.AIGuidancePromptMessage ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.AIGuidancePromptMessage ConvertToCoreModel()
         {
-            return new Server.Core.Model.Integration.GenerativeAI.AIGuidancePromptMessage()
+            return new DalsaTix.Core.Model.Integration.GenerativeAI.AIGuidancePromptMessage()
             {
                 Role = Role,                   
                 Content = Content,
@@ -46,7 +46,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts a core model object to an sdk object
         /// </summary>
         /// <param name="coreModelObject">Core Model Object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIGuidancePromptMessage coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIGuidancePromptMessage coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             this.Role = coreModelObject.Role;                
@@ -59,7 +59,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// Collection contract for the message list used by AIGuidancePrompts.
     /// </summary>
     [CollectionDataContract(Name = "AIGuidancePromptMessageCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIGuidancePromptMessageCollection : BaseCollection<AIGuidancePromptMessage, Server.Core.Model.Integration.GenerativeAI.AIGuidancePromptMessage>
+    public class AIGuidancePromptMessageCollection : BaseCollection<AIGuidancePromptMessage, DalsaTix.Core.Model.Integration.GenerativeAI.AIGuidancePromptMessage>
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// A group of guidance messages. Grouping is sent as a short and mapped to AIGrouping.
     /// </summary>
     [DataContract(Name = "AIGuidancePrompts", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIGuidancePrompts : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIGuidancePrompts>
+    public class AIGuidancePrompts : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIGuidancePrompts>
     {
         [DataMember(Name = "Grouping", Order = 0, IsRequired = false)]
         public short Grouping { get; set; }
@@ -25,9 +25,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts an sdk object to a core model object
         /// </summary>
         /// <returns>Core Model object</returns>
-        public Server.Core.Model.Integration.GenerativeAI.AIGuidancePrompts ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.AIGuidancePrompts ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.GenerativeAI.AIGuidancePrompts returnObject = new Server.Core.Model.Integration.GenerativeAI.AIGuidancePrompts();
+            DalsaTix.Core.Model.Integration.GenerativeAI.AIGuidancePrompts returnObject = new DalsaTix.Core.Model.Integration.GenerativeAI.AIGuidancePrompts();
             // This conversion goes through Enums.ConvertToEnum rather than a plain cast, so any
             // checking of out-of-range values depends on that helper.
             returnObject.Grouping = Enums.ConvertToEnum<AIGrouping>(this.Grouping);
@@ -44,7 +44,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts a core model object to an sdk object
         /// </summary>
         /// <param name="coreModelObject">Core Model Object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIGuidancePrompts coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIGuidancePrompts coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             // Going back is a direct cast to short, so AIGrouping values must fit in a short.
@@ -58,7 +58,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     }
 
     [CollectionDataContract(Name = "AIGuidancePromptsCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIGuidancePromptsCollection : BaseCollection<AIGuidancePrompts, Server.Core.Model.Integration.GenerativeAI.AIGuidancePrompts>
+    public class AIGuidancePromptsCollection : BaseCollection<AIGuidancePrompts, DalsaTix.Core.Model.Integration.GenerativeAI.AIGuidancePrompts>
     {
     }
 }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// parsed or validated here.
     /// </summary>
     [DataContract(Name = "AIGuidancePrompts", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIJsonSchema : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIJsonSchema>
+    public class AIJsonSchema : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIJsonSchema>
     {
         [DataMember(Name = "Grouping", Order = 0, IsRequired = false)]
         public short Grouping { get; set; }
@@ -26,9 +26,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts an sdk object to a core model object
         /// </summary>
         /// <returns>Core Model object</returns>
-        public Server.Core.Model.Integration.GenerativeAI.AIJsonSchema ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.AIJsonSchema ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.GenerativeAI.AIJsonSchema returnObject = new Server.Core.Model.Integration.GenerativeAI.AIJsonSchema()
+            DalsaTix.Core.Model.Integration.GenerativeAI.AIJsonSchema returnObject = new DalsaTix.Core.Model.Integration.GenerativeAI.AIJsonSchema()
             {
                 Grouping = Enums.ConvertToEnum<AIGrouping>(this.Grouping),
                 JsonSchema = this.JsonSchema
@@ -41,7 +41,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts a core model object to an sdk object
         /// </summary>
         /// <param name="coreModelObject">Core Model Object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIJsonSchema coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIJsonSchema coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             this.Grouping = (short)coreModelObject.Grouping;
@@ -52,7 +52,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     }
 
     [CollectionDataContract(Name = "AIJsonSchemaCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIJsonSchemaCollection : BaseCollection<AIJsonSchema, Server.Core.Model.Integration.GenerativeAI.AIJsonSchema>
+    public class AIJsonSchemaCollection : BaseCollection<AIJsonSchema, DalsaTix.Core.Model.Integration.GenerativeAI.AIJsonSchema>
     {
     }
 }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// payload.
     /// </summary>
     [DataContract(Name = "AIProcessSaveOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIProcessSaveOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIProcessSaveOptions>
+    public class AIProcessSaveOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIProcessSaveOptions>
     {
         [DataMember(Name = "Release", Order = 0, IsRequired = false)]
         public bool Release { get; set; }
@@ -30,7 +30,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         {
             // Both flags are plain booleans copied in each direction, with no dependency between
             // them.
-            return new Server.Core.Model.Integration.GenerativeAI.AIProcessSaveOptions()
+            return new DalsaTix.Core.Model.Integration.GenerativeAI.AIProcessSaveOptions()
             {
                 Release = this.Release,
                 IgnoreSaveWarnings = this.IgnoreSaveWarnings
@@ -41,7 +41,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts a core model object to an sdk object
         /// </summary>
         /// <param name="coreModelObject">Core Model Object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIProcessSaveOptions coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIProcessSaveOptions coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             this.Release = coreModelObject.Release;

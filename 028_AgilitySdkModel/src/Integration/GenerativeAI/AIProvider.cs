@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// to standard model providers, according to their own comments.
     /// </summary>
     [DataContract(Name = "AIProvider", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIProvider : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIProvider>
+    public class AIProvider : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider>
     {
         [DataMember(Name = "Summary", Order = 0, IsRequired = false)]
         public AIProviderSummary Summary { get; set; }
@@ -38,9 +38,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts an sdk object to a core model object
         /// </summary>
         /// <returns>Core Model object</returns>
-        public Server.Core.Model.Integration.GenerativeAI.AIProvider ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.GenerativeAI.AIProvider returnObject = new Server.Core.Model.Integration.GenerativeAI.AIProvider();
+            DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider returnObject = new DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider();
             // Summary is converted with no null check. Only Settings is treated as optional on the
             // way in.
             returnObject.Summary = this.Summary.ConvertToCoreModel();
@@ -58,7 +58,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts a core model object to an sdk object
         /// </summary>
         /// <param name="coreModelObject">Core Model Object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIProvider coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             //Summary is required on all retrievals

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// Filter for listing providers. A null AIProviderType means no type filter.
     /// </summary>
     [DataContract(Name = "AIProviderFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIProviderFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIProviderFilter>
+    public class AIProviderFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderFilter>
     {
         [DataMember(Name = "AIProviderType", Order = 0, IsRequired = false)]
         public short? AIProviderType { get; set; }
@@ -21,9 +21,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts an sdk object to a core model object
         /// </summary>
         /// <returns>Core Model object</returns>
-        public Server.Core.Model.Integration.GenerativeAI.AIProviderFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderFilter ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.GenerativeAI.AIProviderFilter returnObject = new Server.Core.Model.Integration.GenerativeAI.AIProviderFilter();
+            DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderFilter returnObject = new DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderFilter();
             // The null check keeps "no filter" distinct from 0, which the enum conversion would
             // otherwise receive.
             if (this.AIProviderType != null)
@@ -41,7 +41,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts a core model object to an sdk object
         /// </summary>
         /// <param name="coreModelObject">Core Model Object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIProviderFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderFilter coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             // The conversion back preserves null. A value is narrowed to short through the enum's

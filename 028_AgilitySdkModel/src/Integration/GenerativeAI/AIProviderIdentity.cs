@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// is not needed.
     /// </summary>
     [DataContract(Name = "AIProviderIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIProviderIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIProviderIdentity>
+    public class AIProviderIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderIdentity>
     {
         [DataMember(Name = "Id", Order = 0, IsRequired = false)]
         public string Id { get; set; }
@@ -25,9 +25,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts an sdk object to a core model object
         /// </summary>
         /// <returns>Core Model object</returns>
-        public Server.Core.Model.Integration.GenerativeAI.AIProviderIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderIdentity ConvertToCoreModel()
         {
-            return new Server.Core.Model.Integration.GenerativeAI.AIProviderIdentity()
+            return new DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderIdentity()
             {
                 Id = this.Id,
                 Name = this.Name,
@@ -38,7 +38,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts a core model object to an sdk object
         /// </summary>
         /// <param name="coreModelObject">Core Model Object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIProviderIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderIdentity coreModelObject)
         {
             // This checks only the source object. Null Id or Name values are still copied.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
@@ -51,7 +51,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// Collection contract used when several provider references are returned together.
     /// </summary>
     [CollectionDataContract(Name = "AIProviderIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AIProviderIdentityCollection : BaseCollection<AIProviderIdentity, Server.Core.Model.Integration.GenerativeAI.AIProviderIdentity>
+    public class AIProviderIdentityCollection : BaseCollection<AIProviderIdentity, DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderIdentity>
     {
     }
 }

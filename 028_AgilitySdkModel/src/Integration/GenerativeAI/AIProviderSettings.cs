@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     [KnownType(typeof(CustomLLMProviderSettings))]
     [KnownType(typeof(AIAgentProviderSettings))]
     [KnownType(typeof(TungstenAIProviderSettings))]
-    public class AIProviderSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIProviderSettings>
+    public class AIProviderSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings>
     {
         public ExtensionDataObject ExtensionData { get; set; }
 
@@ -30,9 +30,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts an sdk object to a core model object
         /// </summary>
         /// <returns>Core Model object</returns>
-        public virtual Server.Core.Model.Integration.GenerativeAI.AIProviderSettings ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings ConvertToCoreModel()
         {
-            return new Server.Core.Model.Integration.GenerativeAI.AIProviderSettings();
+            return new DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings();
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts a core model object to an sdk object
         /// </summary>
         /// <param name="coreModelObject">Core Model Object</param>
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
         }

@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// Data contract for the general AI settings, published under the name "AISettings": provider
     /// type, guidance prompts and JSON schemas.
     /// </summary>
-    [DataContract(Name = "AISettings", Namespace = Constants.Namespace)]
-    public class AISettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AISettings>
+    [DataContract(Name = "AISettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class AISettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AISettings>
     {
         #region private fields
 
@@ -74,10 +74,10 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Both collections are copied into the instances already on the new core object, so that
         /// object must supply them non-null.
         /// </summary>
-        public Server.Core.Model.Integration.GenerativeAI.AISettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.AISettings ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.GenerativeAI.AISettings coreModelObject =
-                new Server.Core.Model.Integration.GenerativeAI.AISettings();
+            DalsaTix.Core.Model.Integration.GenerativeAI.AISettings coreModelObject =
+                new DalsaTix.Core.Model.Integration.GenerativeAI.AISettings();
 
             coreModelObject.AIProviderType = this.AIProviderType.ConvertToEnum<AIProviderType>();
 
@@ -97,7 +97,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Throws on a null argument. A collection is replaced only when the core one is non-null;
         /// otherwise the current value is kept.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AISettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AISettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// Wire collection of AISettings; conversion to and from the core type is handled by
     /// BaseCollection.
     /// </summary>
-    [CollectionDataContract(Name = "AISettingsCollection", Namespace = Constants.Namespace)]
-    public class AISettingsCollection : BaseCollection<AISettings, Server.Core.Model.Integration.GenerativeAI.AISettings>
+    [CollectionDataContract(Name = "AISettingsCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class AISettingsCollection : BaseCollection<AISettings, DalsaTix.Core.Model.Integration.GenerativeAI.AISettings>
     {
     }
 }

@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// The temperature setting is used to control the randomness of the AI's responses.
     /// </para>
     /// </summary>
-    [DataContract(Name = "AITemperature", Namespace = Constants.Namespace)]
-    public class AITemperature : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AITemperature>
+    [DataContract(Name = "AITemperature", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class AITemperature : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AITemperature>
     {
         #region Private fields
 
@@ -58,9 +58,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// <summary>
         /// Creates a new core object on every call, converting Grouping back to the enum.
         /// </summary>
-        public Server.Core.Model.Integration.GenerativeAI.AITemperature ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.AITemperature ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Integration.GenerativeAI.AITemperature()
+            var coreModelObject = new DalsaTix.Core.Model.Integration.GenerativeAI.AITemperature()
             {
                 Grouping = this.Grouping.ConvertToEnum<AIGrouping>(),
                 Temperature = this.Temperature,
@@ -72,7 +72,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// <summary>
         /// Throws when coreModelObject is null.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AITemperature coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AITemperature coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -7,8 +7,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// Wire collection of AITemperature items, used for the per-grouping temperatures in the
     /// provider settings.
     /// </summary>
-    [CollectionDataContract(Name = "AITemperatureCollection", Namespace = Constants.Namespace)]
-    public class AITemperatureCollection : BaseCollection<AITemperature, Server.Core.Model.Integration.GenerativeAI.AITemperature>
+    [CollectionDataContract(Name = "AITemperatureCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class AITemperatureCollection : BaseCollection<AITemperature, DalsaTix.Core.Model.Integration.GenerativeAI.AITemperature>
     {
     }
 }

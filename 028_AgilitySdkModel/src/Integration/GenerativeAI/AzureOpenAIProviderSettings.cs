@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// timeouts, retries, authentication and header names. Member orders 0 to 22 are part of the
     /// contract; add new members after 22.
     /// </summary>
-    [DataContract(Name = "AzureOpenAIProviderSettings", Namespace = Constants.Namespace)]
-    public class AzureOpenAIProviderSettings : AIProviderSettings, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIProviderSettings>
+    [DataContract(Name = "AzureOpenAIProviderSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class AzureOpenAIProviderSettings : AIProviderSettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings>
     {
         #region Private fields
 
@@ -253,15 +253,15 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// cast relies on it returning that same instance. The object built in the second statement
         /// is discarded and overwritten.
         /// </summary>
-        public override Server.Core.Model.Integration.GenerativeAI.AIProviderSettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject =
-                new Server.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings();
+            DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject =
+                new DalsaTix.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings();
 
-            Server.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings azureCoreModelObject =
-                new Server.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings();
+            DalsaTix.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings azureCoreModelObject =
+                new DalsaTix.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings();
 
-            azureCoreModelObject = (Server.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings)this.ConvertToCoreModel(coreModelObject);
+            azureCoreModelObject = (DalsaTix.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings)this.ConvertToCoreModel(coreModelObject);
             azureCoreModelObject.ApiUrl = this.ApiUrl;
             azureCoreModelObject.ApiKey = this.ApiKey;
             azureCoreModelObject.Model = this.Model;
@@ -306,14 +306,14 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Throws if the argument is null, then fills the base fields. The direct cast throws
         /// InvalidCastException when given a different provider's settings.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             base.ConvertFromCoreModel(coreModelObject);
 
-            Server.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings azureCoreModelObject =
-                (Server.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings)coreModelObject;
+            DalsaTix.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings azureCoreModelObject =
+                (DalsaTix.Core.Model.Integration.GenerativeAI.AzureOpenAIProviderSettings)coreModelObject;
 
             this.ApiUrl = azureCoreModelObject.ApiUrl;
             this.ApiKey = azureCoreModelObject.ApiKey;

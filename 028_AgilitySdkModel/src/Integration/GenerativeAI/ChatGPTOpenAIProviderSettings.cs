@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// ChatGPT OpenAI connection settings with the same members and orders as the Azure settings.
     /// Keep the two classes in step when either one changes.
     /// </summary>
-    [DataContract(Name = "ChatGPTOpenAIProviderSettings", Namespace = Constants.Namespace)]
-    public class ChatGPTOpenAIProviderSettings : AIProviderSettings, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIProviderSettings>
+    [DataContract(Name = "ChatGPTOpenAIProviderSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ChatGPTOpenAIProviderSettings : AIProviderSettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings>
     {
         #region Private fields
 
@@ -252,15 +252,15 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// The base conversion fills a ChatGPT core instance, and the cast assumes it returns that
         /// same instance. The object built in the second statement is replaced.
         /// </summary>
-        public override Server.Core.Model.Integration.GenerativeAI.AIProviderSettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject =
-                new Server.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings();
+            DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject =
+                new DalsaTix.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings();
 
-            Server.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings chatGptCoreModelObject =
-                new Server.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings();
+            DalsaTix.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings chatGptCoreModelObject =
+                new DalsaTix.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings();
 
-            chatGptCoreModelObject = (Server.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings)this.ConvertToCoreModel(coreModelObject);
+            chatGptCoreModelObject = (DalsaTix.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings)this.ConvertToCoreModel(coreModelObject);
             chatGptCoreModelObject.ApiUrl = this.ApiUrl;
             chatGptCoreModelObject.ApiKey = this.ApiKey;
             chatGptCoreModelObject.Model = this.Model;
@@ -304,14 +304,14 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Throws if the argument is null, then copies the base fields. Because "as" is used, input
         /// of the wrong type becomes null here and fails at the first property read.
         /// </summary>
-        public override void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             base.ConvertFromCoreModel(coreModelObject);
 
-            Server.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings chatGptCoreModelObject =
-                coreModelObject as Server.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings;
+            DalsaTix.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings chatGptCoreModelObject =
+                coreModelObject as DalsaTix.Core.Model.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings;
 
             this.ApiUrl = chatGptCoreModelObject.ApiUrl;
             this.ApiKey = chatGptCoreModelObject.ApiKey;

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// Data contract for one AI-generated form: the SDK-side form, a status, the form as JSON and
     /// any error message. The contract name and member orders are on the wire and must stay stable.
     /// </summary>
-    [DataContract(Name = "GeneratedForm", Namespace = Constants.Namespace)]
+    [DataContract(Name = "GeneratedForm", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class GeneratedForm : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.GeneratedForm>
     {
         #region Private fields
@@ -81,9 +81,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Form is converted only when Status equals Generated, and then Form must be non-null or
         /// the call throws. For any other status the core Form is left unset.
         /// </summary>
-        public Server.Core.Model.Integration.GenerativeAI.GeneratedForm ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.GeneratedForm ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Integration.GenerativeAI.GeneratedForm();
+            var coreModelObject = new DalsaTix.Core.Model.Integration.GenerativeAI.GeneratedForm();
 
             if(this.Status == (short)(GeneratedItemStatus.Generated))
             {
@@ -103,7 +103,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Throws if coreModelObject is null. A fresh Form is built only for the Generated status;
         /// otherwise this.Form keeps whatever value it had before.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.GeneratedForm coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.GeneratedForm coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

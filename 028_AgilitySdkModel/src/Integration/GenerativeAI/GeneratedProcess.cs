@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// Data contract for one AI-generated process, mirroring GeneratedForm: process, status,
     /// process JSON and error message.
     /// </summary>
-    [DataContract(Name = "GeneratedProcess", Namespace = Constants.Namespace)]
-    public class GeneratedProcess : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.GeneratedProcess>
+    [DataContract(Name = "GeneratedProcess", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class GeneratedProcess : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.GeneratedProcess>
     {
         #region private fields
 
@@ -63,9 +63,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
 
         #region ICoreModelConvertible implementation
 
-        public Server.Core.Model.Integration.GenerativeAI.GeneratedProcess ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.GeneratedProcess ConvertToCoreModel()
         {
-            var coreModelObject = new Server.Core.Model.Integration.GenerativeAI.GeneratedProcess();
+            var coreModelObject = new DalsaTix.Core.Model.Integration.GenerativeAI.GeneratedProcess();
 
             // Process is converted only for the Generated status and must then be non-null; for
             // other statuses the core Process stays unset.
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Throws on a null argument. A new Process is created only for the Generated status, so
         /// for other statuses this.Process keeps its previous value.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.GeneratedProcess coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.GeneratedProcess coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

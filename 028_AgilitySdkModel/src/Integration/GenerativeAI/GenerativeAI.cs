@@ -21,8 +21,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// <summary>
     /// Represents a custom llm provider setting.
     /// </summary>
-    [DataContract(Name = "CustomLLMProviderSettings", Namespace = DataContractNamespaces.SDK_1_0)]
-    public class CustomLLMProviderSettings : AIProviderSettings, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.AIProviderSettings>
+    [DataContract(Name = "CustomLLMProviderSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class CustomLLMProviderSettings : AIProviderSettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings>
     {
         [DataMember(Name = "Process", Order = 0, IsRequired = false)]
         public ProcessIdentity Process { get; set; }
@@ -35,15 +35,15 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// </summary>
         /// <returns>The converted object.</returns>
         [SuppressMessage("Microsoft.Usage", "CA1806:DoNotIgnoreMethodResults", MessageId = "DalsaTix.Core.Model.Integration.GenerativeAI.CustomLLMProviderSettings", Justification = "This is as designed")]
-        public override Server.Core.Model.Integration.GenerativeAI.AIProviderSettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.GenerativeAI.AIProviderSettings customLLMObject = new Server.Core.Model.Integration.GenerativeAI.CustomLLMProviderSettings();
-            Server.Core.Model.Integration.GenerativeAI.CustomLLMProviderSettings customLLMProviderSettings = new Server.Core.Model.Integration.GenerativeAI.CustomLLMProviderSettings();
+            DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings customLLMObject = new DalsaTix.Core.Model.Integration.GenerativeAI.CustomLLMProviderSettings();
+            DalsaTix.Core.Model.Integration.GenerativeAI.CustomLLMProviderSettings customLLMProviderSettings = new DalsaTix.Core.Model.Integration.GenerativeAI.CustomLLMProviderSettings();
 
             // The instance passed to the base converter is a core CustomLLMProviderSettings. The
             // cast of the result therefore holds as long as the base fills and returns the object
             // it received.
-            customLLMProviderSettings = (Server.Core.Model.Integration.GenerativeAI.CustomLLMProviderSettings)base.ConvertToCoreModel(customLLMObject);
+            customLLMProviderSettings = (DalsaTix.Core.Model.Integration.GenerativeAI.CustomLLMProviderSettings)base.ConvertToCoreModel(customLLMObject);
 
             // Null identities stay unset on the core object instead of being converted to empty
             // ones.
@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts a core model object into an SDK model representation.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
 
             // The core object must be a core CustomLLMProviderSettings, because the result of this
             // as-cast is read directly below.
-            var settings = coreModelObject as Server.Core.Model.Integration.GenerativeAI.CustomLLMProviderSettings;
+            var settings = coreModelObject as DalsaTix.Core.Model.Integration.GenerativeAI.CustomLLMProviderSettings;
 
             if (settings.Process != null)
             {
@@ -95,8 +95,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// <summary>
     /// Contains the output data.
     /// </summary>
-    [DataContract(Name = "GenerativeAIOutput", Namespace = DataContractNamespaces.SDK_1_0)]
-    public class GenerativeAIOutput : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.GenerativeAIOutput>
+    [DataContract(Name = "GenerativeAIOutput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class GenerativeAIOutput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIOutput>
     {
         /// <summary>
         /// Every instance starts with non-null strings, an empty debug info and an empty variable
@@ -173,9 +173,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.Integration.GenerativeAI.GenerativeAIOutput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIOutput ConvertToCoreModel()
         {
-            var coreModel = new Server.Core.Model.Integration.GenerativeAI.GenerativeAIOutput();
+            var coreModel = new DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIOutput();
             coreModel.Response = this.Response;
             coreModel.StatusCode = this.StatusCode;
             coreModel.ErrorMessage = this.ErrorMessage;
@@ -199,7 +199,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
             return coreModel;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.GenerativeAIOutput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIOutput coreModelObject)
         {
             // A null core object leaves this instance unchanged.
             if (coreModelObject != null)
@@ -257,8 +257,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// <summary>
     /// Contains the input data.
     /// </summary>
-    [DataContract(Name = "GenerativeAIPromptInputs", Namespace = DataContractNamespaces.SDK_1_0)]
-    public class GenerativeAIPromptInputs : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.GenerativeAIPromptInputs>
+    [DataContract(Name = "GenerativeAIPromptInputs", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class GenerativeAIPromptInputs : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIPromptInputs>
     {
         /// <summary>
         /// InputValue starts as an empty Rule so that ConvertFromCoreModel can fill it in place.
@@ -387,9 +387,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts an SDK model object to a corresponding core model object.
         /// </summary>
         /// <returns>The converted object.</returns>
-        public Server.Core.Model.Integration.GenerativeAI.GenerativeAIPromptInputs ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIPromptInputs ConvertToCoreModel()
         {
-            var coreModel = new Server.Core.Model.Integration.GenerativeAI.GenerativeAIPromptInputs();
+            var coreModel = new DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIPromptInputs();
             coreModel.AIProviderName = this.AIProviderName;
             coreModel.Temperature = this.Temperature;
 
@@ -443,7 +443,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// <summary>
         /// A null core object leaves this instance unchanged.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.GenerativeAIPromptInputs coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIPromptInputs coreModelObject)
         {
             if (coreModelObject != null)
             {
@@ -499,8 +499,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// <summary>
     /// Contains the debug output information.
     /// </summary>
-    [DataContract(Name = "GenerativeAIDebugInfo", Namespace = DataContractNamespaces.SDK_1_0)]
-    public class GenerativeAIDebugInfo : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.GenerativeAIDebugInfo>
+    [DataContract(Name = "GenerativeAIDebugInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class GenerativeAIDebugInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIDebugInfo>
     {
         public GenerativeAIDebugInfo()
         {
@@ -529,9 +529,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts an SDK model object to a corresponding core model object.
         /// </summary>
         /// <returns>The converted object.</returns>
-        public Server.Core.Model.Integration.GenerativeAI.GenerativeAIDebugInfo ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIDebugInfo ConvertToCoreModel()
         {
-            return new Server.Core.Model.Integration.GenerativeAI.GenerativeAIDebugInfo
+            return new DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIDebugInfo
             {
                 InputData = this.InputData,
                 ResponseData = this.ResponseData
@@ -542,7 +542,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// Converts a core model object into an SDK model representation.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.GenerativeAIDebugInfo coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIDebugInfo coreModelObject)
         {
             // Unlike the other converters in this file, a null core object is rejected here rather
             // than ignored.
@@ -556,8 +556,8 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     /// <summary>
     /// Contains the input data.
     /// </summary>
-    [DataContract(Name = "WordCloudPromptInputs", Namespace = DataContractNamespaces.SDK_1_0)]
-    public class WordCloudPromptInputs : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.GenerativeAI.WordCloudPromptInputs>
+    [DataContract(Name = "WordCloudPromptInputs", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class WordCloudPromptInputs : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.GenerativeAI.WordCloudPromptInputs>
     {
         /// <summary>
         /// No defaults are set here, so the strings stay null and SourceFormat and both font sizes
@@ -614,11 +614,11 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.Integration.GenerativeAI.WordCloudPromptInputs ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.GenerativeAI.WordCloudPromptInputs ConvertToCoreModel()
         {
             // SourceFormat is cast to WordCloudSourceFormat without a range check, and MinFontSize
             // is not compared with MaxFontSize.
-            return new Server.Core.Model.Integration.GenerativeAI.WordCloudPromptInputs
+            return new DalsaTix.Core.Model.Integration.GenerativeAI.WordCloudPromptInputs
             {
                 AIProviderName = this.AIProviderName,
                 DocumentSource = this.DocumentSource,
@@ -630,7 +630,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
             };
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.GenerativeAI.WordCloudPromptInputs coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.GenerativeAI.WordCloudPromptInputs coreModelObject)
         {
             // A null core object leaves this instance unchanged.
             if (coreModelObject != null)

@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Integration.PerceptiveContent
     /// <summary>
     /// Data contract naming the document whose checkout should be cancelled.
     /// </summary>
-    [DataContract(Name = "CancelCheckoutDocumentInput", Namespace = Constants.SDK_SERVICE_Namespace)]
-    public class CancelCheckoutDocumentInput : IExtensibleDataObject, ICoreModelConvertible<Core.Integration.PerceptiveContent.CancelCheckoutDocumentInput>
+    [DataContract(Name = "CancelCheckoutDocumentInput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class CancelCheckoutDocumentInput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.PerceptiveContent.CancelCheckoutDocumentInput>
     {
         #region Constructors
         /// <summary>
@@ -40,10 +40,10 @@ namespace Agility.Sdk.Model.Integration.PerceptiveContent
         /// to convert an SDK model object to an DalsaTix.Core.Model object
         /// </summary>
         /// <returns></returns>
-        public Core.Integration.PerceptiveContent.CancelCheckoutDocumentInput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.PerceptiveContent.CancelCheckoutDocumentInput ConvertToCoreModel()
         {
             // Only the id is copied. No check is made that it is non-empty.
-            var coreModel = new Core.Integration.PerceptiveContent.CancelCheckoutDocumentInput();
+            var coreModel = new DalsaTix.Core.Model.Integration.PerceptiveContent.CancelCheckoutDocumentInput();
             coreModel.DocumentId = this.DocumentId;
 
             return coreModel;
@@ -54,7 +54,7 @@ namespace Agility.Sdk.Model.Integration.PerceptiveContent
         /// to populate the SDK model object with the values from a DalsaTix.Core.Model object
         /// </summary>
         /// <param name="coreModelObject"></param>
-        public void ConvertFromCoreModel(Core.Integration.PerceptiveContent.CancelCheckoutDocumentInput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.PerceptiveContent.CancelCheckoutDocumentInput coreModelObject)
         {
             // Rejects a null source object before the id is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
 
         public DalsaTix.Core.Model.Integration.RagAI.AIRagDocumentChunk ConvertToCoreModel()
         {
-            var chunk = new Server.Core.Model.Integration.RagAI.AIRagDocumentChunk();
+            var chunk = new DalsaTix.Core.Model.Integration.RagAI.AIRagDocumentChunk();
             chunk.UniqueId = UniqueId;
             chunk.CaseId = CaseId;
             chunk.CaseRef = CaseRef;

@@ -70,7 +70,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// </summary>
         public DalsaTix.Core.Model.Integration.RagAI.AIRagIntegrationSettings ConvertToCoreModel()
         {
-            DalsaTix.Core.Model.Integration.RagAI.AIRagIntegrationSettings ragAiIntegrationSettings = new Server.Core.Model.Integration.RagAI.AIRagIntegrationSettings();
+            DalsaTix.Core.Model.Integration.RagAI.AIRagIntegrationSettings ragAiIntegrationSettings = new DalsaTix.Core.Model.Integration.RagAI.AIRagIntegrationSettings();
 
             if (this.RagConfigurationSettings != null)
                 ragAiIntegrationSettings.RagConfigurationSettings = this.RagConfigurationSettings.ConvertToCoreModel();
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
             
             // Always created, so the core model gets an empty token collection instead of null
             // when the client sends no tokens.
-            ragAiIntegrationSettings.ResourceAccessTokens = new Server.Core.Model.Resources.ResourceAccessCollection();
+            ragAiIntegrationSettings.ResourceAccessTokens = new DalsaTix.Core.Model.Resources.ResourceAccessCollection();
             if (this.ResourceAccessTokens != null)
             {
                 foreach (var resourceAccess in this.ResourceAccessTokens)

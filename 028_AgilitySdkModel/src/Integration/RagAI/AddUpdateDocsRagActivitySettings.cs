@@ -146,7 +146,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
             addUpdateDocsRagActivitySettings.CategoryId = this.CategoryId;
             // The core filter collection is always created, so the server sees an empty collection
             // rather than null when no filters were sent.
-            addUpdateDocsRagActivitySettings.RagFilters = new Server.Core.Model.Integration.RagAI.RagFilterCollection();
+            addUpdateDocsRagActivitySettings.RagFilters = new DalsaTix.Core.Model.Integration.RagAI.RagFilterCollection();
             // Each filter converts on its own, so a null entry in the collection throws when
             // ConvertToCoreModel is called on it.
             if (this.RagFilters != null)

@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// A data contract item representing an AzureRagAIProviderSearchSettings entity.
     /// </summary>
     [DataContract(Name = "AzureRagAIProviderSearchSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AzureRagAIProviderSearchSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.RagAI.AzureRagAIProviderSearchSettings>
+    public class AzureRagAIProviderSearchSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.AzureRagAIProviderSearchSettings>
     {
         /// <summary>
         /// Holds members from a newer contract version that this type does not know, so a round
@@ -122,12 +122,12 @@ namespace Agility.Sdk.Model.Integration.RagAI
         }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertToCoreModel()"/>
-        public Server.Core.Model.Integration.RagAI.AzureRagAIProviderSearchSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.AzureRagAIProviderSearchSettings ConvertToCoreModel()
         {
             // The enum-backed members travel as short on the wire and are cast back here; a number
             // with no matching enum member still casts without error and reaches the core model as
             // is.
-            var result = new Server.Core.Model.Integration.RagAI.AzureRagAIProviderSearchSettings();
+            var result = new DalsaTix.Core.Model.Integration.RagAI.AzureRagAIProviderSearchSettings();
 
             result.AIProviderUrl = this.AIProviderUrl;
             result.AIProviderApiKey = this.AIProviderApiKey;
@@ -154,7 +154,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertFromCoreModel(TCoreModel)"/>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.RagAI.AzureRagAIProviderSearchSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.AzureRagAIProviderSearchSettings coreModelObject)
         {
             // Throws on a null core object before any property is touched.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);

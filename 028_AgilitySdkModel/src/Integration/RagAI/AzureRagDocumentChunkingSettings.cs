@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// A data contract item representing an AzureRagDocumentChunkingSettings entity.
     /// </summary>
     [DataContract(Name = "AzureRagDocumentChunkingSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AzureRagDocumentChunkingSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.RagAI.AzureRagDocumentChunkingSettings>
+    public class AzureRagDocumentChunkingSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.AzureRagDocumentChunkingSettings>
     {
         /// <summary>
         /// Holds members from a newer contract version so they survive a round trip through this
@@ -80,11 +80,11 @@ namespace Agility.Sdk.Model.Integration.RagAI
         }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertToCoreModel()"/>
-        public Server.Core.Model.Integration.RagAI.AzureRagDocumentChunkingSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.AzureRagDocumentChunkingSettings ConvertToCoreModel()
         {
             // All string members are copied by reference and may be null; nothing here checks the
             // URL or key.
-            var result = new Server.Core.Model.Integration.RagAI.AzureRagDocumentChunkingSettings();
+            var result = new DalsaTix.Core.Model.Integration.RagAI.AzureRagDocumentChunkingSettings();
 
             result.AzureDocIntelligenceUrl = this.AzureDocIntelligenceUrl;
             result.AzureDocIntelligenceApiKey = this.AzureDocIntelligenceApiKey;
@@ -103,7 +103,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertFromCoreModel(TCoreModel)"/>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.RagAI.AzureRagDocumentChunkingSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.AzureRagDocumentChunkingSettings coreModelObject)
         {
             // Throws on a null core object before any property is assigned.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);

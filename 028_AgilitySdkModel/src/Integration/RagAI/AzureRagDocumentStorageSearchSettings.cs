@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// A data contract item representing an AzureRagDocumentStorageSearchSettings entity.
     /// </summary>
     [DataContract(Name = "AzureRagDocumentStorageSearchSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AzureRagDocumentStorageSearchSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.RagAI.AzureRagDocumentStorageSearchSettings>
+    public class AzureRagDocumentStorageSearchSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.AzureRagDocumentStorageSearchSettings>
     {
         /// <summary>
         /// Holds members from a newer contract version so they survive a round trip through this
@@ -122,9 +122,9 @@ namespace Agility.Sdk.Model.Integration.RagAI
         }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertToCoreModel()"/>
-        public Server.Core.Model.Integration.RagAI.AzureRagDocumentStorageSearchSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.AzureRagDocumentStorageSearchSettings ConvertToCoreModel()
         {
-            var result = new Server.Core.Model.Integration.RagAI.AzureRagDocumentStorageSearchSettings();
+            var result = new DalsaTix.Core.Model.Integration.RagAI.AzureRagDocumentStorageSearchSettings();
 
             result.AISearchUrl = this.AISearchUrl;
             result.AISearchApiKey = this.AISearchApiKey;
@@ -166,7 +166,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertFromCoreModel(TCoreModel)"/>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.RagAI.AzureRagDocumentStorageSearchSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.AzureRagDocumentStorageSearchSettings coreModelObject)
         {
             // Throws on a null core object before any property is assigned.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);

@@ -43,7 +43,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         {
             return new DalsaTix.Core.Model.Integration.RagAI.ChunkingConfiguration()
             {
-                ChunkingType = (Server.Core.Model.Enumerations.DocumentChunkingType)ChunkingType,
+                ChunkingType = (DalsaTix.Core.Model.Enumerations.DocumentChunkingType)ChunkingType,
                 MaximumChunkSize = MaximumChunkSize,
                 OverlappingCharactersPercentage = OverlappingCharactersPercentage
             };

@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// A data contract item representing an DeleteDocsRagActivitySettings entity.
     /// </summary>
     [DataContract(Name = "DeleteDocsRagActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DeleteDocsRagActivitySettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.RagAI.DeleteDocsRagActivitySettings>
+    public class DeleteDocsRagActivitySettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.DeleteDocsRagActivitySettings>
     {
         /// <summary>
         /// The id for the AI RAG configuration.
@@ -58,12 +58,12 @@ namespace Agility.Sdk.Model.Integration.RagAI
         }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertToCoreModel()"/>
-        public Server.Core.Model.Integration.RagAI.DeleteDocsRagActivitySettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.DeleteDocsRagActivitySettings ConvertToCoreModel()
         {
             // IndexFieldValue is an object, so the core model receives the same reference with no
             // copy or type check; DataContract serialization can only send it when its runtime
             // type is known to the serializer.
-            var result = new Server.Core.Model.Integration.RagAI.DeleteDocsRagActivitySettings()
+            var result = new DalsaTix.Core.Model.Integration.RagAI.DeleteDocsRagActivitySettings()
             {
                 AIRagConfigurationId = this.AIRagConfigurationId,
                 AzureAISearchIndex = this.AzureAISearchIndex,
@@ -75,7 +75,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertFromCoreModel(TCoreModel)"/>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.RagAI.DeleteDocsRagActivitySettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.DeleteDocsRagActivitySettings coreModelObject)
         {
             // Throws on a null core object before any property is assigned.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);

@@ -61,14 +61,14 @@ namespace Agility.Sdk.Model.Integration.RagAI
         #region ICoreModelConvertible Implementation
         public DalsaTix.Core.Model.Integration.RagAI.IndexField ConvertToCoreModel()
         {
-            return new Server.Core.Model.Integration.RagAI.IndexField()
+            return new DalsaTix.Core.Model.Integration.RagAI.IndexField()
             {
                 Id = this.Id,
                 DisplayName = this.DisplayName,
                 Filterable = this.Filterable,
                 Retrievable = this.Retrievable,
                 Searchable = this.Searchable,
-                Type = (Server.Core.Model.Enumerations.IndexFieldType)this.Type,
+                Type = (DalsaTix.Core.Model.Enumerations.IndexFieldType)this.Type,
                 Vectorized = this.Vectorized
             };
         }

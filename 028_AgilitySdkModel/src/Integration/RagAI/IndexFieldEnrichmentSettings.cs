@@ -35,7 +35,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// </summary>
         public DalsaTix.Core.Model.Integration.RagAI.IndexFieldEnrichmentSettings ConvertToCoreModel()
         {
-            var indexFieldEnrichmentSettings = new Server.Core.Model.Integration.RagAI.IndexFieldEnrichmentSettings();
+            var indexFieldEnrichmentSettings = new DalsaTix.Core.Model.Integration.RagAI.IndexFieldEnrichmentSettings();
 
             if (this.Process != null)
                 indexFieldEnrichmentSettings.Process = this.Process.ConvertToCoreModel();

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// This specifies the chunking configuration for a MIME Type.
     /// </summary>
     [DataContract(Name = "MimeTypeChunkConfiguration", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class MimeTypeChunkingConfiguration : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.RagAI.MimeTypeChunkingConfiguration>
+    public class MimeTypeChunkingConfiguration : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.MimeTypeChunkingConfiguration>
     {
         /// <summary>
         /// The default chunking configuration.
@@ -43,11 +43,11 @@ namespace Agility.Sdk.Model.Integration.RagAI
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertToCoreModel()"/>
-        public Server.Core.Model.Integration.RagAI.MimeTypeChunkingConfiguration ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.MimeTypeChunkingConfiguration ConvertToCoreModel()
         {
             // Every member of the new core object keeps its own default until a non-null SDK value
             // is copied over it below, so a null here never clears a core-side default.
-            var coreModelObject = new Server.Core.Model.Integration.RagAI.MimeTypeChunkingConfiguration();
+            var coreModelObject = new DalsaTix.Core.Model.Integration.RagAI.MimeTypeChunkingConfiguration();
 
             if (this.DefaultChunkingConfiguration != null)
             {
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertFromCoreModel(TCoreModel)"/>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.RagAI.MimeTypeChunkingConfiguration coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.MimeTypeChunkingConfiguration coreModelObject)
         {
             // Throws on a null core object before any property is touched, so a failed call leaves
             // this instance unchanged.

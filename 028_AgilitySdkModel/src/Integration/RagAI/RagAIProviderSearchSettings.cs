@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// A data contract item representing an RagAIProviderSearchSettings entity.
     /// </summary>
     [DataContract(Name = "RagAIProviderSearchSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class RagAIProviderSearchSettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.RagAI.RagAIProviderSearchSettings>
+    public class RagAIProviderSearchSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.RagAIProviderSearchSettings>
     {
         /// <summary>
         /// Holds members from a newer contract version so they survive a round trip through this
@@ -50,11 +50,11 @@ namespace Agility.Sdk.Model.Integration.RagAI
         }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertToCoreModel()"/>
-        public Server.Core.Model.Integration.RagAI.RagAIProviderSearchSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.RagAIProviderSearchSettings ConvertToCoreModel()
         {
             // Only the Azure settings are carried; with none set, the core object keeps its own
             // default for that member.
-            var result = new Server.Core.Model.Integration.RagAI.RagAIProviderSearchSettings();
+            var result = new DalsaTix.Core.Model.Integration.RagAI.RagAIProviderSearchSettings();
 
             if (this.AzureRagAIProviderSearchSettings != null)
             {
@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         }
 
         /// <inheritdoc cref="ICoreModelConvertible{TCoreModel}.ConvertFromCoreModel(TCoreModel)"/>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.RagAI.RagAIProviderSearchSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.RagAIProviderSearchSettings coreModelObject)
         {
             // Throws on a null core object before any property is assigned.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);

@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// Data contract for one document search configuration. It bundles the chunking, storage/search
     /// and provider settings with the three type selectors that pick among them.
     /// </summary>
-    [DataContract(Name = "RagConfigurationSettings", Namespace = Constants.SDK_SERVICE_Namespace)]
-    public class RagConfigurationSettings : IExtensibleDataObject, ICoreModelConvertible<Core.Integration.RagAI.RagConfigurationSettings>
+    [DataContract(Name = "RagConfigurationSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RagConfigurationSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.RagConfigurationSettings>
     {
         #region Constructors
 
@@ -84,11 +84,11 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to convert an SDK model object to an DalsaTix.Core.Model object
         /// </summary>
         /// <returns></returns>
-        public Core.Integration.RagAI.RagConfigurationSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.RagConfigurationSettings ConvertToCoreModel()
         {
             // A fresh core object is built on every call, so changes to it never reach this SDK
             // object.
-            var coreModel = new Core.Integration.RagAI.RagConfigurationSettings();
+            var coreModel = new DalsaTix.Core.Model.Integration.RagAI.RagConfigurationSettings();
             coreModel.DisplayName = DisplayName;
             coreModel.Description = Description;
 
@@ -112,9 +112,9 @@ namespace Agility.Sdk.Model.Integration.RagAI
             // The Int16 values are cast straight to the core enums with no range check, so an
             // undefined number passes through as an unnamed enum value. A missing member
             // deserializes as 0 and maps to the enum member whose value is 0.
-            coreModel.AIRagDocumentChunkerType = (Core.Enumerations.AIRagDocumentChunkerType)AIRagDocumentChunkerType;
-            coreModel.AIRagStorageType = (Core.Enumerations.AIRagStorageType)AIRagStorageType;
-            coreModel.AIRagSearchType = (Core.Enumerations.AIRagSearchType)AIRagSearchType;
+            coreModel.AIRagDocumentChunkerType = (DalsaTix.Core.Model.Enumerations.AIRagDocumentChunkerType)AIRagDocumentChunkerType;
+            coreModel.AIRagStorageType = (DalsaTix.Core.Model.Enumerations.AIRagStorageType)AIRagStorageType;
+            coreModel.AIRagSearchType = (DalsaTix.Core.Model.Enumerations.AIRagSearchType)AIRagSearchType;
 
             return coreModel;
         }
@@ -124,7 +124,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to populate the SDK model object with the values from a DalsaTix.Core.Model object
         /// </summary>
         /// <param name="coreModelObject"></param>
-        public void ConvertFromCoreModel(Core.Integration.RagAI.RagConfigurationSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.RagConfigurationSettings coreModelObject)
         {
             // Throws when the core object is null, before any property is touched.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

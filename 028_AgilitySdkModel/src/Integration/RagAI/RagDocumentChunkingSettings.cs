@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// Data contract wrapping the provider-specific chunking settings. Only the Azure variant is
     /// carried here.
     /// </summary>
-    [DataContract(Name = "RagDocumentChunkingSettings", Namespace = Constants.SDK_SERVICE_Namespace)]
-    public class RagDocumentChunkingSettings : IExtensibleDataObject, ICoreModelConvertible<Core.Integration.RagAI.RagDocumentChunkingSettings>
+    [DataContract(Name = "RagDocumentChunkingSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RagDocumentChunkingSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.RagDocumentChunkingSettings>
     {
         #region Properties
 
@@ -31,11 +31,11 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to convert an SDK model object to an DalsaTix.Core.Model object
         /// </summary>
         /// <returns></returns>
-        public Core.Integration.RagAI.RagDocumentChunkingSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.RagDocumentChunkingSettings ConvertToCoreModel()
         {
             // The core wrapper is always created, even when the Azure settings are null. The
             // caller therefore gets an empty wrapper, not null.
-            var coreModel = new Core.Integration.RagAI.RagDocumentChunkingSettings();
+            var coreModel = new DalsaTix.Core.Model.Integration.RagAI.RagDocumentChunkingSettings();
 
             if (AzureRagDocumentChunkingSettings != null)
             {
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to populate the SDK model object with the values from a DalsaTix.Core.Model object
         /// </summary>
         /// <param name="coreModelObject"></param>
-        public void ConvertFromCoreModel(Core.Integration.RagAI.RagDocumentChunkingSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.RagDocumentChunkingSettings coreModelObject)
         {
             // Rejects a null source object before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

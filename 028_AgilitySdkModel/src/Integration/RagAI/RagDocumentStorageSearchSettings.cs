@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// Data contract wrapping the provider-specific storage and search settings. Only the Azure
     /// variant is carried here.
     /// </summary>
-    [DataContract(Name = "RagDocumentStorageSearchSettings", Namespace = Constants.SDK_SERVICE_Namespace)]
-    public class RagDocumentStorageSearchSettings : IExtensibleDataObject, ICoreModelConvertible<Core.Integration.RagAI.RagDocumentStorageSearchSettings>
+    [DataContract(Name = "RagDocumentStorageSearchSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RagDocumentStorageSearchSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.RagDocumentStorageSearchSettings>
     {
         #region Properties
 
@@ -31,11 +31,11 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to convert an SDK model object to an DalsaTix.Core.Model object
         /// </summary>
         /// <returns></returns>
-        public Core.Integration.RagAI.RagDocumentStorageSearchSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.RagDocumentStorageSearchSettings ConvertToCoreModel()
         {
             // Always returns a core wrapper. Its Azure section stays null when this object has
             // none.
-            var coreModel = new Core.Integration.RagAI.RagDocumentStorageSearchSettings();
+            var coreModel = new DalsaTix.Core.Model.Integration.RagAI.RagDocumentStorageSearchSettings();
 
             if (AzureRagDocumentStorageSearchSettings != null)
             {
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to populate the SDK model object with the values from a DalsaTix.Core.Model object
         /// </summary>
         /// <param name="coreModelObject"></param>
-        public void ConvertFromCoreModel(Core.Integration.RagAI.RagDocumentStorageSearchSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.RagDocumentStorageSearchSettings coreModelObject)
         {
             // Rejects a null source object before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

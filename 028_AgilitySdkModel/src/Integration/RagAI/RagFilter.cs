@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// One search filter that compares an index field against a value using an operator code, with
     /// optional enrichment settings.
     /// </summary>
-    [DataContract(Name = "RagFilter", Namespace = Constants.SDK_SERVICE_Namespace)]
-    public class RagFilter : IExtensibleDataObject, ICoreModelConvertible<Core.Integration.RagAI.RagFilter>
+    [DataContract(Name = "RagFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RagFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.RagFilter>
     {
         /// <summary>
         /// The IndexFieldId of the Index that the filter is applied to. Not Nullable.
@@ -46,16 +46,16 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to convert an SDK model object to an DalsaTix.Core.Model object
         /// </summary>
         /// <returns></returns>
-        public Core.Integration.RagAI.RagFilter ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.RagFilter ConvertToCoreModel()
         {
             // IndexFieldValue is typed object and is assigned, not cloned, so both models refer to
             // the same value instance.
-            var coreModel = new Core.Integration.RagAI.RagFilter();
+            var coreModel = new DalsaTix.Core.Model.Integration.RagAI.RagFilter();
             coreModel.IndexFieldId = IndexFieldId;
             coreModel.IndexFieldValue = IndexFieldValue;
             // No range check is made, so an unknown operator code becomes an undefined
             // IndexFieldOperatorType value. A missing member maps to 0.
-            coreModel.IndexFieldOperator = (Core.Enumerations.IndexFieldOperatorType)IndexFieldOperator;
+            coreModel.IndexFieldOperator = (DalsaTix.Core.Model.Enumerations.IndexFieldOperatorType)IndexFieldOperator;
 
             if (EnrichmentSettings != null)
             {
@@ -70,7 +70,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to populate the SDK model object with the values from a DalsaTix.Core.Model object
         /// </summary>
         /// <param name="coreModelObject"></param>
-        public void ConvertFromCoreModel(Core.Integration.RagAI.RagFilter coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.RagFilter coreModelObject)
         {
             // Rejects a null source object before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

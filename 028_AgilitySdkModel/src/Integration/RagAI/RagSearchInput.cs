@@ -13,8 +13,8 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// Data contract for one search request: the settings, the query as text and as a rule, output
     /// options, input variables and server ids.
     /// </summary>
-    [DataContract(Name = "RagSearchInput", Namespace = Constants.SDK_SERVICE_Namespace)]
-    public class RagSearchInput : IExtensibleDataObject, ICoreModelConvertible<Core.Integration.RagAI.RagSearchInput>
+    [DataContract(Name = "RagSearchInput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RagSearchInput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.RagSearchInput>
     {
         #region Properties
 
@@ -66,11 +66,11 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to convert an SDK model object to an DalsaTix.Core.Model object
         /// </summary>
         /// <returns></returns>
-        public Core.Integration.RagAI.RagSearchInput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.RagSearchInput ConvertToCoreModel()
         {
             // Each nested object is converted only when it is present. A null stays null on the
             // core side.
-            var coreModel = new Core.Integration.RagAI.RagSearchInput();
+            var coreModel = new DalsaTix.Core.Model.Integration.RagAI.RagSearchInput();
             coreModel.QueryText = QueryText;
             if (Settings != null)
             {
@@ -106,7 +106,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to populate the SDK model object with the values from a DalsaTix.Core.Model object
         /// </summary>
         /// <param name="coreModelObject"></param>
-        public void ConvertFromCoreModel(Core.Integration.RagAI.RagSearchInput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.RagSearchInput coreModelObject)
         {
             // Rejects a null source object before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

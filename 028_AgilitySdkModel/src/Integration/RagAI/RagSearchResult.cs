@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// Data contract for a search response. It carries the optional JSON text of the result next to
     /// the structured result.
     /// </summary>
-    [DataContract(Name = "RagSearchOutput", Namespace = Constants.SDK_SERVICE_Namespace)]
-    public class RagSearchOutput : IExtensibleDataObject, ICoreModelConvertible<Core.Integration.RagAI.RagSearchOutput>
+    [DataContract(Name = "RagSearchOutput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RagSearchOutput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.RagSearchOutput>
     {
         /// <summary>
         /// This is serialized under the wire name "Settings", not the property name. Renaming it
@@ -36,11 +36,11 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to convert an SDK model object to an DalsaTix.Core.Model object
         /// </summary>
         /// <returns></returns>
-        public Core.Integration.RagAI.RagSearchOutput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.RagSearchOutput ConvertToCoreModel()
         {
             // The JSON string is passed through unchanged. It may be null when the JSON form was
             // not requested.
-            var coreModel = new Core.Integration.RagAI.RagSearchOutput();
+            var coreModel = new DalsaTix.Core.Model.Integration.RagAI.RagSearchOutput();
             coreModel.RagSearchResultJson = RagSearchResultJson;
 
             if (SearchResult != null)
@@ -56,7 +56,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to populate the SDK model object with the values from a DalsaTix.Core.Model object
         /// </summary>
         /// <param name="coreModelObject"></param>
-        public void ConvertFromCoreModel(Core.Integration.RagAI.RagSearchOutput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.RagSearchOutput coreModelObject)
         {
             // Rejects a null source object before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
@@ -81,8 +81,8 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// Data contract for the structured search result: the response text, matched chunks, error
     /// details and polling data.
     /// </summary>
-    [DataContract(Name = "RagSearchResult", Namespace = Constants.SDK_SERVICE_Namespace)]
-    public class RagSearchResult : IExtensibleDataObject, ICoreModelConvertible<Core.Integration.RagAI.RagSearchResult>
+    [DataContract(Name = "RagSearchResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RagSearchResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.RagSearchResult>
     {
         /// <summary>
         /// These members have no explicit order, so the serializer writes them alphabetically by
@@ -119,13 +119,13 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to convert an SDK model object to an DalsaTix.Core.Model object
         /// </summary>
         /// <returns></returns>
-        public Core.Integration.RagAI.RagSearchResult ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.RagSearchResult ConvertToCoreModel()
         {
             // The core chunk collection is always created. A null SDK collection becomes an empty
             // core collection, not null.
-            var coreModel = new Core.Integration.RagAI.RagSearchResult();
+            var coreModel = new DalsaTix.Core.Model.Integration.RagAI.RagSearchResult();
             coreModel.ResponseText = ResponseText;
-            coreModel.DocumentChunks = new Core.Integration.RagAI.AIRagDocumentChunkCollection();
+            coreModel.DocumentChunks = new DalsaTix.Core.Model.Integration.RagAI.AIRagDocumentChunkCollection();
             if (DocumentChunks != null)
             {
                 foreach (AIRagDocumentChunk item in DocumentChunks)
@@ -147,7 +147,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to populate the SDK model object with the values from a DalsaTix.Core.Model object
         /// </summary>
         /// <param name="coreModelObject"></param>
-        public void ConvertFromCoreModel(Core.Integration.RagAI.RagSearchResult coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.RagSearchResult coreModelObject)
         {
             // Rejects a null source object before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

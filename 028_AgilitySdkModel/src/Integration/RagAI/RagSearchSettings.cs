@@ -13,8 +13,8 @@ namespace Agility.Sdk.Model.Integration.RagAI
     /// Data contract for the search options: the configuration id, index, filters, overrides,
     /// conversation history, seed and field lists.
     /// </summary>
-    [DataContract(Name = "RagSearchSettings", Namespace = Constants.SDK_SERVICE_Namespace)]
-    public class RagSearchSettings : IExtensibleDataObject, ICoreModelConvertible<Core.Integration.RagAI.RagSearchSettings>
+    [DataContract(Name = "RagSearchSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class RagSearchSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RagAI.RagSearchSettings>
     {
         /// <summary>
         /// Explicit names and orders fix the wire layout. Reordering them breaks existing clients.
@@ -93,14 +93,14 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to convert an SDK model object to an DalsaTix.Core.Model object
         /// </summary>
         /// <returns></returns>
-        public Core.Integration.RagAI.RagSearchSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.RagAI.RagSearchSettings ConvertToCoreModel()
         {
-            var coreModel = new Core.Integration.RagAI.RagSearchSettings();
+            var coreModel = new DalsaTix.Core.Model.Integration.RagAI.RagSearchSettings();
             coreModel.AIRagConfigurationId = AIRagConfigurationId;
             coreModel.AzureAISearchIndex = this.AzureAISearchIndex;
             // Always created, so consumers of the core model get an empty filter list, never null,
             // when no filters are sent.
-            coreModel.RagFilters = new Core.Integration.RagAI.RagFilterCollection();
+            coreModel.RagFilters = new DalsaTix.Core.Model.Integration.RagAI.RagFilterCollection();
             if (RagFilters != null)
             {
                 foreach (var filter in RagFilters)
@@ -126,11 +126,11 @@ namespace Agility.Sdk.Model.Integration.RagAI
             coreModel.Seed = this.Seed;
             // Enum casts take any Int16 value, including ones with no named member. A missing
             // member maps to 0.
-            coreModel.ResponseFormatting = (Core.Enumerations.AIResponseFormatting)ResponseFormatting;
+            coreModel.ResponseFormatting = (DalsaTix.Core.Model.Enumerations.AIResponseFormatting)ResponseFormatting;
 
             coreModel.OverrideQueryType = OverrideQueryType;
-            coreModel.QueryType = (Core.Enumerations.AzureAISearchQueryType)QueryType;
-            coreModel.FilterOperator = (Core.Enumerations.LogicalOperatorType)FilterOperator;
+            coreModel.QueryType = (DalsaTix.Core.Model.Enumerations.AzureAISearchQueryType)QueryType;
+            coreModel.FilterOperator = (DalsaTix.Core.Model.Enumerations.LogicalOperatorType)FilterOperator;
             if(ContentFields != null)
             {
                 // Content and vectorized fields are copied into collections the core model already
@@ -151,7 +151,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// to populate the SDK model object with the values from a DalsaTix.Core.Model object
         /// </summary>
         /// <param name="coreModelObject"></param>
-        public void ConvertFromCoreModel(Core.Integration.RagAI.RagSearchSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RagAI.RagSearchSettings coreModelObject)
         {
             // Rejects a null source object before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

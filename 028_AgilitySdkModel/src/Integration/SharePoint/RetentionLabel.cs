@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Integration.SharePoint
   /// Represent a SharePoint retention label.
   /// </summary>
   [DataContract(Name = "RetentionLabel", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class RetentionLabel : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.RetentionLabel>
+  public class RetentionLabel : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.RetentionLabel>
   {
     /// <summary>
     /// Gets or sets the id.
@@ -48,10 +48,10 @@ namespace Agility.Sdk.Model.Integration.SharePoint
     /// Converts the current SDK model to its respective Core model.
     /// </summary>
     /// <returns>The Core Model which represents the current SDK model.</returns>
-    public Server.Core.Model.Integration.RetentionLabel ConvertToCoreModel()
+    public DalsaTix.Core.Model.Integration.RetentionLabel ConvertToCoreModel()
     {
       // A flat copy of three strings; nulls pass through unchanged.
-      return new Server.Core.Model.Integration.RetentionLabel
+      return new DalsaTix.Core.Model.Integration.RetentionLabel
         {
           Id = Id,
           Name = Name,
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.Integration.SharePoint
     /// Converts the specified Core model to the respective SDK model.
     /// </summary>
     /// <param name="coreModelObject">The core model object.</param>
-    public void ConvertFromCoreModel(Server.Core.Model.Integration.RetentionLabel coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.RetentionLabel coreModelObject)
     {
       // A null source is rejected before any field is read.
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

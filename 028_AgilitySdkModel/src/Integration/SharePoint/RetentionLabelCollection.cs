@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Integration.SharePoint
   /// This class represents a collection of sharepoint retention labels.
   /// </summary>
   [CollectionDataContract(Name = "RetentionLabelCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class RetentionLabelCollection : BaseCollection<RetentionLabel, Server.Core.Model.Integration.RetentionLabel>
+  public class RetentionLabelCollection : BaseCollection<RetentionLabel, DalsaTix.Core.Model.Integration.RetentionLabel>
   {
   }
 }

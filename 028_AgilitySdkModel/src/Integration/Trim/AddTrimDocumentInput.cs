@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Integration.Trim
     /// This object is used to hold all of the parameters for adding a document to
     /// the TRIM database.
     /// </summary>
-    [DataContract(Name = "AddTrimDocumentInput", Namespace = ModelConstants.ServiceNamespace)]
-    public class AddTrimDocumentInput : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.Trim.AddTrimDocumentInput>
+    [DataContract(Name = "AddTrimDocumentInput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class AddTrimDocumentInput : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.Trim.AddTrimDocumentInput>
     {
         #region Private properties
 
@@ -289,19 +289,19 @@ namespace Agility.Sdk.Model.Integration.Trim
         /// Converts the SDK model object to a core model object.
         /// </summary>
         /// <returns>Core model object.</returns>
-        public Server.Core.Model.Integration.Trim.AddTrimDocumentInput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.Trim.AddTrimDocumentInput ConvertToCoreModel()
         {
             // Builds a new core object and leaves this instance unchanged. A null DocumentFields
             // or IntegrationSiteIdentity leaves the matching core member at whatever the new core
             // object starts with, rather than an empty value.
-            var addTrimDocumentInput = new Server.Core.Model.Integration.Trim.AddTrimDocumentInput();
+            var addTrimDocumentInput = new DalsaTix.Core.Model.Integration.Trim.AddTrimDocumentInput();
 
             addTrimDocumentInput.DeclareAsRecord = DeclareAsRecord;
             if (DocumentFields != null)
             {
                 // The core object gets its own collection instance, filled with the converted
                 // entries.
-                addTrimDocumentInput.DocumentFields = new Server.Core.Model.Integration.DocumentFieldCollection();
+                addTrimDocumentInput.DocumentFields = new DalsaTix.Core.Model.Integration.DocumentFieldCollection();
 
                 addTrimDocumentInput.DocumentFields.AddRange(DocumentFields.ConvertToCoreModel());
             }
@@ -328,7 +328,7 @@ namespace Agility.Sdk.Model.Integration.Trim
         /// Converts the core model object into the current SDK model object
         /// </summary>
         /// <param name="coreModelObject">Core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.Trim.AddTrimDocumentInput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.Trim.AddTrimDocumentInput coreModelObject)
         {
             // Rejects a null coreModelObject before any property of this instance is assigned.
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

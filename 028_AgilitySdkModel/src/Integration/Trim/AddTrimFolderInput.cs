@@ -8,8 +8,8 @@ namespace Agility.Sdk.Model.Integration.Trim
     /// <summary>
     /// Holds all of the information for adding a folder to the TRIM database.
     /// </summary>
-    [DataContract(Name = "AddTrimFolderInput", Namespace = ModelConstants.ServiceNamespace)]
-    public class AddTrimFolderInput : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.Trim.AddTrimFolderInput>
+    [DataContract(Name = "AddTrimFolderInput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class AddTrimFolderInput : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.Trim.AddTrimFolderInput>
     {
         #region Private properties
 
@@ -220,12 +220,12 @@ namespace Agility.Sdk.Model.Integration.Trim
         /// Converts the SDK model object to a core model object.
         /// </summary>
         /// <returns>Core model object.</returns>
-        public Server.Core.Model.Integration.Trim.AddTrimFolderInput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.Trim.AddTrimFolderInput ConvertToCoreModel()
         {
             // Returns a new core object. A null identity or DocumentFields leaves that core member
             // at its starting value, and with a null identity IntegrationSiteName is not carried
             // either.
-            var targetObject = new Server.Core.Model.Integration.Trim.AddTrimFolderInput();
+            var targetObject = new DalsaTix.Core.Model.Integration.Trim.AddTrimFolderInput();
 
             if (integrationSiteIdentity != null)
             {
@@ -244,7 +244,7 @@ namespace Agility.Sdk.Model.Integration.Trim
             {
                 // The core object gets its own collection instance, filled with the converted
                 // entries.
-                targetObject.DocumentFields = new Server.Core.Model.Integration.DocumentFieldCollection();
+                targetObject.DocumentFields = new DalsaTix.Core.Model.Integration.DocumentFieldCollection();
                 targetObject.DocumentFields.AddRange(DocumentFields.ConvertToCoreModel());
             }
             targetObject.IgnoreMetadataUpdateFailures = this.IgnoreMetadataUpdateFailures;
@@ -256,7 +256,7 @@ namespace Agility.Sdk.Model.Integration.Trim
         /// Converts the core model object into the current SDK model object
         /// </summary>
         /// <param name="coreModelObject">Core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.Trim.AddTrimFolderInput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.Trim.AddTrimFolderInput coreModelObject)
         {
             // Scalars are always overwritten from the core object. DocumentFields,
             // IntegrationSiteIdentity and IntegrationSiteName change only when the core members

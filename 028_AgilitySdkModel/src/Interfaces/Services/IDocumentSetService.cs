@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// <summary>
     /// Service contract for Document Set services.
     /// </summary>
-    [ServiceContract(Name = "IDocumentSetService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDocumentSetService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDocumentSetService
     {
         /// <summary>

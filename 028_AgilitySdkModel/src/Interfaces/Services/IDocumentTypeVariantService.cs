@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// <summary>
     /// Defines the service contract for document variant services.
     /// </summary>
-    [ServiceContract(Name = "IDocumentTypeVariantService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDocumentTypeVariantService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDocumentTypeVariantService
     {
         /// <summary>

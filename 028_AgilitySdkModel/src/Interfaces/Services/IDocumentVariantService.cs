@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// <summary>
     /// Document Variant Service.
     /// </summary>
-    [ServiceContract(Name = "IDocumentVariantService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDocumentVariantService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDocumentVariantService
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// <summary>
     /// The service contract for document viewer.
     /// </summary>
-    [ServiceContract(Name = "IDocumentViewerService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDocumentViewerService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDocumentViewerService
     {
         /// <summary>

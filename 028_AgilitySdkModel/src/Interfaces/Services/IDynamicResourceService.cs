@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// <summary>
     /// Service methods for dynamic resource
     /// </summary>
-    [ServiceContract(Name = "IDynamicResourceService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDynamicResourceService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDynamicResourceService
     {
         /// <summary>

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "Ax", Justification = "ok")]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1040:AvoidEmptyInterfaces", Justification = "Valid Attribute")]
-    [ServiceContract(Name = "IDynamicsAxIntegrationService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDynamicsAxIntegrationService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDynamicsAxIntegrationService
     {
         /// <summary>

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// Dynamics CRM interface
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1040:AvoidEmptyInterfaces", Justification = "Valid Attribute")]
-    [ServiceContract(Name = "IDynamicsCrmIntegrationService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDynamicsCrmIntegrationService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDynamicsCrmIntegrationService
     {
         /// <summary>

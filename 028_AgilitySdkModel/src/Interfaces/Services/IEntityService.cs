@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// Entity Service allows SDK clients to accomplish entity related tasks.
     /// The service exposes all required contracts for entity management.
     /// </summary>
-    [ServiceContract(Name = "IEntityService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IEntityService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IEntityService
     {
         /// <summary>

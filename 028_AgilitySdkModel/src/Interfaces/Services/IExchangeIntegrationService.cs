@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// <summary>
     /// The exchange integration interface
     /// </summary>
-    [ServiceContract(Name = "IExchangeIntegrationService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IExchangeIntegrationService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IExchangeIntegrationService
     {
         /// <summary>

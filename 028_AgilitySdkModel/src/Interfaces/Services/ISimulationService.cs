@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
   /// Exposes the operations that manages the simulations. e.g. Loading simulation, getting
   /// it status, Saving relavent information etc.
   /// </summary>
-    [ServiceContract(Name = "ISimulationService", Namespace = AgilitySdkConstants.Namespace)]
+    [ServiceContract(Name = "ISimulationService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface ISimulationService
     {
       /// <summary>

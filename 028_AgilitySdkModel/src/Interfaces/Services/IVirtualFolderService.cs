@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// <summary>
     /// Provides functionality to performas operations on virtual folder structure that can hold documents and other folder folders. Operations can be performed at base folder level or on any child folder.
     /// </summary>
-    [ServiceContract(Name = "IVirtualFolderService", Namespace = AgilitySdkConstants.Namespace)]
+    [ServiceContract(Name = "IVirtualFolderService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IVirtualFolderService
     {
         /// <summary>

@@ -4,13 +4,13 @@ namespace Agility.Sdk.Model.Processes.Debug
 
     using Agility.Sdk.Model.Integration.GenerativeAI;
 
-    using CoreProcessesDebug = Server.Core.Model.Processes.Debug;
+    using CoreProcessesDebug = DalsaTix.Core.Model.Processes.Debug;
     using SDKConstants = Constants;
 
     /// <summary>
     /// Represents the debug info of a GenerativeAI node
     /// </summary>
-    [DataContract(Name = "GenerativeAINodeDebugInfo", Namespace = SDKConstants.DataContractNamespaceUri)]
+    [DataContract(Name = "GenerativeAINodeDebugInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class GenerativeAINodeDebugInfo : NodeDebugInfo, IExtensibleDataObject
     {
         /// <summary>

@@ -6,13 +6,13 @@ namespace Agility.Sdk.Model.Processes.Debug
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Nodes;
 
-    using CoreProcessesDebug = Server.Core.Model.Processes.Debug;
+    using CoreProcessesDebug = DalsaTix.Core.Model.Processes.Debug;
     using SDKConstants = Constants;
 
     /// <summary>
     /// Represents the debug info of a node
     /// </summary>
-    [DataContract(Name = "NodeDebugInfo", Namespace = SDKConstants.DataContractNamespaceUri)]
+    [DataContract(Name = "NodeDebugInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [KnownType(typeof(GenerativeAINodeDebugInfo))]
     [KnownType(typeof(RestfulServiceNodeDebugInfo))]
     [System.Xml.Serialization.XmlInclude(typeof(GenerativeAINodeDebugInfo))]

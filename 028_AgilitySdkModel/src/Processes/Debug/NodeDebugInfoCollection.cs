@@ -1,13 +1,13 @@
 namespace Agility.Sdk.Model.Processes.Debug
 {
     using System.Runtime.Serialization;
-    using CoreProcessesDebug = Server.Core.Model.Processes.Debug;
+    using CoreProcessesDebug = DalsaTix.Core.Model.Processes.Debug;
     using SDKConstants = Constants;
 
     /// <summary>
     /// Collection of <see cref="Model.Processes.Debug.NodeDebugInfo"/> objects.
     /// </summary>
-    [CollectionDataContract(Name = "NodeDebugInfoCollection", Namespace = SDKConstants.DataContractNamespaceUri)]
+    [CollectionDataContract(Name = "NodeDebugInfoCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class NodeDebugInfoCollection : BaseCollection<NodeDebugInfo, CoreProcessesDebug.NodeDebugInfo>
     {
     }

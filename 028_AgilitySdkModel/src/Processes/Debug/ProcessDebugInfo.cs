@@ -5,13 +5,13 @@ namespace Agility.Sdk.Model.Processes.Debug
 
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using CoreProcessesDebug = Server.Core.Model.Processes.Debug;
+    using CoreProcessesDebug = DalsaTix.Core.Model.Processes.Debug;
     using SDKConstants = Constants;
 
     /// <summary>
     /// Represents debug info of process.
     /// </summary>
-    [DataContract(Name = "ProcessDebugInfo", Namespace = SDKConstants.DataContractNamespaceUri)]
+    [DataContract(Name = "ProcessDebugInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ProcessDebugInfo : IExtensibleDataObject, ICoreModelConvertible<CoreProcessesDebug.ProcessDebugInfo>
     {
         /// <summary>

@@ -4,13 +4,13 @@ namespace Agility.Sdk.Model.Processes.Debug
 
     using Agility.Sdk.Model.References.WebServices;
 
-    using CoreProcessesDebug = Server.Core.Model.Processes.Debug;
+    using CoreProcessesDebug = DalsaTix.Core.Model.Processes.Debug;
     using SDKConstants = Constants;
 
     /// <summary>
     /// Represents the debug info of a RestfulService node
     /// </summary>
-    [DataContract(Name = "RestfulServiceNodeDebugInfo", Namespace = SDKConstants.DataContractNamespaceUri)]
+    [DataContract(Name = "RestfulServiceNodeDebugInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RestfulServiceNodeDebugInfo : NodeDebugInfo, IExtensibleDataObject
     {
         /// <summary>

@@ -4,15 +4,15 @@ namespace Agility.Sdk.Model.Processes.Test
 
 	using Agility.Common.Validation;
 	using Agility.Sdk.Model.Variables;
-	using Server.Core.Model.Variables;
+	using DalsaTix.Core.Model.Variables;
 	using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-	using Server.Core.Model.Enumerations;
+	using DalsaTix.Core.Model.Enumerations;
 
 	/// <summary>
 	/// Test Variable
 	/// </summary>
 	[DataContract(Name = "ProcessTestVariable", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class ProcessTestVariable : Agility.Sdk.Model.Variables.VariableValue3, ICoreModelConvertible<Server.Core.Model.Variables.VariableValue>
+	public class ProcessTestVariable : Agility.Sdk.Model.Variables.VariableValue3, ICoreModelConvertible<DalsaTix.Core.Model.Variables.VariableValue>
 	{
 		/// <summary>
 		/// Creates new ProcessTestVariable instances

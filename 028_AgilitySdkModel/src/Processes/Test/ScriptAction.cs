@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Processes.Test
 	[KnownType(typeof(EventScriptAction))]
 	[KnownType(typeof(StateScriptAction))]
 	[KnownType(typeof(VariableValueAction))]
-	public class ScriptAction : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.ScriptAction>
+	public class ScriptAction : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.ScriptAction>
 	{
 		#region DTO Properties 
 		
@@ -51,11 +51,11 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Converts a ScriptAction DTO to a Core Model object
 		/// </summary>
 		/// <returns>Newly created core model object populated with DTO data.</returns>
-		public virtual Server.Core.Model.Processes.Test.ScriptAction ConvertToCoreModel()
+		public virtual DalsaTix.Core.Model.Processes.Test.ScriptAction ConvertToCoreModel()
 		{
 			// Builds a new core action. The overload below does the same mapping onto an instance
 			// the caller supplies, so an override can pass in a more specific core type.
-			Server.Core.Model.Processes.Test.ScriptAction coreModelScriptAction = new Server.Core.Model.Processes.Test.ScriptAction();
+			DalsaTix.Core.Model.Processes.Test.ScriptAction coreModelScriptAction = new DalsaTix.Core.Model.Processes.Test.ScriptAction();
 			// With no node identity, the core property keeps whatever value the core constructor
 			// gave it.
 			if (ScriptNodeIdentity != null)
@@ -64,13 +64,13 @@ namespace Agility.Sdk.Model.Processes.Test
 			}
 			// ActionType travels as a short and is cast straight to the core enum without a range
 			// check, so an unknown number becomes an undefined enum value.
-			coreModelScriptAction.ActionType = (Server.Core.Model.Enumerations.TestActionType)ActionType;
+			coreModelScriptAction.ActionType = (DalsaTix.Core.Model.Enumerations.TestActionType)ActionType;
 			coreModelScriptAction.Description = string.Empty;
 			// Null and empty parent lists are treated alike: the core list is only created when
 			// there is at least one parent.
 			if (ParentProcesses != null && ParentProcesses.Count > 0)
 			{
-				coreModelScriptAction.ParentProcesses = new Server.Core.Model.Processes.ProcessIdentityCollection();
+				coreModelScriptAction.ParentProcesses = new DalsaTix.Core.Model.Processes.ProcessIdentityCollection();
 				coreModelScriptAction.ParentProcesses.AddRange(ParentProcesses.ConvertToCoreModel());
 			}
 			return coreModelScriptAction;
@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Convert object to core model
 		/// </summary>
 		/// <param name="coreModelScriptAction">ScriptAction instance to populate with DTO values</param>
-		public virtual Server.Core.Model.Processes.Test.ScriptAction ConvertToCoreModel(Server.Core.Model.Processes.Test.ScriptAction coreModelScriptAction)
+		public virtual DalsaTix.Core.Model.Processes.Test.ScriptAction ConvertToCoreModel(DalsaTix.Core.Model.Processes.Test.ScriptAction coreModelScriptAction)
 		{
 			// Throws through ArgumentValidator when no target instance is given, before any field
 			// is written.
@@ -89,11 +89,11 @@ namespace Agility.Sdk.Model.Processes.Test
 			{
 				coreModelScriptAction.ScriptNodeIdentity = ScriptNodeIdentity.ConvertToCoreModel();
 			}
-			coreModelScriptAction.ActionType = (Server.Core.Model.Enumerations.TestActionType)ActionType;
+			coreModelScriptAction.ActionType = (DalsaTix.Core.Model.Enumerations.TestActionType)ActionType;
 			coreModelScriptAction.Description = string.Empty;
 			if (ParentProcesses != null && ParentProcesses.Count > 0)
 			{
-				coreModelScriptAction.ParentProcesses = new Server.Core.Model.Processes.ProcessIdentityCollection();
+				coreModelScriptAction.ParentProcesses = new DalsaTix.Core.Model.Processes.ProcessIdentityCollection();
 				coreModelScriptAction.ParentProcesses.AddRange(ParentProcesses.ConvertToCoreModel());
 			}
 			return coreModelScriptAction;
@@ -103,7 +103,7 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Copies core values into this DTO. Where the core source is null or empty, the matching
 		/// DTO field keeps its current value, so a reused instance can carry over earlier data.
 		/// </summary>
-		public virtual void ConvertFromCoreModel(Server.Core.Model.Processes.Test.ScriptAction coreModelObject)
+		public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.ScriptAction coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			if (coreModelObject.ScriptNodeIdentity != null)

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Processes.Test
 	/// Represents a Script
 	/// </summary>
 	[DataContract(Name = "ScriptIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class ScriptIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.ScriptIdentity>
+	public class ScriptIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.ScriptIdentity>
 	{
 		#region DTO Properties
 
@@ -56,24 +56,24 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Converts a ScriptIdentity DTO to a Core Model object
 		/// </summary>
 		/// <returns>Newly create core model object populated with DTO data.</returns>
-		public Server.Core.Model.Processes.Test.ScriptIdentity ConvertToCoreModel()
+		public DalsaTix.Core.Model.Processes.Test.ScriptIdentity ConvertToCoreModel()
 		{
 			// Flat copy of all five fields. DataOwnerType is cast from short to the core
 			// VariableScope enum without checking that the value is defined.
-			return new Server.Core.Model.Processes.Test.ScriptIdentity()
+			return new DalsaTix.Core.Model.Processes.Test.ScriptIdentity()
 			{
 				DataOwnerId = DataOwnerId,
 				Version = Version,
 				NodeId = NodeId,
 				EmbeddedProcessCount = EmbeddedProcessCount,
-				DataOwnerType =(Server.Core.Model.Enumerations.VariableScope) DataOwnerType,
+				DataOwnerType =(DalsaTix.Core.Model.Enumerations.VariableScope) DataOwnerType,
 			};
 		}
 
 		/// <summary>
 		/// Mirror of ConvertToCoreModel: every field is overwritten, nulls included.
 		/// </summary>
-		public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.ScriptIdentity coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.ScriptIdentity coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			DataOwnerId = coreModelObject.DataOwnerId;

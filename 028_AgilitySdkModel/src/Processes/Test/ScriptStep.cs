@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Processes.Test
     /// Contains information for a script step.
     /// </summary>
     [DataContract(Name = "ScriptStep", Namespace = "http://www.services.example/agility/services/sdk")]
-    public class ScriptStep : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.ScriptStep>
+    public class ScriptStep : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.ScriptStep>
     {
         [DataMember(Name = "ScriptStepIdentity", Order = 0, IsRequired = false)]
         public ScriptStepIdentity ScriptStepIdentity { get; set; }
@@ -30,9 +30,9 @@ namespace Agility.Sdk.Model.Processes.Test
         /// ActionData and both identities are converted without null checks, so all three must be
         /// set before calling this.
         /// </summary>
-        public Server.Core.Model.Processes.Test.ScriptStep ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.Test.ScriptStep ConvertToCoreModel()
         {
-            var scriptStepResult = new Server.Core.Model.Processes.Test.ScriptStep
+            var scriptStepResult = new DalsaTix.Core.Model.Processes.Test.ScriptStep
             {
                 ActionData = ActionData.ConvertToCoreModel(),
                 ScriptStepIdentity = this.ScriptStepIdentity.ConvertToCoreModel(),
@@ -43,7 +43,7 @@ namespace Agility.Sdk.Model.Processes.Test
             return scriptStepResult;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.ScriptStep coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.ScriptStep coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -53,19 +53,19 @@ namespace Agility.Sdk.Model.Processes.Test
                 // Picks the concrete SDK action type from ActionType so derived fields survive
                 // conversion. ApproveOutput uses the base ScriptAction, and every other type not
                 // listed here becomes a ScriptAssertionAction.
-                if (coreModelObject.ActionData.ActionType == Server.Core.Model.Enumerations.TestActionType.ApproveOutput)
+                if (coreModelObject.ActionData.ActionType == DalsaTix.Core.Model.Enumerations.TestActionType.ApproveOutput)
                 {
                     ActionData = new ScriptAction();
                 }
-                else if (coreModelObject.ActionData.ActionType == Server.Core.Model.Enumerations.TestActionType.EventHandler)
+                else if (coreModelObject.ActionData.ActionType == DalsaTix.Core.Model.Enumerations.TestActionType.EventHandler)
                 {
                     ActionData = new EventScriptAction();
                 }
-                else if (coreModelObject.ActionData.ActionType == Server.Core.Model.Enumerations.TestActionType.StateAssertion)
+                else if (coreModelObject.ActionData.ActionType == DalsaTix.Core.Model.Enumerations.TestActionType.StateAssertion)
                 {
                     ActionData = new StateScriptAction();
                 }
-                else if (coreModelObject.ActionData.ActionType == Server.Core.Model.Enumerations.TestActionType.VariableValue)
+                else if (coreModelObject.ActionData.ActionType == DalsaTix.Core.Model.Enumerations.TestActionType.VariableValue)
                 {
                     ActionData = new VariableValueAction();
                 }

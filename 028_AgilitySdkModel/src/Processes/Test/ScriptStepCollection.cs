@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Processes.Test
 	/// Collection of script steps
 	/// </summary>
 	[CollectionDataContract(Name ="ScriptStepCollection",Namespace ="http://www.galtarix.com/agility/services/sdk")]
-	public class ScriptStepCollection : BaseCollection<ScriptStep, Server.Core.Model.Processes.Test.ScriptStep>
+	public class ScriptStepCollection : BaseCollection<ScriptStep, DalsaTix.Core.Model.Processes.Test.ScriptStep>
 	{
 	}
 }

@@ -7,16 +7,16 @@ namespace Agility.Sdk.Model.Processes.Test
 	using Agility.Sdk.Model.Processes.Activity;
 	using Agility.Sdk.Model.Resources;
 	using Agility.Sdk.Model.Variables;
-	using Server.Core.Model.Fields;
+	using DalsaTix.Core.Model.Fields;
 	using System;
-	using Server.Core.Model;
-	using Server.Core.Model.Enumerations;
+	using DalsaTix.Core.Model;
+	using DalsaTix.Core.Model.Enumerations;
 
 	/// <summary>
 	/// Test Activity Configuration
 	/// </summary>
 	[DataContract(Name = "TestActivityConfiguration", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class TestActivityConfiguration : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.TestActivityConfiguration>
+	public class TestActivityConfiguration : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.TestActivityConfiguration>
 	{
 		/// <summary>
 		/// Creates new TestActivityConfiguration instances.
@@ -81,9 +81,9 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Converts a TestActivityConfiguration DTO to a Core Model object
 		/// </summary>
 		/// <returns>Newly created core model object populated with DTO data.</returns>
-		public Server.Core.Model.Processes.Test.TestActivityConfiguration ConvertToCoreModel()
+		public DalsaTix.Core.Model.Processes.Test.TestActivityConfiguration ConvertToCoreModel()
 		{
-			Server.Core.Model.Processes.Test.TestActivityConfiguration coreModelTestActivityConfiguration = new Server.Core.Model.Processes.Test.TestActivityConfiguration();
+			DalsaTix.Core.Model.Processes.Test.TestActivityConfiguration coreModelTestActivityConfiguration = new DalsaTix.Core.Model.Processes.Test.TestActivityConfiguration();
 			// Each nested member is converted only when present. Absent ones keep the defaults of
 			// the new core object.
 			if (this.TestCaseIdentity != null)
@@ -118,7 +118,7 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Fills this DTO from the core object. Nested identities and settings are replaced with
 		/// new instances only when the core side has them; otherwise the current DTO values stay.
 		/// </summary>
-		public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.TestActivityConfiguration coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.TestActivityConfiguration coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Processes.Test
 	/// Implementation of a simple collection class that contains TestActivityConfigurations.
 	/// </summary>
 	[CollectionDataContract(Name = "TestActivityConfigurationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class TestActivityConfigurationCollection : BaseCollection<TestActivityConfiguration, Server.Core.Model.Processes.Test.TestActivityConfiguration>
+	public class TestActivityConfigurationCollection : BaseCollection<TestActivityConfiguration, DalsaTix.Core.Model.Processes.Test.TestActivityConfiguration>
 	{
 	}
 }

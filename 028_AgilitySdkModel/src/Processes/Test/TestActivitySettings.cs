@@ -7,15 +7,15 @@ namespace Agility.Sdk.Model.Processes.Test
 	using Agility.Sdk.Model.Processes;
 	using Agility.Sdk.Model.Resources;
 	using Agility.Sdk.Model.Variables;
-	using Server.Core.Model.Fields;
-	using Server.Core.Model;
-	using Server.Core.Model.Enumerations;
+	using DalsaTix.Core.Model.Fields;
+	using DalsaTix.Core.Model;
+	using DalsaTix.Core.Model.Enumerations;
 
 	/// <summary>
 	/// Test activity settings
 	/// </summary>
 	[DataContract(Name = "TestActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class TestActivitySettings : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.TestActivitySettings>
+	public class TestActivitySettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.TestActivitySettings>
 	{
 		/// <summary>
 		/// Both collections start empty rather than null, because ConvertFromCoreModel fills them
@@ -92,9 +92,9 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Converts a TestActivitySettings DTO to a Core Model object
 		/// </summary>
 		/// <returns>Newly created core model object populated with DTO data.</returns>
-		public Server.Core.Model.Processes.Test.TestActivitySettings ConvertToCoreModel()
+		public DalsaTix.Core.Model.Processes.Test.TestActivitySettings ConvertToCoreModel()
 		{
-			Server.Core.Model.Processes.Test.TestActivitySettings coreModelTestActivitySettings = new Server.Core.Model.Processes.Test.TestActivitySettings();
+			DalsaTix.Core.Model.Processes.Test.TestActivitySettings coreModelTestActivitySettings = new DalsaTix.Core.Model.Processes.Test.TestActivitySettings();
 
 			if (OutputVariables != null)
 			{
@@ -111,7 +111,7 @@ namespace Agility.Sdk.Model.Processes.Test
 			coreModelTestActivitySettings.Cost = Cost;
 			coreModelTestActivitySettings.ExpectedDurationInSeconds = ExpectedDurationInSeconds;
 			// ExecutionMode is cast from short to the core enum without a range check.
-			coreModelTestActivitySettings.ExecutionMode =(Server.Core.Model.Enumerations.TestActivityExecutionMode) ExecutionMode;
+			coreModelTestActivitySettings.ExecutionMode =(DalsaTix.Core.Model.Enumerations.TestActivityExecutionMode) ExecutionMode;
 			// The core object always gets an empty Description here. The DTO Description is not
 			// sent.
 			coreModelTestActivitySettings.Description = string.Empty;
@@ -119,7 +119,7 @@ namespace Agility.Sdk.Model.Processes.Test
 			// both leave the core default.
 			if (ParentProcesses != null && ParentProcesses.Count > 0)
 			{
-				coreModelTestActivitySettings.ParentProcesses = new Server.Core.Model.Processes.ProcessIdentityCollection();
+				coreModelTestActivitySettings.ParentProcesses = new DalsaTix.Core.Model.Processes.ProcessIdentityCollection();
 				coreModelTestActivitySettings.ParentProcesses.AddRange(ParentProcesses.ConvertToCoreModel());
 			}
 
@@ -128,7 +128,7 @@ namespace Agility.Sdk.Model.Processes.Test
 			return coreModelTestActivitySettings;
 		}
 
-		public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.TestActivitySettings coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.TestActivitySettings coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Processes.Test
     /// An assertion object that has an attached variable to it
     /// </summary>
     [DataContract(Name = "VariableScriptAssertion", Namespace = "http://www.services.example/agility/services/sdk")]
-    public class VariableScriptAssertion : ScriptAssertion, ICoreModelConvertible<Server.Core.Model.Processes.Test.ScriptAssertion>
+    public class VariableScriptAssertion : ScriptAssertion, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.ScriptAssertion>
     {
         /// <summary>
         /// Deserialization by DataContractSerializer does not run this constructor, so this default
@@ -36,15 +36,15 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the assertion into a Core object
         /// </summary>
         /// <returns>A Core model assertion</returns>
-        public override Server.Core.Model.Processes.Test.ScriptAssertion ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Processes.Test.ScriptAssertion ConvertToCoreModel()
         {
             // Builds the core VariableScriptAssertion so the core side keeps the derived type. The
             // base fields are copied here one by one rather than through the base overload.
-            return new Server.Core.Model.Processes.Test.VariableScriptAssertion
+            return new DalsaTix.Core.Model.Processes.Test.VariableScriptAssertion
             {
                 ScriptAssertionIdentity = ScriptAssertionIdentity.ConvertToCoreModel(),
                 Description = Description,
-                AssertionType = (Server.Core.Model.Enumerations.TestAssertionType)AssertionType,
+                AssertionType = (DalsaTix.Core.Model.Enumerations.TestAssertionType)AssertionType,
                 Variable = Variable.ConvertToCoreModel()
             };
         }
@@ -53,13 +53,13 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the core model object to a Assertion type object
         /// </summary>
         /// <param name="coreModelObject">The core model object to convert</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Processes.Test.ScriptAssertion coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.ScriptAssertion coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The core object is expected to be a core VariableScriptAssertion. Its base fields
             // are read from it directly rather than through base.ConvertFromCoreModel.
-            var scriptAssertion = coreModelObject as Server.Core.Model.Processes.Test.VariableScriptAssertion;
+            var scriptAssertion = coreModelObject as DalsaTix.Core.Model.Processes.Test.VariableScriptAssertion;
             if (scriptAssertion.ScriptAssertionIdentity != null)
             {
                 ScriptAssertionIdentity = new ScriptIdentity();
@@ -84,7 +84,7 @@ namespace Agility.Sdk.Model.Processes.Test
     /// ConvertFromCoreModel via BaseCollection.
     /// </summary>
     [CollectionDataContract(Name = "ScriptAssertionCollection", Namespace = "http://www.services.example/agility/services/sdk")]
-    public class ScriptAssertionCollection : BaseCollection<ScriptAssertion, Server.Core.Model.Processes.Test.ScriptAssertion>
+    public class ScriptAssertionCollection : BaseCollection<ScriptAssertion, DalsaTix.Core.Model.Processes.Test.ScriptAssertion>
     {
     }
 
@@ -92,7 +92,7 @@ namespace Agility.Sdk.Model.Processes.Test
     /// A ScriptAction that represents an assertion action.
     /// </summary>
     [DataContract(Name = "ScriptAssertionAction", Namespace = "http://www.services.example/agility/services/sdk")]
-    public class ScriptAssertionAction : ScriptAction, ICoreModelConvertible<Server.Core.Model.Processes.Test.ScriptAction>
+    public class ScriptAssertionAction : ScriptAction, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.ScriptAction>
     {
         /// <summary>
         /// Gets or sets a collection of ScriptAssertion objects
@@ -104,23 +104,23 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the object to a ScriptAssertionObject
         /// </summary>
         /// <returns>The corresponding ScriptAssertionObject</returns>
-        public override Server.Core.Model.Processes.Test.ScriptAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Processes.Test.ScriptAction ConvertToCoreModel()
         {
-            var scriptActionResult = new Server.Core.Model.Processes.Test.ScriptAssertionAction();
-            scriptActionResult.ActionType = (Server.Core.Model.Enumerations.TestActionType)ActionType;
+            var scriptActionResult = new DalsaTix.Core.Model.Processes.Test.ScriptAssertionAction();
+            scriptActionResult.ActionType = (DalsaTix.Core.Model.Enumerations.TestActionType)ActionType;
             scriptActionResult.Description = Description;
             // When ParentProcesses is null, the core object's ParentProcesses is left at its
             // default.
             if (ParentProcesses != null)
             {
-                scriptActionResult.ParentProcesses = new Server.Core.Model.Processes.ProcessIdentityCollection();
+                scriptActionResult.ParentProcesses = new DalsaTix.Core.Model.Processes.ProcessIdentityCollection();
                 ParentProcesses.ConvertCollectionToCoreModel(scriptActionResult.ParentProcesses);
             }
             // This conversion never passes a node identity to the core model for an assertion
             // action.
             scriptActionResult.ScriptNodeIdentity = null;
             // A fresh core collection is filled from Assertions in the same item order.
-            scriptActionResult.Assertions = new Server.Core.Model.Processes.Test.ScriptAssertionCollection();
+            scriptActionResult.Assertions = new DalsaTix.Core.Model.Processes.Test.ScriptAssertionCollection();
             Assertions.ConvertCollectionToCoreModel(scriptActionResult.Assertions);
             return scriptActionResult;
         }
@@ -129,12 +129,12 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the core model object to a ScriptAssertionAction type object
         /// </summary>
         /// <param name="coreModelObject">The core model object to convert</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Processes.Test.ScriptAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.ScriptAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The core object is expected to be a core ScriptAssertionAction.
-            var scriptActionResult = coreModelObject as Server.Core.Model.Processes.Test.ScriptAssertionAction;
+            var scriptActionResult = coreModelObject as DalsaTix.Core.Model.Processes.Test.ScriptAssertionAction;
             ActionType = (short)scriptActionResult.ActionType;
             Description = scriptActionResult.Description;
             if (scriptActionResult.ParentProcesses != null)
@@ -163,7 +163,7 @@ namespace Agility.Sdk.Model.Processes.Test
     [KnownType(typeof(StateScriptAssertion))]
     [KnownType(typeof(EventScriptAssertion))]
     [KnownType(typeof(ActivityScriptAssertion))]
-    public class ScriptAssertion : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.ScriptAssertion>
+    public class ScriptAssertion : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.ScriptAssertion>
     {
         /// <summary>
         /// A unique assertion identity. 
@@ -199,13 +199,13 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the object to a Core model ScriptAssertion
         /// </summary>
         /// <returns>A Core model object of type DalsaTix.Core.Model.Processes.Test.ScriptAssertion.</returns>
-        public virtual Server.Core.Model.Processes.Test.ScriptAssertion ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Processes.Test.ScriptAssertion ConvertToCoreModel()
         {
-            return new Server.Core.Model.Processes.Test.ScriptAssertion
+            return new DalsaTix.Core.Model.Processes.Test.ScriptAssertion
             {
                 ScriptAssertionIdentity = ScriptAssertionIdentity.ConvertToCoreModel(),
                 Description = Description,
-                AssertionType = (Server.Core.Model.Enumerations.TestAssertionType)AssertionType
+                AssertionType = (DalsaTix.Core.Model.Enumerations.TestAssertionType)AssertionType
             };
         }
 
@@ -214,7 +214,7 @@ namespace Agility.Sdk.Model.Processes.Test
         /// </summary>
         /// <param name="coreModelScriptAssertion">The Core ScriptAssertion object to convert to.</param>
         /// <returns>A Core model object of type DalsaTix.Core.Model.Processes.Test.ScriptAssertion.</returns>
-        public virtual Server.Core.Model.Processes.Test.ScriptAssertion ConvertToCoreModel(Server.Core.Model.Processes.Test.ScriptAssertion coreModelScriptAssertion)
+        public virtual DalsaTix.Core.Model.Processes.Test.ScriptAssertion ConvertToCoreModel(DalsaTix.Core.Model.Processes.Test.ScriptAssertion coreModelScriptAssertion)
         {
             // This overload fills a core object supplied by the caller, so a derived core type can
             // receive the base fields. It returns that same instance.
@@ -222,7 +222,7 @@ namespace Agility.Sdk.Model.Processes.Test
 
             coreModelScriptAssertion.ScriptAssertionIdentity = ScriptAssertionIdentity.ConvertToCoreModel();
             coreModelScriptAssertion.Description = Description;
-            coreModelScriptAssertion.AssertionType = (Server.Core.Model.Enumerations.TestAssertionType)AssertionType;
+            coreModelScriptAssertion.AssertionType = (DalsaTix.Core.Model.Enumerations.TestAssertionType)AssertionType;
 
             return coreModelScriptAssertion;
         }
@@ -231,7 +231,7 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the core model object to a ScriptAssertion type object
         /// </summary>
         /// <param name="coreModelObject">The core model object to convert</param>
-        public virtual void ConvertFromCoreModel(Server.Core.Model.Processes.Test.ScriptAssertion coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.ScriptAssertion coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -7,16 +7,16 @@ namespace Agility.Sdk.Model.Processes.Test
 	using Agility.Sdk.Model.Processes;
 	using Agility.Sdk.Model.Resources;
 	using Agility.Sdk.Model.Variables;
-	using Server.Core.Model.Fields;
+	using DalsaTix.Core.Model.Fields;
 	using System;
-	using Server.Core.Model;
-	using Server.Core.Model.Enumerations;
+	using DalsaTix.Core.Model;
+	using DalsaTix.Core.Model.Enumerations;
 
 	/// <summary>
 	/// Test Case
 	/// </summary>
 	[DataContract(Name = "TestCase", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class TestCase : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.TestCase>
+	public class TestCase : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.TestCase>
 	{
 		/// <summary>
 		/// Creates new TestCase instances
@@ -100,9 +100,9 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Converts a TestCase DTO to a Core Model object
 		/// </summary>
 		/// <returns>Newly created core model object populated with DTO data.</returns>
-		public Server.Core.Model.Processes.Test.TestCase ConvertToCoreModel()
+		public DalsaTix.Core.Model.Processes.Test.TestCase ConvertToCoreModel()
 		{
-			Server.Core.Model.Processes.Test.TestCase coreModelTestCase = new Server.Core.Model.Processes.Test.TestCase();
+			DalsaTix.Core.Model.Processes.Test.TestCase coreModelTestCase = new DalsaTix.Core.Model.Processes.Test.TestCase();
 			// Each nested member is converted only when present. Absent ones keep the defaults of
 			// the new core test case.
 			if (this.TestCaseIdentity != null)
@@ -150,7 +150,7 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Fills this DTO from the core test case. A member whose core source is null keeps its
 		/// current DTO value.
 		/// </summary>
-		public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.TestCase coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.TestCase coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Processes.Test
 	/// Represents a Test Case
 	/// </summary>
 	[DataContract(Name = "TestCaseIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class TestCaseIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.TestCaseIdentity>
+	public class TestCaseIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.TestCaseIdentity>
 	{
 		#region DTO Properties
 
@@ -36,11 +36,11 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Converts a TestCaseIdentity DTO to a Core Model object
 		/// </summary>
 		/// <returns>Newly created core model object populated with DTO data.</returns>
-		public Server.Core.Model.Processes.Test.TestCaseIdentity ConvertToCoreModel()
+		public DalsaTix.Core.Model.Processes.Test.TestCaseIdentity ConvertToCoreModel()
 		{
 			// Id and Name are copied as they are, null or empty included; nothing validates them
 			// at this layer.
-			return new Server.Core.Model.Processes.Test.TestCaseIdentity()
+			return new DalsaTix.Core.Model.Processes.Test.TestCaseIdentity()
 			{
 				Id = Id, 
 				Name = Name
@@ -52,7 +52,7 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Mirror of ConvertToCoreModel: both fields are overwritten even when the core values are
 		/// null.
 		/// </summary>
-		public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.TestCaseIdentity coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.TestCaseIdentity coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			Id = coreModelObject.Id;

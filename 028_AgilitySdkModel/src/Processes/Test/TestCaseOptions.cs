@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Processes.Test
     /// validation.
     /// </summary>
     [DataContract(Name = "TestCaseOptions", Namespace = "http://www.services.example/agility/services/sdk")]
-    public class TestCaseOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.TestCaseOptions>
+    public class TestCaseOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.TestCaseOptions>
     {
         /// <summary>
         /// With IsRequired false, a flag absent from the message deserializes as false.
@@ -33,9 +33,9 @@ namespace Agility.Sdk.Model.Processes.Test
         /// <summary>
         /// Converts the class instance to a core model.
         /// </summary>
-        public Server.Core.Model.Processes.Test.TestCaseOptions ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.Test.TestCaseOptions ConvertToCoreModel()
         {
-            return new Server.Core.Model.Processes.Test.TestCaseOptions()
+            return new DalsaTix.Core.Model.Processes.Test.TestCaseOptions()
             {
                 GetActivityConfiguration = GetActivityConfiguration,
                 GetInitializationData = GetInitializationData,
@@ -46,7 +46,7 @@ namespace Agility.Sdk.Model.Processes.Test
         /// <summary>
         /// Converts from a core model to this class instance.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.TestCaseOptions coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.TestCaseOptions coreModelObject)
         {
             // Only a null core object is rejected; every flag value is accepted.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Processes.Test
 	/// Represents a Test Case
 	/// </summary>
 	[DataContract(Name = "TestCaseSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class TestCaseSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.TestCaseSummary>
+	public class TestCaseSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.TestCaseSummary>
 	{
 		/// <summary>
 		/// Creates new TestCaseSummary instances
@@ -55,11 +55,11 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Converts a TestCaseSummary DTO to a Core Model object
 		/// </summary>
 		/// <returns>Newly created core model object populated with DTO data.</returns>
-		public Server.Core.Model.Processes.Test.TestCaseSummary ConvertToCoreModel()
+		public DalsaTix.Core.Model.Processes.Test.TestCaseSummary ConvertToCoreModel()
 		{
 			// This is a lighter form of TestCase that carries only the identity, description, last
 			// modifier and date.
-			Server.Core.Model.Processes.Test.TestCaseSummary coreModelTestCaseSummary = new Server.Core.Model.Processes.Test.TestCaseSummary();
+			DalsaTix.Core.Model.Processes.Test.TestCaseSummary coreModelTestCaseSummary = new DalsaTix.Core.Model.Processes.Test.TestCaseSummary();
 			if (this.TestCaseIdentity != null)
 			{
 				coreModelTestCaseSummary.TestCaseIdentity = this.TestCaseIdentity.ConvertToCoreModel();
@@ -79,7 +79,7 @@ namespace Agility.Sdk.Model.Processes.Test
 		/// Unlike TestCase, LastModifiedByUser is only created when the core object has one, so a
 		/// missing user stays null here.
 		/// </summary>
-		public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.TestCaseSummary coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.TestCaseSummary coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Processes.Test
 	/// Wire collection of test case summaries; converting each item is left to BaseCollection.
 	/// </summary>
 	[CollectionDataContract(Name = "TestCaseSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class TestCaseSummaryCollection : BaseCollection<TestCaseSummary, Server.Core.Model.Processes.Test.TestCaseSummary>
+	public class TestCaseSummaryCollection : BaseCollection<TestCaseSummary, DalsaTix.Core.Model.Processes.Test.TestCaseSummary>
 	{
 	}
 }

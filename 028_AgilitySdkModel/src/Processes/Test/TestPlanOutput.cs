@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Processes.Test
     /// Result entry for one test case of a plan. Every member is optional on the wire.
     /// </summary>
     [DataContract(Name = "TestPlanOutput", Namespace = "http://www.services.example/agility/services/sdk")]
-    public class TestPlanOutput : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.TestPlanOutput>
+    public class TestPlanOutput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.TestPlanOutput>
     {
         [DataMember(Name = "TestCaseIdentity", Order = 0, IsRequired = false)]
         public TestCaseIdentity TestCaseIdentity { get; set; }
@@ -29,9 +29,9 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Each member is converted only when it is set, so absent parts stay at the core object's
         /// defaults.
         /// </summary>
-        public Server.Core.Model.Processes.Test.TestPlanOutput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.Test.TestPlanOutput ConvertToCoreModel()
         {
-            var testPlanOutputResult = new Server.Core.Model.Processes.Test.TestPlanOutput();
+            var testPlanOutputResult = new DalsaTix.Core.Model.Processes.Test.TestPlanOutput();
             if (this.TestCaseIdentity != null)
             {
                 testPlanOutputResult.TestCaseIdentity = this.TestCaseIdentity.ConvertToCoreModel();
@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Processes.Test
         /// <summary>
         /// Members absent in the core object leave the current values of this instance untouched.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.TestPlanOutput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.TestPlanOutput coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -76,12 +76,12 @@ namespace Agility.Sdk.Model.Processes.Test
     /// Item order is kept by the BaseCollection conversion.
     /// </summary>
     [CollectionDataContract(Name = "TestPlanOutputCollection", Namespace = "http://www.services.example/agility/services/sdk")]
-    public class TestPlanOutputCollection : BaseCollection<TestPlanOutput, Server.Core.Model.Processes.Test.TestPlanOutput>
+    public class TestPlanOutputCollection : BaseCollection<TestPlanOutput, DalsaTix.Core.Model.Processes.Test.TestPlanOutput>
     {
     }
 
     [DataContract(Name = "TestSuiteOutput", Namespace = "http://www.services.example/agility/services/sdk")]
-    public class TestSuiteOutput : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.TestSuiteOutput>
+    public class TestSuiteOutput : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.TestSuiteOutput>
     {
         /// <summary>
         /// The constructor pre-creates both members for instances built in code. Deserialization
@@ -106,26 +106,26 @@ namespace Agility.Sdk.Model.Processes.Test
 
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-        public Server.Core.Model.Processes.Test.TestSuiteOutput ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.Test.TestSuiteOutput ConvertToCoreModel()
         {
-            var testSuiteOutputResult = new Server.Core.Model.Processes.Test.TestSuiteOutput();
+            var testSuiteOutputResult = new DalsaTix.Core.Model.Processes.Test.TestSuiteOutput();
             if (TestPlanProcessIdentity != null)
             {
                 // The new object created here is replaced at once by the converted result on the
                 // next line.
-                testSuiteOutputResult.TestPlanProcessIdentity = new Server.Core.Model.Processes.ProcessIdentity();
+                testSuiteOutputResult.TestPlanProcessIdentity = new DalsaTix.Core.Model.Processes.ProcessIdentity();
                 testSuiteOutputResult.TestPlanProcessIdentity = this.TestPlanProcessIdentity.ConvertToCoreModel();
             }
             if (TestPlanResult != null)
             {
                 // As above, the converted TestResult replaces this empty instance.
-                testSuiteOutputResult.TestPlanResult = new Server.Core.Model.Processes.Test.TestResult();
+                testSuiteOutputResult.TestPlanResult = new DalsaTix.Core.Model.Processes.Test.TestResult();
                 testSuiteOutputResult.TestPlanResult = this.TestPlanResult.ConvertToCoreModel();
             }
             return testSuiteOutputResult;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.TestSuiteOutput coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.TestSuiteOutput coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -148,7 +148,7 @@ namespace Agility.Sdk.Model.Processes.Test
     /// Item order is kept by the BaseCollection conversion.
     /// </summary>
     [CollectionDataContract(Name = "TestSuiteOutputCollection", Namespace = "http://www.services.example/agility/services/sdk")]
-    public class TestSuiteOutputCollection : BaseCollection<TestSuiteOutput, Server.Core.Model.Processes.Test.TestSuiteOutput>
+    public class TestSuiteOutputCollection : BaseCollection<TestSuiteOutput, DalsaTix.Core.Model.Processes.Test.TestSuiteOutput>
     {
     }
 }

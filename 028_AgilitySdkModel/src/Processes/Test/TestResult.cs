@@ -47,7 +47,7 @@ namespace Agility.Sdk.Model.Processes.Test
             CoreTestResult internalModelObject = new CoreTestResult();
             // The numbers must match the core ProcessTestResultStatus values one to one, for
             // example 2 stays 2 in both directions.
-            internalModelObject.Status = (Server.Core.Model.Enumerations.ProcessTestResultStatus)Status;
+            internalModelObject.Status = (DalsaTix.Core.Model.Enumerations.ProcessTestResultStatus)Status;
             internalModelObject.ErrorText = ErrorText;
             return internalModelObject;
         }

@@ -9,8 +9,8 @@ namespace Agility.Sdk.Model.Processes.Test
     /// <summary>
     /// Represents Test suite import error warning information.
     /// </summary>
-    [DataContract(Name = "TestSuiteImportErrorWarning", Namespace = SDKConstants.DataContractNamespaceUri)]
-    public class TestSuiteImportErrorWarning : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.TestSuiteImportErrorWarning>
+    [DataContract(Name = "TestSuiteImportErrorWarning", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TestSuiteImportErrorWarning : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.TestSuiteImportErrorWarning>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="TestSuiteImportErrorWarning"/> class.
@@ -53,9 +53,9 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the custom object to core model object
         /// </summary>
         /// <returns>The converted core model object.</returns>
-        public Server.Core.Model.Processes.Test.TestSuiteImportErrorWarning ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.Test.TestSuiteImportErrorWarning ConvertToCoreModel()
         {
-            Server.Core.Model.Processes.Test.TestSuiteImportErrorWarning coreModelObject = new Server.Core.Model.Processes.Test.TestSuiteImportErrorWarning();
+            DalsaTix.Core.Model.Processes.Test.TestSuiteImportErrorWarning coreModelObject = new DalsaTix.Core.Model.Processes.Test.TestSuiteImportErrorWarning();
 
             // A null identity leaves the core TestSuite at whatever the core constructor set,
             // rather than failing.
@@ -76,7 +76,7 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the core model object to custom object
         /// </summary>
         /// <param name="coreModelObject">The core model object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.TestSuiteImportErrorWarning coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.TestSuiteImportErrorWarning coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.Processes.Test
     /// <summary>
     /// Collection of <see cref="Model.Processes.Test.TestSuiteImportErrorWarning"/> objects.
     /// </summary>
-    [CollectionDataContract(Name = "TestSuiteImportErrorWarningCollection", Namespace = SDKConstants.DataContractNamespaceUri)]
-    public class TestSuiteImportErrorWarningCollection : BaseCollection<Model.Processes.Test.TestSuiteImportErrorWarning, Server.Core.Model.Processes.Test.TestSuiteImportErrorWarning>
+    [CollectionDataContract(Name = "TestSuiteImportErrorWarningCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TestSuiteImportErrorWarningCollection : BaseCollection<Model.Processes.Test.TestSuiteImportErrorWarning, DalsaTix.Core.Model.Processes.Test.TestSuiteImportErrorWarning>
     {
     }
 }

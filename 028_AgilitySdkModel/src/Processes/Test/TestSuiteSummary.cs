@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Processes.Test
     /// <summary>
     /// Provides additional information on the test suite.
     /// </summary>
-    [DataContract(Name = "TestSuiteSummary", Namespace = SDKConstants.DataContractNamespaceUri)]
-    public class TestSuiteSummary : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.TestSuiteSummary>
+    [DataContract(Name = "TestSuiteSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TestSuiteSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.TestSuiteSummary>
     {
         /// <summary>
         /// Gets or sets the test suite identity.
@@ -47,9 +47,9 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the custom object to core model object.
         /// </summary>
         /// <returns>The converted core model object.</returns>
-        public Server.Core.Model.Processes.Test.TestSuiteSummary ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.Test.TestSuiteSummary ConvertToCoreModel()
         {
-            Server.Core.Model.Processes.Test.TestSuiteSummary coreModelObject = new Server.Core.Model.Processes.Test.TestSuiteSummary();
+            DalsaTix.Core.Model.Processes.Test.TestSuiteSummary coreModelObject = new DalsaTix.Core.Model.Processes.Test.TestSuiteSummary();
 
             // Each reference member is converted only when set; a null one leaves the core
             // default.
@@ -79,7 +79,7 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the core model object to custom object
         /// </summary>
         /// <param name="coreModelObject">The core model object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.TestSuiteSummary coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.TestSuiteSummary coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.Processes.Test
     /// <summary>
     /// Collection of <see cref="Model.Processes.Test.TestSuiteSummary"/> objects.
     /// </summary>
-    [CollectionDataContract(Name = "TestSuiteSummaryCollection", Namespace = SDKConstants.DataContractNamespaceUri)]
-    public class TestSuiteSummaryCollection : BaseCollection<Model.Processes.Test.TestSuiteSummary, Server.Core.Model.Processes.Test.TestSuiteSummary>
+    [CollectionDataContract(Name = "TestSuiteSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TestSuiteSummaryCollection : BaseCollection<Model.Processes.Test.TestSuiteSummary, DalsaTix.Core.Model.Processes.Test.TestSuiteSummary>
     {
     }
 }

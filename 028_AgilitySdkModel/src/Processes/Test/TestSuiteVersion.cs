@@ -10,8 +10,8 @@ namespace Agility.Sdk.Model.Processes.Test
     /// <summary>
     /// Provides the extended attributes for the test suite version.
     /// </summary>
-    [DataContract(Name = "TestSuiteVersion", Namespace = SDKConstants.DataContractNamespaceUri)]
-    public class TestSuiteVersion : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Processes.Test.TestSuiteVersion>
+    [DataContract(Name = "TestSuiteVersion", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TestSuiteVersion : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.TestSuiteVersion>
     {
         /// <summary>
         /// Gets or sets the test suite identity.
@@ -41,9 +41,9 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the custom object to core model object.
         /// </summary>
         /// <returns>The converted core model object.</returns>
-        public Server.Core.Model.Processes.Test.TestSuiteVersion ConvertToCoreModel()
+        public DalsaTix.Core.Model.Processes.Test.TestSuiteVersion ConvertToCoreModel()
         {
-            Server.Core.Model.Processes.Test.TestSuiteVersion coreModelObject = new Server.Core.Model.Processes.Test.TestSuiteVersion();
+            DalsaTix.Core.Model.Processes.Test.TestSuiteVersion coreModelObject = new DalsaTix.Core.Model.Processes.Test.TestSuiteVersion();
 
             // Only the reference members are guarded; a missing identity or user leaves the core
             // default.
@@ -67,7 +67,7 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the core model object to custom object
         /// </summary>
         /// <param name="coreModelObject">The core model object</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Processes.Test.TestSuiteVersion coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.TestSuiteVersion coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -6,8 +6,8 @@ namespace Agility.Sdk.Model.Processes.Test
     /// <summary>
     /// Collection of <see cref="Model.Processes.Test.TestSuiteVersion"/> objects.
     /// </summary>
-    [CollectionDataContract(Name = "TestSuiteVersionCollection", Namespace = SDKConstants.DataContractNamespaceUri)]
-    public class TestSuiteVersionCollection : BaseCollection<Model.Processes.Test.TestSuiteVersion, Server.Core.Model.Processes.Test.TestSuiteVersion>
+    [CollectionDataContract(Name = "TestSuiteVersionCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TestSuiteVersionCollection : BaseCollection<Model.Processes.Test.TestSuiteVersion, DalsaTix.Core.Model.Processes.Test.TestSuiteVersion>
     {
     }
 }

@@ -11,8 +11,8 @@ namespace Agility.Sdk.Model.Processes.Test
     /// <summary>
     /// Class represents Variable Value object.
     /// </summary>
-    [DataContract(Name = "VariableValueAction", Namespace = SDKConstants.DataContractNamespaceUri)]
-    public class VariableValueAction : ScriptAction, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Processes.Test.ScriptAction>
+    [DataContract(Name = "VariableValueAction", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class VariableValueAction : ScriptAction, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Processes.Test.ScriptAction>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="VariableValueAction"/> class.
@@ -32,13 +32,13 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the custom object to core model object.
         /// </summary>
         /// <returns>The converted core model object.</returns>
-        public override Server.Core.Model.Processes.Test.ScriptAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Processes.Test.ScriptAction ConvertToCoreModel()
         {
-            Server.Core.Model.Processes.Test.VariableValueAction actionDataType = new Server.Core.Model.Processes.Test.VariableValueAction();
+            DalsaTix.Core.Model.Processes.Test.VariableValueAction actionDataType = new DalsaTix.Core.Model.Processes.Test.VariableValueAction();
 
             // The base fills the shared ScriptAction members into this instance; the cast holds
             // only if the base returns the object it was given.
-            actionDataType = (Server.Core.Model.Processes.Test.VariableValueAction)base.ConvertToCoreModel(actionDataType);
+            actionDataType = (DalsaTix.Core.Model.Processes.Test.VariableValueAction)base.ConvertToCoreModel(actionDataType);
 
             if (this.Variable != null)
             {
@@ -55,12 +55,12 @@ namespace Agility.Sdk.Model.Processes.Test
         /// Converts the core model object to vairable object
         /// </summary>
         /// <param name="coreModelObject">The core model object</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Processes.Test.ScriptAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.Test.ScriptAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A core action of another ScriptAction type gives null here, and the Variable read
             // below then throws.
-            var variableDataTypeValue = coreModelObject as Server.Core.Model.Processes.Test.VariableValueAction;
+            var variableDataTypeValue = coreModelObject as DalsaTix.Core.Model.Processes.Test.VariableValueAction;
             
             base.ConvertFromCoreModel(variableDataTypeValue);
 

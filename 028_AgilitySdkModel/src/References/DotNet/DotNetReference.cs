@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.References.DotNet
     /// LoadAssemblyType raise PropertyChanged. ReferenceInfo, ServerRef, ServerId and Category are
     /// auto-properties and raise nothing when set.
     /// </summary>
-    [DataContract(Namespace = Constants.TargetNamespace, Name = "DotNetReference")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DotNetReference")]
     public class DotNetReference : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Core.DotNetReference>
     {
         private string description;
@@ -168,7 +168,7 @@ namespace Agility.Sdk.Model.References.DotNet
 
     }
 
-    [CollectionDataContract(Namespace = Constants.TargetNamespace, Name = "DotNetReferenceCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DotNetReferenceCollection")]
     public class DotNetReferenceCollection : BaseCollection<DotNetReference, Core.DotNetReference>
     {
     }

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.References.DotNet
     /// <summary>
     /// Defines the filter options when searching for a list of references
     /// </summary>
-    [DataContract(Namespace = Constants.TargetNamespace, Name = "DotNetReferenceFilter")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DotNetReferenceFilter")]
     public class DotNetReferenceFilter : IExtensibleDataObject, ICoreModelConvertible<Core.DotNetReferenceFilter>
     {
         #region Constructor
@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.References.DotNet
         #endregion
     }
 
-    [CollectionDataContract(Namespace = Constants.TargetNamespace, Name = "DotNetReferenceIdentityCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DotNetReferenceIdentityCollection")]
     public class DotNetReferenceIdentityCollection : BaseCollection<DotNetReferenceIdentity, Core.DotNetReferenceIdentity>
     {
     }

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.References.DotNet
     /// Identifies one referenced assembly by id, path, type and version. Every setter raises
     /// PropertyChanged on each assignment, even for an equal value.
     /// </summary>
-    [DataContract(Namespace = Constants.TargetNamespace, Name = "DotNetReferenceIdentity")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DotNetReferenceIdentity")]
     public class DotNetReferenceIdentity : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Core.DotNetReferenceIdentity>
     {
         private string referenceId;

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.References.WebServices
     /// Name and value pair for an HTTP header. Both setters raise PropertyChanged on every
     /// assignment and accept null or empty strings unchanged.
     /// </summary>
-    [DataContract(Namespace = Constants.TargetNamespace, Name = "HttpHeader")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "HttpHeader")]
     public class HttpHeader : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Core.HttpHeader>
     {
         private string name;
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.References.WebServices
         #endregion
     }
 
-    [CollectionDataContract(Namespace = Constants.TargetNamespace, Name = "HttpHeaderCollection")]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "HttpHeaderCollection")]
     public class HttpHeaderCollection : BaseCollection<HttpHeader, Core.HttpHeader>
     {
     }
@@ -92,7 +92,7 @@ namespace Agility.Sdk.Model.References.WebServices
     /// Certificate material for JSON web signatures. The Base64 text and its password are passed to
     /// the core model unchanged; they are not decoded or checked here.
     /// </summary>
-    [DataContract(Namespace = Constants.TargetNamespace, Name = "JsonWebSignature")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "JsonWebSignature")]
     public class JsonWebSignature : IExtensibleDataObject, ICoreModelConvertible<Core.JsonWebSignature>
     {
         /// <summary>
@@ -145,7 +145,7 @@ namespace Agility.Sdk.Model.References.WebServices
     /// <summary>
     /// Both settings cross the wire as shorts and become enums only in the core model.
     /// </summary>
-    [DataContract(Namespace = Constants.TargetNamespace, Name = "OpenAPIServiceSettings")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "OpenAPIServiceSettings")]
     public class OpenAPIServiceSettings : IExtensibleDataObject, ICoreModelConvertible<Core.OpenAPIServiceSettings>
     {
         /// <summary>

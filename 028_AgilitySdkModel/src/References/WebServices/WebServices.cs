@@ -13,7 +13,7 @@ using Agility.Sdk.Model.Variables;
 
 namespace Agility.Sdk.Model.References.WebServices
 {
-    [CollectionDataContract(Name = "RestfulServiceExpressionCollection", Namespace = ModelConstants.Namespace)]
+    [CollectionDataContract(Name = "RestfulServiceExpressionCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RestfulServiceExpressionCollection : BaseCollection<RestfulServiceExpression, DalsaTix.Core.Model.References.WebServices.RestfulServiceExpression>
     {
     }
@@ -23,7 +23,7 @@ namespace Agility.Sdk.Model.References.WebServices
     /// DataContractSerializer can only write or read it when its runtime type is a primitive or a
     /// type known to the serializer.
     /// </summary>
-    [DataContract(Name = "RestfulServiceExpression", Namespace = ModelConstants.Namespace)]
+    [DataContract(Name = "RestfulServiceExpression", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RestfulServiceExpression: IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.References.WebServices.RestfulServiceExpression>
     {
         private string path;
@@ -109,7 +109,7 @@ namespace Agility.Sdk.Model.References.WebServices
     /// optional debug info. The member Order values skip 2; DataContractSerializer sorts members by
     /// Order, so a new member needs an Order above 4 to keep the existing wire order.
     /// </summary>
-    [DataContract(Name = "RestfulServiceOutput", Namespace = ModelConstants.Namespace)]
+    [DataContract(Name = "RestfulServiceOutput", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RestfulServiceOutput : IExtensibleDataObject,  ICoreModelConvertible<DalsaTix.Core.Model.References.WebServices.RestfulWebServiceOutput>
     {
         private string response;
@@ -228,7 +228,7 @@ namespace Agility.Sdk.Model.References.WebServices
     /// <summary>
     /// This class provides a webservice filter
     /// </summary>
-    [DataContract(Name = "WebServiceReferenceFilter", Namespace = ModelConstants.Namespace)]
+    [DataContract(Name = "WebServiceReferenceFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class WebServiceReferenceFilter: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.References.WebServices.WebServiceReferenceFilter>
     {
        /// <summary>
@@ -280,7 +280,7 @@ namespace Agility.Sdk.Model.References.WebServices
     /// OpenAPI, client certificate and external credential storage. Every member is optional on the
     /// wire.
     /// </summary>
-    [DataContract(Name = "WebServiceSettings", Namespace = ModelConstants.Namespace)]
+    [DataContract(Name = "WebServiceSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class WebServiceSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.References.WebServices.WebServiceSettingsEntity>
     {
         /// <summary>
@@ -496,7 +496,7 @@ namespace Agility.Sdk.Model.References.WebServices
     /// <summary>
     /// This class provides a webservice
     /// </summary>
-    [DataContract(Name = "WebServiceReference", Namespace = ModelConstants.Namespace)]
+    [DataContract(Name = "WebServiceReference", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class WebServiceReference : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.References.WebServices.WebService>
     {
         /// <summary>
@@ -655,7 +655,7 @@ namespace Agility.Sdk.Model.References.WebServices
     /// <summary>
     /// This class provides a webservice collection
     /// </summary>
-    [CollectionDataContract(Name = "WebServiceReferenceCollection", Namespace = ModelConstants.Namespace)]
+    [CollectionDataContract(Name = "WebServiceReferenceCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 
     public class WebServiceReferenceCollection : BaseCollection<WebServiceReference, DalsaTix.Core.Model.References.WebServices.WebService>
     {
@@ -664,7 +664,7 @@ namespace Agility.Sdk.Model.References.WebServices
     /// <summary>
     /// This class provides a webservice identity
     /// </summary>
-    [DataContract(Name = "WebServiceReferenceIdentity", Namespace = ModelConstants.Namespace)]
+    [DataContract(Name = "WebServiceReferenceIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class WebServiceReferenceIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.References.WebServices.WebServiceIdentity>
     {
 

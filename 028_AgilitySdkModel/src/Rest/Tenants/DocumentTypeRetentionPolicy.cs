@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
     /// The data Transfer Object that will represent the DocumentTypeRetentionPolicy object
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DocumentTypeRetentionPolicy")]
-    public class DocumentTypeRetentionPolicy : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy>
+    public class DocumentTypeRetentionPolicy : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy>
     {
         /// <summary>
         /// Default Constructor
@@ -71,11 +71,11 @@ namespace Agility.Sdk.Model.Rest.Tenants
         /// <returns>
         /// The corresponding Core model object.
         /// </returns>
-        public Server.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy ConvertToCoreModel()
+        public DalsaTix.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy ConvertToCoreModel()
         {
             // The core object is built fresh, so members not mapped here keep the core model's own
             // defaults.
-            var coreModel = new Server.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy();
+            var coreModel = new DalsaTix.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy();
 
             coreModel.DocumentTypeId = this.DocumentTypeId;
 
@@ -101,7 +101,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
         /// <param name="coreModelObject">
         /// The corresponding Core model object.
         /// </param>
-        public void ConvertFromCoreModel(Server.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -6,6 +6,6 @@ namespace Agility.Sdk.Model.Rest.Tenants
     /// Collection of <see cref="DocumentTypeRetentionPolicy"/>
     /// </summary>
     [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "DocumentTypeRetentionPolicyCollection")]
-    public class DocumentTypeRetentionPolicyCollection : BaseCollection<DocumentTypeRetentionPolicy, Server.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy>
+    public class DocumentTypeRetentionPolicyCollection : BaseCollection<DocumentTypeRetentionPolicy, DalsaTix.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy>
     { }
 }

@@ -5,13 +5,13 @@ namespace Agility.Sdk.Model.Rest.Tenants
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using Server.Core.Model.Licensing;
+    using DalsaTix.Core.Model.Licensing;
 
     /// <summary>
     /// Represents an new tenant information
     /// </summary>
     [DataContract(Name = "NewTenant", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class NewTenant : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Tenants.Tenant>
+    public class NewTenant : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Tenants.Tenant>
     {
         /// <summary>
         /// Gets or sets the Name.
@@ -163,12 +163,12 @@ namespace Agility.Sdk.Model.Rest.Tenants
         /// Method to convert this instance to it's equivalent core model class.
         /// </summary>
         /// <returns>Inner converted object</returns>
-        public Server.Core.Model.Tenants.Tenant ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.Tenant ConvertToCoreModel()
         {
             // The constructor is relied on to create Identity and TenantData, since they are
             // written below without being assigned here; DataCenter, StorageAccount and the DB
             // server identity are built explicitly.
-            Server.Core.Model.Tenants.Tenant tenant = new Server.Core.Model.Tenants.Tenant();
+            DalsaTix.Core.Model.Tenants.Tenant tenant = new DalsaTix.Core.Model.Tenants.Tenant();
 
             // The REST Name becomes the tenant code, not a display name; ConvertFromCoreModel
             // reads it back from Identity.Code.
@@ -179,13 +179,13 @@ namespace Agility.Sdk.Model.Rest.Tenants
             tenant.ExpiryDate = this.ExpiryDate;
             // DataCenter, StorageAccount and TenantDBServerIdentity are always created, even when
             // their names are null, so the core tenant never carries null references for them.
-            tenant.DataCenter = new Server.Core.Model.Tenants.DataCenter();
+            tenant.DataCenter = new DalsaTix.Core.Model.Tenants.DataCenter();
             tenant.DataCenter.Identity.Name = this.DatacenterName;
-            tenant.StorageAccount = new Server.Core.Model.Tenants.StorageAccount();
-            tenant.StorageAccount.Identity = new Server.Core.Model.Tenants.StorageAccountIdentity();
+            tenant.StorageAccount = new DalsaTix.Core.Model.Tenants.StorageAccount();
+            tenant.StorageAccount.Identity = new DalsaTix.Core.Model.Tenants.StorageAccountIdentity();
             tenant.StorageAccount.Identity.Name = this.StorageAccountName;
 
-            tenant.TenantDBServerIdentity = new Server.Core.Model.Tenants.TenantDBServerIdentity();
+            tenant.TenantDBServerIdentity = new DalsaTix.Core.Model.Tenants.TenantDBServerIdentity();
             tenant.TenantDBServerIdentity.Name = this.TenantDBServerName;
 
             tenant.TenantData.CompanyName = this.CompanyName;
@@ -199,7 +199,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
             // REST collection instead yields a new empty core collection.
             if (this.AdditionalEnvironments != null)
             {
-                tenant.TenantData.AdditionalEnvironments = new Server.Core.Model.Tenants.TenantEnvironmentCollection();
+                tenant.TenantData.AdditionalEnvironments = new DalsaTix.Core.Model.Tenants.TenantEnvironmentCollection();
                 foreach (var restTenantEnvrionment in this.AdditionalEnvironments.ConvertToCoreModel())
                 {
                     tenant.TenantData.AdditionalEnvironments.Add(restTenantEnvrionment);
@@ -219,7 +219,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
             // object sent without them throws a NullReferenceException.
             if (this.ReportingSettings != null)
             {
-                tenant.TenantReportingSettings = new Server.Core.Model.Tenants.TenantReportingSettings();
+                tenant.TenantReportingSettings = new DalsaTix.Core.Model.Tenants.TenantReportingSettings();
                 tenant.TenantReportingSettings.RunDailyFrom = this.ReportingSettings.RunDailyFrom.ConvertToCoreModel();
                 tenant.TenantReportingSettings.RunDailyTo = this.ReportingSettings.RunDailyTo.ConvertToCoreModel();
                 // PurgeInterval is relied on to exist after the core settings are constructed;
@@ -231,7 +231,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
             // so the converted settings are what the tenant keeps.
             if (this.RetentionPolicySettings != null)
             {
-                tenant.RetentionPolicySettings = new Server.Core.Model.RetentionPolicy.RetentionPolicyServerSettings();
+                tenant.RetentionPolicySettings = new DalsaTix.Core.Model.RetentionPolicy.RetentionPolicyServerSettings();
                 tenant.RetentionPolicySettings = this.RetentionPolicySettings.ConvertToCoreModel();
             }
 
@@ -244,7 +244,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
         /// Method to convert instance from a compatible core model object class instance.
         /// </summary>
         /// <param name="coreModelObject">Object to create new instance from</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.Tenant coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.Tenant coreModelObject)
         {
             // Only the argument itself is checked; DataCenter, StorageAccount,
             // TenantDBServerIdentity and TenantData must be non-null or the reads below throw.

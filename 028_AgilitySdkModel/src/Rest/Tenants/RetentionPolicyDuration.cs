@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
     /// The data Transfer Object that will represent the RetentionPolicyDuration object
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "RetentionPolicyDuration")]
-    public class RetentionPolicyDuration : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.RetentionPolicy.RetentionPolicyDuration>
+    public class RetentionPolicyDuration : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.RetentionPolicy.RetentionPolicyDuration>
     {
         /// <summary>
         /// Default Constructor
@@ -71,11 +71,11 @@ namespace Agility.Sdk.Model.Rest.Tenants
         /// <returns>
         /// The corresponding Core model object.
         /// </returns>
-        public Server.Core.Model.RetentionPolicy.RetentionPolicyDuration ConvertToCoreModel()
+        public DalsaTix.Core.Model.RetentionPolicy.RetentionPolicyDuration ConvertToCoreModel()
         {
             // Units are copied separately, with no normalisation or range check, so 0 years and 18
             // months stays as 18 months.
-            var coreModel = new Server.Core.Model.RetentionPolicy.RetentionPolicyDuration
+            var coreModel = new DalsaTix.Core.Model.RetentionPolicy.RetentionPolicyDuration
             {
                 Years = this.Years,
                 Months = this.Months,
@@ -93,7 +93,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
         /// <param name="coreModelObject">
         /// The corresponding Core model object.
         /// </param>
-        public void ConvertFromCoreModel(Server.Core.Model.RetentionPolicy.RetentionPolicyDuration coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.RetentionPolicy.RetentionPolicyDuration coreModelObject)
         {
             // A null source is rejected before any unit is overwritten.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -140,7 +140,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
             tenant.TenantData.AdditionalNotes = this.AdditionalNotes;
             if (this.AdditionalEnvironments != null)
             {
-                tenant.TenantData.AdditionalEnvironments = new Server.Core.Model.Tenants.TenantEnvironmentCollection();
+                tenant.TenantData.AdditionalEnvironments = new DalsaTix.Core.Model.Tenants.TenantEnvironmentCollection();
                 // A new core collection is built and filled with the converted items, and a null
                 // AdditionalEnvironments leaves the core default in place.
                 foreach (var additionalEnvironment in this.AdditionalEnvironments.ConvertToCoreModel())
@@ -151,12 +151,12 @@ namespace Agility.Sdk.Model.Rest.Tenants
             
             if (this.ProductionLicense != null)
             {
-                tenant.ProductLicenses = new Server.Core.Model.Licensing.ProductLicenses();
+                tenant.ProductLicenses = new DalsaTix.Core.Model.Licensing.ProductLicenses();
                 tenant.ProductLicenses.LicenseDetails = this.ProductionLicense.ConvertToCoreModel();
             }
             if (this.ReportingSettings != null)
             {
-                tenant.TenantReportingSettings = new Server.Core.Model.Tenants.TenantReportingSettings();
+                tenant.TenantReportingSettings = new DalsaTix.Core.Model.Tenants.TenantReportingSettings();
                 // RunDailyFrom and RunDailyTo are converted without a null check, so a
                 // ReportingSettings received with either time missing throws here.
                 tenant.TenantReportingSettings.RunDailyFrom = this.ReportingSettings.RunDailyFrom.ConvertToCoreModel();
@@ -169,7 +169,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
             {
                 // This new instance is replaced at once by the result of ConvertToCoreModel on the
                 // next line, so that result alone is what the tenant ends up holding.
-                tenant.RetentionPolicySettings = new Server.Core.Model.RetentionPolicy.RetentionPolicyServerSettings();
+                tenant.RetentionPolicySettings = new DalsaTix.Core.Model.RetentionPolicy.RetentionPolicyServerSettings();
                 tenant.RetentionPolicySettings = this.RetentionPolicySettings.ConvertToCoreModel();
             }
             return tenant;

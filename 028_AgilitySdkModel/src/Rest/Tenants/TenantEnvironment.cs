@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
 	/// Has no DataContract attribute, so the DataMember names and orders here are what define its
 	/// wire shape.
 	/// </summary>
-	public class TenantEnvironment : ICoreModelConvertible<Server.Core.Model.Tenants.TenantEnvironment>
+	public class TenantEnvironment : ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantEnvironment>
     {
 		[Required]
 		[StringLength(50)]
@@ -43,10 +43,10 @@ namespace Agility.Sdk.Model.Rest.Tenants
 	    [DataMember(Name = "RetentionPolicySettings", Order = 9, IsRequired = false)]
 	    public RetentionPolicyServerSettings RetentionPolicySettings { get; set; }
 
-		public Server.Core.Model.Tenants.TenantEnvironment ConvertToCoreModel()
+		public DalsaTix.Core.Model.Tenants.TenantEnvironment ConvertToCoreModel()
 		{
-			var newModel = new Server.Core.Model.Tenants.TenantEnvironment();
-			newModel.EnvironmentIdentity = new Server.Core.Model.Tenants.EnvironmentIdentity();
+			var newModel = new DalsaTix.Core.Model.Tenants.TenantEnvironment();
+			newModel.EnvironmentIdentity = new DalsaTix.Core.Model.Tenants.EnvironmentIdentity();
             newModel.EnvironmentIdentity.Name = this.EnvironmentName;
 			
 			newModel.SeparateDatabase = this.UseSeparateDatabase;
@@ -54,7 +54,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
 			// UseSeparateDatabase true it is dropped.
 			if (!this.UseSeparateDatabase)
 			{
-				newModel.DatabaseToUse = new Server.Core.Model.Tenants.EnvironmentIdentity();
+				newModel.DatabaseToUse = new DalsaTix.Core.Model.Tenants.EnvironmentIdentity();
 				newModel.DatabaseToUse.Name = this.DatabaseName;
 			}
 
@@ -63,14 +63,14 @@ namespace Agility.Sdk.Model.Rest.Tenants
 			// UseExistingLicense true the inline licence is ignored.
 			if (this.UseExistingLicense)
 			{
-                newModel.LicenseToUse = new Server.Core.Model.Tenants.EnvironmentIdentity();
+                newModel.LicenseToUse = new DalsaTix.Core.Model.Tenants.EnvironmentIdentity();
 				newModel.LicenseToUse.Name = this.EnvironmentLicenseNameToUse;
 			}
 			else
 			{
 				if (this.TenantLicense != null)
 				{
-                    newModel.EnvironmentLicenses = new Server.Core.Model.Licensing.ProductLicenses();
+                    newModel.EnvironmentLicenses = new DalsaTix.Core.Model.Licensing.ProductLicenses();
 					newModel.EnvironmentLicenses.LicenseDetails = this.TenantLicense.ConvertToCoreModel();
 				}
 			}
@@ -87,7 +87,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
 			return newModel;
 		}
 
-		public void ConvertFromCoreModel(Server.Core.Model.Tenants.TenantEnvironment coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.TenantEnvironment coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
 	/// Licence fields sent to the server; the mapping is one-to-one with no validation or defaults.
 	/// </summary>
 	[DataContract(Name = "TenantLicense", Namespace = "http://www.galtarix.com/agility/services/sdk")]	
-	public class TenantLicense : ICoreModelConvertible<Server.Core.Model.Licensing.ProductLicenseSettings>
+	public class TenantLicense : ICoreModelConvertible<DalsaTix.Core.Model.Licensing.ProductLicenseSettings>
 	{
 		[DataMember(Name = "SerialNumber", Order = 0, IsRequired = false)]
 		public string SerialNumber { get; set; }
@@ -26,9 +26,9 @@ namespace Agility.Sdk.Model.Rest.Tenants
 		/// <summary>
 		/// Virtual so derived licence contracts can add fields to the core settings.
 		/// </summary>
-		public virtual Server.Core.Model.Licensing.ProductLicenseSettings ConvertToCoreModel()
+		public virtual DalsaTix.Core.Model.Licensing.ProductLicenseSettings ConvertToCoreModel()
 		{
-			return new Server.Core.Model.Licensing.ProductLicenseSettings
+			return new DalsaTix.Core.Model.Licensing.ProductLicenseSettings
 			{
 				ProductCode = ProductCode,
 				SerialNumber = SerialNumber,
@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
 			};
 		}
 
-		public virtual void ConvertFromCoreModel(Server.Core.Model.Licensing.ProductLicenseSettings coreModelObject)
+		public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Licensing.ProductLicenseSettings coreModelObject)
 		{
 			// Throws when the core settings are null, including when a caller passes
 			// ProductLicenses.LicenseDetails that was never set.

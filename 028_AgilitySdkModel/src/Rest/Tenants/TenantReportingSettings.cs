@@ -6,7 +6,7 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 namespace Agility.Sdk.Model.Rest.Tenants
 {
 	[DataContract(Name = "TenantReportingSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class TenantReportingSettings : ICoreModelConvertible<Server.Core.Model.Tenants.TenantReportingSettings>
+	public class TenantReportingSettings : ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantReportingSettings>
 	{
 		/// <summary>
 		/// Nested objects are created up front, so conversion code can call into them without null
@@ -68,9 +68,9 @@ namespace Agility.Sdk.Model.Rest.Tenants
 		/// <summary>
 		/// Throws if any of the four nested time objects has been set to null.
 		/// </summary>
-		public Server.Core.Model.Tenants.TenantReportingSettings ConvertToCoreModel()
+		public DalsaTix.Core.Model.Tenants.TenantReportingSettings ConvertToCoreModel()
 		{
-            return new Server.Core.Model.Tenants.TenantReportingSettings
+            return new DalsaTix.Core.Model.Tenants.TenantReportingSettings
             {
                 RunDailyFrom = RunDailyFrom.ConvertToCoreModel(),
                 RunDailyTo = RunDailyTo.ConvertToCoreModel(),
@@ -89,7 +89,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
             };
 		}
 
-		public void ConvertFromCoreModel(Server.Core.Model.Tenants.TenantReportingSettings coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.TenantReportingSettings coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
     /// serialized shape, so changing any of them breaks existing clients.
     /// </summary>
     [DataContract(Name = "UpdatedTenant", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class UpdatedTenant : ICoreModelConvertible<Server.Core.Model.Tenants.Tenant>
+    public class UpdatedTenant : ICoreModelConvertible<DalsaTix.Core.Model.Tenants.Tenant>
     {
         /// <summary>
         /// Required is enforced only by DataAnnotations validation; IsRequired = false means the
@@ -88,9 +88,9 @@ namespace Agility.Sdk.Model.Rest.Tenants
         /// Builds a fresh core tenant; sections left null here (environments, licences, reporting,
         /// retention) stay at whatever the core constructor sets.
         /// </summary>
-        public Server.Core.Model.Tenants.Tenant ConvertToCoreModel()
+        public DalsaTix.Core.Model.Tenants.Tenant ConvertToCoreModel()
         {
-            var newModel = new Server.Core.Model.Tenants.Tenant();
+            var newModel = new DalsaTix.Core.Model.Tenants.Tenant();
             newModel.AdministratorPassword = this.AdministratorPassword;
             newModel.PasswordChanged = this.PasswordChanged;
             newModel.Description = this.Description;
@@ -111,14 +111,14 @@ namespace Agility.Sdk.Model.Rest.Tenants
             // with an empty collection.
             if (this.AdditionalEnvironments != null)
             {
-                newModel.TenantData.AdditionalEnvironments = new Server.Core.Model.Tenants.TenantEnvironmentCollection();
+                newModel.TenantData.AdditionalEnvironments = new DalsaTix.Core.Model.Tenants.TenantEnvironmentCollection();
                 var environments = this.AdditionalEnvironments.ConvertToCoreModel();
 
                 // The cast relies on the core TenantEnvironmentCollection deriving from List of
                 // TenantEnvironment, as the assignment above creates it.
                 foreach (var databaseEnvironment in environments)
                 {
-                    ((List<Server.Core.Model.Tenants.TenantEnvironment>)newModel.TenantData.AdditionalEnvironments).Add(databaseEnvironment);
+                    ((List<DalsaTix.Core.Model.Tenants.TenantEnvironment>)newModel.TenantData.AdditionalEnvironments).Add(databaseEnvironment);
                 }
             }
 
@@ -126,13 +126,13 @@ namespace Agility.Sdk.Model.Rest.Tenants
             // constructor defaults.
             if (this.ProductionLicense != null)
             {
-                newModel.ProductLicenses = new Server.Core.Model.Licensing.ProductLicenses();
+                newModel.ProductLicenses = new DalsaTix.Core.Model.Licensing.ProductLicenses();
                 newModel.ProductLicenses.LicenseDetails = this.ProductionLicense.ConvertToCoreModel();
             }
 
             if (this.ReportingSettings != null)
             {
-                newModel.TenantReportingSettings = new Server.Core.Model.Tenants.TenantReportingSettings();
+                newModel.TenantReportingSettings = new DalsaTix.Core.Model.Tenants.TenantReportingSettings();
                 // Both time-of-day objects must be non-null; a client that sends the settings with
                 // RunDailyFrom or RunDailyTo set to null causes a NullReferenceException here.
                 newModel.TenantReportingSettings.RunDailyFrom = this.ReportingSettings.RunDailyFrom.ConvertToCoreModel();
@@ -145,7 +145,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
 
             if (this.RetentionPolicySettings != null)
             {
-                newModel.RetentionPolicySettings = new Server.Core.Model.RetentionPolicy.RetentionPolicyServerSettings();
+                newModel.RetentionPolicySettings = new DalsaTix.Core.Model.RetentionPolicy.RetentionPolicyServerSettings();
                 // The converted object replaces the instance created on the line above.
                 newModel.RetentionPolicySettings = this.RetentionPolicySettings.ConvertToCoreModel();
             }
@@ -158,7 +158,7 @@ namespace Agility.Sdk.Model.Rest.Tenants
         /// Overwrites this object from a core tenant; sections that are null in the core model are
         /// left as they were here, not cleared.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Tenants.Tenant coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.Tenant coreModelObject)
         {
             // Throws on a null tenant rather than leaving the contract half filled.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Rest.Users
         /// A null LogonState on the core session throws here after the other fields are already
         /// copied.
         /// </summary>
-        public void ConvertFromCoreModel(Server.Core.Model.Users.Session coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Users.Session coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

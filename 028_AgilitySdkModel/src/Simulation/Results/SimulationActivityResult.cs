@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Simulation.Results
     ///   Represents the identity of the SimulationActivityResult. This contains data that identifies an instance of this
     ///   class.
     /// </summary>
-    [DataContract(Namespace = GlobalConstants.ServicesNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public partial class SimulationActivityResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Simulation.Results.SimulationActivityResult>
     {
         /// <summary>
@@ -94,7 +94,7 @@ namespace Agility.Sdk.Model.Simulation.Results
     /// <summary>
     /// Represents a collection of SimulationActivityResult.
     /// </summary>
-    [CollectionDataContract(Name = "SimulationActivityResultCollection", Namespace = GlobalConstants.ServicesNamespace)]
+    [CollectionDataContract(Name = "SimulationActivityResultCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationActivityResultCollection : BaseCollection<SimulationActivityResult,DalsaTix.Core.Model.Simulation.Results.SimulationActivityResult>
     {
     }

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Simulation.Results
     ///   Represents the identity of the SimulationAssociatedProcessResult. This contains data that identifies an instance of this
     ///   class.
     /// </summary>
-    [DataContract(Namespace = GlobalConstants.ServicesNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public partial class SimulationAssociatedProcessResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Simulation.Results.SimulationAssociatedProcessResult>
     {
         /// <summary>
@@ -88,7 +88,7 @@ namespace Agility.Sdk.Model.Simulation.Results
     /// <summary>
     /// Represents a collection of SimulationAssociatedProcessResult.
     /// </summary>
-    [CollectionDataContract(Name = "SimulationAssociatedProcessResultCollection", Namespace = GlobalConstants.ServicesNamespace)]
+    [CollectionDataContract(Name = "SimulationAssociatedProcessResultCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationAssociatedProcessResultCollection : BaseCollection<SimulationAssociatedProcessResult,DalsaTix.Core.Model.Simulation.Results.SimulationAssociatedProcessResult>
     {
     }

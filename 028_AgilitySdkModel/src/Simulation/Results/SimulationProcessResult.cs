@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Simulation.Results
     ///   Represents the identity of the SimulationProcessResult. This contains data that identifies an instance of this
     ///   class.
     /// </summary>
-    [DataContract(Namespace = GlobalConstants.ServicesNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationProcessResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Simulation.Results.SimulationProcessResult>
     {
         /// <summary>
@@ -112,7 +112,7 @@ namespace Agility.Sdk.Model.Simulation.Results
             // Copies every measure one to one. Minutes are renamed to the core "...InMins" fields
             // and are not rescaled. For example, an AverageJobDurationInMinutes of 90 becomes an
             // AverageJobDurationInMins of 90.
-            return new Server.Core.Model.Simulation.Results.SimulationProcessResult
+            return new DalsaTix.Core.Model.Simulation.Results.SimulationProcessResult
             {
                Identity = Identity.ConvertToCoreModel(),
                SimulationIdentity = this.SimulationIdentity.ConvertToCoreModel(),
@@ -166,7 +166,7 @@ namespace Agility.Sdk.Model.Simulation.Results
     /// <summary>
     /// Represents a collection of SimulationProcessResult.
     /// </summary>
-    [CollectionDataContract(Name = "SimulationProcessResultCollection", Namespace = GlobalConstants.ServicesNamespace)]
+    [CollectionDataContract(Name = "SimulationProcessResultCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SimulationProcessResultCollection : BaseCollection<SimulationProcessResult, DalsaTix.Core.Model.Simulation.Results.SimulationProcessResult>
     {
     }

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Simulation.Results
     ///   Represents the identity of the SimulationResourceActivityResult. This contains data that identifies an instance of this
     ///   class.
     /// </summary>
-    [DataContract(Namespace = GlobalConstants.ServicesNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public partial class SimulationResourceActivityResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Simulation.Results.SimulationResourceActivityResult>
     {
         /// <summary>

@@ -308,9 +308,9 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             // through the base conversion to fill the shared capture settings. The base returns a
             // CaptureFormControl that is cast back to the derived type, so it must hand back the
             // same kind of object it was given.
-            DalsaTix.Core.Model.Forms.Controls.CaptureControls.CreateNewActivityScanCaptureControl data = new Server.Core.Model.Forms.Controls.CaptureControls.CreateNewActivityScanCaptureControl(this.FormIdentity.ConvertToCoreModel());
+            DalsaTix.Core.Model.Forms.Controls.CaptureControls.CreateNewActivityScanCaptureControl data = new DalsaTix.Core.Model.Forms.Controls.CaptureControls.CreateNewActivityScanCaptureControl(this.FormIdentity.ConvertToCoreModel());
 
-            data = (Server.Core.Model.Forms.Controls.CaptureControls.CreateNewActivityScanCaptureControl)base.ConvertToCoreModel((Server.Core.Model.Forms.Controls.CaptureControls.CaptureFormControl)data);
+            data = (DalsaTix.Core.Model.Forms.Controls.CaptureControls.CreateNewActivityScanCaptureControl)base.ConvertToCoreModel((DalsaTix.Core.Model.Forms.Controls.CaptureControls.CaptureFormControl)data);
 
             data.DisableAutomaticFieldNavigation = this.DisableAutomaticFieldNavigation;
             data.CompleteAndTakeNext = this.CompleteAndTakeNext;
@@ -320,7 +320,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             // whatever its own constructor gave those members rather than getting null.
             if (null != this.VariablesView)
             {
-                data.VariablesView = (Server.Core.Model.Forms.Controls.CaptureControls.CaptureVariablesView)this.VariablesView.ConvertToCoreModel();
+                data.VariablesView = (DalsaTix.Core.Model.Forms.Controls.CaptureControls.CaptureVariablesView)this.VariablesView.ConvertToCoreModel();
             }
             data.DocumentDisplayText = this.DocumentDisplayText;
             data.FolderDisplayText = this.FolderDisplayText;
@@ -328,15 +328,15 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             data.PreserveDocumentTypeForSplitDocuments = this.PreserveDocumentTypeForSplitDocuments;
             if (null != this.RejectionReasons)
             {
-                data.RejectionReasons = (Server.Core.Model.Lookups.LookupIdentity)this.RejectionReasons.ConvertToCoreModel();
+                data.RejectionReasons = (DalsaTix.Core.Model.Lookups.LookupIdentity)this.RejectionReasons.ConvertToCoreModel();
             }
             // Both short values are cast straight to server enumerations without any range check.
             // A number with no named member still passes through unchanged, and converting back
             // with a short cast restores the same number.
-            data.ThumbnailPanelDisplayMode = (Server.Core.Model.Enumerations.ThumbnailPanelDisplayMode)this.ThumbnailPanelDisplayMode;
+            data.ThumbnailPanelDisplayMode = (DalsaTix.Core.Model.Enumerations.ThumbnailPanelDisplayMode)this.ThumbnailPanelDisplayMode;
             data.DisableMergeDocumentConfirmation = this.DisableMergeDocumentConfirmation;
             data.DisableSplitDocumentConfirmation = this.DisableSplitDocumentConfirmation;
-            data.AutoCompleteMatchType = (Server.Core.Model.Enumerations.CaptureComboBoxAutoCompleteMatchType)this.AutoCompleteMatchType;
+            data.AutoCompleteMatchType = (DalsaTix.Core.Model.Enumerations.CaptureComboBoxAutoCompleteMatchType)this.AutoCompleteMatchType;
 
             return data;
         }

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
     /// The model for a form's CreateNewJob ScanCaptureControl.
     /// </summary>
     [DataContract(Name = "CreateNewJobScanCaptureControl", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class CreateNewJobScanCaptureControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class CreateNewJobScanCaptureControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         /// <summary>
         /// These fields back the properties that raise PropertyChanged. The auto-properties further
@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
         /// </summary>
         /// <param name="formIdentity">The module form identity to which this form belongs.</param>
         public CreateNewJobScanCaptureControl(FormIdentity formIdentity)
-            : base(formIdentity, (short)Server.Core.Model.Enumerations.FormControlType.CreateNewJobScanCaptureControl)
+            : base(formIdentity, (short)DalsaTix.Core.Model.Enumerations.FormControlType.CreateNewJobScanCaptureControl)
         {
             // The control type is fixed to CreateNewJobScanCaptureControl, so the base class knows
             // which kind of control this is.
@@ -351,18 +351,18 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
         /// <summary>
         /// Converts the SDK.Model CreateNewJobScanCaptureControl to the Server.Core.Model CreateNewJobScanCaptureControl
         /// </summary>
-        /// <returns>The CreateNewJobScanCaptureControl in Server.Core.Model.</returns>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        /// <returns>The CreateNewJobScanCaptureControl in DalsaTix.Core.Model.</returns>
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
             // The server control is built from the converted FormIdentity, so FormIdentity must be
             // set before this method is called.
-            Server.Core.Model.Forms.Controls.CaptureControls.CreateNewJobScanCaptureControl targetFormControl =
-                            new Server.Core.Model.Forms.Controls.CaptureControls.CreateNewJobScanCaptureControl(this.FormIdentity.ConvertToCoreModel());
+            DalsaTix.Core.Model.Forms.Controls.CaptureControls.CreateNewJobScanCaptureControl targetFormControl =
+                            new DalsaTix.Core.Model.Forms.Controls.CaptureControls.CreateNewJobScanCaptureControl(this.FormIdentity.ConvertToCoreModel());
 
             // The base overload fills the shared FormControl members into the target and returns
             // the base type, so the result is cast back. Those shared members are set before the
             // specific ones below.
-            targetFormControl = (Server.Core.Model.Forms.Controls.CaptureControls.CreateNewJobScanCaptureControl)ConvertToCoreModel(targetFormControl);
+            targetFormControl = (DalsaTix.Core.Model.Forms.Controls.CaptureControls.CreateNewJobScanCaptureControl)ConvertToCoreModel(targetFormControl);
 
             // The bool and string members below are copied as they are, and null strings stay
             // null.
@@ -388,7 +388,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             // This is a plain numeric cast with no range check. A short value with no matching
             // enum member still passes through unchanged, for example 99 becomes
             // (ThumbnailPanelDisplayMode)99.
-            targetFormControl.ThumbnailPanelDisplayMode = (Server.Core.Model.Enumerations.ThumbnailPanelDisplayMode)ThumbnailPanelDisplayMode;
+            targetFormControl.ThumbnailPanelDisplayMode = (DalsaTix.Core.Model.Enumerations.ThumbnailPanelDisplayMode)ThumbnailPanelDisplayMode;
             targetFormControl.DisableMergeDocumentConfirmation = DisableMergeDocumentConfirmation;
             targetFormControl.DisableSplitDocumentConfirmation = DisableSplitDocumentConfirmation;
             if (DocumentVariant != null)
@@ -415,14 +415,14 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
         /// </summary>
         /// <param name="coreModelObject">The Server.Core.Model FormControl.</param>
         /// <exception cref="ArgumentNullException">Thrown when the input argument is null.</exception>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             // This throws ArgumentNullException before any member of this instance is changed.
             Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 
             // A cast with "as" yields null when the object is a different FormControl subtype.
             // Every member read below depends on the object being this specific server type.
-            var targetFormControl = coreModelObject as Server.Core.Model.Forms.Controls.CaptureControls.CreateNewJobScanCaptureControl;
+            var targetFormControl = coreModelObject as DalsaTix.Core.Model.Forms.Controls.CaptureControls.CreateNewJobScanCaptureControl;
 
             // The base members are copied first, and the capture-specific members are set after
             // them, so a later assignment below is the one that holds.

@@ -280,11 +280,11 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
 		/// the shared control settings first, and the validation-specific fields are then layered
 		/// on top of the result.
 		/// </summary>
-		public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+		public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
 		{
-			Server.Core.Model.Forms.Controls.CaptureControls.ValidationCaptureControl target =
-				new Server.Core.Model.Forms.Controls.CaptureControls.ValidationCaptureControl(this.FormIdentity.ConvertToCoreModel());
-			target = (Server.Core.Model.Forms.Controls.CaptureControls.ValidationCaptureControl)this.ConvertToCoreModel(target);
+			DalsaTix.Core.Model.Forms.Controls.CaptureControls.ValidationCaptureControl target =
+				new DalsaTix.Core.Model.Forms.Controls.CaptureControls.ValidationCaptureControl(this.FormIdentity.ConvertToCoreModel());
+			target = (DalsaTix.Core.Model.Forms.Controls.CaptureControls.ValidationCaptureControl)this.ConvertToCoreModel(target);
 
 			target.DisableAutomaticFieldNavigation = this.DisableAutomaticFieldNavigation;
 			// A null RejectionReasons or VariablesView is skipped, so the target keeps whatever
@@ -320,11 +320,11 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
 		/// argument must not be null. The cast uses "as", so any other control type leaves source
 		/// null, and the first read from it throws after the base fields have already been copied.
 		/// </summary>
-		public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+		public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-			Server.Core.Model.Forms.Controls.CaptureControls.ValidationCaptureControl source =
-				coreModelObject as Server.Core.Model.Forms.Controls.CaptureControls.ValidationCaptureControl;
+			DalsaTix.Core.Model.Forms.Controls.CaptureControls.ValidationCaptureControl source =
+				coreModelObject as DalsaTix.Core.Model.Forms.Controls.CaptureControls.ValidationCaptureControl;
 			// The base conversion runs before the validation-specific fields, so a failure below
 			// still leaves the shared control settings overwritten.
 			base.ConvertFromCoreModel(coreModelObject);

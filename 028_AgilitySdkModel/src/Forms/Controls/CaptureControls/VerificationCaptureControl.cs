@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
     /// Defines the Verification control.
     /// </summary>
     /// <threadsafety static="true" instance="false" />
-    [DataContract(Name = "VerificationCaptureControl", Namespace = Constants.SdkNamespace)]
+    [DataContract(Name = "VerificationCaptureControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class VerificationCaptureControl : CaptureFormControl, IExtensibleDataObject, ICoreModelConvertible<CoreEntities.Forms.Controls.FormControl>
     {
         private bool disableAutomaticFieldNavigation;
@@ -44,7 +44,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
         /// </summary>
         /// <param name="formIdentity">The form instance identity.</param>
         public VerificationCaptureControl(FormIdentity formIdentity)
-            : base(formIdentity, (short)Server.Core.Model.Enumerations.ControlType.Verification)
+            : base(formIdentity, (short)DalsaTix.Core.Model.Enumerations.ControlType.Verification)
         {
             // Kept non-null for the same reason as the parameterless constructor.
             this.RejectionReasons = new LookupIdentity();
@@ -209,7 +209,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             result.ActivityDisplayText = this.ActivityDisplayText;
             // Casting a short to the enum does no range check, so any stored value passes through
             // unchanged.
-            result.ThumbnailPanelDisplayMode = (Server.Core.Model.Enumerations.ThumbnailPanelDisplayMode)this.ThumbnailPanelDisplayMode;
+            result.ThumbnailPanelDisplayMode = (DalsaTix.Core.Model.Enumerations.ThumbnailPanelDisplayMode)this.ThumbnailPanelDisplayMode;
             return result;
         }
 
@@ -277,67 +277,67 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             var FormApproved = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.FormEventType.FormApproved,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.FormApproved,
             };
 
             var FormRejected = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.FormEventType.FormRejected,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.FormRejected,
             };
 
             var DocumentSkip = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.FormEventType.DocumentSkip,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DocumentSkip,
             };
 
             var DocumentBackEndError = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.FormEventType.DocumentVerificationBackEndError,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DocumentVerificationBackEndError,
             };
 
             var DocumentReuploadImageConvertMultiplePages = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.FormEventType.DocumentReuploadImageConvertMultiplePages,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DocumentReuploadImageConvertMultiplePages,
             };
 
             var DocumentReuploadImageConvertSinglePage = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.FormEventType.DocumentReuploadImageConvertSinglePage,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DocumentReuploadImageConvertSinglePage,
             };
 
             var DocumentUploadImageMergePages = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.FormEventType.DocumentUploadImageMergePages,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DocumentUploadImageMergePages,
             };
 
             var DocumentNavigateFirstPage = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.FormEventType.DocumentNavigateFirstPage,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DocumentNavigateFirstPage,
             };
 
             var DocumentNavigateLastPage = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.FormEventType.DocumentNavigateLastPage,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DocumentNavigateLastPage,
             };
 
             var DocumentNavigateNextPage = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.FormEventType.DocumentNavigateNextPage,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DocumentNavigateNextPage,
             };
 
             var DocumentNavigatePreviousPage = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)Server.Core.Model.Enumerations.FormEventType.DocumentNavigatePreviousPage,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DocumentNavigatePreviousPage,
             };
 
             // Every call appends; nothing here checks whether an event of the same type is already

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     /// <summary>
     /// Touch button control.
     /// </summary>
-    [DataContract(Name = "TouchButtonControl", Namespace = Constants.ServicesNamespace)]
+    [DataContract(Name = "TouchButtonControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TouchButtonControl : ButtonControl
     {
         /// <summary>
@@ -47,15 +47,15 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts to core model.
         /// </summary>
         /// <returns>CoreFormControl.</returns>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
             // The core button is built on the converted form identity before the base conversion
             // fills in shared members.
-            var coreFormControl = new Server.Core.Model.Forms.Controls.MobileControls.TouchButtonControl(FormIdentity.ConvertToCoreModel());
+            var coreFormControl = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchButtonControl(FormIdentity.ConvertToCoreModel());
 
             // The base conversion returns the same core control it was given, so the cast back to
             // the touch button type holds.
-            coreFormControl = (Server.Core.Model.Forms.Controls.MobileControls.TouchButtonControl)base.ConvertToCoreModel(coreFormControl);
+            coreFormControl = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchButtonControl)base.ConvertToCoreModel(coreFormControl);
 
             coreFormControl.Text = Text;
             coreFormControl.CausesValidation = CausesValidation;
@@ -67,13 +67,13 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             coreFormControl.LoadFromStore = LoadImageFromStore;
             // Enums are mapped by numeric value, so both enum definitions must keep matching
             // members at the same numbers.
-            coreFormControl.TextAlignment = (Server.Core.Model.Enumerations.TextAlignment)(int)TextAlignment;
+            coreFormControl.TextAlignment = (DalsaTix.Core.Model.Enumerations.TextAlignment)(int)TextAlignment;
             coreFormControl.Font = Font.ConvertToCoreModel();
             // This sets TouchButtonControl, while the constructors set TouchButton; both values
             // are written as the code stands.
             coreFormControl.ControlType = FormControlType.TouchButtonControl;
             coreFormControl.IsPrimaryButton = IsPrimaryButton;
-            coreFormControl.ButtonType = (Server.Core.Model.Enumerations.ButtonType)(int)ButtonType;
+            coreFormControl.ButtonType = (DalsaTix.Core.Model.Enumerations.ButtonType)(int)ButtonType;
 
             return coreFormControl;
         }
@@ -82,7 +82,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);

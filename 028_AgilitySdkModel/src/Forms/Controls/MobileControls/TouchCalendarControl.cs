@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     /// <summary>
     /// Touch calendar control.
     /// </summary>
-    [DataContract(Name = "TouchCalendarControl", Namespace = Constants.ServicesNamespace)]
+    [DataContract(Name = "TouchCalendarControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TouchCalendarControl : CalendarControl
     {
         /// <summary>
@@ -53,13 +53,13 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts to core model.
         /// </summary>
         /// <returns>CoreFormControl.</returns>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
             // The core calendar is seeded with the converted form identity, then the base copies
             // the shared calendar members into it.
-            var calendarControl = new Server.Core.Model.Forms.Controls.MobileControls.TouchCalendarControl(FormIdentity.ConvertToCoreModel());
+            var calendarControl = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchCalendarControl(FormIdentity.ConvertToCoreModel());
 
-            calendarControl = (Server.Core.Model.Forms.Controls.MobileControls.TouchCalendarControl)base.ConvertToCoreModel(calendarControl);
+            calendarControl = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchCalendarControl)base.ConvertToCoreModel(calendarControl);
 
             calendarControl.DefaultValue = DefaultValue.ConvertToCoreModel();
             calendarControl.ErrorMessage = ErrorMessage;
@@ -69,10 +69,10 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             calendarControl.MaxDate = MaxDate;
             calendarControl.ShowLabel = ShowLabel;
             // The label conversion must yield a core touch label or this cast throws.
-            calendarControl.Label = (Server.Core.Model.Forms.Controls.MobileControls.TouchLabelControl)Label.ConvertToCoreModel();
+            calendarControl.Label = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchLabelControl)Label.ConvertToCoreModel();
             // Label position is mapped by member name, ignoring case, so renaming a member on
             // either side makes the parse throw.
-            calendarControl.LabelPosition = (Server.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(Server.Core.Model.Enumerations.LabelPosition), LabelPosition.ToString(CultureInfo.CurrentCulture), true);
+            calendarControl.LabelPosition = (DalsaTix.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(DalsaTix.Core.Model.Enumerations.LabelPosition), LabelPosition.ToString(CultureInfo.CurrentCulture), true);
             calendarControl.Text = Text;
             calendarControl.ControlType = FormControlType.TouchCalendarControl;
             calendarControl.IgnoreServerTimeZoneConversion = this.IgnoreServerTimeZoneConversion;
@@ -84,13 +84,13 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // If the core object is not a touch calendar, this yields null and the label and text
             // reads below throw.
-            var touchCalendarControl = coreModelObject as Server.Core.Model.Forms.Controls.MobileControls.TouchCalendarControl;
+            var touchCalendarControl = coreModelObject as DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchCalendarControl;
 
             // The base conversion runs first, and then the touch label, control type and text are
             // set over its result.

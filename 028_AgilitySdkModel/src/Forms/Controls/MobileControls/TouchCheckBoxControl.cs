@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     /// <summary>
     /// Check Box control.
     /// </summary>
-    [DataContract(Name = "TouchCheckBoxControl", Namespace = Constants.ServicesNamespace)]
+    [DataContract(Name = "TouchCheckBoxControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TouchCheckBoxControl : CheckBoxControl
     {
         #region Constructors
@@ -48,11 +48,11 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts to core model.
         /// </summary>
         /// <returns>CoreFormControl.</returns>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            var coreCheckBox = new Server.Core.Model.Forms.Controls.MobileControls.TouchCheckBoxControl(FormIdentity.ConvertToCoreModel());
+            var coreCheckBox = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchCheckBoxControl(FormIdentity.ConvertToCoreModel());
             
-            coreCheckBox = (Server.Core.Model.Forms.Controls.MobileControls.TouchCheckBoxControl)base.ConvertToCoreModel(coreCheckBox);
+            coreCheckBox = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchCheckBoxControl)base.ConvertToCoreModel(coreCheckBox);
 
             coreCheckBox.Text = Text;
             coreCheckBox.IsChecked = IsChecked;
@@ -60,10 +60,10 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             coreCheckBox.Font = Font.ConvertToCoreModel();
             coreCheckBox.ShowLabel = ShowLabel;
             // The label is cast only to the general core label type, not the touch label type.
-            coreCheckBox.Label = (Server.Core.Model.Forms.Controls.LabelControl)Label.ConvertToCoreModel();
+            coreCheckBox.Label = (DalsaTix.Core.Model.Forms.Controls.LabelControl)Label.ConvertToCoreModel();
             // Label position is parsed by name, ignoring case, so the member names must match in
             // both enums.
-            coreCheckBox.LabelPosition = (Server.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(Server.Core.Model.Enumerations.LabelPosition), LabelPosition.ToString(System.Globalization.CultureInfo.CurrentCulture), true);
+            coreCheckBox.LabelPosition = (DalsaTix.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(DalsaTix.Core.Model.Enumerations.LabelPosition), LabelPosition.ToString(System.Globalization.CultureInfo.CurrentCulture), true);
             coreCheckBox.ControlType = FormControlType.TouchCheckBoxControl;
 
             return coreCheckBox;
@@ -74,13 +74,13 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// </summary>
         /// <param name="coreFormControl">The core form control.</param>
         /// <returns>Core FormControl</returns>
-        public Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel(Server.Core.Model.Forms.Controls.FormControl coreFormControl)
+        public DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreFormControl)
         {
             // The instance created here is replaced by the next assignment; the result is whatever
             // the base returns for the given control, cast to a touch check box.
-            var coreCheckBoxRepeat = new Server.Core.Model.Forms.Controls.MobileControls.TouchCheckBoxControl(FormIdentity.ConvertToCoreModel());
+            var coreCheckBoxRepeat = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchCheckBoxControl(FormIdentity.ConvertToCoreModel());
 
-            coreCheckBoxRepeat = (Server.Core.Model.Forms.Controls.MobileControls.TouchCheckBoxControl)base.ConvertToCoreModel(coreFormControl);
+            coreCheckBoxRepeat = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchCheckBoxControl)base.ConvertToCoreModel(coreFormControl);
 
             return coreCheckBoxRepeat;
         }
@@ -89,7 +89,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);

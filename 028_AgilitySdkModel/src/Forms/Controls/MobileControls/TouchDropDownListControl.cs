@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     /// <summary>
     /// Extension class for TouchDropDownListControl
     /// </summary>
-    [DataContract(Name = "TouchDropDownListControl", Namespace = Constants.ServicesNamespace)]
+    [DataContract(Name = "TouchDropDownListControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TouchDropDownListControl : DropDownListControl
     {
         #region Constructor
@@ -68,13 +68,13 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts to core model.
         /// </summary>
         /// <returns>CoreFormControl.</returns>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            var touchDropDownControl = new Server.Core.Model.Forms.Controls.MobileControls.TouchDropDownListControl(FormIdentity.ConvertToCoreModel());
+            var touchDropDownControl = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchDropDownListControl(FormIdentity.ConvertToCoreModel());
 
-            touchDropDownControl = (Server.Core.Model.Forms.Controls.MobileControls.TouchDropDownListControl)base.ConvertToCoreModel(touchDropDownControl);
+            touchDropDownControl = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchDropDownListControl)base.ConvertToCoreModel(touchDropDownControl);
 
-            touchDropDownControl.Label = (Server.Core.Model.Forms.Controls.MobileControls.TouchLabelControl)Label.ConvertToCoreModel();
+            touchDropDownControl.Label = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchLabelControl)Label.ConvertToCoreModel();
             // Label position is cast by numeric value here, not parsed by name as in the other
             // touch controls.
             touchDropDownControl.LabelPosition = (LabelPosition)LabelPosition;
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             var staticDataItemCollection = StaticData.ConvertToCoreModel();
             // Items are copied into a new core collection, since the converted collection is not
             // assigned directly.
-            touchDropDownControl.StaticData = new Server.Core.Model.Forms.Controls.StaticDataItemCollection();
+            touchDropDownControl.StaticData = new DalsaTix.Core.Model.Forms.Controls.StaticDataItemCollection();
             foreach (var staticDataItems in staticDataItemCollection)
             {
                 touchDropDownControl.StaticData.Add(staticDataItems);
@@ -115,15 +115,15 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// </summary>
         /// <param name="coreFormControl">The core form control.</param>
         /// <returns>Core FormControl</returns>
-        public Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel(Server.Core.Model.Forms.Controls.FormControl coreFormControl)
+        public DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreFormControl)
         {
             // This new instance is discarded; the result comes from converting the given core
             // control through the base.
-            var touchDropDownControl = new Server.Core.Model.Forms.Controls.MobileControls.TouchDropDownListControl(FormIdentity.ConvertToCoreModel());
+            var touchDropDownControl = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchDropDownListControl(FormIdentity.ConvertToCoreModel());
 
-            touchDropDownControl = (Server.Core.Model.Forms.Controls.MobileControls.TouchDropDownListControl)base.ConvertToCoreModel(coreFormControl);
+            touchDropDownControl = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchDropDownListControl)base.ConvertToCoreModel(coreFormControl);
 
-            touchDropDownControl.Label = (Server.Core.Model.Forms.Controls.MobileControls.TouchLabelControl)Label.ConvertToCoreModel();
+            touchDropDownControl.Label = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchLabelControl)Label.ConvertToCoreModel();
 
             touchDropDownControl.ControlType = FormControlType.TouchDropDown;
 
@@ -134,7 +134,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Sets the core model to object.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

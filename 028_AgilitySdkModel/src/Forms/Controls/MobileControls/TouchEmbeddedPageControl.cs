@@ -4,7 +4,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     ///  Viewer Server side model to send and get the mobile embedded control proxy.
     /// </summary>
     [System.Runtime.Serialization.DataContractAttribute(Name = "TouchEmbeddedPageControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class TouchEmbeddedPageControl : EmbeddedPageControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class TouchEmbeddedPageControl : EmbeddedPageControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Public Constructors
 
@@ -34,27 +34,27 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <summary>
         /// Converts the present control to the core model
         /// </summary>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
             // The core object is built from the converted form identity so that it belongs to the
             // same form as this control.
-            Server.Core.Model.Forms.Controls.MobileControls.TouchEmbeddedPageControl coreModelObject = new Server.Core.Model.Forms.Controls.MobileControls.TouchEmbeddedPageControl(this.FormIdentity.ConvertToCoreModel());
+            DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchEmbeddedPageControl coreModelObject = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchEmbeddedPageControl(this.FormIdentity.ConvertToCoreModel());
             // The shared base conversion fills the common fields first. The embedded-page fields
             // below are then written over that result.
-            coreModelObject = (Server.Core.Model.Forms.Controls.MobileControls.TouchEmbeddedPageControl)ConvertToCoreModel(coreModelObject);
+            coreModelObject = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchEmbeddedPageControl)ConvertToCoreModel(coreModelObject);
 
             coreModelObject.Url = this.Url;
             coreModelObject.UrlType = this.UrlType;
             coreModelObject.Text = this.Text;
-            coreModelObject.Border = (Server.Core.Model.Enumerations.BorderStyle)this.Border;
+            coreModelObject.Border = (DalsaTix.Core.Model.Enumerations.BorderStyle)this.Border;
             // Font must not be null here. Both constructors create one, but a deserialized
             // instance depends on the incoming data.
             coreModelObject.Font = this.Font.ConvertToCoreModel();
             coreModelObject.MappedInsightName = this.MappedInsightName;
-            coreModelObject.MappedInsightType = (Server.Core.Model.Enumerations.InsightItemType)this.MappedInsightType;
+            coreModelObject.MappedInsightType = (DalsaTix.Core.Model.Enumerations.InsightItemType)this.MappedInsightType;
             // The control type is set last so that it overrides whatever value the shared base
             // conversion wrote.
-            coreModelObject.ControlType = (Server.Core.Model.Enumerations.FormControlType)66;
+            coreModelObject.ControlType = (DalsaTix.Core.Model.Enumerations.FormControlType)66;
 
             return coreModelObject;
         }
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts the incoming core model  to the present control
         /// </summary>
         /// <param name="coreModelObject">Incoming core model</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The type is set before the base conversion runs. Any control type the base copies
@@ -84,21 +84,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     ///  Viewer Server side model to send and get the mobile file upload control.
     /// </summary>
     [System.Runtime.Serialization.DataContractAttribute(Name = "TouchFileUploadControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class TouchFileUploadControl : FileUploadControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class TouchFileUploadControl : FileUploadControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Public Constructors
 
@@ -47,10 +47,10 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <summary>
         /// Converts the present control to the core model
         /// </summary>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.MobileControls.TouchFileUploadControl coreModelObject = new Server.Core.Model.Forms.Controls.MobileControls.TouchFileUploadControl(this.FormIdentity.ConvertToCoreModel());
-            coreModelObject = (Server.Core.Model.Forms.Controls.MobileControls.TouchFileUploadControl)ConvertToCoreModel(coreModelObject);
+            DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchFileUploadControl coreModelObject = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchFileUploadControl(this.FormIdentity.ConvertToCoreModel());
+            coreModelObject = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchFileUploadControl)ConvertToCoreModel(coreModelObject);
 
             coreModelObject.Destination = this.Destination;
             coreModelObject.Overwrite = this.Overwrite;
@@ -71,28 +71,28 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             coreModelObject.FileSize = this.FileSize;
             coreModelObject.BorderColor = this.BorderColor;
             coreModelObject.BorderWidth = this.BorderWidth;
-            coreModelObject.BorderStyle = (Server.Core.Model.Enumerations.BorderStyle)this.BorderStyle;
+            coreModelObject.BorderStyle = (DalsaTix.Core.Model.Enumerations.BorderStyle)this.BorderStyle;
             // Font, Label and Button are dereferenced without a null check, so they must be
             // present before conversion.
             coreModelObject.Font = this.Font.ConvertToCoreModel();
             coreModelObject.Visible = this.Visible;
-            coreModelObject.ClientIdMode = (Server.Core.Model.Enumerations.ClientIdMode)this.ClientIdMode;
+            coreModelObject.ClientIdMode = (DalsaTix.Core.Model.Enumerations.ClientIdMode)this.ClientIdMode;
             coreModelObject.EnableTheming = this.EnableTheming;
             coreModelObject.EnableViewState = this.EnableViewState;
-            coreModelObject.ViewStateMode = (Server.Core.Model.Enumerations.ViewStateMode)this.ViewStateMode;
+            coreModelObject.ViewStateMode = (DalsaTix.Core.Model.Enumerations.ViewStateMode)this.ViewStateMode;
             coreModelObject.ShowLabel = this.ShowLabel;
-            coreModelObject.Label = (Server.Core.Model.Forms.Controls.LabelControl)this.Label.ConvertToCoreModel();
+            coreModelObject.Label = (DalsaTix.Core.Model.Forms.Controls.LabelControl)this.Label.ConvertToCoreModel();
             // Label position is mapped by enum name, ignoring case, so the names must match across
             // the two enums. Enum.Parse throws ArgumentException when no name matches.
-            coreModelObject.LabelPosition = (Server.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(Server.Core.Model.Enumerations.LabelPosition), this.LabelPosition.ToString(System.Globalization.CultureInfo.CurrentCulture), true);
+            coreModelObject.LabelPosition = (DalsaTix.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(DalsaTix.Core.Model.Enumerations.LabelPosition), this.LabelPosition.ToString(System.Globalization.CultureInfo.CurrentCulture), true);
             coreModelObject.ShowButton = this.ShowButton;
-            coreModelObject.Button = (Server.Core.Model.Forms.Controls.ButtonControl)this.Button.ConvertToCoreModel();
+            coreModelObject.Button = (DalsaTix.Core.Model.Forms.Controls.ButtonControl)this.Button.ConvertToCoreModel();
             // Button position is converted to the core LabelPosition enum by the same name-based
             // mapping as the label.
-            coreModelObject.ButtonPosition = (Server.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(Server.Core.Model.Enumerations.LabelPosition), this.ButtonPosition.ToString(System.Globalization.CultureInfo.CurrentCulture), true);
+            coreModelObject.ButtonPosition = (DalsaTix.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(DalsaTix.Core.Model.Enumerations.LabelPosition), this.ButtonPosition.ToString(System.Globalization.CultureInfo.CurrentCulture), true);
             // The control type is set after all field copies so the base conversion cannot
             // override it.
-            coreModelObject.ControlType = (Server.Core.Model.Enumerations.FormControlType)57;
+            coreModelObject.ControlType = (DalsaTix.Core.Model.Enumerations.FormControlType)57;
             if (null != this.SessionId)
             {
                 coreModelObject.SessionId = this.SessionId.ConvertToCoreModel();
@@ -105,7 +105,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts the incoming core model  to the present control
         /// </summary>
         /// <param name="coreModelObject">Incoming core model</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The type is set before the base conversion, so a type copied from the core model
@@ -127,28 +127,28 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent cancelUploadEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnCancelUpload
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnCancelUpload
             };
             this.FormControlEvents.Add(cancelUploadEvent);
 
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

@@ -4,7 +4,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     /// Viewer Server side Mobile Horizontal Rule control model to send and get control details
     /// </summary>
     [System.Runtime.Serialization.DataContractAttribute(Name = "TouchHorizontalRuleControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class TouchHorizontalRuleControl : HorizontalRuleControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class TouchHorizontalRuleControl : HorizontalRuleControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Public Constructors
 
@@ -35,19 +35,19 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <summary>
         /// Converts the present control to the core model
         /// </summary>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.MobileControls.TouchHorizontalRuleControl coreModelObject = new Server.Core.Model.Forms.Controls.MobileControls.TouchHorizontalRuleControl(this.FormIdentity.ConvertToCoreModel());
+            DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchHorizontalRuleControl coreModelObject = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchHorizontalRuleControl(this.FormIdentity.ConvertToCoreModel());
             // The shared base conversion runs first. The rule-specific fields below are written
             // over its result.
-            coreModelObject = (Server.Core.Model.Forms.Controls.MobileControls.TouchHorizontalRuleControl)ConvertToCoreModel(coreModelObject);
+            coreModelObject = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchHorizontalRuleControl)ConvertToCoreModel(coreModelObject);
 
             coreModelObject.IsThemeColor = this.IsThemeColor;
             coreModelObject.Color = this.Color;
             coreModelObject.CssClass = this.CssClass;
             // The control type is assigned last so it takes precedence over the value the base
             // conversion wrote.
-            coreModelObject.ControlType = (Server.Core.Model.Enumerations.FormControlType)65;
+            coreModelObject.ControlType = (DalsaTix.Core.Model.Enumerations.FormControlType)65;
             return coreModelObject;
         }
 
@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts the incoming core model  to the present control
         /// </summary>
         /// <param name="coreModelObject">Incoming core model</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The type is set before the base conversion, so a control type copied from the core
@@ -75,21 +75,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

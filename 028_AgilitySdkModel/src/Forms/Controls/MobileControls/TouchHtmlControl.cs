@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     /// <summary>
     /// Defines a Touch Html Control.
     /// </summary>
-    [DataContract(Name = "TouchHtmlControl", Namespace = Constants.SdkNamespace)]
+    [DataContract(Name = "TouchHtmlControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TouchHtmlControl : HtmlControl, IExtensibleDataObject, ICoreModelConvertible<CoreEntities.Forms.Controls.FormControl>
     {
         /// <summary>
@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             // Overrides the control type after the base constructor runs, so this control
             // serializes and converts as TouchHtml rather than as a plain HTML control.
-            this.ControlType = (int)Server.Core.Model.Enumerations.ControlType.TouchHtml;
+            this.ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlType.TouchHtml;
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             // Set after base(formIdentity) for the same reason, so the touch type wins over
             // whatever the base assigned.
-            this.ControlType = (int)Server.Core.Model.Enumerations.ControlType.TouchHtml;
+            this.ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlType.TouchHtml;
         }
 
         #endregion

@@ -4,7 +4,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     /// Viewer Server side Mobile Hyperlink control model to send and get control details
     /// </summary>
     [System.Runtime.Serialization.DataContractAttribute(Name = "TouchHyperlinkControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class TouchHyperlinkControl : HyperlinkControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class TouchHyperlinkControl : HyperlinkControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Public Constructors
 
@@ -36,12 +36,12 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <summary>
         /// Converts the present control to the core model
         /// </summary>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.MobileControls.TouchHyperlinkControl coreModelObject = new Server.Core.Model.Forms.Controls.MobileControls.TouchHyperlinkControl(this.FormIdentity.ConvertToCoreModel());
+            DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchHyperlinkControl coreModelObject = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchHyperlinkControl(this.FormIdentity.ConvertToCoreModel());
             // Common fields come from the shared base conversion. The hyperlink fields below are
             // written over them.
-            coreModelObject = (Server.Core.Model.Forms.Controls.MobileControls.TouchHyperlinkControl)ConvertToCoreModel(coreModelObject);
+            coreModelObject = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchHyperlinkControl)ConvertToCoreModel(coreModelObject);
 
             coreModelObject.Text = this.Text;
             coreModelObject.NavigationUrl = this.NavigationUrl;
@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             coreModelObject.Font = this.Font.ConvertToCoreModel();
             coreModelObject.TextAlignment = this.TextAlignment;
             // The control type is set last so it wins over whatever the base conversion wrote.
-            coreModelObject.ControlType = (Server.Core.Model.Enumerations.FormControlType)59;
+            coreModelObject.ControlType = (DalsaTix.Core.Model.Enumerations.FormControlType)59;
             return coreModelObject;
         }
 
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts the incoming core model  to the present control
         /// </summary>
         /// <param name="coreModelObject">Incoming core model</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The type is set before the base conversion, so the base may replace it with the core
@@ -83,21 +83,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

@@ -4,7 +4,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     /// Viewer Server side Mobile Image control model to send and get control detail
     /// </summary>
     [System.Runtime.Serialization.DataContractAttribute(Name = "TouchImageControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class TouchImageControl : ImageControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class TouchImageControl : ImageControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Public Constructors
 
@@ -32,36 +32,36 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <summary>
         /// Converts the present control to the core model
         /// </summary>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.MobileControls.TouchImageControl coreModelObject = new Server.Core.Model.Forms.Controls.MobileControls.TouchImageControl(this.FormIdentity.ConvertToCoreModel());
+            DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchImageControl coreModelObject = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchImageControl(this.FormIdentity.ConvertToCoreModel());
             // Common fields come from the shared base conversion. The image fields below are
             // written over them.
-            coreModelObject = (Server.Core.Model.Forms.Controls.MobileControls.TouchImageControl)ConvertToCoreModel(coreModelObject);
+            coreModelObject = (DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchImageControl)ConvertToCoreModel(coreModelObject);
             coreModelObject.ImageSource = this.ImageSource;
             coreModelObject.LoadFromStore = this.LoadImageFromStore;
             coreModelObject.AlternateText = this.AlternateText;
             coreModelObject.ResizeToFit = this.ResizeToFit;
-            coreModelObject.TextAlignment = (Server.Core.Model.Enumerations.TextAlignment)this.TextAlignment;
+            coreModelObject.TextAlignment = (DalsaTix.Core.Model.Enumerations.TextAlignment)this.TextAlignment;
             coreModelObject.MultipleImages = this.MultipleImages;
             // A null ImageSettings leaves the core object's collection untouched.
             if (null != this.ImageSettings)
             {
-                foreach (Server.Core.Model.Forms.Controls.ImageSettings imageSettings in this.ImageSettings.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Forms.Controls.ImageSettings imageSettings in this.ImageSettings.ConvertToCoreModel())
                 {
                     // The core collection is created lazily, only when at least one setting
                     // exists. An empty source collection therefore leaves the core value as it
                     // was.
                     if (null == coreModelObject.ImageSettings)
                     {
-                        coreModelObject.ImageSettings = new Server.Core.Model.Forms.Controls.ImageSettingsCollection();
+                        coreModelObject.ImageSettings = new DalsaTix.Core.Model.Forms.Controls.ImageSettingsCollection();
                     }
                     coreModelObject.ImageSettings.Add(imageSettings);
                 }
             }
             // The control type is set after the field copies so the base conversion cannot
             // override it.
-            coreModelObject.ControlType = (Server.Core.Model.Enumerations.FormControlType)60;
+            coreModelObject.ControlType = (DalsaTix.Core.Model.Enumerations.FormControlType)60;
             return coreModelObject;
         }
 
@@ -69,7 +69,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts the incoming core model  to the present control
         /// </summary>
         /// <param name="coreModelObject">Incoming core model</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);
@@ -89,21 +89,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

@@ -4,7 +4,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     /// Viewer Server side Mobile Radio button list control model to send and get control detail
     /// </summary>
     [System.Runtime.Serialization.DataContractAttribute(Name = "TouchRadioButtonListControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class TouchRadioButtonListControl : RadioButtonListControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class TouchRadioButtonListControl : RadioButtonListControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Public Constructors
 
@@ -42,9 +42,9 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <summary>
         /// Converts the present control to the core model
         /// </summary>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.MobileControls.TouchRadioButtonListControl coreModelObject = new Server.Core.Model.Forms.Controls.MobileControls.TouchRadioButtonListControl(this.FormIdentity.ConvertToCoreModel());
+            DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchRadioButtonListControl coreModelObject = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchRadioButtonListControl(this.FormIdentity.ConvertToCoreModel());
             // The shared conversion fills the core object in place, so its return value is not
             // needed.
             if (null != coreModelObject)
@@ -52,9 +52,9 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
                 ConvertToCoreModel(coreModelObject);
             }
             // Label is converted without a null check, so it must be set before conversion.
-            coreModelObject.Label = (Server.Core.Model.Forms.Controls.LabelControl)this.Label.ConvertToCoreModel();
+            coreModelObject.Label = (DalsaTix.Core.Model.Forms.Controls.LabelControl)this.Label.ConvertToCoreModel();
             // The control type is set last so it overrides the value the base conversion wrote.
-            coreModelObject.ControlType = (Server.Core.Model.Enumerations.FormControlType)61;
+            coreModelObject.ControlType = (DalsaTix.Core.Model.Enumerations.FormControlType)61;
             return coreModelObject;
         }
 
@@ -62,7 +62,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts the incoming core model to the present control
         /// </summary>
         /// <param name="coreModelObject">Incoming core model</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);

@@ -4,7 +4,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     /// Viewer Server side Mobile Tab control model to send and get control detail
     /// </summary>
     [System.Runtime.Serialization.DataContractAttribute(Name = "TouchTabControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class TouchTabControl : TabControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    public class TouchTabControl : TabControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Public Constructors
 
@@ -32,9 +32,9 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <summary>
         /// Converts the present control to the core model
         /// </summary>
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            Server.Core.Model.Forms.Controls.MobileControls.TouchTabControl coreModelObject = new Server.Core.Model.Forms.Controls.MobileControls.TouchTabControl(this.FormIdentity.ConvertToCoreModel());
+            DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchTabControl coreModelObject = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchTabControl(this.FormIdentity.ConvertToCoreModel());
             // The shared conversion fills the core object in place. No tab-specific fields or
             // control type are set afterwards, so the core object keeps what the base and its own
             // constructor give it.
@@ -46,7 +46,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts the incoming core model  to the present control
         /// </summary>
         /// <param name="coreModelObject">Incoming core model</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The control type is left as the base conversion sets it, unlike the other touch
@@ -65,21 +65,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = Server.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

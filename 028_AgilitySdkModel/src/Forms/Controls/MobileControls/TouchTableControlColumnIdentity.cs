@@ -12,8 +12,8 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
     /// <summary>
     /// The mobile table control column identity
     /// </summary>
-    [DataContract(Name = "TouchTableControlColumnIdentity", Namespace = Constants.ServicesNamespace)]
-    public class TouchTableControlColumnIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity>
+    [DataContract(Name = "TouchTableControlColumnIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class TouchTableControlColumnIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity>
     {
         #region properties
 
@@ -67,9 +67,9 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts to core models.
         /// </summary>
         /// <returns>TouchTableControlColumnIdentity.</returns>
-        public Server.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity ConvertToCoreModel()
         {
-            var columnIdentity = new Server.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity();
+            var columnIdentity = new DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity();
             // Only the id is carried across; the core object's own constructor defaults apply to
             // everything else.
             columnIdentity.Id = Id;
@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchTableControlColumnIdentity coreModelObject)
         {
             // A null core object is rejected before the id is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
