@@ -34,7 +34,7 @@ namespace
     /// compatible.
     /// </summary>
     [DataContract(
-        Name = AgilityDataContractConstants.NameQuickAppAssociations,
+        Name = "QuickAppAssociations",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppAssociations : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppAssociations>
     {
@@ -58,45 +58,45 @@ namespace
         }
 
 
-        [DataMember(Name = AgilityDataContractConstants.NameProcess, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Process", Order = 0, IsRequired = false)]
         public ProcessIdentity Process { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameCNJForm, Order=1, IsRequired = false)]
+        [DataMember(Name = "CNJForm", Order=1, IsRequired = false)]
         [SuppressMessage("Microsoft.Naming", "CA1709:Correct spelling in method name", Justification = "ok")]
         [SuppressMessage("Microsoft.Naming", "CA1704:Correct spelling in method name", Justification = "ok")]
         public FormIdentity CNJForm { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameWorkType, Order = 2, IsRequired = false)]
+        [DataMember(Name = "WorkType", Order = 2, IsRequired = false)]
         public WorkQueueDefinitionIdentity WorkType { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameWorkQueueQuery, Order = 3, IsRequired = false)]
+        [DataMember(Name = "WorkQueueQuery", Order = 3, IsRequired = false)]
         public QueryIdentity WorkQueueQuery { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameJobQuery, Order = 4, IsRequired = false)]
+        [DataMember(Name = "JobQuery", Order = 4, IsRequired = false)]
         public QueryIdentity JobQuery { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameApplicationName, Order = 5, IsRequired = false)]
+        [DataMember(Name = "ApplicationName", Order = 5, IsRequired = false)]
         public string ApplicationName { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameHasStates, Order = 6, IsRequired = false)]
+        [DataMember(Name = "HasStates", Order = 6, IsRequired = false)]
         public bool HasStates { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameLandingPage, Order = 7, IsRequired = false)]
+        [DataMember(Name = "LandingPage", Order = 7, IsRequired = false)]
         public FormIdentity LandingPage { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameTakeActivityForms, Order = 8, IsRequired = false)]
+        [DataMember(Name = "TakeActivityForms", Order = 8, IsRequired = false)]
         public FormIdentityCollection TakeActivityForms { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameImage, Order = 9, IsRequired = false)]
+        [DataMember(Name = "Image", Order = 9, IsRequired = false)]
         public AssetIdentity Image { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameDocumentGroups, Order = 10, IsRequired = false)]
+        [DataMember(Name = "DocumentGroups", Order = 10, IsRequired = false)]
         public DocumentGroupIdentityCollection DocumentGroups { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameClassificationGroup, Order = 11, IsRequired = false)]
+        [DataMember(Name = "ClassificationGroup", Order = 11, IsRequired = false)]
         public ClassificationGroupIdentity ClassificationGroup { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameAIAgentProvider, Order = 12, IsRequired = false)]
+        [DataMember(Name = "AIAgentProvider", Order = 12, IsRequired = false)]
         public AIProviderIdentity AIAgentProvider { get; set; }
 
         public ExtensionDataObject ExtensionData { get; set; }

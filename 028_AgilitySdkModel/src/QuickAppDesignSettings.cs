@@ -19,7 +19,7 @@ namespace
     /// maintain or use the app, resource access tokens, image and description.
     /// </summary>
     [DataContract(
-        Name = AgilityDataContractConstants.NameQuickAppDesignSettings,
+        Name = "QuickAppDesignSettings",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppDesignSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppDesignSettings>
     {
@@ -37,30 +37,30 @@ namespace
         }
 
 
-        [DataMember(Name = AgilityDataContractConstants.NameKeyDataFields, Order = 0, IsRequired = false)]
+        [DataMember(Name = "KeyDataFields", Order = 0, IsRequired = false)]
         public KeyDataFieldCollection KeyDataFields { get; set; }
 
         /// <summary>
         /// The member name is taken from AlwaysGenerateCNJForm rather than from a Name constant
         /// like the other members.
         /// </summary>
-        [DataMember(Name = AgilityDataContractConstants.AlwaysGenerateCNJForm, Order = 1, IsRequired = false)]
+        [DataMember(Name = "AlwaysGenerateCNJForm", Order = 1, IsRequired = false)]
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "CNJ", Justification = "The name is correct")]
         public bool AlwaysGenerateCNJForm { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameMaintenanceAccessResources, Order = 2, IsRequired = false)]
+        [DataMember(Name = "MaintenanceAccessResources", Order = 2, IsRequired = false)]
         public ResourceIdentityCollection MaintenanceAccessResources { get; set; }
 
         [DataMember(Name = "Image", Order = 3, IsRequired = false)]
         public AssetIdentity Image { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameDescription, Order = 4, IsRequired = false)]
+        [DataMember(Name = "Description", Order = 4, IsRequired = false)]
         public string Description { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameResourceAccessTokens, Order = 5, IsRequired = false)]
+        [DataMember(Name = "ResourceAccessTokens", Order = 5, IsRequired = false)]
         public ResourceAccessCollection ResourceAccessTokens { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameFunctionalAccessResources, Order = 6, IsRequired = false)]
+        [DataMember(Name = "FunctionalAccessResources", Order = 6, IsRequired = false)]
         public ResourceIdentityCollection FunctionalAccessResources { get; set; }
 
         public ExtensionDataObject ExtensionData { get; set; }

@@ -31,7 +31,7 @@ namespace
     /// limited by access rights.
     /// </summary>
     [DataContract(
-        Name = AgilityDataContractConstants.NameQuickAppFilter,
+        Name = "QuickAppFilter",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppFilter>
     {
@@ -41,30 +41,30 @@ namespace
         }
 
 
-        [DataMember(Name = AgilityDataContractConstants.NameCategoryIdentity, Order = 0, IsRequired = false)]
+        [DataMember(Name = "CategoryIdentity", Order = 0, IsRequired = false)]
         public CategoryIdentity CategoryIdentity { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameSearchText, Order = 1, IsRequired = false)]
+        [DataMember(Name = "SearchText", Order = 1, IsRequired = false)]
         public string SearchText { get; set; }
 
         /// <summary>
         /// Status only narrows the search when UseStatus is set, so a zero status can still be sent
         /// on purpose.
         /// </summary>
-        [DataMember(Name = AgilityDataContractConstants.NameStatus, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Status", Order = 2, IsRequired = false)]
         public Int16 Status { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameUseStatus, Order = 3, IsRequired = false)]
+        [DataMember(Name = "UseStatus", Order = 3, IsRequired = false)]
         public bool UseStatus { get; set; }
 
         /// <summary>
         /// Travels as a 16-bit number. It is cast straight to QuickAppType, so a value with no
         /// matching member passes through unchecked.
         /// </summary>
-        [DataMember(Name = AgilityDataContractConstants.NameAppType, Order = 4, IsRequired = false)]
+        [DataMember(Name = "AppType", Order = 4, IsRequired = false)]
         public Int16 AppType { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameApplyMaintenanceAccess, Order = 5, IsRequired = false)]
+        [DataMember(Name = "ApplyMaintenanceAccess", Order = 5, IsRequired = false)]
         public bool ApplyMaintenanceAccess { get; set; }
 
         [DataMember(Name = "ApplyCreationAccess", Order = 6, IsRequired = false)]

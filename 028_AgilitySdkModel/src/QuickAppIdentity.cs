@@ -17,7 +17,7 @@ namespace
     /// Identifies a quick app by id, name and version, with all three copied both ways unchanged.
     /// </summary>
     [DataContract(
-        Name = AgilityDataContractConstants.NameQuickAppIdentity,
+        Name = "QuickAppIdentity",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppIdentity>
     {
@@ -26,17 +26,17 @@ namespace
         }
 
 
-        [DataMember(Name = AgilityDataContractConstants.NameId, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Id", Order = 0, IsRequired = false)]
         public string Id { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameName, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 1, IsRequired = false)]
         public string Name { get; set; }
 
         /// <summary>
         /// The version is a double, so decimal-looking versions such as 1.1 may not round-trip
         /// exactly.
         /// </summary>
-        [DataMember(Name = AgilityDataContractConstants.NameVersion, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Version", Order = 2, IsRequired = false)]
         public double Version { get; set; }
         public ExtensionDataObject ExtensionData { get; set; }
 

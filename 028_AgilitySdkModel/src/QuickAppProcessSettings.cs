@@ -28,7 +28,7 @@ namespace
     /// capture.
     /// </summary>
     [DataContract(
-        Name = AgilityDataContractConstants.NameQuickAppProcessSettings,
+        Name = "QuickAppProcessSettings",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppProcessSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppProcessSettings>
     {

@@ -19,26 +19,26 @@ namespace
     /// Filter for searching quick app items by name, item type and lock state.
     /// </summary>
     [DataContract(
-        Name = AgilityDataContractConstants.NameQuickAppSearchItemsFilter,
+        Name = "QuickAppSearchItemsFilter",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppSearchItemsFilter: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppSearchItemsFilter>
     {
-        [DataMember(Name = AgilityDataContractConstants.NameName, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 0, IsRequired = false)]
         public String Name { get; set; }
 
         /// <summary>
         /// Cast straight to QuickAppType and back, so values must match that enum's members.
         /// </summary>
-        [DataMember(Name = AgilityDataContractConstants.NameItemType, Order = 1, IsRequired = false)]
+        [DataMember(Name = "ItemType", Order = 1, IsRequired = false)]
         public Int16 ItemType { get; set; }
 
         /// <summary>
         /// Cast to SearchLockedStatus, so 0 means that enum's first member, not "no filter".
         /// </summary>
-        [DataMember(Name = AgilityDataContractConstants.NameLockedStatus, Order = 2, IsRequired = false)]
+        [DataMember(Name = "LockedStatus", Order = 2, IsRequired = false)]
         public Int16 LockedStatus { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameLockedByResource, Order = 3, IsRequired = false)]
+        [DataMember(Name = "LockedByResource", Order = 3, IsRequired = false)]
         public ResourceIdentity LockedByResource { get; set; }
 
         public ExtensionDataObject ExtensionData { get; set; }

@@ -19,20 +19,20 @@ namespace
     /// summary that matches the type.
     /// </summary>
     [DataContract(
-        Name = AgilityDataContractConstants.NameQuickAppSearchItemResult,
+        Name = "QuickAppSearchItemResult",
         Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppSearchItemResult: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppSearchItemResult>
     {
-        [DataMember(Name = AgilityDataContractConstants.NameName, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 0, IsRequired = false)]
         public String Name { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameItemType, Order = 1, IsRequired = false)]
+        [DataMember(Name = "ItemType", Order = 1, IsRequired = false)]
         public Int16 ItemType { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameQuickApp, Order = 2, IsRequired = false)]
+        [DataMember(Name = "QuickApp", Order = 2, IsRequired = false)]
         public QuickAppSummary QuickApp { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameCaptureSolution, Order = 3, IsRequired = false)]
+        [DataMember(Name = "CaptureSolution", Order = 3, IsRequired = false)]
         public CaptureSolutionSummary CaptureSolution { get; set; }
 
         public ExtensionDataObject ExtensionData { get; set; }
@@ -83,7 +83,7 @@ namespace
     /// </summary>
     [CollectionDataContract(
     Namespace = "http://www.galtarix.com/agility/services/sdk",
-    Name = AgilityDataContractConstants.NameQuickAppSearchItemResultCollection)]
+    Name = "QuickAppSearchItemResultCollection")]
     public class QuickAppSearchItemResultCollection : BaseCollection<QuickAppSearchItemResult, DalsaTix.Core.Model.QuickApps.QuickAppSearchItemResult>
     {
     }

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents a Document Group
     /// </summary>        
-    [DataContract(Name = Constants.DataContract.DocumentGroup, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "DocumentGroup", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentGroup: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentGroup>
     {
         private string name;
@@ -55,13 +55,13 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Identity of the document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.Identity, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Identity", Order = 1, IsRequired = false)]
         public DocumentGroupIdentity Identity { get; set; }
 
         /// <summary>
         /// Name of the document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.Name, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 2, IsRequired = false)]
         public string Name
         {
             get { return this.name; }
@@ -71,73 +71,73 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Description of the document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.Description, Order = 3, IsRequired = false)]
+        [DataMember(Name = "Description", Order = 3, IsRequired = false)]
         public string Description { get; set; }
 
         /// <summary>
         /// Status of the document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.Status, Order = 4, IsRequired = false)]
+        [DataMember(Name = "Status", Order = 4, IsRequired = false)]
         public Int16 Status { get; set; }
 
         /// <summary>
         /// Flag indicating if document group is shared
         /// </summary>
-        [DataMember(Name = Constants.DataContract.IsShared, Order = 5, IsRequired = false)]
+        [DataMember(Name = "IsShared", Order = 5, IsRequired = false)]
         public bool IsShared { get; set; }
 
         /// <summary>
         /// Category of the document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.Category, Order = 6, IsRequired = false)]
+        [DataMember(Name = "Category", Order = 6, IsRequired = false)]
         public CategoryIdentity Category { get; set; }
 
         /// <summary>
         /// Document types of the document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.DocumentTypes, Order = 7, IsRequired = false)]
+        [DataMember(Name = "DocumentTypes", Order = 7, IsRequired = false)]
         public DocumentTypeCollection DocumentTypes { get; set; }
        
         /// <summary>
         /// Last modified date
         /// </summary>
-        [DataMember(Name = Constants.DataContract.LastModifiedDate, Order = 9, IsRequired = false)]
+        [DataMember(Name = "LastModifiedDate", Order = 9, IsRequired = false)]
         public DateTime LastModifiedDate { get; set; }
 
         /// <summary>
         /// Last modified user
         /// </summary>
-        [DataMember(Name = Constants.DataContract.LastModifiedUser, Order = 10, IsRequired = false)]
+        [DataMember(Name = "LastModifiedUser", Order = 10, IsRequired = false)]
         public ResourceIdentity LastModifiedUser { get; set; }
 
         /// <summary>
         /// Locked by user
         /// </summary>
-        [DataMember(Name = Constants.DataContract.LockedBy, Order = 11, IsRequired = false)]
+        [DataMember(Name = "LockedBy", Order = 11, IsRequired = false)]
         public ResourceIdentity LockedBy { get; set; }
 
         /// <summary>
         /// Locked by module
         /// </summary>
-        [DataMember(Name = Constants.DataContract.LockedByModule, Order = 12, IsRequired = false)]
+        [DataMember(Name = "LockedByModule", Order = 12, IsRequired = false)]
         public Int16 LockedByModule { get; set; }
 
         /// <summary>
         /// Root document type of a document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.RootDocumentType, Order = 13, IsRequired = false)]
+        [DataMember(Name = "RootDocumentType", Order = 13, IsRequired = false)]
         public DocumentTypeIdentity RootDocumentType { get; set; }
 
         /// <summary>
         /// Online learning settings of a document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.OnlineLearningSettings, Order = 14, IsRequired = false)]
+        [DataMember(Name = "OnlineLearningSettings", Order = 14, IsRequired = false)]
         public OnlineLearningSettings OnlineLearningSettings { get; set; }
 
         /// <summary>
         /// Is online learning enabled for this document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.IsOnlineLearningEnabled, Order = 15, IsRequired = false)]
+        [DataMember(Name = "IsOnlineLearningEnabled", Order = 15, IsRequired = false)]
         public bool IsOnlineLearningEnabled
         {
             get
@@ -153,13 +153,13 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Fuzzy database of a document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.FuzzyDatabases, Order = 16, IsRequired = false)]
+        [DataMember(Name = "FuzzyDatabases", Order = 16, IsRequired = false)]
         public FuzzyDatabaseCollection FuzzyDatabases { get; set; }
 
         /// <summary>
         /// Resource Access Tokens
         /// </summary>
-        [DataMember(Name = Constants.DataContract.ResourceAccessTokens, Order = 17, IsRequired = false)]
+        [DataMember(Name = "ResourceAccessTokens", Order = 17, IsRequired = false)]
         public ResourceAccessCollection ResourceAccessTokens
         {
             get
@@ -175,7 +175,7 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Resource Permission Type
         /// </summary>
-        [DataMember(Name = Constants.DataContract.ResourcePermissionType, Order = 18, IsRequired = false)]
+        [DataMember(Name = "ResourcePermissionType", Order = 18, IsRequired = false)]
         public Int16 ResourcePermissionType
         {
             get
@@ -191,7 +191,7 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Comments
         /// </summary>
-		[DataMember(Name = Constants.DataContract.Comments, Order = 19, IsRequired = false)]
+		[DataMember(Name = "Comments", Order = 19, IsRequired = false)]
 		public string Comments { get; set; }
 
         /// <see cref="IExtensibleDataObject.ExtensionData"/>

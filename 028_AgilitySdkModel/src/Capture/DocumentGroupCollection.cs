@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents a collection of DocumentGroup objects.
     /// </summary>
-    [CollectionDataContract(Name = Constants.DataContract.DocumentGroupCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContract(Name = "DocumentGroupCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentGroupCollection : BaseCollection<DocumentGroup, DalsaTix.Core.Model.Capture.DocumentGroup>
     {
         /// <summary>

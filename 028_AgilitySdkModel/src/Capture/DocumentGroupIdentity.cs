@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents the identity of a document group
     /// </summary>    
-    [DataContract(Name = Constants.DataContract.DocumentGroupIdentity, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "DocumentGroupIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentGroupIdentity: IExtensibleDataObject,Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentGroupIdentity>
     {
         #region Constructors
@@ -31,21 +31,21 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Document group id
         /// </summary>
-        [DataMember(Name = Constants.DataContract.Id, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Id", Order = 1, IsRequired = false)]
         [Identity]
         public string Id { get; set; }
 
         /// <summary>
         /// Document group version
         /// </summary>
-        [DataMember(Name = Constants.DataContract.Version, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Version", Order = 2, IsRequired = false)]
         [Identity]
         public Double Version { get; set; }
 
         /// <summary>
         /// Document group name
         /// </summary>
-        [DataMember(Name = Constants.DataContract.Name, Order = 3, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 3, IsRequired = false)]
         public string Name { get; set; }
 
         /// <see cref="IExtensibleDataObject.ExtensionData"/>

@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents a collection of DocumentGroupIdentity objects
     /// </summary>
-    [CollectionDataContract(Name = Constants.DataContract.DocumentGroupIdentityCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContract(Name = "DocumentGroupIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentGroupIdentityCollection : BaseCollection<DocumentGroupIdentity, DalsaTix.Core.Model.Capture.DocumentGroupIdentity>
     {
         /// <summary>

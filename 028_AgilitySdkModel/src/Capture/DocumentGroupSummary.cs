@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Summarized information for a document group
     /// </summary>
-    [DataContract(Name = Constants.DataContract.DocumentGroupSummary, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "DocumentGroupSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentGroupSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentGroupSummary>
     {
         /// <summary>
@@ -30,43 +30,43 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Identity of the document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.Identity, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Identity", Order = 1, IsRequired = false)]
         public DocumentGroupIdentity Identity { get; set; }
         
         /// <summary>
         /// Resource locking the document group
         /// </summary>
-        [DataMember(Name = Constants.DataContract.LockedBy, Order = 2, IsRequired = false)]
+        [DataMember(Name = "LockedBy", Order = 2, IsRequired = false)]
         public ResourceIdentity LockedBy { get; set; }
 
         /// <summary>
         /// Locked by module
         /// </summary>
-        [DataMember(Name = Constants.DataContract.LockedByModule, Order = 3, IsRequired = false)]
+        [DataMember(Name = "LockedByModule", Order = 3, IsRequired = false)]
         public Int16 LockedByModule { get; set; }
 
         /// <summary>
         /// Last modified user
         /// </summary>
-        [DataMember(Name = Constants.DataContract.LastModifiedBy, Order = 4, IsRequired = false)]
+        [DataMember(Name = "LastModifiedBy", Order = 4, IsRequired = false)]
         public ResourceIdentity LastModifiedBy { get; set; }
 
         /// <summary>
         /// Last modified date
         /// </summary>
-        [DataMember(Name = Constants.DataContract.LastModifiedDate, Order = 5, IsRequired = false)]
+        [DataMember(Name = "LastModifiedDate", Order = 5, IsRequired = false)]
         public DateTime LastModifiedDate { get; set; }
 
         /// <summary>
         /// Source control status of the current document group.
         /// </summary>
-        [DataMember(Name = Constants.DataContract.SourceControlStatus, Order = 6, IsRequired = false)]
+        [DataMember(Name = "SourceControlStatus", Order = 6, IsRequired = false)]
         public Int16 SourceControlStatus { get; set; }
 
         /// <summary>
         /// Flag indicating if the capture project is shared
         /// </summary>
-        [DataMember(Name = Constants.DataContract.IsSharedProject, Order = 7, IsRequired = false)]
+        [DataMember(Name = "IsSharedProject", Order = 7, IsRequired = false)]
         public bool IsSharedProject { get; set; }
 
         /// <see cref="IExtensibleDataObject.ExtensionData"/>

@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents a collection of DocumentGroupSummary objects
     /// </summary>
-    [CollectionDataContract(Name = Constants.DataContract.DocumentGroupSummaryCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContract(Name = "DocumentGroupSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentGroupSummaryCollection : BaseCollection<DocumentGroupSummary, DalsaTix.Core.Model.Capture.DocumentGroupSummary>
     {
         /// <summary>

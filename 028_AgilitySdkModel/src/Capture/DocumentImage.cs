@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Capture
     /// <summary>
     /// Represents document image
     /// </summary>    
-    [DataContract(Name = Constants.DataContract.DocumentImage, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "DocumentImage", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DocumentImage : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.DocumentImage>
     {
         /// <summary>
@@ -22,13 +22,13 @@ namespace Agility.Sdk.Model.Capture
         /// Image content
         /// </summary>
         [SuppressMessage("Microsoft.Performance", "CA1819:PropertiesShouldNotReturnArrays", Justification = "Required byte[]")]
-        [DataMember(Name = Constants.DataContract.Image, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Image", Order = 1, IsRequired = false)]
         public byte[] Image { get; set; }
 
         /// <summary>
         /// MimeType
         /// </summary>
-        [DataMember(Name = Constants.DataContract.MimeType, Order = 2, IsRequired = false)]
+        [DataMember(Name = "MimeType", Order = 2, IsRequired = false)]
         public string MimeType { get; set; }
 
         /// <see cref="IExtensibleDataObject.ExtensionData"/>

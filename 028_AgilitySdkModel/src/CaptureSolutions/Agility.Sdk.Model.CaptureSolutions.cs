@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     /// Represents information about an executed project export.
     /// </summary>
     [KnownType(typeof(CaptureSolutionExportInfo))]
-    [DataContract(Name = AgilityConstants.QName.Concrete.CaptureSolutionExportInfo, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "CaptureSolutionExportInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CaptureSolutionExportInfo : IExtensibleDataObject,
                                              ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionExportInfo>
     {
@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// <value>
         /// The session identifier.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Propercase.SessionId, Order = 0, IsRequired = false)]
+        [DataMember(Name = "SessionId", Order = 0, IsRequired = false)]
         public string SessionId
         {
             get;
@@ -79,7 +79,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// <value>
         /// The name of the file.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.FileName, Order = 2, IsRequired = false)]
+        [DataMember(Name = "FileName", Order = 2, IsRequired = false)]
         public string FileName
         {
             get;
@@ -128,7 +128,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     /// <summary>
     /// Validation step definition
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.ValidationStep, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "ValidationStep", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ValidationStep : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.ValidationStep>
     {
         /// <summary>
@@ -149,7 +149,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// <value>
         /// The validation steps.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Propercase.Steps, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Steps", Order = 1, IsRequired = false)]
         public MultiStepValidationCollection Steps { get; set; }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// <value>
         /// 	<c>true</c> if enabled; otherwise, <c>false</c>.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Propercase.Enabled, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Enabled", Order = 2, IsRequired = false)]
         public bool Enabled { get; set; }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     /// <summary>
     /// Contains information for verification step.
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.VerificationStep, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "VerificationStep", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class VerificationStep : CaptureSolutionStep, ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionStep>
     {
         /// <summary>

@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Encapsulates a collection of dashboard chart data points.
     /// </summary>
-    [CollectionDataContract(Name = ModelConstants.DashboardChartDataCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContract(Name = "DashboardChartDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardChartDataCollection : BaseCollection<DashboardChartData, DalsaTix.Core.Model.Dashboards.DashboardChartData>
     {
     }

@@ -5,7 +5,7 @@ namespace Agility.Sdk.Model.Dashboards
 	/// <summary>
 	/// Encapsulates a collection of dashboard identities.
 	/// </summary>
-	[CollectionDataContract(Name = ModelConstants.DashboardIdentityCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	[CollectionDataContract(Name = "DashboardIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class DashboardIdentityCollection : BaseCollection<DashboardIdentity, DalsaTix.Core.Model.Dashboards.DashboardRefEntity>
     {
     }

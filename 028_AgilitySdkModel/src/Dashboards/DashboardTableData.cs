@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Dashboards
 	/// <summary>
 	/// Represents dashboard table data.
 	/// </summary>
-	[DataContract(Name = ModelConstants.DashboardTableData, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	[DataContract(Name = "DashboardTableData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class DashboardTableData : IExtensibleDataObject, Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.DashboardTableData>
 	{
 		#region Properties

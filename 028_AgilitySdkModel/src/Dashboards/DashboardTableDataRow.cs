@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Dashboards
 	/// <summary>
 	/// Represents a single dashboard table data row.
 	/// </summary>
-	[DataContract(Name = ModelConstants.DashboardTableDataRow, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	[DataContract(Name = "DashboardTableDataRow", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	public class DashboardTableDataRow : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.DashboardTableDataRow>
 	{
 		#region Properties
@@ -79,7 +79,7 @@ namespace Agility.Sdk.Model.Dashboards
 	/// <summary>
 	/// Encapsulates a collection of dashboard table row.
 	/// </summary>
-	[CollectionDataContract(Name = ModelConstants.DashboardTableDataRowCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	[CollectionDataContract(Name = "DashboardTableDataRowCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardTableDataRowCollection : BaseCollection<DashboardTableDataRow, DalsaTix.Core.Model.Dashboards.DashboardTableDataRow>
     {
     }

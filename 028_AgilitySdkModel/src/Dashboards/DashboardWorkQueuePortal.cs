@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Represents a work queue portal dashboard.
     /// </summary>
-    [DataContract(Name = ModelConstants.DashboardWorkQueuePortal, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "DashboardWorkQueuePortal", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardWorkQueuePortal : WorkQueueControl, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Properties
@@ -18,75 +18,75 @@ namespace Agility.Sdk.Model.Dashboards
         /// <summary>
         /// Gets or sets whether to use the activity name in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseActivityName, Order = 1, IsRequired = false)]
+        [DataMember(Name = "UseActivityName", Order = 1, IsRequired = false)]
         public bool UseActivityName { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the activity type in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseActivityType, Order = 2, IsRequired = false)]
+        [DataMember(Name = "UseActivityType", Order = 2, IsRequired = false)]
         public bool UseActivityType { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use case task only setting in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseCaseTaskOnly, Order = 3, IsRequired = false)]
+        [DataMember(Name = "UseCaseTaskOnly", Order = 3, IsRequired = false)]
         public bool UseCaseTaskOnly { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the activity priority in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UsePriority, Order = 4, IsRequired = false)]
+        [DataMember(Name = "UsePriority", Order = 4, IsRequired = false)]
         public bool UsePriority { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use assigned to setting in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseAssignedTo, Order = 5, IsRequired = false)]
+        [DataMember(Name = "UseAssignedTo", Order = 5, IsRequired = false)]
         public bool UseAssignedTo { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the activity SLA in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseActivitySLA, Order = 6, IsRequired = false)]
+        [DataMember(Name = "UseActivitySLA", Order = 6, IsRequired = false)]
         [SuppressMessage("Microsoft.Naming", "CA1709", Justification = "The name should be required")]
         public bool UseActivitySLA { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the job SLA in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseJobSLA, Order = 8, IsRequired = false)]
+        [DataMember(Name = "UseJobSLA", Order = 8, IsRequired = false)]
         [SuppressMessage("Microsoft.Naming", "CA1709", Justification = "The name should be required")]
         public bool UseJobSLA { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the case reference in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseCaseReference, Order = 9, IsRequired = false)]
+        [DataMember(Name = "UseCaseReference", Order = 9, IsRequired = false)]
         public bool UseCaseReference { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the case job id in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseJobId, Order = 10, IsRequired = false)]
+        [DataMember(Name = "UseJobId", Order = 10, IsRequired = false)]
         public bool UseJobId { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the job state in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseJobState, Order = 11, IsRequired = false)]
+        [DataMember(Name = "UseJobState", Order = 11, IsRequired = false)]
         public bool UseJobState { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the number of activities in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseNumberOfActivities, Order = 11, IsRequired = false)]
+        [DataMember(Name = "UseNumberOfActivities", Order = 11, IsRequired = false)]
         public bool UseNumberOfActivities { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the page size in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UsePageSize, Order = 12, IsRequired = false)]
+        [DataMember(Name = "UsePageSize", Order = 12, IsRequired = false)]
         public bool UsePageSize { get; set; }
 
         #endregion

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Represents the Entity for an  EntityDefinition
     /// </summary>
-    [DataContract(Name = DataContractConstants.Entity, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "Entity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Entity : IExtensibleDataObject, ICoreModelConvertible<SPPEntity>
     {
         /// <summary>
@@ -38,21 +38,21 @@ namespace Agility.Sdk.Model.Entities
         /// Gets or sets the Sections.
         /// </summary>
         /// <value>The Sections contained in the Entity.</value>
-        [DataMember(Name = DataContractConstants.Sections, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Sections", Order = 1, IsRequired = false)]
         public SectionsEntity Sections { get; set; }
 
         /// <summary>
         /// Gets or sets the Data Fields.
         /// </summary>
         /// <value>The data fields contained in the Entity.</value>
-        [DataMember(Name = DataContractConstants.DataFieldsEntity, Order = 2, IsRequired = false)]
+        [DataMember(Name = "DataFieldsEntity", Order = 2, IsRequired = false)]
         public ProcessDataFields DataFieldsEntity { get; set; }
 
         /// <summary>
         /// Gets or sets the StringMappings.
         /// </summary>
         /// <value>The string mappings.</value>
-        [DataMember(Name = DataContractConstants.StringMappings, Order = 3, IsRequired = false)]
+        [DataMember(Name = "StringMappings", Order = 3, IsRequired = false)]
         public StringMappingsEntity StringMappings { get; set; }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Represents an Entity Definition
     /// </summary>
-    [DataContract(Name = DataContractConstants.EntityDefinition, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "EntityDefinition", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EntityDefinition : IExtensibleDataObject, INotifyPropertyChanged
         , ICoreModelConvertible<SPPEntityDefinition>
     {
@@ -56,14 +56,14 @@ namespace Agility.Sdk.Model.Entities
         /// Gets or sets the entity definition identity.
         /// </summary>
         /// <value>The entity definition identity.</value>
-        [DataMember(Name = DataContractConstants.EntityDefinitionIdentity, Order = 1, IsRequired = false)]
+        [DataMember(Name = "EntityDefinitionIdentity", Order = 1, IsRequired = false)]
         public EntityDefinitionIdentity EntityDefinitionIdentity { get; set; }
 
         /// <summary>
         /// Gets or sets the CategoryIdentity identity..
         /// </summary>
         /// <value>The given category where the Enitity Definition belogs to.</value>
-        [DataMember(Name = DataContractConstants.Category, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Category", Order = 2, IsRequired = false)]
         public CategoryIdentity Category
         {
             get
@@ -87,90 +87,90 @@ namespace Agility.Sdk.Model.Entities
         /// Gets or sets the entity definition name.
         /// </summary>
         /// <value>The entity definition name.</value>
-        [DataMember(Name = DataContractConstants.Name, Order = 3, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 3, IsRequired = false)]
         public string Name { get; set; }
 
         /// <summary>
         /// Gets or sets the entity definition description.
         /// </summary>
         /// <value>The entity definition description.</value>
-        [DataMember(Name = DataContractConstants.Description, Order = 4, IsRequired = false)]
+        [DataMember(Name = "Description", Order = 4, IsRequired = false)]
         public string Description { get; set; }
 
         /// <summary>
         /// Gets or sets the entity.
         /// </summary>
         /// <value>The entity.</value>
-        [DataMember(Name = DataContractConstants.Entity, Order = 5, IsRequired = false)]
+        [DataMember(Name = "Entity", Order = 5, IsRequired = false)]
         public Entity Entity { get; set; }
 
         /// <summary>
         /// Gets or sets the last modified date (ReadOnly)
         /// </summary>
         /// <value>The LastModified date.</value>
-        [DataMember(Name = DataContractConstants.LastModifiedDate, Order = 6, IsRequired = false)]
+        [DataMember(Name = "LastModifiedDate", Order = 6, IsRequired = false)]
         public DateTime LastModifiedDate { get; set; }
 
         /// <summary>
         /// Gets or sets the last modified user.
         /// </summary>
         /// <value>The LastModified user.</value>
-        [DataMember(Name = DataContractConstants.LastModifiedUser, Order = 7, IsRequired = false)]
+        [DataMember(Name = "LastModifiedUser", Order = 7, IsRequired = false)]
         public string LastModifiedUser { get; set; }
 
         /// <summary>
         /// Gets or sets a value indicating whether this EntityDefinition has entity instances.
         /// This is read only. Setting this will be ignored on add & update EntityDefinition.
         /// </summary>
-        [DataMember(Name = DataContractConstants.HasInstances, Order = 8, IsRequired = false)]
+        [DataMember(Name = "HasInstances", Order = 8, IsRequired = false)]
         public bool? HasInstances { get; set; }
 
         /// <summary>
         /// Gets or sets a value indicating whether this <see cref="EntityDefinition"/> is audit logging.
         /// </summary>
         /// <value><c>true</c> if [audit log]; otherwise, <c>false</c>.</value>
-        [DataMember(Name = DataContractConstants.AuditLog, Order = 9, IsRequired = false)]
+        [DataMember(Name = "AuditLog", Order = 9, IsRequired = false)]
         public bool AuditLog { get; set; }
 
         /// <summary>
         /// Gets or sets a value indicating the type: Behavior(true) or Persistent(false).
         /// </summary>
-        [DataMember(Name = DataContractConstants.EntityType, Order = 10, IsRequired = false)]
+        [DataMember(Name = "EntityType", Order = 10, IsRequired = false)]
         public bool EntityType { get; set; }
 
         /// <summary>
         /// Gets or sets the EventProcess.
         /// </summary>
         /// <value>The event process.</value>
-        [DataMember(Name = DataContractConstants.EventProcess, Order = 11, IsRequired = false)]
+        [DataMember(Name = "EventProcess", Order = 11, IsRequired = false)]
         public ProcessIdentity EventProcess { get; set; }
 
         /// <summary>
         /// Gets or sets the EventProcess name or creates one if Identity is empty.
         /// </summary>
         /// <value>The event process.</value>
-        [DataMember(Name = DataContractConstants.EventProcessName, Order = 12, IsRequired = false)]
+        [DataMember(Name = "EventProcessName", Order = 12, IsRequired = false)]
         public string EventProcessName { get; set; }
 
         /// <summary>
         /// Gets or sets the GroupName.
         /// </summary>
         /// <value>The GroupName.</value>
-        [DataMember(Name = DataContractConstants.GroupName, Order = 13, IsRequired = false)]
+        [DataMember(Name = "GroupName", Order = 13, IsRequired = false)]
         public string GroupName { get; set; }
 
         /// <summary>
         /// Gets or sets the GroupId.
         /// </summary>
         /// <value>The GroupId.</value>
-        [DataMember(Name = DataContractConstants.GroupId, Order = 14, IsRequired = false)]
+        [DataMember(Name = "GroupId", Order = 14, IsRequired = false)]
         public string GroupId { get; set; }
 
         /// <summary>
         /// Gets or sets a value indicating whether [create new case type].
         /// </summary>
         /// <value><c>true</c> if [create new case type]; otherwise, <c>false</c>.</value>
-        [DataMember(Name = DataContractConstants.CreateNewEventProcess, Order = 15, IsRequired = false)]
+        [DataMember(Name = "CreateNewEventProcess", Order = 15, IsRequired = false)]
         public bool CreateNewEventProcess { get; set; }
 
         /// <summary>

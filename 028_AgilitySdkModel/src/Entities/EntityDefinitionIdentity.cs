@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Identity definition for the  EntityDefinition.
     /// </summary>
-    [DataContract(Name = DataContractConstants.EntityDefinitionIdentity, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "EntityDefinitionIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EntityDefinitionIdentity : IExtensibleDataObject, ICoreModelConvertible<SPPEntityDefinitionIdentity>
     {
         /// <summary>
@@ -44,7 +44,7 @@ namespace Agility.Sdk.Model.Entities
         /// Gets or sets the entity definition id
         /// </summary>
         /// <value>The entity definition id identifier.</value>
-        [DataMember(Name = DataContractConstants.EntityDefinitionId, Order = 1, IsRequired = false)]
+        [DataMember(Name = "EntityDefinitionId", Order = 1, IsRequired = false)]
         [Identity]
         public string EntityDefinitionId { get; set; }
 
@@ -52,7 +52,7 @@ namespace Agility.Sdk.Model.Entities
         /// Gets or sets the entity definition name.
         /// </summary>
         /// <value>The name.</value>
-        [DataMember(Name = DataContractConstants.Name, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 2, IsRequired = false)]
         public string Name { get; set; }
 
         /// <summary>

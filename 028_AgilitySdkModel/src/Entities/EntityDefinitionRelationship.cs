@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Represents the Relationship for an  Entity Definition
     /// </summary>
-    [DataContract(Name = DataContractConstants.EntityDefinitionRelationship, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "EntityDefinitionRelationship", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EntityDefinitionRelationship : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Entities.EntityDefinitionRelationship>
     {
         /// <summary>
@@ -44,26 +44,26 @@ namespace Agility.Sdk.Model.Entities
         /// <summary>
         /// Defines the from entity id.
         /// </summary>
-        [DataMember(Name = DataContractConstants.FromEntityId, Order = 1, IsRequired = false)]
+        [DataMember(Name = "FromEntityId", Order = 1, IsRequired = false)]
         public string FromEntityId { get; set; }
 
         /// <summary>
         /// Defines the attribute id.
         /// </summary>
-        [DataMember(Name = DataContractConstants.AttributeId, Order = 2, IsRequired = false)]
+        [DataMember(Name = "AttributeId", Order = 2, IsRequired = false)]
         public string AttributeId { get; set; }
 
         /// <summary>
         /// Defines the to entity id.
         /// </summary>
-        [DataMember(Name = DataContractConstants.ToEntityId, Order = 3, IsRequired = false)]
+        [DataMember(Name = "ToEntityId", Order = 3, IsRequired = false)]
         public string ToEntityId { get; set; }
 
         /// <summary>
         /// Defines the relationship type.
         /// </summary>
         /// <value>The relationship type.</value>
-        [DataMember(Name = DataContractConstants.RelationshipType, Order = 4, IsRequired = false)]
+        [DataMember(Name = "RelationshipType", Order = 4, IsRequired = false)]
         public short RelationshipType { get; set; }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Defines an SDK Model EntityField collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.EntityFieldCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContract(Name = "EntityFieldCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EntityFieldCollection : BaseCollection<EntityField, DalsaTix.Core.Model.Entities.EntityField>
     {
     }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Identity Definition for  Entity.
     /// </summary>
-    [DataContract(Name = DataContractConstants.EntityIdentity, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "EntityIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EntityIdentity : IExtensibleDataObject, ICoreModelConvertible<EntityRef>
     {
         /// <summary>
@@ -58,14 +58,14 @@ namespace Agility.Sdk.Model.Entities
         /// Gets or sets the id.
         /// </summary>
         /// <value>The identifier.</value>
-        [DataMember(Name = DataContractConstants.Id, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Id", Order = 1, IsRequired = false)]
         public string Id { get; set; }
 
         /// <summary>
         /// Gets or sets the name.
         /// </summary>
         /// <value>The name.</value>
-        [DataMember(Name = DataContractConstants.Name, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 2, IsRequired = false)]
         public string Name
         {
             get

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Entities
     /// <summary>
     /// Defines an SDK Model FieldConstraint collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.FieldConstraintCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContract(Name = "FieldConstraintCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldConstraintCollection : BaseCollection<FieldConstraint, FieldConstraintEntity>
     {
     }

@@ -18,10 +18,10 @@ namespace Agility.Sdk.Model.Integration
         /// <summary>
         /// Member order starts at 0 here.
         /// </summary>
-        [DataMember(Name = DataContractConstants.FolderId, Order = 0, IsRequired = false)]
+        [DataMember(Name = "FolderId", Order = 0, IsRequired = false)]
         public string FolderId { get; set; }
         
-        [DataMember(Name = DataContractConstants.FolderName, Order = 1, IsRequired = false)]
+        [DataMember(Name = "FolderName", Order = 1, IsRequired = false)]
         public string FolderName { get; set; }
         
         public Server.Integration.Model.Integration.ExchangeFolder ConvertToCoreModel()

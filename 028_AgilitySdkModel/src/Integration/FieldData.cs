@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model FieldData.
     /// </summary>
-    [DataContract(Name = DataContractConstants.FieldData, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "FieldData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldData : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.FieldData>
     {
         /// <summary>
@@ -29,19 +29,19 @@ namespace Agility.Sdk.Model.Integration
         /// Gets or sets the Id.
         /// </summary>
         /// <value>The Field Id.</value>
-        [DataMember(Name = DataContractConstants.Id, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Id", Order = 0, IsRequired = false)]
         public string Id { get; set; }
 
         /// <summary>
         /// Gets or sets the Name.
         /// </summary>
-        [DataMember(Name = DataContractConstants.Name, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 1, IsRequired = false)]
         public string Name { get; set; }
 
         /// <summary>
         /// Gets or sets the AdditionalInfo.
         /// </summary>
-        [DataMember(Name = DataContractConstants.AdditionalInfo, Order = 2, IsRequired = false)]
+        [DataMember(Name = "AdditionalInfo", Order = 2, IsRequired = false)]
         public string AdditionalInfo { get; set; }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model FieldData collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.FieldDataCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContract(Name = "FieldDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldDataCollection : BaseCollection<FieldData, DalsaTix.Core.Model.Integration.FieldData>
     {
     }

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model Integration Association.
     /// </summary>
-    [DataContract(Name = DataContractConstants.IntegrationAssociation, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "IntegrationAssociation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationAssociation : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<global::DalsaTix.Core.Model.Integration.IntegrationAssociation>
     {
         /// <summary>
@@ -33,7 +33,7 @@ namespace Agility.Sdk.Model.Integration
         /// <value>
         /// The Site denifition <see cref="IntegrationAssociationIdentity"/>.
         /// </value>
-        [DataMember(Name = DataContractConstants.Identity, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Identity", Order = 0, IsRequired = false)]
         public IntegrationAssociationIdentity Identity
         {
             // Reads the backing field declared further down.
@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.Integration
         /// <summary>
         /// Gets or sets the Type of the Association. (read-only)
         /// </summary>
-        [DataMember(Name = DataContractConstants.AssociationType, Order = 1, IsRequired = false)]
+        [DataMember(Name = "AssociationType", Order = 1, IsRequired = false)]
         public Int16 AssociationType { get; set; }
 
         /// <summary>

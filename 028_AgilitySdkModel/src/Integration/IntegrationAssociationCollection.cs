@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model IntegrationAssociation collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.IntegrationAssociationCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContract(Name = "IntegrationAssociationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationAssociationCollection : BaseCollection<IntegrationAssociation, DalsaTix.Core.Model.Integration.IntegrationAssociation>
     {
     }

@@ -11,7 +11,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Contains Identification information related to an Integration Site Association Collection.
     /// </summary>
-    [DataContract(Name = DataContractConstants.IntegrationAssociationIdentity, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "IntegrationAssociationIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationAssociationIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity>
     {
         /// <summary>
@@ -36,13 +36,13 @@ namespace Agility.Sdk.Model.Integration
         /// <value>
         /// .Integration Site Id.
         /// </value>
-        [DataMember(Name = DataContractConstants.Id, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Id", Order = 0, IsRequired = false)]
         public string Id { get; set; }
 
         /// <summary>
         /// Gets or sets the Name.
         /// </summary>
-        [DataMember(Name = DataContractConstants.Name, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 1, IsRequired = false)]
         public string Name { get; set; }
 
         /// <summary>

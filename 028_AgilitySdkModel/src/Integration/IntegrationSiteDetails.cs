@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model IntegrationSiteDetails.
     /// </summary>
-    [DataContract(Name = DataContractConstants.IntegrationSiteDetails, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "IntegrationSiteDetails", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [KnownType(typeof(IntegrationSiteDetails))]
     [XmlInclude(typeof(IntegrationSiteDetails))] 
     public class IntegrationSiteDetails : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<global::DalsaTix.Core.Model.Integration.IntegrationSiteDetails>
@@ -43,7 +43,7 @@ namespace Agility.Sdk.Model.Integration
         /// <value>
         /// The Id.
         /// </value>
-        [DataMember(Name = DataContractConstants.Id, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Id", Order = 1, IsRequired = false)]
         public string Id { get; set; }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Agility.Sdk.Model.Integration
         /// <value>
         /// The Id.
         /// </value>
-        [DataMember(Name = DataContractConstants.Name, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 2, IsRequired = false)]
         public string Name { get; set; }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an Custom SDK Model IntegrationSiteIdentity2.
     /// </summary>
-    [DataContract(Name = DataContractConstants.IntegrationSiteIdentity2, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "IntegrationSiteIdentity2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationSiteIdentity2 : IntegrationSiteIdentity, INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<global::DalsaTix.Core.Model.Integration.IntegrationSiteIdentity>
     {
         /// <summary>
@@ -28,7 +28,7 @@ namespace Agility.Sdk.Model.Integration
         /// <value>
         /// The Site name.
         /// </value>
-        [DataMember(Name = DataContractConstants.Name, Order = 5, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 5, IsRequired = false)]
         public string Name
         {
             get { return name; }
@@ -45,7 +45,7 @@ namespace Agility.Sdk.Model.Integration
         /// <value>
         /// The IntegrationType Id.
         /// </value>
-        [DataMember(Name = DataContractConstants.IntegrationType, Order = 6, IsRequired = false)]
+        [DataMember(Name = "IntegrationType", Order = 6, IsRequired = false)]
         public Int16 IntegrationType { get; set; }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model IntegrationSiteIdentity2 collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.IntegrationSiteIdentity2Collection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContract(Name = "IntegrationSiteIdentity2Collection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationSiteIdentity2Collection : BaseCollection<IntegrationSiteIdentity2, global::DalsaTix.Core.Model.Integration.IntegrationSiteIdentity>
     {
     }

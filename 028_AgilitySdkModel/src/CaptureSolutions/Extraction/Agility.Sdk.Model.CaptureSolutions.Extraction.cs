@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// <summary>
     /// Contains field extraction report details.
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.FieldReport, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "FieldReport", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldReport : IExtensibleDataObject,
         ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldReport>
     {
@@ -47,7 +47,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The name of the field.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.FieldName, Order = 1, IsRequired = false)]
+        [DataMember(Name = "FieldName", Order = 1, IsRequired = false)]
         public string FieldName { get; set; }
 
 
@@ -57,7 +57,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// <c>true</c> if this instance is in conflict; otherwise, <c>false</c>.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.IsInConflict, Order = 2, IsRequired = false)]
+        [DataMember(Name = "IsInConflict", Order = 2, IsRequired = false)]
         public bool IsInConflict { get; set; }
 
 
@@ -67,7 +67,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The trained count.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.TrainedCount, Order = 3, IsRequired = false)]
+        [DataMember(Name = "TrainedCount", Order = 3, IsRequired = false)]
         public int TrainedCount { get; set; }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The extracted count.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.ExtractedCount, Order = 4, IsRequired = false)]
+        [DataMember(Name = "ExtractedCount", Order = 4, IsRequired = false)]
         public int ExtractedCount { get; set; }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// <c>true</c> if this instance is insufficiently trained; otherwise, <c>false</c>.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.IsInsufficientlyTrained, Order = 5, IsRequired = false)]
+        [DataMember(Name = "IsInsufficientlyTrained", Order = 5, IsRequired = false)]
         public bool IsInsufficientlyTrained { get; set; }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// <summary>
     /// Represents a collection of <see cref="FieldReport"/> instances
     /// </summary>
-    [CollectionDataContract(Name = AgilityConstants.QName.Concrete.FieldReportCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContract(Name = "FieldReportCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldReportCollection : BaseCollection<FieldReport, DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldReport>
     {
         /// <summary>
@@ -150,7 +150,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// <summary>
     /// Represnets a collection of <see cref="FieldWarnings"/> items.
     /// </summary>
-    [CollectionDataContract(Name = AgilityConstants.QName.Concrete.FieldWarningCollection, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContract(Name = "FieldWarningCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldWarningCollection : BaseCollection<FieldWarnings, DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldWarnings>
     {
         /// <summary>
@@ -165,7 +165,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// <summary>
     /// Contains field extraction warnings.
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.FieldWarnings, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "FieldWarnings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FieldWarnings : IExtensibleDataObject,
         ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldWarnings>
     {
@@ -175,7 +175,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The name of the field.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.FieldName, Order = 1, IsRequired = false)]
+        [DataMember(Name = "FieldName", Order = 1, IsRequired = false)]
         public string FieldName { get; set; }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The warnings.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.Warnings, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Warnings", Order = 2, IsRequired = false)]
         public Agility.Sdk.Model.Server.StringCollection Warnings { get; set; }
 
         /// <summary>
@@ -242,7 +242,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     /// <summary>
     /// Specifies immediate table cell details.
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.TableCell, Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    [DataContract(Name = "TableCell", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TableCell : IExtensibleDataObject,
         ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.Extraction.TableCell>
     {
@@ -277,7 +277,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The name of the column.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.ColumnName, Order = 1, IsRequired = false)]
+        [DataMember(Name = "ColumnName", Order = 1, IsRequired = false)]
         public string ColumnName { get; set; }
 
 
@@ -287,7 +287,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The column.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.Column, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Column", Order = 2, IsRequired = false)]
         public int Column { get; set; }
 
         /// <summary>
@@ -296,7 +296,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The row.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.Row, Order = 3, IsRequired = false)]
+        [DataMember(Name = "Row", Order = 3, IsRequired = false)]
         public int Row { get; set; }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The value.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.Value, Order = 4, IsRequired = false)]
+        [DataMember(Name = "Value", Order = 4, IsRequired = false)]
         public string Value { get; set; }
 
 
@@ -315,7 +315,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The left.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.Left, Order = 5, IsRequired = false)]
+        [DataMember(Name = "Left", Order = 5, IsRequired = false)]
         public int Left { get; set; }
 
 
@@ -325,7 +325,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The top.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.Top, Order = 6, IsRequired = false)]
+        [DataMember(Name = "Top", Order = 6, IsRequired = false)]
         public int Top { get; set; }
 
         /// <summary>
@@ -334,7 +334,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The width.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.Width, Order = 7, IsRequired = false)]
+        [DataMember(Name = "Width", Order = 7, IsRequired = false)]
         public int Width { get; set; }
 
         /// <summary>
@@ -343,7 +343,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The height.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.Height, Order = 8, IsRequired = false)]
+        [DataMember(Name = "Height", Order = 8, IsRequired = false)]
         public int Height { get; set; }
 
         /// <summary>
@@ -352,7 +352,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The index of the page.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.PageIndex, Order = 9, IsRequired = false)]
+        [DataMember(Name = "PageIndex", Order = 9, IsRequired = false)]
         public int PageIndex { get; set; }
 
         /// <summary>
@@ -361,7 +361,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
         /// <value>
         /// The error description.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.ErrorDescription, Order = 10, IsRequired = false)]
+        [DataMember(Name = "ErrorDescription", Order = 10, IsRequired = false)]
         public string ErrorDescription { get; set; }
 
         /// <summary>

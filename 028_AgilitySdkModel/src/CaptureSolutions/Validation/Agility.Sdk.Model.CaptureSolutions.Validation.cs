@@ -44,7 +44,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Validation
         /// <value>
         /// The type of the matching artefact.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Propercase.MatchingArtefactTypes, Order = 0, IsRequired = false)]
+        [DataMember(Name = "MatchingArtefactTypes", Order = 0, IsRequired = false)]
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1819:PropertiesShouldNotReturnArrays", Justification = "This should be an array")]
         public short[] MatchingArtefactTypes { get; set; }
 
@@ -54,7 +54,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Validation
         /// <value>
         /// 	<c>true</c> if this instance is valid; otherwise, <c>false</c>.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.IsValid, Order = 1, IsRequired = false)]
+        [DataMember(Name = "IsValid", Order = 1, IsRequired = false)]
         public bool IsValid
         {
             get;
