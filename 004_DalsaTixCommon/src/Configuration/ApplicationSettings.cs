@@ -1059,6 +1059,11 @@ namespace DalsaTix.Common.Configuration
             get { return GetInt32("SecuredMethodExecutionMaxErrorRetryCount", 3); }
         }
 
+        public static string SdkServicesLocation
+        {
+            get { return GetString("SdkServicesLocation", null); }
+        }
+
         public static string SecurityIV
         {
             get { return GetString("SecurityIV", null); }
