@@ -1,0 +1,68 @@
+namespace Agility.Sdk.Model.BusinessEvents
+{
+    using System;
+    using System.Runtime.Serialization;
+    using Agility.Common.Validation;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+    /// <summary>
+    /// The SDK form of <see cref="DalsaTix.Core.Model.BusinessEvents.ExportedAlert"/>, converted to and from it member by member.
+    /// </summary>
+    [DataContract(Name = "ExportedAlert", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ExportedAlert : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessEvents.ExportedAlert>
+    {
+        /// <summary>
+        /// Gets or sets the xml.
+        /// </summary>
+        [DataMember(Name = "Xml", Order = 1, IsRequired = false)]
+        public string Xml { get; set; }
+
+        /// <summary>
+        /// Gets or sets the file name.
+        /// </summary>
+        [DataMember(Name = "FileName", Order = 2, IsRequired = false)]
+        public string FileName { get; set; }
+
+        /// <summary>
+        /// Gets or sets the exported process.
+        /// </summary>
+        [DataMember(Name = "ExportedProcess", Order = 3, IsRequired = false)]
+        public Agility.Sdk.Model.Processes.ExportedProcessCollection ExportedProcess { get; set; }
+
+        /// <summary>
+        /// Keeps members from a newer contract across a round trip.
+        /// </summary>
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        /// <summary>
+        /// Converts this object to the core model.
+        /// </summary>
+        public DalsaTix.Core.Model.BusinessEvents.ExportedAlert ConvertToCoreModel()
+        {
+            var coreModelObject = new DalsaTix.Core.Model.BusinessEvents.ExportedAlert();
+            coreModelObject.Xml = this.Xml;
+            coreModelObject.FileName = this.FileName;
+            if (this.ExportedProcess != null)
+            {
+                coreModelObject.ExportedProcess = new DalsaTix.Core.Model.Processes.ExportedProcessCollection();
+                this.ExportedProcess.ConvertCollectionToCoreModel(coreModelObject.ExportedProcess);
+            }
+            return coreModelObject;
+        }
+
+        /// <summary>
+        /// Fills this object from the core model.
+        /// </summary>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessEvents.ExportedAlert coreModelObject)
+        {
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            this.Xml = coreModelObject.Xml;
+            this.FileName = coreModelObject.FileName;
+            if (coreModelObject.ExportedProcess != null)
+            {
+                this.ExportedProcess = new Agility.Sdk.Model.Processes.ExportedProcessCollection();
+                this.ExportedProcess.ConvertFromCoreModel(coreModelObject.ExportedProcess);
+            }
+        }
+    }
+}

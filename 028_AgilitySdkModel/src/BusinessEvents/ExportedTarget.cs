@@ -1,0 +1,52 @@
+namespace Agility.Sdk.Model.BusinessEvents
+{
+    using System;
+    using System.Runtime.Serialization;
+    using Agility.Common.Validation;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+    /// <summary>
+    /// The SDK form of <see cref="DalsaTix.Core.Model.BusinessEvents.ExportedTarget"/>, converted to and from it member by member.
+    /// </summary>
+    [DataContract(Name = "ExportedTarget", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ExportedTarget : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessEvents.ExportedTarget>
+    {
+        /// <summary>
+        /// Gets or sets the xml.
+        /// </summary>
+        [DataMember(Name = "Xml", Order = 1, IsRequired = false)]
+        public string Xml { get; set; }
+
+        /// <summary>
+        /// Gets or sets the file name.
+        /// </summary>
+        [DataMember(Name = "FileName", Order = 2, IsRequired = false)]
+        public string FileName { get; set; }
+
+        /// <summary>
+        /// Keeps members from a newer contract across a round trip.
+        /// </summary>
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        /// <summary>
+        /// Converts this object to the core model.
+        /// </summary>
+        public DalsaTix.Core.Model.BusinessEvents.ExportedTarget ConvertToCoreModel()
+        {
+            var coreModelObject = new DalsaTix.Core.Model.BusinessEvents.ExportedTarget();
+            coreModelObject.Xml = this.Xml;
+            coreModelObject.FileName = this.FileName;
+            return coreModelObject;
+        }
+
+        /// <summary>
+        /// Fills this object from the core model.
+        /// </summary>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.BusinessEvents.ExportedTarget coreModelObject)
+        {
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            this.Xml = coreModelObject.Xml;
+            this.FileName = coreModelObject.FileName;
+        }
+    }
+}

@@ -1,0 +1,44 @@
+namespace Agility.Sdk.Model.Capture
+{
+    using System;
+    using System.Runtime.Serialization;
+    using Agility.Common.Validation;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+    /// <summary>
+    /// The SDK form of <see cref="DalsaTix.Core.Model.Capture.FieldGroupIdentity"/>, converted to and from it member by member.
+    /// </summary>
+    [DataContract(Name = "FieldGroupIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FieldGroupIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.FieldGroupIdentity>
+    {
+        /// <summary>
+        /// Gets or sets the id.
+        /// </summary>
+        [DataMember(Name = "Id", Order = 1, IsRequired = false)]
+        public string Id { get; set; }
+
+        /// <summary>
+        /// Keeps members from a newer contract across a round trip.
+        /// </summary>
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        /// <summary>
+        /// Converts this object to the core model.
+        /// </summary>
+        public DalsaTix.Core.Model.Capture.FieldGroupIdentity ConvertToCoreModel()
+        {
+            var coreModelObject = new DalsaTix.Core.Model.Capture.FieldGroupIdentity();
+            coreModelObject.Id = this.Id;
+            return coreModelObject;
+        }
+
+        /// <summary>
+        /// Fills this object from the core model.
+        /// </summary>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.FieldGroupIdentity coreModelObject)
+        {
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            this.Id = coreModelObject.Id;
+        }
+    }
+}

@@ -1,0 +1,313 @@
+namespace Agility.Sdk.Model.Forms.Controls
+{
+    using System;
+    using System.Runtime.Serialization;
+    using Agility.Common.Validation;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+    /// <summary>
+    /// The SDK form of <see cref="DalsaTix.Core.Model.Forms.Controls.CheckBoxControl"/>, converted to and from it member by member.
+    /// </summary>
+    [DataContract(Name = "CheckBoxControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class CheckBoxControl : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.CheckBoxControl>
+    {
+        /// <summary>
+        /// Gets or sets the text.
+        /// </summary>
+        [DataMember(Name = "Text", Order = 1, IsRequired = false)]
+        public string Text { get; set; }
+
+        /// <summary>
+        /// Gets or sets the is checked.
+        /// </summary>
+        [DataMember(Name = "IsChecked", Order = 2, IsRequired = false)]
+        public bool IsChecked { get; set; }
+
+        /// <summary>
+        /// Gets or sets the error message.
+        /// </summary>
+        [DataMember(Name = "ErrorMessage", Order = 3, IsRequired = false)]
+        public string ErrorMessage { get; set; }
+
+        /// <summary>
+        /// Gets or sets the text alignment.
+        /// </summary>
+        [DataMember(Name = "TextAlignment", Order = 4, IsRequired = false)]
+        public Int16 TextAlignment { get; set; }
+
+        /// <summary>
+        /// Gets or sets the read only.
+        /// </summary>
+        [DataMember(Name = "ReadOnly", Order = 5, IsRequired = false)]
+        public bool ReadOnly { get; set; }
+
+        /// <summary>
+        /// Gets or sets the font.
+        /// </summary>
+        [DataMember(Name = "Font", Order = 6, IsRequired = false)]
+        public Agility.Sdk.Model.Forms.Controls.FontInfo Font { get; set; }
+
+        /// <summary>
+        /// Gets or sets the show label.
+        /// </summary>
+        [DataMember(Name = "ShowLabel", Order = 7, IsRequired = false)]
+        public bool ShowLabel { get; set; }
+
+        /// <summary>
+        /// Gets or sets the label position.
+        /// </summary>
+        [DataMember(Name = "LabelPosition", Order = 8, IsRequired = false)]
+        public Int16 LabelPosition { get; set; }
+
+        /// <summary>
+        /// Gets or sets the is valid.
+        /// </summary>
+        [DataMember(Name = "IsValid", Order = 9, IsRequired = false)]
+        public bool IsValid { get; set; }
+
+        /// <summary>
+        /// Gets or sets the id.
+        /// </summary>
+        [DataMember(Name = "Id", Order = 10, IsRequired = false)]
+        public string Id { get; set; }
+
+        /// <summary>
+        /// Gets or sets the name.
+        /// </summary>
+        [DataMember(Name = "Name", Order = 11, IsRequired = false)]
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the control type.
+        /// </summary>
+        [DataMember(Name = "ControlType", Order = 12, IsRequired = false)]
+        public Int16 ControlType { get; set; }
+
+        /// <summary>
+        /// Gets or sets the form identity.
+        /// </summary>
+        [DataMember(Name = "FormIdentity", Order = 13, IsRequired = false)]
+        public Agility.Sdk.Model.Forms.FormIdentity FormIdentity { get; set; }
+
+        /// <summary>
+        /// Gets or sets the width.
+        /// </summary>
+        [DataMember(Name = "Width", Order = 14, IsRequired = false)]
+        public double Width { get; set; }
+
+        /// <summary>
+        /// Gets or sets the height.
+        /// </summary>
+        [DataMember(Name = "Height", Order = 15, IsRequired = false)]
+        public double Height { get; set; }
+
+        /// <summary>
+        /// Gets or sets the percentage width.
+        /// </summary>
+        [DataMember(Name = "PercentageWidth", Order = 16, IsRequired = false)]
+        public double PercentageWidth { get; set; }
+
+        /// <summary>
+        /// Gets or sets the visible.
+        /// </summary>
+        [DataMember(Name = "Visible", Order = 17, IsRequired = false)]
+        public bool Visible { get; set; }
+
+        /// <summary>
+        /// Gets or sets the enabled.
+        /// </summary>
+        [DataMember(Name = "Enabled", Order = 18, IsRequired = false)]
+        public bool Enabled { get; set; }
+
+        /// <summary>
+        /// Gets or sets the tab index.
+        /// </summary>
+        [DataMember(Name = "TabIndex", Order = 19, IsRequired = false)]
+        public short TabIndex { get; set; }
+
+        /// <summary>
+        /// Gets or sets the style source.
+        /// </summary>
+        [DataMember(Name = "StyleSource", Order = 20, IsRequired = false)]
+        public Int16 StyleSource { get; set; }
+
+        /// <summary>
+        /// Gets or sets the is auto generated.
+        /// </summary>
+        [DataMember(Name = "IsAutoGenerated", Order = 21, IsRequired = false)]
+        public bool IsAutoGenerated { get; set; }
+
+        /// <summary>
+        /// Gets or sets the style.
+        /// </summary>
+        [DataMember(Name = "Style", Order = 22, IsRequired = false)]
+        public string Style { get; set; }
+
+        /// <summary>
+        /// Gets or sets the margin.
+        /// </summary>
+        [DataMember(Name = "Margin", Order = 23, IsRequired = false)]
+        public Agility.Sdk.Model.Forms.Margin Margin { get; set; }
+
+        /// <summary>
+        /// Gets or sets the display index.
+        /// </summary>
+        [DataMember(Name = "DisplayIndex", Order = 24, IsRequired = false)]
+        public int DisplayIndex { get; set; }
+
+        /// <summary>
+        /// Gets or sets the tool tip.
+        /// </summary>
+        [DataMember(Name = "ToolTip", Order = 25, IsRequired = false)]
+        public string ToolTip { get; set; }
+
+        /// <summary>
+        /// Gets or sets the state.
+        /// </summary>
+        [DataMember(Name = "State", Order = 26, IsRequired = false)]
+        public string State { get; set; }
+
+        /// <summary>
+        /// Gets or sets the security token.
+        /// </summary>
+        [DataMember(Name = "SecurityToken", Order = 27, IsRequired = false)]
+        public string SecurityToken { get; set; }
+
+        /// <summary>
+        /// Gets or sets the expand to fit.
+        /// </summary>
+        [DataMember(Name = "ExpandToFit", Order = 28, IsRequired = false)]
+        public bool ExpandToFit { get; set; }
+
+        /// <summary>
+        /// Gets or sets the min width.
+        /// </summary>
+        [DataMember(Name = "MinWidth", Order = 29, IsRequired = false)]
+        public double MinWidth { get; set; }
+
+        /// <summary>
+        /// Gets or sets the control layout.
+        /// </summary>
+        [DataMember(Name = "ControlLayout", Order = 30, IsRequired = false)]
+        public double ControlLayout { get; set; }
+
+        /// <summary>
+        /// Gets or sets the form control events.
+        /// </summary>
+        [DataMember(Name = "FormControlEvents", Order = 31, IsRequired = false)]
+        public Agility.Sdk.Model.Forms.Events.FormEventCollection FormControlEvents { get; set; }
+
+        /// <summary>
+        /// Keeps members from a newer contract across a round trip.
+        /// </summary>
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        /// <summary>
+        /// Converts this object to the core model.
+        /// </summary>
+        public DalsaTix.Core.Model.Forms.Controls.CheckBoxControl ConvertToCoreModel()
+        {
+            var coreModelObject = new DalsaTix.Core.Model.Forms.Controls.CheckBoxControl();
+            coreModelObject.Text = this.Text;
+            coreModelObject.IsChecked = this.IsChecked;
+            coreModelObject.ErrorMessage = this.ErrorMessage;
+            coreModelObject.TextAlignment = (DalsaTix.Core.Model.Enumerations.TextAlignment)this.TextAlignment;
+            coreModelObject.ReadOnly = this.ReadOnly;
+            if (this.Font != null)
+            {
+                coreModelObject.Font = this.Font.ConvertToCoreModel();
+            }
+            coreModelObject.ShowLabel = this.ShowLabel;
+            coreModelObject.LabelPosition = (DalsaTix.Core.Model.Enumerations.LabelPosition)this.LabelPosition;
+            coreModelObject.IsValid = this.IsValid;
+            coreModelObject.Id = this.Id;
+            coreModelObject.Name = this.Name;
+            coreModelObject.ControlType = (DalsaTix.Core.Model.Enumerations.FormControlType)this.ControlType;
+            if (this.FormIdentity != null)
+            {
+                coreModelObject.FormIdentity = this.FormIdentity.ConvertToCoreModel();
+            }
+            coreModelObject.Width = this.Width;
+            coreModelObject.Height = this.Height;
+            coreModelObject.PercentageWidth = this.PercentageWidth;
+            coreModelObject.Visible = this.Visible;
+            coreModelObject.Enabled = this.Enabled;
+            coreModelObject.TabIndex = this.TabIndex;
+            coreModelObject.StyleSource = (DalsaTix.Core.Model.Enumerations.StyleSource)this.StyleSource;
+            coreModelObject.IsAutoGenerated = this.IsAutoGenerated;
+            coreModelObject.Style = this.Style;
+            if (this.Margin != null)
+            {
+                coreModelObject.Margin = this.Margin.ConvertToCoreModel();
+            }
+            coreModelObject.DisplayIndex = this.DisplayIndex;
+            coreModelObject.ToolTip = this.ToolTip;
+            coreModelObject.State = this.State;
+            coreModelObject.SecurityToken = this.SecurityToken;
+            coreModelObject.ExpandToFit = this.ExpandToFit;
+            coreModelObject.MinWidth = this.MinWidth;
+            coreModelObject.ControlLayout = this.ControlLayout;
+            if (this.FormControlEvents != null)
+            {
+                coreModelObject.FormControlEvents = new DalsaTix.Core.Model.Forms.Events.FormEventCollection();
+                this.FormControlEvents.ConvertCollectionToCoreModel(coreModelObject.FormControlEvents);
+            }
+            return coreModelObject;
+        }
+
+        /// <summary>
+        /// Fills this object from the core model.
+        /// </summary>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.CheckBoxControl coreModelObject)
+        {
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            this.Text = coreModelObject.Text;
+            this.IsChecked = coreModelObject.IsChecked;
+            this.ErrorMessage = coreModelObject.ErrorMessage;
+            this.TextAlignment = (Int16)coreModelObject.TextAlignment;
+            this.ReadOnly = coreModelObject.ReadOnly;
+            if (coreModelObject.Font != null)
+            {
+                this.Font = new Agility.Sdk.Model.Forms.Controls.FontInfo();
+                this.Font.ConvertFromCoreModel(coreModelObject.Font);
+            }
+            this.ShowLabel = coreModelObject.ShowLabel;
+            this.LabelPosition = (Int16)coreModelObject.LabelPosition;
+            this.IsValid = coreModelObject.IsValid;
+            this.Id = coreModelObject.Id;
+            this.Name = coreModelObject.Name;
+            this.ControlType = (Int16)coreModelObject.ControlType;
+            if (coreModelObject.FormIdentity != null)
+            {
+                this.FormIdentity = new Agility.Sdk.Model.Forms.FormIdentity();
+                this.FormIdentity.ConvertFromCoreModel(coreModelObject.FormIdentity);
+            }
+            this.Width = coreModelObject.Width;
+            this.Height = coreModelObject.Height;
+            this.PercentageWidth = coreModelObject.PercentageWidth;
+            this.Visible = coreModelObject.Visible;
+            this.Enabled = coreModelObject.Enabled;
+            this.TabIndex = coreModelObject.TabIndex;
+            this.StyleSource = (Int16)coreModelObject.StyleSource;
+            this.IsAutoGenerated = coreModelObject.IsAutoGenerated;
+            this.Style = coreModelObject.Style;
+            if (coreModelObject.Margin != null)
+            {
+                this.Margin = new Agility.Sdk.Model.Forms.Margin();
+                this.Margin.ConvertFromCoreModel(coreModelObject.Margin);
+            }
+            this.DisplayIndex = coreModelObject.DisplayIndex;
+            this.ToolTip = coreModelObject.ToolTip;
+            this.State = coreModelObject.State;
+            this.SecurityToken = coreModelObject.SecurityToken;
+            this.ExpandToFit = coreModelObject.ExpandToFit;
+            this.MinWidth = coreModelObject.MinWidth;
+            this.ControlLayout = coreModelObject.ControlLayout;
+            if (coreModelObject.FormControlEvents != null)
+            {
+                this.FormControlEvents = new Agility.Sdk.Model.Forms.Events.FormEventCollection();
+                this.FormControlEvents.ConvertFromCoreModel(coreModelObject.FormControlEvents);
+            }
+        }
+    }
+}

@@ -1,0 +1,68 @@
+namespace Agility.Sdk.Model.Forms
+{
+    using System;
+    using System.Runtime.Serialization;
+    using Agility.Common.Validation;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+    /// <summary>
+    /// The SDK form of <see cref="DalsaTix.Core.Model.Forms.FormIdentity"/>, converted to and from it member by member.
+    /// </summary>
+    [DataContract(Name = "FormIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FormIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.FormIdentity>
+    {
+        /// <summary>
+        /// Gets or sets the id.
+        /// </summary>
+        [DataMember(Name = "Id", Order = 1, IsRequired = false)]
+        public string Id { get; set; }
+
+        /// <summary>
+        /// Gets or sets the automatically populate.
+        /// </summary>
+        [DataMember(Name = "AutomaticallyPopulate", Order = 2, IsRequired = false)]
+        public bool AutomaticallyPopulate { get; set; }
+
+        /// <summary>
+        /// Gets or sets the name.
+        /// </summary>
+        [DataMember(Name = "Name", Order = 3, IsRequired = false)]
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the version.
+        /// </summary>
+        [DataMember(Name = "Version", Order = 4, IsRequired = false)]
+        public double Version { get; set; }
+
+        /// <summary>
+        /// Keeps members from a newer contract across a round trip.
+        /// </summary>
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        /// <summary>
+        /// Converts this object to the core model.
+        /// </summary>
+        public DalsaTix.Core.Model.Forms.FormIdentity ConvertToCoreModel()
+        {
+            var coreModelObject = new DalsaTix.Core.Model.Forms.FormIdentity();
+            coreModelObject.Id = this.Id;
+            coreModelObject.AutomaticallyPopulate = this.AutomaticallyPopulate;
+            coreModelObject.Name = this.Name;
+            coreModelObject.Version = this.Version;
+            return coreModelObject;
+        }
+
+        /// <summary>
+        /// Fills this object from the core model.
+        /// </summary>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.FormIdentity coreModelObject)
+        {
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            this.Id = coreModelObject.Id;
+            this.AutomaticallyPopulate = coreModelObject.AutomaticallyPopulate;
+            this.Name = coreModelObject.Name;
+            this.Version = coreModelObject.Version;
+        }
+    }
+}

@@ -1,0 +1,52 @@
+namespace Agility.Sdk.Model.Integration.CCM
+{
+    using System;
+    using System.Runtime.Serialization;
+    using Agility.Common.Validation;
+    using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+
+    /// <summary>
+    /// The SDK form of <see cref="DalsaTix.Core.Model.Integration.CCM.CCMImportSlot"/>, converted to and from it member by member.
+    /// </summary>
+    [DataContract(Name = "CCMImportSlot", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class CCMImportSlot : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.CCM.CCMImportSlot>
+    {
+        /// <summary>
+        /// Gets or sets the slot name.
+        /// </summary>
+        [DataMember(Name = "SlotName", Order = 1, IsRequired = false)]
+        public string SlotName { get; set; }
+
+        /// <summary>
+        /// Gets or sets the is required.
+        /// </summary>
+        [DataMember(Name = "IsRequired", Order = 2, IsRequired = false)]
+        public bool IsRequired { get; set; }
+
+        /// <summary>
+        /// Keeps members from a newer contract across a round trip.
+        /// </summary>
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        /// <summary>
+        /// Converts this object to the core model.
+        /// </summary>
+        public DalsaTix.Core.Model.Integration.CCM.CCMImportSlot ConvertToCoreModel()
+        {
+            var coreModelObject = new DalsaTix.Core.Model.Integration.CCM.CCMImportSlot();
+            coreModelObject.SlotName = this.SlotName;
+            coreModelObject.IsRequired = this.IsRequired;
+            return coreModelObject;
+        }
+
+        /// <summary>
+        /// Fills this object from the core model.
+        /// </summary>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.CCM.CCMImportSlot coreModelObject)
+        {
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            this.SlotName = coreModelObject.SlotName;
+            this.IsRequired = coreModelObject.IsRequired;
+        }
+    }
+}
