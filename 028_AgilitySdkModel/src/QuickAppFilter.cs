@@ -4,23 +4,15 @@ using System.Diagnostics.CodeAnalysis;
 
 
 using Agility.Common;
-using Agility.Common.Interfaces;
-using Agility.Common.Filtering;
 using Agility.Common.Validation;
 
 using Agility.Sdk.Model.Assets;
-using Agility.Sdk.Model.Participants;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Processes;
-using Agility.Sdk.Model.Integration.Transactions;
 using Agility.Sdk.Model.Forms;
-using Agility.Sdk.Model.Assignments;
-using Agility.Sdk.Model.ProcessActivityDefinitions;
 using Agility.Sdk.Model.WorkQueueDefinitions;
-using Agility.Sdk.Model.Enterprise.Operations;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Queries;
-using Agility.Sdk.Model.LogicalEntities;
 using Agility.Sdk.Model.Capture;
 
 namespace

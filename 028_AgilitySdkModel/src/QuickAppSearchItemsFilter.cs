@@ -5,8 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 
 
 using Agility.Common;
-using Agility.Common.Interfaces;
-using Agility.Common.Filtering;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Resources;

@@ -3,8 +3,6 @@ using System.Security.AccessControl;
 using System.Runtime.Serialization;
 using System.Diagnostics.CodeAnalysis;
 using Agility.Common;
-using Agility.Common.Interfaces;
-using Agility.Common.Filtering;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.CaptureSolutions;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;

@@ -5,7 +5,6 @@ namespace TaldeRo.Sdk
     using System.ServiceModel;
     using System.ServiceModel.Channels;
     using Agility.Sdk.Model;
-    using Agility.Sdk.Model.BusinessCalendar;
     using Agility.Sdk.Model.BusinessCalendars;
     using Agility.Sdk.Model.Factories;
     using Agility.Sdk.Model.Resources;

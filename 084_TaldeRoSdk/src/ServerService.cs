@@ -4,7 +4,6 @@ using System.Security;
 using System.Security.Permissions;
 using DalsaTix.Common.Utilities;
 using Agility.Sdk.Model;
-using Agility.Sdk.Model.BusinessCalendar;
 using Agility.Sdk.Model.BusinessRules;
 using Agility.Sdk.Model.CurrencyCodes;
 using Agility.Sdk.Model.CloudExtract;

@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.Activities
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.JobActivityWithDocumentsOutput coreModelObject)
         {
             // Throws for a null argument before any state is touched.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Only the document collection is filled from the core object here.
             this.Documents.ConvertFromCoreModel(coreModelObject.Documents);

@@ -446,7 +446,7 @@ namespace Agility.Sdk.Model.Activities
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.LiveActivity coreModelObject)
         {
             // Throws for a null argument before any member of this instance is changed.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The enumeration values are narrowed to Int16 with an unchecked cast, so the SDK side
             // carries the raw numeric value.

@@ -7,7 +7,6 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Nodes;
 using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Variables;
-using Agility.Sdk.Model.Enumerations;
 using CoreNode = DalsaTix.Core.Model.Nodes.Node;
 using Agility.Sdk.Model.Resources;
 using CoreResourceInfoActivity = DalsaTix.Core.Model.Activities.ResourceInfoActivity;

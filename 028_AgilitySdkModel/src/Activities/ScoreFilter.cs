@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.Activities
         /// <param name="coreModelObject">Core object</param>
         public void ConvertFromCoreModel(CoreScoreFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.ScoreOperator = (Int16)coreModelObject.ScoreOperator;
             if (coreModelObject.Filter != null)
             {

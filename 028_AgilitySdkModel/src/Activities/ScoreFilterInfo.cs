@@ -1,5 +1,4 @@
 using System;
-using Agility.Sdk.Model.Enumerations;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.Runtime.Serialization;
 using DalsaTix.Core.Model;
@@ -51,7 +50,7 @@ namespace Agility.Sdk.Model.Activities
         public void ConvertFromCoreModel(CoreScoreFilterInfo coreModelObject)
         {
             // A null argument is rejected up front, so the two reads below never see null.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Value = coreModelObject.Value;
             // Casting back to Int16 keeps the enum's numeric value, so a round trip returns the
             // same number.

@@ -6,7 +6,6 @@ using DalsaTix.Core.Model.Factories;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Nodes;
 using Agility.Sdk.Model.Processes;
-using Agility.Sdk.Model.Enumerations;
 using CoreNode = DalsaTix.Core.Model.Nodes.Node;
 using Agility.Sdk.Model.Variables;
 using CoreSleepActivity = DalsaTix.Core.Model.Activities.SleepActivity;

@@ -7,7 +7,6 @@ using Agility.Sdk.Model.WorkQueueDefinitions;
 using System.Windows.Media.TextFormatting;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Search.Filter;
 
 namespace Agility.Sdk.Model.Activities
 {
@@ -222,7 +221,7 @@ namespace Agility.Sdk.Model.Activities
         /// <param name="coreModelObject">Core object</param>
         public void ConvertFromCoreModel(CoreTakeNextActivityFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.ActivityName = coreModelObject.ActivityName;
             this.ActivitySlaStatus = (Int16)coreModelObject.ActivitySlaStatus;
             this.ActivityTypeFilters = (Int16)coreModelObject.ActivityTypeFilters;

@@ -132,7 +132,7 @@ namespace Agility.Sdk.Model.Activities
             /// <param name="nodeToMap">The node to map.</param>
             public void MapProperties(Nodes.Node nodeToMap)
             {
-                Common.Validation.ArgumentValidator.ValidateForNotNull("nodeToMap", nodeToMap);
+                Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("nodeToMap", nodeToMap);
 
                 base.MapProperties(nodeToMap);
 

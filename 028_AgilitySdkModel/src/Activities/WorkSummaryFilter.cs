@@ -54,7 +54,7 @@ namespace Agility.Sdk.Model.Activities
 
         public void ConvertFromCoreModel(CoreModel.Activities.WorkSummaryFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A null queue definition on the core object leaves the current property unchanged
             // rather than clearing it.
             if (coreModelObject.WorkQueueDefinition != null)

@@ -41,7 +41,7 @@ namespace Agility.Sdk.Model.Activities
         /// </summary>
         public new void ConvertFromCoreModel(CoreModel.Activities.WorkSummaryFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);
             if (coreModelObject.ResourceIdentity != null)
             {

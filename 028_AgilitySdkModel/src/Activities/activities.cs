@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
 using System.Runtime.Serialization;
-using Agility.Sdk.Model.Collections;
-using Agility.Sdk.Model.Configuration;
-using Agility.Sdk.Model.Enumerations;
 using Agility.Sdk.Model.Nodes;
 using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Variables;
@@ -11,8 +8,6 @@ using Agility.Common.Validation;
 using Agility.Sdk.Model.Users;
 using UserIdentities = Agility.Sdk.Model.Users.MapperUniqueIdentities;
 using Agility.Sdk.Model.Skins;
-using Agility.Sdk.Model.BulkOperations;
-using Agility.Sdk.Model.BapClient;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using CoreRetrySettings = DalsaTix.Core.Model.Activities.RetrySettings;
 using DalsaTix.Core.Model.Activities;

@@ -39,7 +39,7 @@ namespace Agility.Sdk.Model.Authentication
 
         public void ConvertFromCoreModel(Core_Authn.AuthenticationProviderSummary coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Identity is created in the constructor and filled in place here; a null Identity set
             // by a caller would make this call throw.
@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.Authentication
 
         public void ConvertFromCoreModel(Core_Authn.AuthenticationProviderIdentity coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             Id = coreModelObject.Id;
             Name = coreModelObject.Name;
@@ -134,7 +134,7 @@ namespace Agility.Sdk.Model.Authentication
 
         public void ConvertFromCoreModel(Core_Authn.AuthenticationProvidersForSignIn2 coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // When the core collection is null the empty collection from the constructor is kept,
             // so callers never see a null collection after this conversion.
@@ -193,7 +193,7 @@ namespace Agility.Sdk.Model.Authentication
 
         public void ConvertFromCoreModel(Core_Authn.AuthenticationProvidersForSignIn coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // A null core collection leaves the constructor's empty collection in place.
             if (coreModelObject.AuthenticationProviderIdentityCollection != null)
@@ -234,7 +234,7 @@ namespace Agility.Sdk.Model.Authentication
 
         public void ConvertFromCoreModel(Core_Authn.CertificateSettings coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.Certificate = coreModelObject.Certificate;
             this.Base64CertificateString = coreModelObject.Base64CertificateString;
@@ -298,7 +298,7 @@ namespace Agility.Sdk.Model.Authentication
 
         public void ConvertFromCoreModel(Core_Authn.LogOnSettings coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Protocol is a short on both sides, so it is copied without any enum mapping.
             this.Protocol = coreModelObject.Protocol;
@@ -326,7 +326,7 @@ namespace Agility.Sdk.Model.Authentication
 
         public void ConvertFromCoreModel(Core_Authn.ResponseDecryption coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // A null core collection keeps the empty collection from the constructor.
             if (coreModelObject.AssertionDecryptionSettings != null)
@@ -374,7 +374,7 @@ namespace Agility.Sdk.Model.Authentication
 
         public void ConvertFromCoreModel(Core_Authn.ResponseDecryptionSettings coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // CertificateAsset stays null when the core object has none, so ConvertToCoreModel
             // must check it before converting.
@@ -442,7 +442,7 @@ namespace Agility.Sdk.Model.Authentication
 
         public void ConvertFromCoreModel(Core_Authn.SignatureSettings coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The algorithm travels as a short; the reverse cast in ConvertToCoreModel does no
             // range check either.
@@ -505,7 +505,7 @@ namespace Agility.Sdk.Model.Authentication
 
         public void ConvertFromCoreModel(Core_Authn.UserClaim coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             ClaimType = coreModelObject.ClaimType;
             // Only the first core value survives the trip back; any further values are dropped,

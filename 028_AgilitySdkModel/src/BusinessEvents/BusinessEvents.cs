@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using Tsunami = DalsaTix.Core.Model;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.Administration;
-using Agility.Sdk.Model.Xml;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
 using Agility.Common.Validation;

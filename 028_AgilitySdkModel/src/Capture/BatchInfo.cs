@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using CoreModel = DalsaTix.Core.Model.Capture;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Common.Validation;
-using Agility.Common.Diagnostics;
 using DalsaTix.Core.Model.Capture;
 
 namespace Agility.Sdk.Model.Capture

@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
 
-using Agility.Common.Collection;
-using Agility.Common.IO;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Processes;

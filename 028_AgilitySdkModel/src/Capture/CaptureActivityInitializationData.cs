@@ -147,7 +147,7 @@ namespace Agility.Sdk.Model.Capture
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureActivityInitializationData coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             if (coreModelObject != null)
             {
                 if (coreModelObject.UsedDocumentTypes != null)

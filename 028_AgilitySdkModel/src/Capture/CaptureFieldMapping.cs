@@ -98,7 +98,7 @@ namespace Agility.Sdk.Model.Capture
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureFieldMapping coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.FieldIdentity.ConvertFromCoreModel(coreModelObject.FieldIdentity);
             this.UseInlineValue = coreModelObject.UseInlineValue;

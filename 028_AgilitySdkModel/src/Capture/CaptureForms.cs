@@ -118,7 +118,7 @@ namespace Agility.Sdk.Model.Capture
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureForms coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             if (coreModelObject.DocumentReviewForm != null)
             {

@@ -145,7 +145,7 @@ namespace Agility.Sdk.Model.Capture
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CapturePermissions coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Annotations = coreModelObject.Annotations;
             BatchEditingOperationsAccess = coreModelObject.BatchEditingOperationsAccess;
             ChangeDocumentsAccess = coreModelObject.ChangeDocumentsAccess;

@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.Capture
 
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.CaptureProjectData coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             if (coreModelObject.ProjectInfo != null)
             {

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Runtime.Serialization;
 using CoreModel = DalsaTix.Core.Model;
-using Agility.Sdk.Model.Concurrency;
 
 namespace Agility.Sdk.Model.Capture
 {

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Common.Collection;
 
 using CoreModel = DalsaTix.Core.Model;
 using CoreModelObject = DalsaTix.Core.Model.Capture.CaptureStorageSettings;

@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Capture
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
 
-    using Agility.Sdk.Model.Enumerations;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.Common.Reflection;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.Capture

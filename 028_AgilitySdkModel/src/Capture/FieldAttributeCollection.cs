@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Capture;
-using Agility.Sdk.Model.Custom.ConverterExtensions.Server;
-using DalsaTix.Core.Model.Collections;
 using CoreInterface = DalsaTix.Core.Model.Capture;
 
 namespace Agility.Sdk.Model.Capture

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using CoreModel = DalsaTix.Core.Model;
-using Agility.Sdk.Model.Concurrency;
 
 namespace Agility.Sdk.Model.Capture
 {

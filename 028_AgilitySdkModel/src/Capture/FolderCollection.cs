@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Capture;
-using DalsaTix.Core.Model.Collections;
 
 namespace Agility.Sdk.Model.Capture
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.Common.Reflection;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.Capture

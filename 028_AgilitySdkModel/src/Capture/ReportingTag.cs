@@ -3,7 +3,6 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Common.Validation;
 using ComponentModel = System.ComponentModel;
 using CodeAnalysis = System.Diagnostics.CodeAnalysis;
-using Agility.Sdk.Model.CommonCollections;
 using ServerCommon = DalsaTix.Core.Model.Common;
 
 namespace Agility.Sdk.Model.Capture

@@ -3,7 +3,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.Common.Reflection;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.Diagnostics.CodeAnalysis;
 

@@ -1,12 +1,10 @@
 using System.Runtime.Serialization;
 
-using Agility.Common.Collection;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 using CoreModel = DalsaTix.Core.Model;
 using CoreModelObject = DalsaTix.Core.Model.Capture.TableColumnIdentity;
-using Agility.Common.IO;
 
 namespace Agility.Sdk.Model.Capture
 {

@@ -1,12 +1,9 @@
 using System.Runtime.Serialization;
-using Agility.Common.Collection;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using CoreModelObject = DalsaTix.Core.Model.Capture.TableColumnCustomZoom;
 
 using CoreModel = DalsaTix.Core.Model;
-using Agility.Common.IO;
-using Agility.Common.Configuration;
 
 namespace Agility.Sdk.Model.Capture
 {

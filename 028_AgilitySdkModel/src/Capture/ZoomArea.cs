@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Common.Validation;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Capture.SDK;
 using CommonServer = DalsaTix.Core.Model.Common;
 using ServerCapture = DalsaTix.Core.Model.Capture;
 using ServerSettings = DalsaTix.Core.Model.Enumerations;

@@ -100,7 +100,7 @@ namespace Agility.Sdk.Model.CaptureDesign
 		/// </param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureDesign.BasicDocumentGroup coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			this.Id = coreModelObject.Id;
 			this.Name = coreModelObject.Name;

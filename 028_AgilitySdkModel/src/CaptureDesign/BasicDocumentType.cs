@@ -3,14 +3,11 @@ using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Core.Extensions;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.InputManager.DataModel;
 using DalsaTix.Core.Model.Variables;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Processes;
-using DalsaTix.Common.ExpressionBuilder;
 
 namespace Agility.Sdk.Model.CaptureDesign
 {

@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.TrainingResult coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.Quality = coreModelObject.Quality;
 
@@ -172,7 +172,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionArtefacts coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.ClassificationGroupIdentity.ConvertFromCoreModel(coreModelObject.ClassificationGroupIdentity);
             this.ExtractionGroupIdentity.ConvertFromCoreModel(coreModelObject.ExtractionGroupIdentity);
@@ -225,7 +225,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// </summary>
         public new void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.DeleteArtefactOptions coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             base.ConvertFromCoreModel(coreModelObject);
         }
@@ -456,7 +456,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.DocumentField coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.Name = coreModelObject.Name;
             this.DisplayName = coreModelObject.DisplayName;
@@ -601,7 +601,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// </summary>
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionStep coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.Enabled = coreModelObject.Enabled;
             this.ExpectedDuration = coreModelObject.ExpectedDuration;

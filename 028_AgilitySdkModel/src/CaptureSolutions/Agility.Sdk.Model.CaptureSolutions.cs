@@ -4,16 +4,13 @@ namespace Agility.Sdk.Model.CaptureSolutions
     using System.Runtime.Serialization;
     using System.ServiceModel;
 
-    using Agility.Common.Net.DataContracts;
 
     using DalsaTix.Core.Model;
 
-    using Agility.Sdk.Model.Enumerations;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Logging;
     using Processes;
     using Resources;
-    using UserOperations;
 
     /// <summary>
     /// Represents information about an executed project export.

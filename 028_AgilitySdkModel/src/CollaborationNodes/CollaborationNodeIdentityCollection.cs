@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.CollaborationNodes
 {
     using System.Runtime.Serialization;
 
-    using Agility.Sdk.Model.Attributes;
 
     using CoreModel = DalsaTix.Core.Model.CollaborationNodes;
 

@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Common
     using System.Runtime.Serialization;
 
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Attributes;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using CoreModel = DalsaTix.Core.Model.Common;
     using SDKModel = Agility.Sdk.Model;

@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Common
     using System.Runtime.Serialization;
 
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Attributes;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using CoreModel = DalsaTix.Core.Model.Common;
 

@@ -1,7 +1,6 @@
 namespace Agility.Sdk.Model.Compare
 {
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Attributes;
     using DalsaTix.Core.Model.Enumerations;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using CoreModel = DalsaTix.Core.Model.Compare;

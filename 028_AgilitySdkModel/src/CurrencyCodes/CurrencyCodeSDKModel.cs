@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.CurrencyCodes
     using System.ComponentModel;
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Attributes;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Resources;
     using CoreModel = DalsaTix.Core.Model.CurrencyCodes;

@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.CustomException
     using System.Runtime.Serialization;
 
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Attributes;
     using Agility.Sdk.Model.Nodes;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Common.ErrorHandling;

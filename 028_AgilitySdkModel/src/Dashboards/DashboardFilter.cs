@@ -5,7 +5,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-using Agility.Common.Interfaces.SessionManager;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Categories;

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
 
-using Agility.Common.Interfaces.SessionManager;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 

@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Runtime.Serialization;
 
-using Agility.Common.Interfaces.SessionManager;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 

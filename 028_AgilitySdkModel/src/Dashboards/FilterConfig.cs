@@ -3,7 +3,6 @@
 using System;
 using System.Runtime.Serialization;
 
-using Agility.Common.Interfaces.SessionManager;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Processes;

@@ -1,7 +1,6 @@
 namespace Agility.Sdk.Model.Dashboards
 {
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Attributes;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using System.Runtime.Serialization;
 

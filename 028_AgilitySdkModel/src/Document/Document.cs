@@ -105,7 +105,7 @@ namespace Agility.Sdk.Model.Document
 		/// </summary>
 		public void ConvertFromCoreModel(SvrModel.Document.CreateDocumentInfo coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			this.TemplatePath = coreModelObject.TemplatePath;
 			this.DocumentId = coreModelObject.DocumentId;
@@ -171,7 +171,7 @@ namespace Agility.Sdk.Model.Document
 		public void ConvertFromCoreModel(SvrModel.Document.DocumentTemplateInfo coreModelObject)
 		{
 			// Rejects a null source before copying, so a failed call leaves this object unchanged.
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			this.TemplateName = coreModelObject.TemplatePath;
 			this.LoadFromStore = coreModelObject.LoadFromStore;

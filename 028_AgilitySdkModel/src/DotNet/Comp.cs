@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Agility.Sdk.Model.ConvertServerModels;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Common;
 using DalsaTix.Core.Model.DotNet;

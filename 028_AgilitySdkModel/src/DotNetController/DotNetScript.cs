@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.ModelBase;
-using Agility.Sdk.ModelBase.Validation;
 using Agility.Sdk.Model.References.DotNet;
 
 namespace Agility.Sdk.Model.DotNetController

@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.ModelBase;
-using Agility.Sdk.ModelBase.Validation;
 
 namespace Agility.Sdk.Model.DotNetController
 {

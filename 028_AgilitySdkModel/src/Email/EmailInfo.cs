@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Email
     using System.Runtime.Serialization;
 
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Enumerations;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Variables;
 

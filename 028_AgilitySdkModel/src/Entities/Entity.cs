@@ -1,13 +1,10 @@
 namespace Agility.Sdk.Model.Entities
 {
-    using Agility.Common.DataObject;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Processes;
     using Agility.Sdk.Model.Sections;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Entities;
-    using Agility.TimedBlocks;
     using System.Runtime.Serialization;
 
     /// <summary>

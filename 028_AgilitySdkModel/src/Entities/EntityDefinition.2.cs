@@ -2,13 +2,10 @@ namespace Agility.Sdk.Model.Entities
 {
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Categories;
-    using Agility.Sdk.Model.Explorer;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Processes;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Entities;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.TimedBlocks;
     using System;
     using System.ComponentModel;
     using System.Linq;

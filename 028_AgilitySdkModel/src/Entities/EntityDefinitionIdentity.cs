@@ -2,9 +2,7 @@ namespace Agility.Sdk.Model.Entities
 {
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Entities;
-    using Agility.TimedBlocks;
     using System.ComponentModel.DataAnnotations;
     using System.Runtime.Serialization;
 

@@ -1,6 +1,5 @@
 namespace Agility.Sdk.Model.Entities
 {
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using System.Runtime.Serialization;
 
     /// <summary>

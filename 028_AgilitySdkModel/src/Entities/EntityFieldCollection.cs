@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Entities
 {
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using System.Runtime.Serialization;
 
     /// <summary>

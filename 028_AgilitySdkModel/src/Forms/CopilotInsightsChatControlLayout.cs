@@ -54,7 +54,7 @@ namespace Agility.Sdk.Model.Forms
         /// </summary>
         public void ConvertFromCoreModel (DalsaTix.Core.Model.Forms.CopilotInsightsChatControlLayout coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			// Narrowing the enum to short wraps silently if its value is outside the short range.
 			WidthMode = (short)coreModelObject.WidthMode;

@@ -62,7 +62,7 @@ namespace Agility.Sdk.Model.Forms
         /// <param name="coreModelObject">an instance of <see cref="DalsaTix.Core.Model.Forms.MFPScanTakeActivityForm" />.</param>
         public override void ConvertFromCoreModel(coreFormModels.Form coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Only the shared base fields are copied, because this form adds no data of its own.
             base.ConvertFromCoreModel(coreModelObject);
         }

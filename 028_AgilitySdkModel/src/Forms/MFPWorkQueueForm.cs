@@ -81,7 +81,7 @@ namespace Agility.Sdk.Model.Forms
         /// <param name="coreModelObject">an instance of <see cref="DalsaTix.Core.Model.Forms.MFPWorkQueueForm"/>.</param>
         public override void ConvertFromCoreModel(coreFormModels.Form coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);
             // The cast with "as" gives null for any other core form type, so the work type read
             // below needs a core work queue form.

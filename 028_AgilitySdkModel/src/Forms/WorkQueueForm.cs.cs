@@ -54,7 +54,7 @@ namespace Agility.Sdk.Model.Forms
         /// <inheritdoc />
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Form coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             // The base conversion copies the inherited form properties first; only WorkType is
             // handled here.
             base.ConvertFromCoreModel(coreModelObject);

@@ -5,9 +5,7 @@ namespace Agility.Sdk.Model.Integration
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Administration;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using Agility.Sdk.Model.Skills;
     using Agility.Sdk.Model.Variables;
     using CoreModel = DalsaTix.Core.Model;
 

@@ -272,7 +272,7 @@ namespace Agility.Sdk.Model.Integration
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.DaxAttribute coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             EntityTypeName = coreModelObject.EntityTypeName;
             HasChild = coreModelObject.HasChild;

@@ -40,7 +40,7 @@ namespace Agility.Sdk.Model.Integration
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.DaxColumn coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             ColumnName = coreModelObject.ColumnName;
             ColumnValueVariable = coreModelObject.ColumnValueVariable;
         }
@@ -219,7 +219,7 @@ namespace Agility.Sdk.Model.Integration
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.DaxEntity coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             ServiceFileName = coreModelObject.ServiceFileName;
             XsdName = coreModelObject.XsdName;
@@ -357,7 +357,7 @@ namespace Agility.Sdk.Model.Integration
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.DaxField coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.AttributeName = coreModelObject.AttributeName;
             this.AttributeValue = coreModelObject.AttributeValue;
             this.Type = coreModelObject.FieldType;
@@ -413,7 +413,7 @@ namespace Agility.Sdk.Model.Integration
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.DaxFieldValue coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Name = coreModelObject.Name;
             Value = coreModelObject.Value;
         }

@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 using System.Security.Cryptography.X509Certificates;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using DalsaTix.Core.Model.AgilityConstant.Constants;
 using DalsaTix.Integration.Model.Integration;
 using System.Xml.Serialization;
 

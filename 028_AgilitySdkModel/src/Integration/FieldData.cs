@@ -4,8 +4,6 @@ using System.Runtime.Serialization;
 using System.ComponentModel;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using DalsaTix.Core.Model.AgilityConstant.Constants;
-using Agility.TimedBlocks;
 
 namespace Agility.Sdk.Model.Integration
 {

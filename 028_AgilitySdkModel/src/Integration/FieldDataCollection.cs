@@ -1,6 +1,5 @@
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using DalsaTix.Core.Model.AgilityConstant.Constants;
 using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.Integration

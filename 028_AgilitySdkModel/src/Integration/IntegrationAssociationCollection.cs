@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Integration
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
 
     /// <summary>
     /// Defines an SDK Model IntegrationAssociation collection type.

@@ -4,9 +4,7 @@ namespace Agility.Sdk.Model.Integration
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.TimedBlocks;
 
     /// <summary>
     /// Contains Identification information related to an Integration Site Association Collection.

@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Integration
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
-    using Agility.Common.Diagnostics;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Resources;

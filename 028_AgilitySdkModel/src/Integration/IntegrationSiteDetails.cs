@@ -6,9 +6,7 @@ namespace Agility.Sdk.Model.Integration
     using System.Xml.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.TimedBlocks;
 
     /// <summary>
     /// Defines an SDK Model IntegrationSiteDetails.

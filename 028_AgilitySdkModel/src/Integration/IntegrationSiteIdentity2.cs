@@ -7,9 +7,7 @@ namespace Agility.Sdk.Model.Integration
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Categories;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.TimedBlocks;
 
     /// <summary>
     /// Defines an Custom SDK Model IntegrationSiteIdentity2.

@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Integration
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using System.ComponentModel;
-    using Agility.Sdk.Model.Extensions;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
     /// <summary>

@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Integration
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.Sdk.Model.Extensions;
     using System.ComponentModel;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 

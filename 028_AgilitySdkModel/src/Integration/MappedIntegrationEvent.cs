@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Integration
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Extensions;
     using Agility.Sdk.Model.Resources;
     using System.ComponentModel;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;

@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Integration
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Integration.Dax;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.Integration.Zenderex;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.Integration
@@ -76,7 +75,7 @@ namespace Agility.Sdk.Model.Integration
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.Zenderex.RobotSettings coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             if (coreModelObject.IntegrationSiteIdentity != null)
             {

@@ -188,7 +188,7 @@ namespace Agility.Sdk.Model.JobSchedulers
         /// <param name="coreModelObject">The Core Model representation of the JobSchedule</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.JobSchedulers.JobSchedule coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             if (coreModelObject.Category != null)
             {
                 Category = new Categories.CategoryIdentity();

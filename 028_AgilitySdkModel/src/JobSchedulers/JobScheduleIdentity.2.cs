@@ -79,7 +79,7 @@ namespace Agility.Sdk.Model.JobSchedulers
         /// <param name="coreModelObject">The Core Model representation of the JobSchedulIdentity</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.JobSchedulers.JobScheduleIdentity coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Id = coreModelObject.Id;
             // An empty core ScheduleId keeps the current value instead of overwriting it.
             if (!string.IsNullOrEmpty(coreModelObject.ScheduleId)) ScheduleId = coreModelObject.ScheduleId;

@@ -58,7 +58,7 @@ namespace Agility.Sdk.Model.JobSchedulers
         public void ConvertFromCoreModel(CoreModel.JobScheduleIdentity coreModelObject)
         {
            // Rejected when null before Id is changed.
-           Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+           Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             
             Id = coreModelObject.Id;
         }

@@ -167,7 +167,7 @@ namespace Agility.Sdk.Model.JobSchedulers
         public void ConvertFromCoreModel(CoreModel.JobScheduleSummary coreModelObject)
         {
             // Rejected when null before any member is replaced.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             
             // Identity is always replaced with a new instance. The identity converter then rejects
             // a null core Identity.

@@ -58,7 +58,7 @@ namespace Agility.Sdk.Model.JobSchedulers
         /// <param name="coreModelObject">The Core Model representation of the JobSchedule</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.JobSchedulers.JobSchedules coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A null core collection leaves the existing SDK collection as it is.
             if (coreModelObject.JobScheduleCollection != null)
             {

@@ -168,7 +168,7 @@ namespace Agility.Sdk.Model.JobSchedulers
         public void ConvertFromCoreModel(DalsaTix.Core.Model.JobSchedulers.UpdatedSchedule coreModelObject)
         {
             // Rejects a null source before any field is read.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             if (coreModelObject.Category != null)
             {

@@ -92,7 +92,7 @@ namespace Agility.Sdk.Model.JobSchedules
         public void ConvertFromCoreModel(DalsaTix.Core.Model.JobSchedulers.DeploymentScheduleSettings coreModelObject)
         {
             // A null core object fails validation here instead of returning an empty result.
-            Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 
             if (coreModelObject.DeploymentSettings != null)
             {

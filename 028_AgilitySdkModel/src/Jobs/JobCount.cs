@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.Jobs
         /// <returns>JobCount</returns>
         public void ConvertFromCoreModel(ServerCoreModel.JobCount coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Status = (short)coreModelObject.Status;
             // The core Count is narrowed to short. A count above 32767 would not keep its value.
             Count = (short)coreModelObject.Count;

@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Jobs
         {
             // The two filter values are copied straight across; apart from the null check on the
             // argument, nothing is validated.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             JobStatusFilter = coreModelObject.JobStatusFilter;
             JobTypeFilter = coreModelObject.JobTypeFilter;
         }

@@ -293,7 +293,7 @@ namespace Agility.Sdk.Model.Jobs
         /// <param name="coreModelObject">An instance of the Core Model JobDocumentRule.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobDocumentRule coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // All assignments go through the property setters, so converting raises
             // PropertyChanged once per assignment for any attached listener.

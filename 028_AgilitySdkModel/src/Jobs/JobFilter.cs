@@ -485,7 +485,7 @@ namespace Agility.Sdk.Model.Jobs
         {
             // A null source is rejected before any field is touched, so a failed call leaves this
             // instance unchanged.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Job is always replaced with a new identity, even when the core Id is null or empty.
             // After this call Job is never null.

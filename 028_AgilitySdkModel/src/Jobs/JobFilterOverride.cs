@@ -158,7 +158,7 @@ namespace Agility.Sdk.Model.Jobs
         {
             // The Use* flags and their values are copied as separate fields. A value such as
             // JobStatus is carried across even when its matching flag is false.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             
             UseJobStatus = coreModelObject.UseJobStatus;
             // The core enums are narrowed to short for the wire and cast back to the enum in

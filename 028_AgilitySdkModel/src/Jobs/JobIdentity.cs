@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.Jobs
         {
             // Rejected when null with the label "Job Identity". The Id is assigned only after
             // validation passes.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("Job Identity", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("Job Identity", coreModelObject);
             // Copied as is. A null core Id makes this Id null, which replaces the empty-string
             // default.
             Id = coreModelObject.Id;

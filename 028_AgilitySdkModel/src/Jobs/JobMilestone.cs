@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Jobs
         public void ConvertFromCoreModel(CoreModel.JobMilestone coreModelObject)
         {
             // Rejected when null before any field is read.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             Name = coreModelObject.Name;
             // Reads .Value, so the core TargetFinishTime must have a value. A null here throws

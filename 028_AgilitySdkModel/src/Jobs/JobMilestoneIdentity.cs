@@ -51,7 +51,7 @@ namespace Agility.Sdk.Model.Jobs
         public void ConvertFromCoreModel(ServerCoreModel.JobMilestoneIdentity coreModelObject)
         {
             // Only the argument itself is checked. A null Name on the core object is accepted.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Name = coreModelObject.Name;
         }
     }

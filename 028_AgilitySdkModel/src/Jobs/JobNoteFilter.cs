@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Agility.Sdk.Model.Enumerations;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Resources;
 using DalsaTix.Core.Model;

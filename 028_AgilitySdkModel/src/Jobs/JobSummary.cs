@@ -226,7 +226,7 @@ namespace Agility.Sdk.Model.Jobs
         {
             // Rejected when null. Everything after this writes into objects created by the
             // constructor.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Only the Id of the existing identity is overwritten. Any other state on it is kept.
             Identity.Id = coreModelObject.Id;

@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Jobs
         /// <param name="coreModelObject"></param>
         public void ConvertFromCoreModel(ServerCoreModel.PurgeJobsOptions coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The nullable dates are copied as they are, so a null on the core side stays null
             // here.
             FromDate = coreModelObject.FromDate;

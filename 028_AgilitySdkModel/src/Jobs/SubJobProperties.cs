@@ -144,7 +144,7 @@ namespace Agility.Sdk.Model.Jobs
         /// <param name="coreModelObject"></param>
         public void ConvertFromCoreModel(ServerCoreModel.SubJobProperties coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             JobIdentity.ConvertFromCoreModel(coreModelObject.JobIdentity);
             SubJobIdentity.ConvertFromCoreModel(coreModelObject.SubJobIdentity);
             Process.ConvertFromCoreModel(coreModelObject.Process);

@@ -90,7 +90,7 @@ namespace Agility.Sdk.Model.Jobs
         /// <returns>SyncJobWithDocuments</returns>
         public void ConvertFromCoreModel(ServerCoreModel.SyncJobWithDocuments coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             if (coreModelObject != null)
             {
                 // A new JobIdentity is created only when the core object has one. Otherwise the

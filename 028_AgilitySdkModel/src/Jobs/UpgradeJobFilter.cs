@@ -81,7 +81,7 @@ namespace Agility.Sdk.Model.Jobs
         /// <returns>UpgradeJobFilter</returns>
         public void ConvertFromCoreModel(ServerCoreModel.UpgradeJobFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             
             // The existing Process and Category instances are filled in place rather than
             // replaced. Any reference a caller already holds therefore sees the new values.

@@ -1,4 +1,3 @@
-using Agility.Common.Data.Exception;
 using Agility.Common.Validation;
 using System.Runtime.Serialization;
 using CoreModel = DalsaTix.Core.Model.Licensing;

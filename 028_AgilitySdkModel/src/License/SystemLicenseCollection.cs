@@ -1,5 +1,4 @@
 using CoreModel = DalsaTix.Core.Model.Licensing;
-using Agility.Common.Data.Exception;
 using Agility.Common.Validation;
 using System.Runtime.Serialization;
 

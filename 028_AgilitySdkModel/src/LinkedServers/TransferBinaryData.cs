@@ -122,7 +122,7 @@ namespace Agility.Sdk.Model.LinkedServers
         {
             // Throws before any member of this instance is changed, so a null argument leaves the
             // contract as it was.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.BatchId = coreModelObject.BatchId;
             this.TransferBatchId = coreModelObject.TransferBatchId;
             // Offsets and credentials are filled into the existing instances rather than replaced

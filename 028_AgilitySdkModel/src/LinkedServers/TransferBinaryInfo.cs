@@ -88,7 +88,7 @@ namespace Agility.Sdk.Model.LinkedServers
         /// <param name="coreModelObject">the core model object to convert.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.LinkedServers.TransferBinaryInfo coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A null source collection leaves the current mappings unchanged rather than clearing
             // them.
             if (coreModelObject.BinaryMappings != null)

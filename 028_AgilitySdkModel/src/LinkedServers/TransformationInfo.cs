@@ -76,7 +76,7 @@ namespace Agility.Sdk.Model.LinkedServers
         /// <param name="coreModelObject">the core model object to convert.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.LinkedServers.TransformationInfo coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A null source leaves the current TransferBinaryInfo as it was rather than setting it
             // to null.
             if (coreModelObject.TransferBinaryInfo != null)

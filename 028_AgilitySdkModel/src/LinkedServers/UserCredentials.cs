@@ -86,7 +86,7 @@ namespace Agility.Sdk.Model.LinkedServers
         /// <param name="coreModelObject">the core model object to convert.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.LinkedServers.UserCredentials coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // This raises two PropertyChanged events: UserName first, then Password.
             this.UserName = coreModelObject.UserName;
             this.Password = coreModelObject.Password;

@@ -126,7 +126,7 @@ namespace Agility.Sdk.Model.Nodes
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.BranchingRule coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The existing destination is updated in place, so no DestinationNode change
             // notification is raised.

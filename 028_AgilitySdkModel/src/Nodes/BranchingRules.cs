@@ -141,7 +141,7 @@ namespace Agility.Sdk.Model.Nodes
         /// <param name="coreModelObject"></param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.BranchingRules coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Rules is filled in place, so the existing collection instance is kept and no Rules
             // change notification fires.

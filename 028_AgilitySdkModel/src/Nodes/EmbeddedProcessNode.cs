@@ -117,7 +117,7 @@ namespace Agility.Sdk.Model.Nodes
         /// <param name="nodeToMap">The node to map.</param>
         public void MapProperties(Node nodeToMap)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("nodeToMap", nodeToMap);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("nodeToMap", nodeToMap);
 
             base.MapProperties(nodeToMap);
         }

@@ -43,7 +43,7 @@ namespace Agility.Sdk.Model.Nodes
         public void MapProperties(Node nodeToMap)
         {
             // Only adds a null check before the base mapping.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("nodeToMap", nodeToMap);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("nodeToMap", nodeToMap);
 
             base.MapProperties(nodeToMap);
         }

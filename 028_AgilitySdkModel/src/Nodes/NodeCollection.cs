@@ -2,8 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Utilities;
-using Galtarix.TaldeRo.DocumentServices.Dto.KnowledgeBuilder.Nodes;
 
 namespace Agility.Sdk.Model.Nodes
 {

@@ -214,7 +214,7 @@ namespace Agility.Sdk.Model.Nodes
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.ActivityPrecondition coreModelObject)
         {
             // Throws for a null argument before any property is touched.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.Position = coreModelObject.Position;
             this.OpenBrackets = coreModelObject.OpenBrackets;

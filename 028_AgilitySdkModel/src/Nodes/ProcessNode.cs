@@ -2,7 +2,6 @@ using Agility.Common.Validation;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Nodes;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.Nodes.Fields;
 using Agility.Sdk.Model.Resources;
 using Agility.Sdk.Model.Targets;
 using System.ComponentModel;

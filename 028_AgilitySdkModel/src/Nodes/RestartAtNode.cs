@@ -142,7 +142,7 @@ namespace Agility.Sdk.Model.Nodes
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.RestartAtNode coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.Id = coreModelObject.Id;
             this.Name = coreModelObject.Name;

@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Nodes
     using System.Diagnostics.CodeAnalysis;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using Agility.Sdk.Model.OperationResult;
     using Agility.Sdk.Model.Processes;
     using DalsaTix.Core.Model.Enumerations;
     using NodeFactory = DalsaTix.Core.Model.Factories.NodeFactory;

@@ -78,7 +78,7 @@ public class OAuthClientAssertionSettings
     #region Methods
     public void ConvertFromCoreModel(CoreModelObject coreModelObject)
     {
-        Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+        Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
         this.Issuer = coreModelObject.Issuer;
         this.Subject = coreModelObject.Subject;

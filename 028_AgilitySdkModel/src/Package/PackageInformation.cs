@@ -184,7 +184,7 @@ public class PackageInformation
     public virtual void ConvertFromCoreModel(CoreModelObject coreModelObject)
     {
         // Throws on a null core object before any property of this instance is changed.
-        Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+        Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
         ExportedProcessCollection = new Sdk.Model.Processes.ExportedProcessCollection();
         if (coreModelObject.ExportedProcessCollection != null)
@@ -295,7 +295,7 @@ public class PackageInformation2
     public override void ConvertFromCoreModel(CoreModelObject coreModelObject)
     {
         // Checked here as well so that null fails before the base conversion runs.
-        Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+        Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
         base.ConvertFromCoreModel(coreModelObject);
 

@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Assets;
 using Agility.Sdk.Model.BusinessEvents;
-using Agility.Sdk.Model.CaptureConfiguration;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Checklists;
 using Agility.Sdk.Model.CurrencyCodes;

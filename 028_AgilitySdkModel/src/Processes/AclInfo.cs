@@ -5,7 +5,6 @@ using Agility.Sdk.Model;
 using Agility.Common.Validation;
 using Agility.Sdk.Model;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.XmlSerialization;
 
 namespace Agility.Sdk.Model.Processes
 {

@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 
 using Agility.Common.Validation; 
 using Agility.Sdk.Model.Resources;
-using Agility.Sdk.Model.XmlSerialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 using System.ComponentModel;

@@ -5,7 +5,6 @@ using Agility.Sdk.Model;
 using Agility.Sdk.Model.Variables;
 
 using Agility.Common.Validation;
-using Agility.Sdk.Model.XmlSerialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 using System.ComponentModel;

@@ -8,7 +8,6 @@ using Agility.Sdk.Model;
 
 using Agility.Sdk.Model;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.XmlSerialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 using System.ComponentModel;

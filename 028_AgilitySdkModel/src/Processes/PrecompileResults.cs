@@ -2,11 +2,9 @@ using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.ServiceModel.Web;
-using Agility.Common.Resources;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Common;
 

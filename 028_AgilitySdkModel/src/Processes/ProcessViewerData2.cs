@@ -1,11 +1,9 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.ServiceModel.Web;
-using Agility.Common.Resources;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Jobs;
-using DalsaTix.Core.Model.Exceptions;
 
 using Agility.Sdk.Model.Variables;
 using Agility.Sdk.Model.Processes.Debug;

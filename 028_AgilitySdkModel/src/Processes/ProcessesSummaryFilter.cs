@@ -1,11 +1,9 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.ServiceModel.Web;
-using Agility.Common.Resources;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Common;
 

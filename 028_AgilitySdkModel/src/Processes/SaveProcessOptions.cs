@@ -10,7 +10,6 @@ using Agility.Sdk.Model.Variables;
 using Agility.Sdk.Model;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Variables;
-using Agility.Sdk.Model.XmlSerialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.Processes

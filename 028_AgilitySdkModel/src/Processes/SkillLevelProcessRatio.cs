@@ -7,7 +7,6 @@ using Agility.Sdk.Model.Resources;
 
 using Agility.Sdk.Model;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.XmlSerialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Agility.Sdk.Model.Common.Model;
 using Agility.Sdk.Model.Resources;
 using Core = DalsaTix.Core.Model;
 

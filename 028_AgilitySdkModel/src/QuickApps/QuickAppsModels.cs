@@ -17,10 +17,6 @@ using SdkResources = Agility.Sdk.Model.Resources;
 using SdkIntegration = Agility.Sdk.Model.Integration;
 
 using Agility.Sdk.Model.Integration.GenerativeAI;
-using Agility.Sdk.Model.WorkItemQueues.Queries;
-using Agility.Sdk.Model.LandingPage;
-using Agility.Sdk.Model.ProcessModel.Definition;
-using Agility.Sdk.Model.ProcessModel;
 
 #pragma warning disable 1591
 namespace Agility.Sdk.Model.QuickApps

@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using CoreModel = DalsaTix.Core.Model.Reports;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Common.Validation;
-using Agility.Common.Diagnostics;
 
 namespace Agility.Sdk.Model.Reports
 {

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.Multitenancy;
 using Agility.Sdk.Model.Roles;
 using DalsaTix.Core.Model.Resources;
 

@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Resources
     using System.Diagnostics.CodeAnalysis;
     using System.ComponentModel;
     using System.Runtime.Serialization;
-    using Agility.Common.Settings;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Server = DalsaTix;
 
@@ -127,7 +126,7 @@ namespace Agility.Sdk.Model.Resources
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceAccess coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The existing ResourceIdentity is filled in place, so no ResourceIdentity change
             // notification is raised.
             this.ResourceIdentity.ConvertFromCoreModel(coreModelObject.ResourceIdentity);

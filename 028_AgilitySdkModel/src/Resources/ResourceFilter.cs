@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Resources
     using System;
     using System.Linq;
     using System.Runtime.Serialization;
-    using Agility.Common.Settings;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Server = DalsaTix;
 
@@ -120,7 +119,7 @@ namespace Agility.Sdk.Model.Resources
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The nested identities are filled in place rather than replaced, so ResourceIdentity
             // and CategoryIdentity must be non-null when this runs. ConvertToCoreModel, by
             // contrast, skips a null one.

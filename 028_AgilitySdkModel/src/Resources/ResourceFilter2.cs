@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Agility.Sdk.Model.Serialization;
 using Agility.Sdk.Model.Categories;
 using System.Runtime.Serialization;
 using System.ServiceModel;

@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Resources
     using System.Linq;
     using System.Runtime.Serialization;
     using System.Security.Cryptography.X509Certificates;
-    using Agility.Common.Settings;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Server = DalsaTix;
 
@@ -67,7 +66,7 @@ namespace Agility.Sdk.Model.Resources
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceIconSettings coreModelObject)
         {
             // The source must not be null. Fields are copied only after this check.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The assignment order differs from ConvertToCoreModel and has no effect, since each
             // property is independent.

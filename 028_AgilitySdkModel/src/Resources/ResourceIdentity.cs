@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Resources
     using System.Linq;
     using System.Runtime.Serialization;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.Common.Settings;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Server = DalsaTix;
 
@@ -114,7 +113,7 @@ namespace Agility.Sdk.Model.Resources
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceIdentity coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // During this copy only Name can raise PropertyChanged, and only when the new name
             // differs.
             this.Id = coreModelObject.Id;

@@ -1,7 +1,6 @@
 namespace Agility.Sdk.Model.Resources
 {
     using System.Runtime.Serialization;
-    using Agility.Common.Settings;
     using Server = DalsaTix;
 
     /// <summary>

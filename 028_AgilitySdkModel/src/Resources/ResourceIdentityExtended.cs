@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Agility.Sdk.Model.Serialization;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;

@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Resources
 	using System.Linq;
 	using System.Runtime.Serialization;
 	using System.Xml.Serialization;
-    using Agility.Common.Settings;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Categories;
     using Server = DalsaTix;
@@ -165,7 +164,7 @@ namespace Agility.Sdk.Model.Resources
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceSummary coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Identity and Category are filled in place, so both must be non-null here.
             this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
             this.Category.ConvertFromCoreModel(coreModelObject.Category);

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Agility.Sdk.Model.Serialization;
 using Agility.Sdk.Model.Categories;
 using System.Runtime.Serialization;
 using System.ServiceModel;

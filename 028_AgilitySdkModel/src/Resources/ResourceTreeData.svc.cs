@@ -157,7 +157,7 @@ using Core = DalsaTix.Core;
     /// </summary>
     public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceTreeData coreModelObject)
     {
-      Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+      Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
       if (coreModelObject.WorkingCategory != null)
       {

@@ -132,7 +132,7 @@ namespace Agility.Sdk.Model.Resources
     /// </summary>
     public void ConvertFromCoreModel(SdkModel coreModelObject)
     {
-      Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+      Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
       this.ManagerialLevel = coreModelObject.ManagerialLevel;
       this.ShowCategories = coreModelObject.ShowCategories;

@@ -88,7 +88,7 @@ namespace Agility.Sdk.Model.Resources
 
     public void ConvertFromCoreModel(DalsaTix.Core.Model.Audit.SkillLevelHistory coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
       
 			//Nested Complex Objects
       if (coreModelObject.Identity != null)

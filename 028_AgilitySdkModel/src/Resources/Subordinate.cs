@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Resources
     using System;
     using System.Linq;
     using System.Runtime.Serialization;
-    using Agility.Common.Settings;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Server = DalsaTix;
 
@@ -84,7 +83,7 @@ namespace Agility.Sdk.Model.Resources
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.Subordinate coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Both nested objects are filled in place rather than replaced.
             this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
             this.Server.ConvertFromCoreModel(coreModelObject.Server);

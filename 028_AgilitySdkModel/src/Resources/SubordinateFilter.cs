@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Resources
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
     using System.Runtime.Serialization;
-    using Agility.Common.Settings;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Server = DalsaTix;
 
@@ -82,7 +81,7 @@ namespace Agility.Sdk.Model.Resources
         {
             // The source must not be null. The order in which the four flags are assigned has no
             // effect.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.IncludeUser = coreModelObject.IncludeUser;
             this.GetIndirectSubordinates = coreModelObject.GetIndirectSubordinates;
             this.UseGroupSubordinates = coreModelObject.UseGroupSubordinates;

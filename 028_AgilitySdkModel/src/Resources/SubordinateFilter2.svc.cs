@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.Resources
     /// </summary>
     public new  void ConvertFromCoreModel(DomainModel.SubordinateFilter coreModelObject)
     {
-      Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+      Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
       this.IncludeUser = coreModelObject.IncludeUser;
       this.GetIndirectSubordinates = coreModelObject.GetIndirectSubordinates;
       this.UseGroupSubordinates = coreModelObject.UseGroupSubordinates;

@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Resources
     using System;
     using System.Linq;
     using System.Runtime.Serialization;
-    using Agility.Common.Settings;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Server = DalsaTix;
 
@@ -77,7 +76,7 @@ namespace Agility.Sdk.Model.Resources
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.SupervisorFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Both nested identities are filled in place, so neither may be null when this runs.
             this.ResourceIdentity.ConvertFromCoreModel(coreModelObject.ResourceIdentity);
             this.CategoryIdentity.ConvertFromCoreModel(coreModelObject.CategoryIdentity);

@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Resources
 {
     using System.Linq;
     using System.Runtime.Serialization;
-    using Agility.Common.Settings;
     using DalsaTix.Core.Model.Resources;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Server = DalsaTix;
@@ -102,7 +101,7 @@ namespace Agility.Sdk.Model.Resources
         /// <param name="coreModelObject">The core model object.</param>
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.Resource coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // This cast throws InvalidCastException for any core Resource that is not a
             // WorkerGroupResource, before any field is copied.
             DalsaTix.Core.Model.Resources.WorkerGroupResource groupResource = (DalsaTix.Core.Model.Resources.WorkerGroupResource)coreModelObject;

@@ -65,7 +65,7 @@ namespace Agility.Sdk.Model.Resources
     /// </summary>
     public override void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.Resource coreModelObject)
     {
-      Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+      Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
       var coreData = (DalsaTix.Core.Model.Resources.WorkerGroupResource)coreModelObject;
 

@@ -268,7 +268,7 @@ namespace Agility.Sdk.Model.Resources
         {
             // Rejects null before the cast, so a null argument fails validation rather than
             // failing with a cast or dereference error.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Direct cast: a core Resource that is not a WorkerResource throws
             // InvalidCastException. Base fields are read from coreModelObject and worker-only
@@ -375,7 +375,7 @@ namespace Agility.Sdk.Model.Resources
         /// <param name="coreModelObject">Core Model object to be converted to the WCF SDK object</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.WorkPattern coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.Id = coreModelObject.Id;
             this.Name = coreModelObject.Name;
@@ -459,7 +459,7 @@ namespace Agility.Sdk.Model.Resources
         /// <param name="coreModelObject">Core Model object to be converted to the WCF SDK object</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.WorkPatternAuditLogEntry coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Date is a non-nullable DateTime, so an entry with no date arrives as
             // DateTime.MinValue. DayOfWeek and DayOfWeekName are copied independently and are not

@@ -145,7 +145,7 @@ namespace Agility.Sdk.Model.Resources
     /// </summary>
     public void ConvertFromCoreModel(DomainModel.WorkerResource coreModelObject)
     {
-      Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+      Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
       base.ConvertFromCoreModel((DomainModel.Resource)coreModelObject);
       if (coreModelObject.PersonaIdentity != null)
       {

@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Scripting
 {
     using System.Runtime.Serialization;
 
-    using Agility.Sdk.Model.Common.Model;
 
     /// <summary>
     /// ScriptingLanguage Object

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.Interfaces.WcfModelConversion;
 using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Sections

@@ -6,7 +6,6 @@ using System.ServiceModel.Web;
 
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Categories;
-using Agility.Sdk.Model.Volumes;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Search;
 using Agility.Sdk.Model.Resources;

@@ -1,6 +1,5 @@
 using DalsaTix.Core.Model.Enumerations;
 using System.Runtime.Serialization;
-using DalsaTix.Core.Model.Extensions;
 
 namespace Agility.Sdk.Model.Server
 {

@@ -1,4 +1,3 @@
-using DalsaTix.Core.Model.Extensions;
 using System.Linq;
 using System.Runtime.Serialization;
 

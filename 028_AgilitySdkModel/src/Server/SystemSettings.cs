@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.Server
 		/// <param name="coreModelObject">The core model object.</param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.SystemSettings coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			BamSessionId = coreModelObject.BamSessionId;
             // A null core ServerSettings leaves the current instance and its values untouched
@@ -206,7 +206,7 @@ namespace Agility.Sdk.Model.Server
 		/// <param name="coreModelObject">The core model object.</param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.TimeframeSettings coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			// Each assignment goes through a notifying setter, so listeners receive two events,
 			// with ResourceIdlePeriod first.
@@ -381,7 +381,7 @@ namespace Agility.Sdk.Model.Server
 		/// <param name="coreModelObject">The core model object.</param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.WorkAllocationSettings coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			// The enum-to-short casts keep the numeric value, so a round trip returns the same
 			// numbers for values that fit in a short. Assignment order fixes notification order:
@@ -512,7 +512,7 @@ namespace Agility.Sdk.Model.Server
 		/// <param name="coreModelObject">The core model object.</param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.WorkQueueSettings coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // This raises three events in this order: AutoClientRefreshInterval, MaxWorkQueueRows,
             // SessionTimeoutInterval.
             AutoClientRefreshInterval = coreModelObject.AutoClientRefreshInterval;

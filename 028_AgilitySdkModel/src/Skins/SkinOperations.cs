@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 
 using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.Categories;
-using Agility.Sdk.Model.Common.Model;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Resources;

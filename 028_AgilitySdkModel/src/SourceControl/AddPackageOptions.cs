@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using DalsaTix.Core.Model.SourceControl;
-using DalsaTix.Core.Model.Items;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.SourceControl
@@ -48,7 +46,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.AddPackageOptions coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             SetAsWorkingFolder = coreModelObject.SetAsWorkingFolder;
         }
 

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using DalsaTix.Core.Model.SourceControl;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
@@ -53,7 +52,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.CheckinOptions coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             KeepCheckedOut = coreModelObject.KeepCheckedOut;
             CheckInAssociatedItems = coreModelObject.CheckInAssociatedItems;
         }

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using DalsaTix.Core.Model.SourceControl;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
@@ -54,7 +53,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.GetItemsFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Name = coreModelObject.Name;
             WorkingFolder = coreModelObject.WorkingFolder;            
         }

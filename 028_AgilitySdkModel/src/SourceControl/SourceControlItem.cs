@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.SourceControl;
 using System.ServiceModel;
@@ -89,7 +88,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.SourceControlItem coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Identity and ResourceId are replaced only when the core model supplies them. A null
             // on the core side keeps the current value, such as the empty default from the

@@ -1,4 +1,3 @@
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.Runtime.Serialization;
 using SourceControlItemCoreModel = DalsaTix.Core.Model.SourceControl.SourceControlItem;

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.SourceControl;
 using Agility.Sdk.Model.Resources;
@@ -68,7 +67,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.SourceControlItemFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Name = coreModelObject.Name;
             ItemType = (Int16)coreModelObject.ItemType;
             // A null CheckedOutByResource on the core model leaves this object's current value in

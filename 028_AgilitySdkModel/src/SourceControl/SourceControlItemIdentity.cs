@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.SourceControl
@@ -62,7 +61,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.SourceControlItemIdentity coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Id = coreModelObject.Id;
             Name = coreModelObject.Name;
             Version = coreModelObject.Version;

@@ -1,4 +1,3 @@
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Resources;
@@ -212,7 +211,7 @@ namespace Agility.Sdk.Model.SpaPackages
 		/// </summary>
 		public void ConvertFromCoreModel(SpaPackageCoreModel coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			SpaPackageIdentity.ConvertFromCoreModel(coreModelObject.SpaPackageIdentity);
 			Description = coreModelObject.Description;
 			CategoryIdentity.ConvertFromCoreModel(coreModelObject.CategoryIdentity);

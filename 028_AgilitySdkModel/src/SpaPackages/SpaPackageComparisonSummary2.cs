@@ -6,7 +6,6 @@ namespace Agility.Sdk.Model.SpaPackages {
     using Agility.Sdk.Model.BusinessEvents;
     using Agility.Sdk.Model.BusinessRules;
     using Agility.Sdk.Model.Capture;
-    using Agility.Sdk.Model.Capture.CaptureControlLayouts;
     using Agility.Sdk.Model.Capture.Formatting;
     using Agility.Sdk.Model.Capture.Import;
     using Agility.Sdk.Model.Capture.PdfGeneration;

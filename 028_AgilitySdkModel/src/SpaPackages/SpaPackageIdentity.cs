@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using SpaPackageIdentityCoreModel = DalsaTix.Core.Model.SpaPackages.SpaPackageIdentity;
 
@@ -106,7 +105,7 @@ namespace Agility.Sdk.Model.SpaPackages
 
 		public void ConvertFromCoreModel(SpaPackageIdentityCoreModel coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			Id = coreModelObject.Id;
 			Name = coreModelObject.Name;
 			// Writes the backing field, so no PropertyChanged event is raised for Version during

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.Interfaces.WcfModelConversion;
 using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.SwimLanes

@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Tenants
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.ActivityDataValues coreModelObject)
         {
             // A null argument throws here, before any property of this object is overwritten.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
 
             this.IsCaptureActivity = coreModelObject.IsCaptureActivity;
             // If the core Values is null, this.Values keeps its previous value rather than being

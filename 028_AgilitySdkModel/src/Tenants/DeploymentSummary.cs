@@ -77,7 +77,7 @@ namespace Agility.Sdk.Model.Tenants
         {
             // A null argument throws before any field is assigned, so a rejected call leaves this
             // object unchanged.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
 
             this.ProductVersion = coreModelObject.ProductVersion;
             this.HostName = coreModelObject.HostName;

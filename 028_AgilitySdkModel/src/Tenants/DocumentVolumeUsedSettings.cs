@@ -56,7 +56,7 @@ namespace Agility.Sdk.Model.Tenants
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.DocumentVolumeUsedSettings coreModelObject)
         {
             // A null argument throws before Interval or RetentionPeriodInSeconds change.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
 
             // If the core Interval is null, this.Interval keeps whatever value it had before the
             // call.

@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.Tenants
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.EmailDomain coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
 
             this.Id = coreModelObject.Id;
             this.DomainName = coreModelObject.DomainName;

@@ -41,7 +41,7 @@ namespace Agility.Sdk.Model.Tenants
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.DataValue coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
 
             this.LabelText = coreModelObject.LabelText;
             this.Value = coreModelObject.Value;

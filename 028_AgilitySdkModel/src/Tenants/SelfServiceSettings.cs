@@ -46,7 +46,7 @@ namespace Agility.Sdk.Model.Tenants
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.SelfServiceSettings coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", (object)coreModelObject);
 
             this.SalesEmailAddress = coreModelObject.SalesEmailAddress;
             this.DataCenterId = coreModelObject.DataCenterId;

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Common;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.Interfaces.JsonModelConversion;
 using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Tenants

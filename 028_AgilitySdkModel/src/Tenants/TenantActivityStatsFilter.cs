@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Criteria;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.Tenants

@@ -87,7 +87,7 @@ namespace Agility.Sdk.Model.Tenants
         {
             // Validation runs before any assignment, so no property is overwritten before the
             // source has been checked.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             TenantPassword = coreModelObject.TenantPassword;
             TenantConnectionString = coreModelObject.TenantConnectionString;

@@ -284,7 +284,7 @@ namespace Agility.Sdk.Model.Tenants
         {
             // Checked before any property is assigned, so nothing is changed until the source has
             // been validated.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             
          
 

@@ -249,7 +249,7 @@ namespace Agility.Sdk.Model.Tenants
         {
             // Checked before any property is assigned, so nothing is changed until the source has
             // been validated.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Nested objects are rebuilt from new instances only when the source has them. A null
             // source member leaves the existing value here untouched.

@@ -65,7 +65,7 @@ namespace Agility.Sdk.Model.Tenants
         {
             // The source is checked before LicenseData is assigned. Afterwards this object shares
             // the core object's array rather than a copy.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.LicenseData = coreModelObject.LicenseData;
         }

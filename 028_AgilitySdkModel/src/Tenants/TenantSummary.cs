@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Configuration;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.ComponentModel;
 using System.Runtime.Serialization;

@@ -90,7 +90,7 @@ namespace Agility.Sdk.Model.Tenants
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.TenantUpgradeDetails coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 
             if (coreModelObject.TenantUpgradeDataCollection != null)

@@ -91,7 +91,7 @@ namespace Agility.Sdk.Model.Tenants
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.TenantUpgradeResult coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Converts into the existing child objects rather than replacing them, so both must be
             // non-null when this runs.
             this.TenantIdentity.ConvertFromCoreModel(coreModelObject.TenantIdentity);

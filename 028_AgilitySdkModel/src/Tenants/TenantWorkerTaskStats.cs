@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Configuration;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.Enumerations;
 

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Configuration;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.Enumerations;
 

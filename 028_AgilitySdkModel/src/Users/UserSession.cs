@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Users
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
 
-    using Agility.Common.Diagnostics;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using DalsaTix.Common.ErrorHandling;

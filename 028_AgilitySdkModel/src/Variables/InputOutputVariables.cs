@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Variables
     using System.Diagnostics.CodeAnalysis;
 
     using Agility.Common.Validation;
-    using Integration.Common.Utilities;
     using CoreModel = DalsaTix.Core.Model;
     using Interface = Agility.Sdk.Model.Interfaces.CoreModelConversion;
 

@@ -1,4 +1,3 @@
-using Agility.Integration.Common.Utilities;
 using Agility.Sdk.Model.Server;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
@@ -9,14 +8,9 @@ namespace Agility.Sdk.Model.Variables
     using System.ComponentModel;
 
     using Agility.Common;
-    using Agility.Common.Reflection;
-    using Agility.Common.Runtime;
     using Agility.Common.Validation;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.Constants;
 
-    using Integration.Model;
-    using Integration.Common.Utilities;
     using CoreModel = DalsaTix.Core.Model;
     using Interface = Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Rule = Agility.Sdk.Model.Rules.Rule;

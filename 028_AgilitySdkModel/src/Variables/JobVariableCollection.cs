@@ -65,7 +65,7 @@ namespace Agility.Sdk.Model.Variables
         /// </summary>
         public void ConvertFromVariableCoreModel(CoreModel.Variables.VariableCollection coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("Core Model VariableCollection", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("Core Model VariableCollection", coreModelObject);
 
             foreach (CoreModel.Variables.Variable coreModelVariable in coreModelObject)
             {
@@ -158,7 +158,7 @@ namespace Agility.Sdk.Model.Variables
         /// </summary>
         public void ConvertFromJobVariableSummaryCoreModel(CoreModel.Variables.JobVariableSummaryCollection coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("Core Model VariableCollection", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("Core Model VariableCollection", coreModelObject);
 
             foreach (CoreModel.Variables.JobVariableSummary coreModelVariable in coreModelObject)
             {

@@ -5,11 +5,9 @@ namespace Agility.Sdk.Model.Variables
     using System.ComponentModel;
     using System.Runtime.Serialization;
 
-    using Agility.Common.Runtime;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Categories;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.Constants;
 
     using Interface = Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using CoreModel = DalsaTix.Core.Model;
@@ -20,7 +18,6 @@ namespace Agility.Sdk.Model.Variables
 
     using Agility.Sdk.Model.Server;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.Common.Security;
 
     using System.Xml.Serialization;
     using System.Web;
@@ -31,7 +28,6 @@ namespace Agility.Sdk.Model.Variables
     using Newtonsoft.Json;
     using System.IO;
 
-    using Agility.Integration.Common.Utilities;
     using DalsaTix.Core.Model.Variables;
 
     /// <summary>

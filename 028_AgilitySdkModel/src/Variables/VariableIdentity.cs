@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Variables
     using System.Runtime.Serialization;
     using System.Runtime.Serialization.Json;
     using System.Xml.Serialization;
-    using DalsaTix.Common.Resources;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Common.Validation;
     

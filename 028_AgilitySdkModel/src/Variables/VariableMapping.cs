@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Variables
     using System.ComponentModel;
 	using System.Runtime.Serialization;
 	using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Common.Resources;
     using Agility.Common.Validation;
 
     [DataContract(Name = "VariableMapping", Namespace = "http://www.galtarix.com/agility/services/sdk")]

@@ -8,7 +8,6 @@ namespace Agility.Sdk.Model.Variables
     using System.Xml.Serialization;
     using Agility.Common.Validation;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Resources;
     using Agility.Sdk.Model.Categories;
     using Agility.Sdk.Model.Entities;
     using Agility.Sdk.Model.Groupings;

@@ -4,7 +4,6 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Nodes;
 using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Variables;
-using DalsaTix.Core.Business.Exceptions;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;

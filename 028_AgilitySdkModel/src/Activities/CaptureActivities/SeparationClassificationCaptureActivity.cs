@@ -6,17 +6,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     using System.Runtime.Serialization;
 
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Enumerations;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Nodes;
     using Agility.Sdk.Model.Processes;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Common.Transformation;
     using Agility.Sdk.Model.Variables;
-    using Agility.Sdk.Model.Configuration;
     using Agility.Sdk.Model.Capture;
     using Agility.Sdk.Model.Capture.Separation;
-    using Agility.Sdk.Model.ExceptionHandling;
 
     /// <summary>
     /// Models the separation-classification operation

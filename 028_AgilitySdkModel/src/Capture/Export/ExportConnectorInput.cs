@@ -121,7 +121,7 @@ namespace Agility.Sdk.Model.Capture.Export
 
 		public void ConvertFromCoreModel(OriginalSdkModelNameSpace.ExportConnectorInput coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			DocumentId = coreModelObject.DocumentId;
 			FolderId = coreModelObject.FolderId;

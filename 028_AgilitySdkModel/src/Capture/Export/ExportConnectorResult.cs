@@ -73,7 +73,7 @@ namespace Agility.Sdk.Model.Capture.Export
 
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Export.ExportConnectorResult coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The flag is copied even when both collections are absent.
             this.IsDocumentProcessed = coreModelObject.IsDocumentProcessed;

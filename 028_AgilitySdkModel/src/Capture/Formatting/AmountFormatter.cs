@@ -188,7 +188,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
         /// <param name="coreModelObject">The core model object.</param>
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Formatting.Formatter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // This cast throws InvalidCastException if the core formatter is another subtype. Null
             // has already been rejected on the line above.

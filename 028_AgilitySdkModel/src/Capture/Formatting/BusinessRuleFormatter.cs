@@ -66,7 +66,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
         /// <param name="coreModelObject">The core model object.</param>
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Formatting.Formatter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             var formatter = (DalsaTix.Core.Model.Capture.Formatting.BusinessRuleFormatter)coreModelObject;
             base.ConvertFromCoreModel(formatter);

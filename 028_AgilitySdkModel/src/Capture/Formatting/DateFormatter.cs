@@ -268,7 +268,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
         /// <param name="coreModelObject">The core model object.</param>
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Formatting.Formatter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // This cast throws InvalidCastException unless the core formatter is a DateFormatter.
             var formatter = (DalsaTix.Core.Model.Capture.Formatting.DateFormatter)coreModelObject;

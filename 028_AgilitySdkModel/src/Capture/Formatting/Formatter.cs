@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Capture.Formatting
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
     using DalsaTix.Core.Model.Capture.Formatting;
-    using Common.Validation;
     using Interfaces.CoreModelConversion;
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.CommonCollections;
 using ServerCommon = DalsaTix.Core.Model.Common;
 using ServerCapture = DalsaTix.Core.Model.Capture;
 

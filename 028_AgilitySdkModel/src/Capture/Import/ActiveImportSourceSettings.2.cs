@@ -58,7 +58,7 @@ namespace Agility.Sdk.Model.Capture.Import
 
 		public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.ImportSourceSettings coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			// Throws InvalidCastException when the core object is another settings type. Each
 			// assignment below goes through a setter and raises PropertyChanged.
@@ -154,7 +154,7 @@ namespace Agility.Sdk.Model.Capture.Import
 		/// </summary>
 		public void ConvertFromCoreModel(OriginalSdkModelNameSpace.SMTPServerSettings coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.SmtpPort = coreModelObject.SmtpPort;
 			this.LocalIP = coreModelObject.LocalIP;
 			this.SSLActive = coreModelObject.SSLActive;

@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Capture.Import
 	using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 	using Agility.Common.Validation;
 	using Agility.Sdk.Model.Server;
-	using DalsaTix.Core.Model.EntityModelConversion;
 
 
 	/// <summary>

@@ -1,7 +1,6 @@
 namespace Agility.Sdk.Model.Capture.Import
 {
 	using System.Runtime.Serialization;
-	using DalsaTix.Core.Model.EntityModelConversion;
 	using DalsaTix.Core.Model;
 
 	/// <summary>

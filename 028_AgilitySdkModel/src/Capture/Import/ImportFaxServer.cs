@@ -5,8 +5,6 @@ namespace Agility.Sdk.Model.Capture.Import
 	using Agility.Sdk.Model.Interfaces;
 	using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 	using Agility.Common.Validation;
-	using Agility.Sdk.Model.Enumerations;
-	using DalsaTix.Core.Model.EntityModelConversion;
 
 
 

@@ -1,7 +1,6 @@
 namespace Agility.Sdk.Model.Capture.Import
 {
 	using System.Runtime.Serialization;
-	using DalsaTix.Core.Model.EntityModelConversion;
 	using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 	using DalsaTix.Core.Model;
 	using Agility.Common.Validation;

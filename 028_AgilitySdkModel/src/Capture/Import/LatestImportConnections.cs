@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Capture.Import
 	using System.Runtime.Serialization;
 	using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 	using Agility.Common.Validation;
-	using DalsaTix.Core.Model.EntityModelConversion;
 	
 
 	/// <summary>

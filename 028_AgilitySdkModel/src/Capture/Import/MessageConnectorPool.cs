@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.Capture.Import
 {
-	using Common.Validation;
 
 	using Model.Interfaces.CoreModelConversion;
 	using Model.Tenants;

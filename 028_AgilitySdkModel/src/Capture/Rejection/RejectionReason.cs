@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.PackageManagement;
 using Agility.Common.Validation;
 using ComponentModel = System.ComponentModel;
 using ServerCommon = DalsaTix.Core.Model.Common;

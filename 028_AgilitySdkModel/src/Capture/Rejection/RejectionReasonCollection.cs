@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.Workflow.SystemActivities;
 using DalsaTix.Core.Model.Package;
 using CommonServer = DalsaTix.Core.Model.Common;
 using ServerPackage = DalsaTix.Core.Model.PackageManagement;

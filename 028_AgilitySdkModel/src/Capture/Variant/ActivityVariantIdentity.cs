@@ -83,7 +83,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 		/// </summary>
 		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.ActivityVariantIdentity coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.Id = coreModelObject.Id;
 			this.Name = coreModelObject.Name;
 		}

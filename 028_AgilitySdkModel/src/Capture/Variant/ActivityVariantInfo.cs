@@ -92,7 +92,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 
 		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.ActivityVariantInfo coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.DocumentVariantName = coreModelObject.DocumentVariantName;
 			this.ActivityVariantName = coreModelObject.ActivityVariantName;
 			// Converts into the existing collection instance, so no IgnoredFields notification is

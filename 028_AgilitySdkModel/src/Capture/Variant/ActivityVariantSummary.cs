@@ -96,7 +96,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 
 		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.ActivityVariantSummary coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			// Updates the existing identity objects in place, so listeners on this summary see no
 			// PropertyChanged and the nested objects raise their own. A null nested core identity
 			// fails their validation.

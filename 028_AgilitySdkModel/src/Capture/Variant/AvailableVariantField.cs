@@ -88,7 +88,7 @@ namespace Agility.Sdk.Model.Capture.Variant
         /// <param name="coreModelObject">A capture <see cref="DalsaTix.Core.Model.Capture.Variant.AvailableVariantField" /> object to convert.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.AvailableVariantField coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             
             // Id and Name are copied as they are, null included.
             this.Id = coreModelObject.Id;

@@ -94,7 +94,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 
 		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.DocumentTypeActivityVariant coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			// Identities and the collection are updated in place, so this object raises no
 			// PropertyChanged during the conversion. The nested objects raise their own.
 			this.DocumentVariantIdentity.ConvertFromCoreModel(coreModelObject.DocumentVariantIdentity);

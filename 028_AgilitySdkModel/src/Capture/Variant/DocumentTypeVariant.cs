@@ -159,7 +159,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 
 		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.DocumentTypeVariant coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			// Nested members are updated in place, so listeners on this object see only
 			// Description, ValidFrom and possibly LockedBy notifications. The nested objects raise
 			// their own.

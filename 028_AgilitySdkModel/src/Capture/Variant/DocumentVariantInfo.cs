@@ -117,7 +117,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 
 		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.DocumentVariantInfo coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.Name = coreModelObject.Name;
 			this.IgnoredFields.ConvertFromCoreModel(coreModelObject.IgnoredFields);
 			this.Description = coreModelObject.Description;

@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 		/// </summary>
 		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.DocumentVariantOptions coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.IncludeInChildren = coreModelObject.IncludeInChildren;
 		}
 

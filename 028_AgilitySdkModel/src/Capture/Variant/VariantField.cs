@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Capture.Variant
     using Server;
     using Interfaces.CoreModelConversion;
     using Capture.Variant;
-    using Common.Validation;
 
     /// <summary>
     /// Defines a variant field for a group of document types/classes (variant).  The variant is not known at the time of
@@ -118,7 +117,7 @@ namespace Agility.Sdk.Model.Capture.Variant
         /// <param name="coreModelObject">A capture <see cref="DalsaTix.Core.Model.Capture.Variant.VariantField" /> object to convert.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.VariantField coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             
             this.Id = coreModelObject.Id;
             this.Name = coreModelObject.Name;

@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Capture.Variant
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.VariantFieldIdentity coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // A null Name on the core object is copied as null.
             this.Name = coreModelObject.Name;

@@ -94,7 +94,7 @@ namespace Agility.Sdk.Model.Capture.Variant
 		/// </summary>
 		public  void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.VariantIdentity coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.Id = coreModelObject.Id;
 			this.Version = coreModelObject.Version;
 			this.Name = coreModelObject.Name;

@@ -1,12 +1,9 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.PackageManagement;
 using Agility.Common.Validation;
 using ComponentModel = System.ComponentModel;
 using CodeAnalysis = System.Diagnostics.CodeAnalysis;
 using Agility.Sdk.Model.Capture;
-using Agility.Sdk.Model.ClientServices.IntegrationDataClasses;
-using Agility.Sdk.Model.CommonCollections;
 using DalsaTix.Core.Model.Integration;
 using ServerCommon = DalsaTix.Core.Model.Common;
 using ServerCapture = DalsaTix.Core.Model.Capture;

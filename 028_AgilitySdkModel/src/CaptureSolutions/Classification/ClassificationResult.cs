@@ -62,7 +62,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Classification
 		{
 			// Throws for a null argument before any member is touched, so a failed call leaves
 			// this instance unchanged.
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.DocumentTypeId = coreModelObject.DocumentTypeId;
 			this.Confidence = coreModelObject.Confidence;
 		}

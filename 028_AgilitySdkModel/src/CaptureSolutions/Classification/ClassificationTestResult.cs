@@ -66,7 +66,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Classification
 		/// </param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.Classification.ClassificationTestResult coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.TestDocumentId = coreModelObject.TestDocumentId;
 			// The collection is recreated if a deserialized message omitted it, and it is filled
 			// only when the core object supplies one.

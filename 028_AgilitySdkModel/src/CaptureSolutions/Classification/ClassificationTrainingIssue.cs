@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Classification
 		/// <param name="coreModelObject">The core model object to convert from.</param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.Classification.ClassificationTrainingIssue coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.DocumentId = coreModelObject.DocumentId;
 			// The reverse cast to short must hold every ClassificationIssue value. A value outside
 			// the short range would be truncated silently, since the cast is unchecked.

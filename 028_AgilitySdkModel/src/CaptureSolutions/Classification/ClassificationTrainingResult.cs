@@ -93,7 +93,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Classification
 		/// </param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.Classification.ClassificationTrainingResult coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			this.DocumentTypeId = coreModelObject.DocumentTypeId;
 			this.Quality = (short)coreModelObject.Quality;

@@ -5,19 +5,13 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
     using System.Runtime.Serialization;
     using System.ServiceModel;
     using System.ComponentModel.DataAnnotations;
-    using Agility.Common.Net.DataContracts;
     using Agility.Common.Validation;
     using DalsaTix.Core.Model;
     using DalsaTix.Integration.Model;
-    using Agility.Sdk.Model.Content;
-    using Agility.Sdk.Model.Enumerations;
-    using Agility.Sdk.Model.Envelopes;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Logging;
     using Agility.Sdk.Model.Processes;
     using Agility.Sdk.Model.Server;
-    using Agility.Sdk.Model.UserOperations;
-    using Core.DataHandling;
 
     /// <summary>
     /// Contains field extraction report details.

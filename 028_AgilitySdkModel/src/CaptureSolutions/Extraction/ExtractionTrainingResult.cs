@@ -114,7 +114,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
 		/// <param name="coreModelObject">The core model object to convert from.</param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.Extraction.ExtractionTrainingResult coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			this.DocumentTypeId = coreModelObject.DocumentTypeId;
 			this.TrainingQuality = (short)coreModelObject.TrainingQuality;

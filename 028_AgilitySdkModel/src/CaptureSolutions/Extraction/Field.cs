@@ -183,7 +183,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
 		/// </param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.Extraction.Field coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
 			this.Name = coreModelObject.Name;
 			this.Text = coreModelObject.Text;

@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
 		/// <param name="coreModelObject">The core model object to convert from.</param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.Extraction.FieldConflict coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			this.FieldName = coreModelObject.FieldName;
 			// Appends rather than replaces, so converting into a reused instance accumulates
 			// document names from every call.

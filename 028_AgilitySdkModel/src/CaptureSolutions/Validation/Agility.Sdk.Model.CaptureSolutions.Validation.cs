@@ -9,7 +9,6 @@ namespace Agility.Sdk.Model.CaptureSolutions.Validation
     using System.Runtime.Serialization;
     using System.ServiceModel;
     using System.ComponentModel.DataAnnotations;
-    using Agility.Common.Net.DataContracts;
 
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Capture;

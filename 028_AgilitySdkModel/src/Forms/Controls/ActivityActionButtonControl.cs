@@ -340,7 +340,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// <exception cref="System.ArgumentNullException">When <paramref name="coreModelObject" /> is null.</exception>
         public override void ConvertFromCoreModel(KCoreModel.FormControl coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The argument must be a core ActivityActionButtonControl. Otherwise the cast gives
             // null and the reads below throw after the base conversion has already run.

@@ -1,6 +1,5 @@
 using Agility.Common.Validation;
 using Agility.Sdk.Model;
-using Agility.Sdk.Model.Forms.DomainObjects;
 using Agility.Sdk.Model.Integration.AI;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model;

@@ -1,9 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.Sdk.Communication;
 using Agility.Sdk.Model.Capture;
-using Agility.Sdk.Model.Capture.ErrorRecord;
 using Agility.Sdk.Model.Capture.Scanning;
 using Agility.Sdk.Model.Forms.Events;
 using DalsaTix.Core.Model.Enumerations;

@@ -1,6 +1,5 @@
 using Agility.Common.Validation;
 using Agility.Sdk.Model;
-using Agility.Sdk.Model.Forms.DomainObjects;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Forms.Controls;

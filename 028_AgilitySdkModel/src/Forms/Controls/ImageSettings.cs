@@ -148,7 +148,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         {
             // Throws before any property is touched, so a null argument leaves this instance
             // unchanged.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.ImageSource = coreModelObject.ImageSource;
             // Writes the field directly, so LoadImageFromStore raises no PropertyChanged here,
             // while the other three assignments do.

@@ -276,7 +276,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// <exception cref="System.ArgumentNullException">When <paramref name="coreModelObject" /> is null.</exception>
         public override void ConvertFromCoreModel(KCoreModel.FormControl coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The argument must be a core JobActionButtonControl. A different subtype yields null
             // here, and the reads below then throw after the base fields have been copied.

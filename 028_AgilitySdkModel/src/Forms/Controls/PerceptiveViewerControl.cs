@@ -1,6 +1,5 @@
 namespace Agility.Sdk.Model.Forms.Controls
 {
-    using Agility.Common.CoreModelConversion;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Forms;
     using Agility.Sdk.Model.Integration;

@@ -8,13 +8,11 @@ namespace Agility.Sdk.Model.Forms.Controls
     using Agility.Common.Validation;
     using Agility.Sdk.Model;
     using Agility.Sdk.Model.Forms.Controls.MobileControls;
-    using Agility.Sdk.Model.Forms.Conditions;
     using Agility.Sdk.Model.Forms.Events;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Lookups;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Forms;
-    using DalsaTix.Integration.Model.Components;
     using DalsaTix.Core.Model.Forms.Controls;
 
 

@@ -8,7 +8,6 @@ namespace Agility.Sdk.Model.Forms.Controls
 
     using DalsaTix.Core.Model.Forms.Controls;
     using Agility.Sdk.Model.Processes;
-    using Agility.Sdk.Model.Tasks;
 
     /// <summary>
     /// Defines the Identifier of a Table Column such as its ID.

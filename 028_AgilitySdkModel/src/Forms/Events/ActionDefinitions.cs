@@ -10,13 +10,7 @@ namespace Agility.Sdk.Model.Forms.Events
     using Agility.Sdk.Model.Common;
     using DalsaTix.Core.Model.Enumerations;
     using Agility.Sdk.Model.Navigation;
-    using DalsaTix.Core.Model.DaxData;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.Messages.Capture;
-    using DalsaTix.Integration.Common.Connectors;
-    using DalsaTix.Integration.Common.Repository;
-    using DalsaTix.Integration.Common.Settings;
-    using DalsaTix.Integration.Model.Repository;
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
 

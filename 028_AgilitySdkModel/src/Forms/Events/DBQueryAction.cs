@@ -1,5 +1,4 @@
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Forms.Events.Language;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.Runtime.Serialization;
 

@@ -3,12 +3,8 @@ namespace Agility.Sdk.Model.Forms.Events
     #region Using Directives
 
     using System;
-    using Agility.Common.Exceptions;
-    using Agility.Common.FunctoidMap;
     using Agility.Common.Validation;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Integration.Common.Utilities.Json;
-    using Agility.Sdk.Model.EnumerationHelpers;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using System.Runtime.Serialization;
 

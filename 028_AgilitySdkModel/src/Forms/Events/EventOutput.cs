@@ -6,14 +6,11 @@ namespace Agility.Sdk.Model.Forms.Events
     using System.Collections.Generic;
     using System.Runtime.Serialization;
 
-    using Agility.Common.Exceptions;
-    using Agility.Common.FunctoidMap;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Integration.Common.Utilities.Json;
 
     #endregion Using Directives
 

@@ -4,13 +4,10 @@ namespace Agility.Sdk.Model.Forms.Events
 
     using System;
     using System.Runtime.Serialization;
-    using Agility.Common.Exceptions;
-    using Agility.Common.FunctoidMap;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Integration.Common.Utilities.Json;
     using Agility.Sdk.Model.Capture;
     using Agility.Sdk.Model.Jobs;
     using Agility.Sdk.Model.Activities;

@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using CoreCollections = DalsaTix.Core.Model;
-using Agility.Common.ComponentModel;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Forms.Events;
 using Agility.Sdk.Model.Forms.Controls;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using DalsaTix.Core.Model.Extensions;
 using CoreModels = DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Forms.Events;
 

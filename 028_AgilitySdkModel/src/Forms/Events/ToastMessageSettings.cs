@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using CoreCollections = DalsaTix.Core.Model;
 using Agility.Sdk.Model.Forms.Controls;
-using Agility.Common.Extensions;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.Enumerations;
 

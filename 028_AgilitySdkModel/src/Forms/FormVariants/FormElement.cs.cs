@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Forms.FormVariants
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.FormVariants.FormElement coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             // This goes through the property setter, so converting raises PropertyChanged for
             // Name.
             this.Name = coreModelObject.Name;

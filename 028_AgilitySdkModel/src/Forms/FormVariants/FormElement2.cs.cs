@@ -114,7 +114,7 @@ namespace Agility.Sdk.Model.Forms.FormVariants
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.FormVariants.FormElement2 coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
             // Each setter raises its own PropertyChanged event, in the order Id, Name,
             // ControlType, even when the values are unchanged.
             this.Id = coreModelObject.Id;

@@ -102,7 +102,7 @@ namespace Agility.Sdk.Model.Forms.FormVariants
         /// <param name="coreModelObject">The core model object.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.FormVariants.FormVariantSummary coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 
             // A null core identity keeps the current value, for example the empty one from the
             // constructor, rather than setting it to null.

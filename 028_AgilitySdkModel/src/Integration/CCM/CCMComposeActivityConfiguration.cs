@@ -9,7 +9,6 @@ using Agility.Sdk.Model.Forms;
 using Agility.Sdk.Model.Variables;
 using Agility.Sdk.Model.Rules;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Composition;
 using DalsaTix.Core.Model.BusinessRules;
 using Agility.Common.Validation;
 

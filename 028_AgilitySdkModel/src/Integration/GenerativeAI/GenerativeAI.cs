@@ -10,7 +10,6 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     using Agility.Sdk.Model.Processes;
     using Agility.Sdk.Model.Rules;
     using Agility.Sdk.Model.Variables;
-    using DalsaTix.Core.Model.Composition;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Integration.GenerativeAI;
 

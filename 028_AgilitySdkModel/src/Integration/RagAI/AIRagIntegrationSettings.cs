@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.ServerSDK.Interfaces.Core.CoreModelConversion;
-using Agility.Sdk.Model.Interface.CoreModelConversion;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.Search;
 using Agility.Sdk.Model.Resources;

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Agility.ServerSDK.Interfaces.Core.CoreModelConversion;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Agility.ServerSDK.Interfaces.Core.CoreModelConversion;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.ServerSDK.Interfaces.Core.CoreModelConversion;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.Integration.RagAI

@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.ServerSDK.Interfaces.Core.CoreModelConversion;
-using Agility.Sdk.Model.Interface.CoreModelConversion;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.Integration.RagAI

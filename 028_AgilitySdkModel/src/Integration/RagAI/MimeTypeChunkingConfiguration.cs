@@ -1,6 +1,4 @@
-using Agility.Common.Globalization;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Integration.Common;
 using DalsaTix.Core.Model.Integration.RagAI;
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;

@@ -1,20 +1,12 @@
-using Agility.Common.Logging;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Extensions;
 using Agility.Sdk.Model.Interfaces;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.Integration.Common;
-using Agility.Sdk.Model.Integration.External;
 using DalsaTix.Core.Integration.RagAI;
-using DalsaTix.Core.Integration.Common;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Enumerations.CoreModelConversion;
-using DalsaTix.Core.Model.Integration.Common;
 using DalsaTix.Core.Model.Integration.RagAI;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
-using DalsaTix.Core.Model.Integration.External;
 
 namespace Agility.Sdk.Model.Integration.RagAI
 {

@@ -2,7 +2,6 @@ using System.IO;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using Agility.Sdk.Model.BusinessCalendars;
-using Agility.Sdk.Model.BusinessCalendar;
 using Agility.Sdk.Model.Resources;
 using DalsaTix.Integration.Common.ErrorHandling; 
 

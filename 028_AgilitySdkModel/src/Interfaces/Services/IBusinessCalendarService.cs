@@ -4,7 +4,6 @@ using System.ServiceModel;
 using System.ServiceModel.Web;
 using Agility.Sdk.Model.BusinessCalendars;
 using Agility.Sdk.Model.Resources;
-using Agility.Sdk.Model.BusinessCalendar;
 
 namespace Agility.Sdk.Model.Interfaces.Services
 {

@@ -1,6 +1,5 @@
 using System.ServiceModel;
 using System.ServiceModel.Channels;
-using Agility.Sdk.Common;
 using Agility.Sdk.Model;
 using Agility.Sdk.Model.Assets;
 using Agility.Sdk.Model.Capture;

@@ -2,16 +2,13 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
-using Agility.Sdk.Common;
 using System.Xml.Serialization;
 using DalsaTix.Common;
 using Agility.Sdk.Model;
-using DalsaTix.Common.DataContracts;
 using Agility.Sdk.Model.Assets;
 using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.CaseProcesses;
 using Agility.Sdk.Model.Categories;
-using DalsaTix.Common.DataContracts.FlatDocumentTree;
 using Agility.Sdk.Model.Interfaces.Services;
 using Agility.Sdk.Model.Jobs;
 using Agility.Sdk.Model.Processes;
@@ -20,7 +17,6 @@ using Agility.Sdk.Model.Roles;
 using Agility.Sdk.Model.Server;
 using Agility.Sdk.Model.States;
 using Agility.Sdk.Model.Variables;
-using Agility.Sdk.Common.Errors;
 
 
 namespace Agility.Sdk.Model.Interfaces.Services

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
-using Agility.Sdk.Common;
 using Agility.Sdk.Model;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Interfaces.Services;

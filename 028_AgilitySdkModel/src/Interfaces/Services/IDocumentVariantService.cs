@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Interfaces.Services
 
     using Agility.Sdk.Model.Capture;
     using Agility.Sdk.Model.Capture.Variant;
-    using Agility.Sdk.Model.Core;
     using Agility.Sdk.Model.Resources;
     using DalsaTix.Integration.Common.ErrorHandling;
     

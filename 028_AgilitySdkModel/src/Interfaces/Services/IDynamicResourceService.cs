@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Interfaces.Services
 {
     using System.ServiceModel;
 
-    using Agility.Sdk.Model.Core;
     using Agility.Sdk.Model.Jobs;
     using Agility.Sdk.Model.Resources;
     using Agility.Sdk.Model.Roles;

@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Interfaces.Services
 {
     using System.ServiceModel;
 
-    using Agility.Sdk.Model.Core;
     using Agility.Sdk.Model.Entities;
     using DalsaTix.Integration.Common.ErrorHandling;
 

@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Interfaces.Services
 {
     using System.ServiceModel;
 
-    using Agility.Sdk.Model.Core;
     using Agility.Sdk.Model.Integration;
     using Agility.Sdk.Model.Integration.Exchange;
     using Agility.Sdk.Model.Server;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using Agility.Sdk.Model.Processes;
-using Agility.Sdk.Model.Versions;
 using DalsaTix.Integration.Common.ErrorHandling;
 using Agility.Sdk.Model.Skins;
 using Agility.Sdk.Model.Nodes;

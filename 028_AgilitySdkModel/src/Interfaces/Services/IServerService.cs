@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using Agility.Sdk.Model.AIProxyServices;
 using Agility.Sdk.Model.Audit;
-using Agility.Sdk.Model.BusinessCalendar;
 using Agility.Sdk.Model.BusinessRules;
 using Agility.Sdk.Model.Calculations;
 using Agility.Sdk.Model.Capture;

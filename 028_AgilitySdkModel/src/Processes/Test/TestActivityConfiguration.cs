@@ -4,10 +4,8 @@ namespace Agility.Sdk.Model.Processes.Test
 	using Agility.Common.Validation;
 	using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 	using Agility.Sdk.Model.Processes;
-	using Agility.Sdk.Model.Processes.Activity;
 	using Agility.Sdk.Model.Resources;
 	using Agility.Sdk.Model.Variables;
-	using DalsaTix.Core.Model.Fields;
 	using System;
 	using DalsaTix.Core.Model;
 	using DalsaTix.Core.Model.Enumerations;

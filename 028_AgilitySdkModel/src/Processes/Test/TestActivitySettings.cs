@@ -7,7 +7,6 @@ namespace Agility.Sdk.Model.Processes.Test
 	using Agility.Sdk.Model.Processes;
 	using Agility.Sdk.Model.Resources;
 	using Agility.Sdk.Model.Variables;
-	using DalsaTix.Core.Model.Fields;
 	using DalsaTix.Core.Model;
 	using DalsaTix.Core.Model.Enumerations;
 

@@ -1,9 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
-using Agility.Common.Processing;
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Integration.Common.Exceptions;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.Processes.Test

@@ -1,5 +1,4 @@
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Enumerations;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.Runtime.Serialization;
 using CoreTestResult = DalsaTix.Core.Model.Processes.Test.TestResult;

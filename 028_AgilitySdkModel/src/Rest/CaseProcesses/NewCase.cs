@@ -1,8 +1,6 @@
-using Agility.Sdk.Api.Data.Serializing;
 using System.Runtime.Serialization;
 using Rest = Agility.Sdk.Model.Rest;
 using SDK = Agility.Sdk.Model;
-using Agility.Sdk.Api.Data;
 using Agility.Sdk.Model.Rest.Capture;
 namespace Agility.Sdk.Model.Rest.CaseProcesses
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.Sdk.Api.Data.Serializing;
 using Agility.Sdk.Model.Variables;
 using DalsaTix.Core.Model;
 namespace Agility.Sdk.Model.Rest.Jobs

@@ -3,8 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Activities;
 using Agility.Sdk.Model.Capture;
-using Agility.Sdk.Model.WorkType;
-using Agility.Sdk.Model.Rest.Groups;
 using System.Diagnostics.CodeAnalysis;
 using Agility.Sdk.Model.Rest.Variables;
 

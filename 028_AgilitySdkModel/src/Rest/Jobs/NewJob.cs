@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.Sdk.Api.Data;
-using Agility.Sdk.Api.Data.Serializing;
 using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Rest.Capture;
 using Agility.Sdk.Model.Variables;

@@ -89,7 +89,7 @@ namespace Agility.Sdk.Model.Server.TextCodes
 		/// <param name="coreModelObject">The core model object.</param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.TextCodes.TextCode coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             UniqueID = coreModelObject.UniqueID;
             Description = coreModelObject.Description;

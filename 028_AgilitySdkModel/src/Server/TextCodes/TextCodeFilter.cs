@@ -49,7 +49,7 @@ namespace Agility.Sdk.Model.Server.TextCodes
 		/// <param name="coreModelObject">The core model object.</param>
 		public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.TextCodes.TextCodeFilter coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // A null core SearchText is copied as null, replacing the empty default.
             SearchText = coreModelObject.SearchText;

@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.ApplicationServices;
     using Agility.Sdk.Model.Capture;
     using Agility.Sdk.Model.Forms;
     using Agility.Sdk.Model.Forms.Events;

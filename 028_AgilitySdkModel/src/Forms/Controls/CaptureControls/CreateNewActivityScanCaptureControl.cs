@@ -6,14 +6,10 @@ using System.Runtime.Serialization;
 using Agility.Common.Validation;
 
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
-using DalsaTix.Core.Model.Forms.Controls.CaptureControls.Interfaces;
-using DalsaTix.Core.Model.Forms.Controls.RepositorySearchControls;
 
 using Agility.Sdk.Model.Forms.Events;
-using Agility.Sdk.Model.Forms.Controls.RepositorySearchControls;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Lookups;
 

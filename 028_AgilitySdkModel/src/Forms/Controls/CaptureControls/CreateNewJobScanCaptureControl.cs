@@ -418,7 +418,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             // This throws ArgumentNullException before any member of this instance is changed.
-            Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
 
             // A cast with "as" yields null when the object is a different FormControl subtype.
             // Every member read below depends on the object being this specific server type.

@@ -2,7 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Runtime.Serialization;
 
-using Agility.Common.Serialization.DataContractJsonSerializerExtended;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Forms.Events;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;

@@ -1,7 +1,4 @@
 using System.Runtime.Serialization;
-using DalsaTix.Core.Common;
-using DalsaTix.Core.Enterprise.Common.Extensions;
-using DalsaTix.Core.Model.Enterprise.Common.Extensions;
 using DalsaTix.Core.Model.Enumerations;
 using Agility.Sdk.Model.Forms.Events;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;

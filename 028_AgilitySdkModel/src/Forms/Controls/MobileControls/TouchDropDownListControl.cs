@@ -1,9 +1,6 @@
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using DalsaTix.Core.Common;
-using DalsaTix.Core.Enterprise.Common.Extensions;
-using DalsaTix.Core.Model.Enterprise.Common.Extensions;
 using DalsaTix.Core.Model.Enumerations;
 using Agility.Sdk.Model.Forms.Controls.CaptureControls;
 using Agility.Sdk.Model.Forms.Events;

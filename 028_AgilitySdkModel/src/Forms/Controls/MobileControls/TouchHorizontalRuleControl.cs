@@ -57,7 +57,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <param name="coreModelObject">Incoming core model</param>
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The type is set before the base conversion, so a control type copied from the core
             // model replaces it.
             this.ControlType = FormControlType.TouchHorizontalRule;

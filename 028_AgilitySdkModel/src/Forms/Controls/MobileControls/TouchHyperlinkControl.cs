@@ -65,7 +65,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <param name="coreModelObject">Incoming core model</param>
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The type is set before the base conversion, so the base may replace it with the core
             // model's value.
             this.ControlType = FormControlType.TouchHyperlink;

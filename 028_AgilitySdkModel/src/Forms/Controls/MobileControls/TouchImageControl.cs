@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <param name="coreModelObject">Incoming core model</param>
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             base.ConvertFromCoreModel(coreModelObject);
             // Unlike most touch controls, the type is set after the base conversion. The touch
             // type therefore always wins over the core model's value.

@@ -56,7 +56,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <param name="coreModelObject">Incoming core model</param>
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The base conversion runs first. The label-specific values below then take precedence
             // over anything it copied.
             base.ConvertFromCoreModel(coreModelObject);

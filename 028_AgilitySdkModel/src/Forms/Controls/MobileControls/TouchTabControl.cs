@@ -48,7 +48,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// <param name="coreModelObject">Incoming core model</param>
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The control type is left as the base conversion sets it, unlike the other touch
             // controls.
             base.ConvertFromCoreModel(coreModelObject);

@@ -1,10 +1,7 @@
 using System.Linq;
 using System.Runtime.Serialization;
-using DalsaTix.Core.Enterprise.Common.Extensions;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Enterprise.Common.Extensions;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using DalsaTix.Core.Common;
 using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Forms.Controls.MobileControls
