@@ -1478,7 +1478,7 @@ namespace TaldeRo.Sdk
         /// <param name="sessionId">Identifies the session to which the return values apply.</param>
         /// <returns>A TimeCategoryCollection object.</returns>
         [SecuritySafeCritical]
-        public Agility.Sdk.Model.BusinessCalendar.TimeCategoryCollection GetTimeCategories(string sessionId)
+        public Agility.Sdk.Model.BusinessCalendars.TimeCategoryCollection GetTimeCategories(string sessionId)
         {
             // Read-only.
             try
