@@ -34,7 +34,7 @@ namespace Agility.Sdk.Model.Activities
         /// Gets or sets the total expected duration of all of the summary activities.
         /// </summary>
         [DataMember(Name = "TotalExpectedDuration", IsRequired = false, Order = 1)]
-        public Activities.TimePeriod TotalExpectedDuration { get; set; }
+        public TimePeriod TotalExpectedDuration { get; set; }
 
         /// <summary>
         /// Gets or sets the maximum skill level of all of the activities.
@@ -105,7 +105,7 @@ namespace Agility.Sdk.Model.Activities
             {
                 // A new SDK period is created each time, so the result never shares state with an
                 // earlier value.
-                TotalExpectedDuration = new Activities.TimePeriod();
+                TotalExpectedDuration = new TimePeriod();
                 TotalExpectedDuration.ConvertFromCoreModel(coreModelObject.TotalExpectedDuration);
             }
         }

@@ -33,7 +33,7 @@ namespace Agility.Sdk.Model.Activities
             
             this.Jobs = new Jobs.JobIdentityCollection();
 
-            this.Workload = new Activities.TimePeriod();
+            this.Workload = new TimePeriod();
         }
 
         #endregion
@@ -56,7 +56,7 @@ namespace Agility.Sdk.Model.Activities
         /// Gets the total expected duration of work for all of the fetched activities.
         /// </summary>
         [DataMember(Name = "Workload", IsRequired = false, Order = 3)]
-        public Activities.TimePeriod Workload { get; set; }
+        public TimePeriod Workload { get; set; }
 
         /// <summary>
         /// Set by ConvertFromCoreModel from the number of converted activities, not supplied by the

@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.Package
         /// Initial and Final State of all the Alerts included in the package.
         /// </summary>
         [DataMember(Name = "Alerts", Order = 1, IsRequired = false)]
-        public RollbackLogCollection<AlertDefinitionLog> Alerts { get; set; }
+        public RollbackLogCollection<AlertDefinition> Alerts { get; set; }
 
         /// <summary>
         /// Initial and Final State of all the Events included in the package.
@@ -72,7 +72,7 @@ namespace Agility.Sdk.Model.Package
         /// Initial and Final State of all the Targets included in the package.
         /// </summary>
         [DataMember(Name = "Targets", Order = 3, IsRequired = false)]
-        public RollbackLogCollection<TargetDefinitionLog> Targets { get; set; }
+        public RollbackLogCollection<TargetDefinition> Targets { get; set; }
 
         /// <summary>
         /// Initial and Final State of all the ChecklistTemplates included in the package.
@@ -377,11 +377,11 @@ namespace Agility.Sdk.Model.Package
         /// Internal partners are not DataMembers, so they are never serialized and exist only to
         /// drive conversion.
         /// </summary>
-        private InternalRollbackLogCollection<AlertDefinitionLog,DalsaTix.Core.Model.BusinessEvents.AlertDefinition> _Alerts { get; set; }
+        private InternalRollbackLogCollection<AlertDefinition,DalsaTix.Core.Model.BusinessEvents.AlertDefinition> _Alerts { get; set; }
 
         private InternalRollbackLogCollection<EventDefinition, DalsaTix.Core.Model.BusinessEvents.EventDefinition> _Events { get; set; }
 
-        private InternalRollbackLogCollection<TargetDefinitionLog, DalsaTix.Core.Model.BusinessEvents.TargetDefinition>
+        private InternalRollbackLogCollection<TargetDefinition, DalsaTix.Core.Model.BusinessEvents.TargetDefinition>
             _Targets { get; set; }
 
         private InternalRollbackLogCollection<ChecklistTemplate, DalsaTix.Core.Model.Checklists.ChecklistTemplate>
@@ -914,9 +914,9 @@ namespace Agility.Sdk.Model.Package
             Justification = "This is required as agreed with Arch team")]
         private void InitializePrivateFields()
         {
-            _Alerts = new InternalRollbackLogCollection<AlertDefinitionLog, DalsaTix.Core.Model.BusinessEvents.AlertDefinition>();
+            _Alerts = new InternalRollbackLogCollection<AlertDefinition, DalsaTix.Core.Model.BusinessEvents.AlertDefinition>();
             _Events = new InternalRollbackLogCollection<EventDefinition, DalsaTix.Core.Model.BusinessEvents.EventDefinition>();
-            _Targets = new InternalRollbackLogCollection<TargetDefinitionLog, DalsaTix.Core.Model.BusinessEvents.TargetDefinition>();
+            _Targets = new InternalRollbackLogCollection<TargetDefinition, DalsaTix.Core.Model.BusinessEvents.TargetDefinition>();
             _ChecklistTemplates = new InternalRollbackLogCollection<ChecklistTemplate, DalsaTix.Core.Model.Checklists.ChecklistTemplate>();
             _ChecklistItems = new InternalRollbackLogCollection<ChecklistItem, DalsaTix.Core.Model.Checklists.ChecklistItem>();
             _DocumentTemplates = new InternalRollbackLogCollection<Asset, DalsaTix.Core.Model.Assets.Asset>();
@@ -978,9 +978,9 @@ namespace Agility.Sdk.Model.Package
             Justification = "This is required as agreed with Arch team")]
         private void InitializePublicFields()
         {
-            Alerts = new RollbackLogCollection<AlertDefinitionLog>();
+            Alerts = new RollbackLogCollection<AlertDefinition>();
             Events = new RollbackLogCollection<EventDefinition>();
-            Targets = new RollbackLogCollection<TargetDefinitionLog>();
+            Targets = new RollbackLogCollection<TargetDefinition>();
             ChecklistTemplates = new RollbackLogCollection<ChecklistTemplate>();
             ChecklistItems = new RollbackLogCollection<ChecklistItem>();
             DocumentTemplates = new RollbackLogCollection<Asset>();
