@@ -1,0 +1,12 @@
+namespace Agility.Sdk.Model.Forms
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// A later version of <see cref="Agility.Sdk.Model.Forms.FormFilter"/> in the service contracts, with its members.
+    /// </summary>
+    [DataContract(Name = "FormFilter2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FormFilter2 : Agility.Sdk.Model.Forms.FormFilter
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Agility.Sdk.Model.Jobs
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// A later version of <see cref="Agility.Sdk.Model.Jobs.JobFilter3"/> in the service contracts, with its members.
+    /// </summary>
+    [DataContract(Name = "JobFilter4", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class JobFilter4 : Agility.Sdk.Model.Jobs.JobFilter3
+    {
+    }
+}

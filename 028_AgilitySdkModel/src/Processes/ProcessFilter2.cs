@@ -1,0 +1,12 @@
+namespace Agility.Sdk.Model.Processes
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// A later version of <see cref="Agility.Sdk.Model.Processes.ProcessFilter"/> in the service contracts, with its members.
+    /// </summary>
+    [DataContract(Name = "ProcessFilter2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessFilter2 : Agility.Sdk.Model.Processes.ProcessFilter
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Agility.Sdk.Model.Processes
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// A later version of <see cref="Agility.Sdk.Model.Processes.ProcessImportError"/> in the service contracts, with its members.
+    /// </summary>
+    [DataContract(Name = "ProcessImportError2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ProcessImportError2 : Agility.Sdk.Model.Processes.ProcessImportError
+    {
+    }
+}
