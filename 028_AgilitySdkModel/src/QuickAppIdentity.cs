@@ -4,8 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 
 
 using Agility.Common;
-using Agility.Common.Interfaces;
-using Agility.Common.Filtering;
 using Agility.Common.Validation;
 
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -17,8 +15,8 @@ namespace
     /// Identifies a quick app by id, name and version, with all three copied both ways unchanged.
     /// </summary>
     [DataContract(
-        Name = AgilityDataContractConstants.NameQuickAppIdentity,
-        Namespace = AgilityDataContractConstants.NamespaceSdkModel)]
+        Name = "QuickAppIdentity",
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppIdentity>
     {
         public QuickAppIdentity()
@@ -26,17 +24,17 @@ namespace
         }
 
 
-        [DataMember(Name = AgilityDataContractConstants.NameId, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Id", Order = 0, IsRequired = false)]
         public string Id { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameName, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 1, IsRequired = false)]
         public string Name { get; set; }
 
         /// <summary>
         /// The version is a double, so decimal-looking versions such as 1.1 may not round-trip
         /// exactly.
         /// </summary>
-        [DataMember(Name = AgilityDataContractConstants.NameVersion, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Version", Order = 2, IsRequired = false)]
         public double Version { get; set; }
         public ExtensionDataObject ExtensionData { get; set; }
 

@@ -4,7 +4,6 @@ using System.Security;
 using System.Security.Permissions;
 using DalsaTix.Common.Utilities;
 using Agility.Sdk.Model;
-using Agility.Sdk.Model.BusinessCalendar;
 using Agility.Sdk.Model.BusinessRules;
 using Agility.Sdk.Model.CurrencyCodes;
 using Agility.Sdk.Model.CloudExtract;
@@ -1479,7 +1478,7 @@ namespace TaldeRo.Sdk
         /// <param name="sessionId">Identifies the session to which the return values apply.</param>
         /// <returns>A TimeCategoryCollection object.</returns>
         [SecuritySafeCritical]
-        public Agility.Sdk.Model.BusinessCalendar.TimeCategoryCollection GetTimeCategories(string sessionId)
+        public Agility.Sdk.Model.BusinessCalendars.TimeCategoryCollection GetTimeCategories(string sessionId)
         {
             // Read-only.
             try

@@ -7,7 +7,6 @@ using Agility.Sdk.Model.WorkQueueDefinitions;
 using System.Windows.Media.TextFormatting;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Search.Filter;
 
 namespace Agility.Sdk.Model.Activities
 {
@@ -166,7 +165,7 @@ namespace Agility.Sdk.Model.Activities
             // The Int16 status and type codes are cast straight to the core enums with no check
             // that each number is defined.
             returnObject.ActivitySlaStatus = (SlaStatusMode)this.ActivitySlaStatus;
-            returnObject.ActivityTypeFilters = (Server.Core.Model.Enumerations.ActivityTypeFilters)this.ActivityTypeFilters;
+            returnObject.ActivityTypeFilters = (DalsaTix.Core.Model.Enumerations.ActivityTypeFilters)this.ActivityTypeFilters;
             returnObject.JobSlaStatus = (SlaStatusMode)this.JobSlaStatus;
             returnObject.JobState = this.JobState;
             // Zero passes this check; only a negative count is rejected, and it throws before
@@ -222,7 +221,7 @@ namespace Agility.Sdk.Model.Activities
         /// <param name="coreModelObject">Core object</param>
         public void ConvertFromCoreModel(CoreTakeNextActivityFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.ActivityName = coreModelObject.ActivityName;
             this.ActivitySlaStatus = (Int16)coreModelObject.ActivitySlaStatus;
             this.ActivityTypeFilters = (Int16)coreModelObject.ActivityTypeFilters;

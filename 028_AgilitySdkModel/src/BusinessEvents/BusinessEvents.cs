@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using Tsunami = DalsaTix.Core.Model;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.Administration;
-using Agility.Sdk.Model.Xml;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
 using Agility.Common.Validation;
@@ -371,12 +369,12 @@ namespace Agility.Sdk.Model.BusinessEvents
     }
 
     [CollectionDataContract(Name="EventProcessNodeMappingCollection", Namespace="http://www.vendor.example/agility/services/sdk")]
-    public class EventProcessNodeMappingCollection : BaseCollection<EventProcessNodeMapping, Server.Core.Model.BusinessEvents.EventProcessNodeMapping>
+    public class EventProcessNodeMappingCollection : BaseCollection<EventProcessNodeMapping, DalsaTix.Core.Model.BusinessEvents.EventProcessNodeMapping>
     {
     }
 
     [CollectionDataContract(Name="EventProcessDataMappingCollection",Namespace="http://www.vendor.example/agility/services/sdk")]
-    public class EventProcessDataMappingCollection : BaseCollection<EventProcessDataMapping, Server.Core.Model.BusinessEvents.EventProcessDataMapping>
+    public class EventProcessDataMappingCollection : BaseCollection<EventProcessDataMapping, DalsaTix.Core.Model.BusinessEvents.EventProcessDataMapping>
     {
     }
 

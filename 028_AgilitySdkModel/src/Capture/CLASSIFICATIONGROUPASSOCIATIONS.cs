@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
 
-using Agility.Common.Collection;
-using Agility.Common.IO;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Processes;
@@ -14,7 +12,7 @@ namespace Agility.Sdk.Model.Capture
 	/// <summary>
 	/// Contains classification group associated with either processes or skin templates
 	/// </summary>
-	[DataContract(Namespace = Constants.NAMESPACE, Name = "ClassificationGroupAssociations")]
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "ClassificationGroupAssociations")]
     public class ClassificationGroupAssociations : ICoreModelConvertible<CoreModelObject>
     {
         #region Constructors

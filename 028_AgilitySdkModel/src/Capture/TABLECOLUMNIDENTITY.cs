@@ -1,19 +1,17 @@
 using System.Runtime.Serialization;
 
-using Agility.Common.Collection;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 using CoreModel = DalsaTix.Core.Model;
 using CoreModelObject = DalsaTix.Core.Model.Capture.TableColumnIdentity;
-using Agility.Common.IO;
 
 namespace Agility.Sdk.Model.Capture
 {
 	/// <summary>
 	/// Defines table column identity properties
 	/// </summary>
-	[DataContract(Namespace = Constants.NAMESPACE, Name = "TableColumnIdentity")]
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TableColumnIdentity")]
     public class TableColumnIdentity : IExtensibleDataObject, ICoreModelConvertible<CoreModelObject>
     {
         /// <summary>

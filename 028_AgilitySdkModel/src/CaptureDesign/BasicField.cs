@@ -4,15 +4,12 @@ using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Core.Extensions;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.CaptureDesign;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.InputManager.DataModel;
 using DalsaTix.Core.Model.Variables;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Processes;
-using DalsaTix.Common.ExpressionBuilder;
 
 namespace Agility.Sdk.Model.CaptureDesign
 {
@@ -22,7 +19,7 @@ namespace Agility.Sdk.Model.CaptureDesign
     /// so a message missing either of them fails deserialization.
     /// </summary>
     [DataContract(Name = "BasicField", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class BasicField : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.CaptureDesign.BasicField>
+    public class BasicField : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.CaptureDesign.BasicField>
     {
         /// <summary>
         /// Initializes a new instance of the BasicField class.
@@ -100,14 +97,14 @@ namespace Agility.Sdk.Model.CaptureDesign
         #region Interface Implementation
 
         /// <summary>
-        /// Converts a Agility.Sdk.Model.CaptureDesign.Field to a Server.Core.Model.CaptureDesign.Field
+        /// Converts a Agility.Sdk.Model.CaptureDesign.Field to a DalsaTix.Core.Model.CaptureDesign.Field
         /// </summary>
-        /// <returns>Returns an instance Server.Core.Model.CaptureDesign.Field</returns>
-        public Server.Core.Model.CaptureDesign.BasicField ConvertToCoreModel()
+        /// <returns>Returns an instance DalsaTix.Core.Model.CaptureDesign.Field</returns>
+        public DalsaTix.Core.Model.CaptureDesign.BasicField ConvertToCoreModel()
         {
             // DefaultValue is assigned as is, so its runtime type must be one the core model and
             // the serializer can handle.
-            Server.Core.Model.CaptureDesign.BasicField coreModelBasicField = new Server.Core.Model.CaptureDesign.BasicField
+            DalsaTix.Core.Model.CaptureDesign.BasicField coreModelBasicField = new DalsaTix.Core.Model.CaptureDesign.BasicField
             {
                 Id = this.Id,
                 Name = this.Name,
@@ -125,7 +122,7 @@ namespace Agility.Sdk.Model.CaptureDesign
             {
                 // Convert the collection
                 var tmp = this.TableColumns.ConvertToCoreModel();
-                coreModelBasicField.TableColumns = new Server.Core.Model.CaptureDesign.BasicFieldCollection();
+                coreModelBasicField.TableColumns = new DalsaTix.Core.Model.CaptureDesign.BasicFieldCollection();
                 coreModelBasicField.TableColumns.AddRange(tmp);
             }
 
@@ -136,7 +133,7 @@ namespace Agility.Sdk.Model.CaptureDesign
         /// Converts the current CoreModel to an SDKModel
         /// </summary>
         /// <param name="coreModelObject">Core Model to be converted</param>
-        public void ConvertFromCoreModel(Server.Core.Model.CaptureDesign.BasicField coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureDesign.BasicField coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -4,22 +4,19 @@ namespace Agility.Sdk.Model.CaptureSolutions
     using System.Runtime.Serialization;
     using System.ServiceModel;
 
-    using Agility.Common.Net.DataContracts;
 
     using DalsaTix.Core.Model;
 
-    using Agility.Sdk.Model.Enumerations;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Logging;
     using Processes;
     using Resources;
-    using UserOperations;
 
     /// <summary>
     /// Represents information about an executed project export.
     /// </summary>
     [KnownType(typeof(CaptureSolutionExportInfo))]
-    [DataContract(Name = AgilityConstants.QName.Concrete.CaptureSolutionExportInfo, Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [DataContract(Name = "CaptureSolutionExportInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CaptureSolutionExportInfo : IExtensibleDataObject,
                                              ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionExportInfo>
     {
@@ -53,7 +50,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// <value>
         /// The session identifier.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Propercase.SessionId, Order = 0, IsRequired = false)]
+        [DataMember(Name = "SessionId", Order = 0, IsRequired = false)]
         public string SessionId
         {
             get;
@@ -79,7 +76,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// <value>
         /// The name of the file.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.FileName, Order = 2, IsRequired = false)]
+        [DataMember(Name = "FileName", Order = 2, IsRequired = false)]
         public string FileName
         {
             get;
@@ -128,7 +125,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     /// <summary>
     /// Validation step definition
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.ValidationStep, Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [DataContract(Name = "ValidationStep", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ValidationStep : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.ValidationStep>
     {
         /// <summary>
@@ -149,7 +146,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// <value>
         /// The validation steps.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Propercase.Steps, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Steps", Order = 1, IsRequired = false)]
         public MultiStepValidationCollection Steps { get; set; }
 
         /// <summary>
@@ -158,7 +155,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// <value>
         /// 	<c>true</c> if enabled; otherwise, <c>false</c>.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Propercase.Enabled, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Enabled", Order = 2, IsRequired = false)]
         public bool Enabled { get; set; }
 
         /// <summary>
@@ -227,7 +224,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
     /// <summary>
     /// Contains information for verification step.
     /// </summary>
-    [DataContract(Name = AgilityConstants.QName.Concrete.VerificationStep, Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [DataContract(Name = "VerificationStep", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class VerificationStep : CaptureSolutionStep, ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionStep>
     {
         /// <summary>

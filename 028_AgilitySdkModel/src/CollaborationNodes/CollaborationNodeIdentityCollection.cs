@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.CollaborationNodes
 {
     using System.Runtime.Serialization;
 
-    using Agility.Sdk.Model.Attributes;
 
     using CoreModel = DalsaTix.Core.Model.CollaborationNodes;
 
@@ -10,7 +9,7 @@ namespace Agility.Sdk.Model.CollaborationNodes
     /// All conversion and list behaviour comes from BaseCollection. This type only fixes the
     /// element types and the wire contract name.
     /// </summary>
-    [CollectionDataContract(Name = "CollaborationNodeIdentityCollection", Namespace = Constants.ServicesNamespace)]
+    [CollectionDataContract(Name = "CollaborationNodeIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CollaborationNodeIdentityCollection : BaseCollection<CollaborationNodeIdentity, CoreModel.CollaborationNodeIdentity>
     {
     }

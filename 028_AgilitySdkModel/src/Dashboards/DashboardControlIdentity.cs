@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Runtime.Serialization;
 
-using Agility.Common.Interfaces.SessionManager;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
@@ -15,7 +14,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Reference object to uniquely identify a DashboardControlEntity
     /// </summary>
-    [DataContract(Namespace = Constants.DataContractNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardControlIdentity : IExtensibleDataObject, ICoreModelConvertible
         <DalsaTix.Core.Model.Dashboards.DashboardControlRefEntity>
     {

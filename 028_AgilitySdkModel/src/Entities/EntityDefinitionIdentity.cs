@@ -2,16 +2,14 @@ namespace Agility.Sdk.Model.Entities
 {
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Entities;
-    using Agility.TimedBlocks;
     using System.ComponentModel.DataAnnotations;
     using System.Runtime.Serialization;
 
     /// <summary>
     /// Identity definition for the  EntityDefinition.
     /// </summary>
-    [DataContract(Name = DataContractConstants.EntityDefinitionIdentity, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = "EntityDefinitionIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EntityDefinitionIdentity : IExtensibleDataObject, ICoreModelConvertible<SPPEntityDefinitionIdentity>
     {
         /// <summary>
@@ -44,7 +42,7 @@ namespace Agility.Sdk.Model.Entities
         /// Gets or sets the entity definition id
         /// </summary>
         /// <value>The entity definition id identifier.</value>
-        [DataMember(Name = DataContractConstants.EntityDefinitionId, Order = 1, IsRequired = false)]
+        [DataMember(Name = "EntityDefinitionId", Order = 1, IsRequired = false)]
         [Identity]
         public string EntityDefinitionId { get; set; }
 
@@ -52,7 +50,7 @@ namespace Agility.Sdk.Model.Entities
         /// Gets or sets the entity definition name.
         /// </summary>
         /// <value>The name.</value>
-        [DataMember(Name = DataContractConstants.Name, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 2, IsRequired = false)]
         public string Name { get; set; }
 
         /// <summary>

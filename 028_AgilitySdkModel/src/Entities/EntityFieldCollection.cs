@@ -2,14 +2,13 @@ namespace Agility.Sdk.Model.Entities
 {
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using System.Runtime.Serialization;
 
     /// <summary>
     /// Defines an SDK Model EntityField collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.EntityFieldCollection, Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class EntityFieldCollection : BaseCollection<EntityField, Server.Core.Model.Entities.EntityField>
+    [CollectionDataContract(Name = "EntityFieldCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class EntityFieldCollection : BaseCollection<EntityField, DalsaTix.Core.Model.Entities.EntityField>
     {
     }
 }

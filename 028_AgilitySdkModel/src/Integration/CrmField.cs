@@ -5,16 +5,14 @@ namespace Agility.Sdk.Model.Integration
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Administration;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using Agility.Sdk.Model.Skills;
     using Agility.Sdk.Model.Variables;
     using CoreModel = DalsaTix.Core.Model;
 
     /// <summary>
     /// This class provides contract for the CrmField
     /// </summary>
-    [DataContract(Name = "CrmField", Namespace = Constants.NamespaceConstants.Schema)]
+    [DataContract(Name = "CrmField", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CrmField : IExtensibleDataObject, ICoreModelConvertible<CoreModel.Integration.CrmField>
     {
         private string attributeName;

@@ -1,6 +1,5 @@
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using DalsaTix.Core.Model.AgilityConstant.Constants;
 using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.Integration
@@ -8,7 +7,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// The type arguments pair each SDK folder with the server integration type of the same name.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.ExchangeFolderCollection, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [CollectionDataContract(Name = "ExchangeFolderCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ExchangeFolderCollection : BaseCollection<ExchangeFolder, Server.Integration.Model.Integration.ExchangeFolder>
     {
     }

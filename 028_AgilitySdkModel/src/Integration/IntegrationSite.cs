@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Integration
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
-    using Agility.Common.Diagnostics;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Sdk.Model.Resources;
@@ -15,7 +14,7 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Integration site.
     /// </summary>
-    [DataContract(Name = "IntegrationSite", Namespace = SdkUri.Value)]
+    [DataContract(Name = "IntegrationSite", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationSite : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<Cor.IntegrationSite> {
         #region data
         /// <summary>

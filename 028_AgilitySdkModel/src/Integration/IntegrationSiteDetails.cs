@@ -6,14 +6,12 @@ namespace Agility.Sdk.Model.Integration
     using System.Xml.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.TimedBlocks;
 
     /// <summary>
     /// Defines an SDK Model IntegrationSiteDetails.
     /// </summary>
-    [DataContract(Name = DataContractConstants.IntegrationSiteDetails, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = "IntegrationSiteDetails", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [KnownType(typeof(IntegrationSiteDetails))]
     [XmlInclude(typeof(IntegrationSiteDetails))] 
     public class IntegrationSiteDetails : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<global::DalsaTix.Core.Model.Integration.IntegrationSiteDetails>
@@ -43,7 +41,7 @@ namespace Agility.Sdk.Model.Integration
         /// <value>
         /// The Id.
         /// </value>
-        [DataMember(Name = DataContractConstants.Id, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Id", Order = 1, IsRequired = false)]
         public string Id { get; set; }
 
         /// <summary>
@@ -52,7 +50,7 @@ namespace Agility.Sdk.Model.Integration
         /// <value>
         /// The Id.
         /// </value>
-        [DataMember(Name = DataContractConstants.Name, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 2, IsRequired = false)]
         public string Name { get; set; }
 
         /// <summary>
@@ -73,7 +71,7 @@ namespace Agility.Sdk.Model.Integration
         public global::DalsaTix.Core.Model.Integration.IntegrationSiteDetails ConvertToCoreModel()
         {
             // A new core object is built on each call. Only the two strings are copied.
-            Server.Core.Model.Integration.IntegrationSiteDetails integrationSiteCore = new Server.Core.Model.Integration.IntegrationSiteDetails();
+            DalsaTix.Core.Model.Integration.IntegrationSiteDetails integrationSiteCore = new DalsaTix.Core.Model.Integration.IntegrationSiteDetails();
             integrationSiteCore.Id = this.Id;
             integrationSiteCore.Name = this.Name;
 
@@ -84,7 +82,7 @@ namespace Agility.Sdk.Model.Integration
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.IntegrationSiteDetails coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.IntegrationSiteDetails coreModelObject)
         {
             // The argument is checked before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -126,7 +126,7 @@ namespace Agility.Sdk.Model.Jobs
             {
                 // RoleType.Value is cast to int and then to the core enum, so the two enums must
                 // share numeric values.
-                var modelRole = new Server.Core.Model.Roles.Role()
+                var modelRole = new DalsaTix.Core.Model.Roles.Role()
                 {
                     RoleType = (ServerModel.Enumerations.RoleType)(int)role.RoleType.Value,
                     Identity = role.Identity.ConvertToCoreModel()
@@ -144,7 +144,7 @@ namespace Agility.Sdk.Model.Jobs
         /// <param name="coreModelObject"></param>
         public void ConvertFromCoreModel(ServerCoreModel.SubJobProperties coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             JobIdentity.ConvertFromCoreModel(coreModelObject.JobIdentity);
             SubJobIdentity.ConvertFromCoreModel(coreModelObject.SubJobIdentity);
             Process.ConvertFromCoreModel(coreModelObject.Process);

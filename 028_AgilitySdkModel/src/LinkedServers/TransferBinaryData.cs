@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.LinkedServers
     /// <summary>
     /// class for storing the request to transfer the binary data.
     /// </summary>
-    [DataContract(Name = "TransferBinaryData", Namespace = DataContracts.AgilitySDKNamespace)]
+    [DataContract(Name = "TransferBinaryData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TransferBinaryData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.LinkedServers.TransferBinaryData>
     {
         /// <summary>
@@ -122,7 +122,7 @@ namespace Agility.Sdk.Model.LinkedServers
         {
             // Throws before any member of this instance is changed, so a null argument leaves the
             // contract as it was.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.BatchId = coreModelObject.BatchId;
             this.TransferBatchId = coreModelObject.TransferBatchId;
             // Offsets and credentials are filled into the existing instances rather than replaced

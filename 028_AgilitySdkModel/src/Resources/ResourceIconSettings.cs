@@ -3,15 +3,14 @@ namespace Agility.Sdk.Model.Resources
     using System.Linq;
     using System.Runtime.Serialization;
     using System.Security.Cryptography.X509Certificates;
-    using Agility.Common.Settings;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Server = DalsaTix;
 
     /// <summary>
     /// Defines the icon image Urls for resources
     /// </summary>
-    [DataContract(Name = "ResourceIconSettings", Namespace = Constants.Sdk)]
-    public class ResourceIconSettings: IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Resources.ResourceIconSettings>
+    [DataContract(Name = "ResourceIconSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class ResourceIconSettings: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.ResourceIconSettings>
     {
         /// <summary>
         /// Gets or sets the icon url for worker resource.
@@ -46,11 +45,11 @@ namespace Agility.Sdk.Model.Resources
         /// Converts to core model.
         /// </summary>
         /// <returns></returns>
-        public Server.Core.Model.Resources.ResourceIconSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.ResourceIconSettings ConvertToCoreModel()
         {
             // No constructor sets these, so all three URLs default to null, and a null passes
             // through both conversions unchanged.
-            Server.Core.Model.Resources.ResourceIconSettings resourceIconSettings = new Server.Core.Model.Resources.ResourceIconSettings();
+            DalsaTix.Core.Model.Resources.ResourceIconSettings resourceIconSettings = new DalsaTix.Core.Model.Resources.ResourceIconSettings();
             // Both objects end up holding the same Uri instances. Uri is immutable, so sharing
             // them lets neither side alter the other's value.
             resourceIconSettings.WorkerResourceIconUrl = this.WorkerResourceIconUrl;
@@ -64,10 +63,10 @@ namespace Agility.Sdk.Model.Resources
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Resources.ResourceIconSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.ResourceIconSettings coreModelObject)
         {
             // The source must not be null. Fields are copied only after this check.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The assignment order differs from ConvertToCoreModel and has no effect, since each
             // property is independent.

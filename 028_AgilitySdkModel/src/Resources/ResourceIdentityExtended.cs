@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Agility.Sdk.Model.Serialization;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -14,7 +13,7 @@ namespace Agility.Sdk.Model.Resources
     /// </summary>
     [XmlInclude(typeof(ResourceIdentity))]
     [KnownType(typeof(ResourceIdentity))]
-    [DataContract(Name = "ResourceIdentity2", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "ResourceIdentity2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ResourceIdentity2 : ResourceIdentity, IExtensibleDataObject, ICoreModelConvertible<DataModel.ResourceIdentity>
     {
         /// <summary> Email address of resource </summary> 
@@ -57,6 +56,6 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// ResourceIdentity2 Collection
     /// </summary>
-    [CollectionDataContract(Name = "ResourceIdentity2Collection", Namespace = Constants.SERVICES_NAMESPACE)]
+    [CollectionDataContract(Name = "ResourceIdentity2Collection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ResourceIdentity2Collection : BaseCollection<ResourceIdentity2, DataModel.ResourceIdentity> { }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Agility.Sdk.Model.Serialization;
 using Agility.Sdk.Model.Categories;
 using System.Runtime.Serialization;
 using System.ServiceModel;
@@ -11,7 +10,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility ResourceTimeFilter
     /// </summary>
-    [DataContract(Name = "ResourceTimeFilter", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "ResourceTimeFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ResourceTimeFilter
     {
         /// <summary> The Resource identity </summary> 

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using DalsaTix.Core.Model.SourceControl;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
@@ -8,8 +7,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Filters the source control items to be retrieved.
     /// </summary>
-    [DataContract(Name = "GetItemsFilter", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class GetItemsFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.GetItemsFilter>
+    [DataContract(Name = "GetItemsFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class GetItemsFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.GetItemsFilter>
     {
         #region Properties
         /// <summary>
@@ -42,7 +41,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.GetItemsFilter ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.GetItemsFilter getItemsFilter = new Server.Core.Model.SourceControl.GetItemsFilter();
+            DalsaTix.Core.Model.SourceControl.GetItemsFilter getItemsFilter = new DalsaTix.Core.Model.SourceControl.GetItemsFilter();
             getItemsFilter.Name = Name;
             getItemsFilter.WorkingFolder = WorkingFolder;
             
@@ -54,7 +53,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.GetItemsFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Name = coreModelObject.Name;
             WorkingFolder = coreModelObject.WorkingFolder;            
         }

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.SourceControl;
 
@@ -8,8 +7,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Represents the outcome of the Import and Export operations on the source control items.
     /// </summary>
-    [DataContract(Name = "SourceControlImportExportResult", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class SourceControlImportExportResult : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.SourceControlImportExportResult>
+    [DataContract(Name = "SourceControlImportExportResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceControlImportExportResult : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.SourceControlImportExportResult>
     {
         #region Properties
 
@@ -35,10 +34,10 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.SourceControlImportExportResult ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.SourceControlImportExportResult sourceControlImportExportResult = new Server.Core.Model.SourceControl.SourceControlImportExportResult();
+            DalsaTix.Core.Model.SourceControl.SourceControlImportExportResult sourceControlImportExportResult = new DalsaTix.Core.Model.SourceControl.SourceControlImportExportResult();
             if (this.Errors != null)
             {
-                sourceControlImportExportResult.Errors = new Server.Core.Model.SourceControl.SourceControlErrorCollection();
+                sourceControlImportExportResult.Errors = new DalsaTix.Core.Model.SourceControl.SourceControlErrorCollection();
                 this.Errors.ConvertCollectionToCoreModel(sourceControlImportExportResult.Errors);
             }
             return sourceControlImportExportResult;
@@ -49,7 +48,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.SourceControlImportExportResult coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
            // A null Errors collection on the core model keeps this object's current Errors.
            // Otherwise a fresh collection replaces it, so earlier entries are dropped.
            if (coreModelObject.Errors != null)

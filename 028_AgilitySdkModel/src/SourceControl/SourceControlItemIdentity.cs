@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.SourceControl
@@ -8,8 +7,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Represents a unique source control item
     /// </summary>
-    [DataContract(Name = "SourceControlItemIdentity", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class SourceControlItemIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.SourceControlItemIdentity>
+    [DataContract(Name = "SourceControlItemIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceControlItemIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.SourceControlItemIdentity>
     {
 
         #region Properties
@@ -48,7 +47,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.SourceControlItemIdentity ConvertToCoreModel()
         {
-            return new Server.Core.Model.SourceControl.SourceControlItemIdentity()
+            return new DalsaTix.Core.Model.SourceControl.SourceControlItemIdentity()
             {
                 Id = this.Id,
                 Name = this.Name,
@@ -62,7 +61,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.SourceControlItemIdentity coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Id = coreModelObject.Id;
             Name = coreModelObject.Name;
             Version = coreModelObject.Version;

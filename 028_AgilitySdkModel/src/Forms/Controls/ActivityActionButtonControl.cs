@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Defines the Activity Action Button
     /// </summary>
-    [DataContract(Name = "ActivityActionButtonControl", Namespace = Constants.SdkXmlNamespace)]
+    [DataContract(Name = "ActivityActionButtonControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ActivityActionButtonControl : FormControl, IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<KCoreModel.FormControl>
     {
         private String text;
@@ -315,7 +315,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             coreActivityActionButton.LoadFromStore = this.loadFromStore;
             // Cast to the enum without a range check, so an out-of-range Int16 becomes an
             // undefined TextAlignment.
-            coreActivityActionButton.TextAlignment = (Server.Core.Model.Enumerations.TextAlignment)(Int16)this.TextAlignment;
+            coreActivityActionButton.TextAlignment = (DalsaTix.Core.Model.Enumerations.TextAlignment)(Int16)this.TextAlignment;
             coreActivityActionButton.Font = this.Font.ConvertToCoreModel();
             coreActivityActionButton.ActivityActionButtonOptions = this.ActivityActionButtonOptions.ConvertToCoreModel();
             coreActivityActionButton.Visible = this.Visible;
@@ -340,7 +340,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// <exception cref="System.ArgumentNullException">When <paramref name="coreModelObject" /> is null.</exception>
         public override void ConvertFromCoreModel(KCoreModel.FormControl coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The argument must be a core ActivityActionButtonControl. Otherwise the cast gives
             // null and the reads below throw after the base conversion has already run.

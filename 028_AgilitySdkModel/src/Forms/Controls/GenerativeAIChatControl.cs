@@ -1,6 +1,5 @@
 using Agility.Common.Validation;
 using Agility.Sdk.Model;
-using Agility.Sdk.Model.Forms.DomainObjects;
 using Agility.Sdk.Model.Integration.AI;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model;
@@ -20,7 +19,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// GenerativeAIChatControl.
     /// </summary>
-    [DataContract(Name = "GenerativeAIChatControl", Namespace = WSMetadata.WebNamespace)]
+    [DataContract(Name = "GenerativeAIChatControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class GenerativeAIChatControl : FormControl, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Constructors

@@ -1,6 +1,5 @@
 using Agility.Common.Validation;
 using Agility.Sdk.Model;
-using Agility.Sdk.Model.Forms.DomainObjects;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Forms.Controls;
@@ -16,7 +15,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Represents the HtmlControl element.
     /// </summary>
-    [DataContract(Name = "HtmlControl", Namespace = WSMetadata.WebNamespace)]
+    [DataContract(Name = "HtmlControl", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class HtmlControl : FormControl, System.Runtime.Serialization.IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Constructors

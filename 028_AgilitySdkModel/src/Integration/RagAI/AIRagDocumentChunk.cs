@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using Agility.ServerSDK.Interfaces.Core.CoreModelConversion;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
@@ -53,7 +52,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
 
         public DalsaTix.Core.Model.Integration.RagAI.AIRagDocumentChunk ConvertToCoreModel()
         {
-            var chunk = new Server.Core.Model.Integration.RagAI.AIRagDocumentChunk();
+            var chunk = new DalsaTix.Core.Model.Integration.RagAI.AIRagDocumentChunk();
             chunk.UniqueId = UniqueId;
             chunk.CaseId = CaseId;
             chunk.CaseRef = CaseRef;

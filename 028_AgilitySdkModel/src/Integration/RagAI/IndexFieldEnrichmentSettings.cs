@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Agility.ServerSDK.Interfaces.Core.CoreModelConversion;
-using Agility.Sdk.Model.Interface.CoreModelConversion;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.Integration.RagAI
@@ -35,7 +33,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         /// </summary>
         public DalsaTix.Core.Model.Integration.RagAI.IndexFieldEnrichmentSettings ConvertToCoreModel()
         {
-            var indexFieldEnrichmentSettings = new Server.Core.Model.Integration.RagAI.IndexFieldEnrichmentSettings();
+            var indexFieldEnrichmentSettings = new DalsaTix.Core.Model.Integration.RagAI.IndexFieldEnrichmentSettings();
 
             if (this.Process != null)
                 indexFieldEnrichmentSettings.Process = this.Process.ConvertToCoreModel();

@@ -5,14 +5,13 @@ namespace Agility.Sdk.Model.Interfaces.Services
 
     using Agility.Sdk.Model.Capture;
     using Agility.Sdk.Model.Capture.Variant;
-    using Agility.Sdk.Model.Core;
     using Agility.Sdk.Model.Resources;
     using DalsaTix.Integration.Common.ErrorHandling;
 
     /// <summary>
     /// Defines the service contract for document variant services.
     /// </summary>
-    [ServiceContract(Name = "IDocumentTypeVariantService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDocumentTypeVariantService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDocumentTypeVariantService
     {
         /// <summary>

@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Interfaces.Services
 {
     using System.ServiceModel;
 
-    using Agility.Sdk.Model.Core;
     using Agility.Sdk.Model.Integration;
     using DalsaTix.Integration.Common.ErrorHandling;
 
@@ -10,7 +9,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// Dynamics CRM interface
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1040:AvoidEmptyInterfaces", Justification = "Valid Attribute")]
-    [ServiceContract(Name = "IDynamicsCrmIntegrationService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDynamicsCrmIntegrationService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDynamicsCrmIntegrationService
     {
         /// <summary>

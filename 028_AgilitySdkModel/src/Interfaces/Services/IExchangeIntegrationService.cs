@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Interfaces.Services
 {
     using System.ServiceModel;
 
-    using Agility.Sdk.Model.Core;
     using Agility.Sdk.Model.Integration;
     using Agility.Sdk.Model.Integration.Exchange;
     using Agility.Sdk.Model.Server;
@@ -11,7 +10,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// <summary>
     /// The exchange integration interface
     /// </summary>
-    [ServiceContract(Name = "IExchangeIntegrationService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IExchangeIntegrationService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IExchangeIntegrationService
     {
         /// <summary>

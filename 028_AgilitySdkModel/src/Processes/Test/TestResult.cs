@@ -1,5 +1,4 @@
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Enumerations;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.Runtime.Serialization;
 using CoreTestResult = DalsaTix.Core.Model.Processes.Test.TestResult;
@@ -47,7 +46,7 @@ namespace Agility.Sdk.Model.Processes.Test
             CoreTestResult internalModelObject = new CoreTestResult();
             // The numbers must match the core ProcessTestResultStatus values one to one, for
             // example 2 stays 2 in both directions.
-            internalModelObject.Status = (Server.Core.Model.Enumerations.ProcessTestResultStatus)Status;
+            internalModelObject.Status = (DalsaTix.Core.Model.Enumerations.ProcessTestResultStatus)Status;
             internalModelObject.ErrorText = ErrorText;
             return internalModelObject;
         }
