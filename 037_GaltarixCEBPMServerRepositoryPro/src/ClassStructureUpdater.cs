@@ -76,7 +76,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
             }
             catch (NullReferenceException ex)
             {
-                throw ExceptionHandler.CreateUserException(ErrorCodes.GeneralError, ex);
+                throw ExceptionHandler.CreateUserException(ErrorCode.GeneralError, ex);
             }
 
             var rootClassElement = GetRootClassElement();
@@ -134,7 +134,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
             if (parentClassNode == null)
             {
                 Log.LogError("The parent class with ID {0} must exist in the project xml.", parentClassGuid);
-                throw ExceptionHandler.CreateUserException(ErrorCodes.GeneralError, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.GeneralError, null);
             }
             
             ClassNode updatedClass = GetUpdatedClassNode(newclass);
@@ -199,7 +199,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
             XElement classElement = _projectElement.Element("class");
             if (classElement == null)
             {
-                throw ExceptionHandler.CreateUserException(ErrorCodes.GeneralError, 
+                throw ExceptionHandler.CreateUserException(ErrorCode.GeneralError, 
                     new InvalidProjectXmlException(string.Format("The project must have a root {0} element", "class")));
             }
 

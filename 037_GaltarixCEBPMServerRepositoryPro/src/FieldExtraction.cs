@@ -100,7 +100,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
     {
       if (tableField == null)
       {
-        throw ExceptionHandler.CreateUserException(ErrorCodes.Services.CONTENT_9019_INVALID_FIELD_OBJECT,null);
+        throw ExceptionHandler.CreateUserException(ErrorCode.CONTENT_9019_INVALID_FIELD_OBJECT,null);
 
       }
       tableField.FieldColumns = new CaptureFieldCollection();

@@ -21,5 +21,9 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
         /// Table field - only contents or whole field with some strings
         /// </summary>
         FieldTypeTable = 3,
+        /// <summary>
+        /// Key field
+        /// </summary>
+        FieldTypeKeyField = 4,
     }
 }

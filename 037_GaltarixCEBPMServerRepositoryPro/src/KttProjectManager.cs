@@ -2,7 +2,6 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Integration.Common.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.ProjectStructure;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.Utilities;
 using System;
@@ -16,6 +15,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.XPath;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 namespace Galtarix.CEBPM.Server.Repository.ProjectManager
 {
@@ -55,7 +55,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
             }
             catch (Exception e)
             {
-                throw ExceptionHandler.CreateUserException(MessagingErrCodes.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE, e);
+                throw ExceptionHandler.CreateUserException(ErrorCode.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE, e);
 
             }
         }
@@ -214,7 +214,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
             }
             if (classNodes.Count > 1)
             {
-                throw ExceptionHandler.CreateUserException(MessagingErrCodes.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
+                throw ExceptionHandler.CreateUserException(ErrorCode.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
                     new InvalidProjectXmlException("There must not be multiple classes of the same name."));
             }
             return classNodes.ElementAt(0);
@@ -352,7 +352,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
             }
             catch (NullReferenceException e)
             {
-                throw ExceptionHandler.CreateUserException(MessagingErrCodes.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE, e);
+                throw ExceptionHandler.CreateUserException(ErrorCode.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE, e);
             }
             return docType;
         }
@@ -367,7 +367,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
             var projectManagerField = projectManagerClassNode.GetFields().FirstOrDefault(f => f.Name == field.Name);
             if (projectManagerField == null)
             {
-                throw ExceptionHandler.CreateUserException(MessagingErrCodes.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
+                throw ExceptionHandler.CreateUserException(ErrorCode.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
                     new InvalidProjectXmlException("Could not find field " + field.Name + " in class " + projectManagerClassNode.Name));
             }
 
@@ -375,12 +375,12 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
             {
                 if (classNode.Parent == null)
                 {
-                    throw ExceptionHandler.CreateUserException(MessagingErrCodes.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
+                    throw ExceptionHandler.CreateUserException(ErrorCode.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
                         new InvalidProjectXmlException("Class " + projectManagerClassNode.Name + " does not have a parent"));
                 }
                 if (classNode.Parent.Name != "class")
                 {
-                    throw ExceptionHandler.CreateUserException(MessagingErrCodes.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
+                    throw ExceptionHandler.CreateUserException(ErrorCode.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
                         new InvalidProjectXmlException("Parent of class " + projectManagerClassNode.Name + " is not a class"));
                 }
                 XElement parent = classNode.Parent;
@@ -423,7 +423,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
             var root = _project.Root;
             if (root == null || root.Name != "project")
             {
-                throw ExceptionHandler.CreateUserException(MessagingErrCodes.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
+                throw ExceptionHandler.CreateUserException(ErrorCode.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
                     new InvalidProjectXmlException("The root node must be the project element"));
             }
             return root;
@@ -434,7 +434,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
             XElement? rootClassElement = GetProjectElement().Element("class");
             if (rootClassElement == null)
             {
-                throw ExceptionHandler.CreateUserException(MessagingErrCodes.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
+                throw ExceptionHandler.CreateUserException(ErrorCode.ERROR_MESSAGING_INPUT_INTEGRITY_ISSUE,
                     new InvalidProjectXmlException("The project must have a root class element"));
             }
 

@@ -157,7 +157,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
 			}
 			catch (NullReferenceException ex)
 			{
-				throw ExceptionHandler.CreateUserException(KtaStatus.SERV_CONFIG_CODE12, ex);
+				throw ExceptionHandler.CreateUserException(ErrorCode.SERV_CONFIG_CODE12, ex);
 			}
 
 			var currentClassNode = this.GetRootClassElement();
@@ -206,7 +206,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
 			if (parentClassNode == null)
 			{
 				Log.LogError("The parent class with ID {0} must exist in the project xml.", parentClassGuid);
-				throw ExceptionHandler.CreateUserException(KtaStatus.SERV_CONFIG_CODE12, null);
+				throw ExceptionHandler.CreateUserException(ErrorCode.SERV_CONFIG_CODE12, null);
 			}
 
 			// The node is reused or created before it is attached, so a class that is new to the
@@ -263,7 +263,7 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
 
 			if (rootClassElement == null)
 			{
-				throw ExceptionHandler.CreateUserException(KtaStatus.SERV_CONFIG_CODE12, new InvalidProjectXmlException("The project must have a root class element"));
+				throw ExceptionHandler.CreateUserException(ErrorCode.SERV_CONFIG_CODE12, new InvalidProjectXmlException("The project must have a root class element"));
 			}
 
 			return rootClassElement;

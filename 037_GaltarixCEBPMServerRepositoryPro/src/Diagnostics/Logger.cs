@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Diagnostics;
 using System.Linq;
+using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
 using Galtarix.TA.Logging;
 
 namespace Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics
@@ -28,6 +29,14 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics
         {
             var logger = new Logger(TraceLogSources.GetSource("TransConfig"));
             return logger;
+        }
+
+        /// <summary>
+        /// The modules of the project manager all write to the "TransConfig" source.
+        /// </summary>
+        public static Logger GetAssemblyLogger<T>()
+        {
+            return GetTransConfLogger();
         }
         #endregion
         /// <summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Linq;
 using System.Xml.Linq;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Enumerations;
@@ -71,6 +73,23 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager.ProjectStructure
             var autoUpdateAttribute = _settingsElement.Attribute("DictAutoUpdateTimeSpan");
             if (autoUpdateAttribute == null)
                 _settingsElement.SetAttributeValue("DictAutoUpdateTimeSpan", 600); //600 is TD default
+        }
+
+        /// <summary>
+        /// The highest class id handed out so far. It is kept on the settings element; a project
+        /// that has not stored it yet starts from the highest id of its classes.
+        /// </summary>
+        public int MaximumClassId
+        {
+            get
+            {
+                var attribute = _settingsElement.Attribute("MaxClsId");
+                if (attribute != null)
+                    return int.Parse(attribute.Value, CultureInfo.InvariantCulture);
+
+                return _projectElement.Descendants("class").Select(c => (int?)c.Attribute("id") ?? 0).DefaultIfEmpty(0).Max();
+            }
+            set { _settingsElement.SetAttributeValue("MaxClsId", value); }
         }
 
         public GenerativeAIClassificationType GetGenerativeAIClassificationTypeSettings()
