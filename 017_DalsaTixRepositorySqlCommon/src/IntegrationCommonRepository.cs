@@ -19,7 +19,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Enumerations.ErrorCodes;
     using DalsaTix.Core.Model.Enumerations.Storage;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.FieldReference;
@@ -108,11 +107,11 @@ namespace DalsaTix.Repository.SqlCommon
                 // database errors become system errors.
                 if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
                 {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.ImportSiteMappingAlreadyExists, ex);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ImportSiteMappingAlreadyExists, ex);
                 }
                 else
                 {
-                        throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                        throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
                 }
             }
 
@@ -142,7 +141,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // trimmed.
                     if (this.IsIntegrationSiteExistsWithNameAndAddIn(integrationSite))
                     {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteAlreadyExists, null);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteAlreadyExists, null);
                     }
                 }
 
@@ -193,11 +192,11 @@ namespace DalsaTix.Repository.SqlCommon
                 // database error is reported as a system error.
                 if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
                 {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteAlreadyExists, ex);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteAlreadyExists, ex);
                 }
                 else
                 {
-                        throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                        throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
                 }
             }
 
@@ -271,11 +270,11 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
                 {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.ImportSiteMappingAlreadyExists, ex);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ImportSiteMappingAlreadyExists, ex);
                 }
                 else
                 {
-                        throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                        throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
                 }
             }
         }
@@ -312,7 +311,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -349,7 +348,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return false;
@@ -373,7 +372,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     if (this.IsGITIntegrationInUse())
                     {
-                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.GITIntegrationInUse, null);
+                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.GITIntegrationInUse, null);
                     }
                 }
 
@@ -420,7 +419,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -450,7 +449,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -473,7 +472,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -504,7 +503,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -529,7 +528,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -557,7 +556,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -730,7 +729,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return mappedIntegrationEvents;
@@ -899,7 +898,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return mappedIntegrationEvents;
@@ -974,7 +973,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return mappedIntegrationEvents;
@@ -1074,7 +1073,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSites;
@@ -1122,7 +1121,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSites;
@@ -1196,14 +1195,14 @@ namespace DalsaTix.Repository.SqlCommon
                         // add-in the method returns null instead, so callers must handle null.
                         if (!(integrationEvent.IntegrationSiteIdentity.AddInId.Id == "9CABF9D14886442488EC9359570F0034"))
                         {
-                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationEventNotExists, null);
+                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationEventNotExists, null);
                         }
                     }
                 }
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return mappedIntegrationEvent;
@@ -1273,14 +1272,14 @@ namespace DalsaTix.Repository.SqlCommon
 
                         if (integrationSiteElement == null)
                         {
-                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteNotExists, null);
+                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteNotExists, null);
                         }
                     }
                 }
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSiteElement;
@@ -1348,14 +1347,14 @@ namespace DalsaTix.Repository.SqlCommon
                     else
                     {
                         // The not-found message includes the requested site name.
-                        string siteName = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ErrorCodes.IntegrationSiteNotFound), integrationSite.Name);
-                        throw ExceptionHandler.CreateUserExceptionWithErrorMessage((ErrorCode)ErrorCodes.IntegrationSiteNotExists, null, siteName);
+                        string siteName = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ErrorCode.IntegrationSiteNotFound), integrationSite.Name);
+                        throw ExceptionHandler.CreateUserExceptionWithErrorMessage((ErrorCode)ErrorCode.IntegrationSiteNotExists, null, siteName);
                     }
                 }
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSiteElement;
@@ -1398,7 +1397,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSite;
@@ -1439,7 +1438,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSite;
@@ -1478,7 +1477,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return retVal;
@@ -1510,7 +1509,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return crmActivity;
@@ -1578,7 +1577,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationAssociations;
@@ -1614,7 +1613,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return retVal;
@@ -1655,7 +1654,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else
                     {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteForIntegrationEventNotFound, null);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteForIntegrationEventNotFound, null);
                     }
                 }
 
@@ -1665,7 +1664,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -1695,7 +1694,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return retVal;
@@ -2146,7 +2145,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return virtualFolderPath;
@@ -2201,7 +2200,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return mappedIntegrationData;
@@ -2360,7 +2359,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // check to see if the integration event exists/has been removed.
                     this.GetIntegrationEventMapping(mappedIntegrationEvent.Event.Identity);
 
-                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteForIntegrationEventNotFound, null);
+                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteForIntegrationEventNotFound, null);
                 }
 
                 // Data mappings are replaced as a whole: all old rows are deleted, then the
@@ -2380,11 +2379,11 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
                 {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.ImportSiteMappingAlreadyExists, ex);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ImportSiteMappingAlreadyExists, ex);
                 }
                 else
                 {
-                        throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                        throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
                 }
             }
 
@@ -2475,11 +2474,11 @@ namespace DalsaTix.Repository.SqlCommon
                     // check to see if the integration site exists/has been removed.
                     if (this.GetIntegrationSite(integrationSite.Identity) != null)
                     {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteNotModified, null);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteNotModified, null);
                     }
                     else
                     {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteNotExists, null);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteNotExists, null);
                     }
                 }
 
@@ -2506,11 +2505,11 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                         // A key clash on update uses the backward-compatible "already exists"
                         // error, not the one used by AddIntegrationSite.
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteAlreadyExistsBckwdComp, ex);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteAlreadyExistsBckwdComp, ex);
                 }
                 else
                 {
-                        throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                        throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
                 }
             }
 
@@ -2561,7 +2560,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -2587,7 +2586,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -2631,7 +2630,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Changing the repository or branch is refused while any item is checked out.
                 if (this.IsGITIntegrationInUse())
                 {
-                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.CannotModifyRepositoryOrBranchWhenGITInUse, null);
+                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.CannotModifyRepositoryOrBranchWhenGITInUse, null);
                 }
 
                 isRepositorymodified = true;

@@ -96,7 +96,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // the completed/terminated check. Callers see only the last error that applies.
                 if (currentJobStatus == JobStatus.Waiting || currentJobStatus == JobStatus.Suspended || currentJobStatus == JobStatus.Terminating)
                 {
-                    errorString = ((ErrorCode)ErrorCodes.JobAlreadyTerminatedOrBeingTerminated).ToString();
+                    errorString = ((ErrorCode)ErrorCode.JobAlreadyTerminatedOrBeingTerminated).ToString();
                 }
 
                 if (currentJob != null)
@@ -246,7 +246,7 @@ namespace DalsaTix.Repository.SqlCommon
                     if (currentJob.Status.Equals(JobStatus.Completed) || (currentJob.Status.Equals(JobStatus.CompletedWithWarning) || currentJob.Status.Equals(JobStatus.Canceled)
                         || currentJob.Status.Equals(JobStatus.Terminated)))
                     {
-                        errorString = ((ErrorCode)ErrorCodes.CannotTerminateTerminatedOrCompletedJobs).ToString();
+                        errorString = ((ErrorCode)ErrorCode.CannotTerminateTerminatedOrCompletedJobs).ToString();
                     }
                 }
 
@@ -260,7 +260,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Only database provider errors are wrapped. Other exceptions, including
                 // Enum.Parse failures, pass through unchanged.
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.ADODotNetDataProviderException, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ADODotNetDataProviderException, exception);
             }
             return terminateJobOutput;
         }
@@ -291,7 +291,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (global::System.Data.Common.DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.ADODotNetDataProviderException, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ADODotNetDataProviderException, exception);
             }
         }
 
@@ -318,7 +318,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (global::System.Data.Common.DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.ADODotNetDataProviderException, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ADODotNetDataProviderException, exception);
             }
         }
         #endregion
@@ -351,14 +351,14 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (!resourceRepository.IsValidResourceForActivity(newResource, serverIdentity))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.CannotReAssignANodeBecauseResourceIsClaimedForExecution, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.CannotReAssignANodeBecauseResourceIsClaimedForExecution, null);
                 }
 
                 // A false result means the activity node is already completed for the job, so
                 // there was nothing to reassign.
                 if (!this.InternalReassignActivityUsingServerId(originalResource, newResource, roleMembers, jobActivityIdentity, serverIdentity))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.CannotReAssignANodeBecauseActivityNodeIsCompletedForSelectedJob, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.CannotReAssignANodeBecauseActivityNodeIsCompletedForSelectedJob, null);
                 }
 
                 // Names are read only after the reassignment succeeds. Unlike the live-activity
@@ -373,7 +373,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (global::System.Data.Common.DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.ADODotNetDataProviderException, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ADODotNetDataProviderException, exception);
             }
 
             return auditMessageParameters;
@@ -416,7 +416,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (global::System.Data.Common.DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.ADODotNetDataProviderException, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ADODotNetDataProviderException, exception);
             }
         }
 
@@ -454,7 +454,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (global::System.Data.Common.DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.ADODotNetDataProviderException, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ADODotNetDataProviderException, exception);
             }
         }
         #endregion
@@ -522,7 +522,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (global::System.Data.Common.DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.ADODotNetDataProviderException, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ADODotNetDataProviderException, exception);
             }
         }
         #endregion
@@ -643,7 +643,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (global::System.Data.Common.DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.ADODotNetDataProviderException, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ADODotNetDataProviderException, exception);
             }
         }
         #endregion
@@ -676,7 +676,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (global::System.Data.Common.DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.ADODotNetDataProviderException, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ADODotNetDataProviderException, exception);
             }
         }
         #endregion

@@ -57,7 +57,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (resourceIdentityCollection == null)
                 {
-                    throw ExceptionHandler.CreateSystemException(ErrorCodes.JobIdentifierNotSpecified, null);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.JobIdentifierNotSpecified, null);
                 }
 
                 if (resourceIdentityCollection != null)
@@ -69,7 +69,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // collection throws after the earlier resources have already been deleted.
                         if (string.IsNullOrEmpty(BatchItem.Id))
                         {
-                            throw ExceptionHandler.CreateSystemException(ErrorCodes.AssignedResourceIdNotSpecified, null);
+                            throw ExceptionHandler.CreateSystemException(ErrorCode.AssignedResourceIdNotSpecified, null);
                         }
 
                         string procName = "DELETE FROM LIVE_ACTIVITY_RESOURCE WHERE\r\n" +
@@ -89,7 +89,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
         }
 
@@ -112,12 +112,12 @@ namespace DalsaTix.Repository.SqlCommon
                 // user exceptions that the DbException catch does not wrap.
                 if (!this.IsValidRole(jobId, role))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.InvalidRoleIdentifier, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidRoleIdentifier, null);
                 }
 
                 if (!this.IsValidWorkerResource(associatedResourceId))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.InvalidResourceId, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidResourceId, null);
                 }
 
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
@@ -131,7 +131,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -175,7 +175,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (Exception dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
         }
 
@@ -225,7 +225,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (Exception dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
         }
 
@@ -283,7 +283,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Failures here carry ApplicationException as the error code, not DatabaseError as
                 // in the other purges.
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.ApplicationException, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ApplicationException, dbException);
             }
             return CommaSeparatedJobIds;
         }
@@ -344,12 +344,12 @@ namespace DalsaTix.Repository.SqlCommon
                 if (returnValue == 0)
                 {
                     // Either the item is marked as archiving or worse the item doesn't exist - just to let the Client know whats going on lets throw an exception to let it know whats going on
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.CannotDeleteJob, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.CannotDeleteJob, null);
                 }
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -374,7 +374,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -425,7 +425,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -466,7 +466,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -491,7 +491,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -582,7 +582,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -618,7 +618,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -652,7 +652,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -688,7 +688,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -730,7 +730,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -762,7 +762,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 

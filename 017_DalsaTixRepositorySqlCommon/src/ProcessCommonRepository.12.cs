@@ -255,7 +255,7 @@ namespace DalsaTix.Repository.SqlCommon
 					catch (UserException ex)
 					{
 						//If map is not released, check for In Development map
-						if (ex.ErrorCode == ErrorCodes.ProcessDoesNotExist)
+						if (ex.ErrorCode == ErrorCode.ProcessDoesNotExist)
 						{
 							ProcessVersion processVersion = this.GetLatestMapVersion(processIdentity, ProcessStatusType.Development, false);
 							processIdentity.Version = processVersion.LatestVersion;
@@ -323,7 +323,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// Database failures leave as a system DatabaseError. Any UserException passes
 				// through, including one raised by the development fallback.
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 		}
 
@@ -385,7 +385,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 
 			return stateIdentityCollection;
@@ -419,7 +419,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{
@@ -503,7 +503,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			return exists;
 		}
@@ -554,7 +554,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{
@@ -604,13 +604,13 @@ namespace DalsaTix.Repository.SqlCommon
 					{
 						// A name with no released version fails here with ProcessDoesNotExist,
 						// even when development rows for it exist.
-						throw ExceptionHandler.CreateSystemException(ErrorCodes.ProcessDoesNotExist, null);
+						throw ExceptionHandler.CreateSystemException(ErrorCode.ProcessDoesNotExist, null);
 					}
 				}
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 
 			return processId;
@@ -647,13 +647,13 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else
                     {
-                        throw ExceptionHandler.CreateSystemException(ErrorCodes.ProcessDoesNotExist, null);
+                        throw ExceptionHandler.CreateSystemException(ErrorCode.ProcessDoesNotExist, null);
                     }
                 }
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -710,7 +710,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{
@@ -762,7 +762,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{
@@ -812,7 +812,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{
@@ -877,7 +877,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 
 			return isUsedAsExceptionMap;
@@ -916,7 +916,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{

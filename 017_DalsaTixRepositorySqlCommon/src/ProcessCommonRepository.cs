@@ -167,7 +167,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Errors rethrown from the loop reach this point and are reported as a system
                 // RepositoryException.
-                throw ExceptionHandler.CreateSystemException(ServerErrorCode.RepositoryException,dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.RepositoryException,dbEx);
             }
 
             return duplicateData;
@@ -251,7 +251,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCode.RepositoryException, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.RepositoryException, dbEx);
             }
 
             return validationData;
@@ -294,28 +294,28 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else //while saving modified data to repository
                     {
-                        ErrorCode processErrorCode = ServerErrorCode.DuplicateProcessIdAndName;
+                        ErrorCode processErrorCode = ErrorCode.DuplicateProcessIdAndName;
                         // Process types not listed below keep the generic
                         // DuplicateProcessIdAndName code.
                         switch (processData.ProcessSummary.ProcessType)
                         {
                             case ProcessType.CaseSynchronous:
-                                processErrorCode = ServerErrorCode.DuplicateCaseProcessName;
+                                processErrorCode = ErrorCode.DuplicateCaseProcessName;
                                 break;
                             case ProcessType.Floater:
-                                processErrorCode = ServerErrorCode.DuplicateFloaterName;
+                                processErrorCode = ErrorCode.DuplicateFloaterName;
                                 break;
                             case ProcessType.ObjectSynchronous:
-                                processErrorCode = ServerErrorCode.DuplicateObjectName;
+                                processErrorCode = ErrorCode.DuplicateObjectName;
                                 break;
                             case ProcessType.CaseEscalation:
-                                processErrorCode = ServerErrorCode.DuplicateEscalationProcessName;
+                                processErrorCode = ErrorCode.DuplicateEscalationProcessName;
                                 break;
                             case ProcessType.CustomService:
-                                processErrorCode = ServerErrorCode.DuplicateCustomServiceProcessName;
+                                processErrorCode = ErrorCode.DuplicateCustomServiceProcessName;
                                 break;
                             case ProcessType.TransitionRule:
-                                processErrorCode = ServerErrorCode.DuplicateBusinessRuleProcessName;
+                                processErrorCode = ErrorCode.DuplicateBusinessRuleProcessName;
                                 break;
                         }
                         throw ExceptionHandler.CreateUserException(processErrorCode, null);
@@ -333,13 +333,13 @@ namespace DalsaTix.Repository.SqlCommon
                     if (processData.ProcessSummary.AssociatedCase != null && !IsCaseDefinitionAsTemplate(processData.ProcessSummary.AssociatedCase) && variables != null && variables.Count < 1)
                   {
                         //No UserInterface Variable has been defined. Case processes require at least one user interface variable to support view rendering.
-                        throw ExceptionHandler.CreateUserException(ServerErrorCode.NoUIVariableDefinedInProcess, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.NoUIVariableDefinedInProcess, null);
                     }
                 }
                 else if (variables != null && variables.Count < 1)
                 {
                     //No UserInterface Variable has been defined. Case processes require at least one user interface variable to support view rendering.
-                    throw ExceptionHandler.CreateUserException(ServerErrorCode.NoUIVariableDefinedInProcess, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.NoUIVariableDefinedInProcess, null);
                 }
             }
 
@@ -537,7 +537,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (skin.IsNewSkin && !skin.IgnoreDuplicateNameCheck && DoesSkinNameExists(skin.SkinId, skin.SkinName, skin.ProcessId))
                 {
                     //Skin already exists with specified name
-                    throw ExceptionHandler.CreateUserException(ServerErrorCode.DuplicateSharedPageName, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateSharedPageName, null);
                 }
                 // This means that this is a new Skin Entry, else a new version for 
                 // existing skin must be created
@@ -689,9 +689,9 @@ namespace DalsaTix.Repository.SqlCommon
                     DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.SqlServer2005))
                 {
                     // Skin already exists with specified name
-                    throw ExceptionHandler.CreateUserException(ServerErrorCode.DuplicateFormName, dbEx, skin.SkinName);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateFormName, dbEx, skin.SkinName);
                 }
-                throw ExceptionHandler.CreateSystemException(ServerErrorCode.RepositoryException,
+                throw ExceptionHandler.CreateSystemException(ErrorCode.RepositoryException,
                                                              dbEx);
             }
             return skinIdentity;
@@ -732,9 +732,9 @@ namespace DalsaTix.Repository.SqlCommon
             // exception while every other database error becomes a system exception.
             if (DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.SqlServer2005))
             {
-              throw ExceptionHandler.CreateUserException(ServerErrorCode.RepositoryException, dbEx);
+              throw ExceptionHandler.CreateUserException(ErrorCode.RepositoryException, dbEx);
             }
-            throw ExceptionHandler.CreateSystemException(ServerErrorCode.RepositoryException, dbEx);
+            throw ExceptionHandler.CreateSystemException(ErrorCode.RepositoryException, dbEx);
           }
         }
 

@@ -98,7 +98,7 @@ namespace DalsaTix.Repository.SqlCommon
         
         if (!userValidated)
         {
-          throw ExceptionHandler.CreateUserException(Repository.ErrorCodes.InvalidUserSession, null);
+          throw ExceptionHandler.CreateUserException(ErrorCode.InvalidUserSession, null);
         }
 
         // A missing ID marks a new report. A fresh GUID is assigned here, so the caller's object
@@ -293,14 +293,14 @@ namespace DalsaTix.Repository.SqlCommon
         // A null result means the row just written could not be read back for the chosen version.
         if (updatedReport == null)
         {
-          throw ExceptionHandler.CreateUserException(Repository.ErrorCodes.CouldNotReadFromTable, null);
+          throw ExceptionHandler.CreateUserException(ErrorCode.CouldNotReadFromTable, null);
         }
 
         return updatedReport;
       }
       catch (System.Data.Common.DbException dbException)
       {
-        throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ErrorsWhileUpdatingRecord, dbException);
+        throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorsWhileUpdatingRecord, dbException);
       }
     }
 
@@ -346,14 +346,14 @@ namespace DalsaTix.Repository.SqlCommon
 
         if (updatedReport == null)
         {
-          throw ExceptionHandler.CreateUserException(Repository.ErrorCodes.CouldNotReadFromTable, null);
+          throw ExceptionHandler.CreateUserException(ErrorCode.CouldNotReadFromTable, null);
         }
 
         return updatedReport;
       }
       catch (System.Data.Common.DbException dbException)
       {
-        throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ErrorsWhileUpdatingRecord, dbException);
+        throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorsWhileUpdatingRecord, dbException);
       }
     }
 
@@ -412,14 +412,14 @@ namespace DalsaTix.Repository.SqlCommon
 
         if (updatedReport == null)
         {
-          throw ExceptionHandler.CreateUserException(Repository.ErrorCodes.CouldNotReadFromTable, null);
+          throw ExceptionHandler.CreateUserException(ErrorCode.CouldNotReadFromTable, null);
         }
 
         return updatedReport;
       }
       catch (System.Data.Common.DbException dbException)
       {
-        throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ErrorsWhileUpdatingRecord, dbException);
+        throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorsWhileUpdatingRecord, dbException);
       }
     }
 
@@ -461,7 +461,7 @@ namespace DalsaTix.Repository.SqlCommon
         // than awaiting publication, raises an error and leaves the table unchanged.
         if (this.IsHigherVersionPublished(report.Id, report.Version))
         {
-          throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ReportHigherVersionAlreadyPublished, null);
+          throw ExceptionHandler.CreateSystemException(ErrorCode.ReportHigherVersionAlreadyPublished, null);
         }
 
         //-Validate if the Report is Awaiting Publication to Published state
@@ -471,12 +471,12 @@ namespace DalsaTix.Repository.SqlCommon
         }
         else
         {
-          throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ReportStatusNotAwaitingPublication, null);
+          throw ExceptionHandler.CreateSystemException(ErrorCode.ReportStatusNotAwaitingPublication, null);
         }
       }
       catch (System.Data.Common.DbException dbException)
       {
-        throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ErrorsWhileUpdatingRecord, dbException);
+        throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorsWhileUpdatingRecord, dbException);
       }
     }
 
@@ -508,7 +508,7 @@ namespace DalsaTix.Repository.SqlCommon
       }
       catch (System.Data.Common.DbException dbException)
       {
-        throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ErrorsWhileUpdatingRecord, dbException);
+        throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorsWhileUpdatingRecord, dbException);
       }
     }
   }

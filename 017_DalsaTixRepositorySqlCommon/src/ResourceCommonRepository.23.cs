@@ -121,7 +121,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Any database failure during the deletes or inserts is rethrown as an unknown
                 // system error. The rows removed so far are not returned.
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, dbException);
             }
 
             // The returned collection holds the rows that were removed, not the ones inserted.
@@ -150,7 +150,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, dbException);
             }
         }
 
@@ -183,7 +183,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, dbException);
             }
         }
 
@@ -206,7 +206,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, dbException);
             }
         }
 
@@ -226,7 +226,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, dbException);
             }
         }
 
@@ -246,7 +246,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, dbException);
             }
         }
 
@@ -272,7 +272,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, dbException);
             }
         }
 
@@ -303,7 +303,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, dbException);
             }
         }
 
@@ -331,20 +331,20 @@ namespace DalsaTix.Repository.SqlCommon
                 // The ratio value must lie in the inclusive range 0 to 100.
                 if (skillLevelProcessRatio.Value < 0.0 || skillLevelProcessRatio.Value > 100.0)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.InvalidProcessSkillLevelRatio, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidProcessSkillLevelRatio, null);
                 }
 
                 // Valid levels are 1 through 10, plus -1 as a special value. Every other value is
                 // rejected.
                 if ((skillLevelProcessRatio.SkillLevel < 1 || skillLevelProcessRatio.SkillLevel > 10) && skillLevelProcessRatio.SkillLevel != -1)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.InvalidSkillLevel, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidSkillLevel, null);
                 }
 
                 // RatioType must be 0, 1 or 2.
                 if (skillLevelProcessRatio.RatioType < 0 || skillLevelProcessRatio.RatioType > 2)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.InvalidProcessSkillLevelRatio, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidProcessSkillLevelRatio, null);
                 }
 
                 string queryString = null;
@@ -417,7 +417,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // error on the insert is wrapped as an unknown system error.
                         if (!DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer))
                         {
-                            throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, ex);
+                            throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, ex);
                         }
                         else
                         {
@@ -430,14 +430,14 @@ namespace DalsaTix.Repository.SqlCommon
                     // conflict, not a system error.
                     if (sameRecordExisting)
                     {
-                        throw ExceptionHandler.CreateUserException(ErrorCodes.SubrecordLastModifiedTimeConflict, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.SubrecordLastModifiedTimeConflict, null);
                     }
                 }
             }
             catch (DbException dbException)
             {
                 // Database failures from either statement surface as an unknown system error.
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, dbException);
             }
 
             // This is returned whether the row was updated or inserted.
@@ -471,17 +471,17 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     if (skillLevelProcessRatio.Value < 0.0 || skillLevelProcessRatio.Value > 100.0)
                     {
-                        throw ExceptionHandler.CreateUserException(ErrorCodes.InvalidProcessSkillLevelRatio, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidProcessSkillLevelRatio, null);
                     }
 
                     if ((skillLevelProcessRatio.SkillLevel < 1 || skillLevelProcessRatio.SkillLevel > 10) && skillLevelProcessRatio.SkillLevel != -1)
                     {
-                        throw ExceptionHandler.CreateUserException(ErrorCodes.InvalidSkillLevel, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidSkillLevel, null);
                     }
 
                     if (skillLevelProcessRatio.RatioType < 0 || skillLevelProcessRatio.RatioType > 2)
                     {
-                        throw ExceptionHandler.CreateUserException(ErrorCodes.InvalidProcessSkillLevelRatio, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidProcessSkillLevelRatio, null);
                     }
 
                     string queryString = null;
@@ -548,7 +548,7 @@ namespace DalsaTix.Repository.SqlCommon
                         {
                             if (!DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer))
                             {
-                                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, ex);
+                                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, ex);
                             }
                             else
                             {
@@ -558,14 +558,14 @@ namespace DalsaTix.Repository.SqlCommon
 
                         if (sameRecordExisting)
                         {
-                            throw ExceptionHandler.CreateUserException(ErrorCodes.SubrecordLastModifiedTimeConflict, null);
+                            throw ExceptionHandler.CreateUserException(ErrorCode.SubrecordLastModifiedTimeConflict, null);
                         }
                     }
                 }
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, dbException);
             }
 
             return currentDate;
@@ -594,7 +594,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // rejected.
                 if (skillLevel.Level < 1 || skillLevel.Level > 10)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.InvalidSkillLevel, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidSkillLevel, null);
                 }
 
                 // The stored date and the overwrite handling are determined by the internal
@@ -603,7 +603,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.UnknownSystemError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, dbException);
             }
         }
     }

@@ -120,10 +120,10 @@ namespace DalsaTix.Repository.SqlCommon
                 if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.Xml) ||
                     DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.Xml))
                 {
-                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.DuplicateWorkAllocationRule, ex);
+                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.DuplicateWorkAllocationRule, ex);
                 }
 
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCodes.DatabaseException, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DatabaseException, ex);
             }
         }
 
@@ -219,14 +219,14 @@ namespace DalsaTix.Repository.SqlCommon
                 if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.Xml) ||
                     DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.Xml))
                 {
-                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.DuplicateNavigationException, ex);
+                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.DuplicateNavigationException, ex);
                 }
                 else if (DatabaseAccessor.IsForeignKeyConstraintError(ex, DatabaseType.Xml))
                 {
-                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.InvalidNavControlException, ex);
+                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.InvalidNavControlException, ex);
                 }
 
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCodes.DatabaseException, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DatabaseException, ex);
             }
 
             return navigationMenuIdentity;
@@ -256,7 +256,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCodes.DatabaseException, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DatabaseException, ex);
             }
         }
 
@@ -286,7 +286,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCodes.DatabaseException, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DatabaseException, ex);
             }
         }
 
@@ -310,7 +310,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCodes.DatabaseException, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DatabaseException, ex);
             }
         }
 
@@ -340,7 +340,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCodes.DatabaseException, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DatabaseException, ex);
             }
         }
 
@@ -475,7 +475,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCodes.DatabaseException, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DatabaseException, ex);
             }
 
             return workerTasks;
@@ -548,7 +548,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException ex)
             {
                 Logger.LogMessage("Server Common Repository.Complete Worker Task Method (): Error " + ex.Message, LogCategory.ServerDB);
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCodes.DatabaseException, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DatabaseException, ex);
             }
         }
 
@@ -630,14 +630,14 @@ namespace DalsaTix.Repository.SqlCommon
                     if (!ignorePrimaryKeyError)
                     {
                         // Throw that a primary error has occurred
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.DuplicatedWorkerTaskException, ex);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.DuplicatedWorkerTaskException, ex);
                     }
                 }
                 else
                 {
                     // Other constraint violations, unique ones included, surface as system errors
                     // and not as duplicates.
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCodes.DatabaseException, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DatabaseException, ex);
                 }
             }
         }

@@ -113,7 +113,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Only DbException is wrapped as a system error. Any other exception passes
                 // through unchanged.
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -153,7 +153,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -183,7 +183,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -211,7 +211,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (Exception e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), e);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), e);
             }
         }
 
@@ -240,7 +240,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -304,7 +304,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -329,7 +329,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
 
             //and now set the TRUE value to 1.
@@ -346,7 +346,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
             
             //and finally do the same for the finished_job_var_history table.
@@ -374,7 +374,7 @@ namespace DalsaTix.Repository.SqlCommon
                 catch (DbException dbException)
                 {
                     throw ExceptionHandler.CreateSystemException(
-                        ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                        ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
                 }
         }
 
@@ -428,7 +428,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -467,7 +467,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -556,7 +556,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -584,7 +584,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -686,7 +686,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), e);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), e);
             }
         }
 
@@ -711,7 +711,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
     }

@@ -92,7 +92,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             {
                 // Only NullReferenceException is translated; other exceptions from the manager or
                 // validator pass through unchanged.
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.ProjectCorrupt, nullReferenceException);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ProjectCorrupt, nullReferenceException);
             }
             return UpdatedDocumentGroup;
         }

@@ -66,11 +66,11 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             {
                 // Permission errors pass through unchanged; every other user error is reported as
                 // an unsupported operation.
-                if (userException.ErrorCode == ErrorCodes.PermissionDenied)
+                if (userException.ErrorCode == ErrorCode.PermissionDenied)
                 {
                     throw;
                 }
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.UnsupportedOperation, userException);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.UnsupportedOperation, userException);
             }
         }
 
@@ -161,7 +161,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             {
                 // Any user error from saving, permission errors included, is wrapped as a commit
                 // failure.
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.CommitModifiedProject, userException);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.CommitModifiedProject, userException);
             }
 
         }
@@ -178,7 +178,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException userException)
             {
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.DeleteProjectFailed, userException);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.DeleteProjectFailed, userException);
             }
         }
 
@@ -191,7 +191,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             // A false result from the lock attempt is reported as the project having been
             // modified.
             if (locker.Lock(GroupType.Project, projectIdentity.Id, false) == false)
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.ProjectHasBeenModified, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ProjectHasBeenModified, null);
         }
 
         public void UnlockProject(ResourceIdentity resourceIdentity, ProjectIdentity projectIdentity)
@@ -201,7 +201,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
 
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.Cebpm, resourceIdentity);
             if (locker.Unlock(GroupType.Project, projectIdentity.Id) == false)
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.UnlockProjectFailed, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.UnlockProjectFailed, null);
         }
 
         public void ForceUnlockProject(ProjectIdentity projectIdentity)
@@ -213,7 +213,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             // No resource is given, so the unlock does not depend on who holds the lock.
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.Cebpm, null);
             if (locker.ForceUnlock(GroupType.Project, projectIdentity.Id) == false)
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.ForceUnlockProjectFailed, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ForceUnlockProjectFailed, null);
         }
 
 
@@ -265,7 +265,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         {
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.Config, resourceIdentity);
             if (locker.Lock(GroupType.DocumentGroup, projectInfo.Identity.Id, false) == false)
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.ProjectHasBeenModified, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ProjectHasBeenModified, null);
         }
         /// <summary>
         /// Returns null for a null identity or for the one GUID below; otherwise returns the

@@ -66,7 +66,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToSaveClassificationGroup, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToSaveClassificationGroup, inner);
             }
         }
 
@@ -85,7 +85,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             // current holder.
             if (!locker.Lock(GroupType.ClassificationGroup, classificationGroupIdentity.Id, false))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToLockClassificationGroup, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToLockClassificationGroup, null);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.RestApi, resourceIdentity);
             if (!locker.Unlock(GroupType.ClassificationGroup, classificationGroupIdentity.Id))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToUnlockClassificationGroup, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToUnlockClassificationGroup, null);
             }
         }
 
@@ -122,7 +122,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.RestApi, null);
             if (!locker.ForceUnlock(GroupType.ClassificationGroup, classificationGroupIdentity.Id))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToForceUnlockClassificationGroup, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToForceUnlockClassificationGroup, null);
             }
         }
 
@@ -144,7 +144,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToForceDeleteClassificationGroup, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToForceDeleteClassificationGroup, inner);
             }
         }
 
@@ -166,7 +166,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToForceDeleteClassificationGroup, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToForceDeleteClassificationGroup, inner);
             }
         }
 
@@ -208,7 +208,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateParameterizedUserExceptionWithInner((ErrorCode) ErrorCodes.FailedToGetClassificationGroupVersions, classificationGroupIdentity.Name, inner);
+                throw ExceptionHandlerWrapper.CreateParameterizedUserExceptionWithInner((ErrorCode) ErrorCode.FailedToGetClassificationGroupVersions, classificationGroupIdentity.Name, inner);
             }
         }
 
@@ -230,7 +230,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateParameterizedUserExceptionWithInner((ErrorCode) ErrorCodes.FailedToGetClassificationGroupVersions, classificationGroupIdentity.Name, inner);
+                throw ExceptionHandlerWrapper.CreateParameterizedUserExceptionWithInner((ErrorCode) ErrorCode.FailedToGetClassificationGroupVersions, classificationGroupIdentity.Name, inner);
             }
         }
 
@@ -252,7 +252,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateParameterizedUserExceptionWithInner((ErrorCode) ErrorCodes.FailedToGetClassificationGroupVersions, classificationGroupIdentity.Name, inner);
+                throw ExceptionHandlerWrapper.CreateParameterizedUserExceptionWithInner((ErrorCode) ErrorCode.FailedToGetClassificationGroupVersions, classificationGroupIdentity.Name, inner);
             }
         }
 
@@ -325,7 +325,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             string classificationGroupId = search.GetGroupIdByName(GroupType.ClassificationGroup, classificationGroupIdentity.Name);
             if (string.IsNullOrEmpty(classificationGroupId))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToGetClassificationGroupNoMatchFound, null, classificationGroupIdentity.Name);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToGetClassificationGroupNoMatchFound, null, classificationGroupIdentity.Name);
             }
 
             // The returned identity has Id and Name but no Version.
@@ -500,7 +500,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException e)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode) ErrorCodes.FailedToGetRelatedClassificationGroups, e);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode) ErrorCode.FailedToGetRelatedClassificationGroups, e);
             }
         }
 
@@ -618,7 +618,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
                                 // raises a user error here, which the catch below turns into a
                                 // CaptureError entry instead of failing the whole save.
                                 if(!AccessToken.IsWriteAllowed(permission))
-                                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.AssociatedCgNotReleasedDocGroupInLockedStateAndNoWriteAccess, null);
+                                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.AssociatedCgNotReleasedDocGroupInLockedStateAndNoWriteAccess, null);
 
                                 SaveClassificationGroup(resourceIdentity, foundCG, CaptureItemStatus.Released);
                             }
@@ -650,7 +650,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToSaveDocumentGroup, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToSaveDocumentGroup, inner);
             }
         }
 
@@ -667,7 +667,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.RestApi, resourceIdentity);
             if (!locker.Lock(GroupType.DocumentGroup, documentGroupIdentity.Id, false))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToLockDocumentGroup, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToLockDocumentGroup, null);
             }
         }
 
@@ -684,7 +684,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.RestApi, resourceIdentity);
             if (!locker.Unlock(GroupType.DocumentGroup, documentGroupIdentity.Id))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToUnlockDocumentGroup, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToUnlockDocumentGroup, null);
             }
         }
 
@@ -702,7 +702,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.RestApi, null);
             if (!locker.ForceUnlock(GroupType.DocumentGroup, documentGroupIdentity.Id))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToForceUnlockDocumentGroup, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToForceUnlockDocumentGroup, null);
             }
         }
 
@@ -724,7 +724,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToDeleteDocumentGroup, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToDeleteDocumentGroup, inner);
             }
         }
 
@@ -746,7 +746,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToDeleteDocumentGroup, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToDeleteDocumentGroup, inner);
             }
         }
 
@@ -787,7 +787,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException e)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToGetDocumentGroupVersions, e, documentGroupIdentity.Name);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToGetDocumentGroupVersions, e, documentGroupIdentity.Name);
             }
         }
 
@@ -809,7 +809,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateParameterizedUserExceptionWithInner((ErrorCode)ErrorCodes.FailedToGetDocumentGroupVersions, documentGroupIdentity.Name, inner);
+                throw ExceptionHandlerWrapper.CreateParameterizedUserExceptionWithInner((ErrorCode)ErrorCode.FailedToGetDocumentGroupVersions, documentGroupIdentity.Name, inner);
             }
         }
 
@@ -830,7 +830,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException innerException)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToGetDocumentGroupVersions, innerException, documentGroupIdentity.Name);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToGetDocumentGroupVersions, innerException, documentGroupIdentity.Name);
             }
         }
 
@@ -986,7 +986,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             string docGroupId = search.GetGroupIdByName(GroupType.DocumentGroup, documentGroupIdentity.Name);
             if (string.IsNullOrEmpty(docGroupId))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToGetDocumentGroupVersions, null, documentGroupIdentity.Name);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToGetDocumentGroupVersions, null, documentGroupIdentity.Name);
             }
 
             return new DocumentGroupIdentity
@@ -1052,7 +1052,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToCreateCaptureSolutionGroup, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToCreateCaptureSolutionGroup, inner);
             }
         }
 
@@ -1072,7 +1072,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToDetermineCaptureObjectExists, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToDetermineCaptureObjectExists, inner);
             }
         }
 
@@ -1094,7 +1094,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             // returned as null.
             if (documentType.Count == 0)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToGetDocumentTypeNoMatchFound, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToGetDocumentTypeNoMatchFound, null);
             }
 
             return documentType[0];
@@ -1129,7 +1129,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
                     // versions are logged with three decimals, for example 2.000.
                     string versionString = !Compare.VersionsAreEqual(docTypeId.Version, 0) ? docTypeId.Version.ToString("F3", CultureInfo.InvariantCulture) : "(MAX)";
                     Log.LogError("GetSpecificDocumentTypes could not find the document type {0} in version {1}", docTypeId.Id, versionString);
-                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToGetDocumentTypeNoMatchFound, null);
+                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToGetDocumentTypeNoMatchFound, null);
                 }
             }
 
@@ -1151,7 +1151,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             // Same not-found rule as GetDocumentType.
             if (documentType.Count == 0)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToGetDocumentTypeNoMatchFound, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToGetDocumentTypeNoMatchFound, null);
             }
 
             return XmlConverter.ConvertToXml(documentType[0]);
@@ -1192,7 +1192,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
                 // The first document type not found stops the call with an error that names that
                 // type.
                 string errorMessage = "GetDocumentTypeGroups: could not find document type " + documentTypeIdentity.PrettyPrintInfo();
-                throw ExceptionHandlerWrapper.CreateUserExceptionWithTraceComment((ErrorCode)ErrorCodes.FailedToGetDocumentTypeGroups, errorMessage);
+                throw ExceptionHandlerWrapper.CreateUserExceptionWithTraceComment((ErrorCode)ErrorCode.FailedToGetDocumentTypeGroups, errorMessage);
             }
 
             return documentTypeGroups;
@@ -1222,7 +1222,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             {
                 //if we're saving the doc group we don't care about this resourceIdentity
                 if (checkAllLocks || !Compare.GuidsAreEqual(resourceIdentity.Id, rootDocumentGroup.LockedBy.Id))
-                    throw GetUserExceptionWithLockedInformationInCustomData((ErrorCode)ErrorCodes.FailedToLockDocumentGroupInUse, rootDocumentGroup.LockedBy);
+                    throw GetUserExceptionWithLockedInformationInCustomData((ErrorCode)ErrorCode.FailedToLockDocumentGroupInUse, rootDocumentGroup.LockedBy);
             }
 
             // The document type is loaded only after the lock check has passed.
@@ -1265,7 +1265,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             catch (InvalidObjectException invalidObjectException)
             {
                 // Validation errors are wrapped so the caller always receives a save failure code.
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToSaveFolderType, invalidObjectException);                
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToSaveFolderType, invalidObjectException);                
             }
 
             CaptureObjectStatus objStatus = new CaptureObjectStatus();
@@ -1273,7 +1273,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             // generated for it.
             if (objStatus.NameExists(Converter.GetProjectIdentity(folderType.Identity), folderType.Category.Id, GroupType.FolderType))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToSaveFolderTypeNameAlreadyExists, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToSaveFolderTypeNameAlreadyExists, null);
             }
 
             CaptureObjectSummary SummaryStatus = null;
@@ -1317,14 +1317,14 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
                     //then we cannot save the object. 
                     if (!Compare.GuidsAreEqual(SummaryStatus.LockedByUser.Id, resourceIdentity.Id))
                     {
-                        throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToLockFolderTypeInUse, null);
+                        throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToLockFolderTypeInUse, null);
                     }
 
                     //And by the way, if the object is locked by a workbench, we won't allow it to be saved.
                     if (SummaryStatus.LockedByModule != TransConfModule.RestApi)
                     {
                         // A lock by the same user but through another module is still rejected.
-                        throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToSaveFolderTypeInUseByWorkbench, null);
+                        throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToSaveFolderTypeInUseByWorkbench, null);
                     }
 
                     // Before a new version is inserted over a released one, the caller's own lock
@@ -1354,7 +1354,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToSaveFolderTypeInDatabase, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToSaveFolderTypeInDatabase, inner);
             }
         }
 
@@ -1371,7 +1371,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.RestApi, resourceIdentity);
             if (!locker.Lock(GroupType.FolderType, folderTypeIdentity.Id, false))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToLockFolderType, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToLockFolderType, null);
             }
         }
 
@@ -1388,7 +1388,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.RestApi, resourceIdentity);
             if (!locker.Unlock(GroupType.FolderType, folderTypeIdentity.Id))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToUnlockFolderType, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToUnlockFolderType, null);
             }
         }
 
@@ -1406,7 +1406,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.RestApi, null);
             if (!locker.ForceUnlock(GroupType.FolderType, folderTypeIdentity.Id))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToForceUnlockFolderType, null);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToForceUnlockFolderType, null);
             }
         }
 
@@ -1430,7 +1430,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToDeleteFolderType, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToDeleteFolderType, inner);
             }
         }
 
@@ -1472,7 +1472,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCodes.FailedToGetFolderTypeVersions, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode) ErrorCode.FailedToGetFolderTypeVersions, inner);
             }
         }
 
@@ -1494,7 +1494,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateParameterizedUserExceptionWithInner((ErrorCode) ErrorCodes.FailedToGetFolderTypeVersions, folderTypeIdentity.Name, inner);
+                throw ExceptionHandlerWrapper.CreateParameterizedUserExceptionWithInner((ErrorCode) ErrorCode.FailedToGetFolderTypeVersions, folderTypeIdentity.Name, inner);
             }
         }
 
@@ -1516,7 +1516,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             }
             catch (UserException inner)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToGetFolderTypeVersions, inner);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToGetFolderTypeVersions, inner);
             }
         }
 
@@ -1620,7 +1620,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             {
                 //if we are saving the root folder type, we don't care about this resourceIdentity...
                 if (checkAllLocks || !Compare.GuidsAreEqual(resourceIdentity.Id, folderType.LockedBy.Id))
-                    throw GetUserExceptionWithLockedInformationInCustomData((ErrorCode)ErrorCodes.FailedToLockFolderTypeInUse, folderType.LockedBy);
+                    throw GetUserExceptionWithLockedInformationInCustomData((ErrorCode)ErrorCode.FailedToLockFolderTypeInUse, folderType.LockedBy);
             }
 
             FolderTypeSaver saver = new FolderTypeSaver(folderType, true);
@@ -1642,7 +1642,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             string folderTypeId = search.GetGroupIdByName(GroupType.FolderType, folderTypeIdentity.Name);
             if (string.IsNullOrEmpty(folderTypeId))
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCodes.FailedToGetFolderTypeNoMatchFound, null, folderTypeIdentity.Name);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.FailedToGetFolderTypeNoMatchFound, null, folderTypeIdentity.Name);
             }
 
             return new FolderTypeIdentity

@@ -42,7 +42,7 @@ internal class Synchronizer
         
         if (!locker.Lock(GroupType.Project, projectIdentity.Id, true))
         {
-            throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.OtherUserHasLocked, null);
+            throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.OtherUserHasLocked, null);
         }
 
         ThrowIfAnyDocumentGroupIsReferencedByClassificationGroup(Converter.GetDocumentGroupIdentity(projectIdentity), !deletePreviousVersions);
@@ -62,7 +62,7 @@ internal class Synchronizer
         {
             throw
                 ExceptionHandlerWrapper.CreateUserException(
-                    ErrorCodes.DocumentGroupLocked, null);
+                    ErrorCode.DocumentGroupLocked, null);
         }
 
         ThrowIfAnyDocumentGroupIsReferencedByClassificationGroup(documentGroupIdentity, !deletePreviousVersions);
@@ -89,7 +89,7 @@ internal class Synchronizer
         var locker = new CaptureObjectLocker(TransConfModule.Capture, resourceIdentity);
         if (!locker.Lock(GroupType.ClassificationGroup, classificationGroupIdentity.Id, true))
         {
-            throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.ClassificationGroupLocked, null);
+            throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ClassificationGroupLocked, null);
         }
 
         var deletion = new ProjectDeletion(resourceIdentity, Converter.GetProjectIdentity(classificationGroupIdentity), GroupType.ClassificationGroup);
@@ -140,7 +140,7 @@ internal class Synchronizer
         // group path, which copies the shared document group into its classification group.
         if (_classificationGroup.IsShared || existingProject.IsShared)
         {
-            throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.ClassificationSavingFailedForSharedGroup, null);
+            throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ClassificationSavingFailedForSharedGroup, null);
         }
 
         // The name check runs before the lock checks, so a name clash is reported even to the user
@@ -154,12 +154,12 @@ internal class Synchronizer
         {
             if (!Compare.GuidsAreEqual(existingProject.LockedByUser.Id, _classificationGroup.LockedBy.Id))
             {
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.ClassificationGroupLocked, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ClassificationGroupLocked, null);
             }
 
             if (existingProject.LockedByModule != _classificationGroup.LockedByModule)
             {
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.LockRelease, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.LockRelease, null);
             }
 
             var locker = new CaptureObjectLocker(_classificationGroup.LockedByModule, _classificationGroup.LockedBy);
@@ -224,7 +224,7 @@ internal class Synchronizer
             ThrowSpecialExceptionIfClassificationGroupIsShared(ex);
 
             throw ExceptionHandlerWrapper.CreateUserExceptionWithTraceComment(
-                ErrorCodes.ClassificationGroupSaveValidationFailed,
+                ErrorCode.ClassificationGroupSaveValidationFailed,
                 string.Format("Cannot save the classification group '{3}' ({4}).{0}The classification group is invalid because:{0}{1}{0}Error: {2}", Environment.NewLine, ex.Message, ex.ValidatorErrorCode, _classificationGroup.Name, _classificationGroup.Identity.Id),
                 ex);
         }
@@ -266,12 +266,12 @@ internal class Synchronizer
         {
             if (!Compare.GuidsAreEqual(existingProject.LockedByUser.Id, documentGroup.LockedBy.Id))
             {
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.DocumentGroupLocked, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.DocumentGroupLocked, null);
             }
 
             if (existingProject.LockedByModule != documentGroup.LockedByModule)
             {
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.LockRelease, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.LockRelease, null);
             }
 
             var locker = new CaptureObjectLocker(documentGroup.LockedByModule, documentGroup.LockedBy);
@@ -323,7 +323,7 @@ internal class Synchronizer
         catch (InvalidObjectException ex)
         {
             throw ExceptionHandlerWrapper.CreateUserExceptionWithTraceComment(
-                ErrorCodes.DocumentGroupSaveValidationFailed,
+                ErrorCode.DocumentGroupSaveValidationFailed,
                 string.Format("Cannot save the document group '{3}' ({4}).{0}The document group is invalid because:{0}{1}{0}Error: {2}",
                     Environment.NewLine, ex.Message, ex.ValidatorErrorCode,
                     documentGroup.Name, documentGroup.Identity.Id));
@@ -368,7 +368,7 @@ internal class Synchronizer
             // existing project. The check is made against the latest stored version.
             var permission = AccessToken.GetResourcePermissionType(resourceIdentity, AccessType.Parameter, projectDefinition.Identity.Id, existingProject.Version);
             if (permission != PermissionType.ReadWrite && permission != PermissionType.SuperUser && permission != PermissionType.InformallyShared)
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.NoEditAccesToProject, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.NoEditAccesToProject, null);
         
             // isAccessValid is true only while the stored project is in Modeling. It both decides
             // whether the lock is released and picks insert over update.
@@ -378,12 +378,12 @@ internal class Synchronizer
             {
                 if (!Compare.GuidsAreEqual(existingProject.LockedByUser.Id, projectDefinition.Info.LockedBy.Id))
                 {
-                    throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.OtherUserHasLocked, null);
+                    throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.OtherUserHasLocked, null);
                 }
 
                 if (existingProject.LockedByModule != projectDefinition.Info.LockedByModule)
                 {
-                    throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.LockCreateOrUpdate, null);
+                    throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.LockCreateOrUpdate, null);
                 }
 
                 if (isAccessValid)
@@ -425,7 +425,7 @@ internal class Synchronizer
         catch (InvalidObjectException ex)
         {
             throw ExceptionHandlerWrapper.CreateUserExceptionWithTraceComment(
-                ErrorCodes.ProjectSaveValidationFailed,
+                ErrorCode.ProjectSaveValidationFailed,
                 string.Format("Cannot save the project '{3}' ({4}).{0}The project is invalid because:{0}{1}{0}Error: {2}",
                     Environment.NewLine, ex.Message, ex.ValidatorErrorCode,
                     _projectDefinition.Name, _projectDefinition.Identity.Id));
@@ -522,7 +522,7 @@ internal class Synchronizer
         catch (InvalidObjectException ex)
         {
             throw ExceptionHandlerWrapper.CreateUserExceptionWithTraceComment(
-                ErrorCodes.ProjectSaveValidationFailed,
+                ErrorCode.ProjectSaveValidationFailed,
                 string.Format("Cannot save the project '{3}' ({4}).{0}The project is invalid because:{0}{1}{0}Error: {2}",
                     Environment.NewLine, ex.Message, ex.ValidatorErrorCode,
                     _projectDefinition.Name, _projectDefinition.Identity.Id));
@@ -628,7 +628,7 @@ internal class Synchronizer
             if (status.NameExists(new ProjectIdentity { Id = groupId, Name = name }, categoryId, GroupType.ClassificationGroup))
             {
                 Log.LogError("Project name '{0}' for ({1}) is already taken by a classification group or shared project.", name, groupId);
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.ClassificationGroupNameUsed, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ClassificationGroupNameUsed, null);
             }
         }
         else if (projectType == ProjectType.Group)
@@ -636,7 +636,7 @@ internal class Synchronizer
             if (status.NameExists(new ProjectIdentity { Id = groupId, Name = name }, categoryId, GroupType.DocumentGroup))
             {
                 Log.LogError("Project name '{0}' for ({1}) is already taken by a document group or shared project.", name, groupId);
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.ProjectNameUsed, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ProjectNameUsed, null);
             }
         }
 
@@ -645,7 +645,7 @@ internal class Synchronizer
             if (status.NameExists(new ProjectIdentity { Id = groupId, Name = name }, categoryId, GroupType.Project))
             {
                 Log.LogError("Project name '{0}' for ({1}) is already taken by a document or classification group or a shared project.", name, groupId);
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.SharedProjectNameUsed, null);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.SharedProjectNameUsed, null);
             }
         }
     }
@@ -1016,7 +1016,7 @@ internal class Synchronizer
         var related = _transconfRepositoryClient.RelatedClassificationGroups(documentGroupIdentity, exactVersion);
         if (related.Count > 0)
         {
-            throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.DocumentGroupDeleteUnableInUse, null);
+            throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.DocumentGroupDeleteUnableInUse, null);
         }
     }
 
@@ -1024,7 +1024,7 @@ internal class Synchronizer
     {
         if (invalidObjectException != null && invalidObjectException.ValidatorErrorCode == ValidatorError.DocumentTypeNameDuplicate)
         {
-            var exception = ExceptionHandlerWrapper.CreateUserException(ErrorCodes.DuplicateDocumentTypeName, invalidObjectException);
+            var exception = ExceptionHandlerWrapper.CreateUserException(ErrorCode.DuplicateDocumentTypeName, invalidObjectException);
             exception.CustomData = invalidObjectException.CustomData;
             throw exception;
         }
@@ -1034,7 +1034,7 @@ internal class Synchronizer
     {
         if (invalidObjectException != null && invalidObjectException.ValidatorErrorCode == ValidatorError.ClassificationGroupReferencesSharedDocumentGroup)
         {
-            var exception = ExceptionHandlerWrapper.CreateUserException(ErrorCodes.SharedDocumentGroupHasClassificationGroups, invalidObjectException);
+            var exception = ExceptionHandlerWrapper.CreateUserException(ErrorCode.SharedDocumentGroupHasClassificationGroups, invalidObjectException);
             exception.CustomData = invalidObjectException.CustomData;
             throw exception;
         }

@@ -87,7 +87,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             catch (DbException dbEx)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                    ServerErrorCode.TCS_DATABASE_UPDATEFAILURE,
+                    ErrorCode.TCS_DATABASE_UPDATEFAILURE,
                     dbEx);
             }
 
@@ -148,7 +148,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             catch (DbException dbEx)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                    ServerErrorCode.TCS_DATABASE_UPDATEFAILURE,
+                    ErrorCode.TCS_DATABASE_UPDATEFAILURE,
                     dbEx);
             }
 

@@ -5,6 +5,7 @@ using System.Text;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Interfaces.Repository;
@@ -100,7 +101,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 if (databaseAccessor.ExecuteNonQuery(databaseCommand) != membersToDelete.Count)
                 {
                     throw ExceptionHandlerWrapper.CreateUserExceptionWithTraceComment(
-                        MessageCode.Gen_DbFailedToDeleteClsGroupMembers,
+                        ErrorCode.Gen_DbFailedToDeleteClsGroupMembers,
                         @"Failed to delete all {0} classification group members for classification group {1}/{2}",
                         membersToDelete.Count,
                         classificationGroupIdentity.Id,
@@ -111,7 +112,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             catch(DbException exc)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                    MessageCode.Gen_DbOptFailed,
+                    ErrorCode.Gen_DbOptFailed,
                     exc
                 );
             }
@@ -201,13 +202,13 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                     classificationGroupMembers.Count
                 )
                 {
-                    throw ExceptionHandlerWrapper.CreateUserException(MessageCode.Gen_DbFailedToCreateAllClsGroupMembers);
+                    throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.Gen_DbFailedToCreateAllClsGroupMembers);
                 }
             }
             catch(DbException exc)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                       MessageCode.Gen_DbOptFailed,
+                       ErrorCode.Gen_DbOptFailed,
                        exc
                 );
             }
@@ -297,13 +298,13 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 // exception.
                 if (databaseAccessor.ExecuteNonQuery(databaseCommand) != 1)
                 {
-                    throw ExceptionHandlerWrapper.CreateUserException(MessageCode.Gen_DbFailedToUpdateClsGroupMembers);
+                    throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.Gen_DbFailedToUpdateClsGroupMembers);
                 }
             }
             catch (DbException exc)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                       MessageCode.Gen_DbOptFailed,
+                       ErrorCode.Gen_DbOptFailed,
                        exc
                 );
             }

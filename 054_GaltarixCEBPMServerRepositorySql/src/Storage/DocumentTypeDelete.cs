@@ -5,6 +5,7 @@ using System.Text;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Interfaces.Repository;
@@ -68,13 +69,13 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 // exception.
                 if (databaseAccessor.ExecuteNonQuery(command) != _documentTypesToDelete.Count)
                 {
-                    throw ExceptionHandlerWrapper.CreateUserException(MessageCode.Gen_DbFailedToDeleteDocTypes);
+                    throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.Gen_DbFailedToDeleteDocTypes);
                 }
             }
             catch(DbException exc)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                       MessageCode.Gen_DbOptFailed,
+                       ErrorCode.Gen_DbOptFailed,
                        exc
                    );
             }

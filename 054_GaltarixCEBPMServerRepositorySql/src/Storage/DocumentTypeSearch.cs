@@ -149,7 +149,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             catch (DbException dbEx)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                    ServerErrorCode.TCS_DATABASE_UPDATEFAILURE,
+                    ErrorCode.TCS_DATABASE_UPDATEFAILURE,
                     dbEx);
             }
         }
@@ -195,7 +195,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                         Log.LogError("Find document type by id: The document type with the id {0} does not exist.", id);
                         // Thrown inside the try, so it is not wrapped as a database failure, since
                         // only DbException is caught there.
-                        throw ExceptionHandlerWrapper.CreateUserException(ServerErrorCode.TCS_OBJECTNOTFOUND);
+                        throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.TCS_OBJECTNOTFOUND);
                     }
                 }
             }
@@ -203,7 +203,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             catch (DbException dbEx)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                    ServerErrorCode.TCS_DATABASE_UPDATEFAILURE,
+                    ErrorCode.TCS_DATABASE_UPDATEFAILURE,
                     dbEx);
             }
 
@@ -286,7 +286,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                     else
                     {
                         Log.LogError("Find document type by classification group and document type name: The document name {1} is not linked to the classification group {0}.", Converter.PrettyPrintInfo(classificationGroupIdentity), documentClassName);
-                        throw ExceptionHandlerWrapper.CreateUserException(ServerErrorCode.TCS_OBJECTNOTFOUND);
+                        throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.TCS_OBJECTNOTFOUND);
                     }
                 }
             }
@@ -294,7 +294,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             catch (DbException dbEx)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                    ServerErrorCode.TCS_DATABASE_UPDATEFAILURE,
+                    ErrorCode.TCS_DATABASE_UPDATEFAILURE,
                     dbEx);
             }
 

@@ -37,7 +37,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             // removed.
             if (!locker.Lock(GroupType.FolderType, folderTypeIdentity.Id, lockReleated: true))
             {
-                throw ExceptionHandlerWrapper.CreateUserException(ServerErrorCode.TCS_OBJECTLOCKED_COULDNT_LOCK_CAPTUREGROUP);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.TCS_OBJECTLOCKED_COULDNT_LOCK_CAPTUREGROUP);
             }
 
             ICaptureObjectDeleter captureObjectDeleter = StorageServiceFactory.GetService<ICaptureObjectDeleter>();
@@ -54,7 +54,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             else
             {
-                throw ExceptionHandlerWrapper.CreateUserException(ServerErrorCode.TCS_DELETIONFAILED_NOT_FOUND);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.TCS_DELETIONFAILED_NOT_FOUND);
             }
         }
 
@@ -90,7 +90,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             catch (DbException dbEx)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                    ServerErrorCode.TCS_DATABASE_UPDATEFAILURE,
+                    ErrorCode.TCS_DATABASE_UPDATEFAILURE,
                     dbEx);
             }
         }

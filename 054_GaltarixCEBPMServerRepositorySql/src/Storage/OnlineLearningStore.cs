@@ -61,12 +61,12 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 // than a database error.
                 if (rowsAffected != 1)
                 {
-                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)PredefinedErrorCode.E_CAPTURE_COULD_NOT_UPDATE_OBJECT);
+                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.E_CAPTURE_COULD_NOT_UPDATE_OBJECT);
                 }
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
         }
 
@@ -106,12 +106,12 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 // the existence check, raises a user error.
                 if (rowsAffected != 1)
                 {
-                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)PredefinedErrorCode.E_CAPTURE_COULD_NOT_UPDATE_OBJECT);
+                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.E_CAPTURE_COULD_NOT_UPDATE_OBJECT);
                 }
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
         }
 
@@ -139,7 +139,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
         }
 
@@ -175,7 +175,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
             return null;
         }
@@ -210,7 +210,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
             return false;
         }
@@ -253,7 +253,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
         }
     }

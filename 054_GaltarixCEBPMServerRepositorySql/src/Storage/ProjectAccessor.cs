@@ -53,12 +53,12 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             // object exists, so a missing object gives NOT_FOUND instead.
             if (objectExist && !ownershipOk)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)PredefinedErrorCode.E_CAPTURE_OBJECT_NOT_OWNED);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.E_CAPTURE_OBJECT_NOT_OWNED);
             }
 
             if (!objectExist)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)PredefinedErrorCode.E_CAPTURE_OBJECT_NOT_FOUND);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.E_CAPTURE_OBJECT_NOT_FOUND);
             }
 
             //get project folder
@@ -70,7 +70,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             // null, and this is reported as a locked object.
             if (projectFileStream == Stream.Null)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)PredefinedErrorCode.E_CAPTURE_OBJECT_IS_LOCKED);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.E_CAPTURE_OBJECT_IS_LOCKED);
             }
             return projectFileStream;
         }
@@ -163,7 +163,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             if (objectExist && !ownershipOk)
             {
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)PredefinedErrorCode.E_CAPTURE_OBJECT_NOT_OWNED);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.E_CAPTURE_OBJECT_NOT_OWNED);
             }
 
             ProjectDefinition project = StorageServiceFactory.GetService<IProjectDatabaseAccessor>().LoadProjectDefinition(_resourceIdentity, _projectIdentity, getProjectFile: getProjectFile, requestedVersion: requestedVersion);
@@ -171,7 +171,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             {
                 //the database says it is okay, but there is no project def loaded
                 //it could be because a wrong version was given
-                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)PredefinedErrorCode.E_CAPTURE_OBJECT_NOT_FOUND);
+                throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.E_CAPTURE_OBJECT_NOT_FOUND);
             }
             // Classification group syncing only runs for a full load of an editable interactive
             // project with a known caller; a null resource identity skips it.
