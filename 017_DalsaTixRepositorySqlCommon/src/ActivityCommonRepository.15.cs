@@ -14,7 +14,7 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Data.Common;
     using System.Globalization;
     using System.Diagnostics.CodeAnalysis;
-    using Garvatro.Common.Validation;
+    using Agility.Common.Validation;
     using DalsaTix.Common;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Database;

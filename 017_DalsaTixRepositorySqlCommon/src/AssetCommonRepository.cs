@@ -5,7 +5,7 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using Garvatro.Common.Validation;
+using Agility.Common.Validation;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Assets;
 using DalsaTix.Core.Model.Categories;

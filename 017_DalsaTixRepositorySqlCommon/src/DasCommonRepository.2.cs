@@ -11,7 +11,7 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Data.OleDb;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
-    using Garvatro.Common.Validation;
+    using Agility.Common.Validation;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Das;

@@ -26,7 +26,7 @@ namespace DalsaTix.Repository.SqlCommon
         /// </summary>
         /// <param name="webService">WebService identifier</param>
         /// <returns>True if used otherwise false</returns>
-        public bool IsWebServiceReferenceInUse(Server.Core.Model.References.WebServices.WebServiceIdentity webService)
+        public bool IsWebServiceReferenceInUse(DalsaTix.Core.Model.References.WebServices.WebServiceIdentity webService)
         {
             //Argument validation
             ArgumentValidator.ValidateForNotNull("webServiceIdentity", webService);

@@ -6,7 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using Garvatro.Common.Validation;
+using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Configurator;
 using DalsaTix.Common.Database;

@@ -39,7 +39,7 @@ namespace DalsaTix.Repository.SqlCommon
     /// <summary>
     /// SQL Server specific implementation of the <see cref="IJobRepository"/>
     /// </summary>
-    public partial class JobCommonRepository : Server.Core.Model.Interfaces.Repository.BaseRepository, Server.Core.Model.Interfaces.Repository.IJobRepository
+    public partial class JobCommonRepository : DalsaTix.Core.Model.Interfaces.Repository.BaseRepository, DalsaTix.Core.Model.Interfaces.Repository.IJobRepository
     {
         #region IJobRepository Members
 

@@ -23,7 +23,7 @@ using DalsaTix.Core.Model.Variables;
 namespace DalsaTix.Repository.SqlCommon
 {
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506: Avoid excessive class coupling", Scope="class", Justification="No need to avoid excessive class coupling")]
-    public class NodeCommonRepository : BaseRepository, INodeRepository
+    public partial class NodeCommonRepository : BaseRepository, INodeRepository
     {
         /// <summary>
         /// Gets the list of activities belonging to a specific Process.

@@ -38,7 +38,7 @@ namespace DalsaTix.Repository.SqlCommon
 		/// <param name="processData"></param>
 		/// <param name="milestoneSummary"></param>
 		[SuppressMessage( "Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Need to refactor" )]
-		public void GetProcessDetails( ProcessIdentity processIdentity, ProcessSummary processSummary, ProcessData processData, Server.Core.Model.Milestones.MilestoneSummary milestoneSummary )
+		public void GetProcessDetails( ProcessIdentity processIdentity, ProcessSummary processSummary, ProcessData processData, DalsaTix.Core.Model.Milestones.MilestoneSummary milestoneSummary )
 		{
 			ArgumentValidator.ValidateForNotNull( "processIdentity", processIdentity );
 			ArgumentValidator.ValidateStringForNotNullOrEmpty( "processIdentity.Id", processIdentity.Id );
@@ -111,7 +111,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // default. Otherwise column 12 must be non-NULL.
                         if (!oReader.IsDBNull(11))
                         {
-                            processSummary.Budget.DynamicVariable = new Server.Core.Model.Variables.VariableIdentity();
+                            processSummary.Budget.DynamicVariable = new DalsaTix.Core.Model.Variables.VariableIdentity();
                             processSummary.Budget.DynamicVariable.Id = Convert.ToString(oReader.GetColumnValue(11), CultureInfo.InvariantCulture).Trim();
                         }
                         else
@@ -155,7 +155,7 @@ namespace DalsaTix.Repository.SqlCommon
                         processData.HasDurationTriggers = Convert.ToBoolean(oReader.GetColumnValue(27), CultureInfo.InvariantCulture);
                         if (!oReader.IsDBNull(28))
                         {
-                            processSummary.ExpectedDuration.DynamicVariable = new Server.Core.Model.Variables.VariableIdentity();
+                            processSummary.ExpectedDuration.DynamicVariable = new DalsaTix.Core.Model.Variables.VariableIdentity();
                             processSummary.ExpectedDuration.DynamicVariable.Id = Convert.ToString(oReader.GetColumnValue(28), CultureInfo.InvariantCulture).Trim();
                         }
                         // A NULL bound maps to null, matching the open-ended meaning used in the

@@ -35,7 +35,7 @@ namespace DalsaTix.Repository.SqlCommon
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506: Avoid excessive class coupling",
         Scope = "class", Justification = "No need to avoid excessive class coupling")]
-    public class ProcessCommonRepository : BaseRepository, IProcessRepository
+    public partial class ProcessCommonRepository : BaseRepository, IProcessRepository
     {
 
         #region IProcessRepository Members

@@ -10,7 +10,7 @@ namespace DalsaTix.Repository.SqlCommon
   using System.Text;
   using System.Xml.Serialization;
   using Garvatro.Common;
-  using Garvatro.Common.Validation;
+  using Agility.Common.Validation;
   using DalsaTix.Common;
   using DalsaTix.Common.Database;
   using DalsaTix.Common.ErrorHandling;

@@ -578,7 +578,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string resourceId = members[i].Identity.Id;
 
                 databaseAssessor.AddInParameter(dbCommand, keyName, DbType.Binary,
-                    Server.Common.Utilities.BinaryConverter.ConvertStringToByte(resourceId));
+                    DalsaTix.Common.Utilities.BinaryConverter.ConvertStringToByte(resourceId));
             }
 
 

@@ -36,12 +36,8 @@ namespace DalsaTix.Repository.SqlCommon
     /// 2. Any method's failure should be handled in the client code with a "catch" block
     /// </remarks>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:Class Coupling", Justification = "Class need to have more methods")]
-    public class ResourceCommonRepository : BaseRepository, IResourceRepository
+    public partial class ResourceCommonRepository : BaseRepository, IResourceRepository
     {
-        /// <summary>
-        /// This Query is being passed a List of Configured Worker Ids
-        /// </summary>
-        private const string INRESOURCEIDS = "{inResourceIds}";
         /// <summary>
         /// Gets the List of Resource Identities for Categories List.
         /// </summary>

@@ -607,9 +607,9 @@ namespace DalsaTix.Repository.SqlCommon
 				// appear, and @ProcessOnly carries the filter's own numeric value.
 				if (exceptionFilter == ExceptionFilter.Both)
 				{
-					databaseAccessor.AddInParameter(exceptionsCommand, "@ProcessOnly", DbType.Int16, (short)Server.Core.Model.Enumerations.ExceptionFilter.ProcessOnly);
-					databaseAccessor.AddInParameter(exceptionsCommand, "@ServerOnly", DbType.Int16, (short)Server.Core.Model.Enumerations.ExceptionFilter.ServerOnly);
-					databaseAccessor.AddInParameter(exceptionsCommand, "@AvailableToUseForServer", DbType.Int16, (short)Server.Core.Model.Enumerations.VisibilityLevel.Protected);
+					databaseAccessor.AddInParameter(exceptionsCommand, "@ProcessOnly", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.ExceptionFilter.ProcessOnly);
+					databaseAccessor.AddInParameter(exceptionsCommand, "@ServerOnly", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.ExceptionFilter.ServerOnly);
+					databaseAccessor.AddInParameter(exceptionsCommand, "@AvailableToUseForServer", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.VisibilityLevel.Protected);
 				}
 				else
 				{

@@ -18,7 +18,7 @@ using DalsaTix.Common.Xml;
 using System.Xml;
 using DalsaTix.Common.ErrorHandling;
 using System.Threading;
-using Garvatro.Common.Validation;
+using Agility.Common.Validation;
 using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Repository.SqlCommon

@@ -18,7 +18,7 @@ namespace DalsaTix.Repository.SqlCommon
 	/// Repository that writes one simulation run's results into the SIM_RESULTS_* tables, one table
 	/// per Save method, with every row keyed by the run's identifier.
 	/// </summary>
-	public class SimulationCommonRepository : BaseRepository, ISimulationRepository
+	public partial class SimulationCommonRepository : BaseRepository, ISimulationRepository
 	{
 		#region New Methods
 		/// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Garvatro.Common.Diagnostics;
-using Garvatro.Common.Validation;
+using Agility.Common.Validation;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Enums;

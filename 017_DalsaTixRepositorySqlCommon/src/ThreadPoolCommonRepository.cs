@@ -7,7 +7,7 @@ using System.Linq;
 using System.ServiceModel;
 using System.Data;
 using Garvatro.Common.Diagnostics;
-using Garvatro.Common.Validation;
+using Agility.Common.Validation;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;

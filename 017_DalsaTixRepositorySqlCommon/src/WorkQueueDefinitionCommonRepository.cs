@@ -26,7 +26,7 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Core.Model.SpaPackages;
 	using DalsaTix.Core.Model.Version;
 	using DalsaTix.Core.Model.Interfaces.Repository;
-	using Server.Core.Jobs;
+	using DalsaTix.Core.Jobs;
 	using DalsaTix.Core.Implementations;
 	using DalsaTix.Core.Model.Jobs;
 	using DalsaTix.Core.Model.Variables;

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Projects;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon

@@ -1,6 +1,6 @@
 using System;
 using DalsaTix.Common.ErrorHandling;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon
 {

@@ -1,7 +1,7 @@
 using System.Linq;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Common.ErrorHandling;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Extension;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon

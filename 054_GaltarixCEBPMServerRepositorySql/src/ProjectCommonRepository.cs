@@ -9,7 +9,7 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Capture;
 
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage;
 using DalsaTix.Core.Model.Capture.Projects;
 using System.Transactions;

@@ -12,7 +12,7 @@ using DalsaTix.Core.Model.Forms.Behaviors;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Exceptions;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Extension;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.ImportExport;

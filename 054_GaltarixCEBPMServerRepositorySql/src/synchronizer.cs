@@ -11,7 +11,7 @@ using DalsaTix.Core.Model.Resources;
 using Galtarix.CEBPM.Server.Repository.ProjectManager;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.ProjectStructure;
 using Galtarix.CEBPM.Server.Repository.SqlCommon;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Exceptions;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Validation;

@@ -120,7 +120,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlBinders {
             if (databaseReader.FieldCount > columnIndex) {
                 if (!databaseReader.IsDBNull(columnIndex)) {
                     object processDefId = databaseReader.GetColumnValue(columnIndex);
-                    jobsSummary.ProcessId = Server.Common.Utilities.BinaryConverter.ConvertByteToString((byte[])processDefId);
+                    jobsSummary.ProcessId = DalsaTix.Common.Utilities.BinaryConverter.ConvertByteToString((byte[])processDefId);
                 } 
             }
         }
@@ -134,7 +134,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlBinders {
             if (!databaseReader.IsDBNull(columnIndex)) {
                 object columnValue = databaseReader.GetColumnValue(columnIndex);
                 if (DalsaTix.Common.Utilities.BinaryConverter.IsByteArray(columnValue)) {
-                    return Server.Common.Utilities.BinaryConverter.ConvertByteToString((byte[])columnValue);
+                    return DalsaTix.Common.Utilities.BinaryConverter.ConvertByteToString((byte[])columnValue);
                 } else {
                     return databaseReader.GetColumnValue(columnIndex);
                 }

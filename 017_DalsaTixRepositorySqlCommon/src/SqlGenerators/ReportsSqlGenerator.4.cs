@@ -413,10 +413,6 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             return formattedValue;
         }
 
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? value : value.Replace("'", "''");
-        }
         #endregion
 
         #region ConfigureFilterField

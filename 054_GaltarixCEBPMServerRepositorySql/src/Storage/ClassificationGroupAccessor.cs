@@ -13,7 +13,7 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
 using Galtarix.CEBPM.Server.Repository.ProjectManager;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.ProjectStructure;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Extension;
 using Logger = Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics.Logger;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using DalsaTix.Core.Model.Capture;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 {

@@ -6,7 +6,7 @@ using DalsaTix.Common.Database.OperationHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Extension;
 using System.Globalization;
 using System.Text;

@@ -11,7 +11,7 @@ using Galtarix.CEBPM.Server.Repository.SqlCommon.Extension;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using System.Linq;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage

@@ -13,7 +13,7 @@ using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.Utilities;
 
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 {

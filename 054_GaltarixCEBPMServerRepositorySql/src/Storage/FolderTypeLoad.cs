@@ -5,7 +5,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Interfaces.Repository;
-    using Diagnostics;
+    using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
     using Extension;
     using Interfaces;
 

@@ -6,7 +6,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Forms.Events;
-    using Diagnostics;
+    using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
     using Interfaces;
 
     /// <summary>

@@ -6,7 +6,7 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Projects;
 using DalsaTix.Core.Model.Resources;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage.Interfaces;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage

@@ -11,7 +11,7 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.DataAccess;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 {

@@ -10,7 +10,7 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture.Projects;
 using DalsaTix.Core.Model.Enumerations;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.SqlFileStream;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage.Interfaces;
 

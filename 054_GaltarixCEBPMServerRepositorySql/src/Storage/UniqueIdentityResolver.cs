@@ -4,7 +4,7 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Projects;
 using System;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 {

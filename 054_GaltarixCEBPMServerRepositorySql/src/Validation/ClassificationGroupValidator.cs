@@ -1,5 +1,5 @@
 using DalsaTix.Core.Model.Capture;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Exceptions;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DalsaTix.Core.Model.Capture;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Exceptions;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Extension;
 
