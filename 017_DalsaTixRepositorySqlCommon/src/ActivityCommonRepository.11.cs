@@ -17,44 +17,22 @@ namespace DalsaTix.Repository.SqlCommon
   using DalsaTix.Common;
   using DalsaTix.Common.Database;
   using DalsaTix.Common.ErrorHandling;
-  using DalsaTix.Common.ExceptionManagement;
   using DalsaTix.Common.Logging;
   using DalsaTix.Common.Utilities;
   using DalsaTix.Core.Model;
   using DalsaTix.Core.Model.Activities;
-  using DalsaTix.Core.Model.Calendars;
-  using DalsaTix.Core.Model.Configuration;
-  using DalsaTix.Core.Model.Cycles;
-  using DalsaTix.Core.Model.DataType;
-  using DalsaTix.Core.Model.Definition;
-  using DalsaTix.Core.Model.Definition.Validation;
-  using DalsaTix.Core.Model.Dynamic;
   using DalsaTix.Core.Model.Enumerations;
-  using DalsaTix.Core.Model.Enums;
   using DalsaTix.Core.Model.Events;
-  using DalsaTix.Core.Model.Exceptions;
-  using DalsaTix.Core.Model.Filters;
   using DalsaTix.Core.Model.Interfaces.Repository;
   using DalsaTix.Core.Model.Jobs;
   using DalsaTix.Core.Model.Nodes;
-  using DalsaTix.Core.Model.Parameters;
-  using DalsaTix.Core.Model.Repository;
   using DalsaTix.Core.Model.Resources;
   using DalsaTix.Core.Model.Rules;
-  using DalsaTix.Core.Model.Schedules;
   using DalsaTix.Core.Model.Server;
-  using DalsaTix.Core.Model.SLAs;
-  using DalsaTix.Core.Model.Terminal;
-  using DalsaTix.Core.Model.Timers;
   using DalsaTix.Core.Model.Triggers;
-  using DalsaTix.Core.Model.VersionControl;
-  using DalsaTix.Core.Model.Views;
-  using DalsaTix.Core.Model.Violations;
   using DalsaTix.Core.Model.WorkQueueDefinitions;
-  using DalsaTix.Repository.SqlCommon.Queries;
   using DalsaTix.Repository.SqlCommon.SqlBinders;
   using DalsaTix.Repository.SqlCommon.SqlGenerators;
-  using DalsaTix.Repository.SqlCommon.SqlWrappers;
 
   #endregion
 

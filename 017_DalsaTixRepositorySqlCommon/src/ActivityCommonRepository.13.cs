@@ -13,9 +13,6 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.ResourceSecurity;
-using DalsaTix.Core.Model.ResourceSecurity.Enumerations;
-using DalsaTix.Core.Model.Skills;
 using DalsaTix.Core.Model.Variables;
 using System.Data.Common;
 #endregion

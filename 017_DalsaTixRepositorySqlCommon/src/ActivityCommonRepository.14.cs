@@ -6,7 +6,6 @@ using System.Globalization;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Accounts;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Database;

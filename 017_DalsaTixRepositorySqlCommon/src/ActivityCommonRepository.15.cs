@@ -23,9 +23,7 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Nodes;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Processes;
-    using DalsaTix.Core.Model.SystemData;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Interfaces.Repository;
 
     /// <summary>

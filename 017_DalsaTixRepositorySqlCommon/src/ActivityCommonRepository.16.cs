@@ -14,12 +14,9 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model.Activities;
-    using DalsaTix.Core.Model.Calendars;
     using DalsaTix.Core.Model.CaseProcesses;
-    using DalsaTix.Core.Model.Claims;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.Factories.Mapping.StaticResourceExceptionMapping;
     using DalsaTix.Core.Model.Jobs;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Nodes;

@@ -13,20 +13,12 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model.Activities;
-    using DalsaTix.Core.Model.Cases;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Jobs;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.SearchFilters;
-    using DalsaTix.Core.Model.ServerAdmin;
-    using DalsaTix.Core.Model.Tasks;
-    using DalsaTix.Integration.Common.Messaging.Message;
-    using DalsaTix.Integration.Common.Messaging.Protocol;
     using DalsaTix.Repository.SqlCommon.SqlGenerators;
             
     using Microsoft.Data.SqlClient;

@@ -11,7 +11,6 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Core.Model;
 	using DalsaTix.Core.Model.Activities;
 	using DalsaTix.Core.Model.Enumerations;
-	using DalsaTix.Core.Model.GlobalSettings;
 	using DalsaTix.Core.Model.Interfaces.Repository;
 	using DalsaTix.Core.Model.Nodes;
 	using DalsaTix.Core.Model.Processes;

@@ -1,9 +1,7 @@
 #pragma warning disable CSE0001
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.EntityServices.Core.GroupProcess;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Model.Core.Acl;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
@@ -13,20 +11,16 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Repository.SqlCommon.SqlBinders;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
-using DalsaTix.Repository.SqlCommon.SqlGeneratorsBuilders;
-using DalsaTix.Repository.SqlCommon.Utilities;
 using System;
 using System.Data;
 using System.Diagnostics.CodeAnalysis;
 namespace DalsaTix.Repository.SqlCommon
 {
 	using System.Data.Common;    using Agility.Common.Cache;
-    using DalsaTix.Common.Cache;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Targets;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;

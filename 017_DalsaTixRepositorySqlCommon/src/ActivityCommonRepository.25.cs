@@ -10,21 +10,17 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.ProcessCategories;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 
-using DalsaTix.Core.Model.Config.Undo;
-using DalsaTix.Core.Model.Config.Viewer;
 using System.Linq;
 
 #endregion

@@ -11,29 +11,15 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.BusinessCalendars;
-using DalsaTix.Core.Model.Distributions;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
-using DalsaTix.Core.Model.GlobalSettings.SystemDatabase;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.LiveLists;
-using DalsaTix.Core.Model.LiveResources;
-using DalsaTix.Core.Model.LiveTasks;
-using DalsaTix.Core.Model.MapIcons;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Schedules;
-using DalsaTix.Core.Model.Statuses;
 using DalsaTix.Core.Model.Targets;
-using DalsaTix.Core.Model.Tasks;
-using DalsaTix.Core.Model.TriggerAlarms;
 using DalsaTix.Core.Model.Triggers;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Workflows;
-using DalsaTix.Count;
-using DalsaTix.Repository.Datamodel_V3.BpServer_Implementation;
 #endregion
 namespace DalsaTix.Repository.SqlCommon
 {

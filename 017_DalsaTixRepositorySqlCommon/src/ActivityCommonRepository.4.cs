@@ -12,28 +12,14 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
-    using DalsaTix.Core.Model.Authorization;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.ExtensibleCalendars;
-    using DalsaTix.Core.Model.ExtensibleJobPool;
     using DalsaTix.Core.Model.Interfaces.Repository;
-    using DalsaTix.Core.Model.JobPools;
-    using DalsaTix.Core.Model.Launches;
-    using DalsaTix.Core.Model.NotificationStubs;
     using DalsaTix.Core.Model.Nodes;
-    using DalsaTix.Core.Model.Policies;
-    using DalsaTix.Core.Model.Preferences;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.ResultCodes;
     using DalsaTix.Core.Model.Roles;
-    using DalsaTix.Core.Model.Skills;
-    using DalsaTix.Core.Model.State;
-    using DalsaTix.Core.Model.Statistics;
     using DalsaTix.Core.Model.Users;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Types;
-    using DalsaTix.Integration.Model.Actions;
 
     /// <summary>
     /// Activity Repository

@@ -11,7 +11,6 @@ namespace DalsaTix.Repository.SqlCommon
 	using Agility.Common.Validation;
 	using DalsaTix.Common.Database;
 	using DalsaTix.Common.ErrorHandling;
-	using DalsaTix.Common.LogAnalyzer;
 	using DalsaTix.Common.Utilities;
 	using DalsaTix.Core.Model;
 	using DalsaTix.Core.Model.Activities;
@@ -19,7 +18,6 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Core.Model.Interfaces.Repository;
 	using DalsaTix.Core.Model.Nodes;
 	using DalsaTix.Core.Model.Resources;
-	using DalsaTix.Integration.Model.IntegrationManager;
 	#endregion
 	/// <summary>
 	/// ActivityRepository Class specific for the Common SQL related databases.

@@ -16,9 +16,7 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Services;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Comparisons;
 using DalsaTix.Integration.Common;
 
 namespace DalsaTix.Repository.SqlCommon

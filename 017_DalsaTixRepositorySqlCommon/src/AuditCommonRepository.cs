@@ -13,35 +13,27 @@ using System.Security.Cryptography;
 using System.Text;
 
 using Agility.Common;
-using Agility.Common.Entity;
-using Agility.Common.ErrorHandling;
 using Agility.Common.Validation;
 
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.Permissions;
 using DalsaTix.Common.Audit;
 using DalsaTix.Common.Utilities;
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Authentication;
-using DalsaTix.Core.Model.Category;
 using DalsaTix.Core.Model.Dashboards;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.History; 
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Routing;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Reports;
-using DalsaTix.Core.Model.Workbaskets; 
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.RetentionPolicy;
 using DalsaTix.Core.Model.Users;
 using ResourceRepository = DalsaTix.Repository.SqlCommon.ResourceCommonRepository;
-using DalsaTix.Common.Resources;
 using DalsaTix.Integration.Common.Utilities;
 using DalsaTix.Core.Model.Audit;
 using DalsaTix.Core.Model.Server;

@@ -6,19 +6,14 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Globalization;
     using Agility.Common.Validation;
     using DalsaTix.Common.Database;
-    using DalsaTix.Common.DataModel;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.BusinessEvents;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Filter;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.Resources.BPO.BusinessEvents;
-    using DalsaTix.Core.Model.SearchFilter;
-    using DalsaTix.Core.Utilities;
     
     /// <summary>
     /// Implementation of BusinessEventCommonRepository

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Text;
 using System.Globalization;
 
-using Agility.Common.Logging;
 using Agility.Common.Validation;
 
 using DalsaTix.Core.Model;
@@ -20,7 +19,6 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.ErrorHandling;
 
-using Agility.Integration.Common;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 
 using DalsaTix.Core.Model.BusinessEvents;

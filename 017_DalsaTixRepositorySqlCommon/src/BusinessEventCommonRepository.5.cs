@@ -12,7 +12,6 @@ using DalsaTix.Core.Model.BusinessEvents;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Integration.Model.BusinessEngines.BusinessProcessModel;
 using System.Globalization;
 
 

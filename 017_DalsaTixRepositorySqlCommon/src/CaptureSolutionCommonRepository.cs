@@ -1,13 +1,11 @@
 using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.CaptureOrchestration;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.WorkflowTracing;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Assets;

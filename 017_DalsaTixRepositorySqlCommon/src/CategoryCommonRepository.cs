@@ -20,7 +20,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Server;

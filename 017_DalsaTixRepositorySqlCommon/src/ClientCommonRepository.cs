@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.Common;
 
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Interfaces.Common;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Integration.Model;
 using DalsaTix.Common.Database;

@@ -6,9 +6,6 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Xml;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Core.Model.Daos;
-    using DalsaTix.Core.Model.DataContracts;
-    using DalsaTix.Core.Model.Dtos;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using Microsoft.Data.SqlClient;

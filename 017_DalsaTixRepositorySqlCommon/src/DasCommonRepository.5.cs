@@ -12,7 +12,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Logging;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Das;
-    using DalsaTix.Core.Model.Das;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Integration.Common.Xml;

@@ -9,8 +9,6 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Globalization;
     using Agility.Common.Validation;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Core.Common;
-    using DalsaTix.Core.Data;
     using DalsaTix.Core.Das;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.DAS;

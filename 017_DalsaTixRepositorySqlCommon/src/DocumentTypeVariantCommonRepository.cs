@@ -18,9 +18,7 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Capture.Variant;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;

@@ -12,7 +12,6 @@ using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Resource;
 using DalsaTix.Common.Xml;
 using DalsaTix.Common.Utilities;
 using Agility.Common.Validation;

@@ -14,15 +14,12 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.DataStore;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.LegacyCaptureProfileSettings;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Integration.Model;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
-using AM.Queries;
 
 namespace DalsaTix.Repository.SqlCommon
 {

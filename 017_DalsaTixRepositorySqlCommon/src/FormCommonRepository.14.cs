@@ -4,18 +4,14 @@ using System.Data.Common;
 using System.Globalization;
 using System.Text;
 
-using Agility.Common.Database;
 using Agility.Common.Validation;
-using Agility.Common.Xml;
 using DalsaTix.Common;
-using DalsaTix.Common.Collections;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture.Variant;
-using DalsaTix.Core.Model.DataModels;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.FormVariants;
@@ -24,7 +20,6 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Services;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Integration.Common.Xml;
 

@@ -7,18 +7,14 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Globalization;
     using Agility.Common.Validation;
     using DalsaTix.Common;
-    using DalsaTix.Common.Data;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Capture.Enumeration;
     using DalsaTix.Core.Model.Capture.Variant;
     using DalsaTix.Core.Model.Forms;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Repository;
-    using DalsaTix.Core.Model.ManagementEntity;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Package;
     using DatabaseCommand = DalsaTix.Common.Database.DatabaseCommand;

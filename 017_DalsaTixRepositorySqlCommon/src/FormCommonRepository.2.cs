@@ -8,29 +8,20 @@ using Microsoft.Data.SqlClient;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Constants;
-using DalsaTix.Common.Constants.DataModels;
-using DalsaTix.Common.Constants.TableAttributes;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.CaseData;
-using DalsaTix.Core.Model.Capture.CaseData.Activity;
-using DalsaTix.Core.Model.Capture.Data;
 using DalsaTix.Core.Model.Capture.Variant;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Forms.FormVariants;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.NavigationMenu;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.UserAndAccess;
-using DalsaTix.Core.Model.Workflow;
-using DalsaTix.Core.Model.PersistentRules;
 
 namespace DalsaTix.Repository.SqlCommon
 {

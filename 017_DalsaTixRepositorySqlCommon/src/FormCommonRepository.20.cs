@@ -8,37 +8,18 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.Constraint;
-using DalsaTix.Core.Model.Capture.Variable;
 using DalsaTix.Core.Model.Capture.Variant;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.DataSources;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Integration.Common;
-using DalsaTix.Integration.Common.Abstractions;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Pages;
-using DalsaTix.Core.Model.Process;
-using DalsaTix.Core.Model.Submission;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using DalsaTix.Core.Model.Facts;
-using DalsaTix.Core.Model.SearchSettings;
-using DalsaTix.Core.Model.AnalyticsPlus;
-using DalsaTix.Core.Model.Color_Theme;
-using DalsaTix.Core.Model.Widget;
-using DalsaTix.Core.Model.Continuum;
-using DalsaTix.Core.Model.Profile;
-using DalsaTix.Core.Model.Transactions;
-using DalsaTix.Core.Model.Capture.Dependency.Validation;
 using System.Data;
 using System.Xml;
 using System.Data.Common;
-using DalsaTix.Core.Model.Automation;
-using DalsaTix.Core.Model.Capture.Preview;
 namespace DalsaTix.Repository.SqlCommon
 {
     public partial class FormCommonRepository : BaseRepository, IFormRepository

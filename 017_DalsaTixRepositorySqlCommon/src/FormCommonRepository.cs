@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
-using Agility.Common.Collections.Generic;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Constants;
@@ -16,7 +15,6 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Capture.Variant;
-using DalsaTix.Core.Model.Collaboration;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
@@ -25,7 +23,6 @@ using DalsaTix.Core.Model.Forms.FormVariants;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Repository.Sql.Localisation;
 
 namespace DalsaTix.Repository.SqlCommon
 {

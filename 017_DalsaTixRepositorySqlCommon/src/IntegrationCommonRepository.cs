@@ -19,15 +19,12 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Enumerations.Storage;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.FieldReference;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Integration;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.References.Integration;
-    using DalsaTix.Core.Model.ServerSession;
     using DalsaTix.Integration.Model.Integration;
 
     /// <summary>

@@ -7,25 +7,17 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using Agility.Common;
-using Agility.Common.Profile;
 using Agility.Common.Validation;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Model.CAPManagement;
-using DalsaTix.Core.Model.Collections.Generic;
-using DalsaTix.Core.Model.Custom_Fields;
-using DalsaTix.Core.Model.Data;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.ProcessConversations;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Repository.Resources;
-using DalsaTix.Repository.SqlCommon.Utilities;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -11,18 +11,11 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.CallbackResources;
-    using DalsaTix.Core.Model.DataAutomation;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Jobs;
-    using DalsaTix.Core.Model.JobTables;
-    using DalsaTix.Core.Model.MetaData;
-    using DalsaTix.Core.Model.MetaData.Schema;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.ServiceResource;
-    using DalsaTix.Core.ModelContract;
 
     #endregion Using Directives
 

@@ -16,32 +16,18 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Globalization;
     using System.Xml.Schema;
     using Agility.Common.Validation;
-    using DalsaTix.Common.BusinessResource;
-    using DalsaTix.Common.DataTypeManager;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
-    using DalsaTix.Core.BusinessProcess;
-    using DalsaTix.Core.Common;
-    using DalsaTix.Core.Common.Constants;
-    using DalsaTix.Core.DataExchange;
-    using DalsaTix.Core.DataTypeManager;
-    using DalsaTix.Core.Integration.AWEntities;
-    using DalsaTix.Core.Integration.AWEntities.Request;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Administration;
     using DalsaTix.Core.Model.CaseProcesses;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Jobs;
-    using DalsaTix.Core.Model.NodeTypes;
     using DalsaTix.Core.Model.Processes;
-    using DalsaTix.Core.Model.QueryCriterias;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.SearchArchitecture;
-    using DalsaTix.Core.ServerSideAPI;
     #endregion
 
     /// <summary>

@@ -14,21 +14,15 @@ namespace DalsaTix.Repository.SqlCommon
   using DalsaTix.Core.Model;
   using DalsaTix.Core.Model.Activities;
   using DalsaTix.Core.Model.BusinessCalendars;
-  using DalsaTix.Core.Model.Cases;
-  using DalsaTix.Core.Model.Conditions;
-  using DalsaTix.Core.Model.DataObjects;
   using DalsaTix.Core.Model.Enumerations;
   using DalsaTix.Core.Model.Interfaces.Repository;
   using DalsaTix.Core.Model.Jobs;
   using DalsaTix.Core.Model.Resources;
   using DalsaTix.Core.Model.Rules;
   using DalsaTix.Core.Model.Variables;
-  using DalsaTix.Core.Model.Assertions;
   using CaseEnumerations = DalsaTix.Core.Model.CaseProcesses.Enumerations;
   using DalsaTix.Core.Model.EmbeddedProcesses;
   using System.Diagnostics.CodeAnalysis;
-  using DalsaTix.Core.Model.SharedAssets;
-using DalsaTix.Core.Model.WorkObjects;
 using DalsaTix.Core.Model.CaseProcesses;
   using SystemException = DalsaTix.Common.ErrorHandling.SystemException;
 

@@ -13,23 +13,17 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Cases;
-using DalsaTix.Core.Model.Deployment;
 using DalsaTix.Core.Model.EmbeddedProcesses;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Interfaces.BL;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.Tasks;
-using DalsaTix.Common.WsProtocol;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Localization;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
-using DalsaTix.Core.Model.AW;
 #endregion
 
 namespace DalsaTix.Repository.SqlCommon

@@ -12,7 +12,6 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Activities.Identities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
@@ -23,7 +22,6 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Model.Findings;
 
 namespace DalsaTix.Repository.SqlCommon
 {

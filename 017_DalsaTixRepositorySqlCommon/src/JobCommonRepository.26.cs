@@ -19,30 +19,16 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Actions;
 using DalsaTix.Core.Model.BusinessCalendars;
-using DalsaTix.Core.Model.CaptureProcess;
 using DalsaTix.Core.Model.CaseProcesses;
-using DalsaTix.Core.Model.CaseProcesses.PriorityResolution;
-using DalsaTix.Core.Model.CaseProcesses.Report;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
-using DalsaTix.Core.Model.Exceptions.JobExceptions;
-using DalsaTix.Core.Model.Exceptions.JobExceptions.JobProcessManagement;
-using DalsaTix.Core.Model.ExternalAssignments;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Monitoring;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.References;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Targets;
-using DalsaTix.Core.Model.Utilities;
 using DalsaTix.Core.Model.WorkAllocation;
-using DalsaTix.Core.Model.WorkBaskets;
-using DalsaTix.Core.Model.WorkFlowRules;
-using DalsaTix.Repository.SqlCommon.Constants;
-using DalsaTix.Repository.SqlCommon.Resources;
 #endregion
 
 namespace DalsaTix.Repository.SqlCommon

@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Globalization;
 using System.Data;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Criteria.RepositorySpecifications;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Server;
@@ -19,7 +18,6 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Repository.SqlCommon.SqlBinders;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 using Agility.Common.Validation;
-using DalsaTix.Repository.SqlCommon.StatementBuilders;
 
 namespace DalsaTix.Repository.SqlCommon
 {

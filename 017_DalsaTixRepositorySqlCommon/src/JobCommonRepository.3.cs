@@ -13,27 +13,17 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.QueryResults;
-using DalsaTix.Core.Model.ReportModel;
-using DalsaTix.Core.Model.StatisticsModel;
-using DalsaTix.Core.Model.StageModel;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.RuleModel;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Model.MilestoneModel;
 
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Core.Model.TaskModel;
-using DalsaTix.Core.Model.UINodes;
 using DalsaTix.Core.Model.CaseProcesses;
-using DalsaTix.Core.Model.AssignmentRules;
-using DalsaTix.Repository.Common;
 #endregion
 
 namespace DalsaTix.Repository.SqlCommon

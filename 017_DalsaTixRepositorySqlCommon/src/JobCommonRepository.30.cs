@@ -7,7 +7,6 @@ using Agility.Common;
 using ErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
 using ExceptionHandler = DalsaTix.Common.ErrorHandling.ExceptionHandler;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Resources;

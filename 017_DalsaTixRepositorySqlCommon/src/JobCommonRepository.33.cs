@@ -15,23 +15,14 @@ using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.Constants;
-using DalsaTix.Common.WMServerException;
 using DalsaTix.Common.Xml;
 using DalsaTix.Common.Utilities;
 
-using DalsaTix.Core.InstanceManager.Model;
-using DalsaTix.Core.InstanceManager.Model.Jobs;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Nodes.JobCompletions;
-using DalsaTix.Core.Model.Nodes.JobSteps;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Processes.AccessControl;
-using DalsaTix.Core.Model.Repository;
-using DalsaTix.Core.Model.Services;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Resources.Roles;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -9,31 +9,18 @@ namespace DalsaTix.Repository.SqlCommon
   using DalsaTix.Common;
   using DalsaTix.Common.Database;
   using DalsaTix.Common.ErrorHandling;
-  using DalsaTix.Common.Query;
-  using DalsaTix.Common.ServiceProxies;
   using DalsaTix.Common.Utilities;
   using DalsaTix.Core.Model.Activities;
-  using DalsaTix.Core.Model.Administration;
   using DalsaTix.Core.Model.CaseProcesses;
-  using DalsaTix.Core.Model.CustomDataElements;
-  using DalsaTix.Core.Model.DataElements;
-  using DalsaTix.Core.Model.Domains;
-  using DalsaTix.Core.Model.DomMonitoring;
   using DalsaTix.Core.Model.Enumerations;
   using DalsaTix.Core.Model.Events;
-  using DalsaTix.Core.Model.ExecutableProcesses;
-  using DalsaTix.Core.Model.ExportImport;
   using DalsaTix.Core.Model.Forms;
   using DalsaTix.Core.Model.Interfaces.Repository;
   using DalsaTix.Core.Model.Jobs;
-  using DalsaTix.Core.Model.KnowledgePaths;
-  using DalsaTix.Core.Model.MgmtQueries;
-  using DalsaTix.Core.Model.Parameters;
   using DalsaTix.Core.Model.Reports;
   using DalsaTix.Core.Model.Resources;
   using DalsaTix.Core.Model.Variables;
   using DalsaTix.Integration.Common;
-  using DalsaTix.Integration.Common.ServiceContracts;
   using DalsaTix.Integration.Model;
 
   #endregion

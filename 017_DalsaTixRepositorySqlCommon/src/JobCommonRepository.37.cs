@@ -14,34 +14,24 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.FileSystemAccess;
-using DalsaTix.Common.Profiling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.AuthorizedProcesses;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
-using DalsaTix.Core.Model.Interfaces.Framework;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Interfaces.WorkflowApplicationServer;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Queries;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.ResponseMessages;
-using DalsaTix.Core.Model.Solutions;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Model;
-using DalsaTix.Repository.SqlCommon.FilterProcessors;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
-using DalsaTix.Repository.SqlCommon.JobSqlAdapters;
 
 #endregion
 

@@ -6,11 +6,9 @@ using System.Data.Common;
 using System.Globalization;
 using Agility.Common;
 using Agility.Common.Validation;
-using Agility.Integration.Common.Utilities;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Transaction;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core;
 using DalsaTix.Core.Model;
@@ -18,21 +16,13 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Milestones;
-using DalsaTix.Core.Model.ReportElements;
-using DalsaTix.Core.Transaction;
-using DalsaTix.Core.Transaction.ResilientTransaction;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Model;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 using Activity = DalsaTix.Core.Model.Activities.Activity;
 using JobActivityIdentity = DalsaTix.Core.Model.Activities.JobActivityIdentity;
 using System.Linq;
-using DalsaTix.Core.Model.Milestones.Filters;
-using DalsaTix.Core.Model.ActivitySummaries;
 using DalsaTix.Core.Model.Interfaces;
-using DalsaTix.Logging;
-using DalsaTix.Repository.SqlCommon.DBMapping;
-using DalsaTix.Core.Utilities;
 
 namespace DalsaTix.Repository.SqlCommon
 {

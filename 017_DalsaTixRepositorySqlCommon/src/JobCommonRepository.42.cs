@@ -23,11 +23,9 @@ using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.StaticValues;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Variables;
 using DalsaTix.Integration.Common.ErrorHandling;
-using DalsaTix.Integration.Model.Notes;
 #endregion
 
 namespace DalsaTix.Repository.SqlCommon

@@ -9,80 +9,33 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
 
-using Agility.Common.Diagnostics;
 using Agility.Common.Validation;
-using Agility.Framework.Utils;
-using Agility.Common.Transactions;
-using Agility.Common.ErrorHandling;
 
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.DataContracts;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.ErrorHandling.FaultHandlers;
-using DalsaTix.Common.ErrorHandling.FaultContracts;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.Security;
 
 using DalsaTix.Core.Model.Interfaces.Repository;
 
-using DalsaTix.Core.Model.Invocation;
-using DalsaTix.Core.Model.Escalations;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.KeyedData;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Tasks;
-using DalsaTix.Core.Model.Cases;
-using DalsaTix.Core.Model.ProcessChart;
 using DalsaTix.Core.Model.States;
 using DalsaTix.Core.Model.Attachments;
 using DalsaTix.Core.Model.Properties;
-using DalsaTix.Core.Model.SecurityTokens;
-using DalsaTix.Core.Model.ScratchPad;
-using DalsaTix.Core.Model.Versioning;
-using DalsaTix.Core.Model.Library;
 using DalsaTix.Core.Model.Logging;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Milestones;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.IntegrationInterfaces;
-using DalsaTix.Core.Model.Exceptions;
 
-using DalsaTix.Integration.IntegrationData;
 using DalsaTix.Integration.Common.ErrorHandling.FaultData;
-using DalsaTix.Integration.Common.DataContracts.Processes;
-using DalsaTix.Integration.Common.DataContracts.Updateable;
-using DalsaTix.Integration.Common.DataContracts.Jobs;
-using DalsaTix.Integration.Common.DataContracts.Submit;
 
-using DalsaTix.Core.Model.Maps;
 using DalsaTix.Core.Model.CustomException;
-using DalsaTix.Core.Model.Transitions;
-using DalsaTix.Core.Model.Attachments.CustomTypeHandlers;
 
-using DalsaTix.RepositoryCommon.DataAccessQueries;
-using DalsaTix.RepositoryCommon.DataAccessQueries.JobCommon;
-using DalsaTix.RepositoryCommon.DataAccessQueries.CaseCommon;
-using DalsaTix.RepositoryCommon.DataAccessQueries.MapCommon;
-using DalsaTix.RepositoryCommon.DataAccessQueries.Encryption;
-using DalsaTix.RepositoryCommon.DataAccessQueries.ResourceCommon;
-using DalsaTix.RepositoryCommon.DataAccessQueries.AttachmentCommon;
-using DalsaTix.RepositoryCommon.DataAccessQueries.SearchFilterResultsCommon;
 
-using DalsaTix.Repository.SqlCommon.DataAccessQueries;
-using DalsaTix.Repository.SqlCommon.DataAccessQueries.CommonStoredProcedures;
-using DalsaTix.Repository.SqlCommon.DataAccessQueries.Interfaces;
-using DalsaTix.Repository.SqlCommon.DataAccessQueries.JobCommon;
-using DalsaTix.Repository.SqlCommon.DataAccessQueries.CaseCommon;
-using DalsaTix.Repository.SqlCommon.DataAccessQueries.EscalationCommon;
-using DalsaTix.Repository.SqlCommon.DataAccessQueries.MapCommon;
-using DalsaTix.Repository.SqlCommon.DataAccessQueries.ResourceCommon;
-using DalsaTix.Repository.SqlCommon.DataAccessQueries.KeyedDataCommon;
-using DalsaTix.Repository.SqlCommon.DataAccessQueries.ScratchPadCommon;
-using DalsaTix.Repository.SqlCommon.DataAccessQueries.NotificationCommon;
-using DalsaTix.Repository.SqlCommon.DataAccessQueries.SearchFilterResultsCommon;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 
 #endregion

@@ -16,21 +16,13 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Common.Xml;
 	using DalsaTix.Core.Model;
 	using DalsaTix.Core.Model.Activities;
-	using DalsaTix.Core.Model.Bookmarks;
-	using DalsaTix.Core.Model.CaseManager;
 	using DalsaTix.Core.Model.DocumentSet;
-	using DalsaTix.Core.Model.Enterprise;
-	using DalsaTix.Core.Model.Environment;
 	using DalsaTix.Core.Model.Forms;
 	using DalsaTix.Core.Model.Interfaces.Repository;
-	using DalsaTix.Core.Model.Interfaces.Security;
 	using DalsaTix.Core.Model.Jobs;
-	using DalsaTix.Core.Model.Metadatas;
-	using DalsaTix.Core.Model.Process;
 	using DalsaTix.Core.Model.Processes;
 	using DalsaTix.Core.Model.Resources;
 	using DalsaTix.Core.Model.Roles;
-	using DalsaTix.Core.Model.Settings;
 	using DalsaTix.Repository.SqlCommon.SqlGenerators;
 
 	#endregion Using Directives

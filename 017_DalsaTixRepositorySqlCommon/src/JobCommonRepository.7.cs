@@ -10,7 +10,6 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Common.Database;
 
 	using DalsaTix.Core.Model;
-	using DalsaTix.Core.Model.Cases;
 	using DalsaTix.Core.Model.Documents;
 	using DalsaTix.Core.Model.Enumerations;
 	using DalsaTix.Core.Model.Constants;
@@ -19,14 +18,10 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Core.Model.Nodes;
 	using DalsaTix.Core.Model.Resources;
 	using DalsaTix.Core.Model.Server;
-	using DalsaTix.Core.Model.Teams;
 	using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Model.WorkCache;
     using DalsaTix.Common.Utilities;
-    using DalsaTix.Core.Model.Filters;
     using System.ServiceModel;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Core.Model.Repository;
     using DalsaTix.Integration.Model;
     using Microsoft.Data.SqlClient;
 

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using Agility.Common;
 using Agility.Common.Validation;
-using DalsaTix.Common.CacheQueue;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
@@ -21,9 +20,7 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.TestCases;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.WorkQueues;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 

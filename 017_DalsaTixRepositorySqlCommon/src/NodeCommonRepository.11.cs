@@ -12,7 +12,6 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Processes;
 using modelstates = DalsaTix.Core.Model.States;
-using DalsaTix.Core.Model.Extensions;
 using DalsaTix.Core.Model.Variables;
 
 using modelbe = DalsaTix.Core.Model.BusinessEvents;

@@ -8,21 +8,14 @@ using System.Diagnostics.CodeAnalysis;
 using Agility.Common.Validation;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Filters;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Notes;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Schedules;
-using DalsaTix.Core.Model.SlaActions;
 using DalsaTix.Core.Model.States;
-using DalsaTix.Core.Model.Timer;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Views;
 using DalsaTix.Integration.Model;
 
 #endregion

@@ -11,25 +11,15 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Bodies;
 using DalsaTix.Core.Model.Constants;
-using DalsaTix.Core.Model.DocumentMap;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;
-using DalsaTix.Core.Model.FormDesign;
-using DalsaTix.Core.Model.Inscriptions;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Nodes;
-using DalsaTix.Core.Model.Participants;
-using DalsaTix.Core.Model.Repositories.Contracts;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Targets;
-using DalsaTix.Core.Model.TMap;
 using DalsaTix.Core.Model.Triggers;
-using DalsaTix.Core.Model.Validation;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Instrumentation.Enums;
-using DalsaTix.Integration.Common.Monitoring;
 
 namespace DalsaTix.Repository.SqlCommon
 {

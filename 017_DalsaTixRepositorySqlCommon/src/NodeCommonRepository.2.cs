@@ -3,14 +3,11 @@ using System.Globalization;
 using System.Data.Common;
 using System.Data;
 using Agility.Common;
-using Agility.Common.Collections;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Model.Cases;
-using DalsaTix.Core.Model.Collections;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Factories;
@@ -22,12 +19,7 @@ using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.States;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Organization;
 using DalsaTix.Core.Model.Milestones;
-using DalsaTix.Core.Model.Bookmarks;
-using DalsaTix.Core.Model.RuleBuilder;
-using DalsaTix.Core.Model.Notifications;
-using DalsaTix.Core.Model.ReassignProcesses;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -6,7 +6,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Model.Common.ServiceRequest.ReferenceData;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Nodes;

@@ -10,7 +10,6 @@ using System.Diagnostics.CodeAnalysis;
 // Common
 using Agility.Common;
 using Agility.Common.Validation;
-using Agility.Common.ValueResolver;
 
 // Server
 using DalsaTix.Core.Model;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Globalization;
-using DalsaTix.Common.DataAccessManager;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Interfaces.Repository;
@@ -10,17 +9,9 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Transports;
-using DalsaTix.Core.Model.Actions;
-using DalsaTix.Core.Model.Assignments;
-using DalsaTix.Core.BusinessRules.DataTypes;
-using DalsaTix.Core.Model.Routers;
-using DalsaTix.Core.Model.Common.Authentication;
 using Agility.Common.Validation;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.Security.Cryptography;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Repository.SqlCommon.Helpers;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -8,7 +8,6 @@ using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Conditions;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Interfaces.Repository;
@@ -18,7 +17,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.States;
 using DalsaTix.Integration.Common.Xml;
-using DalsaTix.Integration.Model.Runtime;
 using ErrorHandling = DalsaTix.Common.ErrorHandling;
 
 namespace DalsaTix.Repository.SqlCommon

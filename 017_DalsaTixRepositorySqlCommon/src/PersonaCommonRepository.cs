@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Core.Model.GlobalSettings;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;

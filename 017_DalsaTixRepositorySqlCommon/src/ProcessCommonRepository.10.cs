@@ -10,13 +10,10 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Metadata;
-using DalsaTix.Core.Model.Metrics;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Queries;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Integration.Common.Extensibility.DirectoryServices;
 using System.Globalization;
 
 namespace DalsaTix.Repository.SqlCommon

@@ -10,36 +10,23 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Globalization;
     using Agility.Common.Validation;
     using DalsaTix.Common;
-    using DalsaTix.Common.ChangeNotification;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Exceptions;
-    using DalsaTix.Common.Logger;
-    using DalsaTix.Common.Notification;
-    using DalsaTix.Common.Resource;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Calendars;
-    using DalsaTix.Core.Model.CaseNotes;
-    using DalsaTix.Core.Model.Costs;
-    using DalsaTix.Core.Model.Discussions;
     using DalsaTix.Core.Model.Documents;
     using DalsaTix.Core.Model.Entities;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.Feeds;
-    using DalsaTix.Core.Model.IDMs;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Lookups;
     using DalsaTix.Core.Model.Milestones;
-    using DalsaTix.Core.Model.Notifications;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Reports;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Skins;
     using DalsaTix.Core.Model.States;
     using DalsaTix.Core.Model.Targets;
-    using DalsaTix.Core.Model.Templates;
     using DalsaTix.Core.Model.Variables;
 
     #endregion

@@ -8,7 +8,6 @@ using System.Xml;
 
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.Compression;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
@@ -18,31 +17,20 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Enums;
 using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Interfaces.Common;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Logs;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Processes.ActivitySets;
-using DalsaTix.Core.Model.Processes.Activities;
-using DalsaTix.Core.Model.ProcessTemplates;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.Tags;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Variables.DefineVariables;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Common;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Common.Xml;
 using DalsaTix.Integration.Model;
-using DalsaTix.Repository.SqlCommon.ProcessMapDatabaseFields;
-using DalsaTix.Repository.SqlCommon.ProcessMapTriggers;
-using DalsaTix.Repository.SqlCommon.RepositoryHelper;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -13,7 +13,6 @@ namespace DalsaTix.Repository.SqlCommon
 
 	using DalsaTix.Common.Database;
 	using DalsaTix.Common.ErrorHandling;
-	using DalsaTix.Common.Resources;
 	using DalsaTix.Common.Utilities;
 	using DalsaTix.Core.Model.Activities;
 	using DalsaTix.Core.Model.Categories;

@@ -11,18 +11,12 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Event;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Managers;
-using DalsaTix.Core.Model.ProcessInstances;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.ProcessStep;
 using DalsaTix.Core.Model.References.DotNet;
 using DalsaTix.Core.Model.References.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.SecurityFilters;
-using DalsaTix.Core.Model.TimerActivities;
 using DalsaTix.Integration.Common.Utilities;
 
 namespace DalsaTix.Repository.SqlCommon

@@ -12,7 +12,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Utilities;
 
     using Model = DalsaTix.Core.Model;
-    using DalsaTix.Core.Utilities;
     using DalsaTix.Core;
     using System.Globalization;
 

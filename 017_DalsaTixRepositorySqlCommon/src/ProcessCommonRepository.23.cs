@@ -15,7 +15,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Activities.CaptureActivities;
-    using DalsaTix.Core.Model.Administration;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Enumerations;

@@ -1,7 +1,6 @@
 using Agility.Common.Validation;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.SqlResource;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
@@ -12,7 +11,6 @@ using DalsaTix.Core.Model.References;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.SQLToModelConverters;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Server;
 using System;

@@ -13,7 +13,6 @@ using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Triggers;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Logs;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.BusinessRules;
 
@@ -22,9 +21,6 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.Xml;
 using DalsaTix.Common.Utilities;
 
-using Agility.Common.Filtering;
-using Agility.Common.SortOrder;
-using Agility.Common.Filtering.Builder;
 
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;

@@ -13,7 +13,6 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Common.ErrorHandling;
 	using DalsaTix.Common.Utilities;
 	using DalsaTix.Common.Xml;
-	using DalsaTix.Core.Factories.Serialization;
 	using DalsaTix.Core.Localization;
 	using DalsaTix.Core.Model;
 	using DalsaTix.Core.Model.CaseProcesses;
@@ -24,9 +23,7 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Core.Model.Resources;
 	using DalsaTix.Core.Model.Server;
 	using DalsaTix.Core.Model.Skins;
-	using DalsaTix.Core.Model.Stages;
 	using DalsaTix.Core.Model.States;
-	using DalsaTix.Core.Model.StatePlacement;
 	using DalsaTix.Core.Model.Variables;
 	using DalsaTix.Integration.Common.Utilities;
 	using Common = DalsaTix.Common.ErrorHandling;

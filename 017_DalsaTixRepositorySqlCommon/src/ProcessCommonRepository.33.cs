@@ -7,7 +7,6 @@ using Agility.Common;
 using Agility.Common.Validation;
 
 using DalsaTix.Common;
-using DalsaTix.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.Xml;
@@ -26,7 +25,6 @@ using DalsaTix.Core.Model.CustomException;
 using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Interfaces.Repository;
 
-using DalsaTix.Integration.Common.Security;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using System.Diagnostics.CodeAnalysis;

@@ -13,7 +13,6 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Interfaces.Processes;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Roles;

@@ -5,8 +5,6 @@ using System.Data;
 using System.Data.Common;
 
 
-using Agility.Common.Exceptions;
-using Agility.Common.Logging;
 using Agility.Common.Validation;
 
 using DalsaTix.Common;
@@ -17,28 +15,15 @@ using DalsaTix.Common.ErrorHandling;
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.AuditTrails;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.CaseHistory;
-using DalsaTix.Core.Model.Clipboards;
-using DalsaTix.Core.Model.Coordinations;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;
-using DalsaTix.Core.Model.Exceptions;
-using DalsaTix.Core.Model.Flow;
-using DalsaTix.Core.Model.Groups;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Privileges;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.WorkItems;
 using DalsaTix.Core.Security;
-using DalsaTix.Core.Model.ReportsArtifacts;
-using DalsaTix.Core.Model.E2eAssistants;
 
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Core.Model.GlobalSettings;
-using DalsaTix.Core.Model.ResourceAccessProfiles;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Skins;

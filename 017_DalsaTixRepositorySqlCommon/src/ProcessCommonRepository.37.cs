@@ -16,24 +16,18 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
-    using DalsaTix.Core.Model.AttachedProperties;
-    using DalsaTix.Core.Model.AuditLogs;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Entities;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.Filters;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Properties;
     using DalsaTix.Core.Model.References;
     using DalsaTix.Core.Model.References.DotNet;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.Resources.Cardinality;
     using DalsaTix.Core.Model.SpaPackages;
-    using DalsaTix.Core.Model.Studio;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Model.Viewpoints;
 
     #endregion Using Directives
 

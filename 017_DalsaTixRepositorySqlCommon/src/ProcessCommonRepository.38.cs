@@ -7,47 +7,24 @@ using System.Globalization;
 using System.Text;
 
 using Agility.Common;
-using Agility.Common.Collections;
 using Agility.Common.Validation;
-using DalsaTix.Common.Communication;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.Database.Utilities;
-using DalsaTix.Common.Encryption;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.ExceptionHandling;
-using DalsaTix.Common.Modularization;
-using DalsaTix.Common.ObjectSerialization;
-using DalsaTix.Common.ServiceLocation;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.Utilities.MSDTC;
-using DalsaTix.Core.Assemblies;
-using DalsaTix.Core.Assemblies.Dynamic;
-using DalsaTix.Core.DefaultValues;
 using DalsaTix.Core.DocumentSet;
-using DalsaTix.Core.FormGeneration.Configuration;
-using DalsaTix.Core.Kapow;
-using DalsaTix.Core.Model.AssyProperties;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Exception;
-using DalsaTix.Core.Model.Groups;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.OrganizationModel;
-using DalsaTix.Core.Model.ProcessGroups;
-using DalsaTix.Core.Model.ProcessLayouts;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Skins;
-using DalsaTix.Core.Model.Tenant;
 using DalsaTix.Core.Model.Variables;
 using System.Text.RegularExpressions;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Assignments;
 using DalsaTix.Core.Model.Integration;
-using DalsaTix.Core.Utilities;
-using DalsaTix.Core.Model.ProcessModel;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.WebFormsElements;
 
 namespace DalsaTix.Repository.SqlCommon
 {

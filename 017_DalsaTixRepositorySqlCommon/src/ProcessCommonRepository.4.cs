@@ -11,10 +11,8 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Filters;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.Model.AccessRights;
     using DalsaTix.Core.Model.BusinessEvents;
     using DalsaTix.Core.Model.Constants;
     using DalsaTix.Core.Model.Interfaces.Repository;
@@ -22,12 +20,10 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Roles;
-    using DalsaTix.Core.Model.Solutions;
     using DalsaTix.Core.Model.States;
     using DalsaTix.Core.Model.Targets;
     using DalsaTix.Core.Model.Triggers;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Utilities;
 
    using ReferenceType = DalsaTix.Common.ReferenceType;
    using SearchFilterConstants = DalsaTix.Common.Filters.SearchFilterConstants;

@@ -14,8 +14,6 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Organizations;
-using DalsaTix.Core.Model.Perspectives;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Variables;

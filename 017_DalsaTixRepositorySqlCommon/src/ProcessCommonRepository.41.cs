@@ -9,13 +9,9 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Common.RuleEngine;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.ActiveEvents;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Common;
-using DalsaTix.Core.Model.Dashboard;
-using DalsaTix.Core.Model.Decisions;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Nodes;
@@ -23,21 +19,10 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Interfaces;
-using DalsaTix.Common.Security.Encryption;
-using Agility.Common.Xml;
-using DalsaTix.Core.Model.Exceptions;
-using DalsaTix.Core.Common;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.DataTypes.VariableLookup;
-using DalsaTix.Core.Common.PersistenceCoupling;
-using DalsaTix.Common.Login;
-using DalsaTix.Core.Model.EventStates;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Model;
-using Agility.Integration.WebServices.Common;
-using DalsaTix.Core.Model.Exceptions.Process;
-using DalsaTix.Integration.Model.Enumerations;
 
 
 namespace DalsaTix.Repository.SqlCommon

@@ -7,24 +7,15 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Locking;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Common;
-using DalsaTix.Core.Model.Common.Provider;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;
-using DalsaTix.Core.Model.Events.Alerts;
-using DalsaTix.Core.Model.Events.Triggers;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.LinkAndIntersection;
 using DalsaTix.Core.Model.Nodes;
-using DalsaTix.Core.Model.Pipelines;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Security;
-using Agility.Statecraft.Core.Repository;
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Common.Common;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -7,20 +7,13 @@ using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Attachments;
-using DalsaTix.Core.Model.Departments;
-using DalsaTix.Core.Model.Folders;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.MapObjects;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Common.Database;
 using DalsaTix.Core.Model.Enumerations;
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Core.Model.Views;
-using DalsaTix.Core.Model.Agents;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.UserAttributes;
-using DalsaTix.Core.Common;
 namespace DalsaTix.Repository.SqlCommon
 {
     public partial class ProcessCommonRepository:BaseRepository, IProcessRepository

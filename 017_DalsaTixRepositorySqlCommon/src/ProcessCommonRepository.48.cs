@@ -2,29 +2,22 @@ namespace DalsaTix.Repository.SqlCommon
 {
    using System;
    using System.Data.Common;
-   using Agility.Common.Logging;
    using Agility.Common.Validation;
    using DalsaTix.Common;
    using DalsaTix.Common.Database;
    using DalsaTix.Common.ErrorHandling;
    using DalsaTix.Common.Utilities;
    using DalsaTix.Core.Model;
-   using DalsaTix.Core.Model.ApplicationSettings;
    using DalsaTix.Core.Model.BusinessRules;
    using DalsaTix.Core.Model.Categories;
    using DalsaTix.Core.Model.Enumerations;
    using DalsaTix.Core.Model.Groupings;
-   using DalsaTix.Core.Model.KeywordSearch;
-   using DalsaTix.Core.Model.Links;
    using DalsaTix.Core.Model.Nodes;
    using DalsaTix.Core.Model.Processes;
    using DalsaTix.Core.Model.Security;
    using DalsaTix.Core.Model.Users;
    using DalsaTix.Core.Model.Variables;
    using DalsaTix.Core.Model.Interfaces.Repository;
-   using DalsaTix.Core.Model.HttpParameters;
-   using DalsaTix.Core.Model.Nuggets;
-   using DalsaTix.Core.Model.HumanServices;
 
     /// <summary>
     /// Provides functionality for retrieving, saving, or removing a process or 

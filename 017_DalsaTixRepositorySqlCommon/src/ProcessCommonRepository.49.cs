@@ -12,34 +12,24 @@ using DalsaTix.Common.Xml;
 
 using Agility.Common.Validation;
 
-using DalsaTix.Core.Model.Transitions;
 
 using DalsaTix.Common;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Groupings;
-using DalsaTix.Core.Model.References.AssemblyModule;
-using DalsaTix.Core.Model.References.DotNetAssembly;
-using DalsaTix.Core.Model.References.EmailResources;
-using DalsaTix.Core.Model.References.Schemas;
 using DalsaTix.Core.Model.References.WebServices;
-using DalsaTix.Core.Model.References.Mappers;
-using DalsaTix.Core.Model.References.DotNetActivity;
 using DalsaTix.Core.Model.References;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Processes.Composites;
 using DalsaTix.Core.Model.ProcessAssembly;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.ImportExport;
-using DalsaTix.Core.Model.Groupings.Members;
 
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Model.WorkGroup;
 
 #endregion
 

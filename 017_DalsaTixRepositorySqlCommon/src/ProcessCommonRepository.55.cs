@@ -2,29 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using Agility.Common.Security;
-using Agility.Common.Utility;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Comments;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Enumerations.Functions;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Milestones;
-using DalsaTix.Core.Model.Procedures;
-using DalsaTix.Core.Model.ProcessOpportunities;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.ScheduleSet;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Workflow.Analysis.Model;
 using DalsaTix.Integration.Model;
-using DalsaTix.Integration.Model.Enums;
-using DalsaTix.Integration.Model.Yaml;
 
 namespace DalsaTix.Repository.SqlCommon
 {

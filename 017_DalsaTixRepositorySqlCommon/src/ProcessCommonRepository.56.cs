@@ -10,19 +10,13 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Locators;
-using DalsaTix.Core.Model.NumberVariables;
 using DalsaTix.Core.Model.Milestones;
-using DalsaTix.Core.Model.Calendars;
-using Agility.Common.Timing;
 
 using DalsaTix.Common.Database;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.ErrorHandling;
 
-using Agility.Common.Xml;
 using Agility.Common.Validation;
-using DalsaTix.Integration.Common.Protocol;
 
 using DalsaTix.Core.Model.Interfaces.Repository;
 using System.Diagnostics.CodeAnalysis;

@@ -22,21 +22,15 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.BPCommon;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Monitors;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Utilities;
-using DalsaTix.Core.Model.WebServices;
 using DalsaTix.Integration.Common.Xml;
-using DalsaTix.Repository.SqlCommon.Commands;
-using DalsaTix.Repository.SqlCommon.ProcessCommands;
 
 #endregion
 

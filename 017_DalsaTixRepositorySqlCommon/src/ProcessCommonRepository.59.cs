@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
-using Agility.Common.Diagnostics;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
@@ -20,17 +19,12 @@ using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.KB;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.References;
-using DalsaTix.Core.Model.Results;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Triggers;
-using DalsaTix.Core.Model.Tasks;
-using DalsaTix.Core.Model.WorkObjects;
 using DalsaTix.Integration.Common.Xml;
 using DalsaTix.Core.Model.Interfaces;
-using DalsaTix.Integration.Common.RestClient;
 
 namespace DalsaTix.Repository.SqlCommon
 {

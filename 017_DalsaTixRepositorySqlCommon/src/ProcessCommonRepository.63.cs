@@ -4,7 +4,6 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Patterns.Persistence;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
@@ -18,14 +17,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Xml;
 using System.Xml.Serialization;
 using DalsaTix.Integration.Model;
-using DalsaTix.Core.Common.Enums;
 using System;
-using Agility.Common.Entity.Data;
-using Agility.Common.Entity.Listing;
-using Agility.Common.Entity.Listing.Columns;
 using DalsaTix.Integration.Common;
-using Agility.Common.Entity.Model;
-using DalsaTix.Integration.Sockets.Messages.MessageContracts;
 using System.Globalization;
 
 namespace DalsaTix.Repository.SqlCommon

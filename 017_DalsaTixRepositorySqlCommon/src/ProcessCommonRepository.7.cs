@@ -8,37 +8,20 @@ namespace DalsaTix.Repository.SqlCommon
 	using System.Data.Common;
 	using System.Diagnostics.CodeAnalysis;
 	using System.Globalization;
-	using Agility.Common.CustomData;
 	using Agility.Common.Validation;
-	using Agility.Common.Xml;
 	using DalsaTix.Common;
-	using DalsaTix.Common.CustomData;
 	using DalsaTix.Common.Database;
 	using DalsaTix.Common.ErrorHandling;
 	using DalsaTix.Common.Utilities;
-	using DalsaTix.Core.Model.ActivityInstances;
 	using DalsaTix.Core.Model.Common;
 	using DalsaTix.Core.Model.Constants;
 	using DalsaTix.Core.Model.Enumerations;
-	using DalsaTix.Core.Model.ExtendedProperties;
-	using DalsaTix.Core.Model.Globalization;
-	using DalsaTix.Core.Model.Group;
 	using DalsaTix.Core.Model.Interfaces.Repository;
-	using DalsaTix.Core.Model.Localization;
-	using DalsaTix.Core.Model.Metrics;
-	using DalsaTix.Core.Model.Naming;
-	using DalsaTix.Core.Model.Packages;
 	using DalsaTix.Core.Model.Processes;
-	using DalsaTix.Core.Model.Reporting;
 	using DalsaTix.Core.Model.Resources;
-	using DalsaTix.Core.Model.RiskManagement;
 	using DalsaTix.Core.Model.Skins;
-	using DalsaTix.Core.Model.SystemData;
-	using DalsaTix.Core.Model.SystemData.Version;
 	using DalsaTix.Core.Model.Tags;
-	using DalsaTix.Core.Model.Utilities;
 	using DalsaTix.Core.Model.Variables;
-	using DalsaTix.Core.Model.Attachments.Enum;
 
 	using BusinessActivity = DalsaTix.Core.Model.Processes.Activity;
 	using BusinessActivitySummary = DalsaTix.Core.Model.Processes.ActivitySummary;
@@ -47,10 +30,7 @@ namespace DalsaTix.Repository.SqlCommon
 	using Attachments = DalsaTix.Core.Model.ActivityInstances.Attachments;
 	using IProcessRepository = DalsaTix.Core.Model.Interfaces.Repository.IProcessRepository;
 	using Subprocess = DalsaTix.Core.Model.Processes.Subprocess;
-	using Core.Model.Integration.Processes;
 	using Core.Model.Activities;
-	using Core.Common.Logging;
-	using Core.Model.Scheduling;
 
     #endregion
 

@@ -9,13 +9,9 @@ using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Common;
 using System.Linq;
-using DalsaTix.Common.DirtyHandling;
-using Agility.IntegrationServer.Repository.SqlCommon;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Repositories;
-using DalsaTix.Core.Model.Utilities;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -13,7 +13,6 @@ using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 
 
-using Agility.Common.Xml;
 
 using DalsaTix.Common;
 
@@ -23,23 +22,17 @@ using DalsaTix.Common.Database;
 
 using DalsaTix.Common.ErrorHandling;
 
-using DalsaTix.Common.Resources;
 
 using DalsaTix.Common.Utilities;
 
-using DalsaTix.Core.Model.Abstractions.Diagram;
 
-using DalsaTix.Core.Model.Applications;
 
-using DalsaTix.Core.Model.ContentManagement;
 
 using DalsaTix.Core.Model.Enumerations;
 
-using DalsaTix.Core.Model.Errors;
 
 using DalsaTix.Core.Model.Factories;
 
-using DalsaTix.Core.Model.Incidents;
 
 using DalsaTix.Core.Model.Interfaces;
 
@@ -47,13 +40,10 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 
 using DalsaTix.Core.Model.Processes;
 
-using DalsaTix.Core.Model.Publishes;
 
-using DalsaTix.Core.Model.Requirements;
 
 using DalsaTix.Core.Model.Security;
 
-using DalsaTix.Core.Model.SecurityClasses;
 
 using DalsaTix.Core.Model.SourceControl;
 
@@ -61,25 +51,17 @@ using DalsaTix.Core.Model.Tags;
 
 using DalsaTix.Core.Model.Users;
 
-using DalsaTix.Core.Model.Utilities;
 
-using DalsaTix.Core.Model.XmlMapper;
 
-using DalsaTix.Repository.SqlCommon.Constants;
 
 using Agility.Common.Validation;
 
-using DalsaTix.Core.Model.Versioning;
 
-using DalsaTix.Common.Mail;
 
 using DalsaTix.Core.Model.BusinessRules;
 
-using DalsaTix.Core.Model.Data;
 
-using DalsaTix.Core.Model.Escalations;
 
-using DalsaTix.Core.Model.Processes.Activities;
 
 using DalsaTix.Integration.Model;
 

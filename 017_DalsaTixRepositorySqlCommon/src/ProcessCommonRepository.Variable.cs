@@ -6,38 +6,26 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 
 using Agility.Common;
-using Agility.Common.Database;
-using Agility.Common.ErrorHandling;
 using Agility.Common.Validation;
 
 using DalsaTix.Common;
-using DalsaTix.Common.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.BusinessCalendarModels;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Groupings;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Orgs;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Tasks;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Errors;
 using DalsaTix.Core.Model.Dashboards;
-using DalsaTix.Core.Model.Files;
-using DalsaTix.Core.Model.Filters;
-using DalsaTix.Core.Model.Modeling;
 using DalsaTix.Core.Model.Scripting;
-using DalsaTix.Core.Model.Options;
-using DalsaTix.Core.Model.ServerState;
 
 namespace DalsaTix.Repository.SqlCommon
 {

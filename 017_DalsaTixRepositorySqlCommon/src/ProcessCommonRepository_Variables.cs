@@ -1,11 +1,7 @@
-using DalsaTix.Core.Model.Collections;
-using DalsaTix.Core.Model.Conditions;
-using DalsaTix.Core.Model.Diagrams;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.WorkObjects;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
@@ -18,9 +14,6 @@ using Agility.Common.Validation;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Images;
-using DalsaTix.Core.Model.Validation;
-using DalsaTix.Integration.Common.Actions;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -17,7 +17,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Nodes;

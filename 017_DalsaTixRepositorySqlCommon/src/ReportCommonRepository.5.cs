@@ -14,19 +14,15 @@ using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Search;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Filters;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Model.Utilities;
-using DalsaTix.Core.Model.XMLUtil;
 
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 

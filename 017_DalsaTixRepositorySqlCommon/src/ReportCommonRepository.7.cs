@@ -9,7 +9,6 @@ namespace DalsaTix.Repository.SqlCommon
   using System.IO;
   using System.Text;
   using System.Xml.Serialization;
-  using Garvatro.Common;
   using Agility.Common.Validation;
   using DalsaTix.Common;
   using DalsaTix.Common.Database;

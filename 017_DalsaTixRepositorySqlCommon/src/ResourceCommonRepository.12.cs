@@ -16,12 +16,7 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Interfaces.Configuration;
-    using DalsaTix.Core.Model.Interfaces.FlobotsFtpJob;
     using DalsaTix.Core.Model.Interfaces.Repository;
-    using DalsaTix.Core.Model.Interfaces.SolutionPath;
-    using DalsaTix.Core.Model.Interfaces.WorkMix;
-    using DalsaTix.Core.Model.SearchFilter;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.WorkAllocation;
     using DalsaTix.Core.Model.Resources;

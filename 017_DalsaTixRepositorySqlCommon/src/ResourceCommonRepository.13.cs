@@ -12,7 +12,6 @@ using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Projects;
 using DalsaTix.Core.Model.Reports;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;

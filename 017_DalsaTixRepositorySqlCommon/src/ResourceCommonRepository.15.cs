@@ -8,7 +8,6 @@ using System.Data.Common;
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Contracts;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Productivity;
 using DalsaTix.Core.Model.Resources;

@@ -2,7 +2,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using System;

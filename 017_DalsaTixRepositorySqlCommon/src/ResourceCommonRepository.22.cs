@@ -14,8 +14,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Exceptions;
-    using DalsaTix.Core.Model.Exceptions.DataExceptions;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.WorkAllocation;

@@ -17,7 +17,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Server;
-    using DalsaTix.Core.Model.Workgroup;
 
     public partial class ResourceCommonRepository : BaseRepository, IResourceRepository
     {

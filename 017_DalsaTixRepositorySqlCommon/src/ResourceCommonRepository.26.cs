@@ -5,12 +5,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 
 using Agility.Common.Validation;
-using DalsaTix.Core.Model.Groups;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Calendars;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;

@@ -12,17 +12,10 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
-    using DalsaTix.Core.ExceptionCodes.Business;
-    using DalsaTix.Core.ExceptionCodes.Model;
-    using DalsaTix.Core.Model.ACL;
-    using DalsaTix.Core.Model.Auditing;
-    using DalsaTix.Core.Model.Authorization;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces.Repository;
-    using DalsaTix.Core.Model.PerformanceMetrics;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Roles;
-    using DalsaTix.Core.Model.Sessioning;
     using Microsoft.Data.SqlClient;
 
     #endregion

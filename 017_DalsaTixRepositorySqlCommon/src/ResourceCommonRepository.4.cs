@@ -11,12 +11,9 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Integration.Common.Enumerations;
-using DalsaTix.Integration.Model.Eai.EaiCommand;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 
 namespace DalsaTix.Repository.SqlCommon

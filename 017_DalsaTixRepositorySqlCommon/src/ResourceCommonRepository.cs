@@ -5,31 +5,23 @@ using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Net.NetworkInformation;
-using Agility.Database.ConnectionStringUpgrader;
 using DalsaTix.Core;
 using DalsaTix.Core.Model;
 using Agility.Common.Validation;
 
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Sessions;
-using DalsaTix.Core.Server.ServerSettings;
-using DalsaTix.Common.Transaction;
 using DalsaTix.Core.Model.WorkAllocation;
 using DalsaTix.Core.Model.Server;
 
 using DalsaTix.Common;
-using Agility.Common.Serialization;
-using DalsaTix.Common.Database.SortParameter;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Common.Database;
-using DalsaTix.Integration.Model.WorkOutcomeStep;
 using Microsoft.Data.SqlClient;
 
 

@@ -8,18 +8,13 @@ namespace DalsaTix.Repository.SqlCommon
 	using System.Linq;
 	using System.Text;
 	using System.Xml;
-	using Agility.Common.Constants;
-	using Agility.Common.Resources;
 	using Agility.Common.Validation;
 	using DalsaTix.Common.Configuration;
 	using DalsaTix.Common.Database;
 	using DalsaTix.Common.ErrorHandling;
 	using DalsaTix.Common.Logging;
-	using DalsaTix.Common.SecuredResource;
-	using DalsaTix.Common.Settings;
 	using DalsaTix.Common.Utilities;
 	using DalsaTix.Common.Xml;
-	using DalsaTix.Core.Model.Accounts;
 	using DalsaTix.Core.Model.BusinessCalendars;
 	using DalsaTix.Core.Model.Capture;
 	using DalsaTix.Core.Model.Capture.Import;
@@ -28,7 +23,6 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Core.Model.Entities;
 	using DalsaTix.Core.Model.Enumerations;
 	using DalsaTix.Core.Model.Processes;
-	using DalsaTix.Core.Model.Groups;
 	using DalsaTix.Core.Model.Integration;
 	using DalsaTix.Core.Model.Interfaces.Repository;
 	using DalsaTix.Core.Model.JobSchedulers;
@@ -36,7 +30,6 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Core.Model.Navigation;
 	using DalsaTix.Core.Model.Rules;	
 	using DalsaTix.Integration.Common.Xml;
-	using DalsaTix.Integration.Model.Workflow;
 
     public partial class ServerCommonRepository : BaseRepository, IServerRepository
     {

@@ -12,26 +12,16 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Activity;
-using DalsaTix.Core.Model.Capture.Forms;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.ProtectedItem;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Work;
-using DalsaTix.Core.Model.Worklist;
-using DalsaTix.Core.Model.Xpdl;
 
 using DalsaTix.Integration.Common;
-using DalsaTix.Integration.Metering.Common;
 using DalsaTix.Integration.Model;
-using DalsaTix.Integration.WorkManagementCommon;
-using DalsaTix.Integration.WorkManagementModel;
-using DalsaTix.Integration.XpdlCommon;
 
 using Microsoft.Data.SqlClient;
 

@@ -13,7 +13,6 @@ using DalsaTix.Common.ErrorHandling;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Processes;

@@ -15,10 +15,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Common.Serialization;
-using DalsaTix.Integration.Management;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Utilities.Entity;
 
 namespace DalsaTix.Repository.SqlCommon
 {

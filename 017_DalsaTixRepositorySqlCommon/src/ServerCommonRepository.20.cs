@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using Agility.Common.Validation;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.Encryption;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
@@ -14,10 +13,8 @@ using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.DataAccess;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.ExportInfo;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Services.Adapter;
 using XmlHelper = DalsaTix.Integration.Common.Xml.XmlHelper;
 
 namespace DalsaTix.Repository.SqlCommon

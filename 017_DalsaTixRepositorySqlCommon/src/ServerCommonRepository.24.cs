@@ -16,10 +16,7 @@ using DalsaTix.Core.Model.Search;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.WorkAllocation;
-using DalsaTix.Core.Model.WorkflowRule;
-using DalsaTix.Core.Model.Xsl.Parameters;
 
-using Agility.Common.Security.Constants;
 using Agility.Common.Validation;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
@@ -27,25 +24,11 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.ImportExport;
 using DalsaTix.Core.Users;
-using DalsaTix.Core.Model.Schema;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
-using DalsaTix.Core.Model.Search.PageIndexerSearch;
-using DalsaTix.Core.Model.Utilities.DataLoadTransaction;
-using DalsaTix.Core.Model.Utilities;
-using DalsaTix.Core.Model.Matrix;
 using System.Data;
-using DalsaTix.Repository.SqlCommon.Repositories.Entities;
-using DalsaTix.Core.Model.Platform.ApplicationSettings;
-using Agility.Common.Security;
-using DalsaTix.Core.Model.Entities.Versioning.Workflow;
 using DalsaTix.Common;
 using System.Globalization;
-using DalsaTix.Core.Model.Entities.Versioning;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Utilities;
-using DalsaTix.Core.Model.Alerts;
-using DalsaTix.WebServices.ProxyServices.ResourceService;
-using DalsaTix.Core.Model.Localization;
 #endregion
 
 namespace DalsaTix.Repository.SqlCommon

@@ -11,26 +11,18 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Xml;
-using DalsaTix.Common.Extensions;
 using DalsaTix.Core.Model; 
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Checklists;
 using DalsaTix.Core.Model.BusinessCalendars;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Capture.Formatting;
-using DalsaTix.Core.Model.Comments;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Errors;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Setup;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Views;
-using DalsaTix.Core.Model.Locations;
-using DalsaTix.Core.Model.Schema;
-using DalsaTix.Core.Model.Workflows;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -10,26 +10,18 @@ using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.MimeKit;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Data.BusinessEvents;
-using DalsaTix.Core.Data.Entities;
-using DalsaTix.Core.Data.Providers;
-using DalsaTix.Core.Data.Server;
 using DalsaTix.Core.Model.BusinessEvents;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Groupings;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Listing;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Settings;
 using DalsaTix.Core.Model.Variables;
 
 #endregion

@@ -16,17 +16,10 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Constants;
     using DalsaTix.Core.Model.Entities;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Lookups;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Server;
-    using DalsaTix.Core.Model.Work;
-    using DalsaTix.Integration.Common.Consts;
-    using DalsaTix.Integration.Common.SearchFilters;
-    using DalsaTix.Integration.Common.WorkerTasks;
-    using DalsaTix.Integration.Model.Codes;
-    using DalsaTix.Integration.Model.Exporters.Document;
 
     /// <summary>
     ///     Sql Server Common DataBase Operations for Server

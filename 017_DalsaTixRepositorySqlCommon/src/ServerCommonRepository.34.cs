@@ -18,7 +18,6 @@ using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.RetentionPolicy;
 using DalsaTix.Core.Model.Server;

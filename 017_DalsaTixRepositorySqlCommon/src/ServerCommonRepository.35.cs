@@ -10,24 +10,20 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Serialization;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Groups;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Lookups;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.Tasks;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.WorkAllocation;
 using DalsaTix.Integration.Common.Xml;
-using DalsaTix.Core.Model.Transitions;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -19,10 +19,6 @@ using DalsaTix.Core.Model.Lookups;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Server.TextCodes;
-using DalsaTix.Core.Model.Server.TimeServer;
-using DalsaTix.Core.Model.Sessions;
-using DalsaTix.Repository.SqlCommon.DataReaders;
-using DalsaTix.Repository.SqlCommon.DataWriters;
 using DbType = System.Data.DbType;
 
 namespace DalsaTix.Repository.SqlCommon

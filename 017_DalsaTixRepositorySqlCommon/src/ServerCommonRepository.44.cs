@@ -15,25 +15,13 @@ using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Capture.PdfGeneration;
 using DalsaTix.Core.Model.Capture.Separation;
 using DalsaTix.Core.Model.Common;
-using DalsaTix.Core.Model.Common.Constants;
-using DalsaTix.Core.Model.Console.Common.EntityModel;
 using DalsaTix.Core.Model.Entities;
-using DalsaTix.Core.Model.Entities.Common;
-using DalsaTix.Core.Model.Entities.Common.GroupingAndOrdering;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings.ConfigurationSettings;
-using DalsaTix.Core.Model.Grouping;
-using DalsaTix.Core.Model.InternalRules;
-using DalsaTix.Core.Model.Interfaces.Entities.Grouping.Conditions;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.References.DocumentTypes;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Resources.Licensing;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Core.Model.WorkQueueDefinitions.Interfaces;
-using DalsaTix.Repository.SqlCommon.Interfaces;
 
 #endregion
 

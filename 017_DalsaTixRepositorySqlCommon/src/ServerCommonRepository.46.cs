@@ -18,17 +18,10 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.References;
     using DalsaTix.Core.Model.References.DotNet;
-    using DalsaTix.Core.Model.SOAI;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.ReportsWarnings;
-    using DalsaTix.Core.Model.ObjectLinks;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Resources.Related;
-    using DalsaTix.Repository.Common;
-    using DalsaTix.Uniquifide;
     using IntegrationModel = DalsaTix.Integration.Model;
     using DalsaTix.Common.Constants;
-    using DalsaTix.Core.Model.Resources.Contracts;
 
     /// <summary>
     /// Provides access to the Server Repository for commonly implemented methods.

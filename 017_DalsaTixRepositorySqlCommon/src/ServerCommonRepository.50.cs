@@ -5,41 +5,26 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Text;
 
-using Agility.Common.Torque.Criteria;
 using Agility.Common.Validation;
-using DalsaTix.Common.BinaryData;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Generators;
-using DalsaTix.Common.Messaging;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Business.Auditing;
-using DalsaTix.Core.Model.Business.MSA;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Import;
-using DalsaTix.Core.Model.Configuration;
-using DalsaTix.Core.Model.CustomFieldDefinition;
-using DalsaTix.Core.Model.Definitions;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.QuickApps;
 using DalsaTix.Core.Model.References;
-using DalsaTix.Core.Model.References.ForeignKeys;
 using DalsaTix.Core.Model.References.WebServices;
-using DalsaTix.Core.Model.ResourceComparers;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Utilities;
-using DalsaTix.Repository.Metadata;
-using DalsaTix.Repository.Metadata._GenericRepo.ProcedureCommands;
-using Agility.Transact.Model.Capture;
 
 namespace DalsaTix.Repository.SqlCommon
 {

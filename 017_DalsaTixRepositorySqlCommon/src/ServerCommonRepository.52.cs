@@ -15,7 +15,6 @@ using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.ErrorHandling;
 
-using DalsaTix.Core.Integration.Model;
 									
 using Microsoft.Data.SqlClient;
 
@@ -33,8 +32,6 @@ using DalsaTix.Core.Model.Processes;
 
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 
-using DalsaTix.Common.Validation;
-using DalsaTix.Integration.Model.MicroflowEngine;
 using Diagnostics = System.Diagnostics;
 #endregion
 

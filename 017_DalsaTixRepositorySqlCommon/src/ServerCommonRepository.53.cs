@@ -5,7 +5,6 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Data.Common;
     using System.Globalization;
     using System.Xml;
-    using Agility.Common.Data;
     using Agility.Common.Validation;
     using DalsaTix.Common.Configuration;
     using DalsaTix.Common.Database;
@@ -13,10 +12,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Security;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.AuditLog.DataAccess;
-    using DalsaTix.Core.AuditLog.Log;
-    using DalsaTix.Core.HelperServices;
-    using DalsaTix.Core.HelperServices.BusinessLogic;
     using DalsaTix.Core.Localization;
     using DalsaTix.Core.Model.Annotations;
     using DalsaTix.Core.Model.Capture;
@@ -25,19 +20,13 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.DeploymentSchedules;
     using DalsaTix.Core.Model.Entities;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.HistoryTags;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Navigation;
-    using DalsaTix.Core.Model.Querying;
-    using DalsaTix.Core.Model.Queuing;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.RetentionPolicy;
     using DalsaTix.Core.Model.Security;
     using DalsaTix.Core.Model.Server;
-    using DalsaTix.Core.Model.Settings;
-    using DalsaTix.Core.Model.Workflows;
     using DalsaTix.Integration.Common.Xml;
-    using DalsaTix.Integration.Model.Server;
     using Microsoft.Data.SqlClient;
 
     /// <summary>

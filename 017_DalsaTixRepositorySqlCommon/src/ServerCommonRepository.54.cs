@@ -15,38 +15,23 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Http;
-    using DalsaTix.Common.Retry;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.Diagnostics;
-    using DalsaTix.Core.Integration.Tasks;
     using DalsaTix.Core.Localization;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.BusinessRules;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Categories;
-    using DalsaTix.Core.Model.Dispatch;
-    using DalsaTix.Core.Model.FileAttachments;
-    using DalsaTix.Core.Model.Indexing;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Integration;
-    using DalsaTix.Core.Model.Interfaces.Localization;
     using DalsaTix.Core.Model.Lookups;
-    using DalsaTix.Core.Model.Notification;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.RecentItems;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Search;
     using DalsaTix.Core.Model.Server;
-    using DalsaTix.Core.Model.Status;
-    using DalsaTix.Core.Model.VolumeTriggers;
-    using DalsaTix.Core.Model.WorkTray;
-    using DalsaTix.Core.Model.WorkTray.Communications;
-    using DalsaTix.Integration.Common.Http.Exceptions;
     using DalsaTix.Integration.Common.Xml;
     using DalsaTix.Integration.Model;
-    using DalsaTix.Integration.Model.InterServer;
-    using DalsaTix.Repository.SqlCommon.ViewGenerators.Constants;
 
     public partial class ServerCommonRepository : DalsaTix.Core.Model.Interfaces.Repository.BaseRepository, DalsaTix.Core.Model.Interfaces.Repository.IServerRepository
     {

@@ -9,7 +9,6 @@ namespace DalsaTix.Repository.SqlCommon {
     using System.Globalization;
     using System.Net.Mail;
     using System.Xml;
-    using Agility.Common.Security;
     using Agility.Common.Validation;
     using DalsaTix.Common;
     using DalsaTix.Common.Configuration;
@@ -26,16 +25,9 @@ namespace DalsaTix.Repository.SqlCommon {
     using DalsaTix.Core.Model.Capture.Validation;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces.Repository;
-    using DalsaTix.Core.Model.ObjectModel;
     using DalsaTix.Core.Model.RetentionPolicy;
-    using DalsaTix.Core.Model.Server.AuditSystem;
-    using DalsaTix.Core.Model.TenantService;
-    using DalsaTix.Core.Notification;
-    using DalsaTix.Core.Work;
     using TenantModel = TenantService.Model;
-    using AuthenticationServices;
     using CommonModel = DalsaTix.Core.Model;
-    using DalsaTix.Common.AgilityData.Model;
     using DalsaTix.Core.Model.Server;
     using System.Diagnostics.CodeAnalysis;
 

@@ -15,7 +15,6 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 
 using DalsaTix.Core.Localization;
-using DalsaTix.Core.Urls;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.DeploymentSchedules;

@@ -6,46 +6,24 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Xml;
     using Agility.Common.Validation;
     using DalsaTix.Common;
-    using DalsaTix.Common.ClientSideConstants;
     using DalsaTix.Common.Configuration;
     using DalsaTix.Common.Database;
-    using DalsaTix.Common.Transaction;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Localization;
-    using DalsaTix.Core.Search;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Entities;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Activities;
-    using DalsaTix.Core.Model.Diagram;
-    using DalsaTix.Core.Model.Session;
-    using DalsaTix.Core.Model.System;
-    using DalsaTix.Core.Model.Toolbox;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Model.User;
-    using DalsaTix.Core.Model.User.Account;
-    using DalsaTix.Core.Model.Organization;
     using DalsaTix.Core.Model.BusinessEvents;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.Server.TextCodes;
-    using DalsaTix.Core.Model.DashboardReports;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Integration.Model.Resources;
-    using DalsaTix.Core.Model.Diagram.ProcessMap;
-    using DalsaTix.Core.Model.User.AddIns;
-    using DalsaTix.Core.Model.Csm;
-    using DalsaTix.Core.Model.Processes.Steps;
-    using DalsaTix.Core.Model.CommunicationSetting;
     using DalsaTix.Core.Model.Interfaces.Repository;
-    using DalsaTix.Core.Model.Processes.References;
-    using DalsaTix.Core.Model.Processes.Steps.Subprocess;
     using DalsaTix.Core.Model.Scripting;
-    using DalsaTix.Core.Model.Enablers;
     using DalsaTix.Core.Model.Nodes;
-    using DalsaTix.Core.Model.Diagram.Nodes;
 
     /// <summary>
     /// This class represents the interface that will be

@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 
-using Agility.Common.Diagnostics;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Constants;
@@ -12,18 +11,10 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.Utilities.Diagnostics;
-using DalsaTix.Common.Utilities.Xml;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.ExceptionHandling;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Protocol;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Simulation;
-using DalsaTix.Core.Model.Tracking.Messages;
-using DalsaTix.Core.Model.Tracking.Processing;
-using DalsaTix.Core.Model.Versions.Processes;
-using DalsaTix.Core.Model.Workload;
 using Tracking = DalsaTix.Core.Model.Tracking;
 
 namespace DalsaTix.Repository.SqlCommon

@@ -7,7 +7,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model.Interfaces.Repository;
-    using DalsaTix.Core.Model.Model;
     using DalsaTix.Core.Model.Security;
     using DalsaTix.Core.Model.Simulation;
     using DalsaTix.Core.Model.Simulation.Results;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 
-using Agility.Common.Lib;
 using Agility.Common.Validation;
 
 using DalsaTix.Common.ErrorHandling;
@@ -10,16 +9,11 @@ using DalsaTix.Common.Database;
 
 using DalsaTix.Common.Utilities;
 
-using DalsaTix.Core.Model.Interfaces.BusinessComponent;
 using DalsaTix.Core.Model.Interfaces.Repository;
 
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Schedules;
-using DalsaTix.Core.Model.Services;
-using DalsaTix.Core.Model.Groups;
 
-using DalsaTix.Core.Model.ErrorHandling.Exceptions;
 
 using DalsaTix.Core.Model.Simulation.Results;
 using DalsaTix.Core.Model.Simulation;

@@ -6,28 +6,16 @@ using System.Globalization;
 using Agility.Common.Validation;
 
 using DalsaTix.Common;
-using DalsaTix.Common.ClientHandling;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.Exceptions;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Expressions;
-using DalsaTix.Common.Extentions;
 using DalsaTix.Common.Utilities;
 
-using DalsaTix.Core.Model.Configuration;
-using DalsaTix.Core.Model.Database;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration;
-using DalsaTix.Core.Model.Instances;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Interfaces.Service;
-using DalsaTix.Core.Model.Parameters;
 using DalsaTix.Core.Model.Simulation;
 using DalsaTix.Core.Model.Simulation.Results;
-using DalsaTix.Core.Model.Store;
-using DalsaTix.Core.Model.Views;
 
-using DalsaTix.Integration.Common.Repository;
 
 
 

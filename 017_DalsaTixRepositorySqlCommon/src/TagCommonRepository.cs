@@ -9,7 +9,6 @@ namespace DalsaTix.Repository.SqlCommon {
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Package;
     using DalsaTix.Core.Model.Resources;

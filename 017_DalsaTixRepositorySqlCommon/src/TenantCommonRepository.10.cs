@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Globalization;
-using Agility.Common.Objects;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
@@ -14,15 +13,9 @@ using DalsaTix.Common.Logging;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Interfaces.Factory.Integration;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Project;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.System;
-using DalsaTix.Core.Model.System.Transaction;
 using DalsaTix.Core.Model.Tenants;
-using DalsaTix.Core.Model.User;
-using DalsaTix.Core.Model.Alerts;
 using DalsaTix.Integration.Common.Constants;
 
 namespace DalsaTix.Repository.SqlCommon

@@ -6,15 +6,12 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.Logging;
-using DalsaTix.Common.Mapper;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Enumerations.EnumInternal;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Tenants;
-using DalsaTix.Integration.Model.Enumerations;
 
 namespace DalsaTix.Repository.SqlCommon
 {

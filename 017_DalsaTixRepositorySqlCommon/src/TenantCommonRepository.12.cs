@@ -6,18 +6,12 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Logging;
-    using DalsaTix.Common.Options;
     using DalsaTix.Common.Utilities;
-    using DalsaTix.Core.Constants;
-    using DalsaTix.Core.Entities.Tenants;
-    using DalsaTix.Core.Interfaces.Exceptions;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Activation;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.Tenants;
-    using DalsaTix.Core.TaskWriters.Backups;
     using DalsaTix.Core.Tenants;
     using System;
     using System.Data;

@@ -4,14 +4,12 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.LoggingUtilities;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Integration;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.Tenants;
-    using DalsaTix.Repository.SqlCommon.DBStatements;
     using System;
     using System.Data;
     using System.Data.Common;

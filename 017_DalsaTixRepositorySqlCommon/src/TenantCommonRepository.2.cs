@@ -18,7 +18,6 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Headers;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Tenants;

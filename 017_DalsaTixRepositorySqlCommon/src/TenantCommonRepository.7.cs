@@ -19,18 +19,11 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Folders;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Management;
-    using DalsaTix.Core.Model.Metadata;
     using DalsaTix.Core.Model.Server;
-    using DalsaTix.Core.Model.Server.DocumentFiles;
-    using DalsaTix.Core.Model.Server.Sync;
     using DalsaTix.Core.Model.Tenants;
     using DalsaTix.Core.Model.Users;
-    using DalsaTix.Core.Model.Validators;
-    using DalsaTix.Repository.SqlCommon.Diagnostic;
-    using DalsaTix.Repository.SqlCommon.Resources;
 
     /// <summary>
     /// Provides methods to tenant repo

@@ -16,22 +16,10 @@ using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Logging;
-using DalsaTix.Common.Resources;
-using DalsaTix.Core.Model.Admin.Analytics;
-using DalsaTix.Core.Model.Stats;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Filters;
-using DalsaTix.Common.ExceptionParsing;
-using DalsaTix.Common.ErrorHandling.ExceptionParsing;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.Logging;
 using System.ServiceModel;
-using DalsaTix.Core.Model.Notifications;
-using DalsaTix.Core.Model.ImportExport;
-using DalsaTix.Population;
-using DalsaTix.Common.Datasync;
-using DalsaTix.Common.DataAccess.ParameterizedSql;
-using DalsaTix.Core.Model.Metadata;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -17,7 +17,6 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Model.Web;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using DalsaTix.Common.Configuration;

@@ -9,7 +9,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Configuration;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Loggers;
     using DalsaTix.Common.Security;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.Xml;

@@ -14,7 +14,6 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Model.Configuration;
 using System.Linq.Expressions;
 
 namespace DalsaTix.Repository.SqlCommon

@@ -1,27 +1,16 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using Garvatro.Common.Diagnostics;
 using Agility.Common.Validation;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Model.Enums;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Licensing;
-using DalsaTix.Core.Model.Modules;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Settings;
-using DalsaTix.Core.Model.Subscriptions;
-using DalsaTix.Core.Model.Tasks;
 using DalsaTix.Core.Model.Tenants;
-using DalsaTix.Core.Model.Workflows;
-using DalsaTix.Core.Model.Security.Authentication;
-using DalsaTix.Core.Model.SystemDiagnostics;
-using DalsaTix.Core.Model.FileSystem;
-using DalsaTix.Core.Model.Translation;
 
 namespace DalsaTix.Repository.SqlCommon
 {

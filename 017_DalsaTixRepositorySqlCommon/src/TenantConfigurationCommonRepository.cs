@@ -1,5 +1,4 @@
 #if !CLOUD
-using Agility.Common.Logging;
 #endif
 using System;
 using System.Data;
@@ -9,7 +8,6 @@ using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Exceptions;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
@@ -18,7 +16,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Model.TenantDeployment.Command;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -6,25 +6,15 @@ using System.Globalization;
 using System.Linq;
 using System.ServiceModel;
 using System.Data;
-using Garvatro.Common.Diagnostics;
 using Agility.Common.Validation;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Filtering;
-using DalsaTix.Core.Model.Security.Authentication;
-using DalsaTix.Core.Model.ContentView;
-using DalsaTix.Core.Model.Tasks;
-using DalsaTix.Core.Model.Settings;
-using DalsaTix.Core.Model.Enums;
 using DalsaTix.Core.Model.Package;
-using DalsaTix.Core.Model.GlobalSettings;
-using DalsaTix.Core.Model.Subscriptions;
 using DalsaTix.Common.Localization;
 
 namespace DalsaTix.Repository.SqlCommon

@@ -10,7 +10,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Caching;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.User;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model.Capture.Export;
@@ -19,8 +18,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Integration.GenerativeAI;
     using DalsaTix.Core.Model.Interfaces.Repository;
-    using DalsaTix.Core.Model.Metadata.Generative;
-    using DalsaTix.Core.Model.Notifications;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Rules;
     using DalsaTix.Core.Model.Tenants;

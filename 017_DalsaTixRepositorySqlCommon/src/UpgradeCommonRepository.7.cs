@@ -11,10 +11,8 @@ using DalsaTix.Common;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Upgrade;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Actions.SettingExpressions;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Import;
@@ -26,13 +24,8 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.Model.Rules;
-using DalsaTix.Core.Model.Stages;
-using DalsaTix.Core.Model.Transitions;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Rules;
-using DalsaTix.Core.Servers;
-using DalsaTix.Integration.Common.Implementation;
-using DalsaTix.Integration.Common.Interfaces;
 
 namespace DalsaTix.Repository.SqlCommon
 {

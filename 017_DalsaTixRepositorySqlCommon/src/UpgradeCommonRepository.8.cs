@@ -9,10 +9,7 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Assets;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Json;
-using DalsaTix.Core.Model.Metadata;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.SqlCommon;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Model;
 

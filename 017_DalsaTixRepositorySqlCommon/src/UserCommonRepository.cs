@@ -14,7 +14,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Authentication;
     using DalsaTix.Core.Model.Entities;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Licensing;
     using DalsaTix.Core.Model.Resources;

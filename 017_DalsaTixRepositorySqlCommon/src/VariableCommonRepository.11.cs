@@ -3,14 +3,12 @@ using System.Data;
 using System.Data.Common;
 using System.Globalization;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Data;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Variables;
 using Agility.Common.Validation;
-using DalsaTix.Core.Model.Extensions;
 
 namespace DalsaTix.Repository.SqlCommon
 {

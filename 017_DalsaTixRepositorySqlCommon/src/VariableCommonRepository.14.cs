@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Serialization;
-using Agility.Common.Core.Model.Database;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
@@ -16,30 +15,19 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.Validation;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Common.Interfaces;
-using DalsaTix.Core.Integration.Common;
-using DalsaTix.Core.Integration.Model;
-using DalsaTix.Core.JobModel;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Collaboration;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Scheduling;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Server.Data;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Security;
 using DalsaTix.Core.Variables;
-using DalsaTix.Core.VersionControl.Model;
-using DalsaTix.Integration.Model.Server;
 using DalsaTix.Core.Integration.CCM;
-using DalsaTix.Core.VersionControl.Model.Enumerations;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -9,7 +9,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
 
-using Agility.Common.Diagnostics;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
@@ -24,7 +23,6 @@ using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Security.Permissions;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
-using DalsaTix.Common.Cryptography;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
@@ -12,8 +11,6 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.ServerObjectSummaries;
-using DalsaTix.Core.Model.ServerSettings;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Common.Security;
@@ -23,7 +20,6 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Utilities;
 using static DalsaTix.Core.Model.Enumerations.CoreServiceTypes;
-using DalsaTix.Core.Model.Processes.ProcessDefintion;
 
 namespace DalsaTix.Repository.SqlCommon
 {        

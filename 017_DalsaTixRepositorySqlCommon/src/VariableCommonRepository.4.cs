@@ -8,10 +8,6 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Xml;
     using Agility.Common;
     using Agility.Common.Validation;
-    using Agility.Common.XmlValidatingReader;
-    using Agility.Integration.DataProvider;
-    using Agility.Integration.DataProvider.SQLRequestManager;
-    using Agility.Integration.DataProvider.Variable;
     using DalsaTix.Common;
     using DalsaTix.Common.Caching;
     using DalsaTix.Common.ErrorHandling;
@@ -19,24 +15,13 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Logging;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core;
-    using DalsaTix.Core.External.Commands.Configuration.IDPMaintenance;
-    using DalsaTix.Core.Model.Cases;
     using DalsaTix.Core.Model.Entities;
-    using DalsaTix.Core.Model.Entities.Data;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Extensions;
-    using DalsaTix.Core.Model.Filters;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Jobs;
-    using DalsaTix.Core.Model.JsonExpressions;
-    using DalsaTix.Core.Model.Maps;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.StructuredAttributes;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Model.Variables.Processor;
-    using DalsaTix.Core.Model.XmlExpressions;
-    using DalsaTix.Core.Model.QuickReports;
 
     /// <summary>
     /// Provides access method for Variable repository.

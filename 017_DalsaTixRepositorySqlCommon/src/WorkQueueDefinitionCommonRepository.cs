@@ -5,7 +5,6 @@ namespace DalsaTix.Repository.SqlCommon
 	using System;
 	using System.Collections.Generic;
 	using System.Diagnostics.CodeAnalysis;
-	using Agility.Common.Xml;
 	using System.Diagnostics;
 	using System.Data;
 	using System.Data.Common;
@@ -18,23 +17,19 @@ namespace DalsaTix.Repository.SqlCommon
 	using Agility.Common.Validation;
 	using DalsaTix.Common.Utilities;
 	using DalsaTix.Common.ErrorHandling;
-	using DalsaTix.Common.Validation;
 	using DalsaTix.Core.Model.Enumerations;
 	using DalsaTix.Core.Model.Processes;
 	using DalsaTix.Core.Model.Resources;
 	using DalsaTix.Core.Model.Server;
 	using DalsaTix.Core.Model.SpaPackages;
-	using DalsaTix.Core.Model.Version;
 	using DalsaTix.Core.Model.Interfaces.Repository;
 	using DalsaTix.Core.Jobs;
-	using DalsaTix.Core.Implementations;
 	using DalsaTix.Core.Model.Jobs;
 	using DalsaTix.Core.Model.Variables;
 	using DalsaTix.Core.Model.WorkQueueDefinitions;
 	using DalsaTix.Core.Model.Package;
 	using DalsaTix.Core.Model.Factories;
 	using DalsaTix.Repository.SqlCommon.SqlGenerators;
-	using DalsaTix.Common.Exceptions;
 	#region WorkQueueDefinitionCommonRepository
 	/// <summary>
 	/// Provides the methods to read and save <see cref="WorkQueueDefinition"/> to the Agility database.

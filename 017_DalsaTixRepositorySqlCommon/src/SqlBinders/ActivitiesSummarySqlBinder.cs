@@ -4,25 +4,18 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 
 using Agility.Common;
-using Agility.Common.Data;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Client;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Sla;
-using DalsaTix.Repository.Shared;
-using DalsaTix.Repository.SqlCommon.Database;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 using DalsaTix.Repository.SqlCommon.SqlBinders;
-using DalsaTix.Repository.SqlCommon.SqlStatementHandlers;
-using DalsaTix.Core.Model.ServiceMessages;
 
 namespace DalsaTix.Repository.SqlCommon.SqlBinders
 {

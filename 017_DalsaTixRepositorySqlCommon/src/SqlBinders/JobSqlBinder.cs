@@ -1,17 +1,11 @@
-using Agility.Common.Logging;
-using DalsaTix.Core.Library;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Reports;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.ResultObjects;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Tasks;
-using DalsaTix.Core.Model.TaskSchedulers;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Core.Model.WorkSchedules;
 using DalsaTix.Common.Database;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 using Microsoft.CSharp.RuntimeBinder;

@@ -1,4 +1,3 @@
-using Agility.Common.Logging;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Jobs;

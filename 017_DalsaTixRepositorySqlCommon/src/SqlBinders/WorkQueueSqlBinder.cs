@@ -23,7 +23,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.WorkItems;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 

@@ -7,7 +7,6 @@ using DalsaTix.Core.Model.Tags;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Database;
 using System.Data;
-using DalsaTix.Common.ComponentModel;
 using DalsaTix.Core.Model.Enumerations;
 using System.Data.Common;
 using Agility.Common.Validation;

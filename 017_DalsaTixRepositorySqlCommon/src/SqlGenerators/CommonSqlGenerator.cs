@@ -10,7 +10,6 @@ using System.Text;
 using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.ComponentModel;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;

@@ -1,6 +1,5 @@
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Interfaces;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;

@@ -10,25 +10,14 @@ using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Base;
-using DalsaTix.Core.Model.Base.License;
-using DalsaTix.Core.Model.Cases;
 using DalsaTix.Core.Model.Common;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Interfaces.LocalEngine;
-using DalsaTix.Core.Model.Interfaces.LocalEngine.Expression;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Packaging;
 using DalsaTix.Core.Model.Queries;
-using DalsaTix.Core.Model.Routing.Dynamic;
-using DalsaTix.Core.Model.Routing.Static;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.WorkBasket;
-using DalsaTix.Core.Model.WorkloadDefinitions;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Core.Model.Workstreams;
 
 
 namespace DalsaTix.Repository.SqlCommon.SqlGenerators

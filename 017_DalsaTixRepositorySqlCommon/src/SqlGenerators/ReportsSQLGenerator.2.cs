@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Globalization;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Template;
-using DalsaTix.Core.Model.Template.FixedValues;
 
 using Resources = DalsaTix.Repository.SqlCommon.Resources;
 using ReportQueryObject = DalsaTix.Repository.SqlCommon.ReportQueryObject;

@@ -5,14 +5,10 @@ using System.Data.SqlClient;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 
-using DalsaTix.Sql.Common;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Dispatching;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Timezones;
-using DalsaTix.Repository.SqlCommon.Constants;
 
 namespace DalsaTix.Repository.SqlCommon.SqlGenerators {
 	/// <summary>

@@ -1,12 +1,8 @@
 using Ag = DalsaTix.Common.Resources;
 using DalsaTix.Common.Database;
-using DalsaTix.Core.Model.Platform;
 
-using DalsaTix.Core.Model.Encryption;
 using DalsaTix.Common;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Requirements;
-using DalsaTix.Core.Model.WorkFlowEngine;
 using DalsaTix.Core.Model.Variables;
 
 

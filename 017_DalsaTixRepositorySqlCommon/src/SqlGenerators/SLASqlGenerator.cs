@@ -8,7 +8,6 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.Activities;
-    using DalsaTix.Common.Extensions;
     using System.Diagnostics.CodeAnalysis;
     using DalsaTix.Core.Model.Enumerations;
 

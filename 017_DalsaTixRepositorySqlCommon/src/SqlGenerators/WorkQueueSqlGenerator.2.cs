@@ -8,23 +8,13 @@ using System.Linq;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Cases;
-using DalsaTix.Core.Model.Cluster;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
-using DalsaTix.Core.Model.Extensions;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Nodes;
-using DalsaTix.Core.Model.Participants;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Queries;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Scheduling;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Shared;
-using DalsaTix.Core.Model.Workloads;
-using DalsaTix.Integration.Common.Model;
 
 namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 {

@@ -11,18 +11,12 @@ using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Transfer;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.AdvancedWorkflowResources;
-using DalsaTix.Core.Model.Cases;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Queries;
-using DalsaTix.Core.Model.Skills;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Integration.Model;
-using DalsaTix.Repository.SqlCommon.Interfaces;
 
 #endregion Using Directives
 

@@ -12,12 +12,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.RulesManagement;
     using DalsaTix.Core.Model.WorkQueueDefinitions;
-    using DalsaTix.Repository.SqlCommon.SqlGenerators.AdvancedSorting;
-    using DalsaTix.Repository.SqlCommon.SqlGenerators.PriorityViewOrdering;
-    using DalsaTix.Repository.SqlCommon.SqlGenerators.SortingCriteria;
-    using DalsaTix.Repository.SqlCommon.SqlGenerators.SqlServerGenerator;
     using ErrorResources = DalsaTix.Common.Resources.ErrorResource.ErrorResource;
 
     /// <summary>

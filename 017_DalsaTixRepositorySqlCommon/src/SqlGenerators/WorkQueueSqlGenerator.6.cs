@@ -4,24 +4,12 @@ using System.Linq;
 using System.Text;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.DataAccess.DataEntities.Common.TaskDataEntities.ActivityDefinition;
-using DalsaTix.Core.DataAccess.DataEntities.WorkQueues;
-using DalsaTix.Core.DataAccess.DataEntities.WorkQueues.Backup;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.DigitalAssistants;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.ErrorHandling;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Results;
 using DalsaTix.Core.Model.Targets;
-using DalsaTix.Core.Model.Workflow;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Integration.Common.Filters;
-using DalsaTix.Repository.SqlCommon.Resources;
 using DalsaTix.Common.Configuration;
-using DalsaTix.Core.Model.Session;
-using DalsaTix.Core.Model.WorkQueues;
-using DalsaTix.Repository.SqlCommon.SqlGenerators.HelperClasses;
 
 namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 {

@@ -4,14 +4,12 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Text;
 using System.Data;
-using Agility.Common.Utilities;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Process;
 using DalsaTix.Core.Model.Resources;
 using WorkflowDataTypeEnum = DalsaTix.Core.Model.Process.WorkflowDataTypeEnum;
 

@@ -7,7 +7,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
@@ -15,11 +14,8 @@ using DalsaTix.Core.Model.Client;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Sla;
-using DalsaTix.Core.Model.ServiceMessages;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 using DalsaTix.Repository.SqlCommon.SqlBinders;
-using DalsaTix.Repository.SqlCommon.Database;
 
 namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 {

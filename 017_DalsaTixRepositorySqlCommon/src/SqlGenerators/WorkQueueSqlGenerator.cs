@@ -7,24 +7,15 @@ using System.Globalization;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Queries;
-using DalsaTix.Core.Model.AttributeDefinitions;
 using DalsaTix.Core.Model.CaseProcesses;
-using DalsaTix.Core.Model.Designer;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Errors;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Interfaces.Server;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Mail;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Screens;
-using DalsaTix.Core.Model.WorkQueues;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.MultiTenancy;
 using DalsaTix.Core.Model;
 namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 {
