@@ -3,7 +3,6 @@ using System.Linq;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.Fields;
 using Galtarix.CEBPM.Server.Repository.ProjectManager;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Extension;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Validation;

@@ -4,16 +4,11 @@ using System.Linq;
 using System.Xml.Serialization;
 using DalsaTix.Common;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Common.PropertyMetaData;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Projects;
-using DalsaTix.Custom.Capture.Derived.ClassifyQualifications;
-using DalsaTix.Custom.Capture.Derived.Verifications;
 
 using DalsaTix.Core.Model;
-using DalsaTix.Integration.Common.SpecialDocSplitters;
 
-using Galtarix.CEBPM.Server.Repository.ProjectManager.DataModel.ClassificationProject;
 using Galtarix.CEBPM.Server.Repository.SqlCommon;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Extension

@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Metadata;
-using DalsaTix.Core.Model.Organization;
 using DalsaTix.Integration.Common.Xml;
 using DalsaTix.Common.Utilities;
 

@@ -3,6 +3,7 @@ using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Projects;
 using DalsaTix.Core.Model.Resources;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage.Interfaces;
 using System;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using static Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics.Logger;
+using static Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics.Logger;
 
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Projects;
@@ -19,7 +19,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.ImportExport
         #region Fields
 
         private readonly List<CaptureImportResult> _captureImportResults;
-        private static readonly Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics.Logger Log = Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics.Logger.GetTransConfLogger();
+        private static readonly Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics.Logger Log = Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics.Logger.GetTransConfLogger();
 
         #endregion
 

@@ -9,8 +9,8 @@ using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Projects;
 using DalsaTix.Core.Model.Enumerations;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Exceptions;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Transformation.Properties;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Validation;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.ImportExport

@@ -11,7 +11,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using Interfaces;
-    using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+    using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
     
     /// <summary>
     /// Deletes CAPTURE_OBJECT rows and, when any row went, the access tokens of the same id and

@@ -16,7 +16,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Resources;
-    using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+    using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
     using Galtarix.CEBPM.Server.Repository.SqlCommon.Extension;
 
     using DalsaTix.Common.Configuration;

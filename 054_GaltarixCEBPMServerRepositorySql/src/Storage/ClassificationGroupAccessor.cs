@@ -8,14 +8,13 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Entity;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
 using Galtarix.CEBPM.Server.Repository.ProjectManager;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.ProjectStructure;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Extension;
-using Logger = Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics.Logger;
+using Logger = Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 {

@@ -10,6 +10,7 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 {
@@ -232,7 +233,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 identity.Version,
                 membersToUpdate.Count
             );
-            Log.LogVerbose(@"Updating following members: {0}", LazyPrint.ListDocumentGroupIdentities(membersToUpdate));
+            Log.LogVerboseFunc(@"Updating following members: {0}", LazyPrint.ListDocumentGroupIdentities(membersToUpdate));
             foreach (var memberToUpdate in membersToUpdate)
             {
                 UpdateClassificationGroupMember(identity, memberToUpdate);

@@ -10,6 +10,7 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
+using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 {

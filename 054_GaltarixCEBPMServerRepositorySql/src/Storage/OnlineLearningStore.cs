@@ -4,11 +4,8 @@ using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Model.Capture.Enums;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Polling;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage.Enums;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage.Interfaces;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage

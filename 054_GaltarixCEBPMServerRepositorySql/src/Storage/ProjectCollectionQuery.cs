@@ -13,7 +13,6 @@ using DalsaTix.Core.Model.Capture.Projects;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.DataAccess;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Extension;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage

@@ -12,7 +12,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 	using DalsaTix.Core.Model.Enumerations;
 	using DalsaTix.Core.Model.Resources;
 
-	using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
+	using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 
 	/// <summary>
 	/// Writes a project with its document types or classification group members; Insert and Update

@@ -10,7 +10,6 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.DataAccess;
 using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
