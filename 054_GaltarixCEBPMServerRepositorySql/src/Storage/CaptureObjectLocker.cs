@@ -1,6 +1,7 @@
 using System.Text;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
@@ -104,7 +105,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             catch (System.Data.Common.DbException ex)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                    ErrorHandling.ErrorCode.DatabaseQueryFailed,
+                    ErrorCode.DatabaseQueryFailed,
                     ex);
             }
 
@@ -181,7 +182,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             catch (System.Data.Common.DbException ex)
             {
                 throw ExceptionHandlerWrapper.CreateSystemException(
-                    ErrorHandling.ErrorCode.DatabaseQueryFailed,
+                    ErrorCode.DatabaseQueryFailed,
                     ex);
             }
 

@@ -6,6 +6,7 @@ using System.Text;
 using Agility.Common.Validation;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
@@ -65,7 +66,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException(ErrorHandling.ErrorCode.DatabaseQueryFailed, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException(ErrorCode.DatabaseQueryFailed, ex);
             }
 
             return false;
@@ -119,7 +120,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException(ErrorHandling.ErrorCode.DatabaseQueryFailed, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException(ErrorCode.DatabaseQueryFailed, ex);
             }
 
             return exists;
@@ -131,7 +132,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             // unfiltered by category access.
             if (resourceIdentity != null && !IsAccessAllowed(resourceIdentity, id))
             {
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorHandling.ErrorCode.AccessDenied);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.AccessDenied);
             }
 
             VersionCollection versions = GetVersionsFromDatabase(resourceIdentity, id);
@@ -143,7 +144,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 return versions;
             }
 
-            throw ExceptionHandlerWrapper.CreateUserException(ErrorHandling.ErrorCode.ItemNotFound);
+            throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ItemNotFound);
         }
 
         public double GetLatestVersion(string id)
@@ -156,7 +157,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 return latestVersion;
             }
 
-            throw ExceptionHandlerWrapper.CreateUserException(ErrorHandling.ErrorCode.ItemNotFound);
+            throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ItemNotFound);
         }
 
         /// <summary>
@@ -203,7 +204,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException(ErrorHandling.ErrorCode.DatabaseQueryFailed, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException(ErrorCode.DatabaseQueryFailed, ex);
             }
 
             return (resourceIdentity, lockedMyModule);
@@ -213,7 +214,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
         {
             if (resourceIdentity != null && !IsAccessAllowed(resourceIdentity, id))
             {
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorHandling.ErrorCode.AccessDenied);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.AccessDenied);
             }
 
             VersionSummaryCollection versions = GetVersionSummaryCollectionFromDatabase(resourceIdentity, id);
@@ -223,7 +224,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 return versions;
             }
 
-            throw ExceptionHandlerWrapper.CreateUserException(ErrorHandling.ErrorCode.ItemNotFound);
+            throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ItemNotFound);
         }
 
         private bool IsAccessAllowed(ResourceIdentity resourceIdentity, string id)
@@ -295,7 +296,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException(ErrorHandling.ErrorCode.DatabaseQueryFailed, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException(ErrorCode.DatabaseQueryFailed, ex);
             }
 
             return false;
@@ -337,7 +338,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException(ErrorHandling.ErrorCode.DatabaseQueryFailed, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException(ErrorCode.DatabaseQueryFailed, ex);
             }
 
             return false;
@@ -391,7 +392,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException(ErrorHandling.ErrorCode.DatabaseQueryFailed, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException(ErrorCode.DatabaseQueryFailed, ex);
             }
         }
 
@@ -429,7 +430,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException(ErrorHandling.ErrorCode.DatabaseQueryFailed, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException(ErrorCode.DatabaseQueryFailed, ex);
             }
         }
 
@@ -496,7 +497,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException(ErrorHandling.ErrorCode.DatabaseQueryFailed, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException(ErrorCode.DatabaseQueryFailed, ex);
             }
         }
 

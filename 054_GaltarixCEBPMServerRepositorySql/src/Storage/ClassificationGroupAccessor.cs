@@ -275,7 +275,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 							byte[] businessLogicProjectData = (byte[])databaseReader.GetColumnValue(14);
 							// Builds a project from the stored file bytes. Both settings read
 							// below come from that project.
-							KttProject kttProject = KttProjectManager.CreateFromFpr(businessLogicProjectData, null);
+							IProjectManager kttProject = KttProjectManager.CreateFromFpr(businessLogicProjectData, null);
 							OnlineLearningForClassification onlineLearningSettings = kttProject.GetClassificationOnlineLearningSettings();
 							result.ClassificationOnlineLearningEnabled = onlineLearningSettings.Enabled;
 							result.ClassificationMaxDocCount = onlineLearningSettings.MaximumSampleCount;
