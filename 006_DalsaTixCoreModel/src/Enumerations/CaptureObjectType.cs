@@ -70,6 +70,14 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [Description("Barcode Patchcode Profile")]
-        BarcodePatchcodeProfile
+        BarcodePatchcodeProfile,
+
+        /// <summary>
+        /// The names the capture repositories give the project and folder types.
+        /// </summary>
+        Shared = SharedProject,
+        ClassificationGroup = ClassificationGroupProject,
+        DocumentGroup = DocumentGroupProject,
+        FolderType = Folder
     }
 }
