@@ -16,12 +16,12 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics
 
         public static Func<string> ListClassificationGroupIdentities(IEnumerable<ClassificationGroupIdentity> identities)
         {
-            return () => List(identities, Converter.PrettyPrintInfo);
+            return () => List(identities, identity => Converter.PrettyPrintInfo(identity.Name, identity.Id, identity.Version));
         }
 
         public static Func<string> ListDocumentGroupIdentities(IEnumerable<DocumentGroupIdentity> identities)
         {
-            return () => List(identities, Converter.PrettyPrintInfo);
+            return () => List(identities, identity => Converter.PrettyPrintInfo(identity.Name, identity.Id, identity.Version));
         }
 
         public static Func<string> ListDocumentTypeIdentities(IEnumerable<DocumentTypeIdentity> identities)
@@ -36,7 +36,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics
 
         public static Func<string> ListFolderTypeIdentities(IEnumerable<FolderTypeIdentity> identities)
         {
-            return () => List(identities, Converter.PrettyPrintInfo);
+            return () => List(identities, identity => Converter.PrettyPrintInfo(identity.Name, identity.Id, identity.Version));
         }
 
         public static Func<string> ListProjectInfos(IEnumerable<ProjectInfo> projectInfos)
@@ -46,7 +46,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics
 
         public static Func<string> PrintDocumentGroupInfo(DocumentGroupIdentity identity)
         {
-            return () => identity == null ? "(null)" : Converter.PrettyPrintInfo(identity);
+            return () => identity == null ? "(null)" : Converter.PrettyPrintInfo(identity.Name, identity.Id, identity.Version);
         }
 
         private static string List<T>(IEnumerable<T> items, Func<T, string> print)
