@@ -41,8 +41,8 @@ public class DatabaseAccessor
     /// Initializes a new instance of the <see cref="DatabaseAccessor"/> class.
     /// </summary>
     /// <param name="connectionString">Connection string.</param>
-    /// <param name="databaseType">Database type.</param>
-    public DatabaseAccessor(string connectionString, DatabaseType databaseType)
+    /// <param name="databaseType">Database type; the repositories that give none mean SQL Server.</param>
+    public DatabaseAccessor(string connectionString, DatabaseType databaseType = DatabaseType.SqlServer)
     {
         this.Initialize(connectionString, databaseType);
     }
