@@ -193,7 +193,11 @@ namespace DalsaTix.Core.Model.Factories
         /// </summary>
         public static ITransConfigRepository CreateCaptureConfigurationRepository()
         {
-            return (ITransConfigRepository)DependencyInjector.ResolveType(typeof(ITransConfigRepository));
+            // The SQL Server and the SQL Azure provider both implement it; the deployment picks one.
+            return (ITransConfigRepository)DependencyInjector.ResolveType(typeof(ITransConfigRepository), false,
+                DalsaTix.Common.Configuration.ApplicationSettings.UsingAzureDeployment
+                    ? typeof(Galtarix.CEBPM.Server.Repository.SqlAzure.TransformationRepository)
+                    : typeof(Galtarix.CEBPM.Server.Repository.SqlServer.TransformationRepository));
         }
 
         /// <summary>
@@ -202,7 +206,10 @@ namespace DalsaTix.Core.Model.Factories
         /// </summary>
         public static IProjectRepository CreateCaptureProjectRepository()
         {
-            return (IProjectRepository)DependencyInjector.ResolveType(typeof(IProjectRepository));
+            return (IProjectRepository)DependencyInjector.ResolveType(typeof(IProjectRepository), false,
+                DalsaTix.Common.Configuration.ApplicationSettings.UsingAzureDeployment
+                    ? typeof(Galtarix.CEBPM.Server.Repository.SqlAzure.ProjectRepository)
+                    : typeof(Galtarix.CEBPM.Server.Repository.SqlServer.ProjectRepository));
         }
 
         public static IIntegrationRepository CreateIntegrationRepository()
