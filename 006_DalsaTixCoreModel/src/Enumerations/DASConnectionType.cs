@@ -24,6 +24,15 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Use Odbc driver for connecting.
         /// </summary>
         [EnumMember]
-        Odbc
+        Odbc,
+
+        // The names the DAS repository and helper give the three kinds of connection.
+        Sql = SqlServer,
+        SqlClient = SqlServer,
+        MSModel = SqlServer,
+        Ole = OleDb,
+        OleDB = OleDb,
+        OdbcDsn = Odbc,
+        NativeOracle = Odbc
     }
 }
