@@ -1,0 +1,63 @@
+using System.Data;
+using System.Data.Odbc;
+using System.Linq;
+using DalsaTix.Common.Caching;
+using DalsaTix.Core.Model.DAS;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Repository.SqlCommon;
+using Xunit;
+
+namespace Tests.RepositorySqlCommon
+{
+    /// <summary>
+    /// The DAS repository on an outside database reached through ODBC: the PostgreSQL database and
+    /// DSN "dastest" that .ci/run sets up on this machine.
+    /// </summary>
+    public class DasRepositoryTests
+    {
+        private const string ConnectionString = "DSN=dastest;Uid=dastest;Pwd=dastest;";
+
+        public DasRepositoryTests()
+        {
+            // What the server keeps of its settings; a new one allows every connection string.
+            ServerSettingsCache.UpdateItem(new ServerSettings());
+            using (var connection = new OdbcConnection(ConnectionString))
+            {
+                connection.Open();
+                foreach (var sql in new[]
+                {
+                    "DROP TABLE IF EXISTS das_orders",
+                    "CREATE TABLE das_orders (id integer PRIMARY KEY, customer varchar(40) NOT NULL)",
+                    "INSERT INTO das_orders VALUES (1, 'Ann'), (2, 'Bob'), (3, 'Cid')",
+                })
+                {
+                    new OdbcCommand(sql, connection).ExecuteNonQuery();
+                }
+            }
+        }
+
+        [Fact]
+        public void TablesAndQueryResultsOfAnOdbcDatabaseAreRead()
+        {
+            var repository = new DasCommonRepository();
+
+            var tables = repository.RetrieveDatabaseInfo(ConnectionString, DASObjectType.Table);
+            var rows = repository.ExecuteQuery(ConnectionString, true, "SELECT customer FROM das_orders WHERE id > 1 ORDER BY id", new DASParamValueCollection());
+            var firstRow = repository.ExecuteQuery(ConnectionString, false, "SELECT customer FROM das_orders ORDER BY id", new DASParamValueCollection());
+
+            Assert.Contains(tables.Cast<DASObject>(), table => table.Name == "das_orders");
+            Assert.Equal(new[] { "Bob", "Cid" }, rows.Tables[0].Rows.Cast<DataRow>().Select(row => (string)row[0]));
+            Assert.Equal("Ann", (string)Assert.Single(firstRow.Tables["Table1"].Rows.Cast<DataRow>())[0]);
+        }
+
+        [Fact]
+        public void ColumnsOfATableAreDescribed()
+        {
+            var fields = new DasCommonRepository().RetrieveFieldInfo(ConnectionString, "das_orders", DASObjectType.Table).Cast<DASField>().ToList();
+
+            Assert.Equal(new[] { "id", "customer" }, fields.Select(field => field.Name));
+            Assert.False(fields[1].IsNullable);
+        }
+    }
+}
