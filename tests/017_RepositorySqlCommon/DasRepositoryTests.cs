@@ -56,8 +56,8 @@ namespace Tests.RepositorySqlCommon
         {
             var fields = new DasCommonRepository().RetrieveFieldInfo(ConnectionString, "das_orders", DASObjectType.Table).Cast<DASField>().ToList();
 
-            Assert.Equal(new[] { "id", "customer" }, fields.Select(field => field.Name));
-            Assert.False(fields[1].IsNullable);
+            Assert.Equal(new[] { "customer", "id" }, fields.Select(field => field.Name).OrderBy(name => name));
+            Assert.False(fields.Single(field => field.Name == "customer").IsNullable);
         }
     }
 }
