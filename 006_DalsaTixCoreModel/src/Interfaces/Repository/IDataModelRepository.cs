@@ -8,6 +8,7 @@ using DalsaTix.Core.Model.Tags;
 
 namespace DalsaTix.Core.Model.Interfaces.Repository
 {
+    using DataModel = DalsaTix.Core.Model.Server.DataModel;
     /// <summary>
     /// Exposes all methods necessary for performing data model operations
     /// </summary>

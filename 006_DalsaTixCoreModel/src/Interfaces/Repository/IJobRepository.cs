@@ -28,6 +28,7 @@ using JobDocumentCollection = DalsaTix.Core.Model.Jobs.JobDocumentCollection;
 
 namespace DalsaTix.Core.Model.Interfaces.Repository
 {
+    using JobMilestone = DalsaTix.Core.Model.Jobs.JobMilestone;
     /// <summary>
     /// Interface for access (read/write) to jobs (workload items) in the database
     /// </summary>

@@ -47,6 +47,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.Model.Interfaces.Repository
 {
+    using TransformationServer = DalsaTix.Core.Model.Server.TransformationServer;
     /// <summary>
     /// Data-access contract for the server side. Optional parameter defaults declared here are the
     /// ones compiled into callers that use this interface, whatever defaults an implementing class

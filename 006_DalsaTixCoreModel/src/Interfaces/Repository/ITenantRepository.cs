@@ -15,6 +15,7 @@ using DalsaTix.Core.Model.Activities;
 using System.Collections.Specialized;
 namespace DalsaTix.Core.Model.Interfaces.Repository
 {
+    using TransformationServer = DalsaTix.Core.Model.Server.TransformationServer;
   /// <summary>
   /// The interface for the tenant repository
   /// </summary>
