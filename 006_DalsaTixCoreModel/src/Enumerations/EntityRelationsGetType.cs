@@ -24,6 +24,13 @@ namespace DalsaTix.Core.Model.Enumerations
         UsedInEntities,
         [Description("UsedInEntitiesExceptSelf")]
         [EnumMember]
-        UsedInEntitiesExceptSelf
+        UsedInEntitiesExceptSelf,
+
+        // The names the entity repository gives them; GetRelationsNotInDb reads every relation.
+        Both = All,
+        FromEntity = UsedByEntity,
+        ToEntity = UsedInEntities,
+        UsedInEntity = UsedInEntitiesExceptSelf,
+        GetRelationsNotInDb
     }
 }
