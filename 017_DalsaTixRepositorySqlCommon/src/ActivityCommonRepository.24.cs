@@ -16,7 +16,7 @@ using System.Data;
 using System.Diagnostics.CodeAnalysis;
 namespace DalsaTix.Repository.SqlCommon
 {
-	using System.Data.Common;    using Agility.Common.Cache;
+	using System.Data.Common;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Model;

@@ -24,6 +24,7 @@ using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
+using StringCollection = System.Collections.Specialized.StringCollection;
 
 namespace DalsaTix.Repository.SqlCommon
 {

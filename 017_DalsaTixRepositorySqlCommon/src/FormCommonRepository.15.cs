@@ -24,7 +24,6 @@ using System.Data.Common;
 using System.Data;
 using System.Globalization;
 using Agility.Common.Validation;
-using IOWrapper = DalsaTix.Core.Model.Utilities.IOWrapper;
 using System.Linq;
 using DalsaTix.Core.Model.Security;
 using System.Text;

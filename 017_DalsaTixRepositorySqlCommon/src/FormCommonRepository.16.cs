@@ -21,7 +21,6 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
-using CustomDeveloperInfo = DalsaTix.Core.Model.CustomDeveloperInfo;
 #endregion
 
 namespace DalsaTix.Repository.SqlCommon

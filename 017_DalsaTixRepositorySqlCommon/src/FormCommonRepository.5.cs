@@ -30,7 +30,6 @@ using SourceControl = DalsaTix.Core.Model.SourceControl;
 
 namespace DalsaTix.Repository.SqlCommon
 {
-    using SVID = DalsaTix.Core.Model.SourceControl.SourceControlVersionIdentity;
 
     /// <summary>
     /// SqlCommonRepository instance corresponding to the BaseRepository

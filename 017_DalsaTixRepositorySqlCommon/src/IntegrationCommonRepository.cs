@@ -1100,7 +1100,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     while (reader.Read())
                     {
-                        IntegrationSiteInfo integrationSite = new IntegrationSiteInfo();
+                        IntegrationSite integrationSite = new IntegrationSite();
                         integrationSite.Identity.Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(0));
 
                         // SETTINGS is an optional column so check if DBNull.
@@ -2523,13 +2523,13 @@ namespace DalsaTix.Repository.SqlCommon
             // written before it keep their new settings.
             ArgumentValidator.ValidateForNotNull("integrationSites", integrationSites);
 
-            foreach (IntegrationSiteInfo integrationSiteInfo in integrationSites)
+            foreach (IntegrationSite integrationSiteInfo in integrationSites)
             {
                 this.UpdateIntegrationSiteForUpgrade(integrationSiteInfo);
             }
         }
 
-        private void UpdateIntegrationSiteForUpgrade(IntegrationSiteInfo integrationSite)
+        private void UpdateIntegrationSiteForUpgrade(IntegrationSite integrationSite)
         {
             try
             {
@@ -2641,7 +2641,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             IntegrationSiteInfoCollection encryptedSites = new IntegrationSiteInfoCollection();
 
-            foreach (IntegrationSiteInfo siteInfo in integrationSiteInfoCollection)
+            foreach (IntegrationSite siteInfo in integrationSiteInfoCollection)
             {
                 bool reencrypted = false;
                 // The salt comes from the site id, so each site's secrets are encrypted with their

@@ -20,7 +20,6 @@ namespace DalsaTix.Repository.SqlCommon
   using DalsaTix.Core.Model.Resources;
   using DalsaTix.Core.Model.Rules;
   using DalsaTix.Core.Model.Variables;
-  using CaseEnumerations = DalsaTix.Core.Model.CaseProcesses.Enumerations;
   using DalsaTix.Core.Model.EmbeddedProcesses;
   using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core.Model.CaseProcesses;

@@ -22,6 +22,7 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
+using JobDocumentCollection = DalsaTix.Core.Model.Jobs.JobDocumentCollection;
 
 #endregion
 

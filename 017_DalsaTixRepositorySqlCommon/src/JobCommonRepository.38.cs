@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.Milestones;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Model;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
-using Activity = DalsaTix.Core.Model.Activities.Activity;
 using JobActivityIdentity = DalsaTix.Core.Model.Activities.JobActivityIdentity;
 using System.Linq;
 using DalsaTix.Core.Model.Interfaces;

@@ -24,6 +24,7 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Core.Model.Resources;
 	using DalsaTix.Core.Model.Roles;
 	using DalsaTix.Repository.SqlCommon.SqlGenerators;
+	using JobDocumentCollection = DalsaTix.Core.Model.Jobs.JobDocumentCollection;
 
 	#endregion Using Directives
 

@@ -25,6 +25,7 @@ using DalsaTix.Core.Model.States;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.BusinessCalendars;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
+using JobDocumentCollection = DalsaTix.Core.Model.Jobs.JobDocumentCollection;
 
 #endregion Using
 

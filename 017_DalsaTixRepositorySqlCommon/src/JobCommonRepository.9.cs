@@ -25,7 +25,6 @@ using DalsaTix.Core.Model.EmbeddedProcesses;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 
-using ModelHelper = DalsaTix.Common.ModelHelper;
 using StringHelper = DalsaTix.Common.Utilities.StringHelper;
 
 namespace DalsaTix.Repository.SqlCommon

@@ -22,11 +22,9 @@ using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Model;
-using ResourceDirectoryModel = DalsaTix.Core.Model.ResourceDirectory;
 using DalsaTix.Core.Model.Triggers;
 using DalsaTix.Core.Model.BusinessEvents;
 using DalsaTix.Core.Model.Activities;
-using InstanceExecutionEngine = DalsaTix.Core.Model.InstanceExecutionEngine;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Targets;
 

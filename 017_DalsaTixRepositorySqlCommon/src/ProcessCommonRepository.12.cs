@@ -27,7 +27,6 @@ using System.Data;
 using System.Data.Common;
 using System.Globalization;
 using System.Linq;
-using DBR = DalsaTix.Core.Model.Utilities.DatabaseResources;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -20,7 +20,6 @@ using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.BusinessRules;
 using ApplicationException = DalsaTix.Common.ErrorHandling.ApplicationException;
-using ArgumentException = DalsaTix.Common.ErrorHandling.ArgumentException;
 using System.ServiceModel;
 using DalsaTix.Integration.Common;
 using System.Diagnostics.CodeAnalysis;

@@ -26,7 +26,6 @@ using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Common.Security;
 
-using Entity = DalsaTix.Core.Model.Entity;
 
 namespace DalsaTix.Repository.SqlCommon
 {

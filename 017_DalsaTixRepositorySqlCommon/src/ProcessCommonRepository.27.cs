@@ -390,7 +390,7 @@ namespace DalsaTix.Repository.SqlCommon
 						else
 							processTemplate.ProcessSummary.Synchronous = true;
 
-						processTemplate.ProcessSummary.ProcessType = (Enumerations.ProcessType)Convert.ToInt16(rdr.GetColumnValue(5), CultureInfo.InvariantCulture);
+						processTemplate.ProcessSummary.ProcessType = (DalsaTix.Core.Model.Enumerations.ProcessType)Convert.ToInt16(rdr.GetColumnValue(5), CultureInfo.InvariantCulture);
 						processTemplate.ProcessSummary.Category.Id = BinaryConverter.ConvertByteToString((byte[])rdr.GetColumnValue(6));
 						// Column 12 is the CATEGORY_NAME alias from the outer join. With no
 						// matching category, Convert.ToString of DBNull gives an empty string.
@@ -472,7 +472,7 @@ namespace DalsaTix.Repository.SqlCommon
 			return lockedBy;
 		}
 
-		public bool IsRoleInUseAssocProcesses(ProcessIdentity processIdentity, Enumerations.ProcessType processType, ResourceIdentity resourceIdentity)
+		public bool IsRoleInUseAssocProcesses(ProcessIdentity processIdentity, DalsaTix.Core.Model.Enumerations.ProcessType processType, ResourceIdentity resourceIdentity)
 		{
 			ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 			ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
@@ -485,7 +485,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// For a case, the role is looked up in the maps from GetProcessesAssociatedMaps.
 				// Otherwise only the given process is checked.
-				if (processType == Enumerations.ProcessType.Case)
+				if (processType == DalsaTix.Core.Model.Enumerations.ProcessType.Case)
 					processIdentityCollection = GetProcessesAssociatedMaps(processIdentity, false);
 				else
 					processIdentityCollection.Add(processIdentity);
@@ -524,7 +524,7 @@ namespace DalsaTix.Repository.SqlCommon
 			return IsProcessWithRoleFound;
 		}
 
-		public bool IsStateInUseAssocProcesses(ProcessIdentity processIdentity, Enumerations.ProcessType processType, StateIdentity stateIdentity)
+		public bool IsStateInUseAssocProcesses(ProcessIdentity processIdentity, DalsaTix.Core.Model.Enumerations.ProcessType processType, StateIdentity stateIdentity)
 		{
 			ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 			ArgumentValidator.ValidateForNotNull("stateIdentity", stateIdentity);
@@ -535,7 +535,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				if (processType == Enumerations.ProcessType.Case)
+				if (processType == DalsaTix.Core.Model.Enumerations.ProcessType.Case)
 					processIdentityCollection = GetProcessesAssociatedMaps(processIdentity, false);
 				else
 					processIdentityCollection.Add(processIdentity);

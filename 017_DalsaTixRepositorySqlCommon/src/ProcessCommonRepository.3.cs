@@ -26,7 +26,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
 
-using FilterBuilder = Agility.Common.Filtering.Builder.FilterBuilder;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -25,8 +25,6 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Triggers;
     using DalsaTix.Core.Model.Variables;
 
-   using ReferenceType = DalsaTix.Common.ReferenceType;
-   using SearchFilterConstants = DalsaTix.Common.Filters.SearchFilterConstants;
 
     /// <summary>
     /// Common Repository layer to provide the common functionality for all the Process/Job related activities

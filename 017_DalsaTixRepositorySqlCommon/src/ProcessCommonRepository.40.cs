@@ -17,8 +17,6 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Variables;
-using Activity = DalsaTix.Core.Model.Processes.Activity;
-using TimeUnit = DalsaTix.Core.Model.Processes.TimeUnit;
 
 namespace DalsaTix.Repository.SqlCommon
 {

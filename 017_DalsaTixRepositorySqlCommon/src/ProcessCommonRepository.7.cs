@@ -23,13 +23,9 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Core.Model.Tags;
 	using DalsaTix.Core.Model.Variables;
 
-	using BusinessActivity = DalsaTix.Core.Model.Processes.Activity;
-	using BusinessActivitySummary = DalsaTix.Core.Model.Processes.ActivitySummary;
 	using BusinessProcess = DalsaTix.Core.Model.Processes.Process;
 	using BusinessProcessSummary = DalsaTix.Core.Model.Processes.ProcessSummary;
-	using Attachments = DalsaTix.Core.Model.ActivityInstances.Attachments;
 	using IProcessRepository = DalsaTix.Core.Model.Interfaces.Repository.IProcessRepository;
-	using Subprocess = DalsaTix.Core.Model.Processes.Subprocess;
 	using Core.Model.Activities;
 
     #endregion

@@ -67,7 +67,6 @@ using DalsaTix.Integration.Model;
 
 using Microsoft.Data.SqlClient;
 
-using Status = Agility.Common.Status;
 
 using SC = DalsaTix.Core.Model.SourceControl;
 

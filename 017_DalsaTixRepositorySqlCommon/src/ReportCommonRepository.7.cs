@@ -20,7 +20,6 @@ namespace DalsaTix.Repository.SqlCommon
   using DalsaTix.Core.Model.Server;
   using DalsaTix.Core.Model.Users;
   using DalsaTix.Repository.SqlCommon.SqlGenerators;
-  using CLO = DalsaTix.Core.Model.Log;
   using DataAccessor = DalsaTix.Common.Database.DatabaseAccessor;
   using ErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
   using SystemException = System.Exception;

@@ -20,6 +20,7 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.WorkAllocation;
     using DalsaTix.Core.Model.Resources;
+    using StringCollection = System.Collections.Specialized.StringCollection;
 
     /// <summary>
     /// Repository class that handles all data related to Resource.

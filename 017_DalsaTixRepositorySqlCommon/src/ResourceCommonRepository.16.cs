@@ -13,6 +13,7 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.RetentionPolicy;
 using DalsaTix.Core.Model.Security;
+using StringCollection = System.Collections.Specialized.StringCollection;
 
 
 // ReSharper disable RedundantStringFormatCall

@@ -25,6 +25,7 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Integration.Common.Xml;
     using System.Diagnostics.CodeAnalysis;
     using DalsaTix.Core.Model.SpaPackages;
+    using StringCollection = System.Collections.Specialized.StringCollection;
 
     #endregion Using Directives
 

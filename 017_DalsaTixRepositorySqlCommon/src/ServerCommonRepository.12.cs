@@ -28,7 +28,6 @@ using DalsaTix.Core.Model.BusinessCalendars;
 using DalsaTix.Integration.Common;
 using DalsaTix.Core.Model;
 
-using IShareFileConnection = DalsaTix.Integration.Common.IConnection;
 #endregion
 
 namespace DalsaTix.Repository.SqlCommon

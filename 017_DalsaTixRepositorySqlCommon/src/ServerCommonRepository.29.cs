@@ -27,7 +27,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Scripting;
 using DalsaTix.Core.Model.Search;
 using DalsaTix.Core.Model.Security;
-using SystemConfiguration = DalsaTix.Core.Model.Configuration;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 using Agility.Common.Validation;
 #endregion

@@ -40,9 +40,7 @@ using DalsaTix.Core.Model.Forms;
 #region Server Extensionability
 #endregion Server Extensionability
 using System.Xml.Serialization;
-using ConstellationPortalOptions = DalsaTix.Core.Model.Server.ConstellationJson.ConstellationPortalOptions;
 using DalsaTix.Core.Model.Client;
-using CEBPMActivity = DalsaTix.Core.Model.CEBPM.Activity;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -26,7 +26,6 @@ namespace DalsaTix.Repository.SqlCommon {
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.RetentionPolicy;
-    using TenantModel = TenantService.Model;
     using CommonModel = DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Server;
     using System.Diagnostics.CodeAnalysis;

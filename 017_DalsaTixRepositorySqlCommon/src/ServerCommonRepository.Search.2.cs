@@ -13,7 +13,6 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Search;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using CaptureVariableDataModel = DalsaTix.Core.Model.Capture.Variables;
 using IntegrationModel = DalsaTix.Core.Model.Integration;
 using CaptureModel = DalsaTix.Core.Model.Capture;
 using EntityModel = DalsaTix.Core.Model.Entities;

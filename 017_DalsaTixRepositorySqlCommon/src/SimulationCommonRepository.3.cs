@@ -15,7 +15,7 @@ using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Simulation;
-using Tracking = DalsaTix.Core.Model.Tracking;
+using Tracking = DalsaTix.Core.Model.Enumerations;
 
 namespace DalsaTix.Repository.SqlCommon
 {

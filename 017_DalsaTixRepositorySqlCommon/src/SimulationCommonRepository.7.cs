@@ -17,7 +17,6 @@ using DalsaTix.Core.Model.Processes;
 using System.Data.SqlClient;
 using DalsaTix.Core.Model.Simulation;
 using DalsaTix.Core.Model.Authentication;
-using Consequence = DalsaTix.Core.Model.Procedures.Consequence;
 using System.Security.Cryptography;
 
 namespace DalsaTix.Repository.SqlCommon

@@ -21,6 +21,7 @@ using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.SourceControl;
 using DalsaTix.Core.Model.SpaPackages;
 using Microsoft.Data.SqlClient;
+using StringCollection = System.Collections.Specialized.StringCollection;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -34,6 +34,7 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Integration.Common.Xml;
     using System.Xml.Linq;
     using System.Xml.XPath;
+    using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
     
     
     public partial class UpgradeCommonRepository : BaseRepository, IUpgradeRepository

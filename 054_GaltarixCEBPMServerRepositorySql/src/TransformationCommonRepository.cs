@@ -23,6 +23,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon
 {

@@ -15,6 +15,7 @@ using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Exceptions;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Validation;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon;
 

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Globalization;
 using DalsaTix.Core.Model.Server;
 
-using Resources = DalsaTix.Repository.SqlCommon.Resources;
-using ReportQueryObject = DalsaTix.Repository.SqlCommon.ReportQueryObject;
 using System.Diagnostics.CodeAnalysis;
 namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 {

@@ -1,4 +1,3 @@
-using Ag = DalsaTix.Common.Resources;
 using DalsaTix.Common.Database;
 
 using DalsaTix.Common;

@@ -10,6 +10,7 @@ using DalsaTix.Common.Database;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Variables;
+using DalsaTix.Core.Model.VirtualFolders;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 
 namespace DalsaTix.Repository.SqlCommon.SqlGenerators

@@ -13,7 +13,6 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.WorkQueueDefinitions;
-    using ErrorResources = DalsaTix.Common.Resources.ErrorResource.ErrorResource;
 
     /// <summary>
     /// Provides methods to create SQL statements used in work queue performances.

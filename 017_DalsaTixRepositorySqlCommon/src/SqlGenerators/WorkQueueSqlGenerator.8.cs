@@ -11,7 +11,6 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;
-using WorkflowDataTypeEnum = DalsaTix.Core.Model.Process.WorkflowDataTypeEnum;
 
 namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 {

@@ -164,7 +164,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
         /// Reads the lock owner from the latest version only; returns a null user and module 0 when
         /// the object is missing or unlocked.
         /// </summary>
-        public (ResourceIdentity lockedByUser, TransConfModule lockedByModule) GetLockedBy(string id)
+        public (ResourceIdentity resourceIdentity, TransConfModule transConfModule) GetLockedBy(string id)
         {
             ResourceIdentity resourceIdentity = null;
             TransConfModule lockedMyModule = 0;
