@@ -10,7 +10,6 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.BusinessEvents;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.DataAccess;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;

@@ -19,7 +19,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Utilities;
-using static DalsaTix.Core.Model.Enumerations.CoreServiceTypes;
 
 namespace DalsaTix.Repository.SqlCommon
 {        

@@ -12,7 +12,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Repository.SqlCommon.SqlBinders;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
-using static DalsaTix.Core.Model.Enumerations.CoreServiceTypes;
 
 namespace DalsaTix.Repository.SqlCommon
 {   
