@@ -35,6 +35,7 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Xml.Linq;
     using System.Xml.XPath;
     using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+    using SpaPackage = DalsaTix.Core.Model.SpaPackages.SpaPackage;
     
     
     public partial class UpgradeCommonRepository : BaseRepository, IUpgradeRepository
