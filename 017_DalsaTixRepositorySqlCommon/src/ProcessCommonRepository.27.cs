@@ -4,38 +4,24 @@ using System.Data;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using Agility.Common;
-using Agility.Common.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.Pipeline;
-using DalsaTix.Config;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.ActivitySets;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.BusinessObjects;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.CaseProcesses;
-using DalsaTix.Core.Model.ContentEditing;
-using DalsaTix.Core.Model.Entity;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Milestones;
-using DalsaTix.Core.Model.Organization;
-using DalsaTix.Core.Model.PackageVersionHistories;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.ProcessExecutions;
-using DalsaTix.Core.Model.ProcessInstances;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.States;
 using DalsaTix.Core.Model.Targets;
-using DalsaTix.Core.Model.Visualization;
 using DalsaTix.Core.Model.Search;
 using DalsaTix.Integration.Model;
-using DalsaTix.Integration.Model.Common.ErrorHandling;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 
 namespace DalsaTix.Repository.SqlCommon
@@ -404,7 +390,7 @@ namespace DalsaTix.Repository.SqlCommon
 						else
 							processTemplate.ProcessSummary.Synchronous = true;
 
-						processTemplate.ProcessSummary.ProcessType = (Enumerations.ProcessType)Convert.ToInt16(rdr.GetColumnValue(5), CultureInfo.InvariantCulture);
+						processTemplate.ProcessSummary.ProcessType = (DalsaTix.Core.Model.Enumerations.ProcessType)Convert.ToInt16(rdr.GetColumnValue(5), CultureInfo.InvariantCulture);
 						processTemplate.ProcessSummary.Category.Id = BinaryConverter.ConvertByteToString((byte[])rdr.GetColumnValue(6));
 						// Column 12 is the CATEGORY_NAME alias from the outer join. With no
 						// matching category, Convert.ToString of DBNull gives an empty string.
@@ -486,7 +472,7 @@ namespace DalsaTix.Repository.SqlCommon
 			return lockedBy;
 		}
 
-		public bool IsRoleInUseAssocProcesses(ProcessIdentity processIdentity, Enumerations.ProcessType processType, ResourceIdentity resourceIdentity)
+		public bool IsRoleInUseAssocProcesses(ProcessIdentity processIdentity, DalsaTix.Core.Model.Enumerations.ProcessType processType, ResourceIdentity resourceIdentity)
 		{
 			ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 			ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
@@ -499,7 +485,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// For a case, the role is looked up in the maps from GetProcessesAssociatedMaps.
 				// Otherwise only the given process is checked.
-				if (processType == Enumerations.ProcessType.Case)
+				if (processType == DalsaTix.Core.Model.Enumerations.ProcessType.Case)
 					processIdentityCollection = GetProcessesAssociatedMaps(processIdentity, false);
 				else
 					processIdentityCollection.Add(processIdentity);
@@ -538,7 +524,7 @@ namespace DalsaTix.Repository.SqlCommon
 			return IsProcessWithRoleFound;
 		}
 
-		public bool IsStateInUseAssocProcesses(ProcessIdentity processIdentity, Enumerations.ProcessType processType, StateIdentity stateIdentity)
+		public bool IsStateInUseAssocProcesses(ProcessIdentity processIdentity, DalsaTix.Core.Model.Enumerations.ProcessType processType, StateIdentity stateIdentity)
 		{
 			ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 			ArgumentValidator.ValidateForNotNull("stateIdentity", stateIdentity);
@@ -549,7 +535,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				if (processType == Enumerations.ProcessType.Case)
+				if (processType == DalsaTix.Core.Model.Enumerations.ProcessType.Case)
 					processIdentityCollection = GetProcessesAssociatedMaps(processIdentity, false);
 				else
 					processIdentityCollection.Add(processIdentity);

@@ -9,8 +9,7 @@ namespace DalsaTix.Repository.SqlCommon
   using System.IO;
   using System.Text;
   using System.Xml.Serialization;
-  using Garvatro.Common;
-  using Garvatro.Common.Validation;
+  using Agility.Common.Validation;
   using DalsaTix.Common;
   using DalsaTix.Common.Database;
   using DalsaTix.Common.ErrorHandling;
@@ -21,7 +20,6 @@ namespace DalsaTix.Repository.SqlCommon
   using DalsaTix.Core.Model.Server;
   using DalsaTix.Core.Model.Users;
   using DalsaTix.Repository.SqlCommon.SqlGenerators;
-  using CLO = DalsaTix.Core.Model.Log;
   using DataAccessor = DalsaTix.Common.Database.DatabaseAccessor;
   using ErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
   using SystemException = System.Exception;
@@ -98,7 +96,7 @@ namespace DalsaTix.Repository.SqlCommon
         
         if (!userValidated)
         {
-          throw ExceptionHandler.CreateUserException(Repository.ErrorCodes.InvalidUserSession, null);
+          throw ExceptionHandler.CreateUserException(ErrorCode.InvalidUserSession, null);
         }
 
         // A missing ID marks a new report. A fresh GUID is assigned here, so the caller's object
@@ -293,14 +291,14 @@ namespace DalsaTix.Repository.SqlCommon
         // A null result means the row just written could not be read back for the chosen version.
         if (updatedReport == null)
         {
-          throw ExceptionHandler.CreateUserException(Repository.ErrorCodes.CouldNotReadFromTable, null);
+          throw ExceptionHandler.CreateUserException(ErrorCode.CouldNotReadFromTable, null);
         }
 
         return updatedReport;
       }
       catch (System.Data.Common.DbException dbException)
       {
-        throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ErrorsWhileUpdatingRecord, dbException);
+        throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorsWhileUpdatingRecord, dbException);
       }
     }
 
@@ -346,14 +344,14 @@ namespace DalsaTix.Repository.SqlCommon
 
         if (updatedReport == null)
         {
-          throw ExceptionHandler.CreateUserException(Repository.ErrorCodes.CouldNotReadFromTable, null);
+          throw ExceptionHandler.CreateUserException(ErrorCode.CouldNotReadFromTable, null);
         }
 
         return updatedReport;
       }
       catch (System.Data.Common.DbException dbException)
       {
-        throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ErrorsWhileUpdatingRecord, dbException);
+        throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorsWhileUpdatingRecord, dbException);
       }
     }
 
@@ -412,14 +410,14 @@ namespace DalsaTix.Repository.SqlCommon
 
         if (updatedReport == null)
         {
-          throw ExceptionHandler.CreateUserException(Repository.ErrorCodes.CouldNotReadFromTable, null);
+          throw ExceptionHandler.CreateUserException(ErrorCode.CouldNotReadFromTable, null);
         }
 
         return updatedReport;
       }
       catch (System.Data.Common.DbException dbException)
       {
-        throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ErrorsWhileUpdatingRecord, dbException);
+        throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorsWhileUpdatingRecord, dbException);
       }
     }
 
@@ -461,7 +459,7 @@ namespace DalsaTix.Repository.SqlCommon
         // than awaiting publication, raises an error and leaves the table unchanged.
         if (this.IsHigherVersionPublished(report.Id, report.Version))
         {
-          throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ReportHigherVersionAlreadyPublished, null);
+          throw ExceptionHandler.CreateSystemException(ErrorCode.ReportHigherVersionAlreadyPublished, null);
         }
 
         //-Validate if the Report is Awaiting Publication to Published state
@@ -471,12 +469,12 @@ namespace DalsaTix.Repository.SqlCommon
         }
         else
         {
-          throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ReportStatusNotAwaitingPublication, null);
+          throw ExceptionHandler.CreateSystemException(ErrorCode.ReportStatusNotAwaitingPublication, null);
         }
       }
       catch (System.Data.Common.DbException dbException)
       {
-        throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ErrorsWhileUpdatingRecord, dbException);
+        throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorsWhileUpdatingRecord, dbException);
       }
     }
 
@@ -508,7 +506,7 @@ namespace DalsaTix.Repository.SqlCommon
       }
       catch (System.Data.Common.DbException dbException)
       {
-        throw ExceptionHandler.CreateSystemException(Repository.ErrorCodes.ErrorsWhileUpdatingRecord, dbException);
+        throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorsWhileUpdatingRecord, dbException);
       }
     }
   }

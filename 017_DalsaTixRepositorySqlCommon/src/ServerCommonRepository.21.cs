@@ -12,46 +12,22 @@ using System.Xml.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.Enumerations;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Trace.Constants;
-using DalsaTix.Common.TraceLibrary.Tracing;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Assignments;
 using DalsaTix.Core.CustomSecureStorage;
-using DalsaTix.Core.CustomSecureStorage.Implementations;
-using DalsaTix.Core.CustomSecureStorage.Interfaces;
-using DalsaTix.Core.Dependency;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.ActivityConfigurations;
-using DalsaTix.Core.Model.Assignments;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.Caching;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.ComplexWorkSteps;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.InstanceData.Cases;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Logging;
-using DalsaTix.Core.Model.Messaging;
-using DalsaTix.Core.Model.Notifications;
-using DalsaTix.Core.Model.Permissions;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.References.DotNet;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.Routing;
 using DalsaTix.Core.Model.Search;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Services;
-using DalsaTix.Core.Model.Services.Configuration;
-using DalsaTix.Core.Model.Services.Configuration.Emails;
-using DalsaTix.Core.Model.SLA;
-using DalsaTix.Core.Model.Timing;
-using DalsaTix.Core.Model.UnitTest;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Model.WorkTray;
-using DalsaTix.Repository.SqlCommon.SqlBuilders;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 
 #endregion using directives
@@ -607,9 +583,9 @@ namespace DalsaTix.Repository.SqlCommon
 				// appear, and @ProcessOnly carries the filter's own numeric value.
 				if (exceptionFilter == ExceptionFilter.Both)
 				{
-					databaseAccessor.AddInParameter(exceptionsCommand, "@ProcessOnly", DbType.Int16, (short)Server.Core.Model.Enumerations.ExceptionFilter.ProcessOnly);
-					databaseAccessor.AddInParameter(exceptionsCommand, "@ServerOnly", DbType.Int16, (short)Server.Core.Model.Enumerations.ExceptionFilter.ServerOnly);
-					databaseAccessor.AddInParameter(exceptionsCommand, "@AvailableToUseForServer", DbType.Int16, (short)Server.Core.Model.Enumerations.VisibilityLevel.Protected);
+					databaseAccessor.AddInParameter(exceptionsCommand, "@ProcessOnly", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.ExceptionFilter.ProcessOnly);
+					databaseAccessor.AddInParameter(exceptionsCommand, "@ServerOnly", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.ExceptionFilter.ServerOnly);
+					databaseAccessor.AddInParameter(exceptionsCommand, "@AvailableToUseForServer", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.VisibilityLevel.Protected);
 				}
 				else
 				{

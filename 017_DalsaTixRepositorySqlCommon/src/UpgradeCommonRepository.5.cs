@@ -10,9 +10,7 @@ namespace DalsaTix.Repository.SqlCommon
     using System.ServiceModel;
     using System.Xml;
     using Agility.Common.Validation;
-    using Agility.Framework.Arch.Logging.PerfMon;
     using DalsaTix.Common;
-    using DalsaTix.Common.ApplicationServicesContext;
     using DalsaTix.Common.Configuration;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
@@ -21,21 +19,13 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Localization;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Calendars;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Tenants;
-    using DalsaTix.Core.Model.Cache;
-    using DalsaTix.Core.Model.Definitions;
-    using DalsaTix.Core.Model.DocumentTypeTagCategories;
-    using DalsaTix.Core.Model.DocumentTypeTags;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Forms;
-    using DalsaTix.Core.Model.Helpers;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Jobs;
-    using DalsaTix.Core.Model.Net.Jobs;
     using DalsaTix.Core.Model.Rules;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.SpaPackages;
@@ -44,6 +34,8 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Integration.Common.Xml;
     using System.Xml.Linq;
     using System.Xml.XPath;
+    using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+    using SpaPackage = DalsaTix.Core.Model.SpaPackages.SpaPackage;
     
     
     public partial class UpgradeCommonRepository : BaseRepository, IUpgradeRepository
@@ -113,7 +105,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Only DbException is wrapped as a system error. Any other exception passes
                 // through unchanged.
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -153,7 +145,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -183,7 +175,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -211,7 +203,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (Exception e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), e);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), e);
             }
         }
 
@@ -240,7 +232,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -304,7 +296,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -329,7 +321,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
 
             //and now set the TRUE value to 1.
@@ -346,7 +338,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
             
             //and finally do the same for the finished_job_var_history table.
@@ -374,7 +366,7 @@ namespace DalsaTix.Repository.SqlCommon
                 catch (DbException dbException)
                 {
                     throw ExceptionHandler.CreateSystemException(
-                        ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                        ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
                 }
         }
 
@@ -428,7 +420,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -467,7 +459,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -556,7 +548,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -584,7 +576,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
 
@@ -686,7 +678,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), e);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), e);
             }
         }
 
@@ -711,7 +703,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCodes.DALCommandExecutionFailure), dbException);
+                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
             }
         }
     }
