@@ -20,6 +20,10 @@ namespace DalsaTix.Core.Worker.ConnectorService
 
         /// <remarks/>
         AT_NEXT_NODE,
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlEnumAttribute("ERROR")]
+        Error,
     }
 
     /// <remarks/>
@@ -100,6 +104,12 @@ namespace DalsaTix.Core.Worker.ConnectorService
 
         /// <remarks/>
         EML,
+
+        /// <remarks/>
+        EML_EXCLUDE_ATTACHMENTS,
+
+        /// <remarks/>
+        MSG,
     }
 
     /// <remarks/>
@@ -206,6 +216,9 @@ namespace DalsaTix.Core.Worker.ConnectorService
 
         /// <remarks/>
         TIFF_or_PDF,
+
+        /// <remarks/>
+        NULL,
     }
 
     /// <remarks/>
@@ -323,5 +336,104 @@ namespace DalsaTix.Core.Worker.ConnectorService
 
         /// <remarks/>
         ALL,
+    }
+
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
+    public enum DirectConfirmStatus
+    {
+        /// <remarks/>
+        OK,
+
+        /// <remarks/>
+        DELAY,
+
+        /// <remarks/>
+        REJECT,
+    }
+
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
+    public enum DirectConfirmResponseProcessed
+    {
+        /// <remarks/>
+        YES,
+
+        /// <remarks/>
+        NO,
+
+        /// <remarks/>
+        NOTFOUND,
+
+        /// <remarks/>
+        UNKNOWN,
+    }
+
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
+    public enum ConversionDetailsTypePDFACompliance
+    {
+        /// <remarks/>
+        PDF,
+
+        /// <remarks/>
+        PDFA1a,
+
+        /// <remarks/>
+        PDFA1b,
+
+        /// <remarks/>
+        PDFA2a,
+
+        /// <remarks/>
+        PDFA2b,
+
+        /// <remarks/>
+        PDFA2u,
+
+        /// <remarks/>
+        PDFA3a,
+
+        /// <remarks/>
+        PDFA3b,
+
+        /// <remarks/>
+        PDFA3u,
+    }
+
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
+    public enum CombinedViewTypeCombineOptionsCombineTo
+    {
+        /// <remarks/>
+        PDF,
+    }
+
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
+    public enum CombinedViewTypeCombineOptionsCombineOrder
+    {
+        /// <remarks/>
+        AsReceived,
+
+        /// <remarks/>
+        BodyFirst,
+
+        /// <remarks/>
+        BodyLast,
+    }
+
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
+    public enum SelectTypeRepresentationDisposition
+    {
+        /// <remarks/>
+        ATTACHMENT,
     }
 }

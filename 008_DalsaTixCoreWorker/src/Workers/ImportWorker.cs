@@ -625,17 +625,17 @@ namespace DalsaTix.Core.Worker.Workers
             // success. It returns an empty ImportInfo when the message failed after its
             // correlation was known.
             byte[] correlationId = null;
-            DalsaTix.Core.MessageConnectorService.tsl1Service tsl1ServiceClient = null;
+            DalsaTix.Core.Worker.ConnectorService.tsl1Service tsl1ServiceClient = null;
             ImportInfo importInfo = null;
 
             try
             {
                 CertificateHelper.ApplyCertificateCheck();
 
-                DalsaTix.Core.MessageConnectorService.ReceiveMessageResponse receiveMessageResponse = new DalsaTix.Core.MessageConnectorService.ReceiveMessageResponse();
-                DalsaTix.Core.MessageConnectorService.ReceiveMessage receiveMessageRequest = new DalsaTix.Core.MessageConnectorService.ReceiveMessage();
+                DalsaTix.Core.Worker.ConnectorService.ReceiveMessageResponse receiveMessageResponse = new DalsaTix.Core.Worker.ConnectorService.ReceiveMessageResponse();
+                DalsaTix.Core.Worker.ConnectorService.ReceiveMessage receiveMessageRequest = new DalsaTix.Core.Worker.ConnectorService.ReceiveMessage();
 
-                tsl1ServiceClient = new DalsaTix.Core.MessageConnectorService.tsl1Service();
+                tsl1ServiceClient = new DalsaTix.Core.Worker.ConnectorService.tsl1Service();
                 // A trailing slash on MessageConnectionUrl would produce a double slash in the
                 // path.
                 tsl1ServiceClient.Url = messageConnectionUrl + "/soap/tsl";
@@ -738,7 +738,7 @@ namespace DalsaTix.Core.Worker.Workers
                 {
                     // Once a correlation is known, the connector is sent the exception message
                     // with Error status. A failure before that point is only logged.
-                    tsl1ServiceClient.ConfirmMessage(new DalsaTix.Core.MessageConnectorService.ConfirmMessage() { Correlation = correlationId, Status = DalsaTix.Core.MessageConnectorService.ConfirmMessageStatus.Error, Note = ex.Message });
+                    tsl1ServiceClient.ConfirmMessage(new DalsaTix.Core.Worker.ConnectorService.ConfirmMessage() { Correlation = correlationId, Status = DalsaTix.Core.Worker.ConnectorService.ConfirmMessageStatus.Error, Note = ex.Message });
                 }
                 else
                 {
