@@ -1,6 +1,6 @@
 using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.TestingService2;
-using base64Binary = DalsaTix.Core.MessageConnectorService.base64Binary;
+using base64Binary = DalsaTix.Core.Worker.ConnectorService.base64Binary;
 
 namespace DalsaTix.Core.Capture
 {

@@ -370,7 +370,7 @@ namespace DalsaTix.Core.MessageConnector
                         // Message connector Close BinaryReference request only when all the following conditions are met:
                         // 1. if binary reference is not closed during read binary process, when CloseReferenceAfterRead property is set to 1 when read max number of bytes.
                         // 2. eof reached for the read binary request
-                        var closeReference = new DalsaTix.Core.MessageConnectorService.CloseBinaryReference();
+                        var closeReference = new DalsaTix.Core.Worker.ConnectorService.CloseBinaryReference();
                         closeReference.Correlation = binaryReference.Correlation;
                         if (useMessageConnectorPassword)
                         {
@@ -553,7 +553,7 @@ namespace DalsaTix.Core.MessageConnector
                         // Message connector Close BinaryReference request only when all the following conditions are met:
                         // 1. if binary reference is not closed during read binary process, when CloseReferenceAfterRead property is set to 1 when read max number of bytes.
                         // 2. eof reached for the read binary request
-                        var closeReference = new DalsaTix.Core.MessageConnectorService.CloseBinaryReference();
+                        var closeReference = new DalsaTix.Core.Worker.ConnectorService.CloseBinaryReference();
                         closeReference.Correlation = binaryReference.Correlation;
                         if (useMessageConnectorPassword)
                         {
