@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Text;
 
 using Agility.Common.Validation;
-using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.Core.Model.Forms;
 
 namespace DalsaTix.FormsServer.Html.Events

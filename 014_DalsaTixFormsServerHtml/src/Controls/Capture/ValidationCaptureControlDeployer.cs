@@ -13,7 +13,6 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Forms;
-using DalsaTix.FormsServer.Html.Constants;
 using System.IO;
 using DalsaTix.Core.Model.Forms;
 

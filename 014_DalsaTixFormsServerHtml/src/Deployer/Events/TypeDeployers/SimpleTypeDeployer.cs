@@ -10,7 +10,6 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.Integration.Common.Xml;
 
     /// <summary>
