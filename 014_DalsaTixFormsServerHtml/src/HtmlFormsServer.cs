@@ -33,6 +33,7 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Interfaces.FormsServer;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
@@ -46,7 +47,7 @@ namespace DalsaTix.FormsServer.Html
     /// for custom FormServers. 
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "This is needed")]
-    public class HtmlFormsServer : CommonFormsServer
+    public class HtmlFormsServer : BaseFormsServer
     {
         /// <summary>
         /// Current form

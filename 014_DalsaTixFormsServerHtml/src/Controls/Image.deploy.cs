@@ -104,7 +104,7 @@ namespace DalsaTix.FormsServer.Html.Controls
         /// <param name="formOutput">The form output.</param>
         /// <param name="control">The control.</param>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1726:UsePreferredTerms", MessageId = "Flag", Justification = "ok")]
-        protected override void DeployVisibleStateWithHiddenFlag(Server.FormsServer.Html.Deployer.DeployerOutput formOutput, FormControl control)
+        protected override void DeployVisibleStateWithHiddenFlag(DalsaTix.FormsServer.Html.Deployer.DeployerOutput formOutput, FormControl control)
         {
             DeployVisibleAndHiddenStateWithHiddenFlag(formOutput, control);
         }

@@ -204,7 +204,7 @@ namespace DalsaTix.FormsServer.Html.Controls
         /// <param name="formOutput">The form output</param>
         /// <param name="control">FormControl instance to be deployed</param>
         [SuppressMessage("Microsoft.Naming", "CA1726:UsePreferredTerms", MessageId = "Flag", Justification = "ok")]
-        protected override void DeployVisibleStateWithHiddenFlag( Server.FormsServer.Html.Deployer.DeployerOutput formOutput,  FormControl control )
+        protected override void DeployVisibleStateWithHiddenFlag( DalsaTix.FormsServer.Html.Deployer.DeployerOutput formOutput,  FormControl control )
         {
             // Tables emit both the visible and the hidden state from the hidden flag, instead of
             // the visible state alone.

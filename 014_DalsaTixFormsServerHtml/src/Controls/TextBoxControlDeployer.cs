@@ -128,7 +128,7 @@ namespace DalsaTix.FormsServer.Html.Controls
         /// <param name="formOutput">the outputted form</param>
         /// <param name="control">the formcontrol to process</param>        
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1726:UsePreferredTerms", MessageId = "Flag", Justification = "ok")]
-        protected override void DeployVisibleStateWithHiddenFlag(Server.FormsServer.Html.Deployer.DeployerOutput formOutput, FormControl control)
+        protected override void DeployVisibleStateWithHiddenFlag(DalsaTix.FormsServer.Html.Deployer.DeployerOutput formOutput, FormControl control)
         {
             //deploy the correct state
             DeployVisibleAndHiddenStateWithHiddenFlag(formOutput, control);

@@ -32,7 +32,7 @@ namespace DalsaTix.FormsServer.Html.Events
             Form form,
             FormTargetDevice formTargetDevice,
             Deployer.Events.EventDeployment.EventDeployer eventDeployer,
-            SessionVariableCollection sessionVariables)
+            SessionVariableCollection sessionVariables = null)
         {
             // Stays null for any action type not listed below, and that null is what gets
             // returned.
@@ -143,7 +143,7 @@ namespace DalsaTix.FormsServer.Html.Events
                         form);
                     break;
                 case FormActionType.Kapow:
-                    eventDeployerToReturn = new KapowEventDeployer(
+                    eventDeployerToReturn = new ZenderexEventDeployer(
                         formEvent,
                         formControl,
                         form,

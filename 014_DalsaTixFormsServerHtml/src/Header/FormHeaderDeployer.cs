@@ -169,7 +169,7 @@ namespace DalsaTix.FormsServer.Html.Header
                     // action type becomes one event deployer.
                     if (act.Identity.ActionType != FormActionType.ExecuteStoredProcedure)
                     {
-                        Events.Add(FormEventDeployerFactory.CreateFormEventDeployer(act.Identity.ActionType, act, sqlQuery: null, form: Form, formTargetDevice: formTargetDevice, formActionPreview: null, sessionVariables: SessionVariables));
+                        Events.Add(FormEventDeployerFactory.CreateFormEventDeployer(act.Identity.ActionType, act, null, Form, formTargetDevice, null, SessionVariables));
                     }
                 }
             }

@@ -147,7 +147,7 @@ namespace DalsaTix.FormsServer.Html.Header
                     // As in the desktop deployer, stored procedure actions get no event deployer.
                     if (act.Identity.ActionType != FormActionType.ExecuteStoredProcedure)
                     {
-                        Events.Add(FormEventDeployerFactory.CreateFormEventDeployer(act.Identity.ActionType, act, sqlQuery: null, form: Form, formTargetDevice: formTargetDevice, formActionPreview: null, sessionVariables: SessionVariables));
+                        Events.Add(FormEventDeployerFactory.CreateFormEventDeployer(act.Identity.ActionType, act, null, Form, formTargetDevice, null, SessionVariables));
                     }
                 }
             }

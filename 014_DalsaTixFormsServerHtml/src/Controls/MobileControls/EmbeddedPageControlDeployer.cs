@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using Agility.Common.Validation;
+using DalsaTix.Common;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.FormsServer.Html.Deployer;

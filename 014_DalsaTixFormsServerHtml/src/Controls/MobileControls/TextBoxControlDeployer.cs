@@ -11,6 +11,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Forms;
+    using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Controls.MobileControls;
     using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.Core.Model.Interfaces.Services;
