@@ -1,11 +1,13 @@
 using System;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
+using Agility.Common.Resources.Files;
 using DalsaTix.Common;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
 using Agility.Common.Validation;
 namespace DalsaTix.FormsServer.Html.Controls

@@ -3,6 +3,7 @@ using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
+using DalsaTix.FormsServer.Html.Constants;
 using System;
 using System.Web;
 

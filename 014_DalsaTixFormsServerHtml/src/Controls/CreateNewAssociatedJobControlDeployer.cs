@@ -8,6 +8,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.FormsServer.Html.Deployer;
 using System;
 using System.Diagnostics.CodeAnalysis;
+using DalsaTix.FormsServer.Html.Constants;
 using System.Web.Script.Serialization;
 
 namespace DalsaTix.FormsServer.Html.Controls

@@ -22,6 +22,7 @@ namespace DalsaTix.FormsServer.Html.Controls
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.Core.Model.Interfaces.Services;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer;
     using DalsaTix.FormsServer.Html.Deployer.Events;
     using DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment;

@@ -8,14 +8,19 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Responses;
 
 using Agility.Common;
+using Agility.Common.Configuration;
+using Agility.Common.Logging;
 using Agility.Common.Validation;
 
 using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.Configuration;
 
+using DalsaTix.FormsServer.Html.Constants;
+using DalsaTix.FormsServer.Common.ServiceData;
 #endregion Using Directives
 
 namespace DalsaTix.FormsServer.Html.Controls

@@ -6,6 +6,7 @@ using DalsaTix.Common;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
 
 namespace DalsaTix.FormsServer.Html.Controls

@@ -1,5 +1,6 @@
 using System;
 using DalsaTix.Common.CodeGenerators;
+using DalsaTix.FormsServer.Common.CodeGenerators;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.Common;
 using Agility.Common.Validation;

@@ -6,6 +6,7 @@ using DalsaTix.Common.CodeGenerators;
 using DalsaTix.FormsServer.Html.Forms;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.FormsServer.Common;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.Common;
 using Agility.Common.Validation;
 

@@ -12,6 +12,7 @@ using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.FormsServer.Html.Deployer;
+using DalsaTix.FormsServer.Html.Constants;
 
 namespace DalsaTix.FormsServer.Html.Controls
 {

@@ -11,6 +11,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 using System.Web.Script.Serialization;
 
 #endregion Using Directives

@@ -7,6 +7,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 
 namespace DalsaTix.FormsServer.Html.Controls
 {

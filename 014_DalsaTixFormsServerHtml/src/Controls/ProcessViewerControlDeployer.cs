@@ -5,6 +5,7 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Common.CodeGenerators;
+using DalsaTix.FormsServer.Html.Constants;
 using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.FormsServer.Html.Controls

@@ -6,11 +6,14 @@ using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
+using DalsaTix.Core.Model.Controllers;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
 
 namespace DalsaTix.FormsServer.Html.Controls

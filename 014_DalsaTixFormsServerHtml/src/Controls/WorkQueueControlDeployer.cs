@@ -7,6 +7,7 @@ using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
+using DalsaTix.FormsServer.Html.Constants;
 
 namespace DalsaTix.FormsServer.Html.Controls
 {

@@ -9,6 +9,7 @@ using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 
 namespace DalsaTix.FormsServer.Html.Controls
 {

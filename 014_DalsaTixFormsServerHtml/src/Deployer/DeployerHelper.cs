@@ -21,6 +21,7 @@ namespace DalsaTix.FormsServer.Html.Deployer
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Navigation;
     using DalsaTix.Core.Model.Variables;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer.Navigation;
     using DalsaTix.FormsServer.Html.Navigation;
 

@@ -9,6 +9,7 @@ namespace DalsaTix.FormsServer.Html.Events
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.Core.Model.DotNet;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Forms;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Forms;

@@ -8,6 +8,7 @@ namespace DalsaTix.FormsServer.Html.Events
     using Agility.Common.Validation;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Forms;
     using CodeGenerators = DalsaTix.Common.CodeGenerators;
 

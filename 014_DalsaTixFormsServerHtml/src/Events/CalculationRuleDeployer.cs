@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Text;
 
 using Agility.Common.Validation;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.Core.Model.Forms;
 
 namespace DalsaTix.FormsServer.Html.Events

@@ -16,6 +16,7 @@ namespace DalsaTix.FormsServer.Html.Events
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.FormsServer.Html.Forms;
     using Agility.Common.Validation;
+    using DalsaTix.FormsServer.Html.Constants;
 
     #endregion
 

@@ -2,6 +2,7 @@ using Agility.Common.Validation;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Forms;
 using System;
 using System.CodeDom.Compiler;

@@ -9,6 +9,7 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.FormsServer.Html.Forms;
+using DalsaTix.FormsServer.Html.Constants;
 
 namespace DalsaTix.FormsServer.Html.Events
 {

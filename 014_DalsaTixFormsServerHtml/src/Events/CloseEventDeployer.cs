@@ -10,6 +10,7 @@ namespace DalsaTix.FormsServer.Html.Events
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Forms;
 
     /// <summary>

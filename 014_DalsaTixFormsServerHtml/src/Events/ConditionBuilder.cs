@@ -8,6 +8,7 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Forms;
 
 namespace DalsaTix.FormsServer.Html.Events

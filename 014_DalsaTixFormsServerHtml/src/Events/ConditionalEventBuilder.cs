@@ -7,6 +7,7 @@ namespace DalsaTix.FormsServer.Html.Events
 
     using DalsaTix.Common.CodeGenerators;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
     using CodeGenerators = DalsaTix.Common.CodeGenerators;
 
     /// <summary>

@@ -5,6 +5,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.FormsServer.Html;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Forms;
 using DalsaTix.Core.Model.Factories;
 using System;

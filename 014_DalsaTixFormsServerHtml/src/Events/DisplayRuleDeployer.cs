@@ -5,6 +5,7 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
 using Agility.Common.Validation;
 using DalsaTix.FormsServer.Html.Forms;
+using DalsaTix.FormsServer.Html.Constants;
 using System.Globalization;
 using DalsaTix.FormsServer.Html.Deployer.Events;
 

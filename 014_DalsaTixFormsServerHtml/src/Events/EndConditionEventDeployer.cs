@@ -8,6 +8,7 @@ namespace DalsaTix.FormsServer.Html.Events
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.FormsServer.Html.Forms;
+    using DalsaTix.FormsServer.Html.Constants;
 
     #endregion
 

@@ -5,6 +5,7 @@ namespace DalsaTix.FormsServer.Html.Events
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using System.Text;
+    using Agility.Common.Extensions;
     using Agility.Common.Validation;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model;
@@ -13,6 +14,7 @@ namespace DalsaTix.FormsServer.Html.Events
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer;
     using DalsaTix.FormsServer.Html.Deployer.Events;
     using DalsaTix.FormsServer.Html.Forms;

@@ -6,6 +6,7 @@ using Agility.Common.Validation;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Forms;
 using Form = DalsaTix.Core.Model.Forms.Form;
 

@@ -9,6 +9,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment;
 using DalsaTix.FormsServer.Html.Forms;
 

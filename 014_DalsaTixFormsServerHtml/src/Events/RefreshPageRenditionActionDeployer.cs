@@ -7,6 +7,7 @@ namespace DalsaTix.FormsServer.Html.Events
     using DalsaTix.Common.CodeGenerators;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Forms;
     using System.Text;
     using System.Diagnostics.CodeAnalysis;

@@ -9,6 +9,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Forms.Controls;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Forms;
 
 namespace DalsaTix.FormsServer.Html.Events

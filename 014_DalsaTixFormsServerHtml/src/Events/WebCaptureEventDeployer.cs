@@ -11,6 +11,7 @@ namespace DalsaTix.FormsServer.Html.Events
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Forms;
 
     #endregion

@@ -11,6 +11,7 @@ using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Server;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Forms.Deployer;
 

@@ -8,6 +8,7 @@ namespace DalsaTix.FormsServer.Html.Forms
     using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.Variables;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer;
     using DalsaTix.FormsServer.Html.Forms.Deployer;
     using System;

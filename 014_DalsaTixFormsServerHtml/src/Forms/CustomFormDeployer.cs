@@ -7,6 +7,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Forms.Deployer;
 
 namespace DalsaTix.FormsServer.Html.Forms

@@ -12,6 +12,7 @@ namespace DalsaTix.FormsServer.Html.Forms
     using DalsaTix.Core.Model.Navigation;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.Variables;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer;
     using DalsaTix.FormsServer.Html.Forms.Deployer;
     using DalsaTix.FormsServer.Html.Navigation;

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Web;
 
 using DalsaTix.Core.Model;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Common.Security;
 

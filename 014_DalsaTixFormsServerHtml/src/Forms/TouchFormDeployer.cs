@@ -6,11 +6,13 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Forms.Deployer;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using Agility.Common.Validation;
 using Agility.Common;
+using DalsaTix.Core.Model.TagNames;
 
 namespace DalsaTix.FormsServer.Html.Forms
 {

@@ -9,6 +9,7 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer.Events;
 using DalsaTix.FormsServer.Html.Events;
 using DalsaTix.FormsServer.Html.Forms;

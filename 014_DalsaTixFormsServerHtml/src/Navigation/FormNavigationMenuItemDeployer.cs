@@ -8,6 +8,7 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Variables;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Forms;
 using DalsaTix.FormsServer.Html.Forms.Deployer;

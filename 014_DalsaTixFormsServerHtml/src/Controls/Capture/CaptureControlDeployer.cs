@@ -16,6 +16,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
     using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
     using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.Core.Model.Variables;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer;
     using DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment;
 

@@ -15,6 +15,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
     using DalsaTix.Core.Model.Lookups;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.Variables;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer;
     using DalsaTix.FormsServer.Html.Forms;
 

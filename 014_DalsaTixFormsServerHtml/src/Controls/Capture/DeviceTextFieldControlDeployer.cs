@@ -3,13 +3,20 @@ using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.Actions;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.Core.Model.Integration.FormProperties;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Deployer.Controls;
+using DalsaTix.FormsServer.Html.Deployer.Controls.JavaScriptConstants;
+using DalsaTix.FormsServer.Html.Deployer.Controls.JavaScriptParameters;
+using DalsaTix.FormsServer.Html.Deployer.Controls.JavaScriptParameters.JavaScriptConstants;
 using DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment;
 using System.Diagnostics.CodeAnalysis;
+using DalsaTix.Common.CodeGenerators.JavaScript;
+using DalsaTix.FormsServer.Html.Constants;
 using Agility.Common.Validation;
 
 namespace DalsaTix.FormsServer.Html.Controls.Capture

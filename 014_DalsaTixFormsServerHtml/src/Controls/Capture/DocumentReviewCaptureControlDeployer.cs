@@ -1,3 +1,5 @@
+using DalsaTix.FormsServer.Html.ClientOperations;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.Utilities;

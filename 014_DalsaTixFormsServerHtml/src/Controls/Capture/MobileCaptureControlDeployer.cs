@@ -7,6 +7,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment;
 using System.Security.Permissions;

@@ -6,9 +6,13 @@ using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.Actions;
+using DalsaTix.Core.Model.Forms.Actions.CaptureActions;
+using DalsaTix.Core.Model.Forms.Actions.CommonActions;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
 
 namespace DalsaTix.FormsServer.Html.Controls.Capture

@@ -13,6 +13,7 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Forms;
+using DalsaTix.FormsServer.Html.Constants;
 using System.IO;
 using DalsaTix.Core.Model.Forms;
 

@@ -17,6 +17,7 @@ using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Lookups;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Forms;
 using DalsaTix.Common;

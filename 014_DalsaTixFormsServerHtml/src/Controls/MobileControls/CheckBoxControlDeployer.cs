@@ -7,6 +7,7 @@ using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 
 namespace DalsaTix.FormsServer.Html.Controls.MobileControls

@@ -6,6 +6,7 @@ using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.FormsServer.Html.Deployer;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Controls;
 
 namespace DalsaTix.FormsServer.Html.Controls.MobileControls

@@ -9,6 +9,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer;
 
     using FormTargetDevice = DalsaTix.Common.FormTargetDevice;

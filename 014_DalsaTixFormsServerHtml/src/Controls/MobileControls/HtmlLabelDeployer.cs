@@ -7,6 +7,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
+    using DalsaTix.FormsServer.Html.Constants;
 
     /// <summary>
     /// Class HtmlLabelDeployer.

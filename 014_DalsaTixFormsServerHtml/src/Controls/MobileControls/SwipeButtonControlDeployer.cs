@@ -10,6 +10,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Controls.MobileControls;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Controls;
     using System;
     using System.Diagnostics.CodeAnalysis;

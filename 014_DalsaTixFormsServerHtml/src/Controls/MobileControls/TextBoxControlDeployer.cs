@@ -15,6 +15,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
     using DalsaTix.Core.Model.Forms.Controls.MobileControls;
     using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.Core.Model.Interfaces.Services;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer;
 
     /// <summary>

@@ -1,5 +1,6 @@
 #region Using Directives
 
+using Agility.Common.Diagnostics;
 using Agility.Common.Validation;
 using DalsaTix.Core;
 using DalsaTix.Core.Model.Forms;

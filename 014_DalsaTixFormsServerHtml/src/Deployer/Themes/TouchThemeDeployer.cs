@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Forms;
+using DalsaTix.FormsServer.Html.Constants;
 using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.FormsServer.Html.Deployer.Themes

@@ -1,6 +1,7 @@
 using System;
 using System.Web;
 using DalsaTix.Common.Html;
+using DalsaTix.FormsServer.Deployer.Markup;
 using DalsaTix.Common;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.FormsServer;

@@ -13,6 +13,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
     using DalsaTix.Core.Model.Forms.ActionMenus;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer;
     using DalsaTix.FormsServer.Html.Deployer.Events;
     using DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment;

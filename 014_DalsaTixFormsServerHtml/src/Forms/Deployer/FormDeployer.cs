@@ -6,6 +6,7 @@ using System.Text;
 using Agility.Common;
 using Agility.Common.Validation;
 
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.FormsServer.Html.Deployer;

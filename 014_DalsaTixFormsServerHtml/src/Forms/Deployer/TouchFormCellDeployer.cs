@@ -4,6 +4,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Controls;
 using DalsaTix.FormsServer.Html.Controls.MobileControls;
 using DalsaTix.FormsServer.Html.Deployer.Controls;

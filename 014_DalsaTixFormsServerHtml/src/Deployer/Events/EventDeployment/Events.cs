@@ -1,4 +1,5 @@
 using System.Globalization;
+using Agility.Common.Extensions;
 using DalsaTix.FormsServer.Common;
 using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;

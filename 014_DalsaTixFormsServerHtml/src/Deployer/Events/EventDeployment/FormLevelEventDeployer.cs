@@ -9,6 +9,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
 
     /// <summary>
     /// Class that deploys form level events.

@@ -3,6 +3,7 @@ using Agility.Common.Validation;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
 
 
 namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment

@@ -2,6 +2,8 @@ using System.Globalization;
 using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.FormsServer.Html.Constants;
+using DalsaTix.FormsServer.Html.Resources;
 using DalsaTix.Common.CodeGenerators;
 
 namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment

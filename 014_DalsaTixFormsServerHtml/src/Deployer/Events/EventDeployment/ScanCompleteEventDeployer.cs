@@ -2,6 +2,7 @@ using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.FormsServer.Html.Constants;
 using System.Globalization;
 using DalsaTix.Common.CodeGenerators;
 

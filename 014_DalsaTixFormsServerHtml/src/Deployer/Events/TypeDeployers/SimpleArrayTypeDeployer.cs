@@ -12,6 +12,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
 
     /// <summary>
     /// Deploys arrays of simple values, built either from a list of sub-members or from a whole

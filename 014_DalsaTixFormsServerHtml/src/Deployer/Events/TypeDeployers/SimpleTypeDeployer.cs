@@ -10,6 +10,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Events;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.Integration.Common.Xml;
 
     /// <summary>

@@ -8,7 +8,9 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.Core.Model.Forms.Controls;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Forms;
+    using DalsaTix.FormsServer.Html.Js.Events;
     using System.Linq;
 
     /// <summary>

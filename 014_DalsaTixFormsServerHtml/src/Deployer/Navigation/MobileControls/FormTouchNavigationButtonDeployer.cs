@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Resources;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Forms;
 
 namespace DalsaTix.FormsServer.Html.Deployer.Navigation.MobileControls

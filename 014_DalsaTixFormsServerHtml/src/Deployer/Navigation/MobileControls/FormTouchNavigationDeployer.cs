@@ -5,6 +5,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Navigation.MobileControls
     using Agility.Common.Validation;
     using DalsaTix.Core.Model.Navigation;
     using DalsaTix.Core.Model.Variables;
+    using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Forms;
     using DalsaTix.FormsServer.Html.Navigation;
 

@@ -13,6 +13,7 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Variables;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Forms;
 using DalsaTix.FormsServer.Html.Navigation;
 

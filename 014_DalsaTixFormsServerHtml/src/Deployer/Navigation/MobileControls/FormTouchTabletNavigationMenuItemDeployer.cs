@@ -1,6 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model;
+using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.Core.Model.Navigation;
 
 namespace DalsaTix.FormsServer.Html.Deployer.Navigation.MobileControls
