@@ -9,7 +9,6 @@ using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Integration.CCM;
 using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
-using DalsaTix.FormsServer.Html.Translator;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
-using Agility.Common.Resources.Files;
 using DalsaTix.Common;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;

@@ -7,23 +7,15 @@ namespace DalsaTix.FormsServer.Html.Controls
     using System.Globalization;
     using System.Diagnostics.CodeAnalysis;
 
-    using Agility.Common.Logging;
     using Agility.Common.Validation;
     using DalsaTix.Common;
     using DalsaTix.Common.CodeGenerators;
-    using DalsaTix.Common.Exceptions;
-    using DalsaTix.Core.Model.Data;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Errors;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Core.Model.Forms.Events.Args;
-    using DalsaTix.Core.Model.Werkflow;
     using DalsaTix.FormsServer.Html.Constants;
-    using DalsaTix.FormsServer.Html.Controls.SilverlightSpecific;
     using DalsaTix.FormsServer.Html.Deployer;
-    using DalsaTix.Core.Model.Supra.Query;
 
     #endregion
 

@@ -9,7 +9,6 @@ namespace DalsaTix.FormsServer.Html.Controls
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.FormsServer.Html.Constants;
-    using DalsaTix.FormsServer.Html.Controls.Policies;
     using System.Diagnostics.CodeAnalysis;
     using DalsaTix.Core.Model.Enumerations;
     /// <summary>

@@ -8,11 +8,8 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.FormsServer.Html.Responses;
 
 using Agility.Common;
-using Agility.Common.Configuration;
-using Agility.Common.Logging;
 using Agility.Common.Validation;
 
 using DalsaTix.Common;
@@ -20,7 +17,6 @@ using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.Configuration;
 
 using DalsaTix.FormsServer.Html.Constants;
-using DalsaTix.FormsServer.Common.ServiceData;
 #endregion Using Directives
 
 namespace DalsaTix.FormsServer.Html.Controls

@@ -9,12 +9,10 @@ namespace DalsaTix.FormsServer.Html.Controls
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.FormsServer.Html.Constants;
-    using DalsaTix.FormsServer.Html.Controls.Policies;
 
     using DalsaTix.Core.Model.DotNet;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Security;
-    using DalsaTix.Core.Model.Validation;
 
     /// <summary>
     /// Control deployer class for Entity control

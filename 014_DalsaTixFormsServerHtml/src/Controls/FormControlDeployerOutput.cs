@@ -1,6 +1,5 @@
 using System;
 using DalsaTix.Common.CodeGenerators;
-using DalsaTix.FormsServer.Common.CodeGenerators;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.Common;
 using Agility.Common.Validation;

@@ -17,8 +17,6 @@ namespace DalsaTix.FormsServer.Html.Controls
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Core.Model.Forms.Events.Configuration;
-    using DalsaTix.Core.Providers.Exceptions;
     using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer;
     using DalsaTix.FormsServer.Html.Deployer.Events;

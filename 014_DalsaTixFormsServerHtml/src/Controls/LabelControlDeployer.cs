@@ -1,20 +1,15 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using Agility.Common.Diagnostics;
-using Agility.Common.Logging;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.Controls.Literals;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
-using DalsaTix.FormsServer.Html.Extensions;
-using DalsaTix.FormsServer.Html.StylesMappings.Controls;
 using DalsaTix.Common.CodeGenerators;
 
 namespace DalsaTix.FormsServer.Html.Controls

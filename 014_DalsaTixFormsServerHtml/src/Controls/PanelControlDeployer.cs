@@ -1,15 +1,12 @@
 using System.Linq;
-using Agility.Common.Diagnostics;
 using DalsaTix.Common;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.Controls.Literals;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
-using DalsaTix.FormsServer.Html.Extensions;
 
 namespace DalsaTix.FormsServer.Html.Controls
 {

@@ -7,7 +7,6 @@ using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.FormsServer.Html.Constants;
-using DalsaTix.FormsServer.Html.Controls.Properties;
 
 namespace DalsaTix.FormsServer.Html.Controls
 {

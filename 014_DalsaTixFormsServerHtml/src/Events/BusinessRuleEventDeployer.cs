@@ -4,14 +4,10 @@ namespace DalsaTix.FormsServer.Html.Events
     using DalsaTix.Common.CodeGenerators;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
-    using DalsaTix.Core.Model.Forms.Conversions;
     using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.Core.Model.Variables;
     using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Forms;
-    using DalsaTix.FormsServer.Html.XmlHandlers;
-    using DalsaTix.Integration.Common.XmlHandling;
-    using DalsaTix.Integration.Common.XmlHandling.BusinessRules;
 
     /// <summary>
     /// Adds no behaviour of its own. The constructor and every override pass their arguments

@@ -6,7 +6,6 @@ using Agility.Common.Validation;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Forms.Calculations;
 using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Forms;
 

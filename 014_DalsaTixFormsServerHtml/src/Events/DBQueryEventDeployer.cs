@@ -5,16 +5,10 @@ namespace DalsaTix.FormsServer.Html.Events
     using DalsaTix.Core;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
-    using DalsaTix.Core.Model.Forms.Conversions;
     using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.FormsServer.Html.CodeGenerators;
     using DalsaTix.FormsServer.Html.Constants;
-    using DalsaTix.FormsServer.Html.Extensions;
     using DalsaTix.FormsServer.Html.Forms;
-    using DalsaTix.FormsServer.Html.XmlHandlers;
-    using DalsaTix.Integration.Common.XmlHandling;
-    using DalsaTix.Integration.Model.Forms.Events.BusinessRule;
 
     /// <summary>
     /// Database-query events are deployed by the shared .NET event handling unchanged, since the

@@ -5,7 +5,6 @@ using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.FormsServer.Common.CodeGenerators;
 using DalsaTix.FormsServer.Html.Deployer.Events;
 using DalsaTix.FormsServer.Html.Forms;
 

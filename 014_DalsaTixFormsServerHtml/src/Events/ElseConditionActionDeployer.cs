@@ -1,10 +1,8 @@
 using System;
 using Agility.Common.Validation;
 using DalsaTix.Common.CodeGenerators;
-using DalsaTix.Common.Forms.FunctionParsing;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.FormsServer.Common.FormEvents;
 using DalsaTix.FormsServer.Html.Forms;
 
 namespace DalsaTix.FormsServer.Html.Events

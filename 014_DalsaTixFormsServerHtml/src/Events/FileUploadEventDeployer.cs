@@ -1,7 +1,5 @@
 #region Using Directives
 
-using Agility.Common.Diagnostics;
-using Agility.Common.Utilities;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
@@ -10,9 +8,7 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.FormsServer.Html.Constants;
-using DalsaTix.FormsServer.Html.Constants.JavaScript;
 using DalsaTix.FormsServer.Html.Forms;
-using DalsaTix.Scripting.Helpers;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;

@@ -5,7 +5,6 @@ namespace DalsaTix.FormsServer.Html.Events
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using System.Text;
-    using Agility.Common.Extensions;
     using Agility.Common.Validation;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model;

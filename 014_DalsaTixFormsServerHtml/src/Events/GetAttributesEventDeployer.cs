@@ -1,14 +1,10 @@
 namespace DalsaTix.FormsServer.Html.Events
 {
     using Agility.Common.Validation;
-    using DalsaTix.Core.Model.Collections;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Core.Model.ParameterMappings;
     using DalsaTix.Core.Model.Variables;
     using DalsaTix.FormsServer.Html.Controls;
-    using DalsaTix.FormsServer.Html.EventDeployers;
-    using DalsaTix.FormsServer.Html.Security;
 
     /// <summary>
     /// Class GetAttributesEventDeployer.

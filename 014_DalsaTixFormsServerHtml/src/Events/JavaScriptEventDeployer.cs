@@ -7,12 +7,10 @@ namespace DalsaTix.FormsServer.Html.Events
 
     using Agility.Common.Validation;
 
-    using DalsaTix.Core.Model.Collections;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.FormsServer.Html.Constants;
-    using DalsaTix.FormsServer.Html.Exceptions;
     using DalsaTix.FormsServer.Html.Forms;
 
     /// <summary>

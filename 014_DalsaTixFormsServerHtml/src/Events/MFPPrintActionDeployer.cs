@@ -6,10 +6,7 @@ using System.Text;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.FormsServer.Common.Constants;
-using DalsaTix.FormsServer.Common.Extensions;
 using DalsaTix.FormsServer.Html.Constants;
-using DalsaTix.FormsServer.Html.Enums;
 using DalsaTix.FormsServer.Html.Forms;
 
 namespace DalsaTix.FormsServer.Html.Events

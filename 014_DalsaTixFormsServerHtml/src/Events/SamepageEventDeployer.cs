@@ -10,7 +10,6 @@ using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Pages;
 using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Forms;
 using DalsaTix.FormsServer.Common;

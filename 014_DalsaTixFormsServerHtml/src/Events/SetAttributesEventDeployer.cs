@@ -1,17 +1,12 @@
 #region Usings
 
-using DalsaTix.Core.Model.DotNet.Attribute;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Forms.Pages;
 using DalsaTix.FormsServer.Html.Forms;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.DotNet;
-using DalsaTix.Core.Model.DotNet.AUF.ActionManager;
-using DalsaTix.Core.Model.DotNet.Conditions;
 using DalsaTix.Common.CodeGenerators;
-using DalsaTix.Core.Model.Forms.Validation;
 #endregion
 
 namespace DalsaTix.FormsServer.Html.Events

@@ -1,18 +1,10 @@
 using System.Diagnostics.CodeAnalysis;
 using Agility.Common.Validation;
 using DalsaTix.Common.CodeGenerators;
-using DalsaTix.Common.TransferDataModel.Forum;
 using DalsaTix.Core;
-using DalsaTix.Core.DataAccess;
-using DalsaTix.Core.DataAccess.Managers;
-using DalsaTix.Core.DataAccess.ModelTransferMapper.Forum;
-using DalsaTix.Core.DataAccess.Report;
-using DalsaTix.Core.DataAccess.ReportWrapper;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Reports.Prompts;
-using DalsaTix.Core.Model.SystemSettings;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.FormsServer.Html.Forms;
 using Form = DalsaTix.Core.Model.Forms.Form;

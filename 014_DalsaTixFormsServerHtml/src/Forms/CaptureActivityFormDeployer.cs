@@ -16,13 +16,9 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Deployer.Events;
-using DalsaTix.FormsServer.Html.Deployer.HTML.EventDeployers;
 using DalsaTix.FormsServer.Html.Forms.Deployer;
-using DalsaTix.FormsServer.Html.Deployer.Workspace;
 using DalsaTix.FormsServer.Html.Events;
 using DalsaTix.Common;
-using DalsaTix.FormsServer.Html.Deployer.Workspace.Capture.ErrorHandling;
-using DalsaTix.FormsServer.Html.Deployer.HTML.EventDeployers.Capture;
 
 #endregion
 

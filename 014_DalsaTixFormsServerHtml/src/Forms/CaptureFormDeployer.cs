@@ -5,8 +5,6 @@ using System.Linq;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
-using DalsaTix.Core.Model.Bpm;
-using DalsaTix.Core.Model.Bpm.ProcessElements.Tasks;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
@@ -14,12 +12,9 @@ using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
-using DalsaTix.FormsServer.Html.Deployer.FormControlDeployers.ControlHelpers;
 using DalsaTix.FormsServer.Html.Forms.Deployer;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core;
-using DalsaTix.Common.CodeGenerators.ExtJsControls;
-using DalsaTix.Common.CodeGenerators.OptionDictionaries;
 
 namespace DalsaTix.FormsServer.Html.Forms
 {

@@ -6,9 +6,6 @@ using System.Resources;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
-using DalsaTix.Common.DeploymentTracing;
-using DalsaTix.Common.Helpers;
-using DalsaTix.Common.ResourceManagers;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
@@ -16,11 +13,9 @@ using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.FormsServer.Common;
-using DalsaTix.FormsServer.Common.Interfaces;
 using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Forms.Deployer;
-using DalsaTix.Scripting.Model.Scripts;
 
 #pragma warning disable 436 //warning CEE1020: The type 'IDeploymentTracer' in 'Source\FormsServer\FormsServerMethodsCommon\Interfaces\IDeploymentTracer.cs' conflicts with the imported type 'DalsaTix.FormsServer.Common.Interfaces.IDeploymentTracer' in 'Source\FormsServer\FormsServerCommon\Interfaces\IDeploymentTracer.cs'. Using the type defined in source file 'Source\FormsServer\FormsServerMethodsCommon\Interfaces\IDeploymentTracer.cs
 namespace DalsaTix.FormsServer.Html.Forms

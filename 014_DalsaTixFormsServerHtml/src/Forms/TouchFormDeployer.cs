@@ -12,7 +12,6 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using Agility.Common.Validation;
 using Agility.Common;
-using DalsaTix.Core.Model.TagNames;
 
 namespace DalsaTix.FormsServer.Html.Forms
 {

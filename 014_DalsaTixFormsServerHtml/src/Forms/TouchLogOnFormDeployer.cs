@@ -4,7 +4,6 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.FormsServer.Common.Scripting;
 
 namespace DalsaTix.FormsServer.Html.Forms
 {

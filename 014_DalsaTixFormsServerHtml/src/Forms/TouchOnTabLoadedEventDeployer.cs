@@ -1,30 +1,16 @@
 using System;
-using Agility.Common.CodeGenerators;
-using Agility.Common.Sheets;
-using Agility.Common.Sheets.Elements.TableAction;
 using Agility.Common.Validation;
 using DalsaTix.Common.CodeGenerators;
-using DalsaTix.Common.Exceptions;
-using DalsaTix.Core.Common.Caching;
-using DalsaTix.Core.Common.Dependency;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Application;
 using DalsaTix.Core.Model.Common;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.DataBinding;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Validations;
 using DalsaTix.FormsServer.Html.Constants;
-using DalsaTix.FormsServer.Html.Resources;
-using DalsaTix.FormsServer.Html.ValidationHelper;
-using DalsaTix.Core.Common.Resources;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment;
-using DalsaTix.FormsServer.Html.LayoutOutput;
-using DalsaTix.FormsServer.Html.LayoutOutput.TouchLayoutOutput.Resources;
 
 namespace DalsaTix.FormsServer.Html.Forms
 {

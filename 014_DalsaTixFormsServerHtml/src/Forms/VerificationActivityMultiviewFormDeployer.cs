@@ -1,7 +1,6 @@
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Forms.FormProperties;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Common;
 

@@ -4,7 +4,6 @@ using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
 using DalsaTix.FormsServer.Html.Forms.Deployer;
 using Agility.Common;
-using Agility.Common.Navigation;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Entities;
@@ -14,24 +13,15 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.FormsServer.Html.Forms;
-using DalsaTix.FormsServer.Html.Forms.Toolbars.Event.Complete;
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Web;
-using KTA.DocumentServices.ThinClient.Model.Common.Navigation;
 using DalsaTix.Core.Model.Factories;
 using System.ServiceModel;
 using DalsaTix.FormsServer.Common;
-using Agility.Common.Navigation.Document;
-using KTA.DocumentServices.ThinClient.Model.Common.Configuration;
-using KTA.DocumentServices.ThinClient.Model.Common.Data;
 using System.Text;
-using DalsaTix.Integration.Model.TransformEngine;
-using DalsaTix.Core.Model.Services;
-using DalsaTix.FormsServer.Html.Common;
 using DalsaTix.Scripting;
-using DalsaTix.Forms.Custom.Data;
 
 namespace DalsaTix.FormsServer.Html.Navigation
 {

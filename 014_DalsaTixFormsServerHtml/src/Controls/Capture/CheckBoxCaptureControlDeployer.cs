@@ -10,11 +10,8 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Events.FormActions;
 using DalsaTix.FormsServer.Html.Constants;
-using DalsaTix.FormsServer.Html.Controllers;
 using DalsaTix.FormsServer.Html.Deployer;
-using DalsaTix.Scripting.JavaScript;
 using DalsaTix.Scripting;
 
 namespace DalsaTix.FormsServer.Html.Controls.Capture

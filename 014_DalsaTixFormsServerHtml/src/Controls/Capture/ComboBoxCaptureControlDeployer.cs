@@ -17,14 +17,10 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Core.Model.Forms.Events.EventAction;
     using DalsaTix.Core.Model.Integration;
     using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Deployer;
-    using DalsaTix.FormsServer.Html.Scripting;
-    using DalsaTix.FormsServer.Html.ServerEvents;
     using DalsaTix.Integration.Common;
-    using DalsaTix.FormsServer.Common.Events;
     #endregion
 
     /// <summary>

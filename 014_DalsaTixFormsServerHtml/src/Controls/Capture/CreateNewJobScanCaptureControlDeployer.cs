@@ -6,7 +6,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.VariableDefinitions;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Forms;
@@ -15,17 +14,11 @@ using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.FormsServer.Html.Constants;
-using DalsaTix.FormsServer.Html.Controls.Capture.CaptureUtility;
 using DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment;
 using DalsaTix.FormsServer.Html.Deployer;
-using DalsaTix.FormsServer.Html.Controls.Capture.CaptureComponentDeployments;
 using DalsaTix.FormsServer.Html.Forms;
-using DalsaTix.FormsServer.Html.Controls.Capture.DocumentViewComponentDeployment;
-using DalsaTix.FormsServer.Html.Controls.Capture.VariantComponentDeployment;
 using DalsaTix.Core.Model.Lookups;
-using DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment.ClientSideEvents;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
-using Agility.Scripting;
 
 
 namespace DalsaTix.FormsServer.Html.Controls.Capture

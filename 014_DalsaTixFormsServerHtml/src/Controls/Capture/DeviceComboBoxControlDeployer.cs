@@ -1,7 +1,4 @@
 using System;
-using DalsaTix.FormsServer.Html.Common;
-using DalsaTix.FormsServer.Html.ControlDeployers;
-using DalsaTix.FormsServer.Html.Controls.Core;
 using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.Utilities;
@@ -12,7 +9,6 @@ using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
-using DalsaTix.Core.Model.Forms.Controls.ContainerControls;
 using DalsaTix.Core.Model.Lookups;
 
 

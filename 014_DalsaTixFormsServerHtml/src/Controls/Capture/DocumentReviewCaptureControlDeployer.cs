@@ -1,4 +1,3 @@
-using DalsaTix.FormsServer.Html.ClientOperations;
 using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;

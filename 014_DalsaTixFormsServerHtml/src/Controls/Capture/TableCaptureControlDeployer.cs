@@ -10,11 +10,8 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.Supporting;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
-using DalsaTix.Core.Model.Forms.Supporting.Layouts;
 using DalsaTix.FormsServer.Html.Deployer;
-using DalsaTix.FormsServer.Html.Deployer.EventCode;
 
 namespace DalsaTix.FormsServer.Html.Controls.Capture
 {

@@ -22,10 +22,8 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Model.Interfaces.Services.Responses;
 using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
-using DalsaTix.FormsServer.Html.Deployer.Behaviours;
 using DalsaTix.FormsServer.Html.Deployer.Events;
 using DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment;
 

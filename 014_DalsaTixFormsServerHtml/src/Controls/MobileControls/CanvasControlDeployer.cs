@@ -2,14 +2,11 @@ using System;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
-using DalsaTix.Common.CodeGenerators.JavaScript;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Forms.Actions;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.FormsServer.Html.Deployer;
 using System.Globalization;
-using DalsaTix.FormsServer.Html.Models.Controls.MobileControls;
 using DalsaTix.Core.Model.Enumerations;
 
 namespace DalsaTix.FormsServer.Html.Controls.MobileControls

@@ -9,7 +9,6 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.FormsServer.Deployer;
 using DalsaTix.FormsServer.Html.Deployer;
 
 namespace DalsaTix.FormsServer.Html.Controls.MobileControls

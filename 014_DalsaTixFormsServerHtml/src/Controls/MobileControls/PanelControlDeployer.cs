@@ -1,21 +1,16 @@
 using System.Globalization;
-using Agility.Common.Diagnostics;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.Controls.Literals;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Deployer;
-using DalsaTix.FormsServer.Html.Extensions;
 using Common = DalsaTix.Common;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using DalsaTix.Common.CodeGenerators;
-using DalsaTix.FormsServer.Html.Services;
-using DalsaTix.FormsServer.Html.Services.MobileData;
 
 namespace DalsaTix.FormsServer.Html.Controls.MobileControls
 {

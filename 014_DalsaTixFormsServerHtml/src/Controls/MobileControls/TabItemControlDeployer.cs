@@ -12,7 +12,6 @@ using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.FormsServer.Html.Constants;
 using DalsaTix.FormsServer.Html.Forms;
 using DalsaTix.FormsServer.Html.Forms.Deployer;
-using DalsaTix.FormsServer.Html.Forms.Definition;
 using DalsaTix.FormsServer.Html.Controls;
 
 namespace DalsaTix.FormsServer.Html.Controls.MobileControls

@@ -8,7 +8,6 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Core.Model.Forms.ExternalResources;
     using Agility.Common.Validation;
 
     /// <summary>

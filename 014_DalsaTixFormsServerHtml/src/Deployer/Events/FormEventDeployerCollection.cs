@@ -1,7 +1,5 @@
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Repository;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.CaptureModel;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.FormsServer.Html.Events;
 

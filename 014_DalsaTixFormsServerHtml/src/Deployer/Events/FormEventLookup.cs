@@ -1,6 +1,5 @@
 #region Using Directives
 
-using Agility.Common.Diagnostics;
 using Agility.Common.Validation;
 using DalsaTix.Core;
 using DalsaTix.Core.Model.Forms;

@@ -3,19 +3,16 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Xml.Serialization;
 
-using Agility.Common.Flow;
 using Agility.Common.Validation;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.XmlUtilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Workflow.Activities.ApplicationActivities;
 using DalsaTix.FormsServer.Html.Constants;
 
 namespace DalsaTix.FormsServer.Html.Deployer.Events {

@@ -3,7 +3,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core;
 using DalsaTix.Core.Das;
-using DalsaTix.Core.Model.CaptureModel;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;

@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using DalsaTix.Common.Html;
-using DalsaTix.FormsServer.Deployer.Markup;
 using DalsaTix.Common;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.FormsServer;

@@ -1,6 +1,5 @@
 using System.Web;
 using DalsaTix.Common.Html;
-using DalsaTix.FormsServer.Deployer.Markup;
 using DalsaTix.Common;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.FormsServer;

@@ -1,15 +1,12 @@
 #region Using Directives
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Common.Validation;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.FormsServer.Html.Deployer.HTML;
 using DalsaTix.Common.Html;
 using DalsaTix.Common;
-using DalsaTix.FormsServer.Html.Deployer.HTML.EventDeployers;
 using DalsaTix.FormsServer.Html.Deployer;
 #endregion
 

@@ -2,9 +2,7 @@ using DalsaTix.Common;
 using DalsaTix.Common.Html;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.FormsServer.Common.ConfigurationUpdate;
 using System.IO;
-using DalsaTix.Core.Model.Forms.ExpandedFormModel;
 using DalsaTix.FormsServer.Html.Constants;
 
 namespace DalsaTix.FormsServer.Html.Forms.Deployer

@@ -8,7 +8,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.Forms.Controls.Capture;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;

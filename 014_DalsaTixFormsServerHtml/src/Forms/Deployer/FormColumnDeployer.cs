@@ -1,7 +1,6 @@
 #region using
 
 using System;
-using DalsaTix.Core.Model.Database;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
@@ -9,7 +8,6 @@ using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.FormsServer.Html.Helpers;
 using System.Globalization;
 using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;

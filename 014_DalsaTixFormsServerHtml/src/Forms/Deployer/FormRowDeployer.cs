@@ -3,7 +3,6 @@ using System.Linq;
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Common.Resources;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Common;

@@ -1,7 +1,6 @@
 #region using
 
 using DalsaTix.Common;
-using DalsaTix.Core.Model.Database;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
@@ -11,8 +10,6 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.FormsServer.Html.Controls;
 using DalsaTix.FormsServer.Html.Controls.MobileControls;
-using DalsaTix.FormsServer.Html.Helpers;
-using DalsaTix.FormsServer.Html.Controls.MobileControls.Container;
 using Agility.Common.Validation;
 
 #endregion using

@@ -3,7 +3,6 @@ using Agility.Common;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.FormsServer.Html.Constants;
-using DalsaTix.FormsServer.Html.Resources;
 using DalsaTix.Common.CodeGenerators;
 
 namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Events.Actions;
 
 namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
 {

@@ -1,14 +1,8 @@
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Events.Actions;
-using DalsaTix.Core.Model.Forms.Views;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.FormsServer.Common;
-using DalsaTix.FormsServer.Common.Configuration;
-using DalsaTix.FormsServer.Common.Formats.AgilityFormsServerApi;
-using DalsaTix.FormsServer.Common.Helpers;
-using DalsaTix.FormsServer.Common.MetadataStore;
 using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment

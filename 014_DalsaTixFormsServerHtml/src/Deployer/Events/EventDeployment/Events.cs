@@ -1,5 +1,4 @@
 using System.Globalization;
-using Agility.Common.Extensions;
 using DalsaTix.FormsServer.Common;
 using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;

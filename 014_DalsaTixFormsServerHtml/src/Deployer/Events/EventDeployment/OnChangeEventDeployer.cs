@@ -4,7 +4,6 @@ using DalsaTix.Core.Model.Forms.Events;
 using System.Globalization;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.FormsServer.Html.Constants;
-using DalsaTix.FormsServer.Html.Resources;
 using DalsaTix.Common.CodeGenerators;
 
 namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment

@@ -1,8 +1,6 @@
 using System;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Events.Actions;
-using DalsaTix.FormsServer.Common.Formats.AgilityFormsServerApi;
 
 namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
 {

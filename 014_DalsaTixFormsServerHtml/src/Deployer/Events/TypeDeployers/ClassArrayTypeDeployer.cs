@@ -11,7 +11,6 @@ using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using DalsaTix.Core.Model.Forms.Events;
-using DalsaTix.Core.Model.Forms.Table;
 using DalsaTix.FormsServer.Html.Constants;
 
 

@@ -7,7 +7,6 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Events;
     using DalsaTix.FormsServer.Html.Constants;
-    using DalsaTix.FormsServer.Html.Js.Events;
     using System.Globalization;
 
     /// <summary>

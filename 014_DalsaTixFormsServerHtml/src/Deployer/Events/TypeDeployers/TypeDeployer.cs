@@ -10,7 +10,6 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
     using DalsaTix.Core.Model.Forms.Controls;
     using DalsaTix.FormsServer.Html.Constants;
     using DalsaTix.FormsServer.Html.Forms;
-    using DalsaTix.FormsServer.Html.Js.Events;
     using System.Linq;
 
     /// <summary>
