@@ -318,8 +318,8 @@ namespace DalsaTix.Common.CodeGenerators
         /// Add code to the code area
         /// </summary>
         /// <param name="codeStatement">Code to add</param>
-        /// <param name="indentLevel">Level for indents</param>
-        public void AddCodeStatement(string codeStatement, IndentLevel indentLevel)
+        /// <param name="indentLevel">Level for indents (by default that of a method, as in StartMethod)</param>
+        public void AddCodeStatement(string codeStatement, IndentLevel indentLevel = IndentLevel.MethodLevel1)
         {
             ArgumentValidator.ValidateForNotNull("codeStatement", codeStatement);
 
@@ -354,7 +354,7 @@ namespace DalsaTix.Common.CodeGenerators
         /// </summary>
         /// <param name="comment">comment regarding step</param>
         /// <param name="indentLevel">level of comment added to the numbering</param>
-        public void AddInitializationCommentStatement(string comment, IndentLevel indentLevel)
+        public void AddInitializationCommentStatement(string comment, IndentLevel indentLevel = IndentLevel.MethodLevel1)
         {
             ArgumentValidator.ValidateStringForNotNullOrEmpty("comment", comment);
             if (!comment.StartsWith("//", StringComparison.OrdinalIgnoreCase))
@@ -377,7 +377,7 @@ namespace DalsaTix.Common.CodeGenerators
         /// </summary>
         /// <param name="comment">comment regarding step</param>
         /// <param name="indentLevel">level of comment added to the numbering</param>
-        public void AddCommentStatement(string comment, IndentLevel indentLevel)
+        public void AddCommentStatement(string comment, IndentLevel indentLevel = IndentLevel.MethodLevel1)
         {
             ArgumentValidator.ValidateStringForNotNullOrEmpty("comment", comment);
 
