@@ -79,5 +79,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Certificate,
+        [EnumMember] CustomHtml = 11,
+        [EnumMember] EE_CSS = 12,
+        [EnumMember] Stylesheet = 13,
     }
 }

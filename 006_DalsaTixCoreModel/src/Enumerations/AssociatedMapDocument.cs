@@ -25,5 +25,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         All,
+        [EnumMember] Display = 3,
     }
 }

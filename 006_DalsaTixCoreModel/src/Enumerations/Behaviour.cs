@@ -20,5 +20,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         RestrictedContent,
+        [EnumMember] Editable = 2,
+        [EnumMember] ReadWrite = 3,
     }
 }

@@ -25,5 +25,14 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         RoundedCornerWithoutBorder,
+        [EnumMember] All = 3,
+        [EnumMember] Default = 4,
+        [EnumMember] NoViewableBorder = 5,
+        [EnumMember] None = 6,
+        [EnumMember] RegularViewableBorder = 7,
+        [EnumMember] Rounded = 8,
+        [EnumMember] RoundedCorner = 9,
+        [EnumMember] RoundedCornersNoViewableBorder = 10,
+        [EnumMember] Single = 11,
     }
 }

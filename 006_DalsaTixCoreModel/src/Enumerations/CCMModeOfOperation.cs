@@ -15,6 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Review,
 
         [EnumMember]
-        Rerun
+        Rerun,
+        [EnumMember] StoreLater = 3,
     }
 }

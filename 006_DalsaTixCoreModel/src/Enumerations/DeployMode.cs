@@ -16,6 +16,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Specifies a debug process that can be stepped within Integration Studio
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Debug
+        Debug,
+        Default = 2,
+        Preview = 3,
     }
 }

@@ -17,5 +17,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         ValueAndText,
+        Columns = 2,
+        Dual = 3,
+        SeparateText = 4,
     }
 }

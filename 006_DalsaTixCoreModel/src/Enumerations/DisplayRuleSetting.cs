@@ -58,6 +58,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Element type is collapse
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Collapse
+        Collapse,
+        Disable = 9,
+        Enable = 10,
+        EnableMandatory = 11,
+        Show = 12,
+        ToggleCollapse = 13,
+        ToggleExpand = 14,
     }
 }

@@ -36,6 +36,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Email = 8,
         [EnumMember]
-        Url = 9
+        Url = 9,
+        [EnumMember] Anything = 10,
+        [EnumMember] DateTime = 11,
+        [EnumMember] Integer = 12,
+        [EnumMember] Number = 13,
+        [EnumMember] Percentage = 14,
+        [EnumMember] TextBox = 15,
+        [EnumMember] URL = 16,
     }
 }

@@ -15,6 +15,28 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Flow layout.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Flow
+        Flow,
+        Absolute = 2,
+        Anchor = 3,
+        Flex = 4,
+        FlexibleFullScreen = 5,
+        FlexibleHalfScreen = 6,
+        Fluid = 7,
+        Free = 8,
+        FullScreen = 9,
+        Grid = 10,
+        Horizontal = 11,
+        Import = 12,
+        ListBased = 13,
+        MobileResponsive = 14,
+        Percentage = 15,
+        ResponseDesign = 16,
+        ScrollVertically = 17,
+        SingleColumn = 18,
+        Static = 19,
+        Tablet = 20,
+        Traditional = 21,
+        TwoColumn = 22,
+        Vertical = 23,
     }
 }

@@ -15,6 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Released.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Released
+        Released,
+        Active = 2,
     }
 }

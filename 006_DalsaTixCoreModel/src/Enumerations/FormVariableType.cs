@@ -40,6 +40,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Data object.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        DataObject = 6
+        DataObject = 6,
+        Table = 7,
     }
 }

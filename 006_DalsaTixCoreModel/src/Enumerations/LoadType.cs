@@ -11,6 +11,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         EntireForm,
         [EnumMember]
-        ContentOnly
+        ContentOnly,
+        [EnumMember] Initialized = 2,
+        [EnumMember] OnDemand = 3,
+        [EnumMember] Page = 4,
+        [EnumMember] menu = 5,
     }
 }

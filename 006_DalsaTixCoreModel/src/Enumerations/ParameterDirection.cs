@@ -11,6 +11,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Input,
         [EnumMember]
-        Return
+        Return,
+        [EnumMember] IN = 2,
+        [EnumMember] OUT = 3,
+        [EnumMember] Out = 4,
+        [EnumMember] ReturnValue = 5,
     }
 }

@@ -32,6 +32,22 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ScanVrsProfile,
         [EnumMember]
-        Control
+        Control,
+        [EnumMember] Class = 12,
+        [EnumMember] Client = 13,
+        [EnumMember] Constant = 14,
+        [EnumMember] CurrentContextValue = 15,
+        [EnumMember] Custom = 16,
+        [EnumMember] ExpressionBuilder = 17,
+        [EnumMember] Global = 18,
+        [EnumMember] INLINE = 19,
+        [EnumMember] Literal = 20,
+        [EnumMember] Manual = 21,
+        [EnumMember] Mapped = 22,
+        [EnumMember] Path = 23,
+        [EnumMember] Server = 24,
+        [EnumMember] Static = 25,
+        [EnumMember] Undefined = 26,
+        [EnumMember] eLocal = 27,
     }
 }

@@ -13,6 +13,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Advanced,
         [EnumMember]
-        All
+        All,
+        [EnumMember] Display = 3,
     }
 }

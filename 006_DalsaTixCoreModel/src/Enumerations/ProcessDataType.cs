@@ -34,6 +34,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Label,
         [EnumMember]
-        Currency
+        Currency,
+        [EnumMember] EntityCollection = 13,
     }
 }

@@ -33,6 +33,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Redirect the URL to Same View
         /// </summary>
         [EnumMember]
-        CurrentView = 3
+        CurrentView = 3,
+        [EnumMember] Browser = 4,
+        [EnumMember] CurrentForm = 5,
+        [EnumMember] SameWindow = 6,
     }
 }

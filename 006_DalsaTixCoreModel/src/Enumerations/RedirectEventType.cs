@@ -39,6 +39,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Define CaptureOriginRedirect type.
         /// </summary>
         [EnumMember]
-        Insight = 4
+        Insight = 4,
+        [EnumMember] AnotherFormComponent = 5,
+        [EnumMember] Back = 6,
+        [EnumMember] PreviousForm = 7,
+        [EnumMember] SessionProperties = 8,
+        [EnumMember] ToAnotherForm = 9,
     }
 }

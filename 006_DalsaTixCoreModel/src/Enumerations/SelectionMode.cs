@@ -30,6 +30,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing all the nodes in the data object backbone
         /// </summary>
         [EnumMember]
-        All
+        All,
+        [EnumMember] LastSelection = 4,
+        [EnumMember] SingleRow = 5,
+        [EnumMember] Unspecified = 6,
     }
 }

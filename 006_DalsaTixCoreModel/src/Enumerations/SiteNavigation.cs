@@ -13,6 +13,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         ///  Site vertical navigation
         /// </summary>
-        SiteVertical = 1
+        SiteVertical = 1,
+        Horizontal = 2,
+        Vertical = 3,
     }
 }

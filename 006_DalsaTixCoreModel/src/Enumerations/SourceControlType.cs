@@ -150,6 +150,14 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing metadata
         /// </summary>
         [EnumMember]
-        Metadata
+        Metadata,
+        [EnumMember] CalendarWithTime = 24,
+        [EnumMember] CaptureInterface = 25,
+        [EnumMember] ServerDocument = 26,
+        [EnumMember] SessionVariable = 27,
+        [EnumMember] SharedStorage = 28,
+        [EnumMember] Text = 29,
+        [EnumMember] UserVariable = 30,
+        [EnumMember] WebServiceQueryField = 31,
     }
 }

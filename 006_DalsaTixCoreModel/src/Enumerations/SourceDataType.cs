@@ -60,6 +60,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Data type as data object
         /// </summary>
         [EnumMember]
-        DataObject
+        DataObject,
+        [EnumMember] DateTime = 9,
+        [EnumMember] Float = 10,
+        [EnumMember] Integer = 11,
+        [EnumMember] Long = 12,
+        [EnumMember] Text = 13,
     }
 }

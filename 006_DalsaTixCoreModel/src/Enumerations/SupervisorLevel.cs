@@ -30,6 +30,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Nine = 9,
         [EnumMember]
-        Ten = 10
+        Ten = 10,
+        [EnumMember] None = 11,
     }
 }

@@ -18,6 +18,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Number,
         [EnumMember]
-        Date
+        Date,
+        [EnumMember] Button = 5,
+        [EnumMember] Checkbox = 6,
+        [EnumMember] Dropdown = 7,
+        [EnumMember] Label = 8,
+        [EnumMember] Textbox = 9,
     }
 }

@@ -20,6 +20,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Boolean,
         [EnumMember]
-        Decimal
+        Decimal,
+        [EnumMember] DateTime = 6,
     }
 }

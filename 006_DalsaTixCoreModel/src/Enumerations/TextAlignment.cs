@@ -13,6 +13,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Center = 1,
         [EnumMember]
-        Right = 2
+        Right = 2,
+        [EnumMember] Standard = 3,
     }
 }

@@ -19,6 +19,16 @@ namespace DalsaTix.Core.Model.Enumerations
         Single,
         [EnumMember]
         [System.ComponentModel.Description("Multiple")]
-        Multiple
+        Multiple,
+        [EnumMember] AdjustableDualPanel = 3,
+        [EnumMember] BothSeparate = 4,
+        [EnumMember] DEFAULT_VALUE = 5,
+        [EnumMember] Default = 6,
+        [EnumMember] DisplayBoth = 7,
+        [EnumMember] DisplayImageOnly = 8,
+        [EnumMember] DocumentPanelOnly = 9,
+        [EnumMember] DualPanel = 10,
+        [EnumMember] Inherit = 11,
+        [EnumMember] SHOW = 12,
     }
 }

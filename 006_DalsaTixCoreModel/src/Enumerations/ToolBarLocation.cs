@@ -18,6 +18,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Bottom Toolbar
         /// </summary>
         [EnumMember]
-        Bottom
+        Bottom,
+        [EnumMember] Footer = 2,
+        [EnumMember] Header = 3,
     }
 }

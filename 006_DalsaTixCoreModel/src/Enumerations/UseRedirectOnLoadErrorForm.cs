@@ -19,5 +19,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Form,
+        [EnumMember] RedirectToForm = 2,
+        [EnumMember] Yes = 3,
     }
 }

@@ -32,5 +32,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         SiteVariable,
+        [EnumMember] Control = 5,
+        [EnumMember] Given = 6,
+        [EnumMember] String = 7,
     };
 }

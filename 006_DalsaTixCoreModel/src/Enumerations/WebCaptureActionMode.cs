@@ -156,6 +156,26 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Add sticky note
         /// </summary>
         [EnumMember]
-        AddStickyNote
+        AddStickyNote,
+        [EnumMember] DeleteSelectedPage = 25,
+        [EnumMember] DrawFreehandAnnotation = 26,
+        [EnumMember] DrawHighlightAnnotation = 27,
+        [EnumMember] DrawLineAnnotation = 28,
+        [EnumMember] DrawRedactionAnnotation = 29,
+        [EnumMember] DrawTextAnnotation = 30,
+        [EnumMember] ImportFiles = 31,
+        [EnumMember] MoveSelectedPageDown = 32,
+        [EnumMember] MoveSelectedPageUp = 33,
+        [EnumMember] SaveAndCleanup = 34,
+        [EnumMember] ScanMode = 35,
+        [EnumMember] ScanToDocumentAddNewDocument = 36,
+        [EnumMember] ScanToDocumentNewWindow = 37,
+        [EnumMember] ScanToFolderAddNewDocument = 38,
+        [EnumMember] ScanToFolderNewWindow = 39,
+        [EnumMember] ShowNextPage = 40,
+        [EnumMember] ShowPreviousPage = 41,
+        [EnumMember] ZoomActualSize = 42,
+        [EnumMember] ZoomBestFit = 43,
+        [EnumMember] ZoomFitWidth = 44,
     }
 }

@@ -24,6 +24,16 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Same Window
         /// </summary>
         [EnumMember]
-        SameWindow
+        SameWindow,
+        [EnumMember] Forms = 3,
+        [EnumMember] IFrame = 4,
+        [EnumMember] New = 5,
+        [EnumMember] NewTab = 6,
+        [EnumMember] PopUp = 7,
+        [EnumMember] Popup = 8,
+        [EnumMember] Self = 9,
+        [EnumMember] embedded = 10,
+        [EnumMember] newwindow = 11,
+        [EnumMember] popup = 12,
     }
 }

@@ -145,6 +145,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Confirmation = 2,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Toast = 3,
+        Confirm = 4,
     }
 
     /// <summary>
@@ -308,6 +309,10 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Below,
+        MiniViewerBottomLabelLeft = 4,
+        MiniViewerLeftLabelLeft = 5,
+        MiniViewerRightLabelLeft = 6,
+        MiniViewerTopLabelLeft = 7,
     }
 
     /// <summary>

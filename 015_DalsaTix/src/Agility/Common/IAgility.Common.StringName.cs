@@ -4598,5 +4598,7 @@ namespace Agility.Common
         STR_Job_Dependents = 1756,
 
         STR_WorkFlowCompare_Alerts = 1757,
+        ControlNameMissing = 1758,
+        ControlNameMissingExtended = 1759,
     }
 }
