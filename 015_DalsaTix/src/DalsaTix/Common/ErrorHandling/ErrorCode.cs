@@ -5408,5 +5408,6 @@ namespace DalsaTix.Common.ErrorHandling
 		TCS_OBJECTNOTFOUND = -2147189887,
 		UnlockProjectFailed = -2147189886,
 		UnsupportedOperation = -2147189885,
+
 	}
 }
