@@ -47,5 +47,20 @@ namespace DalsaTix.Core.Model.DotNetController
 
 		#endregion
 
+		/// <summary>
+		/// Script types (ScriptType), as the script compiler reads them.
+		/// </summary>
+		public static class DotNetScriptType
+		{
+			/// <summary>
+			/// C#.
+			/// </summary>
+			public const short CSharp = 0;
+
+			/// <summary>
+			/// VB.NET.
+			/// </summary>
+			public const short VBNET = 1;
+		}
 	}
 }

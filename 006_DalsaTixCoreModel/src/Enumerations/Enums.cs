@@ -65,7 +65,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <returns> <see cref="NodeType"/>
 		/// </returns>
 		[SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Need to have a lot of conditions for all different activity types")]
-		public static NodeType GetNodeTypeFromActivityType(ActivityType activityType)
+		public static NodeType GetNodeTypeFromActivityType(this ActivityType activityType)
 		{
 			// Starts as OrdinaryActivity, so activity types without a case map to it, for example
 			// OrdinaryActivity itself, ExportCaptureActivity or StraightThroughActivity. None has
@@ -929,7 +929,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <param name="liveActivityType">The live activity type.</param>
 		/// <returns>The <see cref="ActivityType"/></returns>
 		[SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Need to have a lot of conditions for all different activity types")]
-		public static ActivityType GetActivityTypeFromLiveActivityType(LiveActivityType liveActivityType)
+		public static ActivityType GetActivityTypeFromLiveActivityType(this LiveActivityType liveActivityType)
 		{
 			// Reverse of GetLiveActivityTypeFromActivityType, for single values only. The switch
 			// compares exact values, so a value carrying AdvWorkflowRulesOn or the concurrent or
@@ -1155,7 +1155,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="businessData">The business Data Type</param>
 		/// <returns>The <see cref="VariableType"/></returns>
-		public static VariableType GetVariableTypeFromBusinessDataType(BusinessDataType businessData)
+		public static VariableType GetVariableTypeFromBusinessDataType(this BusinessDataType businessData)
 		{
 			// Unlisted business data types return Empty.
 			VariableType variableType = VariableType.Empty;
@@ -1239,7 +1239,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="variableType">The variable type.</param>
 		/// <returns>The <see cref="BusinessDataType"/></returns>
-		public static BusinessDataType GetBusinessDataTypeFromVariableType(VariableType variableType)
+		public static BusinessDataType GetBusinessDataTypeFromVariableType(this VariableType variableType)
 		{
 			// Defaults to String, so variable types without a case, such as Long, Decimal and
 			// Short, become String rather than Number. Only Double maps to Number.
@@ -1667,7 +1667,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <param name="activityType">The activity type.</param>
 		/// <returns><b>True</b> when activity Automatic else <b>False</b></returns>
 		[SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Live activity type is more than 32, max. int is 2^32, this breaks hasflags method, hence if checks are required")]
-		public static bool IsActivityAutomatic(LiveActivityType activityType)
+		public static bool IsActivityAutomatic(this LiveActivityType activityType)
 		{
 			// Checked first: any value carrying the advanced workflow rules bit is manual,
 			// whichever Auto bits it also carries.
@@ -1938,7 +1938,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="formType">The form Type.</param>
 		/// <returns><b>True</b> when form type is document or folder form else, <b>False</b></returns>
-		public static bool IsDocumentOrFolderForm(FormType formType)
+		public static bool IsDocumentOrFolderForm(this FormType formType)
 		{
 			// This list must stay the union of the IsDocumentForm and IsFolderForm lists; a form
 			// type added to either one needs adding here too.
@@ -1960,7 +1960,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="formType">The form Type.</param>
 		/// <returns><b>True</b> when form type is a document form else <b>False</b></returns>
-		public static bool IsDocumentForm(FormType formType)
+		public static bool IsDocumentForm(this FormType formType)
 		{
 			if (formType == FormType.DocumentScan || formType == FormType.DocumentValidation ||
 				formType == FormType.DocumentVerification || formType == FormType.DocumentDocumentReview)
@@ -1980,7 +1980,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <returns>
 		/// Whether the data model field type is simple or not
 		/// </returns>
-		public static bool IsSimpleDataModelFieldType(DataModelFieldType dataModelFieldType)
+		public static bool IsSimpleDataModelFieldType(this DataModelFieldType dataModelFieldType)
 		{
 			if (dataModelFieldType == DataModelFieldType.Boolean || 
 				dataModelFieldType == DataModelFieldType.Date || 
@@ -2000,7 +2000,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <returns>
 		/// <b>True</b> when form type is folder form else, <b>False</b>
 		/// </returns>
-		public static bool IsFolderForm(FormType formType)
+		public static bool IsFolderForm(this FormType formType)
 		{
 			if (formType == FormType.FolderScan || formType == FormType.FolderValidation ||
 				formType == FormType.FolderVerification || formType == FormType.FolderDocumentReview)
@@ -2023,7 +2023,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// A value indicating whether the specified form type is a type that is displayed in the scan category or not.
 		/// </returns>
 		[SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "CNJ", Justification = "needed")]
-		public static bool IsCaptureCNJOrActivityForm(FormType formType)
+		public static bool IsCaptureCNJOrActivityForm(this FormType formType)
 		{
 			if (formType == FormType.CaptureScanCNJForm ||
 				formType == FormType.CaptureScanActivityForm ||
@@ -2046,7 +2046,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="formType">Form type of the node.</param>
 		/// <returns>Whether specified type is capture or not.</returns>
-		public static bool IsCaptureForm(FormType formType)
+		public static bool IsCaptureForm(this FormType formType)
 		{
 			// Broader than IsCaptureCNJOrActivityForm: it also covers document and folder forms
 			// and the DORDALIX and MFP scan forms.
@@ -2086,7 +2086,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="variableType">Variable type to be validated</param>
 		/// <returns>True if the variable type is simple variable type, else false</returns>
-		public static bool IsSimpleVariableType(VariableType variableType)
+		public static bool IsSimpleVariableType(this VariableType variableType)
 		{
 			// Text and Xml are not simple types here.
 			if (variableType == VariableType.Bool ||
@@ -2113,7 +2113,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="designTimeType">Node design time type</param>
 		/// <returns>True if the node is a capture activity; otherwise false.</returns>
-		public static bool IsCaptureActivity(short designTimeType)
+		public static bool IsCaptureActivity(this short designTimeType)
 		{
 			// Kept apart from GetAutoCaptureActivities. This set also includes Exports and Kapow
 			// and leaves out OCRActivity, so editing one list does not change the other.
@@ -2333,16 +2333,16 @@ namespace DalsaTix.Core.Model.Enumerations
             // Thin client activity types without a case return None.
             switch (thinClientActivityType)
             {
-                case Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.Scan:
+                case Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.ScanActivity:
                     activityType = ActivityType.ScanCaptureActivity;
                     break;
-                case Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.Validation:
+                case Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.ValidationActivity:
                     activityType = ActivityType.ValidationCaptureActivity;
                     break;
-                case Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.Verification:
+                case Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.VerificationActivity:
                     activityType = ActivityType.VerificationCaptureActivity;
                     break;
-                case Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.DocumentReview:
+                case Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.DocumentReviewActivity:
                     activityType = ActivityType.DocumentReviewCaptureActivity;
                     break;
             }
@@ -2574,7 +2574,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <param name="formType">The form type.</param>
 		/// <returns>True if the form type is MFPFormType, otherwise false.</returns>
 		[SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "MFP", Justification = "Required")]
-	    public static bool IsMFPFormType(FormType formType)
+	    public static bool IsMFPFormType(this FormType formType)
 	    {
 		    return formType == FormType.MFPScanCNJForm ||
 			    formType == FormType.MFPScanTakeActivityForm ||
@@ -2771,7 +2771,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <returns>
 		/// A bool to indicate whether it is debug mode or not
 		/// </returns>
-		public static bool IsDebugJob(TestDebugMode jobDebugMode)
+		public static bool IsDebugJob(this TestDebugMode jobDebugMode)
 		{
 			return jobDebugMode == TestDebugMode.DebugUnlocked || jobDebugMode == TestDebugMode.DebugLocked;
 		}
@@ -2785,7 +2785,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <returns>
 		/// The <see cref="bool"/>.
 		/// </returns>
-        public static bool IsTestDebugJob(TestDebugMode jobDebugMode)
+        public static bool IsTestDebugJob(this TestDebugMode jobDebugMode)
         {
             // Any value other than NotSet counts, including values that are neither test nor debug
             // modes.
@@ -2801,7 +2801,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <returns>
 		/// The <see cref="bool"/>.
 		/// </returns>
-		public static bool IsTestMode(TestDebugMode testDebugMode)
+		public static bool IsTestMode(this TestDebugMode testDebugMode)
 		{
 			if (testDebugMode == TestDebugMode.TestEdit || testDebugMode == TestDebugMode.TestRun)
 			{
@@ -3123,7 +3123,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="processType">The process type.</param>
 		/// <returns>True for business rules, decision trees and custom services.</returns>
-		public static bool IsProcessTypeSynchronous(ProcessType processType)
+		public static bool IsProcessTypeSynchronous(this ProcessType processType)
 		{
 			// Narrower than IsSynchronousProcess, which goes through IsBusinessRule: DecisionTable
 			// and DigitalAssistant are false here but true there.
@@ -3137,7 +3137,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="processType">The process type.</param>
 		/// <returns>True for any business rule type or a custom service.</returns>
-		public static bool IsSynchronousProcess(ProcessType processType)
+		public static bool IsSynchronousProcess(this ProcessType processType)
 		{
 			// True for everything IsBusinessRule(ProcessType) accepts, plus CustomService.
 			return IsBusinessRule(processType) || processType == ProcessType.CustomService;
@@ -3281,7 +3281,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="status">The tenant status.</param>
 		/// <returns>True if the status is active or inactive pending upgrade.</returns>
-		public static bool IsTenantStatusPendingUpgrade(TenantStatus status)
+		public static bool IsTenantStatusPendingUpgrade(this TenantStatus status)
 		{
 			return status == TenantStatus.ActivePendingUpgrade || status == TenantStatus.InactivePendingUpgrade;
 		}
@@ -3291,7 +3291,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="tenantStatuses">The tenant statuses.</param>
 		/// <returns>True if both deployments were upgraded with warnings.</returns>
-		public static bool IsLiveAndDevDeploymentsUpgradedWithWarnings(TenantStatuses tenantStatuses)
+		public static bool IsLiveAndDevDeploymentsUpgradedWithWarnings(this TenantStatuses tenantStatuses)
 		{
 			ArgumentValidator.ValidateForNotNull(nameof(tenantStatuses), tenantStatuses);
 
@@ -3312,7 +3312,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="status">The tenant status.</param>
 		/// <returns>True if the upgrade completed with warnings.</returns>
-		public static bool IsTenantStatusUpgradeWithWarnings(TenantStatus status)
+		public static bool IsTenantStatusUpgradeWithWarnings(this TenantStatus status)
 		{
 			return status == TenantStatus.ActiveUpgradeCompletedWithWarnings || status == TenantStatus.InactiveUpgradeCompletedWithWarnings;
 		}
@@ -3480,7 +3480,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="controlType">The form control type.</param>
 		/// <returns>True if the control is a capture form control.</returns>
-		public static bool IsCaptureForm(FormControlType controlType)
+		public static bool IsCaptureForm(this FormControlType controlType)
 		{
 			// Same range rule for 30 to 34 inclusive. This overload takes FormControlType, while
 			// the IsCaptureForm overload taking FormType uses an explicit list; the compiler picks
@@ -3494,7 +3494,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="processType">The process type.</param>
 		/// <returns>True for business rules, decision trees, decision tables and digital assistants.</returns>
-		public static bool IsBusinessRule(ProcessType processType)
+		public static bool IsBusinessRule(this ProcessType processType)
 		{
 			return processType == ProcessType.BusinessRule
 				|| processType == ProcessType.DecisionTree
@@ -3507,7 +3507,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="ruleType">The rule type.</param>
 		/// <returns>True for process rules, decision trees, decision tables and digital assistants.</returns>
-		public static bool IsBusinessRule(RuleType ruleType)
+		public static bool IsBusinessRule(this RuleType ruleType)
 		{
 			return ruleType == RuleType.Process
 				|| ruleType == RuleType.DecisionTree
@@ -3623,7 +3623,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="taskType">The worker task type.</param>
 		/// <returns>True if the task is a system task.</returns>
-		public static bool IsSystemWorkerTask(WorkerTaskType taskType)
+		public static bool IsSystemWorkerTask(this WorkerTaskType taskType)
 		{
 			// This list is kept apart from GetWorkerTaskTypes and GetInMemoryWorkerTaskCollection.
 			// Several system tasks here, such as TelemetrySystemTask, have no case there and get
@@ -3823,7 +3823,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <returns>
 		/// A value indicating whether the permission type greater than or equal to read write.
 		/// </returns>
-		public static bool IsPermissionAtLeastReadWrite(PermissionType permissionType)
+		public static bool IsPermissionAtLeastReadWrite(this PermissionType permissionType)
 		{
 			// Any value other than None and Read counts as read-write or higher, undefined values
 			// included.
@@ -3844,7 +3844,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <returns>
 		/// A value indicating whether the permission type greater than or equal to the read only, else false
 		/// </returns>
-		public static bool IsPermissionAtLeastReadOnly(PermissionType permissionType)
+		public static bool IsPermissionAtLeastReadOnly(this PermissionType permissionType)
 		{
 			// Every value except None grants at least read access.
 			if (permissionType == PermissionType.None)

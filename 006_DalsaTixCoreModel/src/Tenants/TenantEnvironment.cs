@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Licensing;
 using DalsaTix.Core.Model.RetentionPolicy;
 
@@ -36,5 +37,26 @@ namespace DalsaTix.Core.Model.Tenants
 
         [DataMember]
         public RetentionPolicyServerSettings RetentionPolicySettings { get; set; }
+
+        [DataMember]
+        public string EnvironmentDBVersion { get; set; }
+
+        [DataMember]
+        public bool DesignerAccess { get; set; }
+
+        [DataMember]
+        public string AssociatedDeploymentName { get; set; }
+
+        [DataMember]
+        public TenantStatus Status { get; set; }
+
+        [DataMember]
+        public UpgradeScriptOption UpgradeStatus { get; set; }
+
+        [DataMember]
+        public string ActionStatusMessage { get; set; }
+
+        [DataMember]
+        public TenantReportingSettings TenantReportingSettings { get; set; }
     }
 }

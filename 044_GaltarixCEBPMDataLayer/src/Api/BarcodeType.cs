@@ -44,6 +44,7 @@ namespace Galtarix.CEBPM.DataLayer.Api
         Sscc18 = 36,
         UpcA = 37,
         UpcE = 38,
-        UspsOneCode4Cb = 39
+        UspsOneCode4Cb = 39,
+        BCT_PATCHT = 40
     }
 }

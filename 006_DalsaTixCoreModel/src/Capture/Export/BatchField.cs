@@ -47,17 +47,17 @@ namespace DalsaTix.Core.Model.Capture.Export
         {
             switch (fromType)
             {
-                case Galtarix.CEBPM.DataLayer.Api.FieldType.Number:
+                case Galtarix.CEBPM.DataLayer.Api.FieldType.Numeric:
                     return (int)DocumentFieldType.NumberField;
-                case Galtarix.CEBPM.DataLayer.Api.FieldType.Text:
+                case Galtarix.CEBPM.DataLayer.Api.FieldType.String:
                     return (int)DocumentFieldType.TextField;
-                case Galtarix.CEBPM.DataLayer.Api.FieldType.TimeStamp:
+                case Galtarix.CEBPM.DataLayer.Api.FieldType.Date:
                     return (int)DocumentFieldType.TimeStampField;
                 case Galtarix.CEBPM.DataLayer.Api.FieldType.Boolean:
                     return (int)DocumentFieldType.BooleanField;
                 case Galtarix.CEBPM.DataLayer.Api.FieldType.Binary:
                     return (int)DocumentFieldType.UndefinedField; // No Binary support
-                case Galtarix.CEBPM.DataLayer.Api.FieldType.Unknown:
+                case Galtarix.CEBPM.DataLayer.Api.FieldType.Unspecified:
                     return (int)DocumentFieldType.UndefinedField;
                 case Galtarix.CEBPM.DataLayer.Api.FieldType.LongText:
                     return (int)DocumentFieldType.TextField;

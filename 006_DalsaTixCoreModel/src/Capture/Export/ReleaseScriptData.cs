@@ -120,13 +120,13 @@ namespace DalsaTix.Core.Model.Capture.Export
                     return 12;//Text
                 case Galtarix.CEBPM.DataLayer.Api.FieldType.Date:
                     return 9;
-                case Galtarix.CEBPM.DataLayer.Api.FieldType.Unknown:
+                case Galtarix.CEBPM.DataLayer.Api.FieldType.Unspecified:
                     return 0;
-                case Galtarix.CEBPM.DataLayer.Api.FieldType.Number:
+                case Galtarix.CEBPM.DataLayer.Api.FieldType.Numeric:
                     return 4;//Number
                 case Galtarix.CEBPM.DataLayer.Api.FieldType.Table:
                     return 0;
-                case Galtarix.CEBPM.DataLayer.Api.FieldType.Text:
+                case Galtarix.CEBPM.DataLayer.Api.FieldType.String:
                     return 12;//Text
                 default:
                     return 0;

@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Common;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Variables;
@@ -28,6 +29,12 @@ namespace DalsaTix.Core.Model.Integration.Garrotix
 
         [DataMember]
         public GarrotixDocumentSigningOrder SigningOrder { get; set; }
+
+        [DataMember]
+        public DynamicInlineText EmailSubject { get; set; }
+
+        [DataMember]
+        public DynamicInlineText EmailBody { get; set; }
 
         [DataMember]
         public Rule EmailSubjectRule { get; set; }

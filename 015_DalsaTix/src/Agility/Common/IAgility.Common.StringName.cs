@@ -4531,7 +4531,6 @@ namespace Agility.Common
 
         xStrProcess = 1723,
 
-        Default = 1724,
 
         Equals = 1725,
 
