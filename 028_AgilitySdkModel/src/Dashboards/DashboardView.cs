@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using Agility.Sdk.Model.VirtualFolders;
 using Agility.Sdk.Model.WorkQueueDefinitions;
 
 #endregion

@@ -31,13 +31,13 @@ namespace Agility.Sdk.Model.Rest
 
 
         /// <summary>
-        /// Copies into a new Jobs.CustomDateTime. Date goes across unchanged, so any time part it
+        /// Copies into a new Agility.Sdk.Model.Jobs.CustomDateTime. Date goes across unchanged, so any time part it
         /// carries is kept, while Hours and Minutes travel as separate fields.
         /// </summary>
-        public Jobs.CustomDateTime ConvertToSdk()
+        public Agility.Sdk.Model.Jobs.CustomDateTime ConvertToSdk()
         {
 
-            var customDateTime = new Jobs.CustomDateTime
+            var customDateTime = new Agility.Sdk.Model.Jobs.CustomDateTime
             {
                 Date = this.Date,
                 Hours = this.Hours,

@@ -1,12 +1,13 @@
 namespace Agility.Sdk.Model.Rest.Capture
 {
     using System.Runtime.Serialization;
+    using DalsaTix.Core.Model;
 
     /// <summary>
-    /// The SDK form of <see cref="DalsaTix.Core.Model.Capture.WordCollection"/>.
+    /// The words of a page's full-text OCR.
     /// </summary>
-    [CollectionDataContract(Name = "WordCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class WordCollection : BaseCollection<Agility.Sdk.Model.Capture.Word, DalsaTix.Core.Model.Capture.Word>
+    [CollectionDataContract(Name = "WordCollection")]
+    public class WordCollection : BaseCollection<Word>
     {
     }
 }
