@@ -14,7 +14,7 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Data.Common;
     using System.Globalization;
     using System.Diagnostics.CodeAnalysis;
-    using Garvatro.Common.Validation;
+    using Agility.Common.Validation;
     using DalsaTix.Common;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Database;
@@ -23,9 +23,7 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Nodes;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Processes;
-    using DalsaTix.Core.Model.SystemData;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.Exceptions;
     using DalsaTix.Core.Model.Interfaces.Repository;
 
     /// <summary>

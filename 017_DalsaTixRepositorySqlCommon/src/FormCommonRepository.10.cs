@@ -4,7 +4,6 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Data.SqlDataAccess;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Events;
@@ -26,7 +25,7 @@ namespace DalsaTix.Repository.SqlCommon
         /// </summary>
         /// <param name="webService">WebService identifier</param>
         /// <returns>True if used otherwise false</returns>
-        public bool IsWebServiceReferenceInUse(Server.Core.Model.References.WebServices.WebServiceIdentity webService)
+        public bool IsWebServiceReferenceInUse(DalsaTix.Core.Model.References.WebServices.WebServiceIdentity webService)
         {
             //Argument validation
             ArgumentValidator.ValidateForNotNull("webServiceIdentity", webService);

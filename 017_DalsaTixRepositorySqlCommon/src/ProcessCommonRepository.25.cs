@@ -8,47 +8,24 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.Database;
-using DalsaTix.Common.DiagnosticsLogging;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Exceptions;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Contexts;
-using DalsaTix.Core.Model.Criteria;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Notifications;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.Roles.RoleMembers;
-using DalsaTix.Core.Model.Routes;
-using DalsaTix.Core.Model.Routes.Conditions;
-using DalsaTix.Core.Model.Routes.Endpoints;
-using DalsaTix.Core.Model.Routes.Endpoints.Conditions;
 using DalsaTix.Core.Model.Skins;
-using DalsaTix.Core.Model.StartingPoints;
-using DalsaTix.Core.Model.Steps;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Validations;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.VirtualFolders;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Core.Model.Workflows;
-using DalsaTix.Core.Model.Workgroups;
-using DalsaTix.Core.Model.WorkQueueDefinitions.WorkAttributeDefinitions;
-using DalsaTix.Core.Model.WorkQueueDefinitions.WorkTypeDefinitions;
-using DalsaTix.Core.Model.Workspaces;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Utilities;
-using DalsaTix.Repository.SqlCommon.Accessors;
-using DalsaTix.Repository.SqlCommon.Utilities;
-using DalsaTix.Integration.Common.Model;
 using DalsaTix.Common.Security;
 
-using Entity = DalsaTix.Core.Model.Entity;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -4,11 +4,8 @@ using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.Model.Capture.Enums;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Diagnostics;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Polling;
-using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage.Enums;
+using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Storage.Interfaces;
 
 namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
@@ -61,12 +58,12 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 // than a database error.
                 if (rowsAffected != 1)
                 {
-                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)PredefinedErrorCode.E_CAPTURE_COULD_NOT_UPDATE_OBJECT);
+                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.E_CAPTURE_COULD_NOT_UPDATE_OBJECT);
                 }
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
         }
 
@@ -106,12 +103,12 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 // the existence check, raises a user error.
                 if (rowsAffected != 1)
                 {
-                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)PredefinedErrorCode.E_CAPTURE_COULD_NOT_UPDATE_OBJECT);
+                    throw ExceptionHandlerWrapper.CreateUserException((ErrorCode)ErrorCode.E_CAPTURE_COULD_NOT_UPDATE_OBJECT);
                 }
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
         }
 
@@ -139,7 +136,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
         }
 
@@ -175,7 +172,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
             return null;
         }
@@ -210,7 +207,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
             return false;
         }
@@ -253,7 +250,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)PredefinedErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
+                throw ExceptionHandlerWrapper.CreateSystemException((ErrorCode)ErrorCode.E_TRANSCONF_DATABASE_ERRPR, ex);
             }
         }
     }

@@ -23,7 +23,6 @@ using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Folder;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using Galtarix.TaldeRo.DocumentServices.Licensing;
-using Galtarix.TaldeRo.DocumentServices.Licensing.Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 
 using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
 using Field = Galtarix.CEBPM.ThinClient.DocumentServices.Field;
@@ -345,7 +344,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
         public void SetFolderAsReviewInvalid(string folderId, string errorMsg)
         {
             DataAccessor.DefineFolderActionOperation(DSErrorCode.GetFolderReviewInvalid, "SetFolderAsReviewInvalid for folder id = {0}", folderId)
-                .ProcessFolder(folderId, folder => FolderLogic.SetFolderState(folder, ActivityType.Reviewing, false, errorMsg))
+                .ProcessFolder(folderId, folder => FolderLogic.SetFolderState(folder, ActivityType.DocumentReviewActivity, false, errorMsg))
                 .Run();
         }
 
@@ -356,7 +355,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
         public void SetFolderAsReviewValid(string folderId)
         {
             DataAccessor.DefineFolderActionOperation(DSErrorCode.GetFolderReviewInvalid, "SetFolderAsReviewValid for folder id = {0}", folderId)
-                .ProcessFolder(folderId, folder => FolderLogic.SetFolderState(folder, ActivityType.Reviewing, true))
+                .ProcessFolder(folderId, folder => FolderLogic.SetFolderState(folder, ActivityType.DocumentReviewActivity, true))
                 .Run();
         }
 
@@ -482,11 +481,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                             switch (reviewData.Action)
                             {
                                 case FolderReviewAction.SetReviewValid:
-                                    FolderLogic.SetFolderState(folder, ActivityType.Reviewing, true, reviewData.ErrorDescription);
+                                    FolderLogic.SetFolderState(folder, ActivityType.DocumentReviewActivity, true, reviewData.ErrorDescription);
                                     break;
 
                                 case FolderReviewAction.SetReviewInvalid:
-                                    FolderLogic.SetFolderState(folder, ActivityType.Reviewing, false, reviewData.ErrorDescription);
+                                    FolderLogic.SetFolderState(folder, ActivityType.DocumentReviewActivity, false, reviewData.ErrorDescription);
                                     break;
 
                                 case FolderReviewAction.Override:
@@ -1316,13 +1315,13 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
 
                         // Every frame of the multipage TIFF becomes one page. Each page stores a
                         // TIFF image and a PNG thumbnail in binary storage.
-                        using (var multiPageTiffFile = new MultipageFile(streamData.Stream, readOnly: false, validate: true))
+                        using (var multiPageTiffFile = new MultipageFile(streamData.Stream))
                         {
                             foreach (ImageFile imageFile in multiPageTiffFile.Pages)
                             {
                                 ImageIdentifier imageIdentifier = null;
 
-                                using (ImageFile thumbnailImage = SharedLogic.ImageManager.CreateThumbnail(imageFile))
+                                using (ImageFile thumbnailImage = ImageManager.CreateThumbnail(imageFile))
                                 using (Stream tiffStream = imageFile.ToStream(RepositoryImageFormat.Tiff))
                                 using (Stream pngStream = thumbnailImage.ToStream(RepositoryImageFormat.Png))
                                 {
@@ -1930,7 +1929,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                 {
                     // Verification state is always written against the Verifying activity,
                     // whatever the current activity type is.
-                    FolderLogic.SetFolderFieldState(folder, fieldIdentity, ActivityType.Verifying, true, "");
+                    FolderLogic.SetFolderFieldState(folder, fieldIdentity, ActivityType.VerificationActivity, true, "");
                 })
                 .Run();
         }
@@ -1952,7 +1951,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                     })
                 .ProcessFolder(folderId, folder =>
                 {
-                    FolderLogic.SetFolderFieldState(folder, fieldIdentity, ActivityType.Verifying, false, "");
+                    FolderLogic.SetFolderFieldState(folder, fieldIdentity, ActivityType.VerificationActivity, false, "");
                 })
                 .Run();
         }

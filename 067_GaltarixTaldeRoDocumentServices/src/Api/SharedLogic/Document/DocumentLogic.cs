@@ -8,6 +8,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Helpers;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Manager;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
@@ -15,7 +16,8 @@ using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
-using Galtarix.TaldeRo.DocumentServices.Licensing.Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
+using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
+using ClassificationResult = Galtarix.CEBPM.DataLayer.Api.ClassificationResult;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
 {
@@ -43,7 +45,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
     /// <param name="fields">The field collection cache.  This method sets this value if not already set, so
     /// that a caller may use multiple calls to this method while caching the field collection retrieval.</param>
     /// <returns>The property value or null if not found.</returns>
-    internal static PropertyData GetDocumentProperty(IDocumentInfo dlDoc, FieldIdentity fieldIdentity, ref IReadOnlyCollection<IField> fields)
+    internal static PropertyData GetDocumentProperty(IDocumentInfo dlDoc, FieldIdentity fieldIdentity, ref Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IField> fields)
     {
       var prop = new PropertyData(fieldIdentity);
       object value;
@@ -259,14 +261,14 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
     {
       // A verification activity only toggles the verified flag and records no validity or error
       // text.
-      if (activity == ActivityType.Verification)
+      if (activity == ActivityType.VerificationActivity)
       {
         SetFieldVerifiedFlag(dlDoc, fieldIdentity.FieldId, verified: flag);
         return;
       }
 
       var fieldId = fieldIdentity.FieldId;
-      var field = FieldLogic.GetDataLayerFieldByIdOrName(dlDoc.Fields, fieldId, throwIfNotFound: true);
+      var field = FieldLogic.GetDataLayerFieldByIdOrName(dlDoc.Fields, fieldId, throwException: true);
       // The identity may hold a name; the data layer calls below need the resolved id.
       fieldId = field.Id;  //Get the real field id.
       if (fieldIdentity.IsTableCell())
@@ -308,7 +310,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
     /// <param name="verified">The verified flag is set.</param>
     internal static void SetFieldVerifiedFlag(IDocument dlDoc, string fieldId, bool verified)
     {
-      var dlField = FieldLogic.GetDataLayerFieldByIdOrName(dlDoc.Fields, fieldId, throwIfNotFound: true);
+      var dlField = FieldLogic.GetDataLayerFieldByIdOrName(dlDoc.Fields, fieldId, throwException: true);
       fieldId = dlField.Id; //Get the real field id.
       if (verified)
         LogicalLayerApi.SetFieldVerified(dlDoc, fieldId);
@@ -329,7 +331,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
     internal static void UpdateFieldInMemory(IDocument dlDoc, FieldIdentity fieldIdentity, IField dlField, BaseField changedField, UpdateFieldAction fieldAction, ActivityType activityType)
     {
       var isTableCell = fieldIdentity.TableColumn >= 0;
-      var isVerify = (activityType == ActivityType.Verification || fieldAction == UpdateFieldAction.SetVerified || fieldAction == UpdateFieldAction.ClearVerified);
+      var isVerify = (activityType == ActivityType.VerificationActivity || fieldAction == UpdateFieldAction.SetVerified || fieldAction == UpdateFieldAction.ClearVerified);
       // Read-only fields are skipped entirely, both in memory and in field action processing.
       if (!dlField.IsReadOnly)
       {
@@ -365,7 +367,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
       var fieldValidationDataItemsGroups = from f in fieldValidationData.FieldValidationDataItems group f by f.FieldIdentity.FieldId;
       foreach (var fieldValidationDataItemGroup in fieldValidationDataItemsGroups)
       {
-        var dlField = FieldLogic.GetDataLayerFieldById(fields, fieldValidationDataItemGroup.Key, throwIfNotFound: true);
+        var dlField = FieldLogic.GetDataLayerFieldById(fields, fieldValidationDataItemGroup.Key, throwException: true);
         Field mdField = new Field(dlField, false, false, null); // memory document field copy for caching queried field values. 
         foreach (var senderField in fieldValidationDataItemGroup)
         {
@@ -410,7 +412,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
       {
         foreach (var verifiedEntry in fieldValidationData.FieldsVerified)
         {
-          SetDocumentFieldState(doc, verifiedEntry.Key, ActivityType.Verification, verifiedEntry.Value, "");
+          SetDocumentFieldState(doc, verifiedEntry.Key, ActivityType.VerificationActivity, verifiedEntry.Value, "");
         }
       }
     }
@@ -539,7 +541,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
     {
       var repository = accessor.GetRepository();
       var isDataLayer = accessor is DataLayerAccessor;
-      var document = new Galtarix.CEBPM.ThinClient.DocumentServices.Document(parentId: string.IsNullOrWhiteSpace(parentId) ? (string)null : parentId);
+      var document = new Galtarix.CEBPM.ThinClient.DocumentServices.Document(null, string.IsNullOrWhiteSpace(parentId) ? (string)null : parentId, null, null, null);
       IList<Page> invalid;
       // The file stream is disposed right after the page data is set, before the data layer
       // document is created.
@@ -590,7 +592,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
           // Save the previous changes that have been made to document (changes till now are in the context of the new child document that is the context of current call).
           if (batchAccessor != null) //Updates context in session for reporting updates.
           {
-            var updatedFields = FieldManager.GetUpdatedFields(batchAccessor.Session, parentFolder.Fields, updateBatchedFolderFieldChanges: true);
+            var updatedFields = FieldManager.GetUpdatedFields(batchAccessor.Session, parentFolder.Fields, isFolder: true);
             string documentChangesContextId = (parentFolder).Id;
             batchAccessor.Session.Changes = new ChangeContainer(documentChangesContextId, updatedFields, null, null);
           }
@@ -726,7 +728,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
             {
               newDoc.ReviewValid = splitDocumentInfo.ReviewValid.Value;
             }
-            if (accessor.ContextInfo.ActivityType == ActivityType.Verification)
+            if (accessor.ContextInfo.ActivityType == ActivityType.VerificationActivity)
             {
               LogicalLayerApi.EnsureConsistency(newDoc);
             }
@@ -749,7 +751,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
           {
             // Every result reports the same source document snapshot, and the page indices it
             // moved are added to it in split order.
-            var editResultOrg = new Galtarix.CEBPM.ThinClient.DocumentServices.Document(dlDoc, accessor.ContextInfo.ActivityType, DocumentLoadOptions.DocumentProperties, true);
+            var editResultOrg = new Galtarix.CEBPM.ThinClient.DocumentServices.Document(dlDoc, accessor.ContextInfo.ActivityType, Galtarix.CEBPM.ThinClient.DocumentServices.DocumentLoadOptions.DocumentProperties, true);
             int count = dataLayerSplitDocs.Count;
             for (var index = 0; index < count; index++)
             {
