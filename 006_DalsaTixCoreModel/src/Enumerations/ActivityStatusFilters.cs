@@ -98,5 +98,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("Locked")]
         Locked = 1 << 12,
+        [EnumMember]
+        All = 14,
+        [EnumMember]
+        FilterOutCompleted = 15
     }
 }

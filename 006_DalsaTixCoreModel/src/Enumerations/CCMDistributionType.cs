@@ -27,6 +27,8 @@ namespace DalsaTix.Core.Model.Enumerations
         SignDoc,
 
         [EnumMember]
-        OutputManagement
+        OutputManagement,
+        [EnumMember]
+        Immediate = 7
     }
 }

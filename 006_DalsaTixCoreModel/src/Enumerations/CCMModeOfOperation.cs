@@ -17,5 +17,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Rerun,
         [EnumMember] StoreLater = 3,
+        [EnumMember]
+        Standard = 4
     }
 }

@@ -26,5 +26,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         MarkForOnlineLearning,
+        [EnumMember]
+        OnlineLearning = 3
     }
 }

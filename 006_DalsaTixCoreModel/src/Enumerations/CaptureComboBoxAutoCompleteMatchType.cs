@@ -19,5 +19,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         StartsWithMatch,
+        [EnumMember]
+        None = 2,
+        [EnumMember]
+        PrefixMatch = 3
     }
 }

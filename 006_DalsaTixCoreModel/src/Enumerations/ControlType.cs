@@ -38,6 +38,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [Description("Textual")]
-        Textual
+        Textual,
+        [EnumMember]
+        TouchHtml = 5,
+        [EnumMember]
+        Verification = 6
     }
 }

@@ -59,5 +59,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Aria,
+        Bootstrap = 9
     }
 }

@@ -20,7 +20,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value 4. New members should go after this one so existing numbers stay the same.
         /// </summary>
         TungstenAI,
-        ChatGPTOpenAI
+        ChatGPTOpenAI,
+        AgilityAIAgent = 6,
+        AgilityAzureOpenAI = 7,
+        AgilityChatGPTOpenAI = 8,
+        CustomExternalAI = 9
     }
 
     /// <summary>

@@ -61,6 +61,12 @@ namespace DalsaTix.Core.Model.Enumerations
         BusinessRule = 15,
         [EnumMember]
         [Description("Else Condition")]
-        ElseCondition = 16
+        ElseCondition = 16,
+        [EnumMember]
+        ButtonClick = 17,
+        [EnumMember]
+        DatePickerValueChanged = 18,
+        [EnumMember]
+        DocumentViewer = 19
     }
 }

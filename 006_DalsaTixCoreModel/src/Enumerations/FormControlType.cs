@@ -632,5 +632,19 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] VerificationCaptureControl = 205,
         [EnumMember] WebCapture = 206,
         [EnumMember] WorkQueueControl = 207,
+        [EnumMember]
+        FormControlCheckBoxCapture = CheckBoxCaptureControl,
+        [EnumMember]
+        FormControlComboBoxCapture = ComboBoxCaptureControl,
+        [EnumMember]
+        FormControlDordalixCombobox = 208,
+        [EnumMember]
+        FormControlDordalixStringField = 209,
+        [EnumMember]
+        TouchButtonControl = TouchButton,
+        [EnumMember]
+        TouchCalendarControl = TouchCalendar,
+        [EnumMember]
+        TouchCheckBoxControl = TouchCheckBox
     }
 }

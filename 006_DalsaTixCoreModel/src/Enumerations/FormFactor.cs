@@ -15,6 +15,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Portrait.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Portrait
+        Portrait,
+        WebMobileB = 2,
+        WebMobileC = 3
     }
 }

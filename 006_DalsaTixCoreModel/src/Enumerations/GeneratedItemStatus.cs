@@ -7,6 +7,7 @@ namespace DalsaTix.Core.Model.Enumerations
     {
         InProgress = 0,
         Success,
-        Failed
+        Failed,
+        Generated = 3
     }
 }

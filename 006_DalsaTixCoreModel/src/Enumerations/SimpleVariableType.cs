@@ -189,6 +189,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [Description("Data object")]
-        DataObject = (int)SPPDataType.DataObject
+        DataObject = (int)SPPDataType.DataObject,
+        [EnumMember]
+        CURRENCY = Currency
     }
 }

@@ -26,7 +26,14 @@ namespace DalsaTix.Core.Model.Enumerations
         /// No test action.
         /// </summary>
         [EnumMember]
-        None
-
+        None,
+        [EnumMember]
+        ApproveOutput = 7,
+        [EnumMember]
+        EventHandler = 8,
+        [EnumMember]
+        StateAssertion = 9,
+        [EnumMember]
+        VariableValue = 10
     }
 }

@@ -26,6 +26,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Quarter = 6,
         [EnumMember]
-        Year = 7
+        Year = 7,
+        [EnumMember]
+        Undefined = 8
     }
 }

@@ -38,5 +38,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         TaldeRoWorkspace,
+        [EnumMember]
+        SilverBlue = 5
     }
 }

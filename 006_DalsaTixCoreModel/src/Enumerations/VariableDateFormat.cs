@@ -71,6 +71,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "ISO", Justification = "required")]
-        ISO8601DateTimeWithMilliSeconds
+        ISO8601DateTimeWithMilliSeconds,
+        [EnumMember]
+        Standard = 10
     }
 }

@@ -234,6 +234,18 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         StringInIndexedFields = 32784,
         [EnumMember]
-        VariableFolderName = 32785
+        VariableFolderName = 32785,
+        [EnumMember]
+        ComplexData = 32786,
+        [EnumMember]
+        DataField = 32787,
+        [EnumMember]
+        DateTime = 32788,
+        [EnumMember]
+        EntityDateTime = 32789,
+        [EnumMember]
+        ExpressionValue = 32790,
+        [EnumMember]
+        Simple = 32791
     }
 }

@@ -495,6 +495,18 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         IntegrationControlSuite = 15,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        CSharpScriptNode = 16,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        CaptureActivity = 17,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        CaptureEngineActivity = 18,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        DataAccessActivity = 19,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        DesignActivity = 20,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        DotNetActivity = 21
     }
 
     /// <summary>
@@ -933,6 +945,22 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Product = 171,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Mobile = 172
+        Mobile = 172,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        CCMComposeActivity = CCMCompose,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        CCMDistributeActivity = CCMDistribute,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        CSharpScriptNode = 173,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        CustomServiceGroup = 174,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        DocumentReviewCaptureActivityV2 = 175,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        GetJobVariableActivity = 176,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        ImageQualityAnalysisActivity = ImageQualityAnalysis,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Start = 177
     }
 }
