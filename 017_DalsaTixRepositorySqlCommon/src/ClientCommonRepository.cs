@@ -17,6 +17,14 @@ namespace DalsaTix.Repository.SqlCommon
 {
     public class ClientCommonRepository : BaseRepository, IClientRepository
     {
+        /// <summary>
+        /// Writes one entry to the log, to see that logging from the client service works.
+        /// </summary>
+        public void DoWork()
+        {
+            DalsaTix.Common.Logging.Logger.LogMessage("ClientCommonRepository.DoWork", DalsaTix.Common.Logging.LogCategory.Diagnostic);
+        }
+
         #region ModuleInformation
 
         #region Retrieve Modules

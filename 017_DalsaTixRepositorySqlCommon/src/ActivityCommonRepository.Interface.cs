@@ -1,0 +1,76 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using System.Globalization;
+using Agility.Common.Validation;
+using DalsaTix.Common.Database;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Jobs;
+
+namespace DalsaTix.Repository.SqlCommon
+{
+    public partial class ActivityCommonRepository
+    {
+        /// <summary>
+        /// Sets the expected finish time on the job and on its live activities.
+        /// </summary>
+        public void UpdateJobExpectedFinishTime(JobIdentity jobIdentity, DateTime jobExpectedFinishTime)
+        {
+            ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
+
+            try
+            {
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
+                DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(
+                    @"UPDATE JOB SET EXPECTED_FINISH_TIME = @ExpectedFinishTime WHERE JOB_ID = @JobId;
+                      UPDATE LIVE_ACTIVITY SET JOB_EXPECTED_FINISH_TIME = @ExpectedFinishTime WHERE JOB_ID = @JobId");
+                databaseAccessor.AddInParameter(dbCommand, "@ExpectedFinishTime", DbType.DateTime, jobExpectedFinishTime);
+                databaseAccessor.AddInParameter(dbCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobIdentity.Id));
+                databaseAccessor.ExecuteNonQuery(dbCommand);
+            }
+            catch (DbException exception)
+            {
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DataAccessException, exception);
+            }
+        }
+
+        /// <summary>
+        /// Counts the activities performed in the period (job history set times from fromDate up to
+        /// toDate) that are capture activities or not, and manual or automatic, as asked.
+        /// </summary>
+        public int GetNumberOfActivitiesExecutedBetweenDates(DateTime fromDate, DateTime toDate, bool isCapture, bool isManual)
+        {
+            int count = 0;
+            try
+            {
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
+                DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(
+                    @"SELECT DESIGN_TIME_TYPE, AUTOMATIC, COUNT(*) FROM JOB_HISTORY WITH (NOLOCK)
+                      WHERE SET_TIME >= @FromDate AND SET_TIME <= @ToDate
+                      GROUP BY DESIGN_TIME_TYPE, AUTOMATIC");
+                databaseAccessor.AddInParameter(dbCommand, "@FromDate", DbType.DateTime, fromDate);
+                databaseAccessor.AddInParameter(dbCommand, "@ToDate", DbType.DateTime, toDate);
+
+                using (DatabaseReader reader = databaseAccessor.ExecuteReader(dbCommand))
+                {
+                    while (reader.Read())
+                    {
+                        short designTimeType = reader.IsDBNull(0) ? (short)0 : Convert.ToInt16(reader.GetColumnValue(0), CultureInfo.InvariantCulture);
+                        bool automatic = !reader.IsDBNull(1) && Convert.ToInt16(reader.GetColumnValue(1), CultureInfo.InvariantCulture) != 0;
+                        if (Enums.IsCaptureActivity(designTimeType) == isCapture && automatic != isManual)
+                        {
+                            count += Convert.ToInt32(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
+                        }
+                    }
+                }
+            }
+            catch (DbException exception)
+            {
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DataAccessException, exception);
+            }
+            return count;
+        }
+    }
+}
