@@ -8,6 +8,9 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Jobs;
+using DalsaTix.Core.Model.Nodes;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Resources;
 
 namespace DalsaTix.Repository.SqlCommon
 {
@@ -71,6 +74,51 @@ namespace DalsaTix.Repository.SqlCommon
                 throw ExceptionHandler.CreateSystemException(ErrorCode.DataAccessException, exception);
             }
             return count;
+        }
+        /// <summary>
+        /// What the activity records about reusing the resource of an earlier activity
+        /// (ACTIVITY_PREVIOUS_RESOURCE); null when it reuses none.
+        /// </summary>
+        public SameAsResource GetPreviousActivityResourceInfo(ProcessIdentity processIdentity, NodeIdentity activityNodeIdentity)
+        {
+            ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
+            ArgumentValidator.ValidateForNotNull("activityNodeIdentity", activityNodeIdentity);
+
+            try
+            {
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
+                DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(
+                    @"SELECT PREVIOUS_RESOURCE_TYPE, PREVIOUS_TASK_ID, USE_RESOURCE_TYPE FROM ACTIVITY_PREVIOUS_RESOURCE
+                      WHERE PROCESS_ID = @ProcessId AND VERSION = @Version AND NODE_ID = @NodeId");
+                databaseAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
+                databaseAccessor.AddInParameter(dbCommand, "@Version", DbType.Decimal, processIdentity.Version);
+                databaseAccessor.AddInParameter(dbCommand, "@NodeId", DbType.Int16, activityNodeIdentity.Id);
+
+                using (DatabaseReader reader = databaseAccessor.ExecuteReader(dbCommand))
+                {
+                    if (!reader.Read())
+                    {
+                        return null;
+                    }
+
+                    var sameAsResource = new SameAsResource
+                    {
+                        SameAsType = (SameAsResourceType)Convert.ToInt16(reader.GetColumnValue(0), CultureInfo.InvariantCulture),
+                        SpecificActivityResourceType = (SpecificActivityResourceType)Convert.ToInt16(reader.GetColumnValue(2), CultureInfo.InvariantCulture)
+                    };
+                    short previousTaskId = Convert.ToInt16(reader.GetColumnValue(1), CultureInfo.InvariantCulture);
+                    // 0 is stored when no specific activity is named.
+                    if (previousTaskId != 0)
+                    {
+                        sameAsResource.SpecificActivity = new NodeIdentity { Id = previousTaskId };
+                    }
+                    return sameAsResource;
+                }
+            }
+            catch (DbException exception)
+            {
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DataAccessException, exception);
+            }
         }
     }
 }
