@@ -10,6 +10,7 @@ using System.Xml;
 using System.Xml.Linq;
 using Agility.Common.Validation;
 using DalsaTix.Common;
+using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;

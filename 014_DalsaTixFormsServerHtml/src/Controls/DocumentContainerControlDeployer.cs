@@ -202,7 +202,7 @@ namespace DalsaTix.FormsServer.Html.Controls
             }
 
             // Show control depending upon its intrinsic visibility.
-            formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, DocumentContainerControlDeployer.ShowControlJS, this.ControlVariableName), IndentLevel.Three);
+            formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.ShowControlJS, this.ControlVariableName), IndentLevel.Three);
 
             // Deploy client side events.
             this.DeployClientSideEventCode(control, formOutput, formTargetDevice);

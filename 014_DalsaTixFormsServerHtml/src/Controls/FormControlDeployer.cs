@@ -29,7 +29,12 @@ namespace DalsaTix.FormsServer.Html.Controls
         /// <summary>
         /// Shows a control that was created hidden; {0} the control variable.
         /// </summary>
-        protected const string ShowControlJS = "{0}.show(); ";
+        protected readonly string ShowControlJS = "{0}.show(); " + Environment.NewLine;
+
+        /// <summary>
+        /// An empty string, for script values that are empty.
+        /// </summary>
+        protected const string EMPTY_STRING = "";
 
         protected readonly string SetDataJS = "{0}.setData({1}); " + Environment.NewLine;
         protected readonly string SetIdJS = "{0}.setId('{1}'); " + Environment.NewLine;

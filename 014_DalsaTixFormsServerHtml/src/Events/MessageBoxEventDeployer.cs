@@ -6,6 +6,7 @@ namespace DalsaTix.FormsServer.Html.Events
     using System.Text;
     using Agility.Common.Validation;
     using DalsaTix.Common;
+    using DalsaTix.Common.CodeGenerators;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.Controls;
