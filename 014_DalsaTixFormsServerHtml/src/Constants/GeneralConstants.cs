@@ -71,7 +71,7 @@ namespace DalsaTix.FormsServer.Html.Constants
         /// Makes a name usable in a script identifier: every character that is not a letter, a
         /// digit or an underscore becomes an underscore ("Save data" gives "Save_data").
         /// </summary>
-        public static string ReplaceCharacters(string name)
+        public static string ReplaceCharacters(this string name)
         {
             return string.IsNullOrEmpty(name) ? name : Regex.Replace(name, "[^A-Za-z0-9_]", "_");
         }
@@ -214,7 +214,7 @@ namespace DalsaTix.FormsServer.Html.Constants
         /// <summary>
         /// Gives the data type (Forms.Constants.TYPE) of a value of the given source.
         /// </summary>
-        public static string GetParameterSourceIndicator(ParameterSource source)
+        public static string GetParameterSourceIndicator(this ParameterSource source)
         {
             return DetermineControlType(source);
         }
@@ -222,7 +222,7 @@ namespace DalsaTix.FormsServer.Html.Constants
         /// <summary>
         /// Makes text safe inside a quoted script string.
         /// </summary>
-        public static string FormatText(string text)
+        public static string FormatText(this string text)
         {
             string escaped = JavaScriptCodeGenerator.EscapeJSSpecialCharacters(text);
             return escaped == null ? string.Empty : escaped.Replace("\r", "\\r").Replace("\n", "\\n");

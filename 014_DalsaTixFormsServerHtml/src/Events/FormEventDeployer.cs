@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
@@ -77,7 +78,21 @@ namespace DalsaTix.FormsServer.Html.Events
         /// <summary>
         /// Gets the control whose event runs the action.
         /// </summary>
-        protected FormControl FormControl { get; private set; }
+        protected FormControl FormControl { get; set; }
+
+        /// <summary>
+        /// Gets the name of the script variable of the control: its trimmed name and its id
+        /// without hyphens (as the control deployers name it).
+        /// </summary>
+        protected string ControlVariableName
+        {
+            get
+            {
+                return FormControl != null && FormControl.Name != null
+                    ? string.Format(CultureInfo.InvariantCulture, "{0}_{1}", FormControl.Name.Trim(), string.IsNullOrEmpty(FormControl.Id) ? string.Empty : FormControl.Id.Replace("-", string.Empty))
+                    : string.Empty;
+            }
+        }
 
         /// <summary>
         /// Gets or sets the folder the form is deployed to.
@@ -110,6 +125,12 @@ namespace DalsaTix.FormsServer.Html.Events
         /// (OnRedirectCallbackCode).
         /// </summary>
         public bool CleanUpCodeCalled { get; set; }
+
+        /// <summary>
+        /// Gets or sets the navigation menu script the action deploys (shown by the show
+        /// navigation action), which the form adds to its navigation menus.
+        /// </summary>
+        public string NavigationMenu { get; set; }
 
         #endregion
 

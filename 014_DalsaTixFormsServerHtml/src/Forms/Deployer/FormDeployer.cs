@@ -16,6 +16,7 @@ using DalsaTix.FormsServer.Html.Deployer.Events.MappingConverters;
 
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.Html;
+using IndentLevel = DalsaTix.Common.CodeGenerators.IndentLevel;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Common;

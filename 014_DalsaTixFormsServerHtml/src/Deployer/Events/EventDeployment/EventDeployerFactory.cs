@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.FormsServer.Html.Forms;
+using DalsaTix.FormsServer.Html.Forms.Deployer;
 
 namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
 {
