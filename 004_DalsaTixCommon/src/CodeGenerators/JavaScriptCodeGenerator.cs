@@ -341,7 +341,7 @@ namespace DalsaTix.Common.CodeGenerators
         /// </summary>
         /// <param name="codeStatement">Code to add</param>
         /// <param name="indentLevel">Level for indents</param>
-        public void AddInitializeStatement(string codeStatement, IndentLevel indentLevel)
+        public void AddInitializeStatement(string codeStatement, IndentLevel indentLevel = IndentLevel.MethodLevel1)
         {
             // Unlike AddCodeStatement, an empty statement is rejected here.
             ArgumentValidator.ValidateStringForNotNullOrEmpty("codeStatement", codeStatement);
