@@ -329,7 +329,7 @@ namespace DalsaTix.FormsServer.Html
                     // The deployers hand back the menus, the horizontal height and the session
                     // variables through these out fields. Both navigation calls write
                     // sessionVariables, so the last one run wins.
-                    hasHNavigationDeployed = deployerHelper.DeployHNavigation(outputFolder, runtimeFormSummary.FormSummary, runtimeFormIdentity.IsDefaultSite, formTargetDevice, out this.hnavigationMenu, out this.horizontalNavigationHeight, out this.sessionVariables);
+                    hasHNavigationDeployed = deployerHelper.DeployHNavigation(outputFolder, runtimeFormSummary.FormSummary, runtimeFormIdentity.IsDefaultSite, formTargetDevice, ref this.hnavigationMenu, ref this.horizontalNavigationHeight, ref this.sessionVariables);
                 }
 
                 // Deploy or Add the locations of Common vertical navigation to the deployed form
@@ -340,7 +340,7 @@ namespace DalsaTix.FormsServer.Html
 
                 if (runtimeFormSummary.FormSummary.VerticalNavigationMenuIdentity != null && !string.IsNullOrEmpty(runtimeFormSummary.FormSummary.VerticalNavigationMenuIdentity.Id))
                 {
-                    hasVNavigationDeployed = deployerHelper.DeployVNavigation(outputFolder, runtimeFormSummary.FormSummary, runtimeFormIdentity.IsDefaultSite, formTargetDevice, out this.vnavigationMenu, out this.sessionVariables);
+                    hasVNavigationDeployed = deployerHelper.DeployVNavigation(outputFolder, runtimeFormSummary.FormSummary, runtimeFormIdentity.IsDefaultSite, formTargetDevice, ref this.vnavigationMenu, ref this.sessionVariables);
                 }
 
                 // Checking if the form is already deployed
@@ -982,7 +982,8 @@ namespace DalsaTix.FormsServer.Html
         {
             // Deploying Site
             SiteDeployer siteDeployer = new SiteDeployer(associatedSite, deployedFormsLocation);
-            string siteFolder = siteDeployer.Deploy(isCustomWorkspaceForm, runtimeFormIdentity.IsDefaultSite, true, out isSiteModified);
+            isSiteModified = false;
+            string siteFolder = siteDeployer.Deploy(isCustomWorkspaceForm, runtimeFormIdentity.IsDefaultSite, true, ref isSiteModified);
             return siteFolder;
         }
 
@@ -1735,7 +1736,7 @@ namespace DalsaTix.FormsServer.Html
             using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
             {
                 IServerService proxy = factory.CreateChannel();
-                navigationMenu = proxy.GetNavigationMenu(GlobalSettings.SystemSessionId, navigationMenuIdentity);
+                navigationMenu = proxy.GetNavigationMenu(GlobalSettings.SystemSessionId, navigationMenuIdentity, false);
                 navigationMenuIdentity = navigationMenu.Identity;
             }
 

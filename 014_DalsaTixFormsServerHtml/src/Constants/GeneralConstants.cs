@@ -193,7 +193,7 @@ namespace DalsaTix.FormsServer.Html.Constants
         /// a form variable of the form, else a session variable when isSessionVariable, else
         /// inline text.
         /// </summary>
-        public static string DetermineControlType(string name, Form form, bool isSessionVariable)
+        public static string DetermineControlType(string name, Form form, bool isSessionVariable = false)
         {
             if (!string.IsNullOrEmpty(name) && form != null)
             {
@@ -308,6 +308,15 @@ namespace DalsaTix.FormsServer.Html.Constants
     public static class CellLayout
     {
         public const short Std = 0;
+    }
+
+    /// <summary>
+    /// The orientations of a cell (Cell.Orientation).
+    /// </summary>
+    public static class CellOrientation
+    {
+        public const short Vertical = 0;
+        public const short Horizontal = 1;
     }
 
     /// <summary>

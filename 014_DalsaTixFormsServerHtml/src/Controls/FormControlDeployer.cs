@@ -168,7 +168,7 @@ namespace DalsaTix.FormsServer.Html.Controls
         /// Gets the name of the script variable of the control: the trimmed name and the id without
         /// hyphens, e.g. "Button1_abc" (the name the event deployers use for it).
         /// </summary>
-        protected string ControlVariableName
+        public string ControlVariableName
         {
             get
             {

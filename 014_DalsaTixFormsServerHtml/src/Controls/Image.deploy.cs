@@ -167,9 +167,9 @@ namespace DalsaTix.FormsServer.Html.Controls
 
                 // Writes a default into the shared global server settings, so this affects every
                 // later reader of BaseImageUrl and not just this control.
-                if (String.IsNullOrWhiteSpace(Server.Core.Model.GlobalSettings.ServerSettings.ServerEntity.BaseImageUrl))
+                if (String.IsNullOrWhiteSpace(DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.BaseImageUrl))
                 {
-                    Server.Core.Model.GlobalSettings.ServerSettings.ServerEntity.BaseImageUrl = "/Images/";
+                    DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.BaseImageUrl = "/Images/";
                 }
 
                 string imgSource = control.ImageSource;

@@ -613,8 +613,8 @@ namespace DalsaTix.FormsServer.Html.Controls
             // The title mapping is keyed by the control Id alone. The mapped value is passed to
             // Forms.Common.Lang.GetLocaleString, so the text is resolved in the browser. No
             // setTitleText call is emitted when no non-empty mapping exists.
-            string stringMappingTitle = this.Form.StringMappingsCollection.ContainsKey(titleStringMappingId) ?
-                this.Form.StringMappingsCollection[titleStringMappingId] :
+            string stringMappingTitle = this.Form.StringMappingsCollection.Exists(mapping => mapping.ControlID == titleStringMappingId) ?
+                this.Form.StringMappingsCollection.Find(mapping => mapping.ControlID == titleStringMappingId).StringId :
                 null;
             if (!string.IsNullOrEmpty(stringMappingTitle))
             {

@@ -464,7 +464,7 @@ namespace DalsaTix.FormsServer.Html.Deployer
             using (var serviceFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
             {
                 IServerService serverService = serviceFactory.CreateChannel();
-                navigationMenu = serverService.GetNavigationMenu(GlobalSettings.SystemSessionId, navigationMenuIdentity);
+                navigationMenu = serverService.GetNavigationMenu(GlobalSettings.SystemSessionId, navigationMenuIdentity, false);
 
                 if (navigationMenu == null)
                 {

@@ -148,7 +148,10 @@ namespace DalsaTix.FormsServer.Html.Events
         /// <summary>
         /// Deploys the call of the action that an event handler makes.
         /// </summary>
-        public abstract FormEventDeployerOutput DeployClientSideScript(FormDeployerOutput output);
+        public virtual FormEventDeployerOutput DeployClientSideScript(FormDeployerOutput output)
+        {
+            return new FormEventDeployerOutput();
+        }
 
         /// <summary>
         /// Deploys the server side code of the action; actions that run on the client have none.

@@ -203,7 +203,7 @@ namespace DalsaTix.FormsServer.Html.Forms
                     IServerService proxy = channelFactory.CreateChannel();
                     NavigationMenuIdentity navigationIdentity = new NavigationMenuIdentity();
                     navigationIdentity.Id = navigationId;
-                    navigationMenu = proxy.GetNavigationMenu(GlobalSettings.SystemSessionId, navigationIdentity);
+                    navigationMenu = proxy.GetNavigationMenu(GlobalSettings.SystemSessionId, navigationIdentity, false);
                 }
             }
         }

@@ -201,7 +201,7 @@ namespace DalsaTix.FormsServer.Html.Header
                 {
                     // Columns always deploy in Preview mode with an empty folder, whatever
                     // deployMode the header was given.
-                    var columnOutput = col.Deploy(string.Empty, DeployMode.Preview, sessionVariables, isDefaultSite, null, TargetDeviceForm);
+                    var columnOutput = col.Deploy(string.Empty, DeployMode.Preview, sessionVariables, isDefaultSite, null, TargetDeviceForm, false);
                     formColumnoutput.ClientSideCode.AddToTemplate(columnOutput.ClientSideCode.Template);
                     formColumnoutput.ClientSideCode.AddToVariable(columnOutput.ClientSideCode.Variable);
 

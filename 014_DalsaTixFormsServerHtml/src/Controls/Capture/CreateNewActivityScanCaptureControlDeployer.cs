@@ -175,7 +175,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
                     bool isInstructionSet = false;
                     // The site is deployed first because its returned folder name is needed to
                     // build the path the activity form script is saved to.
-                    var siteFolderName = siteDeployer.Deploy(false, isDefaultSite, false, out isInstructionSet);
+                    var siteFolderName = siteDeployer.Deploy(false, isDefaultSite, false, ref isInstructionSet);
                     deployFolder = Path.Combine(deployFolder, siteFolderName);
                     captureActivityFormOutput.SaveJavaScriptOnlyForCaptureActivityForm(deployFolder, isDefaultSite,false);
                    

@@ -241,7 +241,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
 					bool Completed = false;
 					// The site deployer returns the site's relative folder. The activity form's
 					// scripts are saved under the "Deployed" output folder joined with that path.
-					siteFilePath = siteDeployer.Deploy(false, isDefaultSite, false, out Completed);					
+					siteFilePath = siteDeployer.Deploy(false, isDefaultSite, false, ref Completed);					
 					outputFolder = System.IO.Path.Combine(outputFolder, siteFilePath);
 					output.SaveJavaScriptOnlyForCaptureActivityForm(outputFolder, isDefaultSite, false);
 				}

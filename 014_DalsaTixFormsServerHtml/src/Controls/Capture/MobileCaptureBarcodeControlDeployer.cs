@@ -109,7 +109,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
 				// Events with no actions are skipped, so no handler is generated for them.
 				if (currentEvent.Actions != null && currentEvent.Actions.Count > 0)
 				{
-					EventDeployment.EventDeployer deployer = EventDeployment.EventDeployerFactory.CreateEventDeployer(
+					Deployer.Events.EventDeployment.EventDeployer deployer = Deployer.Events.EventDeployment.EventDeployerFactory.CreateEventDeployer(
 						currentEvent.EventType, currentEvent, control.Name.Trim(), control.Id);
 					string eventHandlerMethodName = deployer.GetEventHandlerMethodName(control.Name.Trim());
 
@@ -138,7 +138,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
 			{
 				if (currentEvent.Actions != null && currentEvent.Actions.Count > 0)
 				{
-					EventDeployment.EventDeployer deployer = EventDeployment.EventDeployerFactory.CreateEventDeployer(
+					Deployer.Events.EventDeployment.EventDeployer deployer = Deployer.Events.EventDeployment.EventDeployerFactory.CreateEventDeployer(
 						currentEvent.EventType, control.Name.Trim(), control.Id);
 
 					formOutput.ClientSideCode.AddCodeStatement(deployer.GetEventHandler(control.Name.Trim()), IndentLevel.Level3);
@@ -153,7 +153,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
 			{
 				if (currentEvent.Actions != null && currentEvent.Actions.Count > 0)
 				{
-					EventDeployment.EventDeployer deployer = EventDeployment.EventDeployerFactory.CreateEventDeployer(
+					Deployer.Events.EventDeployment.EventDeployer deployer = Deployer.Events.EventDeployment.EventDeployerFactory.CreateEventDeployer(
 						currentEvent.EventType, control.Name.Trim(), control.Id);
 					string eventHandlerMethodName = deployer.GetEventHandlerMethodName(control.Name.Trim());
 					this.DeployServerSideEventCalls(formOutput, currentEvent.Actions, eventHandlerMethodName);

@@ -177,7 +177,8 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
                     eventInfo.DuplicateMethodNo,
                     eventInfo.PropertyInfo,
                     eventInfo.CLRCompInputs,
-                    ref output);
+                    ref output,
+                    0);
 
                 return output;
             }

@@ -82,9 +82,9 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
             // The emitted lines use fieldCmp and evtObj, so they depend on the names declared in
             // EventParameters; renaming one without the other breaks the generated script.
             var result = new DeployerOutput();
-            result.ClientSideCode.AddCodeStatement(@"var userData = Ext.create('Forms.Events.EventParams', {});", Common.CodeGenerators.IndentLevel.Four);
-            result.ClientSideCode.AddCodeStatement(@"userData.setEvtObj(evtObj);", Common.CodeGenerators.IndentLevel.Four);
-            result.ClientSideCode.AddCodeStatement(@"userData.setFieldCmp(fieldCmp);", Common.CodeGenerators.IndentLevel.Four);
+            result.ClientSideCode.AddCodeStatement(@"var userData = Ext.create('Forms.Events.EventParams', {});", DalsaTix.Common.CodeGenerators.IndentLevel.Four);
+            result.ClientSideCode.AddCodeStatement(@"userData.setEvtObj(evtObj);", DalsaTix.Common.CodeGenerators.IndentLevel.Four);
+            result.ClientSideCode.AddCodeStatement(@"userData.setFieldCmp(fieldCmp);", DalsaTix.Common.CodeGenerators.IndentLevel.Four);
 
             return result.ClientSideCode.Code;
         }

@@ -81,9 +81,9 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
             // Uses the fieldCmp and evtObj names declared in EventParameters; both must change
             // together.
             var result = new DeployerOutput();
-            result.ClientSideCode.AddCodeStatement(@"var userData = Ext.create('Forms.Events.EventParams', {});", Common.CodeGenerators.IndentLevel.Four);
-            result.ClientSideCode.AddCodeStatement(@"userData.setEvtObj(evtObj);", Common.CodeGenerators.IndentLevel.Four);
-            result.ClientSideCode.AddCodeStatement(@"userData.setFieldCmp(fieldCmp);", Common.CodeGenerators.IndentLevel.Four);
+            result.ClientSideCode.AddCodeStatement(@"var userData = Ext.create('Forms.Events.EventParams', {});", DalsaTix.Common.CodeGenerators.IndentLevel.Four);
+            result.ClientSideCode.AddCodeStatement(@"userData.setEvtObj(evtObj);", DalsaTix.Common.CodeGenerators.IndentLevel.Four);
+            result.ClientSideCode.AddCodeStatement(@"userData.setFieldCmp(fieldCmp);", DalsaTix.Common.CodeGenerators.IndentLevel.Four);
 
             return result.ClientSideCode.Code;
         }
@@ -118,7 +118,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
             var result = new DeployerOutput();
             // Hands serviceResult to the event object's own error handler instead of cancelling
             // the action.
-            result.ClientSideCode.AddCodeStatement(@"userData.getEvtObj().onError(serviceResult);", Common.CodeGenerators.IndentLevel.Zero);
+            result.ClientSideCode.AddCodeStatement(@"userData.getEvtObj().onError(serviceResult);", DalsaTix.Common.CodeGenerators.IndentLevel.Zero);
 
             return result.ClientSideCode.Code;
         }
@@ -179,23 +179,23 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
 	            {
 		            result.ClientSideCode.AddCodeStatement(
 			            @"Forms.Events.EventExecutor.dotNetCallBack(serviceResult, userData, thisForm.dataHelper, false);",
-			            Common.CodeGenerators.IndentLevel.Four);
+			            DalsaTix.Common.CodeGenerators.IndentLevel.Four);
 	            }
 	            else
 	            {
 		            result.ClientSideCode.AddCodeStatement(
 			            @"Forms.Events.EventExecutor.dotNetCallBack(serviceResult, userData, thisForm.dataHelper);",
-			            Common.CodeGenerators.IndentLevel.Zero);
+			            DalsaTix.Common.CodeGenerators.IndentLevel.Zero);
 	            }
             }
 
             // The generated check first tests that userData exists and has getCallbackCompleted;
             // the cancel runs only if the callback has not yet completed.
-            result.ClientSideCode.AddCodeStatement(@"if (userData && userData.getCallbackCompleted) {", Common.CodeGenerators.IndentLevel.Three);
-            result.ClientSideCode.AddCodeStatement(@"if (!userData.getCallbackCompleted()) {", Common.CodeGenerators.IndentLevel.Four);
-            result.ClientSideCode.AddCodeStatement(@"CEBPM.util.ActionEvent.onCancel();", Common.CodeGenerators.IndentLevel.Five);
-            result.ClientSideCode.AddCodeStatement(@"}", Common.CodeGenerators.IndentLevel.Four);
-            result.ClientSideCode.AddCodeStatement(@"}", Common.CodeGenerators.IndentLevel.Three);
+            result.ClientSideCode.AddCodeStatement(@"if (userData && userData.getCallbackCompleted) {", DalsaTix.Common.CodeGenerators.IndentLevel.Three);
+            result.ClientSideCode.AddCodeStatement(@"if (!userData.getCallbackCompleted()) {", DalsaTix.Common.CodeGenerators.IndentLevel.Four);
+            result.ClientSideCode.AddCodeStatement(@"CEBPM.util.ActionEvent.onCancel();", DalsaTix.Common.CodeGenerators.IndentLevel.Five);
+            result.ClientSideCode.AddCodeStatement(@"}", DalsaTix.Common.CodeGenerators.IndentLevel.Four);
+            result.ClientSideCode.AddCodeStatement(@"}", DalsaTix.Common.CodeGenerators.IndentLevel.Three);
 
             return result.ClientSideCode.Code;
         }
