@@ -1960,7 +1960,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		/// <param name="formType">The form Type.</param>
 		/// <returns><b>True</b> when form type is a document form else <b>False</b></returns>
-		public static bool IsDocumentForm(FormType formType)
+		public static bool IsDocumentForm(this FormType formType)
 		{
 			if (formType == FormType.DocumentScan || formType == FormType.DocumentValidation ||
 				formType == FormType.DocumentVerification || formType == FormType.DocumentDocumentReview)
@@ -2000,7 +2000,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <returns>
 		/// <b>True</b> when form type is folder form else, <b>False</b>
 		/// </returns>
-		public static bool IsFolderForm(FormType formType)
+		public static bool IsFolderForm(this FormType formType)
 		{
 			if (formType == FormType.FolderScan || formType == FormType.FolderValidation ||
 				formType == FormType.FolderVerification || formType == FormType.FolderDocumentReview)

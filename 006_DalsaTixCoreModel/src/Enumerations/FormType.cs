@@ -333,5 +333,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] ViewDocForm = 168,
         [EnumMember] WebFormsCapture = 169,
         [EnumMember] WorkFlowDesigner = 170,
+        [EnumMember] CaptureActivityForm = 171,
+        [EnumMember] CustomObjectFinderBulkFormTemplate = 172,
+        [EnumMember] CustomUploadMessageBuilderTemplate = 173,
+        [EnumMember] MobileForm = 174,
+        [EnumMember] ObjectFinderForm = 175,
+        [EnumMember] ProcessIntakeForm = 176,
+        [EnumMember] TaskCompletionForm = 177,
+        [EnumMember] UploadMessageBuilder = 178,
+        [EnumMember] WebFormObjectFinderForm = 179,
+        [EnumMember] WebFormUploadMessageBuilder = 180,
     }
 }

@@ -23,5 +23,18 @@ namespace DalsaTix.Core.Model.Forms
 
         [DataMember]
         public FolderTypeIdentity FolderTypeIdentity { get; set; }
+
+        [DataMember]
+        public TableRowAutoHeightType OverrideTableRowsAutoHeight { get; set; }
+
+        /// <summary>
+        /// The scripts of the folder and document type forms the forms server deploys for the
+        /// form, and the folder they are deployed to.
+        /// </summary>
+        public string FolderJSName { get; set; }
+
+        public string DocumentJSName { get; set; }
+
+        public string DeployedFormsLocation { get; set; }
     }
 }

@@ -31,6 +31,19 @@ namespace DalsaTix.Core.Model.Forms
         public NavigationMenuSummary VerticalNavigationMenu { get; set; }
 
         /// <summary>
+        /// The horizontal menu the forms server deploys with the form (the form's own or its site's).
+        /// </summary>
+        public NavigationMenuIdentity HorizontalNavigationMenuIdentity { get; set; }
+
+        /// <summary>
+        /// The vertical menu the forms server deploys with the form (the form's own or its site's).
+        /// </summary>
+        public NavigationMenuIdentity VerticalNavigationMenuIdentity { get; set; }
+
+        [DataMember]
+        public DateTime LastModifiedDate { get; set; }
+
+        /// <summary>
         /// Not set in Initialize. It takes the enum's zero value when absent.
         /// </summary>
         [DataMember]

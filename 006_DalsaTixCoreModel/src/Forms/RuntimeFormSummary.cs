@@ -28,6 +28,12 @@ namespace DalsaTix.Core.Model.Forms
         [DataMember]
         public DateTime FormsModifiedDate { get; set; }
 
+        /// <summary>
+        /// When the session variables were last changed (deployed forms carry it to reload them).
+        /// </summary>
+        [DataMember]
+        public DateTime SessionVariableLastModifiedDate { get; set; }
+
         private void Initialize()
         {
             FormSummary = new FormSummary();

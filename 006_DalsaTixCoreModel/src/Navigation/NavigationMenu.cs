@@ -22,6 +22,15 @@ namespace DalsaTix.Core.Model.Navigation
         [DataMember]
         public NavigationMenuIdentity Identity { get; set; }
 
+        /// <summary>
+        /// The name of the menu (that of its identity).
+        /// </summary>
+        public string Name
+        {
+            get { return Identity.Name; }
+            set { Identity.Name = value; }
+        }
+
         [DataMember]
         public CategoryIdentity Category { get; set; }
 

@@ -65,6 +65,14 @@ namespace DalsaTix.Core.Model.Navigation
         [DataMember]
         public NavigationMenuIdentity Identity { get; set; }
 
+        /// <summary>
+        /// A summary stands for its menu where the menu's identity is asked for.
+        /// </summary>
+        public static implicit operator NavigationMenuIdentity(NavigationMenuSummary summary)
+        {
+            return summary == null ? null : summary.Identity;
+        }
+
         [DataMember]
         public DateTime InternalModifiedDate { get; set; }
         #endregion Properties

@@ -14,6 +14,12 @@ namespace DalsaTix.Core.Model.Navigation
 
         [DataMember]
         public string value { get; set; }
+
+        [DataMember]
+        public string varname { get; set; }
+
+        [DataMember]
+        public string mappedvalue { get; set; }
     }
 
     [CollectionDataContract]

@@ -87,5 +87,8 @@ namespace DalsaTix.Core.Model.Navigation
     {
         [DataMember]
         public ResourceIdentityCollection group { get; set; }
+
+        [DataMember]
+        public bool defaultallowall { get; set; }
     }
 }

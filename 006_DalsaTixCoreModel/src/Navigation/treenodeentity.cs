@@ -23,6 +23,9 @@ namespace DalsaTix.Core.Model.Navigation
         [DataMember]
         public StringMappingEntityCollection StringMappings { get; set; }
 
+        [DataMember]
+        public menuproperties properties { get; set; }
+
         private void Initialize()
         {
             this.treenode = new treenodecollection();

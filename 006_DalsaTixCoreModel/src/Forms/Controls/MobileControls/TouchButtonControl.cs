@@ -32,6 +32,12 @@ namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
 
         #endregion
 
+        /// <summary>
+        /// Where the button sits in its toolbar.
+        /// </summary>
+        [DataMember]
+        public ControlAlign ControlAlignment { get; set; }
+
         #region Overridden Methods
 
         /// <summary>
