@@ -109,6 +109,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         RJ_DOCUMENT_WAS_UNREJECTED,
         ERROR_UPDATE_REJECTION_STATUS,
         ERROR_CLEAR_REJECTION_STATUS,
-        E
+        E,
+        UnknownFile = 104,
     }
 }

@@ -11,6 +11,9 @@ namespace Galtarix.CEBPM.DataLayer.Api
         Numeric = 2,
         Date = 3,
         Boolean = 4,
-        Table = 5
+        Table = 5,
+        Blob = 6,
+        Number = 7,
+        Other = 8,
     }
 }
