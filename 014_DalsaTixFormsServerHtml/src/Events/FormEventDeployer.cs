@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
@@ -77,7 +78,21 @@ namespace DalsaTix.FormsServer.Html.Events
         /// <summary>
         /// Gets the control whose event runs the action.
         /// </summary>
-        protected FormControl FormControl { get; private set; }
+        protected FormControl FormControl { get; set; }
+
+        /// <summary>
+        /// Gets the name of the script variable of the control: its trimmed name and its id
+        /// without hyphens (as the control deployers name it).
+        /// </summary>
+        protected string ControlVariableName
+        {
+            get
+            {
+                return FormControl != null && FormControl.Name != null
+                    ? string.Format(CultureInfo.InvariantCulture, "{0}_{1}", FormControl.Name.Trim(), string.IsNullOrEmpty(FormControl.Id) ? string.Empty : FormControl.Id.Replace("-", string.Empty))
+                    : string.Empty;
+            }
+        }
 
         /// <summary>
         /// Gets or sets the folder the form is deployed to.
@@ -111,6 +126,12 @@ namespace DalsaTix.FormsServer.Html.Events
         /// </summary>
         public bool CleanUpCodeCalled { get; set; }
 
+        /// <summary>
+        /// Gets or sets the navigation menu script the action deploys (shown by the show
+        /// navigation action), which the form adds to its navigation menus.
+        /// </summary>
+        public string NavigationMenu { get; set; }
+
         #endregion
 
         #region Deploy
@@ -127,7 +148,10 @@ namespace DalsaTix.FormsServer.Html.Events
         /// <summary>
         /// Deploys the call of the action that an event handler makes.
         /// </summary>
-        public abstract FormEventDeployerOutput DeployClientSideScript(FormDeployerOutput output);
+        public virtual FormEventDeployerOutput DeployClientSideScript(FormDeployerOutput output)
+        {
+            return new FormEventDeployerOutput();
+        }
 
         /// <summary>
         /// Deploys the server side code of the action; actions that run on the client have none.
