@@ -168,5 +168,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 		UpdateFolderFieldProperties,
 		UpdateFolderPropertyValues,
 		DsUnsupportedDocumentTypeEditingServices,
+		CANNOT_LOAD_SERVER_ENGINE,
+		ENCODED_DOCUMENT_DOESNT_CONTAIN_TEMPLATE,
+		FAIL_TO_LOAD_BATCH_METADATA,
 	}
 }

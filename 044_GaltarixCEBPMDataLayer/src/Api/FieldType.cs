@@ -12,6 +12,7 @@ namespace Galtarix.CEBPM.DataLayer.Api
         Date = 3,
         Boolean = 4,
         Table = 5,
+<<<<<<< HEAD
 
         /// <summary>A signature field.</summary>
         FIELD_SIGNATURE = 6,
@@ -57,5 +58,10 @@ namespace Galtarix.CEBPM.DataLayer.Api
 
         /// <summary>The same as <see cref="Boolean"/>.</summary>
         CheckBox = Boolean
+=======
+        LongText = 6,
+        Binary = 7,
+        Choice = 8
+>>>>>>> part-006
     }
 }
