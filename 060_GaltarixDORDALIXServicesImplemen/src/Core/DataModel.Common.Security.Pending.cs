@@ -26,8 +26,4 @@ namespace Galtarix.DORDALIX.DataModel.Common.Security
         public global::DummyNs.D__IntegratedWindowsAuthenticationListener__Negotiate Negotiate(params object[] a) { return null; }
     }
 
-    public class ResourceCultures
-    {
-        public bool IsCultureAvalable(params object[] a) { return null; }
-    }
 }
