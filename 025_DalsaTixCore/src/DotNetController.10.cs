@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.Model.SecureStorage;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Variables.Items;
 
 #endregion References
 
@@ -327,7 +326,7 @@ namespace DalsaTix.Core
                         }
                     }
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     isSimpleType = true;
                 }
@@ -389,7 +388,7 @@ namespace DalsaTix.Core
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return null;
             }
@@ -455,7 +454,7 @@ namespace DalsaTix.Core
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return null;
             }

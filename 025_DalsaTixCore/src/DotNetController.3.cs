@@ -12,14 +12,9 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Das;
-using DalsaTix.Core.Model.AbstractClasses;
 using DalsaTix.Core.Model.DAS;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.SystemAttribute;
-using DalsaTix.Core.Model.Types;
-using DalsaTix.Core.Model.Utilities;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Common.Xml;
@@ -986,7 +981,7 @@ namespace DalsaTix.Core
 
                 objectComponentOutputs = outputValues;
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // Every failure, including the user exceptions thrown above, is wrapped again as
                 // an unhandled-error user exception.

@@ -10,67 +10,19 @@ using System.Xml.Serialization;
 using DalsaTix.Common;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.CallBackRequests;
-using DalsaTix.Core.Model.CasePackageExports;
-using DalsaTix.Core.Model.CasePackageImport;
-using DalsaTix.Core.Model.DataSources;
-using DalsaTix.Core.Model.Distributions;
-using DalsaTix.Core.Model.DotNetAssemblyAuditLogs;
 using DalsaTix.Core.Model.DotNetController;
 using DalsaTix.Core.Model.Events;
-using DalsaTix.Core.Model.ExportTemplates;
-using DalsaTix.Core.Model.FormSets;
-using DalsaTix.Core.Model.FormTabs;
-using DalsaTix.Core.Model.FormTemplates;
-using DalsaTix.Core.Model.LibraryDocuments;
-using DalsaTix.Core.Model.LibraryFolders;
-using DalsaTix.Core.Model.Localization;
-using DalsaTix.Core.Model.Myqueue;
-using DalsaTix.Core.Model.NotificationQueue;
-using DalsaTix.Core.Model.Notifications;
-using DalsaTix.Core.Model.Offices;
-using DalsaTix.Core.Model.OrgUnits;
-using DalsaTix.Core.Model.ProcessAreas;
-using DalsaTix.Core.Model.ProcessDefinitions;
-using DalsaTix.Core.Model.ProfileBook;
-using DalsaTix.Core.Model.Queues;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.ScanningTemplates;
-using DalsaTix.Core.Model.Searches;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.ServiceLevels;
-using DalsaTix.Core.Model.ServiceRequestTypes;
-using DalsaTix.Core.Model.Skills;
-using DalsaTix.Core.Model.SMTPAccounts;
-using DalsaTix.Core.Model.states;
-using DalsaTix.Core.Model.StateTypes;
-using DalsaTix.Core.Model.StepDefinitions;
-using DalsaTix.Core.Model.StepFieldMappings;
-using DalsaTix.Core.Model.SystemHealthNotification;
-using DalsaTix.Core.Model.Tables;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Web.Code.Api.Interfaces;
 using DalsaTix.Scripting;
 using DalsaTix.Scripting.DotNetAssembly;
-using DalsaTix.Scripting.Rules;
-using DalsaTix.Scripting.Rules.Exceptions;
-using DalsaTix.Scripting.ScriptContext;
 
 namespace DalsaTix.Core
 {
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
     public partial class DotNetController
     {
-        private const string MemberType = "member";
-
-        private const string PropertyType = "property";
-
-        private const string Field = "field";
-
-        private const string GuidType = "Guid";
-
-        private const string SystemGuidType = "System.Guid";
-
         /// <summary>
         /// Formulates the param member.
         /// </summary>

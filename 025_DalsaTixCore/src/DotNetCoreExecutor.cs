@@ -13,19 +13,16 @@ using System.Threading.Tasks;
 using System.Web;
 using DalsaTix.Core;
 using Agility.Common;
-using Agility.Common.ErrorhandlingDL;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Http;
-using DalsaTix.Core.Business.Tasks;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Common;
 using DalsaTix.Core.Model.Component;
-using DalsaTix.Core.Model.DB.Tables;
 using DalsaTix.Core.Model.DotNetCore;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Variables;
@@ -75,7 +72,7 @@ namespace DalsaTix.Core
                 {
                     throw this.ReturnAggregateException(aggExp);
                 }
-                catch (Exception exp)
+                catch (System.Exception exp)
                 {
                     throw ExceptionHandler.ProcessExceptionAsFault(exp);
                 }
@@ -125,7 +122,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -163,7 +160,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -201,7 +198,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -239,7 +236,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -293,7 +290,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -345,7 +342,7 @@ namespace DalsaTix.Core
             {
                 throw this.ReturnAggregateException(aggExp);
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -438,7 +435,7 @@ namespace DalsaTix.Core
 
 
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exp);
             }
@@ -488,7 +485,7 @@ namespace DalsaTix.Core
         private UserException ReturnAggregateException(AggregateException exception)
         {
             StringBuilder stringError = new StringBuilder();
-            foreach (Exception exp in exception.InnerExceptions)
+            foreach (System.Exception exp in exception.InnerExceptions)
             {
                 if (exp.InnerException != null)
                 {

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.Globalization;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Exceptions;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
@@ -20,7 +19,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Integration.Common.ErrorHandling.FaultData;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Server;
-using DalsaTix.Core.Model.Services;
 using DalsaTix.Scripting.Utilities;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Common.Database;
@@ -99,7 +97,7 @@ namespace DalsaTix.Core.BusinessRules
                     businessRuleOutputs = ExecuteProcessRule(businessRule, inputs, dataFormat);
                 }
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.CreateUserExceptionWithCustomData((ErrorCode)ErrorCodes.ExternalCannotExecuteBusinessRule,
                     exception,
@@ -227,7 +225,7 @@ namespace DalsaTix.Core.BusinessRules
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 SuspendRuleJobs(businessRuleLoggingData, currentRuleJobId, ex);
                 throw;
@@ -322,7 +320,7 @@ namespace DalsaTix.Core.BusinessRules
             return processInit;
         }
         
-        private void SuspendRuleJobs(BusinessRuleLoggingData businessRuleLoggingData, string currentRuleJobId, Exception ex)
+        private void SuspendRuleJobs(BusinessRuleLoggingData businessRuleLoggingData, string currentRuleJobId, System.Exception ex)
         {
             if (businessRuleLoggingData != null && businessRuleLoggingData.LoggingStatus == RuleLoggingStatus.Enabled)
             {

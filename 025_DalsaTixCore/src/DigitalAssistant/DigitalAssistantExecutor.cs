@@ -9,7 +9,6 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
@@ -143,7 +142,7 @@ namespace DalsaTix.Core.DigitalAssistant
                     if (!ExceptionHandler.IsNormalSystemError(nauEx.ErrorCode, true))
                         ExceptionHandler.ProcessException(nauEx);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     ExceptionHandler.ProcessException(ex);
                 }
@@ -404,7 +403,7 @@ namespace DalsaTix.Core.DigitalAssistant
                     outputs = serverChannel.EvaluateBusinessRule(GlobalSettings.SystemSessionId, businessRuleIdentity, inputs, true, DataFormat.Default, true);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Evaluation failures are not thrown. They are recorded as a note on the job and
                 // on the process, and the previous outputs are returned.

@@ -21,7 +21,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Common.Validation;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Variables;
@@ -553,7 +552,7 @@ namespace DalsaTix.Core.Exception
                 MilestoneIdentity milestone = new MilestoneIdentity();
                 milestone.Name = alertTask.Milestone;
                 JobReader jobReader = new JobReader();
-                JobMilestone jobMilestone = jobReader.GetJobMilestone(jobIdentity, milestone);
+                Model.Jobs.JobMilestone jobMilestone = jobReader.GetJobMilestone(jobIdentity, milestone);
 
                 if (jobMilestone != null)
                 {

@@ -5,7 +5,6 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Common;
     using DalsaTix.Common.Constants;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Extensions;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Activities;
     using DalsaTix.Core.Model;
@@ -17,7 +16,6 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.BuildForms;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Processes;

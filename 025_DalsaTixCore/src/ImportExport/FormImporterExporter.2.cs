@@ -1,42 +1,31 @@
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Validation;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Categories;
-using DalsaTix.Core.Contracts.Messages.Navigation;
 using DalsaTix.Core.Forms;
-using DalsaTix.Core.ImportExport.Writers;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Logging;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Publishes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Rules;
-using DalsaTix.Core.Model.SpaPackage;
 using DalsaTix.Core.Model.Upgrades.Forms;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Core.Package;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Resources;
 using DalsaTix.Core.SpaPackage;
 using DalsaTix.Core.Tags;
 using DalsaTix.Core.Upgrade;
-using DalsaTix.Core.Upgrade.BusinessRules;
 using DalsaTix.Core.Upgrade.Forms;
 using DalsaTix.Core.Upgrades;
-using DalsaTix.Core.Upgrades.Forms;
 using DalsaTix.Core.Variables;
-using DalsaTix.DBAccess;
 using Galtarix.TaldeRo.Install.Common;
 using System;
 using System.Collections.Generic;
@@ -478,7 +467,7 @@ namespace DalsaTix.Core.ImportExport {
               {
                 SaveFormToRepository(formWriter, form, isFormTemplateImport, isSourceControlCheckout, rollbackLog);
               }
-              catch (Exception ex)
+              catch (System.Exception ex)
               {
                 // Any save failure becomes a per-form entry in the result instead of stopping the
                 // import, so the remaining forms still run.
@@ -541,7 +530,7 @@ namespace DalsaTix.Core.ImportExport {
                   }
                   SaveFormToRepository(formWriter, form, isFormTemplateImport, isSourceControlCheckout, rollbackLog);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                   var formImportError = new FormImportError();
                   if (ex is SystemException)
@@ -653,7 +642,7 @@ namespace DalsaTix.Core.ImportExport {
           PopulateNavigationFormWarnings(warnings, formsNavigationMenu);
         }
       }
-      catch (Exception)
+      catch (System.Exception)
       {
         throw;
       }

@@ -6,7 +6,6 @@ using System.Xml;
 
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Configuration.File;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Activities.CaptureActivities;
@@ -17,13 +16,10 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
-using DalsaTix.Core.Model.Forms.Controls.TileHandlerElements;
-using DalsaTix.Core.Model.Forms.DocumentOptions;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Lookups;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Processes.Resources;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.Tags;
@@ -122,7 +118,7 @@ namespace DalsaTix.Core.ImportExport
                 AddRuleMapsToAssociatedProcessCollection(exportedForm);
                 AddCustomServicesToAssociatedProcessCollection(exportedForm);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

@@ -15,7 +15,6 @@ using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.Interfaces.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Nodes;
@@ -26,7 +25,6 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Core.Navigation;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Security;
 using DalsaTix.Core.Server;
@@ -127,7 +125,7 @@ namespace DalsaTix.Core.ImportExport
                     entityIdentity = serverReader.GetEntityDefinitionIdentity(entityIdentity); // throws error if not found in database
                     localisationIdentity.OwnerType = OwnerType.Entities;
                 }
-                catch (Exception) { }
+                catch (System.Exception) { }
             }
 
             if (localisationIdentity.OwnerType == OwnerType.Unknown)
@@ -152,7 +150,7 @@ namespace DalsaTix.Core.ImportExport
                     localisationIdentity.OwnerType = OwnerType.Process;
                     localisationIdentity.Version = processIdentity.Version;
                 }
-                catch (Exception) { }
+                catch (System.Exception) { }
             }
 
             if (localisationIdentity.OwnerType == OwnerType.Unknown)
@@ -166,7 +164,7 @@ namespace DalsaTix.Core.ImportExport
                     localisationIdentity.Version = processReader.GetLatestVersionForSkin(skinIdentity);
                     localisationIdentity.OwnerType = OwnerType.Skin;
                 }
-                catch (Exception) { }
+                catch (System.Exception) { }
             }
 
             // These fixed identifiers are checked only after every repository lookup has failed,
@@ -200,7 +198,7 @@ namespace DalsaTix.Core.ImportExport
                         localisationIdentity.OwnerType = OwnerType.WorkQueueDefinitions;
                     }
                 }
-                catch (Exception) { }
+                catch (System.Exception) { }
             }
         }
 

@@ -1,37 +1,24 @@
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Exceptions;
-using DalsaTix.Common.Resources;
-using DalsaTix.Core.Documents;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Access;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Capture.DataValidation;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Documents;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Imaging;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.RichClient;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Server.ServicesDefinitions;
 using DalsaTix.Core.Model.Server.TextCodes;
-using DalsaTix.Core.Model.Server.UI;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Schema;
 using DalsaTix.Core.Server;
-using DalsaTix.Core.Server.Security;
 using DalsaTix.Integration.Common;
-using DalsaTix.Integration.Model.WebServices;
 using DalsaTix.Scripting;
 using Ionic.Zip;
-using LegacyFormsManager;
 using Microsoft.CodeDom.Providers.DotNetCompilerPlatform;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
@@ -283,7 +270,7 @@ namespace DalsaTix.Core.ImportExport
                     spaPackageImportResult.TextCodes.Add(error);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 SpaPackageItemImportError<TextCode> error = new SpaPackageItemImportError<TextCode>();
                 error.Identity = textCode;

@@ -1,29 +1,15 @@
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.Exceptions;
-using DalsaTix.Common.Exceptions.FileSize;
-using DalsaTix.Common.Permissions;
-using DalsaTix.Common.Resources;
-using DalsaTix.Common.Scripting;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Forms;
-using DalsaTix.Core.Impl.Customizations;
-using DalsaTix.Core.Impl.DocumentServices;
-using DalsaTix.Core.Impl.Package;
-using DalsaTix.Core.Impl.SpaPackages;
-using DalsaTix.Core.Impl.SpaPackages.UsagePackages;
-using DalsaTix.Core.Impl.WebSiteControls;
-using DalsaTix.Core.Metadata;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Assets;
-using DalsaTix.Core.Model.DocumentServices;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
-using DalsaTix.Core.Model.Groups;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Core.Model.Interfaces.Repository;
@@ -32,16 +18,10 @@ using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Security.Repository;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.Tasks;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Model.Web;
-using DalsaTix.Core.ResourceServices;
 using DalsaTix.Core.Server;
-using DalsaTix.Integration.Azure.Common;
 using DalsaTix.Integration.Common;
-using DalsaTix.Integration.DotNet;
 using DalsaTix.Integration.Model;
 using DalsaTix.Scripting;
 using System;
@@ -232,7 +212,7 @@ namespace DalsaTix.Core.ImportExport
                                 }
                             }
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             if (isSpaPackageImport)
                             {

@@ -7,7 +7,6 @@ using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Transactions;
-using Agility.Common.Parsing;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
@@ -15,33 +14,25 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Activities;
-using DalsaTix.Core.Common;
 using DalsaTix.Core.JobEvaluation;
 using DalsaTix.Core.JobEvents;
 using DalsaTix.Core.Localization;
-using DalsaTix.Core.Milestones;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Baskets;
-using DalsaTix.Core.Model.CaptureService;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.DocumentSet;
 using DalsaTix.Core.Model.EmbeddedProcesses;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Filters;
-using DalsaTix.Core.Model.Interfaces.Common;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.JobEvaluation;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Locking;
 using DalsaTix.Core.Model.Milestones;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Reports;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.Routing;
 using DalsaTix.Core.Model.States;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.ThreadPools;
@@ -49,9 +40,7 @@ using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Nodes;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Queues;
 using DalsaTix.Core.Rules;
-using DalsaTix.Core.Rules.Destinations;
 using DalsaTix.Core.Security;
 using DalsaTix.Core.Variables;
 using DalsaTix.Scripting;
@@ -1104,12 +1093,12 @@ namespace DalsaTix.Core.Jobs
             return inputOutputVariables;
         }
 
-        public JobMilestone GetJobMilestone(JobIdentity jobIdentity, MilestoneIdentity milestoneIdentity)
+        public Model.Jobs.JobMilestone GetJobMilestone(JobIdentity jobIdentity, MilestoneIdentity milestoneIdentity)
         {
             ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
             ArgumentValidator.ValidateForNotNull("milestoneIdentity", milestoneIdentity);
 
-            JobMilestone jobMilestone = new JobMilestone();
+            Model.Jobs.JobMilestone jobMilestone = new Model.Jobs.JobMilestone();
 
             using (var transaction = TransactionFactory.CreateTransaction())
             {

@@ -6,7 +6,6 @@ using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Variables;
-using Galtarix.Cpt.MessageConnector.CommonObjects;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -166,7 +165,7 @@ namespace DalsaTix.Core.MessageConnector
             {
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 StringBuilder message = new StringBuilder(@"An exception has been thrown during document type look up. FormTypeName = " + this.document.FormTypeName + ", " + ex.Message);
                 Logger.LogMessage(message.ToString(), LogCategory.Error);
@@ -312,7 +311,7 @@ namespace DalsaTix.Core.MessageConnector
             {
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 StringBuilder message = new StringBuilder(@"An exception has been thrown during table fields mapping. FormTypeName = " + this.document.FormTypeName + ", " + ex.ToString());
                 Logger.LogMessage(message.ToString(), LogCategory.Error);
@@ -435,7 +434,7 @@ namespace DalsaTix.Core.MessageConnector
             {
                 throw;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 StringBuilder message = new StringBuilder(@"An exception has been thrown during index fields mapping. FormTypeName = " + this.document.FormTypeName + ", " + ex.ToString());
                 Logger.LogMessage(message.ToString(), LogCategory.Error);

@@ -12,14 +12,12 @@ namespace DalsaTix.Core.MessageConnector
     using System.Xml;
     using System.Xml.XPath;
     using DalsaTix.Common;
-    using DalsaTix.Common.Base64Streams;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Logging;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.MessageConnector.Properties;
-    using DalsaTix.Core.MessageConnectorService;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture;
+    using DalsaTix.Core.Worker.ConnectorService;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Capture.Scanning;
     using DalsaTix.Core.Model.Constants;
@@ -28,7 +26,6 @@ namespace DalsaTix.Core.MessageConnector
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.MessageConnector;
 
-    using DalsaTix.Integration.Common.Base64Streams;
     #endregion
 
     /// <summary>

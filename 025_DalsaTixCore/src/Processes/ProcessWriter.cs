@@ -13,7 +13,6 @@ using DalsaTix.Core.Model.Assets;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Export;
-using DalsaTix.Core.Model.Cases;
 using DalsaTix.Core.Model.Component;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Enumerations;
@@ -28,7 +27,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.RecentItems;
 using DalsaTix.Core.Model.References.DotNet;
 using DalsaTix.Core.Model.References.Processes;
-using DalsaTix.Core.Model.References.StorageProviders;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Server;
@@ -37,11 +35,8 @@ using DalsaTix.Core.Model.SourceControl;
 using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Tags;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Workflow;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Resources;
-using DalsaTix.Core.Roles;
 using DalsaTix.Core.Scripting;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.SourceControl;
@@ -1677,7 +1672,7 @@ namespace DalsaTix.Core.Processes
 		{
 			// Only the data model whose id equals the process id is checked for document set
 			// rules.
-			DataModel model = process.Data.ProcessDataModels.Find(dataModel => dataModel.Identity.Id == process.ProcessIdentity.Id);
+			Model.Server.DataModel model = process.Data.ProcessDataModels.Find(dataModel => dataModel.Identity.Id == process.ProcessIdentity.Id);
 
 			if (model != null)
 			{

@@ -8,22 +8,13 @@ using System.Transactions;
 using Agility.Common.Validation;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Lookups;
 using DalsaTix.Common.Security;
-using DalsaTix.Core.Acceleration;
 using DalsaTix.Core.Assets;
 using DalsaTix.Core.Authentication;
-using DalsaTix.Core.Authorization;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.CaptureSolutions;
-using DalsaTix.Core.Converters.Database;
-using DalsaTix.Core.Factories;
 using DalsaTix.Core.Model.Assets;
-using DalsaTix.Core.Model.Captures;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.BatchValidations;
-using DalsaTix.Core.Model.Capture.Hierarchy;
-using DalsaTix.Core.Model.Capture.Indexing;
 using DalsaTix.Core.Model.Capture.Projects;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
@@ -31,7 +22,6 @@ using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.QuickClassification;
-using DalsaTix.Core.Models.QuickClassification;
 using DalsaTix.Core.TransformationServer;
 using DalsaTix.Core.Users;
 
@@ -164,7 +154,7 @@ namespace DalsaTix.Core.QuickClassification
                 info.PeerDocumentTypes = communicator.UploadClassificationTrainingDocuments(
                     folderId, classificationGroupIdentity.Id, info.PeerDocumentTypes);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Any failure in creating the folder or uploading is turned into a fault.
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);

@@ -12,55 +12,29 @@ using System.Xml;
 using System.Xml.XPath;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.PerformanceMonitor;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Activities;
 using DalsaTix.Core.Categories;
-using DalsaTix.Core.DataAccess.Abstractions;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Export;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.ExtensibleTypes;
-using DalsaTix.Core.Model.Flags;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Processes.Statistics;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.ServerSettings;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.WorkBinders;
-using DalsaTix.Core.Model.WorkQueues;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Core.Queues;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Resources;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.ImportExport;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Common.Transactions;
-using DalsaTix.Core.Workbaskets;
-using DalsaTix.Core.Model.ServiceLibrary;
-using DalsaTix.Core.ServiceLibrary;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Variables;
-using DalsaTix.Core.ActivityCapture;
 using DalsaTix.Core.Model.Processes.Test;
-using DalsaTix.Core.Model.GlobalSettings;
-using DalsaTix.Core.Model.Web;
-using DalsaTix.Core.Web;
-using DalsaTix.Core.EventLog;
-using DalsaTix.Core.Model.EventLog;
-using DalsaTix.Core.Triggers;
-using DalsaTix.Integration.DotNet.Common;
-using DalsaTix.Core.ExtensibilityAssemblies;
-using DalsaTix.Common.ErrorHandling.Exceptions;
-using DalsaTix.Core.Model.EventManagement;
 
-using DalsaTix.Core.Model.Config;
 
 #endregion Using Directives
 
@@ -431,7 +405,7 @@ namespace DalsaTix.Core.SpaPackage
                                 }
                               
                             }
-                            catch (Exception ex)
+                            catch (System.Exception ex)
                             {
                                 // Catch all THIS SHOULD NEVER HAPPEN
                                 SpaPackageItemImportError<ProcessIdentity> errorItem = new SpaPackageItemImportError<ProcessIdentity> { Identity = spaPackageItemImportOptions.Identity };

@@ -2,7 +2,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Configuration;
 using DalsaTix.Core.Email;
 using DalsaTix.Core.Integration.OAuth;
 using DalsaTix.Core.Model.OAuthServer;
@@ -147,7 +146,7 @@ namespace DalsaTix.Core.Tenants
         private static string GetAccessToken()
         {
             string oAuthServerExcep = string.Empty;
-            var serverInfo = new OAuthServer();
+            var serverInfo = new Model.OAuthServer.OAuthServer();
             serverInfo.Identity.AccessTokenUrl = ApplicationSettings.SendMailOAuthAccessTokenUrl;
             serverInfo.Settings.ClientId = ApplicationSettings.SendMailOAuthClientId;
             serverInfo.Settings.ClientSecret = ApplicationSettings.SendMailOAuthClientSecret;

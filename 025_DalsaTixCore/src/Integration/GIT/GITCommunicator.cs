@@ -7,12 +7,10 @@ using DalsaTix.Common.Logging;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Integration.Common;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Projects;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Input;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Integration.SourceControl;
 using DalsaTix.Core.Model.Interfaces.Integration;
@@ -46,7 +44,7 @@ namespace DalsaTix.Core.Integration.GIT
             Logger.LogMessage("Started Refreshing the git", LogCategory.Debug);
             ArgumentValidator.ValidateForNotNull("gitSettings", gitSettings);
 
-            Repository repository = null;
+            LibGit2Sharp.Repository repository = null;
             try
             {
                 if (!string.IsNullOrEmpty(gitSettings.RepositoryURL))
@@ -118,7 +116,7 @@ namespace DalsaTix.Core.Integration.GIT
                 }
                 Logger.LogMessage("Ended Refreshing the git", LogCategory.Debug);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Logger.LogMessage("Exception in Refreshing the git " + ex.ToString(), LogCategory.Debug);
                 if (ex.HResult == -2146233088)
@@ -144,7 +142,7 @@ namespace DalsaTix.Core.Integration.GIT
                 filePaths.Add(file);
                 CommitToRepository(gitSettings, filePaths, comment);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -152,7 +150,7 @@ namespace DalsaTix.Core.Integration.GIT
 
         private void CommitToRepository(GITSettings gitSettings, List<string> paths, string comment, List<string> fileToRemove = null)
         {
-            Repository repository = null;
+            LibGit2Sharp.Repository repository = null;
             try
             {
                 Logger.LogMessage("Entered Method Commit to repository ", LogCategory.Debug);
@@ -196,7 +194,7 @@ namespace DalsaTix.Core.Integration.GIT
 
                 Logger.LogMessage("Ended push to repository ", LogCategory.Debug);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
 
                 Logger.LogMessage("Exception  " + ex.ToString(), LogCategory.Debug);
@@ -260,7 +258,7 @@ namespace DalsaTix.Core.Integration.GIT
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 string message = ex.Message;
                 if (message == "this remote has never connected")
@@ -283,7 +281,7 @@ namespace DalsaTix.Core.Integration.GIT
 
             Refresh(gitSettings);
             string gitFolder = GetGITFolder(gitSettings);
-            Repository repository = GetRepository(gitSettings.RepositoryURL, gitSettings.Branch, gitSettings.BranchID, gitSettings.TokenSettings.AccessToken);
+            LibGit2Sharp.Repository repository = GetRepository(gitSettings.RepositoryURL, gitSettings.Branch, gitSettings.BranchID, gitSettings.TokenSettings.AccessToken);
 
             try
             {
@@ -360,7 +358,7 @@ namespace DalsaTix.Core.Integration.GIT
             }
             return false;
         }
-        private SourceControlItem populateSourceControlItem(string item, string searchText, string relativeFolder, Repository repo,
+        private SourceControlItem populateSourceControlItem(string item, string searchText, string relativeFolder, LibGit2Sharp.Repository repo,
             SourceControlItemSummaryCollection sourceControlItems, SourceControlItemType itemType, bool getItemXml)
         {
             SourceControlItemSummary sourceControlItemSummary = new SourceControlItemSummary();
@@ -817,9 +815,9 @@ namespace DalsaTix.Core.Integration.GIT
             return reader.GetResourceExtraSettings(resourceIdentity);
         }
 
-        private Repository GetRepository(string repositoryUrl, string branchName, string branchId, string gitAccessToken)
+        private LibGit2Sharp.Repository GetRepository(string repositoryUrl, string branchName, string branchId, string gitAccessToken)
         {
-            Repository repository;
+            LibGit2Sharp.Repository repository;
             try
             {
                 GetFolderWithGitExtension(repositoryUrl, branchName, branchId,
@@ -856,14 +854,14 @@ namespace DalsaTix.Core.Integration.GIT
                     cloneOptions.CredentialsProvider = credentialsHandler;
                     Repository.Clone(repositoryUrl, repoLocation, cloneOptions);
 
-                    repository = new Repository(folderWithGitExtension);
+                    repository = new LibGit2Sharp.Repository(folderWithGitExtension);
                 }
                 else
                 {
-                    repository = new Repository(folderWithGitExtension);
+                    repository = new LibGit2Sharp.Repository(folderWithGitExtension);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
