@@ -18,6 +18,14 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
     /// </summary>
     public static class Utils
     {
+        /// <summary>
+        /// Keys of the client's message texts.
+        /// </summary>
+        public enum MsgCode
+        {
+            INVALID_FIELD_NAME
+        }
+
         public static readonly IList<string> EMPTY_STRING_LIST = new List<string>().AsReadOnly();
 
         public static readonly string MIMETYPE_PDF = DataLayer.Api.MimeType.Pdf.ContentType;
@@ -135,7 +143,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// Convert the nullable DateTime value from UTC time to Local
         /// </summary>
         /// <param name="timeInUtc"></param>
-        public static DateTime? ConvertToLocalTime(DateTime? timeInUtc)
+        public static DateTime? ConvertToLocalTime(this DateTime? timeInUtc)
         {
             return timeInUtc.HasValue ? ConvertToLocalTime(timeInUtc.Value) : default(DateTime?);
         }
@@ -235,7 +243,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             GetFolderDocuments(folder, docs, doc => !skipReadOnly || !doc.IsReadOnly);
         }
 
-        internal static void GetFolderDocuments(IFolder folder, ICollection<IDocument> docs, Func<IDocument, bool> addCheckerFunc)
+        internal static void GetFolderDocuments(this IFolder folder, ICollection<IDocument> docs, Func<IDocument, bool> addCheckerFunc)
         {
             foreach (var subfolder in folder.Subfolders)
                 GetFolderDocuments(subfolder, docs, addCheckerFunc);
@@ -270,7 +278,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        public static bool IsNew(string id)
+        public static bool IsNew(this string id)
         {
             // Null, empty, NULL_ID ("-1") and the literal "DataLayer" all count as ids not yet
             // assigned. Comparison is case-sensitive, unlike IdEquals.
@@ -283,7 +291,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <param name="id1"></param>
         /// <param name="id2"></param>
         /// <returns></returns>
-        public static bool IdEquals(string id1, string id2)
+        public static bool IdEquals(this string id1, string id2)
         {
             // Ids compare case-insensitively, so "AB1" and "ab1" are equal.
             return string.Equals(id1, id2, StringComparison.OrdinalIgnoreCase);
@@ -305,7 +313,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 ((list1 != null) && (list2 != null) && (list1.Count == 0) && (list2.Count == 0)));
         }
 
-        public static bool IsNullOrEmpty<T>(ICollection<T> list)
+        public static bool IsNullOrEmpty<T>(this ICollection<T> list)
         {
             return list == null || list.Count == 0;
         }
@@ -334,7 +342,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <param name="sessionData"></param>
         /// <param name="dlFolder"></param>
         /// <returns></returns>
-        internal static IFolder FindBaseFolder(InternalSessionData sessionData, IFolder dlFolder)
+        internal static IFolder FindBaseFolder(this InternalSessionData sessionData, IFolder dlFolder)
         {
             // Climbs from dlFolder through its parents up to the base folder; returns null if that
             // folder is not an ancestor. Folders with null ids are passed over.
@@ -343,6 +351,25 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             while (subfolder != null && (subfolder.Id == null || !IdEquals(subfolder.Id, baseFolderId)))
                 subfolder = subfolder.ParentFolder;
             return subfolder;
+        }
+
+        /// <summary>
+        /// A template's "[[Field]]" placeholders are replaced by the field values. Without a
+        /// template a folder is named by its custom (internal) name when it has one, and otherwise
+        /// a folder or document is named by its type name and its index among its siblings, as
+        /// "Invoice 2".
+        /// </summary>
+        internal static string GetDisplayName(bool isFolder, string nameTemplate, string internalName, string typeName, int index, IList<Field> fields)
+        {
+            if (!String.IsNullOrEmpty(nameTemplate))
+            {
+                return GetDisplayText(nameTemplate, fields);
+            }
+            if (isFolder && !String.IsNullOrEmpty(internalName))
+            {
+                return internalName;
+            }
+            return String.IsNullOrEmpty(typeName) ? index.ToString() : typeName + " " + index;
         }
 
         private static string GetDisplayText(string nameTemplate, IList<Field> fields)
@@ -390,7 +417,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <param name="stream"></param>
         /// <param name="isNewStream"></param>
         /// <returns></returns>
-        internal static Stream ToSeekableStream(Stream stream, out bool isNewStream)
+        internal static Stream ToSeekableStream(this Stream stream, out bool isNewStream)
         {
             Stream result;
             if (stream.CanSeek)
@@ -433,7 +460,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             return memStream.ToArray();
         }
 
-        public static string ToMimeType(string filetype)
+        public static string ToMimeType(this string filetype)
         {
             MimeType mimeType = MimeType.FromFileExtension(filetype);
             return mimeType.ContentType;
@@ -619,7 +646,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             return builder;
         }
 
-        public static string ToString<T>(IEnumerable<T> list)
+        public static string ToString<T>(this IEnumerable<T> list)
         {
             if (list == null)
                 return "null";
@@ -797,7 +824,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <typeparam name="T"></typeparam>
         /// <param name="value"></param>
         /// <returns></returns>
-        internal static T GetEnumValue<T>(object value) where T : struct
+        internal static T GetEnumValue<T>(this object value) where T : struct
         {
             if (value == null)
                 throw new ArgumentNullException("value");

@@ -23,7 +23,22 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
         /// <summary>
         /// The session was transfered to another host server
         /// </summary>
-        Transferred
+        Transferred,
+
+        /// <summary>
+        /// The session was committed
+        /// </summary>
+        Committed,
+
+        /// <summary>
+        /// The session was abandoned
+        /// </summary>
+        Abandoned,
+
+        /// <summary>
+        /// The session is new
+        /// </summary>
+        New
     }
 
     /// <summary>
@@ -63,6 +78,21 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
         /// <summary>
         /// Sessions will be stored in the database that backs the Galtarix CEBPM software
         /// </summary>
-        LocalDatabaseSessionStore
+        LocalDatabaseSessionStore,
+
+        /// <summary>
+        /// No session store or cache: the same as None
+        /// </summary>
+        NoCache = None,
+
+        /// <summary>
+        /// Sessions are stored by the session data manager itself, not by the reporting manager
+        /// </summary>
+        UseSessionDataManager,
+
+        /// <summary>
+        /// Sessions live in a single web request and are not stored
+        /// </summary>
+        SingleWeb
     }
 }

@@ -10,6 +10,8 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Reporting;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using Galtarix.TaldeRo.DocumentServices.Reporting;
+using FolderLoadOptions = Galtarix.TaldeRo.DocumentServices.Context.FolderLoadOptions;
+using DocumentLoadOptions = Galtarix.TaldeRo.DocumentServices.Context.DocumentLoadOptions;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api
 {
@@ -900,7 +902,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         /// The factories set the error code, and optionally a scope log whose format arguments are
         /// passed as given. A null format means no logging.
         /// </summary>
-        public static ActionDocumentScope DefineDocumentActionOperation(IDataAccessor accessor, DSErrorCode errorCode,
+        public static ActionDocumentScope DefineDocumentActionOperation(this IDataAccessor accessor, DSErrorCode errorCode,
             string logFormatMsg = null, params object[] msgParams)
         {
             // The message is null, so failures report only the given error code until
@@ -912,7 +914,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
             return scope;
         }
 
-        public static ActionDocumentScope DefineDocumentActionOperation(IDataAccessor accessor,
+        public static ActionDocumentScope DefineDocumentActionOperation(this IDataAccessor accessor,
             string logFormatMsg = null, params object[] msgParams)
         {
             // Without a code, errors fall back to DocServicesAPIException.
@@ -923,7 +925,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
             return scope;
         }
 
-        public static DocumentScope<T> DefineDocumentOperation<T>(IDataAccessor accessor, DSErrorCode errorCode,
+        public static DocumentScope<T> DefineDocumentOperation<T>(this IDataAccessor accessor, DSErrorCode errorCode,
             string logFormatMsg, params object[] msgParams)
         {
             var scope = new DocumentScope<T>(accessor).WithErrorLocalization(errorCode, null);
@@ -933,7 +935,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
             return scope;
         }
 
-        public static DocumentScope<T> DefineDocumentOperation<T>(IDataAccessor accessor,
+        public static DocumentScope<T> DefineDocumentOperation<T>(this IDataAccessor accessor,
             string logFormatMsg, params object[] msgParams)
         {
             var scope = new DocumentScope<T>(accessor);
@@ -944,7 +946,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         }
 
         public static ActionFolderScope DefineFolderActionOperation(
-            IDataAccessor accessor, 
+            this IDataAccessor accessor, 
             DSErrorCode errorCode,
             string logFormatMsg = null, params object[] msgParams)
         {
@@ -956,7 +958,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         }
 
         public static ActionFolderScope DefineFolderActionOperation(
-            IDataAccessor accessor,
+            this IDataAccessor accessor,
             string logFormatMsg = null, params object[] msgParams)
         {
             var scope = new ActionFolderScope(accessor);
@@ -966,8 +968,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
             return scope;
         }
 
-        public static FolderScope<T> DefineFolderOperation<T>(IDataAccessor accessor, DSErrorCode errorCode,
-            string logFormatMsg, params object[] msgParams)
+        public static FolderScope<T> DefineFolderOperation<T>(this IDataAccessor accessor, DSErrorCode errorCode,
+            string logFormatMsg = null, params object[] msgParams)
         {
             var scope = new FolderScope<T>(accessor).WithErrorLocalization(errorCode, null);
 
@@ -976,7 +978,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
             return scope;
         }
 
-        public static FolderScope<T> DefineFolderOperation<T>(IDataAccessor accessor,
+        public static FolderScope<T> DefineFolderOperation<T>(this IDataAccessor accessor,
             string logFormatMsg, params object[] msgParams)
         {
             var scope = new FolderScope<T>(accessor);
