@@ -52,7 +52,10 @@ namespace Galtarix.CEBPM.DataLayer.Caching
 
                 // Types are sorted by full name so that registration order, and with it the
                 // numbering, does not depend on the order reflection returns them in.
-                List<Type> types = Assembly.GetExecutingAssembly().GetTypes().ToList();
+                // The library also holds types whose framework assemblies Mono lacks: scan those that load.
+                List<Type> types;
+                try { types = Assembly.GetExecutingAssembly().GetTypes().ToList(); }
+                catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToList(); }
                 types.Sort((t1, t2) => String.Compare(t1.FullName, t2.FullName, StringComparison.Ordinal));
 
                 foreach (Type type in types)

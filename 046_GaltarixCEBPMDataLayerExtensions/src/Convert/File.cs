@@ -44,7 +44,11 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                      * defined has a FileScope attribute with a fileScope that matches the
                      * fileScope here, the field is inserted into the name table.
                      */
-            Type[] types = (from t in Assembly.GetExecutingAssembly().GetTypes()
+            // The library also holds types whose framework assemblies Mono lacks: scan those that load.
+            Type[] loaded;
+            try { loaded = Assembly.GetExecutingAssembly().GetTypes(); }
+            catch (ReflectionTypeLoadException e) { loaded = e.Types.Where(t => t != null).ToArray(); }
+            Type[] types = (from t in loaded
                             where string.Equals(t.Namespace, typeof(File).Namespace, StringComparison.Ordinal)
                                 && t.IsDefined(typeof(FileScopeAttribute), true)
                             select t).ToArray();
