@@ -4,9 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Security;
 using System.Security.Permissions;
 using System.Security.Policy;
-using Garvatro.Common.Validation;
+using Agility.Common.Validation;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.ScriptSecurity;
 
