@@ -31,6 +31,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// those codes do not include it.
         /// </summary>
         [EnumMember]
+        UnknwonError = unchecked((int)0xFFFFFFF9),
+        [EnumMember]
+        AddressNotReserved = unchecked((int)0xFFFFFFF8),
+        NoError = Success,
+        AddressNotListening = AddressAlreadyInUse,
+        [EnumMember]
         DotNetCoreRuntimeNotInstalled = unchecked((int)0x80008083),
     }
 }

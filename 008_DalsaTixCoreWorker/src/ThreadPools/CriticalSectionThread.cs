@@ -10,8 +10,6 @@ namespace DalsaTix.Core.Worker.ThreadPools
     using DalsaTix.Common;
     using DalsaTix.Common.Configuration;
     using DalsaTix.Common.Logging;
-    using DalsaTix.Core.Model.EntityHelpers;
-    using DalsaTix.Core.Model.LoggingHelpers;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Worker;
     using Galtarix.TaldeRo.Common.Diagnostics;

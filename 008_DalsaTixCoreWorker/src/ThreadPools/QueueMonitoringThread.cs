@@ -1,6 +1,5 @@
 using System.Threading;
 using DalsaTix.Core.Model;
-using DalsaTix.Common.Identity;
 using Diag = System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 

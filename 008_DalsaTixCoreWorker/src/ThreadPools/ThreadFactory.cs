@@ -1,4 +1,3 @@
-using DalsaTix.Core.Model.Settings;
 using DalsaTix.Core.Worker.WorkerThreads;
 using System;
 using System.Diagnostics.CodeAnalysis;

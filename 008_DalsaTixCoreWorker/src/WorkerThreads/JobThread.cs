@@ -36,7 +36,6 @@ namespace DalsaTix.Core.Worker.WorkerThreads
     using DalsaTix.Core.Server;
     using DalsaTix.Core.Worker.ThreadPools;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
-    using Galtarix.DORDALIX.FTP;
     using Model.Capture;
     using Model.Capture.Variant;
     using Model.Integration.GenerativeAI;

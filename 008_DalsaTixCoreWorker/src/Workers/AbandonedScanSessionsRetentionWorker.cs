@@ -8,7 +8,6 @@ using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Server;
 using Galtarix.TaldeRo.DocumentServices.Api;
-using Galtarix.TaldeRo.WorkerSupport;
 
 namespace DalsaTix.Core.Worker.Workers
 {

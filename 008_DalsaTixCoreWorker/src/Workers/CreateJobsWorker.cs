@@ -13,7 +13,6 @@ namespace DalsaTix.Core.Worker.Workers
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.ThreadPools;
-    using DalsaTix.Core.Scheduler;
     using DalsaTix.Core.Worker.ThreadPools;
 
     /// <summary>

@@ -20,12 +20,10 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Worker;
 using DalsaTix.Core.Worker.ThreadPools;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Web;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.Licensing;
-using DalsaTix.Core.Model.Files;
 using DalsaTix.Core.Model.Security;
 
 using DalsaTix.Integration.Common.ErrorHandling;

@@ -3,7 +3,6 @@
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Resources;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;

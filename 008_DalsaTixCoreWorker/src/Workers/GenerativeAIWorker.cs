@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Galtarix.TaldeRo.Common.Diagnostics;
-using Galtarix.TaldeRo.WorkerSupport;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
@@ -11,7 +10,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Integration.GenerativeAI;
-using DalsaTix.Core.Model.Interfaces.Server;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Worker.ThreadPools;

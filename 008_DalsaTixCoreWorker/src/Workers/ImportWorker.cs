@@ -5,12 +5,10 @@ using DalsaTix.Common;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.KeyValue;
 using DalsaTix.Common.Security;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Worker.ThreadPools;
 using DalsaTix.Core.Model.Capture.Import;
-using DalsaTix.Core.Model.Routing;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Factories;
@@ -18,7 +16,6 @@ using DalsaTix.Core.Model.Entities;
 using DalsaTix.Common.Configuration;
 using System.Threading.Tasks;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Entities.Query;
 using DalsaTix.Core.Model.Security;
 using System.Threading;
 using System.Timers;
@@ -27,9 +24,7 @@ using System.IO;
 using DalsaTix.Core.Model.SecureStorage;
 using DalsaTix.Core.Model.MessageConnector;
 using DalsaTix.Core.MessageConnector;
-using DalsaTix.Core.Model.Interfaces.Events;
 using DalsaTix.Core.TestingService2;
-using DalsaTix.Common.License.BackwardsCompatability;
 
 
 namespace DalsaTix.Core.Worker.Workers

@@ -4,7 +4,6 @@ namespace DalsaTix.Core.Worker.Workers
     using System.Diagnostics.CodeAnalysis;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Model.Server;
-    using DalsaTix.Core.Scheduler;
 
     /// <summary>
     /// Job sheduling worker.

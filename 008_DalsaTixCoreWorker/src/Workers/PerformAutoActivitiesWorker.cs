@@ -17,16 +17,13 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Utilities;
 
-using Galtarix.TaldeRo.Common.ErrorHandling;
 using Galtarix.TaldeRo.Common.Diagnostics;
 using Galtarix.TaldeRo.Common.EnumStrings;
 
 using Agility.Sdk.Model.Factories;
 using DalsaTix.Core.Worker.ThreadPools;
 using DalsaTix.Core.Model;
-using DalsaTix.Common.Logging.Debug;
 using DalsaTix.Common.Utilities;
 using System.Net.Sockets;
 

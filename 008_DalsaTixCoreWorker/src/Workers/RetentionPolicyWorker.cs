@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Model.Servers;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Xml;

@@ -1,34 +1,25 @@
-using DalsaTix.Common.Exceptions;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Worker.ThreadPools;
-using DalsaTix.Core.Worker.Utilities;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Extensions;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using Galtarix.DORDALIX.FTP;
 using DalsaTix.Common.Logging;
 using Galtarix.TaldeRo.Common.EnumStrings;
 using Galtarix.TaldeRo.Common.Diagnostics;
 using DalsaTix.Core.Model.ThreadPools;
-using Galtarix.TaldeRo.DeviceManagement.WorkerSupport;
-using Agility.Sdk.Model.Notifications;
 using DalsaTix.Integration.Common;
-using DalsaTix.Integration.Common.Enumerations;
-using DalsaTix.Integration.Common.Events;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Integration.Model;
 using Galtarix.TaldeRo.DocumentServices;
-using Galtarix.TaldeRo.Common.Util;
 
 namespace DalsaTix.Core.Worker.Workers
 {

@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Net;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;

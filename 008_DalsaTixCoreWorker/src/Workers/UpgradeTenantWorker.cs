@@ -5,13 +5,11 @@ using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Servers;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Common.Resources;
 
 namespace DalsaTix.Core.Worker.Workers
 {
