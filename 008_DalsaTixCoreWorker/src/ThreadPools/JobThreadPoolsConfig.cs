@@ -9,7 +9,6 @@ using DalsaTix.Core.Worker.WorkerThreads;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Server;
 
-using SdkEnumerations = Agility.Sdk.Model.Enumerations;
 using DalsaTix.Core.Model.Enumerations;
 using System.Diagnostics.CodeAnalysis;
 

@@ -38,7 +38,6 @@ namespace DalsaTix.Core.Worker.WorkerThreads
     using Galtarix.CEBPM.ThinClient.DocumentServices;
     using ActivityType = DalsaTix.Core.Model.Enumerations.ActivityType;
     using System.Threading.Tasks;
-    using Priority = Agility.Sdk.Model.ProcessManagement.Priority;
     using DalsaTix.Core.Model.Integration.OCR;
     using DalsaTix.Integration.Common;
     using DalsaTix.Integration.Model;
