@@ -272,7 +272,7 @@ namespace DalsaTix.Core.Services
                 WorkerTask workerTask = new WorkerTask
                 {
                     SystemLevel = false,
-                    TaskType = WorkerTaskType.ActivateSuspendedJobs
+                    TaskType = WorkerTaskType.ActivateSuspendedJobsTask
 
                 };
                 ActivateSuspendedJobsTaskData jobTaskData = new ActivateSuspendedJobsTaskData()

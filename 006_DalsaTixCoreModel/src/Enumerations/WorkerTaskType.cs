@@ -427,5 +427,22 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("TMS Deactivate or delete expired tenants System Task")]
         TMSDeactivateOrDeleteTenantsSystemTask = 59,
+
+        [EnumMember]
+        ProcessTMSDocumentVolumeUsedTask = 60,
+        [EnumMember]
+        SkypeWorker = 61,
+        [EnumMember]
+        Case = 62,
+        [EnumMember]
+        ImportPassiveInput = 63,
+        [EnumMember]
+        FtpFetchAndDelete = 64,
+        [EnumMember]
+        FtpFetchMarkBatchAndRetain = 65,
+        [EnumMember]
+        FetchMfpBatchFiles = 66,
+        [EnumMember]
+        FetchMfpLogFiles = 67,
     }
 }

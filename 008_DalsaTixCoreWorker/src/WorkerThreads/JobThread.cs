@@ -1324,7 +1324,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                 // final task finds nothing.
                 if (jobList.JobCount == ApplicationSettings.MaximumSuspendedJobsToRetrieve)
                 {
-                    newWorkerTask = new WorkerTask { SystemLevel = false, TaskType = Model.Enumerations.WorkerTaskType.ActivateSuspendedJobs };
+                    newWorkerTask = new WorkerTask { SystemLevel = false, TaskType = Model.Enumerations.WorkerTaskType.ActivateSuspendedJobsTask };
                     ActivateSuspendedJobsTaskData jobInfo = new ActivateSuspendedJobsTaskData { SuspendReason = suspendReason };
                     // The follow-up task's payload is the serialized suspend reason.
                     newWorkerTask.DataXML = jobInfo.Serialize();

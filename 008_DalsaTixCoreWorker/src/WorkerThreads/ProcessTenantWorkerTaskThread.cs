@@ -53,16 +53,16 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                     switch (this.workerTask.TaskType)
                     {
-                        case WorkerTaskType.ProcessTMSAddTenantTask:
+                        case WorkerTaskType.CreateTenantTask:
                             tenantConfigurationServiceClientProxy.ExecuteAddTenant(GlobalSettings.MasterTenantsSystemSessionId, this.workerTask.TenantIdentity);
                             break;
-                        case WorkerTaskType.ProcessTMSUpdateTenantTask:
+                        case WorkerTaskType.UpdateTenantTask:
                             tenantConfigurationServiceClientProxy.ExecuteUpdateTenant(GlobalSettings.MasterTenantsSystemSessionId, this.workerTask.TenantIdentity);
                             break;
-                        case WorkerTaskType.ProcessTMSDeleteTenantTask:
+                        case WorkerTaskType.DeleteTenantTask:
                             tenantConfigurationServiceClientProxy.ExecuteDeleteTenant(GlobalSettings.MasterTenantsSystemSessionId, this.workerTask.TenantIdentity);
                             break;
-                        case WorkerTaskType.ProcessTMSTenantHistoryTask:
+                        case WorkerTaskType.TMSRetentionPolicySystemTask:
                             if (GlobalSettings.MultiTenancySystemSettings.TenantHistorySettings != null)
                             {
                                 string deleteTenantHistoryTemporarilyRecords = this.workerTask.DataXML;
@@ -84,7 +84,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                 Logger.LogMessage("Reset TMS retention Policy System Task Completed ", LogCategory.SecuritySystem);
                             }
                             break;
-                        case WorkerTaskType.ProcessTMSLicensingSystemTask:
+                        case WorkerTaskType.TMSLicenseNotificationSystemTask:
                             if (GlobalSettings.MultiTenancySystemSettings.LicenseNotificationSettings != null 
                                     && !string.IsNullOrEmpty(GlobalSettings.MultiTenancySystemSettings.LicenseNotificationSettings.EmailAddress))
                             {
@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                             tenantConfigurationServiceClientProxy.CompleteTMSSystemTask(GlobalSettings.MasterTenantsSystemSessionId, this.workerTask.Identity.Id);
                             Logger.LogMessage("Reset TMS License Notification System Task Completed ", LogCategory.SecuritySystem);
                             break;
-                        case WorkerTaskType.ProcessTMSDeactivateOrDeleteExpiredTenantsTask:
+                        case WorkerTaskType.TMSDeactivateOrDeleteTenantsSystemTask:
                             Logger.LogMessage("Thread found and execution started for TMS Deactivate or Delete Expired Tenants System Task", LogCategory.SecuritySystem);
                             tenantConfigurationServiceClientProxy.DeactivateOrDeleteExpiredTenants(GlobalSettings.MasterTenantsSystemSessionId);
                             Logger.LogMessage("Thread found and execution completed for TMS Deactivate or Delete Expired Tenants System Task", LogCategory.SecuritySystem);

@@ -53,7 +53,7 @@ namespace DalsaTix.Core.Worker.Workers
                                             };
                     workerTaskFilter.TaskType.Add(WorkerTaskType.ArchiveJobTask);
                     workerTaskFilter.TaskType.Add(WorkerTaskType.DeleteItemTask);
-                    workerTaskFilter.TaskType.Add(WorkerTaskType.TerminatingStartedJobTask);
+                    workerTaskFilter.TaskType.Add(WorkerTaskType.TerminateJobTask);
                     workerTaskFilter.TaskType.Add(WorkerTaskType.DeArchiveJobTask);
                     // This batch size is also the threshold SetWaitTime compares against, so
                     // changing it changes when the short retry interval applies.
@@ -132,7 +132,7 @@ namespace DalsaTix.Core.Worker.Workers
                                     entry.Priority = 0;
                                     deleteEntries.Add(entry);
                                     break;
-                                case WorkerTaskType.TerminatingStartedJobTask:
+                                case WorkerTaskType.TerminateJobTask:
                                     TerminatingWorkerTaskData taskData = new TerminatingWorkerTaskData();
                                     taskData.Deserialize(task.DataXML);
                                     TerminateJobInfo data = new TerminateJobInfo
@@ -174,7 +174,7 @@ namespace DalsaTix.Core.Worker.Workers
 
                         if(terminateEntries.Count > 0)
                         {
-                            ThreadPools.CustomJobThreadPoolManager.AddEntries(terminateEntries, WorkerTaskType.TerminatingStartedJobTask);
+                            ThreadPools.CustomJobThreadPoolManager.AddEntries(terminateEntries, WorkerTaskType.TerminateJobTask);
                         }
 
                         // This runs after every group has been queued, and it is skipped when the

@@ -43,14 +43,14 @@ namespace DalsaTix.Core.Worker.Workers
                 }
 
                 // Making sure the job is not already put in threadpool
-                if (ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(WorkerTaskType.CaptureDataCleanupCheck) < ApplicationSettings.CoreWorkerMaxJobThreadPoolSize)
+                if (ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(WorkerTaskType.DeleteCaptureBinaryTask) < ApplicationSettings.CoreWorkerMaxJobThreadPoolSize)
                 {
                     // Only non-system cleanup tasks are taken, at most 50 per run. The queue check
                     // only opens the gate, so with a maximum of 10 and 9 queued, up to 59 entries
                     // can end up queued.
                     WorkerTaskFilter filter = new WorkerTaskFilter();
                     filter.SystemLevel = false;
-                    filter.TaskType.Add(WorkerTaskType.CaptureDataCleanupCheck);
+                    filter.TaskType.Add(WorkerTaskType.DeleteCaptureBinaryTask);
                     filter.MaxNumberOfTasks = 50;
 
                     WorkerTaskCollection taskList = new WorkerTaskCollection();
@@ -87,7 +87,7 @@ namespace DalsaTix.Core.Worker.Workers
                     //make sure there are some to put in threadpools
                     if (threadPoolEntries.Count > 0)
                     {
-                        ThreadPools.CustomJobThreadPoolManager.AddEntries(threadPoolEntries, WorkerTaskType.CaptureDataCleanupCheck);
+                        ThreadPools.CustomJobThreadPoolManager.AddEntries(threadPoolEntries, WorkerTaskType.DeleteCaptureBinaryTask);
                     }
                 }
 

@@ -59,7 +59,7 @@ namespace DalsaTix.Core.Worker.Workers
                 // and just waits. The check runs before taking, so a queue one short of the limit
                 // can still receive a full batch.
                 int maxQueueSize = ApplicationSettings.CoreWorkerMaxJobThreadPoolSize;
-                int queueSize = this.ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(Model.Enumerations.WorkerTaskType.CreateJobs);
+                int queueSize = this.ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(Model.Enumerations.WorkerTaskType.CreateJobsSystemTask);
 
                 if (queueSize < maxQueueSize)
                 {
@@ -67,7 +67,7 @@ namespace DalsaTix.Core.Worker.Workers
                     WorkerTaskFilter filter = new WorkerTaskFilter();
                     // Only non-system tasks of the CreateJobs type are taken.
                     filter.SystemLevel = false;
-                    filter.TaskType.Add(Model.Enumerations.WorkerTaskType.CreateJobs);
+                    filter.TaskType.Add(Model.Enumerations.WorkerTaskType.CreateJobsSystemTask);
 
                     // At most 50 tasks per cycle, whatever room is left under the limit.
                     filter.MaxNumberOfTasks = 50;
@@ -116,7 +116,7 @@ namespace DalsaTix.Core.Worker.Workers
                             entries.Add(threadPoolEntry);
                         }
 
-                        this.ThreadPools.CustomJobThreadPoolManager.AddEntries(entries, Model.Enumerations.WorkerTaskType.CreateJobs);
+                        this.ThreadPools.CustomJobThreadPoolManager.AddEntries(entries, Model.Enumerations.WorkerTaskType.CreateJobsSystemTask);
                     }
                 }
             }

@@ -142,7 +142,7 @@ namespace DalsaTix.Core.Worker.Workers
 				if (workerTasks != null)
 				{
 					// Where is deferred, so each Count and foreach re-filters workerTasks.
-					IEnumerable<WorkerTask> upgradeJobsWorkerTasks = workerTasks.Where(item => item.TaskType == WorkerTaskType.UpgradeReferencedJobs);
+					IEnumerable<WorkerTask> upgradeJobsWorkerTasks = workerTasks.Where(item => item.TaskType == WorkerTaskType.UpgradeJobsTask);
 
 					SetPerformanceCounterForUpgradeJobsTask(upgradeJobsWorkerTasks);
 
@@ -177,7 +177,7 @@ namespace DalsaTix.Core.Worker.Workers
 						}
 					}
 
-					IEnumerable<WorkerTask> upgradeJobWorkerTasks = workerTasks.Where(item => item.TaskType == WorkerTaskType.UpgradeReferencedJobsWorker);
+					IEnumerable<WorkerTask> upgradeJobWorkerTasks = workerTasks.Where(item => item.TaskType == WorkerTaskType.UpgradeJobTask);
 
 					SetPerformanceCounterForUpgradeJobWorkerTask(upgradeJobWorkerTasks);
 
@@ -263,9 +263,9 @@ namespace DalsaTix.Core.Worker.Workers
 
 			if (includeParentWorkerTask)
 			{
-				filter.TaskType.Add(WorkerTaskType.UpgradeReferencedJobs);
+				filter.TaskType.Add(WorkerTaskType.UpgradeJobsTask);
 			}
-			filter.TaskType.Add(WorkerTaskType.UpgradeReferencedJobsWorker);
+			filter.TaskType.Add(WorkerTaskType.UpgradeJobTask);
 			filter.MaxNumberOfTasks = 50;
 
 			WorkerTaskCollection workerTasks = new WorkerTaskCollection();

@@ -48,7 +48,7 @@ namespace DalsaTix.Core.Worker.Workers
         {
             try
             {
-                var queueSize = ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(WorkerTaskType.WorkflowProcess);
+                var queueSize = ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(WorkerTaskType.EvaluateJobTask);
                 // The check happens once before taking tasks, so a single take can push the queue
                 // past the limit by up to MaximumNumberOfEvaluateJobTasksToTake entries.
                 if (queueSize < ApplicationSettings.CoreWorkerMaxJobThreadPoolSize)
@@ -58,8 +58,8 @@ namespace DalsaTix.Core.Worker.Workers
                         SystemLevel = false
 
                     };
-                    workerTaskFilter.TaskType.Add(WorkerTaskType.WorkflowProcess);
-                    workerTaskFilter.TaskType.Add(WorkerTaskType.ActivateSuspendedJobs);
+                    workerTaskFilter.TaskType.Add(WorkerTaskType.EvaluateJobTask);
+                    workerTaskFilter.TaskType.Add(WorkerTaskType.ActivateSuspendedJobsTask);
                     // Caps how many tasks one pass can take, whatever room is left in the queue.
                     workerTaskFilter.MaxNumberOfTasks = CoreWorkerSettings.MaximumNumberOfEvaluateJobTasksToTake;
 
@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Worker.Workers
                             object jobId = new ();
 
                             ThreadPoolEntry entry = new();
-                            if (workerTask.TaskType == WorkerTaskType.WorkflowProcess)
+                            if (workerTask.TaskType == WorkerTaskType.EvaluateJobTask)
                             {
                                 JobEvaluationInput jobEvaluationInput = new();
                                 jobEvaluationInput.Deserialize(workerTask.DataXML);
@@ -111,7 +111,7 @@ namespace DalsaTix.Core.Worker.Workers
                                 entry.Priority = 0;
                                 entries.Add(entry);
                             }
-                            else if (workerTask.TaskType == WorkerTaskType.ActivateSuspendedJobs)
+                            else if (workerTask.TaskType == WorkerTaskType.ActivateSuspendedJobsTask)
                             {
                                 ActivateSuspendedJobsTaskData taskData = new();
                                 taskData.Deserialize(workerTask.DataXML);
@@ -132,11 +132,11 @@ namespace DalsaTix.Core.Worker.Workers
                         // for its own task type.
                         if (entries.Count > 0)
                         {
-                            ThreadPools.CustomJobThreadPoolManager.AddEntries(entries, WorkerTaskType.WorkflowProcess);
+                            ThreadPools.CustomJobThreadPoolManager.AddEntries(entries, WorkerTaskType.EvaluateJobTask);
                         }
                         if (entries1.Count > 0)
                         {
-                            ThreadPools.CustomJobThreadPoolManager.AddEntries(entries1, WorkerTaskType.ActivateSuspendedJobs);
+                            ThreadPools.CustomJobThreadPoolManager.AddEntries(entries1, WorkerTaskType.ActivateSuspendedJobsTask);
                         }
                     }
                 }
@@ -171,7 +171,7 @@ namespace DalsaTix.Core.Worker.Workers
         private void SetPerformanceCounters(WorkerTaskCollection workerTasks)
         {
             // Evaluate Job Tasks
-            var evaluateJobTasks = workerTasks.FindAll(workerTask => workerTask.TaskType == WorkerTaskType.WorkflowProcess);
+            var evaluateJobTasks = workerTasks.FindAll(workerTask => workerTask.TaskType == WorkerTaskType.EvaluateJobTask);
 
             using (TypeOfPerformanceCounter pc1 = PerformanceCounters.CreateCounter(
                         PerformanceCounterString.CoreWorkerServices,
@@ -183,7 +183,7 @@ namespace DalsaTix.Core.Worker.Workers
             }
 
             // Activate Suspended Jobs Tasks
-            var activateSuspendedJobsTasks = workerTasks.FindAll(workerTask => workerTask.TaskType == WorkerTaskType.ActivateSuspendedJobs);
+            var activateSuspendedJobsTasks = workerTasks.FindAll(workerTask => workerTask.TaskType == WorkerTaskType.ActivateSuspendedJobsTask);
 
             using (TypeOfPerformanceCounter pc1 = PerformanceCounters.CreateCounter(
                         PerformanceCounterString.CoreWorkerServices,

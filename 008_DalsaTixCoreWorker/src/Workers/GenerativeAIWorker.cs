@@ -43,10 +43,10 @@ namespace DalsaTix.Core.Worker.Workers
 
                 // New tasks are taken only while the pool queue is below the configured maximum.
                 // Otherwise nothing is taken and the queue counters keep their previous value.
-                if (ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(WorkerTaskType.GenerativeAI) < ApplicationSettings.CoreWorkerMaxJobThreadPoolSize)
+                if (ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(WorkerTaskType.GenerativeAIItemTask) < ApplicationSettings.CoreWorkerMaxJobThreadPoolSize)
                 {
                     WorkerTaskFilter workerTaskFilter = new WorkerTaskFilter();
-                    workerTaskFilter.TaskType.Add(WorkerTaskType.GenerativeAI);
+                    workerTaskFilter.TaskType.Add(WorkerTaskType.GenerativeAIItemTask);
                     // The configured batch size is cast to int. It sets how many tasks one run may
                     // take, whatever room is left in the queue.
                     workerTaskFilter.MaxNumberOfTasks = (int)ApplicationSettings.NumberOfGenerativeAITasksToTake;
@@ -82,7 +82,7 @@ namespace DalsaTix.Core.Worker.Workers
                         threadPoolEntries.Add(taskEntry);
                     }
                     // This is called even when no tasks were taken.
-                    ThreadPools.CustomJobThreadPoolManager.AddEntries(threadPoolEntries, WorkerTaskType.GenerativeAI);
+                    ThreadPools.CustomJobThreadPoolManager.AddEntries(threadPoolEntries, WorkerTaskType.GenerativeAIItemTask);
                 }
                 Logger.LogMessage("DoWork() >> Generative AI Worker - added entries to custom job threadpool");
             }

@@ -52,14 +52,14 @@ namespace DalsaTix.Core.Worker.Workers
                 // above CoreWorkerMaxJobThreadPoolSize nothing is taken this cycle. The check runs
                 // before taking, so a queue one short of the limit can still receive a full batch.
                 int maxQueueSize = ApplicationSettings.CoreWorkerMaxJobThreadPoolSize;
-                int queueSize = this.ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(Model.Enumerations.WorkerTaskType.ProcessStateActions);
+                int queueSize = this.ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(Model.Enumerations.WorkerTaskType.ProcessStateActionsSystemTask);
 
                 if (queueSize < maxQueueSize)
                 {
                     // Retrieve worker task requests.
                     WorkerTaskFilter filter = new WorkerTaskFilter();
                     filter.SystemLevel = false;
-                    filter.TaskType.Add(Model.Enumerations.WorkerTaskType.ProcessStateActions);
+                    filter.TaskType.Add(Model.Enumerations.WorkerTaskType.ProcessStateActionsSystemTask);
 
                     // At most 50 tasks per cycle, whatever room is left under the limit.
                     filter.MaxNumberOfTasks = 50;
@@ -107,7 +107,7 @@ namespace DalsaTix.Core.Worker.Workers
                             entries.Add(threadPoolEntry);
                         }
 
-                        this.ThreadPools.CustomJobThreadPoolManager.AddEntries(entries, Model.Enumerations.WorkerTaskType.ProcessStateActions);
+                        this.ThreadPools.CustomJobThreadPoolManager.AddEntries(entries, Model.Enumerations.WorkerTaskType.ProcessStateActionsSystemTask);
                     }
                 }
             }

@@ -50,7 +50,7 @@ namespace DalsaTix.Core.Worker.Workers
                 {
                     WorkerTaskFilter filter = new WorkerTaskFilter();
                     filter.SystemLevel = false;
-                    filter.TaskType.Add( WorkerTaskType.ProcessActivity );
+                    filter.TaskType.Add( WorkerTaskType.ProcessActivitiesSystemTask );
                     // Caps how many tasks a single server call hands to this worker.
                     filter.MaxNumberOfTasks = 50;
 
@@ -156,11 +156,11 @@ namespace DalsaTix.Core.Worker.Workers
             {
                 // This worker uses the job pool limit, not the process-activities limit, and
                 // measures the queue of the pool found for this task type.
-                if( ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize( WorkerTaskType.ProcessCaptureTimeouts ) < ApplicationSettings.CoreWorkerMaxJobThreadPoolSize )
+                if( ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize( WorkerTaskType.ProcessCaptureTimeoutsSystemTask ) < ApplicationSettings.CoreWorkerMaxJobThreadPoolSize )
                 {
                     WorkerTaskFilter filter = new WorkerTaskFilter();
                     filter.SystemLevel = false;
-                    filter.TaskType.Add( WorkerTaskType.ProcessCaptureTimeouts );
+                    filter.TaskType.Add( WorkerTaskType.ProcessCaptureTimeoutsSystemTask );
                     filter.MaxNumberOfTasks = 50;
 
                     WorkerTaskCollection workerTasks = new WorkerTaskCollection();
@@ -193,7 +193,7 @@ namespace DalsaTix.Core.Worker.Workers
                             entry.Priority = 0;
                             entries.Add( entry );
                         }
-                        ThreadPools.CustomJobThreadPoolManager.AddEntries( entries, WorkerTaskType.ProcessCaptureTimeouts );
+                        ThreadPools.CustomJobThreadPoolManager.AddEntries( entries, WorkerTaskType.ProcessCaptureTimeoutsSystemTask );
                     }
                 }
             }

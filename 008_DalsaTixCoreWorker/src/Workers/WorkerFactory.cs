@@ -33,96 +33,96 @@ namespace DalsaTix.Core.Worker.Workers
             // case here makes every task of that type fail with ArgumentException.
             switch (workerTask.TaskType)
             {
-                case WorkerTaskType.ArchiveJobs:
+                case WorkerTaskType.ArchiveJobsSystemTask:
                     worker = new ArchiveJobsWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.CreateExceptions:
+                case WorkerTaskType.CreateExceptionsSystemTask:
                     worker = new CreateExceptionsWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.CreateJobs:
+                case WorkerTaskType.CreateJobsSystemTask:
                     worker = new CreateJobsWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.JobScheduling:
+                case WorkerTaskType.SchedulingSystemTask:
                     worker = new JobSchedulingWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.Monitoring:
+                case WorkerTaskType.MonitoringSystemTask:
                     worker = new MonitoringWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.PerformAutoActivities:
+                case WorkerTaskType.PerformAutoActivitiesSystemTask:
                     worker = new PerformAutoActivitiesWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.ProcessActivity:
+                case WorkerTaskType.ProcessActivitiesSystemTask:
                     worker = new ProcessActivityWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.ProcessSessionTimeouts:
+                case WorkerTaskType.ProcessSessionTimeoutsSystemTask:
                     worker = new ProcessSessionTimeoutsWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.ProcessStateActions:
+                case WorkerTaskType.ProcessStateActionsSystemTask:
                     worker = new ProcessStateActionsWorker(workerTask, threadPools);
                     break;
                 // The scheduled fetch and the run-now fetch share one worker; the task type tells
                 // the worker which one it is handling.
-                case WorkerTaskType.FtpFetch:
-                case WorkerTaskType.FtpFetchNow:
+                case WorkerTaskType.ObrefenFtpFetchSystemTask:
+                case WorkerTaskType.KMFtpFetchSystemTask:
                     worker = new FtpFetchWorker(workerTask, threadPools);
                     break;
                 // Watch-folder import and run-now import share one worker in the same way.
-                case WorkerTaskType.DocumentImportFromWatchFolder:
-                case WorkerTaskType.ImportJobNow:
+                case WorkerTaskType.IngestSystemTask:
+                case WorkerTaskType.DirectIngestTask:
                     worker = new ImportSystemTask(workerTask, threadPools);
                     break;
-                case WorkerTaskType.ProcessCaptureTimeouts:
+                case WorkerTaskType.ProcessCaptureTimeoutsSystemTask:
                     worker = new ProcessCaptureTimeoutsWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.DeviceMangementCleanup:
+                case WorkerTaskType.DeviceManagementCleanupSystemTask:
                     worker = new DeviceManagementCleanupWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.EvaluateJobs:
+                case WorkerTaskType.EvaluateJobsSystemTask:
                     worker = new EvaluateJobsWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.RetentionPolicy:
+                case WorkerTaskType.RetentionPolicySystemTask:
                     worker = new RetentionPolicyWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.LicenseMonitoring:
+                case WorkerTaskType.LicenseMonitoringSystemTask:
                     worker = new LicenseMonitoringWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.JobsUpgrade:
+                case WorkerTaskType.UpgradeJobsSystemTask:
                     worker = new JobsUpgradeWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.UpgradeTenant:
+                case WorkerTaskType.UpgradeTenantTask:
                     worker = new UpgradeTenantWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.CaptureCleanUp:
+                case WorkerTaskType.CaptureDataCleanUpSystemTask:
                     worker = new CaptureDataCleanUpWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.OAuthTokenRefresh:
+                case WorkerTaskType.OAuthServerTokenRefreshSystemTask:
                     worker = new OAuthTokenRefreshWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.SystemExchangeEvents:
+                case WorkerTaskType.ExchangeEventsSystemTask:
                     worker = new ExchangeEventsWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.Telemetry:
+                case WorkerTaskType.TelemetrySystemTask:
                     worker = new TelemetryWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.CloudOCR:
+                case WorkerTaskType.CloudOCRSystemTask:
                     worker = new CloudOCRWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.SharepointOnlineEvents:
+                case WorkerTaskType.SharepointOnlineEventsSystemTask:
                     worker = new SharepointOnlineEventsWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.MonitorReporting:
+                case WorkerTaskType.MonitorReportingSystemTask:
                     worker = new MonitorReportingWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.GenerativeAiTasks:
+                case WorkerTaskType.GenerativeAISystemTask:
                     worker = new GenerativeAIWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.AbandonedScanSessionsRetention:
+                case WorkerTaskType.AbandonedScanSessionsRetentionSystemTask:
                     worker = new AbandonedScanSessionsRetentionWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.ManagementConsole:
+                case WorkerTaskType.ManagementConsoleSystemTask:
                     worker = new ManagementConsoleWorker(workerTask, threadPools);
                     break;
-                case WorkerTaskType.LicenseExpiration:
+                case WorkerTaskType.LicenseExpirationSystemTask:
                     worker = new LicenseExpirationWorker(workerTask, threadPools);
                     break;
                 default:
