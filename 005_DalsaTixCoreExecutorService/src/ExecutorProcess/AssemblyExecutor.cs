@@ -26,7 +26,7 @@ namespace DalsaTix.Core.Executor.Service.ExecutorProcess
         [SuppressMessage("Microsoft.Reliability", "CA2000:Dispose objects before losing scope", Justification = "ok")]
         private static int Main(string[] args)
         {
-            ExecutorProcessReturnCode returnCode = ExecutorProcessReturnCode.NoError;
+            ExecutorProcessReturnCode returnCode = ExecutorProcessReturnCode.Success;
             ServiceHost host = null;
 
             // This event is used by WCF Host to terminate graceully.
@@ -71,7 +71,7 @@ namespace DalsaTix.Core.Executor.Service.ExecutorProcess
 
                     // This would create an event for this tenant's bridge that will pick on system event from core server
                     bool isModelRecycle = false;
-                    ExecutorProcessReturnCode executorStates = ExecutorProcessReturnCode.NoError;
+                    ExecutorProcessReturnCode executorStates = ExecutorProcessReturnCode.Success;
                     SystemEventProcessor.ProcessSystemEvents(args[4], ref isModelRecycle, ref executorStates);
                 }
                 catch (Exception systemEventEx)
@@ -108,11 +108,11 @@ namespace DalsaTix.Core.Executor.Service.ExecutorProcess
                 terminateEvent = SystemEventProcessor.ProcessSystemEvents(args[1], ref terminateEventIsNamed, ref returnCode);
                 if (terminateEventIsNamed)
                 {
-                    returnCode = ExecutorProcessReturnCode.NoError;
+                    returnCode = ExecutorProcessReturnCode.Success;
                     terminateEvent = SystemEventProcessor.ProcessSystemEvents(args[1], ref terminateEventIsNamed, ref returnCode);
                 }
 
-                if (returnCode == ExecutorProcessReturnCode.NoError)
+                if (returnCode == ExecutorProcessReturnCode.Success)
                 {
                     bool isIdle = false;
 
@@ -160,11 +160,11 @@ namespace DalsaTix.Core.Executor.Service.ExecutorProcess
 
                 if (addressNotAvailable)
                 {
-                    returnCode = ExecutorProcessReturnCode.AddressNotListening;
+                    returnCode = ExecutorProcessReturnCode.AddressAlreadyInUse;
                 }
                 else if (!channelIsFaulted)
                 {
-                    if (returnCode == ExecutorProcessReturnCode.NoError)
+                    if (returnCode == ExecutorProcessReturnCode.Success)
                     {
                         returnCode = ExecutorProcessReturnCode.UnknwonError;
                         SystemEventProcessor.ProcessError(ex, ErrorCode.AssemblySecurityHostCommunicationError, string.Empty, LogCategory.Error, true);

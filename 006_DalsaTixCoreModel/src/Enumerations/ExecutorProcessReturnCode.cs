@@ -34,8 +34,6 @@ namespace DalsaTix.Core.Model.Enumerations
         UnknwonError = unchecked((int)0xFFFFFFF9),
         [EnumMember]
         AddressNotReserved = unchecked((int)0xFFFFFFF8),
-        NoError = Success,
-        AddressNotListening = AddressAlreadyInUse,
         [EnumMember]
         DotNetCoreRuntimeNotInstalled = unchecked((int)0x80008083),
     }
