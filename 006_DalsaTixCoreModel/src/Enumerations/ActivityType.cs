@@ -286,6 +286,22 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         AzureBlobStorageExport,
+        [EnumMember]
+        RunEmbeddedProcess = 160,
+        [EnumMember]
+        Artificial = 161,
+        [EnumMember]
+        Bridge = 162,
+        [EnumMember]
+        SwitchBlock = 163,
+        [EnumMember]
+        DataMatch = 164,
+        [EnumMember]
+        WorkType = 165,
+        [EnumMember]
+        DMS = 166,
+        [EnumMember]
+        Messaging = 167,
         StraightThrough = StraightThroughActivity
     }
 

@@ -200,19 +200,19 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                 {
                     // Sleep, Manual and the routing types are absent from this list, so they never
                     // match, even when the job, node and count are the same.
-                    if (autoActivityInfo.ActivityType == ActivityType.AutoNewJob
-                        || autoActivityInfo.ActivityType == ActivityType.Script
-                        || autoActivityInfo.ActivityType == ActivityType.DotNet
-                        || autoActivityInfo.ActivityType == ActivityType.WebService
-                        || autoActivityInfo.ActivityType == ActivityType.Xml
-                        || autoActivityInfo.ActivityType == ActivityType.CSharpScript
-                        || autoActivityInfo.ActivityType == ActivityType.VBDotNetScript
-                        || autoActivityInfo.ActivityType == ActivityType.DataAccessService
-                        || autoActivityInfo.ActivityType == ActivityType.SynchronousSubFlow
-                        || autoActivityInfo.ActivityType == ActivityType.SynchronousNestedFlow
-                        || autoActivityInfo.ActivityType == ActivityType.JobOwner
-                        || autoActivityInfo.ActivityType == ActivityType.JobVariable
-                        || autoActivityInfo.ActivityType == ActivityType.ResourceInfo
+                    if (autoActivityInfo.ActivityType == ActivityType.CreateNewJobActivity
+                        || autoActivityInfo.ActivityType == ActivityType.ScriptActivity
+                        || autoActivityInfo.ActivityType == ActivityType.DotNetActivity
+                        || autoActivityInfo.ActivityType == ActivityType.WebServiceActivity
+                        || autoActivityInfo.ActivityType == ActivityType.XmlActivity
+                        || autoActivityInfo.ActivityType == ActivityType.CSharpActivity
+                        || autoActivityInfo.ActivityType == ActivityType.VBNetActivity
+                        || autoActivityInfo.ActivityType == ActivityType.DataAccessActivity
+                        || autoActivityInfo.ActivityType == ActivityType.StraightThroughActivity
+                        || autoActivityInfo.ActivityType == ActivityType.EmbeddedStraightThrough
+                        || autoActivityInfo.ActivityType == ActivityType.JobOwnerActivity
+                        || autoActivityInfo.ActivityType == ActivityType.JobVariableInfoActivity
+                        || autoActivityInfo.ActivityType == ActivityType.ResourceInfoActivity
                         || autoActivityInfo.ActivityType == ActivityType.RunEmbeddedProcess)
                     {
                         isEarlyExecution = true;
@@ -383,7 +383,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
             // executing tells the exception processor whether a failure came from running the
             // activity (true) or from completing it (false).
             bool executing = false;
-            ActivityType activityType = ActivityType.DotNet;
+            ActivityType activityType = ActivityType.DotNetActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
             BusinessRuleLoggingData businessRuleLoggingData = null;
             ZenderexDelegates.RobotActivityHandler runRobotBackgroundCallback = null;
@@ -524,7 +524,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteWebService(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.WebService;
+            ActivityType activityType = ActivityType.WebServiceActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();  //// ***
             try
             {
@@ -592,7 +592,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteScript(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.Script;
+            ActivityType activityType = ActivityType.ScriptActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();  //// ***
 
             try
@@ -653,16 +653,16 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteNetScript(JobActivity jobActivity, short scriptType)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.CSharpScript;
+            ActivityType activityType = ActivityType.CSharpActivity;
 
             // 0 selects C# and any other value selects VB.NET. ExecuteActivity passes only 0 or 1.
             if (scriptType == 0)
             {
-                activityType = ActivityType.CSharpScript;
+                activityType = ActivityType.CSharpActivity;
             }
             else
             {
-                activityType = ActivityType.VBDotNetScript;
+                activityType = ActivityType.VBNetActivity;
             }
 
             ActivityExecutor executeActivity = new ActivityExecutor();
@@ -732,7 +732,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteCreateNewJob(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.AutoNewJob;
+            ActivityType activityType = ActivityType.CreateNewJobActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();  //// ***
 
             try
@@ -835,7 +835,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteXML(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.Xml;
+            ActivityType activityType = ActivityType.XmlActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();  //// ***
 
             try
@@ -898,7 +898,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteDAS(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.DataAccessService;
+            ActivityType activityType = ActivityType.DataAccessActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();  //// ***
 
             try
@@ -956,7 +956,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteSynch(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.SynchronousSubFlow;
+            ActivityType activityType = ActivityType.StraightThroughActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
            
             try
@@ -1010,7 +1010,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private async Task<int> ExecuteSleep(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.Sleep;
+            ActivityType activityType = ActivityType.SleepActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
             JobActivity jobActivityCloned = null;
             try
@@ -1093,7 +1093,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteJobOwner(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.JobOwner;
+            ActivityType activityType = ActivityType.JobOwnerActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
             try
             {
@@ -1147,7 +1147,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteGetJobVariableActivity(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.JobVariable;
+            ActivityType activityType = ActivityType.JobVariableInfoActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
             try
             {
@@ -1263,7 +1263,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteGetResInfoActivity(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.ResourceInfo;
+            ActivityType activityType = ActivityType.ResourceInfoActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
             try
             {
@@ -1399,53 +1399,53 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         {
             switch (autoActivityInfo.ActivityType)
             {
-                case ActivityType.AutoNewJob:
+                case ActivityType.CreateNewJobActivity:
                     ExecuteCreateNewJob(jobActivity);
                     break;
-                case ActivityType.Script:
+                case ActivityType.ScriptActivity:
                     ExecuteScript(jobActivity);
                     break;
-                case ActivityType.DotNet:
+                case ActivityType.DotNetActivity:
                     ExecuteDotNet(jobActivity);
                     break;
-                case ActivityType.WebService:
+                case ActivityType.WebServiceActivity:
                     ExecuteWebService(jobActivity);
                     break;
-                case ActivityType.Xml:
+                case ActivityType.XmlActivity:
                     ExecuteXML(jobActivity);
                     break;
-                case ActivityType.CSharpScript:
+                case ActivityType.CSharpActivity:
                     ExecuteNetScript(jobActivity, 0);
                     break;
-                case ActivityType.VBDotNetScript:
+                case ActivityType.VBNetActivity:
                     ExecuteNetScript(jobActivity, 1);
                     break;
-                case ActivityType.DataAccessService:
+                case ActivityType.DataAccessActivity:
                     ExecuteDAS(jobActivity);
                     break;
-                case ActivityType.SynchronousSubFlow:
+                case ActivityType.StraightThroughActivity:
                     ExecuteSynch(jobActivity);
                     break;
-                case ActivityType.SynchronousNestedFlow:
+                case ActivityType.EmbeddedStraightThrough:
                     ExecuteSynch(jobActivity);
                     break;
-                case ActivityType.Sleep:
+                case ActivityType.SleepActivity:
                     // The task is not awaited, so the thread returns while the sleep is still
                     // running. This is why ExecuteSleep works on clones.
                     ExecuteSleep(jobActivity);
                     break;
-                case ActivityType.JobOwner:
+                case ActivityType.JobOwnerActivity:
                     ExecuteJobOwner(jobActivity);
                     break;
-                case ActivityType.JobVariable:
+                case ActivityType.JobVariableInfoActivity:
                     ExecuteGetJobVariableActivity(jobActivity);
                     break;
-                case ActivityType.ResourceInfo:
+                case ActivityType.ResourceInfoActivity:
                     ExecuteGetResInfoActivity(jobActivity);
                     break;
                 // Manual and Artificial activities should never reach an automatic thread, so they
                 // are reported as invalid types.
-                case ActivityType.Manual:
+                case ActivityType.OrdinaryActivity:
                     ProcessException(ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorCode.InvalidAutoActivityType, null, autoActivityInfo.ActivityType), true, string.Empty, string.Empty, autoActivityInfo.ActivityType, string.Empty, string.Empty, jobActivity);
                     break;
                 case ActivityType.Artificial:
@@ -1491,7 +1491,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                 // DotNet and WebService are taken through the SDK service and converted back.
                 // Dynamic complex values are then turned into arrays for the executors.
-                if (autoActivityInfo.ActivityType == ActivityType.DotNet || autoActivityInfo.ActivityType == ActivityType.WebService)
+                if (autoActivityInfo.ActivityType == ActivityType.DotNetActivity || autoActivityInfo.ActivityType == ActivityType.WebServiceActivity)
                 {
                     using (Agility.Sdk.Model.Factories.SdkServiceChannelFactory<Agility.Sdk.Model.Interfaces.Services.IActivityService> activityServiceSdkChannelFactory = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkActivityServiceChannelFactory())
                     {

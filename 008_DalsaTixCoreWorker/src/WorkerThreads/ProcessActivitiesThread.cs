@@ -656,7 +656,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
             bool executing = false;
 
-            ActivityType activityType = ActivityType.GarrotixSignDocuments;
+            ActivityType activityType = ActivityType.GarrotixSignDocumentsActivity;
             JobActivity jobActivity = null;
             DataFormat format = DataFormat.Xml;
             string elevatedSessionId = CoreWorker.SystemSessionId;
@@ -758,7 +758,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
             bool executing = false;
 
-            ActivityType activityType = ActivityType.CCMComposeAndSign;
+            ActivityType activityType = ActivityType.CCMComposeActivity;
             JobActivity jobActivity = null;
             DataFormat format = DataFormat.Xml;
             string elevatedSessionId = CoreWorker.SystemSessionId;
@@ -867,7 +867,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
             bool executing = false;
 
-            ActivityType activityType = ActivityType.CCMSignDocAndDistribute;
+            ActivityType activityType = ActivityType.CCMDistributeActivity;
             JobActivity jobActivity = null;
             DataFormat format = DataFormat.Xml;
             string elevatedSessionId = CoreWorker.SystemSessionId;
