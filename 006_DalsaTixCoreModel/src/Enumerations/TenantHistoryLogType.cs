@@ -18,6 +18,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         UserLog = 4,
         [EnumMember]
-        DocumentVolumeLog = 8
+        DocumentVolumeLog = 8,
+        All = WorkerTaskLog | AutoActivityLog | UserLog | DocumentVolumeLog
     }
 }

@@ -169,21 +169,21 @@ namespace DalsaTix.Core.Worker.WorkerThreads
             // purge. Each check below clears one flag from All in the same way.
             if (GlobalSettings.MultiTenancySystemSettings.TenantHistorySettings.TasksToRecordHistory.Count == 0)
             {
-                tenantHistoryType &= ~TenantHistoryLogType.CompletedTasksExecutionHistory;
+                tenantHistoryType &= ~TenantHistoryLogType.WorkerTaskLog;
             }
             // A retention period of zero means that history kind is not purged. Zero is read as
             // "keep", not as "delete everything at once".
             if (GlobalSettings.MultiTenancySystemSettings.TenantHistorySettings.AutoActivityHistoryRetentionPeriodInSeconds == 0)
             {
-                tenantHistoryType &= ~TenantHistoryLogType.CompletedTasksActivityHistory;
+                tenantHistoryType &= ~TenantHistoryLogType.AutoActivityLog;
             }
             if (GlobalSettings.MultiTenancySystemSettings.TenantHistorySettings.DocumentVolumeUsedSettings.RetentionPeriodInSeconds == 0)
             {
-                tenantHistoryType &= ~TenantHistoryLogType.DocumentVolumeUsedHistory;
+                tenantHistoryType &= ~TenantHistoryLogType.DocumentVolumeLog;
             }
             if (GlobalSettings.MultiTenancySystemSettings.TenantHistorySettings.LoggedOnUserCountSettings.RetentionPeriodInSeconds == 0)
             {
-                tenantHistoryType &= ~TenantHistoryLogType.LoggedOnUserCountHistory;
+                tenantHistoryType &= ~TenantHistoryLogType.UserLog;
             }
 
 
