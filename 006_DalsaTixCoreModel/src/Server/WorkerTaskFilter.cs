@@ -10,10 +10,10 @@ namespace DalsaTix.Core.Model.Server
     public class WorkerTaskFilter
     {
         [DataMember]
-        public WorkerTaskTypeCollection TaskType { get; set; }
+        public WorkerTaskTypeCollection TaskType { get; set; } = new WorkerTaskTypeCollection();
 
         [DataMember]
-        public WorkerTaskTypeCollection ExcludeType { get; set; }
+        public WorkerTaskTypeCollection ExcludeType { get; set; } = new WorkerTaskTypeCollection();
 
         [DataMember]
         public int MaxNumberOfTasks { get; set; }
