@@ -24,6 +24,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "InCase", Justification = "This is a valid term for us")]
-        CreateJobInCase
+        CreateJobInCase,
+        [EnumMember]
+        PartOfCaseWithReference
     }
 }

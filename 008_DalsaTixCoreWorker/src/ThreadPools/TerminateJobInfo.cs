@@ -24,7 +24,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
             ResourceIdentity = new ResourceIdentity();
             ServerIdentity = new ServerIdentity();
             // Set explicitly so that a sender who never assigns these still gets these values.
-            JobType = JobType.ProcessJob;
+            JobType = JobType.NormalJob;
             CaseClosureOption = CaseCompleteActionType.None;
             PreviousJobStatus = JobStatus.Available;
         }

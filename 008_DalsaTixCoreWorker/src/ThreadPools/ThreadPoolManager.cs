@@ -85,13 +85,13 @@ namespace DalsaTix.Core.Worker.ThreadPools
                 {
                     foreach (DalsaTix.Core.Model.Processes.ThreadPool model in tpList)
                     {
-                        if (model.ThreadPoolType != (short)ThreadPoolType.AdalabsThreadPool)
+                        if (model.ThreadPoolType != (short)ThreadPoolType.TransformationServer)
                         {
                             // In integration server mode only the integration server pool is
                             // built. In every other mode, every pool except that type is built.
                             // Adalabs pools are skipped in both modes.
-                            if ((ApplicationSettings.IntegrationServerMode && model.ThreadPoolType == (short)ThreadPoolType.IntegrationServerThreadPool) || 
-                                (!ApplicationSettings.IntegrationServerMode && model.ThreadPoolType != (short)ThreadPoolType.IntegrationServerThreadPool))
+                            if ((ApplicationSettings.IntegrationServerMode && model.ThreadPoolType == (short)ThreadPoolType.IntegrationServer) || 
+                                (!ApplicationSettings.IntegrationServerMode && model.ThreadPoolType != (short)ThreadPoolType.IntegrationServer))
                             {
                                 Logger.LogMessage("Is Integration Server mode ::." + ApplicationSettings.IntegrationServerMode.ToString(), LogCategory.Information);
                                 // Min, Max and Urgency are narrowed to short here. Size is passed
@@ -546,15 +546,15 @@ namespace DalsaTix.Core.Worker.ThreadPools
                 // than Working.
                 if (notSuspended == 0)
                 {
-                    tmpProcessManagerStatus = ProcessWorkStatus.Busy;
+                    tmpProcessManagerStatus = ProcessWorkStatus.ThreadPoolSuspended;
                 }
                 else if (suspended == 0)
                 {
-                    tmpProcessManagerStatus = ProcessWorkStatus.Working;
+                    tmpProcessManagerStatus = ProcessWorkStatus.ThreadPoolActive;
                 }
                 else
                 {
-                    tmpProcessManagerStatus = ProcessWorkStatus.SomewhatBusy;
+                    tmpProcessManagerStatus = ProcessWorkStatus.ThreadPoolSomeSuspended;
                 }
 
                 // The status is boxed as a short, not as the enum, so callers must unbox it to
@@ -637,7 +637,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
                 integrationServerThreadPool.Min = 0;
                 integrationServerThreadPool.Max = 0;
                 integrationServerThreadPool.Urgency = (short)ThreadPoolUrgency.Default;
-                integrationServerThreadPool.ThreadPoolType = (short)ThreadPoolType.IntegrationServerThreadPool;
+                integrationServerThreadPool.ThreadPoolType = (short)ThreadPoolType.IntegrationServer;
                 Logger.LogMessage("Integration Server Mode. Set threadpool Type as ::" + integrationServerThreadPool.ThreadPoolType.ToString(), LogCategory.Information);
                 // This size comes from ApplicationSettings, whereas the multitenant branch reads
                 // GlobalSettings.

@@ -625,7 +625,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
                         executeActivity.Covert2DVariableValuesToJaggedArray(jobActivityOutput.OutputVariables);
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -704,7 +704,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
                         executeActivity.Covert2DVariableValuesToJaggedArray(jobActivityOutput.OutputVariables);
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -774,7 +774,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                             // The case id is copied only when the activity's job is not itself the
                             // associated case. Otherwise the default is kept.
                             job.AssociatedCaseJob.CaseId = jobActivity.JobId != jobActivity.AssociatedCaseId ? jobActivity.AssociatedCaseId : job.AssociatedCaseJob.CaseId;
-                            if (jobActivity.CreateNewJobActivity != null && jobActivity.CreateNewJobActivity.CreateJobType == CreateJobType.CaseJob)
+                            if (jobActivity.CreateNewJobActivity != null && jobActivity.CreateNewJobActivity.CreateJobType == CreateJobType.CreateNewCase)
                             {
                                 // For case jobs, a missing case id is looked up from the service.
                                 // Note that this replaces the whole AssociatedCaseJob.
@@ -797,7 +797,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         executing = true;
 
                         // creating new jobs synchronously
-                        executeActivity.ExecuteCNJ(job, jobActivity.InputOutputVariables.InputVariables, jobActivity.CreateNewJobActivity, jobActivity.InputOutputVariables.OutputVariables, isAutomatic, DataFormat.Default, jobActivity.Process);
+                        executeActivity.ExecuteCNJ(job, jobActivity.InputOutputVariables.InputVariables, jobActivity.CreateNewJobActivity, jobActivity.InputOutputVariables.OutputVariables, isAutomatic, DataFormat.Xml, jobActivity.Process);
                         executing = false;
 
                         if (GetCancelFlag())
@@ -809,7 +809,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         // No jagged array conversion is done on this path, unlike the script and
                         // DAS paths.
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -873,7 +873,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -929,7 +929,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
                         executeActivity.Covert2DVariableValuesToJaggedArray(jobActivityOutput.OutputVariables);
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -985,7 +985,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -1068,7 +1068,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         // A sleep completes with an empty output collection and sends back no
                         // variables.
                         jobActivityOutput.OutputVariables = new VariableCollection();
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(sessionId, jobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(sessionId, jobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -1120,7 +1120,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -1178,7 +1178,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -1292,7 +1292,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -1508,8 +1508,8 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                             },
                             RetryType.InfiniteCommunicationException,
                             ApplicationSettings.WcfServiceRetryCount);
-                        VariableConverter.ConvertDynamicComplexValueToRespectiveArray(jobActivity.InputOutputVariables.InputVariables, DataFormat.Default);
-                        VariableConverter.ConvertDynamicComplexValueToRespectiveArray(jobActivity.InputOutputVariables.OutputVariables, DataFormat.Default);
+                        VariableConverter.ConvertDynamicComplexValueToRespectiveArray(jobActivity.InputOutputVariables.InputVariables, DataFormat.Xml);
+                        VariableConverter.ConvertDynamicComplexValueToRespectiveArray(jobActivity.InputOutputVariables.OutputVariables, DataFormat.Xml);
                     }
                 }
                 else
@@ -1518,7 +1518,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                     {
                         IActivityService activityServiceCoreClientProxy = activityServiceCoreChannelFactory.CreateChannel();
 
-                        RetryHandler.ExecuteAction(() => jobActivity = activityServiceCoreClientProxy.TakePendingActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => jobActivity = activityServiceCoreClientProxy.TakePendingActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }

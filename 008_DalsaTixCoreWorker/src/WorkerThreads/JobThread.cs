@@ -607,7 +607,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         IJobService jobService = channelFactory.CreateChannel();
                         // The job is evaluated asynchronously, so this returns once creation is
                         // accepted.
-                        jobService.CreateJob(CoreWorker.SystemSessionId, createJobInfo.ProcessId, createJobInfo.InitializationParameters, DataFormat.Normal, JobEvaluationType.Asynchronous);
+                        jobService.CreateJob(CoreWorker.SystemSessionId, createJobInfo.ProcessId, createJobInfo.InitializationParameters, DataFormat.Xml, JobEvaluationType.Asynchronous);
                     }
                 }
             }
@@ -791,7 +791,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         {
             // The job's state name selects the configured action. ActionType is a flag set, so one
             // state can both create a job and notify an event, in that order.
-            DataFormat dataFormat = DataFormat.Normal;
+            DataFormat dataFormat = DataFormat.Xml;
             string sessionId = CoreWorker.SystemSessionId;
             ProcessStateActionsInfo processStateInfo = (ProcessStateActionsInfo)this.data1;
             State state = new State();
@@ -838,7 +838,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                                 // Both case-bound types need a case id and a case reference before
                                 // the job can be created.
-                                if (state.Action.CreateJobType == CreateJobType.PartOfCase || state.Action.CreateJobType == CreateJobType.PartOfCaseWithReference)
+                                if (state.Action.CreateJobType == CreateJobType.CreateJobInCase || state.Action.CreateJobType == CreateJobType.PartOfCaseWithReference)
                                 {
                                     // If a job is not part of a case yet, look up for a case Id.
                                     if (string.IsNullOrEmpty(mockJob.AssociatedCaseJob.CaseId))
@@ -865,7 +865,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                     }
                                 }
 
-                                if (state.Action.CreateJobType == CreateJobType.IndependentJob)
+                                if (state.Action.CreateJobType == CreateJobType.CreateNewJob)
                                 {
                                     using (CoreServiceChannelFactory<IJobService> jobChannelFactory2 = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                                     {
@@ -880,7 +880,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                         jobService2.CreateJob(CoreWorker.SystemSessionId, createNewJobActivity.CreateJobProcess, initializationParameters, dataFormat, JobEvaluationType.Asynchronous);
                                     }
                                 }
-                                else if (state.Action.CreateJobType == CreateJobType.PartOfCase)
+                                else if (state.Action.CreateJobType == CreateJobType.CreateJobInCase)
                                 {
                                     using (CoreServiceChannelFactory<IJobService> jobChannelFactory3 = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                                     {
@@ -954,7 +954,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                     // Events are evaluated against the process's variable
                                     // definitions, fetched in Normal format, not against the live
                                     // job's values.
-                                    mockVariables = processService.GetProcessVariables(sessionId, processStateInfo.ProcessId, Model.Enumerations.DataFormat.Normal);
+                                    mockVariables = processService.GetProcessVariables(sessionId, processStateInfo.ProcessId, Model.Enumerations.DataFormat.Xml);
 
                                     using (CoreServiceChannelFactory<IBusinessEventService> businessEventChannelFactory = CoreServicesCommunicator.CreateCoreBusinessEventServiceChannelFactory())
                                     {
@@ -1403,10 +1403,10 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         case DeleteItemType.Skin:
                             this.DeleteSkin(deleteItemInfo);
                             break;
-                        case DeleteItemType.Folder:
+                        case DeleteItemType.EmptyFolders:
                             this.DeleteEmptyFolders(deleteItemInfo);
                             break;
-                        case DeleteItemType.ActivityVariant:
+                        case DeleteItemType.DocumentActivityVariant:
                             this.DeleteDocumentVariant(deleteItemInfo);
                             break;
                         case DeleteItemType.DataModel:
@@ -1464,7 +1464,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                 else
                 {
                     bool isCaseJob = false;
-                    if (deleteItemInfo.JobType == JobType.Case)
+                    if (deleteItemInfo.JobType == JobType.CaseInstance)
                     {
                         isCaseJob = true;
                     }
