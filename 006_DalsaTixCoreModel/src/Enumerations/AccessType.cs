@@ -99,5 +99,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("AI Rag Search")]
         AIRagSearch,
+        [EnumMember]
+        Execute
     }
 }

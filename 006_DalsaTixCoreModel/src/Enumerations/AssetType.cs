@@ -82,5 +82,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] CustomHtml = 11,
         [EnumMember] EE_CSS = 12,
         [EnumMember] Stylesheet = 13,
+        [EnumMember]
+        CCMPackage = 14
     }
 }

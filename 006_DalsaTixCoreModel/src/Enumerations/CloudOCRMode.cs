@@ -24,6 +24,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Sync
         /// </summary>
         [EnumMember]
-        Sync
+        Sync,
+        [EnumMember]
+        Enhanced
     }
 }

@@ -21,6 +21,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// External External Vault Credential
         /// </summary>
         [EnumMember]
-        External
+        External,
+        [EnumMember]
+        SecureStorage
     }
 }

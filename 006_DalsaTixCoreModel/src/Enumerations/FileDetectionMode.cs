@@ -18,6 +18,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Use trigger.
         /// </summary>
         [EnumMember]
-        UseTrigger
+        UseTrigger,
+        [EnumMember]
+        FileArrived
     }
 }

@@ -15,6 +15,8 @@ namespace DalsaTix.Core.Model.Enumerations
         EvaluateAsynchronously,
 
         [EnumMember]
-        EvaluateSynchronously
+        EvaluateSynchronously,
+        [EnumMember]
+        Initialization
     }
 }

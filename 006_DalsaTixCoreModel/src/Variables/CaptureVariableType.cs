@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Model.Variables
         /// Variable of type document
         /// </summary>
         Document,
-        Variable
+        Variable,
+        Page
     }
 }

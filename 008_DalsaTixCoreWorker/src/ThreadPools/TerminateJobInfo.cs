@@ -25,7 +25,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
             ServerIdentity = new ServerIdentity();
             // Set explicitly so that a sender who never assigns these still gets these values.
             JobType = JobType.NormalJob;
-            CaseClosureOption = CaseCompleteActionType.None;
+            CaseClosureOption = CaseCompleteActionType.Leave;
             PreviousJobStatus = JobStatus.Available;
         }
 

@@ -261,7 +261,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                 // Logging data stays an empty string when the rule is not logging, so the
                 // completion then carries no serialized payload.
-                if (businessRuleLoggingData != null && businessRuleLoggingData.LoggingStatus != RuleLoggingStatus.NotLogging)
+                if (businessRuleLoggingData != null && businessRuleLoggingData.LoggingStatus != RuleLoggingStatus.None)
                 {
                     loggingData = CustomSerializer.SerializeBinary(businessRuleLoggingData, string.Empty, string.Empty);
                 }

@@ -607,7 +607,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         IJobService jobService = channelFactory.CreateChannel();
                         // The job is evaluated asynchronously, so this returns once creation is
                         // accepted.
-                        jobService.CreateJob(CoreWorker.SystemSessionId, createJobInfo.ProcessId, createJobInfo.InitializationParameters, DataFormat.Xml, JobEvaluationType.Asynchronous);
+                        jobService.CreateJob(CoreWorker.SystemSessionId, createJobInfo.ProcessId, createJobInfo.InitializationParameters, DataFormat.Xml, JobEvaluationType.EvaluateAsynchronously);
                     }
                 }
             }
@@ -805,7 +805,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         IProcessService processService = channelFactory.CreateChannel();
                         // The state action is read with the system session, not a user session.
                         state = processService.GetProcessStateActionInfo(sessionId, processStateInfo.ProcessId, processStateInfo.JobState);
-                        if (state.Action.ActionType.HasFlag(StateActionType.CreateNewJob))
+                        if (state.Action.ActionType.HasFlag(StateActionType.CreateJob))
                         {
                             try
                             {
@@ -877,7 +877,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                         IJobService jobService2 = jobChannelFactory2.CreateChannel();
                                         // An independent job has no case link and is evaluated
                                         // asynchronously, like CreateNewJob.
-                                        jobService2.CreateJob(CoreWorker.SystemSessionId, createNewJobActivity.CreateJobProcess, initializationParameters, dataFormat, JobEvaluationType.Asynchronous);
+                                        jobService2.CreateJob(CoreWorker.SystemSessionId, createNewJobActivity.CreateJobProcess, initializationParameters, dataFormat, JobEvaluationType.EvaluateAsynchronously);
                                     }
                                 }
                                 else if (state.Action.CreateJobType == CreateJobType.CreateJobInCase)
@@ -906,9 +906,9 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                         initializationParameters.InputVariables.UpdateFromVariableCollection(mockVariables);
 
                                         IJobService jobService4 = jobChannelFactory4.CreateChannel();
-                                        // ReferenceType.Id selects the call that locates the case
+                                        // ReferenceType.CaseId selects the call that locates the case
                                         // by reference. Any other value uses the plain case call.
-                                        if (createNewJobActivity.ReferenceType == ReferenceType.Id)
+                                        if (createNewJobActivity.ReferenceType == ReferenceType.CaseId)
                                         {
                                             jobService4.CreateJobInCaseUsingRef(CoreWorker.SystemSessionId, createNewJobActivity.CreateJobProcess, mockJob.AssociatedCaseJob, initializationParameters, dataFormat);
                                         }
@@ -942,7 +942,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         }
 
                         // Runs after job creation, and only if creation did not return early.
-                        if (state.Action.ActionType.HasFlag(StateActionType.NotifyEvent))
+                        if (state.Action.ActionType.HasFlag(StateActionType.Event))
                         {
                             try
                             {
@@ -2100,7 +2100,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                     // A missing provider becomes an error item instead of an exception, so the
                     // task still completes and carries the error.
                     itemGenerated = new ItemToGenerate();
-                    itemGenerated.Status = GeneratedItemStatus.IsError;
+                    itemGenerated.Status = GeneratedItemStatus.Failed;
                     itemGenerated.ErrorCode = ex.ErrorCode;
                     itemGenerated.ErrorMessage = ex.Message;
                 }
@@ -2126,7 +2126,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         if ((int)ex.ErrorCode == (int)ErrorCode.InvalidInputAIToken)
                         {
                             itemGenerated = new ItemToGenerate();
-                            itemGenerated.Status = GeneratedItemStatus.IsError;
+                            itemGenerated.Status = GeneratedItemStatus.Failed;
                             itemGenerated.ErrorCode = ex.ErrorCode;
                             itemGenerated.ErrorMessage = ex.Message;
                         }

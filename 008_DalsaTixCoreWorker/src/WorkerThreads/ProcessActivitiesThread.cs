@@ -231,7 +231,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         identity.Id = RequestEmailProcessId;
                         identity.Version = 0;
 
-                        reader.GetLatestMapVersion(identity, ProcessStatusType.Published);
+                        reader.GetLatestMapVersion(identity, ProcessStatusType.Released);
 
                         VariableCollection varList = reader.GetInitVarList(identity, false, false, false, out descr, out type, false, true);
 

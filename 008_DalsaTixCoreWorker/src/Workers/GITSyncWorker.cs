@@ -90,7 +90,7 @@ namespace DalsaTix.Core.Worker.Workers
                             if (!string.IsNullOrWhiteSpace(gitSettings.TokenSettings.AccessToken))
                             {
                                 Logger.LogMessage("Started Refresh from GIT syncworker", LogCategory.Trace);
-                                SourceControlCommunicatorFactory.CreateCommunicator(SourceControlCommunicatorType.Git).Refresh(gitSettings);
+                                SourceControlCommunicatorFactory.CreateCommunicator(SourceControlCommunicatorType.GIT).Refresh(gitSettings);
                                 Logger.LogMessage("Ended Refresh from GIT syncworker", LogCategory.Trace);
                             }
                         }
@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Worker.Workers
                         {
                             // With no integration site configured, Refresh still runs, with
                             // default settings that have no repository, branch or token set.
-                            SourceControlCommunicatorFactory.CreateCommunicator(SourceControlCommunicatorType.Git).Refresh(gitSettings);
+                            SourceControlCommunicatorFactory.CreateCommunicator(SourceControlCommunicatorType.GIT).Refresh(gitSettings);
                         }
                     }
                 }
@@ -151,7 +151,7 @@ namespace DalsaTix.Core.Worker.Workers
                         // The main live environment is refreshed only on the deployment named
                         // exactly "Production" (case-sensitive); otherwise only additional
                         // environments are checked.
-                        if (tenant.TenantStatuses.LiveStatus == TenantStatus.Live && ApplicationSettings.DeploymentName == "Production")
+                        if (tenant.TenantStatuses.LiveStatus == TenantStatus.Active && ApplicationSettings.DeploymentName == "Production")
                         {
                             TenantWorkerSettings.EnvironmentName = "live";
                             gITWorkerService.RefreshTenantGITFolders(addInIdentity);
@@ -164,7 +164,7 @@ namespace DalsaTix.Core.Worker.Workers
                                 {
                                     // An additional environment is refreshed only when live and
                                     // bound to this deployment, compared ignoring case.
-                                    if (tenantEnvironment.Status == TenantStatus.Live && String.Compare(ApplicationSettings.DeploymentName, tenantEnvironment.AssociatedDeploymentName, StringComparison.OrdinalIgnoreCase) == 0)
+                                    if (tenantEnvironment.Status == TenantStatus.Active && String.Compare(ApplicationSettings.DeploymentName, tenantEnvironment.AssociatedDeploymentName, StringComparison.OrdinalIgnoreCase) == 0)
                                     {
                                         TenantWorkerSettings.EnvironmentName = tenantEnvironment.EnvironmentIdentity.Name;
                                         gITWorkerService.RefreshTenantGITFolders(addInIdentity);
