@@ -45,6 +45,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CloudFile,
         [EnumMember]
-        Email
+        Email,
+        [EnumMember]
+        DLM,
+        [EnumMember]
+        FTP,
+        [EnumMember]
+        FTPS,
+        [EnumMember]
+        AmazonS3,
+        [EnumMember]
+        ODBCClient
     }
 }

@@ -90,11 +90,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Terminating Job")]
         Terminating = 14,
 
-        /// <summary>
-        /// The highest value is 15.
-        /// </summary>
         [EnumMember]
         [Description("DeArchiving Job")]
-        DeArchiving = 15
+        DeArchiving = 15,
+        [EnumMember]
+        Available = 16,
+        [EnumMember]
+        ArchiveReady = 17
     }
 }

@@ -246,6 +246,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ExpressionValue = 32790,
         [EnumMember]
-        Simple = 32791
+        Simple = 32791,
+        [EnumMember]
+        CapturePage = 0x7ff6
     }
 }

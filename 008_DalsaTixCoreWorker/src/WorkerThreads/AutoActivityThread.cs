@@ -421,7 +421,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         jobActivity.InputOutputVariables.InputVariables.Add(new Variable
                         {
                             Identity = new VariableIdentity { Id = "%ROBOTACTIVITY_HANDLER%" },
-                            VariableType = VariableType.RobotActivityHandler,
+                            VariableType = VariableType.RobotHandler,
                             Value = runRobotBackgroundCallback
                         });
 
@@ -429,7 +429,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         jobActivity.InputOutputVariables.InputVariables.Add(new Variable
                         {
                             Identity = new VariableIdentity { Id = "%DOTNETCONTROLLER_HANDLER%" },
-                            VariableType = VariableType.DotNetControllerHandler,
+                            VariableType = VariableType.ControllerHandler,
                             Value = null
                         });
 
@@ -437,7 +437,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         jobActivity.InputOutputVariables.InputVariables.Add(new Variable
                         {
                             Identity = new VariableIdentity { Id = "%METHOD_PARAMETERS%" },
-                            VariableType = VariableType.CustomTypesData,
+                            VariableType = VariableType.MethodParameters,
                             Value = null
                         });
                     }

@@ -1282,7 +1282,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
             var captureProcessor = new CaptureProcessor();
             // The batch id is the worker task id, and the unload uses the session timeout setting.
-            captureProcessor.UnloadExpiredBatch(batchId, SessionState.Timeout, string.Empty, captureBatchInfo.ActivityType);
+            captureProcessor.UnloadExpiredBatch(batchId, SessionState.TimedOut, string.Empty, captureBatchInfo.ActivityType);
         }
 
         /// <summary>

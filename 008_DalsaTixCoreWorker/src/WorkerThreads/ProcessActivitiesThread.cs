@@ -1017,7 +1017,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                             // Capture document and capture page variables hold a capture value
                             // rather than a plain id, so the instance id is taken out of them;
                             // other types use the value's string form.
-                            if (variable.VariableType == VariableType.CaptureDocument)
+                            if (variable.VariableType == VariableType.Document)
                             {
                                 documentId = DalsaTix.Core.Model.Variables.CaptureVariableProcessor.GetInstanceIdFromCaptureVariable(CaptureVariableType.Document, documentId);
                             }

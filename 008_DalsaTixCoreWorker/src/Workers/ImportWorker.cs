@@ -1100,7 +1100,7 @@ namespace DalsaTix.Core.Worker.Workers
                                         case ImportSourceType.FTPS:
                                         case ImportSourceType.AmazonS3:
                                         case ImportSourceType.ODBCClient:
-                                        case ImportSourceType.OutlookExchange:
+                                        case ImportSourceType.EWS:
                                             updatedImportSources.Add(importSource);
                                             break;
                                         case ImportSourceType.Email:
@@ -1109,7 +1109,7 @@ namespace DalsaTix.Core.Worker.Workers
                                                 updatedImportSources.Add(importSource);
                                             }
                                             break;
-                                        case ImportSourceType.Fax:
+                                        case ImportSourceType.FAX:
                                             if (importConnection.Settings.FOIPSettings != null)
                                             {
                                                 updatedImportSources.Add(importSource);

@@ -61,9 +61,9 @@ namespace DalsaTix.Core.Worker.Workers
 
                 // Export mode locks only export activities, and otherwise only auto activities.
                 if (ApplicationSettings.ExportMode)
-                    activitiesFilter.ActivityType = (short)ProcessType.Export;
+                    activitiesFilter.ActivityType = (short)AutomaticType.Export;
                 else
-                    activitiesFilter.ActivityType = (short)ProcessType.Auto;
+                    activitiesFilter.ActivityType = (short)AutomaticType.On;
 
                 activitiesFilter.MaxNumberOfActivities = maximumNumberOfActivitiesToLock;
                 activitiesFilter.Order = (LockActivitiesOrder)CoreWorkerSettings.CoreWorkerActivityOrder;
