@@ -13,6 +13,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         KM,
         [EnumMember]
-        None
+        None,
+        [EnumMember]
+        FetchAndDelete,
+        [EnumMember]
+        FetchMarkBatchAndRetain
     }
 }
