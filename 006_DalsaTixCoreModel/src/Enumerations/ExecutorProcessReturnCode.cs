@@ -26,14 +26,14 @@ namespace DalsaTix.Core.Model.Enumerations
         CriticalError = unchecked((int)0xFFFFFFFB),
         [EnumMember]
         AddressAlreadyInUse = unchecked((int)0xFFFFFFFA),
-        /// <summary>
-        /// As an int this is -2147450749. It is far outside the -1 to -6 run, so range checks over
-        /// those codes do not include it.
-        /// </summary>
         [EnumMember]
         UnknwonError = unchecked((int)0xFFFFFFF9),
         [EnumMember]
         AddressNotReserved = unchecked((int)0xFFFFFFF8),
+        /// <summary>
+        /// As an int this is -2147450749. It is far outside the -1 to -6 run, so range checks over
+        /// those codes do not include it.
+        /// </summary>
         [EnumMember]
         DotNetCoreRuntimeNotInstalled = unchecked((int)0x80008083),
     }
