@@ -24,8 +24,8 @@ namespace DalsaTix.Core.Worker.ThreadPools
             ResourceIdentity = new ResourceIdentity();
             ServerIdentity = new ServerIdentity();
             // Set explicitly so that a sender who never assigns these still gets these values.
-            JobType = JobType.ProcessJob;
-            CaseClosureOption = CaseCompleteActionType.None;
+            JobType = JobType.NormalJob;
+            CaseClosureOption = CaseCompleteActionType.Leave;
             PreviousJobStatus = JobStatus.Available;
         }
 

@@ -10,69 +10,36 @@ namespace DalsaTix.Core.Worker.WorkerThreads
     using System.Xml;
     using System.Xml.Serialization;
     using System.ServiceModel;
-    using Microsoft.Practices.ServiceLocation;
     using DalsaTix.Common;
     using DalsaTix.Common.Logging;
     using DalsaTix.Common.Caching;
-    using DalsaTix.Common.DistributedCache;
-    using DalsaTix.Common.DistributedCache.DistributedRemoting;
     using DalsaTix.Common.Utilities;
-    using DalsaTix.Common.SecureStore;
     using DalsaTix.Common.Configuration;
-    using DalsaTix.Common.DRCSServices;
-    using DalsaTix.Common.Licensing;
-    using DalsaTix.Common.WCF;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.CaptureContext;
-    using DalsaTix.Core.Barcodes;
-    using DalsaTix.Core.Documents;
-    using DalsaTix.Core.DataAccess.Jobs;
     using DalsaTix.Core.Exception;
-    using DalsaTix.Core.Folders;
-    using DalsaTix.Core.JobUtilities;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.BusinessRules;
-    using DalsaTix.Core.Model.Cases;
-    using DalsaTix.Core.Model.CognitiveServices.ServiceAccount;
-    using DalsaTix.Core.Model.CognitiveServices;
     using DalsaTix.Core.Model.DotNet;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.Folders;
     using DalsaTix.Core.Model.Integration;
-    using DalsaTix.Core.Model.Integration.Zenderex;
-    using DalsaTix.Core.Model.Integration.ZenderexXpressions;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Jobs;
-    using DalsaTix.Core.Model.MultiStepTask;
     using DalsaTix.Core.Model.Nodes;
-    using DalsaTix.Core.Model.Outputs;
-    using DalsaTix.Core.Model.Parameterization;
-    using DalsaTix.Core.Model.Portal;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Server;
-    using DalsaTix.Core.Model.Skills;
     using DalsaTix.Core.Model.Security;
-    using DalsaTix.Core.Model.Sorts;
-    using DalsaTix.Core.Model.Timers;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Model.DataAccess;
-    using DalsaTix.Core.Model.XmlAccess;
-    using DalsaTix.Core.ProcessManagement;
-    using DalsaTix.Core.Utilities;
     using DalsaTix.Core.Worker.ThreadPools;
     using DalsaTix.Core.Activities;
-    using DalsaTix.Core.Model.Server.Db;
-    using DalsaTix.Common.Capture.Reports;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
+    using ActivityType = DalsaTix.Core.Model.Enumerations.ActivityType;
     using System.Threading.Tasks;
-    using DalsaTix.Core.Model.MobilePortal;
-    using Priority = Agility.Sdk.Model.ProcessManagement.Priority;
     using DalsaTix.Core.Model.Integration.OCR;
     using DalsaTix.Integration.Common;
-    using DalsaTix.Common.Licensing.Metering;
     using DalsaTix.Integration.Model;
     #endregion namespaces
 
@@ -233,19 +200,19 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                 {
                     // Sleep, Manual and the routing types are absent from this list, so they never
                     // match, even when the job, node and count are the same.
-                    if (autoActivityInfo.ActivityType == ActivityType.AutoNewJob
-                        || autoActivityInfo.ActivityType == ActivityType.Script
-                        || autoActivityInfo.ActivityType == ActivityType.DotNet
-                        || autoActivityInfo.ActivityType == ActivityType.WebService
-                        || autoActivityInfo.ActivityType == ActivityType.Xml
-                        || autoActivityInfo.ActivityType == ActivityType.CSharpScript
-                        || autoActivityInfo.ActivityType == ActivityType.VBDotNetScript
-                        || autoActivityInfo.ActivityType == ActivityType.DataAccessService
-                        || autoActivityInfo.ActivityType == ActivityType.SynchronousSubFlow
-                        || autoActivityInfo.ActivityType == ActivityType.SynchronousNestedFlow
-                        || autoActivityInfo.ActivityType == ActivityType.JobOwner
-                        || autoActivityInfo.ActivityType == ActivityType.JobVariable
-                        || autoActivityInfo.ActivityType == ActivityType.ResourceInfo
+                    if (autoActivityInfo.ActivityType == ActivityType.CreateNewJobActivity
+                        || autoActivityInfo.ActivityType == ActivityType.ScriptActivity
+                        || autoActivityInfo.ActivityType == ActivityType.DotNetActivity
+                        || autoActivityInfo.ActivityType == ActivityType.WebServiceActivity
+                        || autoActivityInfo.ActivityType == ActivityType.XmlActivity
+                        || autoActivityInfo.ActivityType == ActivityType.CSharpActivity
+                        || autoActivityInfo.ActivityType == ActivityType.VBNetActivity
+                        || autoActivityInfo.ActivityType == ActivityType.DataAccessActivity
+                        || autoActivityInfo.ActivityType == ActivityType.StraightThroughActivity
+                        || autoActivityInfo.ActivityType == ActivityType.EmbeddedStraightThrough
+                        || autoActivityInfo.ActivityType == ActivityType.JobOwnerActivity
+                        || autoActivityInfo.ActivityType == ActivityType.JobVariableInfoActivity
+                        || autoActivityInfo.ActivityType == ActivityType.ResourceInfoActivity
                         || autoActivityInfo.ActivityType == ActivityType.RunEmbeddedProcess)
                     {
                         isEarlyExecution = true;
@@ -294,7 +261,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                 // Logging data stays an empty string when the rule is not logging, so the
                 // completion then carries no serialized payload.
-                if (businessRuleLoggingData != null && businessRuleLoggingData.LoggingStatus != RuleLoggingStatus.NotLogging)
+                if (businessRuleLoggingData != null && businessRuleLoggingData.LoggingStatus != RuleLoggingStatus.None)
                 {
                     loggingData = CustomSerializer.SerializeBinary(businessRuleLoggingData, string.Empty, string.Empty);
                 }
@@ -416,7 +383,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
             // executing tells the exception processor whether a failure came from running the
             // activity (true) or from completing it (false).
             bool executing = false;
-            ActivityType activityType = ActivityType.DotNet;
+            ActivityType activityType = ActivityType.DotNetActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
             BusinessRuleLoggingData businessRuleLoggingData = null;
             ZenderexDelegates.RobotActivityHandler runRobotBackgroundCallback = null;
@@ -454,7 +421,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         jobActivity.InputOutputVariables.InputVariables.Add(new Variable
                         {
                             Identity = new VariableIdentity { Id = "%ROBOTACTIVITY_HANDLER%" },
-                            VariableType = VariableType.RobotActivityHandler,
+                            VariableType = VariableType.RobotHandler,
                             Value = runRobotBackgroundCallback
                         });
 
@@ -462,7 +429,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         jobActivity.InputOutputVariables.InputVariables.Add(new Variable
                         {
                             Identity = new VariableIdentity { Id = "%DOTNETCONTROLLER_HANDLER%" },
-                            VariableType = VariableType.DotNetControllerHandler,
+                            VariableType = VariableType.ControllerHandler,
                             Value = null
                         });
 
@@ -470,7 +437,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         jobActivity.InputOutputVariables.InputVariables.Add(new Variable
                         {
                             Identity = new VariableIdentity { Id = "%METHOD_PARAMETERS%" },
-                            VariableType = VariableType.CustomTypesData,
+                            VariableType = VariableType.MethodParameters,
                             Value = null
                         });
                     }
@@ -557,7 +524,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteWebService(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.WebService;
+            ActivityType activityType = ActivityType.WebServiceActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();  //// ***
             try
             {
@@ -625,7 +592,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteScript(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.Script;
+            ActivityType activityType = ActivityType.ScriptActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();  //// ***
 
             try
@@ -658,7 +625,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
                         executeActivity.Covert2DVariableValuesToJaggedArray(jobActivityOutput.OutputVariables);
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -686,16 +653,16 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteNetScript(JobActivity jobActivity, short scriptType)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.CSharpScript;
+            ActivityType activityType = ActivityType.CSharpActivity;
 
             // 0 selects C# and any other value selects VB.NET. ExecuteActivity passes only 0 or 1.
             if (scriptType == 0)
             {
-                activityType = ActivityType.CSharpScript;
+                activityType = ActivityType.CSharpActivity;
             }
             else
             {
-                activityType = ActivityType.VBDotNetScript;
+                activityType = ActivityType.VBNetActivity;
             }
 
             ActivityExecutor executeActivity = new ActivityExecutor();
@@ -737,7 +704,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
                         executeActivity.Covert2DVariableValuesToJaggedArray(jobActivityOutput.OutputVariables);
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -765,7 +732,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteCreateNewJob(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.AutoNewJob;
+            ActivityType activityType = ActivityType.CreateNewJobActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();  //// ***
 
             try
@@ -807,7 +774,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                             // The case id is copied only when the activity's job is not itself the
                             // associated case. Otherwise the default is kept.
                             job.AssociatedCaseJob.CaseId = jobActivity.JobId != jobActivity.AssociatedCaseId ? jobActivity.AssociatedCaseId : job.AssociatedCaseJob.CaseId;
-                            if (jobActivity.CreateNewJobActivity != null && jobActivity.CreateNewJobActivity.CreateJobType == CreateJobType.CaseJob)
+                            if (jobActivity.CreateNewJobActivity != null && jobActivity.CreateNewJobActivity.CreateJobType == CreateJobType.CreateNewCase)
                             {
                                 // For case jobs, a missing case id is looked up from the service.
                                 // Note that this replaces the whole AssociatedCaseJob.
@@ -830,7 +797,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         executing = true;
 
                         // creating new jobs synchronously
-                        executeActivity.ExecuteCNJ(job, jobActivity.InputOutputVariables.InputVariables, jobActivity.CreateNewJobActivity, jobActivity.InputOutputVariables.OutputVariables, isAutomatic, DataFormat.Default, jobActivity.Process);
+                        executeActivity.ExecuteCNJ(job, jobActivity.InputOutputVariables.InputVariables, jobActivity.CreateNewJobActivity, jobActivity.InputOutputVariables.OutputVariables, isAutomatic, DataFormat.Xml, jobActivity.Process);
                         executing = false;
 
                         if (GetCancelFlag())
@@ -842,7 +809,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         // No jagged array conversion is done on this path, unlike the script and
                         // DAS paths.
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -868,7 +835,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteXML(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.Xml;
+            ActivityType activityType = ActivityType.XmlActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();  //// ***
 
             try
@@ -906,7 +873,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -931,7 +898,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteDAS(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.DataAccessService;
+            ActivityType activityType = ActivityType.DataAccessActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();  //// ***
 
             try
@@ -962,7 +929,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
                         executeActivity.Covert2DVariableValuesToJaggedArray(jobActivityOutput.OutputVariables);
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -989,7 +956,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteSynch(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.SynchronousSubFlow;
+            ActivityType activityType = ActivityType.StraightThroughActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
            
             try
@@ -1018,7 +985,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -1043,7 +1010,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private async Task<int> ExecuteSleep(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.Sleep;
+            ActivityType activityType = ActivityType.SleepActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
             JobActivity jobActivityCloned = null;
             try
@@ -1101,7 +1068,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         // A sleep completes with an empty output collection and sends back no
                         // variables.
                         jobActivityOutput.OutputVariables = new VariableCollection();
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(sessionId, jobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(sessionId, jobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -1126,7 +1093,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteJobOwner(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.JobOwner;
+            ActivityType activityType = ActivityType.JobOwnerActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
             try
             {
@@ -1153,7 +1120,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -1180,7 +1147,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteGetJobVariableActivity(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.JobVariable;
+            ActivityType activityType = ActivityType.JobVariableInfoActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
             try
             {
@@ -1211,7 +1178,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -1296,7 +1263,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private int ExecuteGetResInfoActivity(JobActivity jobActivity)
         {
             bool executing = false;
-            ActivityType activityType = ActivityType.ResourceInfo;
+            ActivityType activityType = ActivityType.ResourceInfoActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
             try
             {
@@ -1325,7 +1292,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                         JobActivityOutput jobActivityOutput = new JobActivityOutput();
                         jobActivityOutput.OutputVariables = jobActivity.InputOutputVariables.OutputVariables;
-                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => proxy.CompleteActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, jobActivityOutput, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }
@@ -1432,53 +1399,53 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         {
             switch (autoActivityInfo.ActivityType)
             {
-                case ActivityType.AutoNewJob:
+                case ActivityType.CreateNewJobActivity:
                     ExecuteCreateNewJob(jobActivity);
                     break;
-                case ActivityType.Script:
+                case ActivityType.ScriptActivity:
                     ExecuteScript(jobActivity);
                     break;
-                case ActivityType.DotNet:
+                case ActivityType.DotNetActivity:
                     ExecuteDotNet(jobActivity);
                     break;
-                case ActivityType.WebService:
+                case ActivityType.WebServiceActivity:
                     ExecuteWebService(jobActivity);
                     break;
-                case ActivityType.Xml:
+                case ActivityType.XmlActivity:
                     ExecuteXML(jobActivity);
                     break;
-                case ActivityType.CSharpScript:
+                case ActivityType.CSharpActivity:
                     ExecuteNetScript(jobActivity, 0);
                     break;
-                case ActivityType.VBDotNetScript:
+                case ActivityType.VBNetActivity:
                     ExecuteNetScript(jobActivity, 1);
                     break;
-                case ActivityType.DataAccessService:
+                case ActivityType.DataAccessActivity:
                     ExecuteDAS(jobActivity);
                     break;
-                case ActivityType.SynchronousSubFlow:
+                case ActivityType.StraightThroughActivity:
                     ExecuteSynch(jobActivity);
                     break;
-                case ActivityType.SynchronousNestedFlow:
+                case ActivityType.EmbeddedStraightThrough:
                     ExecuteSynch(jobActivity);
                     break;
-                case ActivityType.Sleep:
+                case ActivityType.SleepActivity:
                     // The task is not awaited, so the thread returns while the sleep is still
                     // running. This is why ExecuteSleep works on clones.
                     ExecuteSleep(jobActivity);
                     break;
-                case ActivityType.JobOwner:
+                case ActivityType.JobOwnerActivity:
                     ExecuteJobOwner(jobActivity);
                     break;
-                case ActivityType.JobVariable:
+                case ActivityType.JobVariableInfoActivity:
                     ExecuteGetJobVariableActivity(jobActivity);
                     break;
-                case ActivityType.ResourceInfo:
+                case ActivityType.ResourceInfoActivity:
                     ExecuteGetResInfoActivity(jobActivity);
                     break;
                 // Manual and Artificial activities should never reach an automatic thread, so they
                 // are reported as invalid types.
-                case ActivityType.Manual:
+                case ActivityType.OrdinaryActivity:
                     ProcessException(ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorCode.InvalidAutoActivityType, null, autoActivityInfo.ActivityType), true, string.Empty, string.Empty, autoActivityInfo.ActivityType, string.Empty, string.Empty, jobActivity);
                     break;
                 case ActivityType.Artificial:
@@ -1524,7 +1491,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                 // DotNet and WebService are taken through the SDK service and converted back.
                 // Dynamic complex values are then turned into arrays for the executors.
-                if (autoActivityInfo.ActivityType == ActivityType.DotNet || autoActivityInfo.ActivityType == ActivityType.WebService)
+                if (autoActivityInfo.ActivityType == ActivityType.DotNetActivity || autoActivityInfo.ActivityType == ActivityType.WebServiceActivity)
                 {
                     using (Agility.Sdk.Model.Factories.SdkServiceChannelFactory<Agility.Sdk.Model.Interfaces.Services.IActivityService> activityServiceSdkChannelFactory = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkActivityServiceChannelFactory())
                     {
@@ -1541,8 +1508,8 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                             },
                             RetryType.InfiniteCommunicationException,
                             ApplicationSettings.WcfServiceRetryCount);
-                        VariableConverter.ConvertDynamicComplexValueToRespectiveArray(jobActivity.InputOutputVariables.InputVariables, DataFormat.Default);
-                        VariableConverter.ConvertDynamicComplexValueToRespectiveArray(jobActivity.InputOutputVariables.OutputVariables, DataFormat.Default);
+                        VariableConverter.ConvertDynamicComplexValueToRespectiveArray(jobActivity.InputOutputVariables.InputVariables, DataFormat.Xml);
+                        VariableConverter.ConvertDynamicComplexValueToRespectiveArray(jobActivity.InputOutputVariables.OutputVariables, DataFormat.Xml);
                     }
                 }
                 else
@@ -1551,7 +1518,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                     {
                         IActivityService activityServiceCoreClientProxy = activityServiceCoreChannelFactory.CreateChannel();
 
-                        RetryHandler.ExecuteAction(() => jobActivity = activityServiceCoreClientProxy.TakePendingActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, DataFormat.Default), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
+                        RetryHandler.ExecuteAction(() => jobActivity = activityServiceCoreClientProxy.TakePendingActivity(CoreWorker.SystemSessionId, autoActivityInfo.JobActivityIdentity, DataFormat.Xml), RetryType.InfiniteCommunicationException, ApplicationSettings.WcfServiceRetryCount);
                     }
                 }
             }

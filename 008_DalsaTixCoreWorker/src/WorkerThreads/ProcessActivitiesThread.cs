@@ -231,7 +231,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         identity.Id = RequestEmailProcessId;
                         identity.Version = 0;
 
-                        reader.GetLatestMapVersion(identity, ProcessStatusType.Published);
+                        reader.GetLatestMapVersion(identity, ProcessStatusType.Released);
 
                         VariableCollection varList = reader.GetInitVarList(identity, false, false, false, out descr, out type, false, true);
 
@@ -656,7 +656,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
             bool executing = false;
 
-            ActivityType activityType = ActivityType.GarrotixSignDocuments;
+            ActivityType activityType = ActivityType.GarrotixSignDocumentsActivity;
             JobActivity jobActivity = null;
             DataFormat format = DataFormat.Xml;
             string elevatedSessionId = CoreWorker.SystemSessionId;
@@ -758,7 +758,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
             bool executing = false;
 
-            ActivityType activityType = ActivityType.CCMComposeAndSign;
+            ActivityType activityType = ActivityType.CCMComposeActivity;
             JobActivity jobActivity = null;
             DataFormat format = DataFormat.Xml;
             string elevatedSessionId = CoreWorker.SystemSessionId;
@@ -867,7 +867,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
             bool executing = false;
 
-            ActivityType activityType = ActivityType.CCMSignDocAndDistribute;
+            ActivityType activityType = ActivityType.CCMDistributeActivity;
             JobActivity jobActivity = null;
             DataFormat format = DataFormat.Xml;
             string elevatedSessionId = CoreWorker.SystemSessionId;
@@ -1017,7 +1017,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                             // Capture document and capture page variables hold a capture value
                             // rather than a plain id, so the instance id is taken out of them;
                             // other types use the value's string form.
-                            if (variable.VariableType == VariableType.CaptureDocument)
+                            if (variable.VariableType == VariableType.Document)
                             {
                                 documentId = DalsaTix.Core.Model.Variables.CaptureVariableProcessor.GetInstanceIdFromCaptureVariable(CaptureVariableType.Document, documentId);
                             }

@@ -1,34 +1,25 @@
-using DalsaTix.Common.Exceptions;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Worker.ThreadPools;
-using DalsaTix.Core.Worker.Utilities;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Extensions;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using Galtarix.DORDALIX.FTP;
 using DalsaTix.Common.Logging;
 using Galtarix.TaldeRo.Common.EnumStrings;
 using Galtarix.TaldeRo.Common.Diagnostics;
 using DalsaTix.Core.Model.ThreadPools;
-using Galtarix.TaldeRo.DeviceManagement.WorkerSupport;
-using Agility.Sdk.Model.Notifications;
 using DalsaTix.Integration.Common;
-using DalsaTix.Integration.Common.Enumerations;
-using DalsaTix.Integration.Common.Events;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Integration.Model;
 using Galtarix.TaldeRo.DocumentServices;
-using Galtarix.TaldeRo.Common.Util;
 
 namespace DalsaTix.Core.Worker.Workers
 {
@@ -59,7 +50,7 @@ namespace DalsaTix.Core.Worker.Workers
                 {
                     WorkerTaskFilter filter = new WorkerTaskFilter();
                     filter.SystemLevel = false;
-                    filter.TaskType.Add( WorkerTaskType.ProcessActivity );
+                    filter.TaskType.Add( WorkerTaskType.ProcessActivitiesSystemTask );
                     // Caps how many tasks a single server call hands to this worker.
                     filter.MaxNumberOfTasks = 50;
 
@@ -165,11 +156,11 @@ namespace DalsaTix.Core.Worker.Workers
             {
                 // This worker uses the job pool limit, not the process-activities limit, and
                 // measures the queue of the pool found for this task type.
-                if( ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize( WorkerTaskType.ProcessCaptureTimeouts ) < ApplicationSettings.CoreWorkerMaxJobThreadPoolSize )
+                if( ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize( WorkerTaskType.ProcessCaptureTimeoutsSystemTask ) < ApplicationSettings.CoreWorkerMaxJobThreadPoolSize )
                 {
                     WorkerTaskFilter filter = new WorkerTaskFilter();
                     filter.SystemLevel = false;
-                    filter.TaskType.Add( WorkerTaskType.ProcessCaptureTimeouts );
+                    filter.TaskType.Add( WorkerTaskType.ProcessCaptureTimeoutsSystemTask );
                     filter.MaxNumberOfTasks = 50;
 
                     WorkerTaskCollection workerTasks = new WorkerTaskCollection();
@@ -202,7 +193,7 @@ namespace DalsaTix.Core.Worker.Workers
                             entry.Priority = 0;
                             entries.Add( entry );
                         }
-                        ThreadPools.CustomJobThreadPoolManager.AddEntries( entries, WorkerTaskType.ProcessCaptureTimeouts );
+                        ThreadPools.CustomJobThreadPoolManager.AddEntries( entries, WorkerTaskType.ProcessCaptureTimeoutsSystemTask );
                     }
                 }
             }
