@@ -45,12 +45,14 @@ namespace Galtarix.Reporting.Integration
 {
     public enum ProductID
     {
-        KAPT
+        KAPT,
+        Capture
     }
 
     public enum ReportingUserType
     {
-        Custom
+        Custom,
+        REPORTING_USER_TYPE_APPLICATION
     }
 
     /// <summary>State a batch is left in when its session closes.</summary>
@@ -62,7 +64,9 @@ namespace Galtarix.Reporting.Integration
         ExportDelimitedFile,
         Finished,
         Released,
-        Uploaded
+        Uploaded,
+        Complete,
+        CancelBatch
     }
 
     public interface ISessionInfo

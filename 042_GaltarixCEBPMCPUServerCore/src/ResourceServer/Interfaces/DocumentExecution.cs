@@ -1,0 +1,148 @@
+using System;
+using System.Threading;
+using Galtarix.CEBPM.CPUServer.Common;
+using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
+using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionDocument;
+using Galtarix.CEBPM.DataLayer.Api;
+using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
+
+namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces
+{
+    /// <summary>
+    /// One document of one execution step, as the dispatcher queues it. The dispatcher's sorted set
+    /// runs documents of synchronous calls first, then by activity priority (lower value first),
+    /// then by due date, then in the order they were created.
+    /// </summary>
+    public abstract class DocumentExecution : IComparable<DocumentExecution>, IDisposable
+    {
+        private static readonly Logger Logger = Logger.GetAssemblyLogger<DocumentExecution>();
+        private static long _lastSequence;
+        private readonly long _sequence = Interlocked.Increment(ref _lastSequence);
+
+        /// <summary>
+        /// Raised once the document is done, whether it succeeded, failed or was aborted.
+        /// </summary>
+        public event EventHandler<DocumentExecutedEventArgs> DocumentProcessed;
+
+        public abstract IExecutionStep ParentStep { get; protected set; }
+        public abstract IDocument Document { get; protected set; }
+        public abstract DateTime ActivityDueDate { get; protected set; }
+        public abstract short ActivityPriority { get; protected set; }
+
+        /// <summary>
+        /// Set by the step when it hands the document out for execution.
+        /// </summary>
+        public DateTime ProcessingStartedAt { get; set; }
+
+        public bool IsFromSyncActivity
+        {
+            get { return ParentStep.ParentTask.IsFromSynchronousCall; }
+        }
+
+        public virtual string NameForLogging
+        {
+            get { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} of document {1}", GetType().Name, Document.Id); }
+        }
+
+        public int CompareTo(DocumentExecution other)
+        {
+            if (ReferenceEquals(this, other)) return 0;
+            if (other == null) return -1;
+            int result = other.IsFromSyncActivity.CompareTo(IsFromSyncActivity);
+            if (result == 0) result = ActivityPriority.CompareTo(other.ActivityPriority);
+            if (result == 0) result = ActivityDueDate.CompareTo(other.ActivityDueDate);
+            return result != 0 ? result : _sequence.CompareTo(other._sequence);
+        }
+
+        /// <summary>
+        /// Tells the step that the document was dropped because its step was aborted.
+        /// </summary>
+        public void RaiseAbortDocumentExecution()
+        {
+            OnDocumentProcessed(new DocumentExecutedEventArgs(this, false, new CPUServerException("The execution step of the document was aborted")));
+        }
+
+        /// <summary>
+        /// Runs the clean-up, then reports the result; a failing clean-up is logged and turns a
+        /// success into a failure. A null result counts as a failure.
+        /// </summary>
+        protected void SafelyFinishDocumentProcessing(DocumentExecutedEventArgs executedArgs, Action cleanUp)
+        {
+            try
+            {
+                if (cleanUp != null)
+                {
+                    cleanUp();
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError("Failed to finish processing of {0}: {1}", NameForLogging, ex.ToString());
+                if (executedArgs == null || executedArgs.Succeeded)
+                {
+                    executedArgs = new DocumentExecutedEventArgs(this, false, ex);
+                }
+            }
+
+            OnDocumentProcessed(executedArgs ?? new DocumentExecutedEventArgs(this, false, new CPUServerException("Document processing ended without a result")));
+        }
+
+        /// <summary>
+        /// A document can be processed when it has pages or a source file.
+        /// </summary>
+        protected bool ValidateDocumentCorrectness(out string error)
+        {
+            error = null;
+            if (Document.Pages.Count == 0 && Document.SourceFile == null)
+            {
+                error = "Document has neither pages nor a source file";
+            }
+            return error == null;
+        }
+
+        protected void MarkDocumentAsInvalid(string errorDescription)
+        {
+            MarkDocumentAsInvalid(errorDescription, true);
+        }
+
+        /// <summary>
+        /// Marks the document invalid with the given description; commit saves it at once.
+        /// </summary>
+        protected void MarkDocumentAsInvalid(string errorDescription, bool commit)
+        {
+            Document.Valid = false;
+            Document.ErrorDescription = errorDescription;
+            if (commit)
+            {
+                Document.Commit();
+            }
+        }
+
+        protected void RejectDocument(string reason)
+        {
+            Document.Rejected = true;
+            Document.RejectedByFailure = true;
+            Document.RejectionReason = reason;
+            Document.Commit();
+        }
+
+        private void OnDocumentProcessed(DocumentExecutedEventArgs args)
+        {
+            var handler = DocumentProcessed;
+            if (handler != null)
+            {
+                handler(this, args);
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+        }
+    }
+}
