@@ -6,7 +6,6 @@ using DalsaTix.Common.Caching;
 using DalsaTix.Common.Configuration;
 using Agility.Sdk.Model.Capture;
 using Galtarix.CEBPM.CPUServer.Common;
-using Galtarix.CEBPM.CPUServer.Common.Configuration;
 using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 
 namespace Galtarix.CEBPM.CPUServer.Core

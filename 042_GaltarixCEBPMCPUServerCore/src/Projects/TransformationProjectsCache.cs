@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.ServiceModel;
 using Agility.Sdk.Model.Capture;
+using ProjectType = DalsaTix.Core.Model.Capture.Projects.ProjectType;
 using Galtarix.CEBPM.CPUServer.Common;
 using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Core.FolderCache;
@@ -12,7 +13,6 @@ using Galtarix.CEBPM.CPUServer.Core.Model;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces.FactoryInterfaces;
 using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
-using Galtarix.CEBPM.Server.Repository.Connector;
 using Galtarix.TransConf.Repository.Interface;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 

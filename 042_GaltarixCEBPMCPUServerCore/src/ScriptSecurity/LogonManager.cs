@@ -9,7 +9,6 @@ using System.Security.Principal;
 using System.Threading;
 using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native;
-using Galtarix.CEBPM.DataLayer.Common.Utilities;
 
 namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
 {

@@ -6,7 +6,6 @@ using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.DataLayer;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
-using Galtarix.CEBPM.DataLayer.Configuration.Exception;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.CPUServer.Core.Settings

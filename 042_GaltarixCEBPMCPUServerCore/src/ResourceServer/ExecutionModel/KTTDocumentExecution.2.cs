@@ -22,7 +22,6 @@ using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
 using Galtarix.CEBPM.DataLayer.Exceptions;
 using Galtarix.CEBPM.DataLayer.Extensions;
-using Galtarix.CEBPM.DataLayer.Imaging.Internal;
 using Galtarix.Server.Scheduler.Interface;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 

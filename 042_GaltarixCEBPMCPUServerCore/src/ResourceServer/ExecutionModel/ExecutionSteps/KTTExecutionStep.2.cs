@@ -9,11 +9,7 @@ using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityExecution;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionDocument;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
-using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Tasks.Activity;
-using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Tasks.TaskModel.TaskModelParameter;
 using Galtarix.CEBPM.CPUServer.Core.Reporting;
-using Galtarix.CEBPM.CPUServer.Core.Reporting.Model;
-using Galtarix.CEBPM.CPUServer.Core.ThinClient;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Common;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
@@ -22,11 +18,6 @@ using Galtarix.Reporting.Integration;
 using Galtarix.Server.Scheduler.Interface;
 using DalsaTix.Core.Model.Capture.Validation;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
-using FolderTable = Galtarix.CEBPM.DataLayer.Api.FolderTable;
-using IdObjectPair = Agility.Sdk.Model.Capture.IdObjectPair;
-using IMessage = Agility.Sdk.Model.Adapters.Capture.IMessage;
-using TaxParameter = Agility.Sdk.Model.Capture.TaxParameter;
-using UserContext = Galtarix.CEBPM.CPUServer.Core.ThinClient.UserContext;
 
 #endregion
 
