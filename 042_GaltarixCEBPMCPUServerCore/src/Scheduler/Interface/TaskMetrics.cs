@@ -8,7 +8,7 @@ namespace Galtarix.Server.Scheduler.Interface
     /// Times of one task in the extraction process.
     /// </summary>
     [DataContract]
-    public class TaskMetrics
+    public class TaskMetrics : IMetrics
     {
         private Stopwatch _extractionProcessWatch;
 
@@ -22,6 +22,33 @@ namespace Galtarix.Server.Scheduler.Interface
         /// <summary>Number of documents the task ran on.</summary>
         [DataMember]
         public int DocumentCount { get; set; }
+
+        [DataMember]
+        public TimeSpan ProjectLoadingTime { get; set; }
+
+        [DataMember]
+        public bool ProjectReloaded { get; set; }
+
+        [DataMember]
+        public int UsedPartition { get; set; }
+
+        [DataMember]
+        public TimeSpan TimeInScheduler { get; set; }
+
+        [DataMember]
+        public TimeSpan TimeInSeparation { get; set; }
+
+        [DataMember]
+        public TimeSpan TimeInClassification { get; set; }
+
+        [DataMember]
+        public TimeSpan TimeInExtraction { get; set; }
+
+        [DataMember]
+        public TimeSpan TimeInOcr { get; set; }
+
+        [DataMember]
+        public TimeSpan TimeInPdfGeneration { get; set; }
 
         public void SetUsedExtractionProcess(int processId)
         {

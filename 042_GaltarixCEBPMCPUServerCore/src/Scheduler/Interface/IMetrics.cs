@@ -1,0 +1,7 @@
+namespace Galtarix.Server.Scheduler.Interface
+{
+    /// <summary>One set of measurements taken while a task runs.</summary>
+    public interface IMetrics
+    {
+    }
+}
