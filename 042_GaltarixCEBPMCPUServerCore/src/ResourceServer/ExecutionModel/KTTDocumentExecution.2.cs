@@ -71,7 +71,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
             protected set { _transformationProjectData = value; }
         }
 
-        public DynamicSpecificKnowledgebaseData DSKB
+        public sealed override DynamicSpecificKnowledgebaseData Dskb
         {
             // A null result is not cached either, so a missing knowledge base is looked up again
             // on each access.
@@ -99,9 +99,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
                     // base for the configured folder replaces it. The result is null when learning
                     // is off.
                     path = ParentKTTStep.ParentTransformationTask.DSKBManager.GetEmptyTempFolder(ParentStep.ParentTask.Tenant.TenantCode);
-                    if (!string.IsNullOrEmpty(TransformationProject.Data.OnlineLearningFolderId) && (DSKB != null))
+                    if (!string.IsNullOrEmpty(TransformationProject.Data.OnlineLearningFolderId) && (Dskb != null))
                     {
-                        path = DSKB.FolderPath;
+                        path = Dskb.FolderPath;
                     }
                 }
 
@@ -469,9 +469,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
 
                 // Reading DSKB here loads it if it has not been loaded yet, so a lookup can happen
                 // during cleanup.
-                if (DSKB != null)
+                if (Dskb != null)
                 {
-                    DSKB.MarkAsFree();
+                    Dskb.MarkAsFree();
                 }
 
                 // Unlock is called only while the process reports busy, so PostClean can run more

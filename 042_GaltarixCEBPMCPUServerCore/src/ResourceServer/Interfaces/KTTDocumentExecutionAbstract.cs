@@ -1,4 +1,5 @@
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools;
+using Galtarix.CEBPM.CPUServer.Core.OnlineLearning;
 using Galtarix.CEBPM.CPUServer.Core.Projects;
 
 namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces
@@ -10,6 +11,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces
     public abstract class KTTDocumentExecutionAbstract:DocumentExecution
     {
         public abstract TransformationProjectData TransformationProject { get; protected set; }
+        public abstract DynamicSpecificKnowledgebaseData Dskb { get; protected set; }
         /// <summary>
         /// The caller passes in the service process taken from the pool.
         /// </summary>

@@ -34,7 +34,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
             TransformationProject = transProject;
             // Needs TransformationProject to be assigned first, because the knowledge base is
             // looked up from it.
-            DSKB = GetDSKBOrEmptyFolderFromProject(repository, dskbManager, TransformationProject);
+            Dskb = GetDSKBOrEmptyFolderFromProject(repository, dskbManager, TransformationProject);
             _config = config;
         }
 

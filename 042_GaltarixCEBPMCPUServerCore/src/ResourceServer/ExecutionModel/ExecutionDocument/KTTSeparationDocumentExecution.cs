@@ -29,7 +29,7 @@
         :
         base(parentStep, document, projectManager, dueDate, priority, repository)
       {
-        DSKB = dskb;
+        Dskb = dskb;
         TransformationProject = transProject;
       }
   
