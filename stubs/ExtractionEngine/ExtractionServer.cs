@@ -20,7 +20,7 @@ namespace Galtarix.Server.Extraction
         /// <summary>Raised with the number of pages processed by a document task.</summary>
         public event ProcessedPagesHandler ProcessedPages;
 
-        public TaskMetrics Metrics { get; set; }
+        public List<IMetrics> Metrics { get; set; }
 
         public void ActivateLicense(string imageCode, string xDocCode, string projectCode, string recognizerCode)
         {

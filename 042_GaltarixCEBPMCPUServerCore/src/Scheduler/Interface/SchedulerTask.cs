@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.Serialization;
 
 namespace Galtarix.Server.Scheduler.Interface
@@ -6,6 +8,7 @@ namespace Galtarix.Server.Scheduler.Interface
     /// One task of the extraction engine: what to run on which project and folder, and what came of it.
     /// </summary>
     [DataContract]
+    [KnownType(typeof(TaskMetrics))]
     public class SchedulerTask
     {
         [DataMember]
@@ -59,7 +62,7 @@ namespace Galtarix.Server.Scheduler.Interface
         public string TrackingFilename { get; set; }
 
         [DataMember]
-        public TaskMetrics Metrics { get; set; }
+        public List<IMetrics> Metrics { get; set; }
 
         [DataMember]
         public ProcessedInfo ProcessedInfo { get; set; }
@@ -84,6 +87,74 @@ namespace Galtarix.Server.Scheduler.Interface
 
         [DataMember]
         public bool DocumentsClassChanged { get; set; }
+
+        /// <summary>The project configuration set the engine opens the project with.</summary>
+        [DataMember]
+        public string ConfigurationSet { get; set; }
+
+        public void InitForOpenBatch(string xfolderPath, string projectPath, string configurationSet, int serverInstance, string onlineLearningPath)
+        {
+            Init(eTask.taskOpenBatch, xfolderPath, projectPath, serverInstance, onlineLearningPath);
+            ConfigurationSet = configurationSet;
+        }
+
+        public void InitForSeparateDocument(string xfolderPath, string projectPath, int serverInstance, int documentIndex, int pageCount, string onlineLearningPath)
+        {
+            Init(eTask.taskSeparateDocument, xfolderPath, projectPath, serverInstance, onlineLearningPath);
+            GlobalDocumentID = documentIndex.ToString(CultureInfo.InvariantCulture);
+            PageCount = pageCount;
+        }
+
+        public void InitForProcessDocument(string xfolderPath, string projectPath, int serverInstance, int documentIndex,
+            bool classify, bool extraction, bool validate, int pageCount, string onlineLearningPath)
+        {
+            Init(eTask.taskProcessFolderDocument, xfolderPath, projectPath, serverInstance, onlineLearningPath);
+            GlobalDocumentID = documentIndex.ToString(CultureInfo.InvariantCulture);
+            Classify = classify;
+            Extraction = extraction;
+            Validate = validate;
+            PageCount = pageCount;
+        }
+
+        public void InitForProcessDocument(string xfolderPath, string projectPath, string configurationSet, int serverInstance, int documentIndex,
+            bool classify, bool extraction, bool validate, int pageCount, string onlineLearningPath)
+        {
+            InitForProcessDocument(xfolderPath, projectPath, serverInstance, documentIndex, classify, extraction, validate, pageCount, onlineLearningPath);
+            ConfigurationSet = configurationSet;
+        }
+
+        public void InitForOnlineLearning(string xfolderPath, string projectPath, int serverInstance, string onlineLearningPath)
+        {
+            Init(eTask.taskOnlineLearning, xfolderPath, projectPath, serverInstance, onlineLearningPath);
+        }
+
+        public void InitForPdfGeneration(string xfolderPath, string projectPath, int serverInstance, int documentIndex, string pdfSettings, string onlineLearningPath)
+        {
+            Init(eTask.taskPdfGeneration, xfolderPath, projectPath, serverInstance, onlineLearningPath);
+            GlobalDocumentID = documentIndex.ToString(CultureInfo.InvariantCulture);
+            Data = pdfSettings;
+        }
+
+        /// <summary>
+        /// The database's name travels in Data and the search words as the first row of DbData,
+        /// where the engine's result rows come back.
+        /// </summary>
+        public void InitForFuzzySearch(string projectPath, string databaseName, string[] searchWords, int maxResultRows, int serverInstance, string onlineLearningPath)
+        {
+            Init(eTask.taskFuzzySearch, null, projectPath, serverInstance, onlineLearningPath);
+            Data = databaseName;
+            DbData = new[] { searchWords };
+            MaxResultRows = maxResultRows;
+        }
+
+        private void Init(eTask taskState, string xfolderPath, string projectPath, int serverInstance, string onlineLearningPath)
+        {
+            TaskState = taskState;
+            XFolderPath = xfolderPath;
+            ProjectPath = projectPath;
+            ServerInstance = serverInstance;
+            OnlineLearningPath = onlineLearningPath;
+        }
     }
 
     /// <summary>What the engine changed in the batch.</summary>
@@ -142,6 +213,7 @@ namespace Galtarix.Server.Scheduler.Interface
     public enum eReturnCode
     {
         [EnumMember] Success = 0,
-        [EnumMember] Error = 1
+        [EnumMember] Error = 1,
+        [EnumMember] SysError = 2
     }
 }

@@ -24,6 +24,9 @@ namespace Galtarix.Server.Scheduler.Interface
         public int DocumentCount { get; set; }
 
         [DataMember]
+        public DateTime StartedAt { get; set; }
+
+        [DataMember]
         public TimeSpan ProjectLoadingTime { get; set; }
 
         [DataMember]
