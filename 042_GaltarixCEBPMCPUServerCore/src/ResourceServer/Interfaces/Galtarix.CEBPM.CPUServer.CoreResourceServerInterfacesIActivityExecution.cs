@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Agility.Sdk.Model.Activities;
 using Galtarix.CEBPM.CPUServer.Core.Licensing;
 using Galtarix.CEBPM.CPUServer.Core.Caching;
 using Galtarix.CEBPM.DataLayer.Api;
@@ -15,6 +16,11 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces
         /// Gets ActivityTask instance for which this object is created.
         /// </summary>
         ITask Task { get; }
+
+        /// <summary>
+        /// Gets the job activity the execution runs.
+        /// </summary>
+        JobActivity JobActivity { get; }
 
         /// <summary>
         /// Gets collection of notes to add.

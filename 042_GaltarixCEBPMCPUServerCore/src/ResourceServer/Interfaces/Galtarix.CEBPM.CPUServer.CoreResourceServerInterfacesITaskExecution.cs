@@ -21,6 +21,16 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces
         IRepository Repository { get; }
 
         /// <summary>
+        /// Gets the id of the folder or document the task works on.
+        /// </summary>
+        string InputDataObjectId { get; }
+
+        /// <summary>
+        /// Gets whether the task works on a folder or a document.
+        /// </summary>
+        DataObjectType InputDataObjectType { get; }
+
+        /// <summary>
         /// Gets root (first) ExecutionStep (it is not NextExecutionStep property of itself)
         /// </summary>
         IExecutionStep FirstExecutionStep { get; }

@@ -47,7 +47,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
                 // load folder and documents from repository
                 IFolder folder;
                 // Any input type other than Folder is treated as a single document id.
-                if (this.ParentTask.InputDataObjectType == RepositoryObjectType.Folder)
+                if (this.ParentTask.InputDataObjectType == DataObjectType.Folder)
                 {
                     _logger.LogInfo("Folder Id ({0}) was passed to extraction activity as parameter", this.ParentTask.InputDataObjectId);
                     folder = ParentActivity.FolderCache.GetFolderById(this.ParentTask.InputDataObjectId);

@@ -36,7 +36,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
                 // load folder and documents from repository
                 IFolder folder;
                 // Any input type other than Folder is treated as a document id.
-                if (this.ParentTask.InputDataObjectType == RepositoryObjectType.Folder)
+                if (this.ParentTask.InputDataObjectType == DataObjectType.Folder)
                 {
                     _logger.LogInfo("Folder Id ({0}) was passed to extraction activity as parameter",
                                     this.ParentTask.InputDataObjectId);

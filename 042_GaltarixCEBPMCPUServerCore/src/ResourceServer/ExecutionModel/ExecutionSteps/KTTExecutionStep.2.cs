@@ -108,7 +108,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
         /// </summary>
         protected void ValidateFolderForReview()
         {
-            if (ParentTask.InputDataObjectType == TaskSourceTargetType.Folder && IsFolderValidationRequired())
+            if (ParentTask.InputDataObjectType == DataObjectType.Folder && IsFolderValidationRequired())
             {
                 using (var activityScope = _logger.StartNewActivity("Validate folder '{0}' for review", ParentTask.InputDataObjectId))
                 {
@@ -153,7 +153,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
             Justification = "Exception is thrown but later")]
         protected void ValidateFolder()
         {
-            if (ParentTask.InputDataObjectType == TaskSourceTargetType.Folder && IsFolderValidationRequired())
+            if (ParentTask.InputDataObjectType == DataObjectType.Folder && IsFolderValidationRequired())
             {
                 using (var activityScope = _logger.StartNewActivity("Validate folder '{0}'", ParentTask.InputDataObjectId))
                 {
@@ -263,7 +263,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
             if (parentActivity != null)
             {
 
-                validationRequired = !parentActivity.IsPartialCompletionEnabled(); 
+                validationRequired = !parentActivity.Task.CanCompletePartial; 
             }
             return validationRequired;
         }

@@ -35,7 +35,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
             var activity = (IActivityExecution)step.ParentTask;
             using (logger.StartNewActivity("Begin execution of step {0} for activity {1} from job {2}", stepName, activity.Task.Name, activity.Task.JobId))
             {
-                folder = activity.Repository.GetFolderById(activity.Task.DataObjectId, FolderLockType.Exclusive, CPUServerOptions.ThisInstanceOfTs);
+                folder = activity.Repository.GetFolderById(activity.InputDataObjectId, FolderLockType.Exclusive, CPUServerOptions.ThisInstanceOfTs);
                 try
                 {
                     activity.FolderCache.Update(folder);
