@@ -9,7 +9,6 @@ using Galtarix.CEBPM.CPUServer.Core.Model;
 using Galtarix.CEBPM.CPUServer.Core.Projects;
 using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.DataLayer.Api;
-using Galtarix.CEBPM.DataLayer.Common;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
 namespace Galtarix.CEBPM.CPUServer.Core.OnlineLearning

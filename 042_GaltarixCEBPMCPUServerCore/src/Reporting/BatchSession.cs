@@ -101,7 +101,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.Reporting
             ReportingDocument result = CreateDocument(document, processingTime);
             foreach (var field in document.Fields)
             {
-                IField reportingField = Galtarix.Reporting.Integration.Reporting.CreateField(field.Name, field.Text);
+                var reportingField = Galtarix.Reporting.Integration.Reporting.CreateField(field.Name, field.Text);
                 reportingField.Id = field.Id;
                 reportingField.IsValid = field.Valid;
                 result.Fields.Add(reportingField);
