@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using Galtarix.CEBPM.CPUServer.Common;
 using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
+using Galtarix.CEBPM.CPUServer.Core.Execution;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionDocument;
 using Galtarix.CEBPM.DataLayer.Api;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
@@ -124,6 +125,44 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces
             Document.RejectedByFailure = true;
             Document.RejectionReason = reason;
             Document.Commit();
+        }
+
+        /// <summary>
+        /// Takes the document again from the repository, locked exclusively for this server.
+        /// </summary>
+        protected void ApplyExclusiveLockToDocument()
+        {
+            Document = ParentStep.ParentTask.Repository.GetDocumentById(Document.Id, DocumentLockType.Exclusive, CPUServerOptions.ThisInstanceOfTs);
+        }
+
+        protected void CommitDocument()
+        {
+            Document.Commit();
+        }
+
+        /// <summary>
+        /// Records the activity in the document's execution history (and counts its licensed pages)
+        /// before committing it; a document of a task that is no activity is committed as it is.
+        /// </summary>
+        protected void CommitDocumentWithTagging()
+        {
+            var activity = ParentStep.ParentTask as IActivityExecution;
+            if (activity != null)
+            {
+                Document.TagDocument(activity.VolumeLicensingSupport, activity.Task.NodeIdentity);
+            }
+            Document.Commit();
+        }
+
+        /// <summary>
+        /// Releases the document when this server holds its lock.
+        /// </summary>
+        protected void UnlockDocument(IDocument document)
+        {
+            if (document != null && document.Locked && document.LockedBy == CPUServerOptions.ThisInstanceOfTs)
+            {
+                ParentStep.ParentTask.Repository.UnlockDocument(document);
+            }
         }
 
         private void OnDocumentProcessed(DocumentExecutedEventArgs args)
