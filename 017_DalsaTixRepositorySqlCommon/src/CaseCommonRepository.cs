@@ -34,7 +34,7 @@ namespace DalsaTix.Repository.SqlCommon
     /// CASE_INSTANCE and JOB, and archive tables are FINISHED_CASE_INSTANCE and FINISHED_JOB.
     /// Database failures are rethrown as PmDatabaseException system errors.
     /// </summary>
-    public class CaseCommonRepository : BaseRepository, ICaseRepository
+    public partial class CaseCommonRepository : BaseRepository, ICaseRepository
     {
         #region Private Fields
         /// <summary>
