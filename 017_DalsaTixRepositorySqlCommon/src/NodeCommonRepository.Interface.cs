@@ -12,6 +12,7 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Upgrade;
 
 namespace DalsaTix.Repository.SqlCommon
 {

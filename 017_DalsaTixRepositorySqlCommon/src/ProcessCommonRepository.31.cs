@@ -137,7 +137,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Any database failure in any of the queries discards what was already collected
                 // and is rethrown as a system exception.
-                throw ExceptionHandler.CreateSystemException(ResourceKeyValue.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
             }
 
             // Holds the maps from every query run, in query order; whether repeats are removed is
@@ -157,7 +157,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ResourceKeyValue.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
             }
 
             return processData;
@@ -174,7 +174,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ResourceKeyValue.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
             }
 
             return processData;
@@ -203,7 +203,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     default:
                         {
-                            throw ExceptionHandler.CreateUserException(ResourceKeyValue.ERR_UNKNOWN_PROCESS_TYPE, null);
+                            throw ExceptionHandler.CreateUserException(ErrorCode.InvalidProcessType, null);
                         }
                 }
 
@@ -235,7 +235,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ResourceKeyValue.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
             }
 
             return processIdentities;
@@ -298,7 +298,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ResourceKeyValue.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
             }
             return activity;
         }
@@ -325,7 +325,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ResourceKeyValue.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
             }
             return inputOutputVariables;
         }
@@ -354,7 +354,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // Only a missing map falls back to the exported version; other user errors
                     // leave the version at 0, and the query then runs with version 0.
-                    if (userException.ErrorCode == ResourceKeyValue.ERR_MAP_DOES_NOT_EXIST)
+                    if (userException.ErrorCode == ErrorCode.ProcessDoesNotExist)
                     {
                         // Try getting the exported version.
                         mapVersion = this.GetLatestMapVersion(processIdentity, ProcessStatusType.Exported, false).LatestVersion;
@@ -426,7 +426,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ResourceKeyValue.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
             }
         }
 
@@ -449,7 +449,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ResourceKeyValue.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
             }
         }
 
@@ -565,7 +565,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ResourceKeyValue.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ERR_ERROR_ON_PROCESS_SECURITY_CHECK, dbException);
             }
             // The same object passed in is filled and returned.
             return performanceDetails;

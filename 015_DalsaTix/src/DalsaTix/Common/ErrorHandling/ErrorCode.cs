@@ -5408,6 +5408,7 @@ namespace DalsaTix.Common.ErrorHandling
 		TCS_OBJECTNOTFOUND = -2147189887,
 		UnlockProjectFailed = -2147189886,
 		UnsupportedOperation = -2147189885,
+		ERR_ERROR_ON_PROCESS_SECURITY_CHECK = -2147189884,
 
 	}
 }
