@@ -134,7 +134,7 @@ namespace DalsaTix.Repository.SqlCommon
                             }
                         }
                     }
-                    else if (objectType == DASObjectType.StoreProcedure)
+                    else if (objectType == DASObjectType.StoredProcedure)
                     {
                         if (this.connectionType != DASConnectionType.OleDB)
                         {

@@ -16,7 +16,10 @@ namespace DalsaTix.Repository.SqlCommon
             Milestone,
             Checklist,
             Entity,
-            Resource
+            Resource,
+            // Members the repositories (017, 037, 054) name.
+            JobData1 = 9,
+            JobData2 = 10,
         }
     }
 }

@@ -99,5 +99,27 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("AI Rag Search")]
         AIRagSearch,
+        // Members the repositories (017, 037, 054) name.
+        BusinessData,
+        CaseProcessAccessOnly,
+        Create,
+        Creation,
+        Deploy,
+        Email,
+        ExecuteOrRead,
+        Full,
+        Maintain,
+        Maintenance,
+        Parameter,
+        Process,
+        Project,
+        Read,
+        ReadAcl,
+        ReadWrite,
+        Resource,
+        Start,
+        View,
+        ViewProcess,
+        Write,
     }
 }

@@ -295,5 +295,22 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("Custom Forms ACL")]
         CustomForms = 39,
+        // Members the repositories (017, 037, 054) name.
+        AcknowledgeJobProblems = 40,
+        AddFolder = 41,
+        AuthorDeleteFolder = 42,
+        AuthorDeleteJob = 43,
+        Both = 44,
+        CreateDocPage = 45,
+        DeletePage = 46,
+        MaskImageAndRedact = 47,
+        MergeDocument = 48,
+        ModifyDocument = 49,
+        ModifyDocumentType = 50,
+        OtherEditOperations = 51,
+        RejectDocument = 52,
+        RejectPage = 53,
+        SplitOnBackPage = 54,
+        WebCaptureMaskImageAndRedact = 55,
     }
 }

@@ -14,5 +14,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Enum type for Yes
         /// </summary>
         Yes,
+        // Members the repositories (017, 037, 054) name.
+        Actioned,
+        True,
     }
 }

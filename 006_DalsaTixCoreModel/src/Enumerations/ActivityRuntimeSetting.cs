@@ -61,6 +61,25 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "MFP", Justification = "Required")]
         [EnumMember]
-        MFPOnlyNoPasswordRequired = 64
+        MFPOnlyNoPasswordRequired = 64,
+        // Members the repositories (017, 037, 054) name.
+        AllocateToGroup = 128,
+        AllowReallocation = 256,
+        CanResume = 512,
+        CanStart = 1024,
+        CanSuspend = 2048,
+        ConsolidatedSingleJob = 4096,
+        ExportConnector = 8192,
+        IsMFPReady = 16384,
+        IsMFPReadyAssignment = 32768,
+        IsMFPReadyUI = 65536,
+        ManualMFPEnterUntilValid = 131072,
+        ManualMFPValidateUntilExit = 262144,
+        ManualMFPWatchAndWait = 524288,
+        MobileScreenFriendly = 1048576,
+        PartialCompletion = 2097152,
+        PhoneReady = 4194304,
+        TabletReady = 8388608,
+        WatchReady = 16777216,
     }
 }

@@ -101,6 +101,21 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All = 14,
         [EnumMember]
-        FilterOutCompleted = 15
+        FilterOutCompleted = 15,
+        // Members the repositories (017, 037, 054) name.
+        AvailableForAssignment = 8192,
+        AvailableForPlanning = 16384,
+        AvailableForPreSchedule = 32768,
+        Closed = 65536,
+        Confirmed = 131072,
+        Dispatched = 262144,
+        Dispatching = 524288,
+        Event = 1048576,
+        Exception = 2097152,
+        InProgress = 4194304,
+        PreSchedule = 8388608,
+        ReadyForArrival = 16777216,
+        Scheduled = 33554432,
+        Unknown = 67108864,
     }
 }

@@ -33,6 +33,8 @@ namespace DalsaTix.Core.Model.Enumerations
 
         /// <summary>Causes the concurrent node allocation engine to barge.</summary>
         [EnumMember]
-        ConcurActivityAccess = 1 << 4
+        ConcurActivityAccess = 1 << 4,
+        // Members the repositories (017, 037, 054) name.
+        LiveActivityAssignedAllResourceId = 32,
     }
 }

@@ -39,5 +39,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Max,
+        // Members the repositories (017, 037, 054) name.
+        Avg,
+        Maximum,
+        Minimum,
+        None,
     }
 }

@@ -36,6 +36,19 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Maximum aggregates of <see cref="AggregateType"/>
         /// </summary>
         [EnumMember]
-        MaxAggregate
+        MaxAggregate,
+        // Members the repositories (017, 037, 054) name.
+        Activity,
+        Average,
+        Avg,
+        CommonApplicationServerNotUsed,
+        Count,
+        Max,
+        Maximum,
+        Min,
+        Minimum,
+        Sum,
+        SummaryOfSummaries,
+        Worklist,
     }
 }

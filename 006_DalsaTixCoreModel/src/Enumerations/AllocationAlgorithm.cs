@@ -30,6 +30,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <see cref="AllocationAlgorithm"/>
         /// </summary>
         [EnumMember]
-        Speed = 3
+        Speed = 3,
+        // Members the repositories (017, 037, 054) name.
+        WaitingOnly = 4,
     }
 }

@@ -82,5 +82,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] CustomHtml = 11,
         [EnumMember] EE_CSS = 12,
         [EnumMember] Stylesheet = 13,
+        // Members the repositories (017, 037, 054) name.
+        Assembly = 14,
+        ImageAsset = 15,
+        Png = 16,
     }
 }

@@ -121,5 +121,29 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         KBFieldProcess,
+        // Members the repositories (017, 037, 054) name.
+        Activity,
+        ActivityDueDateEscalation,
+        ActivityEscalationProcess,
+        AsCaseCompletionMap,
+        AsDuedateEscalationException,
+        AsMilestoneEscalationException,
+        AsTargetEscalationException,
+        BpEscalation,
+        BpEscalationProcess,
+        EscalationProcess,
+        ExceptionError,
+        ExceptionProcess,
+        ExpresssionRule_ActivityInitialized,
+        KBIndexFieldLink,
+        MilestoneEscalation,
+        NodeProperty,
+        NotDefined,
+        ReferencedDigitalAssistantRule,
+        State,
+        Timeout,
+        ofCase,
+        ofCompletion,
+        ofEmbedded,
     }
 }

@@ -29,5 +29,29 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Variable")]
         [EnumMember]
         Variable,
+        // Members the repositories (017, 037, 054) name.
+        Activity,
+        ActivityVariable,
+        Actual,
+        Associated,
+        BusinessProcess,
+        Data,
+        DirectlyAssociated,
+        DynamicDueDateBased,
+        ForwardAssociation,
+        Literal,
+        NODE,
+        Necessary,
+        NodeAvialable,
+        NodeDueDate,
+        OBJECT,
+        Predictive,
+        Process,
+        ReferencedAssociation,
+        Referral,
+        RelativeToMileStone,
+        Usage,
+        node,
+        variable,
     }
 }

@@ -25,5 +25,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         DeleteInstance,
+        // Members the repositories (017, 037, 054) name.
+        EntityInstanceDeleted,
+        Modified,
+        RecordUpdated,
     }
 }

@@ -31,5 +31,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         SqlFileStream = 2,
+        // Members the repositories (017, 037, 054) name.
+        Amazon = 3,
+        AzureStorage = 4,
+        FileStorage = 5,
+        FileSystem = 6,
+        None = 7,
+        SqlServer = 8,
     }
 }

@@ -19,5 +19,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         ProjectFolder,
+        // Members the repositories (017, 037, 054) name.
+        ProjectFile,
+        Trainingsets,
     }
 }

@@ -40,5 +40,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         String = 8,
+        // Members the repositories (017, 037, 054) name.
+        StringCollection = 12,
     }
 }

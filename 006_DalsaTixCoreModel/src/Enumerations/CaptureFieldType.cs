@@ -43,5 +43,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Number = 5,
+        // Members the repositories (017, 037, 054) name.
+        Key = 6,
     }
 }

@@ -19,5 +19,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Released,
+        // Members the repositories (017, 037, 054) name.
+        Development,
+        Modeling,
+        ReleasedForClassification,
+        STATUS_RELEASED,
     }
 }

@@ -37,6 +37,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Capture Solution
         /// </summary>
         [EnumMember]
-        CaptureSolution
+        CaptureSolution,
+        // Members the repositories (017, 037, 054) name.
+        BusinessProcess,
+        DocumentGroup,
     }
 }

@@ -32,6 +32,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Unknown = 4,
         [EnumMember]
-        NotApplicable = 5
+        NotApplicable = 5,
+        // Members the repositories (017, 037, 054) name.
+        NodeOverride = 6,
+        NotSet = 7,
     }
 }

@@ -31,6 +31,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Branching rules
         /// </summary>
         [EnumMember]
-        BranchingRules
+        BranchingRules,
+        // Members the repositories (017, 037, 054) name.
+        BranchCondition,
+        NodeInfoCondition,
+        PreCondition,
+        Sampling,
+        TransitionCondition,
+        Validation,
     }
 }

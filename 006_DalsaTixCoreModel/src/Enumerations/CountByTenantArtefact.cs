@@ -37,6 +37,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Design type
         /// </summary>
         [EnumMember]
-        DesignTimeType
+        DesignTimeType,
+        // Members the repositories (017, 037, 054) name.
+        Deployment,
+        Environment,
+        Machine,
+        ModelingElement,
+        Tenant,
     }
 }

@@ -27,6 +27,8 @@ namespace DalsaTix.Core.Model.Enumerations
         ImageProcessingCapture,
 
         [EnumMember]
-        AutomaticVerification
+        AutomaticVerification,
+        // Members the repositories (017, 037, 054) name.
+        SystemSeparation,
     }
 }

@@ -26,5 +26,8 @@ namespace DalsaTix.Core.Model.Enumerations
 	    /// </summary>
 		[EnumMember]
 		ExternalCredentialStorage,
+		// Members the repositories (017, 037, 054) name.
+		AnonymousCredentials,
+		CertificateCredentials,
     }
 }

@@ -17,5 +17,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         AllObjects,
+        // Members the repositories (017, 037, 054) name.
+        Schema,
+        UIOwner,
     }
 }

@@ -32,6 +32,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.ComponentModel.Description("InputOutput")]
         [System.Runtime.Serialization.EnumMember]
-        InputOutput
+        InputOutput,
+        // Members the repositories (017, 037, 054) name.
+        In,
+        InOut,
+        Out,
+        inOutParam,
+        inParam,
+        outParam,
     }
 }

@@ -23,6 +23,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Any execution mode
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        DBAny = 255
+        DBAny = 255,
+        // Members the repositories (017, 037, 054) name.
+        Exclusive = 256,
+        Shared = 257,
+        _both = 258,
     }
 }

@@ -16,6 +16,26 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Data exchange format is Json data format.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Json
+        Json,
+        // Members the repositories (017, 037, 054) name.
+        BusinessFormat,
+        Default,
+        Full,
+        Identity,
+        Internal,
+        JSON,
+        JsonExpression,
+        NonXml,
+        None,
+        Normal,
+        Normalized,
+        NotSet,
+        Server,
+        Specified,
+        String,
+        Text,
+        Undefined,
+        XML,
+        XMLAndVariableProperties,
     }
 }

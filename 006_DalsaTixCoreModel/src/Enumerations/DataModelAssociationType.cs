@@ -46,6 +46,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Association type is form template.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        FormTemplate
+        FormTemplate,
+        // Members the repositories (017, 037, 054) name.
+        DataModelFormInstance,
+        DataModelFormTemplate,
     }
 }

@@ -22,6 +22,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Denotes the forms filter.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Forms
+        Forms,
+        // Members the repositories (017, 037, 054) name.
+        FormsTemplates,
+        ProcessesAndForms,
     }
 }

@@ -16,6 +16,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Data Model status is released.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Released
+        Released,
+        // Members the repositories (017, 037, 054) name.
+        Complete,
     }
 }

@@ -63,6 +63,20 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Queries cases and return a list of cases.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Summary
+        Summary,
+        // Members the repositories (017, 037, 054) name.
+        Boolean,
+        Currency,
+        Date,
+        DateTime,
+        Decimal,
+        File,
+        Integer,
+        Keyword,
+        Locale,
+        LongInteger,
+        Table,
+        Text,
+        Xml,
     }
 }

@@ -24,6 +24,32 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Database connection type is both
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        LiveAndArchive = 3
+        LiveAndArchive = 3,
+        // Members the repositories (017, 037, 054) name.
+        AllDatabases = 4,
+        Archival = 8,
+        ArchiveDB = 16,
+        ArchiveDatabase = 32,
+        ArchiveFallback = 64,
+        ArchivedDatabaseOnly = 128,
+        Both = 256,
+        BothDBs = 512,
+        BothLiveAndArchived = 1024,
+        CONSTANT_ARCHIVED_COMPLETED = 2048,
+        CONSTANT_LIVE = 4096,
+        ConnectAll = 8192,
+        Default = 16384,
+        History = 32768,
+        LiveAndHistory = 65536,
+        LiveDBHoldJob = 131072,
+        LiveDatabase = 262144,
+        LiveDatabaseOnly = 524288,
+        Local = 1048576,
+        Main = 2097152,
+        MainAndArchiveDB = 4194304,
+        MainArchive = 8388608,
+        MainDB = 16777216,
+        None = 33554432,
+        System = 67108864,
     }
 }

@@ -22,6 +22,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Breakpoint is in all mode
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        All
+        All,
+        // Members the repositories (017, 037, 054) name.
+        Both,
     }
 }

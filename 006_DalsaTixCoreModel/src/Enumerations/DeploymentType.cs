@@ -17,5 +17,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Additional,
+        // Members the repositories (017, 037, 054) name.
+        SaaS,
     }
 }

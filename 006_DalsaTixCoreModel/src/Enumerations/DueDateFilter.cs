@@ -23,6 +23,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ThisMonth, 
         [EnumMember]
-        ThisYear
+        ThisYear,
+        // Members the repositories (017, 037, 054) name.
+        DueThisMonth = 7,
+        DueThisWeek = 8,
+        DueThisYear = 9,
+        DueToday = 10,
+        InvalidDueDateFilter = 11,
     }
 }

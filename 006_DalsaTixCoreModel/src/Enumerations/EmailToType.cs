@@ -11,6 +11,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         GroupAddress,
         [EnumMember]
-        GroupMemberAddress
+        GroupMemberAddress,
+        // Members the repositories (017, 037, 054) name.
+        LSA,
     }
 }

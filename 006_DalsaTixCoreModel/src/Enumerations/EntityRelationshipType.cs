@@ -14,6 +14,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Entity = 0,
         [Description("Collection")]
         [EnumMember]
-        Collection
+        Collection,
+        // Members the repositories (017, 037, 054) name.
+        FieldToEntity = 2,
+        FieldToEntityList = 3,
     }
 }

@@ -15,6 +15,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Page = 2,
         [EnumMember]
-        Image = 3
+        Image = 3,
+        // Members the repositories (017, 037, 054) name.
+        DecisionActivity = 4,
+        LoopActivity = 5,
     }
 }

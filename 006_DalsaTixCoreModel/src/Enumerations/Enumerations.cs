@@ -24,7 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         AgilityAIAgent = 6,
         AgilityAzureOpenAI = 7,
         AgilityChatGPTOpenAI = 8,
-        CustomExternalAI = 9
+        CustomExternalAI = 9,
+        // Members the repositories (017, 037, 054) name.
+        ChatGPTOpenai = 10,
     }
 
     /// <summary>

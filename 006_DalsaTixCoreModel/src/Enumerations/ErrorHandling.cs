@@ -23,6 +23,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Stop Export For Error Document Only.
         /// </summary>
         [EnumMember]
-        StopExportForErrorDocumentOnly
+        StopExportForErrorDocumentOnly,
+        // Members the repositories (017, 037, 054) name.
+        ErrorCode = 3,
     }
 }

@@ -17,6 +17,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BlobStorage = 2,
         [EnumMember]
-        RESTApi = 3
+        RESTApi = 3,
+        // Members the repositories (017, 037, 054) name.
+        ImageFile = 4,
+        Scan = 5,
     }
 }

@@ -17,6 +17,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Date, 
         [EnumMember]
-        Standard
+        Standard,
+        // Members the repositories (017, 037, 054) name.
+        DateRange = 4,
+        NumberRange = 5,
+        RegEx = 6,
     }
 }

@@ -179,5 +179,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] ShowActionMenu = 95,
         [EnumMember] ShowNavigation = 96,
         [EnumMember] ValidateForm = 97,
+        // Members the repositories (017, 037, 054) name.
+        CallCustomCode = 98,
+        CallWCFService = 99,
+        ExecuteGenerativeAIAction = 100,
+        ExecuteKapowAction = 101,
+        ExecuteWebService = 102,
+        GoToForm = 103,
+        RestfulServiceAction = 104,
+        RunBusinessRule = 105,
 	}
 }

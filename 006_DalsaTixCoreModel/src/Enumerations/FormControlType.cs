@@ -645,6 +645,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TouchCalendarControl = TouchCalendar,
         [EnumMember]
-        TouchCheckBoxControl = TouchCheckBox
+        TouchCheckBoxControl = TouchCheckBox,
+        // Members the repositories (017, 037, 054) name.
+        CaptureMultipleCNJUtility = 210,
+        GenerativeAIChatControl = 211,
     }
 }

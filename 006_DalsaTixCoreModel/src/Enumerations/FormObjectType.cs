@@ -15,6 +15,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// SPP entity.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        SPPEntity
+        SPPEntity,
+        // Members the repositories (017, 037, 054) name.
+        TextByEmail,
     }
 }

@@ -169,5 +169,26 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         MCPServer = 37,
+        // Members the repositories (017, 037, 054) name.
+        AIIntegration = 38,
+        AIRagIntegration = 39,
+        Assembly = 40,
+        CaptureControl = 41,
+        CaptureControlLayout = 42,
+        ExternalWebService = 43,
+        Form = 44,
+        FormGenerationSetting = 45,
+        FormLevelParameters = 46,
+        GenerativeAI = 47,
+        GenerativeAIProvider = 48,
+        KapowChannelIntegrationSite = 49,
+        Layout = 50,
+        LinkedToProcess = 51,
+        NavigationMenu = 52,
+        QueryGenerationSetting = 53,
+        RedirectForm = 54,
+        Schema = 55,
+        SessionVariable = 56,
+        SharePointConnectionReference = 57,
     }
 }

@@ -17,5 +17,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         Released,
         Active = 2,
+        // Members the repositories (017, 037, 054) name.
+        Approved = 3,
+        Ready = 4,
     }
 }

@@ -42,5 +42,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         DataObject = 6,
         Table = 7,
+        // Members the repositories (017, 037, 054) name.
+        DataModel = 8,
     }
 }

@@ -17,6 +17,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Min,
         [EnumMember]
-        NotUsed  //To Make Some Evaluation in Dynamic Query Project
+        NotUsed,
+        // Members the repositories (017, 037, 054) name.
+        Additional = 5,
+        COUNT = 6,
+        ContentLastModified = 7,
+        NONE = 8,
+        SUM = 9,
+        StringFilter = 10,
+        UDF_SQL_Query = 11,
+        Value = 12,  //To Make Some Evaluation in Dynamic Query Project
     }
 }

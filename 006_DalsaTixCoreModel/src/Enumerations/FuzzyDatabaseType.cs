@@ -11,6 +11,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Local,
         [EnumMember]
-        Remote
+        Remote,
+        // Members the repositories (017, 037, 054) name.
+        FileBased,
     }
 }

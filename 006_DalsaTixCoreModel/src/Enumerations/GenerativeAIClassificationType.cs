@@ -10,6 +10,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         GenerativeAIClsNotUsed = 0,
         [EnumMember]
-        ContentClsFirstPages
+        ContentClsFirstPages,
+        // Members the repositories (017, 037, 054) name.
+        Disabled = 2,
     }
 }

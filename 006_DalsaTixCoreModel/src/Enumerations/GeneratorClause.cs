@@ -13,6 +13,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DueDate,
         [EnumMember]
-        PendingTime
+        PendingTime,
+        // Members the repositories (017, 037, 054) name.
+        Column,
+        OrderByColumn,
+        Orderby,
+        Select,
     }
 }

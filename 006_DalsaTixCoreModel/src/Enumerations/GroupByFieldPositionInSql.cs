@@ -22,5 +22,16 @@ namespace DalsaTix.Core.Model.Enumerations
         HiddenField,
         [EnumMember]
         GroupByFields,
+        // Members the repositories (017, 037, 054) name.
+        BeforeOrderBy = 4,
+        Both = 5,
+        BothInSelectClauseAndHiddenField = 6,
+        End = 7,
+        HiddenFieldInsideGroup = 8,
+        InSelectClause = 9,
+        InsideGroup = 10,
+        OutsideGroup = 11,
+        Value = 12,
+        WithCount = 13,
     }
 }

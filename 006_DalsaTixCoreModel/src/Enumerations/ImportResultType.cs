@@ -13,6 +13,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Warning,
         [EnumMember]
-        Error
+        Error,
+        // Members the repositories (017, 037, 054) name.
+        ExistsInDatabase,
+        ProjectNameCollision,
     }
 }

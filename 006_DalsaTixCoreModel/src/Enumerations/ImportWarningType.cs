@@ -66,6 +66,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DuplicateBarcodePatchcodeProfile,
         [EnumMember]
-        ImportLocalAssembliesOnMultitenant
+        ImportLocalAssembliesOnMultitenant,
+        // Members the repositories (017, 037, 054) name.
+        PackagedServerVariableNameConflict,
     }
 }

@@ -57,7 +57,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AIRag = 36,
         [EnumMember]
-        MCPServer = 37
+        MCPServer = 37,
+        // Members the repositories (017, 037, 054) name.
+        CrmListener = 38,
+        CustomServiceGroup = 39,
+        GITIntegration = 40,
+        GenericListener = 41,
+        ImportConnection = 42,
+        OpenIDProvider = 43,
+        PubSubListener = 44,
+        Repository = 45,
 
     }
 }

@@ -43,6 +43,30 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         JobCriteriaArchiving,
         [EnumMember]
-        JobCriteriaTerminating
+        JobCriteriaTerminating,
+        // Members the repositories (017, 037, 054) name.
+        Aborted = 17,
+        All = 18,
+        Blocked = 19,
+        Cancelled = 20,
+        Completed = 21,
+        Current = 22,
+        Expired = 23,
+        Faulted = 24,
+        Finished = 25,
+        Interruptable = 26,
+        IsOver = 27,
+        Live = 28,
+        Locked = 29,
+        LockedOrNotStarted = 30,
+        PendingInterrupt = 31,
+        Queued = 32,
+        Retrieved = 33,
+        RunLater = 34,
+        Running = 35,
+        Suspended = 36,
+        Suspending = 37,
+        Terminated = 38,
+        WaitForInterrupt = 39,
     }
 }

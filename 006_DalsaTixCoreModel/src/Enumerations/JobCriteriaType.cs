@@ -15,6 +15,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         JobTypeCriteriaAssociatedJob,
         [EnumMember]
-        JobTypeCriteriaAllExcludingSubJob
+        JobTypeCriteriaAllExcludingSubJob,
+        // Members the repositories (017, 037, 054) name.
+        All = 4,
+        Fragment = 5,
+        Model = 6,
+        Standard = 7,
     }
 }

@@ -48,6 +48,19 @@ namespace DalsaTix.Core.Model.Enumerations
         /// NewBusinessRule is 15, the last member. Add new members after it.
         /// </summary>
         [EnumMember]
-        NewBusinessRule
+        NewBusinessRule,
+        // Members the repositories (017, 037, 054) name.
+        AWFSatisfied,
+        AutomaticExceptionHandled,
+        Complete,
+        DoJobProcedure,
+        ExistingWorkItem,
+        JobCompleted,
+        ManualExceptionHandled,
+        Paused,
+        ReadyForEval,
+        ReadyForEvaluation,
+        Terminated,
+        TransitionToUser,
     }
 }

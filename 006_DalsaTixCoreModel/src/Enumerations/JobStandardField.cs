@@ -71,6 +71,41 @@ namespace DalsaTix.Core.Model.Enumerations
         /// This is the highest value, 23. Add new members above it.
         /// </summary>
         [EnumMember]
-        JobDueDateField = 23
+        JobDueDateField = 23,
+        // Members the repositories (017, 037, 054) name.
+        ActiveUserName = 24,
+        CaseReference = 25,
+        CreationDate = 26,
+        CustomerData = 27,
+        DeploymentPackageName = 28,
+        DueDate = 29,
+        FinishDate = 30,
+        FinishTime = 31,
+        HumanWorker = 32,
+        ID = 33,
+        Id = 34,
+        JobOwner = 35,
+        Metadata = 36,
+        MileStone = 37,
+        None = 38,
+        OwnerName = 39,
+        OwnerResource = 40,
+        OwnerUserName = 41,
+        Priority = 42,
+        Process = 43,
+        ProcessCompletionPercentage = 44,
+        ProcessName = 45,
+        ProcessState = 46,
+        Resource = 47,
+        ResourceName = 48,
+        SLAState = 49,
+        StartTime = 50,
+        State = 51,
+        Status = 52,
+        Version = 53,
+        WorkQueue = 54,
+        WorkQueueField = 55,
+        WorkQueueMetaData = 56,
+        WorkTypeIcon = 57,
     }
 }

@@ -26,6 +26,37 @@ namespace DalsaTix.Core.Model.Enumerations
         SubJob = 3,
         [EnumMember]
         [Description("Business Rule")]
-        BusinessRule = 4
+        BusinessRule = 4,
+        // Members the repositories (017, 037, 054) name.
+        BOJob = 5,
+        BUSINESSPROCESS = 6,
+        BusinessException = 7,
+        BusinessRuleJob = 8,
+        CASE = 9,
+        Case = 10,
+        CaseJob = 11,
+        Child = 12,
+        ChildOfEmbeddedProcess = 13,
+        CustomActivity = 14,
+        Escalation = 15,
+        FailOverride = 16,
+        Fragment = 17,
+        Helper = 18,
+        Job = 19,
+        Live = 20,
+        ManualJob = 21,
+        Map = 22,
+        Model = 23,
+        Normal = 24,
+        Parallel = 25,
+        Parent = 26,
+        Phantom = 27,
+        Special = 28,
+        Stage = 29,
+        Standard = 30,
+        Subjob = 31,
+        Subprocess = 32,
+        TestCase = 33,
+        XPath = 34,
     }
 }

@@ -15,6 +15,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Modified,
         [EnumMember]
-        Removed
+        Removed,
+        // Members the repositories (017, 037, 054) name.
+        Added,
+        Changed,
+        Update,
     }
 }

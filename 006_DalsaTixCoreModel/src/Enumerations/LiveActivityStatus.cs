@@ -85,6 +85,37 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         [System.ComponentModel.Description("Completed")]
-        Completed
+        Completed,
+        // Members the repositories (017, 037, 054) name.
+        ALL = 132,
+        Aborted = 133,
+        ActiveActivity = 134,
+        ActivePendingCompletion = 135,
+        ActivityActive = 136,
+        ActivityLocked = 137,
+        ActivityOffered = 138,
+        ActivityPending = 139,
+        ActivityPendingCompletion = 140,
+        ActivitySuspended = 141,
+        All = 142,
+        Allocated = 143,
+        Cancelled = 144,
+        Complete = 145,
+        Done = 146,
+        Executing = 147,
+        Held = 148,
+        InCompleted = 149,
+        InProgress = 150,
+        New = 151,
+        Open = 152,
+        PendingCompletion = 153,
+        Queued = 154,
+        SavedActivity = 155,
+        Started = 156,
+        Taken = 157,
+        TakenForProcessing = 158,
+        TimedOut = 159,
+        Undefined = 160,
+        Unknown = 161,
     }
 }

@@ -45,6 +45,16 @@ namespace DalsaTix.Core.Model.Enumerations
         LimitedUser,
         [EnumMember]
         [Description("Device")]
-        Device
+        Device,
+        // Members the repositories (017, 037, 054) name.
+        Basic,
+        JWT,
+        KCD,
+        Kerberos,
+        LWA,
+        NTLM,
+        OAuth,
+        OpenId,
+        Token,
     }
 }

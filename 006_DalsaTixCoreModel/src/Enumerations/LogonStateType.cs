@@ -27,6 +27,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// LockedOut is the last member, with the value 7.
         /// </summary>
         [EnumMember]
-        LockedOut
+        LockedOut,
+        // Members the repositories (017, 037, 054) name.
+        Active,
+        ForgotPasswordState,
+        LoggedOnState,
     }
 }

@@ -22,7 +22,10 @@ namespace DalsaTix.Core.Model.Enumerations
         MFPFriendlyAndMFPOnly,
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "MFP", Justification = "Required")]
         [EnumMember]
-        MFPOnlyNoPasswordRequired
+        MFPOnlyNoPasswordRequired,
+        // Members the repositories (017, 037, 054) name.
+        ItemsInRetry,
+        ItemsReadyForCompletion,
     }
 
 }

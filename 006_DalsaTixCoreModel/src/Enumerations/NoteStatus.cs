@@ -14,6 +14,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember, Description("Unread")]
         Unread,
         [EnumMember, Description("Read")]
-        Read
+        Read,
+        // Members the repositories (017, 037, 054) name.
+        Active,
     }
 }

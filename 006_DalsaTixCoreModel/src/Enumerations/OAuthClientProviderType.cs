@@ -11,6 +11,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Internal,
         [EnumMember]
-        External
+        External,
+        // Members the repositories (017, 037, 054) name.
+        AgilityCMS,
+        ExternalIdP,
     }
 }

@@ -13,6 +13,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         InProgress,
         [EnumMember]
-        Complete
+        Complete,
+        // Members the repositories (017, 037, 054) name.
+        Processing,
     }
 }

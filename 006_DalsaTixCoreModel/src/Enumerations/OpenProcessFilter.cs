@@ -29,5 +29,21 @@ namespace DalsaTix.Core.Model.Enumerations
         CaseDefinitionAndCaseProcessOfCase,
         [System.Runtime.Serialization.EnumMember]
         CustomService,
+        // Members the repositories (017, 037, 054) name.
+        AllExceptROI,
+        AllProcessesGlobalAndLocal,
+        CasesOnly,
+        CustomServicesOnly,
+        DialogsOnly,
+        GlobalProcessesOnly,
+        LinkedCases,
+        LocalProcessesOnly,
+        OpenAndHold,
+        PendingTasks,
+        PendingTasksAssignedToProcess,
+        ProcedureByProcessPhase,
+        TaskProcessesByAssociatedCaseId,
+        TaskProcessesByProcessId,
+        WithUnitTestsOnly,
     }
 }

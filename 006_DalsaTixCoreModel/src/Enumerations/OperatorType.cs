@@ -26,6 +26,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Like,
         [EnumMember]
-        NotLike
+        NotLike,
+        // Members the repositories (017, 037, 054) name.
+        EqualTo,
+        GreaterThanOrEqualTo,
+        GreaterThanOrEquals,
+        In,
+        LessThanOrEqualTo,
+        LessThanOrEquals,
+        NotEquals,
     }
 }

@@ -13,6 +13,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Variable,
         [EnumMember]
-        Condition
+        Condition,
+        // Members the repositories (017, 037, 054) name.
+        CustomOutcome,
     }
 }

@@ -32,6 +32,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PageRendition,
         [EnumMember]
-        ErrorCodes
+        ErrorCodes,
+        // Members the repositories (017, 037, 054) name.
+        Worktype,
     }
 }

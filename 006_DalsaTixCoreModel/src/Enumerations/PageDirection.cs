@@ -18,6 +18,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The previous page.
         /// </summary>
         [EnumMember]
-        Previous
+        Previous,
+        // Members the repositories (017, 037, 054) name.
+        Down,
+        Up,
     }
 }

@@ -46,6 +46,23 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         LessThanThirtyDays,
         [EnumMember]
-        MoreThanThirtyDays
+        MoreThanThirtyDays,
+        // Members the repositories (017, 037, 054) name.
+        NotPendingLessThan15Minutes,
+        NotPendingLessThan1Day,
+        NotPendingLessThan1Hour,
+        NotPendingLessThan30Days,
+        NotPendingLessThan30Minutes,
+        NotPendingLessThan5Minutes,
+        NotPendingLessThan7Days,
+        NotPendingOver15Minutes,
+        NotPendingOver1Day,
+        NotPendingOver1Hour,
+        NotPendingOver30Days,
+        NotPendingOver30Minutes,
+        NotPendingOver5Minutes,
+        NotPendingOver7Days,
+        NotSet,
+        Unspecified,
     }
 }

@@ -30,6 +30,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Seconds period type.
         /// </summary>
         [EnumMember]
-        Seconds
+        Seconds,
+        // Members the repositories (017, 037, 054) name.
+        DAY,
+        HOUR,
+        MINUTE,
     }
 }

@@ -36,7 +36,25 @@ namespace DalsaTix.Core.Model.Enumerations
         LimitedToOnlineLearning = 5,
         [EnumMember]
         None = 6,
-        Read = ReadOnly
+        Read = ReadOnly,
+        // Members the repositories (017, 037, 054) name.
+        ALLOW_ACCESS = 7,
+        All = 8,
+        Allow = 9,
+        Deny = 10,
+        Full = 11,
+        Granted = 12,
+        InformallyShared = 13,
+        List = 14,
+        ModifyAny = 15,
+        NotSet = 16,
+        OnlineLearning = 17,
+        Owner = 18,
+        Promote = 19,
+        Readonly = 20,
+        Revoke = 21,
+        SubscriberAccess = 22,
+        SuperUser = 23,
     }
 
    

@@ -12,6 +12,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Activity,
 
         [EnumMember]
-        Job
+        Job,
+        // Members the repositories (017, 037, 054) name.
+        JobAttributes,
+        WorkItemField,
+        WorktypeAttributes,
     }
 }

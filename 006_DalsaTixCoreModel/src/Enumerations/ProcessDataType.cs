@@ -36,5 +36,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Currency,
         [EnumMember] EntityCollection = 13,
+        // Members the repositories (017, 037, 054) name.
+        Enhanced = 14,
+        EntityArray = 15,
+        EntityListField = 16,
+        MultichoiceComboBox = 17,
+        MultipleEnhanced = 18,
+        Numeric = 19,
+        NumericField = 20,
+        StaticData = 21,
+        StructuredDoton = 22,
     }
 }

@@ -45,6 +45,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Represents the process data model and its info.
         /// </summary>
         [EnumMember]
-        DataModel = 5
+        DataModel = 5,
+        // Members the repositories (017, 037, 054) name.
+        Event = 6,
+        MapVariable = 7,
     }
 }

@@ -153,7 +153,31 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BarcodeProfile = 71,
         [EnumMember]
-        PdfGerenerationProfile = 72
+        PdfGerenerationProfile = 72,
+        // Members the repositories (017, 037, 054) name.
+        AIProviderIntegration = 73,
+        AIRagIntegration = 74,
+        AutoStoreProcess = 75,
+        CcmProcess = 76,
+        CmisProcess = 77,
+        CustomActivityGroup = 78,
+        DBDotNetAssembly = 79,
+        DBScriptAssembly = 80,
+        DigitalAssistant = 81,
+        DynamicFormTemplate = 82,
+        DynamicsCRMProcess = 83,
+        Eam = 84,
+        ExchangeProcess = 85,
+        KBIndexFieldLink = 86,
+        KapowProcess = 87,
+        ProcessVersionPropertyLookupReferenceName = 88,
+        SharepointProcess = 89,
+        SignDocProcess = 90,
+        SkinProcessReference = 91,
+        Skin_ClassificationGroup = 92,
+        Test = 93,
+        TrimProcess = 94,
+        WebServicesIntegration = 95,
     }
 
 }

@@ -42,5 +42,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Cancelled = 4,
+        // Members the repositories (017, 037, 054) name.
+        InProgress = 5,
     }
 }

@@ -21,6 +21,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To indicate query access permission for functional access.
         /// </summary>
         [EnumMember]
-        FunctionalAccess = 1
+        FunctionalAccess = 1,
+        // Members the repositories (017, 037, 054) name.
+        DataAccess = 2,
+        Functional = 3,
     }
 }

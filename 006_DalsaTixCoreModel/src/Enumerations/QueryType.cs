@@ -33,6 +33,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// For system refresh queries.
         /// </summary>
         [EnumMember]
-        System = 3
+        System = 3,
+        // Members the repositories (017, 037, 054) name.
+        PlainQuery = 4,
     }
 }

@@ -39,6 +39,16 @@ namespace DalsaTix.Core.Model.Enumerations
         /// QuickAIAgent type QuickApps
         /// </summary>
         [EnumMember]
-        QuickAIAgent = 3
+        QuickAIAgent = 3,
+        // Members the repositories (017, 037, 054) name.
+        BPMMaxApp = 4,
+        CaptureSolutionApp = 5,
+        ClassicQuickApp = 6,
+        QuickApp = 7,
+        QuickCaptureApp = 8,
+        QuickProcess = 9,
+        QuickRPA = 10,
+        Unknown = 11,
+        Workflow = 12,
     }
 }

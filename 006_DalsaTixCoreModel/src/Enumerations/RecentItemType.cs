@@ -99,6 +99,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To represent a QuickCaptureSolution
         /// </summary>
         [EnumMember]
-        QuickCaptureSolution = 13
+        QuickCaptureSolution = 13,
+        // Members the repositories (017, 037, 054) name.
+        Any = 14,
     }
 }

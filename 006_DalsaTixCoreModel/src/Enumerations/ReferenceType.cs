@@ -21,6 +21,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To specify if the reference is for CaseId
         /// </summary>
         [EnumMember]
-        CaseId = 1
+        CaseId = 1,
+        // Members the repositories (017, 037, 054) name.
+        DigitalAssistant = 2,
+        Rule = 3,
+        Variable = 4,
     }
 }

@@ -33,6 +33,14 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// To represent only human worker resources to be displayed.
 		/// </summary>
 		[EnumMember]
-		HumanWorker = 3
+		HumanWorker = 3,
+		// Members the repositories (017, 037, 054) name.
+		Humans = 4,
+		Machines = 5,
+		Roles = 6,
+		eResFilterCasUnavailable = 7,
+		eResFilterManual = 8,
+		eResFilterSkill = 9,
+		eResFilterSupervised = 10,
 	}
 }

@@ -27,6 +27,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To indicate only exclude resources should be available.
         /// </summary>
         [EnumMember]
-        ExcludeResource = 2
+        ExcludeResource = 2,
+        // Members the repositories (017, 037, 054) name.
+        AnyResource = 3,
+        Anyone = 4,
+        AssociatedResource = 5,
+        NoFilter = 6,
+        NotAssociatedResource = 7,
     }
 }

@@ -27,6 +27,15 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To indicate resource status as inactive.
         /// </summary>
         [EnumMember]
-        Inactive = 2
+        Inactive = 2,
+        // Members the repositories (017, 037, 054) name.
+        Assigned = 3,
+        Completed = 4,
+        Delegated = 5,
+        Disabled = 6,
+        Enabled = 7,
+        InActive = 8,
+        Loan = 9,
+        Queued = 10,
     }
 }

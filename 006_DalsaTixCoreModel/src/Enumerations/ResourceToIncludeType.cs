@@ -27,6 +27,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Includes both individual & group resources Call Home facility
         /// </summary>
         [EnumMember]
-        Both = 2
+        Both = 2,
+        // Members the repositories (017, 037, 054) name.
+        AssignedResources = 3,
+        AssignedResourcesAndUser = 4,
+        CurrentResource = 5,
     }
 }

@@ -31,6 +31,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [Description("Replace Role Members")]
         [EnumMember]
-        ReplaceRoleMembers = 2
+        ReplaceRoleMembers = 2,
+        // Members the repositories (017, 037, 054) name.
+        Added = 3,
+        Removed = 4,
+        Updated = 5,
     }
 }

@@ -21,6 +21,15 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Represents floating role
         /// </summary>
         [EnumMember]
-        Floating = 1
+        Floating = 1,
+        // Members the repositories (017, 037, 054) name.
+        Administrator = 2,
+        Automatic = 3,
+        DeveloperRole = 4,
+        Dynamic = 5,
+        DynamicRole = 6,
+        OnTheFlyRole = 7,
+        Standard = 8,
+        StaticRole = 9,
     }
 }

@@ -27,6 +27,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To represent asynchronous logging
         /// </summary>
         [EnumMember]
-        AsynchronousLogging = 2
+        AsynchronousLogging = 2,
+        // Members the repositories (017, 037, 054) name.
+        Disabled = 3,
     }
 }

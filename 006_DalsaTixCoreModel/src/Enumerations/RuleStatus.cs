@@ -21,6 +21,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The rule is work in progress.
         /// </summary>
         [EnumMember]
-        WorkInProgress = 1
+        WorkInProgress = 1,
+        // Members the repositories (017, 037, 054) name.
+        CheckedIn = 2,
+        Current = 3,
+        Draft = 4,
+        Live = 5,
+        RELEASE = 6,
+        WIP = 7,
     }
 }

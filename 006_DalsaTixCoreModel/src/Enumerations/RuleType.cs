@@ -39,6 +39,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Represents digital assistant rule type
         /// </summary>
         [EnumMember]
-        DigitalAssistant = 4
+        DigitalAssistant = 4,
+        // Members the repositories (017, 037, 054) name.
+        BusinessRule = 5,
+        Logic = 6,
+        RulesSet = 7,
     }
 }

@@ -37,6 +37,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Owner,
-        PreviousUser = PreviousResource
+        PreviousUser = PreviousResource,
+        // Members the repositories (017, 037, 054) name.
+        Specific = 5,
+        SpecificActivity = 6,
     }
 }

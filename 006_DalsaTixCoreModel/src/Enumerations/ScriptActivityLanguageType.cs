@@ -24,6 +24,10 @@ namespace DalsaTix.Core.Model.Enumerations
         ///     Value representing vbscript type
         /// </summary>
         [EnumMember]
-        VBScript
+        VBScript,
+        // Members the repositories (017, 037, 054) name.
+        Dotnetexpress,
+        EcmaScript,
+        VBDotNet,
     }
 }

@@ -108,6 +108,15 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Package type
         /// </summary>
         [EnumMember]
-        Package
+        Package,
+        // Members the repositories (017, 037, 054) name.
+        CaptureDocumentType,
+        CaptureForm,
+        DocVariant,
+        Document,
+        DocumentVariant,
+        Process,
+        Variant,
+        WebSite,
     }
 }

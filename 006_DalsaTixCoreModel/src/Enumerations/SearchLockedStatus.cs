@@ -24,6 +24,15 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Unlocked
         /// </summary>
         [EnumMember]
-        Unlocked
+        Unlocked,
+        // Members the repositories (017, 037, 054) name.
+        JustLockedItems,
+        JustUnlockedItems,
+        LockedByAnyResource,
+        LockedOnly,
+        LockedSearch,
+        NotLocked,
+        UnLockedOnly,
+        UnlockedSearch,
     }
 }

@@ -240,6 +240,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// AI Provider settings section type
         /// </summary>
         [EnumMember]
-        AIProviderRegionSettings
+        AIProviderRegionSettings,
+        // Members the repositories (017, 037, 054) name.
+        PdfGeneration = 40,
+        Separation = 41,
     }
 }

@@ -24,6 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing deployment server
         /// </summary>
         [EnumMember]
-        DeploymentServer
+        DeploymentServer,
+        // Members the repositories (017, 037, 054) name.
+        LocalNetwork,
+        PartnerAms,
     }
 }

@@ -36,6 +36,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("Transformation")]
         TransformationService,
+        // Members the repositories (017, 037, 054) name.
+        ALL,
+        Basic,
+        Core,
+        Export,
+        Integration,
+        Interactive,
+        Internal,
+        TransServer,
 
     }
 }

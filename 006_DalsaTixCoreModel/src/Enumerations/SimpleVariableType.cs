@@ -191,6 +191,27 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Data object")]
         DataObject = (int)SPPDataType.DataObject,
         [EnumMember]
-        CURRENCY = Currency
+        CURRENCY = Currency,
+        // Members the repositories (017, 037, 054) name.
+        Attachment = 32768,
+        Attachment_List = 32769,
+        Blob = 32770,
+        Boolean = 32771,
+        ComplexDefinition = 32772,
+        DateAndTime = 32773,
+        DateTime = 32774,
+        HtmlVariable = 32775,
+        IntelligentDate = 32776,
+        IntelligentTime = 32777,
+        JSONString = 32778,
+        LargeStringType = 32779,
+        List = 32780,
+        LocalDate = 32781,
+        None = 32782,
+        Report = 32783,
+        TimeZoneDate = 32784,
+        XML = 32785,
+        XmlDocument = 32786,
+        XmlSchemaDocument = 32787,
     }
 }

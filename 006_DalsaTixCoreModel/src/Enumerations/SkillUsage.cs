@@ -24,6 +24,19 @@ namespace DalsaTix.Core.Model.Enumerations
         ///     Not used skill usage type
         /// </summary>
         [EnumMember]
-        NotUsed
+        NotUsed,
+        // Members the repositories (017, 037, 054) name.
+        AnyResource,
+        Basic,
+        ByCompetency,
+        ByProcess,
+        Enhanced,
+        PROCESS,
+        Process,
+        ProcessWorkload,
+        Runtime,
+        SpecificResource,
+        UNUSED,
+        WorkType,
     }
 }

@@ -24,6 +24,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing item checked out
         /// </summary>
         [EnumMember]
-        CheckedOut
+        CheckedOut,
+        // Members the repositories (017, 037, 054) name.
+        IsCheckedOut,
     }
 }

@@ -120,6 +120,19 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing capture project shared group
         /// </summary>
         [EnumMember]
-        CaptureProjectSharedGroup
+        CaptureProjectSharedGroup,
+        // Members the repositories (017, 037, 054) name.
+        AllExports = 18,
+        DataModel = 19,
+        DefaultClassificationGroup = 20,
+        ExtractionProject = 21,
+        ExtractionScript = 22,
+        FolderType = 23,
+        FormModule = 24,
+        SecurityDomain = 25,
+        SharedCaptureProject = 26,
+        SharedExtractionProject = 27,
+        SpaPackage = 28,
+        TransformationContainer = 29,
     }
 }

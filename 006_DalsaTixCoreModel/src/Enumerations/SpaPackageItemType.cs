@@ -89,5 +89,13 @@ namespace DalsaTix.Core.Model.Enumerations
         DotnetReference = 34,
         [EnumMember]
         AIProvider = 35,
+        // Members the repositories (017, 037, 054) name.
+        BusinessRules = 36,
+        ConvApp = 37,
+        CustomServices = 38,
+        FormTemplates = 39,
+        Forms = 40,
+        HybridProcess = 41,
+        Processes = 42,
     }
 }

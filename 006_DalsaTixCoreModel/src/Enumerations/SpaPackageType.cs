@@ -13,6 +13,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PatchPackage = 1,
         [EnumMember]
-        All = 2
+        All = 2,
+        // Members the repositories (017, 037, 054) name.
+        Normal = 3,
+        NotSet = 4,
     }
 }

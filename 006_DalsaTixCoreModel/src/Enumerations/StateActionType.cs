@@ -19,6 +19,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CreateJob = 2,
         [EnumMember]
-        Event = 4
+        Event = 4,
+        // Members the repositories (017, 037, 054) name.
+        Abort = 8,
+        Cancel = 16,
     }
 }

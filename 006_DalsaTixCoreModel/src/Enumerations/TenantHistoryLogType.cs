@@ -18,6 +18,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         UserLog = 4,
         [EnumMember]
-        DocumentVolumeLog = 8
+        DocumentVolumeLog = 8,
+        // Members the repositories (017, 037, 054) name.
+        AutoActivity = 16,
+        None = 32,
+        TenantActivityLog = 64,
+        TenantUserLog = 128,
+        WorkerSystemTaskLog = 256,
     }
 }

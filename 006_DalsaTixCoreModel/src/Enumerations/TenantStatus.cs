@@ -66,6 +66,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Inaccessible is the highest value, at 22; the next state would take 23.
         /// </summary>
         [EnumMember]
-        Inaccessible = 22
+        Inaccessible = 22,
+        // Members the repositories (017, 037, 054) name.
+        Provisioned = 23,
+        ReScheduled = 24,
+        TimedOut = 25,
+        Unknown = 26,
     }
 }

@@ -34,6 +34,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         StateAssertion = 9,
         [EnumMember]
-        VariableValue = 10
+        VariableValue = 10,
+        // Members the repositories (017, 037, 054) name.
+        Activity = 11,
+        EventAssertion = 12,
+        ManualStep = 13,
+        VariableAssertion = 14,
     }
 }

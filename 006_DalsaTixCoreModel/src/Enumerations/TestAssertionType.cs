@@ -15,7 +15,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         State,
         [EnumMember]
-        Event
+        Event,
+        // Members the repositories (017, 037, 054) name.
+        Activity,
 
     }
 }

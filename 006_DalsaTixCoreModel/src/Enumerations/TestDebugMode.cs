@@ -38,6 +38,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TestRun = 4,
         [EnumMember]
-        NotSet = 5
+        NotSet = 5,
+        // Members the repositories (017, 037, 054) name.
+        NONE = 6,
+        None = 7,
+        Playback = 8,
+        Recording = 9,
     }
 }

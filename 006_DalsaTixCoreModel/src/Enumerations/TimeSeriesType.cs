@@ -28,6 +28,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Year = 7,
         [EnumMember]
-        Undefined = 8
+        Undefined = 8,
+        // Members the repositories (017, 037, 054) name.
+        DayInMonth = 9,
+        DayInWeek = 10,
+        DayInYear = 11,
+        Week = 12,
     }
 }

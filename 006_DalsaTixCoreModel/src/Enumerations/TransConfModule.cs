@@ -21,6 +21,16 @@ namespace DalsaTix.Core.Model.Enumerations
         /// CaptureProjectBuilder
         /// </summary>
         [EnumMember]
-        CaptureProjectBuilder
+        CaptureProjectBuilder,
+        // Members the repositories (017, 037, 054) name.
+        Capture,
+        Cebpm,
+        Config,
+        ConfigurationServer,
+        NULL,
+        ProjectBuilder,
+        RestApi,
+        Unknown,
+        ViewEditor,
     }
 }

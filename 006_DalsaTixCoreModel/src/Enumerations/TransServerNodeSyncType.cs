@@ -24,6 +24,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Quick Apps (quickapps)
         /// </summary>
         [EnumMember]
-        QuickApps
+        QuickApps,
+        // Members the repositories (017, 037, 054) name.
+        CAPTURE_DESIGN,
+        CaptureDesign,
+        PULL,
     }
 }

@@ -17,6 +17,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Trigger is based on the job duration
         /// </summary>
         [EnumMember]
-        JobDuration
+        JobDuration,
+        // Members the repositories (017, 037, 054) name.
+        ActivityDueDateTrigger,
+        MapDuration,
+        TargetTime,
+        Time,
     }
 }

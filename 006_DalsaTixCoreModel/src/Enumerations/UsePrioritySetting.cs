@@ -30,5 +30,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         UsingSpecificPriority = 3,
+        // Members the repositories (017, 037, 054) name.
+        MANUAL = 4,
+        No = 5,
+        SetPriority = 6,
+        SortPriority = 7,
     }
 }

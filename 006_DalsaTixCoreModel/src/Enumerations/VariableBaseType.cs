@@ -24,6 +24,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// XmlExpression variable type
         /// </summary>
         [EnumMember]
-        XmlExpression
+        XmlExpression,
+        // Members the repositories (017, 037, 054) name.
+        NormalVariable,
+        StringVariable,
+        XmlDocVariable,
     }
 }

@@ -30,6 +30,14 @@ namespace DalsaTix.Core.Model.Enumerations
         /// VariableNotFound category
         /// </summary>
         [EnumMember]
-        VariableNotFound
+        VariableNotFound,
+        // Members the repositories (017, 037, 054) name.
+        Automation,
+        Case,
+        None,
+        Normal,
+        Other,
+        Process,
+        Reference,
     }
 }

@@ -73,6 +73,27 @@ namespace DalsaTix.Core.Model.Enumerations
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "ISO", Justification = "required")]
         ISO8601DateTimeWithMilliSeconds,
         [EnumMember]
-        Standard = 10
+        Standard = 10,
+        // Members the repositories (017, 037, 054) name.
+        DBLocaleSpecific = 11,
+        DDMonYYHHMMSSAMPM = 12,
+        DatabaseUTCTime = 13,
+        Date = 14,
+        DateOnly = 15,
+        DateTime = 16,
+        DateTimeFormat24Hr = 17,
+        DateTimeUsingShortDatePattern = 18,
+        DayMonthYearHoursMinutesSeconds = 19,
+        DbDateTime = 20,
+        Enterprise = 21,
+        GMT = 22,
+        ISO8601 = 23,
+        ProfiledTime = 24,
+        System = 25,
+        UI = 26,
+        UTC = 27,
+        UTCDate = 28,
+        UTCFormat = 29,
+        UserDefined = 30,
     }
 }

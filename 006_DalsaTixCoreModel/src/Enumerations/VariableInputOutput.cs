@@ -24,6 +24,14 @@ namespace DalsaTix.Core.Model.Enumerations
         /// InputOutput type
         /// </summary>
         [EnumMember]
-        InputOutput
+        InputOutput,
+        // Members the repositories (017, 037, 054) name.
+        In,
+        InputOnly,
+        InputVariables,
+        None,
+        Out,
+        OutputOnly,
+        Undefined,
     }
 }

@@ -22,5 +22,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Case,
+        // Members the repositories (017, 037, 054) name.
+        Global,
+        Job,
+        Public,
+        ServerVariable,
+        User,
+        View,
     }
 }

@@ -29,6 +29,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Speed
         /// </summary>
         [EnumMember]
-        Speed
+        Speed,
+        // Members the repositories (017, 037, 054) name.
+        Heuristic,
     }
 }

@@ -25,5 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         NotSet,
+        // Members the repositories (017, 037, 054) name.
+        Standard,
     }
 }

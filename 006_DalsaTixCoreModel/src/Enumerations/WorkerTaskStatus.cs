@@ -37,5 +37,20 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember, System.ComponentModel.Description("Completed")]
         Completed = 4,
+        // Members the repositories (017, 037, 054) name.
+        Complete = 5,
+        Due = 6,
+        Error = 7,
+        Executing = 8,
+        Finished = 9,
+        New = 10,
+        None = 11,
+        NotStarted = 12,
+        Pending = 13,
+        Queued = 14,
+        Running = 15,
+        Suspended = 16,
+        TakenForProcessing = 17,
+        Waiting = 18,
     }
 }

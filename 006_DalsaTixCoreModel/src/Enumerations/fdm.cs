@@ -29,6 +29,25 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId="MFP", Justification="Required")]
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         MFPOnlyNoPasswordRequired,
+        // Members the repositories (017, 037, 054) name.
+        Completions,
+        DocumentFailure,
+        DocumentFatalFailure,
+        EnterUntilValid,
+        Entire,
+        None,
+        NotReady,
+        Phone,
+        Ready,
+        Resume,
+        Start,
+        SupportsNone,
+        Suspend,
+        Tablet,
+        UI,
+        ValidateUntilExit,
+        Watch,
+        WatchAndWait,
     }
 
     /// <summary>
@@ -50,6 +69,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         [System.ComponentModel.Description("Removed")]
         Removed,
+        // Members the repositories (017, 037, 054) name.
+        InActive,
+        Running,
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -81,6 +103,9 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         UseVariable,
+        // Members the repositories (017, 037, 054) name.
+        Category,
+        ServerVariable,
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -255,7 +280,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Case,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Job
+        Job,
+        // Members the repositories (017, 037, 054) name.
+        Global,
+        Local,
     }
 
     /// <summary>
@@ -539,6 +567,20 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         BranchingRuleXorType = 16,
+        // Members the repositories (017, 037, 054) name.
+        AVAILABLE_EVENT_PROCESSED = 32,
+        BRANCHING_RULE_XOR = 64,
+        BranchEvalXOR = 128,
+        Logging = 256,
+        MULTIPLE_STATE_NODE = 512,
+        NONE = 1024,
+        NodeVisitLog = 2048,
+        SCORING_EVALUATION_AVAILABLE = 4096,
+        SCORING_EVALUATION_COMPLETED = 8192,
+        ShouldEvaluateScoreWhenAvailable = 16384,
+        ShouldEvaluateScoreWhenCompleted = 32768,
+        evaulateScoreWhenAvailable = 65536,
+        evaulateScoreWhenCompleted = 131072,
     }
 
     /// <summary>
@@ -961,6 +1003,97 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ImageQualityAnalysisActivity = ImageQualityAnalysis,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Start = 177
+        Start = 177,
+        // Members the repositories (017, 037, 054) name.
+        Activity = 178,
+        ActivityType = 179,
+        ApprovalActivity = 180,
+        ApprovalActivityView = 181,
+        AutoEndActivity = 182,
+        AutoStartActivity = 183,
+        CSharpScriptActivity = 184,
+        Call = 185,
+        CaseActivityBegin = 186,
+        CaseActivityBeginOrEnd = 187,
+        CaseActivityEnd = 188,
+        Chat = 189,
+        ChatBotActivity = 190,
+        Custom = 191,
+        CustomServiceType = 192,
+        CustomUserExtension3 = 193,
+        DataCaptureActivity = 194,
+        DecisionEndorsementDecision = 195,
+        DocumentCaptureActivity = 196,
+        DocumentReview = 197,
+        Dummy = 198,
+        EMBEDDED_PROCESS = 199,
+        Email = 200,
+        Embedded = 201,
+        EmbeddedProcessNode = 202,
+        EndActivity = 203,
+        EndorsementDecision = 204,
+        EscalationActivity = 205,
+        EscalationActivityView = 206,
+        Fax = 207,
+        FormActivityBegin = 208,
+        FormActivityBeginOrEnd = 209,
+        FormActivityEnd = 210,
+        FormCaptureActivity = 211,
+        FormWrapUpReview = 212,
+        FormWrapUpReviewView = 213,
+        Group = 214,
+        IDPIntegration = 215,
+        IntermediateActivityBegin = 216,
+        IntermediateActivityBeginOrEnd = 217,
+        IntermediateActivityEnd = 218,
+        IntermediateMessage = 219,
+        Invalid = 220,
+        JobOwner = 221,
+        LIBRARY_ITEM = 222,
+        LibraryItem = 223,
+        LinkSendState = 224,
+        LinkSendStateEnd = 225,
+        LinkWaitState = 226,
+        LinkWaitStateEnd = 227,
+        LinkedProcess = 228,
+        MapStart = 229,
+        Message = 230,
+        Milestone = 231,
+        NormalData = 232,
+        NotificationActivity = 233,
+        NotificationActivityView = 234,
+        Open = 235,
+        ParallelGateway = 236,
+        Process = 237,
+        Research = 238,
+        ReviewActivity = 239,
+        ReviewActivityView = 240,
+        RoutingMerge = 241,
+        SUBPROC = 242,
+        Scan = 243,
+        SendAndReceiveNode = 244,
+        ServiceActivity = 245,
+        ServiceActivityView = 246,
+        Sms = 247,
+        Social = 248,
+        StartActivity = 249,
+        StopActivity = 250,
+        StopActivityView = 251,
+        StoredProcedureNode = 252,
+        SubProcess = 253,
+        Subflow = 254,
+        SurveyActivity = 255,
+        SurveyActivityView = 256,
+        TimerActivity = 257,
+        TopLevelLink = 258,
+        Undefined = 259,
+        Unknown = 260,
+        VBDotNetScriptActivity = 261,
+        Voice = 262,
+        WIPCustomExtended = 263,
+        Web = 264,
+        Work = 265,
+        WorkQueue = 266,
+        WorkStart = 267,
     }
 }

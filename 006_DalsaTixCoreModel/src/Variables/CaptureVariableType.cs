@@ -19,6 +19,18 @@ namespace DalsaTix.Core.Model.Variables
         /// Variable of type document
         /// </summary>
         Document,
-        Variable
+        Variable,
+        // Members the repositories (017, 037, 054) name.
+        Capture,
+        CaptureDocument,
+        CapturePendingDocument,
+        DocumentData,
+        GlobalCaptureVar,
+        IsCaptureDocument,
+        IsCaptureFolder,
+        ProcessCaptureVar,
+        SynchronizationModule,
+        Unknown,
+        VerificationResults,
     }
 }

@@ -8,6 +8,8 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
     {
         AbsoluteLatest,
         LatestReleased,
-        Specific
+        Specific,
+        // Members the repositories (017, 037, 054) name.
+        Latest,
     }
 }

@@ -24,6 +24,16 @@ namespace DalsaTix.Core.Model.Capture.Projects
 		/// Projects related to document groups
 		/// </summary>
 		[EnumMember]
-		DocumentGroup
+		DocumentGroup,
+		// Members the repositories (017, 037, 054) name.
+		Classification,
+		ClassificationAndExtraction,
+		ClassificationSingleDocType,
+		Dependent,
+		Distribution,
+		Extraction,
+		Group,
+		Interactive,
+		Unknown,
 	}
 }

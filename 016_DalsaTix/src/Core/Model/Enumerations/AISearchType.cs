@@ -15,6 +15,8 @@ namespace DalsaTix.Core.Model.Enumerations
         BuiltInRag = 2,
         [EnumMember]
         None = 3,
-        RAG = BuiltInRag
+        RAG = BuiltInRag,
+        // Members the repositories (017, 037, 054) name.
+        AIResult = 4,
     }
 }

@@ -14,6 +14,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         GenerativeAI = 1,
         [EnumMember]
-        AIRag = 2
+        AIRag = 2,
+        // Members the repositories (017, 037, 054) name.
+        AIResult = 3,
+        DashboardInsights = 4,
     }
 }

@@ -51,6 +51,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Kapow = 22,
         [EnumMember]
-        WebServiceReference = 23
+        WebServiceReference = 23,
+        // Members the repositories (017, 037, 054) name.
+        CustomServices = 24,
+        FormTemplates = 25,
+        Forms = 26,
+        Processes = 27,
+        Resource = 28,
     }
 }

@@ -15,6 +15,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         WebServiceReference = 2,
         [EnumMember]
-        MCPReference = 3
+        MCPReference = 3,
+        // Members the repositories (017, 037, 054) name.
+        OauthServer = 4,
+        ProcessAIProvider = 5,
+        oAuthServer = 6,
     }
 }
