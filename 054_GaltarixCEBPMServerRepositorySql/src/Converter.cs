@@ -226,7 +226,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// </summary>
         /// <param name="documentTypeIdentity">Object to print.</param>
         /// <returns>A string containing the objects name and version id.</returns>
-        public static string PrettyPrintInfo(DocumentTypeIdentity documentTypeIdentity)
+        public static string PrettyPrintInfo(this DocumentTypeIdentity documentTypeIdentity)
         {
             return PrettyPrintInfo(documentTypeIdentity.Name, documentTypeIdentity.Id, documentTypeIdentity.Version);
         }
@@ -236,7 +236,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// </summary>
         /// <param name="documentType">Object to print.</param>
         /// <returns>A string containing the objects name and version id.</returns>
-        public static string PrettyPrintInfo(DocumentType documentType)
+        public static string PrettyPrintInfo(this DocumentType documentType)
         {
             return PrettyPrintInfo(documentType.Identity);
         }
@@ -246,7 +246,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// </summary>
         /// <param name="documentGroupIdentity">Object to print.</param>
         /// <returns>A string containing the objects name and version id.</returns>
-        public static string PrettyPrintInfo(DocumentGroupIdentity documentGroupIdentity)
+        public static string PrettyPrintInfo(this DocumentGroupIdentity documentGroupIdentity)
         {
             // We do not want to print AutomaticallyPopulate flag. So set it to a default value of false
             documentGroupIdentity.AutomaticallyPopulate = false;
@@ -258,7 +258,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// </summary>
         /// <param name="documentGroup">Object to print.</param>
         /// <returns>A string containing the objects name and version id.</returns>
-        public static string PrettyPrintInfo(DocumentGroup documentGroup)
+        public static string PrettyPrintInfo(this DocumentGroup documentGroup)
         {
             return PrettyPrintInfo(documentGroup.Identity);
         }
@@ -268,7 +268,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// </summary>
         /// <param name="classificationGroupIdentity">Object to print.</param>
         /// <returns>A string containing the objects name and version id.</returns>
-        public static string PrettyPrintInfo(ClassificationGroupIdentity classificationGroupIdentity)
+        public static string PrettyPrintInfo(this ClassificationGroupIdentity classificationGroupIdentity)
         {
             // We do not want to print AutomaticallyPopulate flag. So set it to a default value of false
             classificationGroupIdentity.AutomaticallyPopulate = false;
@@ -280,7 +280,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// </summary>
         /// <param name="classificationGroup">Object to print.</param>
         /// <returns>A string containing the objects name and version id.</returns>
-        public static string PrettyPrintInfo(ClassificationGroup classificationGroup)
+        public static string PrettyPrintInfo(this ClassificationGroup classificationGroup)
         {
             return PrettyPrintInfo(classificationGroup.Identity);
         }
@@ -290,7 +290,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// </summary>
         /// <param name="folderTypeIdentity">Object to print.</param>
         /// <returns>A string containing the objects name and version id.</returns>
-        public static string PrettyPrintInfo(FolderTypeIdentity folderTypeIdentity)
+        public static string PrettyPrintInfo(this FolderTypeIdentity folderTypeIdentity)
         {
             // We do not want to print AutomaticallyPopulate flag. So set it to a default value of false
             folderTypeIdentity.AutomaticallyPopulate = false;
@@ -302,7 +302,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// </summary>
         /// <param name="folderType">Object to print.</param>
         /// <returns>A string containing the objects name and version id.</returns>
-        public static string PrettyPrintInfo(FolderType folderType)
+        public static string PrettyPrintInfo(this FolderType folderType)
         {
             return PrettyPrintInfo(folderType.Identity);
         }
@@ -312,7 +312,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// </summary>
         /// <param name="projectIdentity">Object to print.</param>
         /// <returns>A string containing the objects name and version id.</returns>
-        public static string PrettyPrintInfo(ProjectIdentity projectIdentity)
+        public static string PrettyPrintInfo(this ProjectIdentity projectIdentity)
         {
             return PrettyPrintInfo(projectIdentity.Name, projectIdentity.Id, projectIdentity.Version);
         }
@@ -322,7 +322,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// </summary>
         /// <param name="projectInfo">Object to print.</param>
         /// <returns>A string containing the objects name and version id.</returns>
-        public static string PrettyPrintInfo(ProjectInfo projectInfo)
+        public static string PrettyPrintInfo(this ProjectInfo projectInfo)
         {
             return PrettyPrintInfo(projectInfo.Identity);
         }
@@ -332,7 +332,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// </summary>
         /// <param name="projectDefinition">Object to print.</param>
         /// <returns>A string containing the objects name and version id.</returns>
-        public static string PrettyPrintInfo(ProjectDefinition projectDefinition)
+        public static string PrettyPrintInfo(this ProjectDefinition projectDefinition)
         {
             return PrettyPrintInfo(projectDefinition.Identity);
         }
@@ -655,7 +655,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// the latest released version, and any other value means that exact version. Comparison
         /// goes through Compare.VersionsAreEqual rather than ==.
         /// </summary>
-        public static RequestedVersion GetTypeOfRequestedVersion(double version)
+        public static RequestedVersion GetTypeOfRequestedVersion(this double version)
         {
             if (Compare.VersionsAreEqual(version, -1d))
             {

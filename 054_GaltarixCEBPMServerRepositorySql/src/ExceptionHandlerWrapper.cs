@@ -18,7 +18,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
 
         #region Methods
 
-        public static UserException CreateUserException(ErrorCode errorCode, Exception innerException)
+        public static UserException CreateUserException(ErrorCode errorCode, Exception innerException = null)
         {
             UserException exception = ExceptionHandler.CreateUserException(errorCode, innerException);
             string innerExceptionInfo = null == innerException ? string.Empty : string.Format("{0}InnerException: {1}{0}{2}", Environment.NewLine, innerException.Message, innerException.StackTrace);

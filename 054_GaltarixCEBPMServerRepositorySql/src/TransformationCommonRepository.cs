@@ -204,7 +204,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             try
             {
                 CaptureObjectStatus status = new CaptureObjectStatus();
-                return status.GetVersions((string) null, classificationGroupIdentity.Id);
+                return status.GetVersions(null, classificationGroupIdentity.Id);
             }
             catch (UserException inner)
             {
@@ -248,7 +248,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             try
             {
                 CaptureObjectStatus status = new CaptureObjectStatus();
-                return status.GetVersionSummaryCollectionFromDatabase((string)null, classificationGroupIdentity.Id);
+                return status.GetVersionSummaryCollectionFromDatabase(null, classificationGroupIdentity.Id);
             }
             catch (UserException inner)
             {

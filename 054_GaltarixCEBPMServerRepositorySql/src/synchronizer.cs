@@ -120,7 +120,7 @@ internal class Synchronizer
         else
         {
             var search = new CaptureObjectSearch();
-            existingProject = search.GetLatestSummary(_classificationGroup.Identity.Id, includeProjectDefinition: false);
+            existingProject = search.GetLatestSummary(_classificationGroup.Identity.Id);
         }
 
         if (existingProject == null)
@@ -248,7 +248,7 @@ internal class Synchronizer
         else
         {
             var search = new CaptureObjectSearch();
-            existingProject = search.GetLatestSummary(_documentGroup.Identity.Id, includeProjectDefinition: false);
+            existingProject = search.GetLatestSummary(_documentGroup.Identity.Id);
         }
 
         if (existingProject == null)
@@ -358,7 +358,7 @@ internal class Synchronizer
         else
         {
             var search = new CaptureObjectSearch();
-            existingProject = search.GetLatestSummary(projectDefinition.Identity.Id, includeProjectDefinition: false);
+            existingProject = search.GetLatestSummary(projectDefinition.Identity.Id);
         }
 
         var isAccessValid = true;

@@ -76,14 +76,14 @@ namespace DalsaTix.Common.Database
         /// Gets the column value at the specified column index as a rounded double.
         /// </summary>
         /// <param name="columnIndex">Index to fetch.</param>
-        /// <param name="numberOfDecimalPlaces">Number of decimal places to round to.</param>
+        /// <param name="digits">Number of decimal places to round to (versions keep three).</param>
         /// <returns>Value of the result rounded to the given number of decimal places.</returns>
-        public double GetColumnDoubleValue(int columnIndex, int numberOfDecimalPlaces)
+        public double GetColumnDoubleValue(int columnIndex, int digits = 3)
         {
             // The invariant culture makes a string value such as "1.5" parse the same on any
             // server locale. A DBNull value throws here. Rounding is to even at midpoints, so 2.5
             // with zero places gives 2 and 3.5 gives 4.
-            return Math.Round(Convert.ToDouble(reader[columnIndex], CultureInfo.InvariantCulture), numberOfDecimalPlaces);
+            return Math.Round(Convert.ToDouble(reader[columnIndex], CultureInfo.InvariantCulture), digits);
         }
 
         /// <summary>

@@ -24,8 +24,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing item checked out
         /// </summary>
         [EnumMember]
-        CheckedOut,
-        // Members the repositories (017, 037, 054) name.
-        IsCheckedOut,
+        CheckedOut
     }
 }

@@ -211,7 +211,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 databaseAccessor.AddInParameter(selectCmd, "@version", DbType.Double, itemIdentity.Version);
                 // IsCheckedOut stores the resource as the holder, and InSourceControl clears the
                 // holder to NULL. No @CheckedOutBy value is added for any other status.
-                if (itemStatus == SourceControlItemStatus.IsCheckedOut)
+                if (itemStatus == SourceControlItemStatus.CheckedOut)
                 {
                     databaseAccessor.AddInParameter(selectCmd, "@CheckedOutBy", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
                 }
@@ -352,7 +352,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 DatabaseCommand selectCmd = databaseAccessor.GetSqlStringCommand(sqlStmt);
                 // @checkout, @inSourceControl and @resourceIdentity are added to the command but
                 // are not referenced by the SQL text above.
-                databaseAccessor.AddInParameter(selectCmd, "@checkout", DbType.Int16, (short)SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@checkout", DbType.Int16, (short)SourceControlItemStatus.CheckedOut);
                 databaseAccessor.AddInParameter(selectCmd, "@inSourceControl", DbType.Int16, (short)SourceControlItemStatus.InSourceControl);
                 databaseAccessor.AddInParameter(selectCmd, "@ItemId", DbType.Binary, BinaryConverter.ConvertStringToByte(itemSummary.SourceControlItemIdentity.Id));
                 databaseAccessor.AddInParameter(selectCmd, "@resourceIdentity", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
@@ -430,7 +430,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 //generating DatabaseAccessor object
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString);
                 DatabaseCommand selectCmd = databaseAccessor.GetSqlStringCommand(sqlStmt);
-                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.CheckedOut);
                 databaseAccessor.AddInParameter(selectCmd, "@ItemId", DbType.Binary, BinaryConverter.ConvertStringToByte(itemIdentity.Id));
 
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(selectCmd))
@@ -452,7 +452,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                     sqlStmt = @"SELECT ITEM_ID FROM SOURCE_CONTROL_ITEM WHERE STATUS = @ItemStatus AND ITEM_ID IN (SELECT DISTINCT PROCESS_ID FROM BUSINESS_PROCESS WHERE ASSOCIATED_CASE_PROCESS_ID = @ItemId)";
 
                     selectCmd = databaseAccessor.GetSqlStringCommand(sqlStmt);
-                    databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.IsCheckedOut);
+                    databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.CheckedOut);
                     databaseAccessor.AddInParameter(selectCmd, "@ItemId", DbType.Binary, BinaryConverter.ConvertStringToByte(itemIdentity.Id));
                     using (DatabaseReader reader = databaseAccessor.ExecuteReader(selectCmd))
                     {
@@ -576,7 +576,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 //generating DatabaseAccessor object
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString);
                 DatabaseCommand selectCmd = databaseAccessor.GetSqlStringCommand(sqlStmt);
-                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.CheckedOut);
                 databaseAccessor.AddInParameter(selectCmd, "@ItemId", DbType.Binary, BinaryConverter.ConvertStringToByte(item.Identity.Id));
 
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(selectCmd))
@@ -861,7 +861,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 //generating DatabaseAccessor object
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString);
                 DatabaseCommand selectCmd = databaseAccessor.GetSqlStringCommand(sqlStmt);
-                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.CheckedOut);
                 databaseAccessor.AddInParameter(selectCmd, "@ItemId", DbType.Binary, BinaryConverter.ConvertStringToByte(itemIdentity.Id));
                 // The resource parameter is added to the command, but the holder is compared in
                 // code after the read.
@@ -916,7 +916,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 //generating DatabaseAccessor object
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString);
                 DatabaseCommand selectCmd = databaseAccessor.GetSqlStringCommand(sqlStmt);
-                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.CheckedOut);
                 databaseAccessor.AddInParameter(selectCmd, "@ItemId", DbType.Binary, BinaryConverter.ConvertStringToByte(itemIdentity.Id));
                 databaseAccessor.AddInParameter(selectCmd, "@resourceIdentity", DbType.Binary, BinaryConverter.ConvertStringToByte(loggedOnResourceIdentity.Id));
 
@@ -986,7 +986,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString);
                 DatabaseCommand selectCmd = databaseAccessor.GetSqlStringCommand(sqlStmt);
                 databaseAccessor.AddInParameter(selectCmd, "@ItemId", DbType.Binary, BinaryConverter.ConvertStringToByte(itemIdentity.Id));
-                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.CheckedOut);
 
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(selectCmd))
                 {
@@ -1107,7 +1107,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString);
                 DatabaseCommand selectCmd = databaseAccessor.GetSqlStringCommand(sqlStmt);
                 databaseAccessor.AddInParameter(selectCmd, "@ItemId", DbType.Binary,BinaryConverter.ConvertStringToByte(itemIdentity.Id));
-                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.CheckedOut);
 
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(selectCmd))
                 {
@@ -1195,7 +1195,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 }
 
                 //passing the arguments
-                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.CheckedOut);
                 using (DatabaseReader dbReader = databaseAccessor.ExecuteReader(selectCmd))
                 {
                     while (dbReader.Read())
@@ -1294,7 +1294,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 }
 
                 //passing the arguments
-                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.CheckedOut);
                 // The reader is disposed when reading ends or an error is thrown.
                 using (DatabaseReader dbReader = databaseAccessor.ExecuteReader(selectCmd))
                 {
@@ -1388,7 +1388,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 }
 
                 //passing the arguments
-                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.CheckedOut);
                 using (DatabaseReader dbReader = databaseAccessor.ExecuteReader(selectCmd))
                 {
                     while (dbReader.Read())
@@ -1484,7 +1484,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 }
 
                 //passing the arguments
-                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.CheckedOut);
                 using (DatabaseReader dbReader = databaseAccessor.ExecuteReader(selectCmd))
                 {
 
@@ -1581,7 +1581,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 }
 
                 //passing the arguments
-                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.CheckedOut);
                 using (DatabaseReader dbReader = databaseAccessor.ExecuteReader(selectCmd))
                 {
 
@@ -1686,7 +1686,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 }
 
                 //passing the arguments
-                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.CheckedOut);
                 using (DatabaseReader dbReader = databaseAccessor.ExecuteReader(selectCmd))
                 {
                     while (dbReader.Read())
@@ -1783,7 +1783,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 }
 
                 //passing the arguments
-                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.IsCheckedOut);
+                databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.CheckedOut);
                 // Only data models owned by this server's id are returned.
                 databaseAccessor.AddInParameter(selectCmd, "@OwnerId", DbType.Binary, BinaryConverter.ConvertStringToByte(DalsaTix.Core.Model.GlobalSettings.ServerId));
 
@@ -1861,7 +1861,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                         // highest across working folders.
                         SourceControlInfo documentGroupStatus = sourceControlItemSummaryCollection.Find(item => item.SourceControlItemIdentity.Id == documentGroupSummary.Id);
 
-                        if (documentGroupStatus != null && documentGroupStatus.Status == SourceControlItemStatus.IsCheckedOut)
+                        if (documentGroupStatus != null && documentGroupStatus.Status == SourceControlItemStatus.CheckedOut)
                         {
                             SourceControlInfo sourceControlInfo = new SourceControlInfo();
                             // Each match loads the full document group to get its version, holder
@@ -1919,7 +1919,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                         SourceControlInfo folderTypeCheckOutItem = sourceControlItemSummaryCollection.Find(item => item.SourceControlItemIdentity.Id == folderTypeSummary.Id);
 
                         // A folder type is listed only if its merged status is checked out.
-                        if (folderTypeCheckOutItem != null && folderTypeCheckOutItem.Status == SourceControlItemStatus.IsCheckedOut)
+                        if (folderTypeCheckOutItem != null && folderTypeCheckOutItem.Status == SourceControlItemStatus.CheckedOut)
                         {
                             SourceControlInfo sourceControlInfo = new SourceControlInfo();
                             FolderType folderType = transConfigRepo.GetFolderType(folderTypeSummary.Identity);
@@ -1973,7 +1973,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                         // The status lookup uses the ClassificationGroup query without shared
                         // rows.
                         SourceControlInfo classificationGroupCheckOutItem = sourceControlItemSummaryCollection.Find(item => item.SourceControlItemIdentity.Id == classificationGroupSummary.Id);
-                        if (classificationGroupCheckOutItem != null && classificationGroupCheckOutItem.Status == SourceControlItemStatus.IsCheckedOut)
+                        if (classificationGroupCheckOutItem != null && classificationGroupCheckOutItem.Status == SourceControlItemStatus.CheckedOut)
                         {
                             SourceControlInfo sourceControlInfo = new SourceControlInfo();
                             ClassificationGroup classificationGroup = transConfigRepo.GetClassificationGroup(classificationGroupSummary.Identity);

@@ -7,12 +7,12 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Extension
         /// <summary>
         /// The target type comes from T, so T must be one the shared converter can read.
         /// </summary>
-        public static T ConvertFromXml<T>(string xmlData) where T : class
+        public static T ConvertFromXml<T>(this string xmlData) where T : class
         {
             return ConvertFromXml<T>(xmlData, typeof(T));
         }
 
-        public static string ConvertToXml(object data)
+        public static string ConvertToXml(this object data)
         {
             return DalsaTix.Common.Xml.XmlConverter.ConvertToXml(data);
         }
@@ -23,7 +23,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Extension
         /// <typeparam name="T">elementtype</typeparam>
         /// <param name="xmlData">Xml string.</param>
         /// <param name="type">object type. It must have attribute XmlInclude</param>
-        public static T ConvertFromXml<T>(string xmlData, Type type)
+        public static T ConvertFromXml<T>(this string xmlData, Type type)
         {
             // The cast throws InvalidCastException if the given type produces an object that is
             // not a T.

@@ -255,7 +255,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 {
                     sb.Append(" AND d1.[VERSION] = (SELECT MAX([VERSION]) FROM CAPTURE_OBJECT D2 WHERE D2.STATUS = @ReleasedStatus AND D2.[ID] = @DocGroupId)");
                 }
-                else if (requestedVersion == RequestedVersion.Latest)
+                else if (requestedVersion == RequestedVersion.AbsoluteLatest)
                 {
                     sb.Append(" AND d1.[VERSION] = (SELECT MAX([VERSION]) FROM CAPTURE_OBJECT D2 WHERE D2.[ID] = @DocGroupId)");
                 }

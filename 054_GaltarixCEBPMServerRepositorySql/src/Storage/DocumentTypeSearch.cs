@@ -234,7 +234,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 if (requestedVersion == RequestedVersion.Specific)
                     commandText.AppendLine("SET @ActualVersion =  @ClsGroupVersion; ");
 
-                else if (requestedVersion == RequestedVersion.Latest)
+                else if (requestedVersion == RequestedVersion.AbsoluteLatest)
                     commandText.AppendLine("SET @ActualVersion =  (SELECT MAX([VERSION]) FROM CAPTURE_OBJECT D2 WHERE D2.[ID] = @ClsGroupId); ");
 
                 else if (requestedVersion == RequestedVersion.LatestReleased)

@@ -33,9 +33,9 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
         {
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.ConfigurationServer, _resourceIdentity);
 
-            // Related objects are locked too; failing to lock stops the delete before anything is
-            // removed.
-            if (!locker.Lock(GroupType.FolderType, folderTypeIdentity.Id, lockReleated: true))
+            // The folder type is locked (again, when this user holds the lock); failing to lock
+            // stops the delete before anything is removed.
+            if (!locker.Lock(GroupType.FolderType, folderTypeIdentity.Id, true))
             {
                 throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.TCS_OBJECTLOCKED_COULDNT_LOCK_CAPTUREGROUP);
             }

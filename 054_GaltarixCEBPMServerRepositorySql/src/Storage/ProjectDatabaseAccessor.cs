@@ -129,7 +129,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 					case RequestedVersion.Specific:
 						// Only a specific version binds @ProjectVersion; the other cases select
 						// the version inside the query.
-						decimal projectVersion = Version.SaveConvertToDecimal(projectIdentity.Version);
+						decimal projectVersion = SqlCommon.Version.SaveConvertToDecimal(projectIdentity.Version);
 						db.AddInParameter(command, "@ProjectVersion", DbType.Decimal, projectVersion);
 						break;
 				}

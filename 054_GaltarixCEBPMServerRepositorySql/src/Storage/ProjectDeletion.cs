@@ -37,7 +37,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             else
             {
                 // If there are no more instances of this CAPTURE_OBJECT, delete the training set
-                if (!StorageServiceFactory.GetService<ICaptureObjectStatus>().Exists(_projectIdentity.Id))
+                if (!StorageServiceFactory.GetService<ICaptureObjectStatus>().Exists(_projectIdentity.Id, -1.0))
                 {
                     StorageServiceFactory.GetService<ITrainingSetDatabaseAccessor>().DeleteTrainingSet(_projectIdentity);
                     DeleteOnlineLearningMapping();
@@ -54,7 +54,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             else
             {
                 // If there are no more instances of this CAPTURE_OBJECT, delete the training set
-                if (!StorageServiceFactory.GetService<ICaptureObjectStatus>().Exists(_projectIdentity.Id))
+                if (!StorageServiceFactory.GetService<ICaptureObjectStatus>().Exists(_projectIdentity.Id, -1.0))
                 {
                     StorageServiceFactory.GetService<ITrainingSetDatabaseAccessor>().DeleteTrainingSet(_projectIdentity);
                     DeleteOnlineLearningMapping();

@@ -13,6 +13,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 	using DalsaTix.Core.Model.Resources;
 
 	using Galtarix.CEBPM.Server.Repository.ProjectManager.Diagnostics;
+	using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 	/// <summary>
 	/// Writes a project with its document types or classification group members; Insert and Update

@@ -8,8 +8,6 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
     {
         AbsoluteLatest,
         LatestReleased,
-        Specific,
-        // Members the repositories (017, 037, 054) name.
-        Latest,
+        Specific
     }
 }

@@ -38,7 +38,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(sqlCommand);
                 command.CommandTimeout = ApplicationSettings.CommandTimeoutForDatabaseInSeconds;
 
-                databaseAccessor.AddInParameter(command, "@ItemStatus", DbType.Int16, (short)ItemStatusFlag.SET);
+                databaseAccessor.AddInParameter(command, "@ItemStatus", DbType.Int16, (short)SourceControlItemStatus.CheckedOut);
 
                 using (DatabaseReader dataReader = databaseAccessor.ExecuteReader(command))
                 {
