@@ -59,8 +59,8 @@ namespace DalsaTix.Repository.SqlCommon
                     DataTable dataTable                                  = null;
                     bool connectedToODBC                                 = false;
 
-                    // Check to see if we are connected to a ODBC connection
-                    if (DasHelper.CheckDBConnectionType(connectionString) == DASConnectionType.Sql)
+                    // Check to see if we are connected to an Oracle database, whose object views are read below
+                    if (DasHelper.CheckDBConnectionType(connectionString) == DasHelper.IsDBOracleConnection)
                     {
                         connectedToODBC = true;
                     }
@@ -379,7 +379,7 @@ namespace DalsaTix.Repository.SqlCommon
 						    {
 						        foreach (SqlParameter parameter in command.Parameters)
 						        {
-						            if (parameter.Direction == ParameterDirection.Output || parameter.Direction == ParameterDirection.InputOutput)
+						            if (parameter.Direction == System.Data.ParameterDirection.Output || parameter.Direction == System.Data.ParameterDirection.InputOutput)
 						            {
 						                DASParamValue outputParameter = new DASParamValue();
 						                outputParameter = new DASParamValue();
@@ -437,7 +437,7 @@ namespace DalsaTix.Repository.SqlCommon
 						    {
 						        foreach (OleDbParameter parameter in command.Parameters)
 						        {
-						            if (parameter.Direction == ParameterDirection.Output || parameter.Direction == ParameterDirection.InputOutput)
+						            if (parameter.Direction == System.Data.ParameterDirection.Output || parameter.Direction == System.Data.ParameterDirection.InputOutput)
 						            {
 						                DASParamValue outputParameter = new DASParamValue();
 						                outputParameter = new DASParamValue();
@@ -493,7 +493,7 @@ namespace DalsaTix.Repository.SqlCommon
 						    {
 						        foreach (OdbcParameter parameter in command.Parameters)
 						        {
-						            if (parameter.Direction == ParameterDirection.Output || parameter.Direction == ParameterDirection.InputOutput)
+						            if (parameter.Direction == System.Data.ParameterDirection.Output || parameter.Direction == System.Data.ParameterDirection.InputOutput)
 						            {
 						                DASParamValue outputParameter = new DASParamValue();
 						                outputParameter.Name = parameter.ParameterName;

@@ -499,12 +499,12 @@ namespace DalsaTix.Repository.SqlCommon
                 // A parameter with direction inParam keeps the default Input direction.
                 if (paramDirection == DASParamDirection.inOutParam)
                 {
-                    parameter.Direction = ParameterDirection.InputOutput;
+                    parameter.Direction = System.Data.ParameterDirection.InputOutput;
                     outParamsCount++;
                 }
                 else if (paramDirection == DASParamDirection.outParam)
                 {
-                    parameter.Direction = ParameterDirection.Output;
+                    parameter.Direction = System.Data.ParameterDirection.Output;
                     outParamsCount++;
                 }
 

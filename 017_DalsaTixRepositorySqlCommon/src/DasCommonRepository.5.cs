@@ -65,7 +65,7 @@ namespace DalsaTix.Repository.SqlCommon
             bool isSQLServer = false;
             // Only connections classed as NewSQLSERVER get the space placeholder for null values.
             // All other OLE DB targets get DBNull.
-            if (DasHelper.CheckDBConnectionType(connectionString) == OLEDBConnectionType.NewSQLSERVER)
+            if (DasHelper.CheckDBConnectionType(connectionString) == DasHelper.IsDBNewSqlServerConnection)
             {
                 isSQLServer = true;
             }
@@ -575,13 +575,13 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (direction == DASParamDirection.InOut)
                 {
-                    oledbProcParam.Direction = ParameterDirection.InputOutput;
+                    oledbProcParam.Direction = System.Data.ParameterDirection.InputOutput;
 
                     outParamsCount = outParamsCount + 1;
                 }
                 else if (direction == DASParamDirection.Out)
                 {
-                    oledbProcParam.Direction = ParameterDirection.Output;
+                    oledbProcParam.Direction = System.Data.ParameterDirection.Output;
 
                     // Variant output parameters are left out of outParamsCount because the check
                     // at the end of the loop drops them from the command.

@@ -65,6 +65,12 @@ namespace DalsaTix.Core.Das
         public const short IsDBOtherConnection = 2;
 
         /// <summary>
+        /// This is for returning SQL Server databases reached through a newer OLE DB provider
+        /// (SQL Server Native Client or MSOLEDBSQL)
+        /// </summary>
+        public const short IsDBNewSqlServerConnection = 3;
+
+        /// <summary>
         /// The value of this constant is a hash function which is used in the encryption and hashing functions for DAS
         /// </summary>
         public const string HashAlgorithm = "SHA1";
@@ -630,6 +636,10 @@ namespace DalsaTix.Core.Das
                     else if (getProvider.ToLower().IndexOf("sybase") != -1)
                     {
                         return DasHelper.IsDBSybaseConnection;
+                    }
+                    else if (getProvider.ToLower().IndexOf("sqlncli") != -1 || getProvider.ToLower().IndexOf("msoledbsql") != -1)
+                    {
+                        return DasHelper.IsDBNewSqlServerConnection;
                     }
                 }
             }
