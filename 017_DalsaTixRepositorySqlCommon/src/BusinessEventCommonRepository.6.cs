@@ -87,7 +87,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.DATAOBJECT_DB_FAILURE, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DATAOBJECT_DB_FAILURE, dbException);
             }
 
             return alertIdentities;
@@ -155,7 +155,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.DATAOBJECT_DB_FAILURE, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DATAOBJECT_DB_FAILURE, dbException);
             }
 
             return eventIdentities;
@@ -222,7 +222,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.DATAOBJECT_DB_FAILURE, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DATAOBJECT_DB_FAILURE, dbException);
             }
 
             return targetIdentities;
@@ -256,7 +256,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.DATAOBJECT_DB_FAILURE, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DATAOBJECT_DB_FAILURE, dbException);
             }
             return eventDatas;
         }
@@ -311,7 +311,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.DATAOBJECT_DB_FAILURE, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DATAOBJECT_DB_FAILURE, dbException);
             }
             return eventNodeMappings;
         }
@@ -349,7 +349,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.DATAOBJECT_DB_FAILURE, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DATAOBJECT_DB_FAILURE, dbException);
             }
             return data;
         }
@@ -402,7 +402,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.DATAOBJECT_DB_FAILURE, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DATAOBJECT_DB_FAILURE, dbException);
             }
             return data;
         }
@@ -429,7 +429,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.DATAOBJECT_DB_FAILURE, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DATAOBJECT_DB_FAILURE, dbException);
             }
             return isUsed;
         }
@@ -455,7 +455,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.DATAOBJECT_DB_FAILURE, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DATAOBJECT_DB_FAILURE, dbException);
             }
             return name;
         }
@@ -506,7 +506,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.DATAOBJECT_DB_FAILURE, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DATAOBJECT_DB_FAILURE, dbException);
             }
             return data;
         }

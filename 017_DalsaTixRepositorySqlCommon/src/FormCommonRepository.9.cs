@@ -64,7 +64,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Only DbException is wrapped as a DatabaseError. Other exceptions, such as an
                 // InvalidCastException from a NULL in a column cast to byte[], pass to the caller
                 // unwrapped. Every method in this class follows the same pattern.
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
 
             return count;
@@ -117,7 +117,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -161,7 +161,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -210,7 +210,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -244,7 +244,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
             return sessionId;
         }           
@@ -345,7 +345,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -448,7 +448,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -525,7 +525,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -625,7 +625,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -660,7 +660,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException e)
             {
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, e);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
             }
         }
 
@@ -700,7 +700,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
             return processIds;
         }
@@ -750,7 +750,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SystemError.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
 
             return isInUse;            

@@ -40,7 +40,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -73,7 +73,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -92,7 +92,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -111,7 +111,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -130,7 +130,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -149,7 +149,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -234,7 +234,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 catch (DbException ex)
                 {
-                    throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
                 }
             }
             while (rowCount > 0);
@@ -258,7 +258,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 catch (DbException ex)
                 {
-                    throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
                 }
             }
             while (rowCount > 0);
@@ -322,7 +322,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -378,14 +378,14 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                         else
                         {
-                            throw ExceptionHandler.CreateUserException(SharedErrorCode.ValidationJobNotFound, null);
+                            throw ExceptionHandler.CreateUserException(ErrorCode.ValidationJobNotFound, null);
                         }
                     }
                 }
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
 
             return jobProcess;
@@ -420,7 +420,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
 
             return subJob;
@@ -474,13 +474,13 @@ namespace DalsaTix.Repository.SqlCommon
 
                     if (!recordFound)
                     {
-                        throw ExceptionHandler.CreateUserException(SharedErrorCode.ValidationJobNotFound, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.ValidationJobNotFound, null);
                     }
                 }
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
 
             return language;
@@ -499,7 +499,7 @@ namespace DalsaTix.Repository.SqlCommon
                 Guid jobSourceGuid;
                 if (!Guid.TryParse(jobId, out jobSourceGuid))
                 {
-                    throw ExceptionHandler.CreateUserException(SharedErrorCode.GuidParsingErrorForJobSource, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.GuidParsingErrorForJobSource, null);
                 }
 
                 DatabaseCommand databaseCommand = accessor.GetSqlStringCommand(Query);
@@ -549,13 +549,13 @@ namespace DalsaTix.Repository.SqlCommon
 
                     if (!recordFound)
                     {
-                        throw ExceptionHandler.CreateUserException(SharedErrorCode.ValidationJobNotFound, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.ValidationJobNotFound, null);
                     }
                 }
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(SharedErrorCode.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
 
             return jobSource;

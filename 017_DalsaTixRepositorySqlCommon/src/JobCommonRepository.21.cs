@@ -58,7 +58,7 @@ namespace DalsaTix.Repository.SqlCommon
             if (!useResource)
             {
                 throw ExceptionHandler.CreateUserException(
-                    PublicErrorCode.InvalidArgumentToPublicAPI, null);
+                    ErrorCode.InvalidArgumentToPublicAPI, null);
             }
 
             // A null filter skips all filter validation. Every later use of jobFilter is guarded
@@ -87,7 +87,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (!useProcess && useVersion)
                 {
                     throw ExceptionHandler.CreateUserException(
-                        PublicErrorCode.InvalidArgumentToPublicAPI, null);
+                        ErrorCode.InvalidArgumentToPublicAPI, null);
                 }
 
                 if (jobFilter.UseJobPriority)
@@ -282,7 +282,7 @@ namespace DalsaTix.Repository.SqlCommon
                 else
                 {
                     throw ExceptionHandler.CreateUserException(
-                        PublicErrorCode.InvalidResourceIdToJobQuery, null);
+                        ErrorCode.InvalidResourceIdToJobQuery, null);
                 }
             }
 
@@ -324,7 +324,7 @@ namespace DalsaTix.Repository.SqlCommon
                 && jobType != JobType.Normal && jobType != JobType.XPath)
             {
                 throw ExceptionHandler.CreateUserException(
-                    PublicErrorCode.InvalidArgumentToPublicAPI, null);
+                    ErrorCode.InvalidArgumentToPublicAPI, null);
             }
         }
 
@@ -460,7 +460,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 UserException newException = ExceptionHandler.CreateUserException(
                     ErrorStrings.GetErrorString(
-                        PublicErrorCode.JobInstanceNotFound,
+                        ErrorCode.JobInstanceNotFound,
                         new object[] { jobIdentity.Id }));
 
                 ExceptionHandler.ProcessException(true, newException);
@@ -525,7 +525,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 UserException newException = ExceptionHandler.CreateUserException(
                     ErrorStrings.GetErrorString(
-                        PublicErrorCode.JobInstanceNotFound,
+                        ErrorCode.JobInstanceNotFound,
                         new object[] { jobIdentity.Id }));
 
                 ExceptionHandler.ProcessException(true, newException);
@@ -772,7 +772,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 UserException newException = ExceptionHandler.CreateUserException(
                     ErrorStrings.GetErrorString(
-                        PublicErrorCode.JobInstanceNotFound,
+                        ErrorCode.JobInstanceNotFound,
                         new object[] { jobIdentity.Id }));
 
                 ExceptionHandler.ProcessException(true, newException);

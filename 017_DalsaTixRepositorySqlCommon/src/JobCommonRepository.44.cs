@@ -156,7 +156,7 @@ namespace DalsaTix.Repository.SqlCommon
                     if (oldJobDebugMode == TestDebugMode.Recording && newJobDebugMode == TestDebugMode.Playback)
                     {
                         throw ExceptionHandler.CreateUserException(
-                            ServerErrorCodes.TDE_TESTCASE_NOT_AVAILABLE,
+                            ErrorCode.TDE_TESTCASE_NOT_AVAILABLE,
                             null,
                             jobId);
                     }
@@ -166,7 +166,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Only DbException is wrapped as a database error; the user exception above passes
                 // through unchanged.
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.E_DatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.E_DatabaseError, dbException);
             }
         }
 
@@ -258,7 +258,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // This is thrown before the job's LAST_MODIFIED_DATE, escalations or dependent
                 // milestones are touched, so a missing milestone changes nothing else.
-                throw ExceptionHandler.CreateUserException(ServerErrorCodes.E_MILESTONEJOBMISMATCH, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.E_MILESTONEJOBMISMATCH, null);
             }
 
             //Update Last Modified date for all the job.
@@ -404,7 +404,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Every exception is reported as a database error, including failures converting
                 // the ids or the creation date.
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.E_DatabaseError, exp);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.E_DatabaseError, exp);
             }
         }
         #endregion
@@ -591,7 +591,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.E_DatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.E_DatabaseError, dbException);
             }
         }
 
@@ -726,14 +726,14 @@ namespace DalsaTix.Repository.SqlCommon
                 // silently.
                 if (databaseAccessor.ExecuteNonQuery(sqlStringCommand) < 1 && reportError)
                 {
-                    throw ExceptionHandler.CreateSystemException(ServerErrorCodes.E_JOB_UPDATE_FAILED, null);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.E_JOB_UPDATE_FAILED, null);
                 }
             }
             catch (DbException dbException)
             {
                 // Database failures from any branch surface as E_DatabaseError, carrying the
                 // original DbException.
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.E_DatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.E_DatabaseError, dbException);
             }
         }
         #endregion

@@ -149,7 +149,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Database failures are wrapped as a system DATA_ERROR. Argument validation
                 // failures are raised before the try block and are not wrapped.
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorConstants.DATA_ERROR, dbException);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DATA_ERROR, dbException);
             }
 
             return mapVersions;
@@ -275,7 +275,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // that does not exist.
                 if (recordFound && latestVersion == 0)
                 {
-                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorConstants.ERR_MAP_NOT_EXIST, null);
+                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ERR_MAP_NOT_EXIST, null);
                 }
 
                 //if no map found to which the skin id passed refers to
@@ -301,14 +301,14 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                         else
                         {
-                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorConstants.ERR_MAP_NOT_EXIST, null);
+                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ERR_MAP_NOT_EXIST, null);
                         }
                     }
                 }
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorConstants.DATA_ERROR, dbException);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DATA_ERROR, dbException);
             }
 
             return latestVersion;
@@ -382,7 +382,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else
                     {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorConstants.ERR_ACTIVITY_NOT_EXIST, null);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ERR_ACTIVITY_NOT_EXIST, null);
                     }
                 }
                 //if the case form has been modified then return the form sections for the map 
@@ -406,7 +406,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorConstants.DATA_ERROR, dbException);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DATA_ERROR, dbException);
             }
 
             return processActivity;
@@ -476,7 +476,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorConstants.DATA_ERROR, dbException);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DATA_ERROR, dbException);
             }
 
             return processSummary;
@@ -519,7 +519,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // Any other UserException is swallowed here, and version keeps the caller's
                     // non-positive value, so the query below then matches nothing.
-                    if ((ErrorCode)userException.ErrorCode == ErrorConstants.ERR_PUBLISHED_MAP_NOT_EXIST)
+                    if ((ErrorCode)userException.ErrorCode == ErrorCode.ERR_PUBLISHED_MAP_NOT_EXIST)
                     {
                         version = GetLatestMapVersion(processIdentity, DalsaTix.Core.Model.Enumerations.ProcessStatusType.Created, false).LatestVersion;
                     }
@@ -569,7 +569,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorConstants.DATA_ERROR, dbException);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DATA_ERROR, dbException);
             }
         }
 
@@ -617,7 +617,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorConstants.DATA_ERROR, dbException);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DATA_ERROR, dbException);
             }
 
             return milestoneEsclatoinCollection;
@@ -666,7 +666,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorConstants.DATA_ERROR, dbException);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.DATA_ERROR, dbException);
             }
 
             return milestoneSummary;

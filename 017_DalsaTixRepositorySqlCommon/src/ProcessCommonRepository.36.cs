@@ -124,7 +124,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Only DbException is wrapped with the generic server error code; cast and
                 // conversion errors raised while reading rows propagate as thrown.
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.Generic, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.Generic, dbException);
             }
 
             return processNoteCollection;
@@ -170,7 +170,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.Generic, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.Generic, dbException);
             }
 
             return processIdentityCollection;
@@ -253,7 +253,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.Generic, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.Generic, dbException);
             }
 
             return processIdentityCollection;
@@ -410,7 +410,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.Generic, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.Generic, dbException);
             }
             return processIdentitysCollection;
         }
@@ -487,7 +487,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.Generic, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.Generic, dbException);
             }
             return businessRuleIdentityCollection;
         }
@@ -563,7 +563,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCodes.Generic, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.Generic, dbException);
             }
             return customServiceIdentityCollection;
         }

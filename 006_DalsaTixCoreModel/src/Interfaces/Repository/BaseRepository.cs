@@ -20,6 +20,14 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
 		/// Archive database connection
 		/// </summary>
 		public string ArchiveDBConnectionString => GlobalSettings.ArchiveDBConnectionString;
+		/// <summary>
+		/// Gets the simulator database connection string
+		/// </summary>
+		public string SimulatorDBConnectionString => ConfigSettings.GetAppSetting(ConfigSetting.SimulatorDBConnectionString);
+		/// <summary>
+		/// Gets the settings of this server
+		/// </summary>
+		public Server.ServerSettings ServerSettings => GlobalSettings.ServerSettings;
 
 		/// <summary>
 		/// Gets audit database connection string

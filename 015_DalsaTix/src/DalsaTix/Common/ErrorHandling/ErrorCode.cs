@@ -5409,6 +5409,23 @@ namespace DalsaTix.Common.ErrorHandling
 		UnlockProjectFailed = -2147189886,
 		UnsupportedOperation = -2147189885,
 		ERR_ERROR_ON_PROCESS_SECURITY_CHECK = -2147189884,
+		// Members the repositories (017, 037, 054) name.
+		CAPTURE_CONTROL_LAYOUT_NOT_FOUND = 1840,
+		DATAOBJECT_DB_FAILURE = 1841,
+		DATA_ERROR = 1842,
+		ERR_ACTIVITY_NOT_EXIST = 1843,
+		ERR_MAP_NOT_EXIST = 1844,
+		ERR_PUBLISHED_MAP_NOT_EXIST = 1845,
+		E_DatabaseError = 1846,
+		E_JOB_UPDATE_FAILED = 1847,
+		E_MILESTONEJOBMISMATCH = 1848,
+		Generic = 1849,
+		GuidParsingErrorForJobSource = 1850,
+		InvalidArgumentToPublicAPI = 1851,
+		InvalidResourceIdToJobQuery = 1852,
+		JobInstanceNotFound = 1853,
+		TDE_TESTCASE_NOT_AVAILABLE = 1854,
+		ValidationJobNotFound = 1855,
 
 	}
 }
