@@ -79,7 +79,52 @@ namespace DalsaTix.Core.Model.Server
         {
             this.Initialize();
         }     
-        
+
+        /// <summary>
+        /// What a report field shows (FieldType): a core field, custom data or a field of the job,
+        /// its activities, milestones, resources, checklists or metadata.
+        /// </summary>
+        public enum DisplayFieldType
+        {
+            CoreField,
+            CustomField,
+            JobData1,
+            JobData2,
+            Activity,
+            Milestone,
+            Worker,
+            ResourceData1,
+            Checklist,
+            Metadata
+        }
+
+        /// <summary>
+        /// The kind of data of a report field (DataType), as the report generator groups them.
+        /// </summary>
+        public enum StandardDataType
+        {
+            Text,
+            Narrative,
+            Integer,
+            Decimal,
+            Currency,
+            Percentage,
+            Date,
+            CheckboxList,
+            DropDownList,
+            SelectList,
+            MultiListBox,
+            Document,
+            User
+        }
+
+        /// <summary>
+        /// The form in which a report field's value is shown.
+        /// </summary>
+        public enum DisplayDataType
+        {
+            String
+        }
     }
     #endregion Report Field
 

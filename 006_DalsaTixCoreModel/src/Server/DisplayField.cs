@@ -110,6 +110,28 @@ namespace DalsaTix.Core.Model.Server
         {
             this.Initialize();
         }
+
+        /// <summary>
+        /// The aggregate a report applies to the field (Function).
+        /// </summary>
+        public enum Functions
+        {
+            NONE,
+            SUM,
+            AVG,
+            MIN,
+            MAX,
+            COUNT
+        }
+
+        /// <summary>
+        /// How a report sorts by the field (SortBy).
+        /// </summary>
+        public enum SortByType
+        {
+            None,
+            Ascending
+        }
     }
     
     /// <summary>
