@@ -5,31 +5,31 @@ namespace DalsaTix.Repository.SqlCommon
     /// resources, queues, categories, custom data, metadata entities) and the data type of a
     /// custom field's values.
     /// </summary>
-    internal enum ReportFieldType
+    internal static class ReportFieldType
     {
-        Job,
-        JobActivity,
-        JobMilestone,
-        Resource,
-        ResoruceData,
-        QueueData,
-        WorkQueueData,
-        Category,
-        CustomJobData,
-        MetadataEntityFields,
-        BooleanField,
-        DateField,
-        IntegerField,
-        DoubleField,
-        CurrencyField,
-        StringField,
-        NTextField,
-        FileDefinitionField,
-        SPPEntityField,
-        GuidField,
-        XMLField,
-        VariantField,
-        OtherField
+        public const int Job = 0;
+        public const int JobActivity = 1;
+        public const int JobMilestone = 2;
+        public const int Resource = 3;
+        public const int ResoruceData = 4;
+        public const int QueueData = 5;
+        public const int WorkQueueData = 6;
+        public const int Category = 7;
+        public const int CustomJobData = 8;
+        public const int MetadataEntityFields = 9;
+        public const int BooleanField = 10;
+        public const int DateField = 11;
+        public const int IntegerField = 12;
+        public const int DoubleField = 13;
+        public const int CurrencyField = 14;
+        public const int StringField = 15;
+        public const int NTextField = 16;
+        public const int FileDefinitionField = 17;
+        public const int SPPEntityField = 18;
+        public const int GuidField = 19;
+        public const int XMLField = 20;
+        public const int VariantField = 21;
+        public const int OtherField = 22;
     }
 
     /// <summary>

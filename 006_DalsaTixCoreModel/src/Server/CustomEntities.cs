@@ -84,18 +84,18 @@ namespace DalsaTix.Core.Model.Server
         /// What a report field shows (FieldType): a core field, custom data or a field of the job,
         /// its activities, milestones, resources, checklists or metadata.
         /// </summary>
-        public enum DisplayFieldType
+        public static class DisplayFieldType
         {
-            CoreField,
-            CustomField,
-            JobData1,
-            JobData2,
-            Activity,
-            Milestone,
-            Worker,
-            ResourceData1,
-            Checklist,
-            Metadata
+            public const int CoreField = 0;
+            public const int CustomField = 1;
+            public const int JobData1 = 2;
+            public const int JobData2 = 3;
+            public const int Activity = 4;
+            public const int Milestone = 5;
+            public const int Worker = 6;
+            public const int ResourceData1 = 7;
+            public const int Checklist = 8;
+            public const int Metadata = 9;
         }
 
         /// <summary>

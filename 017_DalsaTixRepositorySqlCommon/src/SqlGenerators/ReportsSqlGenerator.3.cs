@@ -34,7 +34,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators {
 
 			if (displayFields.Count > 0) {
 				for (int i = 0; i < displayFields.Count; i++) {
-					if (displayFields[i].SortBy != SortBy.None) {
+					if (displayFields[i].SortBy != (int)DisplayField.SortByType.None) {
 						switch (displayFields[i].FieldType) {
 							case (int)ReportFieldType.Job:
 							case (int)ReportFieldType.JobMilestone:
@@ -48,7 +48,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators {
 									orderBy += displayFields[i].Lookup.Trim();
 									isFirst = false;
 
-									if (displayFields[i].SortBy == SortBy.Ascending) {
+									if (displayFields[i].SortBy == (int)DisplayField.SortByType.Ascending) {
 										orderBy += " ASC ";
 									}
 									else {
@@ -59,7 +59,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators {
 									orderBy += ", ";
 									orderBy += displayFields[i].Lookup.Trim();
 
-									if (displayFields[i].SortBy == SortBy.Ascending) {
+									if (displayFields[i].SortBy == (int)DisplayField.SortByType.Ascending) {
 										orderBy += " ASC ";
 									}
 									else {
@@ -74,7 +74,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators {
 									orderBy += displayFields[i].FieldPosition.ToString(CultureInfo.InvariantCulture).Trim();
 									orderBy += "VALUE";
 
-									if (displayFields[i].SortBy == SortBy.Ascending) {
+									if (displayFields[i].SortBy == (int)DisplayField.SortByType.Ascending) {
 										orderBy += " ASC ";
 									}
 									else {
@@ -88,7 +88,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators {
 									orderBy += displayFields[i].FieldPosition.ToString(CultureInfo.InvariantCulture).Trim();
 									orderBy += "VALUE";
 
-									if (displayFields[i].SortBy == SortBy.Ascending) {
+									if (displayFields[i].SortBy == (int)DisplayField.SortByType.Ascending) {
 										orderBy += " ASC ";
 									}
 									else {
@@ -102,7 +102,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators {
 									orderBy += displayFields[i].TableName.Trim();
 									isFirst = false;
 
-									if (displayFields[i].SortBy == SortBy.Ascending) {
+									if (displayFields[i].SortBy == (int)DisplayField.SortByType.Ascending) {
 										orderBy += " ASC ";
 									}
 									else {
@@ -113,7 +113,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators {
 									orderBy += ", ";
 									orderBy += displayFields[i].TableName.Trim();
 
-									if (displayFields[i].SortBy == SortBy.Ascending) {
+									if (displayFields[i].SortBy == (int)DisplayField.SortByType.Ascending) {
 										orderBy += " ASC ";
 									}
 									else {
