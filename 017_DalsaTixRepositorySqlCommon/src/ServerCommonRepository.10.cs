@@ -72,7 +72,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.CommonRepository.SqlCommon.HelperMethodsError.DataLibraryError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DataLibraryError, dbException);
             }
 
             return times;
@@ -135,7 +135,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.CommonRepository.SqlCommon.HelperMethodsError.DataLibraryError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DataLibraryError, dbException);
             }            
         }
         
@@ -169,7 +169,7 @@ namespace DalsaTix.Repository.SqlCommon
                     //the import process will not overwrite this theme thus
                     if (data != null)
                     {
-                        throw ExceptionHandler.CreateUserException(ErrorCode.CommonRepository.SqlCommon.FormsError.ThemeExists, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.ThemeExists, null);
                     }
                 }
 
@@ -254,14 +254,14 @@ namespace DalsaTix.Repository.SqlCommon
                     // ThemeExists error.
                     if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
                     {
-                        throw ExceptionHandler.CreateUserException(ErrorCode.CommonRepository.SqlCommon.FormsError.ThemeExists, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.ThemeExists, null);
                     }
                     if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
                     {
-                        throw ExceptionHandler.CreateUserException(ErrorCode.CommonRepository.SqlCommon.FormsError.ThemePKWarning, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.ThemePKWarning, null);
                     }
                     else
-                        throw ExceptionHandler.CreateSystemException(ErrorCode.CommonRepository.SqlCommon.HelperMethodsError.DataLibraryError, ex);
+                        throw ExceptionHandler.CreateSystemException(ErrorCode.DataLibraryError, ex);
                 }
             }
             return createTheme;
@@ -518,7 +518,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException dbException)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCode.CommonRepository.SqlCommon.HelperMethodsError.DataLibraryError, dbException);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DataLibraryError, dbException);
 			}
 			return unique;
 		}
@@ -615,12 +615,12 @@ namespace DalsaTix.Repository.SqlCommon
                     // With ignoreError set, a missing category is a no-op. The not-found exception
                     // is not a DbException, so the catch below does not rewrap it.
                     if (!ignoreError)
-                        throw ExceptionHandler.CreateSystemException(ErrorCode.CommonRepository.SqlCommon.FormsError.CategoryRecordNotFound, null);
+                        throw ExceptionHandler.CreateSystemException(ErrorCode.CategoryRecordNotFound, null);
                 }
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.CommonRepository.SqlCommon.HelperMethodsError.DataLibraryError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DataLibraryError, dbException);
             }
         }
 
@@ -648,12 +648,12 @@ namespace DalsaTix.Repository.SqlCommon
                 // code.
                 if (dbAccessor.ExecuteNonQuery(dbCommand) == 0)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.CommonRepository.SqlCommon.HelperMethodsError.DataLibraryError, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.DataLibraryError, null);
                 }
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.CommonRepository.SqlCommon.HelperMethodsError.DataLibraryError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DataLibraryError, dbException);
             }
         }
 
@@ -683,12 +683,12 @@ namespace DalsaTix.Repository.SqlCommon
                 // code.
                 if (dbAccessor.ExecuteNonQuery(dbCommand) == 0)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.CommonRepository.SqlCommon.HelperMethodsError.DataLibraryError, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.DataLibraryError, null);
                 }
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.CommonRepository.SqlCommon.HelperMethodsError.DataLibraryError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DataLibraryError, dbException);
             }
         }
 		#endregion

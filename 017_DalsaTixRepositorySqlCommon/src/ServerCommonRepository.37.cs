@@ -104,7 +104,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Only DbException is wrapped as a general database error; cast and conversion
                 // errors propagate unchanged.
-                throw ExceptionHandler.CreateSystemException(ErrorHandling.ErrorCode.GeneralDatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.GeneralDatabaseError, dbException);
             }
             return recentItemCollection;
         }
@@ -138,7 +138,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorHandling.ErrorCode.GeneralDatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.GeneralDatabaseError, dbException);
             }
             return documentTypeCustomZoom;
         }
@@ -173,7 +173,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorHandling.ErrorCode.GeneralDatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.GeneralDatabaseError, dbException);
             }
             return documentTypeCustomZooms;
         }
@@ -208,7 +208,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorHandling.ErrorCode.GeneralDatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.GeneralDatabaseError, dbException);
             }
             return countCollection;
         }
@@ -244,7 +244,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorHandling.ErrorCode.GeneralDatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.GeneralDatabaseError, dbException);
             }
             return monitorReportingCount;
         }
@@ -273,7 +273,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorHandling.ErrorCode.GeneralDatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.GeneralDatabaseError, dbException);
             }
             return todayCount;
         }
@@ -316,7 +316,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorHandling.ErrorCode.GeneralDatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.GeneralDatabaseError, dbException);
             }
             return isConsecutiveIncreases;
         }
@@ -343,7 +343,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorHandling.ErrorCode.GeneralDatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.GeneralDatabaseError, dbException);
             }
             return documentTypesWithCustomZoom;
         }
@@ -436,7 +436,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorHandling.ErrorCode.GeneralDatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.GeneralDatabaseError, dbException);
             }
             return searchArtifactsResultCollection;
         }
@@ -482,7 +482,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorHandling.ErrorCode.GeneralDatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.GeneralDatabaseError, dbException);
             }
             return task;
         }
@@ -518,7 +518,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorHandling.ErrorCode.GeneralDatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.GeneralDatabaseError, dbException);
             }
             return latestVersion;
         }
