@@ -5426,6 +5426,10 @@ namespace DalsaTix.Common.ErrorHandling
 		JobInstanceNotFound = -2147189870,
 		TDE_TESTCASE_NOT_AVAILABLE = -2147189869,
 		ValidationJobNotFound = -2147189868,
+		CategoryRecordNotFound = -2147189867,
+		DataLibraryError = -2147189866,
+		ThemeExists = -2147189865,
+		ThemePKWarning = -2147189864,
 
 	}
 }
