@@ -47,5 +47,114 @@ namespace DalsaTix.Core.Model.Activities
 
         [DataMember]
         public bool MultipleResources { get; set; }
+
+        // What the work queue and activity lists read besides the above.
+        [DataMember]
+        public string HelpText { get; set; }
+
+        [DataMember]
+        public string DataProcessId { get; set; }
+
+        [DataMember]
+        public short SubNodeId { get; set; }
+
+        [DataMember]
+        public short NodeType { get; set; }
+
+        [DataMember]
+        public Enumerations.ActivityType ActivityType { get; set; }
+
+        [DataMember]
+        public Enumerations.LiveActivityType LiveActivityType { get; set; }
+
+        [DataMember]
+        public Enumerations.LiveActivityStatus LiveActivityStatus { get; set; }
+
+        [DataMember]
+        public Enumerations.AllocationAlgorithm AllocationAlgorithm { get; set; }
+
+        [DataMember]
+        public CaseProcesses.CaseIdentity AssociatedCase { get; set; }
+
+        [DataMember]
+        public DateTime PendingTime { get; set; }
+
+        [DataMember]
+        public DateTime CompletedDate { get; set; }
+
+        [DataMember]
+        public string CompletedById { get; set; }
+
+        [DataMember]
+        public string CompletedByName { get; set; }
+
+        [DataMember]
+        public Enumerations.ResourceType CompletedByType { get; set; }
+
+        [DataMember]
+        public bool CompletedByDigitalAssistant { get; set; }
+
+        [DataMember]
+        public Enumerations.ResourceType ResourceType { get; set; }
+
+        [DataMember]
+        public string ResourceProfilePictureName { get; set; }
+
+        [DataMember]
+        public string ResourceProcessSkill { get; set; }
+
+        [DataMember]
+        public short SecurityLevel { get; set; }
+
+        [DataMember]
+        public short SkillLevel { get; set; }
+
+        [DataMember]
+        public short Score { get; set; }
+
+        [DataMember]
+        public string MachineName { get; set; }
+
+        [DataMember]
+        public string JobState { get; set; }
+
+        [DataMember]
+        public string SuspendReason { get; set; }
+
+        [DataMember]
+        public string CustomData { get; set; }
+
+        [DataMember]
+        public string WorkQueueDefinitionName { get; set; }
+
+        [DataMember]
+        public short DocumentCount { get; set; }
+
+        [DataMember]
+        public short PageCount { get; set; }
+
+        [DataMember]
+        public int ActivityExpectedDuration { get; set; }
+
+        [DataMember]
+        public TimePeriod TargetDuration { get; set; }
+
+        [DataMember]
+        public TimePeriod TimeSpentInSeconds { get; set; }
+
+        [DataMember]
+        public TimePeriod TimePendingInSeconds { get; set; }
+
+        [DataMember]
+        public TimePeriod TimeSavedByDigitalAssistant { get; set; }
+
+        [DataMember]
+        public Server.SLAStatus JobSlaStatus { get; set; }
+
+        [DataMember]
+        public Server.SLAStatus ActivitySlaStatus { get; set; }
+
+        [DataMember]
+        public WorkQueueDefinitions.WorkQueueDefinitionFieldCollection Fields { get; set; }
     }
 }
