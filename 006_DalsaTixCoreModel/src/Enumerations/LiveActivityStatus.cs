@@ -117,5 +117,13 @@ namespace DalsaTix.Core.Model.Enumerations
         TimedOut = 159,
         Undefined = 160,
         Unknown = 161,
+        Available = 162,
+        AvailableForPlanning = 163,
+        AvailableForPreSchedule = 164,
+        Dispatched = 165,
+        Dispatching = 166,
+        Exception = 167,
+        PreScheduled = 168,
+        ReadyForArrival = 169,
     }
 }

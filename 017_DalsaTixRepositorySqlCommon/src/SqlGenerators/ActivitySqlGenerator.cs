@@ -103,7 +103,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             if (activityStatus == LiveActivityStatus.Done)
             {
                 strActivityStatusFilter += string.Format(CultureInfo.InvariantCulture, "{0} , {1}",
-                    (short) ActivityStatus.Done, (short) ActivityStatus.Cancelled);
+                    (short) LiveActivityStatus.Done, (short) LiveActivityStatus.Cancelled);
             }
             else
             {
@@ -137,7 +137,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 {
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0}",
-                                                  (short) ActivityStatus.Available);
+                                                  (short) LiveActivityStatus.Available);
                     doesFilterExist = true;
                 }
 
@@ -152,7 +152,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0}",
-                                                  (short) ActivityStatus.AvailableForPreSchedule);
+                                                  (short) LiveActivityStatus.AvailableForPreSchedule);
 
                     doesFilterExist = true;
                 }
@@ -168,7 +168,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0}",
-                                                  (short) ActivityStatus.AvailableForPlanning);
+                                                  (short) LiveActivityStatus.AvailableForPlanning);
 
                     doesFilterExist = true;
                 }
@@ -186,7 +186,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     // for Done.
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0} , {1}",
-                                                  (short) ActivityStatus.Done, (short) ActivityStatus.Cancelled);
+                                                  (short) LiveActivityStatus.Done, (short) LiveActivityStatus.Cancelled);
 
                     doesFilterExist = true;
                 }
@@ -202,7 +202,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0}",
-                                                  (short) ActivityStatus.Dispatched);
+                                                  (short) LiveActivityStatus.Dispatched);
 
                     doesFilterExist = true;
                 }
@@ -218,7 +218,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0}",
-                                                  (short) ActivityStatus.Dispatching);
+                                                  (short) LiveActivityStatus.Dispatching);
 
                     doesFilterExist = true;
                 }
@@ -234,7 +234,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0}",
-                                                  (short) ActivityStatus.Pending);
+                                                  (short) LiveActivityStatus.Pending);
 
                     doesFilterExist = true;
                 }
@@ -250,7 +250,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0} , {1}",
-                                                  (short) ActivityStatus.Done, (short) ActivityStatus.Cancelled);
+                                                  (short) LiveActivityStatus.Done, (short) LiveActivityStatus.Cancelled);
 
                     doesFilterExist = true;
                 }
@@ -266,7 +266,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0}",
-                                                  (short) ActivityStatus.Exception);
+                                                  (short) LiveActivityStatus.Exception);
 
                     doesFilterExist = true;
                 }
@@ -282,7 +282,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0}",
-                                                  (short) ActivityStatus.PreScheduled);
+                                                  (short) LiveActivityStatus.PreScheduled);
 
                     doesFilterExist = true;
                 }
@@ -298,7 +298,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0}",
-                                                  (short) ActivityStatus.ReadyForArrival);
+                                                  (short) LiveActivityStatus.ReadyForArrival);
 
                     doesFilterExist = true;
                 }
@@ -315,13 +315,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     strActivityStatusFilter = strActivityStatusFilter +
                                               string.Format(CultureInfo.InvariantCulture, "{0}",
-                                                  (short) ActivityStatus.Cancelled);
+                                                  (short) LiveActivityStatus.Cancelled);
                 }
             }
             else
             {
                 strActivityStatusFilter = strActivityStatusFilter + string.Format(CultureInfo.InvariantCulture, "{0}",
-                                              (short) ActivityStatus.Unknown);
+                                              (short) LiveActivityStatus.Unknown);
             }
 
             string filter = string.Empty;

@@ -1,0 +1,26 @@
+namespace DalsaTix.Repository.SqlCommon
+{
+    /// <summary>
+    /// Data types that process intelligence report fields are given (DataType).
+    /// </summary>
+    internal enum SQLDataType
+    {
+        SqlFixedLengthString,
+        SqlVariableLengthString,
+        SqlUnicodeString,
+        SqlInt,
+        SqlDecimal,
+        SqlFloat,
+        SqlDouble,
+        SqlDateTime
+    }
+
+    /// <summary>
+    /// Input controls that report fields are shown with (ControlTypeToDisplay).
+    /// </summary>
+    internal enum InputWidgetType
+    {
+        TextBox,
+        Calendar
+    }
+}
