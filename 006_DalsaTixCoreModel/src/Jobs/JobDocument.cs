@@ -66,13 +66,26 @@ namespace DalsaTix.Core.Model.Jobs {
 		public ProcessIdentity DocumentUploadProcess { get; set; }
 
 		/// <summary>
-		/// DocumentType, RuleData and DocumentUploadProcess start non-null, though a caller or
+		/// The identity of this document in the job (its instance).
+		/// </summary>
+		[DataMember]
+		public JobDocumentIdentity JobDocumentIdentity { get; set; }
+
+		[DataMember]
+		public DocumentSet.DocumentSetDocTypeFieldCollection Fields { get; set; }
+
+		[DataMember]
+		public string Url { get; set; }
+
+		/// <summary>
+		/// DocumentType, RuleData, DocumentUploadProcess and JobDocumentIdentity start non-null, though a caller or
 		/// payload may still set them to null.
 		/// </summary>
 		private void Initialize() {
 			DocumentType = new DocumentTypeIdentity();
 			RuleData = new DocumentProcessRuleData();
 			DocumentUploadProcess = new ProcessIdentity();
+			JobDocumentIdentity = new JobDocumentIdentity();
 		}
 
 		#region Serialization
