@@ -74,9 +74,6 @@ namespace DalsaTix.Core.Model.Activities
         public Enumerations.AllocationAlgorithm AllocationAlgorithm { get; set; }
 
         [DataMember]
-        public CaseProcesses.CaseIdentity AssociatedCase { get; set; }
-
-        [DataMember]
         public DateTime PendingTime { get; set; }
 
         [DataMember]
@@ -153,8 +150,5 @@ namespace DalsaTix.Core.Model.Activities
 
         [DataMember]
         public Server.SLAStatus ActivitySlaStatus { get; set; }
-
-        [DataMember]
-        public WorkQueueDefinitions.WorkQueueDefinitionFieldCollection Fields { get; set; }
     }
 }
