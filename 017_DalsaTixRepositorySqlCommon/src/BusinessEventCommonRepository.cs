@@ -506,7 +506,7 @@ namespace DalsaTix.Repository.SqlCommon
 		private DateTime GetFirstDateOfWeek(DateTime dayInWeek, CultureInfo cultureInfo)
 		{
 
-			DayOfWeek firstDay = cultureInfo.DateTimeFormat.FirstDayOfWeek;
+			System.DayOfWeek firstDay = cultureInfo.DateTimeFormat.FirstDayOfWeek;
 			DateTime firstDayInWeek = dayInWeek.Date;
 			while (firstDayInWeek.DayOfWeek != firstDay)
 				firstDayInWeek = firstDayInWeek.AddDays(-1);

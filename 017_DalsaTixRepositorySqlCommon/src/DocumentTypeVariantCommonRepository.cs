@@ -1882,7 +1882,7 @@ namespace DalsaTix.Repository.SqlCommon
             VariantFieldIdentityCollection fields = new VariantFieldIdentityCollection();
             // Looks up the document type by id only. Throws DocTypeDoesNotExist when it is not
             // found.
-            DocumentType docType = RepositoryFactory.CreateCaptureConfigurationRepository().GetDocumentType(new DocumentTypeIdentity() { Id = docTypeId });
+            DalsaTix.Core.Model.Capture.DocumentType docType = RepositoryFactory.CreateCaptureConfigurationRepository().GetDocumentType(new DocumentTypeIdentity() { Id = docTypeId });
             if (docType != null)
             {
                 DocumentTypeVariant variant = this.GetDocumentTypeVariantUsingNameAndVersion(documentVariantName, variantVersion, docType.Identity);

@@ -167,7 +167,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         // Deserialization runs only when SETTINGS_XML is present and ACTIVITY_TYPE
                         // equals ActivityType.CompositeCapture.
-                        if (!dbReader.IsDBNull(0) && Convert.ToInt16(dbReader.GetColumnValue(2), CultureInfo.InvariantCulture) == ActivityType.CompositeCapture)
+                        if (!dbReader.IsDBNull(0) && Convert.ToInt16(dbReader.GetColumnValue(2), CultureInfo.InvariantCulture) == (short)ActivityType.CompositeCapture)
                             _objCaptureActivitySettings = (CompositeCaptureActivitySettings)XmlConverter.ConvertFromXml(Convert.ToString(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim(), typeof(CompositeCaptureActivitySettings));
 
                         strName = Convert.ToString(dbReader.GetColumnValue(1), CultureInfo.InvariantCulture);

@@ -28,6 +28,12 @@ namespace DalsaTix.Core.Model.Jobs {
             set { jobIdentity = value; }
         }
 
+        /// <summary>
+        /// The id of this instance of the document in the job.
+        /// </summary>
+        [DataMember]
+        public string InstanceId { get; set; }
+
         /// <summary>Returns a string that represents the current object.</summary>
         /// <returns>A string that represents the current object.</returns>
         public override string ToString() {

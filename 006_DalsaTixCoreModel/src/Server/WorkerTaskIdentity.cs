@@ -7,5 +7,8 @@ namespace DalsaTix.Core.Model.Server
     {
         [DataMember]
         public string Id { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
     }
 }
