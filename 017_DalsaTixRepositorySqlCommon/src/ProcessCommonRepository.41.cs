@@ -124,7 +124,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                                 // Any value other than Input, including an unexpected one, is
                                 // reported as an output use.
-                                if (inputOutput == (int)VariableInputOutputType.Input)
+                                if (inputOutput == (int)VariableInputOutput.Input)
                                 {
                                     variableAssociation.Usage = Usage.ActivityServerVariableInput;
                                 }

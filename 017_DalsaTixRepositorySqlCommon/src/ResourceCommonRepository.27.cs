@@ -61,7 +61,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Only database errors are wrapped in the repository error code. Other exceptions
                 // pass through unchanged.
-                throw ExceptionHandler.CreateSystemException(SystemExceptionCodes.REPO_RESOURCE_ERR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.REPO_RESOURCE_ERR, dbEx);
             }
 
             // Reached when the query returns 0, so the result stays false.

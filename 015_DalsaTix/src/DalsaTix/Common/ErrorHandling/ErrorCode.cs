@@ -5430,6 +5430,7 @@ namespace DalsaTix.Common.ErrorHandling
 		DataLibraryError = -2147189866,
 		ThemeExists = -2147189865,
 		ThemePKWarning = -2147189864,
+		REPO_RESOURCE_ERR = -2147189863,
 
 	}
 }
