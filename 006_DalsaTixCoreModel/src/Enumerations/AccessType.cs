@@ -100,6 +100,28 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("AI Rag Search")]
         AIRagSearch,
         [EnumMember]
-        Execute
+        Execute,
+        // Members the repositories (017, 037, 054) name.
+        BusinessData,
+        CaseProcessAccessOnly,
+        Create,
+        Creation,
+        Deploy,
+        Email,
+        ExecuteOrRead,
+        Full,
+        Maintain,
+        Maintenance,
+        Parameter,
+        Process,
+        Project,
+        Read,
+        ReadAcl,
+        ReadWrite,
+        Resource,
+        Start,
+        View,
+        ViewProcess,
+        Write,
     }
 }

@@ -83,6 +83,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] EE_CSS = 12,
         [EnumMember] Stylesheet = 13,
         [EnumMember]
-        CCMPackage = 14
+        CCMPackage = 14,
+        // Members the repositories (017, 037, 054) name.
+        Assembly = 15,
+        ImageAsset = 16,
+        Png = 17,
     }
 }

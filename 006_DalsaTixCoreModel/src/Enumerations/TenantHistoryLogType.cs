@@ -19,6 +19,12 @@ namespace DalsaTix.Core.Model.Enumerations
         UserLog = 4,
         [EnumMember]
         DocumentVolumeLog = 8,
-        All = WorkerTaskLog | AutoActivityLog | UserLog | DocumentVolumeLog
+        All = WorkerTaskLog | AutoActivityLog | UserLog | DocumentVolumeLog,
+        // Members the repositories (017, 037, 054) name.
+        AutoActivity = 16,
+        None = 32,
+        TenantActivityLog = 64,
+        TenantUserLog = 128,
+        WorkerSystemTaskLog = 256,
     }
 }

@@ -20,6 +20,18 @@ namespace DalsaTix.Core.Model.Variables
         /// </summary>
         Document,
         Variable,
-        Page
+        Page,
+        // Members the repositories (017, 037, 054) name.
+        Capture,
+        CaptureDocument,
+        CapturePendingDocument,
+        DocumentData,
+        GlobalCaptureVar,
+        IsCaptureDocument,
+        IsCaptureFolder,
+        ProcessCaptureVar,
+        SynchronizationModule,
+        Unknown,
+        VerificationResults,
     }
 }
