@@ -258,7 +258,7 @@ namespace DalsaTix.Core.Model
                         return fi.GetValue(fi.Name);
                     }
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     //ignore
                 }

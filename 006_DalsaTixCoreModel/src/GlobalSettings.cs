@@ -88,7 +88,7 @@ namespace DalsaTix.Core.Model
                 {
                     return ServerSettings.ServerId;
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (ex is FaultException
                         && DalsaTix.Common.Configuration.ApplicationSettings.IsOnPremiseMultitenantDeployment)
@@ -113,7 +113,7 @@ namespace DalsaTix.Core.Model
 
                                 return serverId;
                             }
-                            catch (Exception)
+                            catch (System.Exception)
                             {
                                 throw;
                             }
@@ -157,7 +157,7 @@ namespace DalsaTix.Core.Model
 
                             return serverId;
                         }
-                        catch (Exception)
+                        catch (System.Exception)
                         {
                             throw;
                         }
@@ -165,7 +165,7 @@ namespace DalsaTix.Core.Model
 
                     return ServerSettings.ServerId;
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     throw;
                 }
@@ -270,7 +270,7 @@ namespace DalsaTix.Core.Model
                 // of failing straight away.
                 if (serverSettingsException != null)
                 {
-                    Exception ex = serverSettingsException;
+                    System.Exception ex = serverSettingsException;
                     serverSettingsException = null;
                     throw ex;
                 }
@@ -1397,7 +1397,7 @@ namespace DalsaTix.Core.Model
             // Throws while the location is null or empty.
             if (string.IsNullOrEmpty(builderInstallLocation))
             {
-                throw new Exception("builderInstallLocation has not been Initialised");
+                throw new System.Exception("builderInstallLocation has not been Initialised");
             }
 
             return builderInstallLocation;
@@ -1967,7 +1967,7 @@ namespace DalsaTix.Core.Model
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 serverSettingsException = ex;
             }
@@ -1989,7 +1989,7 @@ namespace DalsaTix.Core.Model
                     machineDetails = GetMachineDetails();
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 machineDetailsException = ex;
             }
@@ -2304,7 +2304,7 @@ namespace DalsaTix.Core.Model
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 tenantHistorySettingsException = ex;
             }

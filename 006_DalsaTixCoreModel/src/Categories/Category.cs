@@ -197,7 +197,7 @@ namespace DalsaTix.Core.Model.Categories
                 packageLevelElements.WarningsAndErrors.Add(errorSummary);
                 throw ne;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 XpdlImportError errorSummary = new XpdlImportError();
                 errorSummary.FailedReason = " Attributes in Xpdl are not valid";

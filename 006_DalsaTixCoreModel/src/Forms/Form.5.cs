@@ -584,7 +584,7 @@ namespace DalsaTix.Core.Model.Forms
             // insights type.
             if (GetFormControlsBasedOnType(FormControlType.GenerativeAIChat).Any())
             {
-                throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.FormWithChatElement, (Exception)null);
+                throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.FormWithChatElement, (System.Exception)null);
             }
             // Dashboard insights also need at least one chart, table, workload, work queue, tile
             // or job list control.
@@ -598,7 +598,7 @@ namespace DalsaTix.Core.Model.Forms
                                                 GetFormControlsBasedOnType(FormControlType.JobList).Any();
                 if (!doesDashboardControlExists)
                 {
-                    throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.FormHaveNoDashboardElements, (Exception)null);
+                    throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.FormHaveNoDashboardElements, (System.Exception)null);
                 }
             }
         }

@@ -72,7 +72,7 @@ namespace DalsaTix.Core.Model.Licensing
             {
                 saLicClient.Init(new SALicClientOptions() { DebugName = "TaldeRo", Stateless = true });
                 int pnRemaining = 0;
-                Exception exception = null;
+                System.Exception exception = null;
                 // The remaining count and any exception reported by the client are discarded; only
                 // the boolean result decides availability.
                 if (saLicClient.IsFeatureLicenseAvailable(licenseType, ref pnRemaining, ref exception))

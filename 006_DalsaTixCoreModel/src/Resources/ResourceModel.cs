@@ -324,7 +324,7 @@ namespace DalsaTix.Core.Model.Resources
                 // level as well as in resourceXmlNode.
                 identity = XpdlUtilityMethods.SetElementIdentity(resourceXmlNode, packageLevelElements, "Participant");
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // identity still holds the instance created above, because the assignment did not
                 // complete. Its Name and Id are copied before the original exception is rethrown

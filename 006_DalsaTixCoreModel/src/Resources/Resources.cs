@@ -220,7 +220,7 @@ namespace DalsaTix.Core.Model.Resources
           xpdlImportError.ElementName = newElementName;
           packageLevelElements.WarningsAndErrors.Add(xpdlImportError);
         }
-        catch (Exception)
+        catch (System.Exception)
         {
 					// Stays empty when Identity is null, so the name list can get an empty entry
 					// for that node.

@@ -176,7 +176,7 @@ namespace DalsaTix.Core.Model.Server
                             Logger.LogMessage("GetOutstandingWorkerTasks : after calling IsProductVersionCompatible API", LogCategory.DebugWithNoDbLogging);
                         }
                     }
-                    catch(Exception)
+                    catch(System.Exception)
                     {
                         // On any failure, the compatibility flag stays as it was and no tasks are
                         // handed out during this call.
@@ -197,7 +197,7 @@ namespace DalsaTix.Core.Model.Server
                     Logger.LogMessage("GetOutstandingWorkerTasks : if not IsIntegrationServerVersionCompatible then raise event viewer error only once ", LogCategory.DebugWithNoDbLogging);
                     IsUpgradeErrorRaised = true;
                     string productName = Enums.GetEnumDescription(ProductType.IntegrationServer);
-                    throw new Exception(ErrorStrings.GetErrorString(ErrorCode.VersionMissmatch, productName));
+                    throw new System.Exception(ErrorStrings.GetErrorString(ErrorCode.VersionMissmatch, productName));
                 }
                 // this code will run  every poll interval
                 Logger.LogMessage("GetOutstandingWorkerTasks : AutoUpgrade exe which is available at the CoreWorkerService folder should be executed manually to upgrade integration server. ",

@@ -612,7 +612,7 @@ namespace DalsaTix.Core.Model.Synchronous
             {
                 jsonObject = JObject.Parse(json);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.CreateUserException(Errors.JCEInvalidJsonPath, ex, ex.Message);
             }

@@ -441,7 +441,7 @@ namespace DalsaTix.Core.Model.Variables
                         convertedVariableType = SimpleVariableType.Byte;
                         break;
                     default:
-                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidType, (Exception)null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidType, (System.Exception)null);
                 }
             }
 
@@ -525,7 +525,7 @@ namespace DalsaTix.Core.Model.Variables
                     variableType = VariableType.DataObject;
                     break;
                 default:
-                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidType, (Exception)null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidType, (System.Exception)null);
             }
 
             return variableType;

@@ -157,7 +157,7 @@ namespace DalsaTix.Core.Model.Capture.Formatting
                 {
                     AssignFormattedText(formatter, outputDate);
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     // Any formatting failure is reported as the same invalid-date error as finding
                     // no date.

@@ -118,7 +118,7 @@ namespace DalsaTix.Core.Model.Capture.Validation
 								exceptionLog = exceptionLog + "\n" + expression.ErrorMessage;
 						}
 					}
-					catch (Exception)
+					catch (System.Exception)
 					{
 						if (string.IsNullOrEmpty(exceptionLog))
 							exceptionLog = expression.ErrorMessage;

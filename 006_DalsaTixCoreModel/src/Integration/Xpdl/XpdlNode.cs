@@ -525,7 +525,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Any failure while resolving performers is reported with the single label
                 // "Participants", and the original exception is lost.
@@ -582,7 +582,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "TransitionRef");
             }
@@ -636,7 +636,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "SubFlow" + string.Empty +
                     "FormalParameter Mapping ");
@@ -691,7 +691,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                 }
 
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "SubFlow" + string.Empty +
                     "DataMapping");
@@ -746,7 +746,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "SubFlow Variable Mapping ");
             }
@@ -785,7 +785,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "Node Level Lane");
             }
@@ -831,7 +831,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "Node Level TextAnnotation");
             }
@@ -863,7 +863,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     return true;
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "GatewayType");
             }
@@ -941,7 +941,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "SubFlow");
             }
@@ -989,7 +989,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     this.duration = short.Parse(limitNode.InnerText, CultureInfo.InvariantCulture);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "Limit/Priority/Deadline");
             }
@@ -1046,7 +1046,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     return true;
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "Start/End Node");
             }
@@ -1086,7 +1086,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "Performers");
             }
@@ -1151,7 +1151,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
             {
                 throw;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, 
                     "Input/output variables for an activity");
@@ -1260,7 +1260,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "Deadline");
             }
@@ -1312,7 +1312,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     this.NodeType = NodeType.SynchronizationActivity;
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ImportXpdlFailed, null, "TaskManual");
             }

@@ -73,7 +73,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                         }
                         Add(xpdlPool);
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         if (!string.IsNullOrEmpty(xpdlPool.TextPoolId))
                         {

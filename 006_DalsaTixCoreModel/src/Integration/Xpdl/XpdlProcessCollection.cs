@@ -60,7 +60,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                         }
                         processNames += "'" + process.Name + "'";
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         continue;
                     }

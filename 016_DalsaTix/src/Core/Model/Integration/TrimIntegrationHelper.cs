@@ -67,7 +67,7 @@ namespace DalsaTix.Core.Model.Integration
                 // Build SafePathFileName
                 return destinationDirectory + @"\" + destinationFileName;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Act to log the error, wrap the exception, etc. as needed.
                 var fe = ExceptionHandler.ProcessExceptionAsFault(ExceptionHandler.CreateUserException(ErrorCode.AGL_API_INVALID_FILE_NAME, ex, ex.Message), true);
