@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.Common;
 
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Interfaces.Common;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Integration.Model;
 using DalsaTix.Common.Database;
@@ -18,6 +17,14 @@ namespace DalsaTix.Repository.SqlCommon
 {
     public class ClientCommonRepository : BaseRepository, IClientRepository
     {
+        /// <summary>
+        /// Writes one entry to the log, to see that logging from the client service works.
+        /// </summary>
+        public void DoWork()
+        {
+            DalsaTix.Common.Logging.Logger.LogMessage("ClientCommonRepository.DoWork", DalsaTix.Common.Logging.LogCategory.Diagnostic);
+        }
+
         #region ModuleInformation
 
         #region Retrieve Modules

@@ -1,5 +1,3 @@
-using Agility.Common.Logging;
-using Agility.Common.Util;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
@@ -8,33 +6,17 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Variant;
-using DalsaTix.Core.Model.Capture.WebService;
 using DalsaTix.Core.Model.Common;
-using DalsaTix.Core.Model.Contracts;
-using DalsaTix.Core.Model.CustomConnector;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
-using DalsaTix.Core.Model.ImportExport;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Localization;
-using DalsaTix.Core.Model.Operation;
-using DalsaTix.Core.Model.QueueMessages;
 using DalsaTix.Core.Model.SourceControl;
-using DalsaTix.Core.Model.Subscription;
 using DalsaTix.Core.Model.Tags;
-using DalsaTix.Core.Model.UsageDiagnostics;
-using DalsaTix.Core.SDKUtility.Core.Assignments;
-using DalsaTix.Core.SDKUtility.Core.Assignments.RollbackLogData;
 using DalsaTix.Integration.Common.Constants;
 using DalsaTix.Repository.SqlCommon;
-using DalsaTix.Repository.SqlCommon.LocalizationHelpers;
-using DalsaTix.Repository.SqlCommon.SqlCommonHelpers;
-using DalsaTix.Repository.SqlCommon.UsageDiagnostics;
-using DalsaTix.Repository.SqlCommon.XmlHelper;
-using Agility.Shared.Entities;
 using Microsoft.Data.SqlClient;
 using System;
 using System.Collections.Generic;
@@ -48,7 +30,6 @@ using SourceControl = DalsaTix.Core.Model.SourceControl;
 
 namespace DalsaTix.Repository.SqlCommon
 {
-    using SVID = DalsaTix.Core.Model.SourceControl.SourceControlVersionIdentity;
 
     /// <summary>
     /// SqlCommonRepository instance corresponding to the BaseRepository

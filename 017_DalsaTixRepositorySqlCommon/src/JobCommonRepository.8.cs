@@ -7,34 +7,25 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 
 using Agility.Common;
-using Agility.Common.Caching;
-using Agility.Common.Security.CoreExtensions;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.ServiceAgents;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.DocumentSet;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
-using DalsaTix.Core.Model.Folders;
-using DalsaTix.Core.Model.Integrations;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.JobFilters;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Parameters;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Repository;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.Scheduler;
 using DalsaTix.Core.Model.States;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.BusinessCalendars;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
+using JobDocumentCollection = DalsaTix.Core.Model.Jobs.JobDocumentCollection;
 
 #endregion Using
 

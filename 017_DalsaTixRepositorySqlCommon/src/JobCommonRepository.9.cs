@@ -12,26 +12,19 @@ using DalsaTix.Common.Caching;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.ErrorHandling.ErrorObjects;
 using DalsaTix.Common.Utilities;
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Business;
-using DalsaTix.Core.Model.Calendars;
-using DalsaTix.Core.Model.Enums;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.ProcessPackages;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.WorkQueues;
 using DalsaTix.Core.Model.EmbeddedProcesses;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
 
-using ModelHelper = DalsaTix.Common.ModelHelper;
 using StringHelper = DalsaTix.Common.Utilities.StringHelper;
 
 namespace DalsaTix.Repository.SqlCommon
@@ -39,7 +32,7 @@ namespace DalsaTix.Repository.SqlCommon
     /// <summary>
     /// SQL Server specific implementation of the <see cref="IJobRepository"/>
     /// </summary>
-    public partial class JobCommonRepository : Server.Core.Model.Interfaces.Repository.BaseRepository, Server.Core.Model.Interfaces.Repository.IJobRepository
+    public partial class JobCommonRepository : DalsaTix.Core.Model.Interfaces.Repository.BaseRepository, DalsaTix.Core.Model.Interfaces.Repository.IJobRepository
     {
         #region IJobRepository Members
 
@@ -57,7 +50,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (resourceIdentityCollection == null)
                 {
-                    throw ExceptionHandler.CreateSystemException(ErrorCodes.JobIdentifierNotSpecified, null);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.JobIdentifierNotSpecified, null);
                 }
 
                 if (resourceIdentityCollection != null)
@@ -69,7 +62,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // collection throws after the earlier resources have already been deleted.
                         if (string.IsNullOrEmpty(BatchItem.Id))
                         {
-                            throw ExceptionHandler.CreateSystemException(ErrorCodes.AssignedResourceIdNotSpecified, null);
+                            throw ExceptionHandler.CreateSystemException(ErrorCode.AssignedResourceIdNotSpecified, null);
                         }
 
                         string procName = "DELETE FROM LIVE_ACTIVITY_RESOURCE WHERE\r\n" +
@@ -89,7 +82,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
         }
 
@@ -112,12 +105,12 @@ namespace DalsaTix.Repository.SqlCommon
                 // user exceptions that the DbException catch does not wrap.
                 if (!this.IsValidRole(jobId, role))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.InvalidRoleIdentifier, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidRoleIdentifier, null);
                 }
 
                 if (!this.IsValidWorkerResource(associatedResourceId))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.InvalidResourceId, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidResourceId, null);
                 }
 
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
@@ -131,7 +124,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -175,7 +168,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (Exception dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
         }
 
@@ -225,7 +218,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (Exception dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
         }
 
@@ -283,7 +276,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Failures here carry ApplicationException as the error code, not DatabaseError as
                 // in the other purges.
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.ApplicationException, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ApplicationException, dbException);
             }
             return CommaSeparatedJobIds;
         }
@@ -344,12 +337,12 @@ namespace DalsaTix.Repository.SqlCommon
                 if (returnValue == 0)
                 {
                     // Either the item is marked as archiving or worse the item doesn't exist - just to let the Client know whats going on lets throw an exception to let it know whats going on
-                    throw ExceptionHandler.CreateUserException(ErrorCodes.CannotDeleteJob, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.CannotDeleteJob, null);
                 }
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -374,7 +367,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -425,7 +418,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -466,7 +459,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -491,7 +484,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -582,7 +575,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -618,7 +611,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -652,7 +645,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -688,7 +681,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -730,7 +723,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 
@@ -762,7 +755,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
         }
 

@@ -6,30 +6,19 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.Calendars;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.DocumentContainer;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;
-using DalsaTix.Core.Model.Exceptions;
-using DalsaTix.Core.Model.Export;
 using DalsaTix.Core.Model.Lookups;
-using DalsaTix.Core.Model.Preferences;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Queries;
-using DalsaTix.Core.Model.Resolvers;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.ResourceSearch;
 using DalsaTix.Core.Model.Roles;
-using DalsaTix.Core.Model.Skin;
 using DalsaTix.Core.Model.States;
-using DalsaTix.Core.Model.Utilities;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.WebServiceModel;
-using DalsaTix.Core.Model.ZoneApplication;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Util;
 using DalsaTix.Integration.Common;
 using System;
 using System.Collections;
@@ -38,7 +27,6 @@ using System.Data;
 using System.Data.Common;
 using System.Globalization;
 using System.Linq;
-using DBR = DalsaTix.Core.Model.Utilities.DatabaseResources;
 
 namespace DalsaTix.Repository.SqlCommon
 {
@@ -255,7 +243,7 @@ namespace DalsaTix.Repository.SqlCommon
 					catch (UserException ex)
 					{
 						//If map is not released, check for In Development map
-						if (ex.ErrorCode == ErrorCodes.ProcessDoesNotExist)
+						if (ex.ErrorCode == ErrorCode.ProcessDoesNotExist)
 						{
 							ProcessVersion processVersion = this.GetLatestMapVersion(processIdentity, ProcessStatusType.Development, false);
 							processIdentity.Version = processVersion.LatestVersion;
@@ -323,7 +311,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// Database failures leave as a system DatabaseError. Any UserException passes
 				// through, including one raised by the development fallback.
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 		}
 
@@ -385,7 +373,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 
 			return stateIdentityCollection;
@@ -419,7 +407,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{
@@ -503,7 +491,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			return exists;
 		}
@@ -554,7 +542,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{
@@ -604,13 +592,13 @@ namespace DalsaTix.Repository.SqlCommon
 					{
 						// A name with no released version fails here with ProcessDoesNotExist,
 						// even when development rows for it exist.
-						throw ExceptionHandler.CreateSystemException(ErrorCodes.ProcessDoesNotExist, null);
+						throw ExceptionHandler.CreateSystemException(ErrorCode.ProcessDoesNotExist, null);
 					}
 				}
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 
 			return processId;
@@ -647,13 +635,13 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else
                     {
-                        throw ExceptionHandler.CreateSystemException(ErrorCodes.ProcessDoesNotExist, null);
+                        throw ExceptionHandler.CreateSystemException(ErrorCode.ProcessDoesNotExist, null);
                     }
                 }
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -710,7 +698,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{
@@ -762,7 +750,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{
@@ -812,7 +800,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{
@@ -877,7 +865,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 
 			return isUsedAsExceptionMap;
@@ -916,7 +904,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCodes.DatabaseError, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 			catch (UserException)
 			{

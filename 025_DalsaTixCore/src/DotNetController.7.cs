@@ -5,14 +5,9 @@ using System.ServiceModel;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.AIProxy;
 using DalsaTix.Core.Das;
-using DalsaTix.Core.Instrumentation;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Codes;
-using DalsaTix.Core.Model.Instrumentation;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Integration.Common.Errors;
 using DalsaTix.Scripting.DotNetAssembly;
-using Agility.Sdk.Model.Instrumentation;
 using Microsoft.Xrm.Sdk;
 using System.Net.Http;
 
@@ -61,7 +56,7 @@ namespace DalsaTix.Core
                 {
                     if (!ValidateRuleOutputs(parameterMembers, objOutputs, ref listOutputParams, index, isInstanceCreated, clrTypeId, clrMethodId))
                     {
-                        throw new Exception("Number of mapped variables do not match the number of method parameters");
+                        throw new System.Exception("Number of mapped variables do not match the number of method parameters");
                     }
                 }
             }
@@ -631,7 +626,7 @@ namespace DalsaTix.Core
                                 }
                             }
                         }
-                        catch (Exception)
+                        catch (System.Exception)
                         {
                         }
                     }
@@ -728,7 +723,7 @@ namespace DalsaTix.Core
                                     }
                                 }
                             }
-                            catch (Exception)
+                            catch (System.Exception)
                             {
                             }
                             object outputVal = this.GetMemberValue(cmember, objDummyOutputs, memberPath, index);

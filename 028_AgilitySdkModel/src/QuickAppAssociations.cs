@@ -3,25 +3,17 @@ using System.Diagnostics.CodeAnalysis;
 
 
 using Agility.Common;
-using Agility.Common.Interfaces;
-using Agility.Common.Filtering;
 using Agility.Common.Validation;
 
 using Agility.Sdk.Model.Assets;
-using Agility.Sdk.Model.Participants;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Processes;
-using Agility.Sdk.Model.Integration.Transactions;
 using Agility.Sdk.Model.Forms;
-using Agility.Sdk.Model.Assignments;
-using Agility.Sdk.Model.ProcessActivityDefinitions;
 using Agility.Sdk.Model.WorkQueueDefinitions;
-using Agility.Sdk.Model.Enterprise.Operations;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Queries;
 using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.Resources;
-using Agility.Sdk.Model.Quickapps;
 using Agility.Sdk.Model.Integration.GenerativeAI;
 
 namespace
@@ -34,8 +26,8 @@ namespace
     /// compatible.
     /// </summary>
     [DataContract(
-        Name = AgilityDataContractConstants.NameQuickAppAssociations,
-        Namespace = AgilityDataContractConstants.NamespaceSdkModel)]
+        Name = "QuickAppAssociations",
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppAssociations : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppAssociations>
     {
         /// <summary>
@@ -58,45 +50,45 @@ namespace
         }
 
 
-        [DataMember(Name = AgilityDataContractConstants.NameProcess, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Process", Order = 0, IsRequired = false)]
         public ProcessIdentity Process { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameCNJForm, Order=1, IsRequired = false)]
+        [DataMember(Name = "CNJForm", Order=1, IsRequired = false)]
         [SuppressMessage("Microsoft.Naming", "CA1709:Correct spelling in method name", Justification = "ok")]
         [SuppressMessage("Microsoft.Naming", "CA1704:Correct spelling in method name", Justification = "ok")]
         public FormIdentity CNJForm { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameWorkType, Order = 2, IsRequired = false)]
+        [DataMember(Name = "WorkType", Order = 2, IsRequired = false)]
         public WorkQueueDefinitionIdentity WorkType { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameWorkQueueQuery, Order = 3, IsRequired = false)]
+        [DataMember(Name = "WorkQueueQuery", Order = 3, IsRequired = false)]
         public QueryIdentity WorkQueueQuery { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameJobQuery, Order = 4, IsRequired = false)]
+        [DataMember(Name = "JobQuery", Order = 4, IsRequired = false)]
         public QueryIdentity JobQuery { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameApplicationName, Order = 5, IsRequired = false)]
+        [DataMember(Name = "ApplicationName", Order = 5, IsRequired = false)]
         public string ApplicationName { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameHasStates, Order = 6, IsRequired = false)]
+        [DataMember(Name = "HasStates", Order = 6, IsRequired = false)]
         public bool HasStates { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameLandingPage, Order = 7, IsRequired = false)]
+        [DataMember(Name = "LandingPage", Order = 7, IsRequired = false)]
         public FormIdentity LandingPage { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameTakeActivityForms, Order = 8, IsRequired = false)]
+        [DataMember(Name = "TakeActivityForms", Order = 8, IsRequired = false)]
         public FormIdentityCollection TakeActivityForms { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameImage, Order = 9, IsRequired = false)]
+        [DataMember(Name = "Image", Order = 9, IsRequired = false)]
         public AssetIdentity Image { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameDocumentGroups, Order = 10, IsRequired = false)]
+        [DataMember(Name = "DocumentGroups", Order = 10, IsRequired = false)]
         public DocumentGroupIdentityCollection DocumentGroups { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameClassificationGroup, Order = 11, IsRequired = false)]
+        [DataMember(Name = "ClassificationGroup", Order = 11, IsRequired = false)]
         public ClassificationGroupIdentity ClassificationGroup { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameAIAgentProvider, Order = 12, IsRequired = false)]
+        [DataMember(Name = "AIAgentProvider", Order = 12, IsRequired = false)]
         public AIProviderIdentity AIAgentProvider { get; set; }
 
         public ExtensionDataObject ExtensionData { get; set; }
@@ -153,7 +145,7 @@ namespace
                 var groups = this.DocumentGroups.ConvertToCoreModel();
                 // Unlike TakeActivityForms, the core model gets a freshly created collection that
                 // the converted groups are then added to.
-                coreModelQuickAppAssociations.DocumentGroups = new Server.Core.Model.Capture.DocumentGroupIdentityCollection();
+                coreModelQuickAppAssociations.DocumentGroups = new DalsaTix.Core.Model.Capture.DocumentGroupIdentityCollection();
 
                 foreach (var group in groups)
                 {

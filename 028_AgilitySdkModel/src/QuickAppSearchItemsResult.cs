@@ -3,8 +3,6 @@ using System.Security.AccessControl;
 using System.Runtime.Serialization;
 using System.Diagnostics.CodeAnalysis;
 using Agility.Common;
-using Agility.Common.Interfaces;
-using Agility.Common.Filtering;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.CaptureSolutions;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -19,20 +17,20 @@ namespace
     /// summary that matches the type.
     /// </summary>
     [DataContract(
-        Name = AgilityDataContractConstants.NameQuickAppSearchItemResult,
-        Namespace = AgilityDataContractConstants.NamespaceSdkModel)]
+        Name = "QuickAppSearchItemResult",
+        Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class QuickAppSearchItemResult: IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.QuickApps.QuickAppSearchItemResult>
     {
-        [DataMember(Name = AgilityDataContractConstants.NameName, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 0, IsRequired = false)]
         public String Name { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameItemType, Order = 1, IsRequired = false)]
+        [DataMember(Name = "ItemType", Order = 1, IsRequired = false)]
         public Int16 ItemType { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameQuickApp, Order = 2, IsRequired = false)]
+        [DataMember(Name = "QuickApp", Order = 2, IsRequired = false)]
         public QuickAppSummary QuickApp { get; set; }
 
-        [DataMember(Name = AgilityDataContractConstants.NameCaptureSolution, Order = 3, IsRequired = false)]
+        [DataMember(Name = "CaptureSolution", Order = 3, IsRequired = false)]
         public CaptureSolutionSummary CaptureSolution { get; set; }
 
         public ExtensionDataObject ExtensionData { get; set; }
@@ -45,15 +43,15 @@ namespace
             searchResult.ItemType = (DalsaTix.Core.Model.Enumerations.QuickAppType)this.ItemType;
             if(this.QuickApp != null)
             {
-                searchResult.QuickApp = new Server.Core.Model.QuickApps.QuickAppSummary();
+                searchResult.QuickApp = new DalsaTix.Core.Model.QuickApps.QuickAppSummary();
                 searchResult.QuickApp = this.QuickApp.ConvertToCoreModel();
             }
             // Only the solution's id is sent to the core model, and other summary fields are
             // dropped. The Id must be non-null or conversion throws.
             if(this.CaptureSolution != null)
             {
-                searchResult.CaptureSolution = new Server.Core.Model.CaptureSolutions.CaptureSolutionSummary();
-                searchResult.CaptureSolution.Id = new Server.Core.Model.CaptureSolutions.CaptureSolutionIdentity();
+                searchResult.CaptureSolution = new DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionSummary();
+                searchResult.CaptureSolution.Id = new DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionIdentity();
                 searchResult.CaptureSolution.Id = this.CaptureSolution.Id.ConvertToCoreModel();
             }
             return searchResult;
@@ -82,8 +80,8 @@ namespace
     /// Collection contract used to send a list of search results in one message.
     /// </summary>
     [CollectionDataContract(
-    Namespace = AgilityDataContractConstants.NamespaceSdkModel,
-    Name = AgilityDataContractConstants.NameQuickAppSearchItemResultCollection)]
+    Namespace = "http://www.galtarix.com/agility/services/sdk",
+    Name = "QuickAppSearchItemResultCollection")]
     public class QuickAppSearchItemResultCollection : BaseCollection<QuickAppSearchItemResult, DalsaTix.Core.Model.QuickApps.QuickAppSearchItemResult>
     {
     }

@@ -7,14 +7,14 @@ namespace Galtarix.CEBPM.ProcessingService.Core
         /// <summary>
         /// Hepler method that saves Tiff with given configuration
         /// </summary>
-        public static void SaveTiff(this ImageFile image, System.IO.Stream outStream, bool withCompression, int jpegQuality)
+        public static void SaveTiff(this ImageFile image, System.IO.Stream outStream, bool withCompression, int jpegQuality = 75)
         {
             // Without compression, the JPEG quality argument is ignored.
-            TiffCompression compression = TiffCompression.None;
+            TiffCompression compression = TiffCompression.NoCompression;
             if(withCompression)
             {
                 // One-bit images use CCITT Group 4; every other depth uses JPEG.
-                compression = image.ColorDepth == 1 ? TiffCompression.Ccitt4Group : TiffCompression.Jpeg;
+                compression = image.ColorDepth == 1 ? TiffCompression.Group4 : TiffCompression.Jpeg;
             }
 
             ITiffCompressionSettings compressionSettings = CompressionSettings.Tiff.WithCompression(compression);
@@ -24,7 +24,7 @@ namespace Galtarix.CEBPM.ProcessingService.Core
                 compressionSettings = compressionSettings.WithJpegQuality(jpegQuality);
             }
 
-            image.Save(outStream, RepositoryImageFormat.TIFF, compressionSettings);
+            image.Save(outStream, RepositoryImageFormat.Tiff, compressionSettings);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.Fields;
 using Galtarix.CEBPM.Server.Repository.ProjectManager;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Extension;
 using Galtarix.CEBPM.Server.Repository.SqlCommon.Validation;
@@ -92,7 +91,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
             {
                 // Only NullReferenceException is translated; other exceptions from the manager or
                 // validator pass through unchanged.
-                throw ExceptionHandlerWrapper.CreateUserException(ErrorCodes.ProjectCorrupt, nullReferenceException);
+                throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ProjectCorrupt, nullReferenceException);
             }
             return UpdatedDocumentGroup;
         }

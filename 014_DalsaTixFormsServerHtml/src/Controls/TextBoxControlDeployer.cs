@@ -6,9 +6,7 @@ using DalsaTix.Common;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Controllers;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
@@ -131,7 +129,7 @@ namespace DalsaTix.FormsServer.Html.Controls
         /// <param name="formOutput">the outputted form</param>
         /// <param name="control">the formcontrol to process</param>        
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1726:UsePreferredTerms", MessageId = "Flag", Justification = "ok")]
-        protected override void DeployVisibleStateWithHiddenFlag(Server.FormsServer.Html.Deployer.DeployerOutput formOutput, FormControl control)
+        protected override void DeployVisibleStateWithHiddenFlag(DalsaTix.FormsServer.Html.Deployer.DeployerOutput formOutput, FormControl control)
         {
             //deploy the correct state
             DeployVisibleAndHiddenStateWithHiddenFlag(formOutput, control);

@@ -170,7 +170,7 @@ namespace DalsaTix.FormsServer.Html.Header
                     // action type becomes one event deployer.
                     if (act.Identity.ActionType != FormActionType.ExecuteStoredProcedure)
                     {
-                        Events.Add(FormEventDeployerFactory.CreateFormEventDeployer(act.Identity.ActionType, act, sqlQuery: null, form: Form, formTargetDevice: formTargetDevice, formActionPreview: null, sessionVariables: SessionVariables));
+                        Events.Add(FormEventDeployerFactory.CreateFormEventDeployer(act.Identity.ActionType, act, null, Form, formTargetDevice, null, SessionVariables));
                     }
                 }
             }
@@ -201,7 +201,7 @@ namespace DalsaTix.FormsServer.Html.Header
                 {
                     // Columns always deploy in Preview mode with an empty folder, whatever
                     // deployMode the header was given.
-                    var columnOutput = col.Deploy(string.Empty, DeployMode.Preview, sessionVariables, isDefaultSite, null, TargetDeviceForm);
+                    var columnOutput = col.Deploy(string.Empty, DeployMode.Preview, sessionVariables, isDefaultSite, null, TargetDeviceForm, false);
                     formColumnoutput.ClientSideCode.AddToTemplate(columnOutput.ClientSideCode.Template);
                     formColumnoutput.ClientSideCode.AddToVariable(columnOutput.ClientSideCode.Variable);
 

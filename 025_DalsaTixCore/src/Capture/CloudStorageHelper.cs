@@ -6,11 +6,8 @@ using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Azure;
-using DalsaTix.Core.Properties;
-using DalsaTix.Core.Utilities;
 using DalsaTix.Integration.Common.Xml;
 using Galtarix.CEBPM.DataLayer;
-using Galtarix.CEBPM.DataLayer.Api.Cloud;
 
 
 namespace DalsaTix.Core.Capture
@@ -62,7 +59,7 @@ namespace DalsaTix.Core.Capture
           }
         }
       }
-      catch (Exception exception1)
+      catch (System.Exception exception1)
       {
         // The literal text "BlobName" is logged, not the blob's actual name.
         Logger.Log(LogMessage.BlobUploadFailed, LogCategory.Error, new[] { "BlobName", exception1.Message });
@@ -93,7 +90,7 @@ namespace DalsaTix.Core.Capture
           }
         }
       }
-      catch (Exception exception1)
+      catch (System.Exception exception1)
       {
         Logger.Log(LogMessage.BlobUploadFailed, LogCategory.Error, new[] { "BlobName", exception1.Message });
         throw;
@@ -159,7 +156,7 @@ namespace DalsaTix.Core.Capture
           }
         }
       }
-      catch (Exception exception1)
+      catch (System.Exception exception1)
       {
         // If any download fails the whole export fails, and no partial collection is returned.
         Logger.Log(LogMessage.BlobExportFailed, LogCategory.Error, new[] { exception1.Message });
@@ -205,7 +202,7 @@ namespace DalsaTix.Core.Capture
               }
               return blobData;
           }
-          catch (Exception exception1)
+          catch (System.Exception exception1)
           {
               Logger.Log(LogMessage.BlobExportFailed, LogCategory.Error, new[] { blobIdentity.BlobId.ToString(), exception1.Message });
               throw;

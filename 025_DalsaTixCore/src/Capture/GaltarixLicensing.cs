@@ -1,8 +1,6 @@
-using DalsaTix.Core.MessageConnectorService;
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.TestingService2;
-using DalsaTix.Core.ConfigurationService2;
-using DalsaTix.Core.Native;
-using base64Binary = DalsaTix.Core.MessageConnectorService.base64Binary;
+using base64Binary = DalsaTix.Core.Worker.ConnectorService.base64Binary;
 
 namespace DalsaTix.Core.Capture
 {

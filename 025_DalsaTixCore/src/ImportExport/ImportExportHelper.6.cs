@@ -5,29 +5,17 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Forms;
-using DalsaTix.Core.Imports.Xml;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Import;
-using DalsaTix.Core.Model.Content;
-using DalsaTix.Core.Model.Dashboard;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Event;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.GlobalMessages;
-using DalsaTix.Core.Model.GlobalSettings;
-using DalsaTix.Core.Model.History;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Scheduler;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Sharepoint;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.Webhook;
-using DalsaTix.Core.Model.Xml.Content;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Server;
-using DalsaTix.Core.XmlExport.Xml;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -273,7 +261,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.RegularExpressions.Add(spaPackageImportError);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<RegularExpressionIdentity> spaPackageImportError = new SpaPackageItemImportError<RegularExpressionIdentity>();
                     spaPackageImportError.Identity = new RegularExpressionIdentity { Id = regularExpression.Identity.Id, Name = regularExpression.Identity.Name };
@@ -346,7 +334,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.CaptureControlLayouts.Add(spaPackageImportError);
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     SpaPackageItemImportError<CaptureControlLayoutIdentity> spaPackageImportError = new SpaPackageItemImportError<CaptureControlLayoutIdentity>();
                     spaPackageImportError.Identity = new CaptureControlLayoutIdentity { Id = captureControlLayout.Identity.Id, Name = captureControlLayout.Identity.Name };
@@ -420,7 +408,7 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportResult.ImportConnections.Add(spaPackageImportError);
                     }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // for other Exceptions, don't throw - handled gracefully
                 SpaPackageItemImportError<ImportConnectionIdentity> spaPackageImportError = new SpaPackageItemImportError<ImportConnectionIdentity>();

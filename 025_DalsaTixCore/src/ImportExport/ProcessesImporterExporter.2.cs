@@ -9,10 +9,6 @@ using DalsaTix.Common;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Assets;
 using DalsaTix.Core.Categories;
-using DalsaTix.Core.Collections.Generic;
-using DalsaTix.Core.Common;
-using DalsaTix.Core.DocumentTypes;
-using DalsaTix.Core.Formatters;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Assets;
@@ -20,29 +16,17 @@ using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.DocumentExchange;
-using DalsaTix.Core.Model.DocumentExchange.Procedures;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Core.Model.Interfaces.Repository;
-using DalsaTix.Core.Model.Json.Imports.Accounts;
-using DalsaTix.Core.Model.Json.Imports.BusinessRules;
-using DalsaTix.Core.Model.Json.Imports.Categories;
-using DalsaTix.Core.Model.Json.Imports.DocumentTypes;
-using DalsaTix.Core.Model.Json.Imports.Formatters;
-using DalsaTix.Core.Model.Json.Imports.Lookups;
-using DalsaTix.Core.Model.Json.Imports.Processes;
 using DalsaTix.Core.Model.Lookups;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.ProcessDefinition;
-using DalsaTix.Core.ProcessDefinition.Nodes;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Processes.DocumentTypes;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Variables;
 using DalsaTix.Integration.Common.Xml;
@@ -54,8 +38,6 @@ namespace DalsaTix.Core.ImportExport
 {
 	public partial class ProcessesImporterExporter : IXmlConvertible
 	{
-		private ResourceIdentity resource;
-
 		/// <summary>
 		/// Collects every formatter referenced by capture fields into the caller's collection,
 		/// skipping fields with no formatter or a blank formatter Id. Does nothing when either

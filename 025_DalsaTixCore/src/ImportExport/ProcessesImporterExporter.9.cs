@@ -13,28 +13,17 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Resources;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.Agreements;
 using DalsaTix.Core.Capture;
-using DalsaTix.Core.CaptureDocuments;
 using DalsaTix.Core.Categories;
-using DalsaTix.Core.Connectors;
-using DalsaTix.Core.Metadata;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.DistributedLearning;
 using DalsaTix.Core.Model.Capture.Export;
-using DalsaTix.Core.Model.Capture.Imaging;
 using DalsaTix.Core.Model.Capture.Projects;
 using DalsaTix.Core.Model.Capture.Validation;
-using DalsaTix.Core.Model.Cases;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Connectors;
 using DalsaTix.Core.Model.Constants;
-using DalsaTix.Core.Model.Design;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Folders;
 using DalsaTix.Core.Model.Navigation;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Package;
@@ -43,27 +32,15 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Server.Filter;
-using DalsaTix.Core.Model.Tasks;
-using DalsaTix.Core.Model.Traits;
-using DalsaTix.Core.Model.UI;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Core.Model.WorkQueues;
-using DalsaTix.Core.Modeling;
 using DalsaTix.Core.Nodes;
-using DalsaTix.Core.OData;
-using DalsaTix.Core.Presentation;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.PTCaptureRegions;
 using DalsaTix.Core.Resource;
-using DalsaTix.Core.Roles;
 using DalsaTix.Core.Rules;
 using DalsaTix.Core.Scripting;
-using DalsaTix.Core.Search;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.WorkQueueDefinitions;
-using DalsaTix.Integration.DB.Interface;
 using DalsaTix.Integration.Model;
 using Galtarix.TaldeRo.Install.Common;
 
@@ -135,7 +112,7 @@ namespace DalsaTix.Core.ImportExport
                 {
                     captureImportResults.AddRange(captureConfigurationWriter.Import(captureDataExport));
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     var captureImportResult = new CaptureImportResult();
                     captureImportResult.ResultType = ImportResultType.Error;
@@ -155,7 +132,7 @@ namespace DalsaTix.Core.ImportExport
                 {
                     captureImportResults.AddRange(captureConfigurationWriter.Import(captureDataExport));
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     var captureImportResult = new CaptureImportResult();
                     captureImportResult.ResultType = ImportResultType.Error;

@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using DalsaTix.Common.CaptureContext;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Core.MessageConnectorService;
+using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.MessageConnector;
-using DalsaTix.Core.Model.Workflow;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 
 namespace DalsaTix.Core.MessageConnector
@@ -179,7 +178,7 @@ namespace DalsaTix.Core.MessageConnector
                 }
 
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 this.SetLastError(e.ToString(), true);
                 throw;
@@ -304,7 +303,7 @@ namespace DalsaTix.Core.MessageConnector
                     importCaptureObjects.AddRange(importCaptureObjectsWithDocuments);
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 this.SetLastError(e.Message, true);
                 throw;
@@ -475,7 +474,7 @@ namespace DalsaTix.Core.MessageConnector
                 }
 
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 this.SetLastError(e.ToString(), true);
                 throw;

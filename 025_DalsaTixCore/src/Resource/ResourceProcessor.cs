@@ -5,13 +5,11 @@ namespace DalsaTix.Core.Resource
     using DalsaTix.Common.Audit;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Notifications;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Audit;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Audit;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Security;
     using DalsaTix.Core.Personas;

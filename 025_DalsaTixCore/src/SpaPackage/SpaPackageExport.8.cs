@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Server;
-using DalsaTix.Scripting.Runtime;
 using Category = DalsaTix.Core.Model.Categories.Category;
 using Site = DalsaTix.Core.Model.Forms.Site;
 
@@ -30,7 +29,7 @@ namespace DalsaTix.Core.SpaPackage
     /// is suppressed.
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required")]
-    public class SpaPackageExport
+    public partial class SpaPackageExport
     {
         /// <summary>
         /// Export categorios package.

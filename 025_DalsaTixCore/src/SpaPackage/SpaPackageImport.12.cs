@@ -6,49 +6,24 @@ using System.Linq;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
-using DalsaTix.Common.Serialization;
 using DalsaTix.Core.BusinessRules;
 using DalsaTix.Core.Categories;
-using DalsaTix.Core.Components;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.ImportExport;
-using DalsaTix.Core.IntegrationFramework;
-using DalsaTix.Core.IntegrationFramework.BPM;
-using DalsaTix.Core.ManagementPortal;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Authentication;
-using DalsaTix.Core.Model.Authentication.Configuration;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Forms;
-using DalsaTix.Core.Model.GlobalSettings;
-using DalsaTix.Core.Model.IntegrationFramework;
-using DalsaTix.Core.Model.IntegrationFramework.BPM;
-using DalsaTix.Core.Model.IntegrationFramework.Package;
-using DalsaTix.Core.Model.IntegrationFramework.Solution;
-using DalsaTix.Core.Model.ObjectAttributes;
-using DalsaTix.Core.Model.PeopleDirectoryRegistration;
-using DalsaTix.Core.Model.ProcessVariant;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Queues;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Solutions;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.Subscriber;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Model.Varibles;
-using DalsaTix.Core.Model.Views;
-using DalsaTix.Core.Model.WorkAssignment;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.ProcessVariants;
 using DalsaTix.Core.Resource;
-using DalsaTix.Core.Roles;
-using DalsaTix.Core.UI.ClassLibrary.ControlLibrary.AuthenticationModesControl;
-using DalsaTix.Core.UI.ClassLibrary.ControlLibrary.LogMessages.LogMessagesList;
 using DalsaTix.Core.Users;
 using Newtonsoft.Json;
 
@@ -60,21 +35,6 @@ namespace DalsaTix.Core.SpaPackage
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required")]
     public partial class SpaPackageImport
     {
-        /// <summary>
-        ///     The importExportHelper member.
-        /// </summary>
-        private ImportExportHelper importExportHelper;
-
-        /// <summary>
-        ///     The imported categories member.
-        /// </summary>
-        private ImportedElementsCollection importedCategories;
-
-        /// <summary>
-        ///     The imported resources member.
-        /// </summary>
-        private ImportedElementsCollection importedResources;
-
         /// <summary>
         /// Creates or modify existing category.
         /// </summary>
@@ -224,7 +184,7 @@ namespace DalsaTix.Core.SpaPackage
                                     importedCategoryItem.OriginalElementName = importedCategoryItem.ExistingElementName = addedCategory.Name;
                                     importedCategoryItem.Valid = true;
                                 }
-                                catch (Exception ex)
+                                catch (System.Exception ex)
                                 {
                                     SpaPackageItemImportError<CategoryIdentity> importWarning = new SpaPackageItemImportError<CategoryIdentity>();
                                     importWarning.Identity = new CategoryIdentity();
@@ -400,7 +360,7 @@ namespace DalsaTix.Core.SpaPackage
                             }
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         importedResource.OriginalElementId = portalResource.Identity.Id;
                         importedResource.OriginalElementName = portalResource.Identity.Name;
@@ -576,7 +536,7 @@ namespace DalsaTix.Core.SpaPackage
                             spaPackageImportResult.Resources.Add(resourceImportError);
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         SpaPackageItemImportError<ResourceIdentity> importWarning = new SpaPackageItemImportError<ResourceIdentity>();
                         importWarning.Identity = new ResourceIdentity() { Id = portalResource.Identity.Id, Name = portalResource.Identity.Name };

@@ -5,7 +5,6 @@ using System.Web;
 using Agility.Common.Validation;
 using DalsaTix.Azure.Common;
 using DalsaTix.Common;
-using DalsaTix.Common.Annotations;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.Logging;
@@ -21,7 +20,6 @@ using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Logging;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.StateMachines;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Scripting;
@@ -503,11 +501,11 @@ namespace DalsaTix.Core.Tenants
         [System.Diagnostics.CodeAnalysis.SuppressMessage(
             "Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate",
             Justification = "this cannot be a property")]
-        public TransformationServer GetTransformationServerInstanceToPollCaptureActivity(TransServerNodeSyncType transServerNodeSyncType)
+        public Model.Server.TransformationServer GetTransformationServerInstanceToPollCaptureActivity(TransServerNodeSyncType transServerNodeSyncType)
         {
             // Reads through a transaction so the repository's choice of server commits as one
             // unit. If no server is chosen, null is returned.
-            TransformationServer transformationServer = null;
+            Model.Server.TransformationServer transformationServer = null;
 
             using (TransactionScope transactionScope = TransactionFactory.CreateTransaction())
             {
@@ -527,11 +525,11 @@ namespace DalsaTix.Core.Tenants
         /// </summary>
         /// <param name="listToExclude">List of transformation server's to exclude</param>
         /// <param name="transServerNodeSyncType"></param>
-        public TransformationServer GetTransformationServerInstanceToPollCaptureActivityWithListToExclude(ICollection<TransformationServer> listToExclude, TransServerNodeSyncType transServerNodeSyncType)
+        public Model.Server.TransformationServer GetTransformationServerInstanceToPollCaptureActivityWithListToExclude(ICollection<Model.Server.TransformationServer> listToExclude, TransServerNodeSyncType transServerNodeSyncType)
         {
             // listToExclude is passed through unchecked; the repository decides how a null or
             // empty list is treated.
-            TransformationServer transformationServer = null;
+            Model.Server.TransformationServer transformationServer = null;
 
             using (TransactionScope transactionScope = TransactionFactory.CreateTransaction())
             {

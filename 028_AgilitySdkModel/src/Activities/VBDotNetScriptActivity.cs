@@ -7,7 +7,6 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Nodes;
 using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Variables;
-using Agility.Sdk.Model.Enumerations;
 using CoreNode = DalsaTix.Core.Model.Nodes.Node;
 using CoreVBDotNetScriptActivity = DalsaTix.Core.Model.Activities.VBDotNetScriptActivity;
 
@@ -122,7 +121,7 @@ namespace Agility.Sdk.Model.Activities
         {
             // The factory builds a core node of the type in NodeType and the base conversion fills
             // it; the cast below fails if NodeType was changed.
-            CoreNode coreNode = NodeFactory.CreateNode((Server.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
+            CoreNode coreNode = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
             // This instance is replaced on the next line, so only the factory-built node is
             // returned.
             var returnObject = new CoreVBDotNetScriptActivity(this.Process.ConvertToCoreModel());

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Common.Collection;
 
 using CoreModel = DalsaTix.Core.Model;
 using CoreModelObject = DalsaTix.Core.Model.Capture.CaptureStorageSettings;
@@ -11,7 +10,7 @@ namespace Agility.Sdk.Model.Capture
 	/// <summary>
 	/// Contains the lists of capture configuration options
 	/// </summary>
-	[DataContract(Namespace = Constants.NAMESPACE, Name = "CaptureStorageSettings")]
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "CaptureStorageSettings")]
     public class CaptureStorageSettings : IExtensibleDataObject, ICoreModelConvertible<CoreModelObject>
     {
         #region Properties

@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Capture;
-using Agility.Sdk.Model.Custom.ConverterExtensions.Server;
-using DalsaTix.Core.Model.Collections;
 using CoreInterface = DalsaTix.Core.Model.Capture;
 
 namespace Agility.Sdk.Model.Capture
@@ -10,8 +8,8 @@ namespace Agility.Sdk.Model.Capture
     /// Typed collection of FieldGroupSummary, paired with the core FieldGroupSummary type for
     /// conversion.
     /// </summary>
-    [CollectionDataContract(Name = "FieldGroupSummaryCollection", Namespace = Namespaces.SdkObjectNamespace)]
-    public class FieldGroupSummaryCollection : BaseCollection<FieldGroupSummary, Server.Core.Model.Capture.FieldGroupSummary>
+    [CollectionDataContract(Name = "FieldGroupSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FieldGroupSummaryCollection : BaseCollection<FieldGroupSummary, DalsaTix.Core.Model.Capture.FieldGroupSummary>
     {
         public FieldGroupSummaryCollection()
         {

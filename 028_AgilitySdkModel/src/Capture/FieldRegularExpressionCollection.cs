@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Capture;
-using DalsaTix.Core.Model.Collections;
 using CoreApi = DalsaTix.Core.Model.Capture.Api;
 using CoreInterface = DalsaTix.Core.Model.Capture;
 
@@ -10,8 +9,8 @@ namespace Agility.Sdk.Model.Capture
     /// Typed collection of FieldRegularExpression, paired with the core FieldRegularExpression type
     /// for conversion.
     /// </summary>
-    [CollectionDataContract(Name = "FieldRegularExpressionCollection", Namespace = Namespaces.SdkObjectNamespace)]
-    public class FieldRegularExpressionCollection : BaseCollection<FieldRegularExpression, Server.Core.Model.Capture.FieldRegularExpression>
+    [CollectionDataContract(Name = "FieldRegularExpressionCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FieldRegularExpressionCollection : BaseCollection<FieldRegularExpression, DalsaTix.Core.Model.Capture.FieldRegularExpression>
     {
         public FieldRegularExpressionCollection()
         {

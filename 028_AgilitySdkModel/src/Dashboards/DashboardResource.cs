@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Runtime.Serialization;
 
-using Agility.Common.Interfaces.SessionManager;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.WorkQueueDefinitions;
@@ -16,7 +15,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Class for Resource Type Dashboard Entity.
     /// </summary>
-    [DataContract(Namespace = Constants.DataContractNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardResource : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Dashboards.DashboardResourcesEntity>
     {
         #region Constructors
@@ -126,7 +125,7 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Strongly-typed Collection of Dashboard Resources.
     /// </summary>
-    [CollectionDataContract(Namespace = Constants.DataContractNamespace)]
+    [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DashboardResourceCollection : BaseCollection
         <DashboardResource, DalsaTix.Core.Model.Dashboards.DashboardResourcesEntity>
     { }

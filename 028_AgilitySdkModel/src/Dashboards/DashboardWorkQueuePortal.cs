@@ -10,83 +10,83 @@ namespace Agility.Sdk.Model.Dashboards
     /// <summary>
     /// Represents a work queue portal dashboard.
     /// </summary>
-    [DataContract(Name = ModelConstants.DashboardWorkQueuePortal, Namespace = ModelConstants.SdkNamespace)]
-    public class DashboardWorkQueuePortal : WorkQueueControl, IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Forms.Controls.FormControl>
+    [DataContract(Name = "DashboardWorkQueuePortal", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class DashboardWorkQueuePortal : WorkQueueControl, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Controls.FormControl>
     {
         #region Properties
 
         /// <summary>
         /// Gets or sets whether to use the activity name in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseActivityName, Order = 1, IsRequired = false)]
+        [DataMember(Name = "UseActivityName", Order = 1, IsRequired = false)]
         public bool UseActivityName { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the activity type in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseActivityType, Order = 2, IsRequired = false)]
+        [DataMember(Name = "UseActivityType", Order = 2, IsRequired = false)]
         public bool UseActivityType { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use case task only setting in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseCaseTaskOnly, Order = 3, IsRequired = false)]
+        [DataMember(Name = "UseCaseTaskOnly", Order = 3, IsRequired = false)]
         public bool UseCaseTaskOnly { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the activity priority in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UsePriority, Order = 4, IsRequired = false)]
+        [DataMember(Name = "UsePriority", Order = 4, IsRequired = false)]
         public bool UsePriority { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use assigned to setting in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseAssignedTo, Order = 5, IsRequired = false)]
+        [DataMember(Name = "UseAssignedTo", Order = 5, IsRequired = false)]
         public bool UseAssignedTo { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the activity SLA in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseActivitySLA, Order = 6, IsRequired = false)]
+        [DataMember(Name = "UseActivitySLA", Order = 6, IsRequired = false)]
         [SuppressMessage("Microsoft.Naming", "CA1709", Justification = "The name should be required")]
         public bool UseActivitySLA { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the job SLA in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseJobSLA, Order = 8, IsRequired = false)]
+        [DataMember(Name = "UseJobSLA", Order = 8, IsRequired = false)]
         [SuppressMessage("Microsoft.Naming", "CA1709", Justification = "The name should be required")]
         public bool UseJobSLA { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the case reference in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseCaseReference, Order = 9, IsRequired = false)]
+        [DataMember(Name = "UseCaseReference", Order = 9, IsRequired = false)]
         public bool UseCaseReference { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the case job id in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseJobId, Order = 10, IsRequired = false)]
+        [DataMember(Name = "UseJobId", Order = 10, IsRequired = false)]
         public bool UseJobId { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the job state in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseJobState, Order = 11, IsRequired = false)]
+        [DataMember(Name = "UseJobState", Order = 11, IsRequired = false)]
         public bool UseJobState { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the number of activities in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UseNumberOfActivities, Order = 11, IsRequired = false)]
+        [DataMember(Name = "UseNumberOfActivities", Order = 11, IsRequired = false)]
         public bool UseNumberOfActivities { get; set; }
 
         /// <summary>
         /// Gets or sets whether to use the page size in this dashboard.
         /// </summary>
-        [DataMember(Name = ModelConstants.UsePageSize, Order = 12, IsRequired = false)]
+        [DataMember(Name = "UsePageSize", Order = 12, IsRequired = false)]
         public bool UsePageSize { get; set; }
 
         #endregion
@@ -99,11 +99,11 @@ namespace Agility.Sdk.Model.Dashboards
         /// <returns>Core entity</returns>
         [SuppressMessage("Microsoft.Performance",
             "CA1804:RemoveUnusedLocals", MessageId = "coreModelWorkQueueControl", Justification = "Temparaly suprressing")]
-        public override Server.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
             // The core object is created directly as the dashboard portal type, so the server
             // receives the derived type and can read the Use flags set at the end of this method.
-            var coreModelWorkQueueControl = new Server.Core.Model.Dashboards.DashboardWorkQueuePortal
+            var coreModelWorkQueueControl = new DalsaTix.Core.Model.Dashboards.DashboardWorkQueuePortal
                                   {
                                       Id = Id,
                                       Name = Name,
@@ -120,7 +120,7 @@ namespace Agility.Sdk.Model.Dashboards
                                       BorderColor = BorderColor,
                                       BorderWidth = BorderWidth,
                                       Font = Font.ConvertToCoreModel(),
-                                      BorderStyle = (Server.Core.Model.Enumerations.BorderStyle)((int)BorderStyle),
+                                      BorderStyle = (DalsaTix.Core.Model.Enumerations.BorderStyle)((int)BorderStyle),
                                   };
 
             // Nested settings are converted only when present; a null here leaves the core
@@ -181,7 +181,7 @@ namespace Agility.Sdk.Model.Dashboards
             // Sort column and order are also mapped by integer value; a value with no matching
             // core member still casts and is carried through unchecked.
             coreModelWorkQueueControl.SortColumn = (WorkQueueColumn)((int)SortColumn);
-            coreModelWorkQueueControl.SortOrder = (Server.Core.Model.Enumerations.SortOrder)((int)SortOrder);
+            coreModelWorkQueueControl.SortOrder = (DalsaTix.Core.Model.Enumerations.SortOrder)((int)SortOrder);
             coreModelWorkQueueControl.AllowAnyResourceSelection = AllowAnyResourceSelection;
             coreModelWorkQueueControl.AllowSubordinateResourceSelection = AllowSubordinateResourceSelection;
             coreModelWorkQueueControl.SubordinateLevel = (SubordinateLevel)((int)SubordinateLevel);
@@ -249,7 +249,7 @@ namespace Agility.Sdk.Model.Dashboards
         /// Converts from Core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public override void ConvertFromCoreModel(Server.Core.Model.Forms.Controls.FormControl coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Controls.FormControl coreModelObject)
         {
             // A null argument is rejected before the cast, so the null handling below concerns
             // only the wrong type.
@@ -258,7 +258,7 @@ namespace Agility.Sdk.Model.Dashboards
             // The "as" cast yields null when the core control is some other control type rather
             // than a dashboard portal, and the base conversion and the flag reads below then
             // receive that null.
-            var coreModelObjectWorkQueueControl = coreModelObject as Server.Core.Model.Dashboards.DashboardWorkQueuePortal;
+            var coreModelObjectWorkQueueControl = coreModelObject as DalsaTix.Core.Model.Dashboards.DashboardWorkQueuePortal;
 
             // The inherited work queue values are filled in by the base class before the
             // dashboard-only flags are read.

@@ -5,13 +5,12 @@ namespace Agility.Sdk.Model.Email
     using System.Runtime.Serialization;
 
     using Agility.Common.Validation;
-    using Agility.Sdk.Model.Enumerations;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
     /// <summary>
     /// Server settings for Email Step.
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "EmailServerSettings")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "EmailServerSettings")]
     public class EmailServerSettings : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Email.EmailServerSettings>
     {
         private string smtpServerName;

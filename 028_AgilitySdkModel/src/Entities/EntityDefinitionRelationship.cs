@@ -2,17 +2,15 @@ namespace Agility.Sdk.Model.Entities
 {
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Entities;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.TimedBlocks;
     using System.Runtime.Serialization;
 
     /// <summary>
     /// Represents the Relationship for an  Entity Definition
     /// </summary>
-    [DataContract(Name = DataContractConstants.EntityDefinitionRelationship, Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class EntityDefinitionRelationship : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Entities.EntityDefinitionRelationship>
+    [DataContract(Name = "EntityDefinitionRelationship", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class EntityDefinitionRelationship : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Entities.EntityDefinitionRelationship>
     {
         /// <summary>
         /// The extension data object value.
@@ -44,26 +42,26 @@ namespace Agility.Sdk.Model.Entities
         /// <summary>
         /// Defines the from entity id.
         /// </summary>
-        [DataMember(Name = DataContractConstants.FromEntityId, Order = 1, IsRequired = false)]
+        [DataMember(Name = "FromEntityId", Order = 1, IsRequired = false)]
         public string FromEntityId { get; set; }
 
         /// <summary>
         /// Defines the attribute id.
         /// </summary>
-        [DataMember(Name = DataContractConstants.AttributeId, Order = 2, IsRequired = false)]
+        [DataMember(Name = "AttributeId", Order = 2, IsRequired = false)]
         public string AttributeId { get; set; }
 
         /// <summary>
         /// Defines the to entity id.
         /// </summary>
-        [DataMember(Name = DataContractConstants.ToEntityId, Order = 3, IsRequired = false)]
+        [DataMember(Name = "ToEntityId", Order = 3, IsRequired = false)]
         public string ToEntityId { get; set; }
 
         /// <summary>
         /// Defines the relationship type.
         /// </summary>
         /// <value>The relationship type.</value>
-        [DataMember(Name = DataContractConstants.RelationshipType, Order = 4, IsRequired = false)]
+        [DataMember(Name = "RelationshipType", Order = 4, IsRequired = false)]
         public short RelationshipType { get; set; }
 
         /// <summary>
@@ -80,11 +78,11 @@ namespace Agility.Sdk.Model.Entities
         /// Converts to core model.
         /// </summary>
         /// <returns>EntityDefinitionRelationship.</returns>
-        public Server.Core.Model.Entities.EntityDefinitionRelationship ConvertToCoreModel()
+        public DalsaTix.Core.Model.Entities.EntityDefinitionRelationship ConvertToCoreModel()
         {
             // The core type has the same simple name as this class, so it is qualified to avoid
             // resolving to the SDK type.
-            var entityDefinitionRelationship = new Server.Core.Model.Entities.EntityDefinitionRelationship();
+            var entityDefinitionRelationship = new DalsaTix.Core.Model.Entities.EntityDefinitionRelationship();
             entityDefinitionRelationship.FromEntityId = this.FromEntityId;
             entityDefinitionRelationship.AttributeId = this.AttributeId;
             entityDefinitionRelationship.ToEntityId = this.ToEntityId;
@@ -98,7 +96,7 @@ namespace Agility.Sdk.Model.Entities
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Entities.EntityDefinitionRelationship coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Entities.EntityDefinitionRelationship coreModelObject)
         {
             // The argument is checked before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 using System.Security.Cryptography.X509Certificates;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using DalsaTix.Core.Model.AgilityConstant.Constants;
 using DalsaTix.Integration.Model.Integration;
 using System.Xml.Serialization;
 
@@ -12,16 +11,16 @@ namespace Agility.Sdk.Model.Integration
     /// This class does not implement IExtensibleDataObject, so members the contract does not know
     /// are dropped on a round trip.
     /// </summary>
-    [DataContract(Name = "ExchangeFolder ", Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = "ExchangeFolder ", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ExchangeFolder : ICoreModelConvertible<Server.Integration.Model.Integration.ExchangeFolder>
     {
         /// <summary>
         /// Member order starts at 0 here.
         /// </summary>
-        [DataMember(Name = DataContractConstants.FolderId, Order = 0, IsRequired = false)]
+        [DataMember(Name = "FolderId", Order = 0, IsRequired = false)]
         public string FolderId { get; set; }
         
-        [DataMember(Name = DataContractConstants.FolderName, Order = 1, IsRequired = false)]
+        [DataMember(Name = "FolderName", Order = 1, IsRequired = false)]
         public string FolderName { get; set; }
         
         public Server.Integration.Model.Integration.ExchangeFolder ConvertToCoreModel()

@@ -4,15 +4,13 @@ namespace Agility.Sdk.Model.Integration
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.TimedBlocks;
 
     /// <summary>
     /// Contains Identification information related to an Integration Site Association Collection.
     /// </summary>
-    [DataContract(Name = DataContractConstants.IntegrationAssociationIdentity, Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class IntegrationAssociationIdentity : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.Integration.IntegrationAssociationIdentity>
+    [DataContract(Name = "IntegrationAssociationIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class IntegrationAssociationIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity>
     {
         /// <summary>
         /// The instance of ExtensionDataObject.
@@ -36,13 +34,13 @@ namespace Agility.Sdk.Model.Integration
         /// <value>
         /// .Integration Site Id.
         /// </value>
-        [DataMember(Name = DataContractConstants.Id, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Id", Order = 0, IsRequired = false)]
         public string Id { get; set; }
 
         /// <summary>
         /// Gets or sets the Name.
         /// </summary>
-        [DataMember(Name = DataContractConstants.Name, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 1, IsRequired = false)]
         public string Name { get; set; }
 
         /// <summary>
@@ -60,10 +58,10 @@ namespace Agility.Sdk.Model.Integration
         /// Converts to core model.
         /// </summary>
         /// <returns>DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity.</returns>
-        public Server.Core.Model.Integration.IntegrationAssociationIdentity ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity ConvertToCoreModel()
         {
             // A new core object is built on each call. Later changes here do not reach it.
-            Server.Core.Model.Integration.IntegrationAssociationIdentity integrationAssociationIdentity = new Server.Core.Model.Integration.IntegrationAssociationIdentity();
+            DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity integrationAssociationIdentity = new DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity();
             integrationAssociationIdentity.Id = this.Id;
             integrationAssociationIdentity.Name = this.Name;
 
@@ -74,7 +72,7 @@ namespace Agility.Sdk.Model.Integration
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.IntegrationAssociationIdentity coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.IntegrationAssociationIdentity coreModelObject)
         {
             // The argument is checked before any member is read.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

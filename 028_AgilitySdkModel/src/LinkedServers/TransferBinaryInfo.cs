@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.LinkedServers
     /// <summary>
     /// used to hold the transfer binary info.
     /// </summary>
-    [DataContract(Name = "TransferBinaryInfo", Namespace = DataContracts.AgilitySDKNamespace)]
+    [DataContract(Name = "TransferBinaryInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TransferBinaryInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.LinkedServers.TransferBinaryInfo>
     {
         /// <summary>
@@ -88,7 +88,7 @@ namespace Agility.Sdk.Model.LinkedServers
         /// <param name="coreModelObject">the core model object to convert.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.LinkedServers.TransferBinaryInfo coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A null source collection leaves the current mappings unchanged rather than clearing
             // them.
             if (coreModelObject.BinaryMappings != null)

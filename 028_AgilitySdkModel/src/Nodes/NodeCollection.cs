@@ -2,8 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Utilities;
-using Galtarix.TaldeRo.DocumentServices.Dto.KnowledgeBuilder.Nodes;
 
 namespace Agility.Sdk.Model.Nodes
 {
@@ -11,7 +9,7 @@ namespace Agility.Sdk.Model.Nodes
     /// This class is used to support a collection of nodes.
     /// </summary>
     [CollectionDataContract(Name = "NodeCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class NodeCollection : BaseCollection<Node, Server.Core.Model.Nodes.Node>
+    public class NodeCollection : BaseCollection<Node, DalsaTix.Core.Model.Nodes.Node>
     {
     }
 }

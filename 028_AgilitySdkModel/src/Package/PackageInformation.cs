@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Package
 /// <summary>
 /// The PackageInformation is used to represent the exported contents of a package.
 /// </summary>
-[DataContract(Name = "PackageInformation", Namespace = DataContractConstants.Namespace)]
+[DataContract(Name = "PackageInformation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class PackageInformation
     : ICoreModelConvertible<CoreModelObject>
     , IExtensibleDataObject
@@ -184,7 +184,7 @@ public class PackageInformation
     public virtual void ConvertFromCoreModel(CoreModelObject coreModelObject)
     {
         // Throws on a null core object before any property of this instance is changed.
-        Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+        Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
         ExportedProcessCollection = new Sdk.Model.Processes.ExportedProcessCollection();
         if (coreModelObject.ExportedProcessCollection != null)
@@ -253,7 +253,7 @@ public class PackageInformation
 /// Extends the package contract with capture projects under its own contract name, so older callers
 /// can keep using PackageInformation.
 /// </summary>
-[DataContract(Name = "PackageInformation2", Namespace = DataContractConstants.Namespace)]
+[DataContract(Name = "PackageInformation2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 public class PackageInformation2
     : PackageInformation
     , ICoreModelConvertible<CoreModelObject>
@@ -295,7 +295,7 @@ public class PackageInformation2
     public override void ConvertFromCoreModel(CoreModelObject coreModelObject)
     {
         // Checked here as well so that null fails before the base conversion runs.
-        Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+        Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
         base.ConvertFromCoreModel(coreModelObject);
 

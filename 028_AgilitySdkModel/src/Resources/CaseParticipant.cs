@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.Multitenancy;
 using Agility.Sdk.Model.Roles;
 using DalsaTix.Core.Model.Resources;
 
@@ -14,7 +13,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility Case Participant
     /// </summary>
-    [DataContract(Name = "CaseParticipant", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "CaseParticipant", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CaseParticipant : IExtensibleDataObject, ICoreModelConvertible<Resource>
     {
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Agility.Sdk.Model.Serialization;
 using Agility.Sdk.Model.Categories;
 using System.Runtime.Serialization;
 using System.ServiceModel;
@@ -11,7 +10,7 @@ namespace Agility.Sdk.Model.Resources
     /// <summary>
     /// Agility ResourceActivityFilter
     /// </summary>
-    [DataContract(Name = "ResourceActivityFilter", Namespace = Constants.SERVICES_NAMESPACE)]
+    [DataContract(Name = "ResourceActivityFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ResourceActivityFilter
     {
         /// <summary> The Resource identity </summary> 

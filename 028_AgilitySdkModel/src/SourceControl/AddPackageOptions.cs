@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using DalsaTix.Core.Model.SourceControl;
-using DalsaTix.Core.Model.Items;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.SourceControl
@@ -9,8 +7,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Specifies the import or export options for adding a SourceControlPackage.
     /// </summary>
-    [DataContract(Name = "AddPackageOptions", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class AddPackageOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.AddPackageOptions>
+    [DataContract(Name = "AddPackageOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class AddPackageOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.AddPackageOptions>
     {
         #region Properties
         
@@ -37,7 +35,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.AddPackageOptions ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.AddPackageOptions addPackageOptions = new Server.Core.Model.SourceControl.AddPackageOptions();
+            DalsaTix.Core.Model.SourceControl.AddPackageOptions addPackageOptions = new DalsaTix.Core.Model.SourceControl.AddPackageOptions();
             addPackageOptions.SetAsWorkingFolder = SetAsWorkingFolder;
             
             return addPackageOptions;
@@ -48,7 +46,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.AddPackageOptions coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             SetAsWorkingFolder = coreModelObject.SetAsWorkingFolder;
         }
 

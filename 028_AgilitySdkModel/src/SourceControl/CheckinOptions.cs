@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using DalsaTix.Core.Model.SourceControl;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
@@ -8,8 +7,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Specifies the options used for performing a checkin operation on a source control item.
     /// </summary>
-    [DataContract(Name = "CheckinOptions", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class CheckinOptions : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.CheckinOptions>
+    [DataContract(Name = "CheckinOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class CheckinOptions : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.CheckinOptions>
     {
         #region Properties
         /// <summary>
@@ -41,7 +40,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.CheckinOptions ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.CheckinOptions checkinOptions = new Server.Core.Model.SourceControl.CheckinOptions();
+            DalsaTix.Core.Model.SourceControl.CheckinOptions checkinOptions = new DalsaTix.Core.Model.SourceControl.CheckinOptions();
             checkinOptions.KeepCheckedOut = KeepCheckedOut;
             checkinOptions.CheckInAssociatedItems = CheckInAssociatedItems;
 
@@ -53,7 +52,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.CheckinOptions coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             KeepCheckedOut = coreModelObject.KeepCheckedOut;
             CheckInAssociatedItems = coreModelObject.CheckInAssociatedItems;
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Agility.Common.Serialization; 
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.SourceControl;
 using DalsaTix.Core.Model.Enumerations;
@@ -10,8 +9,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// SourceControlError indicates the errors captured while Importing or Exporting source control items.
     /// </summary>
-    [DataContract(Name = "SourceControlError", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class SourceControlError : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.SourceControlError>
+    [DataContract(Name = "SourceControlError", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceControlError : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.SourceControlError>
     {
         #region Properties
 
@@ -49,7 +48,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.SourceControlError ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.SourceControlError sourceControlError = new Server.Core.Model.SourceControl.SourceControlError()
+            DalsaTix.Core.Model.SourceControl.SourceControlError sourceControlError = new DalsaTix.Core.Model.SourceControl.SourceControlError()
             {
                 ItemName = this.ItemName,
                 Type = (SourceControlItemType)this.Type,
@@ -64,7 +63,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.SourceControlError coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             ItemName = coreModelObject.ItemName;
             // Narrowing cast to Int16. An enum value outside the Int16 range would wrap.
             Type = (Int16)coreModelObject.Type;
@@ -77,7 +76,7 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// SourceControlErrorCollection is a collection of SourceControlError objects.
     /// </summary>
-    [CollectionDataContract(Name = "SourceControlErrorCollection", Namespace = TypeConstants.WebServicesNamespaceBase)]
+    [CollectionDataContract(Name = "SourceControlErrorCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SourceControlErrorCollection : BaseCollection<SourceControlError, DalsaTix.Core.Model.SourceControl.SourceControlError>
     {
 

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.SourceControl;
 using Agility.Sdk.Model.Resources;
@@ -9,8 +8,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Filters the Source Control Items to be retrieved.
     /// </summary>
-    [DataContract(Name = "SourceControlItemFilter", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class SourceControlItemFilter : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.SourceControlItemFilter>
+    [DataContract(Name = "SourceControlItemFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceControlItemFilter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.SourceControlItemFilter>
     {
         #region Properties
         /// <summary>
@@ -48,16 +47,16 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.SourceControlItemFilter ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.SourceControlItemFilter sourceControlItemFilter = new Server.Core.Model.SourceControl.SourceControlItemFilter();
+            DalsaTix.Core.Model.SourceControl.SourceControlItemFilter sourceControlItemFilter = new DalsaTix.Core.Model.SourceControl.SourceControlItemFilter();
             sourceControlItemFilter.Name = Name;
             // An unchecked cast, so an ItemType with no matching SourceControlItemType member is
             // sent as its raw number. The default is 0.
-            sourceControlItemFilter.ItemType = (Server.Core.Model.Enumerations.SourceControlItemType)ItemType;
+            sourceControlItemFilter.ItemType = (DalsaTix.Core.Model.Enumerations.SourceControlItemType)ItemType;
             // With a null CheckedOutByResource, the core filter's CheckedOutByResource is never
             // assigned here.
             if (CheckedOutByResource != null)
             {
-                sourceControlItemFilter.CheckedOutByResource = new Server.Core.Model.Resources.ResourceIdentity();
+                sourceControlItemFilter.CheckedOutByResource = new DalsaTix.Core.Model.Resources.ResourceIdentity();
                 sourceControlItemFilter.CheckedOutByResource = CheckedOutByResource.ConvertToCoreModel();
             }
             return sourceControlItemFilter;
@@ -68,7 +67,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.SourceControlItemFilter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Name = coreModelObject.Name;
             ItemType = (Int16)coreModelObject.ItemType;
             // A null CheckedOutByResource on the core model leaves this object's current value in

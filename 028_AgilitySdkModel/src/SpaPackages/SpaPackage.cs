@@ -1,4 +1,3 @@
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Resources;
@@ -15,7 +14,7 @@ namespace Agility.Sdk.Model.SpaPackages
 	/// Name and Order make up the wire format shared with the service, so renaming or reordering
 	/// them breaks existing clients.
 	/// </summary>
-	[DataContract(Name = "SpaPackage", Namespace = TypeConstants.WebServicesNamespaceBase)]
+	[DataContract(Name = "SpaPackage", Namespace = "http://www.galtarix.com/agility/services/sdk")]
 	[KnownType(typeof(SpaPackage))]
 	public class SpaPackage : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<SpaPackageCoreModel>
 	{
@@ -212,7 +211,7 @@ namespace Agility.Sdk.Model.SpaPackages
 		/// </summary>
 		public void ConvertFromCoreModel(SpaPackageCoreModel coreModelObject)
 		{
-			Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 			SpaPackageIdentity.ConvertFromCoreModel(coreModelObject.SpaPackageIdentity);
 			Description = coreModelObject.Description;
 			CategoryIdentity.ConvertFromCoreModel(coreModelObject.CategoryIdentity);

@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.Tenants
 {
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "TenantUpgradeData")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TenantUpgradeData")]
     public class TenantUpgradeData : Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantUpgradeData>
     {
         /// <summary>
@@ -69,11 +69,11 @@ namespace Agility.Sdk.Model.Tenants
         {
             // TenantIdentity and TenantDBServer are dereferenced unchecked, so both must be
             // non-null before calling. The constructor guarantees this for objects built in code.
-            var coreModelObject = new Server.Core.Model.Tenants.TenantUpgradeData
+            var coreModelObject = new DalsaTix.Core.Model.Tenants.TenantUpgradeData
             {
                 TenantIdentity = this.TenantIdentity.ConvertToCoreModel(),
                 TenantDBServer = this.TenantDBServer.ConvertToCoreModel(),
-                TenantUpgradeOption = (Server.Core.Model.Enumerations.TenantUpgradeOption)this.TenantUpgradeOption,
+                TenantUpgradeOption = (DalsaTix.Core.Model.Enumerations.TenantUpgradeOption)this.TenantUpgradeOption,
                 DeploymentName = this.DeploymentName
             };
             return coreModelObject;
@@ -86,7 +86,7 @@ namespace Agility.Sdk.Model.Tenants
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.TenantUpgradeData coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Converts into the existing child objects rather than replacing them, so both
             // children must be non-null. The core members are handed on as they are, null
             // included.

@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Variables
     using System.Runtime.Serialization;
     using System.Runtime.Serialization.Json;
     using System.Xml.Serialization;
-    using DalsaTix.Common.Resources;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using Agility.Common.Validation;
     
@@ -96,7 +95,7 @@ namespace Agility.Sdk.Model.Variables
     }
 
 	[CollectionDataContract(Name = "VariableIdentityCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class VariableIdentityCollection: BaseCollection<VariableIdentity, Server.Core.Model.Variables.VariableIdentity> 
+    public class VariableIdentityCollection: BaseCollection<VariableIdentity, DalsaTix.Core.Model.Variables.VariableIdentity> 
     {
     }
 }

@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Variables
     using System.ComponentModel;
 	using System.Runtime.Serialization;
 	using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Common.Resources;
     using Agility.Common.Validation;
 
     [DataContract(Name = "VariableMapping", Namespace = "http://www.galtarix.com/agility/services/sdk")]
@@ -104,7 +103,7 @@ namespace Agility.Sdk.Model.Variables
 
         #region "Methods"
 
-        public Server.Core.Model.Variables.VariableMapping ConvertToCoreModel()
+        public DalsaTix.Core.Model.Variables.VariableMapping ConvertToCoreModel()
         {
             DalsaTix.Core.Model.Variables.VariableMapping cm = new DalsaTix.Core.Model.Variables.VariableMapping();
 
@@ -120,7 +119,7 @@ namespace Agility.Sdk.Model.Variables
             return cm;
         }
 
-        public void ConvertFromCoreModel(Server.Core.Model.Variables.VariableMapping coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Variables.VariableMapping coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -66,9 +66,17 @@ namespace Galtarix.DORDALIX.DataManager
             return Guid.TryParse(text, out guid) ? guid.ToString() : text;
         }
 
-        protected static T Read(string body)
+        protected T Read(string body)
         {
-            return body == null ? null : JsonConvert.DeserializeObject<T>(body, JsonSettings);
+            return body == null ? null : OnLoaded(JsonConvert.DeserializeObject<T>(body, JsonSettings));
+        }
+
+        /// <summary>
+        /// Lets a DAO join a loaded entity to the entities it refers to.
+        /// </summary>
+        protected virtual T OnLoaded(T modelObject)
+        {
+            return modelObject;
         }
 
         public virtual T CreateNewModelObject()

@@ -1,13 +1,9 @@
 using Agility.Common.Validation;
-using DalsaTix.AICommons;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.BusinessLogic.Integration.GenerativeAI;
 using DalsaTix.Core.Integration.AI;
-using DalsaTix.Core.Integration.Misc;
-using DalsaTix.Core.Integration.Misc.HttpGateway;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration.AI;
 using DalsaTix.Core.Model.Integration.AI.JsonClasses.ProxyService;
@@ -77,7 +73,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 output = HandleTimeout();
                 output.CompleteResponseText = responseText;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 output = ProcessException(output, responseText, statusCode, ex);
 
@@ -92,7 +88,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             return output;
         }
 
-        private OpenAIOutput ProcessException(OpenAIOutput output, string responseText, HttpStatusCode statusCode, Exception ex)
+        private OpenAIOutput ProcessException(OpenAIOutput output, string responseText, HttpStatusCode statusCode, System.Exception ex)
         {
             // 429 has no named HttpStatusCode member in .NET Framework 4.8, so it is compared as
             // an int.
@@ -350,7 +346,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 Logger.LogMessage("Generative AI :: TaskCanceledException thrown :: Request timed out.");
                 output = HandleTimeout();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 output = ProcessException(output, responseText, statusCode, ex);
 
@@ -784,7 +780,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             return (responseText, output);
         }
 
-        private bool ShouldLogException(Exception ex)
+        private bool ShouldLogException(System.Exception ex)
         {
             bool shouldLogException = true;
 

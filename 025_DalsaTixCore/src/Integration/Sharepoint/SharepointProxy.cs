@@ -9,13 +9,11 @@ using System.Security.Cryptography;
 
 using Agility.Common;
 using Agility.Common.Validation;
-using Agility.Common.Tracing;
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.SecureStorage;
 using DalsaTix.Core.Server;
-using DalsaTix.Exceptions.Triggers;
 using DalsaTix.Common.ErrorHandling;
 
 
@@ -39,7 +37,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                 // helper method with true to unregister.
                 helper.RegisterEvents(mappedIntegrationEvent, IntegrationSite, false);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw;
             }
@@ -85,7 +83,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Every failure, including argument problems inside the helper, is wrapped as a
                 // user exception carrying the original message.
@@ -168,7 +166,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                 // Same helper call as registration, with true selecting removal of the handler.
                 new DalsaTix.Integration.Sharepoint.SharePointHelper().RegisterEvents(mappedIntegrationEvent, IntegrationSite, true);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ;
             }
@@ -195,7 +193,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                     isValid = true;
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -268,7 +266,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                 IntegrationDataCollection integrationDataCollection = new DalsaTix.Integration.Sharepoint.SharePointHelper().GetIntegrationMetadata(GetIntegrationSite(integrationSite), integrationEvent, retrieveInputData);
                 return integrationDataCollection;
             }
-            catch(Exception ex)
+            catch(System.Exception ex)
             {
                     throw ExceptionHandler.CreateUserException(ErrorCode.METADATA_FETCH_FAILURE, ex,ex.Message);
             }

@@ -6,11 +6,9 @@ using System.Net;
 using System.Text;
 using System.Threading.Tasks;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Core.CloudVault;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.CapabilityWrappers;
 using DalsaTix.Core.DataModel;
 using DalsaTix.Core.Integration.Factories;
 using DalsaTix.Core.Model;
@@ -115,7 +113,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     projects = (RPAProjectIdentityCollection)projectArray;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // The exception is processed and then rethrown unchanged, so callers still receive
                 // the original failure.
@@ -209,7 +207,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     robots = (RPARobotSummaryCollection)robotObject;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionHandler.ProcessException(ex);
                 throw;
@@ -325,7 +323,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                     signature.OutputDataModel.Description = "Output Local Data Model";
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionHandler.ProcessException(ex);
                 throw;
@@ -441,7 +439,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                 // scheduling.
                 outputValue = GetRobotResults(robotResult, webServiceUrl, credential).Result;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionHandler.ProcessException(ex);
                 throw;

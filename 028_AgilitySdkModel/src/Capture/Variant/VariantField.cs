@@ -4,14 +4,13 @@ namespace Agility.Sdk.Model.Capture.Variant
     using Server;
     using Interfaces.CoreModelConversion;
     using Capture.Variant;
-    using Common.Validation;
 
     /// <summary>
     /// Defines a variant field for a group of document types/classes (variant).  The variant is not known at the time of
     /// a batch run.  The variant fields are shared across all members of the group and are only known after classification of the
     /// document. The value of this property is retrieved on the Document/FieldMetadata node in the resulting Agility Schema XML file.
     /// </summary>
-    [DataContract(Namespace = Namespaces.ServiceNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class VariantField : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Variant.VariantField>
     {
         /// <summary>
@@ -115,10 +114,10 @@ namespace Agility.Sdk.Model.Capture.Variant
         /// <summary>
         /// Takes the given coreModelObject and converts it into instance variables of this SDK object.
         /// </summary>
-        /// <param name="coreModelObject">A capture <see cref="Server.Core.Model.Capture.Variant.VariantField" /> object to convert.</param>
+        /// <param name="coreModelObject">A capture <see cref="DalsaTix.Core.Model.Capture.Variant.VariantField" /> object to convert.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Variant.VariantField coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             
             this.Id = coreModelObject.Id;
             this.Name = coreModelObject.Name;

@@ -9,7 +9,6 @@ namespace Agility.Sdk.Model.CaptureSolutions.Validation
     using System.Runtime.Serialization;
     using System.ServiceModel;
     using System.ComponentModel.DataAnnotations;
-    using Agility.Common.Net.DataContracts;
 
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Capture;
@@ -23,7 +22,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Validation
     /// Artefact types travel as short codes on the wire and are converted to and from the core
     /// enumeration by plain casts.
     /// </summary>
-    [DataContract(Name = "CaptureSolutionValidationResult", Namespace = AgilityConstants.QName.DataContractNamespace)]
+    [DataContract(Name = "CaptureSolutionValidationResult", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CaptureSolutionValidationResult : IExtensibleDataObject,
                                       ICoreModelConvertible<DalsaTix.Core.Model.CaptureSolutions.Validation.CaptureSolutionValidationResult>
     {
@@ -44,7 +43,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Validation
         /// <value>
         /// The type of the matching artefact.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Propercase.MatchingArtefactTypes, Order = 0, IsRequired = false)]
+        [DataMember(Name = "MatchingArtefactTypes", Order = 0, IsRequired = false)]
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1819:PropertiesShouldNotReturnArrays", Justification = "This should be an array")]
         public short[] MatchingArtefactTypes { get; set; }
 
@@ -54,7 +53,7 @@ namespace Agility.Sdk.Model.CaptureSolutions.Validation
         /// <value>
         /// 	<c>true</c> if this instance is valid; otherwise, <c>false</c>.
         /// </value>
-        [DataMember(Name = AgilityConstants.QName.Concrete.IsValid, Order = 1, IsRequired = false)]
+        [DataMember(Name = "IsValid", Order = 1, IsRequired = false)]
         public bool IsValid
         {
             get;

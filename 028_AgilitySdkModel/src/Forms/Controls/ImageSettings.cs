@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms.Controls
     /// <summary>
     /// Represent Image Settings on the Form Control.
     /// </summary>
-    [DataContract(Name = "ImageSettings", Namespace = Constants.SdkXmlNamespace)]
+    [DataContract(Name = "ImageSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ImageSettings : IExtensibleDataObject, INotifyPropertyChanged, Interfaces.CoreModelConversion.ICoreModelConvertible<KCoreModel.ImageSettings>
     {
         private Boolean loadFromStore;
@@ -136,7 +136,7 @@ namespace Agility.Sdk.Model.Forms.Controls
                 ImageSource = this.ImageSource,
                 LoadFromStore = this.loadFromStore,
                 AlternateText = this.AlternateText,
-                WebCaptureButtonTheme = (Server.Core.Model.Enumerations.WebCaptureButtonTheme)this.WebCaptureButtonTheme
+                WebCaptureButtonTheme = (DalsaTix.Core.Model.Enumerations.WebCaptureButtonTheme)this.WebCaptureButtonTheme
             };
         }
 
@@ -148,7 +148,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         {
             // Throws before any property is touched, so a null argument leaves this instance
             // unchanged.
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.ImageSource = coreModelObject.ImageSource;
             // Writes the field directly, so LoadImageFromStore raises no PropertyChanged here,
             // while the other three assignments do.

@@ -3,12 +3,8 @@ namespace Agility.Sdk.Model.Forms.Events
     #region Using Directives
 
     using System;
-    using Agility.Common.Exceptions;
-    using Agility.Common.FunctoidMap;
     using Agility.Common.Validation;
     using DalsaTix.Core.Model.Forms.Events;
-    using DalsaTix.Integration.Common.Utilities.Json;
-    using Agility.Sdk.Model.EnumerationHelpers;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using System.Runtime.Serialization;
 
@@ -18,7 +14,7 @@ namespace Agility.Sdk.Model.Forms.Events
     /// The DotNetAction contract model provides users with the ability to execute .net class
     /// that implements custom logic.
     /// </summary>
-    [DataContract(Name = "DotNetAction", Namespace = Constants.TnsSdkUri)]
+    [DataContract(Name = "DotNetAction", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class DotNetAction : FormAction, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.FormAction>
     {
         #region Constructors and Destructors

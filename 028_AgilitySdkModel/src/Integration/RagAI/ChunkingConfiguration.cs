@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Agility.ServerSDK.Interfaces.Core.CoreModelConversion;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
@@ -43,7 +42,7 @@ namespace Agility.Sdk.Model.Integration.RagAI
         {
             return new DalsaTix.Core.Model.Integration.RagAI.ChunkingConfiguration()
             {
-                ChunkingType = (Server.Core.Model.Enumerations.DocumentChunkingType)ChunkingType,
+                ChunkingType = (DalsaTix.Core.Model.Enumerations.DocumentChunkingType)ChunkingType,
                 MaximumChunkSize = MaximumChunkSize,
                 OverlappingCharactersPercentage = OverlappingCharactersPercentage
             };

@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Interfaces.Services
 {
     using System.ServiceModel;
 
-    using Agility.Sdk.Model.Core;
     using Agility.Sdk.Model.DocumentSet;
     using Agility.Sdk.Model.Jobs;
     using DalsaTix.Integration.Common.ErrorHandling;
@@ -10,7 +9,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// <summary>
     /// Service contract for Document Set services.
     /// </summary>
-    [ServiceContract(Name = "IDocumentSetService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDocumentSetService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDocumentSetService
     {
         /// <summary>

@@ -2,13 +2,12 @@ namespace Agility.Sdk.Model.Interfaces.Services
 {
     using System.ServiceModel;
 
-    using Agility.Sdk.Model.Core;
     using DalsaTix.Integration.Common.ErrorHandling;
 
     /// <summary>
     /// The service contract for document viewer.
     /// </summary>
-    [ServiceContract(Name = "IDocumentViewerService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDocumentViewerService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDocumentViewerService
     {
         /// <summary>

@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Interfaces.Services
 {
     using System.ServiceModel;
 
-    using Agility.Sdk.Model.Core;
     using Agility.Sdk.Model.Entities;
     using DalsaTix.Integration.Common.ErrorHandling;
 
@@ -10,7 +9,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// Entity Service allows SDK clients to accomplish entity related tasks.
     /// The service exposes all required contracts for entity management.
     /// </summary>
-    [ServiceContract(Name = "IEntityService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IEntityService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IEntityService
     {
         /// <summary>

@@ -1,0 +1,12 @@
+namespace Galtarix.DORDALIX.DataModel.Common.Settings.Scan
+{
+
+
+
+
+
+    public enum ScanPageErrorCodes
+    {
+        ScanSuccess,
+    }
+}

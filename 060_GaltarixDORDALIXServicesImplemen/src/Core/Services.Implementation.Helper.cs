@@ -1,0 +1,11 @@
+namespace Galtarix.DORDALIX.Services.Implementation.Helper
+{
+
+
+
+
+
+
+
+
+}

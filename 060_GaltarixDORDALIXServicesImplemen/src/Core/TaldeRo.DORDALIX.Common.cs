@@ -1,0 +1,3 @@
+namespace Galtarix.TaldeRo.DORDALIX.Common
+{
+}
