@@ -76,7 +76,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
          public RotationType? RotationType;
 
          [DataMember(Name = "annotations")]
-         public IList<Annotation> Annotations { get; set;}
+         public IList<StickyNote> Annotations { get; set;}
 
          [DataMember(Name = "rejected")]
          public bool Rejected;
@@ -104,7 +104,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
          /// <summary>
          /// This overload leaves Renditions, OcrWords and Fields null and Rejected false.
          /// </summary>
-         public PageModification(int index, string imageId, string thumbnailId, Size size, RotationType rotationType, IList<Annotation> annotations)
+         public PageModification(int index, string imageId, string thumbnailId, Size size, RotationType rotationType, IList<StickyNote> annotations)
          {
             Index = index;
             ImageId = imageId;
@@ -118,11 +118,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 		 /// Renditions start as an empty list while OcrWords and Fields stay null, so consumers
 		 /// have to tell an empty rendition list apart from data that was never supplied.
 		 /// </summary>
-		 public PageModification(int index, string imageId, string thumbnailId, Size size, RotationType rotationType, IList<Annotation> annotations, bool rejected, string rejectionReason) : this(index, imageId, thumbnailId, size, rotationType, annotations, rejected, rejectionReason, new List<RenditionModification>(), null, null)
+		 public PageModification(int index, string imageId, string thumbnailId, Size size, RotationType rotationType, IList<StickyNote> annotations, bool rejected, string rejectionReason) : this(index, imageId, thumbnailId, size, rotationType, annotations, rejected, rejectionReason, new List<RenditionModification>(), null, null)
 		 {
 		 }
 
-          public PageModification(int index, string imageId, string thumbnailId, Size size, RotationType rotationType, IList<Annotation> annotations, bool rejected, string rejectionReason, IList<RenditionModification> renditions, IList<Word> ocrWords, IList<Field> fields) : this(index, imageId, thumbnailId, size, rotationType, annotations)
+          public PageModification(int index, string imageId, string thumbnailId, Size size, RotationType rotationType, IList<StickyNote> annotations, bool rejected, string rejectionReason, IList<RenditionModification> renditions, IList<Word> ocrWords, IList<Field> fields) : this(index, imageId, thumbnailId, size, rotationType, annotations)
           {
              Rejected = rejected;
              RejectionReason = rejectionReason;

@@ -615,32 +615,32 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
         #region Annotation
 
-        public Annotation CreateAnnotation(CommonInfo info, string docId, string  pageId, Annotation annotation)
+        public StickyNote CreateAnnotation(CommonInfo info, string docId, string  pageId, StickyNote annotation)
         {
             return PageManager.CreateAnnotation(SessionDataManager.GetSessionData(info), docId, pageId, annotation);
         }
 
-        public Annotation CreateAnnotation(string batchId, string docId, string pageId, Annotation annotation)
+        public StickyNote CreateAnnotation(string batchId, string docId, string pageId, StickyNote annotation)
         {
             return PageManager.CreateAnnotation(SessionDataManager.GetSessionData(batchId, true), docId, pageId, annotation);
         }
 
-        public Annotation SaveAnnotation(
+        public StickyNote SaveAnnotation(
             CommonInfo info, 
             string docId,
             string pageId, 
             int annotationIndex,
-            Annotation annotation)
+            StickyNote annotation)
         {
             return PageManager.SaveAnnotation(SessionDataManager.GetSessionData(info), docId, pageId, annotationIndex, annotation);
         }
 
-        public Annotation SaveAnnotation(
+        public StickyNote SaveAnnotation(
             string batchId, 
             string docId,
             string pageId,
             int annotationIndex,
-            Annotation annotation)
+            StickyNote annotation)
         {
             return PageManager.SaveAnnotation(SessionDataManager.GetSessionData(batchId,true), docId, pageId, annotationIndex, annotation);
         }

@@ -166,7 +166,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <param name="pageId">The external identifier of the page where annotation will be created.</param>
         /// <param name="annotation">The instance of annotation <see cref="Annotation"/> that needs to be created.</param>
         /// <returns>The new created annotation with its new external identifier.</returns>
-        Annotation CreateAnnotation(string batchId, string docId, string pageId, Annotation annotation);
+        StickyNote CreateAnnotation(string batchId, string docId, string pageId, StickyNote annotation);
 
         /// <summary>
         /// Updates an existing annotation.
@@ -177,7 +177,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <param name="annotationIndex">The zero-based index of annotation that needs to be saved.</param>
         /// <param name="annotation">The instance of annotation <see cref="Annotation"/>.</param>
         /// <returns>The saved annotation.</returns>
-        Annotation SaveAnnotation(string batchId, string docId, string pageId, int annotationIndex, Annotation annotation);
+        StickyNote SaveAnnotation(string batchId, string docId, string pageId, int annotationIndex, StickyNote annotation);
 
         /// <summary>
         ///  Deletes an existing annotation.

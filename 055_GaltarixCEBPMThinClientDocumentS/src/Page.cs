@@ -134,7 +134,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 { "D4E9F5534C484840A56CC20F0730AA92", (p, v) => p.Rotation = Utils.GetEnumValue<DL.RotationType>(v) },
                 { "C7091EE3F1764D9B830A2DCCDDE3BC66", (p, v) => p.Barcodes = (IList<Barcode>) v },
                 { "D81F2877289147E4915D9168F2E53020", (p, v) => p.Words = (IList<Word>) v },
-                { "4F8BF8ABF72844AFB601D79F01FCD172", (p, v) => p.Annotations = (IList<Annotation>) v },
+                { "4F8BF8ABF72844AFB601D79F01FCD172", (p, v) => p.Annotations = (IList<StickyNote>) v },
                 { "0D5434EA13E643D19E84881202A74271", (p, v) => p.Size = new Size(p.Size.Width, Convert.ToInt16(v)) },
                 { "57491C9612194E639DBF85ECD794ECB2", (p, v) => p.Size = new Size(Convert.ToInt16(v), p.Size.Height) },
                 { "C669842EA20A47F0A0F6D48EB0F3FBEE", (p, v) => p.ImprintedText = (string) v },
@@ -176,7 +176,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             HorizontalResolution = -1;
             VerticalResolution = -1;
             Words = new List<Word>();
-            Annotations = new List<Annotation>();
+            Annotations = new List<StickyNote>();
             Barcodes = new List<Barcode>();
         }
 
@@ -201,7 +201,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             RejectionNote = rejectionReason;
 
             Words = new List<Word>();
-            Annotations = new List<Annotation>();
+            Annotations = new List<StickyNote>();
             Barcodes = new List<Barcode>();
         }
 
@@ -317,7 +317,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             // Annotations
             foreach (IAnnotation dlAnnotation in _dlPage.Annotations)
             {
-                Annotations.Add(new Annotation(dlAnnotation));
+                Annotations.Add(new StickyNote(dlAnnotation));
             }
 
             // Renditions
@@ -522,7 +522,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// Gets or sets a collection of a document page Annotations.
         /// </summary>
         [DataMember(Name = "annotations")]
-        public IList<Annotation> Annotations { get; set; }
+        public IList<StickyNote> Annotations { get; set; }
 
         #endregion
 
@@ -929,16 +929,16 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <returns>
         /// The list of annotations.
         /// </returns>
-        internal static IList<Annotation> ToAnnotations(ICollection<IAnnotation> dlAnnotations, int pageIndex)
+        internal static IList<StickyNote> ToAnnotations(ICollection<IAnnotation> dlAnnotations, int pageIndex)
         {
-            IList<Annotation> annotations = new List<Annotation>();
+            IList<StickyNote> annotations = new List<StickyNote>();
 
             if (dlAnnotations != null)
             {
                 foreach (IAnnotation dlAnnotation in dlAnnotations)
                 {
                     annotations.Add(
-                        new Annotation(dlAnnotation)
+                        new StickyNote(dlAnnotation)
                         {
                             PageIndex = pageIndex
                         });
@@ -1323,7 +1323,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <param name="delayedReports">
         /// The list of delayed reports.
         /// </param>
-        private static void SetDataLayerAnnotations(IPage dlPage, IList<Annotation> annotations, IList<Action<Reporting.IGaltarixReporting>> delayedReports)
+        private static void SetDataLayerAnnotations(IPage dlPage, IList<StickyNote> annotations, IList<Action<Reporting.IGaltarixReporting>> delayedReports)
         {
             if (!annotations.IsNullOrEmpty())
             {

@@ -38,7 +38,7 @@ namespace DalsaTix.Core.Model.Capture
 
             // Annotations, Barcodes and Words are created only on their first item, so a page
             // without items leaves them null, not empty.
-            foreach (var note in page.StickyNotes)
+            foreach (var note in page.Annotations)
             {
                 if (Annotations == null)
                 {

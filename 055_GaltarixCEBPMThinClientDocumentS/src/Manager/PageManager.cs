@@ -222,7 +222,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
         {
             object value;
             Type type;
-            if (!Annotation.GetSystemPropertyValue(annotation, fieldIdentity.FieldId, out value, out type))
+            if (!StickyNote.GetSystemPropertyValue(annotation, fieldIdentity.FieldId, out value, out type))
             {
                 throw new DocumentServicesException(DSErrorCode.FIELD_NOT_EXISTED, fieldIdentity.FieldId);
             }
@@ -807,25 +807,25 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 
         #region Annotations
 
-        internal Annotation CreateAnnotation(InternalSessionData sessionData, string docId, string pageId, Annotation annotation)
+        internal StickyNote CreateAnnotation(InternalSessionData sessionData, string docId, string pageId, StickyNote annotation)
         {
             return EditDocument(sessionData, docId, (dlDoc, reports) =>
             {
                 var page = FindPage(dlDoc, pageId);
                 IAnnotation dlAnnotation = annotation.UpdateDataLayer(page.CreateAnnotation());
                 reports.Add(reporting => reporting.ReportAnnotatePage(dlDoc.Id, page.Id));
-                return new Annotation(dlAnnotation);
+                return new StickyNote(dlAnnotation);
             });
         }
 
-        internal Annotation SaveAnnotation(InternalSessionData sessionData, string docId, string pageId, int annotationIndex, Annotation annotation)
+        internal StickyNote SaveAnnotation(InternalSessionData sessionData, string docId, string pageId, int annotationIndex, StickyNote annotation)
         {
             return EditDocument(sessionData, docId, (dlDoc, reports) =>
             {
                 var page = FindPage(dlDoc, pageId);
                 IAnnotation dlAnnotation = annotation.UpdateDataLayer(page.Annotations[annotationIndex]);
                 reports.Add(reporting => reporting.ReportAnnotatePage(dlDoc.Id, page.Id));
-                return new Annotation(dlAnnotation);
+                return new StickyNote(dlAnnotation);
             });
         }
 

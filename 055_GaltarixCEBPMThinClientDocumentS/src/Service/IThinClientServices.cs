@@ -107,12 +107,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Service
 
         List<Page> GetDocumentPages(string batchId, string docId, string[] pageIds);
 
-        Annotation CreateAnnotation(string batchId, string docId, string pageId, Annotation annotation);
+        StickyNote CreateAnnotation(string batchId, string docId, string pageId, StickyNote annotation);
 
         /// <summary>
         /// annotationIndex is the position of the annotation on the page that is overwritten.
         /// </summary>
-        Annotation SaveAnnotation(string batchId, string docId, string pageId, int annotationIndex, Annotation annotation);
+        StickyNote SaveAnnotation(string batchId, string docId, string pageId, int annotationIndex, StickyNote annotation);
 
         /// <summary>
         /// The same index addressing as SaveAnnotation; the result reports whether a deletion

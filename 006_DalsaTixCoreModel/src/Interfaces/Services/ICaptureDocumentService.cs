@@ -24,6 +24,8 @@ using FileRetrievingOptions = DalsaTix.Core.Model.Capture.FileRetrievingOptions;
 using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
 using PropertyData = DalsaTix.Core.Model.Capture.PropertyData;
 using FieldIdentity = DalsaTix.Core.Model.Capture.FieldIdentity;
+using BinaryData = DalsaTix.Core.Model.Capture.BinaryData;
+using DocumentSortResult = DalsaTix.Core.Model.Capture.DocumentSortResult;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {

@@ -311,7 +311,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Service
             }
         }
 
-        public Annotation CreateAnnotation(string batchId, string docId, string pageId, Annotation annotation)
+        public StickyNote CreateAnnotation(string batchId, string docId, string pageId, StickyNote annotation)
         {
             // The level check keeps the BEGIN string from being built when info logging is off.
             if (Logger.IsInformation())
@@ -344,7 +344,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Service
             }
         }
 
-        public Annotation SaveAnnotation(string batchId, string docId, string pageId, int annotationIndex, Annotation annotation)
+        public StickyNote SaveAnnotation(string batchId, string docId, string pageId, int annotationIndex, StickyNote annotation)
         {
             if (Logger.IsInformation())
             {

@@ -6,7 +6,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 {
     [Serializable]
     [DataContract]
-    public class Annotation : Layout
+    public class StickyNote : Layout
     {
         [DataMember(Name = "author")]
         public string Author { get; set; }
@@ -20,7 +20,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// Height and width start at -1 to mark the size as unknown; only left and top come from
         /// the caller.
         /// </summary>
-        public Annotation(string author, string text, int left, int top, DateTime timestamp)
+        public StickyNote(string author, string text, int left, int top, DateTime timestamp)
             : base(
                 -1, -1, left, top) //use bitmap dimensions/unknown height/width (in this case altered by creator)
         {
@@ -29,7 +29,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             Timestamp = timestamp;
         }
 
-        internal Annotation(IAnnotation dlAnnotation)
+        internal StickyNote(IAnnotation dlAnnotation)
             : this(dlAnnotation.Author, dlAnnotation.Text, dlAnnotation.Left, dlAnnotation.Top, dlAnnotation.Timestamp)
         { }
 
