@@ -816,7 +816,7 @@ namespace DalsaTix.Core.Model
                 short threadPoolSize = 0;
                 if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
                 {
-                    threadPoolSize = DalsaTix.Common.Configuration.ApplicationSettings.AutoActivitiesThreadPoolSize;
+                    threadPoolSize = (short)DalsaTix.Common.Configuration.ApplicationSettings.AutoActivitiesThreadPoolSize;
                 }
                 else
                 {

@@ -19,6 +19,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         [DataMember(Name = "orientation")]
         public BarcodeOrientation Orientation { get; set; }
         public int PageIndex { get; internal set; }
+        public string PageId { get; internal set; }
 
         public Barcode(string value, BarcodeType type, BarcodeOrientation orientation, int height, int width, int left,
             int top) : base(height, width, left, top)

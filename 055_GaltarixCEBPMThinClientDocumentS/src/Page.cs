@@ -311,7 +311,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             // Barcodes
             foreach (IBarcode dlBarcode in _dlPage.Barcodes)
             {
-                Barcodes.Add(new Barcode(dlBarcode));
+                Barcodes.Add(new Barcode(dlBarcode) { PageId = Id });
             }
 
             // Annotations

@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Enumerations;
 
 namespace DalsaTix.Core.Model.BusinessRules
 {
@@ -9,7 +10,7 @@ namespace DalsaTix.Core.Model.BusinessRules
         public string Name { get; set; }
 
         [DataMember]
-        public short Type { get; set; }
+        public SimpleVariableType Type { get; set; }
 
         [DataMember]
         public object Value { get; set; }

@@ -16,10 +16,10 @@ namespace DalsaTix.Core.Model.DocumentSet
         public string DisplayName { get; set; }
 
         [DataMember]
-        public VariableType FieldType { get; set; }
+        public DocumentSetFieldType FieldType { get; set; }
 
         [DataMember]
-        public string Value { get; set; }
+        public object Value { get; set; }
 
         [DataMember]
         public short Scope { get; set; }

@@ -200,52 +200,52 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MethodParameters = 0x7a, //122
         [EnumMember]
-        ObjectType = 32768,
+        ObjectType = 28672,
         [EnumMember]
-        Unknown = 32769,
+        Unknown = 28673,
         [EnumMember]
-        DataTable = 32770,
+        DataTable = 28674,
         [EnumMember]
-        DataList = 32771,
+        DataList = 28675,
         [EnumMember]
-        StringCollection = 32772,
+        StringCollection = 28676,
         [EnumMember]
-        None = 32773,
+        None = 28677,
         [EnumMember]
-        NullableInt32 = 32774,
+        NullableInt32 = 28678,
         [EnumMember]
-        NullableInt64 = 32775,
+        NullableInt64 = 28679,
         [EnumMember]
-        NullableInt16 = 32776,
+        NullableInt16 = 28680,
         [EnumMember]
-        NullableDecimal = 32777,
+        NullableDecimal = 28681,
         [EnumMember]
-        Reference = 32778,
+        Reference = 28682,
         [EnumMember]
-        Boolean = 32779,
+        Boolean = 28683,
         [EnumMember]
-        Int = 32780,
+        Int = 28684,
         [EnumMember]
-        Number = 32781,
+        Number = 28685,
         [EnumMember]
-        Persona = 32782,
+        Persona = 28686,
         [EnumMember]
-        Table = 32783,
+        Table = 28687,
         [EnumMember]
-        StringInIndexedFields = 32784,
+        StringInIndexedFields = 28688,
         [EnumMember]
-        VariableFolderName = 32785,
+        VariableFolderName = 28689,
         [EnumMember]
-        ComplexData = 32786,
+        ComplexData = 28690,
         [EnumMember]
-        DataField = 32787,
+        DataField = 28691,
         [EnumMember]
-        DateTime = 32788,
+        DateTime = 28692,
         [EnumMember]
-        EntityDateTime = 32789,
+        EntityDateTime = 28693,
         [EnumMember]
-        ExpressionValue = 32790,
+        ExpressionValue = 28694,
         [EnumMember]
-        Simple = 32791
+        Simple = 28695
     }
 }

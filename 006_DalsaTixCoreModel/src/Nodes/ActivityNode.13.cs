@@ -208,7 +208,7 @@ namespace DalsaTix.Core.Model.Nodes
                 try
                 {
                     ConditionRuleParser ruleParser = new ConditionRuleParser();
-                    Rule rule = ruleParser.TryParseRuleToNewFormat(PreconditionText);
+                    Rules.Rule rule = ruleParser.TryParseRuleToNewFormat(PreconditionText);
                     if (rule.RuleInputs != null && rule.RuleInputs.Count > 0)
                     {
                         PreconditionInputs = new ActivityPreconditionCollection();

@@ -1222,7 +1222,7 @@ namespace DalsaTix.Core.Model.Processes
                 {
                     Id = BinaryConverter.GenerateGuid(),
                     Name = poolName,
-                    PoolType = PoolType.Primary
+                    PoolType = (short)PoolType.Primary
                 }
             };
 
@@ -3196,7 +3196,7 @@ namespace DalsaTix.Core.Model.Processes
 
                     Resource author = resCollection.FindResource(this.Data.Author.Name);
                     // Only a resource of type User supplies the author id.
-                    if (author != null && author.ResourceType == ResourceType.User)
+                    if (author != null && author.ResourceType == (short)ResourceType.User)
                     {
                         this.Data.Author.Id = author.Identity.Id;
                     }

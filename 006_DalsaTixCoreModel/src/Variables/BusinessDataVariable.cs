@@ -169,7 +169,7 @@ namespace DalsaTix.Core.Model.Variables
 			{
 				// The cast goes by the numeric enum value, so BusinessDataType and VariableType
 				// must keep matching values.
-				return VariableConverter.ConvertVariableValue(value: this.Value, targetType: (Enumerations.VariableType)this.VariableType);
+				return VariableConverter.ConvertVariableValue(this.Value, (Enumerations.VariableType)this.VariableType);
 			}
 			else
 			{

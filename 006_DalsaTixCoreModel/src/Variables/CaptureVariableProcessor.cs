@@ -18,6 +18,10 @@ namespace DalsaTix.Core.Model.Variables
     using DalsaTix.Integration.Common.Xml;
 
     using Galtarix.CEBPM.ThinClient.DocumentServices;
+    using PropertyData = DalsaTix.Core.Model.Capture.PropertyData;
+    using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
+    using FieldProperties = DalsaTix.Core.Model.Capture.FieldProperties;
+    using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
 
     /// <summary>
     /// The class keeps no state; every service call opens its own channel factory and disposes it

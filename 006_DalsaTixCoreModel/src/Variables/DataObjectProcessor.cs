@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Model.Variables
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Server;
     using Newtonsoft.Json;
+    using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
     using Newtonsoft.Json.Linq;
 
     /// <summary>

@@ -42,7 +42,7 @@ namespace DalsaTix.Core.Model.Variables
         /// <param name="variableName">Variable that is the source of the conversion (can be null).</param>
         /// <returns>Returns Converted Value</returns>
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "The method requires default parameters")]
-        public static object ConvertVariableValue(object newValue, VariableType newVariableType, string processName, string variableName, bool convertToUniversalDateFormat = false, bool returnValueAsString = false, bool returnValueAsNumber = false, bool validateNullableTypes = false, bool useInvariantCulture = false, bool isJobRuntime = false, bool useDecimalPointsToDetermineType = false)
+        public static object ConvertVariableValue(object newValue, VariableType newVariableType, string processName = null, string variableName = null, bool convertToUniversalDateFormat = false, bool returnValueAsString = false, bool returnValueAsNumber = false, bool validateNullableTypes = false, bool useInvariantCulture = false, bool isJobRuntime = false, bool useDecimalPointsToDetermineType = false)
         {
             try
             {

@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.DocumentSet
             var coreModelObject = new DalsaTix.Core.Model.DocumentSet.DocumentSetDocTypeField();
             coreModelObject.Name = this.Name;
             coreModelObject.DisplayName = this.DisplayName;
-            coreModelObject.FieldType = (DalsaTix.Core.Model.Enumerations.VariableType)this.FieldType;
+            coreModelObject.FieldType = (DalsaTix.Core.Model.Enumerations.DocumentSetFieldType)this.FieldType;
             coreModelObject.Value = this.Value;
             coreModelObject.Scope = this.Scope;
             if (this.SubFields != null)
@@ -80,7 +80,7 @@ namespace Agility.Sdk.Model.DocumentSet
             this.Name = coreModelObject.Name;
             this.DisplayName = coreModelObject.DisplayName;
             this.FieldType = (int)coreModelObject.FieldType;
-            this.Value = coreModelObject.Value;
+            this.Value = coreModelObject.Value?.ToString();
             this.Scope = coreModelObject.Scope;
             if (coreModelObject.SubFields != null)
             {

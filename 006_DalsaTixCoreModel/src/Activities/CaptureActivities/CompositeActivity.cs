@@ -20,6 +20,7 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using Newtonsoft.Json;
+using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
 using CpuServerRenditionLevel = DalsaTix.Core.Model.Enumerations.RenditionLevel;
 
 namespace DalsaTix.Core.Model.Activities.CaptureActivities

@@ -110,7 +110,7 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
             // Reports a step with no usable document input variable.
             if (!ValidateCaptureActivityDocumentVariable(caseVariables, processVariables))
             {
-                string errorMsg = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((int)ErrorCode.CaptureDocumentTypeVariableNotDefined), Identity.Name);
+                string errorMsg = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.CaptureDocumentTypeVariableNotDefined), Identity.Name);
                 errorsList.Add(errorMsg);
             }
 
@@ -120,7 +120,7 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
             {
                 if ((null == activitySettings.ScanVrsProfileVariable) || string.IsNullOrEmpty(activitySettings.ScanVrsProfileVariable.Id) || string.IsNullOrEmpty(activitySettings.ScanVrsProfileVariable.DisplayName))
                 {
-                    string errorMsg = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((int)ErrorCode.CaptureScanVrsProfileNotDefined), Identity.Name);
+                    string errorMsg = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.CaptureScanVrsProfileNotDefined), Identity.Name);
                     errorsList.Add(errorMsg);
                 }
             }
@@ -132,7 +132,7 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
                 // Zero means the user never picked a rendition.
                 if (activitySettings.PageRendition == 0)
                 {
-                    string errorMsg = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((int)ErrorCode.CaptureBackedUpInputImagesRenditionNotDefined), Identity.Name);
+                    string errorMsg = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.CaptureBackedUpInputImagesRenditionNotDefined), Identity.Name);
                     errorsList.Add(errorMsg);
                 }
                 else
@@ -141,7 +141,7 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
                     // after that rendition was removed from the process.
                     if (Process.PageRenditions.FindIndex(x => x.Id == activitySettings.PageRendition) < 0)
                     {
-                        string errorMsg = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((int)ErrorCode.CaptureBackedUpInputImagesRenditionNotExistsInProcess), Identity.Name);
+                        string errorMsg = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.CaptureBackedUpInputImagesRenditionNotExistsInProcess), Identity.Name);
                         errorsList.Add(errorMsg);
                     }
                 }

@@ -230,7 +230,7 @@ namespace DalsaTix.Core.Model.Capture.Import
 
                     // Only Email sources get a masked ClientSecret; other sources that use
                     // EmailImportSourceSettings keep theirs unchanged.
-                    if (importSource.ImportSourceType == ImportSourceType.Email)
+                    if (importSource.ImportSourceType == (short)ImportSourceType.Email)
                     {
                         emailImportSourceSettings.ClientSecret = "***************";
                     }

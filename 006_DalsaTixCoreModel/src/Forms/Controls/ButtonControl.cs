@@ -145,7 +145,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
         /// </summary>
         public override void GetSessionVariablesUsedInFormControl(ref StringCollection sessionVariables)
         {
-            if (sessionVariables != null && Confirmation != null && Confirmation.DynamicMessageType == DynamicMessageType.DataItem && Confirmation.Message != null)
+            if (sessionVariables != null && Confirmation != null && Confirmation.DynamicMessageType == (short)DynamicMessageType.DataItem && Confirmation.Message != null)
             {
                 sessionVariables.Add(Confirmation.Message);
             }

@@ -1068,7 +1068,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
             {
                 if (activityPerformerNode != null)
                 {
-                    Resource performer = new Resource();//resource is either a person or role
+                    DalsaTix.Core.Model.Resources.Resource performer = new DalsaTix.Core.Model.Resources.Resource();//resource is either a person or role
                     // The Resource created on the previous line is thrown away. Lookup goes to
                     // activity-level resources first and then to process participants. Names that
                     // match neither are dropped without an error.

@@ -192,10 +192,10 @@ namespace DalsaTix.Core.Model.Integration.Garrotix.Package
                         // which is then omitted from the output.
                         switch (recipient.RoleType)
                         {
-                            case SignDocRecipientRoleType.Signer:
+                            case (short)SignDocRecipientRoleType.Signer:
                                 role = "SIGNER";
                                 break;
-                            case SignDocRecipientRoleType.Reviewer:
+                            case (short)SignDocRecipientRoleType.Reviewer:
                                 role = "REVIEWER";
                                 break;
                         }

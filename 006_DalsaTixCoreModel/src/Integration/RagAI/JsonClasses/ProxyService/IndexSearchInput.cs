@@ -1,6 +1,7 @@
 using Agility.Common.Validation;
 using DalsaTix.Common.Xml;
 using Newtonsoft.Json;
+using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
 using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.Model.Integration.RagAI.JsonClasses.ProxyService

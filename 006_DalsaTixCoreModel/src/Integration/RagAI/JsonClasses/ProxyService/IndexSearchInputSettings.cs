@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using Galtarix.TaldeRo.Common;
 using Newtonsoft.Json;
+using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
 
 namespace DalsaTix.Core.Model.Integration.RagAI.JsonClasses.ProxyService
 {

@@ -1,5 +1,6 @@
 using DalsaTix.Common.Xml;
 using Newtonsoft.Json;
+using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
 using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.Model.Integration.RagAI.JsonClasses.ProxyService
