@@ -26,6 +26,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         [DataMember(Name = "folders")]
         public IList<Folder> Folders { get; set; }
 
+        [DataMember(Name = "createdAt")]
+        public DateTime? CreatedAt { get; set; }
+
+        [DataMember(Name = "lastAccessedAt")]
+        public DateTime? LastAccessedAt { get; set; }
+
         [DataMember(Name = "internalName")]
         internal string InternalName { get; set; }
 
@@ -165,6 +171,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                     dlFolder.Verified, dlFolder.ErrorDescription, activity, dlFolder.ActivityVariantValidityStates, dlFolder.ActivityVariantVerificationStates)
     {
             this.DataLayerFolder = dlFolder;
+            this.CreatedAt = dlFolder.CreatedAt;
+            this.LastAccessedAt = dlFolder.LastAccessedAt;
             this.InternalName = dlFolder.NamingCustomText;
             // A folder with no parent is always level 0, whatever level the data layer reports.
             this.Level = dlFolder.ParentFolder == null ? 0 : dlFolder.Level;

@@ -534,6 +534,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         [DataMember(Name = "imprintedText")]
         public string ImprintedText { get; set; }
 
+        /// <summary>
+        /// Gets or sets the key-value predictions of the page, as JSON text.
+        /// </summary>
+        [DataMember(Name = "keyValuePredictions")]
+        public string KeyValuePredictions { get; set; }
+
         #endregion
 
         #region VrsProcessed

@@ -17,5 +17,36 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         public int PageIndex { get; set; }
         [DataMember]
         public string PageId { get; set; }
+
+        /// <summary>
+        /// Reads the patch code type from the text of a patch barcode, such as "II", "Patch IV" or
+        /// "PATCH T". Any other text gives None.
+        /// </summary>
+        public static CapturePatchCodeType ConvertPatchCode(string value)
+        {
+            string code = (value ?? string.Empty).Trim().ToUpperInvariant();
+            if (code.StartsWith("PATCH", StringComparison.Ordinal))
+            {
+                code = code.Substring("PATCH".Length).Trim();
+            }
+
+            switch (code)
+            {
+                case "I":
+                    return CapturePatchCodeType.PatchCodeI;
+                case "II":
+                    return CapturePatchCodeType.PatchCodeII;
+                case "III":
+                    return CapturePatchCodeType.PatchCodeIII;
+                case "IV":
+                    return CapturePatchCodeType.PatchCodeIV;
+                case "VI":
+                    return CapturePatchCodeType.PatchCodeVI;
+                case "T":
+                    return CapturePatchCodeType.PatchCodeT;
+                default:
+                    return CapturePatchCodeType.None;
+            }
+        }
     }
 }

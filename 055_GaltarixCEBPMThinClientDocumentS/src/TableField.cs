@@ -18,6 +18,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         
         [DataMember(Name = "changedCells", Order = 2)]
         public List<TableCell> ChangedCells { get; set; }
+
+        [DataMember(Name = "columnsMapping", Order = 3)]
+        public IList<ColumnMapping> ColumnsMapping { get; set; } = new List<ColumnMapping>();
         
 		public TableField()
         {

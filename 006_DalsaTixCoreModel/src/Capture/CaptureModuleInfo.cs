@@ -105,20 +105,17 @@ namespace DalsaTix.Core.Model.Capture
         [SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "needed")]
         public CEBPM.CommonInfo GetCaptureCommonInfo()
         {
-            // Unlike Initialize, this reads ActivityContext without a null check, so an activity
-            // context must be current. When no context existed at construction, ActivityType is
-            // still -1 here.
-            CEBPM.CommonInfo commonInfo = new CEBPM.CommonInfo((CEBPM.ActivityType)ActivityType,
-                                                          JobId,
-                                                          BatchId,
-                                                          NodeId,
-                                                          EmbeddedProcessCount,
-                                                          CaptureContextData.Current.ActivityContext.ActivityInstanceId,
-                                                          UserId,
-                                                          StationId,
-                                                          new byte[0],
-                                                          string.Empty,
-                                                          -1);
+            // When no activity context existed at construction, ActivityType is still -1 here.
+            CEBPM.CommonInfo commonInfo = new CEBPM.CommonInfo
+                                          {
+                                              ActivityType = (CEBPM.ActivityType)ActivityType,
+                                              JobId = JobId,
+                                              BatchId = BatchId,
+                                              ActivityNodeId = NodeId,
+                                              ActivityEmbeddedProcessCount = EmbeddedProcessCount,
+                                              UserId = UserId,
+                                              StationId = StationId
+                                          };
             commonInfo.ReportingBatchSession = ReportingBatchSession;
             // The list is copied so later changes to this object's list do not reach the returned
             // object. Null stays null.

@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using System.ServiceModel;
 using Agility.Common.Validation;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
+using DocumentType = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentType;
 
 namespace DalsaTix.Core.Model.Capture {
 	/// <summary>

@@ -83,7 +83,7 @@ namespace DalsaTix.Core.Model.Capture
 			NumKeyStrokes = field.NumKeyStrokes;
 			PageIndex = field.PageIndex;
 			Valid = field.Valid;
-			ValidValue = field.ValidValue;
+			ValidValue = field.ValidValue.ToString();
 			Verified = field.Verified;
 			// The field type is stored as its short value so it can travel through the data
 			// contract. Its meaning depends on Field.Type's enum values.

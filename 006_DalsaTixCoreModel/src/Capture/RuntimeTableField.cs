@@ -1,5 +1,6 @@
 using DalsaTix.Core.Model.Capture;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
+using TableField = Galtarix.CEBPM.ThinClient.DocumentServices.TableField;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 

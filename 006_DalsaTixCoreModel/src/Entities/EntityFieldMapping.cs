@@ -12,9 +12,9 @@ namespace DalsaTix.Core.Model.Entities
         public string Name { get; set; }
 
         [DataMember]
-        public string Type { get; set; }
+        public short Type { get; set; }
 
         [DataMember]
-        public object Value { get; set; }
+        public string Value { get; set; }
     }
 }

@@ -132,7 +132,7 @@ namespace DalsaTix.Core.Model.Entities
                 {
                     EntityFieldMapping mapping = new EntityFieldMapping();
                     mapping.Id = instanceField.ChildFieldId;
-                    mapping.Value = instanceField.Value;
+                    mapping.Value = instanceField.Value.Value;
                     childFieldValues.Add(mapping);
                 }
             }

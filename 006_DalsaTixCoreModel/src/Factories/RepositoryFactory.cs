@@ -193,11 +193,7 @@ namespace DalsaTix.Core.Model.Factories
         /// </summary>
         public static ITransConfigRepository CreateCaptureConfigurationRepository()
         {
-            // The SQL Server and the SQL Azure provider both implement it; the deployment picks one.
-            return (ITransConfigRepository)DependencyInjector.ResolveType(typeof(ITransConfigRepository), false,
-                DalsaTix.Common.Configuration.ApplicationSettings.UsingAzureDeployment
-                    ? typeof(Galtarix.CEBPM.Server.Repository.SqlAzure.TransformationRepository)
-                    : typeof(Galtarix.CEBPM.Server.Repository.SqlServer.TransformationRepository));
+            return (ITransConfigRepository)DependencyInjector.ResolveType(typeof(ITransConfigRepository));
         }
 
         /// <summary>
@@ -206,10 +202,7 @@ namespace DalsaTix.Core.Model.Factories
         /// </summary>
         public static IProjectRepository CreateCaptureProjectRepository()
         {
-            return (IProjectRepository)DependencyInjector.ResolveType(typeof(IProjectRepository), false,
-                DalsaTix.Common.Configuration.ApplicationSettings.UsingAzureDeployment
-                    ? typeof(Galtarix.CEBPM.Server.Repository.SqlAzure.ProjectRepository)
-                    : typeof(Galtarix.CEBPM.Server.Repository.SqlServer.ProjectRepository));
+            return (IProjectRepository)DependencyInjector.ResolveType(typeof(IProjectRepository));
         }
 
         public static IIntegrationRepository CreateIntegrationRepository()

@@ -239,12 +239,12 @@ namespace DalsaTix.Core.Model.Milestones
                 var milestoneToBeComparedWith = milestonesToBeComparedWith.FirstOrDefault(a => a.Identity.Name == milestone.Identity.Name);
                 if (milestoneToBeComparedWith != null)
                 {
-                    mileStoneComparisonResults.ChildArtefacts.Add(milestone.CompareWith(milestoneToBeComparedWith, version, versionToBeComparedWith, noToBeComparedWith: false));
+                    mileStoneComparisonResults.ChildArtefacts.Add(milestone.CompareWith(milestoneToBeComparedWith, version, versionToBeComparedWith, populateLeftsideValue: false));
                 }
                 else if (!mileStoneComparisonResults.ChildArtefacts.Any(a => a.PropertyName == milestone.Identity.Name))
                 {
                     //not already picked up and without a match in the other collection
-                    mileStoneComparisonResults.ChildArtefacts.Add(milestone.CompareWith(null, version, versionToBeComparedWith, noToBeComparedWith: true));
+                    mileStoneComparisonResults.ChildArtefacts.Add(milestone.CompareWith(null, version, versionToBeComparedWith, populateLeftsideValue: true));
                 }
             }
 
@@ -256,7 +256,7 @@ namespace DalsaTix.Core.Model.Milestones
                 // above.
                 if (!mileStoneComparisonResults.ChildArtefacts.Any(a => a.PropertyName == milestone.Identity.Name))
                 {
-                    mileStoneComparisonResults.ChildArtefacts.Add(milestone.CompareWith(null, version, versionToBeComparedWith, noToBeComparedWith: false));
+                    mileStoneComparisonResults.ChildArtefacts.Add(milestone.CompareWith(null, version, versionToBeComparedWith, populateLeftsideValue: false));
                 }
             }
 

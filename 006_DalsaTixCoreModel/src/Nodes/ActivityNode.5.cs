@@ -585,7 +585,7 @@ namespace DalsaTix.Core.Model.Nodes
                 {
                     // These run before the loop, so any change they make to the variables or their
                     // ids is reflected in what is written.
-                    this.GetInputOutputIdsAsXmlForDoc(this.InputVariables, exportOptions);
+                    this.GetInputOutputIdsAsXmlForDoc(this.InputVariables);
                     this.UpdateVariableIdsForDoc(this.InputVariables, exportOptions);
                 }
 
@@ -617,7 +617,7 @@ namespace DalsaTix.Core.Model.Nodes
             {
                 if (processDocument)
                 {
-                    this.GetInputOutputIdsAsXmlForDoc(this.OutputVariables, exportOptions);
+                    this.GetInputOutputIdsAsXmlForDoc(this.OutputVariables);
                     this.UpdateVariableIdsForDoc(this.OutputVariables, exportOptions);
                 }
 

@@ -157,8 +157,8 @@ namespace DalsaTix.Core.Model.Variables
         public static void RetrieveOrUpdateCaptureVariableFields(
             RuntimeCaptureVariableFieldCollection fieldCollection,
             bool retrieve,
-            ResourceIdentity loggedOnResource,
-            ResourceSummaryCollection associatedResourceGroups)
+            ResourceIdentity loggedOnResource = null,
+            ResourceSummaryCollection associatedResourceGroups = null)
         {
             ArgumentValidator.ValidateForNotNull("fieldCollection", fieldCollection);
 

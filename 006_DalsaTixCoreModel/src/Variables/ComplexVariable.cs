@@ -90,7 +90,7 @@ namespace DalsaTix.Core.Model.Variables
                     XmlElement dynamicNode = existingXmlData.Document.CreateElement("dynamic");
                     // Dynamic is written as a 16-bit number in invariant form, for example 1
                     // rather than a culture-formatted value.
-                    dynamicNode.InnerText = Convert.ToInt16((int)this.Dynamic, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    dynamicNode.InnerText = Convert.ToInt16(this.Dynamic, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
                     xmlNode.AppendChild(dynamicNode);
 
                     XmlElement categoryIdNode = existingXmlData.Document.CreateElement("categoryid");
@@ -132,11 +132,11 @@ namespace DalsaTix.Core.Model.Variables
                 xmlNode.AppendChild(varvalueNode);
 
                 XmlElement dynamicNode = existingXmlData.Document.CreateElement("dynamic");
-                dynamicNode.InnerText = Convert.ToInt16((int)this.Dynamic, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                dynamicNode.InnerText = Convert.ToInt16(this.Dynamic, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 xmlNode.AppendChild(dynamicNode);
 
                 XmlElement useInSkinNode = existingXmlData.Document.CreateElement("used_in_skin");
-                useInSkinNode.InnerText = Convert.ToInt16((int)this.UseInSkin, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                useInSkinNode.InnerText = Convert.ToInt16(this.UseInSkin, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 xmlNode.AppendChild(useInSkinNode);
                 
                 XmlElement entityIdNode = existingXmlData.Document.CreateElement("entityid");

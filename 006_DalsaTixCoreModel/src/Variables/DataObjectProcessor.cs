@@ -712,7 +712,7 @@ namespace DalsaTix.Core.Model.Variables
         {
             ArgumentValidator.ValidateForNotNull("variableCollection", variableCollection);
 
-            VariableCollection foundVariables = variableCollection.FindAll(x => x.VariableType == VariableType.DataObject);
+            var foundVariables = variableCollection.FindAll(x => x.VariableType == VariableType.DataObject);
             foreach (var variable in foundVariables)
             {
                 if (variable.Value != null)
@@ -1013,7 +1013,7 @@ namespace DalsaTix.Core.Model.Variables
         /// <returns>Returns touple valure which consists of the non prefixed variable id and field id.</returns>
         public static (string, string) RemoveVarIdPrefix(string variableId, string fieldId)
         {
-            return Variable.RemoveVarIdPrefix(variableId, fieldId, checkPotentialField: true);
+            return Variable.RemoveVarIdPrefix(variableId, fieldId, processChildField: true);
         }
 
         /// <summary>

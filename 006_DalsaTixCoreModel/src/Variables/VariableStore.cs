@@ -232,7 +232,7 @@ namespace DalsaTix.Core.Model.Variables
                     Identity = new ProcessIdentity { Id = caseId }
                 };
 
-                this.CaseVariables = variableRepository.GetVariables2(process, Enumerations.DataFormat.Xml);
+                this.CaseVariables = variableRepository.GetVariables2(process, Enumerations.DataFormat.Xml, string.Empty);
             }
 
             return this.CaseVariables;

@@ -608,7 +608,7 @@ namespace DalsaTix.Core.Model.Variables
                 // Save the modified value to the database
                 if (!useInMemoryVariables)
                 {
-                    RepositoryFactory.CreateVariableRepository().UpdateVariableValue(new UpdateVariableValue { SimpleVariable = variable });
+                    RepositoryFactory.CreateVariableRepository().UpdateVariableValue(new UpdateVariableValue { SimpleVariable = variable }, null, false, 0);
                 }
             }
 

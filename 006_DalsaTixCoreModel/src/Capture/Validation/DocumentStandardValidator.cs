@@ -43,7 +43,7 @@ namespace DalsaTix.Core.Model.Capture.Validation
             {
                 bool reviewValid = false;
                 reviewValidationResult = new ReviewValidationResult();
-                int numberOfPages = documentValidationSummary.NoOfPages;
+                int numberOfPages = documentValidationSummary.NumberOfPages;
                 // Holds the configured threshold, not a date. Example: threshold 3 with AtLeast
                 // passes for 3 or more pages.
                 int today = this.NumberOfPages;

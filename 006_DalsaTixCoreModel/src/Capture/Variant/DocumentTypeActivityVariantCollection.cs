@@ -85,7 +85,7 @@ namespace DalsaTix.Core.Model.Capture.Variant
                 if (idxPageNumberNav != null)
                 {
                     XmlData variantFieldXmlData = new XmlData(idxPageNumberNav, xmlData);
-                    XmlConverter.ConvertFromXml(variantFieldXmlData, variantFieldCollection);
+                    XmlConverter.ConvertFromXml(variantFieldXmlData, variantFieldCollection, null);
                 }
 
                 // Only a non-empty list is copied into IgnoredFields.

@@ -51,7 +51,7 @@ namespace DalsaTix.Core.Model.Capture.Variant
         if (idxPageNumberNav != null)
         {
           XmlData tableColIdentityXmlData = new XmlData(idxPageNumberNav, xmlData);
-          XmlConverter.ConvertFromXml(tableColIdentityXmlData, tableColIdentityCollection);
+          XmlConverter.ConvertFromXml(tableColIdentityXmlData, tableColIdentityCollection, null);
         }
 
         // Only a non-empty list is copied, so an empty list element leaves IgnoredColumns as it

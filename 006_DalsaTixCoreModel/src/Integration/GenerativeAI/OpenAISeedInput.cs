@@ -102,7 +102,7 @@ namespace DalsaTix.Core.Model.Integration.GenerativeAI
         public string GetAsJson()
         {
             // Default values are included, so a seed of 0 or stream false is still sent.
-            return DalsaTix.Common.Xml.JsonConverter.ConvertToJson(this, deserialize: false, useCamelCase: false, includeDefVals: true);
+            return DalsaTix.Common.Xml.JsonConverter.ConvertToJson(this);
         }
     }
 }
