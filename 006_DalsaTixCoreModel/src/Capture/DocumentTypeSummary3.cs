@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using System.ServiceModel;
 using Agility.Common.Validation;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
-using DocumentType = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentType;
 
 namespace DalsaTix.Core.Model.Capture {
 	/// <summary>
@@ -24,7 +23,7 @@ namespace DalsaTix.Core.Model.Capture {
 		/// <summary>
 		/// Constructor.
 		/// </summary>
-		public DocumentTypeSummary3(DocumentType documentType) {
+		public DocumentTypeSummary3(Galtarix.CEBPM.ThinClient.DocumentServices.DocumentType documentType) {
             // This check comes before documentType's properties are read below.
             ArgumentValidator.ValidateForNotNull("Document Type", documentType);
 			Initialize();

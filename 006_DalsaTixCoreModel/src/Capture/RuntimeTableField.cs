@@ -1,6 +1,5 @@
 using DalsaTix.Core.Model.Capture;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
-using TableField = Galtarix.CEBPM.ThinClient.DocumentServices.TableField;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 
@@ -25,7 +24,7 @@ namespace DalsaTix.Core.Model.Capture
         /// Initializes a new instance of the <see cref="RuntimeTableField"/> class based on a<see cref="TableField"/> instance.
         /// </summary>
         /// <param name="tableField">The <see cref="TableField">Capture table field</see> to use.</param>
-        public RuntimeTableField(TableField tableField)
+        public RuntimeTableField(Galtarix.CEBPM.ThinClient.DocumentServices.TableField tableField)
         {
             // A null source leaves Rows, ChangedCells and ColumnMappings null, as the
             // parameterless constructor does; only this path creates them.

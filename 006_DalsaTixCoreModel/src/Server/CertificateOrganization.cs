@@ -38,7 +38,7 @@ namespace DalsaTix.Core.Model.Server
         {
             ArgumentValidator.ValidateForNotNull("certificateOrganizationString", certificateOrganizationString);
 
-            certificateOrganizationString.Split(',').ForEach((prop) =>
+            Array.ForEach(certificateOrganizationString.Split(','), (prop) =>
             {
                 string[] data = prop.ToString().Split('=');
 
@@ -62,7 +62,7 @@ namespace DalsaTix.Core.Model.Server
                             break;
                     }
                 }
-            }, false);
+            });
         }
     }
 }

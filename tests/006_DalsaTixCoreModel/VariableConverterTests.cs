@@ -1,0 +1,26 @@
+using System;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Variables;
+using Xunit;
+
+namespace Tests.CoreModel
+{
+    public class VariableConverterTests
+    {
+        [Fact]
+        public void ValuesAreConvertedToTheVariableType()
+        {
+            Assert.Equal(true, VariableConverter.ConvertVariableValue("1", VariableType.Bool));
+            Assert.Equal(false, VariableConverter.ConvertVariableValue("FALSE", VariableType.Bool));
+            Assert.Equal(42, VariableConverter.ConvertVariableValue("42", VariableType.Long));
+            Assert.Equal(12.5d, VariableConverter.ConvertVariableValue("12.5", VariableType.Double, useInvariantCulture: true));
+            Assert.Equal(12L, VariableConverter.ConvertVariableValue("12", VariableType.Double, useInvariantCulture: true, useDecimalPointsToDetermineType: true));
+        }
+
+        [Fact]
+        public void UnreadableTextFailsWithFormatExceptionWhenNoVariableIsNamed()
+        {
+            Assert.Throws<FormatException>(() => VariableConverter.ConvertVariableValue("twelve", VariableType.Long));
+        }
+    }
+}
