@@ -1,0 +1,41 @@
+using System.Xml;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Integration.Xpdl;
+using Xunit;
+
+namespace Tests.CoreModel
+{
+    public class XpdlImportTests
+    {
+        private const string Package =
+            "<Package xmlns='http://www.wfmc.org/2008/XPDL2.1' Id='pkg' Name='Claims'>" +
+            "<WorkflowProcesses><WorkflowProcess Id='wp1' Name='Approve claim'>" +
+            "<FormalParameters><FormalParameter Id='amount' Name='Amount' Mode='INOUT'><DataType><BasicType Type='FLOAT'/></DataType></FormalParameter></FormalParameters>" +
+            "<DataFields><DataField Id='approved' Name='Approved'><DataType><BasicType Type='BOOLEAN'/></DataType><InitialValue>false</InitialValue></DataField></DataFields>" +
+            "<Activities><Activity Id='a1' Name='Check'><DataFields><DataField Id='note'><DataType><BasicType Type='STRING'/></DataType></DataField></DataFields></Activity></Activities>" +
+            "</WorkflowProcess></WorkflowProcesses></Package>";
+
+        [Fact]
+        public void WorkflowProcessIsReadWithItsParametersAndDataFields()
+        {
+            var document = new XmlDocument();
+            document.LoadXml(Package);
+            var namespaces = new XmlNamespaceManager(document.NameTable);
+            namespaces.AddNamespace(XpdlUtilityMethods.Xpdl2NamespaceRegisterName, "http://www.wfmc.org/2008/XPDL2.1");
+            var package = new XpdlPackageLevelElement { NamespaceManager = namespaces };
+            XmlNode processNode = XpdlUtilityMethods.SelectNode(document.DocumentElement, XpdlUtilityMethods.ConstructXPath("WorkflowProcesses", "WorkflowProcess"), package);
+
+            var process = new XpdlProcess();
+            process.ConvertFromXpdl(processNode, package);
+
+            Assert.Equal("wp1", process.TextProcessId);
+            Assert.Equal("Approve claim", process.Name);
+            XpdlVariable amount = Assert.Single(process.FormalParameters);
+            Assert.Equal(XpdlModeType.INOUT, amount.Mode);
+            Assert.Equal(VariableType.Double, amount.Variable.VariableType);
+            Assert.Equal(2, process.DataFields.Count);
+            Assert.Equal("false", process.DataFields.FindVariable("approved").Variable.Value);
+            Assert.Equal(VariableType.String, process.DataFields.FindVariable("note").Variable.VariableType);
+        }
+    }
+}
