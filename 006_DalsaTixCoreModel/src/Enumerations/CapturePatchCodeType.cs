@@ -44,6 +44,14 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Patch Code T
         /// </summary>
         [EnumMember]
-        PatchCodeT = 5
+        PatchCodeT = 5,
+
+        // The names the CPU server's patch code types go by.
+        I1 = PatchCodeI,
+        I2 = PatchCodeII,
+        I3 = PatchCodeIII,
+        I4 = PatchCodeIV,
+        T1 = PatchCodeT,
+        T2 = PatchCodeVI
     }
 }
