@@ -1828,7 +1828,7 @@ namespace DalsaTix.Core.Model.Processes
 
             // Both lists keep the models in their original order, and every model whose scope is
             // not Process is dropped.
-            foreach (DataModel dataModel in this.ProcessDataModels)
+            foreach (global::DalsaTix.Core.Model.Server.DataModel dataModel in this.ProcessDataModels)
             {
                 if (dataModel.Data.Scope == DataModelScope.Process)
                 {
@@ -1836,7 +1836,7 @@ namespace DalsaTix.Core.Model.Processes
                 }
             }
 
-            foreach (DataModel dataModel in processDataToCompareWith.ProcessDataModels)
+            foreach (global::DalsaTix.Core.Model.Server.DataModel dataModel in processDataToCompareWith.ProcessDataModels)
             {
                 if (dataModel.Data.Scope == DataModelScope.Process)
                 {

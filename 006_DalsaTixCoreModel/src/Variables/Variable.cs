@@ -1345,7 +1345,7 @@ namespace DalsaTix.Core.Model.Variables
             DataObjectProcessor dataObjectProcessor = new DataObjectProcessor();
             DataModelIdentity dataModelIdentity = new DataModelIdentity();
             DataObject dataObject = dataObjectProcessor.DeserializeDataObject(variableValue);
-            DataModel dataModel = null;
+            global::DalsaTix.Core.Model.Server.DataModel dataModel = null;
             dataModelIdentity = dataObject.ModelIdentity;
 
             // With no ModelObjectType, the data model's own name is returned; otherwise

@@ -40,7 +40,7 @@ namespace DalsaTix.Core.Variables
                         // parse check.
                         XmlData xmlData = new XmlData(xmlFile);
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         // Every parse failure is reported as one user error code, and the inner
                         // exception is not passed on.
