@@ -26,6 +26,10 @@ namespace DalsaTix.Core.Model.Enumerations
         CriticalError = unchecked((int)0xFFFFFFFB),
         [EnumMember]
         AddressAlreadyInUse = unchecked((int)0xFFFFFFFA),
+        [EnumMember]
+        UnknwonError = unchecked((int)0xFFFFFFF9),
+        [EnumMember]
+        AddressNotReserved = unchecked((int)0xFFFFFFF8),
         /// <summary>
         /// As an int this is -2147450749. It is far outside the -1 to -6 run, so range checks over
         /// those codes do not include it.

@@ -246,6 +246,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ExpressionValue = 28694,
         [EnumMember]
-        Simple = 28695
+        Simple = 28695,
+        [EnumMember]
+        CapturePage = 0x7ff6
     }
 }

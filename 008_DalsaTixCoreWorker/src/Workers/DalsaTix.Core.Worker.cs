@@ -20,12 +20,10 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Worker;
 using DalsaTix.Core.Worker.ThreadPools;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Web;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.Licensing;
-using DalsaTix.Core.Model.Files;
 using DalsaTix.Core.Model.Security;
 
 using DalsaTix.Integration.Common.ErrorHandling;
@@ -144,7 +142,7 @@ namespace DalsaTix.Core.Worker.Workers
 				if (workerTasks != null)
 				{
 					// Where is deferred, so each Count and foreach re-filters workerTasks.
-					IEnumerable<WorkerTask> upgradeJobsWorkerTasks = workerTasks.Where(item => item.TaskType == WorkerTaskType.UpgradeReferencedJobs);
+					IEnumerable<WorkerTask> upgradeJobsWorkerTasks = workerTasks.Where(item => item.TaskType == WorkerTaskType.UpgradeJobsTask);
 
 					SetPerformanceCounterForUpgradeJobsTask(upgradeJobsWorkerTasks);
 
@@ -179,7 +177,7 @@ namespace DalsaTix.Core.Worker.Workers
 						}
 					}
 
-					IEnumerable<WorkerTask> upgradeJobWorkerTasks = workerTasks.Where(item => item.TaskType == WorkerTaskType.UpgradeReferencedJobsWorker);
+					IEnumerable<WorkerTask> upgradeJobWorkerTasks = workerTasks.Where(item => item.TaskType == WorkerTaskType.UpgradeJobTask);
 
 					SetPerformanceCounterForUpgradeJobWorkerTask(upgradeJobWorkerTasks);
 
@@ -265,9 +263,9 @@ namespace DalsaTix.Core.Worker.Workers
 
 			if (includeParentWorkerTask)
 			{
-				filter.TaskType.Add(WorkerTaskType.UpgradeReferencedJobs);
+				filter.TaskType.Add(WorkerTaskType.UpgradeJobsTask);
 			}
-			filter.TaskType.Add(WorkerTaskType.UpgradeReferencedJobsWorker);
+			filter.TaskType.Add(WorkerTaskType.UpgradeJobTask);
 			filter.MaxNumberOfTasks = 50;
 
 			WorkerTaskCollection workerTasks = new WorkerTaskCollection();

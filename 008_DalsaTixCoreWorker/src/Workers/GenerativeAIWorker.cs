@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Galtarix.TaldeRo.Common.Diagnostics;
-using Galtarix.TaldeRo.WorkerSupport;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
@@ -11,7 +10,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Integration.GenerativeAI;
-using DalsaTix.Core.Model.Interfaces.Server;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Worker.ThreadPools;
@@ -45,10 +43,10 @@ namespace DalsaTix.Core.Worker.Workers
 
                 // New tasks are taken only while the pool queue is below the configured maximum.
                 // Otherwise nothing is taken and the queue counters keep their previous value.
-                if (ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(WorkerTaskType.GenerativeAI) < ApplicationSettings.CoreWorkerMaxJobThreadPoolSize)
+                if (ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(WorkerTaskType.GenerativeAIItemTask) < ApplicationSettings.CoreWorkerMaxJobThreadPoolSize)
                 {
                     WorkerTaskFilter workerTaskFilter = new WorkerTaskFilter();
-                    workerTaskFilter.TaskType.Add(WorkerTaskType.GenerativeAI);
+                    workerTaskFilter.TaskType.Add(WorkerTaskType.GenerativeAIItemTask);
                     // The configured batch size is cast to int. It sets how many tasks one run may
                     // take, whatever room is left in the queue.
                     workerTaskFilter.MaxNumberOfTasks = (int)ApplicationSettings.NumberOfGenerativeAITasksToTake;
@@ -84,7 +82,7 @@ namespace DalsaTix.Core.Worker.Workers
                         threadPoolEntries.Add(taskEntry);
                     }
                     // This is called even when no tasks were taken.
-                    ThreadPools.CustomJobThreadPoolManager.AddEntries(threadPoolEntries, WorkerTaskType.GenerativeAI);
+                    ThreadPools.CustomJobThreadPoolManager.AddEntries(threadPoolEntries, WorkerTaskType.GenerativeAIItemTask);
                 }
                 Logger.LogMessage("DoWork() >> Generative AI Worker - added entries to custom job threadpool");
             }
