@@ -23,7 +23,7 @@ namespace DalsaTix.Core.Model.Capture {
 		/// <summary>
 		/// Constructor.
 		/// </summary>
-		public DocumentTypeSummary3(DocumentType documentType) {
+		public DocumentTypeSummary3(Galtarix.CEBPM.ThinClient.DocumentServices.DocumentType documentType) {
             // This check comes before documentType's properties are read below.
             ArgumentValidator.ValidateForNotNull("Document Type", documentType);
 			Initialize();

@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Model.Variables
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Server;
     using Newtonsoft.Json;
+    using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
     using Newtonsoft.Json.Linq;
 
     /// <summary>
@@ -711,7 +712,7 @@ namespace DalsaTix.Core.Model.Variables
         {
             ArgumentValidator.ValidateForNotNull("variableCollection", variableCollection);
 
-            VariableCollection foundVariables = variableCollection.FindAll(x => x.VariableType == VariableType.DataObject);
+            var foundVariables = variableCollection.FindAll(x => x.VariableType == VariableType.DataObject);
             foreach (var variable in foundVariables)
             {
                 if (variable.Value != null)
@@ -1012,7 +1013,7 @@ namespace DalsaTix.Core.Model.Variables
         /// <returns>Returns touple valure which consists of the non prefixed variable id and field id.</returns>
         public static (string, string) RemoveVarIdPrefix(string variableId, string fieldId)
         {
-            return Variable.RemoveVarIdPrefix(variableId, fieldId, checkPotentialField: true);
+            return Variable.RemoveVarIdPrefix(variableId, fieldId, processChildField: true);
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace DalsaTix.Core.Model.Variables
         /// <param name="variableName">Variable that is the source of the conversion (can be null).</param>
         /// <returns>Returns Converted Value</returns>
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "The method requires default parameters")]
-        public static object ConvertVariableValue(object newValue, VariableType newVariableType, string processName, string variableName, bool convertToUniversalDateFormat = false, bool returnValueAsString = false, bool returnValueAsNumber = false, bool validateNullableTypes = false, bool useInvariantCulture = false, bool isJobRuntime = false, bool useDecimalPointsToDetermineType = false)
+        public static object ConvertVariableValue(object newValue, VariableType newVariableType, string processName = null, string variableName = null, bool convertToUniversalDateFormat = false, bool returnValueAsString = false, bool returnValueAsNumber = false, bool validateNullableTypes = false, bool useInvariantCulture = false, bool isJobRuntime = false, bool useDecimalPointsToDetermineType = false)
         {
             try
             {
@@ -441,7 +441,7 @@ namespace DalsaTix.Core.Model.Variables
                         convertedVariableType = SimpleVariableType.Byte;
                         break;
                     default:
-                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidType, (Exception)null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidType, (System.Exception)null);
                 }
             }
 
@@ -525,7 +525,7 @@ namespace DalsaTix.Core.Model.Variables
                     variableType = VariableType.DataObject;
                     break;
                 default:
-                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidType, (Exception)null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidType, (System.Exception)null);
             }
 
             return variableType;
