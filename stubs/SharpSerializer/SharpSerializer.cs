@@ -1,7 +1,9 @@
 // Stands in for SharpSerializer (Polenter.Serialization), which no package registry serves here.
 // It keeps the object's type with the data so that Deserialize returns an object of that type; the
-// object's public read/write members are written with the framework's XmlSerializer.
+// object's public read/write members are written with the framework's XmlSerializer, except
+// those marked ExcludeFromSerialization.
 using System;
+using System.Reflection;
 using System.IO;
 using System.Text;
 using System.Xml.Serialization;
@@ -32,7 +34,7 @@ namespace Polenter.Serialization
             Type type = data.GetType();
             using (MemoryStream payload = new MemoryStream())
             {
-                new XmlSerializer(type).Serialize(payload, data);
+                CreateSerializer(type).Serialize(payload, data);
                 using (BinaryWriter writer = new BinaryWriter(stream, Encoding.UTF8, true))
                 {
                     writer.Write(this.binarySerialization);
@@ -52,9 +54,29 @@ namespace Polenter.Serialization
                 long length = reader.ReadInt64();
                 using (MemoryStream payload = new MemoryStream(reader.ReadBytes((int)length)))
                 {
-                    return new XmlSerializer(type).Deserialize(payload);
+                    return CreateSerializer(type).Deserialize(payload);
                 }
             }
         }
+
+        private static XmlSerializer CreateSerializer(Type type)
+        {
+            XmlAttributeOverrides overrides = new XmlAttributeOverrides();
+            foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (property.IsDefined(typeof(ExcludeFromSerializationAttribute), true))
+                {
+                    overrides.Add(property.DeclaringType, property.Name, new XmlAttributes { XmlIgnore = true });
+                }
+            }
+
+            return new XmlSerializer(type, overrides);
+        }
+    }
+
+    /// <summary>Marks a property that the serializer leaves out.</summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public sealed class ExcludeFromSerializationAttribute : Attribute
+    {
     }
 }

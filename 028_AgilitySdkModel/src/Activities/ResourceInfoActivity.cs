@@ -34,7 +34,7 @@ namespace Agility.Sdk.Model.Activities
             // Only this parameterless constructor also creates ResourceIdentifier and
             // InputOutputVariables; the ProcessSummary constructor leaves both null.
             this.ResourceInfoMappings = new ResourceInfoMappingCollection();
-            this.NodeType = (Int16)Enumerations.NodeType.ResourceInfoActivity;
+            this.NodeType = (Int16)DalsaTix.Core.Model.Enumerations.NodeType.ResourceInfoActivity;
             this.ResourceIdentifier = new VariableIdentity{};
             this.InputOutputVariables = new VariableCollection();
             base.NodeColorGroup = 3;
@@ -47,7 +47,7 @@ namespace Agility.Sdk.Model.Activities
         public ResourceInfoActivity(ProcessSummary process) : base(process)
         {
             this.ResourceInfoMappings = new ResourceInfoMappingCollection();
-            this.NodeType = (Int16)Enumerations.NodeType.ResourceInfoActivity;
+            this.NodeType = (Int16)DalsaTix.Core.Model.Enumerations.NodeType.ResourceInfoActivity;
             base.NodeColorGroup = 3;
         }
 

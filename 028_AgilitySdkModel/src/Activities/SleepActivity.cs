@@ -30,7 +30,7 @@ namespace Agility.Sdk.Model.Activities
             // A new Duration is created here so ConvertFromCoreModel can fill it in place; setting
             // SleepDuration to null later makes both conversions throw.
             this.SleepDuration = new Duration();
-            this.NodeType = (Int16)Enumerations.NodeType.SleepActivity;
+            this.NodeType = (Int16)DalsaTix.Core.Model.Enumerations.NodeType.SleepActivity;
             base.NodeColorGroup = 3;
         }
 
@@ -42,7 +42,7 @@ namespace Agility.Sdk.Model.Activities
             : base(process)
         {
             this.SleepDuration = new Duration();
-            this.NodeType = (Int16)Enumerations.NodeType.SleepActivity;
+            this.NodeType = (Int16)DalsaTix.Core.Model.Enumerations.NodeType.SleepActivity;
             base.NodeColorGroup = 3;
         }
 

@@ -33,7 +33,7 @@ namespace Agility.Sdk.Model.Activities
         {
             // NodeType must stay VBDotNetScriptActivity; ConvertToCoreModel builds the core node
             // from it and casts the result to that type.
-            this.NodeType = (Int16)Enumerations.NodeType.VBDotNetScriptActivity;
+            this.NodeType = (Int16)DalsaTix.Core.Model.Enumerations.NodeType.VBDotNetScriptActivity;
             base.NodeColorGroup = 3;
         }
 
@@ -44,7 +44,7 @@ namespace Agility.Sdk.Model.Activities
         public VBDotNetScriptActivity(ProcessSummary process)
             : base(process)
         {
-            this.NodeType = (Int16)Enumerations.NodeType.VBDotNetScriptActivity;
+            this.NodeType = (Int16)DalsaTix.Core.Model.Enumerations.NodeType.VBDotNetScriptActivity;
             base.NodeColorGroup = 3;
         }
 

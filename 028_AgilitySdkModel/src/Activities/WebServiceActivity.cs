@@ -21,7 +21,7 @@ namespace Agility.Sdk.Model.Activities
                 this.Automatic = true;
                 // The core model's migrated color group, cast to int, sets the color group for
                 // this step type.
-                this.NodeColorGroup = (int)DalsaTix.Core.Model.Enumerations.NodeColorGroupType.migrated;
+                this.NodeColorGroup = (int)DalsaTix.Core.Model.Enumerations.NodeColorGroup.migrated;
             }
 
             public WebServiceActivity(Processes.ProcessSummary process)
@@ -30,7 +30,7 @@ namespace Agility.Sdk.Model.Activities
                 
                 this.NodeType = (Int16)CoreModel.Enumerations.NodeType.WebServiceActivity;
                 this.Automatic = true;
-                this.NodeColorGroup = (int)DalsaTix.Core.Model.Enumerations.NodeColorGroupType.migrated;
+                this.NodeColorGroup = (int)DalsaTix.Core.Model.Enumerations.NodeColorGroup.migrated;
             }
 
             [DataMember(Name = "WebServiceId", Order = 1, IsRequired = false)]

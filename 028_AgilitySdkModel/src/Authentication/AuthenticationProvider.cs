@@ -463,7 +463,7 @@ namespace Agility.Sdk.Model.Authentication
             Core_Authn.SignatureSettings rdSettings = new Core_Authn.SignatureSettings();
             // Any short value is accepted here, including numbers with no defined
             // DigitalSignatureAlgorithm member.
-            rdSettings.SigningAlgorithm = (Enumerations.DigitalSignatureAlgorithm)this.SigningAlgorithm;
+            rdSettings.SigningAlgorithm = (DalsaTix.Core.Model.Enumerations.DigitalSignatureAlgorithm)this.SigningAlgorithm;
             if (this.CertificateAsset != null)
             {
                 rdSettings.CertificateAsset = this.CertificateAsset.ConvertToCoreModel();

@@ -20,14 +20,14 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         {
             // The node type is Scan, the same value ImageProcessingActivity uses, so the node type
             // alone does not tell the two steps apart; the settings class set below does.
-            this.NodeType = Enumerations.NodeType.Scan;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.Scan;
             // The typed properties of this class cast ActivitySettings to
             // DocumentConversionCaptureActivitySettings, so it must always hold that type or every
             // getter and setter throws InvalidCastException.
             this.ActivitySettings = new DocumentConversionCaptureActivitySettings();
             
             // Step nodes get Green color coding.
-            this.NodeColorGroup = Enumerations.NodeColorGroupType._4_STEP_NODE;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup._4_STEP_NODE;
         }
 
         /// <summary>Initializes a new instance of the <see cref="DocumentConversionActivity"/> class.</summary>
@@ -37,13 +37,13 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         {
             // Both constructors must set the same fields; a node built for a process must match
             // one built empty, apart from the process passed to the base constructor.
-            this.NodeType = Enumerations.NodeType.Scan;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.Scan;
             // This replaces any settings object the base constructor may have created, so the
             // casts in the properties below hold.
             this.ActivitySettings = new DocumentConversionCaptureActivitySettings();
             
             // Step nodes get Green color coding.
-            this.NodeColorGroup = Enumerations.NodeColorGroupType._4_STEP_NODE;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup._4_STEP_NODE;
         }
         #endregion
 

@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         {
             // The node type is Scan, the same value DocumentConversionActivity uses; the settings
             // class set below tells the two steps apart.
-            this.NodeType = Enumerations.NodeType.Scan;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.Scan;
             // The typed properties of this class cast ActivitySettings to
             // ImageProcessingActivitySettings, so it must always hold that type or every getter
             // and setter throws InvalidCastException.
@@ -29,7 +29,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             this.PageRenditionLevel = 1;
 
             // Step nodes get Green color coding.
-            this.NodeColorGroup = Enumerations.NodeColorGroupType._4_STEP_NODE;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup._4_STEP_NODE;
         }
 
         /// <summary>Initializes a new instance of the <see cref="ImageProcessingActivity"/> class.</summary>
@@ -39,14 +39,14 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         {
             // Both constructors must set the same fields; a node built for a process must match
             // one built empty.
-            this.NodeType = Enumerations.NodeType.Scan;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.Scan;
             // This replaces any settings object the base constructor may have created, so the
             // casts in the properties below hold.
             this.ActivitySettings = new ImageProcessingActivitySettings();
             this.PageRenditionLevel = 1;
 
             // Step nodes get Green color coding.
-            this.NodeColorGroup = Enumerations.NodeColorGroupType._4_STEP_NODE;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup._4_STEP_NODE;
         }
         #endregion
 

@@ -32,7 +32,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             this.ActivitySettings = new OCRActivitySettings();
             
             // Default icon color group 
-            NodeColorGroup = NodeColorGroupType.Applications;
+            NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.Applications;
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             this.ActivitySettings = new OCRActivitySettings();
             
             // Default icon color group 
-            NodeColorGroup = NodeColorGroupType.Applications;
+            NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.Applications;
         }
         #endregion
 

@@ -665,7 +665,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             base.CreateEvents();
             FormEvent doubleClickEvent = new FormEvent();
             doubleClickEvent.Actions = new FormActionSummaryCollection();
-            doubleClickEvent.EventType = (short)FormEventType.OnChartDoubleClicked;
+            doubleClickEvent.EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnChartDoubleClicked;
 
             FormControlEvents.Add(doubleClickEvent);
         }

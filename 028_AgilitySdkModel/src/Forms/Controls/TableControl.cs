@@ -695,13 +695,13 @@ namespace Agility.Sdk.Model.Forms.Controls
             var customEvent = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.TableControlMouseDown
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableControlMouseDown
             };
             this.FormControlEvents.Add(customEvent);
             var customEvent1 = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.TableControlMouseUp
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableControlMouseUp
             };
             this.FormControlEvents.Add(customEvent1);
         }

@@ -447,37 +447,37 @@ namespace Agility.Sdk.Model.Forms.Events
 
             switch (formEventType)
             {
-                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.DatabaseQuery:
+                case (short)DalsaTix.Core.Model.Enumerations.FormActionType.DBQuery:
                     formEvent = new DBQueryAction();
                     break;
-                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.DisplayRule:
+                case (short)DalsaTix.Core.Model.Enumerations.FormActionType.DisplayRule:
                     formEvent = new DisplayRuleAction();
                     break;
-                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.DotNet:
+                case (short)DalsaTix.Core.Model.Enumerations.FormActionType.DotNet:
                     formEvent = new DotNetAction();
                     break;
-                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.Redirect:
+                case (short)DalsaTix.Core.Model.Enumerations.FormActionType.Redirect:
                     formEvent = new RedirectAction();
                     break;
-                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.SamePage:
+                case (short)DalsaTix.Core.Model.Enumerations.FormActionType.SamePage:
                     formEvent = new SamePageAction();
                     break;
-                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.WebService:
+                case (short)DalsaTix.Core.Model.Enumerations.FormActionType.WebService:
                     formEvent = new WebServiceAction();
                     break;
-                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.Clear:
+                case (short)DalsaTix.Core.Model.Enumerations.FormActionType.Clear:
                     formEvent = new ClearAction();
                     break;
-                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.Close:
+                case (short)DalsaTix.Core.Model.Enumerations.FormActionType.Close:
                     formEvent = new CloseAction();
                     break;
-                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.BusinessRule:
+                case (short)DalsaTix.Core.Model.Enumerations.FormActionType.BusinessRule:
                     formEvent = new BusinessRuleAction();
                     break;
-                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.RestfulService:
+                case (short)DalsaTix.Core.Model.Enumerations.FormActionType.RESTfulService:
                     formEvent = new RestfulServiceAction();
                     break;
-                case (short)DalsaTix.Core.Model.Enumerations.FormEventTypes.UpdateControl:
+                case (short)DalsaTix.Core.Model.Enumerations.FormActionType.UpdateControlAction:
                     formEvent = new UpdateControlAction();
                     break;
                 default:

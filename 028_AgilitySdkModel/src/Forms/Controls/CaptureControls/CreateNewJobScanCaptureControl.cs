@@ -493,128 +493,128 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             FormEvent btnCreate = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.CreateListItemClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.CreateListItemClick
             };
             FormEvent btnUndoCreate = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.UndoCreateListItemClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.UndoCreateListItemClick
             };
             FormEvent btnDelete = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.DeletingListItemClick,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DeletingListItemClick,
             };
             FormEvent btnUndoDelete = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.UndoDeleteListItemClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.UndoDeleteListItemClick
             };
             FormEvent btnMergeDocument = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.MergingListItemClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.MergingListItemClick
             };
             FormEvent btnSplitDocument = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.SplittingListItemClick,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.SplittingListItemClick,
             };
             FormEvent btnPage = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.PageListItemClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.PageListItemClick
             };
             FormEvent btnPagePrevious = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.PagePreviousClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.PagePreviousClick
             };
             FormEvent btnPageNext = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.PageNextClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.PageNextClick
             };
             FormEvent btnMergePage = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.MergingPageListItemClick,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.MergingPageListItemClick,
             };
             FormEvent btnUndoMergePage = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.UndoMergingPageListItemClick,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.UndoMergingPageListItemClick,
             };
             FormEvent btnSplitPage = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.SplittingPageListItemClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.SplittingPageListItemClick
             };
             FormEvent btnUndoSplitPage = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.UndoSplittingPageListItemClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.UndoSplittingPageListItemClick
             };
             FormEvent btnCCActive = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.CaptureControlActivated
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.CaptureControlActivated
             };
             FormEvent btnRotateLeft = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.ClockwiseRotateClick,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.ClockwiseRotateClick,
             };
             FormEvent btnRotateRight = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.CounterClockwiseRotateClick,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.CounterClockwiseRotateClick,
             };
             FormEvent btnRotateAll = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.RotateAllClick,
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.RotateAllClick,
             };
             FormEvent btnCrop = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.CropClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.CropClick
             };
             FormEvent btnToggleBatchMetadata = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.ToggleBatchMetadataClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.ToggleBatchMetadataClick
             };
             FormEvent btnToggleDocumentMetadata = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.ToggleDocumentMetadataClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.ToggleDocumentMetadataClick
             };
             FormEvent btnTogglePageMetadata = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.TogglePageMetadataClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TogglePageMetadataClick
             };
             FormEvent btnToggleThumbnails = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.ToggleThumbnailsClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.ToggleThumbnailsClick
             };
             FormEvent btnToggleOCR = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.ToggleOCRClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.ToggleOCRClick
             };
             FormEvent btnReject = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)FormEventType.RejectClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.RejectClick
             };
             // This event is registered even when PreventCreatingEmptyJob is false.
             FormEvent preventJobCreationEventType = new FormEvent()
                 {
                     Actions = new FormActionSummaryCollection(),
-                    EventType = (short)FormEventType.PreventJobCreationEventType
+                    EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.PreventJobCreationEventType
                 };
 
             // Add the events

@@ -54,7 +54,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
 		/// </summary>
 		/// <param name="formIdentity">The form identity.</param>
 		public DocumentReviewCaptureControl(FormIdentity formIdentity)
-			: base(formIdentity, (Int16)FormControlIdentity.DocumentReviewControl)
+			: base(formIdentity, (Int16)DalsaTix.Core.Model.Enumerations.FormControlType.DocumentReviewControl)
 		{
 			RejectionReasons = new LookupIdentity();
 			DisableMergeDocumentConfirmation = false;

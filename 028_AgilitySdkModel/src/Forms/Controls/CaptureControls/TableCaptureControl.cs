@@ -248,18 +248,18 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
         {
             base.CreateEvents();
 
-            FormEvent FormButton_Click = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_Click };
-            FormEvent FormButton_DblClick = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_DblClick };
-            FormEvent FormButton_RightClick = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_RightClick };
-            FormEvent FormButton_RightDblClick = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_RightDblClick };
-            FormEvent FormButton_GotFocus = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_GotFocus };
-            FormEvent FormButton_LostFocus = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_LostFocus };
-            FormEvent FormButton_MouseHover = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_MouseHover };
-            FormEvent FormButton_MouseDown = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_MouseDown };
-            FormEvent FormButton_MouseEnter = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_MouseEnter };
-            FormEvent FormButton_MouseLeave = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_MouseLeave };
-            FormEvent FormButton_KeyPress = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_KeyPress };
-            FormEvent FormButton_PreFill = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)FormEventType.TableCaptureControl_PreFill };
+            FormEvent FormButton_Click = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_Click };
+            FormEvent FormButton_DblClick = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_DblClick };
+            FormEvent FormButton_RightClick = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_RightClick };
+            FormEvent FormButton_RightDblClick = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_RightDblClick };
+            FormEvent FormButton_GotFocus = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_GotFocus };
+            FormEvent FormButton_LostFocus = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_LostFocus };
+            FormEvent FormButton_MouseHover = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_MouseHover };
+            FormEvent FormButton_MouseDown = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_MouseDown };
+            FormEvent FormButton_MouseEnter = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_MouseEnter };
+            FormEvent FormButton_MouseLeave = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_MouseLeave };
+            FormEvent FormButton_KeyPress = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_KeyPress };
+            FormEvent FormButton_PreFill = new FormEvent() { Actions = new FormActionSummaryCollection(), EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.TableCaptureControl_PreFill };
 
             FormControlEvents.Add(FormButton_Click);
             FormControlEvents.Add(FormButton_DblClick);

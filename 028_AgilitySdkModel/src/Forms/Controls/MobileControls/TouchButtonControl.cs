@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             coreFormControl.Font = Font.ConvertToCoreModel();
             // This sets TouchButtonControl, while the constructors set TouchButton; both values
             // are written as the code stands.
-            coreFormControl.ControlType = FormControlType.TouchButtonControl;
+            coreFormControl.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchButtonControl;
             coreFormControl.IsPrimaryButton = IsPrimaryButton;
             coreFormControl.ButtonType = (DalsaTix.Core.Model.Enumerations.ButtonType)(int)ButtonType;
 
@@ -86,7 +86,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
 
             // The control type is reapplied after the base conversion so the touch value is the
             // one kept.
-            ControlType = FormControlType.TouchButtonControl;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchButtonControl;
         }
 
         /// <summary>
@@ -99,27 +99,27 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             var OnClickEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.OnClickEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnClickEvent
             };
             base.FormControlEvents.Add(OnClickEvent);
 
             var OnInitializeEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.OnInitializeEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnInitializeEvent
             };
             base.FormControlEvents.Add(OnInitializeEvent);
             var OnLoadEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.OnLoadEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnLoadEvent
             };
             base.FormControlEvents.Add(OnLoadEvent);
 
             var BeforeRenderEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.BeforeRenderEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.BeforeRenderEvent
             };
             base.FormControlEvents.Add(BeforeRenderEvent);
         }

@@ -29,7 +29,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Label = new TouchLabelControl();
             Font = new FontInfo();
             ShowLabel = true;
-            ControlType = FormControlType.TouchCalendarControl;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchCalendarControl;
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Label = new TouchLabelControl(formIdentity);
             Font = new FontInfo();
             ShowLabel = true;
-            ControlType = FormControlType.TouchCalendarControl;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchCalendarControl;
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             // either side makes the parse throw.
             calendarControl.LabelPosition = (DalsaTix.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(DalsaTix.Core.Model.Enumerations.LabelPosition), LabelPosition.ToString(CultureInfo.CurrentCulture), true);
             calendarControl.Text = Text;
-            calendarControl.ControlType = FormControlType.TouchCalendarControl;
+            calendarControl.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchCalendarControl;
             calendarControl.IgnoreServerTimeZoneConversion = this.IgnoreServerTimeZoneConversion;
             
             return calendarControl;
@@ -94,7 +94,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             base.ConvertFromCoreModel(coreModelObject);
 
             Label.ConvertFromCoreModel(touchCalendarControl.Label);
-            ControlType = FormControlType.TouchCalendarControl;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchCalendarControl;
             Text = touchCalendarControl.Text;
         }
 
@@ -110,21 +110,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             var OnInitializeEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.OnInitializeEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnInitializeEvent
             };
             base.FormControlEvents.Add(OnInitializeEvent);
 
             var OnLoadEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.OnLoadEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnLoadEvent
             };
             base.FormControlEvents.Add(OnLoadEvent);
 
             var BeforeRenderEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.BeforeRenderEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.BeforeRenderEvent
             };
             base.FormControlEvents.Add(BeforeRenderEvent);
         }

@@ -24,7 +24,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Font = new FontInfo();
             // Unlike the calendar, both constructors create the label without a form identity.
             Label = new TouchLabelControl();
-            ControlType = FormControlType.TouchCheckBoxControl;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchCheckBoxControl;
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             Font = new FontInfo();
             Label = new TouchLabelControl();
-            ControlType = FormControlType.TouchCheckBoxControl;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchCheckBoxControl;
         }
 
         #endregion
@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             // Label position is parsed by name, ignoring case, so the member names must match in
             // both enums.
             coreCheckBox.LabelPosition = (DalsaTix.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(DalsaTix.Core.Model.Enumerations.LabelPosition), LabelPosition.ToString(System.Globalization.CultureInfo.CurrentCulture), true);
-            coreCheckBox.ControlType = FormControlType.TouchCheckBoxControl;
+            coreCheckBox.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchCheckBoxControl;
 
             return coreCheckBox;
         }
@@ -92,7 +92,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             base.ConvertFromCoreModel(coreModelObject);
             // The touch control type is set after the base conversion so it wins over any value
             // the base assigns.
-            ControlType = FormControlType.TouchCheckBoxControl;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchCheckBoxControl;
         }
 
         /// <summary>
@@ -106,21 +106,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             var OnInitializeEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.OnInitializeEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnInitializeEvent
             };
             base.FormControlEvents.Add(OnInitializeEvent);
 
             var OnLoadEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.OnLoadEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnLoadEvent
             };
             base.FormControlEvents.Add(OnLoadEvent);
 
             var BeforeRenderEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.BeforeRenderEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.BeforeRenderEvent
             };
             base.FormControlEvents.Add(BeforeRenderEvent);
         }

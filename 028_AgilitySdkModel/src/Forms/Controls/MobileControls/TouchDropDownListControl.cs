@@ -153,20 +153,20 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             var OnInitializeEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.OnInitializeEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnInitializeEvent
             };
             base.FormControlEvents.Add(OnInitializeEvent);
 
             var OnLoadEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.OnLoadEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnLoadEvent
             };
             base.FormControlEvents.Add(OnLoadEvent);
             var BeforeRenderEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.BeforeRenderEvent
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.BeforeRenderEvent
             };
             base.FormControlEvents.Add(BeforeRenderEvent);
         }

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             // The base constructor runs first, so this assignment replaces any control type it
             // set.
-            this.ControlType = FormControlType.TouchEmbeddedPage;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchEmbeddedPage;
             this.Font = new FontInfo();
         }
 
@@ -26,7 +26,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         public TouchEmbeddedPageControl(FormIdentity formIdentity)
             : base(formIdentity)
         {
-            this.ControlType = FormControlType.TouchEmbeddedPage;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchEmbeddedPage;
             this.Font = new FontInfo();
         }
         #endregion Public Constructors
@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The type is set before the base conversion runs. Any control type the base copies
             // from the core model therefore wins.
-            this.ControlType = FormControlType.TouchEmbeddedPage;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchEmbeddedPage;
             base.ConvertFromCoreModel(coreModelObject);
         }
 
@@ -84,21 +84,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

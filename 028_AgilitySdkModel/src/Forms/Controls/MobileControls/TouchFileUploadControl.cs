@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             // Both constructors set the touch type and give the control a touch label and a touch
             // button, so conversion can cast them to the core label and button types.
-            this.ControlType = FormControlType.TouchFileUpload;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchFileUpload;
             this.Font = new FontInfo();
             this.Label = new TouchLabelControl();
             this.Button = new TouchButtonControl();
@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             // This constructor leaves FolderLocation, DocumentId and SessionId as the base sets
             // them, so they may be null.
-            this.ControlType = FormControlType.TouchFileUpload;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchFileUpload;
             this.Font = new FontInfo();
             this.Label = new TouchLabelControl();
             this.Button = new TouchButtonControl();
@@ -110,7 +110,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The type is set before the base conversion, so a type copied from the core model
             // replaces it.
-            this.ControlType = FormControlType.TouchFileUpload;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchFileUpload;
             base.ConvertFromCoreModel(coreModelObject);
         }
 
@@ -127,28 +127,28 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent cancelUploadEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnCancelUpload
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnCancelUpload
             };
             this.FormControlEvents.Add(cancelUploadEvent);
 
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// </summary>
         public TouchHorizontalRuleControl()
         {
-            this.ControlType = FormControlType.TouchHorizontalRule;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchHorizontalRule;
             // Only the parameterless constructor turns on theme colour. The form-identity
             // constructor keeps the base default.
             this.IsThemeColor = true;
@@ -28,7 +28,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             // IsThemeColor is not set here, so the two constructors can produce different colour
             // defaults.
-            this.ControlType = FormControlType.TouchHorizontalRule;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchHorizontalRule;
         }
         #endregion
 
@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The type is set before the base conversion, so a control type copied from the core
             // model replaces it.
-            this.ControlType = FormControlType.TouchHorizontalRule;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchHorizontalRule;
             base.ConvertFromCoreModel(coreModelObject);
         }
 
@@ -75,21 +75,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

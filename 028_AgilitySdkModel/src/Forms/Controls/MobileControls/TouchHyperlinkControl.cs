@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             // Both constructors create a font and a redirect action, so conversion can dereference
             // Font directly.
-            ControlType = FormControlType.TouchHyperlink;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchHyperlink;
             this.Font = new FontInfo();
             this.Redirect = new FormActionIdentity();
         }
@@ -27,7 +27,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         public TouchHyperlinkControl(FormIdentity formIdentity)
             : base(formIdentity)
         {
-            ControlType = FormControlType.TouchHyperlink;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchHyperlink;
             this.Font = new FontInfo();
             this.Redirect = new FormActionIdentity();
         }
@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The type is set before the base conversion, so the base may replace it with the core
             // model's value.
-            this.ControlType = FormControlType.TouchHyperlink;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchHyperlink;
             base.ConvertFromCoreModel(coreModelObject);
         }
 
@@ -83,21 +83,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             // The base constructor runs first, so this assignment replaces any control type it
             // set.
-            ControlType = FormControlType.TouchImage;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchImage;
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         public TouchImageControl(FormIdentity formIdentity)
             : base(formIdentity)
         {
-            ControlType = FormControlType.TouchImage;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchImage;
         }
         #endregion Public Constructors
 
@@ -75,7 +75,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             base.ConvertFromCoreModel(coreModelObject);
             // Unlike most touch controls, the type is set after the base conversion. The touch
             // type therefore always wins over the core model's value.
-            this.ControlType = FormControlType.TouchImage;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchImage;
         }
 
         /// <summary>
@@ -89,21 +89,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

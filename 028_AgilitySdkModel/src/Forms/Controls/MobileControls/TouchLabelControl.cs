@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// </summary>
         public TouchLabelControl()
         {
-            ControlType = FormControlType.TouchLabel;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchLabel;
         }
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         public TouchLabelControl(FormIdentity formIdentity)
             : base(formIdentity)
         {
-            ControlType = FormControlType.TouchLabel;
+            ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchLabel;
         }
         #endregion Public Constructors
 
@@ -62,7 +62,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             base.ConvertFromCoreModel(coreModelObject);
             // The label-specific fields are read from the core touch label type.
             DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchLabelControl sourceLabel = coreModelObject as DalsaTix.Core.Model.Forms.Controls.MobileControls.TouchLabelControl;
-            this.ControlType = FormControlType.TouchLabel;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchLabel;
             this.Text = sourceLabel.Text;
             // The existing font is updated in place rather than replaced, so this control keeps
             // the same FontInfo instance.
@@ -86,21 +86,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

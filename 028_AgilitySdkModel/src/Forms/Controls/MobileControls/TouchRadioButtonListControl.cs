@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         /// </summary>
         public TouchRadioButtonListControl()
         {
-            this.ControlType = FormControlType.TouchRadioButtonList;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchRadioButtonList;
             this.Items = new RadioButtonControlCollection();
             this.Label = new TouchLabelControl();
             this.Font = new FontInfo();
@@ -29,7 +29,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         public TouchRadioButtonListControl(FormIdentity formIdentity)
             : base(formIdentity)
         {
-            this.ControlType = FormControlType.TouchRadioButtonList;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchRadioButtonList;
             this.Items = new RadioButtonControlCollection();
             // This constructor passes the form identity to the label, while the parameterless
             // constructor creates the label without one.
@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             base.ConvertFromCoreModel(coreModelObject);
             // The type is set after the base conversion, so the touch type always wins over the
             // core model's value.
-            this.ControlType = FormControlType.TouchRadioButtonList;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchRadioButtonList;
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             // The base constructor runs first, so this assignment replaces any control type it
             // set.
-            this.ControlType = FormControlType.TouchTabControl;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTabControl;
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         public TouchTabControl(FormIdentity formIdentity)
             : base(formIdentity)
         {
-            this.ControlType = FormControlType.TouchTabControl;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTabControl;
         }
         #endregion Public Constructors
 
@@ -65,21 +65,21 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Events.FormEvent clientDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnClientDocumentLoaded
             };
             this.FormControlEvents.Add(clientDocumentLoadedEvent);
 
             Events.FormEvent embeddedDocumentLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedDocumentLoaded
             };
             this.FormControlEvents.Add(embeddedDocumentLoadedEvent);
 
             Events.FormEvent embeddedResourceLoadedEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnEmbeddedResourceLoaded
             };
             this.FormControlEvents.Add(embeddedResourceLoadedEvent);
         }

@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
 		{
 			// The type code is set after the base constructor has run, so it replaces any code the
 			// base TableControl assigned.
-			ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlTypes.TouchTableControl;
+			ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTableControl;
 		}
 		/// <summary>
 		/// Creates a TouchTableControl object
@@ -30,7 +30,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
 		public TouchTableControl(FormIdentity formIdentity)
 			: base(formIdentity)
 		{
-			ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlTypes.TouchTableControl;
+			ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTableControl;
 		}
 		#endregion
 
@@ -68,13 +68,13 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
 			base.CreateEvents();
 			// The three key events come after the base events in FormControlEvents. Each starts
 			// with an empty action collection.
-			FormEvent keyPressEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)FormEventTypes.KeyPress };
+			FormEvent keyPressEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)DalsaTix.Core.Model.Enumerations.FormEventType.KeyPress };
 
 			FormControlEvents.Add(keyPressEvent);
-			FormEvent keyPressEnterEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)FormEventTypes.KeyPressEnter };
+			FormEvent keyPressEnterEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)DalsaTix.Core.Model.Enumerations.FormEventType.KeyPressEnter };
 
 			FormControlEvents.Add(keyPressEnterEvent);
-			FormEvent keyPressLeaveEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)FormEventTypes.KeyPressLeave };
+			FormEvent keyPressLeaveEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)DalsaTix.Core.Model.Enumerations.FormEventType.KeyPressLeave };
 
 			FormControlEvents.Add(keyPressLeaveEvent);
 		}

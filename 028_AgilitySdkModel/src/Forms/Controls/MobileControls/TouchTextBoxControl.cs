@@ -33,7 +33,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             // This constructor creates a label without a form identity. The other constructor
             // passes its identity on to the label.
             Label = new TouchLabelControl();
-            ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlTypes.TouchTextBoxControl;
+            ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTextBoxControl;
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Format = new Agility.Sdk.Model.Server.RegularExpression();
             Font = new FontInfo();
             Label = new TouchLabelControl(formIdentity);
-            ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlTypes.TouchTextBoxControl;
+            ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTextBoxControl;
         }
 
         #endregion
@@ -117,13 +117,13 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             base.CreateEvents();
             // The three key events come after the base events, each with an empty action
             // collection.
-            FormEvent keyPressEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)FormEventTypes.KeyPress };
+            FormEvent keyPressEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)DalsaTix.Core.Model.Enumerations.FormEventType.KeyPress };
 
             FormControlEvents.Add(keyPressEvent);
-            FormEvent keyPressEnterEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)FormEventTypes.KeyPressEnter };
+            FormEvent keyPressEnterEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)DalsaTix.Core.Model.Enumerations.FormEventType.KeyPressEnter };
 
             FormControlEvents.Add(keyPressEnterEvent);
-            FormEvent keyPressLeaveEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)FormEventTypes.KeyPressLeave };
+            FormEvent keyPressLeaveEvent = new FormEvent { Actions = new FormActionSummaryCollection(), EventType = (int)DalsaTix.Core.Model.Enumerations.FormEventType.KeyPressLeave };
 
             FormControlEvents.Add(keyPressLeaveEvent);
         }

@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls.MobileCaptureControls
 		{
 			// The type code is set after the base constructor has run, so it replaces the code set
 			// by MobileCaptureBarcodeControl.
-			ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlTypes.TouchMobileCaptureBarcodeControl;
+			ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchMobileCaptureBarcodeControl;
 		}
 		/// <summary>
 		/// Creates a TouchMobileCaptureBarcodeControl object
@@ -30,7 +30,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls.MobileCaptureControls
 		public TouchMobileCaptureBarcodeControl(FormIdentity formIdentity)
 			: base(formIdentity)
 		{
-			ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlTypes.TouchMobileCaptureBarcodeControl;
+			ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchMobileCaptureBarcodeControl;
 		}
 		#endregion
 

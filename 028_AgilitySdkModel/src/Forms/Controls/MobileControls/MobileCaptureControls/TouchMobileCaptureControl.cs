@@ -21,7 +21,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls.MobileCaptureControls
 		{
 			// The type code is set after the base constructor has run, so it replaces the code set
 			// by MobileCaptureControl.
-			ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlTypes.TouchMobileCaptureControl;
+			ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchMobileCaptureControl;
 		}
 		/// <summary>
 		/// Creates a TouchMobileCaptureControl object
@@ -29,7 +29,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls.MobileCaptureControls
 		public TouchMobileCaptureControl(FormIdentity formIdentity)
 			: base(formIdentity)
 		{
-			ControlType = (int)DalsaTix.Core.Model.Enumerations.ControlTypes.TouchMobileCaptureControl;
+			ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchMobileCaptureControl;
 		}
 		#endregion
 
