@@ -6,7 +6,7 @@ using CoreModel = DalsaTix.Core.Model.Reports;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Common.Validation;
 
-namespace Agility.Sdk.Model.Reports
+namespace Agility.Sdk.Model.Capture
 {
     /// <summary>
     /// A plain list of doubles with no core conversion.

@@ -233,7 +233,7 @@ namespace Agility.Sdk.Model.SpaPackages
         /// ServerVariables.
         /// </summary>
         [DataMember(Name = "ServerVariablesCollection", Order = 39, IsRequired = false)]
-        public PackageComparisonSummaryCollection<Variables.ServerVariable> ServerVariablesCollection { get; set; }
+        public PackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable> ServerVariablesCollection { get; set; }
 
         /// <summary>
         /// Uses the same item type as Assets, but has its own internal collection and its own core
@@ -407,7 +407,7 @@ namespace Agility.Sdk.Model.SpaPackages
         /// The SDK ServerVariable pairs with the core Variable type, not with a core type of the
         /// same name.
         /// </summary>
-        private InternalPackageComparisonSummaryCollection<Variables.ServerVariable, DalsaTix.Core.Model.Variables.Variable> _ServerVariablesCollection { get; set; }
+        private InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable, DalsaTix.Core.Model.Variables.Variable> _ServerVariablesCollection { get; set; }
         private InternalPackageComparisonSummaryCollection<Processes.ThreadPoolIdentity, DalsaTix.Core.Model.Processes.ThreadPoolIdentity> _ThreadPools { get; set; }
         private InternalPackageComparisonSummaryCollection<Queries.QueryInfo, DalsaTix.Core.Model.Queries.QueryInfo> _Queries { get; set; }
         private InternalPackageComparisonSummaryCollection<SpaPackageIdentity, DalsaTix.Core.Model.SpaPackages.SpaPackageIdentity> _Packages { get; set; }
@@ -918,7 +918,7 @@ namespace Agility.Sdk.Model.SpaPackages
             _ScanProfiles = new InternalPackageComparisonSummaryCollection<Capture.Scanning.ScanVrsProfileIdentity, DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfileIdentity>();
             _SeparationProfiles = new InternalPackageComparisonSummaryCollection<Capture.Separation.SeparationProfileIdentity, DalsaTix.Core.Model.Capture.Separation.SeparationProfileIdentity>();
             _ServerVariables = new InternalPackageComparisonSummaryCollection<Variables.VariableIdentity, DalsaTix.Core.Model.Variables.VariableIdentity>();
-            _ServerVariablesCollection = new InternalPackageComparisonSummaryCollection<Variables.ServerVariable, DalsaTix.Core.Model.Variables.Variable>();
+            _ServerVariablesCollection = new InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable, DalsaTix.Core.Model.Variables.Variable>();
             _Sites = new InternalPackageComparisonSummaryCollection<Forms.SiteIdentity, DalsaTix.Core.Model.Forms.SiteIdentity>();
             _Skins = new InternalPackageComparisonSummaryCollection<Skins.SkinIdentity, DalsaTix.Core.Model.Skins.SkinIdentity>();
             _Targets = new InternalPackageComparisonSummaryCollection<TargetDefinitionIdentity, DalsaTix.Core.Model.BusinessEvents.TargetDefinitionIdentity>();
@@ -982,7 +982,7 @@ namespace Agility.Sdk.Model.SpaPackages
             GlobalVariablesCollection = new PackageComparisonSummaryCollection<Variables.SessionVariable>();
             RegularExpressions = new PackageComparisonSummaryCollection<Server.RegularExpressionIdentity>();
             ServerVariables = new PackageComparisonSummaryCollection<Variables.VariableIdentity>();
-            ServerVariablesCollection = new PackageComparisonSummaryCollection<Variables.ServerVariable>();
+            ServerVariablesCollection = new PackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable>();
             ThreadPools = new PackageComparisonSummaryCollection<Processes.ThreadPoolIdentity>();
             Lookups = new PackageComparisonSummaryCollection<Lookups.LookupIdentity>();
             Queries = new PackageComparisonSummaryCollection<Queries.QueryInfo>();

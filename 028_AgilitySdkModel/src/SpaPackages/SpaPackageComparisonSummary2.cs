@@ -288,7 +288,7 @@ namespace Agility.Sdk.Model.SpaPackages {
             /// ServerVariable. See _ServerVariablesCollection.
             /// </summary>
             [DataMemberAttribute(Name = "ServerVariablesCollection", Order = 39, IsRequired = false)]
-            public PackageComparisonSummaryCollection<ServerVariable> ServerVariablesCollection { get; set; }
+            public PackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable> ServerVariablesCollection { get; set; }
 
             /// <summary>
             /// This list uses the same AssetIdentity type as Assets but has its own converter,
@@ -563,7 +563,7 @@ namespace Agility.Sdk.Model.SpaPackages {
             /// The SDK and core element types differ in name here: ServerVariable maps to the core
             /// Variable type.
             /// </summary>
-            private InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.ServerVariable, DalsaTix.Core.Model.Variables.Variable> _ServerVariablesCollection { get; set; }
+            private InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable, DalsaTix.Core.Model.Variables.Variable> _ServerVariablesCollection { get; set; }
 
             private InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Processes.ThreadPoolIdentity, DalsaTix.Core.Model.Processes.ThreadPoolIdentity> _ThreadPools { get; set; }
 
@@ -1282,7 +1282,7 @@ namespace Agility.Sdk.Model.SpaPackages {
 
                 // ServerVariable maps to the core Variable type, matching the declaration of
                 // _ServerVariablesCollection.
-                _ServerVariablesCollection = new InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.ServerVariable, DalsaTix.Core.Model.Variables.Variable>();
+                _ServerVariablesCollection = new InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable, DalsaTix.Core.Model.Variables.Variable>();
 
                 _Sites = new InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Forms.SiteIdentity, DalsaTix.Core.Model.Forms.SiteIdentity>();
 
@@ -1414,7 +1414,7 @@ namespace Agility.Sdk.Model.SpaPackages {
 
                 ServerVariables = new PackageComparisonSummaryCollection<VariableIdentity>();
 
-                ServerVariablesCollection = new PackageComparisonSummaryCollection<ServerVariable>();
+                ServerVariablesCollection = new PackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable>();
 
                 ThreadPools = new PackageComparisonSummaryCollection<ThreadPoolIdentity>();
 
@@ -1572,7 +1572,7 @@ namespace Agility.Sdk.Model.SpaPackages {
             }
             // ServerVariable maps to the core Variable type, matching the field declaration.
             if(_ServerVariablesCollection == null) {
-                _ServerVariablesCollection = new InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.ServerVariable, DalsaTix.Core.Model.Variables.Variable>();
+                _ServerVariablesCollection = new InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable, DalsaTix.Core.Model.Variables.Variable>();
             }
             if(_Sites == null) {
                 _Sites = new InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Forms.SiteIdentity, DalsaTix.Core.Model.Forms.SiteIdentity>();

@@ -345,7 +345,7 @@ namespace Agility.Sdk.Model.SpaPackages
         /// ServerVariablesCollection property
         /// </summary>
         [DataMember(Name = "ServerVariablesCollection", Order = 39, IsRequired = false)]
-        public PackageComparisonSummaryCollection<ServerVariable> ServerVariablesCollection { get; set; }
+        public PackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable> ServerVariablesCollection { get; set; }
 
         /// <summary>
         /// MiscellaneousFiles Property
@@ -757,7 +757,7 @@ namespace Agility.Sdk.Model.SpaPackages
         /// <summary>
         /// Private backing field for ServerVariablesCollection property
         /// </summary>
-        private InternalPackageComparisonSummaryCollection<ServerVariable, DalsaTix.Core.Model.Variables.Variable> _ServerVariablesCollection { get; set; }
+        private InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable, DalsaTix.Core.Model.Variables.Variable> _ServerVariablesCollection { get; set; }
 
         /// <summary>
         /// Private backing field for ThreadPools property
@@ -1567,7 +1567,7 @@ namespace Agility.Sdk.Model.SpaPackages
             _BatchcodePatchcodeProfiles = new InternalPackageComparisonSummaryCollection<Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfileIdentity, DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfileIdentity>();
             _ServerVariables = new InternalPackageComparisonSummaryCollection<VariableIdentity, DalsaTix.Core.Model.Variables.VariableIdentity>();
             // The SDK ServerVariable is paired with the core Variable type.
-            _ServerVariablesCollection = new InternalPackageComparisonSummaryCollection<ServerVariable, DalsaTix.Core.Model.Variables.Variable>();
+            _ServerVariablesCollection = new InternalPackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable, DalsaTix.Core.Model.Variables.Variable>();
             _Sites = new InternalPackageComparisonSummaryCollection<SiteIdentity, DalsaTix.Core.Model.Forms.SiteIdentity>();
             _Skins = new InternalPackageComparisonSummaryCollection<SkinIdentity, DalsaTix.Core.Model.Skins.SkinIdentity>();
             _Targets = new InternalPackageComparisonSummaryCollection<TargetDefinitionIdentity, DalsaTix.Core.Model.BusinessEvents.TargetDefinitionIdentity>();
@@ -1643,7 +1643,7 @@ namespace Agility.Sdk.Model.SpaPackages
             GlobalVariablesCollection = new PackageComparisonSummaryCollection<SessionVariable>();
             RegularExpressions = new PackageComparisonSummaryCollection<RegularExpressionIdentity>();
             ServerVariables = new PackageComparisonSummaryCollection<VariableIdentity>();
-            ServerVariablesCollection = new PackageComparisonSummaryCollection<ServerVariable>();
+            ServerVariablesCollection = new PackageComparisonSummaryCollection<Agility.Sdk.Model.Variables.Variable>();
             ThreadPools = new PackageComparisonSummaryCollection<ThreadPoolIdentity>();
             Lookups = new PackageComparisonSummaryCollection<LookupIdentity>();
             Queries = new PackageComparisonSummaryCollection<Queries.QueryInfo>();

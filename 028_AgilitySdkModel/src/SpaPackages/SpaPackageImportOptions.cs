@@ -156,7 +156,7 @@ namespace Agility.Sdk.Model.SpaPackages
         /// Gets or sets server variables to be published.
         /// </summary>
         [DataMember(Name = nameof(ServerVariablesCollection), Order = 7)]
-        public SpaPackageItemImportOptionsCollection<ServerVariable> ServerVariablesCollection
+        public SpaPackageItemImportOptionsCollection<Agility.Sdk.Model.Variables.Variable> ServerVariablesCollection
         { get; set; }
 
         /// <summary>
@@ -771,7 +771,7 @@ namespace Agility.Sdk.Model.SpaPackages
         private InternalSpaPackageItemImportOptionsCollection<SessionVariable,
             DalsaTix.Core.Model.Variables.SessionVariable> _GlobalVariablesCollection { get; set; }
 
-        private InternalSpaPackageItemImportOptionsCollection<ServerVariable,
+        private InternalSpaPackageItemImportOptionsCollection<Agility.Sdk.Model.Variables.Variable,
             DalsaTix.Core.Model.Variables.Variable> _ServerVariablesCollection { get; set; }
 
         private InternalSpaPackageItemImportOptionsCollection<AssetIdentity,
@@ -1663,7 +1663,7 @@ namespace Agility.Sdk.Model.SpaPackages
 
             // Maps SDK ServerVariable to core Variable. The type names differ on purpose of the
             // core model, so keep this pairing when editing.
-            _ServerVariablesCollection = new InternalSpaPackageItemImportOptionsCollection<ServerVariable, DalsaTix.Core.Model.Variables.Variable>();
+            _ServerVariablesCollection = new InternalSpaPackageItemImportOptionsCollection<Agility.Sdk.Model.Variables.Variable, DalsaTix.Core.Model.Variables.Variable>();
             
             _Sites = new InternalSpaPackageItemImportOptionsCollection<SiteIdentity,
                 DalsaTix.Core.Model.Forms.SiteIdentity>();
@@ -1766,7 +1766,7 @@ namespace Agility.Sdk.Model.SpaPackages
             GlobalVariablesCollection = new SpaPackageItemImportOptionsCollection<SessionVariable>();
             RegularExpressions = new SpaPackageItemImportOptionsCollection<RegularExpressionIdentity>();
             ServerVariables = new SpaPackageItemImportOptionsCollection<VariableIdentity>();
-            ServerVariablesCollection = new SpaPackageItemImportOptionsCollection<ServerVariable>();
+            ServerVariablesCollection = new SpaPackageItemImportOptionsCollection<Agility.Sdk.Model.Variables.Variable>();
             ThreadPools = new SpaPackageItemImportOptionsCollection<ThreadPoolIdentity>();
             Tags = new SpaPackageItemImportOptionsCollection<TagIdentity>();
 

@@ -1,5 +1,7 @@
 namespace Agility.Sdk.Model.Interfaces.Services
 {
+    using DocumentType = Agility.Sdk.Model.Capture.DocumentType;
+    using DocumentTypeCollection = Agility.Sdk.Model.Capture.DocumentTypeCollection;
     using System.Diagnostics.CodeAnalysis;
     using System.ServiceModel;
 

@@ -17,6 +17,8 @@ using DalsaTix.Integration.Common.ErrorHandling;
 
 namespace Agility.Sdk.Model.Interfaces.Services
 {
+    using BinaryData = Agility.Sdk.Model.Capture.BinaryData;
+    using Document = Agility.Sdk.Model.Capture.Document;
     /// <summary>
     /// WCF contract for working with captured documents and folders. Every operation takes the
     /// caller's session id first. The namespace and Name fix the wire identity that clients bind

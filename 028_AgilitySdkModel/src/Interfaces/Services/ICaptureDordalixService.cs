@@ -3,7 +3,6 @@ namespace Agility.Sdk.Model.Interfaces.Services
     using System.IO;
     using System.ServiceModel;
     using System.ServiceModel.Web;
-    using DalsaTix.Core.Model.Capture;
     using Agility.Sdk.Model.Capture;
     using Agility.Sdk.Model.Capture.Scanning;
     using Agility.Sdk.Model.Capture.Separation;

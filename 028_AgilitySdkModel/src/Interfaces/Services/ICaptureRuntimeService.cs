@@ -8,6 +8,7 @@ using Agility.Sdk.Model.Capture;
 
 namespace Agility.Sdk.Model.Interfaces.Services
 {
+    using Document = Agility.Sdk.Model.Capture.Document;
     /// <summary>
     /// Service interface for capture runtime service operations
     /// </summary>

@@ -12,6 +12,8 @@ using Agility.Sdk.Model.Server;
 
 namespace Agility.Sdk.Model.Interfaces.Services
 {
+    using DocumentType = Agility.Sdk.Model.CaptureSolutions.DocumentType;
+    using DocumentTypeCollection = Agility.Sdk.Model.CaptureSolutions.DocumentTypeCollection;
     /// <summary>
     /// WCF contract for managing capture solutions; every operation takes a session id first and
     /// reports server errors as a CustomExceptionDetail fault.

@@ -12,6 +12,7 @@ using DalsaTix.Integration.Common.ErrorHandling;
 
 namespace Agility.Sdk.Model.Interfaces.Services
 {
+    using StringCollection = Agility.Sdk.Model.Server.StringCollection;
     /// <summary>
     /// Represents the actions that can be performed on integration.
     /// </summary>

@@ -26,6 +26,7 @@ using Agility.Sdk.Model.CaseProcesses;
 
 namespace Agility.Sdk.Model.Interfaces.Services
 {
+    using DocumentTypeCollection = Agility.Sdk.Model.Capture.DocumentTypeCollection;
     /// <summary>
     /// Operations on the Agility process.
     /// </summary>

@@ -56,6 +56,7 @@ using CustomExceptionDetail = DalsaTix.Integration.Common.ErrorHandling.CustomEx
 
 namespace Agility.Sdk.Model.Interfaces.Services
 {
+    using TimeCategoryCollection = Agility.Sdk.Model.BusinessCalendars.TimeCategoryCollection;
     /// <summary>Service interface for access to SDK based server functionality.</summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
         Justification = "Valid Data")]
