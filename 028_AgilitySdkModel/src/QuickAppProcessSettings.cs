@@ -29,10 +29,10 @@ namespace
         /// Unset members deserialize as false, so an old client sending neither flag turns both
         /// features off.
         /// </summary>
-        [DataMember(Name = (AgilityDataContractConstants.NameQuickWorkflowAndRpa), Order = 0, IsRequired = false)]
+        [DataMember(Name = "QuickWorkflowAndRpa", Order = 0, IsRequired = false)]
         public bool QuickWorkflowAndRpa { get; set; }
 
-        [DataMember(Name = (AgilityDataContractConstants.NameQuickCapture), Order = 1, IsRequired = false)]
+        [DataMember(Name = "QuickCapture", Order = 1, IsRequired = false)]
         public bool QuickCapture { get; set; }
 
         public ExtensionDataObject ExtensionData { get; set; }

@@ -487,7 +487,7 @@ namespace Agility.Sdk.Model.Forms
         /// <summary>
         /// Converts this object to the core model.
         /// </summary>
-        public DalsaTix.Core.Model.Forms.CaptureForm ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Forms.CaptureForm ConvertToCoreModel()
         {
             var coreModelObject = new DalsaTix.Core.Model.Forms.CaptureForm();
             coreModelObject.CaptureReferenceId = this.CaptureReferenceId;

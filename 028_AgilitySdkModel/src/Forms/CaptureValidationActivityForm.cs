@@ -481,7 +481,7 @@ namespace Agility.Sdk.Model.Forms
         /// <summary>
         /// Converts this object to the core model.
         /// </summary>
-        public DalsaTix.Core.Model.Forms.CaptureValidationActivityForm ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Forms.CaptureValidationActivityForm ConvertToCoreModel()
         {
             var coreModelObject = new DalsaTix.Core.Model.Forms.CaptureValidationActivityForm();
             coreModelObject.OverrideTableRowsAutoHeight = (DalsaTix.Core.Model.Enumerations.TableRowAutoHeightType)this.OverrideTableRowsAutoHeight;

@@ -475,7 +475,7 @@ namespace Agility.Sdk.Model.Forms
         /// <summary>
         /// Converts this object to the core model.
         /// </summary>
-        public DalsaTix.Core.Model.Forms.Form ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Forms.Form ConvertToCoreModel()
         {
             var coreModelObject = new DalsaTix.Core.Model.Forms.Form();
             coreModelObject.DBVersion = this.DBVersion;
@@ -641,7 +641,7 @@ namespace Agility.Sdk.Model.Forms
         /// <summary>
         /// Fills this object from the core model.
         /// </summary>
-        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Form coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Form coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.DBVersion = coreModelObject.DBVersion;

@@ -12,6 +12,24 @@ namespace Agility.Sdk.Model.Forms
     public class MFPForm : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.MFPForm>
     {
         /// <summary>
+        /// Raised when a property changes.
+        /// </summary>
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Raises PropertyChanged for the property named.
+        /// </summary>
+        /// <param name="propertyName">The property changed.</param>
+        protected void OnPropertyChanged(string propertyName)
+        {
+            System.ComponentModel.PropertyChangedEventHandler handler = this.PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        /// <summary>
         /// Gets or sets the dBversion.
         /// </summary>
         [DataMember(Name = "DBVersion", Order = 1, IsRequired = false)]
@@ -475,7 +493,7 @@ namespace Agility.Sdk.Model.Forms
         /// <summary>
         /// Converts this object to the core model.
         /// </summary>
-        public DalsaTix.Core.Model.Forms.MFPForm ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Forms.MFPForm ConvertToCoreModel()
         {
             var coreModelObject = new DalsaTix.Core.Model.Forms.MFPForm();
             coreModelObject.DBVersion = this.DBVersion;

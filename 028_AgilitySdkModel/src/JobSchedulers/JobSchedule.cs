@@ -10,6 +10,7 @@ using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.JobSchedulers
 {
+    using VariableMappingCollection = Agility.Sdk.Model.Variables.VariableMappingCollection;
     /// <summary>
     /// Full job schedule as read back from the server, including run state such as NextDueDate,
     /// processed count and the lock owner.

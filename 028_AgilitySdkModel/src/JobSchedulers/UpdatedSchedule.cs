@@ -9,6 +9,7 @@ using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.JobSchedulers
 {
+    using VariableMappingCollection = Agility.Sdk.Model.Variables.VariableMappingCollection;
     /// <summary>
     /// Wire contract for updating a recurring schedule; every member is optional, so a missing
     /// element leaves the property at its constructor or type default.

@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Jobs
 
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using SDKConstants = Constants;
 
     /// <summary>
     /// Represents a custom date and time.

@@ -1,6 +1,5 @@
 namespace Agility.Sdk.Model.Jobs
 {
-    using SDKConstants = Constants;
     using System.Runtime.Serialization;
 
     using Agility.Common.Validation;

@@ -13,6 +13,8 @@ using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Jobs
 {
+    using RuntimeDocumentCollection = Agility.Sdk.Model.Capture.RuntimeDocumentCollection;
+    using RuntimeFieldCollection = Agility.Sdk.Model.Capture.RuntimeFieldCollection;
     /// <summary>
     /// Contract Class for  JobWithDocumentsInitialization
     /// </summary>

@@ -1,5 +1,6 @@
 namespace Agility.Sdk.Model.Navigation
 {
+    using ResourceIdentityCollection = Agility.Sdk.Model.Resources.ResourceIdentityCollection;
     #region Namespaces
     using System.ComponentModel;
     using System.Runtime.Serialization;

@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
 	/// Represents settings for Barcode Patchcode Detection Activity
 	/// </summary>
 	[DataContract(Name = "BarcodePatchcodeDetectionActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class BarcodePatchcodeDetectionActivitySettings : ActivitySettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>
+	public class BarcodePatchcodeDetectionActivitySettings : Agility.Sdk.Model.Activities.ActivitySettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>
 	{
 
 		#region Constructor

@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
 	/// Represents settings for Composite Activity 
 	/// </summary>
 	[DataContract(Name = "CompositeCaptureActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class CompositeCaptureActivitySettings : ActivitySettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>, INotifyPropertyChanged
+	public class CompositeCaptureActivitySettings : Agility.Sdk.Model.Activities.ActivitySettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>, INotifyPropertyChanged
 	{
 		#region Private Data Members
 

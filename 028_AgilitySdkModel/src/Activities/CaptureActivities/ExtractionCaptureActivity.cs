@@ -13,6 +13,10 @@ using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.Activities.CaptureActivities
 {
+    using ProcessIdentity = Agility.Sdk.Model.Processes.ProcessIdentity;
+    using ProcessSummary = Agility.Sdk.Model.Processes.ProcessSummary;
+    using VariableMappingCollection = Agility.Sdk.Model.Variables.VariableMappingCollection;
+    using VariableIdentity = Agility.Sdk.Model.Variables.VariableIdentity;
     /// <summary>
     /// An extraction capture activity
     /// </summary>

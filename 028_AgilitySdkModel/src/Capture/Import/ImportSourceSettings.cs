@@ -31,7 +31,7 @@ namespace Agility.Sdk.Model.Capture.Import
         /// <summary>
         /// Converts this object to the core model.
         /// </summary>
-        public DalsaTix.Core.Model.Capture.Import.ImportSourceSettings ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Capture.Import.ImportSourceSettings ConvertToCoreModel()
         {
             var coreModelObject = new DalsaTix.Core.Model.Capture.Import.ImportSourceSettings();
             coreModelObject.NormalizeImages = this.NormalizeImages;
@@ -42,7 +42,7 @@ namespace Agility.Sdk.Model.Capture.Import
         /// <summary>
         /// Fills this object from the core model.
         /// </summary>
-        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.ImportSourceSettings coreModelObject)
+        public virtual void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.ImportSourceSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.NormalizeImages = coreModelObject.NormalizeImages;

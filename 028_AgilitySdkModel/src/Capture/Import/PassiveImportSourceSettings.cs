@@ -12,6 +12,24 @@ namespace Agility.Sdk.Model.Capture.Import
     public class PassiveImportSourceSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings>
     {
         /// <summary>
+        /// Raised when a property changes.
+        /// </summary>
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Raises PropertyChanged for the property named.
+        /// </summary>
+        /// <param name="propertyName">The property changed.</param>
+        protected void OnPropertyChanged(string propertyName)
+        {
+            System.ComponentModel.PropertyChangedEventHandler handler = this.PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        /// <summary>
         /// Gets or sets the poll cycle in seconds.
         /// </summary>
         [DataMember(Name = "PollCycleInSeconds", Order = 1, IsRequired = false)]
@@ -79,7 +97,7 @@ namespace Agility.Sdk.Model.Capture.Import
         /// <summary>
         /// Converts this object to the core model.
         /// </summary>
-        public DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings ConvertToCoreModel()
+        public virtual DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings ConvertToCoreModel()
         {
             var coreModelObject = new DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings();
             coreModelObject.PollCycleInSeconds = this.PollCycleInSeconds;

@@ -11,6 +11,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     using Agility.Sdk.Model.Forms;
     using Agility.Sdk.Model.ImportArtifacts;
     using Agility.Sdk.Model.JobSchedulers;
+    using Agility.Sdk.Model.Localization;
     using Agility.Sdk.Model.Processes;
     using Agility.Sdk.Model.Processes.Test;
     using Agility.Sdk.Model.QuickApps;

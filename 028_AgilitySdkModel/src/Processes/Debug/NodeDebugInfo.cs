@@ -7,7 +7,6 @@ namespace Agility.Sdk.Model.Processes.Debug
     using Agility.Sdk.Model.Nodes;
 
     using CoreProcessesDebug = DalsaTix.Core.Model.Processes.Debug;
-    using SDKConstants = Constants;
 
     /// <summary>
     /// Represents the debug info of a node

@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Processes.Debug
 {
     using System.Runtime.Serialization;
     using CoreProcessesDebug = DalsaTix.Core.Model.Processes.Debug;
-    using SDKConstants = Constants;
 
     /// <summary>
     /// Collection of <see cref="Model.Processes.Debug.NodeDebugInfo"/> objects.

@@ -6,7 +6,6 @@ namespace Agility.Sdk.Model.Processes.Debug
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
     using CoreProcessesDebug = DalsaTix.Core.Model.Processes.Debug;
-    using SDKConstants = Constants;
 
     /// <summary>
     /// Represents debug info of process.

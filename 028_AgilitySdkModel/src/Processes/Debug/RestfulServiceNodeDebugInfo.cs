@@ -5,7 +5,6 @@ namespace Agility.Sdk.Model.Processes.Debug
     using Agility.Sdk.Model.References.WebServices;
 
     using CoreProcessesDebug = DalsaTix.Core.Model.Processes.Debug;
-    using SDKConstants = Constants;
 
     /// <summary>
     /// Represents the debug info of a RestfulService node

@@ -1,5 +1,7 @@
 namespace Agility.Sdk.Model.Processes.Test
 {
+	using VariableValue = DalsaTix.Core.Model.Variables.VariableValue;
+	using VariableDisplayProperties = Agility.Sdk.Model.Variables.VariableDisplayProperties;
 	using System.Runtime.Serialization;
 
 	using Agility.Common.Validation;

@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Processes.Test
 
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using SDKConstants = Constants;
 
     /// <summary>
     /// Represents Test suite import error warning information.

@@ -1,6 +1,5 @@
 namespace Agility.Sdk.Model.Processes.Test
 {
-    using SDKConstants = Constants;
     using System.Runtime.Serialization;
 
     /// <summary>

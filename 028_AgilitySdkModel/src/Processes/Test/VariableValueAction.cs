@@ -6,7 +6,6 @@ namespace Agility.Sdk.Model.Processes.Test
     using Agility.Sdk.Model.Variables;
 
     using CoreVariableModels = DalsaTix.Core.Model.Variables;
-    using SDKConstants = Constants;
 
     /// <summary>
     /// Class represents Variable Value object.
