@@ -477,7 +477,17 @@ namespace Agility.Sdk.Model.Forms
         /// </summary>
         public virtual DalsaTix.Core.Model.Forms.Form ConvertToCoreModel()
         {
-            var coreModelObject = new DalsaTix.Core.Model.Forms.Form();
+            return this.ConvertToCoreModel(new DalsaTix.Core.Model.Forms.Form());
+        }
+
+        /// <summary>
+        /// Fills the members held here into the core form given, which a form has made of itself.
+        /// </summary>
+        /// <param name="coreModelObject">The core form.</param>
+        /// <returns>The core form given.</returns>
+        public DalsaTix.Core.Model.Forms.Form ConvertToCoreModel(DalsaTix.Core.Model.Forms.Form coreModelObject)
+        {
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             coreModelObject.DBVersion = this.DBVersion;
             coreModelObject.FormType = (DalsaTix.Core.Model.Enumerations.FormType)this.FormType;
             if (this.ScanVrsProfileIdentity != null)
