@@ -5,10 +5,10 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
 using Agility.Common.Validation;
-using Newtonsoft.Custom.Json.Linq;
+using Newtonsoft.Json.Linq;
 using DalsaTix.Core.Model.BusinessEvents;
 using DalsaTix.Core.Model.Enumerations;
-using JsonConvert = Newtonsoft.Custom.Json.JsonConvert;
+using JsonConvert = Newtonsoft.Json.JsonConvert;
 
 namespace Agility.Sdk.Model.BusinessEvents
 {

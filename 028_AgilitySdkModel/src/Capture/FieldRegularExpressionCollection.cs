@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Capture;
-using CoreApi = DalsaTix.Core.Model.Capture.Api;
 using CoreInterface = DalsaTix.Core.Model.Capture;
 
 namespace Agility.Sdk.Model.Capture

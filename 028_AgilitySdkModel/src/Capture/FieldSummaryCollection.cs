@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Capture;
-using CoreApi = DalsaTix.Core.Model.Capture.Api;
 
 namespace Agility.Sdk.Model.Capture
 {

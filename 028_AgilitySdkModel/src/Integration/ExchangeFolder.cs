@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Integration
     /// are dropped on a round trip.
     /// </summary>
     [DataContract(Name = "ExchangeFolder ", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ExchangeFolder : ICoreModelConvertible<Server.Integration.Model.Integration.ExchangeFolder>
+    public class ExchangeFolder : ICoreModelConvertible<DalsaTix.Integration.Model.Integration.ExchangeFolder>
     {
         /// <summary>
         /// Member order starts at 0 here.
@@ -23,10 +23,10 @@ namespace Agility.Sdk.Model.Integration
         [DataMember(Name = "FolderName", Order = 1, IsRequired = false)]
         public string FolderName { get; set; }
         
-        public Server.Integration.Model.Integration.ExchangeFolder ConvertToCoreModel()
+        public DalsaTix.Integration.Model.Integration.ExchangeFolder ConvertToCoreModel()
         {
             // A new core object is built on each call. Null names pass through unchanged.
-            return new Server.Integration.Model.Integration.ExchangeFolder()
+            return new DalsaTix.Integration.Model.Integration.ExchangeFolder()
             {
                 FolderId = FolderId,
                 FolderName = FolderName
@@ -34,7 +34,7 @@ namespace Agility.Sdk.Model.Integration
             
         }
 
-        public void ConvertFromCoreModel(Server.Integration.Model.Integration.ExchangeFolder coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Integration.Model.Integration.ExchangeFolder coreModelObject)
         {
             // The argument is checked before the two values are copied.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -8,7 +8,7 @@ namespace Agility.Sdk.Model.Integration
     /// The type arguments pair each SDK folder with the server integration type of the same name.
     /// </summary>
     [CollectionDataContract(Name = "ExchangeFolderCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ExchangeFolderCollection : BaseCollection<ExchangeFolder, Server.Integration.Model.Integration.ExchangeFolder>
+    public class ExchangeFolderCollection : BaseCollection<ExchangeFolder, DalsaTix.Integration.Model.Integration.ExchangeFolder>
     {
     }
 }

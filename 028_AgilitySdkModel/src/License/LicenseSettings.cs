@@ -15,13 +15,13 @@ namespace Agility.Sdk.Model.License
         /// Gets or sets the backup product licenses.
         /// </summary>
         [DataMember(Name = "BackupProductLicenses", Order = 1, IsRequired = false)]
-        public Agility.Sdk.Model.Server.ProductLicenses BackupProductLicenses { get; set; }
+        public Agility.Sdk.Model.License.ProductLicenses BackupProductLicenses { get; set; }
 
         /// <summary>
         /// Gets or sets the primary product licenses.
         /// </summary>
         [DataMember(Name = "PrimaryProductLicenses", Order = 2, IsRequired = false)]
-        public Agility.Sdk.Model.Server.ProductLicenses PrimaryProductLicenses { get; set; }
+        public Agility.Sdk.Model.License.ProductLicenses PrimaryProductLicenses { get; set; }
 
         /// <summary>
         /// Keeps members from a newer contract across a round trip.
@@ -53,12 +53,12 @@ namespace Agility.Sdk.Model.License
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             if (coreModelObject.BackupProductLicenses != null)
             {
-                this.BackupProductLicenses = new Agility.Sdk.Model.Server.ProductLicenses();
+                this.BackupProductLicenses = new Agility.Sdk.Model.License.ProductLicenses();
                 this.BackupProductLicenses.ConvertFromCoreModel(coreModelObject.BackupProductLicenses);
             }
             if (coreModelObject.PrimaryProductLicenses != null)
             {
-                this.PrimaryProductLicenses = new Agility.Sdk.Model.Server.ProductLicenses();
+                this.PrimaryProductLicenses = new Agility.Sdk.Model.License.ProductLicenses();
                 this.PrimaryProductLicenses.ConvertFromCoreModel(coreModelObject.PrimaryProductLicenses);
             }
         }

@@ -33,7 +33,7 @@ namespace Agility.Sdk.Model.License
         /// Gets or sets the license details.
         /// </summary>
         [DataMember(Name = "LicenseDetails", Order = 4, IsRequired = false)]
-        public Agility.Sdk.Model.Interfaces.Services.ProductLicenseSettings LicenseDetails { get; set; }
+        public Agility.Sdk.Model.License.ProductLicenseSettings LicenseDetails { get; set; }
 
         /// <summary>
         /// Gets or sets the is system session id.
@@ -105,7 +105,7 @@ namespace Agility.Sdk.Model.License
             }
             if (coreModelObject.LicenseDetails != null)
             {
-                this.LicenseDetails = new Agility.Sdk.Model.Interfaces.Services.ProductLicenseSettings();
+                this.LicenseDetails = new Agility.Sdk.Model.License.ProductLicenseSettings();
                 this.LicenseDetails.ConvertFromCoreModel(coreModelObject.LicenseDetails);
             }
             this.IsSystemSessionId = coreModelObject.IsSystemSessionId;

@@ -13,8 +13,6 @@ using DalsaTix.Core.Model.BusinessRules;
 using Agility.Common.Validation;
 
 using SdkActivities = Agility.Sdk.Model.Activities;
-using SdkComposerEnumeration = Agility.Sdk.Model.Activities.Integration.Composer;
-using SDKIntegration = Agility.Sdk.Model.Activities.Integration;
 using System.Xml.Serialization;
 using Agility.Sdk.Model.Processes;
 using System.Xml.Schema;

@@ -14,8 +14,6 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
     using DalsaTix.Core.Model.Integration.GenerativeAI;
 
     using SdkActivities = Agility.Sdk.Model.Activities;
-    using SDKIntegration = Agility.Sdk.Model.Activities.Integration;
-    using SdkComposerEnumeration = Agility.Sdk.Model.Activities.Integration.Composer;
 
     /// <summary>
     /// Represents a custom llm provider setting.

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using Newtonsoft.Custom.Json;
+using Newtonsoft.Json;
 
 using DalsaTix.Core.Model;
 

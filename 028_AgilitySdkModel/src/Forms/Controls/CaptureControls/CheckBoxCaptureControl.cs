@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Forms.Events;
 using ServerEnum = DalsaTix.Core.Model.Enumerations;
-using ServerServices = DalsaTix.Core.Model.ApplicationServices;
 using ServerModel = DalsaTix.Core.Model.Forms.Controls;
 using ServerCaptureModel = DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 
