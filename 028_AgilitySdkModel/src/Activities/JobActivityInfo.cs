@@ -153,6 +153,31 @@ namespace Agility.Sdk.Model.Activities
         #region ICoreModelConvertible<CoreModel.JobActivitySummary> Members
 
         /// <summary>
+        /// Create core model object from business object; the flat process and resource fields
+        /// are taken from Process and Resource, which must not be null.
+        /// </summary>
+        /// <returns>Core model object.</returns>
+        public CoreModel.JobActivitySummary ConvertToCoreModel()
+        {
+            var coreModelObject = new CoreModel.JobActivitySummary();
+            coreModelObject.Priority = this.Priority;
+            coreModelObject.NodeName = this.NodeName;
+            coreModelObject.DueDate = this.DueDate;
+            coreModelObject.AssociatedFile = this.AssociatedFile;
+            coreModelObject.JobId = this.JobId;
+            coreModelObject.NodeId = this.NodeId;
+            coreModelObject.ProcessId = this.Process.Id;
+            coreModelObject.ProcessName = this.Process.Name;
+            coreModelObject.Version = this.Process.Version;
+            coreModelObject.ResourceName = this.Resource.Name;
+            coreModelObject.ResourceId = this.Resource.Id;
+            coreModelObject.EmbeddedProcessCount = this.EmbeddedProcessCount;
+            coreModelObject.Description = this.Description;
+            coreModelObject.Multiple = this.MultipleResources;
+            return coreModelObject;
+        }
+
+        /// <summary>
         /// Create business object from core model object.
         /// </summary>
         /// <param name="coreModelObject">Core model object.</param>

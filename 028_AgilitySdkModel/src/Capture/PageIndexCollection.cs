@@ -7,6 +7,6 @@ namespace Agility.Sdk.Model.Capture {
     /// PageIndexCollection entity data model
     /// </summary>
     [CollectionDataContract(Name = "PageIndexCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class PageIndexCollection : BaseCollection<PageIndex, DalsaTix.Core.Model.Capture.PageIndex> { }
+    public class PageIndexCollection : BaseCollection<Agility.Sdk.Model.Capture.PageIndex, DalsaTix.Core.Model.Capture.PageIndex> { }
 
 }

@@ -1,4 +1,3 @@
-using Agility.Sdk.Model.Capture.Document.DocumentTypes;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.Resources;
 using System.ComponentModel;
