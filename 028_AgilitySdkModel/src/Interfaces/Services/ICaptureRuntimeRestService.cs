@@ -6,10 +6,15 @@ using System.ServiceModel.Web;
 using DalsaTix.Core.Model.Capture;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
+using Galtarix.TaldeRo.DocumentServices.Api;
+using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
+using ImageIdentifier = Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier;
 using DalsaTix.Integration.Common.ErrorHandling;
 
 namespace Agility.Sdk.Model.Interfaces.Services
 {
+    using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
     /// <summary>
     /// This service contract describes the restful service operations,
     /// which relate to Capture Runtime. This interface replaces the old
