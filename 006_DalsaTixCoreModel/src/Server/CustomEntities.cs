@@ -79,7 +79,52 @@ namespace DalsaTix.Core.Model.Server
         {
             this.Initialize();
         }     
-        
+
+        /// <summary>
+        /// What a report field shows (FieldType): a core field, custom data or a field of the job,
+        /// its activities, milestones, resources, checklists or metadata.
+        /// </summary>
+        public static class DisplayFieldType
+        {
+            public const int CoreField = 0;
+            public const int CustomField = 1;
+            public const int JobData1 = 2;
+            public const int JobData2 = 3;
+            public const int Activity = 4;
+            public const int Milestone = 5;
+            public const int Worker = 6;
+            public const int ResourceData1 = 7;
+            public const int Checklist = 8;
+            public const int Metadata = 9;
+        }
+
+        /// <summary>
+        /// The kind of data of a report field (DataType), as the report generator groups them.
+        /// </summary>
+        public enum StandardDataType
+        {
+            Text,
+            Narrative,
+            Integer,
+            Decimal,
+            Currency,
+            Percentage,
+            Date,
+            CheckboxList,
+            DropDownList,
+            SelectList,
+            MultiListBox,
+            Document,
+            User
+        }
+
+        /// <summary>
+        /// The form in which a report field's value is shown.
+        /// </summary>
+        public enum DisplayDataType
+        {
+            String
+        }
     }
     #endregion Report Field
 

@@ -36,7 +36,6 @@ namespace DalsaTix.Core.Worker.WorkerThreads
     using DalsaTix.Core.Server;
     using DalsaTix.Core.Worker.ThreadPools;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
-    using Galtarix.DORDALIX.FTP;
     using Model.Capture;
     using Model.Capture.Variant;
     using Model.Integration.GenerativeAI;
@@ -608,7 +607,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         IJobService jobService = channelFactory.CreateChannel();
                         // The job is evaluated asynchronously, so this returns once creation is
                         // accepted.
-                        jobService.CreateJob(CoreWorker.SystemSessionId, createJobInfo.ProcessId, createJobInfo.InitializationParameters, DataFormat.Normal, JobEvaluationType.Asynchronous);
+                        jobService.CreateJob(CoreWorker.SystemSessionId, createJobInfo.ProcessId, createJobInfo.InitializationParameters, DataFormat.Xml, JobEvaluationType.EvaluateAsynchronously);
                     }
                 }
             }
@@ -792,7 +791,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         {
             // The job's state name selects the configured action. ActionType is a flag set, so one
             // state can both create a job and notify an event, in that order.
-            DataFormat dataFormat = DataFormat.Normal;
+            DataFormat dataFormat = DataFormat.Xml;
             string sessionId = CoreWorker.SystemSessionId;
             ProcessStateActionsInfo processStateInfo = (ProcessStateActionsInfo)this.data1;
             State state = new State();
@@ -806,7 +805,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         IProcessService processService = channelFactory.CreateChannel();
                         // The state action is read with the system session, not a user session.
                         state = processService.GetProcessStateActionInfo(sessionId, processStateInfo.ProcessId, processStateInfo.JobState);
-                        if (state.Action.ActionType.HasFlag(StateActionType.CreateNewJob))
+                        if (state.Action.ActionType.HasFlag(StateActionType.CreateJob))
                         {
                             try
                             {
@@ -839,7 +838,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                                 // Both case-bound types need a case id and a case reference before
                                 // the job can be created.
-                                if (state.Action.CreateJobType == CreateJobType.PartOfCase || state.Action.CreateJobType == CreateJobType.PartOfCaseWithReference)
+                                if (state.Action.CreateJobType == CreateJobType.CreateJobInCase || state.Action.CreateJobType == CreateJobType.PartOfCaseWithReference)
                                 {
                                     // If a job is not part of a case yet, look up for a case Id.
                                     if (string.IsNullOrEmpty(mockJob.AssociatedCaseJob.CaseId))
@@ -866,7 +865,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                     }
                                 }
 
-                                if (state.Action.CreateJobType == CreateJobType.IndependentJob)
+                                if (state.Action.CreateJobType == CreateJobType.CreateNewJob)
                                 {
                                     using (CoreServiceChannelFactory<IJobService> jobChannelFactory2 = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                                     {
@@ -878,10 +877,10 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                         IJobService jobService2 = jobChannelFactory2.CreateChannel();
                                         // An independent job has no case link and is evaluated
                                         // asynchronously, like CreateNewJob.
-                                        jobService2.CreateJob(CoreWorker.SystemSessionId, createNewJobActivity.CreateJobProcess, initializationParameters, dataFormat, JobEvaluationType.Asynchronous);
+                                        jobService2.CreateJob(CoreWorker.SystemSessionId, createNewJobActivity.CreateJobProcess, initializationParameters, dataFormat, JobEvaluationType.EvaluateAsynchronously);
                                     }
                                 }
-                                else if (state.Action.CreateJobType == CreateJobType.PartOfCase)
+                                else if (state.Action.CreateJobType == CreateJobType.CreateJobInCase)
                                 {
                                     using (CoreServiceChannelFactory<IJobService> jobChannelFactory3 = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                                     {
@@ -907,9 +906,9 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                         initializationParameters.InputVariables.UpdateFromVariableCollection(mockVariables);
 
                                         IJobService jobService4 = jobChannelFactory4.CreateChannel();
-                                        // ReferenceType.Id selects the call that locates the case
+                                        // ReferenceType.CaseId selects the call that locates the case
                                         // by reference. Any other value uses the plain case call.
-                                        if (createNewJobActivity.ReferenceType == ReferenceType.Id)
+                                        if (createNewJobActivity.ReferenceType == ReferenceType.CaseId)
                                         {
                                             jobService4.CreateJobInCaseUsingRef(CoreWorker.SystemSessionId, createNewJobActivity.CreateJobProcess, mockJob.AssociatedCaseJob, initializationParameters, dataFormat);
                                         }
@@ -943,7 +942,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         }
 
                         // Runs after job creation, and only if creation did not return early.
-                        if (state.Action.ActionType.HasFlag(StateActionType.NotifyEvent))
+                        if (state.Action.ActionType.HasFlag(StateActionType.Event))
                         {
                             try
                             {
@@ -955,7 +954,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                     // Events are evaluated against the process's variable
                                     // definitions, fetched in Normal format, not against the live
                                     // job's values.
-                                    mockVariables = processService.GetProcessVariables(sessionId, processStateInfo.ProcessId, Model.Enumerations.DataFormat.Normal);
+                                    mockVariables = processService.GetProcessVariables(sessionId, processStateInfo.ProcessId, Model.Enumerations.DataFormat.Xml);
 
                                     using (CoreServiceChannelFactory<IBusinessEventService> businessEventChannelFactory = CoreServicesCommunicator.CreateCoreBusinessEventServiceChannelFactory())
                                     {
@@ -1283,7 +1282,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
             var captureProcessor = new CaptureProcessor();
             // The batch id is the worker task id, and the unload uses the session timeout setting.
-            captureProcessor.UnloadExpiredBatch(batchId, SessionState.Timeout, string.Empty, captureBatchInfo.ActivityType);
+            captureProcessor.UnloadExpiredBatch(batchId, SessionState.TimedOut, string.Empty, captureBatchInfo.ActivityType);
         }
 
         /// <summary>
@@ -1325,7 +1324,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                 // final task finds nothing.
                 if (jobList.JobCount == ApplicationSettings.MaximumSuspendedJobsToRetrieve)
                 {
-                    newWorkerTask = new WorkerTask { SystemLevel = false, TaskType = Model.Enumerations.WorkerTaskType.ActivateSuspendedJobs };
+                    newWorkerTask = new WorkerTask { SystemLevel = false, TaskType = Model.Enumerations.WorkerTaskType.ActivateSuspendedJobsTask };
                     ActivateSuspendedJobsTaskData jobInfo = new ActivateSuspendedJobsTaskData { SuspendReason = suspendReason };
                     // The follow-up task's payload is the serialized suspend reason.
                     newWorkerTask.DataXML = jobInfo.Serialize();
@@ -1404,10 +1403,10 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         case DeleteItemType.Skin:
                             this.DeleteSkin(deleteItemInfo);
                             break;
-                        case DeleteItemType.Folder:
+                        case DeleteItemType.EmptyFolders:
                             this.DeleteEmptyFolders(deleteItemInfo);
                             break;
-                        case DeleteItemType.ActivityVariant:
+                        case DeleteItemType.DocumentActivityVariant:
                             this.DeleteDocumentVariant(deleteItemInfo);
                             break;
                         case DeleteItemType.DataModel:
@@ -1465,7 +1464,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                 else
                 {
                     bool isCaseJob = false;
-                    if (deleteItemInfo.JobType == JobType.Case)
+                    if (deleteItemInfo.JobType == JobType.CaseInstance)
                     {
                         isCaseJob = true;
                     }
@@ -2101,7 +2100,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                     // A missing provider becomes an error item instead of an exception, so the
                     // task still completes and carries the error.
                     itemGenerated = new ItemToGenerate();
-                    itemGenerated.Status = GeneratedItemStatus.IsError;
+                    itemGenerated.Status = GeneratedItemStatus.Failed;
                     itemGenerated.ErrorCode = ex.ErrorCode;
                     itemGenerated.ErrorMessage = ex.Message;
                 }
@@ -2127,7 +2126,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                         if ((int)ex.ErrorCode == (int)ErrorCode.InvalidInputAIToken)
                         {
                             itemGenerated = new ItemToGenerate();
-                            itemGenerated.Status = GeneratedItemStatus.IsError;
+                            itemGenerated.Status = GeneratedItemStatus.Failed;
                             itemGenerated.ErrorCode = ex.ErrorCode;
                             itemGenerated.ErrorMessage = ex.Message;
                         }

@@ -9,11 +9,7 @@ using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityExecution;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionDocument;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
-using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Tasks.Activity;
-using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Tasks.TaskModel.TaskModelParameter;
 using Galtarix.CEBPM.CPUServer.Core.Reporting;
-using Galtarix.CEBPM.CPUServer.Core.Reporting.Model;
-using Galtarix.CEBPM.CPUServer.Core.ThinClient;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Common;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
@@ -22,11 +18,6 @@ using Galtarix.Reporting.Integration;
 using Galtarix.Server.Scheduler.Interface;
 using DalsaTix.Core.Model.Capture.Validation;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
-using FolderTable = Galtarix.CEBPM.DataLayer.Api.FolderTable;
-using IdObjectPair = Agility.Sdk.Model.Capture.IdObjectPair;
-using IMessage = Agility.Sdk.Model.Adapters.Capture.IMessage;
-using TaxParameter = Agility.Sdk.Model.Capture.TaxParameter;
-using UserContext = Galtarix.CEBPM.CPUServer.Core.ThinClient.UserContext;
 
 #endregion
 
@@ -117,7 +108,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
         /// </summary>
         protected void ValidateFolderForReview()
         {
-            if (ParentTask.InputDataObjectType == TaskSourceTargetType.Folder && IsFolderValidationRequired())
+            if (ParentTask.InputDataObjectType == DataObjectType.Folder && IsFolderValidationRequired())
             {
                 using (var activityScope = _logger.StartNewActivity("Validate folder '{0}' for review", ParentTask.InputDataObjectId))
                 {
@@ -162,7 +153,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
             Justification = "Exception is thrown but later")]
         protected void ValidateFolder()
         {
-            if (ParentTask.InputDataObjectType == TaskSourceTargetType.Folder && IsFolderValidationRequired())
+            if (ParentTask.InputDataObjectType == DataObjectType.Folder && IsFolderValidationRequired())
             {
                 using (var activityScope = _logger.StartNewActivity("Validate folder '{0}'", ParentTask.InputDataObjectId))
                 {
@@ -272,7 +263,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
             if (parentActivity != null)
             {
 
-                validationRequired = !parentActivity.IsPartialCompletionEnabled(); 
+                validationRequired = !parentActivity.Task.CanCompletePartial; 
             }
             return validationRequired;
         }
