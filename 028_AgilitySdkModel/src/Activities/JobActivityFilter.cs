@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Activities {
             // received instance can still carry nulls, and ConvertToCoreModel checks each one.
             this.WorkQueueDefinition = new WorkQueueDefinitionIdentity();
             this.Resource = new ResourceIdentity();
-            this.MetaDataFilter = new MetaDataFilter();
+            this.MetaDataFilter = new FieldFilter();
             this.Process = new ProcessIdentity();
             this.Case = new CaseIdentity();
             this.Category = new CategoryIdentity();
@@ -155,7 +155,7 @@ namespace Agility.Sdk.Model.Activities {
             "CA1702:Compound words should be cased correctly",
             Justification = "This is a valid term for us")]
         [DataMember(Name = "MetaDataFilter", Order = 7, IsRequired = false)]
-        public MetaDataFilter MetaDataFilter { get; set; }
+        public FieldFilter MetaDataFilter { get; set; }
 
         /// <summary>
         /// Gets or sets a value indicating whether to return job ids with the Activity Query Results.

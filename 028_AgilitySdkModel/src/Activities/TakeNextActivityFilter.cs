@@ -23,7 +23,7 @@ namespace Agility.Sdk.Model.Activities
         {
             // These defaults keep the reference members non-null; the strings start empty so an
             // unset UserFilterData skips JSON parsing in ConvertToCoreModel.
-            this.MetadataFilter = new MetaDataFilter();
+            this.MetadataFilter = new FieldFilter();
             this.WorkQueueDefinition = new WorkQueueDefinitionIdentity();
             this.ActivityName = string.Empty;
             this.JobState = string.Empty;
@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Activities
         /// Identifies the meta data filters for job metadata
         /// </summary>
         [DataMember(Name = "MetadataFilter", Order = 6, IsRequired = false)]
-        public MetaDataFilter MetadataFilter { get; set; }
+        public FieldFilter MetadataFilter { get; set; }
 
         /// <summary>
         /// Set or get UsePriority

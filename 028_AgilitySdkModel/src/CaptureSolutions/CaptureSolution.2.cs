@@ -289,7 +289,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
 	/// DocumentType collection class
 	///</summary>
 	[System.Runtime.Serialization.CollectionDataContractAttribute(Name = "DocumentTypeCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class DocumentTypeCollection : Sdk.Model.CaptureSolutions.BaseCollection<Sdk.Model.CaptureSolutions.DocumentType, DalsaTix.Core.Model.CaptureSolutions.DocumentType>
+	public class DocumentTypeCollection : Sdk.Model.BaseCollection<Sdk.Model.CaptureSolutions.DocumentType, DalsaTix.Core.Model.CaptureSolutions.DocumentType>
 	{
 		///<summary>
 		/// DocumentTypeCollection constructor

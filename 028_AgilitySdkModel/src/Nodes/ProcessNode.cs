@@ -62,7 +62,7 @@ namespace Agility.Sdk.Model.Nodes
         /// <summary>
         /// Event to handle property changes.
         /// </summary>
-        [field: NonSerializedAttribute()]
+        [field: System.NonSerializedAttribute()]
         public event PropertyChangedEventHandler PropertyChanged;
 
         #endregion

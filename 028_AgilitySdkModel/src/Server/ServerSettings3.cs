@@ -34,7 +34,7 @@ namespace Agility.Sdk.Model.Server
             this.ServerEntity = new ServerSettingsServerEntity();
             this.ThreadPool = new ThreadPoolCollection();
             this.TimeframeSettings = new Sdk.Model.TimeframeSettings2();
-            this.WorkAllocationSettings = new Sdk.Model.WorkAllocationSettings();
+            this.WorkAllocationSettings = new Sdk.Model.Server.WorkAllocationSettings();
             this.WQSettings = new WorkQueueSettings();
             // A string that both conversions copy through unchanged, null included.
             this.CaptureSettings = null;
@@ -372,7 +372,7 @@ namespace Agility.Sdk.Model.Server
         }
 
         [DataMember(Name = "WorkAllocationSettings", Order = 39, IsRequired = false)]
-        public SdkModel.WorkAllocationSettings WorkAllocationSettings
+        public SdkModel.Server.WorkAllocationSettings WorkAllocationSettings
         {
             get;
             set;

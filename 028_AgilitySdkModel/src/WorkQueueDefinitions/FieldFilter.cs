@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.WorkQueueDefinitions
         /// Gets or sets the filter.
         /// </summary>
         [DataMember(Name = "Filter", Order = 1, IsRequired = false)]
-        public Agility.Sdk.Model.WorkQueueDefinitions.FieldFilterInfoCollection Filter { get; set; }
+        public Agility.Sdk.Model.VirtualFolders.FieldFilterInfoCollection Filter { get; set; }
 
         /// <summary>
         /// Gets or sets the filter operator.
@@ -51,7 +51,7 @@ namespace Agility.Sdk.Model.WorkQueueDefinitions
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             if (coreModelObject.Filter != null)
             {
-                this.Filter = new Agility.Sdk.Model.WorkQueueDefinitions.FieldFilterInfoCollection();
+                this.Filter = new Agility.Sdk.Model.VirtualFolders.FieldFilterInfoCollection();
                 this.Filter.ConvertFromCoreModel(coreModelObject.Filter);
             }
             this.FilterOperator = (Int16)coreModelObject.FilterOperator;

@@ -12,6 +12,8 @@ namespace Agility.Sdk.Model.Forms.Events
     using Agility.Sdk.Model.Jobs;
     using Agility.Sdk.Model.Activities;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
+    using Document = Agility.Sdk.Model.Capture.Document;
+    using Folder = Agility.Sdk.Model.Capture.Folder;
     #endregion Using Directives
 
     // Outputs in this payload can carry the job, capture, validation, batch-edit, document and

@@ -10,6 +10,8 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
 using ImageIdentifier = Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier;
+using Page = Galtarix.CEBPM.ThinClient.DocumentServices.Page;
+using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
 using DalsaTix.Integration.Common.ErrorHandling;
 
 namespace Agility.Sdk.Model.Interfaces.Services
