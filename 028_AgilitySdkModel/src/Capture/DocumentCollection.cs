@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Capture
     /// DocumentCollection DataContract.
     /// </summary>
     [CollectionDataContract(Name = "DocumentCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DocumentCollection : BaseCollection<Document, RuntimeFieldContainer>
+    public class DocumentCollection : BaseCollection<Document, DalsaTix.Core.Model.Capture.RuntimeFieldContainer>
     {
     }
 }

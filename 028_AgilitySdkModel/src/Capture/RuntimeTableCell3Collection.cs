@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Capture
     /// The SDK form of <see cref="DalsaTix.Core.Model.Capture.RuntimeTableCellCollection"/>.
     /// </summary>
     [CollectionDataContract(Name = "RuntimeTableCell3Collection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class RuntimeTableCell3Collection : BaseCollection<Agility.Sdk.Model.Capture.RuntimeTableCell3, DalsaTix.Core.Model.Capture.RuntimeTableCell>
+    public class RuntimeTableCell3Collection : BaseCollection<Agility.Sdk.Model.Capture.RuntimeTableCell3, DalsaTix.Core.Model.Capture.RuntimeTableCell2>
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.Jobs
     /// Holds job summaries; conversion of each item is left to BaseCollection.
     /// </summary>
     [CollectionDataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobInfoCollection : BaseCollection<JobInfo, JobSummary>
+    public class JobInfoCollection : BaseCollection<JobInfo, DalsaTix.Core.Model.Jobs.JobSummary>
     {
     }
 }

@@ -9,6 +9,8 @@ using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.Nodes
 {
+    using ActivityNode = DalsaTix.Core.Model.Nodes.ActivityNode;
+    using NodeIdentity = DalsaTix.Core.Model.Nodes.NodeIdentity;
     /// <summary>
     /// This class holds the object for the request after taking a process base node's parameters.
     /// It is used to populate what is set to the server, and is used to return a completed
