@@ -9,15 +9,13 @@ using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.Nodes
 {
-    using ActivityNode = DalsaTix.Core.Model.Nodes.ActivityNode;
-    using NodeIdentity = DalsaTix.Core.Model.Nodes.NodeIdentity;
     /// <summary>
     /// This class holds the object for the request after taking a process base node's parameters.
     /// It is used to populate what is set to the server, and is used to return a completed
     /// response to the calling application.
     /// </summary>
     [DataContract(Name = "ProcessNode", Namespace = "http://www.vendor.example/agility/services/sdk")]
-    public class ProcessNode : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<ActivityNode>
+    public class ProcessNode : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Nodes.ActivityNode>
     {
         #region Class Variables
 
@@ -224,16 +222,16 @@ namespace Agility.Sdk.Model.Nodes
         /// This is essentially a Node Type of Activity.
         /// </summary>
         /// <returns>Returns an Activity Node as a Core Model Object.</returns>
-        public ActivityNode ConvertToCoreModel()
+        public DalsaTix.Core.Model.Nodes.ActivityNode ConvertToCoreModel()
         {
             //
             // Create an Activity Node.
             //
-            ActivityNode activityNode = new ActivityNode();
+            DalsaTix.Core.Model.Nodes.ActivityNode activityNode = new DalsaTix.Core.Model.Nodes.ActivityNode();
 
             // A fresh identity is built and only its Name is set, so no other identity data
             // crosses this conversion.
-            activityNode.Identity = new NodeIdentity();
+            activityNode.Identity = new DalsaTix.Core.Model.Nodes.NodeIdentity();
 
             activityNode.Identity.Name = this.Name;
 
@@ -276,7 +274,7 @@ namespace Agility.Sdk.Model.Nodes
         /// This is essentially a Node Type of Activity.
         /// </summary>
         /// <param name="coreModelObject">A Activity Node as a Core Model opbject to convert.</param>
-        public void ConvertFromCoreModel(ActivityNode coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Nodes.ActivityNode coreModelObject)
         {
             //Validate passed Argument.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
