@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Capture.Import
     /// The SDK form of <see cref="DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings"/>, converted to and from it member by member.
     /// </summary>
     [DataContract(Name = "PassiveImportSourceSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class PassiveImportSourceSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings>
+    public class PassiveImportSourceSettings : ImportSourceSettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportSourceSettings>
     {
         /// <summary>
         /// Raised when a property changes.
@@ -78,28 +78,23 @@ namespace Agility.Sdk.Model.Capture.Import
         public string PassiveInputId { get; set; }
 
         /// <summary>
-        /// Gets or sets the normalize images.
-        /// </summary>
-        [DataMember(Name = "NormalizeImages", Order = 9, IsRequired = false)]
-        public bool NormalizeImages { get; set; }
-
-        /// <summary>
-        /// Gets or sets the max concurrent poll size.
-        /// </summary>
-        [DataMember(Name = "MaxConcurrentPollSize", Order = 10, IsRequired = false)]
-        public short MaxConcurrentPollSize { get; set; }
-
-        /// <summary>
-        /// Keeps members from a newer contract across a round trip.
-        /// </summary>
-        public ExtensionDataObject ExtensionData { get; set; }
-
-        /// <summary>
         /// Converts this object to the core model.
         /// </summary>
-        public virtual DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Capture.Import.ImportSourceSettings ConvertToCoreModel()
         {
-            var coreModelObject = new DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings();
+            return this.ConvertToCoreModel(new DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings());
+        }
+
+        /// <summary>
+        /// Fills the members held here into the core settings given, which a source has made of
+        /// itself.
+        /// </summary>
+        public DalsaTix.Core.Model.Capture.Import.ImportSourceSettings ConvertToCoreModel(DalsaTix.Core.Model.Capture.Import.ImportSourceSettings coreSettings)
+        {
+            ArgumentValidator.ValidateForNotNull("coreSettings", coreSettings);
+            var coreModelObject = (DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings)coreSettings;
+            coreModelObject.NormalizeImages = this.NormalizeImages;
+            coreModelObject.MaxConcurrentPollSize = this.MaxConcurrentPollSize;
             coreModelObject.PollCycleInSeconds = this.PollCycleInSeconds;
             coreModelObject.UserName = this.UserName;
             coreModelObject.Password = this.Password;
@@ -108,17 +103,17 @@ namespace Agility.Sdk.Model.Capture.Import
             coreModelObject.CredentialStorageType = (DalsaTix.Core.Model.Enumerations.CredentialStorageType)this.CredentialStorageType;
             coreModelObject.PasswordChanged = this.PasswordChanged;
             coreModelObject.PassiveInputId = this.PassiveInputId;
-            coreModelObject.NormalizeImages = this.NormalizeImages;
-            coreModelObject.MaxConcurrentPollSize = this.MaxConcurrentPollSize;
             return coreModelObject;
         }
 
         /// <summary>
         /// Fills this object from the core model.
         /// </summary>
-        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Import.ImportSourceSettings coreSettings)
         {
-            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreSettings);
+            base.ConvertFromCoreModel(coreSettings);
+            var coreModelObject = (DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings)coreSettings;
             this.PollCycleInSeconds = coreModelObject.PollCycleInSeconds;
             this.UserName = coreModelObject.UserName;
             this.Password = coreModelObject.Password;
@@ -127,8 +122,6 @@ namespace Agility.Sdk.Model.Capture.Import
             this.CredentialStorageType = (Int16)coreModelObject.CredentialStorageType;
             this.PasswordChanged = coreModelObject.PasswordChanged;
             this.PassiveInputId = coreModelObject.PassiveInputId;
-            this.NormalizeImages = coreModelObject.NormalizeImages;
-            this.MaxConcurrentPollSize = coreModelObject.MaxConcurrentPollSize;
         }
     }
 }
