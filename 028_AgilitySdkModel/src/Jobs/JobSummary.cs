@@ -30,7 +30,7 @@ namespace Agility.Sdk.Model.Jobs
             Creator = new Resources.ResourceIdentity();
             // Fields starts as an empty collection. It stays empty when the core summary has no
             // WorkQueueDefinitionField.
-            Fields = new Activities.MetaDataFieldCollection();
+            Fields = new WorkQueueDefinitions.WorkQueueDefinitionFieldCollection();
             SlaStatus = new Activities.RuntimeSlaStatus();
             JobType = new Agility.Sdk.Model.Jobs.JobType();
             Owner = new Resources.ResourceIdentity();
@@ -112,7 +112,7 @@ namespace Agility.Sdk.Model.Jobs
 		/// A collection of <see cref="MetaDataField"/> objects which are the metadata values associated with thie job.
 		/// </summary>
 		[DataMember(Name="Fields", Order=13, IsRequired=false)]
-		public Sdk.Model.Activities.MetaDataFieldCollection Fields{get;set;}
+		public Sdk.Model.WorkQueueDefinitions.WorkQueueDefinitionFieldCollection Fields{get;set;}
 
 		/// <summary>
 		/// Indicates the type of the job (i.e. standard, child, etc).
