@@ -4,14 +4,11 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.ServiceModel.Activation;
-using Galtarix.Capture.Utils;
 using Galtarix.Common.Destinations;
 using Galtarix.Common.Destinations.FileSystem;
 using Galtarix.Common.Destinations.GaltarixCapture;
 using Galtarix.Common.Destinations.CMIS;
 using Galtarix.Common.Logging;
-using Galtarix.Common.Utils.Exceptions;
-using Galtarix.Common.Utils.Threading;
 using Galtarix.Common.Utils.Xml;
 using Galtarix.DORDALIX.DataManager.Coordinator;
 using Galtarix.DORDALIX.DataManager.Interfaces;
@@ -30,21 +27,16 @@ using Galtarix.DORDALIX.DataModel.WCF.Devices;
 using Galtarix.DORDALIX.Destinations;
 using Galtarix.DORDALIX.Destinations.Coordinator;
 using Galtarix.DORDALIX.Destinations.Coversheet;
-using Galtarix.DORDALIX.Destinations.Inbox;
-using Galtarix.DORDALIX.Destinations.Lookup;
-using Galtarix.DORDALIX.Destinations.Share;
 using Galtarix.DORDALIX.Destinations.TaldeRo;
 using Galtarix.DORDALIX.Services.Contracts;
 using Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers;
 using Galtarix.DORDALIX.Services.Implementation.Resources;
-using Galtarix.DORDALIX.Services.Implementation.util;
 using Galtarix.DORDALIX.DataStorage.Settings;
 using Galtarix.DORDALIX.Security;
 using Galtarix.DORDALIX.Utils;
 using Galtarix.DORDALIX.Utils.Error;
 using Galtarix.DORDALIX.Utils.Globalization;
 using Galtarix.TaldeRo.DORDALIX.Common;
-using Galtarix.TaldeRo.DORDALIX.Common.Exceptions;
 
 namespace Galtarix.DORDALIX.Services.Implementation
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.ServiceModel.Web;
 using System.Web.UI;
 using Galtarix.DORDALIX.DataModel;
-using Galtarix.DORDALIX.DataModel.Authentication;
 using Galtarix.DORDALIX.DataModel.Common.Security;
 using Galtarix.DORDALIX.DataStorage.Settings;
 using Galtarix.DORDALIX.Security;

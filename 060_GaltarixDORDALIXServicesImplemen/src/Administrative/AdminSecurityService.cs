@@ -26,7 +26,6 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
    using Galtarix.DORDALIX.Utils;
    using Galtarix.Common.Utils.Xml;
    using System.ServiceModel.Activation;
-   using Galtarix.DORDALIX.DataManager.Coordinator.StoreFactory;
 
    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
    public class AdminSecurityService : IAdminSecurityService

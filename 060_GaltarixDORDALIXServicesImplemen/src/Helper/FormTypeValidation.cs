@@ -1,12 +1,9 @@
 namespace Galtarix.DORDALIX.Services.Implementation.Helper
 {
-    using Galtarix.Capture.Utils;
     using Galtarix.Common.Destinations;
     using Galtarix.Common.Destinations.CMIS;
     using Galtarix.Common.Destinations.GaltarixCapture;
     using Galtarix.Common.Utils.Collections;
-    using Galtarix.IKFSLib;
-    using Galtarix.IKFSLib.FormTypes;
     using Galtarix.DORDALIX;
     using Galtarix.DORDALIX.DataManager.Coordinator;
     using Galtarix.DORDALIX.DataManager.Interfaces;
@@ -14,18 +11,10 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
     using Galtarix.DORDALIX.DataModel.Common.Setup;
     using Galtarix.DORDALIX.DataModel.Helpers;
     using Galtarix.DORDALIX.DataModel.WCF.Administrative;
-    using Galtarix.DORDALIX.DataModel.WCF.Administrative.Exceptions;
-    using Galtarix.DORDALIX.DataModel.WCF.Administrative.Setup;
-    using Galtarix.DORDALIX.DataModel.WCF.Administrative.Statistics;
     using Galtarix.DORDALIX.DataModel.WCF.Client;
-    using Galtarix.DORDALIX.DataModel.WCF.Shared.Common;
-    using Galtarix.DORDALIX.DataModel.WCF.Shared.Setup;
     using Galtarix.DORDALIX.DataModel.WCF.Thinclient;
     using Galtarix.DORDALIX.Destinations.Coversheet;
     using Galtarix.DORDALIX.DataModel.Common.Settings;
-    using Galtarix.DORDALIX.Services.Common;
-    using Galtarix.DORDALIX.Services.Common.Constants;
-    using Galtarix.DORDALIX.Services.Common.Enums;
     using Galtarix.DORDALIXLib;
     using System;
     using System.Collections.Generic;

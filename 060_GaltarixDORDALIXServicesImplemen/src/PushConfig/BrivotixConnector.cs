@@ -1,5 +1,4 @@
 using Galtarix.DORDALIX.DataModel.Common.Setup;
-using Galtarix.DORDALIX.BrivotixRegisterLib;
 
 namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
 {

@@ -27,7 +27,6 @@ using Galtarix.DORDALIX.Services.Implementation.Resources;
 using Galtarix.DORDALIX.Utils;
 using Galtarix.DORDALIX.Utils.Error;
 using Galtarix.DORDALIX.Utils.Globalization;
-using Galtarix.DORDALIX.WCF.Security;
 
 namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
 {

@@ -8,7 +8,6 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
     using DataModel = Galtarix.DORDALIX.DataModel.WCF.Thinclient;
     using Contracts = Galtarix.DORDALIX.Services.Contracts.ThinClient;
     using Utils = Galtarix.DORDALIX.Utils;
-    using Galtarix.DORDALIX.WCF.Contexts;
     using Galtarix.DORDALIX.Services.Implementation.Helper;
     using Galtarix.DORDALIX.Services.Implementation.Resources;
     using Galtarix.DORDALIX.DataModel.WCF.Synchronization;

@@ -13,12 +13,9 @@ using Galtarix.Common.Destinations;
 using Galtarix.Common.Destinations.GaltarixCapture;
 using Galtarix.Common.Logging;
 using Galtarix.Common.Security;
-using Galtarix.Common.Utils.Io;
 using Galtarix.Common.Utils.Parsing.Http;
 using Galtarix.Common.Utils.Wcf;
 using Galtarix.Common.Utils.Xml;
-using Galtarix.Capture.Utils;
-using Galtarix.DORDALIX.DataModel.Common.Administrative;
 using Galtarix.DORDALIX.DataModel.Common.Document;
 using Galtarix.DORDALIX.DataModel.Common.Process;
 using Galtarix.DORDALIX.DataModel.Common.Security;
@@ -44,8 +41,6 @@ using Galtarix.DORDALIX.Destinations;
 using Galtarix.DORDALIX.Destinations.Coordinator;
 using Galtarix.DORDALIX.Destinations.Coversheet;
 using Galtarix.DORDALIX.Licensing;
-using Galtarix.DORDALIX.LocalClient;
-using Galtarix.DORDALIX.LocalClient.Database;
 using Galtarix.DORDALIX.Services.Implementation.Content;
 using Galtarix.DORDALIX.Services.Implementation.Helper;
 using Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers;
@@ -59,7 +54,6 @@ using Galtarix.DORDALIX.DataManager.Coordinator;
 using Galtarix.DORDALIX.DataManager;
 using Galtarix.DORDALIX.DataManager.Interfaces;
 using Galtarix.DORDALIX.Services.Implementation.Resources;
-using Galtarix.DORDALIX.Utils.Resources;
 
 namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
 {

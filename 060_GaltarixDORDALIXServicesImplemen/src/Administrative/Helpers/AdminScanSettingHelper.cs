@@ -6,10 +6,6 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers
     using Galtarix.DORDALIX.DataModel.Common.Settings.Scan;
     using Galtarix.DORDALIX.DataModel.Helpers;
     using Galtarix.DORDALIX.DataModel.WCF.Administrative;
-    using Galtarix.DORDALIX.DataModel.WCF.Administrative.Setup;
-    using Galtarix.DORDALIX.DataModel.WCF.Administrative.Statistics;
-    using Galtarix.DORDALIX.Services.Common.Constants;
-    using Galtarix.DORDALIX.Services.Common.Enums;
     using Galtarix.DORDALIX.Services.Implementation.Resources;
 
     /// <summary>

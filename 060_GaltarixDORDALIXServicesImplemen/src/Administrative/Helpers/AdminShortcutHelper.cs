@@ -1,17 +1,12 @@
 namespace Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers
 {
     using Galtarix.DORDALIX.DataModel.Helpers;
-    using Galtarix.DORDALIX.DataModel.WCF.Administrative.Exceptions;
-    using Galtarix.DORDALIX.DataModel.WCF.Administrative.Setup;
     using Galtarix.DORDALIX.DataModel.Common.Setup;
 
     using Galtarix.DORDALIX.DataManager.Coordinator;
     using Galtarix.DORDALIX.DataManager.Interfaces;
 
     using Galtarix.DORDALIX.DataModel.Common;
-    using Galtarix.DORDALIX.DataModel.WCF.Administrative.Statistics;
-    using Galtarix.DORDALIX.Services.Common.Constants;
-    using Galtarix.DORDALIX.Services.Common.Enums;
     using Galtarix.DORDALIX.DataModel.WCF.Administrative;
 
     /// <summary>

@@ -6,7 +6,6 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers
     using System.Linq;
 
     using Galtarix.DORDALIX.DataModel.WCF.Administrative;
-    using Galtarix.DORDALIX.DataModel.WCF.Administrative.Setup;
 
     public class DateHelper
     {

@@ -1,7 +1,6 @@
 using Galtarix.Common.Utils;
 using Galtarix.DORDALIX.DataModel.Common.Settings.Image;
 using Galtarix.DORDALIX.DataModel.Helpers;
-using Galtarix.DORDALIX.DataModel.Helpers.PermissionHelpers;
 using Galtarix.DORDALIX.DataModel.Helpers.Resources;
 using Galtarix.DORDALIX.DataModel.WCF.Administrative;
 using Galtarix.DORDALIX.DataModel.WCF.Thinclient;
