@@ -6,9 +6,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using Garvatro.Common.Validation;
+using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.Configurator;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
@@ -16,15 +15,12 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Constants;
-using DalsaTix.Core.Model.Definitions;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Configurator;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
-using CustomDeveloperInfo = DalsaTix.Core.Model.CustomDeveloperInfo;
 #endregion
 
 namespace DalsaTix.Repository.SqlCommon

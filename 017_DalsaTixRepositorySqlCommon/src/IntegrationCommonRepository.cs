@@ -19,16 +19,12 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Capture.Import;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Enumerations.ErrorCodes;
-    using DalsaTix.Core.Model.Enumerations.Storage;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.FieldReference;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Integration;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.References.Integration;
-    using DalsaTix.Core.Model.ServerSession;
     using DalsaTix.Integration.Model.Integration;
 
     /// <summary>
@@ -108,11 +104,11 @@ namespace DalsaTix.Repository.SqlCommon
                 // database errors become system errors.
                 if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
                 {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.ImportSiteMappingAlreadyExists, ex);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ImportSiteMappingAlreadyExists, ex);
                 }
                 else
                 {
-                        throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                        throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
                 }
             }
 
@@ -142,7 +138,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // trimmed.
                     if (this.IsIntegrationSiteExistsWithNameAndAddIn(integrationSite))
                     {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteAlreadyExists, null);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteAlreadyExists, null);
                     }
                 }
 
@@ -193,11 +189,11 @@ namespace DalsaTix.Repository.SqlCommon
                 // database error is reported as a system error.
                 if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
                 {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteAlreadyExists, ex);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteAlreadyExists, ex);
                 }
                 else
                 {
-                        throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                        throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
                 }
             }
 
@@ -271,11 +267,11 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
                 {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.ImportSiteMappingAlreadyExists, ex);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ImportSiteMappingAlreadyExists, ex);
                 }
                 else
                 {
-                        throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                        throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
                 }
             }
         }
@@ -312,7 +308,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -349,7 +345,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return false;
@@ -373,7 +369,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     if (this.IsGITIntegrationInUse())
                     {
-                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.GITIntegrationInUse, null);
+                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.GITIntegrationInUse, null);
                     }
                 }
 
@@ -420,7 +416,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -450,7 +446,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -473,7 +469,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -504,7 +500,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -529,7 +525,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -557,7 +553,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -730,7 +726,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return mappedIntegrationEvents;
@@ -899,7 +895,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return mappedIntegrationEvents;
@@ -974,7 +970,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return mappedIntegrationEvents;
@@ -1074,7 +1070,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSites;
@@ -1104,7 +1100,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     while (reader.Read())
                     {
-                        IntegrationSiteInfo integrationSite = new IntegrationSiteInfo();
+                        IntegrationSite integrationSite = new IntegrationSite();
                         integrationSite.Identity.Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(0));
 
                         // SETTINGS is an optional column so check if DBNull.
@@ -1122,7 +1118,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSites;
@@ -1196,14 +1192,14 @@ namespace DalsaTix.Repository.SqlCommon
                         // add-in the method returns null instead, so callers must handle null.
                         if (!(integrationEvent.IntegrationSiteIdentity.AddInId.Id == "9CABF9D14886442488EC9359570F0034"))
                         {
-                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationEventNotExists, null);
+                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationEventNotExists, null);
                         }
                     }
                 }
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return mappedIntegrationEvent;
@@ -1273,14 +1269,14 @@ namespace DalsaTix.Repository.SqlCommon
 
                         if (integrationSiteElement == null)
                         {
-                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteNotExists, null);
+                            throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteNotExists, null);
                         }
                     }
                 }
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSiteElement;
@@ -1348,14 +1344,14 @@ namespace DalsaTix.Repository.SqlCommon
                     else
                     {
                         // The not-found message includes the requested site name.
-                        string siteName = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ErrorCodes.IntegrationSiteNotFound), integrationSite.Name);
-                        throw ExceptionHandler.CreateUserExceptionWithErrorMessage((ErrorCode)ErrorCodes.IntegrationSiteNotExists, null, siteName);
+                        string siteName = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ErrorCode.IntegrationSiteNotFound), integrationSite.Name);
+                        throw ExceptionHandler.CreateUserExceptionWithErrorMessage((ErrorCode)ErrorCode.IntegrationSiteNotExists, null, siteName);
                     }
                 }
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSiteElement;
@@ -1398,7 +1394,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSite;
@@ -1439,7 +1435,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationSite;
@@ -1478,7 +1474,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return retVal;
@@ -1510,7 +1506,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return crmActivity;
@@ -1578,7 +1574,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return integrationAssociations;
@@ -1614,7 +1610,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return retVal;
@@ -1655,7 +1651,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else
                     {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteForIntegrationEventNotFound, null);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteForIntegrationEventNotFound, null);
                     }
                 }
 
@@ -1665,7 +1661,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -1695,7 +1691,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return retVal;
@@ -2146,7 +2142,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return virtualFolderPath;
@@ -2201,7 +2197,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
 
             return mappedIntegrationData;
@@ -2360,7 +2356,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // check to see if the integration event exists/has been removed.
                     this.GetIntegrationEventMapping(mappedIntegrationEvent.Event.Identity);
 
-                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteForIntegrationEventNotFound, null);
+                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteForIntegrationEventNotFound, null);
                 }
 
                 // Data mappings are replaced as a whole: all old rows are deleted, then the
@@ -2380,11 +2376,11 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
                 {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.ImportSiteMappingAlreadyExists, ex);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ImportSiteMappingAlreadyExists, ex);
                 }
                 else
                 {
-                        throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                        throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
                 }
             }
 
@@ -2475,11 +2471,11 @@ namespace DalsaTix.Repository.SqlCommon
                     // check to see if the integration site exists/has been removed.
                     if (this.GetIntegrationSite(integrationSite.Identity) != null)
                     {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteNotModified, null);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteNotModified, null);
                     }
                     else
                     {
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteNotExists, null);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteNotExists, null);
                     }
                 }
 
@@ -2506,11 +2502,11 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                         // A key clash on update uses the backward-compatible "already exists"
                         // error, not the one used by AddIntegrationSite.
-                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.IntegrationSiteAlreadyExistsBckwdComp, ex);
+                        throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteAlreadyExistsBckwdComp, ex);
                 }
                 else
                 {
-                        throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                        throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
                 }
             }
 
@@ -2527,13 +2523,13 @@ namespace DalsaTix.Repository.SqlCommon
             // written before it keep their new settings.
             ArgumentValidator.ValidateForNotNull("integrationSites", integrationSites);
 
-            foreach (IntegrationSiteInfo integrationSiteInfo in integrationSites)
+            foreach (IntegrationSite integrationSiteInfo in integrationSites)
             {
                 this.UpdateIntegrationSiteForUpgrade(integrationSiteInfo);
             }
         }
 
-        private void UpdateIntegrationSiteForUpgrade(IntegrationSiteInfo integrationSite)
+        private void UpdateIntegrationSiteForUpgrade(IntegrationSite integrationSite)
         {
             try
             {
@@ -2561,7 +2557,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                    throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                    throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -2587,7 +2583,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException((ErrorCode)AdminErrorCodes.ConnectorDatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException((ErrorCode)ErrorCode.ConnectorDatabaseError, ex);
             }
         }
 
@@ -2631,7 +2627,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Changing the repository or branch is refused while any item is checked out.
                 if (this.IsGITIntegrationInUse())
                 {
-                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCodes.CannotModifyRepositoryOrBranchWhenGITInUse, null);
+                    throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.CannotModifyRepositoryOrBranchWhenGITInUse, null);
                 }
 
                 isRepositorymodified = true;
@@ -2645,7 +2641,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             IntegrationSiteInfoCollection encryptedSites = new IntegrationSiteInfoCollection();
 
-            foreach (IntegrationSiteInfo siteInfo in integrationSiteInfoCollection)
+            foreach (IntegrationSite siteInfo in integrationSiteInfoCollection)
             {
                 bool reencrypted = false;
                 // The salt comes from the site id, so each site's secrets are encrypted with their

@@ -10,54 +10,30 @@ using DalsaTix.Common;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Membership;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
-using DalsaTix.Core.ActiveReportUtils;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Debug;
-using DalsaTix.Core.Model.EffectiveDated;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
-using DalsaTix.Core.Model.Expressions;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Groupings;
-using DalsaTix.Core.Model.Indexes;
-using DalsaTix.Core.Model.Indexes.ProcessIndex;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Milestones;
-using DalsaTix.Core.Model.Notes;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Processes.Predictive;
 using DalsaTix.Core.Model.Processes.Test;
-using DalsaTix.Core.Model.Proxy;
 using DalsaTix.Core.Model.References.DotNet;
 using DalsaTix.Core.Model.References.Processes;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Server.Conditions;
-using DalsaTix.Core.Model.Server.ExpressionEditor;
-using DalsaTix.Core.Model.Server.Membership.Resource;
-using DalsaTix.Core.Model.Server.Search;
-using DalsaTix.Core.Model.Server.Server;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.States;
 using DalsaTix.Core.Model.Triggers;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.Webhooks;
-using DalsaTix.Core.Process;
-using DalsaTix.Repository.SqlCommon.ExpressionConversion;
-using DalsaTix.Repository.SqlCommon.Search;
-using DalsaTix.Repository.SqlCommon.Utilities;
 using DalsaTix.Integration.Common.Constants;
-using DalsaTix.Integration.Common.Exceptions;
-using DalsaTix.Integration.Model.Core;
-using DalsaTix.Integration.Model.Scheduler;
 using Microsoft.Data.SqlClient;
 
 namespace DalsaTix.Repository.SqlCommon
@@ -167,7 +143,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Errors rethrown from the loop reach this point and are reported as a system
                 // RepositoryException.
-                throw ExceptionHandler.CreateSystemException(ServerErrorCode.RepositoryException,dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.RepositoryException,dbEx);
             }
 
             return duplicateData;
@@ -251,7 +227,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ServerErrorCode.RepositoryException, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.RepositoryException, dbEx);
             }
 
             return validationData;
@@ -294,28 +270,28 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else //while saving modified data to repository
                     {
-                        ErrorCode processErrorCode = ServerErrorCode.DuplicateProcessIdAndName;
+                        ErrorCode processErrorCode = ErrorCode.DuplicateProcessIdAndName;
                         // Process types not listed below keep the generic
                         // DuplicateProcessIdAndName code.
                         switch (processData.ProcessSummary.ProcessType)
                         {
                             case ProcessType.CaseSynchronous:
-                                processErrorCode = ServerErrorCode.DuplicateCaseProcessName;
+                                processErrorCode = ErrorCode.DuplicateCaseProcessName;
                                 break;
                             case ProcessType.Floater:
-                                processErrorCode = ServerErrorCode.DuplicateFloaterName;
+                                processErrorCode = ErrorCode.DuplicateFloaterName;
                                 break;
                             case ProcessType.ObjectSynchronous:
-                                processErrorCode = ServerErrorCode.DuplicateObjectName;
+                                processErrorCode = ErrorCode.DuplicateObjectName;
                                 break;
                             case ProcessType.CaseEscalation:
-                                processErrorCode = ServerErrorCode.DuplicateEscalationProcessName;
+                                processErrorCode = ErrorCode.DuplicateEscalationProcessName;
                                 break;
                             case ProcessType.CustomService:
-                                processErrorCode = ServerErrorCode.DuplicateCustomServiceProcessName;
+                                processErrorCode = ErrorCode.DuplicateCustomServiceProcessName;
                                 break;
                             case ProcessType.TransitionRule:
-                                processErrorCode = ServerErrorCode.DuplicateBusinessRuleProcessName;
+                                processErrorCode = ErrorCode.DuplicateBusinessRuleProcessName;
                                 break;
                         }
                         throw ExceptionHandler.CreateUserException(processErrorCode, null);
@@ -333,13 +309,13 @@ namespace DalsaTix.Repository.SqlCommon
                     if (processData.ProcessSummary.AssociatedCase != null && !IsCaseDefinitionAsTemplate(processData.ProcessSummary.AssociatedCase) && variables != null && variables.Count < 1)
                   {
                         //No UserInterface Variable has been defined. Case processes require at least one user interface variable to support view rendering.
-                        throw ExceptionHandler.CreateUserException(ServerErrorCode.NoUIVariableDefinedInProcess, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.NoUIVariableDefinedInProcess, null);
                     }
                 }
                 else if (variables != null && variables.Count < 1)
                 {
                     //No UserInterface Variable has been defined. Case processes require at least one user interface variable to support view rendering.
-                    throw ExceptionHandler.CreateUserException(ServerErrorCode.NoUIVariableDefinedInProcess, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.NoUIVariableDefinedInProcess, null);
                 }
             }
 
@@ -537,7 +513,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (skin.IsNewSkin && !skin.IgnoreDuplicateNameCheck && DoesSkinNameExists(skin.SkinId, skin.SkinName, skin.ProcessId))
                 {
                     //Skin already exists with specified name
-                    throw ExceptionHandler.CreateUserException(ServerErrorCode.DuplicateSharedPageName, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateSharedPageName, null);
                 }
                 // This means that this is a new Skin Entry, else a new version for 
                 // existing skin must be created
@@ -689,9 +665,9 @@ namespace DalsaTix.Repository.SqlCommon
                     DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.SqlServer2005))
                 {
                     // Skin already exists with specified name
-                    throw ExceptionHandler.CreateUserException(ServerErrorCode.DuplicateFormName, dbEx, skin.SkinName);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateFormName, dbEx, skin.SkinName);
                 }
-                throw ExceptionHandler.CreateSystemException(ServerErrorCode.RepositoryException,
+                throw ExceptionHandler.CreateSystemException(ErrorCode.RepositoryException,
                                                              dbEx);
             }
             return skinIdentity;
@@ -732,9 +708,9 @@ namespace DalsaTix.Repository.SqlCommon
             // exception while every other database error becomes a system exception.
             if (DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.SqlServer2005))
             {
-              throw ExceptionHandler.CreateUserException(ServerErrorCode.RepositoryException, dbEx);
+              throw ExceptionHandler.CreateUserException(ErrorCode.RepositoryException, dbEx);
             }
-            throw ExceptionHandler.CreateSystemException(ServerErrorCode.RepositoryException, dbEx);
+            throw ExceptionHandler.CreateSystemException(ErrorCode.RepositoryException, dbEx);
           }
         }
 

@@ -5,16 +5,13 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Comments;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Common.Configuration;
-using DalsaTix.Core.Model.Statistics;
 using DalsaTix.Repository.SqlCommon.SqlBinders;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
-using static DalsaTix.Core.Model.Enumerations.CoreServiceTypes;
 
 namespace DalsaTix.Repository.SqlCommon
 {   

@@ -1059,6 +1059,11 @@ namespace DalsaTix.Common.Configuration
             get { return GetInt32("SecuredMethodExecutionMaxErrorRetryCount", 3); }
         }
 
+        public static string SdkServicesLocation
+        {
+            get { return GetString("SdkServicesLocation", null); }
+        }
+
         public static string SecurityIV
         {
             get { return GetString("SecurityIV", null); }
@@ -1237,6 +1242,34 @@ namespace DalsaTix.Common.Configuration
         public static string WebsiteBaseName
         {
             get { return GetString("WebsiteBaseName", null); }
+        }
+
+        public static short KnowledgeBaseThreadPoolSize
+        {
+            get { return GetInt16("KnowledgeBaseThreadPoolSize", 0); }
+        }
+
+        public static short ProcessActivitiesThreadPoolSize
+        {
+            get { return GetInt16("ProcessActivitiesThreadPoolSize", 0); }
+        }
+
+        public static bool RttsUseHostedAzureBlobStorage
+        {
+            get { return GetBoolean("RttsUseHostedAzureBlobStorage", false); }
+        }
+
+        /// <summary>
+        /// Comma-separated worker task types whose history is recorded (-1 for all).
+        /// </summary>
+        public static string SystemTasksHistoryToRecord
+        {
+            get { return GetString("SystemTasksHistoryToRecord", null); }
+        }
+
+        public static short SystemTaskThreadPoolSize
+        {
+            get { return GetInt16("SystemTaskThreadPoolSize", 0); }
         }
 
         #region Reading

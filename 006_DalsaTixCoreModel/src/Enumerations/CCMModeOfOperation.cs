@@ -15,6 +15,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Review,
 
         [EnumMember]
-        Rerun
+        Rerun,
+        [EnumMember] StoreLater = 3,
+        [EnumMember]
+        Standard = 4
     }
 }

@@ -20,7 +20,20 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         RaiseEvent,
         [EnumMember]
-        UpdateVariable
+        UpdateVariable,
 
+        /// <summary>
+        /// No test action.
+        /// </summary>
+        [EnumMember]
+        None,
+        [EnumMember]
+        ApproveOutput = 7,
+        [EnumMember]
+        EventHandler = 8,
+        [EnumMember]
+        StateAssertion = 9,
+        [EnumMember]
+        VariableValue = 10
     }
 }

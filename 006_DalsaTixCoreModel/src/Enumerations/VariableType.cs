@@ -228,6 +228,24 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Number = 32781,
         [EnumMember]
-        Persona = 32782
+        Persona = 32782,
+        [EnumMember]
+        Table = 32783,
+        [EnumMember]
+        StringInIndexedFields = 32784,
+        [EnumMember]
+        VariableFolderName = 32785,
+        [EnumMember]
+        ComplexData = 32786,
+        [EnumMember]
+        DataField = 32787,
+        [EnumMember]
+        DateTime = 32788,
+        [EnumMember]
+        EntityDateTime = 32789,
+        [EnumMember]
+        ExpressionValue = 32790,
+        [EnumMember]
+        Simple = 32791
     }
 }

@@ -104,7 +104,7 @@ namespace DalsaTix.FormsServer.Html.Controls
         /// <param name="formOutput">The form output.</param>
         /// <param name="control">The control.</param>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1726:UsePreferredTerms", MessageId = "Flag", Justification = "ok")]
-        protected override void DeployVisibleStateWithHiddenFlag(Server.FormsServer.Html.Deployer.DeployerOutput formOutput, FormControl control)
+        protected override void DeployVisibleStateWithHiddenFlag(DalsaTix.FormsServer.Html.Deployer.DeployerOutput formOutput, FormControl control)
         {
             DeployVisibleAndHiddenStateWithHiddenFlag(formOutput, control);
         }
@@ -167,9 +167,9 @@ namespace DalsaTix.FormsServer.Html.Controls
 
                 // Writes a default into the shared global server settings, so this affects every
                 // later reader of BaseImageUrl and not just this control.
-                if (String.IsNullOrWhiteSpace(Server.Core.Model.GlobalSettings.ServerSettings.ServerEntity.BaseImageUrl))
+                if (String.IsNullOrWhiteSpace(DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.BaseImageUrl))
                 {
-                    Server.Core.Model.GlobalSettings.ServerSettings.ServerEntity.BaseImageUrl = "/Images/";
+                    DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.BaseImageUrl = "/Images/";
                 }
 
                 string imgSource = control.ImageSource;

@@ -3,7 +3,6 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Common.Validation;
 using ComponentModel = System.ComponentModel;
 using CodeAnalysis = System.Diagnostics.CodeAnalysis;
-using Agility.Sdk.Model.CommonCollections;
 using ServerCommon = DalsaTix.Core.Model.Common;
 
 namespace Agility.Sdk.Model.Capture
@@ -22,16 +21,16 @@ namespace Agility.Sdk.Model.Capture
 
     #region ICoreModelConvertible<ReportingTag> Members
 
-    public Server.Core.Model.Capture.ReportingTag ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.ReportingTag ConvertToCoreModel()
     {
-      return new Server.Core.Model.Capture.ReportingTag
+      return new DalsaTix.Core.Model.Capture.ReportingTag
       {
         Id = this.Id,
         Name = this.Name
       };
     }
 
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.ReportingTag coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.ReportingTag coreModelObject)
     {
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

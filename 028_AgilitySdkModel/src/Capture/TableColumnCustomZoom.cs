@@ -1,19 +1,16 @@
 using System.Runtime.Serialization;
-using Agility.Common.Collection;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using CoreModelObject = DalsaTix.Core.Model.Capture.TableColumnCustomZoom;
 
 using CoreModel = DalsaTix.Core.Model;
-using Agility.Common.IO;
-using Agility.Common.Configuration;
 
 namespace Agility.Sdk.Model.Capture
 {
 	/// <summary>
 	/// Represents the custom zoom for a verification Table Column.
 	/// </summary>
-	[DataContract(Namespace = Constants.NAMESPACE, Name = "TableColumnCustomZoom")]
+	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TableColumnCustomZoom")]
     public class TableColumnCustomZoom : IExtensibleDataObject, ICoreModelConvertible<CoreModelObject>
     {
         /// <summary>

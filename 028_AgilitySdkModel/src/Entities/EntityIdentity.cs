@@ -2,16 +2,14 @@ namespace Agility.Sdk.Model.Entities
 {
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Entities;
-    using Agility.TimedBlocks;
     using System.ComponentModel;
     using System.Runtime.Serialization;
 
     /// <summary>
     /// Identity Definition for  Entity.
     /// </summary>
-    [DataContract(Name = DataContractConstants.EntityIdentity, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = "EntityIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EntityIdentity : IExtensibleDataObject, ICoreModelConvertible<EntityRef>
     {
         /// <summary>
@@ -58,14 +56,14 @@ namespace Agility.Sdk.Model.Entities
         /// Gets or sets the id.
         /// </summary>
         /// <value>The identifier.</value>
-        [DataMember(Name = DataContractConstants.Id, Order = 1, IsRequired = false)]
+        [DataMember(Name = "Id", Order = 1, IsRequired = false)]
         public string Id { get; set; }
 
         /// <summary>
         /// Gets or sets the name.
         /// </summary>
         /// <value>The name.</value>
-        [DataMember(Name = DataContractConstants.Name, Order = 2, IsRequired = false)]
+        [DataMember(Name = "Name", Order = 2, IsRequired = false)]
         public string Name
         {
             get

@@ -1,6 +1,5 @@
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using DalsaTix.Core.Model.AgilityConstant.Constants;
 using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.Integration
@@ -8,8 +7,8 @@ namespace Agility.Sdk.Model.Integration
     /// <summary>
     /// Defines an SDK Model FieldData collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.FieldDataCollection, Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class FieldDataCollection : BaseCollection<FieldData, Server.Core.Model.Integration.FieldData>
+    [CollectionDataContract(Name = "FieldDataCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class FieldDataCollection : BaseCollection<FieldData, DalsaTix.Core.Model.Integration.FieldData>
     {
     }
 }

@@ -7,14 +7,12 @@ namespace Agility.Sdk.Model.Integration
     using System.Xml.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.TimedBlocks;
 
     /// <summary>
     /// Defines an SDK Model Integration Association.
     /// </summary>
-    [DataContract(Name = DataContractConstants.IntegrationAssociation, Namespace = DataContractConstants.SDKDataContractNameSpace)]
+    [DataContract(Name = "IntegrationAssociation", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class IntegrationAssociation : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<global::DalsaTix.Core.Model.Integration.IntegrationAssociation>
     {
         /// <summary>
@@ -33,7 +31,7 @@ namespace Agility.Sdk.Model.Integration
         /// <value>
         /// The Site denifition <see cref="IntegrationAssociationIdentity"/>.
         /// </value>
-        [DataMember(Name = DataContractConstants.Identity, Order = 0, IsRequired = false)]
+        [DataMember(Name = "Identity", Order = 0, IsRequired = false)]
         public IntegrationAssociationIdentity Identity
         {
             // Reads the backing field declared further down.
@@ -53,7 +51,7 @@ namespace Agility.Sdk.Model.Integration
         /// <summary>
         /// Gets or sets the Type of the Association. (read-only)
         /// </summary>
-        [DataMember(Name = DataContractConstants.AssociationType, Order = 1, IsRequired = false)]
+        [DataMember(Name = "AssociationType", Order = 1, IsRequired = false)]
         public Int16 AssociationType { get; set; }
 
         /// <summary>
@@ -87,7 +85,7 @@ namespace Agility.Sdk.Model.Integration
         /// <returns>DalsaTix.Core.Model.Integration.IntegrationAssociation.</returns>
         public global::DalsaTix.Core.Model.Integration.IntegrationAssociation ConvertToCoreModel()
         {
-            Server.Core.Model.Integration.IntegrationAssociation integrationAssociationCore = new Server.Core.Model.Integration.IntegrationAssociation();
+            DalsaTix.Core.Model.Integration.IntegrationAssociation integrationAssociationCore = new DalsaTix.Core.Model.Integration.IntegrationAssociation();
 
             // Identity is dereferenced without a check.
             integrationAssociationCore.Identity = this.Identity.ConvertToCoreModel();
@@ -101,7 +99,7 @@ namespace Agility.Sdk.Model.Integration
         /// Converts from core model.
         /// </summary>
         /// <param name="coreModelObject">The core model object.</param>
-        public void ConvertFromCoreModel(Server.Core.Model.Integration.IntegrationAssociation coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.IntegrationAssociation coreModelObject)
         {
             // The argument is checked first. The nested core Identity is validated by
             // IntegrationAssociationIdentity.ConvertFromCoreModel.

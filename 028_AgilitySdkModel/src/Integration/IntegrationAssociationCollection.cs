@@ -3,13 +3,12 @@ namespace Agility.Sdk.Model.Integration
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-    using DalsaTix.Core.Model.AgilityConstant.Constants;
 
     /// <summary>
     /// Defines an SDK Model IntegrationAssociation collection type.
     /// </summary>
-    [CollectionDataContract(Name = DataContractConstants.IntegrationAssociationCollection, Namespace = DataContractConstants.SDKDataContractNameSpace)]
-    public class IntegrationAssociationCollection : BaseCollection<IntegrationAssociation, Server.Core.Model.Integration.IntegrationAssociation>
+    [CollectionDataContract(Name = "IntegrationAssociationCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class IntegrationAssociationCollection : BaseCollection<IntegrationAssociation, DalsaTix.Core.Model.Integration.IntegrationAssociation>
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// <summary>
     /// Identity of a job schedule; both Id and ScheduleId are marked as identity members.
     /// </summary>
-    [DataContract(Namespace = ModelConstants.SdkNamespace, Name = "JobScheduleIdentity")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "JobScheduleIdentity")]
     public class JobScheduleIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.JobSchedulers.JobScheduleIdentity>
     {
         private int id;
@@ -79,7 +79,7 @@ namespace Agility.Sdk.Model.JobSchedulers
         /// <param name="coreModelObject">The Core Model representation of the JobSchedulIdentity</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.JobSchedulers.JobScheduleIdentity coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Id = coreModelObject.Id;
             // An empty core ScheduleId keeps the current value instead of overwriting it.
             if (!string.IsNullOrEmpty(coreModelObject.ScheduleId)) ScheduleId = coreModelObject.ScheduleId;

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     /// Container for a page of job schedules plus the last schedule returned.
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification = "required")]
-    [DataContract(Namespace = ModelConstants.SdkNamespace, Name = "JobSchedules")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "JobSchedules")]
     public class JobSchedules : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.JobSchedulers.JobSchedules>
     {
         /// <summary>
@@ -58,7 +58,7 @@ namespace Agility.Sdk.Model.JobSchedulers
         /// <param name="coreModelObject">The Core Model representation of the JobSchedule</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.JobSchedulers.JobSchedules coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // A null core collection leaves the existing SDK collection as it is.
             if (coreModelObject.JobScheduleCollection != null)
             {

@@ -7,7 +7,7 @@ namespace Agility.Sdk.Model.LinkedServers
     /// <summary>
     /// used to hold user credentials.
     /// </summary>
-    [DataContract(Name = "UserCredentials", Namespace = DataContracts.AgilitySDKNamespace)]
+    [DataContract(Name = "UserCredentials", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class UserCredentials : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.LinkedServers.UserCredentials>
     {
         /// <summary>
@@ -86,7 +86,7 @@ namespace Agility.Sdk.Model.LinkedServers
         /// <param name="coreModelObject">the core model object to convert.</param>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.LinkedServers.UserCredentials coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // This raises two PropertyChanged events: UserName first, then Password.
             this.UserName = coreModelObject.UserName;
             this.Password = coreModelObject.Password;

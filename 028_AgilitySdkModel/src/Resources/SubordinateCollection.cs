@@ -1,14 +1,13 @@
 namespace Agility.Sdk.Model.Resources
 {
     using System.Runtime.Serialization;
-    using Agility.Common.Settings;
     using Server = DalsaTix;
 
     /// <summary>
     /// Collection of subordinate objects
     /// </summary>
-    [CollectionDataContract(Name = "SubordinateCollection", Namespace = Constants.Sdk)]
-    public class SubordinateCollection : BaseCollection<Subordinate, Server.Core.Model.Resources.Subordinate>
+    [CollectionDataContract(Name = "SubordinateCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SubordinateCollection : BaseCollection<Subordinate, DalsaTix.Core.Model.Resources.Subordinate>
     {
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.SourceControl;
 using System.ServiceModel;
@@ -10,8 +9,8 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Represents an item in SourceControl.
     /// </summary>
-    [DataContract(Name = "SourceControlItem", Namespace = TypeConstants.WebServicesNamespaceBase)]
-    public class SourceControlItem : IExtensibleDataObject, ICoreModelConvertible<Server.Core.Model.SourceControl.SourceControlItem>
+    [DataContract(Name = "SourceControlItem", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class SourceControlItem : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SourceControl.SourceControlItem>
     {
         #region Constructors
         /// <summary>
@@ -73,11 +72,11 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public DalsaTix.Core.Model.SourceControl.SourceControlItem ConvertToCoreModel()
         {
-            Server.Core.Model.SourceControl.SourceControlItem sourceControlItem = new Server.Core.Model.SourceControl.SourceControlItem()
+            DalsaTix.Core.Model.SourceControl.SourceControlItem sourceControlItem = new DalsaTix.Core.Model.SourceControl.SourceControlItem()
             {
                 Identity = Identity != null ? Identity.ConvertToCoreModel() : null,
                 ItemXml = ItemXml,
-                Type = (Server.Core.Model.Enumerations.SourceControlItemType)Type,
+                Type = (DalsaTix.Core.Model.Enumerations.SourceControlItemType)Type,
                 Comment = Comment,
                 ResourceId = ResourceId != null ? ResourceId.ConvertToCoreModel() : null
             };
@@ -89,7 +88,7 @@ namespace Agility.Sdk.Model.SourceControl
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.SourceControl.SourceControlItem coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Identity and ResourceId are replaced only when the core model supplies them. A null
             // on the core side keeps the current value, such as the empty default from the

@@ -1,4 +1,3 @@
-using Agility.Common.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.Runtime.Serialization;
 using SourceControlItemCoreModel = DalsaTix.Core.Model.SourceControl.SourceControlItem;
@@ -10,7 +9,7 @@ namespace Agility.Sdk.Model.SourceControl
     /// <summary>
     /// Represents a collection of SourceControlItems
     /// </summary>
-    [CollectionDataContract(Name = "SourceControlItemCollection", Namespace = TypeConstants.WebServicesNamespaceBase)]
+    [CollectionDataContract(Name = "SourceControlItemCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class SourceControlItemCollection : BaseCollection<SourceControlItem, SourceControlItemCoreModel>
     {
     }

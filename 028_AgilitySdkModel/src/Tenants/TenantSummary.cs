@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Configuration;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.ComponentModel;
 using System.Runtime.Serialization;
@@ -12,7 +11,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// A tenant summary.
     /// </summary>
-    [DataContract(Name = "TenantSummary", Namespace = Constants.UriNamespace)]
+    [DataContract(Name = "TenantSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class TenantSummary : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantSummary>
     {
         #region Implementation of INotifyPropertyChanged

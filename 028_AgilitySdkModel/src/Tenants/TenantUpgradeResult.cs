@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Tenants
     /// <summary>
     /// Upgrade Results
     /// </summary>
-    [DataContract(Namespace = Constants.SdkNamespace, Name = "TenantUpgradeResult")]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TenantUpgradeResult")]
     public class TenantUpgradeResult : Agility.Sdk.Model.Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Tenants.TenantUpgradeResult>
     {
         /// <summary>
@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.Tenants
         {
             // TenantIdentity and TenantStatuses are dereferenced unchecked, so both must be
             // non-null before calling. The constructor guarantees this for objects built in code.
-            var coreModelObject = new Server.Core.Model.Tenants.TenantUpgradeResult
+            var coreModelObject = new DalsaTix.Core.Model.Tenants.TenantUpgradeResult
             {
                 TenantIdentity = this.TenantIdentity.ConvertToCoreModel(),
                 TenantStatuses = this.TenantStatuses.ConvertToCoreModel(),
@@ -91,7 +91,7 @@ namespace Agility.Sdk.Model.Tenants
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Tenants.TenantUpgradeResult coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Converts into the existing child objects rather than replacing them, so both must be
             // non-null when this runs.
             this.TenantIdentity.ConvertFromCoreModel(coreModelObject.TenantIdentity);

@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
     /// Agility UI Designer: Resource tree: Formatter -> New Formatter -> Formatter Dropdown-> Amount Formatter.
     /// </para>
     /// </summary>
-    [DataContract(Namespace = Namespaces.ServiceNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class AmountFormatter : Formatter, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Formatting.Formatter>
     {
         /// <summary>
@@ -188,7 +188,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
         /// <param name="coreModelObject">The core model object.</param>
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Formatting.Formatter coreModelObject)
         {
-            Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // This cast throws InvalidCastException if the core formatter is another subtype. Null
             // has already been rejected on the line above.

@@ -4,7 +4,6 @@ namespace Agility.Sdk.Model.Capture.Formatting
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
     using DalsaTix.Core.Model.Capture.Formatting;
-    using Common.Validation;
     using Interfaces.CoreModelConversion;
 
     /// <summary>
@@ -18,7 +17,7 @@ namespace Agility.Sdk.Model.Capture.Formatting
     [KnownType(typeof(DateFormatter))]
     [XmlInclude(typeof(PercentageFormatter))]
     [KnownType(typeof(PercentageFormatter))]
-    [DataContract(Namespace = Namespaces.ServiceNamespace)]
+    [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Formatter : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Formatting.Formatter>
     {
         /// <summary>

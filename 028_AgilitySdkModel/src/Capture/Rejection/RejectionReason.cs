@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.PackageManagement;
 using Agility.Common.Validation;
 using ComponentModel = System.ComponentModel;
 using ServerCommon = DalsaTix.Core.Model.Common;
@@ -17,13 +16,13 @@ namespace Agility.Sdk.Model.Capture.Rejection
   {
     #region ICoreModelConvertible<RejectionReason> Members
 
-    public Server.Core.Model.Capture.Rejection.RejectionReason ConvertToCoreModel()
+    public DalsaTix.Core.Model.Capture.Rejection.RejectionReason ConvertToCoreModel()
     {
-      return new Server.Core.Model.Capture.Rejection.RejectionReason
+      return new DalsaTix.Core.Model.Capture.Rejection.RejectionReason
       {
        };
     }
-    public void ConvertFromCoreModel(Server.Core.Model.Capture.Rejection.RejectionReason coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Rejection.RejectionReason coreModelObject)
     {
       // A null core object is rejected here, as in the other convertibles in this model.
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Agility.Sdk.Model.Workflow.SystemActivities;
 using DalsaTix.Core.Model.Package;
 using CommonServer = DalsaTix.Core.Model.Common;
 using ServerPackage = DalsaTix.Core.Model.PackageManagement;
@@ -15,7 +14,7 @@ namespace Agility.Sdk.Model.Capture.Rejection
   /// unchanged for clients.
   /// </summary>
   [CollectionDataContract(Name = "RejectionReasonCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
-  public class RejectionReasonCollection : BaseCollection<RejectionReason, Server.Core.Model.Capture.Rejection.RejectionReason>
+  public class RejectionReasonCollection : BaseCollection<RejectionReason, DalsaTix.Core.Model.Capture.Rejection.RejectionReason>
   {
     public RejectionReasonCollection()
       : base()

@@ -4,14 +4,13 @@ namespace Agility.Sdk.Model.Interfaces.Services
 
     using Agility.Sdk.Model.Capture;
     using Agility.Sdk.Model.Capture.Variant;
-    using Agility.Sdk.Model.Core;
     using Agility.Sdk.Model.Resources;
     using DalsaTix.Integration.Common.ErrorHandling;
     
     /// <summary>
     /// Document Variant Service.
     /// </summary>
-    [ServiceContract(Name = "IDocumentVariantService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDocumentVariantService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDocumentVariantService
     {
         /// <summary>

@@ -2,7 +2,6 @@ namespace Agility.Sdk.Model.Interfaces.Services
 {
     using System.ServiceModel;
 
-    using Agility.Sdk.Model.Core;
     using Agility.Sdk.Model.Jobs;
     using Agility.Sdk.Model.Resources;
     using Agility.Sdk.Model.Roles;
@@ -11,7 +10,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
     /// <summary>
     /// Service methods for dynamic resource
     /// </summary>
-    [ServiceContract(Name = "IDynamicResourceService", Namespace = XmlNamespace.SdkNamespace)]
+    [ServiceContract(Name = "IDynamicResourceService", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public interface IDynamicResourceService
     {
         /// <summary>
