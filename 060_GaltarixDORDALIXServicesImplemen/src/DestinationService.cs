@@ -1227,7 +1227,7 @@ namespace Galtarix.DORDALIX.Services.Implementation
             {
                 field = new DestinationField
                 {
-                    DataType = new StringDataType(),
+                    DataType = AdminDestinationFieldType.StringDataType,
                     Name = DordalixValidationerror,
                     DisplayName = ThinClientResources.IndexFieldValidationError,
                     IsReadOnly = true,

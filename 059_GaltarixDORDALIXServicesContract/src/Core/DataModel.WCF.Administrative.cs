@@ -99,6 +99,12 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
         public DestinationSchemaType GetDestinationSchemaType(global::Galtarix.DORDALIX.DataModel.WCF.Legacy.AdminDestinationFieldConstraints constraints)
         {
+            if (this == DateDataType || this == TimeDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.DateDataType(this, constraints);
+            if (this == StringDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.StringDataType(this, constraints);
+            if (this == EmailAddressDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.EmailAddressDataType(this, constraints);
+            if (this == PhoneNumberDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.PhoneNumberDataType(this, constraints);
+            if (this == URLDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.URLDataType(this, constraints);
+            if (this == PathDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.PathDataType(this, constraints);
             return new DestinationSchemaType(this, constraints);
         }
 

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Galtarix.DORDALIX.DataModel.WCF.Administrative;
+using Galtarix.DORDALIX.DataModel.WCF.Legacy;
 
 namespace Galtarix.DORDALIX.DataModel.Common.Setup
 {
@@ -29,8 +31,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class ButtonContext
     {
-        public static int Destination { get; set; }
-        public static int Shortcut { get; set; }
+        public const int Destination = 2;
+        public const int Shortcut = 1;
     }
 
     public class CaptureEnvironment
@@ -42,28 +44,50 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     {
     }
 
+    /// <summary>
+    /// The URL that an app deployed on a Brivotix device opens.
+    /// </summary>
     public class CsfUrlMap
     {
+        public CsfUrlMap(string url)
+        {
+            Url = url;
+        }
+
+        public string Url { get; private set; }
     }
 
 
 
     public class DORDALIXBaseException : System.Exception
     {
+        public DORDALIXBaseException()
+        {
+        }
+
+        public DORDALIXBaseException(string message)
+            : base(message)
+        {
+        }
+
         public bool CanRetry { get; set; }
         public int ErrorCode { get; set; }
     }
 
 
-    public class DateDataType
+    public class DateDataType : DestinationSchemaType
     {
+        public DateDataType(AdminDestinationFieldType type, AdminDestinationFieldConstraints constraints)
+            : base(type, constraints)
+        {
+        }
     }
 
 
     public class DestinationContexts
     {
-        public static int Destination { get; set; }
-        public static int Shortcut { get; set; }
+        public const int Destination = 2;
+        public const int Shortcut = 1;
     }
 
 
@@ -73,8 +97,12 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
 
 
-    public class EmailAddressDataType
+    public class EmailAddressDataType : DestinationSchemaType
     {
+        public EmailAddressDataType(AdminDestinationFieldType type, AdminDestinationFieldConstraints constraints)
+            : base(type, constraints)
+        {
+        }
     }
 
     public class FieldsNotAvailableException : System.Exception
@@ -131,13 +159,29 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
 
 
-    public class PathDataType
+    public class PathDataType : DestinationSchemaType
     {
+        public PathDataType(AdminDestinationFieldType type, AdminDestinationFieldConstraints constraints)
+            : base(type, constraints)
+        {
+        }
+    }
+
+    public class StringDataType : DestinationSchemaType
+    {
+        public StringDataType(AdminDestinationFieldType type, AdminDestinationFieldConstraints constraints)
+            : base(type, constraints)
+        {
+        }
     }
 
 
-    public class PhoneNumberDataType
+    public class PhoneNumberDataType : DestinationSchemaType
     {
+        public PhoneNumberDataType(AdminDestinationFieldType type, AdminDestinationFieldConstraints constraints)
+            : base(type, constraints)
+        {
+        }
     }
 
 
@@ -163,6 +207,13 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     {
         COMPRESSION_UNKNOWN,
         COMPRESSION_CCITT3,
+        COMPRESSION_NONE,
+        COMPRESSION_CCITTRLE,
+        COMPRESSION_CCITT4,
+        COMPRESSION_LZW,
+        COMPRESSION_JPEG,
+        COMPRESSION_DEFLATE,
+        COMPRESSION_PACKBITS,
     }
 
     public class TransactionHistory
@@ -177,8 +228,12 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     }
 
 
-    public class URLDataType
+    public class URLDataType : DestinationSchemaType
     {
+        public URLDataType(AdminDestinationFieldType type, AdminDestinationFieldConstraints constraints)
+            : base(type, constraints)
+        {
+        }
     }
 
 }

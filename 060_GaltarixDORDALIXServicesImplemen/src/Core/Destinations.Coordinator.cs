@@ -1,3 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Galtarix.DORDALIX.DataModel.Common.Setup;
+using Galtarix.DORDALIX.Utils.IO;
+
 namespace Galtarix.DORDALIX.Destinations.Coordinator
 {
+    /// <summary>
+    /// The kinds of destination installed: the destination factories of the assemblies in the
+    /// Destinations folder of the installation and of the assemblies loaded, by unique name.
+    /// </summary>
+    public class DestinationCoordinator
+    {
+        private static Dictionary<string, IDestinationFactory> _factories;
+        private static readonly object Sync = new object();
+
+        public Dictionary<string, IDestinationFactory> AvailableDestinations
+        {
+            get
+            {
+                lock (Sync)
+                {
+                    return _factories ?? (_factories = LoadFactories());
+                }
+            }
+        }
+
+        private static Dictionary<string, IDestinationFactory> LoadFactories()
+        {
+            var folder = Path.Combine(DordalixPathUtil.GetInstallationDirectory(), "Destinations");
+            if (Directory.Exists(folder))
+            {
+                foreach (var file in Directory.GetFiles(folder, "*.dll"))
+                {
+                    Assembly.LoadFrom(file);
+                }
+            }
+
+            var factories = new Dictionary<string, IDestinationFactory>(StringComparer.OrdinalIgnoreCase);
+            foreach (var type in AppDomain.CurrentDomain.GetAssemblies().SelectMany(LoadableTypes)
+                .Where(t => typeof(IDestinationFactory).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
+            {
+                var factory = (IDestinationFactory)Activator.CreateInstance(type);
+                factories[factory.UniqueName] = factory;
+            }
+
+            return factories;
+        }
+
+        private static IEnumerable<Type> LoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException exception)
+            {
+                return exception.Types.Where(t => t != null);
+            }
+        }
+    }
 }

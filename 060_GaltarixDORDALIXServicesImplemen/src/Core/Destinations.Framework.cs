@@ -39,6 +39,7 @@ namespace Galtarix.Common.Destinations
 namespace Galtarix.DORDALIX.DataModel.Common.Setup
 {
     using Galtarix.Common.Destinations;
+    using Galtarix.DORDALIX.DataModel.Helpers;
 
     /// <summary>
     /// A kind of destination that the server can export to.
@@ -57,6 +58,11 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         bool SupportEDoc { get; }
 
         IDestination2 InstantiateDestination(object context);
+
+        /// <summary>
+        /// Puts the display names of the fields into the current culture.
+        /// </summary>
+        void LocalizeDestinationFields(IEnumerable<DestinationField> fields);
     }
 
     /// <summary>

@@ -1678,7 +1678,7 @@ namespace Galtarix.DORDALIX.Services.Implementation._api
 
                     #region validate system resources
 
-                    if (DordalixSystemResourceChecker.CheckSystemResources().Code != ReturnCodes.RespCodes.Success)
+                    if (DordalixSystemResourceChecker.CheckSystemResources().Code != SystemResourcesCheckCode.Success)
                     {
                         return new RESTfulGetGlobalShortcutsResponse
                         {

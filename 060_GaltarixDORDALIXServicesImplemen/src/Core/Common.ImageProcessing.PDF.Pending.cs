@@ -1,7 +1,0 @@
-namespace Galtarix.Common.ImageProcessing.PDF
-{
-    public class ImageOnlyPdfGenerator
-    {
-        public global::DummyNs.D__ImageOnlyPdfGenerator__CreatePdf CreatePdf(params object[] a) { return null; }
-    }
-}
