@@ -138,7 +138,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminObjectCreateResponse<T>
     {
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AdminObject { get; set; }
+        public T AdminObject { get; set; }
         public int ErrorCode { get; set; }
         public string ErrorMessage { get; set; }
     }
@@ -160,7 +160,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminObjectListResponse<T>
     {
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.TransactionReview.TransactionInfo> AdminObjects { get; set; }
+        public global::System.Collections.Generic.List<T> AdminObjects { get; set; }
     }
 
     public class AdminObjectMulitpleInfoResponse
@@ -174,9 +174,52 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     {
         public global::System.Collections.Generic.IEnumerable<global::System.Guid> ObjectIDs { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
-        public bool ExportSettingsChanged { get; set; }
+        public AdminExportSettingsChanged ExportSettingsChanged { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
-        public bool ScanSettingsChanged { get; set; }
+        public AdminScanSettingsChanged ScanSettingsChanged { get; set; }
+    }
+
+    /// <summary>
+    /// Which scan settings an update of several objects changes.
+    /// </summary>
+    public class AdminScanSettingsChanged
+    {
+        public bool InheritFromDestination { get; set; }
+        public bool ScanColorMode { get; set; }
+        public bool ScanDpi { get; set; }
+        public bool SideMode { get; set; }
+        public bool PaperSize { get; set; }
+        public bool PageOrientation { get; set; }
+        public bool FeederSource { get; set; }
+        public bool ShortEdgeLength { get; set; }
+        public bool LongEdgeLength { get; set; }
+        public bool MaximizeQualityOverSpeedEnabled { get; set; }
+        public bool SaveOriginalImagesBeforeProcessing { get; set; }
+        public bool AutoCropEnabled { get; set; }
+        public bool AutoOrientationEnabled { get; set; }
+        public bool BlankPageRemovalEnabled { get; set; }
+        public bool DeskewEnabled { get; set; }
+        public bool EVRSSettings { get; set; }
+    }
+
+    /// <summary>
+    /// Which export settings an update of several objects changes.
+    /// </summary>
+    public class AdminExportSettingsChanged
+    {
+        public bool InheritFromDestination { get; set; }
+        public bool UserOverrideEnabled { get; set; }
+        public bool ConversionFileType { get; set; }
+        public bool JpegQuality { get; set; }
+        public bool TiffMultipage { get; set; }
+        public bool TiffCompressionMode { get; set; }
+        public bool PdfVersion { get; set; }
+        public bool PdfOcrEnabled { get; set; }
+        public bool PdfOcrLanguage { get; set; }
+        public bool PdfOcrTextPlacement { get; set; }
+        public bool PdfOcrAccuracy { get; set; }
+        public bool PdfCompliance { get; set; }
+        public bool PdfCompressionFormat { get; set; }
     }
 
     public class AdminPackage
@@ -561,7 +604,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminObjectUpdateResponse<T>
     {
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminSetting AdminObject { get; set; }
+        public T AdminObject { get; set; }
         public string ErrorMessage { get; set; }
         public int ErrorCode { get; set; }
     }

@@ -2,6 +2,15 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Synchronization
 {
     public class FileIdentifierWrapper
     {
+        public FileIdentifierWrapper()
+        {
+        }
+
+        public FileIdentifierWrapper(string fileIndentifier)
+        {
+            FileIndentifier = fileIndentifier;
+        }
+
         public string FileIndentifier { get; set; }
     }
 
@@ -43,7 +52,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Synchronization
 
     public class VerifyOrphanTransactionRequest
     {
-        public global::System.Collections.Generic.List<string> PotentialOrphanGuids { get; set; }
+        public global::System.Collections.Generic.List<global::System.Guid> PotentialOrphanGuids { get; set; }
     }
 
     public class VerifyOrphanTransactionResponse

@@ -143,8 +143,18 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         DestinationPostProcessing,
     }
 
-    public class DordalixOperationContext
+    /// <summary>
+    /// The DORDALIX context of a service operation, attached to the WCF operation while it runs.
+    /// </summary>
+    public class DordalixOperationContext : System.ServiceModel.IExtension<System.ServiceModel.OperationContext>
     {
+        public void Attach(System.ServiceModel.OperationContext owner)
+        {
+        }
+
+        public void Detach(System.ServiceModel.OperationContext owner)
+        {
+        }
     }
 
 

@@ -18,7 +18,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class AdminCustomizations
     {
-        public List<string> IconList { get; set; }
+        public IList<string> IconList { get; set; }
     }
 
 
@@ -38,10 +38,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     public class CaptureEnvironment
     {
         public static bool IsCaptureInstalled { get; set; }
-    }
-
-    public class CertificateValidator
-    {
     }
 
     /// <summary>

@@ -65,6 +65,11 @@ namespace Galtarix.DORDALIX.Services.Implementation
         /// The name of a destination in the current culture: its stored name, or for a built-in
         /// destination (known by its ID) the name the resources give.
         /// </summary>
+        public static string GetLocalizedDestinationName(System.Guid? destinationID, string name)
+        {
+            return GetLocalizedDestinationName(destinationID.HasValue ? destinationID.Value.ToString() : null, name);
+        }
+
         public static string GetLocalizedDestinationName(string destinationID, string name)
         {
             if (string.IsNullOrEmpty(destinationID) || Resources.LegacyService.ResourceManager == null)

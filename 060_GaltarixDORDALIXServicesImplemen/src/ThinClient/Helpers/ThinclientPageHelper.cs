@@ -10,6 +10,7 @@ using Galtarix.DORDALIX.Reporting;
 using Galtarix.DORDALIX.Security;
 using Galtarix.DORDALIX.Utils.IO;
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 
@@ -121,7 +122,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient.Helpers
                               // Pages are looked up by GlobalID string so the loop can follow the
                               // order of SelectedPages rather than the order the DAO returned.
                               var pagesById = new KeyedList<string, Page>(pages, _field => _field.GlobalID.ToString());
-                              foreach (string pageID in pageSplitRequest.SelectedPages)
+                              foreach (string pageID in pageSplitRequest.SelectedPages.Select(p => p.ToString()))
                               {
                                     // An ID in the request with no matching stored page is looked
                                     // up here with no guard.
