@@ -99,6 +99,11 @@ namespace Galtarix.DORDALIX.DataManager
             return ids.Select(id => Get(id)).Where(o => o != null).ToList();
         }
 
+        public IList<T> GetByGlobalIDs(IEnumerable<string> ids)
+        {
+            return ids.Select(id => Get(id)).Where(o => o != null).ToList();
+        }
+
         public virtual T Insert(T modelObject)
         {
             if (modelObject.GlobalID == Guid.Empty)

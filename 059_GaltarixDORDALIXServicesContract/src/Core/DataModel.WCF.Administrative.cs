@@ -578,7 +578,10 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public int ErrorCode { get; set; }
     }
 
-    public class SyncableDataModel
+    /// <summary>
+    /// A stored object that packages export and import (destinations, shortcuts).
+    /// </summary>
+    public abstract class SyncableDataModel : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
     }
 

@@ -42,6 +42,7 @@ namespace Galtarix.DORDALIX.DataManager.Interfaces
     public interface IShortcutDAO : IGenericDAO<Shortcut>, INameLookup<Shortcut>
     {
         IList<Shortcut> GetByGlobalIDs(IEnumerable<Guid> ids);
+        IList<Shortcut> GetByGlobalIDs(IEnumerable<string> ids);
         Shortcut UpdateWithMerge(Shortcut shortcut);
         void DeleteByPrimaryKey(object id);
         IList<Shortcut> GetShortcutsByDestination(Destination destination);
@@ -54,6 +55,7 @@ namespace Galtarix.DORDALIX.DataManager.Interfaces
     public interface IDestinationDAO : IGenericDAO<Destination>, INameLookup<Destination>
     {
         IList<Destination> GetByGlobalIDs(IEnumerable<Guid> ids);
+        IList<Destination> GetByGlobalIDs(IEnumerable<string> ids);
         Destination UpdateWithMerge(Destination destination);
         void DeleteByPrimaryKey(object id);
         Dictionary<Guid, Destination> GetDestinationsAssignedToGroups(IEnumerable<string> groups);

@@ -14,7 +14,7 @@ namespace Galtarix.DORDALIX.DataModel.Common
     /// <summary>
     /// Base of the stored entities that have a unique name.
     /// </summary>
-    public abstract class ModelObjectWithName : ModelObject
+    public abstract class ModelObjectWithName : Galtarix.DORDALIX.DataModel.WCF.Administrative.SyncableDataModel
     {
         public string Name { get; set; }
     }
@@ -257,8 +257,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class PackageAssociationsXml
     {
-        public List<Guid> AssociatedDestinations { get; set; }
-        public List<Guid> AssociatedShortcuts { get; set; }
+        public List<string> AssociatedDestinations { get; set; }
+        public List<string> AssociatedShortcuts { get; set; }
     }
 
     /// <summary>

@@ -102,7 +102,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Method = "GET";
                 httpWebRequest.KeepAlive = false;
-                using (var customValidator = new CertificateValidator.CustomCertificateValidator(httpWebRequest, delegate { return true; }))
+                using (var customValidator = new Common.Utils.CertificateValidator.CustomCertificateValidator(httpWebRequest, delegate { return true; }))
                 {
                     using (WebResponse httpResponse = httpWebRequest.GetResponse())
                     {
