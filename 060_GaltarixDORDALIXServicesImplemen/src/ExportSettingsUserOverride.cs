@@ -157,12 +157,12 @@ namespace Galtarix.DORDALIX.Services.Implementation
                 quickLookup["ExportSetting:FIELD_PDF_VERSION"].IsDynamic = true;
 
                 IEnumerable<DestinationField> exportSettingsFields = destFields.Where(f => f.Name.StartsWith("ExportSetting:"));
-                List<DestinationField> exportSettings = exportSettingsFields.ToList();
+                List<DestinationField> exportSettingsList = exportSettingsFields.ToList();
 
                 // ApplySettings writes the field values onto a fresh copy of the defaults, so the
                 // checks below test the user's combination, not the configured one.
                 ExportSettingsXml ess = AdminExportSettingHelper.Instance.Convert(defaultExportSettings);
-                DestinationHelper.ApplySettings(exportSettings, ess);
+                DestinationHelper.ApplySettings(exportSettingsList, ess);
 
                 // Both fields are revalidated on every call, so an earlier error clears as soon as
                 // the combination changes; without the else branches a stale invalid flag would

@@ -179,7 +179,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
         /// <summary>
         /// The enum member named by the field's value.
         /// </summary>
-        public T GetEnum<T>(DestinationField field) where T : struct
+        public T GetEnum<T>(AdminDestinationField field) where T : struct
         {
             return (T)Enum.Parse(typeof(T), field.Value.Value, true);
         }

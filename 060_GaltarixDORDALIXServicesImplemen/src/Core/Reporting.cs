@@ -134,7 +134,7 @@ namespace Galtarix.DORDALIX.Reporting
         public void ScanPage(Page page) { Write("ScanPage", "{0}", page.GlobalID); }
         public void ImportPage(Page page) { Write("ImportPage", "{0}", page.GlobalID); }
         public void RotatePage(Page page) { Write("RotatePage", "{0}", page.GlobalID); }
-        public void RedactPage(Page page) { Write("RedactPage", "{0}", page.GlobalID); }
+        public void RedactPage(Page page, bool black) { Write("RedactPage", "{0} {1}", page.GlobalID, black ? "black" : "white"); }
         public void AnnotatePage(Page page) { Write("AnnotatePage", "{0}", page.GlobalID); }
         public void MergeDocument(PageCollection source, PageCollection target) { Write("MergeDocument", "{0} -> {1}", source.GlobalID, target.GlobalID); }
         public void ExportDocument(Transaction transaction, Destination destination, IEnumerable<DestinationField> fields) { Write("ExportDocument", "{0} -> {1}", transaction.UniqueID, destination != null ? destination.Name : null); }
