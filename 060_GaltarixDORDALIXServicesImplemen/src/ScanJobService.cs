@@ -60,8 +60,6 @@ using Galtarix.DORDALIX.Utils.IO;
 using Galtarix.MobileTransformation.Licensing;
 using Galtarix.TaldeRo.DORDALIX.Common;
 using Galtarix.TaldeRo.DocumentServices;
-using Agility.Sdk.Model.Authentication;
-using TaldeRo.Sdk;
 using Agility.Sdk.Model.Document;
 using Galtarix.Common.ImageProcessing.PDF;
 using System.Runtime;
