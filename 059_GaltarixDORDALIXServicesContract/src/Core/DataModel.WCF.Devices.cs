@@ -7,7 +7,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Devices
         public global::Galtarix.DORDALIX.DataModel.Common.Setup.ButtonConfigurationRequestUserCredential Credential { get; set; }
         public string SessionID { get; set; }
         public string DeviceID { get; set; }
-        public int DestinationContext { get; set; }
+        public int? DestinationContext { get; set; }
         public string TransactionID { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> SavedFields { get; set; }
         public string Locale { get; set; }
@@ -29,7 +29,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Devices
     public class ButtonOnValueChangeRequest
     {
         public string DeviceID { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField InitiatingField { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField InitiatingField { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Client.ClientButton Button { get; set; }
         public int Context { get; set; }
         public string UserID { get; set; }

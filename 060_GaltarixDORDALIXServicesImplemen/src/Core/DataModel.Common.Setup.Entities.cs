@@ -134,6 +134,16 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     public class Category : ModelObject
     {
         public string DisplayName { get; set; }
+
+        /// <summary>
+        /// The IDs of the categories from the root down to this one.
+        /// </summary>
+        public string[] Path { get; set; }
+
+        /// <summary>
+        /// The display names of the categories from the root down to this one.
+        /// </summary>
+        public string[] DisplayPath { get; set; }
     }
 
     /// <summary>

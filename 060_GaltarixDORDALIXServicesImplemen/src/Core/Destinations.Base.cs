@@ -64,6 +64,14 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
             var pages = transaction == null || transaction.Documents == null
                 ? new List<Document.Page>()
                 : transaction.Documents.Where(d => d.Pages != null).SelectMany(d => d.Pages).OrderBy(p => p.Ordinal).ToList();
+            return ReadBarcodes(pages);
+        }
+
+        /// <summary>
+        /// The barcodes of the image pages, page by page.
+        /// </summary>
+        protected static List<string> ReadBarcodes(IEnumerable<Document.Page> pages)
+        {
             var blobStore = BlobStoreFactory.CreateBlobStore();
             var barcodes = new List<string>();
             var reader = new BarcodeReader();

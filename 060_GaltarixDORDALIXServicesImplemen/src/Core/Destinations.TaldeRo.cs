@@ -224,3 +224,35 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         }
     }
 }
+
+namespace Galtarix.DORDALIX.Services.Implementation
+{
+    using System.Collections.Generic;
+    using Galtarix.DORDALIX.DataModel.Common.Document;
+    using Galtarix.DORDALIX.DataModel.WCF.Legacy;
+    using Galtarix.DORDALIX.DataModel.WCF.ScanJobs;
+    using Galtarix.DORDALIX.Destinations.TaldeRo;
+
+    /// <summary>
+    /// Stand-in for the scan job service of the TaldeRo platform (pages kept in the TaldeRo data
+    /// store, jobs ended on the TaldeRo server): without the platform its own calls fail with
+    /// TaldeRoException; the rest is the scan job service.
+    /// </summary>
+    public class TaldeRoScanJobService : ScanJobService
+    {
+        public ScanPageResponse ScanPage(ScanPageRequest request, PageCollection pageCollection, string storedImageId, string storedImageInfo)
+        {
+            throw TaldeRoException.Unavailable();
+        }
+
+        public static void TerminateJob(IEnumerable<JavaIndexField> indexFields)
+        {
+            throw TaldeRoException.Unavailable();
+        }
+
+        public static void SendEmailNotification(string userId, string reason, IEnumerable<JavaIndexField> indexFields)
+        {
+            throw TaldeRoException.Unavailable();
+        }
+    }
+}

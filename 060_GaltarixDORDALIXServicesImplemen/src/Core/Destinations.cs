@@ -12,7 +12,7 @@ namespace Galtarix.DORDALIX.Destinations
         public static long Start { get; set; }
         public static long ListPage { get; set; }
         public static long NavigatingUpList { get; set; }
-        public static long ActivityState { get; set; }
+        public const long ActivityState = 5;
         public string UserIdentity { get; set; }
     }
 }

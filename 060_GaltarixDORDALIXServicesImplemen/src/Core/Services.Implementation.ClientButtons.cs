@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Galtarix.DORDALIX.DataModel.Common.Setup;
 using Galtarix.DORDALIX.DataModel.WCF.Client;
+using Galtarix.DORDALIX.Destinations;
 
 namespace Galtarix.DORDALIX.Services.Implementation
 {
@@ -46,6 +47,39 @@ namespace Galtarix.DORDALIX.Services.Implementation
         public static List<ClientButton> Convert(IEnumerable<Shortcut> shortcuts)
         {
             return shortcuts == null ? new List<ClientButton>() : shortcuts.Select(Convert).ToList();
+        }
+
+        /// <summary>
+        /// A category button (a list page); its path leads to it.
+        /// </summary>
+        public static ClientButton Convert(Category category)
+        {
+            return new ClientButton
+            {
+                ButtonContext = (int)DordalixDestinationContext.ListPage,
+                ButtonID = category.GlobalID.ToString("N"),
+                Name = category.DisplayName,
+                DisplayName = category.DisplayName,
+                Path = category.Path,
+                DisplayPath = category.DisplayPath,
+            };
+        }
+
+        public static List<ClientButton> Convert(IEnumerable<Category> categories)
+        {
+            return categories == null ? new List<ClientButton>() : categories.Select(Convert).ToList();
+        }
+
+        /// <summary>
+        /// Gives each category the path of its parent (IDs and display names) followed by itself.
+        /// </summary>
+        public static void CreatePathForCategory(IEnumerable<Category> categories, IEnumerable<string> parentPath, IEnumerable<string> parentDisplayPath)
+        {
+            foreach (var category in categories)
+            {
+                category.Path = parentPath.Concat(new[] { category.GlobalID.ToString("N") }).ToArray();
+                category.DisplayPath = parentDisplayPath.Concat(new[] { category.DisplayName }).ToArray();
+            }
         }
 
         public static bool HasValidationScript(Shortcut shortcut)
