@@ -290,14 +290,19 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminProfileCreateRequest
     {
+        public AdminProfile AdminObject { get; set; }
     }
 
     public class AdminProfileInfoResponse
     {
+        public AdminProfile AdminObject { get; set; }
+        public int ErrorCode { get; set; }
+        public string ErrorMessage { get; set; }
     }
 
     public class AdminProfileUpdateRequest
     {
+        public AdminProfile AdminObject { get; set; }
     }
 
     public class AdminScanSetting
