@@ -132,7 +132,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminForm
     {
-        public string ID { get; set; }
+        public global::System.Guid ID { get; set; }
         public string Name { get; set; }
     }
 
