@@ -4,7 +4,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security
     {
         public string DestinationType { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField CurrentField { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField CurrentField { get; set; }
     }
 
     public class AdminDestinationConfigResponse

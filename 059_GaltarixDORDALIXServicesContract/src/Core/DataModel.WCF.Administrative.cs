@@ -366,19 +366,17 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     {
         public string DestinationID { get; set; }
         public global::System.Collections.Generic.ICollection<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField CurrentField { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField CurrentField { get; set; }
     }
 
-    public class AdminShortcutConfigResponse
+    public class AdminShortcutConfigResponse : global::Galtarix.DORDALIX.DataModel.WCF.ResponseBase
     {
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination Fields { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSetting { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSetting { get; set; }
         public bool AllowCustomExportSettings { get; set; }
         public bool AllowEVRSExportSettings { get; set; }
         public bool HasValidationScript { get; set; }
-        public int ErrorCode { get; set; }
-        public string ErrorMessage { get; set; }
     }
 
     public class AdminShortcutCreateRequest
@@ -393,14 +391,14 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
     }
 
-    public class AdminShortcutInfoResponse
+    public class AdminShortcutInfoResponse : global::Galtarix.DORDALIX.DataModel.WCF.ResponseBase
     {
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut AdminObject { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AvailableProfiles { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AssociatedProfiles { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AvailableGroups { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AssociatedGroups { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AvailableDestinations { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AvailableDestinations { get; set; }
         public bool AllowCustomExportSettings { get; set; }
         public bool AllowEVRSExportSettings { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
@@ -408,14 +406,12 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
         public string CustomIcon { get; set; }
         public bool HasValidationScript { get; set; }
-        public int ErrorCode { get; set; }
-        public string ErrorMessage { get; set; }
     }
 
     public class AdminShortcutListResponse
     {
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AdminObjects { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AvailableDestinations { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AvailableDestinations { get; set; }
     }
 
     public class AdminShortcutUpdateRequest

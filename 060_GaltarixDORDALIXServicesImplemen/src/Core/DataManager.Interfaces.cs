@@ -46,7 +46,7 @@ namespace Galtarix.DORDALIX.DataManager.Interfaces
         Shortcut UpdateWithMerge(Shortcut shortcut);
         void DeleteByPrimaryKey(object id);
         IList<Shortcut> GetShortcutsByDestination(Destination destination);
-        IEnumerable<Shortcut> GetAllServerShortcutsOrderByName();
+        IList<Shortcut> GetAllServerShortcutsOrderByName();
         Dictionary<Guid, Shortcut> GetShortcutsAssignedToGroups(IEnumerable<string> groups);
         Dictionary<Guid, Shortcut> GetShortcutsAssignedToUser(string userIdentity);
         void DeletePersonalShortcutsByParent(Shortcut shortcut);
@@ -256,9 +256,9 @@ namespace Galtarix.DORDALIX.DataManager
             return GetAll().Where(s => s.Destination != null && s.Destination.GlobalID == destination.GlobalID).ToList();
         }
 
-        public IEnumerable<Shortcut> GetAllServerShortcutsOrderByName()
+        public IList<Shortcut> GetAllServerShortcutsOrderByName()
         {
-            return GetAllOrderByName().Where(s => s.ParentShortcut == null);
+            return GetAllOrderByName().Where(s => s.ParentShortcut == null).ToList();
         }
 
         public Dictionary<Guid, Shortcut> GetShortcutsAssignedToGroups(IEnumerable<string> groups)
