@@ -2,7 +2,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security
 {
     public class AdminDestinationConfigRequest
     {
-        public string DestinationType { get; set; }
+        public AdminDestinationType DestinationType { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField CurrentField { get; set; }
     }
@@ -46,6 +46,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security
     public class AdminDestinationType
     {
         public string Name { get; set; }
+        public string UniqueName { get; set; }
         public bool AllowSetupCredentials { get; set; }
     }
 

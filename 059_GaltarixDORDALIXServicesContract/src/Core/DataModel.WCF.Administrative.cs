@@ -160,7 +160,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminObjectListResponse<T>
     {
-        public global::System.Collections.Generic.List<T> AdminObjects { get; set; }
+        public global::System.Collections.Generic.IList<T> AdminObjects { get; set; }
     }
 
     public class AdminObjectMulitpleInfoResponse

@@ -3,7 +3,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
     public class JavaMfpCustomIconRequest : JavaMfpRequest
     {
         public string FileName { get; set; }
-        public string ButtonContext { get; set; }
+        public int ButtonContext { get; set; }
         public int MaxWidth { get; set; }
         public int MaxHeight { get; set; }
     }
@@ -53,7 +53,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Request
     public class JavaMfpGetScanSettingsRequest : JavaMfpRequest
     {
         public string ShortcutID { get; set; }
-        public string ButtonContext { get; set; }
+        public int ButtonContext { get; set; }
     }
 
     public class JavaMfpLicenseCheckRequest : JavaMfpRequest

@@ -73,7 +73,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Response
     public class JavaMfpUserAuthResponse : JavaMfpResponse
     {
         public string CorrectCaseUserName { get; set; }
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaShortcutDestination> Shortcuts { get; set; }
+        public global::System.Collections.Generic.IList<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaShortcutDestination> Shortcuts { get; set; }
         public string CorrectCaseUserDisplayName { get; set; }
         public string SessionID { get; set; }
     }

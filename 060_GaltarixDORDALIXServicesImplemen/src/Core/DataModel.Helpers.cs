@@ -839,7 +839,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
     {
         public AdminDestinationType Convert(IDestinationFactory factory)
         {
-            return factory == null ? null : new AdminDestinationType { Name = factory.Name, AllowSetupCredentials = factory.AllowSetupCredentials };
+            return factory == null ? null : new AdminDestinationType { Name = factory.Name, UniqueName = factory.UniqueName, AllowSetupCredentials = factory.AllowSetupCredentials };
         }
 
         public List<AdminDestinationType> Convert(IEnumerable<IDestinationFactory> factories)

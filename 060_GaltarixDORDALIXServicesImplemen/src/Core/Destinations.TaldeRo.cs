@@ -240,7 +240,12 @@ namespace Galtarix.DORDALIX.Services.Implementation
     /// </summary>
     public class TaldeRoScanJobService : ScanJobService
     {
-        public ScanPageResponse ScanPage(ScanPageRequest request, PageCollection pageCollection, string storedImageId, string storedImageInfo)
+        public ScanPageResponse ScanPage(ScanPageRequest request, PageCollection pageCollection, string storedImageId, long storedImageSize)
+        {
+            throw TaldeRoException.Unavailable();
+        }
+
+        public ScanPageResponse ScanPage(ScanPageRequest request, PageCollection pageCollection, string storedImageId, string storedImageXml)
         {
             throw TaldeRoException.Unavailable();
         }
