@@ -23,7 +23,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy.Response
 
     public class JavaMfpGetIndexFieldsResponse : JavaMfpResponse
     {
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> IndexFields { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Legacy.JavaIndexField> IndexFields { get; set; }
     }
 
     public class JavaMfpGetJobStatusResponse : JavaMfpResponse

@@ -26,12 +26,11 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Thinclient
         public global::System.Collections.Generic.List<string> SourceTransactionIds { get; set; }
     }
 
-    public class LocalAuthenticateResponse
+    /// <summary>
+    /// The answer of the parent server to a local client's sign-in.
+    /// </summary>
+    public class LocalAuthenticateResponse : global::Galtarix.DORDALIX.DataModel.WCF.Security.AuthenticateResponse
     {
-        public int ErrorCode { get; set; }
-        public string ErrorMessage { get; set; }
-        public bool IsAuthenticated { get; set; }
-        public global::System.Collections.Generic.IEnumerable<string> GroupIdentities { get; set; }
     }
 
     public class LookupRequest

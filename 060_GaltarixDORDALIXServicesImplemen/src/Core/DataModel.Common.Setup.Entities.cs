@@ -367,7 +367,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public string PasswordHash { get; set; }
 
         [DataMember]
-        public DateTime LastLoginTime { get; set; }
+        public DateTime? LastLoginTime { get; set; }
 
         [DataMember]
         public DateTime? LastSyncTime { get; set; }

@@ -191,9 +191,6 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
 
 
-    public class SSOAuthentication
-    {
-    }
 
 
 

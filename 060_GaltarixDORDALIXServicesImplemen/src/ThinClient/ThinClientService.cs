@@ -92,6 +92,11 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
 
         private static object staticLock = new object();
 
+        /// <summary>
+        /// Whether the session being checked was signed in by Windows single sign-on.
+        /// </summary>
+        private bool SSOAuthentication;
+
         private readonly string BIN_FOLDER = "ThinClient\\bin";
         private readonly string GALTARIX_WEB_CAPTURE_SERVICE_MSI = "Galtarix.WebCapture.Installer.msi";
 
