@@ -95,3 +95,35 @@ namespace Galtarix.Common.Destinations.GaltarixCapture
         }
     }
 }
+
+namespace Galtarix.DORDALIX.DataModel.Common.Setup
+{
+    using System.Collections.Generic;
+
+    public interface IKFSInterfaceManager
+    {
+        IKFSInterface DORDALIXInterface { get; }
+    }
+
+    /// <summary>
+    /// Stand-in for the connection to the capture server (not here): its form type manager has no
+    /// form types.
+    /// </summary>
+    public class DORDALIXInterfaceManager : IKFSInterfaceManager, IKFSInterface, IKFSFormTypeManager
+    {
+        public IKFSInterface DORDALIXInterface
+        {
+            get { return this; }
+        }
+
+        public IKFSFormTypeManager FormTypeManager
+        {
+            get { return this; }
+        }
+
+        public IList<IKFSFormType> RetrieveAllFormTypes()
+        {
+            return new List<IKFSFormType>();
+        }
+    }
+}

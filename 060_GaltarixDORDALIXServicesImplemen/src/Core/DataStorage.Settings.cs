@@ -92,3 +92,57 @@ namespace Galtarix.DORDALIX.DataStorage.Settings
         }
     }
 }
+
+namespace Galtarix.DORDALIX.DataStorage.Settings
+{
+    using System;
+    using System.Linq;
+
+    /// <summary>
+    /// The e-mail settings of notifications (namespace "Notification"): SMTP server, port, SSL,
+    /// sign-in, sender and the address of the test e-mail, read from the settings given.
+    /// </summary>
+    public class NotificationSettings
+    {
+        public const string SettingsNamespace = "Notification";
+
+        private readonly Dictionary<string, string> _values;
+
+        public NotificationSettings(IEnumerable<GlobalSettings> settings)
+        {
+            _values = settings.Where(s => s.Key.Namespace == SettingsNamespace)
+                .GroupBy(s => s.Key.Name, StringComparer.OrdinalIgnoreCase)
+                .ToDictionary(g => g.Key, g => g.Last().Value, StringComparer.OrdinalIgnoreCase);
+        }
+
+        public string Server { get { return Get("Server"); } }
+        public string From { get { return Get("From"); } }
+        public string TestEmailTo { get { return Get("TestEmailTo"); } }
+        public string User { get { return Get("User"); } }
+        public string Password { get { return Get("Password"); } }
+
+        public int Port
+        {
+            get
+            {
+                int port;
+                return int.TryParse(Get("Port"), out port) ? port : 25;
+            }
+        }
+
+        public bool RequiresAuth { get { return IsTrue("RequiresAuth"); } }
+        public bool EnableSsl { get { return IsTrue("EnableSsl"); } }
+
+        private string Get(string name)
+        {
+            string value;
+            return _values.TryGetValue(name, out value) ? value : null;
+        }
+
+        private bool IsTrue(string name)
+        {
+            bool value;
+            return bool.TryParse(Get(name), out value) && value;
+        }
+    }
+}
