@@ -19,6 +19,7 @@ using Galtarix.DORDALIX.DataModel.WCF.Content;
 using Galtarix.DORDALIX.DataStorage;
 using Galtarix.DORDALIX.DataStorage.Settings;
 using Galtarix.DORDALIX.Mfp.Discovery;
+using Galtarix.DORDALIX.BrivotixRegisterLib;
 using Galtarix.DORDALIX.Reporting;
 using Galtarix.DORDALIX.Services.Contracts.Administrative;
 using Galtarix.DORDALIX.Services.Implementation.Resources;

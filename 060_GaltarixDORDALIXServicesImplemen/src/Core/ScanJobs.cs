@@ -102,12 +102,20 @@ namespace Galtarix.DORDALIX.Queue
         /// </summary>
         public void ScheduleTransactionDeletion(Transaction transaction)
         {
+            ScheduleTransactionDeletion(transaction, false);
+        }
+
+        /// <summary>
+        /// Removes a transaction as above, and with deleteImages the image files of its pages too.
+        /// </summary>
+        public void ScheduleTransactionDeletion(Transaction transaction, bool deleteImages)
+        {
             var factory = DAOClassFactory.DefaultClassFactory;
             foreach (var document in transaction.Documents ?? new List<PageCollection>())
             {
                 foreach (var page in document.Pages ?? new List<Page>())
                 {
-                    factory.GetPageDAO().Delete(page);
+                    SchedulePageDeletion(page, deleteImages);
                 }
 
                 factory.GetPageCollectionDAO().Delete(document);
