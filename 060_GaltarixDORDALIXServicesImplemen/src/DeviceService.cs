@@ -689,7 +689,7 @@ namespace Galtarix.DORDALIX.Services.Implementation
 		/// the XML blob of deviceSession.</param>
 		/// <param name="hasLimitedUserLicense">Only used if <paramref name="updateLicenseCheckTimeStamp"/> is true, this writes a
 		/// flag that indicates the result of the license check; not enough licenses.</param>
-		internal static string CreateDeviceSession(Device device, string deviceSessionID, bool allowNewSession, bool updateLicenseCheckTimeStamp = false, bool hasLimitedUserLicense = false)
+		internal static string CreateDeviceSession(Device device, string deviceSessionID, bool allowNewSession = true, bool updateLicenseCheckTimeStamp = false, bool hasLimitedUserLicense = false)
 		{
 			var sessionDAO = DAOClassFactory.DefaultClassFactory.GetSessionDAO();
 			var deviceSessionDAO = DAOClassFactory.DefaultClassFactory.GetDeviceSessionDAO();

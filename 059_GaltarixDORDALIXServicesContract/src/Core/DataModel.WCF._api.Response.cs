@@ -127,7 +127,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Response
         {
         }
 
-        public int Version { get; set; }
+        public string Version { get; set; }
     }
 
     public class RESTfulLogResponse : RESTfulResponse
@@ -143,8 +143,17 @@ namespace Galtarix.DORDALIX.DataModel.WCF._api.Response
 
     }
 
-    public class RESTfulLookupResponse
+    public class RESTfulLookupResponse : RESTfulResponse
     {
+        public RESTfulLookupResponse()
+        {
+        }
+
+        public RESTfulLookupResponse(int errorCode, string errorMessage, bool canRetry = false)
+            : base(errorCode, errorMessage, canRetry)
+        {
+        }
+
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Client.Lookup.SearchListEntry> SearchResults { get; set; }
     }
 

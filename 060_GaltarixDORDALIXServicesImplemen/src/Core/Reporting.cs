@@ -45,7 +45,7 @@ namespace Galtarix.DORDALIX.Reporting
         void NotificationRemove(Notification notification);
         void DeviceActivate(Device device);
         void DeviceDeactivate(Device device);
-        void DeviceRemove(ClientDevice device);
+        void DeviceRemove(Device device);
         void SettingsUpdate(string settingName);
     }
 
@@ -114,7 +114,7 @@ namespace Galtarix.DORDALIX.Reporting
         public void NotificationRemove(Notification notification) { Write("NotificationRemove", "{0}", notification != null ? notification.Name : null); }
         public void DeviceActivate(Device device) { Write("DeviceActivate", "{0}", device.DeviceID); }
         public void DeviceDeactivate(Device device) { Write("DeviceDeactivate", "{0}", device.DeviceID); }
-        public void DeviceRemove(ClientDevice device) { Write("DeviceRemove", "{0}", device.DeviceID); }
+        public void DeviceRemove(Device device) { Write("DeviceRemove", "{0}", device.DeviceID); }
         public void SettingsUpdate(string settingName) { Write("SettingsUpdate", "{0}", settingName); }
     }
 

@@ -98,7 +98,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
             return (fields ?? Enumerable.Empty<JavaIndexField>()).ToList();
         }
 
-        public IEnumerable<JavaIndexField> Convert(IEnumerable<AdminDestinationField> fields)
+        public List<JavaIndexField> Convert(IEnumerable<AdminDestinationField> fields)
         {
             return (fields ?? Enumerable.Empty<AdminDestinationField>()).Select(Convert).ToList();
         }

@@ -2120,7 +2120,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Legacy
             }
         }
 
-        internal static IAuthenticationToken ResolveUserToken(AuthCredential credential, bool bypassPassword, Dictionary<string, string> aDMatchingAttributeMap)
+        internal static IAuthenticationToken ResolveUserToken(AuthCredential credential, bool bypassPassword, Dictionary<string, string> aDMatchingAttributeMap = null)
         {
             var authenticator = SecurityFactory.GetAuthenticator();
 
