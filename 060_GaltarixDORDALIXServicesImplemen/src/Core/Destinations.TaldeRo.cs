@@ -245,11 +245,6 @@ namespace Galtarix.DORDALIX.Services.Implementation
             throw TaldeRoException.Unavailable();
         }
 
-        public ScanPageResponse ScanPage(ScanPageRequest request, PageCollection pageCollection, string storedImageId, string storedImageXml)
-        {
-            throw TaldeRoException.Unavailable();
-        }
-
         public static void TerminateJob(IEnumerable<JavaIndexField> indexFields)
         {
             throw TaldeRoException.Unavailable();
