@@ -1,3 +1,4 @@
+// Stand-in for the cloud OAuth2 registration service of CMIS destinations (not here).
 namespace Galtarix.Common.Destinations.CMIS
 {
     using System;

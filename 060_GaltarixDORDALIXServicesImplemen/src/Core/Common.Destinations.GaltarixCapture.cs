@@ -1,3 +1,5 @@
+// Stand-in for the capture product's server (not here): no form types, capture destinations are
+// filtered out and never connect.
 namespace Galtarix.Common.Destinations.GaltarixCapture
 {
     using System.Collections.Generic;

@@ -1,3 +1,5 @@
+// Stand-in for the TaldeRo platform (its server and SDK are not here): TaldeRo destinations, scan
+// activities, sessions, forms and the TaldeRo scan job calls fail with TaldeRoException.
 using System.Collections.Generic;
 using Galtarix.DORDALIX.DataModel.Common.Setup;
 using Galtarix.DORDALIX.DataModel.WCF.Client;

@@ -1,3 +1,4 @@
+// Stand-in for the mobile licence server (not here): every licence request is refused.
 using Galtarix.DORDALIX.Utils.Error;
 using Galtarix.MobileTransformation.Licensing;
 
