@@ -99,6 +99,12 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
         public DestinationSchemaType GetDestinationSchemaType(global::Galtarix.DORDALIX.DataModel.WCF.Legacy.AdminDestinationFieldConstraints constraints)
         {
+            if (this == DateDataType || this == TimeDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.DateDataType(this, constraints);
+            if (this == StringDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.StringDataType(this, constraints);
+            if (this == EmailAddressDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.EmailAddressDataType(this, constraints);
+            if (this == PhoneNumberDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.PhoneNumberDataType(this, constraints);
+            if (this == URLDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.URLDataType(this, constraints);
+            if (this == PathDataType) return new global::Galtarix.DORDALIX.DataModel.Common.Setup.PathDataType(this, constraints);
             return new DestinationSchemaType(this, constraints);
         }
 
@@ -126,13 +132,13 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminForm
     {
-        public string ID { get; set; }
+        public global::System.Guid ID { get; set; }
         public string Name { get; set; }
     }
 
     public class AdminObjectCreateResponse<T>
     {
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AdminObject { get; set; }
+        public T AdminObject { get; set; }
         public int ErrorCode { get; set; }
         public string ErrorMessage { get; set; }
     }
@@ -154,7 +160,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminObjectListResponse<T>
     {
-        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.TransactionReview.TransactionInfo> AdminObjects { get; set; }
+        public global::System.Collections.Generic.IList<T> AdminObjects { get; set; }
     }
 
     public class AdminObjectMulitpleInfoResponse
@@ -168,9 +174,52 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     {
         public global::System.Collections.Generic.IEnumerable<global::System.Guid> ObjectIDs { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
-        public bool ExportSettingsChanged { get; set; }
+        public AdminExportSettingsChanged ExportSettingsChanged { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
-        public bool ScanSettingsChanged { get; set; }
+        public AdminScanSettingsChanged ScanSettingsChanged { get; set; }
+    }
+
+    /// <summary>
+    /// Which scan settings an update of several objects changes.
+    /// </summary>
+    public class AdminScanSettingsChanged
+    {
+        public bool InheritFromDestination { get; set; }
+        public bool ScanColorMode { get; set; }
+        public bool ScanDpi { get; set; }
+        public bool SideMode { get; set; }
+        public bool PaperSize { get; set; }
+        public bool PageOrientation { get; set; }
+        public bool FeederSource { get; set; }
+        public bool ShortEdgeLength { get; set; }
+        public bool LongEdgeLength { get; set; }
+        public bool MaximizeQualityOverSpeedEnabled { get; set; }
+        public bool SaveOriginalImagesBeforeProcessing { get; set; }
+        public bool AutoCropEnabled { get; set; }
+        public bool AutoOrientationEnabled { get; set; }
+        public bool BlankPageRemovalEnabled { get; set; }
+        public bool DeskewEnabled { get; set; }
+        public bool EVRSSettings { get; set; }
+    }
+
+    /// <summary>
+    /// Which export settings an update of several objects changes.
+    /// </summary>
+    public class AdminExportSettingsChanged
+    {
+        public bool InheritFromDestination { get; set; }
+        public bool UserOverrideEnabled { get; set; }
+        public bool ConversionFileType { get; set; }
+        public bool JpegQuality { get; set; }
+        public bool TiffMultipage { get; set; }
+        public bool TiffCompressionMode { get; set; }
+        public bool PdfVersion { get; set; }
+        public bool PdfOcrEnabled { get; set; }
+        public bool PdfOcrLanguage { get; set; }
+        public bool PdfOcrTextPlacement { get; set; }
+        public bool PdfOcrAccuracy { get; set; }
+        public bool PdfCompliance { get; set; }
+        public bool PdfCompressionFormat { get; set; }
     }
 
     public class AdminPackage
@@ -241,14 +290,19 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminProfileCreateRequest
     {
+        public AdminProfile AdminObject { get; set; }
     }
 
     public class AdminProfileInfoResponse
     {
+        public AdminProfile AdminObject { get; set; }
+        public int ErrorCode { get; set; }
+        public string ErrorMessage { get; set; }
     }
 
     public class AdminProfileUpdateRequest
     {
+        public AdminProfile AdminObject { get; set; }
     }
 
     public class AdminScanSetting
@@ -312,19 +366,17 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     {
         public string DestinationID { get; set; }
         public global::System.Collections.Generic.ICollection<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.Helpers.DestinationField CurrentField { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField CurrentField { get; set; }
     }
 
-    public class AdminShortcutConfigResponse
+    public class AdminShortcutConfigResponse : global::Galtarix.DORDALIX.DataModel.WCF.ResponseBase
     {
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination Fields { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSetting { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSetting { get; set; }
         public bool AllowCustomExportSettings { get; set; }
         public bool AllowEVRSExportSettings { get; set; }
         public bool HasValidationScript { get; set; }
-        public int ErrorCode { get; set; }
-        public string ErrorMessage { get; set; }
     }
 
     public class AdminShortcutCreateRequest
@@ -339,14 +391,14 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminScanSetting ScanSettings { get; set; }
     }
 
-    public class AdminShortcutInfoResponse
+    public class AdminShortcutInfoResponse : global::Galtarix.DORDALIX.DataModel.WCF.ResponseBase
     {
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut AdminObject { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AvailableProfiles { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminProfile> AssociatedProfiles { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AvailableGroups { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> AssociatedGroups { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AvailableDestinations { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AvailableDestinations { get; set; }
         public bool AllowCustomExportSettings { get; set; }
         public bool AllowEVRSExportSettings { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestinationField> Fields { get; set; }
@@ -354,14 +406,12 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminExportSetting ExportSettings { get; set; }
         public string CustomIcon { get; set; }
         public bool HasValidationScript { get; set; }
-        public int ErrorCode { get; set; }
-        public string ErrorMessage { get; set; }
     }
 
     public class AdminShortcutListResponse
     {
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminShortcut> AdminObjects { get; set; }
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination AvailableDestinations { get; set; }
+        public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AvailableDestinations { get; set; }
     }
 
     public class AdminShortcutUpdateRequest
@@ -529,7 +579,10 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public int ErrorCode { get; set; }
     }
 
-    public class SyncableDataModel
+    /// <summary>
+    /// A stored object that packages export and import (destinations, shortcuts).
+    /// </summary>
+    public abstract class SyncableDataModel : global::Galtarix.DORDALIX.DataModel.Common.ModelObject
     {
     }
 
@@ -555,7 +608,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 
     public class AdminObjectUpdateResponse<T>
     {
-        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Settings.AdminSetting AdminObject { get; set; }
+        public T AdminObject { get; set; }
         public string ErrorMessage { get; set; }
         public int ErrorCode { get; set; }
     }

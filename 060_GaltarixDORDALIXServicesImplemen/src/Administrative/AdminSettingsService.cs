@@ -7,7 +7,6 @@ using System.Net;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
 using System.Drawing;
-using Galtarix.Common.Utils.IO;
 using Galtarix.DORDALIX.DataManager;
 using Galtarix.DORDALIX.DataManager.Coordinator;
 using Galtarix.DORDALIX.DataModel.Common.Setup;

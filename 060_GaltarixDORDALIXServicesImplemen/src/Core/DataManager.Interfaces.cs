@@ -42,10 +42,11 @@ namespace Galtarix.DORDALIX.DataManager.Interfaces
     public interface IShortcutDAO : IGenericDAO<Shortcut>, INameLookup<Shortcut>
     {
         IList<Shortcut> GetByGlobalIDs(IEnumerable<Guid> ids);
+        IList<Shortcut> GetByGlobalIDs(IEnumerable<string> ids);
         Shortcut UpdateWithMerge(Shortcut shortcut);
         void DeleteByPrimaryKey(object id);
         IList<Shortcut> GetShortcutsByDestination(Destination destination);
-        IEnumerable<Shortcut> GetAllServerShortcutsOrderByName();
+        IList<Shortcut> GetAllServerShortcutsOrderByName();
         Dictionary<Guid, Shortcut> GetShortcutsAssignedToGroups(IEnumerable<string> groups);
         Dictionary<Guid, Shortcut> GetShortcutsAssignedToUser(string userIdentity);
         void DeletePersonalShortcutsByParent(Shortcut shortcut);
@@ -54,6 +55,7 @@ namespace Galtarix.DORDALIX.DataManager.Interfaces
     public interface IDestinationDAO : IGenericDAO<Destination>, INameLookup<Destination>
     {
         IList<Destination> GetByGlobalIDs(IEnumerable<Guid> ids);
+        IList<Destination> GetByGlobalIDs(IEnumerable<string> ids);
         Destination UpdateWithMerge(Destination destination);
         void DeleteByPrimaryKey(object id);
         Dictionary<Guid, Destination> GetDestinationsAssignedToGroups(IEnumerable<string> groups);
@@ -254,9 +256,9 @@ namespace Galtarix.DORDALIX.DataManager
             return GetAll().Where(s => s.Destination != null && s.Destination.GlobalID == destination.GlobalID).ToList();
         }
 
-        public IEnumerable<Shortcut> GetAllServerShortcutsOrderByName()
+        public IList<Shortcut> GetAllServerShortcutsOrderByName()
         {
-            return GetAllOrderByName().Where(s => s.ParentShortcut == null);
+            return GetAllOrderByName().Where(s => s.ParentShortcut == null).ToList();
         }
 
         public Dictionary<Guid, Shortcut> GetShortcutsAssignedToGroups(IEnumerable<string> groups)

@@ -14,7 +14,7 @@ namespace Galtarix.DORDALIX.DataModel.Common
     /// <summary>
     /// Base of the stored entities that have a unique name.
     /// </summary>
-    public abstract class ModelObjectWithName : ModelObject
+    public abstract class ModelObjectWithName : Galtarix.DORDALIX.DataModel.WCF.Administrative.SyncableDataModel
     {
         public string Name { get; set; }
     }
@@ -134,6 +134,16 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     public class Category : ModelObject
     {
         public string DisplayName { get; set; }
+
+        /// <summary>
+        /// The IDs of the categories from the root down to this one.
+        /// </summary>
+        public string[] Path { get; set; }
+
+        /// <summary>
+        /// The display names of the categories from the root down to this one.
+        /// </summary>
+        public string[] DisplayPath { get; set; }
     }
 
     /// <summary>
@@ -257,8 +267,8 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
 
     public class PackageAssociationsXml
     {
-        public List<Guid> AssociatedDestinations { get; set; }
-        public List<Guid> AssociatedShortcuts { get; set; }
+        public List<string> AssociatedDestinations { get; set; }
+        public List<string> AssociatedShortcuts { get; set; }
     }
 
     /// <summary>
@@ -357,7 +367,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         public string PasswordHash { get; set; }
 
         [DataMember]
-        public DateTime LastLoginTime { get; set; }
+        public DateTime? LastLoginTime { get; set; }
 
         [DataMember]
         public DateTime? LastSyncTime { get; set; }

@@ -179,7 +179,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
         /// <summary>
         /// The enum member named by the field's value.
         /// </summary>
-        public T GetEnum<T>(DestinationField field) where T : struct
+        public T GetEnum<T>(AdminDestinationField field) where T : struct
         {
             return (T)Enum.Parse(typeof(T), field.Value.Value, true);
         }
@@ -839,7 +839,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
     {
         public AdminDestinationType Convert(IDestinationFactory factory)
         {
-            return factory == null ? null : new AdminDestinationType { Name = factory.Name, AllowSetupCredentials = factory.AllowSetupCredentials };
+            return factory == null ? null : new AdminDestinationType { Name = factory.Name, UniqueName = factory.UniqueName, AllowSetupCredentials = factory.AllowSetupCredentials };
         }
 
         public List<AdminDestinationType> Convert(IEnumerable<IDestinationFactory> factories)

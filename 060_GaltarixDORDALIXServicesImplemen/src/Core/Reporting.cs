@@ -45,7 +45,7 @@ namespace Galtarix.DORDALIX.Reporting
         void NotificationRemove(Notification notification);
         void DeviceActivate(Device device);
         void DeviceDeactivate(Device device);
-        void DeviceRemove(ClientDevice device);
+        void DeviceRemove(Device device);
         void SettingsUpdate(string settingName);
     }
 
@@ -114,7 +114,7 @@ namespace Galtarix.DORDALIX.Reporting
         public void NotificationRemove(Notification notification) { Write("NotificationRemove", "{0}", notification != null ? notification.Name : null); }
         public void DeviceActivate(Device device) { Write("DeviceActivate", "{0}", device.DeviceID); }
         public void DeviceDeactivate(Device device) { Write("DeviceDeactivate", "{0}", device.DeviceID); }
-        public void DeviceRemove(ClientDevice device) { Write("DeviceRemove", "{0}", device.DeviceID); }
+        public void DeviceRemove(Device device) { Write("DeviceRemove", "{0}", device.DeviceID); }
         public void SettingsUpdate(string settingName) { Write("SettingsUpdate", "{0}", settingName); }
     }
 
@@ -134,7 +134,7 @@ namespace Galtarix.DORDALIX.Reporting
         public void ScanPage(Page page) { Write("ScanPage", "{0}", page.GlobalID); }
         public void ImportPage(Page page) { Write("ImportPage", "{0}", page.GlobalID); }
         public void RotatePage(Page page) { Write("RotatePage", "{0}", page.GlobalID); }
-        public void RedactPage(Page page) { Write("RedactPage", "{0}", page.GlobalID); }
+        public void RedactPage(Page page, bool black) { Write("RedactPage", "{0} {1}", page.GlobalID, black ? "black" : "white"); }
         public void AnnotatePage(Page page) { Write("AnnotatePage", "{0}", page.GlobalID); }
         public void MergeDocument(PageCollection source, PageCollection target) { Write("MergeDocument", "{0} -> {1}", source.GlobalID, target.GlobalID); }
         public void ExportDocument(Transaction transaction, Destination destination, IEnumerable<DestinationField> fields) { Write("ExportDocument", "{0} -> {1}", transaction.UniqueID, destination != null ? destination.Name : null); }

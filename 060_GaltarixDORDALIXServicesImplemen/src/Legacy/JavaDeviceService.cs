@@ -13,18 +13,13 @@ using System.Threading;
 using System.Collections;
 using Galtarix.Common.DataStorage;
 using Galtarix.Common.Destinations;
-using Galtarix.Common.Destinations.IPM;
-using Galtarix.Common.ImageProcessing.Conversion;
 using Galtarix.Common.Logging;
 using Galtarix.Common.Security;
-using Galtarix.Common.Utils.Exceptions;
-using Galtarix.Common.Utils.IO;
 using Galtarix.Common.Utils.Json;
 using Galtarix.Common.Utils.Xml;
 using Galtarix.DORDALIX.DataManager;
 using Galtarix.DORDALIX.DataManager.Coordinator;
 using Galtarix.DORDALIX.DataManager.Interfaces;
-using Galtarix.DORDALIX.DataModel.Common.Administrative;
 using Galtarix.DORDALIX.DataModel.Common.Document;
 using Galtarix.DORDALIX.DataModel.Common.Process;
 using Galtarix.DORDALIX.DataModel.Common.Security;
@@ -33,18 +28,15 @@ using Galtarix.DORDALIX.DataModel.Common.Settings.Image;
 using Galtarix.DORDALIX.DataModel.Common.Settings.Scan;
 using Galtarix.DORDALIX.DataModel.Common.Setup;
 using Galtarix.DORDALIX.DataModel.Helpers;
-using Galtarix.DORDALIX.DataModel.Helpers.Administrative;
 using Galtarix.DORDALIX.DataModel.Helpers.Converters;
 using Galtarix.DORDALIX.DataModel.WCF;
 using Galtarix.DORDALIX.DataModel.WCF.Administrative;
 using Galtarix.DORDALIX.DataModel.WCF.Client;
-using Galtarix.DORDALIX.DataModel.WCF.Interfaces;
 using Galtarix.DORDALIX.DataModel.WCF.ScanJobs;
 using Galtarix.DORDALIX.DataStorage;
 using Galtarix.DORDALIX.DataStorage.Settings;
 using Galtarix.DORDALIX.Destinations;
 using Galtarix.DORDALIX.Destinations.Coversheet;
-using Galtarix.DORDALIX.Destinations.Inbox;
 using Galtarix.DORDALIX.Destinations.TaldeRo;
 using Galtarix.DORDALIX.DataModel.WCF.Devices;
 using Galtarix.DORDALIX.DataModel.WCF.Legacy;
@@ -62,7 +54,6 @@ using Galtarix.DORDALIX.Services.Implementation.Helper;
 using Galtarix.DORDALIX.Services.Implementation.Legacy.Util;
 using Galtarix.DORDALIX.Services.Implementation.Resources;
 using Galtarix.DORDALIX.Utils;
-using Galtarix.DORDALIX.Utils.CustomWCF;
 using Galtarix.DORDALIX.Utils.Error;
 using Galtarix.DORDALIX.Utils.Globalization;
 using Galtarix.DORDALIX.Utils.IO;
@@ -2129,7 +2120,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Legacy
             }
         }
 
-        internal static IAuthenticationToken ResolveUserToken(AuthCredential credential, bool bypassPassword, Dictionary<string, string> aDMatchingAttributeMap)
+        internal static IAuthenticationToken ResolveUserToken(AuthCredential credential, bool bypassPassword, Dictionary<string, string> aDMatchingAttributeMap = null)
         {
             var authenticator = SecurityFactory.GetAuthenticator();
 

@@ -6,7 +6,6 @@ using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
 using Galtarix.Common.Logging;
 using Galtarix.Common.Security;
-using Galtarix.Common.Utils.IO;
 using Galtarix.Common.Utils.Xml;
 using Galtarix.DORDALIX.DataManager.Coordinator;
 using Galtarix.DORDALIX.DataManager.Interfaces;
@@ -17,14 +16,12 @@ using Galtarix.DORDALIX.DataModel.Common.Settings.Export;
 using Galtarix.DORDALIX.DataModel.Common.Settings.Scan;
 using Galtarix.DORDALIX.DataModel.Common.Setup;
 using Galtarix.DORDALIX.DataModel.Helpers;
-using Galtarix.DORDALIX.DataModel.Helpers._api;
 using Galtarix.DORDALIX.DataModel.Helpers.Converters;
 using Galtarix.DORDALIX.DataModel.WCF;
 using Galtarix.DORDALIX.DataModel.WCF._api;
 using Galtarix.DORDALIX.DataModel.WCF._api.Request;
 using Galtarix.DORDALIX.DataModel.WCF._api.Response;
 using Galtarix.DORDALIX.DataModel.WCF.Administrative;
-using Galtarix.DORDALIX.DataModel.WCF.Administrative.Interfaces;
 using Galtarix.DORDALIX.DataModel.WCF.Client;
 using Galtarix.DORDALIX.DataModel.WCF.Devices;
 using Galtarix.DORDALIX.DataModel.WCF.Legacy;
@@ -1681,7 +1678,7 @@ namespace Galtarix.DORDALIX.Services.Implementation._api
 
                     #region validate system resources
 
-                    if (DordalixSystemResourceChecker.CheckSystemResources().Code != ReturnCodes.RespCodes.Success)
+                    if (DordalixSystemResourceChecker.CheckSystemResources().Code != SystemResourcesCheckCode.Success)
                     {
                         return new RESTfulGetGlobalShortcutsResponse
                         {
