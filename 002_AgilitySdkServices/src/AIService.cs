@@ -54,8 +54,8 @@ namespace Agility.Sdk.Services
                     // The core channel only accepts core model types, so the SDK provider is
                     // converted before the call. The identity that comes back is converted in the
                     // opposite direction.
-                    Server.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = provider.ConvertToCoreModel();
-                    Server.Core.Model.Integration.GenerativeAI.AIProviderIdentity aiProviderIdentity = channel.AddAIProvider(sessionId, aiProvider);
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = provider.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderIdentity aiProviderIdentity = channel.AddAIProvider(sessionId, aiProvider);
                     // If the core service returns no identity, the caller gets null rather than an
                     // empty identity object.
                     if (aiProviderIdentity != null)
@@ -91,7 +91,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IAIService> channelFactory = CoreServicesCommunicator.CreateCoreAIServiceChannelFactory())
                 {
                     IAIService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = provider.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = provider.ConvertToCoreModel();
                     channel.UpdateAIProvider(sessionId, aiProvider);
                 }
             }
@@ -116,7 +116,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IAIService> channelFactory = CoreServicesCommunicator.CreateCoreAIServiceChannelFactory())
                 {
                     IAIService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Integration.GenerativeAI.AIProviderIdentity aiProviderIdentity = providerIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderIdentity aiProviderIdentity = providerIdentity.ConvertToCoreModel();
                     channel.DeleteAIProvider(sessionId, aiProviderIdentity);
                 }
             }
@@ -142,7 +142,7 @@ namespace Agility.Sdk.Services
                     IAIService channel = channelFactory.CreateChannel();
 
                     // Convert the new model object to the core model
-                    Server.Core.Model.Server.WorkerTaskIdentity coreWorkerTaskIdentity = workerTaskIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Server.WorkerTaskIdentity coreWorkerTaskIdentity = workerTaskIdentity.ConvertToCoreModel();
 
                     channel.CancelGenerateItem(sessionId, coreWorkerTaskIdentity);
                 }
@@ -169,8 +169,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IAIService> channelFactory = CoreServicesCommunicator.CreateCoreAIServiceChannelFactory())
                 {
                     IAIService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Integration.GenerativeAI.AIProviderIdentity providerId = providerIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = channel.GetAIProvider(sessionId, providerId);
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderIdentity providerId = providerIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = channel.GetAIProvider(sessionId, providerId);
                     // A null core provider is passed through as null instead of an empty
                     // AIProvider.
                     if (aiProvider != null)
@@ -202,7 +202,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IAIService> channelFactory = CoreServicesCommunicator.CreateCoreAIServiceChannelFactory())
                 {
                     IAIService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = channel.GetAIProviderForCoPilot(sessionId);
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = channel.GetAIProviderForCoPilot(sessionId);
                     // Returns null when no provider is configured for this purpose.
                     if (aiProvider != null)
                     {
@@ -231,7 +231,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IAIService> channelFactory = CoreServicesCommunicator.CreateCoreAIServiceChannelFactory())
                 {
                     IAIService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = channel.GetAIProviderForExtraction(sessionId);
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = channel.GetAIProviderForExtraction(sessionId);
                     // Returns null when no provider is configured for this purpose.
                     if (aiProvider != null)
                     {
@@ -259,7 +259,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IAIService> channelFactory = CoreServicesCommunicator.CreateCoreAIServiceChannelFactory())
                 {
                     IAIService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = channel.GetAIProviderForClassification(sessionId);
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider aiProvider = channel.GetAIProviderForClassification(sessionId);
                     // Returns null when no provider is configured for this purpose.
                     if (aiProvider != null)
                     {
@@ -293,12 +293,12 @@ namespace Agility.Sdk.Services
                     IAIService channel = channelFactory.CreateChannel();
                     // A null filter is forwarded to the core service as null rather than as an
                     // empty filter object.
-                    Server.Core.Model.Integration.GenerativeAI.AIProviderFilter coreFilter = null;
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderFilter coreFilter = null;
                     if (filter != null)
                     {
                         coreFilter = filter.ConvertToCoreModel();
                     }
-                    Server.Core.Model.Integration.GenerativeAI.AIProviderSummaryCollection  aiProviders = channel.GetAIProviders(sessionId, coreFilter);
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProviderSummaryCollection  aiProviders = channel.GetAIProviders(sessionId, coreFilter);
                     // The collection is filled only when the core service returns a non-null
                     // collection; otherwise it stays empty.
                     if (aiProviders != null)
@@ -330,7 +330,7 @@ namespace Agility.Sdk.Services
                     IAIService channel = channelFactory.CreateChannel();
                     // The SDK and core StringCollection types differ, so the prompts are copied
                     // one by one. Their order is preserved.
-                    var prompts = new Server.Core.Model.StringCollection();
+                    var prompts = new DalsaTix.Core.Model.StringCollection();
                     inputPrompts.ForEach(p => prompts.Add(p));
                     // The short is cast straight to the core enum. C# does not range-check this
                     // cast, so any numeric value reaches the core service unchanged.
@@ -371,7 +371,7 @@ namespace Agility.Sdk.Services
                     // Unlike GenerateItemAsync, this uses the collection's own converter instead
                     // of copying element by element.
                     var prompts = inputPrompts.ConvertToCoreModel();
-                    Server.Core.Model.Enumerations.AIGrouping promptGroupingType = (Server.Core.Model.Enumerations.AIGrouping)aiGroupingType;
+                    DalsaTix.Core.Model.Enumerations.AIGrouping promptGroupingType = (DalsaTix.Core.Model.Enumerations.AIGrouping)aiGroupingType;
                     // The client's existing item JSON is forwarded as is, so the core service
                     // generates against it rather than starting from nothing.
                     DalsaTix.Core.Model.Server.WorkerTaskIdentity coreWorkerTaskIdentity = channel.GenerateItemAsync(sessionId, existingItemJson, prompts, promptGroupingType);
@@ -489,10 +489,10 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IAIService> channelFactory = CoreServicesCommunicator.CreateCoreAIServiceChannelFactory())
                 {
                     IAIService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Processes.Process coreProcess = process.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.Process coreProcess = process.ConvertToCoreModel();
                     // The process is saved through the AI channel, and a summary of the resulting
                     // quick app comes back.
-                    Server.Core.Model.QuickApps.QuickAppSummary  coreQuickAppSummary = channel.SaveAsQuickWorkflow(sessionId, coreProcess);
+                    DalsaTix.Core.Model.QuickApps.QuickAppSummary  coreQuickAppSummary = channel.SaveAsQuickWorkflow(sessionId, coreProcess);
                     var quickAppSummary = new QuickAppSummary();
                     quickAppSummary.ConvertFromCoreModel(coreQuickAppSummary);
                     return quickAppSummary;
@@ -577,11 +577,11 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IAIService> channelFactory = CoreServicesCommunicator.CreateCoreAIServiceChannelFactory())
                 {
                     IAIService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Server.DataModel coreDataModel = new Server.Core.Model.Server.DataModel();
+                    DalsaTix.Core.Model.Server.DataModel coreDataModel = new DalsaTix.Core.Model.Server.DataModel();
                     coreDataModel = dataModel.ConvertToCoreModel();
                     // The release flag is forwarded unchanged. True releases the data model; false
                     // keeps it as an intermediate version.
-                    Server.Core.Model.Server.DataModelIdentity dataModelIdentity = channel.SaveDataModel(sessionId, coreDataModel, release);
+                    DalsaTix.Core.Model.Server.DataModelIdentity dataModelIdentity = channel.SaveDataModel(sessionId, coreDataModel, release);
                     result.ConvertFromCoreModel(dataModelIdentity);
                 }
             }
@@ -608,11 +608,11 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IAIService> channelFactory = CoreServicesCommunicator.CreateCoreAIServiceChannelFactory())
                 {
                     IAIService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Processes.Process coreProcess = process.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.Process coreProcess = process.ConvertToCoreModel();
                     // The options are converted separately because the core operation takes them
                     // as their own argument.
-                    Server.Core.Model.Integration.GenerativeAI.AIProcessSaveOptions coreAiProcessSaveOptions = aiProcessSaveOptions.ConvertToCoreModel();
-                    Server.Core.Model.Processes.SavedProcess coreSavedProcess = channel.SaveProcess(sessionId, coreProcess, coreAiProcessSaveOptions);
+                    DalsaTix.Core.Model.Integration.GenerativeAI.AIProcessSaveOptions coreAiProcessSaveOptions = aiProcessSaveOptions.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.SavedProcess coreSavedProcess = channel.SaveProcess(sessionId, coreProcess, coreAiProcessSaveOptions);
                     var savedProcess = new SavedProcess();
                     savedProcess.ConvertFromCoreModel(coreSavedProcess);
                     return savedProcess;
@@ -707,7 +707,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IAIService> channelFactory = CoreServicesCommunicator.CreateCoreAIServiceChannelFactory())
                 {
                     IAIService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Integration.GenerativeAI.GenerativeAIPromptInputs coreInput = inputs.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIPromptInputs coreInput = inputs.ConvertToCoreModel();
                     // This is a synchronous call; the generated output is returned in the same
                     // request.
                     DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIOutput coreGenerativeAIOutput = channel.ExecuteGenerativeAIPrompt(sessionId, coreInput);
@@ -737,8 +737,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IAIService> channelFactory = CoreServicesCommunicator.CreateCoreAIServiceChannelFactory())
                 {
                     IAIService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Integration.GenerativeAI.GenerativeAIChatPromptInputs coreInputs = inputs.ConvertToCoreModel();
-                    Server.Core.Model.Integration.GenerativeAI.GenerativeAIOutput coreGenerativeAIOutput = channel.ExecuteGenerativeAIChatPrompt(sessionId, coreInputs);
+                    DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIChatPromptInputs coreInputs = inputs.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Integration.GenerativeAI.GenerativeAIOutput coreGenerativeAIOutput = channel.ExecuteGenerativeAIChatPrompt(sessionId, coreInputs);
                     var result = new GenerativeAIOutput();
                     result.ConvertFromCoreModel(coreGenerativeAIOutput);
                     return result;
@@ -763,7 +763,7 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("workerTaskIdentity", workerTaskIdentity);
-                Server.Core.Model.Server.WorkerTaskIdentity coreWorkerTaskIdentity = null;
+                DalsaTix.Core.Model.Server.WorkerTaskIdentity coreWorkerTaskIdentity = null;
                 if (workerTaskIdentity != null)
                 {
                     coreWorkerTaskIdentity = workerTaskIdentity.ConvertToCoreModel();
@@ -773,7 +773,7 @@ namespace Agility.Sdk.Services
                     IAIService channel = channelFactory.CreateChannel();
                     // The worker task identity selects which translation job's strings are
                     // returned.
-                    Server.Core.Model.Server.TranslatedStrings translatedStringsResult = channel.GetTranslatedStrings(sessionId, coreWorkerTaskIdentity);
+                    DalsaTix.Core.Model.Server.TranslatedStrings translatedStringsResult = channel.GetTranslatedStrings(sessionId, coreWorkerTaskIdentity);
                     result.ConvertFromCoreModel(translatedStringsResult);
                 }
             }
@@ -803,7 +803,7 @@ namespace Agility.Sdk.Services
                     IAIService channel = channelFactory.CreateChannel();
                     // The compatibility check runs as a worker task; the caller receives only its
                     // identity.
-                    Server.Core.Model.Server.WorkerTaskIdentity workerTask = channel.CheckProviderCompatibility(sessionId, aiProvider);
+                    DalsaTix.Core.Model.Server.WorkerTaskIdentity workerTask = channel.CheckProviderCompatibility(sessionId, aiProvider);
                     result =  new WorkerTaskIdentity();
                     result.ConvertFromCoreModel(workerTask);
                 }

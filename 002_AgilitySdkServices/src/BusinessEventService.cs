@@ -753,10 +753,10 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IServerService> coreServerService = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     IServerService serviceChannel = coreServerService.CreateChannel();
-                    Server.Core.Model.BusinessRules.BusinessRuleIdentity coreModelBusinessRuleIdentity = businessRuleIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity coreModelBusinessRuleIdentity = businessRuleIdentity.ConvertToCoreModel();
                     // The identity is wrapped in a new BusinessRule. Only its Identity is sent, so
                     // the other fields of the rule do not affect the call.
-                    Server.Core.Model.BusinessRules.BusinessRule coreBusinessRule = new Server.Core.Model.BusinessRules.BusinessRule();
+                    DalsaTix.Core.Model.BusinessRules.BusinessRule coreBusinessRule = new DalsaTix.Core.Model.BusinessRules.BusinessRule();
                     coreBusinessRule.Identity = coreModelBusinessRuleIdentity;
 
                     _result = serviceChannel.IsBusinessRuleInUse(sessionId, coreBusinessRule.Identity);
@@ -799,7 +799,7 @@ namespace Agility.Sdk.Services
                     CoreModelBusinessEvent.TargetDefinitionIdentity coreTargetDefinitionIdentity = targetDefinitionIdentity.ConvertToCoreModel();
                     // The short is cast straight to Frequency with no range check. Any short,
                     // including values with no named member, reaches the core as that enum value.
-                    retValue = serviceChannel.GetTargetRuntimeValue(sessionId, coreTargetDefinitionIdentity, (Server.Core.Model.Enumerations.Frequency)userFrequency);
+                    retValue = serviceChannel.GetTargetRuntimeValue(sessionId, coreTargetDefinitionIdentity, (DalsaTix.Core.Model.Enumerations.Frequency)userFrequency);
                 }
             }
             catch (Exception ex)

@@ -78,8 +78,8 @@ namespace Agility.Sdk.Services
                 {
                     DalsaTix.Core.Model.Interfaces.Services.IProcessService service = factory.CreateChannel();
                     coreRuleIdentity = (DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity)ruleIdentity.ConvertToCoreModel();
-                    coreData = (Server.Core.Model.BusinessRules.DecisionTable)data.ConvertToCoreModel();
-                    coreSaveProcessOption = (Server.Core.Model.Processes.SaveProcessOptions)saveProcessOptions.ConvertToCoreModel();
+                    coreData = (DalsaTix.Core.Model.BusinessRules.DecisionTable)data.ConvertToCoreModel();
+                    coreSaveProcessOption = (DalsaTix.Core.Model.Processes.SaveProcessOptions)saveProcessOptions.ConvertToCoreModel();
                     DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity saveDecisionTableResult = service.SaveDecisionTableRule(sessionId, coreRuleIdentity, coreData, coreSaveProcessOption);
                     businessRuleIdentity.ConvertFromCoreModel(saveDecisionTableResult);
                     return businessRuleIdentity;
@@ -169,7 +169,7 @@ namespace Agility.Sdk.Services
                 {
                     var service = factory.CreateChannel();
                     coreRuleIdentity = (DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity)ruleIdentity.ConvertToCoreModel();
-                    var result = new Server.Core.Model.BusinessRules.DigitalAssistantRule();
+                    var result = new DalsaTix.Core.Model.BusinessRules.DigitalAssistantRule();
                     result.DecisionTable = service.GetDecisionTableRule(sessionId, coreRuleIdentity);
                     digitalAssistantRule.ConvertFromCoreModel(result);
                 }
@@ -197,7 +197,7 @@ namespace Agility.Sdk.Services
                 using (var factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = factory.CreateChannel();
-                    coreBusinessRule = (Server.Core.Model.BusinessRules.BusinessRule)businessRule.ConvertToCoreModel();
+                    coreBusinessRule = (DalsaTix.Core.Model.BusinessRules.BusinessRule)businessRule.ConvertToCoreModel();
                     serverService.UpdateBusinessRule(sessionId, revert, coreBusinessRule);
                 }
             }
@@ -631,7 +631,7 @@ namespace Agility.Sdk.Services
                 using (var serviceChannelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = serviceChannelFactory.CreateChannel();
-                    var coreRuleIdentity = businessRuleIdentity.ConvertToCoreModel() as Server.Core.Model.BusinessRules.BusinessRuleIdentity;
+                    var coreRuleIdentity = businessRuleIdentity.ConvertToCoreModel() as DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity;
                     var coreRule = serverService.GetBusinessRule(sessionId, coreRuleIdentity, false);
                     businessRule.ConvertFromCoreModel(coreRule);
                 }
@@ -652,12 +652,12 @@ namespace Agility.Sdk.Services
                 using (var serviceChannelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = serviceChannelFactory.CreateChannel();
-                    Server.Core.Model.BusinessRules.BusinessRuleFilter businessRuleFilterCore = null;
+                    DalsaTix.Core.Model.BusinessRules.BusinessRuleFilter businessRuleFilterCore = null;
                     if (businessRuleFilter != null)
                     {
-                        businessRuleFilterCore = businessRuleFilter.ConvertToCoreModel() as Server.Core.Model.BusinessRules.BusinessRuleFilter;
+                        businessRuleFilterCore = businessRuleFilter.ConvertToCoreModel() as DalsaTix.Core.Model.BusinessRules.BusinessRuleFilter;
                     }
-                    Server.Core.Model.BusinessRules.BusinessRuleCollection coreRuleCollection = serverService.GetBusinessRulesByCategory(sessionId, businessRuleFilterCore);
+                    DalsaTix.Core.Model.BusinessRules.BusinessRuleCollection coreRuleCollection = serverService.GetBusinessRulesByCategory(sessionId, businessRuleFilterCore);
                     BusinessRuleCollection businessRuleCollectionSdk = new BusinessRuleCollection();
                     businessRuleCollectionSdk.ConvertFromCoreModel(coreRuleCollection);
                     if (businessRuleCollectionSdk.Count > 0)
@@ -702,10 +702,10 @@ namespace Agility.Sdk.Services
                 using (var serviceChannelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = serviceChannelFactory.CreateChannel();
-                    Server.Core.Model.Categories.CategoryIdentity coreCategoryId = null;
+                    DalsaTix.Core.Model.Categories.CategoryIdentity coreCategoryId = null;
                     if (categoryIdentity != null)
                     {
-                        coreCategoryId = categoryIdentity.ConvertToCoreModel() as Server.Core.Model.Categories.CategoryIdentity;
+                        coreCategoryId = categoryIdentity.ConvertToCoreModel() as DalsaTix.Core.Model.Categories.CategoryIdentity;
                     }
                     var coreRuleLoggingConfigCollection = serverService.GetLoggingConfig(sessionId, coreCategoryId);
                     loggingCollection.ConvertFromCoreModel(coreRuleLoggingConfigCollection);
@@ -731,7 +731,7 @@ namespace Agility.Sdk.Services
                 using (var serviceChannelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = serviceChannelFactory.CreateChannel();
-                    Server.Core.Model.BusinessRules.RuleLoggingConfigCollection coreloggingCollection = new Server.Core.Model.BusinessRules.RuleLoggingConfigCollection();
+                    DalsaTix.Core.Model.BusinessRules.RuleLoggingConfigCollection coreloggingCollection = new DalsaTix.Core.Model.BusinessRules.RuleLoggingConfigCollection();
                     if (loggingCollection != null)
                     {
                         loggingCollection.ConvertCollectionToCoreModel(coreloggingCollection);
@@ -759,7 +759,7 @@ namespace Agility.Sdk.Services
                 using (var serviceChannelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = serviceChannelFactory.CreateChannel();
-                    Server.Core.Model.BusinessRules.RuleLoggingConfigCollection coreloggingCollection = new Server.Core.Model.BusinessRules.RuleLoggingConfigCollection();
+                    DalsaTix.Core.Model.BusinessRules.RuleLoggingConfigCollection coreloggingCollection = new DalsaTix.Core.Model.BusinessRules.RuleLoggingConfigCollection();
                     if (loggingCollection != null)
                     {
                         loggingCollection.ConvertCollectionToCoreModel(coreloggingCollection);
@@ -793,7 +793,7 @@ namespace Agility.Sdk.Services
                 using (var serviceChannelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = serviceChannelFactory.CreateChannel();
-                    var apiPayloadResult = serverService.GenerateSdkJsonPayloadForBusinessRule(sessionId, methodName, ruleIdentity.ConvertToCoreModel() as Server.Core.Model.BusinessRules.BusinessRuleIdentity);
+                    var apiPayloadResult = serverService.GenerateSdkJsonPayloadForBusinessRule(sessionId, methodName, ruleIdentity.ConvertToCoreModel() as DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity);
                     apiPayload.ConvertFromCoreModel(apiPayloadResult);
                 }
             }
@@ -814,7 +814,7 @@ namespace Agility.Sdk.Services
                 using (var serviceChannelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = serviceChannelFactory.CreateChannel();
-                    var apiPayloadResult = serverService.GenerateRestSdkJsonPayloadForBusinessRule(sessionId, serviceUrl, ruleIdentity.ConvertToCoreModel() as Server.Core.Model.BusinessRules.BusinessRuleIdentity);
+                    var apiPayloadResult = serverService.GenerateRestSdkJsonPayloadForBusinessRule(sessionId, serviceUrl, ruleIdentity.ConvertToCoreModel() as DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity);
                     apiPayload.ConvertFromCoreModel(apiPayloadResult);
                 }
             }

@@ -185,7 +185,7 @@ namespace Agility.Sdk.Services
                     // through Agility.Sdk.Model.Integration.CCM. Each SDK project is converted one
                     // by one and added in the same order. An empty input collection still produces
                     // a call with an empty core collection.
-                    DalsaTix.Core.Model.Integration.CCM.CCMProjectIdentityCollection coreProjects = new Server.Core.Model.Integration.CCM.CCMProjectIdentityCollection();
+                    DalsaTix.Core.Model.Integration.CCM.CCMProjectIdentityCollection coreProjects = new DalsaTix.Core.Model.Integration.CCM.CCMProjectIdentityCollection();
                     foreach (CCMProjectIdentity project in projects)
                     {
                         coreProjects.Add(project.ConvertToCoreModel());
@@ -431,7 +431,7 @@ namespace Agility.Sdk.Services
                     // The core collection is created up front. When no configurations are
                     // converted into it, an empty collection is sent to the core service rather
                     // than null.
-                    Server.Core.Model.Integration.CCM.CCMDocumentFormConfigurationCollection coreDocumentConfigurations = new Server.Core.Model.Integration.CCM.CCMDocumentFormConfigurationCollection();
+                    DalsaTix.Core.Model.Integration.CCM.CCMDocumentFormConfigurationCollection coreDocumentConfigurations = new DalsaTix.Core.Model.Integration.CCM.CCMDocumentFormConfigurationCollection();
                     if (documentsConfiguration != null)
                     {
                         documentsConfiguration.ConvertCollectionToCoreModel(coreDocumentConfigurations);
@@ -483,7 +483,7 @@ namespace Agility.Sdk.Services
                     // compile as the concrete core compose configuration. If the converted object
                     // is of another type, the cast throws InvalidCastException at runtime, and the
                     // catch turns that into a fault.
-                    var coreComposeActivityConfiguration = (Server.Core.Model.Integration.CCM.CCMComposeActivityConfiguration)(object)((Agility.Sdk.Model.Activities.ActivitySettings)composeActivityConfiguration).ConvertToCoreModel();
+                    var coreComposeActivityConfiguration = (DalsaTix.Core.Model.Integration.CCM.CCMComposeActivityConfiguration)(object)((Agility.Sdk.Model.Activities.ActivitySettings)composeActivityConfiguration).ConvertToCoreModel();
 
                     var coreResult = coreService.ExecuteCCMComposeActivity(sessionId, coreServiceIdentity, coreComposeActivityConfiguration);
 
@@ -515,7 +515,7 @@ namespace Agility.Sdk.Services
                     // Same conversion as the compose activity. The base-type conversion is
                     // narrowed through object to the core distribute configuration, and a
                     // mismatched runtime type throws InvalidCastException, which ends as a fault.
-                    var coreDistributeActivityConfiguration = (Server.Core.Model.Integration.CCM.CCMDistributeActivityConfiguration)(object)((Agility.Sdk.Model.Activities.ActivitySettings)distributeActivityConfiguration).ConvertToCoreModel();
+                    var coreDistributeActivityConfiguration = (DalsaTix.Core.Model.Integration.CCM.CCMDistributeActivityConfiguration)(object)((Agility.Sdk.Model.Activities.ActivitySettings)distributeActivityConfiguration).ConvertToCoreModel();
 
                     var coreResult = coreService.ExecuteCCMDistributeActivity(sessionId, coreServiceIdentity, coreDistributeActivityConfiguration);
 

@@ -3433,7 +3433,7 @@ namespace Agility.Sdk.Services
                     ICaptureConfigurationService iCaptureConfigurationService = channelFactory.CreateChannel();
                     // This freshly built instance is replaced on the next line by the converted
                     // identity.
-                    coreIdentity = new Server.Core.Model.Capture.FolderTypeIdentity();
+                    coreIdentity = new DalsaTix.Core.Model.Capture.FolderTypeIdentity();
                     coreIdentity = folderTypeIdentity.ConvertToCoreModel();
                     DalsaTix.Core.Model.Capture.FolderTypeAssociations coreFolderTypeAssociations = iCaptureConfigurationService.GetFolderTypeAssociations(sessionId, coreIdentity, folderTypeAssociationsFilter);
                     // Unlike the document group version, a null core result gives a null return

@@ -26,12 +26,12 @@ namespace Agility.Sdk.Services
             // The result starts empty, so the method returns an empty collection, never null, when
             // the core service returns nothing.
             DocumentIdentityCollection result = new DocumentIdentityCollection();
-            Server.Core.Model.Capture.DocumentIdentityCollection documentIds = null;
+            DalsaTix.Core.Model.Capture.DocumentIdentityCollection documentIds = null;
             // The core-model containers are created up front, so an omitted optional argument is
             // sent as an empty collection or default reporting data rather than null.
-            Server.Core.Model.Capture.RuntimeFieldCollection runtimeFolderFieldCollection = new Server.Core.Model.Capture.RuntimeFieldCollection();
-            Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
-            Server.Core.Model.Capture.DocumentDataInputCollection coreDocumentDataInputCollection = new Server.Core.Model.Capture.DocumentDataInputCollection();
+            DalsaTix.Core.Model.Capture.RuntimeFieldCollection runtimeFolderFieldCollection = new DalsaTix.Core.Model.Capture.RuntimeFieldCollection();
+            DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
+            DalsaTix.Core.Model.Capture.DocumentDataInputCollection coreDocumentDataInputCollection = new DalsaTix.Core.Model.Capture.DocumentDataInputCollection();
             try
             {
                 // validation starts
@@ -56,7 +56,7 @@ namespace Agility.Sdk.Services
                         documentData.ConvertCollectionToCoreModel(coreDocumentDataInputCollection);
                     }
 
-                    var parentData = new Server.Core.Model.Capture.CaptureObject { FolderId = parentId };
+                    var parentData = new DalsaTix.Core.Model.Capture.CaptureObject { FolderId = parentId };
                     // The final false and ActivityType.None are fixed for every SDK caller. A null
                     // reply from the core service leaves the result as an empty collection, not
                     // null.
@@ -85,10 +85,10 @@ namespace Agility.Sdk.Services
             DocumentIdentityCollection result = new DocumentIdentityCollection();
             // Defaults created here are what the core service receives when the caller leaves an
             // optional argument null.
-            Server.Core.Model.Capture.RuntimeFieldCollection runtimeFolderFieldCollection = new Server.Core.Model.Capture.RuntimeFieldCollection();
-            Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
-            Server.Core.Model.Capture.DocumentIdentityCollection documentIds = null;
-            Server.Core.Model.Capture.DocumentDataInputCollection coreDocumentDataInputCollection = new Server.Core.Model.Capture.DocumentDataInputCollection();
+            DalsaTix.Core.Model.Capture.RuntimeFieldCollection runtimeFolderFieldCollection = new DalsaTix.Core.Model.Capture.RuntimeFieldCollection();
+            DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
+            DalsaTix.Core.Model.Capture.DocumentIdentityCollection documentIds = null;
+            DalsaTix.Core.Model.Capture.DocumentDataInputCollection coreDocumentDataInputCollection = new DalsaTix.Core.Model.Capture.DocumentDataInputCollection();
             try
             {
                 // validation starts
@@ -111,7 +111,7 @@ namespace Agility.Sdk.Services
                         documentData.ConvertCollectionToCoreModel(coreDocumentDataInputCollection);
                     }
 
-                    var parentData = new Server.Core.Model.Capture.CaptureObject { FolderId = parentId };
+                    var parentData = new DalsaTix.Core.Model.Capture.CaptureObject { FolderId = parentId };
                     string nodeName = string.Empty;
                     // This core overload returns capture objects rather than identities. An empty
                     // node name is passed, so no node name reaches the core service from this
@@ -122,10 +122,10 @@ namespace Agility.Sdk.Services
                         // Only the document and folder ids of each returned capture object are
                         // kept. If the core service returns null, the empty result created above
                         // is returned instead.
-                        documentIds = new Server.Core.Model.Capture.DocumentIdentityCollection();
+                        documentIds = new DalsaTix.Core.Model.Capture.DocumentIdentityCollection();
                         foreach (var captureObject in captureObjects)
                         {
-                            documentIds.Add(new Server.Core.Model.Capture.DocumentIdentity { DocumentId = captureObject.DocumentId, FolderId = captureObject.FolderId });
+                            documentIds.Add(new DalsaTix.Core.Model.Capture.DocumentIdentity { DocumentId = captureObject.DocumentId, FolderId = captureObject.FolderId });
                         }
 
                         result.ConvertFromCoreModel(documentIds);
@@ -144,11 +144,11 @@ namespace Agility.Sdk.Services
         {
             // The method returns null when the core service returns no identity.
             DocumentIdentity result = null;
-            Server.Core.Model.Capture.RuntimeFieldCollection runtimeFieldCollection = new Server.Core.Model.Capture.RuntimeFieldCollection();
-            Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+            DalsaTix.Core.Model.Capture.RuntimeFieldCollection runtimeFieldCollection = new DalsaTix.Core.Model.Capture.RuntimeFieldCollection();
+            DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
             // The pages argument is validated below as non-null and non-empty, so this collection
             // is always filled before the call.
-            Server.Core.Model.Capture.PageDataCollection pageData = new Server.Core.Model.Capture.PageDataCollection();
+            DalsaTix.Core.Model.Capture.PageDataCollection pageData = new DalsaTix.Core.Model.Capture.PageDataCollection();
             try
             {
                 // validation starts
@@ -171,7 +171,7 @@ namespace Agility.Sdk.Services
                         pages.ConvertCollectionToCoreModel(pageData);
                     }
 
-                    var parentData = new Server.Core.Model.Capture.CaptureObject { FolderId = parentId };
+                    var parentData = new DalsaTix.Core.Model.Capture.CaptureObject { FolderId = parentId };
                     // The null argument sits between the runtime fields and the document type id.
                     // This SDK entry point never supplies a value for it.
                     var identity = service.CreateDocumentWithPages(sessionId, reportingDataModel, parentData, runtimeFieldCollection, null, documentTypeId, folderTypeId, ActivityType.None, pageData);
@@ -180,7 +180,7 @@ namespace Agility.Sdk.Services
                         // The core identity is rebuilt from just DocumentId and FolderId before it
                         // is converted, so no other data on the returned object reaches the
                         // client.
-                        var coreIdentity = new Server.Core.Model.Capture.DocumentIdentity { DocumentId = identity.DocumentId, FolderId = identity.FolderId };
+                        var coreIdentity = new DalsaTix.Core.Model.Capture.DocumentIdentity { DocumentId = identity.DocumentId, FolderId = identity.FolderId };
                         result = new DocumentIdentity();
                         result.ConvertFromCoreModel(coreIdentity);
                     }
@@ -200,8 +200,8 @@ namespace Agility.Sdk.Services
             DocumentIdentity result = null;
             // No argument is validated here, so filePath, parentId and the type ids reach the core
             // service as they were given.
-            Server.Core.Model.Capture.RuntimeFieldCollection runtimeRecordFieldCollection = new Server.Core.Model.Capture.RuntimeFieldCollection();
-            Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+            DalsaTix.Core.Model.Capture.RuntimeFieldCollection runtimeRecordFieldCollection = new DalsaTix.Core.Model.Capture.RuntimeFieldCollection();
+            DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
             try
             {
                 using (CoreServiceChannelFactory<ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
@@ -217,13 +217,13 @@ namespace Agility.Sdk.Services
                         reportingDataModel = reportingData.ConvertToCoreModel();
                     }
 
-                    var parentData = new Server.Core.Model.Capture.CaptureObject { FolderId = parentId };
+                    var parentData = new DalsaTix.Core.Model.Capture.CaptureObject { FolderId = parentId };
                     // Only the fields listed here come from the caller. The null arguments and
                     // ActivityType.None are fixed for every SDK call.
                     var identity = service.CreateDocument(sessionId, reportingDataModel, parentData, runtimeRecordFieldCollection, null, filePath, insertIndex, documentTypeId, folderTypeId, ActivityType.None, null, null);
                     if (identity != null)
                     {
-                        var coreIdentity = new Server.Core.Model.Capture.DocumentIdentity { DocumentId = identity.DocumentId, FolderId = identity.FolderId };
+                        var coreIdentity = new DalsaTix.Core.Model.Capture.DocumentIdentity { DocumentId = identity.DocumentId, FolderId = identity.FolderId };
                         result = new DocumentIdentity();
                         result.ConvertFromCoreModel(coreIdentity);
                     }
@@ -242,9 +242,9 @@ namespace Agility.Sdk.Services
             // The method returns null when the core service returns no identity.
             DocumentIdentity result = null;
             // Field properties the caller omits are sent as an empty collection.
-            Server.Core.Model.Capture.FieldPropertiesCollection parentRuntimeFieldPropertyCollection = new Server.Core.Model.Capture.FieldPropertiesCollection();
-            Server.Core.Model.Capture.RuntimeFieldCollection runtimeRecordFieldCollection = new Server.Core.Model.Capture.RuntimeFieldCollection();
-            Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+            DalsaTix.Core.Model.Capture.FieldPropertiesCollection parentRuntimeFieldPropertyCollection = new DalsaTix.Core.Model.Capture.FieldPropertiesCollection();
+            DalsaTix.Core.Model.Capture.RuntimeFieldCollection runtimeRecordFieldCollection = new DalsaTix.Core.Model.Capture.RuntimeFieldCollection();
+            DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
             try
             {
                 using (CoreServiceChannelFactory<ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
@@ -288,9 +288,9 @@ namespace Agility.Sdk.Services
         {
             // The method returns null when the core service returns no identity.
             DocumentIdentity result = null;
-            Server.Core.Model.Capture.DocumentDataInput coreDocumentDataInput = new Server.Core.Model.Capture.DocumentDataInput();
-            Server.Core.Model.Capture.RuntimeFieldCollection runtimeFolderFieldCollection = new Server.Core.Model.Capture.RuntimeFieldCollection();
-            Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+            DalsaTix.Core.Model.Capture.DocumentDataInput coreDocumentDataInput = new DalsaTix.Core.Model.Capture.DocumentDataInput();
+            DalsaTix.Core.Model.Capture.RuntimeFieldCollection runtimeFolderFieldCollection = new DalsaTix.Core.Model.Capture.RuntimeFieldCollection();
+            DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
             try
             {
                 // validation starts
@@ -342,7 +342,7 @@ namespace Agility.Sdk.Services
                 {
                     ICaptureDocumentService service = factory.CreateChannel();
                     // Default reporting data is sent when the caller provides none.
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -367,7 +367,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICaptureDocumentService service = factory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -376,7 +376,7 @@ namespace Agility.Sdk.Services
                     // The last argument is always false here, so this overload never lets the core
                     // service delete online learning documents; DeleteDocument2 passes the
                     // caller's flag instead.
-                    Server.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocument(sessionId, documentId, reportingDataModel, failOnError, false);
+                    DalsaTix.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocument(sessionId, documentId, reportingDataModel, failOnError, false);
 
                     DeletionResult result = new DeletionResult();
                     result.ConvertFromCoreModel(deletionResultModel);
@@ -406,7 +406,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICaptureDocumentService service = factory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -415,7 +415,7 @@ namespace Agility.Sdk.Services
                     // Same call as in DeleteDocument, but the caller's
                     // allowDeleteOnlineLearningDocument value is forwarded in place of the fixed
                     // false.
-                    Server.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocument(sessionId, documentId, reportingDataModel, failOnError, allowDeleteOnlineLearningDocument);
+                    DalsaTix.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocument(sessionId, documentId, reportingDataModel, failOnError, allowDeleteOnlineLearningDocument);
 
                     DeletionResult result = new DeletionResult();
                     result.ConvertFromCoreModel(deletionResultModel);
@@ -446,13 +446,13 @@ namespace Agility.Sdk.Services
                     ICaptureDocumentService service = factory.CreateChannel();
                     // The SDK string collection is copied item by item into the core type.
                     // Duplicates and null entries are copied as they are.
-                    Server.Core.Model.StringCollection docIds = new Server.Core.Model.StringCollection();
+                    DalsaTix.Core.Model.StringCollection docIds = new DalsaTix.Core.Model.StringCollection();
                     foreach (string docId in documentIds)
                     {
                         docIds.Add(docId);
                     }
 
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -460,7 +460,7 @@ namespace Agility.Sdk.Services
 
                     // The last argument is always false here, so online learning documents are
                     // never allowed to be deleted through this overload.
-                    Server.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocuments(sessionId, docIds, reportingDataModel, ignoreError, false);
+                    DalsaTix.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocuments(sessionId, docIds, reportingDataModel, ignoreError, false);
 
                     DeletionResult result = new DeletionResult();
                     result.ConvertFromCoreModel(deletionResultModel);
@@ -489,13 +489,13 @@ namespace Agility.Sdk.Services
                     ICaptureDocumentService service = factory.CreateChannel();
                     // The SDK string collection is copied item by item into the core type, with no
                     // filtering of duplicates or nulls.
-                    Server.Core.Model.StringCollection docIds = new Server.Core.Model.StringCollection();
+                    DalsaTix.Core.Model.StringCollection docIds = new DalsaTix.Core.Model.StringCollection();
                     foreach (string docId in documentIds)
                     {
                         docIds.Add(docId);
                     }
 
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -503,7 +503,7 @@ namespace Agility.Sdk.Services
 
                     // Same call as in DeleteDocuments, but the caller's
                     // allowDeleteOnlineLearningDocument value is forwarded.
-                    Server.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocuments(sessionId, docIds, reportingDataModel, ignoreError, allowDeleteOnlineLearningDocument);
+                    DalsaTix.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocuments(sessionId, docIds, reportingDataModel, ignoreError, allowDeleteOnlineLearningDocument);
 
                     DeletionResult result = new DeletionResult();
                     result.ConvertFromCoreModel(deletionResultModel);
@@ -537,7 +537,7 @@ namespace Agility.Sdk.Services
                     ICaptureDocumentService service = factory.CreateChannel();
                     // The conversion happens inside the using block, after the channel has been
                     // created.
-                    Server.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentityModel = documentTypeIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentityModel = documentTypeIdentity.ConvertToCoreModel();
                     // Reporting data is passed as null, so this overload sends no reporting data.
                     // Use UpdateDocumentType2 when reporting data is needed.
                     service.UpdateDocumentType(sessionId, null, documentId, documentTypeIdentityModel, null);
@@ -563,8 +563,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICaptureDocumentService service = factory.CreateChannel();
-                    Server.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentityModel = documentTypeIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentityModel = documentTypeIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();

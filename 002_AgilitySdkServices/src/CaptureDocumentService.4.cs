@@ -50,13 +50,13 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentity2 = documentTypeIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentity2 = documentTypeIdentity.ConvertToCoreModel();
                     // The classification group is optional; when it is absent, null is passed on
                     // to the core service.
-                    Server.Core.Model.Capture.ClassificationGroupIdentity classificationGroupIdentity1 = classificationGroupIdentity?.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Capture.ClassificationGroupIdentity classificationGroupIdentity1 = classificationGroupIdentity?.ConvertToCoreModel();
                     // A default core ReportingData is created so the core service never receives
                     // null, even when the caller leaves the optional reporting data out.
-                    Server.Core.Model.Capture.ReportingData reportingData2 = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingData2 = new DalsaTix.Core.Model.Capture.ReportingData();
                     // The caller's reporting data replaces the default only when it is supplied.
                     if (null != reportingData)
                     {
@@ -90,7 +90,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentity2 = documentTypeIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentity2 = documentTypeIdentity.ConvertToCoreModel();
                     // Reporting data and classification group are passed as null, and
                     // classificationConfident is always true for this overload; the confidence
                     // level is forwarded without a range check.
@@ -124,7 +124,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentity2 = documentTypeIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentity2 = documentTypeIdentity.ConvertToCoreModel();
                     // This is the same as the shorter overload, except that the caller chooses
                     // classificationConfident and no classification group is sent.
                     coreCaptureDocumentService.UpdateDocumentTypeWithConfidence(sessionId, null, documentId, documentTypeIdentity2, null, confidenceLevel, classificationConfident);
@@ -156,8 +156,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentity2 = documentTypeIdentity.ConvertToCoreModel();
-                   Server.Core.Model.Capture.ReportingData reportingData2 = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentity2 = documentTypeIdentity.ConvertToCoreModel();
+                   DalsaTix.Core.Model.Capture.ReportingData reportingData2 = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (null != reportingData)
                     {
                         reportingData2 = reportingData.ConvertToCoreModel();
@@ -194,10 +194,10 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentity2 = documentTypeIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Capture.DocumentTypeIdentity documentTypeIdentity2 = documentTypeIdentity.ConvertToCoreModel();
                     // The group is optional, and null is forwarded when it is missing.
-                    Server.Core.Model.Capture.ClassificationGroupIdentity classificationGroupIdentity1 = classificationGroupIdentity?.ConvertToCoreModel();
-                   Server.Core.Model.Capture.ReportingData reportingData2 = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ClassificationGroupIdentity classificationGroupIdentity1 = classificationGroupIdentity?.ConvertToCoreModel();
+                   DalsaTix.Core.Model.Capture.ReportingData reportingData2 = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (null != reportingData)
                     {
                         reportingData2 = reportingData.ConvertToCoreModel();
@@ -227,7 +227,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.StringCollection documentIds2 = new Server.Core.Model.StringCollection();
+                    DalsaTix.Core.Model.StringCollection documentIds2 = new DalsaTix.Core.Model.StringCollection();
                     // The ids are copied one by one into the core model's collection type, which
                     // is the type the core contract takes; order and duplicates are kept.
                     foreach (string documentId in documentIds)
@@ -262,7 +262,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingData2 = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingData2 = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (null != reportingData)
                     {
                         reportingData2 = reportingData.ConvertToCoreModel();
@@ -298,8 +298,8 @@ namespace Agility.Sdk.Services
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
                     // A default ReportingData is used when the caller supplies none, as in the
                     // other operations.
-                    Server.Core.Model.Capture.ReportingData reportingData2=  new Server.Core.Model.Capture.ReportingData();
-                    Server.Core.Model.Capture.SplitDocumentInfoCollection splitDocumentInfoCollection2 = new Server.Core.Model.Capture.SplitDocumentInfoCollection();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingData2=  new DalsaTix.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.SplitDocumentInfoCollection splitDocumentInfoCollection2 = new DalsaTix.Core.Model.Capture.SplitDocumentInfoCollection();
                     if (null != reportingData)
                     {
                         reportingData2 = reportingData.ConvertToCoreModel();
@@ -307,7 +307,7 @@ namespace Agility.Sdk.Services
                     // The caller's split entries are converted and copied in their given order,
                     // and the core service uses that order to create the new documents.
                     splitDocumentInfoCollection2.AddRange(splitDocumentInfoCollection.ConvertToCoreModel());
-                    Server.Core.Model.Capture.DocumentIdentityCollection documentIdentityCollection = coreCaptureDocumentService.SplitDocumentAndClassify(sessionId, reportingData2, documentId, splitDocumentInfoCollection2);
+                    DalsaTix.Core.Model.Capture.DocumentIdentityCollection documentIdentityCollection = coreCaptureDocumentService.SplitDocumentAndClassify(sessionId, reportingData2, documentId, splitDocumentInfoCollection2);
                     DocumentIdentityCollection documentIdentityCollection2 = new DocumentIdentityCollection();
                     // A null core result is returned as an empty collection, so callers of this
                     // method never receive null on success.
@@ -368,12 +368,12 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.StringCollection documentIds2 = new Server.Core.Model.StringCollection();
+                    DalsaTix.Core.Model.StringCollection documentIds2 = new DalsaTix.Core.Model.StringCollection();
                     foreach (string documentId in documentIds)
                     {
                         documentIds2.Add(documentId);
                     }
-                    Server.Core.Model.Capture.ReportingData reportingData2 = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingData2 = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (null != reportingData)
                     {
                         reportingData2 = reportingData.ConvertToCoreModel();
@@ -404,12 +404,12 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.StringCollection documentIds2 = new Server.Core.Model.StringCollection();
+                    DalsaTix.Core.Model.StringCollection documentIds2 = new DalsaTix.Core.Model.StringCollection();
                     foreach (string documentId in documentIds)
                     {
                         documentIds2.Add(documentId);
                     }
-                    Server.Core.Model.Capture.ReportingData reportingData2 = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingData2 = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (null != reportingData)
                     {
                         reportingData2 = reportingData.ConvertToCoreModel();
@@ -446,7 +446,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.StringCollection fieldNames2 = new Server.Core.Model.StringCollection();
+                    DalsaTix.Core.Model.StringCollection fieldNames2 = new DalsaTix.Core.Model.StringCollection();
                     // A null field list is passed on as an empty core collection rather than as
                     // null, so the core service always receives a collection.
                     if (null != fieldNames)
@@ -458,7 +458,7 @@ namespace Agility.Sdk.Services
                     }
                     // The short is cast straight to the core enumeration without a range check, so
                     // any numeric value the caller sends reaches the core service unchanged.
-                    Server.Core.Model.Enumerations.CopyDocumentOptions copyDocumentOptions2 = (Server.Core.Model.Enumerations.CopyDocumentOptions)copyDocumentOptions;
+                    DalsaTix.Core.Model.Enumerations.CopyDocumentOptions copyDocumentOptions2 = (DalsaTix.Core.Model.Enumerations.CopyDocumentOptions)copyDocumentOptions;
                     return coreCaptureDocumentService.CopyDocument(sessionId, sourceDocumentId, targetDocumentId, fieldNames2, copyDocumentOptions2);
                 }
             }
@@ -522,7 +522,7 @@ namespace Agility.Sdk.Services
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
                     // The ascending flag applies to every sort level, because only one flag is
                     // passed on.
-                    Server.Core.Model.Capture.DocumentSortResult documentSortResult = coreCaptureDocumentService.GetDocumentsInOrder(sessionId, folderId, field1NameForSort, field2NameForSort, field3NameForSort, ascending);
+                    DalsaTix.Core.Model.Capture.DocumentSortResult documentSortResult = coreCaptureDocumentService.GetDocumentsInOrder(sessionId, folderId, field1NameForSort, field2NameForSort, field3NameForSort, ascending);
                     // The result is converted only when the core returns one, so null passes
                     // straight back to the caller instead of becoming an empty result.
                     if (null != documentSortResult)
@@ -556,7 +556,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.StringCollection documentIds2 = new Server.Core.Model.StringCollection();
+                    DalsaTix.Core.Model.StringCollection documentIds2 = new DalsaTix.Core.Model.StringCollection();
                     foreach (string documentId in documentIds)
                     {
                         documentIds2.Add(documentId);
@@ -616,7 +616,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingData2 = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingData2 = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (null != reportingData)
                     {
                         reportingData2 = reportingData.ConvertToCoreModel();
@@ -657,14 +657,14 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingData2 = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingData2 = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (null != reportingData)
                     {
                         reportingData2 = reportingData.ConvertToCoreModel();
                     }
                     // The names array is passed through as it is, and the core result is then
                     // copied into the SDK collection type.
-                    Server.Core.Model.StringCollection textExtensions = coreCaptureDocumentService.GetTextExtensions(sessionId, reportingData2, documentId, names);
+                    DalsaTix.Core.Model.StringCollection textExtensions = coreCaptureDocumentService.GetTextExtensions(sessionId, reportingData2, documentId, names);
                     StringCollection stringsToReturn = new StringCollection();
                     foreach (string r in textExtensions)
                     {
@@ -699,7 +699,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingData2 = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingData2 = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (null != reportingData)
                     {
                         reportingData2 = reportingData.ConvertToCoreModel();
@@ -731,7 +731,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingData2 = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingData2 = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (null != reportingData)
                     {
                         reportingData2 = reportingData.ConvertToCoreModel();
@@ -770,7 +770,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICoreCaptureDocumentService> coreCaptureDocumentServiceFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     ICoreCaptureDocumentService coreCaptureDocumentService = coreCaptureDocumentServiceFactory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingData2 = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingData2 = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (null != reportingData)
                     {
                         reportingData2 = reportingData.ConvertToCoreModel();

@@ -17,8 +17,7 @@ namespace Agility.Sdk.Services
 	/// <summary>
 	/// This class represents the CaptureDocument service.
 	/// </summary>
-	[AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed),
-	SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
+	[SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
 		Justification = "Class need to have more methods")]
 	public partial class CaptureDocumentService : DefaultSdkServiceBehavior, Agility.Sdk.Model.Interfaces.Services.ICaptureDocumentService
 	{

@@ -57,16 +57,16 @@ namespace Agility.Sdk.Services
 
                 // The factory is disposed when the using block exits, including when the core call
                 // throws.
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     // A new channel is created for this single call and is not reused by other
                     // methods.
-                    Server.Core.Model.Capture.WordCollection resultModel = factory.CreateChannel().GetAllMaskedWords(sessionId, documentId, pageIndex);
+                    DalsaTix.Core.Model.Capture.WordCollection resultModel = factory.CreateChannel().GetAllMaskedWords(sessionId, documentId, pageIndex);
                     // Each core word is copied into a new SDK word, so the returned collection
                     // does not share items with the core result.
                     WordCollection result = new WordCollection();
                     // An empty core result produces an empty collection rather than null.
-                    foreach (Server.Core.Model.Capture.Word item in resultModel)
+                    foreach (DalsaTix.Core.Model.Capture.Word item in resultModel)
                     {
                         result.Add(new Model.Capture.Word
                         {
@@ -128,14 +128,14 @@ namespace Agility.Sdk.Services
                 // Zero is a valid page index; only negatives fail.
                 ArgumentValidator.ValidateNumberForNegative("pageIndex", pageIndex);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Capture.PageMaskCollection resultModel = factory.CreateChannel().GetAllPageMasks(sessionId, documentId, pageIndex);
+                    DalsaTix.Core.Model.Capture.PageMaskCollection resultModel = factory.CreateChannel().GetAllPageMasks(sessionId, documentId, pageIndex);
 
                     // The masks are copied field by field into SDK models; an empty core result
                     // gives an empty collection.
                     PageMaskCollection result = new PageMaskCollection();
-                    foreach (Server.Core.Model.Capture.PageMask item in resultModel)
+                    foreach (DalsaTix.Core.Model.Capture.PageMask item in resultModel)
                     {
                         result.Add(new PageMask
                         {
@@ -200,7 +200,7 @@ namespace Agility.Sdk.Services
                 // renditionNumber must be at least 1, so 0 or a negative value fails before any
                 // channel is opened.
                 ArgumentValidator.ValidateCountGreaterThanZero("renditionNumber", renditionNumber);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     // The boolean from the core service is returned as is, with no model
                     // conversion.
@@ -263,7 +263,7 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", documentId);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("pageId", pageId);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     var pageRenditionSummary = factory.CreateChannel().GetPageRenditionImageSummary(sessionId, documentId, pageId, renditionNumber);
                     // The core summary is copied into the SDK model by its own conversion method
@@ -331,13 +331,13 @@ namespace Agility.Sdk.Services
                 // Only the four quarter-turn angles pass; any other value, including negatives or
                 // 360, is rejected before the core service is contacted.
                 ArgumentValidator.ValidateAgainstPossibleValues("rotationAngle", rotationAngle, new short[] { 0, 90, 180, 270 });
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService service = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService service = factory.CreateChannel();
                     // A default core reporting model is sent when the caller passes null, so the
                     // core call never receives a null reporting argument.
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
-                    Server.Core.Model.Capture.PageIndexCollection pageIndexesModel = new Server.Core.Model.Capture.PageIndexCollection();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.PageIndexCollection pageIndexesModel = new DalsaTix.Core.Model.Capture.PageIndexCollection();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -410,11 +410,11 @@ namespace Agility.Sdk.Services
                 // renditionNumber must be at least 1; a value of 0 is rejected here and does not
                 // reach the core service.
                 ArgumentValidator.ValidateCountGreaterThanZero("renditionNumber", renditionNumber);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService service = factory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
-                    Server.Core.Model.Capture.PageIndexCollection pageIndexesModel = new Server.Core.Model.Capture.PageIndexCollection();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService service = factory.CreateChannel();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.PageIndexCollection pageIndexesModel = new DalsaTix.Core.Model.Capture.PageIndexCollection();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -459,7 +459,7 @@ namespace Agility.Sdk.Services
                 // Only null is rejected; the identity's contents are left to the core service
                 // after conversion.
                 ArgumentValidator.ValidateForNotNull("documentTypeIdentity", documentTypeIdentity);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
                     // The byte array from the core service is returned directly without copying.
                     return factory.CreateChannel().GetDocumentTypeImage(sessionId, documentTypeIdentity.ConvertToCoreModel());
@@ -505,12 +505,12 @@ namespace Agility.Sdk.Services
                 // folderStatus and message are not checked here and go to the core service
                 // unchanged.
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
                     // A default reporting model replaces a null reportingData so the core call
                     // gets a non-null argument.
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -559,10 +559,10 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -570,8 +570,8 @@ namespace Agility.Sdk.Services
 
                     // The folder is looked up through a capture object that carries only the
                     // folder id.
-                    Server.Core.Model.Capture.CaptureObject captureObject = new Server.Core.Model.Capture.CaptureObject { FolderId = folderId };
-                    Server.Core.Model.Capture.Folder result = channel.GetFolder(sessionId, reportingDataModel, captureObject);
+                    DalsaTix.Core.Model.Capture.CaptureObject captureObject = new DalsaTix.Core.Model.Capture.CaptureObject { FolderId = folderId };
+                    DalsaTix.Core.Model.Capture.Folder result = channel.GetFolder(sessionId, reportingDataModel, captureObject);
                     // A null core result is passed back as null instead of being converted.
                     if (result != null)
                     {
@@ -625,17 +625,17 @@ namespace Agility.Sdk.Services
                 // service.
                 ArgumentValidator.ValidateForNotNull("folderSearchCriteria", folderSearchCriteria);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Capture.FolderSearchCriteria folderSearchCriteriaModel = folderSearchCriteria.ConvertToCoreModel();
-                    Server.Core.Model.Capture.FolderCollection result = channel.SearchFolders(sessionId, reportingDataModel, folderSearchCriteriaModel);
+                    DalsaTix.Core.Model.Capture.FolderSearchCriteria folderSearchCriteriaModel = folderSearchCriteria.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Capture.FolderCollection result = channel.SearchFolders(sessionId, reportingDataModel, folderSearchCriteriaModel);
                     // Conversion is skipped for a null result, so null is returned to the caller.
                     if (result != null)
                     {
@@ -688,21 +688,21 @@ namespace Agility.Sdk.Services
             {
                 // An empty collection is sent when runtimeFields is null, so the core service
                 // never receives a null runtime field list.
-                Server.Core.Model.Capture.RuntimeFieldCollection runtimeFieldsModel = new Server.Core.Model.Capture.RuntimeFieldCollection();
+                DalsaTix.Core.Model.Capture.RuntimeFieldCollection runtimeFieldsModel = new DalsaTix.Core.Model.Capture.RuntimeFieldCollection();
                 // Stays null when no folder type identity is given, so the core service receives
                 // null for it, whereas the category below falls back to an empty instance.
-                Server.Core.Model.Capture.FolderTypeIdentity folderTypeIdentityModel = null;
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                DalsaTix.Core.Model.Capture.FolderTypeIdentity folderTypeIdentityModel = null;
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
                     if (runtimeFields != null)
                     {
                         runtimeFields.ConvertCollectionToCoreModel(runtimeFieldsModel);
                     }
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     // An empty category identity is sent when folderTypeCategory is null, so the
                     // core call always receives a non-null category.
-                    Server.Core.Model.Categories.CategoryIdentity folderTypeCategoryModel = new Server.Core.Model.Categories.CategoryIdentity();
+                    DalsaTix.Core.Model.Categories.CategoryIdentity folderTypeCategoryModel = new DalsaTix.Core.Model.Categories.CategoryIdentity();
 
                     if (reportingData != null)
                     {
@@ -714,7 +714,7 @@ namespace Agility.Sdk.Services
                     }
                     if (folderTypeIdentity != null)
                     {
-                        folderTypeIdentityModel = new Server.Core.Model.Capture.FolderTypeIdentity();
+                        folderTypeIdentityModel = new DalsaTix.Core.Model.Capture.FolderTypeIdentity();
                         folderTypeIdentityModel = folderTypeIdentity.ConvertToCoreModel();
                     }
 
@@ -767,10 +767,10 @@ namespace Agility.Sdk.Services
                 // This validation sits inside the try, so with failOnError false a blank folderId
                 // is reported through DeletionResult.
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -785,7 +785,7 @@ namespace Agility.Sdk.Services
                     // The last argument is fixed to false, so this overload never asks the core
                     // service to allow deleting an online learning folder; DeleteFolder2 passes
                     // the caller's choice instead.
-                    Server.Core.Model.Capture.DeletionResult resultModel = channel.DeleteFolder(sessionId, folderId, reportingDataModel, failOnError, false);
+                    DalsaTix.Core.Model.Capture.DeletionResult resultModel = channel.DeleteFolder(sessionId, folderId, reportingDataModel, failOnError, false);
                     DeletionResult result = new DeletionResult();
                     // The core deletion result is converted into a new SDK result even on success.
                     result.ConvertFromCoreModel(resultModel);
@@ -843,10 +843,10 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -859,7 +859,7 @@ namespace Agility.Sdk.Services
                     }
                     // failOnError is forwarded to the core service as well as used locally, and
                     // allowDeleteOnlineLearningFolder is passed through unchanged.
-                    Server.Core.Model.Capture.DeletionResult resultModel = channel.DeleteFolder(sessionId, folderId, reportingDataModel, failOnError, allowDeleteOnlineLearningFolder);
+                    DalsaTix.Core.Model.Capture.DeletionResult resultModel = channel.DeleteFolder(sessionId, folderId, reportingDataModel, failOnError, allowDeleteOnlineLearningFolder);
                     DeletionResult result = new DeletionResult();
                     result.ConvertFromCoreModel(resultModel);
                     return result;
@@ -917,10 +917,10 @@ namespace Agility.Sdk.Services
                 // service, which decides whether it is accepted.
                 ArgumentValidator.ValidateNumberForNegative("index", index);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -972,10 +972,10 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
                 ArgumentValidator.ValidateNumberForNegative("index", index);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -1033,11 +1033,11 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("toFolderId", toFolderId);
                 // insertIndex 0 is accepted; only negative positions are rejected.
                 ArgumentValidator.ValidateNumberForNegative("insertIndex", insertIndex);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
 
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -1095,11 +1095,11 @@ namespace Agility.Sdk.Services
                 // data only has to be non-null; an empty array is passed through to the core
                 // service.
                 ArgumentValidator.ValidateForNotNull("data", data);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
 
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -1153,11 +1153,11 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("name", name);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
 
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -1213,11 +1213,11 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("name", name);
                 // text only has to be non-null, so an empty string is forwarded and saved.
                 ArgumentValidator.ValidateForNotNull("text", text);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
 
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();
@@ -1270,11 +1270,11 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("name", name);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService> factory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService channel = factory.CreateChannel();
 
-                    Server.Core.Model.Capture.ReportingData reportingDataModel = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData reportingDataModel = new DalsaTix.Core.Model.Capture.ReportingData();
                     if (reportingData != null)
                     {
                         reportingDataModel = reportingData.ConvertToCoreModel();

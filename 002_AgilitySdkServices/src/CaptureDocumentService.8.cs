@@ -343,7 +343,7 @@ namespace Agility.Sdk.Services
                 {
                     // A unique path is requested so that an existing file with the same name is
                     // not reused; FileMode.Create would truncate it otherwise.
-                    string fullFilePath = Server.Common.Utilities.FileAccessor.GetUniqueFullFilePath(fileLocation, coreExportZip.FilePath);
+                    string fullFilePath = DalsaTix.Common.Utilities.FileAccessor.GetUniqueFullFilePath(fileLocation, coreExportZip.FilePath);
                     using (var fileStream = new FileStream(fullFilePath, FileMode.Create, FileAccess.Write))
                     {
                         // The whole byte array is written in one call, so the full archive is held

@@ -85,7 +85,7 @@ namespace Agility.Sdk.Services
         /// </summary>
         public DataSet GetDocumentTableFieldValue(string sessionId, ReportingData reportingData, string documentId, TableFieldIdentity tableFieldIdentity)
         {
-            Server.Core.Model.Capture.TableFieldIdentity serverModelTableFieldIdentity = null;
+            DalsaTix.Core.Model.Capture.TableFieldIdentity serverModelTableFieldIdentity = null;
             try
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", documentId);
@@ -102,7 +102,7 @@ namespace Agility.Sdk.Services
                         serverModelTableFieldIdentity = tableFieldIdentity.ConvertToCoreModel();
                     }
 
-                    var coreReportingData = new Server.Core.Model.Capture.ReportingData();
+                    var coreReportingData = new DalsaTix.Core.Model.Capture.ReportingData();
 
                     if (reportingData != null)
                     {
@@ -142,7 +142,7 @@ namespace Agility.Sdk.Services
                 {
                     var coreDocumentService = factory.CreateChannel();
 
-                    var coreReportingData = new Server.Core.Model.Capture.ReportingData();
+                    var coreReportingData = new DalsaTix.Core.Model.Capture.ReportingData();
 
                     if (reportingData != null)
                     {
@@ -180,7 +180,7 @@ namespace Agility.Sdk.Services
                 {
                     var coreDocumentService = factory.CreateChannel();
 
-                    var coreReportingData = new Server.Core.Model.Capture.ReportingData();
+                    var coreReportingData = new DalsaTix.Core.Model.Capture.ReportingData();
 
                     if (reportingData != null)
                     {
@@ -222,7 +222,7 @@ namespace Agility.Sdk.Services
                     // Fills the core row index collection in place from the SDK collection.
                     rowIndexes.ConvertCollectionToCoreModel(coreRowIndexes);
 
-                    Server.Core.Model.Capture.ReportingData coreReportingData = new Server.Core.Model.Capture.ReportingData();
+                    DalsaTix.Core.Model.Capture.ReportingData coreReportingData = new DalsaTix.Core.Model.Capture.ReportingData();
 
                     if (reportingData != null)
                     {
@@ -254,7 +254,7 @@ namespace Agility.Sdk.Services
                 {
                     var coreDocumentService = factory.CreateChannel();
 
-                    var coreReportingData = new Server.Core.Model.Capture.ReportingData();
+                    var coreReportingData = new DalsaTix.Core.Model.Capture.ReportingData();
 
                     if (reportingData != null)
                     {
@@ -279,7 +279,7 @@ namespace Agility.Sdk.Services
         /// </summary>
         public void SetDocumentFieldStatus(string sessionId, ReportingData reportingData, string documentId, RuntimeFieldIdentity fieldIdentity, short documentFieldStatus, string message, object fieldValue)
         {
-            Server.Core.Model.Capture.RuntimeFieldIdentity coreRuntimeFieldIdentity = null;
+            DalsaTix.Core.Model.Capture.RuntimeFieldIdentity coreRuntimeFieldIdentity = null;
             try
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", documentId);
@@ -397,7 +397,7 @@ namespace Agility.Sdk.Services
         /// </summary>
         public void SetFolderFieldStatus(string sessionId, ReportingData reportingData, string folderId, RuntimeFieldIdentity fieldIdentity, short folderFieldStatus, string message, object fieldValue)
         {
-            Server.Core.Model.Capture.RuntimeFieldIdentity coreRuntimeFieldIdentity = null;
+            DalsaTix.Core.Model.Capture.RuntimeFieldIdentity coreRuntimeFieldIdentity = null;
             try
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);

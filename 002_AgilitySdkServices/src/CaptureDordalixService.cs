@@ -36,9 +36,9 @@ namespace Agility.Sdk.Services
         /// <returns>FieldValidationResultCollection</returns>
         public FieldValidationResultCollection SaveChanges(string sessionId, CommonInfo commonInfo, DordalixSaveChangesInputs inputs)
         {
-            Server.Core.Model.Capture.CommonInfo coreCommonInfo = new Server.Core.Model.Capture.CommonInfo();
-            Server.Core.Model.Capture.DordalixSaveChangesInputs coreDordalixSaveChangesInputs = new Server.Core.Model.Capture.DordalixSaveChangesInputs();
-            Server.Core.Model.Capture.Validation.FieldValidationResultCollection coreFieldValidationResultCollection = new Server.Core.Model.Capture.Validation.FieldValidationResultCollection();
+            DalsaTix.Core.Model.Capture.CommonInfo coreCommonInfo = new DalsaTix.Core.Model.Capture.CommonInfo();
+            DalsaTix.Core.Model.Capture.DordalixSaveChangesInputs coreDordalixSaveChangesInputs = new DalsaTix.Core.Model.Capture.DordalixSaveChangesInputs();
+            DalsaTix.Core.Model.Capture.Validation.FieldValidationResultCollection coreFieldValidationResultCollection = new DalsaTix.Core.Model.Capture.Validation.FieldValidationResultCollection();
             FieldValidationResultCollection fieldValidationResultCollection = null;
 
             try
@@ -85,8 +85,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICaptureDordalixService> commServiceChannelFactory = CoreServicesCommunicator.CreateCoreCaptureDordalixServiceChannelFactory())
                 {
                     ICaptureDordalixService communicatorClient = commServiceChannelFactory.CreateChannel();
-                    Server.Core.Model.Capture.DordalixScanCreateNewJobInputs coreInputs = dordalixCreateNewJobInputs.ConvertToCoreModel();
-                    Server.Core.Model.Capture.DordalixScanCreateNewJobOutputs coreDordalixScanCreateNewJobOutputs = null;
+                    DalsaTix.Core.Model.Capture.DordalixScanCreateNewJobInputs coreInputs = dordalixCreateNewJobInputs.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Capture.DordalixScanCreateNewJobOutputs coreDordalixScanCreateNewJobOutputs = null;
 
                     coreDordalixScanCreateNewJobOutputs = communicatorClient.ScanCreateNewJob(sessionId, coreInputs);
 
@@ -122,17 +122,17 @@ namespace Agility.Sdk.Services
 
                 using (CoreServiceChannelFactory<ICaptureDordalixService> commServiceChannelFactory = CoreServicesCommunicator.CreateCoreCaptureDordalixServiceChannelFactory())
                 {
-                    Server.Core.Model.Capture.Scanning.ScanVrsProfile coreScanVrsProfile = null;
+                    DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfile coreScanVrsProfile = null;
                     if (scanVrsProfile != null)
                     {
                         coreScanVrsProfile = scanVrsProfile.ConvertToCoreModel();
                     }
-                    Server.Core.Model.Capture.Separation.SeparationProfile coreSeparationProfile = null;
+                    DalsaTix.Core.Model.Capture.Separation.SeparationProfile coreSeparationProfile = null;
                     if (separationProfile != null)
                     {
                         coreSeparationProfile = separationProfile.ConvertToCoreModel();
                     }
-                    Server.Core.Model.Capture.ClassificationGroupIdentity coreClassificationGroupIdentity = null;
+                    DalsaTix.Core.Model.Capture.ClassificationGroupIdentity coreClassificationGroupIdentity = null;
                     if (classificationGroupIdentity != null)
                     {
                         coreClassificationGroupIdentity = classificationGroupIdentity.ConvertToCoreModel();
@@ -167,7 +167,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IUserService> commServiceChannelFactory = CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
                     IUserService communicatorClient = commServiceChannelFactory.CreateChannel();
-                    bool isValidSession = communicatorClient.ValidateSession(sessionId, false, Server.Core.Model.Enumerations.AclType.View, Server.Core.Model.Enumerations.PermissionType.Read, Server.Core.Model.Enumerations.LogOnProtocol.Internal, false).IsValid;
+                    bool isValidSession = communicatorClient.ValidateSession(sessionId, false, DalsaTix.Core.Model.Enumerations.AclType.View, DalsaTix.Core.Model.Enumerations.PermissionType.Read, DalsaTix.Core.Model.Enumerations.LogOnProtocol.Internal, false).IsValid;
 
                     if (!isValidSession)
                     {

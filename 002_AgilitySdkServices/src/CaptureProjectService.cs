@@ -27,7 +27,7 @@ namespace Agility.Sdk.Services
         public VersionCollection GetProjectVersions(string sessionId, ProjectIdentity projectIdentity)
         {
             VersionCollection sdkVersionCollection = null;
-            Server.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
+            DalsaTix.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
 
             try
             {
@@ -43,7 +43,7 @@ namespace Agility.Sdk.Services
                         coreProjectIdentity = projectIdentity.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Capture.VersionCollection coreVersionCollection = communicatorClient.GetProjectVersions(sessionId, coreProjectIdentity);
+                    DalsaTix.Core.Model.Capture.VersionCollection coreVersionCollection = communicatorClient.GetProjectVersions(sessionId, coreProjectIdentity);
 
                     if (coreVersionCollection != null)
                     {
@@ -70,7 +70,7 @@ namespace Agility.Sdk.Services
         /// <param name="projectData">Data for project</param>
         public void SaveCaptureProject(ProjectData projectData)
         {
-            Server.Core.Model.Capture.ProjectData coreProjectData = null;
+            DalsaTix.Core.Model.Capture.ProjectData coreProjectData = null;
 
             try
             {
@@ -99,7 +99,7 @@ namespace Agility.Sdk.Services
         /// <param name="projectIdentity">This is Identification details for Project</param>
         public void LockProject(string sessionId, ProjectIdentity projectIdentity)
         {
-            Server.Core.Model.Capture.Projects.ProjectIdentity coreProjIdentity = null;
+            DalsaTix.Core.Model.Capture.Projects.ProjectIdentity coreProjIdentity = null;
 
             try
             {
@@ -127,7 +127,7 @@ namespace Agility.Sdk.Services
         /// <param name="projectIdentity">THis is Identification details for Project</param>
         public void UnlockProject(string sessionId, ProjectIdentity projectIdentity)
         {
-            Server.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
+            DalsaTix.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
             try
             {
                 ArgumentValidator.ValidateForNotNull("projectIdentity", projectIdentity);
@@ -154,7 +154,7 @@ namespace Agility.Sdk.Services
         /// <param name="projectIdentity">This is Identification details for Project</param>
         public void ForceUnlockProject(string sessionId, ProjectIdentity projectIdentity)
         {
-            Server.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
+            DalsaTix.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
 
             try
             {
@@ -183,7 +183,7 @@ namespace Agility.Sdk.Services
         /// <param name="deletePreviousVersions">Determine whether the previous versions of project have to be deleted or not</param>
         public void DeleteProject(string sessionId, ProjectIdentity projectIdentity, bool deletePreviousVersions)
         {
-            Server.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
+            DalsaTix.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
 
             try
             {
@@ -213,7 +213,7 @@ namespace Agility.Sdk.Services
         public Stream GetProjectFolderZip(string sessionId, ProjectIdentity projectIdentity)
         {
             Stream pProjectStream = null;
-            Server.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
+            DalsaTix.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
 
             try
             {
@@ -249,7 +249,7 @@ namespace Agility.Sdk.Services
         public ProjectDefinition GetCaptureProject(string sessionId, ProjectIdentity projectIdentity)
         {
             ProjectDefinition sdkProjectDefinition = null;
-            Server.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
+            DalsaTix.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
 
             try
             {
@@ -265,7 +265,7 @@ namespace Agility.Sdk.Services
                         coreProjectIdentity = projectIdentity.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Capture.Projects.ProjectDefinition coreProjectDefinition = communicatorClient.GetProject(sessionId, coreProjectIdentity);
+                    DalsaTix.Core.Model.Capture.Projects.ProjectDefinition coreProjectDefinition = communicatorClient.GetProject(sessionId, coreProjectIdentity);
 
                     if (coreProjectDefinition != null)
                     {
@@ -291,7 +291,7 @@ namespace Agility.Sdk.Services
         public ProjectInfo GetProjectInformation(string sessionId, ProjectIdentity projectIdentity)
         {
             ProjectInfo sdkProjectInfo = null;
-            Server.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
+            DalsaTix.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
 
             try
             {
@@ -307,7 +307,7 @@ namespace Agility.Sdk.Services
                         coreProjectIdentity = projectIdentity.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Capture.Projects.ProjectInfo coreProjectInfo = communicatorClient.GetProjectInformation(sessionId, coreProjectIdentity);
+                    DalsaTix.Core.Model.Capture.Projects.ProjectInfo coreProjectInfo = communicatorClient.GetProjectInformation(sessionId, coreProjectIdentity);
 
                     if (coreProjectInfo != null)
                     {
@@ -340,7 +340,7 @@ namespace Agility.Sdk.Services
                 {
                     ICaptureProjectService communicatorClient = commServiceChannelFactory.CreateChannel();
 
-                    Server.Core.Model.Capture.Projects.ProjectInfoCollection coreProjectInfoCollection = communicatorClient.GetProjectInformationCollection(sessionId, getProjectDetails);
+                    DalsaTix.Core.Model.Capture.Projects.ProjectInfoCollection coreProjectInfoCollection = communicatorClient.GetProjectInformationCollection(sessionId, getProjectDetails);
 
                     if (coreProjectInfoCollection != null)
                     {
@@ -366,7 +366,7 @@ namespace Agility.Sdk.Services
         public DocumentGroupIdentity GetDocumentGroupIdentity(string sessionId, DocumentTypeIdentity documentTypeIdentity)
         {
             DocumentGroupIdentity sdkDocumentGroupIdentity = null;
-            Server.Core.Model.Capture.DocumentTypeIdentity coreDocumentTypeIdentity = null;
+            DalsaTix.Core.Model.Capture.DocumentTypeIdentity coreDocumentTypeIdentity = null;
 
             try
             {
@@ -382,7 +382,7 @@ namespace Agility.Sdk.Services
                         coreDocumentTypeIdentity = documentTypeIdentity.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Capture.DocumentGroupIdentity coreDocumentGroupIdentity = communicatorClient.GetDocumentGroupIdentity(sessionId, coreDocumentTypeIdentity);
+                    DalsaTix.Core.Model.Capture.DocumentGroupIdentity coreDocumentGroupIdentity = communicatorClient.GetDocumentGroupIdentity(sessionId, coreDocumentTypeIdentity);
 
                     if (coreDocumentGroupIdentity != null)
                     {
@@ -410,7 +410,7 @@ namespace Agility.Sdk.Services
         public DocumentTypeIdentity GetDocumentTypeIdentity(string sessionId, ClassificationGroupIdentity classificationGroupIdentity, string documentClassName)
         {
             DocumentTypeIdentity sdkDocumentTypeIdentity = null;
-            Server.Core.Model.Capture.ClassificationGroupIdentity coreClassificationGroupIdentity = null;
+            DalsaTix.Core.Model.Capture.ClassificationGroupIdentity coreClassificationGroupIdentity = null;
 
             try
             {
@@ -426,7 +426,7 @@ namespace Agility.Sdk.Services
                         coreClassificationGroupIdentity = classificationGroupIdentity.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Capture.DocumentTypeIdentity coreDocumentTypeIdentity = communicatorClient.GetDocumentTypeIdentity(sessionId, coreClassificationGroupIdentity, documentClassName);
+                    DalsaTix.Core.Model.Capture.DocumentTypeIdentity coreDocumentTypeIdentity = communicatorClient.GetDocumentTypeIdentity(sessionId, coreClassificationGroupIdentity, documentClassName);
 
                     if (coreDocumentTypeIdentity != null)
                     {
@@ -457,7 +457,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICaptureProjectService> commServiceChannelFactory = CoreServicesCommunicator.CreateCoreCaptureProjectServiceStreamingChannelFactory())
                 {
                     ICaptureProjectService communicatorClient = commServiceChannelFactory.CreateChannel();
-                    Server.Core.Model.Capture.TrainingSetData coreTrainingSetData = trainingSetData.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Capture.TrainingSetData coreTrainingSetData = trainingSetData.ConvertToCoreModel();
                     communicatorClient.SaveTrainingSets(coreTrainingSetData);
                 }
             }
@@ -480,7 +480,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<ICaptureProjectService> commServiceChannelFactory = CoreServicesCommunicator.CreateCoreCaptureProjectServiceStreamingChannelFactory())
                 {
                     ICaptureProjectService communicatorClient = commServiceChannelFactory.CreateChannel();
-                    Server.Core.Model.Capture.BenchmarkSetData coreTrainingSetData = benchmarkSetData.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Capture.BenchmarkSetData coreTrainingSetData = benchmarkSetData.ConvertToCoreModel();
                     communicatorClient.SaveBenchmarkSet(coreTrainingSetData);
                 }
             }
@@ -499,7 +499,7 @@ namespace Agility.Sdk.Services
         public Stream GetTrainingSets(string sessionId, ProjectIdentity projectIdentity)
         {
             Stream projectTrainingSets = null;
-            Server.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
+            DalsaTix.Core.Model.Capture.Projects.ProjectIdentity coreProjectIdentity = null;
 
             try
             {
@@ -538,7 +538,7 @@ namespace Agility.Sdk.Services
                 {
                     ICaptureProjectService communicatorClient = commServiceChannelFactory.CreateChannel();
 
-                    Server.Core.Model.Capture.Projects.ProjectIdentityCollection coreProjectIdentityCollection = communicatorClient.GetProjectsWithOnlineLearningEnabled(sessionId);
+                    DalsaTix.Core.Model.Capture.Projects.ProjectIdentityCollection coreProjectIdentityCollection = communicatorClient.GetProjectsWithOnlineLearningEnabled(sessionId);
 
                     if (coreProjectIdentityCollection != null)
                     {

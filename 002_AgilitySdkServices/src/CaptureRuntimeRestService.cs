@@ -42,7 +42,7 @@ namespace Agility.Sdk.Services
             {
                 // Each call creates its own channel factory and disposes it when the call ends, so
                 // channels are never shared between requests.
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     factory.CreateChannel().SavePageImageMapping(originalImageRendition, json);
                 }
@@ -59,7 +59,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     factory.CreateChannel().RemoveSessionOrphans(sessionId);
                 }
@@ -75,7 +75,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().ReplacePage(documentId, page, replaceIndex);
                 }
@@ -93,7 +93,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().SynchronizeFolderAfterReplacePages(folder, documentId, pagesIndexesToDelete);
                 }
@@ -109,7 +109,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().ResumeBatch(oldBatchId);
                 }
@@ -126,7 +126,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().SaveFolderHierarchy(folder);
                 }
@@ -141,7 +141,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().SavePageImages(base64Image, base64Thumbnail, base64OriginalImage, mimeType);
                 }
@@ -158,7 +158,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().ApplyPermanentRedactions(docId, redactions);
                 }
@@ -176,7 +176,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     factory.CreateChannel().StoreChunk(chunkGroupId, chunkIndex, data, offset, length);
                 }
@@ -195,7 +195,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().MergeChunks(chunkGroupId, mimeType);
                 }
@@ -211,7 +211,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().StoreBinaryData(data, mimeType, offset, length);
                 }
@@ -227,7 +227,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     factory.CreateChannel().SaveBinaryMappings(objectId, isFolder, json, originalImageRendition);
                 }
@@ -243,7 +243,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().SaveBase64Data(base64Data, mimeType, isDocumentSourceFile);
                 }
@@ -260,7 +260,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     factory.CreateChannel().SaveBase64Chunk(imageId, chunkIndex, base64Chunk);                   
                 }
@@ -276,7 +276,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().CommitImageChunks(imageId, mimeType);
                 }
@@ -292,7 +292,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().GetPageImageSnippetAsBase64(documentId, pageId, renditionName, snippetX, snippetY, snippetWidth, snippetHeight);
                 }
@@ -309,7 +309,7 @@ namespace Agility.Sdk.Services
         {
             try
             {                
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().GetDocument(docId);
                 }
@@ -352,12 +352,12 @@ namespace Agility.Sdk.Services
                 Guid instanceIdGuid = Guid.Parse(activityInstanceId);
                 CaptureContextData.InstantiateFromRequest(instanceIdGuid);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     // The tiff file name uses the decrypted id, and the core service is called
                     // with that same decrypted id.
                     string innerDocId = SymmetricEncryptionHelper.DecryptWithBatchId(documentId, CaptureContextData.Current.BatchId);
-                    Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService channel = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService channel = factory.CreateChannel();
 
                     // The response headers are set before the core call runs, so they are already
                     // in place if that call fails and the fault is returned instead.
@@ -390,7 +390,7 @@ namespace Agility.Sdk.Services
                 Guid instanceIdGuid = Guid.Parse(activityInstanceId);
                 CaptureContextData.InstantiateFromRequest(instanceIdGuid);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     // The core service receives the decrypted id; the incoming documentId is
                     // encrypted with the batch id of the capture context built above.
@@ -471,7 +471,7 @@ namespace Agility.Sdk.Services
                 Guid instanceIdGuid = Guid.Parse(activityInstanceId);
                 CaptureContextData.InstantiateFromRequest(instanceIdGuid);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     DocumentImage image = factory.CreateChannel().GetImage(imageId, desiredWidth, desiredHeight, desiredFormat);
 
@@ -526,7 +526,7 @@ namespace Agility.Sdk.Services
                 Guid instanceIdGuid = Guid.Parse(activityInstanceId);
                 CaptureContextData.InstantiateFromRequest(instanceIdGuid);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     DocumentImage thumbnail = factory.CreateChannel().GetThumbnail(pageImageId, thumbnailId, desiredWidth, desiredHeight, desiredFormat);
 
@@ -550,7 +550,7 @@ namespace Agility.Sdk.Services
                 Guid instanceIdGuid = Guid.Parse(activityInstanceId);
                 CaptureContextData.InstantiateFromRequest(instanceIdGuid);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     DocumentImage rendition = factory.CreateChannel().GetPageRendition(docId, pageId, imageId, renditionImageId, renditionName, desiredFormat);
                     // A missing rendition, an empty image or a blank MIME type all yield a null
@@ -575,7 +575,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().GetDocumentRenditionsInfo(docId);
                 }
@@ -591,7 +591,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().CreateStickyNote(docId, pageId, stickyNote);
                 }
@@ -607,7 +607,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().SaveStickyNote(docId, pageId, stickyNoteIndex, stickyNote);
                 }
@@ -623,7 +623,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().DeleteStickyNote(docId, pageId, stickyNoteIndex);
                 }
@@ -639,7 +639,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().GetWords(docId, pageIndex, wordsId);
                 }
@@ -655,7 +655,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     return factory.CreateChannel().GetBatchChanges(folder, fullBatchUpdate);
                 }
@@ -675,7 +675,7 @@ namespace Agility.Sdk.Services
                 // and not as a NullReferenceException from ConvertToCoreModel.
                 ArgumentValidator.ValidateForNotNull("docTypeId", docTypeId);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     // The SDK identity is converted to the core model before the call, and the
                     // core result is copied into a new SDK DocumentType, so core types never reach
@@ -701,7 +701,7 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("stationId", stationId);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     factory.CreateChannel().UpdateStationId(stationId);
                 }
@@ -719,7 +719,7 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("batchId", batchId);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     factory.CreateChannel().RemoveAbandonedBatchSession(batchId);
                 }
@@ -803,7 +803,7 @@ namespace Agility.Sdk.Services
                 // CaptureContextData.Current.BatchId below depends on this call having run first.
                 CaptureContextData.InstantiateFromRequest(instanceIdGuid);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeRestService> factory = CoreServicesCommunicator.CreateCoreCaptureRuntimeRestServiceChannelFactory())
                 {
                     // Decryption is keyed by the batch of the capture context built above, so this
                     // must come after InstantiateFromRequest.

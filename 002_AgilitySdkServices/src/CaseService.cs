@@ -46,7 +46,7 @@ namespace Agility.Sdk.Services
         public Agility.Sdk.Model.Jobs.JobMilestoneCollection GetCaseMilestones(string sessionId, CaseIdentity caseIdentity)
         {
             Agility.Sdk.Model.Jobs.JobMilestoneCollection jobMilestoneCollectionOutput = new Agility.Sdk.Model.Jobs.JobMilestoneCollection();
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
 
             try
             {
@@ -67,12 +67,12 @@ namespace Agility.Sdk.Services
 
                 // A new channel factory is created per call and disposed by the using block. No
                 // channel state is kept between requests.
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Jobs.JobMilestoneCollection milestones = binding.GetMilestonesUsingRef(sessionId, coreCaseIdentity);
+                    DalsaTix.Core.Model.Jobs.JobMilestoneCollection milestones = binding.GetMilestonesUsingRef(sessionId, coreCaseIdentity);
                     jobMilestoneCollectionOutput.ConvertFromCoreModel(milestones);
                 }
             }
@@ -104,21 +104,21 @@ namespace Agility.Sdk.Services
         {
             Agility.Sdk.Model.Roles.Role roleOutput = new Agility.Sdk.Model.Roles.Role();
             Agility.Sdk.Model.Jobs.JobRole jobCaseSpecificRoleOutput = new JobRole();
-            Server.Core.Model.Roles.RoleIdentity coreRoleIdentity = null;
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
+            DalsaTix.Core.Model.Roles.RoleIdentity coreRoleIdentity = null;
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
                 ArgumentValidator.ValidateForNotNull("roleIdentity", roleIdentity);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
                     coreRoleIdentity = roleIdentity.ConvertToCoreModel();
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Roles.Role role = binding.GetCaseRole(sessionId, coreCaseIdentity, coreRoleIdentity);
+                    DalsaTix.Core.Model.Roles.Role role = binding.GetCaseRole(sessionId, coreCaseIdentity, coreRoleIdentity);
                     roleOutput.ConvertFromCoreModel(role);
 
                     // Add role if found
@@ -128,7 +128,7 @@ namespace Agility.Sdk.Services
                     jobCaseSpecificRoleOutput.RoleType = new RoleType();
                     // The SDK role type is cast through int to the core enum. This depends on both
                     // enums sharing numeric values.
-                    jobCaseSpecificRoleOutput.RoleType.ConvertFromCoreModel((Server.Core.Model.Enumerations.RoleType)(int)roleOutput.RoleType);
+                    jobCaseSpecificRoleOutput.RoleType.ConvertFromCoreModel((DalsaTix.Core.Model.Enumerations.RoleType)(int)roleOutput.RoleType);
                     jobCaseSpecificRoleOutput.AssociatedResources = roleOutput.AssociatedResources;
                 }
             }
@@ -156,7 +156,7 @@ namespace Agility.Sdk.Services
             // Function to get the case roles
             Agility.Sdk.Model.Roles.RoleCollection caseRole = new Agility.Sdk.Model.Roles.RoleCollection();
             Agility.Sdk.Model.Jobs.JobRoleCollection jobCaseSpecificRoleOutputs = new Agility.Sdk.Model.Jobs.JobRoleCollection();
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
 
             try
             {
@@ -175,13 +175,13 @@ namespace Agility.Sdk.Services
                     }
                 }
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Roles.RoleCollection roleCollection = null;
+                    DalsaTix.Core.Model.Roles.RoleCollection roleCollection = null;
 
                     // Calling corresponding method
                     if (!string.IsNullOrEmpty(caseIdentity.CaseId))
@@ -234,22 +234,22 @@ namespace Agility.Sdk.Services
         {
             Agility.Sdk.Model.Roles.Role roleOutput = new Agility.Sdk.Model.Roles.Role();
             Agility.Sdk.Model.Jobs.JobRole2 jobCaseSpecificRoleOutput = new JobRole2();
-            Server.Core.Model.Roles.RoleIdentity coreRoleIdentity = null;
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
+            DalsaTix.Core.Model.Roles.RoleIdentity coreRoleIdentity = null;
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
                 ArgumentValidator.ValidateForNotNull("roleIdentity", roleIdentity);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
                     coreRoleIdentity = roleIdentity.ConvertToCoreModel();
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Roles.Role role = binding.GetCaseRole(sessionId, coreCaseIdentity, coreRoleIdentity);
+                    DalsaTix.Core.Model.Roles.Role role = binding.GetCaseRole(sessionId, coreCaseIdentity, coreRoleIdentity);
                     roleOutput.ConvertFromCoreModel(role);
 
                     // Add role if found
@@ -257,7 +257,7 @@ namespace Agility.Sdk.Services
                     jobCaseSpecificRoleOutput.RoleType = new RoleType();
                     // The role type is cast through int into the core enum. This requires matching
                     // numeric values in the SDK and core enums.
-                    jobCaseSpecificRoleOutput.RoleType.ConvertFromCoreModel((Server.Core.Model.Enumerations.RoleType)(int)roleOutput.RoleType);
+                    jobCaseSpecificRoleOutput.RoleType.ConvertFromCoreModel((DalsaTix.Core.Model.Enumerations.RoleType)(int)roleOutput.RoleType);
                     jobCaseSpecificRoleOutput.AssociatedResources = roleOutput.AssociatedResources;
                     // DynamicRoleId is the field added over GetCaseRole. Everything else is mapped
                     // the same way.
@@ -288,7 +288,7 @@ namespace Agility.Sdk.Services
             // Function to get the case roles
             Agility.Sdk.Model.Roles.RoleCollection caseRole = new Agility.Sdk.Model.Roles.RoleCollection();
             Agility.Sdk.Model.Jobs.JobRole2Collection jobCaseSpecificRoleOutputs = new Agility.Sdk.Model.Jobs.JobRole2Collection();
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
 
             try
             {
@@ -307,13 +307,13 @@ namespace Agility.Sdk.Services
                     }
                 }
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Roles.RoleCollection roleCollection = null;
+                    DalsaTix.Core.Model.Roles.RoleCollection roleCollection = null;
 
                     // Calling corresponding method
                     if (!string.IsNullOrEmpty(caseIdentity.CaseId))
@@ -370,15 +370,15 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public JobProperties GetCaseJobProperties(string sessionId, CaseIdentity caseIdentity, JobHistoryFilter filter)
         {
-            Server.Core.Model.Jobs.JobProperties coreJobProperties = null;
-            Server.Core.Model.Jobs.JobHistoryFilter coreHistoryFilter = new Server.Core.Model.Jobs.JobHistoryFilter();
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
+            DalsaTix.Core.Model.Jobs.JobProperties coreJobProperties = null;
+            DalsaTix.Core.Model.Jobs.JobHistoryFilter coreHistoryFilter = new DalsaTix.Core.Model.Jobs.JobHistoryFilter();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
             Agility.Sdk.Model.Jobs.JobProperties jobPropertiesOutput = new JobProperties();
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
@@ -415,14 +415,14 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public CaseSummary GetCaseSummary(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity)
         {
-            Server.Core.Model.CaseProcesses.CaseSummary coreCaseSummary = null;
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
+            DalsaTix.Core.Model.CaseProcesses.CaseSummary coreCaseSummary = null;
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
             Agility.Sdk.Model.CaseProcesses.CaseSummary caseSummaryOutput = new CaseSummary();
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService caseService = channelFactory.CreateChannel();
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
@@ -453,15 +453,15 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public void AddCaseNote(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity, Agility.Sdk.Model.Server.NoteInfo noteInfo)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
-            Server.Core.Model.Server.NoteInfo coreNoteInfo = null;
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
+            DalsaTix.Core.Model.Server.NoteInfo coreNoteInfo = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
                 ArgumentValidator.ValidateForNotNull("noteInfo", noteInfo);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
@@ -492,13 +492,13 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public void AddLinkedCase(string sessionId, CaseIdentity sourceCase, CaseIdentity targetCase, string linkDescription)
         {
-            Server.Core.Model.CaseProcesses.LinkedCase coreLinkedCase = new Server.Core.Model.CaseProcesses.LinkedCase();
+            DalsaTix.Core.Model.CaseProcesses.LinkedCase coreLinkedCase = new DalsaTix.Core.Model.CaseProcesses.LinkedCase();
             try
             {
                 ArgumentValidator.ValidateForNotNull("SourceCase", sourceCase);
                 ArgumentValidator.ValidateForNotNull("TargetCase", targetCase);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
@@ -533,9 +533,9 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public void AddCaseRoleMember(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity, RoleIdentity roleIdentity, ResourceIdentity resourceIdentity)
         {
-            Server.Core.Model.Roles.RoleIdentity coreRoleIdentity = null;
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Roles.RoleIdentity coreRoleIdentity = null;
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -543,7 +543,7 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("roleIdentity", roleIdentity);
                 ArgumentValidator.ValidateForNotNull("ResourceIdentity", resourceIdentity);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
@@ -580,9 +580,9 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public void AddRoleMember(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity, RoleIdentity roleIdentity, ResourceIdentity resourceIdentity)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCase = new Server.Core.Model.CaseProcesses.CaseIdentity();
-            Server.Core.Model.Roles.RoleIdentity coreRoleIdentity = new Server.Core.Model.Roles.RoleIdentity();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = new Server.Core.Model.Resources.ResourceIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCase = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.Roles.RoleIdentity coreRoleIdentity = new DalsaTix.Core.Model.Roles.RoleIdentity();
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = new DalsaTix.Core.Model.Resources.ResourceIdentity();
 
             // Call the CaseService to update the case role.
             try
@@ -591,7 +591,7 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("roleIdentity", roleIdentity);
                 ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
                     coreRoleIdentity = roleIdentity.ConvertToCoreModel();
@@ -626,9 +626,9 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public void DeleteRoleMember(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity, RoleIdentity roleIdentity, ResourceIdentity resourceIdentity)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
-            Server.Core.Model.Roles.RoleIdentity coreRoleIdentity = new Server.Core.Model.Roles.RoleIdentity();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = new Server.Core.Model.Resources.ResourceIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.Roles.RoleIdentity coreRoleIdentity = new DalsaTix.Core.Model.Roles.RoleIdentity();
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = new DalsaTix.Core.Model.Resources.ResourceIdentity();
 
             try
             {
@@ -637,7 +637,7 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
 
                 // Role member removal goes through the job service, not the case service.
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
 
@@ -684,9 +684,9 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public void ReplaceRoleMembers(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity, RoleIdentity roleIdentity, ResourceIdentityCollection resourceIdentityCollection)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
-            Server.Core.Model.Roles.RoleIdentity coreRoleIdentity = new Server.Core.Model.Roles.RoleIdentity();
-            Server.Core.Model.Resources.ResourceIdentityCollection coreResourceIdentities = new Server.Core.Model.Resources.ResourceIdentityCollection();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.Roles.RoleIdentity coreRoleIdentity = new DalsaTix.Core.Model.Roles.RoleIdentity();
+            DalsaTix.Core.Model.Resources.ResourceIdentityCollection coreResourceIdentities = new DalsaTix.Core.Model.Resources.ResourceIdentityCollection();
 
             try
             {
@@ -695,7 +695,7 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("resourceIdentityCollection", resourceIdentityCollection);
 
                 // Member replacement goes through the job service.
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
 
@@ -737,15 +737,15 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered, including if the milestone is not within the valid parameters for the milestone.</exception>
         public void UpdateCaseMilestoneTargetDate(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity, Agility.Sdk.Model.Jobs.JobMilestone jobMilestone)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
-            Server.Core.Model.Jobs.JobMilestone coreJobMilestone = new Server.Core.Model.Jobs.JobMilestone();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.Jobs.JobMilestone coreJobMilestone = new DalsaTix.Core.Model.Jobs.JobMilestone();
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
                 ArgumentValidator.ValidateForNotNull("jobMilestone", jobMilestone);
 
                 // Milestone changes go through the job service and identify the case by reference.
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
 
@@ -774,9 +774,9 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered, including if the milestone is not within the valid parameters for the milestone.</exception>
         public void UpdateCaseMilestoneActualDate(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity, Agility.Sdk.Model.Jobs.JobMilestone jobMilestone, ResourceIdentity resourceIdentity)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
-            Server.Core.Model.Jobs.JobMilestone coreJobMilestone = new Server.Core.Model.Jobs.JobMilestone();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = new Server.Core.Model.Resources.ResourceIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.Jobs.JobMilestone coreJobMilestone = new DalsaTix.Core.Model.Jobs.JobMilestone();
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = new DalsaTix.Core.Model.Resources.ResourceIdentity();
 
             try
             {
@@ -784,7 +784,7 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("jobMilestone", jobMilestone);
                 ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
 
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
 
@@ -822,8 +822,8 @@ namespace Agility.Sdk.Services
         [SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         public VariableValueCollection GetCaseVariablesValues(string sessionId, CaseIdentity caseIdentity, VariableIdentityCollection variableIdentityCollection)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
-            Server.Core.Model.Variables.VariableIdentityCollection coreVariableIdentityCollection = new Server.Core.Model.Variables.VariableIdentityCollection();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.Variables.VariableIdentityCollection coreVariableIdentityCollection = new DalsaTix.Core.Model.Variables.VariableIdentityCollection();
             Agility.Sdk.Model.Variables.VariableValueCollection variableValueOutputs = new VariableValueCollection();
             try
             {
@@ -831,13 +831,13 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("variableIdentityCollection", variableIdentityCollection);
 
                 // Variable values are read through the job service's reference-based call.
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
 
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
                     variableIdentityCollection.ConvertCollectionToCoreModel(coreVariableIdentityCollection);
-                    Server.Core.Model.Variables.VariableCollection variables = new Server.Core.Model.Variables.VariableCollection();
+                    DalsaTix.Core.Model.Variables.VariableCollection variables = new DalsaTix.Core.Model.Variables.VariableCollection();
 
                     // Call the corresponding method
                     #pragma warning disable 0618
@@ -870,21 +870,21 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public JobHistoryCollection GetCaseHistory(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity, bool associatedJobs)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
             Agility.Sdk.Model.Jobs.JobHistoryCollection jobHistoryCollectionOutput = new JobHistoryCollection();
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
                 // History comes from the process service. associatedJobs decides whether sub-job
                 // history is included.
-                using (CoreServiceChannelFactory<IProcessService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                using (CoreServiceChannelFactory<IProcessService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService binding = channelFactory.CreateChannel();
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
 
                     // The core returns history in its own model, which is converted to the SDK
                     // collection here.
-                    Server.Core.Model.Jobs.JobHistoryCollection jobHistoryOutput = binding.GetProcessHistoryUsingRef(sessionId, coreCaseIdentity, associatedJobs);
+                    DalsaTix.Core.Model.Jobs.JobHistoryCollection jobHistoryOutput = binding.GetProcessHistoryUsingRef(sessionId, coreCaseIdentity, associatedJobs);
                     jobHistoryCollectionOutput.ConvertFromCoreModel(jobHistoryOutput);
                 }
             }
@@ -911,15 +911,15 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public JobNoteCollection GetCaseNotes(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity, CaseNoteFilter caseNoteFilter)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
-            Server.Core.Model.CaseProcesses.CaseNoteFilter coreCaseNotefilter = new Server.Core.Model.CaseProcesses.CaseNoteFilter();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseNoteFilter coreCaseNotefilter = new DalsaTix.Core.Model.CaseProcesses.CaseNoteFilter();
             Agility.Sdk.Model.Jobs.JobNoteCollection jobNoteCollectionOutput = new JobNoteCollection();
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
 
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
@@ -932,7 +932,7 @@ namespace Agility.Sdk.Services
                     }
 
                     // Call the corresponding method
-                    Server.Core.Model.Jobs.JobNoteCollection jobNotes = new Server.Core.Model.Jobs.JobNoteCollection();
+                    DalsaTix.Core.Model.Jobs.JobNoteCollection jobNotes = new DalsaTix.Core.Model.Jobs.JobNoteCollection();
                     jobNotes = binding.GetJobNotesUsingRef(sessionId, coreCaseIdentity, coreCaseNotefilter);
                     jobNoteCollectionOutput.ConvertFromCoreModel(jobNotes);
                 }
@@ -964,19 +964,19 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public JobInfoCollection GetJobsAssociatedWithCase(string sessionId, CaseIdentity caseIdentity)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
             Agility.Sdk.Model.Jobs.JobInfoCollection jobSummaryCollectionOutput = new JobInfoCollection();
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
 
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
 
                     // Call the corresponding method
-                    Server.Core.Model.Jobs.JobSummaryCollection jobSummaries = new Server.Core.Model.Jobs.JobSummaryCollection();
+                    DalsaTix.Core.Model.Jobs.JobSummaryCollection jobSummaries = new DalsaTix.Core.Model.Jobs.JobSummaryCollection();
                     jobSummaries = binding.GetJobsAssociatedWithCaseIdentity(sessionId, coreCaseIdentity);
                     jobSummaryCollectionOutput.ConvertFromCoreModel(jobSummaries);
                 }
@@ -1004,14 +1004,14 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public void DeleteLinkedCase(string sessionId, CaseIdentity sourceCase, CaseIdentity targetCase)
         {
-            Server.Core.Model.CaseProcesses.LinkedCase coreRemoveLinkedCase = new Server.Core.Model.CaseProcesses.LinkedCase();
+            DalsaTix.Core.Model.CaseProcesses.LinkedCase coreRemoveLinkedCase = new DalsaTix.Core.Model.CaseProcesses.LinkedCase();
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("sourceCase", sourceCase);
                 ArgumentValidator.ValidateForNotNull("targetCase", targetCase);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
@@ -1048,16 +1048,16 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public LinkedCaseCollection GetLinkedCasesForCase(string sessionId, CaseIdentity caseIdentity)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
             LinkedCaseCollection linkedCases = new LinkedCaseCollection();
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
-                    Server.Core.Model.CaseProcesses.LinkedCaseCollection linkedcaseoutputs = new Server.Core.Model.CaseProcesses.LinkedCaseCollection();
+                    DalsaTix.Core.Model.CaseProcesses.LinkedCaseCollection linkedcaseoutputs = new DalsaTix.Core.Model.CaseProcesses.LinkedCaseCollection();
                     linkedcaseoutputs = binding.GetLinkedCasesForCaseUsingRef(sessionId, coreCaseIdentity);
                     // The core collection is converted into the SDK collection created above.
                     linkedCases.ConvertFromCoreModel(linkedcaseoutputs);
@@ -1089,15 +1089,15 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public void UpdateLinkedCase(string sessionId, CaseIdentity sourceCase, CaseIdentity oldTargetCase, CaseIdentity newTargetCase, string linkDescription)
         {
-            Server.Core.Model.CaseProcesses.LinkedCase linkCaseOld = new Server.Core.Model.CaseProcesses.LinkedCase();
-            Server.Core.Model.CaseProcesses.LinkedCase linkCaseNew = new Server.Core.Model.CaseProcesses.LinkedCase();
+            DalsaTix.Core.Model.CaseProcesses.LinkedCase linkCaseOld = new DalsaTix.Core.Model.CaseProcesses.LinkedCase();
+            DalsaTix.Core.Model.CaseProcesses.LinkedCase linkCaseNew = new DalsaTix.Core.Model.CaseProcesses.LinkedCase();
             try
             {
                 ArgumentValidator.ValidateForNotNull("sourceCase", sourceCase);
                 ArgumentValidator.ValidateForNotNull("oldTargetCase", oldTargetCase);
                 ArgumentValidator.ValidateForNotNull("newTargetCase", newTargetCase);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
@@ -1141,20 +1141,20 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public StateCollection GetCaseStates(string sessionId, ProcessIdentity processIdentity)
         {
-            Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = new Server.Core.Model.Processes.ProcessIdentity();
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = new DalsaTix.Core.Model.Processes.ProcessIdentity();
             Agility.Sdk.Model.States.StateCollection stateOutput = new StateCollection();
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
                     coreProcessIdentity = processIdentity.ConvertToCoreModel();
 
                     // Call the corresponding method
-                    Server.Core.Model.States.StateCollection states = new Server.Core.Model.States.StateCollection();
+                    DalsaTix.Core.Model.States.StateCollection states = new DalsaTix.Core.Model.States.StateCollection();
                     states = binding.GetCaseStates(sessionId, coreProcessIdentity);
                     stateOutput.ConvertFromCoreModel(states);
                     // The result is returned from inside the using block, so the factory is
@@ -1183,16 +1183,16 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public JobEventCollection GetCaseEvents(string sessionId, CaseIdentity caseIdentity)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
             Agility.Sdk.Model.Jobs.JobEventCollection jobEventCollectionOutput = new JobEventCollection();
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Jobs.JobEventCollection jobEvents = new Server.Core.Model.Jobs.JobEventCollection();
+                    DalsaTix.Core.Model.Jobs.JobEventCollection jobEvents = new DalsaTix.Core.Model.Jobs.JobEventCollection();
                     jobEvents = binding.GetEventsUsingRef(sessionId, coreCaseIdentity);
                     jobEventCollectionOutput.ConvertFromCoreModel(jobEvents);
                     // Events are read through the job service rather than the case service, using
@@ -1220,7 +1220,7 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public bool DoesCaseExist(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
@@ -1228,7 +1228,7 @@ namespace Agility.Sdk.Services
                 // no effect on the existence check.
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("CaseReference", caseIdentity.CaseReference);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
@@ -1261,7 +1261,7 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public void UpdateCaseSpend(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity, double newSpendValue)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
 
             try
             {
@@ -1269,7 +1269,7 @@ namespace Agility.Sdk.Services
 
                 // The spend update goes through the job service. The double value is passed
                 // unchanged, with no range check at this layer.
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
 
@@ -1300,7 +1300,7 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public void ChangeCaseState(string sessionId, Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity, string jobState)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
 
             try
             {
@@ -1309,7 +1309,7 @@ namespace Agility.Sdk.Services
                 // core.
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("jobState", jobState);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
@@ -1342,10 +1342,10 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
                     // This method validates only the identity itself. Whether it has an Id or a
                     // reference is checked by the core.
                     binding.CloseCase(sessionId, coreCaseIdentity);
@@ -1380,12 +1380,12 @@ namespace Agility.Sdk.Services
                 // Hold options are required. A null value is rejected before any channel is
                 // opened.
                 ArgumentValidator.ValidateForNotNull("onHoldOptions", onHoldOptions);
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Jobs.OnHoldOptions coreOnHoldOptions = onHoldOptions.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Jobs.OnHoldOptions coreOnHoldOptions = onHoldOptions.ConvertToCoreModel();
 
                     // Call the corresponding method
                     binding.PlaceCaseOnHold(sessionId, coreCaseIdentity, coreOnHoldOptions);
@@ -1417,11 +1417,11 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
                     // activateAllAssociatedJobs is passed unchanged, so the core decides how
                     // sub-jobs are handled.
                     binding.ReactivateCase(sessionId, coreCaseIdentity, activateAllAssociatedJobs);
@@ -1453,11 +1453,11 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
                     // suspendAllAssociatedJobs is passed unchanged to the core.
                     binding.SuspendCase(sessionId, coreCaseIdentity, suspendAllAssociatedJobs);
                 }
@@ -1491,11 +1491,11 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
                     // Taking a case off hold uses the core reactivate-on-hold call, which is
                     // separate from ReactivateCase used by ActivateCase.
                     binding.ReactivateOnHoldCase(sessionId, coreCaseIdentity, takeOffHoldAllAssociatedJobs);
@@ -1558,14 +1558,14 @@ namespace Agility.Sdk.Services
             JobWithDocumentsProgressOutput jobProgress = new JobWithDocumentsProgressOutput();
 
             // Process parameters and send the CreateCaseWithDocumentsAndProgress request to the server
-            Server.Core.Model.Processes.ProcessWithDocumentsInitialization coreProcessWithDocumentInitialization = null;
+            DalsaTix.Core.Model.Processes.ProcessWithDocumentsInitialization coreProcessWithDocumentInitialization = null;
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
-                    Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
 
                     // Document initialization is converted only when a Documents collection is
                     // present. Without it the core receives null, even if other initialization
@@ -1578,15 +1578,15 @@ namespace Agility.Sdk.Services
                     // The result defaults to XML and switches to JSON only when the current WCF
                     // request came in on a JSON endpoint, so the core formats embedded data to
                     // match the caller's wire format.
-                    Server.Core.Model.Enumerations.DataFormat returnType = Server.Core.Model.Enumerations.DataFormat.Xml;
+                    DalsaTix.Core.Model.Enumerations.DataFormat returnType = DalsaTix.Core.Model.Enumerations.DataFormat.Xml;
                     bool isJsonEndpoint = DalsaTix.Common.Utilities.WcfUtilities.IsJsonEndpoint();
                     if (isJsonEndpoint)
                     {
-                        returnType = Server.Core.Model.Enumerations.DataFormat.Json;
+                        returnType = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     #pragma warning disable 618
-                    Server.Core.Model.Jobs.JobWithDocumentsProgressOutput coreJobWithDocumentsProgressOutput = null;
+                    DalsaTix.Core.Model.Jobs.JobWithDocumentsProgressOutput coreJobWithDocumentsProgressOutput = null;
                     #pragma warning restore 618
                     #pragma warning disable 0618
                     // The two false flags and the null variable list ask the core for the plain
@@ -1639,15 +1639,15 @@ namespace Agility.Sdk.Services
             JobWithDocumentsProgressOutput2 jobProgress = new JobWithDocumentsProgressOutput2();
 
             // Process parameters and send the CreateCaseWithDocumentsAndProgress request to the server
-            Server.Core.Model.Processes.ProcessWithDocumentsInitialization coreProcessWithDocumentInitialization = null;
+            DalsaTix.Core.Model.Processes.ProcessWithDocumentsInitialization coreProcessWithDocumentInitialization = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
-                    Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
 
                     // As in CreateCaseWithDocumentsAndProgress, the initialization is passed only
                     // when Documents is non-null, and null otherwise.
@@ -1656,7 +1656,7 @@ namespace Agility.Sdk.Services
                         coreProcessWithDocumentInitialization = caseWithDocumentsInitialization.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Variables.VariableIdentityCollection returnVariables = new Server.Core.Model.Variables.VariableIdentityCollection();
+                    DalsaTix.Core.Model.Variables.VariableIdentityCollection returnVariables = new DalsaTix.Core.Model.Variables.VariableIdentityCollection();
                     if (variablesToReturn != null)
                     {
                         variablesToReturn.ConvertCollectionToCoreModel(returnVariables);
@@ -1665,14 +1665,14 @@ namespace Agility.Sdk.Services
                     // This picks the data format the same way as
                     // CreateCaseWithDocumentsAndProgress: XML unless the current request arrived
                     // on a JSON endpoint.
-                    Server.Core.Model.Enumerations.DataFormat returnType = Server.Core.Model.Enumerations.DataFormat.Xml;
+                    DalsaTix.Core.Model.Enumerations.DataFormat returnType = DalsaTix.Core.Model.Enumerations.DataFormat.Xml;
                     bool isJsonEndpoint = DalsaTix.Common.Utilities.WcfUtilities.IsJsonEndpoint();
                     if (isJsonEndpoint)
                     {
-                        returnType = Server.Core.Model.Enumerations.DataFormat.Json;
+                        returnType = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
-                    Server.Core.Model.Jobs.JobWithDocumentsProgressOutput coreJobWithDocumentsProgressOutput = null;
+                    DalsaTix.Core.Model.Jobs.JobWithDocumentsProgressOutput coreJobWithDocumentsProgressOutput = null;
                     // Unlike the version-1 call, this passes true for both flags and always a
                     // non-null variable collection, empty when the caller gave none. The core
                     // therefore always gets a list to fill the returned variables from.
@@ -1721,11 +1721,11 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseProcessIdentity", processIdentity);
-                Server.Core.Model.Processes.ProcessWithDocumentsInitialization coreProcessWithDocumentInitialization = null;
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                DalsaTix.Core.Model.Processes.ProcessWithDocumentsInitialization coreProcessWithDocumentInitialization = null;
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
-                    Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
 
                     // The initialization is forwarded only when it carries a Documents collection.
                     // Otherwise the core gets null for it.
@@ -1775,22 +1775,22 @@ namespace Agility.Sdk.Services
         public JobIdentity CreateCase2(string sessionId, Agility.Sdk.Model.Processes.ProcessIdentity processIdentity, string caseReference, CaseInitialization caseInitialization)
         {
             JobIdentity caseOutput = null;
-            Server.Core.Model.Jobs.JobIdentity outputJobIdentity = null;
+            DalsaTix.Core.Model.Jobs.JobIdentity outputJobIdentity = null;
 
             // Process parameters and send the CreateNewCase request to the server
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseProcessIdentity", processIdentity);
-                Server.Core.Model.Processes.ProcessInitialization coreProcessInitialization = null;
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                DalsaTix.Core.Model.Processes.ProcessInitialization coreProcessInitialization = null;
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
-                    Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
                     // When no initialization is given, null is sent and the core applies its own
                     // defaults for the start date and variables.
                     if (caseInitialization != null)
                     {
-                        coreProcessInitialization = new Server.Core.Model.Processes.ProcessInitialization
+                        coreProcessInitialization = new DalsaTix.Core.Model.Processes.ProcessInitialization
                         {
                             StartDate = caseInitialization.StartDate
                         };
@@ -1800,7 +1800,7 @@ namespace Agility.Sdk.Services
                         {
                             foreach (InputVariable variable in caseInitialization.InputVariables)
                             {
-                                Server.Core.Model.Variables.JobVariable jobVariable = new Server.Core.Model.Variables.JobVariable
+                                DalsaTix.Core.Model.Variables.JobVariable jobVariable = new DalsaTix.Core.Model.Variables.JobVariable
                                 {
                                     Id = variable.Id,
                                     Value = variable.Value
@@ -1847,25 +1847,25 @@ namespace Agility.Sdk.Services
             JobProgressOutput caseAndOutput = new JobProgressOutput();
 
             // Process parameters and send the CreateCaseAndProgress request to the server
-            Server.Core.Model.Processes.ProcessInitialization coreProcessInitialization = null;
+            DalsaTix.Core.Model.Processes.ProcessInitialization coreProcessInitialization = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
-                using (CoreServiceChannelFactory<IJobService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<IJobService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     IJobService binding = channelFactory.CreateChannel();
-                    Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
 
                     if (caseInitialization != null)
                     {
-                        coreProcessInitialization = new Server.Core.Model.Processes.ProcessInitialization
+                        coreProcessInitialization = new DalsaTix.Core.Model.Processes.ProcessInitialization
                         {
                             StartDate = caseInitialization.StartDate
                         };
                         foreach (InputVariable variable in caseInitialization.InputVariables)
                         {
-                            Server.Core.Model.Variables.JobVariable jobVariable = new Server.Core.Model.Variables.JobVariable
+                            DalsaTix.Core.Model.Variables.JobVariable jobVariable = new DalsaTix.Core.Model.Variables.JobVariable
                             {
                                 Id = variable.Id,
                                 Value = variable.Value
@@ -1877,17 +1877,17 @@ namespace Agility.Sdk.Services
 
                     // This picks the data format the same way as the other progress-creating
                     // methods: XML unless the current request arrived on a JSON endpoint.
-                    Server.Core.Model.Enumerations.DataFormat returnType = Server.Core.Model.Enumerations.DataFormat.Xml;
+                    DalsaTix.Core.Model.Enumerations.DataFormat returnType = DalsaTix.Core.Model.Enumerations.DataFormat.Xml;
                     bool isJsonEndpoint = DalsaTix.Common.Utilities.WcfUtilities.IsJsonEndpoint();
                     if (isJsonEndpoint)
                     {
-                        returnType = Server.Core.Model.Enumerations.DataFormat.Json;
+                        returnType = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     // Call the corresponding method
-                    Server.Core.Model.Jobs.JobProgressOutput coreJobProgressOutput = null;
+                    DalsaTix.Core.Model.Jobs.JobProgressOutput coreJobProgressOutput = null;
 
-                    Server.Core.Model.Jobs.CreateJobAndProgressInput createJobAndProgressInput = new Server.Core.Model.Jobs.CreateJobAndProgressInput();
+                    DalsaTix.Core.Model.Jobs.CreateJobAndProgressInput createJobAndProgressInput = new DalsaTix.Core.Model.Jobs.CreateJobAndProgressInput();
                     createJobAndProgressInput.ProcessIdentity = coreProcessIdentity;
                     createJobAndProgressInput.ProcessInitialization = coreProcessInitialization;
                     // The core looks the process up by name only when no Id is given and a Name
@@ -1899,7 +1899,7 @@ namespace Agility.Sdk.Services
 
                     // Only the reference is sent as the case identity here. The new case gets its
                     // Id from the core, so no Id is supplied.
-                    createJobAndProgressInput.CaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity
+                    createJobAndProgressInput.CaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity
                     {
                         CaseReference = caseReference
                     };
@@ -1946,13 +1946,13 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("jobEvent", eventName);
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
 
-                Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = null;
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Variables.VariableCollection coreVariableCollectionOutput = new Server.Core.Model.Variables.VariableCollection();
+                    DalsaTix.Core.Model.Variables.VariableCollection coreVariableCollectionOutput = new DalsaTix.Core.Model.Variables.VariableCollection();
                     // When no variables are supplied, an empty core collection is sent instead of
                     // null.
                     if (updatedVariables != null)
@@ -1991,14 +1991,14 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("category", category);
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Categories.CategoryIdentity coreCategoryIdentity = category.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Categories.CategoryIdentity coreCategoryIdentity = category.ConvertToCoreModel();
                     // Both the category and the case must be non-null; either one missing stops
                     // the call before the core is reached.
-                    Server.Core.Model.Processes.ProcessIdentityCollection coreProcessCollectionOutput = binding.GetProcessesForCase(sessionId, coreCategoryIdentity, coreCaseIdentity);
+                    DalsaTix.Core.Model.Processes.ProcessIdentityCollection coreProcessCollectionOutput = binding.GetProcessesForCase(sessionId, coreCategoryIdentity, coreCaseIdentity);
                     ProcessIdentityCollection processOutput = new ProcessIdentityCollection();
                     processOutput.ConvertFromCoreModel(coreProcessCollectionOutput);
                     return processOutput;
@@ -2021,20 +2021,20 @@ namespace Agility.Sdk.Services
         /// <exception cref="FaultException{ExceptionFaultData}">Thrown if any expected or unexpected error conditions are encountered.</exception>
         public JobIdentity GetCaseId(string sessionId, CaseIdentity caseIdentity)
         {
-            Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity();
+            DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity();
             JobIdentity jobIdentityOutput = new JobIdentity();
             try
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
                     coreCaseIdentity = caseIdentity.ConvertToCoreModel();
 
                     // The core resolves the job identity from the case identity, using the
                     // reference-based lookup.
-                    Server.Core.Model.Jobs.JobIdentity coreJobIdentity = binding.GetCaseIdUsingRef(sessionId, coreCaseIdentity);
+                    DalsaTix.Core.Model.Jobs.JobIdentity coreJobIdentity = binding.GetCaseIdUsingRef(sessionId, coreCaseIdentity);
                     jobIdentityOutput.ConvertFromCoreModel(coreJobIdentity);
                     return jobIdentityOutput;
                 }
@@ -2062,16 +2062,16 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = caseIdentity.ConvertToCoreModel();
 
                     // Call the corresponding method
                     CaseIdentity caseOutput = new CaseIdentity();
                     // The core returns the full identity, so a caller holding only a reference or
                     // only an Id gets both back.
-                    Server.Core.Model.CaseProcesses.CaseIdentity caseInput = binding.GetCaseIdentity(sessionId, coreCaseIdentity);
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity caseInput = binding.GetCaseIdentity(sessionId, coreCaseIdentity);
                     caseOutput.ConvertFromCoreModel(caseInput);
                     return caseOutput;
                 }
@@ -2102,10 +2102,10 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("newCaseReference", newCaseReference);
                 ArgumentValidator.ValidateForNotNull("CaseIdentity", caseIdentity);
 
-                using (CoreServiceChannelFactory<ICaseService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
+                using (CoreServiceChannelFactory<ICaseService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreCaseServiceChannelFactory())
                 {
                     ICaseService binding = channelFactory.CreateChannel();
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new Server.Core.Model.CaseProcesses.CaseIdentity
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseIdentity = new DalsaTix.Core.Model.CaseProcesses.CaseIdentity
                     {
                         AutomaticallyPopulate = false
                     };

@@ -31,16 +31,16 @@ namespace Agility.Sdk.Services
             // Unlike the checklist filters, a null category filter is rejected here instead of
             // being passed to the core.
             CategorySummaryCollection categorySummaries = new CategorySummaryCollection();
-            var categoryFilterCore = default(Server.Core.Model.Categories.CategoryFilter);
+            var categoryFilterCore = default(DalsaTix.Core.Model.Categories.CategoryFilter);
             try
             {
                 // Inside the try, so a null filter is returned as a fault.
                 ArgumentValidator.ValidateForNotNull("categoryFilter", categoryFilter);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
                     categoryFilterCore = categoryFilter.ConvertToCoreModel();
-                    Server.Core.Model.Categories.CategorySummaryCollection categorySummariesCore = channel.GetCategories(sessionId, categoryFilterCore);
+                    DalsaTix.Core.Model.Categories.CategorySummaryCollection categorySummariesCore = channel.GetCategories(sessionId, categoryFilterCore);
 
                     categorySummaries.ConvertFromCoreModel(categorySummariesCore);
                 }
@@ -61,15 +61,15 @@ namespace Agility.Sdk.Services
         /// <exception cref="AgilityFaultException">Provides information about the errors as custom exceptions.</exception>
         public void DeleteCategory(string sessionId, CategoryIdentity category)
         {
-            Server.Core.Model.Categories.CategoryIdentity identityCore = null;
+            DalsaTix.Core.Model.Categories.CategoryIdentity identityCore = null;
             try
             {
                 // The identity is required and validated inside the try, so a null category
                 // becomes a fault.
                 ArgumentValidator.ValidateForNotNull("category", category);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
                     identityCore = category.ConvertToCoreModel();
                     channel.DeleteCategory(sessionId, identityCore);
                 }
@@ -95,9 +95,9 @@ namespace Agility.Sdk.Services
             ArgumentValidator.ValidateForNotNull("categoryIdentity", categoryIdentity);
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
                     var identityCore = categoryIdentity.ConvertToCoreModel();
                     var categoryCore = channel.GetCategory(sessionId, identityCore);
                     category.ConvertFromCoreModel(categoryCore);
@@ -130,9 +130,9 @@ namespace Agility.Sdk.Services
             ArgumentValidator.ValidateCountGreaterThanZero("Resource Access list", category.ResourceAccessList.Count);
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
                     var categoryCore = category.ConvertToCoreModel();
                     // The returned identity is the one assigned by the core for the new category.
                     var indentityCore = channel.AddCategory(sessionId, categoryCore);
@@ -159,9 +159,9 @@ namespace Agility.Sdk.Services
             ArgumentValidator.ValidateForNotNull("category", category);
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
                     var categoryCore = category.ConvertToCoreModel();
                     channel.UpdateCategory(sessionId, categoryCore);
                 }
@@ -187,9 +187,9 @@ namespace Agility.Sdk.Services
             CategorySummaryCollection categorySummaries = new CategorySummaryCollection();
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
 
                     var categoryIdentityCore = parentCategoryIdentity.ConvertToCoreModel();
                     var categorySummariesCore = channel.GetImmediateSubcategories(sessionId, categoryIdentityCore);
@@ -217,9 +217,9 @@ namespace Agility.Sdk.Services
             ArgumentValidator.ValidateForNotNull("category", category);
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
                     var identityCore = category.ConvertToCoreModel();
                     // Returning from inside the using still disposes the factory before the value
                     // reaches the caller.
@@ -246,9 +246,9 @@ namespace Agility.Sdk.Services
             ArgumentValidator.ValidateStringForNotNullOrEmpty("categoryId", categoryId);
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
                     return channel.GetCategoryName(sessionId, categoryId);
                 }
             }
@@ -272,9 +272,9 @@ namespace Agility.Sdk.Services
             CategoryAssociations categoryAssociations = new CategoryAssociations();
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICategoryService> channelFactory = CoreServicesCommunicator.CreateCoreCategoryServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ICategoryService channel = channelFactory.CreateChannel();
                     var categoryIdentityCore = categoryIdentity.ConvertToCoreModel();
                     var categoryAssociationsCore = channel.GetCategoryAssociations(sessionId, categoryIdentityCore);
                     categoryAssociations.ConvertFromCoreModel(categoryAssociationsCore);

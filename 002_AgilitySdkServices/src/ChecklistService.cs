@@ -44,7 +44,7 @@ namespace Agility.Sdk.Services
                     var channel = channelFactory.CreateChannel();
                     // A null filter is passed on to the core as null rather than converted, so the
                     // core decides what an absent filter means; converting it here would throw.
-                    var coreChecklistItemFilter = default(Server.Core.Model.Checklists.ChecklistItemFilter);
+                    var coreChecklistItemFilter = default(DalsaTix.Core.Model.Checklists.ChecklistItemFilter);
                     if (checklistItemFilter != null)
                     {
                         coreChecklistItemFilter = checklistItemFilter.ConvertToCoreModel();
@@ -116,7 +116,7 @@ namespace Agility.Sdk.Services
                 {
                     var channel = channelFactory.CreateChannel();
                     // As with checklist items, a null template filter goes to the core unchanged.
-                    var coreChecklistTemplateFilter = default(Server.Core.Model.Checklists.ChecklistTemplateFilter);
+                    var coreChecklistTemplateFilter = default(DalsaTix.Core.Model.Checklists.ChecklistTemplateFilter);
                     if (checklistTemplateFilter != null)
                     {
                         coreChecklistTemplateFilter = checklistTemplateFilter.ConvertToCoreModel();
@@ -210,11 +210,11 @@ namespace Agility.Sdk.Services
             VariableSummaryCollection variableSummaries = new VariableSummaryCollection();
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
                 {
                     // The channel is created and used in one expression because it is needed for
                     // this single call only.
-                    Server.Core.Model.Variables.VariableSummaryCollection coreVariableSummaries = channelFactory.CreateChannel().GetAllChecklistVariables(sessionId);
+                    DalsaTix.Core.Model.Variables.VariableSummaryCollection coreVariableSummaries = channelFactory.CreateChannel().GetAllChecklistVariables(sessionId);
                     variableSummaries.ConvertFromCoreModel(coreVariableSummaries);
                 }
             }
@@ -237,9 +237,9 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("checklistItemCollection", checklistItemCollection);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
                     // Items are sent one at a time over the same channel, so a failure part way
                     // leaves the earlier items added and stops the rest; an empty collection makes
                     // no core calls.
@@ -269,9 +269,9 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("checklistTemplateCollection", checklistTemplateCollection);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
                     // Templates are added one by one; if one fails, those already sent stay added
                     // and the remainder are skipped.
                     foreach (ChecklistTemplate checklistTemplate in checklistTemplateCollection)
@@ -298,10 +298,10 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("checklistItem", checklistItem);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Checklists.ChecklistItem coreChecklistItem = checklistItem.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Checklists.ChecklistItem coreChecklistItem = checklistItem.ConvertToCoreModel();
                     // Cleared after conversion so the core keeps the identity supplied by the
                     // caller for this single add; the batch add does not clear it.
                     coreChecklistItem.Identity.AutomaticallyPopulate = false;
@@ -325,10 +325,10 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("checklistTemplate", checklistTemplate);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Checklists.ChecklistTemplate coreChecklistTemplate = checklistTemplate.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Checklists.ChecklistTemplate coreChecklistTemplate = checklistTemplate.ConvertToCoreModel();
                     // Cleared after conversion so the core uses the caller's template identity
                     // instead of generating its own.
                     coreChecklistTemplate.Identity.AutomaticallyPopulate = false;
@@ -350,13 +350,13 @@ namespace Agility.Sdk.Services
         /// <exception cref="AgilityFaultException">Provides information about the errors as custom exceptions.</exception>
         public void UpdateChecklistTemplate(string sessionId, ChecklistTemplate checklistTemplate, Boolean overwrite)
         {
-            Server.Core.Model.Checklists.ChecklistTemplate coreChecklistTemplate;
+            DalsaTix.Core.Model.Checklists.ChecklistTemplate coreChecklistTemplate;
             try
             {
                 ArgumentValidator.ValidateForNotNull("checklistTemplate", checklistTemplate);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
                     coreChecklistTemplate = checklistTemplate.ConvertToCoreModel();
                     // The overwrite flag is passed through unchanged; what it affects is decided
                     // by the core.
@@ -381,10 +381,10 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("checklistItem", checklistItem);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Checklists.ChecklistItem coreChecklistItem = checklistItem.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Checklists.ChecklistItem coreChecklistItem = checklistItem.ConvertToCoreModel();
                     channel.UpdateChecklistItem(sessionId, coreChecklistItem, overwrite);
                 }
             }
@@ -405,10 +405,10 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("checklistItem", checklistItem);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Checklists.ChecklistItemIdentity coreChecklistItem = checklistItem.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Checklists.ChecklistItemIdentity coreChecklistItem = checklistItem.ConvertToCoreModel();
                     channel.DeleteChecklistItem(sessionId, coreChecklistItem);
                 }
             }
@@ -429,10 +429,10 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("checklistItem", checklistItem);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Checklists.ChecklistTemplateIdentity coreChecklistItem = checklistItem.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Checklists.ChecklistTemplateIdentity coreChecklistItem = checklistItem.ConvertToCoreModel();
                     channel.DeleteChecklistTemplate(sessionId, coreChecklistItem);
                 }
             }
@@ -457,10 +457,10 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("checklistTemplate", checklistTemplate);
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Checklists.ChecklistTemplateIdentity coreChecklistTemplate = checklistTemplate.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Checklists.ChecklistTemplateIdentity coreChecklistTemplate = checklistTemplate.ConvertToCoreModel();
                     result = channel.IsChecklistTemplateInUse(sessionId, coreChecklistTemplate);
                 }
             }
@@ -488,17 +488,17 @@ namespace Agility.Sdk.Services
                 // client as a fault.
                 ArgumentValidator.ValidateForNotNull("checklistVariables", checklistVariables);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IChecklistService> channelFactory = CoreServicesCommunicator.CreateCoreChecklistServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Jobs.JobIdentity jobIdentityModel = jobIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IChecklistService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Jobs.JobIdentity jobIdentityModel = jobIdentity.ConvertToCoreModel();
 
                     // The variables are converted into a new core collection in the caller's
                     // order; an empty collection is still sent to the core.
-                    Server.Core.Model.Variables.VariableIdentityCollection coreChecklistVariables = new Server.Core.Model.Variables.VariableIdentityCollection();
+                    DalsaTix.Core.Model.Variables.VariableIdentityCollection coreChecklistVariables = new DalsaTix.Core.Model.Variables.VariableIdentityCollection();
                     foreach (VariableIdentity variableIdentity in checklistVariables)
                     {
-                        Server.Core.Model.Variables.VariableIdentity variableModel = variableIdentity.ConvertToCoreModel();
+                        DalsaTix.Core.Model.Variables.VariableIdentity variableModel = variableIdentity.ConvertToCoreModel();
                         coreChecklistVariables.Add(variableModel);
                     }
 

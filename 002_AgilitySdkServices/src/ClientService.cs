@@ -49,7 +49,7 @@ namespace Agility.Sdk.Services
         {
             var result = new ClientSession();
 
-            Server.Core.Model.Client.ClientIdentity clientIdentityCoreEntity = null;
+            DalsaTix.Core.Model.Client.ClientIdentity clientIdentityCoreEntity = null;
 
             try
             {
@@ -65,10 +65,10 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    clientIdentityCoreEntity = new CoreModelConverter<Server.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
+                    clientIdentityCoreEntity = new CoreModelConverter<DalsaTix.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
 
-                    Server.Core.Model.Client.ClientSession clientSessionCoreModel = client.LogOnWithPassword(clientIdentityCoreEntity);
-                    new CoreModelConverter<Server.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCoreModel, result);
+                    DalsaTix.Core.Model.Client.ClientSession clientSessionCoreModel = client.LogOnWithPassword(clientIdentityCoreEntity);
+                    new CoreModelConverter<DalsaTix.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCoreModel, result);
                 }
             }
 
@@ -91,7 +91,7 @@ namespace Agility.Sdk.Services
         {
             var result = new ClientSession();
 
-            Server.Core.Model.Client.ClientIdentity clientIdentityCoreEntity = null;
+            DalsaTix.Core.Model.Client.ClientIdentity clientIdentityCoreEntity = null;
 
             try
             {
@@ -111,10 +111,10 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    clientIdentityCoreEntity = new CoreModelConverter<Server.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
+                    clientIdentityCoreEntity = new CoreModelConverter<DalsaTix.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
 
-                    Server.Core.Model.Client.ClientSession clientSessionCoreModel = client.LogOn(clientIdentityCoreEntity, null, null);
-                    new CoreModelConverter<Server.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCoreModel, result);
+                    DalsaTix.Core.Model.Client.ClientSession clientSessionCoreModel = client.LogOn(clientIdentityCoreEntity, null, null);
+                    new CoreModelConverter<DalsaTix.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCoreModel, result);
 
                 }
             }
@@ -250,7 +250,7 @@ namespace Agility.Sdk.Services
         public BusinessRuleDataDetails GetBusinessRuleDataDetails(string sessionId, BusinessRuleIdentity ruleIdentity)
         {
             var ruleMetadata = new BusinessRuleDataDetails();
-            var ruleIdentityCoreModel = new Server.Core.Model.BusinessRules.BusinessRuleIdentity();
+            var ruleIdentityCoreModel = new DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity();
             try
             {
                 ArgumentValidator.ValidateForNotNull("ruleIdentity", ruleIdentity);
@@ -280,7 +280,7 @@ namespace Agility.Sdk.Services
         public DocumentTypeIdentityCollection GetDocumentTypes(string sessionId, DocumentGroupIdentity docGroup)
         {
             var documentTypeIdentityCollection = new DocumentTypeIdentityCollection();
-            Server.Core.Model.Capture.DocumentGroupIdentity docGroupCore = null;
+            DalsaTix.Core.Model.Capture.DocumentGroupIdentity docGroupCore = null;
             try
             {
                 ArgumentValidator.ValidateForNotNull("docGroup", docGroup);
@@ -289,7 +289,7 @@ namespace Agility.Sdk.Services
                     var client = channelFactory.CreateChannel();
                     // Conversion into the core group identity happens inside the using block,
                     // after the channel is created, and any error there becomes a fault.
-                    docGroupCore = new CoreModelConverter<Server.Core.Model.Capture.DocumentGroupIdentity>().ConvertToCoreModel(docGroup);
+                    docGroupCore = new CoreModelConverter<DalsaTix.Core.Model.Capture.DocumentGroupIdentity>().ConvertToCoreModel(docGroup);
                     var result = client.GetDocumentTypes(sessionId, docGroupCore);
                     documentTypeIdentityCollection.ConvertFromCoreModel(result);
                 }
@@ -313,14 +313,14 @@ namespace Agility.Sdk.Services
         public DocumentTypeSummary3Collection GetDocumentTypes3(string sessionId, DocumentGroupIdentity docGroup)
         {
             var documentTypesCollection = new DocumentTypeSummary3Collection();
-            Server.Core.Model.Capture.DocumentGroupIdentity docGroupCore = null;
+            DalsaTix.Core.Model.Capture.DocumentGroupIdentity docGroupCore = null;
             try
             {
                 ArgumentValidator.ValidateForNotNull("docGroup", docGroup);
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    docGroupCore = new CoreModelConverter<Server.Core.Model.Capture.DocumentGroupIdentity>().ConvertToCoreModel(docGroup);
+                    docGroupCore = new CoreModelConverter<DalsaTix.Core.Model.Capture.DocumentGroupIdentity>().ConvertToCoreModel(docGroup);
                     var result = client.GetDocumentTypes3(sessionId, docGroupCore);
                     documentTypesCollection.ConvertFromCoreModel(result);
                 }
@@ -342,14 +342,14 @@ namespace Agility.Sdk.Services
         public FieldGroupIdentityCollection GetFieldGroups(string sessionId, DocumentTypeIdentity docType)
         {
             var fieldGroupIdentityCollection = new FieldGroupIdentityCollection();
-            Server.Core.Model.Capture.DocumentTypeIdentity docTypeCore = null;
+            DalsaTix.Core.Model.Capture.DocumentTypeIdentity docTypeCore = null;
             try
             {
                 ArgumentValidator.ValidateForNotNull("docType", docType);
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    docTypeCore = new CoreModelConverter<Server.Core.Model.Capture.DocumentTypeIdentity>().ConvertToCoreModel(docType);
+                    docTypeCore = new CoreModelConverter<DalsaTix.Core.Model.Capture.DocumentTypeIdentity>().ConvertToCoreModel(docType);
                     var result = client.GetFieldGroups(sessionId, docTypeCore);
                     fieldGroupIdentityCollection.ConvertFromCoreModel(result);
                 }
@@ -371,14 +371,14 @@ namespace Agility.Sdk.Services
         public FieldIdentityCollection GetFields(string sessionId, FieldGroupIdentity fieldGroup)
         {
             var fieldIdentityCollection = new FieldIdentityCollection();
-            Server.Core.Model.Capture.FieldGroupIdentity fieldGroupCore = null;
+            DalsaTix.Core.Model.Capture.FieldGroupIdentity fieldGroupCore = null;
             try
             {
                 ArgumentValidator.ValidateForNotNull("fieldGroup", fieldGroup);
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    fieldGroupCore = new CoreModelConverter<Server.Core.Model.Capture.FieldGroupIdentity>().ConvertToCoreModel(fieldGroup);
+                    fieldGroupCore = new CoreModelConverter<DalsaTix.Core.Model.Capture.FieldGroupIdentity>().ConvertToCoreModel(fieldGroup);
                     var result = client.GetFields(sessionId, fieldGroupCore);
                     fieldIdentityCollection.ConvertFromCoreModel(result);
                 }
@@ -402,7 +402,7 @@ namespace Agility.Sdk.Services
         public ResourceTreeData GetResourceTreeData(string sessionId, ResourceTreeFilter resourceTreeFilter)
         {
             var resourceTreeData = new ResourceTreeData();
-            Server.Core.Model.Resources.ResourceTreeFilter resourceTreeFilterCore = null;
+            DalsaTix.Core.Model.Resources.ResourceTreeFilter resourceTreeFilterCore = null;
 
             try
             {
@@ -459,7 +459,7 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    var documentTypeIdentities = new Server.Core.Model.Capture.DocumentTypeIdentityCollection();
+                    var documentTypeIdentities = new DalsaTix.Core.Model.Capture.DocumentTypeIdentityCollection();
                     // The SDK identities are copied into the core collection created just above,
                     // and that collection is what core receives.
                     documentTypes.ConvertCollectionToCoreModel(documentTypeIdentities);
@@ -498,7 +498,7 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    var folderTypeIdentities = new Server.Core.Model.Capture.FolderTypeIdentityCollection();
+                    var folderTypeIdentities = new DalsaTix.Core.Model.Capture.FolderTypeIdentityCollection();
                     folderTypes.ConvertCollectionToCoreModel(folderTypeIdentities);
                     var result = client.GetFolderTypes(sessionId, folderTypeIdentities);
 
@@ -534,7 +534,7 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    var processIdentityCore = new Server.Core.Model.Processes.ProcessIdentity();
+                    var processIdentityCore = new DalsaTix.Core.Model.Processes.ProcessIdentity();
                     processIdentityCore = processIdentity.ConvertToCoreModel();
                     // Both flags are fixed to false here: the process is not marked as a recent
                     // item, and the released version is not requested. GetProcess2 exposes both
@@ -585,7 +585,7 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    var processIdentityCore = new Server.Core.Model.Processes.ProcessIdentity();
+                    var processIdentityCore = new DalsaTix.Core.Model.Processes.ProcessIdentity();
                     processIdentityCore = processIdentity.ConvertToCoreModel();
                     var result = client.GetProcess(sessionId, processIdentityCore, updateRecentItems, releasedVersion);
                     // A null core result gives null. Unlike GetProcess, case and server variables
@@ -686,7 +686,7 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    var quickAppIdentityCore = new Server.Core.Model.QuickApps.QuickAppIdentity();
+                    var quickAppIdentityCore = new DalsaTix.Core.Model.QuickApps.QuickAppIdentity();
                     quickAppIdentityCore = identity.ConvertToCoreModel();
                     var result = client.GetQuickApp(sessionId, quickAppIdentityCore);
                     // A null core result gives null instead of an empty QuickApp.
@@ -712,7 +712,7 @@ namespace Agility.Sdk.Services
         public ClientSession2 LogOnWithPassword2(ClientIdentity clientIdentity)
         {
             var result = new ClientSession2();
-            Server.Core.Model.Client.ClientIdentity clientIdentityCoreModel = null;
+            DalsaTix.Core.Model.Client.ClientIdentity clientIdentityCoreModel = null;
 
             try
             {
@@ -720,9 +720,9 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    clientIdentityCoreModel = new CoreModelConverter<Server.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
+                    clientIdentityCoreModel = new CoreModelConverter<DalsaTix.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
                     var clientSessionCore = client.LogOnWithPassword(clientIdentityCoreModel);
-                    new CoreModelConverter<Server.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCore, result);
+                    new CoreModelConverter<DalsaTix.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCore, result);
                 }
             }
 
@@ -750,7 +750,7 @@ namespace Agility.Sdk.Services
         public ClientSession3 LogOnWithPassword3(Sdk.Model.Users.UserIdentityWithPassword userIdentityWithPassword, bool checkForSecureSession)
         {
             var result = new ClientSession3();
-            Server.Core.Model.Client.ClientIdentity clientIdentityCoreModel = null;
+            DalsaTix.Core.Model.Client.ClientIdentity clientIdentityCoreModel = null;
 
             try
             {
@@ -760,13 +760,13 @@ namespace Agility.Sdk.Services
                     var client = channelFactory.CreateChannel();
                     ClientIdentity clientIdentity = new ClientIdentity();
                     clientIdentity.UserIdentityWithPassword = userIdentityWithPassword;
-                    clientIdentityCoreModel = new CoreModelConverter<Server.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
+                    clientIdentityCoreModel = new CoreModelConverter<DalsaTix.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
                     // This is set after conversion, so the value from the argument is what core
                     // receives. The SDK identity is wrapped in a new ClientIdentity because the
                     // core logon takes a full client identity.
                     clientIdentityCoreModel.CheckForSecureSession = checkForSecureSession;
                     var clientSessionCore = client.LogOnWithPassword(clientIdentityCoreModel);
-                    new CoreModelConverter<Server.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCore, result);
+                    new CoreModelConverter<DalsaTix.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCore, result);
                 }
             }
             catch (Exception e)
@@ -790,7 +790,7 @@ namespace Agility.Sdk.Services
         public ClientSession2 RecoveryLogOnWithPassword(ClientIdentity clientIdentity)
         {
             var result = new ClientSession2();
-            Server.Core.Model.Client.ClientIdentity clientIdentityCoreModel = null;
+            DalsaTix.Core.Model.Client.ClientIdentity clientIdentityCoreModel = null;
 
             try
             {
@@ -798,9 +798,9 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    clientIdentityCoreModel = new CoreModelConverter<Server.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
+                    clientIdentityCoreModel = new CoreModelConverter<DalsaTix.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
                     var clientSessionCore = client.RecoveryLogOnWithPassword(clientIdentityCoreModel);
-                    new CoreModelConverter<Server.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCore, result);
+                    new CoreModelConverter<DalsaTix.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCore, result);
                 }
             }
 
@@ -830,18 +830,18 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    var deploymentCore = new Server.Core.Model.SpaPackages.DesignerDeployment();
+                    var deploymentCore = new DalsaTix.Core.Model.SpaPackages.DesignerDeployment();
                     deploymentCore = deployment.ConvertToCoreModel();
 
                     var resultXml = client.DeployDesignerPackage(sessionId, deploymentCore);
 
-                    var result = new Server.Core.Model.ImportArtifacts.ImportArtifactsResult();
+                    var result = new DalsaTix.Core.Model.ImportArtifacts.ImportArtifactsResult();
                     // Core returns the import result as XML. It is deserialized into the core type
                     // and then mapped to the SDK type. The direct cast throws if the XML yields
                     // any other type, and the catch turns that into a fault.
                     result =
-                        (Server.Core.Model.ImportArtifacts.ImportArtifactsResult)
-                           DalsaTix.Common.Xml.XmlConverter.ConvertFromXml(resultXml, typeof(Server.Core.Model.ImportArtifacts.ImportArtifactsResult));
+                        (DalsaTix.Core.Model.ImportArtifacts.ImportArtifactsResult)
+                           DalsaTix.Common.Xml.XmlConverter.ConvertFromXml(resultXml, typeof(DalsaTix.Core.Model.ImportArtifacts.ImportArtifactsResult));
                     importArtifactsResult.ConvertFromCoreModel(result);
                 }
             }
@@ -870,12 +870,12 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    var deploymentCore = new Server.Core.Model.SpaPackages.DesignerDeployment();
+                    var deploymentCore = new DalsaTix.Core.Model.SpaPackages.DesignerDeployment();
                     deploymentCore = deployment.ConvertToCoreModel();
                     // As with deployment, core answers with XML that is deserialized into the core
                     // comparison type before mapping. The log line below is written only when the
                     // comparison and conversion succeed.
-                    var result = (Server.Core.Model.SpaPackages.SpaPackageComparisonSummary2)DalsaTix.Common.Xml.XmlConverter.ConvertFromXml(client.CompareDeployments(sessionId, deploymentCore), typeof(Server.Core.Model.SpaPackages.SpaPackageComparisonSummary2));
+                    var result = (DalsaTix.Core.Model.SpaPackages.SpaPackageComparisonSummary2)DalsaTix.Common.Xml.XmlConverter.ConvertFromXml(client.CompareDeployments(sessionId, deploymentCore), typeof(DalsaTix.Core.Model.SpaPackages.SpaPackageComparisonSummary2));
                     spaPackageComparisonSummary2.ConvertFromCoreModel(result);
                     Logger.LogMessage("End Calling sdk Compare deployments", LogCategory.Information);
                 }
@@ -946,7 +946,7 @@ namespace Agility.Sdk.Services
                     // The session is checked through the user service with Execute access, Allowed
                     // permission and the LocalObject protocol. If core answers without throwing
                     // but the session is not valid, the result stays an empty string.
-                    var sessionCore = coreClientChannelFactory.CreateChannel().ValidateSession(sessionId, false, Server.Core.Model.Enumerations.AclType.Execute, Server.Core.Model.Enumerations.PermissionType.Allowed, Server.Core.Model.Enumerations.LogOnProtocol.LocalObject, false);
+                    var sessionCore = coreClientChannelFactory.CreateChannel().ValidateSession(sessionId, false, DalsaTix.Core.Model.Enumerations.AclType.Execute, DalsaTix.Core.Model.Enumerations.PermissionType.Allowed, DalsaTix.Core.Model.Enumerations.LogOnProtocol.LocalObject, false);
                     session.ConvertFromCoreModel(sessionCore);
                     if (session.IsValid)
                     {
@@ -970,7 +970,7 @@ namespace Agility.Sdk.Services
         public ClientSession2 LogOnUsingWindowsAuthentication2(ClientIdentity clientIdentity)
         {
             var result = new ClientSession2();
-            Server.Core.Model.Client.ClientIdentity clientIdentityCoreModel = null;
+            DalsaTix.Core.Model.Client.ClientIdentity clientIdentityCoreModel = null;
 
             try
             {
@@ -983,11 +983,11 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    clientIdentityCoreModel = new CoreModelConverter<Server.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
+                    clientIdentityCoreModel = new CoreModelConverter<DalsaTix.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
 
                     var clientSessionCoreModel = client.LogOn(clientIdentityCoreModel, null, null);
 
-                    new CoreModelConverter<Server.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCoreModel, result);
+                    new CoreModelConverter<DalsaTix.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCoreModel, result);
                 }
             }
             catch (Exception e)
@@ -1012,7 +1012,7 @@ namespace Agility.Sdk.Services
         public ClientSession3 LogOnUsingWindowsAuthentication3(short logOnProtocol, bool unconditionalLogOn, bool checkForSecureSession)
         {
             var result = new ClientSession3();
-            Server.Core.Model.Client.ClientIdentity clientIdentityCoreModel = null;
+            DalsaTix.Core.Model.Client.ClientIdentity clientIdentityCoreModel = null;
 
             try
             {
@@ -1039,13 +1039,13 @@ namespace Agility.Sdk.Services
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
                 {
                     var client = channelFactory.CreateChannel();
-                    clientIdentityCoreModel = new CoreModelConverter<Server.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(retrivedUserIdentity);
+                    clientIdentityCoreModel = new CoreModelConverter<DalsaTix.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(retrivedUserIdentity);
                     // This is set on the core model after conversion, so core receives the
                     // caller's checkForSecureSession value whatever the conversion produced.
                     clientIdentityCoreModel.CheckForSecureSession = checkForSecureSession;
                     var clientSessionCoreModel = client.LogOn(clientIdentityCoreModel, null, null);
 
-                    new CoreModelConverter<Server.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCoreModel, result);
+                    new CoreModelConverter<DalsaTix.Core.Model.Client.ClientSession>().ConvertFromCoreModel(clientSessionCoreModel, result);
                 }
             }
             catch (Exception e)
@@ -1140,7 +1140,7 @@ namespace Agility.Sdk.Services
                     // response object created above.
                     var serverResponse = client.GetTDCompatibility();
 
-                    new CoreModelConverter<Server.Core.Model.Client.TDCompatibility>().ConvertFromCoreModel(
+                    new CoreModelConverter<DalsaTix.Core.Model.Client.TDCompatibility>().ConvertFromCoreModel(
                         serverResponse, response);
                 }
             }
@@ -1446,7 +1446,7 @@ namespace Agility.Sdk.Services
         public Sdk.Model.Forms.Form GetForm(string sessionId, Sdk.Model.Forms.FormIdentity formIdentity)
         {
             Sdk.Model.Forms.Form result = null;
-            Server.Core.Model.Forms.FormIdentity formIdentityCoreModel = null;
+            DalsaTix.Core.Model.Forms.FormIdentity formIdentityCoreModel = null;
             try
             {
                 ArgumentValidator.ValidateForNotNull("formIdentity", formIdentity);
@@ -1657,7 +1657,7 @@ namespace Agility.Sdk.Services
                 {
                     var client = channelFactory.CreateChannel();
                     var ruleIdentityCore = ruleIdentity.ConvertToCoreModel();
-                    Server.Core.Model.BusinessRules.DecisionTableWithData dataFromCore = new Server.Core.Model.BusinessRules.DecisionTableWithData();
+                    DalsaTix.Core.Model.BusinessRules.DecisionTableWithData dataFromCore = new DalsaTix.Core.Model.BusinessRules.DecisionTableWithData();
                     dataFromCore = client.GetDecisionTableRuleWithData(sessionId, ruleIdentityCore);
                     businessRuleData.ConvertFromCoreModel(dataFromCore);
                 }
@@ -1685,7 +1685,7 @@ namespace Agility.Sdk.Services
                 {
                     var client = channelFactory.CreateChannel();
                     var ruleIdentityCore = ruleIdentity.ConvertToCoreModel();
-                    Server.Core.Model.BusinessRules.DecisionTableWithData dataFromCore = new Server.Core.Model.BusinessRules.DecisionTableWithData();
+                    DalsaTix.Core.Model.BusinessRules.DecisionTableWithData dataFromCore = new DalsaTix.Core.Model.BusinessRules.DecisionTableWithData();
                     dataFromCore = client.GetDecisionTableRuleWithData(sessionId, ruleIdentityCore);
                     // The digital assistant rule is read through the decision table call. Only the
                     // decision table and the maintenance permission are carried over. The

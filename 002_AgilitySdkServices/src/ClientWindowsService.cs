@@ -37,7 +37,7 @@ namespace Agility.Sdk.Services
         public ClientSession3 LogOnUsingWindowsAuthentication(short logOnProtocol, bool unconditionalLogOn, bool checkForSecureSession)
         {
             ClientSession3 clientSession = new ClientSession3();
-            Server.Core.Model.Client.ClientIdentity coreClientIdentity = null;
+            DalsaTix.Core.Model.Client.ClientIdentity coreClientIdentity = null;
 
             try
             {
@@ -65,7 +65,7 @@ namespace Agility.Sdk.Services
                 {
                     IClientService clientService = factory.CreateChannel();
 
-                    coreClientIdentity = new CoreModelConverter<Server.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
+                    coreClientIdentity = new CoreModelConverter<DalsaTix.Core.Model.Client.ClientIdentity>().ConvertToCoreModel(clientIdentity);
                     // CheckForSecureSession is set after conversion because it lives only on the
                     // core identity and is not part of the SDK model.
                     coreClientIdentity.CheckForSecureSession = checkForSecureSession;
@@ -73,7 +73,7 @@ namespace Agility.Sdk.Services
                     var session = clientService.LogOn(coreClientIdentity, null, null);
 
                     //Convert core session model to Sdk session model
-                    CoreModelConverter<Server.Core.Model.Client.ClientSession> converter = new CoreModelConverter<Server.Core.Model.Client.ClientSession>();
+                    CoreModelConverter<DalsaTix.Core.Model.Client.ClientSession> converter = new CoreModelConverter<DalsaTix.Core.Model.Client.ClientSession>();
 
                     converter.ConvertFromCoreModel(session, clientSession);
                 }
@@ -125,11 +125,11 @@ namespace Agility.Sdk.Services
                     // on isImpersonate to identify the user.
                     userIdentity.UserId = OperationContext.Current.ServiceSecurityContext != null ? OperationContext.Current.ServiceSecurityContext.WindowsIdentity.Name : string.Empty;
                     
-                    Server.Core.Model.Client.ClientIdentity clientIdentity = new Server.Core.Model.Client.ClientIdentity();
+                    DalsaTix.Core.Model.Client.ClientIdentity clientIdentity = new DalsaTix.Core.Model.Client.ClientIdentity();
                     clientIdentity.UserIdentity = userIdentity;
                     clientIdentity.CheckForSecureSession = checkForSecureSession;
 
-                    Server.Core.Model.Client.NgClientSession session = clientService.LogOnUsingWindowsAuthentication(clientIdentity, isImpersonate);
+                    DalsaTix.Core.Model.Client.NgClientSession session = clientService.LogOnUsingWindowsAuthentication(clientIdentity, isImpersonate);
 
                     //Convert core session model to Sdk session model
                     clientSession.ConvertFromCoreModel(session);

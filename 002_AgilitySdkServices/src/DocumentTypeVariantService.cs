@@ -34,7 +34,7 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<ICoreDocumentTypeVariantService> factory = CoreServicesCommunicator.CreateCoreDocumentTypeVariantServiceChannelFactory())
         {
           ICoreDocumentTypeVariantService channel = factory.CreateChannel();
-          Server.Core.Model.Capture.Variant.DocumentVariantInfo docTypeVariant = channel.GetDocTypeVariant(sessionId, documentTypeId, documentVariantName);
+          DalsaTix.Core.Model.Capture.Variant.DocumentVariantInfo docTypeVariant = channel.GetDocTypeVariant(sessionId, documentTypeId, documentVariantName);
           // Conversion runs inside the using block, so a conversion failure is reported as a
           // service fault like any core service error.
           documentVariantInfo.ConvertFromCoreModel(docTypeVariant);
@@ -68,11 +68,11 @@ namespace Agility.Sdk.Services
           ICoreDocumentTypeVariantService channel = factory.CreateChannel();
           // The core collection always exists, so the core service is never handed a null field
           // collection.
-          Server.Core.Model.Capture.Variant.VariantFieldSummaryCollection coreVariantFields = new Server.Core.Model.Capture.Variant.VariantFieldSummaryCollection();
+          DalsaTix.Core.Model.Capture.Variant.VariantFieldSummaryCollection coreVariantFields = new DalsaTix.Core.Model.Capture.Variant.VariantFieldSummaryCollection();
           // When the caller sends no fields, the core service gets an empty collection. Otherwise
           // each public field summary is converted into it.
-          variantFields?.ConvertCollectionToCoreModel((BaseCollection<Server.Core.Model.Capture.Variant.VariantFieldSummary>) coreVariantFields);
-          Server.Core.Model.Capture.Variant.VariantIdentity coreVariantIdentity = channel.AddDocumentTypeVariant(sessionId, documentTypeId, documentVariantName, description, validFrom, coreVariantFields);
+          variantFields?.ConvertCollectionToCoreModel((BaseCollection<DalsaTix.Core.Model.Capture.Variant.VariantFieldSummary>) coreVariantFields);
+          DalsaTix.Core.Model.Capture.Variant.VariantIdentity coreVariantIdentity = channel.AddDocumentTypeVariant(sessionId, documentTypeId, documentVariantName, description, validFrom, coreVariantFields);
           variantIdentity.ConvertFromCoreModel(coreVariantIdentity);
         }
       }
@@ -128,9 +128,9 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<ICoreDocumentTypeVariantService> factory = CoreServicesCommunicator.CreateCoreDocumentTypeVariantServiceChannelFactory())
         {
           ICoreDocumentTypeVariantService channel = factory.CreateChannel();
-          Server.Core.Model.Capture.Variant.VariantFieldSummaryCollection coreVariantFields = new Server.Core.Model.Capture.Variant.VariantFieldSummaryCollection();
+          DalsaTix.Core.Model.Capture.Variant.VariantFieldSummaryCollection coreVariantFields = new DalsaTix.Core.Model.Capture.Variant.VariantFieldSummaryCollection();
           // As in the add call, a null field collection becomes an empty core collection.
-          variantFields?.ConvertCollectionToCoreModel((BaseCollection<Server.Core.Model.Capture.Variant.VariantFieldSummary>) coreVariantFields);
+          variantFields?.ConvertCollectionToCoreModel((BaseCollection<DalsaTix.Core.Model.Capture.Variant.VariantFieldSummary>) coreVariantFields);
           // The old and new variant names are both passed through, so a rename and a field change
           // travel in the same call.
           channel.UpdateDocumentTypeVariant(sessionId, documentTypeId, documentVariantName, newDocumentVariantName, description, validFrom, coreVariantFields);
@@ -158,7 +158,7 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<ICoreDocumentTypeVariantService> factory = CoreServicesCommunicator.CreateCoreDocumentTypeVariantServiceChannelFactory())
         {
           ICoreDocumentTypeVariantService channel = factory.CreateChannel();
-          Server.Core.Model.Capture.Variant.ActivityVariantInfo activityVariant = channel.GetActivityVariant(sessionId, documentTypeId, documentVariantName, activityVariantName);
+          DalsaTix.Core.Model.Capture.Variant.ActivityVariantInfo activityVariant = channel.GetActivityVariant(sessionId, documentTypeId, documentVariantName, activityVariantName);
           activityVariantInfo.ConvertFromCoreModel(activityVariant);
         }
       }
@@ -186,10 +186,10 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<ICoreDocumentTypeVariantService> factory = CoreServicesCommunicator.CreateCoreDocumentTypeVariantServiceChannelFactory())
         {
           ICoreDocumentTypeVariantService channel = factory.CreateChannel();
-          Server.Core.Model.Capture.Variant.VariantFieldSummaryCollection coreVariantFields = new Server.Core.Model.Capture.Variant.VariantFieldSummaryCollection();
+          DalsaTix.Core.Model.Capture.Variant.VariantFieldSummaryCollection coreVariantFields = new DalsaTix.Core.Model.Capture.Variant.VariantFieldSummaryCollection();
           // A null field collection reaches the core service as an empty collection.
-          variantFields?.ConvertCollectionToCoreModel((BaseCollection<Server.Core.Model.Capture.Variant.VariantFieldSummary>) coreVariantFields);
-          Server.Core.Model.Capture.Variant.ActivityVariantIdentity coreActivityVariantId = channel.AddActivityVariant(sessionId, documentTypeId, documentVariantName, activityVariantName, coreVariantFields);
+          variantFields?.ConvertCollectionToCoreModel((BaseCollection<DalsaTix.Core.Model.Capture.Variant.VariantFieldSummary>) coreVariantFields);
+          DalsaTix.Core.Model.Capture.Variant.ActivityVariantIdentity coreActivityVariantId = channel.AddActivityVariant(sessionId, documentTypeId, documentVariantName, activityVariantName, coreVariantFields);
           activityVariantIdentity.ConvertFromCoreModel(coreActivityVariantId);
         }
       }
@@ -240,9 +240,9 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<ICoreDocumentTypeVariantService> factory = CoreServicesCommunicator.CreateCoreDocumentTypeVariantServiceChannelFactory())
         {
           ICoreDocumentTypeVariantService channel = factory.CreateChannel();
-          Server.Core.Model.Capture.Variant.VariantFieldSummaryCollection coreVariantFields = new Server.Core.Model.Capture.Variant.VariantFieldSummaryCollection();
+          DalsaTix.Core.Model.Capture.Variant.VariantFieldSummaryCollection coreVariantFields = new DalsaTix.Core.Model.Capture.Variant.VariantFieldSummaryCollection();
           // A null field collection reaches the core service as an empty collection.
-          variantFields?.ConvertCollectionToCoreModel((BaseCollection<Server.Core.Model.Capture.Variant.VariantFieldSummary>) coreVariantFields);
+          variantFields?.ConvertCollectionToCoreModel((BaseCollection<DalsaTix.Core.Model.Capture.Variant.VariantFieldSummary>) coreVariantFields);
           channel.UpdateActivityVariant(sessionId, documentTypeId, documentVariantName, activityVariantName, newActivityVariantName, coreVariantFields);
         }
       }
@@ -275,8 +275,8 @@ namespace Agility.Sdk.Services
           ICoreDocumentTypeVariantService channel = factory.CreateChannel();
           // The variant version narrows the result to the fields visible in that version of the
           // variant.
-          Server.Core.Model.Capture.Variant.VariantFieldIdentityCollection coreIdentityCollection = channel.GetVisibleDocumentTypeFieldsForVariant(sessionId, docTypeId, documentVariantName, variantVersion);
-          ((Sdk.Model.BaseCollection<VariantFieldIdentity, Server.Core.Model.Capture.Variant.VariantFieldIdentity>) fieldIdentities).ConvertFromCoreModel((BaseCollection<Server.Core.Model.Capture.Variant.VariantFieldIdentity>) coreIdentityCollection);
+          DalsaTix.Core.Model.Capture.Variant.VariantFieldIdentityCollection coreIdentityCollection = channel.GetVisibleDocumentTypeFieldsForVariant(sessionId, docTypeId, documentVariantName, variantVersion);
+          ((Sdk.Model.BaseCollection<VariantFieldIdentity, DalsaTix.Core.Model.Capture.Variant.VariantFieldIdentity>) fieldIdentities).ConvertFromCoreModel((BaseCollection<DalsaTix.Core.Model.Capture.Variant.VariantFieldIdentity>) coreIdentityCollection);
         }
       }
       catch (Exception ex)
@@ -304,8 +304,8 @@ namespace Agility.Sdk.Services
         {
           ICoreDocumentTypeVariantService channel = factory.CreateChannel();
           // Lists all fields of the document type, whatever their visibility in any variant.
-          Server.Core.Model.Capture.Variant.VariantFieldIdentityCollection coreIdentityCollection = channel.GetDocumentTypeFields(sessionId, docTypeId);
-          ((Sdk.Model.BaseCollection<VariantFieldIdentity, Server.Core.Model.Capture.Variant.VariantFieldIdentity>) fieldIdentities).ConvertFromCoreModel((BaseCollection<Server.Core.Model.Capture.Variant.VariantFieldIdentity>) coreIdentityCollection);
+          DalsaTix.Core.Model.Capture.Variant.VariantFieldIdentityCollection coreIdentityCollection = channel.GetDocumentTypeFields(sessionId, docTypeId);
+          ((Sdk.Model.BaseCollection<VariantFieldIdentity, DalsaTix.Core.Model.Capture.Variant.VariantFieldIdentity>) fieldIdentities).ConvertFromCoreModel((BaseCollection<DalsaTix.Core.Model.Capture.Variant.VariantFieldIdentity>) coreIdentityCollection);
         }
       }
       catch (Exception ex)

@@ -457,7 +457,7 @@ namespace Agility.Sdk.Services
                     // The core collection is built here and filled by
                     // ConvertCollectionToCoreModel, which writes into the instance it is given
                     // rather than returning a new one.
-                    var convertedDocumentTypeIdentities = new Server.Core.Model.Capture.DocumentTypeIdentityCollection();
+                    var convertedDocumentTypeIdentities = new DalsaTix.Core.Model.Capture.DocumentTypeIdentityCollection();
                     childDocumentTypes.ConvertCollectionToCoreModel(convertedDocumentTypeIdentities);
                     client.SaveVariantToDocumentTypes(sessionId, convertedDocumentVariant, convertedDocumentTypeIdentities);
                 }

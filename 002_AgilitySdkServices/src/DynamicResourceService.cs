@@ -37,7 +37,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreDynamicResourceService channel = channelFactory.CreateChannel();
 
-                    Server.Core.Model.Resources.ResourceIdentity resIdentity = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity resIdentity = resourceIdentity.ConvertToCoreModel();
 
                     // Returning from inside the using block still disposes the factory before the
                     // value reaches the caller.
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreDynamicResourceService channel = channelFactory.CreateChannel();
 
-                    Server.Core.Model.Resources.ResourceIdentity resIdentity = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity resIdentity = resourceIdentity.ConvertToCoreModel();
 
                     CoreDynamicResourceInfo info = channel.DeleteGenericResource(sessionId, resIdentity, existingDynamicResourceXml);
 

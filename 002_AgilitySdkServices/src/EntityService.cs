@@ -60,7 +60,7 @@ namespace Agility.Sdk.Services
 
                     // This placeholder is always replaced by the result of one of the two calls
                     // below.
-                    DalsaTix.Core.Model.Entities.SPPEntityInstance coreEntityInstance = new Server.Core.Model.Entities.SPPEntityInstance();
+                    DalsaTix.Core.Model.Entities.SPPEntityInstance coreEntityInstance = new DalsaTix.Core.Model.Entities.SPPEntityInstance();
 
                     if (!performActions)
                     {
@@ -135,7 +135,7 @@ namespace Agility.Sdk.Services
                     IServerService channel = factory.CreateChannel();
 
                     DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = entityDefinitionIdentity.ConvertToCoreModel();
-                    DalsaTix.Core.Model.Entities.EntityFieldMappingCollection coreEntityFieldMappingCollection = new Server.Core.Model.Entities.EntityFieldMappingCollection();
+                    DalsaTix.Core.Model.Entities.EntityFieldMappingCollection coreEntityFieldMappingCollection = new DalsaTix.Core.Model.Entities.EntityFieldMappingCollection();
 
                     // A collection of Bykeyfields to be constructed to pass it to the engine. 
                     if (keyFields != null)
@@ -188,7 +188,7 @@ namespace Agility.Sdk.Services
                     DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = entityDefinitionIdentity.ConvertToCoreModel();
 
 
-                    Server.Core.Model.Entities.EntityFieldMappingCollection coreEntityFieldMappingCollection = new Server.Core.Model.Entities.EntityFieldMappingCollection();
+                    DalsaTix.Core.Model.Entities.EntityFieldMappingCollection coreEntityFieldMappingCollection = new DalsaTix.Core.Model.Entities.EntityFieldMappingCollection();
 
                     // A collection of Bykeyfields to be constructed to pass it to the engine. 
                     if (keyFields != null)
@@ -241,7 +241,7 @@ namespace Agility.Sdk.Services
                     IServerService channel = factory.CreateChannel();
 
                     // convert the list of incAttributes to availbale model
-                    DalsaTix.Core.Model.Entities.EntityFieldMappingCollection distributedCoreAttributes = new Server.Core.Model.Entities.EntityFieldMappingCollection();
+                    DalsaTix.Core.Model.Entities.EntityFieldMappingCollection distributedCoreAttributes = new DalsaTix.Core.Model.Entities.EntityFieldMappingCollection();
                     if (requiredFields != null)
                     {
                         foreach (EntityInstanceField requiredField in requiredFields)
@@ -289,7 +289,7 @@ namespace Agility.Sdk.Services
                     IServerService channel = factory.CreateChannel();
 
                     // convert the list of incAttributes to availbale model
-                    DalsaTix.Core.Model.Entities.EntityFieldIdentityCollection distributedCoreAttributes = new Server.Core.Model.Entities.EntityFieldIdentityCollection();
+                    DalsaTix.Core.Model.Entities.EntityFieldIdentityCollection distributedCoreAttributes = new DalsaTix.Core.Model.Entities.EntityFieldIdentityCollection();
                     if (requiredFields != null)
                     {
                         foreach (EntityFieldIdentity requiredField in requiredFields)
@@ -338,8 +338,8 @@ namespace Agility.Sdk.Services
                 {
                     IProcessService channel = factory.CreateChannel();
 
-                    Server.Core.Model.Entities.SPPEntityDefinitionIdentity entityDefinitionId = entityDefinitionIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Entities.EntityRelationshipData entityRelationData = channel.GetSPPEntityRelationshipData(sessionId, entityDefinitionId);
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentity entityDefinitionId = entityDefinitionIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Entities.EntityRelationshipData entityRelationData = channel.GetSPPEntityRelationshipData(sessionId, entityDefinitionId);
                     // The relationship object is created before the call, so callers always get a
                     // non-null result whenever no exception is thrown.
                     relationship.ConvertFromCoreModel(entityRelationData);
@@ -379,8 +379,8 @@ namespace Agility.Sdk.Services
                 {
                     IServerService channel = factory.CreateChannel();
 
-                    Server.Core.Model.Entities.EntityListIdentity coreEntityListIdentity = entityListIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Entities.EntityListItemAttributeCollection coreEntityListItemAttributes = new Server.Core.Model.Entities.EntityListItemAttributeCollection();
+                    DalsaTix.Core.Model.Entities.EntityListIdentity coreEntityListIdentity = entityListIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Entities.EntityListItemAttributeCollection coreEntityListItemAttributes = new DalsaTix.Core.Model.Entities.EntityListItemAttributeCollection();
                     if (entityListItemAttributes != null)
                     {
                         foreach (EntityListItemAttribute listItemAttr in entityListItemAttributes)
@@ -393,7 +393,7 @@ namespace Agility.Sdk.Services
 
                     // The data format follows the endpoint type, as it does in the other write and
                     // read calls that pass a format.
-                    Server.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
+                    DalsaTix.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
                     if (WcfUtilities.IsJsonEndpoint())
                     {
                         format = DataFormat.JsonString;
@@ -440,20 +440,20 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     IServerService channel = factory.CreateChannel();
-                    Server.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
+                    DalsaTix.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
                     if (WcfUtilities.IsJsonEndpoint())
                     {
                         format = DataFormat.JsonString;
                     }
 
-                    Server.Core.Model.Entities.SPPEntityDefinition coreEntityDefinition = entityDefinition.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinition coreEntityDefinition = entityDefinition.ConvertToCoreModel();
                     // Automatic population is switched off on the identity, so the server uses the
                     // supplied EntityDefinitionId as it is.
                     coreEntityDefinition.Identity.AutomaticallyPopulate = false;
 
                     // The returned identity is the server's view after the add and may differ from
                     // the one sent.
-                    Server.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = channel.AddEntityDefinition(sessionId, coreEntityDefinition, format);
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = channel.AddEntityDefinition(sessionId, coreEntityDefinition, format);
                     entityDefinitionIdentity.ConvertFromCoreModel(coreEntityDefinitionIdentity);
                 }
             }
@@ -485,7 +485,7 @@ namespace Agility.Sdk.Services
                 {
                     IServerService channel = factory.CreateChannel();
 
-                    Server.Core.Model.Entities.SPPEntityDefinition coreEntityDefinition = entityDefinition.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinition coreEntityDefinition = entityDefinition.ConvertToCoreModel();
                     // The overwrite flag is passed through from the caller. The fourth argument is
                     // always false from this service.
                     channel.UpdateEntityDefinition(sessionId, coreEntityDefinition, overwrite, false);
@@ -520,16 +520,16 @@ namespace Agility.Sdk.Services
                 {
                     IServerService channel = factory.CreateChannel();
 
-                    Server.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
+                    DalsaTix.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
                     if (WcfUtilities.IsJsonEndpoint())
                     {
                         format = DataFormat.JsonString;
                     }
 
-                    Server.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = entityDefinitionIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = entityDefinitionIdentity.ConvertToCoreModel();
 
                     // A null or empty language makes the server use its default language.
-                    Server.Core.Model.Entities.SPPEntityDefinition coreEntityDefinition = channel.GetEntityDefinition(sessionId, coreEntityDefinitionIdentity, format, language);
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinition coreEntityDefinition = channel.GetEntityDefinition(sessionId, coreEntityDefinitionIdentity, format, language);
                     entityDefinition.ConvertFromCoreModel(coreEntityDefinition);
                 }
             }
@@ -560,12 +560,12 @@ namespace Agility.Sdk.Services
                     IServerService channel = factory.CreateChannel();
                     // A null filter is passed to the core server as null, so the server decides
                     // what an unfiltered request returns.
-                    Server.Core.Model.Entities.EntityFilter coreEntityFilter = null;
+                    DalsaTix.Core.Model.Entities.EntityFilter coreEntityFilter = null;
                     if (entityFilter != null)
                     {
                         coreEntityFilter = entityFilter.ConvertToCoreModel();
                     }
-                    Server.Core.Model.Entities.SPPEntityDefinitionIdentityCollection coreEntityDefinitionIdentityCollection = channel.GetEntityDefinitions(sessionId, coreEntityFilter);
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentityCollection coreEntityDefinitionIdentityCollection = channel.GetEntityDefinitions(sessionId, coreEntityFilter);
                     entityDefinitions.ConvertFromCoreModel(coreEntityDefinitionIdentityCollection);
                 }
             }
@@ -593,19 +593,19 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     IServerService channel = factory.CreateChannel();
-                    Server.Core.Model.Entities.SPPEntityDefinitionIdentityCollection coreEntityDefinitionIdentities = new Server.Core.Model.Entities.SPPEntityDefinitionIdentityCollection();
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentityCollection coreEntityDefinitionIdentities = new DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentityCollection();
                     if (entityDefinitionsIdentities != null)
                     {
                         // Identities are converted in the order supplied. Duplicates are passed
                         // through as they are.
                         foreach (Agility.Sdk.Model.Entities.EntityDefinitionIdentity entityDefinitionIdentity in entityDefinitionsIdentities)
                         {
-                            Server.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = entityDefinitionIdentity.ConvertToCoreModel();
+                            DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = entityDefinitionIdentity.ConvertToCoreModel();
                             coreEntityDefinitionIdentities.Add(coreEntityDefinitionIdentity);
                         }
                     }
 
-                    Server.Core.Model.Entities.SPPEntityDefinitionCollection coreEntityDefinitions = channel.GetEntityDefinitionsList(sessionId, coreEntityDefinitionIdentities);
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinitionCollection coreEntityDefinitions = channel.GetEntityDefinitionsList(sessionId, coreEntityDefinitionIdentities);
                     entityDefinitions.ConvertFromCoreModel(coreEntityDefinitions);
                 }
             }
@@ -637,7 +637,7 @@ namespace Agility.Sdk.Services
                 {
                     IServerService channel = factory.CreateChannel();
 
-                    Server.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = entityDefinitionIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = entityDefinitionIdentity.ConvertToCoreModel();
                     // The result is whatever the core server reports for the delete.
                     isSuccess = channel.DeleteEntityDefinition(sessionId, coreEntityDefinitionIdentity);
                 }
@@ -669,13 +669,13 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     IServerService channel = factory.CreateChannel();
-                    Server.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
+                    DalsaTix.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
                     if (WcfUtilities.IsJsonEndpoint())
                     {
                         format = DataFormat.JsonString;
                     }
 
-                    Server.Core.Model.Entities.SPPEntityInstance coreEntityInstance = entityInstance.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Entities.SPPEntityInstance coreEntityInstance = entityInstance.ConvertToCoreModel();
                     // The core instance variable is reused to hold the server's returned copy.
                     coreEntityInstance = channel.AddEntityInstance(sessionId, coreEntityInstance, format);
                     // This writes into the same object the caller passed in, not into a new one.
@@ -716,17 +716,17 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     IServerService channel = factory.CreateChannel();
-                    Server.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
+                    DalsaTix.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
 
-                    Server.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = entityDefinitionIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Entities.EntityFieldMappingCollection coreEntityInstanceFields = new Server.Core.Model.Entities.EntityFieldMappingCollection();
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinitionIdentity coreEntityDefinitionIdentity = entityDefinitionIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Entities.EntityFieldMappingCollection coreEntityInstanceFields = new DalsaTix.Core.Model.Entities.EntityFieldMappingCollection();
                     // The field collection is converted into the core mapping collection, which is
                     // filled in place.
                     entityInstanceFields.ConvertCollectionToCoreModel(coreEntityInstanceFields);
 
                     // The language overrides the session's language when set, as the summary says,
                     // and is passed through unchanged.
-                    Server.Core.Model.Entities.SPPEntityInstanceIdentity coreEntityInstanceId = channel.AddEntityInstance2(sessionId, coreEntityDefinitionIdentity, coreEntityInstanceFields, format, language);
+                    DalsaTix.Core.Model.Entities.SPPEntityInstanceIdentity coreEntityInstanceId = channel.AddEntityInstance2(sessionId, coreEntityDefinitionIdentity, coreEntityInstanceFields, format, language);
 
                     if (coreEntityInstanceId != null)
                     {
@@ -765,19 +765,19 @@ namespace Agility.Sdk.Services
                     IServerService channel = factory.CreateChannel();
                     // A null filter is sent to the core server as null, so the core server decides
                     // what an unfiltered query returns.
-                    Server.Core.Model.Entities.SPPEntityInstancesIdentity coreEntityInstancesIdentity = null;
+                    DalsaTix.Core.Model.Entities.SPPEntityInstancesIdentity coreEntityInstancesIdentity = null;
                     if (entityInstanceFilter != null)
                     {
                         coreEntityInstancesIdentity = entityInstanceFilter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
+                    DalsaTix.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
                     if (WcfUtilities.IsJsonEndpoint())
                     {
                         format = DataFormat.JsonString;
                     }
 
-                    Server.Core.Model.Entities.SPPEntityInstanceCollection coreEntityInstanceCollection = channel.GetEntityInstances(sessionId, coreEntityInstancesIdentity, format);
+                    DalsaTix.Core.Model.Entities.SPPEntityInstanceCollection coreEntityInstanceCollection = channel.GetEntityInstances(sessionId, coreEntityInstancesIdentity, format);
                     entityInstances.ConvertFromCoreModel(coreEntityInstanceCollection);
                 }
             }
@@ -807,7 +807,7 @@ namespace Agility.Sdk.Services
                 {
                     IServerService channel = factory.CreateChannel();
 
-                    Server.Core.Model.Entities.SPPEntityInstanceIdentity coreEntityInstanceIdentity = entityInstanceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Entities.SPPEntityInstanceIdentity coreEntityInstanceIdentity = entityInstanceIdentity.ConvertToCoreModel();
                     channel.DeleteEntityInstance(sessionId, coreEntityInstanceIdentity);
                 }
             }
@@ -838,13 +838,13 @@ namespace Agility.Sdk.Services
 
 
                     IServerService channel = factory.CreateChannel();
-                    Server.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
+                    DalsaTix.Core.Model.Enumerations.DataFormat format = DataFormat.XmlString;
                     if (WcfUtilities.IsJsonEndpoint())
                     {
                         format = DataFormat.JsonString;
                     }
 
-                    Server.Core.Model.Entities.SPPEntityInstance coreEntityInstance = entityInstance.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Entities.SPPEntityInstance coreEntityInstance = entityInstance.ConvertToCoreModel();
                     // The overwrite flag is passed through unchanged. Nothing is returned, so the
                     // caller's object does not reflect changes the server makes.
                     channel.UpdateEntityInstance(sessionId, coreEntityInstance, overwrite, format);

@@ -99,7 +99,7 @@ namespace Agility.Sdk.Services
                     // The target device comes from the request's User-Agent, not from the caller.
                     // The same variant called from a phone and from a desktop can resolve to
                     // different file names.
-                    Server.Common.FormTargetDevice targetDevice = this.GetFormTargetDeviceFromRequest();
+                    DalsaTix.Common.FormTargetDevice targetDevice = this.GetFormTargetDeviceFromRequest();
 
                     coreVariantIdentity = variantIdentity.ConvertToCoreModel();
 
@@ -380,7 +380,7 @@ namespace Agility.Sdk.Services
 
                     Core.Model.Forms.FormIdentity identity = formIdentity.ConvertToCoreModel();
 
-                    Core.Model.Forms.FormAssociations coreFormAssociationss = serviceClient.GetFormAssociations(sessionId, identity, (Server.Core.Model.Enumerations.FormAssociationsFilter)formAssociationsFilter, (Server.Common.FormTargetDevice)formTargetDevice);
+                    Core.Model.Forms.FormAssociations coreFormAssociationss = serviceClient.GetFormAssociations(sessionId, identity, (DalsaTix.Core.Model.Enumerations.FormAssociationsFilter)formAssociationsFilter, (DalsaTix.Common.FormTargetDevice)formTargetDevice);
 
                     formAssociations.ConvertFromCoreModel(coreFormAssociationss);
                 }
@@ -1426,7 +1426,7 @@ namespace Agility.Sdk.Services
                     IFormService serviceClient = factory.CreateChannel();
 
                     Core.Model.Forms.RuntimeFormIdentity runtimeForm = runtimeFormIdentity.ConvertToCoreModel();
-                    Server.Common.FormTargetDevice targetDevice = this.GetFormTargetDeviceFromRequest();
+                    DalsaTix.Common.FormTargetDevice targetDevice = this.GetFormTargetDeviceFromRequest();
 
                     // The null and FormXhtml arguments are fixed. Only the FormJS name is
                     // returned, while GetFormJSFileName2 returns the whole file data.
@@ -1457,7 +1457,7 @@ namespace Agility.Sdk.Services
                     IFormService serviceClient = factory.CreateChannel();
 
                     Core.Model.Forms.RuntimeFormIdentity runtimeForm = runtimeFormIdentity.ConvertToCoreModel();
-                    Server.Common.FormTargetDevice targetDevice = this.GetFormTargetDeviceFromRequest();
+                    DalsaTix.Common.FormTargetDevice targetDevice = this.GetFormTargetDeviceFromRequest();
 
                     Core.Model.Forms.FormFileData fileData = serviceClient.GetFormJSFileName(runtimeForm, FormType.FormXhtml, null, targetDevice);
 
@@ -1488,7 +1488,7 @@ namespace Agility.Sdk.Services
             // The runtime identity starts empty and only its SiteIdentity is set below. The form
             // itself is picked out by formType, captureReferenceId and version, not by a form
             // name.
-            Server.Core.Model.Forms.RuntimeFormIdentity coreRuntimeFormIdentity = new Server.Core.Model.Forms.RuntimeFormIdentity();
+            DalsaTix.Core.Model.Forms.RuntimeFormIdentity coreRuntimeFormIdentity = new DalsaTix.Core.Model.Forms.RuntimeFormIdentity();
             // Two fixed capture reference ids short-circuit to a null result. This happens before
             // the site identity is validated and before any core channel is opened, so callers
             // must accept null here rather than an empty CaptureFormInfo.
@@ -1530,15 +1530,15 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("exportedFormInfo", exportedFormInfo);
                 ArgumentValidator.ValidateForNotNull("formImportOptions", formImportOptions);
 
-                Server.Core.Model.Forms.ExportedFormInfo coreFormData = exportedFormInfo.ConvertToCoreModel();
-                Server.Core.Model.Forms.FormImportOptions coreImportOptions = formImportOptions.ConvertToCoreModel();
+                DalsaTix.Core.Model.Forms.ExportedFormInfo coreFormData = exportedFormInfo.ConvertToCoreModel();
+                DalsaTix.Core.Model.Forms.FormImportOptions coreImportOptions = formImportOptions.ConvertToCoreModel();
 
                 using (CoreServiceChannelFactory<IFormService> factory = CoreServicesCommunicator.CreateCoreFormServiceChannelFactory())
                 {
                     IFormService serviceClient = factory.CreateChannel();
 
                     // ReSharper disable once PossibleNullReferenceException
-                    Server.Core.Model.Forms.FormImportErrorCollection coreFormErrors = serviceClient.ImportForms(sessionId, coreFormData, coreImportOptions);
+                    DalsaTix.Core.Model.Forms.FormImportErrorCollection coreFormErrors = serviceClient.ImportForms(sessionId, coreFormData, coreImportOptions);
 
                     // A null error collection from core means an empty result is returned. The SDK
                     // collection is created up front, so it is never null.
@@ -1566,15 +1566,15 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("exportedFormInfo", exportedFormInfo);
                 ArgumentValidator.ValidateForNotNull("formImportOptions", formImportOptions);
 
-                Server.Core.Model.Forms.ExportedFormInfo coreFormData = exportedFormInfo.ConvertToCoreModel();
-                Server.Core.Model.Forms.FormImportOptions coreImportOptions = formImportOptions.ConvertToCoreModel();
+                DalsaTix.Core.Model.Forms.ExportedFormInfo coreFormData = exportedFormInfo.ConvertToCoreModel();
+                DalsaTix.Core.Model.Forms.FormImportOptions coreImportOptions = formImportOptions.ConvertToCoreModel();
 
                 using (CoreServiceChannelFactory<IFormService> factory = CoreServicesCommunicator.CreateCoreFormServiceChannelFactory())
                 {
                     IFormService serviceClient = factory.CreateChannel();
 
                     // ReSharper disable once PossibleNullReferenceException
-                    Server.Core.Model.Forms.FormImportErrorCollection coreFormErrors = serviceClient.ImportForms(sessionId, coreFormData, coreImportOptions);
+                    DalsaTix.Core.Model.Forms.FormImportErrorCollection coreFormErrors = serviceClient.ImportForms(sessionId, coreFormData, coreImportOptions);
 
                     if (coreFormErrors != null)
                     {
@@ -1601,15 +1601,15 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("packageInformation", packageInformation);
                 ArgumentValidator.ValidateForNotNull("formImportOptions", formImportOptions);
 
-                Server.Core.Model.Package.PackageInformation corePackageInformation = packageInformation.ConvertToCoreModel();
-                Server.Core.Model.Forms.FormImportOptions coreImportOptions = formImportOptions.ConvertToCoreModel();
+                DalsaTix.Core.Model.Package.PackageInformation corePackageInformation = packageInformation.ConvertToCoreModel();
+                DalsaTix.Core.Model.Forms.FormImportOptions coreImportOptions = formImportOptions.ConvertToCoreModel();
 
                 using (CoreServiceChannelFactory<IFormService> factory = CoreServicesCommunicator.CreateCoreFormServiceChannelFactory())
                 {
                     IFormService serviceClient = factory.CreateChannel();
 
                     // ReSharper disable once PossibleNullReferenceException
-                    Server.Core.Model.Forms.FormImportErrorCollection coreFormErrors = serviceClient.ImportLegacyPackage(sessionId, corePackageInformation, coreImportOptions);
+                    DalsaTix.Core.Model.Forms.FormImportErrorCollection coreFormErrors = serviceClient.ImportLegacyPackage(sessionId, corePackageInformation, coreImportOptions);
 
                     if (coreFormErrors != null)
                     {
@@ -1640,9 +1640,9 @@ namespace Agility.Sdk.Services
                 {
                     IFormService serviceClient = factory.CreateChannel();
 
-                    Server.Core.Model.Forms.ImportFormInfo coreFormInfo = importFormInfo.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Forms.ImportFormInfo coreFormInfo = importFormInfo.ConvertToCoreModel();
 
-                    Server.Core.Model.Forms.ImportFormData coreFormData = serviceClient.GetImportFormData(sessionId, coreFormInfo);
+                    DalsaTix.Core.Model.Forms.ImportFormData coreFormData = serviceClient.GetImportFormData(sessionId, coreFormInfo);
 
                     if (coreFormData != null)
                     {
@@ -1671,9 +1671,9 @@ namespace Agility.Sdk.Services
                 {
                     IFormService serviceClient = factory.CreateChannel();
 
-                    Server.Core.Model.Forms.ImportFormInfo coreFormInfo = importFormInfo.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Forms.ImportFormInfo coreFormInfo = importFormInfo.ConvertToCoreModel();
 
-                    Server.Core.Model.Forms.ImportFormData coreFormData = serviceClient.GetImportFormData(sessionId, coreFormInfo);
+                    DalsaTix.Core.Model.Forms.ImportFormData coreFormData = serviceClient.GetImportFormData(sessionId, coreFormInfo);
 
                     if (coreFormData != null)
                     {
@@ -1701,9 +1701,9 @@ namespace Agility.Sdk.Services
                 {
                     IFormService serviceClient = factory.CreateChannel();
 
-                    Server.Core.Model.Forms.SiteIdentity siteId = siteIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Forms.SiteIdentity siteId = siteIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Forms.SiteLanguageCollection siteLanguageCollection = serviceClient.RetrieveSiteLanguages(siteId);
+                    DalsaTix.Core.Model.Forms.SiteLanguageCollection siteLanguageCollection = serviceClient.RetrieveSiteLanguages(siteId);
 
                     // A null language list from core gives an empty collection.
                     if (siteLanguageCollection != null)
@@ -2163,27 +2163,27 @@ namespace Agility.Sdk.Services
                 {
                     IFormService serviceClient = factory.CreateChannel();
 
-                    Server.Core.Model.Forms.Events.EventInputDataCollection coreEventsToExecute = new Server.Core.Model.Forms.Events.EventInputDataCollection();
+                    DalsaTix.Core.Model.Forms.Events.EventInputDataCollection coreEventsToExecute = new DalsaTix.Core.Model.Forms.Events.EventInputDataCollection();
                     // Each input event is converted one by one. A null entry in the collection
                     // throws and is returned as a fault.
                     foreach (Sdk.Model.Forms.Events.EventInputData eventInput in eventsToExecute)
                     {
-                        Server.Core.Model.Forms.Events.EventInputData coreEventInput = eventInput.ConvertToCoreModel();
+                        DalsaTix.Core.Model.Forms.Events.EventInputData coreEventInput = eventInput.ConvertToCoreModel();
                         coreEventsToExecute.Add(coreEventInput);
                     }
 
                     Logger.LogMessage("Convert sdk to core model objects");
 
-                    Server.Core.Model.Forms.FormIdentity coreFormIdentity = formIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Forms.FormIdentity coreFormIdentity = formIdentity.ConvertToCoreModel();
                     // The short is turned into its invariant-culture digits and parsed back by
                     // name or number. Enum.Parse accepts any numeric string, so an out-of-range
                     // value such as 99 becomes an undefined FormTargetDevice instead of throwing.
-                    Server.Common.FormTargetDevice targetDevice = (FormTargetDevice)Enum.Parse(typeof(FormTargetDevice), formTargetDevice.ToString(CultureInfo.InvariantCulture));
+                    DalsaTix.Common.FormTargetDevice targetDevice = (FormTargetDevice)Enum.Parse(typeof(FormTargetDevice), formTargetDevice.ToString(CultureInfo.InvariantCulture));
 
                     Logger.LogMessage("About to call core ExecuteFormEvents");
 
                     // The empty string fills a core argument that this service never supplies.
-                    Server.Core.Model.Forms.Events.EventOutputDataCollection coreResultantEventOutputDataCollection = serviceClient.ExecuteFormEvents(coreFormIdentity, methodName, coreEventsToExecute, locale, locale2, string.Empty, targetDevice);
+                    DalsaTix.Core.Model.Forms.Events.EventOutputDataCollection coreResultantEventOutputDataCollection = serviceClient.ExecuteFormEvents(coreFormIdentity, methodName, coreEventsToExecute, locale, locale2, string.Empty, targetDevice);
                     resultantFormEvents.ConvertFromCoreModel(coreResultantEventOutputDataCollection);
 
                     Logger.LogMessage("Returned from Convert core to sdk model objects");
@@ -2225,21 +2225,21 @@ namespace Agility.Sdk.Services
                 {
                     IFormService serviceClient = factory.CreateChannel();
 
-                    Server.Core.Model.Forms.Events.EventInputDataCollection coreEventsToExecute = new Server.Core.Model.Forms.Events.EventInputDataCollection();
+                    DalsaTix.Core.Model.Forms.Events.EventInputDataCollection coreEventsToExecute = new DalsaTix.Core.Model.Forms.Events.EventInputDataCollection();
                     foreach (Sdk.Model.Forms.Events.EventInputData eventInput in eventsToExecute)
                     {
-                        Server.Core.Model.Forms.Events.EventInputData coreEventInput = eventInput.ConvertToCoreModel();
+                        DalsaTix.Core.Model.Forms.Events.EventInputData coreEventInput = eventInput.ConvertToCoreModel();
                         coreEventsToExecute.Add(coreEventInput);
                     }
 
                     Logger.LogMessage("Convert sdk to core model objects");
 
-                    Server.Core.Model.Forms.FormIdentity coreFormIdentity = formIdentity.ConvertToCoreModel();
-                    Server.Common.FormTargetDevice targetDevice = (FormTargetDevice)Enum.Parse(typeof(FormTargetDevice), formTargetDevice.ToString(CultureInfo.InvariantCulture));
+                    DalsaTix.Core.Model.Forms.FormIdentity coreFormIdentity = formIdentity.ConvertToCoreModel();
+                    DalsaTix.Common.FormTargetDevice targetDevice = (FormTargetDevice)Enum.Parse(typeof(FormTargetDevice), formTargetDevice.ToString(CultureInfo.InvariantCulture));
 
                     Logger.LogMessage("About to call core ExecuteFormEvents");
 
-                    Server.Core.Model.Forms.Events.EventOutputDataCollection coreResultantEventOutputDataCollection = serviceClient.ExecuteFormEvents3(sessionId, coreFormIdentity, methodName, coreEventsToExecute, locale, locale2, string.Empty, targetDevice);
+                    DalsaTix.Core.Model.Forms.Events.EventOutputDataCollection coreResultantEventOutputDataCollection = serviceClient.ExecuteFormEvents3(sessionId, coreFormIdentity, methodName, coreEventsToExecute, locale, locale2, string.Empty, targetDevice);
                     resultantFormEvents.ConvertFromCoreModel(coreResultantEventOutputDataCollection);
 
                     Logger.LogMessage("Returned from Convert core to sdk model objects");
@@ -2276,21 +2276,21 @@ namespace Agility.Sdk.Services
                 {
                     IFormService serviceClient = factory.CreateChannel();
 
-                    Server.Core.Model.Forms.Events.EventInputDataCollection coreEventsToExecute = new Server.Core.Model.Forms.Events.EventInputDataCollection();
+                    DalsaTix.Core.Model.Forms.Events.EventInputDataCollection coreEventsToExecute = new DalsaTix.Core.Model.Forms.Events.EventInputDataCollection();
                     foreach (Sdk.Model.Forms.Events.EventInputData eventInput in eventsToExecute)
                     {
-                        Server.Core.Model.Forms.Events.EventInputData coreEventInput = eventInput.ConvertToCoreModel();
+                        DalsaTix.Core.Model.Forms.Events.EventInputData coreEventInput = eventInput.ConvertToCoreModel();
                         coreEventsToExecute.Add(coreEventInput);
                     }
 
                     Logger.LogMessage("Convert sdk to core model objects");
 
-                    Server.Core.Model.Forms.FormIdentity coreFormIdentity = formIdentity.ConvertToCoreModel();
-                    Server.Common.FormTargetDevice targetDevice = (FormTargetDevice)Enum.Parse(typeof(FormTargetDevice), formTargetDevice.ToString(CultureInfo.InvariantCulture));
+                    DalsaTix.Core.Model.Forms.FormIdentity coreFormIdentity = formIdentity.ConvertToCoreModel();
+                    DalsaTix.Common.FormTargetDevice targetDevice = (FormTargetDevice)Enum.Parse(typeof(FormTargetDevice), formTargetDevice.ToString(CultureInfo.InvariantCulture));
 
                     Logger.LogMessage("About to call core ExecuteFormEvents");
 
-                    Server.Core.Model.Forms.Events.EventOutputDataCollection coreResultantEventOutputDataCollection = serviceClient.ExecuteTestFormEvents(coreFormIdentity, methodName, coreEventsToExecute, locale, locale2, string.Empty, targetDevice);
+                    DalsaTix.Core.Model.Forms.Events.EventOutputDataCollection coreResultantEventOutputDataCollection = serviceClient.ExecuteTestFormEvents(coreFormIdentity, methodName, coreEventsToExecute, locale, locale2, string.Empty, targetDevice);
                     resultantFormEvents.ConvertFromCoreModel(coreResultantEventOutputDataCollection);
 
                     Logger.LogMessage("Returned from Convert core to sdk model objects");
@@ -2329,7 +2329,7 @@ namespace Agility.Sdk.Services
 
                     Logger.LogMessage("About to call core GetFormInitializationData");
 
-                    Server.Core.Model.Forms.FormInitializationData coreFormInitializationData = serviceClient.GetFormInitializationData(sessionId, coreFormInitializationInput);
+                    DalsaTix.Core.Model.Forms.FormInitializationData coreFormInitializationData = serviceClient.GetFormInitializationData(sessionId, coreFormInitializationInput);
 
                     Logger.LogMessage("Convert core to sdk model objects");
 
@@ -2361,7 +2361,7 @@ namespace Agility.Sdk.Services
                 {
                     IFormService serviceClient = factory.CreateChannel();
 
-                    Server.Core.Model.Forms.BuildForms.BuildFormInfoCollection coreBuildFormInfoCollection = new Core.Model.Forms.BuildForms.BuildFormInfoCollection();
+                    DalsaTix.Core.Model.Forms.BuildForms.BuildFormInfoCollection coreBuildFormInfoCollection = new Core.Model.Forms.BuildForms.BuildFormInfoCollection();
                     buildFormInfoCollection.ConvertCollectionToCoreModel(coreBuildFormInfoCollection);
 
                     // The null third argument is passed through to core as is.
@@ -2433,7 +2433,7 @@ namespace Agility.Sdk.Services
                     // This reads the ASP.NET HttpContext, not the WCF WebOperationContext. It
                     // depends on the service running with ASP.NET compatibility, which the class
                     // attribute allows but does not require.
-                    Server.Common.FormTargetDevice targetDevice = Server.Common.Http.HttpUtilities.GetTargetDevice(HttpContext.Current);
+                    DalsaTix.Common.FormTargetDevice targetDevice = DalsaTix.Common.Http.HttpUtilities.GetTargetDevice(HttpContext.Current);
                     Core.Model.Forms.FormFiles coreFormFiles = serviceClient.GetFormFiles(coreRuntimeFormIdentity, targetDevice);
 
                     formFiles.ConvertFromCoreModel(coreFormFiles);
@@ -2464,7 +2464,7 @@ namespace Agility.Sdk.Services
                     Core.Model.Forms.RuntimeFormIdentity coreRuntimeFormIdentity = runtimeFormIdentity.ConvertToCoreModel();
 
                     WebOperationContext context = WebOperationContext.Current;
-                    Server.Common.FormTargetDevice targetDevice = Server.Common.FormTargetDevice.FullScreen;
+                    DalsaTix.Common.FormTargetDevice targetDevice = DalsaTix.Common.FormTargetDevice.FullScreen;
 
                     if (context != null)
                     {
@@ -2476,11 +2476,11 @@ namespace Agility.Sdk.Services
                         {
                             if (HttpUtilities.IsMobileBrowser(userAgent))
                             {
-                                targetDevice = Server.Common.FormTargetDevice.MobileDevice;
+                                targetDevice = DalsaTix.Common.FormTargetDevice.MobileDevice;
                             }
                             else if (HttpUtilities.IsTabletBrowser(userAgent))
                             {
-                                targetDevice = Server.Common.FormTargetDevice.Tablet;
+                                targetDevice = DalsaTix.Common.FormTargetDevice.Tablet;
                             }
                         }
                     }
@@ -2770,13 +2770,13 @@ namespace Agility.Sdk.Services
         /// <returns>
         /// The form target device from request.
         /// </returns>
-        private Server.Common.FormTargetDevice GetFormTargetDeviceFromRequest()
+        private DalsaTix.Common.FormTargetDevice GetFormTargetDeviceFromRequest()
         {
             // WebOperationContext.Current is null outside a WCF web request, for example during
             // in-process calls or tests. FullScreen is then the fallback.
             WebOperationContext context = WebOperationContext.Current;
 
-            Server.Common.FormTargetDevice targetDevice = Server.Common.FormTargetDevice.FullScreen;
+            DalsaTix.Common.FormTargetDevice targetDevice = DalsaTix.Common.FormTargetDevice.FullScreen;
             if (context != null)
             {
                 string userAgent = context.IncomingRequest.Headers["User-Agent"];

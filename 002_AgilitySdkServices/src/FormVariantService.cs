@@ -42,7 +42,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateStringForNotNullOrEmpty("formName", formName);
         using (AgiServerModelFactories.CoreServiceChannelFactory<CoreServiceInterfaces.IFormVariantService> channelFactory = CoreServicesCommunicator.CreateCoreFormVariantServiceChannelFactory())
         {
-          Server.Core.Model.Forms.FormVariants.FormElements resultElements = channelFactory.CreateChannel().GetFormElements(sessionId, formName);
+          DalsaTix.Core.Model.Forms.FormVariants.FormElements resultElements = channelFactory.CreateChannel().GetFormElements(sessionId, formName);
           formElements.ConvertFromCoreModel(resultElements);
         }
       }
@@ -107,7 +107,7 @@ namespace Agility.Sdk.Services
 
         // Starts from an empty core object, which is what the core receives if no elements were
         // converted.
-        Server.Core.Model.Forms.FormVariants.FormVariantElements coreFormVariantElements = new Server.Core.Model.Forms.FormVariants.FormVariantElements();
+        DalsaTix.Core.Model.Forms.FormVariants.FormVariantElements coreFormVariantElements = new DalsaTix.Core.Model.Forms.FormVariants.FormVariantElements();
         if (formElements != null)
         {
           // Conversion happens before the channel is opened, so a conversion error never creates a
@@ -148,7 +148,7 @@ namespace Agility.Sdk.Services
         // Unlike AddFormVariant, formElements may be null here; the core then receives an empty
         // FormVariantElements instead of null.
         ArgumentValidator.ValidateStringForNotNullOrEmpty("formName", formName);
-        Server.Core.Model.Forms.FormVariants.FormVariantElements coreFormVariantElements = new Server.Core.Model.Forms.FormVariants.FormVariantElements();
+        DalsaTix.Core.Model.Forms.FormVariants.FormVariantElements coreFormVariantElements = new DalsaTix.Core.Model.Forms.FormVariants.FormVariantElements();
         if (formElements != null)
         {
           coreFormVariantElements = formElements.ConvertToCoreModel();
@@ -209,7 +209,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateStringForNotNullOrEmpty("formName", formName);
         using (AgiServerModelFactories.CoreServiceChannelFactory<CoreServiceInterfaces.IFormVariantService> channelFactory = CoreServicesCommunicator.CreateCoreFormVariantServiceChannelFactory())
         {
-          Server.Core.Model.Forms.FormVariants.FormVariant formVariant = channelFactory.CreateChannel().GetFormVariant(sessionId, formVariantName, formName);
+          DalsaTix.Core.Model.Forms.FormVariants.FormVariant formVariant = channelFactory.CreateChannel().GetFormVariant(sessionId, formVariantName, formName);
           // The core variant is converted into the pre-created SDK object, which is returned even
           // if the conversion leaves it unfilled.
           result.ConvertFromCoreModel(formVariant);

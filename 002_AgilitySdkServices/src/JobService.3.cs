@@ -48,7 +48,7 @@ namespace Agility.Sdk.Services
                     IJobService jobService = coreJobServiceFactory.CreateChannel();
 
                     DalsaTix.Core.Model.Jobs.JobCountFilter jobCountFilterToBeSent = jobCountFilter.ConvertToCoreModel();
-                    Server.Core.Model.Jobs.JobCountCollection coreJobCountCollection = jobService.GetJobCountsUsingFilterCriteria(sessionId, jobCountFilterToBeSent);
+                    DalsaTix.Core.Model.Jobs.JobCountCollection coreJobCountCollection = jobService.GetJobCountsUsingFilterCriteria(sessionId, jobCountFilterToBeSent);
                     jobCountCollection.ConvertFromCoreModel(coreJobCountCollection);
                 }
             }
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Services
                     // Apart from this flag and the return type, this method makes the same core
                     // call as GetJobCount.
                     jobCountFilterToBeSent.IsGetJobCount2 = true;
-                    Server.Core.Model.Jobs.JobCountCollection coreJobCountCollection = jobService.GetJobCountsUsingFilterCriteria(sessionId, jobCountFilterToBeSent);
+                    DalsaTix.Core.Model.Jobs.JobCountCollection coreJobCountCollection = jobService.GetJobCountsUsingFilterCriteria(sessionId, jobCountFilterToBeSent);
                     jobCountCollection.ConvertFromCoreModel(coreJobCountCollection);
                 }
             }
@@ -113,7 +113,7 @@ namespace Agility.Sdk.Services
                 {
                     IJobService jobService = coreJobServiceFactory.CreateChannel();
                     DalsaTix.Core.Model.Jobs.JobIdentity coreJobIdentity = jobIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Jobs.JobEventCollection jobEventCollectionFromDalsaTix = jobService.GetJobEvents(sessionId, coreJobIdentity);
+                    DalsaTix.Core.Model.Jobs.JobEventCollection jobEventCollectionFromDalsaTix = jobService.GetJobEvents(sessionId, coreJobIdentity);
                     // When the core service returns null, the empty collection created at the
                     // start is returned unchanged.
                     if (jobEventCollectionFromDalsaTix != null)
@@ -163,13 +163,13 @@ namespace Agility.Sdk.Services
 
                     // The core service is told which wire format the caller's endpoint uses, SOAP
                     // by default and JSON only when the current WCF endpoint is a JSON one.
-                    Server.Core.Model.Enumerations.DataFormat dataFormat = Server.Core.Model.Enumerations.DataFormat.Soap;
+                    DalsaTix.Core.Model.Enumerations.DataFormat dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Soap;
                     if (WcfUtilities.IsJsonEndpoint())
                     {
-                        dataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
-                    Server.Core.Model.Jobs.JobProperties jobPropertiesFromDalsaTix = jobService.GetMinJobDetails(sessionId, coreJobIdentity, coreJobHistoryFilter, maxWQFieldCount, dataFormat);
+                    DalsaTix.Core.Model.Jobs.JobProperties jobPropertiesFromDalsaTix = jobService.GetMinJobDetails(sessionId, coreJobIdentity, coreJobHistoryFilter, maxWQFieldCount, dataFormat);
                     // A null core result leaves the freshly created, empty JobProperties to be
                     // returned.
                     if (jobPropertiesFromDalsaTix != null)
@@ -206,7 +206,7 @@ namespace Agility.Sdk.Services
                     IJobService jobService = coreJobServiceFactory.CreateChannel();
 
                     DalsaTix.Core.Model.Jobs.JobIdentity coreJobIdentity = jobIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Roles.RoleCollection rolesFromDalsaTix = jobService.GetJobRolesInformation(sessionId, coreJobIdentity);
+                    DalsaTix.Core.Model.Roles.RoleCollection rolesFromDalsaTix = jobService.GetJobRolesInformation(sessionId, coreJobIdentity);
 
                     if (rolesFromDalsaTix != null)
                     {
@@ -271,7 +271,7 @@ namespace Agility.Sdk.Services
                     // Only the Variable part of the core result is kept. Found is read from the
                     // core object, because the converted SDK Variable is used here only for its
                     // Value.
-                    Server.Core.Model.Variables.Variable variableFromDalsaTix = jobService.GetJobVariableValue(sessionId, jobIdentityToBeSent, variableIdentityToBeSent).Variable;
+                    DalsaTix.Core.Model.Variables.Variable variableFromDalsaTix = jobService.GetJobVariableValue(sessionId, jobIdentityToBeSent, variableIdentityToBeSent).Variable;
                     variable.ConvertFromCoreModel(variableFromDalsaTix);
                     variableValue.Value = variable.Value;
                     variableValue.Found = variableFromDalsaTix.Found;
@@ -314,7 +314,7 @@ namespace Agility.Sdk.Services
                     // The short is cast straight to the core AccessType enum with no range check,
                     // so any value the caller sends, including ones that match no defined member,
                     // reaches the core service unchanged.
-                    isAccessPermitted = jobService.AccessPermitted(sessionId, jobIdentityToBeSent, (Server.Core.Model.Enumerations.AccessType)accessType);
+                    isAccessPermitted = jobService.AccessPermitted(sessionId, jobIdentityToBeSent, (DalsaTix.Core.Model.Enumerations.AccessType)accessType);
                 }
             }
             catch (Exception exception)
@@ -353,16 +353,16 @@ namespace Agility.Sdk.Services
                         coreJobHistoryFilter = filter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Enumerations.DataFormat dataFormat = Server.Core.Model.Enumerations.DataFormat.Soap;
+                    DalsaTix.Core.Model.Enumerations.DataFormat dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Soap;
                     if (WcfUtilities.IsJsonEndpoint())
                     {
-                        dataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     // The field count is fixed at 30 here rather than taken from the caller.
                     // Unlike GetMinJobDetails, a null history filter is passed to the core service
                     // as null rather than replaced by a default filter.
-                    Server.Core.Model.Jobs.JobProperties jobPropertiesFromDalsaTix = jobService.GetMinJobDetails(sessionId, coreJobIdentity, coreJobHistoryFilter, 30, dataFormat);
+                    DalsaTix.Core.Model.Jobs.JobProperties jobPropertiesFromDalsaTix = jobService.GetMinJobDetails(sessionId, coreJobIdentity, coreJobHistoryFilter, 30, dataFormat);
 
                     // A missing process identity is the only sign that the job id matched nothing,
                     // so this check has to run before the conversion below and before
@@ -425,7 +425,7 @@ namespace Agility.Sdk.Services
                     // The caller's embedded-process count replaces the one produced by conversion.
                     // The core service uses it to resolve which sub-job identity to return.
                     jobIdentityToBeSent.EmbeddedProcessCount = embeddedProcessCount;
-                    Server.Core.Model.Jobs.JobIdentity jobIdentityReceived = jobService.GetSubJobId(sessionId, jobIdentityToBeSent);
+                    DalsaTix.Core.Model.Jobs.JobIdentity jobIdentityReceived = jobService.GetSubJobId(sessionId, jobIdentityToBeSent);
                     jobIdentityToReturn.ConvertFromCoreModel(jobIdentityReceived);
                 }
             }
@@ -536,7 +536,7 @@ namespace Agility.Sdk.Services
                         jobFilterToBeSent = jobFilter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Jobs.JobList jobCollectionCore = jobService.GetJobs(sessionId, jobFilterToBeSent);
+                    DalsaTix.Core.Model.Jobs.JobList jobCollectionCore = jobService.GetJobs(sessionId, jobFilterToBeSent);
                     jobCollection.ConvertFromCoreModel(jobCollectionCore);
                 }
             }
@@ -572,7 +572,7 @@ namespace Agility.Sdk.Services
                         jobFilterToBeSent = jobFilter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Jobs.JobList jobCollectionCore = jobService.GetJobs(sessionId, jobFilterToBeSent);
+                    DalsaTix.Core.Model.Jobs.JobList jobCollectionCore = jobService.GetJobs(sessionId, jobFilterToBeSent);
                     jobCollection.ConvertFromCoreModel(jobCollectionCore);
                 }
             }
@@ -608,7 +608,7 @@ namespace Agility.Sdk.Services
                         jobFilterToBeSent = jobFilter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Jobs.JobList jobCollectionCore = jobService.GetJobs(sessionId, jobFilterToBeSent);
+                    DalsaTix.Core.Model.Jobs.JobList jobCollectionCore = jobService.GetJobs(sessionId, jobFilterToBeSent);
                     jobCollection.ConvertFromCoreModel(jobCollectionCore);
                 }
             }
@@ -646,7 +646,7 @@ namespace Agility.Sdk.Services
                         jobFilterToBeSent = jobFilter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Jobs.JobList jobCollectionCore = jobService.GetJobs(sessionId, jobFilterToBeSent);
+                    DalsaTix.Core.Model.Jobs.JobList jobCollectionCore = jobService.GetJobs(sessionId, jobFilterToBeSent);
                     jobCollection.ConvertFromCoreModel(jobCollectionCore);
                 }
             }
@@ -687,7 +687,7 @@ namespace Agility.Sdk.Services
                         jobVariableHistoryFilterToBeSent = jobVariableHistoryFilter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Variables.JobVariableHistoryCollection jobVariableHistoryCollectionFromCore = jobService.GetJobVariableHistory(sessionId, jobNodeIdToBeSent, jobVariableHistoryFilterToBeSent);
+                    DalsaTix.Core.Model.Variables.JobVariableHistoryCollection jobVariableHistoryCollectionFromCore = jobService.GetJobVariableHistory(sessionId, jobNodeIdToBeSent, jobVariableHistoryFilterToBeSent);
                     // A null core result yields an empty history collection rather than null.
                     if (jobVariableHistoryCollectionFromCore != null)
                     {
@@ -722,7 +722,7 @@ namespace Agility.Sdk.Services
                     IJobService jobService = coreJobServiceFactory.CreateChannel();
                     DalsaTix.Core.Model.Jobs.JobIdentity jobIdToBeSent = jobIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Jobs.JobMilestoneCollection jobMilestoneCollectionFromDalsaTix = jobService.GetMilestones(sessionId, jobIdToBeSent);
+                    DalsaTix.Core.Model.Jobs.JobMilestoneCollection jobMilestoneCollectionFromDalsaTix = jobService.GetMilestones(sessionId, jobIdToBeSent);
 
                     // A null core result yields an empty milestone collection rather than null.
                     if (jobMilestoneCollectionFromDalsaTix != null)
@@ -767,7 +767,7 @@ namespace Agility.Sdk.Services
                         jobNoteFilterToBeSent = jobNoteFilter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Jobs.JobNoteCollection jobNoteCollectionFromDalsaTix = jobService.GetJobNotes(sessionId, jobIdToBeSent, jobNoteFilterToBeSent);
+                    DalsaTix.Core.Model.Jobs.JobNoteCollection jobNoteCollectionFromDalsaTix = jobService.GetJobNotes(sessionId, jobIdToBeSent, jobNoteFilterToBeSent);
 
                     // A null core result yields an empty note collection rather than null.
                     if (jobNoteCollectionFromDalsaTix != null)

@@ -48,9 +48,8 @@ using Core = DalsaTix.Core;
 
 namespace Agility.Sdk.Services
 {
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
-    public class JobService : DefaultSdkServiceBehavior, Sdk.Model.Interfaces.Services.IJobService
+    public partial class JobService : DefaultSdkServiceBehavior, Sdk.Model.Interfaces.Services.IJobService
     {
         #region Miscellaneous
 

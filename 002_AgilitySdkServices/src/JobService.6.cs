@@ -147,7 +147,7 @@ namespace Agility.Sdk.Services
                     DalsaTix.Core.Model.Enumerations.DataFormat rdataFormat = (DalsaTix.Core.Model.Enumerations.DataFormat)DataFormat.Xml;
                     if (DalsaTix.Common.Utilities.WcfUtilities.IsJsonEndpoint())
                     {
-                        rdataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        rdataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     var internalProcessIdentity = processIdentity.ConvertToCoreModel();
@@ -193,7 +193,7 @@ namespace Agility.Sdk.Services
                     DalsaTix.Core.Model.Enumerations.DataFormat rdataFormat = (DalsaTix.Core.Model.Enumerations.DataFormat)DataFormat.Xml;
                     if (DalsaTix.Common.Utilities.WcfUtilities.IsJsonEndpoint())
                     {
-                        rdataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        rdataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     // A null process identity, or one with an empty Id, is resolved by looking up
@@ -253,7 +253,7 @@ namespace Agility.Sdk.Services
                     DalsaTix.Core.Model.Enumerations.DataFormat rdataFormat = (DalsaTix.Core.Model.Enumerations.DataFormat)DataFormat.Xml;
                     if (DalsaTix.Common.Utilities.WcfUtilities.IsJsonEndpoint())
                     {
-                        rdataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        rdataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     // Same fallback as in GetSubJobViewerData2: the process is resolved from
@@ -362,7 +362,7 @@ namespace Agility.Sdk.Services
                     DalsaTix.Core.Model.Enumerations.DataFormat rdataFormat = (DalsaTix.Core.Model.Enumerations.DataFormat)DataFormat.Xml;
                     if (DalsaTix.Common.Utilities.WcfUtilities.IsJsonEndpoint())
                     {
-                        rdataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        rdataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     // CreateJobSyncInput is disposable, so the using block releases it as soon as
@@ -606,7 +606,7 @@ namespace Agility.Sdk.Services
                     DalsaTix.Core.Model.Enumerations.DataFormat rdataFormat = (DalsaTix.Core.Model.Enumerations.DataFormat)DataFormat.Xml;
                     if (DalsaTix.Common.Utilities.WcfUtilities.IsJsonEndpoint())
                     {
-                        rdataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        rdataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     DalsaTix.Core.Model.Jobs.JobProgressOutput jobOutput = null;

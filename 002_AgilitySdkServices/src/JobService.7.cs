@@ -89,7 +89,7 @@ namespace Agility.Sdk.Services
             // Created before the try, so a successful call whose core result converts to nothing
             // still returns an empty collection, not null.
             JobVariableCollection jobVariableCollection = new JobVariableCollection();
-            Server.Core.Model.Jobs.JobIdentity coreJobIdentity = null;
+            DalsaTix.Core.Model.Jobs.JobIdentity coreJobIdentity = null;
 
             try
             {

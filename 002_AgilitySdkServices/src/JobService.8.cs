@@ -43,9 +43,9 @@ namespace Agility.Sdk.Services
 
                 // A new channel factory is created for each call and disposed when the block ends,
                 // so no channel outlives the request.
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> channelFactory = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> channelFactory = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IJobService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IJobService channel = channelFactory.CreateChannel();
                     // The core service is told which wire format the client used. Xml is the
                     // default, and Json is chosen only when the current endpoint is a JSON
                     // endpoint.
@@ -57,7 +57,7 @@ namespace Agility.Sdk.Services
 
                     // The core collection is created empty before conversion, so the core service
                     // always receives a collection even if no rows are copied into it.
-                    Server.Core.Model.Variables.ComplexVariableValueRowCollection complexVariableValueRowCollection = new Server.Core.Model.Variables.ComplexVariableValueRowCollection();
+                    DalsaTix.Core.Model.Variables.ComplexVariableValueRowCollection complexVariableValueRowCollection = new DalsaTix.Core.Model.Variables.ComplexVariableValueRowCollection();
 
                     // complexVariableRows was already validated as non-null above, so the rows are
                     // always converted into the core collection here.
@@ -94,9 +94,9 @@ namespace Agility.Sdk.Services
                 // the core service to handle.
                 ArgumentValidator.ValidateForNotNull("updateDataListVariableAction", updateDataListVariableAction);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> channelFactory = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> channelFactory = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IJobService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IJobService channel = channelFactory.CreateChannel();
 
                     // The action is converted before the call, so a conversion failure is also
                     // reported as a fault.
@@ -129,11 +129,11 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("updateDataListVariableAction", updateDataListVariableAction);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> channelFactory = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> channelFactory = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IJobService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IJobService channel = channelFactory.CreateChannel();
 
-                    Server.Core.Model.Variables.DataListVariableActionOutput returnVariables = channel.GetDataObjectListVariableRows(sessionId, updateDataListVariableAction.ConvertToCoreModel());
+                    DalsaTix.Core.Model.Variables.DataListVariableActionOutput returnVariables = channel.GetDataObjectListVariableRows(sessionId, updateDataListVariableAction.ConvertToCoreModel());
 
                     // The conversion is skipped on a null result, which keeps the empty default.
                     if (returnVariables != null)
@@ -168,29 +168,29 @@ namespace Agility.Sdk.Services
             JobsSummaryResults jobSummaryResults = new JobsSummaryResults();
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> channelFactory = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> channelFactory = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
                     var channel = channelFactory.CreateChannel();
-                    Server.Core.Model.Queries.QueryIdentity coreQueryIdentity = null;
+                    DalsaTix.Core.Model.Queries.QueryIdentity coreQueryIdentity = null;
                     if (queryIdentity != null)
                     {
                         coreQueryIdentity = queryIdentity.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Jobs.JobField coreGroupByField = null;
+                    DalsaTix.Core.Model.Jobs.JobField coreGroupByField = null;
                     if (groupByField != null)
                     {
                         coreGroupByField = groupByField.ConvertToCoreModel();
                     }
 
 
-                    Server.Core.Model.Jobs.JobFilterOverride coreJobFilterOverride = null;
+                    DalsaTix.Core.Model.Jobs.JobFilterOverride coreJobFilterOverride = null;
                     if (jobFilterOverride != null)
                     {
                         coreJobFilterOverride = jobFilterOverride.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Jobs.JobsSummaryResults coreSummaryResults = channel.GetJobsSummaryWithQueryAndMergedFilter(sessionId, coreQueryIdentity, coreGroupByField, coreJobFilterOverride);
+                    DalsaTix.Core.Model.Jobs.JobsSummaryResults coreSummaryResults = channel.GetJobsSummaryWithQueryAndMergedFilter(sessionId, coreQueryIdentity, coreGroupByField, coreJobFilterOverride);
                     // Unlike the other readers, this call does not check the core result for null
                     // before converting it.
                     jobSummaryResults.ConvertFromCoreModel(coreSummaryResults);

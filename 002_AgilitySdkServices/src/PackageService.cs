@@ -487,7 +487,7 @@ namespace Agility.Sdk.Services
                 {
                     IPackageService PackageServiceChannel = packageServiceChannelFactory.CreateChannel();
 
-                    DalsaTix.Core.Model.SpaPackages.Deployment coreDeployment = new Server.Core.Model.SpaPackages.Deployment();
+                    DalsaTix.Core.Model.SpaPackages.Deployment coreDeployment = new DalsaTix.Core.Model.SpaPackages.Deployment();
                     // The converted deployment replaces the object created on the line above; only
                     // the converted one is sent.
                     coreDeployment = deployment.ConvertToCoreModel();
@@ -602,7 +602,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IPackageService> packageServiceChannelFactory = CoreServicesCommunicator.CreateCorePackageServiceChannelFactory())
                 {
                     IPackageService PackageServiceChannel = packageServiceChannelFactory.CreateChannel();
-                    DalsaTix.Core.Model.SpaPackages.SpaPackageItemCollection coreSpaPackageItems = new Server.Core.Model.SpaPackages.SpaPackageItemCollection();
+                    DalsaTix.Core.Model.SpaPackages.SpaPackageItemCollection coreSpaPackageItems = new DalsaTix.Core.Model.SpaPackages.SpaPackageItemCollection();
                     // Items are converted one by one into a fresh core collection, keeping their
                     // order.
                     foreach (Sdk.Model.SpaPackages.SpaPackageItem item in spaPackageItems)
@@ -639,7 +639,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IPackageService> packageServiceChannelFactory = CoreServicesCommunicator.CreateCorePackageServiceChannelFactory())
                 {
                     IPackageService PackageServiceChannel = packageServiceChannelFactory.CreateChannel();
-                    DalsaTix.Core.Model.SpaPackages.SpaPackageItemCollection coreSpaPackageItems = new Server.Core.Model.SpaPackages.SpaPackageItemCollection();
+                    DalsaTix.Core.Model.SpaPackages.SpaPackageItemCollection coreSpaPackageItems = new DalsaTix.Core.Model.SpaPackages.SpaPackageItemCollection();
                     foreach (Sdk.Model.SpaPackages.SpaPackageItem item in spaPackageItems)
                     {
                         coreSpaPackageItems.Add(item.ConvertToCoreModel());
@@ -677,7 +677,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IPackageService> packageServiceChannelFactory = CoreServicesCommunicator.CreateCorePackageServiceChannelFactory())
                 {
                     IPackageService PackageServiceChannel = packageServiceChannelFactory.CreateChannel();
-                    DalsaTix.Core.Model.SpaPackages.PackageArtifactFilter packageFilter = new Server.Core.Model.SpaPackages.PackageArtifactFilter();
+                    DalsaTix.Core.Model.SpaPackages.PackageArtifactFilter packageFilter = new DalsaTix.Core.Model.SpaPackages.PackageArtifactFilter();
                     // The converted filter replaces the object created on the line above; only the
                     // converted one is sent.
                     packageFilter = packageArtifactFilter.ConvertToCoreModel();
@@ -720,7 +720,7 @@ namespace Agility.Sdk.Services
             {
                 // This is the same handler as elsewhere, written with its namespace-qualified
                 // name.
-                throw Server.Common.ErrorHandling.ExceptionHandler.ProcessExceptionAsFault(fex);
+                throw DalsaTix.Common.ErrorHandling.ExceptionHandler.ProcessExceptionAsFault(fex);
             }
             return result;
         }
@@ -804,7 +804,7 @@ namespace Agility.Sdk.Services
         public Sdk.Model.Resources.ResourceIdentityCollection GetRoleMembers(string sessionId, Sdk.Model.SpaPackages.SpaPackageItemCollection spaPackageItemCollection)
         {
             Sdk.Model.Resources.ResourceIdentityCollection resourceIdentityCollection = new Agility.Sdk.Model.Resources.ResourceIdentityCollection();
-            DalsaTix.Core.Model.SpaPackages.SpaPackageItemCollection corespaPackageItemCollection = new Server.Core.Model.SpaPackages.SpaPackageItemCollection();
+            DalsaTix.Core.Model.SpaPackages.SpaPackageItemCollection corespaPackageItemCollection = new DalsaTix.Core.Model.SpaPackages.SpaPackageItemCollection();
             try
             {
                 ArgumentValidator.ValidateForNotNull("spaPackageItemCollection", spaPackageItemCollection);
@@ -867,7 +867,7 @@ namespace Agility.Sdk.Services
 
                 using (CoreServiceChannelFactory<IPackageService> packageServiceChannelFactory = CoreServicesCommunicator.CreateCorePackageServiceChannelFactory())
                 {
-                    Server.Core.Model.SpaPackages.SpaPackageItemCollection coreSpaPackageItems = new Server.Core.Model.SpaPackages.SpaPackageItemCollection();
+                    DalsaTix.Core.Model.SpaPackages.SpaPackageItemCollection coreSpaPackageItems = new DalsaTix.Core.Model.SpaPackages.SpaPackageItemCollection();
                     IPackageService PackageServiceChannel = packageServiceChannelFactory.CreateChannel();
                     foreach (var item in spaPackageItems)
                     {
@@ -902,7 +902,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IPackageService> packageServiceChannelFactory = CoreServicesCommunicator.CreateCorePackageServiceChannelFactory())
                 {
                     IPackageService PackageServiceChannel = packageServiceChannelFactory.CreateChannel();
-                    Server.Core.Model.SpaPackages.SpaPackageIdentity spaPackageIdentity = packageIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.SpaPackages.SpaPackageIdentity spaPackageIdentity = packageIdentity.ConvertToCoreModel();
                     PackageServiceChannel.LockPackage(sessionId, spaPackageIdentity);
                 }
             }
@@ -925,7 +925,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IPackageService> packageServiceChannelFactory = CoreServicesCommunicator.CreateCorePackageServiceChannelFactory())
                 {
                     IPackageService PackageServiceChannel = packageServiceChannelFactory.CreateChannel();
-                    Server.Core.Model.SpaPackages.SpaPackageIdentity spaPackageIdentity = packageIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.SpaPackages.SpaPackageIdentity spaPackageIdentity = packageIdentity.ConvertToCoreModel();
                     // The flag picks between two separate core operations; the choice is not
                     // passed to the core as a parameter.
                     if (force)
@@ -1007,7 +1007,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IPackageService> packageServiceChannelFactory = CoreServicesCommunicator.CreateCorePackageServiceChannelFactory())
                 {
                     IPackageService PackageServiceChannel = packageServiceChannelFactory.CreateChannel();
-                    Server.Core.Model.SpaPackages.DeploymentServerIdentity coreServer = new Server.Core.Model.SpaPackages.DeploymentServerIdentity();
+                    DalsaTix.Core.Model.SpaPackages.DeploymentServerIdentity coreServer = new DalsaTix.Core.Model.SpaPackages.DeploymentServerIdentity();
                     // The converted identity replaces the object created on the line above. The
                     // core call then always passes true as its third argument.
                     coreServer = deploymentServerIdentity.ConvertToCoreModel();
@@ -1088,7 +1088,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IPackageService> packageServiceChannelFactory = CoreServicesCommunicator.CreateCorePackageServiceChannelFactory())
                 {
                     IPackageService PackageServiceChannel = packageServiceChannelFactory.CreateChannel();
-                    Server.Core.Model.SpaPackages.SpaPackageImportOptions coreSpaPackageImportOptions = new DalsaTix.Core.Model.SpaPackages.SpaPackageImportOptions();
+                    DalsaTix.Core.Model.SpaPackages.SpaPackageImportOptions coreSpaPackageImportOptions = new DalsaTix.Core.Model.SpaPackages.SpaPackageImportOptions();
                     // The core's result replaces the object created on the line above, so a null
                     // from the core leaves this variable null and the empty client object is
                     // returned.

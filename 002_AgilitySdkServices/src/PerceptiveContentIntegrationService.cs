@@ -57,12 +57,12 @@ namespace Agility.Sdk.Services
                 // A new channel factory is opened for each request and disposed when the using
                 // block ends. The core call and the mapping of its result both stay inside the
                 // block so they finish before the factory is released.
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
                     // The SDK site is converted to the core model type because the core contract
                     // accepts only core types. The SDK and core types share names but live in
                     // different namespaces.
-                    Server.Core.Model.Integration.PerceptiveContent.ViewIdentityCollection innerCollection = channelFactory.CreateChannel().GetViewsUsingSite(sessionId, integrationSite.ConvertToCoreModel());
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.ViewIdentityCollection innerCollection = channelFactory.CreateChannel().GetViewsUsingSite(sessionId, integrationSite.ConvertToCoreModel());
 
                     // map collection of core model with SDK
                     returnValue.ConvertFromCoreModel(innerCollection);
@@ -109,13 +109,13 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("integrationSiteIdentity", integrationSiteIdentity);
                 ArgumentValidator.ValidateForNotNull("input", input);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = integrationSiteIdentity.ConvertToCoreModel();
                     // The suspendJobOnError flag is passed to the core service unchanged. This
                     // layer does not act on it.
-                    Server.Core.Model.Integration.PerceptiveContent.CreateFolderResult coreResult = innerClient.CreateFolder(sessionId, identity, input.ConvertToCoreModel(), suspendJobOnError);
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.CreateFolderResult coreResult = innerClient.CreateFolder(sessionId, identity, input.ConvertToCoreModel(), suspendJobOnError);
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -147,11 +147,11 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("integrationSiteIdentity", integrationSiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = integrationSiteIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Integration.PerceptiveContent.FolderTypeIdentityCollection coreResult = innerClient.GetFolderTypes(sessionId, identity);
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.FolderTypeIdentityCollection coreResult = innerClient.GetFolderTypes(sessionId, identity);
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -183,11 +183,11 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("integrationSiteIdentity", integrationSiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = integrationSiteIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Integration.PerceptiveContent.DrawerCollection coreResult = innerClient.GetDrawers(sessionId, identity);
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.DrawerCollection coreResult = innerClient.GetDrawers(sessionId, identity);
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -223,11 +223,11 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty(nameof(folderTypeId), folderTypeId);
                 ArgumentValidator.ValidateForNotNull("integrationSiteIdentity", integrationSiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = integrationSiteIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Integration.IntegrationDataCollection coreResult = innerClient.GetCustomPropertiesForFolderType(sessionId, folderTypeId, identity);
+                    DalsaTix.Core.Model.Integration.IntegrationDataCollection coreResult = innerClient.GetCustomPropertiesForFolderType(sessionId, folderTypeId, identity);
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -264,9 +264,9 @@ namespace Agility.Sdk.Services
                 // NullReferenceException instead of a validation fault.
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("PerceptiveContentDocumentId", documentInput.PerceptiveContentDocumentId);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = integrationSiteIdentity.ConvertToCoreModel();
 
                     // This operation returns nothing, so success is signalled only by the absence
@@ -310,9 +310,9 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", documentId);
                 ArgumentValidator.ValidateForNotNull("getDocumentDestinationInfo", getDocumentDestinationInfo);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Integration.PerceptiveContent.GetDocumentResult coreResult = channelFactory.CreateChannel().GetDocument(sessionId, siteIdentity.ConvertToCoreModel(), documentId, getDocumentDestinationInfo.ConvertToCoreModel());
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.GetDocumentResult coreResult = channelFactory.CreateChannel().GetDocument(sessionId, siteIdentity.ConvertToCoreModel(), documentId, getDocumentDestinationInfo.ConvertToCoreModel());
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -338,7 +338,7 @@ namespace Agility.Sdk.Services
         {
             // The identity is declared outside the try, but it is only assigned and used inside
             // the using block.
-            Server.Core.Model.Integration.IntegrationSiteIdentity identity = null;
+            DalsaTix.Core.Model.Integration.IntegrationSiteIdentity identity = null;
             CancelCheckoutDocumentResult returnValue = new CancelCheckoutDocumentResult();
             try
             {
@@ -346,13 +346,13 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("cancelCheckoutDocumentInput", cancelCheckoutDocumentInput);
                 ArgumentValidator.ValidateForNotNull("siteIdentity", siteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     // The site identity is converted after the channel has been created. A
                     // conversion failure is still caught and returned as a fault.
                     identity = siteIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Integration.PerceptiveContent.CancelCheckoutDocumentResult coreResult = innerClient.UndoCheckoutDocument(sessionId, identity, cancelCheckoutDocumentInput.ConvertToCoreModel(), suspendJobOnError);
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.CancelCheckoutDocumentResult coreResult = innerClient.UndoCheckoutDocument(sessionId, identity, cancelCheckoutDocumentInput.ConvertToCoreModel(), suspendJobOnError);
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -378,11 +378,11 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("integrationSiteIdentity", integrationSiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = integrationSiteIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Integration.PerceptiveContent.DocumentTypeIdentityCollection coreResult = innerClient.GetDocumentTypes(sessionId, identity);
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.DocumentTypeIdentityCollection coreResult = innerClient.GetDocumentTypes(sessionId, identity);
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -415,11 +415,11 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty(nameof(documentTypeId), documentTypeId);
                 ArgumentValidator.ValidateForNotNull("integrationSiteIdentity", integrationSiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = integrationSiteIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Integration.IntegrationDataCollection coreResult = innerClient.GetCustomPropertiesForDocumentType(sessionId, identity, documentTypeId);
+                    DalsaTix.Core.Model.Integration.IntegrationDataCollection coreResult = innerClient.GetCustomPropertiesForDocumentType(sessionId, identity, documentTypeId);
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -445,12 +445,12 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("integrationSiteIdentity", integrationSiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = integrationSiteIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Integration.PerceptiveContent.CaptureProfileIdentityCollection coreResult = innerClient.GetCaptureProfiles(sessionId, identity);
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.CaptureProfileIdentityCollection coreResult = innerClient.GetCaptureProfiles(sessionId, identity);
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -482,12 +482,12 @@ namespace Agility.Sdk.Services
                 // core service as received.
                 ArgumentValidator.ValidateForNotNull("integrationSiteIdentity", integrationSiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = integrationSiteIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Integration.IntegrationDataCollection coreResult = innerClient.GetCaptureProfile(sessionId, identity, captureProfileId);
+                    DalsaTix.Core.Model.Integration.IntegrationDataCollection coreResult = innerClient.GetCaptureProfile(sessionId, identity, captureProfileId);
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -514,13 +514,13 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("integrationSiteIdentity", integrationSiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = integrationSiteIdentity.ConvertToCoreModel();
                     // The core operation is named GetDocumentStandardKeys, even though this SDK
                     // method is named GetDocumentProperties.
-                    Server.Core.Model.StringCollection coreResult = innerClient.GetDocumentStandardKeys(sessionId, identity);
+                    DalsaTix.Core.Model.StringCollection coreResult = innerClient.GetDocumentStandardKeys(sessionId, identity);
                     // When the core service returns null, the caller gets an empty collection
                     // rather than null. Items are copied one at a time because the core and SDK
                     // StringCollection are different types.
@@ -560,11 +560,11 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("siteIdentity", integrationSiteIdentity);
                 ArgumentValidator.ValidateForNotNull("addDocumentInput", addDocumentInput);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = integrationSiteIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Integration.PerceptiveContent.AddDocumentResult coreResult = innerClient.AddDocument(sessionId, identity, addDocumentInput.ConvertToCoreModel());
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.AddDocumentResult coreResult = innerClient.AddDocument(sessionId, identity, addDocumentInput.ConvertToCoreModel());
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -596,11 +596,11 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("siteId", siteId);
 
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = siteId.ConvertToCoreModel();
-                    Server.Core.Model.Integration.IntegrationDataCollection coreResult = innerClient.GetSearchFields(sessionId, identity, documentTypeId);
+                    DalsaTix.Core.Model.Integration.IntegrationDataCollection coreResult = innerClient.GetSearchFields(sessionId, identity, documentTypeId);
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -636,15 +636,15 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("siteId", siteId);
                 ArgumentValidator.ValidateForNotNull("findDocumentsInput", findDocumentsInput);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = siteId.ConvertToCoreModel();
 
                     // The input is converted into a local variable before the call so the
                     // core-model conversion happens once, ahead of the service request.
-                    Server.Core.Model.Integration.PerceptiveContent.FindDocumentsInput findDocumentsInputToCore = findDocumentsInput.ConvertToCoreModel();
-                    Server.Core.Model.Integration.PerceptiveContent.FindDocumentsOutput coreResult = innerClient.FindDocuments(sessionId, identity, findDocumentsInputToCore);
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.FindDocumentsInput findDocumentsInputToCore = findDocumentsInput.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.FindDocumentsOutput coreResult = innerClient.FindDocuments(sessionId, identity, findDocumentsInputToCore);
 
                     // An output object is created only when the core service returns a result.
                     // Callers must therefore handle a null result.
@@ -677,11 +677,11 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("siteIdentity", siteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
                     // Settings are fetched on a channel that is created and used in a single
                     // expression. The channel is not kept beyond this call.
-                    Server.Core.Model.Integration.PerceptiveContent.DocumentViewerUrlSettings coreResult = channelFactory.CreateChannel().GetDocumentViewerUrlSettings(sessionId, siteIdentity.ConvertToCoreModel());
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.DocumentViewerUrlSettings coreResult = channelFactory.CreateChannel().GetDocumentViewerUrlSettings(sessionId, siteIdentity.ConvertToCoreModel());
                     returnValue.ConvertFromCoreModel(coreResult);
                 }
             }
@@ -709,7 +709,7 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("siteID", siteID);
                 ArgumentValidator.ValidateForNotNull("checkinDocumentInput", checkinDocumentInput);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
                     // Check-in returns no result. Any failure in the core service surfaces only as
                     // a fault from the catch below.
@@ -742,11 +742,11 @@ namespace Agility.Sdk.Services
                 // service.
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", documentId);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService> channelFactory = CoreServicesCommunicator.CreateCorePerceptiveContentIntegrationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IPerceptiveContentIntegrationService innerClient = channelFactory.CreateChannel();
                     IntegrationSiteIdentity identity = siteId.ConvertToCoreModel();
-                    Server.Core.Model.Integration.PerceptiveContent.DeleteDocumentResult coreResult = null;
+                    DalsaTix.Core.Model.Integration.PerceptiveContent.DeleteDocumentResult coreResult = null;
 
                     coreResult = innerClient.DeleteDocument(sessionId, identity, documentId, suspendJobOnError);
                     returnValue.ConvertFromCoreModel(coreResult);

@@ -32,7 +32,7 @@ namespace Agility.Sdk.Services
             // The result is created before the try. The method either returns it filled or throws
             // a fault, never null.
             Model.Processes.ProcessSummaryCollection result = new Model.Processes.ProcessSummaryCollection();
-            Server.Core.Model.Processes.RecentProcessFilter coreFilter = null;
+            DalsaTix.Core.Model.Processes.RecentProcessFilter coreFilter = null;
             try
             {
                 // Validation sits inside the try, so a null filter is also returned to the client
@@ -42,7 +42,7 @@ namespace Agility.Sdk.Services
                 Logger.LogMessage("About to create channel to call core service", LogCategory.None);
                 // The factory is disposed when the using block ends. The channel is not closed
                 // separately, so its lifetime is tied to this block.
-                using (CoreServiceChannelFactory<IProcessService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                using (CoreServiceChannelFactory<IProcessService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     // A new factory and channel are created on every call. Nothing is shared
                     // between requests.
@@ -54,7 +54,7 @@ namespace Agility.Sdk.Services
                     coreFilter = filter.ConvertToCoreModel();
 
                     Logger.LogMessage("About to call core GetRecentProcesses", LogCategory.None);
-                    Server.Core.Model.Processes.ProcessSummaryCollection recentProcesses = client.GetRecentProcesses(sessionId, coreFilter);
+                    DalsaTix.Core.Model.Processes.ProcessSummaryCollection recentProcesses = client.GetRecentProcesses(sessionId, coreFilter);
 
                     Logger.LogMessage("Convert core to sdk model objects", LogCategory.None);
                     // The collection is filled in place. It stays the same instance that was
@@ -87,12 +87,12 @@ namespace Agility.Sdk.Services
         {
             // The result is created up front, so the return below always yields an instance.
             Model.Processes.ProcessSummaryCollection result = new Model.Processes.ProcessSummaryCollection();
-            Server.Core.Model.Processes.ProcessFilter coreFilter = null;
+            DalsaTix.Core.Model.Processes.ProcessFilter coreFilter = null;
 
             try
             {
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     // Unlike GetRecentProcesses, a null filter is allowed here. In that case
@@ -108,7 +108,7 @@ namespace Agility.Sdk.Services
                     }
 
                     // coreFilter may still be null at this point when the caller sent no filter.
-                    Server.Core.Model.Processes.ProcessSummaryCollection processes = client.GetProcesses(sessionId, coreFilter);
+                    DalsaTix.Core.Model.Processes.ProcessSummaryCollection processes = client.GetProcesses(sessionId, coreFilter);
                     result.ConvertFromCoreModel(processes);
                 }
             }
@@ -132,12 +132,12 @@ namespace Agility.Sdk.Services
             try
             {
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     // Only the session is sent. There is no filter, so core returns every process
                     // state it exposes to that session.
-                    Server.Core.Model.States.StateIdentityCollection processStates = client.GetAllProcessStates(sessionId);
+                    DalsaTix.Core.Model.States.StateIdentityCollection processStates = client.GetAllProcessStates(sessionId);
 
                     result.ConvertFromCoreModel(processStates);
                 }
@@ -157,14 +157,14 @@ namespace Agility.Sdk.Services
         /// <param name="skinIdentity">The skin identity.</param>
         public void DeleteSkin(string sessionId, Model.Skins.SkinIdentity skinIdentity)
         {
-            Server.Core.Model.Skins.SkinIdentity coreIdentity = null;
+            DalsaTix.Core.Model.Skins.SkinIdentity coreIdentity = null;
             try
             {
                 // The string is only the name reported when the check fails. It is not looked up
                 // anywhere.
                 ArgumentValidator.ValidateForNotNull("skinIdenity", skinIdentity);
 
-                using (CoreServiceChannelFactory<IProcessService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                using (CoreServiceChannelFactory<IProcessService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     coreIdentity = skinIdentity.ConvertToCoreModel();
@@ -188,18 +188,18 @@ namespace Agility.Sdk.Services
         public Model.Skins.SkinSummary2Collection GetSkinsSummaryByTemplate(string sessionId, Model.Processes.ProcessIdentity processIdentity)
         {
             Model.Skins.SkinSummary2Collection result = new Model.Skins.SkinSummary2Collection();
-            Server.Core.Model.Processes.ProcessIdentity coreIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreIdentity = null;
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
-                using (CoreServiceChannelFactory<IProcessService> channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                using (CoreServiceChannelFactory<IProcessService> channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     coreIdentity = processIdentity.ConvertToCoreModel();
                     // The SDK name GetSkinsSummaryByTemplate maps to the core operation
                     // GetSkinSummary.
-                    Server.Core.Model.Skins.SkinSummary2Collection skins = client.GetSkinSummary(sessionId, coreIdentity);
+                    DalsaTix.Core.Model.Skins.SkinSummary2Collection skins = client.GetSkinSummary(sessionId, coreIdentity);
                     result.ConvertFromCoreModel(skins);
                 }
             }
@@ -220,20 +220,20 @@ namespace Agility.Sdk.Services
         public Model.Variables.VariableSummaryCollection GetSkinRuleVariables(string sessionId, Model.Processes.ProcessIdentity processIdentity)
         {
             Model.Variables.VariableSummaryCollection result = new Model.Variables.VariableSummaryCollection();
-            Server.Core.Model.Processes.ProcessIdentity coreIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     coreIdentity = processIdentity.ConvertToCoreModel();
                     // The identity is converted only after validation, so ConvertToCoreModel never
                     // sees null.
-                    Server.Core.Model.Variables.VariableSummaryCollection variables = client.GetSkinRuleVariables(sessionId, coreIdentity);
+                    DalsaTix.Core.Model.Variables.VariableSummaryCollection variables = client.GetSkinRuleVariables(sessionId, coreIdentity);
 
                     result.ConvertFromCoreModel(variables);
                 }
@@ -255,13 +255,13 @@ namespace Agility.Sdk.Services
         public Model.Skins.SkinIdentity AddSkin(string sessionId, Model.Skins.Skin skin)
         {
             Model.Skins.SkinIdentity result = new Model.Skins.SkinIdentity();
-            Server.Core.Model.Skins.Skin coreSkin = null;
+            DalsaTix.Core.Model.Skins.Skin coreSkin = null;
             try
             {
                 ArgumentValidator.ValidateForNotNull("skin", skin);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     // The skin is converted before the format is chosen. The format affects only
@@ -269,13 +269,13 @@ namespace Agility.Sdk.Services
                     coreSkin = skin.ConvertToCoreModel();
 
                     // only in the json endpoints pass json format, in other endpoints we pass the default value of xml
-                    Server.Core.Model.Enumerations.DataFormat dataFormat = Server.Core.Model.Enumerations.DataFormat.Xml;
+                    DalsaTix.Core.Model.Enumerations.DataFormat dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Xml;
                     // The format follows the endpoint that received the request: Json on JSON
                     // endpoints, Xml everywhere else. It must be read while the current WCF
                     // operation context is live.
                     if (WcfUtilities.IsJsonEndpoint())
                     {
-                        dataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     // Designer mode is read from the current web request, not from the skin. The
@@ -283,7 +283,7 @@ namespace Agility.Sdk.Services
                     bool designerMode = Server.Integration.Common.Utilities.WebRequestHelper.GetDesignerMode();
                     // The format, the literal true and the designer flag travel together to core.
                     // Changing the order of these arguments changes what core receives.
-                    Server.Core.Model.Skins.SkinIdentity skinIdentity = client.AddSkin(sessionId, coreSkin, dataFormat, true, designerMode);
+                    DalsaTix.Core.Model.Skins.SkinIdentity skinIdentity = client.AddSkin(sessionId, coreSkin, dataFormat, true, designerMode);
                     result.ConvertFromCoreModel(skinIdentity);
                 }
             }
@@ -304,20 +304,20 @@ namespace Agility.Sdk.Services
         public Model.Skins.Skin GetSkin(string sessionId, Model.Skins.SkinIdentity skinIdentity)
         {
             Model.Skins.Skin result = new Model.Skins.Skin();
-            Server.Core.Model.Skins.SkinIdentity coreIdentity = null;
+            DalsaTix.Core.Model.Skins.SkinIdentity coreIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("skinIdentity", skinIdentity);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
 
                     coreIdentity = skinIdentity.ConvertToCoreModel();
                     // The literal true is always sent to core for this lookup.
-                    Server.Core.Model.Skins.Skin foundSkin = client.GetSkin(sessionId, coreIdentity, true);
+                    DalsaTix.Core.Model.Skins.Skin foundSkin = client.GetSkin(sessionId, coreIdentity, true);
                     // If core finds no skin, the caller gets an empty Skin rather than null.
                     // Clients must therefore test the content of the result, not test it for null.
                     if (foundSkin != null)
@@ -347,8 +347,8 @@ namespace Agility.Sdk.Services
         {
             Model.Nodes.SkinNodeCollection result = new Model.Nodes.SkinNodeCollection();
 
-            Server.Core.Model.Skins.SkinIdentity coreIdentity = null;
-            Server.Core.Model.Processes.ProcessIdentity procIden = null;
+            DalsaTix.Core.Model.Skins.SkinIdentity coreIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity procIden = null;
             try
             {
                 // Both identities must be non-null before any channel is opened. A failure on
@@ -357,7 +357,7 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("skinIdentity", skinIdentity);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     // The process identity and the skin identity are converted separately and
@@ -366,7 +366,7 @@ namespace Agility.Sdk.Services
                     coreIdentity = skinIdentity.ConvertToCoreModel();
                     procIden = processIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Nodes.SkinNodeEntityCollection nodes = client.GetSkinNodes(sessionId, procIden, coreIdentity);
+                    DalsaTix.Core.Model.Nodes.SkinNodeEntityCollection nodes = client.GetSkinNodes(sessionId, procIden, coreIdentity);
 
                     result.ConvertFromCoreModel(nodes);
                 }
@@ -389,30 +389,30 @@ namespace Agility.Sdk.Services
         {
             Model.Variables.SkinVariableCollection result = new Model.Variables.SkinVariableCollection();
 
-            Server.Core.Model.Skins.SkinIdentity identity = null;
+            DalsaTix.Core.Model.Skins.SkinIdentity identity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("skinIdentity", skinIdentity);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     identity = skinIdentity.ConvertToCoreModel();
 
                     //// in the json endpoints we pass json format is xml format for svc and non svc endpoints
-                    Server.Core.Model.Enumerations.DataFormat dataFormat = Server.Core.Model.Enumerations.DataFormat.Xml;
+                    DalsaTix.Core.Model.Enumerations.DataFormat dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Xml;
                     // JSON endpoints receive variable data in JSON form; every other endpoint gets
                     // Xml, the default set on the line above.
                     if (WcfUtilities.IsJsonEndpoint())
                     {
-                        dataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     // The chosen format determines how core serialises the variable values it
                     // returns.
-                    Server.Core.Model.Variables.SkinVariableCollection skinVariables = client.GetSkinVariables(sessionId, identity, dataFormat);
+                    DalsaTix.Core.Model.Variables.SkinVariableCollection skinVariables = client.GetSkinVariables(sessionId, identity, dataFormat);
 
                     result.ConvertFromCoreModel(skinVariables);
                 }
@@ -434,18 +434,18 @@ namespace Agility.Sdk.Services
         public Model.Processes.ProcessTemplate GetProcessTemplate(string sessionId, Model.Processes.ProcessIdentity processIdentity)
         {
             Model.Processes.ProcessTemplate result = new Model.Processes.ProcessTemplate();
-            Server.Core.Model.Processes.ProcessIdentity coreIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreIdentity = null;
             // A fresh core identity is built and only Id, Name and Version are copied onto it. Any
             // other member that ConvertToCoreModel fills on coreIdentity is left at its default in
             // the request sent to core.
-            Server.Core.Model.Processes.ProcessIdentity procIdentity = new Server.Core.Model.Processes.ProcessIdentity();
+            DalsaTix.Core.Model.Processes.ProcessIdentity procIdentity = new DalsaTix.Core.Model.Processes.ProcessIdentity();
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                    Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                    DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
 
@@ -460,7 +460,7 @@ namespace Agility.Sdk.Services
                     // The hand-built procIdentity is sent here, not coreIdentity. Adding a member
                     // to ProcessIdentity therefore also needs a copy line above, or core will not
                     // see it.
-                    Server.Core.Model.Processes.ProcessTemplate template = client.GetProcessTemplate(sessionId, procIdentity);
+                    DalsaTix.Core.Model.Processes.ProcessTemplate template = client.GetProcessTemplate(sessionId, procIdentity);
                     result.ConvertFromCoreModel(template);
                 }
             }
@@ -481,7 +481,7 @@ namespace Agility.Sdk.Services
         public Model.Nodes.NodeSummaryCollection GetProcessNodes(string sessionId, Model.Processes.ProcessIdentity processIdentity)
         {
             Model.Nodes.NodeSummaryCollection result = new Model.Nodes.NodeSummaryCollection();
-            Server.Core.Model.Processes.ProcessIdentity coreIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreIdentity = null;
 
             try
             {
@@ -491,14 +491,14 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("ProcessId", processIdentity.Id);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     coreIdentity = processIdentity.ConvertToCoreModel();
 
                     // The converted identity still carries the Id that was checked as non-empty
                     // above.
-                    Server.Core.Model.Nodes.NodeSummaryCollection nodes = client.GetProcessNodes(sessionId, coreIdentity);
+                    DalsaTix.Core.Model.Nodes.NodeSummaryCollection nodes = client.GetProcessNodes(sessionId, coreIdentity);
                     result.ConvertFromCoreModel(nodes);
                 }
             }
@@ -519,20 +519,20 @@ namespace Agility.Sdk.Services
         public Model.Processes.ProcessSummary GetProcessSummary(string sessionId, Model.Processes.ProcessIdentity processIdentity)
         {
             Model.Processes.ProcessSummary result = new Model.Processes.ProcessSummary();
-            Server.Core.Model.Processes.ProcessIdentity coreIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     coreIdentity = processIdentity.ConvertToCoreModel();
 
                     // The core summary is converted into the basic SDK ProcessSummary.
-                    Server.Core.Model.Processes.ProcessSummary process = client.GetProcessSummary(sessionId, coreIdentity);
+                    DalsaTix.Core.Model.Processes.ProcessSummary process = client.GetProcessSummary(sessionId, coreIdentity);
                     result.ConvertFromCoreModel(process);
                 }
             }
@@ -553,14 +553,14 @@ namespace Agility.Sdk.Services
         public Model.Processes.ProcessSummary4 GetProcessSummary2(string sessionId, Model.Processes.ProcessIdentity processIdentity)
         {
             Model.Processes.ProcessSummary4 result = new Model.Processes.ProcessSummary4();
-            Server.Core.Model.Processes.ProcessIdentity coreIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     coreIdentity = processIdentity.ConvertToCoreModel();
@@ -569,7 +569,7 @@ namespace Agility.Sdk.Services
                     // type differs: the ProcessSummary4 result is filled through the conversion
                     // declared on ProcessSummary3, so only the members that conversion sets are
                     // populated.
-                    Server.Core.Model.Processes.ProcessSummary process = client.GetProcessSummary(sessionId, coreIdentity);
+                    DalsaTix.Core.Model.Processes.ProcessSummary process = client.GetProcessSummary(sessionId, coreIdentity);
                     ((Model.Processes.ProcessSummary3)result).ConvertFromCoreModel(process);
                 }
             }
@@ -590,21 +590,21 @@ namespace Agility.Sdk.Services
         public Model.Processes.ProcessSummary GetProcessSummaryForSkillLevel(string sessionId, Model.Processes.ProcessIdentity processIdentity)
         {
             Model.Processes.ProcessSummary result = new Model.Processes.ProcessSummary();
-            Server.Core.Model.Processes.ProcessIdentity coreIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     coreIdentity = processIdentity.ConvertToCoreModel();
 
                     // This calls a separate core operation from GetProcessSummary, although both
                     // results are converted into the same SDK type.
-                    Server.Core.Model.Processes.ProcessSummary process = client.GetProcessSummaryForSkillLevel(sessionId, coreIdentity);
+                    DalsaTix.Core.Model.Processes.ProcessSummary process = client.GetProcessSummaryForSkillLevel(sessionId, coreIdentity);
                     result.ConvertFromCoreModel(process);
                 }
             }
@@ -625,30 +625,30 @@ namespace Agility.Sdk.Services
         public Model.Variables.VariableCollection GetProcessVariables(string sessionId, Model.Processes.ProcessIdentity processIdentity)
         {
             Model.Variables.VariableCollection result = new Model.Variables.VariableCollection();
-            Server.Core.Model.Processes.ProcessIdentity coreIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                        Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                        DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     coreIdentity = processIdentity.ConvertToCoreModel();
 
                     //// in the json endpoints we pass json format is xml format for svc and non svc endpoints
-                    Server.Core.Model.Enumerations.DataFormat dataFormat = Server.Core.Model.Enumerations.DataFormat.Xml;
+                    DalsaTix.Core.Model.Enumerations.DataFormat dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Xml;
                     // Same endpoint rule as the other methods: Json only when the current endpoint
                     // is a JSON endpoint.
                     if (WcfUtilities.IsJsonEndpoint())
                     {
-                        dataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     // The variables come back in the format requested above and are converted
                     // without any further check.
-                    Server.Core.Model.Variables.VariableCollection variables = client.GetProcessVariables(sessionId, coreIdentity, dataFormat);
+                    DalsaTix.Core.Model.Variables.VariableCollection variables = client.GetProcessVariables(sessionId, coreIdentity, dataFormat);
 
                     result.ConvertFromCoreModel(variables);
                 }
@@ -677,21 +677,21 @@ namespace Agility.Sdk.Services
 
                 // The factory type is inferred here. It is still the process service factory used
                 // by every other method and is disposed the same way.
-                using (var channelFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                using (var channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
 
                     var coreIdentity = processIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Enumerations.DataFormat dataFormat = Server.Core.Model.Enumerations.DataFormat.Xml;
+                    DalsaTix.Core.Model.Enumerations.DataFormat dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Xml;
                     // The format choice must stay inside the request context, because
                     // IsJsonEndpoint reads the endpoint of the current call.
                     if (WcfUtilities.IsJsonEndpoint())
                     {
-                        dataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
-                    Server.Core.Model.Processes.ProcessViewerData coreData = client.GetProcessViewerData(sessionId, coreIdentity, dataFormat);
+                    DalsaTix.Core.Model.Processes.ProcessViewerData coreData = client.GetProcessViewerData(sessionId, coreIdentity, dataFormat);
                     // Whatever core returns is passed to the conversion unchanged. Unlike GetSkin,
                     // there is no null check here.
                     viewerData.ConvertFromCoreModel(coreData);
@@ -714,30 +714,30 @@ namespace Agility.Sdk.Services
         public Model.Processes.ProcessInitialization GetProcessInitialization(string sessionId, Model.Processes.ProcessIdentity processIdentity)
         {
             Model.Processes.ProcessInitialization procInitialization = new Model.Processes.ProcessInitialization();
-            Server.Core.Model.Processes.ProcessIdentity procIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity procIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                    Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                    DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     procIdentity = processIdentity.ConvertToCoreModel();
 
                     //// in the json endpoints we pass json format is xml format for svc and non svc endpoints
-                    Server.Core.Model.Enumerations.DataFormat dataFormat = Server.Core.Model.Enumerations.DataFormat.Xml;
+                    DalsaTix.Core.Model.Enumerations.DataFormat dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Xml;
                     // Initialization data is requested in the format that matches the calling
                     // endpoint.
                     if (WcfUtilities.IsJsonEndpoint())
                     {
-                        dataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     // Core receives the identity and the format only. The options-based overload
                     // is GetProcessInitialization2 below.
-                    Server.Core.Model.Processes.ProcessInitialization coreProcInit = client.GetProcessInitialization(sessionId, procIdentity, dataFormat);
+                    DalsaTix.Core.Model.Processes.ProcessInitialization coreProcInit = client.GetProcessInitialization(sessionId, procIdentity, dataFormat);
 
                     procInitialization.ConvertFromCoreModel(coreProcInit);
                 }
@@ -760,7 +760,7 @@ namespace Agility.Sdk.Services
         public Model.Processes.ProcessInitialization GetProcessInitialization2(string sessionId, Model.Processes.ProcessIdentity processIdentity, Model.Processes.ProcessInitializationOptions initializationOptions)
         {
             Model.Processes.ProcessInitialization procInitialization = new Model.Processes.ProcessInitialization();
-            Server.Core.Model.Processes.ProcessIdentity procIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity procIdentity = null;
 
             try
             {
@@ -770,7 +770,7 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("initializationOptions", initializationOptions);
 
                 using (CoreServiceChannelFactory<IProcessService> channelFactory =
-                    Server.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                    DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     IProcessService client = channelFactory.CreateChannel();
                     procIdentity = processIdentity.ConvertToCoreModel();
@@ -779,15 +779,15 @@ namespace Agility.Sdk.Services
                     var coreOptions = initializationOptions.ConvertToCoreModel();
 
                     //// in the json endpoints we pass json format is xml format for svc and non svc endpoints
-                    Server.Core.Model.Enumerations.DataFormat dataFormat = Server.Core.Model.Enumerations.DataFormat.Xml;
+                    DalsaTix.Core.Model.Enumerations.DataFormat dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Xml;
                     if (WcfUtilities.IsJsonEndpoint())
                     {
-                        dataFormat = Server.Core.Model.Enumerations.DataFormat.Json;
+                        dataFormat = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     // The literal false is always sent as the last argument. This entry point does
                     // not let callers set it.
-                    Server.Core.Model.Processes.ProcessInitialization coreProcInit = client.GetProcessInitialization2(sessionId, procIdentity, coreOptions, dataFormat, false);
+                    DalsaTix.Core.Model.Processes.ProcessInitialization coreProcInit = client.GetProcessInitialization2(sessionId, procIdentity, coreOptions, dataFormat, false);
 
                     procInitialization.ConvertFromCoreModel(coreProcInit);
                 }

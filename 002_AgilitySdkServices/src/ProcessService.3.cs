@@ -45,7 +45,7 @@ namespace Agility.Sdk.Services
 				ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
 				// service channel
-				using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+				using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
 				{
 					// the process service channel
 					var coreProcessService = factory.CreateChannel();
@@ -93,7 +93,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateStringForNotNullOrEmpty("processName", processName);
 
         // service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           // the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -136,7 +136,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
         // service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           // the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -187,7 +187,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
         // service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           // the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -240,7 +240,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("identities", identities);
 
         // service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           // the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -283,7 +283,7 @@ namespace Agility.Sdk.Services
         // sees a blank process Id.
         ArgumentValidator.ValidateStringForNotNullOrEmpty("processId", processIdentity.Id);
         // service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           // the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -333,7 +333,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateStringForNotNullOrEmpty("Process Id", processIdentity.Id);
 
         // service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           // the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -382,7 +382,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("processVersionFilter", processVersionFilter);
 
         // service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           // the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -459,7 +459,7 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("processVersionFilter", processVersionFilter);
 
                 // service channel
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     // the process service channel
                     var coreProcessService = factory.CreateChannel();
@@ -528,18 +528,18 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("processIdentity", processActivityIdentityCollection);
 
         // service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           // the process service channel
           var coreProcessService = factory.CreateChannel();
 
           //Convert the sdk ProcessActivityIdentityCollection to core ProcessActivityIdentityCollection
-          Server.Core.Model.Activities.ProcessActivityIdentityCollection processActivityIdentityCollectionCore = new Server.Core.Model.Activities.ProcessActivityIdentityCollection();
+          DalsaTix.Core.Model.Activities.ProcessActivityIdentityCollection processActivityIdentityCollectionCore = new DalsaTix.Core.Model.Activities.ProcessActivityIdentityCollection();
           // Elements are converted one by one in input order. An empty input collection is sent to
           // the core service as an empty collection.
           foreach (Model.Activities.ProcessActivityIdentity processId in processActivityIdentityCollection)
           {
-            Server.Core.Model.Activities.ProcessActivityIdentity coreProcAct = processId.ConvertToCoreModel();
+            DalsaTix.Core.Model.Activities.ProcessActivityIdentity coreProcAct = processId.ConvertToCoreModel();
             processActivityIdentityCollectionCore.Add(coreProcAct);
           }
 
@@ -577,7 +577,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("Id", processIdentity.Id);
 
         // service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           // the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -620,7 +620,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("Id", processIdentity.Id);
 
         // service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           // the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -656,7 +656,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("processId", processId);
 
         //Process Service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           //the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -693,7 +693,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("Id", processIdentity.Id);
 
         //Process Service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           //the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -730,7 +730,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("processName", processName);
 
         //Service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           //The process service channel
           var coreProcessService = factory.CreateChannel();
@@ -769,7 +769,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("Id", processIdentity.Id);
 
         //Process Service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           //the process service channel
           var coreProcessService = factory.CreateChannel();
@@ -808,7 +808,7 @@ namespace Agility.Sdk.Services
         // called.
         ArgumentValidator.ValidateStringForNotNullOrEmpty("varId", varId);
         //Service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           //The process service channel
           var coreProcessService = factory.CreateChannel();
@@ -849,7 +849,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateStringForNotNullOrEmpty("processId", processIdentity.Id);
 
         //Service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           //The process service channel
           var coreProcessService = factory.CreateChannel();
@@ -894,7 +894,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateStringForNotNullOrEmpty("processId", processIdentity.Id);
 
         //Service channel
-        using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+        using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           //The process service channel
           var coreProcessService = factory.CreateChannel();

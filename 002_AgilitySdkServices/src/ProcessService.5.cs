@@ -40,7 +40,7 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          DalsaTix.Core.Model.Processes.PerformanceDetails performanceStatsCoreFilter = new Server.Core.Model.Processes.PerformanceDetails();
+          DalsaTix.Core.Model.Processes.PerformanceDetails performanceStatsCoreFilter = new DalsaTix.Core.Model.Processes.PerformanceDetails();
 
           // Main scorecard filters
           performanceStatsCoreFilter.ProcessId = processPerformanceStatsFilter.Process.Id;
@@ -74,7 +74,7 @@ namespace Agility.Sdk.Services
           }
 
           // Node scorecard filters
-          DalsaTix.Core.Model.Processes.PerformanceDetailsCollection nodeStatisticsCollection = new Server.Core.Model.Processes.PerformanceDetailsCollection();
+          DalsaTix.Core.Model.Processes.PerformanceDetailsCollection nodeStatisticsCollection = new DalsaTix.Core.Model.Processes.PerformanceDetailsCollection();
           // One core filter is built per requested node. Each copies the process-level version,
           // job-count and timeframe settings and adds only its NodeId, so node statistics are
           // scoped exactly like the process statistics. A null Nodes list sends an empty
@@ -83,7 +83,7 @@ namespace Agility.Sdk.Services
           {
             foreach (NodeIdentity nodeIdentity in processPerformanceStatsFilter.Nodes)
             {
-              DalsaTix.Core.Model.Processes.PerformanceDetails nodeStatisticsFilter = new Server.Core.Model.Processes.PerformanceDetails();
+              DalsaTix.Core.Model.Processes.PerformanceDetails nodeStatisticsFilter = new DalsaTix.Core.Model.Processes.PerformanceDetails();
               nodeStatisticsFilter.ProcessId = processPerformanceStatsFilter.Process.Id;
               nodeStatisticsFilter.Version = (decimal)processPerformanceStatsFilter.Process.Version;
               nodeStatisticsFilter.IsCurrentVersion = processPerformanceStatsFilter.UseCurrentVersion;
@@ -181,11 +181,11 @@ namespace Agility.Sdk.Services
         {          
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
 
-          Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
-          Server.Core.Model.Roles.RoleIdentity coreRoleIdentity = roleIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Roles.RoleIdentity coreRoleIdentity = roleIdentity.ConvertToCoreModel();
           // The converter fills a collection supplied by the caller instead of returning one, so
           // the target collection must be created first.
-          Server.Core.Model.Resources.ResourceIdentityCollection coreResources = new Server.Core.Model.Resources.ResourceIdentityCollection();
+          DalsaTix.Core.Model.Resources.ResourceIdentityCollection coreResources = new DalsaTix.Core.Model.Resources.ResourceIdentityCollection();
           resources.ConvertCollectionToCoreModel(coreResources);
 
           processServiceChannel.ReplaceProcessRoleMembers(sessionId, coreProcessIdentity, coreRoleIdentity, coreResources);
@@ -212,8 +212,8 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
-          Server.Core.Model.Processes.ProcessEventCollection coreProcessEventsCollection = processServiceChannel.GetProcessEvents(sessionId, coreProcessIdentity);
+          DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.ProcessEventCollection coreProcessEventsCollection = processServiceChannel.GetProcessEvents(sessionId, coreProcessIdentity);
 
           if (coreProcessEventsCollection != null)
           {
@@ -242,13 +242,13 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          Server.Core.Model.Processes.ProcessTemplateFilter coreFilter = filter.ConvertToCoreModel();
-          Server.Core.Model.Processes.ProcessTemplateCollection processCollection = processServiceChannel.GetProcessTemplates(sessionId, coreFilter);
+          DalsaTix.Core.Model.Processes.ProcessTemplateFilter coreFilter = filter.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.ProcessTemplateCollection processCollection = processServiceChannel.GetProcessTemplates(sessionId, coreFilter);
 
           if (processCollection != null)
           {
             
-            foreach (Server.Core.Model.Processes.ProcessTemplate processTemplate in processCollection)
+            foreach (DalsaTix.Core.Model.Processes.ProcessTemplate processTemplate in processCollection)
             {
               ProcessIdentity processIdentity = new ProcessIdentity();
               processIdentity.Id = processTemplate.Id;
@@ -288,8 +288,8 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          Server.Core.Model.Processes.ProcessIdentity caseIdentity = processIdentity.ConvertToCoreModel();
-          Server.Core.Model.Processes.ProcessIdentityCollection processes = processServiceChannel.GetProcessesAssociatedWithCaseDefinition(sessionId, caseIdentity);
+          DalsaTix.Core.Model.Processes.ProcessIdentity caseIdentity = processIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.ProcessIdentityCollection processes = processServiceChannel.GetProcessesAssociatedWithCaseDefinition(sessionId, caseIdentity);
 
           if (processes != null)
           {
@@ -319,7 +319,7 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          Server.Core.Model.Processes.ProcessIdentity caseIdentity = processIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.ProcessIdentity caseIdentity = processIdentity.ConvertToCoreModel();
           canBeCopied = processServiceChannel.ValidateCaseDefinitionCanBeCopied(sessionId, caseIdentity);
         }
       }
@@ -344,8 +344,8 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          Server.Core.Model.Processes.ProcessIdentity caseIdentity = processIdentity.ConvertToCoreModel();
-          Server.Core.Model.Events.EventAssociationCollection eventAssociations = processServiceChannel.GetCaseEventAssociations(sessionId, caseIdentity);
+          DalsaTix.Core.Model.Processes.ProcessIdentity caseIdentity = processIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Events.EventAssociationCollection eventAssociations = processServiceChannel.GetCaseEventAssociations(sessionId, caseIdentity);
 
           if (eventAssociations != null)
           {
@@ -375,8 +375,8 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          Server.Core.Model.Processes.ProcessIdentity caseIdentity = processIdentity.ConvertToCoreModel();
-          Server.Core.Model.Milestones.MilestoneAssociationCollection milestoneAssociations = processServiceChannel.GetCaseMilestoneAssociations(sessionId, caseIdentity);
+          DalsaTix.Core.Model.Processes.ProcessIdentity caseIdentity = processIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Milestones.MilestoneAssociationCollection milestoneAssociations = processServiceChannel.GetCaseMilestoneAssociations(sessionId, caseIdentity);
 
           if (milestoneAssociations != null)
           {
@@ -402,8 +402,8 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          Server.Core.Model.Processes.ProcessIdentity processProcessIdentity = processIdentity.ConvertToCoreModel();
-          Server.Core.Model.Processes.RagStatus processRagStatus = ragStatus.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.ProcessIdentity processProcessIdentity = processIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.RagStatus processRagStatus = ragStatus.ConvertToCoreModel();
 
           // The core call takes the id and version separately, taken from the converted identity,
           // instead of the identity object.
@@ -432,10 +432,10 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          Server.Core.Model.Skins.SkinIdentity coreSkinIdentity = skinIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Skins.SkinIdentity coreSkinIdentity = skinIdentity.ConvertToCoreModel();
           // The core skin calls take a Skin rather than a SkinIdentity, so a Skin is built that
           // carries only the id.
-          Server.Core.Model.Skins.Skin coreSkin = new Server.Core.Model.Skins.Skin();
+          DalsaTix.Core.Model.Skins.Skin coreSkin = new DalsaTix.Core.Model.Skins.Skin();
           coreSkin.SkinId = coreSkinIdentity.Id;
           skinLockStatus = processServiceChannel.IsSkinLocked(sessionId, coreSkin);
         }
@@ -458,8 +458,8 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          Server.Core.Model.Skins.SkinIdentity coreSkinIdentity = skinIdentity.ConvertToCoreModel();
-          Server.Core.Model.Skins.Skin coreSkin = new Server.Core.Model.Skins.Skin();
+          DalsaTix.Core.Model.Skins.SkinIdentity coreSkinIdentity = skinIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Skins.Skin coreSkin = new DalsaTix.Core.Model.Skins.Skin();
           coreSkin.SkinId = coreSkinIdentity.Id;
 
           processServiceChannel.LockSkin(sessionId, coreSkin);
@@ -482,8 +482,8 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          Server.Core.Model.Skins.SkinIdentity coreSkinIdentity = skinIdentity.ConvertToCoreModel();
-          Server.Core.Model.Skins.Skin coreSkin = new Server.Core.Model.Skins.Skin();
+          DalsaTix.Core.Model.Skins.SkinIdentity coreSkinIdentity = skinIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Skins.Skin coreSkin = new DalsaTix.Core.Model.Skins.Skin();
           coreSkin.SkinId = coreSkinIdentity.Id;
 
           // The force flag chooses between two different core operations rather than being passed
@@ -523,7 +523,7 @@ namespace Agility.Sdk.Services
         using (CoreServiceChannelFactory<IProcessService> processServiceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
         {
           IProcessService processServiceChannel = processServiceChannelFactory.CreateChannel();
-          Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
 
           if (force)
           {
@@ -535,7 +535,7 @@ namespace Agility.Sdk.Services
             // pass a null lockResourceInfo.
             ArgumentValidator.ValidateForNotNull("lockResourceInfo", lockResourceInfo);
             ArgumentValidator.ValidateForNotNull("lockResourceInfo Id", lockResourceInfo.Id);
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = lockResourceInfo.ConvertToCoreModel();
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = lockResourceInfo.ConvertToCoreModel();
 
             processServiceChannel.UnlockProcess(sessionId, coreProcessIdentity, coreResourceIdentity);
           }
@@ -596,9 +596,9 @@ namespace Agility.Sdk.Services
         {
           var processServiceChannel = processServiceChannelFactory.CreateChannel();
 
-          Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
 
-          Server.Core.Model.Variables.VariableIdentity coreVariableIdentity = variableIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Variables.VariableIdentity coreVariableIdentity = variableIdentity.ConvertToCoreModel();
 
           // The short is cast directly to the core ProcessType enum without a range check. A value
           // that matches no member is still passed on to the core.
@@ -630,9 +630,9 @@ namespace Agility.Sdk.Services
         {
           var processServiceChannel = processServiceChannelFactory.CreateChannel();
 
-          Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
 
-          Server.Core.Model.States.StateIdentity coreStateIdentity = stateIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.States.StateIdentity coreStateIdentity = stateIdentity.ConvertToCoreModel();
 
           // This is the same unchecked cast from short to ProcessType as in IsVariableInUse.
           ProcessType coreProcessType = (ProcessType)processType;
@@ -683,16 +683,16 @@ namespace Agility.Sdk.Services
         {
           var processServiceChannel = processServiceChannelFactory.CreateChannel();
 
-          Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
 
-          Server.Core.Model.Processes.RevertProcessOptions coreRevertProcessOptions = revertProcessOptions.ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.RevertProcessOptions coreRevertProcessOptions = revertProcessOptions.ConvertToCoreModel();
 
           // GetProcess is a member of this partial class and opens its own channel factory,
           // separate from the one created above. A failure there is caught below and converted to
           // a fault like any other error, before RevertProcess is called.
-          Server.Core.Model.Processes.Process process = this.GetProcess(sessionId, processIdentity).ConvertToCoreModel();
+          DalsaTix.Core.Model.Processes.Process process = this.GetProcess(sessionId, processIdentity).ConvertToCoreModel();
 
-          Server.Core.Model.Processes.ProcessVersion coreProcessVersion = processServiceChannel.RevertProcess(sessionId, coreProcessIdentity, coreRevertProcessOptions, process);
+          DalsaTix.Core.Model.Processes.ProcessVersion coreProcessVersion = processServiceChannel.RevertProcess(sessionId, coreProcessIdentity, coreRevertProcessOptions, process);
 
           if(coreProcessVersion != null)
           {

@@ -105,7 +105,7 @@ namespace Agility.Sdk.Services
                 using (var serviceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     var client = serviceChannelFactory.CreateChannel();
-                    var exportedProcesses = new Server.Core.Model.Processes.ExportedProcessCollection();
+                    var exportedProcesses = new DalsaTix.Core.Model.Processes.ExportedProcessCollection();
                     // The SDK items are copied into the core collection created above. It has to
                     // exist before the conversion is called.
                     processesToImport.ConvertCollectionToCoreModel(exportedProcesses);
@@ -162,9 +162,9 @@ namespace Agility.Sdk.Services
                 using (var serviceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     var client = serviceChannelFactory.CreateChannel();
-                    var processesToDelete = new Server.Core.Model.Processes.ProcessIdentityCollection();
+                    var processesToDelete = new DalsaTix.Core.Model.Processes.ProcessIdentityCollection();
                     processes.ConvertCollectionToCoreModel(processesToDelete);
-                    Server.Core.Model.Processes.DeleteProcessErrorCollection coreDeleteErrors =
+                    DalsaTix.Core.Model.Processes.DeleteProcessErrorCollection coreDeleteErrors =
                         client.DeleteProcesses(sessionId, processesToDelete);
 
                     if (coreDeleteErrors != null)
@@ -224,7 +224,7 @@ namespace Agility.Sdk.Services
                 {
                     var client = serviceChannelFactory.CreateChannel();
                     var coreProcessExportOptions = exportOptions.ConvertToCoreModel();
-                    var coreProcessIdentities = new Server.Core.Model.Processes.ProcessIdentityCollection();
+                    var coreProcessIdentities = new DalsaTix.Core.Model.Processes.ProcessIdentityCollection();
                     processesToExport.ConvertCollectionToCoreModel(coreProcessIdentities);
                     var coreExportedProcessCollection = client.ExportProcesses(sessionId, coreProcessIdentities,
                         coreProcessExportOptions);
@@ -297,12 +297,12 @@ namespace Agility.Sdk.Services
                     var client = serviceChannelFactory.CreateChannel();
                     var coreProcessImportOptions = importOptions.ConvertToCoreModel();
                     var coreExportedProcessCollection =
-                        new Server.Core.Model.Processes.ExportedProcessCollection();
+                        new DalsaTix.Core.Model.Processes.ExportedProcessCollection();
                     processesToImport.ConvertCollectionToCoreModel(coreExportedProcessCollection);
 
                     // Only ExportedProcessCollection is set on the wrapper. Any other members of
                     // ExportedProcessData keep the values they get from construction.
-                    var process = new Server.Core.Model.Processes.ExportedProcessData();
+                    var process = new DalsaTix.Core.Model.Processes.ExportedProcessData();
                     process.ExportedProcessCollection = coreExportedProcessCollection;
                     var coreProcessImportErrorCollection = client.ImportProcesses(sessionId, process,
                         coreProcessImportOptions);
@@ -338,7 +338,7 @@ namespace Agility.Sdk.Services
                     // The cast to ProcessImportOptions makes the base type's ConvertToCoreModel
                     // apply. The core call takes the same options type in both overloads.
                     var coreProcessImportOptions = ((ProcessImportOptions)importOptions).ConvertToCoreModel();
-                    var coreExportedProcessData = new Server.Core.Model.Processes.ExportedProcessData();
+                    var coreExportedProcessData = new DalsaTix.Core.Model.Processes.ExportedProcessData();
                     // The object created on the line above is replaced at once by the converted
                     // instance. Only the converted instance is sent to the core.
                     coreExportedProcessData = exportedProcessData.ConvertToCoreModel();
@@ -372,7 +372,7 @@ namespace Agility.Sdk.Services
                 {
                     var client = serviceChannelFactory.CreateChannel();
                     var settings = processDocumentSettings.ConvertToCoreModel();
-                    var response = new Server.Core.Model.Processes.ProcessDocument();
+                    var response = new DalsaTix.Core.Model.Processes.ProcessDocument();
                     response = client.GetProcessDocument(sessionId, settings);
                     serviceResponse.ConvertFromCoreModel(response);
                 }
@@ -399,7 +399,7 @@ namespace Agility.Sdk.Services
                 using (var serviceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     var client = serviceChannelFactory.CreateChannel();
-                    var activityFiles = new Server.Core.Model.Processes.ProcessActivityAssociatedFileCollection();
+                    var activityFiles = new DalsaTix.Core.Model.Processes.ProcessActivityAssociatedFileCollection();
                     foreach (var processActivityAssociatedFile in processActivityAssociatedFiles)
                     {
                         var activityFile = processActivityAssociatedFile.ConvertToCoreModel();
@@ -454,9 +454,9 @@ namespace Agility.Sdk.Services
                 using (var serviceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
                     var client = serviceChannelFactory.CreateChannel();
-                    var processes = new Server.Core.Model.Processes.ProcessIdentityCollection();
+                    var processes = new DalsaTix.Core.Model.Processes.ProcessIdentityCollection();
                     processesToExport.ConvertCollectionToCoreModel(processes);
-                    var exportOptions = new Server.Core.Model.Processes.ProcessDocumentExportOptions();
+                    var exportOptions = new DalsaTix.Core.Model.Processes.ProcessDocumentExportOptions();
                     exportOptions = options.ConvertToCoreModel();
                     var response = client.ExportProcessDocument(processes, exportOptions);
                     serviceResponse.ConvertFromCoreModel(response);
@@ -480,10 +480,10 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("ProcessIdentity", processIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IResourceService> serviceChannelFactory = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IResourceService> serviceChannelFactory = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IResourceService client = serviceChannelFactory.CreateChannel();
-                    Server.Core.Model.Processes.ProcessIdentity id = processIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IResourceService client = serviceChannelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Processes.ProcessIdentity id = processIdentity.ConvertToCoreModel();
                     client.RemoveProcessSkillLevelRatio(sessionId, id, skillLevel, ratioType);
                 }
             }
@@ -506,14 +506,14 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
                 ArgumentValidator.ValidateForNotNull("milestoneIdentity", milestoneIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> serviceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> serviceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessService client = serviceChannelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessService client = serviceChannelFactory.CreateChannel();
                     var coreProcessIdentity = processIdentity.ConvertToCoreModel();
                     var coreMilestoneIdentity = milestoneIdentity.ConvertToCoreModel();
                     // A cast from short to the enum does not check the value. Any short, including
                     // one with no named member, goes to the core as it is.
-                    var coreProcessType = (Server.Core.Model.Enumerations.ProcessType)processType;
+                    var coreProcessType = (DalsaTix.Core.Model.Enumerations.ProcessType)processType;
 
                     milestoneInUse = client.IsMilestoneInUseAssocProcesses(
                         sessionId,
@@ -544,7 +544,7 @@ namespace Agility.Sdk.Services
 
                 // Uses the core work queue definition service. The identity is looked up through
                 // GetDefinitionNameForMap.
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IWorkQueueDefinitionService> serviceChannelFactory = CoreServicesCommunicator.CreateCoreWorkQueueDefinitionChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IWorkQueueDefinitionService> serviceChannelFactory = CoreServicesCommunicator.CreateCoreWorkQueueDefinitionChannelFactory())
                 {
                     var client = serviceChannelFactory.CreateChannel();
                     var processId = processIdentity.ConvertToCoreModel();
@@ -578,9 +578,9 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
                 ArgumentValidator.ValidateForNotNull("roleIdentity", roleIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessService> serviceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessService> serviceChannelFactory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessService client = serviceChannelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessService client = serviceChannelFactory.CreateChannel();
                     var coreProcessIdentity = processIdentity.ConvertToCoreModel();
                     var coreRoleIdentity = roleIdentity.ConvertToCoreModel();
 

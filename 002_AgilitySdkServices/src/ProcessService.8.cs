@@ -18,7 +18,6 @@ namespace Agility.Sdk.Services
     /// <summary>
     /// SDK Service for performing Process specific functionality
     /// </summary>
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage(
         "Microsoft.Maintainability",
         "CA1506: Avoid excessive class coupling", Scope = "class", Justification = "No need to avoid excessive class coupling")]

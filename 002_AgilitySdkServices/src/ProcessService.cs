@@ -29,7 +29,7 @@ namespace Agility.Sdk.Services
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506: Avoid excessive class coupling", Scope = "class", Justification = "No need to avoid excessive class coupling")]
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    public class ProcessService : DefaultSdkServiceBehavior, SdkInterface.IProcessService
+    public partial class ProcessService : DefaultSdkServiceBehavior, SdkInterface.IProcessService
     {
         /// <summary>
         /// Copy a process definition based on an existing process definition

@@ -45,11 +45,11 @@ namespace Agility.Sdk.Services
                 // The using block disposes the factory when the call returns or throws. Channels
                 // are therefore never shared between requests, and each call pays for creating a
                 // new factory.
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestCase coreTestCase = testCase.ConvertToCoreModel();
-                    Server.Core.Model.Processes.Test.TestCaseIdentity serviceCaseIdentity = service.SaveTestCase(sessionId, coreTestCase);
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestCase coreTestCase = testCase.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.Test.TestCaseIdentity serviceCaseIdentity = service.SaveTestCase(sessionId, coreTestCase);
 
                     // When the core returns no identity, the caller receives null rather than an
                     // empty identity object.
@@ -89,17 +89,17 @@ namespace Agility.Sdk.Services
                 // because the rest of the filter still comes from the client.
                 ArgumentValidator.ValidateForNotNull("testCaseOptions", testCaseOptions);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestCaseIdentity coreTestCaseIdentity = testCaseIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Processes.Test.TestCaseOptions coreTestCaseOptions = testCaseOptions.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestCaseIdentity coreTestCaseIdentity = testCaseIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.Test.TestCaseOptions coreTestCaseOptions = testCaseOptions.ConvertToCoreModel();
                     // This flag is set to true after conversion, whatever the client sent in its
                     // options, so every test case read through this service asks the core for the
                     // latest names.
                     coreTestCaseOptions.GetLatestNames = true;
 
-                    Server.Core.Model.Processes.Test.TestCase testCase = service.GetTestCase(sessionId, coreTestCaseIdentity,
+                    DalsaTix.Core.Model.Processes.Test.TestCase testCase = service.GetTestCase(sessionId, coreTestCaseIdentity,
                         coreTestCaseOptions);
 
                     var result = new TestCase();
@@ -128,12 +128,12 @@ namespace Agility.Sdk.Services
                 // receives a save with nothing in it.
                 ArgumentValidator.ValidateCountGreaterThanZero("testActivityConfigurations", testActivityConfigurations.Count);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
                     // The core collection is created empty here and filled in place by the
                     // conversion on the next line.
-                    Server.Core.Model.Processes.Test.TestActivityConfigurationCollection coreActivityConfigurations = new Server.Core.Model.Processes.Test.TestActivityConfigurationCollection();
+                    DalsaTix.Core.Model.Processes.Test.TestActivityConfigurationCollection coreActivityConfigurations = new DalsaTix.Core.Model.Processes.Test.TestActivityConfigurationCollection();
                     testActivityConfigurations.ConvertCollectionToCoreModel(coreActivityConfigurations);
 
                     service.SaveTestActivityConfigurations(sessionId, coreActivityConfigurations);
@@ -161,14 +161,14 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("processNodeIdentity", (object)processNodeIdentity);
                 ArgumentValidator.ValidateForNotNull("testCaseIdentity", (object)testCaseIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestCaseIdentity coreTestCaseIdentity = testCaseIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestCaseIdentity coreTestCaseIdentity = testCaseIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Nodes.ProcessNodeIdentity coreProcessNodeIdentity = processNodeIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Nodes.ProcessNodeIdentity coreProcessNodeIdentity = processNodeIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Processes.Test.TestActivityConfigurationCollection testActivityConfiguration = service.GetTestActivityConfigurations(sessionId, coreTestCaseIdentity,
+                    DalsaTix.Core.Model.Processes.Test.TestActivityConfigurationCollection testActivityConfiguration = service.GetTestActivityConfigurations(sessionId, coreTestCaseIdentity,
                         coreProcessNodeIdentity);
 
                     var result = new TestActivityConfigurationCollection();
@@ -195,12 +195,12 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Processes.Test.ProcessTestInitialization processTestInitialization = service.GetProcessTestInitialization(sessionId, coreProcessIdentity);
+                    DalsaTix.Core.Model.Processes.Test.ProcessTestInitialization processTestInitialization = service.GetProcessTestInitialization(sessionId, coreProcessIdentity);
 
                     var result = new ProcessTestInitialization();
                     result.ConvertFromCoreModel(processTestInitialization);
@@ -226,12 +226,12 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Processes.Test.TestCaseSummaryCollection coreTestCaseSummaryCollection = service.GetTestPlanSummary(sessionId, coreProcessIdentity);
+                    DalsaTix.Core.Model.Processes.Test.TestCaseSummaryCollection coreTestCaseSummaryCollection = service.GetTestPlanSummary(sessionId, coreProcessIdentity);
 
                     var result = new TestCaseSummaryCollection();
                     result.ConvertFromCoreModel(coreTestCaseSummaryCollection);
@@ -256,11 +256,11 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("testCaseIdentity", (object)testCaseIdentity);
 
-                Server.Core.Model.Processes.Test.TestCaseIdentity coreTestCaseIdentity = null;
+                DalsaTix.Core.Model.Processes.Test.TestCaseIdentity coreTestCaseIdentity = null;
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
 
                     if (testCaseIdentity != null)
                     {
@@ -289,12 +289,12 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("testCaseIdentity", (object)testCaseIdentity);
                 ArgumentValidator.ValidateForNotNull("processNodeIdentity", (object)processNodeIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestCaseIdentity coreTestCaseIdentity = testCaseIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestCaseIdentity coreTestCaseIdentity = testCaseIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Nodes.ProcessNodeIdentity coreProcessNodeIdentity = processNodeIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Nodes.ProcessNodeIdentity coreProcessNodeIdentity = processNodeIdentity.ConvertToCoreModel();
 
                     service.DeleteTestActivityConfiguration(sessionId, coreTestCaseIdentity,
                         coreProcessNodeIdentity);
@@ -318,12 +318,12 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("testSuiteFilter", testSuiteFilter);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestSuiteFilter coreTestSuiteFilter = testSuiteFilter.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestSuiteFilter coreTestSuiteFilter = testSuiteFilter.ConvertToCoreModel();
 
-                    Server.Core.Model.Processes.Test.TestSuiteSummaryCollection coreTestSuiteSummaryCollection = service.GetTestSuitesSummary(sessionId, coreTestSuiteFilter);
+                    DalsaTix.Core.Model.Processes.Test.TestSuiteSummaryCollection coreTestSuiteSummaryCollection = service.GetTestSuitesSummary(sessionId, coreTestSuiteFilter);
 
                     var result = new TestSuiteSummaryCollection();
                     result.ConvertFromCoreModel(coreTestSuiteSummaryCollection);
@@ -348,10 +348,10 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("testSuite", testSuite);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestSuite coreTestSuite = testSuite.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestSuite coreTestSuite = testSuite.ConvertToCoreModel();
                     service.SaveTestSuite(sessionId, coreTestSuite);
                 }
             }
@@ -373,11 +373,11 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("testSuiteIdentity", testSuiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Processes.Test.TestSuite coreTestSuite = service.GetTestSuite(sessionId, coreTestSuiteIdentity);
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.Test.TestSuite coreTestSuite = service.GetTestSuite(sessionId, coreTestSuiteIdentity);
 
                     var result = new TestSuite();
                     result.ConvertFromCoreModel(coreTestSuite);
@@ -402,10 +402,10 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("testSuiteIdentity", testSuiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
                     service.LockTestSuite(sessionId, coreTestSuiteIdentity);
                 }
             }
@@ -429,10 +429,10 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("testSuiteIdentity", testSuiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
                     // The force value is passed to the core unchanged. This layer applies no check
                     // of its own on the lock comment or lock type.
                     service.UnlockTestSuite(sessionId, coreTestSuiteIdentity, force);
@@ -456,9 +456,9 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("testInputs", testInputs);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
                     // The inputs are converted before the format is chosen; the order does not
                     // matter to the core call, which receives both together.
                     DalsaTix.Core.Model.Processes.Test.TestInputs coreTestInputs = testInputs.ConvertToCoreModel();
@@ -466,11 +466,11 @@ namespace Agility.Sdk.Services
                     // The result format follows the endpoint that received the request. Xml is the
                     // default and is switched to Json only when the current endpoint is a JSON
                     // one, so a step run from a JSON client gets its action result data in JSON.
-                    Server.Core.Model.Enumerations.DataFormat returnDataType = Server.Core.Model.Enumerations.DataFormat.Xml;
+                    DalsaTix.Core.Model.Enumerations.DataFormat returnDataType = DalsaTix.Core.Model.Enumerations.DataFormat.Xml;
 
                     if (WcfUtilities.IsJsonEndpoint())
                     {
-                        returnDataType = Server.Core.Model.Enumerations.DataFormat.Json;
+                        returnDataType = DalsaTix.Core.Model.Enumerations.DataFormat.Json;
                     }
 
                     // The last argument is always null from this service, and the client has no
@@ -501,11 +501,11 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("scriptStep", scriptStep);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.ScriptStep coreScriptStep = scriptStep.ConvertToCoreModel();
-                    Server.Core.Model.Processes.Test.ScriptStepIdentity coreStepIdentity = service.AddScriptStep(sessionId, coreScriptStep);
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.ScriptStep coreScriptStep = scriptStep.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.Test.ScriptStepIdentity coreStepIdentity = service.AddScriptStep(sessionId, coreScriptStep);
 
                     var result = new ScriptStepIdentity();
                     result.ConvertFromCoreModel(coreStepIdentity);
@@ -530,10 +530,10 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("scriptStep", scriptStep);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.ScriptStep coreScriptStep = scriptStep.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.ScriptStep coreScriptStep = scriptStep.ConvertToCoreModel();
                     service.UpdateScriptStep(sessionId, coreScriptStep);
                 }
             }
@@ -554,10 +554,10 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("stepIdentity", stepIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.ScriptStepIdentity coreStepIdentity = stepIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.ScriptStepIdentity coreStepIdentity = stepIdentity.ConvertToCoreModel();
                     service.DeleteScriptStep(sessionId, coreStepIdentity);
                 }
             }
@@ -584,12 +584,12 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("testSuiteIdentity", testSuiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Processes.Test.TestSuiteVersionCollection coreTestSuiteVersionCollection = service.GetTestSuiteVersions(sessionId, coreTestSuiteIdentity);
+                    DalsaTix.Core.Model.Processes.Test.TestSuiteVersionCollection coreTestSuiteVersionCollection = service.GetTestSuiteVersions(sessionId, coreTestSuiteIdentity);
                     retVal.ConvertFromCoreModel(coreTestSuiteVersionCollection);
                 }
             }
@@ -612,10 +612,10 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("testSuiteIdentity", testSuiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
                     service.DeleteTestSuite(sessionId, coreTestSuiteIdentity);
                 }
             }
@@ -641,11 +641,11 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("testCaseIdentity", testCaseIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestCaseIdentity coreTestCaseIdentity = testCaseIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Processes.Test.TestCaseIdentity testCase = service.CopyTestCase(sessionId, coreTestCaseIdentity);
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestCaseIdentity coreTestCaseIdentity = testCaseIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.Test.TestCaseIdentity testCase = service.CopyTestCase(sessionId, coreTestCaseIdentity);
                     retVal = new TestCaseIdentity();
                     retVal.ConvertFromCoreModel(testCase);
                 }
@@ -670,13 +670,13 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = processIdentity.ConvertToCoreModel();
                     // Both flags are fixed at false here and are not exposed to clients, so every
                     // plan run started through this service uses the same core settings.
-                    Server.Core.Model.Processes.Test.TestPlanOutputCollection coreTestPlanOutputCollection = service.ExecuteTestPlan(sessionId, coreProcessIdentity, false, false);
+                    DalsaTix.Core.Model.Processes.Test.TestPlanOutputCollection coreTestPlanOutputCollection = service.ExecuteTestPlan(sessionId, coreProcessIdentity, false, false);
                     var result = new TestPlanOutputCollection();
                     result.ConvertFromCoreModel(coreTestPlanOutputCollection);
 
@@ -704,14 +704,14 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("testSuiteIdentity", testSuiteIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IProcessTestService> proxy = CoreServicesCommunicator.CreateCoreProcessTestServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
-                    Server.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IProcessTestService service = proxy.CreateChannel();
+                    DalsaTix.Core.Model.Processes.Test.TestSuiteIdentity coreTestSuiteIdentity = testSuiteIdentity.ConvertToCoreModel();
 
                     // The flag is fixed at false and not exposed to clients, so every suite run
                     // through this service uses the same core setting.
-                    Server.Core.Model.Processes.Test.TestSuiteOutputCollection testSuiteOutputCollection = service.ExecuteTestSuite(sessionId, coreTestSuiteIdentity, false);
+                    DalsaTix.Core.Model.Processes.Test.TestSuiteOutputCollection testSuiteOutputCollection = service.ExecuteTestSuite(sessionId, coreTestSuiteIdentity, false);
                     retVal.ConvertFromCoreModel(testSuiteOutputCollection);
                 }
             }

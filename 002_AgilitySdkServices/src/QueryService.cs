@@ -189,10 +189,10 @@ namespace Agility.Sdk.Services
                 {
                     IQueryService queryService = qscf.CreateChannel();
 
-                    Server.Core.Model.Categories.CategoryIdentity catide = category.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Categories.CategoryIdentity catide = category.ConvertToCoreModel();
                     // queryType is cast straight to the core QueryType enum with no range check,
                     // so a short value outside the enum reaches the core service unchanged.
-                    Server.Core.Model.Queries.QuerySummaryCollection queryTiles = queryService.GetQueries(sessionId, catide, (Server.Core.Model.Enumerations.QueryType)queryType);
+                    DalsaTix.Core.Model.Queries.QuerySummaryCollection queryTiles = queryService.GetQueries(sessionId, catide, (DalsaTix.Core.Model.Enumerations.QueryType)queryType);
 
                     if (queryTiles != null)
                         queries.ConvertFromCoreModel(queryTiles);
@@ -287,7 +287,7 @@ namespace Agility.Sdk.Services
                     if (resourceId != null && !string.IsNullOrEmpty(resourceId.Id))
                     {
                         global::DalsaTix.Core.Model.Queries.Query query = queryService.GetDefaultQuery(sessionId, resourceId,
-                            (Server.Core.Model.Enumerations.QueryType)queryType);
+                            (DalsaTix.Core.Model.Enumerations.QueryType)queryType);
 
                         if (query != null)
                         {
@@ -322,7 +322,7 @@ namespace Agility.Sdk.Services
                     IQueryService queryService = qscf.CreateChannel();
 
                     // The filter type is cast to the core enum with no range check.
-                    global::DalsaTix.Core.Model.NodeTypeCollection coreNodeTypes = queryService.GetAllowedNodeTypes(sessionId, (Server.Core.Model.Enumerations.DynamicResourceFilterType)dynamicResourceFilterType);
+                    global::DalsaTix.Core.Model.NodeTypeCollection coreNodeTypes = queryService.GetAllowedNodeTypes(sessionId, (DalsaTix.Core.Model.Enumerations.DynamicResourceFilterType)dynamicResourceFilterType);
 
                     if (coreNodeTypes != null && coreNodeTypes.Count > 0)
                     {
@@ -358,7 +358,7 @@ namespace Agility.Sdk.Services
                 {
                     IQueryService queryService = qscf.CreateChannel();
 
-                    Server.Core.Model.Server.NodeTypeInfoCollection coreNodeTypes = queryService.GetAllowedNodeTypes2(sessionId, (Server.Core.Model.Enumerations.DynamicResourceFilterType)dynamicResourceFilterType);
+                    DalsaTix.Core.Model.Server.NodeTypeInfoCollection coreNodeTypes = queryService.GetAllowedNodeTypes2(sessionId, (DalsaTix.Core.Model.Enumerations.DynamicResourceFilterType)dynamicResourceFilterType);
 
                     if (coreNodeTypes != null)
                     {
@@ -366,7 +366,7 @@ namespace Agility.Sdk.Services
                         // an empty collection either way.
                         nodeTypes = new NodeTypeInfoCollection();
 
-                        foreach (Server.Core.Model.Server.NodeTypeInfo nodeInfo in coreNodeTypes)
+                        foreach (DalsaTix.Core.Model.Server.NodeTypeInfo nodeInfo in coreNodeTypes)
                         {
                             global::Agility.Sdk.Model.Nodes.NodeType node = new Model.Nodes.NodeType();
                             node.ConvertFromNodeTypeInfo(nodeInfo);

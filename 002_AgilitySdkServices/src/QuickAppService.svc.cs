@@ -29,7 +29,7 @@ namespace Agility.Sdk.Services
             // The result object is created before the try block, so the method returns this
             // instance filled in place by ConvertFromCoreModel rather than a new object.
             Sdk.Model.QuickApps.QuickApp sdkQuickApp = new Sdk.Model.QuickApps.QuickApp();
-            Server.Core.Model.QuickApps.QuickAppIdentity coreQaIdentity = null;
+            DalsaTix.Core.Model.QuickApps.QuickAppIdentity coreQaIdentity = null;
 
             try
             {
@@ -39,15 +39,15 @@ namespace Agility.Sdk.Services
                 // A new channel factory is built and disposed on each call, so no channel state is
                 // shared between requests. Disposing it when the using block ends also covers the
                 // path where the core call throws.
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
                     // The identity is converted only after validation, so the conversion can rely
                     // on a non-null identity with a non-empty Id.
                     coreQaIdentity = identity.ConvertToCoreModel();
 
                     //Call the Core service to get the Quick App data
-                    Server.Core.Model.QuickApps.QuickApp coreQuickApp = proxy.GetQuickApp(sessionId, coreQaIdentity, false);
+                    DalsaTix.Core.Model.QuickApps.QuickApp coreQuickApp = proxy.GetQuickApp(sessionId, coreQaIdentity, false);
 
                     //Populate SDK response object
                     sdkQuickApp.ConvertFromCoreModel(coreQuickApp);
@@ -71,19 +71,19 @@ namespace Agility.Sdk.Services
         public Sdk.Model.QuickApps.QuickAppSummaryCollection GetQuickApps(string sessionId, Sdk.Model.QuickApps.QuickAppFilter quickAppFilter)
         {
             Sdk.Model.QuickApps.QuickAppSummaryCollection sdkQuickAppSummaryColl = new Sdk.Model.QuickApps.QuickAppSummaryCollection();
-            Server.Core.Model.QuickApps.QuickAppFilter coreQuickAppFilter = null;
+            DalsaTix.Core.Model.QuickApps.QuickAppFilter coreQuickAppFilter = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("quickAppFilter", quickAppFilter);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
                     coreQuickAppFilter = quickAppFilter.ConvertToCoreModel();
 
                     //Call the Core service to get the Quick App summaries based on filter
-                    Server.Core.Model.QuickApps.QuickAppSummaryCollection coreQuickAppSummaryColl = proxy.GetQuickApps(sessionId, coreQuickAppFilter);
+                    DalsaTix.Core.Model.QuickApps.QuickAppSummaryCollection coreQuickAppSummaryColl = proxy.GetQuickApps(sessionId, coreQuickAppFilter);
 
                     //Populate SDK collection object
                     sdkQuickAppSummaryColl.ConvertFromCoreModel(coreQuickAppSummaryColl);
@@ -103,7 +103,7 @@ namespace Agility.Sdk.Services
         /// </summary>
         public Sdk.Model.QuickApps.QuickAppSummary SaveQuickApp(string sessionId, Sdk.Model.QuickApps.QuickApp quickApp)
         {
-            Server.Core.Model.QuickApps.QuickApp coreQuickApp = null;
+            DalsaTix.Core.Model.QuickApps.QuickApp coreQuickApp = null;
             Sdk.Model.QuickApps.QuickAppSummary sdkQuickAppSummary = new Sdk.Model.QuickApps.QuickAppSummary();
 
             try
@@ -111,13 +111,13 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("quickApp", quickApp);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("quickApp Name", quickApp.Name);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
                     coreQuickApp = quickApp.ConvertToCoreModel();
 
                     //Call the Core service to save QuickApp
-                    Server.Core.Model.QuickApps.QuickAppSummary coreQuickAppSummary = proxy.SaveQuickApp(sessionId, coreQuickApp, false);
+                    DalsaTix.Core.Model.QuickApps.QuickAppSummary coreQuickAppSummary = proxy.SaveQuickApp(sessionId, coreQuickApp, false);
 
                     //Populate SDK response object
                     sdkQuickAppSummary.ConvertFromCoreModel(coreQuickAppSummary);
@@ -137,15 +137,15 @@ namespace Agility.Sdk.Services
         /// </summary>
         public Sdk.Model.QuickApps.QuickAppSummary PublishQuickApp(string sessionId, Sdk.Model.QuickApps.QuickAppIdentity quickAppIdentity, Sdk.Model.QuickApps.QuickApp quickApp)
         {
-            Server.Core.Model.QuickApps.QuickAppIdentity coreQuickAppIdentity = null;
-            Server.Core.Model.QuickApps.QuickApp coreQuickApp = null;
+            DalsaTix.Core.Model.QuickApps.QuickAppIdentity coreQuickAppIdentity = null;
+            DalsaTix.Core.Model.QuickApps.QuickApp coreQuickApp = null;
             Sdk.Model.QuickApps.QuickAppSummary sdkQuickAppSummary = new Sdk.Model.QuickApps.QuickAppSummary();
 
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
 
                     // Either argument may be null, and no validation runs first, so a null
                     // identity or app reaches the core service as null and the core side decides
@@ -161,7 +161,7 @@ namespace Agility.Sdk.Services
                     }
 
                     //Call the Core service to publish QuickApp
-                    Server.Core.Model.QuickApps.QuickAppSummary coreQuickAppSummary = proxy.PublishQuickApp(sessionId, coreQuickAppIdentity, coreQuickApp);
+                    DalsaTix.Core.Model.QuickApps.QuickAppSummary coreQuickAppSummary = proxy.PublishQuickApp(sessionId, coreQuickAppIdentity, coreQuickApp);
 
                     //Populate SDK response object
                     sdkQuickAppSummary.ConvertFromCoreModel(coreQuickAppSummary);
@@ -181,16 +181,16 @@ namespace Agility.Sdk.Services
         /// </summary>
         public void DeleteQuickApp(string sessionId, Sdk.Model.QuickApps.QuickAppIdentity quickAppIdentity, bool deleteAllVersions)
         {
-            Server.Core.Model.QuickApps.QuickAppIdentity coreIdentity = null;
+            DalsaTix.Core.Model.QuickApps.QuickAppIdentity coreIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("quickAppIdentity", quickAppIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("quickAppIdentity Id", quickAppIdentity.Id);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
                     coreIdentity = quickAppIdentity.ConvertToCoreModel();
 
                     //Call the Core service to delete Quick App by identity
@@ -209,7 +209,7 @@ namespace Agility.Sdk.Services
         /// </summary>
         public void LockQuickApp(string sessionId, Sdk.Model.QuickApps.QuickAppIdentity quickAppIdentity)
         {
-            Server.Core.Model.QuickApps.QuickAppIdentity coreIdentity = null;
+            DalsaTix.Core.Model.QuickApps.QuickAppIdentity coreIdentity = null;
 
             try
             {
@@ -217,9 +217,9 @@ namespace Agility.Sdk.Services
                 // the core service to reject.
                 ArgumentValidator.ValidateForNotNull("quickAppIdentity", quickAppIdentity);
                 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
                     coreIdentity = quickAppIdentity.ConvertToCoreModel();
 
                     //Call the Core service to lock Quick App by identity
@@ -238,15 +238,15 @@ namespace Agility.Sdk.Services
         /// </summary>
         public void UnlockQuickApp(string sessionId, Sdk.Model.QuickApps.QuickAppIdentity quickAppIdentity)
         {
-            Server.Core.Model.QuickApps.QuickAppIdentity coreIdentity = null;
+            DalsaTix.Core.Model.QuickApps.QuickAppIdentity coreIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("quickAppIdentity", quickAppIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
                     coreIdentity = quickAppIdentity.ConvertToCoreModel();
 
                     //Call the Core service to unlock Quick App by identity
@@ -265,15 +265,15 @@ namespace Agility.Sdk.Services
         /// </summary>
         public void ForceUnlockQuickApp(string sessionId, Sdk.Model.QuickApps.QuickAppIdentity quickAppIdentity)
         {
-            Server.Core.Model.QuickApps.QuickAppIdentity coreIdentity = null;
+            DalsaTix.Core.Model.QuickApps.QuickAppIdentity coreIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("quickAppIdentity", quickAppIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
                     coreIdentity = quickAppIdentity.ConvertToCoreModel();
 
                     //Call the Core service to forcefully unlock Quick App by identity
@@ -297,7 +297,7 @@ namespace Agility.Sdk.Services
                 // Only null is rejected, so an empty name still reaches the core validation.
                 ArgumentValidator.ValidateForNotNull("quickAppName", quickAppName);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
                     var proxy = serviceChannel.CreateChannel();
 
@@ -319,20 +319,20 @@ namespace Agility.Sdk.Services
         public Sdk.Model.QuickApps.QuickAppAssociations GetQuickAppAssociations(string sessionId, Sdk.Model.QuickApps.QuickAppIdentity identity)
         {
             Sdk.Model.QuickApps.QuickAppAssociations sdkQuickAppAssociations = new Sdk.Model.QuickApps.QuickAppAssociations();
-            Server.Core.Model.QuickApps.QuickAppIdentity coreQaIdentity = null;
+            DalsaTix.Core.Model.QuickApps.QuickAppIdentity coreQaIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("identity", identity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("identity Id", identity.Id);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
                     coreQaIdentity = identity.ConvertToCoreModel();
 
                     //Call the Core service to get the Quick App associations
-                    Server.Core.Model.QuickApps.QuickAppAssociations coreQuickAppAssociations = proxy.GetQuickAppAssociations(sessionId, coreQaIdentity);
+                    DalsaTix.Core.Model.QuickApps.QuickAppAssociations coreQuickAppAssociations = proxy.GetQuickAppAssociations(sessionId, coreQaIdentity);
 
                     //Populate SDK response object
                     sdkQuickAppAssociations.ConvertFromCoreModel(coreQuickAppAssociations);
@@ -357,13 +357,13 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("classificationGroupIdentity", classificationGroupIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("classificationGroupIdentity Id", classificationGroupIdentity.Id);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
-                    Server.Core.Model.Capture.ClassificationGroupIdentity coreClassificationGroupIdentity = classificationGroupIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Capture.ClassificationGroupIdentity coreClassificationGroupIdentity = classificationGroupIdentity.ConvertToCoreModel();
 
                     //Call the Core service to get the quick classification info
-                    Server.Core.Model.QuickClassification.QuickClassificationInfo coreQuickClassificationInfo = proxy.GetQuickClassificationInfo(sessionId, coreClassificationGroupIdentity);
+                    DalsaTix.Core.Model.QuickClassification.QuickClassificationInfo coreQuickClassificationInfo = proxy.GetQuickClassificationInfo(sessionId, coreClassificationGroupIdentity);
 
                     //Populate SDK response object
                     Sdk.Model.QuickClassification.QuickClassificationInfo sdkReturn = new Sdk.Model.QuickClassification.QuickClassificationInfo();
@@ -391,10 +391,10 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("quickClassificationInfo.ClassificationGroupIdentity", quickClassificationInfo.ClassificationGroupIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("quickClassificationInfo.ClassificationGroupIdentity.Id", quickClassificationInfo.ClassificationGroupIdentity.Id);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
-                    Server.Core.Model.QuickClassification.QuickClassificationInfo coreQuickClassificationInfo = quickClassificationInfo.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.QuickClassification.QuickClassificationInfo coreQuickClassificationInfo = quickClassificationInfo.ConvertToCoreModel();
 
                     //Call the Core service to save the quick classification group
                     coreQuickClassificationInfo = proxy.SaveQuickClassificationGroup(sessionId, coreQuickClassificationInfo, status);
@@ -426,13 +426,13 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("quickClassificationInfo.BaseDocumentType", quickClassificationInfo.BaseDocumentType);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("quickClassificationInfo.BaseDocumentType.Id", quickClassificationInfo.BaseDocumentType.Id);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
-                    Server.Core.Model.QuickClassification.QuickClassificationInfo coreQuickClassificationInfo = quickClassificationInfo.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.QuickClassification.QuickClassificationInfo coreQuickClassificationInfo = quickClassificationInfo.ConvertToCoreModel();
 
                     //Call the Core service to analyze the quick classification training
-                    Server.Core.Model.CaptureSolutions.Classification.ClassificationTrainingResultCollection coreReturn = proxy.AnalyzeQuickClassificationTraining(sessionId, coreQuickClassificationInfo);
+                    DalsaTix.Core.Model.CaptureSolutions.Classification.ClassificationTrainingResultCollection coreReturn = proxy.AnalyzeQuickClassificationTraining(sessionId, coreQuickClassificationInfo);
 
                     //Populate SDK response object
                     Sdk.Model.CaptureSolutions.Classification.ClassificationTrainingResultCollection sdkReturn = new Sdk.Model.CaptureSolutions.Classification.ClassificationTrainingResultCollection();
@@ -460,10 +460,10 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("quickClassificationInfo.BaseDocumentType", quickClassificationInfo.BaseDocumentType);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("quickClassificationInfo.BaseDocumentType.Id", quickClassificationInfo.BaseDocumentType.Id);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
-                    Server.Core.Model.QuickClassification.QuickClassificationInfo coreQuickClassificationInfo = quickClassificationInfo.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.QuickClassification.QuickClassificationInfo coreQuickClassificationInfo = quickClassificationInfo.ConvertToCoreModel();
 
                     //Call the Core service to run the quick classification benchmark
                     return proxy.RunQuickClassificationBenchmark(sessionId, coreQuickClassificationInfo);
@@ -484,13 +484,13 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("exposedProcessesFilter", exposedProcessesFilter);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
-                    Server.Core.Model.QuickApps.ExposedProcessesFilter coreExposedProcessesFilter = exposedProcessesFilter.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.QuickApps.ExposedProcessesFilter coreExposedProcessesFilter = exposedProcessesFilter.ConvertToCoreModel();
 
                     //Call the Core service to get exposed processes
-                    Server.Core.Model.Processes.AllowedProcessCollection coreReturn = proxy.GetExposedProcesses(sessionId, coreExposedProcessesFilter);
+                    DalsaTix.Core.Model.Processes.AllowedProcessCollection coreReturn = proxy.GetExposedProcesses(sessionId, coreExposedProcessesFilter);
 
                     //Populate SDK response object
                     Sdk.Model.Processes.AllowedProcessCollection sdkReturn = new Sdk.Model.Processes.AllowedProcessCollection();
@@ -509,14 +509,14 @@ namespace Agility.Sdk.Services
         /// </summary>
         public Sdk.Model.QuickApps.QuickAppSearchItemResultCollection SearchItems(string sessionId, Model.QuickApps.QuickAppSearchItemsFilter searchItemFilter)
         {
-            Server.Core.Model.QuickApps.QuickAppSearchItemsFilter coreFilter = null;
+            DalsaTix.Core.Model.QuickApps.QuickAppSearchItemsFilter coreFilter = null;
 
             try
             {
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
 
                     // A null filter is not rejected; it is forwarded as a null core filter rather
                     // than as an empty filter object.
@@ -524,7 +524,7 @@ namespace Agility.Sdk.Services
                     {
                         coreFilter = searchItemFilter.ConvertToCoreModel();
                     }
-                    Server.Core.Model.QuickApps.QuickAppSearchItemResultCollection coreReturn = proxy.SearchItems(sessionId, coreFilter);
+                    DalsaTix.Core.Model.QuickApps.QuickAppSearchItemResultCollection coreReturn = proxy.SearchItems(sessionId, coreFilter);
 
                     //Populate SDK response object
                     Sdk.Model.QuickApps.QuickAppSearchItemResultCollection sdkReturn = new Sdk.Model.QuickApps.QuickAppSearchItemResultCollection();
@@ -549,13 +549,13 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("businessRuleIdentity", businessRuleIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
-                    Server.Core.Model.BusinessRules.BusinessRuleIdentity coreBusinessRuleIdentity = businessRuleIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity coreBusinessRuleIdentity = businessRuleIdentity.ConvertToCoreModel();
 
                     //Call the Core service to get the business rule
-                    Server.Core.Model.BusinessRules.BusinessRule coreBusinessRuleReturn = proxy.GetBusinessRule(sessionId, coreBusinessRuleIdentity);
+                    DalsaTix.Core.Model.BusinessRules.BusinessRule coreBusinessRuleReturn = proxy.GetBusinessRule(sessionId, coreBusinessRuleIdentity);
 
                     //Populate SDK response object
                     returnVal.ConvertFromCoreModel(coreBusinessRuleReturn);
@@ -579,12 +579,12 @@ namespace Agility.Sdk.Services
                 // The object checked here is the one created just above, not caller input.
                 ArgumentValidator.ValidateForNotNull("emailServerSettings", sdkEmailServerSettings);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = Server.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IQuickAppService> serviceChannel = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreQuickAppServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IQuickAppService proxy = serviceChannel.CreateChannel();
 
                     //Call the Core service to get the email server settings
-                    Server.Core.Model.Email.EmailServerSettings coreEmailServerSettings = proxy.GetEmailServerSettings(sessionId);
+                    DalsaTix.Core.Model.Email.EmailServerSettings coreEmailServerSettings = proxy.GetEmailServerSettings(sessionId);
 
                     //Populate SDK response object
                     sdkEmailServerSettings.ConvertFromCoreModel(coreEmailServerSettings);

@@ -49,7 +49,7 @@ namespace Agility.Sdk.Services
         public string GetResourceName(string sessionId, ResourceIdentity resourceIdentity)
         {
             string resourceName = string.Empty;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
 
             try
             {
@@ -86,7 +86,7 @@ namespace Agility.Sdk.Services
         public SdkCategory.CategoryIdentity GetWorkingCategory(string sessionId, ResourceIdentity resourceIdentity)
         {
             SdkCategory.CategoryIdentity category = new SdkCategory.CategoryIdentity();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("ResourceIdentity", resourceIdentity);
@@ -94,7 +94,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceId = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Categories.CategoryIdentity workingCategory = proxy.GetWorkingCategory(sessionId, coreResourceId);
+                    DalsaTix.Core.Model.Categories.CategoryIdentity workingCategory = proxy.GetWorkingCategory(sessionId, coreResourceId);
                     category.ConvertFromCoreModel(workingCategory);
                 }
             }
@@ -116,8 +116,8 @@ namespace Agility.Sdk.Services
         public ResourceSummaryCollection GetResources(string sessionId, ResourceFilter resourceFilter, ResourceIconSettings resourceIconSettings)
         {
             ResourceSummaryCollection resources = new ResourceSummaryCollection();
-            Server.Core.Model.Resources.ResourceFilter coreFilter = null;
-            Server.Core.Model.Resources.ResourceIconSettings coreResourceIconSettings = null;
+            DalsaTix.Core.Model.Resources.ResourceFilter coreFilter = null;
+            DalsaTix.Core.Model.Resources.ResourceIconSettings coreResourceIconSettings = null;
             try
             {
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
@@ -160,8 +160,8 @@ namespace Agility.Sdk.Services
         public ResourcesResult GetResources3(string sessionId, ResourceFilter2 resourceFilter, ResourceIconSettings resourceIconSettings, int pageIndex, bool initialFetch)
         {
             ResourcesResult coreResources = new ResourcesResult();
-            Server.Core.Model.Resources.ResourceFilter coreFilter = null;
-            Server.Core.Model.Resources.ResourceIconSettings coreResourceIconSettings = null;
+            DalsaTix.Core.Model.Resources.ResourceFilter coreFilter = null;
+            DalsaTix.Core.Model.Resources.ResourceIconSettings coreResourceIconSettings = null;
             try
             {
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
@@ -178,7 +178,7 @@ namespace Agility.Sdk.Services
                     }
 
                     // pageIndex is 0-based and, like initialFetch, is passed through unchanged.
-                    Server.Core.Model.Resources.ResourcesResult resourceSummaries = proxy.GetResources2(sessionId, coreFilter, coreResourceIconSettings, pageIndex, initialFetch);
+                    DalsaTix.Core.Model.Resources.ResourcesResult resourceSummaries = proxy.GetResources2(sessionId, coreFilter, coreResourceIconSettings, pageIndex, initialFetch);
 
                     coreResources.ConvertFromCoreModel(resourceSummaries);
                 }
@@ -202,7 +202,7 @@ namespace Agility.Sdk.Services
         {
             ResourceIdentity4Collection resources = new ResourceIdentity4Collection();
             
-            Server.Core.Model.Resources.ResourceFilter coreFilter = null;
+            DalsaTix.Core.Model.Resources.ResourceFilter coreFilter = null;
             try
             {
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
@@ -213,7 +213,7 @@ namespace Agility.Sdk.Services
                         coreFilter = resourceFilter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Resources.ResourceIdentityCollection resourceSummaries = new Server.Core.Model.Resources.ResourceIdentityCollection();
+                    DalsaTix.Core.Model.Resources.ResourceIdentityCollection resourceSummaries = new DalsaTix.Core.Model.Resources.ResourceIdentityCollection();
                     // The collection created on the line above is replaced by the reply from the
                     // core service.
                     resourceSummaries = proxy.GetResourceIdentities(sessionId, coreFilter);
@@ -237,7 +237,7 @@ namespace Agility.Sdk.Services
         public WorkerResource GetWorkerResource(string sessionId, ResourceIdentity resourceIdentity)
         {
             WorkerResource resource = new WorkerResource();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
 
             try
             {
@@ -246,7 +246,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceId = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.WorkerResource coreWorkerResource = proxy.GetWorkerResource(sessionId, coreResourceId);                    
+                    DalsaTix.Core.Model.Resources.WorkerResource coreWorkerResource = proxy.GetWorkerResource(sessionId, coreResourceId);                    
                     resource.ConvertFromCoreModel(coreWorkerResource);
                 }
             }
@@ -267,7 +267,7 @@ namespace Agility.Sdk.Services
         public WorkerGroupResource GetWorkerGroupResource(string sessionId, ResourceIdentity resourceIdentity)
         {
             WorkerGroupResource resource = new WorkerGroupResource();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
 
             try
             {
@@ -276,7 +276,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceId = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.WorkerGroupResource coreWorkerGroupResource = proxy.GetWorkerGroupResource(sessionId, coreResourceId);
+                    DalsaTix.Core.Model.Resources.WorkerGroupResource coreWorkerGroupResource = proxy.GetWorkerGroupResource(sessionId, coreResourceId);
                     resource.ConvertFromCoreModel(coreWorkerGroupResource);
                 }
             }
@@ -291,7 +291,7 @@ namespace Agility.Sdk.Services
         public WorkerGroupResource3 GetWorkerGroupResource2(string sessionId, ResourceIdentity resourceIdentity)
         {
             WorkerGroupResource3 resource = new WorkerGroupResource3();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
 
             try
             {
@@ -300,7 +300,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceId = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.WorkerGroupResource coreWorkerGroupResource = proxy.GetWorkerGroupResource(sessionId, coreResourceId);
+                    DalsaTix.Core.Model.Resources.WorkerGroupResource coreWorkerGroupResource = proxy.GetWorkerGroupResource(sessionId, coreResourceId);
                     resource.ConvertFromCoreModel(coreWorkerGroupResource);
                 }
             }
@@ -321,7 +321,7 @@ namespace Agility.Sdk.Services
         public ResourceSummaryCollection GetGroupResourceMembers(string sessionId, ResourceIdentity resourceIdentity)
         {
             ResourceSummaryCollection resources = new ResourceSummaryCollection();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
 
             try
             {
@@ -331,7 +331,7 @@ namespace Agility.Sdk.Services
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceId = resourceIdentity.ConvertToCoreModel();
                     // The last argument, default(int), is 0.
-                    Server.Core.Model.Resources.ResourceSummaryCollection coreResourceSummaryCollection = proxy.GetGroupResourceMembers(sessionId, coreResourceId, default(int));
+                    DalsaTix.Core.Model.Resources.ResourceSummaryCollection coreResourceSummaryCollection = proxy.GetGroupResourceMembers(sessionId, coreResourceId, default(int));
                     resources.ConvertFromCoreModel(coreResourceSummaryCollection);
                 }
             }
@@ -352,20 +352,20 @@ namespace Agility.Sdk.Services
         public ResourceIdentity AddWorkerResource(string sessionId, WorkerResource resource)
         {
             ResourceIdentity coreResource = new ResourceIdentity();
-            Server.Core.Model.Resources.WorkerResource newResource = null;
+            DalsaTix.Core.Model.Resources.WorkerResource newResource = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("resource", resource);
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    newResource = (Server.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
+                    newResource = (DalsaTix.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
                     // Memberships are always imported for SDK-created workers, and no group list
                     // is given.
                     bool areResourceMembershipsImported = true;
                     // The cast assumes that ConvertToCoreModel returns a core WorkerResource. Any
                     // other type throws InvalidCastException, which is reported as a fault.
-                    Server.Core.Model.Resources.ResourceIdentity workerResource =  proxy.AddWorkerResource(sessionId, newResource, null, areResourceMembershipsImported);
+                    DalsaTix.Core.Model.Resources.ResourceIdentity workerResource =  proxy.AddWorkerResource(sessionId, newResource, null, areResourceMembershipsImported);
                     coreResource.ConvertFromCoreModel(workerResource);
                 }
             }
@@ -386,14 +386,14 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1011:ConsiderPassingBaseTypesAsParameters", Justification = "valid to pass worker group resource")]
         public void AddExternalWorkerGroupResource(string sessionId, WorkerGroupResource groupResource)
         {
-            Server.Core.Model.Resources.WorkerGroupResource newGroupResource = null;
+            DalsaTix.Core.Model.Resources.WorkerGroupResource newGroupResource = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("groupResource", groupResource);
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    newGroupResource = (Server.Core.Model.Resources.WorkerGroupResource)groupResource.ConvertToCoreModel();
+                    newGroupResource = (DalsaTix.Core.Model.Resources.WorkerGroupResource)groupResource.ConvertToCoreModel();
                     proxy.AddExternalWorkerGroupResource(sessionId, newGroupResource);
                 }
             }
@@ -414,15 +414,15 @@ namespace Agility.Sdk.Services
         public ResourceIdentity AddWorkerGroupResource(string sessionId, WorkerGroupResource resource)
         {
             ResourceIdentity coreResource = new ResourceIdentity();
-            Server.Core.Model.Resources.WorkerGroupResource newResource = null;
+            DalsaTix.Core.Model.Resources.WorkerGroupResource newResource = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("resource", resource);
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    newResource = (Server.Core.Model.Resources.WorkerGroupResource)resource.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceIdentity workerGroupResource = proxy.AddWorkerGroupResource(sessionId, newResource);
+                    newResource = (DalsaTix.Core.Model.Resources.WorkerGroupResource)resource.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity workerGroupResource = proxy.AddWorkerGroupResource(sessionId, newResource);
                     coreResource.ConvertFromCoreModel(workerGroupResource);
                 }
                 
@@ -443,14 +443,14 @@ namespace Agility.Sdk.Services
         /// <param name="overwrite">Provide ability to update even when the modified time does not match in the database.</param>
         public void UpdateWorkerResource(string sessionId, WorkerResource resource, bool overwrite)
         {
-            Server.Core.Model.Resources.WorkerResource coreResource = null;
+            DalsaTix.Core.Model.Resources.WorkerResource coreResource = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("resource", resource);
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    coreResource = (Server.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
+                    coreResource = (DalsaTix.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
                     // The overwrite flag is carried on the converted resource itself, not passed
                     // as an argument.
                     coreResource.Overwrite = overwrite;
@@ -476,14 +476,14 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         public void UpdateWorkerGroupResource(string sessionId, WorkerGroupResource resource, bool overwrite)
         {
-            Server.Core.Model.Resources.WorkerGroupResource coreResource = null;
+            DalsaTix.Core.Model.Resources.WorkerGroupResource coreResource = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("resource", resource);
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    coreResource = (Server.Core.Model.Resources.WorkerGroupResource)resource.ConvertToCoreModel();
+                    coreResource = (DalsaTix.Core.Model.Resources.WorkerGroupResource)resource.ConvertToCoreModel();
                     coreResource.Overwrite = overwrite;
                     // The add and remove lists are null and the last flag is false, so membership
                     // comes only from the members carried inside the converted resource.
@@ -507,14 +507,14 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         public void UpdateWorkerGroupResource2(string sessionId, WorkerGroupResource2 resource, bool overwrite)
         {
-            Server.Core.Model.Resources.WorkerGroupResource coreResource = null;
+            DalsaTix.Core.Model.Resources.WorkerGroupResource coreResource = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("resource", resource);
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    coreResource = (Server.Core.Model.Resources.WorkerGroupResource)resource.ConvertToCoreModel();
+                    coreResource = (DalsaTix.Core.Model.Resources.WorkerGroupResource)resource.ConvertToCoreModel();
                     coreResource.Overwrite = overwrite;
                     // This uses the same core call and flags as UpdateWorkerGroupResource; only
                     // the SDK input type differs.
@@ -543,9 +543,9 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         public void UpdateWorkerGroupResource3(string sessionId, WorkerGroupResource2 resource, ResourceIdentityCollection addMembers, ResourceIdentityCollection removeMembers, bool overwrite)
         {
-            Server.Core.Model.Resources.WorkerGroupResource coreResource = null;
-            Server.Core.Model.Resources.ResourceIdentityCollection addMemberIds = null;
-            Server.Core.Model.Resources.ResourceIdentityCollection removeMemberIds = null;
+            DalsaTix.Core.Model.Resources.WorkerGroupResource coreResource = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentityCollection addMemberIds = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentityCollection removeMemberIds = null;
 
             try
             {
@@ -553,7 +553,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    coreResource = (Server.Core.Model.Resources.WorkerGroupResource)resource.ConvertToCoreModel();
+                    coreResource = (DalsaTix.Core.Model.Resources.WorkerGroupResource)resource.ConvertToCoreModel();
                     coreResource.Overwrite = overwrite;
                     // Membership changes are flagged only when at least one list holds an entry.
                     // Null and empty lists leave UpdateGroupMembers false, so the existing members
@@ -566,13 +566,13 @@ namespace Agility.Sdk.Services
                     // values.
                     if (addMembers != null)
                     {
-                        addMemberIds = new Server.Core.Model.Resources.ResourceIdentityCollection();
+                        addMemberIds = new DalsaTix.Core.Model.Resources.ResourceIdentityCollection();
                         addMembers.ConvertCollectionToCoreModel(addMemberIds);
                     }
 
                     if (removeMembers != null)
                     {
-                        removeMemberIds = new Server.Core.Model.Resources.ResourceIdentityCollection();
+                        removeMemberIds = new DalsaTix.Core.Model.Resources.ResourceIdentityCollection();
                         removeMembers.ConvertCollectionToCoreModel(removeMemberIds);
                     }
 
@@ -599,7 +599,7 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1011:ConsiderPassingBaseTypesAsParameters", Justification = "valid to pass worker group resource")]
         public void UpdateExternalWorkerGroupResource(string sessionId, WorkerGroupResource resource, bool overwrite)
         {
-            Server.Core.Model.Resources.WorkerGroupResource coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.WorkerGroupResource coreResourceIdentity = null;
 
             try
             {
@@ -608,7 +608,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    coreResourceIdentity = (Server.Core.Model.Resources.WorkerGroupResource)resource.ConvertToCoreModel();
+                    coreResourceIdentity = (DalsaTix.Core.Model.Resources.WorkerGroupResource)resource.ConvertToCoreModel();
                     coreResourceIdentity.Overwrite = overwrite;
                     // This goes to a separate core call for externally resolvable groups, not to
                     // UpdateGroupResource.
@@ -634,7 +634,7 @@ namespace Agility.Sdk.Services
         /// whose authentication type is flat file.</param>
         public void DeleteResource(string sessionId, ResourceIdentity resourceIdentity, bool checkMaps, bool overrideSupervisorCheck)
         {
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("ResourceIdentity", resourceIdentity);
@@ -662,7 +662,7 @@ namespace Agility.Sdk.Services
         public ResourceSummaryCollection GetAssociatedGroups(string sessionId, ResourceIdentity resourceIdentity)
         {
             ResourceSummaryCollection resources = new ResourceSummaryCollection();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
 
             try
             {
@@ -671,7 +671,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceId = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceSummaryCollection coreResourceSummaryCollection = proxy.GetAssociatedGroups(sessionId, coreResourceId);
+                    DalsaTix.Core.Model.Resources.ResourceSummaryCollection coreResourceSummaryCollection = proxy.GetAssociatedGroups(sessionId, coreResourceId);
                     resources.ConvertFromCoreModel(coreResourceSummaryCollection);
                 }
             }
@@ -692,7 +692,7 @@ namespace Agility.Sdk.Services
         public SubordinateCollection GetSupervisors(string sessionId, SupervisorFilter supervisorFilter)
         {
             SubordinateCollection subordinateCollection = new SubordinateCollection();
-            Server.Core.Model.Resources.SupervisorFilter coreSupervisorFilter = null;
+            DalsaTix.Core.Model.Resources.SupervisorFilter coreSupervisorFilter = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("supervisorFilter", supervisorFilter);
@@ -700,7 +700,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreSupervisorFilter = supervisorFilter.ConvertToCoreModel();
-                    Server.Core.Model.Resources.SubordinateCollection coreSubordinateCollection = proxy.GetSupervisors(sessionId, coreSupervisorFilter);
+                    DalsaTix.Core.Model.Resources.SubordinateCollection coreSubordinateCollection = proxy.GetSupervisors(sessionId, coreSupervisorFilter);
                     subordinateCollection.ConvertFromCoreModel(coreSubordinateCollection);
                 }
             }
@@ -721,7 +721,7 @@ namespace Agility.Sdk.Services
         public SupervisorCollection GetSupervisors2(string sessionId, SupervisorFilter supervisorFilter)
         {
             SupervisorCollection supervisorCollection = new SupervisorCollection();
-            Server.Core.Model.Resources.SupervisorFilter coreSupervisorFilter = null;
+            DalsaTix.Core.Model.Resources.SupervisorFilter coreSupervisorFilter = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("supervisorFilter", supervisorFilter);
@@ -729,7 +729,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreSupervisorFilter = supervisorFilter.ConvertToCoreModel();
-                    Server.Core.Model.Resources.SupervisorCollection coreSupervisorCollection = proxy.GetSupervisors2(sessionId, coreSupervisorFilter);
+                    DalsaTix.Core.Model.Resources.SupervisorCollection coreSupervisorCollection = proxy.GetSupervisors2(sessionId, coreSupervisorFilter);
                     supervisorCollection.ConvertFromCoreModel(coreSupervisorCollection);
                 }
             }
@@ -751,7 +751,7 @@ namespace Agility.Sdk.Services
         public SdkCategory.CategoryIdentity GetCategoryForResource(string sessionId, ResourceIdentity resourceIdentity)
         {
             SdkCategory.CategoryIdentity category = new SdkCategory.CategoryIdentity();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("ResourceIdentity", resourceIdentity);
@@ -759,7 +759,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceId = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Categories.CategoryIdentity relatedCategory = proxy.GetCategoryForResource(sessionId, coreResourceId);
+                    DalsaTix.Core.Model.Categories.CategoryIdentity relatedCategory = proxy.GetCategoryForResource(sessionId, coreResourceId);
                     category.ConvertFromCoreModel(relatedCategory);
                 }
             }
@@ -780,7 +780,7 @@ namespace Agility.Sdk.Services
         public ResourceSummary GetResourceSummary(string sessionId, ResourceIdentity resourceIdentity)
         {
             ResourceSummary resourceCollection = new ResourceSummary();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
 
             try
             {
@@ -789,7 +789,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceId = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceSummary coreResourceCollection = proxy.GetResourceSummary(sessionId, coreResourceId, true);
+                    DalsaTix.Core.Model.Resources.ResourceSummary coreResourceCollection = proxy.GetResourceSummary(sessionId, coreResourceId, true);
                     // A null summary from the core service leaves the returned ResourceSummary
                     // empty rather than null.
                     if (coreResourceCollection != null)
@@ -815,7 +815,7 @@ namespace Agility.Sdk.Services
         public Sdk.Model.WorkAllocation.WorkAllocationRule GetWorkAllocationRuleForGroup(string sessionId, Sdk.Model.Resources.ResourceIdentity groupIdentity)
         {
             Sdk.Model.WorkAllocation.WorkAllocationRule workAllocationRuleEntity = new Sdk.Model.WorkAllocation.WorkAllocationRule();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
 
             try
             {
@@ -825,7 +825,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceId = groupIdentity.ConvertToCoreModel();
-                    Server.Core.Model.WorkAllocation.WorkAllocationRuleEntity coreWorkAllocationRuleEntity = proxy.GetWorkAllocationRuleForGroup(sessionId, coreResourceId);
+                    DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleEntity coreWorkAllocationRuleEntity = proxy.GetWorkAllocationRuleForGroup(sessionId, coreResourceId);
                     workAllocationRuleEntity.ConvertFromCoreModel(coreWorkAllocationRuleEntity);
                 }
             }
@@ -845,8 +845,8 @@ namespace Agility.Sdk.Services
         /// <param name="ruleIdentity">The rule identity.</param>
         public void AssignWorkAllocationRuleToGroup(string sessionId, Sdk.Model.Resources.ResourceIdentity groupIdentity, Sdk.Model.WorkAllocation.WorkAllocationRuleIdentity ruleIdentity)
         {
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
-            Server.Core.Model.WorkAllocation.WorkAllocationRuleIdentity coreWorkAllocationRuleId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentity coreWorkAllocationRuleId = null;
 
             try
             {
@@ -877,15 +877,15 @@ namespace Agility.Sdk.Services
         public ResourceIdentity AddCaseParticipant(string sessionId, WorkerResource resource)
         {
             ResourceIdentity coreResource = new ResourceIdentity();
-            Server.Core.Model.Resources.WorkerResource newResource = null;
+            DalsaTix.Core.Model.Resources.WorkerResource newResource = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("resource", resource);
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    newResource = (Server.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceIdentity caseParticipant = proxy.AddCaseParticipant(sessionId, newResource);
+                    newResource = (DalsaTix.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity caseParticipant = proxy.AddCaseParticipant(sessionId, newResource);
                     coreResource.ConvertFromCoreModel(caseParticipant);
                 }
             }
@@ -904,14 +904,14 @@ namespace Agility.Sdk.Services
         /// <param name="resource">The resource.</param>
         public void UpdateCaseParticipant(string sessionId, WorkerResource resource)
         {
-            Server.Core.Model.Resources.WorkerResource coreResource = null;
+            DalsaTix.Core.Model.Resources.WorkerResource coreResource = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("resource", resource);
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    coreResource = (Server.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
+                    coreResource = (DalsaTix.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
                     proxy.UpdateCaseParticipant(sessionId, coreResource);
                 }
             }
@@ -930,7 +930,7 @@ namespace Agility.Sdk.Services
         public ResourceSummaryCollection GetResourcesUsingSearchCriteria(string sessionId, ResourceSearchFilter resourceSearchFilter)
         {
             ResourceSummaryCollection resourceCollection = new ResourceSummaryCollection();
-            Server.Core.Model.Resources.ResourceSearchFilter coreResourceSearchFilter = null;
+            DalsaTix.Core.Model.Resources.ResourceSearchFilter coreResourceSearchFilter = null;
 
             try
             {
@@ -940,7 +940,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceSearchFilter = resourceSearchFilter.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceSummaryCollection coreResourceCollection = proxy.GetResourcesUsingSearchCriteria(sessionId, coreResourceSearchFilter);
+                    DalsaTix.Core.Model.Resources.ResourceSummaryCollection coreResourceCollection = proxy.GetResourcesUsingSearchCriteria(sessionId, coreResourceSearchFilter);
                     resourceCollection.ConvertFromCoreModel(coreResourceCollection);
                 }
             }
@@ -964,10 +964,10 @@ namespace Agility.Sdk.Services
         public SubordinateCollection GetSubordinates(string sessionId, ResourceIdentity resource, SubordinateFilter subordinateFilter)
         {
             SubordinateCollection subordinateCollection = new SubordinateCollection();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
             // The filter starts as an empty core filter, so a null SDK filter still sends a
             // non-null filter.
-            Server.Core.Model.Resources.SubordinateFilter coreSubordinateFilter = new Server.Core.Model.Resources.SubordinateFilter();
+            DalsaTix.Core.Model.Resources.SubordinateFilter coreSubordinateFilter = new DalsaTix.Core.Model.Resources.SubordinateFilter();
 
             try
             {
@@ -992,7 +992,7 @@ namespace Agility.Sdk.Services
                         coreSubordinateFilter = subordinateFilter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Resources.SubordinateCollection coreSubordinateCollection = proxy.GetSubordinates(sessionId, coreResourceIdentity, coreSubordinateFilter);
+                    DalsaTix.Core.Model.Resources.SubordinateCollection coreSubordinateCollection = proxy.GetSubordinates(sessionId, coreResourceIdentity, coreSubordinateFilter);
                     subordinateCollection.ConvertFromCoreModel(coreSubordinateCollection);
                 }
             }
@@ -1020,7 +1020,7 @@ namespace Agility.Sdk.Services
         public SubordinateCollection GetSubordinateGroups(string sessionId, ResourceIdentity groupResource, bool recursiveGroups)
         {
             SubordinateCollection subordinateCollection = new SubordinateCollection();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1037,7 +1037,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceIdentity = groupResource.ConvertToCoreModel();
-                    Server.Core.Model.Resources.SubordinateCollection coreSubordinateCollection = proxy.GetSubordinateGroups(sessionId, coreResourceIdentity, recursiveGroups);
+                    DalsaTix.Core.Model.Resources.SubordinateCollection coreSubordinateCollection = proxy.GetSubordinateGroups(sessionId, coreResourceIdentity, recursiveGroups);
                     subordinateCollection.ConvertFromCoreModel(coreSubordinateCollection);
                 }
             }
@@ -1051,7 +1051,7 @@ namespace Agility.Sdk.Services
 
         public void RemoveSubordinatesExclusionFromManualWorkAllocation(string sessionId, ResourceIdentity resourceIdentity)
         {
-            Server.Core.Model.Resources.ResourceIdentity resourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity resourceId = null;
 
             try
             {
@@ -1094,9 +1094,9 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
 
-                    Server.Core.Model.Resources.ResourceIdentity coreDelegator = delegator.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceIdentity coreDelegatee = delegatee.ConvertToCoreModel();
-                    Server.Core.Model.Resources.DelegationOptions coreOptions = options.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreDelegator = delegator.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreDelegatee = delegatee.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.DelegationOptions coreOptions = options.ConvertToCoreModel();
 
                     proxy.DelegateFromTo(sessionId, coreDelegator, coreDelegatee, coreOptions);
                 }
@@ -1128,7 +1128,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coreresourceIdentity = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreresourceIdentity = resourceIdentity.ConvertToCoreModel();
                     proxy.ExcludeFromManualWorkAllocation(sessionId, coreresourceIdentity);
                 }
             }
@@ -1154,7 +1154,7 @@ namespace Agility.Sdk.Services
             // The DateTime.Now default is never returned: the method either assigns the core
             // result or throws.
             DateTime futureDate = DateTime.Now;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1196,7 +1196,7 @@ namespace Agility.Sdk.Services
         public DateTime GetFutureDateUsingWorkingDaysForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, int days)
         {
             DateTime futureDate = DateTime.Now;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1234,7 +1234,7 @@ namespace Agility.Sdk.Services
         public DateTime GetFutureDateUsingWorkingHoursForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, int hours)
         {
             DateTime futureDate = DateTime.Now;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1272,7 +1272,7 @@ namespace Agility.Sdk.Services
         public DateTime GetFutureDateUsingWorkingMinutesForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, int minutes)
         {
             DateTime futureDate = DateTime.Now;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1310,7 +1310,7 @@ namespace Agility.Sdk.Services
         public DateTime GetFutureDateUsingWorkingSecondsForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, int seconds)
         {
             DateTime futureDate = DateTime.Now;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1351,7 +1351,7 @@ namespace Agility.Sdk.Services
         public DateTime GetPastDateUsingWorkingTimeForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, int days, int hours, int minutes, int seconds)
         {
             DateTime pastDate = DateTime.Now;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1389,7 +1389,7 @@ namespace Agility.Sdk.Services
         public DateTime GetPastDateUsingWorkingDaysForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, int days)
         {
             DateTime pastDate = DateTime.Now;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1427,7 +1427,7 @@ namespace Agility.Sdk.Services
         public DateTime GetPastDateUsingWorkingHoursForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, int hours)
         {
             DateTime pastDate = DateTime.Now;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1465,7 +1465,7 @@ namespace Agility.Sdk.Services
         public DateTime GetPastDateUsingWorkingMinutesForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, int minutes)
         {
             DateTime pastDate = DateTime.Now;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1503,7 +1503,7 @@ namespace Agility.Sdk.Services
         public DateTime GetPastDateUsingWorkingSecondsForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, int seconds)
         {
             DateTime pastDate = DateTime.Now;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1547,8 +1547,8 @@ namespace Agility.Sdk.Services
             // The 0 default is never returned: the method either assigns the core result or
             // throws.
             int workingDays = 0;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
 
             try
             {
@@ -1616,8 +1616,8 @@ namespace Agility.Sdk.Services
         public int GetWorkingHoursBetweenDatesForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, DateTime toDate, bool useOnLoanGroupResourceId, ResourceIdentity onLoanGroupResourceIdentity)
         {
             int workingHours = 0;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
 
             try
             {
@@ -1680,8 +1680,8 @@ namespace Agility.Sdk.Services
         public int GetWorkingMinutesBetweenDatesForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, DateTime toDate, bool useOnLoanGroupResourceId, ResourceIdentity onLoanGroupResourceIdentity)
         {
             int workingMinutes = 0;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
 
             try
             {
@@ -1745,8 +1745,8 @@ namespace Agility.Sdk.Services
         public int GetWorkingSecondsBetweenDatesForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, DateTime toDate, bool useOnLoanGroupResourceId, ResourceIdentity onLoanGroupResourceIdentity)
         {
             int workingSeconds = 0;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
 
             try
             {
@@ -1813,8 +1813,8 @@ namespace Agility.Sdk.Services
         public int GetLoanedSecondsForResourceBetweenDates(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, DateTime toDate, ResourceIdentity onLoanGroupIdentity)
         {
             int workingSeconds = 0;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
 
             try
             {
@@ -1875,8 +1875,8 @@ namespace Agility.Sdk.Services
         public SDKTimePeriod GetLoanedTimeForResourceBetweenDates(string sessionId, ResourceIdentity resourceIdentity, DateTime fromDate, DateTime toDate, ResourceIdentity onLoanGroupIdentity)
         {
             SDKTimePeriod timePeriod = new SDKTimePeriod();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
 
             try
             {
@@ -1928,7 +1928,7 @@ namespace Agility.Sdk.Services
         public SDKTimePeriod GetWorkingHoursBreakdownForResource(string sessionId, ResourceIdentity resourceIdentity, int hours)
         {
             SDKTimePeriod timePeriod = new SDKTimePeriod();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -1966,7 +1966,7 @@ namespace Agility.Sdk.Services
         public SDKTimePeriod GetWorkingMinutesBreakdownForResource(string sessionId, ResourceIdentity resourceIdentity, int minutes)
         {
             SDKTimePeriod timePeriod = new SDKTimePeriod();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -2004,7 +2004,7 @@ namespace Agility.Sdk.Services
         public SDKTimePeriod GetWorkingSecondsBreakdownForResource(string sessionId, ResourceIdentity resourceIdentity, int seconds)
         {
             SDKTimePeriod timePeriod = new SDKTimePeriod();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -2041,7 +2041,7 @@ namespace Agility.Sdk.Services
         public bool IsWorkingDateTimeForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime dateToCheck)
         {
             bool workingDateTime = false;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -2078,7 +2078,7 @@ namespace Agility.Sdk.Services
         public bool IsWorkingDayForResource(string sessionId, ResourceIdentity resourceIdentity, DateTime dateToCheck)
         {
             bool workingDay = false;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -2114,7 +2114,7 @@ namespace Agility.Sdk.Services
         public ResourceProcessSkillLevelCollection GetResourceSkillLevelsForProcess(string sessionId, ProcessIdentity processIdentity)
         {
             ResourceProcessSkillLevelCollection resourceProcessSkillLevel = new ResourceProcessSkillLevelCollection();
-            Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
 
             try
             {
@@ -2128,7 +2128,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreProcessIdentity = processIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceProcessSkillLevelCollection coreResourceProcessSkillLevel = proxy.GetResourceSkillLevelsForProcess(sessionId, coreProcessIdentity);
+                    DalsaTix.Core.Model.Resources.ResourceProcessSkillLevelCollection coreResourceProcessSkillLevel = proxy.GetResourceSkillLevelsForProcess(sessionId, coreProcessIdentity);
                     resourceProcessSkillLevel.ConvertFromCoreModel(coreResourceProcessSkillLevel);
                 }
             }
@@ -2153,9 +2153,9 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         public DateTime ApplySkillLevelToResourceAndProcess(string sessionId, ResourceIdentity resourceIdentity, ProcessIdentity processId, Sdk.Model.Server.SkillLevel skillLevel, string comments, bool overwrite)
         {
-            Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Server.SkillLevel coreSkillLevel = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Server.SkillLevel coreSkillLevel = null;
             try
             {
                 // The process is checked only for null here. Unlike the removal and lookup
@@ -2192,8 +2192,8 @@ namespace Agility.Sdk.Services
         /// <returns></returns>
         public bool RemoveSkillLevelForResourceAndProcess(string sessionId, ResourceIdentity resourceIdentity, ProcessIdentity processIdentity, string comments)
         {
-            Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
 
             try
             {
@@ -2233,8 +2233,8 @@ namespace Agility.Sdk.Services
         /// <returns>The skill level of resource for process.</returns>
         public Sdk.Model.Server.SkillLevel GetSkillLevelOfResourceForProcess(string sessionId, ResourceIdentity resourceIdentity, ProcessIdentity processIdentity)
         {
-            Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
             Sdk.Model.Server.SkillLevel skillLevel = new Sdk.Model.Server.SkillLevel();
             try
             {
@@ -2256,7 +2256,7 @@ namespace Agility.Sdk.Services
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreProcessIdentity = processIdentity.ConvertToCoreModel();
                     coreResourceIdentity = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Server.SkillLevel coreSkillLevel = proxy.GetSkillLevelOfResourceForProcess(sessionId, coreResourceIdentity, coreProcessIdentity);
+                    DalsaTix.Core.Model.Server.SkillLevel coreSkillLevel = proxy.GetSkillLevelOfResourceForProcess(sessionId, coreResourceIdentity, coreProcessIdentity);
                     skillLevel.ConvertFromCoreModel(coreSkillLevel);
                 }
             }
@@ -2276,7 +2276,7 @@ namespace Agility.Sdk.Services
         /// <returns>Resource Process Skill Level Collection</returns>
         public ResourceProcessSkillLevelCollection GetProcessSkillLevelsForResource(string sessionId, ResourceIdentity resourceIdentity)
         {
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
             ResourceProcessSkillLevelCollection resourceProcessSkillLevel = new ResourceProcessSkillLevelCollection();
             try
             {
@@ -2291,7 +2291,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceIdentity = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceProcessSkillLevelCollection coreProcessSkillLevelCollection = proxy.GetProcessSkillLevelsForResource(sessionId, coreResourceIdentity);
+                    DalsaTix.Core.Model.Resources.ResourceProcessSkillLevelCollection coreProcessSkillLevelCollection = proxy.GetProcessSkillLevelsForResource(sessionId, coreResourceIdentity);
                     resourceProcessSkillLevel.ConvertFromCoreModel(coreProcessSkillLevelCollection);
                 }
             }
@@ -2314,7 +2314,7 @@ namespace Agility.Sdk.Services
         public AvailableResources GetAvailableResourcesWithSkillLevelForActivities(string sessionId, ProcessActivityIdentityCollection activities, DateTime startDate, DateTime endDate)
         {
             AvailableResources availableResources = new AvailableResources();
-            Server.Core.Model.Activities.ProcessActivityIdentityCollection coreActivityIdentityCollection = new Server.Core.Model.Activities.ProcessActivityIdentityCollection();
+            DalsaTix.Core.Model.Activities.ProcessActivityIdentityCollection coreActivityIdentityCollection = new DalsaTix.Core.Model.Activities.ProcessActivityIdentityCollection();
 
             try
             {
@@ -2334,9 +2334,9 @@ namespace Agility.Sdk.Services
                     // The activity identities are converted and then rebuilt as ActivityData,
                     // which is what the core call accepts.
                     activities.ConvertCollectionToCoreModel(coreActivityIdentityCollection);
-                    Server.Core.Model.Activities.ActivityDataCollection activityData = new Server.Core.Model.Activities.ActivityDataCollection();
+                    DalsaTix.Core.Model.Activities.ActivityDataCollection activityData = new DalsaTix.Core.Model.Activities.ActivityDataCollection();
                     activityData.ConvertToActivityData(coreActivityIdentityCollection);
-                    Server.Core.Model.Resources.AvailableResources coreAvailableResources = proxy.GetAvailableResourcesWithSkillLevelForActivities(sessionId, activityData, coreStartDate, coreEndDate);
+                    DalsaTix.Core.Model.Resources.AvailableResources coreAvailableResources = proxy.GetAvailableResourcesWithSkillLevelForActivities(sessionId, activityData, coreStartDate, coreEndDate);
                     availableResources.ConvertFromCoreModel(coreAvailableResources);
                 }
             }
@@ -2360,7 +2360,7 @@ namespace Agility.Sdk.Services
         public Sdk.Model.Resources.AvailableResources GetAvailableResourcesWithSkillLevelForActivities2(string sessionId, Sdk.Model.Activities.JobActivityIdentityCollection activities, DateTime startDate, DateTime endDate)
         {
             Sdk.Model.Resources.AvailableResources availableResources = null;
-            Server.Core.Model.Activities.JobActivityIdentityCollection activityIdCollection = new Server.Core.Model.Activities.JobActivityIdentityCollection();
+            DalsaTix.Core.Model.Activities.JobActivityIdentityCollection activityIdCollection = new DalsaTix.Core.Model.Activities.JobActivityIdentityCollection();
             
             try
             {
@@ -2375,11 +2375,11 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     activities.ConvertCollectionToCoreModel(activityIdCollection);
-                    Server.Core.Model.Activities.ActivityDataCollection activityData = new Server.Core.Model.Activities.ActivityDataCollection();
+                    DalsaTix.Core.Model.Activities.ActivityDataCollection activityData = new DalsaTix.Core.Model.Activities.ActivityDataCollection();
                     // The identities are turned into ActivityData before the call, as in the first
                     // overload.
                     activityData.ConvertToActivityData(activityIdCollection);
-                    Server.Core.Model.Resources.AvailableResources coreAvailableResources = proxy.GetAvailableResourcesWithSkillLevelForActivities(sessionId, activityData, coreStartDate, coreEndDate);
+                    DalsaTix.Core.Model.Resources.AvailableResources coreAvailableResources = proxy.GetAvailableResourcesWithSkillLevelForActivities(sessionId, activityData, coreStartDate, coreEndDate);
                     // When the core service returns no result, this overload returns null rather
                     // than an empty AvailableResources. The first overload always returns an
                     // object.
@@ -2416,8 +2416,8 @@ namespace Agility.Sdk.Services
         {
             ResourceAvailabilityCollection availableResources = new ResourceAvailabilityCollection();
 
-            Server.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
-            Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
 
             try
             {
@@ -2445,7 +2445,7 @@ namespace Agility.Sdk.Services
                         coreOnLoanGroupResourceIdentity = onLoanGroupResourceIdentity.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Resources.ResourceAvailabilityCollection coreAvailableResources = proxy.GetAvailableResourcesWithSkillLevelForProcess(sessionId, coreOnLoanGroupResourceIdentity, coreProcessIdentity, skillLevel, coreStartDate, coreEndDate);
+                    DalsaTix.Core.Model.Resources.ResourceAvailabilityCollection coreAvailableResources = proxy.GetAvailableResourcesWithSkillLevelForProcess(sessionId, coreOnLoanGroupResourceIdentity, coreProcessIdentity, skillLevel, coreStartDate, coreEndDate);
 
                     availableResources.ConvertFromCoreModel(coreAvailableResources);
                 }
@@ -2467,7 +2467,7 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         public void UpdateDelegation(string sessionId, DelegateInfo delegateInfo, bool overwrite)
         {
-            Server.Core.Model.Resources.DelegateInfo newDelInfo = null;
+            DalsaTix.Core.Model.Resources.DelegateInfo newDelInfo = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("delegateInfo", delegateInfo);
@@ -2494,7 +2494,7 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         public void UnDelegate(string sessionId, ResourceIdentity delegator)
         {
-            Server.Core.Model.Resources.ResourceIdentity newdelegator = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity newdelegator = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("delegator", delegator);
@@ -2525,7 +2525,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.DelegateInfoCollection coreInfoColl = proxy.GetDelegations(sessionId);
+                    DalsaTix.Core.Model.Resources.DelegateInfoCollection coreInfoColl = proxy.GetDelegations(sessionId);
                     infoColl.ConvertFromCoreModel(coreInfoColl);
                 }
             }
@@ -2547,7 +2547,7 @@ namespace Agility.Sdk.Services
         /// <returns>(ResourceOnLoan) to return.</returns>
         public ResourceOnLoanCollection GetResourcesOnLoanBetweenDates(string sessionId, DateTime fromDate, DateTime toDate, ResourceIdentity onLoanGroup)
         {
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
             ResourceOnLoanCollection onLoanCollection = new ResourceOnLoanCollection();
             try
             {
@@ -2558,7 +2558,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceIdentity = onLoanGroup.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceOnLoanCollection coreCollection = proxy.GetResourcesOnLoanBetweenDates(sessionId, fromDate, toDate, coreResourceIdentity);
+                    DalsaTix.Core.Model.Resources.ResourceOnLoanCollection coreCollection = proxy.GetResourcesOnLoanBetweenDates(sessionId, fromDate, toDate, coreResourceIdentity);
                     onLoanCollection.ConvertFromCoreModel(coreCollection);
                 }
             }
@@ -2579,7 +2579,7 @@ namespace Agility.Sdk.Services
         /// <returns>A collection of ResourceSummarys</returns>
         public ResourceSummaryCollection GetMembersOfGroup(string sessionId, ResourceIdentity groupResourceId, bool useManualWorkAllocationExclusion)
         {
-            Server.Core.Model.Resources.ResourceIdentity coreResourceId = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceId = null;
             ResourceSummaryCollection resourceCollection = new ResourceSummaryCollection();
             try
             {
@@ -2591,7 +2591,7 @@ namespace Agility.Sdk.Services
                     coreResourceId = groupResourceId.ConvertToCoreModel();
                     // The last argument is always true. Only useManualWorkAllocationExclusion is
                     // under the caller's control.
-                    Server.Core.Model.Resources.ResourceSummaryCollection coreResourceCollection = proxy.GetMembersOfGroup(sessionId, coreResourceId, useManualWorkAllocationExclusion, true);
+                    DalsaTix.Core.Model.Resources.ResourceSummaryCollection coreResourceCollection = proxy.GetMembersOfGroup(sessionId, coreResourceId, useManualWorkAllocationExclusion, true);
                     resourceCollection.ConvertFromCoreModel(coreResourceCollection);
                 }
             }
@@ -2615,8 +2615,8 @@ namespace Agility.Sdk.Services
         public NetTimeForResource GetNetTimeBetweenDatesForResource(string sessionId, ResourceIdentity resourceIdentity, int workloadInSeconds, DateTime fromDate, DateTime toDate, ResourceIdentity onLoanGroupIdentity)
         {
             NetTimeForResource netTimeForResource = new NetTimeForResource();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreOnLoanResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreOnLoanResourceIdentity = null;
 
             try
             {
@@ -2636,7 +2636,7 @@ namespace Agility.Sdk.Services
                     // The on-loan group is optional here and is passed as null when omitted.
                     if(onLoanGroupIdentity != null)
                         coreOnLoanResourceIdentity = onLoanGroupIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.NetTimeForResource coreResourceCollection = proxy.GetNetTimeBetweenDatesForResource(sessionId, coreResourceIdentity, workloadInSeconds, fromDate, toDate, coreOnLoanResourceIdentity);
+                    DalsaTix.Core.Model.Resources.NetTimeForResource coreResourceCollection = proxy.GetNetTimeBetweenDatesForResource(sessionId, coreResourceIdentity, workloadInSeconds, fromDate, toDate, coreOnLoanResourceIdentity);
                     netTimeForResource.ConvertFromCoreModel(coreResourceCollection);
                 }
             }
@@ -2659,7 +2659,7 @@ namespace Agility.Sdk.Services
         {
             Sdk.Model.Resources.Delegate del = new Sdk.Model.Resources.Delegate();
             DelegateInfo delInfo = new DelegateInfo();
-            Server.Core.Model.Resources.ResourceIdentity newdelegatorResource = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity newdelegatorResource = null;
 
             try
             {
@@ -2673,7 +2673,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     newdelegatorResource = delegatorResource.ConvertToCoreModel();
-                    Server.Core.Model.Resources.DelegateInfo coreDelInfo = proxy.RetrieveDelegationInfo(sessionId, newdelegatorResource);
+                    DalsaTix.Core.Model.Resources.DelegateInfo coreDelInfo = proxy.RetrieveDelegationInfo(sessionId, newdelegatorResource);
                     // Only the listed fields are copied from the DelegateInfo into the returned
                     // Delegate. Any other DelegateInfo data is dropped.
                     delInfo.ConvertFromCoreModel(coreDelInfo);
@@ -2721,8 +2721,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coreGroupResource = groupResource.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceIdentity coreMemberResource = memberResource.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreGroupResource = groupResource.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreMemberResource = memberResource.ConvertToCoreModel();
                     // Memberships are imported when the member is added.
                     bool importResourceMemberships = true;
                     proxy.AddGroupResourceMember(sessionId, coreGroupResource, coreMemberResource, importResourceMemberships);
@@ -2751,7 +2751,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
                     exists = proxy.CheckIfResourceExists(sessionId, resource);
                 }
             }
@@ -2783,8 +2783,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = proxy.GetIdFromResourceName(sessionId, resource);
+                    DalsaTix.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = proxy.GetIdFromResourceName(sessionId, resource);
                     identity.ConvertFromCoreModel(coreResourceIdentity);
                 }
             }
@@ -2817,7 +2817,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
                     emailAddress = proxy.GetResourceEmailAddress(sessionId, resource);
                 }
             }
@@ -2850,10 +2850,10 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
                     // Only the converted Id is passed to the core service, so the supervisor
                     // lookup depends on ConvertToCoreModel producing an id.
-                    Server.Core.Model.Resources.ResourceIdentity coreResource = proxy.GetSupervisorDetails(sessionId, resource.Id);
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreResource = proxy.GetSupervisorDetails(sessionId, resource.Id);
                     supervisor.ConvertFromCoreModel(coreResource);
                 }
             }
@@ -2886,7 +2886,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
                     // The working-group lookup takes the id only. A null reply leaves an empty
                     // ResourceIdentity instead of returning null.
                     resource = proxy.GetWorkingGroupForResource(sessionId, resource.Id);
@@ -2929,8 +2929,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Processes.ProcessIdentityCollection coreCollection = proxy.GetAssociatedMaps(sessionId, resource);
+                    DalsaTix.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.ProcessIdentityCollection coreCollection = proxy.GetAssociatedMaps(sessionId, resource);
                     processCollection.ConvertFromCoreModel(coreCollection);
                 }
             }
@@ -2964,8 +2964,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = roleIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceIdentityCollection coreRoleMembers = proxy.GetRoleMembers(sessionId, coreResourceIdentity);
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = roleIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentityCollection coreRoleMembers = proxy.GetRoleMembers(sessionId, coreResourceIdentity);
 
                     roleMembers.ConvertFromCoreModel(coreRoleMembers);
                 }
@@ -2995,7 +2995,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentityCollection coreResourceIdList = new Server.Core.Model.Resources.ResourceIdentityCollection();
+                    DalsaTix.Core.Model.Resources.ResourceIdentityCollection coreResourceIdList = new DalsaTix.Core.Model.Resources.ResourceIdentityCollection();
 
                     resources.ConvertCollectionToCoreModel(coreResourceIdList);
 
@@ -3038,8 +3038,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceIdentity supervisor = supervisorIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity supervisor = supervisorIdentity.ConvertToCoreModel();
                     // Only the ids of the two converted identities are sent, so each identity must
                     // resolve to an id during conversion.
                     proxy.ModifySupervisor(sessionId, resource.Id, supervisor.Id);
@@ -3066,8 +3066,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceIdentity workingGroupResource = workingGroup.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity workingGroupResource = workingGroup.ConvertToCoreModel();
                     // Only the two converted ids are passed. This method does not check for an id
                     // or a name before the call.
                     proxy.ModifyResourceWorkingGroup(sessionId, resource.Id, workingGroupResource.Id);
@@ -3103,8 +3103,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coreGroupId = groupIdentity.ConvertToCoreModel();
-                    Server.Core.Model.WorkAllocation.WorkAllocationRuleIdentity coreRuleId = ruleIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreGroupId = groupIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentity coreRuleId = ruleIdentity.ConvertToCoreModel();
                     // The core call takes plain ids. A group given by name relies on conversion to
                     // supply its id.
                     proxy.RemoveWorkAllocationRuleFromGroup(sessionId, coreGroupId.Id, coreRuleId.Id);
@@ -3133,7 +3133,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coreTeam = team.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreTeam = team.ConvertToCoreModel();
 
                     DalsaTix.Core.Model.Productivity.TeamProductivityInfo coreTeamProductivityInfo = proxy.GetProductivityForTeamResources(sessionId, coreTeam);
 
@@ -3164,7 +3164,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coreresourceId = ownerId.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreresourceId = ownerId.ConvertToCoreModel();
                     count = proxy.GetResourceNoteCount(sessionId, coreresourceId, status);
                 }
             }
@@ -3186,7 +3186,7 @@ namespace Agility.Sdk.Services
         public Sdk.Model.Server.NoteCollection GetNotes(string sessionId, Sdk.Model.Resources.ResourceIdentity ownerId, Sdk.Model.Server.NoteFilter noteFilter)
         {
             Sdk.Model.Server.NoteCollection notes = new Sdk.Model.Server.NoteCollection();
-            Server.Core.Model.Server.NoteFilter coreNoteFilter = null;
+            DalsaTix.Core.Model.Server.NoteFilter coreNoteFilter = null;
 
             try
             {
@@ -3194,14 +3194,14 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coreresourceId = ownerId.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreresourceId = ownerId.ConvertToCoreModel();
                     // A missing filter is passed to the core service as null.
                     if (noteFilter != null)
                     {
                         coreNoteFilter = noteFilter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Server.NoteCollection coreNotes = proxy.GetNotes(sessionId, coreresourceId, coreNoteFilter);
+                    DalsaTix.Core.Model.Server.NoteCollection coreNotes = proxy.GetNotes(sessionId, coreresourceId, coreNoteFilter);
 
                     // A null notes reply yields an empty NoteCollection.
                     if (coreNotes != null)
@@ -3239,7 +3239,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coreOwnerId = ownerId.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreOwnerId = ownerId.ConvertToCoreModel();
                     noteId = proxy.AddNote(sessionId, coreOwnerId, subject, noteText);
                 }
             }
@@ -3265,7 +3265,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.NoteIdentityCollection coreNoteIdColl = new Server.Core.Model.Resources.NoteIdentityCollection();
+                    DalsaTix.Core.Model.Resources.NoteIdentityCollection coreNoteIdColl = new DalsaTix.Core.Model.Resources.NoteIdentityCollection();
                     // Every note id is converted, and all of them get the same status.
                     noteIdCollection.ConvertCollectionToCoreModel(coreNoteIdColl);
                     proxy.UpdateNotesStatus(sessionId, coreNoteIdColl, status);
@@ -3300,8 +3300,8 @@ namespace Agility.Sdk.Services
                     // When the resource or process is omitted, a new, empty core identity is sent
                     // instead of null. Per the summary, an omitted identity does not narrow the
                     // history.
-                    Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = new Server.Core.Model.Resources.ResourceIdentity();
-                    Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = new Server.Core.Model.Processes.ProcessIdentity();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = new DalsaTix.Core.Model.Resources.ResourceIdentity();
+                    DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = new DalsaTix.Core.Model.Processes.ProcessIdentity();
                     if (resourceIdentity != null)
                     {
                         coreResourceIdentity = resourceIdentity.ConvertToCoreModel();
@@ -3312,7 +3312,7 @@ namespace Agility.Sdk.Services
                         coreProcessIdentity = processIdentity.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Audit.SkillLevelHistoryCollection coreSkillLevelHistoryCollection = proxy.GetSkillLevelHistory(sessionId, coreResourceIdentity, coreProcessIdentity);
+                    DalsaTix.Core.Model.Audit.SkillLevelHistoryCollection coreSkillLevelHistoryCollection = proxy.GetSkillLevelHistory(sessionId, coreResourceIdentity, coreProcessIdentity);
 
                     // A null history reply yields an empty collection, not null.
                     if (coreSkillLevelHistoryCollection != null)
@@ -3341,8 +3341,8 @@ namespace Agility.Sdk.Services
         public NetTimeForResource GetLoanedTimeForResourcesBetweenDates(string sessionId, ResourceIdentity resourceIdentity, int workloadInSeconds, DateTime fromDate, DateTime toDate, ResourceIdentity onLoanGroup)
         {
             NetTimeForResource netTimeForResource = new NetTimeForResource();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreOnLoanResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreOnLoanResourceIdentity = null;
 
             try
             {
@@ -3368,7 +3368,7 @@ namespace Agility.Sdk.Services
                     CoreApi proxy = proxyClient.CreateChannel();
                     coreResourceIdentity = resourceIdentity.ConvertToCoreModel();
                     coreOnLoanResourceIdentity = onLoanGroup.ConvertToCoreModel();
-                    Server.Core.Model.Resources.NetTimeForResource coreResourceCollection = proxy.GetLoanedTimeForResourcesBetweenDates(sessionId, coreResourceIdentity, workloadInSeconds,fromDate, toDate, coreOnLoanResourceIdentity);
+                    DalsaTix.Core.Model.Resources.NetTimeForResource coreResourceCollection = proxy.GetLoanedTimeForResourcesBetweenDates(sessionId, coreResourceIdentity, workloadInSeconds,fromDate, toDate, coreOnLoanResourceIdentity);
                     netTimeForResource.ConvertFromCoreModel(coreResourceCollection);
                 }
             }
@@ -3390,8 +3390,8 @@ namespace Agility.Sdk.Services
         public bool IsResourceInGroup(string sessionId, ResourceIdentity resourceIdentity, ResourceIdentity groupIdentity)
         {
             bool isResourceInGroup = false;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreGroupIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreGroupIdentity = null;
 
             try
             {
@@ -3445,7 +3445,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.ActiveDirectory.ActiveDirectorySynchronizationInput coreLdapSettings = new Server.Core.Model.ActiveDirectory.ActiveDirectorySynchronizationInput();
+                    DalsaTix.Core.Model.ActiveDirectory.ActiveDirectorySynchronizationInput coreLdapSettings = new DalsaTix.Core.Model.ActiveDirectory.ActiveDirectorySynchronizationInput();
                     CoreLdapSynchronizationResults coreResults = new CoreLdapSynchronizationResults();
                     // The input built on the line above is replaced by the converted settings, and
                     // the same happens to the results object before the call.
@@ -3513,7 +3513,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coredelegatee = new Server.Core.Model.Resources.ResourceIdentity();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coredelegatee = new DalsaTix.Core.Model.Resources.ResourceIdentity();
                     // The new identity is replaced by the converted one.
                     coredelegatee = delegatee.ConvertToCoreModel();
                     result = proxy.DoesResourceHaveDelegators(sessionId, coredelegatee);
@@ -3545,7 +3545,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coreDelegator = new Server.Core.Model.Resources.ResourceIdentity();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreDelegator = new DalsaTix.Core.Model.Resources.ResourceIdentity();
                     // The new identity is replaced by the converted one.
                     coreDelegator = delegator.ConvertToCoreModel();
                     result = proxy.DoesResourceHaveADelegatee(sessionId, coreDelegator);
@@ -3569,8 +3569,8 @@ namespace Agility.Sdk.Services
         public ResourceSummaryCollection GetResources2(string sessionId, ResourceFilter2 resourceFilter, ResourceIconSettings resourceIconSettings)
         {
             ResourceSummaryCollection resources = new ResourceSummaryCollection();
-            Server.Core.Model.Resources.ResourceFilter coreFilter = null;
-            Server.Core.Model.Resources.ResourceIconSettings coreResourceIconSettings = null;
+            DalsaTix.Core.Model.Resources.ResourceFilter coreFilter = null;
+            DalsaTix.Core.Model.Resources.ResourceIconSettings coreResourceIconSettings = null;
             try
             {
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
@@ -3610,8 +3610,8 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         public long GetNumberOfActivitiesAssignedToResource(string sessionId, ResourceActivityFilter resourceActivityFilter)
         {
-            Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
             long numberOfActivities = 0;
             try
             {
@@ -3657,8 +3657,8 @@ namespace Agility.Sdk.Services
         /// <param name="groupIdentity">The group identity.</param>
         public void RemoveResourceFromGroup(string sessionId, ResourceIdentity resourceIdentity, ResourceIdentity groupIdentity)
         {
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreGroupIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreGroupIdentity = null;
             try
             {
                 // Neither identity is validated here. A null argument is forwarded to the core
@@ -3693,7 +3693,7 @@ namespace Agility.Sdk.Services
         /// <returns></returns>
         public bool IsExcludedFromManualWorkAllocation(string sessionId, ResourceIdentity resourceIdentity)
         {
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
             try
             {
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
@@ -3722,7 +3722,7 @@ namespace Agility.Sdk.Services
         /// <param name="resourceIdentity">The resource identifier.</param>
         public void RemoveExclusionFromManualWorkAllocation(string sessionId, ResourceIdentity resourceIdentity)
         {
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
             try
             {
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
@@ -3754,9 +3754,9 @@ namespace Agility.Sdk.Services
         public SubordinateCollection GetSubordinates2(string sessionId, ResourceIdentity resource, SubordinateFilter2 subordinateFilter)
         {
             SubordinateCollection subordinateCollection = new SubordinateCollection();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
             // A null filter sends the default empty core filter, as in GetSubordinates.
-            Server.Core.Model.Resources.SubordinateFilter coreSubordinateFilter = new Server.Core.Model.Resources.SubordinateFilter();
+            DalsaTix.Core.Model.Resources.SubordinateFilter coreSubordinateFilter = new DalsaTix.Core.Model.Resources.SubordinateFilter();
 
             try
             {
@@ -3779,7 +3779,7 @@ namespace Agility.Sdk.Services
 
                     // This calls the same core method as GetSubordinates; only the SDK filter type
                     // differs.
-                    Server.Core.Model.Resources.SubordinateCollection coreSubordinateCollection = proxy.GetSubordinates(sessionId, coreResourceIdentity, coreSubordinateFilter);
+                    DalsaTix.Core.Model.Resources.SubordinateCollection coreSubordinateCollection = proxy.GetSubordinates(sessionId, coreResourceIdentity, coreSubordinateFilter);
                     subordinateCollection.ConvertFromCoreModel(coreSubordinateCollection);
                 }
             }
@@ -3808,8 +3808,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = proxy.GetResourceIdentity(sessionId, resource);
+                    DalsaTix.Core.Model.Resources.ResourceIdentity resource = resourceIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = proxy.GetResourceIdentity(sessionId, resource);
                     identity.ConvertFromCoreModel(coreResourceIdentity);
                 }
             }
@@ -3830,8 +3830,8 @@ namespace Agility.Sdk.Services
         public SDKTimePeriod GetWorkingTimeBetweenDatesForResource(string sessionId, ResourceTimeFilter resourceTimeFilter)
         {
             SDKTimePeriod timePeriod = new SDKTimePeriod();
-            Server.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
-            Server.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreResourceIdentity = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentity coreOnLoanGroupResourceIdentity = null;
 
             try
             {
@@ -3874,7 +3874,7 @@ namespace Agility.Sdk.Services
         public ResourceIdentity AddCaseParticipant2(string sessionId, CaseParticipant caseParticipant)
         {
             ResourceIdentity coreResource = new ResourceIdentity();
-            Server.Core.Model.Resources.WorkerResource newResource = null;
+            DalsaTix.Core.Model.Resources.WorkerResource newResource = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("caseParticipant", caseParticipant);
@@ -3882,8 +3882,8 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     // The cast requires the converted CaseParticipant to be a core WorkerResource.
-                    newResource = (Server.Core.Model.Resources.WorkerResource)caseParticipant.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceIdentity caseParticipant1 = proxy.AddCaseParticipant(sessionId, newResource);
+                    newResource = (DalsaTix.Core.Model.Resources.WorkerResource)caseParticipant.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity caseParticipant1 = proxy.AddCaseParticipant(sessionId, newResource);
                     coreResource.ConvertFromCoreModel(caseParticipant1);
                 }
             }
@@ -3954,7 +3954,7 @@ namespace Agility.Sdk.Services
                     CoreApi proxy = proxyClient.CreateChannel();
                     // The new WorkerResource is replaced straight away by the converted resource.
                     // Only the result of ConvertToCoreModel is sent.
-                    Server.Core.Model.Resources.WorkerResource newResource = new Server.Core.Model.Resources.WorkerResource();
+                    DalsaTix.Core.Model.Resources.WorkerResource newResource = new DalsaTix.Core.Model.Resources.WorkerResource();
                     // Unlike AddWorkerResource3 and AddWorkerResource4, this overload applies no
                     // working-category default and does not return the new identity.
                     newResource = resource.ConvertToCoreModel();
@@ -3987,7 +3987,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
                     // The new WorkerResource is overwritten immediately by the converted resource.
-                    Server.Core.Model.Resources.WorkerResource coreResource = new Server.Core.Model.Resources.WorkerResource();
+                    DalsaTix.Core.Model.Resources.WorkerResource coreResource = new DalsaTix.Core.Model.Resources.WorkerResource();
                     coreResource = resource.ConvertToCoreModel();
                     coreResource.Overwrite = overwrite;
                     bool areResourceMembershipsImported = true;
@@ -4016,28 +4016,28 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         public void UpdateWorkerResource3(string sessionId, WorkerResource2 resource, ResourceIdentityCollection addToGroups, ResourceIdentityCollection removeFromGroups, bool overwrite)
         {
-            Server.Core.Model.Resources.ResourceIdentityCollection newAddToGroups = null;
-            Server.Core.Model.Resources.ResourceIdentityCollection newRemoveFromGroups = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentityCollection newAddToGroups = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentityCollection newRemoveFromGroups = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("resource", resource);
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.WorkerResource coreResource = new Server.Core.Model.Resources.WorkerResource();
+                    DalsaTix.Core.Model.Resources.WorkerResource coreResource = new DalsaTix.Core.Model.Resources.WorkerResource();
                     coreResource = resource.ConvertToCoreModel();
                     coreResource.Overwrite = overwrite;
                     // The add and remove group lists are each optional and are sent as null when
                     // absent.
                     if (addToGroups != null)
                     {
-                        newAddToGroups = new Server.Core.Model.Resources.ResourceIdentityCollection();
+                        newAddToGroups = new DalsaTix.Core.Model.Resources.ResourceIdentityCollection();
                         addToGroups.ConvertCollectionToCoreModel(newAddToGroups);
                     }
 
                     if (removeFromGroups != null)
                     {
-                        newRemoveFromGroups = new Server.Core.Model.Resources.ResourceIdentityCollection();
+                        newRemoveFromGroups = new DalsaTix.Core.Model.Resources.ResourceIdentityCollection();
                         removeFromGroups.ConvertCollectionToCoreModel(newRemoveFromGroups);
                     }
 
@@ -4070,12 +4070,12 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coreresource = null;
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreresource = null;
 
                     coreresource = resource.ConvertToCoreModel();
                     // This reads through the same core worker lookup as GetWorkerResource. The
                     // null check above uses the label "caseParticipant".
-                    Server.Core.Model.Resources.WorkerResource caseparticipant = proxy.GetWorkerResource(sessionId, coreresource);
+                    DalsaTix.Core.Model.Resources.WorkerResource caseparticipant = proxy.GetWorkerResource(sessionId, coreresource);
                     resource1.ConvertFromCoreModel(caseparticipant);
                 }
             }
@@ -4095,14 +4095,14 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         public void AddCaseParticipant3(string sessionId, CaseParticipant2 resource)
         {
-            Server.Core.Model.Resources.WorkerResource newResource = null;
+            DalsaTix.Core.Model.Resources.WorkerResource newResource = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("resource", resource);
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    newResource = (Server.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
+                    newResource = (DalsaTix.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
                     // The identity returned by the core service is not passed back to the caller.
                     proxy.AddCaseParticipant(sessionId, newResource);
                 }
@@ -4121,7 +4121,7 @@ namespace Agility.Sdk.Services
         /// <param name="overwrite">Provides the ability to update no matter what</param>
         public void UpdateCaseParticipant2(string sessionId, UpdatedCaseParticipant resource, bool overwrite)
         {
-            Server.Core.Model.Resources.WorkerResource coreResource = null;
+            DalsaTix.Core.Model.Resources.WorkerResource coreResource = null;
 
             try
             {
@@ -4129,7 +4129,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    coreResource = (Server.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
+                    coreResource = (DalsaTix.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
                     // Overwrite is set after conversion so that the caller's flag wins over any
                     // value produced by the conversion.
                     coreResource.Overwrite = overwrite;
@@ -4158,11 +4158,11 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.ResourceIdentity coreresource = null;
+                    DalsaTix.Core.Model.Resources.ResourceIdentity coreresource = null;
                     coreresource = resource.ConvertToCoreModel();
                     // A case participant is read through the same core worker lookup, then
                     // converted to the participant type.
-                    Server.Core.Model.Resources.WorkerResource coreResource = proxy.GetWorkerResource(sessionId, coreresource);
+                    DalsaTix.Core.Model.Resources.WorkerResource coreResource = proxy.GetWorkerResource(sessionId, coreresource);
                     resource1.ConvertFromCoreModel(coreResource);
                 }
             }
@@ -4200,8 +4200,8 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.WorkerResource newResource = (Server.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
-                    Server.Core.Model.Resources.ResourceIdentity caseParticipantidentity = proxy.AddCaseParticipant(sessionId, newResource);
+                    DalsaTix.Core.Model.Resources.WorkerResource newResource = (DalsaTix.Core.Model.Resources.WorkerResource)resource.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Resources.ResourceIdentity caseParticipantidentity = proxy.AddCaseParticipant(sessionId, newResource);
                     identity.ConvertFromCoreModel(caseParticipantidentity);
                 }
             }
@@ -4229,7 +4229,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.WorkerResource newResource = new Server.Core.Model.Resources.WorkerResource();
+                    DalsaTix.Core.Model.Resources.WorkerResource newResource = new DalsaTix.Core.Model.Resources.WorkerResource();
                     newResource = resource.ConvertToCoreModel();
 
                     // When the converted resource has neither an id nor a name for its working
@@ -4242,7 +4242,7 @@ namespace Agility.Sdk.Services
                     }
 
                     bool areResourceMembershipsImported = true;
-                    Server.Core.Model.Resources.ResourceIdentity workerResource = proxy.AddWorkerResource(sessionId, newResource, null, areResourceMembershipsImported);
+                    DalsaTix.Core.Model.Resources.ResourceIdentity workerResource = proxy.AddWorkerResource(sessionId, newResource, null, areResourceMembershipsImported);
                     identity.ConvertFromCoreModel(workerResource);
                 }
             }
@@ -4265,14 +4265,14 @@ namespace Agility.Sdk.Services
         public ResourceIdentity AddWorkerResource4(string sessionId, WorkerResource2 resource, ResourceIdentityCollection addToGroups)
         {
             ResourceIdentity identity = new ResourceIdentity();
-            Server.Core.Model.Resources.ResourceIdentityCollection addToGroupsCore = null;
+            DalsaTix.Core.Model.Resources.ResourceIdentityCollection addToGroupsCore = null;
             try
             {
                 Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("resource", resource);
                 using (CoreServiceChannelFactory<CoreApi> proxyClient = CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
                     CoreApi proxy = proxyClient.CreateChannel();
-                    Server.Core.Model.Resources.WorkerResource newResource = new Server.Core.Model.Resources.WorkerResource();
+                    DalsaTix.Core.Model.Resources.WorkerResource newResource = new DalsaTix.Core.Model.Resources.WorkerResource();
                     newResource = resource.ConvertToCoreModel();
                     // This is the same working-category default as in AddWorkerResource3. It is
                     // applied before the group list is converted, so both reach the core call
@@ -4287,12 +4287,12 @@ namespace Agility.Sdk.Services
                     // collection is passed as an empty list.
                     if (addToGroups != null)
                     {
-                        addToGroupsCore = new Server.Core.Model.Resources.ResourceIdentityCollection();
+                        addToGroupsCore = new DalsaTix.Core.Model.Resources.ResourceIdentityCollection();
                         addToGroups.ConvertCollectionToCoreModel(addToGroupsCore);
                     }
 
                     bool areResourceMembershipsImported = true;
-                    Server.Core.Model.Resources.ResourceIdentity workerResource = proxy.AddWorkerResource(sessionId, newResource, addToGroupsCore, areResourceMembershipsImported);
+                    DalsaTix.Core.Model.Resources.ResourceIdentity workerResource = proxy.AddWorkerResource(sessionId, newResource, addToGroupsCore, areResourceMembershipsImported);
                     identity.ConvertFromCoreModel(workerResource);
                 }
             }

@@ -59,7 +59,6 @@ namespace Agility.Sdk.Services
     /// <summary>
     /// Defines the <see cref="ServerService" />
     /// </summary>
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506: Avoid excessive class coupling", Scope = "class", Justification = "No need to avoid excessive class coupling")]
     public partial class ServerService : DefaultSdkServiceBehavior, IServerService
     {
@@ -115,7 +114,7 @@ namespace Agility.Sdk.Services
                     var serverService = factory.CreateChannel();
                     // The core call takes its own identity type, so the SDK identities are copied
                     // into a new core collection first.
-                    var lookupIdentities = new Server.Core.Model.Lookups.LookupIdentityCollection();
+                    var lookupIdentities = new DalsaTix.Core.Model.Lookups.LookupIdentityCollection();
                     lookupIdentityCollection.ConvertCollectionToCoreModel(lookupIdentities);
 
                     var coreLookups = serverService.GetLookupsForLookupIdentityCollection(lookupIdentities);
@@ -150,7 +149,7 @@ namespace Agility.Sdk.Services
                 using (var factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = factory.CreateChannel();
-                    var coreAuditType = new Server.Core.Model.Audit.AuditTypeCollection();
+                    var coreAuditType = new DalsaTix.Core.Model.Audit.AuditTypeCollection();
 
                     // A null or empty auditTypes list still sends an empty core collection, never
                     // null. The core server always gets a collection to filter on.
@@ -256,7 +255,7 @@ namespace Agility.Sdk.Services
                 using (var factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = factory.CreateChannel();
-                    var vrsProfileIdCollection = new Server.Core.Model.Capture.Scanning.ScanVrsProfileIdentityCollection();
+                    var vrsProfileIdCollection = new DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfileIdentityCollection();
 
                     // A null identity list is replaced with an empty one so that
                     // ConvertCollectionToCoreModel has something to run on. The core server then
@@ -407,7 +406,7 @@ namespace Agility.Sdk.Services
             {
                 // Stays null when no category is supplied, and the core server is then called with
                 // a null category.
-                Server.Core.Model.Categories.CategoryIdentity coreCategoryIdentity = null;
+                DalsaTix.Core.Model.Categories.CategoryIdentity coreCategoryIdentity = null;
                 using (var factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = factory.CreateChannel();
@@ -560,7 +559,7 @@ namespace Agility.Sdk.Services
                 {
                     var serverService = factory.CreateChannel();
 
-                    var coreRules = new Server.Core.Model.Rules.RuleCollection();
+                    var coreRules = new DalsaTix.Core.Model.Rules.RuleCollection();
 
                     rules.ConvertCollectionToCoreModel(coreRules);
 
@@ -780,7 +779,7 @@ namespace Agility.Sdk.Services
 
                     // Unlike GetRecentItems, a missing filter stays null and is passed to the core
                     // server as null.
-                    Server.Core.Model.Server.MachineServiceFilter filter = null;
+                    DalsaTix.Core.Model.Server.MachineServiceFilter filter = null;
                     if (machineServiceFilter != null)
                     {
                         filter = machineServiceFilter.ConvertToCoreModel();
@@ -818,7 +817,7 @@ namespace Agility.Sdk.Services
 
                     // The strings are copied one by one into the core StringCollection, keeping
                     // their order, so the outputs can match the inputs by position.
-                    var coreCollection = new Server.Core.Model.StringCollection();
+                    var coreCollection = new DalsaTix.Core.Model.StringCollection();
                     // unencrypted data from Sdk to core model
                     foreach (var stringObject in unencryptedData)
                     {

@@ -376,7 +376,7 @@ namespace Agility.Sdk.Services
                     var serverLookupService = factory.CreateChannel();
                     // The filter stays null when the caller passes none, and the core service
                     // receives null; what that means for the search is up to the core service.
-                    Server.Core.Model.Lookups.LookupFilter serverLookupFilter = null;
+                    DalsaTix.Core.Model.Lookups.LookupFilter serverLookupFilter = null;
 
                     if (lookupFilter != null)
                     {
@@ -391,7 +391,7 @@ namespace Agility.Sdk.Services
                     {
                         // Each core lookup is cut down to a summary with identity, description and
                         // last-modified details; any other lookup data is not copied.
-                        foreach (Server.Core.Model.Lookups.Lookup serverLookup in serverLookupCollection)
+                        foreach (DalsaTix.Core.Model.Lookups.Lookup serverLookup in serverLookupCollection)
                         {
                             var sdkLookupSummary = new LookupSummary();
                             // Identity and LastModifiedUser are created before conversion because
@@ -526,7 +526,7 @@ namespace Agility.Sdk.Services
                     // than null.
                     if (serverCurrencyCodeCollection != null)
                     {
-                        foreach (Server.Core.Model.CurrencyCodes.CurrencyCode serverCurrencyCode in serverCurrencyCodeCollection)
+                        foreach (DalsaTix.Core.Model.CurrencyCodes.CurrencyCode serverCurrencyCode in serverCurrencyCodeCollection)
                         {
                             var sdkCurrencyCode = new Model.CurrencyCodes.CurrencyCode();
                             sdkCurrencyCode.ConvertFromCoreModel(serverCurrencyCode);
@@ -667,7 +667,7 @@ namespace Agility.Sdk.Services
                     var service = factory.CreateChannel();
                     // The core delete takes a NoteType object, so one is built carrying only the
                     // Id; no other field is set.
-                    var serverNoteType = new Server.Core.Model.Server.NoteType();
+                    var serverNoteType = new DalsaTix.Core.Model.Server.NoteType();
                     serverNoteType.Id = noteTypeId;
 
                     service.DeleteNoteType(sessionId, serverNoteType);
@@ -722,7 +722,7 @@ namespace Agility.Sdk.Services
                 {
                     var service = factory.CreateChannel();
 
-                    Server.Core.Model.Entities.SPPEntityDefinition serverEntityDefinition;
+                    DalsaTix.Core.Model.Entities.SPPEntityDefinition serverEntityDefinition;
                                         serverEntityDefinition = service.GetResourceEntityDefinition(sessionId);
 
                     // If the core service returns null, the caller gets the empty EntityDefinition

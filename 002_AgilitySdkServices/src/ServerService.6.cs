@@ -21,11 +21,9 @@ namespace Agility.Sdk.Services
     /// <summary>
     /// Represents a server service that implements the IServerService interface.
     /// </summary>
-    [AspNetCompatibilityRequirements(
-        RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506: Avoid excessive class coupling",
         Scope = "class", Justification = "No need to avoid excessive class coupling")]
-    public class ServerService : DefaultSdkServiceBehavior, SdkServices.IServerService
+    public partial class ServerService : DefaultSdkServiceBehavior, SdkServices.IServerService
     {
         /// <summary>
         /// Gets the available scripting languages.
@@ -55,7 +53,7 @@ namespace Agility.Sdk.Services
                     var scriptingLanguage = new CoreServerModel.ScriptLanguage();
                     scriptingLanguage.ScriptEngineName = scriptingEngineName;
 
-                    Server.Core.Model.Scripting.ScriptingLanguageCollection collection = transaction.GetNormalScriptLanguages(sessionId, scriptingLanguage);
+                    DalsaTix.Core.Model.Scripting.ScriptingLanguageCollection collection = transaction.GetNormalScriptLanguages(sessionId, scriptingLanguage);
                     if (collection != null)
                     {
                         returnCollection.ConvertFromCoreModel(collection);
@@ -365,7 +363,7 @@ namespace Agility.Sdk.Services
                     var identity = workAllocationRuleIdentity.ConvertToCoreModel();
 
                     // The converted core identity is what the core service uses for the lookup.
-                    Server.Core.Model.WorkAllocation.WorkAllocationRuleEntity coreEntity = transaction.GetWorkAllocationRule(sessionId, identity);
+                    DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleEntity coreEntity = transaction.GetWorkAllocationRule(sessionId, identity);
 
                     if (coreEntity != null)
                     {
@@ -642,7 +640,7 @@ namespace Agility.Sdk.Services
 
                     // The license key is not validated here; null or empty keys are passed
                     // straight to the core service.
-                    Server.Core.Model.Licensing.ProductLicenseSettings coreResult = transaction.GetProductLicenseSettings(sessionId, licenseKey, coreOptions);
+                    DalsaTix.Core.Model.Licensing.ProductLicenseSettings coreResult = transaction.GetProductLicenseSettings(sessionId, licenseKey, coreOptions);
                     if (coreResult != null)
                     {
                         returnEntity.ConvertFromCoreModel(coreResult);
@@ -672,7 +670,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     //Call the core services method
-                    Server.Core.Model.Licensing.ProductLicenseSettings coreResult = factory.CreateChannel().GetProductLicense(sessionId);
+                    DalsaTix.Core.Model.Licensing.ProductLicenseSettings coreResult = factory.CreateChannel().GetProductLicense(sessionId);
                     if (coreResult != null)
                     {
                         returnEntity.ConvertFromCoreModel(coreResult);
@@ -702,7 +700,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     //Call the core services method
-                    Server.Core.Model.Licensing.ProductLicenseSettings coreResult = factory.CreateChannel().GetProductLicense2();
+                    DalsaTix.Core.Model.Licensing.ProductLicenseSettings coreResult = factory.CreateChannel().GetProductLicense2();
                     if (coreResult != null)
                     {
                         returnEntity.ConvertFromCoreModel(coreResult);
@@ -836,7 +834,7 @@ namespace Agility.Sdk.Services
 
                     // The core reply may be null; the check below then leaves the empty collection
                     // created above.
-                    Server.Core.Model.Licensing.LicenseServers coreLicenseServers = transaction.GetProductLicenseServers(sessionId);
+                    DalsaTix.Core.Model.Licensing.LicenseServers coreLicenseServers = transaction.GetProductLicenseServers(sessionId);
 
                     if (coreLicenseServers != null)
                     {
@@ -867,7 +865,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     //Call the core services method
-                    Server.Core.Model.Licensing.LicenseServers coreLicenseServers = factory.CreateChannel().GetProductLicenseServers2();
+                    DalsaTix.Core.Model.Licensing.LicenseServers coreLicenseServers = factory.CreateChannel().GetProductLicenseServers2();
                     if (coreLicenseServers != null)
                     {
                         licenseServers.ConvertFromCoreModel(coreLicenseServers);

@@ -247,7 +247,7 @@ namespace Agility.Sdk.Services
                 using (CoreServiceChannelFactory<IServerService> channelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     IServerService proxy = channelFactory.CreateChannel();
-                    Server.Core.Model.Server.LoopInput coreLoopInput = new DalsaTix.Core.Model.Server.LoopInput();
+                    DalsaTix.Core.Model.Server.LoopInput coreLoopInput = new DalsaTix.Core.Model.Server.LoopInput();
                     coreLoopInput = loopInput.ConvertToCoreModel();
 
                     DalsaTix.Core.Model.Server.LoopOutput loopOutput = proxy.ExecuteLoop2(sessionId, coreLoopInput);

@@ -34,7 +34,7 @@ namespace Agility.Sdk.Services
 
                     if (ApplicationSettings.IntegrationServerMode)
                     {
-                        var connections = coreResult.FindAll(item => item.Settings.ConnectorType == Server.Core.Model.Enumerations.ImportMessageConnectorType.Email);
+                        var connections = coreResult.FindAll(item => item.Settings.ConnectorType == DalsaTix.Core.Model.Enumerations.ImportMessageConnectorType.Email);
                         result.ConvertFromCoreModel(connections);
                     }
                     else
@@ -265,7 +265,7 @@ namespace Agility.Sdk.Services
 
                 using var proxyChannelFactory = CreateCoreServerServiceChannelFactory();
                 var service = proxyChannelFactory.CreateChannel();
-                var collection = new Server.Core.Model.WorkAllocation.WorkAllocationRuleIdentityCollection();
+                var collection = new DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleIdentityCollection();
                 workAllocationRuleIdentityCollection.ConvertCollectionToCoreModel(collection);
                 var coreResult = service.ExportWorkAllocationRules(sessionId, collection);
 
@@ -297,7 +297,7 @@ namespace Agility.Sdk.Services
 
                 using var proxyChannelFactory = CreateCoreServerServiceChannelFactory();
                 var service = proxyChannelFactory.CreateChannel();
-                var collection = new Server.Core.Model.Server.LocalisationIdentityCollection();
+                var collection = new DalsaTix.Core.Model.Server.LocalisationIdentityCollection();
                 localisationIdentityCollection.ConvertCollectionToCoreModel(collection);
                 var coreResult = service.ExportLocalisationStrings(sessionId, collection);
 
@@ -331,8 +331,8 @@ namespace Agility.Sdk.Services
                 using var proxyChannelFactory = CreateCoreServerServiceChannelFactory();
                 var service = proxyChannelFactory.CreateChannel();
 
-                Server.Core.Model.Package.PackageImportOptions packageImportOption = importOptions.ConvertToCoreModel();
-                var coreResult = service.ImportPackage3(sessionId, packageData, packageImportOption, (Server.Core.Model.Enumerations.PackageImportType)packageImportType);
+                DalsaTix.Core.Model.Package.PackageImportOptions packageImportOption = importOptions.ConvertToCoreModel();
+                var coreResult = service.ImportPackage3(sessionId, packageData, packageImportOption, (DalsaTix.Core.Model.Enumerations.PackageImportType)packageImportType);
                 result.ConvertFromCoreModel(coreResult);
             }
             catch (Exception e)
@@ -355,7 +355,7 @@ namespace Agility.Sdk.Services
                 using var proxyChannelFactory = CreateCoreServerServiceChannelFactory();
                 var service = proxyChannelFactory.CreateChannel();
 
-                var coreResult = service.GetImportPackageData(sessionId, packageData, (Server.Core.Model.Enumerations.PackageImportType)packageImportType);
+                var coreResult = service.GetImportPackageData(sessionId, packageData, (DalsaTix.Core.Model.Enumerations.PackageImportType)packageImportType);
                 result.ConvertFromCoreModel(coreResult);
             }
             catch (Exception e)
@@ -504,7 +504,7 @@ namespace Agility.Sdk.Services
 
                 using var proxyChannelFactory = CreateCoreServerServiceChannelFactory();
                 var serverService = proxyChannelFactory.CreateChannel();
-                Server.Core.Model.Capture.PageRenditionCollection pageRenditionData = new Server.Core.Model.Capture.PageRenditionCollection();
+                DalsaTix.Core.Model.Capture.PageRenditionCollection pageRenditionData = new DalsaTix.Core.Model.Capture.PageRenditionCollection();
                 pageRenditions.ConvertCollectionToCoreModel(pageRenditionData);
                 serverService.SavePageRenditions(sessionId, pageRenditionData);
             }
@@ -523,7 +523,7 @@ namespace Agility.Sdk.Services
 
                 using var proxyChannelFactory = CreateCoreServerServiceChannelFactory();
                 var serverService = proxyChannelFactory.CreateChannel();
-                Server.Core.Model.Capture.ReportingTagCollection reportingTagData = new Server.Core.Model.Capture.ReportingTagCollection();
+                DalsaTix.Core.Model.Capture.ReportingTagCollection reportingTagData = new DalsaTix.Core.Model.Capture.ReportingTagCollection();
                 reportingTags.ConvertCollectionToCoreModel(reportingTagData);
                 serverService.SaveReportingTags(sessionId, reportingTagData);
             }

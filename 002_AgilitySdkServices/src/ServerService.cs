@@ -27,7 +27,7 @@ namespace Agility.Sdk.Services
         "CA1506: Avoid excessive class coupling",
         Scope = "class",
         Justification = "No need to avoid excessive class coupling")]
-    public class ServerService : DefaultSdkServiceBehavior, IServerService
+    public partial class ServerService : DefaultSdkServiceBehavior, IServerService
     {
         /// <summary>
         /// Retrieve all server settings using sessionId provided.

@@ -45,7 +45,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreSigningService coreProxy = channelFactory.CreateChannel();
 
-                    Server.Core.Model.Integration.Garrotix.SignDocTemplateIdentityCollection coreCollection = coreProxy.GetSignDocTemplates(sessionId, signDocSite.ConvertToCoreModel());
+                    DalsaTix.Core.Model.Integration.Garrotix.SignDocTemplateIdentityCollection coreCollection = coreProxy.GetSignDocTemplates(sessionId, signDocSite.ConvertToCoreModel());
                     templates.ConvertFromCoreModel(coreCollection);
                 }
             }
@@ -82,7 +82,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreSigningService coreProxy = channelFactory.CreateChannel();
 
-                    Server.Core.Model.Integration.Garrotix.SignDocTemplateSettings coreTemplateSettings = coreProxy.GetSignDocTemplate(sessionId, signDocSite.ConvertToCoreModel(), templateIdentity.ConvertToCoreModel());
+                    DalsaTix.Core.Model.Integration.Garrotix.SignDocTemplateSettings coreTemplateSettings = coreProxy.GetSignDocTemplate(sessionId, signDocSite.ConvertToCoreModel(), templateIdentity.ConvertToCoreModel());
                     templateSettings.ConvertFromCoreModel(coreTemplateSettings);
                 }
             }
@@ -114,7 +114,7 @@ namespace Agility.Sdk.Services
 
                     // This is the same core call as GetSignDocTemplate, with the same converted
                     // site and template identity.
-                    Server.Core.Model.Integration.Garrotix.SignDocTemplateSettings coreTemplateSettings = coreProxy.GetSignDocTemplate(sessionId, signDocSite.ConvertToCoreModel(), templateIdentity.ConvertToCoreModel());
+                    DalsaTix.Core.Model.Integration.Garrotix.SignDocTemplateSettings coreTemplateSettings = coreProxy.GetSignDocTemplate(sessionId, signDocSite.ConvertToCoreModel(), templateIdentity.ConvertToCoreModel());
                     templateSettings.ConvertFromCoreModel(coreTemplateSettings);
                 }
             }
@@ -159,7 +159,7 @@ namespace Agility.Sdk.Services
 
                     // A null site is sent to the core as null rather than converted. The core is
                     // then expected to resolve the template by name alone.
-                    Server.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings coreTemplateSettings = coreProxy.GetGeneratedDocumentTemplate(sessionId, (null == signDocSite) ? null : signDocSite.ConvertToCoreModel(), documentTemplateName);
+                    DalsaTix.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings coreTemplateSettings = coreProxy.GetGeneratedDocumentTemplate(sessionId, (null == signDocSite) ? null : signDocSite.ConvertToCoreModel(), documentTemplateName);
                     templateSettings.ConvertFromCoreModel(coreTemplateSettings);
                 }
             }
@@ -195,7 +195,7 @@ namespace Agility.Sdk.Services
 
                     // This makes the same core call as GetGeneratedDocumentTemplate. Only the SDK
                     // type the result is converted into differs.
-                    Server.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings coreTemplateSettings = coreProxy.GetGeneratedDocumentTemplate(sessionId, (null == signDocSite) ? null : signDocSite.ConvertToCoreModel(), documentTemplateName);
+                    DalsaTix.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings coreTemplateSettings = coreProxy.GetGeneratedDocumentTemplate(sessionId, (null == signDocSite) ? null : signDocSite.ConvertToCoreModel(), documentTemplateName);
                     templateSettings.ConvertFromCoreModel(coreTemplateSettings);
                 }
             }

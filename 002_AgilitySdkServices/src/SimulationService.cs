@@ -21,7 +21,7 @@ namespace Agility.Sdk.Services
 	/// </summary>
 	[AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SilverlightFaultBehavior]
-    public class SimulationService : Server.Common.CustomAttributes.DefaultSdkServiceBehavior, ISimulationService
+    public class SimulationService : DalsaTix.Common.CustomAttributes.DefaultSdkServiceBehavior, ISimulationService
     {
         /// <summary>
         /// Returns the simulation for the given identity. The result is created before the call, so
@@ -31,7 +31,7 @@ namespace Agility.Sdk.Services
         public Sdk.Model.Simulation.Simulation GetSimulation(string sessionId, Sdk.Model.Simulation.SimulationIdentity simulationIdentity)
         {
             Sdk.Model.Simulation.Simulation modelSimulation = new Sdk.Model.Simulation.Simulation();
-            Server.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = null;
+            DalsaTix.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = null;
 
             try
             {
@@ -43,15 +43,15 @@ namespace Agility.Sdk.Services
 
                 // A new channel factory is created for each call and disposed when the using block
                 // ends, so no channel outlives the request.
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
 
                     // The identity is converted only after validation, because converting a null
                     // identity would fail before any argument check could report it.
                     serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Simulation.Simulation serverSimulation = simulationService.GetSimulation(sessionId, serverSimulationIdentity);
+                    DalsaTix.Core.Model.Simulation.Simulation serverSimulation = simulationService.GetSimulation(sessionId, serverSimulationIdentity);
                     // The conversion is skipped on a null result, which leaves the empty model
                     // object to be returned.
                     if (serverSimulation != null)
@@ -77,22 +77,22 @@ namespace Agility.Sdk.Services
         public Sdk.Model.Resources.ResourceIdentity IsLocked(string sessionId, Sdk.Model.Simulation.SimulationIdentity simulationIdentity)
         {
             Sdk.Model.Resources.ResourceIdentity modelResourceIdentity = new Sdk.Model.Resources.ResourceIdentity();
-            Server.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = null;
+            DalsaTix.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = null;
 
             try
             {
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("sessionId", sessionId);
                 Common.Validation.ArgumentValidator.ValidateForNotNull("simulationIdentity", simulationIdentity);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
 
                     serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
 
                     // A null result from the core service is not an error here; it only leaves the
                     // returned identity empty.
-                    Server.Core.Model.Resources.ResourceIdentity serverResourceIdentity = simulationService.IsLocked(sessionId, serverSimulationIdentity);
+                    DalsaTix.Core.Model.Resources.ResourceIdentity serverResourceIdentity = simulationService.IsLocked(sessionId, serverSimulationIdentity);
                     if (serverResourceIdentity != null)
                         modelResourceIdentity.ConvertFromCoreModel(serverResourceIdentity);
                 }
@@ -118,10 +118,10 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("sessionId", sessionId);
                 Common.Validation.ArgumentValidator.ValidateForNotNull("simulationIdentity", simulationIdentity);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
-                    Server.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
                     simulationService.LockSimulation(sessionId, serverSimulationIdentity);
                 }
             }
@@ -144,10 +144,10 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("sessionId", sessionId);
                 Common.Validation.ArgumentValidator.ValidateForNotNull("simulationIdentity", simulationIdentity);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
-                    Server.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
                     simulationService.UnlockSimulation(sessionId, serverSimulationIdentity);
                 }
             }
@@ -164,20 +164,20 @@ namespace Agility.Sdk.Services
         public Sdk.Model.Simulation.Results.SimulationResults GetSimulationResults(string sessionId, Sdk.Model.Simulation.SimulationIdentity simulationIdentity)
         {
             Sdk.Model.Simulation.Results.SimulationResults modelSimulationResults = new Sdk.Model.Simulation.Results.SimulationResults();
-            Server.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = null;
+            DalsaTix.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = null;
 
             try
             {
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("sessionId", sessionId);
                 Common.Validation.ArgumentValidator.ValidateForNotNull("simulationIdentity", simulationIdentity);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
 
                     serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Simulation.Results.SimulationResults serverResults = simulationService.GetSimulationResults(sessionId, serverSimulationIdentity);
+                    DalsaTix.Core.Model.Simulation.Results.SimulationResults serverResults = simulationService.GetSimulationResults(sessionId, serverSimulationIdentity);
                     if (serverResults != null)
                         modelSimulationResults.ConvertFromCoreModel(serverResults);
                 }
@@ -201,10 +201,10 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("sessionId", sessionId);
                 Common.Validation.ArgumentValidator.ValidateForNotNull("simulationIdentity", simulationIdentity);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
-                    Server.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
                     simulationService.CheckSimulationResultsExist(sessionId, serverSimulationIdentity);
                 }
             }
@@ -221,10 +221,10 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("sessionId", sessionId);
                 Common.Validation.ArgumentValidator.ValidateForNotNull("simulationIdentity", simulationIdentity);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
-                    Server.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
                     simulationService.DeleteSimulation(sessionId, serverSimulationIdentity);
                 }
             }
@@ -245,10 +245,10 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("sessionId", sessionId);
                 Common.Validation.ArgumentValidator.ValidateForNotNull("simulation", simulation);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
-                    Server.Core.Model.Simulation.Simulation serverSimulation = simulation.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Simulation.Simulation serverSimulation = simulation.ConvertToCoreModel();
                     simulationService.SaveSimulation(sessionId, serverSimulation);
                 }
             }
@@ -264,7 +264,7 @@ namespace Agility.Sdk.Services
         /// </summary>
         public Sdk.Model.Simulation.SimulationSummaryCollection GetRecentSimulations(string sessionId, string userId)
         {
-            Server.Core.Model.Simulation.SimSummaryCollection coreSimSummaryCollection = null;
+            DalsaTix.Core.Model.Simulation.SimSummaryCollection coreSimSummaryCollection = null;
             Sdk.Model.Simulation.SimulationSummaryCollection modelSimulationSummaryCollection = null;
 
             try
@@ -275,9 +275,9 @@ namespace Agility.Sdk.Services
                 // Create collection
                 modelSimulationSummaryCollection = new Sdk.Model.Simulation.SimulationSummaryCollection();
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
                     coreSimSummaryCollection = simulationService.GetRecentSimulations(sessionId, userId);
                 }
 
@@ -299,8 +299,8 @@ namespace Agility.Sdk.Services
         /// </summary>
         public Sdk.Model.Simulation.SimulationProcessWorkloadCollection GetHistoricalWorkloads(string sessionId, Sdk.Model.Simulation.SimulationTimeframe simulationTimeframe, Sdk.Model.Processes.ProcessIdentity process, DateTime workloadStartTime, DateTime workloadEndTime, short workloadPercent)
         {
-            Server.Core.Model.Simulation.SimTimeframe coreSimTimeframe = null;
-            Server.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
+            DalsaTix.Core.Model.Simulation.SimTimeframe coreSimTimeframe = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity coreProcessIdentity = null;
 
             // The collection is created before the try block, so a null core result yields an
             // empty collection.
@@ -312,14 +312,14 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateForNotNull("simulationTimeframe", simulationTimeframe);
                 Common.Validation.ArgumentValidator.ValidateForNotNull("process", process);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
 
                     coreSimTimeframe = simulationTimeframe.ConvertToCoreModel();
                     coreProcessIdentity = process.ConvertToCoreModel();
 
-                    Server.Core.Model.Simulation.SimProcessMapWorkloadCollection coreWorkloadCollection = simulationService.GetHistoricalWorkloads(sessionId, coreSimTimeframe, coreProcessIdentity, workloadStartTime, workloadEndTime, workloadPercent);
+                    DalsaTix.Core.Model.Simulation.SimProcessMapWorkloadCollection coreWorkloadCollection = simulationService.GetHistoricalWorkloads(sessionId, coreSimTimeframe, coreProcessIdentity, workloadStartTime, workloadEndTime, workloadPercent);
                     if (coreWorkloadCollection != null)
                         modelWorkloadCollection.ConvertFromCoreModel(coreWorkloadCollection);
                 }
@@ -335,15 +335,15 @@ namespace Agility.Sdk.Services
         public Sdk.Model.Simulation.SimulationIdentityCollection GetSimulations(string sessionId, Sdk.Model.Simulation.SimulationFilter simulationFilter)
         {
             Sdk.Model.Simulation.SimulationIdentityCollection modelSimulationIdentityCollection = new Sdk.Model.Simulation.SimulationIdentityCollection();
-            Server.Core.Model.Simulation.SimulationFilter serverSimulationFilter = null;
+            DalsaTix.Core.Model.Simulation.SimulationFilter serverSimulationFilter = null;
 
             try
             {
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("sessionId", sessionId);
                 // The incoming object may be null.  In that case an empty filter is used.
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
                     
                     // Unlike the other methods, this one accepts a null argument and replaces it
                     // with a default filter before converting it.
@@ -352,9 +352,9 @@ namespace Agility.Sdk.Services
 
                     // The conversion result is cast to the core filter type; if the conversion
                     // returns another type, the cast throws and the handler turns it into a fault.
-                    serverSimulationFilter = (Server.Core.Model.Simulation.SimulationFilter)simulationFilter.ConvertToCoreModel();
+                    serverSimulationFilter = (DalsaTix.Core.Model.Simulation.SimulationFilter)simulationFilter.ConvertToCoreModel();
 
-                    Server.Core.Model.Simulation.SimulationIdentityCollection serverSimulationIdentityCollection = simulationService.GetSimulations(sessionId, serverSimulationFilter);
+                    DalsaTix.Core.Model.Simulation.SimulationIdentityCollection serverSimulationIdentityCollection = simulationService.GetSimulations(sessionId, serverSimulationFilter);
                     if (serverSimulationIdentityCollection != null)
                         modelSimulationIdentityCollection.ConvertFromCoreModel(serverSimulationIdentityCollection);
                 }
@@ -378,10 +378,10 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("sessionId", sessionId);
                 Common.Validation.ArgumentValidator.ValidateForNotNull("simulationIdentity", simulationIdentity);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
-                    Server.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Simulation.SimulationIdentity serverSimulationIdentity = simulationIdentity.ConvertToCoreModel();
                     simulationService.RunSimulation(sessionId, serverSimulationIdentity, deleteLiveDataAfterRun);
                 }
             }
@@ -398,19 +398,19 @@ namespace Agility.Sdk.Services
         public Sdk.Model.Simulation.SimulationDynamicDataCollection GetSimulationDynamicDataForAssociatedProcesses(string sessionId, Sdk.Model.Processes.ProcessIdentity processIdentity)
         {
             Sdk.Model.Simulation.SimulationDynamicDataCollection modelSimDynamicDataCollection = new Sdk.Model.Simulation.SimulationDynamicDataCollection();
-            Server.Core.Model.Processes.ProcessIdentity serverProcessIdentity = null;
+            DalsaTix.Core.Model.Processes.ProcessIdentity serverProcessIdentity = null;
 
             try
             {
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("sessionId", sessionId);
                 Common.Validation.ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = Server.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ISimulationService> proxyFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreSimulationServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ISimulationService simulationService = proxyFactory.CreateChannel();
                     serverProcessIdentity = processIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Simulation.SimulationDynamicDataCollection coreDynamicDataCollection = simulationService.GetSimulationDynamicDataForAssociatedProcesses(sessionId, serverProcessIdentity);
+                    DalsaTix.Core.Model.Simulation.SimulationDynamicDataCollection coreDynamicDataCollection = simulationService.GetSimulationDynamicDataForAssociatedProcesses(sessionId, serverProcessIdentity);
                     if (coreDynamicDataCollection != null)
                         modelSimDynamicDataCollection.ConvertFromCoreModel(coreDynamicDataCollection);
                 }

@@ -47,8 +47,8 @@ namespace Agility.Sdk.Services
         {
           // The instances created here are replaced at once by the conversion results; only the
           // converted objects reach the core service.
-          CoreModel.SourceControlItem sourceControlItem = new Server.Core.Model.SourceControl.SourceControlItem();
-          CoreModel.AddPackageOptions addPackageOption = new Server.Core.Model.SourceControl.AddPackageOptions();
+          CoreModel.SourceControlItem sourceControlItem = new DalsaTix.Core.Model.SourceControl.SourceControlItem();
+          CoreModel.AddPackageOptions addPackageOption = new DalsaTix.Core.Model.SourceControl.AddPackageOptions();
           sourceControlItem = item.ConvertToCoreModel();
           addPackageOption = addPackageOptions.ConvertToCoreModel();
           channelFactory.CreateChannel().AddPackage(sessionId, sourceControlItem, addPackageOption);
@@ -109,7 +109,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("item", item);
         using (AgiServerModelFactories.CoreServiceChannelFactory<CoreServiceInterfaces.ISourceControlService> channelFactory = CoreServicesCommunicator.CreateCoreSourceControlServiceChannelFactory())
         {
-          CoreModel.SourceControlItem sourceControlItem = new Server.Core.Model.SourceControl.SourceControlItem();
+          CoreModel.SourceControlItem sourceControlItem = new DalsaTix.Core.Model.SourceControl.SourceControlItem();
           // Only the converted item is sent; the placeholder created above is discarded.
           sourceControlItem = item.ConvertToCoreModel();
           channelFactory.CreateChannel().CheckoutItem(sessionId, sourceControlItem, checkoutAssociatedItems);
@@ -137,7 +137,7 @@ namespace Agility.Sdk.Services
           // The channel is taken first and reused for the single call below; it lives only as long
           // as the factory in this using block.
           CoreServiceInterfaces.ISourceControlService service = channelFactory.CreateChannel();
-          CoreModel.SourceControlItem sourceControlItem = new Server.Core.Model.SourceControl.SourceControlItem();
+          CoreModel.SourceControlItem sourceControlItem = new DalsaTix.Core.Model.SourceControl.SourceControlItem();
           sourceControlItem = item.ConvertToCoreModel();
           service.GetLatestItem(sessionId, sourceControlItem);
         }
@@ -163,7 +163,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("item", item);
         using (AgiServerModelFactories.CoreServiceChannelFactory<CoreServiceInterfaces.ISourceControlService> channelFactory = CoreServicesCommunicator.CreateCoreSourceControlServiceChannelFactory())
         {
-          CoreModel.SourceControlItem sourceControlItem = new Server.Core.Model.SourceControl.SourceControlItem();
+          CoreModel.SourceControlItem sourceControlItem = new DalsaTix.Core.Model.SourceControl.SourceControlItem();
           sourceControlItem = item.ConvertToCoreModel();
           channelFactory.CreateChannel().UndoCheckoutItem(sessionId, sourceControlItem, force);
         }
@@ -190,9 +190,9 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("checkinOptions", checkinOptions);
         using (AgiServerModelFactories.CoreServiceChannelFactory<CoreServiceInterfaces.ISourceControlService> channelFactory = CoreServicesCommunicator.CreateCoreSourceControlServiceChannelFactory())
         {
-          CoreModel.SourceControlItem sourceControlItem = new Server.Core.Model.SourceControl.SourceControlItem();
+          CoreModel.SourceControlItem sourceControlItem = new DalsaTix.Core.Model.SourceControl.SourceControlItem();
           sourceControlItem = item.ConvertToCoreModel();
-          CoreModel.CheckinOptions checkinOption = new Server.Core.Model.SourceControl.CheckinOptions();
+          CoreModel.CheckinOptions checkinOption = new DalsaTix.Core.Model.SourceControl.CheckinOptions();
           // The converted options replace the placeholder; the core sees only what
           // ConvertToCoreModel produces.
           checkinOption = checkinOptions.ConvertToCoreModel();
@@ -222,7 +222,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("sourceControlItemFilter", sourceControlItemFilter);
         using (AgiServerModelFactories.CoreServiceChannelFactory<CoreServiceInterfaces.ISourceControlService> channelFactory = CoreServicesCommunicator.CreateCoreSourceControlServiceChannelFactory())
         {
-          CoreModel.SourceControlItemFilter sourceControlitemFilter = new Server.Core.Model.SourceControl.SourceControlItemFilter();
+          CoreModel.SourceControlItemFilter sourceControlitemFilter = new DalsaTix.Core.Model.SourceControl.SourceControlItemFilter();
           sourceControlitemFilter = sourceControlItemFilter.ConvertToCoreModel();
           CoreModel.SourceControlItemSummaryCollection sourceControlItemSummaryCollection = channelFactory.CreateChannel().SearchItems(sessionId, sourceControlitemFilter);
           // A null core result leaves the collection empty rather than failing the conversion.
@@ -260,11 +260,11 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("options", options);
         using (AgiServerModelFactories.CoreServiceChannelFactory<CoreServiceInterfaces.ISourceControlService> channelFactory = CoreServicesCommunicator.CreateCoreSourceControlServiceChannelFactory())
         {
-          CoreModel.SourceControlItemCollection resultSourceControlItemCollection = new Server.Core.Model.SourceControl.SourceControlItemCollection();
+          CoreModel.SourceControlItemCollection resultSourceControlItemCollection = new DalsaTix.Core.Model.SourceControl.SourceControlItemCollection();
           // The items are written into the supplied core collection rather than returned, so that
           // collection must exist before this call.
           items.ConvertCollectionToCoreModel(resultSourceControlItemCollection);
-          CoreModel.SourceControlActionOptions actionOptions = new Server.Core.Model.SourceControl.SourceControlActionOptions();
+          CoreModel.SourceControlActionOptions actionOptions = new DalsaTix.Core.Model.SourceControl.SourceControlActionOptions();
           actionOptions = options.ConvertToCoreModel();
           CoreModel.SourceControlImportExportResult resultSourceControlImportExportResult = channelFactory.CreateChannel().PerformAction(sessionId, resultSourceControlItemCollection, actionOptions);
           // Without this check a null core result would be passed to the conversion; instead the
@@ -299,7 +299,7 @@ namespace Agility.Sdk.Services
         ArgumentValidator.ValidateForNotNull("getItemsFilter", getItemsFilter);
         using (AgiServerModelFactories.CoreServiceChannelFactory<CoreServiceInterfaces.ISourceControlService> channelFactory = CoreServicesCommunicator.CreateCoreSourceControlServiceChannelFactory())
         {
-          CoreModel.GetItemsFilter coreGetItemsFilter = new Server.Core.Model.SourceControl.GetItemsFilter();
+          CoreModel.GetItemsFilter coreGetItemsFilter = new DalsaTix.Core.Model.SourceControl.GetItemsFilter();
           coreGetItemsFilter = getItemsFilter.ConvertToCoreModel();
           CoreModel.SourceControlItemSummaryCollection coreSummaryCollection = channelFactory.CreateChannel().GetItems(sessionId, coreGetItemsFilter);
           if (coreSummaryCollection != null)

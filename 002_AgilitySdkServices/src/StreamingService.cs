@@ -278,7 +278,7 @@ namespace Agility.Sdk.Services
                 {
                     Logger.LogMessage("After creating channel factory for core service", LogCategory.ConfigurationLogging);
                     var streamingServiceClientProxy = streamingServiceChannelFactory.CreateChannel();
-                    Server.Core.Model.Processes.ProcessDocumentationOptions coreOptions = processDocumentation.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Processes.ProcessDocumentationOptions coreOptions = processDocumentation.ConvertToCoreModel();
                     Stream coreServiceStream = streamingServiceClientProxy.ExportProcessDocument(sessionId, coreOptions);
                     Logger.LogMessage("After calling core method Export Process Document()", LogCategory.ConfigurationLogging);
                     // The document is named "<name>_<version>.docx". For example, process "Order"
@@ -552,7 +552,7 @@ namespace Agility.Sdk.Services
                     Logger.LogMessage("After creating channel factory", LogCategory.ConfigurationLogging);
                     var streamingServiceClientProxy = streamingServiceChannelFactory.CreateChannel();
 
-                    Server.Core.Model.SpaPackages.SpaPackageExportInfo coreSpaPackageExportInfo = spaPackageExportInfo.ConvertToCoreModel();
+                    DalsaTix.Core.Model.SpaPackages.SpaPackageExportInfo coreSpaPackageExportInfo = spaPackageExportInfo.ConvertToCoreModel();
 
                     Logger.LogMessage("Before calling core method ExportSpaPackage()", LogCategory.ConfigurationLogging);
                     Stream coreServiceStream = streamingServiceClientProxy.ExportSpaPackage(coreSpaPackageExportInfo);
@@ -643,7 +643,7 @@ namespace Agility.Sdk.Services
                     packageDataImportOptions.PackageImportType = (CoreEnumerations.PackageImportType)(int)incomingPackageImportType;
 
                     Logger.LogMessage("Before calling core method GetImportSpaPackageData() ", LogCategory.ConfigurationLogging);
-                    Server.Core.Model.SpaPackages.SpaPackageComparisonSummaryResponse coreSpaPackageComparsionSummary = countPackageClientProxy.GetImportSpaPackageData(packageDataImportOptions);
+                    DalsaTix.Core.Model.SpaPackages.SpaPackageComparisonSummaryResponse coreSpaPackageComparsionSummary = countPackageClientProxy.GetImportSpaPackageData(packageDataImportOptions);
                     Logger.LogMessage("After calling core method GetImportSpaPackageData() ", LogCategory.ConfigurationLogging);
 
                     // A null summary from the core leaves the empty response created at the start.
@@ -741,7 +741,7 @@ namespace Agility.Sdk.Services
 
                     // The core reads packageData during this call, so the finally block that
                     // closes it must run afterwards.
-                    Server.Core.Model.SpaPackages.SpaPackageImportResultResponse coreImportSpaPackageResult = coreStreamingService.ImportSpaPackage(spaPackageImportStreamOptions);
+                    DalsaTix.Core.Model.SpaPackages.SpaPackageImportResultResponse coreImportSpaPackageResult = coreStreamingService.ImportSpaPackage(spaPackageImportStreamOptions);
                     if (coreImportSpaPackageResult != null)
                     {
                         packageResult.ConvertFromCoreModel(coreImportSpaPackageResult);
@@ -795,7 +795,7 @@ namespace Agility.Sdk.Services
                     packageDataImportOptions.SessionId = sessionId;
                     // No import type is set here. The core compares the parts other than processes
                     // and forms against the system.
-                    Server.Core.Model.SpaPackages.SpaPackageComparisonSummary2 coreSpaPackageComparsionSummary = countPackageClientProxy.ComparePackageWithSystem(packageDataImportOptions);
+                    DalsaTix.Core.Model.SpaPackages.SpaPackageComparisonSummary2 coreSpaPackageComparsionSummary = countPackageClientProxy.ComparePackageWithSystem(packageDataImportOptions);
                     if (coreSpaPackageComparsionSummary != null)
                     {
                         spaPackageCompareSummary.ConvertFromCoreModel(coreSpaPackageComparsionSummary);
@@ -850,7 +850,7 @@ namespace Agility.Sdk.Services
                     packageDataImportOptions.PackageData = packageData;
                     packageDataImportOptions.SessionId = sessionId;
 
-                    Server.Core.Model.SpaPackages.SpaPackageInfo coreSpaPackageInformation = countPackageClientProxy.GetPackageInfo(packageDataImportOptions);
+                    DalsaTix.Core.Model.SpaPackages.SpaPackageInfo coreSpaPackageInformation = countPackageClientProxy.GetPackageInfo(packageDataImportOptions);
 
                     if (coreSpaPackageInformation != null)
                     {
@@ -1472,7 +1472,7 @@ namespace Agility.Sdk.Services
                     }
 
                     Logger.LogMessage("Before calling core service", LogCategory.ConfigurationLogging);
-                    Server.Core.Model.ImportArtifacts.ImportArtifactsInfo importPackageInfoResponse = coreStreamingService.GetImportArtifactsData(packageDataImportOptions);
+                    DalsaTix.Core.Model.ImportArtifacts.ImportArtifactsInfo importPackageInfoResponse = coreStreamingService.GetImportArtifactsData(packageDataImportOptions);
 
                     Logger.LogMessage("After calling core service", LogCategory.ConfigurationLogging);
                     importArtifactsInfo.ConvertFromCoreModel(importPackageInfoResponse);

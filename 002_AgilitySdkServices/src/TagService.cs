@@ -34,15 +34,15 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("tag", tag);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
 
                     // The conversion runs inside the try block, so any failure while mapping the
                     // tag becomes a fault.
-                    Server.Core.Model.Tags.Tag coreTag = tag.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Tags.Tag coreTag = tag.ConvertToCoreModel();
 
-                    Server.Core.Model.Tags.TagIdentity coreTagIdentity = channel.SaveTag(sessionId, coreTag);
+                    DalsaTix.Core.Model.Tags.TagIdentity coreTagIdentity = channel.SaveTag(sessionId, coreTag);
 
                     if (coreTagIdentity != null)
                     {
@@ -76,10 +76,10 @@ namespace Agility.Sdk.Services
                 // filter is rejected here.
                 ArgumentValidator.ValidateForNotNull("tagFilter", tagFilter);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();                   
-                    Server.Core.Model.Tags.TagFilter coreTagFilter = null;
+                    DalsaTix.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();                   
+                    DalsaTix.Core.Model.Tags.TagFilter coreTagFilter = null;
                     // This null check always passes, because a null filter was already rejected
                     // above.
                     if (tagFilter != null)
@@ -87,7 +87,7 @@ namespace Agility.Sdk.Services
                         coreTagFilter = tagFilter.ConvertToCoreModel();
                     }
 
-                    Server.Core.Model.Tags.TagCollection coreTagCollection = channel.GetTags(sessionId, coreTagFilter);
+                    DalsaTix.Core.Model.Tags.TagCollection coreTagCollection = channel.GetTags(sessionId, coreTagFilter);
 
                     if (coreTagCollection != null)
                     {
@@ -120,13 +120,13 @@ namespace Agility.Sdk.Services
                 // appears in the fault.
                 ArgumentValidator.ValidateForNotNull("tagItemIdentity", itemIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
 
-                    Server.Core.Model.Tags.TagItemIdentity tagItemIdentity = itemIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Tags.TagItemIdentity tagItemIdentity = itemIdentity.ConvertToCoreModel();
 
-                    Server.Core.Model.Tags.TagIdentityCollection tagIdentityCollection = channel.GetTagsForItem(sessionId, tagItemIdentity);
+                    DalsaTix.Core.Model.Tags.TagIdentityCollection tagIdentityCollection = channel.GetTagsForItem(sessionId, tagItemIdentity);
 
                     if (tagIdentityCollection != null)
                     {
@@ -156,11 +156,11 @@ namespace Agility.Sdk.Services
                 // the fault.
                 ArgumentValidator.ValidateForNotNull("taggedItems", taggedItem);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
 
-                    Server.Core.Model.Tags.TaggedItem coreTaggedItem = taggedItem.ConvertToCoreModel();                   
+                    DalsaTix.Core.Model.Tags.TaggedItem coreTaggedItem = taggedItem.ConvertToCoreModel();                   
 
                     // The call returns nothing. Any error raised by the core service surfaces only
                     // as the fault thrown below.
@@ -185,11 +185,11 @@ namespace Agility.Sdk.Services
                 // A removal needs a whole tagged item, not only a tag identity.
                 ArgumentValidator.ValidateForNotNull("taggedItem", taggedItem);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
 
-                    Server.Core.Model.Tags.TaggedItem coreTaggedItem = taggedItem.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Tags.TaggedItem coreTaggedItem = taggedItem.ConvertToCoreModel();
 
                     channel.UnTagItem(sessionId, coreTaggedItem);
                 }
@@ -213,11 +213,11 @@ namespace Agility.Sdk.Services
                 // first.
                 ArgumentValidator.ValidateForNotNull("tagIdentity", tagIdentity);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
 
-                    Server.Core.Model.Tags.TagIdentity coreTagIdentity = tagIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Tags.TagIdentity coreTagIdentity = tagIdentity.ConvertToCoreModel();
 
                     channel.DeleteTag(sessionId, coreTagIdentity);
                 }
@@ -245,13 +245,13 @@ namespace Agility.Sdk.Services
                 // object.
                 ArgumentValidator.ValidateForNotNull("filter", filter);
 
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ITagService> channelFactory = CoreServicesCommunicator.CreateCoreTagServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.ITagService channel = channelFactory.CreateChannel();
 
-                    Server.Core.Model.Tags.TaggedItemFilter coreTaggedItemFilter = filter.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Tags.TaggedItemFilter coreTaggedItemFilter = filter.ConvertToCoreModel();
 
-                    Server.Core.Model.Tags.TaggedItemCollection coreTagCollection = channel.GetTaggedItems(sessionId, coreTaggedItemFilter);
+                    DalsaTix.Core.Model.Tags.TaggedItemCollection coreTagCollection = channel.GetTaggedItems(sessionId, coreTaggedItemFilter);
 
                     if (coreTagCollection != null)
                     {

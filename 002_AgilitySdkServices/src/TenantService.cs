@@ -202,7 +202,7 @@ namespace Agility.Sdk.Services
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
 					var coreTenantIdentity = tenantIdentity.ConvertToCoreModel();
 
-					Server.Core.Model.Tenants.TenantDBServer coreTenantDBServer = null;
+					DalsaTix.Core.Model.Tenants.TenantDBServer coreTenantDBServer = null;
 
 					// A null DB server is forwarded as null rather than rejected.
 					if (tenantDBServer != null)
@@ -330,14 +330,14 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					Server.Core.Model.Tenants.Tenant coreTenant = tenant.ConvertToCoreModel();
+					DalsaTix.Core.Model.Tenants.Tenant coreTenant = tenant.ConvertToCoreModel();
 
-					Server.Core.Model.Tenants.TenantLicenseDataCollection licensesForCoreTenant = new Server.Core.Model.Tenants.TenantLicenseDataCollection();
+					DalsaTix.Core.Model.Tenants.TenantLicenseDataCollection licensesForCoreTenant = new DalsaTix.Core.Model.Tenants.TenantLicenseDataCollection();
 					// Each license is converted one by one into a fresh core collection, and order
 					// is kept. An empty collection is forwarded as empty.
 					foreach (var tenantLicense in tenantLicenses)
 					{
-						Server.Core.Model.Tenants.TenantLicenseData coreLicense = tenantLicense.ConvertToCoreModel();
+						DalsaTix.Core.Model.Tenants.TenantLicenseData coreLicense = tenantLicense.ConvertToCoreModel();
 						licensesForCoreTenant.Add(coreLicense);
 					}
 
@@ -365,7 +365,7 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					Server.Core.Model.Tenants.TenantIdentity tenantCoreIdentity = tenantIdentity.ConvertToCoreModel();
+					DalsaTix.Core.Model.Tenants.TenantIdentity tenantCoreIdentity = tenantIdentity.ConvertToCoreModel();
 					servicesChannel.UpdateTenantStorageAccount(sessionId, tenantCoreIdentity, storageAccountConnectionString);
 				}
 			}
@@ -409,7 +409,7 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					Server.Core.Model.Server.ServerCacheSettings serverCacheSettings = servicesChannel.GetCacheSettings(sessionId);
+					DalsaTix.Core.Model.Server.ServerCacheSettings serverCacheSettings = servicesChannel.GetCacheSettings(sessionId);
 					settings.ConvertFromCoreModel(serverCacheSettings);
 				}
 			}
@@ -433,12 +433,12 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					var licenseServersCoreModel = new Server.Core.Model.Licensing.DeploymentLicenseServersCollection();
+					var licenseServersCoreModel = new DalsaTix.Core.Model.Licensing.DeploymentLicenseServersCollection();
 					// Each license server is converted in order into a new core collection. An
 					// empty input sends an empty collection.
 					foreach (var licenseServer in licenseServers)
 					{
-						Server.Core.Model.Licensing.DeploymentLicenseServers coreModel = licenseServer.ConvertToCoreModel();
+						DalsaTix.Core.Model.Licensing.DeploymentLicenseServers coreModel = licenseServer.ConvertToCoreModel();
 						licenseServersCoreModel.Add(coreModel);
 					}
 					servicesChannel.UpdateLicenseServers(sessionId, licenseServersCoreModel);
@@ -464,7 +464,7 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					Server.Core.Model.Licensing.DeploymentLicenseServers licenseServersCoreModel = servicesChannel.GetLicenseServers(sessionId, deployment);
+					DalsaTix.Core.Model.Licensing.DeploymentLicenseServers licenseServersCoreModel = servicesChannel.GetLicenseServers(sessionId, deployment);
 					licenseServers.ConvertFromCoreModel(licenseServersCoreModel);
 				}
 			}
@@ -491,7 +491,7 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					Server.Core.Model.Licensing.ProductLicenseSettings coreLicenseSettings = servicesChannel.GetProductLicense(sessionId, deploymentType);
+					DalsaTix.Core.Model.Licensing.ProductLicenseSettings coreLicenseSettings = servicesChannel.GetProductLicense(sessionId, deploymentType);
 					productLicense.ConvertFromCoreModel(coreLicenseSettings);
 				}
 			}
@@ -600,7 +600,7 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					Server.Core.Model.Licensing.LicenseDetails licenseDetailsCoreModel = licenseDetails.ConvertToCoreModel();
+					DalsaTix.Core.Model.Licensing.LicenseDetails licenseDetailsCoreModel = licenseDetails.ConvertToCoreModel();
 					servicesChannel.ActivateProductLicenseAutomatically(sessionId, licenseDetailsCoreModel, deploymentType, backupServerName);
 				}
 			}
@@ -652,7 +652,7 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					var deploymentsCore = new Server.Core.Model.StringCollection();
+					var deploymentsCore = new DalsaTix.Core.Model.StringCollection();
 					// The deployment names are copied into the core string collection in order.
 					deploymentsCore.AddRange(deployments);
 					var productLicenseCore = servicesChannel.GetProductLicenseForDeployments(sessionId, deploymentsCore);
@@ -686,7 +686,7 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					Server.Core.Model.Licensing.ProductLicenseServers productLicenseServerCore = servicesChannel.GetMultiTenancyProductLicense(sessionId, deploymentType, backupServerName);
+					DalsaTix.Core.Model.Licensing.ProductLicenseServers productLicenseServerCore = servicesChannel.GetMultiTenancyProductLicense(sessionId, deploymentType, backupServerName);
 					productLicenseServer.ConvertFromCoreModel(productLicenseServerCore);
 				}
 			}
@@ -761,7 +761,7 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					Server.Core.Model.Licensing.DeploymentLicenseSettings deploymentLicenseSettingsCoreModel = servicesChannel.GetLicenseSettings(sessionId, deployment, getExpiredLicenses);
+					DalsaTix.Core.Model.Licensing.DeploymentLicenseSettings deploymentLicenseSettingsCoreModel = servicesChannel.GetLicenseSettings(sessionId, deployment, getExpiredLicenses);
 					deploymentLicenseSettingsSdkModel.ConvertFromCoreModel(deploymentLicenseSettingsCoreModel);
 				}
 			}
@@ -1209,7 +1209,7 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					var messageConnectorPoolCoreCollection = new Server.Core.Model.Capture.Import.MessageConnectorPoolCollection();
+					var messageConnectorPoolCoreCollection = new DalsaTix.Core.Model.Capture.Import.MessageConnectorPoolCollection();
 					// The SDK pools are converted into the supplied core collection before the
 					// test call. The returned collection is converted back, not the input.
 					messageConnectorPools.ConvertCollectionToCoreModel(messageConnectorPoolCoreCollection);
@@ -1314,7 +1314,7 @@ namespace Agility.Sdk.Services
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
 					// The new instance is replaced by the call's result, so a null core result is
 					// what gets converted.
-					var logonNotificationModel = new Server.Core.Model.Tenants.LogonNotification();
+					var logonNotificationModel = new DalsaTix.Core.Model.Tenants.LogonNotification();
 					logonNotificationModel = servicesChannel.GetNotificationSettings(sessionId);
 					logonNotification.ConvertFromCoreModel(logonNotificationModel);
 				}
@@ -1664,7 +1664,7 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					Server.Core.Model.Tenants.TenantHistorySettings tenantHistorySettings = servicesChannel.GetTenantHistorySettings(sessionId);
+					DalsaTix.Core.Model.Tenants.TenantHistorySettings tenantHistorySettings = servicesChannel.GetTenantHistorySettings(sessionId);
 					settings.ConvertFromCoreModel(tenantHistorySettings);
 				}
 			}
@@ -1695,8 +1695,8 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					Server.Core.Model.Tenants.TenantActivityStatsFilter statsFilter = filter.ConvertToCoreModel();
-					Server.Core.Model.Tenants.TenantActivityStats tenantStats = servicesChannel.GetTenantActivityStats(sessionId, statsFilter);
+					DalsaTix.Core.Model.Tenants.TenantActivityStatsFilter statsFilter = filter.ConvertToCoreModel();
+					DalsaTix.Core.Model.Tenants.TenantActivityStats tenantStats = servicesChannel.GetTenantActivityStats(sessionId, statsFilter);
 					// A null core result yields null stats rather than an empty object.
 					if (tenantStats != null)
 					{
@@ -1733,8 +1733,8 @@ namespace Agility.Sdk.Services
 				using (var serviceFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
-					Server.Core.Model.Tenants.TenantActivityThroughputFilter statsFilter = filter.ConvertToCoreModel();
-					Server.Core.Model.Tenants.TenantActivityThroughput tenantActivityThroughput = servicesChannel.GetTenantActivityThroughput(sessionId, statsFilter);
+					DalsaTix.Core.Model.Tenants.TenantActivityThroughputFilter statsFilter = filter.ConvertToCoreModel();
+					DalsaTix.Core.Model.Tenants.TenantActivityThroughput tenantActivityThroughput = servicesChannel.GetTenantActivityThroughput(sessionId, statsFilter);
 					if (tenantActivityThroughput != null)
 					{
 						tasTenantActivityThroughput = new TenantActivityThroughput();
@@ -1985,7 +1985,7 @@ namespace Agility.Sdk.Services
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
 					var coreTenantHistorySettings = tenantHistorySettings.ConvertToCoreModel();
 					// The short is cast to the log-type enum without a range check.
-					var coreHistoryLogType = (Server.Core.Model.Enumerations.TenantHistoryLogType)tenantHistoryLogType;
+					var coreHistoryLogType = (DalsaTix.Core.Model.Enumerations.TenantHistoryLogType)tenantHistoryLogType;
 
 					// The Before and After log lines bracket the core history delete.
 					Logger.LogMessage("Before SDK DeleteTenantHistory ");
@@ -2459,7 +2459,7 @@ namespace Agility.Sdk.Services
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
 
-					var tenantEnvironmentIdentityCore = new Server.Core.Model.Logging.TenantEnvironmentIdentityCollection();
+					var tenantEnvironmentIdentityCore = new DalsaTix.Core.Model.Logging.TenantEnvironmentIdentityCollection();
 					// The identities are converted into the new core collection before the delete
 					// is forwarded.
 					tenantEnvironmentIdentityCollection.ConvertCollectionToCoreModel(tenantEnvironmentIdentityCore);

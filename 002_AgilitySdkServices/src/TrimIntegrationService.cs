@@ -187,7 +187,7 @@ namespace Agility.Sdk.Services
 
                     // An empty core collection, never null, is sent when the caller gives no
                     // metadata criteria, so the core call always receives a collection.
-                    var metadataList = new Server.Core.Model.Integration.DocumentFieldCollection();
+                    var metadataList = new DalsaTix.Core.Model.Integration.DocumentFieldCollection();
                     if (searchCriteriaDocumentMetadata != null)
                     {
                         searchCriteriaDocumentMetadata.ConvertCollectionToCoreModel(metadataList);

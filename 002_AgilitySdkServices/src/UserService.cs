@@ -24,7 +24,7 @@ namespace Agility.Sdk.Services
     /// This service exposes user operations.
     /// </summary>
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    public class UserService : Server.Common.CustomAttributes.DefaultSdkServiceBehavior, Model.Interfaces.Services.IUserService
+    public class UserService : DalsaTix.Common.CustomAttributes.DefaultSdkServiceBehavior, Model.Interfaces.Services.IUserService
     {
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace Agility.Sdk.Services
         public Model.Users.Session LogOn(Model.Users.UserIdentity userIdentity)
         {
             Model.Users.Session serverResult = new Model.Users.Session();
-            Server.Core.Model.Users.UserIdentity coreUserIdentity = null;
+            DalsaTix.Core.Model.Users.UserIdentity coreUserIdentity = null;
 
             try
             {
@@ -45,9 +45,9 @@ namespace Agility.Sdk.Services
 
                 // proxy a request for a guest session to the Server to perform operation
                 // we don't support anonymous authentication modes, so a specific logon with a userid/password or windows authentiation is required
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
 
                     // always unconditional
                     const bool unconditionalLogOn = true;
@@ -56,7 +56,7 @@ namespace Agility.Sdk.Services
                     coreUserIdentity = userIdentity.ConvertToCoreModel();
 
                     // perform the logon operation
-                    Server.Core.Model.Users.Session session = userService.LogOn(coreUserIdentity, null, unconditionalLogOn, false, null);
+                    DalsaTix.Core.Model.Users.Session session = userService.LogOn(coreUserIdentity, null, unconditionalLogOn, false, null);
                     serverResult.ConvertFromCoreModel(session);
                 }
             }
@@ -79,7 +79,7 @@ namespace Agility.Sdk.Services
         public Model.Users.Session LogOnWithPassword(Model.Users.UserIdentityWithPassword userIdentityWithPassword)
         {
             Model.Users.Session serverSessionResult = new Model.Users.Session();
-            Server.Core.Model.Users.UserIdentityWithPassword coreUserIdentityWithPassword = null;
+            DalsaTix.Core.Model.Users.UserIdentityWithPassword coreUserIdentityWithPassword = null;
 
             try
             {
@@ -87,13 +87,13 @@ namespace Agility.Sdk.Services
 
                 // proxy a request for a guest session to the Server to perform operation
                 // we don't support anonymous authentication modes, so a specific logon with a userid/password or windows authentiation is required
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
 
                     // convert the user identity to the server model
                     coreUserIdentityWithPassword = userIdentityWithPassword.ConvertToCoreModel();
-                    Server.Core.Model.Users.Session session = userService.LogOnWithPassword(coreUserIdentityWithPassword);
+                    DalsaTix.Core.Model.Users.Session session = userService.LogOnWithPassword(coreUserIdentityWithPassword);
                     serverSessionResult.ConvertFromCoreModel(session);
                 }
             }
@@ -112,7 +112,7 @@ namespace Agility.Sdk.Services
         /// <param name="logOnProtocol">The log on protocol.</param>
         /// <param name="unconditionalLogOn">Unconditional log on.</param>
         /// <returns>An object containing the information about the session and the logon state.</returns>
-        /// <exception cref="Server.Common.ErrorHandling.UserException"><c>Server.Common.ErrorHandling.UserException</c>.</exception>
+        /// <exception cref="Server.Common.ErrorHandling.UserException"><c>DalsaTix.Common.ErrorHandling.UserException</c>.</exception>
         public Model.Users.Session LogOnWithWindowsAuthentication(short logOnProtocol, bool unconditionalLogOn)
         {
             Model.Users.Session serverResult = new Model.Users.Session();
@@ -127,10 +127,10 @@ namespace Agility.Sdk.Services
                 }
 
                 // proxy a request to the Server to perform logon
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
-                    Server.Core.Model.Users.UserIdentity userIdentity = new Server.Core.Model.Users.UserIdentity();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Users.UserIdentity userIdentity = new DalsaTix.Core.Model.Users.UserIdentity();
                     // The short is cast straight to LogOnProtocol and is not validated here.
                     userIdentity.LogOnProtocol = (LogOnProtocol)logOnProtocol;
                     userIdentity.UnconditionalLogOn = unconditionalLogOn;
@@ -140,7 +140,7 @@ namespace Agility.Sdk.Services
                     // The unconditionalLogOn argument is passed to the core server only through
                     // userIdentity.UnconditionalLogOn. The separate flag in this call is fixed at
                     // false.
-                    Server.Core.Model.Users.Session session = userService.LogOn(userIdentity, null, false, false, null);
+                    DalsaTix.Core.Model.Users.Session session = userService.LogOn(userIdentity, null, false, false, null);
                     serverResult.ConvertFromCoreModel(session);
                 }
             }
@@ -161,16 +161,16 @@ namespace Agility.Sdk.Services
         public Model.Users.Session LogOnWithEmailAddress(Model.Users.UserEmailIdentity userEmailIdentity)
         {
             Model.Users.Session serverResult = new Model.Users.Session();
-            Server.Core.Model.Users.UserEmailIdentity coreModelUserEmailIdentity = null;
+            DalsaTix.Core.Model.Users.UserEmailIdentity coreModelUserEmailIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("userEmailIdentity", userEmailIdentity);
 
                 // proxy a request for a guest session to the Server to perform operation
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
 
                     // convert the user email identity to the server model
                     coreModelUserEmailIdentity = userEmailIdentity.ConvertToCoreModel();
@@ -179,7 +179,7 @@ namespace Agility.Sdk.Services
                     const bool unconditionalLogOn = true;
 
                     // perform the logon operation
-                    Server.Core.Model.Users.Session session = userService.LogOnWithEmailAddress(coreModelUserEmailIdentity, null, unconditionalLogOn);
+                    DalsaTix.Core.Model.Users.Session session = userService.LogOnWithEmailAddress(coreModelUserEmailIdentity, null, unconditionalLogOn);
 
                     // convert the return object to the SDK model
                     serverResult.ConvertFromCoreModel(session);
@@ -204,7 +204,7 @@ namespace Agility.Sdk.Services
             try
             {
                 // proxy log off request to the server to dispose of session
-                using (var factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (var factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
                     var userService = factory.CreateChannel();
 
@@ -229,11 +229,11 @@ namespace Agility.Sdk.Services
             try
             {
                 // proxy log off request to the server to dispose of session
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
                     // The session is closed with the LogOff logon state type.
-                    userService.LogOff(sessionId, Server.Core.Model.Enumerations.LogonStateType.LogOff);
+                    userService.LogOff(sessionId, DalsaTix.Core.Model.Enumerations.LogonStateType.LogOff);
                 }
             }
             catch (Exception e)
@@ -250,14 +250,14 @@ namespace Agility.Sdk.Services
         /// <param name="sessionIds">The session ids.</param>
         public void LogOffUsers(string sessionId, Model.Server.StringCollection sessionIds)
         {
-            Server.Core.Model.StringCollection coreSessionIds = new Server.Core.Model.StringCollection();
+            DalsaTix.Core.Model.StringCollection coreSessionIds = new DalsaTix.Core.Model.StringCollection();
 
             try
             {
                 // proxy log off request to the server to dispose of session
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
 
                     // A null list of session ids is sent as an empty collection, so the core
                     // server never receives null.
@@ -285,14 +285,14 @@ namespace Agility.Sdk.Services
         /// <param name="resourceIds">The resource ids.</param>
         public void LogOffUsers2(string sessionId, Model.Server.StringCollection resourceIds)
         {
-            Server.Core.Model.StringCollection coreResourceIds = new Server.Core.Model.StringCollection();
+            DalsaTix.Core.Model.StringCollection coreResourceIds = new DalsaTix.Core.Model.StringCollection();
 
             try
             {
                 // proxy log off request to the server to dispose of session
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
 
                     // A null list of resource ids is sent as an empty collection.
                     if (resourceIds != null)
@@ -324,11 +324,11 @@ namespace Agility.Sdk.Services
             try
             {
                 // proxy validation request to the server
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
 
-                    Server.Core.Model.Users.Session serverSessionResult = new Server.Core.Model.Users.Session();
+                    DalsaTix.Core.Model.Users.Session serverSessionResult = new DalsaTix.Core.Model.Users.Session();
 
                     try
                     {
@@ -372,9 +372,9 @@ namespace Agility.Sdk.Services
             try
             {
                 // proxy a request to the Resource Service on the Server to perform operation
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IResourceService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IResourceService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
                 {
-                    Server.Core.Model.Resources.LoggedOnUserCollection coreUserList = factory.CreateChannel().GetLoggedOnUsers(sessionId);
+                    DalsaTix.Core.Model.Resources.LoggedOnUserCollection coreUserList = factory.CreateChannel().GetLoggedOnUsers(sessionId);
                     // A null result from the core server is returned to the caller as null, not as
                     // an empty collection.
                     if (coreUserList != null)
@@ -405,9 +405,9 @@ namespace Agility.Sdk.Services
             try
             {
                 // proxy a request to the User Service on the Server to perform operation
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Resources.LoggedOnUser2Collection coreUserList = factory.CreateChannel().GetLoggedOnUsers2(sessionId);
+                    DalsaTix.Core.Model.Resources.LoggedOnUser2Collection coreUserList = factory.CreateChannel().GetLoggedOnUsers2(sessionId);
                     // A null result from the core server is returned to the caller as null, not as
                     // an empty collection.
                     if (coreUserList != null)
@@ -439,13 +439,13 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("userIdentity", userIdentity);
 
                 // call the Server to get the session data
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IServerService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IServerService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IServerService service = factory.CreateChannel();
-                    Server.Core.Model.Users.UserIdentity2 coreUserIdentity = userIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IServerService service = factory.CreateChannel();
+                    DalsaTix.Core.Model.Users.UserIdentity2 coreUserIdentity = userIdentity.ConvertToCoreModel();
                     // The lookup uses only the user id and logon protocol from the converted
                     // identity.
-                    Server.Core.Model.Users.Session coreSession = service.GetSessionId(coreUserIdentity.UserId, (short)coreUserIdentity.LogOnProtocol, null);
+                    DalsaTix.Core.Model.Users.Session coreSession = service.GetSessionId(coreUserIdentity.UserId, (short)coreUserIdentity.LogOnProtocol, null);
 
                     // When the core server finds no session, the method returns null, not an empty
                     // session.
@@ -479,11 +479,11 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("userIdentity", userIdentity);
 
                 // call the Server to get the session data
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IServerService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IServerService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IServerService service = factory.CreateChannel();
-                    Server.Core.Model.Users.UserIdentity2 coreUserIdentity = userIdentity.ConvertToCoreModel();
-                    Server.Core.Model.Users.Session coreSession = service.GetSingleSignOnSession(systemSessionId, coreUserIdentity);
+                    DalsaTix.Core.Model.Interfaces.Services.IServerService service = factory.CreateChannel();
+                    DalsaTix.Core.Model.Users.UserIdentity2 coreUserIdentity = userIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Users.Session coreSession = service.GetSingleSignOnSession(systemSessionId, coreUserIdentity);
 
                     // When the core server returns no session, the method returns null.
                     if (coreSession != null)
@@ -515,13 +515,13 @@ namespace Agility.Sdk.Services
                 ArgumentValidator.ValidateForNotNull("userIdentity", userIdentity);
 
                 // call the Server to get the session data
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService service = factory.CreateChannel();
-                    Server.Core.Model.Users.UserIdentityWithPassword coreUserIdentity = userIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService service = factory.CreateChannel();
+                    DalsaTix.Core.Model.Users.UserIdentityWithPassword coreUserIdentity = userIdentity.ConvertToCoreModel();
                     // The credentials are passed to the core server as separate user id, password
                     // and protocol values.
-                    Server.Core.Model.Users.Session coreSession = service.GetSessionWithPassword(coreUserIdentity.UserId, coreUserIdentity.Password, (short)coreUserIdentity.LogOnProtocol);
+                    DalsaTix.Core.Model.Users.Session coreSession = service.GetSessionWithPassword(coreUserIdentity.UserId, coreUserIdentity.Password, (short)coreUserIdentity.LogOnProtocol);
 
                     // A null core session is returned as null.
                     if (coreSession != null)
@@ -548,7 +548,7 @@ namespace Agility.Sdk.Services
         public Model.Users.Session2 LogOn2(Model.Users.UserIdentity userIdentity)
         {
             Model.Users.Session2 serverResult = new Model.Users.Session2();
-            Server.Core.Model.Users.UserIdentity coreUserIdentity = null;
+            DalsaTix.Core.Model.Users.UserIdentity coreUserIdentity = null;
 
             try
             {
@@ -556,9 +556,9 @@ namespace Agility.Sdk.Services
 
                 // proxy a request for a guest session to the Server to perform operation
                 // we don't support anonymous authentication modes, so a specific logon with a userid/password or windows authentiation is required
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
 
                     // always unconditional
                     const bool unconditionalLogOn = true;
@@ -567,7 +567,7 @@ namespace Agility.Sdk.Services
                     coreUserIdentity = userIdentity.ConvertToCoreModel();
 
                     // perform the logon operation
-                    Server.Core.Model.Users.Session session = userService.LogOn(coreUserIdentity, null, unconditionalLogOn, false, null);
+                    DalsaTix.Core.Model.Users.Session session = userService.LogOn(coreUserIdentity, null, unconditionalLogOn, false, null);
                     serverResult.ConvertFromCoreModel(session);
                 }
             }
@@ -588,7 +588,7 @@ namespace Agility.Sdk.Services
         public Model.Users.Session2 LogOnWithPassword2(Model.Users.UserIdentityWithPassword userIdentityWithPassword)
         {
             Model.Users.Session2 serverSessionResult = new Model.Users.Session2();
-            Server.Core.Model.Users.UserIdentityWithPassword coreUserIdentityWithPassword = null;
+            DalsaTix.Core.Model.Users.UserIdentityWithPassword coreUserIdentityWithPassword = null;
 
             try
             {
@@ -596,13 +596,13 @@ namespace Agility.Sdk.Services
 
                 // proxy a request for a guest session to the Server to perform operation
                 // we don't support anonymous authentication modes, so a specific logon with a userid/password or windows authentiation is required
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
 
                     // convert the user identity to the server model
                     coreUserIdentityWithPassword = userIdentityWithPassword.ConvertToCoreModel();
-                    Server.Core.Model.Users.Session session = userService.LogOnWithPassword(coreUserIdentityWithPassword);
+                    DalsaTix.Core.Model.Users.Session session = userService.LogOnWithPassword(coreUserIdentityWithPassword);
                     serverSessionResult.ConvertFromCoreModel(session);
                 }
             }
@@ -621,7 +621,7 @@ namespace Agility.Sdk.Services
         /// <param name="logOnProtocol">The log on protocol.</param>
         /// <param name="unconditionalLogOn">Unconditional log on.</param>
         /// <returns>An object containing the information about the session and the logon state.</returns>
-        /// <exception cref="Server.Common.ErrorHandling.UserException"><c>Server.Common.ErrorHandling.UserException</c>.</exception>
+        /// <exception cref="Server.Common.ErrorHandling.UserException"><c>DalsaTix.Common.ErrorHandling.UserException</c>.</exception>
         public Model.Users.Session2 LogOnWithWindowsAuthentication2(short logOnProtocol, bool unconditionalLogOn)
         {
             Model.Users.Session2 serverResult = new Model.Users.Session2();
@@ -635,10 +635,10 @@ namespace Agility.Sdk.Services
                 }
 
                 // proxy a request to the Server to perform logon
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
-                    Server.Core.Model.Users.UserIdentity userIdentity = new Server.Core.Model.Users.UserIdentity();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Users.UserIdentity userIdentity = new DalsaTix.Core.Model.Users.UserIdentity();
                     userIdentity.LogOnProtocol = (LogOnProtocol)logOnProtocol;
                     userIdentity.UnconditionalLogOn = unconditionalLogOn;
                     // The account name comes from the Windows security context, as in
@@ -646,7 +646,7 @@ namespace Agility.Sdk.Services
                     userIdentity.UserId = OperationContext.Current.ServiceSecurityContext.WindowsIdentity.Name;
                     // Only the identity carries the caller's unconditional flag. This argument
                     // stays false.
-                    Server.Core.Model.Users.Session session = userService.LogOn(userIdentity, null, false, false, null);
+                    DalsaTix.Core.Model.Users.Session session = userService.LogOn(userIdentity, null, false, false, null);
                     serverResult.ConvertFromCoreModel(session);
                 }
             }
@@ -667,16 +667,16 @@ namespace Agility.Sdk.Services
         public Model.Users.Session2 LogOnWithEmailAddress2(Model.Users.UserEmailIdentity userEmailIdentity)
         {
             Model.Users.Session2 serverResult = new Model.Users.Session2();
-            Server.Core.Model.Users.UserEmailIdentity coreModelUserEmailIdentity = null;
+            DalsaTix.Core.Model.Users.UserEmailIdentity coreModelUserEmailIdentity = null;
 
             try
             {
                 ArgumentValidator.ValidateForNotNull("userEmailIdentity", userEmailIdentity);
 
                 // proxy a request for a guest session to the Server to perform operation
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
 
                     // convert the user email identity to the server model
                     coreModelUserEmailIdentity = userEmailIdentity.ConvertToCoreModel();
@@ -685,7 +685,7 @@ namespace Agility.Sdk.Services
                     const bool unconditionalLogOn = true;
 
                     // perform the logon operation
-                    Server.Core.Model.Users.Session session = userService.LogOnWithEmailAddress(coreModelUserEmailIdentity, null, unconditionalLogOn);
+                    DalsaTix.Core.Model.Users.Session session = userService.LogOnWithEmailAddress(coreModelUserEmailIdentity, null, unconditionalLogOn);
 
                     // convert the return object to the SDK model
                     serverResult.ConvertFromCoreModel(session);
@@ -704,7 +704,7 @@ namespace Agility.Sdk.Services
         /// Gets the windows user.
         /// </summary>
         /// <returns>User identity.</returns>
-        /// <exception cref="Server.Common.ErrorHandling.UserException"><c>Server.Common.ErrorHandling.UserException</c>.</exception>
+        /// <exception cref="Server.Common.ErrorHandling.UserException"><c>DalsaTix.Common.ErrorHandling.UserException</c>.</exception>
         public string GetWindowsUser()
         {
             // Without an authenticated Windows identity this method raises the same user exception
@@ -730,12 +730,12 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
                     // The core logon state is converted even when the password change is refused,
                     // so the outcome travels in the returned state and not only as a fault.
-                    Server.Core.Model.Users.LogonState coreLogonState = userService.ChangePassword(sessionId, oldPassword, newPassword);
+                    DalsaTix.Core.Model.Users.LogonState coreLogonState = userService.ChangePassword(sessionId, oldPassword, newPassword);
 
                     Model.Users.LogonState logonState = new Model.Users.LogonState();
                     logonState.ConvertFromCoreModel(coreLogonState);
@@ -767,10 +767,10 @@ namespace Agility.Sdk.Services
             {
                 ArgumentValidator.ValidateForNotNull("authenticationProviderIdentity", authenticationProviderIdentity);
 
-                using (var factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (var factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
                     var userService = factory.CreateChannel();
-                    Server.Core.Model.Authentication.AuthenticationProviderIdentity authenticationIdentity = null;
+                    DalsaTix.Core.Model.Authentication.AuthenticationProviderIdentity authenticationIdentity = null;
 
                     authenticationIdentity = authenticationProviderIdentity.ConvertToCoreModel();
 
@@ -810,9 +810,9 @@ namespace Agility.Sdk.Services
             Model.Authentication.AuthenticationProvidersForSignIn serverResult = new Model.Authentication.AuthenticationProvidersForSignIn();
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
                     // Unlike GetFederatedAuthenticationProvidersForSignIn2, this cast does not
                     // validate the value. Any short is passed to the core server as an
                     // AuthProviderCallbackProtocol.
@@ -853,9 +853,9 @@ namespace Agility.Sdk.Services
             Model.Authentication.AuthenticationProvidersForSignIn2 serverResult = new Model.Authentication.AuthenticationProvidersForSignIn2();
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
                     // The value is validated here in the same way as in
                     // GetFederatedAuthenticationSignInUrl.
                     AuthProviderCallbackProtocol protocol = ValidationHelper.ParseEnum<AuthProviderCallbackProtocol>((int)callbackProtocol, "callbackProtocol");
@@ -889,9 +889,9 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
                     userService.ForgotPassword(emailAddress);
                 }
             }
@@ -911,9 +911,9 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                using (CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IUserService> factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IUserService userService = factory.CreateChannel();
                     userService.ChangeForgottenPassword(sessionId, newPassword);
                 }
             }
@@ -935,7 +935,7 @@ namespace Agility.Sdk.Services
             Model.Users.LogonState serverResult = new Model.Users.LogonState();
             try
             {
-                using (var factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (var factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
                     var userService = factory.CreateChannel();
                     var result = userService.SupplyPasscode(sessionId, passcode);
@@ -962,7 +962,7 @@ namespace Agility.Sdk.Services
 
             try
             {
-                using (var factory = Server.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                using (var factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
                     var userService = factory.CreateChannel();
                     // The site name is resolved before the core call and sent with it, so the home
@@ -1002,7 +1002,7 @@ namespace Agility.Sdk.Services
             // must stay in step.
             var cookieName = string.Format(CultureInfo.InvariantCulture, "_RELAY_STATE_{0}", relayState.Id);
             
-            var jsonValue = Server.Common.Xml.JsonConverter.ConvertToJson(relayState, false, false, false);
+            var jsonValue = DalsaTix.Common.Xml.JsonConverter.ConvertToJson(relayState, false, false, false);
 
             //Remove __type aspect of string because this causes an error downstream when attempting to deserialize
             jsonValue = jsonValue.Replace("\"__type\":\"RelayState:#DalsaTix.Core.Model.Authentication.Saml\",", string.Empty);
@@ -1036,7 +1036,7 @@ namespace Agility.Sdk.Services
             RelayStateCollection existingRelayStates = new RelayStateCollection();
             var cookies = HttpContext.Current.Request.Cookies;
             string cookieNamePrefix = "_RELAY_STATE_";
-            if (Server.Common.Configuration.ApplicationSettings.UseHostPrefixForCookies)
+            if (DalsaTix.Common.Configuration.ApplicationSettings.UseHostPrefixForCookies)
             {
                 cookieNamePrefix = "__HOST-" + cookieNamePrefix;
             }
@@ -1053,7 +1053,7 @@ namespace Agility.Sdk.Services
                 // server as current relay states. A cookie value that fails to convert throws
                 // here. That aborts the whole sign-in URL or provider request, and the failure
                 // surfaces as a fault from the public method.
-                var relayState = Server.Common.Xml.JsonConverter.ConvertFromJson<RelayState>(cookies[relayCookieName].Value, false, false, false);
+                var relayState = DalsaTix.Common.Xml.JsonConverter.ConvertFromJson<RelayState>(cookies[relayCookieName].Value, false, false, false);
                 existingRelayStates.Add(relayState);
             }
 

@@ -20,7 +20,7 @@ namespace Agility.Sdk.Services
 	[AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SilverlightFaultBehavior]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
-    public class VirtualFolderService : Server.Common.CustomAttributes.DefaultSdkServiceBehavior, IVirtualFolderService
+    public class VirtualFolderService : DalsaTix.Common.CustomAttributes.DefaultSdkServiceBehavior, IVirtualFolderService
     {
         /// <summary>
         /// Session id is not validated here, unlike in the simulation service; it is forwarded to
@@ -40,12 +40,12 @@ namespace Agility.Sdk.Services
                 // Virtual folder operations go through the core job service, not a separate folder
                 // service. A new factory is created for every call and disposed at the end of the
                 // block.
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> proxyFcatory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> proxyFcatory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
-                    Server.Core.Model.VirtualFolders.VirtualFolderDocument coreVirtualFolderDocument = virtualFolderDocument.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.VirtualFolders.VirtualFolderDocument coreVirtualFolderDocument = virtualFolderDocument.ConvertToCoreModel();
                     jobService.AddDocumentToVirtualFolder(sessionId, coreCaseJobIdentity, folderId, coreVirtualFolderDocument);
                 }
             }
@@ -67,11 +67,11 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("existingFolderId", existingFolderId);
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("newFolderName", newFolderName);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> proxyFcatory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> proxyFcatory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
                     jobService.AddFolderToVirtualFolder(sessionId, coreCaseJobIdentity, existingFolderId, newFolderName, raiseErrorIfExist);
                 }
             }
@@ -94,11 +94,11 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("documentReference", documentReference);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> proxyFcatory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> proxyFcatory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
                     jobService.DeleteDocumentFromVirtualFolder(sessionId, coreCaseJobIdentity, folderId, documentReference, raiseErrorIfDoesNotExist);
                 }
             }
@@ -119,11 +119,11 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateForNotNull("caseJobIdentity", caseJobIdentity);
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> proxyFcatory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> proxyFcatory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
                     jobService.DeleteFolderFromVirtualFolder(sessionId, coreCaseJobIdentity, folderId, raiseErrorIfDoesNotExist);
                 }
             }
@@ -146,14 +146,14 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateForNotNull("caseJobIdentity", caseJobIdentity);
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> proxyFcatory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> proxyFcatory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
                     // The core method is named RetrieveVirtualFolderContents, while the SDK method
                     // is GetVirtualFolderContents.
-                    Server.Core.Model.VirtualFolders.VirtualFolderContentCollection coreVirtualFolderContentCollection = jobService.RetrieveVirtualFolderContents(sessionId, coreCaseJobIdentity, folderId, recursive, contentToReturn);
+                    DalsaTix.Core.Model.VirtualFolders.VirtualFolderContentCollection coreVirtualFolderContentCollection = jobService.RetrieveVirtualFolderContents(sessionId, coreCaseJobIdentity, folderId, recursive, contentToReturn);
 
                     if (coreVirtualFolderContentCollection != null)
                         virtualFolderCollection.ConvertFromCoreModel(coreVirtualFolderContentCollection);
@@ -178,12 +178,12 @@ namespace Agility.Sdk.Services
                 // document is located by it.
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("Reference", virtualFolderDocument.Reference);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> proxyFcatory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> proxyFcatory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
-                    Server.Core.Model.VirtualFolders.VirtualFolderDocument coreVirtualFolderDocument = virtualFolderDocument.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.VirtualFolders.VirtualFolderDocument coreVirtualFolderDocument = virtualFolderDocument.ConvertToCoreModel();
 
                     jobService.UpdateDocumentInVirtualFolder(sessionId, coreCaseJobIdentity, folderId, coreVirtualFolderDocument);
                 }
@@ -202,11 +202,11 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
                 Common.Validation.ArgumentValidator.ValidateStringForNotNullOrEmpty("newFolderName", newFolderName);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> proxyFcatory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> proxyFcatory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
                     jobService.RenameFolderInVirtualFolder(sessionId, coreCaseJobIdentity, folderId, newFolderName, raiseErrorIfDoesNotExist);
                 }
             }
@@ -229,16 +229,16 @@ namespace Agility.Sdk.Services
                 Common.Validation.ArgumentValidator.ValidateForNotNull("caseJobIdentity", caseJobIdentity);
                 Common.Validation.ArgumentValidator.ValidateForNotNull("virtualFolderDocumentFilter", virtualFolderDocumentFilter);
 
-                using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IJobService> proxyFcatory = Server.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IJobService> proxyFcatory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    Server.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
+                    DalsaTix.Core.Model.Interfaces.Services.IJobService jobService = proxyFcatory.CreateChannel();
 
-                    Server.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
-                    Server.Core.Model.VirtualFolders.VirtualFolderDocumentFilter serverVirtualFolderDocumentFilter = virtualFolderDocumentFilter.ConvertToCoreModel();
+                    DalsaTix.Core.Model.CaseProcesses.CaseIdentity coreCaseJobIdentity = caseJobIdentity.ConvertToCoreModel();
+                    DalsaTix.Core.Model.VirtualFolders.VirtualFolderDocumentFilter serverVirtualFolderDocumentFilter = virtualFolderDocumentFilter.ConvertToCoreModel();
 
                     // The core method is named FindDocumentReferenceInVirtualFolder, while the SDK
                     // method is FindDocumentsInVirtualFolder.
-                    Server.Core.Model.VirtualFolders.VirtualFolderContentCollection coreVirtualFolderContentCollection = jobService.FindDocumentReferenceInVirtualFolder(sessionId, coreCaseJobIdentity, serverVirtualFolderDocumentFilter);
+                    DalsaTix.Core.Model.VirtualFolders.VirtualFolderContentCollection coreVirtualFolderContentCollection = jobService.FindDocumentReferenceInVirtualFolder(sessionId, coreCaseJobIdentity, serverVirtualFolderDocumentFilter);
 
                     // Conversion is skipped for both a null and an empty core collection, and
                     // either case returns the empty collection created at the start.

@@ -32,7 +32,7 @@ namespace Agility.Sdk.Services
           // Each public method opens its own core channel factory and disposes it before
           // returning, so no channel is reused across calls.
           WorkQueueDefinitionFieldCollection workQueueDefinitionFields = new WorkQueueDefinitionFieldCollection();
-          Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = null;
+          DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = null;
 
           try
           {
@@ -71,7 +71,7 @@ namespace Agility.Sdk.Services
           // If the core call fails the empty collection is never returned, because the catch
           // always rethrows.
           WorkQueueDefinitionIdentityCollection workQueueDefinitions = new WorkQueueDefinitionIdentityCollection();
-          Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionFilter coreWorkQueueDefinitionFilter = null;
+          DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionFilter coreWorkQueueDefinitionFilter = null;
 
           try
           {
@@ -82,7 +82,7 @@ namespace Agility.Sdk.Services
                   IWorkQueueDefinitionService workQueueDefinitionService = factory.CreateChannel();
                   coreWorkQueueDefinitionFilter = workQueueDefinitionFilter.ConvertToCoreModel();
 
-                  Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentityCollection qorkQueueDefinitionCollection = workQueueDefinitionService.GetWorkQueueDefinitions(sessionId, coreWorkQueueDefinitionFilter);
+                  DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentityCollection qorkQueueDefinitionCollection = workQueueDefinitionService.GetWorkQueueDefinitions(sessionId, coreWorkQueueDefinitionFilter);
 
                   workQueueDefinitions.ConvertFromCoreModel(qorkQueueDefinitionCollection);
               }
@@ -124,7 +124,7 @@ namespace Agility.Sdk.Services
       public WorkQueueDefinition GetWorkQueueDefinition2(string sessionId, WorkQueueDefinitionIdentity workQueueDefinitionIdentity, WorkTypeOptions workTypeOptions)
       {
           WorkQueueDefinition workQueueDefinition = new WorkQueueDefinition();
-          Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = null;
+          DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = null;
 
           try
           {
@@ -161,7 +161,7 @@ namespace Agility.Sdk.Services
       /// <param name="workQueueDefinitionIdentity">workqueue definition identity to delete</param>
       public void DeleteWorkQueueDefinition(string sessionId, WorkQueueDefinitionIdentity workQueueDefinitionIdentity)
       {
-          Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = null;
+          DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = null;
 
           try
           {
@@ -192,8 +192,8 @@ namespace Agility.Sdk.Services
       {
           // Returns the core concurrency result: false means the update was not applied, which
           // overwrite=true can override.
-          var workQueueDefinitionCore = default(Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinition);
-          Server.Core.Model.WorkQueueDefinitions.UpdateWorkQueueDefinitionOptions updateWorkQueueDefinitionOptions = default(Server.Core.Model.WorkQueueDefinitions.UpdateWorkQueueDefinitionOptions);
+          var workQueueDefinitionCore = default(DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinition);
+          DalsaTix.Core.Model.WorkQueueDefinitions.UpdateWorkQueueDefinitionOptions updateWorkQueueDefinitionOptions = default(DalsaTix.Core.Model.WorkQueueDefinitions.UpdateWorkQueueDefinitionOptions);
           var result = false;
           try
           {
@@ -206,7 +206,7 @@ namespace Agility.Sdk.Services
                   workQueueDefinitionCore = workQueueDefinition.ConvertToCoreModel();
                   // Default core options are passed, so this version behaves like
                   // UpdateWorkQueueDefinition2 called with default options.
-                  updateWorkQueueDefinitionOptions = new Server.Core.Model.WorkQueueDefinitions.UpdateWorkQueueDefinitionOptions();
+                  updateWorkQueueDefinitionOptions = new DalsaTix.Core.Model.WorkQueueDefinitions.UpdateWorkQueueDefinitionOptions();
                   result = workQueueDefinitionService.UpdateWorkQueueDefinition(sessionId, workQueueDefinitionCore, overwrite, updateWorkQueueDefinitionOptions);
               }
           }
@@ -227,8 +227,8 @@ namespace Agility.Sdk.Services
       /// <return>success or failure for concurrency check</return>
       public bool UpdateWorkQueueDefinition2(string sessionId, WorkQueueDefinition workQueueDefinition, bool overwrite, Agility.Sdk.Model.WorkQueueDefinitions.UpdateWorkQueueDefinitionOptions updateOptions)
       {
-          var workQueueDefinitionCore = default(Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinition);
-          Server.Core.Model.WorkQueueDefinitions.UpdateWorkQueueDefinitionOptions updateWorkQueueDefinitionOptions = default(Server.Core.Model.WorkQueueDefinitions.UpdateWorkQueueDefinitionOptions);
+          var workQueueDefinitionCore = default(DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinition);
+          DalsaTix.Core.Model.WorkQueueDefinitions.UpdateWorkQueueDefinitionOptions updateWorkQueueDefinitionOptions = default(DalsaTix.Core.Model.WorkQueueDefinitions.UpdateWorkQueueDefinitionOptions);
           var result = false;
           try
           {
@@ -262,7 +262,7 @@ namespace Agility.Sdk.Services
       /// <param name="workQueueDefinition">workqueue definition to add</param>
       public void AddWorkQueueDefinition(string sessionId, WorkQueueDefinition workQueueDefinition)
       {
-          var workQueueDefinitionCore = default(Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinition);
+          var workQueueDefinitionCore = default(DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinition);
 
           try
           {
@@ -310,9 +310,9 @@ namespace Agility.Sdk.Services
               using (CoreServiceChannelFactory<IWorkQueueDefinitionService> factory = CoreServicesCommunicator.CreateCoreWorkQueueDefinitionChannelFactory())
               {
                   IWorkQueueDefinitionService workQueueDefinitionService = factory.CreateChannel();
-                  Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = workQueueDefinitionIdentity.ConvertToCoreModel();
+                  DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = workQueueDefinitionIdentity.ConvertToCoreModel();
 
-                  Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity copiedWorkQueueDefinitionIdentity = workQueueDefinitionService.CopyWorkQueueDefinition(sessionId, coreWorkQueueDefinitionIdentity);
+                  DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity copiedWorkQueueDefinitionIdentity = workQueueDefinitionService.CopyWorkQueueDefinition(sessionId, coreWorkQueueDefinitionIdentity);
 
                   if (copiedWorkQueueDefinitionIdentity != null)
                   {
@@ -339,7 +339,7 @@ namespace Agility.Sdk.Services
       public ProcessSummaryCollection GetWorkQueueDefinitionAssociatedProcesses(string sessionId, WorkQueueDefinitionIdentity workQueueDefinitionIdentity)
       {
           ProcessSummaryCollection assocMapCollection = new ProcessSummaryCollection();
-          Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = null;
+          DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = null;
 
           try
           {
@@ -375,7 +375,7 @@ namespace Agility.Sdk.Services
       /// <returns>XML metadata</returns>
       public string GetWorkQueueMetadata(string sessionId, WorkQueueDefinitionIdentity workQueueDefinitionIdentity)
       {
-          Server.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = null;
+          DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity coreWorkQueueDefinitionIdentity = null;
           // The initial empty value is never returned: the result comes from inside the using
           // block, and every failure rethrows.
           string xmlMetaData = string.Empty;

@@ -43,7 +43,7 @@ using DalsaTix.Core.Helpers;
 
 namespace DalsaTix.Core.Services
 {
-    public partial class AIService : Server.Common.CustomAttributes.DefaultServiceBehavior, IAIService
+    public partial class AIService : DalsaTix.Common.CustomAttributes.DefaultServiceBehavior, IAIService
     {
         /// <summary>
         /// Saves an AI-generated process through the SDK process service, then records an AI

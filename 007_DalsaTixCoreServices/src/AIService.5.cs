@@ -53,7 +53,6 @@ namespace DalsaTix.Core.Services
     /// <summary>
     /// Implement methods of the IAI Service
     /// </summary>
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public partial class AIService : DefaultServiceBehavior, IAIService
     {
         #region Private Methods

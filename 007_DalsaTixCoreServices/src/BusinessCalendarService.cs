@@ -760,7 +760,7 @@ namespace DalsaTix.Core.Services
 
 			try
 			{
-				ResourceIdentity callerIdentity = Server.Core.Users.SessionValidator.Validate(ref sessionId);
+				ResourceIdentity callerIdentity = DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId);
 
 				ResourceReader resourceReader = new ResourceReader();
 				CategoryIdentity categoryIdentity = new CategoryIdentity();
@@ -1046,7 +1046,7 @@ namespace DalsaTix.Core.Services
 
 			SessionValidator.Validate(ref sessionId);
 
-			Server.Core.Model.TimePeriod timePeriod = null;
+			DalsaTix.Core.Model.TimePeriod timePeriod = null;
 
 			try
 			{

@@ -40,7 +40,6 @@ namespace DalsaTix.Core.Services
     /// <summary>
     /// CaptureDocumentService
     /// </summary>
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
     public partial class CaptureDocumentService : DefaultServiceBehavior, ICaptureDocumentService
     {

@@ -48,7 +48,6 @@ namespace DalsaTix.Core.Services
   /// Document service interface.
   /// </summary>
   [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
-  [AspNetCompatibilityRequirements(RequirementsMode = System.ServiceModel.Activation.AspNetCompatibilityRequirementsMode.Allowed)]
   public partial class CaptureDocumentService: DefaultServiceBehavior, ICaptureDocumentService
   {
     /// <summary>

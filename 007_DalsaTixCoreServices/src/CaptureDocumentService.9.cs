@@ -188,7 +188,7 @@ namespace DalsaTix.Core.Services
 
                 // The component is sent as a short, so ValidationComponent values must fit in that
                 // range.
-                return new Server.Core.Model.Capture.Validation.ValidationExecutionContext
+                return new DalsaTix.Core.Model.Capture.Validation.ValidationExecutionContext
                 {
                     Component = (short)component
                 };

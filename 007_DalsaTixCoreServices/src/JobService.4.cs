@@ -36,7 +36,6 @@ using DalsaTix.Core.Server;
 
 namespace DalsaTix.Core.Services {
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Simple method happens to be highly coupled.")]
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public partial class JobService : DefaultServiceBehavior, IJobService {
         public void PurgeJobs(string sessionId, bool useFromDate, DateTime fromDate, bool useToDate, DateTime toDate, bool purgeLiveData, bool purgeFinishedData) {
             try {

@@ -33,10 +33,9 @@ namespace DalsaTix.Core.Services
     /// rights and get the caller's resource identity from it. Overloads that take a
     /// ResourceIdentity skip the session check and trust the identity they are given.
     /// </summary>
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
         Justification = "Simple method happens to be highly coupled.")]
-    public class JobService : DefaultServiceBehavior,  IJobService
+    public partial class JobService : DefaultServiceBehavior,  IJobService
     {
         #region Job Creation
         /// <summary>

@@ -120,7 +120,6 @@ namespace DalsaTix.Core.Services
 	/// Service implementation class for Server package related operations
 	/// </summary>
 	[SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required")]
-	[AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 	public partial class PackageService : DefaultServiceBehavior, IPackageService
 	{
 		/// <summary>

@@ -63,8 +63,7 @@ namespace DalsaTix.Core.Services
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
         Justification = "Required")]
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    public class PackageService : DefaultServiceBehavior, IPackageService
+    public partial class PackageService : DefaultServiceBehavior, IPackageService
     {
         /// <summary>
         /// Exports the requested classification groups and folder types and merges the results into

@@ -37,7 +37,7 @@ namespace DalsaTix.Core.Services
         {
             // ItemIds are alert ids. The other item kinds are only gathered for Migration
             // packages; other package types list just the alerts.
-            var alertDefinitionCollection = new Server.Core.BusinessEvents.BusinessEventReader().GetAlertsByIdentities(packageItem.ItemIds);
+            var alertDefinitionCollection = new DalsaTix.Core.BusinessEvents.BusinessEventReader().GetAlertsByIdentities(packageItem.ItemIds);
             var processSpaPackageItem = new SpaPackageItem { ItemType = SpaPackageItemType.ProcessDefinition, ItemIds = new StringCollection() };
             var eventSpaPackageItem = new SpaPackageItem() { ItemType = SpaPackageItemType.EventDefinition, ItemIds = new StringCollection() };
 
@@ -88,7 +88,7 @@ namespace DalsaTix.Core.Services
 
         private void GetEventAssociations(SpaPackageData spaPackageData, SpaPackageItem packageItem, StringCollection associationsRead, ItemAssociationsOptions itemAssociations)
         {
-            var definitionCollection = new Server.Core.BusinessEvents.BusinessEventReader().GetEventDefinitionsByIdentities(packageItem.ItemIds);
+            var definitionCollection = new DalsaTix.Core.BusinessEvents.BusinessEventReader().GetEventDefinitionsByIdentities(packageItem.ItemIds);
             foreach (var eventDefinition in definitionCollection)
             {
                 // Unlike alerts, events are marked as read before being added. Each definition is
@@ -107,7 +107,7 @@ namespace DalsaTix.Core.Services
 
         private void GetTargetAssociations(SpaPackageData spaPackageData, SpaPackageItem packageItem, StringCollection associationsRead, ItemAssociationsOptions itemAssociations)
         {
-            var definitionCollection = new Server.Core.BusinessEvents.BusinessEventReader().GetTargetDefinitions(packageItem.ItemIds);
+            var definitionCollection = new DalsaTix.Core.BusinessEvents.BusinessEventReader().GetTargetDefinitions(packageItem.ItemIds);
             foreach (var targetDefinition in definitionCollection)
             {
                 if (associationsRead.Contains(targetDefinition.Identity.Id)) continue;
@@ -126,7 +126,7 @@ namespace DalsaTix.Core.Services
 
         private void GetPackageAssociations(SpaPackageData spaPackageData, SpaPackageItem packageItem, StringCollection associationsRead, ItemAssociationsOptions itemAssociations)
         {
-            Server.Core.SpaPackage.SpaPackageReader spaPackageReader = new Server.Core.SpaPackage.SpaPackageReader();
+            DalsaTix.Core.SpaPackage.SpaPackageReader spaPackageReader = new DalsaTix.Core.SpaPackage.SpaPackageReader();
             var spaPackageDefinitionCollection = spaPackageReader.GetPackagesByIdentities(packageItem.ItemIds);
             foreach (var packageDefinition in spaPackageDefinitionCollection)
             {
@@ -152,7 +152,7 @@ namespace DalsaTix.Core.Services
 
         private void GetImportConnectionAssociations(SpaPackageData spaPackageData, SpaPackageItem packageItem, ResourceIdentity resourceIdentity, StringCollection associationsRead, ItemAssociationsOptions itemAssociations)
         {
-            var importSourcesCollection = new Server.Core.Server.ServerReader().GetImportSourcesByConnectionIdentities(packageItem.ItemIds);
+            var importSourcesCollection = new DalsaTix.Core.Server.ServerReader().GetImportSourcesByConnectionIdentities(packageItem.ItemIds);
             var processSpaPackageItem = new SpaPackageItem { ItemType = SpaPackageItemType.ProcessDefinition, ItemIds = new StringCollection() };
 
             foreach (var importSource in importSourcesCollection)
@@ -208,7 +208,7 @@ namespace DalsaTix.Core.Services
 
         private void GetImportSourceAssociations(SpaPackageData spaPackageData, SpaPackageItem packageItem, ResourceIdentity resourceIdentity, StringCollection associationsRead, ItemAssociationsOptions itemAssociations)
         {
-            var importSourcesCollection = new Server.Core.Server.ServerReader().GetImportSourcesBySourceIdentities(packageItem.ItemIds);
+            var importSourcesCollection = new DalsaTix.Core.Server.ServerReader().GetImportSourcesBySourceIdentities(packageItem.ItemIds);
             var processSpaPackageItem = new SpaPackageItem { ItemType = SpaPackageItemType.ProcessDefinition, ItemIds = new StringCollection() };
 
             foreach (var importSource in importSourcesCollection)
@@ -247,7 +247,7 @@ namespace DalsaTix.Core.Services
 
         private void GetFieldFormatterAssociations(SpaPackageData spaPackageData, SpaPackageItem packageItem, ResourceIdentity resourceIdentity, StringCollection associationsRead, ItemAssociationsOptions itemAssociations)
         {
-            var fieldFormatterCollection = new Server.Core.Server.ServerReader().GetFieldFormatterUsingIdentities(packageItem.ItemIds);
+            var fieldFormatterCollection = new DalsaTix.Core.Server.ServerReader().GetFieldFormatterUsingIdentities(packageItem.ItemIds);
             var businessRuleSpaPackageItem = new SpaPackageItem { ItemType = SpaPackageItemType.BusinessRule, ItemIds = new StringCollection() };
 
             foreach (var fieldFormatter in fieldFormatterCollection)
@@ -280,7 +280,7 @@ namespace DalsaTix.Core.Services
 
         private void GetJobSchedulesAssociations(SpaPackageData spaPackageData, SpaPackageItem packageItem, ResourceIdentity resourceIdentity, StringCollection associationsRead, ItemAssociationsOptions itemAssociations)
         {
-            var jobScheduleCollection = new Server.Core.Server.ServerReader().GetScheduleDetailsByIdentities(packageItem.ItemIds, true);
+            var jobScheduleCollection = new DalsaTix.Core.Server.ServerReader().GetScheduleDetailsByIdentities(packageItem.ItemIds, true);
             var processSpaPackageItem = new SpaPackageItem { ItemType = SpaPackageItemType.ProcessDefinition, ItemIds = new StringCollection() };
 
             foreach (var jobSchedule in jobScheduleCollection)
@@ -317,8 +317,8 @@ namespace DalsaTix.Core.Services
 
         private void GetThemeAssociations(SpaPackageData spaPackageData, SpaPackageItem packageItem, StringCollection associationsRead, ItemAssociationsOptions itemAssociations)
         {
-            ThemeCollection themeCollection = new Server.Core.Forms.FormReader().GetThemes(packageItem.ItemIds, false);
-            var assetReader = new Server.Core.Assets.AssetReader();
+            ThemeCollection themeCollection = new DalsaTix.Core.Forms.FormReader().GetThemes(packageItem.ItemIds, false);
+            var assetReader = new DalsaTix.Core.Assets.AssetReader();
             SpaPackageItem assetSpaPackageItem = new SpaPackageItem { ItemType = SpaPackageItemType.Asset, ItemIds = new StringCollection() };
             foreach (var theme in themeCollection)
             {
@@ -333,7 +333,7 @@ namespace DalsaTix.Core.Services
                 // Add, so duplicates can reach the asset item list.
                 if (theme.DefaultAssociatedStyleSheetLocation != null)
                 {
-                    var cssId = assetReader.GetAssetId(new Server.Core.Model.Assets.AssetIdentity { Name = theme.DefaultAssociatedStyleSheetLocation, AssetType = AssetType.StyleSheet });
+                    var cssId = assetReader.GetAssetId(new DalsaTix.Core.Model.Assets.AssetIdentity { Name = theme.DefaultAssociatedStyleSheetLocation, AssetType = AssetType.StyleSheet });
                     assetSpaPackageItem.ItemIds.Add(cssId);
                 }
 
@@ -351,7 +351,7 @@ namespace DalsaTix.Core.Services
 
         private void GetDataModelAssociations(SpaPackageData spaPackageData, SpaPackageItem packageItem, StringCollection associationsRead, ItemAssociationsOptions itemAssociations)
         {
-            Server.Core.DataModel.DataModelReader dataModelReader = new Server.Core.DataModel.DataModelReader();
+            DalsaTix.Core.DataModel.DataModelReader dataModelReader = new DalsaTix.Core.DataModel.DataModelReader();
             var dataModelCollection = dataModelReader.GetDataModels(packageItem.ItemIds);
             foreach (var dataModel in dataModelCollection)
             {
@@ -369,7 +369,7 @@ namespace DalsaTix.Core.Services
 
         private void GetResourceAssociations(SpaPackageData spaPackageData, SpaPackageItem packageItem, StringCollection associationsRead, ResourceIdentity resourceIdentity, ItemAssociationsOptions itemAssociations)
         {
-            var resourceCollection = new Server.Core.Resource.ResourceReader().GetResourcesAssociatedCategories(packageItem.ItemIds);
+            var resourceCollection = new DalsaTix.Core.Resource.ResourceReader().GetResourcesAssociatedCategories(packageItem.ItemIds);
             StringCollection categoryCollection = new StringCollection();
 
             foreach (var resource in resourceCollection)
@@ -412,8 +412,8 @@ namespace DalsaTix.Core.Services
 
         private void GetSiteAssociations(SpaPackageData spaPackageData, SpaPackageItem packageItem, ResourceIdentity resourceIdentity, ItemAssociationsOptions itemAssociations, StringCollection associationsRead)
         {
-            var formReader = new Server.Core.Forms.FormReader();
-            var assetReader = new Server.Core.Assets.AssetReader();
+            var formReader = new DalsaTix.Core.Forms.FormReader();
+            var assetReader = new DalsaTix.Core.Assets.AssetReader();
             var siteCollection = formReader.GetSitesByIdentities(packageItem.ItemIds);
             StringCollection themeCollection = new StringCollection();
             StringCollection navigationCollection = new StringCollection();
@@ -502,13 +502,13 @@ namespace DalsaTix.Core.Services
                         // from being built. The asset is then just left out.
                         try
                         {
-                            var asset = assetReader.GetAsset(new Server.Core.Model.Assets.AssetIdentity { AssetType = AssetType.StyleSheet, Name = theme.DefaultAssociatedStyleSheetLocation });
+                            var asset = assetReader.GetAsset(new DalsaTix.Core.Model.Assets.AssetIdentity { AssetType = AssetType.StyleSheet, Name = theme.DefaultAssociatedStyleSheetLocation });
                             if (asset != null)
                             {
                                 spaPackageData.Assets.AddUniqueAssetIdentity(asset.Identity);
                             }
                         }
-                        catch (Server.Common.ErrorHandling.UserException) { }
+                        catch (DalsaTix.Common.ErrorHandling.UserException) { }
                     }
                 }
             }

@@ -114,7 +114,7 @@ namespace DalsaTix.Core.Services
         "Microsoft.Maintainability",
         "CA1506: Avoid excessive class coupling",
         Scope  = "class", Justification = "No need to avoid excessive class coupling")]
-    public class ServerService : DefaultServiceBehavior, IServerService
+    public partial class ServerService : DefaultServiceBehavior, IServerService
     {
        
         /// <summary>

@@ -39,7 +39,6 @@ namespace DalsaTix.Core.Services
     /// This is the main Tenant Configuration Service class.
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "ok")]
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public partial class TenantConfigurationService : DefaultServiceBehavior, ITenantConfigurationService
     {
         /// <summary>

@@ -28,7 +28,6 @@ namespace DalsaTix.Core.Services
     /// This service is used to perform configuration-related tasks for a tenant
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "ok")]
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public partial class TenantConfigurationService : DefaultServiceBehavior, ITenantConfigurationService
     {
         #region DB Server Configuration Tasks

@@ -24,7 +24,7 @@ using DalsaTix.Core.Model;
 
 namespace DalsaTix.Core.Services
 {
-    public partial class TenantService : DefaultServiceBehavior, Server.Core.Model.Interfaces.Services.ITenantService
+    public partial class TenantService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantService
     {
         /// <summary>
         /// Deletes a tenant from the data center.

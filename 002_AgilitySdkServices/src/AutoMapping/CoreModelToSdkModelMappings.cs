@@ -11,11 +11,11 @@ namespace Agility.Sdk.Services.AutoMapping
         public static void Initialize()
         {
           // Map object and enum types
-          Mapper.CreateMap<Server.Core.Model.Jobs.JobSummary, Sdk.Model.Jobs.JobSummary>();
+          Mapper.CreateMap<DalsaTix.Core.Model.Jobs.JobSummary, Sdk.Model.Jobs.JobSummary>();
 
           // The collection is mapped as well as its element type, so whole collections can be
           // converted.
-          Mapper.CreateMap<Server.Core.Model.Jobs.JobSummaryCollection, Sdk.Model.Jobs.JobSummaryCollection>();
+          Mapper.CreateMap<DalsaTix.Core.Model.Jobs.JobSummaryCollection, Sdk.Model.Jobs.JobSummaryCollection>();
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Services.AutoMapping
         public static void Initialize()
         {
             // Map object and enum types
-            Mapper.CreateMap<Sdk.Model.Jobs.JobFilter, Server.Core.Model.Jobs.JobFilter>()
+            Mapper.CreateMap<Sdk.Model.Jobs.JobFilter, DalsaTix.Core.Model.Jobs.JobFilter>()
               .IgnoreAllNonExisting();
         }
     }

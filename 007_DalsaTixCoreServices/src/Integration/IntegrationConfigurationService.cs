@@ -294,19 +294,19 @@ namespace DalsaTix.Core.Services.Integration
                             mappedIntegrationEvent.Event.EventSource.EventCategories[0].Id = string.Empty;
                         }
 
-                        ((Server.Core.Integration.DynamicCrm.CRMIntegrationProxy)proxy).IntegrationSite = mappedSite;
+                        ((DalsaTix.Core.Integration.DynamicCrm.CRMIntegrationProxy)proxy).IntegrationSite = mappedSite;
                         proxy.RegisterEventHandler(mappedIntegrationEvent, mappedSite.WebServiceUrl, mappedSite.Identity.AddInId.Id);
                     }
                     else if (mappedSite.Identity.AddInId.Id == "A6A972607BA711E0A307CFED4824019B")
                     {
-                        ((Server.Core.Integration.Exchange.ExchangeProxy)proxy).IntegrationSite = mappedSite;
+                        ((DalsaTix.Core.Integration.Exchange.ExchangeProxy)proxy).IntegrationSite = mappedSite;
                         proxy.RegisterEventHandler(mappedIntegrationEvent, mappedSite.WebServiceUrl, mappedSite.Identity.AddInId.Id);
                     }
                     else if (mappedSite.Identity.AddInId.Id == "31F6C9E4B1624B77983D8D3C136667E3")
                     {
                         if (!mappedSite.Online)
                         {
-                            ((Server.Core.Integration.Sharepoint.SharepointProxy)proxy).IntegrationSite = mappedSite;
+                            ((DalsaTix.Core.Integration.Sharepoint.SharepointProxy)proxy).IntegrationSite = mappedSite;
                             proxy.RegisterEventHandler(mappedIntegrationEvent, mappedSite.WebServiceUrl, mappedSite.Identity.AddInId.Id);
                         }
                     }
@@ -404,19 +404,19 @@ namespace DalsaTix.Core.Services.Integration
                     var proxy = IntegrationProxyFactory.CreateIntegrationProxy(mappedSite.Identity.AddInId);
                     if (mappedSite.Identity.AddInId.Id == "99D095FAAB2D4D29B6DC0FFB9A0D713F")
                     {
-                        ((Server.Core.Integration.DynamicCrm.CRMIntegrationProxy)proxy).IntegrationSite = mappedSite;
+                        ((DalsaTix.Core.Integration.DynamicCrm.CRMIntegrationProxy)proxy).IntegrationSite = mappedSite;
                         proxy.RemoveEventHandler(mappedIntegrationEvent, mappedSite.WebServiceUrl);
                     }
                     else if (mappedSite.Identity.AddInId.Id == "A6A972607BA711E0A307CFED4824019B")
                     {
-                        ((Server.Core.Integration.Exchange.ExchangeProxy)proxy).IntegrationSite = mappedSite;
+                        ((DalsaTix.Core.Integration.Exchange.ExchangeProxy)proxy).IntegrationSite = mappedSite;
                         proxy.RemoveEventHandler(mappedIntegrationEvent, mappedSite.WebServiceUrl);
                     }
                     else if (mappedSite.Identity.AddInId.Id == "31F6C9E4B1624B77983D8D3C136667E3")
                     {
                         if (!mappedSite.Online)
                         {
-                            ((Server.Core.Integration.Sharepoint.SharepointProxy)proxy).IntegrationSite = mappedSite;
+                            ((DalsaTix.Core.Integration.Sharepoint.SharepointProxy)proxy).IntegrationSite = mappedSite;
                             proxy.RemoveEventHandler(mappedIntegrationEvent, mappedSite.WebServiceUrl);
                         }
                     }

@@ -15,13 +15,13 @@ namespace Agility.Sdk.Services.Rest.SharedLogic
         {
             if (!string.IsNullOrEmpty(base64Data) && string.IsNullOrEmpty(mimeType))
             {
-				throw Server.Common.ErrorHandling.ExceptionHandler.CreateUserException(Server.Common.ErrorHandling.ErrorCode.MimeTypeMustBeSpecified);
+				throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorCode.MimeTypeMustBeSpecified);
 			}
 
             if (string.IsNullOrEmpty(documentTypeId) && !string.IsNullOrEmpty(documentTypeName) && string.IsNullOrEmpty(documentGroupName) &&
                 string.IsNullOrEmpty(documentGroupId))
             {
-				throw Server.Common.ErrorHandling.ExceptionHandler.CreateUserException(Server.Common.ErrorHandling.ErrorCode.DocumentGroupNotSpecified);
+				throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorCode.DocumentGroupNotSpecified);
 			}
         }
 

@@ -36,7 +36,7 @@ namespace Agility.Sdk.Services.Rest.SharedLogic
                 }
                 else
                 {
-					throw Server.Common.ErrorHandling.ExceptionHandler.CreateUserException(Server.Common.ErrorHandling.ErrorCode.ProvidedJobActivityIdIsInvalid);
+					throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorCode.ProvidedJobActivityIdIsInvalid);
 				}
             }
 
