@@ -56,6 +56,9 @@ namespace Galtarix.CEBPM.DataLayer.Api
         DateField = Date,
 
         /// <summary>The same as <see cref="Boolean"/>.</summary>
-        CheckBox = Boolean
+        CheckBox = Boolean,
+        LongText = 13,
+        Binary = 14,
+        Choice = 15
     }
 }
