@@ -14,7 +14,6 @@ using Agility.Sdk.Model.Queries;
 using Agility.Sdk.Model.Resources;
 using Agility.Sdk.Model.Rest.Activities;
 using Agility.Sdk.Model.Rest.Jobs;
-using Agility.Sdk.Services.Rest.BaseResponseResult;
 using Agility.Sdk.Services.Rest.SharedLogic;
 using Newtonsoft.Json;
 using Swashbuckle.Swagger.Annotations;
