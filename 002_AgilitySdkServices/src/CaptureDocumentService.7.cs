@@ -10,6 +10,7 @@ namespace Agility.Sdk.Services
     using Agility.Sdk.Model.Capture;
     using Agility.Sdk.Model.Categories;
     using Agility.Sdk.Model.Interfaces.Services;
+    using DeletionResult = Agility.Sdk.Model.DeletionResult;
 
     public partial class CaptureDocumentService : DefaultSdkServiceBehavior, ICaptureDocumentService
     {

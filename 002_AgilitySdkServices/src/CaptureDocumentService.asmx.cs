@@ -17,6 +17,10 @@ using Agility.Sdk.Model.ErrorHandling;
 using Agility.Sdk.Model.Interfaces.Services;
 using Agility.Sdk.Model.Security;
 using ICaptureDocumentService = DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService;
+using TableFieldIdentity = Agility.Sdk.Model.Capture.TableFieldIdentity;
+using FieldIdentityCollection = Agility.Sdk.Model.Capture.FieldIdentityCollection;
+using FieldIdentity = Agility.Sdk.Model.Capture.FieldIdentity;
+using ReportingData = Agility.Sdk.Model.Capture.ReportingData;
 
 namespace Agility.Sdk.Services
 {

@@ -23,6 +23,7 @@ using Agility.Sdk.Model.Interfaces.Services;
 using Agility.Sdk.Model.Rules;
 using Agility.Sdk.Model.Server;
 using Agility.Sdk.Model.Variables;
+using StringCollection = Agility.Sdk.Model.Server.StringCollection;
 
 namespace Agility.Sdk.Services
 {

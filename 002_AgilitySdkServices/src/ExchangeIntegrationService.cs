@@ -15,6 +15,7 @@ using CoreServicesModel = DalsaTix.Core.Model.Interfaces.Services;
 using System.Collections.Generic;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
+using StringCollection = Agility.Sdk.Model.Server.StringCollection;
 
 namespace Agility.Sdk.Services
 {

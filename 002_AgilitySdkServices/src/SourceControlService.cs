@@ -17,6 +17,7 @@ namespace Agility.Sdk.Services
   using AgiServerModelFactories = DalsaTix.Core.Model.Factories;
   using CoreModel = DalsaTix.Core.Model.SourceControl;
   using CoreServiceInterfaces = DalsaTix.Core.Model.Interfaces.Services;
+  using StringCollection = Agility.Sdk.Model.Server.StringCollection;
 
   /// <summary>
   /// It is a source control management service

@@ -23,6 +23,7 @@ using Agility.Sdk.Model.Management;
 using Agility.Sdk.Model.Server;
 using Agility.Sdk.Model.Tenants;
 using Agility.Sdk.Model.Users;
+using StringCollection = Agility.Sdk.Model.Server.StringCollection;
 
 #endregion
 

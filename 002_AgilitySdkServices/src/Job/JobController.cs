@@ -50,6 +50,7 @@ namespace Agility.Sdk.Services.Job
     using DocumentFields = Agility.Sdk.Model.Capture.DocumentFields;
     using DocumentFieldsCollection = Agility.Sdk.Model.Rest.Capture.DocumentFieldsCollection;
     using VariableIdentityCollection = Agility.Sdk.Model.Variables.VariableIdentityCollection;
+    using JobCount = Agility.Sdk.Model.Rest.Jobs.JobCount;
 
     /// <summary>
     /// Job controller class.
