@@ -77,7 +77,8 @@ namespace Atalasoft.Annotate.Renderer
 {
     public enum RenderDevice
     {
-        Printer
+        Printer,
+        Display,
     }
 
     /// <summary>Where and how annotations are rendered.</summary>

@@ -105,5 +105,6 @@ namespace DalsaTix.Common.CaptureContext
     Script = 41,
     Suspended = 42,
     Validation = 43,
+    ScanCreateNewJob = 44,
   }
 }

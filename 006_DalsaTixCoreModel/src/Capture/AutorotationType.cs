@@ -18,6 +18,7 @@ namespace DalsaTix.Core.Model.Capture
 		/// <summary>
 		/// Portrait
 		/// </summary>
-		Portrait
+		Portrait,
+		None,
 	}
 }

@@ -88,6 +88,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// Creates the Ai call for a word cloud
         /// </summary>
-        WordCloud
+        WordCloud,
+        None,
     }
 }

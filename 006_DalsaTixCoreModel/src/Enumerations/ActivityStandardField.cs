@@ -199,5 +199,24 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         PageCount,
+        ActivityName,
+        ActivitySla,
+        EscalatedPriority,
+        EstimatedTimeSpent,
+        EstimatedTimeSpentPlusBreach,
+        JobSla,
+        JobState,
+        MachineName,
+        MetadataField,
+        None,
+        Priority,
+        ProcessId,
+        ResourceId,
+        Status,
+        TargetResource,
+        Type,
+        Undefined,
+        WorkTypeDataFields,
+        WorkTypeField,
     }
 }

@@ -101,6 +101,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All = 14,
         [EnumMember]
-        FilterOutCompleted = 15
+        FilterOutCompleted = 15,
+        ShowUntouchedActivitiesOnly = 8192,
     }
 }

@@ -398,5 +398,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         FilterAllManualActivities = 1 << 15,
+        AllWorkAssignableActivities = 65536,
+        ShowDelayPendingActivities = 131072,
+        ShowManualPendingActivities = 262144,
     }
 }

@@ -39,5 +39,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Max,
+        None,
+        Undefined,
     }
 }

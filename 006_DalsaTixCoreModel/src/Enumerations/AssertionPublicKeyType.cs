@@ -18,5 +18,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The JSON web key (JWK)
         /// </summary>
         [EnumMember] JSONWebKey,
+        Certificate,
+        JSONWebKeySet,
     }
 }

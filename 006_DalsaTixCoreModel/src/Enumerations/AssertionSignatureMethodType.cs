@@ -18,5 +18,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The public key (asymmetric) signature method
         /// </summary>
         [EnumMember] PublicKey,
+        HS256,
     }
 }

@@ -25,5 +25,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         TransformationIde,
+        OAuth2,
+        Saml2,
+        Saml2Redirect,
     }
 }

@@ -19,5 +19,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Saml,
+        OAuth2POST,
+        Saml2POST,
     }
 }

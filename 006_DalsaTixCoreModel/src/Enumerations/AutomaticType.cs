@@ -38,5 +38,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Export,
+        MicroWork,
+        NotAutomated,
+        Userless,
     }
 }

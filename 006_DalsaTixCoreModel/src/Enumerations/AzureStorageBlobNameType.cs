@@ -16,5 +16,6 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         FileName, // 1
+        DocumentId,
     }
 }

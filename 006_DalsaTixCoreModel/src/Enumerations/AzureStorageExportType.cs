@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Exports an owner's folder as one zip archive.
         /// </summary>
         [EnumMember]
-        OwnerExport
+        OwnerExport,
+        Zip,
     }
 }

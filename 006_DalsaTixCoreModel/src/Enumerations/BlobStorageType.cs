@@ -31,5 +31,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         SqlFileStream = 2,
+        AzureBlob = 3,
+        BLOB = 4,
+        None = 5,
     }
 }

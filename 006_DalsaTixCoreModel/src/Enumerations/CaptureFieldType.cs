@@ -43,5 +43,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Number = 5,
+        TableField = 6,
     }
 }

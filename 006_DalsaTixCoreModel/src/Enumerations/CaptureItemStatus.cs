@@ -19,5 +19,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Released,
+        Active,
+        CheckedIn,
+        Editing,
+        Experimental,
     }
 }

@@ -78,6 +78,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Shared = SharedProject,
         ClassificationGroup = ClassificationGroupProject,
         DocumentGroup = DocumentGroupProject,
-        FolderType = Folder
+        FolderType = Folder,
+        DocConversionProfile = 9,
+        ScanProfile = 10,
     }
 }

@@ -37,6 +37,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Capture Solution
         /// </summary>
         [EnumMember]
-        CaptureSolution
+        CaptureSolution,
+        BusinessRule,
+        CaptureProject,
+        TransformationProject,
     }
 }

@@ -22,6 +22,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Both at root and child
         /// </summary>
         [EnumMember]
-        All
+        All,
+        ParentAndChildren,
     }
 }

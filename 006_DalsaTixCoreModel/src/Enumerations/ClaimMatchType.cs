@@ -19,6 +19,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Match by email
         /// </summary>
         [EnumMember]
-        Email
+        Email,
+        EmailAddress,
+        UserName,
     }
 }

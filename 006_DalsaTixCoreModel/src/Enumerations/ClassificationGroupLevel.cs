@@ -32,6 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Unknown = 4,
         [EnumMember]
-        NotApplicable = 5
+        NotApplicable = 5,
+        Job = 6,
     }
 }

@@ -27,5 +27,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Android,
+        Other,
+        Unknown,
     }
 }

@@ -24,6 +24,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Sync
         /// </summary>
         [EnumMember]
-        Sync
+        Sync,
+        SyncPDF,
     }
 }

@@ -25,6 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Copy all fields and document types
         /// </summary>
         [EnumMember]
-        CopyAllFieldsAndDocumentType
+        CopyAllFieldsAndDocumentType,
+        None,
     }
 }

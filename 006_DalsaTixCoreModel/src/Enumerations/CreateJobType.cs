@@ -24,6 +24,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "InCase", Justification = "This is a valid term for us")]
-        CreateJobInCase
+        CreateJobInCase,
+        CreateCase,
+        KtaCreateJob,
+        NewCase,
+        StartNewCase,
     }
 }

@@ -21,6 +21,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// External External Vault Credential
         /// </summary>
         [EnumMember]
-        External
+        External,
+        SecureExternalStorage,
     }
 }

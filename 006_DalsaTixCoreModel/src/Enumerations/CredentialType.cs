@@ -26,5 +26,8 @@ namespace DalsaTix.Core.Model.Enumerations
 	    /// </summary>
 		[EnumMember]
 		ExternalCredentialStorage,
+		Basic,
+		ClientCertificate,
+		Windows,
     }
 }

@@ -16,6 +16,29 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Data exchange format is Json data format.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Json
+        Json,
+        Binary,
+        CDONT,
+        Canonical,
+        DataContract,
+        Default,
+        File,
+        Full,
+        JSON,
+        JSONObject,
+        JsonEncoded,
+        JsonString,
+        Legacy,
+        Native,
+        None,
+        Normal,
+        Soap,
+        String,
+        Text,
+        Typed,
+        Unknown,
+        XML,
+        XmlEncoded,
+        XmlString,
     }
 }

@@ -40,6 +40,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Data model field type objectArray.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        ObjectArray
+        ObjectArray,
+        List,
     }
 }

@@ -24,6 +24,15 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Database connection type is both
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        LiveAndArchive = 3
+        LiveAndArchive = 3,
+        Auto = 4,
+        Backup = 8,
+        Both = 16,
+        HistoryConnection = 32,
+        HistoryDB = 64,
+        LiveDB = 128,
+        LiveOnly = 256,
+        ReadOnly = 512,
+        Session = 1024,
     }
 }

@@ -22,6 +22,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Breakpoint is in all mode
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        All
+        All,
+        Active,
     }
 }

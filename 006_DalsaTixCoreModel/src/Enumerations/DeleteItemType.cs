@@ -93,6 +93,23 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// Denotes a quick application
         /// </summary>
-        QuickApp
+        QuickApp,
+        BusinessProcesses,
+        BusinessRules,
+        ClassificationGroups,
+        DataModels,
+        DeleteDocumentsByBatch,
+        DeleteEmptyFolder,
+        DeleteJob,
+        DocumentTypes,
+        ExternalUsers,
+        ExtractionGroups,
+        FolderTypes,
+        Forms,
+        InternalUsers,
+        Jobs,
+        Packages,
+        QuickApps,
+        TestSuites,
     }
 }

@@ -17,5 +17,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Additional,
+        SingleDeployment,
     }
 }

@@ -39,6 +39,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Denotes the classification groups.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        ClassificationGroups
+        ClassificationGroups,
+        AssociatedClassificationGroups,
+        AssociatedFormProcessRules,
+        AssociatedForms,
+        AssociatedProcesses,
+        AssociatedRules,
     }
 }

@@ -22,6 +22,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Indicates location of the file in <see cref="DocumentRepository"/>.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        DocumentRepository = 1
+        DocumentRepository = 1,
+        File = 2,
     }
 }

@@ -23,6 +23,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ThisMonth, 
         [EnumMember]
-        ThisYear
+        ThisYear,
+        AfterDueDate = 7,
+        BetweenDueDate = 8,
+        Future = 9,
+        Last7Days = 10,
+        MonthToDate = 11,
+        None = 12,
+        Past = 13,
+        YearToDate = 14,
     }
 }

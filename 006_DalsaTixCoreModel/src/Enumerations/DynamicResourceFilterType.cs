@@ -42,6 +42,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ResourceAndOwnGroups = 12,
         [EnumMember]
-        All = 13
+        All = 13,
+        Any = 14,
+        Decision = 15,
+        LoggedInResource = 16,
+        NONE = 17,
+        Start = 18,
     }
 }

@@ -24,7 +24,16 @@ namespace DalsaTix.Core.Model.Enumerations
         AgilityAIAgent = 6,
         AgilityAzureOpenAI = 7,
         AgilityChatGPTOpenAI = 8,
-        CustomExternalAI = 9
+        CustomExternalAI = 9,
+        AIEngine = 10,
+        AIProxyChatService = 11,
+        Agent = 12,
+        AgilityTungstenLLM = 13,
+        AzureOpenAIAssistant = 14,
+        CopilotStudio = 15,
+        Custom = 16,
+        OpenAIAssistant = 17,
+        OpenAICoPilot = 18,
     }
 
     /// <summary>
@@ -64,7 +73,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The TungstenAI RAG Document Chunker type
         /// </summary>
         [EnumMember]
-        TungstenAI
+        TungstenAI,
+        GenerativeAI,
+        HardCoded,
     }
 
     /// <summary>
@@ -84,7 +95,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The TungstenAI Search type
         /// </summary>
         [EnumMember]
-        TungstenAI
+        TungstenAI,
+        AzureOpenAIChatExtensionSearch,
+        Sitecore,
     }
 
     /// <summary>
@@ -104,6 +117,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The TungstenAI Storage type
         /// </summary>
         [EnumMember]
-        TungstenAI
+        TungstenAI,
+        AIContentAnalyzer,
+        AzureAISearchIndexInCIS,
     }
 }

@@ -23,6 +23,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Stop Export For Error Document Only.
         /// </summary>
         [EnumMember]
-        StopExportForErrorDocumentOnly
+        StopExportForErrorDocumentOnly,
+        ExceptionHandler = 3,
+        Skip = 4,
+        Stop = 5,
     }
 }

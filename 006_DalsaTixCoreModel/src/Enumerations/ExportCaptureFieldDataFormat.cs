@@ -20,6 +20,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Json = 4,
         [EnumMember]
-        Xml = 5
+        Xml = 5,
+        JSON = 6,
+        JSONWide = 7,
+        JSONWithCoordinates = 8,
     }
 }

@@ -17,6 +17,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BlobStorage = 2,
         [EnumMember]
-        RESTApi = 3
+        RESTApi = 3,
+        ExportBlobStorage = 4,
+        ExportZIP = 5,
     }
 }

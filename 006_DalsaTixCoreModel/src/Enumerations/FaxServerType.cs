@@ -19,6 +19,10 @@ namespace DalsaTix.Core.Model.Enumerations
         RightFax = 2,
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "REST", Justification = "ok")]
         [EnumMember]
-        RightFaxRest = 3
+        RightFaxRest = 3,
+        CapiFaxQueue = 4,
+        FTFaxServer = 5,
+        FaxServer = 6,
+        NetBiosFaxQueue = 7,
     }
 }

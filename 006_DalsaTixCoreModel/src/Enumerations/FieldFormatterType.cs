@@ -16,6 +16,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Percentage,
         [EnumMember]
-        BusinessRule
+        BusinessRule,
+        BusinessRuleFormatter = 4,
     }
 }

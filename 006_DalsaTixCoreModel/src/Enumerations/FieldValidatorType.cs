@@ -17,6 +17,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Date, 
         [EnumMember]
-        Standard
+        Standard,
+        StandardDate = 4,
     }
 }

@@ -18,6 +18,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Use trigger.
         /// </summary>
         [EnumMember]
-        UseTrigger
+        UseTrigger,
+        ExtensionBased = 2,
     }
 }

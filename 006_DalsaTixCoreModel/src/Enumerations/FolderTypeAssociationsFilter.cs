@@ -16,6 +16,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Rules = 2, 
         [EnumMember]
-        Forms = 3
+        Forms = 3,
+        AssociatedFormatters = 4,
+        AssociatedFormattersRules = 5,
+        AssociatedRules = 6,
     }
 }

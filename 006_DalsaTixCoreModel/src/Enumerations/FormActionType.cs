@@ -179,5 +179,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] ShowActionMenu = 95,
         [EnumMember] ShowNavigation = 96,
         [EnumMember] ValidateForm = 97,
+        Rest = 98,
 	}
 }

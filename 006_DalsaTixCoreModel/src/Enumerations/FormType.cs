@@ -343,5 +343,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] UploadMessageBuilder = 178,
         [EnumMember] WebFormObjectFinderForm = 179,
         [EnumMember] WebFormUploadMessageBuilder = 180,
+        Code = 256,
+        CreateNewJob = 512,
+        DocumentViewer = 1024,
+        FormClass = 2048,
+        FormXhtml = 4096,
+        ResponsiveForm = 8192,
+        TabletFormsBase = 16384,
     }
 }

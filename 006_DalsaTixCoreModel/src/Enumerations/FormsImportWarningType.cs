@@ -60,6 +60,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DuplicateDataModel,
         [EnumMember]
-        DuplicateOAuthServers
+        DuplicateOAuthServers,
+        EmbeddedFormImagesNotImported,
+        FormRulesMissingCases,
     }
 }

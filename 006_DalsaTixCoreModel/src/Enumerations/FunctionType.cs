@@ -17,6 +17,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Min,
         [EnumMember]
-        NotUsed  //To Make Some Evaluation in Dynamic Query Project
+        NotUsed,  //To Make Some Evaluation in Dynamic Query Project
+        Avg = 5,
+        none = 6,
     }
 }

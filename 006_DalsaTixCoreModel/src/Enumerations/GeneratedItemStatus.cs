@@ -8,6 +8,8 @@ namespace DalsaTix.Core.Model.Enumerations
         InProgress = 0,
         Success,
         Failed,
-        Generated = 3
+        Generated = 3,
+        NotGenerated = 4,
+        ReadyToProcess = 5,
     }
 }

@@ -11,6 +11,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ActivationDate,
         [EnumMember]
-        ActivationPeriod
+        ActivationPeriod,
+        PERIOD,
+        SPECIFIC,
     }
 }

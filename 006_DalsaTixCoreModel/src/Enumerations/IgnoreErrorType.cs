@@ -12,6 +12,7 @@ namespace DalsaTix.Core.Model.Enumerations
         None = 0,
 
         [EnumMember]
-        InvalidTenant = 1
+        InvalidTenant = 1,
+        Licensing_quota_provision = 2,
     }
 }

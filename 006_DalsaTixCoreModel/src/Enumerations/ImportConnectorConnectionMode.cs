@@ -11,6 +11,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         StorageMode = 0,
         [EnumMember]
-        DirectMode
+        DirectMode,
+        ConnectViaApplicationService = 2,
+        MessageConnectorDaemon = 3,
+        MessageConnectorDirect = 4,
     }
 }

@@ -13,6 +13,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ClashingTypeVariables,
         [EnumMember]
-        ClashingVariables
+        ClashingVariables,
+        Conflict = 3,
+        Duplicate = 4,
     }
 }

@@ -14,6 +14,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Running,
         [EnumMember]
-        NotRunning
+        NotRunning,
+        Healthy,
+        Unhealthy,
     }
 }

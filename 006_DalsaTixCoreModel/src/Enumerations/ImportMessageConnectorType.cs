@@ -11,6 +11,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Local,
         [EnumMember]
-        Shared
+        Shared,
+        MessageConnectorPool,
     }
 }

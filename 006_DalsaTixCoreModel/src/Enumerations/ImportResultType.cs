@@ -13,6 +13,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Warning,
         [EnumMember]
-        Error
+        Error,
+        FailToImport,
+        SuccessfulWithWarnings,
     }
 }

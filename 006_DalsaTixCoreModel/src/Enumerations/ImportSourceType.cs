@@ -45,6 +45,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CloudFile,
         [EnumMember]
-        Email
+        Email,
+        EmailOffice365,
+        Exchange,
+        FTP,
+        FTPS,
+        FileShare,
+        MicrosoftTeams,
     }
 }

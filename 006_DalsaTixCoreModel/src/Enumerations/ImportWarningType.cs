@@ -66,6 +66,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DuplicateBarcodePatchcodeProfile,
         [EnumMember]
-        ImportLocalAssembliesOnMultitenant
+        ImportLocalAssembliesOnMultitenant,
+        ImagesReferencedByPackageAreNotImported,
+        MultitenancyLoadDLLFromLocation,
+        VariableNameAlreadyExists,
     }
 }

@@ -13,6 +13,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AnnotationsOnly = 1,
         [EnumMember]
-        AnnotationsAndMasks = 2
+        AnnotationsAndMasks = 2,
+        FlattenImage = 3,
+        NoAnnotationOutput = 4,
     }
 }

@@ -24,6 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         CreateNewCase,
         [EnumMember]
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "InCase", Justification = "This is Valid")]
-        CreateJobInCase
+        CreateJobInCase,
+        ChangeJobState = 7,
+        CreateCase = 8,
+        CreateJob = 9,
     }
 }

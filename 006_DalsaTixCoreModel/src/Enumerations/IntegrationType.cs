@@ -57,7 +57,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AIRag = 36,
         [EnumMember]
-        MCPServer = 37
+        MCPServer = 37,
+        OutProcess = 38,
+        OutProcessRecognition = 39,
+        OutProcessRecognitionUpdateMetadata = 40,
+        OutProcessUpdateMetadata = 41,
 
     }
 }

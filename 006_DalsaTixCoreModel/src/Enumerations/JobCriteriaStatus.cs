@@ -43,6 +43,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         JobCriteriaArchiving,
         [EnumMember]
-        JobCriteriaTerminating
+        JobCriteriaTerminating,
+        Active = 17,
+        Pending = 18,
+        SuspendedByUser = 19,
     }
 }

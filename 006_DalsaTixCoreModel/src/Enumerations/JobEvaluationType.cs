@@ -15,6 +15,13 @@ namespace DalsaTix.Core.Model.Enumerations
         EvaluateAsynchronously,
 
         [EnumMember]
-        EvaluateSynchronously
+        EvaluateSynchronously,
+        Client = 3,
+        Full = 4,
+        JobQueue = 5,
+        Normal = 6,
+        Server = 7,
+        Synchronous = 8,
+        UsePollingEvaluationForLocalStepsAndEventEvaluationForLongRunningSteps = 9,
     }
 }

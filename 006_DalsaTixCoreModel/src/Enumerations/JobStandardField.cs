@@ -71,6 +71,21 @@ namespace DalsaTix.Core.Model.Enumerations
         /// This is the highest value, 23. Add new members above it.
         /// </summary>
         [EnumMember]
-        JobDueDateField = 23
+        JobDueDateField = 23,
+        ActivityScoreField = 24,
+        CaseReference = 25,
+        CreatorResourceId = 26,
+        CurrentNodeName = 27,
+        JobId = 28,
+        JobStatus = 29,
+        MetadataValues = 30,
+        OwnerResourceId = 31,
+        Priority = 32,
+        ProcessId = 33,
+        ProcessName = 34,
+        ProcessVersion = 35,
+        SlaColor = 36,
+        Type = 37,
+        WorkTypeName = 38,
     }
 }

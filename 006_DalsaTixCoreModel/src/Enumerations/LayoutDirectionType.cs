@@ -14,6 +14,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Horizontal,
         [EnumMember]
-        Vertical
+        Vertical,
+        BottomToTop,
     }
 }

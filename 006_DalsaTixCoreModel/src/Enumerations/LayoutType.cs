@@ -50,7 +50,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// SizeByDuration is 7, the last value by position.
         /// </summary>
         [EnumMember]
-        SizeByDuration
+        SizeByDuration,
+        Auto,
 
     }
 }

@@ -85,6 +85,17 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         [System.ComponentModel.Description("Completed")]
-        Completed
+        Completed,
+        ACTIVE = 132,
+        All = 133,
+        Disabled = 134,
+        Error = 135,
+        Free = 136,
+        Hold = 137,
+        NotSet = 138,
+        Paused = 139,
+        SYSTEM_SUSPENDED_HISTORICAL = 140,
+        Taken = 141,
+        Untouched = 142,
     }
 }

@@ -260,6 +260,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [Description("Alert Task")]
-        AlertTask = 1048576
+        AlertTask = 1048576,
+        ALL_CURRENT_ACTIVITIES = 2097152,
+        AdhocActivity = 4194304,
+        AlertActivity = 8388608,
+        BlockStart = 16777216,
+        Unknown = 33554432,
     }
 }

@@ -12,5 +12,6 @@ namespace DalsaTix.Core.Model.Enumerations
         ClientSecret,
         [EnumMember]
         ClientAssertion,
+        AssertionJwtBearer,
     }
 }

@@ -8,6 +8,8 @@ namespace DalsaTix.Core.Model.Enumerations
         OmniPage = 0,
         AzureAI = 1,
         Clarity = 2,
-        TungstenAI = 3
+        TungstenAI = 3,
+        TaldeRo = 4,
+        Vreader = 5,
     }
 }

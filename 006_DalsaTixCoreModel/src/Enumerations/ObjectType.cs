@@ -8,6 +8,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Field,
         Page,
         Document,
-        Folder
+        Folder,
+        DocumentFolder,
+        Session,
     }
 }

@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Like,
         [EnumMember]
-        NotLike
+        NotLike,
+        ValueQuery,
     }
 }

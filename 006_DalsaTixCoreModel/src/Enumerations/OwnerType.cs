@@ -32,6 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PageRendition,
         [EnumMember]
-        ErrorCodes
+        ErrorCodes,
+        WORKQUEUEDEFINITIONS,
     }
 }

@@ -77,6 +77,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Xpdl,
 
         [EnumMember]
-        TestSuite
+        TestSuite,
+        LegacyAssetsFolder,
+        LegacyAssetsPackage,
+        Normal,
+        Spa,
+        Unknown,
     }
 }

@@ -80,5 +80,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         CustomServiceGroups = 13,
+        Any = 14,
+        None = 15,
     }
 }

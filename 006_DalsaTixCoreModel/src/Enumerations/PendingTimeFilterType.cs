@@ -46,6 +46,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         LessThanThirtyDays,
         [EnumMember]
-        MoreThanThirtyDays
+        MoreThanThirtyDays,
+        Any,
     }
 }

@@ -12,6 +12,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Activity,
 
         [EnumMember]
-        Job
+        Job,
+        Escalated,
     }
 }

@@ -29,6 +29,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DocumentSet,
         [EnumMember]
-        Node
+        Node,
+        DataModels,
+        VariableBusinessData,
     }
 }

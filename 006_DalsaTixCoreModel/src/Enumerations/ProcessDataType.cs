@@ -36,5 +36,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Currency,
         [EnumMember] EntityCollection = 13,
+        Array = 14,
+        Boolean = 15,
+        Decimal = 16,
+        Dropdownlist = 17,
+        EntityListItems = 18,
+        ExternalMetadata = 19,
+        Link = 20,
+        MultilineText = 21,
+        StaticList = 22,
+        Text = 23,
+        Unknown = 24,
     }
 }

@@ -27,6 +27,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// loaded by the user in the TransformationNodes
         /// </summary>
         [EnumMember]
-        IndividualAssociatedMaps = 2
+        IndividualAssociatedMaps = 2,
+        MapCaseDefinition = 3,
+        Web = 4,
     }
 }

@@ -153,7 +153,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BarcodeProfile = 71,
         [EnumMember]
-        PdfGerenerationProfile = 72
+        PdfGerenerationProfile = 72,
+        Action = 73,
     }
 
 }

@@ -45,6 +45,22 @@ namespace DalsaTix.Core.Model.Enumerations
         /// New process
         /// </summary>
         [EnumMember]
-        New = 4
+        New = 4,
+        All = 5,
+        Both = 6,
+        Disabled = 7,
+        InDevelopment = 8,
+        Invalid = 9,
+        Live = 10,
+        Modified = 11,
+        NeedsUpdating = 12,
+        Official = 13,
+        Open = 14,
+        Production = 15,
+        Publish = 16,
+        Published = 17,
+        Release = 18,
+        Unreleased = 19,
+        Working = 20,
     }
 }

@@ -42,5 +42,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Cancelled = 4,
+        Error = 5,
+        Ready = 6,
     }
 }

@@ -18,6 +18,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// When the first version is Greater than the compared value (A 'compaerTo' B)
         /// </summary>
-        Greater = 2
+        Greater = 2,
+        Equals = 3,
+        GreaterThan = 4,
+        IsEqual = 5,
+        IsGreaterThan = 6,
+        VersionAEqual = 7,
+        VersionAGreater = 8,
+        VersionALesser = 9,
     }
 }

@@ -21,6 +21,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To indicate query access permission for functional access.
         /// </summary>
         [EnumMember]
-        FunctionalAccess = 1
+        FunctionalAccess = 1,
+        Execute = 2,
+        ViewQuery = 3,
     }
 }

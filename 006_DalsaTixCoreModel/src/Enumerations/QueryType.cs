@@ -33,6 +33,16 @@ namespace DalsaTix.Core.Model.Enumerations
         /// For system refresh queries.
         /// </summary>
         [EnumMember]
-        System = 3
+        System = 3,
+        CASE_QUERY = 4,
+        CaseWorkType = 5,
+        Job = 6,
+        JobQuery = 7,
+        PERSONAL = 8,
+        Queue = 9,
+        QueueType = 10,
+        Server = 11,
+        Sql = 12,
+        Work = 13,
     }
 }

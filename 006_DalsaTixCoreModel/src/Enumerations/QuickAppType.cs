@@ -39,6 +39,15 @@ namespace DalsaTix.Core.Model.Enumerations
         /// QuickAIAgent type QuickApps
         /// </summary>
         [EnumMember]
-        QuickAIAgent = 3
+        QuickAIAgent = 3,
+        AIAgent = 4,
+        CaptureSolution = 5,
+        CreateNewJob = 6,
+        GenerativeAI = 7,
+        IntelligentAutomation = 8,
+        RPA = 9,
+        SideDeck = 10,
+        Unknown = 11,
+        Workflow = 12,
     }
 }

@@ -18,6 +18,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Work type artefact type
         /// </summary>
         [EnumMember]
-        WorkType
+        WorkType,
+        WORKQUEUEDEFINITION,
     }
 }

@@ -27,6 +27,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Represents timeline task completion ratio
         /// </summary>
         [EnumMember]
-        TaskCompletionRatio = 2
+        TaskCompletionRatio = 2,
+        QualityChecking = 3,
     }
 }

@@ -99,6 +99,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To represent a QuickCaptureSolution
         /// </summary>
         [EnumMember]
-        QuickCaptureSolution = 13
+        QuickCaptureSolution = 13,
+        CaptureSolution = 14,
+        Capture_DocumentGroup = 15,
+        Capture_FolderType = 16,
+        SpaPackage = 17,
     }
 }

@@ -18,6 +18,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// The rendition view should display the activity level rendition results
         /// </summary>
-        Activity = 2
+        Activity = 2,
+        Page = 3,
     }
 }

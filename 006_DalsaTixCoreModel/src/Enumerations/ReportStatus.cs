@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Indicates report is updated
         /// </summary>
         [EnumMember]
-        Update = 2
+        Update = 2,
+        Design = 3,
     }
 }

@@ -27,6 +27,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To indicate only exclude resources should be available.
         /// </summary>
         [EnumMember]
-        ExcludeResource = 2
+        ExcludeResource = 2,
+        AnyUsers = 3,
+        HumanUsers = 4,
+        SystemUsers = 5,
     }
 }

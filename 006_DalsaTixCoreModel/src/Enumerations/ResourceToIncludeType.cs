@@ -27,6 +27,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Includes both individual & group resources Call Home facility
         /// </summary>
         [EnumMember]
-        Both = 2
+        Both = 2,
+        SeperateDynamicRoles = 3,
     }
 }

@@ -95,6 +95,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AllResources = 0x0830,
         [EnumMember]
-        User = 2097
+        User = 2097,
+        Group = 2098,
+        InternalUser = 2099,
+        SecurityGroup = 2100,
+        Unknown = 2101,
+        WorkerGroup = 2102,
     }
 }

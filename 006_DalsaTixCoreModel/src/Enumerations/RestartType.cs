@@ -23,6 +23,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         [EnumMember]
-        RestartAfter = 1
+        RestartAfter = 1,
+        AnyParent = 2,
+        Default = 3,
+        RestartCase = 4,
     }
 }

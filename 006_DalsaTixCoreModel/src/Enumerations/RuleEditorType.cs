@@ -143,6 +143,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         GenerativeAIWelcomeMessage = 27,
         [EnumMember]
-        Condition = 28
+        Condition = 28,
+        ActivityCompletionRule = 29,
+        ActivityStartRule = 30,
+        Brms = 31,
+        CaseMilestoneRule = 32,
+        CollectionModifierActivityRule = 33,
+        DecisionRule = 34,
+        General = 35,
+        PreConditionRule = 36,
     }
 }

@@ -31,6 +31,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Activity type as AutomaticAndST Activity
         /// </summary>
         [EnumMember]
-        AutomaticAndSTNode = 3
+        AutomaticAndSTNode = 3,
+        CASE = 4,
     }
 }

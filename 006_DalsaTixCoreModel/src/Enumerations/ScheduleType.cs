@@ -18,6 +18,8 @@ namespace DalsaTix.Core.Model.Enumerations
         ///     Value representing deployment schedule
         /// </summary>
         [EnumMember]
-        DeploymentSchedule
+        DeploymentSchedule,
+        BusinessProcess,
+        Job,
     }
 }

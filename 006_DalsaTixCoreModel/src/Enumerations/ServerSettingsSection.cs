@@ -240,6 +240,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// AI Provider settings section type
         /// </summary>
         [EnumMember]
-        AIProviderRegionSettings
+        AIProviderRegionSettings,
+        QuickApps = 40,
+        Server_ActivityResetLimit = 41,
+        Server_MaximumLoopCount_Activities = 42,
     }
 }

@@ -191,6 +191,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Data object")]
         DataObject = (int)SPPDataType.DataObject,
         [EnumMember]
-        CURRENCY = Currency
+        CURRENCY = Currency,
+        Authentication = 32767,
+        Form = 32768,
+        HttpRequest = 32769,
     }
 }

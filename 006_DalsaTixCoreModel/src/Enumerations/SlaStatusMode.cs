@@ -37,5 +37,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         SlaStatus5,
+        NONE,
     }
 }

@@ -24,6 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing get latest version
         /// </summary>
         [EnumMember]
-        GetLatest
+        GetLatest,
+        CheckIn,
+        CheckOut,
+        GetLatestItem,
     }
 }

@@ -24,6 +24,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing item checked out
         /// </summary>
         [EnumMember]
-        CheckedOut
+        CheckedOut,
+        CheckOut,
+        CheckedIn,
+        ForCheckOut,
+        Local,
     }
 }

@@ -120,6 +120,18 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing capture project shared group
         /// </summary>
         [EnumMember]
-        CaptureProjectSharedGroup
+        CaptureProjectSharedGroup,
+        Activity = 18,
+        BusinessRuleFragment = 19,
+        Case = 20,
+        DataModel = 21,
+        DocumentGroup = 22,
+        ExtractionLayout = 23,
+        FolderLayout = 24,
+        FolderType = 25,
+        Process = 26,
+        ProcessMap = 27,
+        SharedClassificationGroup = 28,
+        SharedExtractionGroup = 29,
     }
 }

@@ -192,6 +192,23 @@ namespace DalsaTix.Core.Model.Enumerations
         BarcodePatchcodeProfile,
         [EnumMember]
         [System.ComponentModel.Description("AIProvider")]
-        AIProvider
+        AIProvider,
+        Connector,
+        CustomService,
+        CustomServiceGroup,
+        DataModelExtension,
+        DeviceSetting,
+        DocConversionProfile,
+        DocumentGroup,
+        DotNetReferences,
+        FieldFormatter,
+        FolderType,
+        GlobalFieldValidation,
+        HotKeyMapping,
+        Localisation,
+        PdfProfiles,
+        SeparationBarcodePatchcodeProfile,
+        Unknown,
+        Variable,
     }
 }

@@ -12,6 +12,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AllItemsAndPackageDefinition = 0,
         [EnumMember]
-        ItemsOnly = 1
+        ItemsOnly = 1,
+        Configuration = 2,
+        FullImport = 3,
+        ImportData = 4,
     }
 }

@@ -13,6 +13,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PatchPackage = 1,
         [EnumMember]
-        All = 2
+        All = 2,
+        Application = 3,
+        CaptureProjectSetupPackage = 4,
+        MergePackage = 5,
+        Migration = 6,
+        Preconfigured = 7,
+        Regular = 8,
+        RegularSpaPackage = 9,
+        Snapshot = 10,
     }
 }

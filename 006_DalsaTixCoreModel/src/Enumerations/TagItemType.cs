@@ -19,6 +19,14 @@ namespace DalsaTix.Core.Model.Enumerations
         DataModel,
         DecisionTree,
         DecisionTable,
-        DigitalAssistant
+        DigitalAssistant,
+        ProcessRule = 14,
+        ProcessRuleCollection = 15,
+        ProcessRuleFunction = 16,
+        ProcessRuleParameter = 17,
+        ProcessRuleService = 18,
+        ProcessRuleTask = 19,
+        ProcessRuleVariable = 20,
+        ProcessVariable = 21,
     }
 }

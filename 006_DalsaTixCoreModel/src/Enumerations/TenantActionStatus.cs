@@ -11,6 +11,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Pending = 0,
         [EnumMember]
-        Failed = 1
+        Failed = 1,
+        Running = 2,
     }
 }

@@ -18,6 +18,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         UserLog = 4,
         [EnumMember]
-        DocumentVolumeLog = 8
+        DocumentVolumeLog = 8,
+        Activity = 16,
+        DocumentVolumeUsed = 32,
+        LoggedOnUserCount = 64,
+        SystemMonitor = 128,
     }
 }

@@ -13,6 +13,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Production = 1,
         [EnumMember]
-        Development = 2
+        Development = 2,
+        DevCanBeUpgradedWithWarnings = 3,
+        LiveCanBeUpgradedWithWarnings = 4,
+        UpgradeNotPossible = 5,
     }
 }

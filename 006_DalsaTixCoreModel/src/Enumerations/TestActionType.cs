@@ -34,6 +34,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         StateAssertion = 9,
         [EnumMember]
-        VariableValue = 10
+        VariableValue = 10,
+        Change_Value = 11,
+        Create_Node = 12,
+        Execute_Process = 13,
+        Set_Event = 14,
+        Set_State = 15,
     }
 }

@@ -15,7 +15,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         State,
         [EnumMember]
-        Event
+        Event,
+        Activity,
+        Variable,
 
     }
 }

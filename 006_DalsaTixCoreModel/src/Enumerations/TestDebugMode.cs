@@ -38,6 +38,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TestRun = 4,
         [EnumMember]
-        NotSet = 5
+        NotSet = 5,
+        Debug = 6,
+        Process_Instance = 7,
+        Test = 8,
+        TestAndDebug = 9,
+        TestEnabled = 10,
+        Test_Framework = 11,
     }
 }

@@ -21,6 +21,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// CaptureProjectBuilder
         /// </summary>
         [EnumMember]
-        CaptureProjectBuilder
+        CaptureProjectBuilder,
+        Capture,
+        External,
     }
 }

@@ -19,5 +19,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         PendingExecPostUpgradeScripts,
+        CompleteScript,
+        Default,
+        PostScripts,
+        PreScripts,
+        RollingUpgrades,
     }
 }

@@ -30,5 +30,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         UsingSpecificPriority = 3,
+        DoNotUsePriority = 4,
+        SpecificPriority = 5,
+        UsePriority = 6,
     }
 }

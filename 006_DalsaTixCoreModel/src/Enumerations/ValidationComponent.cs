@@ -30,6 +30,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Validation is performed in TaldeRo Designer during client side validation.
         /// </summary>
         [EnumMember]
-        TransformationDesigner
+        TransformationDesigner,
+        BatchClass,
+        None,
     }
 }

@@ -22,5 +22,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Case,
+        CaseManagement,
+        Global,
+        ProcessInstance,
+        Project,
     }
 }

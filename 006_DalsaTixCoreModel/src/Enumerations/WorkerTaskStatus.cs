@@ -37,5 +37,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember, System.ComponentModel.Description("Completed")]
         Completed = 4,
+        ReadyToRun = 5,
     }
 }

@@ -81,6 +81,7 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         UseVariable,
+        ProcessData,
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -217,6 +218,8 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         NotRunning,
+        Healthy,
+        UnHealthy,
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]

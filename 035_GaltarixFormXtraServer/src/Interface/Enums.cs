@@ -66,7 +66,10 @@ namespace Galtarix.FormXtra.Server.Interface
     {
         NONE,
         RecognitionRequest,
-        ShutdownRequest
+        ShutdownRequest,
+        Content,
+        CreateResponse,
+        Headers,
     }
 
     public enum Response : byte

@@ -38,7 +38,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
         /// <summary>
         /// The session is new
         /// </summary>
-        New
+        New,
+        Unloaded = 7,
     }
 
     /// <summary>

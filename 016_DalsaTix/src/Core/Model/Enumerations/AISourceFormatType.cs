@@ -22,6 +22,8 @@ namespace DalsaTix.Core.Model.Enumerations
         UnKnown = 4,
         [EnumMember]
         Document = 5,
-        Unknown = UnKnown
+        Unknown = UnKnown,
+        DocumentId = 6,
+        Text = 7,
     }
 }

@@ -14,7 +14,9 @@ namespace DalsaTix.Core.Model.Enumerations
         None = 0x0,
         Windows = 0x1,
         Certificate = 0x2,
-        TestMode = 0x3
+        TestMode = 0x3,
+        AnonymousAuthentication = 4,
+        WindowsAuthentication = 5,
    
     }
 }

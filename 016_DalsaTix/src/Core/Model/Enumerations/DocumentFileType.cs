@@ -77,6 +77,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Undetermined = 31,
         [EnumMember]
-        UnKnown = 32
+        UnKnown = 32,
+        INVALID_DOCUMENT_TYPE = 33,
+        Invalid = 34,
+        OriginalFormat = 35,
+        Unknown = 36,
     }
 }

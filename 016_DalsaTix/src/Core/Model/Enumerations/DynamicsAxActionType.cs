@@ -18,6 +18,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Search,
         [EnumMember]
-        QueryEntity
+        QueryEntity,
+        Merge,
     }
 }

@@ -82,5 +82,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Folder = 10002,
         [EnumMember]
         Document = 10003,
+        DocumentAttachments = 10004,
+        IndexingConstant = 10005,
+        Repository = 10006,
     }
 }

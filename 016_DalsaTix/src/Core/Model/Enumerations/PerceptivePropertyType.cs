@@ -26,6 +26,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         COMPOSITE,
         [EnumMember]
-        ARRAY
+        ARRAY,
+        DateRange,
+        DateTime,
+        Image,
+        Text,
     }
 }

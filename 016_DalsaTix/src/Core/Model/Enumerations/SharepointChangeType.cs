@@ -13,6 +13,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ItemDeleted = 1,
         [EnumMember]
-        ItemUpdated = 2
+        ItemUpdated = 2,
+        Add = 3,
+        Delete = 4,
+        Update = 5,
     }
 }

@@ -15,6 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Undetermined,
         [EnumMember]
-        PlainText
+        PlainText,
+        DocumentId,
     }
 }
