@@ -1,7 +1,7 @@
 // Stands in for the Azure cloud service role runtime (Microsoft.WindowsAzure.ServiceRuntime),
 // which no registry serves and whose host (an Azure role) can't run here. This process is never
 // inside a role: the environment reports itself unavailable and its role calls fail as they do
-// outside a role.
+// outside a role. A role entry point runs until the process ends.
 using System;
 
 namespace Microsoft.WindowsAzure.ServiceRuntime
@@ -38,6 +38,27 @@ namespace Microsoft.WindowsAzure.ServiceRuntime
         public static LocalResource GetLocalResource(string localResourceName)
         {
             throw new InvalidOperationException(NotInRole);
+        }
+    }
+
+    /// <summary>
+    /// The entry point of a role: started, run until the role stops, then stopped. A role that
+    /// overrides nothing runs until the process ends.
+    /// </summary>
+    public abstract class RoleEntryPoint
+    {
+        public virtual bool OnStart()
+        {
+            return true;
+        }
+
+        public virtual void Run()
+        {
+            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
+        }
+
+        public virtual void OnStop()
+        {
         }
     }
 }
