@@ -29,7 +29,7 @@ namespace DalsaTix.Web
             // configured in both modes.
             if (!ApplicationSettings.IsInCloudOCRMode)
             {
-                AzureWebRoleConfiguration web = AzureFactory.CreateWebRoleConfig();
+                Core.Model.Interfaces.Azure.IWebRoleConfig web = AzureFactory.CreateWebRoleConfig();
 
                 web.Configure();
             }
