@@ -10,7 +10,6 @@ namespace Agility.Sdk.Services
     using Agility.Sdk.Model.Activities;
     using Agility.Sdk.Model.CaseProcesses;
     using Agility.Sdk.Model.CustomException;
-    using Agility.Sdk.Model.Exceptions;
     using Agility.Sdk.Model.Jobs;
     using Agility.Sdk.Model.Nodes;
     using Agility.Sdk.Model.Processes;

@@ -10,24 +10,19 @@ using System.Xml.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.CustomAttributes;
-using DalsaTix.Common.DataConverter;
 using DalsaTix.Common.ErrorHandling;
-using Agility.Sdk.Model.Beacon;
 using Agility.Sdk.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Activities;
-using DalsaTix.Core.Model.Batches;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Model;
-using DalsaTix.Integration.Model.SessionStartActivities;
 using Agility.Sdk.Model.Server;
 using Newtonsoft.Json;
 using DalsaTix.Common.Configuration;
 using System.ServiceModel.Web;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Security;
-using DalsaTix.Core.Model.Globalization;
 
 namespace Agility.Sdk.Services
 {

@@ -12,7 +12,6 @@ namespace Agility.Sdk.Services
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Interfaces.Services;
     using Agility.Sdk.Model;
-    using Agility.Sdk.Model.BusinessCalendar;
     using Agility.Sdk.Model.BusinessCalendars;
     using Agility.Sdk.Model.Resources;
     using CoreServicesCommunicator = DalsaTix.Core.Model.CoreServicesCommunicator;

@@ -14,7 +14,6 @@ using DalsaTix.Common.CustomAttributes;
 
 using Agility.Sdk.Model;
 using Agility.Sdk.Model.Capture;
-using Agility.Sdk.Model.Capture.Schemas;
 using Agility.Sdk.Model.Capture.Validation;
 using Agility.Sdk.Model.Interfaces.Services;
 

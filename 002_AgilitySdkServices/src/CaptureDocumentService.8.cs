@@ -6,7 +6,6 @@ using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.Forms.Events;
 using Agility.Sdk.Model.Interfaces.Services;
 using Agility.Sdk.Model.Jobs;
-using DalsaTix.Common.Attributes;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;

@@ -13,7 +13,6 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Resources;
 using Agility.Sdk.Model;
 using Agility.Sdk.Model.Capture;
-using Agility.Sdk.Model.ErrorHandling;
 using Agility.Sdk.Model.Interfaces.Services;
 using Agility.Sdk.Model.Security;
 using ICaptureDocumentService = DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService;

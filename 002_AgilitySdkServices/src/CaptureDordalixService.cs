@@ -6,7 +6,6 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Integration.Common.Utilities;
 using Agility.Sdk.Model.Capture;
-using Agility.Sdk.Model.Capture.CaptureTypes;
 using Agility.Sdk.Model.Capture.Scanning;
 using Agility.Sdk.Model.Capture.Separation;
 using Agility.Sdk.Model.Capture.Validation;

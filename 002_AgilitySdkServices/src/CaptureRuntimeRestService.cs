@@ -20,7 +20,6 @@ using DalsaTix.Core.Model;
 
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Encryption;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Service;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;

@@ -13,7 +13,6 @@ using Agility.Sdk.Model.Capture.Separation;
 using Agility.Sdk.Model.Client;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.JobSchedulers;
-using Agility.Sdk.Model.Localization;
 using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Processes.Test;
 using Agility.Sdk.Model.QuickApps;

@@ -5,18 +5,15 @@ using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 
-using Agility.Common.ErrorHandling;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Util;
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Factories;
 
 using Agility.Sdk.Model;
-using Agility.Sdk.Model.Exceptions;
 using Agility.Sdk.Model.Integration;
 using Agility.Sdk.Model.Interfaces;
 using Agility.Sdk.Model.Interfaces.Services;

@@ -5,7 +5,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Factories;
 using Agility.Sdk.Model.DocumentSet;
 using Agility.Sdk.Model.Interfaces.Services;

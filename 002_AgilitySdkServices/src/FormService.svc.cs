@@ -18,7 +18,6 @@ namespace Agility.Sdk.Services
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Http;
     using DalsaTix.Common.Logging;
-    using DalsaTix.Common.Security.KeyProvider;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture.Variant;
     using DalsaTix.Core.Model.Enumerations;
@@ -32,7 +31,6 @@ namespace Agility.Sdk.Services
     using DalsaTix.Core.Model.Search;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.SourceControl;
-    using DalsaTix.Integration.Model.ExtensionClasses;
     using Core = DalsaTix.Core;
 
     /// <summary>

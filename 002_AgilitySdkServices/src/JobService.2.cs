@@ -10,7 +10,6 @@ namespace Agility.Sdk.Services
 
     using Agility.Common;
     using Agility.Common.Validation;
-    using Agility.Custom.Search.Model;
     using Agility.Sdk.Model.Activities;
     using Agility.Sdk.Model.Interfaces.Services;
     using Agility.Sdk.Model.Jobs;
@@ -18,20 +17,15 @@ namespace Agility.Sdk.Services
     using Agility.Sdk.Model.Resources;
     using Agility.Sdk.Model.Roles;
     using Agility.Sdk.Model.Search;
-    using Agility.Sdk.Model.Search.Requests.Common;
-    using Agility.Sdk.Model.Search.Responses.Jobs;
     using Agility.Sdk.Model.Server;
     using Agility.Sdk.Model.Skins;
     using Agility.Sdk.Model.Variables;
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Search.Constants;
-    using DalsaTix.Common.Search.ResponseBuilder;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Global.GlobalFunctions.Constants;
 
     using Core = DalsaTix.Core.Model;
     using CoreActivity = DalsaTix.Core.Model.Activities;

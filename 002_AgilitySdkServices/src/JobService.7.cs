@@ -11,8 +11,6 @@ using System;
 using DalsaTix.Common.Utilities;
 using Agility.Sdk.Model.Interfaces;
 using DalsaTix.Core.Model.Enumerations;
-using Agility.Sdk.Model.Documents;
-using DalsaTix.Core.Model.Users.Security;
 using DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Services

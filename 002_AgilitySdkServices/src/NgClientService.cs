@@ -10,7 +10,6 @@ using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Integration.Common.Utilities;
 using Agility.Sdk.Model.Interfaces.Services;

@@ -1,6 +1,5 @@
 using System;
 using Agility.Common.Validation;
-using Agility.Common.Xml;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
@@ -10,7 +9,6 @@ using Agility.Sdk.Model.Activities;
 using Agility.Sdk.Model.Interfaces.Services;
 using Agility.Sdk.Model.Nodes;
 using Agility.Sdk.Model.Processes;
-using Agility.Sdk.Model.Properties;
 using Agility.Sdk.Model.Resources;
 using Agility.Sdk.Model.Roles;
 using Agility.Sdk.Model.Skins;

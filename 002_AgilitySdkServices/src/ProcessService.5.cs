@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Files;
 using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Resources;
 using Agility.Sdk.Model.Roles;
@@ -18,7 +17,6 @@ using Agility.Sdk.Model.Events;
 using Agility.Sdk.Model.Milestones;
 using Agility.Sdk.Model.Variables;
 using Agility.Sdk.Model.Common;
-using Agility.Sdk.Model.Cases;
 using Agility.Sdk.Model.States;
 
 namespace Agility.Sdk.Services

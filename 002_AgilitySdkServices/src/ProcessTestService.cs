@@ -1,6 +1,5 @@
 using System;
 using Agility.Common.Validation;
-using Agility.Sdk.Model.Configurations;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Factories;

@@ -14,7 +14,6 @@ using CoreServices = DalsaTix.Core.Model.Interfaces.Services;
 using Core = DalsaTix.Core.Model;
 
 using Email = DalsaTix.Integration.Model.Email;
-using DalsaTix.Integration.Model.Preferences;
 
 using Agility.Sdk.Model;
 using Agility.Sdk.Model.Interfaces.Services;
@@ -22,7 +21,6 @@ using Model = Agility.Sdk.Model;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Http;
-using Agility.Sdk.Model.Validation;
 using DalsaTix.Core;
 using DalsaTix.Core.Model.Server;
 

@@ -47,21 +47,10 @@ namespace Agility.Sdk.Services
     using DalsaTix.Common.Configuration;
     using AutoMapper;
     using DalsaTix.Common.ErrorHandling;
-    using Agility.Sdk.Model.Processes.Documentation;
-    using Agility.Sdk.Model.Kapp;
     using Agility.Sdk.Model.Forms;
     using Agility.Sdk.Model.Server;
     using DalsaTix.Core.Model.Enumerations;
-    using Agility.Sdk.Model.CaseBasedReporting;
-    using Agility.Sdk.Model.CaptureUsageReporting;
-    using Agility.Sdk.Model.Enumerations;
-    using Agility.Sdk.Model.Cloud;
-    using Agility.Sdk.Model.CloudBackup;
-    using Agility.Sdk.Model.FormReports;
-    using Agility.Sdk.Model.ArtifactCatalog;
-    using Agility.Sdk.Model.Integration.Toolkit;
     using Agility.Sdk.Model.Reports;
-    using Agility.Sdk.Model.Professional;
 
     /// <summary>
     /// Streaming endpoint that checks and reshapes each request, then hands the work to the core

@@ -10,7 +10,6 @@ namespace Agility.Sdk.Services
 	using Agility.Common.Validation;
 	using Agility.Sdk.Model;
 	using Agility.Sdk.Model.Management;
-	using Agility.Sdk.Model.Management.AssertionTypes;
 	using Agility.Sdk.Model.Server;
 	using Agility.Sdk.Model.Tenants;
 	using DalsaTix.Common;

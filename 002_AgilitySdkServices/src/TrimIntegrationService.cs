@@ -1,10 +1,7 @@
-using Agility.Common.Extensions;
 using Agility.Common.Validation;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Exceptions;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Extensions;
 using DalsaTix.Core.Model.Factories;
 using Agility.Sdk.Model;
 using Agility.Sdk.Model.Document;

@@ -13,7 +13,6 @@ namespace Agility.Sdk.Services
     using DalsaTix.Common;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Http;
-    using DalsaTix.Common.Validation;
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model.Authentication.Saml;
     using DalsaTix.Core.Model.Enumerations;

@@ -15,7 +15,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Assets;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Integration.GenerativeAI;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Processes;

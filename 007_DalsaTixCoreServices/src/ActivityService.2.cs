@@ -13,7 +13,6 @@ using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Users;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Interfaces.ServicesFactories;
 using DalsaTix.Core.CustomActivityType;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Processes;

@@ -7,21 +7,15 @@ using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.TransactionMonitoring;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Activities;
 using DalsaTix.Core.Audit;
-using DalsaTix.Core.Interfaces.Services;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.Localization;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.WorkAllocation;
-using DalsaTix.Core.Chain;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
-using DalsaTix.Core.Model.Groups;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Nodes;
@@ -37,7 +31,6 @@ using DalsaTix.Core.Users;
 using DalsaTix.Core.Variables;
 using DalsaTix.Core.WorkQueueDefinitions;
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Core.Metrics;
 
 namespace DalsaTix.Core.Services
 {

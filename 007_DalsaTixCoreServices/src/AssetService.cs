@@ -7,7 +7,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.Validation;
 using DalsaTix.Core.Assets;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model;

@@ -5,7 +5,6 @@ using System.ServiceModel;
 using System.ServiceModel.Activation;
 
 using Agility.Common;
-using Agility.Common.PlugInManager;
 using Agility.Common.Validation;
 
 using DalsaTix.Common.Audit;
@@ -13,35 +12,21 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.CustomAttributes;
-using DalsaTix.Common.Localization.StringsEn;
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Audit;
-using DalsaTix.Core.Model.Contents;
-using DalsaTix.Core.Model.Messages;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Newsfeeds;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Requests.Users;
-using DalsaTix.Core.Model.Communications;
-using DalsaTix.Core.Model.Notifications;
-using DalsaTix.Core.Model.Statuses;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Factories;
 
 using DalsaTix.Core.Audit;
-using DalsaTix.Core.Contents;
-using DalsaTix.Core.Resources;
-using DalsaTix.Core.Notifications;
-using DalsaTix.Core.Communications;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Processes.Communication;
 using DalsaTix.Core.Users;
 
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Localization;
-using DalsaTix.Common.Communication;
 
 namespace DalsaTix.Core.Services
 {

@@ -12,7 +12,6 @@ using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Jobs.JobSummaries;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Variables;

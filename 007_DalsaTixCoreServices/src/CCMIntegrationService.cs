@@ -13,7 +13,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Assets;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.CaptureMetaData;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Integration;

@@ -2,7 +2,6 @@ using Agility.Common.Validation;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.Validation;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;

@@ -10,7 +10,6 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Categories;
-    using DalsaTix.Core.Model.Configuration;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Users;

@@ -8,7 +8,6 @@ using DalsaTix.Core.Capture;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using System.ServiceModel.Activation;
 using DalsaTix.Common.ErrorHandling;
-using Agility.Common.Logging;
 using Agility.Common.Validation;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using DalsaTix.Common;
@@ -21,9 +20,7 @@ using DalsaTix.Core.DocumentTypeVariants;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Common.CaptureContext;
 using Galtarix.TaldeRo.DocumentServices.Api;
-using Galtarix.TaldeRo.DocumentServices.Api.Exceptions;
 using DalsaTix.Common.CustomAttributes;
-using Galtarix.TaldeRo.DocumentServices.Api.DataAccess.SearchResult;
 
 namespace DalsaTix.Core.Services
 {

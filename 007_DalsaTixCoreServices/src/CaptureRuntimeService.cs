@@ -27,7 +27,6 @@ using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.Capture.Separation;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;

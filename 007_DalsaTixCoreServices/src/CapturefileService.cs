@@ -2,9 +2,7 @@ using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.Web;
 using DalsaTix.Common.CustomAttributes;
-using DalsaTix.Common.Interfaces;
 using DalsaTix.Common.Logging;
-using DalsaTix.Core.Capture.Persistance;
 
 namespace DalsaTix.Core.Services
 {

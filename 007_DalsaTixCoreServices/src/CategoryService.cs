@@ -43,7 +43,6 @@ using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.WorkAllocation;
-using DalsaTix.Core.Model.Workflows;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Core.OAuthServer;
 using DalsaTix.Core.Personas;

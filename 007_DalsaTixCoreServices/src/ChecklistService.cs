@@ -8,7 +8,6 @@ namespace DalsaTix.Core.Services
     using Agility.Common.Validation;
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Validation;
     using DalsaTix.Core.Activities;
     using DalsaTix.Core.Categories;
     using DalsaTix.Core.Checklists;
@@ -24,7 +23,6 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Users;
     using DalsaTix.Core.Variables;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Jobs.Substitutions;
 
     /// <summary>
     /// Service class for Checklist.

@@ -5,7 +5,6 @@ namespace DalsaTix.Core.Services
     using System.Net;
     using System.ServiceModel.Activation;
     using Agility.Common;
-    using Agility.Common.Security;
     using Agility.Common.Validation;
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.ErrorHandling;
@@ -15,7 +14,6 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.Globalization;
     using DalsaTix.Core.Model.Integration;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Users;

@@ -3,7 +3,6 @@ namespace DalsaTix.Core.Services
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.ServiceModel.Activation;
-    using Agility.Common.Security;
     using Agility.Common.Validation;
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.ErrorHandling;

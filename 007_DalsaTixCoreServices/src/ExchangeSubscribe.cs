@@ -1,5 +1,4 @@
 using System;
-using Agility.Log;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Core.Model.Interfaces.Services;

@@ -20,8 +20,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Services;
 using DalsaTix.Core.Users;
-using DalsaTix.Export.AscReleaseLib;
-using DalsaTix.Export.EncryptionAdapter;
 using DalsaTix.Export.ReleaseSetupAdapter;
 
 namespace DalsaTix.Core.Services

@@ -7,14 +7,12 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.ExceptionStrings;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Export;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Interfaces.DocumentServices;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Reports;
@@ -27,7 +25,6 @@ using Galtarix.TaldeRo.Common;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core.Users;
 using DalsaTix.Integration.Common.ErrorHandling;
-using DalsaTix.Core.Export;
 using Galtarix.TaldeRo.Common.EnumStrings;
 
 namespace DalsaTix.Core.Services

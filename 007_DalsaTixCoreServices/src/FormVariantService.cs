@@ -12,21 +12,15 @@ namespace DalsaTix.Core.Services
     using Agility.Common;
     using Agility.Common.Validation;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Extensions;
-    using DalsaTix.Core.Common;
-    using DalsaTix.Core.Common.Database;
-    using DalsaTix.Core.Common.ServiceCommunication;
     using DalsaTix.Core.Forms;
     using DalsaTix.Core.Licensing;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Capture.Variant;
-    using DalsaTix.Core.Model.Capture.Variant.Provider;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.Model.Forms.FormVariants;
     using DalsaTix.Core.Model.Interfaces.Services;
-    using DalsaTix.Core.Model.License;
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Core.Model.Factories;
 

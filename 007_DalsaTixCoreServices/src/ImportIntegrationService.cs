@@ -13,10 +13,7 @@ namespace DalsaTix.Core.Services
     using Common.CustomAttributes;
     using Common.ErrorHandling;
     using Common.Security;
-    using Export.AscReleaseLib.Interop;
-    using Export.EncryptionAdapter;
     using Export.ReleaseSetupAdapter;
-    using MessageConnectorService;
     using Model;
     using Model.Capture.Import;
     using Model.Enumerations;

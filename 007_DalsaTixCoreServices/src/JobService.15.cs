@@ -7,7 +7,6 @@ namespace DalsaTix.Core.Services
 
     using Agility.Common.Validation;
     using DalsaTix.Common;
-    using DalsaTix.Common.Communication;
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Logging;
@@ -19,33 +18,22 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Jobs;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
-    using DalsaTix.Core.Model.BusinessCalendar;
     using DalsaTix.Core.Model.Capture;
-    using DalsaTix.Core.Model.Capture.Transaction;
     using DalsaTix.Core.Model.CaseProcesses;
     using DalsaTix.Core.Model.Common;
-    using DalsaTix.Core.Model.Conversation;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Exception;
     using DalsaTix.Core.Model.Integration;
-    using DalsaTix.Core.Model.Integration.Properties;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.JobEvaluation;
     using DalsaTix.Core.Model.Jobs;
-    using DalsaTix.Core.Model.License;
     using DalsaTix.Core.Model.Processes;
-    using DalsaTix.Core.Model.ProcessRuntime;
-    using DalsaTix.Core.Model.Projections;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.SmartMap;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Model.VirtualView;
     using DalsaTix.Core.Model.WorkQueueDefinitions;
     using DalsaTix.Core.Processes;
     using DalsaTix.Core.WorkQueueDefinitions;
     using DalsaTix.Integration.Common;
-    using DalsaTix.Integration.SharePoint;
-    using DalsaTix.Integration.SharePoint.Internal;
     using AttachmentItem = DalsaTix.Core.Conversation.AttachmentItem;
     using BusinessCalendar = DalsaTix.Core.Integration.BusinessCalendar;
     using CommonAttachmentItem = DalsaTix.Core.Model.Conversation.AttachmentItem;
@@ -53,7 +41,6 @@ namespace DalsaTix.Core.Services
     using NoteItem = DalsaTix.Core.Conversation.NoteItem;
     using NoteStandardField = DalsaTix.Core.Model.Jobs.JobFields.NoteStandardField;
     using WorkQueueDefinition = DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinition;
-    using DalsaTix.Common.Licensing;
 
     /// <summary>
     /// This is the service class responsible for implementing the jobs service,

@@ -26,7 +26,6 @@ using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Notification;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Users;
 using DalsaTix.Core.Jobs;

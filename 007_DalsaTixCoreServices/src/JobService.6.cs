@@ -7,32 +7,20 @@ using DalsaTix.Common;
 using DalsaTix.Common.Audit;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.CustomAttributes;
-using DalsaTix.Common.DataAccess;
 
-using DalsaTix.Core.BusinessCluster;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exception.Messages;
-using DalsaTix.Core.Model.History;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Records;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Statistics;
 using DalsaTix.Core.Users;
-using DalsaTix.Core.Database;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Activities;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.Audit;
-using DalsaTix.Core.Resources;
-using DalsaTix.Core.Records;
-using DalsaTix.Core.SecureKeyStore;
 using DalsaTix.Core.Exception;
-using DalsaTix.Core.EventHandlerWork;
-using DalsaTix.Core.Scheduler;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.CaseProcesses;
 using DalsaTix.Common.Configuration;
@@ -40,22 +28,15 @@ using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.BusinessCalendars;
 using DalsaTix.Core.Model.Attachments;
-using DalsaTix.Core.Model.MobileSettings;
 using DalsaTix.Core.Model.JobEvaluation;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.Exception;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Common.Data_Transformation;
-using DalsaTix.Core.Model.Extensibility;
 using DalsaTix.Core.Model.Authentication;
 using System.Security.Principal;
-using DalsaTix.Core.Users.Expressions;
 using System.Diagnostics.CodeAnalysis;
-using DalsaTix.Core.Data;
-using DalsaTix.Core.Model.IngestConfiguration;
 using Galtarix.Reporting.Integration;
 
-using DalsaTix.Core.Model.ErrorHandling;
 
 namespace DalsaTix.Core.Services
 {

@@ -10,17 +10,13 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Activities;
-    using DalsaTix.Core.Bookmarks;
     using DalsaTix.Core.CaseProcesses;
     using DalsaTix.Core.Jobs;
-    using DalsaTix.Core.Messaging;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.CaseProcesses;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Errors;
-    using DalsaTix.Core.Model.Filters;
     using DalsaTix.Core.Model.Interfaces;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Jobs;
@@ -28,15 +24,11 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Users;
-    using DalsaTix.Core.Model.Utilities;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Model.Workqueues;
     using DalsaTix.Core.Nodes;
     using DalsaTix.Core.Processes;
-    using DalsaTix.Core.RuntimeResources;
     using DalsaTix.Core.Users;
     using DalsaTix.Core.Variables;
-    using DalsaTix.Core.Workqueues;
 
     /// <summary>
     /// Service used to perform Job-related actions exposed via the WCF services.

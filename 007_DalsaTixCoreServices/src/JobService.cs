@@ -4,46 +4,33 @@ using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel.Activation;
 
 using Agility.Common;
-using Agility.Common.TransactionManagement;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Audit;
 using DalsaTix.Common.CustomAttributes;
-using DalsaTix.Common.DataAccess;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Audit;
 using DalsaTix.Core.Capture;
-using DalsaTix.Core.Externalization;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Commands;
-using DalsaTix.Core.Model.Condition;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Licensing;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Queues;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.SharePoint;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Queues;
 using DalsaTix.Core.Users;
-using DalsaTix.Core.Model.Reporting;
 using DalsaTix.Common.Configuration;
 
-using DalsaTix.Core.DataAccess;
-using DalsaTix.Core.Workflow;
 using System.Linq;
-using DalsaTix.Core.Model.Tables;
 
-using DalsaTix.Core.Common;
 using DalsaTix.Core.Model.Common;
 
 namespace DalsaTix.Core.Services

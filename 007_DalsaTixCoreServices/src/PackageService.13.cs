@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Agility.Sdk.Model.FolderManagement;
 using DalsaTix.Common;
 using DalsaTix.Core.Model.Forms;
 
@@ -11,14 +10,9 @@ namespace DalsaTix.Core.Services
 
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Files;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Cache;
     using DalsaTix.Core.Model.Common;
-    using DalsaTix.Core.Model.CustomProperties;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Export;
-    using DalsaTix.Core.Model.Interfaces.CustomProperty;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.SpaPackages;
 

@@ -24,14 +24,12 @@ namespace DalsaTix.Core.Services
 	using DalsaTix.Core.Model.SpaPackages;
 	using DalsaTix.Core.Model.Variables;
 	using DalsaTix.Core.Processes;
-	using DalsaTix.Core.Skins;
 	using DalsaTix.Core.SpaPackage;
 	using System.Globalization;
 	using System.ServiceModel;
 	using System.ServiceModel.Activation;
 	using System.ComponentModel;
     using System.Resources;
-    using DalsaTix.Core.Model.Login;
     using System.ServiceModel.Web;
 
 	/// <summary>

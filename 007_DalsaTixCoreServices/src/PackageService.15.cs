@@ -5,12 +5,10 @@ using System.Linq;
 using DalsaTix.Common;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Activity.Mapping;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Categories;
 using DalsaTix.Core.CustomActivityType;
 using DalsaTix.Core.DataModel;
-using DalsaTix.Core.Documents;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
@@ -24,15 +22,12 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.Stages;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Resources;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.SpaPackage;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
-using DalsaTix.Core.Processing;
 using SystemException = DalsaTix.Common.ErrorHandling.SystemException;
 
 namespace DalsaTix.Core.Services

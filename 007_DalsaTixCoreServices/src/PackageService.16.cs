@@ -8,27 +8,19 @@ using System.ServiceModel.Web;
 using DalsaTix.Common;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Documents.DataExports;
-using DalsaTix.Core.Model.EncryptionProvider;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Model.LocalizedResources;
 using DalsaTix.Core.Model.Personas;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Queries;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.SpaPackages.EppMetadata;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Versioning;
-using DalsaTix.Model.TenantConfiguration;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core.Model.References.WebServices;
-using DalsaTix.Core.Model.SpaPackages.Rabbit.ExportJobs;
 using ImportExportPackageSummary = DalsaTix.Core.Model.SpaPackages.ImportExportPackageSummary<DalsaTix.Core.Model.Processes.ProcessIdentity>;
 using DalsaTix.Core.SpaPackage;
-using DalsaTix.Core.Model.Internals;
 
 #endregion
 

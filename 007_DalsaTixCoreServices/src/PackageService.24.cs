@@ -1,15 +1,10 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using Agility.Common.Globalization;
-using DalsaTix.BZip;
-using DalsaTix.Common.Composition;
 using DalsaTix.Core.Model.Interfaces.Services;
 using System.Web;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.SpaPackages.Manifest;
-using DalsaTix.Core.Data;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Core.Model.Assets;
 using DalsaTix.Core.Model.BusinessEvents;
@@ -46,19 +41,9 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Integration.GenerativeAI;
-using DalsaTix.Core.Model.Integration.OData;
-using DalsaTix.Core.Model.REST;
-using DalsaTix.Core.Model.WebServices;
-using DalsaTix.Core.Model.WebServices.Axis2;
-using DalsaTix.Core.Model.WebServices.REST;
-using DalsaTix.Core.Model.WebServices.SOAP;
-using DalsaTix.Core.Utilities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Server.EncryptionKeys;
 using DalsaTix.Core.Security;
-using DalsaTix.Logging.Loggers;
 using DalsaTix.Common;
-using DalsaTix.Core.Results;
 using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services

@@ -2,23 +2,17 @@
 
 using DalsaTix.Common;
 using DalsaTix.Common.CustomAttributes;
-using DalsaTix.Common.Extensions;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessEvents;
 using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Model.Options;
-using DalsaTix.Core.Model.Process;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.SystemPasswords;
-using DalsaTix.Upgrade.ServerFiles;
 using System;
 using System.ServiceModel.Activation;
 #endregion Namespaces

@@ -16,17 +16,13 @@ using Agility.Sdk.Model.Factories;
 using DalsaTix.Azure.Common;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.ExceptionHandling;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Xml;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Core.Capture;
-using DalsaTix.Core.Configuration;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Installables;
 
-using DalsaTix.Integration.Common.Interfaces;
 using DataServices = DalsaTix.Core.DataServices;
 using Actions = DalsaTix.Core.Actions;
 using Activities = DalsaTix.Core.Activities;

@@ -1,36 +1,22 @@
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Identities;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.SourceControl;
-using DalsaTix.Core.Model.SpaFolders;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.SpaProcess;
 using DalsaTix.Core.SourceControl;
-using DalsaTix.Core.Utilities;
 using Agility.Sdk.Model;
-using Agility.Sdk.Model.Bpm;
 using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.Factories;
-using Agility.Sdk.Model.Host.Mobile;
 using Agility.Sdk.Model.Interfaces.Services;
 using Newtonsoft.Json;
 using DalsaTix.Common;
 using System.Xml.Serialization;
-using DalsaTix.Core.SourceControl.Github;
 using Newtonsoft.Json.Linq;
-using DalsaTix.Core.Model.Export;
-using DalsaTix.Core.Model.SourceControl.GitHub;
 using DalsaTix.Core.Capture;
-using Agility.Sdk.Model.Interfaces.Agents;
-using DalsaTix.Core.Services.Helper;
 using System.Transactions;
-using DalsaTix.Core.Services.Packaging;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Integration.Common;
-using DalsaTix.Scripting.Runtime;
 using DalsaTix.Integration.Model;
-using DalsaTix.Integration.Model.Import;
 
 namespace DalsaTix.Core.Services
 {

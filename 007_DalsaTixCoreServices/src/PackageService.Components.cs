@@ -4,48 +4,25 @@ namespace DalsaTix.Core.Services
 
     using DalsaTix.Common;
     using DalsaTix.Common.CustomAttributes;
-    using DalsaTix.Common.DataAccessLogic.SpaPackages;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Facades;
     using DalsaTix.Common.Utilities;
-    using DalsaTix.Core.CEBPM.CaptureSolutions;
-    using DalsaTix.Core.CEBPM.Exports;
-    using DalsaTix.Core.CEBPM.Imports;
-    using DalsaTix.Core.CEBPM.Imports.CaptureArtifacts;
-    using DalsaTix.Core.CEBPM.Imports.CaptureProfiles;
-    using DalsaTix.Core.Factories;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.AIAgentProviders;
-    using DalsaTix.Core.Model.BaseArtifacts;
     using DalsaTix.Core.Model.BusinessRules;
-    using DalsaTix.Core.Model.Captures;
     using DalsaTix.Core.Model.CaptureSolutions;
     using DalsaTix.Core.Model.Entities;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Events;
 
-    using DalsaTix.Core.Model.Extensions;
-    using DalsaTix.Core.Model.FormAutomation;
     using DalsaTix.Core.Model.Forms;
-    using DalsaTix.Core.Model.FormTemplates;
-    using DalsaTix.Core.Model.Globalization;
-    using DalsaTix.Core.Model.Groups;
     using DalsaTix.Core.Model.Interfaces.Services;
-    using DalsaTix.Core.Model.JobSchedules;
     using DalsaTix.Core.Model.Personas;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Security;
     using DalsaTix.Core.Model.SourceControl;
     using DalsaTix.Core.Model.SpaPackages;
     using DalsaTix.Core.Model.Targets;
-    using DalsaTix.Core.Model.Tasks;
-    using DalsaTix.Core.Model.WorkAggregators;
-    using DalsaTix.Core.Model.Workflows;
     using DalsaTix.Core.Server;
     using Agility.Sdk.Model.Common;
-    using Agility.Sdk.Model.Groups;
-    using DalsaTix.Common.FileSystem;
-    using Export.ImageServiceAdapter;
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
@@ -53,16 +30,8 @@ namespace DalsaTix.Core.Services
     using System.Linq;
     using System.Security.Cryptography.X509Certificates;
     using System.ServiceModel.Activation;
-    using Upgrade.Helpers;
     using DalsaTix.Core.Model.Queries;
-    using DalsaTix.Core.CEBPM.Upgrade;
-    using DalsaTix.Core.Model.ConfigurationModeler;
-    using DalsaTix.Core.Model.DataModels;
-    using DalsaTix.Common.Extensions;
     using DalsaTix.Common.Logging;
-    using DalsaTix.Core.CEBPM.Imports.DataModels;
-    using DalsaTix.Core.CEBPM.Imports.CaptureCurrencyCodes;
-    using DalsaTix.Core.CEBPM.Imports.QuickApps;
     using System.IO.Packaging;
 
     #endregion

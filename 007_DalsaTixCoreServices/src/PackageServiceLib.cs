@@ -2,16 +2,11 @@
 
 using DalsaTix.Common;
 using DalsaTix.Common.CustomAttributes;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.ImportArtifacts;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Model.SpaPackages.Helper;
-using DalsaTix.Upgrade.Core;
-using DalsaTix.Upgrade.ManifestProcessor;
-using Newtonsoft.Json.Custom.Json;
 using System;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;

@@ -23,7 +23,6 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Integration.PerceptiveContent;
 using DalsaTix.Core.Model.Integration.PerceptiveContent.API;
-using DalsaTix.Core.Model.Integration.PerceptiveContent.Document;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Users;

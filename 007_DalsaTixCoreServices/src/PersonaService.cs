@@ -4,7 +4,6 @@ using System.ServiceModel.Activation;
 using System.Web.Hosting;
 using Agility.Common;
 using Agility.Common.Validation;
-using Agility.Common.PlugInManager;
 
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
@@ -16,9 +15,7 @@ using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 
-using DalsaTix.Core.Contents;
 using DalsaTix.Core.Categories;
-using DalsaTix.Core.Resources;
 using DalsaTix.Core.Users;
 using DalsaTix.Core.Personas;
 

@@ -1,11 +1,9 @@
 namespace DalsaTix.Core.Services
 {
 	using Agility.Common.Validation;
-	using DalsaTix.Common.Caches;
 	using DalsaTix.Common.CustomAttributes;
 	using DalsaTix.Common.ErrorHandling;
 	using DalsaTix.Common.Utilities;
-	using DalsaTix.Common.Validation;
 	using DalsaTix.Common.Xml;
 	using DalsaTix.Core.Categories;
 	using DalsaTix.Core.ImportExport;
@@ -17,20 +15,16 @@ namespace DalsaTix.Core.Services
 	using DalsaTix.Core.Model.Factories;
 	using DalsaTix.Core.Model.Interfaces.Services;
 	using DalsaTix.Core.Model.Jobs;
-	using DalsaTix.Core.Model.Messages;
 	using DalsaTix.Core.Model.Processes;
 	using DalsaTix.Core.Model.Resources;
 	using DalsaTix.Core.Model.Roles;
 	using DalsaTix.Core.Model.Server;
 	using DalsaTix.Core.Model.Users;
-	using DalsaTix.Core.Model.Utilities;
 	using DalsaTix.Core.Model.Variables;
-	using DalsaTix.Core.Process;
 	using DalsaTix.Core.Processes;
 	using DalsaTix.Core.Resource;
 	using DalsaTix.Core.Users;
 	using DalsaTix.Core.Variables;
-	using DalsaTix.Core.Workflow.Workflow;
 	using System;
 	using System.Data;
 	using System.ServiceModel;

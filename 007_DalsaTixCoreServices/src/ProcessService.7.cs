@@ -11,7 +11,6 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Xml;
-    using DalsaTix.Core.Configuration;
     using DalsaTix.Core.JsonPayload;
     using DalsaTix.Core.Localization;
     using DalsaTix.Core.Model.Activities;

@@ -11,42 +11,25 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Logging;
     using DalsaTix.Core.Activities;
-    using DalsaTix.Core.Documents;
-    using DalsaTix.Core.Export;
     using DalsaTix.Core.Localization;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.BusinessRules;
-    using DalsaTix.Core.Model.Cache;
     using DalsaTix.Core.Model.Categories;
     using DalsaTix.Core.Model.Common;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Exception;
-    using DalsaTix.Core.Model.Extensions;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Nodes;
     using DalsaTix.Core.Model.Processes;
-    using DalsaTix.Core.Model.Queues;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.Routes;
     using DalsaTix.Core.Model.Scripting;
-    using DalsaTix.Core.Model.State;
     using DalsaTix.Core.Model.Targets;
-    using DalsaTix.Core.Model.TopBar;
     using DalsaTix.Core.Model.Users;
-    using DalsaTix.Core.Model.Utility;
     using DalsaTix.Core.Model.Variables;
-    using DalsaTix.Core.Model.Workflow;
     using DalsaTix.Core.Nodes;
     using DalsaTix.Core.Processes;
-    using DalsaTix.Core.Resources;
-    using DalsaTix.Core.State;
-    using DalsaTix.Core.Targets;
-    using DalsaTix.Core.Targets.CustomActions;
     using DalsaTix.Core.Users;
-    using DalsaTix.Core.Users.Logon;
-    using DalsaTix.Core.Workflow;
-    using Microsoft.SharePoint.Client;
 
     /// <summary>
     ///     Process Services Class

@@ -5,9 +5,7 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Model.Activities;
-    using DalsaTix.Core.Model.Data;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.EventHandlers;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Nodes;
     using DalsaTix.Core.Model.Processes;
@@ -15,15 +13,11 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Model.Roles;
     using DalsaTix.Core.Model.Scripting;
     using DalsaTix.Core.Model.Skins;
-    using DalsaTix.Core.Model.SystemTasks;
     using DalsaTix.Core.Model.Users;
     using DalsaTix.Core.Model.Variables;
     using DalsaTix.Core.Model.WorkQueueDefinitions;
-    using DalsaTix.Core.Model.XmlOutput;
     using DalsaTix.Core.Processes;
-    using DalsaTix.Core.Resources;
     using DalsaTix.Core.Users;
-    using DalsaTix.Core.Workflow;
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.IO;

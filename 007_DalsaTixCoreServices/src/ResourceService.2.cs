@@ -13,7 +13,6 @@ using DalsaTix.Core.Resource;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Localization;
-using DalsaTix.Core.Model.Cases;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.WorkAllocation;

@@ -2,21 +2,16 @@ namespace DalsaTix.Core.Services
 {
     using Agility.Common.Validation;
     using DalsaTix.Common;
-    using DalsaTix.Common.AuthenticationProviders;
     using DalsaTix.Common.Configuration;
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.Validation;
     using DalsaTix.Core.ActiveDirectory;
     using DalsaTix.Core.Audit;
-    using DalsaTix.Core.CustomDataFields;
     using DalsaTix.Core.Integration;
-    using DalsaTix.Core.LocalizedResources;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.ActiveDirectory;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Audit;
-    using DalsaTix.Core.Model.Conditions;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces;
     using DalsaTix.Core.Model.Interfaces.Services;
@@ -24,10 +19,7 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Model.Productivity;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Server;
-    using DalsaTix.Core.Model.WorkQueues;
-    using DalsaTix.Core.NotificationQueue;
     using DalsaTix.Core.Processes;
-    using DalsaTix.Core.Properties;
     using DalsaTix.Core.Resource;
     using DalsaTix.Core.Server;
     using DalsaTix.Core.Users;

@@ -5,34 +5,17 @@ using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Automation;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Notes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.SPSecure;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Interfaces.DataProvider;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Server;
-using DalsaTix.Core.Tasks;
-using DalsaTix.Core.Notes;
 using DalsaTix.Core.Processes;
-using DalsaTix.Core.Resources;
-using DalsaTix.Core.Sessions;
-using DalsaTix.Core.Users.Notifications;
-using DalsaTix.Core.Workflow;
-using DalsaTix.Common.Exceptions;
-using DalsaTix.Common.Collections;
 using DalsaTix.Core.Categories;
-using DalsaTix.Core.Processes.Reporting;
 using DalsaTix.Core.Users;
-using DalsaTix.Core.Users.Notifications.Providers;
 using DalsaTix.Common;
-using DalsaTix.Core.Model.Resources.Tasks;
-using DalsaTix.Core.Model.Messages.Notifications;
-using DalsaTix.Core.Utilities;
 
 namespace DalsaTix.Core.Services
 {

@@ -7,7 +7,6 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Audit;
 using DalsaTix.Core.Categories;
 using DalsaTix.Core.Model.Categories;
-using DalsaTix.Core.Model.Collections;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Resources;

@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Resource;
 using DalsaTix.Core.Security;
 using DalsaTix.Core.Users;
-using Galtarix.CEBPM.ThinClient.DocumentServices.Encryption;
 using StringCollection = DalsaTix.Core.Model.StringCollection;
 using System.Text.RegularExpressions;
 

@@ -10,7 +10,6 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.References.WebServices;
-using DalsaTix.Core.Model.Services;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.RestfulWebService;
 using DalsaTix.Core.Server;

@@ -4,17 +4,13 @@ using System;
 using System.Data.SqlClient;
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.Converters;
-using DalsaTix.Common.Validation;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Categories;
-using DalsaTix.Core.Database;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Authentication;
 using DalsaTix.Core.Model.CurrencyCodes;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.GlobalSettings;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Processes;
@@ -25,12 +21,8 @@ using DalsaTix.Core.Model.Lookups;
 using DalsaTix.Core.Model.Users;
 using System.ServiceModel;
 using System.Collections.Generic;
-using DalsaTix.Core.Model.Configuration;
 using System.Globalization;
-using DalsaTix.Common.Log;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Model.Positions;
-using DalsaTix.Core.Positions;
 
 namespace DalsaTix.Core.Services
 {

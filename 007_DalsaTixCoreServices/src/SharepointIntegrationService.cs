@@ -21,8 +21,6 @@ using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Server;
 using DalsaTix.Integration.Model;
 using DalsaTix.Integration.Model.SharePoint;
-using DalsaTix.Integration.Sharepoint;
-using DalsaTix.Integration.Sharepoint.Model;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using System;
 using System.Collections.Generic;

@@ -10,18 +10,13 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Common;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Logging;
-    using DalsaTix.Common.Extensions;    
-    using DalsaTix.Core.Common;
-    using DalsaTix.Core.Common.ServiceCommunication; 
     using DalsaTix.Core.Model.Integration;
     using DalsaTix.Core.Model.Interfaces.Services;
-    using Microsoft.SharePoint.Client.EventReceivers;
     using DalsaTix.Core.Integration.Sharepoint;
     using DalsaTix.Core.Model;
     using System.ServiceModel.Activation;
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Integration.Sharepoint;
 
     #region Types
 

@@ -17,7 +17,6 @@ namespace DalsaTix.Core.Services {
   using DalsaTix.Core.Model.Assets;
   using System.Collections.Generic;
   using DalsaTix.Core.Model.Rules;
-  using DalsaTix.Core.Document;
   using DalsaTix.Core.Model.Users;
 
   /// <summary>

@@ -8,8 +8,6 @@ using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Events;
-using DalsaTix.Core.Exceptions;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Events;

@@ -10,13 +10,11 @@ using DalsaTix.Common.Configuration;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
-using DalsaTix.Common.Validation;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Licensing;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Tenants;
-using DalsaTix.Core.Services.Resources;
 using DalsaTix.Core.Tenants;
 using Galtarix.TaldeRo.Install.Common;
 

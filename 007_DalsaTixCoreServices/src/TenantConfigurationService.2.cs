@@ -9,7 +9,6 @@ namespace DalsaTix.Core.Services
 
     using Agility.Common.Validation;
     using Agility.Sdk.Model;
-    using Agility.Sdk.Model.Content;
     using Agility.Sdk.Model.Factories;
     using Agility.Sdk.Model.Interfaces.Services;
     using DalsaTix.Azure.Common.Storage;
@@ -18,14 +17,11 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Security;
     using DalsaTix.Core.Model;
-    using DalsaTix.Core.Model.Content;
     using DalsaTix.Core.Model.Enumerations;
-    using DalsaTix.Core.Model.Import;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Security;
     using DalsaTix.Core.Model.Tenants;
-    using DalsaTix.Core.Model.Versioning;
     using DalsaTix.Core.Tenants;
 
     using Galtarix.TaldeRo.Install.Common;

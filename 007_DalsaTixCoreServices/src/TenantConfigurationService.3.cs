@@ -20,7 +20,6 @@ namespace DalsaTix.Core.Services
     using Agility.Sdk.Model.Interfaces.Services;
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.ErrorHandling;
-    using DalsaTix.Common.ServiceCall;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Licensing;
     using DalsaTix.Core.Tenants;
@@ -28,7 +27,6 @@ namespace DalsaTix.Core.Services
     using Sdk = Agility.Sdk.Model.License;
     using SdkTenants = Agility.Sdk.Model.Tenants;
     using Core = DalsaTix.Core.Model.Licensing;
-    using DalsaTix.Common.Licensing;
     using Newtonsoft.Json;
     using DalsaTix.Core.Model.Tenants;
     using DalsaTix.Common.Utilities;

@@ -12,7 +12,6 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Security;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Errors;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Licensing;
 using DalsaTix.Core.Model.Resources;

@@ -11,7 +11,6 @@ using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.Validation;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Licensing;
 using DalsaTix.Core.Model.Resources;

@@ -4,8 +4,6 @@ using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Caching;
-using DalsaTix.Core.Model.DataModel;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;

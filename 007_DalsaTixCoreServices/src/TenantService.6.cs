@@ -16,9 +16,6 @@ namespace DalsaTix.Core.Services
     using System.Web;
     using System.Web.Configuration;
     using Galtarix.CEBPM.DataLayer;
-    using Galtarix.CEBPM.DataLayer.Api.Cloud;
-    using Galtarix.CEBPM.DataLayer.ContentExpress;
-    using Galtarix.CEBPM.DataLayer.Search;
     using Common;
     using Common.Configuration;
     using Common.CustomAttributes;
@@ -27,21 +24,15 @@ namespace DalsaTix.Core.Services
     using Common.Security;
     using Core.Tenants;
     using Integration.Common;
-    using Integration.Common.Email;
     using Galtarix.TaldeRo.Install.Common;
     using Model;
     using Model.Capture;
     using Model.Enumerations;
-    using Model.Exceptions;
-    using Model.Interfaces.Repositories.ContentExpress;
     using Model.Interfaces.Services;
     using Model.Tenants;
     using TenantTaskMessage = Common.CommonTaskMessage.TenantTaskMessage;
     using Strings = Agility.Common.Strings;
     using StringName = Agility.Common.StringName;
-    using Metrics;
-    using Model.Members;
-    using Model.Resource;
     using Export;
 
     public partial class TenantService : DefaultServiceBehavior, ITenantService

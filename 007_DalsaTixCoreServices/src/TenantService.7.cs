@@ -14,7 +14,6 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Model.Upgrade;
 using DalsaTix.Core.Tenants;
-using DalsaTix.Upgrade;
 using Galtarix.TaldeRo.Install.Common;
 
 namespace DalsaTix.Core.Services {

@@ -11,10 +11,8 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Web;
-using Microsoft.Owin.Security.OAuth;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Claims;
-using Microsoft.Owin.Security;
 using Agility.Common.Validation;
 
 namespace DalsaTix.Web

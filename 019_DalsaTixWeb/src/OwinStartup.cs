@@ -1,7 +1,4 @@
 using DalsaTix.Core.Authentication;
-using Microsoft.Owin;
-using Microsoft.Owin.Security.OAuth;
-using Owin;
 using System;
 
 namespace DalsaTix.Web

@@ -5,7 +5,6 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Integration.Factories;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions.Integration;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Interfaces.Services;

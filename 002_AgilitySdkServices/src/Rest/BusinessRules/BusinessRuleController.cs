@@ -11,7 +11,6 @@ using Agility.Sdk.Model;
 using Agility.Sdk.Model.Factories;
 using Agility.Sdk.Model.Interfaces.Services;
 using Agility.Sdk.Model.BusinessRules;
-using Agility.Sdk.Model.Rest.BusinessRules;
 using Agility.Sdk.Model.Rest.Variables;
 using BusinessRuleInput = Agility.Sdk.Model.BusinessRules.BusinessRuleInput;
 using BusinessRuleInputCollection = Agility.Sdk.Model.BusinessRules.BusinessRuleInputCollection;

@@ -11,9 +11,7 @@ using Agility.Sdk.Model;
 using Agility.Sdk.Model.Activities;
 using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.CaseProcesses;
-using Agility.Sdk.Model.Documents;
 using Agility.Sdk.Model.Factories;
-using Agility.Sdk.Model.Fields;
 using Agility.Sdk.Model.Interfaces.Services;
 using Agility.Sdk.Model.Jobs;
 using Agility.Sdk.Model.Logging;
@@ -24,13 +22,10 @@ using Agility.Sdk.Model.Rest.Jobs;
 using Agility.Sdk.Model.Roles;
 using Agility.Sdk.Model.Rest.Variables;
 using Agility.Sdk.Model.Rest.Capture;
-using Agility.Sdk.Model.Utilities;
 using Agility.Sdk.Model.Variables;
 using Agility.Sdk.Services.Rest.SharedLogic;
-using Agility.Sdk.Services.Soap.Bpm.SoapServices;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.States;
 using ProcessState = Agility.Sdk.Model.Rest.ProcessState;
@@ -47,9 +42,7 @@ using VariableValueCollection = Agility.Sdk.Model.Rest.Variables.VariableValueCo
 using LinkedCaseCollection = Agility.Sdk.Model.Rest.CaseProcesses.LinkedCaseCollection;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
-using Agility.Sdk.Model.Documents.DTDG;
 using Agility.Sdk.Model.Server;
-using Agility.Sdk.Model.Scanning;
 
 namespace Agility.Sdk.Services.Rest.Cases
 {

@@ -1,5 +1,4 @@
 using Agility.Sdk.Model;
-using Agility.Sdk.Model.Documents;
 
 namespace Agility.Sdk.Services.Rest.SharedLogic
 {

@@ -1,4 +1,3 @@
-using Agility.Common.Exceptions;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Authentication;

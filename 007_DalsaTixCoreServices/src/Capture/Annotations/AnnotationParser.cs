@@ -5,8 +5,6 @@ using System.Drawing;
 using System.IO;
 using DalsaTix.Integration.Common.Xml;
 using Atalasoft.Annotate;
-using Atalasoft.Annotate.Formatters;
-using Galtarix.CEBPM.DataLayer.Api.Annotate;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 

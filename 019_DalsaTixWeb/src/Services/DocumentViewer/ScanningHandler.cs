@@ -1,4 +1,3 @@
-using Atalasoft.Imaging.WebControls.Capture;
 using Atalasoft.Licensing;
 
 namespace DalsaTix.Web.Services.DocumentViewer

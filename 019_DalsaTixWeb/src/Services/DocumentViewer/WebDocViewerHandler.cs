@@ -24,19 +24,13 @@ namespace DalsaTix.Web.Services.DocumentViewer
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
-    using DalsaTix.Core.Model.GlobalSettings;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Integration.Common.Utilities;
     using Atalasoft.Annotate;
-    using Atalasoft.Exceptions;
     using Atalasoft.Imaging;
     using Atalasoft.Imaging.Codec;
-    using Atalasoft.Imaging.Codec.Office;
-    using Atalasoft.Imaging.Codec.Pdf;
-    using Atalasoft.Imaging.WebControls;
     using Atalasoft.Licensing;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
-    using Galtarix.CEBPM.ThinClient.DocumentServices.Annotate;
 
     /// <summary>
     /// Handles web service requests.

@@ -1,6 +1,5 @@
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.SmartRouter;
 using DalsaTix.Core.Model.Integration.GenerativeAI;
 using DalsaTix.Core.Model.Integration.RagAI;
 using DalsaTix.Core.Services;
