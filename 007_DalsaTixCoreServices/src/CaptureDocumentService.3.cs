@@ -18,6 +18,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
 using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
 using DeletedObjectsInfo = Galtarix.CEBPM.ThinClient.DocumentServices.DeletedObjectsInfo;
 using DocumentServicesException = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentServicesException;
+using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
 
 namespace DalsaTix.Core.Services
 {

@@ -19,6 +19,8 @@ namespace DalsaTix.Core.Services
     using System.IO;
     using System.Linq;
     using System.Diagnostics.CodeAnalysis;
+    using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
+    using DocumentSortResult = DalsaTix.Core.Model.Capture.DocumentSortResult;
 
     /// <summary>
     /// The capture document service is a web service used to manage documents and folders. 

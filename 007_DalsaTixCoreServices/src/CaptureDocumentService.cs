@@ -31,6 +31,7 @@ using DalsaTix.Core.Integration;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Newtonsoft.Json;
+using PropertyData = DalsaTix.Core.Model.Capture.PropertyData;
 
 namespace DalsaTix.Core.Services
 {

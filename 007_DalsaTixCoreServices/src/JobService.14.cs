@@ -31,6 +31,7 @@ using System.ServiceModel.Web;
 using System.Diagnostics.CodeAnalysis;
 using System.Security;
 using Ex = DalsaTix.Common.ErrorHandling.ExceptionHandler;
+using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
 
 namespace DalsaTix.Core.Services
 {

@@ -28,6 +28,8 @@ using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Security;
 using DalsaTix.Core.Tenants;
 using TenantCreatorModel = Agility.Sdk.Model.Tenants;
+using UserIdentityWithPassword = DalsaTix.Core.Model.Users.UserIdentityWithPassword;
+using UserIdentity = DalsaTix.Core.Model.Users.UserIdentity;
 
 namespace DalsaTix.Core.Services
 {

@@ -51,6 +51,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         DocumentProcessingActivity = 13,
         Session = 14,
         DsGetDocument = 15,
-        Unknown = -1
+        Unknown = -1,
+        DataCapture = 16,
+        DordalixImport = 17,
+        Import = 18,
     }
 }
