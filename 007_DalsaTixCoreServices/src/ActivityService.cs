@@ -22,6 +22,7 @@ using System;
 
 namespace DalsaTix.Core.Services
 {
+    using WorkQueue = DalsaTix.Core.Model.Activities.WorkQueue;
     /// <summary>
     /// Provides operations that can be performed against activities.
     /// <para>Activities are tasks which are created as inputs for a process and as outputs from a successfully completed activity.
