@@ -6,7 +6,6 @@ using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.Forms.Events;
 using Agility.Sdk.Model.Interfaces.Services;
 using Agility.Sdk.Model.Jobs;
-using DalsaTix.Common.Attributes;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
@@ -343,7 +342,7 @@ namespace Agility.Sdk.Services
                 {
                     // A unique path is requested so that an existing file with the same name is
                     // not reused; FileMode.Create would truncate it otherwise.
-                    string fullFilePath = Server.Common.Utilities.FileAccessor.GetUniqueFullFilePath(fileLocation, coreExportZip.FilePath);
+                    string fullFilePath = DalsaTix.Common.Utilities.FileAccessor.GetUniqueFullFilePath(fileLocation, coreExportZip.FilePath);
                     using (var fileStream = new FileStream(fullFilePath, FileMode.Create, FileAccess.Write))
                     {
                         // The whole byte array is written in one call, so the full archive is held

@@ -14,43 +14,23 @@ using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
 using AutoMapper;
 using Newtonsoft.Json;
-using Agility.Common.Exceptions;
-using Agility.Common.Logging;
-using Agility.Common.Utilities;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.CoreTypesCommunicator;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.ServiceLayer.Database;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Collections;
-using DalsaTix.Core.Model.StateMachines;
 using DalsaTix.Common;
-using DalsaTix.Common.Translators;
-using DalsaTix.Core.Model.Types;
-using DalsaTix.Core.Model.Compositions;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.CustomAttributes;
-using DalsaTix.Common.ServicesCommunicator;
-using DalsaTix.Core.Model.Conversions;
-using DalsaTix.Core.Model.Conversions.ToCoreModel;
-using DalsaTix.Core.Model.Conversions.ToSdkModel;
-using DalsaTix.Integration.Common.CaseFolderStore.Search;
 using DalsaTix.Integration.Common;
-using DalsaTix.Integration.Database;
 using DalsaTix.Core.Model;
-using Agility.Sdk.Model.Conversions.ToCoreModel;
-using DalsaTix.SDK.IntegrationServer.Components.DocumentProcessAppServer;
 using Document = DalsaTix.Integration.Model.Document;
-using Agility.Sdk.Model.Services;
 using Core = DalsaTix.Core;
 
 namespace Agility.Sdk.Services
 {
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
-    public class JobService : DefaultSdkServiceBehavior, Sdk.Model.Interfaces.Services.IJobService
+    public partial class JobService : DefaultSdkServiceBehavior, Sdk.Model.Interfaces.Services.IJobService
     {
         #region Miscellaneous
 

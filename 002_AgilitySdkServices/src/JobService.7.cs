@@ -11,8 +11,6 @@ using System;
 using DalsaTix.Common.Utilities;
 using Agility.Sdk.Model.Interfaces;
 using DalsaTix.Core.Model.Enumerations;
-using Agility.Sdk.Model.Documents;
-using DalsaTix.Core.Model.Users.Security;
 using DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Services
@@ -89,7 +87,7 @@ namespace Agility.Sdk.Services
             // Created before the try, so a successful call whose core result converts to nothing
             // still returns an empty collection, not null.
             JobVariableCollection jobVariableCollection = new JobVariableCollection();
-            Server.Core.Model.Jobs.JobIdentity coreJobIdentity = null;
+            DalsaTix.Core.Model.Jobs.JobIdentity coreJobIdentity = null;
 
             try
             {

@@ -5,7 +5,6 @@ using DalsaTix.Common;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Interfaces.Datasets;
 using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.Capture.Import;
 using Agility.Sdk.Model.Interfaces.Services;
@@ -19,39 +18,18 @@ using QuickAppAccessSettings = Agility.Sdk.Model.QuickApps.QuickAppAccessSetting
 using CoreServicesCommunicator = DalsaTix.Core.Model.CoreServicesCommunicator;
 using Agility.Sdk.Model;
 using Agility.Sdk.Model.Lookups;
-using DalsaTix.Core.Model.Cards.Search2;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Search;
-using DalsaTix.Core.Librarian.Model.Workflow.Processor;
 using System.Diagnostics.CodeAnalysis;
 using Agility.Sdk.Model.Audit;
-using Agility.Sdk.Model.Projects;
-using Agility.Sdk.Model.Polls;
-using Agility.Sdk.Services.ErrorHandling;
 using DalsaTix.Integration.Common;
-using DalsaTix.Core.Model.Statistics;
-using Agility.Sdk.Model.Statistics;
-using DalsaTix.Core.Model.Sessions;
 using Agility.Sdk.Model.Server.TextCodes;
-using Agility.Sdk.Model.Users.Authentication;
-using Agility.Sdk.Model.Server.ExportedConfigurationData;
-using Agility.Sdk.Model.Server.WebServices;
 using Agility.Sdk.Model.Integration;
-using DalsaTix.Core.Librarian.Model.ExportedConfigurationData;
-using Agility.Sdk.Model.Alerts;
-using DalsaTix.Integration.Model.AutoStore;
-using DalsaTix.Core.Model.Variables.Conditions;
 using Agility.Sdk.Model.Rules;
 using Agility.Sdk.Model.Users;
-using Agility.Sdk.Model.Library;
 using DalsaTix.Core.Model.Users;
-using Agility.Sdk.Model.Interfaces.Server;
 using Agility.Sdk.Model.Categories;
-using Agility.Sdk.Model.Images;
-using DalsaTix.Core.Model.Images;
 using AssetData = Agility.Sdk.Model.Server.AssetData;
-using DalsaTix.Core.Model.Workflow;
-using Agility.Sdk.Model.Resources.Reports;
 using DalsaTix.Core.Model.QuickApps;
 
 namespace Agility.Sdk.Services
@@ -59,7 +37,6 @@ namespace Agility.Sdk.Services
     /// <summary>
     /// Defines the <see cref="ServerService" />
     /// </summary>
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506: Avoid excessive class coupling", Scope = "class", Justification = "No need to avoid excessive class coupling")]
     public partial class ServerService : DefaultSdkServiceBehavior, IServerService
     {
@@ -115,7 +92,7 @@ namespace Agility.Sdk.Services
                     var serverService = factory.CreateChannel();
                     // The core call takes its own identity type, so the SDK identities are copied
                     // into a new core collection first.
-                    var lookupIdentities = new Server.Core.Model.Lookups.LookupIdentityCollection();
+                    var lookupIdentities = new DalsaTix.Core.Model.Lookups.LookupIdentityCollection();
                     lookupIdentityCollection.ConvertCollectionToCoreModel(lookupIdentities);
 
                     var coreLookups = serverService.GetLookupsForLookupIdentityCollection(lookupIdentities);
@@ -150,7 +127,7 @@ namespace Agility.Sdk.Services
                 using (var factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = factory.CreateChannel();
-                    var coreAuditType = new Server.Core.Model.Audit.AuditTypeCollection();
+                    var coreAuditType = new DalsaTix.Core.Model.Audit.AuditTypeCollection();
 
                     // A null or empty auditTypes list still sends an empty core collection, never
                     // null. The core server always gets a collection to filter on.
@@ -256,7 +233,7 @@ namespace Agility.Sdk.Services
                 using (var factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = factory.CreateChannel();
-                    var vrsProfileIdCollection = new Server.Core.Model.Capture.Scanning.ScanVrsProfileIdentityCollection();
+                    var vrsProfileIdCollection = new DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfileIdentityCollection();
 
                     // A null identity list is replaced with an empty one so that
                     // ConvertCollectionToCoreModel has something to run on. The core server then
@@ -407,7 +384,7 @@ namespace Agility.Sdk.Services
             {
                 // Stays null when no category is supplied, and the core server is then called with
                 // a null category.
-                Server.Core.Model.Categories.CategoryIdentity coreCategoryIdentity = null;
+                DalsaTix.Core.Model.Categories.CategoryIdentity coreCategoryIdentity = null;
                 using (var factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = factory.CreateChannel();
@@ -560,7 +537,7 @@ namespace Agility.Sdk.Services
                 {
                     var serverService = factory.CreateChannel();
 
-                    var coreRules = new Server.Core.Model.Rules.RuleCollection();
+                    var coreRules = new DalsaTix.Core.Model.Rules.RuleCollection();
 
                     rules.ConvertCollectionToCoreModel(coreRules);
 
@@ -780,7 +757,7 @@ namespace Agility.Sdk.Services
 
                     // Unlike GetRecentItems, a missing filter stays null and is passed to the core
                     // server as null.
-                    Server.Core.Model.Server.MachineServiceFilter filter = null;
+                    DalsaTix.Core.Model.Server.MachineServiceFilter filter = null;
                     if (machineServiceFilter != null)
                     {
                         filter = machineServiceFilter.ConvertToCoreModel();
@@ -818,7 +795,7 @@ namespace Agility.Sdk.Services
 
                     // The strings are copied one by one into the core StringCollection, keeping
                     // their order, so the outputs can match the inputs by position.
-                    var coreCollection = new Server.Core.Model.StringCollection();
+                    var coreCollection = new DalsaTix.Core.Model.StringCollection();
                     // unencrypted data from Sdk to core model
                     foreach (var stringObject in unencryptedData)
                     {

@@ -1,10 +1,7 @@
-using Agility.Common.Extensions;
 using Agility.Common.Validation;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Exceptions;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Extensions;
 using DalsaTix.Core.Model.Factories;
 using Agility.Sdk.Model;
 using Agility.Sdk.Model.Document;
@@ -187,7 +184,7 @@ namespace Agility.Sdk.Services
 
                     // An empty core collection, never null, is sent when the caller gives no
                     // metadata criteria, so the core call always receives a collection.
-                    var metadataList = new Server.Core.Model.Integration.DocumentFieldCollection();
+                    var metadataList = new DalsaTix.Core.Model.Integration.DocumentFieldCollection();
                     if (searchCriteriaDocumentMetadata != null)
                     {
                         searchCriteriaDocumentMetadata.ConvertCollectionToCoreModel(metadataList);

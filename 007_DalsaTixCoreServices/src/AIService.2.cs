@@ -3,32 +3,24 @@ using System.ServiceModel.Activation;
 using DalsaTix.Common;
 using DalsaTix.Common.Audit;
 using DalsaTix.Common.CustomAttributes;
-using DalsaTix.Common.DataAccess;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
-using DalsaTix.Common.Translation;
 using DalsaTix.Core.Audit;
 using DalsaTix.Core.BusinessRules;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.CaptureSolutions;
 using DalsaTix.Core.Integration.Factories;
 using DalsaTix.Core.Integration.GenerativeAI;
-using DalsaTix.Core.Integration.GenerativeAI.AIServices;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.Device;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Integration.GenerativeAI;
-using DalsaTix.Core.Model.Interfaces.Data;
-using DalsaTix.Core.Model.Interfaces.Entities;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Resources;
-using DalsaTix.Core.Resources.DataAccess;
 using DalsaTix.Core.Services;
 using DalsaTix.Core.Users;
 using SdkModel = Agility.Sdk.Model.Processes;
@@ -39,11 +31,10 @@ using Agility.Common.Validation;
 using Agility.Sdk.Model.Factories;
 using Newtonsoft.Json;
 using Agility.Common;
-using DalsaTix.Core.Helpers;
 
 namespace DalsaTix.Core.Services
 {
-    public partial class AIService : Server.Common.CustomAttributes.DefaultServiceBehavior, IAIService
+    public partial class AIService : DalsaTix.Common.CustomAttributes.DefaultServiceBehavior, IAIService
     {
         /// <summary>
         /// Saves an AI-generated process through the SDK process service, then records an AI

@@ -7,28 +7,19 @@ using DalsaTix.Core.Integration.RagAI;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.AIProxyServices;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Compensation;
-using DalsaTix.Core.Model.Council;
-using DalsaTix.Core.Model.Data_Classification;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Exceptions;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Integration.GenerativeAI;
 using DalsaTix.Core.Model.Integration.RagAI;
 using DalsaTix.Core.Model.Integration.RagAI.JsonClasses;
-using DalsaTix.Core.Model.Integration.RagAI.Utilities;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
-using DalsaTix.Core.Model.Reporting;
-using DalsaTix.Core.Model.SystemPermissions;
-using DalsaTix.Core.Model.Pagination;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Model.View;
 using DalsaTix.Core.Model.Security;
 using System;
 using System.Collections.Generic;
@@ -40,11 +31,7 @@ using System.Linq;
 using System.ServiceModel.Activation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using DalsaTix.Core.Files;
 using System.Threading.Tasks;
-using DalsaTix.Core.Model.Opentext;
-using DalsaTix.Core.Model.M365;
-using DalsaTix.Core.Model.Crm;
 using DalsaTix.Core.Model.Attachments;
 using System.Globalization;
 
@@ -53,7 +40,6 @@ namespace DalsaTix.Core.Services
     /// <summary>
     /// Implement methods of the IAI Service
     /// </summary>
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public partial class AIService : DefaultServiceBehavior, IAIService
     {
         #region Private Methods

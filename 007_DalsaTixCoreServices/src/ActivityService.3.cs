@@ -4,23 +4,14 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.ServiceModel.Activation;
 using System.Web;
-using Agility.Common.Utilities;
 using Agility.Common.Validation;
-using DalsaTix.Common.ConfigurationHelper;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Helpers;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.Validation;
 using DalsaTix.Core.Activities;
-using DalsaTix.Core.CaseProcessAssignments;
 using DalsaTix.Core.CaseProcesses;
 using DalsaTix.Core.CustomActivityType;
-using DalsaTix.Core.Data;
-using DalsaTix.Core.Data.Providers;
 using DalsaTix.Core.Email;
-using DalsaTix.Core.Export;
-using DalsaTix.Core.Facets;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.Localization;
 using DalsaTix.Core.Model.Activities;
@@ -32,22 +23,18 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Model.Mailbox;
-using DalsaTix.Core.Model.Export;
-using DalsaTix.Core.Model.Sessions;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Queries;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Users;
 using DalsaTix.Core.WorkQueueDefinitions;
-using DalsaTix.Integration.Common.Interface;
-using DalsaTix.Integration.Common.Link;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Jobs;
 
 namespace DalsaTix.Core.Services
 {
+    using WorkQueue = DalsaTix.Core.Model.Activities.WorkQueue;
     /// <summary>
     /// Activity Service.
     /// </summary>

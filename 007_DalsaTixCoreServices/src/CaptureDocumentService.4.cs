@@ -10,7 +10,6 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Categories;
-    using DalsaTix.Core.Model.Configuration;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Users;
@@ -20,6 +19,8 @@ namespace DalsaTix.Core.Services
     using System.IO;
     using System.Linq;
     using System.Diagnostics.CodeAnalysis;
+    using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
+    using DocumentSortResult = DalsaTix.Core.Model.Capture.DocumentSortResult;
 
     /// <summary>
     /// The capture document service is a web service used to manage documents and folders. 

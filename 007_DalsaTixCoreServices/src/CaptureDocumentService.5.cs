@@ -10,14 +10,12 @@ using System.Text.RegularExpressions;
 using System.Web;
 using Agility.Common.Validation;
 using DalsaTix.Common;
-using DalsaTix.Common.Attributes;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Capture;
-using DalsaTix.Core.Capture.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture;
@@ -26,21 +24,19 @@ using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Model.Requests;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Responses;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Users;
 using DalsaTix.Integration.Common;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using File = DalsaTix.Core.Model.Capture.File;
+using FieldIdentity = DalsaTix.Core.Model.Capture.FieldIdentity;
 
 namespace DalsaTix.Core.Services
 {
     /// <summary>
     /// CaptureDocumentService
     /// </summary>
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
     public partial class CaptureDocumentService : DefaultServiceBehavior, ICaptureDocumentService
     {

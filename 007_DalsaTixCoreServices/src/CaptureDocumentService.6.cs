@@ -13,14 +13,8 @@ using System.Web.Http;
 using System.Xml.Serialization;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Serialization;
-using DalsaTix.Common.Serialization.Xml;
-using DalsaTix.Common.XmlSerializationHelpers;
 using DalsaTix.Core;
-using DalsaTix.Core.Data;
-using DalsaTix.Core.Factories;
 using DalsaTix.Core.Model;
-using DalsaTix.Core.Model.Attributes;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Annotations;
 using DalsaTix.Core.Model.Capture.Variant;
@@ -35,9 +29,7 @@ using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Core.Users;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Integration.Sharepoint;
 using DalsaTix.Core.Model.Reports;
-using Agility.TaldeRo.Security.Model.Enums;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using CommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;
@@ -48,7 +40,6 @@ namespace DalsaTix.Core.Services
   /// Document service interface.
   /// </summary>
   [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
-  [AspNetCompatibilityRequirements(RequirementsMode = System.ServiceModel.Activation.AspNetCompatibilityRequirementsMode.Allowed)]
   public partial class CaptureDocumentService: DefaultServiceBehavior, ICaptureDocumentService
   {
     /// <summary>

@@ -2,27 +2,18 @@ using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.ErrorHandling.Exceptions;
-using DalsaTix.Common.Extensions;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.CaseProcesses;
-using DalsaTix.Core.Model.Contracts;
-using DalsaTix.Core.Model.Diagnostics;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Folders;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Nodes.Parameters;
-using DalsaTix.Core.Model.Priority;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Queries;
-using DalsaTix.Core.Model.Reporting;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Model.Scheduling;
 using DalsaTix.Core.Model.Synchronous;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
@@ -40,6 +31,7 @@ using System.ServiceModel.Web;
 using System.Diagnostics.CodeAnalysis;
 using System.Security;
 using Ex = DalsaTix.Common.ErrorHandling.ExceptionHandler;
+using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
 
 namespace DalsaTix.Core.Services
 {

@@ -26,7 +26,6 @@ using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Notification;
 using DalsaTix.Core.Processes;
 using DalsaTix.Core.Users;
 using DalsaTix.Core.Jobs;
@@ -36,7 +35,6 @@ using DalsaTix.Core.Server;
 
 namespace DalsaTix.Core.Services {
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Simple method happens to be highly coupled.")]
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public partial class JobService : DefaultServiceBehavior, IJobService {
         public void PurgeJobs(string sessionId, bool useFromDate, DateTime fromDate, bool useToDate, DateTime toDate, bool purgeLiveData, bool purgeFinishedData) {
             try {

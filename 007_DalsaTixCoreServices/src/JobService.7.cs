@@ -4,22 +4,16 @@ using System.Diagnostics.CodeAnalysis;
 using Agility.Common.Validation;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Common;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Jobs;
-using DalsaTix.Integration.Common.Interop.BpmIntegration;
-using DalsaTix.Core.Model.Extensions;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Pages;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Common;
 using JobProcessing = DalsaTix.Core.Model.JobProcessing;
-using DalsaTix.Core.Single;
-using DalsaTix.Core.Logging;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.CaseProcesses;
 using DalsaTix.Core.Processes;
@@ -33,10 +27,9 @@ namespace DalsaTix.Core.Services
     /// rights and get the caller's resource identity from it. Overloads that take a
     /// ResourceIdentity skip the session check and trust the identity they are given.
     /// </summary>
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
         Justification = "Simple method happens to be highly coupled.")]
-    public class JobService : DefaultServiceBehavior,  IJobService
+    public partial class JobService : DefaultServiceBehavior,  IJobService
     {
         #region Job Creation
         /// <summary>

@@ -13,48 +13,22 @@ using DalsaTix.Common.Configuration;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
-using DalsaTix.Core.Backup;
 using DalsaTix.Core.Capture;
-using DalsaTix.Core.DataServices.Events;
-using DalsaTix.Core.DataServices.Input;
-using DalsaTix.Core.DataServices.Users;
-using DalsaTix.Core.Distribution.Packages;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessRules;
-using DalsaTix.Core.Model.BusinessRules.Conditions;
 using DalsaTix.Core.Model.Capture;
-using DalsaTix.Core.Model.Capture.InputProfiles;
 using DalsaTix.Core.Model.Capture.Variant;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
-using DalsaTix.Core.Model.MetaData;
-using DalsaTix.Core.Model.MetaData.Attributes;
-using DalsaTix.Core.Model.Parameters.Capture;
 using DalsaTix.Core.Model.SourceControl;
-using DalsaTix.Core.Model.SourceControl.Services;
 using DalsaTix.Core.Model.SpaPackages;
-using DalsaTix.Core.Model.SpaPackages.Capture;
 using DalsaTix.Core.Model.Upgrade;
 using DalsaTix.Core.Security;
-using DalsaTix.Core.Services.Helpers;
-using DalsaTix.Core.SourceControlAgent;
 using DalsaTix.Core.SpaPackage;
-using DalsaTix.Core.SPA.Serializers;
-using DalsaTix.Core.UnhandledExceptions;
 using DalsaTix.Core.Upgrade;
 using DalsaTix.Integration.Common;
-using Galtarix.CEBPM.BackgroundProcessing.Model.Scheduling;
-using Galtarix.CEBPM.BPM.Model.Administration.Configuration;
-using Galtarix.CEBPM.BPM.Model.Administration.Key;
 using APIs = Galtarix.CEBPM.BPM.Model.Administration.Key;
-using Agility.Sdk.Model.Runtime;
-using Agility.Sdk.Model.Services;
-using Agility.Sdk.Model.Services.MetaData;
-using Agility.Sdk.Model.Workflow;
-using Galtarix.Security.DataProtection.Common;
 using SdkMetaData = Agility.Sdk.Model.Runtime.MetaData;
-using DalsaTix.Core.Model.AppAccessTicket;
-using Galtarix.TaldeRo.Integration.Model.Common;
 
 namespace DalsaTix.Core.Services
 {
@@ -63,8 +37,7 @@ namespace DalsaTix.Core.Services
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
         Justification = "Required")]
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    public class PackageService : DefaultServiceBehavior, IPackageService
+    public partial class PackageService : DefaultServiceBehavior, IPackageService
     {
         /// <summary>
         /// Exports the requested classification groups and folder types and merges the results into

@@ -17,23 +17,19 @@ using Agility.Sdk.Model.Users;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.CustomAttributes;
-using DalsaTix.Common.DataContracts;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
-using DalsaTix.Core.Configuration;
-using DalsaTix.Core.Logging;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Model.Users;
-using DalsaTix.Core.Model.Workers;
-using DalsaTix.Core.Models.SmartClient.Application;
 using DalsaTix.Core.Security;
-using DalsaTix.Core.Sessions;
 using DalsaTix.Core.Tenants;
 using TenantCreatorModel = Agility.Sdk.Model.Tenants;
+using UserIdentityWithPassword = DalsaTix.Core.Model.Users.UserIdentityWithPassword;
+using UserIdentity = DalsaTix.Core.Model.Users.UserIdentity;
 
 namespace DalsaTix.Core.Services
 {

@@ -11,7 +11,6 @@ using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
-using DalsaTix.Common.Validation;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Licensing;
 using DalsaTix.Core.Model.Resources;
@@ -28,7 +27,6 @@ namespace DalsaTix.Core.Services
     /// This service is used to perform configuration-related tasks for a tenant
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "ok")]
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public partial class TenantConfigurationService : DefaultServiceBehavior, ITenantConfigurationService
     {
         #region DB Server Configuration Tasks

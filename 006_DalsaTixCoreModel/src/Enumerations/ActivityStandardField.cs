@@ -239,5 +239,18 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkQueueDefinition,
         WorkingTime,
         WorkingTimeInWorkingDays,
+        ActivityName,
+        ActivitySla,
+        EscalatedPriority,
+        EstimatedTimeSpent,
+        EstimatedTimeSpentPlusBreach,
+        JobSla,
+        ProcessId,
+        ResourceId,
+        TargetResource,
+        Type,
+        Undefined,
+        WorkTypeDataFields,
+        WorkTypeField,
     }
 }

@@ -117,5 +117,6 @@ namespace DalsaTix.Core.Model.Enumerations
         ReadyForArrival = 16777216,
         Scheduled = 33554432,
         Unknown = 67108864,
+        ShowUntouchedActivitiesOnly = 134217728,
     }
 }

@@ -44,5 +44,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Maximum,
         Minimum,
         None,
+        Undefined,
     }
 }

@@ -29,5 +29,6 @@ namespace DalsaTix.Core.Model.Enumerations
         EntityInstanceDeleted,
         Modified,
         RecordUpdated,
+        Add,
     }
 }

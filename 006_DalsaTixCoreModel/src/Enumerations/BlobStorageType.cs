@@ -38,5 +38,7 @@ namespace DalsaTix.Core.Model.Enumerations
         FileSystem = 6,
         None = 7,
         SqlServer = 8,
+        AzureBlob = 9,
+        BLOB = 10,
     }
 }

@@ -24,5 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Modeling,
         ReleasedForClassification,
         STATUS_RELEASED,
+        Active,
+        CheckedIn,
+        Editing,
+        Experimental,
     }
 }

@@ -41,5 +41,8 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         BusinessProcess,
         DocumentGroup,
+        BusinessRule,
+        CaptureProject,
+        TransformationProject,
     }
 }

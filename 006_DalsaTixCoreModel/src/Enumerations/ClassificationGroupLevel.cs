@@ -36,5 +36,6 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         NodeOverride = 6,
         NotSet = 7,
+        Job = 8,
     }
 }

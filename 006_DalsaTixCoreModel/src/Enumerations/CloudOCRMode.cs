@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Sync,
         [EnumMember]
-        Enhanced
+        Enhanced,
+        SyncPDF,
     }
 }

@@ -26,6 +26,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "InCase", Justification = "This is a valid term for us")]
         CreateJobInCase,
         [EnumMember]
-        PartOfCaseWithReference
+        PartOfCaseWithReference,
+        CreateCase,
+        KtaCreateJob,
+        NewCase,
+        StartNewCase,
     }
 }

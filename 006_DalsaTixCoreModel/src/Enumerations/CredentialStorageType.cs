@@ -23,6 +23,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         External,
         [EnumMember]
-        SecureStorage
+        SecureStorage,
+        SecureExternalStorage,
     }
 }

@@ -29,5 +29,8 @@ namespace DalsaTix.Core.Model.Enumerations
 		// Members the repositories (017, 037, 054) name.
 		AnonymousCredentials,
 		CertificateCredentials,
+		Basic,
+		ClientCertificate,
+		Windows,
     }
 }

@@ -51,5 +51,13 @@ namespace DalsaTix.Core.Model.Enumerations
         MainDB = 16777216,
         None = 33554432,
         System = 67108864,
+        Auto = 67108865,
+        Backup = 67108866,
+        HistoryConnection = 67108867,
+        HistoryDB = 67108868,
+        LiveDB = 67108869,
+        LiveOnly = 67108870,
+        ReadOnly = 67108871,
+        Session = 67108872,
     }
 }

@@ -25,5 +25,6 @@ namespace DalsaTix.Core.Model.Enumerations
         All,
         // Members the repositories (017, 037, 054) name.
         Both,
+        Active,
     }
 }

@@ -19,5 +19,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Additional,
         // Members the repositories (017, 037, 054) name.
         SaaS,
+        SingleDeployment,
     }
 }

@@ -30,5 +30,13 @@ namespace DalsaTix.Core.Model.Enumerations
         DueThisYear = 9,
         DueToday = 10,
         InvalidDueDateFilter = 11,
+        AfterDueDate = 12,
+        BetweenDueDate = 13,
+        Future = 14,
+        Last7Days = 15,
+        MonthToDate = 16,
+        None = 17,
+        Past = 18,
+        YearToDate = 19,
     }
 }

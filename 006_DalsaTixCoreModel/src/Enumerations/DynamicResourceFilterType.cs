@@ -97,5 +97,10 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkType = 64,
         Worklist = 65,
         WorklistForResource = 66,
+        Any = 67,
+        Decision = 68,
+        LoggedInResource = 69,
+        NONE = 70,
+        Start = 71,
     }
 }

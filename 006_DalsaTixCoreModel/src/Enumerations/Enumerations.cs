@@ -27,6 +27,15 @@ namespace DalsaTix.Core.Model.Enumerations
         CustomExternalAI = 9,
         // Members the repositories (017, 037, 054) name.
         ChatGPTOpenai = 10,
+        AIEngine = 11,
+        AIProxyChatService = 12,
+        Agent = 13,
+        AgilityTungstenLLM = 14,
+        AzureOpenAIAssistant = 15,
+        CopilotStudio = 16,
+        Custom = 17,
+        OpenAIAssistant = 18,
+        OpenAICoPilot = 19,
     }
 
     /// <summary>
@@ -66,7 +75,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The TungstenAI RAG Document Chunker type
         /// </summary>
         [EnumMember]
-        TungstenAI
+        TungstenAI,
+        GenerativeAI,
+        HardCoded,
     }
 
     /// <summary>
@@ -86,7 +97,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The TungstenAI Search type
         /// </summary>
         [EnumMember]
-        TungstenAI
+        TungstenAI,
+        AzureOpenAIChatExtensionSearch,
+        Sitecore,
     }
 
     /// <summary>
@@ -106,6 +119,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The TungstenAI Storage type
         /// </summary>
         [EnumMember]
-        TungstenAI
+        TungstenAI,
+        AIContentAnalyzer,
+        AzureAISearchIndexInCIS,
     }
 }

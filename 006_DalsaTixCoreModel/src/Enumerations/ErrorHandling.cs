@@ -26,5 +26,8 @@ namespace DalsaTix.Core.Model.Enumerations
         StopExportForErrorDocumentOnly,
         // Members the repositories (017, 037, 054) name.
         ErrorCode = 3,
+        ExceptionHandler = 4,
+        Skip = 5,
+        Stop = 6,
     }
 }

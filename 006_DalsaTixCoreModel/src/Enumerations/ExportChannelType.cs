@@ -21,5 +21,7 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         ImageFile = 4,
         Scan = 5,
+        ExportBlobStorage = 6,
+        ExportZIP = 7,
     }
 }

@@ -22,5 +22,6 @@ namespace DalsaTix.Core.Model.Enumerations
         DateRange = 4,
         NumberRange = 5,
         RegEx = 6,
+        StandardDate = 7,
     }
 }

@@ -20,6 +20,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         UseTrigger,
         [EnumMember]
-        FileArrived
+        FileArrived,
+        ExtensionBased = 3,
     }
 }

@@ -188,5 +188,6 @@ namespace DalsaTix.Core.Model.Enumerations
         GoToForm = 103,
         RestfulServiceAction = 104,
         RunBusinessRule = 105,
+        Rest = 106,
 	}
 }

@@ -362,5 +362,12 @@ namespace DalsaTix.Core.Model.Enumerations
         ValidationForm = 8388608,
         Verification = 16777216,
         VerificationForm = 33554432,
+        Code = 67108864,
+        CreateNewJob = 134217728,
+        DocumentViewer = 268435456,
+        FormClass = 536870912,
+        FormXhtml = 1073741824,
+        ResponsiveForm = 2147483648,
+        TabletFormsBase = 4294967296,
     }
 }

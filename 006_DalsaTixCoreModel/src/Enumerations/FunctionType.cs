@@ -27,5 +27,7 @@ namespace DalsaTix.Core.Model.Enumerations
         StringFilter = 10,
         UDF_SQL_Query = 11,
         Value = 12,  //To Make Some Evaluation in Dynamic Query Project
+        Avg = 13,
+        none = 14,
     }
 }

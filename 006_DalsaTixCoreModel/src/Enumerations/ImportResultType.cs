@@ -17,5 +17,7 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         ExistsInDatabase,
         ProjectNameCollision,
+        FailToImport,
+        SuccessfulWithWarnings,
     }
 }

@@ -55,6 +55,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AmazonS3,
         [EnumMember]
-        ODBCClient
+        ODBCClient,
+        EmailOffice365,
+        Exchange,
+        FileShare,
+        MicrosoftTeams,
     }
 }

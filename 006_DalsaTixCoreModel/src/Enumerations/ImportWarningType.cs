@@ -69,5 +69,8 @@ namespace DalsaTix.Core.Model.Enumerations
         ImportLocalAssembliesOnMultitenant,
         // Members the repositories (017, 037, 054) name.
         PackagedServerVariableNameConflict,
+        ImagesReferencedByPackageAreNotImported,
+        MultitenancyLoadDLLFromLocation,
+        VariableNameAlreadyExists,
     }
 }

@@ -67,6 +67,10 @@ namespace DalsaTix.Core.Model.Enumerations
         OpenIDProvider = 43,
         PubSubListener = 44,
         Repository = 45,
+        OutProcess = 46,
+        OutProcessRecognition = 47,
+        OutProcessRecognitionUpdateMetadata = 48,
+        OutProcessUpdateMetadata = 49,
 
     }
 }

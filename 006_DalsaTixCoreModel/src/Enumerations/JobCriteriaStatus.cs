@@ -68,5 +68,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Suspending = 37,
         Terminated = 38,
         WaitForInterrupt = 39,
+        Active = 40,
+        Pending = 41,
+        SuspendedByUser = 42,
     }
 }

@@ -17,6 +17,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         EvaluateSynchronously,
         [EnumMember]
-        Initialization
+        Initialization,
+        Client = 4,
+        Full = 5,
+        JobQueue = 6,
+        Normal = 7,
+        Server = 8,
+        Synchronous = 9,
+        UsePollingEvaluationForLocalStepsAndEventEvaluationForLongRunningSteps = 10,
     }
 }

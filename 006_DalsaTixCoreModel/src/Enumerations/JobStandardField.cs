@@ -107,5 +107,17 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkQueueField = 55,
         WorkQueueMetaData = 56,
         WorkTypeIcon = 57,
+        ActivityScoreField = 58,
+        CreatorResourceId = 59,
+        CurrentNodeName = 60,
+        JobId = 61,
+        JobStatus = 62,
+        MetadataValues = 63,
+        OwnerResourceId = 64,
+        ProcessId = 65,
+        ProcessVersion = 66,
+        SlaColor = 67,
+        Type = 68,
+        WorkTypeName = 69,
     }
 }

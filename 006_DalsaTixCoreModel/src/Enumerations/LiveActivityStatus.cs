@@ -125,5 +125,14 @@ namespace DalsaTix.Core.Model.Enumerations
         Exception = 167,
         PreScheduled = 168,
         ReadyForArrival = 169,
+        ACTIVE = 170,
+        Disabled = 171,
+        Error = 172,
+        Free = 173,
+        Hold = 174,
+        NotSet = 175,
+        Paused = 176,
+        SYSTEM_SUSPENDED_HISTORICAL = 177,
+        Untouched = 178,
     }
 }

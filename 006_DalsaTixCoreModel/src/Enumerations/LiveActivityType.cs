@@ -324,5 +324,10 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkAssignmentActivity = 1073741874,
         WorkPoolBased = 1073741875,
         WorkbasketRouteToUser = 1073741876,
+        ALL_CURRENT_ACTIVITIES = 2147483648,
+        AdhocActivity = 4294967296,
+        AlertActivity = 8589934592,
+        BlockStart = 17179869184,
+        Unknown = 34359738368,
     }
 }

@@ -35,5 +35,6 @@ namespace DalsaTix.Core.Model.Enumerations
         LessThanOrEqualTo,
         LessThanOrEquals,
         NotEquals,
+        ValueQuery,
     }
 }

@@ -35,5 +35,6 @@ namespace DalsaTix.Core.Model.Enumerations
         ErrorCodes,
         // Members the repositories (017, 037, 054) name.
         Worktype,
+        WORKQUEUEDEFINITIONS,
     }
 }

@@ -64,5 +64,6 @@ namespace DalsaTix.Core.Model.Enumerations
         NotPendingOver7Days,
         NotSet,
         Unspecified,
+        Any,
     }
 }

@@ -17,5 +17,6 @@ namespace DalsaTix.Core.Model.Enumerations
         JobAttributes,
         WorkItemField,
         WorktypeAttributes,
+        Escalated,
     }
 }

@@ -46,5 +46,16 @@ namespace DalsaTix.Core.Model.Enumerations
         NumericField = 20,
         StaticData = 21,
         StructuredDoton = 22,
+        Array = 23,
+        Boolean = 24,
+        Decimal = 25,
+        Dropdownlist = 26,
+        EntityListItems = 27,
+        ExternalMetadata = 28,
+        Link = 29,
+        MultilineText = 30,
+        StaticList = 31,
+        Text = 32,
+        Unknown = 33,
     }
 }

@@ -178,6 +178,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Test = 93,
         TrimProcess = 94,
         WebServicesIntegration = 95,
+        Action = 96,
     }
 
 }

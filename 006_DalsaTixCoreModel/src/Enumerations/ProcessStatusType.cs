@@ -85,5 +85,13 @@ namespace DalsaTix.Core.Model.Enumerations
         Unknown = 40,
         Unreleased = 41,
         WorkInProgress = 42,
+        Both = 43,
+        Invalid = 44,
+        Modified = 45,
+        NeedsUpdating = 46,
+        Official = 47,
+        Open = 48,
+        Publish = 49,
+        Working = 50,
     }
 }

@@ -44,5 +44,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Cancelled = 4,
         // Members the repositories (017, 037, 054) name.
         InProgress = 5,
+        Error = 6,
+        Ready = 7,
     }
 }

@@ -25,5 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         DataAccess = 2,
         Functional = 3,
+        Execute = 4,
+        ViewQuery = 5,
     }
 }

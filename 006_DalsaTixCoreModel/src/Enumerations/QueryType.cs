@@ -36,5 +36,15 @@ namespace DalsaTix.Core.Model.Enumerations
         System = 3,
         // Members the repositories (017, 037, 054) name.
         PlainQuery = 4,
+        CASE_QUERY = 5,
+        CaseWorkType = 6,
+        Job = 7,
+        JobQuery = 8,
+        PERSONAL = 9,
+        Queue = 10,
+        QueueType = 11,
+        Server = 12,
+        Sql = 13,
+        Work = 14,
     }
 }

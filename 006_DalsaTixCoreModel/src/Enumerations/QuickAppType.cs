@@ -48,7 +48,14 @@ namespace DalsaTix.Core.Model.Enumerations
         QuickCaptureApp = 8,
         QuickProcess = 9,
         QuickRPA = 10,
-        Unknown = 11,
-        Workflow = 12,
+        AIAgent = 11,
+        CaptureSolution = 12,
+        CreateNewJob = 13,
+        GenerativeAI = 14,
+        IntelligentAutomation = 15,
+        RPA = 16,
+        SideDeck = 17,
+        Unknown = 18,
+        Workflow = 19,
     }
 }

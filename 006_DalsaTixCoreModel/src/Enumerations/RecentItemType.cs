@@ -102,5 +102,9 @@ namespace DalsaTix.Core.Model.Enumerations
         QuickCaptureSolution = 13,
         // Members the repositories (017, 037, 054) name.
         Any = 14,
+        CaptureSolution = 15,
+        Capture_DocumentGroup = 16,
+        Capture_FolderType = 17,
+        SpaPackage = 18,
     }
 }

@@ -34,5 +34,8 @@ namespace DalsaTix.Core.Model.Enumerations
         AssociatedResource = 5,
         NoFilter = 6,
         NotAssociatedResource = 7,
+        AnyUsers = 8,
+        HumanUsers = 9,
+        SystemUsers = 10,
     }
 }

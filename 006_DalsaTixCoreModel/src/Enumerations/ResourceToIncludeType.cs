@@ -32,5 +32,6 @@ namespace DalsaTix.Core.Model.Enumerations
         AssignedResources = 3,
         AssignedResourcesAndUser = 4,
         CurrentResource = 5,
+        SeperateDynamicRoles = 6,
     }
 }

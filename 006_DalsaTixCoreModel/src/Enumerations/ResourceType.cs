@@ -153,5 +153,6 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkerResource = 2151,
         WorkerWinNtGroup = 2152,
         WorldGroup = 2153,
+        InternalUser = 2154,
     }
 }

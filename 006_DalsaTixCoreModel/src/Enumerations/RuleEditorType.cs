@@ -188,5 +188,12 @@ namespace DalsaTix.Core.Model.Enumerations
         TaskEventsSetting = 69,
         UpdateJobCustomerDataActivity = 70,
         WebServiceActivity = 71,
+        ActivityCompletionRule = 72,
+        ActivityStartRule = 73,
+        Brms = 74,
+        CaseMilestoneRule = 75,
+        CollectionModifierActivityRule = 76,
+        DecisionRule = 77,
+        General = 78,
     }
 }

@@ -244,5 +244,8 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         PdfGeneration = 40,
         Separation = 41,
+        QuickApps = 42,
+        Server_ActivityResetLimit = 43,
+        Server_MaximumLoopCount_Activities = 44,
     }
 }

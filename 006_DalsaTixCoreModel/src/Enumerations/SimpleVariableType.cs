@@ -213,5 +213,8 @@ namespace DalsaTix.Core.Model.Enumerations
         XML = 32785,
         XmlDocument = 32786,
         XmlSchemaDocument = 32787,
+        Authentication = 32767,
+        Form = 32788,
+        HttpRequest = 32789,
     }
 }

@@ -134,5 +134,15 @@ namespace DalsaTix.Core.Model.Enumerations
         SharedExtractionProject = 27,
         SpaPackage = 28,
         TransformationContainer = 29,
+        Activity = 30,
+        BusinessRuleFragment = 31,
+        Case = 32,
+        DocumentGroup = 33,
+        ExtractionLayout = 34,
+        FolderLayout = 35,
+        Process = 36,
+        ProcessMap = 37,
+        SharedClassificationGroup = 38,
+        SharedExtractionGroup = 39,
     }
 }

@@ -17,5 +17,13 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Normal = 3,
         NotSet = 4,
+        Application = 5,
+        CaptureProjectSetupPackage = 6,
+        MergePackage = 7,
+        Migration = 8,
+        Preconfigured = 9,
+        Regular = 10,
+        RegularSpaPackage = 11,
+        Snapshot = 12,
     }
 }

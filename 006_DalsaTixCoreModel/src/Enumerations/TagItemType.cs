@@ -33,5 +33,13 @@ namespace DalsaTix.Core.Model.Enumerations
         SKIN = 23,
         Task = 24,
         Web = 25,
+        ProcessRule = 26,
+        ProcessRuleCollection = 27,
+        ProcessRuleFunction = 28,
+        ProcessRuleParameter = 29,
+        ProcessRuleService = 30,
+        ProcessRuleTask = 31,
+        ProcessRuleVariable = 32,
+        ProcessVariable = 33,
     }
 }

@@ -26,5 +26,9 @@ namespace DalsaTix.Core.Model.Enumerations
         TenantActivityLog = 64,
         TenantUserLog = 128,
         WorkerSystemTaskLog = 256,
+        Activity = 512,
+        DocumentVolumeUsed = 1024,
+        LoggedOnUserCount = 2048,
+        SystemMonitor = 4096,
     }
 }

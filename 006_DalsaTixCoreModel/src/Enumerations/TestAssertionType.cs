@@ -18,6 +18,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Event,
         // Members the repositories (017, 037, 054) name.
         Activity,
+        Variable,
 
     }
 }

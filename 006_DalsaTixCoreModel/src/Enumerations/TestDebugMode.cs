@@ -44,5 +44,11 @@ namespace DalsaTix.Core.Model.Enumerations
         None = 7,
         Playback = 8,
         Recording = 9,
+        Debug = 10,
+        Process_Instance = 11,
+        Test = 12,
+        TestAndDebug = 13,
+        TestEnabled = 14,
+        Test_Framework = 15,
     }
 }

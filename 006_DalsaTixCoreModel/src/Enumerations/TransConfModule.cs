@@ -32,5 +32,6 @@ namespace DalsaTix.Core.Model.Enumerations
         RestApi,
         Unknown,
         ViewEditor,
+        External,
     }
 }

@@ -35,5 +35,8 @@ namespace DalsaTix.Core.Model.Enumerations
         No = 5,
         SetPriority = 6,
         SortPriority = 7,
+        DoNotUsePriority = 8,
+        SpecificPriority = 9,
+        UsePriority = 10,
     }
 }

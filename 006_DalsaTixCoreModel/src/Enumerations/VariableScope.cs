@@ -29,5 +29,8 @@ namespace DalsaTix.Core.Model.Enumerations
         ServerVariable,
         User,
         View,
+        CaseManagement,
+        ProcessInstance,
+        Project,
     }
 }

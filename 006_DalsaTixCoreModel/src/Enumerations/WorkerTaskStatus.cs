@@ -52,5 +52,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Suspended = 16,
         TakenForProcessing = 17,
         Waiting = 18,
+        ReadyToRun = 19,
     }
 }

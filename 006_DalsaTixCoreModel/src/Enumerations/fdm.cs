@@ -106,6 +106,7 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Category,
         ServerVariable,
+        ProcessData,
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -242,6 +243,8 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         NotRunning,
+        Healthy,
+        UnHealthy,
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
