@@ -6,6 +6,7 @@ using DalsaTix.Common.Database;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.BusinessCalendars;
+using WorkPattern = DalsaTix.Core.Model.BusinessCalendars.WorkPattern;
 
 namespace DalsaTix.Core.BusinessCalendars
 {

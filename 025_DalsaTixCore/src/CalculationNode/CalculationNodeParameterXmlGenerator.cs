@@ -18,6 +18,11 @@ using System.Collections.Generic;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Enumerations;
+using CalculationScriptCollection = DalsaTix.Core.Model.Calculations.CalculationScriptCollection;
+using CalculationScript = DalsaTix.Core.Model.Calculations.CalculationScript;
+using DecisionTableCondition = DalsaTix.Core.Model.BusinessRules.DecisionTableCondition;
+using DotNetActivity = DalsaTix.Core.Model.Activities.DotNetActivity;
+using VariableCollection = DalsaTix.Core.Model.Variables.VariableCollection;
 
 namespace DalsaTix.Core.CalculationNode
 {

@@ -44,6 +44,7 @@ namespace DalsaTix.Core.Capture
 	using DalsaTix.Core.Server;
 	using DalsaTix.Integration.Common.ErrorHandling;
 	using Galtarix.TaldeRo.DocumentServices.Api;
+	using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 	/// <summary>
 	/// Provides the implementation of Capture configuration operations.

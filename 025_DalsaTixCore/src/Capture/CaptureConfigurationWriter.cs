@@ -29,6 +29,7 @@ using DalsaTix.Core.Model.SourceControl;
 using DalsaTix.Core.Model.Tags;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Tags;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 namespace DalsaTix.Core.Capture
 {                

@@ -19,6 +19,7 @@ using Galtarix.CEBPM.DataLayer.Imaging;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using GaltarixFolder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
 using GaltarixRange = Galtarix.CEBPM.ThinClient.DocumentServices.Range;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 
 namespace DalsaTix.Core.Capture

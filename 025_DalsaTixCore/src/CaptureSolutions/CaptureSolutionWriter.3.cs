@@ -21,6 +21,7 @@ using SourceVariableType = DalsaTix.Core.Model.Enumerations.VariableType;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Activities;
+using DocumentField = DalsaTix.Core.Model.CaptureSolutions.DocumentField;
 
 namespace DalsaTix.Core.CaptureSolutions
 {

@@ -36,6 +36,7 @@ namespace DalsaTix.Core.DocumentSet
 {
     using CalculationNode = DalsaTix.Core.Model.Calculations.CalculationNode;
     using DataModel = DalsaTix.Core.Model.Server.DataModel;
+    using JobDocumentCollection = DalsaTix.Core.Model.DocumentSet.JobDocumentCollection;
 
     /// <summary>
     /// This class is used for processing the document sets(MetaData and Rules).

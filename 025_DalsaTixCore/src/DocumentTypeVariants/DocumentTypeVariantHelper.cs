@@ -7,6 +7,7 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Variant;
 using DalsaTix.Core.Model.Enumerations;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 namespace DalsaTix.Core.DocumentTypeVariants
 {

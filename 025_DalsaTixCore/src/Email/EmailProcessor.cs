@@ -37,6 +37,7 @@ namespace DalsaTix.Core.Email
     using DalsaTix.Core.Processes;
     using DalsaTix.Core.Variables;
     using MimeKit;
+    using AttachmentCollection = System.Net.Mail.AttachmentCollection;
  
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "required")]
     public class EmailProcessor

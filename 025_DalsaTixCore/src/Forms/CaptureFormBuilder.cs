@@ -29,6 +29,7 @@ using DalsaTix.Core.Model.Interfaces;
 using Agility.Common.Validation;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Common.Constants;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 #endregion
 

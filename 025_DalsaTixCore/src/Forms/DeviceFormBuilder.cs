@@ -16,6 +16,7 @@ namespace DalsaTix.Core.Forms
   using DalsaTix.Core.Model.Forms.Events;
   using DalsaTix.Core.Model.Processes;
   using DalsaTix.Core.Model.Variables;
+  using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
   /// <inheritdoc />
   [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "needed")]

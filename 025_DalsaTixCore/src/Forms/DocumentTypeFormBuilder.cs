@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Server;
     using DalsaTix.Core.Users;
+    using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
     /// <summary>
     /// Code to build a document type form

@@ -40,6 +40,7 @@ using Galtarix.TaldeRo.Install.Common;
 using Microsoft.IdentityModel.Tokens;
 using System.Diagnostics.CodeAnalysis;
 using SystemException = DalsaTix.Common.ErrorHandling.SystemException;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 
 namespace DalsaTix.Core.ImportExport

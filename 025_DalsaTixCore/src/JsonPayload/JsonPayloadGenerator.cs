@@ -78,6 +78,11 @@ using VariableIdentity = Agility.Sdk.Model.Variables.VariableIdentity;
 using VariableValue = Agility.Sdk.Model.Variables.VariableValue;
 using VariableValueCollection = Agility.Sdk.Model.Variables.VariableValueCollection;
 using WorkQueueDefinitions = Agility.Sdk.Model.WorkQueueDefinitions;
+using VariableIdentityCollection = Agility.Sdk.Model.Variables.VariableIdentityCollection;
+using CaptureField = DalsaTix.Core.Model.Capture.CaptureField;
+using VariableType = DalsaTix.Core.Model.Enumerations.VariableType;
+using FieldAttributeCollection = DalsaTix.Core.Model.Capture.FieldAttributeCollection;
+using FieldSummaryCollection = DalsaTix.Core.Model.Capture.FieldSummaryCollection;
 
 namespace DalsaTix.Core.JsonPayload
 {

@@ -30,6 +30,7 @@ using NSwag.CodeGeneration.CSharp;
 using NSwag.CodeGeneration.CSharp.Models;
 using NSwag.CodeGeneration.OperationNameGenerators;
 using NJsonSchema.CodeGeneration.CSharp;
+using HttpHeaderCollection = DalsaTix.Core.Model.References.WebServices.HttpHeaderCollection;
 
 namespace DalsaTix.Core.OpenAPI
 {

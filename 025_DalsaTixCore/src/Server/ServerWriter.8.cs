@@ -58,6 +58,7 @@ using QueueManagementRequest = DalsaTix.Core.Model.QueueManagement.QueueManageme
 using QueuesPostUpgradeWorker = DalsaTix.Core.Server.Worker.QueuesPostUpgradeWorker;
 using ResourceAttribute = DalsaTix.Core.Model.Attributes.ResourceAttribute;
 using User = DalsaTix.Core.Model.Users.User;
+using ProcessIdentity = DalsaTix.Core.Model.Processes.ProcessIdentity;
 
 namespace DalsaTix.Core.Server
 {

@@ -34,6 +34,9 @@ using Galtarix.TaldeRo.DocumentServices.Context;
 namespace DalsaTix.Core.TransformationServer
 {
     using TransformationServer = DalsaTix.Core.Model.Server.TransformationServer;
+    using Action = System.Action;
+    using DocumentType = DalsaTix.Core.Model.CaptureSolutions.DocumentType;
+    using DocumentTypeCollection = DalsaTix.Core.Model.CaptureSolutions.DocumentTypeCollection;
 
     /// <summary>
     /// Sends document work to a remote transformation node. The node picked first is cached in

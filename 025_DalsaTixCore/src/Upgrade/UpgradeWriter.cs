@@ -44,6 +44,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Transactions;
 using DalsaTix.Core.ImportExport;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 namespace DalsaTix.Core.Upgrade
 {

@@ -21,6 +21,7 @@ using DalsaTix.Core.Model.Targets;
 using DalsaTix.Core.Model.Variables;
 using Newtonsoft.Json;
 using DalsaTix.Core.Model.Integration.AI;
+using ResourceDetails = DalsaTix.Core.Model.Integration.AI.JsonClasses.ResourceDetails;
 
 namespace DalsaTix.Core.Integration.AI
 {
