@@ -51,6 +51,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         DocumentProcessingActivity = 13,
         Session = 14,
         DsGetDocument = 15,
+        EvaluateValidationRules = 16,
+        ActivityClassification = 17,
         Unknown = -1
     }
 }

@@ -20,6 +20,9 @@ using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
+using VariantInfo = Galtarix.CEBPM.ThinClient.DocumentServices.VariantInfo;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using CommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;
 
 #endregion
 

@@ -32,6 +32,13 @@ namespace DalsaTix.Core.Capture
     using Galtarix.TaldeRo.DocumentServices.Api;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
     using System.Text.RegularExpressions;
+    using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+    using CommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;
+    using PropertyData = Galtarix.CEBPM.ThinClient.DocumentServices.PropertyData;
+    using DocumentDataInput = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentDataInput;
+    using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
+    using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+    using TableField = DalsaTix.Core.Model.Capture.TableField;
 
     /// <summary>
     /// Provides interface functionality that is needed by the capture 

@@ -20,6 +20,11 @@ using DsCommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;
 using DocumentValidationSummary = DalsaTix.Core.Model.Capture.Validation.DocumentValidationSummary;
 using DsDocumentValidationSummary = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentValidationSummary;
 using FolderValidationSummary = DalsaTix.Core.Model.Capture.Validation.FolderValidationSummary;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using FolderType = DalsaTix.Core.Model.Capture.FolderType;
+using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
+using PageData = Galtarix.CEBPM.ThinClient.DocumentServices.PageData;
+using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
 
 namespace DalsaTix.Core.Capture
 {

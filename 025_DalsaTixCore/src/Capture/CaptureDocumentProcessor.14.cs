@@ -25,6 +25,9 @@ using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using FolderType = DalsaTix.Core.Model.Capture.FolderType;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
 
 namespace DalsaTix.Core.Capture

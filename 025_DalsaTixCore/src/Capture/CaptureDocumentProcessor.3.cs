@@ -21,6 +21,9 @@ namespace DalsaTix.Core.Capture
     using Galtarix.TaldeRo.DocumentServices.Api;
     using Galtarix.TaldeRo.DocumentServices.Api.Structures;
     using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
+    using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
+    using ActivityType = DalsaTix.Core.Model.Enumerations.ActivityType;
+    using BinaryData = DalsaTix.Core.Model.Capture.BinaryData;
 
     /// <summary>
     /// This class contains document capture methods.

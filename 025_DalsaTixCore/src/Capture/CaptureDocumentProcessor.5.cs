@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Capture
     using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
     using Document = DalsaTix.Core.Model.Capture.Document;
     using PageData = DalsaTix.Core.Model.Capture.PageData;
+    using PropertyData = DalsaTix.Core.Model.Capture.PropertyData;
 
     /// <summary>
     /// CaptureDocumentProcessor

@@ -7,6 +7,7 @@ using DalsaTix.Core.Model.Capture.Validation;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 
 namespace DalsaTix.Core.Capture {
     public partial class CaptureRuntimeProcessor : CaptureProcessor {

@@ -38,6 +38,9 @@ using Galtarix.TaldeRo.DocumentServices.Api;
 using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
 using CommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;
 using ErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using FolderType = DalsaTix.Core.Model.Capture.FolderType;
+using TableField = DalsaTix.Core.Model.Capture.TableField;
 
 namespace DalsaTix.Core.Capture
 {

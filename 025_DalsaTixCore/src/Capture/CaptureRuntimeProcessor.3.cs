@@ -26,6 +26,7 @@ using Galtarix.TaldeRo.DocumentServices.Api;
 using ServerDocType = DalsaTix.Core.Model.Capture.DocumentType;
 using ServerFolderType = DalsaTix.Core.Model.Capture.FolderType;
 using TaldeRoDocType = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentType;
+using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 
 // Ignore Spelling: TDAC
 

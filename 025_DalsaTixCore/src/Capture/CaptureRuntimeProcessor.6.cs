@@ -23,6 +23,8 @@ using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
 namespace DalsaTix.Core.Capture
 {

@@ -20,6 +20,10 @@ using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using System.Xml.Linq;
+using StreamData = Galtarix.CEBPM.ThinClient.DocumentServices.StreamData;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
 
 namespace DalsaTix.Core.Capture
 {

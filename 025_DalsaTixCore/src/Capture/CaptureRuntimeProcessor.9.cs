@@ -24,6 +24,7 @@ using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DocumentTypeIdentity = DalsaTix.Core.Model.Capture.DocumentTypeIdentity;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
 namespace DalsaTix.Core.Capture
 {

@@ -29,6 +29,7 @@ using Galtarix.TaldeRo.DocumentServices.Api;
 using Newtonsoft.Json;
 
 using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
+using FolderType = DalsaTix.Core.Model.Capture.FolderType;
 
 #endregion directives
 

@@ -14,6 +14,7 @@ using Galtarix.CEBPM.DataLayer.Extensions;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using ProtoBuf;
 using Constants = DalsaTix.Core.Common.Constants;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
 namespace DalsaTix.Core.Capture
 {

@@ -10,6 +10,7 @@ namespace DalsaTix.Core.Capture
     using DalsaTix.Core.Model.Capture.Validation;
     using DalsaTix.Core.Model.Enumerations;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
+    using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
     public partial class CaptureValidationHelper
     {

@@ -19,6 +19,9 @@ namespace DalsaTix.Core.Capture
     using ValidatorIdentity = Model.Capture.Validation.ValidatorIdentity;
     using Validator = Model.Capture.Validation.Validator;
     using ValidatorIdentityCollection = DalsaTix.Core.Model.Capture.Validation.ValidatorIdentityCollection;
+    using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+    using FolderValidationSummary = DalsaTix.Core.Model.Capture.Validation.FolderValidationSummary;
+    using DocumentValidationSummary = DalsaTix.Core.Model.Capture.Validation.DocumentValidationSummary;
 
     /// <summary>
     /// Provides a set of helper methods for runtime field validation.

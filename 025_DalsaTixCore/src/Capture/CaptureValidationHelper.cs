@@ -20,6 +20,11 @@ using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Extractor = DalsaTix.Core.Model.Capture.Extractor;
 using Galtarix.CEBPM.DataLayer;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using FolderType = DalsaTix.Core.Model.Capture.FolderType;
+using FolderValidationSummary = DalsaTix.Core.Model.Capture.Validation.FolderValidationSummary;
+using DocumentValidationSummary = DalsaTix.Core.Model.Capture.Validation.DocumentValidationSummary;
 
 namespace DalsaTix.Core.Capture
 {

@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Forms
 
     using Control = System.Web.UI.Control;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
+    using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 
     #region  [ Public CaptureFormBuilder Class Description ]
     /// <summary>

@@ -25,6 +25,9 @@ using DalsaTix.Export.ReleaseSetupAdapter;
 using DalsaTix.Export.UtilsAdapter;
 using DalsaTix.Export.VariablesAdapter;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
+using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
+using Document = DalsaTix.Core.Model.Capture.Document;
+using Folder = DalsaTix.Core.Model.Capture.Folder;
 
 namespace DalsaTix.Core.Capture.Export
 {
