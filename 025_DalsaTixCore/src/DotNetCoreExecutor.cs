@@ -26,7 +26,6 @@ using DalsaTix.Core.Model.Component;
 using DalsaTix.Core.Model.DotNetCore;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Services;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Common.Constants;
 using DotNetCoreConstants = DalsaTix.Integration.Common.Constants.DotNetCoreConstants;

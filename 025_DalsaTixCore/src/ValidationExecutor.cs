@@ -33,7 +33,6 @@ using System.Runtime.Caching;
 using System.Net.NetworkInformation;
 using System.Diagnostics;
 using Microsoft.Exchange.WebServices.Data;
-using LicenseModuleConstants = DalsaTix.Core.Model.LicenseManagement.Constants;
 
 namespace DalsaTix.Core
 {

@@ -10,8 +10,6 @@ using DalsaTix.Core.Model.Exception;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Resources;
-using OverrunAction = DalsaTix.Core.Model.Enumerations.OverrunAction;
-using ResourceType = DalsaTix.Core.Model.Enumerations.ResourceType;
 using VariableType = DalsaTix.Core.Model.Enumerations.VariableType;
 using DalsaTix.Core.Integration;
 #endregion

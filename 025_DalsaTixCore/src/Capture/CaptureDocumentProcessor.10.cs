@@ -32,7 +32,6 @@ using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using Galtarix.TaldeRo.DocumentServices.Context;
 using Newtonsoft.Json;
-using Exceptions = DalsaTix.Core.Model.Capture.Error.Exceptions;
 using ProtoBuf;
 using Task = System.Threading.Tasks.Task;
 using WordCollection = DalsaTix.Core.Model.Capture.WordCollection;

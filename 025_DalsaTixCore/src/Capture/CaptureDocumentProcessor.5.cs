@@ -15,7 +15,6 @@ namespace DalsaTix.Core.Capture
     using DalsaTix.Core.Model.Capture.Validation;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Services;
     using DalsaTix.Core.Users;
     using Galtarix.CEBPM.DataLayer.Api;
     using Galtarix.TaldeRo.DocumentServices.Api;

@@ -18,7 +18,6 @@ using DalsaTix.Core.Server;
 using Galtarix.CEBPM.DataLayer.Imaging;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using GaltarixFolder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
-using GaltarixRange = Galtarix.CEBPM.ThinClient.DocumentServices.Range;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 

@@ -20,7 +20,6 @@ using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using DalsaTix.Core.Model.Enumerations;
-using DataLayerRetentionType = Galtarix.CEBPM.DataLayer.Api.Retention.RetentionType;
 #endregion
 namespace DalsaTix.Core.Capture
 {

@@ -25,7 +25,6 @@ using GlobalSettings = DalsaTix.Core.Model.GlobalSettings;
 
 namespace DalsaTix.Core.Capture
 {
-    using DalsaTix.Core.Services;
     using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
     /// <summary>

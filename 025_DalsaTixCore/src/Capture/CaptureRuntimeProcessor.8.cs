@@ -26,7 +26,6 @@ namespace DalsaTix.Core.Capture
     using Microsoft.Xrm.Sdk.Messages;
     using Newtonsoft.Json;
     using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
-    using ECMEnums = Galtarix.CEBPM.DataLayer.Api.Enums;
     using FolderValidationSummary = DalsaTix.Core.Model.Capture.Validation.FolderValidationSummary;
     using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
     using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;

@@ -13,7 +13,6 @@ using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Extensions;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using ProtoBuf;
-using Constants = DalsaTix.Core.Common.Constants;
 using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
 namespace DalsaTix.Core.Capture

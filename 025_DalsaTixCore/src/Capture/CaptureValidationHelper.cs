@@ -18,7 +18,6 @@ using ProtoBuf;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api;
-using Extractor = DalsaTix.Core.Model.Capture.Extractor;
 using Galtarix.CEBPM.DataLayer;
 using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;

@@ -23,7 +23,6 @@ namespace DalsaTix.Core.CaseProcesses
     using System.Linq;
     using System.Transactions;
     using Model = DalsaTix.Core.Model;
-    using Resource = DalsaTix.Common.Resources.Resource;
 
     /// <summary>
     /// Reads case data. Each repository call runs in a scope created with

@@ -18,8 +18,6 @@ using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Variables;
 using ControlTypes = DalsaTix.Core.Model.Enumerations.ControlTypes;
 using Variable = DalsaTix.Core.Model.Variables.Variable;
-using RequiredFieldValidatorControl = DalsaTix.Core.Model.Forms.Controls.RequiredFieldValidatorControl;
-using Error = Galtarix.CEBPM.ThinClient.DocumentServices.Error;
 
 namespace DalsaTix.Core.Forms
 {

@@ -6,7 +6,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Variables;
-using FormMode = DalsaTix.Core.Model.Enumerations.FormMode;
 
 namespace DalsaTix.Core.Forms
 {

@@ -13,8 +13,6 @@ using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Security;
 using agility = DalsaTix.Common;
-using folderModel = DalsaTix.Core.Model.DataObjects.Entities.DocumentService.Folder;
-using folderService = DalsaTix.Core.BusinessFacade.DocumentServices.Folder;
 using static DalsaTix.Core.Forms.FormBuilderConstants;
 using DalsaTix.Core.Model.DotNet;
 using static DalsaTix.Core.Model.BPM.Lifecycle.Constants;

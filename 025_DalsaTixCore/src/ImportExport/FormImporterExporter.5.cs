@@ -20,11 +20,9 @@ using DalsaTix.Core.Server;
 using DalsaTix.Scripting;
 using System.Diagnostics.CodeAnalysis;
 using Newtonsoft.Json.Linq;
-using ScriptInfo = DalsaTix.Core.Model.Scripting.ScriptInfo;
 using System.Linq;
 using System.Web;
 using DalsaTix.Core.Model.Resources;
-using CEMessageLogReader = DalsaTix.Core.Processes.CEMessageLogReader;
 using DalsaTix.Core.Model.SpaPackages;
 
 namespace DalsaTix.Core.ImportExport

@@ -47,7 +47,6 @@ using Newtonsoft.Json.Linq;
 using DalsaTix.Scripting;
 using static DalsaTix.Core.Server.ServerReader;
 using Agility.Sdk.Model.Forms.Controls;
-using ValueType = Agility.Sdk.Model.Forms.Controls.ValueType;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.OAuthServer;
 using DalsaTix.Core.Model.OAuthServer;

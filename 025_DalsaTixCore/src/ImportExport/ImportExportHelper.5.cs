@@ -42,7 +42,6 @@ namespace DalsaTix.Core.ImportExport {
     using DalsaTix.Core.Rules;
     using DalsaTix.Core.Security;
     using DalsaTix.Core.Server;
-    using DalsaTix.Core.Services;
     using DalsaTix.Core.SpaPackage;
     using DalsaTix.Core.Tags;
     using DalsaTix.Core.Variables;

@@ -43,16 +43,8 @@ using DalsaTix.Integration.Common.Xml;
 using DalsaTix.Integration.Model;
 using Galtarix.Licensing.SharedData;
 using NodeType = DalsaTix.Core.Model.Enumerations.NodeType;
-using NotificationReceiverType = DalsaTix.Core.Model.Enumerations.NotificationReceiverType;
-using OperandSelectionType = DalsaTix.Core.Model.Enumerations.OperandSelectionType;
 using SortOrder = DalsaTix.Core.Model.Enumerations.SortOrder;
-using ProblemCodes = DalsaTix.Core.Model.Enumerations.ProblemCodes;
-using LogLevel = DalsaTix.Core.Model.Enumerations.LogLevel;
-using LogSource = DalsaTix.Core.Model.Enumerations.LogSource;
 using AuthenticationType = DalsaTix.Core.Model.Enumerations.AuthenticationType;
-using HttpMethodType = DalsaTix.Core.Model.Enumerations.HttpMethodType;
-using XmlResultType = DalsaTix.Core.Model.Enumerations.XmlResultType;
-using MessageConstructionType = DalsaTix.Core.Model.Enumerations.MessageConstructionType;
 using DalsaTix.Core.Model.Authentication;
 
 #endregion

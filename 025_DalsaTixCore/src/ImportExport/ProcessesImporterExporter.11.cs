@@ -34,8 +34,6 @@ using System.Globalization;
 using System.Linq;
 using System.Transactions;
 using System.Xml.XPath;
-using AuditActionTypes = DalsaTix.Core.Model.Audits.AuditActionTypes;
-using IUserContext = DalsaTix.Common.Infrastructure.Constants.IUserContext;
 
 namespace DalsaTix.Core.ImportExport
 {

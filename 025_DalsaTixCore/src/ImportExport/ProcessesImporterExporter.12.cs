@@ -27,7 +27,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Capture.Validation;
-using ServerError = DalsaTix.Common.ErrorHandling.Server.ServerError;
 
 namespace DalsaTix.Core.ImportExport
 {

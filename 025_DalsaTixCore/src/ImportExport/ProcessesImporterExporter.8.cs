@@ -27,7 +27,6 @@ using DalsaTix.Core.Processes;
 
 using Newtonsoft.Json;
 using System.Diagnostics.CodeAnalysis;
-using AI = DalsaTix.Core.ApplicationInternal;
 using DalsaTix.Core.BusinessRules;
 using System.Threading.Tasks;
 using SPJ = System.Threading.Tasks.Task;

@@ -25,7 +25,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.ThreadPools;
 using DalsaTix.Integration.Common.ErrorHandling.FaultData;
 using Galtarix.Licensing.SharedData;
-using AgilityEvaluationContext = DalsaTix.Core.Model.BusinessRules.AgilityEvaluationContext;
 using BusinessRuleLoggingData = DalsaTix.Core.Model.BusinessRules.BusinessRuleLoggingData;
 
 namespace DalsaTix.Core.Jobs

@@ -36,7 +36,6 @@ using xsl = System.Xml.Xsl;
 using Ref = System.Reflection;
 using System.Xml.Schema;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
-using FileObject = DalsaTix.Core.Model.Files.File;
 using File = System.IO.File;
 using KTA.DocumentSecurity.FileEncryption;
 

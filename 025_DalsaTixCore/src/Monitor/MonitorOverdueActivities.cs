@@ -14,7 +14,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Jobs;
-using OverrunAction = DalsaTix.Core.Model.Enumerations.OverrunAction;
 using DalsaTix.Common.ErrorHandling;
 #endregion
 

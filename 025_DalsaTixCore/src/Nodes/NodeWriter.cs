@@ -3,7 +3,6 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Services;
 using DalsaTix.Core.Variables;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Common.Constants;

@@ -16,7 +16,6 @@ using DalsaTix.Core.SelfService;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
-using Utility = DalsaTix.Common.Utility;
 using System.Xml.XPath;
 using System.IdentityModel.Tokens;
 using System.Security.Cryptography.X509Certificates;

@@ -32,7 +32,6 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.WorkAllocation;
-using DigitalTransformationEngineServicejs = DalsaTix.Core.AIProxy.DigitalTransformationEngineServicejs;
 
 
 namespace DalsaTix.Core.Server

@@ -51,13 +51,6 @@ using System.Xml.Serialization;
 using DalsaTix.Core.Model.Email;
 using DalsaTix.Core.Model.Search;
 using DalsaTix.Core.Model.Security;
-using Feature = DalsaTix.Common.Configuration.Feature;
-using FolderMigrationResult = DalsaTix.Core.Model.Server.FolderMigrationResult;
-using Group = DalsaTix.Core.Model.Users.Group;
-using QueueManagementRequest = DalsaTix.Core.Model.QueueManagement.QueueManagementRequest;
-using QueuesPostUpgradeWorker = DalsaTix.Core.Server.Worker.QueuesPostUpgradeWorker;
-using ResourceAttribute = DalsaTix.Core.Model.Attributes.ResourceAttribute;
-using User = DalsaTix.Core.Model.Users.User;
 using ProcessIdentity = DalsaTix.Core.Model.Processes.ProcessIdentity;
 
 namespace DalsaTix.Core.Server

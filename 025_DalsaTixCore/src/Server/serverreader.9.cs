@@ -16,7 +16,6 @@ using DalsaTix.Core.Licensing;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.QuickApps;
 using DalsaTix.Core.Server;
-using DalsaTix.Core.Services;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Authentication;

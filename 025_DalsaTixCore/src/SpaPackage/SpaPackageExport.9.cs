@@ -23,11 +23,9 @@ using DalsaTix.Core.Model.Licensing;
 using DalsaTix.Core.Model.References;
 
 using DalsaTix.Core.Resource;
-using Workflow = DalsaTix.Core.Workflow;
 using Galtarix.CEBPM.DataLayer.Extensions;
 
 using System.Security.Policy;
-using IAgilityServices = DalsaTix.Core.Unity.IAgilityServices;
 using System.CodeDom.Compiler;
 
 using System.Diagnostics.CodeAnalysis;

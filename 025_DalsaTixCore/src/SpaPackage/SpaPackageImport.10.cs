@@ -35,8 +35,6 @@ using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Xml;
 using System.ComponentModel;
-using ErrorLog = DalsaTix.Core.ErrorHandling.ErrorLog;
-using ErrorCodes = DalsaTix.Core.Common.ErrorCodes;
 
 namespace DalsaTix.Core.SpaPackage
 {

@@ -15,7 +15,6 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Security;
-using DalsaTix.Core.Services;
 using DalsaTix.Integration.Common;
 using DalsaTix.Scripting;
 using Microsoft.Xrm.Sdk;

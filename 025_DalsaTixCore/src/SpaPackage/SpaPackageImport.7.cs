@@ -41,7 +41,6 @@ namespace DalsaTix.Core.SpaPackage
     using DalsaTix.Core.Model.Security;
     using DalsaTix.Core.Model.Users;
     using DalsaTix.Integration.Model;
-    using Constants = DalsaTix.Core.Constants;
     #endregion extensions
     #endregion using directives
 

@@ -23,7 +23,6 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Scripting;
-using DalsaTix.Core.Services;
 using DalsaTix.Core.Users;
 
 namespace DalsaTix.Core.Tenants

@@ -22,7 +22,6 @@ namespace DalsaTix.Core.Worker.ThreadPools
     using DalsaTix.Core.TestingService2;
     using Newtonsoft.Json.Linq;
     using AlbinService2 = DalsaTix.Core.TestingService2;
-    using ServerInfoType = DalsaTix.Core.Model.Capture.Import.ServerInfoType;
 
     public partial class PassiveInputsProcessor
     {
