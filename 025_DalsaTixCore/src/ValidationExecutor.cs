@@ -32,7 +32,6 @@ using Encoding = System.Text.Encoding;
 using System.Runtime.Caching;
 using System.Net.NetworkInformation;
 using System.Diagnostics;
-using Microsoft.Exchange.WebServices.Data;
 
 namespace DalsaTix.Core
 {

@@ -27,7 +27,6 @@ using DalsaTix.Scripting;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Extensions.InMemory;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
-using Galtarix.Licensing.SharedData;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using Galtarix.TaldeRo.DocumentServices.Context;

@@ -9,8 +9,6 @@ using Galtarix.TaldeRo.DocumentServices.Api;
 using CoreModel = DalsaTix.Core.Model;
 using ThinClientModel = Galtarix.CEBPM.ThinClient.DocumentServices;
 using DalsaTix.Azure.Common;
-using Tungsten.TSMS.Interface.Common;
-using Tungsten.TSMS.Interface.Client;
 using DalsaTix.Common;
 using System.Diagnostics.CodeAnalysis;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;

@@ -10,8 +10,6 @@ using DalsaTix.Core.Model.Forms.Controls.MobileControls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Server;
-using Galtarix.Licensing.Activation;
-using Galtarix.Licensing.SharedData;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

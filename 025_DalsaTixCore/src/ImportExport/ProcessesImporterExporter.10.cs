@@ -41,7 +41,6 @@ using DalsaTix.Core.Variables;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Common.Xml;
 using DalsaTix.Integration.Model;
-using Galtarix.Licensing.SharedData;
 using NodeType = DalsaTix.Core.Model.Enumerations.NodeType;
 using SortOrder = DalsaTix.Core.Model.Enumerations.SortOrder;
 using AuthenticationType = DalsaTix.Core.Model.Enumerations.AuthenticationType;

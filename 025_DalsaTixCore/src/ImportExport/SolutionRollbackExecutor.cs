@@ -31,7 +31,6 @@ using DalsaTix.Core.QuickApps;
 using DalsaTix.Core.Queries;
 using DalsaTix.Core.ThreadPools;
 using DalsaTix.Core.Model.Authentication;
-using KPS;
 using DalsaTix.Core.CustomActivityType;
 using DalsaTix.Core.DocumentTypeVariants;
 using DalsaTix.Core.Model.Capture.PdfGeneration;

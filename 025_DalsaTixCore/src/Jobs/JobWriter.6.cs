@@ -24,7 +24,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.ThreadPools;
 using DalsaTix.Integration.Common.ErrorHandling.FaultData;
-using Galtarix.Licensing.SharedData;
 using BusinessRuleLoggingData = DalsaTix.Core.Model.BusinessRules.BusinessRuleLoggingData;
 
 namespace DalsaTix.Core.Jobs

@@ -4,7 +4,6 @@ using System.CodeDom.Compiler;
 using System.Collections.ObjectModel;
 using System.Configuration;
 using System.Data;
-using System.Data.Design;
 using System.IO;
 using System.Linq;
 using System.Net;
