@@ -13,7 +13,7 @@ namespace DalsaTix.Core.Model.Integration.GenerativeAI
     public class GeneratedDataModel
     {
         [DataMember]
-        public DataModel DataModel { get; set; }
+        public DalsaTix.Core.Model.Server.DataModel DataModel { get; set; }
 
         [DataMember]
         public GeneratedItemStatus Status { get; set; }

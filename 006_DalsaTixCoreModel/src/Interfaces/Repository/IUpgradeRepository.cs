@@ -347,7 +347,7 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
         /// </summary>
         JobScheduleIdentity GetJobScheduleIdentity(JobScheduleIdentity jobScheduleIdentity);
 
-        void UpdatePackageData(SpaPackage package);
+        void UpdatePackageData(DalsaTix.Core.Model.SpaPackages.SpaPackage package);
 
         /// <summary>
         /// Returns the providers whose data is then written back with UpdateAIProviders.

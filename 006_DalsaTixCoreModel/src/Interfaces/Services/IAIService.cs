@@ -150,7 +150,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <returns>DataModel identity</returns>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        DataModelIdentity SaveDataModel(string sessionId, DataModel dataModel, bool release);
+        DataModelIdentity SaveDataModel(string sessionId, DalsaTix.Core.Model.Server.DataModel dataModel, bool release);
         /// <summary>
         /// Save a form
         /// </summary>

@@ -829,7 +829,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <returns>JsonPayload</returns>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        JsonPayload GenerateSdkJsonPayload(string sessionId, string methodName, ProcessIdentity processIdentity, short nodeId, CaseIdentity associatedCaseIdentity);
+        DalsaTix.Core.Model.Server.JsonPayload GenerateSdkJsonPayload(string sessionId, string methodName, ProcessIdentity processIdentity, short nodeId, CaseIdentity associatedCaseIdentity);
 
         /// <summary>
         /// Generates the Rest SDK json payload.
@@ -843,7 +843,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
         [SuppressMessage("Microsoft.Design", "CA1054:UriParametersShouldNotBeStrings", MessageId = "1#", Justification = "Relative URL, fine as per SDK request")]
-        JsonPayload GenerateRestSdkJsonPayload(string sessionId, string serviceUrl, ProcessIdentity processIdentity, short nodeId, CaseIdentity associatedCaseIdentity);
+        DalsaTix.Core.Model.Server.JsonPayload GenerateRestSdkJsonPayload(string sessionId, string serviceUrl, ProcessIdentity processIdentity, short nodeId, CaseIdentity associatedCaseIdentity);
 
         /// <summary>
         /// Gets activities summary with a query and merged filter combination.

@@ -246,7 +246,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <returns>The package file binary.</returns>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        byte[] SaveAndExportPackage(string sessionId, SpaPackage packageInfo);
+        byte[] SaveAndExportPackage(string sessionId, DalsaTix.Core.Model.SpaPackages.SpaPackage packageInfo);
 
         /// <summary>
         /// Validates the session.

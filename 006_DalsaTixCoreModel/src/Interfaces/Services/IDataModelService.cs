@@ -24,7 +24,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </exception>
         [OperationContract]
         [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
-        DataModel CreateDataModelFromJSON(string sessionId, string sampleJSON);
+        DalsaTix.Core.Model.Server.DataModel CreateDataModelFromJSON(string sessionId, string sampleJSON);
 
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </exception>
         [OperationContract]
         [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
-        DataModelIdentity SaveDataModel(string sessionId, DataModel dataModel, bool release);
+        DataModelIdentity SaveDataModel(string sessionId, DalsaTix.Core.Model.Server.DataModel dataModel, bool release);
 
         /// <summary>
         ///  Loads the data model with the provided identity.
@@ -52,7 +52,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </exception>
         [OperationContract]
         [FaultContract(typeof(DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail))]
-        DataModel GetDataModel(string sessionId, DataModelIdentity dataModelIdentity);
+        DalsaTix.Core.Model.Server.DataModel GetDataModel(string sessionId, DataModelIdentity dataModelIdentity);
 
         /// <summary>
         ///  Updates the required data object form varibales with provided values for a job.

@@ -23,7 +23,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <exception cref="CustomException">CustomExceptionDetail</exception>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        SpaPackageIdentity SavePackage(string sessionId, SpaPackage packageInfo, bool isImportExport = false);
+        SpaPackageIdentity SavePackage(string sessionId, DalsaTix.Core.Model.SpaPackages.SpaPackage packageInfo, bool isImportExport = false);
 
         /// <summary>
         /// Deletes the package.
@@ -46,7 +46,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <exception cref="CustomException">CustomExceptionDetail</exception>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        SpaPackage GetPackage(string sessionId, SpaPackageIdentity packageIdentity, bool isImportExport = false);
+        DalsaTix.Core.Model.SpaPackages.SpaPackage GetPackage(string sessionId, SpaPackageIdentity packageIdentity, bool isImportExport = false);
 
 
         /// <summary>

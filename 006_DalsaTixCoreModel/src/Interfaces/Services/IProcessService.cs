@@ -805,7 +805,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
 
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        JsonPayload GenerateSdkJsonPayload(string sessionId, string methodName, ProcessIdentity processIdentity);
+        DalsaTix.Core.Model.Server.JsonPayload GenerateSdkJsonPayload(string sessionId, string methodName, ProcessIdentity processIdentity);
 
         /// <summary>
         /// The CA1054 suppression allows serviceUrl to stay a string, because the value is
@@ -814,7 +814,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
         [SuppressMessage("Microsoft.Design", "CA1054:UriParametersShouldNotBeStrings", MessageId = "1#", Justification = "Relative URL, fine as per SDK request")]
-        JsonPayload GenerateRestSdkJsonPayload(string sessionId, string serviceUrl, ProcessIdentity processIdentity);
+        DalsaTix.Core.Model.Server.JsonPayload GenerateRestSdkJsonPayload(string sessionId, string serviceUrl, ProcessIdentity processIdentity);
 
         /// <summary>
         /// processingMode is a raw short whose values must match what the server expects.
@@ -823,7 +823,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
         [SuppressMessage("Microsoft.Design", "CA1054:UriParametersShouldNotBeStrings", MessageId = "1#", Justification = "Relative URL, fine as per SDK request")]
-        JsonPayload GenerateRestSdkJsonPayloadForCaptureImport(string sessionId, string serviceUrl, ProcessIdentity processIdentity, short processingMode);
+        DalsaTix.Core.Model.Server.JsonPayload GenerateRestSdkJsonPayloadForCaptureImport(string sessionId, string serviceUrl, ProcessIdentity processIdentity, short processingMode);
 
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]

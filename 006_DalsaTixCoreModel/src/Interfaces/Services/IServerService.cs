@@ -2929,7 +2929,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </remarks>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        VariableCollection ExecuteCalculationNode(string sessionId, CalculationNode calculationNode);
+        VariableCollection ExecuteCalculationNode(string sessionId, DalsaTix.Core.Model.Calculations.CalculationNode calculationNode);
 
         /// <summary>
         /// Validates the Calculation Node.
@@ -2942,7 +2942,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </remarks>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        ConditionValidationResult ValidateCalculationNode(string sessionId, CalculationNode calculationNode);
+        ConditionValidationResult ValidateCalculationNode(string sessionId, DalsaTix.Core.Model.Calculations.CalculationNode calculationNode);
 
         /// <summary>
         /// Get localisation strings from services against Txt Resource ID.
@@ -2977,7 +2977,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <returns>RESTfulWebServiceOutput</returns>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        RestfulWebServiceOutput ExecuteRestfulWebService(string sessionId, RestfulWebService restfulWebService, RestfulWebServiceInputCollection restfulWebServiceInputs, RestfulServiceExpressionCollection expressionVariables);
+        RestfulWebServiceOutput ExecuteRestfulWebService(string sessionId, DalsaTix.Core.Model.References.WebServices.RestfulWebService restfulWebService, RestfulWebServiceInputCollection restfulWebServiceInputs, RestfulServiceExpressionCollection expressionVariables);
 
         /// <summary>
         /// Executes the RESTful web service.
@@ -3478,7 +3478,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
         [SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "need a method, not a property")]
-        TransformationServer GetTransformationServerInstance(TransServerNodeSyncType transServerNodeSyncType);
+        DalsaTix.Core.Model.Server.TransformationServer GetTransformationServerInstance(TransServerNodeSyncType transServerNodeSyncType);
 
 
         /// <summary>
@@ -3489,7 +3489,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </summary>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        TransformationServer GetTransformationServerInstanceWithListToExclude(ICollection<TransformationServer> listToExclude, TransServerNodeSyncType transServerNodeSyncType);
+        DalsaTix.Core.Model.Server.TransformationServer GetTransformationServerInstanceWithListToExclude(ICollection<DalsaTix.Core.Model.Server.TransformationServer> listToExclude, TransServerNodeSyncType transServerNodeSyncType);
 
         /// <summary>
         /// Removes the transformation server instance.
@@ -4301,7 +4301,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </remarks>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        JsonPayload GenerateSdkJsonPayloadForBusinessRule(String sessionId, String methodName, BusinessRuleIdentity ruleIdentity);
+        DalsaTix.Core.Model.Server.JsonPayload GenerateSdkJsonPayloadForBusinessRule(String sessionId, String methodName, BusinessRuleIdentity ruleIdentity);
 
         /// <summary>
         /// Gets the deployment schedule history.
@@ -4329,7 +4329,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [OperationContract]
         [SuppressMessage("Microsoft.Design", "CA1054:UriParametersShouldNotBeStrings", MessageId = "1#", Justification = "Relative URL, fine as per SDK request")]
         [FaultContract(typeof(CustomExceptionDetail))]
-        JsonPayload GenerateRestSdkJsonPayloadForBusinessRule(String sessionId, String serviceUrl, BusinessRuleIdentity ruleIdentity);
+        DalsaTix.Core.Model.Server.JsonPayload GenerateRestSdkJsonPayloadForBusinessRule(String sessionId, String serviceUrl, BusinessRuleIdentity ruleIdentity);
 
         /// <summary>
         /// Gets information required for cloud extract.
@@ -4392,7 +4392,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </remarks>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        JsonPayload GenerateSdkJsonPayload(string sessionId, ClrComponentMethod componentMethod);
+        DalsaTix.Core.Model.Server.JsonPayload GenerateSdkJsonPayload(string sessionId, ClrComponentMethod componentMethod);
 
         /// <summary>
         /// Gets the monitor reporting info.
