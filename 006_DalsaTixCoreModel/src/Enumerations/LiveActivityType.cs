@@ -260,6 +260,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [Description("Alert Task")]
-        AlertTask = 1048576
+        AlertTask = 1048576,
+        [EnumMember]
+        Default = 0
     }
 }

@@ -27,6 +27,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// LockedOut is the last member, with the value 7.
         /// </summary>
         [EnumMember]
-        LockedOut
+        LockedOut,
+        [EnumMember]
+        Valid
     }
 }

@@ -36,7 +36,9 @@ namespace DalsaTix.Core.Model.Enumerations
         LimitedToOnlineLearning = 5,
         [EnumMember]
         None = 6,
-        Read = ReadOnly
+        Read = ReadOnly,
+        [EnumMember]
+        Execute = 7
     }
 
    

@@ -71,6 +71,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DigitalAssistant = 9,
         [EnumMember]
-        Job = 10
+        Job = 10,
+        [EnumMember]
+        None = -1
     }
 }

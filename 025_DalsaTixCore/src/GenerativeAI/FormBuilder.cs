@@ -32,7 +32,7 @@ namespace DalsaTix.Core.GenerativeAI
     /// <summary>
     /// The form builder.
     /// </summary>
-    public class FormBuilder : Server.Core.Forms.FormBuilder
+    public class FormBuilder : DalsaTix.Core.Forms.FormBuilder
     {
         #region Methods
 

@@ -46,7 +46,6 @@ namespace DalsaTix.Core.ImportExport {
     using DalsaTix.Core.Tags;
     using DalsaTix.Core.Variables;
 
-    using SortDirection = DalsaTix.Core.Processes.SortDirection;
 
     /// <summary>
     /// Helper class to perform Import Export functionality.

@@ -32,7 +32,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Transactions;
-using static DalsaTix.Core.Model.Constants.SolutionConstants;
 
 namespace DalsaTix.Core.ImportExport
 {

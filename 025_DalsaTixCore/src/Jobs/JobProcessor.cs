@@ -44,6 +44,7 @@ using DalsaTix.Core.Server;
 using DalsaTix.Core.Synchronous;
 using DalsaTix.Core.Tenants;
 using DalsaTix.Core.Variables;
+using DalsaTix.Core.Model.Interfaces.Services;
 
 namespace DalsaTix.Core.Jobs
 {

@@ -65,6 +65,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using DalsaTix.Core;
 using DalsaTix.Core.Model.Integration;
+using DalsaTix.Core.Model.Roles;
 
 namespace DalsaTix.Core.Processes
 {

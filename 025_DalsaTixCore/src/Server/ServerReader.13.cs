@@ -22,7 +22,6 @@ using System.Security.Cryptography.X509Certificates;
 using DalsaTix.Common.Security;
 using DalsaTix.Core.Model.Audit;
 using DalsaTix.Core.Model.Search;
-using static DalsaTix.Core.Capture.DocumentClassifierReader;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;

@@ -32,6 +32,7 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.WorkAllocation;
+using DalsaTix.Core.Model.Interfaces.Repository;
 
 
 namespace DalsaTix.Core.Server

@@ -20,6 +20,7 @@ using DalsaTix.Common.Database;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Transactions;
+using DalsaTix.Core.Model.Interfaces.Repository;
 
 namespace DalsaTix.Core.Upgrade {
 	/// <summary>
