@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.Serialization;
+using System.Diagnostics.CodeAnalysis;
+
+namespace DalsaTix.Core.Model.DotNetController
+{
+	/// <summary>
+	/// Serializable collection of method parameters, serialized as repeated param elements.
+	/// </summary>
+	[SuppressMessage("StyleCop.CSharp.NamingRules", "SA1300:ElementMustBeginWithUpperCaseLetter", Justification = "it is a proper name for us.")]
+	[CollectionDataContract]
+	[Serializable]
+	public class paramCollection : BaseCollection<param>
+	{
+	}
+}
