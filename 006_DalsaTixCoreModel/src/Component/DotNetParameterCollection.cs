@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace DalsaTix.Core.Model.Component
+{
+    [CollectionDataContract]
+    public class DotNetParameterCollection : BaseCollection<DotNetParameter>
+    {
+    }
+}
