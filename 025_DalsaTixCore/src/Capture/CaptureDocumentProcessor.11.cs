@@ -23,6 +23,7 @@ using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using VariantInfo = Galtarix.CEBPM.ThinClient.DocumentServices.VariantInfo;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using CommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;
+using FolderType = DalsaTix.Core.Model.Capture.FolderType;
 
 #endregion
 

@@ -2,6 +2,7 @@ using System.Transactions;
 using DalsaTix.Common.Database;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Integration;
+using DalsaTix.Core.Model.Interfaces.Repository;
 
 namespace DalsaTix.Core.Integration
 {
