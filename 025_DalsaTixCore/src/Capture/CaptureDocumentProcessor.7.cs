@@ -330,7 +330,7 @@ namespace DalsaTix.Core.Capture
 			string documentId,
 			DocumentTypeIdentity documentTypeIdentity,
 			ClassificationGroupIdentity classificationGroupIdentity,
-			Variant.VariantIdentity variantId)
+			Model.Capture.Variant.VariantIdentity variantId)
 		{
 			// The plain update passes a confidence of 0.00 and marks the classification as
 			// confident.
@@ -358,7 +358,7 @@ namespace DalsaTix.Core.Capture
 			string documentId,
 			DocumentTypeIdentity documentTypeIdentity,
 			ClassificationGroupIdentity classificationGroupIdentity,
-			Variant.VariantIdentity variantId,
+			Model.Capture.Variant.VariantIdentity variantId,
 			double confidenceLevel,
 			bool classificationConfident)
 		{

@@ -13,9 +13,7 @@ using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Security;
 using agility = DalsaTix.Common;
-using static DalsaTix.Core.Forms.FormBuilderConstants;
 using DalsaTix.Core.Model.DotNet;
-using static DalsaTix.Core.Model.BPM.Lifecycle.Constants;
 
 namespace DalsaTix.Core.Forms
 {

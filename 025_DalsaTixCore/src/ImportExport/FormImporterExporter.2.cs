@@ -36,7 +36,6 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using static DalsaTix.Core.Contracts.Messages.Navigation.NavigationImportMessage;
 using SystemException = DalsaTix.Common.ErrorHandling.SystemException;
 
 namespace DalsaTix.Core.ImportExport {

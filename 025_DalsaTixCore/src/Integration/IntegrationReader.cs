@@ -98,11 +98,11 @@ namespace DalsaTix.Core.Integration
         /// </summary>
         /// <param name="entity"></param>
         /// <returns></returns>
-        public DalsaTix.Integration.Model.Integration.CrmActivity GetCrmVirtualFolderPath(string entity)
+        public DalsaTix.Core.Model.Integration.CrmActivity GetCrmVirtualFolderPath(string entity)
         {
             // The fully qualified type name is needed here because this file does not import the
             // DalsaTix.Integration model namespace.
-            DalsaTix.Integration.Model.Integration.CrmActivity activity = new DalsaTix.Integration.Model.Integration.CrmActivity();
+            DalsaTix.Core.Model.Integration.CrmActivity activity = new DalsaTix.Core.Model.Integration.CrmActivity();
             using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
             {
                 activity = RepositoryFactory.CreateIntegrationRepository().GetCrmVirtualFolderPath(entity);

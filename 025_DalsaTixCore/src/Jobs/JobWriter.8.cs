@@ -30,8 +30,6 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Documents;
 using DalsaTix.Core.Model.Processes;
-using static DalsaTix.Core.Controllers.Work.WorkReader;
-using static DalsaTix.Core.Model.Subscriptions.Subscription;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Monitor;
 
