@@ -574,7 +574,7 @@ namespace DalsaTix.Core.Capture
 			string documentVariantName = GetDocumentVariantName(sessionId, documentId);
 
 			// Populate Variant map for new documents with the same variant as splitted document.
-			DSCommonInfo.DocumentTypeVariantMap = new Dictionary<Galtarix.CEBPM.ThinClient.DocumentServices.StringTuple, Galtarix.CEBPM.ThinClient.DocumentServices.VariantInfo>();
+			DSCommonInfo.DocumentTypeVariantMap = new Dictionary<System.Tuple<string, string>, Galtarix.CEBPM.ThinClient.DocumentServices.VariantInfo>();
 			DSCommonInfo.DocumentTypeXmlMap = new Dictionary<string, string>();
 			if (splitDocumentInfoCollection != null)
 			{

@@ -27,6 +27,7 @@ using ServerDocType = DalsaTix.Core.Model.Capture.DocumentType;
 using ServerFolderType = DalsaTix.Core.Model.Capture.FolderType;
 using TaldeRoDocType = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentType;
 using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
+using StringTuple = System.Tuple<string, string>;
 
 // Ignore Spelling: TDAC
 
