@@ -99,5 +99,30 @@ namespace DalsaTix.Core.Integration.AutoStore
 
             return sourceControlCommunicator.TestConnection(resource, integrationSite);
         }
+
+        public bool IsValidSite(IntegrationSite site)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public CrmOrganisationCollection GetOrganisations(IntegrationSite integrationSite)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public IntegrationTemplateDataCollection GetSharePointTemplates(IntegrationSiteSummary integrationSite)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public string ExecuteCrmAction(CrmAction action)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public IntegrationVariableCollection GetCrmRecord(CrmAction crmAction)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

@@ -67,6 +67,61 @@ namespace DalsaTix.Core.Integration.DynamicsAx
 		}
 
 		#endregion IIntegrationProxy Members
+
+		public bool IsValidSite(IntegrationSite site)
+		{
+		    throw new System.NotImplementedException();
+		}
+
+		public IntegrationEventCollection GetIntegrationEvents(IntegrationEventCategory category)
+		{
+		    throw new System.NotImplementedException();
+		}
+
+		public CrmBusinessUnitCollection GetBusinessUnits(IntegrationSite integrationSite)
+		{
+		    throw new System.NotImplementedException();
+		}
+
+		public CrmEntityCollection GetCrmEntities(IntegrationSite integrationSite, CrmBusinessUnit businessUnit)
+		{
+		    throw new System.NotImplementedException();
+		}
+
+		public CrmAttributeCollection GetCrmEntityAttributes(IntegrationSite integrationSite, CrmBusinessUnit businessUnit, string entityName1)
+		{
+		    throw new System.NotImplementedException();
+		}
+
+		public IntegrationDataCollection GetIntegrationMetadata(IntegrationSiteSummary integrationSite, IntegrationEventIdentity2 integrationEvent)
+		{
+		    throw new System.NotImplementedException();
+		}
+
+		public CrmOrganisationCollection GetOrganisations(IntegrationSite integrationSite)
+		{
+		    throw new System.NotImplementedException();
+		}
+
+		public IntegrationTemplateDataCollection GetSharePointTemplates(IntegrationSiteSummary integrationSite)
+		{
+		    throw new System.NotImplementedException();
+		}
+
+		public IntegrationSiteValidationResults ValidateIntegrationSite(IntegrationSite integrationSite)
+		{
+		    throw new System.NotImplementedException();
+		}
+
+		public string ExecuteCrmAction(CrmAction action)
+		{
+		    throw new System.NotImplementedException();
+		}
+
+		public IntegrationVariableCollection GetCrmRecord(CrmAction crmAction)
+		{
+		    throw new System.NotImplementedException();
+		}
 	}
 
 	/// <summary>

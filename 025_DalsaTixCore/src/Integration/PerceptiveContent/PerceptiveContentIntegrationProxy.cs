@@ -223,4 +223,69 @@ public class PerceptiveContentIntegrationProxy : IIntegrationProxy
             comm.DeleteDocument(documentId);
         }
     }
+
+    public void RegisterEventHandler(MappedIntegrationEvent mappedIntegrationEvent, string serviceLocation, string addIn)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void RemoveEventHandler(MappedIntegrationEvent mappedIntegrationEvent, string serviceLocation)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public IntegrationEventCategoryCollection GetIntegrationEventCategories(IntegrationEventCategory eventCategory, IntegrationSiteSummary integrationSite)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public IntegrationEventCollection GetIntegrationEvents(IntegrationEventCategory category)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public CrmBusinessUnitCollection GetBusinessUnits(IntegrationSite integrationSite)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public CrmEntityCollection GetCrmEntities(IntegrationSite integrationSite, CrmBusinessUnit businessUnit)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public CrmAttributeCollection GetCrmEntityAttributes(IntegrationSite integrationSite, CrmBusinessUnit businessUnit, string entityName1)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public IntegrationRepositoryFolderCollection GetIntegrationRepositoryFolders(IntegrationSite integrationSite, IntegrationRepositoryFolder repositoryFolder, bool getChildren)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public IntegrationDataCollection GetIntegrationMetadata(IntegrationSiteSummary integrationSite, IntegrationEventIdentity2 integrationEvent)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public CrmOrganisationCollection GetOrganisations(IntegrationSite integrationSite)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public IntegrationTemplateDataCollection GetSharePointTemplates(IntegrationSiteSummary integrationSite)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public string ExecuteCrmAction(CrmAction action)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public IntegrationVariableCollection GetCrmRecord(CrmAction crmAction)
+    {
+        throw new System.NotImplementedException();
+    }
 }

@@ -766,5 +766,30 @@ namespace DalsaTix.Core.Integration.Zenderex
             return null;
         }
         #endregion
+
+        public CrmOrganisationCollection GetOrganisations(IntegrationSite integrationSite)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public IntegrationTemplateDataCollection GetSharePointTemplates(IntegrationSiteSummary integrationSite)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public IntegrationSiteValidationResults ValidateIntegrationSite(IntegrationSite integrationSite)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public string ExecuteCrmAction(CrmAction action)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public IntegrationVariableCollection GetCrmRecord(CrmAction crmAction)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }
