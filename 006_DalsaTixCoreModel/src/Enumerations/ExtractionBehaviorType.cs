@@ -16,6 +16,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Automatic,
         [EnumMember]
-        IgnoreAllTextLayer
+        IgnoreAllTextLayer,
+        [EnumMember]
+        Disable
     }
 }

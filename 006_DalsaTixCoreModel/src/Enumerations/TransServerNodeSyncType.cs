@@ -24,6 +24,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Quick Apps (quickapps)
         /// </summary>
         [EnumMember]
-        QuickApps
+        QuickApps,
+        [EnumMember]
+        Distributed
     }
 }
