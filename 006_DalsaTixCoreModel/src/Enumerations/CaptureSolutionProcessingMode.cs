@@ -14,6 +14,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// Process the scanned images by document.
 		/// Different processing clients can work on different documents from the same folder
 		/// </summary>
-		Document
+		Document,
+		Select
 	}
 }
