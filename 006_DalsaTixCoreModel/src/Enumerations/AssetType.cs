@@ -82,5 +82,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] CustomHtml = 11,
         [EnumMember] EE_CSS = 12,
         [EnumMember] Stylesheet = 13,
+        [EnumMember]
+        CCMPackage = 14,
+        // Members the repositories (017, 037, 054) name.
+        Assembly = 15,
+        ImageAsset = 16,
+        Png = 17,
     }
 }

@@ -28,7 +28,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         LockedOut,
+        // Members the repositories (017, 037, 054) name.
+        Active,
+        ForgotPasswordState,
+        LoggedOnState,
         [EnumMember]
-        Valid
+        Valid,
     }
 }

@@ -25,7 +25,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         QuickApps,
+        // Members the repositories (017, 037, 054) name.
+        CAPTURE_DESIGN,
+        CaptureDesign,
+        PULL,
         [EnumMember]
-        Distributed
+        Distributed,
     }
 }

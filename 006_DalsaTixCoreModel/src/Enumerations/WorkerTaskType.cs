@@ -427,5 +427,63 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("TMS Deactivate or delete expired tenants System Task")]
         TMSDeactivateOrDeleteTenantsSystemTask = 59,
+
+        [EnumMember]
+        ProcessTMSDocumentVolumeUsedTask = 60,
+        [EnumMember]
+        SkypeWorker = 61,
+        [EnumMember]
+        Case = 62,
+        [EnumMember]
+        ImportPassiveInput = 63,
+        [EnumMember]
+        FtpFetchAndDelete = 64,
+        [EnumMember]
+        FtpFetchMarkBatchAndRetain = 65,
+        [EnumMember]
+        FetchMfpBatchFiles = 66,
+        [EnumMember]
+        FetchMfpLogFiles = 67,
+        // Members the repositories (017, 037, 054) name.
+        AnalyzeStatus = 68,
+        AutoDeleteActivityLogs = 69,
+        BrowseWorkerTaskOnSite = 70,
+        CheckDatabaseStatus = 71,
+        CheckTableSpaceForQuarterLock = 72,
+        CleanWorkFile = 73,
+        CleanupRequestLogTable = 74,
+        CollectMonitorReportingData = 75,
+        DefragmentIndex = 76,
+        DeprecateAllComponents = 77,
+        DeprecateAllInstances = 78,
+        IndexDocument = 79,
+        JobEvaluationTask = 80,
+        KeysForSnapshotCollectionsUpdate = 81,
+        MarkDeletedAssetsForFullTextSearch = 82,
+        MarkUnchangedAssetsForReindexingFullTextSearch = 83,
+        PollBatchPerformance = 84,
+        PopulateSpecializationInstanceTables = 85,
+        ProcessContentViewQueries = 86,
+        ProcessDeployedInstances = 87,
+        ProcessStateActions = 88,
+        ProcessUndeployedComponents = 89,
+        ProcessUndeployedInstances = 90,
+        ReadWorkFile = 91,
+        RebuildAssetPublications = 92,
+        RemoveExpiredWorkFile = 93,
+        RemoveExpiredWorkTemp = 94,
+        RemoveOrphanedAttachmentRelatedFilesForFile = 95,
+        RemoveRecentlyDeletedAttachmentRelatedFilesForFile = 96,
+        RemoveStaleDesignJobs = 97,
+        RepeatingBackup = 98,
+        ServerRegistryChannelScheduledRebuild = 99,
+        SystemProcessJobEvaluation = 100,
+        TMSTenantLogRetentionPolicy = 101,
+        TenancyActivation = 102,
+        TransformExecutedTasks = 103,
+        UpdateAlanextAssetSync = 104,
+        UpdateContentViewActiveProcesses = 105,
+        UpdateIndexStatistics = 106,
+        UpdateStatistics = 107,
     }
 }

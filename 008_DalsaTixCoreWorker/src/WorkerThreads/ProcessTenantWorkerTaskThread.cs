@@ -8,7 +8,6 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
-using DalsaTix.Core.Model.Identities;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Tenants;
@@ -54,16 +53,16 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                     switch (this.workerTask.TaskType)
                     {
-                        case WorkerTaskType.ProcessTMSAddTenantTask:
+                        case WorkerTaskType.CreateTenantTask:
                             tenantConfigurationServiceClientProxy.ExecuteAddTenant(GlobalSettings.MasterTenantsSystemSessionId, this.workerTask.TenantIdentity);
                             break;
-                        case WorkerTaskType.ProcessTMSUpdateTenantTask:
+                        case WorkerTaskType.UpdateTenantTask:
                             tenantConfigurationServiceClientProxy.ExecuteUpdateTenant(GlobalSettings.MasterTenantsSystemSessionId, this.workerTask.TenantIdentity);
                             break;
-                        case WorkerTaskType.ProcessTMSDeleteTenantTask:
+                        case WorkerTaskType.DeleteTenantTask:
                             tenantConfigurationServiceClientProxy.ExecuteDeleteTenant(GlobalSettings.MasterTenantsSystemSessionId, this.workerTask.TenantIdentity);
                             break;
-                        case WorkerTaskType.ProcessTMSTenantHistoryTask:
+                        case WorkerTaskType.TMSRetentionPolicySystemTask:
                             if (GlobalSettings.MultiTenancySystemSettings.TenantHistorySettings != null)
                             {
                                 string deleteTenantHistoryTemporarilyRecords = this.workerTask.DataXML;
@@ -85,7 +84,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                 Logger.LogMessage("Reset TMS retention Policy System Task Completed ", LogCategory.SecuritySystem);
                             }
                             break;
-                        case WorkerTaskType.ProcessTMSLicensingSystemTask:
+                        case WorkerTaskType.TMSLicenseNotificationSystemTask:
                             if (GlobalSettings.MultiTenancySystemSettings.LicenseNotificationSettings != null 
                                     && !string.IsNullOrEmpty(GlobalSettings.MultiTenancySystemSettings.LicenseNotificationSettings.EmailAddress))
                             {
@@ -99,7 +98,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                             tenantConfigurationServiceClientProxy.CompleteTMSSystemTask(GlobalSettings.MasterTenantsSystemSessionId, this.workerTask.Identity.Id);
                             Logger.LogMessage("Reset TMS License Notification System Task Completed ", LogCategory.SecuritySystem);
                             break;
-                        case WorkerTaskType.ProcessTMSDeactivateOrDeleteExpiredTenantsTask:
+                        case WorkerTaskType.TMSDeactivateOrDeleteTenantsSystemTask:
                             Logger.LogMessage("Thread found and execution started for TMS Deactivate or Delete Expired Tenants System Task", LogCategory.SecuritySystem);
                             tenantConfigurationServiceClientProxy.DeactivateOrDeleteExpiredTenants(GlobalSettings.MasterTenantsSystemSessionId);
                             Logger.LogMessage("Thread found and execution completed for TMS Deactivate or Delete Expired Tenants System Task", LogCategory.SecuritySystem);
@@ -170,21 +169,21 @@ namespace DalsaTix.Core.Worker.WorkerThreads
             // purge. Each check below clears one flag from All in the same way.
             if (GlobalSettings.MultiTenancySystemSettings.TenantHistorySettings.TasksToRecordHistory.Count == 0)
             {
-                tenantHistoryType &= ~TenantHistoryLogType.CompletedTasksExecutionHistory;
+                tenantHistoryType &= ~TenantHistoryLogType.WorkerTaskLog;
             }
             // A retention period of zero means that history kind is not purged. Zero is read as
             // "keep", not as "delete everything at once".
             if (GlobalSettings.MultiTenancySystemSettings.TenantHistorySettings.AutoActivityHistoryRetentionPeriodInSeconds == 0)
             {
-                tenantHistoryType &= ~TenantHistoryLogType.CompletedTasksActivityHistory;
+                tenantHistoryType &= ~TenantHistoryLogType.AutoActivityLog;
             }
             if (GlobalSettings.MultiTenancySystemSettings.TenantHistorySettings.DocumentVolumeUsedSettings.RetentionPeriodInSeconds == 0)
             {
-                tenantHistoryType &= ~TenantHistoryLogType.DocumentVolumeUsedHistory;
+                tenantHistoryType &= ~TenantHistoryLogType.DocumentVolumeLog;
             }
             if (GlobalSettings.MultiTenancySystemSettings.TenantHistorySettings.LoggedOnUserCountSettings.RetentionPeriodInSeconds == 0)
             {
-                tenantHistoryType &= ~TenantHistoryLogType.LoggedOnUserCountHistory;
+                tenantHistoryType &= ~TenantHistoryLogType.UserLog;
             }
 
 
