@@ -55,5 +55,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         DataCapture = 16,
         DordalixImport = 17,
         Import = 18,
+        EvaluateValidationRules = 19,
+        ActivityClassification = 20,
     }
 }

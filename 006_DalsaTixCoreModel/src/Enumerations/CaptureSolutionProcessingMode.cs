@@ -16,5 +16,6 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		Document,
 		None,
+		Select
 	}
 }

@@ -329,5 +329,7 @@ namespace DalsaTix.Core.Model.Enumerations
         AlertActivity = 8589934592,
         BlockStart = 17179869184,
         Unknown = 34359738368,
+        [EnumMember]
+        Default = 68719476736,
     }
 }

@@ -32,5 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Active,
         ForgotPasswordState,
         LoggedOnState,
+        [EnumMember]
+        Valid,
     }
 }

@@ -29,5 +29,7 @@ namespace DalsaTix.Core.Model.Enumerations
         CAPTURE_DESIGN,
         CaptureDesign,
         PULL,
+        [EnumMember]
+        Distributed,
     }
 }

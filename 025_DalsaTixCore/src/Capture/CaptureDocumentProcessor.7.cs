@@ -330,7 +330,7 @@ namespace DalsaTix.Core.Capture
 			string documentId,
 			DocumentTypeIdentity documentTypeIdentity,
 			ClassificationGroupIdentity classificationGroupIdentity,
-			Variant.VariantIdentity variantId)
+			Model.Capture.Variant.VariantIdentity variantId)
 		{
 			// The plain update passes a confidence of 0.00 and marks the classification as
 			// confident.
@@ -358,7 +358,7 @@ namespace DalsaTix.Core.Capture
 			string documentId,
 			DocumentTypeIdentity documentTypeIdentity,
 			ClassificationGroupIdentity classificationGroupIdentity,
-			Variant.VariantIdentity variantId,
+			Model.Capture.Variant.VariantIdentity variantId,
 			double confidenceLevel,
 			bool classificationConfident)
 		{
@@ -574,7 +574,7 @@ namespace DalsaTix.Core.Capture
 			string documentVariantName = GetDocumentVariantName(sessionId, documentId);
 
 			// Populate Variant map for new documents with the same variant as splitted document.
-			DSCommonInfo.DocumentTypeVariantMap = new Dictionary<Galtarix.CEBPM.ThinClient.DocumentServices.StringTuple, Galtarix.CEBPM.ThinClient.DocumentServices.VariantInfo>();
+			DSCommonInfo.DocumentTypeVariantMap = new Dictionary<System.Tuple<string, string>, Galtarix.CEBPM.ThinClient.DocumentServices.VariantInfo>();
 			DSCommonInfo.DocumentTypeXmlMap = new Dictionary<string, string>();
 			if (splitDocumentInfoCollection != null)
 			{

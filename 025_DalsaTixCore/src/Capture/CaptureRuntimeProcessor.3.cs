@@ -26,6 +26,8 @@ using Galtarix.TaldeRo.DocumentServices.Api;
 using ServerDocType = DalsaTix.Core.Model.Capture.DocumentType;
 using ServerFolderType = DalsaTix.Core.Model.Capture.FolderType;
 using TaldeRoDocType = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentType;
+using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
+using StringTuple = System.Tuple<string, string>;
 
 // Ignore Spelling: TDAC
 

@@ -42,12 +42,10 @@ namespace DalsaTix.Core.ImportExport {
     using DalsaTix.Core.Rules;
     using DalsaTix.Core.Security;
     using DalsaTix.Core.Server;
-    using DalsaTix.Core.Services;
     using DalsaTix.Core.SpaPackage;
     using DalsaTix.Core.Tags;
     using DalsaTix.Core.Variables;
 
-    using SortDirection = DalsaTix.Core.Processes.SortDirection;
 
     /// <summary>
     /// Helper class to perform Import Export functionality.

@@ -20,13 +20,6 @@ using DalsaTix.Integration.Model;
 using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Scripting;
-using Galtarix.Licensing.Activation;
-using Galtarix.Licensing.License;
-using Galtarix.Licensing.License.Common;
-using Galtarix.Licensing.Licensing;
-using Galtarix.Licensing.Metering;
-using Galtarix.Licensing.Messaging;
-using Microsoft.Exchange.WebServices.Data;
 using MimeKit;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -51,13 +44,7 @@ using System.Xml.Serialization;
 using DalsaTix.Core.Model.Email;
 using DalsaTix.Core.Model.Search;
 using DalsaTix.Core.Model.Security;
-using Feature = DalsaTix.Common.Configuration.Feature;
-using FolderMigrationResult = DalsaTix.Core.Model.Server.FolderMigrationResult;
-using Group = DalsaTix.Core.Model.Users.Group;
-using QueueManagementRequest = DalsaTix.Core.Model.QueueManagement.QueueManagementRequest;
-using QueuesPostUpgradeWorker = DalsaTix.Core.Server.Worker.QueuesPostUpgradeWorker;
-using ResourceAttribute = DalsaTix.Core.Model.Attributes.ResourceAttribute;
-using User = DalsaTix.Core.Model.Users.User;
+using ProcessIdentity = DalsaTix.Core.Model.Processes.ProcessIdentity;
 
 namespace DalsaTix.Core.Server
 {
