@@ -17,6 +17,7 @@ using DalsaTix.Core.Security;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Xml;
+using WorkPattern = DalsaTix.Core.Model.BusinessCalendars.WorkPattern;
 
 namespace DalsaTix.Core.Services
 {

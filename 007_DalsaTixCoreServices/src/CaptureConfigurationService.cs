@@ -41,6 +41,8 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.SourceControl;
     using DalsaTix.Core.Users;
     using ApplicationException = DalsaTix.Common.ErrorHandling.ApplicationException;
+    using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+    using DocumentTypeCollection = DalsaTix.Core.Model.Capture.DocumentTypeCollection;
 
     /// <summary>
     /// Service implementation file for captured.

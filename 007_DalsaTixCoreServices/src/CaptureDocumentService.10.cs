@@ -13,6 +13,7 @@ using DalsaTix.Core.Server;
 using DalsaTix.Core.Users;
 using Galtarix.CEBPM.DataLayer.Common;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Annotate;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions;
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -19,6 +19,7 @@ using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
 using DeletedObjectsInfo = Galtarix.CEBPM.ThinClient.DocumentServices.DeletedObjectsInfo;
 using DocumentServicesException = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentServicesException;
 using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
+using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
 
 namespace DalsaTix.Core.Services
 {

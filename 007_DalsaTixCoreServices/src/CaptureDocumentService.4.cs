@@ -21,6 +21,7 @@ namespace DalsaTix.Core.Services
     using System.Diagnostics.CodeAnalysis;
     using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
     using DocumentSortResult = DalsaTix.Core.Model.Capture.DocumentSortResult;
+    using Document = DalsaTix.Core.Model.Capture.Document;
 
     /// <summary>
     /// The capture document service is a web service used to manage documents and folders. 

@@ -14,6 +14,8 @@ using Galtarix.CEBPM.ThinClient.DocumentServices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using FileRetrievingOptions = DalsaTix.Core.Model.Capture.FileRetrievingOptions;
+using BinaryData = DalsaTix.Core.Model.Capture.BinaryData;
 
 namespace DalsaTix.Core.Services
 {

@@ -32,6 +32,7 @@ using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Newtonsoft.Json;
 using PropertyData = DalsaTix.Core.Model.Capture.PropertyData;
+using FolderSearchCriteria = DalsaTix.Core.Model.Capture.FolderSearchCriteria;
 
 namespace DalsaTix.Core.Services
 {

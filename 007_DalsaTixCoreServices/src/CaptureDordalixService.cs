@@ -21,6 +21,7 @@ namespace DalsaTix.Core.Services
     using System;
     using System.Collections.Generic;
     using System.ServiceModel.Activation;
+    using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public class CaptureDordalixService : DefaultServiceBehavior, ICaptureDordalixService

@@ -21,6 +21,12 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Common.CaptureContext;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using DalsaTix.Common.CustomAttributes;
+using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
+using ImageIdentifier = Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier;
+using Page = Galtarix.CEBPM.ThinClient.DocumentServices.Page;
+using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
+using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
+using DocumentType = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentType;
 
 namespace DalsaTix.Core.Services
 {

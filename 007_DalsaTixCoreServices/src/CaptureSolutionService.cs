@@ -58,6 +58,8 @@ using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.Text;
 using System.Web.Http;
+using DocumentType = DalsaTix.Core.Model.CaptureSolutions.DocumentType;
+using DocumentTypeCollection = DalsaTix.Core.Model.CaptureSolutions.DocumentTypeCollection;
 
 namespace DalsaTix.Core.Services
 {

@@ -69,6 +69,7 @@ using System.ServiceModel.Activation;
 using System.Web;
 using ValidationMessage = DalsaTix.Core.Model.Validation.ValidationMessage;
 using ValidationResult = DalsaTix.Core.Model.Validation.ValidationResult;
+using DocumentFieldCollection = DalsaTix.Core.Model.Integration.DocumentFieldCollection;
 
 namespace DalsaTix.Core.Services
 {

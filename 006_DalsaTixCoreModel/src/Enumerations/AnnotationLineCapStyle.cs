@@ -35,6 +35,21 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Filled diamond
         /// </summary>
         [EnumMember]
-        FilledDiamond
+        FilledDiamond,
+
+        [EnumMember]
+        NoAnchor,
+
+        [EnumMember]
+        ArrowAnchor,
+
+        [EnumMember]
+        RoundAnchor,
+
+        [EnumMember]
+        RectangularAnchor,
+
+        [EnumMember]
+        DiamondAnchor
     }
 }

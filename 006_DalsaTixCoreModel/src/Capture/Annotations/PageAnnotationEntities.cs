@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace Galtarix.CEBPM.ThinClient.DocumentServices
@@ -8,5 +9,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
     [DataContract]
     public class PageAnnotationEntities
     {
+        [DataMember]
+        public IReadOnlyList<Annotate.BaseAnnotation> Annotations { get; set; }
+
+        [DataMember]
+        public IReadOnlyList<StickyNote> StickyNotes { get; set; }
+
+        [DataMember]
+        public IReadOnlyList<PageMask> Masks { get; set; }
     }
 }
