@@ -17,6 +17,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.ServiceModel.Activation;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 namespace DalsaTix.Core.Services
 {

@@ -26,7 +26,6 @@ using ImageIdentifier = Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifi
 using Page = Galtarix.CEBPM.ThinClient.DocumentServices.Page;
 using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
 using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
-using DocumentType = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentType;
 
 namespace DalsaTix.Core.Services
 {

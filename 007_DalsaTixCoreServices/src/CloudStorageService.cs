@@ -26,6 +26,7 @@ using DalsaTix.Core.Model.Azure;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.CaptureSolutions;
 using System.Diagnostics.CodeAnalysis;
+using Blob = DalsaTix.Core.Model.Azure.Blob;
 
 namespace DalsaTix.Core.Services
 {

@@ -27,6 +27,8 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Users;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
+using FolderTypeIdentityCollection = DalsaTix.Core.Model.Integration.PerceptiveContent.FolderTypeIdentityCollection;
+using DocumentTypeIdentityCollection = DalsaTix.Core.Model.Integration.PerceptiveContent.DocumentTypeIdentityCollection;
 
 
 namespace DalsaTix.Core.Services

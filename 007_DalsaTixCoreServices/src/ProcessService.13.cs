@@ -44,6 +44,7 @@ using DalsaTix.Core.Model.CaptureSolutions;
 using DalsaTix.Core.Model;
 using DalsaTix.Common;
 using Agility.Sdk.Model;
+using SaveProcessOptions = DalsaTix.Core.Model.Processes.SaveProcessOptions;
 
 namespace DalsaTix.Core.Services
 {

@@ -69,6 +69,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Web.Http.Results;
 
 using User = DalsaTix.Core.Model.Users.User;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using Rule = DalsaTix.Core.Model.Rules.Rule;
 
 namespace DalsaTix.Core.Services
 {

@@ -11,7 +11,7 @@ using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
 using ImageIdentifier = Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier;
 using Page = Galtarix.CEBPM.ThinClient.DocumentServices.Page;
 using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
-using DocumentType = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentType;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {
