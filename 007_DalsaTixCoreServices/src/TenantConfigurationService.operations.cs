@@ -1,0 +1,204 @@
+using System;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Model;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Tenants;
+using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Tenants;
+
+namespace DalsaTix.Core.Services
+{
+    /// <summary>
+    /// The tenant configuration operations of the contract that hand straight on to the tenant
+    /// configuration reader and writer.
+    /// </summary>
+    public partial class TenantConfigurationService
+    {
+        public void UpdateTenant(string sessionId, DalsaTix.Core.Model.Tenants.Tenant tenant, bool calledFromRestApi)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = TenantSessionValidator.Validate(sessionId);
+                new TenantConfigurationWriter().UpdateTenant(tenant, resourceIdentity);
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void DeleteTenant(string sessionId, TenantIdentity tenantIdentity)
+        {
+            try
+            {
+                TenantSessionValidator.Validate(sessionId);
+                var tenant = new TenantConfigurationReader().GetTenant(tenantIdentity);
+                new TenantConfigurationWriter().DeleteTenant(tenant);
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateTenantEnvironmentSeparateDB(string sessionId, TenantIdentity tenantIdentity, string environmentName)
+        {
+            try
+            {
+                TenantSessionValidator.Validate(sessionId);
+                var environment = new EnvironmentIdentity();
+                environment.Name = environmentName;
+                new TenantConfigurationWriter().UpdateTenantEnvironmentSeparateDB(tenantIdentity, environment);
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public TenantDBServerIdentityCollection GetTenantDBServers(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.Validate(sessionId);
+                return new TenantConfigurationReader().GetTenantDBServers();
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public int GetNoOfTenantsForDBServer(string sessionId, TenantDBServerIdentity tenantDBServerIdentity)
+        {
+            try
+            {
+                TenantSessionValidator.Validate(sessionId);
+                return new TenantConfigurationReader().GetNoOfTenantsForDBServer(tenantDBServerIdentity);
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void DeleteDBServer(string sessionId, TenantDBServerIdentity tenantDBServerIdentity)
+        {
+            try
+            {
+                TenantSessionValidator.Validate(sessionId);
+                new TenantConfigurationWriter().DeleteDBServer(tenantDBServerIdentity);
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void AddDBServer(string sessionId, TenantDBServer tenantDBServer)
+        {
+            try
+            {
+                TenantSessionValidator.Validate(sessionId);
+                new TenantConfigurationWriter().AddDBServer(tenantDBServer);
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public WorkerTaskCollection TakeWorkerTasks(string sessionId, WorkerTaskFilter filter)
+        {
+            try
+            {
+                TenantSessionValidator.Validate(sessionId);
+                return new TenantConfigurationWriter().TakeWorkerTasks(filter);
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void ResetTimedOutWorkerTasks(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.Validate(sessionId);
+                new TenantConfigurationWriter().ResetTimedOutWorkerTasks();
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void LogOffInactiveUsers(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.Validate(sessionId);
+                var inactiveUsers = new TenantConfigurationReader().GetResourcesExceededTimeout();
+                if (inactiveUsers != null && inactiveUsers.Count > 0)
+                {
+                    new TenantConfigurationWriter().LogOffInactiveUsers(inactiveUsers);
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void DeleteRequestTokensExceededTimeout(string sessionId, int requestTokenTimeoutIntervalInMinutes)
+        {
+            try
+            {
+                TenantSessionValidator.Validate(sessionId);
+                new TenantConfigurationWriter().DeleteRequestTokensExceededTimeout(requestTokenTimeoutIntervalInMinutes);
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public StringCollection AddRequestTokens()
+        {
+            try
+            {
+                return new TenantConfigurationWriter().AddRequestTokens();
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public string AddRequestToken()
+        {
+            try
+            {
+                return new TenantConfigurationWriter().AddRequestToken();
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public bool DeleteRequestToken(string requestToken)
+        {
+            try
+            {
+                return new TenantConfigurationWriter().DeleteRequestToken(requestToken);
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+    }
+}
