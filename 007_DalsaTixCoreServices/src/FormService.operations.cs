@@ -1,0 +1,596 @@
+using System;
+using System.Collections.Generic;
+using DalsaTix.Common;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Forms;
+using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.Capture;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Users;
+
+namespace DalsaTix.Core.Services
+{
+    /// <summary>
+    /// The form, site and theme operations of the contract that hand straight on to the form
+    /// reader and writer.
+    /// </summary>
+    public partial class FormService
+    {
+        public void AddConnectionString(string sessionId, string connectionString)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new FormWriter().AddConnectionString(connectionString);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public void DeleteCaptureControlLayout(string sessionId, CaptureControlLayoutIdentity identity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new FormWriter().DeleteCaptureControlLayout(identity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public void DeleteConnectionString(string sessionId, string connectionString)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new FormWriter().DeleteConnectionString(connectionString);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public void DeleteSite(string sessionId, SiteIdentity siteIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new FormWriter().DeleteSite(siteIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public void DeleteTheme(string sessionId, ThemeIdentity themeIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new FormWriter().DeleteTheme(themeIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public string GetDefaultFormNameForSite(string sessionId, string siteName, FormTargetDevice targetDevice)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetDefaultFormNameForSite(siteName, targetDevice);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public Form GetForm(string sessionId, FormIdentity formIdentity, bool retainNavigationName)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetForm(formIdentity, retainNavigationName);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormIdentity GetFormIdentity(string sessionId, FormIdentity formIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetFormIdentity(formIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public LocalisedStringCollection GetFormLocalisedStrings(string sessionId, FormIdentity formIdentity, string language)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetFormLocalisedStrings(formIdentity, language);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public string GetFormName(string sessionId, string formId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetFormName(formId);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormTemplate GetFormTemplate(string sessionId, FormTemplateIdentity formTemplateIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetFormTemplate(formTemplateIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormTemplateIdentity GetFormTemplateIdentity(string sessionId, FormTemplateIdentity formTemplateIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetFormTemplateIdentity(formTemplateIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormTemplateSummaryCollection GetFormTemplateVersions(string sessionId, FormTemplateIdentity formTemplateIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetFormTemplateVersions(formTemplateIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormTemplateSummaryCollection GetFormTemplates(string sessionId, FormTemplateFilter formTemplateFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetFormTemplates(formTemplateFilter);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormType GetFormType(string sessionId, FormIdentity formIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetFormType(formIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormTypeIdentity GetFormTypeIdentity(string sessionId, FormTypeIdentity formTypeIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetFormTypeIdentity(formTypeIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormSummary2Collection GetFormVersions(string sessionId, FormIdentity formIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetFormVersions(formIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormSummary2Collection GetForms(string sessionId, FormFilter formFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetForms(formFilter);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public double GetLatestFormVersion(string sessionId, FormIdentity formIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetLatestFormVersion(formIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public RuntimeFormSummary GetRuntimeFormSummary(string sessionId, RuntimeFormIdentity runtimeFormIdentity, FormTargetDevice formTargetDevice)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetRuntimeFormSummary(runtimeFormIdentity, formTargetDevice);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public Site GetSite(string sessionId, SiteIdentity siteIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetSite(siteIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public SiteIdentity GetSiteIdentity(string sessionId, SiteIdentity siteIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetSiteIdentity(siteIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public SiteSummary GetSiteSummary(string sessionId, SiteIdentity siteIdentity, FormTargetDevice targetDevice)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetSiteSummary(siteIdentity, targetDevice);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public SiteIdentityCollection GetSites(string sessionId, SiteFilter filter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetSites(filter);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public ThemeIdentity GetThemeIdentity(string sessionId, ThemeIdentity themeIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetThemeIdentity(themeIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public bool IsFormCompatible(string sessionId, ProcessActivityIdentity processActivityIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().IsFormCompatible(processActivityIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public ResourceIdentity IsFormLocked(string sessionId, FormIdentity formIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().IsFormLocked(formIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public int IsProcessExists(string sessionId, ProcessIdentity processIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().IsProcessExists(processIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public DateTime RenameForm(string sessionId, string solutionId, Form newForm, FormIdentity oldFormIdentity, ResourceIdentity lastModifiedUser, DateTime lastModifiedDate)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormWriter().RenameForm(solutionId, newForm, oldFormIdentity, lastModifiedUser, lastModifiedDate);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormTypeCollection RetrieveBaseFormTypes(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveBaseFormTypes();
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public List<string> RetrieveConnectionStrings(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveConnectionStrings();
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormActionCollection RetrieveControlActionEvents(string sessionId, string controlName, string actionName)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveControlActionEvents(controlName, actionName);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public List<string> RetrieveControlActions(string sessionId, string controlName)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveControlActions(controlName);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public StyleCollection RetrieveControlStyles(string sessionId, string controlName)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveControlStyles(controlName);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public DeployerEntityCollection RetrieveDeployers(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveDeployers();
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public List<string> RetrieveFormColours(string sessionId, string cssFile)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveFormColours(cssFile);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public string RetrieveSessionId(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveSessionId();
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public ThemeCollection RetrieveStyleList(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveStyleList();
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public SubFormTypeCollection RetrieveSubFormTypes(string sessionId, string adapterId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveSubFormTypes(adapterId);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public Theme RetrieveThemeDetails(string sessionId, ThemeIdentity themeIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveThemeDetails(themeIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public ThemeCollection RetrieveThemes(string sessionId, ThemeFilter filter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new FormReader().RetrieveThemes(filter);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public void UNLockFormForce(string sessionId, FormFilter formFilter, FormIdentity formIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new FormWriter().UNLockFormForce(formFilter, formIdentity);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public void UpdateAssociatedFile(string sessionId, LiveActivityCollection liveActivityDetails, ResourceIdentity resource)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new FormWriter().UpdateAssociatedFile(liveActivityDetails, resource);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public void UpdateConnectionString(string sessionId, string connectionString, string oldConnectionString)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new FormWriter().UpdateConnectionString(connectionString, oldConnectionString);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+    }
+}
