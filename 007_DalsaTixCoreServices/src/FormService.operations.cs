@@ -28,7 +28,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 new FormWriter().AddConnectionString(connectionString);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -41,7 +41,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 new FormWriter().DeleteCaptureControlLayout(identity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -54,7 +54,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 new FormWriter().DeleteConnectionString(connectionString);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -67,7 +67,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 new FormWriter().DeleteSite(siteIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -80,7 +80,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 new FormWriter().DeleteTheme(themeIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -93,7 +93,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetDefaultFormNameForSite(siteName, targetDevice);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -106,7 +106,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetForm(formIdentity, retainNavigationName);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -119,7 +119,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetFormIdentity(formIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -132,7 +132,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetFormLocalisedStrings(formIdentity, language);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -145,7 +145,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetFormName(formId);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -158,7 +158,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetFormTemplate(formTemplateIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -171,7 +171,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetFormTemplateIdentity(formTemplateIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -184,7 +184,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetFormTemplateVersions(formTemplateIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -197,7 +197,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetFormTemplates(formTemplateFilter);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -210,7 +210,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetFormType(formIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -223,7 +223,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetFormTypeIdentity(formTypeIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -236,7 +236,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetFormVersions(formIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -249,7 +249,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetForms(formFilter);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -262,7 +262,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetLatestFormVersion(formIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -275,7 +275,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetRuntimeFormSummary(runtimeFormIdentity, formTargetDevice);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -288,7 +288,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetSite(siteIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -301,7 +301,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetSiteIdentity(siteIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -314,7 +314,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetSiteSummary(siteIdentity, targetDevice);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -327,7 +327,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetSites(filter);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -340,7 +340,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetThemeIdentity(themeIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -353,7 +353,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().IsFormCompatible(processActivityIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -366,7 +366,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().IsFormLocked(formIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -379,7 +379,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().IsProcessExists(processIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -392,7 +392,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormWriter().RenameForm(solutionId, newForm, oldFormIdentity, lastModifiedUser, lastModifiedDate);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -405,7 +405,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveBaseFormTypes();
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -418,7 +418,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveConnectionStrings();
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -431,7 +431,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveControlActionEvents(controlName, actionName);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -444,7 +444,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveControlActions(controlName);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -457,7 +457,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveControlStyles(controlName);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -470,7 +470,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveDeployers();
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -483,7 +483,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveFormColours(cssFile);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -496,7 +496,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveSessionId();
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -509,7 +509,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveStyleList();
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -522,7 +522,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveSubFormTypes(adapterId);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -535,7 +535,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveThemeDetails(themeIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -548,7 +548,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 return new FormReader().RetrieveThemes(filter);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -561,7 +561,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 new FormWriter().UNLockFormForce(formFilter, formIdentity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -574,7 +574,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 new FormWriter().UpdateAssociatedFile(liveActivityDetails, resource);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
@@ -587,7 +587,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 new FormWriter().UpdateConnectionString(connectionString, oldConnectionString);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }

@@ -33,7 +33,7 @@ namespace DalsaTix.Core.Services
                 ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.Workflow, PermissionType.Delete);
                 new ProcessWriter().DeleteMap(processIdentity, resourceIdentity, forceDelete);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -46,7 +46,7 @@ namespace DalsaTix.Core.Services
                 ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.Workflow, PermissionType.Delete);
                 new ProcessWriter().DeleteSkin(skin, resourceIdentity, forceDelete, false);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -59,7 +59,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.Workflow, PermissionType.Delete);
                 new ProcessWriter().DeleteSkins(processTemplate);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -72,7 +72,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().DoesMapUseDynamicServiceStandards(processIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -89,7 +89,7 @@ namespace DalsaTix.Core.Services
                 skin.Version = skinToExport.Version;
                 return new ProcessReader().ExportProcessSkin(skin);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -102,7 +102,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return (short)new ProcessReader().GetAccessPermission(processIdentity, resourceId, (AccessType)accessType);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -120,7 +120,7 @@ namespace DalsaTix.Core.Services
                     : GeneralConstants.MainProcessPerformanceStatStoreProcedure;
                 return new ProcessReader().GetProcessPerformanceStats(performanceDetails, storedProcName);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -133,7 +133,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetAllAssociatedProcesses(processIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -146,7 +146,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetBusinessRuleProcessAssociations(businessRuleIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -159,7 +159,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetCaseEventAssociations(processIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -172,7 +172,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetCaseMilestoneAssociations(processIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -185,7 +185,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetEntities(processSummary);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -198,7 +198,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetProcessEvents(processIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -211,7 +211,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetSkinsSummary(processIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -227,7 +227,7 @@ namespace DalsaTix.Core.Services
                 processTemplate.Name = processIdentity.Name;
                 return new VariableReader().GetSkinRuleVariables(processTemplate);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -240,7 +240,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetMapDependencies(processIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -253,7 +253,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetMapsForUserUsingCategory(resourceId, accessType, allVersions, categoryId);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -266,7 +266,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetProcessTemplates(processTemplateFilter);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -279,7 +279,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetPredictiveRules(processIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
@@ -292,7 +292,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetProcessDataSummary(processId);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }

@@ -22,7 +22,7 @@ namespace DalsaTix.Core.Services
                 ResourceIdentity resourceIdentity = TenantSessionValidator.Validate(sessionId);
                 new TenantConfigurationWriter().UpdateTenant(tenant, resourceIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -36,7 +36,7 @@ namespace DalsaTix.Core.Services
                 var tenant = new TenantConfigurationReader().GetTenant(tenantIdentity);
                 new TenantConfigurationWriter().DeleteTenant(tenant);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -51,7 +51,7 @@ namespace DalsaTix.Core.Services
                 environment.Name = environmentName;
                 new TenantConfigurationWriter().UpdateTenantEnvironmentSeparateDB(tenantIdentity, environment);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -64,7 +64,7 @@ namespace DalsaTix.Core.Services
                 TenantSessionValidator.Validate(sessionId);
                 return new TenantConfigurationReader().GetTenantDBServers();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -77,7 +77,7 @@ namespace DalsaTix.Core.Services
                 TenantSessionValidator.Validate(sessionId);
                 return new TenantConfigurationReader().GetNoOfTenantsForDBServer(tenantDBServerIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -90,7 +90,7 @@ namespace DalsaTix.Core.Services
                 TenantSessionValidator.Validate(sessionId);
                 new TenantConfigurationWriter().DeleteDBServer(tenantDBServerIdentity);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -103,7 +103,7 @@ namespace DalsaTix.Core.Services
                 TenantSessionValidator.Validate(sessionId);
                 new TenantConfigurationWriter().AddDBServer(tenantDBServer);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -116,7 +116,7 @@ namespace DalsaTix.Core.Services
                 TenantSessionValidator.Validate(sessionId);
                 return new TenantConfigurationWriter().TakeWorkerTasks(filter);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -129,7 +129,7 @@ namespace DalsaTix.Core.Services
                 TenantSessionValidator.Validate(sessionId);
                 new TenantConfigurationWriter().ResetTimedOutWorkerTasks();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -146,7 +146,7 @@ namespace DalsaTix.Core.Services
                     new TenantConfigurationWriter().LogOffInactiveUsers(inactiveUsers);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -159,7 +159,7 @@ namespace DalsaTix.Core.Services
                 TenantSessionValidator.Validate(sessionId);
                 new TenantConfigurationWriter().DeleteRequestTokensExceededTimeout(requestTokenTimeoutIntervalInMinutes);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -171,7 +171,7 @@ namespace DalsaTix.Core.Services
             {
                 return new TenantConfigurationWriter().AddRequestTokens();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -183,7 +183,7 @@ namespace DalsaTix.Core.Services
             {
                 return new TenantConfigurationWriter().AddRequestToken();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
@@ -195,7 +195,7 @@ namespace DalsaTix.Core.Services
             {
                 return new TenantConfigurationWriter().DeleteRequestToken(requestToken);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }

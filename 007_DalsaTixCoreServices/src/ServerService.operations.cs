@@ -1,0 +1,1683 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using DalsaTix.Common.Audit;
+using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.Audit;
+using DalsaTix.Core.Model.Authentication;
+using DalsaTix.Core.Model.BusinessCalendars;
+using DalsaTix.Core.Model.BusinessEvents;
+using DalsaTix.Core.Model.BusinessRules;
+using DalsaTix.Core.Model.Calculations;
+using DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles;
+using DalsaTix.Core.Model.Capture.Import;
+using DalsaTix.Core.Model.Capture.PdfGeneration;
+using DalsaTix.Core.Model.Capture.Projects;
+using DalsaTix.Core.Model.Capture.Scanning;
+using DalsaTix.Core.Model.Capture.Separation;
+using DalsaTix.Core.Model.CloudExtract;
+using DalsaTix.Core.Model.Component;
+using DalsaTix.Core.Model.Document;
+using DalsaTix.Core.Model.Entities;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Exception;
+using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Groupings;
+using DalsaTix.Core.Model.Integration;
+using DalsaTix.Core.Model.JobSchedulers;
+using DalsaTix.Core.Model.Jobs;
+using DalsaTix.Core.Model.Licensing;
+using DalsaTix.Core.Model.Lookups;
+using DalsaTix.Core.Model.Navigation;
+using DalsaTix.Core.Model.Package;
+using DalsaTix.Core.Model.RecentItems;
+using DalsaTix.Core.Model.References.DotNet;
+using DalsaTix.Core.Model.References.WebServices;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.RetentionPolicy;
+using DalsaTix.Core.Model.Rules;
+using DalsaTix.Core.Model.Search;
+using DalsaTix.Core.Model.Security;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.WorkAllocation;
+using DalsaTix.Core.Model.DeploymentSchedules;
+using DalsaTix.Core.Model.Server.TextCodes;
+using DalsaTix.Core.Model.Capture;
+using DalsaTix.Core.Model.Scripting;
+using DalsaTix.Core.Model.CurrencyCodes;
+using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Model.AIProxyServices;
+using DalsaTix.Core.Model.Assets;
+using DalsaTix.Core.Model.ThreadPools;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.WorkQueueDefinitions;
+using DalsaTix.Core.Model.Variables;
+using DalsaTix.Core.Model.QuickApps;
+using DalsaTix.Core.Model.Tenants;
+using DocumentFieldCollection = DalsaTix.Core.Model.Integration.DocumentFieldCollection;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Model;
+using DalsaTix.Core.Server;
+using DalsaTix.Core.Users;
+
+namespace DalsaTix.Core.Services
+{
+    /// <summary>
+    /// The server operations of the contract that hand straight on to the server reader and writer.
+    /// </summary>
+    public partial class ServerService
+    {
+        public void ActivateFailedNonSystemTasks(string sessionId, NonSystemTasksFilter nonSystemTasksFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().ActivateFailedNonSystemTasks(nonSystemTasksFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ProcessImportItemValidationData AddBusinessRule(string sessionId, BusinessRule businessRule, bool isFromImport, bool overwrite)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().AddBusinessRule(businessRule, isFromImport, overwrite);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void AddServerGroup(string sessionId, Grouping group)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().AddServerGroup(group);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void AddServerVariable(string sessionId, VariableSummary variableSummaryEntity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().AddServerVariable(variableSummaryEntity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool CheckAWDatabaseVersion(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().CheckAWDatabaseVersion();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteAddIn(string sessionId, AddInIdentity addInRefEntity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteAddIn(addInRefEntity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool DeleteCurrencyCode(string sessionId, string currencyCode)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().DeleteCurrencyCode(currencyCode);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteDotNetReference(string sessionId, DotNetReferenceIdentity reference)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteDotNetReference(reference);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool DeleteEntityDefinition(string sessionId, SPPEntityDefinitionIdentity entityDefinitionIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().DeleteEntityDefinition(entityDefinitionIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteFailedNonSystemWorkerTasks(string sessionId, NonSystemTasksFilter nonSystemTasksFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteFailedNonSystemWorkerTasks(nonSystemTasksFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteImportConnection(string sessionId, ImportConnectionIdentity importConnectionIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteImportConnection(importConnectionIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool DeleteLookup(string sessionId, LookupIdentity lookupIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().DeleteLookup(lookupIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteNoteType(string sessionId, NoteType noteType)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteNoteType(noteType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteRegularExpression(string sessionId, RegularExpressionIdentity identity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteRegularExpression(identity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteReportingStagingData(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteReportingStagingData();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteRequestTokensExceededTimeout(string sessionId, int requestTokenTimeoutIntervalInMinutes)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteRequestTokensExceededTimeout(requestTokenTimeoutIntervalInMinutes);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteServerGroup(string sessionId, Grouping entity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteServerGroup(entity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteServerVariable(string sessionId, VariableSummary variableSummaryEntity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteServerVariable(variableSummaryEntity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteTextCode(string sessionId, string textCodeID)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteTextCode(textCodeID);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteTimedOutOcrResults(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteTimedOutOcrResults();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteWebServiceIdentity(string sessionId, WebServiceIdentity webServiceIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteWebServiceIdentity(webServiceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool DoesBusinessRuleExist(string sessionId, BusinessRuleIdentity businessRuleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().DoesBusinessRuleExist(businessRuleIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool DoesWebServiceNameExist(string sessionId, WebServiceIdentity webServiceIdentity, CategoryIdentity category)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().DoesWebServiceNameExist(webServiceIdentity, category);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void EditWebService(string sessionId, WebService webService, ResourceIdentity resource)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().EditWebService(webService, resource);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ExportedLocalisationStringsCollection ExportLocalisationStrings(string sessionId, LocalisationIdentityCollection localisationIdentityCollection)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().ExportLocalisationStrings(localisationIdentityCollection);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public AddInCollection GetAddInCollection(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetAddInCollection();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public NoteTypeCollection GetAllNoteTypes(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetAllNoteTypes();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BusinessRuleCollection GetAllRules(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetAllRules();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BarcodePatchcodeProfile GetBarcodePatchcodeProfile(string sessionId, BarcodePatchcodeProfileIdentity separationProfileIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetBarcodePatchcodeProfile(separationProfileIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BusinessRuleIdentity GetBusinessRuleIdentity(string sessionId, BusinessRuleIdentity businessRuleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetBusinessRuleIdentity(businessRuleIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BusinessRuleSummary GetBusinessRuleToDelete(string sessionId, string uniqueId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetBusinessRuleToDelete(uniqueId);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BusinessRuleCollection GetBusinessRules(string sessionId, bool allRules, RuleType ruleType)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetBusinessRules(allRules, ruleType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BusinessRuleCollection GetBusinessRulesByCategory(string sessionId, BusinessRuleFilter businessRuleFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetBusinessRulesByCategory(businessRuleFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public CurrencyCode GetCurrencyCode(string sessionId, string currencyCode)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetCurrencyCode(currencyCode);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetDefaultScriptProgId(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetDefaultScriptProgId();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DeploymentScheduleHistoryCollection GetDeploymentScheduleHistory(string sessionId, JobScheduleIdentity jobScheduleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetDeploymentScheduleHistory(jobScheduleIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DocumentConversionProfile GetDocConversionProfile(string sessionId, DocumentConversionProfileIdentity profileIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetDocConversionProfile(profileIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DotNetReference GetDotNetReference(string sessionId, DotNetReferenceIdentity referenceInfo)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetDotNetReference(referenceInfo);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DotNetReferenceCollection GetDotNetReferences(string sessionId, DotNetReferenceFilter dotNetReferenceFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetDotNetReferences(dotNetReferenceFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public KnownServerCollection GetEngineList(String sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetEngineList();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SPPEntityDefinition GetEntityDefinition(string sessionId, SPPEntityDefinitionIdentity entityDefinitionIdentity, DataFormat dataFormat, string language)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetEntityDefinition(entityDefinitionIdentity, dataFormat, language);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SPPEntityDefinitionIdentity GetEntityDefinitionIdentity(string sessionId, SPPEntityDefinitionIdentity entityDefinitionIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetEntityDefinitionIdentity(entityDefinitionIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SPPEntityDefinitionIdentityCollection GetEntityDefinitions(String sessionId, EntityFilter entityFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetEntityDefinitions(entityFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SPPEntityDefinitionCollection GetEntityDefinitionsList(string sessionId, SPPEntityDefinitionIdentityCollection entityDefinitionsIdentities)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetEntityDefinitionsList(entityDefinitionsIdentities);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public CustomExceptionSummary GetExceptionMap(string sessionId, string exceptionCode)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetExceptionMap(exceptionCode);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ProcessExceptionCollection GetExceptions(string sessionId, ExceptionFilter exceptionFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetExceptions(exceptionFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public FailedNonSystemTasksCollection GetFailedNonSystemTasks(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetFailedNonSystemTasks();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public GenAIControlStyleSettings GetGenAIControlStyleSettings(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetGenAIControlStyleSettings();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetHeaderScriptForProgId(string sessionId, string scriptName)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetHeaderScriptForProgId(scriptName);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public NoteType GetIdFromNoteType(string sessionId, NoteType noteType)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetIdFromNoteType(noteType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ImportConnectionIdentityCollection GetImportConnections(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetImportConnections();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ImportSource GetImportSource(string sessionId, ImportSourceIdentity importSourceIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetImportSource(importSourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public short GetInstallationType(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetInstallationType();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DateTime GetLastMonitorRuntime(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetLastMonitorRuntime();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public LatestImportConnections GetLatestImportConnections(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetLatestImportConnections();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public LocalisationStringsCollection GetLocalisationStrings(string sessionId, LocalisationIdentity localisationIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetLocalisationStrings(localisationIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public String GetLocation(string sessionId, string serverId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetLocation(serverId);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public MachineServiceCollection GetMachineServices(string sessionId, MachineServiceFilter machineServiceFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetMachineServices(machineServiceFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public MonitorSettings GetMonitorInfo(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetMonitorInfo();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public MonitorReportingCountCollection GetMonitorReportingCounts(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetMonitorReportingCounts();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public NavigationControlCollection GetNavigationControls(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetNavigationControls();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public NavigationMenu GetNavigationMenu(string sessionId, NavigationMenuIdentity navigationMenuIdentity, bool getConfiguredLanguages)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetNavigationMenu(navigationMenuIdentity, getConfiguredLanguages);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public NavigationMenuIdentityCollection GetNavigationMenus(string sessionId, NavigationMenuFilter navigationMenuFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetNavigationMenus(navigationMenuFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public NavigationMenuCollection GetNavigationMenus2(string sessionId, NavigationMenuIdentityCollection navigationMenus)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetNavigationMenus2(navigationMenus);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ScriptingLanguageCollection GetNormalScriptLanguages(string sessionId, ScriptLanguage language)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetNormalScriptLanguages(language);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public NoteType GetNoteTypeFromId(string sessionId, NoteType noteType)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetNoteTypeFromId(noteType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public int GetOutstandingOcrWorkerTasks(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetOutstandingOcrWorkerTasks();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public PdfGenerationProfile GetPdfGenerationProfile(string sessionId, PdfGenerationProfileIdentity pdfGenerationProfileIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetPdfGenerationProfile(pdfGenerationProfileIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ProcessIdentity GetProcessIdentityForBusinessRule(string sessionId, BusinessRuleIdentity businessRuleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetProcessIdentityForBusinessRule(businessRuleIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetProductDatabaseVersion(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetProductDatabaseVersion();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ProtectedItemSummaryCollection GetProtectedItems(string sessionId, ProtectedItemFilter protectedItemFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetProtectedItems(protectedItemFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public StringCollection GetReferences(string sessionId, bool serverRef)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetReferences(serverRef);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public RegularExpression GetRegularExpression(string sessionId, RegularExpressionIdentity regularExpressionIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetRegularExpression(regularExpressionIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public RegularExpressionCollection GetRegularExpressions(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetRegularExpressions();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public RetentionPolicyFailureTypeCollection GetRetentionPolicyFailureTypes(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetRetentionPolicyFailureTypes();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public RetentionPolicyFailureCollection GetRetentionPolicyFailures(string sessionId, RetentionPolicyFailureFilterCriteria filter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetRetentionPolicyFailures(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetSPPVersion(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetSPPVersion();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ScanVrsProfile GetScanVrsProfile(string sessionId, ScanVrsProfileIdentity profileIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetScanVrsProfile(profileIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ScriptLanguageCollection GetScriptEngineList(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetScriptEngineList();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SeparationProfile GetSeparationProfile(string sessionId, SeparationProfileIdentity separationProfileIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetSeparationProfile(separationProfileIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public GroupingCollection GetServerEntities(string sessionId, ServerIdentity serverIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetServerEntities(serverIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetServerId(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetServerId();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public Variable GetServerVariableValue(string sessionId, String variableId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetServerVariableValue(variableId);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void GetServerVariablesValues(string sessionId, VariableCollection variableCollection)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new ServerReader().GetServerVariablesValues(variableCollection);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public int GetSessionTimeoutIntervalInMinutes(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetSessionTimeoutIntervalInMinutes();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public Sharepoint GetSharePointEntity(string sessionId, string jobId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetSharePointEntity(jobId);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetSystemSessionId(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetSystemSessionId();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SystemTaskSettings GetSystemTaskSettings(string sessionId, WorkerTaskIdentity identity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetSystemTaskSettings(identity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WorkerTaskSummaryCollection GetSystemTasks(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetSystemTasks();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public TextCode GetTextCode(string sessionId, string textCodeID)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetTextCode(textCodeID);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public TextCodeCollection GetTextCodes(string sessionId, TextCodeFilter coreTextCodeFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetTextCodes(coreTextCodeFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ThreadPoolCollection GetThreadPools(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetThreadPools();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ThreadPoolCollection GetThreadPoolsOfType(string sessionId, ThreadPoolType threadPoolType)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetThreadPoolsOfType(threadPoolType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WebService GetWebService(string sessionId, WebServiceIdentity webServiceIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetWebService(webServiceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WebService GetWebServiceDetailsUsingNameAndCategory(string sessionId, String name, String categoryName)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetWebServiceDetailsUsingNameAndCategory(name, categoryName);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WebServiceIdentity GetWebServiceIdentity(string sessionId, WebServiceIdentity webService)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetWebServiceIdentity(webService);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WebServiceCollection GetWebServiceReferences(string sessionId, WebServiceReferenceFilter webServiceReferenceFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetWebServiceReferences(webServiceReferenceFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WebServiceCollection GetWebServices(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetWebServices();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WorkAllocationAlgorithm GetWorkAllocationAlgorithm(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetWorkAllocationAlgorithm();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WorkAllocationProtocol GetWorkAllocationProtocol(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetWorkAllocationProtocol();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ProcessDetailCollection GetWorkQueueAssociatedMapVersions(string sessionId, ProcessSummary processSummary, WorkQueueDefinitionIdentity workQueueDefinitionIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetWorkQueueAssociatedMapVersions(processSummary, workQueueDefinitionIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WorkQueueDefinitionIdentity GetWorkQueueForCase(string sessionId, ProcessIdentity processIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetWorkQueueForCase(processIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool IsAddInInUse(string sessionId, AddInIdentity addInIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().IsAddInInUse(addInIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool IsBusinessAlertExists(string sessionId, AlertDefinition alertDefinition)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().IsBusinessAlertExists(alertDefinition);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool IsBusinessEventExists(string sessionId, EventDefinition eventDefinition)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().IsBusinessEventExists(eventDefinition);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool IsBusinessRuleInUse(string sessionId, BusinessRuleIdentity businessRuleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().IsBusinessRuleInUse(businessRuleIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool IsBusinessTargetExists(string sessionId, TargetDefinition targetDefinition)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().IsBusinessTargetExists(targetDefinition);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ResourceIdentity IsJobScheduleLocked(string sessionId, JobScheduleIdentity scheduleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().IsJobScheduleLocked(scheduleIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool IsServerVariableInUse(string sessionId, VariableIdentity variableIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().IsServerVariableInUse(variableIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void LockSchedule(string sessionId, string resourceId, string scheduleId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().LockSchedule(resourceId, scheduleId);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public JobSchedules RetrieveSchedulePage(string sessionId, JobScheduleIdentity jobSchedulerIdentity, int pageSize)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().RetrieveSchedulePage(jobSchedulerIdentity, pageSize);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void SaveCustomSecurityStorageSettings(string sessionId, CustomSecureStorageProcesses customSecureStorageProcesses)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().SaveCustomSecurityStorageSettings(customSecureStorageProcesses);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SearchItemResultCollection SearchItems(string sessionId, SearchItem searchItem)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().SearchItems(searchItem);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string SelectUniqueGuidFromId(string sessionId, int businessRuleId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().SelectUniqueGuidFromId(businessRuleId);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UnlockSchedule(string sessionId, string resourceId, string scheduleId, bool force)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UnlockSchedule(resourceId, scheduleId, force);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BusinessRule UpdateBusinessRule(string sessionId, bool revert, BusinessRule businessRule)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().UpdateBusinessRule(revert, businessRule);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateFederatedAuthenticationSetting(string sessionId, bool useFederatedAuthentication)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateFederatedAuthenticationSetting(useFederatedAuthentication);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateFlowBusinessRuleVersion(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateFlowBusinessRuleVersion();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateQuickAppProcessSettings(string sessionId, AllowedProcess allowedProcess, QuickAppProcessSettings quickAppProcessSettings, BusinessRuleIdentity associatedBusinessRule)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateQuickAppProcessSettings(allowedProcess, quickAppProcessSettings, associatedBusinessRule);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateRegularExpression(string sessionId, RegularExpression expressionToUpdate)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateRegularExpression(expressionToUpdate);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateServerEntity(string sessionId, SPPEntityDefinition entityDefinition)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateServerEntity(entityDefinition);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateServerVariable(string sessionId, VariableSummary variableSummary)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateServerVariable(variableSummary);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateSkillLevel(string sessionId, SkillLevel skillLevel, bool overwrite)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateSkillLevel(skillLevel, overwrite);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateSystemTaskSettings(string sessionId, WorkerTaskSummary systemTaskSettings)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateSystemTaskSettings(systemTaskSettings);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+    }
+}

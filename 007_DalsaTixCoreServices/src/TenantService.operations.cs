@@ -1,0 +1,349 @@
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Tenants;
+
+namespace DalsaTix.Core.Services
+{
+    /// <summary>
+    /// The tenant operations of the contract that hand straight on to the tenant reader and writer.
+    /// </summary>
+    public partial class TenantService
+    {
+        public void AddDeployment(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().AddDeployment();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void AddTenantSystemWorkerTasksBasedOnSchema(string sessionId, DalsaTix.Core.Model.Tenants.TenantIdentity tenantIdentity, string environmentName)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().AddTenantSystemWorkerTasksBasedOnSchema(tenantIdentity, environmentName);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void AddTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantTraceLogging loggingSettings)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().AddTenantTraceLoggingSettings(loggingSettings);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void AddWorkerTask(string sessionId, DalsaTix.Core.Model.Server.WorkerTask workerTask)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().AddWorkerTask(workerTask);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public int CancelWorkerTasks(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskIdentityCollection workerTasksToCancel)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantWriter().CancelWorkerTasks(workerTasksToCancel);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void DeleteTenantFailedWorkerTaskHistory(string sessionId, DalsaTix.Core.Model.Tenants.TenantHistorySettings tenantHistorySettings)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().DeleteTenantFailedWorkerTaskHistory(tenantHistorySettings);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void DeleteTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantEnvironmentIdentityCollection tenantEnvironmentIdentityCollection)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().DeleteTenantTraceLoggingSettings(tenantEnvironmentIdentityCollection);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void DeleteWorkerTask(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskIdentity workerTaskToDelete)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().DeleteWorkerTask(workerTaskToDelete);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.StringCollection GetMachineNamesForActivities(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetMachineNamesForActivities();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.StringCollection GetMachineNamesForSystemTasks(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetMachineNamesForSystemTasks();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public int GetServiceProfileRefreshInterval(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetServiceProfileRefreshInterval();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantDocumentVolumeUsed GetTenantDocumentVolumeUsed(string sessionId, DalsaTix.Core.Model.Tenants.TenantDocumentVolumeUsedFilter tenantDocumentVolumeUsedFilter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantDocumentVolumeUsed(tenantDocumentVolumeUsedFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantStatuses GetTenantStatuses(string sessionId, DalsaTix.Core.Model.Tenants.TenantIdentity tenantIdentity)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantStatuses(tenantIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantSystemTaskOverviewCollection GetTenantSystemTaskOverview(string sessionId, DalsaTix.Core.Model.Tenants.TenantSystemTaskOverviewFilter filter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantSystemTaskOverview(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Logging.TenantTraceLoggingCollection GetTenantTraceLoggingSettings(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantTraceLoggingSettings();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskOverview GetTenantWorkerTaskOverview(string sessionId, DalsaTix.Core.Model.Tenants.WorkerTaskOverviewFilter filter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantWorkerTaskOverview(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskStats GetTenantWorkerTaskStats(string sessionId, DalsaTix.Core.Model.Tenants.TenantWorkerTaskStatsFilter filter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantWorkerTaskStats(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskThroughput GetTenantWorkerThroughput(string sessionId, DalsaTix.Core.Model.Tenants.TenantWorkerTaskThroughputFilter filter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantWorkerThroughput(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantLicenseExpiringCollection GetTenantsWithExpiringLicense(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantsWithExpiringLicense();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Logging.TraceLoggingDetails GetTraceLoggingDetails(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTraceLoggingDetails();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Logging.TraceLoggingOutput GetTraceLoggingOutput(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTraceLoggingOutput();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void ResetTimedOutWorkerTasks(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().ResetTimedOutWorkerTasks();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.WorkerTaskCollection TakeWorkerTasks(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskFilter filter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantWriter().TakeWorkerTasks(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateServiceProfileRefreshInterval(string sessionId, int serviceProfileRefreshInSeconds)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateServiceProfileRefreshInterval(serviceProfileRefreshInSeconds);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantTraceLogging loggingSettings)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateTenantTraceLoggingSettings(loggingSettings);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateTraceLoggingOutput(string sessionId, DalsaTix.Core.Model.Logging.TraceLoggingOutput loggingOutput)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateTraceLoggingOutput(loggingOutput);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+    }
+}
