@@ -3,6 +3,7 @@ using System.ServiceModel.Activation;
 using System.Web;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.Logging;
+using DalsaTix.Core.Model.Interfaces.Services;
 
 namespace DalsaTix.Core.Services
 {
