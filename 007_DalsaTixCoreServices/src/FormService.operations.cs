@@ -592,5 +592,70 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
         }
+
+        public RecentFormCollection GetRecentForms(string sessionId, int numberOfForms)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetRecentForms(resourceIdentity, numberOfForms);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SiteIdentityCollection GetRecentSites(string sessionId)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetRecentSites(resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void LockForm(string sessionId, FormIdentity formIdentity)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                new FormWriter().LockForm(formIdentity, resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void LockFormTemplate(string sessionId, FormTemplateIdentity formTemplateIdentity)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                new FormWriter().LockFormTemplate(formTemplateIdentity, resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UnLockForm(string sessionId, FormIdentity formIdentity, bool force)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                new FormWriter().UnLockForm(formIdentity, force, resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
     }
 }

@@ -1679,5 +1679,83 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
         }
+
+        public void AddTextCode(string sessionId, TextCode coreTextCode)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().AddTextCode(coreTextCode, resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteNavigationMenu(string sessionId, NavigationMenuIdentity navigationMenuIdentity, CategoryIdentity categoryIdentity)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteNavigationMenu(navigationMenuIdentity, categoryIdentity, resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteProtectedItem(string sessionId, ProtectedItemSummary itemToDelete)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteProtectedItem(resourceIdentity, itemToDelete);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteRecentItems(string sessionId)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteRecentItems(resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void ForceAllUsersToChangePasswordOnNextLogon(string sessionId)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().ForceAllUsersToChangePasswordOnNextLogon(resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public RecentItemCollection GetRecentItems(string sessionId, RecentItemFilter recentItemFilter)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetRecentItems(resourceIdentity, recentItemFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
     }
 }

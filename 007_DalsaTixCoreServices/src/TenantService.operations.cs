@@ -345,5 +345,18 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
         }
+
+        public void UpdateTenant(string sessionId, DalsaTix.Core.Model.Tenants.Tenant tenant)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateTenant(tenant, resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
     }
 }
