@@ -5,6 +5,7 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Audit;
 using DalsaTix.Core.Categories;
+using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.CustomActivityType;
 using DalsaTix.Core.Localization;
 using DalsaTix.Core.Model;

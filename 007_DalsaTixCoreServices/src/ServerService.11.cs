@@ -58,6 +58,7 @@ using DalsaTix.Core.Integration.GenerativeAI;
 using DalsaTix.Core.Model.AIProxyServices;
 using DalsaTix.Core.Model.Security;
 using Newtonsoft.Json;
+using DalsaTix.Core.Model.Resources;
 
 namespace DalsaTix.Core.Services
 {
