@@ -1,4 +1,3 @@
-using Agility.Install.PrerequisiteManager;
 using Galtarix.TaldeRo.Install.Common;
 using System.Windows.Forms;
 using static Galtarix.TaldeRo.Install.Common.AgilityConstants;
