@@ -15,5 +15,7 @@ namespace Galtarix.TaldeRo.Install
         public string ProductID { get; private set; }
 
         public string VersionText { get; private set; }
+
+        public Galtarix.TaldeRo.Install.Common.AgilityInstallMode InstallMode { get; set; }
     }
 }

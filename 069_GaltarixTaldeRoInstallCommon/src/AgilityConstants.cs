@@ -1066,7 +1066,8 @@ namespace Galtarix.TaldeRo.Install.Common
             [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Bfor")]
             [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multitenancy")]
             UpgradeDBforExistingMultitenancy,
-            TenantManagementUpgradeDBOnly
+            TenantManagementUpgradeDBOnly,
+            New
         }
 
         public enum InstallDatabaseType

@@ -10,6 +10,9 @@ namespace Galtarix.TaldeRo.Install.Common
         OnPremiseMultiTenancy,
         TenantManagementSystem,
         IntegrationServer,
-        NonSupportedVersion
+        NonSupportedVersion,
+        MultiTenancy,
+        MultiTenancyServerOnly,
+        Install
     }
 }
