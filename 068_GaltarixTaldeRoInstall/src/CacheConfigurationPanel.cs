@@ -51,7 +51,7 @@ namespace Galtarix.TaldeRo.Install
       this.installData.CacheConfigEntity.ServerName = this.txtServerName.Text;
       this.installData.CacheConfigEntity.PortNumber = Convert.ToInt32( this.txtPort.Text , ( IFormatProvider ) CultureInfo.InvariantCulture );
       this.installData.CacheConfigEntity.CacheName = this.txtCacheName.Text;
-      if ( this.installData.CacheType == DalsaTix.Common.CacheType.Redis && !InstallCommon.GetRedisCache( this.installData.CacheConfigEntity ) )
+      if ( this.installData.CacheType == DalsaTix.Common.CacheType.Redis && !AgilityCommon.GetRedisCache( this.installData.CacheConfigEntity ) )
       {
         MessageBox.Show( ResourceHelper.GetText( Constants.ResourceFileName, "REDISSERVICE_NOT_EXISTS" ), ResourceHelper.GetText( Constants.ResourceFileName, "TALDERO_CAPTION" ) );
         return ( string ) null;
@@ -60,7 +60,7 @@ namespace Galtarix.TaldeRo.Install
       // NCache client installation.
       try
       {
-        if ( this.installData.CacheType == DalsaTix.Common.CacheType.NCache && !InstallCommon.GetNCache( this.installData.CacheConfigEntity ) )
+        if ( this.installData.CacheType == DalsaTix.Common.CacheType.NCache && !AgilityCommon.GetNCache( this.installData.CacheConfigEntity ) )
         {
           MessageBox.Show( string.Format( ResourceHelper.GetText( Constants.ResourceFileName, "NCACHESERVICE_NOT_EXISTS" ) , ( object ) this.txtCacheName.Text ), ResourceHelper.GetText( Constants.ResourceFileName, "TALDERO_CAPTION" ) );
           return ( string ) null;

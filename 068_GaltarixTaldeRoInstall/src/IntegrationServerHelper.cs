@@ -384,7 +384,7 @@ namespace Galtarix.TaldeRo.Install
                 // is on. Without SSL it is used literally.
                 if (string.Compare(myServer.ToLowerInvariant(), "local", StringComparison.Ordinal) == 0)
                 {
-                    myServer = InstallCommon.GetFullyQualifiedDomainNameWithPort(this.installData);
+                    myServer = AgilityCommon.GetFullyQualifiedDomainNameWithPort(this.installData);
                 }
 
                 return string.Format(CultureInfo.InvariantCulture, HttpsFormatString, myServer);

@@ -593,7 +593,7 @@ namespace Galtarix.TaldeRo.Install
         public bool UpdateHostInfo(string configPath, LoggingEntity installLog)
         {
             bool updateFlag = true;
-            string fqdn = InstallCommon.GetFullyQualifiedDomainNameWithPort(installData);
+            string fqdn = AgilityCommon.GetFullyQualifiedDomainNameWithPort(installData);
             // Keeps only the host part of "host:port". For example, "tenant.example.local:443" is
             // written as "tenant.example.local". A value without a colon is kept whole.
             string hostname = fqdn.Split(':')[0];

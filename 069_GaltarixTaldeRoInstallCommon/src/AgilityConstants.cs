@@ -976,7 +976,8 @@ namespace Galtarix.TaldeRo.Install.Common
         public enum AuthType
         {
             Windows,
-            Anonymous
+            Anonymous,
+            None
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1034:NestedTypesShouldNotBeVisible", Justification = "bypassing")]
@@ -1067,6 +1068,9 @@ namespace Galtarix.TaldeRo.Install.Common
             [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multitenancy")]
             UpgradeDBforExistingMultitenancy,
             TenantManagementUpgradeDBOnly,
+            UpgradeFromTenantPack_2_0_0_6,
+            UpgradeFromTenantPack_2_0_0_7,
+            UpgradeFromIP680,
             New
         }
 

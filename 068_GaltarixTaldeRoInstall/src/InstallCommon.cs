@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Xml;
+using Microsoft.Win32;
+
+namespace Galtarix.TaldeRo.Install
+{
+    /// <summary>
+    /// Helpers shared by the install steps: installed services' config files, app settings and
+    /// WCF bindings in those files, and version texts.
+    /// </summary>
+    public static class InstallCommon
+    {
+        /// <summary>
+        /// The .config file beside a Windows service's executable (its ImagePath in the service
+        /// registry key).
+        /// </summary>
+        public static string GetServiceExeConfigPath(string serviceName)
+        {
+            using (RegistryKey serviceKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\" + serviceName))
+            {
+                object imagePath = serviceKey == null ? null : serviceKey.GetValue("ImagePath");
+                if (imagePath == null)
+                {
+                    return string.Empty;
+                }
+
+                string exePath = imagePath.ToString().Trim();
+                if (exePath.StartsWith("\"", StringComparison.Ordinal))
+                {
+                    exePath = exePath.Substring(1, exePath.IndexOf('"', 1) - 1);
+                }
+
+                return exePath + ".config";
+            }
+        }
+
+        /// <summary>
+        /// Version text "major.minor.build.revision" as a version info; missing parts are 0.
+        /// </summary>
+        public static DalsaTix.Core.Model.ProductVersionInfo GetInstalledProductVersionInfo(string productVersion)
+        {
+            int[] parts = new int[4];
+            string[] texts = (productVersion ?? string.Empty).Split('.');
+            for (int i = 0; i < parts.Length && i < texts.Length; i++)
+            {
+                int.TryParse(texts[i], out parts[i]);
+            }
+
+            return new DalsaTix.Core.Model.ProductVersionInfo(parts[0], parts[1], parts[2], parts[3]);
+        }
+
+        /// <summary>
+        /// Sets an appSettings value in a config file, adding the key where it is missing.
+        /// </summary>
+        public static void UpdateAppSettings(string configFileName, string key, string value)
+        {
+            XmlDocument configDocument = new XmlDocument();
+            File.SetAttributes(configFileName, FileAttributes.Normal);
+            configDocument.Load(configFileName);
+            XmlElement appSettings = (XmlElement)configDocument.SelectSingleNode("/configuration/appSettings");
+            if (appSettings == null)
+            {
+                appSettings = configDocument.CreateElement("appSettings");
+                configDocument.DocumentElement.AppendChild(appSettings);
+            }
+
+            XmlElement setting = (XmlElement)appSettings.SelectSingleNode("add[@key='" + key + "']");
+            if (setting == null)
+            {
+                setting = configDocument.CreateElement("add");
+                setting.SetAttribute("key", key);
+                appSettings.AppendChild(setting);
+            }
+
+            setting.SetAttribute("value", value);
+            configDocument.Save(configFileName);
+        }
+
+        /// <summary>
+        /// The HTTP listener scheme that matches a WCF client credential type (None, Windows,
+        /// Ntlm, Basic, Digest).
+        /// </summary>
+        public static AuthenticationSchemes ConvertHttpClientCredentialTypeToAuthenticationSchemes(string credentialType)
+        {
+            switch (credentialType)
+            {
+                case "Windows":
+                    return AuthenticationSchemes.Negotiate;
+                case "Ntlm":
+                    return AuthenticationSchemes.Ntlm;
+                case "Basic":
+                    return AuthenticationSchemes.Basic;
+                case "Digest":
+                    return AuthenticationSchemes.Digest;
+                default:
+                    return AuthenticationSchemes.Anonymous;
+            }
+        }
+
+        /// <summary>
+        /// Makes a custom binding's transport https or http as isSSL asks, with the given
+        /// authentication scheme; the transport's other attributes are kept.
+        /// </summary>
+        public static void UpdateCustomBinding(XmlNode binding, bool isSSL, AuthenticationSchemes authenticationSchemes)
+        {
+            if (binding == null)
+            {
+                return;
+            }
+
+            XmlNode transport = binding.SelectSingleNode("httpsTransport") ?? binding.SelectSingleNode("httpTransport");
+            XmlElement newTransport = binding.OwnerDocument.CreateElement(isSSL ? "httpsTransport" : "httpTransport");
+            if (transport != null)
+            {
+                foreach (XmlAttribute attribute in transport.Attributes)
+                {
+                    newTransport.SetAttribute(attribute.Name, attribute.Value);
+                }
+
+                binding.ReplaceChild(newTransport, transport);
+            }
+            else
+            {
+                binding.AppendChild(newTransport);
+            }
+
+            newTransport.SetAttribute("authenticationScheme", authenticationSchemes.ToString());
+        }
+    }
+}
