@@ -103,7 +103,7 @@ namespace Galtarix.TaldeRo.Install
         /// Makes a custom binding's transport https or http as isSSL asks, with the given
         /// authentication scheme; the transport's other attributes are kept.
         /// </summary>
-        public static void UpdateCustomBinding(XmlNode binding, bool isSSL, AuthenticationSchemes authenticationSchemes)
+        public static void UpdateCustomBinding(XmlNode binding, bool? isSSL, AuthenticationSchemes authenticationSchemes)
         {
             if (binding == null)
             {
@@ -111,7 +111,7 @@ namespace Galtarix.TaldeRo.Install
             }
 
             XmlNode transport = binding.SelectSingleNode("httpsTransport") ?? binding.SelectSingleNode("httpTransport");
-            XmlElement newTransport = binding.OwnerDocument.CreateElement(isSSL ? "httpsTransport" : "httpTransport");
+            XmlElement newTransport = binding.OwnerDocument.CreateElement(isSSL == true ? "httpsTransport" : "httpTransport");
             if (transport != null)
             {
                 foreach (XmlAttribute attribute in transport.Attributes)
