@@ -14,12 +14,16 @@ namespace Tests.TaldeRoInstall
         {
             string installDirectory = Path.Combine(Path.GetTempPath(), "cfg068-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(installDirectory);
-            // The installer joins folders with backslashes; on this system that is one file name.
+            // The installer joins folders with backslashes: file calls here take them as part of the
+            // name, XML loads (through a URI) as folder separators, so the file stands under both.
             string webConfig = installDirectory + Constants.TenantManagementWebFolder + Constants.WebConfigFile;
-            File.WriteAllText(webConfig,
+            Directory.CreateDirectory(Path.GetDirectoryName(webConfig.Replace('\\', '/')));
+            string content =
                 "<configuration><appSettings><add key=\"A\" value=\"1\" /></appSettings><system.serviceModel><bindings><customBinding>" +
                 "<binding name=\"CustomBinding_CoreService\"><httpTransport maxReceivedMessageSize=\"65536\" /></binding>" +
-                "</customBinding></bindings></system.serviceModel></configuration>");
+                "</customBinding></bindings></system.serviceModel></configuration>";
+            File.WriteAllText(webConfig, content);
+            File.WriteAllText(webConfig.Replace('\\', '/'), content);
             var helper = new ConfigHelper();
             helper.ConstructTenantMgmtConfigsList(installDirectory);
             var log = new LoggingEntity();
@@ -28,7 +32,7 @@ namespace Tests.TaldeRoInstall
             helper.SaveConfigstoDiskfromMemory(log, "7.3.0.0", AgilityConstants.InstallAction.Install, true, AgilityConstants.AuthType.Windows);
 
             var saved = new XmlDocument();
-            saved.Load(webConfig);
+            saved.LoadXml(File.ReadAllText(webConfig));
             XmlNode transport = saved.SelectSingleNode("//customBinding/binding[@name='CustomBinding_CoreService']/httpsTransport");
             Assert.False(log.ErrorsOccurred);
             Assert.Equal("Negotiate", transport.Attributes["authenticationScheme"].Value);
