@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Xml;
@@ -127,6 +128,27 @@ namespace Galtarix.TaldeRo.Install
             }
 
             newTransport.SetAttribute("authenticationScheme", authenticationSchemes.ToString());
+        }
+
+        /// <summary>
+        /// Starts a program from its folder; when asked to wait, it succeeds only if the program
+        /// exits with code 0.
+        /// </summary>
+        public static bool RunProcess(string exeName, string arguments, string exeFolder, bool waitForExit)
+        {
+            ProcessStartInfo startInfo = new ProcessStartInfo(System.IO.Path.Combine(exeFolder, exeName), arguments);
+            startInfo.WorkingDirectory = exeFolder;
+            startInfo.UseShellExecute = false;
+            using (Process process = Process.Start(startInfo))
+            {
+                if (!waitForExit)
+                {
+                    return true;
+                }
+
+                process.WaitForExit();
+                return process.ExitCode == 0;
+            }
         }
     }
 }
