@@ -2805,6 +2805,60 @@ namespace DalsaTix.Core.Licensing
             }
         }
 
+        private void PopulateLicenseClientInfo(SALicClientInfo licenseInfo, List<LicenseClientInfo> licenseClientInfoCollection, bool getExpiredLicenses)
+        {
+            // An expired license is listed only when expired licenses are asked for.
+            if (!getExpiredLicenses && licenseInfo.Expires != DateTime.MinValue && licenseInfo.Expires < DateTime.Now)
+            {
+                return;
+            }
+
+            LicenseClientInfo clientInfo = new LicenseClientInfo();
+            clientInfo.Id = licenseInfo.ID;
+            clientInfo.Name = licenseInfo.Name;
+            clientInfo.Expires = licenseInfo.Expires;
+            clientInfo.FeatureCountMax = licenseInfo.FeatureCountMax;
+            clientInfo.FeatureCountCurrent = licenseInfo.FeatureCountCurrent;
+            clientInfo.ReserveId = licenseInfo.ReserveId;
+            clientInfo.PeriodicVolumeMax = licenseInfo.PeriodicVolumeMax;
+            clientInfo.PeriodicVolumeCurrent = licenseInfo.PeriodicVolumeCurrent;
+            clientInfo.PeriodicVolumeTime = licenseInfo.PeriodicVolumeTime;
+            clientInfo.PeriodStart = licenseInfo.PeriodStart;
+            clientInfo.AbsoluteVolumeMax = licenseInfo.AbsoluteVolumeMax;
+            clientInfo.AbsoluteVolumeCurrent = licenseInfo.AbsoluteVolumeCurrent;
+            clientInfo.NonExpirableAbsoluteVolumeMax = licenseInfo.AbsoluteVolumeMax;
+            clientInfo.NonExpirableAbsoluteVolumeCurrent = licenseInfo.AbsoluteVolumeCurrent;
+            clientInfo.IsVolumeLicense = licenseInfo.IsVolumeLicense();
+            clientInfo.IsFeatureLicense = licenseInfo.IsFeatureLicense();
+            clientInfo.IsSystemLicense = licenseInfo.IsSystemLicense();
+            clientInfo.ExpirableVolumes = new List<LicenseClientExpirableVolume>();
+            clientInfo.ReserveFeatures = new List<LicenseClientReserveFeature>();
+            clientInfo.TermLicenses = new List<LicenseClientTermLicense>();
+            licenseClientInfoCollection.Add(clientInfo);
+        }
+
+        private DeploymentLicenseAllocation ConvertLicenseTypeCollectionToDeploymentLicenseAllocation(IEnumerable<ActivationLicenseTypes.LicenseType> licenseTypes, string deploymentType)
+        {
+            DeploymentLicenseAllocation deploymentAllocation = new DeploymentLicenseAllocation();
+            deploymentAllocation.DeploymentType = deploymentType;
+            foreach (ActivationLicenseTypes.LicenseType licenseType in licenseTypes)
+            {
+                ActivationLicenseTypes.StationLicense stationLicense = licenseType as ActivationLicenseTypes.StationLicense;
+                if (stationLicense != null)
+                {
+                    deploymentAllocation.StationLicenses.Add(new StationLicenseAllocation() { LicenseId = stationLicense.Id, Maximum = stationLicense.Count, Available = stationLicense.Count });
+                }
+
+                ActivationLicenseTypes.VolumeLicense volumeLicense = licenseType as ActivationLicenseTypes.VolumeLicense;
+                if (volumeLicense != null)
+                {
+                    deploymentAllocation.VolumeLicenses.Add(new VolumeLicenseAllocation() { LicenseId = volumeLicense.Id, Maximum = volumeLicense.Maximum, Available = volumeLicense.Maximum - volumeLicense.Current, PeriodicVolumeTime = (short)volumeLicense.Period });
+                }
+            }
+
+            return deploymentAllocation;
+        }
+
         #endregion
     }
 }
