@@ -24,6 +24,7 @@ namespace DalsaTix.Core.Capture
     using Barcode = DalsaTix.Core.Model.Capture.Barcode;
     using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
     using Document = DalsaTix.Core.Model.Capture.Document;
+    using DocumentSearchCriteria = DalsaTix.Core.Model.Capture.DocumentSearchCriteria;
     using PageData = DalsaTix.Core.Model.Capture.PageData;
     using PropertyData = DalsaTix.Core.Model.Capture.PropertyData;
 

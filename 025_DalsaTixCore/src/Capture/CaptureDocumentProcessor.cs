@@ -22,6 +22,7 @@ namespace DalsaTix.Core.Capture
 
   using DLDocument = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
   using DLFolder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
+  using FolderSearchCriteria = DalsaTix.Core.Model.Capture.FolderSearchCriteria;
 
   /// <summary>
   /// Reads and manages captured Documents

@@ -37,7 +37,8 @@ using Ref = System.Reflection;
 using System.Xml.Schema;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using File = System.IO.File;
-using KTA.DocumentSecurity.FileEncryption;
+using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
+using PageData = DalsaTix.Core.Model.Capture.PageData;
 
 namespace DalsaTix.Core.MessageConnector
 {
