@@ -11,6 +11,10 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.MessageConnector;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
+using Document = DalsaTix.Core.Model.Capture.Document;
+using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
+using Folder = DalsaTix.Core.Model.Capture.Folder;
+using Page = DalsaTix.Core.Model.Capture.Page;
 
 namespace DalsaTix.Core.MessageConnector
 {
