@@ -61,7 +61,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.WCFService
                 ITaskExecution execution;
                 try
                 {
-                    execution = _activityFactory.CreateActivityExecution(new JobActivityTask(jobActivity), tenant);
+                    var sdkJobActivity = new Agility.Sdk.Model.Activities.JobActivity();
+                    sdkJobActivity.ConvertFromCoreModel(jobActivity);
+                    execution = _activityFactory.CreateActivityExecution(new JobActivityTask(sdkJobActivity), tenant);
                     execution.IsFromSynchronousCall = true;
                     _activityProcessor.PutActivityForProcessing(execution, processed);
                 }

@@ -60,7 +60,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
                                 EnhancementProfile = settings.ImageEnhancementEnabled ? settings.ScanVrsProfile : string.Empty,
                                 DetectPatchcode = settings.DetectPatchcodes,
                                 BarcodeTypes = settings.AdditionallyDetectBarcodes && settings.BarcodeTypesToDetect != null
-                                    ? settings.BarcodeTypesToDetect.ToList() : new List<BarcodeType>(),
+                                    ? settings.BarcodeTypesToDetect.ToList() : new List<ProcessingService.Interfaces.BarcodeType>(),
                                 ValidateBarcodeChecksum = !settings.StripBarcodeChecksum,
                                 InputPageHorizontalResolution = (int)page.HorizontalResolution,
                                 InputPageVerticalResolution = (int)page.VerticalResolution,

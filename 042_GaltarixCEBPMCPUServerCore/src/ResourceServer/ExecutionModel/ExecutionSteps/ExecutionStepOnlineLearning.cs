@@ -1,6 +1,5 @@
 using System;
 using Galtarix.CEBPM.CPUServer.Core.Projects;
-using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityExecution;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionDocument;
 using Galtarix.CEBPM.DataLayer.Api;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;

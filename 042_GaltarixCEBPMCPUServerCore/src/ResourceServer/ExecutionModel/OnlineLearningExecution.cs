@@ -10,7 +10,7 @@ using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
 using Galtarix.CEBPM.DataLayer.Api;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
-namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityExecution
+namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
 {
     /// <summary>
     /// The online learning a worker task asks for: one step per project of the tenant that has
