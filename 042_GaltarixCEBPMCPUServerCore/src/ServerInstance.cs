@@ -27,6 +27,7 @@ using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces.FactoryInterfaces;
 using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.CPUServer.Core.Settings;
 using Galtarix.CEBPM.CPUServer.Core.WCFService;
+using ProcessPools = Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
@@ -615,7 +616,7 @@ namespace Galtarix.CEBPM.CPUServer.Core
                         }
                         else
                         {
-                            _apiFactory.TenantService.RegisterTransformationServerInstance(url);
+                            _apiFactory.TenantService.RegisterTransformationServerInstance(url, true, true);
                         }
                     }
                     else
@@ -871,7 +872,7 @@ namespace Galtarix.CEBPM.CPUServer.Core
                     // preload any projects
                     IServerServiceForTenant serverService = _apiFactory.ServerService;
 
-                    ProjectIdentityCollection projectsToPreload =
+                    DalsaTix.Core.Model.Capture.Projects.ProjectIdentityCollection projectsToPreload =
                         serverService.GetCaptureProjectsToPreload(TenantInformation.SingleTenant);
                     if (projectsToPreload != null)
                     {
@@ -883,7 +884,7 @@ namespace Galtarix.CEBPM.CPUServer.Core
                                 _projectManager.GetTransformationProject(
                                     projectIdentity.Id, projectIdentity.Version, TenantInformation.SingleTenant);
 
-                            ProjectInfo projectInfo = transformationProject.Data;
+                            Agility.Sdk.Model.Capture.ProjectInfo projectInfo = transformationProject.Data;
                             // Identical project data listed twice in the preload list is preloaded
                             // only once.
                             if (alreadyPreloadedProjects.Contains(transformationProject))

@@ -70,7 +70,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.CEBPMServer
         /// Returns null when no SeparationProfile element exists anywhere in the settings. Settings
         /// that contain more than one throw, because SingleOrDefault rejects duplicates.
         /// </summary>
-        public static SeparationProfile GetSeparationProfile(string settings, string activityName, string jobId)
+        public static SeparationProfile GetSeparationProfile(this string settings, string activityName, string jobId)
         {
             SeparationProfile sepProfile = null;
             try

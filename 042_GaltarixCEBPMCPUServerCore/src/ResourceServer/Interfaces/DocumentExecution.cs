@@ -23,6 +23,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces
         /// <summary>
         /// Raised once the document is done, whether it succeeded, failed or was aborted.
         /// </summary>
+        private const int MaxExecutionAttempts = 3;
+        private int _executionAttemptNumber;
+
         public event EventHandler<DocumentExecutedEventArgs> DocumentProcessed;
 
         public abstract IExecutionStep ParentStep { get; protected set; }
@@ -53,6 +56,28 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces
             if (result == 0) result = ActivityPriority.CompareTo(other.ActivityPriority);
             if (result == 0) result = ActivityDueDate.CompareTo(other.ActivityDueDate);
             return result != 0 ? result : _sequence.CompareTo(other._sequence);
+        }
+
+        /// <summary>
+        /// Counts a failed hand-off of the document to a process; past the last allowed attempt it
+        /// throws, so the dispatcher stops retrying the document.
+        /// </summary>
+        public void IncreaseExecutionAttemptNumber()
+        {
+            _executionAttemptNumber++;
+            if (_executionAttemptNumber > MaxExecutionAttempts)
+            {
+                throw new CPUServerException(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                    "{0} could not be sent for execution in {1} attempts", NameForLogging, MaxExecutionAttempts));
+            }
+        }
+
+        /// <summary>
+        /// Reports the document as processed on behalf of the dispatcher.
+        /// </summary>
+        public void RaiseDocumentProcessed(object sender, DocumentExecutedEventArgs args)
+        {
+            OnDocumentProcessed(args);
         }
 
         /// <summary>
