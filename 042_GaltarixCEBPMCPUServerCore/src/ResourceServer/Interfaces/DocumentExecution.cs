@@ -20,12 +20,12 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces
         private static long _lastSequence;
         private readonly long _sequence = Interlocked.Increment(ref _lastSequence);
 
-        /// <summary>
-        /// Raised once the document is done, whether it succeeded, failed or was aborted.
-        /// </summary>
         private const int MaxExecutionAttempts = 3;
         private int _executionAttemptNumber;
 
+        /// <summary>
+        /// Raised once the document is done, whether it succeeded, failed or was aborted.
+        /// </summary>
         public event EventHandler<DocumentExecutedEventArgs> DocumentProcessed;
 
         public abstract IExecutionStep ParentStep { get; protected set; }
