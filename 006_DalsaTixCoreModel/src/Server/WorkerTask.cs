@@ -137,6 +137,12 @@ namespace DalsaTix.Core.Model.Server
         public TenantIdentity TenantIdentity { get; set; }
 
         [DataMember]
+        public DeploymentType DeploymentType { get; set; }
+
+        [DataMember]
+        public string Deployment { get; set; }
+
+        [DataMember]
         public string DataXML { get; set; }
 
         [DataMember]

@@ -24,6 +24,9 @@ using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces.FactoryInterfaces;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
+using NoteInfo = Agility.Sdk.Model.Server.NoteInfo;
+using WorkerTaskType = DalsaTix.Core.Model.Enumerations.WorkerTaskType;
+using WorkerTaskTypeCollection = DalsaTix.Core.Model.WorkerTaskTypeCollection;
 
 namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 {
