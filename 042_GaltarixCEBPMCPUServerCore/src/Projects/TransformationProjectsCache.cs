@@ -69,7 +69,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.Projects
                     // Training sets are fetched only for classification projects with online
                     // learning enabled.
                     DownloadAndExtractProjectFolder(projectCacheDir, projectInfo.Identity, identity.Tenant,
-                        projectInfo.Info.ProjectType == ProjectType.Classification &&
+                        (ProjectType)projectInfo.Info.ProjectType == ProjectType.Classification &&
                         projectInfo.Info.IsOnlineLearningEnabled);
                     // The repair runs on the extracted files before project.fpr is written, so the
                     // saved project file is the downloaded one and the repair leaves it untouched.

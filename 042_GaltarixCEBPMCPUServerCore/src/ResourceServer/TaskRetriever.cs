@@ -134,7 +134,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                     LogTasksRetrievingEvent("Task #{0} - for tenant '{1}' with deployment '{2}' of type {3} marked as completed.",
                         index, task.TenantIdentity.Code, task.Deployment, task.TaskType);
 
-                    if (task.TaskType == WorkerTaskType.JobActivityExecution)
+                    if (task.TaskType == WorkerTaskType.TransformationServerExecutionSystemTask)
                     {
                         var activities = TryRetrievePendingActivities(tenant);
 
@@ -157,7 +157,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 
                         LogTasksRetrievingEvent("No activities for tenant {0} deployment {1} are recieved.", task.TenantIdentity.Code, task.Deployment);
                     }
-                    else if (task.TaskType == WorkerTaskType.OnlineLearning)
+                    else if (task.TaskType == WorkerTaskType.OnlineLearningSystemTask)
                     {
                         LogTasksRetrievingEvent("Received online learning task - start processing.");
 
@@ -188,7 +188,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 
         private bool CheckAndResetActivities(WorkerTask task, TenantSpecificScope tenant)
         {
-            if (task.TaskType != WorkerTaskType.JobActivityExecution)
+            if (task.TaskType != WorkerTaskType.TransformationServerExecutionSystemTask)
             {
                 return false;
             }
@@ -254,14 +254,14 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                         MaxNumberOfTasks = 1,
                         TaskType = new WorkerTaskTypeCollection
                         {
-                            WorkerTaskType.OnlineLearning
+                            WorkerTaskType.OnlineLearningSystemTask
                         }
                     };
 
                     var onlinelearningWorkerTasks = _apiFactory.ServerService.TakeWorkerTasks(tenantInfo, onlineLearningTaskFilter);
                     foreach (WorkerTask workerTask in onlinelearningWorkerTasks)
                     {
-                        if (workerTask.TaskType == WorkerTaskType.OnlineLearning)
+                        if (workerTask.TaskType == WorkerTaskType.OnlineLearningSystemTask)
                         {
                             ProcessOnlineLearningTask(workerTask, tenant);
                             break;
@@ -284,13 +284,13 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                 MaxNumberOfTasks = _options.SystemTasksToTake,
                 TaskType = new WorkerTaskTypeCollection
                 {
-                    WorkerTaskType.JobActivityExecution
+                    WorkerTaskType.TransformationServerExecutionSystemTask
                 }
             };
 
             if (_options.OnlineLearningExecutionEnabled)
             {
-                workerTaskFilter.TaskType.Add(WorkerTaskType.OnlineLearning);
+                workerTaskFilter.TaskType.Add(WorkerTaskType.OnlineLearningSystemTask);
             }
 
             var tasks = new WorkerTaskCollection();

@@ -35,5 +35,6 @@ namespace DalsaTix.Core.Model.Capture.Projects
 		Group,
 		Interactive,
 		Unknown,
+		Union,
 	}
 }

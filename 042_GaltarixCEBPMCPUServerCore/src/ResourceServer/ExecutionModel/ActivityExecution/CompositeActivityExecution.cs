@@ -18,6 +18,8 @@ using Galtarix.CEBPM.CPUServer.Core.Reporting;
 using Galtarix.CEBPM.CPUServer.Core.Settings;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ProcessingService.Interfaces;
+using BarcodeType = Galtarix.CEBPM.ProcessingService.Interfaces.BarcodeType;
+using ProjectType = DalsaTix.Core.Model.Capture.Projects.ProjectType;
 
 namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityExecution
 {
@@ -331,7 +333,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityEx
 
                 // A Union project runs classification and extraction as one combined step. Any
                 // other project type gets two steps, and the extraction step gets a fresh config.
-                if(kttCfg.TransformationProject.Data.ProjectType == ProjectType.Union)
+                if((ProjectType)kttCfg.TransformationProject.Data.ProjectType == ProjectType.Union)
                 {
                     // not possible to use documents db with project type union
                     // executing classification and extraction design in one step
