@@ -28,12 +28,12 @@ namespace Galtarix.CEBPM.CPUServer.Core
             _currentTenantInfo = tenantInfo;
 
             _previousTenant = TenantWorkerSettings.TenantCode;
-            _previousDeployment = TenantWorkerSettings.DeploymentType;
+            _previousDeployment = TenantWorkerSettings.EnvironmentName;
 
             // Codes are stored lower-case; a null TenantCode or Deployment throws here before any
             // setting is changed.
             TenantWorkerSettings.TenantCode = _currentTenantInfo.TenantCode.ToLowerInvariant();
-            TenantWorkerSettings.DeploymentType = _currentTenantInfo.Deployment.ToLowerInvariant();
+            TenantWorkerSettings.EnvironmentName = _currentTenantInfo.Deployment.ToLowerInvariant();
             // Not restored on Dispose, so it keeps this value after the scope ends.
             TenantWorkerSettings.ValidationExecutionContextComponent = (short?)ExecutionContextComponent.CPUServer;
         }
@@ -66,7 +66,7 @@ namespace Galtarix.CEBPM.CPUServer.Core
                         ? _previousTenant.ToLowerInvariant()
                         : _previousTenant;
 
-                    TenantWorkerSettings.DeploymentType = (_previousDeployment != null)
+                    TenantWorkerSettings.EnvironmentName = (_previousDeployment != null)
                         ? _previousDeployment.ToLowerInvariant()
                         : _previousDeployment;
                 }

@@ -41,10 +41,10 @@ namespace Galtarix.CEBPM.CPUServer.Core.Model
             // read, then restored, so the caller's tenant context is unchanged afterwards. An
             // exception between the switch and the restore leaves it switched.
             string curTenantCode = TenantWorkerSettings.TenantCode;
-            string curDeploymentType = TenantWorkerSettings.DeploymentType;
+            string curDeploymentType = TenantWorkerSettings.EnvironmentName;
 
             TenantWorkerSettings.TenantCode = TenantCode;
-            TenantWorkerSettings.DeploymentType = Deployment;
+            TenantWorkerSettings.EnvironmentName = Deployment;
             ServerSessionId = DalsaTix.Core.Model.GlobalSettings.SystemSessionId;
             ServerSettings serverSetting = DalsaTix.Core.Model.GlobalSettings.ServerSettings;
 
@@ -53,7 +53,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.Model
                 RejectDocumentsOnExceptions = serverSetting.ServerEntity.RejectDocumentsOnExceptions;
             }
             TenantWorkerSettings.TenantCode = curTenantCode;
-            TenantWorkerSettings.DeploymentType = curDeploymentType;
+            TenantWorkerSettings.EnvironmentName = curDeploymentType;
 
         }
 
