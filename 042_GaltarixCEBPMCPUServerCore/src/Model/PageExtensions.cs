@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using Galtarix.CEBPM.CPUServer.Common;
+using PerformanceExecutor = Galtarix.CEBPM.CPUServer.Common.Diagnostics.PerformanceExecutor;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
 using Galtarix.CEBPM.DataLayer.Implementation.Data;

@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Threading;
 using Galtarix.CEBPM.CPUServer.Core.Model;
 using Galtarix.CEBPM.CPUServer.Common;
+using ReaderWriterLocker = Galtarix.CEBPM.CPUServer.Common.Diagnostics.ReaderWriterLocker;
 
 namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
 {

@@ -860,7 +860,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                 return;
             }
 
-            using (var pef = new Common.PerformanceExecutor("Complete activity logic"))
+            using (var pef = new Common.Diagnostics.PerformanceExecutor("Complete activity logic"))
             {
                 using (_logger.StartNewActivity("Complete activity"))
                 {
