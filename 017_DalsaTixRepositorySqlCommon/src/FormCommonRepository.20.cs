@@ -123,7 +123,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // A primary-key or unique violation is reported as the layout already existing.
                 // Any other database error becomes a system error.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, databaseType) || DatabaseAccessor.IsUniqueConstraintError(dbException, databaseType))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType) || DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.CaptureControlLayoutAlreadyExists, dbException);
                 }

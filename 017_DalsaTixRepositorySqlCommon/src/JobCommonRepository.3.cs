@@ -337,7 +337,7 @@ public void AddRestartJobHistory(JobHistory jobHistory)
 
 		// For a process node, the value returned as the node name is used as the process id. It is
 		// then replaced by the latest name of that process.
-		if (jobHistory.NodeType == (short)DesignTimeType.Process)
+		if (jobHistory.NodeType == (short)NodeType.Process)
 		{
 			ProcessIdentity processIdentity = new ProcessIdentity();
 			processIdentity.Id = jobHistory.NodeName;

@@ -598,7 +598,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     // An undefined design-time type is replaced by one derived from the node, so
                     // the stored value is never left as Undefined.
-                    if (activityNode.DesignTimeType == (int)DesignTimeNodeType.Undefined)
+                    if (activityNode.DesignTimeType == (int)NodeType.Undefined)
                     {
                         businessRuleDb.AddInParameter(businessRuleDbCommand, "@DesignTimeType", DbType.Int16, (short)Enums.GetDesignTimeNodeType(activityNode));
                     }

@@ -116,7 +116,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // highest released version rather than requiring the newest version to be
                         // released. If the process has no released version the subquery yields
                         // NULL and no row matches.
-                        processVersionFilter = processVersionFilter + "AND STATUS = " + ((Int16)ProcessStatus.Released).ToString();
+                        processVersionFilter = processVersionFilter + "AND STATUS = " + ((Int16)ProcessStatusType.Released).ToString();
                     }
                     processVersionFilter = processVersionFilter + " )";
                 }
@@ -140,7 +140,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // version filter keeps the WHERE clause valid in both branches.
                 if (getReleasedVersion && processIdentity.Version > 0)
                 {
-                    sqlCommand = sqlCommand + " AND BP1.STATUS = " + ((Int16)ProcessStatus.Released).ToString();
+                    sqlCommand = sqlCommand + " AND BP1.STATUS = " + ((Int16)ProcessStatusType.Released).ToString();
                 }
 
                 DatabaseCommand dbGetSignalNameCommand = dbAccessor.GetSqlStringCommand(sqlCommand);

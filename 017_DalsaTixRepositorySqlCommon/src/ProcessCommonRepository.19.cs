@@ -390,7 +390,7 @@ namespace DalsaTix.Repository.SqlCommon
                 accessor.AddInParameter(dbCommand, "@Version", DbType.Decimal, processIdentity.Version);
                 // The enum value is cast to Int16 but bound as Int32. The database receives the
                 // same number either way.
-                accessor.AddInParameter(dbCommand, "@designTimeType", DbType.Int32, (Int16)DesignTimeType.BusinessRule);
+                accessor.AddInParameter(dbCommand, "@designTimeType", DbType.Int32, (Int16)NodeType.BusinessRule);
 
                 bool whereIsSelected = false;
 

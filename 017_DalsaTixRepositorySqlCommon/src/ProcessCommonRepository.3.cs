@@ -60,7 +60,7 @@ namespace DalsaTix.Repository.SqlCommon
                         @"INSERT INTO CASE_DEF_COMP_RUNTIME(CASE_DEF_PROCESS_ID,CASE_DEF_VERSION,CASE_FRAG_PROCESS_ID,CASE_FRAG_VERSION)
 							VALUES(@CaseDefID, @CaseDefVersion, @CaseFragID, @CaseFragVersion)";
 
-                    DatabaseAccessor da_user = new DatabaseAccessor(MainDBConnectionString, DBType);
+                    DatabaseAccessor da_user = new DatabaseAccessor(MainDBConnectionString, DatabaseType);
                     DatabaseCommand cmd_user = da_user.GetSqlStringCommand(insertString);
 
                     da_user.AddInParameter(cmd_user, "@CaseDefID", DbType.Binary, BinaryConverter.ConvertStringToByte(caseCompatibilityData.Case.Id));
@@ -106,7 +106,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     (@UniqueId, @ProcessId, @ResourceId, @CreationDate, @CreationDateMilliSecs, @Notes, 
                                     @Actioned, @ActionedBy, @ActionedDate, @ActionedText)";
 
-                DatabaseAccessor da_notes = new DatabaseAccessor(MainDBConnectionString, DBType);
+                DatabaseAccessor da_notes = new DatabaseAccessor(MainDBConnectionString, DatabaseType);
 
                 // Position of the note in the batch, starting at 1. It is added to the millisecond
                 // value so notes saved in one call get distinct CREATION_DATE_MILLISECS values.
@@ -429,7 +429,7 @@ namespace DalsaTix.Repository.SqlCommon
 							   VALUES
 								    (@ProcessId, @Version, @EscalationID, @Type, @Tolerance, @ExceptionID, @alertTaskData)";
 
-				DatabaseAccessor da_triggers = new DatabaseAccessor(this.MainDBConnectionString, DBType);
+				DatabaseAccessor da_triggers = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
 
 				foreach (Trigger newOne in triggers)
 				{
@@ -489,7 +489,7 @@ namespace DalsaTix.Repository.SqlCommon
 							   VALUES
 								    (@ProcessId, @Version, @Event, @EventDesc)";
 
-				DatabaseAccessor da_events = new DatabaseAccessor(this.MainDBConnectionString, DBType);
+				DatabaseAccessor da_events = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
 
 				foreach (ProcessEvent newOne in events)
 				{
@@ -531,7 +531,7 @@ namespace DalsaTix.Repository.SqlCommon
 						           VALUES
                                         (@RoleId, @MemberId, @Internal)";
 
-				DatabaseAccessor da_member = new DatabaseAccessor(this.MainDBConnectionString, DBType);
+				DatabaseAccessor da_member = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
 
 				foreach (ResourceIdentity member in role.AssociatedResources)
 				{
@@ -568,7 +568,7 @@ namespace DalsaTix.Repository.SqlCommon
 								           VALUES 
                                     (@ProcessId, @Version, @VariableId, @VarOrder)";
 
-                DatabaseAccessor da_variable = new DatabaseAccessor(this.MainDBConnectionString, DBType);
+                DatabaseAccessor da_variable = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 int count = 1;
                 foreach (VariableIdentity varIdentity in outputVariables)
                 {

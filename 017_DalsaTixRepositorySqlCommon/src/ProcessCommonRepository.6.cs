@@ -49,7 +49,7 @@ namespace DalsaTix.Repository.SqlCommon
         private bool IsValidResource(string resourceId)
         {
             bool returnVal = false;           
-            DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DataBaseSetting.DatabaseType);
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType);
 
             string strCommand = @"SELECT RESOURCE_ID FROM AW_RESOURCE WHERE RESOURCE_ID = @resourceId AND
                  (RESOURCE_TYPE =@ResourceType OR RESOURCE_TYPE =@RoleType)";
@@ -85,7 +85,7 @@ namespace DalsaTix.Repository.SqlCommon
             string strCommand = string.Empty;
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DataBaseSetting.DatabaseType);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType);
 
                 // DISTINCT gives one entry per definition version, even when that version already
                 // lists several fragments.
@@ -193,7 +193,7 @@ namespace DalsaTix.Repository.SqlCommon
             string strCommand = string.Empty;
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DataBaseSetting.DatabaseType);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType);
 
                 // Grouping by PROCESS_ID keeps one row per fragment, carrying its highest stored
                 // version.
@@ -266,7 +266,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DataBaseSetting.DatabaseType);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType);
                 string strCommand = @"INSERT INTO CASE_DEF_COMP_RUNTIME(CASE_DEF_PROCESS_ID,CASE_DEF_VERSION,CASE_FRAG_PROCESS_ID,CASE_FRAG_VERSION)
                                 VALUES(@CaseDefID, @CaseDefVersion, @CaseFragID, @CaseFragVersion)";
                 DatabaseCommand command = dbAccessor.GetSqlStringCommand(strCommand);
@@ -284,7 +284,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 catch (DbException dbEx)
                 {
-                    if (!DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DataBaseSetting.DatabaseType) && !DatabaseAccessor.IsUniqueConstraintError(dbEx, DataBaseSetting.DatabaseType))
+                    if (!DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType) && !DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType))
                     {
                         throw ExceptionHandler.CreateSystemException(ErrorCode.UnhandledServerEntity, dbEx);
                     }
@@ -311,7 +311,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 WHERE PROCESS_ID = @processid 
                                 AND VERSION = (SELECT MAX(VERSION) FROM BUSINESS_PROCESS WHERE PROCESS_ID = @processid)";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DataBaseSetting.DatabaseType);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType);
                 DatabaseCommand command = dbAccessor.GetSqlStringCommand(strCommand);
                 dbAccessor.AddInParameter(command, "@processid", DbType.Binary, BinaryConverter.ConvertStringToByte(caseIdentity.CaseId));
                 object value = dbAccessor.ExecuteScalar(command);
@@ -395,7 +395,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string strCommand = @"UPDATE CASE_DEF_COMP_RUNTIME SET CASE_FRAG_VERSION = @CaseFragVersion WHERE
                             CASE_DEF_PROCESS_ID = @CaseDefID AND CASE_DEF_VERSION = @CaseDefVersion AND CASE_FRAG_PROCESS_ID = @CaseFragID";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DataBaseSetting.DatabaseType);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType);
                 DatabaseCommand command = dbAccessor.GetSqlStringCommand(strCommand);
                 dbAccessor.AddInParameter(command, "@CaseDefID", DbType.Binary, BinaryConverter.ConvertStringToByte(caseCompatibilityData.Case.Id));
                 dbAccessor.AddInParameter(command, "@CaseDefVersion", DbType.Decimal, caseCompatibilityData.Case.Version);

@@ -42,7 +42,7 @@ namespace DalsaTix.Repository.SqlCommon
 			ScriptingEngine scripting = new ScriptingEngine();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(SQLSTRING);
 				using (DatabaseReader resultSet = databaseAccessor.ExecuteReader(databaseCommand))
 				{
@@ -77,7 +77,7 @@ namespace DalsaTix.Repository.SqlCommon
 			Core.Model.Enumerations.WorkAllocationAlgorithm workAllocationAlgorithm = Core.Model.Enumerations.WorkAllocationAlgorithm.Heuristic;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 				const string SQLSTRING = "SELECT ALLOCATION_ALGORITHM FROM SERVER_DATA";
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(SQLSTRING);
 				using (DatabaseReader resultSet = databaseAccessor.ExecuteReader(databaseCommand))
@@ -108,7 +108,7 @@ namespace DalsaTix.Repository.SqlCommon
 			Core.Model.Enumerations.WorkAllocationProtocol workAllocationProtocol = Core.Model.Enumerations.WorkAllocationProtocol.Standard;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 				const string SQLSTRING = "SELECT WORK_ALLOCATION_PROTOCOL FROM SERVER_DATA";
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(SQLSTRING);
 				using (DatabaseReader resultSet = databaseAccessor.ExecuteReader(databaseCommand))
@@ -138,7 +138,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string greenImage = String.Empty;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 				const string SQLSTRING = "SELECT RAG_GREEN_IMAGE FROM SERVER_DATA";
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(SQLSTRING);
 				using (DatabaseReader resultSet = databaseAccessor.ExecuteReader(databaseCommand))
@@ -166,7 +166,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string redImage = String.Empty;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 				const string SQLSTRING = "SELECT RAG_RED_IMAGE FROM SERVER_DATA";
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(SQLSTRING);
 				using (DatabaseReader resultSet = databaseAccessor.ExecuteReader(databaseCommand))
@@ -194,7 +194,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string amberImage = string.Empty;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 				const string SQLSTRING = "SELECT RAG_AMBER_IMAGE FROM SERVER_DATA";
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(SQLSTRING);
 				using (DatabaseReader resultSet = databaseAccessor.ExecuteReader(databaseCommand))
@@ -225,7 +225,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
 				const string SQLSTRING = "SELECT NOTE_TYPE_ID FROM NOTE_TYPE WHERE NOTE_TYPE_DES = @noteTypeDes";
 
@@ -265,7 +265,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
 				const string SQLSTRING = "SELECT RES_SKILL_LEVEL_USAGE FROM SERVER_DATA";
 
@@ -295,7 +295,7 @@ namespace DalsaTix.Repository.SqlCommon
 			BusinessRuleCollection businessRules = new BusinessRuleCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 				// ORDER BY UNIQUE_ID gives a stable order across calls. An empty table yields an
 				// empty collection, not null.
 				const string SQLSTRING = @"SELECT UNIQUE_ID, NAME FROM BUSINESS_RULE ORDER BY UNIQUE_ID";
@@ -339,7 +339,7 @@ namespace DalsaTix.Repository.SqlCommon
 			Lookup staticDataList = null;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 				const string SQLSTRING = @"SELECT CATEGORY_ID, 
                                 NAME, LIST_DATA, 
                                 LAST_MODIFIED_DATE, LAST_MODIFIED_BY_USER
@@ -416,7 +416,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
 				// The trailing space matters: the generated WHERE clause is appended directly
 				// after FROM STATIC_DATA_LIST.
@@ -494,7 +494,7 @@ namespace DalsaTix.Repository.SqlCommon
 			CurrencyCode currency = null;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 				const string SQLSTRING = @"SELECT NAME, SYMBOL, LAST_MODIFIED_DATE, LAST_MODIFIED_BY
                                FROM CURRENCY_CODE
                                WHERE CODE = @Code";
@@ -539,7 +539,7 @@ namespace DalsaTix.Repository.SqlCommon
 			CurrencyCodeCollection currencyCodes = new CurrencyCodeCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 				// The results are sorted by display name, not by code. An empty table gives an
 				// empty collection.
 				const string SQLSTRING = @"SELECT NAME, SYMBOL, CODE, LAST_MODIFIED_DATE, LAST_MODIFIED_BY
@@ -586,7 +586,7 @@ namespace DalsaTix.Repository.SqlCommon
 			ArgumentValidator.ValidateForNotNull("entityDefinitionIdentity", entityDefinitionIdentity);
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Database.DatabaseType.SqlServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 				const string SQLSTRING = @"SELECT CATEGORY_ID, 
                                 NAME,
                                 DESCRIPTION, 

@@ -47,7 +47,7 @@ namespace DalsaTix.Repository.SqlCommon
             var globalValidatorIdentities = new ValidatorIdentityCollection();
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, (DatabaseType)DalsaTix.Common.ApplicationSettings.Database.DatabaseType);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
                     sqlCommand = @"SELECT ID, NAME FROM FIELD_VALIDATOR WHERE
@@ -131,7 +131,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
 
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, (DatabaseType)DalsaTix.Common.ApplicationSettings.Database.DatabaseType);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
 
                 sqlCommand = @"SELECT ID, NAME FROM STATIC_DATA_LIST WHERE
                             CATEGORY_ID in ( " + commaSeparatedCategories + ")";
@@ -209,7 +209,7 @@ namespace DalsaTix.Repository.SqlCommon
             var workAllocationIdentities = new WorkAllocationRuleIdentityCollection();
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, (DatabaseType)DalsaTix.Common.ApplicationSettings.Database.DatabaseType);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
 
                 sqlCommand = @"SELECT RULE_ID, RULE_NAME FROM WORK_ALLOCATION_RULE WHERE
                             CATEGORY_ID in ( " + commaSeparatedCategories + ")";
@@ -277,7 +277,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 string sqlCommand = @"SELECT COUNT(NAME) FROM WORKER_TASK (NOLOCK) WHERE TASK_TYPE = @TaskType";
 
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, (DatabaseType)DalsaTix.Common.ApplicationSettings.Database.DatabaseType);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
 
                 DatabaseCommand selectCmd = accessor.GetSqlStringCommand(sqlCommand);
                 accessor.AddInParameter(selectCmd, "@TaskType", DbType.Int16, (short)TaskType.ArchiveInstanceData);
@@ -308,7 +308,7 @@ namespace DalsaTix.Repository.SqlCommon
             var scanVrsProfiles = new ScanVrsProfileCollection();
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, (DatabaseType)DalsaTix.Common.ApplicationSettings.Database.DatabaseType);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 string sqlCommand = "SELECT SERVER_SETTINGS FROM SERVER_DATA WITH (NOLOCK) " +
                                     "INNER JOIN KNOWN_SERVERS ON KNOWN_SERVERS.SERVER_ID = SERVER_DATA.SERVER_ID";
 
@@ -371,7 +371,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, (DatabaseType)DalsaTix.Common.ApplicationSettings.Database.DatabaseType);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 var selectQry = @"SELECT BP1.PROCESS_ID
                             FROM BUSINESS_PROCESS BP1 
                             LEFT JOIN ACCESS_TOKEN ON BP1.PROCESS_ID = ACCESS_TOKEN.OWNER_ID 
@@ -418,7 +418,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, (DatabaseType)DalsaTix.Common.ApplicationSettings.Database.DatabaseType);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 var selectQry = @"SELECT FRM1.ID, FRM1.VERSION 
                                 FROM FORM FRM1 
                                 LEFT JOIN ACCESS_TOKEN ON FRM1.ID = ACCESS_TOKEN.OWNER_ID 
@@ -461,7 +461,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, (DatabaseType)DalsaTix.Common.ApplicationSettings.Database.DatabaseType);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 var selectQry = @"SELECT FRMT1.ID, FRMT1.VERSION 
                                 FROM FORM_TEMPLATE FRMT1 
                                 LEFT JOIN ACCESS_TOKEN ON FRMT1.ID = ACCESS_TOKEN.OWNER_ID 
@@ -505,7 +505,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, (DatabaseType)DalsaTix.Common.ApplicationSettings.Database.DatabaseType);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 var selectQry = @"SELECT BP1.PROCESS_ID, BP1.VERSION 
                             FROM BUSINESS_PROCESS BP1 
                             LEFT JOIN ACCESS_TOKEN ON BP1.PROCESS_ID = ACCESS_TOKEN.OWNER_ID 
@@ -550,7 +550,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, (DatabaseType)DalsaTix.Common.ApplicationSettings.Database.DatabaseType);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 var selectQry = @"SELECT BP1.PROCESS_ID, BP1.VERSION 
                             FROM BUSINESS_PROCESS BP1 
                             LEFT JOIN ACCESS_TOKEN ON BP1.PROCESS_ID = ACCESS_TOKEN.OWNER_ID 

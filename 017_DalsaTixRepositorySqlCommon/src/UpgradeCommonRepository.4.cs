@@ -165,7 +165,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2005);
                 DatabaseCommand dbCommand = dataAccessor.GetSqlStringCommand(getSetupNodesQuery);
                 dbCommand.CommandTimeout = 0;
-                dataAccessor.AddInParameter(dbCommand, "@DesignTimeType", DbType.Int16, (short)DesignTimeNodeType.Undefined);
+                dataAccessor.AddInParameter(dbCommand, "@DesignTimeType", DbType.Int16, (short)NodeType.Undefined);
 
                 // All matching rows are buffered before any update runs. This closes the reader
                 // before the UPDATE statements use their own accessors.
@@ -260,30 +260,30 @@ namespace DalsaTix.Repository.SqlCommon
                 @"{0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, 
                                             {10}, {11}, {12}, {13}, {14}, {15}, {16}, {17}, {18}, {19},{20},
                                             {21}, {22}, {23}",
-                ((short)DesignTimeNodeType.WebServiceCall),
-                 ((short)DesignTimeNodeType.WebServiceWithEndPointCall),
-                 ((short)DesignTimeNodeType.WorkBasketSave),
-                 ((short)DesignTimeNodeType.KCMInsert),
-                 ((short)DesignTimeNodeType.WorkBasketSaveByDataLabel),
-                 ((short)DesignTimeNodeType.WorkBasketCleanUpByDataLabel),
-                 ((short)DesignTimeNodeType.WorkBasketSaveByDataObject),
-                 ((short)DesignTimeNodeType.WorkBasketCleanUpByDataObject),
-                 ((short)DesignTimeNodeType.ExportProcess),
-                 ((short)DesignTimeNodeType.ExportProcess),
-                 ((short)DesignTimeNodeType.BatchLog),
-                 ((short)DesignTimeNodeType.CreateMessage),
-                 ((short)DesignTimeNodeType.DispatchMessage),
-                 ((short)DesignTimeNodeType.SetTargetProcess),
-                 ((short)DesignTimeNodeType.SetTargetProcessWork),
-                 ((short)DesignTimeNodeType.SetTargetProcessInstance),
-                 ((short)DesignTimeNodeType.NotifyMessage),
-                 ((short)DesignTimeNodeType.KCMFetch),
-                 ((short)DesignTimeNodeType.WorkBasketReset),
-                 ((short)DesignTimeNodeType.KCMUpdate),
-                 ((short)DesignTimeNodeType.ImportProcess),
-                 ((short)DesignTimeNodeType.SignExecuteAction),
-                 ((short)DesignTimeNodeType.SignDataUpdate),
-                 ((short)DesignTimeNodeType.SignReleaseApproval)
+                ((short)NodeType.WebServiceCall),
+                 ((short)NodeType.WebServiceWithEndPointCall),
+                 ((short)NodeType.WorkBasketSave),
+                 ((short)NodeType.KCMInsert),
+                 ((short)NodeType.WorkBasketSaveByDataLabel),
+                 ((short)NodeType.WorkBasketCleanUpByDataLabel),
+                 ((short)NodeType.WorkBasketSaveByDataObject),
+                 ((short)NodeType.WorkBasketCleanUpByDataObject),
+                 ((short)NodeType.ExportProcess),
+                 ((short)NodeType.ExportProcess),
+                 ((short)NodeType.BatchLog),
+                 ((short)NodeType.CreateMessage),
+                 ((short)NodeType.DispatchMessage),
+                 ((short)NodeType.SetTargetProcess),
+                 ((short)NodeType.SetTargetProcessWork),
+                 ((short)NodeType.SetTargetProcessInstance),
+                 ((short)NodeType.NotifyMessage),
+                 ((short)NodeType.KCMFetch),
+                 ((short)NodeType.WorkBasketReset),
+                 ((short)NodeType.KCMUpdate),
+                 ((short)NodeType.ImportProcess),
+                 ((short)NodeType.SignExecuteAction),
+                 ((short)NodeType.SignDataUpdate),
+                 ((short)NodeType.SignReleaseApproval)
                  );
             // Only steps whose design-time type appears in the list above are read. This depends
             // on UpdateDesignTimeTypeForCustomNodes having already filled in DESIGN_TIME_TYPE.
@@ -384,7 +384,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2005);
                 DatabaseCommand dbCommand = dataAccessor.GetSqlStringCommand(getSetupNodesQuery);
                 dbCommand.CommandTimeout = 0;
-                dataAccessor.AddInParameter(dbCommand, "@DesignTimeType", DbType.Int16, (short)DesignTimeNodeType.Undefined);
+                dataAccessor.AddInParameter(dbCommand, "@DesignTimeType", DbType.Int16, (short)NodeType.Undefined);
 
                 using (DatabaseReader reader = dataAccessor.ExecuteReader(dbCommand))
                 {

@@ -106,7 +106,7 @@ public class DatabaseAccessor
     /// <param name="databaseException">Exception.</param>
     /// <param name="databaseType">Database type.</param>
     /// <returns>True for a unique violation.</returns>
-    public static bool IsUniqueConstraintError(DbException databaseException, DatabaseType databaseType)
+    public static bool IsUniqueConstraintError(DbException databaseException, DatabaseType databaseType = DatabaseType.SqlServer)
     {
         // Compares the SQL Server error number. Under Oracle the number is 0, so this is false.
         if (GetExceptionNumber(databaseException, databaseType) == 2601)
@@ -117,7 +117,7 @@ public class DatabaseAccessor
         return false;
     }
 
-    public static bool IsLowPermissionConstraintError(DbException databaseException, DatabaseType databaseType)
+    public static bool IsLowPermissionConstraintError(DbException databaseException, DatabaseType databaseType = DatabaseType.SqlServer)
     {
         // Same pattern as the other checks, against a SQL Server error number.
         if (GetExceptionNumber(databaseException, databaseType) == 1088)
@@ -134,7 +134,7 @@ public class DatabaseAccessor
     /// <param name="databaseException">Exception.</param>
     /// <param name="databaseType">Database type.</param>
     /// <returns>True for a primary key violation.</returns>
-    public static bool IsPrimaryKeyConstraintError(DbException databaseException, DatabaseType databaseType)
+    public static bool IsPrimaryKeyConstraintError(DbException databaseException, DatabaseType databaseType = DatabaseType.SqlServer)
     {
         if (GetExceptionNumber(databaseException, databaseType) == 2627)
         {
@@ -150,7 +150,7 @@ public class DatabaseAccessor
     /// <param name="databaseException">Exception.</param>
     /// <param name="databaseType">Database type.</param>
     /// <returns>True for a foreign key violation.</returns>
-    public static bool IsForeignKeyConstraintError(DbException databaseException, DatabaseType databaseType)
+    public static bool IsForeignKeyConstraintError(DbException databaseException, DatabaseType databaseType = DatabaseType.SqlServer)
     {
         if (GetExceptionNumber(databaseException, databaseType) == 547)
         {

@@ -17,6 +17,11 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
 		public string MainDBConnectionString => GlobalSettings.MainDBConnectionString;
 
 		/// <summary>
+		/// Gets the type of the main database (SQL Server)
+		/// </summary>
+		public DalsaTix.Common.Database.DatabaseType DatabaseType => DalsaTix.Common.Database.DatabaseType.SqlServer;
+
+		/// <summary>
 		/// Archive database connection
 		/// </summary>
 		public string ArchiveDBConnectionString => GlobalSettings.ArchiveDBConnectionString;
