@@ -19,6 +19,7 @@ using System.Net.Mail;
 using Agility.Common;
 using DalsaTix.Core.Model.BusinessEvents;
 using System.Text;
+using DayOfWeek = System.DayOfWeek;
 
 
 namespace DalsaTix.Repository.SqlCommon

@@ -75,7 +75,7 @@ namespace DalsaTix.Repository.SqlCommon
                                   DELETED.LAYOUT_XML, DELETED.LAST_MODIFIED_DATE, DELETED.LAST_MODIFIED_RESOURCE_ID";
                     }
                     queryText += @" WHERE ID = @Id";
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, databaseType);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                     DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryText);
 
                     databaseAccessor.AddInParameter(databaseCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(captureControlLayout.Identity.Id));
@@ -146,7 +146,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateStringForNotNullOrEmpty("referenceName", referenceName);
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, databaseType);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 string queryText = @"UPDATE FORM_REFERENCE SET REFERENCE_NAME = @ReferenceName
                                WHERE FORM_ID = @formId AND VERSION = @Version 
                                AND REF_ID = @ReferenceId  AND REF_TYPE = @ReferenceType";
@@ -199,7 +199,7 @@ namespace DalsaTix.Repository.SqlCommon
                 foreach (var siteLanguage in siteSettings.SiteLanguages)
                 {
                     string queryText = "INSERT INTO SITE_LANGUAGE(SITE_ID, LANGUAGE, NEUTRAL) VALUES(@SiteId, @Language, @Neutral)";
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, databaseType);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                     DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryText);
 
                     databaseAccessor.AddInParameter(databaseCommand, "@SiteId", DbType.Binary, BinaryConverter.ConvertStringToByte(siteIdentity.Id));
@@ -234,7 +234,7 @@ namespace DalsaTix.Repository.SqlCommon
 							WHERE ID = @FormId 
                             AND VERSION < (SELECT MAX(VERSION) FROM FORM WHERE ID = @FormId)";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, databaseType);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryText);
                 databaseAccessor.AddInParameter(databaseCommand, "@FormId", DbType.Binary, BinaryConverter.ConvertStringToByte(formIdentity.Id));
                 databaseAccessor.AddInParameter(databaseCommand, "@FormName", DbType.String, formIdentity.Name.Trim());
@@ -259,7 +259,7 @@ namespace DalsaTix.Repository.SqlCommon
 							WHERE ID = @FormTemplateId 
                             AND VERSION < (SELECT MAX(VERSION) FROM FORM_TEMPLATE WHERE ID = @FormTemplateId)";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, databaseType);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryText);
                 databaseAccessor.AddInParameter(databaseCommand, "@FormTemplateId", DbType.Binary, BinaryConverter.ConvertStringToByte(formTemplateIdentity.Id));
                 databaseAccessor.AddInParameter(databaseCommand, "@FormTemplateName", DbType.String, formTemplateIdentity.Name.Trim());
@@ -288,7 +288,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 SET LOCKED_BY = NULL  
                                 WHERE ID = @FormId AND LOCKED_BY IS NOT NULL";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, databaseType);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryText);
                 databaseAccessor.AddInParameter(databaseCommand, "@FormId", DbType.Binary, BinaryConverter.ConvertStringToByte(formIdentity.Id));
                 databaseAccessor.ExecuteNonQuery(databaseCommand);
@@ -312,7 +312,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 SET LOCKED_BY = NULL  
                                 WHERE ID = @FormTemplateId AND LOCKED_BY IS NOT NULL";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, databaseType);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryText);
                 databaseAccessor.AddInParameter(databaseCommand, "@FormTemplateId", DbType.Binary, BinaryConverter.ConvertStringToByte(formTemplateIdentity.Id));
                 databaseAccessor.ExecuteNonQuery(databaseCommand);
@@ -336,7 +336,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // collection means nothing is updated.
                 StringCollection formIds = this.GetFormIdsUsingReferenceId(new FormIdentity() { Id = formIdentity.Id, Version = 0 }, FormReferenceType.RedirectForm);
                 // One accessor serves every command in the loop.
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, databaseType);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 
                 foreach (string formId in formIds)
                 {
@@ -369,7 +369,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, databaseType);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 // Only the highest version is locked. The lock is taken when the template is free
                 // or already held by the same resource, so a second lock by the same user
                 // succeeds.
@@ -426,7 +426,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, databaseType);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryText);
                 databaseAccessor.AddInParameter(databaseCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(variantIdentity.Id));
                 // @ResourceId appears only in the non-force query, so it is added only then.

@@ -31,6 +31,7 @@ using DalsaTix.Core.Model.Common;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Common.Xml;
 using DalsaTix.Integration.Model;
+using Rule = DalsaTix.Core.Model.Rules.Rule;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -44,7 +44,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// number afterwards.
 				if (processIdentity.Version == 0)
 				{
-					ProcessVersion procVersion = GetLatestMapVersion(processIdentity, Enumerations.ProcessStatusType.Released, false);
+					ProcessVersion procVersion = GetLatestMapVersion(processIdentity, DalsaTix.Core.Model.Enumerations.ProcessStatusType.Released, false);
 
 					processIdentity.Version = procVersion.LatestVersion;
 				}
@@ -153,7 +153,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// processIdentity.
 				if (processIdentity.Version == 0)
 				{
-					ProcessVersion procVersion = GetLatestMapVersion(processIdentity, Enumerations.ProcessStatusType.Released, false);
+					ProcessVersion procVersion = GetLatestMapVersion(processIdentity, DalsaTix.Core.Model.Enumerations.ProcessStatusType.Released, false);
 
 					processIdentity.Version = procVersion.LatestVersion;
 				}
@@ -216,10 +216,10 @@ namespace DalsaTix.Repository.SqlCommon
 
 						milestoneAssociationList = new MilestoneAssociationCollection();
 						MilestoneAssociation milestoneAssociation = new MilestoneAssociation();
-						milestoneAssociation.AssociationType = Enumerations.AssociationType.manual;
+						milestoneAssociation.AssociationType = DalsaTix.Core.Model.Enumerations.AssociationType.manual;
 						milestoneAssociation.Identity = new MilestoneIdentity();
 						milestoneAssociation.Identity.Name = Convert.ToString(rdr.GetColumnValue(0), CultureInfo.InvariantCulture);
-						milestoneAssociation.Usage = Enumerations.Usage.Reference;
+						milestoneAssociation.Usage = DalsaTix.Core.Model.Enumerations.Usage.Reference;
 						milestoneAssociation.Id = processIdentity.Id;
 						milestoneAssociation.Name = processIdentity.Name;
 						milestoneAssociationList.Add(milestoneAssociation);
@@ -276,7 +276,7 @@ namespace DalsaTix.Repository.SqlCommon
 							processEvent.Description = Convert.ToString(rdrEvents.GetColumnValue(1), CultureInfo.InvariantCulture);
 							// Every event returned gets the same scope, Case or Process, depending
 							// on isCase.
-							processEvent.Scope = isCase ? (short)Enumerations.EventScopeType.Case : (short)Enumerations.EventScopeType.Process; ;
+							processEvent.Scope = isCase ? (short)DalsaTix.Core.Model.Enumerations.EventScopeType.Case : (short)DalsaTix.Core.Model.Enumerations.EventScopeType.Process; ;
 							processEventCollection.Add(processEvent);
 						}
 					}
@@ -355,7 +355,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// opened a WHERE. Each process contributes only its highest Released version, and
 				// only if that version supports skinning and is at least 1. The status is inlined
 				// as its numeric enum value, not passed as a parameter.
-				commandText += " AND BP1.VERSION=(SELECT MAX(VERSION) FROM BUSINESS_PROCESS BP2 WHERE BP1.PROCESS_ID=BP2.PROCESS_ID AND BP2.STATUS= " + ((short)Enumerations.ProcessStatusType.Released).ToString() + ") AND BP1.SUPPORTS_SKINNING = 1 AND BP1.VERSION >= 1 ";
+				commandText += " AND BP1.VERSION=(SELECT MAX(VERSION) FROM BUSINESS_PROCESS BP2 WHERE BP1.PROCESS_ID=BP2.PROCESS_ID AND BP2.STATUS= " + ((short)DalsaTix.Core.Model.Enumerations.ProcessStatusType.Released).ToString() + ") AND BP1.SUPPORTS_SKINNING = 1 AND BP1.VERSION >= 1 ";
 
 				commandText += " ORDER BY BP1.PROCESS_NAME";
 

@@ -20,6 +20,7 @@ using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Search;
 using DalsaTix.Core.Model.Skins;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
+using Rule = DalsaTix.Core.Model.Rules.Rule;
 
 namespace DalsaTix.Repository.SqlCommon
 {

@@ -38,6 +38,7 @@ using DalsaTix.Core.Model.Search;
 using System.Text.RegularExpressions;
 using DalsaTix.Integration.Model;
 using System.Xml.Linq;
+using Rule = DalsaTix.Core.Model.Rules.Rule;
 
 namespace DalsaTix.Repository.SqlCommon
 {

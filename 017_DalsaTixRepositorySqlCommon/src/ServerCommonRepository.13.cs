@@ -30,6 +30,7 @@ namespace DalsaTix.Repository.SqlCommon
 	using DalsaTix.Core.Model.Navigation;
 	using DalsaTix.Core.Model.Rules;	
 	using DalsaTix.Integration.Common.Xml;
+	using SystemException = DalsaTix.Common.ErrorHandling.SystemException;
 
     public partial class ServerCommonRepository : BaseRepository, IServerRepository
     {

@@ -166,7 +166,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // A new note type is logged for rollback only when rollback is enabled in server
                 // settings, this is an import, and a log was supplied. Items are recorded as new
                 // so that rollback can remove them.
-                if (GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && isImport && rollbackLog != null)
+                if (DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && isImport && rollbackLog != null)
                 {
                     rollbackLog.InitializeNewItems();
                     rollbackLog.NewItems.AddUniqueNoteType(noteType);
@@ -187,7 +187,7 @@ namespace DalsaTix.Repository.SqlCommon
                             // item is logged as modified only when it is non-null and rollback is
                             // enabled.
                             DalsaTix.Core.Model.Server.NoteType modifiedItem = UpdateNoteType(noteType, isImport);
-                            if (GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && rollbackLog != null && modifiedItem != null)
+                            if (DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && rollbackLog != null && modifiedItem != null)
                             {
                                 rollbackLog.InitializeModifiedItems();
                                 rollbackLog.ModifiedItems.AddUniqueNoteType(modifiedItem);
@@ -695,7 +695,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // Only a secure variable with a non-empty value is encrypted. The hex string
                     // replaces Value on the summary, and that summary value is what gets stored
                     // below. A null or empty secure value is stored as given.
-                    variableSummaryEntity.Value = CryptoHelper.EncryptAsHexString(variableSummaryEntity.Value.ToString(), GlobalSettings.SecurityKey, ApplicationSettings.SecurityIV);
+                    variableSummaryEntity.Value = CryptoHelper.EncryptAsHexString(variableSummaryEntity.Value.ToString(), DalsaTix.Core.Model.GlobalSettings.SecurityKey, ApplicationSettings.SecurityIV);
                 }
 
                 variableCollection.Add(variable);

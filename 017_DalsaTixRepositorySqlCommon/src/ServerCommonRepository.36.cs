@@ -89,13 +89,13 @@ namespace DalsaTix.Repository.SqlCommon
                                 // default value.
                                 switch (Convert.ToInt16(dbReader.GetColumnValue(2), CultureInfo.InvariantCulture))
                                 {
-                                    case (int)Enumerations.ProcessType.HumanAuto:
+                                    case (int)DalsaTix.Core.Model.Enumerations.ProcessType.HumanAuto:
                                         protectedItemSummary.ProcessType = SpaPackageItemType.Process;
                                         break;
-                                    case (int)Enumerations.ProcessType.AutoHuman:
+                                    case (int)DalsaTix.Core.Model.Enumerations.ProcessType.AutoHuman:
                                         protectedItemSummary.ProcessType = SpaPackageItemType.ConvApp;
                                         break;
-                                    case (int)Enumerations.ProcessType.AutoAuto:
+                                    case (int)DalsaTix.Core.Model.Enumerations.ProcessType.AutoAuto:
                                         protectedItemSummary.ProcessType = SpaPackageItemType.HybridProcess;
                                         break;
                                 }
@@ -420,10 +420,10 @@ namespace DalsaTix.Repository.SqlCommon
                 // Each type and status parameter is bound on every call, because the base
                 // statement always refers to all of them.
                 dbAccessor.AddInParameter(ruleLoggingConfigCommand, "@ProcessStatus", DbType.Int16, Convert.ToInt16(ProcessStatusType.Prod, CultureInfo.InvariantCulture));
-                dbAccessor.AddInParameter(ruleLoggingConfigCommand, "@FlowRuleProcessType", DbType.Int16, Convert.ToInt16(Enumerations.ProcessType.Procedure, CultureInfo.InvariantCulture));
-                dbAccessor.AddInParameter(ruleLoggingConfigCommand, "@DTProcessType", DbType.Int16, Convert.ToInt16(Enumerations.ProcessType.DecisionTable, CultureInfo.InvariantCulture));
-                dbAccessor.AddInParameter(ruleLoggingConfigCommand, "@DecisionTableRuleType", DbType.Int16, Convert.ToInt16(Enumerations.ProcessType.DecisionTableRule, CultureInfo.InvariantCulture));
-                dbAccessor.AddInParameter(ruleLoggingConfigCommand, "@DigitalAssistantRuleType", DbType.Int16, Convert.ToInt16(Enumerations.ProcessType.DigitalAssistant, CultureInfo.InvariantCulture));
+                dbAccessor.AddInParameter(ruleLoggingConfigCommand, "@FlowRuleProcessType", DbType.Int16, Convert.ToInt16(DalsaTix.Core.Model.Enumerations.ProcessType.Procedure, CultureInfo.InvariantCulture));
+                dbAccessor.AddInParameter(ruleLoggingConfigCommand, "@DTProcessType", DbType.Int16, Convert.ToInt16(DalsaTix.Core.Model.Enumerations.ProcessType.DecisionTable, CultureInfo.InvariantCulture));
+                dbAccessor.AddInParameter(ruleLoggingConfigCommand, "@DecisionTableRuleType", DbType.Int16, Convert.ToInt16(DalsaTix.Core.Model.Enumerations.ProcessType.DecisionTableRule, CultureInfo.InvariantCulture));
+                dbAccessor.AddInParameter(ruleLoggingConfigCommand, "@DigitalAssistantRuleType", DbType.Int16, Convert.ToInt16(DalsaTix.Core.Model.Enumerations.ProcessType.DigitalAssistant, CultureInfo.InvariantCulture));
 
                 if (categoryIdentity != null && !string.IsNullOrEmpty(categoryIdentity.Id))
                 {

@@ -24,6 +24,7 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Scripting;
     using DalsaTix.Core.Model.Nodes;
+    using DayOfWeek = System.DayOfWeek;
 
     /// <summary>
     /// This class represents the interface that will be

@@ -22,6 +22,7 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Core.Model.Rules;
     using DalsaTix.Core.Model.Tenants;
     using DalsaTix.Core.Model.Variables;
+    using Rule = DalsaTix.Core.Model.Rules.Rule;
 
     /// <summary>
     /// Common repository for upgrade framework

@@ -26,6 +26,7 @@ using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Rules;
+using Rule = DalsaTix.Core.Model.Rules.Rule;
 
 namespace DalsaTix.Repository.SqlCommon
 {

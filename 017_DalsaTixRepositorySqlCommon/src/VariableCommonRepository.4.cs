@@ -99,7 +99,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // When this is true, the lookup may also search archived data and not only the
                 // live tables.
                 variableFilter.SearchInArchiveData = checkInArchiveDB;
-                variableFilter.ServerId = GlobalSettings.ServerId;
+                variableFilter.ServerId = DalsaTix.Core.Model.GlobalSettings.ServerId;
                 variableFilter.ProcessIdentity = processIdentity;
                 // Each requested id becomes a bare Variable owned by the job, so that
                 // GetValuesForVariables can fill it in place.

@@ -54,18 +54,18 @@ using DalsaTix.Core.Model.Interfaces.Repository;
                 processIdentity = new ProcessIdentity() { Name = Agility.Common.Strings.GetString(Agility.Common.StringName.SystemName) };
             }
 
-            Enumerations.VariableCategory variableCategory = Enumerations.VariableCategory.Process;
+            Enumerations.VariableCategory variableCategory = DalsaTix.Core.Model.Enumerations.VariableCategory.Process;
 
             sourceVariable.AbortOnError = true;
             // The category is passed by ref, starting at Process. Whatever value comes back is not
             // used here.
             var sourceVariableSummary = this.GetValueForVariable(sourceVariable, ref variableCategory, 
-                Enumerations.DataFormat.JsonExpression, processIdentity.Name, true);
+                DalsaTix.Core.Model.Enumerations.DataFormat.JsonExpression, processIdentity.Name, true);
 
             // A null source value is evaluated as an empty string, so the evaluator always
             // receives a string.
             var sourceResult = sourceVariableSummary.Value == null ? string.Empty : sourceVariableSummary.Value.ToString(); 
-            Enumerations.VariableType formatType = Enumerations.VariableType.String; // By default format type is string
+            Enumerations.VariableType formatType = DalsaTix.Core.Model.Enumerations.VariableType.String; // By default format type is string
 
             // The evaluator may replace the String default through formatType. The returned
             // summary carries that final type.
@@ -458,23 +458,23 @@ using DalsaTix.Core.Model.Interfaces.Repository;
                         }
 
                         var association = new Core.Model.Variables.VariableAssociation();
-                        association.AssociationType = Enumerations.AssociationType.Process;
+                        association.AssociationType = DalsaTix.Core.Model.Enumerations.AssociationType.Process;
                         // Rule types not listed here leave Usage at its default value.
                         switch ((Enumerations.RuleEditorType)ruleType)
                         {
-                            case Enumerations.RuleEditorType.Activity:
+                            case DalsaTix.Core.Model.Enumerations.RuleEditorType.Activity:
                                 // The usage becomes ConditionalActivityRule only when the variable
                                 // id contains one of these two fixed identifiers. Every other
                                 // Activity rule input is counted as a plain ActivityRule.
                                 association.Usage = ((currentVariableId != null) && (currentVariableId.Contains("0F9DBFA9754D4A90A74E926D53924FFC") || (currentVariableId.Contains("1377275FC84A43309CA2D77814FE36C4")))) ? Core.Model.Enumerations.Usage.ConditionalActivityRule : Core.Model.Enumerations.Usage.ActivityRule;
                                 break;
-                            case Enumerations.RuleEditorType.AutomatedStep:
+                            case DalsaTix.Core.Model.Enumerations.RuleEditorType.AutomatedStep:
                                 association.Usage = Core.Model.Enumerations.Usage.AutomatedActivityStepRule;
                                 break;
-                            case Enumerations.RuleEditorType.Message:
+                            case DalsaTix.Core.Model.Enumerations.RuleEditorType.Message:
                                 association.Usage = Core.Model.Enumerations.Usage.MessageRule;
                                 break;
-                            case Enumerations.RuleEditorType.TaskEventsSetting:
+                            case DalsaTix.Core.Model.Enumerations.RuleEditorType.TaskEventsSetting:
                                 association.Usage = Core.Model.Enumerations.Usage.TaskEventsSettings;
                                 break;
 

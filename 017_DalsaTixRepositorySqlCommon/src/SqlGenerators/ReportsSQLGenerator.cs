@@ -14,6 +14,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Model.Variables;
+    using DayOfWeek = System.DayOfWeek;
 
     public partial class ReportsSqlGenerator
     {

@@ -380,8 +380,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         /// </summary>
         private bool IsWorkTypeFieldSpecifiedInSorting(JobActivityFilter activityFilter)
         {
-            if (((GlobalSettings.ServerSettings.ServerEntity.CustomSorting.EnableWorkQueueCustomSorting && activityFilter.IsSystemQuery == false) ||
-                (GlobalSettings.ServerSettings.ServerEntity.CustomSorting.EnableWorkloadCustomSorting && activityFilter.IsSystemQuery == true)) &&
+            if (((DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.CustomSorting.EnableWorkQueueCustomSorting && activityFilter.IsSystemQuery == false) ||
+                (DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.CustomSorting.EnableWorkloadCustomSorting && activityFilter.IsSystemQuery == true)) &&
                 (activityFilter.SortOptions != null && activityFilter.SortOptions.Count > 0 &&
                 activityFilter.SortOptions[0].ActivityField != null &&
                 activityFilter.SortOptions[0].ActivityField.FieldType != ActivityStandardField.None))
@@ -702,7 +702,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             {
                 // When duplicates are hidden, each unique id is counted once. Otherwise every row
                 // is counted.
-                if (GlobalSettings.ServerSettings.ServerEntity.HideDuplicateActivities)
+                if (DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.HideDuplicateActivities)
                 {
                     if (activityFilter.AggregateType == AggregateFunction.Count)
                     {
