@@ -324,7 +324,7 @@ namespace DalsaTix.Repository.SqlCommon
                             variableFilter.JobIdentity.Id = jobOwnerActivity.JobId;
                             variable.Identity = variableIdentity;
                             variableFilter.VariableIdentity = variableIdentity;
-                            variableFilter.ServerId = GlobalSettings.ServerId;
+                            variableFilter.ServerId = DalsaTix.Core.Model.GlobalSettings.ServerId;
 
                             variableRepository.GetVariableValue(variable, variableFilter, false);
                             if (variable != null && variable.Found)

@@ -725,7 +725,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// Only server-owned models take part in the name check. Other owners may hold the
 				// same model in more than one category.
-				if (ownerId != GlobalSettings.ServerId)
+				if (ownerId != DalsaTix.Core.Model.GlobalSettings.ServerId)
 				{
 					//Lets check this only for Server Id as ESPs may have a same DM in 2 different (ORG and Team) cats. for instance.
 					return false;
@@ -915,7 +915,7 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 
 				// Only data models owned by the server are returned.
-				sqlQuery += " AND OWNER_ID = " + accessor.FormatGuid(GlobalSettings.ServerId);
+				sqlQuery += " AND OWNER_ID = " + accessor.FormatGuid(DalsaTix.Core.Model.GlobalSettings.ServerId);
 
 				DatabaseCommand cmd = accessor.GetSqlStringCommand(sqlQuery);
 				if (packageArtifactFilter.UseModifiedDateFilter)
@@ -968,7 +968,7 @@ namespace DalsaTix.Repository.SqlCommon
                          DM.CATEGORY_ID,  DM.NAME, DM.DESCRIPTION, CONVERT(NVARCHAR(MAX), DM.DATA_XML, 1),
                         DM.LAST_MODIFIED_DATE, DM.LAST_MODIFIED_RESOURCE_ID, DM.LOCKED_BY, DM.OWNER_ID
                         FROM DATA_MODEL DM
-                        WHERE DM.UNIQUE_ID IN (" + dataModelIds.GetCommaSeparatedValues(true) + ") AND DM.VERSION = (SELECT MAX(VERSION) FROM DATA_MODEL WHERE UNIQUE_ID = DM.UNIQUE_ID {0})AND DM.OWNER_ID = " + accessor.FormatGuid(GlobalSettings.ServerId);
+                        WHERE DM.UNIQUE_ID IN (" + dataModelIds.GetCommaSeparatedValues(true) + ") AND DM.VERSION = (SELECT MAX(VERSION) FROM DATA_MODEL WHERE UNIQUE_ID = DM.UNIQUE_ID {0})AND DM.OWNER_ID = " + accessor.FormatGuid(DalsaTix.Core.Model.GlobalSettings.ServerId);
 
 				if (returnOnlyReleasedVersion)
 				{
@@ -1095,7 +1095,7 @@ namespace DalsaTix.Repository.SqlCommon
 				string sqlQuery = @"SELECT DM.UNIQUE_ID, DM.VERSION, DM.NAME
                         FROM DATA_MODEL DM
                         WHERE DM.UNIQUE_ID IN (" + dataModelIds.GetCommaSeparatedValues(true) + ") AND DM.VERSION = (SELECT MAX(VERSION) FROM DATA_MODEL WHERE UNIQUE_ID = DM.UNIQUE_ID)" +
-								"AND DM.OWNER_ID = " + accessor.FormatGuid(GlobalSettings.ServerId);
+								"AND DM.OWNER_ID = " + accessor.FormatGuid(DalsaTix.Core.Model.GlobalSettings.ServerId);
 
 				cmd = accessor.GetSqlStringCommand(sqlQuery);
 				using (DatabaseReader reader = accessor.ExecuteReader(cmd))
@@ -1478,7 +1478,7 @@ namespace DalsaTix.Repository.SqlCommon
 				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.CurrentType);
 				DatabaseCommand cmd = accessor.GetSqlStringCommand(sqlQuery);
 				accessor.AddInParameter(cmd, "@DataModelId", DbType.Binary, BinaryConverter.ConvertStringToByte(dataModelIdentity.Id));
-				accessor.AddInParameter(cmd, "@ServerId", DbType.Binary, BinaryConverter.ConvertStringToByte(GlobalSettings.ServerId));
+				accessor.AddInParameter(cmd, "@ServerId", DbType.Binary, BinaryConverter.ConvertStringToByte(DalsaTix.Core.Model.GlobalSettings.ServerId));
 				accessor.ExecuteNonQuery(cmd);
 			}
 			catch (DbException ex)

@@ -111,7 +111,7 @@ namespace DalsaTix.Repository.SqlCommon
 							// Rollback data is captured only when the server-wide setting allows
 							// solution rollback. Within this branch overwrite and isImport are
 							// already true.
-							var doCapture = GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && overwrite && isImport;
+							var doCapture = DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && overwrite && isImport;
 							currentOAuthServer = UpdateOAuthServer(oAuthServer, resourceId, doCapture);
 						}
 					}

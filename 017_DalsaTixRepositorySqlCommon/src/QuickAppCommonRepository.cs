@@ -2223,7 +2223,7 @@ namespace DalsaTix.Repository.SqlCommon
             // The retain count comes from the server retention settings, not from a parameter, so
             // GetQuickAppsToDelete and this method may use different limits if callers pass a
             // different number there.
-            databaseAccessor.AddInParameter(dbCommand, "@MaxToRetain", DbType.Int32, GlobalSettings.ServerSettings.ServerEntity.RetentionPolicyServerSettings.NumberOfQuickAppVersions);
+            databaseAccessor.AddInParameter(dbCommand, "@MaxToRetain", DbType.Int32, DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.RetentionPolicyServerSettings.NumberOfQuickAppVersions);
 
             using (var dataReader = databaseAccessor.ExecuteReader(dbCommand))
             {

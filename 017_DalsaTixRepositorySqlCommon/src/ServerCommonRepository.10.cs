@@ -150,7 +150,7 @@ namespace DalsaTix.Repository.SqlCommon
             // or leaves it as is and returns normally.
             ProcessImportItemValidationData createTheme = new ProcessImportItemValidationData();
 
-            bool allowRollback = GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback;
+            bool allowRollback = DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback;
 
             try
             {

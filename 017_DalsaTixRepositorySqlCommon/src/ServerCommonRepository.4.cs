@@ -508,7 +508,7 @@ namespace DalsaTix.Repository.SqlCommon
             var pageRenditionCollection = new PageRenditionCollection();
             try
             {
-                Boolean isRollbackEnabled = GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback;
+                Boolean isRollbackEnabled = DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback;
 
                 isRollbackEnabled &= isImport;
 

@@ -383,7 +383,7 @@ namespace DalsaTix.Repository.SqlCommon
 			WorkAllocationRuleEntity workAllocationRuleEntityOriginal = null;
 			// The old values are captured only when solution rollback is allowed and this is an
 			// import. Otherwise null is returned.
-			bool makeOriginalobjectCall = GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback & isImport;
+			bool makeOriginalobjectCall = DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback & isImport;
 			try
 			{
 				DatabaseAccessor baseDatabaseAccessorWriteSql = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServerCe);

@@ -234,7 +234,7 @@ namespace DalsaTix.Repository.SqlCommon
         public void AddThreadPool(ThreadPool threadPool, bool raisePrimaryKeyError, bool isImport, ref RollbackLog rollbackLog, bool overwrite = false)
         {
             ArgumentValidator.ValidateForNotNull("threadPool", threadPool);
-            bool getRollbackData = (GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && isImport && rollbackLog != null);
+            bool getRollbackData = (DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && isImport && rollbackLog != null);
 
             try
             {

@@ -1785,7 +1785,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                 //passing the arguments
                 databaseAccessor.AddInParameter(selectCmd, "@status", DbType.Int16, SourceControlItemStatus.CheckedOut);
                 // Only data models owned by this server's id are returned.
-                databaseAccessor.AddInParameter(selectCmd, "@OwnerId", DbType.Binary, BinaryConverter.ConvertStringToByte(GlobalSettings.ServerId));
+                databaseAccessor.AddInParameter(selectCmd, "@OwnerId", DbType.Binary, BinaryConverter.ConvertStringToByte(DalsaTix.Core.Model.GlobalSettings.ServerId));
 
                 using (DatabaseReader dbReader = databaseAccessor.ExecuteReader(selectCmd))
                 {

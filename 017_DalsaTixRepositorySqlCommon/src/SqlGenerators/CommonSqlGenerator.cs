@@ -525,12 +525,12 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             if (pageIndex > 0)
             {
                 // Calculate the total number of rows that we expect to skip
-                accessor.AddInParameter(command, "@RowsSkipped", DbType.Int64, (pageIndex - 1) * GlobalSettings.ServerSettings.ServerEntity.DesignerListPageSize);
+                accessor.AddInParameter(command, "@RowsSkipped", DbType.Int64, (pageIndex - 1) * DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.DesignerListPageSize);
 
                 // We need to pass the entire query the page size since OFFSET traditionally
                 // does not take a page size. This will allow us to always specify a number
                 // of rows to return
-                accessor.AddInParameter(command, "PageSize", DbType.Int32, GlobalSettings.ServerSettings.ServerEntity.DesignerListPageSize);
+                accessor.AddInParameter(command, "PageSize", DbType.Int32, DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.DesignerListPageSize);
             }
         }                
     }
