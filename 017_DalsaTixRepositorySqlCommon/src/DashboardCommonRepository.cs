@@ -68,11 +68,11 @@ namespace DalsaTix.Repository.SqlCommon {
                 // dashboard name. Any other database error is reported as a system error.
                 if (DatabaseAccessor.IsUniqueConstraintError(dbex, DatabaseType.Main) ||
                     DatabaseAccessor.IsPrimaryKeyConstraintError(dbex, DatabaseType.Main)) {
-                    throw ExceptionHandler.CreateUserException<ErrorCode>
+                    throw ExceptionHandler.CreateUserException
                         (ErrorCode.ErrorDashboardNameExists, dbex);
                 }
                 else {
-                    throw ExceptionHandler.CreateSystemException<ErrorCode>
+                    throw ExceptionHandler.CreateSystemException
                         (ErrorCode.ErrorCreatingDashboard, dbex);
                 }
             }
@@ -104,7 +104,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 databaseAccessor.ExecuteNonQuery(dbCommand);
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                     (ErrorCode.ErrorCreatingDashboard, dbex);
             }
         }
@@ -133,7 +133,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 databaseAccessor.ExecuteNonQuery(dbCommand);
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                     (ErrorCode.ErrorCreatingDashboard, dbex);
 
             }
@@ -171,7 +171,7 @@ namespace DalsaTix.Repository.SqlCommon {
 
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                     (ErrorCode.ErrorCreatingDashboard, dbex);
             }
         }
@@ -210,7 +210,7 @@ namespace DalsaTix.Repository.SqlCommon {
             }
             catch (DbException dbex) {
 
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                     (ErrorCode.ErrorCreatingDashboard, dbex);
             }
             return isDeleted;
@@ -230,7 +230,7 @@ namespace DalsaTix.Repository.SqlCommon {
             }
             catch (DbException dbex) {
 
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                     (ErrorCode.ErrorCreatingDashboard, dbex);
             }
         }
@@ -249,7 +249,7 @@ namespace DalsaTix.Repository.SqlCommon {
             catch (DbException dbex) {
 
 
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                     (ErrorCode.ErrorCreatingDashboard, dbex);
             }
         }
@@ -269,7 +269,7 @@ namespace DalsaTix.Repository.SqlCommon {
             }
             catch (DbException dbex) {
 
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                     (ErrorCode.ErrorCreatingDashboard, dbex);
             }
         }
@@ -325,7 +325,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 }
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>(ErrorCode.ErrorCreatingDashboard, dbex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorCreatingDashboard, dbex);
             }
             return layoutTemplates;
         }
@@ -388,7 +388,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 return accessPermission;
             }
             catch (System.Data.Common.DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                (ErrorCode.ErrorCreatingDashboard, dbex);
             }
         }
@@ -415,14 +415,14 @@ namespace DalsaTix.Repository.SqlCommon {
                     else {
                         // This is a user error, not a DbException, so it passes through the catch
                         // below unchanged.
-                        throw ExceptionHandler.CreateUserException<ErrorCode>
+                        throw ExceptionHandler.CreateUserException
                             (ErrorCode.ErrorDashboardNameDoesnotExists, null);
                     }
                 }
 
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                (ErrorCode.ErrorCreatingDashboard, dbex);
             }
 
@@ -454,7 +454,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 }
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                (ErrorCode.ErrorCreatingDashboard, dbex);
             }
 
@@ -584,7 +584,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 }
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                     (ErrorCode.ErrorCreatingDashboard, dbex);
             }
 
@@ -615,7 +615,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 }
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                (ErrorCode.ErrorCreatingDashboard, dbex);
             }
 
@@ -646,7 +646,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 }
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                (ErrorCode.ErrorCreatingDashboard, dbex);
             }
 
@@ -669,7 +669,7 @@ namespace DalsaTix.Repository.SqlCommon {
 
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                (ErrorCode.ErrorCreatingDashboard, dbex);
             }
             return dashboardControlView;
@@ -706,7 +706,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 }
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                (ErrorCode.ErrorCreatingDashboard, dbex);
             }
         }
@@ -768,9 +768,9 @@ namespace DalsaTix.Repository.SqlCommon {
                     dashRef.Id = dashboardControlView.DashboardEntity.DashboardRefEntity.Id;
                     DashboardEntity dash = GetDashboard(dashRef);
                     if (dash != null)
-                        throw ExceptionHandler.CreateUserException<ErrorCode>(ErrorCode.DashboardModified, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.DashboardModified, null);
                     else
-                        throw ExceptionHandler.CreateUserException<ErrorCode>
+                        throw ExceptionHandler.CreateUserException
                                 (ErrorCode.DashboardDeleted, null);
                 }
 
@@ -791,11 +791,11 @@ namespace DalsaTix.Repository.SqlCommon {
             catch (DbException dbex) {
                 if (DatabaseAccessor.IsUniqueConstraintError(dbex, DatabaseType.Main) ||
                     DatabaseAccessor.IsPrimaryKeyConstraintError(dbex, DatabaseType.Main)) {
-                    throw ExceptionHandler.CreateUserException<ErrorCode>
+                    throw ExceptionHandler.CreateUserException
                         (ErrorCode.ErrorDashboardNameExists, dbex);
                 }
                 else {
-                    throw ExceptionHandler.CreateSystemException<ErrorCode>
+                    throw ExceptionHandler.CreateSystemException
                         (ErrorCode.ErrorCreatingDashboard, dbex);
                 }
             }
@@ -833,7 +833,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 }
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                     (ErrorCode.ErrorCreatingDashboard, dbex);
             }
         }
@@ -869,7 +869,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 }
             }
             catch (DbException dbex) {
-                throw ExceptionHandler.CreateSystemException<ErrorCode>
+                throw ExceptionHandler.CreateSystemException
                     (ErrorCode.ErrorCreatingDashboard, dbex);
             }
         }

@@ -105,7 +105,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Only DbException is wrapped as a system error. Any other exception passes
                 // through unchanged.
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
         }
 
@@ -145,7 +145,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
         }
 
@@ -175,7 +175,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
         }
 
@@ -203,7 +203,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (Exception e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), e);
+                    ErrorCode.DALCommandExecutionFailure, e);
             }
         }
 
@@ -232,7 +232,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
         }
 
@@ -296,7 +296,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
         }
 
@@ -321,7 +321,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
 
             //and now set the TRUE value to 1.
@@ -338,7 +338,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
             
             //and finally do the same for the finished_job_var_history table.
@@ -366,7 +366,7 @@ namespace DalsaTix.Repository.SqlCommon
                 catch (DbException dbException)
                 {
                     throw ExceptionHandler.CreateSystemException(
-                        ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                        ErrorCode.DALCommandExecutionFailure, dbException);
                 }
         }
 
@@ -420,7 +420,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
         }
 
@@ -459,7 +459,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
         }
 
@@ -548,7 +548,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
         }
 
@@ -576,7 +576,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
         }
 
@@ -678,7 +678,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), e);
+                    ErrorCode.DALCommandExecutionFailure, e);
             }
         }
 
@@ -703,7 +703,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.CreateSystemError(ErrorCode.DALCommandExecutionFailure), dbException);
+                    ErrorCode.DALCommandExecutionFailure, dbException);
             }
         }
     }
