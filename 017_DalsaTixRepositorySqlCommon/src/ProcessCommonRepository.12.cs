@@ -392,7 +392,7 @@ namespace DalsaTix.Repository.SqlCommon
 		/// <returns>
 		/// returns Latest PSTAGPROC Map version.
 		/// </returns>
-		public ProcessVersion GetLatestMapVersion(ProcessIdentity identity, ProcessStatusType status, bool includeVersionInfo)
+		public ProcessVersion GetLatestMapVersion(ProcessIdentity identity, ProcessStatusType status, bool includeVersionInfo = false)
 		{
 			ArgumentValidator.ValidateForNotNull("processIdentity", identity);
 			ArgumentValidator.ValidateStringForNotNullOrEmpty("processId", identity.Id);

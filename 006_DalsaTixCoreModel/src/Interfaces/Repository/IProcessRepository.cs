@@ -207,7 +207,7 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
 		/// <param name="includeVersionInfo">Indicates whether version specific information is also required.</param>
 		/// <returns>Latest process version.</returns>
 		/// <exception cref="MapNotFoundException">MapNotFoundException is thrown when process is not found for specified criteria.</exception>
-		ProcessVersion GetLatestMapVersion(ProcessIdentity identity, ProcessStatusType status, bool includeVersionInfo);
+		ProcessVersion GetLatestMapVersion(ProcessIdentity identity, ProcessStatusType status, bool includeVersionInfo = false);
 
 		/// <summary>
 		/// Checks if process exists.
