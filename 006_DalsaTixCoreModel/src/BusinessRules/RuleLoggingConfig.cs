@@ -15,6 +15,6 @@ namespace DalsaTix.Core.Model.BusinessRules
         public string Description { get; set; }
 
         [DataMember]
-        public short Status { get; set; }
+        public DalsaTix.Core.Model.Enumerations.RuleLoggingStatus Status { get; set; }
     }
 }
