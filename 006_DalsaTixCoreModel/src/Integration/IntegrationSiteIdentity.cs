@@ -19,5 +19,8 @@ namespace DalsaTix.Core.Model.Integration
 
         [DataMember]
         public string Name { get; set; }
+
+        [DataMember]
+        public DalsaTix.Core.Model.Enumerations.ProcessReferenceType IntegrationType { get; set; }
     }
 }
