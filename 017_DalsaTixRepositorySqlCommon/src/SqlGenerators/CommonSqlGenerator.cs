@@ -18,6 +18,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Tags;
 using System.Diagnostics.CodeAnalysis;
 using System.Data.Common;
+using DayOfWeek = System.DayOfWeek;
 
 #endregion
 
