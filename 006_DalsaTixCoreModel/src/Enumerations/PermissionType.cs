@@ -103,7 +103,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Write = 69,
         WritePermission = 70,
         create = 71,
-        [EnumMember]
     }
 
    
