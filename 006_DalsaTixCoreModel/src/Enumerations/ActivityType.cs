@@ -504,8 +504,8 @@ namespace DalsaTix.Core.Model.Enumerations
         WebServiceActivity = 1073741839,
         WorkAssignmentActivity = 1073741840,
         WorkbasketRouteToUser = 1073741841,
-        AllWorkAssignableActivities = 2147483648,
-        ShowDelayPendingActivities = 4294967296,
-        ShowManualPendingActivities = 8589934592,
+        AllWorkAssignableActivities = 1073741842,
+        ShowDelayPendingActivities = 1073741843,
+        ShowManualPendingActivities = 1073741844,
     }
 }

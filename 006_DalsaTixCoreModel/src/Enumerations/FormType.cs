@@ -367,7 +367,7 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentViewer = 268435456,
         FormClass = 536870912,
         FormXhtml = 1073741824,
-        ResponsiveForm = 2147483648,
-        TabletFormsBase = 4294967296,
+        ResponsiveForm = 1073741825,
+        TabletFormsBase = 1073741826,
     }
 }

@@ -324,12 +324,12 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkAssignmentActivity = 1073741874,
         WorkPoolBased = 1073741875,
         WorkbasketRouteToUser = 1073741876,
-        ALL_CURRENT_ACTIVITIES = 2147483648,
-        AdhocActivity = 4294967296,
-        AlertActivity = 8589934592,
-        BlockStart = 17179869184,
-        Unknown = 34359738368,
+        ALL_CURRENT_ACTIVITIES = 1073741877,
+        AdhocActivity = 1073741878,
+        AlertActivity = 1073741879,
+        BlockStart = 1073741880,
+        Unknown = 1073741881,
         [EnumMember]
-        Default = 68719476736,
+        Default = 1073741882,
     }
 }
