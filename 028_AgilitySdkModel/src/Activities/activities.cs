@@ -6,10 +6,8 @@ using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Variables;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Users;
-using UserIdentities = Agility.Sdk.Model.Users.MapperUniqueIdentities;
 using Agility.Sdk.Model.Skins;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using CoreRetrySettings = DalsaTix.Core.Model.Activities.RetrySettings;
 using DalsaTix.Core.Model.Activities;
 
 

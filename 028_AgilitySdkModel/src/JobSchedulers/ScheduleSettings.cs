@@ -6,7 +6,6 @@ using Agility.Sdk.Model.JobSchedules;
 using Agility.Sdk.Model.Variables;
 using CoreCategories = DalsaTix.Core.Model.Categories;
 using CoreJobSchedulers = DalsaTix.Core.Model.JobSchedulers;
-using CoreJobSchedules = DalsaTix.Core.Model.JobSchedules;
 using CoreVariables = DalsaTix.Core.Model.Variables;
 
 namespace Agility.Sdk.Model.JobSchedulers

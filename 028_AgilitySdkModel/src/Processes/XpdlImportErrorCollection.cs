@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Processes
     /// The SDK form of <see cref="DalsaTix.Core.Model.Integration.Xpdl.XpdlImportErrorCollection"/>.
     /// </summary>
     [CollectionDataContract(Name = "XpdlImportErrorCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class XpdlImportErrorCollection : BaseCollection<Agility.Sdk.Model.Integration.Xpdl.XpdlImportError, DalsaTix.Core.Model.Integration.Xpdl.XpdlImportError>
+    public class XpdlImportErrorCollection : BaseCollection<XpdlImportError, DalsaTix.Core.Model.Integration.Xpdl.XpdlImportError>
     {
     }
 }

@@ -10,9 +10,7 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 using core = DalsaTix.Core.Model;
 using coreProcesses = DalsaTix.Core.Model.Processes;
-using coreQuickAppsSDKExtension = DalsaTix.Core.Model.QuickApps.SDKExtension;
 using SdkProcesses = Agility.Sdk.Model.Processes;
-using SdkVirtualGroups = Agility.Sdk.Model.Workflow;
 using SdkResources = Agility.Sdk.Model.Resources;
 using SdkIntegration = Agility.Sdk.Model.Integration;
 

@@ -5,7 +5,6 @@ using DalsaTix.Core.Model.Enumerations;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using CoreWorkerTaskType = DalsaTix.Core.Model.Server.CoreWorkerTaskType;
-using CoreWorkerTaskTypeCollection = DalsaTix.Core.Model.Server.WorkerTaskTypeCollection;
 
 namespace Agility.Sdk.Model.Server
 {

@@ -3,7 +3,6 @@ using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.Package;
 using CommonServer = DalsaTix.Core.Model.Common;
-using ServerPackage = DalsaTix.Core.Model.PackageManagement;
 
 
 
