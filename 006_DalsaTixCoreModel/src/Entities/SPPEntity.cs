@@ -6,7 +6,7 @@ namespace DalsaTix.Core.Model.Entities
     public class SPPEntity
     {
         [DataMember]
-        public DataFieldEntityCollection DataFieldsEntity { get; set; }
+        public DalsaTix.Core.Model.Processes.ProcessDataFieldsEntity DataFieldsEntity { get; set; }
 
         [DataMember]
         public DalsaTix.Core.Model.Sections.SectionsEntity Sections { get; set; }
