@@ -137,4 +137,18 @@ namespace Agility.Sdk.Model.JobSchedulers
 
         #endregion
     }
+
+	/// <summary>
+	/// A collection of <see cref="JobScheduleSummary"/> objects.
+	/// </summary>
+	[CollectionDataContract(Name="JobScheduleSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	public class JobScheduleSummaryCollection : BaseCollection<JobScheduleSummary, CoreJobSchedulers.JobScheduleSummary>
+	{
+		/// <summary>
+		/// The default constructor.
+		/// </summary>
+        public JobScheduleSummaryCollection()
+        {
+        }
+	}
 }

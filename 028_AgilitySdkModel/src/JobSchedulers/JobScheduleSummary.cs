@@ -194,17 +194,4 @@ namespace Agility.Sdk.Model.JobSchedulers
 		}
 	}
     
-	/// <summary>
-	/// A collection of <see cref="JobScheduleSummary"/> objects.
-	/// </summary>
-	[CollectionDataContract(Name="JobScheduleSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	public class JobScheduleSummaryCollection : BaseCollection<JobScheduleSummary, CoreModel.JobScheduleSummary>
-	{
-		/// <summary>
-		/// The default constructor.
-		/// </summary>
-        public JobScheduleSummaryCollection()
-        {
-        }
-	}
 }
