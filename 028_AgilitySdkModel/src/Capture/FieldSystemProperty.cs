@@ -91,6 +91,23 @@ namespace Agility.Sdk.Model.Capture
             
             return field;
         }
+
+        /// <summary>
+        /// Fills this object from the core model.
+        /// </summary>
+        /// <param name="coreModelObject">The core model.</param>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.FieldSystemProperty coreModelObject)
+        {
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            this.SystemFieldIdentity = null;
+            if (coreModelObject.SystemFieldIdentity != null)
+            {
+                this.SystemFieldIdentity = new FieldSystemPropertyIdentity();
+                this.SystemFieldIdentity.ConvertFromCoreModel(coreModelObject.SystemFieldIdentity);
+            }
+
+            this.Value = coreModelObject.Value;
+        }
         #endregion
     }
 }

@@ -88,6 +88,24 @@ namespace Agility.Sdk.Model.Simulation.Results
             this.AverageCost = coreModelObject.AverageCost;
             this.AverageDurationInMinutes = coreModelObject.AverageDurationInMins;
         }
+
+        /// <summary>
+        ///   Converts this Sdk object to the core model.
+        /// </summary>
+        public DalsaTix.Core.Model.Simulation.Results.SimulationActivityResult ConvertToCoreModel()
+        {
+            var coreModelObject = new DalsaTix.Core.Model.Simulation.Results.SimulationActivityResult();
+            if (this.Identity != null)
+            {
+                coreModelObject.Identity = this.Identity.ConvertToCoreModel();
+            }
+
+            coreModelObject.NumberOfTimesPerformed = this.NumberOfTimesPerformed;
+            coreModelObject.AverageLagTimeInMins = this.AverageLagTimeInMinutes;
+            coreModelObject.AverageCost = this.AverageCost;
+            coreModelObject.AverageDurationInMins = this.AverageDurationInMinutes;
+            return coreModelObject;
+        }
         #endregion
     }
 

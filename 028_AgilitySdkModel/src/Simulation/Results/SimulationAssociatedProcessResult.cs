@@ -82,6 +82,27 @@ namespace Agility.Sdk.Model.Simulation.Results
             this.AssociatedProcessType = coreModelObject.AssociatedProcessType;
             this.NumberOfJobs = coreModelObject.NumberOfJobs;
         }
+
+        /// <summary>
+        ///   Converts this Sdk object to the core model.
+        /// </summary>
+        public DalsaTix.Core.Model.Simulation.Results.SimulationAssociatedProcessResult ConvertToCoreModel()
+        {
+            var coreModelObject = new DalsaTix.Core.Model.Simulation.Results.SimulationAssociatedProcessResult();
+            if (this.ParentProcess != null)
+            {
+                coreModelObject.ParentProcess = this.ParentProcess.ConvertToCoreModel();
+            }
+
+            if (this.AssociatedProcess != null)
+            {
+                coreModelObject.AssociatedProcess = this.AssociatedProcess.ConvertToCoreModel();
+            }
+
+            coreModelObject.AssociatedProcessType = this.AssociatedProcessType;
+            coreModelObject.NumberOfJobs = this.NumberOfJobs;
+            return coreModelObject;
+        }
         #endregion
     }
 

@@ -83,6 +83,27 @@ namespace Agility.Sdk.Model.Simulation.Results
 
             this.NumberOfTimesPerformed = coreModelObject.NumberOfTimesPerformed;
         }
+
+        /// <summary>
+        ///   Converts this Sdk object to the core model.
+        /// </summary>
+        public DalsaTix.Core.Model.Simulation.Results.SimulationResourceActivityResult ConvertToCoreModel()
+        {
+            var coreModelObject = new DalsaTix.Core.Model.Simulation.Results.SimulationResourceActivityResult();
+            if (this.ResourceIdentity != null)
+            {
+                coreModelObject.ResourceIdentity = this.ResourceIdentity.ConvertToCoreModel();
+            }
+
+            coreModelObject.UserId = this.UserId;
+            if (this.ActivityIdentity != null)
+            {
+                coreModelObject.ActivityIdentity = this.ActivityIdentity.ConvertToCoreModel();
+            }
+
+            coreModelObject.NumberOfTimesPerformed = this.NumberOfTimesPerformed;
+            return coreModelObject;
+        }
         #endregion
     }
 }
