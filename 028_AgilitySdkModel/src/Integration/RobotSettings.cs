@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Integration
     /// </summary>
     [DataContract(Name = "RobotSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Zenderex", Justification = "OK")]
-    public class RobotSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.Zenderex.RobotSettings>
+    public class RobotSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.Kapow.RobotSettings>
     {
         public RobotSettings()
         {
@@ -35,9 +35,9 @@ namespace Agility.Sdk.Model.Integration
                 this.integrationSiteIdentity = value;
             }
         }
-        private ZenderexProjectIdentity projectIdentity;
+        private KapowProjectIdentity projectIdentity;
         [DataMember(Name = "ProjectIdentity", IsRequired = false, Order = 2)]
-        public ZenderexProjectIdentity ProjectIdentity
+        public KapowProjectIdentity ProjectIdentity
         {
             get
             {
@@ -55,9 +55,9 @@ namespace Agility.Sdk.Model.Integration
         /// A null identity here is not converted and leaves the matching core property as the core
         /// constructor set it.
         /// </summary>
-        public DalsaTix.Core.Model.Integration.Zenderex.RobotSettings ConvertToCoreModel()
+        public DalsaTix.Core.Model.Integration.Kapow.RobotSettings ConvertToCoreModel()
         {
-            DalsaTix.Core.Model.Integration.Zenderex.RobotSettings robotSettings = new DalsaTix.Core.Model.Integration.Zenderex.RobotSettings();
+            DalsaTix.Core.Model.Integration.Kapow.RobotSettings robotSettings = new DalsaTix.Core.Model.Integration.Kapow.RobotSettings();
             if (this.IntegrationSiteIdentity != null)
             {
                 robotSettings.IntegrationSiteIdentity = this.IntegrationSiteIdentity.ConvertToCoreModel();
@@ -73,7 +73,7 @@ namespace Agility.Sdk.Model.Integration
         /// value here rather than being cleared. An existing identity object is reused and
         /// overwritten in place.
         /// </summary>
-        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.Zenderex.RobotSettings coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.Kapow.RobotSettings coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
@@ -91,7 +91,7 @@ namespace Agility.Sdk.Model.Integration
             {
                 if (this.ProjectIdentity == null)
                 {
-                    this.ProjectIdentity = new ZenderexProjectIdentity();
+                    this.ProjectIdentity = new KapowProjectIdentity();
                 }
                 this.ProjectIdentity.ConvertFromCoreModel(coreModelObject.ProjectIdentity);
             }
