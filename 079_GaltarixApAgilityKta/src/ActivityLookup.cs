@@ -122,7 +122,7 @@ namespace Galtarix.ApAgility.Kta
             // Activity names are compared with ordinal, case-sensitive equality, and the first
             // match wins.
             return processActivitySummaryCollection.FirstOrDefault(a =>
-                a.ProcessActivityIdentity.ActivityName == activityName && a.ActivityType.Value == activityType);
+                a.ProcessActivityIdentity.ActivityName == activityName && a.ActivityType == activityType);
         }
     }
 }

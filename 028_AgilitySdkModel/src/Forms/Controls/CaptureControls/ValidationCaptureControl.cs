@@ -379,168 +379,168 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
 			Model.Forms.Events.FormEvent activateEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnActivate
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnActivate
 			};
 
 			Model.Forms.Events.FormEvent blurEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnBlur
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnBlur
 			};
 
 			Model.Forms.Events.FormEvent changeEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnChange
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnChange
 			};
 
 			Model.Forms.Events.FormEvent clickEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnClick
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnClick
 			};
 
 			Model.Forms.Events.FormEvent deActivateEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnDeActivate
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnDeActivate
 			};
 
 			Model.Forms.Events.FormEvent deleteRowEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnDeleteRow
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnDeleteRow
 			};
 
 			Model.Forms.Events.FormEvent insertRowEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnInsertRow
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnInsertRow
 			};
 
 			Model.Forms.Events.FormEvent loadDataEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnLoadData
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnLoadData
 			};
 
 			Model.Forms.Events.FormEvent mouseDoubleClickEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnMouseDoubleClick
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnMouseDoubleClick
 			};
 
 			Model.Forms.Events.FormEvent mouseMoveEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnMouseMove
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnMouseMove
 			};
 
 			Model.Forms.Events.FormEvent rowChangeEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnRowChange
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnRowChange
 			};
 
 			Model.Forms.Events.FormEvent selectSubformEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnSelectSubform
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnSelectSubform
 			};
 
 			Model.Forms.Events.FormEvent submitEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnSubmit
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnSubmit
 			};
 
 			Model.Forms.Events.FormEvent unloadFormEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnUnloadForm
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnUnloadForm
 			};
 
 			Model.Forms.Events.FormEvent cancelEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnCancel
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnCancel
 			};
 
 			Model.Forms.Events.FormEvent changeThumbnailEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnChangeThumbnail
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnChangeThumbnail
 			};
 			Model.Forms.Events.FormEvent zoomEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnZoom
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnZoom
 			};
 
 			Model.Forms.Events.FormEvent rotateEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnRotate
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnRotate
 			};
 
 			Model.Forms.Events.FormEvent afterLoadingEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnAfterLoading
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnAfterLoading
 			};
 
 			Model.Forms.Events.FormEvent beforeSubmittingEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnBeforeSubmitting
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnBeforeSubmitting
 			};
 
 			Model.Forms.Events.FormEvent keyDownEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnKeyDown
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnKeyDown
 			};
 
 			Model.Forms.Events.FormEvent itemMouseDownEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnItemMouseDown
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnItemMouseDown
 			};
 
 			Model.Forms.Events.FormEvent itemMouseMoveEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnItemMouseMove
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnItemMouseMove
 			};
 
 			Model.Forms.Events.FormEvent itemMouseDoubleClickEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnItemMouseDoubleClick
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnItemMouseDoubleClick
 			};
 
 			Model.Forms.Events.FormEvent imageFlipEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnImageFlip
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnImageFlip
 			};
 
 			Model.Forms.Events.FormEvent popupMenuEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnPopupMenu
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnPopupMenu
 			};
 
 			Model.Forms.Events.FormEvent windowResizeEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnWindowResize
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnWindowResize
 			};
 
 			Model.Forms.Events.FormEvent scrollEvent = new Model.Forms.Events.FormEvent()
 			{
 				Actions = new Model.Forms.Events.FormActionSummaryCollection(),
-				EventType = Model.Enumerations.FormEventType.OnScroll
+				EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnScroll
 			};
 
 			// The order in which events are added follows no grouping by kind. Any code that shows
