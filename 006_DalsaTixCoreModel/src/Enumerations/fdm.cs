@@ -537,7 +537,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DesignActivity = 20,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        DotNetActivity = 21
+        DotNetActivity = 21,
+        Applications = 22,
+        _4_STEP_NODE = 23,
+        migrated = 24,
     }
 
     /// <summary>

@@ -32,7 +32,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             // The parameterless constructor is the one used for deserialization, so these defaults
             // apply to every deserialized instance before member values are read in, unless the
             // serializer skips constructors.
-            this.NodeType = Agility.Sdk.Model.Enumerations.NodeType.ScanCaptureActivity;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.ScanCaptureActivity;
             // Every property below casts ActivitySettings to ScanCaptureActivitySettings, so this
             // must be set before any property is touched; replacing it with another settings type
             // makes each accessor throw InvalidCastException.
@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         {
             // Only NodeType and the settings object are set here; the rendition and color defaults
             // of the parameterless constructor are not applied.
-            this.NodeType = Agility.Sdk.Model.Enumerations.NodeType.ScanCaptureActivity;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.ScanCaptureActivity;
             // Must precede any property access for the same cast reason as in the parameterless
             // constructor.
             this.ActivitySettings = new ScanCaptureActivitySettings();
