@@ -12,6 +12,21 @@ namespace Agility.Sdk.Model
     public class TimePeriod : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.TimePeriod>
     {
         /// <summary>
+        /// Initializes a new empty time period.
+        /// </summary>
+        public TimePeriod()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a time period of the given number of seconds, split as the core model splits it.
+        /// </summary>
+        public TimePeriod(int timeInSeconds)
+        {
+            this.ConvertFromCoreModel(new DalsaTix.Core.Model.TimePeriod(timeInSeconds));
+        }
+
+        /// <summary>
         /// Gets or sets the days.
         /// </summary>
         [DataMember(Name = "Days", Order = 1, IsRequired = false)]
