@@ -65,6 +65,7 @@ using Galtarix.Common.ImageProcessing.PDF;
 using System.Runtime;
 using System.Diagnostics;
 using System.Drawing;
+using Page = Galtarix.DORDALIX.DataModel.Common.Document.Page;
 
 namespace Galtarix.DORDALIX.Services.Implementation
 {

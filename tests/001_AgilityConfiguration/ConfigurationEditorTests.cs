@@ -80,10 +80,10 @@ namespace Tests.AgilityConfiguration
         [Fact]
         public void Web_settings_are_read_from_and_written_to_the_web_config()
         {
-            // Run in this process, paths keep the program's backslashes: on Linux they are part of
-            // the file name, so the site's config is the file "site\DalsaTix.Web\web.config".
+            // Run in this process, paths keep the program's backslashes: without MONO_IOMAP they are
+            // part of the file name, with it they separate folders; the folders serve the second case.
             string root = Path.Combine(Path.GetTempPath(), "cfg001-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(root);
+            Directory.CreateDirectory(Path.Combine(root, "site", "DalsaTix.Web"));
             string webConfig = Path.Combine(root, @"site\DalsaTix.Web\web.config");
             File.WriteAllText(webConfig, WebConfig);
 
