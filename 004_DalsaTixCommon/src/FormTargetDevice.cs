@@ -45,5 +45,6 @@ namespace DalsaTix.Common
         Web,
         desktop,
         iOS,
+        Scanner,
     }
 }

@@ -30,5 +30,13 @@ namespace Agility.Sdk.Model
 
             return coreEntityType;
         }
+
+        /// <summary>
+        /// Converts the value to the given enum through the core model's rules.
+        /// </summary>
+        public static TEnum ConvertToEnum<TEnum>(object value) where TEnum : struct
+        {
+            return DalsaTix.Core.Model.Enumerations.Enums.ConvertToEnum<TEnum>(value);
+        }
     }
 }

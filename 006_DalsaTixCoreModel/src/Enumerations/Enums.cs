@@ -2735,7 +2735,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// <param name="value">Value to be converted.</param>
 		/// <exception cref="UserException">When value could not be converted EnumInValid</exception>
 		/// <returns>Converted enum</returns>
-		public static TEnum ConvertToEnum<TEnum>(object value) where TEnum : struct
+		public static TEnum ConvertToEnum<TEnum>(this object value) where TEnum : struct
 		{
 			// Same rules and underlying-type precondition as IsDefinedTryParse. Only a value whose
 			// ToString is an integer naming a declared member converts; member names, null and

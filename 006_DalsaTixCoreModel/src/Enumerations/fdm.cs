@@ -541,6 +541,12 @@ namespace DalsaTix.Core.Model.Enumerations
         Applications = 22,
         _4_STEP_NODE = 23,
         migrated = 24,
+
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        StandardNodes = 25,
+
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
+        Production = 26,
     }
 
     /// <summary>

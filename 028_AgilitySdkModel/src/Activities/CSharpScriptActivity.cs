@@ -118,7 +118,7 @@ namespace Agility.Sdk.Model.Activities
         {
             // The base conversion fills the common node fields. The three script properties are
             // then copied as plain strings, with no rewriting.
-            Node node = NodeFactory.CreateNode((NodeType)this.NodeType, this.Process.ConvertToCoreModel());
+            Node node = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel());
 
             DalsaTix.Core.Model.Activities.CSharpScriptActivity cSharpScript = new DalsaTix.Core.Model.Activities.CSharpScriptActivity(this.Process.ConvertToCoreModel());
 

@@ -98,7 +98,7 @@ namespace Agility.Sdk.Model.Activities
         {
             // The common fields come from the base conversion of the factory node. The query and
             // action type are then copied onto it.
-            Node node = NodeFactory.CreateNode((NodeType)this.NodeType, this.Process.ConvertToCoreModel());
+            Node node = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel());
 
             DalsaTix.Core.Model.Activities.DataAccessActivity dataAccessActivity = new DalsaTix.Core.Model.Activities.DataAccessActivity(this.Process.ConvertToCoreModel());
 

@@ -81,7 +81,7 @@ namespace Agility.Sdk.Model.Activities
         {
             // The factory-built node gets the common fields through the base
             // ConvertToCoreModel(node). DesignInfo is then set on the cast result.
-            Node node = NodeFactory.CreateNode((NodeType)this.NodeType, this.Process.ConvertToCoreModel());
+            Node node = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel());
 
             DalsaTix.Core.Model.Activities.DesignActivity designActivity = new DalsaTix.Core.Model.Activities.DesignActivity(this.Process.ConvertToCoreModel());
 

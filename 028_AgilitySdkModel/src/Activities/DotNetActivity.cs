@@ -233,7 +233,7 @@ namespace Agility.Sdk.Model.Activities
         {
             // The base ConvertToCoreModel(node) fills the common node fields. The cast below needs
             // the factory to return the core DotNetActivity for this NodeType.
-            Node node = NodeFactory.CreateNode((NodeType)this.NodeType, this.Process.ConvertToCoreModel());
+            Node node = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel());
 
             DalsaTix.Core.Model.Activities.DotNetActivity activity = new DalsaTix.Core.Model.Activities.DotNetActivity(this.Process.ConvertToCoreModel());
 

@@ -50,7 +50,7 @@ namespace Agility.Sdk.Model.Activities {
 
             // The core output always gets a non-null variable collection, empty when this object
             // has no OutputVariables.
-            result.OutputVariables = new VariableCollection();
+            result.OutputVariables = new DalsaTix.Core.Model.Variables.VariableCollection();
             if (this.OutputVariables != null) {
                 result.OutputVariables = this.OutputVariables.ConvertToVariableCoreModel();
             }

@@ -29,7 +29,7 @@ namespace Agility.Sdk.Model.Activities
                 this.OwnerResource = new ActivityResource();
 
                 this.NodeType = (Int16)CoreModel.Enumerations.NodeType.JobOwnerActivity;
-                this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroupType.other;
+                this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroup.Miscellaneous;
             }
 
             public JobOwnerActivity(Processes.ProcessSummary process)
@@ -38,7 +38,7 @@ namespace Agility.Sdk.Model.Activities
                 this.OwnerResource = new ActivityResource();
 
                 this.NodeType = (Int16)CoreModel.Enumerations.NodeType.JobOwnerActivity;
-                this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroupType.other;
+                this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroup.Miscellaneous;
             }
 
             [DataMember(Name = "OwnerResource", Order = 1, IsRequired = false)]

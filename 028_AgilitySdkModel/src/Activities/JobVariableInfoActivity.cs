@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.Activities
             this.JobVariableProcess = new ProcessIdentity();
 
             this.NodeType = (Int16)CoreModel.Enumerations.NodeType.GetJobVariableActivity;
-            this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroupType.other;
+            this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroup.Miscellaneous;
         }
 
         public JobVariableInfoActivity(ProcessSummary process)
@@ -48,7 +48,7 @@ namespace Agility.Sdk.Model.Activities
             this.JobVariableProcess = new ProcessIdentity();
 
             this.NodeType = (Int16)CoreModel.Enumerations.NodeType.GetJobVariableActivity;
-            this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroupType.other;
+            this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroup.Miscellaneous;
         }
 
         [DataMember(Name = "InputMappingVariables", Order = 1, IsRequired = false)]

@@ -35,7 +35,7 @@ namespace Agility.Sdk.Model.Activities
         {
             this.ScriptingLanguage = new ScriptingLanguageIdentity();
             this.NodeType = (Int16)CoreModel.Enumerations.NodeType.ScriptActivity;
-            this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroupType.other;
+            this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroup.Miscellaneous;
         }
 
         public ScriptActivity(ProcessSummary process)
@@ -43,7 +43,7 @@ namespace Agility.Sdk.Model.Activities
         {
             this.NodeType = (Int16)CoreModel.Enumerations.NodeType.ScriptActivity;
             this.ScriptingLanguage = new ScriptingLanguageIdentity();
-            this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroupType.other;
+            this.NodeColorGroup = (int)CoreModel.Enumerations.NodeColorGroup.Miscellaneous;
         }
 
         [DataMember(Name = "Script", Order = 1, IsRequired = false)]

@@ -172,7 +172,7 @@ namespace Agility.Sdk.Model.Activities
             // MetadataFilter, UserFilterData or WorkQueueDefinition are converted.
             if (this.MaxActivitiesCount < 0)
             {
-                throw ExceptionHandler.CreateUserException(Server.Common.ErrorHandling.ErrorCode.InvalidMaxActivityCount, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.InvalidMaxActivityCount, null);
             }
             returnObject.MaxActivitiesCount = this.MaxActivitiesCount;
             if (this.MetadataFilter != null)
@@ -204,7 +204,7 @@ namespace Agility.Sdk.Model.Activities
                     // Only a UserException from the parse is rewrapped under
                     // InvalidUserFilterData, keeping it as the inner exception; any other
                     // exception type passes through as thrown.
-                    throw ExceptionHandler.CreateUserException(Server.Common.ErrorHandling.ErrorCode.InvalidUserFilterData, userEx);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidUserFilterData, userEx);
                 }
             }
             if (this.WorkQueueDefinition != null)

@@ -30,7 +30,7 @@ namespace Agility.Sdk.Model.Activities
             this.ValueVariable = new VariableIdentity();
 
             NodeType = (Int16)CoreModel.Enumerations.NodeType.XmlActivity;
-            NodeColorGroup = (Int16)CoreModel.Enumerations.NodeColorGroupType.other;
+            NodeColorGroup = (Int16)CoreModel.Enumerations.NodeColorGroup.Miscellaneous;
         }
 
         public XmlActivity(ProcessSummary process)
@@ -41,7 +41,7 @@ namespace Agility.Sdk.Model.Activities
             this.ValueVariable = new VariableIdentity();
 
             NodeType = (Int16)CoreModel.Enumerations.NodeType.XmlActivity;
-            NodeColorGroup = (Int16)CoreModel.Enumerations.NodeColorGroupType.other;
+            NodeColorGroup = (Int16)CoreModel.Enumerations.NodeColorGroup.Miscellaneous;
         } 
 
         /// <summary>

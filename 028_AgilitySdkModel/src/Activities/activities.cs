@@ -51,8 +51,8 @@ namespace Agility.Sdk.Model.Activities
             this.CreateSubJobProcessNameVariable = new VariableIdentity();
             this.InputMappedVariables = new VariableMappingCollection();
             this.OutputMappedVariables = new VariableMappingCollection();
-            this.NodeType = NodeType.CreateSubJobActivity;
-            this.NodeColorGroup = NodeColorGroup.Production;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.CreateSubJobActivity;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.Production;
             this.ActivitySettings = new CSJActivitySettings();
         }
 
@@ -69,8 +69,8 @@ namespace Agility.Sdk.Model.Activities
             this.CreateSubJobProcess = new ProcessIdentity();
             this.InputMappedVariables = new VariableMappingCollection();
             this.OutputMappedVariables = new VariableMappingCollection();
-            this.NodeType = NodeType.CreateSubJobActivity;
-            this.NodeColorGroup = NodeColorGroup.Production;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.CreateSubJobActivity;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.Production;
             this.ActivitySettings = new CSJActivitySettings();
         }
 
@@ -389,8 +389,8 @@ namespace Agility.Sdk.Model.Activities
             this.InputMappedVariables = new VariableMappingCollection();
             this.OutputMappedVariables = new VariableMappingCollection();
             this.SelectedVariable = new VariableIdentity();
-            this.NodeType = NodeType.CreateNewJobActivity;
-            this.NodeColorGroup = NodeColorGroup.Production;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.CreateNewJobActivity;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.Production;
             this.ActivitySettings = new CNJActivitySettings();
         }
 
@@ -407,8 +407,8 @@ namespace Agility.Sdk.Model.Activities
             this.InputMappedVariables = new VariableMappingCollection();
             this.OutputMappedVariables = new VariableMappingCollection();
             this.SelectedVariable = new VariableIdentity();
-            this.NodeType = NodeType.CreateNewJobActivity;
-            this.NodeColorGroup = NodeColorGroup.Production;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.CreateNewJobActivity;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.Production;
             this.ActivitySettings = new CNJActivitySettings();
         }
 

@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.BusinessRules
 
             // Both casts have no range check, so undefined numbers pass through.
             // CollectPolicyOperator is copied whatever the hit policy is.
-            ret.CollectPolicyOperator = (Server.Common.CollectPolicyOperator)this.CollectPolicyOperator;
+            ret.CollectPolicyOperator = (DalsaTix.Common.CollectPolicyOperator)this.CollectPolicyOperator;
             ret.HitPolicyType = (HitPolicyType)this.HitPolicyType;
             // The variables are written into the collection the new core object already holds.
             this.ShowOnTableVariables.ConvertCollectionToCoreModel(ret.ShowOnTableVariables);

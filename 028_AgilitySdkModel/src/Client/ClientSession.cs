@@ -180,12 +180,12 @@ namespace Agility.Sdk.Model.Client
             baseObject.UserIdentityWithPassword.Password = this.UserIdentityWithPassword.Password == null ? string.Empty : this.UserIdentityWithPassword.Password;
             // A plain cast from the short value. A number with no matching LogOnProtocol member
             // passes through unchanged and does not throw.
-            baseObject.UserIdentityWithPassword.LogOnProtocol = (LogOnProtocol) this.UserIdentityWithPassword.LogOnProtocol;
+            baseObject.UserIdentityWithPassword.LogOnProtocol = (DalsaTix.Core.Model.Enumerations.LogOnProtocol) this.UserIdentityWithPassword.LogOnProtocol;
             baseObject.UserIdentityWithPassword.UnconditionalLogOn = this.UserIdentityWithPassword.UnconditionalLogOn;
 
             // The core UserIdentity gets the same user, protocol and flag but no password.
             baseObject.UserIdentity.UserId = this.UserIdentityWithPassword.UserId;
-            baseObject.UserIdentity.LogOnProtocol = (LogOnProtocol) this.UserIdentityWithPassword.LogOnProtocol;
+            baseObject.UserIdentity.LogOnProtocol = (DalsaTix.Core.Model.Enumerations.LogOnProtocol) this.UserIdentityWithPassword.LogOnProtocol;
             baseObject.UserIdentity.UnconditionalLogOn = this.UserIdentityWithPassword.UnconditionalLogOn;
 
             return baseObject;

@@ -239,7 +239,7 @@ namespace Agility.Sdk.Model.Dashboards
                     LayoutColumn layoutColumn = null;
                     if (layoutTemplateColumn.ColumnTemplateLayout != null)
                     {
-                        layoutColumn = new LayoutColumn(layoutTemplateColumn.WidthPercent, (short)LayoutColumnTypeEnum.Layout);
+                        layoutColumn = new LayoutColumn(layoutTemplateColumn.WidthPercent, (short)DalsaTix.Core.Model.Enumerations.ColumnType.Layout);
                         // Fills the nested Layout that the LayoutColumn constructor created, so
                         // its form factor stays at the default value.
                         BuildLayout(layoutTemplateColumn.ColumnTemplateLayout, layoutColumn.Layout);
@@ -247,7 +247,7 @@ namespace Agility.Sdk.Model.Dashboards
                     }
                     else
                     {
-                        layoutColumn = new LayoutColumn(layoutTemplateColumn.WidthPercent, (short)LayoutColumnTypeEnum.Control);
+                        layoutColumn = new LayoutColumn(layoutTemplateColumn.WidthPercent, (short)DalsaTix.Core.Model.Enumerations.ColumnType.Control);
                     }
                     layoutRow.Columns.Add(layoutColumn);                   
                 }

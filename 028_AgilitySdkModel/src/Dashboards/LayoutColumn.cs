@@ -33,7 +33,7 @@ namespace Agility.Sdk.Model.Dashboards
         public LayoutColumn(double widthPercent, short columnType)
         {
             this.WidthPercent = widthPercent;
-            if (columnType == (short)LayoutColumnTypeEnum.Control)
+            if (columnType == (short)DalsaTix.Core.Model.Enumerations.ColumnType.Control)
             {
                 this.Control = new LayoutControl();
             }

@@ -127,7 +127,7 @@ namespace Agility.Sdk.Model.Forms
                 {
                     if (coreCopilotInsights.Events == null)
                     {
-                        coreCopilotInsights.Events = new DalsaTix.Core.Model.Events.FormEventCollection();
+                        coreCopilotInsights.Events = new DalsaTix.Core.Model.Forms.Events.FormEventCollection();
                     }
 
                     coreCopilotInsights.Events.Add(item);

@@ -117,7 +117,7 @@ namespace Agility.Sdk.Model.Forms {
                     // A scanner form factor reuses CaptureScanActivityForm while FormType still
                     // records MFPCaptureScanTake. Any other form factor gets
                     // MFPScanTakeActivityForm.
-                    if (primaryFormFactor == FormFactorType.Scanner) {
+                    if (primaryFormFactor == (short)DalsaTix.Common.FormTargetDevice.Scanner) {
                         form = new CaptureScanActivityForm();
                         form.FormIdentity.Name = formName;
                         form.FormType = FormType.MFPCaptureScanTake;

@@ -119,7 +119,7 @@ namespace Agility.Sdk.Model.Integration
             {
                 LiteralValue = this.LiteralValue,
                 MappingDataId = this.MappingDataId,
-                MappingType = (DataMappingType)this.MappingType,
+                MappingType = this.MappingType,
             };
 
             // A null Data leaves the core Data at whatever the core constructor gives it.

@@ -49,7 +49,7 @@ namespace Agility.Sdk.Model.Integration
             {
                 DocumentId = this.DocumentId,
                 Path = this.Path,
-                FileType = (DocumentFileType)this.FileType
+                FileType = this.FileType
             };
         }
 

@@ -128,7 +128,7 @@ namespace Agility.Sdk.Model.JobSchedulers
             coreObject.EndByDate = EndByDate;
             // Throws if Identity has been set to null.
             coreObject.Identity = Identity.ConvertToCoreModel();
-            var coreInitParams = new VariableCollection();
+            var coreInitParams = new DalsaTix.Core.Model.Variables.VariableCollection();
             if (InitParameters != null)
             {
                 foreach (var variable in InitParameters)
@@ -223,7 +223,7 @@ namespace Agility.Sdk.Model.JobSchedulers
                     targetVariable.Value = variable.Value;
 
                     
-                    var varmap= new VariableMapping();
+                    var varmap= new Agility.Sdk.Model.Variables.VariableMapping();
                     varmap.SourceVariable.ConvertFromCoreModel(sourceVariable);
                     varmap.TargetVariable.ConvertFromCoreModel(targetVariable);
                     

@@ -112,7 +112,7 @@ namespace Agility.Sdk.Model.JobSchedulers
             coreObject.Identity = Identity.ConvertToCoreModel();
             // Always assigns a collection, so the core object gets an empty one rather than null
             // when InitParameters is null or empty.
-            var coreInitParams = new VariableCollection();
+            var coreInitParams = new DalsaTix.Core.Model.Variables.VariableCollection();
             if (InitParameters != null)
             {
                 foreach (var variable in InitParameters)
@@ -207,7 +207,7 @@ namespace Agility.Sdk.Model.JobSchedulers
                     targetVariable.Value = variable.Value;
 
 
-                    var varmap = new VariableMapping();
+                    var varmap = new Agility.Sdk.Model.Variables.VariableMapping();
                     // Relies on VariableMapping creating its SourceVariable and TargetVariable, as
                     // they are converted into rather than assigned.
                     varmap.SourceVariable.ConvertFromCoreModel(sourceVariable);

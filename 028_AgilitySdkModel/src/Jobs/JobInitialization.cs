@@ -72,12 +72,12 @@ namespace Agility.Sdk.Model.Jobs
             // built it. An empty one gives a new, empty core collection.
             if (InputVariables != null)
             {
-                jobInitialization.InputVariables = new JobVariableCollection();
+                jobInitialization.InputVariables = new DalsaTix.Core.Model.Variables.JobVariableCollection();
                 foreach (var jobVariable in InputVariables)
                 {
                     // Only Id and Value are carried over; any other member of an input variable is
                     // dropped.
-                    var variable = new JobVariable();
+                    var variable = new DalsaTix.Core.Model.Variables.JobVariable();
                     variable.Id = jobVariable.Id;
                     variable.Value = jobVariable.Value;
                     jobInitialization.InputVariables.Add(variable);

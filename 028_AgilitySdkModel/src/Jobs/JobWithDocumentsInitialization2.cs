@@ -76,7 +76,7 @@ namespace Agility.Sdk.Model.Jobs
             var jobWithDocumentsInitialization = new ProcessWithDocumentsInitialization();
             if (InputVariables != null)
             {
-                foreach (JobVariable inputVariable in InputVariables.ConvertToCoreModel())
+                foreach (DalsaTix.Core.Model.Variables.JobVariable inputVariable in InputVariables.ConvertToCoreModel())
                 {
                     jobWithDocumentsInitialization.InputVariables.Add(inputVariable);
                 }

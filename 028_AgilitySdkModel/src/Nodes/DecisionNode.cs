@@ -48,7 +48,7 @@ namespace Agility.Sdk.Model.Nodes
             this.truePath = new NodeIdentity();
             // New decisions start marked as needing validation.
             this.NeedsValidated = true;
-            this.NodeColorGroup = NodeColorGroup.StandardNodes;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.StandardNodes;
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.Nodes
         {
             this.truePath = new NodeIdentity();
             this.NeedsValidated = true;
-            this.NodeColorGroup = NodeColorGroup.StandardNodes;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.StandardNodes;
         }
 
         /// <summary>

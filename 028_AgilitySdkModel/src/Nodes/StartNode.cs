@@ -23,7 +23,7 @@ namespace Agility.Sdk.Model.Nodes
         public StartNode()
         {
             // Both constructors set the standard colour group, so keep them in step.
-            this.NodeColorGroup = NodeColorGroup.StandardNodes;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.StandardNodes;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Agility.Sdk.Model.Nodes
         public StartNode(ProcessSummary process)
             : base(process)
         {
-            this.NodeColorGroup = NodeColorGroup.StandardNodes;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.StandardNodes;
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         {
             // Both constructors set the same values; a change to one must be repeated in the
             // other.
-            this.NodeType = NodeType.SeparationClassificationCaptureActivity;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.SeparationClassificationCaptureActivity;
             // Every settings-backed property casts to
             // SeparationClassificationCaptureActivitySettings, so this must be set before any of
             // them is used.
@@ -74,7 +74,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         {
             // Mirrors the parameterless constructor, including NodeColorGroup, unlike the scan
             // capture activity.
-            this.NodeType = NodeType.SeparationClassificationCaptureActivity;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.SeparationClassificationCaptureActivity;
             this.ActivitySettings = new SeparationClassificationCaptureActivitySettings();
             // Without these the conversion from the core model would hit a null reference on the
             // first matching member.

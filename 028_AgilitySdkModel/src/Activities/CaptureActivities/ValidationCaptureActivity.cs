@@ -20,7 +20,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// </summary>
         public ValidationCaptureActivity()
         {
-            NodeType = DalsaTix.Core.Model.Enumerations.NodeType.ValidationCaptureActivity;
+            NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.ValidationCaptureActivity;
             // Every property below casts ActivitySettings to ValidationCaptureActivitySettings, so
             // this must stay that type; replacing it with another settings type makes every getter
             // and setter throw InvalidCastException.
@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         public ValidationCaptureActivity(ProcessSummary process)
             : base(process)
         {
-            NodeType = DalsaTix.Core.Model.Enumerations.NodeType.ValidationCaptureActivity;
+            NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.ValidationCaptureActivity;
             // The base constructor runs first, so any settings it assigns are replaced here by a
             // fresh ValidationCaptureActivitySettings.
             ActivitySettings = new ValidationCaptureActivitySettings();

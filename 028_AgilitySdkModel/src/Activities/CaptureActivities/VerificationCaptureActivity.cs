@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// </summary>
         public VerificationCaptureActivity()
         {
-            NodeType = DalsaTix.Core.Model.Enumerations.NodeType.VerificationCaptureActivity;
+            NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.VerificationCaptureActivity;
             // The properties below cast ActivitySettings to VerificationCaptureActivitySettings,
             // so it must keep that type or they throw InvalidCastException.
             ActivitySettings = new VerificationCaptureActivitySettings();
@@ -32,7 +32,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         public VerificationCaptureActivity(ProcessSummary process)
             : base(process)
         {
-            NodeType = DalsaTix.Core.Model.Enumerations.NodeType.VerificationCaptureActivity;
+            NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.VerificationCaptureActivity;
             // The base constructor runs first; its settings are replaced here, matching the
             // parameterless constructor.
             ActivitySettings = new VerificationCaptureActivitySettings();

@@ -1,6 +1,7 @@
 namespace Agility.Sdk.Model.Capture.Formatting
 {
     using System.ComponentModel;
+    using Agility.Common.Validation;
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
     using DalsaTix.Core.Model.Capture.Formatting;

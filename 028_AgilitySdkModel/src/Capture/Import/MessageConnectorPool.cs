@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 namespace Agility.Sdk.Model.Capture.Import
 {
 
+	using Agility.Common.Validation;
 	using Model.Interfaces.CoreModelConversion;
 	using Model.Tenants;
 

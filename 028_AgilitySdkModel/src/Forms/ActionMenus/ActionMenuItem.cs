@@ -119,7 +119,7 @@ public class ActionMenuItem : IExtensibleDataObject, INotifyPropertyChanged, ICo
         this.Actions.ConvertCollectionToCoreModel(core.Actions);
         // Plain numeric cast: any short passes through, including values with no named enum
         // member.
-        core.Style = (ActionMenuItemStyle)this.Style;
+        core.Style = this.Style;
         core.Confirmation = this.Confirmation.ConvertToCoreModel();
 
         return core;

@@ -486,7 +486,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             baseFormData.ActualWidth = this.ActualWidth;
             baseFormData.PercentageWidth = this.PercentageWidth;
             baseFormData.DesignHeight = this.DesignHeight;
-            baseFormData.PrimaryForm = (Server.Common.FormTargetDevice)this.PrimaryForm;
+            baseFormData.PrimaryForm = (DalsaTix.Common.FormTargetDevice)this.PrimaryForm;
             // The nullable flags pass through as is, so null stays distinct from false on the core
             // side.
             baseFormData.UseHorizontalNavigation = this.UseHorizontalNavigation;

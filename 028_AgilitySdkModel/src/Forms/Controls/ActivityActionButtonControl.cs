@@ -38,7 +38,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             this.ActivityActionButtonOptions = new ActivityActionButtonOptions();
             // Only this constructor sets ControlType itself. The other one passes the type to the
             // base constructor.
-            this.ControlType = (Int16)DalsaTix.Core.Interfaces.Forms.Controls.FormControlType.ActivityActionButtonControl;
+            this.ControlType = (Int16)DalsaTix.Core.Model.Enumerations.FormControlType.ActivityActionButton;
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         public ActivityActionButtonControl(FormIdentity formIdentity)
             : base(
             formIdentity, 
-            (Int16)DalsaTix.Core.Interfaces.Forms.Controls.FormControlType.ActivityActionButtonControl)
+            (Int16)DalsaTix.Core.Model.Enumerations.FormControlType.ActivityActionButton)
         {
             this.Font = new FontInfo();
             this.ActivityActionButtonOptions = new ActivityActionButtonOptions();

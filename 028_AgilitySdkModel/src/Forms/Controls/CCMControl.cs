@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Initializes an instance of the CCM class
         /// </summary>
         /// <param name="formIdentity">The specified form identity where the control is owned by</param>
-        public CCMControl(FormIdentity formIdentity) : base(formIdentity, (short)(ControlType.CCM))
+        public CCMControl(FormIdentity formIdentity) : base(formIdentity, (short)FormControlType.CCMControl)
         {
             DataBackboneProject = new CCMProjectIdentity();
             Recipients = new RecipientCollection();

@@ -663,8 +663,8 @@ namespace Agility.Sdk.Model.Forms.Controls
         public override void CreateEvents()
         {
             base.CreateEvents();
-            FormEvent doubleClickEvent = new FormEvent();
-            doubleClickEvent.Actions = new FormActionSummaryCollection();
+            Agility.Sdk.Model.Forms.Events.FormEvent doubleClickEvent = new Agility.Sdk.Model.Forms.Events.FormEvent();
+            doubleClickEvent.Actions = new Agility.Sdk.Model.Forms.Events.FormActionSummaryCollection();
             doubleClickEvent.EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnChartDoubleClicked;
 
             FormControlEvents.Add(doubleClickEvent);

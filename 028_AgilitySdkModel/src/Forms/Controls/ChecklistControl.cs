@@ -39,7 +39,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Initializes an instance of the ChecklistControl class
         /// </summary>
         /// <param name="formIdentity">The specified form identity where the control is owned by</param>
-        public ChecklistControl(FormIdentity formIdentity) : base(formIdentity, (short)(ControlType.Checklist))
+        public ChecklistControl(FormIdentity formIdentity) : base(formIdentity, (short)DalsaTix.Core.Model.Enumerations.FormControlType.Checklist)
         {
 
         }

@@ -53,7 +53,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// </summary>
         /// <param name="formIdentity">The specified form identity where the control is owned by</param>
         public CreateNewAssociatedJobControl(FormIdentity formIdentity) 
-        	: base(formIdentity, (short)(ControlType.CreateNewAssociatedJob))
+        	: base(formIdentity, (short)FormControlType.CreateNewAssociatedJobControl)
         {
             this.Initialize();
         }

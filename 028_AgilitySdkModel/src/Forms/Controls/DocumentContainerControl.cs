@@ -41,7 +41,7 @@ namespace Agility.Sdk.Model.Forms.Controls
 		/// </summary>
 		/// <param name="formIdentity">Identifies the form containing this control</param>
 		public DocumentContainerControl(FormIdentity formIdentity)
-			: base(formIdentity, (short)ControlType.DocumentContainer)
+			: base(formIdentity, (short)DalsaTix.Core.Model.Enumerations.FormControlType.DocumentContainer)
 		{
 			this.Initialize();
 		}
@@ -229,7 +229,7 @@ namespace Agility.Sdk.Model.Forms.Controls
 		  FormEvent documentContainerControlButtonClickEvent = new FormEvent
 		  {
 			Actions = new FormActionSummaryCollection(),
-			EventType = (short)ControlEvent.DocumentContainerControlButtonClick
+			EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DocumentContainerControlButtonClick
 		  };
 		  FormControlEvents.Add(documentContainerControlButtonClickEvent);
 		}

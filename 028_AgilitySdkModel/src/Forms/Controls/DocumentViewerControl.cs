@@ -138,7 +138,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// </summary>
         /// <param name="formIdentity">Form identity</param>
         public DocumentViewerControl(FormIdentity formIdentity)
-            : base(formIdentity, FormControlType.DocumentViewer)
+            : base(formIdentity, (short)FormControlType.DocumentViewer)
         {
             // The form identity and control type are passed to the base class before the defaults
             // are applied.

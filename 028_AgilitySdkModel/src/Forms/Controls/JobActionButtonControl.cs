@@ -34,7 +34,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             this.JobActionButtonOptions = new JobActionButtonOptions();
             // Only this constructor sets ControlType. The FormIdentity constructor passes it to
             // the base instead.
-            this.ControlType = (Int16)DalsaTix.Core.Interfaces.Forms.Controls.FormControlType.JobActionButtonControl;
+            this.ControlType = (Int16)DalsaTix.Core.Model.Enumerations.FormControlType.JobActionButton;
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         public JobActionButtonControl(FormIdentity formIdentity)
             : base(
             formIdentity, 
-            (Int16)Server.Core.Interfaces.Forms.Controls.FormControlType.JobActionButtonControl)
+            (Int16)DalsaTix.Core.Model.Enumerations.FormControlType.JobActionButton)
         {
             this.Font = new FontInfo();
             this.JobActionButtonOptions = new JobActionButtonOptions();

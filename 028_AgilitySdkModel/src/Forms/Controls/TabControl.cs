@@ -47,7 +47,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// Sub-objects are created for the same reason as in the parameterless constructor.
         /// </summary>
         public TabControl(FormIdentity formIdentity)
-             : base(formIdentity, DalsaTix.Core.Model.Enumerations.FormControlType.TabControl)
+             : base(formIdentity, (short)DalsaTix.Core.Model.Enumerations.FormControlType.TabControl)
         {
             this.Font = new FontInfo();
             this.DefaultStyle = new StyleInfo();

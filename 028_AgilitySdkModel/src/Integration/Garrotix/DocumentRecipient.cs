@@ -120,7 +120,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
             // The explicit cast does no range check. Any short passes through unchanged, including
             // one that matches no SignDocRecipientRoleType member; for example, 99 becomes
             // (SignDocRecipientRoleType)99.
-            result.RoleType = (DalsaTix.Core.Model.Enumerations.SignDocRecipientRoleType)RoleType;
+            result.RoleType = RoleType;
             if (DisplayName != null)
             {
                 result.DisplayName = DisplayName.ConvertToCoreModel();

@@ -408,7 +408,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
             {
                 // Without a value, the core property keeps its own default. The short is cast to
                 // VariableType without a range check.
-                coreModel.ReturnedVariableType = (VariableType)this.ReturnedVariableType.Value;
+                coreModel.ReturnedVariableType = (DalsaTix.Core.Model.Enumerations.VariableType)this.ReturnedVariableType.Value;
             }
 
             coreModel.ReturnedDataModelId = this.ReturnedDataModelId;

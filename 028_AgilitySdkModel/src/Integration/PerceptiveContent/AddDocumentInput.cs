@@ -57,12 +57,12 @@ namespace Agility.Sdk.Model.Integration.PerceptiveContent
 
             // The short is cast without a range check, so a value with no matching
             // DocumentLocation member passes through unchanged.
-            coreModelObject.DocumentSourceLocation = (DalsaTix.Core.Model.Enumerations.DocumentLocation)DocumentSourceLocation;
+            coreModelObject.DocumentSourceLocation = DocumentSourceLocation;
             if (this.SourceDocument != null)
                 coreModelObject.SourceDocument = this.SourceDocument.ConvertToCoreModel();
             // Destination uses PerceptiveDocumentLocation while the source uses DocumentLocation,
             // so the two short fields are not interchangeable.
-            coreModelObject.DestinationLocation = (DalsaTix.Core.Model.Enumerations.PerceptiveDocumentLocation)DestinationLocation;
+            coreModelObject.DestinationLocation = DestinationLocation;
             coreModelObject.DrawerName = DrawerName;
             coreModelObject.FolderId = FolderId;
             // The wire name DocumentTypeName maps to the core property DocumentType; renaming
@@ -77,7 +77,7 @@ namespace Agility.Sdk.Model.Integration.PerceptiveContent
             if (CustomProperties != null)
                 CustomProperties.ConvertCollectionToCoreModel( coreModelObject.CustomProperties) ;
 
-            coreModelObject.VersionControl = (DalsaTix.Core.Model.Enumerations.PerceptiveDocumentVersioningState)VersionControl;
+            coreModelObject.VersionControl = VersionControl;
             coreModelObject.CaptureProfileId = CaptureProfileId;
             coreModelObject.Overwrite = Overwrite;
             coreModelObject.DocumentName = DocumentName;

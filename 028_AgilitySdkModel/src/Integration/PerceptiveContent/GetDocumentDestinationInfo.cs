@@ -98,7 +98,7 @@ namespace Agility.Sdk.Model.Integration.PerceptiveContent
             // an enum value.
             return new DalsaTix.Core.Model.Integration.PerceptiveContent.GetDocumentDestinationInfo   
             {
-                DocumentSaveLocationType = (DalsaTix.Core.Model.Enumerations.DocumentLocation)this.DocumentSaveLocationType,
+                DocumentSaveLocationType = this.DocumentSaveLocationType,
 
                 TargetFileName = this.TargetFileName,
 

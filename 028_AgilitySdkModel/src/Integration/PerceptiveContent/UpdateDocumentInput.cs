@@ -64,7 +64,7 @@ namespace Agility.Sdk.Model.Integration.PerceptiveContent
             coreModelObject.PerceptiveContentDocumentId = this.PerceptiveContentDocumentId;
             // Unlike AddDocumentInput, the source location here casts to
             // PerceptiveDocumentLocation, not DocumentLocation.
-            coreModelObject.DocumentSourceLocation = (DalsaTix.Core.Model.Enumerations.PerceptiveDocumentLocation)this.DocumentSourceLocation;
+            coreModelObject.DocumentSourceLocation = this.DocumentSourceLocation;
 
             // Because the constructor pre-creates SourceDocument, a locally built input always
             // sends a converted (possibly empty) source document unless the caller sets it to

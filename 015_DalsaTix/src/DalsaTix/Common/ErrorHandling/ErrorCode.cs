@@ -5431,6 +5431,8 @@ namespace DalsaTix.Common.ErrorHandling
 		ThemeExists = -2147189865,
 		ThemePKWarning = -2147189864,
 		REPO_RESOURCE_ERR = -2147189863,
+		InvalidMaxActivityCount = -2147189862,
+		InvalidUserFilterData = -2147189861,
 
 	}
 }

@@ -316,7 +316,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             // whatever its own constructor gave those members rather than getting null.
             if (null != this.VariablesView)
             {
-                data.VariablesView = (DalsaTix.Core.Model.Forms.Controls.CaptureControls.CaptureVariablesView)this.VariablesView.ConvertToCoreModel();
+                data.VariablesView = (DalsaTix.Core.Model.Forms.CaptureVariablesView)this.VariablesView.ConvertToCoreModel();
             }
             data.DocumentDisplayText = this.DocumentDisplayText;
             data.FolderDisplayText = this.FolderDisplayText;

@@ -36,7 +36,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
 		/// </summary>
 		/// <param name="formIdentity">The form identity.</param>
 		public GroupCaptureControl(FormIdentity formIdentity)
-			: base(formIdentity, (Int16)DalsaTix.Core.Model.Enumerations.FormControlType.GroupCaptureControl)
+			: base(formIdentity, (Int16)DalsaTix.Core.Model.Enumerations.FormControlType.CaptureGroup)
 		{
 		}
 		#endregion

@@ -34,7 +34,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
 		/// </summary>
 		/// <param name="formIdentity">The form identity.</param>
 		public MiniViewerCaptureControl(FormIdentity formIdentity)
-			: base(formIdentity, (Int16)DalsaTix.Core.Model.Enumerations.FormControlType.MiniViewerCaptureControl)
+			: base(formIdentity, (Int16)DalsaTix.Core.Model.Enumerations.FormControlType.CaptureMiniViewer)
 		{
 		}
 		#endregion

@@ -39,7 +39,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
         /// The control type passed to the base marks this instance as a table capture control for
         /// the form.
         /// </summary>
-        public TableCaptureControl(FormIdentity formIdentity) : base(formIdentity, (short)ControlType.TableCaptureControl)
+        public TableCaptureControl(FormIdentity formIdentity) : base(formIdentity, (short)DalsaTix.Core.Model.Enumerations.FormControlType.CaptureTable)
         {
             this.Columns = new TableCaptureControlColumnCollection();
             this.Font = new FontInfo();

@@ -25,7 +25,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             // them without a null check.
             Confirmation = new ConfirmationDetails();
             Font = new FontInfo();
-            ControlType = FormControlType.TouchButton;
+            ControlType = (short)FormControlType.TouchButton;
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             Confirmation = new ConfirmationDetails();
             Font = new FontInfo();
-            ControlType = FormControlType.TouchButton;
+            ControlType = (short)FormControlType.TouchButton;
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             coreFormControl.Font = Font.ConvertToCoreModel();
             // This sets TouchButtonControl, while the constructors set TouchButton; both values
             // are written as the code stands.
-            coreFormControl.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchButtonControl;
+            coreFormControl.ControlType = DalsaTix.Core.Model.Enumerations.FormControlType.TouchButtonControl;
             coreFormControl.IsPrimaryButton = IsPrimaryButton;
             coreFormControl.ButtonType = (DalsaTix.Core.Model.Enumerations.ButtonType)(int)ButtonType;
 

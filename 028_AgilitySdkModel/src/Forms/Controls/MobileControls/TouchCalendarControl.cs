@@ -71,7 +71,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             // either side makes the parse throw.
             calendarControl.LabelPosition = (DalsaTix.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(DalsaTix.Core.Model.Enumerations.LabelPosition), LabelPosition.ToString(CultureInfo.CurrentCulture), true);
             calendarControl.Text = Text;
-            calendarControl.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchCalendarControl;
+            calendarControl.ControlType = DalsaTix.Core.Model.Enumerations.FormControlType.TouchCalendarControl;
             calendarControl.IgnoreServerTimeZoneConversion = this.IgnoreServerTimeZoneConversion;
             
             return calendarControl;

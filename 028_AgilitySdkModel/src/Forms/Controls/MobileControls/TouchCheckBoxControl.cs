@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             // Label position is parsed by name, ignoring case, so the member names must match in
             // both enums.
             coreCheckBox.LabelPosition = (DalsaTix.Core.Model.Enumerations.LabelPosition)Enum.Parse(typeof(DalsaTix.Core.Model.Enumerations.LabelPosition), LabelPosition.ToString(System.Globalization.CultureInfo.CurrentCulture), true);
-            coreCheckBox.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchCheckBoxControl;
+            coreCheckBox.ControlType = DalsaTix.Core.Model.Enumerations.FormControlType.TouchCheckBoxControl;
 
             return coreCheckBox;
         }

@@ -31,12 +31,12 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Label = new TouchLabelControl();
             Lookup = new LookupItem();
             // Items show their text by default.
-            Display = Display.Text;
+            Display = (short)DalsaTix.Core.Model.Enumerations.Display.Text;
             // Configure the grid view.
             TextColumnWidth = 75;
             // The text and value column widths split 75 to 25, which sums to 100.
             ValueColumnWidth = 25;
-            ControlType = FormControlType.TouchDropDown;
+            ControlType = (short)FormControlType.TouchDropDown;
         }
 
         /// <summary>
@@ -52,11 +52,11 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Font = new FontInfo();
             Label = new TouchLabelControl();
             Lookup = new LookupItem();
-            Display = Display.Text;
+            Display = (short)DalsaTix.Core.Model.Enumerations.Display.Text;
             // Configure the grid view.
             TextColumnWidth = 75;
             ValueColumnWidth = 25;
-            ControlType = FormControlType.TouchDropDown;
+            ControlType = (short)FormControlType.TouchDropDown;
         }
 
         #endregion
@@ -137,7 +137,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
 
             // The control type is set before the base conversion, so any type the base assigns is
             // the one kept.
-            ControlType = FormControlType.TouchDropDown;
+            ControlType = (short)FormControlType.TouchDropDown;
 
             base.ConvertFromCoreModel(coreModelObject);
         }

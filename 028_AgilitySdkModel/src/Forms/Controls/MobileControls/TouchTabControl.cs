@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             // The base constructor runs first, so this assignment replaces any control type it
             // set.
-            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTabControl;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTab;
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         public TouchTabControl(FormIdentity formIdentity)
             : base(formIdentity)
         {
-            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTabControl;
+            this.ControlType = (short)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTab;
         }
         #endregion Public Constructors
 

@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
 		{
 			// The type code is set after the base constructor has run, so it replaces any code the
 			// base TableControl assigned.
-			ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTableControl;
+			ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTable;
 		}
 		/// <summary>
 		/// Creates a TouchTableControl object
@@ -30,7 +30,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
 		public TouchTableControl(FormIdentity formIdentity)
 			: base(formIdentity)
 		{
-			ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTableControl;
+			ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTable;
 		}
 		#endregion
 

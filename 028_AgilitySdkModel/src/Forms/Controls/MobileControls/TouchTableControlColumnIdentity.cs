@@ -35,7 +35,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
         {
             // Every new instance gets a fresh generated id, so deserialized or converted instances
             // overwrite it afterwards.
-            Id = DalsaTix.Core.Model.Enterprise.Common.Extensions.GuidGenerator.GenerateGuid();
+            Id = GuidGenerator.GenerateGuid();
         }
 
         #region IExtensibleDataObject Members

@@ -33,7 +33,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             // This constructor creates a label without a form identity. The other constructor
             // passes its identity on to the label.
             Label = new TouchLabelControl();
-            ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTextBoxControl;
+            ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTextBox;
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Agility.Sdk.Model.Forms.Controls.MobileControls
             Format = new Agility.Sdk.Model.Server.RegularExpression();
             Font = new FontInfo();
             Label = new TouchLabelControl(formIdentity);
-            ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTextBoxControl;
+            ControlType = (int)DalsaTix.Core.Model.Enumerations.FormControlType.TouchTextBox;
         }
 
         #endregion
