@@ -2,9 +2,229 @@ using System.Runtime.Serialization;
 
 namespace DalsaTix.Core.Model.Package
 {
+    /// <summary>
+    /// The items that an import changed, as they were before the import, so that a rollback can
+    /// restore them. Every collection is created by the constructor.
+    /// </summary>
     [DataContract]
     public class RollbackModifiedData
     {
+        public RollbackModifiedData()
+        {
+            Initialize();
+        }
 
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.BusinessEvents.AlertDefinition> Alerts { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.BusinessEvents.EventDefinition> Events { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.BusinessEvents.TargetDefinition> Targets { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Checklists.ChecklistTemplate> ChecklistTemplates { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Checklists.ChecklistItem> ChecklistItems { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset> DocumentTemplates { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Lookups.Lookup> Lookups { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Server.RegularExpression> RegularExpressions { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Variables.VariableSummary> ServerVariables { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinition> WorkTypes { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Server.TextCodes.TextCode> TextCodes { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset> MiscellaneousFiles { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.CurrencyCodes.CurrencyCode> CurrencyCodes { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.Formatting.FieldFormatter> FieldFormatters { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.PdfGeneration.PdfGenerationProfile> PdfGenerationProfiles { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.Separation.SeparationProfile> SeparationProfiles { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfile> ScanVrsProfiles { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.Import.DocumentConversionProfile> DocumentConversionProfiles { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfile> BarcodePatchcodeProfiles { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.Import.ImportConnection> ImportConnections { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.Import.ImportSource> ImportSources { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.Validation.Validator> FieldValidators { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.CaptureControlLayout> ControlLayouts { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.PageRendition> PageRenditions { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.DocumentTypeCustomZoom> ZoomSettings { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.Variant.DocumentTypeVariant> DocumentVariants { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Queries.Query> Queries { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.JobSchedulers.JobSchedule> JobSchedules { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Capture.ManageConfigurableKeys.HotKeyMapping> HotKeyMappings { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Server.NoteType> NoteTypes { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Processes.ThreadPool> ThreadPools { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Server.NodeColor> NodeColors { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Devices.DeviceLog> DeviceLogs { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Categories.Category> Categories { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy> DocumentTypeRetentionPolicies { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset> StoreDotNetAssemblies { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.References.WebServices.WebService> WebServiceReferences { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.OAuthServer.OAuthServer> OAuthServers { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Navigation.NavigationMenu> Navigations { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Forms.Theme> Themes { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset> StyleSheets { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset> Images { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Forms.Site> Sites { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset> CustomPages { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Security.SecurityRole> SecurityRoles { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Security.SecurityToken> SecurityTokens { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Variables.SessionVariable> SessionVariables { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Entities.SPPEntityDefinition> ResourceExtensions { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.Personas.Persona> Personas { get; set; }
+
+        [DataMember]
+        public RollbackLogCollection<DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleEntity> WorkAllocationRules { get; set; }
+
+        private void Initialize()
+        {
+            Alerts = new RollbackLogCollection<DalsaTix.Core.Model.BusinessEvents.AlertDefinition>();
+            Events = new RollbackLogCollection<DalsaTix.Core.Model.BusinessEvents.EventDefinition>();
+            Targets = new RollbackLogCollection<DalsaTix.Core.Model.BusinessEvents.TargetDefinition>();
+            ChecklistTemplates = new RollbackLogCollection<DalsaTix.Core.Model.Checklists.ChecklistTemplate>();
+            ChecklistItems = new RollbackLogCollection<DalsaTix.Core.Model.Checklists.ChecklistItem>();
+            DocumentTemplates = new RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset>();
+            Lookups = new RollbackLogCollection<DalsaTix.Core.Model.Lookups.Lookup>();
+            RegularExpressions = new RollbackLogCollection<DalsaTix.Core.Model.Server.RegularExpression>();
+            ServerVariables = new RollbackLogCollection<DalsaTix.Core.Model.Variables.VariableSummary>();
+            WorkTypes = new RollbackLogCollection<DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinition>();
+            TextCodes = new RollbackLogCollection<DalsaTix.Core.Model.Server.TextCodes.TextCode>();
+            MiscellaneousFiles = new RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset>();
+            CurrencyCodes = new RollbackLogCollection<DalsaTix.Core.Model.CurrencyCodes.CurrencyCode>();
+            FieldFormatters = new RollbackLogCollection<DalsaTix.Core.Model.Capture.Formatting.FieldFormatter>();
+            PdfGenerationProfiles = new RollbackLogCollection<DalsaTix.Core.Model.Capture.PdfGeneration.PdfGenerationProfile>();
+            SeparationProfiles = new RollbackLogCollection<DalsaTix.Core.Model.Capture.Separation.SeparationProfile>();
+            ScanVrsProfiles = new RollbackLogCollection<DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfile>();
+            DocumentConversionProfiles = new RollbackLogCollection<DalsaTix.Core.Model.Capture.Import.DocumentConversionProfile>();
+            BarcodePatchcodeProfiles = new RollbackLogCollection<DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfile>();
+            ImportConnections = new RollbackLogCollection<DalsaTix.Core.Model.Capture.Import.ImportConnection>();
+            ImportSources = new RollbackLogCollection<DalsaTix.Core.Model.Capture.Import.ImportSource>();
+            FieldValidators = new RollbackLogCollection<DalsaTix.Core.Model.Capture.Validation.Validator>();
+            ControlLayouts = new RollbackLogCollection<DalsaTix.Core.Model.Capture.CaptureControlLayout>();
+            PageRenditions = new RollbackLogCollection<DalsaTix.Core.Model.Capture.PageRendition>();
+            ZoomSettings = new RollbackLogCollection<DalsaTix.Core.Model.Capture.DocumentTypeCustomZoom>();
+            DocumentVariants = new RollbackLogCollection<DalsaTix.Core.Model.Capture.Variant.DocumentTypeVariant>();
+            Queries = new RollbackLogCollection<DalsaTix.Core.Model.Queries.Query>();
+            JobSchedules = new RollbackLogCollection<DalsaTix.Core.Model.JobSchedulers.JobSchedule>();
+            HotKeyMappings = new RollbackLogCollection<DalsaTix.Core.Model.Capture.ManageConfigurableKeys.HotKeyMapping>();
+            NoteTypes = new RollbackLogCollection<DalsaTix.Core.Model.Server.NoteType>();
+            ThreadPools = new RollbackLogCollection<DalsaTix.Core.Model.Processes.ThreadPool>();
+            NodeColors = new RollbackLogCollection<DalsaTix.Core.Model.Server.NodeColor>();
+            DeviceLogs = new RollbackLogCollection<DalsaTix.Core.Model.Devices.DeviceLog>();
+            Categories = new RollbackLogCollection<DalsaTix.Core.Model.Categories.Category>();
+            DocumentTypeRetentionPolicies = new RollbackLogCollection<DalsaTix.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy>();
+            StoreDotNetAssemblies = new RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset>();
+            WebServiceReferences = new RollbackLogCollection<DalsaTix.Core.Model.References.WebServices.WebService>();
+            OAuthServers = new RollbackLogCollection<DalsaTix.Core.Model.OAuthServer.OAuthServer>();
+            Navigations = new RollbackLogCollection<DalsaTix.Core.Model.Navigation.NavigationMenu>();
+            Themes = new RollbackLogCollection<DalsaTix.Core.Model.Forms.Theme>();
+            StyleSheets = new RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset>();
+            Images = new RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset>();
+            Sites = new RollbackLogCollection<DalsaTix.Core.Model.Forms.Site>();
+            CustomPages = new RollbackLogCollection<DalsaTix.Core.Model.Assets.Asset>();
+            SecurityRoles = new RollbackLogCollection<DalsaTix.Core.Model.Security.SecurityRole>();
+            SecurityTokens = new RollbackLogCollection<DalsaTix.Core.Model.Security.SecurityToken>();
+            SessionVariables = new RollbackLogCollection<DalsaTix.Core.Model.Variables.SessionVariable>();
+            ResourceExtensions = new RollbackLogCollection<DalsaTix.Core.Model.Entities.SPPEntityDefinition>();
+            Personas = new RollbackLogCollection<DalsaTix.Core.Model.Personas.Persona>();
+            WorkAllocationRules = new RollbackLogCollection<DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleEntity>();
+        }
+
+        /// <summary>
+        /// The serializer skips constructors, so the collections are created here for received instances.
+        /// </summary>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            Initialize();
+        }
     }
 }

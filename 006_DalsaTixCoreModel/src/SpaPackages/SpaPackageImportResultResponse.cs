@@ -4,12 +4,9 @@ using DalsaTix.Core.Model.Package;
 namespace DalsaTix.Core.Model.SpaPackages
 {
     [DataContract]
-    public class SpaPackageImportResultResponse
+    public class SpaPackageImportResultResponse : SpaPackageImportResult
     {
         [DataMember]
         public bool HasTestPlanErrors { get; set; }
-
-        [DataMember]
-        public RollbackLog RollbackLog { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.SpaPackages
 	/// error can convert its identity to and from the server model.
 	/// </summary>
 	[DataContract(Name = "InternalSpaPackageItemImportError{0}", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	internal class InternalSpaPackageItemImportError<TSdkIdentityClass, TCoreIdentityClass> : IExtensibleDataObject, ICoreModelConvertible<SpaPackageItemImportError<TCoreIdentityClass>>
+	internal class InternalSpaPackageItemImportError<TSdkIdentityClass, TCoreIdentityClass> : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportError<TCoreIdentityClass>>
 		where TSdkIdentityClass : class, ICoreModelConvertible<TCoreIdentityClass>, new()
 		where TCoreIdentityClass : class
 	{
@@ -31,11 +31,11 @@ namespace Agility.Sdk.Model.SpaPackages
 		public ExtensionDataObject ExtensionData { get; set; }
 		#endregion
 
-		#region ICoreModelConvertible<SpaPackageItemImportError<TCoreIdentityClass>> Members
+		#region ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportError<TCoreIdentityClass>> Members
 
-		public SpaPackageItemImportError<TCoreIdentityClass> ConvertToCoreModel()
+		public DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportError<TCoreIdentityClass> ConvertToCoreModel()
 		{
-			SpaPackageItemImportError<TCoreIdentityClass> coreModel = new SpaPackageItemImportError<TCoreIdentityClass>();
+			DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportError<TCoreIdentityClass> coreModel = new DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportError<TCoreIdentityClass>();
 			coreModel.Identity = this.Identity != null ? this.Identity.ConvertToCoreModel() : null;
 			coreModel.Duplicate = this.Duplicate;
 			coreModel.Error = this.Error != null ? this.Error.ConvertToCoreModel() : null;
@@ -43,7 +43,7 @@ namespace Agility.Sdk.Model.SpaPackages
 			return coreModel;
 		}
 
-		public void ConvertFromCoreModel(SpaPackageItemImportError<TCoreIdentityClass> coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportError<TCoreIdentityClass> coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.SpaPackages
 	/// name; renaming it breaks existing service clients.
 	/// </summary>
 	[CollectionDataContract(Name = "InternalSpaPackageItemImportErrorCollection{0}", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	internal class InternalSpaPackageItemImportErrorCollection<TSdkIdentityClass, TCoreIdentityClass> : BaseCollection<InternalSpaPackageItemImportError<TSdkIdentityClass, TCoreIdentityClass>, SpaPackageItemImportError<TCoreIdentityClass>>
+	internal class InternalSpaPackageItemImportErrorCollection<TSdkIdentityClass, TCoreIdentityClass> : BaseCollection<InternalSpaPackageItemImportError<TSdkIdentityClass, TCoreIdentityClass>, DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportError<TCoreIdentityClass>>
 		where TSdkIdentityClass : class, ICoreModelConvertible<TCoreIdentityClass>, new()
 		where TCoreIdentityClass : class
 	{

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.SpaPackages
 	/// can convert itself to the server model.
 	/// </summary>
 	[DataContract(Name = "InternalSpaPackageItemImportOptions{0}", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	internal class InternalSpaPackageItemImportOptions<TSdkIdentityClass, TCoreIdentityClass> : IExtensibleDataObject, ICoreModelConvertible<SpaPackageItemImportOptions<TCoreIdentityClass>>
+	internal class InternalSpaPackageItemImportOptions<TSdkIdentityClass, TCoreIdentityClass> : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportOptions<TCoreIdentityClass>>
 		where TSdkIdentityClass : class, ICoreModelConvertible<TCoreIdentityClass>, new()
 		where TCoreIdentityClass : class
 	{
@@ -40,13 +40,13 @@ namespace Agility.Sdk.Model.SpaPackages
 		}
 		#endregion
 
-		#region ICoreModelConvertible<SpaPackageItemImportOptions<TCoreIdentityClass>ConvertToCoreModel
+		#region ICoreModelConvertible<DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportOptions<TCoreIdentityClass>ConvertToCoreModel
 
-		public SpaPackageItemImportOptions<TCoreIdentityClass> ConvertToCoreModel()
+		public DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportOptions<TCoreIdentityClass> ConvertToCoreModel()
 		{
 
-			SpaPackageItemImportOptions<TCoreIdentityClass> remoteItemImportOptions =
-				new SpaPackageItemImportOptions<TCoreIdentityClass>();
+			DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportOptions<TCoreIdentityClass> remoteItemImportOptions =
+				new DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportOptions<TCoreIdentityClass>();
 
 			// Identity must be set before this call; a null Identity throws here.
 			remoteItemImportOptions.Identity = this.Identity.ConvertToCoreModel();
@@ -54,7 +54,7 @@ namespace Agility.Sdk.Model.SpaPackages
             return remoteItemImportOptions;
 		}
 
-		public void ConvertFromCoreModel(SpaPackageItemImportOptions<TCoreIdentityClass> coreModelObject)
+		public void ConvertFromCoreModel(DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportOptions<TCoreIdentityClass> coreModelObject)
 		{
 			ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.SpaPackages
 	/// clients.
 	/// </summary>
 	[CollectionDataContract(Name = "InternalSpaPackageItemImportOptionsCollection{0}", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-	internal class InternalSpaPackageItemImportOptionsCollection<TSdkIdentityClass, TCoreIdentityClass> : BaseCollection<InternalSpaPackageItemImportOptions<TSdkIdentityClass, TCoreIdentityClass>, SpaPackageItemImportOptions<TCoreIdentityClass>>
+	internal class InternalSpaPackageItemImportOptionsCollection<TSdkIdentityClass, TCoreIdentityClass> : BaseCollection<InternalSpaPackageItemImportOptions<TSdkIdentityClass, TCoreIdentityClass>, DalsaTix.Core.Model.SpaPackages.SpaPackageItemImportOptions<TCoreIdentityClass>>
 		where TSdkIdentityClass : class, ICoreModelConvertible<TCoreIdentityClass>, new()
 		where TCoreIdentityClass : class
 	{

@@ -58,6 +58,12 @@ namespace Agility.Sdk.Model.Forms.Controls
         public bool ShowLabel { get; set; }
 
         /// <summary>
+        /// Gets or sets the label.
+        /// </summary>
+        [DataMember(Name = "Label", IsRequired = false)]
+        public LabelControl Label { get; set; }
+
+        /// <summary>
         /// Gets or sets the font.
         /// </summary>
         [DataMember(Name = "Font", Order = 7, IsRequired = false)]

@@ -100,6 +100,18 @@ namespace Agility.Sdk.Model.Forms.Controls
         public bool ShowLabel { get; set; }
 
         /// <summary>
+        /// Gets or sets the label.
+        /// </summary>
+        [DataMember(Name = "Label", IsRequired = false)]
+        public LabelControl Label { get; set; }
+
+        /// <summary>
+        /// Gets or sets the button.
+        /// </summary>
+        [DataMember(Name = "Button", IsRequired = false)]
+        public ButtonControl Button { get; set; }
+
+        /// <summary>
         /// Gets or sets the label position.
         /// </summary>
         [DataMember(Name = "LabelPosition", Order = 15, IsRequired = false)]

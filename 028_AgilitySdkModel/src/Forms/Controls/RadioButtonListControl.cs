@@ -40,6 +40,12 @@ namespace Agility.Sdk.Model.Forms.Controls
         public bool ShowLabel { get; set; }
 
         /// <summary>
+        /// Gets or sets the label.
+        /// </summary>
+        [DataMember(Name = "Label", IsRequired = false)]
+        public LabelControl Label { get; set; }
+
+        /// <summary>
         /// Gets or sets the label position.
         /// </summary>
         [DataMember(Name = "LabelPosition", Order = 4, IsRequired = false)]
