@@ -67,6 +67,17 @@ namespace Agility.Sdk.Model
         }
 
         /// <summary>
+        /// Converts to the core model, into a new collection of the given core collection type.
+        /// </summary>
+        public TCoreCollection ConvertToCoreModel<TCoreCollection>()
+            where TCoreCollection : BaseCollection<TCoreModelClass>, new()
+        {
+            TCoreCollection coreCollection = new TCoreCollection();
+            ConvertCollectionToCoreModel(coreCollection);
+            return coreCollection;
+        }
+
+        /// <summary>
         /// Converts the collection to core model.
         /// </summary>
         /// <param name="collection">The collection.</param>

@@ -150,5 +150,21 @@ namespace DalsaTix.Core.Model.Activities
 
         [DataMember]
         public Server.SLAStatus ActivitySlaStatus { get; set; }
+
+        // What the versioned SDK activity infos read.
+        [DataMember]
+        public short AdvancedWorkflow { get; set; }
+
+        [DataMember]
+        public bool Library { get; set; }
+
+        [DataMember]
+        public short Status { get; set; }
+
+        [DataMember]
+        public string StartTime { get; set; }
+
+        [DataMember]
+        public Resources.ResourceIdentityCollection UsableResources { get; set; }
     }
 }

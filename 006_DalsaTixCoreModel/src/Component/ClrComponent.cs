@@ -24,9 +24,18 @@ namespace DalsaTix.Core.Model.Component
         public string TypeId { get; set; }
 
         [DataMember]
-        public DalsaTix.Core.Model.DotNet.MethodInfo MethodsInfo { get; set; }
+        public BaseCollection<ClrComponentMethod> MethodsInfo { get; set; }
 
         [DataMember]
         public string AssemblyFullName { get; set; }
+
+        [DataMember]
+        public bool IsInGac { get; set; }
+
+        [DataMember]
+        public string AssemblyClassFullName { get; set; }
+
+        [DataMember]
+        public decimal? AssemblyDotNetVersion { get; set; }
     }
 }

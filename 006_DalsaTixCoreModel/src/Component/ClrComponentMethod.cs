@@ -24,6 +24,9 @@ namespace DalsaTix.Core.Model.Component
         public int PropertyInfo { get; set; }
 
         [DataMember]
-        public object ParametersInfo { get; set; }
+        public DotNetParameterCollection ParametersInfo { get; set; }
+
+        [DataMember]
+        public decimal? AssemblyDotNetVersion { get; set; }
     }
 }

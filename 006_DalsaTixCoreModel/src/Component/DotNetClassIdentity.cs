@@ -15,6 +15,6 @@ namespace DalsaTix.Core.Model.Component
         public string TypeId { get; set; }
 
         [DataMember]
-        public string AssemblyDotNetVersion { get; set; }
+        public decimal? AssemblyDotNetVersion { get; set; }
     }
 }

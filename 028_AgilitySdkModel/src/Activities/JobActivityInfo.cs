@@ -173,7 +173,7 @@ namespace Agility.Sdk.Model.Activities
             coreModelObject.ResourceId = this.Resource.Id;
             coreModelObject.EmbeddedProcessCount = this.EmbeddedProcessCount;
             coreModelObject.Description = this.Description;
-            coreModelObject.Multiple = this.MultipleResources;
+            coreModelObject.MultipleResources = this.MultipleResources;
             return coreModelObject;
         }
 
@@ -201,7 +201,7 @@ namespace Agility.Sdk.Model.Activities
             this.EmbeddedProcessCount = coreModelObject.EmbeddedProcessCount;
             this.Description = coreModelObject.Description;
             // The core Multiple field becomes MultipleResources.
-            this.MultipleResources = coreModelObject.Multiple;
+            this.MultipleResources = coreModelObject.MultipleResources;
         }
 
         #endregion

@@ -96,7 +96,7 @@ namespace Agility.Sdk.Model.Capture
 
             if (PageTextOcrs != null)
             {
-                coreModelObject.PageTextOcrs = PageTextOcrs.ConvertToCoreModel();
+                coreModelObject.PageTextOcrs = PageTextOcrs.ConvertToCoreModel<DalsaTix.Core.Model.Capture.PageTextOcrCollection>();
             }
             if (DocumentType != null)
             {
@@ -108,13 +108,13 @@ namespace Agility.Sdk.Model.Capture
             coreModelObject.ClassificationConfident = ClassificationConfident;
             if (ClassificationResults != null)
             {
-                coreModelObject.ClassificationResults = ClassificationResults.ConvertToCoreModel();
+                coreModelObject.ClassificationResults = ClassificationResults.ConvertToCoreModel<DalsaTix.Core.Model.Capture.ClassificationResultCollection>();
             }
             coreModelObject.Rejected = Rejected;
             coreModelObject.RejectedReason = RejectedReason;
             if (PageProperties != null)
             {
-                coreModelObject.PageProperties = PageProperties.ConvertToCoreModel();
+                coreModelObject.PageProperties = PageProperties.ConvertToCoreModel<DalsaTix.Core.Model.Capture.PagePropertiesCollection>();
             }
             return coreModelObject;
         }

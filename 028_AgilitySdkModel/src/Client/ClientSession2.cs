@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Client
     Namespace = "http://www.galtarix.com/agility/services/sdk"
   )]
   public class ClientSession2
-    : ICoreModelConvertible<ClientSession>
+    : ICoreModelConvertible<DalsaTix.Core.Model.Client.ClientSession>
   {
     public ClientSession2()
     {
@@ -122,11 +122,11 @@ namespace Agility.Sdk.Model.Client
     /// </summary>
     /// <returns></returns>
     /// 
-    public ClientSession ConvertToCoreModel()
+    public DalsaTix.Core.Model.Client.ClientSession ConvertToCoreModel()
     {
       // Only a blank core session is returned. No member of this object is copied, and
       // ClientSession3 builds on that result.
-      ClientSession coreObject = new ClientSession();
+      DalsaTix.Core.Model.Client.ClientSession coreObject = new DalsaTix.Core.Model.Client.ClientSession();
 
       return coreObject;
     }
@@ -136,7 +136,7 @@ namespace Agility.Sdk.Model.Client
     /// </summary>
     /// <param name="coreModelObject"></param>
     /// 
-    public void ConvertFromCoreModel(ClientSession coreModelObject)
+    public void ConvertFromCoreModel(DalsaTix.Core.Model.Client.ClientSession coreModelObject)
     {
       Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

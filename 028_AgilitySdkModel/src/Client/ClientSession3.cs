@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Client
   )]
   public class ClientSession3
     : ClientSession2
-    , ICoreModelConvertible<ClientSession>
+    , ICoreModelConvertible<DalsaTix.Core.Model.Client.ClientSession>
   {
     /// <summary>
     /// The base constructor creates all inherited members that conversion needs.
@@ -76,10 +76,10 @@ namespace Agility.Sdk.Model.Client
     /// </summary>
     /// <returns></returns>
     /// 
-    public new ClientSession ConvertToCoreModel()
+    public new DalsaTix.Core.Model.Client.ClientSession ConvertToCoreModel()
     {
       // The base returns a blank core session, so only the six flags below are set on it.
-      ClientSession coreObject = base.ConvertToCoreModel();
+      DalsaTix.Core.Model.Client.ClientSession coreObject = base.ConvertToCoreModel();
 
       // ConvertToCoreModel is declared with new, not override. A call through a ClientSession2
       // reference gets the base version and skips these flags.
@@ -98,7 +98,7 @@ namespace Agility.Sdk.Model.Client
     /// </summary>
     /// <param name="coreModelObject"></param>
     /// 
-    public new void ConvertFromCoreModel(ClientSession coreModelObject)
+    public new void ConvertFromCoreModel(DalsaTix.Core.Model.Client.ClientSession coreModelObject)
     {
       // Checked here as well so the null error comes before any base work.
       ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);

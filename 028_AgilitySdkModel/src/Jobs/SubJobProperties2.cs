@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Jobs
     /// Used to serialize the SubJobProperties
     /// </summary>
     [DataContract(Name = "SubJobProperties2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class SubJobProperties2 : IExtensibleDataObject, ICoreModelConvertible<SubJobProperties>
+    public class SubJobProperties2 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.SubJobProperties>
     {
         /// <summary>
         /// Constructor for SubJobProperties
@@ -118,9 +118,9 @@ namespace Agility.Sdk.Model.Jobs
         /// Converts the SDK Model SubJobProperties to Core Model SubJobProperties.
         /// </summary>
         /// <returns></returns>
-        public SubJobProperties ConvertToCoreModel()
+        public DalsaTix.Core.Model.Jobs.SubJobProperties ConvertToCoreModel()
         {
-            var subJobProperties = new SubJobProperties();
+            var subJobProperties = new DalsaTix.Core.Model.Jobs.SubJobProperties();
 
             // Each identity and the process are converted into a new core object, and the result
             // is assigned to the core properties.
@@ -167,7 +167,7 @@ namespace Agility.Sdk.Model.Jobs
         /// Converts Core Model SubJobProperties to SDK Model SubJobProperties.
         /// </summary>
         /// <param name="coreModelObject"></param>
-        public void ConvertFromCoreModel(SubJobProperties coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.SubJobProperties coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 

@@ -77,9 +77,9 @@ namespace Agility.Sdk.Model.Jobs
             modelObject.DocumentId = DocumentId;
             modelObject.FolderId = FolderId;
             if(ReturnedDocumentFields != null)
-            modelObject.ReturnedDocumentFields = ReturnedDocumentFields.ConvertToCoreModel();
+            modelObject.ReturnedDocumentFields = ReturnedDocumentFields.ConvertToCoreModel<DalsaTix.Core.Model.Capture.DocumentFields2Collection>();
             if(ReturnedVariables != null)
-            modelObject.ReturnedVariables = ReturnedVariables.ConvertToCoreModel();
+            modelObject.ReturnedVariables = ReturnedVariables.ConvertToCoreModel<DalsaTix.Core.Model.Variables.VariableValueCollection>();
             return modelObject;
         }
 

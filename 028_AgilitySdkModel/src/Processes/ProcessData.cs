@@ -1599,7 +1599,7 @@ namespace Agility.Sdk.Model.Processes
             // rather than assigned in place of it. Duplicate entries in the source are therefore
             // copied as duplicates, and an empty source leaves the target collection as the core
             // object created it.
-            DalsaTix.Core.Model.Annotations.AnnotationCollection convertedAnnotationCollection = this.Annotations.ConvertToCoreModel();
+            var convertedAnnotationCollection = this.Annotations.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Annotations.Annotation annotation in convertedAnnotationCollection)
                 convertedProcessData.Annotations.Add(annotation);
 
@@ -1611,7 +1611,7 @@ namespace Agility.Sdk.Model.Processes
             if (this.AssociatedCase != null)
                 convertedProcessData.AssociatedCase = this.AssociatedCase.ConvertToCoreModel();
 
-            DalsaTix.Core.Model.Attachments.AttachmentCollection convertedAttachmentCollection = this.Attachments.ConvertToCoreModel();
+            var convertedAttachmentCollection = this.Attachments.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Attachments.Attachment attachment in convertedAttachmentCollection)
                 convertedProcessData.Attachments.Add(attachment);
 
@@ -1627,7 +1627,7 @@ namespace Agility.Sdk.Model.Processes
 
             convertedProcessData.Category = this.Category.ConvertToCoreModel();
 
-            DalsaTix.Core.Model.CollaborationNodes.CollaborationNodeCollection convertedCollaborationNodeCollection = this.CollaborationNodes.ConvertToCoreModel();
+            var convertedCollaborationNodeCollection = this.CollaborationNodes.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.CollaborationNodes.CollaborationNode collaborationNode in convertedCollaborationNodeCollection)
                 convertedProcessData.CollaborationNodes.Add(collaborationNode);
 
@@ -1636,7 +1636,7 @@ namespace Agility.Sdk.Model.Processes
             convertedProcessData.CreationDate = this.CreationDate;
             convertedProcessData.CurrentVersion = this.CurrentVersion;
 
-            DalsaTix.Core.Model.Resources.ResourceIdentityCollection convertedResourceIdentityCollection;
+            DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Resources.ResourceIdentity> convertedResourceIdentityCollection;
             convertedResourceIdentityCollection = this.DefaultUsableResources.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Resources.ResourceIdentity resourceIdentity in convertedResourceIdentityCollection)
                 convertedProcessData.DefaultUsableResources.Add(resourceIdentity);
@@ -1644,11 +1644,11 @@ namespace Agility.Sdk.Model.Processes
             convertedProcessData.Description = this.Description;
             convertedProcessData.DesignTimeSettingsXml = this.DesignTimeSettingsXml;
 
-            DalsaTix.Core.Model.Processes.ProcessEventCollection convertedProcessEventCollection = this.Events.ConvertToCoreModel();
+            var convertedProcessEventCollection = this.Events.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Processes.ProcessEvent processEvent in convertedProcessEventCollection)
                 convertedProcessData.Events.Add(processEvent);
 
-            DalsaTix.Core.Model.Processes.ProcessExceptionCollection convertedExceptionCollection = this.Exceptions.ConvertToCoreModel();
+            var convertedExceptionCollection = this.Exceptions.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Processes.ProcessException tempObject in convertedExceptionCollection)
                 convertedProcessData.Exceptions.Add(tempObject);
 
@@ -1657,12 +1657,12 @@ namespace Agility.Sdk.Model.Processes
 
 
 
-            DalsaTix.Core.Model.GroupArtifacts.GroupArtifactCollection convertedGroupArtifactCollection;
+            DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.GroupArtifacts.GroupArtifact> convertedGroupArtifactCollection;
             convertedGroupArtifactCollection = this.GroupArtifacts.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.GroupArtifacts.GroupArtifact GroupArtifact in convertedGroupArtifactCollection)
                 convertedProcessData.GroupArtifacts.Add(GroupArtifact);
 
-            DalsaTix.Core.Model.Groupings.GroupingCollection convertedGroupingCollection;
+            DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Groupings.Grouping> convertedGroupingCollection;
             convertedGroupingCollection = this.Groupings.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Groupings.Grouping grouping in convertedGroupingCollection)
                 convertedProcessData.Groupings.Add(grouping);
@@ -1674,12 +1674,12 @@ namespace Agility.Sdk.Model.Processes
             convertedProcessData.HelpText = this.HelpText;
             convertedProcessData.IgnoreDuplicateNameCheck = this.IgnoreDuplicateNameCheck;
 
-            DalsaTix.Core.Model.Variables.VariableIdentityCollection convertedInitializationVariablesCollection;
+            DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Variables.VariableIdentity> convertedInitializationVariablesCollection;
             convertedInitializationVariablesCollection = this.InitializationVariables.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Variables.VariableIdentity variableIdentity in convertedInitializationVariablesCollection)
                 convertedProcessData.InitializationVariables.Add(variableIdentity);
 
-            DalsaTix.Core.Model.Variables.VariableIdentityCollection convertedInputVariableIdentityCollection;
+            DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Variables.VariableIdentity> convertedInputVariableIdentityCollection;
             convertedInputVariableIdentityCollection = this.InputVariables.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Variables.VariableIdentity variableIdentity in convertedInputVariableIdentityCollection)
                 convertedProcessData.InputVariables.Add(variableIdentity);
@@ -1697,15 +1697,15 @@ namespace Agility.Sdk.Model.Processes
             if (this.LockedBy != null)
                 convertedProcessData.LockedBy = this.LockedBy.ConvertToCoreModel();
 
-            DalsaTix.Core.Model.MessageFlows.MessageFlowCollection convertedMessageFlowCollection = this.MessageFlows.ConvertToCoreModel();
+            var convertedMessageFlowCollection = this.MessageFlows.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.MessageFlows.MessageFlow messageFlow in convertedMessageFlowCollection)
                 convertedProcessData.MessageFlows.Add(messageFlow);
 
-            DalsaTix.Core.Model.Milestones.MilestoneCollection convertedMilestoneCollection = this.Milestones.ConvertToCoreModel();
+            var convertedMilestoneCollection = this.Milestones.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Milestones.Milestone milestone in convertedMilestoneCollection)
                 convertedProcessData.Milestones.Add(milestone);
 
-            DalsaTix.Core.Model.Processes.ProcessNoteCollection convertedProcessNoteCollection = this.Notes.ConvertToCoreModel();
+            var convertedProcessNoteCollection = this.Notes.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Processes.ProcessNote processNote in convertedProcessNoteCollection)
                 convertedProcessData.Notes.Add(processNote);
 
@@ -1714,14 +1714,14 @@ namespace Agility.Sdk.Model.Processes
 
             convertedProcessData.OriginalLastModifiedOn = this.OriginalLastModifiedOn;
 
-            DalsaTix.Core.Model.Variables.VariableIdentityCollection convertedOutputVariableIdentityCollection;
+            DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Variables.VariableIdentity> convertedOutputVariableIdentityCollection;
             convertedOutputVariableIdentityCollection = this.OutputVariables.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Variables.VariableIdentity variableIdentity in convertedOutputVariableIdentityCollection)
                 convertedProcessData.OutputVariables.Add(variableIdentity);
 
             convertedProcessData.Overwrite = this.Overwrite;
 
-            DalsaTix.Core.Model.Pools.PoolCollection convertedPoolCollection = this.Pools.ConvertToCoreModel();
+            var convertedPoolCollection = this.Pools.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Pools.Pool pool in convertedPoolCollection)
                 convertedProcessData.Pools.Add(pool);
 
@@ -1731,28 +1731,28 @@ namespace Agility.Sdk.Model.Processes
             convertedProcessData.TrackVariableChanges = this.TrackVariableChanges;
 
 
-            DalsaTix.Core.Model.Resources.ResourceAccessCollection convertedResourceLogonTokenCollection;
+            DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Resources.ResourceAccess> convertedResourceLogonTokenCollection;
             convertedResourceLogonTokenCollection = this.ResourceAccessTokens.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Resources.ResourceAccess resourceLogonToken in convertedResourceLogonTokenCollection)
                 convertedProcessData.ResourceAccessTokens.Add(resourceLogonToken);
 
-            DalsaTix.Core.Model.Roles.RoleCollection convertedRoleCollection = this.Roles.ConvertToCoreModel();
+            var convertedRoleCollection = this.Roles.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Roles.Role role in convertedRoleCollection)
                 convertedProcessData.Roles.Add(role);
 
             convertedProcessData.ServerId = this.ServerId;
 
-            DalsaTix.Core.Model.Variables.VariableCollection convertedSkinVariableCollection;
+            DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Variables.Variable> convertedSkinVariableCollection;
             convertedSkinVariableCollection = this.SkinVariables.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Variables.Variable tempObject in convertedSkinVariableCollection)
                 convertedProcessData.SkinVariables.Add(tempObject);
 
-            DalsaTix.Core.Model.States.StateCollection convertedStateCollection = this.States.ConvertToCoreModel();
+            var convertedStateCollection = this.States.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.States.State state in convertedStateCollection)
                 convertedProcessData.States.Add(state);
 
 
-            DalsaTix.Core.Model.References.DotNet.DotNetReferenceIdentityCollection convertedAssociatedDotNetReferenceCollection;
+            DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.References.DotNet.DotNetReferenceIdentity> convertedAssociatedDotNetReferenceCollection;
             convertedAssociatedDotNetReferenceCollection = this.AssociatedDotNetReferences.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.References.DotNet.DotNetReferenceIdentity tempObject in convertedAssociatedDotNetReferenceCollection)
                 convertedProcessData.AssociatedDotNetReferences.Add(tempObject);
@@ -1774,7 +1774,7 @@ namespace Agility.Sdk.Model.Processes
             convertedProcessData.ThreadPool = this.ThreadPool.ConvertToCoreModel();
             convertedProcessData.Transactional = this.Transactional;
 
-            DalsaTix.Core.Model.Triggers.TriggerCollection convertedTriggerCollection = this.Triggers.ConvertToCoreModel();
+            var convertedTriggerCollection = this.Triggers.ConvertToCoreModel();
             foreach (DalsaTix.Core.Model.Triggers.Trigger trigger in convertedTriggerCollection)
                 convertedProcessData.Triggers.Add(trigger);
 
@@ -1808,7 +1808,7 @@ namespace Agility.Sdk.Model.Processes
             }
 
             if (this.DocumentProcessRules != null) {
-                DalsaTix.Core.Model.DocumentContainer.DocumentProcessRuleCollection convertedDocumentProcessRuleCollection = this.DocumentProcessRules.ConvertToCoreModel();
+                var convertedDocumentProcessRuleCollection = this.DocumentProcessRules.ConvertToCoreModel();
                 foreach (DalsaTix.Core.Model.DocumentContainer.DocumentProcessRule documentProcessRule in convertedDocumentProcessRuleCollection)
                     convertedProcessData.DocumentProcessRules.Add(documentProcessRule);
             }

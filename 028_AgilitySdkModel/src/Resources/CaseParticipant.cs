@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Resources
     /// Agility Case Participant
     /// </summary>
     [DataContract(Name = "CaseParticipant", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CaseParticipant : IExtensibleDataObject, ICoreModelConvertible<Resource>
+    public class CaseParticipant : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Resources.Resource>
     {
         /// <summary>
         /// Initializes the instance.
@@ -77,12 +77,12 @@ namespace Agility.Sdk.Model.Resources
         /// This method converts the CaseParticipant model object to core WorkerResource object.
         /// </summary>
         /// <returns>Core model WorkerResource object.</returns>
-        public Resource ConvertToCoreModel()
+        public DalsaTix.Core.Model.Resources.Resource ConvertToCoreModel()
         {
             // Identity = { Name = ... } sets Name on the Identity that WorkerResource already
             // holds. It does not create one, so that instance must exist once WorkerResource is
             // constructed.
-            return new WorkerResource
+            return new DalsaTix.Core.Model.Resources.WorkerResource
             {
                 Identity = { Name = this.Name },
                 Category = this.Category.ConvertToCoreModel(),
@@ -97,7 +97,7 @@ namespace Agility.Sdk.Model.Resources
         /// This method converts the WorkerResource core model object to CaseParticipant model object. 
         /// </summary>
         /// <param name="coreModelObject">WorkerResource model object instance</param>
-        public void ConvertFromCoreModel(Resource coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.Resource coreModelObject)
         {
             // Null is rejected before any field changes, so a failed call leaves this object as it
             // was.
@@ -105,7 +105,7 @@ namespace Agility.Sdk.Model.Resources
 
             // Throws InvalidCastException unless the Resource is a WorkerResource. Password,
             // StartDate and EndDate are read from that type, and the rest from Resource.
-            var coreModelResource = (WorkerResource)coreModelObject;
+            var coreModelResource = (DalsaTix.Core.Model.Resources.WorkerResource)coreModelObject;
 
             // Identity must be non-null on the incoming resource.
             this.Name = coreModelObject.Identity.Name;

@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Resources
     /// Agility Case Participant extended with LastModifiedDate and PhoneNumber
     /// </summary>
     [DataContract(Name = "CaseParticipant2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CaseParticipant2 : CaseParticipant, ICoreModelConvertible<Resource>
+    public class CaseParticipant2 : CaseParticipant, ICoreModelConvertible<DalsaTix.Core.Model.Resources.Resource>
     {
         /// <summary>
         /// Backing fields exist only so the setters below can raise PropertyChanged.
@@ -100,15 +100,15 @@ namespace Agility.Sdk.Model.Resources
         /// This method converts the CaseParticipant2 model object to WorkerResource core model object.
         /// </summary>
         /// <returns>WorkerResource object.</returns>
-        public new Resource ConvertToCoreModel()
+        public new DalsaTix.Core.Model.Resources.Resource ConvertToCoreModel()
         {
             // The class re-lists ICoreModelConvertible<Resource>, so calls through that interface
             // reach this method. A call through a CaseParticipant-typed reference reaches the base
             // version instead and drops every field set here.
-            WorkerResource coreModelResource = new WorkerResource();
+            DalsaTix.Core.Model.Resources.WorkerResource coreModelResource = new DalsaTix.Core.Model.Resources.WorkerResource();
 
             // convert base object
-            coreModelResource = (WorkerResource) base.ConvertToCoreModel();
+            coreModelResource = (DalsaTix.Core.Model.Resources.WorkerResource) base.ConvertToCoreModel();
 
             // convert current object
             if (this.PersonaIdentity != null)
@@ -118,7 +118,7 @@ namespace Agility.Sdk.Model.Resources
                 coreModelResource.PersonaIdentity = this.PersonaIdentity.ConvertToCoreModel();
             }
 
-            ((Resource)coreModelResource).LastModifiedDate = this.LastModifiedDate;
+            ((DalsaTix.Core.Model.Resources.Resource)coreModelResource).LastModifiedDate = this.LastModifiedDate;
             coreModelResource.PhoneNumber = this.PhoneNumber;
             coreModelResource.IsLockedOut = this.IsLockedOut;
             coreModelResource.ChangePasswordOnNextLogon = this.ChangePasswordOnNextLogon;
@@ -131,13 +131,13 @@ namespace Agility.Sdk.Model.Resources
         /// This method converts the WorkerResource core model object to CaseParticipant2 model object. 
         /// </summary>
         /// <param name="coreModelObject">WorkerResource object instance</param>
-        public new void ConvertFromCoreModel(Resource coreModelObject)
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Resources.Resource coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Throws InvalidCastException for any Resource that is not a WorkerResource. The base
             // conversion relies on the same cast.
-            WorkerResource coreModelResource = (WorkerResource) coreModelObject;
+            DalsaTix.Core.Model.Resources.WorkerResource coreModelResource = (DalsaTix.Core.Model.Resources.WorkerResource) coreModelObject;
 
             base.ConvertFromCoreModel(coreModelResource);
 
@@ -150,7 +150,7 @@ namespace Agility.Sdk.Model.Resources
             }
 
             // Read through Resource to match the member that ConvertToCoreModel writes.
-            this.LastModifiedDate = ((Resource)coreModelResource).LastModifiedDate;
+            this.LastModifiedDate = ((DalsaTix.Core.Model.Resources.Resource)coreModelResource).LastModifiedDate;
             this.PhoneNumber = coreModelResource.PhoneNumber;
             this.IsLockedOut = coreModelResource.IsLockedOut;
             this.ChangePasswordOnNextLogon = coreModelResource.ChangePasswordOnNextLogon;

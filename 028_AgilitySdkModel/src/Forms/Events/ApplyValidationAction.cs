@@ -28,8 +28,8 @@ public class ApplyValidationAction : FormAction, IExtensibleDataObject, INotifyP
         // empty.
         if (Languages != null)
         {
-            List<EventLanguage> eventLanguagesAssociatedWithAction = Languages.ConvertToCoreModel();
-            foreach (EventLanguage eventLanguage in eventLanguagesAssociatedWithAction)
+            var eventLanguagesAssociatedWithAction = Languages.ConvertToCoreModel();
+            foreach (var eventLanguage in eventLanguagesAssociatedWithAction)
             {
                 if (((CoreModels.Forms.Events.FormAction)core).Languages == null)
                 {

@@ -37,8 +37,8 @@ public class CaptureClientAction : FormAction, IExtensibleDataObject, ICoreModel
         // The core Languages stays null unless at least one language converts.
         if (Languages != null)
         {
-            List<EventLanguage> eventLanguagesAssociatedWithAction = Languages.ConvertToCoreModel();
-            foreach (EventLanguage eventLanguage in eventLanguagesAssociatedWithAction)
+            var eventLanguagesAssociatedWithAction = Languages.ConvertToCoreModel();
+            foreach (var eventLanguage in eventLanguagesAssociatedWithAction)
             {
                 if (((CoreModels.Forms.Events.FormAction)core).Languages == null)
                 {

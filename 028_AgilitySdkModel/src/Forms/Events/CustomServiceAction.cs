@@ -30,8 +30,8 @@ public class CustomServiceAction : FormAction, IExtensibleDataObject, ICoreModel
         // null.
         if (Languages != null)
         {
-            List<EventLanguage> eventLanguagesAssociatedWithAction = Languages.ConvertToCoreModel();
-            foreach (EventLanguage eventLanguage in eventLanguagesAssociatedWithAction)
+            var eventLanguagesAssociatedWithAction = Languages.ConvertToCoreModel();
+            foreach (var eventLanguage in eventLanguagesAssociatedWithAction)
             {
                 if (((CoreModels.Forms.Events.FormAction)core).Languages == null)
                 {

@@ -29,8 +29,8 @@ public class ElseConditionAction : FormAction, IExtensibleDataObject, INotifyPro
         // empty.
         if (Languages != null)
         {
-            List<EventLanguage> eventLanguagesAssociatedWithAction = Languages.ConvertToCoreModel();
-            foreach (EventLanguage eventLanguage in eventLanguagesAssociatedWithAction)
+            var eventLanguagesAssociatedWithAction = Languages.ConvertToCoreModel();
+            foreach (var eventLanguage in eventLanguagesAssociatedWithAction)
             {
                 if (((CoreModels.Forms.Events.FormAction)core).Languages == null)
                 {

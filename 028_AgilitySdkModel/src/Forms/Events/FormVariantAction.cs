@@ -54,8 +54,8 @@ public class FormVariantAction : FormAction, IExtensibleDataObject, INotifyPrope
 
         if (Languages != null)
         {
-            List<EventLanguage> eventLanguagesAssociatedWithAction = Languages.ConvertToCoreModel();
-            foreach (EventLanguage eventLanguage in eventLanguagesAssociatedWithAction)
+            var eventLanguagesAssociatedWithAction = Languages.ConvertToCoreModel();
+            foreach (var eventLanguage in eventLanguagesAssociatedWithAction)
             {
                 if (((CoreModels.Forms.Events.FormAction)core).Languages == null)
                 {
