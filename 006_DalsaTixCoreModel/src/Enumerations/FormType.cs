@@ -369,5 +369,13 @@ namespace DalsaTix.Core.Model.Enumerations
         FormXhtml = 1073741824,
         ResponsiveForm = 1073741825,
         TabletFormsBase = 1073741826,
+        Acquisition = 1073741827,
+        Query = 1073741828,
+        Multiview = 1073741829,
+        Indexing = 1073741830,
+        DataVerification = 1073741831,
+        DataReview = 1073741832,
+        CaptureFormsDesigner = 1073741833,
+        MobileCaptureDesigner = 1073741834,
     }
 }

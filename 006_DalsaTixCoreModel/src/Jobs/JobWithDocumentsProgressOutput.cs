@@ -21,5 +21,11 @@ namespace DalsaTix.Core.Model.Jobs
 
         [DataMember]
         public string FolderId { get; set; }
+
+        [DataMember]
+        public Capture.DocumentFieldsCollection ReturnedDocumentFields { get; set; } = new Capture.DocumentFieldsCollection();
+
+        [DataMember]
+        public Variables.VariableValueCollection ReturnedVariables { get; set; } = new Variables.VariableValueCollection();
     }
 }

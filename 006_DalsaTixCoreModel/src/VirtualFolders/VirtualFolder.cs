@@ -15,6 +15,12 @@ namespace DalsaTix.Core.Model.VirtualFolders
         public string VirtualFolders { get; set; }
 
         /// <summary>
+        /// The id of the folder, where the object stands for one folder of a folder content.
+        /// </summary>
+        [DataMember]
+        public string FolderId { get; set; }
+
+        /// <summary>
         /// Reads the structure from the mapvirtualfolders element, given either that element or
         /// the process element holding it.
         /// </summary>

@@ -162,7 +162,7 @@ namespace Agility.Sdk.Model.Activities
             var coreModelObject = new CoreModel.JobActivitySummary();
             coreModelObject.Priority = this.Priority;
             coreModelObject.NodeName = this.NodeName;
-            coreModelObject.DueDate = this.DueDate;
+            coreModelObject.DueDate = this.DueDate.GetValueOrDefault();
             coreModelObject.AssociatedFile = this.AssociatedFile;
             coreModelObject.JobId = this.JobId;
             coreModelObject.NodeId = this.NodeId;

@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Jobs
     /// Represents a set of criteria used to filter the list of job information returned.
     /// </summary>
     [DataContract(Name = "JobFilter", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobFilter : IExtensibleDataObject, ICoreModelConvertible<CoreModel.JobFilter> 
+    public class JobFilter : IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, ICoreModelConvertible<CoreModel.JobFilter> 
     {
         /// <summary>
         /// Backing store for ExtensionData. It holds members received from a newer or older
@@ -573,6 +573,23 @@ namespace Agility.Sdk.Model.Jobs
 
             if(coreModelObject.SortOptions != null)
                 SortOptions.ConvertFromCoreModel(coreModelObject.SortOptions);
+        }
+
+        /// <summary>
+        /// Raised when a filter property that reports its changes is set.
+        /// </summary>
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Raises PropertyChanged for the named property.
+        /// </summary>
+        protected void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
         }
     }
 }

@@ -104,9 +104,9 @@ namespace Agility.Sdk.Model.WorkAllocation
                     RulePriority = RulePriority, 
                     State = State, 
                     Type = Type, 
-                    PriorityType = (DalsaTix.Core.Model.Enumerations.PriorityDueDateType) PriorityType,
+                    PriorityType = PriorityType,
                     JobPriority = JobPriority,
-                    WorkType = WorkQueueDefinition.Id,
+                    WorkType = new DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity { Id = WorkQueueDefinition.Id },
                     WorkQueueQueryIdentity = this.WorkQueueQueryIdentity.ConvertToCoreModel(),
                     ProcessId = ProcessId
                 };
@@ -141,9 +141,9 @@ namespace Agility.Sdk.Model.WorkAllocation
 
             // An empty or null WorkType keeps the current WorkQueueDefinition.Id instead of
             // clearing it.
-            if (!string.IsNullOrEmpty(coreModelObject.WorkType))
+            if (coreModelObject.WorkType != null && !string.IsNullOrEmpty(coreModelObject.WorkType.Id))
             {
-                this.WorkQueueDefinition.Id = coreModelObject.WorkType;
+                this.WorkQueueDefinition.Id = coreModelObject.WorkType.Id;
             }
 
             // A query identity with no Id is treated as absent and is not copied.

@@ -229,7 +229,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
         {
             return new DalsaTix.Core.Model.Capture.Annotations.AnnotationLineCap()
             {
-                Style = this.Style,
+                Style = (DalsaTix.Core.Model.Enumerations.AnnotationLineCapStyle)this.Style,
                 Size = this.Size
             };
         }
@@ -238,7 +238,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            this.Style = coreModelObject.Style;
+            this.Style = (AnnotationLineCapStyle)coreModelObject.Style;
             this.Size = coreModelObject.Size;
         }
     }
@@ -346,7 +346,7 @@ namespace Agility.Sdk.Model.Capture.Annotations
         /// Points (in pixel coordinates) that make up the freehand shape.
         /// </summary>
         [DataMember(Name = "Points", Order = 2, IsRequired = false)]
-        public System.Windows.Media.PointCollection Points { get; set; }
+        public System.Collections.Generic.List<System.Windows.Point> Points { get; set; }
 
         /// <summary>
         /// Creates the core freehand type, fills the shared members through the base overload, then

@@ -63,8 +63,8 @@ namespace Agility.Sdk.Model.Forms.Controls
             Template = new CCMTemplateIdentity();
             // Distribution starts as Immediate and mode as Standard. Both are stored as Int16 so
             // the contract carries plain numbers.
-            DistributionType = (short)CCMDistributionType.Immediate;
-            ModeOfOperation = (short)CCMModeOfOperation.Standard;
+            DistributionType = (short)DalsaTix.Core.Model.Enumerations.CCMDistributionType.Immediate;
+            ModeOfOperation = (short)DalsaTix.Core.Model.Enumerations.CCMModeOfOperation.Standard;
         }
 
         /// <summary>
@@ -81,8 +81,8 @@ namespace Agility.Sdk.Model.Forms.Controls
             Template = new CCMTemplateIdentity();
             StorePackage = true;
             Distribute = false;
-            DistributionType = (short)CCMDistributionType.Immediate;
-            ModeOfOperation = (short)CCMModeOfOperation.Standard;
+            DistributionType = (short)DalsaTix.Core.Model.Enumerations.CCMDistributionType.Immediate;
+            ModeOfOperation = (short)DalsaTix.Core.Model.Enumerations.CCMModeOfOperation.Standard;
         }
         #endregion
 
@@ -428,8 +428,8 @@ namespace Agility.Sdk.Model.Forms.Controls
 
             // The Int16 values are cast straight to the server enumerations. The cast is not
             // range-checked, so a number with no named member passes through unchanged.
-            ccmControl.ModeOfOperation = (CCMModeOfOperation)this.ModeOfOperation;
-            ccmControl.DistributionType = (CCMDistributionType)this.DistributionType;
+            ccmControl.ModeOfOperation = (DalsaTix.Core.Model.Enumerations.CCMModeOfOperation)this.ModeOfOperation;
+            ccmControl.DistributionType = (DalsaTix.Core.Model.Enumerations.CCMDistributionType)this.DistributionType;
 
             // Recipients and metadata are appended to whatever collections the new core control
             // already holds. Recipients must not be null here, or the loop throws. A collection

@@ -240,7 +240,7 @@ namespace Agility.Sdk.Model.Integration.CCM
             ccmComposeActivityConfigurationObject.DataBackboneXml = this.DataBackboneXml;
             // The short is cast to CCMDistributionType without checking that the value is defined,
             // and the reverse cast in ConvertFromCoreModel keeps the same number.
-            ccmComposeActivityConfigurationObject.DistributionType = (CCMDistributionType)this.DistributionType;
+            ccmComposeActivityConfigurationObject.DistributionType = (DalsaTix.Core.Model.Enumerations.CCMDistributionType)this.DistributionType;
             // Project, Template, SignDocDistributionSettings, CCMServer and
             // OutputManagementConfiguration must all be non-null at this point.
             ccmComposeActivityConfigurationObject.Project = this.Project.ConvertToCoreModel();

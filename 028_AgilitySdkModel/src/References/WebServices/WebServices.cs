@@ -171,7 +171,7 @@ namespace Agility.Sdk.Model.References.WebServices
             // null.
             if (this.Expressions != null)
             {
-                foreach (var restExpression in this.Expressions.ConvertToCoreModel<RestfulServiceExpression, DalsaTix.Core.Model.References.WebServices.RestfulServiceExpression>())
+                foreach (var restExpression in this.Expressions.ConvertToCoreModel())
                 {
                     restfulWebServiceOutputCoreObj.RestExpressions.Add(restExpression);
                 }
@@ -400,7 +400,7 @@ namespace Agility.Sdk.Model.References.WebServices
 
             if (this.HttpHeaders != null)
             {
-                foreach (var httpHeader in this.HttpHeaders.ConvertToCoreModel<HttpHeader, DalsaTix.Core.Model.References.WebServices.HttpHeader>())
+                foreach (var httpHeader in this.HttpHeaders.ConvertToCoreModel())
                 {
                     result.HttpHeaders.Add(httpHeader);
                 }
@@ -431,7 +431,7 @@ namespace Agility.Sdk.Model.References.WebServices
             {
                 // Converts into the collection already on the core object rather than assigning a
                 // new one, so that collection must be non-null after construction.
-                this.CredentialsSecretNameVars.ConvertCollectionToCoreModel<JobVariable, DalsaTix.Core.Model.Variables.JobVariable>(result.CredentialsSecretNameVars);
+                this.CredentialsSecretNameVars.ConvertCollectionToCoreModel(result.CredentialsSecretNameVars);
             }
 
             result.RemoveExpect100ContinueHeader = this.RemoveExpect100ContinueHeader;
