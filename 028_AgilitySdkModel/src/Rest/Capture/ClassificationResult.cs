@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.Rest.Capture
         {
             // A null result throws here instead of being passed over, unlike the null-tolerant
             // converters for cases and sub jobs.
-            ArgumentValidator.ValidateForNotNull(paramName: "sdkClassificationResult", value: sdkClassificationResult);
+            ArgumentValidator.ValidateForNotNull("sdkClassificationResult", sdkClassificationResult);
             // Confidence is copied unchanged with no scaling or rounding.
             this.Confidence = sdkClassificationResult.Confidence;
             this.DocumentTypeName = sdkClassificationResult.DocumentTypeName;
@@ -59,7 +59,7 @@ namespace Agility.Sdk.Model.Rest.Capture
         {
             // A null collection throws. Converted results are appended to any already present, in
             // source order.
-            ArgumentValidator.ValidateForNotNull(paramName: "sdkClassificationResults", value: sdkClassificationResults);
+            ArgumentValidator.ValidateForNotNull("sdkClassificationResults", sdkClassificationResults);
 
             foreach (Agility.Sdk.Model.Capture.ClassificationResult sdkClassificationResult in sdkClassificationResults)
             {

@@ -97,7 +97,7 @@ namespace Agility.Sdk.Model.Rest.Capture
         {
             // A null source throws. DocumentType is read without a check, so a document with no
             // type throws as well.
-            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull(paramName: "sdkDocumentFields2", value: sdkDocumentFields2);
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("sdkDocumentFields2", sdkDocumentFields2);
 
             this.DocumentId = sdkDocumentFields2.DocumentId;
             this.Rejected = sdkDocumentFields2.Rejected;

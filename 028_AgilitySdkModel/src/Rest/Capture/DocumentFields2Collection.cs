@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Rest.Capture
         {
             // A null source throws. Each document is converted fully before it is appended, so a
             // document that fails stops the loop with the earlier documents already added.
-            ArgumentValidator.ValidateForNotNull(paramName: "sdkDocumentFields", value: sdkDocumentFields);
+            ArgumentValidator.ValidateForNotNull("sdkDocumentFields", sdkDocumentFields);
 
             foreach (Agility.Sdk.Model.Capture.DocumentFields2 documentFields2 in sdkDocumentFields)
             {

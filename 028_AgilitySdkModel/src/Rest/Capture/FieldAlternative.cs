@@ -59,7 +59,7 @@ namespace Agility.Sdk.Model.Rest.Capture
         {
             // Copies geometry, page index, confidence and text from the server-side
             // FieldAlternative2 into this contract; nothing is scaled or validated.
-            ArgumentValidator.ValidateForNotNull(paramName: "sdkFieldAlternative2", value: sdkFieldAlternative2);
+            ArgumentValidator.ValidateForNotNull("sdkFieldAlternative2", sdkFieldAlternative2);
 
             this.Width = sdkFieldAlternative2.Width;
             this.Left = sdkFieldAlternative2.Left;
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Rest.Capture
         {
             // A null collection throws. Items are appended in source order after any already
             // present.
-            ArgumentValidator.ValidateForNotNull(paramName: "sdkFieldAlternative", value: sdkFieldAlternative);
+            ArgumentValidator.ValidateForNotNull("sdkFieldAlternative", sdkFieldAlternative);
 
             foreach(Agility.Sdk.Model.Capture.FieldAlternative2 fieldAlternative in sdkFieldAlternative)
             {

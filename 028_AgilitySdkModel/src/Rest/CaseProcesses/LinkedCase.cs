@@ -88,7 +88,7 @@ namespace Agility.Sdk.Model.Rest.CaseProcesses
         {
             // A null collection throws. Otherwise each converted link is appended to this
             // collection, so converting twice produces duplicates.
-            ArgumentValidator.ValidateForNotNull(paramName: "sdkLinkedCaseCollection", value: sdkLinkedCaseCollection);
+            ArgumentValidator.ValidateForNotNull("sdkLinkedCaseCollection", sdkLinkedCaseCollection);
 
             foreach (Agility.Sdk.Model.CaseProcesses.LinkedCase sdkLinkedCase in sdkLinkedCaseCollection)
             {

@@ -43,7 +43,7 @@ namespace Agility.Sdk.Model.Rest.Jobs
         {
             // A null source throws here. An empty source adds nothing, and any existing items are
             // kept, so converted items are appended after them.
-            ArgumentValidator.ValidateForNotNull(paramName: "sdkInputVariables", value: sdkInputVariables);
+            ArgumentValidator.ValidateForNotNull("sdkInputVariables", sdkInputVariables);
             foreach (Agility.Sdk.Model.Variables.InputVariable sdkInputVariable in sdkInputVariables)
             {
                 InputVariable restInputVariable = new InputVariable();
@@ -91,7 +91,7 @@ namespace Agility.Sdk.Model.Rest.Jobs
         {
             // The source variable's value is an object and is turned into text by
             // RestVariableConverter, so this contract always carries values as strings.
-            ArgumentValidator.ValidateForNotNull(paramName: "sdkInputVariable", value: sdkInputVariable);
+            ArgumentValidator.ValidateForNotNull("sdkInputVariable", sdkInputVariable);
 
             this.Id = sdkInputVariable.Id;
             this.Value = Rest.Variables.RestVariableConverter.ConvertObjectValueToString(sdkInputVariable.Value);
