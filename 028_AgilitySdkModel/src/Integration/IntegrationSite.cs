@@ -146,7 +146,7 @@ namespace Agility.Sdk.Model.Integration
             if (this.LastModifiedResource != null) {
                 // Only the resource id is kept in the core model. Reading it back yields a
                 // ResourceIdentity with only Id set.
-                coreModelObject.LastModifiedResource = this.LastModifiedResource.Id;
+                coreModelObject.LastModifiedResource = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = this.LastModifiedResource.Id };
             }
 
             coreModelObject.Name = this.Name;
@@ -207,7 +207,7 @@ namespace Agility.Sdk.Model.Integration
             // A null core resource keeps the current SDK LastModifiedResource.
             if (coreModelObject.LastModifiedResource != null) {
                 this.LastModifiedResource = new ResourceIdentity();
-                this.LastModifiedResource.Id = coreModelObject.LastModifiedResource;
+                this.LastModifiedResource.Id = coreModelObject.LastModifiedResource.Id;
             }
 
             this.LastModifiedDate = coreModelObject.LastModifiedDate;

@@ -166,7 +166,7 @@ namespace Agility.Sdk.Model.Integration
             {
                 // Only the resource Id reaches the core model. Any other ResourceIdentity data is
                 // dropped, and a round trip gives back a ResourceIdentity with only Id set.
-                mappedIntegrationEvent.LastModifiedResource = this.LastModifiedResource.Id;
+                mappedIntegrationEvent.LastModifiedResource = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = this.LastModifiedResource.Id };
             }
             // data is a list
             if (this.Data != null)
@@ -224,7 +224,7 @@ namespace Agility.Sdk.Model.Integration
             if (coreModelObject.LastModifiedResource != null)
             {
                 this.LastModifiedResource = new ResourceIdentity();
-                this.LastModifiedResource.Id = coreModelObject.LastModifiedResource;
+                this.LastModifiedResource.Id = coreModelObject.LastModifiedResource.Id;
             }
 
             // Assigned unconditionally, so a default date on the core side overwrites the current

@@ -41,7 +41,7 @@ namespace Agility.Sdk.Model.Jobs
             // through as that raw number.
             return new ServerCoreModel.JobCount
             {
-                Status = (JobStatus)Status,
+                Status = (DalsaTix.Core.Model.Enumerations.JobStatus)Status,
                 Count = Count
             };
         }

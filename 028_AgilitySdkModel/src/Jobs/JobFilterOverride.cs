@@ -195,7 +195,7 @@ namespace Agility.Sdk.Model.Jobs
             return new ServerCoreModel.JobFilterOverride
             {
                 UseJobStatus = UseJobStatus,
-                JobStatus = (JobStatus)JobStatus,
+                JobStatus = (DalsaTix.Core.Model.Enumerations.JobStatus)JobStatus,
                 Creator = Creator.ConvertToCoreModel(),
                 Job = Job.ConvertToCoreModel(),
                 Process = Process.ConvertToCoreModel(),
@@ -207,7 +207,7 @@ namespace Agility.Sdk.Model.Jobs
                 Case = Case.ConvertToCoreModel(),
                 JobOwner = JobOwner.ConvertToCoreModel(),
                 UseJobType = UseJobType,
-                JobType = (JobType)JobType,
+                JobType = (DalsaTix.Core.Model.Enumerations.JobType)JobType,
                 ScoreFilter = ScoreFilter.ConvertToCoreModel(),
                 WorkQueueDefinition = WorkQueueDefinition.ConvertToCoreModel(),
                 FieldFilter = FieldFilter.ConvertToCoreModel()

@@ -259,7 +259,7 @@ namespace Agility.Sdk.Model.Jobs
                 SubJobId = SubJobId,
                 StartedSubJobId = StartedSubJobId,
                 Node = Node.ConvertToCoreModel(),
-                NodeType = (int) NodeType.Value,
+                NodeType = (short) NodeType.Value,
                 JobId = Node.JobId,
                 Resource = PerformingResource.ConvertToCoreModel(),
                 SetTime = DateTimeOccurred,

@@ -146,7 +146,7 @@ namespace Agility.Sdk.Model.Lookups
                 Id = this.Identity.Id,
                 IsInputPrompt = this.IsInputPrompt,
                 IsDefaultValue = this.IsDefaultValue,
-                ValueMember = this.ValueMember,
+                ValueMember = this.ValueMember?.ToString(),
                 DisplayMember = this.Identity.Name,
                 IsInherited = this.IsInherited
             };

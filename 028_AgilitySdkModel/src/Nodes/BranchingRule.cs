@@ -107,7 +107,7 @@ namespace Agility.Sdk.Model.Nodes
 
                 // Text that parses as a rule is re-serialized in the new format before its Script
                 // is stored on the core object.
-                if (Sdk.Model.Rules.Rule.TryParseRuleText(this.ConditionText, out ruleText))
+                if (Sdk.Model.Rules.Rule.TryParseRuleText(this.ConditionText, ref ruleText))
                 {
                     ruleText.Script = ruleText.SerializeRuleToNewFormat(ruleText);
                 }

@@ -227,7 +227,7 @@ namespace Agility.Sdk.Model.Nodes
                 // rule.Script rather than the raw DecisionText, and each rule input is added as a
                 // variable carrying only its Id.
                 Rule rule = new Rule();
-                if (RuleModel.Rule.TryParseRuleText(this.DecisionText, out rule)) 
+                if (RuleModel.Rule.TryParseRuleText(this.DecisionText, ref rule)) 
                 {
                     rule.Script = rule.SerializeRuleToNewFormat(rule); 
                 }

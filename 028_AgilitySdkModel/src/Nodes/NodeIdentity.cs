@@ -125,7 +125,7 @@ namespace Agility.Sdk.Model.Nodes
         {
             // NodeType is cast to the core enum without a range check, so any short passes
             // through. Id and Name are copied as is.
-            return new NodeEntity.NodeIdentity { Id = this.Id, Name = this.Name, NodeType = (NodeType)this.NodeType };
+            return new NodeEntity.NodeIdentity { Id = this.Id, Name = this.Name, NodeType = (DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType };
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.Processes
             }
             // An enum cast does no range check, so a number with no matching ProcessType member
             // passes through as is. When the member was missing from the message, the value is 0.
-            coreModelObject.ParentProcessType = (ProcessType)ParentProcessType;
+            coreModelObject.ParentProcessType = (DalsaTix.Core.Model.Enumerations.ProcessType)ParentProcessType;
             return coreModelObject;
         }
 

@@ -179,7 +179,7 @@ namespace Agility.Sdk.Model.Resources
                 // The out argument replaces the Rule created above. When TryParseRuleText
                 // succeeds, the script is regenerated with SerializeRuleToNewFormat. Either way,
                 // rule.Script is what the core object receives.
-                bool underOldFormat = Rule.TryParseRuleText(ExitCondition, out rule);
+                bool underOldFormat = Rule.TryParseRuleText(ExitCondition, ref rule);
                 if (underOldFormat)
                 {
                     rule.Script = rule.SerializeRuleToNewFormat(rule);

@@ -70,7 +70,7 @@ namespace Agility.Sdk.Model.SpaPackages
 
 				= new DalsaTix.Core.Model.SpaPackages.PackageComparisonSummary<TCoreIdentityClass>();
 
-			result.ItemState = (PackageItemState)this.ItemState;
+			result.ItemState = (DalsaTix.Core.Model.Enumerations.PackageItemState)this.ItemState;
 			// LeftItem is required here; only RightItem is null-checked, so a null left side
 			// throws.
 			result.LeftItem = this.LeftItem.ConvertToCoreModel();

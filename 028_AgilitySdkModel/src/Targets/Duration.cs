@@ -12,6 +12,32 @@ namespace Agility.Sdk.Model.Targets
     public class Duration : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Targets.Duration>
     {
         /// <summary>
+        /// Initializes a new, zero duration.
+        /// </summary>
+        public Duration()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a duration of the given seconds, split as the core Duration splits them: a
+        /// negative input is stored as its magnitude plus the Negative flag.
+        /// </summary>
+        public Duration(int seconds)
+        {
+            if (seconds < 0)
+            {
+                this.Negative = true;
+                seconds *= -1;
+            }
+
+            System.TimeSpan span = new System.TimeSpan(0, 0, seconds);
+            this.Days = (short)span.Days;
+            this.Hours = (short)span.Hours;
+            this.Minutes = (short)span.Minutes;
+            this.Seconds = (short)span.Seconds;
+        }
+
+        /// <summary>
         /// Gets or sets the days.
         /// </summary>
         [DataMember(Name = "Days", Order = 1, IsRequired = false)]

@@ -45,7 +45,7 @@ namespace Agility.Sdk.Model.Variables
     [KnownType(typeof(object[][]))]
     [XmlInclude(typeof(object[]))]
     [KnownType(typeof(object[]))]
-    public class InputVariable : IExtensibleDataObject, ICoreModelConvertible<JobVariable>
+    public class InputVariable : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Variables.JobVariable>
     {
         private string id;
         private object valueField;
@@ -119,12 +119,12 @@ namespace Agility.Sdk.Model.Variables
         /// Convert the Object model INputVariable to CoreModel JobVariable
         /// </summary>
         /// <returns>The Core Model job variable.</returns>
-        public JobVariable ConvertToCoreModel()
+        public DalsaTix.Core.Model.Variables.JobVariable ConvertToCoreModel()
         {
             // Value is first copied as is, and the checks below replace it with a core-model
             // object only for the SDK wrapper types they name. Any other value, such as a string,
             // a number or an object array, reaches the core unchanged.
-            JobVariable jobVar = new JobVariable();
+            DalsaTix.Core.Model.Variables.JobVariable jobVar = new DalsaTix.Core.Model.Variables.JobVariable();
             jobVar.Id = this.Id;
             jobVar.Value = this.Value;
 
@@ -153,7 +153,7 @@ namespace Agility.Sdk.Model.Variables
 
             // The type is always Simple, whatever Value holds, including complex, XML and JSON
             // wrappers.
-            jobVar.VariableType = VariableType.Simple;
+            jobVar.VariableType = DalsaTix.Core.Model.Enumerations.VariableType.Simple;
 
             return jobVar;
         }
@@ -165,7 +165,7 @@ namespace Agility.Sdk.Model.Variables
         /// <exception cref="System.ArgumentNullException">
         /// Thrown if the method input parameter identified by <c>coreModelObject</c> is NULL.
         /// </exception>
-        public void ConvertFromCoreModel(JobVariable coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Variables.JobVariable coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // Now we copy the properties from the Core Model into our properties of the same name and type.

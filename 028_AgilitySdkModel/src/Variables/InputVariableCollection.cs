@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Variables
     /// The <c>InputVariableCollection</c> part defines a collection type for input variables.
     /// </summary>
     [CollectionDataContract(Name = "InputVariableCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class InputVariableCollection : BaseCollection<InputVariable, JobVariable>
+    public class InputVariableCollection : BaseCollection<InputVariable, DalsaTix.Core.Model.Variables.JobVariable>
     {
         /// <summary>
         /// Initializes a new instance of the <c>InputVariableCollection</c> class.

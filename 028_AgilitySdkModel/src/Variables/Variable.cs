@@ -261,7 +261,7 @@ namespace Agility.Sdk.Model.Variables
                 Rule derivedExpression = new Rule();
                 // The out argument replaces the Rule created above. When parsing succeeds, the
                 // script is rewritten in the new format before it is stored.
-                if (Rule.TryParseRuleText(this.DerivedExpression, out derivedExpression))
+                if (Rule.TryParseRuleText(this.DerivedExpression, ref derivedExpression))
                 {
                     derivedExpression.Script = derivedExpression.SerializeRuleToNewFormat(derivedExpression);
                 }
@@ -329,7 +329,7 @@ namespace Agility.Sdk.Model.Variables
             if (!string.IsNullOrEmpty(this.DerivedExpression))
             {
                 Rule derivedExpression = new Rule();
-                if (Rule.TryParseRuleText(this.DerivedExpression, out derivedExpression))
+                if (Rule.TryParseRuleText(this.DerivedExpression, ref derivedExpression))
                 {
                     derivedExpression.Script = derivedExpression.SerializeRuleToNewFormat(derivedExpression);
                 }
