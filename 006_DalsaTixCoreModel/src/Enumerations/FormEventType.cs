@@ -851,5 +851,6 @@ namespace DalsaTix.Core.Model.Enumerations
         KeyPressEnter = 310,
         KeyPressLeave = 311,
         DocumentContainerControlButtonClick = 312,
+        OnClientClick = 313,
     }
 }

@@ -38,5 +38,6 @@ namespace DalsaTix.Core.Model.Enumerations
         DoNotUsePriority = 8,
         SpecificPriority = 9,
         UsePriority = 10,
+        RemovePriority = 11,
     }
 }

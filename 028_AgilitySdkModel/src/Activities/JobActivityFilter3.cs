@@ -59,7 +59,7 @@ namespace Agility.Sdk.Model.Activities
 
             // A negative priority is tolerated only when the setting removes priority, since then
             // the value is not used.
-            if (jobActivityFilter.Priority < 0 && jobActivityFilter.UsePrioritySetting != UsePrioritySetting.RemovePriority)
+            if (jobActivityFilter.Priority < 0 && jobActivityFilter.UsePrioritySetting != DalsaTix.Core.Model.Enumerations.UsePrioritySetting.RemovePriority)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.InvalidFilterPriority);
             }

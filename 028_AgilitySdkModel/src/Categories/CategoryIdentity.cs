@@ -11,6 +11,23 @@ namespace Agility.Sdk.Model.Categories
     [DataContract(Name = "CategoryIdentity", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CategoryIdentity : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Categories.CategoryIdentity>
     {
+        public CategoryIdentity()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a copy of the given identity; a null source gives an empty identity.
+        /// </summary>
+        public CategoryIdentity(CategoryIdentity source)
+        {
+            if (source != null)
+            {
+                this.Id = source.Id;
+                this.Name = source.Name;
+                this.Description = source.Description;
+            }
+        }
+
         /// <summary>
         /// Gets or sets the id.
         /// </summary>

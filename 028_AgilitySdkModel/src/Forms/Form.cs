@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms
     /// The SDK form of <see cref="DalsaTix.Core.Model.Forms.Form"/>, converted to and from it member by member.
     /// </summary>
     [DataContract(Name = "Form", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class Form : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Form>
+    public class Form : IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Form>
     {
         /// <summary>
         /// Gets or sets the dBversion.
@@ -821,6 +821,23 @@ namespace Agility.Sdk.Model.Forms
             {
                 this.FormActionsUsingPageSnippetProperty = new Agility.Sdk.Model.Forms.FormActionIdentityCollection();
                 this.FormActionsUsingPageSnippetProperty.ConvertFromCoreModel(coreModelObject.FormActionsUsingPageSnippetProperty);
+            }
+        }
+
+        /// <summary>
+        /// Raised when a form property that reports its changes is set.
+        /// </summary>
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Raises PropertyChanged for the named property.
+        /// </summary>
+        protected void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }
         }
     }

@@ -11,6 +11,21 @@ namespace Agility.Sdk.Model.Forms
     [DataContract(Name = "Margin", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Margin : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Margin>
     {
+        public Margin()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a margin with the same length on every side.
+        /// </summary>
+        public Margin(double uniformLength)
+        {
+            this.Left = uniformLength;
+            this.Top = uniformLength;
+            this.Right = uniformLength;
+            this.Bottom = uniformLength;
+        }
+
         /// <summary>
         /// Gets or sets the left.
         /// </summary>

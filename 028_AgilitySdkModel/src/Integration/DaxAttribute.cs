@@ -255,7 +255,7 @@ namespace Agility.Sdk.Model.Integration
             coreModelObject.AttributeSource = AttributeSource;
             coreModelObject.IsMandatory = IsMandatory;
             coreModelObject.AttributeOperator = this.AttributeOperator;
-            coreModelObject.EnumValues = new System.Collections.Specialized.StringCollection();
+            coreModelObject.EnumValues = new DalsaTix.Core.Model.StringCollection();
             if (EnumValues != null)
             {
                 foreach (string str in EnumValues)

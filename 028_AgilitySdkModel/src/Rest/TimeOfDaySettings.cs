@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Rest
     /// The data Transfer Object that will represent the TimeOfDay object
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "TimeOfDaySettings")]
-    public class TimeOfDaySettings : ICoreModelConvertible<TimeOfDay>
+    public class TimeOfDaySettings : ICoreModelConvertible<DalsaTix.Core.Model.TimeOfDay>
     {
         /// <summary>
         /// Default Constructor
@@ -57,7 +57,7 @@ namespace Agility.Sdk.Model.Rest
 
         #endregion
         
-        #region ICoreModelConvertible<TimeOfDay> Implementation
+        #region ICoreModelConvertible<DalsaTix.Core.Model.TimeOfDay> Implementation
 
         /// <summary>
         /// Converts this REST data transfer object to its corresponding Core model object.
@@ -65,11 +65,11 @@ namespace Agility.Sdk.Model.Rest
         /// <returns>
         /// The corresponding Core model object.
         /// </returns>
-        public TimeOfDay ConvertToCoreModel()
+        public DalsaTix.Core.Model.TimeOfDay ConvertToCoreModel()
         {
             // The three values are copied as they are, with no range check, so an Hour of 25 or a
             // negative Minute reaches the core model unchanged.
-            TimeOfDay coreModel = new TimeOfDay
+            DalsaTix.Core.Model.TimeOfDay coreModel = new DalsaTix.Core.Model.TimeOfDay
             {
                 Hour = this.Hour,
                 Minute = this.Minute,
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Rest
         /// <param name="coreModelObject">
         /// The corresponding Core model object.
         /// </param>
-        public void ConvertFromCoreModel(TimeOfDay coreModelObject)
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.TimeOfDay coreModelObject)
         {
             // A null source is rejected before any field is assigned, so this object is never left
             // partly overwritten.

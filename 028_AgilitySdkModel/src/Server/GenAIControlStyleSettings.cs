@@ -116,7 +116,7 @@ namespace Agility.Sdk.Model.Server
             this.FadeToColor = "#FF159BE5FF";
             this.HeaderFontColor = "#FFFFFFFFFF";
             // The default icon points to an asset by name and asset type.
-            this.Icon = new Agility.Sdk.Model.Assets.AssetIdentity { Name = "speech_bubble.png", AssetType = DalsaTix.Common.AgilityAssetType.IconOrImage };
+            this.Icon = new Agility.Sdk.Model.Assets.AssetIdentity { Name = "speech_bubble.png", AssetType = (short)DalsaTix.Core.Model.Enumerations.AssetType.Image };
         }
     }
 }

@@ -238,7 +238,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             var theEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = EventTypes.FormEventType.OnClientClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.OnClientClick
             };
 
             this.Events.Add(theEvent);

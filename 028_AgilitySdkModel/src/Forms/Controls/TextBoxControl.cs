@@ -663,7 +663,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             var validateEvent = new Events.FormEvent
             {
                 Actions = new Events.FormActionSummaryCollection(),
-                EventType = CoreModel.Enumerations.FormEventType.Validate
+                EventType = (short)CoreModel.Enumerations.FormEventType.Validate
             };
             this.FormControlEvents.Add(validateEvent);
         }

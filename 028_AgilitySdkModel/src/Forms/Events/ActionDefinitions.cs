@@ -145,7 +145,7 @@ namespace Agility.Sdk.Model.Forms.Events
         public MFPScanAction()
         {
             this.Identity = new FormActionIdentity();
-            this.Identity.ActionType = DalsaTix.Core.Model.Enumerations.FormActionType.MFPScan;
+            this.Identity.ActionType = (short)DalsaTix.Core.Model.Enumerations.FormActionType.MFPScan;
             // Set the default value to server.
             this.CompleteOnServer = true;
         }
@@ -563,7 +563,7 @@ namespace Agility.Sdk.Model.Forms.Events
 
         public HideActionMenuAction()
         {
-            this.Identity.ActionType = DalsaTix.Core.Model.Enumerations.FormActionType.HideActionMenu;
+            this.Identity.ActionType = (short)DalsaTix.Core.Model.Enumerations.FormActionType.HideActionMenu;
         }
 
         public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
@@ -617,7 +617,7 @@ namespace Agility.Sdk.Model.Forms.Events
 
         public ShowActionMenuAction()
         {
-            this.Identity.ActionType = DalsaTix.Core.Model.Enumerations.FormActionType.ShowActionMenu;
+            this.Identity.ActionType = (short)DalsaTix.Core.Model.Enumerations.FormActionType.ShowActionMenu;
         }
 
         public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
