@@ -46,5 +46,6 @@ namespace DalsaTix.Common
         desktop,
         iOS,
         Scanner,
+        Windows,
     }
 }

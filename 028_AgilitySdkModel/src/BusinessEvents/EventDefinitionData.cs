@@ -11,6 +11,23 @@ namespace Agility.Sdk.Model.BusinessEvents
     [DataContract(Name = "EventDefinitionData", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EventDefinitionData : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessEvents.EventDefinitionData>
     {
+        public EventDefinitionData()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a copy of the given EventDefinitionData; a null source gives an empty one.
+        /// </summary>
+        public EventDefinitionData(EventDefinitionData source)
+        {
+            if (source != null)
+            {
+                this.Id = source.Id;
+                this.Name = source.Name;
+                this.ProcessDataType = source.ProcessDataType;
+            }
+        }
+
         /// <summary>
         /// Gets or sets the id.
         /// </summary>

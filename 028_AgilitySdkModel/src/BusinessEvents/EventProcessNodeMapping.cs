@@ -11,6 +11,33 @@ namespace Agility.Sdk.Model.BusinessEvents
     [DataContract(Name = "EventProcessNodeMapping", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class EventProcessNodeMapping : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.BusinessEvents.EventProcessNodeMapping>
     {
+        public EventProcessNodeMapping()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a copy of the given EventProcessNodeMapping; a null source gives an empty one.
+        /// </summary>
+        public EventProcessNodeMapping(EventProcessNodeMapping source)
+        {
+            if (source != null)
+            {
+                this.Id = source.Id;
+                this.ProcessId = source.ProcessId;
+                this.NodeId = source.NodeId;
+                this.ProcessName = source.ProcessName;
+                this.ActivityName = source.ActivityName;
+                this.Version = source.Version;
+                this.StateEventId = source.StateEventId;
+                this.StateEventIdVar = source.StateEventIdVar;
+                if (source.DataMappings != null)
+                {
+                    this.DataMappings = new Agility.Sdk.Model.BusinessEvents.EventProcessDataMappingCollection();
+                    this.DataMappings.AddRange(source.DataMappings);
+                }
+            }
+        }
+
         /// <summary>
         /// Gets or sets the id.
         /// </summary>

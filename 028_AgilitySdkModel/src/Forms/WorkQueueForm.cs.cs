@@ -43,7 +43,7 @@ namespace Agility.Sdk.Model.Forms
             // The factory builds the core form from FormType and the form name for the Windows
             // target, and the base conversion fills it. FormIdentity must be set, and the factory
             // must return a core WorkQueueForm for this FormType, or the cast throws.
-            coreModel = (DalsaTix.Core.Model.Forms.WorkQueueForm)ConvertToCoreModel((DalsaTix.Core.Model.Forms.WorkQueueForm)FormFactory.CreateForm((DalsaTix.Core.Model.Enumerations.FormType)FormType, this.FormIdentity.Name, DalsaTix.Common.FormTargetDevice.Windows));
+            coreModel = (DalsaTix.Core.Model.Forms.WorkQueueForm)ConvertToCoreModel((DalsaTix.Core.Model.Forms.WorkQueueForm)DalsaTix.Core.Model.Forms.FormFactory.CreateForm((DalsaTix.Core.Model.Enumerations.FormType)FormType, this.FormIdentity.Name, DalsaTix.Common.FormTargetDevice.Windows));
 
             if (WorkType != null)
             { coreModel.WorkType = WorkType.ConvertToCoreModel(); }

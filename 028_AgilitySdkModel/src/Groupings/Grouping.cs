@@ -12,6 +12,12 @@ namespace Agility.Sdk.Model.Groupings
     public class Grouping : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Groupings.Grouping>
     {
         /// <summary>
+        /// Gets or sets the identity.
+        /// </summary>
+        [DataMember(Name = "Identity", Order = 3, IsRequired = false)]
+        public GroupingIdentity Identity { get; set; }
+
+        /// <summary>
         /// Gets or sets the category.
         /// </summary>
         [DataMember(Name = "Category", Order = 1, IsRequired = false)]
@@ -34,6 +40,10 @@ namespace Agility.Sdk.Model.Groupings
         public DalsaTix.Core.Model.Groupings.Grouping ConvertToCoreModel()
         {
             var coreModelObject = new DalsaTix.Core.Model.Groupings.Grouping();
+            if (this.Identity != null)
+            {
+                coreModelObject.Identity = this.Identity.ConvertToCoreModel();
+            }
             if (this.Category != null)
             {
                 coreModelObject.Category = this.Category.ConvertToCoreModel();
@@ -48,6 +58,11 @@ namespace Agility.Sdk.Model.Groupings
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Groupings.Grouping coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            if (coreModelObject.Identity != null)
+            {
+                this.Identity = new GroupingIdentity();
+                this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
+            }
             if (coreModelObject.Category != null)
             {
                 this.Category = new Agility.Sdk.Model.Categories.CategoryIdentity();

@@ -215,7 +215,7 @@ namespace Agility.Sdk.Model.Nodes
         {
             // Process must be set and NodeType must hold the decision value, or the cast below
             // throws InvalidCastException.
-            var decisionNode = NodeFactory.CreateNode((NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
+            var decisionNode = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
             decisionNode = this.ConvertToCoreModel(decisionNode);
 
             var node = (NodeEntity.DecisionNode)decisionNode;
