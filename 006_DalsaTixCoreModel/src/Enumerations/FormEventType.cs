@@ -852,5 +852,12 @@ namespace DalsaTix.Core.Model.Enumerations
         KeyPressLeave = 311,
         DocumentContainerControlButtonClick = 312,
         OnClientClick = 313,
+        OnShowingSession = 314,
+        OnPageDeleted = 315,
+        OnPageMoved = 316,
+        OnError = 317,
+        OnLoadingStarted = 318,
+        OnLoadingFinished = 319,
+        OnSessionClosed = 320,
     }
 }

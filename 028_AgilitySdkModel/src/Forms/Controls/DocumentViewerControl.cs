@@ -1845,7 +1845,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             FormEvent evt1 = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)EventType.DocumentViewer.OnShowingSession,
+                EventType = (short)FormEventType.OnShowingSession,
             };
             // FormControlEvents.Add is called with no duplicate check, so calling CreateEvents
             // twice registers every event twice.
@@ -1854,42 +1854,42 @@ namespace Agility.Sdk.Model.Forms.Controls
             FormEvent evt2 = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)EventType.DocumentViewer.OnPageDeleted,
+                EventType = (short)FormEventType.OnPageDeleted,
             };
             this.FormControlEvents.Add(evt2);
 
             FormEvent evt3 = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)EventType.DocumentViewer.OnPageMoved,
+                EventType = (short)FormEventType.OnPageMoved,
             };
             this.FormControlEvents.Add(evt3);
 
             FormEvent evt4 = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)EventType.DocumentViewer.OnError,
+                EventType = (short)FormEventType.OnError,
             };
             this.FormControlEvents.Add(evt4);
 
             FormEvent evt5 = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)EventType.DocumentViewer.OnLoadingStarted,
+                EventType = (short)FormEventType.OnLoadingStarted,
             };
             this.FormControlEvents.Add(evt5);
 
             FormEvent evt6 = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)EventType.DocumentViewer.OnLoadingFinished,
+                EventType = (short)FormEventType.OnLoadingFinished,
             };
             this.FormControlEvents.Add(evt6);
 
             FormEvent evt7 = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)EventType.DocumentViewer.OnSessionClosed,
+                EventType = (short)FormEventType.OnSessionClosed,
             };
             this.FormControlEvents.Add(evt7);
         }
