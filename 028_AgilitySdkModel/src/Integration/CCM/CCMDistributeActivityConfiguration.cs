@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Integration.CCM
     /// The SDK form of <see cref="DalsaTix.Core.Model.Integration.CCM.CCMDistributeActivityConfiguration"/>, converted to and from it member by member.
     /// </summary>
     [DataContract(Name = "CCMDistributeActivityConfiguration", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CCMDistributeActivityConfiguration : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Integration.CCM.CCMDistributeActivityConfiguration>
+    public class CCMDistributeActivityConfiguration : Agility.Sdk.Model.Activities.ActivitySettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>
     {
         /// <summary>
         /// Gets or sets the distribution type.
@@ -61,9 +61,10 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// <summary>
         /// Converts this object to the core model.
         /// </summary>
-        public DalsaTix.Core.Model.Integration.CCM.CCMDistributeActivityConfiguration ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
         {
-            var coreModelObject = new DalsaTix.Core.Model.Integration.CCM.CCMDistributeActivityConfiguration();
+            // The subtype's own core object goes through the base hook, which returns the same instance.
+            var coreModelObject = (DalsaTix.Core.Model.Integration.CCM.CCMDistributeActivityConfiguration)base.ConvertToCoreModel(new DalsaTix.Core.Model.Integration.CCM.CCMDistributeActivityConfiguration());
             coreModelObject.DistributionType = (DalsaTix.Core.Model.Enumerations.CCMDistributionType)this.DistributionType;
             coreModelObject.PackageId = this.PackageId;
             if (this.SignDocDistributionSettings != null)
@@ -90,9 +91,11 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// <summary>
         /// Fills this object from the core model.
         /// </summary>
-        public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.CCM.CCMDistributeActivityConfiguration coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings activitySettings)
         {
-            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            base.ConvertFromCoreModel(activitySettings);
+            // The core settings are expected to be this subtype, since only it carries the members below.
+            var coreModelObject = (DalsaTix.Core.Model.Integration.CCM.CCMDistributeActivityConfiguration)activitySettings;
             this.DistributionType = (Int16)coreModelObject.DistributionType;
             this.PackageId = coreModelObject.PackageId;
             if (coreModelObject.SignDocDistributionSettings != null)
