@@ -18,6 +18,59 @@ namespace Agility.Sdk.Model.Queries
     [DataContract(Name = "JobQueryResult2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class JobQueryResult2 : JobList2
     {
+        /// <summary>
+        /// The collections start empty and the total count starts at -1 (not counted), as in the
+        /// core job list.
+        /// </summary>
+        public JobQueryResult2()
+        {
+            WorkQueueFields = new Agility.Sdk.Model.WorkQueueDefinitions.WorkQueueDefinitionFieldIdentityCollection();
+            Columns = new System.Collections.Generic.List<string>();
+            TotalJobCount = -1;
+        }
+
+        [DataMember(Order = 4, IsRequired = false)]
+        public int TotalJobCount { get; set; }
+
+        [DataMember(Order = 5, IsRequired = false)]
+        public Agility.Sdk.Model.WorkQueueDefinitions.WorkQueueDefinitionFieldIdentityCollection WorkQueueFields { get; set; }
+
+        [DataMember(Order = 6, IsRequired = false)]
+        public System.Collections.Generic.List<string> Columns { get; set; }
+
+        public new DalsaTix.Core.Model.Jobs.JobList ConvertToCoreModel()
+        {
+            DalsaTix.Core.Model.Jobs.JobList coreModelObject = base.ConvertToCoreModel();
+            coreModelObject.TotalJobCount = TotalJobCount;
+            if (WorkQueueFields != null)
+            {
+                coreModelObject.WorkQueueFields = WorkQueueFields.ConvertToCoreModel<DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionFieldIdentityCollection>();
+            }
+
+            if (Columns != null)
+            {
+                coreModelObject.Columns.AddRange(Columns);
+            }
+
+            return coreModelObject;
+        }
+
+        public new void ConvertFromCoreModel(DalsaTix.Core.Model.Jobs.JobList coreModelObject)
+        {
+            base.ConvertFromCoreModel(coreModelObject);
+            TotalJobCount = coreModelObject.TotalJobCount;
+            WorkQueueFields = new Agility.Sdk.Model.WorkQueueDefinitions.WorkQueueDefinitionFieldIdentityCollection();
+            if (coreModelObject.WorkQueueFields != null)
+            {
+                WorkQueueFields.ConvertFromCoreModel(coreModelObject.WorkQueueFields);
+            }
+
+            Columns = new System.Collections.Generic.List<string>();
+            if (coreModelObject.Columns != null)
+            {
+                Columns.AddRange(coreModelObject.Columns);
+            }
+        }
     }
 
     /// <summary>
