@@ -65,7 +65,7 @@ namespace Agility.Sdk.Model.Rest.CaseProcesses
             // without checks, so a link missing either one throws.
             if (sdkLinkedCase != null)
             {
-                this.TargetCaseRef = sdkLinkedCase.TargetCase.CaseReference;
+                this.TargetCaseRef = sdkLinkedCase.TargetCaseReference;
                 this.LinkDescription = sdkLinkedCase.LinkDescription;
                 this.LinkedDate = sdkLinkedCase.LinkedDate;
                 this.LinkedByResourceId = sdkLinkedCase.LinkedBy.Id;
