@@ -94,7 +94,7 @@ namespace Agility.Sdk.Model.Dashboards
                     field.DefaultValue = field4.DefaultValue;
                     field.DisplayName = field4.DisplayName;
                     field.FieldType = field4.FieldType;
-                    field.FieldValue = field4.FieldValue;
+                    field.Value = field4.Value;
                     field.Name = field4.Name;
                     field.Position = field4.Position;
                     field.Scope = field4.Scope;
