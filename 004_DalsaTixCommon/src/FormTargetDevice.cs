@@ -45,5 +45,7 @@ namespace DalsaTix.Common
         Web,
         desktop,
         iOS,
+        Scanner,
+        Windows,
     }
 }

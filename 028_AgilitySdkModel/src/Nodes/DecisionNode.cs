@@ -48,7 +48,7 @@ namespace Agility.Sdk.Model.Nodes
             this.truePath = new NodeIdentity();
             // New decisions start marked as needing validation.
             this.NeedsValidated = true;
-            this.NodeColorGroup = NodeColorGroup.StandardNodes;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.StandardNodes;
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Agility.Sdk.Model.Nodes
         {
             this.truePath = new NodeIdentity();
             this.NeedsValidated = true;
-            this.NodeColorGroup = NodeColorGroup.StandardNodes;
+            this.NodeColorGroup = (short)DalsaTix.Core.Model.Enumerations.NodeColorGroup.StandardNodes;
         }
 
         /// <summary>
@@ -215,7 +215,7 @@ namespace Agility.Sdk.Model.Nodes
         {
             // Process must be set and NodeType must hold the decision value, or the cast below
             // throws InvalidCastException.
-            var decisionNode = NodeFactory.CreateNode((NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
+            var decisionNode = NodeFactory.CreateNode((DalsaTix.Core.Model.Enumerations.NodeType)this.NodeType, this.Process.ConvertToCoreModel(), null);
             decisionNode = this.ConvertToCoreModel(decisionNode);
 
             var node = (NodeEntity.DecisionNode)decisionNode;
@@ -227,7 +227,7 @@ namespace Agility.Sdk.Model.Nodes
                 // rule.Script rather than the raw DecisionText, and each rule input is added as a
                 // variable carrying only its Id.
                 Rule rule = new Rule();
-                if (RuleModel.Rule.TryParseRuleText(this.DecisionText, out rule)) 
+                if (RuleModel.Rule.TryParseRuleText(this.DecisionText, ref rule)) 
                 {
                     rule.Script = rule.SerializeRuleToNewFormat(rule); 
                 }
