@@ -7,7 +7,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
     using System.Runtime.InteropServices;
     using System.Security.Principal;
     using System.Text;
-    using NativeMethods = Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.NativeMethods;
+    using NativeMethods = Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native.NativeMethods;
 
     /// <summary>
     /// Manages the Windows Local Security Policy rights on a local system.

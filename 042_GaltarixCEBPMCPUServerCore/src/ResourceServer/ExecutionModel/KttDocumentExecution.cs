@@ -31,7 +31,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
     /// transformation project and the DSKB, takes them lazily and releases them in Dispose, so
     /// every instance must be disposed.
     /// </summary>
-    public abstract class KttDocumentExecution : KttDocumentExecutionAbstract, IDisposable
+    public abstract class KttDocumentExecution : KTTDocumentExecutionAbstract, IDisposable
     {
         private static readonly Logger PerfLogger = Logger.GetAssemblyPerformanceLogger();
         private static readonly Logger Logger = Logger.GetAssemblyLogger<KttDocumentExecution>();

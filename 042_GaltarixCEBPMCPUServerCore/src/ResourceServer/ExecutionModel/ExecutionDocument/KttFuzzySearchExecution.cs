@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 
-using DalsaTix.Core.Model.Exceptions;
-using DalsaTix.Core.Model.Transform.Execution;
 using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityExecution;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionSteps;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools;
-using Galtarix.CEBPM.DataLayer.Api.TaskCenter;
 using Galtarix.Server.Scheduler.Interface;
 
 namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionDocument

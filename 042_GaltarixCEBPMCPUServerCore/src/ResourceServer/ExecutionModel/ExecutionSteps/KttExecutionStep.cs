@@ -11,7 +11,6 @@ using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
 using Galtarix.CEBPM.DataLayer.Exceptions;
 using Galtarix.CEBPM.DataLayer.Extensions;
-using ApiBatch = DalsaTix.Core.Model.Capture.Batch;
 using DalsaTix.Core.Model.Capture.Validation;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 
@@ -25,7 +24,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
     {
         private readonly ITransformationTaskExecution _activityExecution;
 
-        protected KttExecutionStep(ITaskExecution activityExecution, KttExecutionConfig config, ReportingSession reportingSession)
+        protected KttExecutionStep(ITaskExecution activityExecution, KTTExecutionConfig config, ReportingSession reportingSession)
             : base(activityExecution, reportingSession)
         {
             if (null == config)
@@ -45,7 +44,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
             Configuration = config;
         }
 
-        public KttExecutionConfig Configuration
+        public KTTExecutionConfig Configuration
         { 
             get
             {
@@ -306,7 +305,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
             return ParentActivity != null && !ParentActivity.Task.CanCompletePartial;
         }
 
-        private KttExecutionConfig _configuration;
+        private KTTExecutionConfig _configuration;
         private readonly Logger _logger = Logger.GetAssemblyLogger<KttExecutionStep>();
         private bool _disposed = false;
     }
