@@ -284,6 +284,16 @@ namespace Galtarix.Server.ExtractionProcess {
       }
     }
 
+    public void LoadProject(SchedulerTask schedulerTask) {
+      if (schedulerTask == null)
+        throw new ArgumentNullException("schedulerTask");
+      try {
+        _server.LoadProject(schedulerTask.ProjectPath, schedulerTask.ServerInstance, schedulerTask.OnlineLearningPath);
+      } catch (Exception e) {
+        throw new FaultException(e.Message);
+      }
+    }
+
     public void UnloadProject() {
       try {
         _server.UnloadProject();

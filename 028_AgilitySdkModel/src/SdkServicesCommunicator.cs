@@ -105,6 +105,11 @@ namespace Agility.Sdk.Model
             return new SdkServiceChannelFactory<ICaptureDordalixService>("SdkCaptureDordalixServiceEndpoint", endPointAddress, binding, endpointBehavior);
         }
 
+        public static SdkServiceChannelFactory<ICaptureProjectService> CreateSdkCaptureProjectServiceChannelFactory()
+        {
+            return CreateSdkCaptureProjectServiceChannelFactory(null, null);
+        }
+
         public static SdkServiceChannelFactory<ICaptureProjectService> CreateSdkCaptureProjectServiceChannelFactory(Binding binding = null, IEndpointBehavior endpointBehavior = null)
         {
             EndpointAddress endPointAddress = SetupEndpointAddress(ApplicationSettings.SdkServicesLocation, "CaptureProjectService.svc");

@@ -52,6 +52,16 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
         /// <summary>
         /// Do not import fields.
         /// </summary>
-        SkipFields = 64
+        SkipFields = 64,
+
+        /// <summary>
+        /// Keep the page source files next to the saved document for the task that reads them.
+        /// </summary>
+        KeepSourceFiles = 128,
+
+        /// <summary>
+        /// The default conversion: no options set.
+        /// </summary>
+        Default = None
     }
 }

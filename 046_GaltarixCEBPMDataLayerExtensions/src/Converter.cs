@@ -22,7 +22,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
         /// Writes the document, wrapped in a folder of its own, to the given directory; the task
         /// values are written as input variables of that folder.
         /// </summary>
-        public static void SaveToDisk(IDocument document, string path, ConvertOptions options, Dictionary<string, string> taskContext)
+        public static void SaveToDisk(this IDocument document, string path, ConvertOptions options, Dictionary<string, string> taskContext)
         {
             if (document == null)
             {
@@ -40,7 +40,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
         /// <summary>
         /// Reads the results the engine wrote for the document in the given directory into the document.
         /// </summary>
-        public static void LoadFromDisk(IDocument document, string path, IConverterCallback callback)
+        public static void LoadFromDisk(this IDocument document, string path, IConverterCallback callback)
         {
             if (document == null)
             {

@@ -91,6 +91,11 @@ namespace Galtarix.Server.Extraction
             RequireLicense();
         }
 
+        public void LoadProject(string projectPath, int serverInstance, string onlineLearningPath)
+        {
+            RequireLicense();
+        }
+
         public void UnloadProject()
         {
         }

@@ -109,6 +109,12 @@ namespace Galtarix.SAL.Client
 
         public bool Retry { get; set; }
 
+        /// <summary>The server this connection was told to use.</summary>
+        public string ServerName { get { return this.explicitServerName; } }
+
+        /// <summary>The server last answered; none ever does.</summary>
+        public string LastServerName { get { return null; } }
+
         public void SetExplicitServerName(string serverName)
         {
             this.explicitServerName = serverName;

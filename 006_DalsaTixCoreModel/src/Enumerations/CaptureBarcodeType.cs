@@ -123,5 +123,41 @@ namespace DalsaTix.Core.Model.Enumerations
         [SuppressMessage("Microsoft.Naming", "CA1704", Justification = "The name should be required")]
         [EnumMember]
         UpcE = 16,
+
+        /// <summary>
+        /// Code128 with automatic code set selection.
+        /// </summary>
+        [EnumMember]
+        Code128Automatic = 17,
+
+        /// <summary>
+        /// Code128 with escaped characters.
+        /// </summary>
+        [EnumMember]
+        Code128Escaped = 18,
+
+        /// <summary>
+        /// Code25.
+        /// </summary>
+        [EnumMember]
+        Code25 = 19,
+
+        /// <summary>
+        /// IATA25.
+        /// </summary>
+        [EnumMember]
+        IATA25 = 20,
+
+        /// <summary>
+        /// HIBCI128.
+        /// </summary>
+        [EnumMember]
+        HIBCI128 = 21,
+
+        /// <summary>
+        /// UCC128.
+        /// </summary>
+        [EnumMember]
+        UCC128 = 22,
     }
 }

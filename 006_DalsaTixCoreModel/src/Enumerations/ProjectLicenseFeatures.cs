@@ -96,5 +96,29 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         PremiumDocumentType = 0b1000000000000,
+
+        /// <summary>
+        /// Check recognition.
+        /// </summary>
+        [EnumMember]
+        Checkbox = 0b10000000000000,
+
+        /// <summary>
+        /// Handprint (ICR) field recognition.
+        /// </summary>
+        [EnumMember]
+        Icr = 0b100000000000000,
+
+        /// <summary>
+        /// Logo recognition.
+        /// </summary>
+        [EnumMember]
+        Logo = 0b1000000000000000,
+
+        /// <summary>
+        /// Imaging without transformation.
+        /// </summary>
+        [EnumMember]
+        KtaImaging = 0b10000000000000000,
     }
 }

@@ -132,6 +132,12 @@ namespace Agility.Sdk.Model.Capture
         public Agility.Sdk.Model.Capture.DocumentTypeCustomZoom CustomZoom { get; set; }
 
         /// <summary>
+        /// Gets or sets the settings used to create a PDF from a document of this type.
+        /// </summary>
+        [DataMember(Name = "PdfSettings", Order = 21, IsRequired = false)]
+        public DalsaTix.Core.Model.Capture.DocumentTypePdfSettings PdfSettings { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -186,6 +192,10 @@ namespace Agility.Sdk.Model.Capture
             if (this.CustomZoom != null)
             {
                 coreModelObject.CustomZoom = this.CustomZoom.ConvertToCoreModel();
+            }
+            if (this.PdfSettings != null)
+            {
+                coreModelObject.PdfSettings = this.PdfSettings;
             }
             return coreModelObject;
         }
@@ -248,6 +258,7 @@ namespace Agility.Sdk.Model.Capture
                 this.CustomZoom = new Agility.Sdk.Model.Capture.DocumentTypeCustomZoom();
                 this.CustomZoom.ConvertFromCoreModel(coreModelObject.CustomZoom);
             }
+            this.PdfSettings = coreModelObject.PdfSettings;
         }
     }
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Core.Projects;
+using Galtarix.CEBPM.CPUServer.Core.Properties;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
 

@@ -27,7 +27,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.Model
       JobVariable result = null;
       foreach (var jobVariable in variables)
       {
-        if (jobVariable.VariableType.ConvertToCoreModel() == VariableType.Document)
+        if (jobVariable.VariableType.ConvertToCoreModel() == DalsaTix.Core.Model.Enumerations.VariableType.Document)
         {
           if (result == null)
           {

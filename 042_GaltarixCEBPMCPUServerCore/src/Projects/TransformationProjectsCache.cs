@@ -10,6 +10,7 @@ using Galtarix.CEBPM.CPUServer.Common;
 using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Core.FolderCache;
 using Galtarix.CEBPM.CPUServer.Core.Model;
+using Galtarix.CEBPM.CPUServer.Core.Properties;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces.FactoryInterfaces;
 using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;

@@ -159,7 +159,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
 
                     // PolicyAccess requests every POLICY_* right. The calling process therefore
                     // needs administrator rights, or the call returns an access-denied status.
-                    var ret = NativeMethods.LsaOpenPolicy(ref systemName, ref objectAttributes, PolicyAccess, out policyHandle);
+                    var ret = NativeMethods.LsaOpenPolicy(systemName, ref objectAttributes, PolicyAccess, out policyHandle);
 
                     // LSA calls return NTSTATUS values; converting them gives Windows error codes
                     // for the single Win32Exception thrown at the end.

@@ -27,6 +27,7 @@ namespace Galtarix.CEBPM.DataLayer.Api
         Right90 = 270,
         RotateNoRotate = None,
         Rotate90 = Left90,
-        Rotate270 = Right90
+        Rotate270 = Right90,
+        NoRotation = None
     }
 }

@@ -24,6 +24,7 @@ using Galtarix.CEBPM.DataLayer.Exceptions;
 using Galtarix.CEBPM.DataLayer.Extensions;
 using Galtarix.Server.Scheduler.Interface;
 using Logger = Galtarix.CEBPM.CPUServer.Common.Diagnostics.Logger;
+using ProjectLicenseFeatures = DalsaTix.Core.Model.Enumerations.ProjectLicenseFeatures;
 
 namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
 {
@@ -293,7 +294,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
                             // KtaImaging the KtaTransformation volume is checked. Projects that
                             // use KtaImaging skip it here and are checked under KtaImaging
                             // instead.
-                            if (TransformationProject.Data.UsedLicenseFeatures.HasFlag(ProjectLicenseFeatures.KtaImaging))
+                            if (((ProjectLicenseFeatures)TransformationProject.Data.UsedLicenseFeatures).HasFlag(ProjectLicenseFeatures.KtaImaging))
                             {
                                 // KTA Transformation capacity should be checked only for KTA Transformation
                                 continue;
@@ -310,7 +311,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
                     // Each licence code is checked only when the project uses the matching
                     // feature. The None mapping for KtaTransformation makes that condition always
                     // true.
-                    if (TransformationProject.Data.UsedLicenseFeatures.HasFlag(projectFeatures))
+                    if (((ProjectLicenseFeatures)TransformationProject.Data.UsedLicenseFeatures).HasFlag(projectFeatures))
                     {
                         Logger.LogInfo("Project '{0}', version {1:0.##} has {2} feature enabled.",
                              TransformationProject.Data.Identity.Id, TransformationProject.Data.Identity.Version, projectFeatures.ToString("F"));

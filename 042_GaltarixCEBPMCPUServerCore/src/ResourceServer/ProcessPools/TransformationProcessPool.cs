@@ -239,8 +239,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
         /// <returns>Returns true if system has enough memory, otherwise false.</returns>
         protected virtual bool IsMemoryAvailableToRunNewProcess()
         {
-            var availableMem = SystemInformation.PhysicalAvailableMemoryInMB;
-            var totalMem = SystemInformation.TotalMemoryInMB;
+            var availableMem = SystemInformation.PhysicalAvailableMemoryInMb;
+            var totalMem = SystemInformation.TotalMemoryInMb;
             // Free memory is available divided by one percent of total. For example, 1,600 MB free
             // out of 16,000 MB gives 1600 / 160 = 10%. A total of 0 would throw
             // DivideByZeroException.

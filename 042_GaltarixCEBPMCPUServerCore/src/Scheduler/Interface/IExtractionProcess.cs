@@ -19,6 +19,10 @@ namespace Galtarix.Server.Scheduler.Interface
         [OperationContract]
         void SetNumberOfOCRProcesses(int numOfOcRs);
 
+        /// <summary>Loads the task's project into the engine ahead of its tasks.</summary>
+        [OperationContract]
+        void LoadProject(SchedulerTask schedulerTask);
+
         [OperationContract]
         void UnloadProject();
 

@@ -202,6 +202,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
         [DllImport("advapi32.dll", SetLastError = true)]
         internal static extern bool GetTokenInformation(SafeTokenHandle tokenHandle, TokenInformationClass tokenInformationClass, IntPtr tokenInformation, int tokenInformationLength, out int returnLength);
 
+        [DllImport("advapi32.dll", SetLastError = true)]
+        internal static extern bool GetTokenInformation(IntPtr tokenHandle, TokenInformationClass tokenInformationClass, IntPtr tokenInformation, int tokenInformationLength, out int returnLength);
+
         [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
         internal static extern bool LookupPrivilegeName(string lpSystemName, IntPtr lpLuid, StringBuilder lpName, ref int cchName);
 
@@ -213,6 +216,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
 
         [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
         internal static extern uint LsaOpenPolicy(string systemName, ref LsaObjectAttributes objectAttributes, int desiredAccess, out SafePolicyHandle policyHandle);
+
+        [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+        internal static extern uint LsaOpenPolicy(string systemName, ref LsaObjectAttributes objectAttributes, uint desiredAccess, out IntPtr policyHandle);
 
         [DllImport("advapi32.dll", SetLastError = true)]
         internal static extern uint LsaAddAccountRights(IntPtr policyHandle, IntPtr accountSid, LsaUnicodeString[] userRights, uint countOfRights);
@@ -228,6 +234,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
 
         [DllImport("advapi32.dll")]
         internal static extern int LsaNtStatusToWinError(int status);
+
+        [DllImport("advapi32.dll")]
+        internal static extern uint LsaNtStatusToWinError(uint status);
 
         [DllImport("netapi32.dll", CharSet = CharSet.Unicode)]
         internal static extern int NetLocalGroupAddMembers(string serverName, string groupName, int level, ref LocalgroupMembersInfo3 buf, int totalEntries);

@@ -76,7 +76,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
                     // The returned task is handled before its rows are read, so an error it raises
                     // leaves DBDataResult unassigned and the run is reported as failed.
                     HandleReturnTask(resultFromKtt);
-                    DBDataResult = resultFromKtt.DbData;
+                    DBDataResult = new List<string[]>(resultFromKtt.DbData);
                     
                     docExecutedArgs = new DocumentExecutedEventArgs(this, true, null);
                 }

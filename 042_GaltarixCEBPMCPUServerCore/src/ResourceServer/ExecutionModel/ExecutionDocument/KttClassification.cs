@@ -194,7 +194,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
       {
         if (DoExtraction && validDocTypePresence)
         {
-          this.CommitDocumentNoTagging();
+          this.CommitDocument();
         }
         else
         {

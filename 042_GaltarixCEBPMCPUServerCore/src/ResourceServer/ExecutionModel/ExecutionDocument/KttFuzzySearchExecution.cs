@@ -61,7 +61,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
                     // lands in the catch block and DbDataResult is left unset.
                     HandleReturnTask(fuzzySearchTaskResult);
 
-                    DbDataResult = fuzzySearchTaskResult.DbData;
+                    DbDataResult = new List<string[]>(fuzzySearchTaskResult.DbData);
                     evenArgs = new DocumentExecutedEventArgs(this, true);
                 }
                 catch (Exception ex)

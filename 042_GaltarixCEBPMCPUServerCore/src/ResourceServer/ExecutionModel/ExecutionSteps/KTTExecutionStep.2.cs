@@ -169,7 +169,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionS
                             Version = folder.FolderType.Version
                         };
                        
-                        var result = CaptureDocumentServiceForTenant.ValidateFolderWithType(ParentTask.Tenant,folderTypeIdentity,folder);
+                        bool result;
+                        folder = CaptureDocumentServiceForTenant.ValidateFolderWithType(ParentTask.Tenant, folderTypeIdentity, folder, ParentTask.Repository, out result);
                         
                         if (!result)
                         {

@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using Galtarix.CEBPM.CPUServer.Common;
 using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
+using Galtarix.CEBPM.CPUServer.Core.Execution;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ActivityExecution;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
 using Galtarix.CEBPM.CPUServer.Core.Projects;
