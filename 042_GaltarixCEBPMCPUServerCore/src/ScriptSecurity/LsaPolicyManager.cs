@@ -7,7 +7,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
     using System.Runtime.InteropServices;
     using System.Security.Principal;
     using System.Text;
-    using NativeMethods = Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.NativeMethods;
+    using NativeMethods = Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native.NativeMethods;
 
     /// <summary>
     /// Manages the Windows Local Security Policy rights on a local system.
@@ -159,7 +159,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
 
                     // PolicyAccess requests every POLICY_* right. The calling process therefore
                     // needs administrator rights, or the call returns an access-denied status.
-                    var ret = NativeMethods.LsaOpenPolicy(ref systemName, ref objectAttributes, PolicyAccess, out policyHandle);
+                    var ret = NativeMethods.LsaOpenPolicy(systemName, ref objectAttributes, PolicyAccess, out policyHandle);
 
                     // LSA calls return NTSTATUS values; converting them gives Windows error codes
                     // for the single Win32Exception thrown at the end.
