@@ -2888,6 +2888,41 @@ namespace DalsaTix.Core.Services
         }
 
         /// <summary>
+        /// Creates a captured document, or adds pages to one, in a folder of the given batch from a memory stream
+        /// </summary>
+        /// <param name="sessionId">The id of the session</param>
+        /// <param name="stream">The document content</param>
+        /// <param name="mimeType">The mimeType</param>
+        /// <param name="batchInfo">The batch, folder and document the content goes to</param>
+        /// <returns>Returns the batch info with the ids of the folder and document</returns>
+        public BatchInfo CreateDocumentUsingStreamWithBatchId(string sessionId, MemoryStream stream, string mimeType, BatchInfo batchInfo)
+        {
+            if (batchInfo == null)
+            {
+                return null;
+            }
+
+            CaptureInfo captureInfo = new CaptureInfo
+            {
+                FolderId = batchInfo.FolderId,
+                DocumentId = batchInfo.DocumentId,
+                AddPageToExistingDocument = batchInfo.AddPageToExistingDocument,
+                AddPagesToExistingDocument = batchInfo.AddPagesToExistingDocument,
+                SaveDocumentToFileSystem = batchInfo.SaveDocumentToFileSystem,
+                DocumentTypeIdentity = batchInfo.DocumentTypeIdentity,
+                FolderTypeIdentity = batchInfo.FolderTypeIdentity,
+                InsertIndex = batchInfo.InsertIndex,
+                SourceFileName = batchInfo.SourceFileName
+            };
+
+            captureInfo = this.CreateDocumentUsingMemoryStream(sessionId, stream, mimeType, captureInfo);
+            batchInfo.FolderId = captureInfo.FolderId;
+            batchInfo.DocumentId = captureInfo.DocumentId;
+            batchInfo.OutOfAllVolume = captureInfo.OutOfAllVolume;
+            return batchInfo;
+        }
+
+        /// <summary>
         /// Deletes the specified page
         /// </summary>
         /// <param name="sessionId">The id of the session</param>

@@ -616,7 +616,7 @@ namespace DalsaTix.FormsServer.Html
                 {
                     ICaptureDocumentService captureDocumentService = documentServiceFactory.CreateChannel();
 
-                    documentData1 = captureDocumentService.CreateDocumentUsingStream(GlobalSettings.SystemSessionId, null, document, userFieldValues, systemFieldValues, documentData, 0, null, fileContentType, null, ActivityType.Validation);
+                    documentData1 = captureDocumentService.CreateDocumentUsingStream(GlobalSettings.SystemSessionId, null, document, userFieldValues, systemFieldValues, documentData, 0, null, fileContentType, null, Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.Validation);
                 }
 
                 return "{\"Name\":\"" + controlName + "\",\"DocId\":\"" + documentData1.DocumentId + "\",\"FileLocation\":\"" + string.Empty + "\",\"FileSize\":" + fileupload.ContentLength + "},";

@@ -57,5 +57,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         Import = 18,
         EvaluateValidationRules = 19,
         ActivityClassification = 20,
+        Validation = 21,
     }
 }

@@ -119,6 +119,16 @@ namespace DalsaTix.Core.Model.Forms
         [DataMember]
         public SiteIdentity SiteIdentity { get; set; }
 
+        /// <summary>
+        /// The form's site as a runtime identity; it is the default site when the form has no
+        /// site or its site is the default workspace.
+        /// </summary>
+        [XmlIgnore]
+        public RuntimeFormIdentity Site
+        {
+            get { return new RuntimeFormIdentity { FormIdentity = this.FormIdentity, SiteIdentity = this.SiteIdentity, IsDefaultSite = this.SiteIdentity == null || string.IsNullOrEmpty(this.SiteIdentity.Name) || this.SiteIdentity.Name == "TaldeRoWorkspace" }; }
+        }
+
         [DataMember]
         public FormIdentity HeaderIdentity { get; set; }
 

@@ -176,7 +176,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
         /// Gets or Sets the dynamic filters
         /// </summary>
         [DataMember]
-        public FilterFieldCollection DynamicFilters
+        public Server.FilterFieldCollection DynamicFilters
         {
             get;
             set;

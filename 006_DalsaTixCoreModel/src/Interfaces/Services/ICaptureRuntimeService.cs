@@ -806,6 +806,14 @@ namespace DalsaTix.Core.Model.Interfaces.Services
 
     [OperationContract()]
     [FaultContract(typeof(CustomExceptionDetail))]
+    BatchInfo CreateDocumentUsingStreamWithBatchId(
+      string sessionId,
+      System.IO.MemoryStream stream,
+      string mimeType,
+      BatchInfo batchInfo);
+
+    [OperationContract()]
+    [FaultContract(typeof(CustomExceptionDetail))]
     DalsaTix.Core.Model.Capture.Document GetDocument(
       string sessionId,
       string documentId,
