@@ -57,6 +57,5 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         Import = 18,
         EvaluateValidationRules = 19,
         ActivityClassification = 20,
-        Validation = 21,
     }
 }
