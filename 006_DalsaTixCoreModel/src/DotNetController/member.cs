@@ -37,6 +37,25 @@ namespace DalsaTix.Core.Model.DotNetController
 		[XmlAttribute]
 		[DataMember]
 		public string field { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public short documentmappingtype { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public short documentfiletype { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public string mappedvariabletype { get; set; }
+
+		/// <summary>
+		/// The member elements under the name the generated parameters classes give them.
+		/// </summary>
+		[XmlIgnore]
+		[IgnoreDataMember]
+		public memberCollection member1 { get { return this.members; } set { this.members = value; } }
 	}
 
 	[CollectionDataContract]

@@ -54,5 +54,24 @@ namespace DalsaTix.Core.Model.DotNetController
 		[XmlAttribute]
 		[DataMember]
 		public string name { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public string datatype { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public short documentmappingtype { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public short documentfiletype { get; set; }
+
+		/// <summary>
+		/// The member elements under the name the generated parameters classes give them.
+		/// </summary>
+		[XmlIgnore]
+		[IgnoreDataMember]
+		public memberCollection member { get { return this.members; } set { this.members = value; } }
 	}
 }
