@@ -255,7 +255,7 @@ namespace DalsaTix.Core
                                     // is returned as the result itself.
                                     if (fieldValueAsObject != null && DataTypeHelper.IsCollectionType(fieldValueAsObject.GetType()))
                                     {
-                                        Scripting.DotNetAssembly.DotNetGenericCollection listVal = new Scripting.DotNetAssembly.DotNetGenericCollection(fieldValueAsObject);
+                                        DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection listVal = new DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection(fieldValueAsObject);
 
                                         if (listVal.Count > 0)
                                         {
@@ -333,7 +333,7 @@ namespace DalsaTix.Core
 
                                     if (fieldValueAsObject != null && DataTypeHelper.IsCollectionType(fieldValueAsObject.GetType()))
                                     {
-                                        Scripting.DotNetAssembly.DotNetGenericCollection listVal = new Scripting.DotNetAssembly.DotNetGenericCollection(fieldValueAsObject);
+                                        DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection listVal = new DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection(fieldValueAsObject);
 
                                         if (listVal.Count > 0)
                                         {
@@ -382,7 +382,7 @@ namespace DalsaTix.Core
                             bool bIsListEmpty = false;
                             if (bIsList)
                             {
-                                bIsListEmpty = new Scripting.DotNetAssembly.DotNetGenericCollection(value).Count == 0;
+                                bIsListEmpty = new DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection(value).Count == 0;
                             }
 
                             object childObjectValue = null;
@@ -403,7 +403,7 @@ namespace DalsaTix.Core
                                     // type differently from the runtime value.
                                     if (DataTypeHelper.IsComplexArrayType(DataTypeHelper.GetTypeFullNameString(field.FieldType)) && subCurrentFieldValue != null && DataTypeHelper.IsCollectionType(subCurrentFieldValue.GetType()))
                                     {
-                                        var temp = new Scripting.DotNetAssembly.DotNetGenericCollection(subCurrentFieldValue);
+                                        var temp = new DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection(subCurrentFieldValue);
                                         if (temp.Count > 0)
                                         {
                                             subCurrentFieldValue = temp[0];
@@ -557,7 +557,7 @@ namespace DalsaTix.Core
                                 {
                                     if (propertyValueAsObject != null && DataTypeHelper.IsCollectionType(propertyValueAsObject.GetType()))
                                     {
-                                        Scripting.DotNetAssembly.DotNetGenericCollection listVal = new Scripting.DotNetAssembly.DotNetGenericCollection(propertyValueAsObject);
+                                        DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection listVal = new DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection(propertyValueAsObject);
 
                                         if (listVal.Count > 0)
                                         {
@@ -627,7 +627,7 @@ namespace DalsaTix.Core
 
                                 if (propertyValueAsObject != null && DataTypeHelper.IsCollectionType(propertyValueAsObject.GetType()))
                                 {
-                                    Scripting.DotNetAssembly.DotNetGenericCollection listVal = new Scripting.DotNetAssembly.DotNetGenericCollection(propertyValueAsObject);
+                                    DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection listVal = new DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection(propertyValueAsObject);
                                     if (listVal.Count > 0)
                                     {
                                         propertyValueAsObject = listVal[0];
@@ -672,7 +672,7 @@ namespace DalsaTix.Core
                             bool bIsListEmpty = false;
                             if (bIsList)
                             {
-                                bIsListEmpty = new Scripting.DotNetAssembly.DotNetGenericCollection(value).Count == 0;
+                                bIsListEmpty = new DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection(value).Count == 0;
                             }
 
                             object childObjectValue = null;
@@ -693,7 +693,7 @@ namespace DalsaTix.Core
 
                                 if (DataTypeHelper.IsComplexArrayType(DataTypeHelper.GetTypeFullNameString(property.PropertyType)) && subCurrentPropertyValue != null && DataTypeHelper.IsCollectionType(subCurrentPropertyValue.GetType()))
                                 {
-                                    var temp = new Scripting.DotNetAssembly.DotNetGenericCollection(subCurrentPropertyValue);
+                                    var temp = new DalsaTix.Scripting.DotNetAssembly.DotNetGenericCollection(subCurrentPropertyValue);
                                     if (temp.Count > 0)
                                     {
                                         subCurrentPropertyValue = temp[0];

@@ -230,7 +230,7 @@ namespace DalsaTix.Core
         /// <returns>Member Value</returns>
         [SuppressMessage("Microsoft.Performance", "CA1814:PreferJaggedArraysOverMultidimensional", Justification = "we need multimimensional arrays here")]
         [SuppressMessage("Microsoft.Performance", "CA1804:RemoveUnusedLocals", Justification = "we need to port old code as it is, Hence no chnages are required.")]
-        private object GetMemberValue(member mem, object[,] clrCompOutputs, string paramName, int index, ClassLevelDetail memberDetails)
+        private object GetMemberValue(member mem, object[,] clrCompOutputs, string paramName, int index, ClassLevelDetail memberDetails = null)
         {
             // Row 2 of the outputs array holds the values, and index selects the column.
             return this.GetMemberValue(mem, clrCompOutputs[2, index], paramName, memberDetails);

@@ -301,12 +301,12 @@ namespace DalsaTix.Core
             Assembly assembly = this.LoadAssembly((CompleteReferenceType)clrCompleteReferenceType, clrCompId);
             Type[] exportedTypes;
             exportedTypes = assembly.GetTypes();
-            Type type;
+            Type type = null;
             // Any overload is picked by clrMethodId plus duplicateMethodNo, so both must match the
             // persisted method identity.
-            DalsaTix.Scripting.Utilities.AssemblyHelper.GetAssemblyType(clrTypeId, exportedTypes, out type);
-            MethodInfo methodInfo;
-            DotNetAssembly.AssemblyHelper.GetTypeMethod(type, clrMethodId, duplicateMethodNo, out methodInfo);
+            DalsaTix.Scripting.Utilities.AssemblyHelper.GetAssemblyType(clrTypeId, exportedTypes, ref type);
+            MethodInfo methodInfo = null;
+            DalsaTix.Scripting.Utilities.AssemblyHelper.GetTypeMethod(type, clrMethodId, duplicateMethodNo, ref methodInfo);
             DotNetParameterCollection parameterCollection = this.GetParametersInfo(methodInfo);
 
             Type regularType = null;
