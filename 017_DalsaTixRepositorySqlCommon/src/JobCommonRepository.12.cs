@@ -26,7 +26,6 @@ using DalsaTix.Core.Model.Users;
 using DalsaTix.Integration.Model;
 using DalsaTix.Repository.SqlCommon;
 using DalsaTix.Repository.SqlCommon.SqlGenerators;
-using DalsaTix.Core.Security;
 
 namespace DalsaTix.Repository.SqlCommon
 {

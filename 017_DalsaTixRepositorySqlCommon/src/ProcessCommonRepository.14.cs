@@ -61,9 +61,7 @@ namespace DalsaTix.Repository.SqlCommon
 			catch(DbException ex)
 			{
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode(
-                        ErrorManager.DataOperationFailedErrorType,
-                        ErrorManager.DataOperationFailedErrorCode),
+                    ErrorCode.DatabaseException,
                     ex);
 			}
 			// Returns an empty string when no row matches. Trimming removes padding from
@@ -104,9 +102,7 @@ namespace DalsaTix.Repository.SqlCommon
 			catch (DbException ex)
 			{
 				throw ExceptionHandler.CreateSystemException(
-                    ErrorCode(
-                        ErrorManager.DataOperationFailedErrorType,
-                        ErrorManager.DataOperationFailedErrorCode),
+                    ErrorCode.DatabaseException,
                     ex);
 			}
 
@@ -129,9 +125,7 @@ namespace DalsaTix.Repository.SqlCommon
 			if (processIdentity.Version == 0.0f)
 			{
 				throw ExceptionHandler.CreateUserException(
-                    ErrorCode(
-                        ErrorManager.InvalidOrMissingProcessIdErrorType,
-                        ErrorManager.InvalidOrMissingProcessIdErrorCode), null);
+                    ErrorCode.USR_E_MISSINGORINVALIDPROCESSID, null);
 			}
 
 			// Returned as -1 when no row matches, which is outside the values read from the table,
@@ -160,9 +154,7 @@ namespace DalsaTix.Repository.SqlCommon
 			catch(DbException ex)
 			{
 				throw ExceptionHandler.CreateSystemException(
-                    ErrorCode(
-                        ErrorManager.DataOperationFailedErrorType,
-                        ErrorManager.DataOperationFailedErrorCode),
+                    ErrorCode.DatabaseException,
                     ex);
 			}
 
@@ -256,9 +248,7 @@ namespace DalsaTix.Repository.SqlCommon
 			catch(DbException ex)
 			{
 				throw ExceptionHandler.CreateSystemException(
-                    ErrorCode(
-                        ErrorManager.DataOperationFailedErrorType,
-                        ErrorManager.DataOperationFailedErrorCode),
+                    ErrorCode.DatabaseException,
                     ex);
 			}
 			catch (UserException)
@@ -317,12 +307,8 @@ namespace DalsaTix.Repository.SqlCommon
                 catch (UserException ex)
                 {
                     // we are allowed to restart cases that have been marked Deleted!
-                    if (ex.ErrorCode == ErrorCode(
-                            ErrorManager.UnableToLockProcessTemplateForDeleteErrorType,
-                            ErrorManager.UnableToLockProcessTemplateForDeleteErrorCode) ||
-                        ex.ErrorCode == ErrorCode(
-                            ErrorManager.DeployedProcessNotFoundByProcessNameErrorType,
-                            ErrorManager.DeployedProcessNotFoundByProcessNameErrorCode))
+                    if (ex.ErrorCode == ErrorCode.ProcessDeleteLockFailed ||
+                        ex.ErrorCode == ErrorCode.ProcessNotExits)
                     {
                         ProcessVersion status = GetLatestMapVersion(
                             processIdentity,
@@ -381,9 +367,7 @@ namespace DalsaTix.Repository.SqlCommon
 			catch(DbException ex)
 			{
 				throw ExceptionHandler.CreateSystemException
-					(ErrorCode(
-                        ErrorManager.DataOperationFailedErrorType,
-                        ErrorManager.DataOperationFailedErrorCode), ex);
+					(ErrorCode.DatabaseException, ex);
 			}
 			catch (UserException)
 			{
@@ -446,9 +430,7 @@ namespace DalsaTix.Repository.SqlCommon
 						if (raiseException)
 						{
 							throw ExceptionHandler.CreateUserException
-								(ErrorCode(
-                                    ErrorManager.ProcessTemplateNodeNotFoundErrorType,
-                                    ErrorManager.ProcessTemplateNodeNotFoundErrorCode), null);
+								(ErrorCode.NodeIdNotFound, null);
 						}
 					}
 				}
@@ -456,9 +438,7 @@ namespace DalsaTix.Repository.SqlCommon
 			catch(DbException ex)
 			{
 				throw ExceptionHandler.CreateSystemException
-					(ErrorCode(
-                        ErrorManager.DataOperationFailedErrorType,
-                        ErrorManager.DataOperationFailedErrorCode), ex);
+					(ErrorCode.DatabaseException, ex);
 			}
 
 			return nodeType;
@@ -519,9 +499,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch(DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCode(
-                        ErrorManager.DataOperationFailedErrorType,
-                        ErrorManager.DataOperationFailedErrorCode), ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseException, ex);
 			}
 
 			return isUsed;
@@ -585,8 +563,7 @@ namespace DalsaTix.Repository.SqlCommon
 								// If neither table has the name the method throws, so the initial
 								// -1 is never returned.
 								throw ExceptionHandler.CreateUserException(
-                                    ErrorCode(ErrorManager.ActivityNotFoundNodeIdErrorType,
-                                    ErrorManager.ActivityNotFoundNodeIdErrorCode), null);
+                                    ErrorCode.ProcessNodeNameDoesNotExist, null);
 							}
 						}
 					}
@@ -594,9 +571,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch(DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCode(
-                        ErrorManager.DataOperationFailedErrorType,
-                        ErrorManager.DataOperationFailedErrorCode), ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseException, ex);
 			}
 
 			return nodeId;
@@ -690,9 +665,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch(DbException ex)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCode(
-                    ErrorManager.DataOperationFailedErrorType,
-                    ErrorManager.DataOperationFailedErrorCode), ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseException, ex);
 			}
 
 			return permissionType;
@@ -762,9 +735,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch(DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode(
-                    ErrorManager.DataOperationFailedErrorType,
-                    ErrorManager.DataOperationFailedErrorCode), ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseException, ex);
             }
 
             // If no row matches, the result is an empty CaseCompletion with createCloseEvent
@@ -826,9 +797,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch(DbException ex)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode(
-                    ErrorManager.DataOperationFailedErrorType,
-                    ErrorManager.DataOperationFailedErrorCode), ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseException, ex);
             }
 
             return complObj;

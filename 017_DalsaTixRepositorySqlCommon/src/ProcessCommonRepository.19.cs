@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Roles;
 using DalsaTix.Core.Model.Triggers;
-using DalsaTix.Core.Nodes;
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Common.Xml;
 

@@ -21,7 +21,6 @@ using DalsaTix.Core.Model.Events;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
-using DalsaTix.Core.Security;
 
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Core.Model.SpaPackages;

@@ -23,7 +23,6 @@ using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Search;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Security;
 using DalsaTix.Core.Variables;
 using DalsaTix.Core.Model.Calculations;
 #endregion

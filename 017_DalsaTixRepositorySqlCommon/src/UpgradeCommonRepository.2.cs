@@ -19,7 +19,6 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
-using DalsaTix.Core.Security;
 using DalsaTix.Repository.SqlCommon;
 using DalsaTix.Core.Localization;
 namespace DalsaTix.Repository.SqlCommon

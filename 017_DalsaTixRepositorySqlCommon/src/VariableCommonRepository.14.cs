@@ -25,7 +25,6 @@ using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
-using DalsaTix.Core.Security;
 using DalsaTix.Core.Variables;
 using DalsaTix.Core.Integration.CCM;
 
