@@ -58,12 +58,12 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor databaseAccessor = null;
                 if (jobHistoryFilter.UseLiveDB)
                 {
-                    GetJobHistorySqlForLiveDB(jobIdentity, jobHistoryFilter, useSubJobId, out databaseAccessor, out jobHistorySql);
+                    GetJobHistorySqlForLiveDB(jobIdentity, jobHistoryFilter, useSubJobId, ref databaseAccessor, ref jobHistorySql);
 
                 }
                 else
                 {
-                    GetJobHistorySqlForArchiveDB(jobIdentity, jobHistoryFilter, useSubJobId, out databaseAccessor, out jobHistorySql);
+                    GetJobHistorySqlForArchiveDB(jobIdentity, jobHistoryFilter, useSubJobId, ref databaseAccessor, ref jobHistorySql);
                 }
                 // Appended after either helper has built its SQL, so live and archive results are
                 // both sorted newest first. Ties within the same second are broken by the

@@ -442,7 +442,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string sqlQuery = string.Empty;
-                if (databaseFilter.DatabaseConnectionType == DalsaTix.Core.Model.Enumerations.DatabaseConnectionType.MainDatabaseConnectionOnly)
+                if (databaseFilter.DatabaseConnectionType == DalsaTix.Core.Model.Enumerations.DatabaseConnectionType.Live)
                 {
                     DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString);
                     sqlQuery = @"SELECT MILESTONE, TARGET_FINISH_TIME, ACTUAL_DATE_TIME 
@@ -467,7 +467,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                     }
                 }
-                else if (databaseFilter.DatabaseConnectionType == DalsaTix.Core.Model.Enumerations.DatabaseConnectionType.ArchiveDatabaseConnectionOnly)
+                else if (databaseFilter.DatabaseConnectionType == DalsaTix.Core.Model.Enumerations.DatabaseConnectionType.Archive)
                 {
                     DatabaseAccessor dbAccessor = new DatabaseAccessor(ArchiveDBConnectionString);
                     sqlQuery = @"SELECT MILESTONE, TARGET_FINISH_TIME, ACTUAL_DATE_TIME 

@@ -107,8 +107,8 @@ using DalsaTix.Core.Model.CaseProcesses;
         db.AddInParameter(dbCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(activity.JobId));
         db.AddInParameter(dbCommand, "@NodeId", DbType.Int16, activity.NodeId);
         db.AddInParameter(dbCommand, "@Epc", DbType.Int16, activity.EmbeddedProcessCount);
-        db.AddInParameter(dbCommand, "@PerformedStatus", DbType.Int16, (short)PerformedStatus.Executed);
-        db.AddInParameter(dbCommand, "@ReadyForEval", DbType.Int16, (short)PerformedStatus.ReadyForEvaluation);
+        db.AddInParameter(dbCommand, "@PerformedStatus", DbType.Int16, (short)JobHistoryStatus.Performed);
+        db.AddInParameter(dbCommand, "@ReadyForEval", DbType.Int16, (short)JobHistoryStatus.ActivityReadyForEvaluation);
         using (DatabaseReader dbReader = db.ExecuteReader(dbCommand))
         {
           while (dbReader.Read())
@@ -214,10 +214,10 @@ using DalsaTix.Core.Model.CaseProcesses;
         // DependencyStatus is cast to int while the parameter is declared Int16, so its values
         // must fit in a short.
         db.AddInParameter(dbCommand, "@DependencyInclude", DbType.Int16, (int)DependencyStatus.DependentOn);
-        db.AddInParameter(dbCommand, "@Performed", DbType.Int16, (short)PerformedStatus.Executed);
-        db.AddInParameter(dbCommand, "@JobComplete", DbType.Int16, (short)PerformedStatus.JobComplete);
-        db.AddInParameter(dbCommand, "@ActivityReadyForEvaluation", DbType.Int16, (short)PerformedStatus.ReadyForEvaluation);
-        db.AddInParameter(dbCommand, "@AdvancedWorkflowRulesSatisfied", DbType.Int16, (short)PerformedStatus.AdvancedWorkflowRulesSatisfied);
+        db.AddInParameter(dbCommand, "@Performed", DbType.Int16, (short)JobHistoryStatus.Performed);
+        db.AddInParameter(dbCommand, "@JobComplete", DbType.Int16, (short)JobHistoryStatus.JobComplete);
+        db.AddInParameter(dbCommand, "@ActivityReadyForEvaluation", DbType.Int16, (short)JobHistoryStatus.ActivityReadyForEvaluation);
+        db.AddInParameter(dbCommand, "@AdvancedWorkflowRulesSatisfied", DbType.Int16, (short)JobHistoryStatus.AdvancedWorkflowRulesSatisfied);
         // COUNT always yields a single non-null value, so zero matching rows gives 0 rather than a
         // null scalar.
         itemCount = Convert.ToInt32(db.ExecuteScalar(dbCommand), System.Globalization.CultureInfo.InvariantCulture);

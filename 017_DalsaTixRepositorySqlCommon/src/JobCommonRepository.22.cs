@@ -298,8 +298,8 @@ namespace DalsaTix.Repository.SqlCommon
                                (PERFORMED = @PerformedStatus OR PERFORMED = @ReadyForEval) ORDER BY SET_TIME DESC";
                 DatabaseCommand cmd = dba.GetSqlStringCommand(sqlCommand.ToString());
                 dba.AddInParameter(cmd, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobIdentity.Id));
-                dba.AddInParameter(cmd, "@PerformedStatus", DbType.Int16, (short)ActivityState.Completed);
-                dba.AddInParameter(cmd, "@ReadyForEval", DbType.Int16, (short)ActivityState.ReadyForEval);
+                dba.AddInParameter(cmd, "@PerformedStatus", DbType.Int16, (short)JobHistoryStatus.Performed);
+                dba.AddInParameter(cmd, "@ReadyForEval", DbType.Int16, (short)JobHistoryStatus.ActivityReadyForEvaluation);
 
                 using (DatabaseReader dr = dba.ExecuteReader(cmd))
                 {

@@ -113,21 +113,21 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Generate Sql.                 
                 JobsSummarySqlGenerator jobSummarySqlGenerator = new JobsSummarySqlGenerator(
-                    jobSummaryFilter.GroupByStandardField,
+                    (JobStandardField)jobSummaryFilter.GroupByStandardField,
                     jobSummaryFilter.UseAdditionalGroupByStandardField,
-                    jobSummaryFilter.AdditionalGroupByStandardField,
+                    (JobStandardField)jobSummaryFilter.AdditionalGroupByStandardField,
                     jobSummaryFilter.GroupByMetadataField,
-                    jobSummaryFilter.AggregateStandardField,
+                    (JobStandardField)jobSummaryFilter.AggregateStandardField,
                     jobSummaryFilter.AggregateMetadataField,
                     jobFilter.WorkQueueDefinition.Fields,
-                    jobSummaryFilter.AggregateType,
+                    (AggregateType)jobSummaryFilter.AggregateType,
                     DatabaseType.Sqlserver,
                     jobSummaryFilter.TimeSeriesType);
 
                 // Only the first pass receives the grouping generator; with MainArchive and
                 // archived jobs allowed, it runs against the combined connection type chosen by
                 // ConstructJobStatusFilter.
-                jobsSummaryCollection = this.InternalGetJobsSummary(resource, jobFilter, jobSummaryGenerator: jobSummarySqlGenerator);
+                jobsSummaryCollection = this.InternalGetJobsSummary(resource, jobFilter, jobsSummarySqlGenerator: jobSummarySqlGenerator);
 
                 // The archive rows are fetched in a second call because the combined main and
                 // archive query cannot group; both result sets are concatenated, so a group key
@@ -147,7 +147,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     // This archive pass is called without the summary generator, so it relies on
                     // InternalGetJobsSummary's behaviour when no generator is given.
-                    var archivedJobsSummaryCollection = this.InternalGetJobsSummary(resource, jobFilter);
+                    var archivedJobsSummaryCollection = this.InternalGetJobsSummary(resource, jobFilter, jobSummarySqlGenerator);
 
                     if (archivedJobsSummaryCollection.Count > 0)
                     {

@@ -719,7 +719,7 @@ namespace DalsaTix.Repository.SqlCommon
                 db.AddInParameter(cmdGetGroups, "@JobStatusTerminated", DbType.Int16, (Int16)JobStatus.TERMINATED);
                 db.AddInParameter(cmdGetGroups, "@BusinessProcessType", DbType.Int16, (Int16)JobType.BUSINESSPROCESS);
                 db.AddInParameter(cmdGetGroups, "@CaseDefType", DbType.Int16, (Int16)JobType.CASE);
-                db.AddInParameter(cmdGetGroups, "@TestDebugMode", DbType.Int16, (Int16)TestAndDebugMode.LIVE);
+                db.AddInParameter(cmdGetGroups, "@TestDebugMode", DbType.Int16, (Int16)TestDebugMode.Normal);
 
                 using (DatabaseReader dr = db.ExecuteReader(cmdGetGroups))
                 {

@@ -66,7 +66,7 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
                 jobFilter.DatabaseConnectionType = DatabaseConnectionType.Archive;
                 // When grouping by resource name, no archived rows are merged, so the totals cover
                 // live jobs only.
-                if (jobSummaryFilter.GroupByStandardField == JobStandardField.ResourceName)
+                if (jobSummaryFilter.GroupByStandardField == (short)JobStandardField.ResourceName)
                 {
                     return;
                 }
@@ -81,7 +81,7 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
                         JobsSummary foundSummary = null;
                         // Process and package names are matched as trimmed, case-insensitive text,
                         // so "Approve " and "approve" fall into one group.
-                        if (jobSummaryFilter.GroupByStandardField == JobStandardField.ProcessName || jobSummaryFilter.GroupByStandardField == JobStandardField.DeploymentPackageName)
+                        if (jobSummaryFilter.GroupByStandardField == (short)JobStandardField.ProcessName || jobSummaryFilter.GroupByStandardField == (short)JobStandardField.DeploymentPackageName)
                         {
                             foundSummary = jobsSummary.Find(x => Convert.ToString(x.GroupByValue, CultureInfo.InvariantCulture).Trim().Equals(Convert.ToString(summary.GroupByValue, CultureInfo.InvariantCulture).Trim(), StringComparison.OrdinalIgnoreCase));
                         }
@@ -99,24 +99,24 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
                             // Both values must be boxed ints, or the unboxing cast throws
                             // InvalidCastException. Aggregate types not listed here leave the live
                             // value as it is.
-                            if (jobSummaryFilter.AggregateType == JobAggregate.Count || jobSummaryFilter.AggregateType == JobAggregate.Sum)
+                            if (jobSummaryFilter.AggregateType == (short)AggregateType.Count || jobSummaryFilter.AggregateType == (short)AggregateType.Sum)
                             {
                                 foundSummary.AggregateValue = (int)foundSummary.AggregateValue + (int)summary.AggregateValue;
                             }
-                            else if (jobSummaryFilter.AggregateType == JobAggregate.Maximum)
+                            else if (jobSummaryFilter.AggregateType == (short)AggregateType.Maximum)
                             {
                                 // Maximum keeps the larger of the two, e.g. 8 live and 11 archived
                                 // gives 11. Convert.ToInt32 accepts any convertible number, not
                                 // just a boxed int.
                                 foundSummary.AggregateValue = (Convert.ToInt32(foundSummary.AggregateValue, CultureInfo.InvariantCulture) > Convert.ToInt32(summary.AggregateValue, CultureInfo.InvariantCulture)) ? Convert.ToInt32(foundSummary.AggregateValue, CultureInfo.InvariantCulture) : Convert.ToInt32(summary.AggregateValue, CultureInfo.InvariantCulture);
                             }
-                            else if (jobSummaryFilter.AggregateType == JobAggregate.Minimum)
+                            else if (jobSummaryFilter.AggregateType == (short)AggregateType.Minimum)
                             {
                                 // Minimum keeps the smaller of the two, e.g. 8 live and 11
                                 // archived gives 8.
                                 foundSummary.AggregateValue = (Convert.ToInt32(foundSummary.AggregateValue, CultureInfo.InvariantCulture) < Convert.ToInt32(summary.AggregateValue, CultureInfo.InvariantCulture)) ? Convert.ToInt32(foundSummary.AggregateValue, CultureInfo.InvariantCulture) : Convert.ToInt32(summary.AggregateValue, CultureInfo.InvariantCulture);
                             }
-                            else if (jobSummaryFilter.AggregateType == JobAggregate.Average)
+                            else if (jobSummaryFilter.AggregateType == (short)AggregateType.Average)
                             {
                                 // Average takes the mean of the two values using integer division,
                                 // which truncates: 7 live and 4 archived gives 5.

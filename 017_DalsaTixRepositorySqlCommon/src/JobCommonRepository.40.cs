@@ -107,7 +107,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (jobStatus != JobStatus.None && !ignoreRestart)
                 {
                     currentStatusOfJob = jobStatus;
-                    throw ExceptionHandler.CreateUserException((ErrorCode)ObjectLogErrors.CannotChangeStateRestartRequired, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidChangeJobState, null);
                 }
 
                 //Get process state action
@@ -145,7 +145,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // writes still run.
                         if (db.ExecuteNonQuery(cmd) == 0 && rejectChangeSubJobState)
                         {
-                            throw ExceptionHandler.CreateUserException((ErrorCode)ObjectLogErrors.RootCannotBeBeChanged, null);
+                            throw ExceptionHandler.CreateUserException(ErrorCode.JobStateCannotBeChangedForSubJob, null);
                         }
 
                         //Update JOB STATE HISTORY
@@ -267,7 +267,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // same parameter fills both placeholders.
                         if (db.ExecuteNonQuery(cmd) == 0 && rejectChangeSubJobState)
                         {
-                            throw ExceptionHandler.CreateUserException((ErrorCode)ObjectLogErrors.RootCannotBeBeChanged, null);
+                            throw ExceptionHandler.CreateUserException(ErrorCode.JobStateCannotBeChangedForSubJob, null);
                         }
 
                         //Update JOB STATE HISTORY
@@ -357,14 +357,14 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // Raised when the requested state has no action defined for the process,
                     // before any row is touched.
-                    throw ExceptionHandler.CreateUserException((ErrorCode)ObjectLogErrors.JobStateDoesNotExist, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidJobStateDefinition, null);
                 }
             }
             catch (DbException ex)
             {
                 // Database failures are wrapped as a system error, with the original exception
                 // kept as the inner cause.
-                throw ExceptionHandler.CreateSystemException((ErrorCode)SystemErrors.DatabaseError, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
             // This is empty unless a restart action applied and restarts were not ignored.
             return restartFrom;

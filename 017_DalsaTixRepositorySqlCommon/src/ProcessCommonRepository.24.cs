@@ -97,7 +97,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// Only database failures are wrapped in the system exception. Other exceptions
 				// propagate unchanged.
-				throw ExceptionHandler.CreateSystemException(ExceptionMessageCatalog.DatabaseErrorMessageCode, e);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
 			}
 
 			return nodeCollection;
@@ -121,7 +121,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException e)
 			{
-				throw ExceptionHandler.CreateSystemException(ExceptionMessageCatalog.DatabaseErrorMessageCode, e);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
 			}
 
 			return usableResources;
@@ -306,7 +306,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException e)
 			{
-				throw ExceptionHandler.CreateSystemException(ExceptionMessageCatalog.DatabaseErrorMessageCode, e);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
 			}
 		}
 
@@ -417,7 +417,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException e)
 			{
-				throw ExceptionHandler.CreateSystemException(ExceptionMessageCatalog.DatabaseErrorMessageCode, e);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
 			}
 		}
 		
@@ -465,7 +465,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException e)
 			{
-				throw ExceptionHandler.CreateSystemException(ExceptionMessageCatalog.DatabaseErrorMessageCode, e);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
 			}
 
 			return origins;

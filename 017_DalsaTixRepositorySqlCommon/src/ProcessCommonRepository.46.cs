@@ -90,7 +90,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// Only DbException is wrapped as a server database error. Validation failures
 				// above are thrown before the try, and conversion errors pass through unchanged.
-				throw ExceptionHandler.CreateSystemException(ServerException.ServerDatabaseError, exception);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
 			}
 		}
 
@@ -158,7 +158,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException exception)
 			{
-				throw ExceptionHandler.CreateSystemException(ServerException.ServerDatabaseError, exception);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
 			}
 			
 		}
@@ -239,7 +239,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException exception)
 			{
-				throw ExceptionHandler.CreateSystemException(ServerException.ServerDatabaseError, exception);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
 			}			
 		}
 
@@ -323,7 +323,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ServerException.ServerDatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
 		}
 
@@ -392,7 +392,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException exception)
             {
-                throw ExceptionHandler.CreateSystemException(ServerException.ServerDatabaseError, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
             }
 		}
 
@@ -494,7 +494,7 @@ namespace DalsaTix.Repository.SqlCommon
 			} 
 			catch (DbException exception)
 			{
-				throw ExceptionHandler.CreateSystemException(ServerException.ServerDatabaseError, exception);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, exception);
 			}
 		}
 	}

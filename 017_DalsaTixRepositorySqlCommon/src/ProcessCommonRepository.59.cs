@@ -146,7 +146,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Database errors are rethrown as a system exception with the SQL code. XML and
                 // other errors pass through unchanged.
-                throw ExceptionHandler.CreateSystemException(ExceptionCode.SQL_EXCEPTION, sqlException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.SQL_EXCEPTION, sqlException);
             }
         }
         private void InternalProcessRuleUsedBy(ProcessIdentity processIdentity, string ruleId, ProcessAssociationCollection processAssociations)
@@ -218,7 +218,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException sqlException)
             {
-                throw ExceptionHandler.CreateSystemException(ExceptionCode.SQL_EXCEPTION, sqlException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.SQL_EXCEPTION, sqlException);
             }
             return processAssociationCollection;
         }
@@ -252,7 +252,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException sqlException)
             {
-                throw ExceptionHandler.CreateSystemException(ExceptionCode.SQL_EXCEPTION, sqlException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.SQL_EXCEPTION, sqlException);
             }
         }
         /// <summary>
@@ -473,7 +473,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException sqlException)
             {
-                throw ExceptionHandler.CreateSystemException(ExceptionCode.SQL_EXCEPTION, sqlException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.SQL_EXCEPTION, sqlException);
             }
             return processTriggerList;
         }
@@ -512,7 +512,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException sqlException)
             {
-                throw ExceptionHandler.CreateSystemException(ExceptionCode.SQL_EXCEPTION, sqlException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.SQL_EXCEPTION, sqlException);
             }
             return processName;
         }
@@ -553,7 +553,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException sqlException)
             {
-                throw ExceptionHandler.CreateSystemException(ExceptionCode.SQL_EXCEPTION, sqlException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.SQL_EXCEPTION, sqlException);
             }
             // With no matching row the result is an empty name and version 0. Callers use the
             // empty name as the sign that nothing was found.

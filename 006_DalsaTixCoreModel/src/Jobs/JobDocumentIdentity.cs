@@ -34,6 +34,12 @@ namespace DalsaTix.Core.Model.Jobs {
         [DataMember]
         public string InstanceId { get; set; }
 
+        /// <summary>
+        /// The document set document type of this document.
+        /// </summary>
+        [DataMember]
+        public DalsaTix.Core.Model.DocumentSet.DocumentSetDocTypeIdentity DocumentSetDocTypeIdentity { get; set; }
+
         /// <summary>Returns a string that represents the current object.</summary>
         /// <returns>A string that represents the current object.</returns>
         public override string ToString() {
