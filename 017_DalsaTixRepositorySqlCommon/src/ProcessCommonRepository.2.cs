@@ -96,7 +96,7 @@ namespace DalsaTix.Repository.SqlCommon
                     createResourceDb.AddInParameter(insertResourceCommand, "@SecurityLevel", DbType.Int16, role.SecurityLevel);
                     createResourceDb.AddInParameter(insertResourceCommand, "@FixedChargeRate", DbType.Double, 0d);
                     createResourceDb.AddInParameter(insertResourceCommand, "@UnitChargeRate", DbType.Double, 0d);
-                    createResourceDb.AddInParameter(insertResourceCommand, "@UnitType", DbType.Int16, (short)UnitDurationType.Second);
+                    createResourceDb.AddInParameter(insertResourceCommand, "@UnitType", DbType.Int16, (short)ChangeRateUnitType.Seconds);
                     // A blank or whitespace serverId falls back to GlobalSettings.ServerId.
                     if (String.IsNullOrWhiteSpace(serverId))
                         createResourceDb.AddInParameter(insertResourceCommand, "@ServerId", DbType.Binary, BinaryConverter.ConvertStringToByte(GlobalSettings.ServerId));

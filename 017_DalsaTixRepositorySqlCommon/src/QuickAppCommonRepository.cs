@@ -526,7 +526,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (quickAppFilter.UseStatus)
                 {
                     //Only unpublished(Development)
-                    if (quickAppFilter.Status == Status.Unpublished)
+                    if (quickAppFilter.Status == (short)QuickAppStatus.Saved)
                     {
                         sql += " AND QA.VERSION >= 1 ";
                     }

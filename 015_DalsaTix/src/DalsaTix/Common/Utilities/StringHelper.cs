@@ -166,7 +166,7 @@ namespace DalsaTix.Common.Utilities
             return stringToEscapeSpecialCharacters;
         }
 
-        public static string EscapeSqlCharacters(string value)
+        public static string EscapeSqlCharacters(this string value)
         {
             char[] specialCharacters = { '\'' };
 
