@@ -161,7 +161,7 @@ namespace DalsaTix.Repository.SqlCommon
                     variableIdentity.Version = 0;
 
                     variableIdentityCollection.Add(variableIdentity);
-                    jobProperties.Variables = variableRepository.GetVariables(variableIdentityCollection, jobFilter.Process);
+                    jobProperties.Variables = variableRepository.GetVariables(variableIdentityCollection, jobFilter.Process, null);
                 }
                 else
                 {

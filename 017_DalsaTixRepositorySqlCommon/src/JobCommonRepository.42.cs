@@ -149,7 +149,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     // therefore do not both start termination.
                                     if (currentJobStatus != JobStatus.Terminating)
                                     {
-                                        UpdateJobStatus(jobIdentity, JobStatus.Terminating, currentJob.Spend, null, false);
+                                        UpdateJobStatus(jobIdentity, JobStatus.Terminating, Convert.ToDouble(currentJob.Spend, CultureInfo.InvariantCulture), null, false);
                                         if (jobType == 2)
                                         {
                                             // The identity is switched back from the case id to
@@ -162,7 +162,7 @@ namespace DalsaTix.Repository.SqlCommon
                                             // History and clean-up run either way.
                                             if (Core.Model.Enumerations.Enums.IsValidStatusToPerformTerminateJobTasks(jobStatusAfterCaseTerminate))
                                             {
-                                                UpdateJobStatus(jobIdentity, JobStatus.Terminated, currentJob.Spend, null, false);
+                                                UpdateJobStatus(jobIdentity, JobStatus.Terminated, Convert.ToDouble(currentJob.Spend, CultureInfo.InvariantCulture), null, false);
                                             }
 
                                             AddHistoryAndCleanUpForTerminateJob(currentJob, resourceId, jobStatusAfterCaseTerminate);
@@ -183,7 +183,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     // clean-up always run.
                                     if (Core.Model.Enumerations.Enums.IsValidStatusToPerformTerminateJobTasks(currentJobStatus))
                                     {
-                                        UpdateJobStatus(jobIdentity, currentJob.Status, currentJob.Spend, null, false);
+                                        UpdateJobStatus(jobIdentity, currentJob.Status, Convert.ToDouble(currentJob.Spend, CultureInfo.InvariantCulture), null, false);
                                     }
 
                                     AddHistoryAndCleanUpForTerminateJob(currentJob, resourceId, currentJobStatus);
@@ -225,7 +225,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // Zero rows affected is taken to mean the job was already moved on by
                         // another caller. History is then skipped and
                         // IsCurrentJobAlreadyTerminated is set.
-                        if (this.UpdateJobStatus(jobIdentity, updateJobStatus, currentJob.Spend, null, shouldUpdateTerminatingTime) != 0)
+                        if (this.UpdateJobStatus(jobIdentity, updateJobStatus, Convert.ToDouble(currentJob.Spend, CultureInfo.InvariantCulture), null, shouldUpdateTerminatingTime) != 0)
                         {
                             // PreviousJobStatus here reports the status just written, not the one
                             // before it.

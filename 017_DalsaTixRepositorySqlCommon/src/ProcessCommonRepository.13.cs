@@ -377,7 +377,7 @@ namespace DalsaTix.Repository.SqlCommon
             "CA1026:DefaultParametersShouldNotBeUsed",
             Justification = "ok")]
         public NodeType GetNodeType(ProcessIdentity processIdentity, int nodeId, ref StringCollection loadProcessWarnings,
-                                    bool suppressErrors, string stateNameForRestartNode = null)
+                                    bool suppressErrors = false, string stateNameForRestartNode = null)
         {
             // Parameter Validations
             ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);

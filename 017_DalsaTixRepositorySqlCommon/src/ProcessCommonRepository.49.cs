@@ -80,7 +80,7 @@ namespace DalsaTix.Repository.SqlCommon
 						xmlExpressionVariable.Expression.SchemaVariable.Id = Convert.ToString(databaseReader.GetColumnValue(1), CultureInfo.InvariantCulture).Trim();
                         
                         xmlExpressionVariable.Expression.ResultFormat = Convert.ToInt16(databaseReader.GetColumnValue(2), CultureInfo.InvariantCulture);
-                        xmlExpressionVariable.ReturnType = (Enumerations.XmlExpressionVarReturnType)xmlExpressionVariable.Expression.ResultFormat;
+                        xmlExpressionVariable.ReturnType = (DalsaTix.Core.Model.Enumerations.XmlExpressionVarReturnType)xmlExpressionVariable.Expression.ResultFormat;
 
                         xmlExpressionVariable.Expression.UseSchema = Convert.ToBoolean(databaseReader.GetColumnValue(3), CultureInfo.InvariantCulture);
 						xmlExpressionVariable.Expression.ExpressionId = Convert.ToString(databaseReader.GetColumnValue(4), CultureInfo.InvariantCulture).Trim();
@@ -214,7 +214,7 @@ namespace DalsaTix.Repository.SqlCommon
 							xmlExpressionVariable.Expression.SchemaVariable.Id = Convert.ToString(tempDbReader.GetColumnValue(1), CultureInfo.InvariantCulture).Trim();
 
 							xmlExpressionVariable.Expression.ResultFormat = Convert.ToInt16(tempDbReader.GetColumnValue(2), CultureInfo.InvariantCulture);
-							xmlExpressionVariable.ReturnType = (Enumerations.XmlExpressionVarReturnType)xmlExpressionVariable.Expression.ResultFormat;
+							xmlExpressionVariable.ReturnType = (DalsaTix.Core.Model.Enumerations.XmlExpressionVarReturnType)xmlExpressionVariable.Expression.ResultFormat;
 
 							xmlExpressionVariable.Expression.UseSchema = Convert.ToBoolean(tempDbReader.GetColumnValue(3), CultureInfo.InvariantCulture);
 

@@ -143,7 +143,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 //Get Map Latest Version Id
 
-                double currentLatestVersion = GetLatestMapVersion(processIdentity).LatestVersion;
+                double currentLatestVersion = GetLatestMapVersion(processIdentity, ProcessStatusType.Live).LatestVersion;
 
 
 

@@ -17,7 +17,12 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
         [DataMember]
         public string SkinId { get; set; }
 
-        [DataMember]
-        public bool RetrieveProcessIdentity { get; set; }
+        /// <summary>
+        /// The job's process as a process identity (id, name and version).
+        /// </summary>
+        public DalsaTix.Core.Model.Processes.ProcessIdentity RetrieveProcessIdentity()
+        {
+            return new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = this.Id, Name = this.Name, Version = this.Version };
+        }
     }
 }
