@@ -80,7 +80,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // A primary key violation means the pairing is already stored, for example when
                 // isExists was stale. It is handled as an update rather than an error. Any other
                 // database error is wrapped as DATABASE_EXECUTION_ERROR.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(exc, DBType))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(exc, DatabaseType))
                 {
                     UpdateCaseCompatibilityFragmentVersionOnImport(caseCompatibilityData);
                 }

@@ -643,7 +643,7 @@ namespace DalsaTix.Repository.SqlCommon
             businessRuleIdentity.Id = processIdentity.Id;
             businessRuleIdentity.Version = processIdentity.Version;
             // Business data comes from the business rule that shares the process id and version.
-            BusinessRuleCollection businessRules = serverRepository.GetBusinessRule(businessRuleIdentity, true);
+            BusinessRule businessRules = serverRepository.GetBusinessRule(businessRuleIdentity, true);
             BusinessDataVariableCollection projectDMSFields = businessRules.Rule.BusinessData;
             return projectDMSFields;
         }

@@ -26,6 +26,11 @@ namespace DalsaTix.Core.Model.Groupings
 
         [DataMember]
         public string Description { get; set; }
+        /// <summary>
+        /// The variables filed under this group.
+        /// </summary>
+        [DataMember]
+        public DalsaTix.Core.Model.Variables.VariableCollection Variables { get; set; }
 
         public XmlData ConvertToXml(XmlData existingXmlData, object options)
         {

@@ -460,6 +460,12 @@ namespace DalsaTix.Core.Model.Nodes
         [DataMember]
         public int CombinedActivityType { get; set; }
 
+        /// <summary>
+        /// The type of the activity (ACTIVITY.ACTIVITY_TYPE).
+        /// </summary>
+        [DataMember]
+        public ActivityType ActivityType { get; set; }
+
         [DataMember]
         public ProcessIdentity EmbeddedProcess { get; set; }
 
