@@ -380,7 +380,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (resource != null && !string.IsNullOrEmpty(resource.Id))
                 {
                     databaseAccessor.AddInParameter(databaseCommand, "@ResourceID", DbType.Binary, DalsaTix.Common.Utilities.BinaryConverter.ConvertStringToByte(resource.Id));
-                    databaseAccessor.AddInParameter(databaseCommand, "@AccessType", DbType.Int16, (short)AccessTokenType.Read);
+                    databaseAccessor.AddInParameter(databaseCommand, "@AccessType", DbType.Int16, (short)AccessType.Read);
                 }
                 // Both date bounds are inclusive; the end bound is optional and is bound only when
                 // it has a value, matching the text built above.
