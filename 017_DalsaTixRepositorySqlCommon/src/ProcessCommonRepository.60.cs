@@ -117,7 +117,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ProcessSummary processSummary = new ProcessSummary();
                 processSummary.Identity.Id = processId;
                 processSummary.Identity.Version = version;
-                VariableCollection processVariables = commonRepository.GetVariables2(processSummary);
+                VariableCollection processVariables = commonRepository.GetVariables2(processSummary, DataFormat.Xml, string.Empty);
 
                 for (int i = 0; i < processVariables.Count; i++)
                 {
@@ -160,7 +160,7 @@ namespace DalsaTix.Repository.SqlCommon
         private string GetSubCategories(CategoryIdentity category, DatabaseAccessor databaseAccessor)
         {
             string categoryIds = string.Empty;
-            CategoryCollection categoryCollection = RepositoryFactory.CreateCategoryRepository().GetSubcategoriesForCategory(category);
+            CategoryIdentityCollection categoryCollection = RepositoryFactory.CreateCategoryRepository().GetSubcategoriesForCategory(category, null);
             foreach (CategoryIdentity categoryId in categoryCollection)
             {
                 // The comma is added only between items, never before the first one.

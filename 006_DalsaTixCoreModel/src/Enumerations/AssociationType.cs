@@ -53,5 +53,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Usage,
         node,
         variable,
+        manual,
     }
 }

@@ -556,5 +556,6 @@ namespace DalsaTix.Core.Model.Enumerations
         XmlScriptVariable,
         ofCompletingNode,
         ofDecisionNode,
+        Reference,
     }
 }

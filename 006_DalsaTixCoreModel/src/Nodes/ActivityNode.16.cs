@@ -27,6 +27,11 @@ namespace DalsaTix.Core.Model.Nodes
 
     public partial class ActivityNode : Node, IRepositoryPersistable, IXmlConvertible
     {
+        /// <summary>
+        /// The type of the activity (ACTIVITY.ACTIVITY_TYPE).
+        /// </summary>
+        [DataMember]
+        public ActivityType ActivityType { get; set; }
     }
 
     [DataContract]
@@ -459,12 +464,6 @@ namespace DalsaTix.Core.Model.Nodes
 
         [DataMember]
         public int CombinedActivityType { get; set; }
-
-        /// <summary>
-        /// The type of the activity (ACTIVITY.ACTIVITY_TYPE).
-        /// </summary>
-        [DataMember]
-        public ActivityType ActivityType { get; set; }
 
         [DataMember]
         public ProcessIdentity EmbeddedProcess { get; set; }
