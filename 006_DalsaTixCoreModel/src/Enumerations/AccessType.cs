@@ -145,5 +145,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Suspend,
         Update,
         Write,
+        EveryOne,
+        Participants,
     }
 }

@@ -309,9 +309,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlBinders {
                 if (databaseReader.IsDBNull(nextColumnIndex)) {
                     workQueueDefinitionField.Value = null;
                 } else if (workQueueDefinition.Fields[index].FieldType == VariableType.VarBytesLongString) {
-                    workQueueDefinitionField.Value = VariableConverter.ConvertVariableValue(databaseReader.GetColumnValue(nextColumnIndex), VariableType.VarBytesLongString, string.Empty, workQueueDefinition.Fields[index].DisplayName, false, false, false, false, false, false, false);
+                    workQueueDefinitionField.Value = Convert.ToString(VariableConverter.ConvertVariableValue(databaseReader.GetColumnValue(nextColumnIndex), VariableType.VarBytesLongString, string.Empty, workQueueDefinition.Fields[index].DisplayName, false, false, false, false, false, false, false), CultureInfo.InvariantCulture);
                 } else if (workQueueDefinition.Fields[index].FieldType == VariableType.VarDateTime || workQueueDefinition.Fields[index].FieldType == VariableType.VarDate) {
-                    workQueueDefinitionField.Value = VariableConverter.ConvertVariableValue(databaseReader.GetColumnValue(nextColumnIndex), VariableType.VarDateTime, string.Empty, workQueueDefinition.Fields[index].DisplayName, false, false, false, false, false, false, false);
+                    workQueueDefinitionField.Value = Convert.ToString(VariableConverter.ConvertVariableValue(databaseReader.GetColumnValue(nextColumnIndex), VariableType.VarDateTime, string.Empty, workQueueDefinition.Fields[index].DisplayName, false, false, false, false, false, false, false), CultureInfo.InvariantCulture);
                 } else {
                     // Any other field type is kept as its invariant-culture string.
                     workQueueDefinitionField.Value = Convert.ToString(databaseReader.GetColumnValue(nextColumnIndex), CultureInfo.InvariantCulture);

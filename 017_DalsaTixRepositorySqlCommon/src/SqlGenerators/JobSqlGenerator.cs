@@ -959,7 +959,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     // Only the latest process version's tokens count. A job is visible through an
                     // everyone token, or through a participants token when the job is a case.
                     return @" AND ACCESS_TOKEN.VERSION = (SELECT MAX(VERSION) FROM BUSINESS_PROCESS BP2 WHERE BP2.PROCESS_ID = JOB.PROCESS_ID) AND 
-                        (ACCESS_TOKEN.ACCESS_TYPE =" + (short)AccessLevel.EveryOne + " OR (JOB.TYPE = " + (short)JobType.Case + " AND ACCESS_TOKEN.ACCESS_TYPE = " + (short)AccessLevel.Participants + ")) AND ACCESS_TOKEN.RESOURCE_ID IN ( " + resourceIds + " )";
+                        (ACCESS_TOKEN.ACCESS_TYPE =" + (short)AccessType.EveryOne + " OR (JOB.TYPE = " + (short)JobType.Case + " AND ACCESS_TOKEN.ACCESS_TYPE = " + (short)AccessType.Participants + ")) AND ACCESS_TOKEN.RESOURCE_ID IN ( " + resourceIds + " )";
                 }
             }
 
@@ -2193,7 +2193,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // The direct group-membership lookup is used only for the Anyone filter and for
                 // non-worker callers. Every other combination goes through the dynamic-resource
                 // expansion, which includes indirect subordinates.
-                if (!jobFilter.IsWorkerResource && jobFilter.CreatorFilter == AssignedResourceFilter.Anyone)
+                if (!jobFilter.IsWorkerResource && jobFilter.CreatorFilter == DynamicResourceFilterType.Anyone)
                 {
                     if (this.useLiveDB)
                     {
