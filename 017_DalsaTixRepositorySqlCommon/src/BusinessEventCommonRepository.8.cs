@@ -21,6 +21,22 @@ namespace DalsaTix.Repository.SqlCommon
 {
 	public partial class BusinessEventCommonRepository : BaseRepository, IBusinessEventRepository
 	{
+		/// <summary>
+		/// An accessor of the main database, where the alert definitions are stored.
+		/// </summary>
+		private DatabaseAccessor DBConnectionSource()
+		{
+			return new DatabaseAccessor(this.MainDBConnectionString, this.DBConnectionSourceType);
+		}
+
+		/// <summary>
+		/// The type of the main database, for the constraint-error checks.
+		/// </summary>
+		private DatabaseType DBConnectionSourceType
+		{
+			get { return this.DatabaseType; }
+		}
+
 		#region AlertDefinition
 
 		#region Update
