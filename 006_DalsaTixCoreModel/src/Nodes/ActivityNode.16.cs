@@ -27,6 +27,11 @@ namespace DalsaTix.Core.Model.Nodes
 
     public partial class ActivityNode : Node, IRepositoryPersistable, IXmlConvertible
     {
+        /// <summary>
+        /// The type of the activity (ACTIVITY.ACTIVITY_TYPE).
+        /// </summary>
+        [DataMember]
+        public ActivityType ActivityType { get; set; }
     }
 
     [DataContract]
