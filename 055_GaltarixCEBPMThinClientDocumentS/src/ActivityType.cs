@@ -57,5 +57,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         Import = 18,
         EvaluateValidationRules = 19,
         ActivityClassification = 20,
+        BatchRetrieval = 21,
+        CreateDoc = 22,
+        CreateFolder = 23,
+        Indexing = 24,
+        OCRCorrection = 25,
+        SDK = 26,
+        Scan = 27,
+        Validation = 28,
     }
 }

@@ -27,5 +27,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// Single or multipage data type.
         /// </summary>
         SingleOrMultiPage = 0x03,
+        MimeType = 4,
+        PagesSnippetsImport = 5,
+        SourceDocument = 6,
     }
 }

@@ -13,6 +13,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 		SetReviewValid = Valid,
 		SetReviewInvalid = Invalid,
 		Override = OverrideProblem,
-		Restore = RestoreProblem
+		Restore = RestoreProblem,
+		CommitFolder = 4,
+		ForceValid = 5,
+		InvalidFolder = 6,
 	}
 }

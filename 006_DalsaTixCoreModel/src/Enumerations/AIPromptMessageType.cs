@@ -32,5 +32,15 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		[EnumMember]
 		LanguagePlaceholder,
+		[EnumMember]
+		HistoryInstructions,
+		[EnumMember]
+		SchemaDefinition,
+		[EnumMember]
+		System,
+		[EnumMember]
+		SystemInstructions,
+		[EnumMember]
+		TranslationInstructions,
 	}
 }

@@ -11,5 +11,6 @@ namespace DalsaTix.Core.Model.Enumerations
         None,
         [EnumMember]
         Html,
+        HTML = Html,
     }
 }

@@ -12,5 +12,7 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         OAuth = 1,
+        [EnumMember]
+        OAuthServer = 2,
     }
 }

@@ -145,5 +145,33 @@ namespace DalsaTix.Core.Model.Enumerations
         Suspend,
         Update,
         Write,
+        [EnumMember]
+        Allowed,
+        [EnumMember]
+        DENY,
+        [EnumMember]
+        DirectAccess,
+        [EnumMember]
+        ExecuteRemote,
+        [EnumMember]
+        Export,
+        [EnumMember]
+        Functional,
+        [EnumMember]
+        Grant,
+        [EnumMember]
+        Import,
+        [EnumMember]
+        ObjectLinks,
+        [EnumMember]
+        Public,
+        [EnumMember]
+        Submit,
+        [EnumMember]
+        Test,
+        [EnumMember]
+        User,
+        [EnumMember]
+        Version,
     }
 }

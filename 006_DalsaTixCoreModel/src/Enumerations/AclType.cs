@@ -494,5 +494,71 @@ namespace DalsaTix.Core.Model.Enumerations
         __AnyAclType = 235,
         startJob = 236,
         templateDbo = 237,
+        [EnumMember]
+        AccessCapture = 238,
+        [EnumMember]
+        AccessRead = 239,
+        [EnumMember]
+        AccessReadWrite = 240,
+        [EnumMember]
+        AccessReadWriteAdmin = 241,
+        [EnumMember]
+        Active = 242,
+        [EnumMember]
+        BusinessClasses = 243,
+        [EnumMember]
+        CaptureAdjustMemory = 244,
+        [EnumMember]
+        CaptureAliasManagement = 245,
+        [EnumMember]
+        CaptureAnnotate = 246,
+        [EnumMember]
+        CaptureChangeOrder = 247,
+        [EnumMember]
+        CaptureClearAnnotation = 248,
+        [EnumMember]
+        CaptureDelete = 249,
+        [EnumMember]
+        CaptureFixRejected = 250,
+        [EnumMember]
+        CaptureForceComplete = 251,
+        [EnumMember]
+        CaptureForceCompleteExtraction = 252,
+        [EnumMember]
+        CaptureImportBatches = 253,
+        [EnumMember]
+        CaptureManageDependencies = 254,
+        [EnumMember]
+        CaptureManualPull = 255,
+        [EnumMember]
+        CaptureReportConfig = 256,
+        [EnumMember]
+        CaptureRequeue = 257,
+        [EnumMember]
+        CaptureScriptAdmin = 258,
+        [EnumMember]
+        CaptureUndoCheckout = 259,
+        [EnumMember]
+        CaptureViewBatches = 260,
+        [EnumMember]
+        CaptureViewDocumentTypeContents = 261,
+        [EnumMember]
+        CaptureViewExport = 262,
+        [EnumMember]
+        CaptureViewReport = 263,
+        [EnumMember]
+        DeleteClassificationGroup = 264,
+        [EnumMember]
+        Execute = 265,
+        [EnumMember]
+        PdfRedaction = 266,
+        [EnumMember]
+        Persona = 267,
+        [EnumMember]
+        Portal = 268,
+        [EnumMember]
+        Queue = 269,
+        [EnumMember]
+        Release = 270,
     }
 }

@@ -36,5 +36,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("None")]
         None,
+        [EnumMember]
+        Role,
+        [EnumMember]
+        User,
     }
 }

@@ -73,6 +73,18 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The <see cref="ActivityFilterData"/>
         /// </summary>
         [EnumMember]
-        ActivitySla
+        ActivitySla,
+        [EnumMember]
+        ActivitySlaStatus,
+        [EnumMember]
+        DueDate,
+        [EnumMember]
+        GroupBy,
+        [EnumMember]
+        JobSlaStatus,
+        [EnumMember]
+        ProcessName,
+        [EnumMember]
+        Resource,
     }
 }

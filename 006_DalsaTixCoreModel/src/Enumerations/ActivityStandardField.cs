@@ -252,5 +252,65 @@ namespace DalsaTix.Core.Model.Enumerations
         Undefined,
         WorkTypeDataFields,
         WorkTypeField,
+        [EnumMember]
+        ActivityCreated,
+        [EnumMember]
+        ActivitySlaStatus,
+        [EnumMember]
+        Assigned,
+        [EnumMember]
+        AverageProcessingTime,
+        [EnumMember]
+        AverageWaitTime,
+        [EnumMember]
+        CaseStatus,
+        [EnumMember]
+        JobSlaStatus,
+        [EnumMember]
+        LastProcessingTime,
+        [EnumMember]
+        Name,
+        [EnumMember]
+        NodeName,
+        [EnumMember]
+        NominalProcessingTime,
+        [EnumMember]
+        Paused,
+        [EnumMember]
+        ProcessStage,
+        [EnumMember]
+        ProcessVersion,
+        [EnumMember]
+        Processing,
+        [EnumMember]
+        Ready,
+        [EnumMember]
+        Rejected,
+        [EnumMember]
+        ResourceName,
+        [EnumMember]
+        Resumed,
+        [EnumMember]
+        RoutedForExport,
+        [EnumMember]
+        RoutedForViewing,
+        [EnumMember]
+        Selected,
+        [EnumMember]
+        SlaStatus,
+        [EnumMember]
+        Suspended,
+        [EnumMember]
+        TimeToComplete,
+        [EnumMember]
+        Unassigned,
+        [EnumMember]
+        Waiting,
+        [EnumMember]
+        WarningThresholdTime,
+        [EnumMember]
+        WorkflowExecutionTime,
+        [EnumMember]
+        WorkflowState,
     }
 }

@@ -118,5 +118,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Scheduled = 33554432,
         Unknown = 67108864,
         ShowUntouchedActivitiesOnly = 134217728,
+        [EnumMember]
+        ExecutingActivities = 134217729,
+        [EnumMember]
+        Normal = 134217730,
     }
 }

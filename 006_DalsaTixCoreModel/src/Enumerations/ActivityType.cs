@@ -360,6 +360,44 @@ namespace DalsaTix.Core.Model.Enumerations
         TugTransportation = 213,
         Undefined = 214,
         Water = 215,
+        [EnumMember]
+        AI = 32769,
+        [EnumMember]
+        Action = 32770,
+        [EnumMember]
+        CallMap = 32771,
+        [EnumMember]
+        CreateNewJob = 32772,
+        [EnumMember]
+        CustomService = 32773,
+        [EnumMember]
+        DA = 32774,
+        [EnumMember]
+        DataAccess = 32775,
+        [EnumMember]
+        DotNet = 32776,
+        [EnumMember]
+        DotNetScript = 32777,
+        [EnumMember]
+        Gateway = 32778,
+        [EnumMember]
+        JobOwner = 32779,
+        [EnumMember]
+        JobVariableInfo = 32780,
+        [EnumMember]
+        Key = 32781,
+        [EnumMember]
+        MapSubJob = 32782,
+        [EnumMember]
+        ResourceInfo = 32783,
+        [EnumMember]
+        Script = 32784,
+        [EnumMember]
+        SubMap = 32785,
+        [EnumMember]
+        View = 32786,
+        [EnumMember]
+        WebService = 32787,
     }
 
     /// <summary>
@@ -507,5 +545,7 @@ namespace DalsaTix.Core.Model.Enumerations
         AllWorkAssignableActivities = 1073741842,
         ShowDelayPendingActivities = 1073741843,
         ShowManualPendingActivities = 1073741844,
+        [EnumMember]
+        Client = 1073741845,
     }
 }

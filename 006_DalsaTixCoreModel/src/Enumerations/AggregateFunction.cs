@@ -45,5 +45,15 @@ namespace DalsaTix.Core.Model.Enumerations
         Minimum,
         None,
         Undefined,
+        [EnumMember]
+        AggregateFunctionAverage,
+        [EnumMember]
+        AggregateFunctionCount,
+        [EnumMember]
+        AggregateFunctionMaximum,
+        [EnumMember]
+        AggregateFunctionMinimum,
+        [EnumMember]
+        AggregateFunctionTotal,
     }
 }

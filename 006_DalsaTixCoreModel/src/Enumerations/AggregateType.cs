@@ -50,5 +50,15 @@ namespace DalsaTix.Core.Model.Enumerations
         Sum,
         SummaryOfSummaries,
         Worklist,
+        [EnumMember]
+        AggregateByCapability,
+        [EnumMember]
+        AggregateByDepartment,
+        [EnumMember]
+        AggregateByResource,
+        [EnumMember]
+        AggregateByRole,
+        [EnumMember]
+        AggregateBySystem,
     }
 }

@@ -38,5 +38,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         OpenAPIProxy,
         [EnumMember] LocalCache = 5,
+        [EnumMember]
+        GacOnly = 6,
+        [EnumMember]
+        GacPath = 7,
     }
 }

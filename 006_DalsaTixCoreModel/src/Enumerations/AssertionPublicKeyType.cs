@@ -20,5 +20,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] JSONWebKey,
         Certificate,
         JSONWebKeySet,
+        [EnumMember]
+        UseCertificate,
+        [EnumMember]
+        UseJSONWebKeySet,
     }
 }

@@ -19,5 +19,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember] PublicKey,
         HS256,
+        [EnumMember]
+        UseSharedSecret,
     }
 }

@@ -106,5 +106,35 @@ namespace DalsaTix.Core.Model.Enumerations
         Report = 33,
         Txt = 34,
         WordTemplate = 35,
+        [EnumMember]
+        AssetTypeImage = 36,
+        [EnumMember]
+        CSSFile = 37,
+        [EnumMember]
+        CommonCSS = 38,
+        [EnumMember]
+        Dataset = 39,
+        [EnumMember]
+        Design = 40,
+        [EnumMember]
+        DocumentTemplates = 41,
+        [EnumMember]
+        DotNetComponent = 42,
+        [EnumMember]
+        DotNetdll = 43,
+        [EnumMember]
+        Font = 44,
+        [EnumMember]
+        FormFormat = 45,
+        [EnumMember]
+        FormImage = 46,
+        [EnumMember]
+        KeywordListing = 47,
+        [EnumMember]
+        Other = 48,
+        [EnumMember]
+        Script = 49,
+        [EnumMember]
+        Style = 50,
     }
 }

@@ -25,5 +25,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         ClassificationGroup,
+        [EnumMember]
+        ClassificationData,
+        [EnumMember]
+        ClfXml,
+        [EnumMember]
+        Variant,
     }
 }

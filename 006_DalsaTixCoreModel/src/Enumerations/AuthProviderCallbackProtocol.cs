@@ -28,5 +28,11 @@ namespace DalsaTix.Core.Model.Enumerations
         OAuth2,
         Saml2,
         Saml2Redirect,
+        [EnumMember]
+        PIV,
+        [EnumMember]
+        SmartCard,
+        [EnumMember]
+        WAUTH,
     }
 }

@@ -21,5 +21,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Saml,
         OAuth2POST,
         Saml2POST,
+        [EnumMember]
+        SAMLResponse,
+        [EnumMember]
+        WSFederation,
     }
 }

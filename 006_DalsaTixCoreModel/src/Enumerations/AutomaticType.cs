@@ -41,5 +41,7 @@ namespace DalsaTix.Core.Model.Enumerations
         MicroWork,
         NotAutomated,
         Userless,
+        [EnumMember]
+        DataDriven,
     }
 }

@@ -28,5 +28,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [SuppressMessage("Microsoft.Naming", "CA1709:Correct spelling", Justification = "Name of a connectionType")]
         [EnumMember]
         SASUrl,
+        [EnumMember]
+        AccountSASToken,
+        [EnumMember]
+        SharedKey,
     }
 }

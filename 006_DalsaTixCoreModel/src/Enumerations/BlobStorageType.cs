@@ -40,5 +40,17 @@ namespace DalsaTix.Core.Model.Enumerations
         SqlServer = 8,
         AzureBlob = 9,
         BLOB = 10,
+        [EnumMember]
+        AzureAsync = 11,
+        [EnumMember]
+        AzureBlobStorageWithDBLocation = 12,
+        [EnumMember]
+        Generic = 13,
+        [EnumMember]
+        Local = 14,
+        [EnumMember]
+        Quick = 15,
+        [EnumMember]
+        SqlStream = 16,
     }
 }

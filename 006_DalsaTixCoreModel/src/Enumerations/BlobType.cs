@@ -22,5 +22,7 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         ProjectFile,
         Trainingsets,
+        [EnumMember]
+        Project,
     }
 }

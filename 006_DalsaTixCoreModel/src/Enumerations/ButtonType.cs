@@ -37,5 +37,15 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         DefaultDark,
+        [EnumMember]
+        ButtonAction,
+        [EnumMember]
+        LookAndFeel,
+        [EnumMember]
+        Standard,
+        [EnumMember]
+        Submit,
+        [EnumMember]
+        Toolbar,
     }
 }

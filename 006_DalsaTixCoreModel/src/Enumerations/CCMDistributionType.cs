@@ -29,6 +29,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         OutputManagement,
         [EnumMember]
-        Immediate = 7
+        Immediate = 7,
+        [EnumMember]
+        CustomerCommunicationManagement = 8,
     }
 }

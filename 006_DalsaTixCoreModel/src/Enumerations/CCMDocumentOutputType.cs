@@ -43,6 +43,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("PdfaSecured")]
         PdfaSecured = 4,
-        Word = DocX
+        Word = DocX,
+        Docx = DocX,
+        [EnumMember]
+        PdfA_1_a = 5,
+        [EnumMember]
+        Pdf_1_4 = 6,
+        [EnumMember]
+        SecurePdfA_1_a = 7,
+        [EnumMember]
+        SecurePdf_1_4 = 8,
     }
 }

@@ -15,6 +15,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Current,
 
         [EnumMember]
-        Accepted
+        Accepted,
+        [EnumMember]
+        InDevelopment,
     }
 }

@@ -18,6 +18,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Rerun,
         [EnumMember] StoreLater = 3,
         [EnumMember]
-        Standard = 4
+        Standard = 4,
+        [EnumMember]
+        Create = 5,
+        [EnumMember]
+        Modify = 6,
     }
 }

@@ -16,6 +16,8 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         Letterbook,
-        Document = DocumentTemplate
+        Document = DocumentTemplate,
+        [EnumMember]
+        DocumentPack = 3,
     }
 }

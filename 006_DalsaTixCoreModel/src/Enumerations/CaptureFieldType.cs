@@ -46,5 +46,55 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Key = 6,
         TableField = 7,
+        [EnumMember]
+        AutoComplete = 8,
+        [EnumMember]
+        Bool = 9,
+        [EnumMember]
+        BusUnitLink = 10,
+        [EnumMember]
+        CheckBox = 11,
+        [EnumMember]
+        ComboBox = 12,
+        [EnumMember]
+        Currency = 13,
+        [EnumMember]
+        DateTime = 14,
+        [EnumMember]
+        DateTimeWithCalendar = 15,
+        [EnumMember]
+        Decimal = 16,
+        [EnumMember]
+        Double = 17,
+        [EnumMember]
+        Image = 18,
+        [EnumMember]
+        Integer = 19,
+        [EnumMember]
+        KeyValueList = 20,
+        [EnumMember]
+        LargeText = 21,
+        [EnumMember]
+        List = 22,
+        [EnumMember]
+        Lookup = 23,
+        [EnumMember]
+        Memo = 24,
+        [EnumMember]
+        Money = 25,
+        [EnumMember]
+        Numeric = 26,
+        [EnumMember]
+        Simple = 27,
+        [EnumMember]
+        String = 28,
+        [EnumMember]
+        TextArea = 29,
+        [EnumMember]
+        TextBlock = 30,
+        [EnumMember]
+        TextBox = 31,
+        [EnumMember]
+        YesNoText = 32,
     }
 }

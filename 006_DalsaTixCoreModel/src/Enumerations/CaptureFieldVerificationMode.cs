@@ -25,5 +25,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         ReadOnly,
+        [EnumMember]
+        Verify,
+        [EnumMember]
+        VerifyNoValueChange,
+        [EnumMember]
+        VerifyWithLockToValue,
     }
 }

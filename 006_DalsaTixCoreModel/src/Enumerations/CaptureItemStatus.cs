@@ -28,5 +28,17 @@ namespace DalsaTix.Core.Model.Enumerations
         CheckedIn,
         Editing,
         Experimental,
+        [EnumMember]
+        Builtin,
+        [EnumMember]
+        Complete,
+        [EnumMember]
+        Current,
+        [EnumMember]
+        Import,
+        [EnumMember]
+        New,
+        [EnumMember]
+        Process,
     }
 }

@@ -162,6 +162,40 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Iso C3
         /// </summary>
         [EnumMember]
-        IsoC3 = 47
+        IsoC3 = 47,
+        [EnumMember]
+        A2R = 57,
+        [EnumMember]
+        A3R = 58,
+        [EnumMember]
+        A4 = 59,
+        [EnumMember]
+        A4R = 60,
+        [EnumMember]
+        A5 = 61,
+        [EnumMember]
+        A5R = 62,
+        [EnumMember]
+        A5R5 = 63,
+        [EnumMember]
+        A6R = 64,
+        [EnumMember]
+        Legal = 65,
+        [EnumMember]
+        Letter = 66,
+        [EnumMember]
+        LetterR = 67,
+        [EnumMember]
+        MailC5 = 68,
+        [EnumMember]
+        MailC6 = 69,
+        [EnumMember]
+        MailDL = 70,
+        [EnumMember]
+        Other = 71,
+        [EnumMember]
+        SparseDocument = 72,
+        [EnumMember]
+        StatementR = 73,
     }
 }

@@ -39,6 +39,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Version 1.7
         /// </summary>
         [EnumMember]
-        Version1Dot7 = 7
+        Version1Dot7 = 7,
+        [EnumMember]
+        PdfA1A = 8,
+        [EnumMember]
+        PdfA1B = 9,
+        [EnumMember]
+        Version6 = 10,
     }
 }

@@ -44,5 +44,17 @@ namespace DalsaTix.Core.Model.Enumerations
         BusinessRule,
         CaptureProject,
         TransformationProject,
+        [EnumMember]
+        ClassificationGroupDefinition,
+        [EnumMember]
+        FormDefinition,
+        [EnumMember]
+        FormIdentity,
+        [EnumMember]
+        ProcessDefinition,
+        [EnumMember]
+        ProcessIdentity,
+        [EnumMember]
+        QuickClassification,
     }
 }

@@ -16,6 +16,9 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		Document,
 		None,
-		Select
+		Select,
+		BestMatch,
+		CaptureFirstRecognizeLater,
+		DocumentOriented,
 	}
 }

@@ -17,6 +17,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Terminate the capture instance
         /// </summary>
         [EnumMember]
-        Terminate
+        Terminate,
+        [EnumMember]
+        Complete,
+        [EnumMember]
+        WaitForPrimary,
     }
 }

@@ -24,5 +24,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All,
         ParentAndChildren,
+        [EnumMember]
+        AllCategories,
+        [EnumMember]
+        ImmediateSubCategories,
+        [EnumMember]
+        RootCategories,
     }
 }

@@ -27,6 +27,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Right
         /// </summary>
         [EnumMember]
-        Right
+        Right,
+        [EnumMember]
+        Auto,
+        [EnumMember]
+        Centre,
+        [EnumMember]
+        RightOrBottom,
     }
 }

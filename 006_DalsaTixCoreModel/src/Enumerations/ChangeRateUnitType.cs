@@ -27,6 +27,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Seconds
         /// </summary>
         [EnumMember]
-        Seconds
+        Seconds,
+        [EnumMember]
+        Day,
+        [EnumMember]
+        Hour,
+        [EnumMember]
+        Minute,
     }
 }

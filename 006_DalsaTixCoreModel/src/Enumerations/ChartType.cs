@@ -27,6 +27,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Line chart
         /// </summary>
         [EnumMember]
-        Line
+        Line,
+        [EnumMember]
+        Waffle,
     }
 }

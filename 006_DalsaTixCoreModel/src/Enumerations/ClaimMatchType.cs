@@ -22,5 +22,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Email,
         EmailAddress,
         UserName,
+        [EnumMember]
+        UserID,
     }
 }

@@ -37,5 +37,13 @@ namespace DalsaTix.Core.Model.Enumerations
         NodeOverride = 6,
         NotSet = 7,
         Job = 8,
+        [EnumMember]
+        Document = 9,
+        [EnumMember]
+        EmbeddedProcess = 10,
+        [EnumMember]
+        Folder = 11,
+        [EnumMember]
+        Node = 12,
     }
 }

@@ -39,6 +39,32 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [Description("OpenAPIProxy")]
-        OpenAPIProxy
+        OpenAPIProxy,
+        [EnumMember]
+        BuiltInAssembly,
+        [EnumMember]
+        DotNetAssemblyFromStore,
+        [EnumMember]
+        ExternalDotNetAssembly,
+        [EnumMember]
+        FileSystem,
+        [EnumMember]
+        Library,
+        [EnumMember]
+        OpenApiWebServiceReference,
+        [EnumMember]
+        RegistryLibrary,
+        [EnumMember]
+        StreamFile,
+        [EnumMember]
+        WebService,
+        [EnumMember]
+        WebServiceLibrary,
+        [EnumMember]
+        WebServiceOpenAPI,
+        [EnumMember]
+        WebServicePublicationLibrary,
+        [EnumMember]
+        WebServiceReference,
     }
 }

@@ -22,6 +22,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Web service proxy
         /// </summary>
         [EnumMember]
-        WebServiceProxy
+        WebServiceProxy,
+        [EnumMember]
+        Local,
     }
 }

@@ -42,6 +42,26 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TouchHtml = 5,
         [EnumMember]
-        Verification = 6
+        Verification = 6,
+        [EnumMember]
+        Button = 7,
+        [EnumMember]
+        Calendar = 8,
+        [EnumMember]
+        CheckBox = 9,
+        [EnumMember]
+        Checkbox = 10,
+        [EnumMember]
+        Dropdown = 11,
+        [EnumMember]
+        Label = 12,
+        [EnumMember]
+        RadioButtonList = 13,
+        [EnumMember]
+        Table = 14,
+        [EnumMember]
+        TextBox = 15,
+        [EnumMember]
+        Textbox = 16,
     }
 }

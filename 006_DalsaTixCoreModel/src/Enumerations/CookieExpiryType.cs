@@ -18,6 +18,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Sliding
         /// </summary>
         [EnumMember]
-        Sliding
+        Sliding,
+        [EnumMember]
+        Time,
     }
 }

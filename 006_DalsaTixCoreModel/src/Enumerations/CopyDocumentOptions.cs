@@ -27,5 +27,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CopyAllFieldsAndDocumentType,
         None,
+        [EnumMember]
+        DocumentAndFields,
+        [EnumMember]
+        DocumentOnly,
+        [EnumMember]
+        FieldsOnly,
     }
 }

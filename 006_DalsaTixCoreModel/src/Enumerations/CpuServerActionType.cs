@@ -30,5 +30,17 @@ namespace DalsaTix.Core.Model.Enumerations
         AutomaticVerification,
         // Members the repositories (017, 037, 054) name.
         SystemSeparation,
+        [EnumMember]
+        Classification,
+        [EnumMember]
+        DocumentSeparationClassification,
+        [EnumMember]
+        Extraction,
+        [EnumMember]
+        ImageProcessing,
+        [EnumMember]
+        Scanning,
+        [EnumMember]
+        SeparationClassification,
     }
 }

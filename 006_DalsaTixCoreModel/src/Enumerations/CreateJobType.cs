@@ -31,5 +31,13 @@ namespace DalsaTix.Core.Model.Enumerations
         KtaCreateJob,
         NewCase,
         StartNewCase,
+        [EnumMember]
+        CreateJob,
+        [EnumMember]
+        FindExistingCaseOrCreateNewJob,
+        [EnumMember]
+        NewJob,
+        [EnumMember]
+        NewStagingJobForExistingCase,
     }
 }

@@ -25,5 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         SecureStorage,
         SecureExternalStorage,
+        [EnumMember]
+        ApplicationSpecific,
     }
 }

@@ -18,6 +18,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// JSON Web Token Authentication
         /// </summary>
         [EnumMember]
-        JSONWebToken
+        JSONWebToken,
+        [EnumMember]
+        JsonWebSignature,
     }
 }

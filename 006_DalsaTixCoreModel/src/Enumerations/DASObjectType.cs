@@ -25,6 +25,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.ComponentModel.Description("StoredProcedure")]
         [System.Runtime.Serialization.EnumMember]
-        StoredProcedure
+        StoredProcedure,
+        DASViews,
+        Query,
     }
 }

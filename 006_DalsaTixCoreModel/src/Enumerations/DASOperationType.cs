@@ -39,6 +39,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.ComponentModel.Description("RunStoredProc")]
         [System.Runtime.Serialization.EnumMember]
-        RunStoredProc
+        RunStoredProc,
+        Query,
+        SqlDelete,
+        SqlInsert,
+        SqlSelect,
+        SqlUpdate,
+        StoredProcedure,
+        StoredProcedureOrFunction,
     }
 }

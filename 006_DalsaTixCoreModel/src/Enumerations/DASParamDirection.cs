@@ -40,5 +40,6 @@ namespace DalsaTix.Core.Model.Enumerations
         inOutParam,
         inParam,
         outParam,
+        Default,
     }
 }

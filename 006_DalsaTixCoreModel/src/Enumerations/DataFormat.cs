@@ -52,5 +52,16 @@ namespace DalsaTix.Core.Model.Enumerations
         Unknown,
         XmlEncoded,
         XmlString,
+        Batch,
+        Compressed,
+        DataBase64,
+        DataDictionary,
+        DotNet,
+        Dotnet,
+        Export,
+        Flat,
+        Local,
+        Plain,
+        Unspecified,
     }
 }

@@ -42,5 +42,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         ObjectArray,
         List,
+        Array,
+        DateTime,
+        ListString,
+        LongString,
+        String,
+        Table,
+        UnknownType,
+        Xml,
     }
 }

@@ -24,6 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         Protected,
         [System.Runtime.Serialization.EnumMember]
-        Process
+        Process,
+        Global,
+        Local,
+        LocalGroup,
     }
 }

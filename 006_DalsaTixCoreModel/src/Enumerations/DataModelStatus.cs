@@ -19,5 +19,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Released,
         // Members the repositories (017, 037, 054) name.
         Complete,
+        CheckedOut,
+        Disabled,
+        Locked,
+        New,
+        Published,
+        Temporary,
     }
 }

@@ -78,5 +78,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Table,
         Text,
         Xml,
+        AdvancedJobs,
+        JobActivities,
+        Jobs,
     }
 }

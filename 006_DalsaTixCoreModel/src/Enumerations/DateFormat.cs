@@ -16,6 +16,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// date and time
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        DateAndTime
+        DateAndTime,
+        DateTimePattern,
+        LongForm,
+        NotSet,
+        dddd_d_MMMM_yyyy,
     }
 }

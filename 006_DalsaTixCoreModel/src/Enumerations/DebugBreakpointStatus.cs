@@ -26,5 +26,6 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Both,
         Active,
+        BreakpointPending,
     }
 }

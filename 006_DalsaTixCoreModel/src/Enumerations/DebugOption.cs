@@ -34,6 +34,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// To execute all workflow steps
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        ExecuteAll
+        ExecuteAll,
+        NextActivity,
+        NextActivityInNewJob,
+        SkipToActivity,
+        SkipToActivityInNewJob,
     }
 }

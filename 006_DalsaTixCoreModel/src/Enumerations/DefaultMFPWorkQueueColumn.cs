@@ -90,5 +90,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Actions = 13,
+        AlternateSelect = 14,
+        Check = 15,
+        Currentuser = 16,
+        LastModifiedBy = 17,
+        LockedBy = 18,
+        Status = 19,
     }
 }

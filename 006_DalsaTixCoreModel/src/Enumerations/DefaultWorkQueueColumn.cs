@@ -88,6 +88,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Case Reference
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        CaseReference = 13
+        CaseReference = 13,
+        Epc = 14,
     }
 }

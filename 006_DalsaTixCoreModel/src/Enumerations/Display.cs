@@ -20,5 +20,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Columns = 2,
         Dual = 3,
         SeparateText = 4,
+        TextAndValue = 5,
     }
 }

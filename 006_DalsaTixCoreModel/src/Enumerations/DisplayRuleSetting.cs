@@ -65,5 +65,12 @@ namespace DalsaTix.Core.Model.Enumerations
         Show = 12,
         ToggleCollapse = 13,
         ToggleExpand = 14,
+        Hide = 15,
+        Locked = 16,
+        OpposingSwitch = 17,
+        Readonly = ReadOnly,
+        Required = 18,
+        ViewOnly = 19,
+        VisibleDisabled = 20,
     }
 }

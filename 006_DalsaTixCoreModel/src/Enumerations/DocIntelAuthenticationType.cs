@@ -15,6 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Authentication type is OAuth
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        OAuth = 1
+        OAuth = 1,
+        OAuth2 = 2,
     }
 }

@@ -22,6 +22,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Chunking type is Fixed Size
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        FixedSize
+        FixedSize,
+        ByFixedSize,
+        ByPage,
+        BySection,
     }
 }

@@ -10,6 +10,10 @@ namespace DalsaTix.Core.Model.Enumerations
         GreaterThan,
 
         [System.Runtime.Serialization.EnumMember]
-        LessThan
+        LessThan,
+        EQUALS,
+        Greater,
+        LT,
+        Less,
     }
 }

@@ -58,6 +58,14 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Denotes the level of conformance to the ISO 19005-3 Standard for the output PDF as PdfA3u
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        PdfA3u
+        PdfA3u,
+        Pdfa1a = PdfA1a,
+        Pdfa1b = PdfA1b,
+        Pdfa2a = PdfA2a,
+        Pdfa2b = PdfA2b,
+        Pdfa2u = PdfA2u,
+        Pdfa3a = PdfA3a,
+        Pdfa3b = PdfA3b,
+        Pdfa3u = PdfA3u,
     }
 }

@@ -22,6 +22,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// document enumeration of type Full.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Full
+        Full,
+        Scanning,
     }
 }

@@ -37,6 +37,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Date text type
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Date
+        Date,
+        Boolean = 1,
+        DateTime = 2,
+        Unknown = 3,
     }
 }

@@ -38,5 +38,7 @@ namespace DalsaTix.Core.Model.Enumerations
         None = 17,
         Past = 18,
         YearToDate = 19,
+        [EnumMember]
+        OnOrBefore = 20,
     }
 }

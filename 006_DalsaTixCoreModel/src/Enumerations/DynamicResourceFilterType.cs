@@ -102,5 +102,9 @@ namespace DalsaTix.Core.Model.Enumerations
         LoggedInResource = 69,
         NONE = 70,
         Start = 71,
+        [EnumMember]
+        ResourcesInHierarchy = 72,
+        [EnumMember]
+        SpecialUsers = 73,
     }
 }

@@ -12,6 +12,14 @@ namespace DalsaTix.Core.Model.Enumerations
 		AllEPs,
 
 		[EnumMember]
-		ObeyOption
+		ObeyOption,
+		[EnumMember]
+		IncludeTopLevel,
+		[EnumMember]
+		MainParent,
+		[EnumMember]
+		Parent,
+		[EnumMember]
+		SearchById,
 	}
 }

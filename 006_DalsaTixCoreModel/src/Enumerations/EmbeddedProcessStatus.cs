@@ -18,6 +18,14 @@ namespace DalsaTix.Core.Model.Enumerations
         EmbeddedProcessRemoved = 3,
         Start = EmbeddedProcessActive,
         Cancel = EmbeddedProcessPendingCompletion,
-        Exit = EmbeddedProcessRemoved
+        Exit = EmbeddedProcessRemoved,
+        [EnumMember]
+        Active = 4,
+        [EnumMember]
+        Cancelled = 5,
+        [EnumMember]
+        Complete = 6,
+        [EnumMember]
+        Standard = 7,
     }
 }

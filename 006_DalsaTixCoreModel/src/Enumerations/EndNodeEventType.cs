@@ -27,6 +27,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Terminate,
         [EnumMember]
-        Multiple
+        Multiple,
+        [EnumMember]
+        CompleteJob,
+        [EnumMember]
+        TerminateJob,
     }
 }

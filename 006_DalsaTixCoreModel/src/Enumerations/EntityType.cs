@@ -19,5 +19,7 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         DecisionActivity = 4,
         LoopActivity = 5,
+        [EnumMember]
+        ResourceExtension = 6,
     }
 }

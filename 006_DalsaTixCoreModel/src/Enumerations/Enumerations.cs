@@ -36,6 +36,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Custom = 17,
         OpenAIAssistant = 18,
         OpenAICoPilot = 19,
+        AIProxy = 20,
+        AgilityAIProxyServer = 21,
     }
 
     /// <summary>
@@ -55,7 +57,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The OAuth authentication type
         /// </summary>
         [EnumMember]
-        OAuth
+        OAuth,
+        ApiKey = APIKey,
+        [EnumMember]
+        OAuth2,
+        [EnumMember]
+        OAuth20,
     }
 
     /// <summary>
@@ -78,6 +85,10 @@ namespace DalsaTix.Core.Model.Enumerations
         TungstenAI,
         GenerativeAI,
         HardCoded,
+        [EnumMember]
+        AIProxyServiceRagDocumentChunker,
+        [EnumMember]
+        AzureRagDocumentChunker,
     }
 
     /// <summary>
@@ -100,6 +111,12 @@ namespace DalsaTix.Core.Model.Enumerations
         TungstenAI,
         AzureOpenAIChatExtensionSearch,
         Sitecore,
+        [EnumMember]
+        AIProxyService,
+        [EnumMember]
+        AzureAISearchIndex,
+        [EnumMember]
+        TungstenIndex,
     }
 
     /// <summary>
@@ -122,5 +139,11 @@ namespace DalsaTix.Core.Model.Enumerations
         TungstenAI,
         AIContentAnalyzer,
         AzureAISearchIndexInCIS,
+        [EnumMember]
+        AIProxyService,
+        [EnumMember]
+        AzureAISearch,
+        [EnumMember]
+        TungstenService,
     }
 }

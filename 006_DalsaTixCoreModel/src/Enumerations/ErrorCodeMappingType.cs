@@ -15,6 +15,18 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ErrorCode = 1,
         [EnumMember]
-        ErrorCodeMessage = 2 
+        ErrorCodeMessage = 2,
+        [EnumMember]
+        Description = 3,
+        [EnumMember]
+        DispatchDomainMessageErrorCode = 4,
+        [EnumMember]
+        None = 5,
+        [EnumMember]
+        NumericErrorCode = 6,
+        [EnumMember]
+        StatusCode = 7,
+        [EnumMember]
+        Text = 8, 
     }
 }

@@ -18,7 +18,9 @@ namespace DalsaTix.Core.Model.Enumerations
         ServerOnly = 1,
         [EnumMember]
         [Description("Both")]
-        Both = 2
+        Both = 2,
+        [EnumMember]
+        Server = 3,
         
     }
 }

@@ -36,5 +36,15 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         DotNetCoreRuntimeNotInstalled = unchecked((int)0x80008083),
+        [EnumMember]
+        Fail = 1,
+        [EnumMember]
+        ScriptNotFound = 2,
+        [EnumMember]
+        TransactionAbortFailure = 3,
+        [EnumMember]
+        TransactionEscalationFailure = 4,
+        [EnumMember]
+        Unknown = 5,
     }
 }

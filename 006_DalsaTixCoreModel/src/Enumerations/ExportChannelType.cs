@@ -23,5 +23,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Scan = 5,
         ExportBlobStorage = 6,
         ExportZIP = 7,
+        [EnumMember]
+        Classic = 8,
+        [EnumMember]
+        HotFolder = 9,
     }
 }

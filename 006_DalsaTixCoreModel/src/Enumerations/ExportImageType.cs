@@ -23,6 +23,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Jpeg = 3,
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Pcx", Justification = "ok")]
         [EnumMember]
-        Pcx = 4
+        Pcx = 4,
+        [EnumMember]
+        Jpg = 5,
+        PDF = Pdf,
     }
 }

@@ -18,5 +18,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BusinessRule,
         BusinessRuleFormatter = 4,
+        [EnumMember]
+        BizRuleFormatter = 5,
+        [EnumMember]
+        Custom = 6,
+        [EnumMember]
+        None = 7,
     }
 }

@@ -44,5 +44,23 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Percentage = 14,
         [EnumMember] TextBox = 15,
         [EnumMember] URL = 16,
+        [EnumMember]
+        Alphanumeric = 17,
+        [EnumMember]
+        EmailAddress = 18,
+        [EnumMember]
+        Float = 19,
+        [EnumMember]
+        Latin1 = 20,
+        [EnumMember]
+        Money = 21,
+        [EnumMember]
+        None = 22,
+        [EnumMember]
+        PlainText = 23,
+        [EnumMember]
+        Text = 24,
+        [EnumMember]
+        Uri = 25,
     }
 }

@@ -27,6 +27,28 @@ namespace DalsaTix.Core.Model.Enumerations
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multi", Justification = "needed")]
         [EnumMember]
         [Description("MultiFieldColumn")]
-        MultiFieldColumn = 3
+        MultiFieldColumn = 3,
+        [EnumMember]
+        BusinessRule = 4,
+        [EnumMember]
+        BusinessRuleColumn = 5,
+        [EnumMember]
+        DocClassBusinessRule = 6,
+        [EnumMember]
+        DocClassMultiFieldTableRule = 7,
+        [EnumMember]
+        DocClassSingleFieldRule = 8,
+        [EnumMember]
+        Extraction = 9,
+        [EnumMember]
+        Formatter = 10,
+        [EnumMember]
+        MultiFieldBusinessRule = 11,
+        [EnumMember]
+        Single = 12,
+        [EnumMember]
+        SingleFieldBusinessRule = 13,
+        [EnumMember]
+        SingleFieldRule = 14,
     }
 }

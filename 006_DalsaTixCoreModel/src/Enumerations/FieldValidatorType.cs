@@ -23,5 +23,13 @@ namespace DalsaTix.Core.Model.Enumerations
         NumberRange = 5,
         RegEx = 6,
         StandardDate = 7,
+        [EnumMember]
+        BusinessRuleValidator = 8,
+        [EnumMember]
+        DateValidator = 9,
+        [EnumMember]
+        Pattern = 10,
+        [EnumMember]
+        Regular = 11,
     }
 }

@@ -12,6 +12,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CheckForDocuments = 0, 
         [EnumMember]
-        BusinessRule = 1
+        BusinessRule = 1,
+        [EnumMember]
+        Standard = 2,
     }
 }

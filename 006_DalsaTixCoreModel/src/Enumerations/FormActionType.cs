@@ -189,5 +189,100 @@ namespace DalsaTix.Core.Model.Enumerations
         RestfulServiceAction = 104,
         RunBusinessRule = 105,
         Rest = 106,
+        [EnumMember]
+        CallBusinessRule = 107,
+        [EnumMember]
+        CallCustomService = 108,
+        [EnumMember]
+        ClearAction = 109,
+        [EnumMember]
+        Code = 110,
+        [EnumMember]
+        CompositeFormAction = 111,
+        [EnumMember]
+        CopyEntity = 112,
+        [EnumMember]
+        CreateOrOpenEntity = 113,
+        [EnumMember]
+        DeleteEntity = 114,
+        [EnumMember]
+        DisplayAction = 115,
+        [EnumMember]
+        DisplayFieldValidator = 116,
+        [EnumMember]
+        DotNetAction = 117,
+        [EnumMember]
+        EvaluateBusinessRule = 118,
+        [EnumMember]
+        ExecuteCustomService = 119,
+        [EnumMember]
+        External = 120,
+        [EnumMember]
+        FileUploadAction = 121,
+        [EnumMember]
+        FormConfirmed = 122,
+        Fuzzysearch = FuzzySearch,
+        [EnumMember]
+        GenerateBarcode = 123,
+        [EnumMember]
+        GetEntities = 124,
+        [EnumMember]
+        GetFormVariableAction = 125,
+        [EnumMember]
+        Internal = 126,
+        [EnumMember]
+        InvokeRestfulService = 127,
+        [EnumMember]
+        InvokeWebService = 128,
+        [EnumMember]
+        Load = 129,
+        [EnumMember]
+        LoadEntity = 130,
+        [EnumMember]
+        LookupAction = 131,
+        [EnumMember]
+        MFPScanAction = 132,
+        [EnumMember]
+        MFPScanSettingsAction = 133,
+        [EnumMember]
+        Method = 134,
+        [EnumMember]
+        ModifyEntityInstance = 135,
+        [EnumMember]
+        NamedFormAction = 136,
+        [EnumMember]
+        NetCommand = 137,
+        [EnumMember]
+        Normal = 138,
+        [EnumMember]
+        OpenEntity = 139,
+        [EnumMember]
+        OpenScanSettings = 140,
+        [EnumMember]
+        RedirectAction = 141,
+        [EnumMember]
+        RuleAction = 142,
+        [EnumMember]
+        RunPreviewLibrary = 143,
+        [EnumMember]
+        SamePageAction = 144,
+        [EnumMember]
+        SaveEntity = 145,
+        [EnumMember]
+        Server = 146,
+        [EnumMember]
+        SetFormVariableValueAction = 147,
+        [EnumMember]
+        StoredProcedure = 148,
+        [EnumMember]
+        Submit = 149,
+        [EnumMember]
+        SystemAction = 150,
+        [EnumMember]
+        TableAddRow = 151,
+        [EnumMember]
+        Unbind = 152,
+        [EnumMember]
+        ValueList = 153,
 	}
 }

@@ -15,6 +15,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Vertical.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Vertical
+        Vertical,
+        Height,
+        Left,
+        Right,
+        Width,
     }
 }

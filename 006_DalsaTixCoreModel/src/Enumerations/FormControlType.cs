@@ -649,5 +649,169 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         CaptureMultipleCNJUtility = 210,
         GenerativeAIChatControl = 211,
+        [EnumMember]
+        ActivitiesList = 212,
+        [EnumMember]
+        ActivityScanControl = 213,
+        [EnumMember]
+        ButtonControl = 214,
+        CREATENEWACTIVITYSCANCAPTURECONTROL = CreateNewActivityScanCaptureControl,
+        CREATENEWJOBSCANCAPTURECONTROL = CreateNewJobScanCaptureControl,
+        [EnumMember]
+        CalendarControl = 215,
+        [EnumMember]
+        CaptureContainer = 216,
+        [EnumMember]
+        CaptureWebAppControl = 217,
+        [EnumMember]
+        Chart = 218,
+        [EnumMember]
+        CheckBoxControl = 219,
+        Checkbox = CheckBox,
+        [EnumMember]
+        CheckboxList = 220,
+        [EnumMember]
+        ClassificationScanControl = 221,
+        [EnumMember]
+        ComboBox = 222,
+        [EnumMember]
+        CreateNewActivityScanDropDownList = 223,
+        [EnumMember]
+        CreateNewJobCaptureControl = 224,
+        [EnumMember]
+        CreateNewJobScanDropDownList = 225,
+        [EnumMember]
+        CreateScanProfile = 226,
+        [EnumMember]
+        CurrencyControl = 227,
+        DOCUMENTREVIEWCAPTURECONTROL = DocumentReviewCaptureControl,
+        [EnumMember]
+        DataTable = 228,
+        [EnumMember]
+        DateTimeControl = 229,
+        [EnumMember]
+        DateTimePicker = 230,
+        [EnumMember]
+        DocumentEditorControl = 231,
+        [EnumMember]
+        DocumentReview = 232,
+        [EnumMember]
+        DocumentReviewDropDownList = 233,
+        [EnumMember]
+        DocumentsControl = 234,
+        [EnumMember]
+        DordalixComboBox = 235,
+        [EnumMember]
+        DordalixComboBoxControl = 236,
+        [EnumMember]
+        DordalixText = 237,
+        [EnumMember]
+        DordalixTextFieldControl = 238,
+        Dropdown = DropDown,
+        [EnumMember]
+        EntityInstanceDisplay = 239,
+        [EnumMember]
+        ExtractionFieldMap = 240,
+        [EnumMember]
+        ExtractionTableGrid = 241,
+        [EnumMember]
+        FieldPlaceholderControl = 242,
+        [EnumMember]
+        File = 243,
+        [EnumMember]
+        GridView = 244,
+        [EnumMember]
+        ImageAnalyticsControl = 245,
+        [EnumMember]
+        ImageCaptureControl = 246,
+        [EnumMember]
+        InlineLabel = 247,
+        [EnumMember]
+        InputTable = 248,
+        [EnumMember]
+        JobSearchControl = 249,
+        [EnumMember]
+        LabelControl = 250,
+        [EnumMember]
+        MobileTouchChart = 251,
+        [EnumMember]
+        MobileTouchDropDown = 252,
+        [EnumMember]
+        MobileTouchTextBox = 253,
+        [EnumMember]
+        MobileTouchTile = 254,
+        [EnumMember]
+        MultiControl = 255,
+        [EnumMember]
+        NumberControl = 256,
+        [EnumMember]
+        NumericUpDown = 257,
+        [EnumMember]
+        PDFButton = 258,
+        [EnumMember]
+        Scan = 259,
+        [EnumMember]
+        TabFormControl = 260,
+        [EnumMember]
+        TextBoxControl = 261,
+        [EnumMember]
+        TextCaptureControl = 262,
+        [EnumMember]
+        TextFieldCapture = 263,
+        [EnumMember]
+        TextInput = 264,
+        [EnumMember]
+        TileControl = 265,
+        [EnumMember]
+        TileEvent = 266,
+        [EnumMember]
+        TimeControl = 267,
+        [EnumMember]
+        ToolStrip = 268,
+        TouchDropdownList = TouchDropDownList,
+        [EnumMember]
+        TouchListControl = 269,
+        [EnumMember]
+        TouchTextBoxControl = 270,
+        [EnumMember]
+        TouchTileControl = 271,
+        [EnumMember]
+        TouchTileEvent = 272,
+        [EnumMember]
+        UnSet = 273,
+        [EnumMember]
+        Undefined = 274,
+        [EnumMember]
+        User = 275,
+        [EnumMember]
+        UserGroup = 276,
+        VALIDATIONCAPTURECONTROL = ValidationCaptureControl,
+        VERIFICATIONCAPTURECONTROL = VerificationCaptureControl,
+        [EnumMember]
+        Validation = 277,
+        [EnumMember]
+        ValidationDropDownList = 278,
+        [EnumMember]
+        Verification = 279,
+        [EnumMember]
+        VerificationCapture = 280,
+        [EnumMember]
+        VerificationDropDownList = 281,
+        WORKLOADCONTROL = WorkloadControl,
+        [EnumMember]
+        WebImage = 282,
+        [EnumMember]
+        WebToolBar = 283,
+        Web_Capture = WebCapture,
+        [EnumMember]
+        WordCloud = 284,
+        [EnumMember]
+        WorkItemList = 285,
+        [EnumMember]
+        WorkQueueActivities = 286,
+        [EnumMember]
+        Workflow = 287,
+        [EnumMember]
+        Workload = 288,
     }
 }

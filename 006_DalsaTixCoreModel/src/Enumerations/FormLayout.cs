@@ -38,5 +38,15 @@ namespace DalsaTix.Core.Model.Enumerations
         Traditional = 21,
         TwoColumn = 22,
         Vertical = 23,
+        Advanced = 24,
+        FixedFormLayout = 25,
+        FixedWidth = 26,
+        Freeform = 27,
+        FullWidth = 28,
+        MultipleColumns = 29,
+        RelativeFormLayout = 30,
+        Responsive = 31,
+        TwoColumns = 32,
+        Variable = 33,
     }
 }

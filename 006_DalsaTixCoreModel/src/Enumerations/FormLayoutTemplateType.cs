@@ -35,6 +35,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Two columns Cell layout A.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        TwoColumnCellLayoutA = 5
+        TwoColumnCellLayoutA = 5,
+        Advanced = 6,
+        None = 7,
+        OneByOne = 8,
+        ThreeColumnsByThreeRows = 9,
+        ThreeRows = 10,
+        TwoColumnTwoCellsWithAccordion = 11,
+        TwoRows = 12,
     }
 }

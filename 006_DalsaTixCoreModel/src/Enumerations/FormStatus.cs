@@ -20,5 +20,13 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Approved = 3,
         Ready = 4,
+        Assigned = 5,
+        CheckedOut = 6,
+        Draft = 7,
+        Editing = 8,
+        New = 9,
+        Release = 10,
+        UnReleased = 11,
+        UnderConstruction = 12,
     }
 }

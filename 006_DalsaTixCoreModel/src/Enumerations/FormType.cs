@@ -369,5 +369,262 @@ namespace DalsaTix.Core.Model.Enumerations
         FormXhtml = 1073741824,
         ResponsiveForm = 1073741825,
         TabletFormsBase = 1073741826,
+        [EnumMember]
+        AdHocLink = 1073741827,
+        [EnumMember]
+        Basic = 1073741828,
+        [EnumMember]
+        Batch = 1073741829,
+        [EnumMember]
+        BatchClassDocReview = 1073741830,
+        [EnumMember]
+        BatchClassIndividualDocReviewViaActivity = 1073741831,
+        [EnumMember]
+        BatchList = 1073741832,
+        [EnumMember]
+        BatchValidation = 1073741833,
+        [EnumMember]
+        BatchVerification = 1073741834,
+        [EnumMember]
+        CNJForm = 1073741835,
+        [EnumMember]
+        Capture = 1073741836,
+        [EnumMember]
+        CaptureActivityScan = 1073741837,
+        [EnumMember]
+        CaptureCNJ = 1073741838,
+        [EnumMember]
+        CaptureCNJMFP = 1073741839,
+        [EnumMember]
+        CaptureCheckBoxVerification = 1073741840,
+        [EnumMember]
+        CaptureComboBoxVerification = 1073741841,
+        [EnumMember]
+        CaptureCreateNewJob = 1073741842,
+        [EnumMember]
+        CaptureDocumentReview = 1073741843,
+        [EnumMember]
+        CaptureFreeForm = 1073741844,
+        [EnumMember]
+        CaptureIndexing = 1073741845,
+        [EnumMember]
+        CaptureInsideProcess = 1073741846,
+        [EnumMember]
+        CaptureScanTakeActivity = 1073741847,
+        [EnumMember]
+        CaptureTextVerification = 1073741848,
+        [EnumMember]
+        CaptureValidation = 1073741849,
+        [EnumMember]
+        CaptureVerification = 1073741850,
+        [EnumMember]
+        CaseAttachmentForm = 1073741851,
+        [EnumMember]
+        CaseAttachmentMobileForm = 1073741852,
+        [EnumMember]
+        CaseAttachmentMultiPageView = 1073741853,
+        [EnumMember]
+        CaseAttachmentSubmittedView = 1073741854,
+        [EnumMember]
+        CaseAttachmentTabletForm = 1073741855,
+        [EnumMember]
+        CaseTextEntryForm = 1073741856,
+        [EnumMember]
+        CaseTextMultiPageView = 1073741857,
+        [EnumMember]
+        CaseTextSubmittedView = 1073741858,
+        [EnumMember]
+        CustomCapture = 1073741859,
+        [EnumMember]
+        DBBatch = 1073741860,
+        [EnumMember]
+        DBBatchDocument = 1073741861,
+        [EnumMember]
+        DBBatchFieldCapture = 1073741862,
+        [EnumMember]
+        DBBatchFieldCaptureScan = 1073741863,
+        [EnumMember]
+        DeviceCapture = 1073741864,
+        [EnumMember]
+        DeviceCaptureForm = 1073741865,
+        [EnumMember]
+        Dialog = 1073741866,
+        [EnumMember]
+        DocReviewQueue = 1073741867,
+        [EnumMember]
+        DocumentExport = 1073741868,
+        [EnumMember]
+        DocumentList = 1073741869,
+        [EnumMember]
+        DocumentReviewForm = 1073741870,
+        [EnumMember]
+        DocumentTypeCapture = 1073741871,
+        [EnumMember]
+        DocumentTypeDocumentReview = 1073741872,
+        [EnumMember]
+        DocumentTypeValidation = 1073741873,
+        [EnumMember]
+        DocumentTypeVerification = 1073741874,
+        [EnumMember]
+        DocumentView = 1073741875,
+        [EnumMember]
+        DocumentViewerScanControl = 1073741876,
+        [EnumMember]
+        DordalixScanCreateNewJob = 1073741877,
+        DordalixScanCreateNewJobForm = DORDALIXScanCreateNewJobForm,
+        [EnumMember]
+        EntityForm = 1073741878,
+        [EnumMember]
+        Error = 1073741879,
+        [EnumMember]
+        ExceptionCaptureCheckBoxVeritification = 1073741880,
+        [EnumMember]
+        ExceptionCaptureComboBoxVerification = 1073741881,
+        [EnumMember]
+        ExceptionCaptureTextVerification = 1073741882,
+        [EnumMember]
+        ExceptionCustomCapture = 1073741883,
+        [EnumMember]
+        ExternalLink = 1073741884,
+        [EnumMember]
+        FileBatch = 1073741885,
+        [EnumMember]
+        FileBatchFieldCapture = 1073741886,
+        [EnumMember]
+        FilePDFBatch = 1073741887,
+        [EnumMember]
+        FolderBatchFieldCapture = 1073741888,
+        [EnumMember]
+        FolderBatchFieldCaptureScan = 1073741889,
+        [EnumMember]
+        FolderPDFBatchFieldCapture = 1073741890,
+        [EnumMember]
+        FolderTypeCapture = 1073741891,
+        [EnumMember]
+        FolderTypeDocumentReview = 1073741892,
+        [EnumMember]
+        FolderTypeExport = 1073741893,
+        [EnumMember]
+        FolderTypeValidation = 1073741894,
+        [EnumMember]
+        FolderTypeVerification = 1073741895,
+        [EnumMember]
+        FtpImportScan = 1073741896,
+        [EnumMember]
+        HotfolderScan = 1073741897,
+        [EnumMember]
+        HtmlCapture = 1073741898,
+        [EnumMember]
+        IndexMultiSelect = 1073741899,
+        [EnumMember]
+        IndividualDocValidationViaActivity = 1073741900,
+        [EnumMember]
+        IndividualDocVerificationViaActivity = 1073741901,
+        [EnumMember]
+        Link = 1073741902,
+        [EnumMember]
+        LogOn = 1073741903,
+        [EnumMember]
+        MFP = 1073741904,
+        [EnumMember]
+        MFPCaptureDocumentReview = 1073741905,
+        [EnumMember]
+        MFPCaptureScanTakeActivity = 1073741906,
+        [EnumMember]
+        MFPCaptureValidation = 1073741907,
+        [EnumMember]
+        MFPCaptureVerification = 1073741908,
+        [EnumMember]
+        MFPForm = 1073741909,
+        [EnumMember]
+        MFPFormPoint = 1073741910,
+        [EnumMember]
+        MFPScanCreateNewJob = 1073741911,
+        [EnumMember]
+        MFPScanTakeActivity = 1073741912,
+        [EnumMember]
+        MFPScannerJob = 1073741913,
+        [EnumMember]
+        ManagedDocument = 1073741914,
+        [EnumMember]
+        Mobile = 1073741915,
+        [EnumMember]
+        MobileDocumentViewerScanControl = 1073741916,
+        [EnumMember]
+        MobileError = 1073741917,
+        [EnumMember]
+        MobileTabletForm = 1073741918,
+        [EnumMember]
+        MultipleViewSummary = 1073741919,
+        [EnumMember]
+        NewActivity = 1073741920,
+        [EnumMember]
+        NewJob = 1073741921,
+        [EnumMember]
+        NewMessage = 1073741922,
+        [EnumMember]
+        PrintDocumentExceptionImprint = 1073741923,
+        [EnumMember]
+        PrintMultipleDocumentExceptionImprint = 1073741924,
+        [EnumMember]
+        PrintMultipleDocumentImprint = 1073741925,
+        [EnumMember]
+        Query = 1073741926,
+        [EnumMember]
+        Responsive = 1073741927,
+        [EnumMember]
+        Results = 1073741928,
+        [EnumMember]
+        RootWFOP = 1073741929,
+        [EnumMember]
+        Runtime = 1073741930,
+        [EnumMember]
+        Scan = 1073741931,
+        [EnumMember]
+        ScanCreateNewJob = 1073741932,
+        [EnumMember]
+        ScanForm = 1073741933,
+        [EnumMember]
+        ScannerConfiguration = 1073741934,
+        [EnumMember]
+        Search = 1073741935,
+        [EnumMember]
+        SearchResults = 1073741936,
+        [EnumMember]
+        SearchStart = 1073741937,
+        [EnumMember]
+        SubWFOP = 1073741938,
+        [EnumMember]
+        TabletCapture = 1073741939,
+        [EnumMember]
+        TabletDocumentViewerScanControl = 1073741940,
+        [EnumMember]
+        Task = 1073741941,
+        [EnumMember]
+        TaskList = 1073741942,
+        [EnumMember]
+        TaskProperty = 1073741943,
+        [EnumMember]
+        TemplateForm = 1073741944,
+        [EnumMember]
+        TouchDocumentViewerScanControl = 1073741945,
+        [EnumMember]
+        TouchPdfViewerScanControl = 1073741946,
+        [EnumMember]
+        TouchlessVerification = 1073741947,
+        [EnumMember]
+        Unknown = 1073741948,
+        [EnumMember]
+        ValidationProcessQueue = 1073741949,
+        [EnumMember]
+        VerificationProcessQueue = 1073741950,
+        [EnumMember]
+        WatchFolderBatch = 1073741951,
+        [EnumMember]
+        WatchFolderPDFBatch = 1073741952,
+        [EnumMember]
+        WatchFolderTextBatch = 1073741953,
+        [EnumMember]
+        WorkQueue = 1073741954,
     }
 }

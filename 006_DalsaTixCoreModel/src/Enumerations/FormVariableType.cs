@@ -44,5 +44,12 @@ namespace DalsaTix.Core.Model.Enumerations
         Table = 7,
         // Members the repositories (017, 037, 054) name.
         DataModel = 8,
+        CEDataModel = 9,
+        Context = 10,
+        DataField = 11,
+        GlobalDataModel = 12,
+        Integer = 13,
+        Qualification = 14,
+        Text = 15,
     }
 }

@@ -63,5 +63,49 @@ namespace DalsaTix.Core.Model.Enumerations
         DuplicateOAuthServers,
         EmbeddedFormImagesNotImported,
         FormRulesMissingCases,
+        [EnumMember]
+        ActionButtonNotSupported,
+        [EnumMember]
+        BusinessRules,
+        [EnumMember]
+        Categories,
+        [EnumMember]
+        Controls,
+        [EnumMember]
+        DataModelWarning,
+        [EnumMember]
+        EntityDefinitions,
+        [EnumMember]
+        FormActions,
+        [EnumMember]
+        GlobalVariables,
+        [EnumMember]
+        HeaderFormNotAvailable,
+        [EnumMember]
+        Navigation,
+        [EnumMember]
+        NavigationMenusNotAvailable,
+        [EnumMember]
+        OAuthServers,
+        [EnumMember]
+        RedirectForm,
+        [EnumMember]
+        ScanProfile,
+        [EnumMember]
+        SecurityGroupNotMapped,
+        [EnumMember]
+        SecurityTokens,
+        [EnumMember]
+        StaticData,
+        [EnumMember]
+        UnableToAddVariant,
+        [EnumMember]
+        UnableToCreateTask,
+        [EnumMember]
+        UnableToLinkExternalResource,
+        [EnumMember]
+        WebServices,
+        [EnumMember]
+        WorkQueueDefinitionWarning,
     }
 }

@@ -11,6 +11,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Folder,
         [EnumMember]
-        Document
+        Document,
+        [EnumMember]
+        CaptureForm,
+        [EnumMember]
+        Design,
+        [EnumMember]
+        Verification,
     }
 }

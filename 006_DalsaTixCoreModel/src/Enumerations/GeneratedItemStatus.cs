@@ -11,5 +11,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Generated = 3,
         NotGenerated = 4,
         ReadyToProcess = 5,
+        Complete = 6,
+        Completed = 7,
+        Error = 8,
+        ErrorSkip = 9,
     }
 }

@@ -13,6 +13,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Collect,
         [EnumMember]
-        RuleOrder
+        RuleOrder,
+        [EnumMember]
+        FirstFound = 1,
+        [EnumMember]
+        Ordered = 2,
+        [EnumMember]
+        Unique = 3,
     }
 }

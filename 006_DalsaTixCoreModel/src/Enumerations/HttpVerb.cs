@@ -15,6 +15,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Put = 2,
         [EnumMember]
-        Delete = 3
+        Delete = 3,
+        DELETE = Delete,
+        GET = Get,
+        POST = Post,
+        PUT = Put,
     }
 }

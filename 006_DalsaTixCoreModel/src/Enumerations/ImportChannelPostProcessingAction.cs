@@ -10,6 +10,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DeleteEmails,
         [EnumMember]
-        MoveEmails
+        MoveEmails,
+        [EnumMember]
+        Delete,
     }
 }

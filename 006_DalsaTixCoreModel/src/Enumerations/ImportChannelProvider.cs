@@ -14,6 +14,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Outlookcom,
         [EnumMember]
-        Other
+        Other,
+        [EnumMember]
+        MicrosoftExchange,
+        [EnumMember]
+        Office365Email,
     }
 }

@@ -16,5 +16,11 @@ namespace DalsaTix.Core.Model.Enumerations
         ClashingVariables,
         Conflict = 3,
         Duplicate = 4,
+        [EnumMember]
+        Process = 5,
+        [EnumMember]
+        Variable = 6,
+        [EnumMember]
+        VariableType = 7,
     }
 }

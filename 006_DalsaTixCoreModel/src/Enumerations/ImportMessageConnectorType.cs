@@ -13,5 +13,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Shared,
         MessageConnectorPool,
+        [EnumMember]
+        DatabaseConnector,
     }
 }

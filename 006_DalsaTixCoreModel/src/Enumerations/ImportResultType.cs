@@ -19,5 +19,15 @@ namespace DalsaTix.Core.Model.Enumerations
         ProjectNameCollision,
         FailToImport,
         SuccessfulWithWarnings,
+        [EnumMember]
+        Failed,
+        [EnumMember]
+        Failure,
+        [EnumMember]
+        ObjectAlreadyExists,
+        [EnumMember]
+        ObjectImportNotSupported,
+        [EnumMember]
+        OverwriteSkipped,
     }
 }

@@ -60,5 +60,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Exchange,
         FileShare,
         MicrosoftTeams,
+        [EnumMember]
+        CloudStorage,
+        [EnumMember]
+        ExchangeOnline,
+        [EnumMember]
+        Mail,
     }
 }

@@ -72,5 +72,43 @@ namespace DalsaTix.Core.Model.Enumerations
         ImagesReferencedByPackageAreNotImported,
         MultitenancyLoadDLLFromLocation,
         VariableNameAlreadyExists,
+        [EnumMember]
+        BrNameAndVersionExists,
+        [EnumMember]
+        ChecklistItems,
+        [EnumMember]
+        CustomServiceGroupOverwriteWarning,
+        [EnumMember]
+        CustomServiceOverwriteWarning,
+        [EnumMember]
+        DataGroupings,
+        [EnumMember]
+        DataModel,
+        [EnumMember]
+        DocumentTypeVariant,
+        [EnumMember]
+        DuplicateItemWithDifferentId,
+        [EnumMember]
+        EntityDefinition,
+        [EnumMember]
+        ExportConnectorMapping,
+        [EnumMember]
+        LocalDotNetAssemblies,
+        [EnumMember]
+        NotTheLatestVersionBusinessRule,
+        [EnumMember]
+        OAuthServersSecurityWarning,
+        [EnumMember]
+        PageRenditionModifiedSuccessfully,
+        [EnumMember]
+        Process,
+        [EnumMember]
+        Resource,
+        [EnumMember]
+        SpaCustomServiceGroupNotFound,
+        [EnumMember]
+        StaticDataList,
+        [EnumMember]
+        WebServiceSecurityTokenMissing,
     }
 }

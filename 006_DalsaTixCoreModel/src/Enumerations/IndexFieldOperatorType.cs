@@ -25,5 +25,15 @@ namespace DalsaTix.Core.Model.Enumerations
         AllExcluding = 6,
         [EnumMember]
         Any = 7,
+        [EnumMember]
+        AntiSearch = 8,
+        [EnumMember]
+        Contains = 9,
+        [EnumMember]
+        Equal = 10,
+        [EnumMember]
+        EqualTo = 11,
+        [EnumMember]
+        NotEqual = 12,
     }
 }

@@ -16,5 +16,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Chart")]
         [EnumMember]
         Chart,
+        [EnumMember]
+        Charts,
+        [EnumMember]
+        Views,
     }
 }

@@ -71,6 +71,14 @@ namespace DalsaTix.Core.Model.Enumerations
         OutProcessRecognition = 47,
         OutProcessRecognitionUpdateMetadata = 48,
         OutProcessUpdateMetadata = 49,
+        [EnumMember]
+        AIRagIntegrationSetting = 50,
+        [EnumMember]
+        CrmOutbound365 = 51,
+        [EnumMember]
+        Import = 52,
+        [EnumMember]
+        SixSigmaTrigger = 53,
 
     }
 }

@@ -36,6 +36,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ViewDocuments,
         [EnumMember]
-        ViewNotes
+        ViewNotes,
+        [EnumMember]
+        RepostToResume,
+        [EnumMember]
+        RepostToStart,
     }
 }

@@ -13,6 +13,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Passed,
         [EnumMember]
-        Failed
+        Failed,
+        [EnumMember]
+        NotProcessed = 1,
+        [EnumMember]
+        ValidationPassed = 2,
     }
 }

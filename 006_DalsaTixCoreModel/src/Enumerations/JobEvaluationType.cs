@@ -25,5 +25,15 @@ namespace DalsaTix.Core.Model.Enumerations
         Server = 8,
         Synchronous = 9,
         UsePollingEvaluationForLocalStepsAndEventEvaluationForLongRunningSteps = 10,
+        [EnumMember]
+        BackupWorkerProcess = 11,
+        [EnumMember]
+        Immediate = 12,
+        [EnumMember]
+        None = 13,
+        [EnumMember]
+        UseSystemSetting = 14,
+        [EnumMember]
+        WhenPossible = 15,
     }
 }

@@ -62,5 +62,27 @@ namespace DalsaTix.Core.Model.Enumerations
         ReadyForEvaluation,
         Terminated,
         TransitionToUser,
+        [EnumMember]
+        ActivityNormalCompletion,
+        [EnumMember]
+        BusinessRuleFailedLogging,
+        [EnumMember]
+        Completed,
+        [EnumMember]
+        Created,
+        [EnumMember]
+        Deleted,
+        [EnumMember]
+        Finished,
+        [EnumMember]
+        NonTerminatingEndNode,
+        [EnumMember]
+        StartedJobNegativeStart,
+        [EnumMember]
+        StartedJobPositiveStart,
+        [EnumMember]
+        SynchEmbedProcExecFinish,
+        [EnumMember]
+        SystemCompleted,
     }
 }

@@ -21,6 +21,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Alert,
         [EnumMember]
-        DocumentSet
+        DocumentSet,
+        [EnumMember]
+        Document,
+        [EnumMember]
+        Monitor,
+        [EnumMember]
+        Process,
+        [EnumMember]
+        ProcessLevelException,
+        [EnumMember]
+        ServerLevelException,
     }
 }

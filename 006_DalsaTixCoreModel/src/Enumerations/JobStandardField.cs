@@ -119,5 +119,47 @@ namespace DalsaTix.Core.Model.Enumerations
         SlaColor = 67,
         Type = 68,
         WorkTypeName = 69,
+        [EnumMember]
+        CreatedBy = 70,
+        [EnumMember]
+        CreationDateTime = 71,
+        [EnumMember]
+        Creator = 72,
+        [EnumMember]
+        FinishDateTime = 73,
+        [EnumMember]
+        HasFailed = 74,
+        [EnumMember]
+        IsLocked = 75,
+        [EnumMember]
+        JobName = 76,
+        [EnumMember]
+        LastModifiedDate = 77,
+        [EnumMember]
+        ReceivedDate = 78,
+        [EnumMember]
+        ReceivedDayOfWeek = 79,
+        [EnumMember]
+        ReceivedHour = 80,
+        [EnumMember]
+        ReceivedMonth = 81,
+        [EnumMember]
+        ReceivedWeek = 82,
+        [EnumMember]
+        ReceivedYear = 83,
+        [EnumMember]
+        ScheduledDate = 84,
+        [EnumMember]
+        ScheduledDayOfWeek = 85,
+        [EnumMember]
+        ScheduledHour = 86,
+        [EnumMember]
+        ScheduledMonth = 87,
+        [EnumMember]
+        ScheduledWeek = 88,
+        [EnumMember]
+        ScheduledYear = 89,
+        [EnumMember]
+        SlaStatus = 90,
     }
 }

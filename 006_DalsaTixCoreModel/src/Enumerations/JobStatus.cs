@@ -176,5 +176,57 @@ namespace DalsaTix.Core.Model.Enumerations
         Unknown = 93,
         WaitForInterrupt = 94,
         Waiting = 95,
+        [EnumMember]
+        AddInProgress = 96,
+        [EnumMember]
+        Archived = 97,
+        [EnumMember]
+        ArchivedSuspended = 98,
+        [EnumMember]
+        ArchivedTerminated = 99,
+        [EnumMember]
+        AwaitingCancellation = 100,
+        [EnumMember]
+        Cancelling = 101,
+        [EnumMember]
+        CaseClosurePending = 102,
+        [EnumMember]
+        CaseClosurePendingReviewFailed = 103,
+        [EnumMember]
+        Cloned = 104,
+        [EnumMember]
+        CompletedSynchronously = 105,
+        [EnumMember]
+        Completing = 106,
+        [EnumMember]
+        Escalated = 107,
+        [EnumMember]
+        Executing = 108,
+        [EnumMember]
+        Failing = 109,
+        [EnumMember]
+        ForceClosed = 110,
+        [EnumMember]
+        Incomplete = 111,
+        [EnumMember]
+        MovedToFuture = 112,
+        [EnumMember]
+        MovedToPast = 113,
+        [EnumMember]
+        NotStarted = 114,
+        [EnumMember]
+        Ongoing = 115,
+        [EnumMember]
+        ParseRule = 116,
+        [EnumMember]
+        Restarted = 117,
+        [EnumMember]
+        StartSubJob = 118,
+        [EnumMember]
+        Test = 119,
+        [EnumMember]
+        Undefined = 120,
+        [EnumMember]
+        Wait = 121,
     }
 }

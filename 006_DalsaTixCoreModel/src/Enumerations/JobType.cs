@@ -58,5 +58,33 @@ namespace DalsaTix.Core.Model.Enumerations
         Subprocess = 32,
         TestCase = 33,
         XPath = 34,
+        [EnumMember]
+        Advanced = 35,
+        [EnumMember]
+        Associated = 36,
+        [EnumMember]
+        AutomaticJob = 37,
+        [EnumMember]
+        CaseFragment = 38,
+        [EnumMember]
+        CaseProcess = 39,
+        [EnumMember]
+        Embedded = 40,
+        [EnumMember]
+        EmbeddedProcess = 41,
+        [EnumMember]
+        Primary = 42,
+        [EnumMember]
+        PrimaryProcess = 43,
+        [EnumMember]
+        PseudoStage = 44,
+        [EnumMember]
+        StandardJob = 45,
+        [EnumMember]
+        UserJob = 46,
+        [EnumMember]
+        WorkflowJobInCaseProcess = 47,
+        [EnumMember]
+        Workitem = 48,
     }
 }

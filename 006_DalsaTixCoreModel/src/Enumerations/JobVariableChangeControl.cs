@@ -20,5 +20,23 @@ namespace DalsaTix.Core.Model.Enumerations
         Added,
         Changed,
         Update,
+        [EnumMember]
+        Allow,
+        [EnumMember]
+        AutomaticallySet,
+        [EnumMember]
+        Enable,
+        [EnumMember]
+        Ignore,
+        [EnumMember]
+        Insert,
+        [EnumMember]
+        JobVariableReadOnly,
+        [EnumMember]
+        UpdateOnly,
+        [EnumMember]
+        Updated,
+        [EnumMember]
+        Variable,
     }
 }

@@ -34,7 +34,19 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Short,
         [EnumMember]
-        String
+        String,
+        [EnumMember]
+        Boolean,
+        [EnumMember]
+        DateTimeYear,
+        [EnumMember]
+        Int16,
+        [EnumMember]
+        Int64,
+        [EnumMember]
+        MonetaryCurrency,
+        [EnumMember]
+        Single,
         
     }
 }

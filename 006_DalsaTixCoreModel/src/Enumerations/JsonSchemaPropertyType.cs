@@ -14,6 +14,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Number,
         String,
         Date,
-        Xml
+        Xml,
+        DateTime,
     }
 }

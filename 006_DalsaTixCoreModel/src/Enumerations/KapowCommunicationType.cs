@@ -14,6 +14,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Rest,
         [EnumMember]
-        DotNet
+        DotNet,
+        [EnumMember]
+        ActiveXQuick,
+        REST = Rest,
     }
 }

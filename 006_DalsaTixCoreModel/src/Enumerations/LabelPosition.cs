@@ -15,5 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Top,
         [EnumMember]
         Right,
+        [EnumMember]
+        Automatic,
     }
 }

@@ -11,6 +11,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Basic,
         [EnumMember]
-        Heading
+        Heading,
+        [EnumMember]
+        HTML,
+        [EnumMember]
+        Header,
+        [EnumMember]
+        Plain,
+        [EnumMember]
+        noBorderWithColor,
     }
 }

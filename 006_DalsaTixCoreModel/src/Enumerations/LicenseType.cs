@@ -64,6 +64,22 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Advance tier for Hosted Licensing
         /// </summary>
         [EnumMember]
-        AdvanceTier = 13039
+        AdvanceTier = 13039,
+        [EnumMember]
+        MobileSDK = 13040,
+        [EnumMember]
+        TaldeRoFeatureLicenses_LLMPageVolumeLicense = 13041,
+        [EnumMember]
+        TaldeRoFeatureLicenses_MultitenantIdSystem = 13042,
+        [EnumMember]
+        TaldeRoFeatureLicenses_PageVolumeLicense = 13043,
+        [EnumMember]
+        TaldeRoFeatureLicenses_PageVolumeReserveLicense = 13044,
+        [EnumMember]
+        TaldeRoFeatureLicenses_SystemUser = 13045,
+        [EnumMember]
+        TaldeRoFeatureLicenses_TransformationPageVolumeLicense = 13046,
+        [EnumMember]
+        TaldeRoFeatureLicenses_TransformationPageVolumeReserveLicense = 13047,
     }
 }

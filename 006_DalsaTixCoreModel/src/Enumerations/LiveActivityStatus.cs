@@ -134,5 +134,32 @@ namespace DalsaTix.Core.Model.Enumerations
         Paused = 176,
         SYSTEM_SUSPENDED_HISTORICAL = 177,
         Untouched = 178,
+        [EnumMember]
+        AcceptedNotTaken = 179,
+        [EnumMember]
+        AcceptedTaken = 180,
+        [EnumMember]
+        AcceptedTakenOffered = 181,
+        [EnumMember]
+        Assigned = 182,
+        [EnumMember]
+        Faulted = 183,
+        [EnumMember]
+        NoLongerOnProcessFlow = 184,
+        [EnumMember]
+        NotAccepted = 185,
+        [EnumMember]
+        PendingPending = 186,
+        [EnumMember]
+        Processing = 187,
+        [EnumMember]
+        Ready = 188,
+        [EnumMember]
+        Retasked = 189,
+        [EnumMember]
+        Test = 190,
+        Timedout = TimedOut,
+        [EnumMember]
+        UnprocessedSavedActivity = 191,
     }
 }

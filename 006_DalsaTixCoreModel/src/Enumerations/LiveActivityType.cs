@@ -331,5 +331,19 @@ namespace DalsaTix.Core.Model.Enumerations
         Unknown = 1073741881,
         [EnumMember]
         Default = 1073741882,
+        [EnumMember]
+        ActionActivity = 1073741883,
+        [EnumMember]
+        Associate = 1073741884,
+        [EnumMember]
+        AwrCreateSubJob = 1073741885,
+        [EnumMember]
+        ParallelSplit = 1073741886,
+        [EnumMember]
+        SparseAwrCreateSubJob = 1073741887,
+        [EnumMember]
+        SplitActivity = 1073741888,
+        [EnumMember]
+        Validation = 1073741889,
     }
 }

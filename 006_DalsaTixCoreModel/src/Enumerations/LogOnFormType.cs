@@ -19,6 +19,14 @@ namespace DalsaTix.Core.Model.Enumerations
         WindowsAuthentication=2,
         [EnumMember]
         FederatedSecurity=3,
-        Default = NotSet
+        Default = NotSet,
+        [EnumMember]
+        Federated = 4,
+        [EnumMember]
+        Manual = 5,
+        [EnumMember]
+        SystemAccount = 6,
+        [EnumMember]
+        Unknown = 7,
     }
 }

@@ -56,5 +56,27 @@ namespace DalsaTix.Core.Model.Enumerations
         OAuth,
         OpenId,
         Token,
+        [EnumMember]
+        Default,
+        [EnumMember]
+        FormsManagerPortal,
+        [EnumMember]
+        IntegrationProcessEngine,
+        [EnumMember]
+        OAuth2,
+        [EnumMember]
+        PIV,
+        [EnumMember]
+        Refresh,
+        [EnumMember]
+        VirtualAgility,
+        [EnumMember]
+        WAUTH,
+        [EnumMember]
+        WindowsTaskForMulti,
+        [EnumMember]
+        WorkServices,
+        [EnumMember]
+        WorkflowServices,
     }
 }

@@ -34,5 +34,9 @@ namespace DalsaTix.Core.Model.Enumerations
         LoggedOnState,
         [EnumMember]
         Valid,
+        [EnumMember]
+        LogonOk,
+        [EnumMember]
+        ResetPassword,
     }
 }

@@ -37,5 +37,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         None,
+        [EnumMember]
+        CustomAuth,
+        [EnumMember]
+        SecureCredentials,
     }
 }

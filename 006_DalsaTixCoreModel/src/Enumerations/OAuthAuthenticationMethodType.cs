@@ -18,6 +18,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PrivateKeyJWT,
         [EnumMember]
-        Custom
+        Custom,
+        [EnumMember]
+        BasicAuthenticationHeader,
+        [EnumMember]
+        ClientCredentialsInPostBody,
+        [EnumMember]
+        JwtAssertionWithCertificate,
+        [EnumMember]
+        JwtAssertionWithClientSecret,
+        [EnumMember]
+        Process,
     }
 }

@@ -11,6 +11,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Resource,
         [EnumMember]
-        CustomProcess
+        CustomProcess,
+        [EnumMember]
+        AccessControlResource,
     }
 }

@@ -13,6 +13,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ClientCredentials,
         [EnumMember]
-        ResourceOwnerPassword
+        ResourceOwnerPassword,
+        [EnumMember]
+        ClientCredential,
+        [EnumMember]
+        Password,
+        [EnumMember]
+        ResourceOwnerPasswordCredentials,
+        [EnumMember]
+        ResourceOwnerPasswordCredentialsForClientAuthentication,
     }
 }

@@ -23,6 +23,14 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Overrun exception job created
         /// </summary>
         [EnumMember]
-        OverrunExceptionJobCreated = 1
+        OverrunExceptionJobCreated = 1,
+        [EnumMember]
+        ExceptionRaised = 2,
+        [EnumMember]
+        ExceptionRaisedKnockedOff = 3,
+        [EnumMember]
+        NoExceptionDefinedForOverrun = 4,
+        [EnumMember]
+        Normal = 5,
     }
 }

@@ -36,5 +36,60 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Worktype,
         WORKQUEUEDEFINITIONS,
+        [EnumMember]
+        ADSAdmin,
+        [EnumMember]
+        Activity,
+        [EnumMember]
+        CaptureConstants,
+        [EnumMember]
+        DataViews,
+        [EnumMember]
+        DataWriter,
+        [EnumMember]
+        Device,
+        [EnumMember]
+        Entities,
+        [EnumMember]
+        EntityDefinition,
+        [EnumMember]
+        Forms,
+        [EnumMember]
+        MailConnection,
+        [EnumMember]
+        MessageService,
+        [EnumMember]
+        NavigationMenu,
+        [EnumMember]
+        NavigationMenus,
+        [EnumMember]
+        RobotSettings,
+        [EnumMember]
+        Server,
+        [EnumMember]
+        SkinSettings,
+        [EnumMember]
+        SpaImportRobotSettings,
+        [EnumMember]
+        StateService,
+        [EnumMember]
+        StorageDefinition,
+        [EnumMember]
+        Structure,
+        [EnumMember]
+        System,
+        [EnumMember]
+        SystemMessages,
+        [EnumMember]
+        SystemVariables,
+        [EnumMember]
+        TextCode,
+        [EnumMember]
+        Unknown,
+        [EnumMember]
+        UserRole,
+        [EnumMember]
+        WorkQueueDefinition,
+        WorkQueueDefinitions = WORKQUEUEDEFINITIONS,
     }
 }

@@ -82,5 +82,23 @@ namespace DalsaTix.Core.Model.Enumerations
         CustomServiceGroups = 13,
         Any = 14,
         None = 15,
+        [EnumMember]
+        Business_Events = 16,
+        [EnumMember]
+        CSharp_CustomServices = 17,
+        [EnumMember]
+        Data = 18,
+        [EnumMember]
+        Forms = 19,
+        [EnumMember]
+        Jobs = 20,
+        [EnumMember]
+        KeyPhrasing = 21,
+        [EnumMember]
+        Processes = 22,
+        [EnumMember]
+        Query = 23,
+        [EnumMember]
+        SPA = 24,
     }
 }

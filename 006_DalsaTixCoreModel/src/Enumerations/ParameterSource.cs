@@ -49,5 +49,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Static = 25,
         [EnumMember] Undefined = 26,
         [EnumMember] eLocal = 27,
+        [EnumMember]
+        Activity = 28,
+        [EnumMember]
+        CaseData = 29,
+        [EnumMember]
+        Page = 30,
+        [EnumMember]
+        RuntimeInput = 31,
+        [EnumMember]
+        SystemValue = 32,
+        [EnumMember]
+        Variable = 33,
     }
 }

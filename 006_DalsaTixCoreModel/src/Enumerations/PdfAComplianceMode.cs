@@ -79,5 +79,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "b", Justification = "Predefined Enum values")]
         [EnumMember]
         PdfA_3b,
+        [EnumMember]
+        A1,
+        [EnumMember]
+        A3,
     }
 }

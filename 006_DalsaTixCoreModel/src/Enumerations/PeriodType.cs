@@ -35,5 +35,9 @@ namespace DalsaTix.Core.Model.Enumerations
         DAY,
         HOUR,
         MINUTE,
+        [EnumMember]
+        Hourly,
+        [EnumMember]
+        Time,
     }
 }

@@ -103,6 +103,22 @@ namespace DalsaTix.Core.Model.Enumerations
         Write = 69,
         WritePermission = 70,
         create = 71,
+        [EnumMember]
+        AssignedOnly = 72,
+        [EnumMember]
+        Denied = 73,
+        [EnumMember]
+        Grant = 74,
+        [EnumMember]
+        Noneset = 75,
+        [EnumMember]
+        Public = 76,
+        [EnumMember]
+        RoleInherited = 77,
+        [EnumMember]
+        TakePermission = 78,
+        [EnumMember]
+        ViewAndModify = 79,
     }
 
    

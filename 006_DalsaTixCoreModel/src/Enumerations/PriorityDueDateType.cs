@@ -18,5 +18,9 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkItemField,
         WorktypeAttributes,
         Escalated,
+        [EnumMember]
+        Extended,
+        [EnumMember]
+        Standard,
     }
 }

@@ -19,6 +19,10 @@ namespace DalsaTix.Core.Model.Enumerations
         First,
         [EnumMember]
         [Description("Last")]
-        Last
+        Last,
+        [EnumMember]
+        AllItems,
+        [EnumMember]
+        SummariesOnly,
     }
 }

@@ -57,5 +57,31 @@ namespace DalsaTix.Core.Model.Enumerations
         StaticList = 31,
         Text = 32,
         Unknown = 33,
+        [EnumMember]
+        Binary = 34,
+        [EnumMember]
+        Bool = 35,
+        [EnumMember]
+        Date = 36,
+        [EnumMember]
+        EntityInstance = 37,
+        [EnumMember]
+        EntityInstanceCollection = 38,
+        [EnumMember]
+        Image = 39,
+        [EnumMember]
+        Integer = 40,
+        [EnumMember]
+        Money = 41,
+        [EnumMember]
+        MultiChoice = 42,
+        [EnumMember]
+        Picture = 43,
+        [EnumMember]
+        SelectedItem = 44,
+        [EnumMember]
+        String = 45,
+        [EnumMember]
+        Table = 46,
     }
 }

@@ -30,5 +30,7 @@ namespace DalsaTix.Core.Model.Enumerations
         IndividualAssociatedMaps = 2,
         MapCaseDefinition = 3,
         Web = 4,
+        [EnumMember]
+        AllFragments = 5,
     }
 }

@@ -179,6 +179,26 @@ namespace DalsaTix.Core.Model.Enumerations
         TrimProcess = 94,
         WebServicesIntegration = 95,
         Action = 96,
+        [EnumMember]
+        CaptureBarcodePatchcodeProfile = 97,
+        [EnumMember]
+        CaptureClassificationGroup = 98,
+        [EnumMember]
+        CapturePdfGenerationProfile = 99,
+        [EnumMember]
+        CaptureScanVrsProfile = 100,
+        [EnumMember]
+        CaptureSeparationProfile = 101,
+        [EnumMember]
+        ConfigSettingProcess = 102,
+        [EnumMember]
+        DocumentSetVariables = 103,
+        [EnumMember]
+        DotNetActivityReferences = 104,
+        [EnumMember]
+        DotNetBinariesReferences = 105,
+        [EnumMember]
+        SyncProcessUsedInAddKBActivity = 106,
     }
 
 }

@@ -93,5 +93,27 @@ namespace DalsaTix.Core.Model.Enumerations
         Open = 48,
         Publish = 49,
         Working = 50,
+        ACTIVE = Active,
+        [EnumMember]
+        Any = 51,
+        [EnumMember]
+        Authored = 52,
+        [EnumMember]
+        CheckedOut = 53,
+        [EnumMember]
+        Draft = 54,
+        NONE = None,
+        [EnumMember]
+        Staged = 55,
+        [EnumMember]
+        Status_Current = 56,
+        [EnumMember]
+        Test = 57,
+        [EnumMember]
+        Undefined = 58,
+        [EnumMember]
+        UnderConstruction = 59,
+        [EnumMember]
+        Uploaded = 60,
     }
 }

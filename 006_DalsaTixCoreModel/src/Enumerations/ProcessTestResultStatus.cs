@@ -46,5 +46,7 @@ namespace DalsaTix.Core.Model.Enumerations
         InProgress = 5,
         Error = 6,
         Ready = 7,
+        [EnumMember]
+        Success = 8,
     }
 }

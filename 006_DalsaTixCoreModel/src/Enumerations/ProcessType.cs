@@ -131,5 +131,72 @@ namespace DalsaTix.Core.Model.Enumerations
         TransitionRule = 66,
         UserInterfaceView = 67,
         Utility = 68,
+        [EnumMember]
+        AdaptiveCaseMangement = 69,
+        [EnumMember]
+        Ancestor = 70,
+        [EnumMember]
+        BusinessRuleDecisionTable = 71,
+        CUSTOM_SERVICE = CustomService,
+        [EnumMember]
+        Calculation = 72,
+        [EnumMember]
+        CaseAssessment = 73,
+        [EnumMember]
+        CaseInstance = 74,
+        [EnumMember]
+        CaseJob = 75,
+        [EnumMember]
+        CasePrototype = 76,
+        [EnumMember]
+        Default = 77,
+        [EnumMember]
+        Embedded = 78,
+        [EnumMember]
+        Fragment = 79,
+        [EnumMember]
+        GenericScan = 80,
+        [EnumMember]
+        GenericUpload = 81,
+        [EnumMember]
+        IntelligentAutomationAiRuleEditor = 82,
+        [EnumMember]
+        Invoice = 83,
+        [EnumMember]
+        Main = 84,
+        [EnumMember]
+        Maps = 85,
+        [EnumMember]
+        New = 86,
+        PROCESS = Process,
+        [EnumMember]
+        Parent = 87,
+        [EnumMember]
+        Primary = 88,
+        [EnumMember]
+        Production = 89,
+        [EnumMember]
+        QuickCapture = 90,
+        RULE = Rule,
+        [EnumMember]
+        Reference = 91,
+        [EnumMember]
+        ReviewAndAdjustment = 92,
+        [EnumMember]
+        RoutingRule = 93,
+        [EnumMember]
+        SharedInstance = 94,
+        [EnumMember]
+        SubProcess = 95,
+        [EnumMember]
+        Subprocess = 96,
+        [EnumMember]
+        System = 97,
+        [EnumMember]
+        Unknown = 98,
+        [EnumMember]
+        WoflowBusinessRuleDecisionTable = 99,
+        [EnumMember]
+        Workflow = 100,
     }
 }

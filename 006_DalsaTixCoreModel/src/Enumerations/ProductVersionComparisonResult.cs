@@ -26,5 +26,10 @@ namespace DalsaTix.Core.Model.Enumerations
         VersionAEqual = 7,
         VersionAGreater = 8,
         VersionALesser = 9,
+        EqualTo = 10,
+        HigherThan = 11,
+        LessThan = 12,
+        Newer = 13,
+        Older = 14,
     }
 }

@@ -27,5 +27,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Functional = 3,
         Execute = 4,
         ViewQuery = 5,
+        [EnumMember]
+        ModifyDeleteAllowed = 6,
     }
 }

@@ -21,6 +21,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// For tree view list of queries.
         /// </summary>
         [EnumMember]
-        TreeView = 1
+        TreeView = 1,
+        [EnumMember]
+        Classic = 2,
+        [EnumMember]
+        Expanded = 3,
     }
 }

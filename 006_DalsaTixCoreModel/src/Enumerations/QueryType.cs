@@ -46,5 +46,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Server = 12,
         Sql = 13,
         Work = 14,
+        [EnumMember]
+        Flat = 15,
+        [EnumMember]
+        Workload = 16,
     }
 }

@@ -57,5 +57,7 @@ namespace DalsaTix.Core.Model.Enumerations
         SideDeck = 17,
         Unknown = 18,
         Workflow = 19,
+        [EnumMember]
+        CaptureBasedWorkflow = 20,
     }
 }

@@ -106,5 +106,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Capture_DocumentGroup = 16,
         Capture_FolderType = 17,
         SpaPackage = 18,
+        [EnumMember]
+        Capture = 19,
     }
 }

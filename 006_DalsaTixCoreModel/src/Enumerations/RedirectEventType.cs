@@ -45,5 +45,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] PreviousForm = 7,
         [EnumMember] SessionProperties = 8,
         [EnumMember] ToAnotherForm = 9,
+        [EnumMember]
+        CustomUrl = 10,
+        [EnumMember]
+        CustomWorkType = 11,
+        [EnumMember]
+        Requestor = 12,
     }
 }

@@ -27,6 +27,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Represents RejectDocumentsOnExceptions type Disabled
         /// </summary>
         [EnumMember]
-        Disabled = 2
+        Disabled = 2,
+        [EnumMember]
+        No = 3,
     }
 }

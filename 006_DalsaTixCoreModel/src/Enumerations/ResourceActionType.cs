@@ -26,6 +26,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// Resource(s) to be updated
         /// </summary>
-        Update = 3
+        Update = 3,
+        Added = 4,
+        Removed = 5,
     }
 }

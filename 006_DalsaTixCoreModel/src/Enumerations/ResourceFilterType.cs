@@ -37,5 +37,9 @@ namespace DalsaTix.Core.Model.Enumerations
         AnyUsers = 8,
         HumanUsers = 9,
         SystemUsers = 10,
+        [EnumMember]
+        AllUsers = 11,
+        [EnumMember]
+        None = 12,
     }
 }

@@ -21,6 +21,10 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// Represents combined grouping type (ie. group resource(s)).
 		/// </summary>
 		[EnumMember]
-		Combined = 1
+		Combined = 1,
+		[EnumMember]
+		GroupByDept = 2,
+		[EnumMember]
+		GroupByRole = 3,
 	}
 }

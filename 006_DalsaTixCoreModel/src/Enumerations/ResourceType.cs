@@ -154,5 +154,31 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkerWinNtGroup = 2152,
         WorldGroup = 2153,
         InternalUser = 2154,
+        [EnumMember]
+        AccessRole = 2155,
+        [EnumMember]
+        CaseParticipant = 2156,
+        [EnumMember]
+        CaseType = 2157,
+        [EnumMember]
+        Department = 2158,
+        [EnumMember]
+        GlobalWorkgroup = 2159,
+        [EnumMember]
+        GroupOrRole = 2160,
+        [EnumMember]
+        GroupResource = 2161,
+        [EnumMember]
+        Office = 2162,
+        [EnumMember]
+        ResTpGroup = 2163,
+        [EnumMember]
+        Server = 2164,
+        [EnumMember]
+        Site = 2165,
+        [EnumMember]
+        UserGroup = 2166,
+        [EnumMember]
+        WorkerGroupResource = 2167,
     }
 }

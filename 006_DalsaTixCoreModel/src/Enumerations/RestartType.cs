@@ -27,5 +27,11 @@ namespace DalsaTix.Core.Model.Enumerations
         AnyParent = 2,
         Default = 3,
         RestartCase = 4,
+        [EnumMember]
+        RestartCurrentStage = 5,
+        [EnumMember]
+        RestartFromBeginning = 6,
+        [EnumMember]
+        TaskOnly = 7,
     }
 }

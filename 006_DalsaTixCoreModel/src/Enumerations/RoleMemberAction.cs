@@ -36,5 +36,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Added = 3,
         Removed = 4,
         Updated = 5,
+        [EnumMember]
+        ADD = 6,
+        [EnumMember]
+        DELETE = 7,
+        [EnumMember]
+        DELETE_ADD = 8,
     }
 }

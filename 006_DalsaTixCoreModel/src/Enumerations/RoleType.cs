@@ -31,5 +31,9 @@ namespace DalsaTix.Core.Model.Enumerations
         OnTheFlyRole = 7,
         Standard = 8,
         StaticRole = 9,
+        [EnumMember]
+        General = 10,
+        [EnumMember]
+        Static = 11,
     }
 }

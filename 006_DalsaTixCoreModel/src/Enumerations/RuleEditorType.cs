@@ -195,5 +195,90 @@ namespace DalsaTix.Core.Model.Enumerations
         CollectionModifierActivityRule = 76,
         DecisionRule = 77,
         General = 78,
+        [EnumMember]
+        AdvanceWorkflowRuleEditor = 79,
+        [EnumMember]
+        Advanced = 80,
+        [EnumMember]
+        BranchingRuleEditor = 81,
+        [EnumMember]
+        CSharpScriptEditor = 82,
+        [EnumMember]
+        Calculation = 83,
+        [EnumMember]
+        Case = 84,
+        [EnumMember]
+        CmisAction = 85,
+        [EnumMember]
+        CommonCodeAndDestination = 86,
+        [EnumMember]
+        ContentManagement = 87,
+        [EnumMember]
+        DecisionPointEditor = 88,
+        [EnumMember]
+        DependentAction = 89,
+        [EnumMember]
+        ExecutionRule = 90,
+        [EnumMember]
+        ExpressionNode = 91,
+        [EnumMember]
+        ExpressionRule = 92,
+        [EnumMember]
+        FieldInteraction = 93,
+        [EnumMember]
+        FormsRule = 94,
+        [EnumMember]
+        FullfledgedRuleEditor = 95,
+        [EnumMember]
+        If = 96,
+        [EnumMember]
+        ImportMessageData = 97,
+        [EnumMember]
+        IntegrationQueryRule = 98,
+        [EnumMember]
+        IntegrationRestServiceRule = 99,
+        [EnumMember]
+        JobLockApprovalScript = 100,
+        [EnumMember]
+        JobLockCategorizationApprovalScript = 101,
+        [EnumMember]
+        OnDependentAction = 102,
+        [EnumMember]
+        PrecondEventActionCondition = 103,
+        PreconditionRule = PreConditionRule,
+        [EnumMember]
+        PredictiveModelRule = 104,
+        [EnumMember]
+        QueryRule = 105,
+        [EnumMember]
+        QueueDocProcessorCase = 106,
+        [EnumMember]
+        QueueDocProcessorIf = 107,
+        [EnumMember]
+        RulePropertiesPage = 108,
+        [EnumMember]
+        Rules = 109,
+        [EnumMember]
+        Score = 110,
+        [EnumMember]
+        ScoreAction = 111,
+        [EnumMember]
+        Scores = 112,
+        [EnumMember]
+        Script = 113,
+        [EnumMember]
+        SignDocumentsActivityUpdateRule = 114,
+        [EnumMember]
+        Simple = 115,
+        [EnumMember]
+        SkinCondition = 116,
+        [EnumMember]
+        SkinDetermination = 117,
+        [EnumMember]
+        SourceEmailAttributesRule = 118,
+        [EnumMember]
+        SupportingInfoRule = 119,
+        [EnumMember]
+        TaskRule = 120,
     }
 }

@@ -30,5 +30,15 @@ namespace DalsaTix.Core.Model.Enumerations
         AsynchronousLogging = 2,
         // Members the repositories (017, 037, 054) name.
         Disabled = 3,
+        [EnumMember]
+        EnableLogging = 4,
+        [EnumMember]
+        Enabled = 5,
+        [EnumMember]
+        FailedLogging = 6,
+        [EnumMember]
+        LogAll = 7,
+        [EnumMember]
+        SynchronousMode = 8,
     }
 }

@@ -44,5 +44,11 @@ namespace DalsaTix.Core.Model.Enumerations
         BusinessRule = 5,
         Logic = 6,
         RulesSet = 7,
+        [EnumMember]
+        None = 8,
+        [EnumMember]
+        Validation = 9,
+        [EnumMember]
+        WebService = 10,
     }
 }

@@ -131,6 +131,28 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [Description("NotAProperty")]
-        Unknown = -1
+        Unknown = -1,
+        [EnumMember]
+        AppGroup = 32768,
+        [EnumMember]
+        Boolean = 32769,
+        [EnumMember]
+        Complex = 32770,
+        [EnumMember]
+        Datatable = 32771,
+        [EnumMember]
+        DateGT = 32772,
+        [EnumMember]
+        Dynamic = 32773,
+        [EnumMember]
+        Integer = 32774,
+        [EnumMember]
+        Money = 32775,
+        [EnumMember]
+        OXml = 32776,
+        [EnumMember]
+        ReadGroup = 32777,
+        [EnumMember]
+        String = 32778,
     }
 }

@@ -41,5 +41,11 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Specific = 5,
         SpecificActivity = 6,
+        [EnumMember]
+        JobOwner = 7,
+        [EnumMember]
+        PreviousActivityResource = 8,
+        [EnumMember]
+        PreviousActivityResourceSupervisor = 9,
     }
 }

@@ -48,6 +48,10 @@ namespace DalsaTix.Core.Model.Enumerations
         ///     Value representing create new subfolder and add documents
         /// </summary>
         [EnumMember]
-        CreateNewSubfolderAndAddDocuments
+        CreateNewSubfolderAndAddDocuments,
+        [EnumMember]
+        Create,
+        [EnumMember]
+        Folder,
     }
 }

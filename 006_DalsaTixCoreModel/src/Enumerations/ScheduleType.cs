@@ -21,5 +21,11 @@ namespace DalsaTix.Core.Model.Enumerations
         DeploymentSchedule,
         BusinessProcess,
         Job,
+        [EnumMember]
+        DeploySpaPackage,
+        [EnumMember]
+        Deployment,
+        [EnumMember]
+        OnEvent,
     }
 }

@@ -118,5 +118,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Process,
         Variant,
         WebSite,
+        [EnumMember]
+        Extraction,
     }
 }

@@ -247,5 +247,93 @@ namespace DalsaTix.Core.Model.Enumerations
         QuickApps = 42,
         Server_ActivityResetLimit = 43,
         Server_MaximumLoopCount_Activities = 44,
+        [EnumMember]
+        AIProvierRegionSettings = 45,
+        [EnumMember]
+        AIProxyServiceRegion = 46,
+        [EnumMember]
+        AIProxyServiceRegionSettings = 47,
+        [EnumMember]
+        Acl = 48,
+        [EnumMember]
+        ActivityFormsSettings = 49,
+        [EnumMember]
+        ApiKeys = 50,
+        [EnumMember]
+        AutoArrangeSettings = 51,
+        [EnumMember]
+        BusinessProcessExceptions = 52,
+        [EnumMember]
+        CaptureConfigurableHotKeyMapping = 53,
+        [EnumMember]
+        CaptureProjectSettings = 54,
+        [EnumMember]
+        ChunkingSettings = 55,
+        [EnumMember]
+        ConfigureCaptureGroups = 56,
+        [EnumMember]
+        DBSettings = 57,
+        [EnumMember]
+        Database = 58,
+        [EnumMember]
+        DocumentConversionProfiles = 59,
+        [EnumMember]
+        EmailSettings = 60,
+        [EnumMember]
+        FormsSettings = 61,
+        [EnumMember]
+        IntegrationVault = 62,
+        [EnumMember]
+        LicenseServerSection = 63,
+        [EnumMember]
+        MFASettings = 64,
+        [EnumMember]
+        Mfa = 65,
+        [EnumMember]
+        Miscellaneous = 66,
+        MultiFactorAuthentication = MultifactorAuthentication,
+        [EnumMember]
+        NodeColor = 67,
+        PasswordLogon = PasswordLogOn,
+        [EnumMember]
+        PasswordLogonSettings = 68,
+        [EnumMember]
+        PasswordWindowsLogon = 69,
+        [EnumMember]
+        PdfConversionProfile = 70,
+        [EnumMember]
+        PdfGenerationProfiles = 71,
+        [EnumMember]
+        ProcessAutoArrange = 72,
+        [EnumMember]
+        QueryDefaultSettings = 73,
+        [EnumMember]
+        QueryDefaults = 74,
+        [EnumMember]
+        QuickAppSettings = 75,
+        [EnumMember]
+        Reporting = 76,
+        [EnumMember]
+        ReportingSettings = 77,
+        [EnumMember]
+        ResourceExtensionId = 78,
+        [EnumMember]
+        ScanFormsSettings = 79,
+        [EnumMember]
+        ScanLogin = 80,
+        ScanVRSProfile = ScanVrsProfile,
+        [EnumMember]
+        SeparationProfiles = 81,
+        [EnumMember]
+        SplitProfile = 82,
+        [EnumMember]
+        ThreadPool = 83,
+        [EnumMember]
+        TiffConversionProfile = 84,
+        WhiteList = Whitelist,
+        [EnumMember]
+        WhiteLists = 85,
+        [EnumMember]
+        WhitelistSettings = 86,
     }
 }

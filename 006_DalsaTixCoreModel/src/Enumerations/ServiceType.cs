@@ -45,6 +45,16 @@ namespace DalsaTix.Core.Model.Enumerations
         Interactive,
         Internal,
         TransServer,
+        [EnumMember]
+        None,
+        [EnumMember]
+        RuntimeService,
+        [EnumMember]
+        TransactionServer,
+        [EnumMember]
+        TransformationServer,
+        [EnumMember]
+        UpgradeService,
 
     }
 }

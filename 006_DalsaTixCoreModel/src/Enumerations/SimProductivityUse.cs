@@ -30,6 +30,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing specific productivity
         /// </summary>
         [EnumMember]
-        Specific
+        Specific,
+        [EnumMember]
+        UseBaseResourceValueWithPRF,
+        [EnumMember]
+        UseBaseResourceValueWithPRFandSimVal,
+        [EnumMember]
+        UseSimulationValueSpecified,
     }
 }

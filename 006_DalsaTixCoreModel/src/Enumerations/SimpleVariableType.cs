@@ -216,5 +216,19 @@ namespace DalsaTix.Core.Model.Enumerations
         Authentication = 32767,
         Form = 32788,
         HttpRequest = 32789,
+        [EnumMember]
+        CurrencyAmount = 32790,
+        [EnumMember]
+        EntityVariable = 32791,
+        [EnumMember]
+        ErrorCodeVariable = 32792,
+        [EnumMember]
+        Numeric = 32793,
+        [EnumMember]
+        ShortcutSelected = 32794,
+        [EnumMember]
+        VariableTypeObject = 32795,
+        [EnumMember]
+        VariableTypeString = 32796,
     }
 }

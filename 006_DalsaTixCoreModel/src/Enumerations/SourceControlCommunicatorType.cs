@@ -12,6 +12,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing GIT communicator type
         /// </summary>
         [EnumMember]
-        GIT
+        GIT,
+        [EnumMember]
+        Files,
+        Git = GIT,
     }
 }

@@ -144,5 +144,35 @@ namespace DalsaTix.Core.Model.Enumerations
         ProcessMap = 37,
         SharedClassificationGroup = 38,
         SharedExtractionGroup = 39,
+        [EnumMember]
+        Clf = 40,
+        [EnumMember]
+        Doctype = 41,
+        [EnumMember]
+        DocumentPlugin = 42,
+        [EnumMember]
+        Extraction = 43,
+        [EnumMember]
+        Map = 44,
+        [EnumMember]
+        PackageItem = 45,
+        [EnumMember]
+        PaperClassificationGroup = 46,
+        [EnumMember]
+        QuikScanClassificationGroup = 47,
+        [EnumMember]
+        QuikScanExType = 48,
+        [EnumMember]
+        RemovedItem = 49,
+        [EnumMember]
+        RemovedPackage = 50,
+        [EnumMember]
+        SharedChildDoctype = 51,
+        [EnumMember]
+        SharedChildExtraction = 52,
+        [EnumMember]
+        SubProcess = 53,
+        [EnumMember]
+        Transform = 54,
     }
 }

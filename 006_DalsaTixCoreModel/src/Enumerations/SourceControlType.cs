@@ -159,5 +159,21 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Text = 29,
         [EnumMember] UserVariable = 30,
         [EnumMember] WebServiceQueryField = 31,
+        [EnumMember]
+        Activity = 32,
+        [EnumMember]
+        CaptureControl = 33,
+        [EnumMember]
+        DropDownList = 34,
+        [EnumMember]
+        EnvironmentVariable = 35,
+        [EnumMember]
+        FormVariables = 36,
+        [EnumMember]
+        ImportMessageOutput = 37,
+        [EnumMember]
+        Process = 38,
+        [EnumMember]
+        Variable = 39,
     }
 }

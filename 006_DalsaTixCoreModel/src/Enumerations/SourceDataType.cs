@@ -66,5 +66,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Integer = 11,
         [EnumMember] Long = 12,
         [EnumMember] Text = 13,
+        [EnumMember]
+        BooleanVariable = 14,
+        [EnumMember]
+        DateTimeOffset = 15,
     }
 }

@@ -210,5 +210,27 @@ namespace DalsaTix.Core.Model.Enumerations
         SeparationBarcodePatchcodeProfile,
         Unknown,
         Variable,
+        [EnumMember]
+        Alerts,
+        [EnumMember]
+        CaptureControlLayouts,
+        [EnumMember]
+        DocumentTypeVariant,
+        [EnumMember]
+        EntityDefinition,
+        [EnumMember]
+        Folders,
+        [EnumMember]
+        ProcessDefinition,
+        [EnumMember]
+        RegularExpressions,
+        [EnumMember]
+        Targets,
+        [EnumMember]
+        WebServiceReference,
+        [EnumMember]
+        WorkQueue,
+        [EnumMember]
+        WorkerResource,
     }
 }

@@ -185,5 +185,23 @@ namespace DalsaTix.Core.Model.Enumerations
         Webservice = 128,
         WorkAllocationRules = 129,
         WorkTypes = 130,
+        [EnumMember]
+        CSharpCustomService = 131,
+        [EnumMember]
+        CaptureDocumentClass = 132,
+        [EnumMember]
+        CaptureDocumentGroup = 133,
+        [EnumMember]
+        CaptureFolderType = 134,
+        [EnumMember]
+        Rule = 135,
+        [EnumMember]
+        TACaptureDocument = 136,
+        [EnumMember]
+        TAClass = 137,
+        [EnumMember]
+        TAFolderType = 138,
+        [EnumMember]
+        Warning = 139,
     }
 }

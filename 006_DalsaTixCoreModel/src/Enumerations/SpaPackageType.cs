@@ -25,5 +25,19 @@ namespace DalsaTix.Core.Model.Enumerations
         Regular = 10,
         RegularSpaPackage = 11,
         Snapshot = 12,
+        [EnumMember]
+        BPMContent = 13,
+        [EnumMember]
+        BPMProcess = 14,
+        [EnumMember]
+        GlobalLogic = 15,
+        [EnumMember]
+        MultiSite = 16,
+        [EnumMember]
+        SolutionProject = 17,
+        [EnumMember]
+        Spa3x = 18,
+        [EnumMember]
+        Standard = 19,
     }
 }

@@ -13,6 +13,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PreviousGroup = 1,
         [EnumMember]
-        PreviousSupervisor = 2
+        PreviousSupervisor = 2,
+        [EnumMember]
+        Resource = 3,
+        [EnumMember]
+        ResourceSupervisor = 4,
     }
 }

@@ -50,5 +50,19 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Stylesheet = 36,
         [EnumMember] ThemeStyle = 37,
         [EnumMember] WidgetSpecific = 38,
+        [EnumMember]
+        Cell = 39,
+        [EnumMember]
+        CustomStyle = 40,
+        [EnumMember]
+        Form = 41,
+        [EnumMember]
+        FormCell = 42,
+        [EnumMember]
+        FromFormControl = 43,
+        [EnumMember]
+        User = 44,
+        [EnumMember]
+        userdefined = 45,
     }
 }

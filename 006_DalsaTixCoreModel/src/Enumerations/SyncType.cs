@@ -18,6 +18,18 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         NonSTEvaluate = 3,
         [EnumMember]
-        CreateSubJobSync = 4
+        CreateSubJobSync = 4,
+        [EnumMember]
+        No = 5,
+        [EnumMember]
+        Node = 6,
+        [EnumMember]
+        Nosync = 7,
+        [EnumMember]
+        PreSynchronous = 8,
+        [EnumMember]
+        Prototype = 9,
+        [EnumMember]
+        SynchronousProcess = 10,
     }
 }

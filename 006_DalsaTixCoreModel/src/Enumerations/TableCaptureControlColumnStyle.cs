@@ -24,5 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Dropdown = 7,
         [EnumMember] Label = 8,
         [EnumMember] Textbox = 9,
+        [EnumMember]
+        ComboBox = 10,
+        [EnumMember]
+        Memo = 11,
     }
 }

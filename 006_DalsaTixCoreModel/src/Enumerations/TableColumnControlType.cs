@@ -23,6 +23,18 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Image,
         [EnumMember]
-        CustomActionButton
+        CustomActionButton,
+        [EnumMember]
+        Boolean,
+        [EnumMember]
+        Label,
+        [EnumMember]
+        Link,
+        [EnumMember]
+        RadioButton,
+        [EnumMember]
+        String,
+        [EnumMember]
+        Textbox,
     }
 }

@@ -22,5 +22,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Decimal,
         [EnumMember] DateTime = 6,
+        [EnumMember]
+        Double = 7,
+        [EnumMember]
+        Image = 8,
+        [EnumMember]
+        Integer = 9,
+        [EnumMember]
+        Number = 10,
     }
 }

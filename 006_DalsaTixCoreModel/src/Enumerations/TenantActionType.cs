@@ -15,6 +15,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Delete = 2,
         [EnumMember]
-        Upgrade = 3
+        Upgrade = 3,
+        [EnumMember]
+        UpgradeTenant = 4,
     }
 }

@@ -13,6 +13,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// Skip executing task. Pause automatic activity execution after current node execution.
         /// </summary>
-        SkipExecution = 1
+        SkipExecution = 1,
+        RunActivity = 2,
+        RunAutomation = 3,
     }
 }

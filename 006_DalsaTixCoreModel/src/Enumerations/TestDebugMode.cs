@@ -50,5 +50,8 @@ namespace DalsaTix.Core.Model.Enumerations
         TestAndDebug = 13,
         TestEnabled = 14,
         Test_Framework = 15,
+        [EnumMember]
+        CreateCaseTest = 16,
+        none = NONE,
     }
 }

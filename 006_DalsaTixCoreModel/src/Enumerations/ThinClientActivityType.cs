@@ -45,6 +45,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId="Dordalix", Justification="Want to match the version in DocumentServices")]
-        DordalixActivity = 5
+        DordalixActivity = 5,
+        [EnumMember]
+        CaptureAndVerify = 6,
+        [EnumMember]
+        ScanJob = 7,
     }
 }

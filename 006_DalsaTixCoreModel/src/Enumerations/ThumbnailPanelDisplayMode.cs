@@ -30,5 +30,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] DualPanel = 10,
         [EnumMember] Inherit = 11,
         [EnumMember] SHOW = 12,
+        [EnumMember]
+        AboveDefaultWhenVerticalDocPanel = 13,
+        [EnumMember]
+        AllPages = 14,
+        [EnumMember]
+        PanelView = 15,
+        [EnumMember]
+        SingleView = 16,
     }
 }

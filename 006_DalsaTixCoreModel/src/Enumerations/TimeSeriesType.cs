@@ -34,5 +34,7 @@ namespace DalsaTix.Core.Model.Enumerations
         DayInWeek = 10,
         DayInYear = 11,
         Week = 12,
+        [EnumMember]
+        ANone = 13,
     }
 }

@@ -33,5 +33,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Unknown,
         ViewEditor,
         External,
+        [EnumMember]
+        CaptureSolution,
+        [EnumMember]
+        TcScript,
     }
 }

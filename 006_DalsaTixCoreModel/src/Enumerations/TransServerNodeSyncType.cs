@@ -31,5 +31,7 @@ namespace DalsaTix.Core.Model.Enumerations
         PULL,
         [EnumMember]
         Distributed,
+        [EnumMember]
+        QC,
     }
 }

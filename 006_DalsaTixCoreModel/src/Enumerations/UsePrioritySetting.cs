@@ -38,5 +38,9 @@ namespace DalsaTix.Core.Model.Enumerations
         DoNotUsePriority = 8,
         SpecificPriority = 9,
         UsePriority = 10,
+        [EnumMember]
+        Equal = 11,
+        [EnumMember]
+        PriorityGreaterOrEqualTo = 12,
     }
 }

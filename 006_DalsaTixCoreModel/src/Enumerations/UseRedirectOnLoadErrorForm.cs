@@ -21,5 +21,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Form,
         [EnumMember] RedirectToForm = 2,
         [EnumMember] Yes = 3,
+        [EnumMember]
+        Specific = 4,
     }
 }

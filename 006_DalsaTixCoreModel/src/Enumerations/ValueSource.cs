@@ -35,5 +35,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Control = 5,
         [EnumMember] Given = 6,
         [EnumMember] String = 7,
+        [EnumMember]
+        Field = 8,
+        [EnumMember]
+        Variable = 9,
     };
 }

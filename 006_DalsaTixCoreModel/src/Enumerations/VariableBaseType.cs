@@ -29,5 +29,7 @@ namespace DalsaTix.Core.Model.Enumerations
         NormalVariable,
         StringVariable,
         XmlDocVariable,
+        [EnumMember]
+        Parameter,
     }
 }

@@ -39,5 +39,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Other,
         Process,
         Reference,
+        [EnumMember]
+        Found,
+        [EnumMember]
+        NotFound,
+        [EnumMember]
+        System,
     }
 }

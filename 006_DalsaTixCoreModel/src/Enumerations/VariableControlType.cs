@@ -31,6 +31,20 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         [System.ComponentModel.Description("Email")]
-        Email
+        Email,
+        [EnumMember]
+        ComboBox,
+        [EnumMember]
+        EmailAddress,
+        [EnumMember]
+        MultiLineTextbox,
+        [EnumMember]
+        TextArea,
+        [EnumMember]
+        TextBoxMasked,
+        [EnumMember]
+        TextBoxMultiLine,
+        [EnumMember]
+        UrlLink,
     }
 }

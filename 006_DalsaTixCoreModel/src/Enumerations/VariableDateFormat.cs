@@ -95,5 +95,17 @@ namespace DalsaTix.Core.Model.Enumerations
         UTCDate = 28,
         UTCFormat = 29,
         UserDefined = 30,
+        [EnumMember]
+        DotNetFormat = 31,
+        [EnumMember]
+        ISODateTime = 32,
+        [EnumMember]
+        Iso = 33,
+        [EnumMember]
+        IsoDateAndTime = 34,
+        [EnumMember]
+        Jdbc = 35,
+        [EnumMember]
+        dd_MM_yyyy_HH_mm_ss = 36,
     }
 }

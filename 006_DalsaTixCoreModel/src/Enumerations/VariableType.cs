@@ -340,5 +340,295 @@ namespace DalsaTix.Core.Model.Enumerations
         XmlVariable = 32879,
         XmlVariablePathElement = 32880,
         XmlVariables = 32881,
+        ARRAY = Array,
+        [EnumMember]
+        ASDateTime = 32882,
+        [EnumMember]
+        ASString = 32883,
+        [EnumMember]
+        ArrayVariableType = 32884,
+        [EnumMember]
+        Asset = 32885,
+        BOOLEAN = Boolean,
+        [EnumMember]
+        Batch = 32886,
+        [EnumMember]
+        BigDecimal = 32887,
+        [EnumMember]
+        BuildInVariable = 32888,
+        [EnumMember]
+        ByteArray = 32889,
+        [EnumMember]
+        Char = 32890,
+        [EnumMember]
+        Checkbox = 32891,
+        [EnumMember]
+        ChecklistData = 32892,
+        [EnumMember]
+        ChecklistVariableType = 32893,
+        [EnumMember]
+        ClassificationSystem = 32894,
+        [EnumMember]
+        ClientImage = 32895,
+        [EnumMember]
+        Combo = 32896,
+        [EnumMember]
+        ComplexDynamic = 32897,
+        [EnumMember]
+        ComplexJson = 32898,
+        [EnumMember]
+        ComplexVariableType = 32899,
+        [EnumMember]
+        ContinousInteger = 32900,
+        [EnumMember]
+        Custom = 32901,
+        DATETIME = DateTime,
+        [EnumMember]
+        DCMDocument = 32902,
+        DataBackBone = DataBackbone,
+        [EnumMember]
+        DataBackboneVariable = 32903,
+        [EnumMember]
+        DataObjectEntity = 32904,
+        [EnumMember]
+        DataObjectFieldFreeText = 32905,
+        [EnumMember]
+        DataObjectFieldText = 32906,
+        [EnumMember]
+        DataObjectFormContainer = 32907,
+        [EnumMember]
+        DataObjectListView = 32908,
+        [EnumMember]
+        DataObjectVariableType = 32909,
+        [EnumMember]
+        DataRuleTable = 32910,
+        [EnumMember]
+        DataSource = 32911,
+        [EnumMember]
+        DataVariable = 32912,
+        [EnumMember]
+        DateGXT = 32913,
+        [EnumMember]
+        DateNoTimeZone = 32914,
+        [EnumMember]
+        DateTimeOffset = 32915,
+        [EnumMember]
+        DocumentCollectionVariableType = 32916,
+        [EnumMember]
+        DocumentDataComposite = 32917,
+        [EnumMember]
+        DocumentSetDocument = 32918,
+        [EnumMember]
+        DocumentSetFOLDER = 32919,
+        [EnumMember]
+        DocumentSingle = 32920,
+        [EnumMember]
+        DocumentType = 32921,
+        [EnumMember]
+        DocumentVariableType = 32922,
+        [EnumMember]
+        EmailAddress = 32923,
+        [EnumMember]
+        EmailInputMessage = 32924,
+        [EnumMember]
+        EncryptedText = 32925,
+        [EnumMember]
+        EntityVariableType = 32926,
+        [EnumMember]
+        Epc = 32927,
+        [EnumMember]
+        ErrorCode = 32928,
+        [EnumMember]
+        Event = 32929,
+        [EnumMember]
+        ExtractionSystem = 32930,
+        FLOAT = Float,
+        [EnumMember]
+        FileList = 32931,
+        [EnumMember]
+        Fixed = 32932,
+        [EnumMember]
+        FixedDecimal = 32933,
+        [EnumMember]
+        FolderFilter = 32934,
+        [EnumMember]
+        FolderList = 32935,
+        [EnumMember]
+        FolderObjectVariable = 32936,
+        [EnumMember]
+        FolderType = 32937,
+        [EnumMember]
+        FormField = 32938,
+        [EnumMember]
+        FormVariable = 32939,
+        [EnumMember]
+        GlobalVariable = 32940,
+        [EnumMember]
+        Guid = 32941,
+        [EnumMember]
+        HtmlString = 32942,
+        [EnumMember]
+        Image = 32943,
+        [EnumMember]
+        ImageFile = 32944,
+        [EnumMember]
+        Inherited = 32945,
+        [EnumMember]
+        Inset = 32946,
+        [EnumMember]
+        Instructions = 32947,
+        [EnumMember]
+        Int16 = 32948,
+        [EnumMember]
+        Int32 = 32949,
+        [EnumMember]
+        Integer = 32950,
+        [EnumMember]
+        Java = 32951,
+        [EnumMember]
+        Job = 32952,
+        [EnumMember]
+        JsonArray = 32953,
+        [EnumMember]
+        JsonObject = 32954,
+        [EnumMember]
+        JsonReference = 32955,
+        [EnumMember]
+        JsonSchemaString = 32956,
+        [EnumMember]
+        JsonString = 32957,
+        [EnumMember]
+        KeyValuePairList = 32958,
+        [EnumMember]
+        Large = 32959,
+        [EnumMember]
+        LargeText = 32960,
+        [EnumMember]
+        LastModified = 32961,
+        [EnumMember]
+        ListControl = 32962,
+        [EnumMember]
+        ListItem = 32963,
+        [EnumMember]
+        ListSimpleText = 32964,
+        [EnumMember]
+        LongInteger = 32965,
+        [EnumMember]
+        LongNumber = 32966,
+        [EnumMember]
+        LongString = 32967,
+        [EnumMember]
+        Lookup = 32968,
+        [EnumMember]
+        LookupVariable = 32969,
+        [EnumMember]
+        Memo = 32970,
+        [EnumMember]
+        MixedMediaAttachment = 32971,
+        [EnumMember]
+        Money = 32972,
+        [EnumMember]
+        MultiLineText = 32973,
+        [EnumMember]
+        MultiPicklistArray = 32974,
+        [EnumMember]
+        MultiTier = 32975,
+        NUMBER = Number,
+        [EnumMember]
+        NotSpecified = 32976,
+        [EnumMember]
+        Null = 32977,
+        [EnumMember]
+        NumberInt32 = 32978,
+        [EnumMember]
+        Numeric = 32979,
+        [EnumMember]
+        PasswordRuleTable = 32980,
+        [EnumMember]
+        Percentage = 32981,
+        [EnumMember]
+        Picklist = 32982,
+        [EnumMember]
+        PicklistArray = 32983,
+        [EnumMember]
+        ProcessValue = 32984,
+        [EnumMember]
+        QuestionnaireResponse = 32985,
+        [EnumMember]
+        RatingNumber = 32986,
+        [EnumMember]
+        Real = 32987,
+        [EnumMember]
+        Realtime = 32988,
+        [EnumMember]
+        RecordVariableType = 32989,
+        [EnumMember]
+        RuntimeData = 32990,
+        [EnumMember]
+        RuntimeDataObject = 32991,
+        STRING = String,
+        [EnumMember]
+        ShortNumber = 32992,
+        [EnumMember]
+        ShortNumeric = 32993,
+        [EnumMember]
+        ShortcutSelected = 32994,
+        [EnumMember]
+        StandardDateTime = 32995,
+        [EnumMember]
+        StandardDouble = 32996,
+        [EnumMember]
+        Static = 32997,
+        [EnumMember]
+        StringId = 32998,
+        [EnumMember]
+        StringList = 32999,
+        [EnumMember]
+        StructureTable = 33000,
+        [EnumMember]
+        StructuredDataType = 33001,
+        [EnumMember]
+        SupportList = 33002,
+        [EnumMember]
+        SystemDefaultVariable = 33003,
+        [EnumMember]
+        TargetNewDocumentId = 33004,
+        [EnumMember]
+        TargetNewFolderId = 33005,
+        [EnumMember]
+        TextArray = 33006,
+        [EnumMember]
+        TimeZone = 33007,
+        [EnumMember]
+        TranslatedText = 33008,
+        [EnumMember]
+        TriState = 33009,
+        [EnumMember]
+        TrueFalse = 33010,
+        [EnumMember]
+        TypeEncryptedString = 33011,
+        [EnumMember]
+        TypeString = 33012,
+        [EnumMember]
+        Undefined = 33013,
+        [EnumMember]
+        Unstructured = 33014,
+        [EnumMember]
+        Url = 33015,
+        [EnumMember]
+        WFData = 33016,
+        [EnumMember]
+        WholeNumber = 33017,
+        [EnumMember]
+        WideString = 33018,
+        XML = Xml,
+        [EnumMember]
+        XMLIndex = 33019,
+        [EnumMember]
+        XmlAsString = 33020,
+        [EnumMember]
+        XmlVariableType = 33021,
+        [EnumMember]
+        YesNo = 33022,
     }
 }

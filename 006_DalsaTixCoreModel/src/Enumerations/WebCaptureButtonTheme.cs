@@ -18,6 +18,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Custom buttons
         /// </summary>
         [EnumMember]
-        Custom
+        Custom,
+        [EnumMember]
+        Theme1,
     }
 }

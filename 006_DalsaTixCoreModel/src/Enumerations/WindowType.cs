@@ -35,5 +35,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] embedded = 10,
         [EnumMember] newwindow = 11,
         [EnumMember] popup = 12,
+        [EnumMember]
+        ModalDialog100Percent = 13,
+        popupWindow = PopupWindow,
     }
 }

@@ -53,5 +53,11 @@ namespace DalsaTix.Core.Model.Enumerations
         TakenForProcessing = 17,
         Waiting = 18,
         ReadyToRun = 19,
+        [EnumMember]
+        EntryAdded = 20,
+        [EnumMember]
+        InProgress = 21,
+        [EnumMember]
+        PasstoAzure = 22,
     }
 }

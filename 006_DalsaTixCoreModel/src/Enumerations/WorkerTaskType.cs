@@ -485,5 +485,43 @@ namespace DalsaTix.Core.Model.Enumerations
         UpdateContentViewActiveProcesses = 105,
         UpdateIndexStatistics = 106,
         UpdateStatistics = 107,
+        [EnumMember]
+        AIGenerateItem = 108,
+        [EnumMember]
+        AddTenantUpgradeWorkerTask = 109,
+        [EnumMember]
+        CaptureBatchExpiration = 110,
+        [EnumMember]
+        CaptureLearnCsvDownloadTask = 111,
+        [EnumMember]
+        CaptureLearnDocParameterizedTagsTask = 112,
+        [EnumMember]
+        CreateJobs = 113,
+        [EnumMember]
+        ExecuteComEvent = 114,
+        [EnumMember]
+        JobArchiving = 115,
+        [EnumMember]
+        JobDeArchiving = 116,
+        [EnumMember]
+        JobEvaluate = 117,
+        [EnumMember]
+        JobEvaluation = 118,
+        [EnumMember]
+        JobTermination = 119,
+        [EnumMember]
+        ProcessActivity = 120,
+        [EnumMember]
+        RaiseException = 121,
+        [EnumMember]
+        RecalculateLicenseStatistics = 122,
+        [EnumMember]
+        StepExecutionByStepType = 123,
+        [EnumMember]
+        UpdateAPJobStateOnCaseCompletion = 124,
+        [EnumMember]
+        UpgradeJob = 125,
+        [EnumMember]
+        WebProcessing = 126,
     }
 }

@@ -29,6 +29,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// serialized value.
         /// </summary>
         [EnumMember]
-        typeDec
+        typeDec,
+        [EnumMember]
+        VariableIntrinsicVariables,
+        [EnumMember]
+        VariableServerVariables,
     }
 }

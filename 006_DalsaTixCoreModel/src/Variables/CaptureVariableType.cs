@@ -33,5 +33,9 @@ namespace DalsaTix.Core.Model.Variables
         SynchronizationModule,
         Unknown,
         VerificationResults,
+        DocumentType,
+        FolderIdentity,
+        FolderType,
+        InstanceId,
     }
 }

@@ -59,6 +59,9 @@ namespace Galtarix.CEBPM.DataLayer.Api
         CheckBox = Boolean,
         LongText = 13,
         Binary = 14,
-        Choice = 15
+        Choice = 15,
+        Double = 16,
+        List = 17,
+        TextBlock = 18,
     }
 }

@@ -40,6 +40,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
         /// </summary>
         New,
         Unloaded = 7,
+        SessionEnded = 8,
     }
 
     /// <summary>

@@ -16,6 +16,9 @@ namespace Galtarix.TaldeRo.DocumentServices.Context
         /// <summary>
         /// All is 7, the union of every bit.
         /// </summary>
-        All = Pages | Images | Extensions
+        All = Pages | Images | Extensions,
+        LoadAnnotations = 1,
+        LoadFields = 2,
+        LoadPages = 4,
     }
 }

@@ -12,6 +12,10 @@ namespace Galtarix.TaldeRo.DocumentServices.Context
         /// <summary>
         /// All is 3, Documents plus Extensions.
         /// </summary>
-        All = Documents | Extensions
+        All = Documents | Extensions,
+        DocumentReferenced = 1,
+        FolderReferenced = 2,
+        SimpleValues = 4,
+        SubFolders = 8,
     }
 }

@@ -36,5 +36,15 @@ namespace DalsaTix.Core.Model.Capture.Projects
 		Interactive,
 		Unknown,
 		Union,
+		[EnumMember]
+		Capture,
+		[EnumMember]
+		CaptureForParallelProcessing,
+		[EnumMember]
+		ProjectTypeDocumentProcessing,
+		[EnumMember]
+		ProjectTypeFullCapture,
+		[EnumMember]
+		ProjectTypeKTA75Capture,
 	}
 }

@@ -496,6 +496,22 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Search,
         [EnumMember]
-        IndexConfiguration
+        IndexConfiguration,
+        [EnumMember]
+        AddDocumentGetObjectModel,
+        [EnumMember]
+        AzureAISearchIndexGetTokenEmbedding,
+        [EnumMember]
+        AzureDocumentIntelligenceGetResult,
+        [EnumMember]
+        CreateEmbeddings,
+        [EnumMember]
+        DeleteDocumentByFilter,
+        [EnumMember]
+        ExecutePrompt,
+        [EnumMember]
+        GetAnalyzeResult,
+        [EnumMember]
+        GetEmbedding,
     }
 }

@@ -25,5 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Unknown = UnKnown,
         DocumentId = 6,
         Text = 7,
+        [EnumMember]
+        DocumentVersionBinaryDataId = 8,
     }
 }

@@ -17,6 +17,8 @@ namespace DalsaTix.Core.Model.Enumerations
         TestMode = 0x3,
         AnonymousAuthentication = 4,
         WindowsAuthentication = 5,
+        CertificateAuthentication = 6,
+        TakeTest = 7,
    
     }
 }

@@ -18,5 +18,7 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         AIResult = 3,
         DashboardInsights = 4,
+        [EnumMember]
+        Chat = 5,
     }
 }

@@ -82,5 +82,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Invalid = 34,
         OriginalFormat = 35,
         Unknown = 36,
+        [EnumMember]
+        ElectronicOrOCR = 37,
     }
 }

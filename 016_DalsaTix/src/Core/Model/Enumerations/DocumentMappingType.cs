@@ -22,6 +22,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Binary data that is mapped to the activity data.
         /// </summary>
         [EnumMember]
-        DataAsBinary
+        DataAsBinary,
+        [EnumMember]
+        Document,
+        [EnumMember]
+        ExportDocument,
+        [EnumMember]
+        InputDocument,
     }
 }

@@ -13,5 +13,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Full,
         [EnumMember]
         Manual,
+        [EnumMember]
+        All,
+        [EnumMember]
+        ManualActivitiesOnly,
     }
 }

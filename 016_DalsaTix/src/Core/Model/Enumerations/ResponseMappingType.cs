@@ -11,6 +11,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Variable=0,
         [EnumMember]
-        Expression=1
+        Expression=1,
+        [EnumMember]
+        ExpressionEvaluator = 2,
+        [EnumMember]
+        Field = 3,
     }
 }

@@ -17,5 +17,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PlainText,
         DocumentId,
+        [EnumMember]
+        DocumentVersionBinaryDataId,
     }
 }
