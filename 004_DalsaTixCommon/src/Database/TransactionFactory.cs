@@ -41,6 +41,14 @@ public static class TransactionFactory
         return new TransactionScope(transactionScopeOption, options);
     }
 
+    /// <summary>Creates a transaction scope that joins the ambient transaction or starts one.</summary>
+    /// <returns>TransactionScope</returns>
+    public static TransactionScope CreateTransaction() => CreateTransaction(TransactionScopeOption.Required);
+
+    /// <summary>Creates an upgrade transaction scope that joins the ambient transaction or starts one.</summary>
+    /// <returns>TransactionScope</returns>
+    public static TransactionScope CreateTransactionForUpgrade() => CreateTransactionForUpgrade(TransactionScopeOption.Required);
+
     /// <summary>Creates a transaction scope from the specified isolation level and timeout.</summary>
     /// <param name="transactionScopeOption">One of the enumeration values that describes the transactional requirements of the TransactionScope.</param>
     /// <returns>TransactionScope</returns>

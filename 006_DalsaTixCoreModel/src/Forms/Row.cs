@@ -20,7 +20,7 @@ namespace DalsaTix.Core.Model.Forms
         public double Height { get; set; }
 
         [DataMember]
-        public short DisplayIndex { get; set; }
+        public int DisplayIndex { get; set; }
 
         [DataMember]
         public CellCollection Cells { get; set; }

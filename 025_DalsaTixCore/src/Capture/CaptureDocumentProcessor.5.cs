@@ -11,6 +11,7 @@ namespace DalsaTix.Core.Capture
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.BusinessRules;
     using DalsaTix.Core.Model.Capture;
+    using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
     using DalsaTix.Core.Model.Capture.Formatting;
     using DalsaTix.Core.Model.Capture.Validation;
     using DalsaTix.Core.Model.Enumerations;

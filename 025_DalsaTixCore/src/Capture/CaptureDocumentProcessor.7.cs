@@ -12,6 +12,7 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Reports;
 using DalsaTix.Core.Model.Variables;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Capture.Validation;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Newtonsoft.Json;

@@ -6,6 +6,7 @@ using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Client;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;

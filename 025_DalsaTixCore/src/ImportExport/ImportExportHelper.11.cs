@@ -12,6 +12,7 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Assets;
 using DalsaTix.Core.Model.CaptureSolutions;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;

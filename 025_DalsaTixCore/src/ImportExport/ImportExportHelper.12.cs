@@ -8,6 +8,7 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Assets;
 using DalsaTix.Core.Model.Authentication;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Capture.Validation;

@@ -6,6 +6,7 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;

@@ -14,6 +14,7 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Assets;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Capture.Formatting;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;

@@ -45,6 +45,7 @@ using DalsaTix.Core.Model.Tags;
 using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.Capture.Separation;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Capture.Export;
 using DalsaTix.Core.Model.Sections;
 using DalsaTix.Azure.Common;

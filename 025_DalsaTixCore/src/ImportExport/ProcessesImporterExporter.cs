@@ -16,6 +16,7 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Assets;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles;
 using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Capture.PdfGeneration;

@@ -15,6 +15,7 @@ using DalsaTix.Core.Processes;
 using DalsaTix.Core.Model.WorkAllocation;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Tags;

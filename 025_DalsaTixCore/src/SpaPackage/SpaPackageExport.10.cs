@@ -6,6 +6,7 @@ using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;

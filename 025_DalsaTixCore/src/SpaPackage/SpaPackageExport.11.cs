@@ -3,6 +3,7 @@ namespace DalsaTix.Core.SpaPackage
     using DalsaTix.Core.ImportExport;
     using DalsaTix.Core.Model.BusinessRules;
     using DalsaTix.Core.Model.Capture;
+    using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
     using DalsaTix.Core.Model.Capture.Formatting;
     using DalsaTix.Core.Model.Capture.Validation;
     using DalsaTix.Core.Model.Enumerations;

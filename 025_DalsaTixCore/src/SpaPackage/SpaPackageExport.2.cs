@@ -9,6 +9,7 @@ using DalsaTix.Core.Integration.GenerativeAI;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessEvents;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.Capture.Separation;
 using DalsaTix.Core.Model.CaptureSolutions;

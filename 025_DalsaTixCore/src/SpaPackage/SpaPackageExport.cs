@@ -8,6 +8,7 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.BusinessEvents;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Capture;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using DalsaTix.Core.Model.Checklists;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;

@@ -11,6 +11,7 @@ namespace DalsaTix.Core.SpaPackage
     using DalsaTix.Core.Model.Assets;
     using DalsaTix.Core.Model.BusinessRules;
     using DalsaTix.Core.Model.Capture;
+    using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
     using DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles;
     using DalsaTix.Core.Model.Capture.Formatting;
     using DalsaTix.Core.Model.Capture.Import;

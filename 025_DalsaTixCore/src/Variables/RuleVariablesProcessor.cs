@@ -5,6 +5,7 @@ namespace DalsaTix.Core.Variables {
     using DalsaTix.Core.Checklists;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Capture;
+    using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
     using DalsaTix.Core.Model.Checklists;
     using DalsaTix.Core.Model.Constants;
     using DalsaTix.Core.Model.Enumerations;

@@ -63,7 +63,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
         public bool Enabled { get; set; }
 
         [DataMember]
-        public short TabIndex { get; set; }
+        public int TabIndex { get; set; }
 
         [DataMember]
         public StyleSource StyleSource { get; set; }
