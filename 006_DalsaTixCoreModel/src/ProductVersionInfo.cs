@@ -10,6 +10,10 @@ namespace DalsaTix.Core.Model
 		public ProductVersionInfo()
 		{ }
 
+		public ProductVersionInfo(int major, int minor)
+			: this(major, minor, 0, 0)
+		{ }
+
 		public ProductVersionInfo(int major, int minor, int build, int revision)
 		{
 			this.Major = major;

@@ -37,6 +37,22 @@ namespace DalsaTix.Core.Model.DotNetController
 		[XmlAttribute]
 		[DataMember]
 		public string field { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public string mappedvariabletype { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public string documentfiletype { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public string documentmappingtype { get; set; }
+
+		/// <summary>The members, under the name the XML schema tool gives them.</summary>
+		[XmlIgnore]
+		public memberCollection member1 { get => this.members; set => this.members = value; }
 	}
 
 	[CollectionDataContract]

@@ -54,5 +54,21 @@ namespace DalsaTix.Core.Model.DotNetController
 		[XmlAttribute]
 		[DataMember]
 		public string name { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public string documentfiletype { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public string documentmappingtype { get; set; }
+
+		/// <summary>The members, under the element's name.</summary>
+		[XmlIgnore]
+		public memberCollection member { get => this.members; set => this.members = value; }
+
+		/// <summary>The type, under the element's name.</summary>
+		[XmlIgnore]
+		public string datatype { get => this.type; set => this.type = value; }
 	}
 }

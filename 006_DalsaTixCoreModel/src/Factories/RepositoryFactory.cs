@@ -106,6 +106,16 @@ namespace DalsaTix.Core.Model.Factories
             return (IServerRepository)DependencyInjector.ResolveType(typeof(IServerRepository));
         }
 
+        public static IReportRepository CreateReportRepository()
+        {
+            return (IReportRepository)DependencyInjector.ResolveType(typeof(IReportRepository));
+        }
+
+        public static ISimulationRepository CreateSimulationRepository()
+        {
+            return (ISimulationRepository)DependencyInjector.ResolveType(typeof(ISimulationRepository));
+        }
+
         public static IReportingRepository CreateReportingRepository()
         {
             return (IReportingRepository)DependencyInjector.ResolveType(typeof(IReportingRepository));

@@ -12,6 +12,7 @@ using DalsaTix.Core.Model.RetentionPolicy;
 using DalsaTix.Common;
 using System.Collections.Generic;
 using DalsaTix.Core.Model.Interfaces.Repository;
+using static DalsaTix.Core.Model.GlobalSettings;
 
 namespace DalsaTix.Core.Audit
 {

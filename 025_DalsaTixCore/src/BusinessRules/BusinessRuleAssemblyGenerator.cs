@@ -2,6 +2,7 @@ using System.Xml.Serialization;
 using System.ServiceModel;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
+using ErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Common;

@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Globalization;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
+using ErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;

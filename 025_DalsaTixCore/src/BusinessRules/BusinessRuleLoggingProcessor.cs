@@ -12,6 +12,7 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Synchronous;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Common.ErrorHandling;
+using ErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Core.Jobs;
 
 namespace DalsaTix.Core.BusinessRules

@@ -13,6 +13,7 @@ using DalsaTix.Common;
 using DalsaTix.Common.Constants;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
+using ErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Capture;

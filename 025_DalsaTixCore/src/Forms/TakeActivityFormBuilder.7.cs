@@ -11,6 +11,7 @@ using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Processes;
+using static DalsaTix.Core.Model.GlobalSettings;
 using DocumentSetProcessor = DalsaTix.Core.DocumentSet.DocumentSetProcessor;
 
 namespace DalsaTix.Core.Forms

@@ -24,6 +24,7 @@ using DalsaTix.Core.Security;
 using DalsaTix.Core.Scripting;
 using DalsaTix.Core.Model.Scripting;
 using System.Net.Http;
+using static DalsaTix.Core.Model.GlobalSettings;
 
 #endregion
 

@@ -36,6 +36,7 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using System.Xml.XPath;
+using static DalsaTix.Core.Model.GlobalSettings;
 using SystemException = DalsaTix.Common.ErrorHandling.SystemException;
 
 namespace DalsaTix.Core.ImportExport {

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
+using ErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Core.BusinessEvents;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessEvents;

@@ -18,6 +18,7 @@ namespace DalsaTix.Core.Resource
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using static DalsaTix.Core.Model.GlobalSettings;
 
     /// <summary>
     /// Processor for resources.

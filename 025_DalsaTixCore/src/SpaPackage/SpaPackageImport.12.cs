@@ -26,6 +26,7 @@ using DalsaTix.Core.Processes;
 using DalsaTix.Core.Resource;
 using DalsaTix.Core.Users;
 using Newtonsoft.Json;
+using static DalsaTix.Core.Model.GlobalSettings;
 
 namespace DalsaTix.Core.SpaPackage
 {

@@ -35,6 +35,7 @@ using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model;
 using DalsaTix.Common.ErrorHandling;
+using ErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Processes;
 using System;

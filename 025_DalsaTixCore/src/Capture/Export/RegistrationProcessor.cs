@@ -9,8 +9,10 @@ using System.Threading;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
+using ErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Core.Model.Capture.Export;
 using Microsoft.Win32;
+using static DalsaTix.Core.Model.GlobalSettings;
 
 namespace DalsaTix.Core.Capture.Export
 {
