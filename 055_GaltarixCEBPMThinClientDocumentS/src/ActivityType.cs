@@ -65,5 +65,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         SDK = 26,
         Scan = 27,
         Validation = 28,
+        Action = 29,
+        Gateway = 30,
+        Key = 31,
+        View = 32,
     }
 }

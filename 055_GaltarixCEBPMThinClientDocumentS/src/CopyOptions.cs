@@ -12,5 +12,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         DocumentType = 0x02,
         All = 0x04,
         DocumentProperties = 0x08,
+        DocumentAndFields = 16,
+        DocumentOnly = 32,
+        FieldsOnly = 64,
     }
 }

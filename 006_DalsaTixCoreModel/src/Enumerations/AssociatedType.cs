@@ -145,5 +145,7 @@ namespace DalsaTix.Core.Model.Enumerations
         ofCase,
         ofCompletion,
         ofEmbedded,
+        [EnumMember]
+        ToProcess,
     }
 }

@@ -96,5 +96,13 @@ namespace DalsaTix.Core.Model.Enumerations
         TextBox = 31,
         [EnumMember]
         YesNoText = 32,
+        [EnumMember]
+        CBB = 33,
+        [EnumMember]
+        Character = 34,
+        [EnumMember]
+        Freeform = 35,
+        [EnumMember]
+        Password = 36,
     }
 }

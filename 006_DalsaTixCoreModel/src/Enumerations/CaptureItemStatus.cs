@@ -40,5 +40,7 @@ namespace DalsaTix.Core.Model.Enumerations
         New,
         [EnumMember]
         Process,
+        [EnumMember]
+        Draft,
     }
 }

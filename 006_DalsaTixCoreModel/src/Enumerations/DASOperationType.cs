@@ -47,5 +47,10 @@ namespace DalsaTix.Core.Model.Enumerations
         SqlUpdate,
         StoredProcedure,
         StoredProcedureOrFunction,
+        DeleteQuery,
+        InSertQuery,
+        SelectQuery,
+        StoreProcedure,
+        UpdateQuery,
     }
 }

@@ -63,5 +63,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Local,
         Plain,
         Unspecified,
+        Invalid,
     }
 }

@@ -28,6 +28,10 @@ namespace DalsaTix.Core.Model.Enumerations
 		ExecuteDotNet,
 
 		[EnumMember]
-		ExecuteDotNetAction
+		ExecuteDotNetAction,
+		[EnumMember]
+		ExecuteDotNetCoreComponent,
+		[EnumMember]
+		GetAssemblyTargetedVersions,
 	}
 }

@@ -117,6 +117,8 @@ namespace DalsaTix.Core.Model.Enumerations
         AzureAISearchIndex,
         [EnumMember]
         TungstenIndex,
+        [EnumMember]
+        AgenticSearch,
     }
 
     /// <summary>

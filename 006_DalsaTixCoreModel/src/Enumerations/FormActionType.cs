@@ -284,5 +284,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Unbind = 152,
         [EnumMember]
         ValueList = 153,
+        [EnumMember]
+        OnClick = 154,
+        [EnumMember]
+        OnLoad = 155,
+        [EnumMember]
+        OnRedirect = 156,
 	}
 }

@@ -813,5 +813,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Workflow = 287,
         [EnumMember]
         Workload = 288,
+        [EnumMember]
+        CaptureCBBField = 289,
+        [EnumMember]
+        CaptureDateField = 290,
+        [EnumMember]
+        CaptureNumericField = 291,
     }
 }

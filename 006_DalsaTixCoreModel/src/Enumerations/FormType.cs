@@ -626,5 +626,7 @@ namespace DalsaTix.Core.Model.Enumerations
         WatchFolderTextBatch = 1073741953,
         [EnumMember]
         WorkQueue = 1073741954,
+        [EnumMember]
+        SimpleFormType = 1073741955,
     }
 }

@@ -41,5 +41,8 @@ namespace DalsaTix.Core.Model.Enumerations
         CustomAuth,
         [EnumMember]
         SecureCredentials,
+        ApiKey = APIKey,
+        [EnumMember]
+        OAuthClientCredentials,
     }
 }

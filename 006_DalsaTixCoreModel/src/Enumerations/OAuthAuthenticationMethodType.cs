@@ -29,5 +29,7 @@ namespace DalsaTix.Core.Model.Enumerations
         JwtAssertionWithClientSecret,
         [EnumMember]
         Process,
+        [EnumMember]
+        Default,
     }
 }

@@ -22,5 +22,7 @@ namespace DalsaTix.Core.Model.Enumerations
         ResourceOwnerPasswordCredentials,
         [EnumMember]
         ResourceOwnerPasswordCredentialsForClientAuthentication,
+        [EnumMember]
+        Basic,
     }
 }

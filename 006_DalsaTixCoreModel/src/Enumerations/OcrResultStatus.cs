@@ -16,5 +16,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Complete,
         // Members the repositories (017, 037, 054) name.
         Processing,
+        [EnumMember]
+        Completed,
     }
 }

@@ -91,5 +91,27 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         WorkQueueDefinition,
         WorkQueueDefinitions = WORKQUEUEDEFINITIONS,
+        [EnumMember]
+        CustomMenu = 41,
+        [EnumMember]
+        DBLookupItem = 42,
+        [EnumMember]
+        FieldFormatter = 43,
+        [EnumMember]
+        FieldValidator = 44,
+        [EnumMember]
+        InlineFieldFormatter = 45,
+        [EnumMember]
+        InlineFieldValidator = 46,
+        [EnumMember]
+        ReleaseAnnotationItem = 47,
+        [EnumMember]
+        SessionVariable = 48,
+        [EnumMember]
+        Variable = 49,
+        [EnumMember]
+        VerificationForm = 50,
+        [EnumMember]
+        VerificationProcess = 51,
     }
 }

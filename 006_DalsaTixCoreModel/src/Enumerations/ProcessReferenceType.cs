@@ -199,6 +199,12 @@ namespace DalsaTix.Core.Model.Enumerations
         DotNetBinariesReferences = 105,
         [EnumMember]
         SyncProcessUsedInAddKBActivity = 106,
+        [EnumMember]
+        CustomServiceInterceptor = 107,
+        [EnumMember]
+        CustomServiceMap = 108,
+        [EnumMember]
+        DocConversionDestination = 109,
     }
 
 }

@@ -175,5 +175,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Process = 38,
         [EnumMember]
         Variable = 39,
+        [EnumMember]
+        String = 40,
     }
 }

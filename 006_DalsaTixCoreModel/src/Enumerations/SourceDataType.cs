@@ -70,5 +70,9 @@ namespace DalsaTix.Core.Model.Enumerations
         BooleanVariable = 14,
         [EnumMember]
         DateTimeOffset = 15,
+        [EnumMember]
+        System_Boolean = 16,
+        [EnumMember]
+        System_String = 17,
     }
 }

@@ -37,5 +37,7 @@ namespace DalsaTix.Core.Model.Enumerations
         CaptureSolution,
         [EnumMember]
         TcScript,
+        [EnumMember]
+        Undefined,
     }
 }

@@ -107,5 +107,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Jdbc = 35,
         [EnumMember]
         dd_MM_yyyy_HH_mm_ss = 36,
+        [EnumMember]
+        EmbeddedDate = 37,
     }
 }

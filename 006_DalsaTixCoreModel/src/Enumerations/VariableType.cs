@@ -630,5 +630,7 @@ namespace DalsaTix.Core.Model.Enumerations
         XmlVariableType = 33021,
         [EnumMember]
         YesNo = 33022,
+        [EnumMember]
+        Internal = 33023,
     }
 }

@@ -51,6 +51,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Assigned,
         Completed,
         Definition,
+        PartiallyReady,
+        Yes,
     }
 
     /// <summary>
@@ -1277,5 +1279,14 @@ namespace DalsaTix.Core.Model.Enumerations
         While = 434,
         XML = 435,
         XSLT = 436,
+        AssignNode = 437,
+        ClassificationActivityNode = 438,
+        DocumentReviewStepNode = 439,
+        DotNetMethodNode = 440,
+        ExtractionActivityNode = 441,
+        ImageProcessingActivityNode = 442,
+        PDFGenerationActivityNode = 443,
+        ValidationStepNode = 444,
+        VerificationStepNode = 445,
     }
 }

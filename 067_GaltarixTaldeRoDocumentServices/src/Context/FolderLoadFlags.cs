@@ -17,5 +17,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Context
         FolderReferenced = 2,
         SimpleValues = 4,
         SubFolders = 8,
+        DocumentTypes = 16,
+        Fields = 32,
+        MetaData = 64,
     }
 }
