@@ -180,5 +180,7 @@ namespace DalsaTix.Core.Model.Enumerations
         UserGroup = 2166,
         [EnumMember]
         WorkerGroupResource = 2167,
+        [EnumMember]
+        JobSchedule = 2168,
     }
 }

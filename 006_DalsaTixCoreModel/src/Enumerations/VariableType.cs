@@ -632,5 +632,11 @@ namespace DalsaTix.Core.Model.Enumerations
         YesNo = 33022,
         [EnumMember]
         Internal = 33023,
+        [EnumMember]
+        DataModel = 33024,
+        [EnumMember]
+        DocumentID = 33025,
+        [EnumMember]
+        FolderID = 33026,
     }
 }

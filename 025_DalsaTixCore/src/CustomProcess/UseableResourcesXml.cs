@@ -8,6 +8,7 @@ namespace DalsaTix.Core.CustomProcess
     using Agility.Common.Validation;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Model.Resources;
+    using ResourceType = DalsaTix.Core.Model.Enumerations.ResourceType;
 
     using ErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
 

@@ -25,6 +25,7 @@ namespace DalsaTix.Core.ImportExport
     using DalsaTix.Core.Server;
     using DalsaTix.Core.Tags;
     using DalsaTix.Core.WorkQueueDefinitions;
+    using ResourceType = DalsaTix.Core.Model.Enumerations.ResourceType;
 
     public partial class ImportExportHelper
     {

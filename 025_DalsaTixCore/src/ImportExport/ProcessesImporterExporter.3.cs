@@ -32,6 +32,8 @@ using StringCollection = DalsaTix.Core.Model.StringCollection;
 using Category = DalsaTix.Core.Model.Categories.Category;
 using Task = System.Threading.Tasks.Task;
 using System.Data;
+using ResourceType = DalsaTix.Core.Model.Enumerations.ResourceType;
+using VariableType = DalsaTix.Core.Model.Enumerations.VariableType;
 using Variable = DalsaTix.Core.Model.Variables.Variable;
 
 namespace DalsaTix.Core.ImportExport

@@ -15,6 +15,7 @@ using DalsaTix.Core.Processes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Variables;
+using VariableType = DalsaTix.Core.Model.Enumerations.VariableType;
 
 
 

@@ -12,6 +12,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.ServiceModel;
 using System.Text;
+using VariableType = DalsaTix.Core.Model.Enumerations.VariableType;
 
 namespace DalsaTix.Core.MessageConnector
 {

@@ -17,6 +17,7 @@ using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.MessageConnector;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Variables;
+using VariableType = DalsaTix.Core.Model.Enumerations.VariableType;
 
 namespace DalsaTix.Core.MessageConnector
 {

@@ -13,6 +13,7 @@ using DalsaTix.Core.Nodes;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.DataModel;
 using System.Globalization;
+using VariableType = DalsaTix.Core.Model.Enumerations.VariableType;
 namespace DalsaTix.Core.Processes
 {
     public partial class ProcessReader
