@@ -35,5 +35,14 @@ namespace DalsaTix.Core.Model.Forms
 
         [DataMember]
         public bool OverwriteExistingGlobalVariables { get; set; }
+
+        [DataMember]
+        public bool Overwrite { get; set; }
+
+        [DataMember]
+        public bool IsSpaPackage { get; set; }
+
+        [DataMember]
+        public bool ImportScanProfiles { get; set; }
     }
 }

@@ -73,5 +73,30 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Logging
         {
             Logger.LogError(methodBase, LogUtils.FormatMessage(string.Format(format, msgParams), e));
         }
+
+        /// <summary>
+        /// Logs entering a named block now and leaving it, with its duration, when disposed (debug level).
+        /// </summary>
+        public static IDisposable Scope(string name)
+        {
+            return new LogScope(name);
+        }
+
+        private sealed class LogScope : IDisposable
+        {
+            private readonly string name;
+            private readonly System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+
+            public LogScope(string name)
+            {
+                this.name = name;
+                LogDebug("Enter {0}", name);
+            }
+
+            public void Dispose()
+            {
+                LogDebug("Leave {0} ({1} ms)", this.name, this.watch.ElapsedMilliseconds);
+            }
+        }
     }
 }
