@@ -147,5 +147,33 @@ namespace DalsaTix.Core.Model.Enumerations
         Write,
         EveryOne,
         Participants,
+        [EnumMember]
+        Allowed,
+        [EnumMember]
+        DENY,
+        [EnumMember]
+        DirectAccess,
+        [EnumMember]
+        ExecuteRemote,
+        [EnumMember]
+        Export,
+        [EnumMember]
+        Functional,
+        [EnumMember]
+        Grant,
+        [EnumMember]
+        Import,
+        [EnumMember]
+        ObjectLinks,
+        [EnumMember]
+        Public,
+        [EnumMember]
+        Submit,
+        [EnumMember]
+        Test,
+        [EnumMember]
+        User,
+        [EnumMember]
+        Version,
     }
 }

@@ -37,5 +37,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         None,
+        [EnumMember]
+        CustomAuth,
+        [EnumMember]
+        SecureCredentials,
+        ApiKey = APIKey,
+        [EnumMember]
+        OAuthClientCredentials,
     }
 }

@@ -18,6 +18,18 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PrivateKeyJWT,
         [EnumMember]
-        Custom
+        Custom,
+        [EnumMember]
+        BasicAuthenticationHeader,
+        [EnumMember]
+        ClientCredentialsInPostBody,
+        [EnumMember]
+        JwtAssertionWithCertificate,
+        [EnumMember]
+        JwtAssertionWithClientSecret,
+        [EnumMember]
+        Process,
+        [EnumMember]
+        Default,
     }
 }

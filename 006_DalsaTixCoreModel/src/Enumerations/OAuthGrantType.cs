@@ -13,6 +13,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ClientCredentials,
         [EnumMember]
-        ResourceOwnerPassword
+        ResourceOwnerPassword,
+        [EnumMember]
+        ClientCredential,
+        [EnumMember]
+        Password,
+        [EnumMember]
+        ResourceOwnerPasswordCredentials,
+        [EnumMember]
+        ResourceOwnerPasswordCredentialsForClientAuthentication,
+        [EnumMember]
+        Basic,
     }
 }

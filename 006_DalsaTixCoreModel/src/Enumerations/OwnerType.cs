@@ -36,5 +36,82 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Worktype,
         WORKQUEUEDEFINITIONS,
+        [EnumMember]
+        ADSAdmin,
+        [EnumMember]
+        Activity,
+        [EnumMember]
+        CaptureConstants,
+        [EnumMember]
+        DataViews,
+        [EnumMember]
+        DataWriter,
+        [EnumMember]
+        Device,
+        [EnumMember]
+        Entities,
+        [EnumMember]
+        EntityDefinition,
+        [EnumMember]
+        Forms,
+        [EnumMember]
+        MailConnection,
+        [EnumMember]
+        MessageService,
+        [EnumMember]
+        NavigationMenu,
+        [EnumMember]
+        NavigationMenus,
+        [EnumMember]
+        RobotSettings,
+        [EnumMember]
+        Server,
+        [EnumMember]
+        SkinSettings,
+        [EnumMember]
+        SpaImportRobotSettings,
+        [EnumMember]
+        StateService,
+        [EnumMember]
+        StorageDefinition,
+        [EnumMember]
+        Structure,
+        [EnumMember]
+        System,
+        [EnumMember]
+        SystemMessages,
+        [EnumMember]
+        SystemVariables,
+        [EnumMember]
+        TextCode,
+        [EnumMember]
+        Unknown,
+        [EnumMember]
+        UserRole,
+        [EnumMember]
+        WorkQueueDefinition,
+        WorkQueueDefinitions = WORKQUEUEDEFINITIONS,
+        [EnumMember]
+        CustomMenu = 41,
+        [EnumMember]
+        DBLookupItem = 42,
+        [EnumMember]
+        FieldFormatter = 43,
+        [EnumMember]
+        FieldValidator = 44,
+        [EnumMember]
+        InlineFieldFormatter = 45,
+        [EnumMember]
+        InlineFieldValidator = 46,
+        [EnumMember]
+        ReleaseAnnotationItem = 47,
+        [EnumMember]
+        SessionVariable = 48,
+        [EnumMember]
+        Variable = 49,
+        [EnumMember]
+        VerificationForm = 50,
+        [EnumMember]
+        VerificationProcess = 51,
     }
 }

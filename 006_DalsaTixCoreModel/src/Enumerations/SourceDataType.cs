@@ -66,5 +66,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Integer = 11,
         [EnumMember] Long = 12,
         [EnumMember] Text = 13,
+        [EnumMember]
+        BooleanVariable = 14,
+        [EnumMember]
+        DateTimeOffset = 15,
+        [EnumMember]
+        System_Boolean = 16,
+        [EnumMember]
+        System_String = 17,
     }
 }

@@ -33,5 +33,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Unknown,
         ViewEditor,
         External,
+        [EnumMember]
+        CaptureSolution,
+        [EnumMember]
+        TcScript,
+        [EnumMember]
+        Undefined,
     }
 }

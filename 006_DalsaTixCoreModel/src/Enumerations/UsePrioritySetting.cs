@@ -39,5 +39,9 @@ namespace DalsaTix.Core.Model.Enumerations
         SpecificPriority = 9,
         UsePriority = 10,
         RemovePriority = 11,
+        [EnumMember]
+        Equal = 12,
+        [EnumMember]
+        PriorityGreaterOrEqualTo = 13,
     }
 }

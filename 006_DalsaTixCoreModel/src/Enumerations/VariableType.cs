@@ -340,5 +340,303 @@ namespace DalsaTix.Core.Model.Enumerations
         XmlVariable = 28783,
         XmlVariablePathElement = 28784,
         XmlVariables = 28785,
+        ARRAY = 28786,
+        [EnumMember]
+        ASDateTime = 28787,
+        [EnumMember]
+        ASString = 28788,
+        [EnumMember]
+        ArrayVariableType = 28789,
+        [EnumMember]
+        Asset = 28790,
+        BOOLEAN = 28791,
+        [EnumMember]
+        Batch = 28792,
+        [EnumMember]
+        BigDecimal = 28793,
+        [EnumMember]
+        BuildInVariable = 28794,
+        [EnumMember]
+        ByteArray = 28795,
+        [EnumMember]
+        Char = 28796,
+        [EnumMember]
+        Checkbox = 28797,
+        [EnumMember]
+        ChecklistData = 28798,
+        [EnumMember]
+        ChecklistVariableType = 28799,
+        [EnumMember]
+        ClassificationSystem = 28800,
+        [EnumMember]
+        ClientImage = 28801,
+        [EnumMember]
+        Combo = 28802,
+        [EnumMember]
+        ComplexDynamic = 28803,
+        [EnumMember]
+        ComplexJson = 28804,
+        [EnumMember]
+        ComplexVariableType = 28805,
+        [EnumMember]
+        ContinousInteger = 28806,
+        [EnumMember]
+        Custom = 28807,
+        DATETIME = 28808,
+        [EnumMember]
+        DCMDocument = 28809,
+        DataBackBone = 28810,
+        [EnumMember]
+        DataBackboneVariable = 28811,
+        [EnumMember]
+        DataObjectEntity = 28812,
+        [EnumMember]
+        DataObjectFieldFreeText = 28813,
+        [EnumMember]
+        DataObjectFieldText = 28814,
+        [EnumMember]
+        DataObjectFormContainer = 28815,
+        [EnumMember]
+        DataObjectListView = 28816,
+        [EnumMember]
+        DataObjectVariableType = 28817,
+        [EnumMember]
+        DataRuleTable = 28818,
+        [EnumMember]
+        DataSource = 28819,
+        [EnumMember]
+        DataVariable = 28820,
+        [EnumMember]
+        DateGXT = 28821,
+        [EnumMember]
+        DateNoTimeZone = 28822,
+        [EnumMember]
+        DateTimeOffset = 28823,
+        [EnumMember]
+        DocumentCollectionVariableType = 28824,
+        [EnumMember]
+        DocumentDataComposite = 28825,
+        [EnumMember]
+        DocumentSetDocument = 28826,
+        [EnumMember]
+        DocumentSetFOLDER = 28827,
+        [EnumMember]
+        DocumentSingle = 28828,
+        [EnumMember]
+        DocumentType = 28829,
+        [EnumMember]
+        DocumentVariableType = 28830,
+        [EnumMember]
+        EmailAddress = 28831,
+        [EnumMember]
+        EmailInputMessage = 28832,
+        [EnumMember]
+        EncryptedText = 28833,
+        [EnumMember]
+        EntityVariableType = 28834,
+        [EnumMember]
+        Epc = 28835,
+        [EnumMember]
+        ErrorCode = 28836,
+        [EnumMember]
+        Event = 28837,
+        [EnumMember]
+        ExtractionSystem = 28838,
+        FLOAT = 28839,
+        [EnumMember]
+        FileList = 28840,
+        [EnumMember]
+        Fixed = 28841,
+        [EnumMember]
+        FixedDecimal = 28842,
+        [EnumMember]
+        FolderFilter = 28843,
+        [EnumMember]
+        FolderList = 28844,
+        [EnumMember]
+        FolderObjectVariable = 28845,
+        [EnumMember]
+        FolderType = 28846,
+        [EnumMember]
+        FormField = 28847,
+        [EnumMember]
+        FormVariable = 28848,
+        [EnumMember]
+        GlobalVariable = 28849,
+        [EnumMember]
+        Guid = 28850,
+        [EnumMember]
+        HtmlString = 28851,
+        [EnumMember]
+        Image = 28852,
+        [EnumMember]
+        ImageFile = 28853,
+        [EnumMember]
+        Inherited = 28854,
+        [EnumMember]
+        Inset = 28855,
+        [EnumMember]
+        Instructions = 28856,
+        [EnumMember]
+        Int16 = 28857,
+        [EnumMember]
+        Int32 = 28858,
+        [EnumMember]
+        Integer = 28859,
+        [EnumMember]
+        Java = 28860,
+        [EnumMember]
+        Job = 28861,
+        [EnumMember]
+        JsonArray = 28862,
+        [EnumMember]
+        JsonObject = 28863,
+        [EnumMember]
+        JsonReference = 28864,
+        [EnumMember]
+        JsonSchemaString = 28865,
+        [EnumMember]
+        JsonString = 28866,
+        [EnumMember]
+        KeyValuePairList = 28867,
+        [EnumMember]
+        Large = 28868,
+        [EnumMember]
+        LargeText = 28869,
+        [EnumMember]
+        LastModified = 28870,
+        [EnumMember]
+        ListControl = 28871,
+        [EnumMember]
+        ListItem = 28872,
+        [EnumMember]
+        ListSimpleText = 28873,
+        [EnumMember]
+        LongInteger = 28874,
+        [EnumMember]
+        LongNumber = 28875,
+        [EnumMember]
+        LongString = 28876,
+        [EnumMember]
+        Lookup = 28877,
+        [EnumMember]
+        LookupVariable = 28878,
+        [EnumMember]
+        Memo = 28879,
+        [EnumMember]
+        MixedMediaAttachment = 28880,
+        [EnumMember]
+        Money = 28881,
+        [EnumMember]
+        MultiLineText = 28882,
+        [EnumMember]
+        MultiPicklistArray = 28883,
+        [EnumMember]
+        MultiTier = 28884,
+        NUMBER = 28885,
+        [EnumMember]
+        NotSpecified = 28886,
+        [EnumMember]
+        Null = 28887,
+        [EnumMember]
+        NumberInt32 = 28888,
+        [EnumMember]
+        Numeric = 28889,
+        [EnumMember]
+        PasswordRuleTable = 28890,
+        [EnumMember]
+        Percentage = 28891,
+        [EnumMember]
+        Picklist = 28892,
+        [EnumMember]
+        PicklistArray = 28893,
+        [EnumMember]
+        ProcessValue = 28894,
+        [EnumMember]
+        QuestionnaireResponse = 28895,
+        [EnumMember]
+        RatingNumber = 28896,
+        [EnumMember]
+        Real = 28897,
+        [EnumMember]
+        Realtime = 28898,
+        [EnumMember]
+        RecordVariableType = 28899,
+        [EnumMember]
+        RuntimeData = 28900,
+        [EnumMember]
+        RuntimeDataObject = 28901,
+        STRING = 28902,
+        [EnumMember]
+        ShortNumber = 28903,
+        [EnumMember]
+        ShortNumeric = 28904,
+        [EnumMember]
+        ShortcutSelected = 28905,
+        [EnumMember]
+        StandardDateTime = 28906,
+        [EnumMember]
+        StandardDouble = 28907,
+        [EnumMember]
+        Static = 28908,
+        [EnumMember]
+        StringId = 28909,
+        [EnumMember]
+        StringList = 28910,
+        [EnumMember]
+        StructureTable = 28911,
+        [EnumMember]
+        StructuredDataType = 28912,
+        [EnumMember]
+        SupportList = 28913,
+        [EnumMember]
+        SystemDefaultVariable = 28914,
+        [EnumMember]
+        TargetNewDocumentId = 28915,
+        [EnumMember]
+        TargetNewFolderId = 28916,
+        [EnumMember]
+        TextArray = 28917,
+        [EnumMember]
+        TimeZone = 28918,
+        [EnumMember]
+        TranslatedText = 28919,
+        [EnumMember]
+        TriState = 28920,
+        [EnumMember]
+        TrueFalse = 28921,
+        [EnumMember]
+        TypeEncryptedString = 28922,
+        [EnumMember]
+        TypeString = 28923,
+        [EnumMember]
+        Undefined = 28924,
+        [EnumMember]
+        Unstructured = 28925,
+        [EnumMember]
+        Url = 28926,
+        [EnumMember]
+        WFData = 28927,
+        [EnumMember]
+        WholeNumber = 28928,
+        [EnumMember]
+        WideString = 28929,
+        XML = 28930,
+        [EnumMember]
+        XMLIndex = 28931,
+        [EnumMember]
+        XmlAsString = 28932,
+        [EnumMember]
+        XmlVariableType = 28933,
+        [EnumMember]
+        YesNo = 28934,
+        [EnumMember]
+        Internal = 28935,
+        [EnumMember]
+        DataModel = 28936,
+        [EnumMember]
+        DocumentID = 28937,
+        [EnumMember]
+        FolderID = 28938,
     }
 }
