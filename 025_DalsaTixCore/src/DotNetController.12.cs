@@ -812,7 +812,7 @@ namespace DalsaTix.Core
                     // The compiled DLL goes to a fresh temp path named by a GUID in "N" format (32
                     // hex digits, no dashes), so concurrent generations never write to the same
                     // file.
-                    AssemblyGenerator.Instance.CompileWithRetries(null, proxyFilePath, emitPDB: true, dllPathTo: proxyAssemblyPath, referenceAssemblies: referenceAssemblies, ignoreFileAccessError: ignoreFileAccessError, unit);
+                    AssemblyGenerator.Instance.CompileWithRetries(null, proxyFilePath, true, proxyAssemblyPath, referenceAssemblies, ignoreFileAccessError, unit);
                 }
                 catch (WebException webEx)
                 {

@@ -44,7 +44,7 @@ namespace DalsaTix.Core
             compilerResults = new CompilationResults();
             // Namespace updates are written back into the parameters, so the caller sees the
             // changed source.
-            scriptMethodParameters.ScriptSource = this.UpdateNamespacesInScript((ScriptType)scriptMethodParameters.ScriptType, scriptMethodParameters.ScriptSource);
+            scriptMethodParameters.ScriptSource = this.UpdateNamespacesInScript(scriptMethodParameters.ScriptType, scriptMethodParameters.ScriptSource);
             var sourceCode = new StringBuilder();
             sourceCode.Append(scriptMethodParameters.ScriptSource);
 
@@ -54,7 +54,7 @@ namespace DalsaTix.Core
 
             // C# scripts also need the dynamic-binding and LINQ references in front of the shared
             // ones.
-            if (scriptMethodParameters.ScriptType == ScriptType.CSharp)
+            if (scriptMethodParameters.ScriptType == DotNetScript.DotNetScriptType.CSharp)
             {
                 List<string> csharpList = new List<string>() { "Microsoft.CSharp.dll", "System.Core.dll" };
                 csharpList.AddRange(additionlReferences);
@@ -699,7 +699,7 @@ namespace DalsaTix.Core
             {
                 foreach (CompilationErrorInfo error in compilationResults.Errors)
                 {
-                    if (Constants.GeneralConstants.FileAccessError.Contains(error.ErrorNumber.Trim()))
+                    if (DalsaTix.Common.Constants.GeneralConstants.FileAccessError.Contains(error.ErrorNumber.Trim()))
                     {
                         isFileAccessError = true;
                         break;
@@ -947,7 +947,7 @@ namespace DalsaTix.Core
             paramDef.member1.Add(paramValue);
             paramDef.type = memberClassName;
 
-            this.AddInputParameter(parameterEntity, parameterMemberDataType, paramDef);
+            AddInputParameter(parameterEntity, parameterMemberDataType, paramDef);
         }
     }
 }

@@ -264,7 +264,7 @@ namespace DalsaTix.Core
                 if (!this.ExecutionEventOnApplicationServer())
                 {
                     string serviceNameSpaceEndpointName = string.Empty;
-                    if (clrTypeId != null && clrTypeId.Contains("DalsaTix.Integration.Kapow.Robot") && this.IsKapowRobotMethod(clrMethodId))
+                    if (clrTypeId != null && clrTypeId.Contains("DalsaTix.Integration.Kapow.Robot") && this.IsZenderexRobotMethod(clrMethodId))
                     {
                         // For robot methods, clrCompId is replaced (through ref) by the generated
                         // robot assembly path, and the type id is narrowed to the common

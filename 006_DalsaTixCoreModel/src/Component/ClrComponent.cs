@@ -21,6 +21,9 @@ namespace DalsaTix.Core.Model.Component
         public bool WebServiceProxy { get; set; }
 
         [DataMember]
+        public bool OpenAPIProxy { get; set; }
+
+        [DataMember]
         public string TypeId { get; set; }
 
         [DataMember]

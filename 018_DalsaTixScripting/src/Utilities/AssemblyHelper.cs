@@ -331,7 +331,7 @@ namespace DalsaTix.Scripting.Utilities
 		/// </summary>
 		/// <param name="type">The type.</param>
 		/// <returns>True or False</returns>
-		public static bool EnsureTypeIsValid(Type type)
+		public static bool EnsureTypeIsValid(this Type type)
 		{
 			bool returnType = false;
 			if (type != (Type)null)
