@@ -15,6 +15,7 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Das;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Factories;
+using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.Model.SecureStorage;
@@ -670,7 +671,7 @@ namespace DalsaTix.Core
                                     {
                                         // Row 1 is cast to short here, so the type marker must be
                                         // boxed as a short or the cast throws.
-                                        if ((short)tempObjTest[1, i] == (short)DataType.StringType || (short)tempObjTest[1, i] == (short)DataType.AssetType)
+                                        if ((short)tempObjTest[1, i] == (short)VariableType.String || (short)tempObjTest[1, i] == (short)VariableType.Asset)
                                         {
                                             // String and asset values are treated as an asset key
                                             // and fetched from the server as bytes.
@@ -679,7 +680,7 @@ namespace DalsaTix.Core
                                         }
                                     }
 
-                                    if (isByteArray && (short)tempObjTest[1, i] == (short)DataType.DocumentType)
+                                    if (isByteArray && (short)tempObjTest[1, i] == (short)VariableType.Document)
                                     {
                                         tempReturnValue = CaptureVariableProcessor.GetCaptureDocumentFileData(strTempObj, documentFileType, true);
                                         break;
@@ -703,7 +704,7 @@ namespace DalsaTix.Core
                                 }
                                 else
                                 {
-                                    if (tempObjTest[1, i] != null && (short)tempObjTest[1, i] == (short)DataType.DocumentType)
+                                    if (tempObjTest[1, i] != null && (short)tempObjTest[1, i] == (short)VariableType.Document)
                                     {
                                         if (documentMappingType == (short)DocumentMappingType.ByteArray || documentMappingType == (short)DocumentMappingType.Stream)
                                         {
@@ -735,7 +736,7 @@ namespace DalsaTix.Core
                                     // Reached when the mapping type is neither ByteArray nor
                                     // Stream but the parameter type itself is a stream. The
                                     // document is then passed as an open stream.
-                                    if (tempObjTest[1, i] != null && (short)tempObjTest[1, i] == (short)DataType.DocumentType && DataTypeHelper.IsStreamType(simpleArrayType))
+                                    if (tempObjTest[1, i] != null && (short)tempObjTest[1, i] == (short)VariableType.Document && DataTypeHelper.IsStreamType(simpleArrayType))
                                     {
                                         tempReturnValue = CaptureVariableProcessor.GetCaptureDocumentFileData(tempObjTest[2, i] as string, documentFileType, false);
                                         break;
@@ -843,7 +844,7 @@ namespace DalsaTix.Core
                             string documentPath = Convert.ToString(tempObjTest[2, i], CultureInfo.InvariantCulture);
                             if (!string.IsNullOrEmpty(documentPath))
                             {
-                                if ((short)tempObjTest[1, i] == (short)DataType.DocumentType)
+                                if ((short)tempObjTest[1, i] == (short)VariableType.Document)
                                 {
                                     return CaptureVariableProcessor.GetCaptureDocumentFileData(documentPath, param1.documentfiletype, false);
                                 }

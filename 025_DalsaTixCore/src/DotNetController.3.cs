@@ -98,7 +98,7 @@ namespace DalsaTix.Core
                         {
                             // Every parameter whose direction is not Input counts, so in-out and
                             // return parameters add to the required width as well.
-                            if (int.Parse(paramNode.SelectSingleNode("direction").InnerText, CultureInfo.InvariantCulture) != (int)SPPDirection.Input)
+                            if (int.Parse(paramNode.SelectSingleNode("direction").InnerText, CultureInfo.InvariantCulture) != (int)ParameterDirection.Input)
                             {
                                 resultSetOutParams += 1;
                             }

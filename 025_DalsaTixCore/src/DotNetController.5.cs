@@ -358,7 +358,7 @@ namespace DalsaTix.Core
                             outParam[0, 1] = param.datatype;
                             // Only the attachment mappings count as documents. A text-only mapping
                             // is treated as plain data.
-                            bool isDocumentType = param.documentmappingtype == (short)DocumentMapping.AttachmentAndText || param.documentmappingtype == (short)DocumentMapping.Attachment;
+                            bool isDocumentType = param.documentmappingtype == (short)DocumentMappingType.AttachmentAndText || param.documentmappingtype == (short)DocumentMappingType.Attachment;
                             // A value is written only for document or stream types, or when the
                             // component returned a non-null value. Otherwise the output row keeps
                             // a null value but is still added.

@@ -205,7 +205,7 @@ namespace DalsaTix.Core
                             // type is Var wins.
                             for (int i = 0, num = (((object[,])clrCompInputs).GetLength(1)); i < num; i++)
                             {
-                                if ((short)((object[,])clrCompInputs)[1, i] == (short)OutdatedFormsVariableTypes.Var)
+                                if ((short)((object[,])clrCompInputs)[1, i] == (short)VariableType.Variant)
                                 {
                                     value = ((object[,])clrCompInputs)[2, i];
                                 }

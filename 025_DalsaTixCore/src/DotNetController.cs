@@ -564,7 +564,7 @@ namespace DalsaTix.Core
                         {
                             assemblyReferences = new StringCollection();
 
-                            foreach (DotNetReferenceIdentity item in references.Where(x => x.ReferenceType == (short)ReferenceTypes.Library))
+                            foreach (DotNetReferenceIdentity item in references.Where(x => x.ReferenceType == (short)CompleteReferenceType.Library))
                             {
                                 assemblyReferences.Add(item.ReferencePath);
                             }

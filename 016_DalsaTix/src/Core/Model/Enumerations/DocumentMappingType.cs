@@ -29,5 +29,13 @@ namespace DalsaTix.Core.Model.Enumerations
         ExportDocument,
         [EnumMember]
         InputDocument,
+        [EnumMember]
+        ByteArray,
+        [EnumMember]
+        Stream,
+        [EnumMember]
+        Attachment,
+        [EnumMember]
+        AttachmentAndText,
     }
 }
