@@ -696,6 +696,43 @@ namespace DalsaTix.Core
         }
 
         /// <summary>
+        /// Builds one instance of the class typeName per row of the table, setting each member from the column its
+        /// field ("Table.Column") names, and returns them as a collection of the given type (an
+        /// object array when no collection type is given).
+        /// </summary>
+        private object ToArray(ListData rows, memberCollection members, string typeName, short clrCompleteReferenceType, string clrCompId, object clrCompInputs, Type collectionType)
+        {
+            object[,] instanceDetails = new object[rows.Count * 2, members.Count];
+            for (int row = 0; row < rows.Count; row++)
+            {
+                for (int column = 0; column < members.Count; column++)
+                {
+                    string field = members[column].field ?? string.Empty;
+                    string columnName = field.Substring(field.IndexOf('.') + 1);
+                    object value;
+                    rows[row].TryGetValue(columnName, out value);
+                    instanceDetails[row * 2, column] = members[column].name;
+                    instanceDetails[(row * 2) + 1, column] = value;
+                }
+            }
+
+            object instances = null;
+            this.CreatePopulateClass(clrCompleteReferenceType, clrCompId, typeName, instanceDetails, ref instances, false);
+            if (collectionType == null || instances == null)
+            {
+                return instances;
+            }
+
+            DotNetGenericCollection collection = new DotNetGenericCollection(collectionType, 0);
+            foreach (object instance in (object[])instances)
+            {
+                collection.Add(instance);
+            }
+
+            return collection.Object;
+        }
+
+        /// <summary>
         /// Creates a class Array.
         /// </summary>
         /// <param name="parameterMembers">Parameter Members</param>
@@ -747,7 +784,7 @@ namespace DalsaTix.Core
 
                         string tempMemberNameWithoutExpression = mem.type.Replace("&", string.Empty);
 
-                        tempArray = dataValue.ToArray(mem.member1, tempMemberNameWithoutExpression, clrCompleteRefernceType, clrCompId, clrCompInputs, collectionType);
+                        tempArray = this.ToArray(dataValue, mem.member1, tempMemberNameWithoutExpression, clrCompleteRefernceType, clrCompId, clrCompInputs, collectionType);
                         // Each table-bound call consumes one index per column member of the table.
                         index += mem.member1.Count;
                     }
@@ -765,7 +802,7 @@ namespace DalsaTix.Core
                                 {
                                     ListData dataValue = (ListData)((object[,])clrCompInputs)[2, ii];
                                     string tempMemberNameWithoutExpression = mem1.type.Replace("&", string.Empty);
-                                    tempArray = dataValue.ToArray(mem1.member1, tempMemberNameWithoutExpression, clrCompleteRefernceType, clrCompId, clrCompInputs, collectionType);
+                                    tempArray = this.ToArray(dataValue, mem1.member1, tempMemberNameWithoutExpression, clrCompleteRefernceType, clrCompId, clrCompInputs, collectionType);
                                     index += mem1.member1.Count;
                                 }
                             }
