@@ -57,6 +57,12 @@ namespace Agility.Sdk.Model
         public string FormattedAsString { get; set; }
 
         /// <summary>
+        /// Gets or sets the period formatted as a short string.
+        /// </summary>
+        [DataMember(Name = "FormattedAsShortString", Order = 8, IsRequired = false)]
+        public string FormattedAsShortString { get; set; }
+
+        /// <summary>
         /// Gets or sets the total minutes.
         /// </summary>
         [DataMember(Name = "TotalMinutes", Order = 6, IsRequired = false)]

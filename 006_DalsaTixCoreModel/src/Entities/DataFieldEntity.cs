@@ -44,5 +44,17 @@ namespace DalsaTix.Core.Model.Entities
 
         [DataMember]
         public string StaticListCategoryId { get; set; }
+
+        /// <summary>
+        /// The kind of field, as its number.
+        /// </summary>
+        [DataMember]
+        public short FieldType { get; set; }
+
+        /// <summary>
+        /// The choices of a choice field; a new entity starts with an empty list.
+        /// </summary>
+        [DataMember]
+        public ChoiceDataSourceEntityCollection ChoiceItemsSource { get; set; } = new ChoiceDataSourceEntityCollection();
     }
 }

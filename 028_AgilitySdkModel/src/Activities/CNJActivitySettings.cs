@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Activities
     /// The SDK form of <see cref="DalsaTix.Core.Model.Activities.CNJActivitySettings"/>, converted to and from it member by member.
     /// </summary>
     [DataContract(Name = "CNJActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CNJActivitySettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CNJActivitySettings>
+    public class CNJActivitySettings : ActivitySettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>
     {
         /// <summary>
         /// Gets or sets the show specific output variables.
@@ -25,9 +25,10 @@ namespace Agility.Sdk.Model.Activities
         /// <summary>
         /// Converts this object to the core model.
         /// </summary>
-        public DalsaTix.Core.Model.Activities.CNJActivitySettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
         {
-            var coreModelObject = new DalsaTix.Core.Model.Activities.CNJActivitySettings();
+            // The subtype's own core object goes through the base hook, which returns the same instance.
+            var coreModelObject = (DalsaTix.Core.Model.Activities.CNJActivitySettings)base.ConvertToCoreModel(new DalsaTix.Core.Model.Activities.CNJActivitySettings());
             coreModelObject.ShowSpecificOutputVariables = this.ShowSpecificOutputVariables;
             return coreModelObject;
         }
@@ -35,10 +36,12 @@ namespace Agility.Sdk.Model.Activities
         /// <summary>
         /// Fills this object from the core model.
         /// </summary>
-        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CNJActivitySettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings coreModelObject)
         {
-            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            this.ShowSpecificOutputVariables = coreModelObject.ShowSpecificOutputVariables;
+            base.ConvertFromCoreModel(coreModelObject);
+            // The core object is expected to be this subtype, since only it carries the members below.
+            var settings = (DalsaTix.Core.Model.Activities.CNJActivitySettings)coreModelObject;
+            this.ShowSpecificOutputVariables = settings.ShowSpecificOutputVariables;
         }
     }
 }

@@ -138,6 +138,12 @@ namespace Agility.Sdk.Model.Capture
         public DalsaTix.Core.Model.Capture.DocumentTypePdfSettings PdfSettings { get; set; }
 
         /// <summary>
+        /// Gets or sets the document type field validators.
+        /// </summary>
+        [DataMember(Name = "FieldValidators", Order = 22, IsRequired = false)]
+        public Agility.Sdk.Model.Capture.Validation.FieldValidatorCollection FieldValidators { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -196,6 +202,14 @@ namespace Agility.Sdk.Model.Capture
             if (this.PdfSettings != null)
             {
                 coreModelObject.PdfSettings = this.PdfSettings;
+            }
+            if (this.FieldValidators != null)
+            {
+                coreModelObject.FieldValidators = new DalsaTix.Core.Model.Capture.Validation.FieldValidatorCollection();
+                foreach (var validator in this.FieldValidators.ConvertToCoreModel())
+                {
+                    coreModelObject.FieldValidators.Add((DalsaTix.Core.Model.Capture.Validation.FieldValidator)validator);
+                }
             }
             return coreModelObject;
         }
@@ -259,6 +273,11 @@ namespace Agility.Sdk.Model.Capture
                 this.CustomZoom.ConvertFromCoreModel(coreModelObject.CustomZoom);
             }
             this.PdfSettings = coreModelObject.PdfSettings;
+            if (coreModelObject.FieldValidators != null)
+            {
+                this.FieldValidators = new Agility.Sdk.Model.Capture.Validation.FieldValidatorCollection();
+                this.FieldValidators.ConvertFromCoreModel(coreModelObject.FieldValidators);
+            }
         }
     }
 }

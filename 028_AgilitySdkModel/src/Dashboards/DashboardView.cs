@@ -31,7 +31,7 @@ namespace Agility.Sdk.Model.Dashboards
 
         /// <summary>
         /// Copy constructor. Identities, metadata filter entries and static filter entries become
-        /// new objects, but each FilterConfig.Value and FieldFilterInfo.FieldValue is shared by
+        /// new objects, but each FilterConfig.Value and FieldFilterInfo.Value is shared by
         /// reference. It does not chain to the default constructor, so a null member in the source
         /// stays null here.
         /// </summary>
@@ -61,10 +61,9 @@ namespace Agility.Sdk.Model.Dashboards
                     foreach (var f in dashboardView.Metadata.Filter)
                     {
                         var info = new FieldFilterInfo();
-                        info.FieldValue = f.FieldValue;
-                        info.IsFieldUsed = f.IsFieldUsed;
+                        info.Value = f.Value;
                         info.Name = f.Name;
-                        info.OperatorValue = f.OperatorValue;
+                        info.Operator = f.Operator;
                         newFilter.Add(info);
                     }
                     this.Metadata.Filter = newFilter;

@@ -618,7 +618,7 @@ namespace Agility.Sdk.Model.Entities
             DalsaTix.Core.Model.Entities.DataFieldEntity coreEntity = new DalsaTix.Core.Model.Entities.DataFieldEntity
             {
                 CurrencyFormat = this.CurrencyFormat,
-                Value = this.Value
+                Value = System.Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture)
             };
 
             if (this.EntityListField != null)
@@ -637,7 +637,7 @@ namespace Agility.Sdk.Model.Entities
                 }
             }
 
-            coreEntity.FieldType = coreEntity.FieldType;
+            coreEntity.FieldType = this.FieldType;
             coreEntity.WorkTypeMappedField = this.WorkTypeMappedField;
             coreEntity.FieldLength = this.FieldLength;
             // Id maps to the core's differently cased ID.
@@ -654,7 +654,8 @@ namespace Agility.Sdk.Model.Entities
             // default.
             if (this.Constraints != null)
             {
-                coreEntity.Constraints = this.Constraints.ConvertToCoreModel();
+                // The core entity holds its constraints as a list; this field's one constraint is its entry.
+                coreEntity.Constraints = new DalsaTix.Core.Model.Entities.FieldConstraintEntityCollection { this.Constraints.ConvertToCoreModel() };
             }
 
             if (this.Items != null)
@@ -708,9 +709,9 @@ namespace Agility.Sdk.Model.Entities
 
             // A null Constraints on the core entity keeps this object's current constraints rather
             // than clearing them.
-            if (coreModelObject.Constraints != null)
+            if (coreModelObject.Constraints != null && coreModelObject.Constraints.Count > 0)
             {
-                this.Constraints.ConvertFromCoreModel(coreModelObject.Constraints);
+                this.Constraints.ConvertFromCoreModel(coreModelObject.Constraints[0]);
             }
 
             // Likewise, a null ChoiceItemsSource keeps the current Items untouched.

@@ -28,7 +28,14 @@ namespace Agility.Sdk.Model.Entities
 
         public DalsaTix.Core.Model.Entities.EntityFieldMapping ConvertToCoreModel()
         {
-            return new DalsaTix.Core.Model.Entities.EntityFieldMapping { Id = this.Id, Name = this.Name, Type = this.Type, Value = this.Value };
+            // The core mapping holds the type as its number and the value as text.
+            return new DalsaTix.Core.Model.Entities.EntityFieldMapping
+            {
+                Id = this.Id,
+                Name = this.Name,
+                Type = string.IsNullOrEmpty(this.Type) ? (short)0 : short.Parse(this.Type, System.Globalization.CultureInfo.InvariantCulture),
+                Value = System.Convert.ToString(this.Value, System.Globalization.CultureInfo.InvariantCulture)
+            };
         }
 
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Entities.EntityFieldMapping coreModelObject)
@@ -36,7 +43,7 @@ namespace Agility.Sdk.Model.Entities
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.Id = coreModelObject.Id;
             this.Name = coreModelObject.Name;
-            this.Type = coreModelObject.Type;
+            this.Type = coreModelObject.Type.ToString(System.Globalization.CultureInfo.InvariantCulture);
             this.Value = coreModelObject.Value;
         }
     }

@@ -12,6 +12,15 @@ namespace Agility.Sdk.Model.Forms
     public class Form : IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Form>
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="Form"/> class with an empty identity, which
+        /// the form factory names.
+        /// </summary>
+        public Form()
+        {
+            this.FormIdentity = new Agility.Sdk.Model.Forms.FormIdentity();
+        }
+
+        /// <summary>
         /// Gets or sets the dBversion.
         /// </summary>
         [DataMember(Name = "DBVersion", Order = 1, IsRequired = false)]
@@ -822,6 +831,18 @@ namespace Agility.Sdk.Model.Forms
                 this.FormActionsUsingPageSnippetProperty = new Agility.Sdk.Model.Forms.FormActionIdentityCollection();
                 this.FormActionsUsingPageSnippetProperty.ConvertFromCoreModel(coreModelObject.FormActionsUsingPageSnippetProperty);
             }
+        }
+
+        /// <summary>
+        /// Creates the events a new form of this kind starts with: the core form of the same kind
+        /// makes them, and they are read back into FormEvents.
+        /// </summary>
+        public virtual void CreateEvents()
+        {
+            var coreModelObject = this.ConvertToCoreModel();
+            coreModelObject.CreateEvents();
+            this.FormEvents = new Agility.Sdk.Model.Forms.Events.FormEventCollection();
+            this.FormEvents.ConvertFromCoreModel(coreModelObject.FormEvents);
         }
 
         /// <summary>

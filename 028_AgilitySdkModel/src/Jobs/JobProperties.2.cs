@@ -341,11 +341,13 @@ namespace Agility.Sdk.Model.Jobs
                 // role rather than assigned.
                 role.AssociatedResources.ConvertCollectionToCoreModel(r.AssociatedResources);
 
-                // A role whose identity id is non-zero gets DynamicRoleId as its core identity id,
-                // replacing the id copied on the line above. A zero id is kept.
-                if (role.Identity.Id != 0)
+                // A dynamic role that carries a dynamic role id (JobRole2) gets it as its core
+                // identity id, replacing the id copied on the line above. The reverse conversion
+                // below puts the dynamic role id into the identity itself.
+                var dynamicRole = role as JobRole2;
+                if (role.RoleType.Value == 1 && dynamicRole != null)
                 {
-                    r.Identity.Id = role.DynamicRoleId;
+                    r.Identity.Id = dynamicRole.DynamicRoleId;
                 }
 
                 result.Roles.Add(r);

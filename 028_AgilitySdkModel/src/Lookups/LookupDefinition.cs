@@ -256,7 +256,14 @@ namespace Agility.Sdk.Model.Lookups
             // another type throws InvalidCastException.
             foreach (ChoiceDataSourceEntity entity in this.Items.ConvertToCoreModel())
             {
-                coreModelObject.Items.Add(entity);
+                // The core lookup holds its items as lookup items, which carry the same members.
+                coreModelObject.Items.Add(new CoreModel.LookupItem
+                {
+                    DisplayMember = entity.DisplayMember,
+                    ValueMember = entity.ValueMember,
+                    IsDefaultValue = entity.IsDefaultValue,
+                    IsInputPrompt = entity.IsInputPrompt
+                });
             }
 
             foreach (CoreModel.LookupLanguage languageItem in this.LanguageItems.ConvertToCoreModel())
@@ -284,7 +291,13 @@ namespace Agility.Sdk.Model.Lookups
             this.HasTranslatedItems = coreModelObject.HasTranslatedItems;
             this.DefaultValue = coreModelObject.DefaultValue;
             this.Description = coreModelObject.Description;
-            Items.ConvertFromCoreModel(coreModelObject.Items);
+            Items.ConvertFromCoreModel(coreModelObject.Items.Select(item => new ChoiceDataSourceEntity
+            {
+                DisplayMember = System.Convert.ToString(item.DisplayMember, System.Globalization.CultureInfo.InvariantCulture),
+                ValueMember = System.Convert.ToString(item.ValueMember, System.Globalization.CultureInfo.InvariantCulture),
+                IsDefaultValue = item.IsDefaultValue,
+                IsInputPrompt = item.IsInputPrompt
+            }));
             LanguageItems.ConvertFromCoreModel(coreModelObject.LanguageItems);
         }
 

@@ -106,7 +106,7 @@ namespace Agility.Sdk.Model.Reports
             displayField.DataType = DataType;
             displayField.DisplayName = DisplayName;
             displayField.Lookup = Lookup;
-            displayField.ID = Id;
+            displayField.ID = ID;
             displayField.Source = Source;
 
             // Display items are converted only when present; otherwise the core collection stays

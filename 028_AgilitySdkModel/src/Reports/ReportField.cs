@@ -72,6 +72,12 @@ namespace Agility.Sdk.Model.Reports
         public string Source { get; set; }
 
         /// <summary>
+        /// Gets or sets the items to display.
+        /// </summary>
+        [DataMember(Name = "ItemsToDisplay", Order = 12, IsRequired = false)]
+        public Agility.Sdk.Model.Reports.ReportFieldEntityCollection ItemsToDisplay { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -92,6 +98,11 @@ namespace Agility.Sdk.Model.Reports
             coreModelObject.Lookup = this.Lookup;
             coreModelObject.ID = this.ID;
             coreModelObject.Source = this.Source;
+            if (this.ItemsToDisplay != null)
+            {
+                coreModelObject.arrItemsToDisplay = new DalsaTix.Core.Model.Server.ReportFieldEntityCollection();
+                this.ItemsToDisplay.ConvertCollectionToCoreModel(coreModelObject.arrItemsToDisplay);
+            }
             return coreModelObject;
         }
 
@@ -111,6 +122,11 @@ namespace Agility.Sdk.Model.Reports
             this.Lookup = coreModelObject.Lookup;
             this.ID = coreModelObject.ID;
             this.Source = coreModelObject.Source;
+            if (coreModelObject.arrItemsToDisplay != null)
+            {
+                this.ItemsToDisplay = new Agility.Sdk.Model.Reports.ReportFieldEntityCollection();
+                this.ItemsToDisplay.ConvertFromCoreModel(coreModelObject.arrItemsToDisplay);
+            }
         }
     }
 }

@@ -48,10 +48,10 @@ namespace Agility.Sdk.Model.Rest
         {
             if (sdkTimePeriod != null)
             {
-                this.Days = sdkTimePeriod.Days;
-                this.Hours = sdkTimePeriod.Hours;
-                this.Minutes = sdkTimePeriod.Minutes;
-                this.Seconds = sdkTimePeriod.Seconds;
+                this.Days = (Int16)sdkTimePeriod.Days;
+                this.Hours = (Int16)sdkTimePeriod.Hours;
+                this.Minutes = (Int16)sdkTimePeriod.Minutes;
+                this.Seconds = (Int16)sdkTimePeriod.Seconds;
                 this.FormattedAsString = sdkTimePeriod.FormattedAsString;
                 this.TotalMinutes = sdkTimePeriod.TotalMinutes;
                 this.TotalSeconds = sdkTimePeriod.TotalSeconds;

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
     /// The SDK form of <see cref="DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivitySettings"/>, converted to and from it member by member.
     /// </summary>
     [DataContract(Name = "ExtractionCaptureActivitySettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ExtractionCaptureActivitySettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivitySettings>
+    public class ExtractionCaptureActivitySettings : ActivitySettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Activities.ActivitySettings>
     {
         /// <summary>
         /// Gets or sets the reject documents on exceptions.
@@ -25,9 +25,10 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// <summary>
         /// Converts this object to the core model.
         /// </summary>
-        public DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivitySettings ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Activities.ActivitySettings ConvertToCoreModel()
         {
-            var coreModelObject = new DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivitySettings();
+            // The subtype's own core object goes through the base hook, which returns the same instance.
+            var coreModelObject = (DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivitySettings)base.ConvertToCoreModel(new DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivitySettings());
             coreModelObject.RejectDocumentsOnExceptions = (DalsaTix.Core.Model.Enumerations.RejectDocumentsOnExceptionsType)this.RejectDocumentsOnExceptions;
             return coreModelObject;
         }
@@ -35,10 +36,12 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// <summary>
         /// Fills this object from the core model.
         /// </summary>
-        public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivitySettings coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivitySettings coreModelObject)
         {
-            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            this.RejectDocumentsOnExceptions = (Int16)coreModelObject.RejectDocumentsOnExceptions;
+            base.ConvertFromCoreModel(coreModelObject);
+            // The core object is expected to be this subtype, since only it carries the members below.
+            var settings = (DalsaTix.Core.Model.Activities.CaptureActivities.ExtractionCaptureActivitySettings)coreModelObject;
+            this.RejectDocumentsOnExceptions = (Int16)settings.RejectDocumentsOnExceptions;
         }
     }
 }

@@ -33,10 +33,9 @@ namespace Agility.Sdk.Model.Capture.Import
         /// </summary>
         public virtual DalsaTix.Core.Model.Capture.Import.ImportSourceSettings ConvertToCoreModel()
         {
-            var coreModelObject = new DalsaTix.Core.Model.Capture.Import.ImportSourceSettings();
-            coreModelObject.NormalizeImages = this.NormalizeImages;
-            coreModelObject.MaxConcurrentPollSize = this.MaxConcurrentPollSize;
-            return coreModelObject;
+            // The core settings class is abstract, so, as with ActiveImportSourceSettings, this
+            // returns null: only a settings subtype that overrides it yields a core object.
+            return null;
         }
 
         /// <summary>

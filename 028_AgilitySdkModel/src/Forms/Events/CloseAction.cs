@@ -6,165 +6,52 @@ namespace Agility.Sdk.Model.Forms.Events
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
     /// <summary>
-    /// The SDK form of <see cref="DalsaTix.Core.Model.Forms.Events.CloseAction"/>, converted to and from it member by member.
+    /// The SDK form of <see cref="DalsaTix.Core.Model.Forms.Events.CloseAction"/>: the shared action members come from
+    /// <see cref="FormAction"/>, the ones below are its own.
     /// </summary>
     [DataContract(Name = "CloseAction", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class CloseAction : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.CloseAction>
+    public class CloseAction : FormAction, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Events.FormAction>
     {
-        /// <summary>
-        /// Gets or sets the identity.
-        /// </summary>
-        [DataMember(Name = "Identity", Order = 1, IsRequired = false)]
-        public Agility.Sdk.Model.Forms.FormActionIdentity Identity { get; set; }
-
-        /// <summary>
-        /// Gets or sets the description.
-        /// </summary>
-        [DataMember(Name = "Description", Order = 2, IsRequired = false)]
-        public string Description { get; set; }
-
-        /// <summary>
-        /// Gets or sets the method.
-        /// </summary>
-        [DataMember(Name = "Method", Order = 3, IsRequired = false)]
-        public Agility.Sdk.Model.DotNet.Method Method { get; set; }
-
-        /// <summary>
-        /// Gets or sets the languages.
-        /// </summary>
-        [DataMember(Name = "Languages", Order = 4, IsRequired = false)]
-        public Agility.Sdk.Model.Forms.Events.EventLanguageCollection Languages { get; set; }
-
         /// <summary>
         /// Gets or sets the controls.
         /// </summary>
-        [DataMember(Name = "Controls", Order = 5, IsRequired = false)]
+        [DataMember(Name = "Controls", Order = 1, IsRequired = false)]
         public Agility.Sdk.Model.Forms.Events.ControlIdentityCollection Controls { get; set; }
-
-        /// <summary>
-        /// Gets or sets the firing condition.
-        /// </summary>
-        [DataMember(Name = "FiringCondition", Order = 6, IsRequired = false)]
-        public Agility.Sdk.Model.Forms.ConditionCollection FiringCondition { get; set; }
 
         /// <summary>
         /// Gets or sets the entity definition id.
         /// </summary>
-        [DataMember(Name = "EntityDefinitionId", Order = 7, IsRequired = false)]
+        [DataMember(Name = "EntityDefinitionId", Order = 2, IsRequired = false)]
         public string EntityDefinitionId { get; set; }
 
         /// <summary>
-        /// Gets or sets the single action batch.
+        /// Converts this object to the core model: the base fills the shared members into a new core CloseAction.
         /// </summary>
-        [DataMember(Name = "SingleActionBatch", Order = 8, IsRequired = false)]
-        public bool SingleActionBatch { get; set; }
-
-        /// <summary>
-        /// Gets or sets the is read only.
-        /// </summary>
-        [DataMember(Name = "IsReadOnly", Order = 9, IsRequired = false)]
-        public bool IsReadOnly { get; set; }
-
-        /// <summary>
-        /// Gets or sets the is capture.
-        /// </summary>
-        [DataMember(Name = "IsCapture", Order = 10, IsRequired = false)]
-        public bool IsCapture { get; set; }
-
-        /// <summary>
-        /// Gets or sets the return outputs without processing.
-        /// </summary>
-        [DataMember(Name = "ReturnOutputsWithoutProcessing", Order = 11, IsRequired = false)]
-        public bool ReturnOutputsWithoutProcessing { get; set; }
-
-        /// <summary>
-        /// Gets or sets the exclude from variables deployed form.
-        /// </summary>
-        [DataMember(Name = "ExcludeFromVariablesDeployedForm", Order = 12, IsRequired = false)]
-        public bool ExcludeFromVariablesDeployedForm { get; set; }
-
-        /// <summary>
-        /// Keeps members from a newer contract across a round trip.
-        /// </summary>
-        public ExtensionDataObject ExtensionData { get; set; }
-
-        /// <summary>
-        /// Converts this object to the core model.
-        /// </summary>
-        public DalsaTix.Core.Model.Forms.Events.CloseAction ConvertToCoreModel()
+        public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
         {
-            var coreModelObject = new DalsaTix.Core.Model.Forms.Events.CloseAction();
-            if (this.Identity != null)
-            {
-                coreModelObject.Identity = this.Identity.ConvertToCoreModel();
-            }
-            coreModelObject.Description = this.Description;
-            if (this.Method != null)
-            {
-                coreModelObject.Method = this.Method.ConvertToCoreModel();
-            }
-            if (this.Languages != null)
-            {
-                coreModelObject.Languages = new DalsaTix.Core.Model.Forms.Events.EventLanguageCollection();
-                this.Languages.ConvertCollectionToCoreModel(coreModelObject.Languages);
-            }
+            var coreModelObject = (DalsaTix.Core.Model.Forms.Events.CloseAction)this.ConvertToCoreModel(new DalsaTix.Core.Model.Forms.Events.CloseAction());
             if (this.Controls != null)
             {
                 coreModelObject.Controls = new DalsaTix.Core.Model.Forms.Events.ControlIdentityCollection();
                 this.Controls.ConvertCollectionToCoreModel(coreModelObject.Controls);
             }
-            if (this.FiringCondition != null)
-            {
-                coreModelObject.FiringCondition = new DalsaTix.Core.Model.Forms.ConditionCollection();
-                this.FiringCondition.ConvertCollectionToCoreModel(coreModelObject.FiringCondition);
-            }
             coreModelObject.EntityDefinitionId = this.EntityDefinitionId;
-            coreModelObject.SingleActionBatch = this.SingleActionBatch;
-            coreModelObject.IsReadOnly = this.IsReadOnly;
-            coreModelObject.IsCapture = this.IsCapture;
-            coreModelObject.ReturnOutputsWithoutProcessing = this.ReturnOutputsWithoutProcessing;
-            coreModelObject.ExcludeFromVariablesDeployedForm = this.ExcludeFromVariablesDeployedForm;
             return coreModelObject;
         }
 
         /// <summary>
         /// Fills this object from the core model.
         /// </summary>
-        public void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.CloseAction coreModelObject)
+        public override void ConvertFromCoreModel(DalsaTix.Core.Model.Forms.Events.FormAction coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            if (coreModelObject.Identity != null)
-            {
-                this.Identity = new Agility.Sdk.Model.Forms.FormActionIdentity();
-                this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
-            }
-            this.Description = coreModelObject.Description;
-            if (coreModelObject.Method != null)
-            {
-                this.Method = new Agility.Sdk.Model.DotNet.Method();
-                this.Method.ConvertFromCoreModel(coreModelObject.Method);
-            }
-            if (coreModelObject.Languages != null)
-            {
-                this.Languages = new Agility.Sdk.Model.Forms.Events.EventLanguageCollection();
-                this.Languages.ConvertFromCoreModel(coreModelObject.Languages);
-            }
+            base.ConvertFromCoreModel(coreModelObject);
             if (coreModelObject.Controls != null)
             {
                 this.Controls = new Agility.Sdk.Model.Forms.Events.ControlIdentityCollection();
                 this.Controls.ConvertFromCoreModel(coreModelObject.Controls);
             }
-            if (coreModelObject.FiringCondition != null)
-            {
-                this.FiringCondition = new Agility.Sdk.Model.Forms.ConditionCollection();
-                this.FiringCondition.ConvertFromCoreModel(coreModelObject.FiringCondition);
-            }
             this.EntityDefinitionId = coreModelObject.EntityDefinitionId;
-            this.SingleActionBatch = coreModelObject.SingleActionBatch;
-            this.IsReadOnly = coreModelObject.IsReadOnly;
-            this.IsCapture = coreModelObject.IsCapture;
-            this.ReturnOutputsWithoutProcessing = coreModelObject.ReturnOutputsWithoutProcessing;
-            this.ExcludeFromVariablesDeployedForm = coreModelObject.ExcludeFromVariablesDeployedForm;
         }
     }
 }

@@ -82,10 +82,7 @@ namespace Agility.Sdk.Model.Rest.Variables
                                 }
 
                                 // Convert to a JSON string.
-                                value = JsonConverter.ConvertToJson(value,
-                                                  includeTypeInformation: true,
-                                                  toLowerCaseCamelCase: false,
-                                                  prettyPrintOutput: false);
+                                value = JsonConverter.ConvertToJson(value, includeDerivedTypes: true);
                             }
                         }
                         // On the JSON path this is the JSON text. Otherwise it is the plain

@@ -168,7 +168,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
 			Width = casted.Width;
 			Height = casted.Height;
 			Enabled = casted.Enabled;
-			TabIndex = casted.TabIndex;
+			TabIndex = (short)casted.TabIndex;
 			DisplayIndex = casted.DisplayIndex;
 			ToolTip = casted.ToolTip;
 			State = casted.State;
