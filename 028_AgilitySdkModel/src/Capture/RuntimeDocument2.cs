@@ -8,5 +8,10 @@ namespace Agility.Sdk.Model.Capture
     [DataContract(Name = "RuntimeDocument2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RuntimeDocument2 : Agility.Sdk.Model.Capture.RuntimeDocument
     {
+        /// <summary>
+        /// Gets or sets the whether the full-text OCR of the pages is returned.
+        /// </summary>
+        [DataMember(Name = "ReturnFullTextOcr", Order = 1, IsRequired = false)]
+        public bool ReturnFullTextOcr { get; set; }
     }
 }

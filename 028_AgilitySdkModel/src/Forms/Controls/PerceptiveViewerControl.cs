@@ -178,7 +178,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// </summary>
         public override DalsaTix.Core.Model.Forms.Controls.FormControl ConvertToCoreModel()
         {
-            DalsaTix.Core.Model.Forms.Controls.PerceptiveViewerControl coreModelObject = new DalsaTix.Core.Model.Forms.Controls.PerceptiveViewerControl(this.FormIdentity.ConvertToCoreModel());
+            DalsaTix.Core.Model.Forms.Controls.PerceptiveViewerControl coreModelObject = this.CreateCoreViewer(this.FormIdentity.ConvertToCoreModel());
             // The base overload returns the shared type, so the cast back is needed to reach the
             // viewer settings. It assumes the base returns the object it was given.
             coreModelObject = ((DalsaTix.Core.Model.Forms.Controls.PerceptiveViewerControl)(this.ConvertToCoreModel(coreModelObject)));
@@ -202,6 +202,14 @@ namespace Agility.Sdk.Model.Forms.Controls
             return coreModelObject;
         }
         
+        /// <summary>
+        /// Builds the server control that ConvertToCoreModel fills; a derived viewer builds its own kind.
+        /// </summary>
+        protected virtual DalsaTix.Core.Model.Forms.Controls.PerceptiveViewerControl CreateCoreViewer(DalsaTix.Core.Model.Forms.FormIdentity formIdentity)
+        {
+            return new DalsaTix.Core.Model.Forms.Controls.PerceptiveViewerControl(formIdentity);
+        }
+
         /// <summary>
         /// Copies server settings into this instance. Nested objects are updated in place, so
         /// listeners holding the existing instances see the new values.
