@@ -89,6 +89,12 @@ namespace DalsaTix.Core.Model.Forms.Controls
         [DataMember]
         public string SecurityToken { get; set; }
 
+        /// <summary>
+        /// The associations of the control (capture controls carry the fields they are bound to).
+        /// </summary>
+        [DataMember]
+        public string Associations { get; set; }
+
         [DataMember]
         public bool ExpandToFit { get; set; }
 

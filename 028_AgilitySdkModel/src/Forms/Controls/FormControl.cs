@@ -103,6 +103,12 @@ namespace Agility.Sdk.Model.Forms.Controls
         [DataMember(Name = "SecurityToken", Order = 18, IsRequired = false)]
         public string SecurityToken { get; set; }
 
+        /// <summary>
+        /// Gets or sets the associations of the control.
+        /// </summary>
+        [DataMember(Name = "Associations", Order = 23, IsRequired = false)]
+        public string Associations { get; set; }
+
         [DataMember(Name = "ExpandToFit", Order = 19, IsRequired = false)]
         public bool ExpandToFit { get; set; }
 
@@ -164,6 +170,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             this.ToolTip = coreModelObject.ToolTip;
             this.State = coreModelObject.State;
             this.SecurityToken = coreModelObject.SecurityToken;
+            this.Associations = coreModelObject.Associations;
             this.ExpandToFit = coreModelObject.ExpandToFit;
             this.MinWidth = coreModelObject.MinWidth;
             this.ControlLayout = coreModelObject.ControlLayout;
@@ -246,6 +253,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             coreControl.ToolTip = this.ToolTip;
             coreControl.State = this.State;
             coreControl.SecurityToken = this.SecurityToken;
+            coreControl.Associations = this.Associations;
             coreControl.ExpandToFit = this.ExpandToFit;
             coreControl.MinWidth = this.MinWidth;
             coreControl.ControlLayout = this.ControlLayout;
