@@ -3,10 +3,10 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.Runtime.Serialization;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.BusinessRules
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Represents BusinessRuleCalculation Model
     /// </summary>

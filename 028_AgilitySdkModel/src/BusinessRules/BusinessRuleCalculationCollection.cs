@@ -1,8 +1,8 @@
-using Core = DalsaTix.Core.Model;
 using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.BusinessRules
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Represents a BusinessRuleCalculation Collection
     /// </summary>

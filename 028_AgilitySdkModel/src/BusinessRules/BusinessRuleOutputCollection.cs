@@ -1,11 +1,11 @@
 using System.Linq;
 using Sdk_VariableModel = Agility.Sdk.Model.Variables;
-using Core = DalsaTix.Core.Model;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.BusinessRules
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Represents a BusinessRuleOutput Collection
     /// </summary>

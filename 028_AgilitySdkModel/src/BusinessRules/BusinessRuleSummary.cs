@@ -4,10 +4,10 @@ using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Resources;
 using System;
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.BusinessRules
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Represents the summary of a business rule
     /// </summary>

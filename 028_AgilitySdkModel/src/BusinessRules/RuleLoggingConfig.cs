@@ -2,10 +2,10 @@ using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.BusinessRules
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Represents the RuleLoggingConfig configured in data db for a particular tenant
     /// </summary>

@@ -1,9 +1,9 @@
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Document
 {
+    using Core = DalsaTix.Core.Model;
     [DataContract(Name = "CreateDocumentInfo2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class CreateDocumentInfo2 : CreateDocumentInfo
     {

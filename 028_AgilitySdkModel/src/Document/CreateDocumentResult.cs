@@ -1,10 +1,10 @@
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core.Model;
 using System.Runtime.Serialization;
 
 namespace Agility.Sdk.Model.Document
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// The CreateDocumentResult class describes certain return values after successfully
     /// passing control to a local processing unit (NTS/JPP).

@@ -1,10 +1,10 @@
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Sdk.Model.SpaPackages;
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.JobSchedules
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Data contract for the settings of a scheduled deployment job. Name and Namespace make up the
     /// wire contract, so changing either breaks existing clients.

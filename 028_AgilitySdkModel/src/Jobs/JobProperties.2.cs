@@ -8,10 +8,10 @@ using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Resources;
 using Agility.Sdk.Model.Roles;
 using Agility.Sdk.Model.Variables;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Jobs
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     ///     Properties associated with an SDK Job object.
     /// </summary>

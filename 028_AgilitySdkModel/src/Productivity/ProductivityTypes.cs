@@ -1,9 +1,9 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Resources;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Productivity
 {
+    using Core = DalsaTix.Core.Model;
     /// <remarks/>
     [DataContract(Namespace="http://www.galtarix.com/agility/services/sdk")]
     public class ResourceProductivityInfo : Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.Productivity.ResourceProductivityInfo>, IExtensibleDataObject

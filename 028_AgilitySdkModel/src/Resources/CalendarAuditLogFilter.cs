@@ -1,10 +1,10 @@
 using System;
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core.Model;
 using Agility.Common.Validation;
 namespace Agility.Sdk.Model.Resources
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// SDK object to hold resource Name to search.
     /// </summary>

@@ -1,12 +1,12 @@
 using System;
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core.Model;
 using Agility.Common.Validation;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Agility.Sdk.Model.Resources
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// holds information about a delegation of tasks from one resource to another
     /// </summary>

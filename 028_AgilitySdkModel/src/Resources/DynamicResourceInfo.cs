@@ -1,10 +1,10 @@
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core.Model;
 using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Resources
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// class which holds the information about the Dynamic Resource.
     /// </summary>

@@ -1,11 +1,11 @@
 using System;
 using System.Runtime.Serialization;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core.Model;
 using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Resources
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// holds information about logon user 
     /// </summary>

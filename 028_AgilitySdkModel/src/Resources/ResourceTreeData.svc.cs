@@ -2,12 +2,12 @@ using DalsaTix.Core.Model.Audit;
 
 namespace Agility.Sdk.Model.Resources
 {
+    using Core = DalsaTix.Core;
   using System.Runtime.Serialization;
 
   using Agility.Sdk.Model.Categories;
   using DalsaTix.Core.Model.Resources;
   using Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core;
 
   /// <summary>
   /// SDK-side mirror of the core resource tree. Every collection starts non-null so callers and

@@ -40,10 +40,10 @@ using Agility.Sdk.Model.Tags;
 using Agility.Sdk.Model.Variables;
 using Agility.Sdk.Model.WorkAllocation;
 using Agility.Sdk.Model.WorkQueueDefinitions;
-using Core = DalsaTix.Core;
 
 namespace Agility.Sdk.Model.SpaPackages
 {
+    using Core = DalsaTix.Core;
     /// <summary>
     /// SDK data contract describing what a solution package import should bring in and which
     /// existing items it may overwrite. Each asset kind is held twice. A public

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 using CoreTenant = DalsaTix.Core.Model.Tenants;
 
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -8,6 +7,7 @@ using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Tenants
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Wire contract for a tenant's document volume history. It pairs a series of data values with
     /// the most recent count.

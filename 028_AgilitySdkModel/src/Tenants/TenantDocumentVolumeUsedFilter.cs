@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 using CoreTenant = DalsaTix.Core.Model.Tenants;
 
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -8,6 +7,7 @@ using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Tenants
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Filter for document volume queries. Every member is optional, and a null member is passed to
     /// the core filter as null.

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 using CoreTenant = DalsaTix.Core.Model.Tenants;
 
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -8,6 +7,7 @@ using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Tenants
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Retention and recording settings for tenant history. All periods are in seconds; for
     /// example, 86400 means one day.

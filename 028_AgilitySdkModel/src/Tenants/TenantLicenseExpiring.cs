@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 using CoreTenant = DalsaTix.Core.Model.Tenants;
 
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -9,6 +8,7 @@ using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Tenants
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// One licence nearing expiry, identified by its data centre, tenant and environment.
     /// </summary>

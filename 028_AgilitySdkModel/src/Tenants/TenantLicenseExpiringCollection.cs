@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 using CoreTenants = DalsaTix.Core.Model.Tenants;
 
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -7,6 +6,7 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Common.Validation;
 namespace Agility.Sdk.Model.Tenants
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Wire collection of expiring licences. Conversion to and from core items is inherited from
     /// BaseCollection.

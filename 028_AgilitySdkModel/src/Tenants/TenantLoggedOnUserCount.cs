@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 using CoreTenant = DalsaTix.Core.Model.Tenants;
 
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -7,6 +6,7 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Common.Validation;
 namespace Agility.Sdk.Model.Tenants
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Wire contract for logged-on user counts. It has the same shape as the document volume
     /// contract: a value series plus the latest count.

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 using CoreTenant = DalsaTix.Core.Model.Tenants;
 
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -8,6 +7,7 @@ using Agility.Common.Validation;
 
 namespace Agility.Sdk.Model.Tenants
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Filter for logged-on user count queries. Every member is optional, and null members are
     /// passed on as null.

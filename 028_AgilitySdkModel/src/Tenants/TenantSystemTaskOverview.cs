@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 
-using Core = DalsaTix.Core.Model;
 using CoreTenant = DalsaTix.Core.Model.Tenants;
 
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -9,6 +8,7 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Common.Validation;
 namespace Agility.Sdk.Model.Tenants
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Flat overview row for one system task. Every field is a plain value, so conversion is a
     /// straight copy.

@@ -1,11 +1,11 @@
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 using CoreTenant = DalsaTix.Core.Model.Tenants;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 using Agility.Common.Validation;
 namespace Agility.Sdk.Model.Tenants
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Count of one named worker task for one tenant.
     /// </summary>

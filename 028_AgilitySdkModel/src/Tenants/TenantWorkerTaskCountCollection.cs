@@ -1,11 +1,11 @@
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 using CoreTenants = DalsaTix.Core.Model.Tenants;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 using Agility.Common.Validation;
 namespace Agility.Sdk.Model.Tenants
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Wire collection of per-tenant worker task counts. Conversion is inherited from
     /// BaseCollection.

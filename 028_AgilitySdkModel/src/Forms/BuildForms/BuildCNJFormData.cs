@@ -1,5 +1,4 @@
 using System;
-using Core = DalsaTix.Core.Model;
 using Model = Agility.Sdk.Model.Forms.BuildForms;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
@@ -9,6 +8,7 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.Forms.BuildForms
 {
+    using Core = DalsaTix.Core.Model;
    /// <summary>
    /// Class representation of the build cnj formdata.
    /// </summary>

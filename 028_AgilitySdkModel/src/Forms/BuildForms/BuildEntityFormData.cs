@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Core = DalsaTix.Core.Model;
 using Model = Agility.Sdk.Model.Forms.BuildForms;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
@@ -11,6 +10,7 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 namespace Agility.Sdk.Model.Forms.BuildForms
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Build entity Helper class.
     /// </summary>

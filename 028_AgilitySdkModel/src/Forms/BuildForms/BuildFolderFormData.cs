@@ -1,5 +1,4 @@
 using System;
-using Core = DalsaTix.Core.Model;
 using Model = Agility.Sdk.Model.Forms.BuildForms;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
@@ -10,6 +9,7 @@ using Agility.Sdk.Model.Capture;
 
 namespace Agility.Sdk.Model.Forms.BuildForms
 {
+    using Core = DalsaTix.Core.Model;
    /// <summary>
    /// Class representation of the build folder formdata.
    /// </summary>

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 using Model = Agility.Sdk.Model.Forms.BuildForms;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -9,6 +8,7 @@ using System.Xml.Serialization;
 
 namespace Agility.Sdk.Model.Forms.BuildForms
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// To store Build data.
     /// </summary>

@@ -4,10 +4,10 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Integration.PerceptiveContent
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Data contract naming the document whose checkout should be cancelled.
     /// </summary>

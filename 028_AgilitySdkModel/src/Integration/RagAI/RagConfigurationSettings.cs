@@ -4,10 +4,10 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Integration.RagAI
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Data contract for one document search configuration. It bundles the chunking, storage/search
     /// and provider settings with the three type selectors that pick among them.

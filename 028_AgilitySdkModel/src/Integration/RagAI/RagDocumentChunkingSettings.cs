@@ -3,10 +3,10 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Integration.RagAI
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Data contract wrapping the provider-specific chunking settings. Only the Azure variant is
     /// carried here.

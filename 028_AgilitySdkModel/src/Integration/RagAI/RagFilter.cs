@@ -4,10 +4,10 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Integration.RagAI
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// One search filter that compares an index field against a value using an operator code, with
     /// optional enrichment settings.

@@ -5,10 +5,10 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Integration.RagAI
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Data contract for one search request: the settings, the query as text and as a rule, output
     /// options, input variables and server ids.

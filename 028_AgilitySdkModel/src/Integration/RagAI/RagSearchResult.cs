@@ -4,10 +4,10 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Integration.RagAI
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Data contract for a search response. It carries the optional JSON text of the result next to
     /// the structured result.

@@ -5,10 +5,10 @@ using System.Runtime.Serialization;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Integration.AI;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Model.Integration.RagAI
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Data contract for the search options: the configuration id, index, filters, overrides,
     /// conversation history, seed and field lists.
