@@ -12,6 +12,7 @@ using DalsaTix.Core.Integration.Cmis.DiscoveryService;
 using DalsaTix.Core.Integration.Cmis.NavigationService;
 using DalsaTix.Core.Integration.Cmis.ObjectService;
 using DalsaTix.Core.Integration.Cmis.RepositoryService;
+using DalsaTix.Core.Integration.Cmis.VersionService;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration;

@@ -410,7 +410,7 @@ namespace DalsaTix.Core.Integration.RagAI
         /// <param name="NonDocumentDataReferenceId">Refers to Non Document Data ReferenceId</param>
         /// <param name="aiProxyServiceInfo">Refers to AI Proxy Service Info</param>
         [SuppressMessage("Usage", "CA2201:Do not raise reserved exception types", Justification = "<Pending>")]
-        public override void UpdateDocumentIndex(AIRagIntegrationSettings aiRagIntegrationSettings, RagOutput ragOutput, Task<(RagDocumentChunk ragDocumentChunk, string errorMessage)> task, AddUpdateDocsRagActivitySettings settings, string NonDocumentDataReferenceId, AIProxyServiceInfo aiProxyServiceInfo)
+        public override void UpdateDocumentIndex(AIRagIntegrationSettings aiRagIntegrationSettings, RagOutput ragOutput, Task<(RagDocumentChunk, string)> task, AddUpdateDocsRagActivitySettings settings, string NonDocumentDataReferenceId, AIProxyServiceInfo aiProxyServiceInfo)
         {
             ArgumentValidator.ValidateForNotNull(nameof(AIRagIntegrationSettings), aiRagIntegrationSettings);
             ArgumentValidator.ValidateForNotNull(nameof(ragOutput), ragOutput);

@@ -415,7 +415,7 @@ namespace DalsaTix.Core.Integration.RagAI
         /// </summary>
         /// <param name="aiRagIntegrationSettings">The AI RAG Integration Settings.</param>
         /// <param name="settings">The RAG activity settings.</param>
-        public override void UpdateDocumentIndex(AIRagIntegrationSettings aiRagIntegrationSettings, RagOutput ragOutput, Task<(RagDocumentChunk documentChunk, string embedding)> task, AddUpdateDocsRagActivitySettings settings, string NonDocumentDataReferenceId, AIProxyServices.AIProxyServiceInfo aiProxyServiceInfo)
+        public override void UpdateDocumentIndex(AIRagIntegrationSettings aiRagIntegrationSettings, RagOutput ragOutput, Task<(RagDocumentChunk, string)> task, AddUpdateDocsRagActivitySettings settings, string NonDocumentDataReferenceId, Model.AIProxyServices.AIProxyServiceInfo aiProxyServiceInfo)
         {
             //Validate Arguments.
             ArgumentValidator.ValidateForNotNull(nameof(aiRagIntegrationSettings), aiRagIntegrationSettings);
