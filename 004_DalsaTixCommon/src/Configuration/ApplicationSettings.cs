@@ -119,9 +119,9 @@ namespace DalsaTix.Common.Configuration
             get { return GetInt32("AutoActivitiesThreadPoolSize", 10); }
         }
 
-        public static int AzureAISearchIndexTimeout
+        public static short AzureAISearchIndexTimeout
         {
-            get { return GetInt32("AzureAISearchIndexTimeout", 100); }
+            get { return GetInt16("AzureAISearchIndexTimeout", 100); }
         }
 
         public static short AzureCacheRetryCount

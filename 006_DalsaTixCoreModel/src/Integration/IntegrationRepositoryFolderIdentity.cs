@@ -10,5 +10,8 @@ namespace DalsaTix.Core.Model.Integration
 
         [DataMember]
         public string Name { get; set; }
+
+        [DataMember]
+        public string RepositoryId { get; set; }
     }
 }

@@ -93,7 +93,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                     var addService = true;
                     if (systemPrompts.GuidancePrompts[i].MessageType == AIPromptMessageType.SystemInstructions)
                     {
-                        if (isGroupingByFlows && (systemPrompts.GuidancePrompts[i].Role == Constants.AIChatRole.User))
+                        if (isGroupingByFlows && (systemPrompts.GuidancePrompts[i].Role == AIChatRole.User))
                         {
                             addService = false;
                             // A user-role system instruction is held back when grouping by files
@@ -144,7 +144,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                         content = userPrompt;
                     }
 
-                    promptMessageCollection.Add(new AIGuidancePromptMessage(Constants.AIChatRole.User, content));
+                    promptMessageCollection.Add(new AIGuidancePromptMessage(AIChatRole.User, content));
                 }
                 if (!string.IsNullOrEmpty(existingProcessJson))
                 {

@@ -22,6 +22,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
+using ApplicationException = DalsaTix.Common.ErrorHandling.ApplicationException;
 
 
 namespace DalsaTix.Core.Integration.GenerativeAI
@@ -478,7 +479,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
 
             if (extractResponseAsString)
             {
-                output.ResponseText = new JsonBuilder().ExtractResponseMessage(responseText, usingFunction, retrieveResponseFromToolCalls, out tokens);
+                output.ResponseText = new JsonBuilder().ExtractResponseMessage(responseText, usingFunction, retrieveResponseFromToolCalls, ref tokens);
                 output.UsedTokens = tokens;
                 output.ResponseText = AICommunicatorUtility.RemoveInvalidCharacters(output.ResponseText);
                 ProcessResponseForDashboard(aiGrouping, websiteUrl, output);
@@ -573,7 +574,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
         private string GetJsonFromResponse(string responseText)
         {
             int tokens = 0;
-            responseText = new JsonBuilder().ExtractResponseMessage(responseText, false, false, out tokens);
+            responseText = new JsonBuilder().ExtractResponseMessage(responseText, false, false, ref tokens);
             // Cuts from the first '{' to the last '}', e.g. "Here: {\"a\":1} ok" gives
             // "{\"a\":1}". A body without '{' is rejected.
             int index = responseText.IndexOf('{');

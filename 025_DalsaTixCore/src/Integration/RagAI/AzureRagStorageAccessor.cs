@@ -210,7 +210,7 @@ namespace DalsaTix.Core.Integration.RagAI
             // Get the Api Key for the request
             string apiKey = PasswordEncryption.Decrypt(azureRagDocumentStorageSearchSettings.AISearchApiKey, aiRagIntegrationSettings.Identity.Id, GlobalSettings.SecurityKey);
 
-            if (azureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.ApiKey)
+            if (azureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.APIKey)
             {
                 if (azureRagDocumentStorageSearchSettings.UseCustomAISearchApiKeyHeaderName)
                 {
@@ -286,7 +286,7 @@ namespace DalsaTix.Core.Integration.RagAI
             string url = string.Format(CultureInfo.InvariantCulture, "{0}/documentintelligence/documentModels/{1}:analyze", aiRagIntegrationSettings.RagConfigurationSettings.RagDocumentChunkingSettings.AzureRagDocumentChunkingSettings.AzureDocIntelligenceUrl, "prebuilt-layout");
             url = aiRagIntegrationSettings.AddApiVersionToUrl(new Uri(url), "2024-11-30");
             NameValueCollection headers = new();
-            if (aiRagIntegrationSettings.RagConfigurationSettings.RagDocumentChunkingSettings.AzureRagDocumentChunkingSettings.AzureDocIntelligenceAuthenticationType == DocIntelAuthenticationType.ApiKey)
+            if (aiRagIntegrationSettings.RagConfigurationSettings.RagDocumentChunkingSettings.AzureRagDocumentChunkingSettings.AzureDocIntelligenceAuthenticationType == DocIntelAuthenticationType.APIKey)
             {
                 if (aiRagIntegrationSettings.RagConfigurationSettings.RagDocumentChunkingSettings.AzureRagDocumentChunkingSettings.UseCustomAzureDocIntelligenceApiKeyHeaderName)
                 {
@@ -430,7 +430,7 @@ namespace DalsaTix.Core.Integration.RagAI
             NameValueCollection headers = new();
 
             string apiKey = PasswordEncryption.Decrypt(aiRagIntegrationSettings.RagConfigurationSettings.RagDocumentStorageSearchSettings.AzureRagDocumentStorageSearchSettings.AISearchApiKey, aiRagIntegrationSettings.Identity.Id, GlobalSettings.SecurityKey);
-            if (aiRagIntegrationSettings.RagConfigurationSettings.RagDocumentStorageSearchSettings.AzureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.ApiKey)
+            if (aiRagIntegrationSettings.RagConfigurationSettings.RagDocumentStorageSearchSettings.AzureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.APIKey)
             {
                 if (aiRagIntegrationSettings.RagConfigurationSettings.RagDocumentStorageSearchSettings.AzureRagDocumentStorageSearchSettings.UseCustomAISearchApiKeyHeaderName)
                 {
@@ -507,7 +507,7 @@ namespace DalsaTix.Core.Integration.RagAI
 
             NameValueCollection headers = new();
             string apiKey = PasswordEncryption.Decrypt(azureRagDocumentStorageSearchSettings.AISearchApiKey, aiRagIntegrationSettings.Identity.Id, GlobalSettings.SecurityKey);
-            if (azureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.ApiKey)
+            if (azureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.APIKey)
             {
                 if (azureRagDocumentStorageSearchSettings.UseCustomAISearchApiKeyHeaderName)
                 {
@@ -572,7 +572,7 @@ namespace DalsaTix.Core.Integration.RagAI
 
             NameValueCollection headers = new();
             string apiKey = PasswordEncryption.Decrypt(azureRagDocumentStorageSearchSettings.AISearchApiKey, aiRagIntegrationSettings.Identity.Id, GlobalSettings.SecurityKey);
-            if (azureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.ApiKey)
+            if (azureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.APIKey)
             {
                 if (azureRagDocumentStorageSearchSettings.UseCustomAISearchApiKeyHeaderName)
                 {
@@ -717,7 +717,7 @@ namespace DalsaTix.Core.Integration.RagAI
                 // Credentials and headers are rebuilt on every page, so an OAuth token is fetched
                 // again for each request.
                 string apiKey = PasswordEncryption.Decrypt(azureRagDocumentStorageSearchSettings.AISearchApiKey, aiRagIntegrationSettings.Identity.Id, GlobalSettings.SecurityKey);
-                if (azureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.ApiKey)
+                if (azureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.APIKey)
                 {
                     if(azureRagDocumentStorageSearchSettings.UseCustomAISearchApiKeyHeaderName)
                     {
@@ -815,7 +815,7 @@ namespace DalsaTix.Core.Integration.RagAI
                 // Filled only on the OAuth path, where it gets the OAuth server id, and not passed
                 // on in the request below.
                 string agilityApiKey = string.Empty;
-                if (azureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.ApiKey)
+                if (azureRagDocumentStorageSearchSettings.AISearchAuthenticationType == AISearchAuthenticationType.APIKey)
                 {
                     if (azureRagDocumentStorageSearchSettings.UseCustomAISearchApiKeyHeaderName)
                     {

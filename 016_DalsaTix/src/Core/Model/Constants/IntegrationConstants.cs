@@ -513,5 +513,25 @@ namespace DalsaTix.Core.Model.Enumerations
         GetAnalyzeResult,
         [EnumMember]
         GetEmbedding,
+        [EnumMember]
+        AnalyzeDocument,
+        [EnumMember]
+        DeleteChunkFromIndex,
+        [EnumMember]
+        DeleteDocument,
+        [EnumMember]
+        ExecuteSearch,
+        [EnumMember]
+        RagGetAddOrDeleteIndex,
+        [EnumMember]
+        SearchDocument,
+        [EnumMember]
+        SearchForDocumentChunksInIndex,
+        [EnumMember]
+        SearchIndex,
+        [EnumMember]
+        UpdateDocument,
+        [EnumMember]
+        UpsertChunkInIndex,
     }
 }

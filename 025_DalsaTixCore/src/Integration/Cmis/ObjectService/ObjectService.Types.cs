@@ -315,7 +315,7 @@ namespace DalsaTix.Core.Integration.Cmis.ObjectService {
     public partial class getObjectByPathResponse {
         
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://docs.oasis-open.org/ns/cmis/messaging/200908/", Order=0)]
-        public cmisObjectType object;
+        public cmisObjectType @object;
     }
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]

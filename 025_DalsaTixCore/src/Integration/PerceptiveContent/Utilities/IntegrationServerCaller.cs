@@ -67,21 +67,21 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
       this.customHeaders.Add(key, value);
     }
 
-    public IntegrationServerResponse<SerializedResponse> MakeRequest(MethodType methodType, string resourceURL, Dictionary<string, string> queryParameters, object requestObject)
+    public IntegrationServerResponse<SerializedResponse> MakeRequest(MethodType methodType, string resourceURL, Dictionary<string, string> customUrlParams, object data)
     {
-      return MakeRequest<SerializedResponse>(methodType, resourceURL, queryParameters, requestObject);
+      return MakeRequest<SerializedResponse>(methodType, resourceURL, customUrlParams, data);
     }
 
     /// <summary>
     /// Headers are added in a fixed order: auth, session hash, extender type, fingerprint, token,
     /// encoding flag, then custom headers.
     /// </summary>
-    public IntegrationServerResponse<TResponseBody> MakeRequest<TResponseBody>(MethodType methodType, string resourceURL, Dictionary<string, string> queryParameters, object requestObject)
+    public IntegrationServerResponse<TResponseBody> MakeRequest<TResponseBody>(MethodType methodType, string resourceURL, Dictionary<string, string> customUrlParams, object data)
       where TResponseBody : new()
     {
 
       // build final URL
-      string fullURL = URLBuilder.Build(resourceURL, queryParameters, Encoding);
+      string fullURL = URLBuilder.Build(resourceURL, customUrlParams, Encoding);
 
       // create request
       IntegrationServerRequest request = new IntegrationServerRequest(methodType, fullURL, Encoding);
@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
       TransferCustomHeaders(request);
 
       // set body
-      request.SetBody(requestObject);
+      request.SetBody(data);
 
       // create RestSharp client to make the call
       RestSharp.RestClient client = new RestSharp.RestClient(baseURL);

@@ -44,8 +44,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
 
         // The stream is copied only when RestSharp writes the body, so a caller's stream must stay
         // open until the request is sent.
-        request.AddFile(part.PartName, (x) => stream.CopyTo(x)
-        , part.FileName, contentType);
+        request.AddFile(part.PartName, (x) => stream.CopyTo(x), part.FileName, stream.Length, contentType);
       }
     }
     #endregion

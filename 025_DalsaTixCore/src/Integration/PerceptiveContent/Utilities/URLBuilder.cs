@@ -22,8 +22,8 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
         foreach (KeyValuePair<string, string> parameter in queryParameters)
         {
           string value = encoding == PerceptiveContentConstants.Encoding.UTF8
-            ? RestSharp.Contrib.HttpUtility.UrlEncodeUnicode(parameter.Value)
-            : RestSharp.Contrib.HttpUtility.UrlEncode(parameter.Value);
+            ? System.Web.HttpUtility.UrlEncodeUnicode(parameter.Value)
+            : System.Web.HttpUtility.UrlEncode(parameter.Value);
           url = url + parameter.Key + "=" + value + "&";
         }
 
