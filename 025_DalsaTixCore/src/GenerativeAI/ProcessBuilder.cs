@@ -11,6 +11,7 @@ using DalsaTix.Core.Model.Resources;
 using Newtonsoft.Json;
 using System;
 using System.Diagnostics.CodeAnalysis;
+using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
 
 namespace DalsaTix.Core.GenerativeAI
 {

@@ -231,7 +231,7 @@ namespace DalsaTix.Core.Integration.GIT
                     result.ErrorSummery = Convert.ToString(err, CultureInfo.InvariantCulture);
                     return result;
                 }
-                string decryptedToken = CryptoHelper.Decrypt(extraSettings.SourceControlSettings.GITSettings.TokenSettings.AccessToken, resourceIdentity.Id, GlobalSettings.SecurityKey);
+                string decryptedToken = CryptoHelper.Decrypt(extraSettings.SourceControlSettings.GITSettings.TokenSettings.AccessToken, resourceIdentity.Id, Model.GlobalSettings.SecurityKey);
                 string repositoryURL = integrationSite.IntegrationSiteSettings.First(x => x.Name == "Repository").Value;
                 string branch = integrationSite.IntegrationSiteSettings.First(x => x.Name == "Branch").Value;
 
@@ -851,8 +851,8 @@ namespace DalsaTix.Core.Integration.GIT
                     };
                     // Create a handler
                     LibGit2Sharp.Handlers.CredentialsHandler credentialsHandler = (_url, _user, _cred) => userCredentials;
-                    cloneOptions.CredentialsProvider = credentialsHandler;
-                    Repository.Clone(repositoryUrl, repoLocation, cloneOptions);
+                    cloneOptions.FetchOptions.CredentialsProvider = credentialsHandler;
+                    LibGit2Sharp.Repository.Clone(repositoryUrl, repoLocation, cloneOptions);
 
                     repository = new LibGit2Sharp.Repository(folderWithGitExtension);
                 }

@@ -223,10 +223,10 @@ namespace DalsaTix.Core.Integration.Garrotix.JsonClasses
 					switch(s.Role)
 					{
 						case "SIGNER":
-							recipient.RoleType = SignDocRecipientRoleType.Signer;
+							recipient.RoleType = (short)SignDocRecipientRoleType.Signer;
 							break;
 						case "REVIEWER":
-							recipient.RoleType = SignDocRecipientRoleType.Reviewer;
+							recipient.RoleType = (short)SignDocRecipientRoleType.Reviewer;
 							break;
 					}
 

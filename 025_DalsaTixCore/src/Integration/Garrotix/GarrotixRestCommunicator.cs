@@ -113,7 +113,7 @@ namespace DalsaTix.Core.Integration.Garrotix
             foreach (var document in packageObj.DocumentEntries)
             {
                 GarroTixDocumentData documentData = this.GetDocumentData(garroTixServer, templateIdentity.Id, document.Id);
-                document.Fields = new List<SigningDocumentField>();
+                document.Fields = new List<JsonClasses.SigningDocumentField>();
 
                 if (documentData.TextFields != null)
                 {
