@@ -24,6 +24,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The checked in.
         /// </summary>
         [EnumMember]
-        CheckedIn
+        CheckedIn,
+        [EnumMember]
+        InVersionControl
     } 
 }
