@@ -11,6 +11,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Online,
         [EnumMember]
-        OnPremise
+        OnPremise,
+        [EnumMember]
+        CloudBased
     }
 }
