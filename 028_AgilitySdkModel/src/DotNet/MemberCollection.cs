@@ -1,9 +1,9 @@
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model.DotNet;
 
 namespace Agility.Sdk.Model.DotNet
 {
+    using Core = DalsaTix.Core.Model.DotNet;
     /// <summary>
     /// Collection contract, so members serialize as a list under this name.
     /// </summary>

@@ -2,12 +2,12 @@ using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using Corecollection = DalsaTix.Core.Model;
-using Core = DalsaTix.Core.Model.DotNet;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 
 namespace Agility.Sdk.Model.DotNet
 {
+    using Core = DalsaTix.Core.Model.DotNet;
     /// <summary>
     /// This class is a serializable class for method.
     /// </summary>

@@ -4,13 +4,13 @@ using System.Diagnostics.CodeAnalysis;
 using Agility.Sdk.Model.DotNet;
 
 using Corecollection = DalsaTix.Core.Model;
-using Core = DalsaTix.Core.Model.DotNet;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
 
 
 namespace Agility.Sdk.Model.DotNet
 {
+    using Core = DalsaTix.Core.Model.DotNet;
     /// <summary>
     /// Describes a method signature: name, parameters, return parameter and return type. Unlike
     /// Method, its members use the default data member names.

@@ -6,13 +6,13 @@ using System.Diagnostics.CodeAnalysis;
 using Agility.Sdk.Model.DotNet;
 
 using Corecollection = DalsaTix.Core.Model;
-using Core = DalsaTix.Core.Model.DotNet;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.Enumerations;
 
 
 namespace Agility.Sdk.Model.DotNet
 {
+    using Core = DalsaTix.Core.Model.DotNet;
     /// <summary>
     /// Class for formula parameter.
     /// </summary>

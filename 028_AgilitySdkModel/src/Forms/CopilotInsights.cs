@@ -5,11 +5,11 @@ using Agility.Sdk.Model.Forms.Controls;
 using Agility.Sdk.Model.Integration.AI;
 using System;
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model.Forms;
 using CoreEnums = DalsaTix.Core.Model.Enumerations;
 
 namespace Agility.Sdk.Model.Forms
 {
+    using Core = DalsaTix.Core.Model.Forms;
     /// <summary>
     /// SDK class for Copilot Insights Chat Control
     /// </summary>

@@ -1,10 +1,10 @@
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using System.Runtime.Serialization;
-using Core = DalsaTix.Core.Model.Forms;
 
 namespace Agility.Sdk.Model.Forms
 {
+    using Core = DalsaTix.Core.Model.Forms;
    /// <summary>
    /// SDK class for Form Copilot Insights settings
    /// </summary>

@@ -7,10 +7,10 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.Enumerations;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Categories;
-using Core = DalsaTix.Core.Model.References.DotNet;
 
 namespace Agility.Sdk.Model.References.DotNet
 {
+    using Core = DalsaTix.Core.Model.References.DotNet;
     /// <summary>
     /// Contract for a .NET assembly reference. Description, LastModifiedUser, LastModifiedDate and
     /// LoadAssemblyType raise PropertyChanged. ReferenceInfo, ServerRef, ServerId and Category are

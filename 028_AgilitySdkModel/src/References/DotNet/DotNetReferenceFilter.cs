@@ -3,10 +3,10 @@ using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.Enumerations;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Categories;
-using Core = DalsaTix.Core.Model.References.DotNet;
 
 namespace Agility.Sdk.Model.References.DotNet
 {
+    using Core = DalsaTix.Core.Model.References.DotNet;
     /// <summary>
     /// Defines the filter options when searching for a list of references
     /// </summary>

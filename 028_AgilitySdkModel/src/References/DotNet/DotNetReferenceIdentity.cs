@@ -5,11 +5,11 @@ using System.ComponentModel;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.Enumerations;
-using Core = DalsaTix.Core.Model.References.DotNet;
 
 
 namespace Agility.Sdk.Model.References.DotNet
 {
+    using Core = DalsaTix.Core.Model.References.DotNet;
     /// <summary>
     /// Identifies one referenced assembly by id, path, type and version. Every setter raises
     /// PropertyChanged on each assignment, even for an equal value.

@@ -4,10 +4,10 @@ using System.ComponentModel;
 using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using DalsaTix.Core.Model.Enumerations;
 using Agility.Common.Validation;
-using Core = DalsaTix.Core.Model.References.WebServices;
 
 namespace Agility.Sdk.Model.References.WebServices
 {
+    using Core = DalsaTix.Core.Model.References.WebServices;
     /// <summary>
     /// Name and value pair for an HTTP header. Both setters raise PropertyChanged on every
     /// assignment and accept null or empty strings unchanged.
