@@ -41,7 +41,7 @@ namespace Galtarix.ApAgility.IpaIntegration
                 var source = new DocumentSourceFile()
                 {
                     MimeType = ipaDocument.MimeType,
-                    SourceFile = sourceFile,
+                    SourceFile = new System.IO.MemoryStream(sourceFile),
                 };
                 this.ktaContext.UpdateSourceFile(apaDocumentId.DocumentId, source);
                 TraceSource.TraceEvent(TraceEventType.Verbose, 0, "Source file created. Size: " + sourceFile.Length + ", mime-type: " + ipaDocument.MimeType);
