@@ -227,14 +227,14 @@ namespace DalsaTix.Export.ImageAdapter
                     // the source document.
                     if (item != null)
                     {
-                        exportFormats |= DocumentExportFormats.Pages;
+                        exportFormats |= DocumentExportFormats.PageImages;
                         pagesOutputPath = imagesOutputPath;
                         item.ConvertedFileName = pagesOutputPath;
                     }
 
                     if (item1 != null)
                     {
-                        exportFormats |= DocumentExportFormats.Document;
+                        exportFormats |= DocumentExportFormats.SourceDocument;
                         //set source doc path to same folder we publish pages
                         docOutputPath = IO.Path.Combine(strDestDir, item1.SourceDocFileName);
                         item1.ConvertedFileName = docOutputPath;
@@ -289,7 +289,7 @@ namespace DalsaTix.Export.ImageAdapter
                                 // The source document is fetched on its own here. Passing a null
                                 // pages path makes GetDocumentFilesAndSave ignore any page
                                 // streams.
-                                options.ExportFormats = DocumentExportFormats.Document;
+                                options.ExportFormats = DocumentExportFormats.SourceDocument;
                                 GetDocumentFilesAndSave(nImageType, captureServiceClientProxy, documentId, item, renditionNumber, options, combinedPages, null, docOutputPath);
                             }
 
@@ -297,7 +297,7 @@ namespace DalsaTix.Export.ImageAdapter
                             // only the source document is exported.
                             if (pagesOutputPath != null && pagesOutputPath != "")
                             {
-                                options.ExportFormats = DocumentExportFormats.Pages;
+                                options.ExportFormats = DocumentExportFormats.PageImages;
                                 GetDocumentFilesAndSaveInChunks(captureServiceClientProxy, documentId, item, renditionNumber, options, nImageType, combinedPages, documentContentSummary, maxPageCount, pagesOutputPath);
 
                             }
@@ -515,7 +515,7 @@ namespace DalsaTix.Export.ImageAdapter
                 {
                     // Source document streams always go to srcDocOutputPath, whatever the pages
                     // path holds.
-                    if (file.Format == DocumentExportFormats.Document)
+                    if (file.Format == DocumentExportFormats.SourceDocument)
                     {
                         SaveStream(file.Stream, srcDocOutputPath);
                     }
@@ -708,9 +708,9 @@ namespace DalsaTix.Export.ImageAdapter
                     return AC.Enumerations.TiffCompressionType.Group4;
                 case AC_IMAGE_TYPE.MTIFF_JPEG:
                 case AC_IMAGE_TYPE.TIFF_JPEG:
-                    return AC.Enumerations.TiffCompressionType.JPEG;
+                    return AC.Enumerations.TiffCompressionType.Jpeg;
                 case AC_IMAGE_TYPE.MTIFF_LZW:
-                    return AC.Enumerations.TiffCompressionType.LZW;
+                    return AC.Enumerations.TiffCompressionType.Lzw;
                 default:
                     return AC.Enumerations.TiffCompressionType.Default;
             }
