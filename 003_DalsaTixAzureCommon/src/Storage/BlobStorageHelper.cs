@@ -81,7 +81,7 @@ namespace DalsaTix.Azure.Common.Storage
 				azureStorageConnectionType = (AzureStorageConnectionType)Convert.ToInt16(integrationSite.IntegrationSiteSettings.Find(item => item.Name.Equals("StorageAccountAuthorization", StringComparison.OrdinalIgnoreCase)).Value, CultureInfo.InvariantCulture);
 				string storageAccountName = integrationSite.IntegrationSiteSettings.Find(item => item.Name.Equals("StorageAccountName", StringComparison.OrdinalIgnoreCase)).Value;
 
-				if (azureStorageConnectionType == AzureStorageConnectionType.AccessKeys)
+				if (azureStorageConnectionType == AzureStorageConnectionType.AccessKey)
 				{
 					string storageAccountKey = string.Empty;
 
@@ -107,7 +107,7 @@ namespace DalsaTix.Azure.Common.Storage
 					// passed.
 					blobServiceClient = new BlobServiceClient(new Uri(blobServiceSASUrl), null);
 				}
-				else if (azureStorageConnectionType == AzureStorageConnectionType.OAuth2)
+				else if (azureStorageConnectionType == AzureStorageConnectionType.MicrosoftEntraID)
 				{
 					// The access token is fetched once, when the helper is built.
 					TokenCredential tokenCredential = new TokenCredentialWithAccessToken(GetOAuthAccessToken(integrationSite.IntegrationSiteSettings));
@@ -175,9 +175,9 @@ namespace DalsaTix.Azure.Common.Storage
 		/// <returns>
 		/// List of blobs.
 		/// </returns>
-		public BlobCollection DownloadBlobs(string containerName, bool isIndexTagFilterExists, BlobCollection blobIds = null)
+		public Core.Model.Azure.BlobCollection DownloadBlobs(string containerName, bool isIndexTagFilterExists, Core.Model.Azure.BlobCollection blobIds = null)
 		{
-			BlobCollection downloadedBlobs = new BlobCollection();
+			Core.Model.Azure.BlobCollection downloadedBlobs = new Core.Model.Azure.BlobCollection();
 
 			Stream blobStream = null;
 
@@ -316,9 +316,9 @@ namespace DalsaTix.Azure.Common.Storage
 		/// Collection of downloaded blobs.
 		/// </returns>
 		/// <remarks> https://docs.microsoft.com/en-us/azure/storage/blobs/storage-manage-find-blobs?tabs=azure-ad </remarks>
-		public BlobCollection FindBlobsByTags(string containerName, BlobIndexTagFiltersCollection indexTagFilters)
+		public Core.Model.Azure.BlobCollection FindBlobsByTags(string containerName, BlobIndexTagFiltersCollection indexTagFilters)
 		{
-			BlobCollection downloadedBlobs = new BlobCollection();
+			Core.Model.Azure.BlobCollection downloadedBlobs = new Core.Model.Azure.BlobCollection();
 
 			Stream blobStream = null;
 
@@ -348,7 +348,7 @@ namespace DalsaTix.Azure.Common.Storage
 						if (IsDateTime(indexTagFilter.Value))
 						{
 							DateTime date = Convert.ToDateTime(indexTagFilter.Value, CultureInfo.InvariantCulture);
-							indexTagFilter.Value = VariableConverter.ConvertToUniversalTime(date, VariableDateFormat.UniversalSortableDateTimePattern).ToString();
+							indexTagFilter.Value = VariableConverter.ConvertToUniversalTime(date, VariableDateFormat.UniversalSortableDateFormat).ToString();
 						}
 
 						if (!string.IsNullOrEmpty(containerName))
@@ -586,7 +586,7 @@ namespace DalsaTix.Azure.Common.Storage
 		{
 			// This name match is exact and case-sensitive, unlike the other setting lookups.
 			IntegrationSiteSetting authenticationSettingsItem = siteSettings.Find(x => x.Name == "OAuthServer");
-			OAuthToken oAuthToken;
+			AccessTokenInfo oAuthToken;
 
 			if (authenticationSettingsItem != null && !String.IsNullOrEmpty(authenticationSettingsItem.Value))
 			{
@@ -663,7 +663,7 @@ namespace DalsaTix.Azure.Common.Storage
 					{
 						// Stored as the universal sortable pattern so tag searches, which convert
 						// dates the same way, compare like with like.
-						item.Value = VariableConverter.ConvertToUniversalTime(x, VariableDateFormat.UniversalSortableDateTimePattern).ToString();
+						item.Value = VariableConverter.ConvertToUniversalTime(x, VariableDateFormat.UniversalSortableDateFormat).ToString();
 					}
 
 					// Dictionary.Add throws ArgumentException on a duplicate key. That is not a
@@ -691,7 +691,7 @@ namespace DalsaTix.Azure.Common.Storage
 						// An unconditional block blob upload replaces the existing content.
 						blobClient.Upload(blob.BlobDataStream, httpHeaders);
 					}
-					else if (actionIfBlobExist == ActionIfBlobExists.AutoGenerateUniqueName)
+					else if (actionIfBlobExist == ActionIfBlobExists.Rename)
 					{
 						string guid = BinaryConverter.GenerateGuid();
 
@@ -717,7 +717,7 @@ namespace DalsaTix.Azure.Common.Storage
 						blobClient = containerClient.GetBlockBlobClient(blob.BlobName);
 						blobClient.Upload(blob.BlobDataStream, httpHeaders);
 					}
-					else if (actionIfBlobExist == ActionIfBlobExists.Fail)
+					else if (actionIfBlobExist == ActionIfBlobExists.SuspendJob)
 					{
 						throw ExceptionHandler.CreateUserException(ErrorCode.AzureStorageBlobExitsActionFail, null);
 					}

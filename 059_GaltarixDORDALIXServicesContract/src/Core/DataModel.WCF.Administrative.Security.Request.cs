@@ -2,7 +2,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.Request
 {
     public class AdminGroupRequest
     {
-        public string Group { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup Group { get; set; }
     }
 
     public class AdminGroupUpdateRequest
@@ -28,7 +28,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.Request
 
     public class AdminUserRequest
     {
-        public string User { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminUser User { get; set; }
     }
 
     public class AdminUserUpdateRequest

@@ -2,7 +2,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.Response
 {
     public class AdminGroupResponse
     {
-        public string Group { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup Group { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminObjectListResponse<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminUser> UsersInGroup { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AssociatedDestinations { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminDestination> AvailableDestinations { get; set; }
@@ -32,7 +32,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.Response
     {
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminRole> AssociatedThinClientPermissions { get; set; }
         public global::System.Collections.Generic.List<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminRole> AvailableThinClientPermissions { get; set; }
-        public string User { get; set; }
+        public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminUser User { get; set; }
         public global::Galtarix.DORDALIX.DataModel.WCF.Administrative.AdminObjectListResponse<global::Galtarix.DORDALIX.DataModel.WCF.Administrative.Security.AdminGroup> MemberOfGroups { get; set; }
     }
 }

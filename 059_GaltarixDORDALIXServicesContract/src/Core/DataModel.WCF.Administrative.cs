@@ -11,7 +11,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public bool IsVisibleOnMobile { get; set; }
         public global::System.Collections.Generic.List<string> AdvancedPermission { get; set; }
         public bool UseAuthenticatedUserCredentials { get; set; }
-        public string ID { get; set; }
+        public global::System.Guid ID { get; set; }
         public string AuthPassword { get; set; }
     }
 
@@ -359,7 +359,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public bool IsVisibleOnMobile { get; set; }
         public global::System.Collections.Generic.List<string> AdvancedPermission { get; set; }
         public string Name { get; set; }
-        public string ID { get; set; }
+        public global::System.Guid ID { get; set; }
     }
 
     public class AdminShortcutConfigRequest

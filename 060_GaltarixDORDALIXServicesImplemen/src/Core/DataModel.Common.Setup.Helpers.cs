@@ -357,10 +357,18 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
         /// <summary>
         /// The available items not among the associated ones.
         /// </summary>
-        public static IEnumerable<T> FilterAssociations<T>(IEnumerable<T> available, IEnumerable<T> associated, Func<T, T, bool> equals)
+        public static IEnumerable<T> FilterAssociations<T>(this IEnumerable<T> available, IEnumerable<T> associated, Func<T, T, bool> equals)
         {
             var taken = (associated ?? Enumerable.Empty<T>()).ToList();
             return (available ?? Enumerable.Empty<T>()).Where(a => !taken.Any(t => equals(a, t)));
+        }
+
+        /// <summary>
+        /// The available items not among the associated ones, compared by their own equality.
+        /// </summary>
+        public static IEnumerable<T> FilterAssociations<T>(this IEnumerable<T> available, IEnumerable<T> associated)
+        {
+            return FilterAssociations(available, associated, EqualityComparer<T>.Default.Equals);
         }
 
         /// <summary>

@@ -512,7 +512,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
             var options = model.DestinationOptions;
             return new AdminDestination
             {
-                ID = model.GlobalID.ToString(),
+                ID = model.GlobalID,
                 Name = model.Name,
                 DestinationType = model.UniqueTypeName,
                 AuthUser = options.UserName,
@@ -538,7 +538,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
             }
 
             Guid id;
-            var destination = (Guid.TryParse(admin.ID, out id) ? _dao.Get(id) : null) ?? new Destination { GlobalID = id };
+            var destination = ((id = admin.ID) != Guid.Empty ? _dao.Get(id) : null) ?? new Destination { GlobalID = id };
             destination.Name = admin.Name;
             if (!string.IsNullOrEmpty(admin.DestinationType))
             {
@@ -605,7 +605,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
             var options = model.ShortcutOptions;
             return new AdminShortcut
             {
-                ID = model.GlobalID.ToString(),
+                ID = model.GlobalID,
                 Name = model.Name,
                 DisplayName = model.DisplayName,
                 DestinationID = model.Destination != null ? model.Destination.GlobalID.ToString() : null,
@@ -625,7 +625,7 @@ namespace Galtarix.DORDALIX.DataModel.Helpers
             }
 
             Guid id;
-            var shortcut = (Guid.TryParse(admin.ID, out id) ? _dao.Get(id) : null) ?? new Shortcut { GlobalID = id };
+            var shortcut = ((id = admin.ID) != Guid.Empty ? _dao.Get(id) : null) ?? new Shortcut { GlobalID = id };
             shortcut.Name = admin.Name;
             shortcut.DisplayName = admin.DisplayName;
             Guid destinationId;
