@@ -523,5 +523,7 @@ namespace DalsaTix.Core.Model.Enumerations
         UpgradeJob = 125,
         [EnumMember]
         WebProcessing = 126,
+        [EnumMember]
+        CreateCustomException = 127,
     }
 }

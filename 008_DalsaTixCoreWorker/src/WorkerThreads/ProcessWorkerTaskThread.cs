@@ -74,7 +74,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                     worker.DoWork();
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // All exceptions are passed to central handling so a failing task does not end the
                 // thread abnormally.

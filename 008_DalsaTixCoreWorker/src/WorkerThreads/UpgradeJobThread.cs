@@ -74,7 +74,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                     ((JobUpgradeWorker)this.data1).DoWork(new TimeSpan(0, 0, this.SystemWorkerTask.IntervalPeriodInSeconds));
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // Every exception is handed to central handling so the thread keeps running.
                 ExceptionHandler.ProcessException(true, e);

@@ -44,7 +44,7 @@ namespace DalsaTix.Core.Worker.Workers
                 // This is logged only when cleanup completed without an exception.
                 Logger.LogMessage("AbandonedScanSessionsRetentionWorker - After running Task");
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 ExceptionHandler.ProcessException(true, e);
             }

@@ -192,7 +192,7 @@ namespace DalsaTix.Core.Worker.Workers
                     DalsaTix.Core.Model.Server.WorkerTask.LogWorkerTasks(workerTasks,"Could not take archive tasks as current queue size of archive thread pool " + currentQueueSize.ToString() + " has reached maximum limit");
                 }
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 // The exception is handled here rather than rethrown, so the worker still
                 // reschedules itself below.

@@ -96,7 +96,7 @@ namespace DalsaTix.Core.Worker.Workers
                 waitTime = new TimeSpan(0, 0, SystemWorkerTask.IntervalPeriodInSeconds);
                 base.DoWork(waitTime);
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 ExceptionHandler.ProcessException(true, e);
             }

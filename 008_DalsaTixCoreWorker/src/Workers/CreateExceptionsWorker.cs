@@ -93,7 +93,7 @@ namespace DalsaTix.Core.Worker.Workers
                     }
                 }
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 ExceptionHandler.ProcessException(true, exception);
             }

@@ -156,7 +156,7 @@ namespace DalsaTix.Core.Worker.Workers
 								factory.CreateChannel().UpgradeJobsAsync(CoreWorker.SystemSessionId, upgradeJobTaskData.ResourceId, upgradeJobTaskData.UpgradeJobFilter);
 							}
 						}
-						catch (Exception ex)
+						catch (System.Exception ex)
 						{
 							// Any failure clears the flag. A fault whose detail type is
 							// UserException sets it back, and the task is completed as if the call
@@ -209,7 +209,7 @@ namespace DalsaTix.Core.Worker.Workers
 				waitTime = new TimeSpan(0, 0, SystemWorkerTask.IntervalPeriodInSeconds);
 				base.DoWork(waitTime);
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				ExceptionHandler.ProcessException(true, ex);
 			}
@@ -304,7 +304,7 @@ namespace DalsaTix.Core.Worker.Workers
 					factory.CreateChannel().UpgradeJob(CoreWorker.SystemSessionId, upgradeJobTaskData.JobIdentity, upgradeJobTaskData.ResourceId);
 				}
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				// A failure other than a UserException fault leaves the task uncompleted.
 				uploadStatus = false;
@@ -347,7 +347,7 @@ namespace DalsaTix.Core.Worker.Workers
 				}
 				Logger.LogMessage("LicenseExpirationWorker - After running Task");
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				ExceptionHandler.ProcessException(true, ex);
 			}
@@ -380,7 +380,7 @@ namespace DalsaTix.Core.Worker.Workers
 				}
 				Logger.LogMessage("LicenseMonitoringWorker - After running License Threshold Task");
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				ExceptionHandler.ProcessException(true, ex);
 			}
@@ -462,7 +462,7 @@ namespace DalsaTix.Core.Worker.Workers
 				}
 				Logger.LogMessage("ManagementConsoleWorker - After running Task");
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				ExceptionHandler.ProcessException(true, ex);
 			}
@@ -515,7 +515,7 @@ namespace DalsaTix.Core.Worker.Workers
 					factory.CreateChannel().MonitorReportingEscalation(CoreWorker.SystemSessionId);
 				}
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				ExceptionHandler.ProcessException(true, ex);
 			}

@@ -150,7 +150,7 @@ namespace DalsaTix.Core.Worker.Workers
                     WorkerTask.LogWorkerTasks(ignoreWorkerTask, $@"Could not take evaluation tasks as current queue size of evaluation thread pool {queueSize} has reached maximum limit");
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Every exception from this pass is passed to the handler and swallowed, so the
                 // wait below still runs.

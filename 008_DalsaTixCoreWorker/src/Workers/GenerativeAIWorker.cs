@@ -86,7 +86,7 @@ namespace DalsaTix.Core.Worker.Workers
                 }
                 Logger.LogMessage("DoWork() >> Generative AI Worker - added entries to custom job threadpool");
             }
-            catch (Exception exp)
+            catch (System.Exception exp)
             {
                 Logger.LogErrorMessage("Error occurred while processing AI: ", exp);
                 ExceptionHandler.ProcessException(true, exp);

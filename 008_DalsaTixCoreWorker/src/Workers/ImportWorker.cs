@@ -221,7 +221,7 @@ namespace DalsaTix.Core.Worker.Workers
                     this.ThreadPools.CustomJobThreadPoolManager.AddEntries(threadPoolEntryCollection, WorkerTaskType.ImportPassiveInput);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // DoWork never throws. A failure anywhere, including an AggregateException from
                 // the parallel receive, ends this pass after the handler runs.
@@ -311,7 +311,7 @@ namespace DalsaTix.Core.Worker.Workers
 
             bool triggerExists = false;
             string triggerExtensionFilter = string.Empty;
-            if (fileSourceSettings.FileDetectionMode != FileDetectionMode.FileArrived)
+            if ((FileDetectionMode)fileSourceSettings.FileDetectionMode != FileDetectionMode.FileArrived)
             {
                 triggerExists = true;
                 triggerExtensionFilter = Path.GetExtension(fileSourceSettings.TriggerMask);
@@ -437,7 +437,7 @@ namespace DalsaTix.Core.Worker.Workers
                                     // with the full UserName. Entries are not trimmed, so a space
                                     // after a comma stays in that entry and it does not match. The
                                     // replaced value is kept for the rest of this call.
-                                    if (importSource.ImportSourceType == ImportSourceType.Email)
+                                    if ((ImportSourceType)importSource.ImportSourceType == ImportSourceType.Email)
                                     {
                                         string[] recipients = recipientList.Split(new char[] { ',' });
                                         foreach (string recipient in recipients)
@@ -726,7 +726,7 @@ namespace DalsaTix.Core.Worker.Workers
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // If there was error within the correlation update the message status
                 if (correlationId != null)
@@ -848,7 +848,7 @@ namespace DalsaTix.Core.Worker.Workers
                 }
                 albinServiceClient.GetStatus(new object());
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // An unreachable or failing connector skips this connection for this pass, with no
                 // log entry and no receive attempt.
@@ -990,7 +990,7 @@ namespace DalsaTix.Core.Worker.Workers
                                 this.directModeConfiguration.AddConnection(importConnection);
                             }
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             ExceptionHandler.ProcessException(ex);
                         }
@@ -1002,7 +1002,7 @@ namespace DalsaTix.Core.Worker.Workers
                 }
 
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionHandler.ProcessException(ex);
             }
@@ -1092,7 +1092,7 @@ namespace DalsaTix.Core.Worker.Workers
                                     // Inactive sources and types not listed are dropped. Email
                                     // sources need SmtpSettings and Fax sources need FOIPSettings
                                     // on the connection.
-                                    switch (importSource.ImportSourceType)
+                                    switch ((ImportSourceType)importSource.ImportSourceType)
                                     {
                                         case ImportSourceType.DLM:
                                         case ImportSourceType.File:
@@ -1202,7 +1202,7 @@ namespace DalsaTix.Core.Worker.Workers
                 }
 
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionHandler.ProcessException(ex);
 

@@ -54,7 +54,7 @@ namespace DalsaTix.Core.Worker.Workers
 
         Logger.LogMessage("OAuthTokenRefreshWorker - After running Task", LogCategory.Application);
       }
-      catch (Exception exc)
+      catch (System.Exception exc)
       {
         ExceptionHandler.ProcessException(true, exc);
       }

@@ -204,7 +204,7 @@ namespace DalsaTix.Core.Worker.Workers
                     ExceptionHandler.ProcessException(webException);
                 }
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 ExceptionHandler.ProcessException(true, exception);
             }
@@ -257,7 +257,7 @@ namespace DalsaTix.Core.Worker.Workers
                     ExceptionHandler.ProcessException(webException);
                 }
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 ExceptionHandler.ProcessException(true, exception);
             }

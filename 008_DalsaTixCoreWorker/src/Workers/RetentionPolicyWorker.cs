@@ -65,7 +65,7 @@ namespace DalsaTix.Core.Worker.Workers
         }
         Logger.LogMessage("RetentionPolicyWorker :: After DeleteItems() :: Retrives items that satisfy retention policy settigs", LogCategory.Application);
       }
-      catch (Exception exc)
+      catch (System.Exception exc)
       {
         ExceptionHandler.ProcessException(true, exc);
       }

@@ -44,7 +44,7 @@ namespace DalsaTix.Core.Worker.Workers
           waitTime = new TimeSpan(0, 0, SystemWorkerTask.IntervalPeriodInSeconds);
         }
       }
-      catch (Exception exc)
+      catch (System.Exception exc)
       {
         ExceptionHandler.ProcessException(true, exc);
       }

@@ -103,7 +103,7 @@ namespace DalsaTix.Core.Worker.Workers
                     }
                 }
             }
-            catch( Exception ex )
+            catch( System.Exception ex )
             {
                 // Unlike the other workers, this passes true as the first argument to
                 // ProcessException.
@@ -197,7 +197,7 @@ namespace DalsaTix.Core.Worker.Workers
                     }
                 }
             }
-            catch( Exception ex )
+            catch( System.Exception ex )
             {
                 ExceptionHandler.ProcessException( ex );
             }
@@ -256,7 +256,7 @@ namespace DalsaTix.Core.Worker.Workers
                     FetchMfpFiles( ref waitTime );
                 }
             }
-            catch( Exception ex )
+            catch( System.Exception ex )
             {
                 ExceptionHandler.ProcessException( ex );
             }
@@ -316,7 +316,7 @@ namespace DalsaTix.Core.Worker.Workers
                 WorkerCleanup workerCleanup = new WorkerCleanup();
                 workerCleanup.PerformSystemCleanup();
             }
-            catch( Exception ex )
+            catch( System.Exception ex )
             {
                 ExceptionHandler.ProcessException( ex );
             }

@@ -173,7 +173,7 @@ namespace DalsaTix.Core.Worker.Workers
                 workerTasks.Add(workerTask);
                 WorkerTask.LogWorkerTasks(workerTasks, string.Empty);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Every failure is handed to the exception handler instead of being rethrown, so
                 // the caller never sees an error from DoWork.

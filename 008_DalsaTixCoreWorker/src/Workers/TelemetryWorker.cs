@@ -79,7 +79,7 @@ namespace DalsaTix.Core.Worker.Workers
                     Logger.LogMessage($"Telemetry is not enabled!", LogCategory.Application);
                 }
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 Logger.LogMessage(string.Format("Error occurred while processing Telemetry data: {0}", exc), LogCategory.Error);
                 ExceptionHandler.ProcessException(true, exc);

@@ -35,7 +35,7 @@ namespace DalsaTix.Core.Worker.Workers
 					}
 				}
 			}
-			catch(Exception ex)
+			catch(System.Exception ex)
 			{
 				// Failures fetching tenants are reported rather than rethrown, so one failed run
 				// does not stop later runs.

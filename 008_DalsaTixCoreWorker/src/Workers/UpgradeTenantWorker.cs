@@ -35,7 +35,7 @@ namespace DalsaTix.Core.Worker.Workers
       {
         ExecuteUpgradeTenant();
       }
-      catch (Exception exc)
+      catch (System.Exception exc)
       {
         ExceptionHandler.ProcessException(exc);
       }
