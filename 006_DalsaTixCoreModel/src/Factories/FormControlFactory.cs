@@ -60,6 +60,38 @@ namespace DalsaTix.Core.Model.Factories
         }
 
         /// <summary>
+        /// Creates template for a new control with a new id, without the layout's default margin.
+        /// </summary>
+        public static FormControl CreateControl(FormIdentity formIdentity, Int16 formControlType)
+        {
+            return CreateControl(formIdentity, formControlType, BinaryConverter.GenerateGuid());
+        }
+
+        /// <summary>
+        /// Creates template for a new control of the given type.
+        /// </summary>
+        public static FormControl CreateControl(FormIdentity formIdentity, FormControlType formControlType)
+        {
+            return CreateControl(formIdentity, (short)formControlType);
+        }
+
+        /// <summary>
+        /// Creates template for a new control of the given type.
+        /// </summary>
+        public static FormControl CreateControl(FormIdentity formIdentity, FormControlType formControlType, bool setDefaultMargin)
+        {
+            return CreateControl(formIdentity, (short)formControlType, setDefaultMargin);
+        }
+
+        /// <summary>
+        /// Creates template for a new control whose ControlType value is the control type code.
+        /// </summary>
+        public static FormControl CreateControl(FormIdentity formIdentity, ControlType controlType, bool setDefaultMargin)
+        {
+            return CreateControl(formIdentity, (short)controlType, setDefaultMargin);
+        }
+
+        /// <summary>
         /// Creates template for a new control.
         /// </summary>
         /// <param name="formIdentity">The identity of the form.</param>

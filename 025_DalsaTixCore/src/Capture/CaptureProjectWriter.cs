@@ -101,7 +101,7 @@ namespace DalsaTix.Core.Capture
                     // missing.
                     DocumentGroup updatedDocumentGroup = transConfigRepository.GetDocumentGroup(updatedDocGroupIdentity);
 
-                    using (CaptureConfigurationWriter captureConfigurationWriter = new CaptureConfigurationWriter())
+                    CaptureConfigurationWriter captureConfigurationWriter = new CaptureConfigurationWriter();
                     {
                         // Update the Variant Information in the Xml Section of the Document group.
                         // Only for New Classes, it picks the Variants of its Super Class and copies it.

@@ -338,11 +338,11 @@ namespace DalsaTix.Core.CaptureSolutions
 		/// </summary>
 		/// <returns>A string collection with all the training folder document ids in the system</returns>
 		[SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "a property is not appropriate")]
-		public StringCollection GetAllTrainingDocumentsFolderIds()
+		public System.Collections.Specialized.StringCollection GetAllTrainingDocumentsFolderIds()
 		{
 			// Left unassigned on purpose; the compiler requires the repository call to succeed
 			// before the value can be returned.
-			StringCollection trainingDocumentFolderIds;
+			System.Collections.Specialized.StringCollection trainingDocumentFolderIds;
 
 			using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
 			{

@@ -435,7 +435,7 @@ namespace DalsaTix.Core.Forms
         /// True only for the six capture-related control types listed here, including placeholders
         /// and image controls.
         /// </summary>
-        private bool IsCaptureControl(FormControlType controlType)
+        private static bool IsCaptureControl(FormControlType controlType)
         {
             if (controlType == FormControlType.TextFieldCaptureControl || controlType == FormControlType.ComboBoxCaptureControl ||
                 controlType == FormControlType.CheckBoxCaptureControl || controlType == FormControlType.ImageCaptureControl ||

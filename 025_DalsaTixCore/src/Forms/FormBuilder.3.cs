@@ -47,7 +47,7 @@ namespace DalsaTix.Core.Forms
             newForm.FormIdentity.Id = BinaryConverter.GenerateGuid();
 
             // Set layout and width
-            newForm.FormLayout = ServerSettings.ServerEntity.FormWidthMode;
+            newForm.FormLayout = DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.FormWidthMode;
             // Percentage forms start at the full 100 percent width.
             if (newForm.FormLayout == FormLayout.Percentage)
             {
@@ -443,7 +443,7 @@ namespace DalsaTix.Core.Forms
             using (CoreServiceChannelFactory<IProcessService> factory = CoreServicesCommunicator.CreateCoreProcessServiceChannelFactory())
             {
                 // Uses the system session, not a caller session, to read the process variables.
-                originalProcessVariables = factory.CreateChannel().GetProcessVariables(ServerSettings.SystemSessionId, processIdentity, DataFormat.Xml);
+                originalProcessVariables = factory.CreateChannel().GetProcessVariables(DalsaTix.Core.Model.GlobalSettings.ServerSettings.SystemSessionId, processIdentity, DataFormat.Xml);
             }
             foreach (Variable vari in originalProcessVariables)
             {

@@ -243,7 +243,7 @@ namespace DalsaTix.Core.Forms
             {
                 // The layout mode for desktop forms comes from the server-wide setting, so a
                 // fixed-width or percentage layout follows that setting at creation time.
-                newForm.FormLayout = ServerSettings.ServerEntity.FormWidthMode;
+                newForm.FormLayout = DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.FormWidthMode;
                 newForm.PercentageWidth = 100;
                 newForm.Width = 1300;
                 newForm.Height = 528;

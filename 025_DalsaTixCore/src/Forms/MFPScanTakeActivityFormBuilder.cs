@@ -347,7 +347,7 @@ namespace DalsaTix.Core.Forms
                 fid.Name = FormConstants.RemoveIllegalCharacters(this.currentActivity.ProcessIdentity.Name, false) + FormConstants.RemoveIllegalCharacters(this.currentActivity.Activity.Name, false);
             }
 
-            newForm.FormLayout = ServerSettings.ServerEntity.FormWidthMode;
+            newForm.FormLayout = DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.FormWidthMode;
             if (newForm.FormLayout == FormLayout.Responsive)
             {
                 newForm.PercentageWidth = 100d;

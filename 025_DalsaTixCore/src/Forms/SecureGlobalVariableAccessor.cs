@@ -8,6 +8,7 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Variables;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
+    using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
     using System;
 
     /// <summary>

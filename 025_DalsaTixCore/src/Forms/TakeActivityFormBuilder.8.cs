@@ -516,7 +516,7 @@ namespace DalsaTix.Core.Forms
         {
             ParameterCollection parameterCollection = new ParameterCollection();
 
-            Parameter parameter = CreateParameter("in", "formvariable", this.SessionId, "System.String", "sessionId");
+            Parameter parameter = CreateParameter("in", "formvariable", SessionId, "System.String", "sessionId");
             parameterCollection.Add(parameter);
 
             Parameter parameter1 = CreateParameter("in", string.Empty, string.Empty, "Agility.Sdk.Model.Capture.ReportingData", "reportingData");

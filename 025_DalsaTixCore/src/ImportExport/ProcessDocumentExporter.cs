@@ -34,6 +34,35 @@ namespace DalsaTix.Core.ImportExport
 	public partial class ProcessDocumentExporter: IXmlConvertible
 	{
 		#region Methods
+		/// <summary>
+		/// Documents every map of options.ProcessesToExport (a ProcessDocumentExportOptions) and the
+		/// maps queued behind them, then transforms the collected ProcessMaps element with Process.xsl.
+		/// </summary>
+		public XmlData ConvertToXml(XmlData existingXmlData, object options)
+		{
+			var documentOptions = (ProcessDocumentExportOptions)options;
+			System.Xml.XmlElement processMapsElement = existingXmlData.Document.CreateElement("ProcessMaps");
+			existingXmlData.Document.AppendChild(processMapsElement);
+			// InternalExportAsXMLForDoc appends associated maps to ProcessesToExport, so the count is
+			// read again on every pass.
+			for (int index = 0; index < documentOptions.ProcessesToExport.Count; index++)
+			{
+				ProcessIdentity process = documentOptions.ProcessesToExport[index];
+				InternalExportAsXMLForDoc(process, processMapsElement, existingXmlData, documentOptions);
+				documentOptions.SiteDetailsRequired |= GetProcessesDetails(process, documentOptions.ExportGroupResourceMembers, documentOptions.ExportCategories, processMapsElement, existingXmlData);
+			}
+			existingXmlData.Xml = ConvertXMLToSelectedFormat(processMapsElement, existingXmlData);
+			return existingXmlData;
+		}
+
+		/// <summary>
+		/// A process document is output only; it is never read back.
+		/// </summary>
+		public object ConvertFromXml(XmlData xmlData, object converterFilter)
+		{
+			throw new NotSupportedException();
+		}
+
 		[SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
 		private bool GetProcessesDetails(ProcessIdentity process, bool exportGroupResourceMembers, bool exportCategories, System.Xml.XmlElement processMapsElement, XmlData existingXmlData)
 		{

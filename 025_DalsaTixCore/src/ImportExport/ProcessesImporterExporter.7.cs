@@ -470,7 +470,7 @@ namespace DalsaTix.Core.ImportExport
                     ExportConnectorMappingCollection exportConnectorMappingCollection = null;
                     // Mappings are recorded for rollback only when solution rollback is enabled; a
                     // null collection means nothing is logged.
-                    if (ServerSettings.ServerEntity.AllowSolutionRollback)
+                    if (DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback)
                     {
                         exportConnectorMappingCollection = new ExportConnectorMappingCollection();
                     }

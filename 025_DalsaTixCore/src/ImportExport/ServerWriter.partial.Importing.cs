@@ -42,7 +42,7 @@ namespace DalsaTix.Core.ImportExport
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", 
             MessageId = "2", Justification = "Need not validate rollbackLog in this method as it can be null.")]
         public AssetCollection SaveAsserts(AssetCollection assets, bool overwrite, ref RollbackLog rollbackLog) {
-            bool allowSolReloadback = ServerSettings.ServerEntity.AllowSolutionRollback;
+            bool allowSolReloadback = DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback;
             this.GenerateAssetIds(assets);
             var assetWriter = new AssetWriter();
             // AddAssets receives true as its second argument, and its result is treated as the
@@ -144,7 +144,7 @@ namespace DalsaTix.Core.ImportExport
                     if (!serverReader.DoesWorkAllocationRuleExist(workAllocationRuleEntity.Identity)) {
                         serverWriter.AddWorkAllocationRule(workAllocationRuleEntity, true);
 
-                        if (ServerSettings.ServerEntity.AllowSolutionRollback && rollbackLog != null) {
+                        if (DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && rollbackLog != null) {
                             //Add to rollbacklog
                             rollbackLog.InitializeNewItems();
                             rollbackLog.NewItems.AddUniqueWorkAllocationRule(workAllocationRuleEntity.Identity);
@@ -164,7 +164,7 @@ namespace DalsaTix.Core.ImportExport
                     if (overwrite) {
                         WorkAllocationRuleEntity currentWorkAllocationRuleEntity = serverWriter.UpdateWorkAllocationRule(workAllocationRuleEntity, false, true);
 
-                        if (ServerSettings.ServerEntity.AllowSolutionRollback && rollbackLog != null) {
+                        if (DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && rollbackLog != null) {
                             //Add to rollbacklog
                             rollbackLog.InitializeModifiedItems();
                             rollbackLog.ModifiedItems.AddUniqueWorkAllocationRule(currentWorkAllocationRuleEntity);
@@ -260,7 +260,7 @@ namespace DalsaTix.Core.ImportExport
                             // Localisations are always logged as new, even when overwrite replaced
                             // an existing set, so a rollback deletes them rather than restoring
                             // the earlier version.
-                            if (ServerSettings.ServerEntity.AllowSolutionRollback && rollbackLog != null) {
+                            if (DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && rollbackLog != null) {
                                 //Add to rollbacklog
                                 rollbackLog.InitializeNewItems();
                                 rollbackLog.NewItems.AddUniqueLocalization(localisationIdentity);

@@ -4,6 +4,7 @@ using System.Linq;
 
 using ThinClientModel = Galtarix.CEBPM.ThinClient.DocumentServices;
 using TaldeRoModel = DalsaTix.Core.Model.Capture;
+using FieldType = Galtarix.CEBPM.DataLayer.Api.FieldType;
 
 namespace DalsaTix.Core.Capture.Extensions
 {
