@@ -39,5 +39,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Spa3x = 18,
         [EnumMember]
         Standard = 19,
+        Process = 20,
     }
 }

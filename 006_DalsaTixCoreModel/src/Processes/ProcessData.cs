@@ -1564,7 +1564,7 @@ namespace DalsaTix.Core.Model.Processes
             // in that case.
             if (exportOptions.IsSpaExport)
             {
-                if (this.WorkQueueDefinition != null && !string.IsNullOrWhiteSpace(WorkQueueDefinition.Id) && exportOptions.SpaPackageExportHelper.SpaPackageType == AutomationPackageExportType.Process)
+                if (this.WorkQueueDefinition != null && !string.IsNullOrWhiteSpace(WorkQueueDefinition.Id) && exportOptions.SpaPackageExportHelper.SpaPackageType == SpaPackageType.Process)
                 {
                     exportOptions.SpaPackageExportHelper.WorkTypes.Add(this.WorkQueueDefinition);
                 }

@@ -60,10 +60,10 @@ namespace DalsaTix.Core.CaptureSolutions
                     // The date formatter of the solution's own category is preferred, with the
                     // default category's date formatter as a fallback; it may still be null if
                     // neither category defines one.
-                    var standardDateFormatter = serverReader.GetFieldFormatters(captureSolution.CategoryIdentity).FirstOrDefault(ff => ff.FormatterType == FieldFormatterType.Date);
+                    var standardDateFormatter = serverReader.GetFieldFormatters(captureSolution.CategoryIdentity).FirstOrDefault(ff => ff.FormatterType == (short)FieldFormatterType.Date);
                     if (standardDateFormatter == null)
                     {
-                        standardDateFormatter = serverReader.GetFieldFormatters(new CategoryIdentity("201F370CA5164F76ADDD8EEEFF666AF7", Strings.GetString(StringName.WelcomeDocument_DefaultCategoryNameKey))).FirstOrDefault(ff => ff.FormatterType == FieldFormatterType.Date);
+                        standardDateFormatter = serverReader.GetFieldFormatters(new CategoryIdentity("201F370CA5164F76ADDD8EEEFF666AF7", Strings.GetString(StringName.WelcomeDocument_DefaultCategoryNameKey))).FirstOrDefault(ff => ff.FormatterType == (short)FieldFormatterType.Date);
                     }
 
                     foreach (var docTypeField in fields)

@@ -14,6 +14,7 @@ using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
+using FormControlOrientation = DalsaTix.Core.Model.Enumerations.FormCellOrientation;
 
 namespace DalsaTix.Core.Forms
 {

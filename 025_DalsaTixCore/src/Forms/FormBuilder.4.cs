@@ -15,6 +15,8 @@ namespace DalsaTix.Core.Forms
     using System.Globalization;
     using System.IO;
     using System.Reflection;
+    using ParameterTypeEvaluator = DalsaTix.FormsServer.Html.Deployer.Events.ParameterTypeEvaluator;
+    using FormDataType = DalsaTix.Core.Model.Enumerations.FormVariableType;
 
     /// <summary>
     /// This class is used to create forms to be deployed when a new job is created.

@@ -25,6 +25,8 @@ using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Factories;
+using CellOrientation = DalsaTix.Core.Model.Enumerations.FormCellOrientation;
+using CellLayout = DalsaTix.Core.Model.Enumerations.FormLayout;
 #endregion
 
 namespace DalsaTix.Core.Forms

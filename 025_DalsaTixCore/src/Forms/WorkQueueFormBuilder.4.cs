@@ -14,6 +14,7 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Scripting;
+using Orientation = DalsaTix.Core.Model.Enumerations.FormCellOrientation;
 
 namespace DalsaTix.Core.Forms
 {

@@ -59,10 +59,10 @@ namespace DalsaTix.Core.ImportExport
                             // FindIndex and the following FirstOrDefault use the same predicate,
                             // so packItem is the element at packageItemIndex and the null check
                             // only guards the index.
-                            var packageItemIndex = packageToImport.PackageItemAssociations.FindIndex(item => item.ItemType == ResourceType.JobSchedule && item.Id == exportedJobSchedule.Id.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                            var packageItemIndex = packageToImport.PackageItemAssociations.FindIndex(item => item.ItemType == (short)ResourceType.JobSchedule && item.Id == exportedJobSchedule.Id.ToString(System.Globalization.CultureInfo.InvariantCulture));
                             if (packageItemIndex > -1)
                             {
-                                var packItem = packageToImport.PackageItemAssociations.FirstOrDefault(item => item.ItemType == ResourceType.JobSchedule && item.Id == exportedJobSchedule.Id.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                var packItem = packageToImport.PackageItemAssociations.FirstOrDefault(item => item.ItemType == (short)ResourceType.JobSchedule && item.Id == exportedJobSchedule.Id.ToString(System.Globalization.CultureInfo.InvariantCulture));
                                 if (packItem != null)
                                 {
                                     // The association's Id is switched from the exported schedule
@@ -119,10 +119,10 @@ namespace DalsaTix.Core.ImportExport
                                     // Package associations are remapped to the existing schedule's
                                     // id, the same way as for a newly added schedule.
                                     exportedJobSchedule.ScheduleId = duplicateJobScheduleIdentity.ScheduleId;
-                                    var packageItemIndex = packageToImport.PackageItemAssociations.FindIndex(item => item.ItemType == ResourceType.JobSchedule && item.Id == exportedJobSchedule.Id.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                    var packageItemIndex = packageToImport.PackageItemAssociations.FindIndex(item => item.ItemType == (short)ResourceType.JobSchedule && item.Id == exportedJobSchedule.Id.ToString(System.Globalization.CultureInfo.InvariantCulture));
                                     if (packageItemIndex > -1)
                                     {
-                                        var packItem = packageToImport.PackageItemAssociations.FirstOrDefault(item => item.ItemType == ResourceType.JobSchedule && item.Id == exportedJobSchedule.Id.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                        var packItem = packageToImport.PackageItemAssociations.FirstOrDefault(item => item.ItemType == (short)ResourceType.JobSchedule && item.Id == exportedJobSchedule.Id.ToString(System.Globalization.CultureInfo.InvariantCulture));
                                         if (packItem != null)
                                         {
                                             packItem.Id = exportedJobSchedule.ScheduleId;

@@ -21,6 +21,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
+using GlobalSettings = DalsaTix.Core.Model.GlobalSettings;
 
 namespace DalsaTix.Core.ImportExport
 {

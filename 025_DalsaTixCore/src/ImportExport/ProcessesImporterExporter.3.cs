@@ -450,7 +450,7 @@ namespace DalsaTix.Core.ImportExport
                 foreach (Resource resource in resources)
                 {
                     XmlElement resourceElement = existingXmlData.Document.CreateElement("resourcedetails");
-                    if (resource.ResourceType == ResourceType.Worker)
+                    if (resource.ResourceType == (short)ResourceType.Worker)
                     {
                         WorkerResource worker = new WorkerResource(resource.Identity);
                         // The full worker is read again by identity so the export holds its
@@ -464,7 +464,7 @@ namespace DalsaTix.Core.ImportExport
                             xmlResources.AppendChild(resourceElement);
                         }
                     }
-                    else if (resource.ResourceType == ResourceType.WorkerGroup)
+                    else if (resource.ResourceType == (short)ResourceType.WorkerGroup)
                     {
                         WorkerGroupResource workerGroup = new WorkerGroupResource(resource.Identity);
                         workerGroup = resourceReader.GetWorkerGroupResource(resource.Identity);

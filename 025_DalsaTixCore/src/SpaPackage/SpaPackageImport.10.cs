@@ -35,6 +35,7 @@ using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Xml;
 using System.ComponentModel;
+using ResourceExportErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
 
 namespace DalsaTix.Core.SpaPackage
 {
@@ -241,7 +242,7 @@ namespace DalsaTix.Core.SpaPackage
                             errorMessage.Warning = new ImportWarningsInfo();
                             errorMessage.Warning.ImportWarningType = ImportWarningType.DuplicateItemWithDifferentId;
                             errorMessage.Warning.Warnings = new StringCollection();
-                            errorMessage.Warning.Warnings.Add(string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(Resource.ResourceExportErrorCodes.ExportImportParentAlreadyExistsInDifferentCategory), duplicateData.Name));
+                            errorMessage.Warning.Warnings.Add(string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ResourceExportErrorCodes.ExportImportParentAlreadyExistsInDifferentCategory), duplicateData.Name));
                             spaPackageImportResult.GlobalVariables.Add(errorMessage);
                         }
                     }

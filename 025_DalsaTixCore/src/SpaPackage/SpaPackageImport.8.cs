@@ -320,9 +320,9 @@ namespace DalsaTix.Core.SpaPackage
                         // being added twice.
                         foreach (WorkAllocationRuleData wrd in entity.RuleData)
                         {
-                            if (!string.IsNullOrEmpty(wrd.WorkType))
+                            if (!string.IsNullOrEmpty(wrd.WorkType?.Id))
                             {
-                                workQueueDefinitionIdentityCollection.AddUnique(new WorkQueueDefinitionIdentity() { Id = wrd.WorkType });
+                                workQueueDefinitionIdentityCollection.AddUnique(new WorkQueueDefinitionIdentity() { Id = wrd.WorkType.Id });
                             }
                         }
                     }

@@ -212,7 +212,9 @@ namespace DalsaTix.Core.SpaPackage
             var packageSummaries = new SpaPackageSummaryCollection();
             using (var scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
             {
-                packageSummaries = RepositoryFactory.CreateSpaPackageRepository().GetPackagesByIdentities(packageIdentities);
+                var identities = new System.Collections.Specialized.StringCollection();
+                identities.AddRange(packageIdentities.ToArray());
+                packageSummaries = RepositoryFactory.CreateSpaPackageRepository().GetPackagesByIdentities(identities);
                 scope.Complete();
             }
             return packageSummaries;
@@ -226,7 +228,7 @@ namespace DalsaTix.Core.SpaPackage
             // Reads entries of the given folder from the package stream into a name-to-content
             // dictionary. The stream is passed as is, so its position and disposal stay with the
             // caller.
-            return new PackageHelper().ExtractFileToStringCollection(package, folderName);
+            return new PackageHelper().ExtractPackageToStringCollection(package, folderName);
         }
         #endregion
 

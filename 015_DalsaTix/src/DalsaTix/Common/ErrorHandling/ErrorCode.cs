@@ -5490,5 +5490,10 @@ namespace DalsaTix.Common.ErrorHandling
 		SOLUTION_BEING_PUBLISHED_ERROR = 1894,
 		WebServiceBusinessRulesNotSupported = 1895,
 
+		SpaPackageMissingCategory = 25100,
+		SpaImportThemeExistsWarning = 25101,
+		SpaImportSiteExistsWarning = 25102,
+		SpaValidationItemMissingCategory = 25103,
+		ExportImportParentAlreadyExistsInDifferentCategory = 25104,
 	}
 }
