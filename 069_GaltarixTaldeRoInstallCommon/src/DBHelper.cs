@@ -30,5 +30,15 @@ namespace Galtarix.TaldeRo.Install.Common
 
 			return new ProductVersionInfo(parts[0], parts[1], parts[2], parts[3]);
 		}
+
+		/// <summary>
+		/// Writes a database version with all four parts, e.g. "7.3" as "7.3.0.0", so that versions can
+		/// be compared as strings of one form.
+		/// </summary>
+		public static string FormatDBVersion(string version)
+		{
+			ProductVersionInfo info = GetProductVersionInfo(version);
+			return string.Format(CultureInfo.InvariantCulture, "{0}.{1}.{2}.{3}", info.Major, info.Minor, info.Build, info.Revision);
+		}
 	}
 }

@@ -119,6 +119,40 @@ namespace DalsaTix.Core.Forms
         }
 
         /// <summary>
+        /// Creates the inline activityType parameter: the activity type's Int16 code.
+        /// </summary>
+        protected Parameter CreateActivityTypeParameter(ThinClientActivityType activityType)
+        {
+            return new Parameter
+            {
+                Direction = "in",
+                Source = "inline",
+                Field = string.Empty,
+                DataType = "System.Int16",
+                Name = "activityType",
+                Value = ((short)activityType).ToString(CultureInfo.InvariantCulture),
+                Selection = false,
+            };
+        }
+
+        /// <summary>
+        /// Creates the inline sessionState parameter: the session state's Int16 code.
+        /// </summary>
+        protected Parameter CreateSessionStateParameter(ThinClientSessionState sessionState)
+        {
+            return new Parameter
+            {
+                Direction = "in",
+                Source = "inline",
+                Field = string.Empty,
+                DataType = "System.Int16",
+                Name = "sessionState",
+                Value = ((short)sessionState).ToString(CultureInfo.InvariantCulture),
+                Selection = false,
+            };
+        }
+
+        /// <summary>
         /// The CreateBatchIdParameter.
         /// </summary>
         /// <returns>

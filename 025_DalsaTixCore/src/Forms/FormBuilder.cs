@@ -27,6 +27,8 @@ namespace DalsaTix.Core.Forms
     using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Factories;
+    using RedirectTarget = DalsaTix.Core.Model.Enumerations.WindowType;
+    using RedirectType = DalsaTix.Core.Model.Enumerations.RedirectEventType;
 
     /// <summary>
     /// Class FormBuilder

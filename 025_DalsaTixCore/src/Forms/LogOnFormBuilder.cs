@@ -17,6 +17,8 @@ using System.Collections.Generic;
 
 using System.Linq;
 using System.Text;
+using RedirectTarget = DalsaTix.Core.Model.Enumerations.WindowType;
+using RedirectType = DalsaTix.Core.Model.Enumerations.RedirectEventType;
 
 namespace DalsaTix.Core.Forms
 {

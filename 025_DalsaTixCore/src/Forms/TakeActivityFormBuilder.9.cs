@@ -14,6 +14,7 @@ using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Security;
 using agility = DalsaTix.Common;
 using DalsaTix.Core.Model.DotNet;
+using AssemblyLoadType = DalsaTix.Core.Model.Enumerations.AssemblyLocation;
 
 namespace DalsaTix.Core.Forms
 {

@@ -35,6 +35,7 @@ using System.Linq;
 using System.ServiceModel;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model.Authentication;
+using IFormRepository = DalsaTix.Core.Model.Interfaces.Repository.IFormRepository;
 
 namespace DalsaTix.Core.ImportExport
 {

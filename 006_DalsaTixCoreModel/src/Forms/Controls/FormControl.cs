@@ -47,6 +47,12 @@ namespace DalsaTix.Core.Model.Forms.Controls
         [DataMember]
         public FormIdentity FormIdentity { get; set; }
 
+        /// <summary>
+        /// Gets or sets whether the designer must keep the control: a capture field control stays in its column.
+        /// </summary>
+        [DataMember]
+        public bool CannotDelete { get; set; }
+
         [DataMember]
         public double Width { get; set; }
 
