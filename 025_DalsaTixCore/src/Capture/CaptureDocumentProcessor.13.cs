@@ -25,6 +25,7 @@ using FolderType = DalsaTix.Core.Model.Capture.FolderType;
 using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
 using PageData = Galtarix.CEBPM.ThinClient.DocumentServices.PageData;
 using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
 namespace DalsaTix.Core.Capture
 {

@@ -21,6 +21,7 @@ using CommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;
 using Document = DalsaTix.Core.Model.Capture.Document;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using PageData = Galtarix.CEBPM.ThinClient.DocumentServices.PageData;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
 namespace DalsaTix.Core.Capture
 {

@@ -28,6 +28,7 @@ namespace DalsaTix.Core.Capture
     using DocumentSearchCriteria = DalsaTix.Core.Model.Capture.DocumentSearchCriteria;
     using PageData = DalsaTix.Core.Model.Capture.PageData;
     using PropertyData = DalsaTix.Core.Model.Capture.PropertyData;
+    using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
     /// <summary>
     /// CaptureDocumentProcessor

@@ -23,6 +23,7 @@ namespace DalsaTix.Core.Capture
     using FieldProperties = DalsaTix.Core.Model.Capture.FieldProperties;
     using FieldPropertiesIdentity = DalsaTix.Core.Model.Capture.FieldPropertiesIdentity;
     using FieldSystemPropertyIdentity = DalsaTix.Core.Model.Capture.FieldSystemPropertyIdentity;
+    using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
     public partial class CaptureDocumentProcessor : CaptureProcessor
     {

@@ -9,6 +9,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
 namespace DalsaTix.Core.Capture {
     public partial class CaptureRuntimeProcessor : CaptureProcessor {

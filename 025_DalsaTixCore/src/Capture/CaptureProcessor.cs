@@ -41,6 +41,7 @@ using ErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using FolderType = DalsaTix.Core.Model.Capture.FolderType;
 using TableField = DalsaTix.Core.Model.Capture.TableField;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
 namespace DalsaTix.Core.Capture
 {

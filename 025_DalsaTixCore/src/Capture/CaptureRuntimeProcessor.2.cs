@@ -13,6 +13,7 @@ using DalsaTix.Common;
 using System.Diagnostics.CodeAnalysis;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using ThinClientDataLayer = Galtarix.CEBPM.ThinClient.DocumentServices;
+using BatchEditResults = Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults;
 
 namespace DalsaTix.Core.Capture
 {

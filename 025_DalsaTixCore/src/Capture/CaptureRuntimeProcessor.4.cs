@@ -10,6 +10,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Security.Cryptography;
 using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
 namespace DalsaTix.Core.Capture
 {

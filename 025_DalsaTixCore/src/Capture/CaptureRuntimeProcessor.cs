@@ -30,6 +30,7 @@ using Newtonsoft.Json;
 
 using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 using FolderType = DalsaTix.Core.Model.Capture.FolderType;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 using StringTuple = System.Tuple<string, string>;
 
 #endregion directives

@@ -10,6 +10,7 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Processes;
+using WellKnownVariableType = DalsaTix.Core.Model.Enumerations.VariableType;
 
 namespace DalsaTix.Core.Forms
 {

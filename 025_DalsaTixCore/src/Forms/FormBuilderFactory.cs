@@ -13,7 +13,7 @@ namespace DalsaTix.Core.Forms
     {
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "It is required")]
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "It is required")]
-        public static FormBuilder CreateFormBuilder(FormType formType, BuildFormData buildFormData, bool isRegenerate = false, FormTargetDevice primaryFormFactor = FormTargetDevice.None)
+        public static FormBuilder CreateFormBuilder(FormType formType, BuildFormData buildFormData = null, bool isRegenerate = false, FormTargetDevice primaryFormFactor = FormTargetDevice.None)
         {
             switch (formType)
             {

@@ -466,7 +466,7 @@ namespace DalsaTix.Core.Forms
 					if (passwordControl == null)
 					{
 						// Create new password control
-						passwordControl = FormControlFactory.CreateControl(form.FormIdentity, 0, true) as TextBoxControl;
+						passwordControl = FormControlFactory.CreateControl(form.FormIdentity, (short)0, true) as TextBoxControl;
 						passwordControl.Name = "txtPassword";
 						passwordControl.Label = CreateLabel(form.FormIdentity, Strings.GetString(StringName.SSGLOBAL_RESORCE_CREDENTIAL_PASSWORD), true);
 						// Mandatory, so the form requires a password before the logon action runs.
@@ -610,7 +610,7 @@ namespace DalsaTix.Core.Forms
 			if (userNameControl == null)
 			{
 				// Create new username control
-				userNameControl = FormControlFactory.CreateControl(form.FormIdentity, 0, true) as TextBoxControl;
+				userNameControl = FormControlFactory.CreateControl(form.FormIdentity, (short)0, true) as TextBoxControl;
 				userNameControl.Name = "txtUserName";
 				userNameControl.Label = CreateLabel(form.FormIdentity, Strings.GetString(StringName.SSGLOBAL_RESORCE_CREDENTIAL_USERNAME), true);
 				userNameControl.State = "Mandatory";

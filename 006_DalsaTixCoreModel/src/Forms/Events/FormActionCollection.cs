@@ -11,6 +11,15 @@ namespace DalsaTix.Core.Model.Forms.Events
     public class FormActionCollection : BaseCollection<FormAction>
     {
         /// <summary>
+        /// Adds an action under the same rule, with the action type its identity carries.
+        /// </summary>
+        public void Add(Form form, FormAction item)
+        {
+            ArgumentValidator.ValidateForNotNull("item", item);
+            this.Add(form, item, item.Identity.ActionType);
+        }
+
+        /// <summary>
         /// Adds an action unless one with the same name and type is already on the form; read-only
         /// actions replace any such existing action.
         /// </summary>
