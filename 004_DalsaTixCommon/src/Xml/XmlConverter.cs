@@ -168,6 +168,14 @@ namespace DalsaTix.Common.Xml
     }
 
     /// <summary>
+    /// Fills the object from the xml data without a converter filter.
+    /// </summary>
+    public static void ConvertFromXml(XmlData xmlData, IXmlConvertible objectData)
+    {
+      ConvertFromXml(xmlData, objectData, null);
+    }
+
+    /// <summary>
     /// Formats a string with special characters (&lt;, &gt;, &amp;, &apos;, &quot;).
     /// </summary>
     /// <param name="xml">The xml.</param>

@@ -554,6 +554,7 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Production = 26,
+        Automatic = 27,
     }
 
     /// <summary>

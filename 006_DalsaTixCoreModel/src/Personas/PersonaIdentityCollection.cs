@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 
@@ -14,6 +15,17 @@ namespace DalsaTix.Core.Model.Personas
             if (identity != null && !this.Any(item => item.Id == identity.Id))
             {
                 this.Add(identity);
+            }
+        }
+
+        public void AddUniqueData(IEnumerable<PersonaIdentity> identities)
+        {
+            if (identities != null)
+            {
+                foreach (PersonaIdentity identity in identities)
+                {
+                    this.AddUnique(identity);
+                }
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 
@@ -14,6 +15,17 @@ namespace DalsaTix.Core.Model.WorkQueueDefinitions
             if (identity != null && !this.Any(item => item.Id == identity.Id))
             {
                 this.Add(identity);
+            }
+        }
+
+        public void AddUniqueRange(IEnumerable<WorkQueueDefinitionIdentity> identities)
+        {
+            if (identities != null)
+            {
+                foreach (WorkQueueDefinitionIdentity identity in identities)
+                {
+                    this.AddUnique(identity);
+                }
             }
         }
     }

@@ -539,7 +539,7 @@ namespace DalsaTix.Core.Forms
         /// <param name="existingControl">Existing form control in the form mapped to the field</param>
         /// <param name="isVerification">Is verification form</param>
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", Justification = "needed")]
-        protected void UpdateControlNameAndActions(CaptureField field, Form form, FormControl newControl, FormControl existingControl, bool isVerification)
+        protected void UpdateControlNameAndActions(CaptureField field, Form form, FormControl newControl, FormControl existingControl, bool isVerification = false)
         {
             // Any other status leaves the generated name in place.
             switch (this.GetRegenerationFieldStatus(field, form))
