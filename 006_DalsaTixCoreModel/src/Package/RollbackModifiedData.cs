@@ -164,6 +164,204 @@ namespace DalsaTix.Core.Model.Package
         [DataMember]
         public RollbackLogCollection<DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleEntity> WorkAllocationRules { get; set; }
 
+        /// <summary>
+        /// Logs an item as it was before the import; the first item logged for a key wins and a
+        /// null item is ignored.
+        /// </summary>
+        private static void AddUnique<T>(RollbackLogCollection<T> items, T item, System.Func<T, object> key)
+            where T : class
+        {
+            if (item != null && !items.Exists(x => Equals(key(x), key(item))))
+            {
+                items.Add(item);
+            }
+        }
+
+        public void AddUniqueAlerts(DalsaTix.Core.Model.BusinessEvents.AlertDefinition alert)
+        {
+            AddUnique(this.Alerts, alert, x => x.Identity.Id);
+        }
+
+        public void AddUniqueBarcodePatchcodeProfileProfiles(DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfile profile)
+        {
+            AddUnique(this.BarcodePatchcodeProfiles, profile, x => x.Identity.Id);
+        }
+
+        public void AddUniqueCaptureControlLayout(DalsaTix.Core.Model.Capture.CaptureControlLayout layout)
+        {
+            AddUnique(this.ControlLayouts, layout, x => x.Identity.Id);
+        }
+
+        public void AddUniqueCategory(DalsaTix.Core.Model.Categories.Category category)
+        {
+            AddUnique(this.Categories, category, x => x.Identity.Id);
+        }
+
+        public void AddUniqueChecklistItems(DalsaTix.Core.Model.Checklists.ChecklistItem checklistItem)
+        {
+            AddUnique(this.ChecklistItems, checklistItem, x => x.Identity.Id);
+        }
+
+        public void AddUniqueChecklistTemplates(DalsaTix.Core.Model.Checklists.ChecklistTemplate checklistTemplate)
+        {
+            AddUnique(this.ChecklistTemplates, checklistTemplate, x => x.Identity.Id);
+        }
+
+        public void AddUniqueCustomPage(DalsaTix.Core.Model.Assets.Asset asset)
+        {
+            AddUnique(this.CustomPages, asset, x => x.Identity.Id);
+        }
+
+        public void AddUniqueDocumentConversionProfiles(DalsaTix.Core.Model.Capture.Import.DocumentConversionProfile profile)
+        {
+            AddUnique(this.DocumentConversionProfiles, profile, x => x.Identity.Id);
+        }
+
+        public void AddUniqueDocumentTemplates(DalsaTix.Core.Model.Assets.Asset asset)
+        {
+            AddUnique(this.DocumentTemplates, asset, x => x.Identity.Id);
+        }
+
+        public void AddUniqueDocumentTypeCustomZoom(DalsaTix.Core.Model.Capture.DocumentTypeCustomZoom zoomSetting)
+        {
+            AddUnique(this.ZoomSettings, zoomSetting, x => x.DocumentTypeId + "/" + x.FieldIdentity.Id);
+        }
+
+        public void AddUniqueDocumentTypeRetentionPolicy(DalsaTix.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy retentionPolicy)
+        {
+            AddUnique(this.DocumentTypeRetentionPolicies, retentionPolicy, x => x.Id);
+        }
+
+        public void AddUniqueDotNetAssembly(DalsaTix.Core.Model.Assets.Asset asset)
+        {
+            AddUnique(this.StoreDotNetAssemblies, asset, x => x.Identity.Id);
+        }
+
+        public void AddUniqueEvents(DalsaTix.Core.Model.BusinessEvents.EventDefinition eventDefinition)
+        {
+            AddUnique(this.Events, eventDefinition, x => x.Identity.Id);
+        }
+
+        public void AddUniqueFieldFormatter(DalsaTix.Core.Model.Capture.Formatting.FieldFormatter formatter)
+        {
+            AddUnique(this.FieldFormatters, formatter, x => x.Identity.Id);
+        }
+
+        public void AddUniqueFieldValidator(DalsaTix.Core.Model.Capture.Validation.Validator validator)
+        {
+            AddUnique(this.FieldValidators, validator, x => x.Identity.Id);
+        }
+
+        public void AddUniqueImage(DalsaTix.Core.Model.Assets.Asset asset)
+        {
+            AddUnique(this.Images, asset, x => x.Identity.Id);
+        }
+
+        public void AddUniqueImportConnections(DalsaTix.Core.Model.Capture.Import.ImportConnection importConnection)
+        {
+            AddUnique(this.ImportConnections, importConnection, x => x.Identity.Id);
+        }
+
+        public void AddUniqueImportSources(DalsaTix.Core.Model.Capture.Import.ImportSource importSource)
+        {
+            AddUnique(this.ImportSources, importSource, x => x.Identity.Id);
+        }
+
+        public void AddUniqueJobSchedule(DalsaTix.Core.Model.JobSchedulers.JobSchedule jobSchedule)
+        {
+            AddUnique(this.JobSchedules, jobSchedule, x => x.Identity.Id);
+        }
+
+        public void AddUniqueLookups(DalsaTix.Core.Model.Lookups.Lookup lookup)
+        {
+            AddUnique(this.Lookups, lookup, x => x.Identity.Id);
+        }
+
+        public void AddUniqueMiscellaneousFile(DalsaTix.Core.Model.Assets.Asset asset)
+        {
+            AddUnique(this.MiscellaneousFiles, asset, x => x.Identity.Id);
+        }
+
+        public void AddUniqueNavigationMenu(DalsaTix.Core.Model.Navigation.NavigationMenu navigationMenu)
+        {
+            AddUnique(this.Navigations, navigationMenu, x => x.Identity.Id);
+        }
+
+        public void AddUniqueOAuthServer(DalsaTix.Core.Model.OAuthServer.OAuthServer oAuthServer)
+        {
+            AddUnique(this.OAuthServers, oAuthServer, x => x.Identity.Id);
+        }
+
+        public void AddUniquePageRenditions(DalsaTix.Core.Model.Capture.PageRendition pageRendition)
+        {
+            AddUnique(this.PageRenditions, pageRendition, x => x.Id);
+        }
+
+        public void AddUniquePdfGenerationProfiles(DalsaTix.Core.Model.Capture.PdfGeneration.PdfGenerationProfile profile)
+        {
+            AddUnique(this.PdfGenerationProfiles, profile, x => x.Identity.Id);
+        }
+
+        public void AddUniquePersonas(DalsaTix.Core.Model.Personas.Persona persona)
+        {
+            AddUnique(this.Personas, persona, x => x.Identity.Id);
+        }
+
+        public void AddUniqueQueries(DalsaTix.Core.Model.Queries.Query query)
+        {
+            AddUnique(this.Queries, query, x => x.Identity.Id);
+        }
+
+        public void AddUniqueRegularExpressions(DalsaTix.Core.Model.Server.RegularExpression regularExpression)
+        {
+            AddUnique(this.RegularExpressions, regularExpression, x => x.Identity.Id);
+        }
+
+        public void AddUniqueScanVrsProfiles(DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfile profile)
+        {
+            AddUnique(this.ScanVrsProfiles, profile, x => x.Identity.Id);
+        }
+
+        public void AddUniqueSecurityRole(DalsaTix.Core.Model.Security.SecurityRole securityRole)
+        {
+            AddUnique(this.SecurityRoles, securityRole, x => x.Identity.Id);
+        }
+
+        public void AddUniqueSecurityToken(DalsaTix.Core.Model.Security.SecurityToken securityToken)
+        {
+            AddUnique(this.SecurityTokens, securityToken, x => x.Identity.Id);
+        }
+
+        public void AddUniqueSeparationProfiles(DalsaTix.Core.Model.Capture.Separation.SeparationProfile profile)
+        {
+            AddUnique(this.SeparationProfiles, profile, x => x.Identity.Id);
+        }
+
+        public void AddUniqueSessionVariable(DalsaTix.Core.Model.Variables.SessionVariable sessionVariable)
+        {
+            AddUnique(this.SessionVariables, sessionVariable, x => x.Identity.Id);
+        }
+
+        public void AddUniqueStyleSheet(DalsaTix.Core.Model.Assets.Asset asset)
+        {
+            AddUnique(this.StyleSheets, asset, x => x.Identity.Id);
+        }
+
+        public void AddUniqueTargets(DalsaTix.Core.Model.BusinessEvents.TargetDefinition target)
+        {
+            AddUnique(this.Targets, target, x => x.Identity.Id);
+        }
+
+        public void AddUniqueWebService(DalsaTix.Core.Model.References.WebServices.WebService webService)
+        {
+            AddUnique(this.WebServiceReferences, webService, x => x.WebServiceIdentity.Id);
+        }
+
+        public void AddUniqueWorkAllocationRule(DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleEntity workAllocationRule)
+        {
+            AddUnique(this.WorkAllocationRules, workAllocationRule, x => x.Identity.Id);
+        }
+
         private void Initialize()
         {
             Alerts = new RollbackLogCollection<DalsaTix.Core.Model.BusinessEvents.AlertDefinition>();

@@ -27,6 +27,7 @@ using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Factories;
 using CellOrientation = DalsaTix.Core.Model.Enumerations.FormCellOrientation;
 using CellLayout = DalsaTix.Core.Model.Enumerations.FormLayout;
+using FormConstants = DalsaTix.Common.Constants.FormConstants;
 #endregion
 
 namespace DalsaTix.Core.Forms

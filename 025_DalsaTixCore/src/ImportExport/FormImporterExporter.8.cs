@@ -50,6 +50,7 @@ using Agility.Sdk.Model.Forms.Controls;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.OAuthServer;
 using DalsaTix.Core.Model.OAuthServer;
+using DocumentViewerControl = DalsaTix.Core.Model.Forms.Controls.DocumentViewerControl;
 
 namespace DalsaTix.Core.ImportExport
 {

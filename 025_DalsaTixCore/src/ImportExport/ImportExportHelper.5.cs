@@ -45,6 +45,7 @@ namespace DalsaTix.Core.ImportExport {
     using DalsaTix.Core.SpaPackage;
     using DalsaTix.Core.Tags;
     using DalsaTix.Core.Variables;
+    using Rule = DalsaTix.Core.Model.Rules.Rule;
 
 
     /// <summary>

@@ -32,6 +32,8 @@ namespace DalsaTix.Core.SpaPackage
     using System.IO;
     using System.Linq;
     using System.Web.UI;
+    using ExportedProcess = DalsaTix.Core.Model.Processes.ExportedProcess;
+    using ThreadPoolIdentity = DalsaTix.Core.Model.Processes.ThreadPoolIdentity;
 
 
     public partial class SpaPackageExport

@@ -34,6 +34,7 @@ using DalsaTix.Core.Users;
 using DalsaTix.Core.BusinessCalendars;
 using DalsaTix.Core.Model.BusinessCalendars;
 using DalsaTix.Core.Model.Telemetry;
+using ImportErrorsInfo = DalsaTix.Core.Model.Processes.ImportErrorsInfo;
 
 #pragma warning disable CS0612
 #pragma warning disable CS0618
