@@ -45,6 +45,9 @@ namespace DalsaTix.Core.Model.Entities
         public string LastModifiedUser { get; set; }
 
         [DataMember]
+        public string LastModifiedUserName { get; set; }
+
+        [DataMember]
         public bool CreateNewEventProcess { get; set; }
     }
 }

@@ -20,6 +20,12 @@ namespace DalsaTix.Core.Model.Navigation
 
         [DataMember]
         public string mappedvalue { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether mappedvalue names a global (session) variable.
+        /// </summary>
+        [DataMember]
+        public bool isGlobalVariable { get; set; }
     }
 
     [CollectionDataContract]

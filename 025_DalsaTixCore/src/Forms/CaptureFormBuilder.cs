@@ -307,7 +307,7 @@ namespace DalsaTix.Core.Forms
         /// <param name="docType">Document type.</param>
         /// <param name="useCache">Whether to use cache or not.</param>
         /// <returns>The Document type.</returns>
-        protected DocumentType GetDocumentType(string sessionId, DocumentTypeIdentity docType, bool useCache)
+        protected DocumentType GetDocumentType(string sessionId, DocumentTypeIdentity docType, bool useCache = true)
         {
             DocumentType result = null;
             // A null identity gives null without calling the service.

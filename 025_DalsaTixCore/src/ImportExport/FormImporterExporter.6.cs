@@ -634,7 +634,7 @@ namespace DalsaTix.Core.ImportExport
             {
                 foreach (var item in resources)
                 {
-                    var typeInfo = resourceReader.GetResourceType(item);
+                    var typeInfo = resourceReader.GetResourceType(item.Id);
                     item.ResourceType = typeInfo.ResourceType;
                     item.Name = typeInfo.ResourceName;
                 }
