@@ -14,6 +14,10 @@ namespace DalsaTix.Core.Model
 			: this(major, minor, 0, 0)
 		{ }
 
+		public ProductVersionInfo(int major, int minor, int build)
+			: this(major, minor, build, 0)
+		{ }
+
 		public ProductVersionInfo(int major, int minor, int build, int revision)
 		{
 			this.Major = major;
