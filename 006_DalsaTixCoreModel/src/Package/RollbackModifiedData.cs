@@ -224,7 +224,7 @@ namespace DalsaTix.Core.Model.Package
 
         public void AddUniqueDocumentTypeCustomZoom(DalsaTix.Core.Model.Capture.DocumentTypeCustomZoom zoomSetting)
         {
-            AddUnique(this.ZoomSettings, zoomSetting, x => x.DocumentTypeId + "/" + x.FieldIdentity.Id);
+            AddUnique(this.ZoomSettings, zoomSetting, x => x.DocumentTypeId);
         }
 
         public void AddUniqueDocumentTypeRetentionPolicy(DalsaTix.Core.Model.RetentionPolicy.DocumentTypeRetentionPolicy retentionPolicy)
