@@ -82,8 +82,8 @@ namespace DalsaTix.Core.Model.SpaPackages
             this.ThreadPools = new Model.Processes.ThreadPoolCollection();
             this.WebServices = new Model.References.WebServices.WebServiceCollection();
             this.WorkAllocationRules = new Model.WorkAllocation.WorkAllocationRuleEntityCollection();
-            this.WorkerGroupResources = new Model.Resources.ResourceCollection();
-            this.WorkerResources = new Model.Resources.ResourceCollection();
+            this.WorkerGroupResources = new Model.Resources.WorkerGroupResourceCollection();
+            this.WorkerResources = new Model.Resources.WorkerResourceCollection();
         }
 
         [DataMember]
@@ -315,9 +315,9 @@ namespace DalsaTix.Core.Model.SpaPackages
         public Model.WorkAllocation.WorkAllocationRuleEntityCollection WorkAllocationRules { get; set; }
 
         [DataMember]
-        public Model.Resources.ResourceCollection WorkerGroupResources { get; set; }
+        public Model.Resources.WorkerGroupResourceCollection WorkerGroupResources { get; set; }
 
         [DataMember]
-        public Model.Resources.ResourceCollection WorkerResources { get; set; }
+        public Model.Resources.WorkerResourceCollection WorkerResources { get; set; }
     }
 }

@@ -167,7 +167,7 @@ namespace DalsaTix.Core.SpaPackage
                                 // MissingAssociations with a formatted message holding its id, and
                                 // the loop moves on to the next action. Any other error is
                                 // rethrown and stops the whole collection.
-                                if ((uint)ex.ErrorCode == (uint)DalsaTix.Common.ErrorHandling.ErrorCode.ItemNotFound)
+                                if ((uint)ex.ErrorCode == unchecked((uint)DalsaTix.Common.ErrorHandling.ErrorCode.ItemNotFound))
                                 {
                                     if (spaPackageData != null)
                                     {
@@ -268,7 +268,7 @@ namespace DalsaTix.Core.SpaPackage
                                 // Only CustomServiceNotFound is tolerated. The service is reported
                                 // as a missing CSharpCustomService association and the loop
                                 // continues, while every other error is rethrown.
-                                if ((uint)ex.ErrorCode == (uint)DalsaTix.Common.ErrorHandling.ErrorCode.CustomServiceNotFound)
+                                if ((uint)ex.ErrorCode == unchecked((uint)DalsaTix.Common.ErrorHandling.ErrorCode.CustomServiceNotFound))
                                 {
                                     if (spaPackageData != null)
                                     {
