@@ -17,6 +17,8 @@ using System.Collections.Generic;
 
 using System.Linq;
 using System.Text;
+using RedirectTarget = DalsaTix.Core.Model.Enumerations.WindowType;
+using RedirectType = DalsaTix.Core.Model.Enumerations.RedirectEventType;
 
 namespace DalsaTix.Core.Forms
 {
@@ -464,7 +466,7 @@ namespace DalsaTix.Core.Forms
 					if (passwordControl == null)
 					{
 						// Create new password control
-						passwordControl = FormControlFactory.CreateControl(form.FormIdentity, 0, true) as TextBoxControl;
+						passwordControl = FormControlFactory.CreateControl(form.FormIdentity, (short)0, true) as TextBoxControl;
 						passwordControl.Name = "txtPassword";
 						passwordControl.Label = CreateLabel(form.FormIdentity, Strings.GetString(StringName.SSGLOBAL_RESORCE_CREDENTIAL_PASSWORD), true);
 						// Mandatory, so the form requires a password before the logon action runs.
@@ -608,7 +610,7 @@ namespace DalsaTix.Core.Forms
 			if (userNameControl == null)
 			{
 				// Create new username control
-				userNameControl = FormControlFactory.CreateControl(form.FormIdentity, 0, true) as TextBoxControl;
+				userNameControl = FormControlFactory.CreateControl(form.FormIdentity, (short)0, true) as TextBoxControl;
 				userNameControl.Name = "txtUserName";
 				userNameControl.Label = CreateLabel(form.FormIdentity, Strings.GetString(StringName.SSGLOBAL_RESORCE_CREDENTIAL_USERNAME), true);
 				userNameControl.State = "Mandatory";

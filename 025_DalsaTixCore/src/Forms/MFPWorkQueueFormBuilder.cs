@@ -25,6 +25,9 @@ using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Factories;
+using CellOrientation = DalsaTix.Core.Model.Enumerations.FormCellOrientation;
+using CellLayout = DalsaTix.Core.Model.Enumerations.FormLayout;
+using FormConstants = DalsaTix.Common.Constants.FormConstants;
 #endregion
 
 namespace DalsaTix.Core.Forms
