@@ -47,15 +47,22 @@ namespace Polenter.Serialization
 
         public object Deserialize(Stream stream)
         {
-            using (BinaryReader reader = new BinaryReader(stream, Encoding.UTF8, true))
+            try
             {
-                reader.ReadBoolean();
-                Type type = Type.GetType(reader.ReadString(), true);
-                long length = reader.ReadInt64();
-                using (MemoryStream payload = new MemoryStream(reader.ReadBytes((int)length)))
+                using (BinaryReader reader = new BinaryReader(stream, Encoding.UTF8, true))
                 {
-                    return CreateSerializer(type).Deserialize(payload);
+                    reader.ReadBoolean();
+                    Type type = Type.GetType(reader.ReadString(), true);
+                    long length = reader.ReadInt64();
+                    using (MemoryStream payload = new MemoryStream(reader.ReadBytes((int)length)))
+                    {
+                        return CreateSerializer(type).Deserialize(payload);
+                    }
                 }
+            }
+            catch (Exception e) when (e is TypeLoadException || e is IOException || e is InvalidOperationException)
+            {
+                throw new Core.DeserializingException("The data could not be deserialized: " + e.Message, e);
             }
         }
 
@@ -78,5 +85,17 @@ namespace Polenter.Serialization
     [AttributeUsage(AttributeTargets.Property)]
     public sealed class ExcludeFromSerializationAttribute : Attribute
     {
+    }
+}
+
+namespace Polenter.Serialization.Core
+{
+    /// <summary>Thrown when the data can't be deserialized, e.g. when its type can't be loaded.</summary>
+    public class DeserializingException : Exception
+    {
+        public DeserializingException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
     }
 }

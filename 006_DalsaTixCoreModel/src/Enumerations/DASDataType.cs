@@ -420,11 +420,11 @@ namespace DalsaTix.Core.Model.Enumerations
         UInt32Type,
         UInt64Type,
         UnicodeStringType,
-        UniqueIdentifier = uniqueIdentifier,
         Unknown,
         UnsignedByteType,
         VarbinaryType,
         VariantType,
         XmlType,
+        UniqueIdentifier = uniqueIdentifier,
     }
 }

@@ -278,6 +278,9 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         UseHttpVerb,
+
+        // The name the OpenAPI integrator gives the operation id mode.
+        APIType = UseOperationID,
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]

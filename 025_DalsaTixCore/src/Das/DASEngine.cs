@@ -25,6 +25,7 @@ namespace DalsaTix.Core.Das
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.SecureStorage;
     using DalsaTix.Core.Model.Search;
+    using SystemException = DalsaTix.Common.ErrorHandling.SystemException;
 
     #endregion
 

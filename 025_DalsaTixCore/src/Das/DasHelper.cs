@@ -23,6 +23,7 @@ namespace DalsaTix.Core.Das
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Variables;
     using DalsaTix.Integration.Common.Xml;
+    using ParameterDirection = System.Data.ParameterDirection;
 
     /// <summary>
     /// This class contains utility methods regarding DAS

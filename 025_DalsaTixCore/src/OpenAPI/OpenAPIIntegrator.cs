@@ -19,6 +19,7 @@ using DalsaTix.Core.Model.Authentication;
 using DalsaTix.Core.Model.DotNetController;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.OAuthServer;
+using DalsaTix.Core.Model.OpenAPI;
 using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.RestfulWebService;
 using DalsaTix.Core.Server;

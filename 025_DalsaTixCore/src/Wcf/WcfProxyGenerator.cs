@@ -4,6 +4,7 @@ using System.CodeDom.Compiler;
 using System.Collections.ObjectModel;
 using System.Configuration;
 using System.Data;
+using System.Data.Design;
 using System.IO;
 using System.Linq;
 using System.Net;

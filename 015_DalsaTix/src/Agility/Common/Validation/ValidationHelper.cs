@@ -1,0 +1,78 @@
+namespace Agility.Common.Validation
+{
+    using System;
+    using System.Globalization;
+    using System.Text.RegularExpressions;
+    using DalsaTix.Common.ErrorHandling;
+
+    /// <summary>
+    /// Checks that a parameter value given as a string holds a value of the expected type before it is used in a statement.
+    /// </summary>
+    public static class ValidationHelper
+    {
+        /// <summary>
+        /// Validates a boolean value: true, false, 1 or 0.
+        /// </summary>
+        public static void ValidateBooleanValue(string value)
+        {
+            bool result;
+            if (!bool.TryParse(value, out result) && value != "0" && value != "1")
+            {
+                throw InvalidValue(value);
+            }
+        }
+
+        /// <summary>
+        /// Validates a date and time value.
+        /// </summary>
+        public static void ValidateDateValue(string value)
+        {
+            DateTime result;
+            if (!DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out result) &&
+                !DateTime.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.None, out result))
+            {
+                throw InvalidValue(value);
+            }
+        }
+
+        /// <summary>
+        /// Validates a numeric value.
+        /// </summary>
+        public static void ValidateNumericValue(string value)
+        {
+            double result;
+            if (!double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out result))
+            {
+                throw InvalidValue(value);
+            }
+        }
+
+        /// <summary>
+        /// Validates a binary value written as hexadecimal digits, with or without a leading 0x.
+        /// </summary>
+        public static void ValidateBinaryValue(string value)
+        {
+            if (value == null || !Regex.IsMatch(value.Trim(), "^(0[xX])?[0-9a-fA-F]*$"))
+            {
+                throw InvalidValue(value);
+            }
+        }
+
+        /// <summary>
+        /// Validates a GUID value.
+        /// </summary>
+        public static void ValidateGUIDValue(string value)
+        {
+            Guid result;
+            if (!Guid.TryParse(value, out result))
+            {
+                throw InvalidValue(value);
+            }
+        }
+
+        private static ArgumentException InvalidValue(string value)
+        {
+            return new ArgumentException(ErrorStrings.GetErrorString(ErrorCode.DasParmInvalidType, value), "value");
+        }
+    }
+}
