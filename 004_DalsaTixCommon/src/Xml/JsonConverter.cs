@@ -212,6 +212,23 @@ namespace DalsaTix.Common.Xml
         }
 
         /// <summary>
+        /// Selects a value from json data with a JSONPath expression.
+        /// </summary>
+        /// <param name="data">The json data.</param>
+        /// <param name="path">The JSONPath expression.</param>
+        /// <returns>The value of the last token matched, as a string (json text for an object or array); null when nothing matches.</returns>
+        public static object Select(string data, string path)
+        {
+            object toReturn = null;
+            foreach (JToken token in JToken.Parse(data).SelectTokens(path))
+            {
+                toReturn = token is JValue ? Convert.ToString(((JValue)token).Value, System.Globalization.CultureInfo.InvariantCulture) : token.ToString(Formatting.None);
+            }
+
+            return toReturn;
+        }
+
+        /// <summary>
         /// Compare leftsideValue and rightsideValue. If both have a value then compare their json values to assure both are equals or not.
         /// </summary>
         /// <param name="leftsideValue">The leftsideValue.</param>

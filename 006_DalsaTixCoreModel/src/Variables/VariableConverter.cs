@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Model.Variables
         /// <param name="value">Value for which type is needed.</param>
         /// <param name="existingVariableType">Existing variable type, need for some scenarios.</param>
         /// <returns>Variable Type.</returns>
-        public static VariableType GetTypeOfValue(object value, VariableType existingVariableType)
+        public static VariableType GetTypeOfValue(object value, VariableType existingVariableType = VariableType.Empty)
         {
             if (value != null)
             {

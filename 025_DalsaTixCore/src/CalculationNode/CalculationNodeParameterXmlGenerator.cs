@@ -10,7 +10,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Integration.Common.Xml;
 using Agility.Sdk.Model.Activities;
 using Agility.Sdk.Model.BusinessRules;
-using Agility.Sdk.Model.Calculations;
 using Agility.Sdk.Model.DotNet;
 using Agility.Sdk.Model.Rules;
 using Agility.Sdk.Model.Variables;

@@ -1061,7 +1061,7 @@ namespace DalsaTix.Core.Jobs
                         loggedOnResource,
                         associatedResourceGroups,
                         jobLocked,
-                        caseProcessIdentity, null, jobVariablesWithWorkqueueId: jobVariablesWithWorkqueueId);
+                        caseProcessIdentity, null, inMemoryVars: jobVariablesWithWorkqueueId);
                     SystemVariableProcessor systemVariableProcessor = new SystemVariableProcessor();
                     // System variables are resolved after the stored values have been loaded,
                     // using the embedded process count passed in.
@@ -1571,7 +1571,7 @@ namespace DalsaTix.Core.Jobs
 
                 JobEventsHelper jobEventHelper = new JobEventsHelper();
 
-                List<LiveActivity> activitiesToBecomePending = jobEventHelper.GetAndReevaluateAwaitingEventActivities(jobDetails, jobActivityIdCollection);
+                List<LiveActivity> activitiesToBecomePending = jobEventHelper.GetAndReevaluateAwaitingEventActivities(jobDetails, jobActivityIdCollection, true);
 
                 foreach (var awaitingActivity in activitiesToBecomePending)
                 {
@@ -1636,7 +1636,7 @@ namespace DalsaTix.Core.Jobs
             {
                 validationExecutor.ValidateJobStandardField(jobSummaryFilter.GroupByStandardField);
 
-                if (jobSummaryFilter.GroupByStandardField == JobStandardField.None &&
+                if (jobSummaryFilter.GroupByStandardField == (short)JobStandardField.None &&
                     jobSummaryFilter.GroupByMetadataField == null)
                 {
                     throw ExceptionHandler.CreateUserException(
@@ -1644,7 +1644,7 @@ namespace DalsaTix.Core.Jobs
                 }
 
                 validationExecutor.ValidateJobStandardField(jobSummaryFilter.AggregateStandardField);
-                if (jobSummaryFilter.AggregateStandardField == JobStandardField.None &&
+                if (jobSummaryFilter.AggregateStandardField == (short)JobStandardField.None &&
                     jobSummaryFilter.AggregateMetadataField == null)
                 {
                     throw ExceptionHandler.CreateUserException(
@@ -1945,7 +1945,7 @@ namespace DalsaTix.Core.Jobs
             {
                 validationExecutor.ValidateJobStandardField(jobSummaryFilter.GroupByStandardField);
 
-                if (jobSummaryFilter.GroupByStandardField == JobStandardField.None &&
+                if (jobSummaryFilter.GroupByStandardField == (short)JobStandardField.None &&
                     jobSummaryFilter.GroupByMetadataField == null)
                 {
                     throw ExceptionHandler.CreateUserException(
@@ -1953,7 +1953,7 @@ namespace DalsaTix.Core.Jobs
                 }
 
                 validationExecutor.ValidateJobStandardField(jobSummaryFilter.AggregateStandardField);
-                if (jobSummaryFilter.AggregateStandardField == JobStandardField.None &&
+                if (jobSummaryFilter.AggregateStandardField == (short)JobStandardField.None &&
                     jobSummaryFilter.AggregateMetadataField == null)
                 {
                     throw ExceptionHandler.CreateUserException(
@@ -2201,7 +2201,7 @@ namespace DalsaTix.Core.Jobs
 
             using (var transactionScope = TransactionFactory.CreateTransaction())
             {
-                job = RepositoryFactory.CreateJobRepository().ReadJob(jobFilter);
+                job = RepositoryFactory.CreateJobRepository().ReadJob(jobFilter, false);
 
                 transactionScope.Complete();
             }
@@ -2731,7 +2731,7 @@ namespace DalsaTix.Core.Jobs
             variables.Add(variable);
 
             RepositoryFactory.CreateVariableRepository().GetValuesForVariables(
-                variables, variableFilter, false, true, false, true, false);
+                variables, variableFilter, false, true, false, true, false, DataFormat.Xml, null, null);
 
             // Only one variable was added, so index 0 is the one whose value was filled in.
             variable.Value = variables[0].Value;

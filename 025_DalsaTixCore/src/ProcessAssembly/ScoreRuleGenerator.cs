@@ -137,6 +137,34 @@ namespace DalsaTix.Core.ProcessAssembly
             }
         }
 
+        private void GeneratePredictiveModelWeightCode(RuleMetaData ruleMetaData, string processName)
+        {
+            if (ruleMetaData.VariableWeights == null)
+            {
+                return;
+            }
+
+            // Each weight is checked in turn for its variable; the last band whose condition holds
+            // gives the weightage.
+            int index = 0;
+            foreach (ProcessVariableWeight processVariableWeight in ruleMetaData.VariableWeights)
+            {
+                string variableName = "weightVariable" + index++;
+                ConvertVariableTypeOutput typeOutput = VariableConverter.GetDataTypeNameAndValue((VariableType)processVariableWeight.VariableType);
+                this.CodeGenerator.StartIf("VariableId == \"" + EscapeStringLiteral(processVariableWeight.VariableID) + "\"", IndentLevel.Level4);
+                this.CodeGenerator.AddCodeStatement(typeOutput.TypeName + " " + variableName + " = " + typeOutput.DefaultValue + ";", IndentLevel.Level5);
+                this.GeneratePredictiveModelFindVariableCode(processVariableWeight, variableName, processName);
+
+                string code = string.Empty;
+                this.GeneratePredictiveModelScoreCode(processVariableWeight, processVariableWeight.Operator, processVariableWeight.Value, variableName, ref code);
+                this.GeneratePredictiveModelRangeCode(processVariableWeight, variableName, ref code);
+                this.CodeGenerator.StartIf(code, IndentLevel.Level5);
+                this.CodeGenerator.AddCodeStatement("Weightage = " + processVariableWeight.Weight.ToString(CultureInfo.InvariantCulture) + ";", IndentLevel.Level6);
+                this.CodeGenerator.EndIf("Weight condition", IndentLevel.Level5);
+                this.CodeGenerator.EndIf("VariableId", IndentLevel.Level4);
+            }
+        }
+
         private void GenerateGetDateValueFromVariableValueCode()
         {
             this.CodeGenerator.StartMethod("private DateTime GetDateValueFromVariableValue(object variableValue)");

@@ -49,7 +49,7 @@ namespace DalsaTix.Core.Processes
                 updateProcessName = true;
                 // The nodetype value must parse as an int. A missing nodetype or nodedata element
                 // throws a NullReferenceException, and one bad node fails the whole map.
-                if (Convert.ToInt16(embedProcessMapIterator.Current.SelectSingleNode("nodetype").ValueAsInt, CultureInfo.InvariantCulture) == (int)ObjectType.EmbeddedProcessNode)
+                if (Convert.ToInt16(embedProcessMapIterator.Current.SelectSingleNode("nodetype").ValueAsInt, CultureInfo.InvariantCulture) == (int)DalsaTix.Core.Model.Enumerations.NodeType.EmbeddedProcessNode)
                 {
                     XPathNavigator embeddedProcessIdNode = embedProcessMapIterator.Current.SelectSingleNode("nodedata").SelectSingleNode("processid");
                     Double version = Convert.ToDouble(embedProcessMapIterator.Current.SelectSingleNode("nodedata").SelectSingleNode("version").Value, CultureInfo.InvariantCulture);

@@ -249,10 +249,10 @@ namespace DalsaTix.Core.Processes
 
                                     if (errorCodeVariable != null)
                                     {
-                                        if (errorCodeVariable.ErrorCodeMappingType == ErrorCodeMappingType.StatusCode ||
-                                           errorCodeVariable.ErrorCodeMappingType == ErrorCodeMappingType.ErrorCode)
+                                        if (errorCodeVariable.ErrorCodeMappingType == (short)ErrorCodeMappingType.StatusCode ||
+                                           errorCodeVariable.ErrorCodeMappingType == (short)ErrorCodeMappingType.ErrorCode)
                                         {
-                                            variable.ErrorCodeMappingType = errorCodeVariable.ErrorCodeMappingType;
+                                            variable.ErrorCodeMappingType = (ErrorCodeMappingType)errorCodeVariable.ErrorCodeMappingType;
                                         }
                                     }
                                 }

@@ -230,6 +230,23 @@ namespace DalsaTix.Core.RestfulWebService
             }
         }
 
+        /// <summary>
+        /// Sets the content type and the accepted type from the service's data format, and the bearer token of the
+        /// service's OAuth server when it has one.
+        /// </summary>
+        private static void AddRequiredHeaders(HttpWebRequest request, WebService webservice, DataFormat requestType, RestfulWebService restWebServiceEntity)
+        {
+            string mediaType = requestType == DataFormat.Xml ? "application/xml" : "application/json";
+            request.ContentType = mediaType;
+            request.Accept = mediaType;
+
+            if (webservice.WebServiceSettingsEntity != null && webservice.WebServiceSettingsEntity.OAuthServerIdentity != null)
+            {
+                AccessTokenInfo accessTokenInfo = GetAccessToken(webservice.WebServiceSettingsEntity.OAuthServerIdentity);
+                request.Headers.Add(HttpRequestHeader.Authorization, "Bearer " + accessTokenInfo.AccessToken);
+            }
+        }
+
         [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "This is ok")]
         private static HttpWebRequest SetUpRequest(RestfulWebService restWebServiceEntity, WebService webservice, HttpHeaderCollection overriddenHeaders)
         {
