@@ -8,6 +8,12 @@ namespace DalsaTix.Core.Model.Telemetry
     [CollectionDataContract]
     public class MetricFieldCollection: BaseCollection<MetricField>
     {
-
+        /// <summary>
+        /// Adds a field with its name and value, so a collection can be written as { { name, value }, ... }.
+        /// </summary>
+        public void Add(string name, object value)
+        {
+            this.Add(new MetricField { Name = name, Value = value });
+        }
     }
 }

@@ -20,6 +20,12 @@ namespace DalsaTix.Core.Model.VirtualFolders
         /// </summary>
         [DataMember]
         public object Value { get; set; }
+
+        /// <summary>
+        /// The operator as an OperatorType, as the activity and work queue filters give it.
+        /// </summary>
+        [DataMember]
+        public DalsaTix.Core.Model.Enumerations.OperatorType OperatorValue { get; set; }
         
         #endregion
     }

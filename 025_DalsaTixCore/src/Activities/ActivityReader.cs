@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Activities
     using DalsaTix.Core.Resource;
     using DalsaTix.Core.Server;
     using DalsaTix.Core.WorkQueue;
+    using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
 
     /// <summary>
     /// Helper for job activities.
@@ -1032,7 +1033,7 @@ namespace DalsaTix.Core.Activities
             // member.
             if (!Enum.IsDefined(typeof(LiveActivityStatus), liveActivityStatus))
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.General.InvalidEnumValueAtPosition, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.InvalidEnumValueAtPosition, null);
             }
 
             using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
@@ -1361,7 +1362,7 @@ namespace DalsaTix.Core.Activities
             // instead.
             if (activitySummaryFilter.GroupByStandardField == 0 && activitySummaryFilter.GroupByMetadataField == null)
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Query.GroupByStandardOrCustomFieldValueInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.GroupByStandardOrCustomFieldValueInvalid, null);
             }
 
             executor.ValidateActivityStandardField(activitySummaryFilter.AggregateStandardField);
@@ -1369,15 +1370,15 @@ namespace DalsaTix.Core.Activities
             // code.
             if (activitySummaryFilter.AggregateStandardField == 0 && activitySummaryFilter.AggregateMetadataField == null)
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Query.GroupByStandardOrCustomFieldValueInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.GroupByStandardOrCustomFieldValueInvalid, null);
             }
 
             // A DueDate grouping or aggregate needs a time series type other than ANone.
             if (activitySummaryFilter.TimeSeriesType == TimeSeriesType.ANone)
             {
-                if (activitySummaryFilter.GroupByStandardField == ActivityStandardField.DueDate || activitySummaryFilter.AggregateStandardField == ActivityStandardField.DueDate)
+                if (activitySummaryFilter.GroupByStandardField == (short)ActivityStandardField.DueDate || activitySummaryFilter.AggregateStandardField == (short)ActivityStandardField.DueDate)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.Query.WhenTimeSeriesTypeIsNoneDueDateNotAllowed, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.WhenTimeSeriesTypeIsNoneDueDateNotAllowed, null);
                 }
             }
 
@@ -1412,12 +1413,12 @@ namespace DalsaTix.Core.Activities
             // Only the Standard and Extended types pass this check.
             if (!this.ValidatePriorityDueDateType(activitySummaryFilter.PriorityType))
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Activity.PriorityTypeInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.PriorityTypeInvalid, null);
             }
 
             if (!this.ValidatePriorityDueDateType(activitySummaryFilter.DueDateType))
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Activity.DueDateTypeInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.DueDateTypeInvalid, null);
             }
 
             using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
@@ -1668,7 +1669,7 @@ namespace DalsaTix.Core.Activities
                 // -1 and higher pass to the lookup below.
                 if (length == 0 || version < -1)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.Query.ProcessIdOrMapVersionInvalidCombination, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.ProcessIdOrMapVersionInvalidCombination, null);
                 }
             }
 
@@ -1684,7 +1685,7 @@ namespace DalsaTix.Core.Activities
 
                 if (length == 0)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.Query.ProcessIdOrMapVersionInvalidCombination, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.ProcessIdOrMapVersionInvalidCombination, null);
                 }
             }
 
@@ -1694,7 +1695,7 @@ namespace DalsaTix.Core.Activities
                 // the resource are checked further.
                 if (grouping < 0 || resource == null)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.Query.BothIndividualAndGroupingUserSpecifiedForResourceId, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.BothIndividualAndGroupingUserSpecifiedForResourceId, null);
                 }
 
                 ValidationExecutor executor = new ValidationExecutor();
@@ -1705,7 +1706,7 @@ namespace DalsaTix.Core.Activities
                 // scope.
                 if (!this.ValidateResourceId(resource))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.Query.ResourceIdInvalid, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.ResourceIdInvalid, null);
                 }
             }
 
@@ -1721,7 +1722,7 @@ namespace DalsaTix.Core.Activities
                 processReader.GetLatestMapVersion(processIdentity, ProcessStatusType.ACTIVE);
                 if (processIdentity.Version <= 0)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.Query.ProcessIdOrMapVersionInvalidCombination, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.ProcessIdOrMapVersionInvalidCombination, null);
                 }
             }
         }
@@ -1787,53 +1788,53 @@ namespace DalsaTix.Core.Activities
         {
             if (!this.ValidatePriorityDueDateType(activityFilter.PriorityType))
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Activity.PriorityTypeInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.PriorityTypeInvalid, null);
             }
 
             if (!this.ValidatePriorityDueDateType(activityFilter.DueDateType))
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Activity.DueDateTypeInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.DueDateTypeInvalid, null);
             }
 
             // The RAG status is checked only when it is used. An unused value may be out of range.
             if (activityFilter.UseActivityRagStatus && !Enum.IsDefined(typeof(SlaStatusMode), activityFilter.ActivityRagStatus))
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Activity.ActivityRagStatusInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.ActivityRagStatusInvalid, null);
             }
 
             // Enum.IsDefined matches named members only. If ActivityTypeFilters combines flags, a
             // combination that is not declared is rejected.
             if (!Enum.IsDefined(typeof(ActivityTypeFilters), activityFilter.ActivityTypeFilters))
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Activity.ActivityTypeFiltersInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.ActivityTypeFiltersInvalid, null);
             }
 
             // A job RAG status that is not valid reports the activity RAG error code.
             if (activityFilter.UseJobRagStatus && !Enum.IsDefined(typeof(SlaStatusMode), activityFilter.JobRagStatus))
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Activity.ActivityRagStatusInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.ActivityRagStatusInvalid, null);
             }
 
             // The logical operator is checked only when a field filter is present.
             if (activityFilter.FieldFilter != null && !Enum.IsDefined(typeof(LogicalOperatorType), activityFilter.FieldFilter.FilterOperator))
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Activity.WorkQueueDefinitionLogicalOperatorInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.WorkQueueDefinitionLogicalOperatorInvalid, null);
             }
 
             if (!Enum.IsDefined(typeof(MFPFilterCriteriaType), activityFilter.MFPFilterCriteria))
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Activity.MFPFilterTypeInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.MFPFilterTypeInvalid, null);
             }
 
             if (!Enum.IsDefined(typeof(UsePrioritySetting), activityFilter.UsePrioritySetting))
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Activity.PrioritySettingInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.PrioritySettingInvalid, null);
             }
 
             // A negative priority is allowed only with the Equal setting.
             if (activityFilter.Priority < 0 && activityFilter.UsePrioritySetting != UsePrioritySetting.Equal)
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.Activity.PriorityInvalid, null);
+                throw ExceptionHandler.CreateUserException(ErrorCode.PriorityInvalid, null);
             }
 
             // SortOptions must not be null, and each ActivityField must not be null. An empty list
@@ -1842,7 +1843,7 @@ namespace DalsaTix.Core.Activities
             {
                 if (!Enum.IsDefined(typeof(TimeSeriesType), sortOption.ActivityField.TimeSeriesType))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.Activity.WorkQueueDefinitionTimeSeriesTypeInvalid, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.WorkQueueDefinitionTimeSeriesTypeInvalid, null);
                 }
             }
 
@@ -1854,7 +1855,7 @@ namespace DalsaTix.Core.Activities
                 {
                     if (!Enum.IsDefined(typeof(OperatorType), operatorType.OperatorValue))
                     {
-                        throw ExceptionHandler.CreateUserException(ErrorCode.Activity.WorkQueueDefinitionOperatorInvalid, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.WorkQueueDefinitionOperatorInvalid, null);
                     }
                 }
             }

@@ -22,6 +22,7 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Telemetry;
 using DalsaTix.Core.Personas;
 using DalsaTix.Core.Users;
+using AuditType = DalsaTix.Core.Model.Audit.AuditType;
 
 namespace DalsaTix.Core.Server
 {

@@ -5489,6 +5489,22 @@ namespace DalsaTix.Common.ErrorHandling
 		SETUPSCRIPT_NOT_FOUND = 1893,
 		SOLUTION_BEING_PUBLISHED_ERROR = 1894,
 		WebServiceBusinessRulesNotSupported = 1895,
+		InvalidEnumValueAtPosition = 25200,
+		GroupByStandardOrCustomFieldValueInvalid = 25201,
+		WhenTimeSeriesTypeIsNoneDueDateNotAllowed = 25202,
+		PriorityTypeInvalid = 25203,
+		DueDateTypeInvalid = 25204,
+		ProcessIdOrMapVersionInvalidCombination = 25205,
+		BothIndividualAndGroupingUserSpecifiedForResourceId = 25206,
+		ResourceIdInvalid = 25207,
+		ActivityRagStatusInvalid = 25208,
+		ActivityTypeFiltersInvalid = 25209,
+		WorkQueueDefinitionLogicalOperatorInvalid = 25210,
+		MFPFilterTypeInvalid = 25211,
+		PrioritySettingInvalid = 25212,
+		PriorityInvalid = 25213,
+		WorkQueueDefinitionTimeSeriesTypeInvalid = 25214,
+		WorkQueueDefinitionOperatorInvalid = 25215,
 
 	}
 }
