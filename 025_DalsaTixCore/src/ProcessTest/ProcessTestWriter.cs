@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Transactions;
 using Agility.Common.Validation;
 using DalsaTix.Common;
+using Database = DalsaTix.Common.Database;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
@@ -57,7 +58,7 @@ namespace DalsaTix.Core.ProcessTest
             {
                 // Only TestCaseExist switches to an update. Every other UserException is rethrown
                 // unchanged.
-                if ((AgilityResultCode)ex.ErrorCode == AgilityResultCode.TestCaseExist)
+                if (ex.ErrorCode == ErrorCode.TestCaseExists)
                 {
                     // This runs in a fresh scope because the first scope was disposed without
                     // Complete. If the method was called inside an outer transaction, Required
@@ -112,7 +113,7 @@ namespace DalsaTix.Core.ProcessTest
             {
                 // The job is only removed when the repository reports that a case was actually
                 // deleted. Deleting a case that does not exist leaves the jobs alone.
-                if (RepositoryFactory.CreateProcessTestRepository().DeleteTestCase(testCaseIdentity))
+                if (RepositoryFactory.CreateProcessTestRepository().DeleteTestCase(testCaseIdentity, false, null))
                 {
                     // This call opens a nested Required scope, so it joins this transaction. The
                     // case delete and the job delete commit or roll back together.
@@ -314,7 +315,7 @@ namespace DalsaTix.Core.ProcessTest
             // the entire plan.
             using (var transactionScope = Database.TransactionFactory.CreateTransaction(TransactionScopeOption.Required))
             {
-                TestCaseIdentity testCaseIdentity = RepositoryFactory.CreateProcessTestRepository().SaveProcessTestPlan(testCases, processIdentity, resourceIdentity);
+                TestCaseIdentity testCaseIdentity = RepositoryFactory.CreateProcessTestRepository().SaveProcessTestPlan(testCases, processIdentity, resourceIdentity, false);
 
                 transactionScope.Complete();
                 return testCaseIdentity;

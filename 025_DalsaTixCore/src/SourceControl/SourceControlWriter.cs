@@ -1495,7 +1495,7 @@ namespace DalsaTix.Core.SourceControl
         private void ImportProcessMap(SourceControlItem item, ResourceIdentity resourceIdentity, bool isGetlatest, bool isUndoCheckout, bool isCheckout)
         {
             // The file's version is the parent process version read from the exported map XML.
-            var version = new ProcessReader().GetMapsAndInfoInXml(item.ItemXml);
+            var version = new ProcessReader().GetMapsAndInfoInXml(item.ItemXml, false);
 
             //Throw exception if already latest version exists
             if (version.ParentProcess.Version < item.Identity.Version)
@@ -1562,7 +1562,7 @@ namespace DalsaTix.Core.SourceControl
                 // process kind is checked in under its actual kind.
                 item.Type = Enums.GetSourceControlItemTypeFromProcessType(processExportOptions.ProcessType);
                 item.ItemXml = processDataXml.Xml;
-                var processExportData = new ProcessReader().GetMapsAndInfoInXml(item.ItemXml);
+                var processExportData = new ProcessReader().GetMapsAndInfoInXml(item.ItemXml, false);
                 item.Identity.Name = processExportData.ParentProcess.Name;
 
                 //Get Skin

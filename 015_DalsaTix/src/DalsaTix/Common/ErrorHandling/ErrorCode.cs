@@ -5505,6 +5505,12 @@ namespace DalsaTix.Common.ErrorHandling
 		PriorityInvalid = 25213,
 		WorkQueueDefinitionTimeSeriesTypeInvalid = 25214,
 		WorkQueueDefinitionOperatorInvalid = 25215,
+		FormHasCustomerInformation = 25216,
+		ErrorInGetLatestSourceControlItem = 25217,
+		ErrorInImportSourceControlItem = 25218,
+		ItemNotInCorrectCheckedOutState = 25219,
+		ItemVersionAlreadyLatestAfterGetLatest = 25220,
+		ItemVersionAlreadyLatestAfterUndoCheckout = 25221,
 
 	}
 }
