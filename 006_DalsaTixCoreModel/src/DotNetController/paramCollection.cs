@@ -12,5 +12,12 @@ namespace DalsaTix.Core.Model.DotNetController
 	[Serializable]
 	public class paramCollection : BaseCollection<param>
 	{
+		/// <summary>
+		/// Gets the number of parameters, as the array of the parameter map XML gave it.
+		/// </summary>
+		public int Length
+		{
+			get { return this.Count; }
+		}
 	}
 }

@@ -5,6 +5,7 @@ using DalsaTix.Core.Integration;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Core.Model.Integration;
+using member = DalsaTix.Core.Model.DotNetController.member;
 
 namespace DalsaTix.Core.Upgrade
 {

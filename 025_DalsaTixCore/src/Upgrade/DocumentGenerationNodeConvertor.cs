@@ -4,6 +4,8 @@ namespace DalsaTix.Core.Upgrade
 	using DalsaTix.Core.Model.DotNet;
 	using DalsaTix.Core.Model.Document;
     using System.Collections.Generic;
+    using member = DalsaTix.Core.Model.DotNetController.member;
+    using parameters = DalsaTix.Core.Model.DotNetController.parameters;
 
 	/// <summary>
 	/// Maps a legacy document-generation node's positional settings into the eight named parameters

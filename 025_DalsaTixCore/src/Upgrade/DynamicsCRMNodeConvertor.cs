@@ -6,6 +6,8 @@ using System.Data.SqlClient;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Common;
+using member = DalsaTix.Core.Model.DotNetController.member;
+using parameters = DalsaTix.Core.Model.DotNetController.parameters;
 
 namespace DalsaTix.Core.Upgrade
 {

@@ -7,6 +7,8 @@ namespace DalsaTix.Core.Upgrade
 	using DalsaTix.Core.Model.Variables;
 	using DotNet = DalsaTix.Core.Model.DotNet;
 	using System.Globalization;
+	using member = DalsaTix.Core.Model.DotNetController.member;
+	using parameters = DalsaTix.Core.Model.DotNetController.parameters;
 
 	/// <summary>
 	/// Turns the stored parameter XML of a legacy e-mail step into the parameter XML for the

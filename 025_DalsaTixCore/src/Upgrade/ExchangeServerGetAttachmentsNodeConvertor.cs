@@ -8,7 +8,7 @@ namespace DalsaTix.Core.Upgrade
 		/// </summary>
 		public string GetParameterMappingsXml(string parameterXml)
 		{
-			parameters p = UpgradeConstants.DeserializeParameterXml(parameterXml);
+			DalsaTix.Core.Model.DotNetController.parameters p = UpgradeConstants.DeserializeParameterXml(parameterXml);
 
 			Model.DotNet.ParameterCollection parameterCollection = new Model.DotNet.ParameterCollection();
 

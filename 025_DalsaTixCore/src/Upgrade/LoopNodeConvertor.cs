@@ -1,5 +1,7 @@
 #define CODE_ANALYSIS
 using System.Diagnostics.CodeAnalysis;
+using member = DalsaTix.Core.Model.DotNetController.member;
+using parameters = DalsaTix.Core.Model.DotNetController.parameters;
 
 namespace DalsaTix.Core.Upgrade
 {

@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.DotNet;
 using DalsaTix.Common;
+using member = DalsaTix.Core.Model.DotNetController.member;
 
 namespace DalsaTix.Core.Upgrade
 {

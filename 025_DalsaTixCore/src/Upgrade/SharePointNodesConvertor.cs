@@ -7,6 +7,8 @@ using System.Xml.Serialization;
 using DalsaTix.Core.Integration;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.Upgrade;
+using member = DalsaTix.Core.Model.DotNetController.member;
+using parameters = DalsaTix.Core.Model.DotNetController.parameters;
 
 namespace DalsaTix.Core.Upgrade
 {

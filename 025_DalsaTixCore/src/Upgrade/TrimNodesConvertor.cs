@@ -13,6 +13,8 @@ using System.Transactions;
 
 using System.Net.Mail;
 using DalsaTix.Core.Model;
+using member = DalsaTix.Core.Model.DotNetController.member;
+using parameters = DalsaTix.Core.Model.DotNetController.parameters;
 
 #region Upgrade2024SL1.10
 namespace DalsaTix.Core.Upgrade

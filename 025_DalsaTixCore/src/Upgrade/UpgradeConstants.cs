@@ -1298,10 +1298,10 @@ namespace DalsaTix.Core.Upgrade {
         /// <returns>Deserialized parameter machinery.</returns>
         [SuppressMessage("Microsoft.Reliability", "CA2000:Dispose objects before losing scope",
             Justification = "This is Ok")]
-        public static parameters DeserializeParameterXml(string parameterXml) {
+        public static DalsaTix.Core.Model.DotNetController.parameters DeserializeParameterXml(string parameterXml) {
             // The root element must match the parameters type, the same type SerializeParameters
             // uses as its wrapper, so text produced there round-trips here.
-            var ser = new XmlSerializer(typeof(parameters));
+            var ser = new XmlSerializer(typeof(DalsaTix.Core.Model.DotNetController.parameters));
             // The reader and the string reader are not disposed here, which is the case the CA2000
             // suppression above covers. Input that is not well formed, or whose root is not
             // parameters, makes Deserialize throw an InvalidOperationException.
@@ -1309,7 +1309,7 @@ namespace DalsaTix.Core.Upgrade {
             // Clearing the resolver stops the reader from fetching external DTDs or entities named
             // in the input, so the parameter text is read on its own.
             reader.XmlResolver = null;
-            return (parameters)ser.Deserialize(reader);
+            return (DalsaTix.Core.Model.DotNetController.parameters)ser.Deserialize(reader);
         }
         /// <summary>
         /// Serialize the parameter machinery to Xml string.

@@ -1138,7 +1138,7 @@ namespace DalsaTix.Core.Upgrade
 				// Both the main and the vision API key come back through out parameters. Both are
 				// written back onto the settings before the defaults are applied, so the saved row
 				// holds the encrypted forms.
-				AIProviderKeys.EncryptAIProviderApiKeys(aiProvider.Summary.Identity.Id, aiProvider.Settings, out encryptedApiKey, out encryptedVisionApiKey, true);
+				AIProviderKeys.EncryptAIProviderApiKeys(aiProvider.Summary.Identity.Id, aiProvider.Settings, ref encryptedApiKey, ref encryptedVisionApiKey, true);
 				aiProvider.Settings.UpdateAIProviderApiKeys(encryptedApiKey, encryptedVisionApiKey);
 				// The settings are set through dynamic, so the property names are checked only at
 				// run time. A settings type without Timeout, RetryCount, VisionTimeout or
