@@ -422,7 +422,7 @@ namespace DalsaTix.Core.Jobs
                 // A BusinessRuleSync node with a sub job creates that sub job together with its
                 // own variables. A top-level, finished BusinessRule node instead sets the parent
                 // job back to Wait and records the rule's cost. Other combinations change neither.
-                if (history.NodeType == NodeType.BusinessRuleSync && subJob != null)
+                if (history.NodeType == (short)NodeType.BusinessRuleSync && subJob != null)
                 {
                     RepositoryFactory.CreateJobRepository().AddJob(subJob.Creator, subJob);
                     VariableWriter variableWriter = new VariableWriter();
@@ -437,7 +437,7 @@ namespace DalsaTix.Core.Jobs
                         }
                     }
                 }
-                else if (history.NodeType == NodeType.BusinessRule && history.EmbeddedProcessCount == 0 && history.Status == JobHistoryStatus.Finished)
+                else if (history.NodeType == (short)NodeType.BusinessRule && history.EmbeddedProcessCount == 0 && history.Status == JobHistoryStatus.Finished)
                 {
                     // EmbeddedProcessCount zero limits this status change to a rule that runs
                     // directly on the main job and not inside an embedded process.

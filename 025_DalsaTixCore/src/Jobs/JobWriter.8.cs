@@ -32,6 +32,7 @@ using DalsaTix.Core.Model.Documents;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Monitor;
+using VariableIdentity = DalsaTix.Core.Model.Variables.VariableIdentity;
 
 #pragma warning disable SA1005 // Single line comments should begin with single space
 namespace DalsaTix.Core.Jobs
