@@ -611,7 +611,7 @@ namespace DalsaTix.Core.Model.Variables
         }
 
 
-        public JobVariableCollection FilterNewVariables( bool removeProcessVariables, ProcessIdentity parentProcessIdentity, ProcessIdentity childProcessIdentity )
+        public JobVariableCollection FilterNewVariables( bool removeProcessVariables, ProcessIdentity parentProcessIdentity, ProcessIdentity childProcessIdentity = null )
         {
             JobVariableCollection jobVariableCollection = new JobVariableCollection();
 
@@ -638,7 +638,7 @@ namespace DalsaTix.Core.Model.Variables
             return jobVariableCollection;
         }
 
-        public JobVariableCollection FilterUpdatedVariables(bool removeProcessVariables, ProcessIdentity parentProcessIdentity, ProcessIdentity childProcessIdentity)
+        public JobVariableCollection FilterUpdatedVariables(bool removeProcessVariables, ProcessIdentity parentProcessIdentity, ProcessIdentity childProcessIdentity = null)
         {
             JobVariableCollection jobVariableCollection = new JobVariableCollection();
 

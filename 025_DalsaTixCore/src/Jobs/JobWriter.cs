@@ -105,7 +105,7 @@ namespace DalsaTix.Core.Jobs
 
 
                 //Add work queue definition variables
-                AddWorkQueueDefinitionVariablesToJob(job, processVariables);
+                AddWorkQueueDefinitionVariablesToJob(job, processVariables, false);
 
                 //Create role assignments
                 if (job.HasFloatingRoles && (job.Roles != null))
@@ -431,7 +431,7 @@ namespace DalsaTix.Core.Jobs
                         }
                         // New variables are added only after the loop, so the stored values are
                         // the initialised ones.
-                        variableWriter.AddJobVariables(job.JobIdentity, newJobVariables, true, true);
+                        variableWriter.AddJobVariables(job.JobIdentity, newJobVariables, true, true, false, false);
                     }
 
                     if (jobEvaluationResults.UpdatedJobVariables != null && jobEvaluationResults.UpdatedJobVariables.Count > 0)
@@ -442,7 +442,7 @@ namespace DalsaTix.Core.Jobs
                         string variableOwnerId = job.VariableOwnerId;
                         job.VariableOwnerId = string.Empty;
                         VariableCollection updatedJobVariables = jobEvaluationResults.UpdatedJobVariables.ConvertToVariables();
-                        variableWriter.UpdateJobVariables(job, updatedJobVariables);
+                        variableWriter.UpdateJobVariables(job, updatedJobVariables, null);
                         job.VariableOwnerId = variableOwnerId;
                     }
 
@@ -457,7 +457,7 @@ namespace DalsaTix.Core.Jobs
 
                     if (jobEvaluationResults.EvaluationData.PreviousActivityCompletionTime.HasValue)
                     {
-                        UpdateActivityPerformedStatus(lastExecutedActivity, jobEvaluationResults.EvaluationData.PreviousActivityCompletionTime.Value);
+                        UpdateActivityPerformedStatus(lastExecutedActivity, jobEvaluationResults.EvaluationData.PreviousActivityCompletionTime.Value, null);
                     }
                     
                     // History is saved after the embedded processes and the previous activity's
@@ -731,7 +731,7 @@ namespace DalsaTix.Core.Jobs
             }
 
             JobReader jobReader = new JobReader();
-            int jobStatus = jobReader.GetJobStatus(new JobIdentity(jobNote.JobId));
+            int jobStatus = jobReader.GetJobStatus(new JobIdentity { Id = jobNote.JobId });
             // if the job was not found, the status would be "-1"
             bool viewedJob = jobStatus != -1;
             using (TransactionScope tscope = TransactionFactory.CreateTransaction())

@@ -74,7 +74,7 @@ namespace DalsaTix.Core.Resource
         /// <summary>
         /// Get resource id of supervisor, read through the repository.
         /// </summary>
-        public ResourceIdentity GetResourceIdOfSupervisor(string resourceId, bool getName)
+        public ResourceIdentity GetResourceIdOfSupervisor(string resourceId, bool getName = false)
         {
             ResourceIdentity result;
             using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
