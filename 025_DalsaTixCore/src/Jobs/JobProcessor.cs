@@ -140,9 +140,9 @@ namespace DalsaTix.Core.Jobs
             job.TestDebugMode = input.TestDebugMode;
             job.ExceptionCode = input.ExceptionId;
             job.RaisedBy = input.RaisedBy;
-            if (input.OwnerProcessId != null && !string.IsNullOrEmpty(input.OwnerProcessId.Id))
+            if (!string.IsNullOrEmpty(input.OwnerProcessId))
             {
-                job.OwnerProcessId = input.OwnerProcessId.Id;
+                job.OwnerProcessId = input.OwnerProcessId;
             }
 
             SetupJob(input.ProcessIdentity, processSummary, processData, job, processVariables, input.MilestoneSummary, input.InitializationParameters);
