@@ -102,7 +102,7 @@ namespace DalsaTix.Core.Server
                     var variableWriter = new VariableWriter();
                     // Every localizable session variable is rewritten, not only the one whose Id
                     // was passed. Cost therefore grows with the total number of session variables.
-                    foreach (SessionVariable variable in variableReader.GetSessionVariables())
+                    foreach (SessionVariable variable in variableReader.GetSessionVariables(null))
                     {
                         // Variables that are not localizable are skipped, because they do not
                         // carry these strings.
@@ -121,7 +121,7 @@ namespace DalsaTix.Core.Server
                     // Every text code is rewritten with the caller's resource, whatever Id the
                     // identity holds. A large text-code table makes this save correspondingly
                     // slower.
-                    foreach (TextCode textCode in serverReader.GetTextCodes())
+                    foreach (TextCode textCode in serverReader.GetTextCodes(null))
                     {
                         writer.UpdateTextCode(textCode, resource, true);
                     }

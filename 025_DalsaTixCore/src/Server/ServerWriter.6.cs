@@ -239,7 +239,7 @@ namespace DalsaTix.Core.Server
                 serverRepository.UpdateServerSettingsWithNewKey("SecurityKey", newSecurityKey);
 
                 // In Cloud OCR mode the forms are not touched.
-                if (!Configuration.ApplicationSettings.IsInCloudOCRMode)
+                if (!DalsaTix.Common.Configuration.ApplicationSettings.IsInCloudOCRMode)
                 {
                     RepositoryFactory.CreateFormRepository().UpdateLastModifiedDateOfAllForms();
                 }

@@ -41,6 +41,8 @@ using DalsaTix.Core.Processes;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.WorkQueueDefinitions;
 using Enums = DalsaTix.Core.Model.Enumerations.Enums;
+using CalculationScript = DalsaTix.Core.Model.Calculations.CalculationScript;
+using CalculationScriptCollection = DalsaTix.Core.Model.Calculations.CalculationScriptCollection;
 
 namespace DalsaTix.Core.Variables
 {
@@ -1678,7 +1680,7 @@ namespace DalsaTix.Core.Variables
                                     if (String.Compare(jobId, variableFilter.AssociatedCase.CaseId, StringComparison.OrdinalIgnoreCase) != 0)
                                     {
                                         jobIdentity.Id = variableFilter.AssociatedCase.CaseId;
-                                        variableFilter.ProcessIdentity = jobReader.ReadProcessIdAndVersion(jobIdentity);
+                                        variableFilter.ProcessIdentity = jobReader.ReadProcessIdAndVersion(jobIdentity, DatabaseConnectionType.Live);
                                     }
                                     else
                                     {
@@ -1972,7 +1974,7 @@ namespace DalsaTix.Core.Variables
                                 foundVariable.Value = dataObjectProcessor.ConvertVariableValueToJson((string)foundVariable.Value);
                             }
                             VariableType newType = VariableType.String;
-                            string value = JsonExpressionEvaluator.EvaluateJsonExpression(foundVariable.Value.ToString(),
+                            object value = JsonExpressionEvaluator.EvaluateJsonExpression(foundVariable.Value.ToString(),
                                 expressionVar.JsonExpressionVariableValue, expressionVar.Identity.Id, ref newType);
                             eval.Value = value;
                             eval.VariableType = newType;
@@ -1993,7 +1995,7 @@ namespace DalsaTix.Core.Variables
                             if (processVar != null)
                             {
                                 VariableType newType = VariableType.String;
-                                string value = JsonExpressionEvaluator.EvaluateJsonExpression(processVar.Value.ToString(),
+                                object value = JsonExpressionEvaluator.EvaluateJsonExpression(processVar.Value.ToString(),
                                     expressionVar.JsonExpressionVariableValue, expressionVar.Identity.Id, ref newType);
                                 eval.Value = value;
                                 eval.VariableType = newType;

@@ -130,7 +130,7 @@ namespace DalsaTix.Core.Variables
 
                 ProcessReader processReader = new ProcessReader();
                 var createJobActivity =
-                    (CreateNewJobActivity)processReader.GetCreateNewJobInfo(processIdentity, jobActivityIdentity.NodeId, false);
+                    (CreateNewJobActivity)processReader.GetCreateNewJobInfo(processIdentity, jobActivityIdentity.NodeId, false, true);
 
                 // When no activity or mapping is found, variables stays null and the method
                 // returns null, even if values were asked for.

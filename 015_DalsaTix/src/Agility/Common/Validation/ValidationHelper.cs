@@ -70,6 +70,15 @@ namespace Agility.Common.Validation
             }
         }
 
+        /// <summary>
+        /// Tells whether a value is a GUID.
+        /// </summary>
+        public static bool IsGuid(string value)
+        {
+            Guid result;
+            return Guid.TryParse(value, out result);
+        }
+
         private static ArgumentException InvalidValue(string value)
         {
             return new ArgumentException(ErrorStrings.GetErrorString(ErrorCode.DasParmInvalidType, value), "value");
