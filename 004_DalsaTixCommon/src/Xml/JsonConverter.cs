@@ -217,9 +217,9 @@ namespace DalsaTix.Common.Xml
         /// <param name="data">The json data.</param>
         /// <param name="path">The JSONPath expression.</param>
         /// <returns>The value of the last token matched, as a string (json text for an object or array); null when nothing matches.</returns>
-        public static object Select(string data, string path)
+        public static string Select(string data, string path)
         {
-            object toReturn = null;
+            string toReturn = null;
             foreach (JToken token in JToken.Parse(data).SelectTokens(path))
             {
                 toReturn = token is JValue ? Convert.ToString(((JValue)token).Value, System.Globalization.CultureInfo.InvariantCulture) : token.ToString(Formatting.None);

@@ -63,5 +63,12 @@ namespace DalsaTix.Core.Model.DotNetController
 	[Serializable]
 	public class memberCollection : BaseCollection<member>
 	{
+		/// <summary>
+		/// Gets the number of members, as the array of the parameter map XML gave it.
+		/// </summary>
+		public int Length
+		{
+			get { return this.Count; }
+		}
 	}
 }

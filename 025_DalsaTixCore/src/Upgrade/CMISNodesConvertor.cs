@@ -281,7 +281,7 @@ namespace DalsaTix.Core.Upgrade
             {
                 // Writes the enum as its Int16 number to match the System.Int16 data type.
                 // Invariant culture keeps the digits the same on every server locale.
-                param8.Value = ((short)VersioningState.Major).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                param8.Value = ((short)DalsaTix.Core.Model.Enumerations.VersioningState.Major).ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 
             Parameter param9 = new Parameter()

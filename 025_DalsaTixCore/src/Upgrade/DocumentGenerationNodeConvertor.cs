@@ -75,7 +75,7 @@ namespace DalsaTix.Core.Upgrade
             {
                 foreach (var field in parameter.param[4].member) 
                 {
-                    var fieldMember = new Server.Core.Model.DotNet.Member();
+                    var fieldMember = new DalsaTix.Core.Model.DotNet.Member();
                     fieldMember.MemberType = "Agility.Sdk.Model.Document.DocumentField";
                     fieldMember.SubMember = new MemberCollection();
                     var nameMember = new Member();

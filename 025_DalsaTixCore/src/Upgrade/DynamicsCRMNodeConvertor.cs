@@ -243,17 +243,17 @@ namespace DalsaTix.Core.Upgrade
             switch (value.ToUpperInvariant())
             {
                 case "CREATE":
-                    return (Int16)CrmActionTypes.Create;
+                    return (Int16)CrmActionType.Create;
                 case "UPDATE":
-                    return (Int16)CrmActionTypes.Update;
+                    return (Int16)CrmActionType.Update;
                 case "DELETE":
-                    return (Int16)CrmActionTypes.Delete;
+                    return (Int16)CrmActionType.Delete;
                 case "RETRIEVE":
-                    return (Int16)CrmActionTypes.Retrieve;
+                    return (Int16)CrmActionType.Retrieve;
                 // An unknown or empty action name falls back to Create rather than failing. A null
                 // value throws here.
                 default:
-                    return (Int16)CrmActionTypes.Create;
+                    return (Int16)CrmActionType.Create;
             }
         }
     }
