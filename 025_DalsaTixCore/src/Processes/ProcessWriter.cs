@@ -1781,7 +1781,7 @@ namespace DalsaTix.Core.Processes
 		{
 			using (TransactionScope scope = TransactionFactory.CreateTransaction())
 			{
-				RepositoryFactory.CreateProcessRepository().AddProcessReferences(references);
+				RepositoryFactory.CreateProcessRepository().AddProcessReferences(references, false);
 				scope.Complete();
 			}
 		}

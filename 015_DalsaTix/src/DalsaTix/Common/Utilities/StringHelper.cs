@@ -90,7 +90,7 @@ namespace DalsaTix.Common.Utilities
             return modifiedName;
         }
 
-        public static bool CompareStrings(string value, string valueToCompareWith)
+        public static bool CompareStrings(this string value, string valueToCompareWith)
         {
             bool flag = false;
             if (String.Compare(value, valueToCompareWith, StringComparison.OrdinalIgnoreCase) == 0)
