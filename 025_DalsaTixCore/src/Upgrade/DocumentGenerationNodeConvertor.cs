@@ -4,6 +4,8 @@ namespace DalsaTix.Core.Upgrade
 	using DalsaTix.Core.Model.DotNet;
 	using DalsaTix.Core.Model.Document;
     using System.Collections.Generic;
+    using member = DalsaTix.Core.Model.DotNetController.member;
+    using parameters = DalsaTix.Core.Model.DotNetController.parameters;
 
 	/// <summary>
 	/// Maps a legacy document-generation node's positional settings into the eight named parameters
@@ -73,7 +75,7 @@ namespace DalsaTix.Core.Upgrade
             {
                 foreach (var field in parameter.param[4].member) 
                 {
-                    var fieldMember = new Server.Core.Model.DotNet.Member();
+                    var fieldMember = new DalsaTix.Core.Model.DotNet.Member();
                     fieldMember.MemberType = "Agility.Sdk.Model.Document.DocumentField";
                     fieldMember.SubMember = new MemberCollection();
                     var nameMember = new Member();
