@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Xml;
+using Galtarix.TaldeRo.Install.Common;
 using Microsoft.Win32;
 
 namespace Galtarix.TaldeRo.Install
@@ -148,6 +149,92 @@ namespace Galtarix.TaldeRo.Install
 
                 process.WaitForExit();
                 return process.ExitCode == 0;
+            }
+        }
+
+        /// <summary>
+        /// The deployment type name of a multi-tenant install mode, as the configuration files
+        /// and the transformation server setup take it.
+        /// </summary>
+        public static string SetDeploymentType(ConfigurationEntity installData)
+        {
+            switch (installData.MultiTenancyInstallMode)
+            {
+                case AgilityConstants.MultiTenancyInstallMode.Live:
+                    return AgilityConstants.LiveDeploymentTypeName;
+                case AgilityConstants.MultiTenancyInstallMode.Dev:
+                    return AgilityConstants.DevDeploymentTypeName;
+                case AgilityConstants.MultiTenancyInstallMode.Production:
+                    return AgilityConstants.ProdDeploymentTypeName;
+                default:
+                    return AgilityConstants.AdditionalDeploymentTypeName;
+            }
+        }
+
+        /// <summary>
+        /// The deployment name: "Production" for the production deployment, else the name given
+        /// to the additional deployment.
+        /// </summary>
+        public static string SetDeploymentTypeName(ConfigurationEntity installData)
+        {
+            return installData.MultiTenancyInstallMode == AgilityConstants.MultiTenancyInstallMode.Production ? "Production" : installData.AdditionalDeploymentName;
+        }
+
+        /// <summary>
+        /// Whether this is a new install of the real-time transformation server only.
+        /// </summary>
+        public static bool IsRTTSCleanInstall(ConfigurationEntity installData)
+        {
+            return (installData.InstallType == AgilityConstants.InstallType.RTTS || installData.InstallType == AgilityConstants.InstallType.RttsOnly)
+                && (installData.InstallAction == AgilityConstants.InstallAction.Install || installData.InstallAction == AgilityConstants.InstallAction.New);
+        }
+
+        /// <summary>
+        /// Records the errors and warnings of a run in the Application event log and in the log
+        /// file of the run in the temporary folder.
+        /// </summary>
+        public static void AddEventLog(string errorMessages, string warningMessages, ConfigurationEntity installData, string fileName)
+        {
+            string source = installData != null && installData.IsMultiTenancy ? AgilityConstants.GaltarixTaldeRoMultitenancy : "Galtarix TaldeRo";
+            string logText = string.Empty;
+            if (!string.IsNullOrEmpty(errorMessages))
+            {
+                logText += errorMessages + Environment.NewLine;
+                WriteEventLogEntry(source, errorMessages, EventLogEntryType.Error);
+            }
+
+            if (!string.IsNullOrEmpty(warningMessages))
+            {
+                logText += warningMessages + Environment.NewLine;
+                WriteEventLogEntry(source, warningMessages, EventLogEntryType.Warning);
+            }
+
+            if (logText.Length > 0)
+            {
+                File.AppendAllText(Path.Combine(Path.GetTempPath(), fileName), DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + logText);
+            }
+        }
+
+        /// <summary>
+        /// Writes one entry in the Application event log; where the source cannot be registered
+        /// (no administrator rights) the log file alone keeps the message.
+        /// </summary>
+        private static void WriteEventLogEntry(string source, string message, EventLogEntryType entryType)
+        {
+            try
+            {
+                if (!EventLog.SourceExists(source))
+                {
+                    EventLog.CreateEventSource(source, "Application");
+                }
+
+                EventLog.WriteEntry(source, message, entryType);
+            }
+            catch (System.Security.SecurityException)
+            {
+            }
+            catch (InvalidOperationException)
+            {
             }
         }
     }

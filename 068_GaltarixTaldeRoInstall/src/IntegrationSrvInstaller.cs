@@ -12,7 +12,6 @@ using System.ServiceModel.Description;
 using System.ServiceModel.Channels;
 using System.Net.NetworkInformation;
 using System.ServiceModel.Security;
-using DalsaTix.Common.DataModel;
 using Agility.Install.PrerequisiteManager;
 using Microsoft.Win32;
 using System.ServiceProcess;

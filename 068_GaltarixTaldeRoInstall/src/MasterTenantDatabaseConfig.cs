@@ -201,7 +201,7 @@ namespace Galtarix.TaldeRo.Install
             string databaseName = databaseEntity.Server;
             try
             {
-                if (databaseEntity.DatabaseServerType == DatabaseServerType.Azure)
+                if (databaseEntity.DatabaseServerType == (short)AgilityConstants.DatabaseServerType.SQLAzure)
                 {
                     databaseName = databaseName.Substring(0, databaseName.IndexOf('.'));
                     return databaseName;

@@ -193,7 +193,7 @@ namespace Galtarix.TaldeRo.Install
 
             try
             {
-                if (databaseEntity.DatabaseServerType == DatabaseServerType.SQLServer)
+                if (databaseEntity.DatabaseServerType == (short)AgilityConstants.DatabaseServerType.SQLServerNonSSL)
                 {
                     serverName = serverName.Substring(0, serverName.IndexOf('.'));
                     return serverName;

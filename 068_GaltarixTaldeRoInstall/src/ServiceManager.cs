@@ -11,17 +11,9 @@ using DalsaTix.Core;
 using Galtarix.TaldeRo.Install.Common;
 using Galtarix.TaldeRo.Common.Diagnostics;
 using System.Management;
-using Agility.Install.PrerequisiteManager.Executors;
-using Agility.Install.PrerequisiteManager;
-using Agility.Install.PrerequisiteManager.Requirements;
-using Galtarix.TaldeRo.Install.Common.Utility;
 using DalsaTix.Core.Model;
 using Microsoft.Web.Administration;
-using Galtarix.TaldeRo.Install.Common.Models;
 using System.ServiceModel;
-using TA.Logging;
-using Agility.Install.PrerequisiteManager.Executors.WindowsFeatures;
-using SqlPackageArguments = Agility.Install.PrerequisiteManager.Executors.SqlPackageArguments;
 using DalsaTix.Integration.Model;
 
 namespace Galtarix.TaldeRo.Install

@@ -969,7 +969,37 @@ namespace Galtarix.TaldeRo.Install.Common
             OPMTBoth,
 
             [LocalizedDescription("UPGRADEDATABASESONLY", typeof(Strings))]
-            UpgradeDatabasesOnly
+            UpgradeDatabasesOnly,
+            ClientToolsOnly,
+            Webserver,
+            RttsOnly,
+            Client,
+            NEWINSTALL,
+            DEDICATEDCORE,
+            RTTSCAPTURE,
+            DalsaTixInstall,
+            Fullinstall,
+            KtaStandAlone,
+            UPGRADE,
+            UpgradeDbOnly,
+            Database,
+            ImportConnector,
+            Restore,
+            AgilityWorkerAndServerInstall,
+            AgilityWorkerInstall,
+            ClientToolsAndLicensingService,
+            DbOnly,
+            Express,
+            FullInstall,
+            HA,
+            LicensingService,
+            NewLicense,
+            PostGaUpdateUninstall,
+            RTTSEXPORTER,
+            Repair,
+            Server,
+            TMS,
+            TenantManagementDbOnlyWithoutMaster
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1034:NestedTypesShouldNotBeVisible", Justification = "bypassing")]
@@ -1019,7 +1049,10 @@ namespace Galtarix.TaldeRo.Install.Common
             SystemAssignedManagedIdentity,
 
             [Description("Active Directory ManagedIdentity - User Assigned")]
-            UserAssignedManagedIdentity
+            UserAssignedManagedIdentity,
+            ManagedIdentity,
+            ManagedUserIdentity,
+            Password
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1027:MarkEnumsWithFlags", Justification = "ok")]
@@ -1071,7 +1104,62 @@ namespace Galtarix.TaldeRo.Install.Common
             UpgradeFromTenantPack_2_0_0_6,
             UpgradeFromTenantPack_2_0_0_7,
             UpgradeFromIP680,
-            New
+            New,
+            NEWINSTALL,
+            PATCHTMS,
+            DatabaseUpgrade,
+            MODIFYRTTSCAD,
+            Modify,
+            PATCH,
+            UPGRADE,
+            UpgradeTaldeRo,
+            INSTALL,
+            InstallTaldeRo,
+            MODIFY,
+            REPAIROPMT,
+            UNINSTALLTMS,
+            UnInstallPatch,
+            UnInstallTaldeRo,
+            UninstallTaldeRo,
+            UpgradeDatabasesOnly,
+            UpgradeTenantManagementDatabasesOnly,
+            UpgradeingExistingMultiTenancyDatabases,
+            AddServices,
+            HotFixInstaller,
+            INSTALLRTTSEXP,
+            InstallComponentHotfix,
+            InstallHotFix,
+            InstallHotfix,
+            InstallPatch,
+            InstallTA,
+            InstallZipHotfix,
+            Install_10_2_AddHotfix,
+            MODIFYRTTSEXP,
+            MultiTenancyDatabaseUpgrade,
+            MultiTenancyTAInstall,
+            MultiTenancyTAUpgrade,
+            MultiTenantInstallTA,
+            MultiTenantManagementUninstall,
+            MultiTenantRemoveTA,
+            PATCHRTTSCAD,
+            PatchUnInstall,
+            RemoveHotfix,
+            RemoveTA,
+            SilentDatabaseUpgrade,
+            TenantManagementServiceInstall,
+            TenantManagementServiceUninstall,
+            UNINSTALLOPMT,
+            UpdateCoreAndTMDB,
+            UpdateCoreDB,
+            UpgradeDbOnly,
+            UpgradeDbOnlyFailure,
+            UpgradeOneVM2106Patch4,
+            UpgradePatch,
+            UpgradeTA,
+            AgilityInstall,
+            TaldeRoUpgrade,
+            EditServerLocations,
+            TaldeRoUnInstall
         }
 
         public enum InstallDatabaseType
@@ -1081,7 +1169,12 @@ namespace Galtarix.TaldeRo.Install.Common
             /// </summary>
             Automatic,
             Manual,
-            None
+            None,
+            Install,
+            NewUpgradeDatabase,
+            New,
+            SkipDatabaseCreation,
+            Upgrade
         }
 
         public enum Prerequisite
@@ -1131,13 +1224,17 @@ namespace Galtarix.TaldeRo.Install.Common
             /// Normal is 0, so an unset mode is not silent.
             /// </summary>
             Normal,
-            Silent
+            Silent,
+            SilentInstall,
+            Create,
+            SILENT
         }
 
         public enum InstallOption
         {
             OneTime,
-            UserPreference
+            UserPreference,
+            Unattended
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multi", Justification = "this is valid")]
@@ -1146,7 +1243,9 @@ namespace Galtarix.TaldeRo.Install.Common
             Production,
             Additional,
             Live,
-            Dev
+            Dev,
+            AdditionalServers,
+            First
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multi")]

@@ -18,5 +18,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         IAMAssumeRole,
+        InstanceProfile,
+        KeyPair
     }
 }

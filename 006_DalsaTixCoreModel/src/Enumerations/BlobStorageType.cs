@@ -52,5 +52,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Quick = 15,
         [EnumMember]
         SqlStream = 16,
+        FileStream = 17
     }
 }

@@ -31,5 +31,6 @@ namespace DalsaTix.Core.Model.Enumerations
         LessThan = 12,
         Newer = 13,
         Older = 14,
+        Same = 15
     }
 }

@@ -24,5 +24,7 @@ namespace DalsaTix.Core.Model.Enumerations
         PostScripts,
         PreScripts,
         RollingUpgrades,
+        PreUpgrade,
+        PostUpgrade
     }
 }

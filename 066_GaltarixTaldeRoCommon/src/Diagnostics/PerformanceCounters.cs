@@ -63,7 +63,13 @@ namespace Galtarix.TaldeRo.Common.Diagnostics
       /// <summary>
       /// Install export service performance counters.
       /// </summary>
-      ExportService = 0x2
+      ExportService = 0x2,
+
+      // Names the installer uses: the same flags, and the capture and mobility service counters.
+      Core = CoreWorker,
+      Export = ExportService,
+      Both = CoreWorker | ExportService,
+      CaptureAndMobilityService = 0x4
     }
 
     /// <summary>
