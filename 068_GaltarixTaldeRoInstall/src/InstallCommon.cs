@@ -56,7 +56,7 @@ namespace Galtarix.TaldeRo.Install
         /// <summary>
         /// Sets an appSettings value in a config file, adding the key where it is missing.
         /// </summary>
-        public static void UpdateAppSettings(string configFileName, string key, string value)
+        public static bool UpdateAppSettings(string configFileName, string key, string value)
         {
             XmlDocument configDocument = new XmlDocument();
             File.SetAttributes(configFileName, FileAttributes.Normal);
@@ -78,6 +78,7 @@ namespace Galtarix.TaldeRo.Install
 
             setting.SetAttribute("value", value);
             configDocument.Save(configFileName);
+            return true;
         }
 
         /// <summary>
@@ -150,6 +151,300 @@ namespace Galtarix.TaldeRo.Install
                 process.WaitForExit();
                 return process.ExitCode == 0;
             }
+        }
+
+        /// <summary>
+        /// An install step's error: a log with the error flag set and the resource text of the
+        /// key, formatted with the detail where the text takes one.
+        /// </summary>
+        public static LoggingEntity RaiseError(string resourceKey, string detail)
+        {
+            LoggingEntity log = new LoggingEntity();
+            string text = ResourceHelper.GetText(Constants.ResourceFileName, resourceKey);
+            log.Messages.Add(string.IsNullOrEmpty(detail) ? text : string.Format(System.Globalization.CultureInfo.CurrentCulture, text, detail));
+            log.ErrorsOccurred = true;
+            return log;
+        }
+
+        /// <summary>
+        /// The streaming service mode of an install type: web server, application server, or both.
+        /// </summary>
+        public static string GetInstallType(ConfigurationEntity installData)
+        {
+            switch (installData.InstallType)
+            {
+                case AgilityConstants.InstallType.WebServer:
+                case AgilityConstants.InstallType.Webserver:
+                    return Constants.StreamingServiceWebServerInstall;
+                case AgilityConstants.InstallType.ApplicationServer:
+                case AgilityConstants.InstallType.OPMTApplicationServer:
+                    return Constants.StreamingServiceAppServerInstall;
+                default:
+                    return Constants.StreamingServiceWebAppServerInstall;
+            }
+        }
+
+        /// <summary>
+        /// The scheme, host and port part of a service URL.
+        /// </summary>
+        public static string GetPartServiceUrl(string serviceUrl)
+        {
+            Uri uri = new Uri(serviceUrl);
+            return new UriBuilder(uri.Scheme, uri.Host, uri.Port).ToString();
+        }
+
+        /// <summary>
+        /// The core services location an installed configuration file names; with
+        /// <paramref name="partOnly"/> only its scheme, host and port.
+        /// </summary>
+        public static string GetCoreServicesLocation(ConfigurationEntity installData, string relativeConfigPath, bool partOnly)
+        {
+            XmlDocument configDocument = new XmlDocument();
+            configDocument.Load(installData.InstallDirectory + relativeConfigPath);
+            XmlElement setting = (XmlElement)configDocument.SelectSingleNode("/configuration/appSettings/add[@key='" + Constants.CoreServicesLocation + "']");
+            string location = setting == null ? string.Empty : setting.GetAttribute("value");
+            return partOnly && location.Length > 0 ? GetPartServiceUrl(location) : location;
+        }
+
+        /// <summary>
+        /// Writes the install's database connection strings, wherever the configuration file
+        /// under the install folder names them, and whether the databases use Windows
+        /// authentication. The tenant management site takes the master tenant database only.
+        /// </summary>
+        public static bool UpdateServicesAppConfig(ConfigurationEntity installData, string relativeConfigPath, bool isTenantManagement)
+        {
+            string configPath = installData.InstallDirectory + relativeConfigPath;
+            if (!File.Exists(configPath))
+            {
+                return false;
+            }
+
+            DatabaseEntityCollection databases = installData.DatabaseInformation;
+            System.Collections.Generic.Dictionary<string, DatabaseEntity> byName = new System.Collections.Generic.Dictionary<string, DatabaseEntity>();
+            byName[AgilityConstants.MasterTenantDBConnectionString] = databases.MasterTenantDatabase;
+            if (!isTenantManagement)
+            {
+                byName[AgilityConstants.MainDBConnectionString] = databases.Main;
+                byName[AgilityConstants.ArchiveDBConnectionString] = databases.FinishedJobs;
+                byName[AgilityConstants.AuditDBConnectionString] = databases.Audit;
+                byName[AgilityConstants.FormsDBConnectionString] = databases.Forms;
+                byName[AgilityConstants.PIDBConnectionString] = databases.ProcessIntelligence;
+                byName[AgilityConstants.ReportingMainDBConnectionString] = databases.ReportingAnalytics;
+                byName[AgilityConstants.ReportingStagingDBConnectionString] = databases.ReportingStaging;
+                byName[AgilityConstants.TenantDBConnectionString] = databases.DataCentreDatabase;
+            }
+
+            try
+            {
+                XmlDocument configDocument = new XmlDocument();
+                File.SetAttributes(configPath, FileAttributes.Normal);
+                configDocument.Load(configPath);
+                foreach (System.Collections.Generic.KeyValuePair<string, DatabaseEntity> pair in byName)
+                {
+                    if (pair.Value == null || string.IsNullOrEmpty(pair.Value.DatabaseName))
+                    {
+                        continue;
+                    }
+
+                    string connectionString = AgilityCommon.GetConnectionString(pair.Value, false);
+                    XmlElement connection = (XmlElement)configDocument.SelectSingleNode("/configuration/connectionStrings/add[@name='" + pair.Key + "']");
+                    if (connection != null)
+                    {
+                        connection.SetAttribute("connectionString", connectionString);
+                    }
+
+                    XmlElement setting = (XmlElement)configDocument.SelectSingleNode("/configuration/appSettings/add[@key='" + pair.Key + "']");
+                    if (setting != null)
+                    {
+                        setting.SetAttribute("value", connectionString);
+                    }
+                }
+
+                XmlElement windowsAuthentication = (XmlElement)configDocument.SelectSingleNode("/configuration/appSettings/add[@key='" + Constants.IsDatabaseWindowsAuthentication + "']");
+                if (windowsAuthentication != null)
+                {
+                    windowsAuthentication.SetAttribute("value", (installData.IsDatabaseWindowsAuthentication == true).ToString().ToLowerInvariant());
+                }
+
+                configDocument.Save(configPath);
+                return true;
+            }
+            catch (XmlException)
+            {
+                return false;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Whether the site's cookies are sent over HTTPS only.
+        /// </summary>
+        public static bool UpdateHttpCookies(string configPath, bool sslEnabled)
+        {
+            return EditConfig(configPath, configDocument =>
+            {
+                XmlElement systemWeb = GetOrCreateElement(configDocument.DocumentElement, "system.web");
+                XmlElement httpCookies = GetOrCreateElement(systemWeb, "httpCookies");
+                httpCookies.SetAttribute("httpOnlyCookies", "true");
+                httpCookies.SetAttribute("requireSSL", sslEnabled.ToString().ToLowerInvariant());
+            });
+        }
+
+        /// <summary>
+        /// Turns the WCF bindings and client addresses of a configuration file to HTTPS or back
+        /// to HTTP, as the install's SSL choice says, keeping each binding's credential type.
+        /// </summary>
+        public static bool UpdateWebConfigUsingHttps(ConfigurationEntity installData, string configPath)
+        {
+            bool ssl = installData.SslEnabled;
+            return EditConfig(configPath, configDocument =>
+            {
+                SetBindingSecurity(configDocument, ssl, null);
+                foreach (XmlElement endpoint in configDocument.SelectNodes("/configuration/system.serviceModel/client/endpoint[@address]"))
+                {
+                    endpoint.SetAttribute("address", SwitchScheme(endpoint.GetAttribute("address"), ssl));
+                }
+
+                foreach (XmlElement metadata in configDocument.SelectNodes("//serviceMetadata"))
+                {
+                    if (metadata.HasAttribute("httpGetEnabled") || metadata.HasAttribute("httpsGetEnabled"))
+                    {
+                        metadata.SetAttribute("httpGetEnabled", (!ssl).ToString().ToLowerInvariant());
+                        metadata.SetAttribute("httpsGetEnabled", ssl.ToString().ToLowerInvariant());
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// Makes the WCF bindings of a configuration file authenticate callers with Windows.
+        /// </summary>
+        public static bool UpdateConfigForWindowsAuthentication(ConfigurationEntity installData, string configPath)
+        {
+            bool ssl = installData.SslEnabled;
+            return EditConfig(configPath, configDocument => SetBindingSecurity(configDocument, ssl, "Windows"));
+        }
+
+        /// <summary>
+        /// Makes the WCF bindings of a configuration file accept anonymous callers.
+        /// </summary>
+        public static bool UpdateWebConfigForAnonymous(string configPath)
+        {
+            return EditConfig(configPath, configDocument => SetBindingSecurity(configDocument, null, "None"));
+        }
+
+        /// <summary>
+        /// Points the base addresses of the self-hosted services at this machine's name and
+        /// site port, over HTTPS when the install uses SSL.
+        /// </summary>
+        public static bool UpdateConfigBaseAddresses(ConfigurationEntity installData, string configPath)
+        {
+            string authority = AgilityCommon.GetFullyQualifiedDomainNameWithPort(installData);
+            string scheme = installData.SslEnabled ? Uri.UriSchemeHttps : Uri.UriSchemeHttp;
+            return EditConfig(configPath, configDocument =>
+            {
+                foreach (XmlElement baseAddress in configDocument.SelectNodes("//host/baseAddresses/add[@baseAddress]"))
+                {
+                    Uri current = new Uri(baseAddress.GetAttribute("baseAddress"));
+                    baseAddress.SetAttribute("baseAddress", scheme + "://" + authority + current.PathAndQuery);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Loads a configuration file, applies an edit and saves it; false when the file is
+        /// missing or cannot be read or written.
+        /// </summary>
+        private static bool EditConfig(string configPath, Action<XmlDocument> edit)
+        {
+            if (!File.Exists(configPath))
+            {
+                return false;
+            }
+
+            try
+            {
+                XmlDocument configDocument = new XmlDocument();
+                configDocument.PreserveWhitespace = true;
+                File.SetAttributes(configPath, FileAttributes.Normal);
+                configDocument.Load(configPath);
+                edit(configDocument);
+                configDocument.Save(configPath);
+                return true;
+            }
+            catch (XmlException)
+            {
+                return false;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+            catch (UriFormatException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Sets the security of every HTTP binding: the transport (HTTPS or HTTP; null keeps the
+        /// one in place) and the client credential type (null keeps it).
+        /// </summary>
+        private static void SetBindingSecurity(XmlDocument configDocument, bool? ssl, string credentialType)
+        {
+            foreach (XmlElement binding in configDocument.SelectNodes("/configuration/system.serviceModel/bindings/*[self::basicHttpBinding or self::webHttpBinding or self::wsHttpBinding]/binding"))
+            {
+                XmlElement security = GetOrCreateElement(binding, "security");
+                XmlElement transport = GetOrCreateElement(security, "transport");
+                string credential = credentialType ?? (transport.HasAttribute("clientCredentialType") ? transport.GetAttribute("clientCredentialType") : "None");
+                transport.SetAttribute("clientCredentialType", credential);
+                bool useSsl = ssl ?? security.GetAttribute("mode") == "Transport";
+                security.SetAttribute("mode", useSsl ? "Transport" : credential == "None" ? "None" : "TransportCredentialOnly");
+            }
+
+            foreach (XmlElement binding in configDocument.SelectNodes("/configuration/system.serviceModel/bindings/customBinding/binding"))
+            {
+                XmlElement transport = (XmlElement)(binding.SelectSingleNode("httpsTransport") ?? binding.SelectSingleNode("httpTransport"));
+                if (transport == null)
+                {
+                    continue;
+                }
+
+                AuthenticationSchemes scheme = credentialType == null
+                    ? (transport.HasAttribute("authenticationScheme") ? (AuthenticationSchemes)Enum.Parse(typeof(AuthenticationSchemes), transport.GetAttribute("authenticationScheme")) : AuthenticationSchemes.Anonymous)
+                    : ConvertHttpClientCredentialTypeToAuthenticationSchemes(credentialType);
+                UpdateCustomBinding(binding, ssl ?? transport.Name == "httpsTransport", scheme);
+            }
+        }
+
+        private static string SwitchScheme(string address, bool ssl)
+        {
+            if (ssl && address.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+            {
+                return "https://" + address.Substring("http://".Length);
+            }
+
+            if (!ssl && address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+            {
+                return "http://" + address.Substring("https://".Length);
+            }
+
+            return address;
+        }
+
+        private static XmlElement GetOrCreateElement(XmlElement parent, string name)
+        {
+            XmlElement element = parent.SelectSingleNode(name) as XmlElement;
+            if (element == null)
+            {
+                element = parent.OwnerDocument.CreateElement(name);
+                parent.AppendChild(element);
+            }
+
+            return element;
         }
 
         /// <summary>

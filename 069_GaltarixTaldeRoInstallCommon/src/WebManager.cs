@@ -312,7 +312,7 @@ namespace Galtarix.TaldeRo.Install.Common
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2200:RethrowToPreserveStackDetails", Justification = "Exception")]
-        public void UninstallServerApplication(string webShareAliasName, string appPoolName, bool deleteAppPool)
+        public void UninstallServerApplication(string webShareAliasName, string appPoolName, bool deleteApplicationPool)
         {
             try
             {
@@ -323,7 +323,7 @@ namespace Galtarix.TaldeRo.Install.Common
                     // raised.
                     this.RemoveApplicationDirectory(this.installData.SiteRoot, "/", webShareAliasName);
 
-                    if (deleteAppPool)
+                    if (deleteApplicationPool)
                     {
                         this.RemoveApplicationPoolForIIS7andAbove(appPoolName);
 
