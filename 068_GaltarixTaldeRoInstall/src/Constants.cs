@@ -599,6 +599,23 @@ namespace Galtarix.TaldeRo.Install
         public static readonly string ServerMode = nameof(ServerMode);
         #endregion
 
+        /// <summary>
+        /// Slots of the repair and uninstall wizard pages; the wizard starts at slot 0.
+        /// </summary>
+        public enum DialogPanelID
+        {
+            WelcomePanelRepairID = 0,
+            WelcomePanelUninstallID = 1,
+            ComponentstPanelID = 2,
+            IdentityConfigurationPanelID = 3,
+            DatabasePanelID = 4,
+            DatabaseSummaryPanelID = 5,
+            InstallSummaryPanelID = 6,
+            ProgressPanelID = 7,
+            TenantInformationPanelID = 8,
+            FinishPanelUninstallID = 9
+        }
+
         #region Panel Identifiers
 
         /// <summary>

@@ -1162,6 +1162,37 @@ namespace Galtarix.TaldeRo.Install.Common
             TaldeRoUnInstall
         }
 
+        /// <summary>
+        /// Slots of the install and hotfix wizard pages; the wizard starts at slot 0. The hotfix
+        /// wizard has its own three slots.
+        /// </summary>
+        public enum DialogPanelID
+        {
+            WelcomePanelInstallID = 0,
+            LicenseAgreementPanelInstallID = 1,
+            InstallOptionPanelInstallID = 2,
+            InstallTypePanelInstallID = 3,
+            ASInstallOptionsPanelInstallId = 4,
+            PreRequisitePanelInstallID = 5,
+            InstallPathPanelInstallID = 6,
+            IdentityConfigPanelInstallID = 7,
+            DatabasePanelInstallID = 8,
+            DatabaseSummaryPanelInstallID = 9,
+            StorageTypeSelectionPanelId = 10,
+            UserPasswordPanelInstallID = 11,
+            ImportOptionsPanelInstallID = 12,
+            InstallSummaryPanelInstallID = 13,
+            ProgressPanelInstallID = 14,
+            LicenseServerInfoPanelInstallID = 15,
+            LicenseActivationPanelInstallId = 16,
+            FinishPanelInstallID = 17,
+            ClientSelectSeverPathID = 18,
+            TenantInformationPanelInstallID = 19,
+            HotfixWelcomePanelInstallID = 0,
+            HotfixProgressPanelInstallID = 1,
+            HotfixFinishPanelInstallID = 2
+        }
+
         public enum InstallDatabaseType
         {
             /// <summary>

@@ -1,0 +1,20 @@
+using Galtarix.TaldeRo.Install.Common;
+
+namespace Galtarix.TaldeRo.Install
+{
+    /// <summary>
+    /// First page of the install and hotfix wizards.
+    /// </summary>
+    public class WelcomePanel : WizardPagePanel
+    {
+        public WelcomePanel(ConfigurationEntity installData)
+            : base(installData, Text("TALDERO_CAPTION"), Text(installData.InstallAction == AgilityConstants.InstallAction.EditServerLocations ? "WELCOME_HOTFIX_TEXT" : "WELCOME_INSTALL_TEXT"))
+        {
+        }
+
+        public override string OnBack()
+        {
+            return null;
+        }
+    }
+}
