@@ -6,7 +6,8 @@ using Galtarix.TaldeRo.Install.Common.DataModel;
 namespace Galtarix.TaldeRo.Install
 {
     /// <summary>
-    /// The installed services to repair; at least one is chosen.
+    /// The services to repair (or, for the application server pages, to install); at least one
+    /// is chosen.
     /// </summary>
     public class ComponentsPanel : WizardPagePanel
     {
@@ -18,7 +19,12 @@ namespace Galtarix.TaldeRo.Install
         private readonly CheckBox transformationCheckBox;
 
         public ComponentsPanel(ConfigurationEntity installData)
-            : base(installData, Text("TALDERO_CAPTION"), Text("REPAIR_COMPONENTS_TEXT"))
+            : this(installData, "REPAIR_COMPONENTS_TEXT")
+        {
+        }
+
+        protected ComponentsPanel(ConfigurationEntity installData, string explanationKey)
+            : base(installData, Text("TALDERO_CAPTION"), Text(explanationKey))
         {
             ApplicationServerInstallOptions options = installData.ServicesInstallOptions;
             this.coreWorkerCheckBox = this.AddOption(0, "Core Worker Service", options.CoreWorkerService);

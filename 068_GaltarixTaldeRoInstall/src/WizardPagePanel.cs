@@ -53,6 +53,18 @@ namespace Galtarix.TaldeRo.Install
             return null;
         }
 
+        /// <summary>
+        /// A captioned text box on the given row of the page.
+        /// </summary>
+        protected TextBox AddTextField(int row, string caption, string value, bool isPassword)
+        {
+            int top = 100 + (row * 28);
+            TextBox textBox = new TextBox { Location = new Point(180, top), Width = 260, Text = value, UseSystemPasswordChar = isPassword };
+            this.ContentPanel.Controls.Add(new Label { Location = new Point(40, top + 3), Width = 140, Text = caption });
+            this.ContentPanel.Controls.Add(textBox);
+            return textBox;
+        }
+
         protected static string Text(string resourceKey)
         {
             return ResourceHelper.GetText(Constants.ResourceFileName, resourceKey);
