@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
 using Galtarix.TaldeRo.Install.Common;
+using Microsoft.Data.SqlClient;
 
 namespace Galtarix.TaldeRo.Install
 {
@@ -42,6 +46,81 @@ namespace Galtarix.TaldeRo.Install
             }
 
             return databases;
+        }
+
+        /// <summary>
+        /// The install data of a new install: the databases laid out for the edition.
+        /// </summary>
+        public ConfigurationEntity CreateInstallDataDefaultValues(ConfigurationEntity installData)
+        {
+            installData = installData ?? new ConfigurationEntity();
+            installData.DatabaseInformation = new DatabaseEntityCollection(installData);
+            return installData;
+        }
+
+        /// <summary>
+        /// The install data of an upgrade: the installed product's folder, version and databases.
+        /// </summary>
+        public ConfigurationEntity CreateUpgradeDefaultValues(ConfigurationEntity installData)
+        {
+            return this.ReadInstalledValues(installData ?? new ConfigurationEntity());
+        }
+
+        /// <summary>
+        /// The install data of a hotfix: the installed product's folder, version and databases.
+        /// </summary>
+        public ConfigurationEntity CreateHotFixInstallDefaultValues(ConfigurationEntity installData)
+        {
+            return this.ReadInstalledValues(installData ?? new ConfigurationEntity());
+        }
+
+        /// <summary>
+        /// The install data of an uninstall or repair: the installed product's folder, version
+        /// and databases.
+        /// </summary>
+        public ConfigurationEntity CreateUninstallAndRepairDefaultValues(ConfigurationEntity installData)
+        {
+            return this.ReadInstalledValues(installData ?? new ConfigurationEntity());
+        }
+
+        /// <summary>
+        /// Fills the install data from the product's uninstall entry and from the connection
+        /// strings of its installed site configuration.
+        /// </summary>
+        private ConfigurationEntity ReadInstalledValues(ConfigurationEntity installData)
+        {
+            string installDirectory = WindowsManager.GetInstallLocation().FullName;
+            installData.InstallDirectory = installDirectory.EndsWith("\\", StringComparison.Ordinal) ? installDirectory : installDirectory + "\\";
+            installData.InstalledProductVersion = WindowsManager.GetDisplayVersionFromRegistry();
+            installData.DatabaseInformation = new DatabaseEntityCollection(installData);
+            bool isTenantManagement = installData.IsTenantManagementInstall && !installData.IsMultiTenancy;
+            string configPath = installData.InstallDirectory + (isTenantManagement ? Constants.TenantManagementWebFolder : Constants.AgilityWebFolder) + Constants.WebConfigFile;
+            if (!File.Exists(configPath))
+            {
+                return installData;
+            }
+
+            XmlDocument configDocument = new XmlDocument();
+            configDocument.Load(configPath);
+            foreach (KeyValuePair<string, DatabaseEntity> pair in InstallCommon.GetConnectionStringDatabases(installData.DatabaseInformation, isTenantManagement))
+            {
+                XmlElement connection = (XmlElement)configDocument.SelectSingleNode("/configuration/connectionStrings/add[@name='" + pair.Key + "']");
+                if (pair.Value == null || connection == null)
+                {
+                    continue;
+                }
+
+                SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(connection.GetAttribute("connectionString"));
+                pair.Value.Server = builder.DataSource;
+                pair.Value.DatabaseName = builder.InitialCatalog;
+                pair.Value.Security.WindowsAuthentication = builder.IntegratedSecurity;
+                pair.Value.Security.UserName = builder.UserID;
+                pair.Value.Security.Password = builder.Password;
+            }
+
+            DatabaseEntity first = installData.DatabaseInformation.Main ?? installData.DatabaseInformation.MasterTenantDatabase;
+            installData.IsDatabaseWindowsAuthentication = first != null && first.Security.WindowsAuthentication;
+            return installData;
         }
     }
 }

@@ -219,21 +219,7 @@ namespace Galtarix.TaldeRo.Install
                 return false;
             }
 
-            DatabaseEntityCollection databases = installData.DatabaseInformation;
-            System.Collections.Generic.Dictionary<string, DatabaseEntity> byName = new System.Collections.Generic.Dictionary<string, DatabaseEntity>();
-            byName[AgilityConstants.MasterTenantDBConnectionString] = databases.MasterTenantDatabase;
-            if (!isTenantManagement)
-            {
-                byName[AgilityConstants.MainDBConnectionString] = databases.Main;
-                byName[AgilityConstants.ArchiveDBConnectionString] = databases.FinishedJobs;
-                byName[AgilityConstants.AuditDBConnectionString] = databases.Audit;
-                byName[AgilityConstants.FormsDBConnectionString] = databases.Forms;
-                byName[AgilityConstants.PIDBConnectionString] = databases.ProcessIntelligence;
-                byName[AgilityConstants.ReportingMainDBConnectionString] = databases.ReportingAnalytics;
-                byName[AgilityConstants.ReportingStagingDBConnectionString] = databases.ReportingStaging;
-                byName[AgilityConstants.TenantDBConnectionString] = databases.DataCentreDatabase;
-            }
-
+            System.Collections.Generic.Dictionary<string, DatabaseEntity> byName = GetConnectionStringDatabases(installData.DatabaseInformation, isTenantManagement);
             try
             {
                 XmlDocument configDocument = new XmlDocument();
@@ -277,6 +263,44 @@ namespace Galtarix.TaldeRo.Install
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The databases of an install under the connection string names the configuration
+        /// files give them; the tenant management site has the master tenant database only.
+        /// </summary>
+        public static System.Collections.Generic.Dictionary<string, DatabaseEntity> GetConnectionStringDatabases(DatabaseEntityCollection databases, bool isTenantManagement)
+        {
+            System.Collections.Generic.Dictionary<string, DatabaseEntity> byName = new System.Collections.Generic.Dictionary<string, DatabaseEntity>();
+            byName[AgilityConstants.MasterTenantDBConnectionString] = databases.MasterTenantDatabase;
+            if (!isTenantManagement)
+            {
+                byName[AgilityConstants.MainDBConnectionString] = databases.Main;
+                byName[AgilityConstants.ArchiveDBConnectionString] = databases.FinishedJobs;
+                byName[AgilityConstants.AuditDBConnectionString] = databases.Audit;
+                byName[AgilityConstants.FormsDBConnectionString] = databases.Forms;
+                byName[AgilityConstants.PIDBConnectionString] = databases.ProcessIntelligence;
+                byName[AgilityConstants.ReportingMainDBConnectionString] = databases.ReportingAnalytics;
+                byName[AgilityConstants.ReportingStagingDBConnectionString] = databases.ReportingStaging;
+                byName[AgilityConstants.TenantDBConnectionString] = databases.DataCentreDatabase;
+            }
+
+            return byName;
+        }
+
+        /// <summary>
+        /// Installs the Visual C++ runtime shipped in the setup's VCRunTime folder and waits for
+        /// it; a setup without the folder has nothing to install.
+        /// </summary>
+        public static bool InstallVCRuntime()
+        {
+            string runtimeFolder = System.Windows.Forms.Application.StartupPath + AgilityConstants.VCRuntimeFolder;
+            if (!File.Exists(Path.Combine(runtimeFolder, Constants.Vcredist)))
+            {
+                return true;
+            }
+
+            return RunProcess(Constants.Vcredist, "/install /quiet /norestart", runtimeFolder, true);
         }
 
         /// <summary>
