@@ -21,8 +21,10 @@ namespace DalsaTix.Core.Integration.Zenderex
     using DalsaTix.Core.Model.Server;
     using DalsaTix.Core.Server;
     using DalsaTix.Scripting.DotNetAssembly;
+    using Com.KapowTech.RoboSuite.Api;
     using Com.KapowTech.RoboSuite.Api.Repository.Construct;
     using Com.KapowTech.RoboSuite.Api.Repository.Engine;
+    using GaltarixRpa = Com.KapowTech.RoboSuite.Api;
 
     /// <summary>
     /// The .NET communicator.
@@ -340,7 +342,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                 request.Timeout = queueTimeout;
                 request.Priority = (QueuedRequestPriority)queuePriority;
 
-                KapowAsynchronousHandler handler = new KapowAsynchronousHandler(
+                ZenderexAsynchronousHandler handler = new ZenderexAsynchronousHandler(
                     new RobotOutputHandler(this.MapOutputObjects),
                     assemblyOutputHandler,
                     kapowRobotSignature,

@@ -497,7 +497,7 @@ namespace DalsaTix.Core.Integration.Zenderex
         /// steps match ExecuteRobot, except that the site settings are handed over exactly as
         /// loaded.
         /// </summary>
-        public KapowRobotOutputCollection ExecuteRobot3(string sessionId, IntegrationSiteIdentity siteIdentity, KapowRobotIdentity robotIdentity, KapowRobotInputCollection robotInputCollection, int queueTimeout, int queuePriority, KapowRobotSignature kapowRobotSignature, object assemblyOutputHandler, object robotHandler, object controllerHandler, Scripting.DotNetAssembly.AssemblyMethodParameters methodParameters)
+        public KapowRobotOutputCollection ExecuteRobot3(string sessionId, IntegrationSiteIdentity siteIdentity, KapowRobotIdentity robotIdentity, KapowRobotInputCollection robotInputCollection, int queueTimeout, int queuePriority, KapowRobotSignature kapowRobotSignature, object assemblyOutputHandler, object robotHandler, object controllerHandler, DalsaTix.Scripting.DotNetAssembly.AssemblyMethodParameters methodParameters)
         {
             ArgumentValidator.ValidateForNotNull("siteIdentity", siteIdentity);
             ArgumentValidator.ValidateForNotNull("robotIdentity", robotIdentity);

@@ -10,6 +10,7 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Scripting.DotNetAssembly;
 
 using Microsoft.CSharp;
+using GaltarixRpa = Com.KapowTech.RoboSuite.Api;
 
 namespace DalsaTix.Core.Integration.Zenderex
 {
@@ -22,7 +23,7 @@ namespace DalsaTix.Core.Integration.Zenderex
         /// <summary>
         /// RobotOutputHandler.
         /// </summary>
-        private ZenderexDotNetCommunicator.RobotOutputHandler robotOutputHandler = null;
+        private KapowDotNetCommunicator.RobotOutputHandler robotOutputHandler = null;
 
         /// <summary>
         /// Assembly output handler.
@@ -69,7 +70,7 @@ namespace DalsaTix.Core.Integration.Zenderex
         /// <summary>
         /// Initializes a new instance of the ZenderexAsynchronousHandler.
         /// </summary>
-        public ZenderexAsynchronousHandler(ZenderexDotNetCommunicator.RobotOutputHandler outputHandler, object assemblyHandler, object robotSignature, object robotAssemblyHandler, object controllerHandler, AssemblyMethodParameters methodParameters)
+        public ZenderexAsynchronousHandler(KapowDotNetCommunicator.RobotOutputHandler outputHandler, object assemblyHandler, object robotSignature, object robotAssemblyHandler, object controllerHandler, AssemblyMethodParameters methodParameters)
         {
             // All state is passed on unchanged to the output delegate when the robot completes.
             this.robotOutputHandler = outputHandler;
