@@ -18,5 +18,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ActiveXQuick,
         REST = Rest,
+        [EnumMember]
+        Soap = 3,
+        SOAP = Soap,
     }
 }
