@@ -69,5 +69,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         Gateway = 30,
         Key = 31,
         View = 32,
+        PreSubmit = 33,
     }
 }

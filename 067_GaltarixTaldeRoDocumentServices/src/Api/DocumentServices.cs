@@ -156,6 +156,87 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 			BatchDataAccessor accessor = new BatchDataAccessor(new CommonInfo { BatchId = batchId }, configMgr);
 			return new Implementation.ThinClientServiceImpl(accessor);
 		}
+
+		/// <summary>
+		/// Gets the SDK document service bound to the caller's context.
+		/// </summary>
+		public static ISdkService GetSdkDocumentService(ContextData contextData, CommonInfo contextInfo, ConfigurationManager configMgr)
+		{
+			return DocumentServicesContextExtensions.WithContext(GetSdkDocumentService(contextInfo, configMgr), contextData);
+		}
+
+		/// <summary>
+		/// Gets the SDK document service of a batch, bound to the caller's context.
+		/// </summary>
+		public static ISdkService GetSdkDocumentServiceBatch(ContextData contextData, string batchId, ConfigurationManager configMgr,
+			bool useHybridCache = false, AccessorConfig accessorConfig = null, CommonInfo contextOperator = null)
+		{
+			return DocumentServicesContextExtensions.WithContext(
+				GetSdkDocumentServiceBatch(batchId, configMgr, useHybridCache, accessorConfig, contextOperator), contextData);
+		}
+
+		/// <summary>
+		/// Gets the SDK document service of a batch for image access; it reads through the same
+		/// batch accessor as <see cref="GetSdkDocumentServiceBatch(ContextData, string, ConfigurationManager, bool, AccessorConfig, CommonInfo)"/>.
+		/// </summary>
+		public static ISdkService GetSdkDocumentServiceBatchForImage(ContextData contextData, string batchId, ConfigurationManager configMgr,
+			bool useHybridCache = false, AccessorConfig accessorConfig = null, CommonInfo contextOperator = null)
+		{
+			return GetSdkDocumentServiceBatch(contextData, batchId, configMgr, useHybridCache, accessorConfig, contextOperator);
+		}
+
+		public static ISdkService InitializeInMemorySdkDocumentService(ContextData contextData, CommonInfo contextInfo,
+			ConfigurationManager configMgr, out string localContextKey)
+		{
+			return DocumentServicesContextExtensions.WithContext(
+				InitializeInMemorySdkDocumentService(contextInfo, configMgr, out localContextKey), contextData);
+		}
+
+		public static ISdkService InitializeLocalSdkDocumentService(ContextData contextData, CommonInfo contextInfo,
+			ConfigurationManager configMgr, out string localContextKey)
+		{
+			return DocumentServicesContextExtensions.WithContext(
+				InitializeLocalSdkDocumentService(contextInfo, configMgr, out localContextKey), contextData);
+		}
+
+		public static ISdkService GetLocalSdkDocumentService(ContextData contextData, CommonInfo contextInfo,
+			ConfigurationManager configMgr, ref string localContextKey)
+		{
+			return DocumentServicesContextExtensions.WithContext(
+				GetLocalSdkDocumentService(contextInfo, configMgr, ref localContextKey), contextData);
+		}
+
+		/// <summary>
+		/// Gets the thin client service of a batch, bound to the caller's context.
+		/// </summary>
+		public static IThinClientService GetThinClientService(ContextData contextData, string batchId,
+				ConfigurationManager configMgr, bool useHybridCache = false)
+		{
+			BatchDataAccessor accessor = new BatchDataAccessor(new CommonInfo { BatchId = batchId }, configMgr, useHybridCache);
+			return DocumentServicesContextExtensions.WithContext<IThinClientService>(new Implementation.ThinClientServiceImpl(accessor), contextData);
+		}
+
+		/// <summary>
+		/// Gets the thin client service of a batch for image access; same accessor as
+		/// <see cref="GetThinClientService(ContextData, string, ConfigurationManager, bool)"/>.
+		/// </summary>
+		public static IThinClientService GetThinClientServiceForImage(ContextData contextData, string batchId,
+				ConfigurationManager configMgr, bool useHybridCache = false)
+		{
+			return GetThinClientService(contextData, batchId, configMgr, useHybridCache);
+		}
+
+		/// <summary>
+		/// Gets the thin client service for a batch being initialized, from its session data.
+		/// </summary>
+		public static IThinClientService GetThinClientServiceForBatchInitialization(ContextData contextData, SessionData sessionData,
+				ConfigurationManager configMgr)
+		{
+			CommonInfo contextInfo = sessionData.CommonInfo;
+			contextInfo.BatchId = sessionData.BatchId;
+			BatchDataAccessor accessor = new BatchDataAccessor(contextInfo, configMgr);
+			return DocumentServicesContextExtensions.WithContext<IThinClientService>(new Implementation.ThinClientServiceImpl(accessor), contextData);
+		}
 	}	
 
 	#region Context Wrappers

@@ -15,6 +15,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
   {
     internal IDataAccessor DataAccessor { get; private set; }
 
+    /// <summary>
+    /// The caller's context (reporting and activity data); null when none was given.
+    /// </summary>
+    internal ContextData Context { get; set; }
+
     protected DocumentServicesBase(IDataAccessor accessor)
     {
       DataAccessor = accessor;
