@@ -16,6 +16,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.TaldeRo.DocumentServices.Api;
+using DocumentServicesFactory = Galtarix.TaldeRo.DocumentServices.Api.DocumentServicesFactory;
 using model = DalsaTix.Core.Model;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using ActivityType = DalsaTix.Core.Model.Enumerations.ActivityType;

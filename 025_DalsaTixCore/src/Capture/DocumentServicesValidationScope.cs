@@ -4,6 +4,7 @@ using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Extensions;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api;
+using DocumentServicesFactory = Galtarix.TaldeRo.DocumentServices.Api.DocumentServicesFactory;
 using System;
 using System.Diagnostics.CodeAnalysis;
 
