@@ -70,5 +70,18 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         Key = 31,
         View = 32,
         PreSubmit = 33,
+        Capture = 34,
+        LearningQuestionnaire = 35,
+        Process = 36,
+        HumanBatches = 37,
+        Custom = 38,
+        ScriptTask = 39,
+        Completed = 40,
+        DataExtractionTask = 41,
+        HumanTaskExternal = 42,
+        Suspended = 43,
+        DocumentScanTask = 44,
+        KTM = 45,
+        QuestionnaireIndexing = 46,
     }
 }

@@ -398,6 +398,28 @@ namespace DalsaTix.Core.Model.Enumerations
         View = 32786,
         [EnumMember]
         WebService = 32787,
+        [EnumMember]
+        ValidationTask = 32788,
+        [EnumMember]
+        IndexingTask = 32789,
+        [EnumMember]
+        QuestionnaireTask = 32790,
+        [EnumMember]
+        ClassificationTask = 32791,
+        [EnumMember]
+        DependantProcessTask = 32792,
+        [EnumMember]
+        ScriptTask = 32793,
+        [EnumMember]
+        HumanTaskExternal = 32794,
+        [EnumMember]
+        DataExtractionTask = 32795,
+        [EnumMember]
+        CustomTask = 32796,
+        [EnumMember]
+        DocumentScanTask = 32797,
+        [EnumMember]
+        KtmTask = 32798,
     }
 
     /// <summary>

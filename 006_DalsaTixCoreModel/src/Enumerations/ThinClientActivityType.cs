@@ -50,5 +50,19 @@ namespace DalsaTix.Core.Model.Enumerations
         CaptureAndVerify = 6,
         [EnumMember]
         ScanJob = 7,
+        [EnumMember]
+        Undefined = 8,
+        [EnumMember]
+        Capture = 9,
+        [EnumMember]
+        Validation = 10,
+        [EnumMember]
+        Indexing = 11,
+        [EnumMember]
+        LearningQuestionnaire = 12,
+        [EnumMember]
+        Classification = 13,
+        [EnumMember]
+        QuestionnaireIndexing = 14,
     }
 }
