@@ -413,7 +413,46 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
     [Serializable]
     public class CommonInfo : BaseInfo
     {
+        public CommonInfo()
+        {
+        }
+
+        /// <summary>
+        /// Builds the information of one activity run for the given user and station.
+        /// </summary>
+        public CommonInfo(ActivityType activityType, string jobId, string batchId, Int16 activityNodeId, Int16 activityEmbeddedProcessCount,
+            Guid activityInstanceId, string userId, string stationId, byte[] resourceId, string processId, double processVersion)
+        {
+            ActivityType = activityType;
+            JobId = jobId;
+            BatchId = batchId;
+            ActivityNodeId = activityNodeId;
+            ActivityEmbeddedProcessCount = activityEmbeddedProcessCount;
+            ActivityInstanceId = activityInstanceId;
+            UserId = userId;
+            StationId = stationId;
+            ResourceId = resourceId;
+            ProcessId = processId;
+            ProcessVersion = processVersion;
+        }
+
         #region Properties
+
+        public Guid ActivityInstanceId { get; set; }
+
+        /// <summary>
+        /// Resource id of the user the operations run for.
+        /// </summary>
+        public byte[] ResourceId { get; set; }
+
+        public string ProcessId { get; set; }
+
+        public double ProcessVersion { get; set; }
+
+        /// <summary>
+        /// True when the operations are not to be reported.
+        /// </summary>
+        public bool ReportingDisabled { get; set; }
 
         /// <summary>
         /// These two template collections are set directly and never call SetDirty, so changing
