@@ -8,6 +8,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.TaldeRo.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api;
+using DocumentServicesFactory = Galtarix.TaldeRo.DocumentServices.Api.DocumentServicesFactory;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using System;
 using System.Diagnostics.CodeAnalysis;

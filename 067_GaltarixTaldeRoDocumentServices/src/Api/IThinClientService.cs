@@ -1,9 +1,10 @@
+using System;
 using System.Collections.Generic;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api
 {
-    public interface IThinClientService
+    public interface IThinClientService : IDisposable
     {
         BatchEditResults SwapFrontAndBackSides(string docId, string sheetId);
 
