@@ -149,7 +149,7 @@ namespace DalsaTix.Core.Services
             }
             return businessRuleIdentity;
         }
-        public DataModelIdentity SaveDataModel(string sessionId, DataModel dataModel, bool release)
+        public DataModelIdentity SaveDataModel(string sessionId, global::DalsaTix.Core.Model.Server.DataModel dataModel, bool release)
         {
             // The identity starts as a new empty object, so a non-null value is returned even if
             // LogAndThrowError does not throw.

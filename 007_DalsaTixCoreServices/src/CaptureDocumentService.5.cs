@@ -29,7 +29,6 @@ using DalsaTix.Core.Server;
 using DalsaTix.Core.Users;
 using DalsaTix.Integration.Common;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
-using File = DalsaTix.Core.Model.Capture.File;
 using FieldIdentity = DalsaTix.Core.Model.Capture.FieldIdentity;
 
 namespace DalsaTix.Core.Services

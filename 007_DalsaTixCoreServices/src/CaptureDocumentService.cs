@@ -22,7 +22,6 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Users;
 using DalsaTix.Core.Model.Users;
 
-using AttachmentEvent = DalsaTix.Core.Model.Capture.AttachmentEvent;
 using Folder = DalsaTix.Core.Model.Capture.Folder;
 using SearchResult = DalsaTix.Core.Model.Forms.Events.SearchResult;
 using DalsaTix.Common.Configuration;

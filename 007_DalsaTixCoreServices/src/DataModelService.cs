@@ -17,7 +17,6 @@ using DalsaTix.Core.Users;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using CommonEnum = DalsaTix.Common.Enumerations;
 
 
 namespace DalsaTix.Core.Services

@@ -35,11 +35,7 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.WorkQueueDefinitions;
     using DalsaTix.Integration.Common;
     using AttachmentItem = DalsaTix.Core.Conversation.AttachmentItem;
-    using BusinessCalendar = DalsaTix.Core.Integration.BusinessCalendar;
-    using CommonAttachmentItem = DalsaTix.Core.Model.Conversation.AttachmentItem;
     using Convert = System.Convert;
-    using NoteItem = DalsaTix.Core.Conversation.NoteItem;
-    using NoteStandardField = DalsaTix.Core.Model.Jobs.JobFields.NoteStandardField;
     using WorkQueueDefinition = DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinition;
 
     /// <summary>

@@ -13,6 +13,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Users;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Processes;

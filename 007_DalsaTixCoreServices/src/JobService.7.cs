@@ -13,7 +13,6 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Common;
-using JobProcessing = DalsaTix.Core.Model.JobProcessing;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.CaseProcesses;
 using DalsaTix.Core.Processes;

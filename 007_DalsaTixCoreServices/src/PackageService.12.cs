@@ -45,7 +45,6 @@ using System.Net.Http.Headers;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.Web;
-using CoreExceptions = DalsaTix.Core.Model.Exceptions;
 
 namespace DalsaTix.Core.Services
 {

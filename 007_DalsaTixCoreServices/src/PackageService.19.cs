@@ -27,8 +27,6 @@ using DalsaTix.Core.Security;
 using DalsaTix.Core.SpaPackage;
 using DalsaTix.Core.Upgrade;
 using DalsaTix.Integration.Common;
-using APIs = Galtarix.CEBPM.BPM.Model.Administration.Key;
-using SdkMetaData = Agility.Sdk.Model.Runtime.MetaData;
 
 namespace DalsaTix.Core.Services
 {

@@ -28,7 +28,6 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.SpaPackage;
     using DalsaTix.Core.Users;
 
-    using IntegrationTask = DalsaTix.Core.Model.Integration.IntegrationTask;
 
     public partial class PackageService : DefaultServiceBehavior, IPackageService
     {

@@ -40,18 +40,6 @@ namespace DalsaTix.Core.Services
     using Agility.Sdk.Model;
     using Galtarix.Reporting.Integration;
 
-    using DataTypeDisplayFormat = DalsaTix.Core.Model.SpaPackages.DataTypeDisplayFormat;
-    using DescriptionType = DalsaTix.Core.Model.SpaPackages.DescriptionType;
-    using EventType = DalsaTix.Core.Model.Forms.EventType;
-    using File = DalsaTix.Core.Model.SpaPackages.File;
-    using ListInstance = DalsaTix.Core.Model.WebScreens.ListInstance;
-    using ListItemList = DalsaTix.Core.Model.SpaPackages.ListItemList;
-    using ModelServiceResourceIdentity = DalsaTix.Core.Model.AuditEntries.ModelServiceResourceIdentity;
-    using Parameter = DalsaTix.Core.Model.Processes.Parameter;
-    using ProcessStepLocationType = DalsaTix.Core.Model.Processes.ProcessStepLocationType;
-    using ResourceAction = DalsaTix.Core.Model.VersionControl.ResourceAction;
-    using UiFormDisplayType = DalsaTix.Core.Model.Forms.UiFormDisplayType;
-    using ValidationType = DalsaTix.Core.Model.SpaPackages.ValidationType;
 
     /// <summary>
     /// Implementation to support the commnication between SDK service and the DataLayer under the hood

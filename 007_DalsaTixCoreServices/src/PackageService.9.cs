@@ -66,8 +66,7 @@ namespace DalsaTix.Core.Services
     using Galtarix.CEBPM.ThinClient.DocumentServices;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
 
-    using EntityField = Agility.Sdk.Model.Localization.EntityField;
-    using Telemetry = Galtarix.Telemetry;
+    using ResourceIdentity = DalsaTix.Core.Model.Resources.ResourceIdentity;
 
     /// <summary>
     /// Import export spa packege service

@@ -18,7 +18,6 @@ using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
-using AWS = DalsaTix.Common.AppSettingsConstants;
 
 #endregion
 

@@ -45,6 +45,7 @@ using DalsaTix.Core.Model;
 using DalsaTix.Common;
 using Agility.Sdk.Model;
 using SaveProcessOptions = DalsaTix.Core.Model.Processes.SaveProcessOptions;
+using ProcessType = DalsaTix.Core.Model.Enumerations.ProcessType;
 
 namespace DalsaTix.Core.Services
 {

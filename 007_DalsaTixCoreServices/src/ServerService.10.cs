@@ -63,12 +63,10 @@ using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.RetentionPolicy;
 
 
-using LogonProtocol = DalsaTix.Core.Model.Enumerations.LogonProtocol;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Web.Http.Results;
 
-using User = DalsaTix.Core.Model.Users.User;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using Rule = DalsaTix.Core.Model.Rules.Rule;
 

@@ -35,7 +35,6 @@ using DalsaTix.Core.QuickApps;
 using DalsaTix.Core.Reports;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Users;
-using QuickAppActivity = DalsaTix.Core.Model.QuickApps.QuickAppActivity;
 using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
 using System.Security.Cryptography.X509Certificates;
 #endregion Using Directives

@@ -31,7 +31,6 @@ using DalsaTix.Core.Model;
 using System.Web;
 using DalsaTix.Common.Logging;
 using static System.Net.Mime.MediaTypeNames;
-using Application = Singularity.Application;
 using System.Web.Hosting;
 using System.Web.Http;
 using System.Net.Http.Headers;

@@ -67,8 +67,6 @@ using System.Reflection;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.Web;
-using ValidationMessage = DalsaTix.Core.Model.Validation.ValidationMessage;
-using ValidationResult = DalsaTix.Core.Model.Validation.ValidationResult;
 using DocumentFieldCollection = DalsaTix.Core.Model.Integration.DocumentFieldCollection;
 
 namespace DalsaTix.Core.Services

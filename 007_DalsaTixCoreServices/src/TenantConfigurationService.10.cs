@@ -40,7 +40,7 @@ namespace DalsaTix.Core.Services
     /// <summary>
     /// Defines the tenant configuratuion service.
     /// </summary>
-    public partial class TenantConfigurationService : DefaultServiceBehavior, ITenantConfigurationService
+    public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService
     {
         /// <summary>
         /// Validates if Environment is in use.

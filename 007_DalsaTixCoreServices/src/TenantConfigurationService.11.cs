@@ -20,7 +20,7 @@ using Galtarix.TaldeRo.Install.Common;
 
 namespace DalsaTix.Core.Services
 {
-    public partial class TenantConfigurationService : DefaultServiceBehavior, ITenantConfigurationService
+    public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService
     {      
 
         private TenantUpgradeResultCollection UpgradeTenantBasedOnUpgradeOption(TenantUpgradeDetails tenantUpgradeDetails, DataCenterCollection datacenterCollection, string deploymentName)

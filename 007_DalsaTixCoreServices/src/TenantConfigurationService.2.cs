@@ -29,7 +29,7 @@ namespace DalsaTix.Core.Services
     #endregion
 
 
-    public partial class TenantConfigurationService : DefaultServiceBehavior, ITenantConfigurationService
+    public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService
     {
         /// <summary>
         /// Delete Storage account

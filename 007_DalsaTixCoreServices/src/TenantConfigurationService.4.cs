@@ -21,7 +21,7 @@ using DalsaTix.Core.SelfService;
 
 namespace DalsaTix.Core.Services
 {
-    public partial class TenantConfigurationService : DefaultServiceBehavior, ITenantConfigurationService 
+    public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService 
     {
 
         public void SaveAutoUpgradeConfiguration(string sessionId, AutoUpgradeConfiguration autoUpgradeConfiguration)

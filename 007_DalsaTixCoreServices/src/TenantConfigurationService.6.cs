@@ -21,7 +21,7 @@ namespace DalsaTix.Core.Services
     /// <summary>
     /// TenantConfigurationService service class
     /// </summary>
-    public partial class TenantConfigurationService : DefaultServiceBehavior, ITenantConfigurationService
+    public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService
     {
         /// <summary>
         /// Updates the service profile.

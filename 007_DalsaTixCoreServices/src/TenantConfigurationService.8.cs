@@ -30,6 +30,7 @@ using DalsaTix.Core.Tenants;
 using TenantCreatorModel = Agility.Sdk.Model.Tenants;
 using UserIdentityWithPassword = DalsaTix.Core.Model.Users.UserIdentityWithPassword;
 using UserIdentity = DalsaTix.Core.Model.Users.UserIdentity;
+using TenantSession = DalsaTix.Core.Model.Users.TenantSession;
 
 namespace DalsaTix.Core.Services
 {

@@ -34,7 +34,7 @@ using DalsaTix.Core.Model;
 
 namespace DalsaTix.Core.Services
 {
-	public partial class TenantConfigurationService : DefaultServiceBehavior, ITenantConfigurationService
+	public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService
 	{
 		#region PrivateMethods
 

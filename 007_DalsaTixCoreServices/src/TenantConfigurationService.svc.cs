@@ -27,7 +27,7 @@ namespace DalsaTix.Core.Services
     /// This service is used to perform configuration-related tasks for a tenant
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "ok")]
-    public partial class TenantConfigurationService : DefaultServiceBehavior, ITenantConfigurationService
+    public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService
     {
         #region DB Server Configuration Tasks
         /// <summary>

@@ -30,7 +30,6 @@ namespace DalsaTix.Core.Services
     using Model.Enumerations;
     using Model.Interfaces.Services;
     using Model.Tenants;
-    using TenantTaskMessage = Common.CommonTaskMessage.TenantTaskMessage;
     using Strings = Agility.Common.Strings;
     using StringName = Agility.Common.StringName;
     using Export;
