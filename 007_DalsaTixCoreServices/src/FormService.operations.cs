@@ -7,7 +7,9 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
@@ -655,6 +657,151 @@ namespace DalsaTix.Core.Services
             catch (System.Exception ex)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+    
+
+        public FormIdentity AddForm(string sessionId, Form form)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.Forms, PermissionType.Create);
+                return new FormWriter().AddForm(form);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public SiteIdentity AddSite(string sessionId, Site site)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                RollbackLog rollbackLog = null;
+                return new FormWriter().AddSite(site, false, false, ref rollbackLog);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public void UpdateSite(string sessionId, Site site)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new FormWriter().UpdateSite(site, false);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public void NewTheme(string sessionId, Theme theme)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                RollbackLog rollbackLog = null;
+                new FormWriter().NewTheme(theme, false, false, ref rollbackLog);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public void UpdateTheme(string sessionId, Theme theme)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new FormWriter().UpdateTheme(theme, false);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public ThemeIdentityCollection GetThemeIdentities(string sessionId, ThemeFilter filter)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                return new FormReader().GetThemeIdentities(resourceIdentity.Id, filter);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public SiteLanguageCollection RetrieveSiteLanguages(SiteIdentity siteIdentity)
+        {
+            try
+            {
+                return new FormReader().RetrieveSiteLanguages(siteIdentity);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormIdentity CopyForm(string sessionId, FormIdentity formIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.Forms, PermissionType.Create);
+                return new FormBuilder().CopyForm(sessionId, formIdentity);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormTemplateIdentity CopyFormTemplate(string sessionId, FormTemplateIdentity formTemplateIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.Forms, PermissionType.Create);
+                return new FormBuilder().CopyFormTemplate(sessionId, formTemplateIdentity);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public FormIdentity BuildStandardForm(string sessionId, BuildStandardFormData buildFormData)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.Forms, PermissionType.Create);
+                return new StandardFormBuilder(buildFormData).GenerateStandardForm(sessionId);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public Form InitializeStandardForm(string sessionId, BuildStandardFormData buildFormData)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.Forms, PermissionType.Create);
+                return new StandardFormBuilder(buildFormData).InitializeStandardForm();
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
         }
     }

@@ -23,7 +23,7 @@ namespace DalsaTix.Core.Services
     using Common.Logging;
     using Common.Security;
     using Core.Tenants;
-    using Integration.Common;
+    using DalsaTix.Integration.Common;
     using Galtarix.TaldeRo.Install.Common;
     using Model;
     using Model.Capture;
