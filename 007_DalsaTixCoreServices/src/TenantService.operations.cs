@@ -1,361 +1,112 @@
 using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Licensing;
+using DalsaTix.Core.Model.Management;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Tenants;
 
 namespace DalsaTix.Core.Services
 {
     /// <summary>
-    /// The tenant operations of the contract that hand straight on to the tenant reader and writer.
+    /// The tenant contract operations that the tenant configuration, server and management services
+    /// already serve with the same signature, and the transformation server and worker task
+    /// operations that hand straight on to the tenant reader and writer.
     /// </summary>
     public partial class TenantService
     {
-        public void AddDeployment(string sessionId)
+        public void ActivateTenantLicense(string sessionId, ProductLicenseSettings productLicenseSettings, TenantIdentity tenantIdentity, string environmentName)
+        {
+            new TenantConfigurationService().ActivateTenantLicense(sessionId, productLicenseSettings, tenantIdentity, environmentName);
+        }
+
+        public ServiceProfileIdentity AddServiceProfile(string sessionId, MultiTenantServiceProfile profile)
+        {
+            return new TenantConfigurationService().AddServiceProfile(sessionId, profile);
+        }
+
+        public void UpdateServiceProfile(string sessionId, MultiTenantServiceProfile profile)
+        {
+            new TenantConfigurationService().UpdateServiceProfile(sessionId, profile);
+        }
+
+        public void DeleteServiceProfile(string sessionId, ServiceProfileIdentity identity)
+        {
+            new ManagementService().DeleteServiceProfile(sessionId, identity);
+        }
+
+        public void DeleteTenantHistory(string sessionId, TenantHistorySettings tenantHistorySettings, TenantHistoryLogType tenantHistoryLogType, int deleteTenantHistoryLogs)
+        {
+            new TenantConfigurationService().DeleteTenantHistory(sessionId, tenantHistorySettings, tenantHistoryLogType, deleteTenantHistoryLogs);
+        }
+
+        public void CompleteWorkerTask(string sessionId, WorkerTaskIdentity workerTaskToComplete, WorkerTask newWorkerTask)
+        {
+            new ServerService().CompleteWorkerTask(sessionId, workerTaskToComplete, newWorkerTask);
+        }
+
+        public void CompleteWorkerTaskWithHistory(string sessionId, WorkerTask workerTaskToComplete, WorkerTask newWorkerTask)
+        {
+            new ServerService().CompleteWorkerTaskWithHistory(sessionId, workerTaskToComplete, newWorkerTask);
+        }
+
+        public WorkerTaskCollection GetInMemoryWorkerTasks(WorkerTaskFilter filter)
         {
             try
             {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().AddDeployment();
+                return new TenantReader().GetInMemoryWorkerTasks(filter);
             }
-            catch (System.Exception ex)
+            catch (System.Exception exception)
             {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
         }
 
-        public void AddTenantSystemWorkerTasksBasedOnSchema(string sessionId, DalsaTix.Core.Model.Tenants.TenantIdentity tenantIdentity, string environmentName)
+        public WorkerTaskCollection GetIntegrationServerWorkerTasks(WorkerTaskFilter filter)
         {
             try
             {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().AddTenantSystemWorkerTasksBasedOnSchema(tenantIdentity, environmentName);
+                return new TenantReader().GetIntegrationServerWorkerTasks(filter);
             }
-            catch (System.Exception ex)
+            catch (System.Exception exception)
             {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
         }
 
-        public void AddTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantTraceLogging loggingSettings)
+        public void RegisterTransformationServerInstance(string serviceUrl, bool pushActivityProvider, bool captureDesignProvider)
         {
             try
             {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().AddTenantTraceLoggingSettings(loggingSettings);
+                new TenantWriter().RegisterTransformationServerInstance(serviceUrl, pushActivityProvider, captureDesignProvider);
             }
-            catch (System.Exception ex)
+            catch (System.Exception exception)
             {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
         }
 
-        public void AddWorkerTask(string sessionId, DalsaTix.Core.Model.Server.WorkerTask workerTask)
+        public void UnregisterTransformationServerInstance(string serviceUrl)
         {
             try
             {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().AddWorkerTask(workerTask);
+                new TenantWriter().UnregisterTransformationServerInstance(serviceUrl);
             }
-            catch (System.Exception ex)
+            catch (System.Exception exception)
             {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
         }
 
-        public int CancelWorkerTasks(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskIdentityCollection workerTasksToCancel)
+        public void RemoveTransformationServerInstance(string id)
         {
             try
             {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantWriter().CancelWorkerTasks(workerTasksToCancel);
+                new TenantWriter().RemoveTransformationServerInstance(id);
             }
-            catch (System.Exception ex)
+            catch (System.Exception exception)
             {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public void DeleteTenantFailedWorkerTaskHistory(string sessionId, DalsaTix.Core.Model.Tenants.TenantHistorySettings tenantHistorySettings)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().DeleteTenantFailedWorkerTaskHistory(tenantHistorySettings);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public void DeleteTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantEnvironmentIdentityCollection tenantEnvironmentIdentityCollection)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().DeleteTenantTraceLoggingSettings(tenantEnvironmentIdentityCollection);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public void DeleteWorkerTask(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskIdentity workerTaskToDelete)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().DeleteWorkerTask(workerTaskToDelete);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.StringCollection GetMachineNamesForActivities(string sessionId)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetMachineNamesForActivities();
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.StringCollection GetMachineNamesForSystemTasks(string sessionId)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetMachineNamesForSystemTasks();
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public int GetServiceProfileRefreshInterval(string sessionId)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetServiceProfileRefreshInterval();
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.Tenants.TenantDocumentVolumeUsed GetTenantDocumentVolumeUsed(string sessionId, DalsaTix.Core.Model.Tenants.TenantDocumentVolumeUsedFilter tenantDocumentVolumeUsedFilter)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetTenantDocumentVolumeUsed(tenantDocumentVolumeUsedFilter);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.Tenants.TenantStatuses GetTenantStatuses(string sessionId, DalsaTix.Core.Model.Tenants.TenantIdentity tenantIdentity)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetTenantStatuses(tenantIdentity);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.Tenants.TenantSystemTaskOverviewCollection GetTenantSystemTaskOverview(string sessionId, DalsaTix.Core.Model.Tenants.TenantSystemTaskOverviewFilter filter)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetTenantSystemTaskOverview(filter);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.Logging.TenantTraceLoggingCollection GetTenantTraceLoggingSettings(string sessionId)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetTenantTraceLoggingSettings();
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskOverview GetTenantWorkerTaskOverview(string sessionId, DalsaTix.Core.Model.Tenants.WorkerTaskOverviewFilter filter)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetTenantWorkerTaskOverview(filter);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskStats GetTenantWorkerTaskStats(string sessionId, DalsaTix.Core.Model.Tenants.TenantWorkerTaskStatsFilter filter)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetTenantWorkerTaskStats(filter);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskThroughput GetTenantWorkerThroughput(string sessionId, DalsaTix.Core.Model.Tenants.TenantWorkerTaskThroughputFilter filter)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetTenantWorkerThroughput(filter);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.Tenants.TenantLicenseExpiringCollection GetTenantsWithExpiringLicense(string sessionId)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetTenantsWithExpiringLicense();
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.Logging.TraceLoggingDetails GetTraceLoggingDetails(string sessionId)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetTraceLoggingDetails();
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.Logging.TraceLoggingOutput GetTraceLoggingOutput(string sessionId)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantReader().GetTraceLoggingOutput();
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public void ResetTimedOutWorkerTasks(string sessionId)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().ResetTimedOutWorkerTasks();
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public DalsaTix.Core.Model.Server.WorkerTaskCollection TakeWorkerTasks(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskFilter filter)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                return new TenantWriter().TakeWorkerTasks(filter);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public void UpdateServiceProfileRefreshInterval(string sessionId, int serviceProfileRefreshInSeconds)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().UpdateServiceProfileRefreshInterval(serviceProfileRefreshInSeconds);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public void UpdateTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantTraceLogging loggingSettings)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().UpdateTenantTraceLoggingSettings(loggingSettings);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public void UpdateTraceLoggingOutput(string sessionId, DalsaTix.Core.Model.Logging.TraceLoggingOutput loggingOutput)
-        {
-            try
-            {
-                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().UpdateTraceLoggingOutput(loggingOutput);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
-            }
-        }
-
-        public void UpdateTenant(string sessionId, DalsaTix.Core.Model.Tenants.Tenant tenant)
-        {
-            try
-            {
-                ResourceIdentity resourceIdentity = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                new TenantWriter().UpdateTenant(tenant, resourceIdentity);
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
         }
     }
