@@ -109,5 +109,91 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
         }
+    
+
+        public void AddTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantTraceLogging loggingSettings)
+        {
+            new TenantConfigurationService().AddTenantTraceLoggingSettings(sessionId, loggingSettings);
+        }
+
+        public void AddWorkerTask(string sessionId, DalsaTix.Core.Model.Server.WorkerTask workerTask)
+        {
+            new ServerService().AddWorkerTask(sessionId, workerTask);
+        }
+
+        public void DeleteTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantEnvironmentIdentityCollection tenantEnvironmentIdentityCollection)
+        {
+            new TenantConfigurationService().DeleteTenantTraceLoggingSettings(sessionId, tenantEnvironmentIdentityCollection);
+        }
+
+        public int GetServiceProfileRefreshInterval(string sessionId)
+        {
+            return new ManagementService().GetServiceProfileRefreshInterval(sessionId);
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantDocumentVolumeUsed GetTenantDocumentVolumeUsed(string sessionId, DalsaTix.Core.Model.Tenants.TenantDocumentVolumeUsedFilter tenantDocumentVolumeUsedFilter)
+        {
+            return new TenantConfigurationService().GetTenantDocumentVolumeUsed(sessionId, tenantDocumentVolumeUsedFilter);
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantSystemTaskOverviewCollection GetTenantSystemTaskOverview(string sessionId, DalsaTix.Core.Model.Tenants.TenantSystemTaskOverviewFilter filter)
+        {
+            return new TenantConfigurationService().GetTenantSystemTaskOverview(sessionId, filter);
+        }
+
+        public DalsaTix.Core.Model.Logging.TenantTraceLoggingCollection GetTenantTraceLoggingSettings(string sessionId)
+        {
+            return new TenantConfigurationService().GetTenantTraceLoggingSettings(sessionId);
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskOverview GetTenantWorkerTaskOverview(string sessionId, DalsaTix.Core.Model.Tenants.WorkerTaskOverviewFilter filter)
+        {
+            return new TenantConfigurationService().GetTenantWorkerTaskOverview(sessionId, filter);
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskStats GetTenantWorkerTaskStats(string sessionId, DalsaTix.Core.Model.Tenants.TenantWorkerTaskStatsFilter filter)
+        {
+            return new TenantConfigurationService().GetTenantWorkerTaskStats(sessionId, filter);
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskThroughput GetTenantWorkerThroughput(string sessionId, DalsaTix.Core.Model.Tenants.TenantWorkerTaskThroughputFilter filter)
+        {
+            return new TenantConfigurationService().GetTenantWorkerThroughput(sessionId, filter);
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantLicenseExpiringCollection GetTenantsWithExpiringLicense(string sessionId)
+        {
+            return new TenantConfigurationService().GetTenantsWithExpiringLicense(sessionId);
+        }
+
+        public DalsaTix.Core.Model.Logging.TraceLoggingOutput GetTraceLoggingOutput(string sessionId)
+        {
+            return new TenantConfigurationService().GetTraceLoggingOutput(sessionId);
+        }
+
+        public void ResetTimedOutWorkerTasks(string sessionId)
+        {
+            new TenantConfigurationService().ResetTimedOutWorkerTasks(sessionId);
+        }
+
+        public DalsaTix.Core.Model.Server.WorkerTaskCollection TakeWorkerTasks(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskFilter filter)
+        {
+            return new TenantConfigurationService().TakeWorkerTasks(sessionId, filter);
+        }
+
+        public void UpdateServiceProfileRefreshInterval(string sessionId, int serviceProfileRefreshInSeconds)
+        {
+            new ManagementService().UpdateServiceProfileRefreshInterval(sessionId, serviceProfileRefreshInSeconds);
+        }
+
+        public void UpdateTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantTraceLogging loggingSettings)
+        {
+            new TenantConfigurationService().UpdateTenantTraceLoggingSettings(sessionId, loggingSettings);
+        }
+
+        public void UpdateTraceLoggingOutput(string sessionId, DalsaTix.Core.Model.Logging.TraceLoggingOutput loggingOutput)
+        {
+            new TenantConfigurationService().UpdateTraceLoggingOutput(sessionId, loggingOutput);
+        }
     }
 }
