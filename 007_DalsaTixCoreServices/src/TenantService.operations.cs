@@ -1,76 +1,386 @@
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.Licensing;
-using DalsaTix.Core.Model.Management;
-using DalsaTix.Core.Model.Server;
-using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Tenants;
 
 namespace DalsaTix.Core.Services
 {
     /// <summary>
-    /// The tenant contract operations that the tenant configuration, server and management services
-    /// already serve with the same signature, and the transformation server and worker task
-    /// operations that hand straight on to the tenant reader and writer.
+    /// The tenant operations of the contract that hand straight on to the tenant reader and writer.
     /// </summary>
     public partial class TenantService
     {
-        public void ActivateTenantLicense(string sessionId, ProductLicenseSettings productLicenseSettings, TenantIdentity tenantIdentity, string environmentName)
+        public void AddDeployment(string sessionId)
         {
-            new TenantConfigurationService().ActivateTenantLicense(sessionId, productLicenseSettings, tenantIdentity, environmentName);
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().AddDeployment();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
         }
 
-        public ServiceProfileIdentity AddServiceProfile(string sessionId, MultiTenantServiceProfile profile)
+        public void AddTenantSystemWorkerTasksBasedOnSchema(string sessionId, DalsaTix.Core.Model.Tenants.TenantIdentity tenantIdentity, string environmentName)
         {
-            return new TenantConfigurationService().AddServiceProfile(sessionId, profile);
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().AddTenantSystemWorkerTasksBasedOnSchema(tenantIdentity, environmentName);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
         }
 
-        public void UpdateServiceProfile(string sessionId, MultiTenantServiceProfile profile)
+        public void AddTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantTraceLogging loggingSettings)
         {
-            new TenantConfigurationService().UpdateServiceProfile(sessionId, profile);
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().AddTenantTraceLoggingSettings(loggingSettings);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
         }
 
-        public void DeleteServiceProfile(string sessionId, ServiceProfileIdentity identity)
+        public void AddWorkerTask(string sessionId, DalsaTix.Core.Model.Server.WorkerTask workerTask)
         {
-            new ManagementService().DeleteServiceProfile(sessionId, identity);
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().AddWorkerTask(workerTask);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
         }
 
-        public void DeleteTenantHistory(string sessionId, TenantHistorySettings tenantHistorySettings, TenantHistoryLogType tenantHistoryLogType, int deleteTenantHistoryLogs)
+        public int CancelWorkerTasks(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskIdentityCollection workerTasksToCancel)
         {
-            new TenantConfigurationService().DeleteTenantHistory(sessionId, tenantHistorySettings, tenantHistoryLogType, deleteTenantHistoryLogs);
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantWriter().CancelWorkerTasks(workerTasksToCancel);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
         }
 
-        public void CompleteWorkerTask(string sessionId, WorkerTaskIdentity workerTaskToComplete, WorkerTask newWorkerTask)
+        public void DeleteTenantFailedWorkerTaskHistory(string sessionId, DalsaTix.Core.Model.Tenants.TenantHistorySettings tenantHistorySettings)
         {
-            new ServerService().CompleteWorkerTask(sessionId, workerTaskToComplete, newWorkerTask);
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().DeleteTenantFailedWorkerTaskHistory(tenantHistorySettings);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
         }
 
-        public void CompleteWorkerTaskWithHistory(string sessionId, WorkerTask workerTaskToComplete, WorkerTask newWorkerTask)
+        public void DeleteTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantEnvironmentIdentityCollection tenantEnvironmentIdentityCollection)
         {
-            new ServerService().CompleteWorkerTaskWithHistory(sessionId, workerTaskToComplete, newWorkerTask);
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().DeleteTenantTraceLoggingSettings(tenantEnvironmentIdentityCollection);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
         }
 
-        public WorkerTaskCollection GetInMemoryWorkerTasks(WorkerTaskFilter filter)
+        public void DeleteWorkerTask(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskIdentity workerTaskToDelete)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().DeleteWorkerTask(workerTaskToDelete);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.StringCollection GetMachineNamesForActivities(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetMachineNamesForActivities();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.StringCollection GetMachineNamesForSystemTasks(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetMachineNamesForSystemTasks();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public int GetServiceProfileRefreshInterval(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetServiceProfileRefreshInterval();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantDocumentVolumeUsed GetTenantDocumentVolumeUsed(string sessionId, DalsaTix.Core.Model.Tenants.TenantDocumentVolumeUsedFilter tenantDocumentVolumeUsedFilter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantDocumentVolumeUsed(tenantDocumentVolumeUsedFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantStatuses GetTenantStatuses(string sessionId, DalsaTix.Core.Model.Tenants.TenantIdentity tenantIdentity)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantStatuses(tenantIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantSystemTaskOverviewCollection GetTenantSystemTaskOverview(string sessionId, DalsaTix.Core.Model.Tenants.TenantSystemTaskOverviewFilter filter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantSystemTaskOverview(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Logging.TenantTraceLoggingCollection GetTenantTraceLoggingSettings(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantTraceLoggingSettings();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskOverview GetTenantWorkerTaskOverview(string sessionId, DalsaTix.Core.Model.Tenants.WorkerTaskOverviewFilter filter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantWorkerTaskOverview(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskStats GetTenantWorkerTaskStats(string sessionId, DalsaTix.Core.Model.Tenants.TenantWorkerTaskStatsFilter filter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantWorkerTaskStats(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskThroughput GetTenantWorkerThroughput(string sessionId, DalsaTix.Core.Model.Tenants.TenantWorkerTaskThroughputFilter filter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantWorkerThroughput(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Tenants.TenantLicenseExpiringCollection GetTenantsWithExpiringLicense(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTenantsWithExpiringLicense();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Logging.TraceLoggingDetails GetTraceLoggingDetails(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTraceLoggingDetails();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Logging.TraceLoggingOutput GetTraceLoggingOutput(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantReader().GetTraceLoggingOutput();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void ResetTimedOutWorkerTasks(string sessionId)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().ResetTimedOutWorkerTasks();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.WorkerTaskCollection TakeWorkerTasks(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskFilter filter)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                return new TenantWriter().TakeWorkerTasks(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateServiceProfileRefreshInterval(string sessionId, int serviceProfileRefreshInSeconds)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateServiceProfileRefreshInterval(serviceProfileRefreshInSeconds);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantTraceLogging loggingSettings)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateTenantTraceLoggingSettings(loggingSettings);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateTraceLoggingOutput(string sessionId, DalsaTix.Core.Model.Logging.TraceLoggingOutput loggingOutput)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateTraceLoggingOutput(loggingOutput);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateTenant(string sessionId, DalsaTix.Core.Model.Tenants.Tenant tenant)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateTenant(tenant, resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+    
+
+        public DalsaTix.Core.Model.Server.WorkerTaskCollection GetInMemoryWorkerTasks(DalsaTix.Core.Model.Server.WorkerTaskFilter filter)
         {
             try
             {
                 return new TenantReader().GetInMemoryWorkerTasks(filter);
             }
-            catch (System.Exception exception)
+            catch (System.Exception ex)
             {
-                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
         }
 
-        public WorkerTaskCollection GetIntegrationServerWorkerTasks(WorkerTaskFilter filter)
+        public DalsaTix.Core.Model.Server.WorkerTaskCollection GetIntegrationServerWorkerTasks(DalsaTix.Core.Model.Server.WorkerTaskFilter filter)
         {
             try
             {
                 return new TenantReader().GetIntegrationServerWorkerTasks(filter);
             }
-            catch (System.Exception exception)
+            catch (System.Exception ex)
             {
-                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
         }
 
@@ -80,9 +390,9 @@ namespace DalsaTix.Core.Services
             {
                 new TenantWriter().RegisterTransformationServerInstance(serviceUrl, pushActivityProvider, captureDesignProvider);
             }
-            catch (System.Exception exception)
+            catch (System.Exception ex)
             {
-                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
         }
 
@@ -92,9 +402,9 @@ namespace DalsaTix.Core.Services
             {
                 new TenantWriter().UnregisterTransformationServerInstance(serviceUrl);
             }
-            catch (System.Exception exception)
+            catch (System.Exception ex)
             {
-                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
         }
 
@@ -104,96 +414,45 @@ namespace DalsaTix.Core.Services
             {
                 new TenantWriter().RemoveTransformationServerInstance(id);
             }
-            catch (System.Exception exception)
+            catch (System.Exception ex)
             {
-                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
         }
-    
 
-        public void AddTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantTraceLogging loggingSettings)
+        public void ActivateTenantLicense(string sessionId, DalsaTix.Core.Model.Licensing.ProductLicenseSettings productLicenseSettings, DalsaTix.Core.Model.Tenants.TenantIdentity tenantIdentity, string environmentName)
         {
-            new TenantConfigurationService().AddTenantTraceLoggingSettings(sessionId, loggingSettings);
+            new TenantConfigurationService().ActivateTenantLicense(sessionId, productLicenseSettings, tenantIdentity, environmentName);
         }
 
-        public void AddWorkerTask(string sessionId, DalsaTix.Core.Model.Server.WorkerTask workerTask)
+        public DalsaTix.Core.Model.Management.ServiceProfileIdentity AddServiceProfile(string sessionId, DalsaTix.Core.Model.Tenants.MultiTenantServiceProfile profile)
         {
-            new ServerService().AddWorkerTask(sessionId, workerTask);
+            return new TenantConfigurationService().AddServiceProfile(sessionId, profile);
         }
 
-        public void DeleteTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantEnvironmentIdentityCollection tenantEnvironmentIdentityCollection)
+        public void UpdateServiceProfile(string sessionId, DalsaTix.Core.Model.Tenants.MultiTenantServiceProfile profile)
         {
-            new TenantConfigurationService().DeleteTenantTraceLoggingSettings(sessionId, tenantEnvironmentIdentityCollection);
+            new TenantConfigurationService().UpdateServiceProfile(sessionId, profile);
         }
 
-        public int GetServiceProfileRefreshInterval(string sessionId)
+        public void DeleteServiceProfile(string sessionId, DalsaTix.Core.Model.Management.ServiceProfileIdentity identity)
         {
-            return new ManagementService().GetServiceProfileRefreshInterval(sessionId);
+            new ManagementService().DeleteServiceProfile(sessionId, identity);
         }
 
-        public DalsaTix.Core.Model.Tenants.TenantDocumentVolumeUsed GetTenantDocumentVolumeUsed(string sessionId, DalsaTix.Core.Model.Tenants.TenantDocumentVolumeUsedFilter tenantDocumentVolumeUsedFilter)
+        public void DeleteTenantHistory(string sessionId, DalsaTix.Core.Model.Tenants.TenantHistorySettings tenantHistorySettings, DalsaTix.Core.Model.Enumerations.TenantHistoryLogType tenantHistoryLogType, int deleteTenantHistoryLogs)
         {
-            return new TenantConfigurationService().GetTenantDocumentVolumeUsed(sessionId, tenantDocumentVolumeUsedFilter);
+            new TenantConfigurationService().DeleteTenantHistory(sessionId, tenantHistorySettings, tenantHistoryLogType, deleteTenantHistoryLogs);
         }
 
-        public DalsaTix.Core.Model.Tenants.TenantSystemTaskOverviewCollection GetTenantSystemTaskOverview(string sessionId, DalsaTix.Core.Model.Tenants.TenantSystemTaskOverviewFilter filter)
+        public void CompleteWorkerTask(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskIdentity workerTaskToComplete, DalsaTix.Core.Model.Server.WorkerTask newWorkerTask)
         {
-            return new TenantConfigurationService().GetTenantSystemTaskOverview(sessionId, filter);
+            new ServerService().CompleteWorkerTask(sessionId, workerTaskToComplete, newWorkerTask);
         }
 
-        public DalsaTix.Core.Model.Logging.TenantTraceLoggingCollection GetTenantTraceLoggingSettings(string sessionId)
+        public void CompleteWorkerTaskWithHistory(string sessionId, DalsaTix.Core.Model.Server.WorkerTask workerTaskToComplete, DalsaTix.Core.Model.Server.WorkerTask newWorkerTask)
         {
-            return new TenantConfigurationService().GetTenantTraceLoggingSettings(sessionId);
-        }
-
-        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskOverview GetTenantWorkerTaskOverview(string sessionId, DalsaTix.Core.Model.Tenants.WorkerTaskOverviewFilter filter)
-        {
-            return new TenantConfigurationService().GetTenantWorkerTaskOverview(sessionId, filter);
-        }
-
-        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskStats GetTenantWorkerTaskStats(string sessionId, DalsaTix.Core.Model.Tenants.TenantWorkerTaskStatsFilter filter)
-        {
-            return new TenantConfigurationService().GetTenantWorkerTaskStats(sessionId, filter);
-        }
-
-        public DalsaTix.Core.Model.Tenants.TenantWorkerTaskThroughput GetTenantWorkerThroughput(string sessionId, DalsaTix.Core.Model.Tenants.TenantWorkerTaskThroughputFilter filter)
-        {
-            return new TenantConfigurationService().GetTenantWorkerThroughput(sessionId, filter);
-        }
-
-        public DalsaTix.Core.Model.Tenants.TenantLicenseExpiringCollection GetTenantsWithExpiringLicense(string sessionId)
-        {
-            return new TenantConfigurationService().GetTenantsWithExpiringLicense(sessionId);
-        }
-
-        public DalsaTix.Core.Model.Logging.TraceLoggingOutput GetTraceLoggingOutput(string sessionId)
-        {
-            return new TenantConfigurationService().GetTraceLoggingOutput(sessionId);
-        }
-
-        public void ResetTimedOutWorkerTasks(string sessionId)
-        {
-            new TenantConfigurationService().ResetTimedOutWorkerTasks(sessionId);
-        }
-
-        public DalsaTix.Core.Model.Server.WorkerTaskCollection TakeWorkerTasks(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskFilter filter)
-        {
-            return new TenantConfigurationService().TakeWorkerTasks(sessionId, filter);
-        }
-
-        public void UpdateServiceProfileRefreshInterval(string sessionId, int serviceProfileRefreshInSeconds)
-        {
-            new ManagementService().UpdateServiceProfileRefreshInterval(sessionId, serviceProfileRefreshInSeconds);
-        }
-
-        public void UpdateTenantTraceLoggingSettings(string sessionId, DalsaTix.Core.Model.Logging.TenantTraceLogging loggingSettings)
-        {
-            new TenantConfigurationService().UpdateTenantTraceLoggingSettings(sessionId, loggingSettings);
-        }
-
-        public void UpdateTraceLoggingOutput(string sessionId, DalsaTix.Core.Model.Logging.TraceLoggingOutput loggingOutput)
-        {
-            new TenantConfigurationService().UpdateTraceLoggingOutput(sessionId, loggingOutput);
+            new ServerService().CompleteWorkerTaskWithHistory(sessionId, workerTaskToComplete, newWorkerTask);
         }
     }
 }
