@@ -1757,5 +1757,227 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
         }
+    
+
+        public void AddSessionVariable(string sessionId, SessionVariable sessionVariable, bool isImport)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new DalsaTix.Core.Variables.VariableWriter().AddSessionVariable(sessionVariable, isImport);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteSessionVariable(string sessionId, SessionVariableIdentity sessionVariableIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new DalsaTix.Core.Variables.VariableWriter().DeleteSessionVariable(sessionVariableIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public AuditTypeCollection GetAuditEntryTypes(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Audit.AuditReader().GetAuditEntryTypes();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BarcodePatchcodeProfileAssociations GetBarcodePatchcodeProfileAssociations(string sessionId, BarcodePatchcodeProfileIdentity barcodePatchcodeProfileIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Processes.ProcessReader().GetBarcodePatchcodeProfileAssociations(barcodePatchcodeProfileIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DocumentConversionProfileAssociations GetDocumentConversionProfileAssociations(string sessionId, DocumentConversionProfileIdentity docConversionProfileIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Processes.ProcessReader().GetDocumentConversionProfileAssociations(docConversionProfileIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public MessageConnectorPool GetMessageConnectorPool(string sessionId, MessageConnectorPoolIdentity poolIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Tenants.TenantReader().GetMessageConnectorPool(poolIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public MessageConnectorPoolIdentityCollection GetMessageConnectorPoolIdentities(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Tenants.TenantReader().GetMessageConnectorPoolIdentities();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public PdfGenerationProfileAssociations GetPdfGenerationProfileAssociations(string sessionId, PdfGenerationProfileIdentity pdfGenerationProfileIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Processes.ProcessReader().GetPdfGenerationProfileAssociations(pdfGenerationProfileIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SeparationProfileAssociations GetSeparationProfileAssociations(string sessionId, SeparationProfileIdentity separationProfileIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Processes.ProcessReader().GetSeparationProfileAssociations(separationProfileIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public VariableAssociationCollection GetServerVariableAssociations(string sessionId, VariableIdentity variableIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Variables.VariableReader().GetServerVariableAssociations(variableIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SessionVariableCollection GetSessionVariables(string sessionId, SessionVariableFilter sessionVariableFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Variables.VariableReader().GetSessionVariables(sessionVariableFilter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public VariableScope GetVariableOwnerType(string sessionId, VariableIdentity variableIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Variables.VariableReader().GetVariableOwnerType(variableIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void RemoveAllAuditLogEntries(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new DalsaTix.Core.Audit.AuditWriter().RemoveAllAuditLogEntries();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void RemoveAllCompletedJobs(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new DalsaTix.Core.Jobs.JobWriter().RemoveAllCompletedJobs();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void RemoveAuditLogEntries(string sessionId, AuditEntryType auditType, DateTime fromDate, DateTime toDate)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new DalsaTix.Core.Audit.AuditWriter().RemoveAuditLogEntries(auditType, fromDate, toDate);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void RemoveCompletedJobs(string sessionId, DateTime dateFrom, DateTime dateTo)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new DalsaTix.Core.Jobs.JobWriter().RemoveCompletedJobs(dateFrom, dateTo);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateSessionVariable(string sessionId, SessionVariable sessionVariable, bool isImport)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new DalsaTix.Core.Variables.VariableWriter().UpdateSessionVariable(sessionVariable, isImport);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
     }
 }
