@@ -454,5 +454,30 @@ namespace DalsaTix.Core.Services
         {
             new ServerService().CompleteWorkerTaskWithHistory(sessionId, workerTaskToComplete, newWorkerTask);
         }
+    
+
+        public DalsaTix.Core.Model.Server.TransformationServer GetTransformationServerInstanceFromDB(DalsaTix.Core.Model.Enumerations.TransServerNodeSyncType transServerNodeSyncType)
+        {
+            try
+            {
+                return new TenantWriter().GetTransformationServerInstanceToPollCaptureActivity(transServerNodeSyncType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.TransformationServer GetTransformationServerInstanceFromDBWithExcludeList(System.Collections.Generic.ICollection<DalsaTix.Core.Model.Server.TransformationServer> listToExclude, DalsaTix.Core.Model.Enumerations.TransServerNodeSyncType transServerNodeSyncType)
+        {
+            try
+            {
+                return new TenantWriter().GetTransformationServerInstanceToPollCaptureActivityWithListToExclude(listToExclude, transServerNodeSyncType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
     }
 }
