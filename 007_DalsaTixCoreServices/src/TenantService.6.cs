@@ -23,14 +23,13 @@ namespace DalsaTix.Core.Services
     using Common.Logging;
     using Common.Security;
     using Core.Tenants;
-    using Integration.Common;
+    using DalsaTix.Integration.Common;
     using Galtarix.TaldeRo.Install.Common;
     using Model;
     using Model.Capture;
     using Model.Enumerations;
     using Model.Interfaces.Services;
     using Model.Tenants;
-    using TenantTaskMessage = Common.CommonTaskMessage.TenantTaskMessage;
     using Strings = Agility.Common.Strings;
     using StringName = Agility.Common.StringName;
     using Export;

@@ -358,5 +358,126 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
         }
+    
+
+        public DalsaTix.Core.Model.Server.WorkerTaskCollection GetInMemoryWorkerTasks(DalsaTix.Core.Model.Server.WorkerTaskFilter filter)
+        {
+            try
+            {
+                return new TenantReader().GetInMemoryWorkerTasks(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.WorkerTaskCollection GetIntegrationServerWorkerTasks(DalsaTix.Core.Model.Server.WorkerTaskFilter filter)
+        {
+            try
+            {
+                return new TenantReader().GetIntegrationServerWorkerTasks(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void RegisterTransformationServerInstance(string serviceUrl, bool pushActivityProvider, bool captureDesignProvider)
+        {
+            try
+            {
+                new TenantWriter().RegisterTransformationServerInstance(serviceUrl, pushActivityProvider, captureDesignProvider);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UnregisterTransformationServerInstance(string serviceUrl)
+        {
+            try
+            {
+                new TenantWriter().UnregisterTransformationServerInstance(serviceUrl);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void RemoveTransformationServerInstance(string id)
+        {
+            try
+            {
+                new TenantWriter().RemoveTransformationServerInstance(id);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void ActivateTenantLicense(string sessionId, DalsaTix.Core.Model.Licensing.ProductLicenseSettings productLicenseSettings, DalsaTix.Core.Model.Tenants.TenantIdentity tenantIdentity, string environmentName)
+        {
+            new TenantConfigurationService().ActivateTenantLicense(sessionId, productLicenseSettings, tenantIdentity, environmentName);
+        }
+
+        public DalsaTix.Core.Model.Management.ServiceProfileIdentity AddServiceProfile(string sessionId, DalsaTix.Core.Model.Tenants.MultiTenantServiceProfile profile)
+        {
+            return new TenantConfigurationService().AddServiceProfile(sessionId, profile);
+        }
+
+        public void UpdateServiceProfile(string sessionId, DalsaTix.Core.Model.Tenants.MultiTenantServiceProfile profile)
+        {
+            new TenantConfigurationService().UpdateServiceProfile(sessionId, profile);
+        }
+
+        public void DeleteServiceProfile(string sessionId, DalsaTix.Core.Model.Management.ServiceProfileIdentity identity)
+        {
+            new ManagementService().DeleteServiceProfile(sessionId, identity);
+        }
+
+        public void DeleteTenantHistory(string sessionId, DalsaTix.Core.Model.Tenants.TenantHistorySettings tenantHistorySettings, DalsaTix.Core.Model.Enumerations.TenantHistoryLogType tenantHistoryLogType, int deleteTenantHistoryLogs)
+        {
+            new TenantConfigurationService().DeleteTenantHistory(sessionId, tenantHistorySettings, tenantHistoryLogType, deleteTenantHistoryLogs);
+        }
+
+        public void CompleteWorkerTask(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskIdentity workerTaskToComplete, DalsaTix.Core.Model.Server.WorkerTask newWorkerTask)
+        {
+            new ServerService().CompleteWorkerTask(sessionId, workerTaskToComplete, newWorkerTask);
+        }
+
+        public void CompleteWorkerTaskWithHistory(string sessionId, DalsaTix.Core.Model.Server.WorkerTask workerTaskToComplete, DalsaTix.Core.Model.Server.WorkerTask newWorkerTask)
+        {
+            new ServerService().CompleteWorkerTaskWithHistory(sessionId, workerTaskToComplete, newWorkerTask);
+        }
+    
+
+        public DalsaTix.Core.Model.Server.TransformationServer GetTransformationServerInstanceFromDB(DalsaTix.Core.Model.Enumerations.TransServerNodeSyncType transServerNodeSyncType)
+        {
+            try
+            {
+                return new TenantWriter().GetTransformationServerInstanceToPollCaptureActivity(transServerNodeSyncType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.TransformationServer GetTransformationServerInstanceFromDBWithExcludeList(System.Collections.Generic.ICollection<DalsaTix.Core.Model.Server.TransformationServer> listToExclude, DalsaTix.Core.Model.Enumerations.TransServerNodeSyncType transServerNodeSyncType)
+        {
+            try
+            {
+                return new TenantWriter().GetTransformationServerInstanceToPollCaptureActivityWithListToExclude(listToExclude, transServerNodeSyncType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
     }
 }
