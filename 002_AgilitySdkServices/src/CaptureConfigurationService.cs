@@ -22,6 +22,8 @@ using Agility.Sdk.Model.CaptureSolutions;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Forms.Events;
 using Agility.Sdk.Model.Search;
+using DocumentType = Agility.Sdk.Model.Capture.DocumentType;
+using DocumentTypeCollection = Agility.Sdk.Model.Capture.DocumentTypeCollection;
 
 namespace Agility.Sdk.Services
 {

@@ -12,6 +12,8 @@ using DalsaTix.Core.Model.Interfaces.Services;
 namespace Agility.Sdk.Services
 {
     using Galtarix.CEBPM.ThinClient.DocumentServices;
+    using DocumentIdentity = Agility.Sdk.Model.Capture.DocumentIdentity;
+    using DeletionResult = Agility.Sdk.Model.DeletionResult;
 
     /// <summary>
     /// CaptureDocumentService Service.

@@ -11,6 +11,8 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using Document = Agility.Sdk.Model.Capture.Document;
 using ReportingData = Agility.Sdk.Model.Capture.ReportingData;
 using CoreModels = DalsaTix.Core.Model;
+using ICaptureDocumentService = Agility.Sdk.Model.Interfaces.Services.ICaptureDocumentService;
+using BinaryData = Agility.Sdk.Model.Capture.BinaryData;
 using Agility.Sdk.Model.Capture;
 using Agility.Sdk.Model.Capture.Annotations;
 

@@ -11,6 +11,7 @@ namespace Agility.Sdk.Services
     using Agility.Sdk.Model.Categories;
     using Agility.Sdk.Model.Interfaces.Services;
     using DeletionResult = Agility.Sdk.Model.DeletionResult;
+    using BinaryData = Agility.Sdk.Model.Capture.BinaryData;
 
     public partial class CaptureDocumentService : DefaultSdkServiceBehavior, ICaptureDocumentService
     {

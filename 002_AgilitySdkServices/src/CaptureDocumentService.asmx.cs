@@ -20,6 +20,15 @@ using TableFieldIdentity = Agility.Sdk.Model.Capture.TableFieldIdentity;
 using FieldIdentityCollection = Agility.Sdk.Model.Capture.FieldIdentityCollection;
 using FieldIdentity = Agility.Sdk.Model.Capture.FieldIdentity;
 using ReportingData = Agility.Sdk.Model.Capture.ReportingData;
+using RowIndexCollection = Agility.Sdk.Model.Capture.RowIndexCollection;
+using RuntimeFieldIdentity = Agility.Sdk.Model.Capture.RuntimeFieldIdentity;
+using FieldStatusCollection = Agility.Sdk.Model.Capture.FieldStatusCollection;
+using RuntimeFieldCollection = Agility.Sdk.Model.Capture.RuntimeFieldCollection;
+using FieldAlternativeCollection = Agility.Sdk.Model.Capture.FieldAlternativeCollection;
+using FieldAlternativesCollection = Agility.Sdk.Model.Capture.FieldAlternativesCollection;
+using Document = Agility.Sdk.Model.Capture.Document;
+using DocumentCollection = Agility.Sdk.Model.Capture.DocumentCollection;
+using DocumentSearchCriteria = Agility.Sdk.Model.Capture.DocumentSearchCriteria;
 
 namespace Agility.Sdk.Services
 {

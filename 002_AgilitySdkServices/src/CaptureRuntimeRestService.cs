@@ -23,6 +23,14 @@ using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Service;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
+using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
+using ImageIdentifier = Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier;
+using Page = Galtarix.CEBPM.ThinClient.DocumentServices.Page;
+using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
+using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
+using DocumentTypeIdentity = Agility.Sdk.Model.Capture.DocumentTypeIdentity;
+using DocumentSourceFile = DalsaTix.Core.Model.Capture.DocumentSourceFile;
+using ICaptureRuntimeRestService = Agility.Sdk.Model.Interfaces.Services.ICaptureRuntimeRestService;
 
 namespace Agility.Sdk.Services
 {

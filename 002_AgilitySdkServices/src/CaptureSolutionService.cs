@@ -17,6 +17,8 @@ namespace Agility.Sdk.Services
     using DalsaTix.Core.Model.Factories;
     using CoreModels = DalsaTix.Core.Model.CaptureSolutions;
     using CoreServicesCommunicator = DalsaTix.Core.Model.CoreServicesCommunicator;
+    using DocumentType = Agility.Sdk.Model.CaptureSolutions.DocumentType;
+    using DocumentTypeCollection = Agility.Sdk.Model.CaptureSolutions.DocumentTypeCollection;
 
     /// <summary>
     /// Capture solution service implementation.

@@ -27,7 +27,8 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model;
 using DalsaTix.Integration.Common.Utilities;
-using ClientPlatform = Agility.Sdk.Model.Enumerations.ClientPlatform;
+using ClientPlatform = DalsaTix.Core.Model.Enumerations.ClientPlatform;
+using LocaleInfo = Agility.Sdk.Model.Localization.LocaleInfo;
 using ImportArtifactsResult = Agility.Sdk.Model.ImportArtifacts.ImportArtifactsResult;
 
 namespace Agility.Sdk.Services

@@ -1657,9 +1657,9 @@ namespace Agility.Sdk.Services
         }
 
         /// <inheritdoc/>
-        public Sdk.Model.Forms.Events.ImportFormData2 GetImportFormData2(string sessionId, Sdk.Model.Forms.ImportFormInfo importFormInfo)
+        public Sdk.Model.Forms.ImportFormData2 GetImportFormData2(string sessionId, Sdk.Model.Forms.ImportFormInfo importFormInfo)
         {
-            Sdk.Model.Forms.Events.ImportFormData2 formData = new Sdk.Model.Forms.Events.ImportFormData2();
+            Sdk.Model.Forms.ImportFormData2 formData = new Sdk.Model.Forms.ImportFormData2();
             try
             {
                 ArgumentValidator.ValidateForNotNull("importFormInfo", importFormInfo);

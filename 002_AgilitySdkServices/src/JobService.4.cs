@@ -24,7 +24,6 @@ using DalsaTix.Common.Constants;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Integration.Common;
 using DalsaTix.Core.Model;
-using Document = DalsaTix.Integration.Model.Document;
 using Core = DalsaTix.Core;
 
 namespace Agility.Sdk.Services

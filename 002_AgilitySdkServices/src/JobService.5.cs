@@ -30,6 +30,8 @@ using VariableIdentityCollection = Agility.Sdk.Model.Variables.VariableIdentityC
 using JobIdentityCollection = Agility.Sdk.Model.Jobs.JobIdentityCollection;
 using OnHoldOptions = Agility.Sdk.Model.Jobs.OnHoldOptions;
 using JobProgressOutput = Agility.Sdk.Model.Jobs.JobProgressOutput;
+using SubJobProperties = Agility.Sdk.Model.Jobs.SubJobProperties;
+using VariableValueCollection = Agility.Sdk.Model.Variables.VariableValueCollection;
 
 namespace Agility.Sdk.Services
 {

@@ -25,8 +25,7 @@ namespace Agility.Sdk.Services
 	/// Allowed mode lets the service be hosted with or without ASP.NET compatibility.
 	/// </summary>
 	[AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    [DefaultSdkServiceBehavior(Constants.ServicesNamespaceBase, Constants.ManagementServiceName)]
-    public class ManagementService : IManagementService
+    public class ManagementService : DefaultSdkServiceBehavior, IManagementService
 	{
 		#region Public methodss
 

@@ -29,7 +29,6 @@ using Agility.Sdk.Model.Rules;
 using Agility.Sdk.Model.Users;
 using DalsaTix.Core.Model.Users;
 using Agility.Sdk.Model.Categories;
-using AssetData = Agility.Sdk.Model.Server.AssetData;
 using DalsaTix.Core.Model.QuickApps;
 
 namespace Agility.Sdk.Services

@@ -13,7 +13,6 @@ using DalsaTix.Core.Model.Factories;
 using CoreServices = DalsaTix.Core.Model.Interfaces.Services;
 using Core = DalsaTix.Core.Model;
 
-using Email = DalsaTix.Integration.Model.Email;
 
 using Agility.Sdk.Model;
 using Agility.Sdk.Model.Interfaces.Services;

@@ -15,7 +15,7 @@ namespace Agility.Sdk.Services
     using Agility.Sdk.Model.Variables;
 
     using Audit = Agility.Sdk.Model.Audit;
-    using BusinessCalendar = Agility.Sdk.Model.BusinessCalendar;
+    using BusinessCalendar = Agility.Sdk.Model.BusinessCalendars;
     using CategoryIdentity = Agility.Sdk.Model.Categories.CategoryIdentity;
     using ServerAdministration = Agility.Sdk.Model.Server;
     using SystemModel = System;

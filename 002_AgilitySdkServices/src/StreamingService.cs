@@ -28,7 +28,6 @@ namespace Agility.Sdk.Services
     using Newtonsoft.Json;
 
     using PackageProcessIdentity = Agility.Sdk.Model.Processes.ProcessIdentity;
-    using CoreDataIdentity = DalsaTix.Core.Model.DataIdentity;
     using CorePackage = DalsaTix.Core.Model.Package;
     using CoreEnumerations = DalsaTix.Core.Model.Enumerations;
     using Package = Agility.Sdk.Model.Package;
@@ -40,7 +39,6 @@ namespace Agility.Sdk.Services
     using PackageAssets = Agility.Sdk.Model.Assets;
     using CoreResource = DalsaTix.Core.Model.Resources;
     using PackageResource = Agility.Sdk.Model.Resources;
-    using PackageController = Agility.Sdk.Model.Controllers;
     using System.Collections.Generic;
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Common.Utilities;

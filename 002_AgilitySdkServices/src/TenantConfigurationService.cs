@@ -24,6 +24,7 @@ using Agility.Sdk.Model.Server;
 using Agility.Sdk.Model.Tenants;
 using Agility.Sdk.Model.Users;
 using StringCollection = Agility.Sdk.Model.Server.StringCollection;
+using WorkerTaskTypeCollection = Agility.Sdk.Model.Server.WorkerTaskTypeCollection;
 
 #endregion
 

@@ -51,6 +51,7 @@ namespace Agility.Sdk.Services.Job
     using DocumentFieldsCollection = Agility.Sdk.Model.Rest.Capture.DocumentFieldsCollection;
     using VariableIdentityCollection = Agility.Sdk.Model.Variables.VariableIdentityCollection;
     using JobCount = Agility.Sdk.Model.Rest.Jobs.JobCount;
+    using JobQueryResult = Agility.Sdk.Model.Rest.Jobs.JobQueryResult;
 
     /// <summary>
     /// Job controller class.

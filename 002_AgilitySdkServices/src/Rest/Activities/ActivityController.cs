@@ -24,6 +24,7 @@ using JobStatus = Agility.Sdk.Model.Rest.Jobs.JobStatus;
 using ActivityType = Agility.Sdk.Model.Rest.ActivityType;
 using NodeType = Agility.Sdk.Model.Rest.NodeType;
 using StringCollection = Agility.Sdk.Model.Server.StringCollection;
+using JobProgressOutput = Agility.Sdk.Model.Jobs.JobProgressOutput;
 using Newtonsoft.Json.Converters;
 
 namespace Agility.Sdk.Services.Rest.Activities

@@ -28,7 +28,7 @@ using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using Agility.Common.Validation;
 using Agility.Sdk.Model.States;
-using ProcessState = Agility.Sdk.Model.Rest.ProcessState;
+using ProcessState = Agility.Sdk.Model.Rest.CaseProcesses.ProcessState;
 using ProcessStateCollection = Agility.Sdk.Model.Rest.ProcessStateCollection;
 using JobProgressOutput = Agility.Sdk.Model.Rest.Jobs.JobProgressOutput;
 using JobInitialization = Agility.Sdk.Model.Jobs.JobInitialization;
@@ -40,6 +40,7 @@ using JobMilestoneCollection = Agility.Sdk.Model.Rest.Jobs.JobMilestoneCollectio
 using JobHistoryCollection = Agility.Sdk.Model.Rest.Jobs.JobHistoryCollection;
 using VariableValueCollection = Agility.Sdk.Model.Rest.Variables.VariableValueCollection;
 using LinkedCaseCollection = Agility.Sdk.Model.Rest.CaseProcesses.LinkedCaseCollection;
+using JobRoleCollection = Agility.Sdk.Model.Rest.Jobs.JobRoleCollection;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using Agility.Sdk.Model.Server;

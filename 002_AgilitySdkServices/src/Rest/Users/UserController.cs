@@ -17,6 +17,7 @@ using System.Net.Http;
 using System.Web;
 using System.Web.Http;
 using ICoreUserService = DalsaTix.Core.Model.Interfaces.Services.IUserService;
+using UserSession = Agility.Sdk.Model.Rest.Users.UserSession;
 
 namespace Agility.Sdk.Services.Rest.Users
 {
