@@ -12,6 +12,7 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using Agility.Sdk.Model;
 using Agility.Sdk.Model.WorkQueueDefinitions;
 using Agility.Sdk.Model.Processes;
+using WorkTypeOptions = Agility.Sdk.Model.Interfaces.Services.WorkTypeOptions;
 
 namespace Agility.Sdk.Services
 {

@@ -26,6 +26,8 @@ using Swashbuckle.Swagger.Annotations;
 using CoreModels = DalsaTix.Core.Model;
 using ServiceModel = DalsaTix.Core.Model.Interfaces.Services;
 using SdkModel = Agility.Sdk.Model;
+using Agility.Sdk.Model.CloudOCR;
+using BinaryData = Agility.Sdk.Model.Capture.BinaryData;
 
 namespace Agility.Sdk.Services.OCR
 {

@@ -16,6 +16,7 @@ using BusinessRuleInput = Agility.Sdk.Model.BusinessRules.BusinessRuleInput;
 using BusinessRuleInputCollection = Agility.Sdk.Model.BusinessRules.BusinessRuleInputCollection;
 using BusinessRuleOutput = Agility.Sdk.Model.BusinessRules.BusinessRuleOutput;
 using BusinessRuleOutputCollection = Agility.Sdk.Model.Rest.BusinessRules.BusinessRuleOutputCollection;
+using BusinessRuleExecution = Agility.Sdk.Model.Rest.BusinessRules.BusinessRuleExecution;
 
 namespace Agility.Sdk.Services.Rest.BusinessRules
 {
