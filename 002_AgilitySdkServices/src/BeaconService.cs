@@ -23,6 +23,8 @@ using DalsaTix.Common.Configuration;
 using System.ServiceModel.Web;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Security;
+using IActivityService = DalsaTix.Core.Model.Interfaces.Services.IActivityService;
+using ICaptureRuntimeService = DalsaTix.Core.Model.Interfaces.Services.ICaptureRuntimeService;
 
 namespace Agility.Sdk.Services
 {

@@ -31,6 +31,8 @@ using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
 using DocumentTypeIdentity = Agility.Sdk.Model.Capture.DocumentTypeIdentity;
 using DocumentSourceFile = DalsaTix.Core.Model.Capture.DocumentSourceFile;
 using ICaptureRuntimeRestService = Agility.Sdk.Model.Interfaces.Services.ICaptureRuntimeRestService;
+using ICaptureDocumentService = DalsaTix.Core.Model.Interfaces.Services.ICaptureDocumentService;
+using DocumentImage = DalsaTix.Core.Model.Capture.DocumentImage;
 
 namespace Agility.Sdk.Services
 {

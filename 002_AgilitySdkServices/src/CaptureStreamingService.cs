@@ -19,6 +19,7 @@ namespace Agility.Sdk.Services
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Interfaces.Services;
+    using IStreamingService = DalsaTix.Core.Model.Interfaces.Services.IStreamingService;
 
     #endregion
 

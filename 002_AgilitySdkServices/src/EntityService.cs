@@ -14,6 +14,8 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
+using IServerService = DalsaTix.Core.Model.Interfaces.Services.IServerService;
+using IProcessService = DalsaTix.Core.Model.Interfaces.Services.IProcessService;
 
 namespace Agility.Sdk.Services
 {
