@@ -4,11 +4,14 @@ using System.ServiceModel.Activation;
 using System.Diagnostics.CodeAnalysis;
 using Agility.Common.Validation;
 using DalsaTix.Common;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Factories;
 using Agility.Sdk.Model.CaptureDesign;
 using Agility.Sdk.Model.Interfaces.Services;
 using DalsaTix.Common.CustomAttributes;
 using Agility.Sdk.Model.Server;
+using StringCollection = Agility.Sdk.Model.Server.StringCollection;
 
 namespace Agility.Sdk.Services
 {

@@ -14,6 +14,7 @@ namespace Agility.Sdk.Services
     using Galtarix.CEBPM.ThinClient.DocumentServices;
     using DocumentIdentity = Agility.Sdk.Model.Capture.DocumentIdentity;
     using DeletionResult = Agility.Sdk.Model.DeletionResult;
+    using ActivityType = DalsaTix.Core.Model.Enumerations.ActivityType;
 
     /// <summary>
     /// CaptureDocumentService Service.
@@ -378,7 +379,7 @@ namespace Agility.Sdk.Services
                     // The last argument is always false here, so this overload never lets the core
                     // service delete online learning documents; DeleteDocument2 passes the
                     // caller's flag instead.
-                    DalsaTix.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocument(sessionId, documentId, reportingDataModel, failOnError, false);
+                    DalsaTix.Core.Model.DeletionResult deletionResultModel = service.DeleteDocument(sessionId, documentId, reportingDataModel, failOnError, false);
 
                     DeletionResult result = new DeletionResult();
                     result.ConvertFromCoreModel(deletionResultModel);
@@ -417,7 +418,7 @@ namespace Agility.Sdk.Services
                     // Same call as in DeleteDocument, but the caller's
                     // allowDeleteOnlineLearningDocument value is forwarded in place of the fixed
                     // false.
-                    DalsaTix.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocument(sessionId, documentId, reportingDataModel, failOnError, allowDeleteOnlineLearningDocument);
+                    DalsaTix.Core.Model.DeletionResult deletionResultModel = service.DeleteDocument(sessionId, documentId, reportingDataModel, failOnError, allowDeleteOnlineLearningDocument);
 
                     DeletionResult result = new DeletionResult();
                     result.ConvertFromCoreModel(deletionResultModel);
@@ -462,7 +463,7 @@ namespace Agility.Sdk.Services
 
                     // The last argument is always false here, so online learning documents are
                     // never allowed to be deleted through this overload.
-                    DalsaTix.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocuments(sessionId, docIds, reportingDataModel, ignoreError, false);
+                    DalsaTix.Core.Model.DeletionResult deletionResultModel = service.DeleteDocuments(sessionId, docIds, reportingDataModel, ignoreError, false);
 
                     DeletionResult result = new DeletionResult();
                     result.ConvertFromCoreModel(deletionResultModel);
@@ -505,7 +506,7 @@ namespace Agility.Sdk.Services
 
                     // Same call as in DeleteDocuments, but the caller's
                     // allowDeleteOnlineLearningDocument value is forwarded.
-                    DalsaTix.Core.Model.Capture.DeletionResult deletionResultModel = service.DeleteDocuments(sessionId, docIds, reportingDataModel, ignoreError, allowDeleteOnlineLearningDocument);
+                    DalsaTix.Core.Model.DeletionResult deletionResultModel = service.DeleteDocuments(sessionId, docIds, reportingDataModel, ignoreError, allowDeleteOnlineLearningDocument);
 
                     DeletionResult result = new DeletionResult();
                     result.ConvertFromCoreModel(deletionResultModel);

@@ -787,7 +787,7 @@ namespace Agility.Sdk.Services
                     // The last argument is fixed to false, so this overload never asks the core
                     // service to allow deleting an online learning folder; DeleteFolder2 passes
                     // the caller's choice instead.
-                    DalsaTix.Core.Model.Capture.DeletionResult resultModel = channel.DeleteFolder(sessionId, folderId, reportingDataModel, failOnError, false);
+                    DalsaTix.Core.Model.DeletionResult resultModel = channel.DeleteFolder(sessionId, folderId, reportingDataModel, failOnError, false);
                     DeletionResult result = new DeletionResult();
                     // The core deletion result is converted into a new SDK result even on success.
                     result.ConvertFromCoreModel(resultModel);
@@ -861,7 +861,7 @@ namespace Agility.Sdk.Services
                     }
                     // failOnError is forwarded to the core service as well as used locally, and
                     // allowDeleteOnlineLearningFolder is passed through unchanged.
-                    DalsaTix.Core.Model.Capture.DeletionResult resultModel = channel.DeleteFolder(sessionId, folderId, reportingDataModel, failOnError, allowDeleteOnlineLearningFolder);
+                    DalsaTix.Core.Model.DeletionResult resultModel = channel.DeleteFolder(sessionId, folderId, reportingDataModel, failOnError, allowDeleteOnlineLearningFolder);
                     DeletionResult result = new DeletionResult();
                     result.ConvertFromCoreModel(resultModel);
                     return result;

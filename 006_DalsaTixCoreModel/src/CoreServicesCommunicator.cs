@@ -280,6 +280,12 @@ namespace DalsaTix.Core.Model
             return new CoreServiceChannelFactory<IBusinessCalendarService>("CoreBusinessCalendarServiceEndpoint", endPointAddress);
         }
 
+        public static CoreServiceChannelFactory<ISimulationService> CreateCoreSimulationServiceChannelFactory()
+        {
+            EndpointAddress endPointAddress = SetupEndpointAddress(ApplicationSettings.CoreSimulationServiceLocation);
+            return new CoreServiceChannelFactory<ISimulationService>("CoreSimulationServiceEndpoint", endPointAddress);
+        }
+
         public static CoreServiceChannelFactory<IDynamicResourceService> CreateCoreDynamicResourceServiceChannelFactory()
         {
             EndpointAddress endPointAddress = SetupEndpointAddress(ApplicationSettings.CoreDynamicResourceServiceLocation);

@@ -23,6 +23,7 @@ namespace Agility.Sdk.Services.Tenants
     using Swashbuckle.Swagger.Annotations;
     using System.Diagnostics.CodeAnalysis;
     using Tenant = DalsaTix.Core.Model.Tenants.Tenant;
+    using TenantIdentity = DalsaTix.Core.Model.Tenants.TenantIdentity;
 
     [JsonObject(ItemTypeNameHandling = TypeNameHandling.None)]
     public class TenantController : BaseApiController

@@ -214,6 +214,11 @@ namespace DalsaTix.Common.Configuration
             get { return GetString("CoreBusinessCalendarServiceLocation", null); }
         }
 
+        public static string CoreSimulationServiceLocation
+        {
+            get { return GetString("CoreSimulationServiceLocation", null); }
+        }
+
         public static string CoreBusinessEventServiceLocation
         {
             get { return GetString("CoreBusinessEventServiceLocation", null); }

@@ -78,5 +78,15 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkServices,
         [EnumMember]
         WorkflowServices,
+        [EnumMember]
+        Http,
+        [EnumMember]
+        Internal,
+        [EnumMember]
+        LocalObject,
+        [EnumMember]
+        Web,
+        [EnumMember]
+        All,
     }
 }

@@ -48,6 +48,14 @@ namespace Agility.Sdk.Model.Activities
         public string SkinId { get; set; }
 
         /// <summary>
+        /// Gets the process of the activity, built from ProcessId, ProcessName and Version.
+        /// </summary>
+        public Agility.Sdk.Model.Processes.ProcessIdentity ProcessIdentity
+        {
+            get { return new Agility.Sdk.Model.Processes.ProcessIdentity { Id = ProcessId, Name = ProcessName, Version = Version }; }
+        }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
