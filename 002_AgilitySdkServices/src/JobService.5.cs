@@ -32,6 +32,8 @@ using OnHoldOptions = Agility.Sdk.Model.Jobs.OnHoldOptions;
 using JobProgressOutput = Agility.Sdk.Model.Jobs.JobProgressOutput;
 using SubJobProperties = Agility.Sdk.Model.Jobs.SubJobProperties;
 using VariableValueCollection = Agility.Sdk.Model.Variables.VariableValueCollection;
+using VariableCollection = DalsaTix.Core.Model.Variables.VariableCollection;
+using JobVariable = DalsaTix.Core.Model.Variables.JobVariable;
 
 namespace Agility.Sdk.Services
 {

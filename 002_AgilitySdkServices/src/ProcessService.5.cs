@@ -18,6 +18,7 @@ using Agility.Sdk.Model.Milestones;
 using Agility.Sdk.Model.Variables;
 using Agility.Sdk.Model.Common;
 using Agility.Sdk.Model.States;
+using ProcessType = DalsaTix.Core.Model.Enumerations.ProcessType;
 
 namespace Agility.Sdk.Services
 {

@@ -14,6 +14,8 @@ namespace Agility.Sdk.Services
 
   using AgiServerModelFactories = DalsaTix.Core.Model.Factories;
   using CoreServiceInterfaces = DalsaTix.Core.Model.Interfaces.Services;
+  using UserIdentity = DalsaTix.Core.Model.Users.UserIdentity;
+  using Session = DalsaTix.Core.Model.Users.Session;
 
   /// <summary>
   /// It is a windows user management service

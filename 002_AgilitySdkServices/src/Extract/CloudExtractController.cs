@@ -33,6 +33,7 @@ namespace Agility.Sdk.Services.Extract
     using Agility.Sdk.Model.Rest.Variables;
     using Newtonsoft.Json;
     using Swashbuckle.Swagger.Annotations;
+    using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
 
     #endregion namespaces
 

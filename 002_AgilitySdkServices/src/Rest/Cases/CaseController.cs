@@ -34,6 +34,7 @@ using JobProgressOutput = Agility.Sdk.Model.Rest.Jobs.JobProgressOutput;
 using JobInitialization = Agility.Sdk.Model.Jobs.JobInitialization;
 using InputVariable = Agility.Sdk.Model.Variables.InputVariable;
 using InputVariableCollection = Agility.Sdk.Model.Variables.InputVariableCollection;
+using CaseInitialization = Agility.Sdk.Model.CaseProcesses.CaseInitialization;
 using JobInfoCollection = Agility.Sdk.Model.Rest.Jobs.JobInfoCollection;
 using JobNoteCollection = Agility.Sdk.Model.Rest.Jobs.JobNoteCollection;
 using JobEventCollection = Agility.Sdk.Model.Rest.Jobs.JobEventCollection;
