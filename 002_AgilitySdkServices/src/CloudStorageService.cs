@@ -26,7 +26,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                ArgumentValidator.ValidateForNotNull(parameterName: "azureStorageImportSettings", parameterValue: azureStorageImportSettings);
+                ArgumentValidator.ValidateForNotNull("azureStorageImportSettings", azureStorageImportSettings);
                 AzureStorageImportOutput blobUploadOutput = null;
                 using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICloudStorageService> factory = CoreServicesCommunicator.CreateCoreCloudStorageServiceChannelFactory())
                 {
@@ -57,7 +57,7 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                ArgumentValidator.ValidateForNotNull(parameterName: "azureStorageExportSettings", parameterValue: azureStorageExportSettings);
+                ArgumentValidator.ValidateForNotNull("azureStorageExportSettings", azureStorageExportSettings);
                 using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICloudStorageService> factory = CoreServicesCommunicator.CreateCoreCloudStorageServiceChannelFactory())
                 {
                     DalsaTix.Core.Model.Interfaces.Services.ICloudStorageService proxy = factory.CreateChannel();

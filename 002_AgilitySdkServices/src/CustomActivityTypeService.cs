@@ -40,7 +40,7 @@ namespace Agility.Sdk.Services
 
                     var customServiceGroupsCore = proxy.GetCustomServiceGroups(sessionId: sessionId, customServiceGroupFilter: customServiceGroupFilterCore);
 
-                    customServiceGroups.ConvertFromCoreModel(coreModelCollection: customServiceGroupsCore);
+                    customServiceGroups.ConvertFromCoreModel(customServiceGroupsCore);
                 }
             }
             catch (Exception ex)
@@ -213,7 +213,7 @@ namespace Agility.Sdk.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("customServiceIdentity", customServiceIdentity);
-                ArgumentValidator.ValidateStringForNotNullOrEmptyOrWhiteSpace(parameterName: "customServiceIdentity.Id", parameterValue: customServiceIdentity.Id);
+                ArgumentValidator.ValidateStringForNotNullOrEmptyOrWhiteSpace("customServiceIdentity.Id", customServiceIdentity.Id);
 
                 using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICustomActivityTypeService> factory = CoreServicesCommunicator.CreateCoreCustomServiceChannelFactory())
                 {
@@ -248,8 +248,8 @@ namespace Agility.Sdk.Services
             CustomServiceOutputCollection customServiceOutputCollection = null;
             try
             {
-                ArgumentValidator.ValidateForNotNull(parameterName: "customServiceIdentity", parameterValue: customServiceIdentity);
-                ArgumentValidator.ValidateStringForNotNullOrEmptyOrWhiteSpace(parameterName: "customServiceIdentity.Id", parameterValue: customServiceIdentity.Id);
+                ArgumentValidator.ValidateForNotNull("customServiceIdentity", customServiceIdentity);
+                ArgumentValidator.ValidateStringForNotNullOrEmptyOrWhiteSpace("customServiceIdentity.Id", customServiceIdentity.Id);
 
                 using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICustomActivityTypeService> factory = CoreServicesCommunicator.CreateCoreCustomServiceChannelFactory())
                 {
@@ -265,7 +265,7 @@ namespace Agility.Sdk.Services
 
                     DalsaTix.Core.Model.Activities.CustomServiceOutputCollection customeServiceOutputCollectionCore = proxy.ExecuteCustomService(sessionId: string.IsNullOrEmpty(sessionId) ? GlobalSettings.SystemSessionId : sessionId, customServiceIdentity: customServiceIdentityCore, inputs: customServiceInputCollectionCore);
                     customServiceOutputCollection = new CustomServiceOutputCollection();
-                    customServiceOutputCollection.ConvertFromCoreModel(coreModelCollection: customeServiceOutputCollectionCore);
+                    customServiceOutputCollection.ConvertFromCoreModel(customeServiceOutputCollectionCore);
                 }
             }
             catch (Exception ex)
@@ -288,9 +288,9 @@ namespace Agility.Sdk.Services
             CustomServiceOutputCollection customServiceOutputCollection = null;
             try
             {
-                ArgumentValidator.ValidateForNotNull(parameterName: "customServiceEvaluationData", parameterValue: customServiceExecutionData);
-                ArgumentValidator.ValidateForNotNull(parameterName: "customServiceIdentity", parameterValue: customServiceExecutionData.CustomServiceIdentity);
-                ArgumentValidator.ValidateStringForNotNullOrEmptyOrWhiteSpace(parameterName: "customServiceIdentity.Id", parameterValue: customServiceExecutionData.CustomServiceIdentity.Id);
+                ArgumentValidator.ValidateForNotNull("customServiceEvaluationData", customServiceExecutionData);
+                ArgumentValidator.ValidateForNotNull("customServiceIdentity", customServiceExecutionData.CustomServiceIdentity);
+                ArgumentValidator.ValidateStringForNotNullOrEmptyOrWhiteSpace("customServiceIdentity.Id", customServiceExecutionData.CustomServiceIdentity.Id);
             
                 using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICustomActivityTypeService> factory = CoreServicesCommunicator.CreateCoreCustomServiceChannelFactory())
                 {
@@ -309,7 +309,7 @@ namespace Agility.Sdk.Services
                     if (customeServiceOutputCollectionCore != null)
                     {
                         customServiceOutputCollection = new CustomServiceOutputCollection();
-                        customServiceOutputCollection.ConvertFromCoreModel(coreModelCollection: customeServiceOutputCollectionCore);
+                        customServiceOutputCollection.ConvertFromCoreModel(customeServiceOutputCollectionCore);
                         customServiceOutputCollection.UpdateCustomServiceOutputCollectionBasedOnSpecifiedOrder(customServiceExecutionData.OrderOfOutputs);
                     }
                     else
@@ -335,8 +335,8 @@ namespace Agility.Sdk.Services
         {
             try
             {
-                ArgumentValidator.ValidateForNotNull(parameterName: "customServiceIdentity", parameterValue: customServiceIdentity);
-                ArgumentValidator.ValidateStringForNotNullOrEmptyOrWhiteSpace(parameterName: "customServiceIdentity.Id", parameterValue: customServiceIdentity.Id);
+                ArgumentValidator.ValidateForNotNull("customServiceIdentity", customServiceIdentity);
+                ArgumentValidator.ValidateStringForNotNullOrEmptyOrWhiteSpace("customServiceIdentity.Id", customServiceIdentity.Id);
 
                 using (CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.ICustomActivityTypeService> factory = CoreServicesCommunicator.CreateCoreCustomServiceChannelFactory())
                 {
