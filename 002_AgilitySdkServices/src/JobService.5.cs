@@ -30,6 +30,10 @@ using VariableIdentityCollection = Agility.Sdk.Model.Variables.VariableIdentityC
 using JobIdentityCollection = Agility.Sdk.Model.Jobs.JobIdentityCollection;
 using OnHoldOptions = Agility.Sdk.Model.Jobs.OnHoldOptions;
 using JobProgressOutput = Agility.Sdk.Model.Jobs.JobProgressOutput;
+using SubJobProperties = Agility.Sdk.Model.Jobs.SubJobProperties;
+using VariableValueCollection = Agility.Sdk.Model.Variables.VariableValueCollection;
+using VariableCollection = DalsaTix.Core.Model.Variables.VariableCollection;
+using JobVariable = DalsaTix.Core.Model.Variables.JobVariable;
 
 namespace Agility.Sdk.Services
 {
