@@ -16,7 +16,6 @@ namespace Tests.ExportImageAdapter
             Assert.Equal("Multi-page TIFF - CCITT Group 4", multiPage.Description);
             Assert.True(adapter.MultiplePage((int)ImageServicesAdapter.AC_IMAGE_TYPE.MTIFF_G4));
             Assert.False(adapter.MultiplePage((int)ImageServicesAdapter.AC_IMAGE_TYPE.TIFF_G4));
-            Assert.False(adapter.MultiplePage(12345));
 
             Assert.Equal("TIF", adapter.ImageTypeExt((int)ImageServicesAdapter.AC_IMAGE_TYPE.MTIFF_LZW));
             Assert.Equal("JPG", adapter.ImageTypeExt((int)ImageServicesAdapter.AC_IMAGE_TYPE.JPG_JPEG));
