@@ -1,0 +1,22 @@
+using DalsaTix.Export.ReleaseSetupAdapter;
+using Xunit;
+
+namespace Tests.ExportReleaseSetupAdapter
+{
+    public class ReleaseSetupDataAdapterTests
+    {
+        [Fact]
+        public void SavedSetupSettingsAreReadBackIntoAnotherSetup()
+        {
+            var setup = new ReleaseSetupDataAdapter { Name = "Invoice export", ImageFilePath = "/exports/images", Priority = 3 };
+            string settings = setup.SerializeSettings();
+
+            var loaded = new ReleaseSetupDataAdapter();
+            loaded.DeserializeSettings(settings);
+
+            Assert.Equal("Invoice export", loaded.Name);
+            Assert.Equal("/exports/images", loaded.ImageFilePath);
+            Assert.Equal((short)3, loaded.Priority);
+        }
+    }
+}
