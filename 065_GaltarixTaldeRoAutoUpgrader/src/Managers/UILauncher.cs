@@ -9,6 +9,7 @@ namespace Galtarix.TaldeRo.AutoUpgrader.Managers
 
     using DataModel;
     using Upgrade;
+    using Constants = DataModel.Constants;
 
     /// <summary>
     /// UILauncher manager to launch UI
