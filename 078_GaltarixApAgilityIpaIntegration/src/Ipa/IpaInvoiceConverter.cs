@@ -98,9 +98,9 @@ namespace Galtarix.ApAgility.IpaIntegration.Ipa
         private bool MatchBusinessUnitId(IpaInvoice ipaInvoice)
         {
             var cc = ipaInvoice.Header.GetField<string>(FieldNames.CompanyCode);
-            // ClientID is read as an int here only for the trace message; the matcher receives the
-            // whole invoice.
-            var clientId = ipaInvoice.Header.GetField<int>(FieldNames.ClientId);
+            // ClientID is read here only for the trace message; the matcher receives the whole
+            // invoice. It is nullable because an invoice matched by company code may have none.
+            var clientId = ipaInvoice.Header.GetField<int?>(FieldNames.ClientId);
             TraceSource.TraceEvent(TraceEventType.Verbose, 0, string.Format("Matching business unit for CC={0}, ClientID={1}", cc, clientId));
             var result = BusinessUnitMatcher.MatchBusinessUnit(ipaInvoice);
             TraceSource.TraceEvent(TraceEventType.Verbose, 0, string.Format("Matching result is {0} for CC={1}, ClientID={2}", result, cc, clientId));
