@@ -220,6 +220,56 @@ namespace Tests.ApAgilityIpaIntegration
             Assert.Equal(Tuple.Create(42, "CASE-1"), invoices.JobIdSet);
         }
 
+        [Fact]
+        public void WriterSendsTheHeaderThenNumberedLinesWithTheMappedColumns()
+        {
+            var sql = new FakeSqlExecutor();
+            var newId = new System.Data.DataTable();
+            newId.Columns.Add("INVOICE_ID", typeof(int));
+            newId.Rows.Add(42);
+            sql.Rows = procedure => procedure == "CreateInvoiceHeader" ? newId : new System.Data.DataTable();
+            var writer = new InvoiceWriter(null);
+            writer.SetExternalExecutor(sql);
+            var map = new MapReader(_mapFile);
+            var invoice = Invoice(("InvoiceNumber", "INV-9"), ("ClientID", 5));
+            invoice.Lines.Add(Line(("Description", "Paper")));
+            invoice.Lines.Add(Line(("Description", "Pens")));
+
+            var id = writer.CreateInvoice(invoice, map.GetAllHeaderFields(), map.GetAllLineFields());
+
+            Assert.Equal(42, id);
+            Assert.Equal(new[] { "CreateInvoiceHeader", "CreateInvoiceLine", "CreateInvoiceLine" }, sql.Commands.Select(c => c.CommandText));
+            var header = sql.Commands[0].Parameters;
+            Assert.Equal("INV-9", header["INVOICE_NUMBER"].Value);
+            Assert.Equal(DBNull.Value, header["COMPANY_CODE"].Value);
+            var second = sql.Commands[2].Parameters;
+            Assert.Equal(new object[] { 42, 2, "Pens" }, new[] { second["INVOICE_ID"].Value, second["LINE_NUMBER"].Value, second["DESCRIPTION"].Value });
+        }
+
+        [Fact]
+        public void ApDocumentCopiesThePagesWithImagesAndTheSourceFile()
+        {
+            var documents = new Fake<ICaptureDocumentService>()
+                .On("GetImage", a => (string)a[2] == "IMG1" ? new DocumentImage { Image = new byte[] { 1 }, MimeType = "image/tiff" } : null)
+                .On("CreateDocuments", a => new DocumentIdentityCollection { new DocumentIdentity { DocumentId = "APA1" } })
+                .On("GetDocumentFile", a => new MemoryStream(new byte[] { 9, 9 }));
+            var source = IpaDocument("DOC1", "1000");
+            source.MimeType = "application/pdf";
+            source.Pages.Add(new Page { ImageId = "IMG1" });
+            source.Pages.Add(new Page { ImageId = "IMG2" });
+
+            var id = new ApDocumentCreator(Context(documents).KtaContext).CreateDocument(source);
+
+            Assert.Equal("APA1", id);
+            var input = ((DocumentDataInputCollection)documents.CallsOf("CreateDocuments").Single()[5]).Single();
+            Assert.Equal("09EE5BD9977D46BAB4DCC76BDB6D6E87", input.DocumentTypeIdentity.Id);
+            Assert.Equal("image/tiff", input.PageDataList.Single().MimeType);
+            var update = documents.CallsOf("UpdateSourceFile").Single();
+            Assert.Equal("APA1", update[2]);
+            Assert.Equal("application/pdf", ((DocumentSourceFile)update[3]).MimeType);
+            Assert.Equal(new byte[] { 9, 9 }, ((MemoryStream)((DocumentSourceFile)update[3]).SourceFile).ToArray());
+        }
+
         private static ServiceContext Context(Fake<ICaptureDocumentService> documents)
         {
             var kta = new TaldeRoFactory();
@@ -266,6 +316,17 @@ namespace Tests.ApAgilityIpaIntegration
             }
 
             return invoice;
+        }
+
+        private static FieldContainer Line(params (string Name, object Value)[] fields)
+        {
+            var line = new FieldContainer();
+            foreach (var field in fields)
+            {
+                line.SetField(field.Name, field.Value);
+            }
+
+            return line;
         }
 
         private class Units : BusinessUnitDbAccessor

@@ -1,0 +1,203 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.ServiceModel;
+using Agility.Sdk.Model.Capture;
+using DalsaTix.Core.Model.CustomException;
+using Galtarix.CEBPM.CPUServer.Common;
+using Galtarix.CEBPM.CPUServer.Core;
+using Galtarix.CEBPM.CPUServer.Core.CEBPMServer;
+using Galtarix.CEBPM.CPUServer.Core.Execution;
+using Galtarix.CEBPM.CPUServer.Core.Model;
+using Galtarix.CEBPM.CPUServer.Core.OnlineLearning;
+using Galtarix.CEBPM.CPUServer.Core.Projects;
+using Galtarix.CEBPM.CPUServer.Core.ResourceServer;
+using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
+using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces.FactoryInterfaces;
+using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
+using Galtarix.CEBPM.CPUServer.Core.Settings;
+using Galtarix.CEBPM.CPUServer.Core.WCFService;
+using Tests.Common;
+using Xunit;
+using ProjectType = DalsaTix.Core.Model.Capture.Projects.ProjectType;
+
+namespace Tests.CPUServerCore
+{
+    /// <summary>
+    /// The transformation server's engine (042) as its host (043) builds it. The workflow server's
+    /// services are stand-ins of the contracts the engine is handed.
+    /// </summary>
+    public class CPUServerCoreTests : IDisposable
+    {
+        private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "042_" + Path.GetRandomFileName())).FullName;
+        private readonly TenantInformation _tenant = new TenantInformation("T1", "SESSION", "Test");
+
+        public CPUServerCoreTests()
+        {
+            // The host sets up its data folder on start.
+            Singleton<TenantFileSystem>.Instance.Initialize(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void ProjectCacheDownloadsAProjectVersionOnceIntoItsOwnFolder()
+        {
+            var store = ProjectStore((short)ProjectType.Classification, onlineLearning: true);
+            var manager = new CaptureProjectServiceManager(store.Object, new Options());
+
+            var project = manager.GetTransformationProject("P1", 0, _tenant);
+            var again = manager.GetTransformationProject("P1", 0, _tenant);
+
+            Assert.Equal("class", File.ReadAllText(Path.Combine(project.FolderPath, "Classes", "a.txt")));
+            Assert.Equal(new byte[] { 7, 7 }, File.ReadAllBytes(project.ProjectFile));
+            Assert.Equal("<set/>", File.ReadAllText(Path.Combine(project.FolderPath, "Configuration Sets", "Transformation_DefaultTAConfigSet.xml")));
+            Assert.Equal("training", File.ReadAllText(Path.Combine(project.FolderPath, "Sets", "t.txt")));
+            Assert.StartsWith(Singleton<TenantFileSystem>.Instance.GetProjectsFolder(_tenant), project.FolderPath);
+            // The version the store resolves is the key: the second request is served from disk.
+            Assert.Equal(3.0, project.Identity.Version);
+            Assert.Equal(project.FolderPath, again.FolderPath);
+            Assert.Single(store.CallsOf("GetProjectFolderZip"));
+            Assert.Equal("OLF", again.Data.OnlineLearningFolderId);
+        }
+
+        [Fact]
+        public void FailedProjectDownloadLeavesNoFolderAndTrainingSetsOnlyForLearningClassification()
+        {
+            var failing = ProjectStore((short)ProjectType.Classification, onlineLearning: false)
+                .On("GetProjectFolderZip", a => { throw new FaultException("store down"); });
+            var manager = new CaptureProjectServiceManager(failing.Object, new Options());
+
+            Assert.Throws<FaultException>(() => manager.GetTransformationProject("P1", 0, _tenant));
+
+            var projects = Singleton<TenantFileSystem>.Instance.GetProjectsFolder(_tenant);
+            Assert.Empty(Directory.GetDirectories(projects, "*", SearchOption.AllDirectories).Where(d => Directory.GetParent(d).FullName != projects));
+            var store = ProjectStore((short)ProjectType.Classification, onlineLearning: false);
+            new CaptureProjectServiceManager(store.Object, new Options()).GetTransformationProject("P1", 0, _tenant);
+            Assert.Empty(store.CallsOf("GetTrainingSets"));
+        }
+
+        [Fact]
+        public void ExternalServiceTellsAvailabilityAndBarcodeTypesAndFaultsWhatItCannotRun()
+        {
+            var options = new Options();
+            var api = new Fake<IServerApiFactory>();
+            using (var processor = new ActivityAndTaskProcessor(api.Object, options))
+            {
+                var factory = new ActivityFactory(api.Object, new Fake<ICaptureProjectServiceManager>().Object, new Fake<IDynamicSpecificKnowledgebaseManager>().Object, options);
+                var service = new ExternalWCFService(processor, factory, 1000);
+
+                Assert.Contains("Code128", service.GetBarcodeTypes("T1", "Test"));
+                Assert.Contains("needs the recognition engine", Assert.Throws<FaultException<TransformationServerFault>>(() => service.RecognizeDocument("T1", "Test", "en", "D1")).Message);
+                Assert.Throws<FaultException<TaskProcessingFault>>(() => service.PushActivityForExecution("T1", "Test", null));
+                // Only composite capture activities run on this server.
+                var extraction = new Fake<ITask>().On("get_TaskType", a => TaskType.Extraction).On("get_Name", a => "Extract");
+                using (var scope = new TenantSpecificScope(_tenant))
+                {
+                    Assert.Contains("does not run", Assert.Throws<CPUServerException>(() => factory.CreateActivityExecution(extraction.Object, scope)).Message);
+                }
+
+                Assert.True(service.IsTransformationServerInstanceAvailable("T1", "Test"));
+                processor.StopExecution();
+                Assert.False(service.IsTransformationServerInstanceAvailable("T1", "Test"));
+            }
+        }
+
+        [Fact]
+        public void ServerSettingsGiveTheDataLayerConfigurationAndTheServerTimings()
+        {
+            const string settings =
+                "<?xml version='1.0'?><CEBPM_Settings>" +
+                "<Common_Settings><DataLayerConfiguration RepositoryDBConnectionString='Server=db;Database=dl' RepositoryBlobStorageContainerName='docs' /></Common_Settings>" +
+                "<CPUServer_Settings><CPUServerCommon ProjectsCacheTimeToLive='7' TasksPollingTimeout='30' />" +
+                "<CPUServerDataLayerHibernateSettings><Hibernate Connection='{DATALAYER_CONNECTION_STRING}' Dialect='{DB_DIALECT}' /></CPUServerDataLayerHibernateSettings>" +
+                "</CPUServer_Settings></CEBPM_Settings>";
+
+            var parser = new ServerSettingsParser(settings);
+
+            Assert.Equal(7, parser.ProjectsCacheTimeToLive);
+            Assert.Equal(30, parser.TasksPollingTimeout);
+            var repository = System.Xml.Linq.XDocument.Parse(parser.DataLayerConfig).Descendants("Repository").Single();
+            Assert.Equal("Server=db;Database=dl", (string)repository.Element("Hibernate").Attribute("Connection"));
+            Assert.Equal("NHibernate.Dialect.MsSql2008Dialect", (string)repository.Element("Hibernate").Attribute("Dialect"));
+            Assert.Equal("docs", (string)repository.Element("BlobStorage").Attribute("ContainerName"));
+        }
+
+        [Fact]
+        public void TimedTasksRunWhenDueAndAFailingOneDoesNotStopTheOthers()
+        {
+            var dispatcher = Singleton<TimedTasksDispatcher>.Instance;
+            int due = 0, later = 0;
+            dispatcher.ScheduleAction("042-failing", () => { throw new InvalidOperationException("broken"); }, TimeSpan.Zero);
+            dispatcher.ScheduleAction("042-due", () => due++, TimeSpan.Zero);
+            dispatcher.ScheduleAction("042-later", () => later++, TimeSpan.FromHours(1));
+            try
+            {
+                dispatcher.Tick();
+                dispatcher.UnscheduleAction("042-due");
+                dispatcher.Tick();
+            }
+            finally
+            {
+                dispatcher.UnscheduleAction("042-failing");
+                dispatcher.UnscheduleAction("042-due");
+                dispatcher.UnscheduleAction("042-later");
+            }
+
+            Assert.Equal(1, due);
+            Assert.Equal(0, later);
+        }
+
+        private static Fake<ICaptureProjectServiceForTenant> ProjectStore(short projectType, bool onlineLearning)
+        {
+            return new Fake<ICaptureProjectServiceForTenant>()
+                .On("GetProject", a => new ProjectDefinition
+                {
+                    Info = new ProjectInfo { Identity = new ProjectIdentity { Id = "P1", Version = 3 }, ProjectType = projectType, IsOnlineLearningEnabled = onlineLearning, OnlineLearningFolderId = "OLF", ConfigurationSet = "<set/>" },
+                    ProjectFile = new byte[] { 7, 7 }
+                })
+                .On("GetProjectFolderZip", a => Zip("Classes/a.txt", "class"))
+                .On("GetTrainingSets", a => Zip("Sets/t.txt", "training"));
+        }
+
+        private static Stream Zip(string entry, string text)
+        {
+            var stream = new MemoryStream();
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                zip.AddEntry(entry, text);
+                zip.Save(stream);
+            }
+
+            stream.Position = 0;
+            return stream;
+        }
+
+        /// <summary>The host's settings, as its configuration would give them.</summary>
+        private class Options : CPUServerOptions
+        {
+            public override int PollingTimeout => 1000;
+            public override int CacheDiskTimeToLive => 1;
+            public override string PoolName => "Test";
+            public override bool OnlineLearningExecutionEnabled => false;
+            public override int ReservedSlotsNumber => 0;
+            public override int MaxProcessingSlotsNumber => 1;
+            public override int ResourcesCleanupIntervalMin => 60;
+            public override string BaseDataDirectory => Path.GetTempPath();
+            public override bool SynchronousCallsEnabled => true;
+            public override int SystemTasksToTake => 1;
+            public override int WaitForNewSystemTasksSec => 1;
+            public override bool TraceDocumentTypes => false;
+            public override ActivityProcessingOrder TransformationServerActivityOrder => ActivityProcessingOrder.ActivityPriority;
+            public override SandboxType SandboxType => SandboxType.OneUser;
+            public override bool WaitForDebugger => false;
+            public override bool SynchronousOnlyProcessing => false;
+            public override string ExternalServiceEndpointUrl => null;
+            public override string ExternalServiceMexEndpointUrl => null;
+            public override void UpdateServerScopeSettings(ServerScopeSettings settings) { }
+        }
+    }
+}
