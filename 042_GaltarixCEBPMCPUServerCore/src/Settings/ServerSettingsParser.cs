@@ -141,12 +141,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.Settings
 
                     if (nodeType != XmlNodeType.Element)
                     {
-                        // The XML declaration is skipped whole; other non-element nodes are just
-                        // stepped past.
-                        if (nodeType == XmlNodeType.XmlDeclaration)
-                        {
-                            xmlReader.Skip();
-                        }
+                        // Non-element nodes, the XML declaration among them, are just stepped
+                        // past. (Skip() on the declaration would also step over the root element
+                        // that follows it, and with it the CEBPM_Settings section.)
                         continue;
                     }
                     // Elements are matched by name only, with no check of nesting depth.
