@@ -71,7 +71,8 @@ namespace Tests.ApAgilityIpaIntegration
         public void ImportInvoiceReadsTheDocumentMatchesItAndWritesItThroughTheApaDatabase()
         {
             // The map file ships beside the service's assemblies.
-            File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, IpaInvoiceImporter.MapFileName), Map);
+            string deployedMap = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, IpaInvoiceImporter.MapFileName);
+            File.WriteAllText(deployedMap, Map);
             var documents = new Fake<ICaptureDocumentService>()
                 .On("GetDocument", a => IpaDocument((string)a[2], "1000"))
                 .On("GetTextExtension", a => Xml);
@@ -88,7 +89,14 @@ namespace Tests.ApAgilityIpaIntegration
             processor.SetImporter(importer);
             processor.SetCaseRunner(caseRunner);
 
-            Assert.ThrowsAny<SqlException>(() => processor.ImportInvoice("DOC1", "DDMMYYYY", "Company"));
+            try
+            {
+                Assert.ThrowsAny<SqlException>(() => processor.ImportInvoice("DOC1", "DDMMYYYY", "Company"));
+            }
+            finally
+            {
+                File.Delete(deployedMap);
+            }
 
             Assert.Equal(new[] { "DOC1" }, documents.CallsOf("GetDocument").Select(a => (string)a[2]));
             Assert.Equal(IpaInvoiceImporter.ExtensionName, documents.CallsOf("GetTextExtension").Single()[3]);
