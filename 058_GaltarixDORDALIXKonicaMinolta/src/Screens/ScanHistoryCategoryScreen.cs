@@ -1,6 +1,3 @@
-using KONICAMINOLTA.OpenAPISDK.CommonLibrary.Common;
-using KONICAMINOLTA.OpenAPISDK.CommonLibrary.Local;
-using KONICAMINOLTA.OpenAPISDK.CommonLibrary.Panel;
 using KONICAMINOLTA.OpenAPISDK.SequencePanelLibrary.IF.Controls;
 using KONICAMINOLTA.OpenAPISDK.SequencePanelLibrary.IF.Screens;
 using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade;

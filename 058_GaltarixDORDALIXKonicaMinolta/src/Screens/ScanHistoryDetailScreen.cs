@@ -1,4 +1,3 @@
-using KONICAMINOLTA.OpenAPISDK.CommonLibrary.Panel;
 using KONICAMINOLTA.OpenAPISDK.SequencePanelLibrary.IF.Screens;
 using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade;
 using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade.DevRequests;
