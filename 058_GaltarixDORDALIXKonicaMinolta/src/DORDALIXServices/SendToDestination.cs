@@ -47,7 +47,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.DORDALIXServices
                 ExportPackage exportPackage = Galtarix.Common.Utils.Xml.XmlSerializerUtil.FromXmlDataContract<ExportPackage>(SecureDataHelper.DecryptXmlData(transaction.DestinationXml));
                 // Every scan service call below runs as the user recorded in the package; cleared
                 // in finally.
-                DordalixSession.CurrentSession = new DordalixSession(exportPackage.Session.CurrentUserName, exportPackage.Session.CurrentUserID, exportPackage.Session.CurrentUserIdentity, exportPackage.Session.CurrentUserPassword, exportPackage.Session.CurrentUserEmailAddress, exportPackage.Session.RemoteHostName, exportPackage.Session.RemoteIPAddress, DordalixSession.ModuleName.RestApi);
+                DordalixSession.CurrentSession = new DordalixSession(exportPackage.Session.CurrentUserName, exportPackage.Session.CurrentUserID, exportPackage.Session.CurrentUserIdentity, exportPackage.Session.CurrentUserPassword, exportPackage.Session.CurrentUserEmailAddress, exportPackage.Session.RemoteHostName, exportPackage.Session.RemoteIPAddress, DordalixSession.ModuleName.RestService);
 
                 // Null on the first page, so the service creates a new page collection and returns
                 // its ID.

@@ -3,7 +3,6 @@ using Galtarix.Common.Destinations;
 using Galtarix.Common.Logging;
 using Galtarix.DORDALIX.DataManager.Coordinator;
 using Galtarix.DORDALIX.DataManager.Interfaces;
-using Galtarix.DORDALIX.DataManager.ServiceImplementations;
 using Galtarix.DORDALIX.DataModel.Common;
 using Galtarix.DORDALIX.DataModel.Helpers;
 using Galtarix.DORDALIX.DataStorage.Settings;
@@ -16,7 +15,7 @@ using Galtarix.DORDALIX.Services.Implementation;
 using Galtarix.DORDALIX.Utils;
 using Galtarix.DORDALIX.Utils.Globalization;
 using Galtarix.DORDALIX.WCF;
-using Galtarix.DORDALIX.WCF.Contexts;
+using Galtarix.DORDALIX.DataModel.Common.Process;
 using System;
 
 namespace Galtarix.DORDALIX.KonicaMinolta.EventHandlers

@@ -15,7 +15,7 @@ using Galtarix.DORDALIX.Services.Implementation;
 using Galtarix.DORDALIX.Utils;
 using Galtarix.DORDALIX.Utils.Globalization;
 using Galtarix.DORDALIX.WCF;
-using Galtarix.DORDALIX.WCF.Contexts;
+using Galtarix.DORDALIX.DataModel.Common.Process;
 using System;
 
 namespace Galtarix.DORDALIX.KonicaMinolta.EventHandlers

@@ -9,7 +9,7 @@ using Galtarix.DORDALIX.KonicaMinolta.Utility;
 using Galtarix.DORDALIX.MFP.Server.Common.DataModel;
 using Galtarix.DORDALIX.Security;
 using Galtarix.DORDALIX.WCF;
-using Galtarix.DORDALIX.WCF.Contexts;
+using Galtarix.DORDALIX.DataModel.Common.Process;
 using System;
 using System.Linq;
 using System.Security.Cryptography;

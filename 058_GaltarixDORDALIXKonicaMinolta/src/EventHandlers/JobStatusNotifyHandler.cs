@@ -12,7 +12,6 @@ using Galtarix.DORDALIX.Services.Contracts;
 using Galtarix.DORDALIX.Services.Implementation;
 using Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers;
 using Galtarix.DORDALIX.Services.Implementation.Helper;
-using Galtarix.DORDALIX.WCF.Contexts;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -74,10 +73,10 @@ namespace Galtarix.DORDALIX.KonicaMinolta.EventHandlers
                     // they were copied above and are restored after the transaction starts.
                     KMUtil.FormatEmailFaxLookupValuesForRelease(deviceSessionState.SelectedButton);
 
-                    Setup.Destination destination = DestinationServiceHelper.GetDestination(deviceSessionState.SelectedButton.Button);
-                    Setup.Shortcut shortcut = DestinationServiceHelper.GetShortcut(deviceSessionState.SelectedButton.Button);
+                    Setup.Destination destination = Setup.DestinationServiceHelper.GetDestination(deviceSessionState.SelectedButton.Button);
+                    Setup.Shortcut shortcut = Setup.DestinationServiceHelper.GetShortcut(deviceSessionState.SelectedButton.Button);
                     Galtarix.DORDALIX.DataModel.Common.Process.ExportPackage ep = DestinationService.CreateExportPackage(destination, shortcut, deviceSessionState.Culture);
-                    ep.Session = new DordalixSession(deviceSessionState.SessionAuthenticationToken.Name, deviceSessionState.SessionAuthenticationToken.UserID, deviceSessionState.SessionAuthenticationToken.Identity, deviceSessionState.CurrentUserPassword, deviceSessionState.SessionAuthenticationToken.EmailAddress, deviceSessionState.DeviceInformation.DeviceHostname, deviceSessionState.DeviceInformation.DeviceIP, DordalixSession.ModuleName.MFP);
+                    ep.Session = new DordalixSession(deviceSessionState.SessionAuthenticationToken.Name, deviceSessionState.SessionAuthenticationToken.UserID, deviceSessionState.SessionAuthenticationToken.Identity, deviceSessionState.CurrentUserPassword, deviceSessionState.SessionAuthenticationToken.EmailAddress, deviceSessionState.DeviceInformation.DeviceHostname, deviceSessionState.DeviceInformation.DeviceIP, DordalixSession.ModuleName.Mfp);
 
                     // The setting is compared with the exact lowercase string "true". Any other
                     // value, such as "True", leaves encryption off.
@@ -112,7 +111,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.EventHandlers
                         {
                             //log to JobHistoryLog table for Validation Error
                             LogToJobHistoryLog(e.Report.JobID + ((ScanDevReport)e.Report).SessionID,
-                                                        NameFormat.MakeTransactionName(ep.Session.CurrentUserID, ep.Session.RemoteHostName),
+                                                        Setup.NameFormat.MakeTransactionName(ep.Session.CurrentUserID, ep.Session.RemoteHostName),
                                                         Guid.NewGuid(),
                                                         deviceSessionState.DeviceID,
                                                         -1,
@@ -122,7 +121,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.EventHandlers
                                                         deviceSessionState.SelectedButton.Button,
                                                         destination.GlobalID,
                                                         deviceSessionState.SessionAuthenticationToken.Identity,
-                                                        shortcut != null ? JobHistoryType.Shortcut : JobHistoryType.Destination,
+                                                        shortcut != null ? JobHistoryType.WITHSHORTCUT : JobHistoryType.WITHOUTSHORTCUT,
                                                         deviceSessionState);
 
                             KMUtil.LogMessage(GaltarixLogLevel.Error, "Cannot create job due to validation error: " + vf.ErrorMessage, deviceSessionState);
@@ -137,14 +136,14 @@ namespace Galtarix.DORDALIX.KonicaMinolta.EventHandlers
                     // Starting the transaction
                     StartTransactionRequest request = new StartTransactionRequest
                     {
-                        JobMetadata = new Galtarix.DORDALIX.DataModel.WCF.TransactionMetadata
+                        JobMetadata = new Setup.TransactionMetadata
                         {
                             StartTime = DateTime.UtcNow,
                             UniqueID = e.Report.JobID + ((ScanDevReport)e.Report).SessionID,
                             IndexData = ep,
                             DestinationID = destination.GlobalID
                         },
-                        TransactionName = NameFormat.MakeTransactionName(ep.Session.CurrentUserID,ep.Session.RemoteHostName)
+                        TransactionName = Setup.NameFormat.MakeTransactionName(ep.Session.CurrentUserID,ep.Session.RemoteHostName)
                     };
 
                     // The service client is disposed right after the single call. If
@@ -228,7 +227,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.EventHandlers
                                 userIdentity,
                                 button.Name,
                                 jobHistoryType,
-                                SourceType.Device,
+                                SourceType.MFP,
                                 string.Empty,
                                 DateTime.UtcNow,
                                 DateTime.UtcNow,

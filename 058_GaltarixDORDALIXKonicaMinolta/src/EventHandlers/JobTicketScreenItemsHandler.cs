@@ -5,7 +5,7 @@ using Galtarix.DORDALIX.KonicaMinolta.Utility;
 using Galtarix.DORDALIX.MFP.Server.Common.DataModel;
 using Galtarix.DORDALIX.Security;
 using Galtarix.DORDALIX.Utils.Globalization;
-using Galtarix.DORDALIX.WCF.Contexts;
+using Galtarix.DORDALIX.DataModel.Common.Process;
 using System;
 using Galtarix.Common.Logging;
 

@@ -4,7 +4,7 @@ using Galtarix.DORDALIX.DataStorage.Settings;
 using Galtarix.DORDALIX.KonicaMinolta.Utility;
 using Galtarix.DORDALIX.MFP.Server.Common.DataModel;
 using Galtarix.DORDALIX.Security;
-using Galtarix.DORDALIX.WCF.Contexts;
+using Galtarix.DORDALIX.DataModel.Common.Process;
 using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade;
 using System;
 
@@ -43,7 +43,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.EventHandlers
             {
                 // Prepare the DeviceConfigurationRequest for the GetAllFieldsForDevice WCF method.
                 DeviceConfigurationRequest request = new DeviceConfigurationRequest();
-                request.DeviceInfo = new DataModel.WCF.Client.ClientDevice();
+                request.DeviceInfo = new DataModel.Common.Setup.ClientDevice();
                 request.DeviceInfo.ClientVersion = e.FunctionVersion.ToString();
                 request.DeviceInfo.DeviceID = e.MacAddress;
                 // IP, model and hostname are sent as empty strings; the MAC address serves as

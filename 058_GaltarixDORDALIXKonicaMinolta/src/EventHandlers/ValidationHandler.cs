@@ -7,13 +7,12 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Globalization;
-using Galtarix.DORDALIX.WCF.Contexts;
+using Galtarix.DORDALIX.DataModel.Common.Process;
 using Galtarix.DORDALIX.Security;
 using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade;
 using KONICAMINOLTA.OpenAPISDK.SequencePanelLibrary.IF.Controls;
 using Galtarix.DORDALIX.Utils.Globalization;
 using Galtarix.Common.Logging;
-using Galtarix.Common.Utils.Threading;
 
 namespace Galtarix.DORDALIX.KonicaMinolta.EventHandlers
 {

@@ -240,7 +240,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.Screens
                 .GetSessionState(((ScanDevRequest)e.Request).SessionID);
             string username;
             string password;
-            Galtarix.DORDALIX.DataModel.WCF.Devices.ButtonConfigurationRequestUserCredential credential;
+            Galtarix.DORDALIX.DataModel.Common.Setup.ButtonConfigurationRequestUserCredential credential;
             KONICAMINOLTA.OpenAPISDK.SequencePanelLibrary.IF.Controls.Input.InputControl inputControl;
             // A change in either the username or the password control starts a login attempt, so
             // both values are read each time. The value collection has to hold both IDs.
@@ -250,7 +250,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.Screens
                 username = e.Request.InputControlValues[UsernameControlID].Value;
                 password = e.Request.InputControlValues[PasswordControlID].Value;
                 // we now have a user and password, validate
-                credential = new Galtarix.DORDALIX.DataModel.WCF.Devices.ButtonConfigurationRequestUserCredential();
+                credential = new Galtarix.DORDALIX.DataModel.Common.Setup.ButtonConfigurationRequestUserCredential();
                 credential.User = username;
                 credential.Password = password;
                 try
@@ -605,9 +605,9 @@ namespace Galtarix.DORDALIX.KonicaMinolta.Screens
             {
                 stringControl.MinLength = field.Constraints.MinLength.Value;
             }
-            if (field.Constraints.MaxLength != null)
+            if (field.Constraints.MaxLength > 0)
             {
-                stringControl.MaxLength = field.Constraints.MaxLength.Value;
+                stringControl.MaxLength = field.Constraints.MaxLength;
             }
             else
             {
@@ -668,7 +668,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.Screens
             DateTimeFormat format)
         {
             DateAndTimeControl dateAndTimeControl = new DateAndTimeControl(button.GetControlIDForField(field), field.DisplayName, field.DisplayName);
-            DateTime value;
+            DateTime value = DateTime.MinValue;
             // When the value doesn't parse, nothing is set and the control falls back to the
             // current date and time.
             bool fieldValueIsDateTime = field.Value != null && DateTime.TryParse(field.Value.Value, out value);
@@ -987,7 +987,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.Screens
                 .GetSessionState(((ScanDevRequest)e.Request).SessionID);
             // The session culture is applied while the configuration is read, and the previous
             // culture is restored when the block ends.
-            using (Galtarix.Common.Utils.Threading.SafeThreadCultureSwitch.PushCulture(sessionState.Culture))
+            using (Galtarix.DORDALIX.Utils.Globalization.SafeThreadCultureSwitch.PushCulture(sessionState.Culture))
             {
                 try
                 {

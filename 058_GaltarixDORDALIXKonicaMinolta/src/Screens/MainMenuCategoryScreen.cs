@@ -5,10 +5,8 @@ using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade;
 using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade.DevRequests;
 using Galtarix.DORDALIX.DataModel.WCF.Devices;
 using Galtarix.DORDALIX.DataModel.WCF.ScanJobs;
-using Galtarix.DORDALIX.DataModel.WCF.Structs.Destinations;
 using Galtarix.DORDALIX.KonicaMinolta.ResourceSet;
 using Galtarix.DORDALIX.MFP.Server.Common.DataModel;
-using Galtarix.DORDALIX.MFP.Server.Common.Processes;
 using System.Collections.Generic;
 
 namespace Galtarix.DORDALIX.KonicaMinolta.Screens

@@ -4,11 +4,9 @@ using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade;
 using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade.DevRequests;
 using Galtarix.DORDALIX.DataModel.WCF.Devices;
 using Galtarix.DORDALIX.DataModel.WCF.ScanJobs;
-using Galtarix.DORDALIX.DataModel.WCF.Structs.Destinations;
-using Galtarix.DORDALIX.DataModel.WCF.Structs.ScanJobs;
+using Galtarix.DORDALIX.DataModel.Common.Process;
 using Galtarix.DORDALIX.KonicaMinolta.ResourceSet;
 using Galtarix.DORDALIX.MFP.Server.Common.DataModel;
-using Galtarix.DORDALIX.MFP.Server.Common.Processes;
 
 namespace Galtarix.DORDALIX.KonicaMinolta.Screens
 {

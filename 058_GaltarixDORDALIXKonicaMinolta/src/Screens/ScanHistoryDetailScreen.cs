@@ -3,7 +3,6 @@ using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade;
 using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade.DevRequests;
 using Galtarix.DORDALIX.KonicaMinolta.ResourceSet;
 using Galtarix.DORDALIX.MFP.Server.Common.DataModel;
-using Galtarix.DORDALIX.MFP.Server.Common.Processes;
 
 namespace Galtarix.DORDALIX.KonicaMinolta.Screens
 {
@@ -23,7 +22,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.Screens
 
             // The pressed control's ID is the log item ID set by the history list, which ties this
             // screen to that list's ID format.
-            Galtarix.DORDALIX.DataModel.WCF.ScanJobs.JobHistoryLogItem selectedLogItem = sessionDataItems.GetLogItem(e.Request.EventSource.ControlID);
+            Galtarix.DORDALIX.DataModel.Common.Process.JobHistoryLogItem selectedLogItem = sessionDataItems.GetLogItem(e.Request.EventSource.ControlID);
             // The selected item is kept in the session because the later message items request
             // carries no control ID and reads it from there.
             sessionDataItems.SelectedJobHistoryLogItem = selectedLogItem;

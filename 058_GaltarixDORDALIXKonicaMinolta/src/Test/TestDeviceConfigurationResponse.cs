@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Galtarix.DORDALIX.DataModel.WCF.Client;
 using Galtarix.DORDALIX.DataModel.WCF.Devices;
 using Galtarix.DORDALIX.MFP.Server.Common.DataModel;
-using Galtarix.DORDALIX.MFP.Server.Common.Processes;
 
 namespace Galtarix.DORDALIX.KonicaMinolta.Test
 {

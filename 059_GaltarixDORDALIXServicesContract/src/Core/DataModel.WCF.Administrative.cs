@@ -35,6 +35,10 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
         public bool IsRequired { get; set; }
         public bool IsValidated { get; set; }
         public string LookupType { get; set; }
+        /// <summary>The field looks up e-mail addresses (its lookup list is the address book).</summary>
+        public bool IsEmailLookup { get { return LookupType == "AddressBook"; } }
+        /// <summary>The field looks up fax numbers.</summary>
+        public bool IsFaxLookup { get { return LookupType == "FaxNumbers"; } }
         public global::Galtarix.DORDALIX.DataModel.WCF.Legacy.AdminDestinationFieldConstraints Constraints { get; set; }
         public bool IsLabel { get; set; }
         public string Color { get; set; }

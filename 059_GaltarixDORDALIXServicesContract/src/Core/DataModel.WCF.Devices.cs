@@ -47,6 +47,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Devices
         public string UserID { get; set; }
         public global::System.Collections.Generic.IEnumerable<string> CategoryPath { get; set; }
         public string Language { get; set; }
+        public string SessionToken { get; set; }
     }
 
     public class DeviceConfigurationResponse

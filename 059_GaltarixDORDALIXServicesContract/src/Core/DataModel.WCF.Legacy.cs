@@ -7,6 +7,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Legacy
         public string Min { get; set; }
         public int Width { get; set; }
         public int Scale { get; set; }
+        public int? MinLength { get; set; }
     }
 
     public class JavaIndexField

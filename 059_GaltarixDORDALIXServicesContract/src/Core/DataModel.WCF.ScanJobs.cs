@@ -19,6 +19,7 @@ namespace Galtarix.DORDALIX.DataModel.WCF.ScanJobs
         public bool BypassVolumeLicense { get; set; }
         public global::System.IO.Stream PageContent { get; set; }
         public string DocumentNote { get; set; }
+        public string FileName { get; set; }
     }
 
     public class ScanPageResponse

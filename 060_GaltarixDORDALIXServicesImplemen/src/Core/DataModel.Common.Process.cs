@@ -107,10 +107,15 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
         Active,
         Scanning,
         QueueFailed,
+        ProcessingError,
     }
 
     public class ExportPackage
     {
+        /// <summary>The MFP sent the images encrypted (AES, with this key and IV as hex).</summary>
+        public bool MFPEncryptionEnabled { get; set; }
+        public string MFPEncryptionKey { get; set; }
+        public string MFPEncryptionIV { get; set; }
         public List<DestinationField> RuntimeFields { get; set; }
         public string ExportUserID { get; set; }
         public string ExportPassword { get; set; }
@@ -148,6 +153,16 @@ namespace Galtarix.DORDALIX.DataModel.Common.Process
     /// </summary>
     public class DordalixOperationContext : System.ServiceModel.IExtension<System.ServiceModel.OperationContext>
     {
+        [ThreadStatic]
+        private static DordalixOperationContext _current;
+
+        /// <summary>The context of the operation running on this thread; null outside one.</summary>
+        public static DordalixOperationContext Current
+        {
+            get { return _current; }
+            set { _current = value; }
+        }
+
         public void Attach(System.ServiceModel.OperationContext owner)
         {
         }

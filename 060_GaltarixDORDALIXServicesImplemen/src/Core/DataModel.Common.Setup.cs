@@ -27,6 +27,7 @@ namespace Galtarix.DORDALIX.DataModel.Common.Setup
     public class ButtonConfigurationRequestUserCredential
     {
         public string User { get; set; }
+        public string Password { get; set; }
     }
 
     public class ButtonContext
