@@ -1,17 +1,12 @@
-using KONICAMINOLTA.OpenAPISDK.CommonLibrary.Common;
-using KONICAMINOLTA.OpenAPISDK.CommonLibrary.Local;
-using KONICAMINOLTA.OpenAPISDK.CommonLibrary.Panel;
 using KONICAMINOLTA.OpenAPISDK.SequencePanelLibrary.IF.Controls;
 using KONICAMINOLTA.OpenAPISDK.SequencePanelLibrary.IF.Screens;
 using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade;
 using KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade.DevRequests;
 using Galtarix.DORDALIX.DataModel.WCF.Devices;
 using Galtarix.DORDALIX.DataModel.WCF.ScanJobs;
-using Galtarix.DORDALIX.DataModel.WCF.Structs.Destinations;
-using Galtarix.DORDALIX.DataModel.WCF.Structs.ScanJobs;
+using Galtarix.DORDALIX.DataModel.Common.Process;
 using Galtarix.DORDALIX.KonicaMinolta.ResourceSet;
 using Galtarix.DORDALIX.MFP.Server.Common.DataModel;
-using Galtarix.DORDALIX.MFP.Server.Common.Processes;
 
 namespace Galtarix.DORDALIX.KonicaMinolta.Screens
 {
