@@ -351,16 +351,16 @@ namespace DalsaTix.Core
         {
             using (var cancellationTokenSource = new CancellationTokenSource())
             {
-                var responseBytes = new byte[Integration.Common.Constants.DotNetCoreConstants.ChunkMaxBufferSize];
+                var responseBytes = new byte[DotNetCoreConstants.ChunkMaxBufferSize];
                 var list = new List<byte>();
-                cancellationTokenSource.CancelAfter(Integration.Common.Constants.DotNetCoreConstants.CancelAfter);
+                cancellationTokenSource.CancelAfter(DotNetCoreConstants.CancelAfter);
                 while (true)
                 {
                     int count = await client.ReadAsync(responseBytes, 0, responseBytes.Length, cancellationTokenSource.Token);
                     if (count <= 0)
                         break;
                     list.AddRange(responseBytes.Take(count));
-                    if (count < Integration.Common.Constants.DotNetCoreConstants.ChunkMaxBufferSize)
+                    if (count < DotNetCoreConstants.ChunkMaxBufferSize)
                         break;
                 }
                 if (list.Count > 0)
@@ -384,7 +384,7 @@ namespace DalsaTix.Core
 
         private void PassInputInChunks(NamedPipeClientStream client, StreamWriter writer, byte[] serializedInput)
         {
-            var chunkSize = Integration.Common.Constants.DotNetCoreConstants.ChunkMaxBufferSize;
+            var chunkSize = DotNetCoreConstants.ChunkMaxBufferSize;
             int inputPayloadSize = serializedInput.Length;
             writer.WriteLine(inputPayloadSize);
             writer.Flush();
@@ -407,7 +407,7 @@ namespace DalsaTix.Core
                 CreateInstanceForDotNetCoreExe(GeneralConstants.DotNetCoreExeName);
 
                 DotNetCoreResponseData dotNetCoreResponse = new DotNetCoreResponseData();
-                using (NamedPipeClientStream client = new NamedPipeClientStream(".", GeneralConstants.PelnetorAgilityPipeRunDotNetCore, PipeDirection.InOut,PipeOptions.Asynchronous))
+                using (NamedPipeClientStream client = new NamedPipeClientStream(".", GeneralConstants.TungstenAgilityPipeRunDotNetCore, PipeDirection.InOut,PipeOptions.Asynchronous))
                 {
                     client.Connect(3000);
 

@@ -25,5 +25,14 @@ namespace DalsaTix.Core.Model.Tenants
 
         [DataMember]
         public AdditionalEnvironmentStatusCollection AdditionalEnvironmentStatuses { get; set; }
+
+        /// <summary>
+        /// MemberwiseClone copies references, so the copy shares the same
+        /// AdditionalEnvironmentStatuses collection.
+        /// </summary>
+        public TenantStatuses ShallowCopy()
+        {
+            return (TenantStatuses)this.MemberwiseClone();
+        }
     }
 }

@@ -104,5 +104,17 @@ namespace DalsaTix.Core.Monitor
                 transactionScope.Complete();
             }
         }
+
+        /// <summary>
+        /// Updates the overrun escalation status on a previously identified activity
+        /// </summary>
+        public void UpdateActivitiesOverrunEscalationInfo(MonitorRuntimeSettings monitorRuntimeSettings, ActivityOverrunSummary activitySummary, DalsaTix.Core.Model.Enumerations.OverrunExceptionIndicator overrunExceptionMapIndicator)
+        {
+            using (TransactionScope transactionScope = TransactionFactory.CreateTransaction(TransactionScopeOption.Required))
+            {
+                RepositoryFactory.CreateMonitorRepository().UpdateActivitiesOverrunEscalationInfo(monitorRuntimeSettings, activitySummary, (short)overrunExceptionMapIndicator);
+                transactionScope.Complete();
+            }
+        }
     }
 }

@@ -737,7 +737,7 @@ namespace DalsaTix.Core.Nodes
                 // replace it, and a name variable after that replaces it again.
                 CreateNewJobActivity createNewJob = processRepository.GetCreateNewJobInfo(nodeRuntimeData.ActivityNode.Process.Identity,
                                                                                         nodeRuntimeData.ActivityNode.Identity.Id,
-                                                                                        false);
+                                                                                        false, false);
                 if (createNewJob != null)
                 {
                     if (createNewJob.CreateJobProcess != null)

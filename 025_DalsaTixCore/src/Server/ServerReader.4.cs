@@ -649,7 +649,7 @@ namespace DalsaTix.Core.Server
             SPPEntityDefinitionIdentityCollection entityDefinitions = new SPPEntityDefinitionIdentityCollection();
             using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
             {
-                entityDefinitions = RepositoryFactory.CreateServerRepository().GetEntityDefinitions(entityFilter);
+                entityDefinitions = RepositoryFactory.CreateServerRepository().GetEntityDefinitions(entityFilter, DataFormat.Identity);
                 transaction.Complete();
             }
 

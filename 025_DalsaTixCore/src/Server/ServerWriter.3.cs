@@ -287,11 +287,11 @@ namespace DalsaTix.Core.Server
             ProcessReader processReader = new ProcessReader();
             // Use in processes is checked first. Use in forms is queried only when processes do
             // not reference the service.
-            bool used = processReader.IsReferenceUsedInProcess(customServiceIdentity.Id, (short)ActivityType.CustomService);
+            bool used = processReader.IsReferenceUsedInProcess(customServiceIdentity.Id, (short)ProcessReferenceType.CustomService);
             if (used == false)
             {
                 FormReader formReader = new FormReader();
-                used = formReader.IsReferenceUsedInForms(customServiceIdentity.Id, (short)ActivityType.CustomService);
+                used = formReader.IsReferenceUsedInForms(customServiceIdentity.Id, (short)FormReferenceType.CustomService);
             }
             if (used == false)
             {

@@ -58,5 +58,19 @@ namespace DalsaTix.Core.Server
                
             }
          }
+
+        /// <summary>
+        /// Builds the allowed process.
+        /// </summary>
+        /// <param name="processId">The process id.</param>
+        /// <param name="processType">The process type.</param>
+        private static AllowedProcess BuildAllowedProcess(string processId, ProcessType processType)
+        {
+            return new AllowedProcess
+            {
+                Id = processId,
+                ProcessType = (short)processType
+            };
+        }
     }
 }

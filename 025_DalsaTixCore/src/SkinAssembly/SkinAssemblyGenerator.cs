@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using DalsaTix.Common.Constants;
+using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.ProcessAssembly;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Rules;

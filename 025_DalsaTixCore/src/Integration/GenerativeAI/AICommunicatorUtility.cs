@@ -715,7 +715,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
         /// <returns>Content used for AI Communicator community data or document API call.</returns>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1021:AvoidOutParameters", MessageId = "8#", Justification = "This is required")]
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "This is required")]
-        public static string GetBodyForItem(AISettings aiSettings, AITemperatureCollection aiTemperatures, DalsaTix.Core.Model.StringCollection inputPrompts, string existingItemJSON, AIGrouping aiGroupingType, int tokenLimit, string model, out bool usingFunction, bool useLegacyFunctionSyntax, long remainingTokens, string apiKey, CancellationToken cancellationToken)
+        public static string GetBodyForItem(AISettings aiSettings, AITemperatureCollection aiTemperatures, DalsaTix.Core.Model.StringCollection inputPrompts, string existingItemJSON, AIGrouping aiGroupingType, int tokenLimit, string model, out bool usingFunction, bool useLegacyFunctionSyntax, long remainingTokens = 0, string apiKey = null, CancellationToken cancellationToken = default)
         {
             // validation
             ArgumentValidator.ValidateForNotNull("aiSettings", aiSettings);
@@ -1313,7 +1313,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
 
                 using (StringContent httpBodyContent = new StringContent(new AIProxyEncryptor().EncryptData(body, "TaldeRo", ConfigSettings.IsAzure()), System.Text.Encoding.UTF8, "application/json"))
                 {
-                    var responseMessage = AIHttpClient.SendAsyncWithGetAwaiter(method: HttpMethod.Post, uri: new Uri(url), timeout: 300, headers: headers, httpBodyContent: httpBodyContent);
+                    var responseMessage = AIHttpClient.SendAsyncWithGetAwaiter(method: HttpMethod.Post, requestUri: new Uri(url), timeout: 300, headers: headers, content: httpBodyContent);
                     responseContent = responseMessage.Content.ReadAsStringAsync().Result;
                     statusCode = responseMessage.StatusCode;
 

@@ -109,10 +109,10 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                                                                     headers,
                                                                     getStreamData,
                                                                     requestExpectsJson,
-                                                                    jsonProcessingType: AICommunicatorUtility.GetGroupingTypeForPostProcessing(aiGroupingType, imagePrompt),
+                                                                    aiGrouping: AICommunicatorUtility.GetGroupingTypeForPostProcessing(aiGroupingType, imagePrompt),
                                                                     apiKey2,
                                                                     apiUrl,
-                                                                    isUsingPromptResponseOperationInDecisions: !opaiSettings.UseLegacyFunctionSyntax,
+                                                                    retrieveResponseFromToolCalls: !opaiSettings.UseLegacyFunctionSyntax,
                                                                     timeout,
                                                                     retryCount);
 

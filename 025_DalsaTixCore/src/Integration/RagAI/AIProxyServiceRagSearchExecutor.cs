@@ -203,7 +203,7 @@ namespace DalsaTix.Core.Integration.RagAI
                             ChunkId = searchCitation.ChunkId,
                             DocumentId = searchCitation.DocumentId
                         };
-                        this.PopulateChunk(citation, ragSearchResult, returnDocumentReferencesJason: false);
+                        this.PopulateChunk(citation, ragSearchResult, returnDocumentReferencesJson: false);
                     });
                 });
             }
@@ -309,7 +309,7 @@ namespace DalsaTix.Core.Integration.RagAI
                     ragSearchResult.ResponseText += choice.Message.Content;
                     choice.Message.Context.Citations.ForEach((citation) =>
                     {
-                        this.PopulateChunk(citation, ragSearchResult, returnDocumentReferencesJason: returnDocumentReferencesJson);
+                        this.PopulateChunk(citation, ragSearchResult, returnDocumentReferencesJson: returnDocumentReferencesJson);
                     });
                 });
             }
@@ -564,7 +564,7 @@ namespace DalsaTix.Core.Integration.RagAI
                 {
                     // Parameters are optional. A tool without them is sent with no parameters
                     // schema.
-                    tool.Function.ParametersJson = function.Parameters.ConvertToJson(false, false, false);
+                    tool.Function.ParametersJson = DalsaTix.Common.Xml.JsonConverter.ConvertToJson(function.Parameters, false, false, false);
                 }
 
                 ragExecuteSearchInput.Tools.Add(tool);

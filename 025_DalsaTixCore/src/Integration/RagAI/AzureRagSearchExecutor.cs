@@ -122,7 +122,7 @@ namespace DalsaTix.Core.Integration.RagAI
 
             // isFromChat marks this validation as coming from a chat request, not the plain search
             // path.
-            ragSearchResult = ValidateRagInputs(integrationSettings, searchSettings, ragSearchResult, isFromChat: true);
+            ragSearchResult = ValidateRagInputs(integrationSettings, searchSettings, ragSearchResult, isFromChatControl: true);
 
             if (!string.IsNullOrEmpty(ragSearchResult.ErrorMessage))
             {

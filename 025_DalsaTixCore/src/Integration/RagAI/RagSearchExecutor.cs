@@ -216,7 +216,7 @@ namespace DalsaTix.Core.Integration.RagAI
             AIRagIntegrationSettings integrationSettings,
             RagSearchSettings searchSettings, 
             RagSearchResult ragSearchResult, 
-            bool isFromChatControl)
+            bool isFromChatControl = false)
         {
             // The index is checked before any filters; chat callers get the error in the result
             // instead of an exception.
