@@ -494,7 +494,7 @@ namespace DalsaTix.Core.ActiveDirectory
             // "members" is invoked through ADSI on the group. Each returned native object is
             // wrapped, and credentials are set before the first property read because the wrapper
             // binds only when first used.
-            foreach (object member in entry.Invoke("members", null))
+            foreach (object member in (System.Collections.IEnumerable)entry.Invoke("members", null))
             {
                 using (DirectoryEntry m = new DirectoryEntry(member))
                 {

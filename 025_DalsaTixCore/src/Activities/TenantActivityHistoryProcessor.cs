@@ -175,6 +175,41 @@ namespace DalsaTix.Core.Activities
             Logger.LogMessage("After adding Tenant Activity History Details For Pending Activity ", LogCategory.Information);
         }
 
+        private void AddHistoryForLockedActivities(LockedActivityCollection lockedActivityCollection, string tenantCode, string machineName, string deploymentName, string environmentName)
+        {
+            Logger.LogMessage("Populating Tenant Activity History Details for Locked Activities ", LogCategory.Information);
+            Logger.LogMessage("tenant code: " + tenantCode + ", machine name: " + machineName + ", deployment name: " + deploymentName + ", environment name:" + environmentName, LogCategory.Information);
+            foreach (LockedActivity lockedActivity in lockedActivityCollection)
+            {
+                TenantActivityHistory tenantActivityHistory = this.PopulateTenantActHistoryDetails(
+                                            lockedActivity.JobActivityIdentity.JobId,
+                                            lockedActivity.JobActivityIdentity.NodeId,
+                                            lockedActivity.JobActivityIdentity.EmbeddedProcessCount,
+                                            null,
+                                            (short)lockedActivity.ActivityType,
+                                            LiveActivityStatus.Locked,
+                                            lockedActivity.DueDate,
+                                            null,
+                                            lockedActivity.PendingDateTime,
+                                            lockedActivity.LockedDateTime,
+                                            null,
+                                            tenantCode,
+                                            machineName,
+                                            environmentName,
+                                            deploymentName);
+                tenantActivityHistory.UpdateTimePendingInSeconds = true;
+                this.InternalAddTenantActivityHistory(tenantActivityHistory);
+            }
+        }
+
+        private void AddHistoryForActivities(LiveActivityCollection liveActivites, string tenantCode, string machineName, string deploymentName, string environmentName)
+        {
+            foreach (LiveActivity liveActivity in liveActivites)
+            {
+                this.AddHistoryForLiveAct(liveActivity, tenantCode, machineName, deploymentName, environmentName);
+            }
+        }
+
         /// <summary>
         /// Locked and suspended times are always null from the callers shown; only the create
         /// methods decide which update flags are set.

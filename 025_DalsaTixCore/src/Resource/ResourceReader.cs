@@ -162,6 +162,14 @@ namespace DalsaTix.Core.Resource
         }
 
         /// <summary>
+        /// Get resource type of the resource with the identity's id.
+        /// </summary>
+        public ResourceTypeSearch GetResourceType(ResourceIdentity resourceIdentity)
+        {
+            return this.GetResourceType(resourceIdentity.Id);
+        }
+
+        /// <summary>
         /// Get n t name, read through the repository.
         /// </summary>
         public string GetNTName(string resourceId)
