@@ -280,5 +280,7 @@ namespace DalsaTix.Core.Model.Enumerations
         SupportingInfoRule = 119,
         [EnumMember]
         TaskRule = 120,
+        [EnumMember]
+        Format = 121,
     }
 }

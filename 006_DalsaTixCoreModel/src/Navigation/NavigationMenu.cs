@@ -75,6 +75,39 @@ namespace DalsaTix.Core.Model.Navigation
             }
         }
 
+        /// <summary>
+        /// Tells whether a node of the tree, or of its child trees, maps a parameter to the global
+        /// variable of the given name.
+        /// </summary>
+        public bool IsGlobalVariableInUse(string variableName, treenodecollection nodes)
+        {
+            if (nodes == null)
+            {
+                return false;
+            }
+
+            foreach (treenode node in nodes)
+            {
+                if (node.mappings != null)
+                {
+                    foreach (ParamMapping mapping in node.mappings)
+                    {
+                        if (mapping.isGlobalVariable && mapping.varname == variableName)
+                        {
+                            return true;
+                        }
+                    }
+                }
+
+                if (this.IsGlobalVariableInUse(variableName, node.nodes))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
         private void AddNodeStrings(treenodecollection nodes)
         {
             if (nodes == null)

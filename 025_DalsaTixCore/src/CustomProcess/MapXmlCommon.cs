@@ -89,7 +89,7 @@ namespace DalsaTix.Core.CustomProcess
                 WorkerResource resource = GetResourceForID(resourceIdentity.Id);
                 // Names that resolve to any other resource type are rejected, with the trimmed
                 // name passed into the error.
-                if (resource.ResourceType != ResourceType.Worker && resource.ResourceType != ResourceType.Server)
+                if (resource.ResourceType != (short)ResourceType.Worker && resource.ResourceType != (short)ResourceType.Server)
                 {
                     throw ExceptionHandler.CreateUserException(
                                     DalsaTix.Common.ErrorHandling.ErrorCode.XMLMAPINVALIDRESOURCETYPE,

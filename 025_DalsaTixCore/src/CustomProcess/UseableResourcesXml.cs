@@ -119,7 +119,7 @@ namespace DalsaTix.Core.CustomProcess
                     tempWorkerResource = mapXmlCommon.GetResourceForID(tempWorkerResource.Identity.Id);
                     // Only a type of 0 or Worker is accepted; any other type, such as a group,
                     // throws a user error naming the untrimmed entry.
-                    if ((tempWorkerResource.ResourceType != 0) && (tempWorkerResource.ResourceType != ResourceType.Worker))
+                    if ((tempWorkerResource.ResourceType != 0) && (tempWorkerResource.ResourceType != (short)ResourceType.Worker))
                     {
                         // The resource element was already appended to the container before this
                         // check, so if it throws, a partly built container is left behind. Entries

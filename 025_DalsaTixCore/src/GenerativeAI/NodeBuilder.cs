@@ -410,7 +410,7 @@ namespace DalsaTix.Core.GenerativeAI
 
             Rule rule = (Rule)XmlConverter.ConvertFromXml(data.RuleScript, typeof(Rule));
 
-            RuleValidatorResult validatorResults = new RuleValidator().ValidateRule(new RuleMetaData { Rule = rule, RuleType = RuleEditorType.Format });
+            var validatorResults = new RuleValidator().ValidateRule(new RuleMetaData { Rule = rule, RuleType = RuleEditorType.Format });
 
             // If the rule is still invalid, it is replaced by a condition that is always true with
             // no inputs, so a decision is still produced.

@@ -37,7 +37,7 @@ namespace DalsaTix.Core.Resource
             // calendar instead of getting an empty team list.
             if (directSubordinates.Count == 0)
             {
-                var item = new Server.Core.Model.Resources.Subordinate();
+                var item = new DalsaTix.Core.Model.Resources.Subordinate();
                 item.Identity.Id = resourceIdentity.Id;
                 directSubordinates.Add(item);
             }
@@ -634,7 +634,7 @@ namespace DalsaTix.Core.Resource
                     }
                     if (resourceExists)
                     {
-                        var item = new Server.Core.Model.Resources.Subordinate();
+                        var item = new DalsaTix.Core.Model.Resources.Subordinate();
                         item.Identity.Id = subordinates[counterIndex].Identity.Id;
                         item.Identity.Name = subordinates[counterIndex].Identity.Name;
                         item.Identity.ResourceType = subordinates[counterIndex].Identity.ResourceType;

@@ -129,7 +129,7 @@ namespace DalsaTix.Core.Resource
                                 {
                                     if (member.Internal)
                                     {
-                                        if (member.ResourceType == ResourceType.Worker)
+                                        if (member.ResourceType == (short)ResourceType.Worker)
                                         {
                                             if (!resourceRepository.ValidateResourceId(new ResourceIdentity { Id = member.MemberResourceId }))
                                             {
@@ -159,7 +159,7 @@ namespace DalsaTix.Core.Resource
                     // With solution rollback allowed, a null return tells the import caller that
                     // the group was not created. Without it, the original identity is still
                     // returned.
-                    if (ServerSettings.ServerEntity.AllowSolutionRollback)
+                    if (GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback)
                     {
                         resourceIdentity = null;
                     }
@@ -766,8 +766,8 @@ namespace DalsaTix.Core.Resource
                 RepositoryFactory.CreateResourceRepository().UpdateResourcesWithNewPassword(userSummaries, changePasswordOnNextLogOn);
                 // The current session is read from the cookie, and it is passed along with the ids
                 // of all the changed users when their sessions are logged off.
-                string sessionId = CookieHelper.GetSessionCookie(ServerSettings.ServerEntity.SessionIdStoredAsCookie, "");
-                var userWriter = new Server.Core.Users.UserWriter();
+                string sessionId = CookieHelper.GetSessionCookie(GlobalSettings.ServerSettings.ServerEntity.SessionIdStoredAsCookie, "");
+                var userWriter = new DalsaTix.Core.Users.UserWriter();
                 // Session log-off runs inside the same transaction as the password update, so a
                 // failure here rolls the password change back.
                 userWriter.LogOffSessionsAfterPasswordChange(new StringCollection(from x in userSummaries select x.ResourceIdentity.Id), sessionId); 
@@ -895,7 +895,7 @@ namespace DalsaTix.Core.Resource
                     Model.Azure.Blob blob = new Model.Azure.Blob();
                     blob.BlobName = resourceProfile.Identity.Id.Trim();
                     blob.BlobDataStream = resourceProfile.ProfilePicture;
-                    Server.Core.Capture.CloudStorageHelper.UploadBlob(blob);
+                    DalsaTix.Core.Capture.CloudStorageHelper.UploadBlob(blob);
                 }
 
                 scope.Complete();
@@ -1083,7 +1083,7 @@ namespace DalsaTix.Core.Resource
 
             // The resource is stamped with this server's id, overwriting whatever server id it
             // carried.
-            resource.Server.Id = ServerSettings.ServerId;
+            resource.Server.Id = GlobalSettings.ServerId;
             // The generated id is written back so that the resource and the returned identity
             // share the same id.
             resource.Identity.Id = resourceIdentity.Id;
