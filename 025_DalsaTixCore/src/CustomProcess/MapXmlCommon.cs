@@ -251,7 +251,7 @@ namespace DalsaTix.Core.CustomProcess
             // Version 0 is passed in for the settings lookup; what that version selects is up to
             // the reader.
             processIdentity.Version = 0;
-            MapSettings mapSTandTXSettings = processReader.GetMapSTAndTXSettings(processIdentity, false);
+            ProcessData mapSTandTXSettings = processReader.GetMapSTAndTXSettings(processIdentity, false);
             // Returns the Synchronous flag unchanged, so true here means the settings are marked
             // synchronous.
             if (mapSTandTXSettings.Synchronous)
