@@ -89,7 +89,7 @@ namespace DalsaTix.Core.CustomProcess
                 WorkerResource resource = GetResourceForID(resourceIdentity.Id);
                 // Names that resolve to any other resource type are rejected, with the trimmed
                 // name passed into the error.
-                if (resource.ResourceType != ResourceType.Worker && resource.ResourceType != ResourceType.Server)
+                if (resource.ResourceType != (short)ResourceType.Worker && resource.ResourceType != (short)ResourceType.Server)
                 {
                     throw ExceptionHandler.CreateUserException(
                                     DalsaTix.Common.ErrorHandling.ErrorCode.XMLMAPINVALIDRESOURCETYPE,
@@ -251,7 +251,7 @@ namespace DalsaTix.Core.CustomProcess
             // Version 0 is passed in for the settings lookup; what that version selects is up to
             // the reader.
             processIdentity.Version = 0;
-            MapSettings mapSTandTXSettings = processReader.GetMapSTAndTXSettings(processIdentity, false);
+            ProcessData mapSTandTXSettings = processReader.GetMapSTAndTXSettings(processIdentity, false);
             // Returns the Synchronous flag unchanged, so true here means the settings are marked
             // synchronous.
             if (mapSTandTXSettings.Synchronous)
