@@ -167,6 +167,18 @@ namespace DalsaTix.Core.Model.Capture
             Initialize();
         }
         #endregion
+
+        /// <summary>
+        /// The capture queue a batch form feeds, stored as a short in <see cref="ActivityType"/>.
+        /// </summary>
+        public enum QueueType : short
+        {
+            Capture,
+            Employee_Activity,
+            Email,
+            Folder,
+            WatchFolder,
+        }
     }
     /// <summary>
     /// Value carries no KnownType list, so only types the serializer already knows can travel in

@@ -22,5 +22,6 @@ namespace DalsaTix.Core.Model.Enumerations
         RestrictedContent,
         [EnumMember] Editable = 2,
         [EnumMember] ReadWrite = 3,
+        SingleSelect = 4,
     }
 }

@@ -32,5 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		Basic,
 		ClientCertificate,
 		Windows,
+		NTLM,
+		Anonymous,
     }
 }

@@ -21,5 +21,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Dual = 3,
         SeparateText = 4,
         TextAndValue = 5,
+        Description = 6,
     }
 }

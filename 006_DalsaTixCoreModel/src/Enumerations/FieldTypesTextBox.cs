@@ -62,5 +62,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Text = 24,
         [EnumMember]
         Uri = 25,
+        Unstructured = 26,
+        Amount = 27,
+        ynDate = 29,
+        ynDecimal = 30,
+        ynNumeric = 31,
+        ynText = 32,
     }
 }

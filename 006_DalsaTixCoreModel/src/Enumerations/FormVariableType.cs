@@ -51,5 +51,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Integer = 13,
         Qualification = 14,
         Text = 15,
+        Number = 16,
     }
 }

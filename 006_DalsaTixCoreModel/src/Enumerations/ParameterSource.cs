@@ -61,5 +61,6 @@ namespace DalsaTix.Core.Model.Enumerations
         SystemValue = 32,
         [EnumMember]
         Variable = 33,
+        FormContext = 34,
     }
 }

@@ -638,5 +638,9 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentID = 28937,
         [EnumMember]
         FolderID = 28938,
+        CompositeJson = 28939,
+        XmlType = 28940,
+        CaptureDocumentVariableDataTypeId = 28941,
+        Choice = 28942,
     }
 }

@@ -39,6 +39,14 @@ namespace DalsaTix.Core.Model.Resources
 		}
 
 		/// <summary>
+		/// Gets a new identity with an empty id and name.
+		/// </summary>
+		public static ResourceIdentity Empty
+		{
+			get { return new ResourceIdentity(); }
+		}
+
+		/// <summary>
 		/// Gets or sets the Id of the resource.
 		/// </summary>
 		/// <value>The identifier of the resource.</value>

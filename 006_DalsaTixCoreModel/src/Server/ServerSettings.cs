@@ -453,5 +453,20 @@ namespace DalsaTix.Core.Model.Server
 			// are read, so payload values win over the defaults set here.
 			this.Initialize();
 		}
+
+		/// <summary>
+		/// Type codes of the server's artifact variables (entities, activities, skills, work queues,
+		/// nodes and objects), as the variable type they are stored under.
+		/// </summary>
+		public enum VariableType
+		{
+			EntityVariableType = (int)DalsaTix.Core.Model.Enumerations.VariableType.Entity,
+			EntityListVariableType = (int)DalsaTix.Core.Model.Enumerations.VariableType.EntityList,
+			ObjectVariableType = (int)DalsaTix.Core.Model.Enumerations.VariableType.ObjectType,
+			ActivityVariableType = 29201,
+			SkillVariableType = 29202,
+			WorkQueueVariableType = 29203,
+			NodeVariableType = 29204,
+		}
 	}
 }

@@ -1209,7 +1209,7 @@ namespace DalsaTix.Core.Capture
 		public Stream GetNewSamples(string sessionId, string onlineLearningFolderId)
 		{
 			// Create the info objects.
-			var contextInfo = CaptureDsUtility.BuildContextInfo(sessionId, new CommonInfo(), null, checkPermissions: true);
+			var contextInfo = CaptureDsUtility.BuildContextInfo(sessionId, new CommonInfo(), null, validateLogonState: true);
 
 			// create new document services object
 			using (ISdkService documentServices = CaptureDocumentProcessor.GetSdkDocumentServices(contextInfo))
@@ -1235,7 +1235,7 @@ namespace DalsaTix.Core.Capture
 		public byte[] GetNewSampleChunk(string sessionId, string onlineLearningFolderId, bool restart, int maxSize, int maxDocs)
 		{
 			// Create the info objects.
-			var contextInfo = CaptureDsUtility.BuildContextInfo(sessionId, new CommonInfo(), null, checkPermissions: true);
+			var contextInfo = CaptureDsUtility.BuildContextInfo(sessionId, new CommonInfo(), null, validateLogonState: true);
 
 			// create new document services object
 			using (ISdkService documentServices = CaptureDocumentProcessor.GetSdkDocumentServices(contextInfo))
@@ -1254,7 +1254,7 @@ namespace DalsaTix.Core.Capture
 		public int AvailableNewSamples(string sessionId, string onlineLearningFolderId)
 		{
 			// Create the info objects.
-			var contextInfo = CaptureDsUtility.BuildContextInfo(sessionId, new CommonInfo(), null, checkPermissions: true);
+			var contextInfo = CaptureDsUtility.BuildContextInfo(sessionId, new CommonInfo(), null, validateLogonState: true);
 
 			// create new document services object
 			using (ISdkService documentServices = CaptureDocumentProcessor.GetSdkDocumentServices(contextInfo))

@@ -16,7 +16,7 @@ namespace DalsaTix.Core.Capture
         public DocumentServiceInMemoryScope(string sessionId)
         {
             // create context info
-            var contextInfo = CaptureDsUtility.BuildContextInfo(sessionId, new Model.Capture.CommonInfo(), null, useTokenIssuer: true);
+            var contextInfo = CaptureDsUtility.BuildContextInfo(sessionId, new Model.Capture.CommonInfo(), null, validateLogonState: true);
 
             // Read before the in-memory service is initialized, so Dispose puts back the context
             // key that was current when the scope opened.

@@ -13,6 +13,7 @@ using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
+using ApplicationException = DalsaTix.Common.ErrorHandling.ApplicationException;
 namespace DalsaTix.Core.Capture
 {
     /// <summary>

@@ -269,8 +269,8 @@ namespace DalsaTix.Core.Forms
 
                     // Any capture document variable in the inputs or outputs, or any data object
                     // action not in use, stops regeneration with an error naming the form.
-                    List<Variable> var_in = activityVariables.InputVariables.FindAll(vars => vars.VariableType == DalsaTix.Core.Model.Enumerations.VariableDataType.CaptureDocumentVariableDataTypeId);
-                    List<Variable> var_out = activityVariables.OutputVariables.FindAll(vars => vars.VariableType == DalsaTix.Core.Model.Enumerations.VariableDataType.CaptureDocumentVariableDataTypeId);
+                    List<Variable> var_in = activityVariables.InputVariables.FindAll(vars => vars.VariableType == DalsaTix.Core.Model.Enumerations.VariableType.CaptureDocumentVariableDataTypeId);
+                    List<Variable> var_out = activityVariables.OutputVariables.FindAll(vars => vars.VariableType == DalsaTix.Core.Model.Enumerations.VariableType.CaptureDocumentVariableDataTypeId);
 
                     DataObjectFormBuilder dataObjectFormBuilder = new DataObjectFormBuilder();
 

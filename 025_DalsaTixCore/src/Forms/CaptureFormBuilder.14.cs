@@ -483,7 +483,7 @@ namespace DalsaTix.Core.Forms
                 generatedColumn.Editable = column.Editable;
                 generatedColumn.Identity = new TableControlColumnIdentity();
                 generatedColumn.Identity.Id = column.Identity.Id;
-                SimpleField sField = column;
+                SimpleField sField = (SimpleField)column;
                 if (sField.Lookup != null)
                 {
                     generatedColumn.Lookup = new ChoiceDataSourceEntity();

@@ -219,7 +219,7 @@ namespace DalsaTix.Core.Forms
                     {
                         // This error represents that the name is not existed
                         // Which means it is safe to save a form with this name.
-                        if (ExceptionHandler.GetFaultExceptionCode(ex) == FormException.FormNotExists)
+                        if (ExceptionHandler.GetFaultExceptionCode(ex) == ErrorCode.FormNotFound)
                         {
                             // This is the normal exit: the candidate name is not in use and is
                             // returned as is.
@@ -360,7 +360,7 @@ namespace DalsaTix.Core.Forms
 
                 formIdentity = formReader.GetCaptureFormIdentity(formType, referenceId);
             }
-            catch (Server.Common.ErrorHandling.SystemException)
+            catch (DalsaTix.Common.ErrorHandling.SystemException)
             {
                 // Silently catch it
                 return false;
@@ -486,7 +486,7 @@ namespace DalsaTix.Core.Forms
             }
 
             // Add cell to the row
-            AddFormCell(row);
+            CreateCell(row, FormCellOrientation.Width);
         }
 
         /// <summary>

@@ -453,6 +453,17 @@ namespace DalsaTix.Core.Forms
         }
 
         /// <summary>
+        /// Creates a form variable based on the name and type, with no value.
+        /// </summary>
+        /// <param name="name">The name.</param>
+        /// <param name="dataType">Type of the  data.</param>
+        /// <returns></returns>
+        protected FormVariable CreateFormVariable(string name, object dataType)
+        {
+            return CreateFormVariable(name, dataType, null);
+        }
+
+        /// <summary>
         /// Creates a form variable based on the name and type and value.
         /// </summary>
         /// <param name="name">The name.</param>

@@ -199,7 +199,7 @@ namespace DalsaTix.Core.Forms
             this.AddCell(objRow, form, target);
         }
 
-        protected Form CreateDefaultForm(FormIdentity formIdentity, FormType formType, FormTargetDevice target)
+        protected Form CreateDefaultForm(FormIdentity formIdentity, FormType formType, FormTargetDevice target = FormTargetDevice.Default)
         {
             ArgumentValidator.ValidateForNotNull("formIdentity", formIdentity);
             // The form is always created for the Default target here; target only affects the
@@ -419,7 +419,7 @@ namespace DalsaTix.Core.Forms
             string underscoreSeparatedVariableName = string.Empty;
             // The id is rewritten in place to the data object field name; the underscore-separated
             // name produced alongside it is discarded.
-            DataObjectProcessor.ProcessPotentialField(ref dataObjectFieldName, ref underscoreSeparatedVariableName);
+            DataObjectProcessor.ProcessPotentialField(ref dataObjectFieldName, ref underscoreSeparatedVariableName, VariableType.None);
             return dataObjectFieldName;
         }
 
@@ -475,7 +475,7 @@ namespace DalsaTix.Core.Forms
             using (CoreServiceChannelFactory<IClientService> channelFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory())
             {
                 IClientService service = channelFactory.CreateChannel();
-                allDataModels = service.GetLocalAndServerDataModels(process);
+                allDataModels = service.GetLocalAndServerDataModels(process, null);
                 dataObjectVariables = service.GetDataObjectFields(process.Variables, allDataModels, isFormGeneration);
             }
             return dataObjectVariables;

@@ -16,6 +16,7 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Variables;
+using ParameterTypeEvaluator = DalsaTix.FormsServer.Html.Deployer.Events.ParameterTypeEvaluator;
 
 namespace DalsaTix.Core.Forms
 {

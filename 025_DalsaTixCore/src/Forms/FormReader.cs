@@ -425,7 +425,7 @@ namespace DalsaTix.Core.Forms
         /// <param name="captureReferenceId">The capture reference ID.</param>
         /// <param name="checkForReleased">Flag for Check for Released Forms.</param>
         /// <returns>FormIdentity.</returns>
-        public FormIdentity GetCaptureFormIdentity(FormType formType, string captureReferenceId, bool checkForReleased)
+        public FormIdentity GetCaptureFormIdentity(FormType formType, string captureReferenceId, bool checkForReleased = false)
         {
             FormIdentity formIdentity = null;
             using (TransactionScope transactionScope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))

@@ -82,7 +82,7 @@ namespace DalsaTix.Core.Forms
 
             TouchLabelControl singleLblControl = (TouchLabelControl)FormControlFactory.CreateControl(
                 form.FormIdentity,
-                (Int16)FormControlDefinitions.ControlType.TouchLabelControl, false);
+                (Int16)FormControlType.TouchLabel, false);
 
             string strControlName = content.Trim();
             strControlName = FormConstants.RemoveIllegalCharacters(strControlName, true);
@@ -204,7 +204,7 @@ namespace DalsaTix.Core.Forms
 
             TouchLabelControl singleLblControl = (TouchLabelControl)FormControlFactory.CreateControl(
                 form.FormIdentity,
-                (Int16)FormControlDefinitions.ControlType.TouchLabelControl, false);
+                (Int16)FormControlType.TouchLabel, false);
 
             // Label names take the form "<id>_label_output" or "<id>_label_input"; the trailing
             // postfix is what RemoveUnusedVariableControls looks for.

@@ -69,7 +69,7 @@ namespace DalsaTix.Core.Forms
     #region Private Fields
 
     private BuildCNJFormData buildFormData;
-    private LabelPosition ControlLabelPosition = Server.Core.Model.GlobalSettings.ServerSettings.ServerEntity.FormControlSettings.LabelAlignment;
+    private LabelPosition ControlLabelPosition = DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.FormControlSettings.LabelAlignment;
 
     #endregion
 
@@ -1147,10 +1147,10 @@ namespace DalsaTix.Core.Forms
       MFPScanCNJForm scanModuleForm = new MFPScanCNJForm();
       CategoryIdentity categoryIdentity = null;
 
-      using (Server.Core.Model.Factories.CoreServiceChannelFactory<Server.Core.Model.Interfaces.Services.IResourceService> resourceServiceChannelFactory =
-          Server.Core.Model.CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
+      using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IResourceService> resourceServiceChannelFactory =
+          DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreResourceServiceChannelFactory())
       {
-        Server.Core.Model.Interfaces.Services.IResourceService resourceService = resourceServiceChannelFactory.CreateChannel();
+        DalsaTix.Core.Model.Interfaces.Services.IResourceService resourceService = resourceServiceChannelFactory.CreateChannel();
 
         // Check whether the session id is active
         resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.All, PermissionType.None);

@@ -1422,12 +1422,12 @@ namespace DalsaTix.Core.Forms
                 // types.
                 if (documentTypeFieldsAndAttributes != null && documentTypeFieldsAndAttributes.Count > 0)
                 {
-                    this.UpdateVariableFieldsAndAttributeTypes(variablesToGenerateControls, documentTypeFieldsAndAttributes, isVariableController: false);
+                    this.UpdateVariableFieldsAndAttributeTypes(variablesToGenerateControls, documentTypeFieldsAndAttributes, false);
                 }
 
                 if (folderTypeFieldsAndAttributes != null && folderTypeFieldsAndAttributes.Count > 0)
                 {
-                    this.UpdateVariableFieldsAndAttributeTypes(variablesToGenerateControls, folderTypeFieldsAndAttributes, isVariableController: false);
+                    this.UpdateVariableFieldsAndAttributeTypes(variablesToGenerateControls, folderTypeFieldsAndAttributes, false);
                 }
 
                 if (dataBackboneVariables != null && dataBackboneVariables.Count > 0)
@@ -1547,7 +1547,7 @@ namespace DalsaTix.Core.Forms
                             textBox.Enabled = isEnabled;
                             TouchTextBoxControl txtBox = textBox as TouchTextBoxControl;
                             txtBox.PercentageWidth = 50.0D;
-                            txtBox.FieldType = TextBoxFieldTypes.Unstructured;
+                            txtBox.FieldType = FieldTypesTextBox.Unstructured;
                             txtBox.Label = this.CreateLabel(takeActivityForm, new Model.Variables.VariableSummary() { Identity = variable.Identity, Category = variable.Category, Dynamic = variable.Dynamic, Entity = variable.Entity, Grouping = variable.Grouping, Value = variable.Value, VariableType = variable.VariableType }, isOutputVariable);
 
                             if (variable.Identity.Id.Contains(underscoreDocTypeDocumentContainerId))
@@ -1585,7 +1585,7 @@ namespace DalsaTix.Core.Forms
                             textBox.Enabled = isEnabled;
                             TouchTextBoxControl txtBox = textBox as TouchTextBoxControl;
                             txtBox.PercentageWidth = 50.0D;
-                            txtBox.FieldType = TextBoxFieldTypes.Amount;
+                            txtBox.FieldType = FieldTypesTextBox.Amount;
                             txtBox.Label = this.CreateLabel(takeActivityForm, new Model.Variables.VariableSummary() { Identity = variable.Identity, Category = variable.Category, Dynamic = variable.Dynamic, Entity = variable.Entity, Grouping = variable.Grouping, Value = variable.Value, VariableType = variable.VariableType }, isOutputVariable);
                             cell2.CellControls.Add(txtBox);
                             totalHeight += txtBox.Height;
@@ -1595,7 +1595,7 @@ namespace DalsaTix.Core.Forms
                             txtBox.State = DisplayRuleSetting.Required.ToString();
                             txtBox.MinValue = System.Decimal.MinValue.ToString(CultureInfo.InvariantCulture);
                             txtBox.MaxValue = System.Decimal.MaxValue.ToString(CultureInfo.InvariantCulture);
-                            txtBox.FieldType = TextBoxFieldTypes.Amount;
+                            txtBox.FieldType = FieldTypesTextBox.Amount;
 
                             this.UpdateTouchTextboxControlSettings(txtBox);
                         }
@@ -1613,7 +1613,7 @@ namespace DalsaTix.Core.Forms
                             textBox.Enabled = isEnabled;
                             TouchTextBoxControl txtBox = textBox as TouchTextBoxControl;
                             txtBox.PercentageWidth = 50.0D;
-                            txtBox.FieldType = TextBoxFieldTypes.Decimal;
+                            txtBox.FieldType = FieldTypesTextBox.Decimal;
                             txtBox.Label = this.CreateLabel(takeActivityForm, new Model.Variables.VariableSummary() { Identity = variable.Identity, Category = variable.Category, Dynamic = variable.Dynamic, Entity = variable.Entity, Grouping = variable.Grouping, Value = variable.Value, VariableType = variable.VariableType }, isOutputVariable);
                             cell2.CellControls.Add(txtBox);
                             totalHeight += txtBox.Height;
@@ -1621,7 +1621,7 @@ namespace DalsaTix.Core.Forms
                             txtBox.State = DisplayRuleSetting.Required.ToString();
                             txtBox.MinValue = System.Decimal.MinValue.ToString(CultureInfo.InvariantCulture);
                             txtBox.MaxValue = System.Decimal.MaxValue.ToString(CultureInfo.InvariantCulture);
-                            txtBox.FieldType = TextBoxFieldTypes.Decimal;
+                            txtBox.FieldType = FieldTypesTextBox.Decimal;
                             txtBox.AllowDecimals = true;
                             // Fixed decimal, real and percentage values are entered with two
                             // decimal places.
@@ -1643,7 +1643,7 @@ namespace DalsaTix.Core.Forms
                             textBox.Enabled = isEnabled;
                             TouchTextBoxControl txtBox = textBox as TouchTextBoxControl;
                             txtBox.PercentageWidth = 50.0D;
-                            txtBox.FieldType = TextBoxFieldTypes.Integer;
+                            txtBox.FieldType = FieldTypesTextBox.Integer;
                             txtBox.Label = this.CreateLabel(takeActivityForm, new Model.Variables.VariableSummary() { Identity = variable.Identity, Category = variable.Category, Dynamic = variable.Dynamic, Entity = variable.Entity, Grouping = variable.Grouping, Value = variable.Value, VariableType = variable.VariableType }, isOutputVariable);
 
                             if (variable.Identity.Id.Contains(underscoreDocTypeDocumentContainerId))
@@ -1657,7 +1657,7 @@ namespace DalsaTix.Core.Forms
                             txtBox.State = DisplayRuleSetting.Required.ToString();
                             txtBox.MinValue = System.Int64.MinValue.ToString(CultureInfo.InvariantCulture);
                             txtBox.MaxValue = System.Int64.MaxValue.ToString(CultureInfo.InvariantCulture);
-                            txtBox.FieldType = TextBoxFieldTypes.Integer;
+                            txtBox.FieldType = FieldTypesTextBox.Integer;
 
                             this.UpdateTouchTextboxControlSettings(txtBox);
                         }

@@ -654,9 +654,9 @@ namespace DalsaTix.Core.Forms
             {
                 foreach (JobVariable jobVar in initializationVariables.InputVariables)
                 {
-                    if (jobVar.VariableType != VariableDataType.File && jobVar.VariableType != VariableDataType.CompositeJson
-                        && jobVar.VariableType != VariableDataType.XmlType && jobVar.VariableType != VariableDataType.Time
-                        && jobVar.VariableType != VariableDataType.DateTimeOffset && jobVar.VariableType != VariableDataType.Decimal
+                    if (jobVar.VariableType != VariableType.File && jobVar.VariableType != VariableType.CompositeJson
+                        && jobVar.VariableType != VariableType.XmlType && jobVar.VariableType != VariableType.Time
+                        && jobVar.VariableType != VariableType.DateTimeOffset && jobVar.VariableType != VariableType.Decimal
                         && string.Equals(jobVar.Id, "SCANNED_EVENT_USED", StringComparison.OrdinalIgnoreCase) == false)
                     {
                         // The form variable name is the job variable Id followed by

@@ -33,11 +33,11 @@ namespace DalsaTix.Core.Forms
 
 			Parameter jobActivityIdentity = CreateParameter("in", string.Empty, string.Empty, "Agility.Sdk.Model.Activities.JobActivityIdentity", "jobActivityIdentity");
 			jobActivityIdentity.Member = new MemberCollection();
-			Member nodeMember = CreateMember("NodeId", "formvariable", "System.Int16", string.Empty, this.NodeId);
+			Member nodeMember = CreateMember("NodeId", "formvariable", "System.Int16", string.Empty, NodeId);
 			jobActivityIdentity.Member.Add(nodeMember);
-			Member epc = CreateMember("EmbeddedProcessCount", "formvariable", "System.Int16", string.Empty, this.Epc);
+			Member epc = CreateMember("EmbeddedProcessCount", "formvariable", "System.Int16", string.Empty, Epc);
 			jobActivityIdentity.Member.Add(epc);
-			Member jobIdMember = CreateMember("JobId", "formvariable", "System.String", string.Empty, this.JobId);
+			Member jobIdMember = CreateMember("JobId", "formvariable", "System.String", string.Empty, JobId);
 			jobActivityIdentity.Member.Add(jobIdMember);
 
 			// ActivityName is read from the form variable sppACTIVITY_NAME, not from a value known
@@ -142,14 +142,14 @@ namespace DalsaTix.Core.Forms
 			//we don't want to add actions if we don't have any action. Maybe shouldn't call this function at all but that currently gets a little sticky.
 			if (takeActivityForm.Actions != null && takeActivityForm.Actions.Count > 0)
 			{
-				Cell cell2 = AddCell(takeActivityForm, "Cell2", FormCellOrientation.Horizontal, totalWidth, cell2ColIndex, out cellCreated);
+				Cell cell2 = AddCell(takeActivityForm, "Cell2", FormCellOrientation.Horizontal, totalWidth, cell2ColIndex, ref cellCreated);
 
 				ButtonControl completeButton = (ButtonControl)takeActivityForm.GetFormControl("buttonComplete");
 				if (completeButton == null)
 				{
 					completeButton = (ButtonControl)FormControlFactory.CreateControl(takeActivityForm.FormIdentity, (short)FormControlType.Button, true);
 					completeButton.Name = "buttonComplete";
-					completeButton.Text = Strings.GetString(Core.Constants.Strings.Form_Complete_NextActivity);
+					completeButton.Text = Strings.GetString(Constants.Strings.Form_Complete_NextActivity);
 					completeButton.IsPrimaryButton = false;
 					completeButton.IsSubmitButton = true;
 					completeButton.ButtonType = ButtonType.LookAndFeel;
@@ -178,7 +178,7 @@ namespace DalsaTix.Core.Forms
 					{
 						saveActivityButton = (ButtonControl)FormControlFactory.CreateControl(takeActivityForm.FormIdentity, (short)FormControlType.Button, true);
 						saveActivityButton.Name = "buttonSave";
-						saveActivityButton.Text = Strings.GetString(Core.Constants.Strings.Form_Save);
+						saveActivityButton.Text = Strings.GetString(Constants.Strings.Form_Save);
 					}
 					totalHeight += saveActivityButton.Height;
 					AddFileUploadActionsToButton(takeActivityForm, saveActivityButton);
@@ -198,7 +198,7 @@ namespace DalsaTix.Core.Forms
 				{
 					cancelButton = (ButtonControl)FormControlFactory.CreateControl(takeActivityForm.FormIdentity, (short)FormControlType.Button, true);
 					cancelButton.Name = "buttonCancel";
-					cancelButton.Text = Strings.GetString(Core.Constants.Strings.Form_Cancel);
+					cancelButton.Text = Strings.GetString(Constants.Strings.Form_Cancel);
 					cancelButton.CausesValidation = false;
 				}
 				totalHeight += cancelButton.Height;
@@ -246,7 +246,7 @@ namespace DalsaTix.Core.Forms
 				{
 					requestAutomationRuleButton = (ButtonControl)FormControlFactory.CreateControl(takeActivityForm.FormIdentity, (short)FormControlType.Button, true);
 					requestAutomationRuleButton.Name = "buttonRequestAutomationRule";
-					requestAutomationRuleButton.Text = Strings.GetString(Core.Constants.Strings.Form_RequestAutomationrule);
+					requestAutomationRuleButton.Text = Strings.GetString(Constants.Strings.Form_RequestAutomationrule);
 					requestAutomationRuleButton.ControlLayout = 2;
 					requestAutomationRuleButton.CausesValidation = false;
 				}
@@ -415,7 +415,7 @@ namespace DalsaTix.Core.Forms
 					break;
 				}
 			}
-			nextActivityButton.Text = Strings.GetString(Core.Constants.Strings.Form_CompleteNextActivity);
+			nextActivityButton.Text = Strings.GetString(Constants.Strings.Form_CompleteNextActivity);
 
 			totalHeight += nextActivityButton.Height;
 
@@ -427,7 +427,7 @@ namespace DalsaTix.Core.Forms
 			if (Model.GlobalSettings.ActivityFormDisplayInActionBar == true)
 			{
 				nextActivityButton.ButtonType = ButtonType.Toolbar;
-				nextActivityButton.ToolTip = Strings.GetString(Core.Constants.Strings.Form_CompleteNextActivity);
+				nextActivityButton.ToolTip = Strings.GetString(Constants.Strings.Form_CompleteNextActivity);
 				nextActivityButton.Margin.Right = 10;
 				nextActivityButton.Margin.Bottom = 5;
 				nextActivityButton.Margin.Left = 0;

@@ -11,6 +11,7 @@ using DalsaTix.Core.Model.Variables;
 using FormRow = DalsaTix.Core.Model.Forms.Row;
 using FormTableCell = DalsaTix.Core.Model.Forms.Cell;
 using FormVariable = DalsaTix.Core.Model.Forms.FormVariable;
+using BaseType = DalsaTix.Core.Model.Enumerations.FormVariableType;
 
 namespace DalsaTix.Core.Forms
 {

@@ -82,6 +82,14 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Logging
             return new LogScope(name);
         }
 
+        /// <summary>
+        /// As <see cref="Scope(string)"/>, with the block's name formatted from its arguments.
+        /// </summary>
+        public static IDisposable Scope(string format, params object[] args)
+        {
+            return new LogScope(string.Format(format, args));
+        }
+
         private sealed class LogScope : IDisposable
         {
             private readonly string name;

@@ -126,6 +126,26 @@ namespace DalsaTix.Core.Model.Forms.Controls
         }
 
         /// <summary>
+        /// Adds to a stored control the events its type now creates and it lacks (one per event
+        /// type), with empty action lists; the events it has keep their actions.
+        /// </summary>
+        public void ManageNewEvents()
+        {
+            FormEventCollection existingEvents = this.FormControlEvents ?? new FormEventCollection();
+            this.FormControlEvents = new FormEventCollection();
+            this.CreateEvents();
+            FormEventCollection createdEvents = this.FormControlEvents;
+            this.FormControlEvents = existingEvents;
+            foreach (FormEvent createdEvent in createdEvents)
+            {
+                if (!existingEvents.Exists(x => x.EventType == createdEvent.EventType))
+                {
+                    existingEvents.Add(createdEvent);
+                }
+            }
+        }
+
+        /// <summary>
         /// Adds the session variables this control uses. The base uses none.
         /// </summary>
         public virtual void GetSessionVariablesUsedInFormControl(ref StringCollection sessionVariables)
