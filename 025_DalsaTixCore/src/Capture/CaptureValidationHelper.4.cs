@@ -467,6 +467,31 @@ namespace DalsaTix.Core.Capture
     }
 
     /// <summary>
+    /// Gets the field data of one cell of a table field: the table field's id with the cell's
+    /// column, row, value and validation state.
+    /// </summary>
+    /// <param name="fieldId">The table field id.</param>
+    /// <param name="cell">The runtime table cell.</param>
+    private RuntimeFieldData GetRuntimeFieldDataForCell(string fieldId, RuntimeTableCell cell)
+    {
+      return new RuntimeFieldData
+      {
+        Id = fieldId,
+        TableColumn = cell.Column,
+        TableRow = cell.Row,
+        Value = cell.Value,
+        DoubleValue = cell.DoubleValue,
+        DateValue = cell.DateValue,
+        Confidence = cell.Confidence,
+        ExtractionConfident = cell.ExtractionConfident,
+        ForcedValid = cell.ForcedValid,
+        ForcedValidDescription = cell.ForcedValidDescription,
+        ErrorDescription = cell.ErrorDescription,
+        Valid = cell.Valid
+      };
+    }
+
+    /// <summary>
     /// Gets the runtime table cell property value.
     /// </summary>
     /// <param name="runtimeTableCell">The runtime table cell.</param>

@@ -695,7 +695,7 @@ namespace DalsaTix.Core.Forms
             {
                TextBoxControl textBox = new TextBoxControl();
 
-               control = (TextBoxControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, TextBoxControl.Definition.ControlType);
+               control = (TextBoxControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, FormControlType.TextBox);
                // Names are built as "<variable>_<parent>_<field>", with spaces removed. Step forms
                // add the postfix, for example "order_Address_City_input".
                control.Name = SetUniqueName(parentFieldName, field.Identity.Name);
@@ -727,7 +727,7 @@ namespace DalsaTix.Core.Forms
             }
             else
             {
-               control = (DropDownListControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, DropDownListControl.Definition.ControlType);
+               control = (DropDownListControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, FormControlType.DropDownList);
                control.Name = SetUniqueName(parentFieldName, field.Identity.Name);
                control.Name = control.Name.Replace(" ", string.Empty);
                if (dataObjectBuildForm.FormType == FormType.RootWFOP || dataObjectBuildForm.FormType == FormType.SubWFOP)
@@ -796,7 +796,7 @@ namespace DalsaTix.Core.Forms
 
          if (control1 == null)
          {
-            control = (CheckBoxControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, CheckBoxControl.Definition.ControlType);
+            control = (CheckBoxControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, FormControlType.CheckBox);
             control.Name = SetUniqueName(parentFieldName, field.Identity.Name);
             control.Name = control.Name.Replace(" ", string.Empty);
             if (dataObjectBuildForm.FormType == FormType.RootWFOP || dataObjectBuildForm.FormType == FormType.SubWFOP)
@@ -864,7 +864,7 @@ namespace DalsaTix.Core.Forms
          {
             TextBoxControl textBox = new TextBoxControl();
 
-            control = (TextBoxControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, TextBoxControl.Definition.ControlType);
+            control = (TextBoxControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, FormControlType.TextBox);
             control.Name = SetUniqueName(parentFieldName, field.Identity.Name);
             control.Name = control.Name.Replace(" ", string.Empty);
             if (dataObjectBuildForm.FormType == FormType.RootWFOP || dataObjectBuildForm.FormType == FormType.SubWFOP)
@@ -955,7 +955,7 @@ namespace DalsaTix.Core.Forms
 
          if (control1 == null)
          {
-            control = (CalendarControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, CalendarControl.Definition.ControlType);
+            control = (CalendarControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, FormControlType.Calendar);
             control.Name = SetUniqueName(parentFieldName, field.Identity.Name);
             control.Name = control.Name.Replace(" ", string.Empty);
             if (dataObjectBuildForm.FormType == FormType.RootWFOP || dataObjectBuildForm.FormType == FormType.SubWFOP)
@@ -1093,7 +1093,7 @@ namespace DalsaTix.Core.Forms
          FormControl control = null;
          if (control1 == null)
          {
-            control = (TableControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, TableControl.Definition.ControlType);
+            control = (TableControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, FormControlType.Table);
             control.Name = this.SetUniqueName(parentFieldName, field.Identity.Name);
             control.Name = control.Name.Replace(" ", String.Empty);
 
@@ -1747,7 +1747,7 @@ namespace DalsaTix.Core.Forms
          ArgumentValidator.ValidateForNotNull("form", dataObjectBuildForm);
          ArgumentValidator.ValidateForNotNull("field", field);
 
-         var label = (LabelControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, LabelControl.Definition.ControlType);
+         var label = (LabelControl)FormControlFactory.CreateControl(dataObjectBuildForm.FormIdentity, FormControlType.Label);
          if (dataObjectBuildForm.FormType == FormType.RootWFOP || dataObjectBuildForm.FormType == FormType.SubWFOP)
          {
             label.Width = 150;

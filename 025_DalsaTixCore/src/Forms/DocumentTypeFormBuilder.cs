@@ -878,7 +878,7 @@ namespace DalsaTix.Core.Forms
             using (CoreServiceChannelFactory<ICaptureConfigurationService> channelFactory = CoreServicesCommunicator.CreateCoreCaptureConfigurationServiceChannelFactory())
             {
                 ICaptureConfigurationService documentTypeServiceCommunicator = channelFactory.CreateChannel();
-                documentTypeServiceCommunicator.UpdateDocumentTypeForms(sessionId, documentTypeIdentity, captureForms);
+                documentTypeServiceCommunicator.UpdateDocumentTypeForms(sessionId, documentTypeIdentity, captureForms, false);
             }
         }
 

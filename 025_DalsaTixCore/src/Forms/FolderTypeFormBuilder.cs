@@ -684,7 +684,7 @@ namespace DalsaTix.Core.Forms
         {
             using (CoreServiceChannelFactory<ICaptureConfigurationService> channelFactory = CoreServicesCommunicator.CreateCoreCaptureConfigurationServiceChannelFactory())
             {
-                channelFactory.CreateChannel().UpdateFolderTypeForms(sessionId, folderTypeIdentity, captureForms);
+                channelFactory.CreateChannel().UpdateFolderTypeForms(sessionId, folderTypeIdentity, captureForms, false);
             }
         }
 

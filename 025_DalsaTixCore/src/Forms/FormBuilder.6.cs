@@ -338,7 +338,7 @@ namespace DalsaTix.Core.Forms
                         {
                             // Compound work-queue types are flagged here. In the scan path they
                             // never arrive, because IncludeVariable filters them out.
-                            bool isCompoundVariable = jv.VariableType == (int)KnownVariableTypes.CompoundWorkQueues || jv.VariableType == (int)KnownVariableTypes.CompoundWorkQueueVariables;
+                            bool isCompoundVariable = jv.VariableType == (VariableType)KnownVariableTypes.CompoundWorkQueues || jv.VariableType == (VariableType)KnownVariableTypes.CompoundWorkQueueVariables;
                             member = CreateEventMember(jv.Id, jv.VariableType, proesId, isCompoundVariable);
                         }
 
@@ -472,16 +472,16 @@ namespace DalsaTix.Core.Forms
 
             if (scanCNJForm)
             {
-                if (variable.VariableType != (int)KnownVariableTypes.MimeInlineAttachment && variable.VariableType != (int)KnownVariableTypes.InlineAttachment &&
-                    variable.VariableType != (int)KnownVariableTypes.InlineXml && variable.VariableType != (int)KnownVariableTypes.CompoundWorkQueues &&
-                    variable.VariableType != (int)KnownVariableTypes.CompoundWorkQueueVariables && !string.Equals(variable.Id, CoreScanActivityConstants.ScannedEventUsed, StringComparison.OrdinalIgnoreCase))
+                if (variable.VariableType != (VariableType)KnownVariableTypes.MimeInlineAttachment && variable.VariableType != (VariableType)KnownVariableTypes.InlineAttachment &&
+                    variable.VariableType != (VariableType)KnownVariableTypes.InlineXml && variable.VariableType != (VariableType)KnownVariableTypes.CompoundWorkQueues &&
+                    variable.VariableType != (VariableType)KnownVariableTypes.CompoundWorkQueueVariables && !string.Equals(variable.Id, CoreScanActivityConstants.ScannedEventUsed, StringComparison.OrdinalIgnoreCase))
                 {
                     shouldInclude = true;
                 }
             }
             else
             {
-                if (variable.VariableType != (int)KnownVariableTypes.MimeInlineAttachment && variable.VariableType != (int)KnownVariableTypes.InlineAttachment && variable.VariableType != (int)KnownVariableTypes.InlineXml)
+                if (variable.VariableType != (VariableType)KnownVariableTypes.MimeInlineAttachment && variable.VariableType != (VariableType)KnownVariableTypes.InlineAttachment && variable.VariableType != (VariableType)KnownVariableTypes.InlineXml)
                 {
                     shouldInclude = true;
                 }

@@ -172,7 +172,7 @@ namespace DalsaTix.Core.Forms
                                 // message text with the localized error string. It is rethrown as
                                 // a user exception that names the form, and any other fault is
                                 // rethrown unchanged.
-                                if (ErrorStrings.GetErrorString((long)ErrorCode.DuplicateFormName) == e.Message)
+                                if (ErrorStrings.GetErrorString(ErrorCode.DuplicateFormName) == e.Message)
                                 {
                                     throw ExceptionHandler.CreateUserException(ErrorCode.FormNameAlreadyExists, e, captureScanCNJForm.FormIdentity.Name);
                                 }
