@@ -247,7 +247,7 @@ namespace DalsaTix.Core.Capture
             }
             else
             {
-                this.previousRuleResults = this.DeserializePreviousRuleResults(validationResults, textValidationResults);
+                this.previousRuleResults = DeserializePreviousRuleResults(validationResults, textValidationResults);
             }
         }
 

@@ -380,7 +380,7 @@ namespace DalsaTix.Core.Capture {
 				string fieldPart = fieldAndCompnent[0];
 				string partValue = fieldAndCompnent[1];
 
-				if (CaptureValidationHelper.IsTableColumnSumProperty(partValue)) {
+				if (this.IsTableColumnSumProperty(partValue)) {
 					string[] tableFieldAndTableColumn = fieldPart.Split('.');
 					fieldId = tableFieldAndTableColumn[0];
 					columnId = tableFieldAndTableColumn[1];
