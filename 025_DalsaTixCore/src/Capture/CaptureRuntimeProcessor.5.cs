@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Capture
     using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
     using Galtarix.TaldeRo.DocumentServices.Api;
+    using DocumentServicesFactory = Galtarix.TaldeRo.DocumentServices.Api.DocumentServicesFactory;
     using Microsoft.Xrm.Sdk.Client;
     using ApplicationSettings = DalsaTix.Common.Configuration.ApplicationSettings;
     using CommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;

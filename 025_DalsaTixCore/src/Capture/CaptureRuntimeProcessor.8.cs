@@ -22,6 +22,7 @@ namespace DalsaTix.Core.Capture
     using Galtarix.CEBPM.ThinClient.DocumentServices;
     using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
     using Galtarix.TaldeRo.DocumentServices.Api;
+    using DocumentServicesFactory = Galtarix.TaldeRo.DocumentServices.Api.DocumentServicesFactory;
     using Galtarix.TaldeRo.DocumentServices.Api.Structures;
     using Microsoft.Xrm.Sdk.Messages;
     using Newtonsoft.Json;

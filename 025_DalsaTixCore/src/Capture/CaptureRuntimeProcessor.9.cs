@@ -20,6 +20,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
 using Galtarix.TaldeRo.DocumentServices.Api;
+using DocumentServicesFactory = Galtarix.TaldeRo.DocumentServices.Api.DocumentServicesFactory;
 using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;

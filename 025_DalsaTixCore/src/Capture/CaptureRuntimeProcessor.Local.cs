@@ -6,6 +6,7 @@ using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Capture.Variant;
 using Galtarix.TaldeRo.DocumentServices.Api;
+using DocumentServicesFactory = Galtarix.TaldeRo.DocumentServices.Api.DocumentServicesFactory;
 using GlobalSettings = DalsaTix.Core.Model.GlobalSettings;
 using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
 using DocumentTypeIdentity = DalsaTix.Core.Model.Capture.DocumentTypeIdentity;

@@ -25,6 +25,7 @@ using DalsaTix.Core.Model.Capture.Variant;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
 using Galtarix.TaldeRo.DocumentServices.Api;
+using DocumentServicesFactory = Galtarix.TaldeRo.DocumentServices.Api.DocumentServicesFactory;
 
 using Newtonsoft.Json;
 
