@@ -709,6 +709,11 @@ namespace DalsaTix.Common.Configuration
             get { return GetBoolean("EnableReplayProtection", false); }
         }
 
+        public static int RequestTokenTimeoutIntervalInMinutes
+        {
+            get { return GetInt32("RequestTokenTimeoutIntervalInMinutes", 60); }
+        }
+
         public static string EnvironmentName
         {
             get { return GetString("EnvironmentName", null); }

@@ -641,7 +641,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
                 Logger.LogMessage("Integration Server Mode. Set threadpool Type as ::" + integrationServerThreadPool.ThreadPoolType.ToString(), LogCategory.Information);
                 // This size comes from ApplicationSettings, whereas the multitenant branch reads
                 // GlobalSettings.
-                integrationServerThreadPool.Size = ApplicationSettings.AutoActivitiesThreadPoolSize;
+                integrationServerThreadPool.Size = (short)ApplicationSettings.AutoActivitiesThreadPoolSize;
                 Logger.LogMessage("Integration Server Mode. Set threadpool Size as ::" + integrationServerThreadPool.Size.ToString(), LogCategory.Information);
 
                 threadPools.Add(integrationServerThreadPool);

@@ -386,7 +386,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
             ActivityType activityType = ActivityType.DotNetActivity;
             ActivityExecutor executeActivity = new ActivityExecutor();
             BusinessRuleLoggingData businessRuleLoggingData = null;
-            ZenderexDelegates.RobotActivityHandler runRobotBackgroundCallback = null;
+            DalsaTix.Core.Model.Integration.Kapow.KapowDelegates.RobotActivityHandler runRobotBackgroundCallback = null;
             try
             {
                 if (jobActivity != null)

@@ -175,7 +175,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                     nodeIdentity.SubNodeId = input.JobActivityIdentity.SubNodeId;
                     input.AutomaticActivityErrorInfo.JobIdentity = jobIdentity;
                     input.AutomaticActivityErrorInfo.NodeIdentity = nodeIdentity;
-                    input.AutomaticActivityErrorInfo.ActivityType = Enums.GetLiveActivityTypeFromActivityType(input.ActivityType);
+                    input.AutomaticActivityErrorInfo.ActivityType = Enums.GetLiveActivityTypeFromActivityType(input.ActivityType, true, false, false, false, false, false, false, false);
                     input.AutomaticActivityErrorInfo.EmbeddedProcessCount = input.JobActivityIdentity.EmbeddedProcessCount;
                     input.AutomaticActivityErrorInfo.MethodNo = input.MethodName;
                     // Every reported failure asks for the activity to be cancelled.
@@ -309,8 +309,8 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                     IActivityService channelIJobService = jobService.CreateChannel();
                     try
                     {
-                        // An empty string is passed as the last argument of the details lookup.
-                        var liveActivityDetails = channelIJobService.GetActivityDetails(CoreWorker.SystemSessionId, input.JobActivityIdentity, string.Empty);
+                        // Only the name is read, so no description is asked for.
+                        var liveActivityDetails = channelIJobService.GetActivityDetails(CoreWorker.SystemSessionId, input.JobActivityIdentity, false);
                         if (liveActivityDetails != null)
                         {
                             input.ActivityName = liveActivityDetails.NodeName;

@@ -908,7 +908,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
                                         IJobService jobService4 = jobChannelFactory4.CreateChannel();
                                         // ReferenceType.CaseId selects the call that locates the case
                                         // by reference. Any other value uses the plain case call.
-                                        if (createNewJobActivity.ReferenceType == ReferenceType.CaseId)
+                                        if (createNewJobActivity.ReferenceType == (short)ReferenceType.CaseId)
                                         {
                                             jobService4.CreateJobInCaseUsingRef(CoreWorker.SystemSessionId, createNewJobActivity.CreateJobProcess, mockJob.AssociatedCaseJob, initializationParameters, dataFormat);
                                         }
@@ -2191,8 +2191,8 @@ namespace DalsaTix.Core.Worker.WorkerThreads
         private string GetSecondaryAIProvider()
         {
             var reader = new ServerReader();
-            // Reads the General server settings to find the secondary provider's name.
-            var settings = reader.GetServerSettings3((short)ServerSettingsGetOptions.General);
+            // Reads the AI proxy service section of the server settings, which holds the secondary provider.
+            var settings = reader.GetServerSettings3((short)ServerSettingsSection.AIProxyServiceRegion);
             return settings.ServerSettings.ServerEntity.SecondaryAIProvider.Name;
         }
     }

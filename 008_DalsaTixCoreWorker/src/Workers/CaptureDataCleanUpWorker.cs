@@ -39,7 +39,7 @@ namespace DalsaTix.Core.Worker.Workers
                 {
                     // Pending capture binaries are deleted on every run, before and regardless of
                     // the queue-size check below.
-                    factory.CreateChannel().DeletePendingCaptureBinaries(SystemSessionId);
+                    factory.CreateChannel().DeletePendingCaptureBinaries(CoreWorker.SystemSessionId);
                 }
 
                 // Making sure the job is not already put in threadpool
@@ -57,7 +57,7 @@ namespace DalsaTix.Core.Worker.Workers
                     using (CoreServiceChannelFactory<IServerService> factory = Core.Model.CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                     {
                         //Take all the jobs that needs to be delete with a given Jobs                                
-                        taskList = factory.CreateChannel().TakeWorkerTasks(SystemSessionId, filter);
+                        taskList = factory.CreateChannel().TakeWorkerTasks(CoreWorker.SystemSessionId, filter);
                     }
 
                     ThreadPoolEntryCollection threadPoolEntries = new ThreadPoolEntryCollection();

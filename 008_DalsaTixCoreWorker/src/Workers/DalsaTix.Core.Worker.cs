@@ -172,7 +172,7 @@ namespace DalsaTix.Core.Worker.Workers
 						{
 							using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
 							{
-								factory.CreateChannel().CompleteWorkerTaskWithHistory(CoreWorker.SystemSessionId, workerTask);
+								factory.CreateChannel().CompleteWorkerTaskWithHistory(CoreWorker.SystemSessionId, workerTask, null);
 							}
 						}
 					}
@@ -220,7 +220,7 @@ namespace DalsaTix.Core.Worker.Workers
 			// The all-tenant counter instance is always set. The tenant-specific instance is set
 			// only when multi-tenanted counters are enabled. Both get the number of parent tasks
 			// in this batch, not a running total.
-			using (PerformanceCounter perfCounter = PerformanceCounters.CreateCounter(PerformanceCounterCategory.AP, PerformanceCounterCounterType.Number32, PerformanceCounters.GetPerformanceString(PerformanceCounterString.UpgradeParentJobs) + PerformanceCounters.GetAllTenantPerformanceCounterInstance(ApplicationSettings.EnvironmentName, ApplicationSettings.IsMultitenantDeployment)))
+			using (PerformanceCounter perfCounter = PerformanceCounters.CreateCounter(PerformanceCounterString.CategoryCoreWorkerSystemTasks, PerformanceCounterString.UpgradeParentJobs, PerformanceCounters.GetAllTenantPerformanceCounterInstance(ApplicationSettings.EnvironmentName, ApplicationSettings.IsMultitenantDeployment)))
 			{
 				perfCounter.Value = parentWorkerTasks.Count();
 			}
@@ -228,7 +228,7 @@ namespace DalsaTix.Core.Worker.Workers
 			if (DalsaTix.Common.Utilities.PerformanceCounter.DoMultiTenantedPerformanceCounters())
 			{
 				// Tenant-Instenced PerformanceCounters
-				using (PerformanceCounter perfCounter = PerformanceCounters.CreateCounter(PerformanceCounterCategory.AP, PerformanceCounterCounterType.Number32, PerformanceCounters.GetPerformanceString(PerformanceCounterString.UpgradeParentJobs) + PerformanceCounters.GetTenantSpecificPerformanceCounterInstance(ApplicationSettings.TenantCode, ApplicationSettings.EnvironmentName, ApplicationSettings.IsMultitenantDeployment, true)))
+				using (PerformanceCounter perfCounter = PerformanceCounters.CreateCounter(PerformanceCounterString.CategoryCoreWorkerSystemTasks, PerformanceCounterString.UpgradeParentJobs, PerformanceCounters.GetTenantSpecificPerformanceCounterInstance(ApplicationSettings.TenantCode, ApplicationSettings.EnvironmentName, ApplicationSettings.IsMultitenantDeployment, true)))
 				{
 					perfCounter.Value = parentWorkerTasks.Count();
 				}
@@ -237,7 +237,7 @@ namespace DalsaTix.Core.Worker.Workers
 
 		private void SetPerformanceCounterForUpgradeJobWorkerTask(IEnumerable<WorkerTask> upgradeJobWorkerTasks)
 		{
-			using (PerformanceCounter perfCounter = PerformanceCounters.CreateCounter(PerformanceCounterCategory.AP, PerformanceCounterCounterType.Number32, PerformanceCounters.GetPerformanceString(PerformanceCounterString.UpgradeJobsToTenant) + PerformanceCounters.GetAllTenantPerformanceCounterInstance(ApplicationSettings.EnvironmentName, ApplicationSettings.IsMultitenantDeployment)))
+			using (PerformanceCounter perfCounter = PerformanceCounters.CreateCounter(PerformanceCounterString.CategoryCoreWorkerSystemTasks, PerformanceCounterString.UpgradeJobsToTenant, PerformanceCounters.GetAllTenantPerformanceCounterInstance(ApplicationSettings.EnvironmentName, ApplicationSettings.IsMultitenantDeployment)))
 			{
 				perfCounter.Value = upgradeJobWorkerTasks.Count();
 			}
@@ -245,7 +245,7 @@ namespace DalsaTix.Core.Worker.Workers
 			if (DalsaTix.Common.Utilities.PerformanceCounter.DoMultiTenantedPerformanceCounters())
 			{
 				// Tenant-Instenced PerformanceCounters
-				using (PerformanceCounter perfCounter = PerformanceCounters.CreateCounter(PerformanceCounterCategory.AP, PerformanceCounterCounterType.Number32, PerformanceCounters.GetPerformanceString(PerformanceCounterString.UpgradeJobsToTenant) + PerformanceCounters.GetTenantSpecificPerformanceCounterInstance(ApplicationSettings.TenantCode, ApplicationSettings.EnvironmentName, ApplicationSettings.IsMultitenantDeployment, true)))
+				using (PerformanceCounter perfCounter = PerformanceCounters.CreateCounter(PerformanceCounterString.CategoryCoreWorkerSystemTasks, PerformanceCounterString.UpgradeJobsToTenant, PerformanceCounters.GetTenantSpecificPerformanceCounterInstance(ApplicationSettings.TenantCode, ApplicationSettings.EnvironmentName, ApplicationSettings.IsMultitenantDeployment, true)))
 				{
 					perfCounter.Value = upgradeJobWorkerTasks.Count();
 				}
@@ -318,7 +318,7 @@ namespace DalsaTix.Core.Worker.Workers
 			{
 				using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
 				{
-					factory.CreateChannel().CompleteWorkerTaskWithHistory(CoreWorker.SystemSessionId, SystemWorkerTask);
+					factory.CreateChannel().CompleteWorkerTaskWithHistory(CoreWorker.SystemSessionId, SystemWorkerTask, null);
 				}
 			}
 		}

@@ -55,7 +55,7 @@ namespace DalsaTix.Core.Worker.Workers
 
                     using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                     {
-                        workerTasks = factory.CreateChannel().TakeWorkerTasks(SystemSessionId, workerTaskFilter);
+                        workerTasks = factory.CreateChannel().TakeWorkerTasks(CoreWorker.SystemSessionId, workerTaskFilter);
                     }
                     ThreadPoolEntryCollection threadPoolEntries = new ThreadPoolEntryCollection();
 

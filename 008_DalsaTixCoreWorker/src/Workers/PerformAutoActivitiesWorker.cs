@@ -22,6 +22,7 @@ using Galtarix.TaldeRo.Common.Diagnostics;
 using Galtarix.TaldeRo.Common.EnumStrings;
 
 using Agility.Sdk.Model.Factories;
+using Sdk = Agility.Sdk;
 using DalsaTix.Core.Worker.ThreadPools;
 using DalsaTix.Core.Model;
 using DalsaTix.Common.Utilities;

@@ -89,7 +89,7 @@ namespace DalsaTix.Core.Worker.Workers
             "Microsoft.Design",
             "CA1026:Default parameters should not be used",
             Justification = "need to use default parameters")]
-        public virtual void DoWork(TimeSpan waitTime, DateTime? currentTime = null, int? takenTimeoutPeriodInSeconds = null)
+        public virtual void DoWork(TimeSpan waitTime = new TimeSpan(), DateTime? currentTime = null, int? takenTimeoutPeriodInSeconds = null)
         {
             try
             {

@@ -30,7 +30,7 @@ namespace DalsaTix.Core.Worker.Workers
 							// Checks are started without awaiting, so DoWork returns before they
 							// finish and their exceptions never reach the catch below; the proxy
 							// is shared by all of them.
-							Task.Run(() => tenantServiceClientProxy.IsTenantOnline(GlobalSettings.TenantsSystemSessionId, tenant.Identity, performDeepCheck: true));
+							Task.Run(() => tenantServiceClientProxy.IsTenantOnline(GlobalSettings.TenantsSystemSessionId, tenant.Identity, checkInaccessibleTenant: true));
 						}
 					}
 				}

@@ -231,7 +231,7 @@ namespace DalsaTix.Core.MessageConnector
         /// </summary>
         /// <param name="logString">Log string to be printed.</param>
         /// <param name="logCategory">Category under which to print log.</param>
-        private void TraceMessage(string logString, LogCategory logCategory)
+        private void TraceMessage(string logString, LogCategory logCategory = LogCategory.Information)
         {
             Logger.LogMessage(logString, logCategory);
         }
@@ -241,7 +241,7 @@ namespace DalsaTix.Core.MessageConnector
         /// </summary>
         /// <param name="description">Description of the error.</param>
         /// <param name="reject">True if the message is to be rejected, False otherwise.</param>
-        private void SetLastError(String description, bool reject)
+        private void SetLastError(String description, bool reject = false)
         {
             // Any recorded error marks the instance as failed. The reject flag and description are
             // overwritten by each later call, not combined.

@@ -174,13 +174,13 @@ namespace DalsaTix.Core.Worker.ThreadPools
                     bool isPollingSource = false;
                     switch (importSource.ImportSourceType)
                     {
-                        case (int)ImportSourceType.Pop3Email:
-                        case (int)ImportSourceType.ImapEmail:
-                        case (int)ImportSourceType.EwsEmail:
-                        case (int)ImportSourceType.MicrosoftGraphEmail:
-                        case (int)ImportSourceType.Fax:
-                        case (int)ImportSourceType.CloudRepository:
-                        case (int)ImportSourceType.WatchFolder:
+                        case (int)ImportSourceType.POP3:
+                        case (int)ImportSourceType.IMAP:
+                        case (int)ImportSourceType.EWS:
+                        case (int)ImportSourceType.MSGraph:
+                        case (int)ImportSourceType.FAX:
+                        case (int)ImportSourceType.CloudFile:
+                        case (int)ImportSourceType.File:
                             isPollingSource = true;
                             break;
                     }
@@ -314,18 +314,18 @@ namespace DalsaTix.Core.Worker.ThreadPools
 
             if (importSource.Active)
             {
-                if (importSource.ImportSourceType == (int)ImportSourceType.ImapEmail
-                    || importSource.ImportSourceType == (int)ImportSourceType.Pop3Email
-                    || importSource.ImportSourceType == (int)ImportSourceType.EwsEmail
-                    || importSource.ImportSourceType == (int)ImportSourceType.MicrosoftGraphEmail)
+                if (importSource.ImportSourceType == (int)ImportSourceType.IMAP
+                    || importSource.ImportSourceType == (int)ImportSourceType.POP3
+                    || importSource.ImportSourceType == (int)ImportSourceType.EWS
+                    || importSource.ImportSourceType == (int)ImportSourceType.MSGraph)
                 {
                     returnVal = SetupEmails(importSource, updatePassiveInputWithToken);
                 }
-                else if (importSource.ImportSourceType == (int)ImportSourceType.Fax && !updatePassiveInputWithToken)
+                else if (importSource.ImportSourceType == (int)ImportSourceType.FAX && !updatePassiveInputWithToken)
                 {
                     returnVal = SetupFax(importSource);
                 }
-                else if ((importSource.ImportSourceType == (int)ImportSourceType.WatchFolder || importSource.ImportSourceType == (int)ImportSourceType.CloudRepository))
+                else if ((importSource.ImportSourceType == (int)ImportSourceType.File || importSource.ImportSourceType == (int)ImportSourceType.CloudFile))
                 {
                     returnVal = SetupFolder(importSource, updatePassiveInputWithToken);
                 }
@@ -353,7 +353,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
 
             // With OAuth only the user name comes from external storage, because the token
             // replaces the password.
-            if (settings != null && settings.CredentialStorageType == (int)CredentialStorageType.ExternalStorage)
+            if (settings != null && settings.CredentialStorageType == (int)CredentialStorageType.External)
             {
                 if (isOauthEnabled)
                 {
@@ -380,16 +380,16 @@ namespace DalsaTix.Core.Worker.ThreadPools
             AlbinService2.MbMailServerType mbMailServerType = new AlbinService2.MbMailServerType();
             mbMailServerType.Host = settings.Host;
             mbMailServerType.Port = settings.Port.ToString(CultureInfo.InvariantCulture);
-            if (importSource.ImportSourceType == (int)ImportSourceType.Pop3Email)
+            if (importSource.ImportSourceType == (int)ImportSourceType.POP3)
             {
                 mbMailServerType.Protocol = AlbinService2.MbMailServerTypeProtocol.POP3;
             }
-            else if (importSource.ImportSourceType == (int)ImportSourceType.ImapEmail)
+            else if (importSource.ImportSourceType == (int)ImportSourceType.IMAP)
             {
                 mbMailServerType.Protocol = AlbinService2.MbMailServerTypeProtocol.IMAP;
                 mbMailServerType.PollSubFolders = settings.PollSubfolders;
             }
-            else if (importSource.ImportSourceType == (int)ImportSourceType.EwsEmail)
+            else if (importSource.ImportSourceType == (int)ImportSourceType.EWS)
             {
                 mbMailServerType.Protocol = AlbinService2.MbMailServerTypeProtocol.EWS;
                 mbMailServerType.PollSubFolders = settings.PollSubfolders;
@@ -397,7 +397,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
                 mbMailServerType.EwsEnableNTLM = settings.EnableNtlmAuthentication;
                 mbMailServerType.LeaveMessagesUnread = settings.LeaveMessagesUnread;
             }
-            else if (importSource.ImportSourceType == (int)ImportSourceType.MicrosoftGraphEmail)
+            else if (importSource.ImportSourceType == (int)ImportSourceType.MSGraph)
             {
                 mbMailServerType.Protocol = AlbinService2.MbMailServerTypeProtocol.MSGraph;
                 mbMailServerType.PollSubFolders = settings.PollSubfolders;
@@ -425,7 +425,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
             mbMailServerType.KeepOnServer = settings.KeepMessageOnServer;
             mbMailServerType.ProcessedFolder = settings.ProcessedFolderName;
 
-            if (importSource.ImportSourceType == (int)ImportSourceType.EwsEmail || importSource.ImportSourceType == (int)ImportSourceType.MicrosoftGraphEmail)
+            if (importSource.ImportSourceType == (int)ImportSourceType.EWS || importSource.ImportSourceType == (int)ImportSourceType.MSGraph)
             {
                 // EWS and Graph are reached by URL, so the URL overwrites the host set above.
                 mbMailServerType.Host = settings.Url;
@@ -436,7 +436,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
                 mbMailServerType.Mode = (AlbinService2.MbMailServerTypeMode)settings.Mode;
             }
 
-            if (importSource.ImportSourceType == (int)ImportSourceType.MicrosoftGraphEmail)
+            if (importSource.ImportSourceType == (int)ImportSourceType.MSGraph)
             {
                 // With OAuth the client and tenant come from the OAuth server, so they are not
                 // sent here.
@@ -453,7 +453,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
             string userName = settings.UserName;
             // Shared mailboxes only apply to EWS and Graph; other protocols keep the plain user
             // name.
-            if (importSource.ImportSourceType == (int)ImportSourceType.EwsEmail || importSource.ImportSourceType == (int)ImportSourceType.MicrosoftGraphEmail)
+            if (importSource.ImportSourceType == (int)ImportSourceType.EWS || importSource.ImportSourceType == (int)ImportSourceType.MSGraph)
             {
                 if (!string.IsNullOrEmpty(settings.SharedMailbox))
                 {
@@ -464,7 +464,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
             // A Graph source with a client secret and no OAuth server sends the secret as the
             // second credential line; this branch runs only when adding, so in update mode such a
             // source falls to the final else and returns null.
-            if (importSource.ImportSourceType == (int)ImportSourceType.MicrosoftGraphEmail && !string.IsNullOrEmpty(settings.ClientSecret) && !updatePassiveInputWithToken && !isOauthEnabled)
+            if (importSource.ImportSourceType == (int)ImportSourceType.MSGraph && !string.IsNullOrEmpty(settings.ClientSecret) && !updatePassiveInputWithToken && !isOauthEnabled)
             {
                 SetPassiveInputCredentials2(inputSettingType, userName, settings.Password, null, settings.ClientSecret);
             }
@@ -685,6 +685,98 @@ namespace DalsaTix.Core.Worker.ThreadPools
             }
         }
 
+        /// <summary>
+        /// The watched folder (file share) or cloud repository input of a passive import source. A
+        /// folder has no token, so a token-only update sends nothing for it, as for fax sources;
+        /// a cloud repository that signs in with the instance's IAM role sends fresh temporary
+        /// credentials.
+        /// </summary>
+        public static AlbinService2.InputSettingsType SetupFolder(ImportSource importSource, bool updatePassiveInputWithToken)
+        {
+            FileSourceSettings settings = (FileSourceSettings)importSource.Settings;
+            CloudFileImportSourceSettings cloudSettings = settings as CloudFileImportSourceSettings;
+            bool useIamRole = cloudSettings != null && cloudSettings.AwsS3StorageAuthenticationType == Model.Enumerations.AwsS3StorageAuthenticationType.IAMAssumeRole;
+            if (updatePassiveInputWithToken && !useIamRole)
+            {
+                return null;
+            }
+
+            AlbinService2.InputSettingsType inputSettingType = CreateInputSettingType(importSource.Identity.Name, settings);
+            AlbinService2.WatchedFolderType watchedFolder = new AlbinService2.WatchedFolderType();
+            watchedFolder.WatchedPath = cloudSettings != null ? cloudSettings.CloudFolderUrl : settings.WatchedFolder;
+
+            // The subfolder depth is clamped to 1..maxSubFolderLevel.
+            if (settings.MaximumSubfolderLevelToPoll <= 0)
+            {
+                watchedFolder.MaxSubfolderLevel = 1;
+            }
+            else if (settings.MaximumSubfolderLevelToPoll > maxSubFolderLevel)
+            {
+                watchedFolder.MaxSubfolderLevel = maxSubFolderLevel;
+            }
+            else
+            {
+                watchedFolder.MaxSubfolderLevel = (uint)settings.MaximumSubfolderLevelToPoll;
+            }
+
+            watchedFolder.DeleteEmptyFolderStructures = !settings.KeepFolderTreeAfterImportingFiles;
+            if (settings.IncludeWatchedFolder && settings.ProcessSubfolders)
+            {
+                watchedFolder.SubfolderProcessing = AlbinService2.WatchedFolderTypeSubfolderProcessing.All;
+            }
+            else if (settings.IncludeWatchedFolder)
+            {
+                watchedFolder.SubfolderProcessing = AlbinService2.WatchedFolderTypeSubfolderProcessing.None;
+            }
+            else if (settings.ProcessSubfolders)
+            {
+                watchedFolder.SubfolderProcessing = AlbinService2.WatchedFolderTypeSubfolderProcessing.AllSubfolders;
+            }
+
+            bool extensionBased = settings.FileDetectionMode == (short)FileDetectionMode.ExtensionBased;
+            watchedFolder.FileSearchMask = extensionBased ? settings.FileExtensionMask : settings.TriggerMask;
+            watchedFolder.FileDetectionMode = new AlbinService2.WatchedFolderTypeFileDetectionMode();
+            if (extensionBased)
+            {
+                watchedFolder.FileDetectionMode.Mode = AlbinService2.WatchedFolderTypeFileDetectionModeMode.ExtensionBased;
+            }
+            else if (settings.TriggerFileMode == (short)TriggerFileMode.PostProcessingTriggerFiles)
+            {
+                watchedFolder.FileDetectionMode.Mode = AlbinService2.WatchedFolderTypeFileDetectionModeMode.FileMaskPostEvaluationTriggerEvaluation;
+            }
+            else if (settings.TriggerFileMode == (short)TriggerFileMode.PreProcessingTriggerFiles)
+            {
+                watchedFolder.FileDetectionMode.Mode = AlbinService2.WatchedFolderTypeFileDetectionModeMode.FileMaskPreEvaluationTriggerEvaluation;
+            }
+            else
+            {
+                watchedFolder.FileDetectionMode.Mode = AlbinService2.WatchedFolderTypeFileDetectionModeMode.FileMaskNoTriggerEvaluation;
+            }
+
+            watchedFolder.FileDetectionMode.SecondsToAllow = (uint)Math.Max(0, settings.FileNotModifiedSinceTime);
+            if (settings.TriggerFileHandling == (short)TriggerFileHandlingMode.TriggerFileRenameExtension)
+            {
+                watchedFolder.FileDetectionMode.TriggerChangeToExtension = settings.TriggerFileExtensionRename;
+            }
+
+            watchedFolder.FileDetectionMode.IncludeTriggerFileContent = !extensionBased && settings.ImportTriggerFile;
+            watchedFolder.FileDetectionMode.IncludeTriggerFileContentSpecified = true;
+            watchedFolder.FileImportMode = new AlbinService2.WatchedFolderTypeFileImportMode();
+            inputSettingType.specific.Item = watchedFolder;
+
+            if (useIamRole)
+            {
+                AmazonIAMTemporaryCredentials tempCreds = GetTempCredsFromServerAndUpdateDict(inputSettingType.general.PassiveInputId);
+                SetPassiveInputCredentials2(inputSettingType, tempCreds.AccessKeyId, tempCreds.SecretAccessKey, null, tempCreds.SessionToken);
+            }
+            else if (cloudSettings != null)
+            {
+                SetPassiveInputCredentials(inputSettingType, cloudSettings.StorageAccount, cloudSettings.StorageAccessKey);
+            }
+
+            return inputSettingType;
+        }
+
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "Required")]
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", Justification = "Required")]
         [SuppressMessage("Microsoft.Design", "CA1062:Validate Arguments Of Public Methods", Justification = "Need method to allow build to succeed")]
@@ -694,7 +786,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
             // CreateInputSettingType on.
             FaxServerImportSourceSettings settings = (FaxServerImportSourceSettings)importSource.Settings;
             var retrieveSecureStorageHelper = new RetrieveSecureStorageHelper();
-            if (settings != null && settings.CredentialStorageType == (int)CredentialStorageType.ExternalStorage)
+            if (settings != null && settings.CredentialStorageType == (int)CredentialStorageType.External)
             {
                 StringCollection stringCollection =
                     retrieveSecureStorageHelper.GetTwoValuesFromExternalStorage(settings.UserNameSecret, settings.PasswordSecret);
@@ -704,7 +796,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
 
             // Fax sources hold two credential pairs, fax server and Windows, each of which may
             // come from external storage on its own.
-            if (settings != null && settings.WindowsCredentialStorageType == (int)CredentialStorageType.ExternalStorage)
+            if (settings != null && settings.WindowsCredentialStorageType == (int)CredentialStorageType.External)
             {
                 StringCollection stringCollection =
                     retrieveSecureStorageHelper.GetTwoValuesFromExternalStorage(settings.WindowsUserNameSecret, settings.WindowsPasswordSecret);
@@ -718,19 +810,19 @@ namespace DalsaTix.Core.Worker.ThreadPools
             AlbinService2.FaxServerType faxServerType = new AlbinService2.FaxServerType();
             faxServerType.ServerInfo = new AlbinService2.ServerInfoType();
             faxServerType.ServerInfo.Path = settings.Host;
-            if (settings.FaxServerType == (int)ServerType.TcOss)
+            if (settings.FaxServerType == (int)FaxServerType.TCOSS)
             {
                 faxServerType.ServerInfo.Type = AlbinService2.ServerInfoTypeType.TCOSS;
             }
-            else if (settings.FaxServerType == (int)ServerType.Biscom)
+            else if (settings.FaxServerType == (int)FaxServerType.BISCOM)
             {
                 faxServerType.ServerInfo.Type = AlbinService2.ServerInfoTypeType.BISCOM;
             }
-            else if (settings.FaxServerType == (int)ServerType.RightFax)
+            else if (settings.FaxServerType == (int)FaxServerType.RightFax)
             {
                 faxServerType.ServerInfo.Type = AlbinService2.ServerInfoTypeType.RightFax;
             }
-            else if (settings.FaxServerType == (int)ServerType.RightFaxRest)
+            else if (settings.FaxServerType == (int)FaxServerType.RightFaxRest)
             {
                 faxServerType.ServerInfo.Type = AlbinService2.ServerInfoTypeType.RightFaxRest;
                 // Only RightFax REST sends an operation mode; other server types leave
