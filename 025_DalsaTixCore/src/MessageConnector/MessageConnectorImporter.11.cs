@@ -85,7 +85,7 @@ namespace DalsaTix.Core.MessageConnector
 
                     TraceMessage("WcfServices retries to get values from Core ...");
 
-                    if (messageImport.ImportDestinationMappings.CreateJobType == CreateJobType.NewJob)
+                    if (messageImport.ImportDestinationMappings.CreateJobType == (short)CreateJobType.NewJob)
                     {
                         // Process new or unattached cases
                         RetryHandler.ExecuteAction(() =>
@@ -95,7 +95,7 @@ namespace DalsaTix.Core.MessageConnector
                             result = jobServiceClientProxy.CreateJobWithDocuments(GlobalSettings.SystemSessionId, processIdentity, processWithDocumentsInitialization);
                         }, RetryType.DatabaseOrServiceOperation, ApplicationSettings.WcfServiceRetryCount);
                     }
-                    else if (messageImport.ImportDestinationMappings.CreateJobType == CreateJobType.NewStagingJobForExistingCase)
+                    else if (messageImport.ImportDestinationMappings.CreateJobType == (short)CreateJobType.NewStagingJobForExistingCase)
                     {
                         // Process Staging Job for Existing Case
                         CaseIdentity caseIdentity = new CaseIdentity();
@@ -121,7 +121,7 @@ namespace DalsaTix.Core.MessageConnector
                             result = jobServiceClientProxy.CreateJobInCaseWithDocuments(GlobalSettings.SystemSessionId, processIdentity, caseIdentity, processWithDocumentsInitialization);
                         }, RetryType.DatabaseOrServiceOperation, ApplicationSettings.WcfServiceRetryCount);
                     }
-                    else if (messageImport.ImportDestinationMappings.CreateJobType == CreateJobType.FindExistingCaseOrCreateNewJob)
+                    else if (messageImport.ImportDestinationMappings.CreateJobType == (short)CreateJobType.FindExistingCaseOrCreateNewJob)
                     {
                         // Check if Case Reference value is returned then process this as a case even
                         // if the create job type is New job.

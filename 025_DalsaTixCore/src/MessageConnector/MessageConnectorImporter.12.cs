@@ -28,6 +28,7 @@ namespace DalsaTix.Core.MessageConnector
     using DalsaTix.Core.Worker.ThreadPools;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
     using Rule = DalsaTix.Core.Model.Rules.Rule;
+    using DalsaTix.Core.ConfigurationService2;
 
     /// <summary>
     /// The MessageConnectorImporter handles importing messages from a message connector source

@@ -183,7 +183,7 @@ namespace DalsaTix.Core.MessageConnector
                 {
                     Recipient r = new Recipient();
                     r.EmailTarget = response.MessageEntry.Originator.Address[0].Number;
-                    r.RecipientType = (short)RecipientType.To;
+                    r.RecipientType = (short)DalsaTix.Core.Model.Email.RecipientType.To;
                     emailInfo.ToField.Add(r);
 
                     TraceMessage($"Adding Originator's email {r} to the collection as configured.", LogCategory.Trace);
@@ -571,8 +571,8 @@ namespace DalsaTix.Core.MessageConnector
                             jv = this.AddVariable(variable, response, messageImport, rootXml);
                             // Plain variables of type DocumentID or FolderID, and mappings with no
                             // source field, are evaluated but not returned.
-                            if (jv.VariableType != (short)VariableType.DocumentID &&
-                                jv.VariableType != (short)VariableType.FolderID && !string.IsNullOrEmpty(variable.ImportSourceFiled))
+                            if (jv.VariableType != VariableType.DocumentID &&
+                                jv.VariableType != VariableType.FolderID && !string.IsNullOrEmpty(variable.ImportSourceFiled))
                             {
                                 variables.Add(jv);
                             }

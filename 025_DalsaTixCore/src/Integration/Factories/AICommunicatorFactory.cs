@@ -41,7 +41,7 @@ namespace DalsaTix.Core.Integration.Factories
                 case AIProviderType.AIAgent:
                     communicator = new AIAgentCommunicator();
                     break;
-                case AIProviderType.AIProxyService:
+                case AIProviderType.AIProxy:
                     communicator = new AIProxyServiceCommunicator();
                     break;
                 default:

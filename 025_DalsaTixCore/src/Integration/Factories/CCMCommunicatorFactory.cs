@@ -163,9 +163,9 @@ namespace DalsaTix.Core.Integration.Factories
         {
             // Only an exact type match counts here; subclasses fall through and are rethrown by
             // the caller.
-            if (ex.GetType() == typeof(FaultException<AiaFaultV1>))
+            if (ex.GetType() == typeof(FaultException<DorvivioFaultV1>))
             {
-                var faultException = ex as FaultException<AiaFaultV1>;
+                var faultException = ex as FaultException<DorvivioFaultV1>;
                 // Fault code "101" means the product is not licensed; any other code is reported
                 // with the fault's own message.
                 if (faultException.Detail.errorcode == "101")
