@@ -47,7 +47,7 @@ namespace DalsaTix.Core.MessageConnector
         {
             MessageImport messageImport = new MessageImport();
             ViewMessageResponse viewMessageResponse = null;
-            var pollDelay = DirectModeConfiguration.PollDelay.ShortDelay;
+            var pollDelay = DirectModeConfiguration.PollDelay.ErrorDelay;
             DalsaTix.Core.Model.Capture.Import.ImportSource importSource = poll.Input.ImportSource;
             int repeated = 0;
 
@@ -247,7 +247,7 @@ namespace DalsaTix.Core.MessageConnector
                         }
                         else
                         {
-                            pollDelay = DirectModeConfiguration.PollDelay.LongDelay;
+                            pollDelay = DirectModeConfiguration.PollDelay.IdleDelay;
                         }
                     }
                 }

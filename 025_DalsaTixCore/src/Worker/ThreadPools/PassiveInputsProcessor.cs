@@ -353,7 +353,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
 
             // With OAuth only the user name comes from external storage, because the token
             // replaces the password.
-            if (settings != null && settings.CredentialStorageType == (int)CredentialStorageType.External)
+            if (settings != null && settings.CredentialStorageType == CredentialStorageType.External)
             {
                 if (isOauthEnabled)
                 {
@@ -786,7 +786,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
             // CreateInputSettingType on.
             FaxServerImportSourceSettings settings = (FaxServerImportSourceSettings)importSource.Settings;
             var retrieveSecureStorageHelper = new RetrieveSecureStorageHelper();
-            if (settings != null && settings.CredentialStorageType == (int)CredentialStorageType.External)
+            if (settings != null && settings.CredentialStorageType == CredentialStorageType.External)
             {
                 StringCollection stringCollection =
                     retrieveSecureStorageHelper.GetTwoValuesFromExternalStorage(settings.UserNameSecret, settings.PasswordSecret);
@@ -796,7 +796,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
 
             // Fax sources hold two credential pairs, fax server and Windows, each of which may
             // come from external storage on its own.
-            if (settings != null && settings.WindowsCredentialStorageType == (int)CredentialStorageType.External)
+            if (settings != null && settings.WindowsCredentialStorageType == CredentialStorageType.External)
             {
                 StringCollection stringCollection =
                     retrieveSecureStorageHelper.GetTwoValuesFromExternalStorage(settings.WindowsUserNameSecret, settings.WindowsPasswordSecret);
@@ -810,19 +810,19 @@ namespace DalsaTix.Core.Worker.ThreadPools
             AlbinService2.FaxServerType faxServerType = new AlbinService2.FaxServerType();
             faxServerType.ServerInfo = new AlbinService2.ServerInfoType();
             faxServerType.ServerInfo.Path = settings.Host;
-            if (settings.FaxServerType == (int)FaxServerType.TCOSS)
+            if (settings.FaxServerType == (int)DalsaTix.Core.Model.Enumerations.FaxServerType.TCOSS)
             {
                 faxServerType.ServerInfo.Type = AlbinService2.ServerInfoTypeType.TCOSS;
             }
-            else if (settings.FaxServerType == (int)FaxServerType.BISCOM)
+            else if (settings.FaxServerType == (int)DalsaTix.Core.Model.Enumerations.FaxServerType.BISCOM)
             {
                 faxServerType.ServerInfo.Type = AlbinService2.ServerInfoTypeType.BISCOM;
             }
-            else if (settings.FaxServerType == (int)FaxServerType.RightFax)
+            else if (settings.FaxServerType == (int)DalsaTix.Core.Model.Enumerations.FaxServerType.RightFax)
             {
                 faxServerType.ServerInfo.Type = AlbinService2.ServerInfoTypeType.RightFax;
             }
-            else if (settings.FaxServerType == (int)FaxServerType.RightFaxRest)
+            else if (settings.FaxServerType == (int)DalsaTix.Core.Model.Enumerations.FaxServerType.RightFaxRest)
             {
                 faxServerType.ServerInfo.Type = AlbinService2.ServerInfoTypeType.RightFaxRest;
                 // Only RightFax REST sends an operation mode; other server types leave
