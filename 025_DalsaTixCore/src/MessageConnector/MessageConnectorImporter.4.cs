@@ -179,7 +179,7 @@ namespace DalsaTix.Core.MessageConnector
                     emailNotificationImportSetting.OriginatorField && response.MessageEntry.Originator != null &&
                     response.MessageEntry.Originator.Address != null && response.MessageEntry.Originator.Address.Length > 0 &&
                     !string.IsNullOrEmpty(response.MessageEntry.Originator.Address[0].Number) &&
-                    ValidationHelper.ValidateEmailAddressFormat(response.MessageEntry.Originator.Address[0].Number))
+                    Agility.Common.Validation.ValidationHelper.ValidateEmailAddressFormat(response.MessageEntry.Originator.Address[0].Number))
                 {
                     Recipient r = new Recipient();
                     r.EmailTarget = response.MessageEntry.Originator.Address[0].Number;

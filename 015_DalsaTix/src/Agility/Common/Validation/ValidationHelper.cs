@@ -11,6 +11,14 @@ namespace Agility.Common.Validation
     public static class ValidationHelper
     {
         /// <summary>
+        /// Returns whether the text is a well-formed e-mail address (see EmailValidator).
+        /// </summary>
+        public static bool ValidateEmailAddressFormat(string emailAddress)
+        {
+            return EmailValidator.Validate(emailAddress);
+        }
+
+        /// <summary>
         /// Validates a boolean value: true, false, 1 or 0.
         /// </summary>
         public static void ValidateBooleanValue(string value)
