@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
+using System.Xml.Linq;
 using Galtarix.TaldeRo.Install.Common;
 using Microsoft.Data.SqlClient;
 
@@ -121,6 +123,43 @@ namespace Galtarix.TaldeRo.Install
             DatabaseEntity first = installData.DatabaseInformation.Main ?? installData.DatabaseInformation.MasterTenantDatabase;
             installData.IsDatabaseWindowsAuthentication = first != null && first.Security.WindowsAuthentication;
             return installData;
+        }
+
+        /// <summary>
+        /// Reads ProductInfo.xml from the setup folder: the ProductInfo element's attributes give
+        /// this release, its PreviousProduct and CurrentProduct elements the releases it knows.
+        /// </summary>
+        public ProductInfoEntity ReadProductInfoXML(string startupPath)
+        {
+            XElement root = XDocument.Load(Path.Combine(startupPath, "ProductInfo.xml")).Root;
+            Func<string, VersionEntity[]> versions = name => root.Elements(name).Select(e => new VersionEntity((string)e.Attribute("ProductID"), (string)e.Attribute("Version"))
+            {
+                InstallMode = e.Attribute("InstallMode") == null ? AgilityInstallMode.None : (AgilityInstallMode)Enum.Parse(typeof(AgilityInstallMode), (string)e.Attribute("InstallMode"))
+            }).ToArray();
+            return new ProductInfoEntity
+            {
+                ProductID = (string)root.Attribute("ProductID"),
+                MajorVersion = (int?)root.Attribute("MajorVersion") ?? 0,
+                MinorVersion = (int?)root.Attribute("MinorVersion") ?? 0,
+                ServicePackVersion = (int?)root.Attribute("ServicePackVersion") ?? 0,
+                HotFixVersion = (int?)root.Attribute("HotFixVersion") ?? 0,
+                PreviousProductInfo = versions("PreviousProduct"),
+                CurrentKTAProductsInfo = versions("CurrentProduct")
+            };
+        }
+
+        /// <summary>
+        /// Makes the product data read from ProductInfo.xml the data every screen and step uses.
+        /// </summary>
+        public void SetupProductInfoData(ProductInfoEntity productInfoEntity)
+        {
+            ProductInfo.ProductID = productInfoEntity.ProductID;
+            ProductInfo.MajorVersion = productInfoEntity.MajorVersion;
+            ProductInfo.MinorVersion = productInfoEntity.MinorVersion;
+            ProductInfo.ServicePackVersion = productInfoEntity.ServicePackVersion;
+            ProductInfo.HotFixVersion = productInfoEntity.HotFixVersion;
+            ProductInfo.PreviousProductInfo = productInfoEntity.PreviousProductInfo;
+            ProductInfo.CurrentKTAProductsInfo = productInfoEntity.CurrentKTAProductsInfo;
         }
     }
 }

@@ -556,5 +556,32 @@ namespace Galtarix.TaldeRo.Install
             {
             }
         }
+
+        /// <summary>
+        /// Sends the installer log (the BPM trace source) to a file of this name on the user's
+        /// desktop, before any step that may log.
+        /// </summary>
+        public static void SetupLoggerConfigFile(string fileName)
+        {
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+            Directory.CreateDirectory(folder);
+            TraceSource source = Galtarix.TA.Logging.TraceLogSources.GetSource("BPM");
+            source.Switch.Level = SourceLevels.Information;
+            source.Listeners.Add(new TextWriterTraceListener(Path.Combine(folder, fileName)));
+            Trace.AutoFlush = true;
+        }
+
+        /// <summary>
+        /// Accepts a server certificate only when it has no SSL policy errors; a rejection is logged.
+        /// </summary>
+        public static bool RemoteCertificateValidate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate cert, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors error)
+        {
+            if (error != System.Net.Security.SslPolicyErrors.None)
+            {
+                DalsaTix.Common.Logging.Logger.LogMessage("Certificate rejected: " + error, DalsaTix.Common.Logging.LogCategory.Warning);
+            }
+
+            return error == System.Net.Security.SslPolicyErrors.None;
+        }
     }
 }

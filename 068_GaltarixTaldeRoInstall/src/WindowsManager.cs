@@ -75,5 +75,13 @@ namespace Galtarix.TaldeRo.Install
         {
             return Process.GetProcessesByName(processName).Length > 0;
         }
+
+        /// <summary>
+        /// Whether this setup is a hotfix or service pack of the release (see LaunchUICommon.HotFixInstall).
+        /// </summary>
+        public static bool IsHotFixInstall()
+        {
+            return LaunchUICommon.HotFixInstall();
+        }
     }
 }

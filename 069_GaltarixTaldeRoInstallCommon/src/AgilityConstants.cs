@@ -1159,7 +1159,10 @@ namespace Galtarix.TaldeRo.Install.Common
             AgilityInstall,
             TaldeRoUpgrade,
             EditServerLocations,
-            TaldeRoUnInstall
+            TaldeRoUnInstall,
+            PartialUninstall,
+            HotFixInstall,
+            TenantSecureInstall
         }
 
         /// <summary>

@@ -2,10 +2,11 @@ using System;
 using System.Windows.Forms;
 using System.Net;
 using Galtarix.TaldeRo.Install;
-using Common = Galtarix.TaldeRo.Install.Common;
 
 namespace Galtarix.TaldeRo.Server.MultiTenancy.Install
 {
+    using Common = Galtarix.TaldeRo.Install.Common;
+
     static class Program
     {
         /// <summary>

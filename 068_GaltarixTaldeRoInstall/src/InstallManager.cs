@@ -1,0 +1,87 @@
+using System;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Security.Principal;
+using Galtarix.TaldeRo.Install.Common;
+
+namespace Galtarix.TaldeRo.Install
+{
+    /// <summary>
+    /// Start-up checks of the setup launchers: which release is installed, and the process-wide
+    /// settings made before the first window opens.
+    /// </summary>
+    public class InstallManager
+    {
+        [DllImport("user32.dll", EntryPoint = "SystemParametersInfo", SetLastError = true)]
+        private static extern bool NativeSystemParametersInfo(int uiAction, int uiParam, int pvParam, int fWinIni);
+
+        /// <summary>
+        /// Sets a Windows system parameter. Where user32 is absent (not Windows) there is no such
+        /// setting to change, and false is returned.
+        /// </summary>
+        public static bool SystemParametersInfo(int uiAction, int uiParam, int pvParam, int fWinIni)
+        {
+            try
+            {
+                return NativeSystemParametersInfo(uiAction, uiParam, pvParam, fWinIni);
+            }
+            catch (DllNotFoundException)
+            {
+                return false;
+            }
+            catch (EntryPointNotFoundException)
+            {
+                return false;
+            }
+        }
+
+        public static bool RemoteCertificateValidate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate cert, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors error)
+        {
+            return InstallCommon.RemoteCertificateValidate(sender, cert, chain, error);
+        }
+
+        /// <summary>
+        /// Finds the installed releases of the product: this release (CurrentVersion) or else an
+        /// earlier one of the same install mode (PreviousVersion). ErrorMessage is set when the
+        /// setup cannot go on: it is not run as administrator, or an uninstall switch is given
+        /// while this release is not installed.
+        /// </summary>
+        public VersionInformation CheckForValidInstall(AgilityInstallMode installMode, string uninstallSwitch)
+        {
+            VersionInformation versionInformation = new VersionInformation();
+            if (!new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator))
+            {
+                versionInformation.ErrorMessage = ResourceHelper.GetText(Constants.ResourceFileName, "ADMIN_RIGHTS_REQUIRED");
+                return versionInformation;
+            }
+
+            PatchManager patchManager = new PatchManager();
+            versionInformation.CurrentVersion = patchManager.GetCurrentInstalledVersionEntity().FirstOrDefault(version => version.ProductID == ProductInfo.ProductID);
+            if (versionInformation.CurrentVersion == null)
+            {
+                versionInformation.PreviousVersion = patchManager.GetPreviousInstalledProductVersionInfo()
+                    .FirstOrDefault(version => version.InstallMode == AgilityInstallMode.None || version.InstallMode == installMode);
+                if (!string.IsNullOrEmpty(uninstallSwitch))
+                {
+                    versionInformation.ErrorMessage = ResourceHelper.GetText(Constants.ResourceFileName, "PRODUCT_NOT_INSTALLED");
+                }
+            }
+            else if (uninstallSwitch == "/PU")
+            {
+                versionInformation.RollbackVersion = WindowsManager.GetRollbackToVersion();
+            }
+
+            return versionInformation;
+        }
+
+        /// <summary>
+        /// Runs the silent install of the edition the install data names. The edition installers
+        /// (Installer, MultiTenancyInstaller, TenantManagementInstaller) do not compile yet, so the
+        /// silent mode is refused.
+        /// </summary>
+        public static void CheckAndProcessForNonInteractiveModes(string[] parameters, ConfigurationEntity installData)
+        {
+            throw new NotSupportedException("Silent install needs the edition installers (Installer, MultiTenancyInstaller, TenantManagementInstaller), which are not built yet.");
+        }
+    }
+}
