@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security.Principal;
+using Microsoft.Win32;
 using Galtarix.TaldeRo.Install.Common;
 
 namespace Galtarix.TaldeRo.Install
@@ -72,6 +73,19 @@ namespace Galtarix.TaldeRo.Install
             }
 
             return versionInformation;
+        }
+
+        /// <summary>
+        /// Whether Windows waits for a restart (servicing or Windows Update left a reboot pending);
+        /// the install does not start then.
+        /// </summary>
+        public static bool PendingReeboot()
+        {
+            using (RegistryKey servicing = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Component Based Servicing\RebootPending"))
+            using (RegistryKey windowsUpdate = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\WindowsUpdate\Auto Update\RebootRequired"))
+            {
+                return servicing != null || windowsUpdate != null;
+            }
         }
 
         /// <summary>

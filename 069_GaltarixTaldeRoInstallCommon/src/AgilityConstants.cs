@@ -1279,7 +1279,9 @@ namespace Galtarix.TaldeRo.Install.Common
             Live,
             Dev,
             AdditionalServers,
-            First
+            First,
+            AddDeployment,
+            MonolithicToMultiTenancy
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multi")]
