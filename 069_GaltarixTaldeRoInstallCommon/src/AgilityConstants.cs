@@ -1159,7 +1159,10 @@ namespace Galtarix.TaldeRo.Install.Common
             AgilityInstall,
             TaldeRoUpgrade,
             EditServerLocations,
-            TaldeRoUnInstall
+            TaldeRoUnInstall,
+            PartialUninstall,
+            HotFixInstall,
+            TenantSecureInstall
         }
 
         /// <summary>
@@ -1276,7 +1279,9 @@ namespace Galtarix.TaldeRo.Install.Common
             Live,
             Dev,
             AdditionalServers,
-            First
+            First,
+            AddDeployment,
+            MonolithicToMultiTenancy
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multi")]
