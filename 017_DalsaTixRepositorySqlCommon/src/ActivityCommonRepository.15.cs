@@ -20,6 +20,7 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Database;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.Xml;
+    using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Nodes;
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Processes;
@@ -73,7 +74,7 @@ namespace DalsaTix.Repository.SqlCommon
                 dbAccessor.AddInParameter(cmd, "@NodeId", DbType.Int32, Convert.ToInt32(scriptActivity.Identity.Id));
                 dbAccessor.AddInParameter(cmd, "@ActivityName", DbType.String, scriptActivity.Identity.Name);
                 // The LanguageType value is bound as a 16-bit code to match LANG.
-                dbAccessor.AddInParameter(cmd, "@Language", DbType.Int16, (short)LanguageType.CSharp);
+                dbAccessor.AddInParameter(cmd, "@Language", DbType.Int16, (short)ScriptActivityLanguageType.CSharp);
 
                 using (DatabaseReader dataReader = dbAccessor.ExecuteReader(cmd))
                 {
@@ -128,7 +129,7 @@ namespace DalsaTix.Repository.SqlCommon
                 dbAccessor.AddInParameter(cmd, "@NodeId", DbType.Int32, Convert.ToInt32(scriptActivity.Identity.Id));
                 dbAccessor.AddInParameter(cmd, "@ActivityName", DbType.String, scriptActivity.Identity.Name);
                 // This is the same query as the C# loader; only this language code differs.
-                dbAccessor.AddInParameter(cmd, "@Language", DbType.Int16, (short)LanguageType.VisualBasic);
+                dbAccessor.AddInParameter(cmd, "@Language", DbType.Int16, (short)ScriptActivityLanguageType.VBNet);
 
                 using (DatabaseReader dataReader = dbAccessor.ExecuteReader(cmd))
                 {

@@ -430,15 +430,15 @@ namespace DalsaTix.Repository.SqlCommon
                     // and Deny only when both are false.
                     if (form.AllowAnyone)
                     {
-                        accessor.AddInParameter(command, "@PermissionType", System.Data.DbType.Int16, (short)PermissionResultType.Allow);
+                        accessor.AddInParameter(command, "@PermissionType", System.Data.DbType.Int16, (short)PermissionType.Allow);
                     }
                     else if (form.AllowByDefault)
                     {
-                        accessor.AddInParameter(command, "@PermissionType", System.Data.DbType.Int16, (short)PermissionResultType.Allow);
+                        accessor.AddInParameter(command, "@PermissionType", System.Data.DbType.Int16, (short)PermissionType.Allow);
                     }
                     else
                     {
-                        accessor.AddInParameter(command, "@PermissionType", System.Data.DbType.Int16, (short)PermissionResultType.Deny);
+                        accessor.AddInParameter(command, "@PermissionType", System.Data.DbType.Int16, (short)PermissionType.Deny);
                     }
                     
                     // Each row is its own ExecuteNonQuery with no transaction in this method, so a
@@ -473,11 +473,11 @@ namespace DalsaTix.Repository.SqlCommon
                                 // false, listed resources get Allow, even when AllowAnyone is set.
                                 if (form.AllowByDefault)
                                 {
-                                    accessor.AddInParameter(command, "@PermissionType", System.Data.DbType.Int16, (short)PermissionResultType.Deny);
+                                    accessor.AddInParameter(command, "@PermissionType", System.Data.DbType.Int16, (short)PermissionType.Deny);
                                 }
                                 else
                                 {
-                                    accessor.AddInParameter(command, "@PermissionType", System.Data.DbType.Int16, (short)PermissionResultType.Allow);
+                                    accessor.AddInParameter(command, "@PermissionType", System.Data.DbType.Int16, (short)PermissionType.Allow);
                                 }
 
                                 accessor.ExecuteNonQuery(command);

@@ -405,7 +405,7 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(query);
                 databaseAccessor.AddInParameter(databaseCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
                 databaseAccessor.AddInParameter(databaseCommand, "@Version", DbType.Decimal, processIdentity.Version);
-                databaseAccessor.AddInParameter(databaseCommand, "@Mode", DbType.Int16, (short)DebugMode.Intermittent);
+                databaseAccessor.AddInParameter(databaseCommand, "@Mode", DbType.Int16, (short)TestDebugMode.Intermittent);
 
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(databaseCommand))
                 {

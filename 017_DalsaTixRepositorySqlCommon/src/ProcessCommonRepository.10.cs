@@ -8,6 +8,7 @@ using DalsaTix.Common;
 using DalsaTix.Common.Database;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;

@@ -113,7 +113,7 @@ namespace DalsaTix.Repository.SqlCommon
                 dbCommand.CommandTimeout = ApplicationSettings.CommandTimeoutForDatabaseInSeconds;
 
 				databaseAccessor.AddInParameter(dbCommand, "@RecordsToDelete", DbType.Int32, 10000);
-				databaseAccessor.AddInParameter(dbCommand, "@Status", DbType.Int16, (short) CoreWorkerTaskStatus.Failed);
+				databaseAccessor.AddInParameter(dbCommand, "@Status", DbType.Int16, (short) WorkerTaskStatus.Failed);
 
 				return databaseAccessor.ExecuteNonQuery(dbCommand) > 0;
 			}
@@ -223,7 +223,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlQuery);
 
-				databaseAccessor.AddInParameter(dbCommand, "@Status", DbType.Int16, (short) CoreWorkerTaskStatus.Completed);
+				databaseAccessor.AddInParameter(dbCommand, "@Status", DbType.Int16, (short) WorkerTaskStatus.Completed);
 				databaseAccessor.AddInParameter(dbCommand, "@TaskType", DbType.Int16, (short) CoreWorkerTaskType.OCRAsyncProcess);
 				databaseAccessor.AddInParameter(dbCommand, "@RetentionDate", DbType.DateTime, retentionNow);
 

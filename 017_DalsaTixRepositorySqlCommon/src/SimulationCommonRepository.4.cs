@@ -6,6 +6,7 @@ namespace DalsaTix.Repository.SqlCommon
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
+    using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Security;
     using DalsaTix.Core.Model.Simulation;

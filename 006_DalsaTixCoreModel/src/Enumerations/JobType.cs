@@ -86,5 +86,7 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkflowJobInCaseProcess = 47,
         [EnumMember]
         Workitem = 48,
+        [EnumMember]
+        RESOURCE = 49,
     }
 }

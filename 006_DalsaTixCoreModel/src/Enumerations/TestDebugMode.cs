@@ -53,5 +53,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CreateCaseTest = 16,
         none = NONE,
+        Intermittent = 17,
     }
 }

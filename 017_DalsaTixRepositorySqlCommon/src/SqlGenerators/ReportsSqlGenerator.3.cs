@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 
+using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Resources;
@@ -176,13 +177,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators {
 			var result = string.Empty;
 
 			//This implies resource data ACL is set in report customization
-			if(((applyDataACLs & (short)ReportDataAcl.Resources) == (short)ReportDataAcl.Resources)) {
+			if(((applyDataACLs & (short)ReportAccessLevel.Subordinate) == (short)ReportAccessLevel.Subordinate)) {
 				haveResourceData = true;
 				result = " {inResourceData} ";
 			}
 
 			//This implies category data ACL is set in report customization
-			if((applyDataACLs & (short)ReportDataAcl.Categories) == (short)ReportDataAcl.Categories) {
+			if((applyDataACLs & (short)ReportAccessLevel.Category) == (short)ReportAccessLevel.Category) {
 				haveCategoryData = true;
 				result = result + " {inCategoryData} ";
 			}
@@ -296,13 +297,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators {
 			bool enableResAclCreatedBy = false;
 			bool enableResAclOwnedBy = false;
 
-			if ((subordinateDataACLs & (short)ReportSubordinateDataAcl.CompletedBy) == (short)ReportSubordinateDataAcl.CompletedBy) {
+			if ((subordinateDataACLs & (short)ReportSubordinateAccessLevel.CompletedBy) == (short)ReportSubordinateAccessLevel.CompletedBy) {
 				enableResAclCompletedBy = true;
 			}
-			if ((subordinateDataACLs & (short)ReportSubordinateDataAcl.CreatedBy) == (short)ReportSubordinateDataAcl.CreatedBy) {
+			if ((subordinateDataACLs & (short)ReportSubordinateAccessLevel.CreatedBy) == (short)ReportSubordinateAccessLevel.CreatedBy) {
 				enableResAclCreatedBy = true;
 			}
-			if ((subordinateDataACLs & (short)ReportSubordinateDataAcl.OwnedBy) == (short)ReportSubordinateDataAcl.OwnedBy) {
+			if ((subordinateDataACLs & (short)ReportSubordinateAccessLevel.Owner) == (short)ReportSubordinateAccessLevel.Owner) {
 				enableResAclOwnedBy = true;
 			}
 			
