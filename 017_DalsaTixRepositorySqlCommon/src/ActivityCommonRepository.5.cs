@@ -97,20 +97,20 @@ namespace DalsaTix.Repository.SqlCommon
 			short automaticValue = 0;
 			// ExportActivity matters only for EndProcess. A non-exported EndProcess falls through
 			// to the automatic flag.
-			if (activity.ActivityType == ActivityType.EndProcess && activity.ExportActivity)
+			if (activity.ActivityType.GetActivityTypeFromLiveActivityType() == ActivityType.EndProcess && activity.ExportActivity)
 			{
 				automaticValue = 3;
 			}
-			else if (activity.ActivityType == ActivityType.SystemInvoked
-					 || activity.ActivityType == ActivityType.Scheduled
-					 || activity.ActivityType == ActivityType.OpenPropertiesManual
-					 || activity.ActivityType == ActivityType.OpenPropertiesAutomatic
-					 || activity.ActivityType == ActivityType.SystemInvokedOpenProperty
-					 || activity.ActivityType == ActivityType.ScheduledOpenProperty
-					 || activity.ActivityType == ActivityType.SystemInvokedClose
-					 || activity.ActivityType == ActivityType.ScheduledClose
-					 || activity.ActivityType == ActivityType.SystemInvokedDelete
-					 || activity.ActivityType == ActivityType.ScheduledDelete)
+			else if (activity.ActivityType.GetActivityTypeFromLiveActivityType() == ActivityType.SystemInvoked
+					 || activity.ActivityType.GetActivityTypeFromLiveActivityType() == ActivityType.Scheduled
+					 || activity.ActivityType.GetActivityTypeFromLiveActivityType() == ActivityType.OpenPropertiesManual
+					 || activity.ActivityType.GetActivityTypeFromLiveActivityType() == ActivityType.OpenPropertiesAutomatic
+					 || activity.ActivityType.GetActivityTypeFromLiveActivityType() == ActivityType.SystemInvokedOpenProperty
+					 || activity.ActivityType.GetActivityTypeFromLiveActivityType() == ActivityType.ScheduledOpenProperty
+					 || activity.ActivityType.GetActivityTypeFromLiveActivityType() == ActivityType.SystemInvokedClose
+					 || activity.ActivityType.GetActivityTypeFromLiveActivityType() == ActivityType.ScheduledClose
+					 || activity.ActivityType.GetActivityTypeFromLiveActivityType() == ActivityType.SystemInvokedDelete
+					 || activity.ActivityType.GetActivityTypeFromLiveActivityType() == ActivityType.ScheduledDelete)
 			{
 				automaticValue = 2;
 			}

@@ -53,7 +53,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         // The node's type is mapped to an activity type first so that it compares
                         // in the same terms as the stored ACTIVITY_TYPE column.
-                        short activityType = Convert.ToInt16(Enums.GetActivityTypeFromNodeType((int)activityNode.NodeType), CultureInfo.InvariantCulture);
+                        short activityType = Convert.ToInt16(Enums.GetActivityTypeFromNodeType((short)activityNode.NodeType), CultureInfo.InvariantCulture);
                         short storeActivityType = Convert.ToInt16(reader.GetColumnValue(0), CultureInfo.InvariantCulture);
 
                         short activityIsAutomatic = System.Convert.ToInt16(activityNode.Automatic, CultureInfo.InvariantCulture);

@@ -123,7 +123,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 // text, 1 and 2 feed the target variable and description as
                                 // assigned below, and 3 is the business calendar flag as a string
                                 // that Convert.ToBoolean accepts, such as "True" or "False".
-                                CalculationScript calculationScript = new CalculationScript
+                                DalsaTix.Core.Model.Calculations.CalculationScript calculationScript = new DalsaTix.Core.Model.Calculations.CalculationScript
                                 {
                                     TargetVariable = new Variable()
                                     {

@@ -68,7 +68,7 @@ namespace DalsaTix.Repository.SqlCommon
                 transformationServerSQL = transformationServerSQL + whereClause + " ORDER BY LAST_TIME_ACCESSED)";
                 
                 
-                server = CheckOrSelectTSInstance(transformationServerSQL, false);
+                server = (DalsaTix.Core.Model.Server.TransformationServer)CheckOrSelectTSInstance(transformationServerSQL, false);
 
                 // if none found, lets wait for  other to finish.
                 if (server == null)
@@ -92,7 +92,7 @@ namespace DalsaTix.Repository.SqlCommon
                             break;
                     }
                     checkTSInstanceSql = checkTSInstanceSql + whereClause;
-                    recordCount = CheckOrSelectTSInstance(checkTSInstanceSql, true);
+                    recordCount = (int)CheckOrSelectTSInstance(checkTSInstanceSql, true);
                     // A null result means no row could be claimed. Either no row matches the
                     // filter, or every matching row was skipped because another caller held its
                     // lock. The NOLOCK count tells these apart: at zero, waiting can never succeed
@@ -101,10 +101,10 @@ namespace DalsaTix.Repository.SqlCommon
                     while ((server == null) && (recordCount != 0))
                     {
                         Thread.Sleep(100);
-                        server = CheckOrSelectTSInstance(transformationServerSQL, false);
+                        server = (DalsaTix.Core.Model.Server.TransformationServer)CheckOrSelectTSInstance(transformationServerSQL, false);
                         if (server == null)
                         {
-                            recordCount = CheckOrSelectTSInstance(checkTSInstanceSql, true);
+                            recordCount = (int)CheckOrSelectTSInstance(checkTSInstanceSql, true);
                         }
                     }
                 }

@@ -52,7 +52,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // A null result can mean no node matches or only that every matching row is
                 // locked; the count below tells the two apart.
-                selectedServerInfo = CheckOrSelectTSInstance(updateSqlCommandTextSpecific, false);
+                selectedServerInfo = (DalsaTix.Core.Model.Server.TransformationServer)CheckOrSelectTSInstance(updateSqlCommandTextSpecific, false);
                 if (selectedServerInfo == null)
                 {
                     int numberOfRows = 0;
@@ -62,17 +62,17 @@ namespace DalsaTix.Repository.SqlCommon
                                 (NOLOCK)  WHERE DEPLOYMENT_NAME = @DeploymentName ";
                     selectSqlCommandTextSpecific = selectSqlCommandTextSpecific + (transServerNodeSyncType == TransServerNodeSyncType.CaptureDesign ? " AND CAPTURE_DESIGN_PROVIDER = 1"
                             : transServerNodeSyncType == default(TransServerNodeSyncType) ? string.Empty : " AND PUSH_ACTIVITY_PROVIDER = 1");
-                    numberOfRows = CheckOrSelectTSInstance(selectSqlCommandTextSpecific, true);
+                    numberOfRows = (int)CheckOrSelectTSInstance(selectSqlCommandTextSpecific, true);
 
                     // Polls every 100 ms until a node is claimed or no candidate remains. There is
                     // no retry limit, so while candidates stay locked the caller blocks.
                     while (selectedServerInfo == null && numberOfRows != 0)
                     {
                         System.Threading.Thread.Sleep(100);
-                        selectedServerInfo = CheckOrSelectTSInstance(updateSqlCommandTextSpecific, false);
+                        selectedServerInfo = (DalsaTix.Core.Model.Server.TransformationServer)CheckOrSelectTSInstance(updateSqlCommandTextSpecific, false);
                         if (selectedServerInfo == null)
                         {
-                            numberOfRows = CheckOrSelectTSInstance(selectSqlCommandTextSpecific, true);
+                            numberOfRows = (int)CheckOrSelectTSInstance(selectSqlCommandTextSpecific, true);
                         }
                     }
                 }
@@ -135,7 +135,7 @@ namespace DalsaTix.Repository.SqlCommon
                 updateSqlCommandTextSpecific = updateSqlCommandTextSpecific + (transServerNodeSyncType == TransServerNodeSyncType.CaptureDesign ? " AND CAPTURE_DESIGN_PROVIDER = 1"
                         : transServerNodeSyncType == default(TransServerNodeSyncType) ? string.Empty : " AND PUSH_ACTIVITY_PROVIDER = 1") + " " + "ORDER BY LAST_TIME_ACCESSED)";
 
-                selectedServerInfo = CheckOrSelectTSInstance(updateSqlCommandTextSpecific, false);
+                selectedServerInfo = (DalsaTix.Core.Model.Server.TransformationServer)CheckOrSelectTSInstance(updateSqlCommandTextSpecific, false);
                 if (selectedServerInfo == null)
                 {
                     int numberOfRows = 0;
@@ -146,16 +146,16 @@ namespace DalsaTix.Repository.SqlCommon
 
                     selectSqlCommandTextSpecific = selectSqlCommandTextSpecific + (transServerNodeSyncType == TransServerNodeSyncType.CaptureDesign ? " AND CAPTURE_DESIGN_PROVIDER = 1"
                         : transServerNodeSyncType == default(TransServerNodeSyncType) ? string.Empty : " AND PUSH_ACTIVITY_PROVIDER = 1");
-                    numberOfRows = CheckOrSelectTSInstance(selectSqlCommandTextSpecific, true);
+                    numberOfRows = (int)CheckOrSelectTSInstance(selectSqlCommandTextSpecific, true);
 
                     while (selectedServerInfo == null && numberOfRows != 0)
                     {
                         System.Threading.Thread.Sleep(100);
-                        selectedServerInfo = CheckOrSelectTSInstance(updateSqlCommandTextSpecific, false);
+                        selectedServerInfo = (DalsaTix.Core.Model.Server.TransformationServer)CheckOrSelectTSInstance(updateSqlCommandTextSpecific, false);
 
                         if (selectedServerInfo == null)
                         {
-                            numberOfRows = CheckOrSelectTSInstance(selectSqlCommandTextSpecific, true);
+                            numberOfRows = (int)CheckOrSelectTSInstance(selectSqlCommandTextSpecific, true);
                         }
                     }
                 }

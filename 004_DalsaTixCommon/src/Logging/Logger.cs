@@ -132,6 +132,15 @@ namespace DalsaTix.Common.Logging
 		}
 
 		/// <summary>
+		/// Writes an informational message to the core worker log.
+		/// </summary>
+		/// <param name="message">Message to log.</param>
+		public static void CoreWorkerLogMessage(string message)
+		{
+			CoreWorkerLogMessage(message, LogCategory.Information);
+		}
+
+		/// <summary>
 		/// Writes the specific log message.
 		/// </summary>
 		/// <param name="message">Message to log.</param>

@@ -362,6 +362,46 @@ namespace DalsaTix.Core.Model.Package
             AddUnique(this.WorkAllocationRules, workAllocationRule, x => x.Identity.Id);
         }
 
+        public void AddUniqueSite(DalsaTix.Core.Model.Forms.Site site)
+        {
+            AddUnique(this.Sites, site, x => x.SiteIdentity.Id);
+        }
+
+        public void AddUniqueTheme(DalsaTix.Core.Model.Forms.Theme theme)
+        {
+            AddUnique(this.Themes, theme, x => x.ThemeIdentity.Id);
+        }
+
+        public void AddUniqueThreadPool(DalsaTix.Core.Model.Processes.ThreadPool threadPool)
+        {
+            AddUnique(this.ThreadPools, threadPool, x => x.Identity.Id);
+        }
+
+        public void AddUniqueWorkType(DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinition workType)
+        {
+            AddUnique(this.WorkTypes, workType, x => x.Identity.Id);
+        }
+
+        public void AddUniqueServerVariable(DalsaTix.Core.Model.Variables.VariableSummary serverVariable)
+        {
+            AddUnique(this.ServerVariables, serverVariable, x => x.Identity.Id);
+        }
+
+        public void AddUniqueTextCode(DalsaTix.Core.Model.Server.TextCodes.TextCode textCode)
+        {
+            AddUnique(this.TextCodes, textCode, x => x.ID);
+        }
+
+        public void AddUniqueCurrencyCode(DalsaTix.Core.Model.CurrencyCodes.CurrencyCode currencyCode)
+        {
+            AddUnique(this.CurrencyCodes, currencyCode, x => x.Code);
+        }
+
+        public void AddUniqueNoteType(DalsaTix.Core.Model.Server.NoteType noteType)
+        {
+            AddUnique(this.NoteTypes, noteType, x => x.Id);
+        }
+
         private void Initialize()
         {
             Alerts = new RollbackLogCollection<DalsaTix.Core.Model.BusinessEvents.AlertDefinition>();

@@ -27,7 +27,7 @@ namespace DalsaTix.Core.Model.Personas
         public string Description { get; set; }
 
         [DataMember]
-        public FormIdentity LandingPage { get; set; }
+        public LandingPageData LandingPage { get; set; }
 
         [DataMember]
         public DateTime LastModifiedDate { get; set; }
