@@ -13,6 +13,7 @@ using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;

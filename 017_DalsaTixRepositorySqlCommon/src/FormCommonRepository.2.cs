@@ -17,6 +17,7 @@ using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Variant;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Forms.FormVariants;
 using DalsaTix.Core.Model.Interfaces.Repository;

@@ -218,7 +218,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         // This is thrown inside the try but is not a DbException, so it reaches
                         // the caller unwrapped.
-                        throw ExceptionHandler.CreateUserException(ExceptionIds.ProductivityInfo, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.ProductivityInfo, null);
                     }
                 }
             }
@@ -487,7 +487,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         // A missing resource raises the same ProductivityInfo user exception as
                         // the productivity lookup. It escapes the DbException catch unwrapped.
-                        throw ExceptionHandler.CreateUserException(ExceptionIds.ProductivityInfo, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.ProductivityInfo, null);
                     }
                 }
             }

@@ -135,10 +135,10 @@ namespace DalsaTix.Repository.SqlCommon {
                             resourceID = BinaryConverter.ConvertByteToString((byte[])drResource.GetColumnValue(0));
                             break;
                             default:
-                                throw ExceptionHandler.CreateUserException(RepositoryErrorCode.CannotGetHumanWithResourceName, null);
+                                throw ExceptionHandler.CreateUserException(ErrorCode.CannotGetHumanWithResourceName, null);
                         }
                     } else {
-                        throw ExceptionHandler.CreateUserException(RepositoryErrorCode.CannotGetHumanWithResourceName, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.CannotGetHumanWithResourceName, null);
                     }
                 }
             } catch (Exception) {
@@ -246,7 +246,7 @@ namespace DalsaTix.Repository.SqlCommon {
                     resourceIdentity.Name = Convert.ToString(drResource.GetColumnValue(1), CultureInfo.InvariantCulture).TrimEnd();
                     password = drResource.IsDBNull(2) ? string.Empty : Convert.ToString(drResource.GetColumnValue(2), CultureInfo.InvariantCulture).TrimEnd();
                 } else {
-                    throw ExceptionHandler.CreateUserException(RepositoryErrorCode.CannotGetHumanWithResourceName, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.CannotGetHumanWithResourceName, null);
                 }
             }
 

@@ -413,7 +413,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // Only User and DesktopClient resources go through base.GetResourceIdentity.
                     // The UserId it leaves on the identity is then copied to the summary.
-                    if (resourceSummary.ResourceType == ResourceType.User || resourceSummary.ResourceType == ResourceType.DesktopClient)
+                    if (resourceSummary.ResourceType == (short)ResourceType.User || resourceSummary.ResourceType == (short)ResourceType.DesktopClient)
                     {
                         base.GetResourceIdentity(resourceSummary.Identity, false, false);
                         resourceIdentity = resourceSummary.Identity;

@@ -697,8 +697,8 @@ namespace DalsaTix.Repository.SqlCommon
 						// Other defaults come back as trimmed strings.
 						if (workQueueDefinitionField.FieldType == VariableType.DateTime || workQueueDefinitionField.FieldType == VariableType.SqlDateTime)
 						{
-							workQueueDefinitionField.DefaultValue = VariableConverter.ConvertVariableValue(reader.GetColumnValue(3), workQueueDefinitionField.FieldType,
-													string.Empty, string.Empty, false, false, false, false, false, false, false);
+							workQueueDefinitionField.DefaultValue = Convert.ToString(VariableConverter.ConvertVariableValue(reader.GetColumnValue(3), workQueueDefinitionField.FieldType,
+													string.Empty, string.Empty, false, false, false, false, false, false, false), CultureInfo.InvariantCulture);
 						}
 						else
 						{
@@ -2302,8 +2302,8 @@ namespace DalsaTix.Repository.SqlCommon
 						{
 							if (workqueueDefinitionField.FieldType == VariableType.DateTime || workqueueDefinitionField.FieldType == VariableType.SqlDateTime)
 							{
-								workqueueDefinitionField.DefaultValue = VariableConverter.ConvertVariableValue(reader.GetColumnValue(3), workqueueDefinitionField.FieldType,
-														string.Empty, string.Empty, false, false, false, false, false, false, false);
+								workqueueDefinitionField.DefaultValue = Convert.ToString(VariableConverter.ConvertVariableValue(reader.GetColumnValue(3), workqueueDefinitionField.FieldType,
+														string.Empty, string.Empty, false, false, false, false, false, false, false), CultureInfo.InvariantCulture);
 							}
 							else
 							{

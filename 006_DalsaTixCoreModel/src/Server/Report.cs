@@ -13,6 +13,25 @@ namespace DalsaTix.Core.Model.Server
     [DataContract]
     public class Report
     {
+        /// <summary>
+        /// Status of a report (REPORT.STATUS, <see cref="Status"/>): a draft being designed or a
+        /// published report.
+        /// </summary>
+        public enum ReportStatus : short
+        {
+            Draft = (short)DalsaTix.Core.Model.Enumerations.ReportStatus.Save,
+            Publish = (short)DalsaTix.Core.Model.Enumerations.ReportStatus.Publish,
+        }
+
+        /// <summary>
+        /// Kind of report as held in the ReportFlavour property.
+        /// </summary>
+        public enum ReportType : short
+        {
+            Report = (short)DalsaTix.Core.Model.Server.ReportFlavour.Standard,
+            Subordinate = (short)DalsaTix.Core.Model.Server.ReportFlavour.Subordinate,
+        }
+
         public Report()
         {
             Initialize();

@@ -19,6 +19,9 @@ namespace DalsaTix.Core.Model.Server
 
         [EnumMember]
         ASCXRAZOR = 3,
+
+        [EnumMember]
+        Subordinate = 4,
     }
 
     /// <summary>

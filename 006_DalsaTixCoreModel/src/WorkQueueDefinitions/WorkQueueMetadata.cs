@@ -13,5 +13,9 @@ namespace DalsaTix.Core.Model.WorkQueueDefinitions
 
         [DataMember]
         public string Metadata { get; set; }
+
+        /// <summary>The value of the metadata field, stored in its FieldN column.</summary>
+        [DataMember]
+        public object Value { get; set; }
     }
 }

@@ -806,15 +806,15 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 {
                     // Currency and Decimal metadata are cast to decimal(12,2). Date, Integer and
                     // Percentage are cast to int.
-                    case (int)ReportQueryObject.StandardDataType.Currency:
-                    case (int) ReportQueryObject.StandardDataType.Decimal: 
+                    case (int)ReportField.StandardDataType.Currency:
+                    case (int) ReportField.StandardDataType.Decimal: 
                         {
                         castString += "decimal(12,2) )";
                         }
                         break;
-                    case (int)ReportQueryObject.StandardDataType.Date:
-                    case (int)ReportQueryObject.StandardDataType.Integer:
-                    case (int)ReportQueryObject.StandardDataType.Percentage:
+                    case (int)ReportField.StandardDataType.Date:
+                    case (int)ReportField.StandardDataType.Integer:
+                    case (int)ReportField.StandardDataType.Percentage:
                         {
                             castString += "int )";
                         }

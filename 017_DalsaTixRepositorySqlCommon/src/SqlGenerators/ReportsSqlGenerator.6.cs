@@ -47,7 +47,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 rptFilterField.ID = string.Empty;
                 rptFilterField.DisplayName = string.Empty;
                 rptFilterField.FieldType = ReportField.DisplayFieldType.CoreField;
-                rptFilterField.DataType = ReportField.DisplayDataType.String;
+                rptFilterField.DataType = (int)ReportField.DisplayDataType.String;
                 rptFilterField.Lookup = "JB.WORK_QUEUE_DEF_NAME";
                 rptFilterField.TableName = "PI_JOB";
                 rptFilterField.Name = "WORK_QUEUE_DEF_NAME";

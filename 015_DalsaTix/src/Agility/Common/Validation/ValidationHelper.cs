@@ -79,6 +79,15 @@ namespace Agility.Common.Validation
             return Guid.TryParse(value, out result);
         }
 
+        /// <summary>
+        /// Tells whether a value parses as an Int32, such as "123".
+        /// </summary>
+        public static bool ValidateInt32(string value)
+        {
+            int result;
+            return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
+        }
+
         private static ArgumentException InvalidValue(string value)
         {
             return new ArgumentException(ErrorStrings.GetErrorString(ErrorCode.DasParmInvalidType, value), "value");

@@ -5517,5 +5517,7 @@ namespace DalsaTix.Common.ErrorHandling
 		SpaImportSiteExistsWarning = 25102,
 		SpaValidationItemMissingCategory = 25103,
 		ExportImportParentAlreadyExistsInDifferentCategory = 25104,
+		CannotGetHumanWithResourceName = 25105,
+		ProductivityInfo = 25106,
 	}
 }
