@@ -398,7 +398,7 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 
 				//Reset SLA triggers
-				if (liveActivity.ActivityType != EntityType.DecisionActivity && liveActivity.ActivityType != EntityType.LoopActivity)
+				if (liveActivity.ActivityType != LiveActivityType.DecisionActivity && liveActivity.ActivityType != LiveActivityType.LoopActivity)
 				{
 					slaStatus2DateSql = ", LIVE_ACTIVITY.SLA_STATUS2_DATE = @SlaStatus2Date, LIVE_ACTIVITY.SLA_STATUS3_DATE= @SlaStatus3Date, LIVE_ACTIVITY.SLA_STATUS4_DATE= @SlaStatus4Date, LIVE_ACTIVITY.SLA_STATUS5_DATE= @SlaStatus5Date";
 				}
@@ -409,7 +409,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				dbAccessor.AddInParameter(dbQuery, "@DueDate", DbType.DateTime, Convert.ToDateTime(liveActivity.DueDate, CultureInfo.InvariantCulture));
 
-				if (liveActivity.ActivityType != EntityType.DecisionActivity && liveActivity.ActivityType != EntityType.LoopActivity)
+				if (liveActivity.ActivityType != LiveActivityType.DecisionActivity && liveActivity.ActivityType != LiveActivityType.LoopActivity)
 				{
 					dbAccessor.AddInParameter(dbQuery, "@SlaStatus2Date", DbType.DateTime, liveActivity.SlaStatus2Date);
 					dbAccessor.AddInParameter(dbQuery, "@SlaStatus3Date", DbType.DateTime, liveActivity.SlaStatus3Date);

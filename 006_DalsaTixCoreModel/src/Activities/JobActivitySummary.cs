@@ -166,5 +166,13 @@ namespace DalsaTix.Core.Model.Activities
 
         [DataMember]
         public Resources.ResourceIdentityCollection UsableResources { get; set; }
+
+        /// <summary>The work queue definition fields read with the activity.</summary>
+        [DataMember]
+        public WorkQueueDefinitions.WorkQueueDefinitionFieldCollection Fields { get; set; }
+
+        /// <summary>The case the activity's job belongs to, by its reference.</summary>
+        [DataMember]
+        public CaseProcesses.CaseIdentity AssociatedCase { get; set; }
     }
 }

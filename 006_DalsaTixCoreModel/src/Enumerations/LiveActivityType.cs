@@ -345,5 +345,9 @@ namespace DalsaTix.Core.Model.Enumerations
         SplitActivity = 1073741888,
         [EnumMember]
         Validation = 1073741889,
+        [EnumMember]
+        DecisionActivity = Decision,
+        [EnumMember]
+        LoopActivity = 1073741890,
     }
 }

@@ -26,6 +26,14 @@ namespace DalsaTix.Core.Model.VirtualFolders
         /// </summary>
         [DataMember]
         public DalsaTix.Core.Model.Enumerations.OperatorType OperatorValue { get; set; }
+
+        /// <summary>The name of the work queue field the filter applies to.</summary>
+        [DataMember]
+        public string Id { get; set; }
+
+        /// <summary>Whether the filter is applied; unused filters are skipped.</summary>
+        [DataMember]
+        public bool IsFieldUsed { get; set; }
         
         #endregion
     }

@@ -1420,11 +1420,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlBinders
 						// Empty values are left as they are.
 						if (activityFilter.WorkQueueDefinition.Fields[fieldCount].FieldType == VariableType.Date)
 						{
-							workQueueDefinitionField.Value = VariableConverter.ConvertVariableValue(workQueueDefinitionField.Value, VariableType.Date, activityFilter.Process.Name, activityFilter.WorkQueueDefinition.Fields[fieldCount].DisplayName, false, false, false, false, false, false, false);
+							workQueueDefinitionField.Value = Convert.ToString(VariableConverter.ConvertVariableValue(workQueueDefinitionField.Value, VariableType.Date, activityFilter.Process.Name, activityFilter.WorkQueueDefinition.Fields[fieldCount].DisplayName, false, false, false, false, false, false, false), CultureInfo.InvariantCulture);
 						}
 						else if (activityFilter.WorkQueueDefinition.Fields[fieldCount].FieldType == VariableType.DateTime || activityFilter.WorkQueueDefinition.Fields[fieldCount].FieldType == VariableType.LegacyDateTime)
 						{
-							workQueueDefinitionField.Value = VariableConverter.ConvertVariableValue(workQueueDefinitionField.Value, VariableType.DateTime, activityFilter.Process.Name, activityFilter.WorkQueueDefinition.Fields[fieldCount].DisplayName, false, false, false, false, false, false, false);
+							workQueueDefinitionField.Value = Convert.ToString(VariableConverter.ConvertVariableValue(workQueueDefinitionField.Value, VariableType.DateTime, activityFilter.Process.Name, activityFilter.WorkQueueDefinition.Fields[fieldCount].DisplayName, false, false, false, false, false, false, false), CultureInfo.InvariantCulture);
 						}
 					}
 

@@ -165,7 +165,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     continue;
                 }
 
-                string fieldValue = singleFilter.Value;
+                string fieldValue = Convert.ToString(singleFilter.Value, CultureInfo.InvariantCulture);
                 string conditionExpessionOperand = string.Empty;
                 string fieldConditionExpression = string.Empty;
                 string fieldValueExpression = string.Empty;
@@ -238,7 +238,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // leads to the IS NULL branches below.
                 if (workQueueField.FieldType == VariableType.DateTimeFixed || workQueueField.FieldType == VariableType.StringFixed)
                 {
-                    if (string.IsNullOrEmpty(singleFilter.Value))
+                    if (string.IsNullOrEmpty(Convert.ToString(singleFilter.Value, CultureInfo.InvariantCulture)))
                     {
                         fieldValue = null;
                     }
@@ -250,7 +250,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     && singleFilter.OperatorValue != OperatorType.In
                     && fieldValue != null)
                 {
-                    fieldValue = singleFilter.Value.Replace("'", "''");
+                    fieldValue = Convert.ToString(singleFilter.Value, CultureInfo.InvariantCulture).Replace("'", "''");
                 }
                 else if ((workQueueField.FieldType == VariableType.String
                           || (workQueueField.FieldType == VariableType.StringFixed && fieldValue != null))
@@ -258,7 +258,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 {
                     // A comma-separated list becomes a quoted SQL list, for example "a,b" becomes
                     // 'a','b'.
-                    fieldValue = this.FormatChoiceSearchParameterValues(singleFilter.Value);
+                    fieldValue = this.FormatChoiceSearchParameterValues(Convert.ToString(singleFilter.Value, CultureInfo.InvariantCulture));
                 }
 
                 string andClause;
@@ -577,7 +577,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // Equality and IN checks against an @Today expression use the "Date" form, so the
                 // column matches the date-only value built for @Today. Every other case uses
                 // "datetime".
-                if (IsDateExpression(dateFieldFilter.Value))
+                if (IsDateExpression(Convert.ToString(dateFieldFilter.Value, CultureInfo.InvariantCulture)))
                 {
                     if (dateFieldFilter.OperatorValue == OperatorType.EqualTo
                         || dateFieldFilter.OperatorValue == OperatorType.NotEqualTo
