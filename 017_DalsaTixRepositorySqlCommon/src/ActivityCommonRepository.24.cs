@@ -253,10 +253,10 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 DatabaseAccessor databaseAccessorMainDB = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 ActivitiesSummarySqlGenerator activitiesSummarySqlGenerator =
-                   new ActivitiesSummarySqlGenerator(activitySummaryFilter.GroupByStandardField,
+                   new ActivitiesSummarySqlGenerator((ActivityStandardField)activitySummaryFilter.GroupByStandardField,
                    activitySummaryFilter.GroupByMetadataField,
-                   activitySummaryFilter.AggregateStandardField, activitySummaryFilter.AggregateMetadataField,
-                   activitySummaryFilter.WorkQueueDefinition.Fields, activitySummaryFilter.AggregateType, DatabaseType.SqlServer, activitySummaryFilter.TimeSeriesType);
+                   (ActivityStandardField)activitySummaryFilter.AggregateStandardField, activitySummaryFilter.AggregateMetadataField,
+                   activitySummaryFilter.WorkQueueDefinition.Fields, (AggregateType)activitySummaryFilter.AggregateType, DatabaseType.SqlServer, activitySummaryFilter.TimeSeriesType);
 
                 WorkQueueSqlGenerator workQueueSqlGenerator = new WorkQueueSqlGenerator(databaseAccessorMainDB);
 
@@ -270,7 +270,7 @@ namespace DalsaTix.Repository.SqlCommon
                 jobActivityFilter.UseScoreFilter = false;
                 jobActivityFilter.ReturnScore = false;
                 jobActivityFilter.UseMachineName = false;
-                if (activitySummaryFilter.GroupByStandardField == ActivityStandardField.MachineName ||
+                if ((ActivityStandardField)activitySummaryFilter.GroupByStandardField == ActivityStandardField.MachineName ||
                     !string.IsNullOrEmpty(jobActivityFilter.MachineName))
                 {
                     jobActivityFilter.UseMachineName = true;
@@ -284,7 +284,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
 
                     string getActivitiesSummarySql = workQueueSqlGenerator.GenerateGetCompletedActivitiesSummarySql(resource, jobActivityFilter,
-                        activitiesSummarySqlGenerator, out activitiesSummaryParameters);
+                        activitiesSummarySqlGenerator, ref activitiesSummaryParameters);
 
                     // When counting automatics, no completed GROUP BY clause is appended to either
                     // query.
@@ -306,7 +306,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     ActivitiesSummarySqlBinder activitiesSummarySqlBinderMain = new ActivitiesSummarySqlBinder(databaseAccessorMainDB);
                     JobActivitiesSummaryCollection mainSummaryCollection = activitiesSummarySqlBinderMain.RunSqlAndBindData(
-                        getActivitiesSummarySql, out activitiesSummaryParameters);
+                        getActivitiesSummarySql, ref activitiesSummaryParameters);
                     int index = 0;
                     // The index advances only when nothing was removed, because RemoveAt shifts
                     // the next item into the current slot. Groups whose aggregate is zero are
@@ -329,7 +329,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // main query's.
                     activitiesSummaryParameters = new DatabaseParameterInfoCollection();
                     string getArchievedActivitiesSummarySql = workQueueSqlGenerator.GenerateGetArchivedActivitiesSummarySql(
-                       resource, jobActivityFilter, activitiesSummarySqlGenerator, out activitiesSummaryParameters);
+                       resource, jobActivityFilter, activitiesSummarySqlGenerator, ref activitiesSummaryParameters);
                     if (!getCountForAutomatics)
                     {
                         // Enable count for Automatics
@@ -342,7 +342,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     ActivitiesSummarySqlBinder activitiesSummarySqlBinderArchive = new ActivitiesSummarySqlBinder(databaseAccessorArchiveDB);
                     JobActivitiesSummaryCollection archiveSummaryCollection = activitiesSummarySqlBinderArchive.
-                        RunSqlAndBindData(getArchievedActivitiesSummarySql, out activitiesSummaryParameters);
+                        RunSqlAndBindData(getArchievedActivitiesSummarySql, ref activitiesSummaryParameters);
                     int archiveIndex = 0;
                     while (archiveIndex < archiveSummaryCollection.Count && archiveSummaryCollection.Count != 0)
                     {
@@ -380,7 +380,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
 
                     string getActivitiesSummarySql = workQueueSqlGenerator.GenerateGetActivitiesSummarySql(resource, jobActivityFilter,
-                        activitiesSummarySqlGenerator, out activitiesSummaryParameters);
+                        activitiesSummarySqlGenerator, ref activitiesSummaryParameters);
 
                     bool getCountForAutomatics = workQueueSqlGenerator.GetCountForAutomatics(jobActivityFilter);
 
@@ -390,7 +390,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     ActivitiesSummarySqlBinder activitiesSummarySqlBinderMain = new ActivitiesSummarySqlBinder(databaseAccessorMainDB);
                     jobActivitiesSummaryCollection = activitiesSummarySqlBinderMain.RunSqlAndBindData(
-                        getActivitiesSummarySql, out activitiesSummaryParameters);
+                        getActivitiesSummarySql, ref activitiesSummaryParameters);
                 }
             }
             catch (DbException exception)

@@ -477,5 +477,63 @@ namespace DalsaTix.Repository.SqlCommon
 
             return liveActivityCollection;
         }
+
+        /// <summary>
+        /// The activity filter with the same selection as a summary filter: every criterion the
+        /// two share is copied; the grouping and aggregation stay with the summary generator.
+        /// </summary>
+        private static JobActivityFilter ConvertJobActivitySummaryFilterToJobActivityFilter(JobActivitySummaryFilter activitySummaryFilter)
+        {
+            ArgumentValidator.ValidateForNotNull("activitySummaryFilter", activitySummaryFilter);
+
+            JobActivityFilter jobActivityFilter = new JobActivityFilter();
+            jobActivityFilter.StatusFilter = activitySummaryFilter.StatusFilter;
+            jobActivityFilter.UseResourceId = activitySummaryFilter.UseResourceId;
+            jobActivityFilter.UseProcessDetails = activitySummaryFilter.UseProcessDetails;
+            jobActivityFilter.Process = activitySummaryFilter.Process;
+            jobActivityFilter.MachineName = activitySummaryFilter.MachineName;
+            jobActivityFilter.UseNodeName = activitySummaryFilter.UseNodeName;
+            jobActivityFilter.NodeName = activitySummaryFilter.NodeName;
+            jobActivityFilter.UseStartDate = activitySummaryFilter.UseStartDate;
+            jobActivityFilter.StartDateTime = activitySummaryFilter.StartDateTime;
+            jobActivityFilter.UseEndDate = activitySummaryFilter.UseEndDate;
+            jobActivityFilter.EndDateTime = activitySummaryFilter.EndDateTime;
+            jobActivityFilter.UseCategory = activitySummaryFilter.UseCategory;
+            jobActivityFilter.Category = activitySummaryFilter.Category;
+            jobActivityFilter.WorkQueueDefinition = activitySummaryFilter.WorkQueueDefinition;
+            jobActivityFilter.FieldFilter = activitySummaryFilter.FieldFilter;
+            jobActivityFilter.UsePrioritySetting = activitySummaryFilter.UsePrioritySetting;
+            jobActivityFilter.Priority = activitySummaryFilter.Priority;
+            jobActivityFilter.JobIdsFilter = activitySummaryFilter.JobIdsFilter;
+            jobActivityFilter.UseJobRagStatus = activitySummaryFilter.UseJobRagStatus;
+            jobActivityFilter.JobRagStatus = activitySummaryFilter.JobRagStatus;
+            jobActivityFilter.UseActivityRagStatus = activitySummaryFilter.UseActivityRagStatus;
+            jobActivityFilter.ActivityRagStatus = activitySummaryFilter.ActivityRagStatus;
+            jobActivityFilter.UseJobState = activitySummaryFilter.UseJobState;
+            jobActivityFilter.JobState = activitySummaryFilter.JobState;
+            jobActivityFilter.UseLoanResource = activitySummaryFilter.UseLoanResource;
+            jobActivityFilter.LoanResource = activitySummaryFilter.LoanResource;
+            jobActivityFilter.AggregateMetadataField = activitySummaryFilter.AggregateMetadataField;
+            jobActivityFilter.ActivityStatus = activitySummaryFilter.ActivityStatus;
+            jobActivityFilter.AssignedResourceFilter = activitySummaryFilter.AssignedResourceFilter;
+            jobActivityFilter.StartPendingTime = activitySummaryFilter.StartPendingTime;
+            jobActivityFilter.ActivityTypeFilters = activitySummaryFilter.ActivityTypeFilters;
+            jobActivityFilter.ScoreFilter = activitySummaryFilter.ScoreFilter;
+            jobActivityFilter.UseScoreFilter = activitySummaryFilter.UseScoreFilter;
+            jobActivityFilter.NodeId = activitySummaryFilter.NodeId;
+            jobActivityFilter.PendingTimeFilter = activitySummaryFilter.PendingTimeFilter;
+            jobActivityFilter.UseActivityDesignType = activitySummaryFilter.UseActivityDesignType;
+            jobActivityFilter.ActivityDesignType = activitySummaryFilter.ActivityDesignType;
+            jobActivityFilter.PriorityType = activitySummaryFilter.PriorityType;
+            jobActivityFilter.DueDateType = activitySummaryFilter.DueDateType;
+            jobActivityFilter.CaseTasksOnly = activitySummaryFilter.CaseTasksOnly;
+            jobActivityFilter.Case = activitySummaryFilter.Case;
+            jobActivityFilter.ReturnJobRag = activitySummaryFilter.ReturnJobRag;
+            jobActivityFilter.CompletedWork = activitySummaryFilter.CompletedWork;
+            jobActivityFilter.CompletedResourceFilter = activitySummaryFilter.CompletedResourceFilter;
+            jobActivityFilter.IsSystemQuery = activitySummaryFilter.IsSystemQuery;
+            jobActivityFilter.AggregateStandardField = (ActivityStandardField)activitySummaryFilter.AggregateStandardField;
+            return jobActivityFilter;
+        }
     }
 }

@@ -83,7 +83,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The insert timestamp is also written back to the caller's object.
                 mappedIntegrationEvent.LastModifiedDate = DateTime.Now;
                 dbAccessor.AddInParameter(dbCommand, "@LastModifiedDate", DbType.DateTime, mappedIntegrationEvent.LastModifiedDate);
-                dbAccessor.AddInParameter(dbCommand, "@LastModifiedResource", DbType.Binary, BinaryConverter.ConvertStringToByte(mappedIntegrationEvent.LastModifiedResource));
+                dbAccessor.AddInParameter(dbCommand, "@LastModifiedResource", DbType.Binary, BinaryConverter.ConvertStringToByte(mappedIntegrationEvent.LastModifiedResource.Id));
                 dbAccessor.AddInParameter(dbCommand, "@UNIQUE_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(mappedIntegrationEvent.Identity.Id));
 
                 dbAccessor.ExecuteNonQuery(dbCommand);
@@ -167,7 +167,7 @@ namespace DalsaTix.Repository.SqlCommon
                 dbAccessor.AddInParameter(dbCommand, "@Location", DbType.String, integrationSite.Identity.Location);
                 integrationSite.LastModifiedDate = DateTime.Now;
                 dbAccessor.AddInParameter(dbCommand, "@LastModifiedDate", DbType.DateTime, integrationSite.LastModifiedDate);
-                dbAccessor.AddInParameter(dbCommand, "@LastModifiedResource", DbType.Binary, BinaryConverter.ConvertStringToByte(integrationSite.LastModifiedResource));
+                dbAccessor.AddInParameter(dbCommand, "@LastModifiedResource", DbType.Binary, BinaryConverter.ConvertStringToByte(integrationSite.LastModifiedResource.Id));
                 dbAccessor.AddInParameter(dbCommand, "@UNIQUE_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(integrationSite.Identity.Id));
                 dbAccessor.AddInParameter(dbCommand, "@Category", DbType.Binary, BinaryConverter.ConvertStringToByte(integrationSite.Identity.CategoryId));
 
@@ -714,7 +714,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
 
                         mappedIntegrationEvent.LastModifiedDate = Convert.ToDateTime(reader.GetColumnValue(5), CultureInfo.InvariantCulture);
-                        mappedIntegrationEvent.LastModifiedResource = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(6));
+                        mappedIntegrationEvent.LastModifiedResource = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(6)) };
 
                         // The data mappings for each event are loaded with a separate query while
                         // the reader is still open.
@@ -885,7 +885,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
 
                         mappedIntegrationEvent.LastModifiedDate = Convert.ToDateTime(reader.GetColumnValue(5), CultureInfo.InvariantCulture);
-                        mappedIntegrationEvent.LastModifiedResource = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(6));
+                        mappedIntegrationEvent.LastModifiedResource = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(6)) };
 
                         mappedIntegrationEvent.Data = this.GetMappedIntegrationDataMappings(mappedIntegrationEvent.Identity);
 
@@ -955,7 +955,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
 
                         mappedIntegrationEvent.LastModifiedDate = Convert.ToDateTime(reader.GetColumnValue(7), CultureInfo.InvariantCulture);
-                        mappedIntegrationEvent.LastModifiedResource = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(8));
+                        mappedIntegrationEvent.LastModifiedResource = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(8)) };
                         // Parameter data costs one query per mapping, so it is loaded only on
                         // request. Otherwise Data stays at the value set by the
                         // MappedIntegrationEvent constructor.
@@ -1028,7 +1028,7 @@ namespace DalsaTix.Repository.SqlCommon
                         integrationSite.WebServiceUrl = Convert.ToString(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
                         integrationSite.Identity.Location = Convert.ToString(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
                         integrationSite.LastModifiedDate = Convert.ToDateTime(reader.GetColumnValue(5), CultureInfo.InvariantCulture);
-                        integrationSite.LastModifiedResource = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(6));
+                        integrationSite.LastModifiedResource = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(6)) };
 
                         // A NULL SETTINGS_XML gives an empty collection, so callers can index or
                         // search the settings without a null check.
@@ -1182,7 +1182,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
 
                         mappedIntegrationEvent.LastModifiedDate = Convert.ToDateTime(reader.GetColumnValue(5), CultureInfo.InvariantCulture);
-                        mappedIntegrationEvent.LastModifiedResource = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(6));
+                        mappedIntegrationEvent.LastModifiedResource = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(6)) };
 
                         mappedIntegrationEvent.Data = this.GetMappedIntegrationDataMappings(mappedIntegrationEvent.Identity);
                     }
@@ -1241,7 +1241,7 @@ namespace DalsaTix.Repository.SqlCommon
                         integrationSiteElement.WebServiceUrl = Convert.ToString(reader.GetColumnValue(2), CultureInfo.InvariantCulture).Trim();
                         integrationSiteElement.Identity.Location = Convert.ToString(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
                         integrationSiteElement.LastModifiedDate = Convert.ToDateTime(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
-                        integrationSiteElement.LastModifiedResource = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(5));
+                        integrationSiteElement.LastModifiedResource = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(5)) };
                         // CategoryId is copied from the argument, not read from the row, because
                         // this query does not select CATEGORY_ID.
                         integrationSiteElement.Identity.CategoryId = integrationSite.CategoryId;
@@ -1323,7 +1323,7 @@ namespace DalsaTix.Repository.SqlCommon
                         integrationSiteElement.WebServiceUrl = Convert.ToString(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
                         integrationSiteElement.Identity.Location = Convert.ToString(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
                         integrationSiteElement.LastModifiedDate = Convert.ToDateTime(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
-                        integrationSiteElement.LastModifiedResource = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(5));
+                        integrationSiteElement.LastModifiedResource = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(5)) };
                         integrationSiteElement.Identity.CategoryId = integrationSite.CategoryId;
 
                         if (reader.GetColumnValue(6) != null)
@@ -2173,7 +2173,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // Data is always created, so the Name and RuntimeName of a mapping read
                         // back are null, never a missing object, when the columns are NULL.
                         mappedIntegration.Data = new IntegrationData();
-                        mappedIntegration.MappingType = (DataMappingType)Convert.ToInt16(reader.GetColumnValue(1), CultureInfo.InvariantCulture);
+                        mappedIntegration.MappingType = Convert.ToInt16(reader.GetColumnValue(1), CultureInfo.InvariantCulture);
                         if (reader.GetColumnValue(2) != null)
                         {
                             mappedIntegration.Data.Name = Convert.ToString(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
@@ -2311,7 +2311,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DateTime originalLastModifiedDate = mappedIntegrationEvent.LastModifiedDate;
                 mappedIntegrationEvent.LastModifiedDate = DateTime.Now;
                 dbAccessor.AddInParameter(dbCommand, "@LastModifiedDate", DbType.DateTime, mappedIntegrationEvent.LastModifiedDate);
-                dbAccessor.AddInParameter(dbCommand, "@LastModifiedResource", DbType.Binary, BinaryConverter.ConvertStringToByte(mappedIntegrationEvent.LastModifiedResource));
+                dbAccessor.AddInParameter(dbCommand, "@LastModifiedResource", DbType.Binary, BinaryConverter.ConvertStringToByte(mappedIntegrationEvent.LastModifiedResource.Id));
                 dbAccessor.AddInParameter(dbCommand, "@UniqueID", DbType.Binary, BinaryConverter.ConvertStringToByte(mappedIntegrationEvent.Identity.Id));
 
                 if ((mappedIntegrationEvent.Event.Identity.IntegrationSiteIdentity.AddInId.Id == "99D095FAAB2D4D29B6DC0FFB9A0D713F" ||
@@ -2448,7 +2448,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DateTime originalLastModifiedDate = integrationSite.LastModifiedDate;
                 integrationSite.LastModifiedDate = DateTime.Now;
                 dbAccessor.AddInParameter(dbCommand, "@LastModifiedDate", DbType.DateTime, integrationSite.LastModifiedDate);
-                dbAccessor.AddInParameter(dbCommand, "@LastModifiedResource", DbType.Binary, BinaryConverter.ConvertStringToByte(integrationSite.LastModifiedResource));
+                dbAccessor.AddInParameter(dbCommand, "@LastModifiedResource", DbType.Binary, BinaryConverter.ConvertStringToByte(integrationSite.LastModifiedResource.Id));
                 dbAccessor.AddInParameter(dbCommand, "@UniqueID", DbType.Binary, BinaryConverter.ConvertStringToByte(integrationSite.Identity.Id));
                 dbAccessor.AddInParameter(dbCommand, "@CategoryID", DbType.Binary, BinaryConverter.ConvertStringToByte(integrationSite.Identity.CategoryId));
                 dbAccessor.AddInParameter(dbCommand, "@AddInId", DbType.Binary, BinaryConverter.ConvertStringToByte(integrationSite.Identity.AddInId.Id));

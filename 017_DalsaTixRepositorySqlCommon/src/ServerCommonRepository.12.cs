@@ -139,8 +139,8 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         // Notes are deleted only for worklist item and task instances. Any other
                         // resource type falls through to the owner-not-found error below.
-                        if (resourceSummary.ResourceType == ResourceType.WorklistItemInstance ||
-                            resourceSummary.ResourceType == ResourceType.TaskInstance)
+                        if (resourceSummary.ResourceType == (short)DalsaTix.Core.Model.Enumerations.ResourceType.WorklistItemInstance ||
+                            resourceSummary.ResourceType == (short)DalsaTix.Core.Model.Enumerations.ResourceType.TaskInstance)
                         {
                             //Only worklist item and  task item can have notes ........
                             DatabaseAccessor accesser = new DatabaseAccessor(this.MainDBConnectionString);

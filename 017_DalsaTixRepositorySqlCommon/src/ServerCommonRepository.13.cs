@@ -52,7 +52,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// DocTypeCustomZoomDeleteFailure instead of succeeding silently.
 				if (databaseAccessor.ExecuteNonQuery(dbCommand) < 1)
 				{
-					ApplicationException ex = ExceptionHandler.CreateUserException(ErrorCode.DocTypeCustomZoomDeleteFailure, null);
+					DalsaTix.Common.ErrorHandling.ApplicationException ex = ExceptionHandler.CreateUserException(ErrorCode.DocTypeCustomZoomDeleteFailure, null);
 					throw ex;
 				}
 			}

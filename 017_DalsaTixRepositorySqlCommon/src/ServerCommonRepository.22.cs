@@ -92,7 +92,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 // Only DbException is wrapped. Conversion and cast errors pass through unchanged.
-                throw ExceptionHandler.CreateSystemException(ErrorFacility.Code.ErrorDatabase, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
             return integrationActivityData;
         }
@@ -134,7 +134,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Database failures are rethrown as a system error with the database code. Other
                 // exceptions pass through.
-                throw ExceptionHandler.CreateSystemException(ErrorFacility.Code.ErrorDatabase, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
 
         }
@@ -191,7 +191,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Errors raised inside the per-entry cost lookups are wrapped here as well when
                 // they are DbExceptions.
-                throw ExceptionHandler.CreateSystemException(ErrorFacility.Code.ErrorDatabase, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
             return activityVariableEntityCollection;
         }
@@ -232,7 +232,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException dbException)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorFacility.Code.ErrorDatabase, dbException);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
 			}
 
 			return jobCount;
@@ -534,7 +534,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorFacility.Code.ErrorDatabase, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
             return false;
 		}
@@ -621,7 +621,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// This catches every exception, not only DbException, so XML parse errors and
 				// null-reference failures while walking the mapping also surface as a database
 				// system error.
-				throw ExceptionHandler.CreateSystemException(ErrorFacility.Code.ErrorDatabase, ex);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
 			}
 
 			return isBusinessRuleInUse;

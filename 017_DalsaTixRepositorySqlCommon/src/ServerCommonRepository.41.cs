@@ -587,7 +587,7 @@ namespace DalsaTix.Repository.SqlCommon
       {
         // The filter uses the numeric value of the formatter type, so only business rule
         // formatters are read.
-        command = "SELECT ID, NAME, DATA_XML FROM FIELD_FORMATTER WHERE FORMATTER_TYPE = " + (short)FormatterType.BusinessRuleFormatter;
+        command = "SELECT ID, NAME, DATA_XML FROM FIELD_FORMATTER WHERE FORMATTER_TYPE = " + (short)FieldFormatterType.BusinessRule;
         DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString);
         var dbCommand = databaseAccessor.GetSqlStringCommand(command.ToString());
 

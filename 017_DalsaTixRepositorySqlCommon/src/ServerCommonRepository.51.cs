@@ -87,7 +87,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorDescriptions.DatabaseErrorCode, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
         }
 
@@ -186,7 +186,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (Exception ex)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorDescriptions.DatabaseErrorCode, ex);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
             }
         }
 
@@ -443,7 +443,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (Common.ErrorHandling.UserException applicationException)
             {
                 var errorCode = applicationException.ErrorCode;
-                if (errorCode != ErrorDescriptions.FormDoesNotExistErrorCode)
+                if (errorCode != ErrorCode.FormDoesNotExist)
                 {
                     throw;
                 }
@@ -528,7 +528,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorDescriptions.DatabaseErrorCode, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
 
             return localisationStringsCollection;
@@ -593,7 +593,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorDescriptions.DatabaseErrorCode, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
             }
 
             return schedulerResourceName;

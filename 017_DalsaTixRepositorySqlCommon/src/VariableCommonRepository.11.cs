@@ -107,7 +107,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Only database errors become a system exception. Conversion or cast errors from
                 // the reads above propagate unchanged.
-                throw ExceptionHandler.CreateSystemException(Error.DAB_Err_AccessingDataTable, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseAccessError, dbException);
             }
         }
 
@@ -240,7 +240,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(Error.DAB_Err_AccessingDataTable, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseAccessError, dbException);
             }
 
         }
@@ -329,7 +329,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(Error.DAB_Err_AccessingDataTable, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseAccessError, dbException);
             }
         }
         /// <summary>
@@ -414,7 +414,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(Error.DAB_Err_AccessingDataTable, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseAccessError, dbException);
             }
         }
 
@@ -533,7 +533,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                throw ExceptionHandler.CreateSystemException(Error.DAB_Err_AccessingDataTable, dbException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseAccessError, dbException);
             }
         }
         #endregion

@@ -181,7 +181,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Only DbException is wrapped as a system error; any other exception reaches the
                 // caller unchanged.
-                throw ExceptionHandler.CreateSystemException(ServerException.ErrorReadingDatabase, databaseException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, databaseException);
             }
 
             return result;
@@ -240,7 +240,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException databaseException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerException.ErrorReadingDatabase, databaseException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, databaseException);
             }
 
             return result;
@@ -444,7 +444,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException databaseException)
             {
-                throw ExceptionHandler.CreateSystemException(ServerException.ErrorReadingDatabase, databaseException);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, databaseException);
             }
 
             return new InitializationVariablesOutput(variables, formSections, form);

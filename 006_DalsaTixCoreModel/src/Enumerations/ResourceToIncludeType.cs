@@ -33,5 +33,7 @@ namespace DalsaTix.Core.Model.Enumerations
         AssignedResourcesAndUser = 4,
         CurrentResource = 5,
         SeperateDynamicRoles = 6,
+        Resource = 7,
+        ResourceIdTypeProcessTitle = 8,
     }
 }

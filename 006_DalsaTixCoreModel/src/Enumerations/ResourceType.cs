@@ -182,5 +182,9 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkerGroupResource = 2167,
         [EnumMember]
         JobSchedule = 2168,
+        [EnumMember]
+        WorklistItemInstance = 2169,
+        [EnumMember]
+        TaskInstance = 2170,
     }
 }

@@ -236,8 +236,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
     {
       // The workload setting applies to system queries and the work queue setting to all other
       // queries. Only the first sort option decides whether the sort columns are added.
-      if ((ServerSettings.ServerEntity.CustomSorting.EnableWorkQueueCustomSorting && !activityFilter.IsSystemQuery) ||
-          (ServerSettings.ServerEntity.CustomSorting.EnableWorkloadCustomSorting && activityFilter.IsSystemQuery))
+      if ((GlobalSettings.ServerSettings.ServerEntity.CustomSorting.EnableWorkQueueCustomSorting && !activityFilter.IsSystemQuery) ||
+          (GlobalSettings.ServerSettings.ServerEntity.CustomSorting.EnableWorkloadCustomSorting && activityFilter.IsSystemQuery))
       {
         if (activityFilter.SortOptions != null && (activityFilter.SortOptions.Count > 0) && (activityFilter.SortOptions[0].ActivityField != null) && (activityFilter.SortOptions[0].ActivityField.FieldType != ActivityStandardField.None))
         {

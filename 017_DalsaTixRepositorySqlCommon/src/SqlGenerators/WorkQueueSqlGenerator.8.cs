@@ -546,7 +546,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 			//set up activity filter
 			if (activityFilter != null)
 			{
-				if (activityFilter.UseResourceId && activityFilter.Grouping == ActivityGrouping.Resource)
+				if (activityFilter.UseResourceId && activityFilter.Grouping == ResourceToIncludeType.Resource)
 				{
 					activityFilter.UseCombinedWorkQueue = true;
 				}

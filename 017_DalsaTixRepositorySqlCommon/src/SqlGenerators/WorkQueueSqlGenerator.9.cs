@@ -36,7 +36,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             {
                 if (activityFilter.UseResourceId)
                 {
-                    if (activityFilter.Grouping == ActivityFilterGroup.ResourceIdTypeProcessTitle)
+                    if (activityFilter.Grouping == ResourceToIncludeType.ResourceIdTypeProcessTitle)
                     {
                         // Grouping by resource, type and process title needs the combined work
                         // queue, so it is set before the generic SQL is built.
@@ -231,7 +231,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             {
                 if (activityFilter.UseResourceId)
                 {
-                    if (activityFilter.Grouping == ActivityFilterGroup.ResourceIdTypeProcessTitle)
+                    if (activityFilter.Grouping == ResourceToIncludeType.ResourceIdTypeProcessTitle)
                     {
                         activityFilter.UseCombinedWorkQueue = true;
                     }
