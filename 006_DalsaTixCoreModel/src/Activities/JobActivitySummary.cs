@@ -166,5 +166,8 @@ namespace DalsaTix.Core.Model.Activities
 
         [DataMember]
         public Resources.ResourceIdentityCollection UsableResources { get; set; }
+
+        [DataMember]
+        public WorkQueueDefinitions.WorkQueueDefinitionFieldCollection Fields { get; set; }
     }
 }

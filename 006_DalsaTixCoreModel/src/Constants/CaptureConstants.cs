@@ -14,6 +14,13 @@ namespace DalsaTix.Core.Model.Constants
     public static class CaptureConstants
     {
         /// <summary>
+        /// Owner id (and version) under which the translations of capture-wide names, such as the
+        /// category names, are stored.
+        /// </summary>
+        public const string OwnerId = "1D09B3A49724465D8168F1D1F961D8A2";
+        public const double OwnerVersion = 0;
+
+        /// <summary>
         /// Together these defaults give a daily window from 00:00:00 to 23:59:00. The seconds of
         /// the end time are 0, not 59.
         /// </summary>

@@ -206,6 +206,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Apply Permanent redaction
         /// </summary>
         [EnumMember]
-        ApplyPermanentRedaction
+        ApplyPermanentRedaction,
+
+        /// <summary>
+        /// Back to the previous step
+        /// </summary>
+        [EnumMember]
+        Back
     }
 }

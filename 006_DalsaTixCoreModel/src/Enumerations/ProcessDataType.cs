@@ -83,5 +83,25 @@ namespace DalsaTix.Core.Model.Enumerations
         String = 45,
         [EnumMember]
         Table = 46,
+        [EnumMember]
+        Undefined = 247,
+        [EnumMember]
+        Custom = 248,
+        [EnumMember]
+        XMLFormat = 249,
+        [EnumMember]
+        XMLDocument = 250,
+        [EnumMember]
+        Outcome = 251,
+        [EnumMember]
+        Maps = 252,
+        [EnumMember]
+        Log = 253,
+        [EnumMember]
+        VBScript = 254,
+        [EnumMember]
+        EntityXML = 255,
+        [EnumMember]
+        Collection = 256,
     }
 }

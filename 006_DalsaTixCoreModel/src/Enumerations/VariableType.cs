@@ -638,5 +638,19 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentID = 28937,
         [EnumMember]
         FolderID = 28938,
+        [EnumMember]
+        TextVariable = 29500,
+        [EnumMember]
+        OutcomeVariable = 29501,
+        [EnumMember]
+        MapVariable = 29502,
+        [EnumMember]
+        LogVariable = 29503,
+        [EnumMember]
+        ScriptVariable = 29504,
+        [EnumMember]
+        FullEntity = 29505,
+        [EnumMember]
+        DataModelVariable = 29506,
     }
 }

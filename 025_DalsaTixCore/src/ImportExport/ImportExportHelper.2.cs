@@ -165,7 +165,7 @@ namespace DalsaTix.Core.ImportExport
                     {
                         // data is overwritten on each success, so the return value comes from the
                         // last definition that was added, not from all of them.
-                        data = writer.AddWorkQueueDefinition(workQueue, ShouldProcessCheckIn: true, overwrite, ref rollbackLog);
+                        data = writer.AddWorkQueueDefinition(workQueue, isImport: true, overwrite, ref rollbackLog);
                     }
                     catch (System.Exception ex)
                     {
@@ -198,7 +198,7 @@ namespace DalsaTix.Core.ImportExport
                 {
                     FormWriter SPAFormWriter = new FormWriter();
 
-                    data = SPAFormWriter.NewTheme(theme, ShouldProcessCheckIn: true, isOverwrite, ref rollbackLog);
+                    data = SPAFormWriter.NewTheme(theme, import: true, isOverwrite, ref rollbackLog);
 
                     // Each duplicate reported by the writer becomes a separate warning, all
                     // carrying the imported theme's identity with the duplicate's name in the
@@ -277,7 +277,7 @@ namespace DalsaTix.Core.ImportExport
 
                     FormWriter writer = new FormWriter();
 
-                    writer.AddSite(site, ShouldProcessCheckIn: true, overwrite, ref rollbackLog);
+                    writer.AddSite(site, isImport: true, overwrite, ref rollbackLog);
                 }
                 catch (UserException ex)
                 {
@@ -321,7 +321,7 @@ namespace DalsaTix.Core.ImportExport
                 {
                     ProcessWriter processWriter = new ProcessWriter();
 
-                    processWriter.AddThreadPool(threadPool, ShouldProcessCheckIn: true, shouldProcessCheckInChild: true, rollbackLog: ref rollbackLog, overwrite);
+                    processWriter.AddThreadPool(threadPool, raisePrimaryKeyError: true, isImport: true, rollbackLog: ref rollbackLog, overwrite);
                 }
                 catch (UserException ex)
                 {
@@ -371,7 +371,7 @@ namespace DalsaTix.Core.ImportExport
 
                         // rollbackLog is passed by reference so the writer can record each saved
                         // tag in the caller's log.
-                        tagWriter.SaveTag(tagNew, resource, ShouldProcessCheckIn: true, rollbackLog: ref rollbackLog);
+                        tagWriter.SaveTag(tagNew, resource, isImport: true, rollbackLog: ref rollbackLog);
                     }
                 }
             }
@@ -386,7 +386,7 @@ namespace DalsaTix.Core.ImportExport
                 {
                     PersonaWriter personaWriter = new PersonaWriter();
 
-                    personaWriter.AddPersona(persona, resource, ShouldProcessCheckIn: true);
+                    personaWriter.AddPersona(persona, resource, isImport: true);
 
                     // The rollback entry is written only after AddPersona succeeds, so a failed
                     // add never appears as a new item.
@@ -409,7 +409,7 @@ namespace DalsaTix.Core.ImportExport
                         {
                             PersonaWriter personaWriter = new PersonaWriter();
 
-                            var persuma =personaWriter.UpdatePersona(persona, resource, ShouldProcessCheckIn: true);
+                            var persuma =personaWriter.UpdatePersona(persona, resource, isImport: true);
 
                             if (GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && spaPackageImportResult.RollbackLog != null)
                             {

@@ -419,7 +419,7 @@ namespace DalsaTix.Core.ImportExport
             // These calls always pass isSpaPackageImport as true. Overwrite handling and the
             // result entries are left to VariableWriter.
             var vr = new DalsaTix.Core.Variables.VariableWriter();
-            var resultSummary = vr.AddServerVariables(processIdentity, serverVariables, isSpaPackageImport: true, overwrite: overwrite, spaPackageImportResult: spaPackageImportResult);
+            var resultSummary = vr.AddServerVariables(processIdentity, serverVariables, isImport: true, overwrite: overwrite, spaPackageImportResult: spaPackageImportResult);
             return resultSummary;
         }
 
@@ -427,7 +427,7 @@ namespace DalsaTix.Core.ImportExport
         public Model.Variables.VariableSummaryCollection SaveExpressionVariables(Model.Processes.ProcessIdentity processIdentity, DalsaTix.Core.Model.Variables.VariableCollection serverExpressionVariables, bool overwrite = false, Model.SpaPackages.SpaPackageImportResult spaPackageImportResult = null)
         {
             var vr = new DalsaTix.Core.Variables.VariableWriter();
-            var resultSummary = vr.AddServerXmlExpressionVariables(processIdentity, serverExpressionVariables, isSpaPackageImport: true, overwrite: overwrite, spaPackageImportResult: spaPackageImportResult);
+            var resultSummary = vr.AddServerXmlExpressionVariables(processIdentity, serverExpressionVariables, isImport: true, overwrite: overwrite, spaPackageImportResult: spaPackageImportResult);
             return resultSummary;
         }
 

@@ -30,6 +30,8 @@ using DalsaTix.Core.Server;
 using DalsaTix.Core.Variables;
 namespace DalsaTix.Core.ImportExport
 {
+	using SimpleVariableType = DalsaTix.Core.Model.Enumerations.VariableType;
+
 	[SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required")]
 	public partial class ProcessDocumentExporter: IXmlConvertible
 	{

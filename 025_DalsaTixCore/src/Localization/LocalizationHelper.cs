@@ -12,6 +12,7 @@ namespace DalsaTix.Core.Localization
     using DalsaTix.Core.Model.Activities;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Categories;
+    using DalsaTix.Core.Model.Constants;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Jobs;
     using DalsaTix.Core.Model.Milestones;
@@ -373,7 +374,7 @@ namespace DalsaTix.Core.Localization
                 // An action item is keyed by the ActionName id and the activity's current name,
                 // because it has no node entry of its own. Every other node type is keyed by its
                 // numeric node id, so node 7 gives the NodeName id followed by "_7".
-                if (jobActivity.LiveActivityType == NodeType.ActionItem)
+                if ((int)jobActivity.LiveActivityType == (int)NodeType.ActionItem)
                 {
                     localizedString = localisedStringCollection.FindLocalisedStringBasedOnId(Localization.LocalisationIdentityIds.Node.ActionName + "_" + jobActivity.ActivityName);
                 }
@@ -2355,7 +2356,7 @@ namespace DalsaTix.Core.Localization
                 // Action items are keyed by the current NodeName and Description text. These
                 // fields may already have been replaced by the node lookups above, so the order of
                 // these blocks affects which key is built.
-                if (jobActivitySummary.LiveActivityType == NodeType.ActionItem)
+                if ((int)jobActivitySummary.LiveActivityType == (int)NodeType.ActionItem)
                 {
                     localizedString = localisedStringCollection.FindLocalisedStringBasedOnId(
                         LocalisationIdentityIds.Node.ActionName + "_" + jobActivitySummary.NodeName);

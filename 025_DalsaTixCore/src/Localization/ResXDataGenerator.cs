@@ -3,6 +3,7 @@ namespace DalsaTix.Core.Localization
   using Agility.Common.Validation;
   using DalsaTix.Common.Utilities;
   using DalsaTix.Core.Model.Server;
+  using DalsaTix.Integration.Common.Utilities;
 
   /// <summary>
   /// Generates the authored strings resx file during an export and wraps the call to LocalisationHelper

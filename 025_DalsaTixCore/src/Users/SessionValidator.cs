@@ -794,6 +794,32 @@ namespace DalsaTix.Core.Users
             }
         }
 
+        /// <summary>
+        /// Whether the resource's permission on the ACL allows the permission asked for: full
+        /// control allows everything, no access nothing; any other permission allows reading and
+        /// executing, and a read-write permission also allows every request short of full control.
+        /// </summary>
+        private static bool CheckAclForResource(ResourceIdentity resource, AclType aclType, PermissionType permissionToCheck)
+        {
+            PermissionType granted = new SecurityReader().GetACLPermission(resource, aclType);
+            if (granted == PermissionType.NoAccess || granted == PermissionType.Deny || granted == PermissionType.None)
+            {
+                return false;
+            }
+
+            if (granted == PermissionType.FullControl || granted == PermissionType.Full || granted == PermissionType.Allow || granted == PermissionType.AllowWithOverride)
+            {
+                return true;
+            }
+
+            if (granted == permissionToCheck || permissionToCheck == PermissionType.HasAccess || permissionToCheck == PermissionType.ReadOnly || permissionToCheck == PermissionType.Execute)
+            {
+                return true;
+            }
+
+            return permissionToCheck != PermissionType.FullControl && (granted == PermissionType.ReadWrite || granted == PermissionType.Modify);
+        }
+
         private static void ValidateResourceACL(AclTypeCollection aclTypes, PermissionType permissionToCheck, ResourceIdentity resource, bool requireEachAcl = false)
         {
             // A null or empty ACL collection means no check at all.

@@ -5517,5 +5517,13 @@ namespace DalsaTix.Common.ErrorHandling
 		SpaImportSiteExistsWarning = 25102,
 		SpaValidationItemMissingCategory = 25103,
 		ExportImportParentAlreadyExistsInDifferentCategory = 25104,
+
+		// Process test assertions (StatusCodes names them by their Agl status number).
+		ProcessTestAssertVariableFailed = 25900,
+		ProcessTestAssertVariableValueDoesNotMatch = 25901,
+		ProcessTestExecuteTestStepNotFound = 25902,
+		ProcessTestAssertActivityLiveActivityAtStepDidNotMatchWithExpected = 25903,
+		ProcessTestAssertAnalyticEventFailed = 25904,
+		ProcessTestJobStateAssertFailed = 25905,
 	}
 }

@@ -153,5 +153,60 @@ namespace DalsaTix.Integration.Common.Utilities
             // An invalid name taken from a culture header is not caught here and throws.
             return new CultureInfo(locale);
         }
+
+        /// <summary>
+        /// Builds resx data (a root element holding one data/value element a string) from the
+        /// id/text pairs of the table; entries are written in key order.
+        /// </summary>
+        public static string GenerateLocalisedStrings(System.Collections.Hashtable localisedStrings)
+        {
+            var root = new System.Xml.Linq.XElement("root");
+            if (localisedStrings != null)
+            {
+                var keys = new System.Collections.Generic.List<string>();
+                foreach (object key in localisedStrings.Keys)
+                {
+                    keys.Add(Convert.ToString(key, CultureInfo.InvariantCulture));
+                }
+
+                keys.Sort(StringComparer.Ordinal);
+                foreach (string key in keys)
+                {
+                    root.Add(new System.Xml.Linq.XElement(
+                        "data",
+                        new System.Xml.Linq.XAttribute("name", key),
+                        new System.Xml.Linq.XAttribute(System.Xml.Linq.XNamespace.Xml + "space", "preserve"),
+                        new System.Xml.Linq.XElement("value", Convert.ToString(localisedStrings[key], CultureInfo.InvariantCulture))));
+                }
+            }
+
+            return root.ToString();
+        }
+
+        /// <summary>
+        /// Reads the id/text pairs back from resx data written by GenerateLocalisedStrings (or a
+        /// resx file); an empty string gives an empty table.
+        /// </summary>
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Localized", Justification = "Valid Data")]
+        public static System.Collections.Hashtable PopulateLocalizedStrings(string xml)
+        {
+            var localisedStrings = new System.Collections.Hashtable();
+            if (string.IsNullOrEmpty(xml))
+            {
+                return localisedStrings;
+            }
+
+            foreach (var data in System.Xml.Linq.XElement.Parse(xml).Elements("data"))
+            {
+                var name = (string)data.Attribute("name");
+                if (!string.IsNullOrEmpty(name))
+                {
+                    localisedStrings[name] = (string)data.Element("value") ?? string.Empty;
+                }
+            }
+
+            return localisedStrings;
+        }
+
     }
 }
