@@ -110,5 +110,7 @@ namespace DalsaTix.Core.Model.Enumerations
         StaticDataList,
         [EnumMember]
         WebServiceSecurityTokenMissing,
+        [EnumMember]
+        SkinVariableIsNotAvailableInTargetSystem,
     }
 }

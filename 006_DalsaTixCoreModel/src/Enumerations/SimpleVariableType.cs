@@ -230,5 +230,11 @@ namespace DalsaTix.Core.Model.Enumerations
         VariableTypeObject = 32795,
         [EnumMember]
         VariableTypeString = 32796,
+        [EnumMember]
+        [Description("Document Type Id")]
+        DocumentTypeId = 32797,
+        [EnumMember]
+        [Description("Folder Type Id")]
+        FolderTypeId = 32798,
     }
 }

@@ -297,6 +297,37 @@ namespace DalsaTix.Core.Model.Package
             AddUnique(this.PageRenditions, pageRendition, x => x.Id);
         }
 
+        /// <summary>
+        /// Adds each page rendition of the collection that is not logged yet (keyed by Id).
+        /// </summary>
+        public void AddUniquePageRenditions(DalsaTix.Core.Model.Capture.PageRenditionCollection pageRenditions)
+        {
+            foreach (var pageRendition in pageRenditions)
+            {
+                this.AddUniquePageRenditions(pageRendition);
+            }
+        }
+
+        /// <summary>
+        /// The logged page renditions as one collection, for restoring them all at once.
+        /// </summary>
+        public DalsaTix.Core.Model.Capture.PageRenditionCollection ConvertToPageRenditionCollection()
+        {
+            var pageRenditions = new DalsaTix.Core.Model.Capture.PageRenditionCollection();
+            pageRenditions.AddRange(this.PageRenditions);
+            return pageRenditions;
+        }
+
+        /// <summary>
+        /// Whether any capture profile was logged; as for the new items, only the separation, scan,
+        /// PDF generation, document conversion and barcode/patch code profiles count.
+        /// </summary>
+        public bool HasCaptureProfileItems()
+        {
+            return SeparationProfiles.Count > 0 || ScanVrsProfiles.Count > 0 || PdfGenerationProfiles.Count > 0 ||
+                DocumentConversionProfiles.Count > 0 || BarcodePatchcodeProfiles.Count > 0;
+        }
+
         public void AddUniquePdfGenerationProfiles(DalsaTix.Core.Model.Capture.PdfGeneration.PdfGenerationProfile profile)
         {
             AddUnique(this.PdfGenerationProfiles, profile, x => x.Identity.Id);

@@ -51,6 +51,7 @@ using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.OAuthServer;
 using DalsaTix.Core.Model.OAuthServer;
 using DocumentViewerControl = DalsaTix.Core.Model.Forms.Controls.DocumentViewerControl;
+using FormControlCollection = DalsaTix.Core.Model.Forms.Controls.FormControlCollection;
 
 namespace DalsaTix.Core.ImportExport
 {

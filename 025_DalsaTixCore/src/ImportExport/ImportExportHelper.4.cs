@@ -211,7 +211,7 @@ namespace DalsaTix.Core.ImportExport
                         // is kept.
                         serverSettings.LastModifiedBy = resource.Id;
                     }
-                    ServerEntity existingServerEntity = serverSettings.ServerEntity;
+                    ServerSettingsServerEntity existingServerEntity = serverSettings.ServerEntity;
                     CaptureProfiles captureProfiles = existingServerEntity.CaptureProfiles;
 
                     #region ScanVrsProfile

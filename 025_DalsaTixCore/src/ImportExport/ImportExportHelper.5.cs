@@ -46,6 +46,10 @@ namespace DalsaTix.Core.ImportExport {
     using DalsaTix.Core.Tags;
     using DalsaTix.Core.Variables;
     using Rule = DalsaTix.Core.Model.Rules.Rule;
+    using Enumerations = DalsaTix.Core.Model.Enumerations;
+    using ImportWarningType = DalsaTix.Core.Model.Enumerations.ImportWarningType;
+    using SimpleDataType = DalsaTix.Core.Model.Enumerations.SimpleVariableType;
+    using TagItemType = DalsaTix.Core.Model.Enumerations.TagItemType;
 
 
     /// <summary>

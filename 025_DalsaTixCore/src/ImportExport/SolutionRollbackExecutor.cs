@@ -769,7 +769,7 @@ namespace DalsaTix.Core.ImportExport
 				serverWriter.UpdateFieldFormatter(field, this.resource, true, false);
 			}
 
-			foreach (var field in rollbackLog.ModifiedItems.FieldValidators)
+			foreach (Model.Capture.Validation.GlobalFieldValidator field in rollbackLog.ModifiedItems.FieldValidators)
 			{
 				Core.Server.ServerWriter serverWriter = new Core.Server.ServerWriter();
 				serverWriter.UpdateFieldValidator(field, this.resource, true, false);

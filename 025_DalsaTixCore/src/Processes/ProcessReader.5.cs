@@ -259,8 +259,9 @@ namespace DalsaTix.Core.Processes
         /// <param name="processIdentity">process identity of the process for which we are seeking the ProcessVersion info</param>
         /// <param name="status">status of the process version</param>
         /// <param name="includeVersionInfo">Fetch version information</param>
+        /// <param name="loadFromCache">Whether a cached version may serve; this reader keeps no cache, so the version is always read from the repository.</param>
         /// <returns>the list of process version objects for the process having the specified identity</returns>
-        public ProcessVersion GetLatestProcessVersion(ProcessIdentity processIdentity, ProcessStatusType status, bool includeVersionInfo)
+        public ProcessVersion GetLatestProcessVersion(ProcessIdentity processIdentity, ProcessStatusType status, bool includeVersionInfo = false, bool loadFromCache = true)
         {
             // Validate the processIdentity argument
             ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);

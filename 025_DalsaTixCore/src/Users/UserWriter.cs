@@ -76,7 +76,7 @@ namespace DalsaTix.Core.Users
                     // protocols, and only when the server is set to keep session ids in a cookie.
                     if (userIdentity.LogOnProtocol == LogOnProtocol.FormsManagerPortal || userIdentity.LogOnProtocol == LogOnProtocol.WorkflowServices)
                 {
-                    if (ServerSettings.ServerEntity.SessionIdStoredAsCookie)
+                    if (GlobalSettings.ServerSettings.ServerEntity.SessionIdStoredAsCookie)
                         CookieHelper.AddWorkspaceSessionCookie(newSession.SessionId);
                 }
 
@@ -373,7 +373,7 @@ namespace DalsaTix.Core.Users
             //
             // If the resource is a Role get the all members of Role for msg evaluation of Solving aleart issue.
             //
-            if (ResourceType.Role == resourceReader.GetResourceType(newResource).ResourceType)
+            if (ResourceType.Role == resourceReader.GetResourceType(newResource.Id).ResourceType)
             {
                 // For a role, its members are loaded before the transaction and passed along with
                 // the role. For a plain user the collection stays empty.
@@ -556,10 +556,10 @@ namespace DalsaTix.Core.Users
             // The password rule applies only when an expression is configured and is not blank.
             // Regex.IsMatch accepts a match anywhere in the password unless the expression itself
             // is anchored.
-            if (ServerSettings.ServerEntity.PasswordRegularExpression != null &&
-                !string.IsNullOrWhiteSpace(ServerSettings.ServerEntity.PasswordRegularExpression.Expression))
+            if (GlobalSettings.ServerSettings.ServerEntity.PasswordRegularExpression != null &&
+                !string.IsNullOrWhiteSpace(GlobalSettings.ServerSettings.ServerEntity.PasswordRegularExpression.Expression))
             {
-                var rgxValidator = new Regex(ServerSettings.ServerEntity.PasswordRegularExpression.Expression);
+                var rgxValidator = new Regex(GlobalSettings.ServerSettings.ServerEntity.PasswordRegularExpression.Expression);
 
                 if (!rgxValidator.IsMatch(newPassword))
                 {
