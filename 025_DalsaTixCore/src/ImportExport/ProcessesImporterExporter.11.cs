@@ -153,7 +153,7 @@ namespace DalsaTix.Core.ImportExport
                             // The password is encrypted according to the package's database
                             // version before the write. The writer is asked to revalidate it.
                             importExportHelper.EncryptPassword(workerRes, databaseVersion);
-                            exportResourceWriter.AddWorkerResource(workerRes, this.resource, executeSecurityCheck: true, revalidatePassword: true, staffId: null);
+                            exportResourceWriter.AddWorkerResource(workerRes, this.resource, true, true, null);
                         }
                     }
 

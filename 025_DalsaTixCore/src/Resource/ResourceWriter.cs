@@ -159,7 +159,7 @@ namespace DalsaTix.Core.Resource
                     // With solution rollback allowed, a null return tells the import caller that
                     // the group was not created. Without it, the original identity is still
                     // returned.
-                    if (ServerSettings.ServerEntity.AllowSolutionRollback)
+                    if (GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback)
                     {
                         resourceIdentity = null;
                     }
@@ -175,6 +175,71 @@ namespace DalsaTix.Core.Resource
 
             return resourceIdentity;
             
+        }
+
+        /// <summary>
+        /// Adds a worker resource: its details (with the password hashed, except on an import,
+        /// whose passwords arrive already hashed) and its membership of the given groups, in one
+        /// transaction. The resource id is generated when none is set.
+        /// </summary>
+        /// <param name="resource">Worker resource to add.</param>
+        /// <param name="lastModifiedResource">Resource identity of last modified resource</param>
+        /// <param name="resourceInternal">Indicates whether resource is internal or not</param>
+        /// <param name="isImport">Indicates the resource comes from an import.</param>
+        /// <param name="addToGroups">Groups the worker is added to; null or empty for none.</param>
+        /// <returns>Resource identity of the resource being added</returns>
+        public ResourceIdentity AddWorkerResource(WorkerResource resource, ResourceIdentity lastModifiedResource, bool resourceInternal, bool isImport, ResourceIdentityCollection addToGroups)
+        {
+            ArgumentValidator.ValidateForNotNull("resource", resource);
+
+            ResourceIdentity resourceIdentity = this.SetNewResourceInfo(resource);
+            resource.Identity.ResourceType = ResourceType.Worker;
+
+            var auditHelper = new AuditWriter();
+            try
+            {
+                // check for duplicates by email address
+                if (!string.IsNullOrEmpty(resource.EmailAddress) && !new ResourceReader().CanResourceBeAddedOrUpdatedWithSameEmail(resource.EmailAddress, resource.Identity.Id))
+                {
+                    throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.DuplicateExistingResourceEmail, null);
+                }
+
+                if (resource.Category != null && string.IsNullOrEmpty(resource.Category.Id) && !string.IsNullOrEmpty(resource.Category.Name))
+                {
+                    resource.Category.Id = new CategoryReader().GetCategoryIdentity(resource.Category).Id;
+                }
+
+                string password = isImport ? resource.Password : this.EncryptPassword(resource.Password, resource.Identity.Id);
+
+                using (TransactionScope scope = TransactionFactory.CreateTransaction())
+                {
+                    IResourceRepository resourceRepository = RepositoryFactory.CreateResourceRepository();
+                    resourceRepository.AddResourceDetails(
+                        resource, password, resource.ManagerialLevel, resource.FixedCostRate, resource.VariableCostRate, (short)resource.VariableCostPeriod,
+                        resource.WorkingCategory, resource.WorkingGroup, resource.StartDate, resource.EndDate, resource.SecurityKey, lastModifiedResource,
+                        resource.WorkAllocationRule, isImport, resource.ExtraSettings);
+
+                    if (addToGroups != null && addToGroups.Count > 0)
+                    {
+                        ResourceProcessor resourceProcessor = new ResourceProcessor();
+                        foreach (ResourceIdentity group in addToGroups)
+                        {
+                            resourceProcessor.AddResourceToGroup(group.Id, resource.Identity.Id, resourceInternal, isImport, false, ResourceType.Worker, true, lastModifiedResource);
+                        }
+                    }
+
+                    scope.Complete();
+                }
+            }
+            catch (UserException)
+            {
+                auditHelper.AddResourceAuditLog(AuditEntryType.AdvancedResourceOperationFailure, resource.Identity, lastModifiedResource);
+                throw;
+            }
+
+            auditHelper.AddResourceAuditLogIncludingSystemResource(AuditEntryType.ResourceCreated, resource.Identity, lastModifiedResource);
+
+            return resourceIdentity;
         }
 
         /// <summary>
@@ -766,7 +831,7 @@ namespace DalsaTix.Core.Resource
                 RepositoryFactory.CreateResourceRepository().UpdateResourcesWithNewPassword(userSummaries, changePasswordOnNextLogOn);
                 // The current session is read from the cookie, and it is passed along with the ids
                 // of all the changed users when their sessions are logged off.
-                string sessionId = CookieHelper.GetSessionCookie(ServerSettings.ServerEntity.SessionIdStoredAsCookie, "");
+                string sessionId = CookieHelper.GetSessionCookie(GlobalSettings.ServerSettings.ServerEntity.SessionIdStoredAsCookie, "");
                 var userWriter = new Server.Core.Users.UserWriter();
                 // Session log-off runs inside the same transaction as the password update, so a
                 // failure here rolls the password change back.
@@ -1083,7 +1148,7 @@ namespace DalsaTix.Core.Resource
 
             // The resource is stamped with this server's id, overwriting whatever server id it
             // carried.
-            resource.Server.Id = ServerSettings.ServerId;
+            resource.Server.Id = GlobalSettings.ServerSettings.ServerId;
             // The generated id is written back so that the resource and the returned identity
             // share the same id.
             resource.Identity.Id = resourceIdentity.Id;
