@@ -95,7 +95,7 @@ namespace DalsaTix.Core.ImportExport {
       var sessionVariableCollection = new SessionVariableCollection();
       // Session variables are loaded once and reused by the condition parser for every form,
       // rather than read again per form.
-      sessionVariableCollection = sessionVariableRepository.GetSessionVariables();
+      sessionVariableCollection = sessionVariableRepository.GetSessionVariables(null);
       try
       {
         var folderIdentity = new CategoryIdentity();

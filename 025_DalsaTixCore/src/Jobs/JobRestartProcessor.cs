@@ -296,6 +296,29 @@ namespace DalsaTix.Core.Jobs
 
 
         /// <summary>
+        /// Records the restart in the job's history: the node the job restarts at (or after), in
+        /// the process and embedded process count it is evaluated in.
+        /// </summary>
+        private static void WriteRestartJobHistory(Job job, JobRestartInfo restartJobInfo, JobRestartInput jobRestartInput)
+        {
+            JobHistory jobHistory = new JobHistory(
+                new JobNodeIdentity { JobId = job.Id, NodeId = jobRestartInput.NodeId, EmbeddedProcessCount = restartJobInfo.EvaluationEmbeddedProcessCount },
+                restartJobInfo.ProcessIdentity,
+                jobRestartInput.RestartType == RestartType.RestartAfter ? JobHistoryStatus.RestartAfter : JobHistoryStatus.RestartAt,
+                null);
+            jobHistory.SubJobId = job.SubJobId;
+            jobHistory.SetTime = DateTime.Now;
+            jobHistory.MachineName = Environment.MachineName;
+
+            using (TransactionScope scope = DalsaTix.Common.Database.TransactionFactory.CreateTransaction())
+            {
+                RepositoryFactory.CreateJobRepository().AddRestartJobHistory(jobHistory);
+                scope.Complete();
+            }
+        }
+
+
+        /// <summary>
         /// Prepare for restart.
         /// </summary>
         private EmbeddedProcessCollection PrepareForRestart(Job job,
