@@ -12,10 +12,19 @@ namespace DalsaTix.Core.Model.DocumentSet
         [DataMember]
         public string Comment { get; set; }
 
+        /// <summary>
+        /// The job's documents grouped by document set document type.
+        /// </summary>
         [DataMember]
-        public JobDocumentCollection JobDocuments { get; set; }
+        public JobDocumentSetDocTypeCollection JobDocuments { get; set; }
 
         [DataMember]
-        public string DocumentRulesStatus { get; set; }
+        public JobDocumentSetStatus DocumentRulesStatus { get; set; }
+
+        /// <summary>
+        /// Whether the documents may be edited: false for an archived job.
+        /// </summary>
+        [DataMember]
+        public bool isEditable { get; set; }
     }
 }

@@ -38,8 +38,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Date,
-        Boolean = 1,
-        DateTime = 2,
-        Unknown = 3,
+        Boolean = Bool,
+        DateTime = Date,
+        Unknown = 4,
     }
 }

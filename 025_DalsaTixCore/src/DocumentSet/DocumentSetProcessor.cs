@@ -37,6 +37,9 @@ namespace DalsaTix.Core.DocumentSet
     using CalculationNode = DalsaTix.Core.Model.Calculations.CalculationNode;
     using DataModel = DalsaTix.Core.Model.Server.DataModel;
     using JobDocumentCollection = DalsaTix.Core.Model.DocumentSet.JobDocumentCollection;
+    using CalculationScript = DalsaTix.Core.Model.Calculations.CalculationScript;
+    using CalculationScriptCollection = DalsaTix.Core.Model.Calculations.CalculationScriptCollection;
+    using JobDocumentRule = DalsaTix.Core.Model.DocumentSet.JobDocumentRule;
 
     /// <summary>
     /// This class is used for processing the document sets(MetaData and Rules).

@@ -402,6 +402,38 @@ namespace DalsaTix.Core.Rules
             return result;
         }
 
+        // Validate the condition of an If or Case rule: it must be given and must be a boolean
+        // expression, i.e. TRUE, FALSE, or text holding a comparison or conditional operator.
+        private ConditionValidationResult ValidateConditionText(RuleMetaData ruleMetaData)
+        {
+            ConditionValidationResult result = new ConditionValidationResult { IsValid = true, ErrorMessage = string.Empty };
+            if (string.IsNullOrWhiteSpace(ruleMetaData.Rule.Script))
+            {
+                result.ErrorMessage = Strings.GetString(StringName.PrecondEditorScriptRequired);
+                result.IsValid = false;
+                return result;
+            }
+
+            string conditionText = ruleMetaData.Rule.Script.Trim();
+            if (conditionText.Equals("TRUE", StringComparison.OrdinalIgnoreCase) || conditionText.Equals("FALSE", StringComparison.OrdinalIgnoreCase))
+            {
+                return result;
+            }
+
+            bool conditionalOperatorsFound = false;
+            bool arithmeticOperatorsFound = false;
+            bool comparisonOperatorsFound = false;
+            ValidateOperators(conditionText, ref conditionalOperatorsFound, ref arithmeticOperatorsFound, ref comparisonOperatorsFound);
+
+            if (!conditionalOperatorsFound && !comparisonOperatorsFound)
+            {
+                result.ErrorMessage = Strings.GetString(StringName.PrecondEditorBooleanExpression);
+                result.IsValid = false;
+            }
+
+            return result;
+        }
+
         // Validate score rule
         private ConditionValidationResult ValidateScoreRule(RuleMetaData ruleMetaData)
         {

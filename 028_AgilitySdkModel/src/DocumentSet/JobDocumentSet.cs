@@ -1,6 +1,7 @@
 namespace Agility.Sdk.Model.DocumentSet
 {
     using System;
+    using System.Linq;
     using System.Runtime.Serialization;
     using Agility.Common.Validation;
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
@@ -50,10 +51,17 @@ namespace Agility.Sdk.Model.DocumentSet
             coreModelObject.Comment = this.Comment;
             if (this.JobDocuments != null)
             {
-                coreModelObject.JobDocuments = new DalsaTix.Core.Model.DocumentSet.JobDocumentCollection();
-                this.JobDocuments.ConvertCollectionToCoreModel(coreModelObject.JobDocuments);
+                // The SDK lists the documents without their document types: they come back as one
+                // group with no type.
+                var documents = new DalsaTix.Core.Model.DocumentSet.JobDocumentCollection();
+                this.JobDocuments.ConvertCollectionToCoreModel(documents);
+                coreModelObject.JobDocuments = new DalsaTix.Core.Model.DocumentSet.JobDocumentSetDocTypeCollection();
+                coreModelObject.JobDocuments.Add(new DalsaTix.Core.Model.DocumentSet.JobDocumentSetDocType { Documents = documents });
             }
-            coreModelObject.DocumentRulesStatus = this.DocumentRulesStatus;
+            if (this.DocumentRulesStatus != null)
+            {
+                coreModelObject.DocumentRulesStatus = new DalsaTix.Core.Model.DocumentSet.JobDocumentSetStatus { DocumentRulesStatus = this.DocumentRulesStatus };
+            }
             return coreModelObject;
         }
 
@@ -67,10 +75,14 @@ namespace Agility.Sdk.Model.DocumentSet
             this.Comment = coreModelObject.Comment;
             if (coreModelObject.JobDocuments != null)
             {
+                // The documents of every document type, in type order.
                 this.JobDocuments = new Agility.Sdk.Model.Jobs.JobDocumentCollection();
-                this.JobDocuments.ConvertFromCoreModel(coreModelObject.JobDocuments);
+                this.JobDocuments.ConvertFromCoreModel(coreModelObject.JobDocuments.Where(docType => docType.Documents != null).SelectMany(docType => docType.Documents));
             }
-            this.DocumentRulesStatus = coreModelObject.DocumentRulesStatus;
+            if (coreModelObject.DocumentRulesStatus != null)
+            {
+                this.DocumentRulesStatus = coreModelObject.DocumentRulesStatus.DocumentRulesStatus;
+            }
         }
     }
 }
