@@ -642,5 +642,19 @@ namespace DalsaTix.Core.Model.Enumerations
         XmlType = 28940,
         CaptureDocumentVariableDataTypeId = 28941,
         Choice = 28942,
+        [EnumMember]
+        TextVariable = 29500,
+        [EnumMember]
+        OutcomeVariable = 29501,
+        [EnumMember]
+        MapVariable = 29502,
+        [EnumMember]
+        LogVariable = 29503,
+        [EnumMember]
+        ScriptVariable = 29504,
+        [EnumMember]
+        FullEntity = 29505,
+        [EnumMember]
+        DataModelVariable = 29506,
     }
 }

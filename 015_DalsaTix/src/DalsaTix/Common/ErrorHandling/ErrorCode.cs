@@ -5519,5 +5519,13 @@ namespace DalsaTix.Common.ErrorHandling
 		ExportImportParentAlreadyExistsInDifferentCategory = 25104,
 		CannotGetHumanWithResourceName = 25105,
 		ProductivityInfo = 25106,
+
+		// Process test assertions (StatusCodes names them by their Agl status number).
+		ProcessTestAssertVariableFailed = 25900,
+		ProcessTestAssertVariableValueDoesNotMatch = 25901,
+		ProcessTestExecuteTestStepNotFound = 25902,
+		ProcessTestAssertActivityLiveActivityAtStepDidNotMatchWithExpected = 25903,
+		ProcessTestAssertAnalyticEventFailed = 25904,
+		ProcessTestJobStateAssertFailed = 25905,
 	}
 }
