@@ -25,7 +25,9 @@ namespace Galtarix.CEBPM.CPUServer.Common
 				// IsDefined throws for a null value, for a T that is not an enum, or for a value
 				// whose type it does not accept; those failures are rethrown below with the value
 				// in the message.
-				isValidEnumItem = Enum.IsDefined(targetType, enumValue);
+				// Enum.IsDefined refuses a value of another enum type, so the value is
+				// compared as a number of the target's underlying type.
+				isValidEnumItem = Enum.IsDefined(targetType, System.Convert.ChangeType(enumValue, Enum.GetUnderlyingType(targetType), System.Globalization.CultureInfo.InvariantCulture));
 			}
 			catch (Exception ex)
 			{
