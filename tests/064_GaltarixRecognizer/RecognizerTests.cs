@@ -1,4 +1,8 @@
 using System;
+using System.Linq;
+using Galtarix.Recognizer.Commands;
+using Galtarix.Transformation.UI.Core.Interfaces;
+using Tests.Common;
 using Galtarix.Memphis.Forms;
 using Galtarix.Recognizer.ControlInitializer;
 using Galtarix.Recognizer.Interfaces;
@@ -10,7 +14,8 @@ namespace Tests.Recognizer
     /// <summary>
     /// How the profile settings dialogs (064) load a recognizer's settings editor: by the name of
     /// the recognizer's dialog assembly and of its factory type (here this test assembly). The
-    /// editors themselves are Windows Forms controls over the Memphis COM profiles or WPF views.
+    /// editors themselves are Windows Forms controls over the Memphis COM profiles or WPF views, and
+    /// the dialog is WPF: its commands are taken through the dialog interface they are handed.
     /// </summary>
     public class RecognizerTests
     {
@@ -33,6 +38,21 @@ namespace Tests.Recognizer
                 Assert.Throws<Exception>(() => WinFormsPageControlInitializer.LoadProfileControlInitializer("Tests", typeof(ZoneEditorFactory).FullName)).Message);
             Assert.StartsWith("Tests.dll: " + typeof(PageEditorFactory).FullName + " does not support the zone recognizer interface",
                 Assert.Throws<Exception>(() => WinFormsZoneControlInitializer.LoadProfileControlInitializer("Tests", typeof(PageEditorFactory).FullName)).Message);
+        }
+
+        [Fact]
+        public void TheSettingsDialogsCancelClosesItUnsavedAndItsHelpShowsTheTopicAsked()
+        {
+            var dialog = new Fake<IDialogCloser>();
+            bool? resultWhenClosed = null;
+            dialog.On("Close", a => { resultWhenClosed = (bool?)dialog.CallsOf("set_WindowCloseResult").Last()[0]; return null; });
+            int topic = 0;
+
+            new CancelCommand(dialog.Object, null).Execute(null);
+            new HelpCommand(dialog.Object, t => topic = t).Execute(4711);
+
+            Assert.False(resultWhenClosed);
+            Assert.Equal(4711, topic);
         }
 
         public sealed class PageEditorFactory : IPageControlInitializerFactory
