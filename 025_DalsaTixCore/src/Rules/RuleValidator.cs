@@ -464,18 +464,6 @@ namespace DalsaTix.Core.Rules
             return result;
         }
 
-        // Validate the condition of a Case or If rule
-        private ConditionValidationResult ValidateConditionText(RuleMetaData ruleMetaData)
-        {
-            ConditionValidationResult result = new ConditionValidationResult { IsValid = true, ErrorMessage = string.Empty };
-            if (!ValidateRuleNumericLiterals(ruleMetaData.Rule.Script))
-            {
-                result.ErrorMessage = Strings.GetString(StringName.RuleValidatorInvalidNumericLiteral);
-                result.IsValid = false;
-            }
-            return result;
-        }
-
         private CompilationResults CompileCodeInMemory()
         {
             AssemblyCompiler ac = new AssemblyCompiler();
