@@ -12,6 +12,7 @@ using Agility.Sdk.Model.Jobs;
 using Agility.Sdk.Model.Processes;
 using Agility.Sdk.Model.Queries;
 using Agility.Sdk.Model.Resources;
+using Agility.Sdk.Model.Rest.Activities;
 using Agility.Sdk.Model.Rest.Jobs;
 using Agility.Sdk.Services.Rest.SharedLogic;
 using Newtonsoft.Json;

@@ -568,7 +568,7 @@ namespace Agility.Sdk.Model.Rest.Jobs
         [DataMember()]
         public string JobState { get; set; }
         [DataMember()]
-        public Activities.WorkTypeFieldCollection WorkTypeFields { get; set; }
+        public Agility.Sdk.Model.Activities.WorkTypeFieldCollection WorkTypeFields { get; set; }
         [DataMember()]
         public DateTime DueDateTime { get; set; }
         [DataMember()]
@@ -643,7 +643,7 @@ namespace Agility.Sdk.Model.Rest.Jobs
                 Status.Value = sdkJobSummary.Status.Value;
                 SuspendReason = sdkJobSummary.SuspendReason;
                 Score = sdkJobSummary.Score;
-                WorkTypeFields = new Activities.WorkTypeFieldCollection();
+                WorkTypeFields = new Agility.Sdk.Model.Activities.WorkTypeFieldCollection();
                 WorkTypeFields.PopulateRestWorkTypeFieldCollection(sdkJobSummary.Fields);
             }
         }
