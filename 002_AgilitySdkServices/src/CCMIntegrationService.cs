@@ -452,7 +452,7 @@ namespace Agility.Sdk.Services
                     // distributionType is an SDK enum and is passed through without conversion,
                     // unlike the other arguments. The core contract must therefore accept that
                     // type as it stands.
-                    var completeResult = coreService.CompleteInteractiveSession(sessionId, coreIntegrationSiteIdentity, coreInteractiveSession, coreDocumentConfigurations, distributionType, coreOrgMetaData, trackingJobId, coreSettings);
+                    var completeResult = coreService.CompleteInteractiveSession(sessionId, coreIntegrationSiteIdentity, coreInteractiveSession, coreDocumentConfigurations, (DalsaTix.Core.Model.Enumerations.CCMDistributionType)distributionType, coreOrgMetaData, trackingJobId, coreSettings);
 
                     completeOutput.ConvertFromCoreModel(completeResult);
                 }

@@ -48,7 +48,7 @@ namespace Agility.Sdk.Services
                 // here and never falls back to impersonation.
                 if (ServiceSecurityContext.Current == null || !ServiceSecurityContext.Current.WindowsIdentity.IsAuthenticated)
                 {
-                    throw ExceptionHandler.CreateUserException(SdkErrorCode.WindowsIdentityIsNotAuthenticated);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.WindowsIdentityIsNotAuthenticated);
                 }
 
                 //Prepare clientIdentity object for core call

@@ -69,7 +69,7 @@ namespace Agility.Sdk.Services
           // value.
           Core.Model.Users.UserIdentity userIdentity = new Core.Model.Users.UserIdentity()
           {
-            LogOnProtocol = (LogOnProtocol)logOnProtocol,
+            LogOnProtocol = (DalsaTix.Core.Model.Enumerations.LogOnProtocol)logOnProtocol,
             UnconditionalLogOn = unconditionalLogOn,
             UserId = OperationContext.Current.ServiceSecurityContext != null ? OperationContext.Current.ServiceSecurityContext.WindowsIdentity.Name : string.Empty
           };

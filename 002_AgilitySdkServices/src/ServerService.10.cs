@@ -720,7 +720,7 @@ namespace Agility.Sdk.Services
                 {
                     var serverService = factory.CreateChannel();
 
-                    var coreInputVariables = new VariableValueCollection();
+                    var coreInputVariables = new DalsaTix.Core.Model.Variables.VariableValueCollection();
                     // The SDK variables are copied into a new core VariableValueCollection.
                     // ruleText is sent as is, with no null check here.
                     inputVariables.ConvertCollectionToCoreModel(coreInputVariables);

@@ -204,7 +204,7 @@ namespace Agility.Sdk.Services
                 {
                     CoreServices.IServerService service = factory.CreateChannel();
 
-                    Core.Forms.NavigationMenuFilter navigationMenuCoreFilter =
+                    DalsaTix.Core.Model.Navigation.NavigationMenuFilter navigationMenuCoreFilter =
                         null;
 
                     // After the ValidateForNotNull call above, the filter is never null, so this

@@ -473,7 +473,7 @@ namespace Agility.Sdk.Services
         )
         {
             string sourceFilePath = string.Empty; // initialize output
-            Server.Integration.Model.SharePoint.GetDocumentInput kgetDocInput = null;
+            DalsaTix.Integration.Model.SharePoint.GetDocumentInput kgetDocInput = null;
 
             try
             {

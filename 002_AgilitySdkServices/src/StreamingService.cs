@@ -1293,7 +1293,7 @@ namespace Agility.Sdk.Services
 
                         if (addCaptureDocumentResponse.Data != null)
                         {
-                            captureDocument.Thumbnail = new BinaryData { Data = addCaptureDocumentResponse.Data, MimeType = "image/png" };
+                            captureDocument.Thumbnail = new Agility.Sdk.Model.Capture.BinaryData { Data = addCaptureDocumentResponse.Data, MimeType = "image/png" };
                         }
                     }
 

@@ -2124,7 +2124,7 @@ namespace Agility.Sdk.Services
 				{
 					ITenantService servicesChannel = serviceFactory.CreateChannel();
 					// Any short value is cast to ServiceType and forwarded unchecked.
-					var coreServiceType = (ServiceType)serviceType;
+					var coreServiceType = (DalsaTix.Core.Model.Enumerations.ServiceType)serviceType;
 					var serviceCoreProfile = servicesChannel.GetServiceProfile(sessionId, identity.ConvertToCoreModel(), coreServiceType);
 					multiTOServiceProfile.ConvertFromCoreModel(serviceCoreProfile);
 				}

@@ -281,7 +281,7 @@ namespace Agility.Sdk.Services
 
                   // Marked as a non-import add that does not update processes; an import path must
                   // pass different flags.
-                  workQueueDefinitionService.AddWorkQueueDefinition(sessionId, workQueueDefinitionCore, isImportScenario: false, updateProcesses: false);
+                  workQueueDefinitionService.AddWorkQueueDefinition(sessionId, workQueueDefinitionCore, isImport: false, overwrite: false);
               }
           }
           catch (Exception exception)

@@ -772,7 +772,7 @@ namespace Agility.Sdk.Services.Job
                 JobIdentity jobIdentity = new JobIdentity { Id = jobId };
                 // The suspend note is read from NewJobNote, so the body must carry NewJobNote as
                 // well as SuspendReason.
-                JobNote jobNote = new JobNote { NoteText = suspendJobInfo.NewJobNote.NoteText, NoteTypeId = suspendJobInfo.NewJobNote.TypeId };
+                Agility.Sdk.Model.Jobs.JobNote jobNote = new Agility.Sdk.Model.Jobs.JobNote { NoteText = suspendJobInfo.NewJobNote.NoteText, NoteTypeId = suspendJobInfo.NewJobNote.TypeId };
 
                 // Initialise the suspend job info
                 var suspendJob = new Model.Jobs.SuspendJobInfo()

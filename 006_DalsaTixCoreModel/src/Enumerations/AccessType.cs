@@ -175,5 +175,7 @@ namespace DalsaTix.Core.Model.Enumerations
         User,
         [EnumMember]
         Version,
+        [EnumMember]
+        Terminate,
     }
 }

@@ -32,6 +32,16 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Barcode/Patchcode Profile
         /// </summary>
         [EnumMember]
-        BarcodePatchcodeProfile
+        BarcodePatchcodeProfile,
+        [EnumMember]
+        ScanVrs,
+        [EnumMember]
+        Separation,
+        [EnumMember]
+        PdfGeneration,
+        [EnumMember]
+        DocConversion,
+        [EnumMember]
+        BarcodePatchcodeProfiles,
     }
 }

@@ -15,5 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         MessageConnectorPool,
         [EnumMember]
         DatabaseConnector,
+        [EnumMember]
+        Email,
     }
 }

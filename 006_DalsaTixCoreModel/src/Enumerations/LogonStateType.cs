@@ -38,5 +38,7 @@ namespace DalsaTix.Core.Model.Enumerations
         LogonOk,
         [EnumMember]
         ResetPassword,
+        [EnumMember]
+        LogOff,
     }
 }

@@ -302,7 +302,7 @@ namespace Agility.Sdk.Services.Rest.Activities
                     // Reassignable activities are excluded and no extra filter is passed, so only
                     // the named query decides the result.
                     var activityQueryResult = activityServiceChannel.GetActivitiesWithQuery2(apiKey,
-                        includeReassignableActivities: false, queryIdentity: activityQueryIdentity, queryFilter: null);
+                        useDefaultQuery: false, queryIdentity: activityQueryIdentity, jobActivityFilter: null);
                     restActivityQueryResult.PopulateRestActivityQueryResultClass(activityQueryResult);
                 }
             }
@@ -489,7 +489,7 @@ namespace Agility.Sdk.Services.Rest.Activities
                         QueryType = 1
                     };
                     var workQueueQueryResult = activityServiceChannel.GetWorkQueueWithQuery2(apiKey,
-                        includeReassignableActivities: false, queryIdentity: activityQueryIdentity, queryFilter: null);
+                        useDefaultQuery: false, queryIdentity: activityQueryIdentity, jobActivityFilter: null);
                     restWorkQueueQueryResult.PopulateRestWorkQueueQueryResultClass(workQueueQueryResult);
                 }
             }
@@ -738,7 +738,7 @@ namespace Agility.Sdk.Services.Rest.Activities
                         // before the backend is called. CreateErrorResponse then maps it like any
                         // other thrown exception.
                         throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException
-                            (DalsaTix.Integration.Model.ErrorCodes.SdkActivityNotFound,null);
+                            (DalsaTix.Common.ErrorHandling.ErrorCode.SdkActivityNotFound,null);
                     }
 
                     activityServiceChannel.ReassignActivities(apiKey, sdkOldResource, sdkNewResource, sdkJobActivityIdentities);

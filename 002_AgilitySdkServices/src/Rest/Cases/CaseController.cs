@@ -1871,7 +1871,7 @@ namespace Agility.Sdk.Services.Rest.Cases
             if (jobWithDocumentsProgressOutput.ReturnedDocumentFields.Count > 0)
             {
                 jobProgressOutput.ReturnedDocumentFields
-                    = new DocumentFieldsCollection();
+                    = new Model.Rest.Capture.DocumentFieldsCollection();
 
                 foreach (var documentField in jobWithDocumentsProgressOutput.ReturnedDocumentFields)
                 {
@@ -1881,7 +1881,7 @@ namespace Agility.Sdk.Services.Rest.Cases
                     // set.
                     if (documentField.ReturnedDocumentFields != null)
                     {
-                        documentFields.ReturnedDocumentFields = new RuntimeFieldCollection();
+                        documentFields.ReturnedDocumentFields = new Model.Rest.Capture.RuntimeFieldCollection();
                         documentFields.ReturnedDocumentFields.ConvertToRestSdk(documentField.ReturnedDocumentFields);
                     }
                     jobProgressOutput.ReturnedDocumentFields.Add(documentFields);

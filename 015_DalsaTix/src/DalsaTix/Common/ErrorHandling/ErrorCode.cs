@@ -5527,5 +5527,12 @@ namespace DalsaTix.Common.ErrorHandling
 		ProcessTestAssertActivityLiveActivityAtStepDidNotMatchWithExpected = 25903,
 		ProcessTestAssertAnalyticEventFailed = 25904,
 		ProcessTestJobStateAssertFailed = 25905,
+
+		// REST SDK activity and document input checks.
+		SdkActivityNotFound = 26020,
+		ProvidedJobActivityIdIsInvalid = 26021,
+		MimeTypeMustBeSpecified = 26022,
+		DocumentGroupNotSpecified = 26023,
+		WindowsIdentityIsNotAuthenticated = 26024,
 	}
 }
