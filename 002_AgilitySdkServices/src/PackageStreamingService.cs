@@ -353,7 +353,7 @@ namespace Agility.Sdk.Services
                             {
                                 UserId = userData.UserName,
                                 Password = userData.Password,
-                                LogOnProtocol = (short)LogOnProtocol.SDK
+                                LogOnProtocol = (short)DalsaTix.Core.Model.Enumerations.LogOnProtocol.SDK
                             };
                             using (CoreServiceChannelFactory<IUserService> factory = CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                             {

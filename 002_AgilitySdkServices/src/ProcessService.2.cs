@@ -280,7 +280,7 @@ namespace Agility.Sdk.Services
 
                     // Designer mode is read from the current web request, not from the skin. The
                     // same skin can therefore be stored differently depending on who calls.
-                    bool designerMode = Server.Integration.Common.Utilities.WebRequestHelper.GetDesignerMode();
+                    bool designerMode = DalsaTix.Integration.Common.Utilities.WebRequestHelper.GetDesignerMode();
                     // The format, the literal true and the designer flag travel together to core.
                     // Changing the order of these arguments changes what core receives.
                     DalsaTix.Core.Model.Skins.SkinIdentity skinIdentity = client.AddSkin(sessionId, coreSkin, dataFormat, true, designerMode);

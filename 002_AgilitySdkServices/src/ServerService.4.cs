@@ -612,7 +612,7 @@ namespace Agility.Sdk.Services
 
                 // Process is mandatory only for business-process schedules. Other schedule types
                 // may leave it null.
-                if (jobSchedule.Identity.ScheduleType == ScheduleType.BusinessProcess)
+                if (jobSchedule.Identity.ScheduleType == (short)DalsaTix.Core.Model.Enumerations.ScheduleType.BusinessProcess)
                 {
                     ArgumentValidator.ValidateForNotNull("Process", jobSchedule.Process);    
                 }
@@ -648,7 +648,7 @@ namespace Agility.Sdk.Services
                 // Identity is read only after the null check on updatedSchedule. Business-process
                 // schedules need a non-blank process id. Every other schedule type needs
                 // deployment settings.
-                if (updatedSchedule.Identity.ScheduleType == ScheduleType.BusinessProcess)
+                if (updatedSchedule.Identity.ScheduleType == (short)DalsaTix.Core.Model.Enumerations.ScheduleType.BusinessProcess)
                 {
                     ArgumentValidator.ValidateStringForNotNullOrEmptyOrWhiteSpace("ProcessId", updatedSchedule.BusinessProcessId);
                 }

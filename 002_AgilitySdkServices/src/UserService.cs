@@ -1088,7 +1088,7 @@ namespace Agility.Sdk.Services
             {
                 // This fallback reads HttpContext.Current, so it needs ASP.NET compatibility to be
                 // active for the request.
-                referrerSiteName = HttpUtilities.GetSiteNameFromUrl(HttpContext.Current.Request.UrlReferrer);
+                referrerSiteName = HttpUtilities.GetSiteNameFromUrl(HttpContext.Current.Request.UrlReferrer, true);
             }
 
             return referrerSiteName;

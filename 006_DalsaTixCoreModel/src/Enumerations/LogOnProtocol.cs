@@ -88,5 +88,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Web,
         [EnumMember]
         All,
+        [EnumMember]
+        [Description("SDK")]
+        SDK,
     }
 }

@@ -101,6 +101,30 @@ namespace Agility.Sdk.Model.Activities
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <summary>
+        /// Gets the process of the activity, built from ProcessId, ProcessName and Version.
+        /// </summary>
+        public Agility.Sdk.Model.Processes.ProcessIdentity Process
+        {
+            get { return new Agility.Sdk.Model.Processes.ProcessIdentity { Id = this.ProcessId, Name = this.ProcessName, Version = this.Version }; }
+        }
+
+        /// <summary>
+        /// Gets the identity of the activity, built from JobId, EmbeddedProcessCount, NodeId and NodeName.
+        /// </summary>
+        public JobActivityIdentity ActivityIdentity
+        {
+            get { return new JobActivityIdentity { JobId = this.JobId, EmbeddedProcessCount = this.EmbeddedProcessCount, NodeId = this.NodeId, ActivityName = this.NodeName }; }
+        }
+
+        /// <summary>
+        /// Gets the due date as a nullable value.
+        /// </summary>
+        public DateTime? DueDateTime
+        {
+            get { return this.DueDate; }
+        }
+
+        /// <summary>
         /// Converts this object to the core model.
         /// </summary>
         public DalsaTix.Core.Model.Activities.JobActivitySummary ConvertToCoreModel()

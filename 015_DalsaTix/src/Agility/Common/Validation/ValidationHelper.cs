@@ -96,6 +96,21 @@ namespace Agility.Common.Validation
             return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
         }
 
+        /// <summary>
+        /// Returns the member of enum T that has the given number; a number that names no member
+        /// throws ArgumentOutOfRangeException for the named argument.
+        /// </summary>
+        public static T ParseEnum<T>(int value, string argumentName) where T : struct
+        {
+            T result = (T)Enum.ToObject(typeof(T), value);
+            if (!Enum.IsDefined(typeof(T), result))
+            {
+                throw new ArgumentOutOfRangeException(argumentName);
+            }
+
+            return result;
+        }
+
         private static ArgumentException InvalidValue(string value)
         {
             return new ArgumentException(ErrorStrings.GetErrorString(ErrorCode.DasParmInvalidType, value), "value");

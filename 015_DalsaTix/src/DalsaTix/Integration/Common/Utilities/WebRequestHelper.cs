@@ -170,6 +170,25 @@ namespace DalsaTix.Integration.Common.Utilities
         }
 
         /// <summary>
+        /// Whether the request comes from the designer (the "DesignerMode" header is "true").
+        /// </summary>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "ok")]
+        public static bool GetDesignerMode()
+        {
+            object designerMode = GetRequestStringPropertyByHeader("DesignerMode", () => null);
+            return designerMode is string && Convert.ToBoolean(designerMode, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Gets the form target device of the current web request.
+        /// </summary>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "ok")]
+        public static FormTargetDevice GetTargetDeviceType()
+        {
+            return DalsaTix.Common.Http.HttpUtilities.GetTargetDevice(HttpContext.Current);
+        }
+
+        /// <summary>
         /// Sets the ValidationContext property header
         /// </summary>
 
