@@ -516,7 +516,7 @@ namespace Agility.Sdk.Services
 
                     // The short is cast straight to the core ActivityType enum without a range
                     // check. An undefined value is passed through as that number.
-                    channel.HandleAutomaticActivityFailure(sessionId, coreAutomaticActivityErrorInfo, (ActivityType) activityType);
+                    channel.HandleAutomaticActivityFailure(sessionId, coreAutomaticActivityErrorInfo, (DalsaTix.Core.Model.Enumerations.ActivityType) activityType);
                 }
             }
             catch (Exception exception)

@@ -174,5 +174,9 @@ namespace DalsaTix.Core.Model.Activities
         /// <summary>The case the activity's job belongs to, by its reference.</summary>
         [DataMember]
         public CaseProcesses.CaseIdentity AssociatedCase { get; set; }
+
+        /// <summary>The module (custom service group) name shown for the activity's node type.</summary>
+        [DataMember]
+        public string CustomServiceGroup { get; set; }
     }
 }

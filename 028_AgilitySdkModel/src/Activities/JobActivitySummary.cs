@@ -96,6 +96,12 @@ namespace Agility.Sdk.Model.Activities
         public bool MultipleResources { get; set; }
 
         /// <summary>
+        /// Gets or sets the node type of the activity.
+        /// </summary>
+        [DataMember(Name = "NodeType", Order = 15, IsRequired = false)]
+        public Agility.Sdk.Model.Nodes.NodeType NodeType { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -144,6 +150,10 @@ namespace Agility.Sdk.Model.Activities
             coreModelObject.Description = this.Description;
             coreModelObject.DueDate = this.DueDate;
             coreModelObject.MultipleResources = this.MultipleResources;
+            if (this.NodeType != null)
+            {
+                coreModelObject.NodeType = this.NodeType.Value;
+            }
             return coreModelObject;
         }
 
@@ -167,6 +177,8 @@ namespace Agility.Sdk.Model.Activities
             this.Description = coreModelObject.Description;
             this.DueDate = coreModelObject.DueDate;
             this.MultipleResources = coreModelObject.MultipleResources;
+            this.NodeType = new Agility.Sdk.Model.Nodes.NodeType();
+            this.NodeType.ConvertFromCoreModel((DalsaTix.Core.Model.Enumerations.NodeType)coreModelObject.NodeType);
         }
     }
 }

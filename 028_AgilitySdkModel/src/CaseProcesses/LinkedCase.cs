@@ -71,6 +71,32 @@ namespace Agility.Sdk.Model.CaseProcesses
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <summary>
+        /// Gets or sets the source case as an identity; it reads and writes SourceCaseId and SourceCaseReference.
+        /// </summary>
+        public CaseIdentity SourceCase
+        {
+            get { return new CaseIdentity { CaseId = this.SourceCaseId, CaseReference = this.SourceCaseReference }; }
+            set
+            {
+                this.SourceCaseId = value != null ? value.CaseId : null;
+                this.SourceCaseReference = value != null ? value.CaseReference : null;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the target case as an identity; it reads and writes TargetCaseId and TargetCaseReference.
+        /// </summary>
+        public CaseIdentity TargetCase
+        {
+            get { return new CaseIdentity { CaseId = this.TargetCaseId, CaseReference = this.TargetCaseReference }; }
+            set
+            {
+                this.TargetCaseId = value != null ? value.CaseId : null;
+                this.TargetCaseReference = value != null ? value.CaseReference : null;
+            }
+        }
+
+        /// <summary>
         /// Converts this object to the core model.
         /// </summary>
         public DalsaTix.Core.Model.CaseProcesses.LinkedCase ConvertToCoreModel()
