@@ -58,7 +58,7 @@ namespace Agility.Sdk.Services
                     // The first variant has no site name or target folder type, so both are sent
                     // as empty strings and the returned updated folder id is discarded.
                     var coreResult = clientChannel.GetEmailAttachments(
-                        sessionId, emailUniqueId, targetLocation, integrationSiteId, string.Empty, string.Empty, out updated);
+                        sessionId, emailUniqueId, targetLocation, integrationSiteId, string.Empty, string.Empty, ref updated);
                     // A null core result yields an empty collection to the client rather than
                     // null.
                     if (coreResult != null)
@@ -103,7 +103,7 @@ namespace Agility.Sdk.Services
                     // Same as GetEmailAttachments but forwards siteName; the target folder type is
                     // still sent empty and the updated folder id is still discarded.
                     var coreResult = clientChannel.GetEmailAttachments(
-                        sessionId, emailUniqueId, targetLocation, integrationSiteId, siteName, string.Empty, out updated);
+                        sessionId, emailUniqueId, targetLocation, integrationSiteId, siteName, string.Empty, ref updated);
                     if (coreResult != null)
                     {
                         retval.AddRange(coreResult);
@@ -154,7 +154,7 @@ namespace Agility.Sdk.Services
                         getAttachmentsInput.IntegrationSiteIdentity.Id,
                         getAttachmentsInput.IntegrationSiteIdentity.Name,
                         getAttachmentsInput.TargetFolderTypeId,
-                        out updatedFolderId);
+                        ref updatedFolderId);
 
                     // A null core result leaves Attachments unset on the output instead of an
                     // empty collection, so callers must handle a null Attachments property.
