@@ -63,7 +63,7 @@ namespace Agility.Sdk.Services
                     // The final false and ActivityType.None are fixed for every SDK caller. A null
                     // reply from the core service leaves the result as an empty collection, not
                     // null.
-                    documentIds = service.CreateDocuments2(sessionId, reportingDataModel, parentData, runtimeFolderFieldCollection, folderTypeId, ActivityType.None, coreDocumentDataInputCollection, false);
+                    documentIds = service.CreateDocuments2(sessionId, reportingDataModel, parentData, runtimeFolderFieldCollection, folderTypeId, Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.NoActivity, coreDocumentDataInputCollection, false);
                     if (documentIds != null)
                     {
                         result.ConvertFromCoreModel(documentIds);
@@ -119,7 +119,7 @@ namespace Agility.Sdk.Services
                     // This core overload returns capture objects rather than identities. An empty
                     // node name is passed, so no node name reaches the core service from this
                     // entry point.
-                    var captureObjects = service.CreateDocuments(sessionId, reportingDataModel, parentData, runtimeFolderFieldCollection, nodeName, folderTypeId, ActivityType.None, coreDocumentDataInputCollection);
+                    var captureObjects = service.CreateDocuments(sessionId, reportingDataModel, parentData, runtimeFolderFieldCollection, nodeName, folderTypeId, Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.NoActivity, coreDocumentDataInputCollection);
                     if (captureObjects != null)
                     {
                         // Only the document and folder ids of each returned capture object are
@@ -177,7 +177,7 @@ namespace Agility.Sdk.Services
                     var parentData = new DalsaTix.Core.Model.Capture.CaptureObject { FolderId = parentId };
                     // The null argument sits between the runtime fields and the document type id.
                     // This SDK entry point never supplies a value for it.
-                    var identity = service.CreateDocumentWithPages(sessionId, reportingDataModel, parentData, runtimeFieldCollection, null, documentTypeId, folderTypeId, ActivityType.None, pageData);
+                    var identity = service.CreateDocumentWithPages(sessionId, reportingDataModel, parentData, runtimeFieldCollection, null, documentTypeId, folderTypeId, Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.NoActivity, pageData);
                     if (identity != null)
                     {
                         // The core identity is rebuilt from just DocumentId and FolderId before it
@@ -223,7 +223,7 @@ namespace Agility.Sdk.Services
                     var parentData = new DalsaTix.Core.Model.Capture.CaptureObject { FolderId = parentId };
                     // Only the fields listed here come from the caller. The null arguments and
                     // ActivityType.None are fixed for every SDK call.
-                    var identity = service.CreateDocument(sessionId, reportingDataModel, parentData, runtimeRecordFieldCollection, null, filePath, insertIndex, documentTypeId, folderTypeId, ActivityType.None, null, null);
+                    var identity = service.CreateDocument(sessionId, reportingDataModel, parentData, runtimeRecordFieldCollection, null, filePath, insertIndex, documentTypeId, folderTypeId, Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.NoActivity, null, null);
                     if (identity != null)
                     {
                         var coreIdentity = new DalsaTix.Core.Model.Capture.DocumentIdentity { DocumentId = identity.DocumentId, FolderId = identity.FolderId };
@@ -270,7 +270,7 @@ namespace Agility.Sdk.Services
 
                     // Unlike CreateDocument, the parent is passed as the plain parentId string,
                     // and the returned identity is converted directly without being rebuilt.
-                    var identity = service.CreateDocument2(sessionId, reportingDataModel, parentId, runtimeRecordFieldCollection, null, filePath, insertIndex, documentTypeId, folderTypeId, parentRuntimeFieldPropertyCollection, ActivityType.None, null, null);
+                    var identity = service.CreateDocument2(sessionId, reportingDataModel, parentId, runtimeRecordFieldCollection, null, filePath, insertIndex, documentTypeId, folderTypeId, parentRuntimeFieldPropertyCollection, Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.NoActivity, null, null);
                     if (identity != null)
                     {
                         result = new DocumentIdentity();
@@ -318,7 +318,7 @@ namespace Agility.Sdk.Services
 
                     // In this core overload the activity type comes before parentId, unlike the
                     // other create calls. The order must match the core contract.
-                    var identity = service.CreateDocument3(sessionId, reportingDataModel, ActivityType.None, parentId, runtimeFolderFieldCollection, folderTypeId, coreDocumentDataInput, insertIndex);
+                    var identity = service.CreateDocument3(sessionId, reportingDataModel, Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.NoActivity, parentId, runtimeFolderFieldCollection, folderTypeId, coreDocumentDataInput, insertIndex);
                     if (identity != null)
                     {
                         result = new DocumentIdentity();

@@ -12,6 +12,21 @@ namespace Agility.Sdk.Model.Capture.Formatting
     public class FieldFormatter : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Formatting.FieldFormatter>
     {
         /// <summary>
+        /// Creates an empty field formatter.
+        /// </summary>
+        public FieldFormatter()
+        {
+        }
+
+        /// <summary>
+        /// Creates a field formatter of the given formatter type.
+        /// </summary>
+        public FieldFormatter(short formatterType)
+        {
+            this.FormatterType = formatterType;
+        }
+
+        /// <summary>
         /// Gets or sets the identity.
         /// </summary>
         [DataMember(Name = "Identity", Order = 1, IsRequired = false)]
