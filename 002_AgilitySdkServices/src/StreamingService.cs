@@ -999,7 +999,7 @@ namespace Agility.Sdk.Services
                     Logger.LogMessage("After this.CopyToFileStream(package Data);", LogCategory.ConfigurationLogging);
 
                     // Xpdl file size should not be more than the Xpdl file size limit.
-                    if (artifactImportOptions.ArtifactType == Model.Enumerations.ArtifactType.Xpdl)
+                    if (artifactImportOptions.ArtifactType == DalsaTix.Core.Model.Enumerations.PackageImportType.Xpdl)
                     {
                         // XPDL uploads have their own size limit. Every other artifact type uses
                         // the package limit.
