@@ -185,7 +185,7 @@ namespace Agility.Sdk.Services
                 if (deleteSuccessful == false)
                 {
                     throw ExceptionHandler.ProcessExceptionAsFault(
-                        ExceptionHandler.CreateUserException(CoreErrorCodes.RequestTokenNotFound));
+                        ExceptionHandler.CreateUserException(ErrorCode.RequestTokenNotFound));
                 }
             }
         }

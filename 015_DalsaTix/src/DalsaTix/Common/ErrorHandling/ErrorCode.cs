@@ -5534,5 +5534,6 @@ namespace DalsaTix.Common.ErrorHandling
 		MimeTypeMustBeSpecified = 26022,
 		DocumentGroupNotSpecified = 26023,
 		WindowsIdentityIsNotAuthenticated = 26024,
+		RequestTokenNotFound = 26025,
 	}
 }
