@@ -96,9 +96,39 @@ namespace Agility.Sdk.Model.Activities
         public bool MultipleResources { get; set; }
 
         /// <summary>
+        /// Gets or sets the node type of the activity.
+        /// </summary>
+        [DataMember(Name = "NodeType", Order = 15, IsRequired = false)]
+        public Agility.Sdk.Model.Nodes.NodeType NodeType { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
+
+        /// <summary>
+        /// Gets the process of the activity, built from ProcessId, ProcessName and Version.
+        /// </summary>
+        public Agility.Sdk.Model.Processes.ProcessIdentity Process
+        {
+            get { return new Agility.Sdk.Model.Processes.ProcessIdentity { Id = this.ProcessId, Name = this.ProcessName, Version = this.Version }; }
+        }
+
+        /// <summary>
+        /// Gets the identity of the activity, built from JobId, EmbeddedProcessCount, NodeId and NodeName.
+        /// </summary>
+        public JobActivityIdentity ActivityIdentity
+        {
+            get { return new JobActivityIdentity { JobId = this.JobId, EmbeddedProcessCount = this.EmbeddedProcessCount, NodeId = this.NodeId, ActivityName = this.NodeName }; }
+        }
+
+        /// <summary>
+        /// Gets the due date as a nullable value.
+        /// </summary>
+        public DateTime? DueDateTime
+        {
+            get { return this.DueDate; }
+        }
 
         /// <summary>
         /// Converts this object to the core model.
@@ -120,6 +150,10 @@ namespace Agility.Sdk.Model.Activities
             coreModelObject.Description = this.Description;
             coreModelObject.DueDate = this.DueDate;
             coreModelObject.MultipleResources = this.MultipleResources;
+            if (this.NodeType != null)
+            {
+                coreModelObject.NodeType = this.NodeType.Value;
+            }
             return coreModelObject;
         }
 
@@ -143,6 +177,8 @@ namespace Agility.Sdk.Model.Activities
             this.Description = coreModelObject.Description;
             this.DueDate = coreModelObject.DueDate;
             this.MultipleResources = coreModelObject.MultipleResources;
+            this.NodeType = new Agility.Sdk.Model.Nodes.NodeType();
+            this.NodeType.ConvertFromCoreModel((DalsaTix.Core.Model.Enumerations.NodeType)coreModelObject.NodeType);
         }
     }
 }
