@@ -39,12 +39,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.TransientFaultHandling
             get { return new Incremental(DefaultClientRetryCount, DefaultRetryInterval, DefaultRetryIncrement); }
         }
 
-        /// <summary>Gets the default strategy of fixed waits.</summary>
-        public static RetryStrategy DefaultFixed
-        {
-            get { return new FixedInterval(DefaultClientRetryCount, DefaultRetryInterval); }
-        }
-
         public string Name { get; private set; }
 
         /// <summary>Returns whether attempt number <paramref name="retryCount"/> (from 0) may be retried, and after which delay.</summary>

@@ -1,7 +1,6 @@
 // Stands in for the device maker's panel SDK (Konica Minolta OpenAPI SDK, SequenceScanLibrary), which no registry serves.
 // Only the members the KM connector (058) calls. The real ScanServer listens for the device's OpenAPI requests and raises one
-// event per request; this one records whether it is started and raises an event when a caller hands it a request (Receive),
-// as the device would. It answers nothing by itself.
+// event per request; this one checks its settings on start (no device talks to it here). It answers nothing by itself.
 namespace KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade.DevRequests
 {
     using System.Collections.Generic;
@@ -335,17 +334,13 @@ namespace KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade
     public delegate void MessageScreenItemsRequestEventHandler(object sender, MessageScreenItemsRequestEventArgs e);
 
     /// <summary>
-    /// The OpenAPI "ScanTypeD" server the device talks to. Stand-in: StartService/StopService record the state;
-    /// Receive hands it one device request, which it raises as its event while started.
+    /// The OpenAPI "ScanTypeD" server the device talks to. Stand-in: StartService checks the port; no device talks to it here.
     /// </summary>
     public class ScanServer : IDisposable
     {
         public bool Ssl { get; set; }
         public int Port { get; set; }
         public string CertificateFilePath { get; set; }
-        /// <summary>The folder of the application setting files loaded last.</summary>
-        public string ApplicationSettingInfosPath { get; private set; }
-        public bool IsStarted { get; private set; }
 
         public event SessionBeginEventHandler SessionBegin;
         public event SessionEndEventHandler SessionEnd;
@@ -371,54 +366,20 @@ namespace KONICAMINOLTA.OpenAPISDK.SequenceScanLibrary.Facade
         {
             if (!System.IO.Directory.Exists(directory))
                 throw new System.IO.DirectoryNotFoundException(directory);
-            ApplicationSettingInfosPath = directory;
         }
 
         public void StartService()
         {
             if (Port <= 0 || Port > 65535)
                 throw new InvalidOperationException("The port " + Port + " is not valid.");
-            IsStarted = true;
         }
 
         public void StopService()
         {
-            IsStarted = false;
         }
 
         public void Dispose()
         {
-            IsStarted = false;
-        }
-
-        /// <summary>Hands the server one request of the device; it raises the matching event.</summary>
-        public void Receive(EventArgs e)
-        {
-            if (!IsStarted)
-                throw new InvalidOperationException("The scan server is not started.");
-            switch (e)
-            {
-                case SessionBeginEventArgs a: SessionBegin?.Invoke(this, a); break;
-                case SessionEndEventArgs a: SessionEnd?.Invoke(this, a); break;
-                case ApplicationAuthenticateEventArgs a: ApplicationAuthenticate?.Invoke(this, a); break;
-                case ApplicationAuthenticateWithScreenEventArgs a: ApplicationAuthenticateWithScreen?.Invoke(this, a); break;
-                case AuthenticationScreenItemsRequestEventArgs a: AuthenticationScreenItemsRequest?.Invoke(this, a); break;
-                case InitialPanelScreenRequestEventArgs a: InitialPanelScreenRequest?.Invoke(this, a); break;
-                case PanelScreenRequestEventArgs a: PanelScreenRequest?.Invoke(this, a); break;
-                case ImageTransferSettingRequestEventArgs a: ImageTransferSettingRequest?.Invoke(this, a); break;
-                case JobStatusNotifyEventArgs a: JobStatusNotify?.Invoke(this, a); break;
-                case CustomSettingValidateEventArgs a: CustomSettingValidate?.Invoke(this, a); break;
-                case InputControlValidateEventArgs a: InputControlValidate?.Invoke(this, a); break;
-                case PanelScreenValidateEventArgs a: PanelScreenValidate?.Invoke(this, a); break;
-                case CategoryScreenItemsEventArgs a: CategoryScreenItemsRequest?.Invoke(this, a); break;
-                case JobTicketScreenItemsRequestEventArgs a: JobTicketScreenItemsRequest?.Invoke(this, a); break;
-                case CustomSettingScreenItemsRequestEventArgs a: CustomSettingScreenItemsRequest?.Invoke(this, a); break;
-                case PanelDialogRequestEventArgs a: PanelDialogRequest?.Invoke(this, a); break;
-                case PanelDialogItemsRequestEventArgs a: PanelDialogItemsRequest?.Invoke(this, a); break;
-                case SelectionListItemsRequestEventArgs a: SelectionListItemsRequest?.Invoke(this, a); break;
-                case MessageScreenItemsRequestEventArgs a: MessageScreenItemsRequest?.Invoke(this, a); break;
-                default: throw new ArgumentException("Not a device request: " + e, "e");
-            }
         }
     }
 }
