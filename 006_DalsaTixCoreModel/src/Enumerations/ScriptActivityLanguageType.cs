@@ -29,5 +29,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Dotnetexpress,
         EcmaScript,
         VBDotNet,
+        // The engine's own VBScript dialect (the core's scripting wrapper, 025).
+        Boo,
     }
 }
