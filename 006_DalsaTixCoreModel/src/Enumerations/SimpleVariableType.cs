@@ -226,10 +226,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Numeric = 32793,
         [EnumMember]
         ShortcutSelected = 32794,
-        [EnumMember]
-        VariableTypeObject = 32795,
-        [EnumMember]
-        VariableTypeString = 32796,
+        // The names the digital assistant gives the data object and string types.
+        VariableTypeObject = DataObject,
+        VariableTypeString = String,
         [EnumMember]
         [Description("Document Type Id")]
         DocumentTypeId = 32797,

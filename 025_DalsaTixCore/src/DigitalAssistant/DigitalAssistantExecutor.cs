@@ -460,7 +460,7 @@ namespace DalsaTix.Core.DigitalAssistant
             }
             if (variable != null)
             {
-                if (variable.VariableType == SimpleVariableType.VariableTypeObject)
+                if ((SimpleVariableType)variable.VariableType == SimpleVariableType.VariableTypeObject)
                 {
                     var dataObject = new DataObjectProcessor();
                     ruleInput.Value = dataObject.ProcessDataObjectVariableForSyncJob(variableMapping.SourceVariable.Identity, variable).Value;
@@ -469,7 +469,7 @@ namespace DalsaTix.Core.DigitalAssistant
                 else
                 {
                     ruleInput.Value = variable.Value;
-                    ruleInput.Type = variable.VariableType;
+                    ruleInput.Type = (SimpleVariableType)variable.VariableType;
                 }
                 ruleInput.Name = variableMapping.TargetVariable.Identity.Id;
             }
@@ -484,7 +484,7 @@ namespace DalsaTix.Core.DigitalAssistant
                 }
                 if (caseVariable != null)
                 {
-                    if (caseVariable.VariableType == SimpleVariableType.VariableTypeObject)
+                    if ((SimpleVariableType)caseVariable.VariableType == SimpleVariableType.VariableTypeObject)
                     {
                         var dataObject = new DataObjectProcessor();
                         ruleInput.Value = dataObject.ProcessDataObjectVariableForSyncJob(variableMapping.SourceVariable.Identity, caseVariable).Value;
@@ -493,7 +493,7 @@ namespace DalsaTix.Core.DigitalAssistant
                     else
                     {
                         ruleInput.Value = caseVariable.Value;
-                        ruleInput.Type = caseVariable.VariableType;
+                        ruleInput.Type = (SimpleVariableType)caseVariable.VariableType;
                     }
                     ruleInput.Type = SimpleVariableType.VariableTypeString;
                     ruleInput.Name = variableMapping.TargetVariable.Identity.Id;
@@ -504,7 +504,7 @@ namespace DalsaTix.Core.DigitalAssistant
                     if (serverVariable != null)
                     {
                         ruleInput.Value = serverVariable.Value;
-                        ruleInput.Type = serverVariable.VariableType;
+                        ruleInput.Type = (SimpleVariableType)serverVariable.VariableType;
                         ruleInput.Name = variableMapping.TargetVariable.Identity.Id;
                     }
                 }

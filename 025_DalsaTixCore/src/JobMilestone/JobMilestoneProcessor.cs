@@ -16,6 +16,7 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Variables;
 using VariableType = DalsaTix.Core.Model.Enumerations.VariableType;
+using MilestoneScope = DalsaTix.Core.Model.Enumerations.MilestoneScope;
 
 
 
@@ -258,7 +259,7 @@ namespace DalsaTix.Core.JobMilestone
 
                 DalsaTix.Core.Model.Jobs.JobMilestone jobmil = null;
 
-                if (relativeMilestone.RelativeToMilestone.Scope == DalsaTix.Core.Model.Milestones.MilestoneScope.Job)
+                if (relativeMilestone.RelativeToMilestone.Scope == (short)MilestoneScope.Job)
                 {
                     // If the anchor already has a date, the offset is applied to that date
                     // directly.
@@ -394,7 +395,7 @@ namespace DalsaTix.Core.JobMilestone
                 DalsaTix.Core.Model.Milestones.Milestone milestone = (DalsaTix.Core.Model.Milestones.Milestone)relativeMilestones[relativeMilestone.Identity.Name];
                 relativeMilestoneInfo.Add(milestone);
                 relativeMilestone = milestone;
-                if (relativeMilestone.RelativeToMilestone.Scope == DalsaTix.Core.Model.Milestones.MilestoneScope.Case)
+                if (relativeMilestone.RelativeToMilestone.Scope == (short)MilestoneScope.Case)
                 {
                     relDateTime = this.SetCaseMilestoneTargetDate(relativeMilestone, job, jobMilestoneList, ref dateType);                                            
                     break;
@@ -484,13 +485,13 @@ namespace DalsaTix.Core.JobMilestone
             JobReader jobReader = new JobReader();
             JobWriter jobWriter = new JobWriter();
             // updated to support getting the case identifier for subjobs
-            if (((milestoneSummary.Scope == MilestoneScope.Case) && (String.IsNullOrEmpty(job.AssociatedCaseJob.CaseId))) ||
-                ((milestoneSummary.Scope == MilestoneScope.Case) && (!String.IsNullOrEmpty(job.AssociatedCaseJob.CaseId)) && (job.AssociatedCaseJob.CaseId == job.Id)))
+            if (((milestoneSummary.Scope == (short)MilestoneScope.Case) && (String.IsNullOrEmpty(job.AssociatedCaseJob.CaseId))) ||
+                ((milestoneSummary.Scope == (short)MilestoneScope.Case) && (!String.IsNullOrEmpty(job.AssociatedCaseJob.CaseId)) && (job.AssociatedCaseJob.CaseId == job.Id)))
             {
                 CaseIdentity caseId = jobReader.GetCaseIdForJob(jobIdentity);
                 jobIdentity.Id = caseId.CaseId;
             }
-            else if ((milestoneSummary.Scope == MilestoneScope.Case) && (!String.IsNullOrEmpty(job.AssociatedCaseJob.CaseId)))
+            else if ((milestoneSummary.Scope == (short)MilestoneScope.Case) && (!String.IsNullOrEmpty(job.AssociatedCaseJob.CaseId)))
             {
                 jobIdentity.Id = job.AssociatedCaseJob.CaseId;
             }
