@@ -13,5 +13,8 @@ namespace DalsaTix.Core.Model.Entities
 
         [DataMember]
         public StringMappingsEntity StringMappings { get; set; }
+
+        [DataMember]
+        public DalsaTix.Core.Model.DAS.@event[] Events { get; set; }
     }
 }

@@ -30,5 +30,8 @@ namespace DalsaTix.Core.Model.Entities
 
         [DataMember]
         public SPPEntityDefinitionIdentity EntityDefinitionIdentity { get; set; }
+
+        [DataMember]
+        public SPPEntity DefinitionEntity { get; set; }
     }
 }

@@ -26,5 +26,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All,
         [EnumMember] Display = 3,
+        [EnumMember] ProcessFile = 4,
     }
 }

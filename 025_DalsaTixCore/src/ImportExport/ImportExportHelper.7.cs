@@ -54,7 +54,7 @@ namespace DalsaTix.Core.ImportExport
                 ImportConnection connection = RepositoryFactory.CreateServerRepository().GetImportConnection(importSource.ImportConnectionIdentity, false);
                 // Only an import connection in Watch mode is checked; if it is missing or in any
                 // other mode, the source type is not tested at all and the save proceeds.
-                if (connection != null && connection.Settings.ConnectionMode == ConnectionModes.Watch)
+                if (connection != null && connection.Settings.ConnectionMode == ConnectionMode.Daemon)
                 {
                     // The connection name is captured before the throw because the warning message
                     // below needs it, and the connection object is out of scope in the catch
@@ -63,7 +63,7 @@ namespace DalsaTix.Core.ImportExport
                     // Mail, directory and Exchange connector sources cannot be bound to a Watch
                     // connection. The user exception thrown here is caught below and reported as a
                     // warning, not an error, so the package import continues.
-                    if (importSource.ImportSourceType == ImportSourceTypes.EMailConnector || importSource.ImportSourceType == ImportSourceTypes.DirectoryConnector || importSource.ImportSourceType == ImportSourceTypes.ExchangeConnector)
+                    if (importSource.ImportSourceType == (short)ImportSourceType.Email || importSource.ImportSourceType == (short)ImportSourceType.File || importSource.ImportSourceType == (short)ImportSourceType.Exchange)
                     {
                         throw ExceptionHandler.CreateUserException(ErrorCodes.CannotImportSourceAssignedToWatchImportConnection);
                     }

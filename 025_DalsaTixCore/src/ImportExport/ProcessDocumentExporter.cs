@@ -958,7 +958,7 @@ namespace DalsaTix.Core.ImportExport
 											folderFieldVariable.Id = variable.Identity.Id + "_" + field.Identity.Id;
 											folderFieldVariable.Name = variable.Identity.Name + "." + field.Name;
 											folderFieldVariable.DisplayName = variable.Identity.Name + "." + field.DisplayName;
-											fieldVariable.VariableType = CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(field.FieldType);
+											fieldVariable.VariableType = VariableConverter.GetVariableTypeFromSimpleVariableType(CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(field.FieldType));
 											fieldVariable.Identity = folderFieldVariable;
 											var duplicateCount = folderFieldsCollection.Where(folderField => folderField.Identity.Id == folderFieldVariable.Id).Count();
 											// Finding a duplicate id ends the current field group,
@@ -1026,7 +1026,7 @@ namespace DalsaTix.Core.ImportExport
 											docField.Id = variable.Identity.Id + "_" + field.Identity.Id;
 											docField.Name = variable.Identity.Name + "." + field.Name;
 											docField.DisplayName = variable.Identity.Name + "." + field.DisplayName;
-											fieldVariable.VariableType = CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(field.FieldType);
+											fieldVariable.VariableType = VariableConverter.GetVariableTypeFromSimpleVariableType(CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(field.FieldType));
 											fieldVariable.Identity = docField;
 											var duplicateCount = documentFieldsCollection.Where(documentField => documentField.Identity.Id == docField.Id).Count();
 											// Finding a duplicate id ends the current field group,
@@ -1067,7 +1067,7 @@ namespace DalsaTix.Core.ImportExport
 							attribute.Id = folderVariable.Identity.Id + "_" + folderAttribute.Id;
 							attribute.Name = folderVariable.Identity.Name + "." + folderAttribute.Name;
 							attribute.DisplayName = folderVariable.Identity.Name + "." + folderAttribute.Name;
-							folderVariableAttribute.VariableType = CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(folderAttribute.AttributeType);
+							folderVariableAttribute.VariableType = VariableConverter.GetVariableTypeFromSimpleVariableType(CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(folderAttribute.AttributeType));
 							folderVariableAttribute.Identity = attribute;
 							folderTypeAttributes.Add(folderVariableAttribute);
 						}
@@ -1096,7 +1096,7 @@ namespace DalsaTix.Core.ImportExport
 							attribute.Id = documentVariable.Identity.Id + "_" + documentAttribute.Id;
 							attribute.Name = documentVariable.Identity.Name + "." + documentAttribute.Name;
 							attribute.DisplayName = documentVariable.Identity.Name + "." + documentAttribute.Name;
-							documentVariableAttribute.VariableType = CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(documentAttribute.AttributeType);
+							documentVariableAttribute.VariableType = VariableConverter.GetVariableTypeFromSimpleVariableType(CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(documentAttribute.AttributeType));
 							documentVariableAttribute.Identity = attribute;
 							documentTypeAttributes.Add(documentVariableAttribute);
 						}

@@ -235,7 +235,7 @@ namespace DalsaTix.Core.ImportExport
                 DotNetReferenceCollection references = new DotNetReferenceCollection();
                 XmlConverter.ConvertFromXml(new XmlData(referencesNode, xmlData), references, importOptions);
                 RollbackLog rollbackLog = null;
-                importExportHelper.SaveReferences(references, raisePrimaryKeyError, out rollbackLog);
+                importExportHelper.SaveReferences(references, raisePrimaryKeyError, ref rollbackLog);
                 // In a multitenant deployment a warning is produced for every reference path.
                 // SaveReferences has still been called for all of them before this point.
                 if (ApplicationSettings.IsMultitenantDeployment)
@@ -349,7 +349,7 @@ namespace DalsaTix.Core.ImportExport
                 // node update therefore uses only the mapping from the current group.
                 foreach (CustomServiceGroup serviceGroup in serviceGroups)
                 {
-                    ProcessImportItemValidationData validationResults = exportServiceGroups.ImportCustomServiceGroup(serviceGroup, resource, out cServiceGroups, false);
+                    ProcessImportItemValidationData validationResults = exportServiceGroups.ImportCustomServiceGroup(serviceGroup, resource, ref cServiceGroups, false);
                     if (cServiceGroups != null)
                     {
                         UpdateDesignTimeTypeOfCustomServiceNode(processMapsXmlNode, cServiceGroups);
@@ -428,7 +428,7 @@ namespace DalsaTix.Core.ImportExport
                 XmlConverter.ConvertFromXml(new XmlData(entityDefinition, xmlData), entityDefinitions, importOptions);
 
                 // Get the Resource extension entity definition (if any)
-                SPPEntityDefinition resourceExtensionEntityDefinition = entityDefinitions.Find(x => x.EntityType == EntityType.ResourceExtension);
+                SPPEntityDefinition resourceExtensionEntityDefinition = entityDefinitions.Find(x => x.EntityType);
                 // The resource extension definition is always taken out of the list before the
                 // bulk save, and its id is always added to the warning collection. It is saved
                 // separately, and only when resources are being imported.
@@ -437,7 +437,8 @@ namespace DalsaTix.Core.ImportExport
                     if (importOptions.ImportResources)
                     {
                         // The rollback log from this import is not used afterwards.
-                        ImportResourceExtensionEntityDefinition(resourceExtensionEntityDefinition, importResourceExtensions, importOptions.Redraw, out RollbackLog rollbackLog);
+                        RollbackLog rollbackLog = null;
+                        ImportResourceExtensionEntityDefinition(resourceExtensionEntityDefinition, importResourceExtensions, importOptions.Redraw, ref rollbackLog);
                         entityDefinitions.Remove(resourceExtensionEntityDefinition);
                         importOptions.ImportOutput.ResourceExtensionWarningCollection.Add(resourceExtensionEntityDefinition.Identity.ID);
                     }

@@ -166,7 +166,7 @@ namespace DalsaTix.Core.Upgrades
                 var displayRuleActions = form.Actions.Where(x => x.Identity.ActionType == FormActionType.DisplayAction);
                 if (displayRuleActions.Count() > 0)
                 {
-                    FormControlCollection allControls = form.GetAllControlsOfForm(includeContainerControls: true, considerForEachGridAsContainerControl: true);
+                    FormControlCollection allControls = form.GetAllControlsOfForm(true, false);
                     foreach (FormAction action in displayRuleActions)
                     {
                         // The as-cast assumes every DisplayAction is a DisplayRuleAction; any
@@ -430,7 +430,7 @@ namespace DalsaTix.Core.Upgrades
                             // the loop, so only the trailing space added above closes the last
                             // name.
                             if (isValid &&
-                                !ruleItemName.IsKeyword() &&
+                                !Enums.IsKeyword(ruleItemName) &&
                                 (StringHelper.ValidOperatorOrSpace(conditionText[i]) || i == ruleCharList.Length) &&
                                 string.Compare(ruleItemName, "AND", StringComparison.OrdinalIgnoreCase) != 0 &&
                                 string.Compare(ruleItemName, "OR", StringComparison.OrdinalIgnoreCase) != 0 &&
