@@ -571,7 +571,7 @@ namespace DalsaTix.Core.Forms
         private CaptureActivityNodeHelper GetActivityDetails(Form form)
         {
             ProcessReader reader = new ProcessReader();
-            ProcessVersionIdentity pvi = reader.GetLatestMapVersion(form.FormGenerationSettings.Identity, ProcessStatusType.Available);
+            reader.GetLatestMapVersion(form.FormGenerationSettings.Identity, ProcessStatusType.Available);
 
             CaptureActivityNodeHelper activityNodeHelper = new CaptureActivityNodeHelper();
             activityNodeHelper.UseNode = true;
