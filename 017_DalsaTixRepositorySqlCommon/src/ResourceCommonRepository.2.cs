@@ -309,7 +309,7 @@ namespace DalsaTix.Repository.SqlCommon
 									if (StringHelper.CompareStrings(dataField.Field.ID, selResourceExtensionField.Id) ||
 									    (string.IsNullOrEmpty(selResourceExtensionField.Id) && StringHelper.CompareStrings(dataField.Field.Name, selResourceExtensionField.Name)))
 									{
-										dataField.Field.Value = selResourceExtensionField.Value;
+										dataField.Field.Value = Convert.ToString(selResourceExtensionField.Value, CultureInfo.InvariantCulture);
 										break;
 									}
 								}

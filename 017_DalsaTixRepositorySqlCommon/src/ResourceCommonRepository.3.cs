@@ -415,7 +415,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // The UserId it leaves on the identity is then copied to the summary.
                     if (resourceSummary.ResourceType == (short)ResourceType.User || resourceSummary.ResourceType == (short)ResourceType.DesktopClient)
                     {
-                        base.GetResourceIdentity(resourceSummary.Identity, false, false);
+                        this.GetResourceIdentity(resourceSummary.Identity, false, false);
                         resourceIdentity = resourceSummary.Identity;
                         resourceSummary.UserId = resourceIdentity.UserId;
                     }

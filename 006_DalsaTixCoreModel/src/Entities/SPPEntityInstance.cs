@@ -14,6 +14,9 @@ namespace DalsaTix.Core.Model.Entities
         public SPPEntity Entity { get; set; }
 
         [DataMember]
+        public SPPEntity DefinitionEntity { get; set; }
+
+        [DataMember]
         public string KeyField1 { get; set; }
 
         [DataMember]
