@@ -961,3 +961,126 @@ namespace DalsaTix.Repository.SqlCommon
         }
     }
 }
+
+namespace DalsaTix.Repository.SqlCommon
+{
+    using System;
+    using System.Data;
+    using System.Globalization;
+    using System.Xml;
+    using DalsaTix.Common.Database;
+    using DalsaTix.Common.Utilities;
+    using DalsaTix.Core.Model.Activities;
+    using DalsaTix.Core.Model.Activities.CaptureActivities;
+    using DalsaTix.Core.Model.Enumerations;
+    using DalsaTix.Core.Model.Integration.Garrotix;
+    using DalsaTix.Core.Model.Interfaces.Repository;
+
+    /// <summary>
+    /// Activity repository: the settings class of a capture activity type and the live resources
+    /// of an activity as XML.
+    /// </summary>
+    public partial class ActivityCommonRepository : BaseRepository, IActivityRepository
+    {
+        /// <summary>
+        /// Gets the design-time settings class that SETTINGS_XML of an activity of this type
+        /// holds; ActivitySettings itself for types without their own settings class.
+        /// </summary>
+        /// <param name="activityType">The stored ACTIVITY_TYPE.</param>
+        /// <returns>The settings class.</returns>
+        private static Type GetActivitySettingsClassTypeBasedOnActivityType(ActivityType activityType)
+        {
+            switch (activityType)
+            {
+                case ActivityType.ScanCaptureActivity:
+                    return typeof(ScanCaptureActivitySettings);
+                case ActivityType.SeparationClassificationCaptureActivity:
+                    return typeof(SeparationClassificationCaptureActivitySettings);
+                case ActivityType.ExtractionCaptureActivity:
+                    return typeof(ExtractionCaptureActivitySettings);
+                case ActivityType.ValidationCaptureActivity:
+                    return typeof(ValidationCaptureActivitySettings);
+                case ActivityType.VerificationCaptureActivity:
+                    return typeof(VerificationCaptureActivitySettings);
+                case ActivityType.DocumentReviewCaptureActivity:
+                    return typeof(DocumentReviewCaptureActivitySettings);
+                case ActivityType.ImageProcessingCaptureActivity:
+                    return typeof(ImageProcessingActivitySettings);
+                case ActivityType.ImageQualityAnalysisCaptureActivity:
+                    return typeof(ImageQualityAnalysisActivitySettings);
+                case ActivityType.BarcodePatchcodeDetection:
+                    return typeof(BarcodePatchcodeDetectionActivitySettings);
+                case ActivityType.OCRActivity:
+                    return typeof(OCRActivitySettings);
+                case ActivityType.DocumentConversionActivity:
+                    return typeof(DocumentConversionCaptureActivitySettings);
+                case ActivityType.CompositeCaptureActivity:
+                case ActivityType.CompositeCapture:
+                    return typeof(CompositeCaptureActivitySettings);
+                case ActivityType.PDFGenerationActivity:
+                    return typeof(PdfActivitySettings);
+                case ActivityType.GarrotixSignDocumentsActivity:
+                    return typeof(SignDocumentsActivitySettings);
+                default:
+                    return typeof(ActivitySettings);
+            }
+        }
+
+        /// <summary>
+        /// Adds the resources assigned to a live activity to the live item xml, in the same shape
+        /// as the design-time resources (liveresources/liveresource with liveresourcename,
+        /// serverlocation, resourceid and resourcetype).
+        /// </summary>
+        /// <param name="jobId">Job id.</param>
+        /// <param name="nodeId">Node id of the activity.</param>
+        /// <param name="embeddedProcessCount">Embedded process count of the activity.</param>
+        /// <param name="liveItemNode">Element receiving the resources.</param>
+        /// <param name="xmlDoc">Document used to create the elements.</param>
+        private void GetLiveActivityResourcesXml(string jobId, int nodeId, short embeddedProcessCount, XmlElement liveItemNode, XmlDocument xmlDoc)
+        {
+            const string QueryString = @"SELECT AW_RESOURCE.RESOURCE_NAME, KNOWN_SERVERS.SERVER_NAME, LIVE_ACTIVITY_RESOURCE.ASSIGNED_RESOURCE_ID, AW_RESOURCE.RESOURCE_TYPE
+                        FROM LIVE_ACTIVITY_RESOURCE WITH (NOLOCK)
+                        INNER JOIN AW_RESOURCE WITH (NOLOCK) ON AW_RESOURCE.RESOURCE_ID = LIVE_ACTIVITY_RESOURCE.ASSIGNED_RESOURCE_ID
+                        LEFT OUTER JOIN KNOWN_SERVERS WITH (NOLOCK) ON KNOWN_SERVERS.SERVER_ID = AW_RESOURCE.SERVER_ID
+                        WHERE LIVE_ACTIVITY_RESOURCE.JOB_ID = @JobId AND LIVE_ACTIVITY_RESOURCE.NODE_ID = @NodeId
+                            AND LIVE_ACTIVITY_RESOURCE.EMBEDDED_PROCESS_COUNT = @EPC";
+
+            // The liveresources element is always appended, even when no resource is assigned.
+            XmlElement resourceNode = xmlDoc.CreateElement("liveresources");
+
+            var accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
+            DatabaseCommand dbCommand = accessor.GetSqlStringCommand(QueryString);
+            accessor.AddInParameter(dbCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobId));
+            accessor.AddInParameter(dbCommand, "@NodeId", DbType.Int16, (short)nodeId);
+            accessor.AddInParameter(dbCommand, "@EPC", DbType.Int16, embeddedProcessCount);
+
+            using (DatabaseReader reader = accessor.ExecuteReader(dbCommand))
+            {
+                while (reader.Read())
+                {
+                    XmlElement item = xmlDoc.CreateElement("liveresource");
+
+                    XmlElement liveResourceName = xmlDoc.CreateElement("liveresourcename");
+                    liveResourceName.InnerText = reader.IsDBNull(0) ? string.Empty : Convert.ToString(reader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim();
+                    item.AppendChild(liveResourceName);
+
+                    XmlElement serverLocation = xmlDoc.CreateElement("serverlocation");
+                    serverLocation.InnerText = reader.IsDBNull(1) ? string.Empty : Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture).Trim();
+                    item.AppendChild(serverLocation);
+
+                    XmlElement resID = xmlDoc.CreateElement("resourceid");
+                    resID.InnerText = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(2));
+                    item.AppendChild(resID);
+
+                    XmlElement resType = xmlDoc.CreateElement("resourcetype");
+                    resType.InnerText = Convert.ToString(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
+                    item.AppendChild(resType);
+
+                    resourceNode.AppendChild(item);
+                }
+            }
+
+            liveItemNode.AppendChild(resourceNode);
+        }
+    }
+}
