@@ -33,8 +33,5 @@ namespace DalsaTix.Core.Model.Entities
 
         [DataMember]
         public SPPEntityDefinitionIdentity EntityDefinitionIdentity { get; set; }
-
-        [DataMember]
-        public SPPEntity DefinitionEntity { get; set; }
     }
 }
