@@ -16,6 +16,7 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model;
 
 using Galtarix.CEBPM.ThinClient.DocumentServices;
@@ -404,7 +405,7 @@ namespace Agility.Sdk.Services
                     // The core service receives the decrypted id; the incoming documentId is
                     // encrypted with the batch id of the capture context built above.
                     string docId = SymmetricEncryptionHelper.DecryptWithBatchId(documentId, CaptureContextData.Current.BatchId);
-                    return factory.CreateChannel().GetPageAsImage(docId, renditionName, pageIndex, includeAnnotations, "jpeg", rotationType);
+                    return factory.CreateChannel().GetPageAsImage(docId, renditionName, pageIndex, includeAnnotations, "jpeg", (Galtarix.TaldeRo.DocumentServices.Api.AutoRotationType)Enum.Parse(typeof(Galtarix.TaldeRo.DocumentServices.Api.AutoRotationType), rotationType.ToString()));
                 }
             }
             catch (Exception ex)
@@ -970,7 +971,7 @@ namespace Agility.Sdk.Services
                 return this.HandleThinClientException(thinEx);
             }
 
-            return new WebFaultException<ServiceException>(new ServiceException(ErrorCode.UnknownError, e.Message, null, null, null), System.Net.HttpStatusCode.InternalServerError);
+            return new WebFaultException<ServiceException>(new ServiceException(Galtarix.CEBPM.ThinClient.DocumentServices.Service.ErrorCode.UnknownError, e.Message, null, null, null), System.Net.HttpStatusCode.InternalServerError);
         }
     }
 }

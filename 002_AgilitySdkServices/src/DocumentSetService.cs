@@ -79,7 +79,7 @@ namespace Agility.Sdk.Services
           Core.Model.Jobs.JobIdentity coreJobIdentity = jobIdentity.ConvertToCoreModel();
           // The document is converted as a whole, including storage and revision identity or raw
           // bytes, whichever the caller supplied.
-          Core.Model.DocumentSet.JobDocument coreJobDocument = jobDocument.ConvertToCoreModel();
+          Core.Model.Jobs.JobDocument coreJobDocument = jobDocument.ConvertToCoreModel();
 
           var result = service.AddJobDocument(sessionId, coreJobIdentity, coreJobDocument);
           response.ConvertFromCoreModel(result);
@@ -140,7 +140,7 @@ namespace Agility.Sdk.Services
                                                      FieldType = -1,
                                                      Name = field.Id,
                                                      DisplayName = field.Name,
-                                                     Value = field.Value
+                                                     Value = field.Value?.ToString()
                                                  };
 
                                                  documentSetJobDocument.Fields.Add(coreField);
@@ -214,7 +214,7 @@ namespace Agility.Sdk.Services
         {
           Core.Model.Interfaces.Services.IDocumentSetService service = coreServiceFactory.CreateChannel();
           Core.Model.Jobs.JobIdentity coreJobIdentity = jobIdentity.ConvertToCoreModel();
-          Core.Model.DocumentSet.JobDocumentIdentity coreDocumentIdentity = jobDocumentIdentity.ConvertToCoreModel();
+          Core.Model.Jobs.JobDocumentIdentity coreDocumentIdentity = jobDocumentIdentity.ConvertToCoreModel();
 
           var result = service.RemoveJobDocument(sessionId, coreJobIdentity, coreDocumentIdentity);
           response.ConvertFromCoreModel(result);
@@ -253,7 +253,7 @@ namespace Agility.Sdk.Services
           // target collection that the caller supplies.
           Core.Model.DocumentSet.DocumentSetDocTypeFieldCollection coreFields = new Core.Model.DocumentSet.DocumentSetDocTypeFieldCollection();
           fields.ConvertCollectionToCoreModel(coreFields);
-          Core.Model.DocumentSet.JobDocumentIdentity coreDocumentIdentity = jobDocumentIdentity.ConvertToCoreModel();
+          Core.Model.Jobs.JobDocumentIdentity coreDocumentIdentity = jobDocumentIdentity.ConvertToCoreModel();
 
           // After the update the core service determines the Initial Document Set and Job Document
           // Set again, so the returned status may name a different set than before.

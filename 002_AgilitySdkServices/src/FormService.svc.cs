@@ -474,7 +474,7 @@ namespace Agility.Sdk.Services
                     // Template form data is always created as a Code form with NonLocalized
                     // primary type, whatever the core template holds. It must exist before
                     // ConvertFromCoreModel runs, which fills it.
-                    formTemplate.FormData = Sdk.Model.Forms.FormFactory.CreateForm((short)FormType.Code, coreFormTemplate.Identity.Name, (short)FormPrimaryType.NonLocalized);
+                    formTemplate.FormData = Sdk.Model.Forms.FormFactory.CreateForm(unchecked((short)FormType.Code), coreFormTemplate.Identity.Name, (short)FormPrimaryType.NonLocalized);
                     formTemplate.ConvertFromCoreModel(coreFormTemplate);
                 }
             }

@@ -367,7 +367,7 @@ namespace Agility.Sdk.Services
                         format = DataFormat.Json;
                     }
 
-                    CoreProc.ProcessViewerData processViewerData = proc.GetJobViewerData(sessionId, job, associatedJobs, includeNonActive: false, format: format, replaceFieldValuesSpeciallyInLangServerDataCase: false);
+                    CoreProc.ProcessViewerData processViewerData = proc.GetJobViewerData(sessionId, job, associatedJobs, debugJob: false, dataFormat: format);
                     results.ConvertFromCoreModel(processViewerData);
                 }
             }
@@ -411,7 +411,7 @@ namespace Agility.Sdk.Services
 
                     bool replaceFieldValuesSpeciallyInLangServerDataCase = true;
 
-                    CoreProc.ProcessViewerData processViewerData = proc.GetJobViewerData(sessionId, job, associatedJobs, includeNonActive: false, format: format, replaceFieldValuesSpeciallyInLangServerDataCase: replaceFieldValuesSpeciallyInLangServerDataCase);
+                    CoreProc.ProcessViewerData processViewerData = proc.GetJobViewerData(sessionId, job, associatedJobs, debugJob: false, dataFormat: format);
                     results.ConvertFromCoreModel(processViewerData);
                 }
             }

@@ -656,5 +656,9 @@ namespace DalsaTix.Core.Model.Enumerations
         FullEntity = 29505,
         [EnumMember]
         DataModelVariable = 29506,
+        [EnumMember]
+        Trigger = 29507,
+        [EnumMember]
+        TriggerResponse = 29508,
     }
 }

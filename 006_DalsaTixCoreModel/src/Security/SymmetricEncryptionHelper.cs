@@ -60,5 +60,17 @@ namespace DalsaTix.Core.Model.Security
                 throw;
             }
         }
+
+        /// <summary>
+        /// Decrypt a value that was encrypted with a capture batch id as 'salt' (document ids handed to the capture runtime).
+        /// </summary>
+        /// <param name="inputValue">Encrypted value</param>
+        /// <param name="batchId">Batch id used as 'salt' when the value was encrypted.</param>
+        /// <returns>Descrypted value</returns>
+        [SecurityCritical]
+        public static string DecryptWithBatchId(string inputValue, string batchId)
+        {
+            return Decrypt(inputValue, batchId);
+        }
     }
 }

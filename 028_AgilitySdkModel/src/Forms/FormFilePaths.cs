@@ -66,6 +66,18 @@ namespace Agility.Sdk.Model.Forms
         public bool LockedLayout { get; set; }
 
         /// <summary>
+        /// Gets or sets whether the form files are the touch version.
+        /// </summary>
+        [DataMember(Name = "IsTouch", Order = 10, IsRequired = false)]
+        public bool IsTouch { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the form is a multiview form.
+        /// </summary>
+        [DataMember(Name = "IsMultiview", Order = 11, IsRequired = false)]
+        public bool IsMultiview { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }

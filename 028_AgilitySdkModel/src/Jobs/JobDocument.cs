@@ -27,6 +27,8 @@ namespace Agility.Sdk.Model.Jobs
             DocumentType = new DocumentTypeIdentity();
             RuleData = new DocumentProcessRuleData();
             Status = new JobDocumentStatus();
+            JobDocumentIdentity = new JobDocumentIdentity();
+            Fields = new Agility.Sdk.Model.DocumentSet.DocumentSetDocTypeFieldCollection();
         }
 
         /// <summary>
@@ -201,6 +203,21 @@ namespace Agility.Sdk.Model.Jobs
         [DataMember(Name = "RestrictedDocument", Order = 11, IsRequired = false)]
         public bool RestrictedDocument { get; set; }
         /// <summary>
+        /// The identity of this document in the job (its instance)
+        /// </summary>
+        [DataMember(Name = "JobDocumentIdentity", Order = 12, IsRequired = false)]
+        public JobDocumentIdentity JobDocumentIdentity { get; set; }
+        /// <summary>
+        /// Document set fields of the document
+        /// </summary>
+        [DataMember(Name = "Fields", Order = 13, IsRequired = false)]
+        public Agility.Sdk.Model.DocumentSet.DocumentSetDocTypeFieldCollection Fields { get; set; }
+        /// <summary>
+        /// Url of the document
+        /// </summary>
+        [DataMember(Name = "Url", Order = 14, IsRequired = false)]
+        public string Url { get; set; }
+        /// <summary>
         /// Holds members from newer versions of this contract that this type does not know, so they
         /// survive a read-and-resend round trip.
         /// </summary>
@@ -228,6 +245,14 @@ namespace Agility.Sdk.Model.Jobs
             helper.RestrictedDocument = RestrictedDocument;
             if (RuleData != null)
                 helper.RuleData = RuleData.ConvertToCoreModel();
+            if (JobDocumentIdentity != null)
+                helper.JobDocumentIdentity = JobDocumentIdentity.ConvertToCoreModel();
+            if (Fields != null)
+            {
+                helper.Fields = new DalsaTix.Core.Model.DocumentSet.DocumentSetDocTypeFieldCollection();
+                Fields.ConvertCollectionToCoreModel(helper.Fields);
+            }
+            helper.Url = Url;
             return helper;
         }
 
@@ -259,6 +284,17 @@ namespace Agility.Sdk.Model.Jobs
             if (coreModelObject.RuleData == null)
                 RuleData = new DocumentProcessRuleData();
             RuleData.ConvertFromCoreModel(coreModelObject.RuleData);
+            if (coreModelObject.JobDocumentIdentity != null)
+            {
+                JobDocumentIdentity = new JobDocumentIdentity();
+                JobDocumentIdentity.ConvertFromCoreModel(coreModelObject.JobDocumentIdentity);
+            }
+            if (coreModelObject.Fields != null)
+            {
+                Fields = new Agility.Sdk.Model.DocumentSet.DocumentSetDocTypeFieldCollection();
+                Fields.ConvertFromCoreModel(coreModelObject.Fields);
+            }
+            Url = coreModelObject.Url;
         }
 
         /// <summary>

@@ -21,6 +21,7 @@ namespace Agility.Sdk.Model.Jobs
         {
             // JobIdentity is created so that ConvertFromCoreModel can fill it in place.
             this.JobIdentity = new JobIdentity();
+            this.DocumentSetDocTypeIdentity = new Agility.Sdk.Model.DocumentSet.DocumentSetDocTypeIdentity();
         }
 
         /// <summary>
@@ -40,6 +41,18 @@ namespace Agility.Sdk.Model.Jobs
         /// </remarks>
         [DataMember(Name = "Identity", Order = 2, IsRequired = false)]
         public JobIdentity JobIdentity { get; set; }
+
+        /// <summary>
+        /// Gets or sets the id of this instance of the document in the job.
+        /// </summary>
+        [DataMember(Name = "InstanceId", Order = 3, IsRequired = false)]
+        public string InstanceId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the document set document type of this document.
+        /// </summary>
+        [DataMember(Name = "DocumentSetDocTypeIdentity", Order = 4, IsRequired = false)]
+        public Agility.Sdk.Model.DocumentSet.DocumentSetDocTypeIdentity DocumentSetDocTypeIdentity { get; set; }
 
         #region ICoreModelConvertible Members
 
@@ -69,6 +82,12 @@ namespace Agility.Sdk.Model.Jobs
                 jobDocumentIdentity.JobIdentity.Id = this.JobIdentity.ConvertToCoreModel().Id;
             }
 
+            jobDocumentIdentity.InstanceId = this.InstanceId;
+            if (this.DocumentSetDocTypeIdentity != null)
+            {
+                jobDocumentIdentity.DocumentSetDocTypeIdentity = this.DocumentSetDocTypeIdentity.ConvertToCoreModel();
+            }
+
             return jobDocumentIdentity;
         }
         /// <summary>
@@ -86,6 +105,13 @@ namespace Agility.Sdk.Model.Jobs
             if (coreJobDocumentIdentity.JobIdentity != null)
             {
                 this.JobIdentity.ConvertFromCoreModel(coreJobDocumentIdentity.JobIdentity);
+            }
+
+            this.InstanceId = coreJobDocumentIdentity.InstanceId;
+            if (coreJobDocumentIdentity.DocumentSetDocTypeIdentity != null)
+            {
+                this.DocumentSetDocTypeIdentity = new Agility.Sdk.Model.DocumentSet.DocumentSetDocTypeIdentity();
+                this.DocumentSetDocTypeIdentity.ConvertFromCoreModel(coreJobDocumentIdentity.DocumentSetDocTypeIdentity);
             }
         }
         #endregion

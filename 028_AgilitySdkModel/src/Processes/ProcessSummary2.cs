@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Processes
     /// The SDK form of <see cref="DalsaTix.Core.Model.Processes.ProcessSummary2"/>, converted to and from it member by member.
     /// </summary>
     [DataContract(Name = "ProcessSummary2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ProcessSummary2 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessSummary2>
+    public class ProcessSummary2 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessSummary2>, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessSummary>
     {
         /// <summary>
         /// Gets or sets the identity.
@@ -280,6 +280,66 @@ namespace Agility.Sdk.Model.Processes
                 this.AssociatedCase.ConvertFromCoreModel(coreModelObject.AssociatedCase);
             }
             this.VariablePrefix = coreModelObject.VariablePrefix;
+        }
+
+        /// <summary>
+        /// Converts this object to the process summary the core services return (GetProcesses,
+        /// GetProcessSummary); only the members both hold are set.
+        /// </summary>
+        DalsaTix.Core.Model.Processes.ProcessSummary ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessSummary>.ConvertToCoreModel()
+        {
+            var summary2 = this.ConvertToCoreModel();
+            var coreModelObject = new DalsaTix.Core.Model.Processes.ProcessSummary();
+            coreModelObject.Identity = summary2.Identity;
+            coreModelObject.HelpText = summary2.HelpText;
+            coreModelObject.LastModified = summary2.LastModifiedBy;
+            coreModelObject.AllocationAlgorithm = summary2.Algorithm;
+            coreModelObject.ArrowType = summary2.ArrowType;
+            coreModelObject.ArrowWeight = summary2.ArrowWeighting;
+            coreModelObject.Category = summary2.Category;
+            coreModelObject.Priority = summary2.Priority;
+            coreModelObject.Transactional = summary2.Transactional != 0;
+            coreModelObject.ExpectedCost = summary2.Cost;
+            coreModelObject.CreationDate = summary2.CreationDate;
+            coreModelObject.LastModifiedDate = summary2.ChangeDate;
+            coreModelObject.Description = summary2.Description;
+            coreModelObject.Author = summary2.Author;
+            coreModelObject.Budget = new DalsaTix.Core.Model.Processes.Budget { Value = summary2.Budget };
+            coreModelObject.WorkQueueDefinition = summary2.WorkQueueDefinition;
+            coreModelObject.ProcessType = summary2.ProcessType;
+            coreModelObject.AssociatedCase = summary2.AssociatedCase;
+            coreModelObject.UseVariablePrefix = summary2.VariablePrefix != 0;
+            return coreModelObject;
+        }
+
+        /// <summary>
+        /// Fills this object from the process summary the core services return (GetProcesses,
+        /// GetProcessSummary); members it does not hold keep their defaults.
+        /// </summary>
+        public void ConvertFromCoreModel(DalsaTix.Core.Model.Processes.ProcessSummary coreModelObject)
+        {
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            var summary2 = new DalsaTix.Core.Model.Processes.ProcessSummary2();
+            summary2.Identity = coreModelObject.Identity;
+            summary2.HelpText = coreModelObject.HelpText;
+            summary2.LastModifiedBy = coreModelObject.LastModified;
+            summary2.Algorithm = coreModelObject.AllocationAlgorithm;
+            summary2.ArrowType = (short)coreModelObject.ArrowType;
+            summary2.ArrowWeighting = (short)coreModelObject.ArrowWeight;
+            summary2.Category = coreModelObject.Category;
+            summary2.Priority = coreModelObject.Priority;
+            summary2.Transactional = (short)(coreModelObject.Transactional ? 1 : 0);
+            summary2.Cost = coreModelObject.ExpectedCost;
+            summary2.CreationDate = coreModelObject.CreationDate;
+            summary2.ChangeDate = coreModelObject.LastModifiedDate;
+            summary2.Description = coreModelObject.Description;
+            summary2.Author = coreModelObject.Author;
+            summary2.Budget = coreModelObject.Budget != null ? coreModelObject.Budget.Value : 0;
+            summary2.WorkQueueDefinition = coreModelObject.WorkQueueDefinition;
+            summary2.ProcessType = coreModelObject.ProcessType;
+            summary2.AssociatedCase = coreModelObject.AssociatedCase;
+            summary2.VariablePrefix = (short)(coreModelObject.UseVariablePrefix ? 1 : 0);
+            this.ConvertFromCoreModel(summary2);
         }
     }
 }

@@ -3,10 +3,10 @@ namespace Agility.Sdk.Model.Processes
     using System.Runtime.Serialization;
 
     /// <summary>
-    /// The SDK form of <see cref="DalsaTix.Core.Model.Processes.ProcessSummary2Collection"/>.
+    /// The SDK form of <see cref="DalsaTix.Core.Model.Processes.ProcessSummaryCollection"/>.
     /// </summary>
     [CollectionDataContract(Name = "ProcessSummary2Collection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ProcessSummary2Collection : BaseCollection<Agility.Sdk.Model.Processes.ProcessSummary2, DalsaTix.Core.Model.Processes.ProcessSummary2>
+    public class ProcessSummary2Collection : BaseCollection<Agility.Sdk.Model.Processes.ProcessSummary2, DalsaTix.Core.Model.Processes.ProcessSummary>
     {
     }
 }

@@ -6,7 +6,7 @@ namespace Agility.Sdk.Model.Processes
     /// The SDK form of <see cref="DalsaTix.Core.Model.Processes.ProcessSummaryCollection"/>.
     /// </summary>
     [CollectionDataContract(Name = "ProcessSummary4Collection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ProcessSummary4Collection : BaseCollection<Agility.Sdk.Model.Processes.ProcessSummary4, DalsaTix.Core.Model.Processes.ProcessSummary2>
+    public class ProcessSummary4Collection : BaseCollection<Agility.Sdk.Model.Processes.ProcessSummary4, DalsaTix.Core.Model.Processes.ProcessSummary>
     {
     }
 }

@@ -8,5 +8,10 @@ namespace Agility.Sdk.Model.Variables
     [DataContract(Name = "Variable2", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Variable2 : Agility.Sdk.Model.Variables.Variable
     {
+        /// <summary>
+        /// Scope of the variable: a Project variable is updated without a job.
+        /// </summary>
+        [DataMember(Name = "Scope", Order = 0, IsRequired = false)]
+        public DalsaTix.Core.Model.Enumerations.VariableScope Scope { get; set; }
     }
 }

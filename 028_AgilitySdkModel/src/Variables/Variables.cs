@@ -334,6 +334,16 @@ namespace Agility.Sdk.Model.Variables
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "VariableType")]
     public class VariableType : BaseEnum, ICoreModelConvertible<CoreModel.Enumerations.VariableType>
     {
+        /// <summary>
+        /// The short code of a trigger variable, as <see cref="Variable.VariableType"/> carries it.
+        /// </summary>
+        public const short Trigger = (short)CoreModel.Enumerations.VariableType.Trigger;
+
+        /// <summary>
+        /// The short code of a trigger response variable, as <see cref="Variable.VariableType"/> carries it.
+        /// </summary>
+        public const short TriggerResponse = (short)CoreModel.Enumerations.VariableType.TriggerResponse;
+
         public VariableType()
         {
         }

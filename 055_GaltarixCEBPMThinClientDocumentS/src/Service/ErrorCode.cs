@@ -141,5 +141,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Service
         /// </summary>
         [EnumMember]
         CANNOT_REPLACE_PAGE_ERROR,
+        [EnumMember]
+        UnknownError,
     }
 }

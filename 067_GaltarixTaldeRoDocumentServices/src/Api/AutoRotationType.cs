@@ -5,6 +5,9 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
     /// </summary>
     public enum AutoRotationType
     {
-        None = 0
+        None = 0,
+        DoNotRotate = 1,
+        Landscape = 2,
+        Portrait = 3,
     }
 }

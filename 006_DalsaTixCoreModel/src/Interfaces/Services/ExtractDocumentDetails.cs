@@ -1,4 +1,6 @@
+using System;
 using System.Runtime.Serialization;
+using DalsaTix.Core.Model.CloudExtract;
 
 namespace DalsaTix.Core.Model.Interfaces.Services
 {
@@ -27,9 +29,12 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         public bool AdvancedPremium { get; set; }
 
         [DataMember]
-        public string UtcTimestamp { get; set; }
+        public DateTime UtcTimestamp { get; set; }
 
         [DataMember]
         public string FieldsToExtract { get; set; }
+
+        [DataMember]
+        public PageOCRDataCollection PageOCRDataCollection { get; set; } = new PageOCRDataCollection();
     }
 }

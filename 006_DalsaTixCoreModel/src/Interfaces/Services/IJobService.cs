@@ -1184,5 +1184,61 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
         void DeArchiveJob(DeArchiveJobInfo deArchiveJobInfo);
+
+        /// <summary>
+        /// Adds a document to a virtual folder of a case, identified by the folder id.
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
+        void AddDocumentToVirtualFolder(string sessionId, CaseIdentity caseJobIdentity, string folderId, DalsaTix.Core.Model.VirtualFolders.VirtualFolderDocument virtualFolderDocument);
+
+        /// <summary>
+        /// Adds a folder to an existing folder of a case's virtual folders; the root folder id adds it at base level.
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
+        void AddFolderToVirtualFolder(string sessionId, CaseIdentity caseJobIdentity, string existingFolderId, string newFolderName, bool raiseErrorIfExist);
+
+        /// <summary>
+        /// Deletes a document, by its reference, from a virtual folder of a case.
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
+        void DeleteDocumentFromVirtualFolder(string sessionId, CaseIdentity caseJobIdentity, string folderId, string documentReference, bool raiseErrorIfDoesNotExist);
+
+        /// <summary>
+        /// Deletes a child folder of a case's virtual folders.
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
+        void DeleteFolderFromVirtualFolder(string sessionId, CaseIdentity caseJobIdentity, string folderId, bool raiseErrorIfDoesNotExist);
+
+        /// <summary>
+        /// Gets the content of a virtual folder of a case: 1 documents only, 2 folders only, 3 both.
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
+        DalsaTix.Core.Model.VirtualFolders.VirtualFolderContentCollection RetrieveVirtualFolderContents(string sessionId, CaseIdentity caseJobIdentity, string folderId, bool recursive, short contentToReturn);
+
+        /// <summary>
+        /// Updates a document, located by its reference, in a virtual folder of a case.
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
+        void UpdateDocumentInVirtualFolder(string sessionId, CaseIdentity caseJobIdentity, string folderId, DalsaTix.Core.Model.VirtualFolders.VirtualFolderDocument virtualFolderDocument);
+
+        /// <summary>
+        /// Renames a folder of a case's virtual folders.
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
+        void RenameFolderInVirtualFolder(string sessionId, CaseIdentity caseJobIdentity, string folderId, string newFolderName, bool raiseErrorIfDoesNotExist);
+
+        /// <summary>
+        /// Finds the documents of a case's virtual folders that match the filter.
+        /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
+        DalsaTix.Core.Model.VirtualFolders.VirtualFolderContentCollection FindDocumentReferenceInVirtualFolder(string sessionId, CaseIdentity caseJobIdentity, DalsaTix.Core.Model.VirtualFolders.VirtualFolderDocumentFilter virtualFolderDocumentFilter);
     }
 }

@@ -239,7 +239,7 @@ namespace Agility.Common.Validation
         /// <exception cref="ArgumentOutOfRangeException">
         /// Thrown when the possible values does not contain the argument value.
         /// </exception>
-        public static void ValidateAgainstPossibleValues<T>(string argumentName, T argumentValue, T[] possibleValues)
+        public static void ValidateAgainstPossibleValues<T>(string argumentName, T argumentValue, params T[] possibleValues)
         {
             // Contains uses the default equality comparer for T, so strings are compared
             // case-sensitively. A null possibleValues array is not checked here.
