@@ -14,6 +14,8 @@ using System.Web;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Claims;
 using Agility.Common.Validation;
+using Microsoft.Owin.Security;
+using Microsoft.Owin.Security.OAuth;
 
 namespace DalsaTix.Web
 {

@@ -1,5 +1,8 @@
 using DalsaTix.Core.Authentication;
 using System;
+using Microsoft.Owin;
+using Microsoft.Owin.Security.OAuth;
+using Owin;
 
 namespace DalsaTix.Web
 {
