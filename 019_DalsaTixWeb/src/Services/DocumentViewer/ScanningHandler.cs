@@ -1,3 +1,4 @@
+using Atalasoft.Imaging.WebControls.Capture;
 using Atalasoft.Licensing;
 
 namespace DalsaTix.Web.Services.DocumentViewer
