@@ -1649,6 +1649,51 @@ namespace DalsaTix.Core.Licensing
             }
         }
 
+        private void RaiseExceptionJob(LicenseInfo licenseInfo, bool reserved, CustomExceptionSummary customServerExceptionSummary, CustomExceptionProcessor exceptionReader)
+        {
+            try
+            {
+                // As for expiry: the shared summary is overwritten for each license. The parameters
+                // are the license type, the units in use, the total and the threshold, of the
+                // reserve when reserved is set.
+                customServerExceptionSummary.ExceptionCode = "EXP0035";
+                customServerExceptionSummary.ServerLevel = true;
+                customServerExceptionSummary.ExceptionParameters = new VariableValueCollection();
+                customServerExceptionSummary.ExceptionParameters.AddVariable(string.Empty, licenseInfo.LicenseType.ToString());
+                if (reserved)
+                {
+                    customServerExceptionSummary.ExceptionParameters.AddVariable(string.Empty, licenseInfo.TotalReserveLicenses - licenseInfo.ReservedLicenseRemaining);
+                    customServerExceptionSummary.ExceptionParameters.AddVariable(string.Empty, licenseInfo.TotalReserveLicenses);
+                    customServerExceptionSummary.ExceptionParameters.AddVariable(string.Empty, licenseInfo.ReservedThresholdValue);
+                }
+                else
+                {
+                    customServerExceptionSummary.ExceptionParameters.AddVariable(string.Empty, licenseInfo.TotalLicenses - licenseInfo.LicenseRemaining);
+                    customServerExceptionSummary.ExceptionParameters.AddVariable(string.Empty, licenseInfo.TotalLicenses);
+                    customServerExceptionSummary.ExceptionParameters.AddVariable(string.Empty, licenseInfo.ThresholdValue);
+                }
+
+                JobIdentity jobIdentity = new JobIdentity();
+                jobIdentity.Id = customServerExceptionSummary.MapId;
+                jobIdentity.EmbeddedProcessCount = 0;
+
+                exceptionReader.CreateExceptionJob(jobIdentity, customServerExceptionSummary);
+            }
+            catch (Exception e)
+            {
+                ExceptionHandler.ProcessException(true, e);
+            }
+        }
+
+        /// <summary>
+        /// License keys are issued by the product's maker: this server holds no key writer, so it
+        /// makes none and refuses.
+        /// </summary>
+        private string EncryptLicenseSettings(ProductLicenseSettings productLicenseSettings)
+        {
+            throw new NotSupportedException("License keys are not made by this server.");
+        }
+
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "ok")]
         [SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "ok")]
         private LicenseServerInfo PopulateLicenseServerInfo(ServerData<DateTime> serverDate, ServerData<int> version, ServerData<bool> isEvaluationMode, ServerData<int> serialNumber, ServerData<string> displaySerialNumber, ServerData<string> realDisplaySerialNumber, ServerData<string> machineId, ServerData<string> productCode, ServerData<int> activationChecksum, ServerData<List<SALicClientInfo>> licensesInfos, ServerData<Dictionary<int, string>> licenseNames, ServerData<string> expireSoonWarning, ServerData<int> lastUnlockCode, ServerData<List<string>> hosts, Exception backgroundException, bool getExpiredLicenses = false)
