@@ -969,6 +969,11 @@ namespace DalsaTix.Common.Configuration
             get { return GetInt32("OcrAsyncProcessingIntervalInSecs", 5); }
         }
 
+        public static int OcrAsyncProcessingTimeoutInSecs
+        {
+            get { return GetInt32("OcrAsyncProcessingTimeoutInSecs", 600); }
+        }
+
         public static int OcrAsyncProcessingResetTasksIntervalInSecs
         {
             get { return GetInt32("OcrAsyncProcessingResetTasksIntervalInSecs", 600); }

@@ -12,6 +12,11 @@ namespace DalsaTix.Common.ErrorHandling
     public class ApplicationError
     {
         /// <summary>
+        /// The connection to a remote service was lost.
+        /// </summary>
+        public const DalsaTix.Common.ErrorHandling.ErrorCode ConnectionLost = DalsaTix.Common.ErrorHandling.ErrorCode.ConnectionLost;
+
+        /// <summary>
         /// Gets or sets the error code.
         /// </summary>
         /// <value>The error code.</value>

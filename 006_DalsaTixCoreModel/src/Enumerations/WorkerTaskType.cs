@@ -525,5 +525,7 @@ namespace DalsaTix.Core.Model.Enumerations
         WebProcessing = 126,
         [EnumMember]
         CreateCustomException = 127,
+        [EnumMember]
+        OcrInput = 128,
     }
 }

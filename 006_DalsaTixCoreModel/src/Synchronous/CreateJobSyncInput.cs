@@ -40,8 +40,8 @@ namespace DalsaTix.Core.Model.Synchronous
         /// <param name="businessRuleLoggingData"> Business rule logging data.</param>
         /// <param name="isNodeExecInTestDebug">Is node execution in test or debug mode.</param>
         public CreateJobSyncInput(ProcessIdentity processIdentity, string parentJobId,
-            ProcessInitialization processInitialization, VariableIdentityCollection variablesToReturn, bool executeStraightThroughMode,
-            BusinessRuleLoggingData businessRuleLoggingData, bool isNodeExecInTestDebug = false, DateTime? TimeoutTime = null)
+            ProcessInitialization processInitialization, VariableIdentityCollection variablesToReturn, bool executeStraightThroughMode = false,
+            BusinessRuleLoggingData businessRuleLoggingData = null, bool isNodeExecInTestDebug = false, DateTime? TimeoutTime = null)
         {
             this.ProcessIdentity = processIdentity;
             this.ParentJobId = parentJobId;

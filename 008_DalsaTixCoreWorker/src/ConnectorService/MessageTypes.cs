@@ -291,6 +291,9 @@ namespace DalsaTix.Core.Worker.ConnectorService
         /// <remarks/>
         [XmlElement(Order = 12)]
         public string faultstring { get; set; }
+        /// <remarks/>
+        [XmlElement(Order = 13)]
+        public string ExtractedFromFile { get; set; }
     }
 
     /// <remarks/>

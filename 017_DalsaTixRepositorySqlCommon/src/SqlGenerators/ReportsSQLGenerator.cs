@@ -13,6 +13,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
     using DalsaTix.Core.Model.Interfaces.Repository;
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Server;
+    using FieldType = DalsaTix.Core.Model.Server.FieldType;
     using DalsaTix.Core.Model.Variables;
     using DayOfWeek = System.DayOfWeek;
 

@@ -15,6 +15,7 @@ namespace DalsaTix.Core.Capture
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Integration.Common.ErrorHandling;
     using Galtarix.CEBPM.DataLayer.Api;
+    using FieldType = Galtarix.CEBPM.DataLayer.Api.FieldType;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
     using Galtarix.TaldeRo.DocumentServices.Api;
     using Galtarix.TaldeRo.DocumentServices.Api.Structures;

@@ -10,6 +10,7 @@ using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.Capture.Variant;
 using DalsaTix.Core.Model.Enumerations;
 using Galtarix.CEBPM.DataLayer.Api;
+using FieldType = Galtarix.CEBPM.DataLayer.Api.FieldType;
 using Galtarix.CEBPM.DataLayer.Extensions;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using ProtoBuf;

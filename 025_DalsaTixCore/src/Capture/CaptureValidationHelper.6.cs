@@ -1,4 +1,5 @@
 namespace DalsaTix.Core.Capture {
+	using DalsaTix.Core.Model.Enumerations;
 	using System;
 	using System.Collections.Generic;
 	using System.Globalization;

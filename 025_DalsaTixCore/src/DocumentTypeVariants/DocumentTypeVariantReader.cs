@@ -364,7 +364,7 @@ namespace DalsaTix.Core.DocumentTypeVariants
                 {
                     DocumentTypeVariant docVariant = docTypeVariantRepository.GetDocumentTypeVariant(varIdentity);
 
-                    DalsaTix.Core.Model.Interfaces.Repository.ICaptureConfigurationRepository repository = DalsaTix.Core.Model.Factories.RepositoryFactory.CreateCaptureConfigurationRepository();
+                    DalsaTix.Core.Model.Interfaces.Repository.ITransConfigRepository repository = DalsaTix.Core.Model.Factories.RepositoryFactory.CreateCaptureConfigurationRepository();
 
                     // The document type is looked up by Id only, with no version set on the
                     // identity.
@@ -442,7 +442,7 @@ namespace DalsaTix.Core.DocumentTypeVariants
 
                     if (docActVariant != null)
                     {
-                        DalsaTix.Core.Model.Interfaces.Repository.ICaptureConfigurationRepository repository = DalsaTix.Core.Model.Factories.RepositoryFactory.CreateCaptureConfigurationRepository();
+                        DalsaTix.Core.Model.Interfaces.Repository.ITransConfigRepository repository = DalsaTix.Core.Model.Factories.RepositoryFactory.CreateCaptureConfigurationRepository();
 
                         DocumentType dt = repository.GetDocumentType(
                                  new DalsaTix.Core.Model.Capture.DocumentTypeIdentity() { Id = documentTypeId });
@@ -510,7 +510,7 @@ namespace DalsaTix.Core.DocumentTypeVariants
 
             using (TransactionScope tx = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
             {
-                DalsaTix.Core.Model.Interfaces.Repository.ICaptureConfigurationRepository repository = DalsaTix.Core.Model.Factories.RepositoryFactory.CreateCaptureConfigurationRepository();
+                DalsaTix.Core.Model.Interfaces.Repository.ITransConfigRepository repository = DalsaTix.Core.Model.Factories.RepositoryFactory.CreateCaptureConfigurationRepository();
 
                 DocumentType dt = repository.GetDocumentType(
                          new DalsaTix.Core.Model.Capture.DocumentTypeIdentity() { Id = docTypeId });

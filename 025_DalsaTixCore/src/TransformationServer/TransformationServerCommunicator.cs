@@ -30,6 +30,7 @@ using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Integration.Common.ErrorHandling;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Context;
+using InMemoryContext = Galtarix.TaldeRo.DocumentServices.Context.InMemoryContext;
 
 namespace DalsaTix.Core.TransformationServer
 {

@@ -15,6 +15,8 @@ namespace DalsaTix.Core.Model.Integration.RagAI
 
         public RagFilterCollection() : base() { }
 
+        public RagFilterCollection(System.Collections.Generic.IEnumerable<RagFilter> collection) : base(collection) { }
+
         #endregion
     }
 }

@@ -900,7 +900,7 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
         /// get the scope from database.</param>
         /// <param name="scope">
         /// scope value.</param>
-        void ModifyMilestoneActualDate(string jobId, string milestone, string resourceId, DateTime? actualDate, bool getScopeFromDatabase, short scope);
+        void ModifyMilestoneActualDate(string jobId, string milestone, string resourceId, DateTime? actualDate, bool getScopeFromDatabase = true, short scope = 0);
 
         /// <summary>
         /// Modify milestone

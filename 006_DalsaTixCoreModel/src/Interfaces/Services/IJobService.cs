@@ -790,7 +790,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </summary>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        SyncJob CreateJobSync(string sessionId, CreateJobSyncInput createJobSyncInput, DataFormat dataFormat);
+        SyncJob CreateJobSync(string sessionId, CreateJobSyncInput createJobSyncInput, DataFormat dataFormat = DataFormat.Xml);
 
         /// <summary>
         ///  Archives a job.

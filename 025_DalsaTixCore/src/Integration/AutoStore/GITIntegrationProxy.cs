@@ -95,7 +95,7 @@ namespace DalsaTix.Core.Integration.AutoStore
             // The connection test is tagged with the site's last modifying resource, so the site
             // must have LastModifiedResource set.
             ResourceIdentity resource = new ResourceIdentity();
-            resource.Id = integrationSite.LastModifiedResource;
+            resource.Id = integrationSite.LastModifiedResource.Id;
 
             return sourceControlCommunicator.TestConnection(resource, integrationSite);
         }

@@ -136,7 +136,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 aiRagIntegrationSettings.Identity = integrationSite.Identity;
                 aiRagIntegrationSettings.ID = integrationSite.Name;
                 ResourceIdentity lastModifiedResource = new ResourceIdentity();
-                lastModifiedResource.Id = integrationSite.LastModifiedResource;
+                lastModifiedResource.Id = integrationSite.LastModifiedResource.Id;
                 aiRagIntegrationSettings.LastModifiedResource = lastModifiedResource;
 
                 // Only the first setting whose name matches, ignoring case, is used; if the site
@@ -184,7 +184,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 mcpServer.Identity = integrationSite.Identity;
                 mcpServer.Id = integrationSite.Name;
                 ResourceIdentity lastModifiedResource = new ResourceIdentity();
-                lastModifiedResource.Id = integrationSite.LastModifiedResource;
+                lastModifiedResource.Id = integrationSite.LastModifiedResource.Id;
                 mcpServer.LastModifiedResource = lastModifiedResource;
 
                 string authenticationType = integrationSite.IntegrationSiteSettings.Find(item => item.Name.Equals("AuthenticationType", StringComparison.OrdinalIgnoreCase)).Value;

@@ -287,7 +287,7 @@ namespace DalsaTix.Core.Integration.MCP
             {
                 IOAuthServerService oauthService = channelFactory.CreateChannel();
                 // Runs under the system session; the third argument is passed as 0.
-                OAuthToken token = oauthService.GetAccessToken(GlobalSettings.SystemSessionId, oAuthServerIdentity, 0);
+                AccessTokenInfo token = oauthService.GetAccessToken(GlobalSettings.SystemSessionId, oAuthServerIdentity, 0);
 
                 return token.AccessToken;
             }

@@ -5535,5 +5535,16 @@ namespace DalsaTix.Common.ErrorHandling
 		DocumentGroupNotSpecified = 26023,
 		WindowsIdentityIsNotAuthenticated = 26024,
 		RequestTokenNotFound = 26025,
+		MessageConnectorFailedToGetResponse = 27101,
+		MessageConnectorErrorCombiningPageFiles = 27102,
+		ConnectionLost = 27103,
+		AzureIndexDimensionsAreDifferentThanConfiguration = 27104,
+		DocumentAlreadyExists = 27105,
+		FailedAzureAnalyzingDocumentWithError = 27106,
+		FailedAzureSearch = 27107,
+		FailedEmbeddingDocumentWithError = 27108,
+		InvalidAIRagIndexDimensions = 27109,
+		UnableToRetrieveAIRagIndex = 27110,
+		UnableToUpdateNonEmptyAIRagIndexField = 27111,
 	}
 }
