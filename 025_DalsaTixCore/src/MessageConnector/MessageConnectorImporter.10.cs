@@ -122,7 +122,7 @@ namespace DalsaTix.Core.MessageConnector
 				var importSession = new ImportSession();
 
 				XmlNode xmlNode = null;
-				xmlNode=  xmlData.XmlNode;
+				xmlNode=  ((IHasXmlNode)xmlData.XmlNode).GetNode();
 				string node = xmlNode.OuterXml.ToString();
 				
 				//Create a new instance of the XmlSerializer class.

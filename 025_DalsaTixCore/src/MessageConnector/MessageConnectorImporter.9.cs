@@ -13,6 +13,8 @@ using DalsaTix.Core.Model.MessageConnector;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Document = DalsaTix.Core.Model.Capture.Document;
 using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
+using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
+using FieldProperties = DalsaTix.Core.Model.Capture.FieldProperties;
 using Folder = DalsaTix.Core.Model.Capture.Folder;
 using Page = DalsaTix.Core.Model.Capture.Page;
 

@@ -1,4 +1,3 @@
-#if TaldeRo
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.AIProxyServices;
@@ -25,6 +24,7 @@ using System.Threading.Tasks;
 using System.Collections.Specialized;
 using System.Globalization;
 using StringCollection = DalsaTix.Core.Model.StringCollection;
+using Enumerations = DalsaTix.Core.Model.Enumerations;
 
 
 namespace DalsaTix.Core.Integration.GenerativeAI
@@ -96,7 +96,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             result.ErrorMessage = ex.Message;
 
          }
-         catch (Exception ex)
+         catch (System.Exception ex)
          {
             result = new ItemToGenerate();
             result.Status = Enumerations.GeneratedItemStatus.Error;
@@ -507,4 +507,3 @@ namespace DalsaTix.Core.Integration.GenerativeAI
       }
    }
 }
-#endif
