@@ -1,3 +1,4 @@
+#if TaldeRo
 
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.AIProxyServices;
@@ -507,3 +508,4 @@ namespace DalsaTix.Core.Integration.GenerativeAI
       }
    }
 }
+#endif
