@@ -25,6 +25,7 @@ using System.Threading.Tasks;
 using System.Collections.Specialized;
 using System.Globalization;
 using StringCollection = DalsaTix.Core.Model.StringCollection;
+using Enumerations = DalsaTix.Core.Model.Enumerations;
 
 
 namespace DalsaTix.Core.Integration.GenerativeAI
@@ -96,7 +97,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             result.ErrorMessage = ex.Message;
 
          }
-         catch (Exception ex)
+         catch (System.Exception ex)
          {
             result = new ItemToGenerate();
             result.Status = Enumerations.GeneratedItemStatus.Error;
