@@ -13,7 +13,7 @@ namespace Galtarix.TaldeRo.Install
     /// Reads the product information and the silent install file, and builds the install data
     /// from them.
     /// </summary>
-    public class ConfigurationManager
+    public partial class ConfigurationManager
     {
         /// <summary>
         /// Gives every database of the install the server, server type and login of one database.

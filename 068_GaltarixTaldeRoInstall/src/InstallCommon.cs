@@ -12,7 +12,7 @@ namespace Galtarix.TaldeRo.Install
     /// Helpers shared by the install steps: installed services' config files, app settings and
     /// WCF bindings in those files, and version texts.
     /// </summary>
-    public static class InstallCommon
+    public static partial class InstallCommon
     {
         /// <summary>
         /// The .config file beside a Windows service's executable (its ImagePath in the service

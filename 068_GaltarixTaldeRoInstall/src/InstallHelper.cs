@@ -9,7 +9,7 @@ namespace Galtarix.TaldeRo.Install
     /// and the steps on files, services, web applications, configuration files and databases of
     /// one install.
     /// </summary>
-    public class InstallHelper
+    public partial class InstallHelper
     {
         private readonly ConfigurationEntity installData;
         private readonly IInstaller installer;

@@ -1,7 +1,6 @@
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Upgrade;
 using Galtarix.TaldeRo.Common.Diagnostics;
 using Galtarix.TaldeRo.Install.Common;
 using Galtarix.TaldeRo.Install.HelperClasses;
@@ -9,6 +8,7 @@ using System;
 using System.Configuration;
 using System.IO;
 using static Galtarix.TaldeRo.Install.Common.AgilityConstants;
+using InstallType = Galtarix.TaldeRo.Install.Common.AgilityConstants.InstallType;
 
 namespace Galtarix.TaldeRo.Install
 {

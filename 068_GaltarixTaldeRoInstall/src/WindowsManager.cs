@@ -9,8 +9,23 @@ namespace Galtarix.TaldeRo.Install
     /// Reads the product's Windows uninstall entry (HKLM ...\Uninstall\ProductID) and running
     /// processes.
     /// </summary>
-    public static class WindowsManager
+    public class WindowsManager
     {
+        private readonly Galtarix.TaldeRo.Install.Common.ConfigurationEntity installData;
+
+        public WindowsManager(Galtarix.TaldeRo.Install.Common.ConfigurationEntity installData)
+        {
+            this.installData = installData;
+        }
+
+        /// <summary>
+        /// Version of the product installed on this machine, from its uninstall entry.
+        /// </summary>
+        public string GetDisplayVersion()
+        {
+            return GetDisplayVersionFromRegistry();
+        }
+
         private static string GetProductValue(string valueName)
         {
             using (RegistryKey prodKey = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + ProductInfo.ProductID))

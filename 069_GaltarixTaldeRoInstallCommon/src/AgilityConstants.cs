@@ -999,7 +999,9 @@ namespace Galtarix.TaldeRo.Install.Common
             Repair,
             Server,
             TMS,
-            TenantManagementDbOnlyWithoutMaster
+            TenantManagementDbOnlyWithoutMaster,
+            Complete,
+            MultiTenancyComplete
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1034:NestedTypesShouldNotBeVisible", Justification = "bypassing")]
@@ -1236,6 +1238,15 @@ namespace Galtarix.TaldeRo.Install.Common
 
             [LocalizedDescription("SQL_SERVER_MIXED_MODE", typeof(Strings))]
             SqlServerMixedMode
+        }
+
+        /// <summary>
+        /// Upgrade status kept in the data-centre and master tenant databases.
+        /// </summary>
+        public enum DatabaseUpgradeStatus
+        {
+            NotStarted,
+            Completed
         }
 
         public enum LicenseServerType

@@ -9,7 +9,7 @@ namespace Galtarix.TaldeRo.Install.Common
 	/// <summary>
 	/// Database version helpers.
 	/// </summary>
-	public static class DBHelper
+	public static partial class DBHelper
 	{
 		/// <summary>
 		/// Parses a product or database version such as "7.2", "8.1.0" or "8.1.0.12"; missing parts are 0.

@@ -82,5 +82,71 @@ namespace Galtarix.TaldeRo.Install.Common
                     : (short)AgilityConstants.DatabaseServerType.SQLServerNonSSL;
             }
         }
+
+        /// <summary>
+        /// Creates the install's databases: for each database to create, drops an existing one
+        /// when the install overwrites, creates it on its server and runs its create and
+        /// initialise scripts from the scripts folder (batches split at GO).
+        /// </summary>
+        public static void InstallDatabases(ConfigurationEntity installData)
+        {
+            DatabaseEntityCollection databases = installData.DatabaseInformation;
+            string scriptsFolder = string.IsNullOrEmpty(databases.ScriptsLocation) ? installData.InstallDirectory + "DatabaseScripts\\SQL Server\\" : databases.ScriptsLocation;
+            foreach (DatabaseEntity database in new[] { databases.Main, databases.Audit, databases.FinishedJobs, databases.Forms, databases.ProcessIntelligence, databases.ReportingAnalytics, databases.ReportingStaging, databases.MasterTenantDatabase, databases.DataCentreDatabase })
+            {
+                if (database == null || string.IsNullOrEmpty(database.DatabaseName) || !database.NewDatabase)
+                {
+                    continue;
+                }
+
+                if (DBHelper.DatabaseExists(database))
+                {
+                    if (!databases.OverwriteIfExisting)
+                    {
+                        continue;
+                    }
+
+                    RunScript(AgilityCommon.GetServerTypeConnectionString(database), scriptsFolder, database.SqlScript == null ? null : database.SqlScript.DropScript, database.DatabaseName);
+                }
+
+                RunScript(AgilityCommon.GetServerTypeConnectionString(database), scriptsFolder, database.SqlScript == null ? null : database.SqlScript.CreateScript, database.DatabaseName);
+                if (database.SqlScript != null)
+                {
+                    RunScript(AgilityCommon.GetConnectionString(database, true), scriptsFolder, database.SqlScript.InitializeScript, database.DatabaseName);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs a script file of the scripts folder batch by batch; $(DatabaseName) in the script
+        /// stands for the database's name, as for sqlcmd.
+        /// </summary>
+        private static void RunScript(string connectionString, string scriptsFolder, string scriptFile, string databaseName)
+        {
+            if (string.IsNullOrEmpty(scriptFile))
+            {
+                return;
+            }
+
+            string path = System.IO.Path.IsPathRooted(scriptFile) ? scriptFile : System.IO.Path.Combine(scriptsFolder, scriptFile);
+            string script = System.IO.File.ReadAllText(path).Replace("$(DatabaseName)", databaseName);
+            using (SqlConnection connection = new SqlConnection(connectionString))
+            {
+                connection.Open();
+                foreach (string batch in System.Text.RegularExpressions.Regex.Split(script, @"^\s*GO\s*$", System.Text.RegularExpressions.RegexOptions.Multiline | System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                {
+                    if (batch.Trim().Length == 0)
+                    {
+                        continue;
+                    }
+
+                    using (SqlCommand command = new SqlCommand(batch, connection))
+                    {
+                        command.CommandTimeout = 0;
+                        command.ExecuteNonQuery();
+                    }
+                }
+            }
+        }
     }
 }
