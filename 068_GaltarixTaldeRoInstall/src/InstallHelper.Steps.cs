@@ -567,10 +567,27 @@ namespace Galtarix.TaldeRo.Install
             });
         }
 
+        /// <summary>
+        /// Records the patch on the product's uninstall entry (what removing the patch reads back:
+        /// the version and backup folder it replaced, and the patch type) and adds the patch's own
+        /// uninstall entry.
+        /// </summary>
         public void RegisterPatchWithWindows(LoggingEntity installLog)
         {
-            this.RunStep(installLog, "REGISTER_SUCCESS", "REGISTER_FAIL", () =>
+            this.RunStep(installLog, "PATCH_REGISTRY_SUCCESS", "ERROR_PATCH_REGISTRY", () =>
             {
+                string previousVersion = WindowsManager.GetDisplayVersionFromRegistry();
+                string backupFolder = WindowsManager.GetBackupFolder();
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(Constants.RegistryUninstallKey + ProductInfo.ProductID))
+                {
+                    key.SetValue("PreviousVersion", previousVersion);
+                    key.SetValue("BackupFolder", backupFolder);
+                    key.SetValue("PatchInstallType", ProductInfo.FullPatchInstall);
+                    key.SetValue("DisplayVersion", ProductVersion);
+                    key.SetValue("SPVersion", ProductInfo.ServicePackVersion, RegistryValueKind.DWord);
+                    key.SetValue("HFVersion", ProductInfo.HotFixVersion, RegistryValueKind.DWord);
+                }
+
                 this.CreateInstallerBasedOnInstallType(ProductInfo.FullPatchInstall).AddUnInstallRegistryKeyForPatches();
                 return true;
             });
