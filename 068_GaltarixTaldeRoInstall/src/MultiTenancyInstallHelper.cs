@@ -1,7 +1,6 @@
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Upgrade;
 using Galtarix.TaldeRo.Common.Diagnostics;
 using Galtarix.TaldeRo.Install.Common;
 using Galtarix.TaldeRo.Install.HelperClasses;
@@ -9,6 +8,7 @@ using System;
 using System.Configuration;
 using System.IO;
 using static Galtarix.TaldeRo.Install.Common.AgilityConstants;
+using InstallType = Galtarix.TaldeRo.Install.Common.AgilityConstants.InstallType;
 
 namespace Galtarix.TaldeRo.Install
 {
@@ -628,6 +628,25 @@ namespace Galtarix.TaldeRo.Install
             while (WindowsManager.CheckForRunningProcess(serviceName))
             {
                 DalsaTix.Common.Threading.Thread.Sleep(sleepValue);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The steps of an install that write to the server data through the multi-tenancy database
+    /// installer.
+    /// </summary>
+    public partial class InstallHelper
+    {
+        /// <summary>
+        /// Saves the capture data storage chosen in the wizard (file system, Azure Blob or
+        /// Amazon S3) in the server data of the new databases.
+        /// </summary>
+        public void UpdateServerDataWithCaptureConfiguration()
+        {
+            if (this.installData.UpdateDatabases && this.installData.CaptureConfiguration != null)
+            {
+                MultiTenancyDBInstaller.SaveCaptureConfiguration(this.installData);
             }
         }
     }
