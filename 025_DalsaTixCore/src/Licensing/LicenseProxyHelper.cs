@@ -260,5 +260,58 @@ namespace DalsaTix.Core.Licensing
       }
       return data;
     }
+
+    /// <summary>
+    /// Carries what the licence server answered into the model's server info: its date, the
+    /// licences (through the product helper's rule for expired licences), their names and the
+    /// caught exception. The other server fields (pool, modes, id, data source, port, lease, idle
+    /// time, messages, activation) have no counterpart in the model.
+    /// </summary>
+    private LicenseServerInfo PopulateLicenseServerInfo(Galtarix.SAL.Inf.ServerData<DateTime> serverTime, Galtarix.SAL.Inf.ServerData<int> volumeLicensePoolAvailable,
+      Galtarix.SAL.Inf.ServerData<bool> multiModeAcquireOk, Galtarix.SAL.Inf.ServerData<int> multiUsageClientsInList, Galtarix.SAL.Inf.ServerData<string> serverId,
+      Galtarix.SAL.Inf.ServerData<string> serverVersion, Galtarix.SAL.Inf.ServerData<string> dataSource, Galtarix.SAL.Inf.ServerData<string> sentinelHasp,
+      Galtarix.SAL.Inf.ServerData<int> serverPort, Galtarix.SAL.Inf.ServerData<List<SALicClientInfo>> licenseClientList,
+      Galtarix.SAL.Inf.ServerData<Dictionary<int, string>> perpetualLicenseNameList, Galtarix.SAL.Inf.ServerData<string> leaseTypeString,
+      Galtarix.SAL.Inf.ServerData<int> idleTimeOut, Galtarix.SAL.Inf.ServerData<List<string>> serverConfigurationMessageList,
+      Galtarix.SAL.Inf.ServerData<string> sentinelActivation, Exception serverInfoGetServerInfoCatch, bool getExpiredLicenses)
+    {
+      LicenseServerInfo data = new LicenseServerInfo();
+      data.BackgroundException = serverInfoGetServerInfoCatch;
+      if (serverTime != null && serverTime.Exception == null)
+      {
+        data.ServerDate = serverTime.Data;
+      }
+      else if (serverTime != null)
+      {
+        data.ServerDateException = serverTime.Exception;
+      }
+
+      if (licenseClientList != null && licenseClientList.Exception == null && licenseClientList.Data != null)
+      {
+        List<LicenseClientInfo> licenses = new List<LicenseClientInfo>();
+        ProductLicenseHelper productLicenseHelper = new ProductLicenseHelper();
+        foreach (SALicClientInfo licenseInfo in licenseClientList.Data)
+        {
+          productLicenseHelper.PopulateLicenseClientInfo(licenseInfo, licenses, getExpiredLicenses);
+        }
+
+        data.LicensesInformation = licenses;
+      }
+      else if (licenseClientList != null)
+      {
+        data.LicensesInformationException = licenseClientList.Exception;
+      }
+
+      if (perpetualLicenseNameList != null && perpetualLicenseNameList.Exception == null)
+      {
+        data.LicenseNames = perpetualLicenseNameList.Data;
+      }
+      else if (perpetualLicenseNameList != null)
+      {
+        data.LicenseNamesException = perpetualLicenseNameList.Exception;
+      }
+
+      return data;
+    }
   }
 }

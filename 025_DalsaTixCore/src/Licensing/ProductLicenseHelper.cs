@@ -2850,7 +2850,7 @@ namespace DalsaTix.Core.Licensing
             }
         }
 
-        private void PopulateLicenseClientInfo(SALicClientInfo licenseInfo, List<LicenseClientInfo> licenseClientInfoCollection, bool getExpiredLicenses)
+        internal void PopulateLicenseClientInfo(SALicClientInfo licenseInfo, List<LicenseClientInfo> licenseClientInfoCollection, bool getExpiredLicenses)
         {
             // An expired license is listed only when expired licenses are asked for.
             if (!getExpiredLicenses && licenseInfo.Expires != DateTime.MinValue && licenseInfo.Expires < DateTime.Now)
