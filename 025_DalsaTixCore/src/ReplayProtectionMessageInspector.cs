@@ -9,6 +9,7 @@ using System.Xml;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
+using ExceptionHandler = DalsaTix.Common.ErrorHandling.ExceptionHandler;
 using DalsaTix.Common.Http;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Factories;

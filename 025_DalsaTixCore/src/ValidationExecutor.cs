@@ -8,6 +8,7 @@ using System.Linq;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
+using ServerErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Categories;
 using DalsaTix.Core.Model.Capture;
@@ -28,6 +29,8 @@ using DalsaTix.Common.Constants;
 using DalsaTix.Core.Model.Variables;
 using System.Text.RegularExpressions;
 using Galtarix.CEBPM.DataLayer;
+using RepositoryFactory = DalsaTix.Core.Model.Factories.RepositoryFactory;
+using DalsaTix.Core.Model.VirtualFolders;
 using Encoding = System.Text.Encoding;
 using System.Runtime.Caching;
 using System.Net.NetworkInformation;
@@ -63,7 +66,7 @@ namespace DalsaTix.Core
                 // always checked against the persisted work type definition. isRecordAffected
                 // false means no definition matched the identity, and that is reported as a
                 // missing work type.
-                workQueueDefinition.Fields = workQueueRepository.GetFieldDetailsForWorkQueueDefinition(workQueueDefinition.Identity, out isRecordAffected);
+                workQueueDefinition.Fields = workQueueRepository.GetFieldDetailsForWorkQueueDefinition(workQueueDefinition.Identity, ref isRecordAffected);
 
                 if (!isRecordAffected)
                     throw ExceptionHandler.CreateUserException(ServerErrorCode.ErrorWorkTypeNotFound, null);

@@ -11,6 +11,11 @@ namespace DalsaTix.Core.Model.Jobs
     public class JobIdentity
     {
         /// <summary>
+        /// Sub node id that identifies no sub node.
+        /// </summary>
+        public const short INVALID_SUBNODE_ID = -1;
+
+        /// <summary>
         /// Fields start empty rather than null. The parameterized constructor can still store null.
         /// </summary>
         private string id = string.Empty;

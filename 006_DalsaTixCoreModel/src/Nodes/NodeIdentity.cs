@@ -9,6 +9,11 @@ namespace DalsaTix.Core.Model.Nodes
     [DataContract]
     public class NodeIdentity
     {
+        /// <summary>
+        /// Sub node id of a node that has no sub node.
+        /// </summary>
+        public const short INVALID_ID = -1;
+
         private short id;
         private short subNodeId;
         private string name;

@@ -12,6 +12,11 @@ namespace DalsaTix.Core.Model.Nodes
     public class NodeOrigin
     {
         /// <summary>
+        /// Version of an embedded process when none is chosen: the dynamic version is used.
+        /// </summary>
+        public const short VERSION_NOT_SELECTED = -1;
+
+        /// <summary>
         /// This class carries no DataMember attributes, so DataContractSerializer sends none of
         /// these properties.
         /// </summary>

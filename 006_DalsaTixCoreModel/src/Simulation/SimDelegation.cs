@@ -61,6 +61,25 @@ public class SimDelegation
     /// </summary>
     [DataMember]
     public DateTime ActualEndTime { get; set; }
+
+    /// <summary>
+    /// Sets the actual range: from StartTime when UseAbsoluteTime is set, otherwise
+    /// TimeToStartInMins after currentTime; it ends TimeToEndInMins after that same base time.
+    /// </summary>
+    public void CalculateActualDateRange(DateTime currentTime, bool useBusinessCalendar, DalsaTix.Core.Model.BusinessCalendars.BusinessCalendar businessCalendar)
+    {
+        DateTime baseTime = this.UseAbsoluteTime ? this.StartTime : currentTime;
+        this.ActualStartTime = this.UseAbsoluteTime ? this.StartTime : AddMinutes(baseTime, this.TimeToStartInMins, useBusinessCalendar, businessCalendar);
+        this.ActualEndTime = AddMinutes(baseTime, this.TimeToEndInMins, useBusinessCalendar, businessCalendar);
+    }
+
+    private static DateTime AddMinutes(DateTime time, int minutes, bool useBusinessCalendar, DalsaTix.Core.Model.BusinessCalendars.BusinessCalendar businessCalendar)
+    {
+        TimeSpan duration = new TimeSpan(0, minutes, 0);
+        return useBusinessCalendar && businessCalendar != null
+            ? businessCalendar.GetFutureDateUsingWorkingTime(time, duration.Days, duration.Hours, duration.Minutes, duration.Seconds)
+            : time + duration;
+    }
 }
 
 /// <summary>
@@ -68,6 +87,24 @@ public class SimDelegation
 /// the wire format.
 /// </summary>
 [CollectionDataContract]
-public class SimDelegationCollection : BaseCollection<SimDelegation> {}
+public class SimDelegationCollection : BaseCollection<SimDelegation>
+{
+    /// <summary>
+    /// Gets the delegations whose actual range holds the given time.
+    /// </summary>
+    public SimDelegationCollection GetActiveDelegations(DateTime currentTime)
+    {
+        SimDelegationCollection activeDelegations = new SimDelegationCollection();
+        foreach (SimDelegation delegation in this)
+        {
+            if (delegation.ActualStartTime <= currentTime && currentTime < delegation.ActualEndTime)
+            {
+                activeDelegations.Add(delegation);
+            }
+        }
+
+        return activeDelegations;
+    }
+}
 #endregion
 }

@@ -11,6 +11,7 @@ namespace DalsaTix.Core.Authentication
     using Agility.Common.Validation;
     using DalsaTix.Common;
     using DalsaTix.Common.ErrorHandling;
+    using Errors = DalsaTix.Common.ErrorHandling.ErrorCode;
     using DalsaTix.Common.Security;
     using DalsaTix.Core.Model;
     using DalsaTix.Core.Model.Authentication;

@@ -5,6 +5,7 @@ namespace DalsaTix.Core.Authentication
     using Agility.Common.Validation;
     using DalsaTix.Common;
     using DalsaTix.Common.ErrorHandling;
+    using Errors = DalsaTix.Common.ErrorHandling.ErrorCode;
     using DalsaTix.Core.Model.Authentication;
 
     /// <summary>

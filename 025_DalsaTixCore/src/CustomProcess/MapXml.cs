@@ -7,6 +7,7 @@ using System.Collections;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Common.ErrorHandling;
+using CPErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Resources;

@@ -409,6 +409,17 @@ namespace DalsaTix.Core.CustomProcess
             return workQueueDefinitionReader.GetWorkQueueDefinition(workQueue);
         }
 
+        /// <summary>
+        /// Gets the resource's permission on business processes, as the number of its
+        /// PermissionType: 0 full control, 1 read write, 2 read only, 3 no access.
+        /// </summary>
+        public short HasReadWritePermissions(string strResourceId)
+        {
+            ResourceIdentity resourceIdentity = new ResourceIdentity();
+            resourceIdentity.Id = strResourceId;
+            return (short)new DalsaTix.Core.Security.SecurityReader().GetACLPermission(resourceIdentity, AclType.BusinessProcess);
+        }
+
         private string GetResourceNameForID(string strResourceID)
         {
             ResourceIdentity resourceIdentity = new ResourceIdentity();

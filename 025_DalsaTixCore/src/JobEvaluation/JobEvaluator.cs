@@ -23,6 +23,7 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.ProcessAssembly;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Rules;
+using Rule = DalsaTix.Core.Model.Rules.Rule;
 using DalsaTix.Core.Model.States;
 using DalsaTix.Core.Model.Variables;
 using System;

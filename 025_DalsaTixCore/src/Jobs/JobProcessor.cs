@@ -467,6 +467,70 @@ namespace DalsaTix.Core.Jobs
         }
 
         /// <summary>
+        /// Sets up the live activities of the given nodes for a job: each activity node becomes a
+        /// live activity (Pending, AwaitingAllocation or AwaitingEvent, as its node says) that is
+        /// written with its resources, triggers and worker task. Nodes that are not activity
+        /// nodes get no live activity.
+        /// </summary>
+        /// <param name="creator">The resource the activities are created by (the job's creator when null).</param>
+        /// <param name="nodes">The nodes that become live activities.</param>
+        /// <param name="job">The job.</param>
+        /// <param name="newJobVariables">The job variables the evaluation created.</param>
+        /// <param name="updatedJobVariables">The job variables the evaluation updated.</param>
+        /// <param name="childJobMilestones">The milestones of the child jobs.</param>
+        /// <param name="newJob">True when the job is new, restarted or re-skinned rather than evaluated.</param>
+        /// <param name="embeddedProcesses">The embedded processes of the job.</param>
+        /// <param name="processIdentity">The process the activities belong to.</param>
+        /// <param name="existingActivities">Activities of the same nodes that existed before: a new activity keeps the status of its predecessor unless the job is being evaluated.</param>
+        /// <param name="evaluation">True when the call comes from a job evaluation.</param>
+        /// <param name="lockActivitiesByDefault">Whether the activities of an immediate job are locked by default (the evaluation task holds that lock).</param>
+        /// <param name="restartJob">True when the job is restarted at the nodes.</param>
+        /// <param name="docCount">The number of documents of a capture activity.</param>
+        /// <param name="pageCount">The number of pages of a capture activity.</param>
+        /// <returns>The live activities that were set up.</returns>
+        public LiveActivityCollection SetupLiveActivities(ResourceIdentity creator, NodeCollection nodes, Job job, JobVariableCollection newJobVariables, JobVariableCollection updatedJobVariables, JobMilestoneCollection childJobMilestones, bool newJob, EmbeddedProcessCollection embeddedProcesses, ProcessIdentity processIdentity, LiveActivityCollection existingActivities, bool evaluation, bool lockActivitiesByDefault, bool restartJob, int docCount, int pageCount)
+        {
+            ArgumentValidator.ValidateForNotNull("nodes", nodes);
+            ArgumentValidator.ValidateForNotNull("job", job);
+
+            LiveActivityCollection liveActivities = new LiveActivityCollection();
+            ActivityProcessor activityProcessor = new ActivityProcessor();
+            foreach (Node node in nodes)
+            {
+                ActivityNode activityNode = node as ActivityNode;
+                if (activityNode == null)
+                {
+                    continue;
+                }
+
+                LiveActivity liveActivity = new LiveActivity(activityNode, job.VariableOwnerId, job);
+                liveActivity.TestDebugMode = job.TestDebugMode;
+                liveActivity.DocumentCount = docCount;
+                liveActivity.PageCount = pageCount;
+                if (processIdentity != null && !string.IsNullOrEmpty(processIdentity.Id) && processIdentity.Id != liveActivity.ProcessId)
+                {
+                    // A skinned or embedded job keeps its data in the given process.
+                    liveActivity.DataProcessId = processIdentity.Id;
+                }
+
+                LiveActivity existing = existingActivities?.FirstOrDefault(activity => activity.Identity.NodeId == liveActivity.Identity.NodeId && activity.Identity.EmbeddedProcessCount == liveActivity.Identity.EmbeddedProcessCount);
+                if (existing != null)
+                {
+                    liveActivity.PreviousActivityStatus = existing.ActivityStatus;
+                    if (!evaluation)
+                    {
+                        liveActivity.ActivityStatus = existing.ActivityStatus;
+                    }
+                }
+
+                activityProcessor.AddLiveActivity(creator ?? job.Creator, job.JobIdentity, false, false, job.VariableOwnerId, activityNode.Rag ?? new RagStatus(), liveActivity, false, false, null, null, restartJob, job.ProcessType);
+                liveActivities.Add(liveActivity);
+            }
+
+            return liveActivities;
+        }
+
+        /// <summary>
         /// Creates a job. This is similar to a CreateJob, but rather this one will be used by internal components that will bypass any security checks and servicepack enforcement
         /// </summary>
         /// <param name="jobIdentity">The job identity of the job we are creating.</param>

@@ -5,6 +5,7 @@ namespace DalsaTix.Core.Resource
     using DalsaTix.Common.Audit;
     using DalsaTix.Common.Database;
     using DalsaTix.Common.ErrorHandling;
+    using ServerErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Audit;
     using DalsaTix.Core.Model;

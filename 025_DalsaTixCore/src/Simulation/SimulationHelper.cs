@@ -424,7 +424,7 @@ namespace DalsaTix.Core.Simulation
             if (idleTimeframeInMinutes > 0)
             {
                 CustomExceptionProcessor customExceptionReader = new CustomExceptionProcessor();
-                CustomExceptionSummary customExceptionSummary = customExceptionReader.GetServerLevelExceptionMapId(ExceptionNumber);
+                CustomExceptionSummary customExceptionSummary = customExceptionReader.GetServerLevelExceptionMapDetails(ExceptionNumber);
                 
 
                 if (customExceptionSummary != null)
@@ -494,7 +494,7 @@ namespace DalsaTix.Core.Simulation
                             VariableCollection processVariables = new VariableCollection();
 
                             jobService.CreateNewJobForException(GlobalSettings.SystemSessionId, proInstance, processInstance,
-                                doSynchronousRun, ExceptionNumber, processVariables, simulationId);
+                                doSynchronousRun, ExceptionNumber, processVariables, simulationId, JobRaisedBy.ServerException);
                         }
                         finally
                         {
@@ -2025,7 +2025,7 @@ namespace DalsaTix.Core.Simulation
                 // for the whole run.
                 if (simProcessMap.Identity.Version == -1)
                 {
-                    double processVersion = processReader.GetLatestProcessVersion(simProcessMap.Identity, ProcessStatusType.Status_Current);
+                    double processVersion = processReader.GetLatestProcessVersion(simProcessMap.Identity, ProcessStatusType.Status_Current).LatestVersion;
 
                     simProcessMap.Identity.Version = processVersion;
                 }

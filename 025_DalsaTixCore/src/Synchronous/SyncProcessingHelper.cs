@@ -1,6 +1,7 @@
 using System;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
+using ErrorCodeCustom = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Nodes;
 using Agility.Common.Validation;
