@@ -88,11 +88,11 @@ namespace DalsaTix.Core
                                 {
                                     // Special Handling for Date Time Variables
                                     if ((workQueueDefinitionField.FieldType == VariableType.DateTime || workQueueDefinitionField.FieldType == VariableType.StandardDateTime)
-                                        && !string.IsNullOrEmpty(fieldInfo.Value) && fieldInfo.Value.Trim().StartsWith("@Today", StringComparison.OrdinalIgnoreCase))
+                                        && !string.IsNullOrEmpty((fieldInfo.Value as string)) && (fieldInfo.Value as string).Trim().StartsWith("@Today", StringComparison.OrdinalIgnoreCase))
                                     {
                                         //now check for contraints also to make sure only "@Today" or "@Today-Number",
                                         //"@Today+Number" variations are valid
-                                        if (fieldInfo.Value.Trim() == "@Today" || Regex.IsMatch(fieldInfo.Value.Replace(" ", string.Empty).Replace("\t", string.Empty), @"^@Today[\-,\+][0-9]+$"))
+                                        if ((fieldInfo.Value as string).Trim() == "@Today" || Regex.IsMatch((fieldInfo.Value as string).Replace(" ", string.Empty).Replace("\t", string.Empty), @"^@Today[\-,\+][0-9]+$"))
                                             continue;
 
                                         // if not valid then neccesary throw an exception
@@ -104,9 +104,9 @@ namespace DalsaTix.Core
                                     // other remaining type must have a value and must convert to
                                     // its field type.
                                     if (workQueueDefinitionField.FieldType != VariableType.Large && workQueueDefinitionField.FieldType != VariableType.FormField
-                                        && (workQueueDefinitionField.FieldType != VariableType.StandardDateTime || workQueueDefinitionField.FieldType == VariableType.StandardDateTime && fieldInfo.Value != null && fieldInfo.Value.Length > 0))
+                                        && (workQueueDefinitionField.FieldType != VariableType.StandardDateTime || workQueueDefinitionField.FieldType == VariableType.StandardDateTime && (fieldInfo.Value as string) != null && (fieldInfo.Value as string).Length > 0))
                                     {
-                                        if (string.IsNullOrEmpty(fieldInfo.Value))
+                                        if (string.IsNullOrEmpty((fieldInfo.Value as string)))
                                             throw ExceptionHandler.CreateUserException(ServerErrorCode.IncorectFieldValueForWorkQueue, null);
 
                                         try
@@ -115,7 +115,7 @@ namespace DalsaTix.Core
                                             if (workQueueDefinitionField.FieldType == VariableType.DateTime
                                                 || workQueueDefinitionField.FieldType == VariableType.StandardDateTime)
                                             {
-                                                if (!VariableConverter.IsISODateTimeFormat(fieldInfo.Value))
+                                                if (!VariableConverter.IsISODateTimeFormat((fieldInfo.Value as string)))
                                                 {
                                                     // Rewrites the filter value in place, so the
                                                     // caller's FieldFilter ends up holding the ISO

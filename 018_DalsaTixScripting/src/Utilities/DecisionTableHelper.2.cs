@@ -36,5 +36,28 @@ namespace DalsaTix.Scripting.Utilities
       }
       return stringList;
     }
+
+    /// <summary>
+    /// The reverse of GetValuesAt: writes the values, in order, back into the non-null rows of
+    /// the output array (at colIndex when rows have several columns) and returns the array.
+    /// </summary>
+    public static dynamic SetValueAt(dynamic outputArray, List<string> values, int colIndex)
+    {
+      ArgumentValidator.ValidateForNotNull(nameof (outputArray), outputArray);
+      ArgumentValidator.ValidateForNotNull(nameof (values), values);
+      bool multipleColumns = DecisionTableHelper.hasMultipleOutputColumns(outputArray);
+      int num = outputArray.Length;
+      int valueIndex = 0;
+      for (int index = 0; index < num && valueIndex < values.Count; ++index)
+      {
+        if (outputArray[index] == null)
+          continue;
+        if (multipleColumns)
+          outputArray[index][colIndex] = values[valueIndex++];
+        else
+          outputArray[index] = values[valueIndex++];
+      }
+      return outputArray;
+    }
   }
 }

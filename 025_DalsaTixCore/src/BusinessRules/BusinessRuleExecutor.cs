@@ -208,7 +208,7 @@ namespace DalsaTix.Core.BusinessRules
                                 ruleOutput.Type = VariableConverter.GetSimpleVariableTypeFromVariableType(VariableConverter.GetTypeOfValue(ruleOutput.Value, VariableType.Static));
 
                                 ParameterDetails ruleParameter = businessRule.Rule.Inputs.Find(x => x.Name == ruleVariable.Id);
-                                if (ruleParameter != null && ruleParameter.ParameterDetailsType == ParameterDetailsType.XML)
+                                if (ruleParameter != null && ruleParameter.ParameterDetailsType == (short)VariableType.Xml)
                                 {
                                     ruleOutput.Type = SimpleVariableType.XML;
                                 }
@@ -249,7 +249,7 @@ namespace DalsaTix.Core.BusinessRules
 
                         for (int index = 0; index < list.Count; index++)
                         {
-                            list[index] = ConvertErrorCodeVariableValue(list[index], variable.ErrorCodeMappingType);
+                            list[index] = ConvertErrorCodeVariableValue(list[index], (ErrorCodeMappingType)variable.ErrorCodeMappingType);
                         }
 
                         variableValue.Value = DecisionTableHelper.SetValueAt(variableValue.Value, list, variable.VariableOrder);

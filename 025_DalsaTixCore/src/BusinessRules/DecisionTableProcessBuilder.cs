@@ -161,7 +161,7 @@ namespace DalsaTix.Core.BusinessRules
                         // Column order is taken from the first row only and assumes every row
                         // lists its outputs in the same order; an empty table throws here.
                         int outputIndex = decisionTable.DecisionTableConditions[0].ConditionOutputs.FindIndex(x => x.Name == errorCodeVar.Identity.Id);
-                        decisionTable.DecisionTableData.ErrorCodeVariableCollection.Add(new ErrorCodeVariable { Id = errorCodeVar.Identity.Id, ErrorCodeMappingType = errorCodeVar.ErrorCodeMappingType, VariableOrder = outputIndex });
+                        decisionTable.DecisionTableData.ErrorCodeVariableCollection.Add(new ErrorCodeVariable { Id = errorCodeVar.Identity.Id, ErrorCodeMappingType = (short)errorCodeVar.ErrorCodeMappingType, VariableOrder = (short)outputIndex });
                     }
                 }
             }
@@ -787,7 +787,7 @@ namespace DalsaTix.Core.BusinessRules
                 // marks, matching how rows write literals and variable references.
                 if (valueElement.Source == "inline")
                 {
-                    if (output.Type == SimpleVariableType.Text || (short)output.Type == 32762 || output.Type == SimpleVariableType.DateTime || (short)output.Type == 32763)
+                    if (output.Type == SimpleVariableType.String || (short)output.Type == 32762 || output.Type == SimpleVariableType.DateTime || (short)output.Type == 32763)
                     {
                         output.Value = "\"" + valueElement.Value + "\"";
                     }
@@ -1267,6 +1267,21 @@ namespace DalsaTix.Core.BusinessRules
             };
         }
 
+        private Variable CreateCollectorOperatorVariable(DecisionTable decisionTable)
+        {
+            return new Variable
+            {
+                Identity =
+                {
+                    Id = "CollectorOperator",
+                    Name = "CollectorOperator",
+                    DisplayName = "CollectorOperator"
+                },
+                VariableType = VariableType.Number,
+                Value = (short)decisionTable.DecisionTableData.CollectPolicyOperator
+            };
+        }
+
         private Variable CreateExecuteElseVariable()
         {
             return new Variable 
@@ -1300,7 +1315,7 @@ namespace DalsaTix.Core.BusinessRules
         /// </summary>
         private string ConvertToXml(object parameters, string xmlNode)
         {
-            var xmlDoc = Integration.Common.Xml.XmlHelper.GetXmlDocument(XmlConverter.ConvertToXml(parameters), null);
+            var xmlDoc = global::DalsaTix.Integration.Common.Xml.XmlHelper.GetXmlDocument(XmlConverter.ConvertToXml(parameters), null);
             var rootNode = xmlDoc.SelectSingleNode(xmlNode);
             var schemaAttribute = rootNode.Attributes["xmlns:xsd"];
             var schemaInstanceAttribute = rootNode.Attributes["xmlns:xsi"];

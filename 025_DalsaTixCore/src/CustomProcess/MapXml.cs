@@ -178,12 +178,12 @@ namespace DalsaTix.Core.CustomProcess
                     
                     if (jobId == null)
                     {
-                        throw ExceptionHandler.CreateUserException(CPErrorCode.InvalidJobID); 
+                        throw ExceptionHandler.CreateUserException(CPErrorCode.InvalidJobId); 
                     }
 
                     if (jobId.Trim().Length == 0)
                     {
-                        throw ExceptionHandler.CreateUserException(CPErrorCode.InvalidJobID); 
+                        throw ExceptionHandler.CreateUserException(CPErrorCode.InvalidJobId); 
                     }
 
                     globalJobId = jobId.Trim();

@@ -167,7 +167,7 @@ namespace DalsaTix.Core.Model.Variables
             {
                 // A known instance id gives the stored record's field values, and PreviousInstance
                 // selects the earlier state of that record.
-                SPPEntityInstance currentEntityInstance = serverReader.GetEntityInstanceData(entityVariable.InstanceId, entityVariable.PreviousInstance);
+                SPPEntity currentEntityInstance = serverReader.GetEntityInstanceData(entityVariable.InstanceId, entityVariable.PreviousInstance);
                 return currentEntityInstance.DataFieldsEntity.Fields;
             }
             else
@@ -408,7 +408,7 @@ namespace DalsaTix.Core.Model.Variables
 
                                         //set Variable Value
                                         attribute.Value = childFields.Field.Value;
-                                        attribute.VariableType = this.ConvertToVariableFromEntityAttributeType(childFields.Field.Type);
+                                        attribute.VariableType = VariableConverter.GetVariableTypeFromSimpleVariableType(this.ConvertToVariableFromEntityAttributeType(childFields.Field.Type));
 
                                         //set Variable Identity
                                         attribute.Identity = tempVariableIdentity;
@@ -440,7 +440,7 @@ namespace DalsaTix.Core.Model.Variables
 
                                             //set Variable Value
                                             attribute.Value = childFields.Field.Value;
-                                            attribute.VariableType = this.ConvertToVariableFromEntityAttributeType(childFields.Field.Type);
+                                            attribute.VariableType = VariableConverter.GetVariableTypeFromSimpleVariableType(this.ConvertToVariableFromEntityAttributeType(childFields.Field.Type));
 
                                             //set Variable Identity
                                             attribute.Identity = tempVariableIdentity;
@@ -461,7 +461,7 @@ namespace DalsaTix.Core.Model.Variables
                                 tempVariableIdentity.Version = entityVariable.Identity.Version;
 
                                 tempVariable.Value = fields.Field.Value;
-                                tempVariable.VariableType = this.ConvertToVariableFromEntityAttributeType(fields.Field.Type);
+                                tempVariable.VariableType = VariableConverter.GetVariableTypeFromSimpleVariableType(this.ConvertToVariableFromEntityAttributeType(fields.Field.Type));
 
                                 tempVariable.Identity = tempVariableIdentity;
                                 attributes.Add(tempVariable);

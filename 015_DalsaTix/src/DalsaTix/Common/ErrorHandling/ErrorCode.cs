@@ -5540,7 +5540,6 @@ namespace DalsaTix.Common.ErrorHandling
 		DuplicateMapName = 26400,
 		ExceptionProcessNotFound = 26401,
 		InvalidEncryptedPassword = 26402,
-		InvalidJobID = InvalidJobId,
 		InvalidMapData = 26403,
 		KCC_ERR_ACTIVE_ACTIVITIES_EXIST_FOR_NODE = 26404,
 		KCC_ERR_ACTIVITIES_EXIST_FOR_NODES = 26405,
