@@ -390,7 +390,7 @@ namespace DalsaTix.Core.Activities
                 DotNetController objController = new DotNetController(isTestDebugMode) { IsProcessNodeExecution = true };
                 // Outputs are returned through the ref object, and PopulateVariables maps them
                 // back by position onto outputParameters.
-                objController.ExecuteClrComponent3(false, dotNetActivity.AssemblyLoadType, dotNetActivity.AssemblyId, dotNetActivity.ClassName, dotNetActivity.MethodName, dotNetActivity.ParamsMappingXML, dotNetActivity.DuplicateMethodNo, 0, true, inputs, ref outputs);
+                objController.ExecuteClrComponent3(false, dotNetActivity.AssemblyLoadType, dotNetActivity.AssemblyId, dotNetActivity.ClassName, dotNetActivity.MethodName, dotNetActivity.ParamsMappingXML, dotNetActivity.DuplicateMethodNo, 0, true, inputs, ref outputs, 0);
                 outputParameters.PopulateVariables(outputs);
             }
             catch (System.Exception ex)
