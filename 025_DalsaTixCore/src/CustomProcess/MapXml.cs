@@ -7,6 +7,7 @@ using System.Collections;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 using DalsaTix.Common.ErrorHandling;
+using CPErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Resources;
@@ -177,12 +178,12 @@ namespace DalsaTix.Core.CustomProcess
                     
                     if (jobId == null)
                     {
-                        throw ExceptionHandler.CreateUserException(CPErrorCode.InvalidJobID); 
+                        throw ExceptionHandler.CreateUserException(CPErrorCode.InvalidJobId); 
                     }
 
                     if (jobId.Trim().Length == 0)
                     {
-                        throw ExceptionHandler.CreateUserException(CPErrorCode.InvalidJobID); 
+                        throw ExceptionHandler.CreateUserException(CPErrorCode.InvalidJobId); 
                     }
 
                     globalJobId = jobId.Trim();
