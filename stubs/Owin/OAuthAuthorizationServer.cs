@@ -3,9 +3,8 @@
 // middleware over an OWIN environment dictionary; the OAuth server middleware answers the token
 // endpoint: it reads the form, asks the provider to validate the client and the token request,
 // grants client_credentials (the only grant the provider here serves), issues an opaque bearer
-// token kept in memory for its lifetime, and writes the JSON reply of RFC 6749 section 5.
+// token, and writes the JSON reply of RFC 6749 section 5.
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -377,31 +376,11 @@ namespace Microsoft.Owin.Security.OAuth
     /// <summary>The token endpoint; other paths go on to the next middleware.</summary>
     public class OAuthAuthorizationServerMiddleware
     {
-        private static readonly ConcurrentDictionary<string, AuthenticationTicket> IssuedTokens = new ConcurrentDictionary<string, AuthenticationTicket>(StringComparer.Ordinal);
-
         private readonly OAuthAuthorizationServerOptions options;
 
         public OAuthAuthorizationServerMiddleware(OAuthAuthorizationServerOptions options)
         {
             this.options = options;
-        }
-
-        /// <summary>The ticket of an access token this server issued and that has not expired; null otherwise.</summary>
-        public static AuthenticationTicket FindTicket(string accessToken)
-        {
-            AuthenticationTicket ticket;
-            if (accessToken == null || !IssuedTokens.TryGetValue(accessToken, out ticket))
-            {
-                return null;
-            }
-
-            if (ticket.Properties.ExpiresUtc < DateTimeOffset.UtcNow)
-            {
-                IssuedTokens.TryRemove(accessToken, out ticket);
-                return null;
-            }
-
-            return ticket;
         }
 
         public async Task Invoke(IDictionary<string, object> environment, Func<Task> next)
@@ -476,7 +455,6 @@ namespace Microsoft.Owin.Security.OAuth
             }
 
             string accessToken = Convert.ToBase64String(random).TrimEnd('=').Replace('+', '-').Replace('/', '_');
-            IssuedTokens[accessToken] = ticket;
 
             await this.options.Provider.TokenEndpointResponse(new OAuthTokenEndpointResponseContext(this.options, ticket, accessToken)).ConfigureAwait(false);
 

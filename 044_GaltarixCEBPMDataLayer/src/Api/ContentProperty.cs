@@ -8,11 +8,6 @@ namespace Galtarix.CEBPM.DataLayer.Api
         /// <summary>Field type codes; the values are those of <see cref="FieldType"/>.</summary>
         public static class eFieldType
         {
-            public const short CPT_UNSPECIFIED = (short)FieldType.Unspecified;
-            public const short CPT_STRING = (short)FieldType.String;
-            public const short CPT_NUMERIC = (short)FieldType.Numeric;
-            public const short CPT_DATE = (short)FieldType.Date;
-            public const short CPT_BOOLEAN = (short)FieldType.Boolean;
             public const short CPT_TABLE = (short)FieldType.Table;
         }
     }

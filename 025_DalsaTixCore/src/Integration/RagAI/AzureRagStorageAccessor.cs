@@ -11,6 +11,7 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration.RagAI;
 using DalsaTix.Core.Model.Integration.RagAI.JsonClasses;
+using SystemErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
 using DalsaTix.Core.Model.OAuthServer;
 using Newtonsoft.Json;
 using System;
