@@ -143,21 +143,6 @@ namespace DalsaTix.Core.Server
         }
 
         /// <summary>
-        /// Returns the number of logged-on user sessions (the licence checks count them).
-        /// </summary>
-        public int GetLoggedOnUserSessionCount()
-        {
-            int count;
-            using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
-            {
-                count = RepositoryFactory.CreateServerRepository().GetLoggedOnUserSessionCount();
-                scope.Complete();
-            }
-
-            return count;
-        }
-
-        /// <summary>
         /// Returns the skill levels.
         /// </summary>
         /// <returns>SkillLevelCollection</returns>
