@@ -13,5 +13,20 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         Global = 1,
+
+        /// <summary>
+        /// Not an event: what RuleFormatter.GetEventScope gives for a rule input without an event marker.
+        /// </summary>
+        NotEvent = -1,
+
+        /// <summary>
+        /// An event of the same job (the instance marker of RuleFormatter, ObjectScope.Instance).
+        /// </summary>
+        SameJob = 1,
+
+        /// <summary>
+        /// An event of the parent and the same job (the package marker of RuleFormatter, ObjectScope.Package).
+        /// </summary>
+        ParentAndSameJob = 0,
     }
 }

@@ -119,7 +119,7 @@ namespace DalsaTix.Core.Model.JobEvaluation
         /// This overload does not call Initialize, so null arguments stay null, RetryCount stays 0
         /// and EvaluateAfterProcessingActivity stays false.
         /// </summary>
-        public JobEvaluationInput(Job jobData, ProcessIdentity processIdentity, JobActivityIdentity activity, ResourceIdentity performingResource, bool createNewJob, bool lockActivities, short advancedWorkflowRulesSetting, ActivityEvaluationData evaluationInput)
+        public JobEvaluationInput(Job jobData, ProcessIdentity processIdentity, JobActivityIdentity activity, ResourceIdentity performingResource, bool createNewJob, bool lockActivities, short advancedWorkflowRulesSetting, ActivityEvaluationData evaluationInput, bool syncNode = false)
         {
             this.Job = jobData;
             this.LastExecutedActivity = activity;
@@ -130,6 +130,7 @@ namespace DalsaTix.Core.Model.JobEvaluation
             this.ActivityEvaluationData = evaluationInput;
             this.Process = processIdentity;
             this.JobTestDebugInput = new JobTestDebugInput();
+            this.SyncNode = syncNode;
         }
 
         #endregion
@@ -228,6 +229,16 @@ namespace DalsaTix.Core.Model.JobEvaluation
 
         [DataMember]
         public JobTestDebugInput JobTestDebugInput
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the evaluation follows a synchronous node.
+        /// </summary>
+        [DataMember]
+        public bool SyncNode
         {
             get;
             set;

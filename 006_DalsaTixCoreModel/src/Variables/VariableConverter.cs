@@ -40,13 +40,15 @@ namespace DalsaTix.Core.Model.Variables
         /// <param name="useDecimalPointsToDetermineType">Indicates if we should use Decimal Points To Detemine Type</param>
         /// <param name="processName">Name of License Process Model (can be null).</param>
         /// <param name="variableName">Variable that is the source of the conversion (can be null).</param>
+        /// <param name="isSoapResponseParameter">Indicates the value is a SOAP response parameter, read with the invariant culture.</param>
         /// <returns>Returns Converted Value</returns>
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "The method requires default parameters")]
-        public static object ConvertVariableValue(object newValue, VariableType newVariableType, string processName = null, string variableName = null, bool convertToUniversalDateFormat = false, bool returnValueAsString = false, bool returnValueAsNumber = false, bool validateNullableTypes = false, bool useInvariantCulture = false, bool isJobRuntime = false, bool useDecimalPointsToDetermineType = false)
+        public static object ConvertVariableValue(object newValue, VariableType newVariableType, string processName = null, string variableName = null, bool convertToUniversalDateFormat = false, bool returnValueAsString = false, bool returnValueAsNumber = false, bool validateNullableTypes = false, bool useInvariantCulture = false, bool isJobRuntime = false, bool useDecimalPointsToDetermineType = false, bool isSoapResponseParameter = false)
         {
             try
             {
-                return InternalConvertVariableValue(newValue, newVariableType, convertToUniversalDateFormat, returnValueAsString, returnValueAsNumber, validateNullableTypes, useInvariantCulture, isJobRuntime, variableName, useDecimalPointsToDetermineType);
+                // A SOAP response value is in serialized (invariant) form.
+                return InternalConvertVariableValue(newValue, newVariableType, convertToUniversalDateFormat, returnValueAsString, returnValueAsNumber, validateNullableTypes, useInvariantCulture || isSoapResponseParameter, isJobRuntime, variableName, useDecimalPointsToDetermineType);
             }
             catch (FormatException)
             {

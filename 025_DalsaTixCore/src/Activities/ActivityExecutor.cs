@@ -73,6 +73,82 @@ namespace DalsaTix.Core.Activities
         }
 
         /// <summary>
+        /// Executes an automatic activity in process, chosen by its live activity type. Types with
+        /// nothing to execute here (manual, routing and control nodes) are left alone.
+        /// </summary>
+        /// <param name="job">The job.</param>
+        /// <param name="jobActivity">The job activity; its typed settings are used, the design node stands in when they are missing.</param>
+        /// <param name="node">The design node of the activity.</param>
+        /// <param name="activityType">The live activity type.</param>
+        /// <param name="inputParameters">The input parameters.</param>
+        /// <param name="outputParameters">The output parameters.</param>
+        /// <param name="dataFormat">The data format.</param>
+        /// <param name="timeoutTime">The synchronous processing timeout time.</param>
+        public void Execute(Job job, JobActivity jobActivity, Node node, LiveActivityType activityType, VariableCollection inputParameters, VariableCollection outputParameters, DataFormat dataFormat, DateTime? timeoutTime = null)
+        {
+            ArgumentValidator.ValidateForNotNull("job", job);
+            ArgumentValidator.ValidateForNotNull("jobActivity", jobActivity);
+
+            switch (activityType & ~LiveActivityType.AdvWorkflowRulesOn)
+            {
+                case LiveActivityType.AutoDotNet:
+                    DotNetActivity dotNetActivity = jobActivity.DotNetActivity ?? node as DotNetActivity;
+                    this.AddAdditionalInputParameters(jobActivity.JobId, dotNetActivity.Identity.Id, jobActivity.EmbeddedProcessCount, dotNetActivity.ParamsMappingXML, true, jobActivity.DesignTimeType, inputParameters, null, jobActivity.AssociatedCaseId, jobActivity.CategoryId, timeoutTime);
+                    this.ExecuteDotNet(inputParameters, dotNetActivity, outputParameters, job.TestDebugMode.IsTestDebugJob(), true);
+                    break;
+                case LiveActivityType.AutoWebService:
+                    this.ExecuteWebService(inputParameters, jobActivity.WebServiceActivity, outputParameters);
+                    break;
+                case LiveActivityType.AutoScript:
+                    this.ExecuteScript(jobActivity.ScriptActivity.ScriptingLanguage.ProgId, jobActivity.ScriptActivity.Script, jobActivity.ScriptActivity.PreloadRunDataExchangeFunction, jobActivity.ScriptPreload, inputParameters, outputParameters);
+                    break;
+                case LiveActivityType.AutoCSharp:
+                    this.ExecuteNetScript(inputParameters, jobActivity.CSharpScriptActivity ?? node as CSharpScriptActivity, outputParameters);
+                    break;
+                case LiveActivityType.AutoVBNet:
+                    this.ExecuteNetScript(inputParameters, jobActivity.VBDotNetScriptActivity ?? node as VBDotNetScriptActivity, outputParameters);
+                    break;
+                case LiveActivityType.AutoCreateNewJob:
+                case LiveActivityType.AutoCreateNewSubJob:
+                    this.ExecuteCNJ(job, inputParameters, jobActivity.CreateNewJobActivity ?? node as CreateNewJobActivity, outputParameters, false, dataFormat, jobActivity.Process, timeoutTime);
+                    break;
+                case LiveActivityType.AutoXml:
+                    Model.Activities.XmlActivity xmlActivity = jobActivity.XmlActivity ?? node as Model.Activities.XmlActivity;
+                    // A variable owner other than the job is the case sub-job the activity runs for.
+                    string associatedCaseSubJobId = jobActivity.JobId != jobActivity.VariableOwnerId ? jobActivity.VariableOwnerId : string.Empty;
+                    this.ExecuteXmlActivity(inputParameters, xmlActivity, jobActivity.JobId, xmlActivity.AssociatedCaseId, associatedCaseSubJobId, outputParameters);
+                    break;
+                case LiveActivityType.AutoDataAccess:
+                    this.ExecuteDataAccessActivity(inputParameters, jobActivity.DataAccessActivity ?? node as DataAccessActivity, outputParameters);
+                    break;
+                case LiveActivityType.AutoSleep:
+                    this.ExecuteSleepActivity(jobActivity.SleepPeriodInSeconds);
+                    break;
+                case LiveActivityType.AutoJobOwner:
+                    this.ExecuteJobOwnerActivity(GlobalSettings.SystemSessionId, jobActivity.JobId, (jobActivity.JobOwnerActivity ?? node as JobOwnerActivity).OwnerResource.Id);
+                    break;
+                case LiveActivityType.AutoGetJobVariableNode:
+                    this.ExecuteJobVariableInfoActivity(inputParameters, node as JobVariableInfoActivity, outputParameters, jobActivity.JobId, GlobalSettings.SystemSessionId);
+                    break;
+                case LiveActivityType.AutoResInfo:
+                    this.ExecuteResourceInfoActivity(inputParameters, jobActivity.ResourceInfoActivity ?? node as ResourceInfoActivity, outputParameters, jobActivity.JobId);
+                    break;
+                case LiveActivityType.AutoExtractionCapture:
+                case LiveActivityType.AutoSeparationClassificationCapture:
+                case LiveActivityType.AutoOnlineLearningCapture:
+                case LiveActivityType.AutoPDFGenerationCapture:
+                case LiveActivityType.AutoImageProcessingCapture:
+                case LiveActivityType.AutoCompositeCapture:
+                case LiveActivityType.AutoDocumentConversionCapture:
+                case LiveActivityType.AutoImageQualityAnalysisCapture:
+                case LiveActivityType.BarcodePatchcodeDetection:
+                case LiveActivityType.AutoOCRActivity:
+                    this.ExecuteCaptureActivity(jobActivity);
+                    break;
+            }
+        }
+
+        /// <summary>
         /// Sets up the information required for creating a new job.
         /// </summary>
         /// <param name="job">The job.</param>

@@ -338,7 +338,7 @@ namespace DalsaTix.Core.Activities
                     // The milestone's actual date is set to now without forcing an update of
                     // already-set times. Afterwards the escalation for the milestone is removed,
                     // once the activity row is gone.
-                    jobWriter.ModifyMilestoneActualDate(jobMilestone, completeActivityInput.Job.ResourceIdentity, forceUpdateActualTimeOfMilestoneAndEscalations: false);
+                    jobWriter.ModifyMilestoneActualDate(jobMilestone, completeActivityInput.Job.ResourceIdentity, false);
                     milestoneHit = true;
                 }
 
@@ -547,8 +547,8 @@ namespace DalsaTix.Core.Activities
 
                 // This cancel is marked as not done by a user, and the parent job status is passed
                 // along for the writer's decisions.
-                activityWriter.CancelActiveActivity(resourceIdentity, jobActivityIdentity, isCancelledByUser: false,
-                                                           parentJobStatus: jobSummary.JobStatus, currentActivityStatus: savedActivity);
+                activityWriter.CancelActiveActivity(resourceIdentity, jobActivityIdentity, false,
+                                                           jobSummary.JobStatus, savedActivity);
         #endregion
             }
         }
@@ -862,7 +862,7 @@ namespace DalsaTix.Core.Activities
                     errorInfo.ErrorMessage = ex.Message;
                     errorInfo.JobIdentity = job.JobIdentity;
                     errorInfo.NodeIdentity = node.Identity;
-                    errorInfo.ActivityType = Enums.GetLiveActivityTypeFromActivityType(activityType);
+                    errorInfo.ActivityType = Enums.GetLiveActivityTypeFromActivityType(activityType, true, false, false, false, false, false, false, false);
                     errorInfo.EmbeddedProcessCount = jobActivity.EmbeddedProcessCount;
                     errorInfo.MethodNo = string.Empty;
                     errorInfo.CancelActivity = completeTheActivity;
@@ -1733,7 +1733,7 @@ namespace DalsaTix.Core.Activities
                 }
 
                 // This should be sufficient to protect real time processing
-                serverWriter.AddWorkerTask(workerTask, isTransacted: false, checkForDuplicate: false);
+                serverWriter.AddWorkerTask(workerTask, false, false);
             }
         }
      
@@ -2245,7 +2245,7 @@ namespace DalsaTix.Core.Activities
                     VariableConverter.ConvertJsonDynamicComplexValueToArrayFormat(jobActivity.InputOutputVariables.OutputVariables, actualOutputVariables.OutputVariables);
                 }
 
-                variableValidator.ValidateVariables(jobActivityIdentity.JobId, false, jobActivity.InputOutputVariables.OutputVariables, actualOutputVariables.OutputVariables, processName, activityResults: true);
+                variableValidator.ValidateVariables(jobActivityIdentity.JobId, false, jobActivity.InputOutputVariables.OutputVariables, actualOutputVariables.OutputVariables, processName);
             }
 
             return actualOutputVariables;
@@ -2340,7 +2340,7 @@ namespace DalsaTix.Core.Activities
                 {
                     variable.Identity.OwnerId = variableOwnerId;
                     
-                    VariableSummary variableSummary = variableRepository.GetVariableValueAndType(variable.Identity);
+                    VariableSummary variableSummary = variableRepository.GetVariableValueAndType(variable.Identity, false);
 
                     // A variable not found under the job owner is looked up under the associated
                     // case.
@@ -2349,7 +2349,7 @@ namespace DalsaTix.Core.Activities
                         !string.IsNullOrEmpty(completeActivityInput.Job.AssociatedCaseJob.CaseId))
                     {
                         variable.Identity.OwnerId = completeActivityInput.Job.AssociatedCaseJob.CaseId;
-                        variableSummary = variableRepository.GetVariableValueAndType(variable.Identity);
+                        variableSummary = variableRepository.GetVariableValueAndType(variable.Identity, false);
                     }
 
                     variable.VariableType = variableSummary.VariableType;

@@ -1162,7 +1162,7 @@ namespace DalsaTix.Core.Activities
         /// <param name="jobActivityIdentity">The JobActivityIdentity.</param>
         /// <param name="getActivityDescription">If set to <c>true</c> gets the activity description.</param>
         /// <returns>LiveActivity object</returns>
-        public LiveActivity GetActivityDetails(JobActivityIdentity jobActivityIdentity, bool getActivityDescription)
+        public LiveActivity GetActivityDetails(JobActivityIdentity jobActivityIdentity, bool getActivityDescription = false)
         {
             ArgumentValidator.ValidateForNotNull("jobActivityIdentity", jobActivityIdentity);
 

@@ -126,7 +126,7 @@ namespace DalsaTix.Core.Activities
                 // an activity that has advanced workflow rules defined, meaning anything other
                 // than Undefined. The check runs inside the transaction, so nothing has been
                 // written when it throws.
-                if (((!completeActivityInput.Job.TestDebugMode.IsTestMode()) && (!isLoggedOnUser)) && completeActivityInput.LiveActivitySummary.UseAdvancedWorkflowRules != AvailableType.Undefined)
+                if (((!completeActivityInput.Job.TestDebugMode.IsTestMode()) && (!isLoggedOnUser)) && completeActivityInput.LiveActivitySummary.UseAdvancedWorkflowRules != (short)AdvancedWorkflowRuleSettings.None)
                     throw (ExceptionHandler.CreateUserException(ErrorCode.InvalidInputCanCompleteLiveActivity));
 
                 // Branch and Milestone activities have no process activity summary to read. A
@@ -200,7 +200,7 @@ namespace DalsaTix.Core.Activities
                     AuditExecutor.AddActivityAuditLog(AuditEntryType.ActivityCompleted, completeActivityInput.JobActivityIdentity.JobId, completeActivityInput.Job.ResourceIdentity);
                 }
 
-                JobEvaluationInputMin jobEvaluationInputMin = activityProcessor.CheckAndCreateEvaluationInputIfRequired(completeActivityInput, activityEvaluationData);
+                JobEvaluationInput jobEvaluationInputMin = activityProcessor.CheckAndCreateEvaluationInputIfRequired(completeActivityInput, activityEvaluationData);
                 // The returned object only signals that an evaluation is needed. A new input is
                 // then built from the completion data with RetryCount = 1, and the job creator is
                 // set as the resource.
@@ -286,7 +286,7 @@ namespace DalsaTix.Core.Activities
                 jobIdentity.Id = jobActivityIdentity.JobId;
                 // With retrieveJobStatus true, the passed jobStatus is ignored and the stored
                 // status is read before the transaction opens.
-                jobStatusRetrieved = jobReader.GetJobStatus(jobIdentity);
+                jobStatusRetrieved = (JobStatus)jobReader.GetJobStatus(jobIdentity);
             }
 
             using (TransactionScope transactionScope = TransactionFactory.CreateTransaction(TransactionScopeOption.Required))

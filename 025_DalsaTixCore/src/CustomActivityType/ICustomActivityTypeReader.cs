@@ -319,7 +319,7 @@ namespace DalsaTix.Core.CustomActivityType
             Server.ServerReader serverReader = new Server.ServerReader();
             // The whole QuickApps section is read and written back, so changes made by others
             // between this read and the write can be overwritten.
-            var serverSettings = serverReader.GetServerSettings3(Model.Enumerations.ServerSettingsSection.QuickAppsSettings);
+            var serverSettings = serverReader.GetServerSettings3((short)Model.Enumerations.ServerSettingsSection.QuickAppsSettings);
 
             // Remove any quick apps associated with the CustomService
             var index = serverSettings.ServerSettings.ServerEntity.QuickAppsSettings.AllowedProcesses.FindIndex(allowedProcess => allowedProcess.Id == customServiceIdentity.Id);

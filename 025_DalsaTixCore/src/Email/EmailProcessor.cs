@@ -280,7 +280,7 @@ namespace DalsaTix.Core.Email
             }
             else
             {
-                mailPriority = emailInfo.Importance;
+                mailPriority = (MailPriority)emailInfo.Importance;
                 messagePriority = this.GetMessagePriorityFromMailPriority(mailPriority);
             }
 

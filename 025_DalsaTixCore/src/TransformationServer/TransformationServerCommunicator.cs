@@ -482,7 +482,7 @@ namespace DalsaTix.Core.TransformationServer
             string tenantCode = ApplicationSettings.EnvironmentName;
             // The document services are disposed after the push. Any in-memory output has to be
             // deserialized back before the using block ends.
-            using (ISdkService activitiesDocumentServices = CaptureDsUtility.GetSdkDocumentServices(CaptureDsUtility.BuildContextInfo(targetClassificationGroup: null, commonInfo: new CommonInfo()), false))
+            using (ISdkService activitiesDocumentServices = CaptureDsUtility.GetSdkDocumentServices(CaptureDsUtility.BuildContextInfo(new CommonInfo(), new byte[0]), false))
             {
                 // In-memory services keep the folder data in this process. It is serialized, sent
                 // with the activity, and the node's result is merged back. Other services only

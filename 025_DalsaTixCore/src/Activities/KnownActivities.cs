@@ -1,0 +1,30 @@
+namespace DalsaTix.Core.Activities
+{
+    using DalsaTix.Core.Model.Enumerations;
+
+    /// <summary>
+    /// Design-time node types that get extra input parameters when executed.
+    /// </summary>
+    public enum KnownActivities : short
+    {
+        /// <summary>
+        /// The create new job activity.
+        /// </summary>
+        CNJ = (short)NodeType.CreateNewJobActivity,
+
+        /// <summary>
+        /// The linked server transfer activity.
+        /// </summary>
+        TransferActivity = (short)NodeType.Transfer,
+
+        /// <summary>
+        /// The print activity; no NodeType member stands for it yet, so the value is one NodeType does not use.
+        /// </summary>
+        PrintActivity = 200,
+
+        /// <summary>
+        /// The asynchronous child process result activity; a value NodeType does not use.
+        /// </summary>
+        AsyncChildProcessResult = 201,
+    }
+}
