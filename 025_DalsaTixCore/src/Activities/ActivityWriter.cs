@@ -1408,6 +1408,72 @@ namespace DalsaTix.Core.Activities
         }
 
         /// <summary>
+        /// Takes the live activity for the resource and reads what is needed to perform it: its
+        /// input and output variables and, for the automatic types, the node settings. Runs in the
+        /// caller's transaction.
+        /// </summary>
+        /// <param name="resourceIdentity">The resource taking the activity.</param>
+        /// <param name="jobActivityIdentity">The job activity identity.</param>
+        /// <param name="dataFormat">The format complex variable values are returned in.</param>
+        /// <returns>The taken activity.</returns>
+        private JobActivity InternalTakeActivity(ResourceIdentity resourceIdentity, JobActivityIdentity jobActivityIdentity, DataFormat dataFormat)
+        {
+            ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
+            ArgumentValidator.ValidateForNotNull("jobActivityIdentity", jobActivityIdentity);
+
+            LiveActivity liveActivity = RepositoryFactory.CreateActivityRepository().GetLiveActivity(jobActivityIdentity);
+            if (liveActivity == null)
+            {
+                throw ExceptionHandler.CreateUserException(ErrorCode.DBFailureNoAvailableActivities);
+            }
+
+            // The repository claims the row for the resource; it throws when another resource
+            // holds it or the resource's security level does not reach it.
+            liveActivity.PerformingResource = resourceIdentity;
+            RepositoryFactory.CreateActivityRepository().TakePendingActivity(liveActivity, new ResourceSummaryCollection());
+
+            JobActivity jobActivity = new JobActivity(liveActivity);
+            jobActivity.Status = LiveActivityStatus.Active;
+            jobActivity.LiveActivityType = liveActivity.ActivityType;
+            jobActivity.DesignTimeType = liveActivity.DesignTimeType;
+            jobActivity.SubNodeId = liveActivity.SubNodeId;
+            jobActivity.VariableOwnerId = string.IsNullOrEmpty(jobActivityIdentity.SubJobId) ? liveActivity.Identity.JobId : jobActivityIdentity.SubJobId;
+            jobActivity.InputOutputVariables = new VariableReader().GetActivityInputOutputVariables(null, jobActivityIdentity, true, VariableInputOutput.InputOutput, true, resourceIdentity);
+            if (dataFormat == DataFormat.XML || dataFormat == DataFormat.Json)
+            {
+                VariableConverter.ConvertDynamicComplexValueToRespectiveArray(jobActivity.InputOutputVariables.InputVariables, dataFormat);
+            }
+
+            ProcessReader processReader = new ProcessReader();
+            ProcessIdentity process = jobActivity.Process;
+            short nodeId = jobActivity.NodeId;
+            switch (liveActivity.ActivityType)
+            {
+                case LiveActivityType.AutoDotNet:
+                case LiveActivityType.ManualDotNet:
+                    jobActivity.DotNetActivity = processReader.GetDotNetInfo(process.Id, process.Version, nodeId);
+                    break;
+                case LiveActivityType.AutoWebService:
+                case LiveActivityType.ManualWebService:
+                    jobActivity.WebServiceActivity = processReader.GetWebServiceInfo(process, nodeId);
+                    break;
+                case LiveActivityType.AutoCreateNewJob:
+                case LiveActivityType.ManualCreateNewJob:
+                case LiveActivityType.AutoCreateNewSubJob:
+                    jobActivity.CreateNewJobActivity = processReader.GetCreateNewJobInfo(process, nodeId, true, true);
+                    break;
+                case LiveActivityType.AutoSleep:
+                    jobActivity.SleepPeriodInSeconds = processReader.GetSleepInfo(process, nodeId);
+                    break;
+                case LiveActivityType.AutoGetJobVariableNode:
+                    jobActivity.JobVariableActivity = processReader.GetJobVariableNodeInfo(process, nodeId);
+                    break;
+            }
+
+            return jobActivity;
+        }
+
+        /// <summary>
         /// Internals the take pending activity.
         /// </summary>
         /// <param name="logOnUser">The log on user.</param>
