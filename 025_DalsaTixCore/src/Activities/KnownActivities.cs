@@ -18,13 +18,13 @@ namespace DalsaTix.Core.Activities
         TransferActivity = (short)NodeType.Transfer,
 
         /// <summary>
-        /// The print activity; no NodeType member stands for it yet, so the value is one NodeType does not use.
+        /// The print activity; no NodeType member stands for it, so the value is one NodeType leaves unused (42 to 98).
         /// </summary>
-        PrintActivity = 200,
+        PrintActivity = 97,
 
         /// <summary>
         /// The asynchronous child process result activity; a value NodeType does not use.
         /// </summary>
-        AsyncChildProcessResult = 201,
+        AsyncChildProcessResult = 98,
     }
 }
