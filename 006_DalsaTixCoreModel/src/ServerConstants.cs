@@ -21,5 +21,11 @@ namespace DalsaTix.Core.Model
             "ActivitySlaStatus", "NodeName", "JobId", "ProcessName", "Version", "Priority", "DueDate", "ResourceName",
             "JobSlaStatus", "JobState", "CustomData", "HelpText", "CaseReference", "Actions", "PendingTime"
         };
+
+        /// <summary>The columns of a quick app's job list query.</summary>
+        public static readonly string[] JobListQuickAppQueryDefaultColumns = { "JobSLA", "ProcessName", "ExpectedDuration", "Status" };
+
+        /// <summary>The columns of a quick app's work queue query.</summary>
+        public static readonly string[] WorkQueueQuickAppQueryDefaultColumns = { "ActivitySlaStatus", "NodeName", "ProcessName", "DueDate", "ResourceName" };
     }
 }

@@ -490,6 +490,22 @@ namespace DalsaTix.Core.Forms
                 UpdateOldCaptureFormAction(formControl.Name + "RotatePagesAction", form, FormEventType.RotatePagesAction, false);
             }
         }
+
+        /// <summary>
+        /// Builds the activity form around its capture control, with the activity variables view
+        /// and the actions that take, complete and cancel the activity.
+        /// </summary>
+        /// <param name="captureActivity">The activity the form is for.</param>
+        /// <param name="form">The form to build.</param>
+        /// <param name="variables">The activity's input and output variables.</param>
+        private void BuildDocReviewForm(CaptureActivityNodeHelper captureActivity, Form form, InputOutputVariables variables)
+        {
+            Cell cell = this.PrepareCaptureActivityForm(form, variables);
+            DocumentReviewCaptureControl control = this.CreateDocumentReviewControl(form, cell);
+            control.VariablesView = this.CreateActivityVariableCell(control.VariablesView, form.FormIdentity, control, captureActivity);
+            this.AddCaptureActivityControl(form, cell, control, captureActivity.Process, ThinClientActivityType.DocumentReviewActivity);
+        }
+
         /// <summary>
         /// Gets the activity the form is being built for.
         /// </summary>

@@ -564,6 +564,21 @@ namespace DalsaTix.Core.Forms
         }
 
         /// <summary>
+        /// Builds the activity form around its capture control, with the activity variables view
+        /// and the actions that take, complete and cancel the activity.
+        /// </summary>
+        /// <param name="captureActivity">The activity the form is for.</param>
+        /// <param name="form">The form to build.</param>
+        /// <param name="variables">The activity's input and output variables.</param>
+        private void BuildScanActivityForm(CaptureActivityNodeHelper captureActivity, Form form, InputOutputVariables variables)
+        {
+            Cell cell = this.PrepareCaptureActivityForm(form, variables);
+            CreateNewActivityScanCaptureControl control = this.CreateScanActivityControl(form, cell);
+            control.VariablesView = this.CreateActivityVariableCell(control.VariablesView, form.FormIdentity, control, captureActivity);
+            this.AddCaptureActivityControl(form, cell, control, captureActivity.Process, ThinClientActivityType.ScanActivity);
+        }
+
+        /// <summary>
         /// Get the Atctivity Details
         /// </summary>
         /// <param name="form"></param>

@@ -515,6 +515,22 @@ namespace DalsaTix.Core.Forms
         }
 
         /// <summary>
+        /// Builds the activity form around its capture control, with the activity variables view
+        /// and the actions that take, complete and cancel the activity.
+        /// </summary>
+        /// <param name="captureActivity">The activity the form is for.</param>
+        /// <param name="form">The form to build.</param>
+        /// <param name="variables">The activity's input and output variables.</param>
+        private void BuildValidationForm(CaptureActivityNodeHelper captureActivity, Form form, InputOutputVariables variables)
+        {
+            Cell cell = this.PrepareCaptureActivityForm(form, variables);
+            ValidationCaptureControl control = this.CreateValidationControl(form, cell);
+            control.CompleteActivityWithInvalidFields = this.completeActivityWithInvalidFields;
+            control.VariablesView = this.CreateActivityVariableCell(control.VariablesView, form.FormIdentity, control, captureActivity);
+            this.AddCaptureActivityControl(form, cell, control, captureActivity.Process, ThinClientActivityType.ValidationActivity);
+        }
+
+        /// <summary>
         /// Gets the node and process details using the form identity and initializes an instance of CaptureActivityNodeHelper.
         /// </summary>
         /// <param name="form">The form with identity details</param>

@@ -397,6 +397,22 @@ namespace DalsaTix.Core.Forms
 
         #endregion
 
+        /// <summary>
+        /// Builds the activity form around its capture control, with the activity variables view
+        /// and the actions that take, complete and cancel the activity.
+        /// </summary>
+        /// <param name="captureActivity">The activity the form is for.</param>
+        /// <param name="form">The form to build.</param>
+        /// <param name="variables">The activity's input and output variables.</param>
+        private void BuildVerificationForm(CaptureActivityNodeHelper captureActivity, Form form, InputOutputVariables variables)
+        {
+            Cell cell = this.PrepareCaptureActivityForm(form, variables);
+            VerificationCaptureControl control = this.CreateVerificationControl(form, cell);
+            control.CompleteActivityWithInvalidFields = this.completeActivityWithInvalidFields;
+            control.VariablesView = this.CreateActivityVariableCell(control.VariablesView, form.FormIdentity, control, captureActivity);
+            this.AddCaptureActivityControl(form, cell, control, captureActivity.Process, ThinClientActivityType.VerificationActivity);
+        }
+
         private CaptureActivityNodeHelper GetActivityDetails(Form form)
         {
             ProcessReader reader = new ProcessReader();

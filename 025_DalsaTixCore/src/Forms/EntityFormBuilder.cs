@@ -394,6 +394,56 @@ namespace DalsaTix.Core.Forms
             form.Columns[0].Height = form.Height;
         }
 
+        /// <summary>
+        /// Puts a text box for each entity field, named as ReadFormField names it, in the
+        /// variables cell, and returns the parameters of the entity action: the defaults and the
+        /// field values read back from those controls.
+        /// </summary>
+        private ParameterCollection AddEntityVariablesCell(EntityForm form, ref double totalWidth, ref double height)
+        {
+            ParameterCollection parameters = new ParameterCollection();
+            this.AddDefualtEntityParameters(parameters);
+            Parameter fieldsParameter = this.CreateParameter("in", string.Empty, string.Empty, "Agility.Sdk.Model.Entities.EntityInstanceField[]", "fields");
+            fieldsParameter.Member = new MemberCollection();
+            parameters.Add(fieldsParameter);
+
+            Cell cell = this.GetExistingCell(form, "EntityVariablesCell");
+            Row row;
+            if (cell == null)
+            {
+                this.AddRowToColumn(form.Columns[0]);
+                row = form.Columns[0].Rows[form.Columns[0].Rows.Count - 1];
+                cell = this.CreateCell(row, DalsaTix.Core.Model.Enumerations.FormCellOrientation.Height);
+                cell.Name = "EntityVariablesCell";
+            }
+            else
+            {
+                row = this.GetParentRow(form, cell.Id);
+            }
+
+            int controlCount = cell.CellControls.Count + 1;
+            foreach (ProcessDataFieldEntity pdf in this.buildFormData.Entity.Entity.DataFieldsEntity.Fields)
+            {
+                string controlName = this.ReadFormField(pdf);
+                TextBoxControl control = (TextBoxControl)FormControlFactory.CreateControl(form.FormIdentity, (short)FormControlType.TextBox, true);
+                control.Name = controlName;
+                control.Label = this.CreateLabel(form.FormIdentity, pdf.Field.Name, true);
+                this.AddEntityFieldControl(cell, form, control, ref controlCount);
+
+                Member fieldMember = this.CreateMember(string.Empty, string.Empty, "Agility.Sdk.Model.Entities.EntityInstanceField", string.Empty, string.Empty);
+                fieldMember.SubMember = new MemberCollection();
+                fieldMember.SubMember.Add(this.CreateMember("Name", "inline", typeof(string).ToString(), pdf.Field.Name, string.Empty));
+                fieldMember.SubMember.Add(this.CreateMember("Value", "form", typeof(object).ToString(), string.Empty, controlName));
+                fieldsParameter.Member.Add(fieldMember);
+            }
+
+            this.AdjustCell(row, cell, ref totalWidth, form);
+            cell.Height = this.CalculateCellHeight(cell);
+            row.Height = this.CalculateRowHeight(row);
+            height = height + row.Height;
+            return parameters;
+        }
+
         private void RemoveEntityActionsFromForm(EntityForm form, ProcessDataFieldsEntity processDataFieldsEntity)
         {
             Dictionary<string, string> entityFields = new Dictionary<string, string>();

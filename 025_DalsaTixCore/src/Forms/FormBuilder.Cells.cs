@@ -39,7 +39,7 @@ namespace DalsaTix.Core.Forms
         /// <summary>
         /// As <see cref="AddCell(Form, string, FormCellOrientation, double, int, ref bool)"/>.
         /// </summary>
-        protected Cell AddCell(Form form, string cellName, FormCellOrientation orientation, double totalWidth, int rowIndex)
+        protected internal Cell AddCell(Form form, string cellName, FormCellOrientation orientation, double totalWidth, int rowIndex)
         {
             bool added = false;
             return AddCell(form, cellName, orientation, totalWidth, rowIndex, ref added);

@@ -43,7 +43,7 @@ namespace DalsaTix.Core.Forms
         /// <param name="applyLock">Flag to specify whether a lock should be applied.</param>
         /// <param name="isFormModifiedFromDesigner">Flag to specify whether the save operation is from the web designer to check whether it is required to save the recent item.</param>
         /// <returns>The updated form details</returns>
-        public SavedForm SaveForm(ResourceIdentity resource, Form form, bool applyLock, bool isFormModifiedFromDesigner)
+        public SavedForm SaveForm(ResourceIdentity resource, Form form, bool applyLock, bool isFormModifiedFromDesigner = false)
         {
             // Validation runs before anything else, so a null resource or form fails without
             // opening a transaction or changing the form.
@@ -217,7 +217,7 @@ namespace DalsaTix.Core.Forms
         /// <param name="variantsToDelete">List of variant identities to be deleted. This is required in the case of a solution rollback.</param>
         /// <param name="tags">Tags associated with the form which have to be deleted.</param>
         /// <returns>The delted form identity</returns>
-        public FormIdentity DeleteForm(FormIdentity formIdentity, ResourceIdentity resourceIdentity, bool forceDelete, bool isSolutionRollback = false, VariantIdentityCollection variantsToDelete = null, TagIdentityCollection tags = null )
+        public FormIdentity DeleteForm(FormIdentity formIdentity, ResourceIdentity resourceIdentity, bool forceDelete = false, bool isSolutionRollback = false, VariantIdentityCollection variantsToDelete = null, TagIdentityCollection tags = null )
         {
             // Only the identity and the user id are checked here. An empty form id reaches the
             // reader and the repository unchecked.

@@ -232,6 +232,124 @@ namespace DalsaTix.Core.Forms
 		}
 
         /// <summary>
+        /// Add the actions of the logon form: federated forms sign in on load, system account
+        /// forms log on on load, manual forms log on from the logon button; each then redirects.
+        /// </summary>
+        /// <param name="form">Logon form.</param>
+		private void AddActionsToLogOnForm(LogOnForm form)
+		{
+			RedirectAction redirectAction = CreateRedirectActionForLogOn();
+			AddOrUpdateFormAction(form, redirectAction);
+			FormActionSummary redirectSummary = new FormActionSummary { Identity = redirectAction.Identity };
+
+			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.Federated)
+			{
+				JavaScriptAction scriptAction = CreateJavaScriptActionForLogOnForm();
+				BeginConditionAction beginCondition = CreateBeginConditionForProviderLogOnSucceeded();
+				DotNetAction validateAction = CreateValidateSessionDotNetAction();
+				EndConditionAction endCondition = CreateEndConditionForProviderLogOnSucceeded();
+				AddOrUpdateFormAction(form, scriptAction);
+				AddOrUpdateFormAction(form, beginCondition);
+				AddOrUpdateFormAction(form, validateAction);
+				AddOrUpdateFormAction(form, endCondition);
+				AddFederatedSecurityActions(form,
+					new FormActionSummary { Identity = scriptAction.Identity },
+					new FormActionSummary { Identity = beginCondition.Identity },
+					redirectSummary,
+					new FormActionSummary { Identity = endCondition.Identity },
+					new FormActionSummary { Identity = validateAction.Identity });
+				return;
+			}
+
+			DotNetAction logOnAction = CreateDotNetActionForLogOnForm();
+			AddOrUpdateFormAction(form, logOnAction);
+			FormActionSummary logOnSummary = new FormActionSummary { Identity = logOnAction.Identity };
+
+			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.SystemAccount)
+			{
+				AddWindowsLogOnRedirectAction(form, logOnSummary);
+				AddWindowsLogOnRedirectAction(form, redirectSummary);
+				return;
+			}
+
+			// Manual: the logon button runs the logon, stores the session, then redirects.
+			FormActionSummaryCollection clickActions = new FormActionSummaryCollection();
+			clickActions.Add(logOnSummary);
+			if (this.buildFormData.UsePassword && form.GetFormAction("SamePageSetSessionVariable", FormActionType.SamePageAction) == null)
+			{
+				FormAction beginCookieAction, endCookieAction, samePageAction;
+				AddActionsForLogonWithPassword(form, out beginCookieAction, out endCookieAction, out samePageAction);
+				clickActions.Add(new FormActionSummary { Identity = beginCookieAction.Identity });
+				clickActions.Add(new FormActionSummary { Identity = samePageAction.Identity });
+				clickActions.Add(new FormActionSummary { Identity = endCookieAction.Identity });
+			}
+			clickActions.Add(redirectSummary);
+
+			ButtonControl logOnButton = form.GetFormControl("btnLogOn") as ButtonControl;
+			if (logOnButton == null)
+			{
+				logOnButton = (ButtonControl)FormControlFactory.CreateControl(form.FormIdentity, (short)Model.Enumerations.FormControlType.ButtonControl, true);
+				logOnButton.Name = "btnLogOn";
+				logOnButton.Text = Strings.GetString(StringName.SSGLOBAL_RESOURCE_LOGON);
+				logOnButton.IsPrimaryButton = true;
+				logOnButton.IsSubmitButton = true;
+				logOnButton.Margin.Top = 18;
+				SetFormButtonControlWidth(logOnButton, form.FormLayout, logOnButton.Width);
+				GetExistingCell(form, "Cell1").CellControls.Add(logOnButton);
+			}
+
+			foreach (FormEvent formEvent in logOnButton.FormControlEvents)
+			{
+				if (formEvent.EventType == FormEventType.Click)
+				{
+					foreach (FormActionSummary clickAction in clickActions)
+					{
+						if (formEvent.GetFormAction(clickAction.Identity.Name, clickAction.Identity.ActionType) == null)
+						{
+							formEvent.Actions.Add(clickAction);
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Add the header row above the rest of the form: the logo cell and a separator cell.
+		/// </summary>
+		/// <param name="form">Logon form.</param>
+		private void AddHeaderCells(LogOnForm form)
+		{
+			Cell headerCell = GetExistingCell(form, HeaderCellName);
+			if (headerCell == null)
+			{
+				Row headerRow = new Row();
+				headerRow.Id = BinaryConverter.GenerateGuid();
+				headerRow.Width = form.Columns[0].Width;
+				headerRow.Height = 84;
+				form.Columns[0].Rows.Insert(0, headerRow);
+				for (int i = 0; i < form.Columns[0].Rows.Count; i++)
+				{
+					form.Columns[0].Rows[i].DisplayIndex = i;
+				}
+
+				headerCell = CreateCell(form.FormLayout, HeaderCellName, headerRow.Height, form.Width * 0.2, 20);
+				headerRow.Cells.Add(headerCell);
+				Cell separatorCell = CreateCell(form.FormLayout, HeaderSeperatorCellName, headerRow.Height, form.Width * 0.8, 80);
+				separatorCell.DisplayIndex = 1;
+				headerRow.Cells.Add(separatorCell);
+			}
+
+			if (form.GetFormControl(GaltarixImageName) == null)
+			{
+				ImageControl logo = (ImageControl)FormControlFactory.CreateControl(form.FormIdentity, (short)Model.Enumerations.FormControlType.Image, true);
+				logo.Name = GaltarixImageName;
+				logo.AlternateText = "Galtarix";
+				logo.ResizeToFit = true;
+				headerCell.CellControls.Add(logo);
+			}
+		}
+
+        /// <summary>
         /// Add actions of logon form to form
         /// </summary>
         /// <param name="form">Logon form.</param>

@@ -494,6 +494,49 @@ namespace DalsaTix.Core.Forms
             }
         }
 
+        /// <summary>
+        /// Builds the scan create-new-job form of the process: its scan control with the
+        /// process's initialization variables, and the actions that create the job when the
+        /// control asks for it and then clear the case reference.
+        /// </summary>
+        /// <param name="sessionId">The session id.</param>
+        /// <param name="process">The process the form creates jobs of.</param>
+        /// <param name="form">The form to build.</param>
+        /// <param name="initVars">The process's initialization variables.</param>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", Justification = "Kept for the builder's calls")]
+        private void BuildScanCNJForm(string sessionId, ProcessSummary process, CaptureScanCNJForm form, ProcessInitialization initVars)
+        {
+            ArgumentValidator.ValidateForNotNull("process", process);
+            if (form.Columns.Count == 0)
+            {
+                this.AddFormColumn(form);
+            }
+
+            form.FormGenerationSettings = form.FormGenerationSettings ?? new FormGenerationSettings();
+            form.FormGenerationSettings.Identity = process.Identity;
+            this.AddDocumentAndFolderTypes(form);
+            this.AddScanFormVariables(form);
+
+            Cell cell = form.Columns[0].Rows[0].Cells[0];
+            CreateNewJobScanCaptureControl scanControl = this.CreateScanControl(form, cell);
+            scanControl.VariablesView = this.CreateInitializationForm(scanControl.VariablesView, form.FormIdentity, initVars, process.Identity);
+            if (form.GetFormControl(scanControl.Name) == null)
+            {
+                cell.CellControls.Add(scanControl);
+            }
+
+            this.AddNewCaptureFormActions(form);
+
+            FormAction[] createJobActions = { this.CreateJobUsingProcessTypeAction(scanControl, initVars, true, false), this.CreateClearCaseReferenceAction() };
+            foreach (FormEvent formEvent in scanControl.FormControlEvents)
+            {
+                if (formEvent.EventType == FormEventType.OnCreateNewJob)
+                {
+                    this.AddEventActions(form, formEvent, createJobActions);
+                }
+            }
+        }
+
         private ProcessSummary GetProcessSummary(CaptureScanCNJForm form)
         {
             ProcessReader processReader = new ProcessReader();

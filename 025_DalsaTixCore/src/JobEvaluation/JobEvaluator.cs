@@ -2917,6 +2917,180 @@ namespace DalsaTix.Core.JobEvaluation
 		}
 
 		/// <summary>
+		/// Runs the advanced workflow rules of the activity that has just completed. Rules that
+		/// are not yet satisfied stop the evaluation; a satisfied exit condition removes the
+		/// node's other live activities. The rules are run once per evaluation.
+		/// </summary>
+		/// <param name="evaluationOutcome">The current job evaluation outcome.</param>
+		/// <param name="getNextNodes">Whether the evaluation goes on to the next nodes.</param>
+		/// <param name="processPendingNodesAfterDeletion">Whether activities were removed, so pending nodes are pruned by the next origin pass.</param>
+		private void HandleAdvancedWorkflowRules(JobEvaluationOutcome evaluationOutcome, out bool getNextNodes, out bool processPendingNodesAfterDeletion)
+		{
+			getNextNodes = true;
+			processPendingNodesAfterDeletion = false;
+			if (this.newJob || !(this.currentNode is ActivityNode) || this.advancedWorkflowRuleSetting == AdvancedWorkflowRuleSettings.None)
+			{
+				return;
+			}
+
+			WorkflowRuleEvaluatorInput workflowRuleEvaluatorInput = new WorkflowRuleEvaluatorInput(this.currentJob,
+					this.advancedWorkflowRuleSetting,
+					new AdvancedWorkflowRules(),
+					this.currentNode,
+					evaluationOutcome.NextNodes,
+					this.evaluateProcess.ProcessIdentity,
+					this.embeddedProcessCollection);
+			WorkflowRuleEvaluationResult result = new WorkflowRulesEvaluator().Evaluate(
+					this, workflowRuleEvaluatorInput, SyncType.PreSynchronous, evaluationOutcome, false, this.testDebugInput);
+			this.advancedWorkflowRuleSetting = AdvancedWorkflowRuleSettings.None;
+
+			getNextNodes = result.GetNextNode;
+			if (result.DeleteActiveActivities)
+			{
+				UpdateNodeList(this.currentJob, this.currentNode, (long)LiveActivityType.AwrCreateSubJob, LiveActivityStatus.Active, true,
+						evaluationOutcome.PendingNodesToRemove, evaluationOutcome.PendingNodesToAdd);
+				processPendingNodesAfterDeletion = true;
+			}
+
+			// A sequential assignment with live work left keeps the node, so its next turn is offered.
+			if (result.AddToNodeCollection && !evaluationOutcome.NextNodes.Contains(this.currentNode))
+			{
+				evaluationOutcome.NextNodes.Add(this.currentNode);
+			}
+		}
+
+		/// <summary>
+		/// Starts a sub-job of the create-sub-job node: the node's sub process runs as a new
+		/// embedded process under its own sub job id, for the given resource (or the first usable
+		/// one). An excluded resource gets no sub-job.
+		/// </summary>
+		/// <param name="node">The create-sub-job node.</param>
+		/// <param name="advancedWorkflowRules">The node's advanced workflow rules.</param>
+		/// <param name="subJobResource">The resource the sub-job is for.</param>
+		/// <param name="usableResources">The resources that may perform the sub-job.</param>
+		/// <param name="excludedResources">The resources that may not.</param>
+		/// <param name="processSettings">Whether this is the last sub-job of the node, so the node leaves the next nodes.</param>
+		public void CreateSubJob(ActivityNode node,
+				AdvancedWorkflowRules advancedWorkflowRules,
+				ResourceIdentity subJobResource,
+				ActivityResourceCollection usableResources,
+				ActivityResourceCollection excludedResources,
+				bool processSettings)
+		{
+			Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("node", node);
+			if ((subJobResource == null || string.IsNullOrEmpty(subJobResource.Id)) && usableResources != null && usableResources.Count > 0)
+			{
+				subJobResource = usableResources[0].StaticResource;
+			}
+
+			if (subJobResource != null && excludedResources != null && advancedWorkflowRules != null && advancedWorkflowRules.UseExcludedResources &&
+					excludedResources.FindResource(subJobResource.Id) != null)
+			{
+				return;
+			}
+
+			CreateNewJobActivity createJobActivity = new ProcessReader().GetCreateNewJobInfo(node.Process.Identity, node.Identity.Id, true, true, NodeType.Job);
+			EmbeddedProcessNode subJobNode = new EmbeddedProcessNode(node.Process, node.SkinIdentity);
+			subJobNode.Identity.Id = node.Identity.Id;
+			subJobNode.Identity.Name = node.Identity.Name;
+			subJobNode.EmbeddedProcessCount = node.EmbeddedProcessCount;
+			subJobNode.ProcessIdentity = createJobActivity != null ? createJobActivity.CreateJobProcess : new ProcessIdentity();
+			subJobNode.IsDynamicProcess = createJobActivity != null && createJobActivity.IsDynamicProcess;
+
+			CreateNewEmbeddedProcess(subJobNode, node, this.jobEvaluationOutcome, subJobResource, true,
+					this.evaluationSkinIdentity != null ? this.evaluationSkinIdentity.Id : string.Empty,
+					DalsaTix.Common.Utilities.BinaryConverter.GenerateGuid(), processSettings);
+		}
+
+		/// <summary>
+		/// Walks back from the node through its origins, which are not its dependants, and lets
+		/// ProcessOriginNode remove the origins whose live work can no longer be needed now that
+		/// the node is reached. Origins already met are not walked again; a removed origin ends
+		/// its path.
+		/// </summary>
+		/// <param name="nodeId">The id of the node whose origins are walked.</param>
+		/// <param name="embeddedProcessCount">The embedded process count of that node.</param>
+		/// <param name="processNode">The node whose origins are walked.</param>
+		/// <param name="currentNodeBeingEvaluated">The node that is becoming pending.</param>
+		/// <param name="pendingNodes">The current pending nodes.</param>
+		/// <param name="nextNodes">The next nodes.</param>
+		/// <param name="activitiesToRemove">The activities to be removed.</param>
+		/// <param name="originNodes">The origins met so far.</param>
+		/// <param name="deleteActiveActivities">Whether active activities are removed rather than updated.</param>
+		/// <param name="processPendingNodesAfterDeletion">Whether removed origins also leave the existing pending nodes.</param>
+		/// <param name="deletionOccured">Set when an origin was removed.</param>
+		/// <param name="embeddedProcessInfoList">The embedded process information list.</param>
+		/// <param name="evaluationOutcome">The current job evaluation outcome.</param>
+		private void ProcessOrigins(short nodeId,
+				short embeddedProcessCount,
+				Node processNode,
+				Node currentNodeBeingEvaluated,
+				NodeCollection pendingNodes,
+				NodeCollection nextNodes,
+				NodeCollection activitiesToRemove,
+				NodeCollection originNodes,
+				bool deleteActiveActivities,
+				bool processPendingNodesAfterDeletion,
+				ref bool deletionOccured,
+				EmbeddedProcessInfoCollection embeddedProcessInfoList,
+				JobEvaluationOutcome evaluationOutcome)
+		{
+			NodeReader nodeReader = new NodeReader();
+			NodeSummaryCollection origins = (processNode.Origins != null && processNode.Origins.Count > 0) ?
+					processNode.Origins : nodeReader.GetNodeOrigins(processNode.Process.Identity, new NodeIdentity { Id = nodeId });
+
+			foreach (NodeSummary origin in origins)
+			{
+				// Dependants are waited for, not pruned.
+				if (processNode.Dependants != null && processNode.Dependants.Exists(dependant => dependant.Identity.Id == origin.Identity.Id))
+				{
+					continue;
+				}
+
+				Node originNode = GetNode(processNode.Process.Identity, processNode.SkinIdentity, origin.Identity.Id);
+				originNode.EmbeddedProcessCount = embeddedProcessCount;
+				if (originNodes.Contains(originNode) || nodeReader.IsStartNode(originNode))
+				{
+					continue;
+				}
+
+				originNodes.AddCopy(originNode);
+				LiveActivityExtraData extraData = nodeReader.GetNodeTypeAndCombinedActivityType(processNode.Process.Identity, origin.Identity.Id, false);
+				LiveActivityType originCombinedActivityType = extraData != null ? extraData.LiveActivityType : 0;
+				LiveActivityStatus activityStatus = LiveActivityStatus.Undefined;
+
+				if (ProcessOriginNode(originNode,
+						currentNodeBeingEvaluated.Identity.Id,
+						currentNodeBeingEvaluated.EmbeddedProcessCount,
+						pendingNodes,
+						nextNodes,
+						activitiesToRemove,
+						evaluationOutcome.PendingNodesToAdd,
+						currentNodeBeingEvaluated,
+						deleteActiveActivities,
+						processNode.Process.Identity,
+						embeddedProcessCount,
+						originCombinedActivityType,
+						ref activityStatus,
+						embeddedProcessInfoList,
+						evaluationOutcome))
+				{
+					deletionOccured = true;
+					if (processPendingNodesAfterDeletion)
+					{
+						this.existingPendingNodes.RemoveNode((int)originNode.Identity.Id, embeddedProcessCount, processNode.Process.Identity.Id, processNode.Process.Identity.Version);
+					}
+				}
+				else
+				{
+					ProcessOrigins(originNode.Identity.Id, embeddedProcessCount, originNode, currentNodeBeingEvaluated, pendingNodes, nextNodes,
+							activitiesToRemove, originNodes, deleteActiveActivities, processPendingNodesAfterDeletion, ref deletionOccured,
+							embeddedProcessInfoList, evaluationOutcome);
+				}
+			}
+		}
+
+		/// <summary>
 		/// Processes the sub job if required.
 		/// </summary>
 		/// <param name="evaluationOutcome">The current job evaluation outcome.</param>

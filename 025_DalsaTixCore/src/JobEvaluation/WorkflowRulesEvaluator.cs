@@ -34,6 +34,71 @@ namespace DalsaTix.Core.JobEvaluation
         #region Public Methods and Operators
 
         /// <summary>
+        /// Evaluates the advanced workflow rules of the input's node. The rules are read from the
+        /// node and left on the input. When they are satisfied the evaluation goes on to the next
+        /// nodes; when a sequential assignment is not yet satisfied, the node data keeps only the
+        /// resources of the next sequential order, for the next sub-job.
+        /// </summary>
+        /// <param name="jobEvaluator">The job evaluator running the evaluation.</param>
+        /// <param name="advWorkflowEvaluatorInput"><see cref="WorkflowRuleEvaluatorInput"/></param>
+        /// <param name="syncType">The synchronisation stage of the evaluation.</param>
+        /// <param name="evaluationOutcome">The current job evaluation outcome.</param>
+        /// <param name="subJobActivityCreated">Whether the node's activity is a sub-job that has just completed.</param>
+        /// <param name="testDebugInput">The test and debug input, if any.</param>
+        /// <returns>The <see cref="WorkflowRuleEvaluationResult"/>.</returns>
+        [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", Justification = "Part of the evaluator contract")]
+        public WorkflowRuleEvaluationResult Evaluate(
+            JobEvaluator jobEvaluator,
+            WorkflowRuleEvaluatorInput advWorkflowEvaluatorInput,
+            SyncType syncType,
+            JobEvaluationOutcome evaluationOutcome,
+            bool subJobActivityCreated,
+            JobTestDebugInput testDebugInput)
+        {
+            ArgumentValidator.ValidateForNotNull("advWorkflowEvaluatorInput", advWorkflowEvaluatorInput);
+            ArgumentValidator.ValidateForNotNull("CurrentNode", advWorkflowEvaluatorInput.CurrentNode);
+
+            var result = new WorkflowRuleEvaluationResult();
+            result.SubJobActivityCreated = subJobActivityCreated;
+            result.NodeData = new NodeRuntimeData();
+            result.NodeData.ActivityNode = advWorkflowEvaluatorInput.CurrentNode as ActivityNode;
+            if (result.NodeData.ActivityNode == null)
+            {
+                result.GetNextNode = true;
+                return result;
+            }
+
+            result.NodeData.ActivityNode.LoadFromDBForEvaluation();
+            AdvancedWorkflowRules rules = result.NodeData.ActivityNode.Resources == null ? null : result.NodeData.ActivityNode.Resources.AdvanceWorkflowRules;
+            if (rules == null || (!rules.UseExitCondition && !rules.UseResourceSettings))
+            {
+                // No rule applies, so nothing holds the node back.
+                result.GetNextNode = true;
+                return result;
+            }
+
+            advWorkflowEvaluatorInput.AdvancedWorkflowRules = rules;
+            advWorkflowEvaluatorInput.UseAdvancedWorkflowRule = (AdvancedWorkflowRuleSettings)rules.RetrieveUseAdvWorkflowRules();
+            result.GetNextNode = this.CheckIfAdvancedRulesSatisfied(advWorkflowEvaluatorInput, result);
+
+            ActivityResourceCollection usableResources = result.NodeData.ActivityNode.Resources.UsableResources;
+            if (!result.GetNextNode && rules.UseResourceSettings && rules.SequentialActivityAssignment && usableResources != null)
+            {
+                // The next turn goes to the resources with the lowest order above the live one.
+                int liveOrder = new ActivityReader().GetLatestLiveNodeSequenceOrder(new JobNodeIdentity(advWorkflowEvaluatorInput.Job.Id, advWorkflowEvaluatorInput.CurrentNode));
+                var laterResources = new ActivityResourceCollection();
+                laterResources.AddRange(usableResources.FindAll(resource => resource.SequentialOrder > liveOrder));
+                usableResources.Clear();
+                if (laterResources.Count > 0)
+                {
+                    this.GetLatestSeqResources(laterResources, usableResources);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
         /// This method is used to create Sub-Jobs for Multiple Instance
         /// depending on whether sequential activity assignment is true or not.
         /// </summary>

@@ -23,6 +23,7 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Integration.GenerativeAI;
 using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.QuickApps;
@@ -295,7 +296,7 @@ namespace DalsaTix.Core.QuickApps
             ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
 
             var serverReader = new ServerReader();
-            ServerSettings2 serverSettings = serverReader.GetServerSettings3(ServerSettingsSection.QuickAppsSettings);
+            ServerSettings2 serverSettings = serverReader.GetServerSettings3((short)ServerSettingsSection.QuickAppsSettings);
             // A process is added only once. No settings write happens when it is already allowed.
             int allowedProcessIndex = serverSettings.ServerSettings.ServerEntity.QuickAppsSettings.AllowedProcesses.FindIndex(allowedProcess => allowedProcess.Id == processIdentity.Id);
             if (allowedProcessIndex == -1)
@@ -1192,7 +1193,7 @@ namespace DalsaTix.Core.QuickApps
                         Name = keyDataField.VarId,
                         DisplayName = processVariable.Identity.DisplayName,
                         FieldType = processVariable.VariableType,
-                        DefaultValue = defaultvalue,
+                        DefaultValue = Convert.ToString(defaultvalue, CultureInfo.InvariantCulture),
                         Position = fieldPosition,
                     };
                     ++fieldPosition;
@@ -1209,7 +1210,7 @@ namespace DalsaTix.Core.QuickApps
                         int boolValue = defaultvalue.ToString().Equals("true", StringComparison.OrdinalIgnoreCase) ? 1 : 0;
                         defaultvalue = boolValue;
                     }
-                    fieldExists.DefaultValue = defaultvalue;
+                    fieldExists.DefaultValue = Convert.ToString(defaultvalue, CultureInfo.InvariantCulture);
                 }
             });
         }
@@ -1265,7 +1266,7 @@ namespace DalsaTix.Core.QuickApps
             buildCNJFormData.InputVariables = inputVariables;
             // The name is the process name, "_", the scan queue text and "CNJ", with illegal
             // characters removed.
-            buildCNJFormData.FormIdentity.Name = FormConstants.RemoveIllegalCharacters(processIdentity.Name + "_" + Strings.GetString(StringName.ScanQueue) + "CNJ", false);
+            buildCNJFormData.FormIdentity.Name = DalsaTix.Common.Constants.FormConstants.RemoveIllegalCharacters(processIdentity.Name + "_" + Strings.GetString(StringName.ScanQueue) + "CNJ", false);
             buildFormInfo.BuildFormData = buildCNJFormData;
 
             return buildFormInfo;
@@ -1528,8 +1529,7 @@ namespace DalsaTix.Core.QuickApps
 
         private bool DetermineIfDataObjectVariablePointsToRoot(Variable dataObjectVariable)
         {
-            DataObject dataObject = JsonConverter.ConvertFromJson<DataObject>(dataObjectVariable.Value.ToString(),
-                    ignoreUnknownObjects: false, includeAddresses: false, setReferences: false);
+            DataObject dataObject = JsonConverter.ConvertFromJson<DataObject>(dataObjectVariable.Value.ToString());
 
             // A data object with a blank model object type is treated as pointing at the root.
             return string.IsNullOrWhiteSpace(dataObject.ModelObjectType);

@@ -273,6 +273,19 @@ namespace DalsaTix.Core.Users
         }
 
         /// <summary>
+        /// Throws when the resource's permission on the artifact does not allow the permission asked for.
+        /// </summary>
+        public static void ValidateArtifactAccess(ResourceIdentity resourceIdentity, AccessType accessType, PermissionType permissionToCheck, string artifactToCheck, double versionToCheck = 0)
+        {
+            PermissionType granted = GetArtifactAccess(resourceIdentity, accessType, artifactToCheck, versionToCheck);
+            if (!IsPermissionAllowed(granted, permissionToCheck))
+            {
+                AuditExecutor.AddAccessCheckAuditLog(AuditEntryType.AccessDenied, resourceIdentity, Enums.GetEnumDescription(accessType), permissionToCheck.GetDescription());
+                throw ExceptionHandler.CreateUserException(ErrorCode.AccessDeniedExceptionCode6, null, new object[] { Enums.GetEnumDescription(permissionToCheck), Enums.GetEnumDescription(accessType) });
+            }
+        }
+
+        /// <summary>
         /// Validates the existence of the system session id.
         /// </summary>
         /// <param name="sessionId">The session id.</param>
@@ -801,7 +814,11 @@ namespace DalsaTix.Core.Users
         /// </summary>
         private static bool CheckAclForResource(ResourceIdentity resource, AclType aclType, PermissionType permissionToCheck)
         {
-            PermissionType granted = new SecurityReader().GetACLPermission(resource, aclType);
+            return IsPermissionAllowed(new SecurityReader().GetACLPermission(resource, aclType), permissionToCheck);
+        }
+
+        private static bool IsPermissionAllowed(PermissionType granted, PermissionType permissionToCheck)
+        {
             if (granted == PermissionType.NoAccess || granted == PermissionType.Deny || granted == PermissionType.None)
             {
                 return false;
