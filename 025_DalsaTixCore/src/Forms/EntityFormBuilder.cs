@@ -343,7 +343,7 @@ namespace DalsaTix.Core.Forms
                     // ReadFormField needs every field to appear in some section.
                     if (buildFormData.Entity != null && buildFormData.Entity.Entity.Sections.Sections != null)
                     {
-                        foreach (ProcessDataFieldEntity pdf in this.buildFormData.Entity.Entity.DataFieldsEntity.Fields)
+                        foreach (ProcessDataFieldEntity pdf in this.buildFormData.Entity.Entity.DataFieldsEntity?.Fields ?? Enumerable.Empty<ProcessDataFieldEntity>())
                         {
                             Member processDataFieldMember = this.CreateMember(string.Empty, string.Empty, "Agility.Sdk.Model.Processes.ProcessDataField", string.Empty, string.Empty);
                             processDataFieldMember.SubMember = new MemberCollection();
@@ -422,7 +422,7 @@ namespace DalsaTix.Core.Forms
             }
 
             int controlCount = cell.CellControls.Count + 1;
-            foreach (ProcessDataFieldEntity pdf in this.buildFormData.Entity.Entity.DataFieldsEntity.Fields)
+            foreach (ProcessDataFieldEntity pdf in this.buildFormData.Entity.Entity.DataFieldsEntity?.Fields ?? Enumerable.Empty<ProcessDataFieldEntity>())
             {
                 string controlName = this.ReadFormField(pdf);
                 TextBoxControl control = (TextBoxControl)FormControlFactory.CreateControl(form.FormIdentity, (short)FormControlType.TextBox, true);
