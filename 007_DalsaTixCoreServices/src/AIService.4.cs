@@ -40,6 +40,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// AI Service, contains the list of service methods to operate on 
     /// generative AI providers, generate items, manage providers and lookups.

@@ -37,6 +37,7 @@ using System.Globalization;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Implement methods of the IAI Service
     /// </summary>

@@ -46,6 +46,7 @@ using System.Web;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Provides methods for performing AI operations.
     /// </summary>

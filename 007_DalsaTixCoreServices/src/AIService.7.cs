@@ -29,6 +29,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class AIService : DefaultServiceBehavior, IAIService
     {
         private void DeleteChunksOnError(AddUpdateDocsRagActivitySettings settings, AIRagIntegrationSettings aiRagIntegrationSettings, string indexFieldId, string indexFieldValue)

@@ -29,6 +29,7 @@ using DalsaTix.Core.Users;
 
 namespace DalsaTix.Core.Services
 {
+	using Exception = System.Exception;
 	[AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 	public partial class AIService : DefaultServiceBehavior, IAIService
 	{

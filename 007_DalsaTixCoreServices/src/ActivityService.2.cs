@@ -22,6 +22,7 @@ using DalsaTix.Core.Audit;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Implementation of ActivityService. Service to execute all the Activity operations.
     /// </summary>

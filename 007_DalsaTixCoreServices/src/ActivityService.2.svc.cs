@@ -35,6 +35,7 @@ using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Represents the Activity service.
     /// </summary>

@@ -34,6 +34,7 @@ using DalsaTix.Core.Model.Jobs;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     using WorkQueue = DalsaTix.Core.Model.Activities.WorkQueue;
     /// <summary>
     /// Activity Service.

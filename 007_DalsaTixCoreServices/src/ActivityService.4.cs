@@ -37,6 +37,7 @@ using DalsaTix.Common;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     using WorkQueue = DalsaTix.Core.Model.Activities.WorkQueue;
     using JsonPayload = DalsaTix.Core.Model.Server.JsonPayload;
     using PerformanceCounter = Galtarix.TaldeRo.Common.Diagnostics.PerformanceCounter;

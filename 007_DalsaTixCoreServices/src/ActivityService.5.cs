@@ -2,6 +2,7 @@
 
 namespace DalsaTix.Core.Services
 {
+   using WorkQueue = DalsaTix.Core.Model.Activities.WorkQueue;
    using System;
    using System.Collections;
    using System.Collections.Generic;

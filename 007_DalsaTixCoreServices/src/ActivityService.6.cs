@@ -29,6 +29,7 @@ using DalsaTix.Core.Processes;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class ActivityService : DefaultServiceBehavior, IActivityService
     {
         /// <summary> 

@@ -23,6 +23,7 @@ using DalsaTix.Core.Variables;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class ActivityService : DefaultServiceBehavior, IActivityService
     {
         /// <summary>

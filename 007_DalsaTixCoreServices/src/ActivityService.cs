@@ -22,6 +22,7 @@ using System;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     using WorkQueue = DalsaTix.Core.Model.Activities.WorkQueue;
     /// <summary>
     /// Provides operations that can be performed against activities.

@@ -34,6 +34,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     using WorkQueue = DalsaTix.Core.Model.Activities.WorkQueue;
     /// <summary>
     /// This class provides all available functions applicable to live activities in the TaldeRo system.

@@ -21,6 +21,7 @@ namespace DalsaTix.Core.Services;
 [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 public class AssetService : DefaultServiceBehavior, IAssetService
 {
+    using Exception = System.Exception;
     public AssetIdentity AddAsset(string sessionId, Asset asset)
     {
         try

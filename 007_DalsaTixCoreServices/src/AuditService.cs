@@ -30,6 +30,7 @@ using DalsaTix.Common.Localization;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Service for managing audit entries
     /// </summary>

@@ -21,6 +21,7 @@ using WorkPattern = DalsaTix.Core.Model.BusinessCalendars.WorkPattern;
 
 namespace DalsaTix.Core.Services
 {
+	using Exception = System.Exception;
 	/// <summary>
 	/// BusinessCalendarService is the implementation of IBusinessCalendarService
 	/// </summary>

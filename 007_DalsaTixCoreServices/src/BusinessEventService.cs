@@ -23,6 +23,7 @@ using System.Xml;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Hosting allows ASP.NET compatibility mode but does not require it, so the service can run
     /// with or without the ASP.NET pipeline.

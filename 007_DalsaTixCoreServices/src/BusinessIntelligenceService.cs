@@ -13,6 +13,7 @@ namespace DalsaTix.Core.Services;
 [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 public class BusinessIntelligenceService : DefaultServiceBehavior, IBusinessIntelligenceService
 {
+    using Exception = System.Exception;
     public InsightIdentityCollection GetViews(string sessionId)
     {
         var views = new InsightIdentityCollection();

@@ -27,6 +27,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Class implements service for integration of Agility with other applications
     /// </summary>

@@ -21,6 +21,7 @@ using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
 namespace DalsaTix.Core.Services
 {
+	using Exception = System.Exception;
 	/// <summary>
 	/// Provides access to capture design functionality.
 	/// </summary>

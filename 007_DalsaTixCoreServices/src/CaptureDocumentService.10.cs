@@ -24,6 +24,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class CaptureDocumentService : DefaultServiceBehavior, ICaptureDocumentService
     {
         #region Private Methods

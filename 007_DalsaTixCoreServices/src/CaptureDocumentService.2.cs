@@ -19,6 +19,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class CaptureDocumentService : DefaultServiceBehavior, ICaptureDocumentService
     {
         /// <summary>

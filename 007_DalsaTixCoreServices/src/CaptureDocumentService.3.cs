@@ -23,6 +23,7 @@ using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class CaptureDocumentService : DefaultServiceBehavior, ICaptureDocumentService
     {
         public DeletionResult DeleteFolder(string sessionId, string folderId, ReportingData reportingData, bool failOnError, bool allowDeleteOnlineLearningFolder)

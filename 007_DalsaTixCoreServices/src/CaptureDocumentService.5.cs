@@ -33,6 +33,7 @@ using FieldIdentity = DalsaTix.Core.Model.Capture.FieldIdentity;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// CaptureDocumentService
     /// </summary>

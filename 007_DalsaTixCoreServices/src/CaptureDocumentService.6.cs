@@ -36,6 +36,7 @@ using CommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;
 
 namespace DalsaTix.Core.Services
 {
+  using Exception = System.Exception;
   /// <summary>
   /// Document service interface.
   /// </summary>

@@ -19,6 +19,7 @@ using BinaryData = DalsaTix.Core.Model.Capture.BinaryData;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     ///  Implements the Capture service.
     /// </summary>

@@ -20,6 +20,7 @@ using DalsaTix.Integration.Common.Xml;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Provides methods dealing with creating Documents folders and pages in the capture database
     /// </summary>

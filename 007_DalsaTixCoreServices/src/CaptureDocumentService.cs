@@ -35,6 +35,7 @@ using FolderSearchCriteria = DalsaTix.Core.Model.Capture.FolderSearchCriteria;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
     public partial class CaptureDocumentService : DefaultServiceBehavior, ICaptureDocumentService

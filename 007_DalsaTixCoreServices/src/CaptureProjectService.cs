@@ -25,6 +25,7 @@ using DalsaTix.Core.Users;
 
 namespace DalsaTix.Core.Services
 {
+     using Exception = System.Exception;
      /// <summary>
     /// Capture Project service class
     /// </summary>

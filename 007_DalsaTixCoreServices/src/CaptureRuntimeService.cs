@@ -48,6 +48,7 @@ using DsUtils = Galtarix.CEBPM.ThinClient.DocumentServices.Utils;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Implements the Core Capture Runtime Services.
     /// </summary>

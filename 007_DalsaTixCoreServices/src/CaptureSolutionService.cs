@@ -63,6 +63,7 @@ using DocumentTypeCollection = DalsaTix.Core.Model.CaptureSolutions.DocumentType
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required")]
     public class CaptureSolutionService : DefaultServiceBehavior, ICaptureSolutionService

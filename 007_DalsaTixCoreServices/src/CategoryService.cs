@@ -67,6 +67,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+	using Exception = System.Exception;
 	/// <summary>
 	/// Category Service class.
 	/// </summary>

@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public class CloudExtractService : DefaultServiceBehavior, ICloudExtractService
     {

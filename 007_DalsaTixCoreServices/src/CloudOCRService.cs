@@ -17,6 +17,7 @@ using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.TransformationServer;
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// implement CloudOCR service
     /// </summary>

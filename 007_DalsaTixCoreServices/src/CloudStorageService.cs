@@ -30,6 +30,7 @@ using Blob = DalsaTix.Core.Model.Azure.Blob;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Serivce for all Cloud operations.
     /// </summary>

@@ -39,6 +39,7 @@ using VersionService = DalsaTix.Core.Integration.Cmis.VersionService;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// This class provides methods to access and manipulate a repository of the CMIS integration.
     /// </summary>

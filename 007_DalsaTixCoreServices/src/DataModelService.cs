@@ -21,6 +21,7 @@ using System.Globalization;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     using DataModel = DalsaTix.Core.Model.Server.DataModel;
 
     /// <summary>

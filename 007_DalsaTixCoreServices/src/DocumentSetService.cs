@@ -12,6 +12,7 @@ using DalsaTix.Core.DocumentSet;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public class DocumentSetService : DefaultServiceBehavior, IDocumentSetService
     {

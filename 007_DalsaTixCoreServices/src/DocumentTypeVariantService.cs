@@ -11,6 +11,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     #region DocumentTypeVariantService Class Implementation
     /// <summary>
     /// Contains the webservice accesible methods for document type variant service.

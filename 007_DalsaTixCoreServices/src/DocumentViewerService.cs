@@ -20,6 +20,7 @@ namespace DalsaTix.Core.Services;
 [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 public class DocumentViewerService : DefaultServiceBehavior, IDocumentViewerService
 {
+    using Exception = System.Exception;
     public string BurnAnnotations(string sessionId, string documentPath, string annotationsPath)
     {
         try

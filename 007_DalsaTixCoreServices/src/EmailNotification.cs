@@ -24,6 +24,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// The endpoint implementation of the asynchronous NotificationServicePortType.
     /// It receives notifications from Exchange Web Services in Exchange 2013.

@@ -36,6 +36,7 @@ using System.Linq.Expressions;
 #endregion Using Directives
 
 namespace DalsaTix.Core.Services {
+  using Exception = System.Exception;
   /// <summary>
   /// ExchangeIntegration service
   /// </summary>

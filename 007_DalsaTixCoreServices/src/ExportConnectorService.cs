@@ -24,6 +24,7 @@ using DalsaTix.Export.ReleaseSetupAdapter;
 
 namespace DalsaTix.Core.Services
 {
+  using Exception = System.Exception;
   [AspNetCompatibilityRequirements (RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
   public class ExportConnectorService : DalsaTix.Common.CustomAttributes.DefaultServiceBehavior, IExportConnectorService
   {

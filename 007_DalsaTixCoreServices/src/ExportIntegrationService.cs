@@ -29,6 +29,7 @@ using Galtarix.TaldeRo.Common.EnumStrings;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Export Integration service implementation.
     /// </summary>

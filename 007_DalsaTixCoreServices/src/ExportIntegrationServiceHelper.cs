@@ -14,6 +14,7 @@ using System.Threading;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public class ExportIntegrationServiceHelper
     {
         static string exportProcessId = System.Diagnostics.Process.GetCurrentProcess().Id.ToString(CultureInfo.InvariantCulture);

@@ -28,6 +28,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     #region "Type definitions"   
     using DalsaTix.Core.Model.Interfaces.Services;
 

@@ -18,6 +18,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+	using Exception = System.Exception;
 	/// <summary>
 	/// Handles integration events raised by external systems and performs the mapped actions.
 	/// </summary>

@@ -20,6 +20,7 @@ using DalsaTix.Common.Configuration;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
 
     /// <summary>
     /// WCF Service for job debug.

@@ -39,6 +39,7 @@ using DalsaTix.Core.Model;
 #endregion
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class JobService : DefaultServiceBehavior, IJobService
     {
         #region IJobService Members

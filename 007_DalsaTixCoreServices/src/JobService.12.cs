@@ -51,6 +51,7 @@ using System.Globalization;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// JobService implements the IJobService interface.
     /// </summary>

@@ -50,6 +50,7 @@ using DalsaTix.Core.Processes;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class JobService : DefaultServiceBehavior, IJobService
     {
         #region Validate And Create Job

@@ -30,6 +30,8 @@ using DalsaTix.Core.Localization;
 
 namespace DalsaTix.Core.Services
 {
+    using JobMilestone = DalsaTix.Core.Model.Jobs.JobMilestone;
+    using Exception = System.Exception;
     /// <summary>
     /// The Agility Core Job Service is responsible for providing job related information.
     /// </summary>

@@ -29,6 +29,8 @@ using DalsaTix.Core.CaseProcesses;
 
 namespace DalsaTix.Core.Services
 {
+    using JobMilestone = DalsaTix.Core.Model.Jobs.JobMilestone;
+    using Exception = System.Exception;
     public partial class JobService : DefaultServiceBehavior, IJobService
     {
         public JobSummaryCollection GetJobsAssociatedWithCaseIdentity(string sessionId, CaseIdentity caseIdentity)

@@ -34,6 +34,8 @@ using DalsaTix.Core.Localization;
 using DalsaTix.Core.Server;
 
 namespace DalsaTix.Core.Services {
+    using JobMilestone = DalsaTix.Core.Model.Jobs.JobMilestone;
+    using Exception = System.Exception;
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Simple method happens to be highly coupled.")]
     public partial class JobService : DefaultServiceBehavior, IJobService {
         public void PurgeJobs(string sessionId, bool useFromDate, DateTime fromDate, bool useToDate, DateTime toDate, bool purgeLiveData, bool purgeFinishedData) {

@@ -35,6 +35,7 @@ using DalsaTix.Core.Variables;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// JobService Class implements the state of the inbound web methods associated with
     /// all the job operations.

@@ -20,6 +20,7 @@ using DalsaTix.Core.Users;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// WCF service that starts jobs from process definitions, either on their own or inside an
     /// existing case. Overloads that take a session id first check the session for startJob/create

@@ -45,6 +45,7 @@ using System.Diagnostics;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Main service class for job operations.
     /// </summary>

@@ -35,6 +35,7 @@ using DalsaTix.Core.Model.Common;
 
 namespace DalsaTix.Core.Services
 {
+  using Exception = System.Exception;
   [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Simple method happens to be highly coupled.")]
   [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
   public partial class JobService : DefaultServiceBehavior, IJobService

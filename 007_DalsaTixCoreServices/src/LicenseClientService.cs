@@ -8,6 +8,7 @@ using DalsaTix.Common.ErrorHandling;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Service class for product licensing 
     /// </summary>

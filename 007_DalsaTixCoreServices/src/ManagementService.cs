@@ -22,6 +22,7 @@ using DalsaTix.Core.Users;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Provides methods related to management.
     /// </summary>

@@ -17,6 +17,7 @@ using System.ServiceModel;
 using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services {
+  using Exception = System.Exception;
   /// <summary>
   /// The service runs with or without ASP.NET compatibility mode, because Allowed does not require
   /// it.

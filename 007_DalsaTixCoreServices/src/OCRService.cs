@@ -25,6 +25,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     [ServiceBehavior(Namespace = CommonDefinitions.CoreServicesContractsNamespace)]
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Required)]
     [ErrorLoggingBehaviorAttribute]

@@ -39,6 +39,8 @@ using System.Xml.Serialization;
 
 namespace DalsaTix.Core.Services
 {
+	using SpaPackage = DalsaTix.Core.Model.SpaPackages.SpaPackage;
+	using Exception = System.Exception;
 	/// <summary>
 	/// PackageService is responsible for exporting / importing the artifacts available in Designer.
 	/// </summary>

@@ -33,6 +33,7 @@ using System.Xml;
 
 namespace DalsaTix.Core.Services
 {
+	using Exception = System.Exception;
 	public partial class PackageService : DefaultServiceBehavior, IPackageService
 	{
 		#region Device Package Import

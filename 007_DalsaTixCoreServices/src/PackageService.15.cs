@@ -32,6 +32,7 @@ using SystemException = DalsaTix.Common.ErrorHandling.SystemException;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class PackageService : DefaultServiceBehavior, IPackageService
     {
 

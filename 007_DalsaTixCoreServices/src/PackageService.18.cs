@@ -68,6 +68,7 @@ using DalsaTix.Core.SpaPackage;
 
 namespace DalsaTix.Core.Services
 {
+	using Exception = System.Exception;
 	/// <summary>
 	/// Service implementation class for Server package related operations
 	/// </summary>

@@ -76,6 +76,8 @@ using DalsaTix.Core.Model.WorkQueueDefinitions;
 
 namespace DalsaTix.Core.Services
 {
+    using SpaPackage = DalsaTix.Core.Model.SpaPackages.SpaPackage;
+    using Exception = System.Exception;
     using DalsaTix.Core.Model.SpaPackages;
     using DalsaTix.Core.SpaPackage;
 

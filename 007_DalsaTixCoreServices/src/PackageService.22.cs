@@ -51,6 +51,7 @@ using DalsaTix.Core.Model.Logging;
 
 namespace DalsaTix.Core.Services
 {
+    using SpaPackage = DalsaTix.Core.Model.SpaPackages.SpaPackage;
     /// <summary>
     /// Performs all the operations for Packages.
     /// </summary>

@@ -49,6 +49,7 @@ using DalsaTix.Integration.Common;
 
 namespace DalsaTix.Core.Services
 {
+    using SpaPackage = DalsaTix.Core.Model.SpaPackages.SpaPackage;
     /// <summary>
     /// PackageService WCF Service
     /// </summary>

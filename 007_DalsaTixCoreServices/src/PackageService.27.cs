@@ -1,5 +1,6 @@
 namespace DalsaTix.Core.Services
 {
+    using SpaPackage = DalsaTix.Core.Model.SpaPackages.SpaPackage;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;

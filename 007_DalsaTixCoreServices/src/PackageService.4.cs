@@ -40,6 +40,7 @@ using Server = DalsaTix.Core;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// PackageService class
     /// </summary>

@@ -45,6 +45,7 @@ using DalsaTix.Core.Model.Factories;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// [Documentation] Business logic related to the Deployment Package.
     /// Provides APIs dealing with retrieving process, form, queue, process associated with form and queue, security groups & role dependencies 

@@ -6,6 +6,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     using Common.CustomAttributes;
     using Model;
     using Model.Enumerations;

@@ -1,5 +1,6 @@
 namespace DalsaTix.Core.Services
 {
+    using SpaPackage = DalsaTix.Core.Model.SpaPackages.SpaPackage;
     #region Using Directives
 
     using DalsaTix.Common;

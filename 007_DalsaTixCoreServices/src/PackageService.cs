@@ -28,6 +28,8 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+    using SpaPackage = DalsaTix.Core.Model.SpaPackages.SpaPackage;
+    using Exception = System.Exception;
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required")]
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public partial class PackageService : DefaultServiceBehavior, IPackageService

@@ -33,6 +33,7 @@ using DocumentTypeIdentityCollection = DalsaTix.Core.Model.Integration.Perceptiv
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     #region INTEGRATION SERVICE
 
     /// <summary>

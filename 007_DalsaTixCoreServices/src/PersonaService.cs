@@ -22,6 +22,7 @@ using DalsaTix.Core.Personas;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Service for managing personas
     /// </summary>

@@ -2,6 +2,7 @@
 
 namespace DalsaTix.Core.Services
 {
+    using JsonPayload = DalsaTix.Core.Model.Server.JsonPayload;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;

@@ -59,6 +59,7 @@ using System.Xml.Serialization;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class ProcessService : DefaultServiceBehavior, IProcessService
     {
         #region IProcessService Members

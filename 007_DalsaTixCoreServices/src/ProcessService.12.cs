@@ -44,6 +44,7 @@ using Newtonsoft.Json;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class ProcessService : DefaultServiceBehavior, IProcessService
     {
         /// <summary>

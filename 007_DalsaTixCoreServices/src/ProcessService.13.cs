@@ -49,6 +49,7 @@ using ProcessType = DalsaTix.Core.Model.Enumerations.ProcessType;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class ProcessService : DefaultServiceBehavior, IProcessService
     {
         #region Private Methods

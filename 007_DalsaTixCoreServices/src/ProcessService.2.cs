@@ -45,6 +45,7 @@ using System.Web;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// ProcessService exposes service layer operation for process maps
     /// </summary>   

@@ -25,6 +25,7 @@ using DalsaTix.Core.Resource;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     #region ProcessService
     public partial class ProcessService : DefaultServiceBehavior, Model.Interfaces.Services.IProcessService
     {

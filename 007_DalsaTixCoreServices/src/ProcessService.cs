@@ -28,6 +28,7 @@ using DalsaTix.Core.Users;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// This is the core service for processes includes the resource, activity, data model, and
     /// full API for processes

@@ -45,6 +45,7 @@ using DalsaTix.Core.Variables;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public class ProcessTestService : DefaultServiceBehavior, IProcessTestService
     {

@@ -35,6 +35,7 @@ using DalsaTix.Common.Audit;
 
 namespace DalsaTix.Core.Services
 {
+	using Exception = System.Exception;
 	[AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 	public class QueryService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.IQueryService
 	{

@@ -19,6 +19,7 @@ using DalsaTix.Core.Model.WorkAllocation;
 using DalsaTix.Core.Model.Server;
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class ResourceService: DefaultServiceBehavior, IResourceService
     {
         public ResourceSummaryCollection GetAssociatedGroups(string sessionId, ResourceIdentity resourceIdentity)

@@ -19,6 +19,7 @@ using DalsaTix.Core.Users;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Resource service.
     /// </summary>

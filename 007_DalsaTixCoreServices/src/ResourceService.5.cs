@@ -16,6 +16,7 @@ using DalsaTix.Common.Audit;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Declares the operations that the ResourceService class implements.
     /// </summary>

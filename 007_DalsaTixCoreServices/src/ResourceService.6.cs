@@ -20,6 +20,7 @@ using DalsaTix.Core.Users;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class ResourceService : DefaultServiceBehavior, IResourceService 
     {
 

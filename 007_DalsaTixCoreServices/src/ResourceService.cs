@@ -21,6 +21,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
     public partial class ResourceService : DefaultServiceBehavior, IResourceService

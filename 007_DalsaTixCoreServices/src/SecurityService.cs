@@ -26,6 +26,7 @@ using System.Text.RegularExpressions;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// This class implements the SecurityService web service
     /// </summary>

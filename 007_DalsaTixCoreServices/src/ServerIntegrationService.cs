@@ -20,6 +20,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public class ServerIntegrationService : DefaultServiceBehavior, IServerIntegrationService
     {

@@ -30,6 +30,8 @@ using System.Globalization;
 
 namespace DalsaTix.Core.Services
 {
+    using RestfulWebService = DalsaTix.Core.Model.References.WebServices.RestfulWebService;
+    using Exception = System.Exception;
     /// <summary>
     /// Web service that handles communication between the external systems and the SmartProcessPlatform
     /// </summary>

@@ -38,6 +38,7 @@ using DalsaTix.Core.Variables;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// ServerService contains WCF methods exposed through the server WCF service. It also contains operationContract methods for all Process
     /// Item type web services served to runtime (thick) clients and server extensibility methods.

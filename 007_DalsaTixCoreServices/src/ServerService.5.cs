@@ -36,6 +36,7 @@ using System.Text;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// A service for getting or setting the user preferences and auditing preferences.
     /// </summary>

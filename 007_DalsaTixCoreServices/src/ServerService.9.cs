@@ -71,6 +71,7 @@ using DocumentFieldCollection = DalsaTix.Core.Model.Integration.DocumentFieldCol
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage(
         "Microsoft.Maintainability",

@@ -26,6 +26,7 @@ using DalsaTix.Common.ErrorHandling;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class ServerService : DalsaTix.Common.CustomAttributes.DefaultServiceBehavior, IServerService
 #pragma warning restore
     {

@@ -32,6 +32,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     using DalsaTix.Common.CustomAttributes;
 
     /// <summary>

@@ -2,6 +2,8 @@
 
 namespace DalsaTix.Core.Services
 {
+    using DataModel = DalsaTix.Core.Model.Server.DataModel;
+    using SpaPackage = DalsaTix.Core.Model.SpaPackages.SpaPackage;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

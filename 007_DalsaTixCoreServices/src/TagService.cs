@@ -25,6 +25,7 @@ using DalsaTix.Core.Tags;
 using DalsaTix.Core.Users;
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Tag service that handles tag management operations like create, update, delete tags.
     /// </summary>

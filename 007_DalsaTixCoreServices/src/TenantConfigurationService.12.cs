@@ -17,6 +17,7 @@ using SDKModel = Agility.Sdk.Model;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Defines TenantConfigurationService.
     /// </summary>

@@ -32,6 +32,7 @@ using TenantIdentity = DalsaTix.Core.Model.Tenants.TenantIdentity;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Service class to manage/configure TenantProperties
     /// </summary>

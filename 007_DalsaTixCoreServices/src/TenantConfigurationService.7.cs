@@ -21,6 +21,7 @@ using System.ServiceModel.Web;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class TenantConfigurationService : Common.CustomAttributes.DefaultServiceBehavior, ITenantConfigurationService
     {
         /// <summary>

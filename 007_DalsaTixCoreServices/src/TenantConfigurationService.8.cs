@@ -34,6 +34,7 @@ using TenantSession = DalsaTix.Core.Model.Users.TenantSession;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Defines the service operations for TenantConfigurationService.
     /// </summary>

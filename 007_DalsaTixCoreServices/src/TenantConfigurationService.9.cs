@@ -34,6 +34,7 @@ using DalsaTix.Core.Model;
 
 namespace DalsaTix.Core.Services
 {
+	using Exception = System.Exception;
 	public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService
 	{
 		#region PrivateMethods

@@ -23,6 +23,7 @@ using Agility.Sdk.Model.Interfaces.Services;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// This service is used to perform configuration-related tasks for a tenant
     /// </summary>

@@ -24,6 +24,7 @@ using DalsaTix.Core.Model;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class TenantService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantService
     {
         /// <summary>

@@ -32,6 +32,7 @@ using System.Web;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class TenantService : DefaultServiceBehavior, ITenantService
     {
         #region ITenantService Members

@@ -23,6 +23,7 @@ using System.Web.Http;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// service to support management of tenant aware repositories
     /// </summary>

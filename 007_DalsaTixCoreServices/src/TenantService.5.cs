@@ -38,6 +38,7 @@ using System.ServiceModel;
 #pragma warning disable CA1507, CA1303, CA1307, CA1304, CA1305, CA1416, CA2202, CA1308, CA1510, CA1310
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// The TenantService Class
     /// </summary>

@@ -17,6 +17,7 @@ using DalsaTix.Core.Tenants;
 using Galtarix.TaldeRo.Install.Common;
 
 namespace DalsaTix.Core.Services {
+    using Exception = System.Exception;
     #region TenantService (Class)
     /// <summary>
     /// The <see cref="TenantService"/> class contains Tenant related functionalities.

@@ -37,6 +37,7 @@ using DalsaTix.Core.Model.Security;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Tenant service.
     /// </summary>

@@ -33,6 +33,7 @@ using Newtonsoft.Json.Converters;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Provides CRUD operations for tenants.
     /// </summary>

@@ -31,6 +31,7 @@ namespace DalsaTix.Core.Services;
 
 public partial class TenantService: DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantService
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Writes the tenant's reporting settings, and under SQL authentication its repository
     /// connection string, into the stored capture settings XML, then sets the reporting worker task

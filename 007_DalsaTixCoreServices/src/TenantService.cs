@@ -28,6 +28,7 @@ using Galtarix.TaldeRo.Install.Common;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "required")]
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public partial class TenantService : DefaultServiceBehavior, ITenantService

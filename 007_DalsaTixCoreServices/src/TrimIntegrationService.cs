@@ -18,6 +18,7 @@ using DalsaTix.Core.Model.Users;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// This class implements the service interface.
     /// </summary>

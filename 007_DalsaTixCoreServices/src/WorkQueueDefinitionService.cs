@@ -23,6 +23,7 @@ using DalsaTix.Core.Model.Server;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Service operations for work queue definitions.
     /// </summary>

@@ -21,6 +21,7 @@ using System.Data;
 
 namespace DalsaTix.Core.Services.Integration
 {
+  using Exception = System.Exception;
   /// <summary>
   /// DASIntegrationService implements IDASIntegrationService
   /// </summary>

@@ -23,6 +23,7 @@ using DotNet = DalsaTix.Core.Model.DotNet;
 
 namespace DalsaTix.Core.Services.Integration
 {
+	using Exception = System.Exception;
 	/// <summary>
 	/// Contains functionality for Dotnet intergration service
 	/// </summary>

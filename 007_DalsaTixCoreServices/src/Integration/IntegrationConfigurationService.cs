@@ -18,6 +18,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services.Integration
 {
+    using Exception = System.Exception;
     /// <summary>
     ///Service class which will provide functionality of Integration Adapter Configuration
     /// </summary>   

@@ -31,6 +31,7 @@ namespace DalsaTix.Core.Services.Integration;
 [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 public class WebServiceIntegrationService : DefaultServiceBehavior, IWebServiceIntegrationService
 {
+    using Exception = System.Exception;
     /// <summary>
     ///     Edits the web service reference.
     /// </summary>
