@@ -17,11 +17,11 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Users;
 
 namespace DalsaTix.Core.Services;
+using Exception = System.Exception;
 
 [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 public class AssetService : DefaultServiceBehavior, IAssetService
 {
-    using Exception = System.Exception;
     public AssetIdentity AddAsset(string sessionId, Asset asset)
     {
         try

@@ -9,11 +9,11 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Users;
 
 namespace DalsaTix.Core.Services;
+using Exception = System.Exception;
 
 [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 public class BusinessIntelligenceService : DefaultServiceBehavior, IBusinessIntelligenceService
 {
-    using Exception = System.Exception;
     public InsightIdentityCollection GetViews(string sessionId)
     {
         var views = new InsightIdentityCollection();

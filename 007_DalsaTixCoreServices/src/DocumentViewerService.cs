@@ -16,11 +16,11 @@ using Atalasoft.Imaging.ImageProcessing;
 using Atalasoft.Imaging.ImageProcessing.Document;
 
 namespace DalsaTix.Core.Services;
+using Exception = System.Exception;
 
 [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 public class DocumentViewerService : DefaultServiceBehavior, IDocumentViewerService
 {
-    using Exception = System.Exception;
     public string BurnAnnotations(string sessionId, string documentPath, string annotationsPath)
     {
         try

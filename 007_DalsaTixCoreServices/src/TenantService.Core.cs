@@ -28,10 +28,10 @@ using Galtarix.CEBPM.DataLayer;
 using DalsaTix.Core.Audit;
 
 namespace DalsaTix.Core.Services;
+using Exception = System.Exception;
 
 public partial class TenantService: DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantService
 {
-    using Exception = System.Exception;
     /// <summary>
     /// Writes the tenant's reporting settings, and under SQL authentication its repository
     /// connection string, into the stored capture settings XML, then sets the reporting worker task

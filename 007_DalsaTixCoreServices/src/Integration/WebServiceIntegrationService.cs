@@ -23,6 +23,7 @@ using Session = DalsaTix.Core.Model.Users.Session;
 using DalsaTix.Core.Model;
 
 namespace DalsaTix.Core.Services.Integration;
+using Exception = System.Exception;
 
 /// <summary>
 ///     Web Service integration
@@ -31,7 +32,6 @@ namespace DalsaTix.Core.Services.Integration;
 [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 public class WebServiceIntegrationService : DefaultServiceBehavior, IWebServiceIntegrationService
 {
-    using Exception = System.Exception;
     /// <summary>
     ///     Edits the web service reference.
     /// </summary>
