@@ -34,7 +34,6 @@ using DalsaTix.Core.Model.Synchronous;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Audit;
-using AgilityAssert = DalsaTix.Core.Util.AgilityAssert;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.Resource;

@@ -41,7 +41,6 @@ using DalsaTix.Core.Variables;
 
 using System.Dynamic;
 using DalsaTix.Core.Integration;
-using SystemDefinedJobsConstants = DalsaTix.Core.Constants.SystemDefinedJobsConstants;
 using System.Web.Routing;
 using System.Web.UI.WebControls;
 using System.Web;

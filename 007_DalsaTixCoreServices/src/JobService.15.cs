@@ -34,7 +34,6 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Processes;
     using DalsaTix.Core.WorkQueueDefinitions;
     using DalsaTix.Integration.Common;
-    using AttachmentItem = DalsaTix.Core.Conversation.AttachmentItem;
     using Convert = System.Convert;
     using WorkQueueDefinition = DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinition;
 

@@ -23,15 +23,11 @@ using DalsaTix.Core.Capture;
 using DalsaTix.Core.Model.Interfaces;
 using DalsaTix.Core.Model.Interfaces.Services;
 
-using DataServices = DalsaTix.Core.DataServices;
-using Actions = DalsaTix.Core.Actions;
 using Activities = DalsaTix.Core.Activities;
 using Forms = DalsaTix.Core.Forms;
 using IntegrationCommon = DalsaTix.Integration.Common;
 using Model = DalsaTix.Core.Model;
-using Notifications = DalsaTix.Core.Notifications;
 using Processes = DalsaTix.Core.Processes;
-using References = DalsaTix.Core.References;
 using Scripting = DalsaTix.Scripting;
 using Server = DalsaTix.Core;
 

@@ -20,7 +20,7 @@ using DalsaTix.Integration.Model;
 
 namespace DalsaTix.Core.Services
 {
-    public partial class PackageService : DefaultServiceBehavior, IPackageService
+    public partial class PackageService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.IPackageService
     {
 
         /// <summary>

@@ -25,7 +25,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
-using UA = DalsaTix.Core.UserActivityLogging.UserActivityLoggingConstant;
 using System.ServiceModel.Activation;
 using System.ServiceModel;
 using GlobalVariable = DalsaTix.Core.Model.Variables;

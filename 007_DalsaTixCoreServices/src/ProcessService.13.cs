@@ -49,6 +49,8 @@ using ProcessType = DalsaTix.Core.Model.Enumerations.ProcessType;
 
 namespace DalsaTix.Core.Services
 {
+    using Process = DalsaTix.Core.Model.Processes.Process;
+    using CompareProcessOutput = DalsaTix.Core.Model.Processes.CompareProcessOutput;
     using Exception = System.Exception;
     public partial class ProcessService : DefaultServiceBehavior, IProcessService
     {

@@ -72,6 +72,7 @@ using Rule = DalsaTix.Core.Model.Rules.Rule;
 
 namespace DalsaTix.Core.Services
 {
+    using DocumentGroup = DalsaTix.Core.Model.Capture.DocumentGroup;
 #pragma warning disable 1591
 
     #region ServerService

@@ -1979,5 +1979,369 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
         }
+
+        public void ActivateProductLicense(string sessionId, string activationCode, string serverName)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new DalsaTix.Core.Licensing.ProductLicenseHelper().ActivateProductLicense(activationCode, serverName);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void ActivateProductLicenseAutomatically(string sessionId, string serialNumber, string productCode, string machineId, string serverName)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new DalsaTix.Core.Licensing.ProductLicenseHelper().ActivateProductLicenseAutomatically(serialNumber, productCode, machineId, serverName);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string AddRequestToken()
+        {
+            try
+            {
+                return new ServerWriter().AddRequestToken();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public StringCollection AddRequestTokens()
+        {
+            try
+            {
+                return new ServerWriter().AddRequestTokens();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool DeleteRequestToken(string requestToken)
+        {
+            try
+            {
+                return new ServerWriter().DeleteRequestToken(requestToken);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void EditWebServiceReference(WebService webService)
+        {
+            try
+            {
+                new ServerWriter().EditWebServiceReference(webService);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.JsonPayload GenerateSdkJsonPayload(string sessionId, ClrComponentMethod componentMethod)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new DalsaTix.Core.JsonPayload.JsonPayloadGenerator().GenerateSdkJsonPayload(componentMethod);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.JsonPayload GenerateSdkJsonPayloadForBusinessRule(String sessionId, String methodName, BusinessRuleIdentity ruleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new DalsaTix.Core.JsonPayload.JsonPayloadGenerator().GenerateSdkJsonPayloadForBusinessRule(methodName, ruleIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WorkerTaskCollection GetInMemoryWorkerTasks(WorkerTaskFilter filter)
+        {
+            try
+            {
+                return new ServerReader().GetInMemoryWorkerTasks(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WorkerTaskCollection GetIntegrationServerWorkerTasks(WorkerTaskFilter filter)
+        {
+            try
+            {
+                return new ServerReader().GetIntegrationServerWorkerTasks(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetKCMDesignerURL(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Integration.CCM.CCMCommunicator45().GetKCMDesignerURL();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetLicenseServerVersion(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetLicenseServerVersion();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetLicenseTier()
+        {
+            try
+            {
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetLicenseTier();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public int GetLoggedOnLimitedUserSessionCount()
+        {
+            try
+            {
+                return new ServerReader().GetLoggedOnLimitedUserSessionCount();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public Lookup GetLookup(LookupIdentity lookupIdentity)
+        {
+            try
+            {
+                return new ServerReader().GetLookup(lookupIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetMachineId(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetMachineId();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetProductLicenseActivationCode(string sessionId, string serialNumber, string productCode, string machineId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetProductLicenseActivationCode(serialNumber, productCode, machineId);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public String GetSecurityKey()
+        {
+            try
+            {
+                return new ServerReader().GetSecurityKey();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetSecurityKeyUsingCustomProcess(string sessionId, ProcessIdentity processTemplate)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.CustomSecureStorage.CustomSecureStorageHelper().GetSecurityKeyUsingCustomProcess(processTemplate);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ServerIdentity GetServerIdentity(string sessionId, ServerIdentity serverIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new ServerReader().GetServerIdentity(serverIdentity);
+                return serverIdentity;
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SessionVariableIdentity GetSessionVariableIdentity(string sessionId, SessionVariableIdentity sessionVariableIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new DalsaTix.Core.Variables.VariableReader().GetSessionVariableIdentity(sessionVariableIdentity);
+                return sessionVariableIdentity;
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.TransformationServer GetTransformationServerInstance(TransServerNodeSyncType transServerNodeSyncType)
+        {
+            try
+            {
+                return new ServerWriter().GetTransformationServerInstance(transServerNodeSyncType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.TransformationServer GetTransformationServerInstanceWithListToExclude(ICollection<global::DalsaTix.Core.Model.Server.TransformationServer> listToExclude, TransServerNodeSyncType transServerNodeSyncType)
+        {
+            try
+            {
+                return new ServerWriter().GetTransformationServerInstanceWithListToExclude(listToExclude, transServerNodeSyncType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WebService GetWebServiceReference(WebServiceIdentity webServiceIdentity, bool isDecryptPassword)
+        {
+            try
+            {
+                return new ServerReader().GetWebServiceReference(webServiceIdentity, isDecryptPassword);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WorkAllocationRuleIdentity GetWorkAllocationRuleIdentity(string sessionId, WorkAllocationRuleIdentity workAllocationRuleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new ServerReader().GetWorkAllocationRuleIdentity(workAllocationRuleIdentity);
+                return workAllocationRuleIdentity;
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool IsFeatureLicenseAvailable(string sessionId, int licenseId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().IsFeatureLicenseAvailable(licenseId);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void RegisterTransformationServerInstance(string serviceUrl, bool pushActivityProvider, bool captureDesignProvider)
+        {
+            try
+            {
+                new ServerWriter().RegisterTransformationServerInstance(serviceUrl, pushActivityProvider, captureDesignProvider);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void RemoveTransformationServerInstance(string id)
+        {
+            try
+            {
+                new ServerWriter().RemoveTransformationServerInstance(id);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UnregisterTransformationServerInstance(string serviceUrl)
+        {
+            try
+            {
+                new ServerWriter().UnregisterTransformationServerInstance(serviceUrl);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
     }
 }
