@@ -479,5 +479,43 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
         }
+
+        public void UpdateTenantEnvironmentStatus(string sessionId, DalsaTix.Core.Model.Tenants.Tenant tenant, short tenantStatus, string environmentName)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateTenantEnvironmentStatus(tenant.Identity, tenantStatus, environmentName);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateTenantEnvironmentSeparateDB(string sessionId, DalsaTix.Core.Model.Tenants.Tenant tenant, string environmentName)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateTenantEnvironmentSeparateDB(tenant.Identity, new DalsaTix.Core.Model.Tenants.EnvironmentIdentity { Name = environmentName });
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.DeploymentIdentity GetDeploymentTypeForCache()
+        {
+            try
+            {
+                return new TenantReader().GetAssociatedDeploymentType();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
     }
 }
