@@ -2343,5 +2343,368 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
         }
+
+        public void AddDotNetReference(string sessionId, DotNetReference dotNetReference, bool raisePrimaryKeyError)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().AddDotNetReference(dotNetReference, raisePrimaryKeyError, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void AddDotNetReferences(string sessionId, DotNetReferenceCollection dotNetReferences, bool raisePrimaryKeyError)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().AddDotNetReferences(dotNetReferences, raisePrimaryKeyError, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public NavigationMenuIdentity AddNavigationMenu(string sessionId, NavigationMenu navigationMenu)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().AddNavigationMenu(navigationMenu, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void AddRegularExpression(string sessionId, RegularExpression expressionToAdd)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().AddRegularExpression(expressionToAdd, false, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SPPEntityDefinition AddTAEntityDefinition(string sessionId, SPPEntityDefinition taldeRoEntityDefinition)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().AddTAEntityDefinition(sessionId, taldeRoEntityDefinition);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void AddWorkAllocationRule(string sessionId, WorkAllocationRuleEntity workAllocationRule)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().AddWorkAllocationRule(workAllocationRule, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteResourceExtensionEntity(string sessionId, SPPEntityDefinitionIdentity entityDefinitionIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteResourceExtensionEntity(entityDefinitionIdentity, true);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BusinessDataVariableCollection GetBusinessData(string sessionId, BusinessRuleIdentity ruleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetBusinessData(ruleIdentity, true);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void ModifySchedule(string sessionId, JobSchedule jobSchedule)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().ModifySchedule(jobSchedule, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateNoteType(string sessionId, NoteType noteType)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateNoteType(noteType, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateWebServiceReference(WebService webService)
+        {
+            try
+            {
+                new ServerWriter().UpdateWebServiceReference(webService, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void AddWebServiceReference(WebService webService, ResourceIdentity lastModifiedUser)
+        {
+            try
+            {
+                new ServerWriter().AddWebServiceReference(webService, lastModifiedUser, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateServerSettings2(string sessionId, ServerSettings2 serverSettings2)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateServerSettings2(serverSettings2, resourceIdentity, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string UpdateServerSettings4(string sessionId, ServerSettings2 serverSettings2, short settingsSection)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().UpdateServerSettings4(serverSettings2, resourceIdentity, (ServerSettingsSection)settingsSection);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateTextCode(string sessionId, TextCode coreTextCode, bool overwrite)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateTextCode(coreTextCode, resourceIdentity, overwrite);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DotNetReference ModifyDotNetReferences(string sessionId, DotNetReference reference, bool overwrite)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().ModifyDotNetReferences(reference, overwrite, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public EventDefinition ModifyEventDefinition(string sessionId, EventDefinition eventDefinition)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().ModifyEventDefinition(resourceIdentity, eventDefinition, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public TargetDefinition ModifyTargetDefinition(string sessionId, TargetDefinition targetDefinition)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().ModifyTargetDefinition(resourceIdentity, targetDefinition, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void SaveLocalisationStrings(string sessionId, LocalisationIdentity localisationIdentity, LocalisationStringsCollection localisationStrings)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().SaveLocalisationStrings(resourceIdentity, localisationIdentity, localisationStrings, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ImportConnectionIdentity AddImportConnection(string sessionId, ImportConnection importConnection)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().AddImportConnection(importConnection, resourceIdentity, false, false, null);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateImportConnection(string sessionId, ImportConnection importConnection, bool overwrite)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateImportConnection(importConnection, resourceIdentity, overwrite, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteBusinessRule(string sessionId, BusinessRuleIdentity businessRuleIdentity)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteBusinessRule(businessRuleIdentity, resourceIdentity, false, null);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BusinessRule GetBusinessRule(string sessionId, BusinessRuleIdentity businessRuleIdentity, bool ignoreACLCheck = false)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetBusinessRule(businessRuleIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ServerSettings2 GetServerSettings3(string sessionId, short settingsSection, bool ignoreACLCheck = false)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetServerSettings3(settingsSection);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public Machine GetMachineDetails(string sessionId, bool validateSession)
+        {
+            try
+            {
+                if (validateSession)
+                    SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetMachineDetails();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateNavigationMenu(string sessionId, NavigationMenu navigationMenu, string newNavigationMenuId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateNavigationMenu(navigationMenu, newNavigationMenuId, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public VariableCollection ExecuteCalculationNode(string sessionId, DalsaTix.Core.Model.Calculations.CalculationNode calculationNode)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.CalculationNode.CalculationNodeExecutor().ExecuteCalculationNode(calculationNode, true);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public AuditEntryCollection GetAuditEntries2(string sessionId, AuditEntriesFilter filter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Audit.AuditReader().GetAuditEntries(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
     }
 }
