@@ -2706,5 +2706,135 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
         }
+
+        public void ActivateImportSource(string sessionId, ImportConnectionIdentity importConnectionIdentity, ImportSourceIdentity importSourceIdentity)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().ActivateOrDeactivateImportSource(importConnectionIdentity, importSourceIdentity, true, resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeactivateImportSource(string sessionId, ImportConnectionIdentity importConnectionIdentity, ImportSourceIdentity importSourceIdentity)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().ActivateOrDeactivateImportSource(importConnectionIdentity, importSourceIdentity, false, resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public JobScheduleIdentity AddJobSchedule(string sessionId, JobSchedule jobSchedule)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().AddSchedule(jobSchedule);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public JobSchedule GetJobScheduleDetails(string sessionId, JobScheduleIdentity jobScheduleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetScheduleDetails(jobScheduleIdentity, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetServerId2()
+        {
+            try
+            {
+                return new ServerReader().GetServerId();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool IsWebServiceInUse(string sessionId, WebServiceIdentity webServiceIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().IsWebServiceReferenceInUse(webServiceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateSkillLevels(string sessionId, SkillLevelCollection skillLevelCollection, bool overwrite)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                ServerWriter serverWriter = new ServerWriter();
+                foreach (SkillLevel skillLevel in skillLevelCollection)
+                    serverWriter.UpdateSkillLevel(skillLevel, overwrite);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public LicenseServers GetProductLicenseServers(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetLicenseServers();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public LicenseServers GetProductLicenseServers2()
+        {
+            try
+            {
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetLicenseServers();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool DoesSecurityKeyExist(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return !string.IsNullOrEmpty(new ServerReader().GetSecurityKey());
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
     }
 }
