@@ -2104,18 +2104,6 @@ namespace DalsaTix.Core.Services
             }
         }
 
-        public string GetKCMDesignerURL(string sessionId)
-        {
-            try
-            {
-                SessionValidator.Validate(ref sessionId);
-                return new DalsaTix.Core.Integration.CCM.CCMCommunicator45().GetKCMDesignerURL();
-            }
-            catch (System.Exception ex)
-            {
-                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
-            }
-        }
 
         public string GetLicenseServerVersion(string sessionId)
         {
@@ -2594,7 +2582,8 @@ namespace DalsaTix.Core.Services
             try
             {
                 ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
-                return new ServerWriter().AddImportConnection(importConnection, resourceIdentity, false, false, null);
+                ImportConnection currentImportConnection = null;
+                return new ServerWriter().AddImportConnection(importConnection, resourceIdentity, false, false, ref currentImportConnection);
             }
             catch (System.Exception ex)
             {

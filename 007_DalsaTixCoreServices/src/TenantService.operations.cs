@@ -350,7 +350,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                ResourceIdentity resourceIdentity = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                DalsaTix.Core.Model.Resources.ResourceIdentity resourceIdentity = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
                 new TenantWriter().UpdateTenant(tenant, resourceIdentity);
             }
             catch (System.Exception ex)
