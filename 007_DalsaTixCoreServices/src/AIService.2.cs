@@ -34,6 +34,7 @@ using Agility.Common;
 
 namespace DalsaTix.Core.Services
 {
+    using Sdk = Agility.Sdk;
     using Exception = System.Exception;
     public partial class AIService : DalsaTix.Common.CustomAttributes.DefaultServiceBehavior, IAIService
     {

@@ -11,6 +11,7 @@ using System.ServiceModel.Activation;
 
 namespace DalsaTix.Core.Services
 {
+    using ErrorHandling = DalsaTix.Common.ErrorHandling;
     using Exception = System.Exception;
     #region DocumentTypeVariantService Class Implementation
     /// <summary>

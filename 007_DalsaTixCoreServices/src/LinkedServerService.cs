@@ -2,6 +2,7 @@
 
 namespace DalsaTix.Core.Services
 {
+    using Sdk = Agility.Sdk;
     #region References
 
     using System;

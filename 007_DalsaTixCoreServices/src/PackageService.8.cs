@@ -20,6 +20,7 @@ using DalsaTix.Integration.Model;
 
 namespace DalsaTix.Core.Services
 {
+    using Sdk = Agility.Sdk;
     public partial class PackageService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.IPackageService
     {
 

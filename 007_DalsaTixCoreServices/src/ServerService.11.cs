@@ -61,6 +61,7 @@ using DalsaTix.Core.Model.Resources;
 
 namespace DalsaTix.Core.Services
 {
+    using Sdk = Agility.Sdk;
     using Exception = System.Exception;
     public partial class ServerService : DefaultServiceBehavior, IServerService
     {

@@ -20,6 +20,7 @@ using Galtarix.TaldeRo.Install.Common;
 
 namespace DalsaTix.Core.Services
 {
+    using Sdk = Agility.Sdk;
     using Exception = System.Exception;
     public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService
     {      

@@ -21,6 +21,7 @@ using DalsaTix.Core.SelfService;
 
 namespace DalsaTix.Core.Services
 {
+    using Sdk = Agility.Sdk;
     using Exception = System.Exception;
     public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService 
     {

@@ -1,5 +1,6 @@
 namespace DalsaTix.Core.Services
 {
+    using Sdk = Agility.Sdk;
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
