@@ -17,6 +17,7 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Users;
 
 namespace DalsaTix.Core.Services;
+using Exception = System.Exception;
 
 [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 public class AssetService : DefaultServiceBehavior, IAssetService

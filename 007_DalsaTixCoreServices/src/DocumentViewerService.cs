@@ -16,6 +16,7 @@ using Atalasoft.Imaging.ImageProcessing;
 using Atalasoft.Imaging.ImageProcessing.Document;
 
 namespace DalsaTix.Core.Services;
+using Exception = System.Exception;
 
 [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 public class DocumentViewerService : DefaultServiceBehavior, IDocumentViewerService

@@ -41,7 +41,6 @@ using DalsaTix.Core.Variables;
 
 using System.Dynamic;
 using DalsaTix.Core.Integration;
-using SystemDefinedJobsConstants = DalsaTix.Core.Constants.SystemDefinedJobsConstants;
 using System.Web.Routing;
 using System.Web.UI.WebControls;
 using System.Web;
@@ -50,6 +49,7 @@ using DalsaTix.Core.Processes;
 
 namespace DalsaTix.Core.Services
 {
+    using Exception = System.Exception;
     public partial class JobService : DefaultServiceBehavior, IJobService
     {
         #region Validate And Create Job

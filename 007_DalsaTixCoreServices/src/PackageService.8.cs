@@ -20,7 +20,8 @@ using DalsaTix.Integration.Model;
 
 namespace DalsaTix.Core.Services
 {
-    public partial class PackageService : DefaultServiceBehavior, IPackageService
+    using Sdk = Agility.Sdk;
+    public partial class PackageService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.IPackageService
     {
 
         /// <summary>

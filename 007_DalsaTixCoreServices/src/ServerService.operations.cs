@@ -1979,5 +1979,851 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
         }
+
+        public void ActivateProductLicense(string sessionId, string activationCode, string serverName)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new DalsaTix.Core.Licensing.ProductLicenseHelper().ActivateProductLicense(activationCode, serverName);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void ActivateProductLicenseAutomatically(string sessionId, string serialNumber, string productCode, string machineId, string serverName)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new DalsaTix.Core.Licensing.ProductLicenseHelper().ActivateProductLicenseAutomatically(serialNumber, productCode, machineId, serverName);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string AddRequestToken()
+        {
+            try
+            {
+                return new ServerWriter().AddRequestToken();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public StringCollection AddRequestTokens()
+        {
+            try
+            {
+                return new ServerWriter().AddRequestTokens();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool DeleteRequestToken(string requestToken)
+        {
+            try
+            {
+                return new ServerWriter().DeleteRequestToken(requestToken);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void EditWebServiceReference(WebService webService)
+        {
+            try
+            {
+                new ServerWriter().EditWebServiceReference(webService);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.JsonPayload GenerateSdkJsonPayload(string sessionId, ClrComponentMethod componentMethod)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new DalsaTix.Core.JsonPayload.JsonPayloadGenerator().GenerateSdkJsonPayload(componentMethod);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.JsonPayload GenerateSdkJsonPayloadForBusinessRule(String sessionId, String methodName, BusinessRuleIdentity ruleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new DalsaTix.Core.JsonPayload.JsonPayloadGenerator().GenerateSdkJsonPayloadForBusinessRule(methodName, ruleIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WorkerTaskCollection GetInMemoryWorkerTasks(WorkerTaskFilter filter)
+        {
+            try
+            {
+                return new ServerReader().GetInMemoryWorkerTasks(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WorkerTaskCollection GetIntegrationServerWorkerTasks(WorkerTaskFilter filter)
+        {
+            try
+            {
+                return new ServerReader().GetIntegrationServerWorkerTasks(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+
+        public string GetLicenseServerVersion(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetLicenseServerVersion();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetLicenseTier()
+        {
+            try
+            {
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetLicenseTier();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public int GetLoggedOnLimitedUserSessionCount()
+        {
+            try
+            {
+                return new ServerReader().GetLoggedOnLimitedUserSessionCount();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public Lookup GetLookup(LookupIdentity lookupIdentity)
+        {
+            try
+            {
+                return new ServerReader().GetLookup(lookupIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetMachineId(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetMachineId();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetProductLicenseActivationCode(string sessionId, string serialNumber, string productCode, string machineId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetProductLicenseActivationCode(serialNumber, productCode, machineId);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public String GetSecurityKey()
+        {
+            try
+            {
+                return new ServerReader().GetSecurityKey();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetSecurityKeyUsingCustomProcess(string sessionId, ProcessIdentity processTemplate)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.CustomSecureStorage.CustomSecureStorageHelper().GetSecurityKeyUsingCustomProcess(processTemplate);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ServerIdentity GetServerIdentity(string sessionId, ServerIdentity serverIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new ServerReader().GetServerIdentity(serverIdentity);
+                return serverIdentity;
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SessionVariableIdentity GetSessionVariableIdentity(string sessionId, SessionVariableIdentity sessionVariableIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new DalsaTix.Core.Variables.VariableReader().GetSessionVariableIdentity(sessionVariableIdentity);
+                return sessionVariableIdentity;
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.TransformationServer GetTransformationServerInstance(TransServerNodeSyncType transServerNodeSyncType)
+        {
+            try
+            {
+                return new ServerWriter().GetTransformationServerInstance(transServerNodeSyncType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.TransformationServer GetTransformationServerInstanceWithListToExclude(ICollection<global::DalsaTix.Core.Model.Server.TransformationServer> listToExclude, TransServerNodeSyncType transServerNodeSyncType)
+        {
+            try
+            {
+                return new ServerWriter().GetTransformationServerInstanceWithListToExclude(listToExclude, transServerNodeSyncType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WebService GetWebServiceReference(WebServiceIdentity webServiceIdentity, bool isDecryptPassword)
+        {
+            try
+            {
+                return new ServerReader().GetWebServiceReference(webServiceIdentity, isDecryptPassword);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public WorkAllocationRuleIdentity GetWorkAllocationRuleIdentity(string sessionId, WorkAllocationRuleIdentity workAllocationRuleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                new ServerReader().GetWorkAllocationRuleIdentity(workAllocationRuleIdentity);
+                return workAllocationRuleIdentity;
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool IsFeatureLicenseAvailable(string sessionId, int licenseId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().IsFeatureLicenseAvailable(licenseId);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void RegisterTransformationServerInstance(string serviceUrl, bool pushActivityProvider, bool captureDesignProvider)
+        {
+            try
+            {
+                new ServerWriter().RegisterTransformationServerInstance(serviceUrl, pushActivityProvider, captureDesignProvider);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void RemoveTransformationServerInstance(string id)
+        {
+            try
+            {
+                new ServerWriter().RemoveTransformationServerInstance(id);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UnregisterTransformationServerInstance(string serviceUrl)
+        {
+            try
+            {
+                new ServerWriter().UnregisterTransformationServerInstance(serviceUrl);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void AddDotNetReference(string sessionId, DotNetReference dotNetReference, bool raisePrimaryKeyError)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().AddDotNetReference(dotNetReference, raisePrimaryKeyError, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void AddDotNetReferences(string sessionId, DotNetReferenceCollection dotNetReferences, bool raisePrimaryKeyError)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().AddDotNetReferences(dotNetReferences, raisePrimaryKeyError, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public NavigationMenuIdentity AddNavigationMenu(string sessionId, NavigationMenu navigationMenu)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().AddNavigationMenu(navigationMenu, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void AddRegularExpression(string sessionId, RegularExpression expressionToAdd)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().AddRegularExpression(expressionToAdd, false, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public SPPEntityDefinition AddTAEntityDefinition(string sessionId, SPPEntityDefinition taldeRoEntityDefinition)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().AddTAEntityDefinition(sessionId, taldeRoEntityDefinition);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void AddWorkAllocationRule(string sessionId, WorkAllocationRuleEntity workAllocationRule)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().AddWorkAllocationRule(workAllocationRule, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteResourceExtensionEntity(string sessionId, SPPEntityDefinitionIdentity entityDefinitionIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteResourceExtensionEntity(entityDefinitionIdentity, true);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BusinessDataVariableCollection GetBusinessData(string sessionId, BusinessRuleIdentity ruleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetBusinessData(ruleIdentity, true);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void ModifySchedule(string sessionId, JobSchedule jobSchedule)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().ModifySchedule(jobSchedule, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateNoteType(string sessionId, NoteType noteType)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateNoteType(noteType, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateWebServiceReference(WebService webService)
+        {
+            try
+            {
+                new ServerWriter().UpdateWebServiceReference(webService, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void AddWebServiceReference(WebService webService, ResourceIdentity lastModifiedUser)
+        {
+            try
+            {
+                new ServerWriter().AddWebServiceReference(webService, lastModifiedUser, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateServerSettings2(string sessionId, ServerSettings2 serverSettings2)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateServerSettings2(serverSettings2, resourceIdentity, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string UpdateServerSettings4(string sessionId, ServerSettings2 serverSettings2, short settingsSection)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().UpdateServerSettings4(serverSettings2, resourceIdentity, (ServerSettingsSection)settingsSection);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateTextCode(string sessionId, TextCode coreTextCode, bool overwrite)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateTextCode(coreTextCode, resourceIdentity, overwrite);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DotNetReference ModifyDotNetReferences(string sessionId, DotNetReference reference, bool overwrite)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().ModifyDotNetReferences(reference, overwrite, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public EventDefinition ModifyEventDefinition(string sessionId, EventDefinition eventDefinition)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().ModifyEventDefinition(resourceIdentity, eventDefinition, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public TargetDefinition ModifyTargetDefinition(string sessionId, TargetDefinition targetDefinition)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().ModifyTargetDefinition(resourceIdentity, targetDefinition, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void SaveLocalisationStrings(string sessionId, LocalisationIdentity localisationIdentity, LocalisationStringsCollection localisationStrings)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().SaveLocalisationStrings(resourceIdentity, localisationIdentity, localisationStrings, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ImportConnectionIdentity AddImportConnection(string sessionId, ImportConnection importConnection)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                ImportConnection currentImportConnection = null;
+                return new ServerWriter().AddImportConnection(importConnection, resourceIdentity, false, false, ref currentImportConnection);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateImportConnection(string sessionId, ImportConnection importConnection, bool overwrite)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateImportConnection(importConnection, resourceIdentity, overwrite, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeleteBusinessRule(string sessionId, BusinessRuleIdentity businessRuleIdentity)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().DeleteBusinessRule(businessRuleIdentity, resourceIdentity, false, null);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public BusinessRule GetBusinessRule(string sessionId, BusinessRuleIdentity businessRuleIdentity, bool ignoreACLCheck = false)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetBusinessRule(businessRuleIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ServerSettings2 GetServerSettings3(string sessionId, short settingsSection, bool ignoreACLCheck = false)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetServerSettings3(settingsSection);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public Machine GetMachineDetails(string sessionId, bool validateSession)
+        {
+            try
+            {
+                if (validateSession)
+                    SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetMachineDetails();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateNavigationMenu(string sessionId, NavigationMenu navigationMenu, string newNavigationMenuId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UpdateNavigationMenu(navigationMenu, newNavigationMenuId, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public VariableCollection ExecuteCalculationNode(string sessionId, DalsaTix.Core.Model.Calculations.CalculationNode calculationNode)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.CalculationNode.CalculationNodeExecutor().ExecuteCalculationNode(calculationNode, true);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public AuditEntryCollection GetAuditEntries2(string sessionId, AuditEntriesFilter filter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Audit.AuditReader().GetAuditEntries(filter);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void ActivateImportSource(string sessionId, ImportConnectionIdentity importConnectionIdentity, ImportSourceIdentity importSourceIdentity)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().ActivateOrDeactivateImportSource(importConnectionIdentity, importSourceIdentity, true, resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void DeactivateImportSource(string sessionId, ImportConnectionIdentity importConnectionIdentity, ImportSourceIdentity importSourceIdentity)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().ActivateOrDeactivateImportSource(importConnectionIdentity, importSourceIdentity, false, resourceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public JobScheduleIdentity AddJobSchedule(string sessionId, JobSchedule jobSchedule)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                return new ServerWriter().AddSchedule(jobSchedule);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public JobSchedule GetJobScheduleDetails(string sessionId, JobScheduleIdentity jobScheduleIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().GetScheduleDetails(jobScheduleIdentity, false);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public string GetServerId2()
+        {
+            try
+            {
+                return new ServerReader().GetServerId();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool IsWebServiceInUse(string sessionId, WebServiceIdentity webServiceIdentity)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new ServerReader().IsWebServiceReferenceInUse(webServiceIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public void UpdateSkillLevels(string sessionId, SkillLevelCollection skillLevelCollection, bool overwrite)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                ServerWriter serverWriter = new ServerWriter();
+                foreach (SkillLevel skillLevel in skillLevelCollection)
+                    serverWriter.UpdateSkillLevel(skillLevel, overwrite);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public LicenseServers GetProductLicenseServers(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetLicenseServers();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public LicenseServers GetProductLicenseServers2()
+        {
+            try
+            {
+                return new DalsaTix.Core.Licensing.ProductLicenseHelper().GetLicenseServers();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public bool DoesSecurityKeyExist(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return !string.IsNullOrEmpty(new ServerReader().GetSecurityKey());
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
     }
 }

@@ -28,6 +28,7 @@ using Galtarix.CEBPM.DataLayer;
 using DalsaTix.Core.Audit;
 
 namespace DalsaTix.Core.Services;
+using Exception = System.Exception;
 
 public partial class TenantService: DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantService
 {

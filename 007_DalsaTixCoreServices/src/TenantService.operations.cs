@@ -350,7 +350,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                ResourceIdentity resourceIdentity = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                DalsaTix.Core.Model.Resources.ResourceIdentity resourceIdentity = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
                 new TenantWriter().UpdateTenant(tenant, resourceIdentity);
             }
             catch (System.Exception ex)
@@ -473,6 +473,44 @@ namespace DalsaTix.Core.Services
             try
             {
                 return new TenantWriter().GetTransformationServerInstanceToPollCaptureActivityWithListToExclude(listToExclude, transServerNodeSyncType);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateTenantEnvironmentStatus(string sessionId, DalsaTix.Core.Model.Tenants.Tenant tenant, short tenantStatus, string environmentName)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateTenantEnvironmentStatus(tenant.Identity, tenantStatus, environmentName);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateTenantEnvironmentSeparateDB(string sessionId, DalsaTix.Core.Model.Tenants.Tenant tenant, string environmentName)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateTenantEnvironmentSeparateDB(tenant.Identity, new DalsaTix.Core.Model.Tenants.EnvironmentIdentity { Name = environmentName });
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public DalsaTix.Core.Model.Server.DeploymentIdentity GetDeploymentTypeForCache()
+        {
+            try
+            {
+                return new TenantReader().GetAssociatedDeploymentType();
             }
             catch (System.Exception ex)
             {

@@ -23,6 +23,7 @@ using Session = DalsaTix.Core.Model.Users.Session;
 using DalsaTix.Core.Model;
 
 namespace DalsaTix.Core.Services.Integration;
+using Exception = System.Exception;
 
 /// <summary>
 ///     Web Service integration
