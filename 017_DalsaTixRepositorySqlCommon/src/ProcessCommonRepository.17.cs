@@ -32,6 +32,7 @@ using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Common.Xml;
 using DalsaTix.Integration.Model;
 using Rule = DalsaTix.Core.Model.Rules.Rule;
+using fireEventScope = DalsaTix.Core.Model.Enumerations.EventScopeType;
 
 namespace DalsaTix.Repository.SqlCommon
 {

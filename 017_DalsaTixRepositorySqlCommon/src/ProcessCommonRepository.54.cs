@@ -17,6 +17,7 @@ using DalsaTix.Core.Model.Milestones;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model;
+using AgilityReferenceType = DalsaTix.Core.Model.Enumerations.ProcessReferenceType;
 
 #endregion using directives
 

@@ -15,6 +15,7 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Authentication;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Capture.Import;
+using ImportConnectionMode = DalsaTix.Core.Model.Capture.Import.ConnectionMode;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
@@ -457,7 +458,7 @@ namespace DalsaTix.Repository.SqlCommon
 						}
 					}
 					// Applies to every field, whatever its data type.
-					field.Field.FieldType = FormObjectType.TextByEmail;
+					field.Field.FieldType = (short)FormObjectType.TextByEmail;
 				}
 			}
 			return entity;

@@ -270,7 +270,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 		#region GetEntityInstance
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "As in 5.5")]
-		public SPPEntityInstance GetEntityInstance(SPPEntityInstanceIdentity sppEntityInstanceIdentity, DataFormat dataFormat, string language = null)
+		public SPPEntityInstance GetEntityInstance(SPPEntityInstanceIdentity sppEntityInstanceIdentity, DataFormat dataFormat = DataFormat.Xml, string language = null)
 		{
 			StringBuilder query = new StringBuilder();
 			SPPEntityInstance _sppEntityInstance = null;

@@ -34,7 +34,7 @@ namespace DalsaTix.Repository.SqlCommon
         /// <param name="dataFormat">The data format.</param>
         /// <returns>Instance of SPPEntityInstanceCollection.</returns>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502: Avoid excessive complexity", Scope = "class", Justification = "No need to avoid excessive complexity")]
-        public SPPEntityInstanceCollection GetEntityInstances(SPPEntityInstancesIdentity sppEntityInstancesIdentity, DataFormat dataFormat)
+        public SPPEntityInstanceCollection GetEntityInstances(SPPEntityInstancesIdentity sppEntityInstancesIdentity, DataFormat dataFormat = DataFormat.Xml)
         {
             var stringBuilder = new StringBuilder();
             // Records whether a WHERE clause has been started, so that later conditions are joined

@@ -50,7 +50,7 @@ namespace DalsaTix.Repository.SqlCommon
         /// EntityListField fields. A null or empty string returns null without touching the
         /// database.
         /// </summary>
-        private SPPEntity GetEntity(string entityXml, DataFormat dataFormat)
+        private SPPEntity GetEntity(string entityXml, DataFormat dataFormat = DataFormat.Xml)
         {
 
             SPPEntity entity = null;

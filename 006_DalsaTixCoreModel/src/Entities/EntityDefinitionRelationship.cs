@@ -15,6 +15,6 @@ namespace DalsaTix.Core.Model.Entities
         public string ToEntityId { get; set; }
 
         [DataMember]
-        public short RelationshipType { get; set; }
+        public DalsaTix.Core.Model.Enumerations.EntityRelationshipType RelationshipType { get; set; }
     }
 }

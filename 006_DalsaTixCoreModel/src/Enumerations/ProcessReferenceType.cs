@@ -205,6 +205,8 @@ namespace DalsaTix.Core.Model.Enumerations
         CustomServiceMap = 108,
         [EnumMember]
         DocConversionDestination = 109,
+        [EnumMember]
+        GenerativeProcedureContextTranslator = 110,
     }
 
 }

@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Nodes;
 
 namespace DalsaTix.Core.Model.Events
@@ -7,15 +8,27 @@ namespace DalsaTix.Core.Model.Events
     public class EventAssociation
     {
         [DataMember]
-        public EventAssociationIdentity Identity { get; set; }
+        public EventIdentity Identity { get; set; }
+
+        /// <summary>
+        /// Id of the object (process) the event is associated with.
+        /// </summary>
+        [DataMember]
+        public string Id { get; set; }
+
+        /// <summary>
+        /// Name of the object (process) the event is associated with.
+        /// </summary>
+        [DataMember]
+        public string Name { get; set; }
 
         [DataMember]
         public NodeIdentity NodeIdentity { get; set; }
 
         [DataMember]
-        public short AssociationType { get; set; }
+        public AssociationType AssociationType { get; set; }
 
         [DataMember]
-        public string Usage { get; set; }
+        public Usage Usage { get; set; }
     }
 }

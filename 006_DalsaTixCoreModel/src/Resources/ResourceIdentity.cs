@@ -39,6 +39,11 @@ namespace DalsaTix.Core.Model.Resources
 		}
 
 		/// <summary>
+		/// Id of the built-in Everyone group.
+		/// </summary>
+		public const string EveryoneResourceId = DalsaTix.Core.Model.Constants.ResourceConstants.EveryoneResourceId;
+
+		/// <summary>
 		/// Gets a new identity with an empty id and name.
 		/// </summary>
 		public static ResourceIdentity Empty

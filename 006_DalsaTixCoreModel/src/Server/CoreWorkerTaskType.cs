@@ -9,6 +9,11 @@ namespace DalsaTix.Core.Model.Server
     {
         WorkerTaskType taskType;
 
+        /// <summary>
+        /// The task type of the asynchronous cloud OCR requests, whose DATA_XML holds an OCRDocumentResult.
+        /// </summary>
+        public const WorkerTaskType OCRAsyncProcess = WorkerTaskType.CloudOCRSystemTask;
+
         public CoreWorkerTaskType()
         {
             Initialize();

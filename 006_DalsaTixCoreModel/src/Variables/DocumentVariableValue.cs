@@ -79,7 +79,7 @@ namespace DalsaTix.Core.Model.Variables
         /// </summary>
         /// <param name="documentVariableXml">The value in XML with which the DocumentVariableValue should be set.</param>
         /// <param name="dataFormat">Data format.</param>
-        public void SetValue(string documentVariableXml, DataFormat dataFormat)
+        public void SetValue(string documentVariableXml, DataFormat dataFormat = DataFormat.Xml)
         {
             // With Json the parameter holds JSON text, which is turned into XML before parsing.
             if (dataFormat == DataFormat.Json)

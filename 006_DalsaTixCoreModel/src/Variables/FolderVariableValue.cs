@@ -79,7 +79,7 @@ namespace DalsaTix.Core.Model.Variables
         /// </summary>
         /// <param name="folderVariableXml">The value in XML with which the FolderVariableValue should be set.</param>
         /// <param name="dataFormat">Data format.</param>
-        public void SetValue(string folderVariableXml, DataFormat dataFormat)
+        public void SetValue(string folderVariableXml, DataFormat dataFormat = DataFormat.Xml)
         {
             // With Json the parameter holds JSON text, which is turned into XML before parsing.
             if (dataFormat == DataFormat.Json)

@@ -88,7 +88,7 @@ namespace Agility.Sdk.Model.Entities
             entityDefinitionRelationship.ToEntityId = this.ToEntityId;
             // The cast from short to the enum is not range-checked. A value with no named member,
             // such as 99, passes through as (EntityRelationshipType)99.
-            entityDefinitionRelationship.RelationshipType = this.RelationshipType;
+            entityDefinitionRelationship.RelationshipType = (DalsaTix.Core.Model.Enumerations.EntityRelationshipType)this.RelationshipType;
             return entityDefinitionRelationship;
         }
 

@@ -44,8 +44,12 @@ namespace Agility.Sdk.Model.Events
             {
                 coreModelObject.NodeIdentity = this.NodeIdentity.ConvertToCoreModel();
             }
-            coreModelObject.AssociationType = this.AssociationType;
-            coreModelObject.Usage = this.Usage;
+            coreModelObject.AssociationType = (DalsaTix.Core.Model.Enumerations.AssociationType)this.AssociationType;
+            DalsaTix.Core.Model.Enumerations.Usage usage;
+            if (Enum.TryParse(this.Usage, out usage))
+            {
+                coreModelObject.Usage = usage;
+            }
             return coreModelObject;
         }
 
@@ -60,8 +64,8 @@ namespace Agility.Sdk.Model.Events
                 this.NodeIdentity = new Agility.Sdk.Model.Nodes.NodeIdentity();
                 this.NodeIdentity.ConvertFromCoreModel(coreModelObject.NodeIdentity);
             }
-            this.AssociationType = coreModelObject.AssociationType;
-            this.Usage = coreModelObject.Usage;
+            this.AssociationType = (short)coreModelObject.AssociationType;
+            this.Usage = coreModelObject.Usage.ToString();
         }
     }
 }
