@@ -9,6 +9,7 @@ using DalsaTix.Common;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Common.Database;
+using DalsaTix.Common.Security;
 using DalsaTix.Common.ErrorHandling;
 
 using DalsaTix.Core.Model;
@@ -111,6 +112,68 @@ namespace DalsaTix.Repository.SqlCommon
                     importSource = this.PopulateImportSourceDetails(dataReader, GlobalSettings.SecurityKey, true);
                 }
             }
+            return importSource;
+        }
+
+        /// <summary>
+        /// Builds an import source from the current row of an IMPORT_SOURCE query whose columns are
+        /// ID, NAME, ACTIVE, SOURCE_TYPE, SOURCE_SETTINGS, DESTINATION_MAPPINGS,
+        /// LAST_MODIFIED_DATE_TIME, LAST_MODIFIED_RESOURCE_ID, IMPORT_CONNECTION_ID, in that order.
+        /// When decryptPassword is true the passwords that InternalAddImportSource encrypted are
+        /// decrypted with securityKey and the salt of the source id.
+        /// </summary>
+        private ImportSource PopulateImportSourceDetails(DatabaseReader dataReader, string securityKey, bool decryptPassword)
+        {
+            ImportSource importSource = new ImportSource();
+            importSource.Identity = new ImportSourceIdentity();
+            importSource.Identity.Id = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(0));
+            importSource.Identity.Name = Convert.ToString(dataReader.GetColumnValue(1), CultureInfo.InvariantCulture);
+            importSource.Active = Convert.ToInt16(dataReader.GetColumnValue(2), CultureInfo.InvariantCulture) == 1;
+            importSource.ImportSourceType = Convert.ToInt16(dataReader.GetColumnValue(3), CultureInfo.InvariantCulture);
+            if (!dataReader.IsDBNull(4))
+            {
+                importSource.Settings = (ImportSourceSettings)XmlConverter.ConvertFromXml(Convert.ToString(dataReader.GetColumnValue(4), CultureInfo.InvariantCulture), typeof(ImportSourceSettings));
+            }
+            if (!dataReader.IsDBNull(5))
+            {
+                importSource.DestinationMapping = (ImportDestinationMappings)XmlConverter.ConvertFromXml(Convert.ToString(dataReader.GetColumnValue(5), CultureInfo.InvariantCulture), typeof(ImportDestinationMappings));
+            }
+            importSource.LastModifiedDate = Convert.ToDateTime(dataReader.GetColumnValue(6), CultureInfo.InvariantCulture);
+            importSource.LastModifiedResource = new ResourceIdentity();
+            importSource.LastModifiedResource.Id = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(7));
+            importSource.ImportConnectionIdentity = new ImportConnectionIdentity();
+            if (!dataReader.IsDBNull(8))
+            {
+                importSource.ImportConnectionIdentity.Id = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(8));
+            }
+
+            if (decryptPassword && importSource.Settings != null)
+            {
+                var salt = PasswordEncryption.GetAesSaltValue(importSource.Identity.Id);
+                if (importSource.Settings is EmailImportSourceSettings)
+                {
+                    var settings = importSource.Settings as EmailImportSourceSettings;
+                    settings.Password = PasswordEncryption.DecryptPassword(settings.Password, salt, securityKey);
+                    settings.ClientSecret = PasswordEncryption.DecryptPassword(settings.ClientSecret, salt, securityKey);
+                }
+                else if (importSource.Settings is FaxServerImportSourceSettings)
+                {
+                    var settings = importSource.Settings as FaxServerImportSourceSettings;
+                    settings.Password = PasswordEncryption.DecryptPassword(settings.Password, salt, securityKey);
+                }
+                else if (importSource.Settings is CloudFileImportSourceSettings)
+                {
+                    var settings = importSource.Settings as CloudFileImportSourceSettings;
+                    settings.StorageAccessKey = PasswordEncryption.DecryptPassword(settings.StorageAccessKey, salt, securityKey);
+                    settings.Password = PasswordEncryption.DecryptPassword(settings.Password, salt, securityKey);
+                }
+                else if (importSource.Settings is FileSourceSettings)
+                {
+                    var settings = importSource.Settings as FileSourceSettings;
+                    settings.Password = PasswordEncryption.DecryptPassword(settings.Password, salt, securityKey);
+                }
+            }
+
             return importSource;
         }
 

@@ -280,6 +280,15 @@ namespace DalsaTix.Repository.SqlCommon
 
             return importConnectionCollection;
         }
+
+        /// <summary>
+        /// Gets the import sources of an import connection as stored, with their passwords still
+        /// encrypted, so that the upgrade can write them back unchanged.
+        /// </summary>
+        private ImportSourceCollection GetImportSourcesForUpgrade(string importConnectionId)
+        {
+            return new ServerCommonRepository().GetImportSources(importConnectionId, null, false);
+        }
         #endregion
 
         #region GetPackageCollection
