@@ -2,6 +2,7 @@
 namespace DalsaTix.Repository.SqlCommon
 {
     using System;
+    using SQLEReferencedDataRepository = DalsaTix.Repository.SqlCommon.ResourceCommonRepository;
     using System.Collections.Generic;
     using System.Data;
     using System.Data.Common;

@@ -713,7 +713,7 @@ namespace DalsaTix.Repository.SqlCommon
                 processData.Groupings = groupingCollection;
 
                 //add XE and/or non-xe variables
-                if (variableSummaryEntity.SimpleVariableType == (SimpleVariableType)SystemDataType.XE)
+                if (variableSummaryEntity.SimpleVariableType == SimpleVariableType.XmlExpression)
                 {
                     this.AddXmlExpressionVariable((XmlExpressionVariable)variableSummaryEntity.Value, processData);
                 }
@@ -721,7 +721,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // Non-XE variables pass the summary's value, already encrypted when secure,
                     // together with its Dynamic flag.
-                    AddVariableData(processData, variableSummaryEntity.Identity, variableSummaryEntity.Identity.DisplayName, variableSummaryEntity.VariableType, variableSummaryEntity.Value, variableSummaryEntity.Dynamic);                
+                    AddVariableData(processData, variableSummaryEntity.Identity, variableSummaryEntity.Identity.DisplayName, (SimpleVariableType)variableSummaryEntity.VariableType, variableSummaryEntity.Value, variableSummaryEntity.Dynamic);                
                 }
             }
             catch (Microsoft.Data.SqlClient.SqlException x)

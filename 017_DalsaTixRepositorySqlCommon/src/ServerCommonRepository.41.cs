@@ -90,7 +90,7 @@ namespace DalsaTix.Repository.SqlCommon
                       var docTypeIdentity = new DocumentTypeIdentity();
                       docTypeIdentity.Id = variableValue.DocumentType;
 
-                      DocumentType documentType = null;
+                      DalsaTix.Core.Model.Capture.DocumentType documentType = null;
 
                       documentType = new CaptureConfigurationReader().GetDocumentType(docTypeIdentity);
 
@@ -136,7 +136,7 @@ namespace DalsaTix.Repository.SqlCommon
                             // "Invoice_F1" and "Invoice.Header.Total".
                             newitem.TargetVariable.Identity.Id = targetVariable.Identity.DisplayName + "_" + field.Identity.Id;
                             newitem.TargetVariable.Identity.DisplayName = targetVariable.Identity.DisplayName + "." + fieldGroup.Name + "." + field.DisplayName;
-                            newitem.TargetVariable.VariableType = CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(field.FieldType);
+                            newitem.TargetVariable.VariableType = (VariableType)CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(field.FieldType);
                             combinedMappedVariable.Add(newitem);
                           }
                         }

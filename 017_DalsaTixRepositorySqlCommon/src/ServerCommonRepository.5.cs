@@ -301,7 +301,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("simpleVariable", simpleVariable);
             // The type is read before the try, so a problem reading it is not wrapped as a
             // database error.
-            SimpleVariableType type = simpleVariable.VariableType;
+            SimpleVariableType type = (SimpleVariableType)simpleVariable.VariableType;
             try
             {
                 // Only the simple variable is validated here. processData is passed on as

@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Resources;
 
 namespace DalsaTix.Core.Model.Entities
 {
@@ -11,5 +12,11 @@ namespace DalsaTix.Core.Model.Entities
 
         [DataMember]
         public string SearchText { get; set; }
+
+        /// <summary>
+        /// The resource whose category access restricts the search.
+        /// </summary>
+        [DataMember]
+        public ResourceIdentity ResourceIdentity { get; set; }
     }
 }

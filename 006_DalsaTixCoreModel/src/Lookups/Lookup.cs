@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Runtime.Serialization;
 using System.Xml;
 using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Resources;
 
 namespace DalsaTix.Core.Model.Lookups
@@ -25,7 +26,7 @@ namespace DalsaTix.Core.Model.Lookups
         public DateTime LastModifiedDate { get; set; }
 
         [DataMember]
-        public LookupItemCollection Items { get; set; }
+        public ChoiceDataSourceEntityCollection Items { get; set; }
 
         [DataMember]
         public ResourceIdentity LastModifiedUser { get; set; }
@@ -48,7 +49,7 @@ namespace DalsaTix.Core.Model.Lookups
         /// </summary>
         public void GetLookupItemsAndLanguagesFromXml(string listData)
         {
-            this.Items = new LookupItemCollection();
+            this.Items = new ChoiceDataSourceEntityCollection();
             this.LanguageItems = new LookupLanguageCollection();
             if (string.IsNullOrWhiteSpace(listData))
             {
@@ -64,7 +65,7 @@ namespace DalsaTix.Core.Model.Lookups
 
             foreach (XmlElement languageElement in root.SelectNodes("languages/language"))
             {
-                LookupLanguage language = new LookupLanguage { Language = languageElement.GetAttribute("name"), DefaultValue = languageElement.GetAttribute("defaultvalue"), Items = new LookupItemCollection() };
+                LookupLanguage language = new LookupLanguage { Language = languageElement.GetAttribute("name"), DefaultValue = languageElement.GetAttribute("defaultvalue"), Items = new ChoiceDataSourceEntityCollection() };
                 ReadItems(languageElement.SelectSingleNode("items"), language.Items);
                 this.LanguageItems.Add(language);
             }
@@ -103,7 +104,7 @@ namespace DalsaTix.Core.Model.Lookups
             return document.OuterXml;
         }
 
-        private static void ReadItems(XmlNode itemsNode, LookupItemCollection items)
+        private static void ReadItems(XmlNode itemsNode, ChoiceDataSourceEntityCollection items)
         {
             if (itemsNode == null)
             {
@@ -112,9 +113,9 @@ namespace DalsaTix.Core.Model.Lookups
 
             foreach (XmlElement itemElement in itemsNode.SelectNodes("item"))
             {
-                items.Add(new LookupItem
+                items.Add(new ChoiceDataSourceEntity
                 {
-                    Identity = new LookupIdentity { Id = itemElement.GetAttribute("id"), Name = itemElement.GetAttribute("name") },
+                    Id = itemElement.GetAttribute("id"),
                     DisplayMember = itemElement.GetAttribute("display"),
                     ValueMember = itemElement.GetAttribute("value"),
                     IsInputPrompt = itemElement.GetAttribute("inputprompt") == "1",
@@ -123,16 +124,15 @@ namespace DalsaTix.Core.Model.Lookups
             }
         }
 
-        private static XmlElement WriteItems(XmlDocument document, LookupItemCollection items)
+        private static XmlElement WriteItems(XmlDocument document, ChoiceDataSourceEntityCollection items)
         {
             XmlElement itemsElement = document.CreateElement("items");
             if (items != null)
             {
-                foreach (LookupItem item in items)
+                foreach (ChoiceDataSourceEntity item in items)
                 {
                     XmlElement itemElement = document.CreateElement("item");
-                    itemElement.SetAttribute("id", item.Identity != null ? item.Identity.Id ?? string.Empty : string.Empty);
-                    itemElement.SetAttribute("name", item.Identity != null ? item.Identity.Name ?? string.Empty : string.Empty);
+                    itemElement.SetAttribute("id", item.Id ?? string.Empty);
                     itemElement.SetAttribute("display", Convert.ToString(item.DisplayMember, CultureInfo.InvariantCulture));
                     itemElement.SetAttribute("value", Convert.ToString(item.ValueMember, CultureInfo.InvariantCulture));
                     itemElement.SetAttribute("inputprompt", item.IsInputPrompt ? "1" : "0");
@@ -147,7 +147,7 @@ namespace DalsaTix.Core.Model.Lookups
         private void Initialize()
         {
             this.Identity = new LookupIdentity();
-            this.Items = new LookupItemCollection();
+            this.Items = new ChoiceDataSourceEntityCollection();
             this.LanguageItems = new LookupLanguageCollection();
         }
 

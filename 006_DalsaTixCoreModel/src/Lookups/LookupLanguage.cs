@@ -9,7 +9,7 @@ namespace DalsaTix.Core.Model.Lookups
         public string Language { get; set; }
 
         [DataMember]
-        public LookupItemCollection Items { get; set; }
+        public DalsaTix.Core.Model.Entities.ChoiceDataSourceEntityCollection Items { get; set; }
 
         [DataMember]
         public string DefaultValue { get; set; }

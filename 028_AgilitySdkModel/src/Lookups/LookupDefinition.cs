@@ -256,14 +256,7 @@ namespace Agility.Sdk.Model.Lookups
             // another type throws InvalidCastException.
             foreach (ChoiceDataSourceEntity entity in this.Items.ConvertToCoreModel())
             {
-                // The core lookup holds its items as lookup items, which carry the same members.
-                coreModelObject.Items.Add(new CoreModel.LookupItem
-                {
-                    DisplayMember = entity.DisplayMember,
-                    ValueMember = entity.ValueMember,
-                    IsDefaultValue = entity.IsDefaultValue,
-                    IsInputPrompt = entity.IsInputPrompt
-                });
+                coreModelObject.Items.Add(entity);
             }
 
             foreach (CoreModel.LookupLanguage languageItem in this.LanguageItems.ConvertToCoreModel())
@@ -291,13 +284,7 @@ namespace Agility.Sdk.Model.Lookups
             this.HasTranslatedItems = coreModelObject.HasTranslatedItems;
             this.DefaultValue = coreModelObject.DefaultValue;
             this.Description = coreModelObject.Description;
-            Items.ConvertFromCoreModel(coreModelObject.Items.Select(item => new ChoiceDataSourceEntity
-            {
-                DisplayMember = System.Convert.ToString(item.DisplayMember, System.Globalization.CultureInfo.InvariantCulture),
-                ValueMember = System.Convert.ToString(item.ValueMember, System.Globalization.CultureInfo.InvariantCulture),
-                IsDefaultValue = item.IsDefaultValue,
-                IsInputPrompt = item.IsInputPrompt
-            }));
+            Items.ConvertFromCoreModel(coreModelObject.Items);
             LanguageItems.ConvertFromCoreModel(coreModelObject.LanguageItems);
         }
 
