@@ -1,4 +1,5 @@
 using System;
+using LoggedOnState = DalsaTix.Core.Model.Enumerations.LogonStateType;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;

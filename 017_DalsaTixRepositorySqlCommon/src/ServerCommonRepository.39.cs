@@ -316,7 +316,7 @@ namespace DalsaTix.Repository.SqlCommon
                 webService.WebServiceSettingsEntity = new WebServiceSettingsEntity();
 
                 XmlData customData = new XmlData(settings);
-                webService.WebServiceSettingsEntity.ConvertFromXml(customData);
+                webService.WebServiceSettingsEntity.ConvertFromXml(customData, null);
             }
 
             // LatestProxyDllName stays unset when the column is NULL.

@@ -182,7 +182,7 @@ namespace DalsaTix.Repository.SqlCommon
                 
                 transformationServerSQL = transformationServerSQL + whereClause + " ORDER BY LAST_TIME_ACCESSED)";
                 
-                server = this.CheckOrSelectTSInstance(transformationServerSQL, false);
+                server = (TransformationServer)this.CheckOrSelectTSInstance(transformationServerSQL, false);
 
                 // if none found, lets wait for  other to finish.
                 if (server == null)
@@ -207,14 +207,14 @@ namespace DalsaTix.Repository.SqlCommon
 
                     checkTSInstanceSql = checkTSInstanceSql + whereClause;
 
-                    int recordCount = this.CheckOrSelectTSInstance(checkTSInstanceSql, true);
+                    int recordCount = (int)this.CheckOrSelectTSInstance(checkTSInstanceSql, true);
                     while ((server == null) && (recordCount != 0))
                     {
                         Thread.Sleep(100);
-                        server = this.CheckOrSelectTSInstance(transformationServerSQL, false);
+                        server = (TransformationServer)this.CheckOrSelectTSInstance(transformationServerSQL, false);
                         if (server == null)
                         {
-                            recordCount = this.CheckOrSelectTSInstance(checkTSInstanceSql, true);
+                            recordCount = (int)this.CheckOrSelectTSInstance(checkTSInstanceSql, true);
                         }
                     }    
                 }
@@ -306,7 +306,7 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(databaseCommand, "@IncrementBy", DbType.Int32, 1);
                 databaseAccessor.AddInParameter(databaseCommand, "@MaximumUniqueID", DbType.Int32, 2147483646);
                 databaseAccessor.AddOutParameter(databaseCommand, "@OutUniqueID", DbType.Int32, 2147483647);
-                using (IDataReader reader = databaseAccessor.ExecuteReader(databaseCommand))
+                using (DatabaseReader reader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
                     object parameterValue = databaseAccessor.GetOutputParameterValue(databaseCommand, "@OutUniqueID");
 

@@ -106,7 +106,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // In a multitenant deployment the stored service type is always Internal, whatever
                 // the caller passed.
                 dba.AddInParameter(dbCommand, "@ServiceType", Data.DbType.Int16, (ApplicationSettings.IsMultitenantDeployment) ? (short)ServiceType.Internal : (short)serviceType);
-                dba.AddInParameter(dbCommand, "@ServiceStatus", Data.DbType.Int16, (short)ServerStatus.Started);
+                dba.AddInParameter(dbCommand, "@ServiceStatus", Data.DbType.Int16, (short)MachineStatus.Active);
                 dba.AddInParameter(dbCommand, "@LastModifiedDate", Data.DbType.DateTime, DateTime.Now);
 
                 dba.ExecuteNonQuery(dbCommand);
@@ -278,7 +278,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     dba.AddInParameter(dbCommand, "@ScheduleId", Data.DbType.Binary, BinaryConverter.ConvertStringToByte(deploymentHistory.ScheduleIdentity.ScheduleId));
                     dba.AddInParameter(dbCommand, "@SetTime", Data.DbType.DateTime, DateTime.Now);
-                    dba.AddInParameter(dbCommand, "@Status", Data.DbType.Int16, (short)DeploymentStatus.Running);
+                    dba.AddInParameter(dbCommand, "@Status", Data.DbType.Int16, (short)DeploymentScheduleStatusType.InProgress);
 
                     dba.ExecuteNonQuery(dbCommand);
                 }

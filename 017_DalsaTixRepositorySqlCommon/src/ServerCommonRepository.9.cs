@@ -521,7 +521,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // A unique-key violation becomes a user-facing DuplicateAlertName error. Any other
                 // SQL error becomes a system error.
-                if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseAccessor.DatabaseType))
+                if (DatabaseAccessor.IsUniqueConstraintError(exception))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateAlertName, exception);
                 }

@@ -16,5 +16,11 @@ namespace DalsaTix.Core.Model.BusinessRules
 
         [DataMember]
         public DalsaTix.Core.Model.Enumerations.RuleLoggingStatus Status { get; set; }
+
+        /// <summary>
+        /// Id of the resource that last changed the logging configuration.
+        /// </summary>
+        [DataMember]
+        public string LastModifiedResourceId { get; set; }
     }
 }

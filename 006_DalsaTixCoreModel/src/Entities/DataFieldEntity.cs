@@ -31,7 +31,7 @@ namespace DalsaTix.Core.Model.Entities
         public string WorkTypeMappedField { get; set; }
 
         [DataMember]
-        public FieldConstraintEntityCollection Constraints { get; set; }
+        public FieldConstraintEntity Constraints { get; set; }
 
         [DataMember]
         public EntityFieldCollection EntityListField { get; set; }

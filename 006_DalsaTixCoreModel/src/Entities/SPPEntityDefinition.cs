@@ -49,5 +49,17 @@ namespace DalsaTix.Core.Model.Entities
 
         [DataMember]
         public bool CreateNewEventProcess { get; set; }
+
+        /// <summary>
+        /// The entity variables of the definition; the first one gives the owner and version of the definition.
+        /// </summary>
+        [DataMember]
+        public System.Collections.Generic.IList<DalsaTix.Core.Model.Variables.EntityVariable> VariableEntity { get; set; }
+
+        /// <summary>
+        /// The localisable strings of the definition (its string mappings), in the base language.
+        /// </summary>
+        [DataMember]
+        public DalsaTix.Core.Model.Server.LocalisedStringCollection LocalisedStrings { get; set; }
     }
 }

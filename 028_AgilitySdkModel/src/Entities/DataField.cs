@@ -654,8 +654,7 @@ namespace Agility.Sdk.Model.Entities
             // default.
             if (this.Constraints != null)
             {
-                // The core entity holds its constraints as a list; this field's one constraint is its entry.
-                coreEntity.Constraints = new DalsaTix.Core.Model.Entities.FieldConstraintEntityCollection { this.Constraints.ConvertToCoreModel() };
+                coreEntity.Constraints = this.Constraints.ConvertToCoreModel();
             }
 
             if (this.Items != null)
@@ -709,9 +708,9 @@ namespace Agility.Sdk.Model.Entities
 
             // A null Constraints on the core entity keeps this object's current constraints rather
             // than clearing them.
-            if (coreModelObject.Constraints != null && coreModelObject.Constraints.Count > 0)
+            if (coreModelObject.Constraints != null)
             {
-                this.Constraints.ConvertFromCoreModel(coreModelObject.Constraints[0]);
+                this.Constraints.ConvertFromCoreModel(coreModelObject.Constraints);
             }
 
             // Likewise, a null ChoiceItemsSource keeps the current Items untouched.
