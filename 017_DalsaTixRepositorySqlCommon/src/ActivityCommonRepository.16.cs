@@ -268,7 +268,7 @@ namespace DalsaTix.Repository.SqlCommon
                         if (!dbReader.IsDBNull(1))
                         {
                             jobOwnerActivity.OwnerResource.DynamicResourceVariable.Id = Convert.ToString(dbReader.GetColumnValue(1), CultureInfo.InvariantCulture).Trim();
-                            jobOwnerActivity.OwnerResource.DynamicResourceVariable.DisplayName = this.GetDisplayName(jobOwnerActivity.OwnerResource.DynamicResourceVariable.Id, processId, jobOwnerActivity.Process.AssociatedCase);
+                            jobOwnerActivity.OwnerResource.DynamicResourceVariable.DisplayName = this.GetDisplayName(jobOwnerActivity.OwnerResource.DynamicResourceVariable.Id, processId, jobOwnerActivity.Process.AssociatedCase?.Id);
                             // Dynamic is only ever set to true here. A false value is never
                             // written back, so it keeps whatever the caller had when the column is
                             // null.
@@ -616,6 +616,138 @@ namespace DalsaTix.Repository.SqlCommon
             }
 
             return onHoldActivities;
+        }
+
+        #endregion
+
+        #region Readers of the job owner, job variable info and resource info activities
+
+        /// <summary>
+        /// Gets the name and type of a resource by its id, or null when AW_RESOURCE has no such resource.
+        /// </summary>
+        private ResourceIdentity GetResourceName(string resourceId)
+        {
+            ResourceIdentity resourceIdentity = null;
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
+            DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand("SELECT RESOURCE_NAME, RESOURCE_TYPE FROM AW_RESOURCE WHERE RESOURCE_ID = @ResourceId");
+            dbAccessor.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceId));
+            using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCommand))
+            {
+                if (dbReader.Read())
+                {
+                    resourceIdentity = new ResourceIdentity();
+                    resourceIdentity.Id = resourceId;
+                    resourceIdentity.Name = Convert.ToString(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim();
+                    resourceIdentity.ResourceType = (ResourceType)Convert.ToInt16(dbReader.GetColumnValue(1), CultureInfo.InvariantCulture);
+                }
+            }
+
+            return resourceIdentity;
+        }
+
+        /// <summary>
+        /// AddJobVariableInfoActivity stores input variables only for an activity that has a job id
+        /// variable, so an activity with stored input variables gets its JobIdVariable here; its
+        /// identity comes from the JOBSPPID mapping row.
+        /// </summary>
+        private void GetJobIdVariableIdentityDetails(JobVariableInfoActivity jobVariableInfoActivity)
+        {
+            InputOutputVariables variables = this.GetActivityVariables(jobVariableInfoActivity.Process.Identity, jobVariableInfoActivity.Identity.Id);
+            if (variables.InputVariables.Count > 0 && jobVariableInfoActivity.JobIdVariable is null)
+            {
+                jobVariableInfoActivity.JobIdVariable = new Variable();
+            }
+        }
+
+        /// <summary>
+        /// Reads the input variables that AddJobVariableInfoInputVariables stored for the activity.
+        /// </summary>
+        private void GetInputVarablesForJobVariableInfoActivity(JobVariableInfoActivity jobVariableInfoActivity)
+        {
+            ProcessIdentity processIdentity = jobVariableInfoActivity.Process.Identity;
+            InputOutputVariables variables = this.GetActivityVariables(processIdentity, jobVariableInfoActivity.Identity.Id);
+            foreach (Variable variable in variables.InputVariables)
+            {
+                variable.Identity.DisplayName = this.GetDisplayName(variable.Identity.Id, processIdentity, null);
+            }
+
+            jobVariableInfoActivity.InputVariables = variables.InputVariables;
+        }
+
+        /// <summary>
+        /// Reads the process whose job variables the activity gets (JOB_VARIABLE_NODE_DETAILS, written by AddJobVariableInfoDetails).
+        /// </summary>
+        private void GetJobVariableNodeDetails(JobVariableInfoActivity jobVariableInfoActivity)
+        {
+            ProcessIdentity processIdentity = jobVariableInfoActivity.Process.Identity;
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
+            DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand("SELECT BPMAP_ID FROM JOB_VARIABLE_NODE_DETAILS WHERE PROCESS_ID = @ProcessId AND VERSION = @Version AND NODE_ID = @NodeId");
+            dbAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
+            dbAccessor.AddInParameter(dbCommand, "@Version", DbType.Decimal, Convert.ToDouble(processIdentity.Version));
+            dbAccessor.AddInParameter(dbCommand, "@NodeId", DbType.Int32, Convert.ToInt32(jobVariableInfoActivity.Identity.Id));
+            using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCommand))
+            {
+                if (dbReader.Read() && !dbReader.IsDBNull(0))
+                {
+                    jobVariableInfoActivity.JobVariableProcess = new ProcessIdentity();
+                    jobVariableInfoActivity.JobVariableProcess.Id = BinaryConverter.ConvertByteToString((byte[])dbReader.GetColumnValue(0));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads the attribute mappings (RESINFO_NODE_VAR_DETAILS) and the input/output variables
+        /// that AddResourceInfoMappings and AddResourceInfoVariables stored for the activity.
+        /// </summary>
+        private void GetResourceInfoMappings(ResourceInfoActivity resourceInfoActivity)
+        {
+            ProcessIdentity processIdentity = resourceInfoActivity.Process.Identity;
+            resourceInfoActivity.ResourceInfoMappings = new ResourceInfoMappingCollection();
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
+            DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand("SELECT RES_ATTRIBUTE, VAR_ID FROM RESINFO_NODE_VAR_DETAILS WHERE PROCESS_ID = @ProcessId AND VERSION = @Version AND NODE_ID = @NodeId");
+            dbAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
+            dbAccessor.AddInParameter(dbCommand, "@Version", DbType.Decimal, Convert.ToDouble(processIdentity.Version));
+            dbAccessor.AddInParameter(dbCommand, "@NodeId", DbType.Int32, Convert.ToInt32(resourceInfoActivity.Identity.Id));
+            using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCommand))
+            {
+                while (dbReader.Read())
+                {
+                    ResourceInfoMapping resourceInfoMapping = new ResourceInfoMapping();
+                    resourceInfoMapping.ResourceAttribute = Convert.ToInt16(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture);
+                    if (!dbReader.IsDBNull(1))
+                    {
+                        resourceInfoMapping.TargetVariable = new VariableSummary();
+                        resourceInfoMapping.TargetVariable.Identity.Id = Convert.ToString(dbReader.GetColumnValue(1), CultureInfo.InvariantCulture).Trim();
+                        resourceInfoMapping.TargetVariable.Identity.DisplayName = this.GetDisplayName(resourceInfoMapping.TargetVariable.Identity.Id, processIdentity, null);
+                    }
+
+                    resourceInfoActivity.ResourceInfoMappings.Add(resourceInfoMapping);
+                }
+            }
+
+            InputOutputVariables variables = this.GetActivityVariables(processIdentity, resourceInfoActivity.Identity.Id);
+            foreach (Variable variable in variables.InputVariables)
+            {
+                variable.Identity.DisplayName = this.GetDisplayName(variable.Identity.Id, processIdentity, null);
+            }
+
+            resourceInfoActivity.InputOutputVariables = variables.InputVariables;
+        }
+
+        /// <summary>
+        /// Reads the response variable that AddResourceInfoIdentifier stored for the activity: the
+        /// variable in order Sequence0 stored with direction None.
+        /// </summary>
+        private void GetResourceIdentifier(ResourceInfoActivity resourceInfoActivity)
+        {
+            ProcessIdentity processIdentity = resourceInfoActivity.Process.Identity;
+            InputOutputVariables variables = this.GetActivityVariables(processIdentity, resourceInfoActivity.Identity.Id, (short)VariableSequence.Sequence0);
+            foreach (Variable variable in variables.OutputVariables)
+            {
+                variable.Identity.DisplayName = this.GetDisplayName(variable.Identity.Id, processIdentity, null);
+                resourceInfoActivity.ResourceIdentifier = variable;
+                break;
+            }
         }
 
         #endregion

@@ -662,6 +662,45 @@ namespace DalsaTix.Repository.SqlCommon
         }
         #endregion
 
+        /// <summary>
+        /// Gets the stored value of a variable that an XML expression refers to: the value the
+        /// owner holds for that version, or, when the owner has no such variable, the value the
+        /// server holds. Returns an empty string when neither has it.
+        /// </summary>
+        private string GetVariableValueForXmlExp(string ownerId, string variableId, double version, string serverId)
+        {
+            const string sql = "SELECT VAR_VALUE FROM VARIABLE WHERE OWNER_ID = @OwnerId AND VAR_ID = @VarId AND VERSION = @Version";
+            try
+            {
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
+                foreach (string owner in new[] { ownerId, serverId })
+                {
+                    if (string.IsNullOrEmpty(owner))
+                    {
+                        continue;
+                    }
+
+                    DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sql);
+                    dbAccessor.AddInParameter(dbCommand, "@OwnerId", DbType.Binary, BinaryConverter.ConvertStringToByte(owner));
+                    dbAccessor.AddInParameter(dbCommand, "@VarId", DbType.String, variableId);
+                    dbAccessor.AddInParameter(dbCommand, "@Version", DbType.Decimal, version);
+                    using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCommand))
+                    {
+                        if (dbReader.Read())
+                        {
+                            return dbReader.IsDBNull(0) ? string.Empty : Convert.ToString(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture);
+                        }
+                    }
+                }
+            }
+            catch (DbException dbException)
+            {
+                throw ExceptionHandler.CreateSystemException(ErrorCode.SystemDatabaseError, dbException);
+            }
+
+            return string.Empty;
+        }
+
         #endregion Private Methods
     }
 }

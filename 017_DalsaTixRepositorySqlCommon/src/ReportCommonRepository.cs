@@ -439,7 +439,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // The resource ID comes from the validated session, which requires ModifyAny
                 // permission. If validation fails, the query never runs.
-                databaseAccessor.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(SessionValidator.Validate(sessionId, false, AclType.Both, PermissionType.ModifyAny).Id));
+                databaseAccessor.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(SessionValidator.Validate(ref sessionId, false, AclType.Both, PermissionType.ModifyAny).Id));
 
                 /////Add the search Text filter parameters
                 if (dbParameterCollection != null && dbParameterCollection.Count > 0)

@@ -54,7 +54,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The three key columns are stored beside the XML data. A unique-constraint
                 // failure on this update is mapped to EntityInstanceViolatesUniqueConstraint
                 // below.
-                GetKeyFieldStorageValues(entityInstance, out keyField1, out keyField2, out keyField3);
+                GetKeyFieldStorageValues(entityInstance, ref keyField1, ref keyField2, ref keyField3);
 
                 var sqlText =
                     "UPDATE ENTITY_INSTANCE SET ENTITY_DATA = @EntityData, ENTITY_DEFINITION_ID = @EntityDefinitionId,KEYFIELD1 = @KeyField1,KEYFIELD2 = @KeyField2,KEYFIELD3 = @KeyField3,LAST_MODIFIED_DATE = @NewDateTimeModified, LAST_MODIFIED_BY_USER = @ModifiedBy WHERE ID = @ID";

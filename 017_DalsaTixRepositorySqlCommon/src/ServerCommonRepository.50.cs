@@ -543,7 +543,7 @@ namespace DalsaTix.Repository.SqlCommon
             // For rule processes, the Id of the allowedProcess passed in is replaced with the
             // business rule Id. The list therefore holds rule Ids, and the caller's object is
             // changed.
-            if (allowedProcess.ProcessType == ProcessType.Rule)
+            if (allowedProcess.ProcessType == (short)ProcessType.Rule)
             {
                 var businessRuleIdentity = associatedBusinessRule;
 

@@ -446,7 +446,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             // Only the value is written here; the result is ignored, so a missing variable does
             // not raise an error on this path.
-            InternalUpdateVariable(updateVariableValue, variableFilter.ProcessIdentity);
+            InternalUpdateVariable(updateVariableValue, variableFilter.ProcessIdentity, null);
 
             #region Updation of entity variable details not done as this is done only for work processing processes
             #endregion

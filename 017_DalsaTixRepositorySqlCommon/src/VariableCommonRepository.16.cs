@@ -114,7 +114,7 @@ namespace DalsaTix.Repository.SqlCommon
             //whose values is changed in this method
             if (entityInstanceFieldCollection.Count > 0)
             {
-                EntityFieldProcessing.FireEvent(entityInstanceFieldCollection);
+                EntityFieldProcessing.FireEvent(entityInstanceFieldCollection, false);
 
                 //When DataObject fields are updated through the Entity event, set the values in the original variable collection
                 entityInstanceFieldCollection.SetValuesInvariableCollection(variableCollection);
@@ -283,7 +283,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
             }
             
-            result = UpdateSimpleVariable(variableInfo, processIdentity, actualVariables, updatedDataObjectMappedVariables, parentVariableSummary);
+            result = UpdateSimpleVariable(variableInfo, processIdentity, actualVariables, updatedDataObjectMappedVariables, parentVariableSummary, true);
 
             return result;
         }

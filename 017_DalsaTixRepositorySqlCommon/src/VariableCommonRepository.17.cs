@@ -422,7 +422,7 @@ namespace DalsaTix.Repository.SqlCommon
                     updateVariableValue.SimpleVariable.Value = cachedVarValue;
                     EntityFieldProcessing.ProcessPotentialFieldID(ref varId, ref entityVariableType, ref mappedFieldId);
                     DataFieldEntity fieldValue = new DataFieldEntity();
-                    fieldValue.Value = updateVariableValue.SimpleVariable.Value;
+                    fieldValue.Value = Convert.ToString(updateVariableValue.SimpleVariable.Value, CultureInfo.InvariantCulture);
                     // The update counts as successful when ProcessEntityField returns false.
                     numberOfRowsUpdated = !EntityFieldProcessing.ProcessEntityField(mappedFieldId, ref varId, ref varValue, ref entityVariableType, fieldValue, updateVariableValue.EntityInstanceFieldCollection);
                 }

@@ -82,7 +82,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
           // If this throws, varSummary stays the empty instance created above, and its
           // VariableType is used below unless the process search replaces it.
-          varSummary = this.GetValueForVariable(variableInfo, out varCategory, DataFormat.None, null, true);
+          varSummary = this.GetValueForVariable(variableInfo, ref varCategory, DataFormat.None, null, true);
           retVariable.Value = varSummary.Value;
         }
         catch (UserException ex)
@@ -500,14 +500,14 @@ namespace DalsaTix.Repository.SqlCommon
       if (variableInfo.CheckForField)
       {
         // May rewrite varId, and reports the namespace and process definition id it finds.
-        JobVariableProcessor.ProcessPotentialDataBackboneId(ref varId, out namespaceId, out processDefnId);
+        JobVariableProcessor.ProcessPotentialDataBackboneId(ref varId, ref namespaceId, ref processDefnId);
 
         // check for the configOp variable.
         // and the reason to skip that is because the configOp variables have additional @ yield from their name.
         // for eg:  PX_CfgFlg_PY_DECISION_chk_1@configOp@true
         if (namespaceId != (short)VariableType.ExternalProcessVariableId)
         {
-          JobVariableProcessor.ProcessPotentialFieldId(variableInfo.SimpleVariable.BaseVariableType, ref varId, out processDefnId);
+          JobVariableProcessor.ProcessPotentialFieldId(variableInfo.SimpleVariable.BaseVariableType, ref varId, ref processDefnId);
         }
       }
 
@@ -563,7 +563,7 @@ namespace DalsaTix.Repository.SqlCommon
             // Only the first matching row is used.
             if (dr.Read())
             {
-              retVariable = InternalReadVariableValue(dr, variableInfo, processName,  validateExistingValue,  isLiveDB,  update,  varId, varIdWithoutScope, processDefnId, processRepositoryId, ownerProcessIdentity, recursiveCall, isCheckedVariable: false, inMemoryVars: inMemoryVars);
+              retVariable = InternalReadVariableValue(dr, variableInfo, processName,  validateExistingValue,  isLiveDB,  update,  varId, varIdWithoutScope, processDefnId, processRepositoryId, ownerProcessIdentity, recursiveCall, getValuesFromMemory: false, inMemoryVars: inMemoryVars);
             }
             else if (variableInfo.AbortOnError)
             {
@@ -573,7 +573,7 @@ namespace DalsaTix.Repository.SqlCommon
         }
         else
         {
-          retVariable = InternalReadVariableValue(null, variableInfo, processName, validateExistingValue, isLiveDB, update, varId, varIdWithoutScope, processDefnId, processRepositoryId, ownerProcessIdentity, recursiveCall, isCheckedVariable: true, inMemoryVars: inMemoryVars);
+          retVariable = InternalReadVariableValue(null, variableInfo, processName, validateExistingValue, isLiveDB, update, varId, varIdWithoutScope, processDefnId, processRepositoryId, ownerProcessIdentity, recursiveCall, getValuesFromMemory: true, inMemoryVars: inMemoryVars);
         }
 
         if (retVariable != null)

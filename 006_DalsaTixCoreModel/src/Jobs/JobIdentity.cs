@@ -31,6 +31,16 @@ namespace DalsaTix.Core.Model.Jobs
         }
 
         /// <summary>
+        /// Constructor for creating JobIdentity of a job that is not an embedded process (process count 0).
+        /// </summary>
+        /// <param name="jobId">Id of the Job</param>
+        /// <param name="subJobId">Sub job id</param>
+        public JobIdentity(string jobId, string subJobId)
+            : this(jobId, subJobId, 0)
+        {
+        }
+
+        /// <summary>
         /// Constructor for creating JobIdentity
         /// </summary>
         /// <param name="jobId">Id of the Job</param>
