@@ -280,7 +280,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
 
                 DatabaseCommand selectCmd = accessor.GetSqlStringCommand(sqlCommand);
-                accessor.AddInParameter(selectCmd, "@TaskType", DbType.Int16, (short)WorkerTaskType.ArchiveJobTask);
+                accessor.AddInParameter(selectCmd, "@TaskType", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.WorkerTaskType.ArchiveJobTask);
 
                 using (DatabaseReader reader = accessor.ExecuteReader(selectCmd))
                 {

@@ -75,7 +75,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // Reusing one would add the same parameter names twice.
                     DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(databaseSql);
                     databaseAccessor.AddInParameter(databaseCommand, "@Profile_Id", DbType.Binary, BinaryConverter.ConvertStringToByte(profileId));
-                    databaseAccessor.AddInParameter(databaseCommand, "@AccessType", DbType.Int16, (short)AccessTokenType.CaptureProfile);
+                    databaseAccessor.AddInParameter(databaseCommand, "@AccessType", DbType.Int16, (short)AccessType.Capture);
                     // Capture-profile tokens are always written with VERSION 0 and tagged with
                     // this server's ID.
                     databaseAccessor.AddInParameter(databaseCommand, "@Version", DbType.Decimal, 0);
