@@ -268,7 +268,7 @@ namespace DalsaTix.Repository.SqlCommon
                         if (!dbReader.IsDBNull(1))
                         {
                             jobOwnerActivity.OwnerResource.DynamicResourceVariable.Id = Convert.ToString(dbReader.GetColumnValue(1), CultureInfo.InvariantCulture).Trim();
-                            jobOwnerActivity.OwnerResource.DynamicResourceVariable.DisplayName = this.GetDisplayName(jobOwnerActivity.OwnerResource.DynamicResourceVariable.Id, processId, jobOwnerActivity.Process.AssociatedCase?.Id);
+                            jobOwnerActivity.OwnerResource.DynamicResourceVariable.DisplayName = this.GetDisplayName(jobOwnerActivity.OwnerResource.DynamicResourceVariable.Id, processId, jobOwnerActivity.Process.AssociatedCase?.CaseId);
                             // Dynamic is only ever set to true here. A false value is never
                             // written back, so it keeps whatever the caller had when the column is
                             // null.

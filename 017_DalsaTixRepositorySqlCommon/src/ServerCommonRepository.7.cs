@@ -314,7 +314,7 @@ namespace DalsaTix.Repository.SqlCommon
         private void InternalAddTenantWorkerTaskHistory(WorkerTask workerTask)
         {
             var tenantWriter = new Core.Tenants.TenantWriter();
-            tenantWriter.AddTenantWorkerTaskHistory(workerTask);
+            tenantWriter.AddTenantWorkerTaskHistory(workerTask, null);
         }
 
         private void AddPageRenditionLocalization(PageRenditionCollection pageRenditions)
