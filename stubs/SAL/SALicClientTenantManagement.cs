@@ -164,6 +164,11 @@ namespace Galtarix.Licensing.Activation
         {
             throw new InvalidOperationException("The activation service can't be reached; no activation code for serial number " + serialNumber + ".");
         }
+
+        public void ValidateWithTemp(string serialNumber, string productCode, string machineId)
+        {
+            throw new InvalidOperationException("The activation service can't be reached; no temporary licence for serial number " + serialNumber + ".");
+        }
     }
 
     /// <summary>The kinds of licence a tenant can be given.</summary>

@@ -79,5 +79,8 @@ namespace DalsaTix.Core.Model.Capture
 
         [DataMember]
         public bool VrsProcessed { get; set; }
+
+        [DataMember]
+        public string OCRData { get; set; }
     }
 }

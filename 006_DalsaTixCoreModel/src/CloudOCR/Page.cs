@@ -13,5 +13,8 @@ namespace DalsaTix.Core.Model.CloudOCR
 
         [DataMember]
         public PageSize Size { get; set; }
+
+        [DataMember]
+        public PageWordCollection WordCollection { get; set; } = new PageWordCollection();
     }
 }

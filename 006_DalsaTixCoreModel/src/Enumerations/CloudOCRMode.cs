@@ -28,5 +28,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Enhanced,
         SyncPDF,
+        Full,
     }
 }

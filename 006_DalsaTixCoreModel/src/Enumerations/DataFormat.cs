@@ -64,5 +64,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Plain,
         Unspecified,
         Invalid,
+        Object,
     }
 }

@@ -29,6 +29,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Generate Pdf
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        GeneratedPdf = 4
+        GeneratedPdf = 4,
+
+        /// <summary>The generated PDF under the name export callers use; serialized as GeneratedPdf.</summary>
+        Pdf = GeneratedPdf
     }
 }

@@ -50,5 +50,7 @@ namespace DalsaTix.Core.Model.Enumerations
         SingleFieldBusinessRule = 13,
         [EnumMember]
         SingleFieldRule = 14,
+        [EnumMember]
+        Format = 15,
     }
 }

@@ -733,6 +733,14 @@ namespace DalsaTix.Core.Capture
         }
 
         /// <summary>
+        /// Generates the Data Services Common info Object for a call that carries no reporting data.
+        /// </summary>
+        public CommonInfo PopulateCommonInfo(string sessionId, Model.Capture.CommonInfo coreCommonInfo)
+        {
+            return this.PopulateCommonInfo(sessionId, coreCommonInfo, null);
+        }
+
+        /// <summary>
         /// set default values for choice fields
         /// </summary>
         /// <param name="fieldGroups">field groups</param>

@@ -398,7 +398,7 @@ namespace DalsaTix.Core.Capture
         {
             bool isFolder = forFolder ?? this.isFolder;
             
-            FieldGroup group = isFolder ? folderType.FieldGroups : documentType.FieldGroups;
+            FieldGroupCollection group = isFolder ? folderType.FieldGroups : documentType.FieldGroups;
             return group.GetCaptureField(runtimeField);
         }
 
@@ -429,7 +429,7 @@ namespace DalsaTix.Core.Capture
             }
 
             // Only pass non-ignored fields to post-validation.
-            IEnumerable<RuntimeField> nonIgnoredFields = fields.Where(a => !CheckIfFieldIsIgnoredByVariant(a, null));
+            IEnumerable<RuntimeField> nonIgnoredFields = fields.Where(a => !CheckIfFieldIsIgnoredByVariant(a, ignoredFields: null));
             
             documentType.PostValidationHandler.Validate(docFolId, nonIgnoredFields);
             return true;            

@@ -417,7 +417,7 @@ namespace DalsaTix.Core.Capture
         {
             IFolder dataLyrFolder = dataObject as IFolder;
             isFolder = dataLyrFolder != null;
-            docFolId = dataObject.Id;
+            docFolId = ((IRepositoryObjectInfo)dataObject).Id;
 
             if(isFolder)
             {

@@ -1,5 +1,6 @@
 using DalsaTix.Core.Worker.ConnectorService;
 using DalsaTix.Core.TestingService2;
+using DalsaTix.Core.Native;
 using base64Binary = DalsaTix.Core.Worker.ConnectorService.base64Binary;
 
 namespace DalsaTix.Core.Capture

@@ -301,6 +301,58 @@ namespace DalsaTix.Core.CaptureSolutions
             return importSourceCollection;
         }
 
+        /// <summary>
+        /// The connection keeps its identity; its sources are rebuilt from the solution's current
+        /// settings, each one keeping the id of the existing source of the same type.
+        /// </summary>
+        private void UpdateImportConnection(CaptureSolution captureSolution, ResourceIdentity resource, string importConnectionId,
+            bool isAzureEnabled, bool isEmailEnabled, ProcessIdentity process, ImportConnection importConnection, bool isImport)
+        {
+            SetMultitenantConnectorSettings(importConnection, captureSolution, isAzureEnabled, isEmailEnabled);
+            importConnection.Identity.Id = importConnectionId;
+            importConnection.Active = true;
+            importConnection.LastModifiedResource = resource;
+
+            var importSources = GetImportSources(isAzureEnabled, isEmailEnabled, captureSolution, resource, process, isImport);
+            foreach (var importSource in importSources)
+            {
+                var existing = importConnection.ImportSources.FirstOrDefault(s => s.ImportSourceType == importSource.ImportSourceType);
+                if (existing != null)
+                {
+                    importSource.Identity = existing.Identity;
+                }
+
+                importSource.ImportConnectionIdentity = importConnection.Identity;
+            }
+
+            importConnection.ImportSources.Clear();
+            importConnection.ImportSources.AddRange(importSources);
+            new ServerWriter().UpdateImportConnection(importConnection, resource, false, isImport);
+        }
+
+        /// <summary>
+        /// A new active source of the given type that starts a new job of the solution's process
+        /// for each import.
+        /// </summary>
+        private ImportSource InitializeAndGetImportSource(CaptureSolution captureSolution, ResourceIdentity resource,
+            ProcessIdentity process, ImportSourceType importSourceType)
+        {
+            var importSource = new ImportSource
+            {
+                Active = true,
+                Identity = new ImportSourceIdentity
+                {
+                    Id = BinaryConverter.GenerateGuid(),
+                    Name = string.Format(CultureInfo.InvariantCulture, "{0}_{1}", captureSolution.Name, importSourceType)
+                },
+                ImportSourceType = (short)importSourceType,
+                LastModifiedResource = resource
+            };
+            importSource.DestinationMapping.CreateJobType = (short)CreateJobType.NewJob;
+            importSource.DestinationMapping.CreateJobProcess = process;
+            return importSource;
+        }
+
         private void SetupEmail(dynamic emailObj)
         {
             emailObj.Body.RuleType = RuleEditorType.ImportMessageData;

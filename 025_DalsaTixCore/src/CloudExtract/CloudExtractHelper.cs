@@ -22,6 +22,7 @@ using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using Galtarix.SAL.Client;
+using Galtarix.Licensing.Activation;
 using DalsaTix.Core.Model.Interfaces.Services;
 
 namespace DalsaTix.Core.CloudExtract

@@ -37,6 +37,26 @@ namespace DalsaTix.Core.CloudOCR
         }
 
         /// <summary>
+        /// The recognition settings of the request as input variables of the recognition process.
+        /// </summary>
+        private JobVariableCollection CreateJobVariables(OCRDocumentConfig documentConfig, Model.Capture.RuntimeDocument runtimeDocument)
+        {
+            ArgumentValidator.ValidateForNotNull("documentConfig", documentConfig);
+
+            var variableCollection = new JobVariableCollection();
+            variableCollection.Add(CreateJobVariable("DOCUMENTID", documentConfig.DocumentId, Model.Enumerations.VariableType.String));
+            variableCollection.Add(CreateJobVariable("MIMETYPE", documentConfig.MimeType ?? (runtimeDocument == null ? null : runtimeDocument.MimeType), Model.Enumerations.VariableType.String));
+            variableCollection.Add(CreateJobVariable("LANGUAGE", documentConfig.Language, Model.Enumerations.VariableType.String));
+            variableCollection.Add(CreateJobVariable("OCRMODE", (short)documentConfig.OCRMode, Model.Enumerations.VariableType.Short));
+            variableCollection.Add(CreateJobVariable("IMAGEPERFECTION", documentConfig.ImagePerfection, Model.Enumerations.VariableType.Bool));
+            variableCollection.Add(CreateJobVariable("ORIENTATIONDETECTION", documentConfig.OrientationDetection, Model.Enumerations.VariableType.Bool));
+            variableCollection.Add(CreateJobVariable("CREATEPDF", documentConfig.CreatePdf, Model.Enumerations.VariableType.Bool));
+            variableCollection.Add(CreateJobVariable("CREATEPERFECTEDIMAGE", documentConfig.CreatePerfectedImage, Model.Enumerations.VariableType.Bool));
+            variableCollection.Add(CreateJobVariable("RETURNOCRDATA", documentConfig.ReturnOCRData, Model.Enumerations.VariableType.Bool));
+            return variableCollection;
+        }
+
+        /// <summary>
         /// Create a synchronous job that can be used to get the OCR result.
         /// </summary>
         /// <param name="documentConfig"></param>

@@ -158,6 +158,23 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 		}
 
 		/// <summary>
+		/// Gets an SDK document service over the accessor and context of an open thin client
+		/// service, so both work on the same loaded batch. The thin client service keeps the
+		/// accessor: disposing the SDK service does not release it.
+		/// </summary>
+		public static ISdkService GetSdkDocumentService(IThinClientService thinClientService)
+		{
+			var thinClient = thinClientService as Implementation.DocumentServicesBase;
+			if (thinClient == null)
+			{
+				throw new ArgumentException("The thin client service is not a document services implementation.", "thinClientService");
+			}
+
+			var sdkService = new Implementation.SdkServiceImpl(thinClient.DataAccessor) { OwnsAccessor = false };
+			return DocumentServicesContextExtensions.WithContext<ISdkService>(sdkService, thinClient.Context);
+		}
+
+		/// <summary>
 		/// Gets the SDK document service bound to the caller's context.
 		/// </summary>
 		public static ISdkService GetSdkDocumentService(ContextData contextData, CommonInfo contextInfo, ConfigurationManager configMgr)

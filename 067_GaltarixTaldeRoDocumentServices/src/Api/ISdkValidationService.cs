@@ -71,6 +71,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         FolderValidationSummary GetFolderValidationSummary(string folderId, bool getDocuments, bool getSubFolders, bool getFieldValidationResults);
 
+        /// <summary>
+        /// The summary of a folder the caller has already loaded.
+        /// </summary>
+        FolderValidationSummary GetFolderValidationSummary(Galtarix.CEBPM.DataLayer.Api.IFolder folder, bool getDocuments, bool getSubFolders, bool getFieldValidationResults);
+
         #endregion
 
         #region Document Validation Operations
@@ -92,6 +97,16 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         void UpdateDocumentFieldValidationData(string docId, FieldValidationData fieldValidationData);
 
         DocumentValidationSummary GetDocumentValidationSummary(string docId, bool getFieldValidationResults);
+
+        /// <summary>
+        /// The summary of a document the caller has already loaded.
+        /// </summary>
+        DocumentValidationSummary GetDocumentValidationSummary(Galtarix.CEBPM.DataLayer.Api.IDocument document, bool getFieldValidationResults);
+
+        /// <summary>
+        /// The activity type of the context the service was opened in.
+        /// </summary>
+        ActivityType GetActivityType();
 
         void SetDocumentAsReviewInvalid(string docId, string errorMsg);
 

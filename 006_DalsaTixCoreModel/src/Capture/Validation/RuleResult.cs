@@ -42,5 +42,11 @@ namespace DalsaTix.Core.Model.Capture.Validation
         [DataMember]
         [ProtoMember(7)]
         public int ValidatedRowId { get; set; }
+        [DataMember]
+        [ProtoMember(8)]
+        public System.Collections.Generic.List<RuntimeFieldIdentity> inputs { get; set; }
+        [DataMember]
+        [ProtoMember(9)]
+        public int? ValidatedColumnId { get; set; }
     }
 }

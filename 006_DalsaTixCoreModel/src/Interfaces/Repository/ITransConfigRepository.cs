@@ -179,8 +179,9 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
         double GetFolderTypeLatestVersion(FolderTypeIdentity folderTypeIdentity);
 
         /// <summary>
-        /// Finds an object by its string id and version number, with no capture type given.
+        /// Finds an object by its string id and version number, with no capture type given. A
+        /// negative version (the default) matches any version of the id.
         /// </summary>
-        bool DoesCaptureObjectExist(string id, double version);
+        bool DoesCaptureObjectExist(string id, double version = -1);
     }
 }

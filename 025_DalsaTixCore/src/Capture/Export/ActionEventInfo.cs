@@ -1,3 +1,4 @@
+using DalsaTix.Export.AscReleaseLib;
 
 namespace DalsaTix.Core.Capture.Export
 {

@@ -1,3 +1,4 @@
+using DalsaTix.Export.AscReleaseLib;
 using DalsaTix.Export.ReleaseAdapter;
 
 namespace DalsaTix.Core.Capture.Export

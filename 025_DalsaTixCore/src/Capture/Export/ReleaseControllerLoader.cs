@@ -6,6 +6,7 @@ using System.Threading;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model.Capture.Export;
+using DalsaTix.Export.AscReleaseLib;
 
 namespace DalsaTix.Core.Capture.Export
 {

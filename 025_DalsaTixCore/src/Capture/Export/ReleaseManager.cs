@@ -19,6 +19,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Reports;
+using DalsaTix.Export.AscReleaseLib;
 using DalsaTix.Export.ImageAdapter;
 using DalsaTix.Export.ReleaseAdapter;
 using DalsaTix.Export.ReleaseSetupAdapter;
@@ -28,6 +29,8 @@ using Galtarix.CEBPM.ThinClient.DocumentServices;
 using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 using Document = DalsaTix.Core.Model.Capture.Document;
 using Folder = DalsaTix.Core.Model.Capture.Folder;
+using FileRetrievingOptions = DalsaTix.Core.Model.Capture.FileRetrievingOptions;
+using DocumentExportFormats = DalsaTix.Core.Model.Enumerations.DocumentExportFormats;
 
 namespace DalsaTix.Core.Capture.Export
 {

@@ -10,6 +10,8 @@ namespace DalsaTix.Core.Capture.Export
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Model.Capture;
     using DalsaTix.Core.Model.Capture.Export;
+    using DalsaTix.Export.AscReleaseLib;
+    using CoreErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
     using DalsaTix.Export.ReleaseSetupAdapter;
     using DalsaTix.Export.VariablesAdapter;
 
@@ -32,7 +34,7 @@ namespace DalsaTix.Core.Capture.Export
         /// <param name="connector">Connector information.</param>
         /// <param name="connectorJob">Job information.</param>
         /// <param name="documentType">Document type.</param>
-        public SetupManager(ExportConnector connector, ConnectorJob connectorJob, DocumentType documentType)
+        public SetupManager(ExportConnector connector, ConnectorJob connectorJob, DocumentType documentType = null)
         {
             // Connector is not validated here, but PopulateReleaseSetupDataAdapter reads its
             // SetupProgId, so a null connector fails there.

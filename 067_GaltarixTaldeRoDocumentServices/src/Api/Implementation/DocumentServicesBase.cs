@@ -20,6 +20,12 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
     /// </summary>
     internal ContextData Context { get; set; }
 
+    /// <summary>
+    /// False for a service that shares another service's accessor: disposing it leaves the accessor
+    /// to its owner.
+    /// </summary>
+    internal bool OwnsAccessor { get; set; } = true;
+
     protected DocumentServicesBase(IDataAccessor accessor)
     {
       DataAccessor = accessor;
@@ -119,7 +125,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
       // no accessor, so its operations must not be called.
       if (disposing && DataAccessor != null)
       {
-        DataAccessor.Dispose();
+        if (OwnsAccessor)
+        {
+          DataAccessor.Dispose();
+        }
+
         DataAccessor = null;
       }
     }

@@ -1713,6 +1713,21 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                  DataAccessor.ContextInfo.ActivityType)).Run();
         }
 
+        public FolderValidationSummary GetFolderValidationSummary(IFolder folder, bool getDocuments, bool getSubFolders, bool getFieldValidationResults)
+        {
+            return FolderLogic.GetFolderValidationSummary(folder, getDocuments, getSubFolders, getFieldValidationResults, DataAccessor.ContextInfo.ActivityType);
+        }
+
+        public DocumentValidationSummary GetDocumentValidationSummary(IDocument document, bool getFieldValidationResults)
+        {
+            return DocumentLogic.GetDocumentValidationSummary(document, getFieldValidationResults, DataAccessor.ContextInfo.ActivityType);
+        }
+
+        public ActivityType GetActivityType()
+        {
+            return DataAccessor.ContextInfo.ActivityType;
+        }
+
         /// <summary>
         /// Rotates the page image on the server.
         /// </summary>

@@ -5617,5 +5617,11 @@ namespace DalsaTix.Common.ErrorHandling
 		SupervisorManagerialLevelNotComplient = 26462,
 		UnableToAddGroupToItself = 26463,
 		ValueIsNotSpecified = 26464,
+		ExportConnectorSetupOpenFailed = 26901,
+		ExportConnectorSetupRunFailed = 26902,
+		ExportConnectorSetupCloseFailed = 26903,
+		ExportConnectorSetupNotifyAddEventsFailed = 26904,
+		ExportConnectorAddBatchClassExists = 26905,
+		ExportConnectorAddBatchClassExistsWithDocTypeIndex = 26906,
 	}
 }
