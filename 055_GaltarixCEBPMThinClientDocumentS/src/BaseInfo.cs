@@ -421,7 +421,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// Builds the information of one activity run for the given user and station.
         /// </summary>
         public CommonInfo(ActivityType activityType, string jobId, string batchId, Int16 activityNodeId, Int16 activityEmbeddedProcessCount,
-            Guid activityInstanceId, string userId, string stationId, byte[] resourceId, string processId, double processVersion)
+            Guid activityInstanceId, string userId, string stationId, byte[] resourceId, string processId, double processVersion = 0)
         {
             ActivityType = activityType;
             JobId = jobId;

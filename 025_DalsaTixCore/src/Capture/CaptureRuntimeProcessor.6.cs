@@ -25,6 +25,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
 using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+using DocumentServicesFactory = Galtarix.TaldeRo.DocumentServices.Api.DocumentServicesFactory;
 
 namespace DalsaTix.Core.Capture
 {
