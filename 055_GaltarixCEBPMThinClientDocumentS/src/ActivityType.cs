@@ -83,5 +83,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         DocumentScanTask = 44,
         KTM = 45,
         QuestionnaireIndexing = 46,
+        ValidateUpdateFolderDocument = 47,
     }
 }

@@ -18,6 +18,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         IgnoreAllTextLayer,
         [EnumMember]
-        Disable
+        Disable,
+        [EnumMember]
+        LearningExtracting
     }
 }

@@ -33,5 +33,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Distributed,
         [EnumMember]
         QC,
+        [EnumMember]
+        WaitUntilFinished,
     }
 }

@@ -15,6 +15,7 @@ using System.Transactions;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Azure;
+using Galtarix.CEBPM.DataLayer.Api.Cloud;
 
 namespace DalsaTix.Core.Assets
 {

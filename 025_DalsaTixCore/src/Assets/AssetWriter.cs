@@ -218,7 +218,7 @@ namespace DalsaTix.Core.Assets
 				// completing.
 				if (!DeleteAssetInternal(asset))
 				{
-					throw Server.Common.ErrorHandling.ExceptionHandler.CreateUserException(Server.Common.ErrorHandling.ErrorCode.AssetNotRetrieved);
+					throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorCode.AssetNotRetrieved);
 				}
 
 				transaction.Complete();

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Transactions;
+using System.Xml.Linq;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;
@@ -36,6 +37,8 @@ using Task = System.Threading.Tasks.Task;
 using WordCollection = DalsaTix.Core.Model.Capture.WordCollection;
 using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 using DocumentContentSummary = DalsaTix.Core.Model.Capture.DocumentContentSummary;
+using Word = DalsaTix.Core.Model.Capture.Word;
+using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
 
 #endregion
 
@@ -669,7 +672,7 @@ namespace DalsaTix.Core.Capture
         {
             using (var sdk = GetSdkDocumentServices(sessionId, null, null, true))
             {
-                IReadOnlyCollection<Galtarix.CEBPM.DataLayer.Imaging.PDF.PdfBookmark> sdkBookmarks = null;
+                System.Collections.Generic.IReadOnlyCollection<Galtarix.CEBPM.DataLayer.Imaging.PDF.PdfBookmark> sdkBookmarks = null;
                 if (bookmarks != null)
                 {
                     sdkBookmarks = bookmarks.Select(b => new Galtarix.CEBPM.DataLayer.Imaging.PDF.PdfBookmark(b.Text, b.Color, b.PageIndex)).ToList();

@@ -459,7 +459,7 @@ namespace DalsaTix.Core.Capture
                             // column's own field type.
                             if (tableColumn > -1)
                             {
-                                CaptureField tableColumnField = ((TableField)captureField).FieldColumns[tableColumn];
+                                CaptureField tableColumnField = ((DalsaTix.Core.Model.Capture.TableField)captureField).FieldColumns[tableColumn];
                                 // -1 is passed so the column field is never treated as a table
                                 // column again, which stops the recursion at one level.
                                 fieldValue = ValidateFieldValue(tableColumnField, fieldValue, -1);

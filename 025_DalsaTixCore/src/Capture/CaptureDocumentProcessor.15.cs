@@ -101,7 +101,7 @@ namespace DalsaTix.Core.Capture
                 // Thumbnails are always requested for newly created documents.
                 documentDataInput.GenerateThumbnails = true;
 
-                using (var sdkDocumentServices = this.GetSdkDocumentServices(contextInfo))
+                using (var sdkDocumentServices = GetSdkDocumentServices(contextInfo))
                 {
                     var sdkDocumentServicesInMemory = sdkDocumentServices as IDocumentServicesInMemory;
                     var hasInMemorySupport = sdkDocumentServicesInMemory != null;
@@ -293,7 +293,7 @@ namespace DalsaTix.Core.Capture
             {
                 using (new ReportingCallModeScope(reportingData == null || reportingData.IsSystemChange))
                 {
-                    using (var ds = this.GetSdkDocumentServices(contextInfo))
+                    using (var ds = GetSdkDocumentServices(contextInfo))
                     {
                         // Validation results are refreshed only when runtime fields were supplied.
                         // With an empty collection the supplied handler is passed through without

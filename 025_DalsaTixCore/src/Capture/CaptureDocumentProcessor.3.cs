@@ -640,7 +640,7 @@ namespace DalsaTix.Core.Capture
             // DeleteFolder.
             ArgumentValidator.ValidateForNotNull("reportingData", reportingData);
 
-            using (ISdkService documentService = this.GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new CommonInfo(), reportingData, true)))
+            using (ISdkService documentService = GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new CommonInfo(), reportingData, true)))
             {
                // allowDeleteOnlineLearningFolder is passed through unchanged, and the service
                // returns what was removed.
@@ -659,7 +659,7 @@ namespace DalsaTix.Core.Capture
         /// <returns>The new folder id.</returns>
         public string SplitFolder(string sessionId, ReportingData reportingData, string folderId, int index, bool allowRootFolderSplit)
         {
-            using (ISdkService documentService = this.GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new CommonInfo(), reportingData, true)))
+            using (ISdkService documentService = GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new CommonInfo(), reportingData, true)))
             {
                 // allowRootFolderSplit is forwarded unchanged, and the returned string is the new
                 // folder id.
@@ -677,7 +677,7 @@ namespace DalsaTix.Core.Capture
         /// <param name="insertIndex">The insert index.</param>
         public void MoveFolder(string sessionId, ReportingData reportingData, string folderId, string toFolderId, int insertIndex)
         {
-            using (ISdkService documentService = this.GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new CommonInfo(), reportingData, true)))
+            using (ISdkService documentService = GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new CommonInfo(), reportingData, true)))
             {
                 documentService.MoveFolder(folderId, toFolderId, insertIndex);
             }

@@ -531,7 +531,7 @@ namespace DalsaTix.Core.Capture
         {
             // The final true argument opens the service with copy-when-encrypted, as in the page
             // creation methods.
-            using (ISdkService dsService = this.GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new DalsaTix.Core.Model.Capture.CommonInfo(), reportingData, true)))
+            using (ISdkService dsService = GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new DalsaTix.Core.Model.Capture.CommonInfo(), reportingData, true)))
             {
                 BinaryData fileData = dsService.GetDocumentSourceFile(documentId);
 
@@ -564,7 +564,7 @@ namespace DalsaTix.Core.Capture
         /// <returns>File in the form of a stream</returns>
         public Stream GetDocumentFile(string sessionId, ReportingData reportingData, string documentId, DocumentFileOptions documentFileOptions)
         {
-            using (ISdkService dsService = this.GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new DalsaTix.Core.Model.Capture.CommonInfo(), reportingData, true)))
+            using (ISdkService dsService = GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new DalsaTix.Core.Model.Capture.CommonInfo(), reportingData, true)))
             {
                 // Null options give a null file type, and the choice of type is left to the
                 // service.
@@ -588,7 +588,7 @@ namespace DalsaTix.Core.Capture
         public Stream GetDocumentRenditionsFile(string sessionId, string documentId, string renditionName, string fileType)
         {
             // No reporting data is passed, so this read carries no reporting context.
-            using (ISdkService dsService = this.GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new DalsaTix.Core.Model.Capture.CommonInfo(), null, true)))
+            using (ISdkService dsService = GetSdkDocumentServices(this.PopulateCommonInfo(sessionId, new DalsaTix.Core.Model.Capture.CommonInfo(), null, true)))
             {
                 // The annotation option is the enum default, not a choice by the caller.
                 DocumentFileData documentFileData = dsService.GetDocumentRenditionsFile(documentId, renditionName, fileType, false, default(IncludeAnnotationOption));

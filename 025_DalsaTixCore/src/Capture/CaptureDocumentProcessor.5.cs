@@ -564,7 +564,7 @@ namespace DalsaTix.Core.Capture
             Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo docCommonInfo = PopulateCommonInfo(sessionId, commonInfo, null, true);
             // Marks the activity as validate-and-update, since the specified fields are both
             // validated and written back.
-            docCommonInfo.ActivityType = ActivityType.ValidateUpdateFolderDocument; 
+            docCommonInfo.ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.ValidateUpdateFolderDocument; 
             // The scope is opened over the owned folder or document and disposed when the method
             // returns.
             using (ScopedCaptureApi scope = ScopedCaptureApi.InitializeScopeOverOwnedObject(docCommonInfo, instanceId, isFolder))

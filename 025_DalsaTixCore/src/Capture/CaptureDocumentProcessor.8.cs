@@ -357,7 +357,7 @@ namespace DalsaTix.Core.Capture
         #region GetDocumentsThatCanBeDeleted
 
 
-        public RetentionDocumentCollection GetDocumentsToDelete(string sessionId, RetentionQueryData retentionQueryData)
+        public RetentionDocumentCollection GetDocumentsToDelete(string sessionId, Galtarix.CEBPM.DataLayer.Api.Retention.RetentionQueryData retentionQueryData)
         {
             RetentionDocumentCollection result = new RetentionDocumentCollection();
             IEnumerable<Galtarix.CEBPM.DataLayer.Api.Retention.DocumentRetentionInfo> documentIds = null;
@@ -529,7 +529,7 @@ namespace DalsaTix.Core.Capture
 
         [SuppressMessage("Microsoft.Design", "CA1006", Justification = "OK here")]
         public void SaveAnnotationEntitiesAndRedactImages(string sessionId, string documentId,
-            IReadOnlyDictionary<int, IReadOnlyList<Galtarix.CEBPM.DataLayer.Api.Annotate.IAnnotation>> annotations,
+            IReadOnlyDictionary<int, IReadOnlyList<Galtarix.CEBPM.DataLayer.Api.IAnnotation>> annotations,
             IReadOnlyDictionary<int, IReadOnlyList<StickyNote>> stickyNotes,
             IReadOnlyDictionary<int, Galtarix.TaldeRo.DocumentServices.Api.Structures.PageRectangles> masks,
             IReadOnlyDictionary<int, Galtarix.TaldeRo.DocumentServices.Api.Structures.PageRectangles> redactions)

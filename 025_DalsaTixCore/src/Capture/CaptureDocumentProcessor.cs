@@ -171,7 +171,7 @@ namespace DalsaTix.Core.Capture
         FieldGroupCollection fieldGroups = null;
         // Field groups and associated groups are loaded only when a security check is required;
         // otherwise both stay as passed in, and fieldGroups stays null.
-        bool requiresSecurityCheck = this.IsSecurityCheckRequired(sessionId, resourceIdentity);
+        bool requiresSecurityCheck = IsSecurityCheckRequired(sessionId, resourceIdentity, null);
         if (requiresSecurityCheck)
         {
           fieldGroups = this.GetDocumentOrFolderFieldGroups(sessionId, captureObject, true, reportingData);
@@ -262,7 +262,7 @@ namespace DalsaTix.Core.Capture
       if (captureObject != null && fieldIdentities != null)
       {
         FieldGroupCollection fieldGroups = null;
-        bool requiresSecurityCheck = this.IsSecurityCheckRequired(sessionId, resourceIdentity);
+        bool requiresSecurityCheck = IsSecurityCheckRequired(sessionId, resourceIdentity, null);
         if (requiresSecurityCheck)
         {
           fieldGroups = this.GetDocumentOrFolderFieldGroups(sessionId, captureObject, true, reportingData);
@@ -355,7 +355,7 @@ namespace DalsaTix.Core.Capture
       if (captureObject != null && fieldIdentities != null)
       {
         FieldGroupCollection fieldGroups = null;
-        bool requiresSecurityCheck = this.IsSecurityCheckRequired(sessionId, resourceIdentity);
+        bool requiresSecurityCheck = IsSecurityCheckRequired(sessionId, resourceIdentity, null);
         if (requiresSecurityCheck)
         {
           // Passing false asks for folder field groups rather than document field groups.
@@ -448,7 +448,7 @@ namespace DalsaTix.Core.Capture
       if (captureObject != null && fieldIdentities != null)
       {
         FieldGroupCollection fieldGroups = null;
-        bool requiresSecurityCheck = this.IsSecurityCheckRequired(sessionId, resourceIdentity);
+        bool requiresSecurityCheck = IsSecurityCheckRequired(sessionId, resourceIdentity, null);
         if (requiresSecurityCheck)
         {
           // Folder field groups are loaded only when a security check is required.
@@ -603,7 +603,7 @@ namespace DalsaTix.Core.Capture
       var commonInfo = CaptureDsUtility.BuildContextInfo(sessionId, new CommonInfo(), null, true);
       if (captureObject != null && captureObject.FolderId != null)
       {
-        using (var svc = this.GetSdkDocumentServices(commonInfo))
+        using (var svc = GetSdkDocumentServices(commonInfo))
         {
           // The folder is loaded with its metadata, document types and fields only.
           folder = new Folder(svc.GetFolder(captureObject.FolderId, Galtarix.TaldeRo.DocumentServices.Context.FolderLoadFlags.MetaData | Galtarix.TaldeRo.DocumentServices.Context.FolderLoadFlags.DocumentTypes | Galtarix.TaldeRo.DocumentServices.Context.FolderLoadFlags.Fields), true);

@@ -8,6 +8,8 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Azure;
 using DalsaTix.Integration.Common.Xml;
 using Galtarix.CEBPM.DataLayer;
+using Galtarix.CEBPM.DataLayer.Api.Cloud;
+using DalsaTix.Core.Model.Enumerations;
 
 
 namespace DalsaTix.Core.Capture
@@ -101,7 +103,7 @@ namespace DalsaTix.Core.Capture
     {
       ArgumentValidator.ValidateForNotNull("identity", identity);
       // With file-system blob storage, delete does nothing at all, and no error is raised.
-      if (GlobalSettings.GetBlobStorageType != KTASvrBlobStorageType.kTABlobStorageFileSystem)
+      if (GlobalSettings.GetBlobStorageType != BlobStorageType.FileSystem)
       {
         if ((ApplicationSettings.IsMultitenantDeployment) || ApplicationSettings.IsRttsMultitenantDeployment)
         {
@@ -175,7 +177,7 @@ namespace DalsaTix.Core.Capture
               byte[] blobData = null;
 
               // With file-system blob storage this returns null instead of any file data.
-              if (GlobalSettings.GetBlobStorageType != KTASvrBlobStorageType.kTABlobStorageFileSystem)
+              if (GlobalSettings.GetBlobStorageType != BlobStorageType.FileSystem)
               {
                   if ((ApplicationSettings.IsMultitenantDeployment) || ApplicationSettings.IsRttsMultitenantDeployment)
                   {

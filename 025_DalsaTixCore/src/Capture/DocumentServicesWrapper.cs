@@ -201,7 +201,7 @@ namespace DalsaTix.Core.Capture
             return IsAtomic ? DocumentServiceAtomic.GetDocumentValidationSummary(commonInfo, documentId, false, null, false) : DocumentService.GetDocumentValidationSummary(commonInfo, documentId, false, null, false);
         }
 
-        public void UpdateDocumentOrFolderFieldValidationData(CommonInfo commonInfo, bool isFolder, string documentOrFolderId, FieldValidationData fieldValidationData, IDocument dataLayerDocument, IFolder dataLayerFolder, bool commitDataLayerFolderOrDocument, bool preserveDataLayerLock)
+        public void UpdateDocumentOrFolderFieldValidationData(CommonInfo commonInfo, bool isFolder, string documentOrFolderId, Galtarix.CEBPM.ThinClient.DocumentServices.FieldValidationData fieldValidationData, IDocument dataLayerDocument, IFolder dataLayerFolder, bool commitDataLayerFolderOrDocument, bool preserveDataLayerLock)
         {
             if (isFolder)
             {
@@ -237,7 +237,7 @@ namespace DalsaTix.Core.Capture
             }
         }
 
-        public void UpdateFieldValidationData(CommonInfo commonInfo, string folderId, FieldValidationData folderFieldValidationData, string documentId, FieldValidationData documentFieldValidationData, IDocument dataLayerDocument, IFolder dataLayerFolder, bool commitDataLayerFolderAndDocument, bool preserveDataLayerLock)
+        public void UpdateFieldValidationData(CommonInfo commonInfo, string folderId, Galtarix.CEBPM.ThinClient.DocumentServices.FieldValidationData folderFieldValidationData, string documentId, Galtarix.CEBPM.ThinClient.DocumentServices.FieldValidationData documentFieldValidationData, IDocument dataLayerDocument, IFolder dataLayerFolder, bool commitDataLayerFolderAndDocument, bool preserveDataLayerLock)
         {
             if (SdkDocumentService != null)
             {
@@ -255,7 +255,7 @@ namespace DalsaTix.Core.Capture
             }
         }
 
-        public FieldValidationData UpdateFieldValidationDataWithPostValidationChanges(CommonInfo commonInfo, string documentId, UpdateFieldValidationHandler updateFieldValidationData) {
+        public Galtarix.CEBPM.ThinClient.DocumentServices.FieldValidationData UpdateFieldValidationDataWithPostValidationChanges(CommonInfo commonInfo, string documentId, UpdateFieldValidationHandler updateFieldValidationData) {
             if (SdkDocumentService != null) {
                 // Unlike the other SDK calls, this one also receives commonInfo.
                 return SdkDocumentService.UpdateFieldValidationDataWithPostValidationChanges(commonInfo, documentId, updateFieldValidationData);
@@ -281,9 +281,9 @@ namespace DalsaTix.Core.Capture
             }
         }
 
-        public FieldValidationData GetDocumentOrFolderFieldValidationData(CommonInfo commonInfo, bool isFolder, string documentOrFolderId, IEnumerable<FieldIdentity> fieldIdentities)
+        public Galtarix.CEBPM.ThinClient.DocumentServices.FieldValidationData GetDocumentOrFolderFieldValidationData(CommonInfo commonInfo, bool isFolder, string documentOrFolderId, IEnumerable<FieldIdentity> fieldIdentities)
         {
-            FieldValidationData validationData;
+            Galtarix.CEBPM.ThinClient.DocumentServices.FieldValidationData validationData;
             if (isFolder)
             {
                 if (SdkDocumentService != null)

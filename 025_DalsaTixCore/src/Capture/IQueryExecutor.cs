@@ -1,4 +1,5 @@
 using System.Data;
+using DalsaTix.Core.Model.Queries;
 
 namespace DalsaTix.Core.Capture
 {
@@ -8,5 +9,12 @@ namespace DalsaTix.Core.Capture
     public interface IQueryExecutor
     {
         DataSet ExecuteCoreQuery(Query query, IKCMDatabaseAggregator forDbAggregator);
+    }
+
+    /// <summary>
+    /// The databases a core query is run across, gathered behind one connection.
+    /// </summary>
+    public interface IKCMDatabaseAggregator
+    {
     }
 }

@@ -24,4 +24,18 @@ namespace DalsaTix.Core.Capture
         public string[] columns { get; set; }
         public ArrayList rows { get; set; }
     }
+
+    /// <summary>
+    /// A group of where conditions that narrows the rows of a REST core query.
+    /// </summary>
+    public class WhereGroup
+    {
+    }
+
+    /// <summary>
+    /// The access policy whose rules limit the rows a REST core query may return.
+    /// </summary>
+    public class AccessPolicy
+    {
+    }
 }

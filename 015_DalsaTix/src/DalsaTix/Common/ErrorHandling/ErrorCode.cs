@@ -5617,5 +5617,6 @@ namespace DalsaTix.Common.ErrorHandling
 		SupervisorManagerialLevelNotComplient = 26462,
 		UnableToAddGroupToItself = 26463,
 		ValueIsNotSpecified = 26464,
+		AssetNotRetrieved = 26465,
 	}
 }
