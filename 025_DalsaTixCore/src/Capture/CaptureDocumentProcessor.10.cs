@@ -7,7 +7,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Transactions;
-using System.Xml.Linq;
 using Agility.Common.Validation;
 using DalsaTix.Common;
 using DalsaTix.Common.Configuration;

@@ -89,7 +89,7 @@ namespace DalsaTix.Core.Capture
                         hasPageDataList = true;
                         // Page data streams opened here are owned by this method and released in
                         // the finally block.
-                        documentDataInput.PageDataList = this.GetPageDataInformationToCreateDocument(pageDataList, sessionId, true);
+                        documentDataInput.PageDataList = GetPageDataInformationToCreateDocument(pageDataList, sessionId, true);
                     }
                 }
 
