@@ -38,6 +38,8 @@ namespace DalsaTix.Core.Capture
     using DocumentDataInput = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentDataInput;
     using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
     using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+    using PageData = Galtarix.CEBPM.ThinClient.DocumentServices.PageData;
+    using FieldProperties = Galtarix.CEBPM.ThinClient.DocumentServices.FieldProperties;
     using TableField = DalsaTix.Core.Model.Capture.TableField;
 
     /// <summary>

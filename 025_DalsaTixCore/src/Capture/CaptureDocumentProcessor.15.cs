@@ -25,6 +25,8 @@ using Bookmark = DalsaTix.Core.Model.Capture.Pdf.PdfBookmark;
 using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
 using DocumentTypeIdentity = DalsaTix.Core.Model.Capture.DocumentTypeIdentity;
 using ThinClientServices = Galtarix.CEBPM.ThinClient.DocumentServices;
+using StreamData = Galtarix.CEBPM.ThinClient.DocumentServices.StreamData;
+using DocumentDataInput = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentDataInput;
 
 #endregion
 

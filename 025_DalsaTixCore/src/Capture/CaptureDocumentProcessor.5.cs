@@ -558,7 +558,7 @@ namespace DalsaTix.Core.Capture
             }
 
             // The batch id comes from the ambient capture context of the current call.
-            CommonInfo commonInfo = new CommonInfo() { BatchId = CaptureContext.CaptureContextData.Current.BatchId };
+            CommonInfo commonInfo = new CommonInfo() { BatchId = DalsaTix.Common.CaptureContext.CaptureContextData.Current.BatchId };
 
             string instanceId = isFolder ? captureObject.FolderId : captureObject.DocumentId;
             Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo docCommonInfo = PopulateCommonInfo(sessionId, commonInfo, null, true);

@@ -162,7 +162,7 @@ namespace DalsaTix.Core.Capture
         {
             // The summary is built from the full set of field identities returned by
             // InternalGetFieldIdentities.
-            FieldIdentityCollection fieldIdentities = InternalGetFieldIdentities();
+            var fieldIdentities = InternalGetFieldIdentities();
             return InternalGetPagePropertyValues(sessionId, captureObject, pageId, fieldIdentities);
         }
 
@@ -185,7 +185,7 @@ namespace DalsaTix.Core.Capture
         {
             // Only the field id is set. Any other identity members stay at their defaults for the
             // lookup.
-            FieldIdentity fieldIdentity = new FieldIdentity { FieldId = fieldId };
+            var fieldIdentity = new Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity { FieldId = fieldId };
             return InternalGetPagePropertyValue(sessionId,  captureObject, pageId, fieldIdentity);
         }
 
@@ -368,7 +368,7 @@ namespace DalsaTix.Core.Capture
             {
                 foreach (var documentInfo in documentIds)
                 {
-                    DocumentIdentity docIdentity = new DocumentIdentity();
+                    var docIdentity = new DalsaTix.Core.Model.Capture.DocumentIdentity();
                     // Both ids are formatted with the invariant culture, so they stay digit-only
                     // strings on any server locale.
                     docIdentity.DocumentId =

@@ -25,6 +25,7 @@ namespace DalsaTix.Core.Capture
     using FieldPropertiesIdentity = DalsaTix.Core.Model.Capture.FieldPropertiesIdentity;
     using FieldSystemPropertyIdentity = DalsaTix.Core.Model.Capture.FieldSystemPropertyIdentity;
     using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+    using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
 
     public partial class CaptureDocumentProcessor : CaptureProcessor
     {
@@ -118,7 +119,7 @@ namespace DalsaTix.Core.Capture
             ArgumentValidator.ValidateForNotNull("documentId", captureObject);
             ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", captureObject.DocumentId);
 
-            var batchId = CaptureContext.CaptureContextData.Current.BatchId;
+            var batchId = DalsaTix.Common.CaptureContext.CaptureContextData.Current.BatchId;
 
             // A null field list is treated as an empty one, which takes the lookup path below.
             fields = fields ?? new RuntimeFieldIdentityCollection();
