@@ -43,7 +43,7 @@ namespace DalsaTix.Core.Capture
             // Without a passed-in document, the scope loads and owns it by id. Otherwise it wraps
             // the caller's object and repository.
             using (var scope = docObject == null ?
-              ScopedCaptureApi.InitializeScopeOverOwnedObject(context, documentId) :
+              ScopedCaptureApi.InitializeScopeOverOwnedObject(context, documentId, false) :
               ScopedCaptureApi.InitializeScopeOverExternalDocument(context, dataLayerRepository, docObject))
             {
                 var validationHelper = new CaptureValidationHelper(scope.DocumentApi, true);

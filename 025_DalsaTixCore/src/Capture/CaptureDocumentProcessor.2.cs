@@ -114,7 +114,7 @@ namespace DalsaTix.Core.Capture
             using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
             {
                 Boolean hierarchyValid = true;
-                DsCommonInfo dsCommonInfo = CaptureDsUtility.BuildContextInfo(sessionId, new Model.Capture.CommonInfo());
+                DsCommonInfo dsCommonInfo = CaptureDsUtility.BuildContextInfo(sessionId, new Model.Capture.CommonInfo(), null);
                 using ( ScopedCaptureApi scopedApi = ScopedCaptureApi.InitializeScopeOverOwnedObject(dsCommonInfo, folderId, true) )
                 {
                     var allDocs = scopedApi.DocumentApi.GetFolder(folderId,

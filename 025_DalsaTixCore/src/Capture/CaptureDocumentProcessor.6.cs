@@ -501,13 +501,13 @@ namespace DalsaTix.Core.Capture
                 SkipFirstPage = options.SkipFirstPage,
                 CombinePages = options.CombinePages,
                 FileType = options.FileType,
-                ExportFormats = options.ExportFormats,
+                ExportFormats = (Galtarix.CEBPM.ThinClient.DocumentServices.DocumentExportFormats)options.ExportFormats,
                 IncludeAnnotations = options.IncludeAnnotations,
                 StartPageIndex = options.StartPageIndex,
                 PageCount = options.PageCount,
             };
 
-            TiffCompression settings = options.TiffCompressionOption;
+            TiffCompression settings = (TiffCompression)options.TiffCompressionOption;
             // The comparison ignores case, so a file type of "JPG" or "jpg" both select JPEG
             // settings. In that case the TIFF compression option is ignored.
             if (ExportImageType.Jpg.ToString().Equals(options.FileType, StringComparison.OrdinalIgnoreCase))
