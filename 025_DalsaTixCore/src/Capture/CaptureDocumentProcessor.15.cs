@@ -304,7 +304,7 @@ namespace DalsaTix.Core.Capture
                         {
                             sdkHandler.AfterChangeHandler =
                                 doc =>
-                                    this.UpdateValidationResultsAfterFieldChange(ds, doc,
+                                    UpdateValidationResultsAfterFieldChange(ds, doc,
                                         runtimeFields.GetRuntimeFieldIdentityCollection());
                         }
 

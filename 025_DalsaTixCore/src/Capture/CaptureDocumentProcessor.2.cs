@@ -364,7 +364,7 @@ namespace DalsaTix.Core.Capture
                         {
                             if (pData != null)
                             {
-                                PropertyData pd = new PropertyData(pData.Id, pData.Name, pData.Value, pData.Type);
+                                PropertyData pd = new PropertyData(pData.FieldIdentity.FieldId, pData.Name, pData.Value, pData.Type);
                                 propertyDataCollection.Add(pd);
                             }
                         }
@@ -396,7 +396,7 @@ namespace DalsaTix.Core.Capture
                     {
                         if (pData != null)
                         {
-                            PropertyData pd = new PropertyData(pData.Id, pData.Name, pData.Value, pData.Type);
+                            PropertyData pd = new PropertyData(pData.FieldIdentity.FieldId, pData.Name, pData.Value, pData.Type);
                             propertyDataCollection.Add(pd);
                         }
                     }
