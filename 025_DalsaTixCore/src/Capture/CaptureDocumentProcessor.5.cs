@@ -29,6 +29,7 @@ namespace DalsaTix.Core.Capture
     using PageData = DalsaTix.Core.Model.Capture.PageData;
     using PropertyData = DalsaTix.Core.Model.Capture.PropertyData;
     using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+    using DocumentValidationSummary = DalsaTix.Core.Model.Capture.Validation.DocumentValidationSummary;
 
     /// <summary>
     /// CaptureDocumentProcessor
