@@ -84,5 +84,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         KTM = 45,
         QuestionnaireIndexing = 46,
         ImportExport = 47,
+        ValidateUpdateFolderDocument = 48,
     }
 }

@@ -36,6 +36,8 @@ using Task = System.Threading.Tasks.Task;
 using WordCollection = DalsaTix.Core.Model.Capture.WordCollection;
 using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 using DocumentContentSummary = DalsaTix.Core.Model.Capture.DocumentContentSummary;
+using Word = DalsaTix.Core.Model.Capture.Word;
+using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
 
 #endregion
 
@@ -669,7 +671,7 @@ namespace DalsaTix.Core.Capture
         {
             using (var sdk = GetSdkDocumentServices(sessionId, null, null, true))
             {
-                IReadOnlyCollection<Galtarix.CEBPM.DataLayer.Imaging.PDF.PdfBookmark> sdkBookmarks = null;
+                System.Collections.Generic.IReadOnlyCollection<Galtarix.CEBPM.DataLayer.Imaging.PDF.PdfBookmark> sdkBookmarks = null;
                 if (bookmarks != null)
                 {
                     sdkBookmarks = bookmarks.Select(b => new Galtarix.CEBPM.DataLayer.Imaging.PDF.PdfBookmark(b.Text, b.Color, b.PageIndex)).ToList();

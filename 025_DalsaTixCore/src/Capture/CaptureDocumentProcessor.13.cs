@@ -43,7 +43,7 @@ namespace DalsaTix.Core.Capture
             // Without a passed-in document, the scope loads and owns it by id. Otherwise it wraps
             // the caller's object and repository.
             using (var scope = docObject == null ?
-              ScopedCaptureApi.InitializeScopeOverOwnedObject(context, documentId) :
+              ScopedCaptureApi.InitializeScopeOverOwnedObject(context, documentId, false) :
               ScopedCaptureApi.InitializeScopeOverExternalDocument(context, dataLayerRepository, docObject))
             {
                 var validationHelper = new CaptureValidationHelper(scope.DocumentApi, true);
@@ -459,7 +459,7 @@ namespace DalsaTix.Core.Capture
                             // column's own field type.
                             if (tableColumn > -1)
                             {
-                                CaptureField tableColumnField = ((TableField)captureField).FieldColumns[tableColumn];
+                                CaptureField tableColumnField = ((DalsaTix.Core.Model.Capture.TableField)captureField).FieldColumns[tableColumn];
                                 // -1 is passed so the column field is never treated as a table
                                 // column again, which stops the recursion at one level.
                                 fieldValue = ValidateFieldValue(tableColumnField, fieldValue, -1);

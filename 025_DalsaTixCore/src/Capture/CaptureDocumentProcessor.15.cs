@@ -25,6 +25,8 @@ using Bookmark = DalsaTix.Core.Model.Capture.Pdf.PdfBookmark;
 using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
 using DocumentTypeIdentity = DalsaTix.Core.Model.Capture.DocumentTypeIdentity;
 using ThinClientServices = Galtarix.CEBPM.ThinClient.DocumentServices;
+using StreamData = Galtarix.CEBPM.ThinClient.DocumentServices.StreamData;
+using DocumentDataInput = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentDataInput;
 
 #endregion
 
@@ -89,7 +91,7 @@ namespace DalsaTix.Core.Capture
                         hasPageDataList = true;
                         // Page data streams opened here are owned by this method and released in
                         // the finally block.
-                        documentDataInput.PageDataList = this.GetPageDataInformationToCreateDocument(pageDataList, sessionId, true);
+                        documentDataInput.PageDataList = GetPageDataInformationToCreateDocument(pageDataList, sessionId, true);
                     }
                 }
 
@@ -101,7 +103,7 @@ namespace DalsaTix.Core.Capture
                 // Thumbnails are always requested for newly created documents.
                 documentDataInput.GenerateThumbnails = true;
 
-                using (var sdkDocumentServices = this.GetSdkDocumentServices(contextInfo))
+                using (var sdkDocumentServices = GetSdkDocumentServices(contextInfo))
                 {
                     var sdkDocumentServicesInMemory = sdkDocumentServices as IDocumentServicesInMemory;
                     var hasInMemorySupport = sdkDocumentServicesInMemory != null;
@@ -293,7 +295,7 @@ namespace DalsaTix.Core.Capture
             {
                 using (new ReportingCallModeScope(reportingData == null || reportingData.IsSystemChange))
                 {
-                    using (var ds = this.GetSdkDocumentServices(contextInfo))
+                    using (var ds = GetSdkDocumentServices(contextInfo))
                     {
                         // Validation results are refreshed only when runtime fields were supplied.
                         // With an empty collection the supplied handler is passed through without
@@ -302,7 +304,7 @@ namespace DalsaTix.Core.Capture
                         {
                             sdkHandler.AfterChangeHandler =
                                 doc =>
-                                    this.UpdateValidationResultsAfterFieldChange(ds, doc,
+                                    UpdateValidationResultsAfterFieldChange(ds, doc,
                                         runtimeFields.GetRuntimeFieldIdentityCollection());
                         }
 

@@ -114,7 +114,7 @@ namespace DalsaTix.Core.Capture
             using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
             {
                 Boolean hierarchyValid = true;
-                DsCommonInfo dsCommonInfo = CaptureDsUtility.BuildContextInfo(sessionId, new Model.Capture.CommonInfo());
+                DsCommonInfo dsCommonInfo = CaptureDsUtility.BuildContextInfo(sessionId, new Model.Capture.CommonInfo(), null);
                 using ( ScopedCaptureApi scopedApi = ScopedCaptureApi.InitializeScopeOverOwnedObject(dsCommonInfo, folderId, true) )
                 {
                     var allDocs = scopedApi.DocumentApi.GetFolder(folderId,
@@ -364,7 +364,7 @@ namespace DalsaTix.Core.Capture
                         {
                             if (pData != null)
                             {
-                                PropertyData pd = new PropertyData(pData.Id, pData.Name, pData.Value, pData.Type);
+                                PropertyData pd = new PropertyData(pData.FieldIdentity.FieldId, pData.Name, pData.Value, pData.Type);
                                 propertyDataCollection.Add(pd);
                             }
                         }
@@ -396,7 +396,7 @@ namespace DalsaTix.Core.Capture
                     {
                         if (pData != null)
                         {
-                            PropertyData pd = new PropertyData(pData.Id, pData.Name, pData.Value, pData.Type);
+                            PropertyData pd = new PropertyData(pData.FieldIdentity.FieldId, pData.Name, pData.Value, pData.Type);
                             propertyDataCollection.Add(pd);
                         }
                     }

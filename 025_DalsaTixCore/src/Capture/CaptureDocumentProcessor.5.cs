@@ -29,6 +29,7 @@ namespace DalsaTix.Core.Capture
     using PageData = DalsaTix.Core.Model.Capture.PageData;
     using PropertyData = DalsaTix.Core.Model.Capture.PropertyData;
     using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+    using DocumentValidationSummary = DalsaTix.Core.Model.Capture.Validation.DocumentValidationSummary;
 
     /// <summary>
     /// CaptureDocumentProcessor
@@ -558,13 +559,13 @@ namespace DalsaTix.Core.Capture
             }
 
             // The batch id comes from the ambient capture context of the current call.
-            CommonInfo commonInfo = new CommonInfo() { BatchId = CaptureContext.CaptureContextData.Current.BatchId };
+            CommonInfo commonInfo = new CommonInfo() { BatchId = DalsaTix.Common.CaptureContext.CaptureContextData.Current.BatchId };
 
             string instanceId = isFolder ? captureObject.FolderId : captureObject.DocumentId;
             Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo docCommonInfo = PopulateCommonInfo(sessionId, commonInfo, null, true);
             // Marks the activity as validate-and-update, since the specified fields are both
             // validated and written back.
-            docCommonInfo.ActivityType = ActivityType.ValidateUpdateFolderDocument; 
+            docCommonInfo.ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.ValidateUpdateFolderDocument; 
             // The scope is opened over the owned folder or document and disposed when the method
             // returns.
             using (ScopedCaptureApi scope = ScopedCaptureApi.InitializeScopeOverOwnedObject(docCommonInfo, instanceId, isFolder))

@@ -162,7 +162,7 @@ namespace DalsaTix.Core.Capture
         {
             // The summary is built from the full set of field identities returned by
             // InternalGetFieldIdentities.
-            FieldIdentityCollection fieldIdentities = InternalGetFieldIdentities();
+            var fieldIdentities = InternalGetFieldIdentities();
             return InternalGetPagePropertyValues(sessionId, captureObject, pageId, fieldIdentities);
         }
 
@@ -185,7 +185,7 @@ namespace DalsaTix.Core.Capture
         {
             // Only the field id is set. Any other identity members stay at their defaults for the
             // lookup.
-            FieldIdentity fieldIdentity = new FieldIdentity { FieldId = fieldId };
+            var fieldIdentity = new Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity { FieldId = fieldId };
             return InternalGetPagePropertyValue(sessionId,  captureObject, pageId, fieldIdentity);
         }
 
@@ -357,7 +357,7 @@ namespace DalsaTix.Core.Capture
         #region GetDocumentsThatCanBeDeleted
 
 
-        public RetentionDocumentCollection GetDocumentsToDelete(string sessionId, RetentionQueryData retentionQueryData)
+        public RetentionDocumentCollection GetDocumentsToDelete(string sessionId, Galtarix.CEBPM.DataLayer.Api.Retention.RetentionQueryData retentionQueryData)
         {
             RetentionDocumentCollection result = new RetentionDocumentCollection();
             IEnumerable<Galtarix.CEBPM.DataLayer.Api.Retention.DocumentRetentionInfo> documentIds = null;
@@ -368,7 +368,7 @@ namespace DalsaTix.Core.Capture
             {
                 foreach (var documentInfo in documentIds)
                 {
-                    DocumentIdentity docIdentity = new DocumentIdentity();
+                    var docIdentity = new DalsaTix.Core.Model.Capture.DocumentIdentity();
                     // Both ids are formatted with the invariant culture, so they stay digit-only
                     // strings on any server locale.
                     docIdentity.DocumentId =
@@ -529,7 +529,7 @@ namespace DalsaTix.Core.Capture
 
         [SuppressMessage("Microsoft.Design", "CA1006", Justification = "OK here")]
         public void SaveAnnotationEntitiesAndRedactImages(string sessionId, string documentId,
-            IReadOnlyDictionary<int, IReadOnlyList<Galtarix.CEBPM.DataLayer.Api.Annotate.IAnnotation>> annotations,
+            IReadOnlyDictionary<int, IReadOnlyList<Galtarix.CEBPM.DataLayer.Api.IAnnotation>> annotations,
             IReadOnlyDictionary<int, IReadOnlyList<StickyNote>> stickyNotes,
             IReadOnlyDictionary<int, Galtarix.TaldeRo.DocumentServices.Api.Structures.PageRectangles> masks,
             IReadOnlyDictionary<int, Galtarix.TaldeRo.DocumentServices.Api.Structures.PageRectangles> redactions)

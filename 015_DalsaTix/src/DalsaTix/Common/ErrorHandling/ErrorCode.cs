@@ -5623,5 +5623,6 @@ namespace DalsaTix.Common.ErrorHandling
 		ExportConnectorSetupNotifyAddEventsFailed = 26904,
 		ExportConnectorAddBatchClassExists = 26905,
 		ExportConnectorAddBatchClassExistsWithDocTypeIndex = 26906,
+		AssetNotRetrieved = 26465,
 	}
 }
