@@ -571,5 +571,16 @@ namespace DalsaTix.Core.Model.Constants
                         UserWhoCapturedDocumentSearchFieldId,
                       };
         }
+
+        /// <summary>
+        /// Error codes raised by the Perceptive Content communicator.
+        /// </summary>
+        public static class Error
+        {
+            /// <summary>
+            /// No session hash: no logon produced a session with the Perceptive Content server.
+            /// </summary>
+            public const DalsaTix.Common.ErrorHandling.ErrorCode ConnectionIsNotEstablished = DalsaTix.Common.ErrorHandling.ErrorCode.PerceptiveConnectionFailed;
+        }
     }
 }

@@ -190,7 +190,7 @@ namespace DalsaTix.Core.GenerativeAI
                 totalWidth += cell.Width;
             }
 
-            Cell formCell = createNewJobFormBuilder.AddCell(form, "Cell1", FormCellOrientation.Left, totalWidth, 0);
+            Cell formCell = this.AddCell(form, "Cell1", FormCellOrientation.Left, totalWidth, 0);
             // With no form description the cell stays empty and the count stays 0.
             if (returnedAIForm != null)
             {
@@ -363,7 +363,7 @@ namespace DalsaTix.Core.GenerativeAI
         {
             // The buttons get their own right-aligned cell in row index 1, placed with the same
             // width offset as the field cell.
-            Cell formButtonCell = createNewJobFormBuilder.AddCell(form, "Cell2", FormCellOrientation.Right, totalWidth, 1);
+            Cell formButtonCell = this.AddCell(form, "Cell2", FormCellOrientation.Right, totalWidth, 1);
             ButtonControl button = (ButtonControl)FormControlFactory.CreateControl(form.FormIdentity, ControlType.Button, true);
             button.Name = "btnSubmit";
             button.Text = "Submit";

@@ -19,5 +19,10 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
         public Variable Variable { get; set; }
 
         public XpdlModeType Mode { get; set; }
+
+        /// <summary>
+        /// The owner (server) of a package level variable; empty for process level ones.
+        /// </summary>
+        public string OwnerId { get; set; }
     }
 }

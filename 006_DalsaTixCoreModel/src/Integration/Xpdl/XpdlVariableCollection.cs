@@ -78,6 +78,7 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                 if (packageLevel)
                 {
                     xpdlVariable.Variable.Identity.OwnerId = this.serverId;
+                    xpdlVariable.OwnerId = this.serverId;
                     xpdlVariable.Variable.Category = new Categories.CategoryIdentity { Id = this.categoryId };
                 }
 

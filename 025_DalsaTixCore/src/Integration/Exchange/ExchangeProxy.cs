@@ -9,6 +9,7 @@ using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Integration;
 using DalsaTix.Integration.Model.Interfaces;
+using ServerError = DalsaTix.Common.ErrorHandling.ErrorCode;
 
 namespace DalsaTix.Core.Integration.Exchange
 {

@@ -41,9 +41,12 @@ namespace DalsaTix.Core.Integration.Factories
                 case AIProviderType.AIAgent:
                     communicator = new AIAgentCommunicator();
                     break;
+#if TaldeRo
+                // AIProxyServiceCommunicator is built only under TaldeRo, like its own file.
                 case AIProviderType.AIProxy:
                     communicator = new AIProxyServiceCommunicator();
                     break;
+#endif
                 default:
                     // Provider types without a case here are rejected as unsupported user errors;
                     // add a case whenever a provider is added to the enum.

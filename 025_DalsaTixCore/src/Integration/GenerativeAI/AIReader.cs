@@ -158,9 +158,9 @@ namespace DalsaTix.Core.Integration.GenerativeAI
 
                 ISecurityRepository security = RepositoryFactory.CreateSecurityRepository();
                 // Tokens are looked up by the identity copied from the site, not by the caller's
-                // identity, so a lookup by name still fetches tokens for the stored site. Only
-                // tokens with read permission are loaded.
-                aiRagIntegrationSettings.ResourceAccessTokens = security.GetResourceAccessTokens(aiRagIntegrationSettings.Identity.Id, PermissionSet.Read);
+                // identity, so a lookup by name still fetches tokens for the stored site. AIWriter
+                // stores them under version 0.
+                aiRagIntegrationSettings.ResourceAccessTokens = security.GetResourceAccessTokens(aiRagIntegrationSettings.Identity.Id, 0);
                 ts.Complete();
             }
 

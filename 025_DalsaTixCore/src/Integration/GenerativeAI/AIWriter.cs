@@ -28,6 +28,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Transactions;
+using JsonConverter = DalsaTix.Common.Xml.JsonConverter;
 
 namespace DalsaTix.Core.Integration.GenerativeAI
 {
@@ -330,7 +331,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             GeneratedLookup generatedLookup = new GeneratedLookup();
             generatedLookup.Lookup = new Model.Lookups.Lookup();
             generatedLookup.Lookup.Identity = new Model.Lookups.LookupIdentity();
-            generatedLookup.Lookup.Items = new ChoiceDataSourceEntityCollection();
+            generatedLookup.Lookup.Items = new Model.Lookups.LookupItemCollection();
             ItemToGenerate itemToGenerate = null;
 
             using (var ts = TransactionFactory.CreateTransaction(TransactionScopeOption.Required))
@@ -349,7 +350,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
 
                         foreach (JToken lookupItem in lookupItems)
                         {
-                            ChoiceDataSourceEntity item = new ChoiceDataSourceEntity();
+                            Model.Lookups.LookupItem item = new Model.Lookups.LookupItem();
 
                             // Each lookup entry may be an object with a "name" property or a bare
                             // value. In both cases that one string is used as both display and
@@ -507,7 +508,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             {
                 Name = aiRagIntegrationSettings.ID,
                 Identity = aiRagIntegrationSettings.Identity,
-                LastModifiedResource = aiRagIntegrationSettings.LastModifiedResource.Id
+                LastModifiedResource = aiRagIntegrationSettings.LastModifiedResource
             };
 
             // The full RAG configuration is stored as XML in the "RagConfigurationSettings"
@@ -696,7 +697,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             integrationSite.Identity.AddInId.Name = "MCPServer";
             integrationSite.Identity.CategoryId = mcpServer.Identity.CategoryId;
             integrationSite.LastModifiedDate = DateTime.Now;
-            integrationSite.LastModifiedResource = mcpServer.LastModifiedResource.Id;
+            integrationSite.LastModifiedResource = mcpServer.LastModifiedResource;
             // The location is checked against the service URL whitelist only when one is given. An
             // empty location is stored without a check.
             if (!string.IsNullOrEmpty(mcpServer.Identity.Location))

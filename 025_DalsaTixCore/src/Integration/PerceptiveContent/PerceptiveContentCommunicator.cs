@@ -33,12 +33,15 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
         private DalsaTix.Core.Model.Integration.IntegrationSite integrationSite;
         private bool disposed;
         private bool isSilentLogOn;
+        private bool passwordAlreadyEncrypted;
 
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "This is ok as we are using only one default parameter")]
-        public PerceptiveContentCommunicator(Model.Integration.IntegrationSite integrationSite, bool isSilentLogOn = false)
+        public PerceptiveContentCommunicator(Model.Integration.IntegrationSite integrationSite, bool isSilentLogOn = false, bool passwordAlreadyEncrypted = false)
         {
             this.integrationSite = integrationSite;
             this.isSilentLogOn = isSilentLogOn;
+            // With passwordAlreadyEncrypted the plain "Password" setting holds the encrypted text.
+            this.passwordAlreadyEncrypted = passwordAlreadyEncrypted;
 
             // The connection is opened in the constructor, so logon failures surface from
             // construction and no instance exists without an attempted session.
@@ -103,7 +106,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
                 }
                 else
                 {
-                    switch (input.DocumentSourceLocation)
+                    switch ((PerceptiveDocumentLocation)input.DocumentSourceLocation)
                     {
                         case PerceptiveDocumentLocation.Drawer:
                             // A move happens when the drawer name differs, ignoring case, or when
@@ -245,12 +248,12 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
                 {
                     if (property.Value != null)
                     {
-                        if (property.Type.Equals(PerceptivePropertyType.Flag))
+                        if (property.Type.Equals(PerceptivePropertyType.FLAG))
                         {
                             property.Value = this.UpdateCustomPropertiesOfTypeFlag(property.Value);
                         }
 
-                        if (property.Type.Equals(PerceptivePropertyType.Date))
+                        if (property.Type.Equals(PerceptivePropertyType.DATE))
                         {
                             property.Value = DateHelper.ConvertDateToUnixTimestamp(property.Value);
                         }
@@ -412,7 +415,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
                 CaptureManager captureManager = new CaptureManager(this.caller);
 
                 ////Query only Learn-Mode Capture profiles
-                PerceptiveCaptureProfileSummary[] result = captureManager.GetAllCaptureProfiles(CaptureSourceType.KtaPro, LearnModeCategoryType.LearnMode);
+                List<PerceptiveCaptureProfileSummary> result = captureManager.GetAllCaptureProfiles(CaptureSourceType.KtaPro, LearnModeCategoryType.LearnMode);
                 foreach (PerceptiveCaptureProfileSummary item in result)
                 {
                     captureProfiles.Add(new CaptureProfileIdentity()
@@ -560,7 +563,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
                     }
                     
                     ViewManager viewManager = new ViewManager(this.caller);
-                    View view = viewManager.GetViewDetails(viewId, ViewCategory.Document);
+                    View view = viewManager.GetViewDetails(viewId, ViewCategory.DOCUMENT);
 
                     if (view != null)
                     {
@@ -577,7 +580,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
                         }
                     }
 
-                    ViewResults viewResults = viewManager.RunView(ViewCategory.Document, viewId, viewParameters);
+                    ViewResults viewResults = viewManager.RunView(ViewCategory.DOCUMENT, viewId, viewParameters);
 
                     if (viewResults != null)
                     {
@@ -620,7 +623,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
                 if (string.IsNullOrWhiteSpace(addDocumentInput.CaptureProfileId))
                 {
                     DocumentManager documentManager = new DocumentManager(this.caller);
-                    result = documentManager.AddDocument(addDocumentInput.GetPerceptiveDocument(), data, fileName, addDocumentInput.VersionControl, addDocumentInput.Overwrite);
+                    result = documentManager.AddDocument(addDocumentInput.GetPerceptiveDocument(), data, fileName, (PerceptiveDocumentVersioningState)addDocumentInput.VersionControl, addDocumentInput.Overwrite);
                 }
                 else
                 {
@@ -651,7 +654,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
                         {
                             // Convert.ToBoolean turns a null value into false before the flag
                             // conversion.
-                            var flagValue = VariableConverter.ConvertVariableValue(Convert.ToBoolean(metadata.Value, CultureInfo.InvariantCulture), VariableType.Flag, null, null, false, false, true);
+                            var flagValue = VariableConverter.ConvertVariableValue(Convert.ToBoolean(metadata.Value, CultureInfo.InvariantCulture), VariableType.Bool, null, null, false, false, true);
                             var pair = new KeyValuePair<string, string>(metadata.Description, flagValue != null ? flagValue.ToString() : string.Empty);
                             documentProperties.Add(pair);
                         }
@@ -780,7 +783,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
                 this.ValidateSession();
 
                 ViewManager viewManager = new ViewManager(this.caller);
-                foreach (View item in viewManager.GetAllViews(ViewCategory.Document))
+                foreach (View item in viewManager.GetAllViews(ViewCategory.DOCUMENT))
                 {
                     ViewIdentity info = new ViewIdentity();
                     info.Id = item.Id;
@@ -935,7 +938,9 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
                 var defaultPasswordSetting = site.IntegrationSiteSettings.FirstOrDefault(x => x.Name == "Password");
                 if (defaultPasswordSetting != null)
                 {
-                    return defaultPasswordSetting.Value;
+                    return this.passwordAlreadyEncrypted
+                        ? PasswordEncryption.Decrypt(defaultPasswordSetting.Value, PasswordEncryption.GetAesSaltValue(site.Identity.Id), GlobalSettings.SecurityKey)
+                        : defaultPasswordSetting.Value;
                 }
             }
 

@@ -997,7 +997,7 @@ namespace DalsaTix.Core.Integration.RagAI
         /// <returns>AI Proxy Service URL</returns>
         private Uri GetAIProxyUrl()
         {
-            AIProxyServiceSettings aiProxyServiceinformation = GlobalSettings.GetAIProxyService();
+            AIProxyService aiProxyServiceinformation = GlobalSettings.GetAIProxyService();
             Uri url = new Uri(aiProxyServiceinformation.URL);
             return url;
         }

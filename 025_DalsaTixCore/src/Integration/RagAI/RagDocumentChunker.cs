@@ -151,7 +151,7 @@ namespace DalsaTix.Core.Integration.RagAI
         public ChunkingConfiguration GetChunkingConfiguration(RagSourceDocumentData ragSourceDocumentData, bool isNonDocumentData)
         {
             var serverReader = new ServerReader();
-            var mimeTypeChunkingConfiguration = serverReader.GetServerSettings3(EntityTypes.AI_Rag).ServerSettings.ServerEntity.AIRagSettings.MimeTypeChunkingConfiguration;
+            var mimeTypeChunkingConfiguration = serverReader.GetServerSettings3((short)ServerSettingsSection.ChunkingSettings).ServerSettings.ServerEntity.AIRagSettings.MimeTypeChunkingConfiguration;
             if (isNonDocumentData)
             {
                 return mimeTypeChunkingConfiguration.NonCaptureDataConfiguration;

@@ -88,7 +88,7 @@ namespace DalsaTix.Core.Integration.RagAI
 		/// <param name="content">The HTTP request content sent to the server.</param>
 		/// <returns>The HTTP response message.</returns>
 		public static HttpResponseMessage SendAsyncWithGetAwaiter(HttpMethod method, Uri requestUri, short timeout,
-			NameValueCollection headers, HttpContent content)
+			NameValueCollection headers, HttpContent content = null)
 		{
 			// Validate the input parameters
 			ArgumentValidator.ValidateForNotNull(nameof(requestUri), requestUri);

@@ -883,7 +883,7 @@ namespace DalsaTix.Core.Integration.RagAI
                             output.ResultId = promptOutput.ResultId;
                             output.ResultStatus = (ExecutePromptResultStatus)(int)promptOutput.ResultStatus;
                         }
-                        else if (promptOutput.ResultStatus == ExecutePromptResultStatusLocal.Completed)
+                        else if (promptOutput.ResultStatus == (short)ExecutePromptResultStatus.Completed)
                         {
                             // Cached input tokens are added to the total; 100 input, 50 output and
                             // 20 cached give 170.

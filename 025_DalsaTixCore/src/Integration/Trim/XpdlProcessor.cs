@@ -10,6 +10,7 @@ namespace DalsaTix.Core.Integration.Trim
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Categories;
     using DalsaTix.Core.Model.Categories;
+    using DalsaTix.Core.Model.Constants;
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Groupings;
     using DalsaTix.Core.Model.Integration.Xpdl;
@@ -202,7 +203,7 @@ namespace DalsaTix.Core.Integration.Trim
             if (string.IsNullOrEmpty(xmlNamespace))
             {
                 throw ExceptionHandler.CreateUserException(
-                    ServerCoreErrorCode.XpdlAttributeIsInvalid,
+                    ErrorCode.XpdlAttributeIsInvalid,
                     null,
                     XpdlElementNames.Process);
             }
@@ -217,7 +218,7 @@ namespace DalsaTix.Core.Integration.Trim
                 if (!this.ValidateVersion())
                 {
                     throw ExceptionHandler.CreateUserException(
-                        ServerCoreErrorCode.XpdlAttributeIsInvalid,
+                        ErrorCode.XpdlAttributeIsInvalid,
                         null,
                         "Activity Level WorkflowProcess");
                 }
@@ -246,7 +247,7 @@ namespace DalsaTix.Core.Integration.Trim
             if (Convert.ToDouble(headerVersion.InnerText, CultureInfo.InvariantCulture) < XpdlUtilityMethods.VersionSupported)
             {
                 throw ExceptionHandler.CreateUserException(
-                    ServerCoreErrorCode.XpdlVersionNotSupported,
+                    ErrorCode.XpdlVersionNotSupported,
                     null,
                     XpdlUtilityMethods.VersionSupported);
             }
@@ -329,7 +330,7 @@ namespace DalsaTix.Core.Integration.Trim
             else
             {
                 // When the package node is not there default it to the root.
-                packageLevelElement.Category.Identity.Id = CoreObjectIds.RootCategory;
+                packageLevelElement.Category.Identity.Id = CategoryConstants.AllCategoriesId;
                 return false;
             }
         }
@@ -520,7 +521,7 @@ namespace DalsaTix.Core.Integration.Trim
                 variableSummary.Grouping = new Grouping();
                 // Every imported variable is placed in the no-grouping group, since groupings are
                 // not read from the file.
-                variableSummary.Grouping.Identity.Id = CoreObjectIds.NoGroupingId;
+                variableSummary.Grouping.Identity.Id = GroupingConstants.DefaultGroupingId;
 
                 variableSummaryCollection.Add(variableSummary);
             }
@@ -635,7 +636,7 @@ namespace DalsaTix.Core.Integration.Trim
                 {
                     // Worker groups and workers are saved through different writer calls; anything
                     // that is not a worker group is saved as a worker.
-                    if (resource.ResourceType == ResourceType.WorkerGroup)
+                    if (resource.ResourceType == (short)ResourceType.WorkerGroup)
                     {
                         WorkerGroupResource groupResource = new WorkerGroupResource(resource.Identity);
                         groupResource.Category = resource.Category;
@@ -692,7 +693,7 @@ namespace DalsaTix.Core.Integration.Trim
                     packageLevelElement.Category.ResourceAccessList = new ResourceAccessCollection();
                     ResourceAccess resourceAccess = new ResourceAccess();
                     resourceAccess.ResourceIdentity = new ResourceIdentity();
-                    resourceAccess.ResourceIdentity.Id = ResourceIds.Everyone;
+                    resourceAccess.ResourceIdentity.Id = ResourceConstants.EveryoneGroupResourceId;
                     packageLevelElement.Category.ResourceAccessList.Add(resourceAccess);
                 }
 
@@ -707,7 +708,7 @@ namespace DalsaTix.Core.Integration.Trim
             {
                 // Only the category-already-exists code is handled; every other code leaves the
                 // category unsaved and ends the import.
-                if (usEx.ErrorCode == ServerCoreErrorCode.CategoryIdAlreadyExists)
+                if (usEx.ErrorCode == ErrorCode.CategoryAlreadyExists)
                 {
                     // If the category already exists then pull up the id and use it.
                     CategoryReader categoryReader = new CategoryReader();

@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Model.Integration.PerceptiveContent.API
         INTERACT_OUTLOOK,
         EXTERNAL,
         MOBILE,
-        EXTERNAL_SCANNER
+        EXTERNAL_SCANNER,
+        KtaPro
     }
 }

@@ -16,6 +16,7 @@ namespace DalsaTix.Core.Model.Integration.PerceptiveContent.API
     {
         ALL,
         DOCUMENT,
-        RECORD
+        RECORD,
+        LearnMode
     }
 }

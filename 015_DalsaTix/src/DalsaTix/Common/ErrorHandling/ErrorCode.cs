@@ -5617,5 +5617,13 @@ namespace DalsaTix.Common.ErrorHandling
 		SupervisorManagerialLevelNotComplient = 26462,
 		UnableToAddGroupToItself = 26463,
 		ValueIsNotSpecified = 26464,
+		XpdlAttributeIsInvalid = 26465,
+		XpdlVersionNotSupported = 26466,
+		ArgumentisEmpty = 26467,
+		SiteNameisRequired = 26468,
+		WebserviceUrlisRequired = 26469,
+		UserNameisRequired = 26470,
+		PasswordisRequired = 26471,
+		OrganizationNameisRequired = 26472,
 	}
 }
