@@ -20,5 +20,6 @@ namespace DalsaTix.Core.Model.Enumerations
 		BestMatch,
 		CaptureFirstRecognizeLater,
 		DocumentOriented,
+		Batch,
 	}
 }

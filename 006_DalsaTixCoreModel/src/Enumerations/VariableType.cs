@@ -660,5 +660,13 @@ namespace DalsaTix.Core.Model.Enumerations
         Trigger = 29507,
         [EnumMember]
         TriggerResponse = 29508,
+        [EnumMember]
+        Int64 = 29509,
+        [EnumMember]
+        Identifier = 29510,
+        [EnumMember]
+        TimeSpan = 29511,
+        [EnumMember]
+        MemoField = 29512,
     }
 }

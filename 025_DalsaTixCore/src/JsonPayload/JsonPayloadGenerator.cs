@@ -39,8 +39,28 @@ using ActivityType = Agility.Sdk.Model.Activities.ActivityType;
 using CaptureConfigurationConstants = DalsaTix.Core.Model.Constants.CaptureConfigurationConstants;
 using CaseIdentity = DalsaTix.Core.Model.CaseProcesses.CaseIdentity;
 using BusinessRuleExecution = Agility.Sdk.Model.Rest.BusinessRules.BusinessRuleExecution;
+using Sdk = Agility.Sdk;
+using SdkVariableType = Agility.Sdk.Model.Variables.VariableType;
+using ClassificationResultCollection = Agility.Sdk.Model.Rest.Capture.ClassificationResultCollection;
+using ClassificationResult = Agility.Sdk.Model.Rest.Capture.ClassificationResult;
+using PageTextOcrCollection = Agility.Sdk.Model.Rest.Capture.PageTextOcrCollection;
+using PageTextOcr = Agility.Sdk.Model.Rest.Capture.PageTextOcr;
+using WordCollection = Agility.Sdk.Model.Rest.Capture.WordCollection;
+using Word = Agility.Sdk.Model.Rest.Capture.Word;
+using PagePropertiesCollection = Agility.Sdk.Model.Rest.Capture.PagePropertiesCollection;
+using PageProperties = Agility.Sdk.Model.Rest.Capture.PageProperties;
+using FieldSystemPropertyCollection = Agility.Sdk.Model.Rest.Capture.FieldSystemPropertyCollection;
+using FieldSystemProperty = Agility.Sdk.Model.Rest.Capture.FieldSystemProperty;
+using DocumentVariableValue = DalsaTix.Core.Model.Variables.DocumentVariableValue;
+using FolderVariableValue = DalsaTix.Core.Model.Variables.FolderVariableValue;
+using FieldSummary = DalsaTix.Core.Model.Capture.FieldSummary;
+using FieldGroup = DalsaTix.Core.Model.Capture.FieldGroup;
+using FieldAttribute = DalsaTix.Core.Model.Capture.FieldAttribute;
+using SimpleField = DalsaTix.Core.Model.Capture.SimpleField;
 using BusinessRuleInput = Agility.Sdk.Model.Rest.BusinessRules.BusinessRuleInput;
 using BusinessRuleInputCollection = Agility.Sdk.Model.Rest.BusinessRules.BusinessRuleInputCollection;
+using BusinessRuleOutput = Agility.Sdk.Model.Rest.BusinessRules.BusinessRuleOutput;
+using BusinessRuleOutputCollection = Agility.Sdk.Model.Rest.BusinessRules.BusinessRuleOutputCollection;
 using CaseInitialization = Agility.Sdk.Model.CaseProcesses.CaseInitialization;
 using CaseWithDocumentsInitialization = Agility.Sdk.Model.CaseProcesses.CaseWithDocumentsInitialization;
 using CompletedActivity = Agility.Sdk.Model.Rest.Activities.CompletedActivity;
@@ -426,7 +446,7 @@ namespace DalsaTix.Core.JsonPayload
             string methodReturnParameter = null;
 
             // Get the Sdk Json Payload for the Clr Component Method.
-            DotNetController.DotNetController dotNetController = new DotNetController.DotNetController();
+            DotNetController dotNetController = new DotNetController();
             Model.Server.JsonPayload sdkJsonPayload = dotNetController.GenerateSdkJsonPayloadForMethod(componentMethod);
 
             // Generate serialized objects if there are parameters.
@@ -1875,8 +1895,8 @@ namespace DalsaTix.Core.JsonPayload
         {
             return new TakeNextActivityFilter
             {
-                MetadataFilter = new MetaDataFilter(),
-                WorkQueueDefinition = new WorkQueueDefinitions.WorkQueueDefinitionIdentity()
+                MetadataFilter = new Agility.Sdk.Model.WorkQueueDefinitions.FieldFilter(),
+                WorkQueueDefinition = new Agility.Sdk.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentity()
             };
         }
 
@@ -2159,7 +2179,7 @@ namespace DalsaTix.Core.JsonPayload
             {
                 // Find returns null when no variable has this key, and the assignment then throws.
                 Model.Variables.Variable docFoldVar = variables.Find(var => var.Identity.Id.Equals(key, StringComparison.OrdinalIgnoreCase));
-                docFoldVar.VariableType =
+                docFoldVar.VariableType = (VariableType)
                     CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(mappedAttribute.AttributeType);
                 docFoldVar.Value =
                     CaptureConfigurationConstants.GetDefaultAttributeValue(mappedAttribute.AttributeType);
@@ -2183,7 +2203,7 @@ namespace DalsaTix.Core.JsonPayload
             if (captureField != null)
             {
                 Model.Variables.Variable docFoldVar = variables.Find(var => var.Identity.Id.Equals(key, StringComparison.OrdinalIgnoreCase));
-                docFoldVar.VariableType =
+                docFoldVar.VariableType = (VariableType)
                     CaptureConfigurationConstants.ConvertToVariableFromCaptureFieldType(captureField.FieldType);
                 // Only SimpleField has a default; other capture field kinds get a null value.
                 docFoldVar.Value = this.GetFieldDefaultValue(captureField);
@@ -2340,6 +2360,49 @@ namespace DalsaTix.Core.JsonPayload
             }
 
             return outputVariables;
+        }
+
+        /// <summary>
+        /// Gets the SDK input and output variables of the activity node, with their values.
+        /// </summary>
+        /// <param name="nodeId">The node id.</param>
+        /// <param name="processIdentity">The process identity.</param>
+        /// <param name="caseIdentity">The case identity.</param>
+        /// <returns>InputOutputVariables SDK</returns>
+        private Agility.Sdk.Model.Variables.InputOutputVariables GetSdkInputOutputVariables(short nodeId, ProcessIdentity processIdentity, CaseIdentity caseIdentity)
+        {
+            var inputVariables = new VariableCollection();
+            var outputVariables = new VariableCollection();
+            new ProcessReader().GetInputAndOutputVariablesForActivity(processIdentity, nodeId, inputVariables, outputVariables);
+
+            return new Agility.Sdk.Model.Variables.InputOutputVariables
+            {
+                InputVariables = this.GetSdkJobVariables(processIdentity, caseIdentity, inputVariables),
+                OutputVariables = this.GetSdkJobVariables(processIdentity, caseIdentity, outputVariables)
+            };
+        }
+
+        /// <summary>
+        /// Converts the variables, with their values filled in, to SDK job variables.
+        /// </summary>
+        private Agility.Sdk.Model.Variables.JobVariableCollection GetSdkJobVariables(ProcessIdentity processIdentity, CaseIdentity caseIdentity, VariableCollection variables)
+        {
+            GetValuesForVariables(processIdentity, caseIdentity, variables);
+            VariableConverter.ConvertDynamicComplexValueToRespectiveArray(variables, DataFormat.Json);
+
+            var jobVariables = new Agility.Sdk.Model.Variables.JobVariableCollection();
+            foreach (Model.Variables.Variable variable in variables)
+            {
+                var jobVariable = new Agility.Sdk.Model.Variables.JobVariable();
+                jobVariable.Id = variable.Identity.Id;
+                jobVariable.DisplayName = variable.Identity.DisplayName;
+                jobVariable.VariableType = new SdkVariableType();
+                jobVariable.VariableType.ConvertFromCoreModel(variable.VariableType);
+                jobVariable.Value = this.ProcessCaptureAndDataObjectVariables(variable, true);
+                jobVariables.Add(jobVariable);
+            }
+
+            return jobVariables;
         }
 
         /// <summary>
@@ -2529,7 +2592,7 @@ namespace DalsaTix.Core.JsonPayload
         {
             var completeActivity = new CompletedActivity();
 
-            completeActivity.OutputVariables = new Sdk.Model.Rest.Activities.OutputVariableCollection();
+            completeActivity.OutputVariables = new Sdk.Model.Rest.Jobs.InputVariableCollection();
             var captureVariables = new VariableCollection();
             var outputVariableCollection = this.GetSdkOutputVariableCollection(nodeId, processIdentity, caseIdentity, captureVariables);
             completeActivity.OutputVariables.ConvertToRestSdk(outputVariableCollection);

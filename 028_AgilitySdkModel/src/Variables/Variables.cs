@@ -344,6 +344,17 @@ namespace Agility.Sdk.Model.Variables
         /// </summary>
         public const short TriggerResponse = (short)CoreModel.Enumerations.VariableType.TriggerResponse;
 
+        /// <summary>
+        /// The short codes of the document, folder and data object variable types.
+        /// </summary>
+        public const short Document = (short)CoreModel.Enumerations.VariableType.Document;
+
+        public const short Folder = (short)CoreModel.Enumerations.VariableType.Folder;
+
+        public const short DataObject = (short)CoreModel.Enumerations.VariableType.DataObject;
+
+        public const short DataObjectEntity = (short)CoreModel.Enumerations.VariableType.DataObjectEntity;
+
         public VariableType()
         {
         }

@@ -53,6 +53,24 @@ namespace Agility.Sdk.Model.Rest.Jobs
                 this.Add(restInputVariable);
             }
         }
+
+        /// <summary>
+        /// Converts gateway output variables to REST SDK variables (Id and Value as text), the
+        /// form in which a saved or completed activity carries its outputs.
+        /// </summary>
+        /// <param name="sdkOutputVariables"></param>
+        public void ConvertToRestSdk(Agility.Sdk.Model.Variables.OutputVariableCollection sdkOutputVariables)
+        {
+            ArgumentValidator.ValidateForNotNull("sdkOutputVariables", sdkOutputVariables);
+            foreach (Agility.Sdk.Model.Variables.OutputVariable sdkOutputVariable in sdkOutputVariables)
+            {
+                this.Add(new InputVariable
+                {
+                    Id = sdkOutputVariable.Id,
+                    Value = Rest.Variables.RestVariableConverter.ConvertObjectValueToString(sdkOutputVariable.Value)
+                });
+            }
+        }
     }
 
     /// <summary>
