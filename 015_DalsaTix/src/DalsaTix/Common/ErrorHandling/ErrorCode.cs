@@ -5624,5 +5624,13 @@ namespace DalsaTix.Common.ErrorHandling
 		ExportConnectorAddBatchClassExists = 26905,
 		ExportConnectorAddBatchClassExistsWithDocTypeIndex = 26906,
 		AssetNotRetrieved = 26465,
+		XpdlAttributeIsInvalid = 26466,
+		XpdlVersionNotSupported = 26467,
+		ArgumentisEmpty = 26468,
+		SiteNameisRequired = 26469,
+		WebserviceUrlisRequired = 26470,
+		UserNameisRequired = 26471,
+		PasswordisRequired = 26472,
+		OrganizationNameisRequired = 26473,
 	}
 }
