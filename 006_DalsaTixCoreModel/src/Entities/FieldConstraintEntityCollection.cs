@@ -13,5 +13,21 @@ namespace DalsaTix.Core.Model.Entities
         {
         }
 
+        /// <summary>
+        /// Gets a value indicating whether any of the constraints marks the field as a key field.
+        /// </summary>
+        public bool IsKeyField
+        {
+            get { return this.Exists(constraint => constraint != null && constraint.IsKeyField); }
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether any of the constraints marks the field as unique.
+        /// </summary>
+        public bool IsUnique
+        {
+            get { return this.Exists(constraint => constraint != null && constraint.IsUnique); }
+        }
+
     }
 }

@@ -1152,6 +1152,75 @@ namespace DalsaTix.Core.Resource
         }
 
         /// <summary>
+        /// Builds the rows needed to add one member to a group. The member's direct row is appended
+        /// to groupResources; the returned runtime members are the member itself for a worker, or
+        /// the workers reached through it for a group, all marked with the parent group.
+        /// </summary>
+        /// <param name="parentGroupId">The ID of the group the member is added to.</param>
+        /// <param name="resourceId">The ID of the member to add.</param>
+        /// <param name="resourceInternal">Identifies whether the member is inside this installation.</param>
+        /// <param name="getMemberType">Read the member type from the database instead of using memberType.</param>
+        /// <param name="memberType">The type of the member, used when getMemberType is false.</param>
+        /// <param name="groupResources">Direct rows for the parent group; the member's row is appended.</param>
+        /// <returns>Runtime members to be written into the parent group and the groups containing it.</returns>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference", Justification = "ok")]
+        private WorkerGroupResourceMemberCollection GetAssociatedResourcesWithMember(ref string parentGroupId, ref string resourceId, bool resourceInternal, bool getMemberType, ResourceType memberType, ref WorkerGroupResourceMemberCollection groupResources)
+        {
+            ResourceReader resourceReader = new ResourceReader();
+            if (getMemberType)
+            {
+                ResourceTypeSearch resourceTypeSearch = resourceReader.GetResourceType(resourceId);
+                if (resourceTypeSearch == null || !resourceTypeSearch.Found)
+                {
+                    throw ExceptionHandler.CreateUserException(ServerErrorCodes.InvalidGroupMember, null);
+                }
+
+                memberType = resourceTypeSearch.ResourceType;
+            }
+
+            // Case types and role types are stored as groups, as in AddGroupMembers.
+            if (memberType == ResourceType.CaseType || memberType == ResourceType.RoleType)
+            {
+                memberType = ResourceType.Group;
+            }
+
+            WorkerGroupResourceMember member = new WorkerGroupResourceMember();
+            member.ParentGroupId = parentGroupId;
+            member.SourceResourceId = parentGroupId;
+            member.MemberResourceId = resourceId;
+            member.Internal = resourceInternal;
+            member.ResourceType = (short)memberType;
+            groupResources.Add(member);
+
+            WorkerGroupResourceMemberCollection runtimeMembers = new WorkerGroupResourceMemberCollection();
+            if (memberType == ResourceType.Group)
+            {
+                WorkerGroupResourceMemberCollection associatedWorkers = resourceReader.GetResourcesAssociatedWithGroup(resourceId);
+                if (associatedWorkers != null)
+                {
+                    foreach (WorkerGroupResourceMember worker in associatedWorkers)
+                    {
+                        worker.ParentGroupId = parentGroupId;
+                        worker.ResourceType = (short)ResourceType.Worker;
+                        runtimeMembers.Add(worker);
+                    }
+                }
+            }
+            else
+            {
+                WorkerGroupResourceMember runtimeMember = new WorkerGroupResourceMember();
+                runtimeMember.ParentGroupId = parentGroupId;
+                runtimeMember.SourceResourceId = parentGroupId;
+                runtimeMember.MemberResourceId = resourceId;
+                runtimeMember.Internal = resourceInternal;
+                runtimeMember.ResourceType = (short)memberType;
+                runtimeMembers.Add(runtimeMember);
+            }
+
+            return runtimeMembers;
+        }
+
+        /// <summary>
         /// Add Members to the group
         /// </summary>
         /// <param name="parentGroupId">Group Id</param>

@@ -725,6 +725,67 @@ namespace DalsaTix.Core.Resource
         }
 
         /// <summary>
+        /// Keeps only the team members whose security level, and skill level when the server uses
+        /// server level skills, meet the activities' thresholds.
+        /// </summary>
+        private void FilterResourcesBasedOnSecurityAndServerSkillLevelUsageSetting(short maxSkill, short maxSecurity, SubordinateCollection resources)
+        {
+            this.FilterResourcesBasedOnLevels(maxSkill, maxSecurity, resources, item => item.Identity);
+        }
+
+        /// <summary>
+        /// Keeps only the on-loan people whose levels meet the activities' thresholds.
+        /// </summary>
+        private void FilterResourcesBasedOnSecurityAndServerSkillLevelUsageSetting(short maxSkill, short maxSecurity, ResourceOnLoanCollection resources)
+        {
+            this.FilterResourcesBasedOnLevels(maxSkill, maxSecurity, resources, item => item.Identity);
+        }
+
+        /// <summary>
+        /// Keeps only the available people whose levels meet the activities' thresholds.
+        /// </summary>
+        private void FilterResourcesBasedOnSecurityAndServerSkillLevelUsageSetting(short maxSkill, short maxSecurity, ResourceAvailabilityCollection resources)
+        {
+            this.FilterResourcesBasedOnLevels(maxSkill, maxSecurity, resources, item => item.ResourceIdentity);
+        }
+
+        /// <summary>
+        /// Keeps only the available on-loan people whose levels meet the activities' thresholds.
+        /// </summary>
+        private void FilterResourcesBasedOnSecurityAndServerSkillLevelUsageSetting(short maxSkill, short maxSecurity, OnLoanResourceAvailabilityCollection resources)
+        {
+            this.FilterResourcesBasedOnLevels(maxSkill, maxSecurity, resources, item => item.ResourceIdentity);
+        }
+
+        /// <summary>
+        /// Removes, in place, the entries whose resource has a security level number above
+        /// maxSecurity, or, with server level skill usage, a best skill level number above
+        /// maxSkill. Level 1 is the highest, so a lower number meets a higher demand. A null
+        /// collection is left alone.
+        /// </summary>
+        private void FilterResourcesBasedOnLevels<T>(short maxSkill, short maxSecurity, List<T> resources, Func<T, ResourceIdentity> identityOf)
+        {
+            if (resources == null || resources.Count == 0)
+            {
+                return;
+            }
+
+            bool useSkill = GlobalSettings.ServerSettings.ResourceSkillUsage == DalsaTix.Core.Model.Enumerations.SkillUsage.ServerLevel;
+            var resourceReader = new ResourceReader();
+            resources.RemoveAll(
+                item =>
+                {
+                    DalsaTix.Core.Model.Resources.Resource details = resourceReader.GetGenericResourceDetails(identityOf(item));
+                    if (details == null)
+                    {
+                        return true;
+                    }
+
+                    return details.SecurityLevel > maxSecurity || (useSkill && details.SkillLevelMax > maxSkill);
+                });
+        }
+
+        /// <summary>
         /// Copies both lists into a fresh result. Team items carry no loan duration, while on-loan
         /// items keep TotalDurationInMinutes and Duration.
         /// </summary>

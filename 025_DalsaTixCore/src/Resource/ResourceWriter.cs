@@ -178,6 +178,148 @@ namespace DalsaTix.Core.Resource
         }
 
         /// <summary>
+        /// Adds a new worker resource. The resource information is added with its hashed password,
+        /// the worker is made a member of the everyone group and of the given groups. The resource
+        /// must not already exist; an id is generated when none is set.
+        /// </summary>
+        /// <param name="resource">Resource information which is to be added.</param>
+        /// <param name="lastModifiedResource">Resource identity of last modified resource</param>
+        /// <param name="resourceInternal">Indicates whether resource is internal or not</param>
+        /// <param name="isImport">Indicates an import will be imported with matching name and type.</param>
+        /// <param name="addToGroups">Groups the worker is added to, or null.</param>
+        /// <returns>Resource identity of the resource being added</returns>
+        public ResourceIdentity AddWorkerResource(WorkerResource resource, ResourceIdentity lastModifiedResource, bool resourceInternal, bool isImport, ResourceIdentityCollection addToGroups)
+        {
+            ArgumentValidator.ValidateForNotNull("resource", resource);
+
+            ResourceIdentity resourceIdentity = this.SetNewResourceInfo(resource);
+
+            var auditHelper = new AuditWriter();
+            try
+            {
+                // check for duplicates by email address
+                if (!string.IsNullOrEmpty(resource.EmailAddress) && !new ResourceReader().CanResourceBeAddedOrUpdatedWithSameEmail(resource.EmailAddress, resource.Identity.Id))
+                {
+                    throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.DuplicateExistingResourceEmail, null);
+                }
+
+                if (resource.Category != null && string.IsNullOrEmpty(resource.Category.Id) && !string.IsNullOrEmpty(resource.Category.Name))
+                {
+                    resource.Category.Id = new CategoryReader().GetCategoryIdentity(resource.Category).Id;
+                }
+
+                using (TransactionScope scope = TransactionFactory.CreateTransaction())
+                {
+                    IResourceRepository resourceRepository = RepositoryFactory.CreateResourceRepository();
+                    resourceRepository.AddResourceDetails(
+                        resource, this.EncryptPassword(resource.Password, resourceIdentity.Id), resource.ManagerialLevel, resource.FixedCostRate, resource.VariableCostRate,
+                        (short)resource.VariableCostPeriod, resource.WorkingCategory, resource.WorkingGroup, resource.StartDate, resource.EndDate,
+                        resource.SecurityKey, lastModifiedResource, resource.WorkAllocationRule, isImport, resource.ExtraSettings);
+
+                    // Every worker is a member of the everyone group, then of the groups given.
+                    ResourceProcessor processor = new ResourceProcessor();
+                    processor.AddResourceToGroup("7DF43CCDF24611D2804B00104B71BD15", resourceIdentity.Id, resourceInternal, isImport, false, ResourceType.Worker, true);
+                    if (addToGroups != null)
+                    {
+                        foreach (ResourceIdentity group in addToGroups)
+                        {
+                            processor.AddResourceToGroup(group.Id, resourceIdentity.Id, resourceInternal, isImport, false, ResourceType.Worker, true);
+                        }
+                    }
+
+                    scope.Complete();
+                }
+            }
+            catch (UserException fe)
+            {
+                auditHelper.AddResourceAuditLog(AuditEntryType.AdvancedResourceOperationFailure, resource.Identity, lastModifiedResource);
+                // As for groups, only a licence or user-limit failure during an import is
+                // swallowed; with solution rollback allowed the import is told by a null identity.
+                if ((fe.ErrorCode == ErrorCode.InvalidLicenseForAdditionOfNonLoginUser || fe.ErrorCode == ErrorCode.UsersLimitExceeded) && isImport)
+                {
+                    if (GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback)
+                    {
+                        return null;
+                    }
+
+                    return resourceIdentity;
+                }
+
+                throw;
+            }
+
+            auditHelper.AddResourceAuditLogIncludingSystemResource(AuditEntryType.ResourceCreated, resource.Identity, lastModifiedResource);
+            new ResourceProcessor().AddAuditEntryForUpdateResInGrp(resource.Identity, lastModifiedResource, addToGroups, null);
+
+            return resourceIdentity;
+        }
+
+        /// <summary>
+        /// Updates a worker resource and its group memberships. When the password was changed it is
+        /// hashed, and the other sessions of the worker are logged off.
+        /// </summary>
+        /// <param name="resource">Resource information which is to be updated.</param>
+        /// <param name="lastModifiedResource">Resource identity of last modified resource</param>
+        /// <param name="addToGroups">Groups the worker is added to, or null.</param>
+        /// <param name="removeFromGroups">Groups the worker is removed from, or null.</param>
+        /// <param name="internalRes">Indicates whether resource is internal or not</param>
+        /// <param name="sessionId">Session of the user making the change; it stays logged on.</param>
+        public void UpdateWorkerResource(WorkerResource resource, ResourceIdentity lastModifiedResource, ResourceIdentityCollection addToGroups, ResourceIdentityCollection removeFromGroups, bool internalRes, string sessionId)
+        {
+            ArgumentValidator.ValidateForNotNull("Resource", resource);
+            var auditHelper = new AuditWriter();
+            try
+            {
+                // check for duplicates by email address
+                if (!string.IsNullOrEmpty(resource.EmailAddress) && !new ResourceReader().CanResourceBeAddedOrUpdatedWithSameEmail(resource.EmailAddress, resource.Identity.Id))
+                {
+                    throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.DuplicateExistingResourceEmail, null);
+                }
+
+                using (TransactionScope scope = TransactionFactory.CreateTransaction())
+                {
+                    IResourceRepository resourceRepository = RepositoryFactory.CreateResourceRepository();
+                    resourceRepository.UpdateResourceDetails(
+                        resource, resource.PasswordChanged, this.EncryptUpdatedPassword(resource.PasswordChanged, resource.Password, resource.Identity.Id), resource.ManagerialLevel,
+                        resource.FixedCostRate, resource.VariableCostRate, (short)resource.VariableCostPeriod, resource.WorkingCategory, resource.WorkingGroup,
+                        resource.StartDate, resource.EndDate, resource.WorkAllocationRule, lastModifiedResource);
+
+                    ResourceProcessor processor = new ResourceProcessor();
+                    if (removeFromGroups != null)
+                    {
+                        foreach (ResourceIdentity group in removeFromGroups)
+                        {
+                            processor.RemoveResourceFromGroup(resource.Identity.Id, group.Id, internalRes);
+                        }
+                    }
+
+                    if (addToGroups != null)
+                    {
+                        foreach (ResourceIdentity group in addToGroups)
+                        {
+                            processor.AddResourceToGroup(group.Id, resource.Identity.Id, internalRes, false, false, ResourceType.Worker, true);
+                        }
+                    }
+
+                    if (resource.PasswordChanged)
+                    {
+                        new DalsaTix.Core.Users.UserWriter().LogOffSessionsAfterPasswordChange(new StringCollection(new[] { resource.Identity.Id }), sessionId);
+                    }
+
+                    scope.Complete();
+                }
+            }
+            catch
+            {
+                auditHelper.AddResourceAuditLog(AuditEntryType.ResourcePropertyModifyFailure, resource.Identity, lastModifiedResource);
+                throw;
+            }
+
+            auditHelper.AddResourceAuditLog(AuditEntryType.ResourcePropertyModified, resource.Identity, lastModifiedResource);
+            new ResourceProcessor().AddAuditEntryForUpdateResInGrp(resource.Identity, lastModifiedResource, addToGroups, removeFromGroups);
+        }
+
+        /// <summary>
         /// Add or update the resource group member attributes.
         /// </summary>
         /// <param name="addToGroups">Resource Identities of groups.</param>
