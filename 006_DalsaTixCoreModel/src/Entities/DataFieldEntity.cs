@@ -19,7 +19,7 @@ namespace DalsaTix.Core.Model.Entities
         public ProcessDataType Type { get; set; }
 
         [DataMember]
-        public string Value { get; set; }
+        public object Value { get; set; }
 
         [DataMember]
         public string CurrencyFormat { get; set; }

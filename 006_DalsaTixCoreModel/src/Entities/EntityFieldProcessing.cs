@@ -950,7 +950,7 @@ namespace DalsaTix.Core.Model.Entities
                     {
                         EntityFieldMapping entityFieldMapping = new EntityFieldMapping();
                         entityFieldMapping.Id = instanceField.FieldId;
-                        entityFieldMapping.Value = instanceField.Value.Value;
+                        entityFieldMapping.Value = System.Convert.ToString(instanceField.Value.Value, System.Globalization.CultureInfo.InvariantCulture);
                         entityFieldMappingTypedCollection.Add(entityFieldMapping);
                     }
                     else

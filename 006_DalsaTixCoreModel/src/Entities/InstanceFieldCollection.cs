@@ -132,7 +132,7 @@ namespace DalsaTix.Core.Model.Entities
                 {
                     EntityFieldMapping mapping = new EntityFieldMapping();
                     mapping.Id = instanceField.ChildFieldId;
-                    mapping.Value = instanceField.Value.Value;
+                    mapping.Value = System.Convert.ToString(instanceField.Value.Value, System.Globalization.CultureInfo.InvariantCulture);
                     childFieldValues.Add(mapping);
                 }
             }

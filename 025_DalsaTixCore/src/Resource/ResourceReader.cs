@@ -798,22 +798,5 @@ namespace DalsaTix.Core.Resource
 
             return result == null ? null : new DalsaTix.Core.Model.StringCollection(System.Linq.Enumerable.Cast<string>(result));
         }
-
-        /// <summary>
-        /// Gets the resources rated at or above the skill level for the process, with their
-        /// workload and their working time between the dates, using the on-loan group for the
-        /// calendars.
-        /// </summary>
-        public ResourceAvailabilityCollection GetAvailableResourcesWithSkillLevelForProcess(ResourceIdentity onLoanGroupResourceIdentity, ProcessIdentity processIdentity, short skillLevel, DateTime startDate, DateTime endDate)
-        {
-            ResourceProcessSkillLevelCollection skilledResources;
-            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
-            {
-                skilledResources = RepositoryFactory.CreateResourceRepository().GetResourcesWithSkillLevelForProcess(processIdentity, skillLevel, false);
-                transaction.Complete();
-            }
-
-            return new ResourceSkillProcessor().GetAvailableResources(true, onLoanGroupResourceIdentity, skilledResources ?? new ResourceProcessSkillLevelCollection(), startDate, endDate);
-        }
     }
 }

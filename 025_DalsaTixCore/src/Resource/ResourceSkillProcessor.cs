@@ -6,6 +6,9 @@ using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using System;
 using System.Collections.Generic;
+using System.Transactions;
+using DalsaTix.Common.Database;
+using DalsaTix.Core.Model.Factories;
 
 namespace DalsaTix.Core.Resource
 {
@@ -827,5 +830,29 @@ namespace DalsaTix.Core.Resource
 
 
 
+    }
+
+    /// <summary>
+    /// Availability reads of the resource reader that need the skill processor.
+    /// </summary>
+    public static class ResourceReaderAvailabilityExtensions
+    {
+        /// <summary>
+        /// Gets the resources rated at or above the skill level for the process, with their
+        /// workload and their working time between the dates, using the on-loan group for the
+        /// calendars.
+        /// </summary>
+        public static ResourceAvailabilityCollection GetAvailableResourcesWithSkillLevelForProcess(this ResourceReader resourceReader, ResourceIdentity onLoanGroupResourceIdentity, ProcessIdentity processIdentity, short skillLevel, DateTime startDate, DateTime endDate)
+        {
+            ArgumentValidator.ValidateForNotNull("resourceReader", resourceReader);
+            ResourceProcessSkillLevelCollection skilledResources;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                skilledResources = RepositoryFactory.CreateResourceRepository().GetResourcesWithSkillLevelForProcess(processIdentity, skillLevel, false);
+                transaction.Complete();
+            }
+
+            return new ResourceSkillProcessor().GetAvailableResources(true, onLoanGroupResourceIdentity, skilledResources ?? new ResourceProcessSkillLevelCollection(), startDate, endDate);
+        }
     }
 }
