@@ -29,5 +29,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Value = 12,  //To Make Some Evaluation in Dynamic Query Project
         Avg = 13,
         none = 14,
+        // Target criteria on a range; the criteria before it are static and dynamic filters.
+        Range = 15,
     }
 }

@@ -18,6 +18,8 @@ namespace DalsaTix.Core.Dashboard
     using DalsaTix.Core.Model.Resources;
     using DalsaTix.Core.Model.Variables;
     using DalsaTix.Core.Model.WorkQueueDefinitions;
+    using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
+    using TargetFunctionType = DalsaTix.Core.Model.Enumerations.FunctionType;
 
     /// <summary>
     /// Dashboard Reader.
@@ -356,6 +358,159 @@ namespace DalsaTix.Core.Dashboard
             else
             {
                 chartData = GetDashboardControlChartDataForTarget(dashboardControlEntity);
+            }
+
+            return chartData;
+        }
+
+        /// <summary>
+        /// Gets dashboard control chart data for jobs: the jobs of the view are grouped by the
+        /// legend field and the value field is aggregated for each group.
+        /// </summary>
+        /// <param name="resourceIdentity">Resource identity.</param>
+        /// <param name="dashboardControlEntity">Dashboard control entity.</param>
+        /// <param name="dashboardViewEntity">Dashboard view entity.</param>
+        /// <param name="legend">Standard legend field.</param>
+        /// <param name="legendMetaData">Metadata legend field.</param>
+        /// <param name="value">Standard value field.</param>
+        /// <param name="valueMetaData">Metadata value field.</param>
+        /// <returns>Chart data.</returns>
+        private DashboardChartDataCollection GetDashboardControlChartDataForJobs(ResourceIdentity resourceIdentity, DashboardControlEntity dashboardControlEntity, DashboardViewEntity dashboardViewEntity, short legend, string legendMetaData, short value, string valueMetaData)
+        {
+            JobList jobs = GetJobsForDashboardView(resourceIdentity, dashboardControlEntity, dashboardViewEntity);
+            WorkQueueDefinitionFieldCollection metaDataFields = GetChartMetaDataFields(dashboardControlEntity);
+            DashboardTableDataColumnCollection header = GetChartHeader(legend, legendMetaData, value, valueMetaData, metaDataFields);
+
+            DashboardTableDataRowCollection rows = new DashboardTableDataRowCollection();
+            for (int index = 0; index < jobs.JobCount; index++)
+            {
+                rows.Add(AddJobRow(header, jobs.JobDetails[index], metaDataFields));
+            }
+
+            return AggregateChartData(rows, header.Count, dashboardControlEntity.Aggregates);
+        }
+
+        /// <summary>
+        /// Gets dashboard control chart data for activities, grouped by the legend field with the
+        /// value field aggregated for each group.
+        /// </summary>
+        /// <param name="resourceIdentity">Resource identity.</param>
+        /// <param name="dashboardControlEntity">Dashboard control entity.</param>
+        /// <param name="dashboardViewEntity">Dashboard view entity.</param>
+        /// <param name="legend">Standard legend field.</param>
+        /// <param name="legendMetaData">Metadata legend field.</param>
+        /// <param name="value">Standard value field.</param>
+        /// <param name="valueMetaData">Metadata value field.</param>
+        /// <returns>Chart data.</returns>
+        private DashboardChartDataCollection GetDashboardControlChartDataForActivities(ResourceIdentity resourceIdentity, DashboardControlEntity dashboardControlEntity, DashboardViewEntity dashboardViewEntity, short legend, string legendMetaData, short value, string valueMetaData)
+        {
+            JobActivities activities = GetActivitiesForDashboardView(resourceIdentity, dashboardViewEntity, dashboardControlEntity);
+            WorkQueueDefinitionFieldCollection metaDataFields = GetChartMetaDataFields(dashboardControlEntity);
+            DashboardTableDataColumnCollection header = GetChartHeader(legend, legendMetaData, value, valueMetaData, metaDataFields);
+
+            DashboardTableDataRowCollection rows = new DashboardTableDataRowCollection();
+            foreach (JobActivitySummary activityDetail in activities.JobActivitySummaryCollection)
+            {
+                rows.Add(AddActivityRow(header, activityDetail, metaDataFields));
+            }
+
+            return AggregateChartData(rows, header.Count, dashboardControlEntity.Aggregates);
+        }
+
+        /// <summary>
+        /// Gets the work queue fields of the control, as for tables.
+        /// </summary>
+        /// <param name="dashboardControlEntity">Dashboard control entity.</param>
+        /// <returns>Field collection.</returns>
+        private WorkQueueDefinitionFieldCollection GetChartMetaDataFields(DashboardControlEntity dashboardControlEntity)
+        {
+            if (dashboardControlEntity.WorkqueRef != null && !string.IsNullOrEmpty(dashboardControlEntity.WorkqueRef.Name))
+            {
+                return GetFieldDetailsForDefinitionName(dashboardControlEntity.WorkqueRef.Name);
+            }
+
+            return new WorkQueueDefinitionFieldCollection();
+        }
+
+        /// <summary>
+        /// Builds the two chart columns, legend first and value second. A metadata column is
+        /// named by its field's display name, as the rows look it up by that name.
+        /// </summary>
+        /// <returns>The header.</returns>
+        private static DashboardTableDataColumnCollection GetChartHeader(short legend, string legendMetaData, short value, string valueMetaData, WorkQueueDefinitionFieldCollection metaDataFields)
+        {
+            DashboardTableDataColumnCollection header = new DashboardTableDataColumnCollection();
+            foreach (var field in new[] { new { Standard = legend, MetaData = legendMetaData }, new { Standard = value, MetaData = valueMetaData } })
+            {
+                DashboardTableDataColumn column = new DashboardTableDataColumn();
+                column.StandardField = field.Standard;
+                column.MetadataField = field.MetaData;
+                if (!string.IsNullOrEmpty(field.MetaData))
+                {
+                    WorkQueueDefinitionField metaData = metaDataFields.Find(item => item.Name == field.MetaData);
+                    if (metaData != null)
+                    {
+                        column.MetadataField = metaData.DisplayName;
+                    }
+                }
+
+                header.Add(column);
+            }
+
+            return header;
+        }
+
+        /// <summary>
+        /// Groups the rows by their first cell and aggregates their second cell in each group, in
+        /// the order the groups are first met. Count counts the rows; the other functions use the
+        /// values that are numbers. Rows missing a cell are left out.
+        /// </summary>
+        /// <param name="rows">Rows of legend and value cells.</param>
+        /// <param name="columnCount">Number of cells of a full row.</param>
+        /// <param name="aggregateFunction">Aggregate function.</param>
+        /// <returns>Chart data.</returns>
+        private static DashboardChartDataCollection AggregateChartData(DashboardTableDataRowCollection rows, int columnCount, AggregateFunction aggregateFunction)
+        {
+            var groups = rows.Where(row => row.Columns.Count == columnCount)
+                .GroupBy(row => Convert.ToString(row.Columns[0].Column, CultureInfo.InvariantCulture));
+
+            DashboardChartDataCollection chartData = new DashboardChartDataCollection();
+            foreach (var group in groups)
+            {
+                var numbers = group.Select(row => row.Columns[1].Column)
+                    .Where(item => item != null && double.TryParse(Convert.ToString(item, CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture, out double _))
+                    .Select(item => Convert.ToDouble(item, CultureInfo.InvariantCulture))
+                    .ToList();
+
+                DashboardChartData data = new DashboardChartData();
+                data.GroupByValue = group.First().Columns[0].Column;
+                switch (aggregateFunction)
+                {
+                    case AggregateFunction.Sum:
+                    case AggregateFunction.AggregateFunctionTotal:
+                        data.AggregateValue = numbers.Sum();
+                        break;
+                    case AggregateFunction.Average:
+                    case AggregateFunction.Avg:
+                    case AggregateFunction.AggregateFunctionAverage:
+                        data.AggregateValue = numbers.Count > 0 ? numbers.Average() : 0;
+                        break;
+                    case AggregateFunction.Min:
+                    case AggregateFunction.Minimum:
+                    case AggregateFunction.AggregateFunctionMinimum:
+                        data.AggregateValue = numbers.Count > 0 ? numbers.Min() : 0;
+                        break;
+                    case AggregateFunction.Max:
+                    case AggregateFunction.Maximum:
+                    case AggregateFunction.AggregateFunctionMaximum:
+                        data.AggregateValue = numbers.Count > 0 ? numbers.Max() : 0;
+                        break;
+                    default:
+                        data.AggregateValue = group.Count();
+                        break;
+                }
+
+                chartData.Add(data);
             }
 
             return chartData;
@@ -1297,11 +1452,11 @@ namespace DalsaTix.Core.Dashboard
                                 // Only values in the exact "yyyy-MM-dd hh:mm:ss tt" shape,
                                 // twelve-hour clock with AM or PM, are treated as dates; other
                                 // values are passed through unchanged.
-                                if (DateTime.TryParseExact(metaData.Value, "yyyy-MM-dd hh:mm:ss tt", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out fieldValue))
+                                if (DateTime.TryParseExact(Convert.ToString(metaData.Value, CultureInfo.InvariantCulture), "yyyy-MM-dd hh:mm:ss tt", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out fieldValue))
                                 {
                                     // The matched value is parsed again and marked as UTC before
                                     // conversion, so the converter receives a UTC kind value.
-                                    fieldValue = DateTime.SpecifyKind(DateTime.Parse(metaData.Value, CultureInfo.InvariantCulture), DateTimeKind.Utc);
+                                    fieldValue = DateTime.SpecifyKind(DateTime.Parse(Convert.ToString(metaData.Value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture), DateTimeKind.Utc);
                                     metaData2.Value = VariableConverter.ConvertToUniversalTime(fieldValue, VariableDateFormat.ISODateTime).ToString();
                                 }
                                 else
@@ -1364,7 +1519,7 @@ namespace DalsaTix.Core.Dashboard
                             // Any value that parses as a date in the invariant culture is
                             // converted, not only the fixed pattern used for jobs; values that
                             // fail to parse are kept as they are.
-                            DateTime fieldValue = DateTime.SpecifyKind(DateTime.Parse(metaData.Value, CultureInfo.InvariantCulture), DateTimeKind.Utc);
+                            DateTime fieldValue = DateTime.SpecifyKind(DateTime.Parse(Convert.ToString(metaData.Value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture), DateTimeKind.Utc);
                             metaData2.Value = VariableConverter.ConvertToUniversalTime(fieldValue, VariableDateFormat.ISODateTime).ToString();
                         }
                         catch
