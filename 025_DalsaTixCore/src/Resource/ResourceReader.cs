@@ -787,7 +787,7 @@ namespace DalsaTix.Core.Resource
         /// <summary>
         /// Gets the ids of the groups associated with a group, read through the repository.
         /// </summary>
-        public StringCollection GetAssociatedGroupsResourceIds(string groupId)
+        public DalsaTix.Core.Model.StringCollection GetAssociatedGroupsResourceIds(string groupId)
         {
             StringCollection result;
             using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
@@ -796,7 +796,7 @@ namespace DalsaTix.Core.Resource
                 transaction.Complete();
             }
 
-            return result;
+            return result == null ? null : new DalsaTix.Core.Model.StringCollection(System.Linq.Enumerable.Cast<string>(result));
         }
     }
 }
