@@ -798,5 +798,19 @@ namespace DalsaTix.Core.Resource
 
             return result == null ? null : new DalsaTix.Core.Model.StringCollection(System.Linq.Enumerable.Cast<string>(result));
         }
+
+        /// <summary>
+        /// Returns the usable resources of an activity as the resources of its live activity.
+        /// </summary>
+        public ActivityResourceCollection SetupLiveActivityResources(ResourceIdentityCollection usableResources)
+        {
+            ActivityResourceCollection activityResources = new ActivityResourceCollection();
+            foreach (ResourceIdentity resourceIdentity in usableResources)
+            {
+                activityResources.Add(new ActivityResource { StaticResource = resourceIdentity });
+            }
+
+            return activityResources;
+        }
     }
 }
