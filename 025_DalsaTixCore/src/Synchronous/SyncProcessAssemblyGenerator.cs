@@ -1277,7 +1277,7 @@ namespace DalsaTix.Core.Synchronous
             // Every decision node must have a decision rule. A missing rule or rule type fails
             // generation.
             RuleMetaData ruleMetaData = this.rulesDictionary[DalsaTix.Core.Model.Enumerations.RuleEditorType.DecisionRule].Find(x => x.NodeId == node.Identity.Id);
-            BusinessRule rule = ruleMetaData.Rule;
+            Rule rule = ruleMetaData.Rule;
             AssemblyInputVariableCollection inputVariables = this.GetRuntimeVariables(rule.RuleInputs);
             this.CodeGenerator.AddCodeStatement(" AssemblyInputVariableCollection runtimeInputVariables = new AssemblyInputVariableCollection();", IndentLevel.ThreeTabs);
             this.CodeGenerator.AddCodeStatement("runtimeInputVariables.SetupFromJobVariables(inputParameters);", IndentLevel.ThreeTabs);
@@ -2421,6 +2421,77 @@ namespace DalsaTix.Core.Synchronous
             // The flag is reset after each node so the next node's archive step does not see a
             // stale value.
             this.CodeGenerator.AddCodeStatement("this.activityAvailable = false;", IndentLevel.ThreeTabs);
+        }
+
+        /// <summary>
+        /// Declares the variables.
+        /// </summary>
+        /// <param name="processId">The process id.</param>
+        /// <param name="variables">The variables.</param>
+        /// <param name="declareValues">if set to <c>true</c> the values read at generation time are declared, else they are read at run time.</param>
+        /// <param name="ownerIdExpression">The owner id expression.</param>
+        /// <param name="outputVariableName">Name of the output variable.</param>
+        /// <param name="outputVariableCollectionName">Name of the output variable collection.</param>
+        private void DeclareVariables(ProcessIdentity processId, VariableCollection variables, bool declareValues, string ownerIdExpression, string outputVariableName, string outputVariableCollectionName)
+        {
+            int count = 0;
+            foreach (Variable variable in variables)
+            {
+                string variableName = outputVariableName + count.ToString(CultureInfo.InvariantCulture);
+                this.CodeGenerator.AddCodeStatement("Variable " + variableName + " = new Variable();", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement(variableName + ".Identity.Id = @\"" + variable.Identity.Id + "\";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement(variableName + ".Identity.Name = \"" + StringHelper.EscapeSpecialCharacters(variable.Identity.Name) + "\";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement(variableName + ".Identity.OwnerId = " + ownerIdExpression + ";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement(variableName + ".VariableType = VariableType." + variable.VariableType.ToString() + ";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement(variableName + ".BaseVariableType = VariableType." + variable.BaseVariableType.ToString() + ";", IndentLevel.ThreeTabs);
+                if (declareValues)
+                {
+                    this.CodeGenerator.AddCodeStatement(this.GetVariableValueDeclarationString(variableName, variable.VariableType, variable.Value), IndentLevel.ThreeTabs);
+                }
+
+                this.CodeGenerator.AddCodeStatement(outputVariableCollectionName + ".Add(" + variableName + ");", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddNewLine();
+                count++;
+            }
+
+            // Values not declared here are read when the process runs, so they are current.
+            if (!declareValues && count > 0)
+            {
+                this.CodeGenerator.AddCodeStatement("new VariableReader().GetServerVariablesValues(" + outputVariableCollectionName + ");", IndentLevel.ThreeTabs);
+            }
+        }
+
+        /// <summary>
+        /// Generates the code for the input and output variables of the node.
+        /// </summary>
+        /// <param name="node">The node.</param>
+        private void GenerateCodeForInputOutputVariables(Node node)
+        {
+            VariableCollection inputVariables = new VariableCollection();
+            VariableCollection outputVariables = new VariableCollection();
+            new ProcessReader().GetInputAndOutputVariablesForActivity(node.Process.Identity, node.Identity.Id, inputVariables, outputVariables);
+
+            // The inputs and outputs are taken from the job variables as they are when the node runs.
+            this.CodeGenerator.AddCodeStatement("VariableCollection currentVariables = this.synchronousJobResults.NewVariables.ConvertToVariables();", IndentLevel.ThreeTabs);
+            this.CodeGenerator.AddCodeStatement("VariableCollection inputParameters = new VariableCollection();", IndentLevel.ThreeTabs);
+            this.CodeGenerator.AddCodeStatement("VariableCollection outputParameters = new VariableCollection();", IndentLevel.ThreeTabs);
+            this.CodeGenerator.AddCodeStatement("VariableCollection actualOutputVariables = new VariableCollection();", IndentLevel.ThreeTabs);
+            int count = 0;
+            foreach (Variable variable in inputVariables)
+            {
+                // Inputs without a job variable are looked up among the server variables.
+                string inputName = "inputVariable" + (count++).ToString(CultureInfo.InvariantCulture);
+                this.CodeGenerator.AddCodeStatement("Variable " + inputName + " = currentVariables.FindVariable(@\"" + variable.Identity.Id + "\") ?? this.allServerVariables.FindVariable(@\"" + variable.Identity.Id + "\");", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement("if (" + inputName + " != null) inputParameters.Add(" + inputName + ");", IndentLevel.ThreeTabs);
+            }
+
+            foreach (Variable variable in outputVariables)
+            {
+                this.CodeGenerator.AddCodeStatement("outputParameters.Add(new Variable { VariableType = VariableType." + variable.VariableType.ToString() + ", Identity = new VariableIdentity { Id = @\"" + variable.Identity.Id + "\" } });", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement("actualOutputVariables.AddRange(currentVariables.FindAll(x => string.Equals(x.Identity.Id, @\"" + variable.Identity.Id + "\", StringComparison.OrdinalIgnoreCase)));", IndentLevel.ThreeTabs);
+            }
+
+            this.CodeGenerator.AddNewLine();
         }
     }
 }

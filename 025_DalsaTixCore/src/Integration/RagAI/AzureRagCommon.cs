@@ -427,6 +427,16 @@ namespace DalsaTix.Core.Integration.RagAI
 
             return filterOperationSymbol;
         }
+
+        /// <summary>
+        /// A string collection value is searched as "a|b" text and added to a document as a list of its parts.
+        /// </summary>
+        private static void HandleStringCollectionField(RagFilter ragFilter, bool isAddDoc)
+        {
+            string[] values = ragFilter.IndexFieldValue is string text ? text.Split('|')
+                : ((System.Collections.IEnumerable)ragFilter.IndexFieldValue).Cast<object>().Select(value => value?.ToString()).ToArray();
+            ragFilter.IndexFieldValue = isAddDoc ? values.ToList() : string.Join("|", values);
+        }
         #endregion
     }
 }
