@@ -23,6 +23,8 @@ using Galtarix.TaldeRo.DocumentServices.Licensing;
 using Page = Galtarix.CEBPM.ThinClient.DocumentServices.Page;
 using LicensingManager = Galtarix.CEBPM.ThinClient.DocumentServices.Licensing.LicensingManager;
 using FragmentException = Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions.DataFragmentException<Galtarix.CEBPM.ThinClient.DocumentServices.DSErrorCode>;
+using DocumentSdkHandler = Galtarix.TaldeRo.DocumentServices.Api.Structures.DocumentSdkHandler;
+using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api
 {
@@ -541,6 +543,177 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 					return new BatchEditResults { SourceResult = { Document = new Document { Id = doc.Id, Name = doc.DisplayName } } };
 				})
 				.Run();
+			}
+
+			// The batch-level operations are those of the thin client document services of the
+			// same batch, which share the session and repository with this accessor.
+			private IDocumentServices batchServices;
+
+			private IDocumentServices BatchServices
+			{
+				get { return batchServices ?? (batchServices = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentServicesFactory.GetService(BatchId, BatchDataAccessor.ConfigManager)); }
+			}
+
+			private string BatchId { get { return BatchDataAccessor.ContextInfo.BatchId; } }
+
+			private CommonInfo Info { get { return BatchDataAccessor.ContextInfo; } }
+
+			public string GetSessionActivityVariant() { return BatchServices.GetSessionActivityVariant(BatchId); }
+
+			public string GetBatchBaseFolderId() { return InternalSessionData.GetBaseFolderId(BatchDataAccessor.Session); }
+
+			public void UpdateDocumentTypeXmlMap(IDictionary<string, string> documentTypeXmlMap)
+			{
+				Info.DocumentTypeXmlMap = documentTypeXmlMap;
+			}
+
+			public string UnloadBatch(SessionState state, string json = null, bool systemChangeMode = false)
+			{
+				var reporting = new ReportingContextData { SystemChangeMode = systemChangeMode, ReportingEnabled = Context != null && Context.ReportingContext != null && Context.ReportingContext.ReportingEnabled };
+				using (this.OverrideContext(new ContextData { ReportingContext = reporting, Activity = Context != null ? Context.Activity : null }))
+				{
+					return BatchServices.UnloadBatch(Info, state, json);
+				}
+			}
+
+			public void UpdateBatch(SessionUpdateData data) { BatchServices.UpdateBatch(data); }
+
+			public void SaveChanges(ChangeContainer changes) { BatchServices.SaveChanges(Info, changes); }
+
+			public ValidationDataContainer GetPostValidationUpdates(bool isFolder, string id, ChangeContainer changes)
+			{
+				return BatchServices.GetPostValidationUpdates(Info, isFolder, id, changes);
+			}
+
+			public PostProcessUpdates GetPostBatchEditUpdates(bool isSrcFolder, string srcId, bool isDestFolder = false, string destId = null)
+			{
+				return BatchServices.GetPostBatchEditUpdates(Info, isSrcFolder, srcId, isDestFolder, destId);
+			}
+
+			public ValidationDataContainer GetUpdatedDocument(string docId) { return BatchServices.GetUpdatedDocument(Info, docId); }
+
+			public void SetFieldAsConfirmed(string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field)
+			{
+				BatchServices.SetFieldAsConfirmed(Info, id, isFolder, fieldIdentity, field);
+			}
+
+			public void SetFieldAsForcedValid(string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field)
+			{
+				BatchServices.SetFieldAsForcedValid(Info, id, isFolder, fieldIdentity, field);
+			}
+
+			public ChangeContainer InsertTableRow(string docId, FieldIdentity fieldIdentity, int rowIndex, IEnumerable<KeyValuePair<string, object>> data = null,
+				bool parseValue = true, DocumentSdkHandler handler = null)
+			{
+				var result = BatchServices.InsertTableRow(BatchId, docId, fieldIdentity, rowIndex, data, parseValue);
+				RunAfterChange(docId, handler);
+				return result;
+			}
+
+			public ChangeContainer AddPopulatedTableRows(string docId, FieldIdentity fieldIdentity, IList<string> columnNames, IList<IList<object>> values, bool append = false, bool parseValue = true)
+			{
+				return BatchServices.AddPopulatedTableRows(BatchId, docId, fieldIdentity, columnNames, values, append, parseValue);
+			}
+
+			public void SetFieldAsVerified(string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field, IDictionary<string, bool> activityVerificationStates = null)
+			{
+				BatchServices.SetFieldAsVerified(Info, id, isFolder, fieldIdentity, field, activityVerificationStates);
+			}
+
+			public void SetFieldAsUnverified(string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field, IDictionary<string, bool> activityVerificationStates = null)
+			{
+				BatchServices.SetFieldAsUnverified(Info, id, isFolder, fieldIdentity, field, activityVerificationStates);
+			}
+
+			public Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier SaveBinary(System.IO.Stream stream, string mimeType, bool generateThumbnail = false, bool includeImageInfo = false)
+			{
+				return BatchServices.SaveBinary(stream, mimeType, generateThumbnail, includeImageInfo);
+			}
+
+			public void DeleteTableRow(string docId, FieldIdentity fieldIdentity, IEnumerable<int> rows, DocumentSdkHandler handler = null)
+			{
+				BatchServices.DeleteTableRow(BatchId, docId, fieldIdentity, rows);
+				RunAfterChange(docId, handler);
+			}
+
+			private void RunAfterChange(string docId, DocumentSdkHandler handler)
+			{
+				if (handler != null && handler.AfterChangeHandler != null)
+				{
+					handler.AfterChangeHandler(DataAccessor.GetDocument(docId, Galtarix.TaldeRo.DocumentServices.Context.DocumentLoadOptions.Default));
+				}
+			}
+
+			public void OverrideDocumentProblem(string docId) { BatchServices.OverrideDocumentProblem(BatchId, docId); }
+
+			public void RestoreDocumentProblem(string docId) { BatchServices.RestoreDocumentProblem(BatchId, docId); }
+
+			public void OverrideFolderProblem(string folderId) { BatchServices.OverrideFolderProblem(BatchId, folderId); }
+
+			public void RestoreFolderProblem(string folderId) { BatchServices.RestoreFolderProblem(BatchId, folderId); }
+
+			public BatchEditResults CreateEmptyFolder(string parentFolderId, int insertIndex = -1) { return BatchServices.CreateEmptyFolder(BatchId, parentFolderId, insertIndex); }
+
+			public BatchEditResults DeleteFolder(string folderId) { return BatchServices.DeleteFolder(BatchId, folderId); }
+
+			public BatchEditResults MoveFolder(string folderId, string toFolderId, int insertIndex) { return BatchServices.MoveFolder(BatchId, folderId, toFolderId, insertIndex); }
+
+			public BatchEditResults DeleteDocuments(IEnumerable<string> docIds) { return BatchServices.DeleteDocuments(BatchId, docIds); }
+
+			public BatchEditResults MergeDocuments(IEnumerable<string> docIds) { return BatchServices.MergeDocuments(Info, docIds); }
+
+			public BatchEditResults SplitDocument(string docId, int pageIndex, bool inheritData = false) { return BatchServices.SplitDocument(BatchId, docId, pageIndex, inheritData); }
+
+			public BatchEditResults MoveDocument(string docId, string folderId, int insertIndex) { return BatchServices.MoveDocument(Info, docId, folderId, insertIndex); }
+
+			public BatchEditResults UpdateDocumentType(string docId, string documentTypeXml, double confidenceLevel = 0, bool classificationConfident = true)
+			{
+				return BatchServices.UpdateDocumentType(BatchId, docId, documentTypeXml, confidenceLevel, classificationConfident);
+			}
+
+			public void SetDocumentTypeAsConfirmed(string docId, string documentTypeXml) { BatchServices.SetDocumentTypeAsConfirmed(Info, docId, documentTypeXml); }
+
+			public void UpdateDocumentVariant(string docId, VariantInfo variantInfo)
+			{
+				BatchServices.UpdateDocumentVariant(Info, docId, variantInfo == null ? null :
+					new Galtarix.CEBPM.ThinClient.DocumentServices.VariantInfo { Id = variantInfo.Id, Name = variantInfo.Name, Version = variantInfo.Version });
+			}
+
+			public BatchEditResults DeletePages(string docId, IEnumerable<int> pageIndexes) { return BatchServices.DeletePages(BatchId, docId, pageIndexes); }
+
+			public BatchEditResults MovePages(string docId, string toDocId, IEnumerable<int> pageIndexes, int insertIndex)
+			{
+				return BatchServices.MovePages(BatchId, docId, toDocId, pageIndexes, insertIndex);
+			}
+
+			public BatchEditResults RotatePages(string docId, IList<PageImage> pageImages, RotationType imgRotation, string rendition = null,
+				bool preserveOcrData = false, int timeSpent = 0, int numKeyStrokes = 0)
+			{
+				// Time and keystrokes not saved with field changes are counted on the document here.
+				if (timeSpent > 0 || numKeyStrokes > 0)
+				{
+					SaveChanges(new ChangeContainer { DocumentId = docId, TimeSpent = timeSpent, NumKeyStrokes = numKeyStrokes });
+				}
+
+				return BatchServices.RotatePages(Info, docId, pageImages, imgRotation, rendition, preserveOcrData);
+			}
+
+			public BatchEditResults RejectPages(string docId, IEnumerable<int> pageIndexes, string rejectionNote)
+			{
+				return BatchServices.RejectPages(BatchId, docId, pageIndexes, rejectionNote);
+			}
+
+			public BatchEditResults UnrejectPages(string docId, IEnumerable<int> pageIndexes) { return BatchServices.UnrejectPages(BatchId, docId, pageIndexes); }
+
+			protected override void Dispose(bool disposing)
+			{
+				if (disposing && batchServices != null)
+				{
+					batchServices.Dispose();
+					batchServices = null;
+				}
+
+				base.Dispose(disposing);
 			}
 			#endregion
 

@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
+using Galtarix.TaldeRo.DocumentServices.Api.Structures;
+using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api
 {
-    public interface IThinClientService : IDisposable
+    public interface IThinClientService : IDocumentServicesBase, IDisposable
     {
         BatchEditResults SwapFrontAndBackSides(string docId, string sheetId);
 
@@ -12,5 +16,79 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         /// One call sets or clears rejection for every listed document.
         /// </summary>
         BatchEditResults UpdateRejectionStates(IList<string> docIds, bool isRejected, string rejectionNote);
+
+        string GetSessionActivityVariant();
+
+        string GetBatchBaseFolderId();
+
+        void UpdateDocumentTypeXmlMap(IDictionary<string, string> documentTypeXmlMap);
+
+        string UnloadBatch(SessionState state, string json = null, bool systemChangeMode = false);
+
+        void UpdateBatch(SessionUpdateData data);
+
+        void SaveChanges(ChangeContainer changes);
+
+        ValidationDataContainer GetPostValidationUpdates(bool isFolder, string id, ChangeContainer changes);
+
+        PostProcessUpdates GetPostBatchEditUpdates(bool isSrcFolder, string srcId, bool isDestFolder = false, string destId = null);
+
+        ValidationDataContainer GetUpdatedDocument(string docId);
+
+        void SetFieldAsConfirmed(string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field);
+
+        void SetFieldAsForcedValid(string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field);
+
+        ChangeContainer InsertTableRow(string docId, FieldIdentity fieldIdentity, int rowIndex, IEnumerable<KeyValuePair<string, object>> data = null,
+            bool parseValue = true, DocumentSdkHandler handler = null);
+
+        ChangeContainer AddPopulatedTableRows(string docId, FieldIdentity fieldIdentity, IList<string> columnNames, IList<IList<object>> values, bool append = false, bool parseValue = true);
+
+        void SetFieldAsVerified(string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field, IDictionary<string, bool> activityVerificationStates = null);
+
+        void SetFieldAsUnverified(string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field, IDictionary<string, bool> activityVerificationStates = null);
+
+        Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier SaveBinary(System.IO.Stream stream, string mimeType, bool generateThumbnail = false, bool includeImageInfo = false);
+
+        void DeleteTableRow(string docId, FieldIdentity fieldIdentity, IEnumerable<int> rows, DocumentSdkHandler handler = null);
+
+        void OverrideDocumentProblem(string docId);
+
+        void RestoreDocumentProblem(string docId);
+
+        void OverrideFolderProblem(string folderId);
+
+        void RestoreFolderProblem(string folderId);
+
+        BatchEditResults CreateEmptyFolder(string parentFolderId, int insertIndex = -1);
+
+        BatchEditResults DeleteFolder(string folderId);
+
+        BatchEditResults MoveFolder(string folderId, string toFolderId, int insertIndex);
+
+        BatchEditResults DeleteDocuments(IEnumerable<string> docIds);
+
+        BatchEditResults MergeDocuments(IEnumerable<string> docIds);
+
+        BatchEditResults SplitDocument(string docId, int pageIndex, bool inheritData = false);
+
+        BatchEditResults MoveDocument(string docId, string folderId, int insertIndex);
+
+        BatchEditResults UpdateDocumentType(string docId, string documentTypeXml, double confidenceLevel = 0, bool classificationConfident = true);
+
+        void SetDocumentTypeAsConfirmed(string docId, string documentTypeXml);
+
+        void UpdateDocumentVariant(string docId, VariantInfo variantInfo);
+
+        BatchEditResults DeletePages(string docId, IEnumerable<int> pageIndexes);
+
+        BatchEditResults MovePages(string docId, string toDocId, IEnumerable<int> pageIndexes, int insertIndex);
+
+        BatchEditResults RotatePages(string docId, IList<PageImage> pageImages, RotationType imgRotation, string rendition = null,
+            bool preserveOcrData = false, int timeSpent = 0, int numKeyStrokes = 0);
+
+        BatchEditResults RejectPages(string docId, IEnumerable<int> pageIndexes, string rejectionNote);
+
+        BatchEditResults UnrejectPages(string docId, IEnumerable<int> pageIndexes);
     }
 }
