@@ -630,6 +630,13 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 				return BatchServices.SaveBinary(stream, mimeType, generateThumbnail, includeImageInfo);
 			}
 
+			public Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData GetDocumentSourceFile(string docId, string imageId)
+			{
+				string mimeType;
+				var data = BatchServices.GetDocumentSourceFile(Info, docId, imageId, out mimeType);
+				return new Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData { Data = data, MimeType = mimeType };
+			}
+
 			public void DeleteTableRow(string docId, FieldIdentity fieldIdentity, IEnumerable<int> rows, DocumentSdkHandler handler = null)
 			{
 				BatchServices.DeleteTableRow(BatchId, docId, fieldIdentity, rows);

@@ -50,6 +50,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier SaveBinary(System.IO.Stream stream, string mimeType, bool generateThumbnail = false, bool includeImageInfo = false);
 
+        Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData GetDocumentSourceFile(string docId, string imageId);
+
         void DeleteTableRow(string docId, FieldIdentity fieldIdentity, IEnumerable<int> rows, DocumentSdkHandler handler = null);
 
         void OverrideDocumentProblem(string docId);
