@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Licensing;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using RotationType = Galtarix.CEBPM.DataLayer.Api.RotationType;
 using StreamData = Galtarix.CEBPM.ThinClient.DocumentServices.StreamData;
 using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
+using BinaryData = Galtarix.TaldeRo.DocumentServices.Api.Structures.BinaryData;
+using PageData = Galtarix.CEBPM.ThinClient.DocumentServices.PageData;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api
 {
@@ -160,5 +163,125 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         /// </summary>
         AvailableVolume GetAvailablePageVolume();
 
+
+        #region Operations forwarded to the thin client document services
+
+        void MoveDocument(string docId, string folderId, int insertIndex);
+
+        void MoveFolder(string folderId, string toFolderId, int insertIndex);
+
+        void MergeDocuments(IEnumerable<string> docIds);
+
+        void DeleteDocument(string docId, bool markCompleted = false, bool allowDeleteOnlineLearningDocument = false);
+
+        void DeleteDocuments(IEnumerable<string> docIds, bool markCompleted = false, bool allowDeleteOnlineLearningDocument = false);
+
+        DeletedObjectsInfo DeleteFolder(string folderId, bool markCompleted = false, bool allowDeleteOnlineLearningFolder = false);
+
+        void RejectDocument(string docId, string rejectionNote);
+
+        void ReportCompleteDocumentProcessing(IEnumerable<string> docIds);
+
+        DocumentContentSummary GetDocumentContentSummary(string docId);
+
+        DocumentSortResult GetDocumentsInOrder(string folderId, string field1NameForSort, string field2NameForSort = null, string field3NameForSort = null, bool ascending = true);
+
+        void ForceUnlockItems(IEnumerable<string> docIds, IEnumerable<string> folderIds);
+
+        void RemoveSessionOrphans(string batchId);
+
+        Galtarix.CEBPM.DataLayer.Api.IDocument GetDataLayerDocument(string docId);
+
+        Galtarix.CEBPM.DataLayer.Api.IFolder GetDataLayerFolder(string folderId);
+
+        void MovePages(string docId, string toDocId, IEnumerable<int> pageIndexes, int insertIndex);
+
+        void DeletePages(string docId, IEnumerable<int> pageIndexes);
+
+        void UpdatePages(string docId, IDictionary<int, PageData> pageDataList);
+
+        void UpdateWords(string docId, string pageId, IEnumerable<Word> wordUpdates);
+
+        bool GetDocumentHasRejectedPages(string docId, out IEnumerable<int> pageIndexes);
+
+        System.IO.Stream GetImage(string imageId, out string mimeType, int desiredWidth = -1, int desiredHeight = -1, string desiredFormat = null);
+
+        System.IO.Stream GetImage(string docId, string pageId, out string mimeType, int desiredWidth = -1, int desiredHeight = -1, string desiredFormat = null);
+
+        System.IO.Stream ConvertImage(System.IO.Stream stream, string mimeType = null, bool tiffIfNoMimeType = false, System.Drawing.Size? size = null, ImagePixelFormat? pixelFormat = null);
+
+        DocumentFileData GetDocumentFileData(string docId, string documentFileType = null, bool tiffIfNoFileType = false, DocumentDataType preferredDocDataType = DocumentDataType.AnyAvailable);
+
+        BinaryData GetDocumentSourceFile(string docId);
+
+        void UpdateDocumentSourceFile(string docId, BinaryData sourceFile);
+
+        bool DeleteSourceFile(string docId);
+
+        Rendition GetPageRenditionInfo(string docId, string pageId, string renditionName);
+
+        BinaryData GetPageRendition(string docId, string pageId, string renditionName);
+
+        void SavePageRendition(string docId, string pageId, string renditionName, BinaryData renditionData);
+
+        void DeletePageRendition(string docId, string pageId, string renditionName);
+
+        void SetPageSourceImageFromRendition(string docId, string pageId, string renditionName);
+
+        void SaveDocumentBinaryExtension(string docId, string name, BinaryData data);
+
+        BinaryData GetDocumentBinaryExtension(string docId, string name);
+
+        void SaveFolderBinaryExtension(string folderId, string name, BinaryData data);
+
+        BinaryData GetFolderBinaryExtension(string folderId, string name);
+
+        void SavePageTextExtension(string docId, string pageId, string name, string text);
+
+        string GetPageTextExtension(string docId, string pageId, string name);
+
+        void SavePageTextExtensions(string docId, IEnumerable<PageTextExtension> pageTextExtensions);
+
+        void SavePageBinaryExtension(string docId, string pageId, string name, string mimeType, System.IO.Stream data);
+
+        System.IO.Stream GetPageBinaryExtension(string docId, string pageId, string name, out string mimeType);
+
+        void DeletePageExtension(string docId, string pageId, string name);
+
+        void StoreChunk(string chunkGroupId, int chunkIndex, byte[] buffer, int offset, int count);
+
+        string MergeChunks(string chunkGroupId, string mimeType);
+
+        int GetImageChunkCount(string chunkGroupId);
+
+        TransformationInformation ExportDocument(string docId);
+
+        TransformationInformation ExportFolder(string folderId);
+
+        string ImportDocument(TransformationInformation docInfo);
+
+        string ImportFolder(TransformationInformation folderInfo);
+
+        ImportBinaryInfo ImportBinary(System.IO.Stream binaryData, string mimeType);
+
+        Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData GetBinary(string binaryId);
+
+        void CleanUpTransferredDocument(string docId);
+
+        void CleanUpTransferredFolder(string folderId);
+
+        int AvailableNewSamples(string onlineLearningFolderId);
+
+        System.IO.Stream GetNewSamples(string onlineLearningFolderId);
+
+        byte[] GetNewSampleChunk(string onlineLearningFolderId, bool restart, int maxSize, int maxDocs);
+
+        int ResetNewSamples(string onlineLearningFolderId);
+
+        int DeleteDownloadedNewSamples(string onlineLearningFolderId);
+
+        string CreateOnlineLearningFolder(int maxSamples);
+
+        #endregion
     }
 }

@@ -34,7 +34,7 @@ using TableRow = Galtarix.CEBPM.ThinClient.DocumentServices.TableRow;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
 {
-    internal class SdkServiceImpl : DocumentServicesBase, ISdkService
+    internal partial class SdkServiceImpl : DocumentServicesBase, ISdkService
     {
         public SdkServiceImpl(IDataAccessor accessor) : base(accessor) {}
 

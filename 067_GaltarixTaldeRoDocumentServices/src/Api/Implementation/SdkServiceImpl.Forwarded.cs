@@ -1,0 +1,394 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+
+using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.ThinClient.DocumentServices;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
+using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
+
+using BinaryData = Galtarix.TaldeRo.DocumentServices.Api.Structures.BinaryData;
+using PageData = Galtarix.CEBPM.ThinClient.DocumentServices.PageData;
+using ThinClientDocumentServices = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentServices;
+
+namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
+{
+    /// <summary>
+    /// The SDK operations that the thin client document services already have: they are forwarded to
+    /// those services, opened over this service's repository and run with its context info.
+    /// </summary>
+    internal partial class SdkServiceImpl
+    {
+        private ThinClientDocumentServices _services;
+        private DocumentServicesAtomic _atomic;
+
+        private CommonInfo Info
+        {
+            get { return DataAccessor.ContextInfo; }
+        }
+
+        private ThinClientDocumentServices Services
+        {
+            get
+            {
+                return _services ?? (_services = new ThinClientDocumentServices(Info.BatchId, DataAccessor.GetRepository(),
+                    (DataAccessor as BatchDataAccessor)?.ConfigManager ?? ConfigurationManager.GetInstance(), false));
+            }
+        }
+
+        private DocumentServicesAtomic Atomic
+        {
+            get { return _atomic ?? (_atomic = new DocumentServicesAtomic(Services)); }
+        }
+
+        #region Folder and document editing
+
+        public void MoveDocument(string docId, string folderId, int insertIndex)
+        {
+            Atomic.MoveDocument(Info, docId, folderId, insertIndex);
+        }
+
+        public void MoveFolder(string folderId, string toFolderId, int insertIndex)
+        {
+            Atomic.MoveFolder(Info, folderId, toFolderId, insertIndex);
+        }
+
+        public void MergeDocuments(IEnumerable<string> docIds)
+        {
+            Atomic.MergeDocuments(Info, docIds);
+        }
+
+        public void DeleteDocument(string docId, bool markCompleted = false, bool allowDeleteOnlineLearningDocument = false)
+        {
+            Atomic.DeleteDocument(Info, docId);
+        }
+
+        public void DeleteDocuments(IEnumerable<string> docIds, bool markCompleted = false, bool allowDeleteOnlineLearningDocument = false)
+        {
+            Atomic.DeleteDocuments(Info, docIds);
+        }
+
+        /// <summary>
+        /// Deletes the folder and returns the ids of the documents and folders it held, itself included.
+        /// </summary>
+        public DeletedObjectsInfo DeleteFolder(string folderId, bool markCompleted = false, bool allowDeleteOnlineLearningFolder = false)
+        {
+            var deleted = new DeletedObjectsInfo();
+            var folders = new Stack<Folder>();
+            folders.Push(Atomic.GetFolder(Info, folderId));
+            while (folders.Count > 0)
+            {
+                Folder folder = folders.Pop();
+                deleted.FolderIds.Add(folder.Id);
+                deleted.DocumentIds.AddRange((folder.Documents ?? new List<Document>()).Select(d => d.Id));
+                foreach (Folder subfolder in folder.Folders ?? new List<Folder>())
+                {
+                    folders.Push(subfolder);
+                }
+            }
+
+            Atomic.DeleteFolder(Info, folderId);
+            return deleted;
+        }
+
+        public void RejectDocument(string docId, string rejectionNote)
+        {
+            Atomic.RejectDocument(Info, docId, rejectionNote);
+        }
+
+        public void ReportCompleteDocumentProcessing(IEnumerable<string> docIds)
+        {
+            Atomic.ReportCompleteDocumentProcessing(Info, docIds);
+        }
+
+        public DocumentContentSummary GetDocumentContentSummary(string docId)
+        {
+            return Atomic.GetDocumentContentSummary(Info, docId);
+        }
+
+        public DocumentSortResult GetDocumentsInOrder(string folderId, string field1NameForSort, string field2NameForSort = null,
+            string field3NameForSort = null, bool ascending = true)
+        {
+            return Atomic.GetDocumentsInOrder(folderId, field1NameForSort, field2NameForSort, field3NameForSort, ascending);
+        }
+
+        public void ForceUnlockItems(IEnumerable<string> docIds, IEnumerable<string> folderIds)
+        {
+            Atomic.ForceUnlockItems(Info, docIds, folderIds);
+        }
+
+        public void RemoveSessionOrphans(string batchId)
+        {
+            Services.DataLayerManager.RemoveSessionOrphans(Services.SessionDataManager.GetSessionData(batchId, true));
+        }
+
+        public IDocument GetDataLayerDocument(string docId)
+        {
+            return ApiBuilder.DefineDocumentOperation<IDocument>(DataAccessor, DSErrorCode.DOCUMENT_RETRIEVE_FAILED, "GetDataLayerDocument() for docId = '{0}'", docId)
+                .AsReadOnly()
+                .ProcessDocument(docId, doc => doc)
+                .Run();
+        }
+
+        public IFolder GetDataLayerFolder(string folderId)
+        {
+            return ApiBuilder.DefineFolderOperation<IFolder>(DataAccessor, DSErrorCode.FOLDER_RETRIEVE_FAILED, "GetDataLayerFolder() for folderId = '{0}'", folderId)
+                .AsReadOnly()
+                .ProcessFolder(folderId, folder => folder)
+                .Run();
+        }
+
+        #endregion
+
+        #region Pages, words and images
+
+        public void MovePages(string docId, string toDocId, IEnumerable<int> pageIndexes, int insertIndex)
+        {
+            Atomic.MovePages(Info, docId, toDocId, pageIndexes, insertIndex);
+        }
+
+        public void DeletePages(string docId, IEnumerable<int> pageIndexes)
+        {
+            Atomic.DeletePages(Info, docId, pageIndexes);
+        }
+
+        public void UpdatePages(string docId, IDictionary<int, PageData> pageDataList)
+        {
+            Atomic.UpdatePages(Info, docId, pageDataList);
+        }
+
+        public void UpdateWords(string docId, string pageId, IEnumerable<Word> wordUpdates)
+        {
+            Atomic.UpdateWords(Info, docId, pageId, wordUpdates);
+        }
+
+        public bool GetDocumentHasRejectedPages(string docId, out IEnumerable<int> pageIndexes)
+        {
+            return Atomic.GetDocumentHasRejectedPages(Info, docId, out pageIndexes);
+        }
+
+        public Stream GetImage(string imageId, out string mimeType, int desiredWidth = -1, int desiredHeight = -1, string desiredFormat = null)
+        {
+            return Atomic.GetImage(Info, imageId, out mimeType, desiredWidth, desiredHeight, desiredFormat);
+        }
+
+        public Stream GetImage(string docId, string pageId, out string mimeType, int desiredWidth = -1, int desiredHeight = -1, string desiredFormat = null)
+        {
+            return Atomic.GetImage(Info, docId, pageId, out mimeType, desiredWidth, desiredHeight, desiredFormat);
+        }
+
+        public Stream ConvertImage(Stream stream, string mimeType = null, bool tiffIfNoMimeType = false, Size? size = null, ImagePixelFormat? pixelFormat = null)
+        {
+            return Atomic.ConvertImage(stream, mimeType, tiffIfNoMimeType, size, pixelFormat);
+        }
+
+        public DocumentFileData GetDocumentFileData(string docId, string documentFileType = null, bool tiffIfNoFileType = false,
+            DocumentDataType preferredDocDataType = DocumentDataType.AnyAvailable)
+        {
+            return Atomic.GetDocumentFileData(Info, docId, documentFileType, tiffIfNoFileType, preferredDocDataType);
+        }
+
+        public BinaryData GetDocumentSourceFile(string docId)
+        {
+            string mimeType;
+            Stream data = Atomic.GetSourceFile(Info, docId, out mimeType);
+            return data == null ? null : new BinaryData { Data = data, MimeType = mimeType };
+        }
+
+        public void UpdateDocumentSourceFile(string docId, BinaryData sourceFile)
+        {
+            Atomic.UpdateSourceFile(Info, docId, sourceFile.MimeType, sourceFile.Data);
+        }
+
+        public bool DeleteSourceFile(string docId)
+        {
+            return Atomic.DeleteSourceFile(Info, docId);
+        }
+
+        #endregion
+
+        #region Renditions
+
+        public Rendition GetPageRenditionInfo(string docId, string pageId, string renditionName)
+        {
+            return Atomic.GetPageRenditionInfo(Info, docId, pageId, renditionName);
+        }
+
+        public BinaryData GetPageRendition(string docId, string pageId, string renditionName)
+        {
+            string mimeType;
+            Stream data = Atomic.GetPageRendition(Info, docId, pageId, null, renditionName, out mimeType);
+            return data == null ? null : new BinaryData { Data = data, MimeType = mimeType };
+        }
+
+        public void SavePageRendition(string docId, string pageId, string renditionName, BinaryData renditionData)
+        {
+            Atomic.SavePageRendition(Info, docId, pageId, renditionName, renditionData.MimeType, renditionData.Data);
+        }
+
+        public void DeletePageRendition(string docId, string pageId, string renditionName)
+        {
+            Atomic.DeletePageRendition(Info, docId, pageId, renditionName);
+        }
+
+        public void SetPageSourceImageFromRendition(string docId, string pageId, string renditionName)
+        {
+            Atomic.SetPageSourceImageFromRendition(Info, docId, pageId, renditionName);
+        }
+
+        #endregion
+
+        #region Extensions
+
+        public void SaveDocumentBinaryExtension(string docId, string name, BinaryData data)
+        {
+            Atomic.SaveBinaryExtension(Info, docId, name, data.MimeType, data.Data);
+        }
+
+        public BinaryData GetDocumentBinaryExtension(string docId, string name)
+        {
+            string mimeType;
+            Stream data = Atomic.GetBinaryExtension(Info, docId, name, out mimeType);
+            return data == null ? null : new BinaryData { Data = data, MimeType = mimeType };
+        }
+
+        public void SaveFolderBinaryExtension(string folderId, string name, BinaryData data)
+        {
+            Atomic.SaveFolderBinaryExtension(Info, folderId, name, data.MimeType, data.Data);
+        }
+
+        public BinaryData GetFolderBinaryExtension(string folderId, string name)
+        {
+            string mimeType;
+            Stream data = Atomic.GetFolderBinaryExtension(Info, folderId, name, out mimeType);
+            return data == null ? null : new BinaryData { Data = data, MimeType = mimeType };
+        }
+
+        public void SavePageTextExtension(string docId, string pageId, string name, string text)
+        {
+            Atomic.SavePageTextExtension(Info, docId, pageId, name, text);
+        }
+
+        public string GetPageTextExtension(string docId, string pageId, string name)
+        {
+            return Atomic.GetPageTextExtension(Info, docId, pageId, name);
+        }
+
+        public void SavePageTextExtensions(string docId, IEnumerable<PageTextExtension> pageTextExtensions)
+        {
+            Atomic.SavePageTextExtensions(Info, docId, pageTextExtensions);
+        }
+
+        public void SavePageBinaryExtension(string docId, string pageId, string name, string mimeType, Stream data)
+        {
+            Atomic.SavePageBinaryExtension(Info, docId, pageId, name, mimeType, data);
+        }
+
+        public Stream GetPageBinaryExtension(string docId, string pageId, string name, out string mimeType)
+        {
+            return Atomic.GetPageBinaryExtension(Info, docId, pageId, name, out mimeType);
+        }
+
+        public void DeletePageExtension(string docId, string pageId, string name)
+        {
+            Atomic.DeletePageExtension(Info, docId, pageId, name);
+        }
+
+        #endregion
+
+        #region Chunks and transfer
+
+        public void StoreChunk(string chunkGroupId, int chunkIndex, byte[] buffer, int offset, int count)
+        {
+            Atomic.StoreImageChunk(chunkGroupId, chunkIndex, buffer, offset, count);
+        }
+
+        public string MergeChunks(string chunkGroupId, string mimeType)
+        {
+            return Atomic.CommitImageChunks(chunkGroupId, mimeType);
+        }
+
+        public int GetImageChunkCount(string chunkGroupId)
+        {
+            return Atomic.GetImageChunkCount(chunkGroupId);
+        }
+
+        public TransformationInformation ExportDocument(string docId)
+        {
+            return Services.ExportDocument(Info, docId);
+        }
+
+        public TransformationInformation ExportFolder(string folderId)
+        {
+            return Services.ExportFolder(Info, folderId);
+        }
+
+        public string ImportDocument(TransformationInformation docInfo)
+        {
+            return Services.ImportDocument(Info, docInfo);
+        }
+
+        public string ImportFolder(TransformationInformation folderInfo)
+        {
+            return Services.ImportFolder(Info, folderInfo);
+        }
+
+        public ImportBinaryInfo ImportBinary(Stream binaryData, string mimeType)
+        {
+            return Services.ImportBinary(Info, binaryData, mimeType);
+        }
+
+        public Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData GetBinary(string binaryId)
+        {
+            return Services.GetBinary(Info, binaryId);
+        }
+
+        public void CleanUpTransferredDocument(string docId)
+        {
+            Services.CleanUpTransferredDocument(Info, docId);
+        }
+
+        public void CleanUpTransferredFolder(string folderId)
+        {
+            Services.CleanUpTransferredFolder(Info, folderId);
+        }
+
+        #endregion
+
+        #region Online learning
+
+        public int AvailableNewSamples(string onlineLearningFolderId)
+        {
+            return Atomic.AvailableNewSamples(onlineLearningFolderId);
+        }
+
+        public Stream GetNewSamples(string onlineLearningFolderId)
+        {
+            return Atomic.GetNewSamples(onlineLearningFolderId);
+        }
+
+        public byte[] GetNewSampleChunk(string onlineLearningFolderId, bool restart, int maxSize, int maxDocs)
+        {
+            return Atomic.GetNewSampleChunk(onlineLearningFolderId, restart, maxSize, maxDocs);
+        }
+
+        public int ResetNewSamples(string onlineLearningFolderId)
+        {
+            return Atomic.ResetNewSamples(onlineLearningFolderId);
+        }
+
+        public int DeleteDownloadedNewSamples(string onlineLearningFolderId)
+        {
+            return Atomic.DeleteDownloadedNewSamples(onlineLearningFolderId);
+        }
+
+        public string CreateOnlineLearningFolder(int maxSamples)
+        {
+            return Atomic.CreateOnlineFolder(maxSamples);
+        }
+
+        #endregion
+    }
+}
