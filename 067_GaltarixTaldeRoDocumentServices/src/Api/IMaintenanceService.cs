@@ -4,7 +4,7 @@ using Galtarix.CEBPM.ThinClient.DocumentServices;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api
 {
-    public interface IMaintenanceService
+    public interface IMaintenanceService : IDisposable
     {
         /// <summary>
         /// Returns at most maxDocumentCount documents, starting from fromTime.

@@ -282,6 +282,10 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         string CreateOnlineLearningFolder(int maxSamples);
 
+        void SetDocumentFieldsStatus(string docId, IEnumerable<FieldStatusData> fieldsStatus, DocumentSdkHandler handler = null);
+
+        void SetFolderFieldsStatus(string folderId, IEnumerable<FieldStatusData> fieldsStatus, FolderSdkHandler handler = null);
+
         #endregion
     }
 }

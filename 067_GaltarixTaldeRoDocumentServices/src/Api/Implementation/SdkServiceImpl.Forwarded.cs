@@ -1,14 +1,25 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 
 using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.DataLayer.Extensions.Logical;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools;
+using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document;
+using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field;
+using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Folder;
+using Galtarix.TaldeRo.DocumentServices.Api.Structures;
 using Galtarix.TaldeRo.DocumentServices.Context.Implementation;
 
+using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
+using Field = Galtarix.CEBPM.ThinClient.DocumentServices.Field;
+using FieldStatusUpdateAction = DalsaTix.Core.Model.Capture.FieldStatusUpdateAction;
 using BinaryData = Galtarix.TaldeRo.DocumentServices.Api.Structures.BinaryData;
 using PageData = Galtarix.CEBPM.ThinClient.DocumentServices.PageData;
 using ThinClientDocumentServices = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentServices;
@@ -387,6 +398,115 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
         public string CreateOnlineLearningFolder(int maxSamples)
         {
             return Atomic.CreateOnlineFolder(maxSamples);
+        }
+
+        #endregion
+
+        #region Field status
+
+        /// <summary>
+        /// Applies all the status changes to the document in one operation, between the handler's
+        /// before and after actions.
+        /// </summary>
+        public void SetDocumentFieldsStatus(string docId, IEnumerable<FieldStatusData> fieldsStatus, DocumentSdkHandler handler = null)
+        {
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.SetDocumentFieldAsValid, "SetDocumentFieldsStatus for doc id = {0}", docId)
+                .WithReporting()
+                .WithValidation(check => check.Parameter(fieldsStatus, "fieldsStatus").IsNotNull())
+                .ProcessDocument(docId, doc =>
+                    {
+                        handler?.BeforeChangeHandler?.Invoke(doc);
+                        foreach (FieldStatusData status in fieldsStatus)
+                        {
+                            FieldIdentity id = status.FieldId;
+                            IField field = Field.GetDataLayerFieldByIdOrName(doc.Fields, id.FieldId, true);
+                            bool isCell = field.FieldType == FieldType.Table && id.TableRow >= 0;
+                            switch (status.UpdateType)
+                            {
+                                case FieldStatusUpdateAction.SetInvalid:
+                                    DocumentLogic.SetDocumentFieldState(doc, id, Info.ActivityType, false, status.ErrorMessage);
+                                    break;
+                                case FieldStatusUpdateAction.SetValid:
+                                    DocumentLogic.SetDocumentFieldState(doc, id, Info.ActivityType, true, "");
+                                    break;
+                                case FieldStatusUpdateAction.ForceValid:
+                                    if (isCell) doc.SetTableCellForcedValid(field.Id, id.TableRow, id.TableColumn);
+                                    else doc.SetFieldForcedValid(field.Id);
+                                    break;
+                                case FieldStatusUpdateAction.Confirm:
+                                    string text = Convert.ToString(status.FieldValue, CultureInfo.InvariantCulture);
+                                    if (isCell)
+                                    {
+                                        ITableCell cell = field.Table.Rows[id.TableRow].Cells[id.TableColumn];
+                                        cell.Text = text;
+                                        cell.ExtractionConfident = true;
+                                        doc.SetTableCellValid(field.Id, id.TableRow, id.TableColumn);
+                                    }
+                                    else
+                                    {
+                                        field.Text = text;
+                                        field.ExtractionConfident = true;
+                                        doc.SetFieldValid(field.Id);
+                                    }
+                                    break;
+                                case FieldStatusUpdateAction.SetVerified:
+                                case FieldStatusUpdateAction.SetUnverified:
+                                    DocumentLogic.SetFieldVerifiedFlag(doc, field.Id, status.UpdateType == FieldStatusUpdateAction.SetVerified);
+                                    break;
+                                case FieldStatusUpdateAction.SetExtractionConfident:
+                                    if (isCell) field.Table.Rows[id.TableRow].Cells[id.TableColumn].ExtractionConfident = true;
+                                    else field.ExtractionConfident = true;
+                                    break;
+                            }
+                        }
+                        handler?.AfterChangeHandler?.Invoke(doc);
+                    })
+                .Run();
+        }
+
+        /// <summary>
+        /// Applies all the status changes to the folder in one operation, between the handler's
+        /// before and after actions.
+        /// </summary>
+        public void SetFolderFieldsStatus(string folderId, IEnumerable<FieldStatusData> fieldsStatus, FolderSdkHandler handler = null)
+        {
+            DataAccessor.DefineFolderActionOperation(DSErrorCode.SetFolderFieldAsInvalid, "SetFolderFieldsStatus for folder id = {0}", folderId)
+                .WithValidation(check => check.Parameter(fieldsStatus, "fieldsStatus").IsNotNull())
+                .ProcessFolder(folderId, folder =>
+                    {
+                        handler?.BeforeChangeHandler?.Invoke(folder);
+                        foreach (FieldStatusData status in fieldsStatus)
+                        {
+                            FieldIdentity id = status.FieldId;
+                            IField field = FieldLogic.GetDataLayerFieldByIdOrName(folder.Fields, id.FieldId, true);
+                            switch (status.UpdateType)
+                            {
+                                case FieldStatusUpdateAction.SetInvalid:
+                                    FolderLogic.SetFolderFieldState(folder, id, Info.ActivityType, false, status.ErrorMessage);
+                                    break;
+                                case FieldStatusUpdateAction.SetValid:
+                                    FolderLogic.SetFolderFieldState(folder, id, Info.ActivityType, true, "");
+                                    break;
+                                case FieldStatusUpdateAction.ForceValid:
+                                    folder.SetFieldForcedValid(field.Id);
+                                    break;
+                                case FieldStatusUpdateAction.Confirm:
+                                    field.Text = Convert.ToString(status.FieldValue, CultureInfo.InvariantCulture);
+                                    field.ExtractionConfident = true;
+                                    folder.SetFieldValid(field.Id);
+                                    break;
+                                case FieldStatusUpdateAction.SetVerified:
+                                case FieldStatusUpdateAction.SetUnverified:
+                                    FolderLogic.SetFolderFieldState(folder, id, ActivityType.VerificationActivity, status.UpdateType == FieldStatusUpdateAction.SetVerified, "");
+                                    break;
+                                case FieldStatusUpdateAction.SetExtractionConfident:
+                                    field.ExtractionConfident = true;
+                                    break;
+                            }
+                        }
+                        handler?.AfterChangeHandler?.Invoke(folder);
+                    })
+                .Run();
         }
 
         #endregion
