@@ -17,5 +17,10 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         /// Each tuple is a document type id together with a number.
         /// </summary>
         bool CheckDocumentTypeExistence(IEnumerable<Tuple<string, double>> documentTypeIdentities);
+
+        /// <summary>
+        /// The number of documents (Item1) and pages (Item2) of a document, or of a folder with its subfolders.
+        /// </summary>
+        Tuple<int, int> GetDocsAndPagesCount(string id, bool isFolder);
     }
 }

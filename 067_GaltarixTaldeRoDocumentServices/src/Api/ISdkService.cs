@@ -216,6 +216,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         void UpdateDocumentSourceFile(string docId, BinaryData sourceFile);
 
+        void UpdateDocumentSourceFile(string docId, string sourceFileId);
+
         bool DeleteSourceFile(string docId);
 
         Rendition GetPageRenditionInfo(string docId, string pageId, string renditionName);
@@ -283,6 +285,12 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         string CreateOnlineLearningFolder(int maxSamples);
 
         void SetDocumentFieldsStatus(string docId, IEnumerable<FieldStatusData> fieldsStatus, DocumentSdkHandler handler = null);
+
+        IEnumerable<string> GetAllPageTextExtensions(string docId, string pageId, IEnumerable<string> names);
+
+        IEnumerable<string> GetDocumentTextExtensions(string docId, IEnumerable<string> names);
+
+        void InsertTableRows(string docId, FieldIdentity fieldIdentity, int insertIndex, int rowsNumber);
 
         void SetFolderFieldsStatus(string folderId, IEnumerable<FieldStatusData> fieldsStatus, FolderSdkHandler handler = null);
 

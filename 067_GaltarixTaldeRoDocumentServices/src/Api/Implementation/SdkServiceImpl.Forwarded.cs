@@ -213,6 +213,18 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
             Atomic.UpdateSourceFile(Info, docId, sourceFile.MimeType, sourceFile.Data);
         }
 
+        /// <summary>
+        /// Makes the binary already stored under sourceFileId the document's source file.
+        /// </summary>
+        public void UpdateDocumentSourceFile(string docId, string sourceFileId)
+        {
+            IBinaryData binary = DataAccessor.GetRepository().BinaryStorage.Find(sourceFileId);
+            using (Stream data = binary.Download())
+            {
+                Atomic.UpdateSourceFile(Info, docId, binary.MimeType, data);
+            }
+        }
+
         public bool DeleteSourceFile(string docId)
         {
             return Atomic.DeleteSourceFile(Info, docId);
@@ -507,6 +519,92 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                         handler?.AfterChangeHandler?.Invoke(folder);
                     })
                 .Run();
+        }
+
+        #endregion
+
+        #region Extensions by name, table rows and counts
+
+        /// <summary>
+        /// The page's text extensions with the given names; names that have none are skipped.
+        /// </summary>
+        public IEnumerable<string> GetAllPageTextExtensions(string docId, string pageId, IEnumerable<string> names)
+        {
+            return names.Select(name => Atomic.GetPageTextExtension(Info, docId, pageId, name)).Where(text => text != null).ToList();
+        }
+
+        /// <summary>
+        /// The document's text extensions with the given names; names that have none are skipped.
+        /// </summary>
+        public IEnumerable<string> GetDocumentTextExtensions(string docId, IEnumerable<string> names)
+        {
+            return names.Select(name => GetTextExtension(docId, name)).Where(text => text != null).ToList();
+        }
+
+        /// <summary>
+        /// Inserts rowsNumber empty rows into the table at insertIndex; a negative index appends them.
+        /// </summary>
+        public void InsertTableRows(string docId, FieldIdentity fieldIdentity, int insertIndex, int rowsNumber)
+        {
+            Check.Parameter(fieldIdentity, "fieldIdentity").IsNotNull();
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.InsertTableRow,
+                "InsertTableRows for document with id '{0}' and fieldId {1}, {2} rows at {3}.", docId, fieldIdentity.FieldId, rowsNumber, insertIndex)
+                .WithReporting()
+                .ProcessDocument(docId, doc =>
+                    {
+                        IField dlField = Field.GetDataLayerFieldById(doc.Fields, fieldIdentity.FieldId, true);
+                        if (dlField.FieldType != FieldType.Table)
+                        {
+                            throw new ArgumentException("The specified field is not of the table type.");
+                        }
+
+                        ITable dlTable = dlField.Table;
+                        if (insertIndex >= dlTable.Rows.Count)
+                        {
+                            throw new ArgumentException("The row index is outside of the range of total rows.");
+                        }
+
+                        for (int i = 0; i < rowsNumber; i++)
+                        {
+                            int rowIndex = insertIndex < 0 ? dlTable.Rows.Count : insertIndex + i;
+                            ITableRow dlRow = insertIndex < 0 ? dlTable.AddNewRow() : dlTable.AddNewRow(rowIndex);
+                            ActivityStatisticsManager.AddTableRow(doc, dlField, dlRow, rowIndex);
+                        }
+
+                        doc.EnsureConsistency(dlField);
+                    })
+                .Run();
+        }
+
+        /// <summary>
+        /// The number of documents and pages: of the document, or of the folder with its subfolders.
+        /// </summary>
+        public Tuple<int, int> GetDocsAndPagesCount(string id, bool isFolder)
+        {
+            if (!isFolder)
+            {
+                return Tuple.Create(1, GetDataLayerDocument(id).Pages.Count);
+            }
+
+            int docs = 0, pages = 0;
+            var folders = new Stack<IFolder>();
+            folders.Push(GetDataLayerFolder(id));
+            while (folders.Count > 0)
+            {
+                IFolder folder = folders.Pop();
+                foreach (IDocument doc in folder.Documents)
+                {
+                    docs++;
+                    pages += doc.Pages.Count;
+                }
+
+                foreach (IFolder subfolder in folder.Subfolders)
+                {
+                    folders.Push(subfolder);
+                }
+            }
+
+            return Tuple.Create(docs, pages);
         }
 
         #endregion
