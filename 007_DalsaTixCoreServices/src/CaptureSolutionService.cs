@@ -64,6 +64,7 @@ using DocumentTypeCollection = DalsaTix.Core.Model.CaptureSolutions.DocumentType
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using UserError = DalsaTix.Common.ErrorHandling.ErrorCode;
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required")]
     public class CaptureSolutionService : DefaultServiceBehavior, ICaptureSolutionService

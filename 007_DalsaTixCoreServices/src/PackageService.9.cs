@@ -67,6 +67,7 @@ namespace DalsaTix.Core.Services
     using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
 
     using ResourceIdentity = DalsaTix.Core.Model.Resources.ResourceIdentity;
+    using ServerServiceErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
 
     /// <summary>
     /// Import export spa packege service

@@ -380,6 +380,16 @@ namespace DalsaTix.Core.Services {
             }
         }
 
+        /// <summary>
+        /// Rebuilds a date from its parts down to the millisecond, so that dates read from a
+        /// package and from the server compare in one form: the kind and the ticks below a
+        /// millisecond are dropped.
+        /// </summary>
+        private static DateTime BuildDate(DateTime date)
+        {
+            return new DateTime(date.Year, date.Month, date.Day, date.Hour, date.Minute, date.Second, date.Millisecond);
+        }
+
 
 
         #endregion

@@ -22,6 +22,7 @@ namespace DalsaTix.Core.Services
 {
     using Sdk = Agility.Sdk;
     using Exception = System.Exception;
+    using TenantConfigurationServiceErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
     public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService
     {      
 

@@ -25,6 +25,7 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Tenants;
 
     using Galtarix.TaldeRo.Install.Common;
+    using ControlPanelErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
 
     #endregion
 

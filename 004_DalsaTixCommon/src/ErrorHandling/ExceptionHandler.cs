@@ -27,6 +27,14 @@ namespace DalsaTix.Common.ErrorHandling
         }
 
         /// <summary>
+        /// A user error from the numeric value of its error code.
+        /// </summary>
+        public static UserException CreateUserException(int errorCode)
+        {
+            return CreateUserException((ErrorCode)errorCode);
+        }
+
+        /// <summary>
         /// A user error whose message takes one parameter (a value that is no exception).
         /// </summary>
         public static UserException CreateUserException(ErrorCode errorCode, object messageParameter)

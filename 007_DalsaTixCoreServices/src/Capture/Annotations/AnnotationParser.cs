@@ -7,6 +7,7 @@ using DalsaTix.Integration.Common.Xml;
 using Atalasoft.Annotate;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
+using Galtarix.CEBPM.DataLayer.Api;
 
 namespace DalsaTix.Core.Services.Capture.Annotations;
 
