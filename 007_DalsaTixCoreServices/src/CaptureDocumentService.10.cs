@@ -25,6 +25,7 @@ using System.ServiceModel.Activation;
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using ExceptionHandler = DalsaTix.Common.ErrorHandling.ExceptionHandler;
     public partial class CaptureDocumentService : DefaultServiceBehavior, ICaptureDocumentService
     {
         #region Private Methods

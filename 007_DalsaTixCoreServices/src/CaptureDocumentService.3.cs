@@ -24,6 +24,7 @@ using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using FieldProperties = DalsaTix.Core.Model.Capture.FieldProperties;
     public partial class CaptureDocumentService : DefaultServiceBehavior, ICaptureDocumentService
     {
         public DeletionResult DeleteFolder(string sessionId, string folderId, ReportingData reportingData, bool failOnError, bool allowDeleteOnlineLearningFolder)

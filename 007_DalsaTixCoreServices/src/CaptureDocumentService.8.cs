@@ -20,6 +20,7 @@ using BinaryData = DalsaTix.Core.Model.Capture.BinaryData;
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using FieldProperties = DalsaTix.Core.Model.Capture.FieldProperties;
     /// <summary>
     ///  Implements the Capture service.
     /// </summary>

@@ -30,6 +30,7 @@ using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
     /// <summary>
     /// Every public operation opens a short-lived document service client per call and disposes it
     /// before returning, so no client state carries over between requests. Failures go through

@@ -391,6 +391,22 @@ namespace DalsaTix.Core.Services
 		}
 
 		/// <summary>
+		/// Reads the files of one folder of the package into exported items, each with its path in
+		/// the package ("/Folder/File.xml") and its XML; a folder the package lacks gives an empty
+		/// collection.
+		/// </summary>
+		private SpaExportedItemCollection GetInformationFromPackageForSpaImport(Stream streamData, string folderName)
+		{
+			var exportedItems = new SpaExportedItemCollection();
+			foreach (KeyValuePair<string, string> file in new SpaPackageReader().GetDetailsFromPackage(streamData, folderName))
+			{
+				exportedItems.Add(new SpaExportedItem { FileName = "/" + folderName + "/" + file.Key, Xml = file.Value });
+			}
+
+			return exportedItems;
+		}
+
+		/// <summary>
 		/// Returns false, with an old-version error added to packageErrors, only when the library
 		/// holds the main package at a strictly higher version; an equal version passes. Child
 		/// packages are filtered by removing entries from childPackagesToBeImported in place, so

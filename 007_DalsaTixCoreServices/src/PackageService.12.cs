@@ -45,6 +45,7 @@ using System.Net.Http.Headers;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.Web;
+using FolderType = DalsaTix.Core.Model.Capture.FolderType;
 
 namespace DalsaTix.Core.Services
 {

@@ -68,6 +68,11 @@ namespace DalsaTix.Core.Services
 
     using ResourceIdentity = DalsaTix.Core.Model.Resources.ResourceIdentity;
     using ServerServiceErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
+    using ImportErrorsInfo = DalsaTix.Core.Model.Processes.ImportErrorsInfo;
+    using ImportWarningsInfo = DalsaTix.Core.Model.Processes.ImportWarningsInfo;
+    using ProcessIdentity = DalsaTix.Core.Model.Processes.ProcessIdentity;
+    using WorkQueueDefinitionIdentityCollection = DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinitionIdentityCollection;
+    using FolderType = DalsaTix.Core.Model.Capture.FolderType;
 
     /// <summary>
     /// Import export spa packege service

@@ -52,6 +52,8 @@ namespace DalsaTix.Core.Services
     using Process = DalsaTix.Core.Model.Processes.Process;
     using CompareProcessOutput = DalsaTix.Core.Model.Processes.CompareProcessOutput;
     using Exception = System.Exception;
+    using ProcessIdentity = DalsaTix.Core.Model.Processes.ProcessIdentity;
+    using SavedProcess = DalsaTix.Core.Model.Processes.SavedProcess;
     public partial class ProcessService : DefaultServiceBehavior, IProcessService
     {
         #region Private Methods

@@ -73,6 +73,10 @@ using Rule = DalsaTix.Core.Model.Rules.Rule;
 namespace DalsaTix.Core.Services
 {
     using DocumentGroup = DalsaTix.Core.Model.Capture.DocumentGroup;
+    using DocumentGroupCollection = DalsaTix.Core.Model.Capture.DocumentGroupCollection;
+    using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
+    using DocumentTypeCollection = DalsaTix.Core.Model.Capture.DocumentTypeCollection;
+    using DocumentTypeIdentity = DalsaTix.Core.Model.Capture.DocumentTypeIdentity;
 #pragma warning disable 1591
 
     #region ServerService

@@ -35,6 +35,7 @@ namespace DalsaTix.Core.Services
     using Tenant = Agility.Sdk.Model.Tenants.Tenant;
     using TenantDBServer = Agility.Sdk.Model.Tenants.TenantDBServer;
     using TenantConnectionInfo = Agility.Sdk.Model.Tenants.TenantConnectionInfo;
+    using ITenantService = Agility.Sdk.Model.Interfaces.Services.ITenantService;
     #endregion
 
     /// <summary>

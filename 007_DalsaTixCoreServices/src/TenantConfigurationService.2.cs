@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Services
 
     using Galtarix.TaldeRo.Install.Common;
     using ControlPanelErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
+    using ITenantService = Agility.Sdk.Model.Interfaces.Services.ITenantService;
 
     #endregion
 

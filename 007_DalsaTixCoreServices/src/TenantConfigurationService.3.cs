@@ -31,6 +31,7 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Model.Tenants;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Common.Logging;
+    using ITenantService = Agility.Sdk.Model.Interfaces.Services.ITenantService;
     #endregion
 
     /// <summary>

@@ -23,6 +23,7 @@ namespace DalsaTix.Core.Services
 {
     using Sdk = Agility.Sdk;
     using Exception = System.Exception;
+    using ITenantService = Agility.Sdk.Model.Interfaces.Services.ITenantService;
     public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService 
     {
 

@@ -17,6 +17,7 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Tenants;
     using System;
     using System.ServiceModel;
+    using ITenantService = Agility.Sdk.Model.Interfaces.Services.ITenantService;
 
     /// <summary>
     /// TenantConfigurationService service class

@@ -35,6 +35,7 @@ using DalsaTix.Core.Model;
 namespace DalsaTix.Core.Services
 {
 	using Exception = System.Exception;
+	using ITenantService = Agility.Sdk.Model.Interfaces.Services.ITenantService;
 	public partial class TenantConfigurationService : DefaultServiceBehavior, DalsaTix.Core.Model.Interfaces.Services.ITenantConfigurationService
 	{
 		#region PrivateMethods

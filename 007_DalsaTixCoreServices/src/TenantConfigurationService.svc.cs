@@ -24,6 +24,7 @@ using Agility.Sdk.Model.Interfaces.Services;
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using ITenantService = Agility.Sdk.Model.Interfaces.Services.ITenantService;
     /// <summary>
     /// This service is used to perform configuration-related tasks for a tenant
     /// </summary>
