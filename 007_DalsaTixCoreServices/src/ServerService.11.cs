@@ -63,6 +63,7 @@ namespace DalsaTix.Core.Services
 {
     using Sdk = Agility.Sdk;
     using Exception = System.Exception;
+    using UserErrors = DalsaTix.Common.ErrorHandling.ErrorCode;
     public partial class ServerService : DefaultServiceBehavior, IServerService
     {
         //Private Members

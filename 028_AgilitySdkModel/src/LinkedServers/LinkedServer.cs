@@ -42,6 +42,12 @@ namespace Agility.Sdk.Model.LinkedServers
         public bool SendReportingData { get; set; }
 
         /// <summary>
+        /// Gets or sets the credential settings of the current and target servers.
+        /// </summary>
+        [DataMember(Name = "Settings", Order = 6, IsRequired = false)]
+        public Agility.Sdk.Model.LinkedServers.LinkedServerSettings Settings { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -60,6 +66,10 @@ namespace Agility.Sdk.Model.LinkedServers
             coreModelObject.CurrentServerPasswordChanged = this.CurrentServerPasswordChanged;
             coreModelObject.TargetServerPasswordChanged = this.TargetServerPasswordChanged;
             coreModelObject.SendReportingData = this.SendReportingData;
+            if (this.Settings != null)
+            {
+                coreModelObject.Settings = this.Settings.ConvertToCoreModel();
+            }
             return coreModelObject;
         }
 
@@ -78,6 +88,11 @@ namespace Agility.Sdk.Model.LinkedServers
             this.CurrentServerPasswordChanged = coreModelObject.CurrentServerPasswordChanged;
             this.TargetServerPasswordChanged = coreModelObject.TargetServerPasswordChanged;
             this.SendReportingData = coreModelObject.SendReportingData;
+            if (coreModelObject.Settings != null)
+            {
+                this.Settings = new Agility.Sdk.Model.LinkedServers.LinkedServerSettings();
+                this.Settings.ConvertFromCoreModel(coreModelObject.Settings);
+            }
         }
     }
 }

@@ -5677,5 +5677,11 @@ namespace DalsaTix.Common.ErrorHandling
 		TargetDataCenterDeploymentNotSupportedMove = 27242,
 		PrimaryDatabaseNotFound = 27243,
 		AdditionalDatabaseNotFound = 27244,
+		CloudExtractServerProxyRequestFailed = 27245,
+		IdentityNotDefined = 27246,
+		TransformationPageCountLicenseLimitReached = 27247,
+		LLMTokenLicenseLimitReached = 27248,
+		LLMTokenLicenseIsExpired = 27249,
+		LLMTokenLicenseLimitIsInvalid = 27250,
 	}
 }
