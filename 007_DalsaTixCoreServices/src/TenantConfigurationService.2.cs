@@ -25,6 +25,8 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Tenants;
 
     using Galtarix.TaldeRo.Install.Common;
+    using ControlPanelErrorCodes = DalsaTix.Common.ErrorHandling.ErrorCode;
+    using ITenantService = Agility.Sdk.Model.Interfaces.Services.ITenantService;
 
     #endregion
 
