@@ -200,6 +200,14 @@ namespace DalsaTix.Common.Utilities
         }
 
         /// <summary>
+        /// Writes the bytes to the file at filePath, replacing it.
+        /// </summary>
+        public static void WriteFile(string filePath, byte[] content)
+        {
+            File.WriteAllBytes(filePath, content);
+        }
+
+        /// <summary>
         /// Writes the strong-name key that generated assemblies are signed with next to the
         /// program's assemblies, once.
         /// </summary>

@@ -33,5 +33,11 @@ namespace DalsaTix.Core.Model.Integration
 
         [DataMember]
         public string Password { get; set; }
+
+        /// <summary>
+        /// The OAuth access token the integration calls send; empty when the site uses no OAuth server.
+        /// </summary>
+        [DataMember]
+        public string OAuthAccessToken { get; set; }
     }
 }

@@ -13,5 +13,8 @@ namespace DalsaTix.Core.Model.Integration
 
         [DataMember]
         public IntegrationSiteSettingCollection IntegrationSiteSettings { get; set; }
+
+        [DataMember]
+        public bool Online { get; set; }
     }
 }

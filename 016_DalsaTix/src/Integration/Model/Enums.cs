@@ -14,7 +14,10 @@ namespace DalsaTix.Integration.Model
 
         [EnumMember]
         [System.ComponentModel.Description("Post 2011")]
-        Post2011
+        Post2011,
+
+        [EnumMember]
+        Crm2011
     }
 
     /// <summary>
@@ -95,7 +98,8 @@ namespace DalsaTix.Integration.Model
     {
         ServerOnly,
         OfflineOnly,
-        Both
+        Both,
+        Server
     }
 
     /// <summary>
@@ -106,14 +110,16 @@ namespace DalsaTix.Integration.Model
     {
         PreImage,
         PostImage,
-        Both
+        Both,
+        None
     }
 
     public enum ImageMerge
     {
         None,
         Parent,
-        Child
+        Child,
+        EmailActivity
     }
 
     /// <summary>

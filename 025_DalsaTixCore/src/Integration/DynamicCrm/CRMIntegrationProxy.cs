@@ -328,7 +328,7 @@ namespace DalsaTix.Core.Integration.DynamicCrm
                             data.RuntimeName = crmAttribute.AttributeName;
                             data.Required = true;
                             data.Type = crmAttribute.AttributeType;
-                            data.Description = crmAttribute.AttributeValidForUpdate;
+                            data.Description = crmAttribute.AttributeValidForUpdate.ToString();
                             data.ReadOnly = false;
                             data.Hidden = false;
                             integrationDatas.Add(data);
@@ -415,8 +415,8 @@ namespace DalsaTix.Core.Integration.DynamicCrm
                             }
 
                             crmAttribute.AttributeRequiredLevel = metaAttribute.RequiredLevel.Value.ToString();
-                            crmAttribute.AttributeValidForUpdate = metaAttribute.IsValidForUpdate.Value.ToString();
-                            crmAttribute.AttributeValidForRead = metaAttribute.IsValidForRead.Value.ToString();
+                            crmAttribute.AttributeValidForUpdate = metaAttribute.IsValidForUpdate.Value;
+                            crmAttribute.AttributeValidForRead = metaAttribute.IsValidForRead.Value;
                             crmAttributeCollection.Add(crmAttribute);
                         }
                     }
@@ -812,7 +812,7 @@ namespace DalsaTix.Core.Integration.DynamicCrm
                 var integrationSiteIdentity = new IntegrationSiteIdentity();
                 integrationSiteIdentity.Id = crmAction.SiteId;
                 integrationSiteIdentity.Name = crmAction.SiteName;
-                integrationSiteIdentity.Location = crmAction.BusinessUnit;
+                integrationSiteIdentity.Location = crmAction.BusinessUnit?.Name;
                 integrationSiteIdentity.AddInId = new IntegrationAddInIdentity { Id = "99D095FAAB2D4D29B6DC0FFB9A0D713F" };
 
                 return integrationService.GetIntegrationSite(GlobalSettings.SystemSessionId, integrationSiteIdentity, false);

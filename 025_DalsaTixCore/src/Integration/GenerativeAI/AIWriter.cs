@@ -331,7 +331,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             GeneratedLookup generatedLookup = new GeneratedLookup();
             generatedLookup.Lookup = new Model.Lookups.Lookup();
             generatedLookup.Lookup.Identity = new Model.Lookups.LookupIdentity();
-            generatedLookup.Lookup.Items = new Model.Lookups.LookupItemCollection();
+            generatedLookup.Lookup.Items = new Model.Entities.ChoiceDataSourceEntityCollection();
             ItemToGenerate itemToGenerate = null;
 
             using (var ts = TransactionFactory.CreateTransaction(TransactionScopeOption.Required))
@@ -350,7 +350,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
 
                         foreach (JToken lookupItem in lookupItems)
                         {
-                            Model.Lookups.LookupItem item = new Model.Lookups.LookupItem();
+                            Model.Entities.ChoiceDataSourceEntity item = new Model.Entities.ChoiceDataSourceEntity();
 
                             // Each lookup entry may be an object with a "name" property or a bare
                             // value. In both cases that one string is used as both display and

@@ -31,7 +31,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
             try
             {
                 ValidateAndUpdateIntegrationSiteSettings();
-                DalsaTix.Integration.Sharepoint.SharePointHelper helper = new DalsaTix.Integration.Sharepoint.SharePointHelper();
+                SharePointHelper helper = new SharePointHelper();
 
                 // The third argument false means register; RemoveEventHandler calls the same
                 // helper method with true to unregister.
@@ -78,7 +78,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                             break;
                         default:
                             IntegrationSite site = GetIntegrationSite(integrationSite);
-                            eventCategoryCollection = new DalsaTix.Integration.Sharepoint.SharePointHelper().GetIntegrationEventCategories(site, eventCategory);
+                            eventCategoryCollection = new SharePointHelper().GetIntegrationEventCategories(site, eventCategory);
                             break;
                     }
                 }
@@ -164,7 +164,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
             {
                 ValidateAndUpdateIntegrationSiteSettings();
                 // Same helper call as registration, with true selecting removal of the handler.
-                new DalsaTix.Integration.Sharepoint.SharePointHelper().RegisterEvents(mappedIntegrationEvent, IntegrationSite, true);
+                new SharePointHelper().RegisterEvents(mappedIntegrationEvent, IntegrationSite, true);
             }
             catch (System.Exception ex)
             {
@@ -186,7 +186,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
                     // helper validates, because the helper reads them from the site.
                     UpdateIntegrationSettingsForAuthentication(GlobalSettings.SystemSessionId, site);
 
-                    isValid = new DalsaTix.Integration.Sharepoint.SharePointHelper().IsValidSite(site);
+                    isValid = new SharePointHelper().IsValidSite(site);
                 }
                 else
                 {
@@ -263,7 +263,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
 
                 // GetIntegrationSite resolves credentials and the token before the helper runs, so
                 // failures in secure storage or OAuth also surface as metadata fetch failures.
-                IntegrationDataCollection integrationDataCollection = new DalsaTix.Integration.Sharepoint.SharePointHelper().GetIntegrationMetadata(GetIntegrationSite(integrationSite), integrationEvent, retrieveInputData);
+                IntegrationDataCollection integrationDataCollection = new SharePointHelper().GetIntegrationMetadata(GetIntegrationSite(integrationSite), integrationEvent, retrieveInputData);
                 return integrationDataCollection;
             }
             catch(System.Exception ex)
@@ -280,7 +280,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
         {
             // No argument check here; a null summary fails while its properties are copied.
             IntegrationSite integration = GetIntegrationSite(integrationSite);
-            return new DalsaTix.Integration.Sharepoint.SharePointHelper().GetTemplates(integration);
+            return new SharePointHelper().GetTemplates(integration);
         }
         /// <summary>
         /// The CRM functionality is not being ported as part of 6.0 version,hence implementing a dummy method to support backward compatibility
