@@ -418,6 +418,14 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         }
 
         /// <summary>
+        /// A new information object with nothing set, for calls made outside any session.
+        /// </summary>
+        public static CommonInfo Empty
+        {
+            get { return new CommonInfo(); }
+        }
+
+        /// <summary>
         /// Builds the information of one activity run for the given user and station.
         /// </summary>
         public CommonInfo(ActivityType activityType, string jobId, string batchId, Int16 activityNodeId, Int16 activityEmbeddedProcessCount,

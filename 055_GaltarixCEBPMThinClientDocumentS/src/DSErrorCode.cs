@@ -185,5 +185,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 		RequiredFieldMissing,
 		UncreatedFolderInError,
 		WrongParameterValue,
+		UpdatePageMasks,
 	}
 }

@@ -35,9 +35,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// Extensions of a folder or document holding its field validation results; a null text
         /// result is stored as NO_TEXT_VALIDATION_RESULTS.
         /// </summary>
-        private const string VALIDATION_RESULTS_EXT = "KTA_FIELD_VALIDATION_RESULTS";
-        private const string TEXT_VALIDATION_RESULTS_EXT = "KTA_FIELD_TEXT_VALIDATION_RESULTS";
-        private const string NO_TEXT_VALIDATION_RESULTS = "NO_TEXT_VALIDATION_RESULTS";
+        internal const string VALIDATION_RESULTS_EXT = "KTA_FIELD_VALIDATION_RESULTS";
+        internal const string TEXT_VALIDATION_RESULTS_EXT = "KTA_FIELD_TEXT_VALIDATION_RESULTS";
+        internal const string NO_TEXT_VALIDATION_RESULTS = "NO_TEXT_VALIDATION_RESULTS";
 
         private readonly IDataLayerCache _cache;
 

@@ -21,5 +21,17 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
 
         public DocumentExportFormats ExportFormats { get; set; }
+
+        /// <summary>
+        /// Whether annotations and masks go into the exported files.
+        /// </summary>
+        public DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption IncludeAnnotations { get; set; }
+
+        /// <summary>
+        /// The first page exported (0-based) and how many pages from it; a count of 0 means to the end.
+        /// </summary>
+        public int StartPageIndex { get; set; }
+
+        public int PageCount { get; set; }
     }
 }

@@ -279,6 +279,10 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <summary>
         /// Not Supported
         /// </summary>
-        Indexed
+        Indexed,
+        /// <summary>
+        /// The pixel format of the source image is kept.
+        /// </summary>
+        DontChange
     };
 }

@@ -13,6 +13,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
         public string MimeType { get; set; }
 
+        /// <summary>
+        /// The OCR result of the page, as the capture client sent it.
+        /// </summary>
+        public string OcrData { get; set; }
+
         public bool ContainsImage()
         {
 			// A page has an image if it has a stream or a non-empty file path; either one is

@@ -60,6 +60,19 @@ namespace DalsaTix.Core.Model.Capture
             PageId = barcode.PageId;
         }
 
+        /// <summary>
+        /// The document services barcode with the same values.
+        /// </summary>
+        public KTAPl.Barcode ConvertToDocumentServicesBarcode()
+        {
+            return new KTAPl.Barcode(Value, (Galtarix.CEBPM.DataLayer.Api.BarcodeType)BarcodeType,
+                (Galtarix.CEBPM.DataLayer.Api.BarcodeOrientation)BarcodeOrientation, Height, Width, Left, Top)
+            {
+                PageIndex = PageIndex,
+                PageId = PageId
+            };
+        }
+
         private void Initialize() { }
 
         /// <summary>

@@ -51,6 +51,15 @@ namespace DalsaTix.Core.Model.Capture
             PageIndex = annotation.PageIndex;
         }
 
+        /// <summary>
+        /// The document services sticky note with the same values; a missing time stamp becomes
+        /// the current time.
+        /// </summary>
+        public KTAPl.StickyNote ConvertToDocumentServicesStickyNote()
+        {
+            return new KTAPl.StickyNote(Author, Text, Left, Top, Timestamp ?? DateTime.Now) { PageIndex = PageIndex };
+        }
+
         private void Initialize() { }
 
         [OnDeserializing]

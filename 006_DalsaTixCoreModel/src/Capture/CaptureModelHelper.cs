@@ -12,6 +12,18 @@ namespace DalsaTix.Core.Model.Capture
 	public static class CaptureModelHelper
 	{
 		/// <summary>
+		/// A document services value as the model value: a list of service sticky notes, barcodes,
+		/// patch codes, classification results, alternatives, pages, text lines or words becomes the
+		/// model collection; any other value is returned as it is.
+		/// </summary>
+		public static object ConvertFromThinClientModel(object value)
+		{
+			return (object)GetCaptureAnnotations(value) ?? (object)GetBarcodes(value) ?? (object)GetPatchcodes(value)
+				?? (object)GetClassificationResults(value) ?? (object)GetFieldAlternatives(value) ?? (object)GetPages(value)
+				?? (object)GetTextLines(value) ?? (object)GetWords(value) ?? value;
+		}
+
+		/// <summary>
 		/// Passes an existing model collection through, converts a list of service sticky notes,
 		/// and returns null for any other value, including null.
 		/// </summary>

@@ -22,6 +22,26 @@ namespace DalsaTix.Core.Model.Capture
         }
 
         /// <summary>
+        /// The document services word with the same values.
+        /// </summary>
+        public Galtarix.CEBPM.ThinClient.DocumentServices.Word ConvertToDocumentServicesWord()
+        {
+            return new Galtarix.CEBPM.ThinClient.DocumentServices.Word
+            {
+                Text = Text,
+                LineIndex = LineIndex,
+                RightToLeft = RightToLeft,
+                Height = Height,
+                Width = Width,
+                Left = Left,
+                Top = Top,
+                IndexInTextLine = IndexInTextLine,
+                PageIndex = PageIndex,
+                Confidence = Confidence
+            };
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="Word"/> class based on a<see cref="Word"/> instance.
         /// </summary>
         /// <param name="word">The <see cref="Galtarix.CEBPM.ThinClient.DocumentServices.Word">capture word</see> to use.</param>

@@ -16,5 +16,12 @@ namespace DalsaTix.Core.Model.Enumerations
         AnnotationsAndMasks = 2,
         FlattenImage = 3,
         NoAnnotationOutput = 4,
+
+        /// <summary>
+        /// The choice of a yes/no flag: with annotations (and masks) or without any annotation output.
+        /// </summary>
+        IncludeWithAnnotations = AnnotationsAndMasks,
+
+        IncludeWithoutAnnotations = NoAnnotationOutput,
     }
 }

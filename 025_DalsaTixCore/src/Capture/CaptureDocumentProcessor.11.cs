@@ -20,7 +20,7 @@ using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
-using VariantInfo = Galtarix.CEBPM.ThinClient.DocumentServices.VariantInfo;
+using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using CommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;
 using FolderType = DalsaTix.Core.Model.Capture.FolderType;

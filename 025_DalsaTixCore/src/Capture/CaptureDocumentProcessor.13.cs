@@ -26,6 +26,7 @@ using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
 using PageData = Galtarix.CEBPM.ThinClient.DocumentServices.PageData;
 using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
 using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+using PropertyData = Galtarix.CEBPM.ThinClient.DocumentServices.PropertyData;
 
 namespace DalsaTix.Core.Capture
 {
@@ -152,14 +153,15 @@ namespace DalsaTix.Core.Capture
                     }
 
                     // Validate the document summary
+                    var documentValidationSummary = new DocumentValidationSummary(dsDocSummary);
                     CaptureValidationHelper validationHelper = new(scope.DocumentApi, documentId, false, null, documentType, null,
-                        new DocumentValidationSummary(dsDocSummary));
+                        documentValidationSummary);
 
 
                     RuntimeFieldCollection runtimeFieldsForFolderOrDocumentValidators = validationHelper.GetFieldsBeingUsedByDocFolValidators();
                     // The result returned by the type's validation replaces the empty default
                     // result and decides which of the two writes below is made.
-                    reviewValidationResult = validationHelper.DocumentType.Validate(dsDocSummary, runtimeFieldsForFolderOrDocumentValidators);
+                    reviewValidationResult = validationHelper.DocumentType.Validate(documentValidationSummary, runtimeFieldsForFolderOrDocumentValidators);
 
                     if (reviewValidationResult.ReviewValid)
                     {

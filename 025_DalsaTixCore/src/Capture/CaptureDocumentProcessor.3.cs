@@ -189,7 +189,7 @@ namespace DalsaTix.Core.Capture
                 {
                     AfterChangeHandler = (folder) =>
                     {
-                        this.SyncValidationResultsAfterFieldChange(ds, fieldIdentities, folder, folder.Fields);
+                        SyncValidationResultsAfterFieldChange(ds, fieldIdentities, folder, folder.Fields);
                     }
                 };
 
@@ -245,7 +245,7 @@ namespace DalsaTix.Core.Capture
                 {
                     AfterChangeHandler = (doc) =>
                     {
-                        this.SyncValidationResultsAfterFieldChange(ds, fieldIdentities, doc, doc.Fields);
+                        SyncValidationResultsAfterFieldChange(ds, fieldIdentities, doc, doc.Fields);
                     }
                 };
 
@@ -283,7 +283,7 @@ namespace DalsaTix.Core.Capture
                     {
                         // Only this one field identity is passed for the validation resync,
                         // matching the single status item sent below.
-                        this.SyncValidationResultsAfterFieldChange(ds, new[] { fieldIdentity }, doc, doc.Fields);
+                        SyncValidationResultsAfterFieldChange(ds, new[] { fieldIdentity }, doc, doc.Fields);
                     }
                 };
 
@@ -730,11 +730,11 @@ namespace DalsaTix.Core.Capture
                 this.CreateDocument3(
                     sessionId: sessionId,
                     reportingData: reportingData,
-                    activityType: activityType,
+                    activityType: (Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType)activityType,
                     parentId: parentId,
                     runtimeFolderFields: runtimeFolderFields,
                     folderTypeId: folderTypeId,
-                    documentDataInput: new DocumentDataInput
+                    documentDataInput: new DalsaTix.Core.Model.Capture.DocumentDataInput
                     {
                         DocumentTypeIdentity = new DocumentTypeIdentity { Id = documentTypeId },
                         FilePath = filePath,
@@ -744,6 +744,64 @@ namespace DalsaTix.Core.Capture
                         RuntimeFieldProperties = runtimeFieldProperties
                     },
                     insertIndex: insertIndex);
+        }
+
+        /// <summary>
+        /// Creates one document under the parent folder from the document data input: from its
+        /// bytes when it has them, else from its file path, page images or page data. The field
+        /// properties of the input are set on the new document afterwards.
+        /// </summary>
+        public DocumentIdentity CreateDocument3(
+            string sessionId,
+            ReportingData reportingData,
+            Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType activityType,
+            string parentId,
+            RuntimeFieldCollection runtimeFolderFields,
+            string folderTypeId,
+            DalsaTix.Core.Model.Capture.DocumentDataInput documentDataInput,
+            int insertIndex)
+        {
+            ArgumentValidator.ValidateForNotNull("sessionId", sessionId);
+            ArgumentValidator.ValidateForNotNull("documentDataInput", documentDataInput);
+
+            var parent = new CaptureObject { FolderId = parentId };
+            string documentTypeId = documentDataInput.DocumentTypeIdentity != null ? documentDataInput.DocumentTypeIdentity.Id : null;
+            RuntimeFieldCollection documentFields = documentDataInput.RuntimeFields ?? new RuntimeFieldCollection();
+            CaptureObject created = documentDataInput.Data != null
+                ? CreateDocumentUsingStream(sessionId, reportingData, parent, runtimeFolderFields, documentFields, documentDataInput.Data,
+                    insertIndex, documentTypeId, documentDataInput.MimeType, folderTypeId, activityType)
+                : CreateDocument(sessionId, reportingData, parent, documentFields, runtimeFolderFields, documentDataInput.FilePath,
+                    insertIndex, documentTypeId, folderTypeId, activityType, documentDataInput.PageImages, documentDataInput.PageDataList);
+
+            if (documentDataInput.RuntimeFieldProperties != null && documentDataInput.RuntimeFieldProperties.Count > 0)
+            {
+                SetFolderOrDocumentFieldPropertyValues(sessionId, reportingData, created.DocumentId, false, documentDataInput.RuntimeFieldProperties);
+            }
+
+            return new DocumentIdentity { DocumentId = created.DocumentId, FolderId = created.FolderId };
+        }
+
+        /// <summary>
+        /// Creates the documents one after the other at the end of the parent folder.
+        /// </summary>
+        public DocumentIdentityCollection CreateDocuments2(
+            string sessionId,
+            ReportingData reportingData,
+            string parentId,
+            RuntimeFieldCollection runtimeFolderFields,
+            string folderTypeId,
+            Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType activityType,
+            DocumentDataInputCollection documentData)
+        {
+            ArgumentValidator.ValidateForNotNull("documentData", documentData);
+
+            var identities = new DocumentIdentityCollection();
+            foreach (DalsaTix.Core.Model.Capture.DocumentDataInput input in documentData)
+            {
+                identities.Add(CreateDocument3(sessionId, reportingData, activityType, parentId, runtimeFolderFields, folderTypeId, input, -1));
+            }
+
+            return identities;
         }
 
         /// <summary>

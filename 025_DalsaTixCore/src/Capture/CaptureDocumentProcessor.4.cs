@@ -22,6 +22,7 @@ using Document = DalsaTix.Core.Model.Capture.Document;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using PageData = Galtarix.CEBPM.ThinClient.DocumentServices.PageData;
 using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+using IncludeAnnotationOption = DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption;
 
 namespace DalsaTix.Core.Capture
 {

@@ -532,6 +532,56 @@ namespace DalsaTix.Core.Capture
         }
 
         /// <summary>
+        /// The field data of the runtime fields that the document type defines (matched by id, or
+        /// by name when no id is given); a table field gives one entry per cell.
+        /// </summary>
+        private static RuntimeFieldDataCollection GetRuntimeFieldsDataFromRuntimeFields2(RuntimeField2Collection runtimeFields, DocumentType documentType)
+        {
+            var fieldsData = new RuntimeFieldDataCollection();
+            List<CaptureField> typeFields = documentType.FieldGroups.SelectMany(fieldGroup => fieldGroup.Fields).ToList();
+            foreach (RuntimeField2 runtimeField in runtimeFields)
+            {
+                CaptureField captureField = typeFields.FirstOrDefault(f =>
+                    (!string.IsNullOrEmpty(runtimeField.Id) && f.Identity != null && f.Identity.Id == runtimeField.Id)
+                    || (string.IsNullOrEmpty(runtimeField.Id) && f.Name == runtimeField.Name));
+                if (captureField == null)
+                {
+                    continue;
+                }
+
+                if (runtimeField.TableCells != null && runtimeField.TableCells.Count > 0)
+                {
+                    foreach (RuntimeTableCell2 cell in runtimeField.TableCells)
+                    {
+                        fieldsData.Add(new RuntimeFieldData
+                        {
+                            Id = captureField.Identity.Id,
+                            Name = captureField.Name,
+                            FieldType = (short)captureField.FieldType,
+                            TableRow = cell.Row,
+                            TableColumn = cell.Column,
+                            Value = cell.Value
+                        });
+                    }
+
+                    continue;
+                }
+
+                fieldsData.Add(new RuntimeFieldData
+                {
+                    Id = captureField.Identity.Id,
+                    Name = captureField.Name,
+                    FieldType = (short)captureField.FieldType,
+                    TableRow = runtimeField.TableRow,
+                    TableColumn = runtimeField.TableColumn,
+                    Value = runtimeField.Value
+                });
+            }
+
+            return fieldsData;
+        }
+
+        /// <summary>
         /// Validate document or folder fields
         /// </summary>
         /// <param name="sessionId">sessionId</param>

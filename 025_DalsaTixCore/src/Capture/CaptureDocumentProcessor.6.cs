@@ -19,6 +19,7 @@ using Galtarix.CEBPM.DataLayer.Imaging;
 using Galtarix.TaldeRo.DocumentServices.Api;
 using GaltarixFolder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using PageExtractionErrorCode = DalsaTix.Common.ErrorHandling.ErrorCode;
 
 
 namespace DalsaTix.Core.Capture

@@ -106,7 +106,17 @@ namespace DalsaTix.Core.Capture
 				var lockedItems = dsService.GetItemsLockStatus(jobIds, batchIds, includeHierarchy);
 				// Each document services lock record is mapped to the core LockedItem type so
 				// callers never see the document services structure.
-				result.AddRange(lockedItems.Select(Duplication.Instance.To<Galtarix.CEBPM.ThinClient.DocumentServices.LockedItem, LockedItem>));
+				result.AddRange(lockedItems.Select(item => new LockedItem
+				{
+					Identity = new LockedItemIdentity { ItemId = item.Id, ItemType = item.IsFolder ? LockedItemType.Batch : LockedItemType.Job },
+					ItemTypeName = item.IsFolder ? "Batch" : "Job",
+					LockedBy = item.LockedBy,
+					LockedAt = item.LockedAt,
+					TypeName = item.TypeName,
+					TypeId = item.TypeId,
+					TypeVersion = item.TypeVersion,
+					Status = (short)item.Status
+				}));
 				return result;
 			}
 		}

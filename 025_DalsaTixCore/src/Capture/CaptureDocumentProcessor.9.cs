@@ -66,6 +66,40 @@ namespace DalsaTix.Core.Capture
                                                 InternalSavePageImage2(sessionId, batchId, data, mimeType, initializeBatch).EncryptProperties(sessionId);
         }
 
+/// <summary>
+        /// Saves the image in the given batch, or in a new batch when none is given.
+        /// </summary>
+        private PageImageData InternalSavePageImage(string sessionId, string batchId, byte[] data, string mimeType)
+        {
+            return InternalSavePageImage2(sessionId, batchId, data, mimeType, string.IsNullOrEmpty(batchId));
+        }
+
+        /// <summary>
+        /// Saves the image in the given batch; with initializeBatch a new batch is opened for it
+        /// from the session's context.
+        /// </summary>
+        private PageImageData InternalSavePageImage2(string sessionId, string batchId, byte[] data, string mimeType, bool initializeBatch)
+        {
+            ArgumentValidator.ValidateForNotNull("data", data);
+
+            Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo contextInfo = PopulateCommonInfo(sessionId, new CommonInfo(), null, true);
+            if (initializeBatch)
+            {
+                batchId = Guid.NewGuid().ToString("N").ToUpperInvariant();
+                contextInfo.BatchId = batchId;
+                using (IThinClientService service = CaptureDsUtility.GetThinClientServiceForBatchInitialization(new Galtarix.CEBPM.ThinClient.DocumentServices.Session.SessionData(contextInfo) { CommonInfo = contextInfo }))
+                {
+                    return InternalSavePageImageImpl(service, data, mimeType, batchId);
+                }
+            }
+
+            contextInfo.BatchId = batchId;
+            using (IThinClientService service = CaptureDsUtility.GetThinClientServices(contextInfo))
+            {
+                return InternalSavePageImageImpl(service, data, mimeType, batchId);
+            }
+        }
+
         public FieldType GetFieldTypeForCaptureFieldType(CaptureFieldType captureFieldType)
         {
             switch (captureFieldType)

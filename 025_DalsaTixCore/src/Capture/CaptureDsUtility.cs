@@ -194,6 +194,25 @@ namespace DalsaTix.Core.Capture
         }
 
         /// <summary>
+        /// Builds the context info of a call that creates documents of the document type: the
+        /// session's context for the activity, with the type's name template and the name templates
+        /// of the folder hierarchy.
+        /// </summary>
+        public static Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo BuildContextInfo(string sessionId, DalsaTix.Core.Model.Capture.DocumentType documentType,
+            IList<string> folderNameTemplates, Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType activityType, ReportingData reportingData)
+        {
+            Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo contextInfo = BuildContextInfo(sessionId, new CommonInfo(), reportingData, true);
+            contextInfo.ActivityType = activityType;
+            contextInfo.folderNameTemplates = folderNameTemplates;
+            if (documentType != null && documentType.Identity != null && !string.IsNullOrEmpty(documentType.NameTemplate))
+            {
+                contextInfo.documentNameTemplates = new Dictionary<string, string> { { documentType.Identity.Id, documentType.NameTemplate } };
+            }
+
+            return contextInfo;
+        }
+
+        /// <summary>
         /// Converts a ThinClient server activity type into a reporting activity type.
         /// </summary>
         /// <param name="activityType">The activity type.</param>

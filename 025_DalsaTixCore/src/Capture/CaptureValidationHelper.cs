@@ -62,6 +62,14 @@ namespace DalsaTix.Core.Capture
             this.currentActivityVariant = currentActivityVariant;
         }
 
+/// <summary>
+        /// A helper for validating whole objects (not single fields) of the service.
+        /// </summary>
+        public CaptureValidationHelper(ISdkService sdkService, bool validateAllFields)
+            : this(sdkService, false, validateAllFields)
+        {
+        }
+
         [SuppressMessage("Microsoft.Design", "CA1062", Justification = "sdkService cannot be null here")]
         public CaptureValidationHelper(ISdkService sdkService, string documentOrFolderId, bool isFolder, bool isFieldValidation, bool validateAllFields)
         {
@@ -90,7 +98,7 @@ namespace DalsaTix.Core.Capture
 
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", Justification = "either of folder/document can be null, this depends upon isFolder param")]
         public CaptureValidationHelper(ISdkService sdkService, string documentOrFolderId, bool isFolder, FolderType folderType, DocumentType documentType, 
-            FolderValidationSummary folderValidationSummary, DocumentValidationSummary documentValidationSummary, bool isFieldValidation, bool validateAllFields)
+            FolderValidationSummary folderValidationSummary, DocumentValidationSummary documentValidationSummary = null, bool isFieldValidation = false, bool validateAllFields = false)
         {
             documentServices = sdkService;
 

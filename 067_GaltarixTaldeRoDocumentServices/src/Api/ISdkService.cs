@@ -154,7 +154,10 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         void DeleteTableRow(string docId, FieldIdentity fieldIdentity, IEnumerable<int> rows);
 
-        ChangeContainer Interpolate(string docId, FieldIdentity fieldIdentity, int selectedIndex);
+        /// <summary>
+        /// Interpolates from the selected row up to endIndex (-1: the last row).
+        /// </summary>
+        ChangeContainer Interpolate(string docId, FieldIdentity fieldIdentity, int selectedIndex, int endIndex = -1);
 
         #endregion
 
@@ -293,6 +296,70 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         void InsertTableRows(string docId, FieldIdentity fieldIdentity, int insertIndex, int rowsNumber);
 
         void SetFolderFieldsStatus(string folderId, IEnumerable<FieldStatusData> fieldsStatus, FolderSdkHandler handler = null);
+
+        #endregion
+
+        #region Capture document operations
+
+        IEnumerable<Folder> SearchFolders(Galtarix.CEBPM.DataLayer.Api.FolderSearchCriteria criteria);
+
+        IEnumerable<Document> SearchDocuments(Galtarix.CEBPM.DataLayer.Api.DocumentSearchCriteria criteria);
+
+        /// <summary>
+        /// With allowRootFolderSplit, a root folder is split into a new root folder.
+        /// </summary>
+        string SplitFolder(string folderId, int index, bool allowRootFolderSplit);
+
+        string CopyDocument(string srcDocId, string targetDocId, IEnumerable<string> fieldNames, CopyOptions copyOptions);
+
+        void UpdateFolderPropertyValues(string folderId, IEnumerable<FieldIdentityValuePair> fields, FolderSdkHandler handler);
+
+        void UpdateDocumentPropertyValues(string docId, IEnumerable<FieldIdentityValuePair> fields, DocumentSdkHandler handler);
+
+        void UpdateFolderFieldProperties(string folderId, IEnumerable<FieldProperties> fieldProperties, FolderSdkHandler handler);
+
+        /// <summary>
+        /// Without reporting, the change is not reported (as for field status changes).
+        /// </summary>
+        void UpdateDocumentFieldProperties(string docId, IEnumerable<FieldProperties> fieldProperties, bool withoutReporting, DocumentSdkHandler handler);
+
+        object GetDocumentPropertyValue(Galtarix.CEBPM.DataLayer.Api.IDocument document, FieldIdentity fieldIdentity);
+
+        object[] GetFolderPropertyValues(Galtarix.CEBPM.DataLayer.Api.IFolder folder, IEnumerable<FieldIdentity> fieldIdentities);
+
+        FieldProperties GetTableFieldColumns(Galtarix.CEBPM.DataLayer.Api.IFieldCollection fields, string fieldId);
+
+        IEnumerable<LockedItem> GetItemsLockStatus(IEnumerable<string> docIds, IEnumerable<string> folderIds, bool includeHierarchy);
+
+        void ReportExportDocuments(IEnumerable<ReportingExportData> exportData, bool completeProcessing, System.DateTime startTime);
+
+        bool AddPageMaskForField(string docId, int pageIndex, string fieldName, int color);
+
+        bool AddPageMaskForRegion(string docId, int pageIndex, int left, int top, int right, int bottom, int color);
+
+        int RemovePageMasks(string docId, int pageIndex, int left, int top, int right, int bottom);
+
+        bool RemoveAllPageMasks(string docId, int pageIndex);
+
+        IList<PageMask> GetAllPageMasks(string docId, int pageIndex);
+
+        IList<Word> GetAllMaskedWords(string docId, int pageIndex);
+
+        Dictionary<int, PageRectangles> GetPageMasks(string docId);
+
+        System.IO.Stream GetMaskedPageImage(string docId, string pageId, out string mimeType, int desiredWidth = -1, int desiredHeight = -1, string desiredFormat = null);
+
+        byte[] GetPageImageSnippet(string docId, string pageId, string renditionName, System.Drawing.Rectangle rectangle);
+
+        DocumentFileData GetDocumentRenditionsFile(string docId, string renditionName, string fileType, bool tiffIfNoFileType, DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption includeAnnotations);
+
+        DocumentFileData GetDocumentFileDataToStream(string docId, IStreamProvider streamProvider, string fileType = null, bool tiffIfNoFileType = false);
+
+        System.IO.Stream GetDocumentPagesAsImage(string docId, string renditionName, IList<int> pageNumbers, DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption includeAnnotations, string fileType, DalsaTix.Core.Model.Capture.AutorotationType rotationType);
+
+        void DeleteChunks(string chunkGroupId);
+
+        byte[] DownloadBinaryData(string binaryId);
 
         #endregion
     }

@@ -115,6 +115,12 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         void OverrideDocumentProblem(string docId);
 
         void RestoreDocumentProblem(string docId);
+
+        /// <summary>
+        /// Stores the field validation results (binary and text) on a document or folder the caller
+        /// has loaded; the caller saves the object.
+        /// </summary>
+        void SaveFieldValidationResults(Galtarix.CEBPM.DataLayer.Api.IExtendedData dataObject, System.IO.Stream validationResults, string textValidationResults);
         #endregion
     }
 }

@@ -100,7 +100,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
       return folderLoadOptions | FolderLoadOptions.Subfolders;
     }
 
-    private DocumentLoadOptions GetDocumentLoadingOptions()
+    protected DocumentLoadOptions GetDocumentLoadingOptions()
     {
       // A BatchDataAccessor gets pages without sub-documents. The loadFlags passed to GetDocument
       // do not change this set.

@@ -34,7 +34,7 @@ using TableRow = Galtarix.CEBPM.ThinClient.DocumentServices.TableRow;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
 {
-    internal partial class SdkServiceImpl : DocumentServicesBase, ISdkService
+    internal partial class SdkServiceImpl : DocumentServicesBase, ISdkService, IExportService
     {
         public SdkServiceImpl(IDataAccessor accessor) : base(accessor) {}
 
@@ -2165,7 +2165,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
         /// <param name="fieldIdentity">identification of the table field to modify</param>
         /// <param name="selectedIndex">index of the selected row</param>
         /// <returns>new dependency values</returns>
-        public ChangeContainer Interpolate(string docId, FieldIdentity fieldIdentity, int selectedIndex)
+        public ChangeContainer Interpolate(string docId, FieldIdentity fieldIdentity, int selectedIndex, int endIndex = -1)
         {
             IField dlField;
             Check.Parameter(fieldIdentity, "fieldIdentity").IsNotNull();
@@ -2203,7 +2203,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                         }
 
                         // Do the interpolation
-                        doc.InterpolateFromTableRow(fieldIdentity.FieldId, selectedIndex);
+                        doc.InterpolateFromTableRow(fieldIdentity.FieldId, selectedIndex, endIndex);
 
                         changes.DocumentId = docId;
                         var fields = new List<Field>();

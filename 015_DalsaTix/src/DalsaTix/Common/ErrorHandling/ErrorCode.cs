@@ -5683,5 +5683,7 @@ namespace DalsaTix.Common.ErrorHandling
 		LLMTokenLicenseLimitReached = 27248,
 		LLMTokenLicenseIsExpired = 27249,
 		LLMTokenLicenseLimitIsInvalid = 27250,
+		CannotGetExtension = 27350,
+		CannotGetAnyOfTheExtensions = 27351,
 	}
 }

@@ -1,0 +1,688 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Xml;
+
+using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.DataLayer.Imaging;
+using Galtarix.CEBPM.ThinClient.DocumentServices;
+using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document;
+using Galtarix.TaldeRo.DocumentServices.Api.Structures;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Manager;
+
+using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
+using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
+using PageMask = Galtarix.CEBPM.ThinClient.DocumentServices.PageMask;
+using Word = Galtarix.CEBPM.ThinClient.DocumentServices.Word;
+using ThinClientDocumentServices = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentServices;
+using IncludeAnnotationOption = DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption;
+using IStreamProvider = Galtarix.CEBPM.ThinClient.DocumentServices.IStreamProvider;
+
+namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
+{
+    /// <summary>
+    /// The SDK operations the capture document processor uses: searches, handler variants of the
+    /// field updates, lock status, page masks (kept per page in the "PageMasks" text extension),
+    /// masked images and document files.
+    /// </summary>
+    internal partial class SdkServiceImpl
+    {
+        private const string PageMasksExtensionName = "PageMasks";
+
+        #region Searches
+
+        public IEnumerable<Folder> SearchFolders(FolderSearchCriteria criteria)
+        {
+            if (criteria == null)
+            {
+                throw new ArgumentNullException("criteria");
+            }
+
+            // The repository filters on the last access date; the other criteria are applied here.
+            var result = DataAccessor.GetRepository().SearchFolder(new FolderSearchParameter { UnchangedSince = criteria.LastAccessedAtTo ?? DateTime.MaxValue });
+            var folders = new List<Folder>();
+            for (int i = 0; i < result.Count && (!criteria.MaxResults.HasValue || folders.Count < criteria.MaxResults.Value); i++)
+            {
+                IFolder folder = result.GetResult(i);
+                if (InRange(folder.CreatedAt, criteria.CreatedAtFrom, criteria.CreatedAtTo)
+                    && InRange(folder.LastAccessedAt, criteria.LastAccessedAtFrom, null)
+                    && (criteria.SearchInRootFoldersOnly != true || folder.ParentFolderId == null)
+                    && (string.IsNullOrEmpty(criteria.FolderTypeId) || (folder.FolderType != null && string.Equals(folder.FolderType.Id, criteria.FolderTypeId, StringComparison.OrdinalIgnoreCase)))
+                    && (string.IsNullOrEmpty(criteria.FolderTypeName) || (folder.FolderType != null && string.Equals(folder.FolderType.Name, criteria.FolderTypeName, StringComparison.OrdinalIgnoreCase)))
+                    && (!criteria.FolderTypeVersion.HasValue || (folder.FolderType != null && folder.FolderType.Version == criteria.FolderTypeVersion.Value)))
+                {
+                    folders.Add(new Folder(folder));
+                }
+            }
+
+            return folders;
+        }
+
+        public IEnumerable<Document> SearchDocuments(DocumentSearchCriteria criteria)
+        {
+            if (criteria == null)
+            {
+                throw new ArgumentNullException("criteria");
+            }
+
+            var result = DataAccessor.GetRepository().SearchDocument(new DocumentSearchParameter { UnchangedSince = criteria.LastAccessedAtTo ?? DateTime.MaxValue });
+            var documents = new List<Document>();
+            for (int i = 0; i < result.Count && (!criteria.MaxResults.HasValue || documents.Count < criteria.MaxResults.Value); i++)
+            {
+                IDocument document = result.GetResult(i);
+                int pageCount = document.Pages.Count;
+                if (InRange(document.CreatedAt, criteria.CreatedAtFrom, criteria.CreatedAtTo)
+                    && InRange(document.LastAccessedAt, criteria.LastAccessedAtFrom, null)
+                    && (!criteria.NumberOfPagesFrom.HasValue || pageCount >= criteria.NumberOfPagesFrom.Value)
+                    && (!criteria.NumberOfPagesTo.HasValue || pageCount <= criteria.NumberOfPagesTo.Value)
+                    && (string.IsNullOrEmpty(criteria.DocumentTypeId) || (document.DocumentType != null && string.Equals(document.DocumentType.Id, criteria.DocumentTypeId, StringComparison.OrdinalIgnoreCase)))
+                    && (string.IsNullOrEmpty(criteria.DocumentTypeName) || (document.DocumentType != null && string.Equals(document.DocumentType.Name, criteria.DocumentTypeName, StringComparison.OrdinalIgnoreCase)))
+                    && (!criteria.DocumentTypeVersion.HasValue || (document.DocumentType != null && document.DocumentType.Version == criteria.DocumentTypeVersion.Value)))
+                {
+                    documents.Add(new Document(document, DataAccessor.ContextInfo.ActivityType, GetDocumentLoadingOptions(), true));
+                }
+            }
+
+            return documents;
+        }
+
+        private static bool InRange(DateTime? value, DateTime? from, DateTime? to)
+        {
+            if (!from.HasValue && !to.HasValue)
+            {
+                return true;
+            }
+
+            return value.HasValue && (!from.HasValue || value.Value >= from.Value) && (!to.HasValue || value.Value <= to.Value);
+        }
+
+        #endregion
+
+        #region Folder and document editing
+
+        public string SplitFolder(string folderId, int index, bool allowRootFolderSplit)
+        {
+            IFolderInfo folderInfo = DataAccessor.GetFolderInformation(folderId);
+            ApiBuilder.FolderScope<string>.CheckFolderIsFound(folderInfo, folderId);
+            if (folderInfo.ParentFolderId != null || !allowRootFolderSplit)
+            {
+                return SplitFolder(folderId, index);
+            }
+
+            // A root folder is split into a new root folder of the same type that takes the
+            // documents from index on.
+            return DataAccessor.DefineFolderOperation<string>(DSErrorCode.SplitFolder, "SplitFolder for root folder id ='{0}' at index {1}.", folderId, index)
+                .WithValidation(check => { check.Parameter(index, "index").IsPositive(); })
+                .ProcessFolder(folderId, folder =>
+                    {
+                        IFolder newFolder = folder.Split(index);
+                        return newFolder.Id;
+                    })
+                .Run();
+        }
+
+        public string CopyDocument(string srcDocId, string targetDocId, IEnumerable<string> fieldNames, CopyOptions copyOptions)
+        {
+            return Atomic.CopyDocument(Info, srcDocId, ref targetDocId, fieldNames, copyOptions);
+        }
+
+        public void UpdateFolderPropertyValues(string folderId, IEnumerable<FieldIdentityValuePair> fields, FolderSdkHandler handler)
+        {
+            DataAccessor.DefineFolderActionOperation(DSErrorCode.UpdateFolderPropertyValues,
+                                                     "UpdateFolderPropertyValues for folder id ='{0}'.", folderId)
+                .WithValidation(check => { check.Parameter(fields, "fields").IsNotNull(); })
+                .ProcessFolder(folderId, folder =>
+                    {
+                        handler?.BeforeChangeHandler?.Invoke(folder);
+                        foreach (FieldIdentityValuePair field in fields)
+                        {
+                            FolderManager.UpdateFolderPropertyValue(folder, field.FieldIdentity, field.Value, field.Text);
+                        }
+
+                        handler?.AfterChangeHandler?.Invoke(folder);
+                    })
+                .Run();
+        }
+
+        public void UpdateDocumentPropertyValues(string docId, IEnumerable<FieldIdentityValuePair> fields, DocumentSdkHandler handler)
+        {
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.UpdateDocumentPropertyValue,
+                                                       "UpdateDocumentPropertyValues for doc id ='{0}'.", docId)
+                .WithReporting()
+                .WithValidation(check => { check.Parameter(fields, "fields").IsNotNull(); })
+                .ProcessDocument(docId, (doc, reporting) =>
+                    {
+                        handler?.BeforeChangeHandler?.Invoke(doc);
+                        foreach (FieldIdentityValuePair field in fields)
+                        {
+                            DocumentLogic.UpdateDocumentPropertyValue(doc, field.FieldIdentity, field.Value, field.Text);
+                        }
+
+                        handler?.AfterChangeHandler?.Invoke(doc);
+                    })
+                .Run();
+        }
+
+        public void UpdateFolderFieldProperties(string folderId, IEnumerable<FieldProperties> fieldProperties, FolderSdkHandler handler)
+        {
+            DataAccessor.DefineFolderActionOperation(DSErrorCode.UpdateFolderFieldProperties,
+                                                    "Set folder field properties for folder with id '{0}'.", folderId)
+                .WithValidation(check => { check.Parameter(fieldProperties, "fieldProperties").IsNotNull(); })
+                .ProcessFolder(folderId, f =>
+                    {
+                        handler?.BeforeChangeHandler?.Invoke(f);
+                        FieldManager.SetFieldProperties(f.Fields, fieldProperties);
+                        handler?.AfterChangeHandler?.Invoke(f);
+                    })
+                .Run();
+        }
+
+        public void UpdateDocumentFieldProperties(string docId, IEnumerable<FieldProperties> fieldProperties, bool withoutReporting, DocumentSdkHandler handler)
+        {
+            var operation = DataAccessor.DefineDocumentActionOperation(DSErrorCode.UpdateDocumentFieldProperties,
+                                                    "Set document field properties for document with id '{0}'.", docId);
+            if (!withoutReporting)
+            {
+                operation = operation.WithReporting();
+            }
+
+            operation
+                .WithValidation(check => { check.Parameter(fieldProperties, "fieldProperties").IsNotNull(); })
+                .ProcessDocument(docId, doc =>
+                    {
+                        handler?.BeforeChangeHandler?.Invoke(doc);
+                        FieldManager.SetFieldProperties(doc.Fields, fieldProperties);
+                        handler?.AfterChangeHandler?.Invoke(doc);
+                    })
+                .Run();
+        }
+
+        #endregion
+
+        #region Values of loaded objects
+
+        public object GetDocumentPropertyValue(IDocument document, FieldIdentity fieldIdentity)
+        {
+            if (document == null)
+            {
+                throw new ArgumentNullException("document");
+            }
+
+            Galtarix.CEBPM.DataLayer.Api.IReadOnlyCollection<IField> dlFields = null;
+            PropertyData property = DocumentLogic.GetDocumentProperty(document, fieldIdentity, ref dlFields);
+            return property != null ? property.Value : null;
+        }
+
+        public object[] GetFolderPropertyValues(IFolder folder, IEnumerable<FieldIdentity> fieldIdentities)
+        {
+            if (folder == null)
+            {
+                throw new ArgumentNullException("folder");
+            }
+
+            return FolderManager.GetFolderProperties(folder, fieldIdentities).Select(p => p != null ? p.Value : null).ToArray();
+        }
+
+        public FieldProperties GetTableFieldColumns(IFieldCollection fields, string fieldId)
+        {
+            if (fields == null)
+            {
+                throw new ArgumentNullException("fields");
+            }
+
+            // The table columns are read through the same system property as GetTableFieldColumns(docId, fieldId).
+            return FieldManager.GetFieldProperties(fields, new List<FieldProperties>
+                {
+                    new FieldProperties(new FieldIdentity(fieldId, -1, -1),
+                        new List<FieldIdentitySystemPropertyPair> { new FieldIdentitySystemPropertyPair(new FieldIdentity("4763DADC52F6446BB1F7D9313829C57F", -1, -1), null) })
+                }).First();
+        }
+
+        #endregion
+
+        public void SaveFieldValidationResults(IExtendedData dataObject, Stream validationResults, string textValidationResults)
+        {
+            if (dataObject == null)
+            {
+                throw new ArgumentNullException("dataObject");
+            }
+
+            if (validationResults != null)
+            {
+                validationResults.Seek(0, SeekOrigin.Begin);
+            }
+
+            dataObject.SetBinaryExtension(ThinClientDocumentServices.VALIDATION_RESULTS_EXT, validationResults);
+            dataObject.SetTextExtension(ThinClientDocumentServices.TEXT_VALIDATION_RESULTS_EXT,
+                textValidationResults ?? ThinClientDocumentServices.NO_TEXT_VALIDATION_RESULTS);
+        }
+
+        #region Locks and reporting
+
+        /// <summary>
+        /// With includeHierarchy, the documents and subfolders of each folder are reported too.
+        /// </summary>
+        public IEnumerable<LockedItem> GetItemsLockStatus(IEnumerable<string> docIds, IEnumerable<string> folderIds, bool includeHierarchy)
+        {
+            var allDocIds = new List<string>(docIds ?? Enumerable.Empty<string>());
+            var allFolderIds = new List<string>(folderIds ?? Enumerable.Empty<string>());
+            if (includeHierarchy)
+            {
+                var pending = new Queue<string>(allFolderIds);
+                while (pending.Count > 0)
+                {
+                    IFolderInfo info = DataAccessor.GetRepository().GetFolderInformation(pending.Dequeue());
+                    if (info == null)
+                    {
+                        continue;
+                    }
+
+                    allDocIds.AddRange(info.DocumentIds.Where(id => !allDocIds.Contains(id)));
+                    foreach (string subfolderId in info.SubfolderIds.Where(id => !allFolderIds.Contains(id)))
+                    {
+                        allFolderIds.Add(subfolderId);
+                        pending.Enqueue(subfolderId);
+                    }
+                }
+            }
+
+            return Atomic.GetItemsLockStatus(Info, allDocIds, allFolderIds);
+        }
+
+        /// <summary>
+        /// Reports each exported document; with completeProcessing the last one closes the batch
+        /// reporting session. The start time is the start of the export.
+        /// </summary>
+        public void ReportExportDocuments(IEnumerable<ReportingExportData> exportData, bool completeProcessing, DateTime startTime)
+        {
+            if (exportData == null)
+            {
+                throw new ArgumentNullException("exportData");
+            }
+
+            IList<ReportingExportData> items = exportData.ToList();
+            CommonInfo info = Info;
+            for (int i = 0; i < items.Count; i++)
+            {
+                info = Atomic.ReportExportDocument(info, items[i].DocumentId, items[i].ConnectorName, items[i].DocumentExportedId,
+                    completeProcessing && i == items.Count - 1) ?? info;
+            }
+        }
+
+        #endregion
+
+        #region Page masks
+
+        public bool AddPageMaskForField(string docId, int pageIndex, string fieldName, int color)
+        {
+            return UpdatePageMasks(docId, pageIndex, (doc, page, masks) =>
+                {
+                    IField field = doc.Fields[fieldName];
+                    if (field == null || field.PageIndex != pageIndex || field.Width <= 0 || field.Height <= 0)
+                    {
+                        return false;
+                    }
+
+                    masks.Add(NewMask(docId, page, field.Left, field.Top, field.Width, field.Height, color));
+                    return true;
+                });
+        }
+
+        public bool AddPageMaskForRegion(string docId, int pageIndex, int left, int top, int right, int bottom, int color)
+        {
+            if (right <= left || bottom <= top)
+            {
+                return false;
+            }
+
+            return UpdatePageMasks(docId, pageIndex, (doc, page, masks) =>
+                {
+                    masks.Add(NewMask(docId, page, left, top, right - left, bottom - top, color));
+                    return true;
+                });
+        }
+
+        /// <summary>
+        /// Removes the masks that intersect the region and returns how many were removed.
+        /// </summary>
+        public int RemovePageMasks(string docId, int pageIndex, int left, int top, int right, int bottom)
+        {
+            int removed = 0;
+            var region = Rectangle.FromLTRB(left, top, right, bottom);
+            UpdatePageMasks(docId, pageIndex, (doc, page, masks) =>
+                {
+                    removed = masks.RemoveAll(m => region.IntersectsWith(new Rectangle(m.Left, m.Top, m.Width, m.Height)));
+                    return removed > 0;
+                });
+            return removed;
+        }
+
+        public bool RemoveAllPageMasks(string docId, int pageIndex)
+        {
+            return UpdatePageMasks(docId, pageIndex, (doc, page, masks) =>
+                {
+                    bool any = masks.Count > 0;
+                    masks.Clear();
+                    return any;
+                });
+        }
+
+        public IList<PageMask> GetAllPageMasks(string docId, int pageIndex)
+        {
+            return DataAccessor.DefineDocumentOperation<IList<PageMask>>(DSErrorCode.GetPageProperties, "GetAllPageMasks for doc id ='{0}'.", docId)
+                .AsReadOnly()
+                .ProcessDocument(docId, doc => ReadPageMasks(GetPage(doc, pageIndex)))
+                .Run();
+        }
+
+        /// <summary>
+        /// The words of the page that lie under a mask.
+        /// </summary>
+        public IList<Word> GetAllMaskedWords(string docId, int pageIndex)
+        {
+            return DataAccessor.DefineDocumentOperation<IList<Word>>(DSErrorCode.GetPageProperties, "GetAllMaskedWords for doc id ='{0}'.", docId)
+                .AsReadOnly()
+                .ProcessDocument(docId, doc =>
+                    {
+                        IPage page = GetPage(doc, pageIndex);
+                        List<Rectangle> masks = ReadPageMasks(page).Select(m => new Rectangle(m.Left, m.Top, m.Width, m.Height)).ToList();
+                        return (IList<Word>)Page.ToWords(page.LoadTextLines(), pageIndex)
+                            .Where(w => masks.Any(m => m.IntersectsWith(new Rectangle(w.Left, w.Top, w.Width, w.Height))))
+                            .ToList();
+                    })
+                .Run();
+        }
+
+        public Dictionary<int, PageRectangles> GetPageMasks(string docId)
+        {
+            return DataAccessor.DefineDocumentOperation<Dictionary<int, PageRectangles>>(DSErrorCode.GetPageProperties, "GetPageMasks for doc id ='{0}'.", docId)
+                .AsReadOnly()
+                .ProcessDocument(docId, doc =>
+                    {
+                        var result = new Dictionary<int, PageRectangles>();
+                        for (int index = 0; index < doc.Pages.Count; index++)
+                        {
+                            IList<PageMask> masks = ReadPageMasks(doc.Pages[index]);
+                            if (masks.Count > 0)
+                            {
+                                var rectangles = new PageRectangles();
+                                rectangles.AddRange(masks.Select(m => new PageRectangleData(index, m.Top, m.Left, m.Height, m.Width, m.Color, null)));
+                                result[index] = rectangles;
+                            }
+                        }
+
+                        return result;
+                    })
+                .Run();
+        }
+
+        /// <summary>
+        /// The page image with its masks painted over it, in the requested size and format.
+        /// </summary>
+        public Stream GetMaskedPageImage(string docId, string pageId, out string mimeType, int desiredWidth = -1, int desiredHeight = -1, string desiredFormat = null)
+        {
+            IList<PageMask> masks = DataAccessor.DefineDocumentOperation<IList<PageMask>>(DSErrorCode.GetPageProperties, "GetMaskedPageImage for doc id ='{0}'.", docId)
+                .AsReadOnly()
+                .ProcessDocument(docId, doc => ReadPageMasks(doc.Pages.FirstOrDefault(p => p.Id == pageId)))
+                .Run();
+
+            Stream image = Atomic.GetImage(Info, docId, pageId, out mimeType, -1, -1, null);
+            if (masks.Count == 0)
+            {
+                image.Dispose();
+                return Atomic.GetImage(Info, docId, pageId, out mimeType, desiredWidth, desiredHeight, desiredFormat);
+            }
+
+            var output = new MemoryStream();
+            using (image)
+            using (var imageFile = new ImageFile(image))
+            using (ImageFile masked = imageFile.MaskImage(masks.Select(m => new MaskArea(m.Left, m.Top, m.Width, m.Height, m.Color))))
+            {
+                masked.Save(output, Utils.ToRepositoryImageFormat(mimeType));
+            }
+
+            output.Position = 0;
+            if (desiredWidth > 0 || desiredHeight > 0 || !string.IsNullOrEmpty(desiredFormat))
+            {
+                string sourceMimeType = mimeType;
+                mimeType = string.IsNullOrEmpty(desiredFormat) ? sourceMimeType : desiredFormat;
+                return Atomic.ConvertImage(output, mimeType, false, desiredWidth > 0 && desiredHeight > 0 ? new Size(desiredWidth, desiredHeight) : (Size?)null);
+            }
+
+            return output;
+        }
+
+        private bool UpdatePageMasks(string docId, int pageIndex, Func<IDocument, IPage, List<PageMask>, bool> change)
+        {
+            bool changed = false;
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.UpdatePageMasks, "Update page masks for doc id ='{0}' and page {1}.", docId, pageIndex)
+                .ProcessDocument(docId, doc =>
+                    {
+                        IPage page = GetPage(doc, pageIndex);
+                        List<PageMask> masks = ReadPageMasks(page).ToList();
+                        changed = change(doc, page, masks);
+                        if (changed)
+                        {
+                            WritePageMasks(page, masks);
+                        }
+                    })
+                .Run();
+            return changed;
+        }
+
+        private static IPage GetPage(IDocument doc, int pageIndex)
+        {
+            if (pageIndex < 0 || pageIndex >= doc.Pages.Count)
+            {
+                throw new ArgumentOutOfRangeException("pageIndex");
+            }
+
+            return doc.Pages[pageIndex];
+        }
+
+        private static PageMask NewMask(string docId, IPage page, int left, int top, int width, int height, int color)
+        {
+            return new PageMask
+            {
+                MaskId = Guid.NewGuid(),
+                DocId = docId,
+                PageId = page.Id,
+                ImageId = page.SourceFile != null ? page.SourceFile.Id : null,
+                Left = left,
+                Top = top,
+                Width = width,
+                Height = height,
+                Color = Color.FromArgb(color)
+            };
+        }
+
+        private static IList<PageMask> ReadPageMasks(IPage page)
+        {
+            string xml = page != null ? page.GetTextExtension(PageMasksExtensionName) : null;
+            if (string.IsNullOrEmpty(xml))
+            {
+                return new List<PageMask>();
+            }
+
+            using (var reader = XmlReader.Create(new StringReader(xml)))
+            {
+                return (List<PageMask>)new DataContractSerializer(typeof(List<PageMask>)).ReadObject(reader);
+            }
+        }
+
+        private static void WritePageMasks(IPage page, List<PageMask> masks)
+        {
+            if (masks.Count == 0)
+            {
+                page.DeleteExtension(PageMasksExtensionName);
+                return;
+            }
+
+            var text = new StringBuilder();
+            using (var writer = XmlWriter.Create(text))
+            {
+                new DataContractSerializer(typeof(List<PageMask>)).WriteObject(writer, masks);
+            }
+
+            page.SetTextExtension(PageMasksExtensionName, text.ToString());
+        }
+
+        #endregion
+
+        #region Images and files
+
+        /// <summary>
+        /// The encoded bytes of a region of a page rendition (the page image when no rendition is
+        /// named).
+        /// </summary>
+        public byte[] GetPageImageSnippet(string docId, string pageId, string renditionName, Rectangle rectangle)
+        {
+            string mimeType;
+            Stream image;
+            if (string.IsNullOrEmpty(renditionName))
+            {
+                image = Atomic.GetImage(Info, docId, pageId, out mimeType, -1, -1, null);
+            }
+            else
+            {
+                Galtarix.TaldeRo.DocumentServices.Api.Structures.BinaryData rendition = GetPageRendition(docId, pageId, renditionName);
+                image = rendition != null && rendition.Data != null ? rendition.Data : Atomic.GetImage(Info, docId, pageId, out mimeType, -1, -1, null);
+            }
+
+            using (image)
+            using (var imageFile = new ImageFile(image))
+            {
+                return imageFile.Crop(rectangle);
+            }
+        }
+
+        /// <summary>
+        /// The stored rendition file of the document (the annotation option is not applied to it).
+        /// </summary>
+        public DocumentFileData GetDocumentRenditionsFile(string docId, string renditionName, string fileType, bool tiffIfNoFileType, IncludeAnnotationOption includeAnnotations)
+        {
+            string mimeType;
+            Stream stream = Atomic.GetDocumentRenditionsFile(Info, docId, out mimeType, renditionName, fileType, tiffIfNoFileType);
+            return stream == null ? null : new DocumentFileData { Stream = stream, MimeType = mimeType };
+        }
+
+        /// <summary>
+        /// The document file, written to the stream the provider gives.
+        /// </summary>
+        public DocumentFileData GetDocumentFileDataToStream(string docId, IStreamProvider streamProvider, string fileType = null, bool tiffIfNoFileType = false)
+        {
+            if (streamProvider == null)
+            {
+                throw new ArgumentNullException("streamProvider");
+            }
+
+            DocumentFileData data = Atomic.GetDocumentFileData(Info, docId, fileType, tiffIfNoFileType);
+            if (data == null || data.Stream == null)
+            {
+                return data;
+            }
+
+            Stream target = streamProvider.GetNextStream(true);
+            using (Stream source = data.Stream)
+            {
+                source.CopyTo(target);
+            }
+
+            streamProvider.CompleteStream(target);
+            data.Stream = target;
+            return data;
+        }
+
+        /// <summary>
+        /// The given pages (1-based numbers) as one image file of the file type, rotated as asked.
+        /// </summary>
+        public Stream GetDocumentPagesAsImage(string docId, string renditionName, IList<int> pageNumbers, IncludeAnnotationOption includeAnnotations, string fileType, DalsaTix.Core.Model.Capture.AutorotationType rotationType)
+        {
+            if (pageNumbers == null || pageNumbers.Count == 0)
+            {
+                throw new ArgumentException("No page numbers given.", "pageNumbers");
+            }
+
+            IList<string> pageIds = DataAccessor.DefineDocumentOperation<IList<string>>(DSErrorCode.GetPageProperties, "GetDocumentPagesAsImage for doc id ='{0}'.", docId)
+                .AsReadOnly()
+                .ProcessDocument(docId, doc => (IList<string>)pageNumbers.Select(n => GetPage(doc, n - 1).Id).ToList())
+                .Run();
+
+            bool withMasks = includeAnnotations == IncludeAnnotationOption.AnnotationsAndMasks || includeAnnotations == IncludeAnnotationOption.FlattenImage;
+            string mimeType;
+            string pageId = pageIds[0];
+            Stream image = withMasks ? GetMaskedPageImage(docId, pageId, out mimeType)
+                : (string.IsNullOrEmpty(renditionName) ? Atomic.GetImage(Info, docId, pageId, out mimeType, -1, -1, null) : GetRenditionStream(docId, pageId, renditionName, out mimeType));
+
+            using (image)
+            using (var imageFile = new ImageFile(image))
+            {
+                ImageFile rotated = imageFile;
+                bool landscape = imageFile.Size.Width > imageFile.Size.Height;
+                if ((rotationType == DalsaTix.Core.Model.Capture.AutorotationType.Landscape && !landscape)
+                    || (rotationType == DalsaTix.Core.Model.Capture.AutorotationType.Portrait && landscape))
+                {
+                    rotated = imageFile.Rotate(ImageRotation.Right90);
+                }
+
+                var output = new MemoryStream();
+                rotated.Save(output, Utils.ToRepositoryImageFormat(string.IsNullOrEmpty(fileType) ? mimeType : fileType.ToMimeType()));
+                if (!ReferenceEquals(rotated, imageFile))
+                {
+                    rotated.Dispose();
+                }
+
+                output.Position = 0;
+                return output;
+            }
+        }
+
+        private Stream GetRenditionStream(string docId, string pageId, string renditionName, out string mimeType)
+        {
+            Galtarix.TaldeRo.DocumentServices.Api.Structures.BinaryData rendition = GetPageRendition(docId, pageId, renditionName);
+            if (rendition == null || rendition.Data == null)
+            {
+                return Atomic.GetImage(Info, docId, pageId, out mimeType, -1, -1, null);
+            }
+
+            mimeType = rendition.MimeType;
+            return rendition.Data;
+        }
+
+        public IList<DocumentFileData> GetDocumentFilesForExport(IStreamProvider streamProvider, string docId, string renditionName, FileRetrievingOptions options)
+        {
+            return Atomic.GetDocumentFilesForExport(Info, streamProvider, docId, renditionName, options).ToList();
+        }
+
+        public void DeleteChunks(string chunkGroupId)
+        {
+            // Committing the chunks joins them into one binary, which is then deleted.
+            if (DataAccessor.GetRepository().BinaryStorage.GetChunkCount(chunkGroupId) > 0)
+            {
+                IBinaryData merged = DataAccessor.GetRepository().BinaryStorage.CommitChunks(chunkGroupId, null);
+                DataAccessor.GetRepository().BinaryStorage.Delete(merged);
+            }
+        }
+
+        public byte[] DownloadBinaryData(string binaryId)
+        {
+            IBinaryData binary = DataAccessor.GetRepository().BinaryStorage.Find(binaryId);
+            if (binary == null)
+            {
+                return null;
+            }
+
+            using (var memory = new MemoryStream())
+            {
+                binary.DownloadTo(memory);
+                return memory.ToArray();
+            }
+        }
+
+        #endregion
+    }
+}
