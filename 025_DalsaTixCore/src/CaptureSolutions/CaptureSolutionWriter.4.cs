@@ -10,6 +10,9 @@ using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Variables;
 using Newtonsoft.Json;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
+using System.Security;
+using DalsaTix.Core.Model.Constants;
 
 namespace DalsaTix.Core.CaptureSolutions
 {
@@ -83,6 +86,69 @@ namespace DalsaTix.Core.CaptureSolutions
             //Additional set up required
             exportNode.Origins = origins;
             // From here on, the only origin for the next node is this export node.
+            origins = new NodeSummaryCollection();
+            origins.Add(new NodeSummary()
+            {
+                Identity = exportNode.Identity
+            });
+
+            previousNode.Destinations.Add(new NodeSummary()
+            {
+                Identity = exportNode.Identity
+            });
+            process.Nodes.Add(previousNode);
+
+            previousNode = exportNode;
+        }
+
+        private void AddCaptureExportBlobStorageNode(short nodeIndex, Variable folderOrDocumentVariable, CaptureSolution captureSolution, ref NodeSummaryCollection origins, ref Node previousNode, ref Process process, Variable fieldDataFormatVariable)
+        {
+            // Same chaining contract as AddCaptureExportNode; the export goes to the solution's
+            // Azure blob container and the blob URL is returned into BLOBURL.
+            ExportAzureBlobSettings blobSettings = captureSolution.ExportAzureBlobSettings ?? new ExportAzureBlobSettings();
+            DotNetActivity exportNode = new DotNetActivity();
+            exportNode.ClassName = "TaldeRo.Sdk.CloudStorageService";
+            exportNode.Identity = new NodeIdentity();
+            exportNode.Identity.Id = nodeIndex;
+            exportNode.Identity.Name = Strings.GetString(StringName.CaptureAzureExportBlobStorage);
+            exportNode.Identity.NodeType = NodeType.ActivityNode;
+            exportNode.MethodName = CaptureConstants.CaptureExportAzureBlobMethodName;
+            exportNode.NodeType = NodeType.ActivityNode;
+            exportNode.Priority = 1;
+            exportNode.SecurityLevel = 10;
+            exportNode.SkillLevel = 10;
+            exportNode.Resources = this.SetupAutomaticActivityResources();
+            exportNode.AssemblyName = "TaldeRo.Sdk.dll";
+            exportNode.AssemblyId = "TaldeRo.Sdk.dll";
+            exportNode.AssemblyLoadType = 0;
+            exportNode.Colour = "#FFE3EDF3";
+            exportNode.NumberOfParameters = CaptureConstants.CaptureExportAzureBlobNumberOfParameters;
+            // Folder mode binds FolderId from FOLDER, every other mode DocumentId from DOCUMENT,
+            // as the delete node does.
+            string parametersXml = captureSolution.ProcessingMode == CaptureSolutionProcessingMode.Folder ? CaptureConstants.CaptureExportBlobParametersXml : CaptureConstants.CaptureExportBlobDocumentParametersXml;
+            exportNode.ParamsMappingXML = string.Format(CultureInfo.InvariantCulture, parametersXml, SecurityElement.Escape(blobSettings.IntegrationSiteIdentity?.Id), SecurityElement.Escape(blobSettings.IntegrationSiteIdentity?.Name), SecurityElement.Escape(blobSettings.ContainerName), (short)captureSolution.ExportFieldDataFormat, (short)blobSettings.ExportMode);
+            exportNode.DesignTimeType = DotNetActivityTypes.AzureBlobStorageExportActivityNode;
+            exportNode.Automatic = true;
+            exportNode.DuplicateMethodNo = 1;
+
+            Variable sessionVar = new Variable();
+            sessionVar.Identity.Id = "SPP_SYSTEM_SESSION_ID";
+            sessionVar.Identity.Name = "SPP_SYSTEM_SESSION_ID";
+            sessionVar.Identity.OwnerId = null;
+            sessionVar.Identity.Version = 0.0;
+            exportNode.InputVariables.Add(sessionVar); // SPP_SYSTEM_SESSION_ID
+
+            exportNode.InputVariables.Add(folderOrDocumentVariable);
+            exportNode.InputVariables.Add(fieldDataFormatVariable); // "EXPORTFIELDDATAFORMAT"
+            exportNode.InputVariables.Add(CreateBlobURLVariable()); // BLOBURL, written by the "ret" mapping
+
+            Variable jobIdVar = new Variable();
+            jobIdVar.Identity.Id = "AWF_JOBID";
+            jobIdVar.Identity.Name = "AWF_JOBID";
+            jobIdVar.Identity.OwnerId = null;
+            exportNode.InputVariables.Add(jobIdVar); // AWF_JOBID
+
+            exportNode.Origins = origins;
             origins = new NodeSummaryCollection();
             origins.Add(new NodeSummary()
             {

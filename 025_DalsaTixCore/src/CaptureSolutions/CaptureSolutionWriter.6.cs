@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Agility.Common;
+using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Activities.CaptureActivities;
 using DalsaTix.Core.Model.Capture.PdfGeneration;
 using DalsaTix.Core.Model.Capture.Scanning;
@@ -47,10 +48,6 @@ namespace DalsaTix.Core.CaptureSolutions
                         Priority = 1,
                         SecurityLevel = 10,
                         SkillLevel = 10,
-                        ActivitySettings =
-                        {
-                            ClassificationGroupLevel = ClassificationGroupLevel.Document
-                        },
                         ClassificationGroup = quickCaptureProcess.Data.ClassificationGroup,
                         InputVariables =
                         {
@@ -67,6 +64,7 @@ namespace DalsaTix.Core.CaptureSolutions
                         NodeColorGroup = NodeColorGroup.Automatic,
                         Automatic = true
                     };
+                    ((SeparationClassificationCaptureActivitySettings)classificationNode.ActivitySettings).ClassificationGroupLevel = ClassificationGroupLevel.Document;
                     activityNode = classificationNode;
                     break;
 
@@ -90,14 +88,11 @@ namespace DalsaTix.Core.CaptureSolutions
                             folderOrDocumentVariable
                         },
                         Resources = GenerateActivityResources(captureSolutionStep),
-                        ActivitySettings =
-                        {
-                            ClassificationGroupLevel = ClassificationGroupLevel.Document
-                        },
                         ClassificationGroup = quickCaptureProcess.Data.ClassificationGroup,
                         AssociatedFile = GenerateFormName(quickCaptureProcess.ProcessIdentity.Name, Strings.GetString(StringName.Strings_DocumentReviewActivityProperties_Title), true),
                         TargetDuration = captureSolutionStep.ExpectedDuration == null ? null : GenerateDuration(captureSolutionStep)
                     };
+                    ((DocumentReviewCaptureActivitySettings)documentReviewNode.ActivitySettings).ClassificationGroupLevel = ClassificationGroupLevel.Document;
                     activityNode = documentReviewNode;
                     break;
 
@@ -148,11 +143,6 @@ namespace DalsaTix.Core.CaptureSolutions
                         Colour = "#FFE3EDF3",
                         SecurityLevel = 10,
                         SkillLevel = 10,
-                        ActivitySettings =
-                        {
-                            AllowCompleteActivityWithInvalidFields = true,
-                            ClassificationGroupLevel = ClassificationGroupLevel.Document
-                        },
                         InputVariables =
                         {
                             folderOrDocumentVariable
@@ -162,6 +152,8 @@ namespace DalsaTix.Core.CaptureSolutions
                         ClassificationGroup = quickCaptureProcess.Data.ClassificationGroup,
                         AssociatedFile = GenerateFormName(quickCaptureProcess.ProcessIdentity.Name, Strings.GetString(StringName.Strings_ValidationController_Title), true)
                     };
+                    ((ValidationCaptureActivitySettings)validationNode.ActivitySettings).AllowCompleteActivityWithInvalidFields = true;
+                    ((ValidationCaptureActivitySettings)validationNode.ActivitySettings).ClassificationGroupLevel = ClassificationGroupLevel.Document;
                     activityNode = validationNode;
                     break;
 
@@ -210,20 +202,20 @@ namespace DalsaTix.Core.CaptureSolutions
                     // The PDF profile comes from the capture solution, so every quick capture
                     // process built from the same solution shares it.
                     PdfGenerationProfile = captureSolution.PdfGenerationProfile;
-                    pdfGenerationNode.ActivitySettings.PdfProfileId = PdfGenerationProfile;
+                    ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).PdfProfileId = PdfGenerationProfile;
                     // Page PDF data is neither merged nor deleted, and the original PDF metadata
                     // is not kept.
-                    pdfGenerationNode.ActivitySettings.MergePagePdfData = false;
-                    pdfGenerationNode.ActivitySettings.RetainOriginalPdfMetadata = false;
-                    pdfGenerationNode.ActivitySettings.DeletePagePdfDataOnSuccess = false;
+                    ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).MergePagePdfData = false;
+                    ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).RetainOriginalPdfMetadata = false;
+                    ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).DeletePagePdfDataOnSuccess = false;
                     // Title, author, subject and keywords of the generated PDF all take their
                     // value from the "Document Type" source.
-                    pdfGenerationNode.ActivitySettings.Title.Source = "Document Type";
-                    pdfGenerationNode.ActivitySettings.Author.Source = "Document Type";
-                    pdfGenerationNode.ActivitySettings.Subject.Source = "Document Type";
-                    pdfGenerationNode.ActivitySettings.Keywords.Source = "Document Type";
+                    ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).Title.Source = "Document Type";
+                    ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).Author.Source = "Document Type";
+                    ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).Subject.Source = "Document Type";
+                    ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).Keywords.Source = "Document Type";
                     // PDF generation exceptions do not reject the document.
-                    pdfGenerationNode.ActivitySettings.RejectDocumentsOnExceptions = RejectDocumentsOnExceptionsType.No;
+                    ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).RejectDocumentsOnExceptions = RejectDocumentsOnExceptionsType.No;
 
                     pdfGenerationNode.InputVariables.Add(folderOrDocumentVariable);
                     pdfGenerationNode.Resources = SetupAutomaticActivityResources();
@@ -258,13 +250,13 @@ namespace DalsaTix.Core.CaptureSolutions
                     // Renditions are produced at page level, with page images converted to TIFF
                     // and thumbnails generated. The input image is not backed up as a page
                     // rendition.
-                    imageNode.ActivitySettings.RenditionLevel = RenditionLevel.Page;
-                    imageNode.ActivitySettings.ConvertPageImagesToTiff = true;
-                    imageNode.ActivitySettings.GenerateImageThumbnails = true;
-                    imageNode.ActivitySettings.BackupInputImageAsPageRendition = false;
+                    ((ImageProcessingActivitySettings)imageNode.ActivitySettings).RenditionLevel = RenditionLevel.Page;
+                    ((ImageProcessingActivitySettings)imageNode.ActivitySettings).ConvertPageImagesToTiff = true;
+                    ((ImageProcessingActivitySettings)imageNode.ActivitySettings).GenerateImageThumbnails = true;
+                    ((ImageProcessingActivitySettings)imageNode.ActivitySettings).BackupInputImageAsPageRendition = false;
                     // The same profile identity is set both in the activity settings and on the
                     // node itself, so the two always agree for a newly built node.
-                    imageNode.ActivitySettings.ScanVrsProfile = scanVrsProfileIdentity;
+                    ((ImageProcessingActivitySettings)imageNode.ActivitySettings).ScanVrsProfile = scanVrsProfileIdentity;
                     imageNode.ScanVrsProfile = scanVrsProfileIdentity;
                     imageNode.InputVariables.Add(folderOrDocumentVariable);
                     imageNode.Resources = SetupAutomaticActivityResources();
