@@ -7,5 +7,14 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// in.
         /// </summary>
         public Licensing.AvailableVolume AvailableVolume;
+
+        /// <summary>
+        /// Session, licence category and volume used by the unloaded batch, for the licence usage audit.
+        /// </summary>
+        public string SessionId;
+
+        public string CategoryId;
+
+        public int? UsedVolume;
     }
 }

@@ -62,6 +62,15 @@ namespace DalsaTix.Core.Model.Security
         }
 
         /// <summary>
+        /// Decrypt a value that was encrypted with no session, the server security key serving as 'salt'.
+        /// </summary>
+        [SecurityCritical]
+        public static string Decrypt(string inputValue)
+        {
+            return Decrypt(inputValue, GlobalSettings.SecurityKey);
+        }
+
+        /// <summary>
         /// Decrypt a value that was encrypted with a capture batch id as 'salt' (document ids handed to the capture runtime).
         /// </summary>
         /// <param name="inputValue">Encrypted value</param>

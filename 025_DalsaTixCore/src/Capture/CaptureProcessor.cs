@@ -24,6 +24,7 @@ using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Lookups;
 using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.ThreadPools;
 using DalsaTix.Core.Server;
@@ -590,7 +591,7 @@ namespace DalsaTix.Core.Capture
             var output = new PopulateFieldsOutput { IsFolder = !string.IsNullOrEmpty(captureObject.FolderId) };
 
             var noDocOrFolder = false;
-            foreach (FieldIdentity runtimeField in fieldIdentities)
+            foreach (var runtimeField in fieldIdentities)
             {
                 //BugFix: GEURO-65
                 if (String.IsNullOrEmpty(runtimeField.Id))
@@ -618,7 +619,7 @@ namespace DalsaTix.Core.Capture
                 this.PopulateDocumentFolderDetails(output, captureObject);
                 this.PopulateDocumentFolderTypeDetails(output, documentType, folderType);
 
-                foreach (FieldIdentity runtimeField in fieldIdentities)
+                foreach (var runtimeField in fieldIdentities)
                 {
                     if (String.IsNullOrEmpty(runtimeField.Id))
                     {
@@ -929,7 +930,7 @@ namespace DalsaTix.Core.Capture
                 folderTypeXml = captureReader.GetFolderTypeAsXml(folderTypeIdentity);
             }
 
-            var doc = Integration.Common.Xml.XmlHelper.GetXmlDocument(folderTypeXml, null);
+            var doc = DalsaTix.Integration.Common.Xml.XmlHelper.GetXmlDocument(folderTypeXml, null);
             // The XML declaration, when present, is stripped so the returned string can be
             // embedded inside other XML. The document must have at least one child.
             if (doc.FirstChild.NodeType == XmlNodeType.XmlDeclaration)

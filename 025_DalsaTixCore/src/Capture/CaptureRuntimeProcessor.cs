@@ -544,7 +544,7 @@ namespace DalsaTix.Core.Capture
                     IThinClientService thinClientService = scopedApi.ThinClientApi;
 
                     // Save changes prior to verifying field
-                    _ = thinClientService.SaveChanges ( changesContainer );
+                    thinClientService.SaveChanges ( changesContainer );
                     // Stays null for folder fields; only document fields get variant verification
                     // states.
                     IDictionary<string, bool> docVariantState = null;
@@ -626,7 +626,7 @@ namespace DalsaTix.Core.Capture
                     IThinClientService thinClientService = scopedApi.ThinClientApi;
 
                     // Save changes prior to verifying field
-                    _ = thinClientService.SaveChanges (changesContainer);
+                    thinClientService.SaveChanges (changesContainer);
                     // Stays null for folder fields.
                     IDictionary<string, bool> docVariantState = null;
 
