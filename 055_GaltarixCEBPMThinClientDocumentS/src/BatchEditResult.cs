@@ -94,6 +94,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
          public IList<Field> Fields { get; set;}
 
          /// <summary>
+         /// Fields dropped from the page by the edit (e.g. a rotation that does not keep the OCR
+         /// data); never null.
+         /// </summary>
+         [DataMember(Name = "removedFields")]
+         public IList<Field> RemovedFields { get; set;} = new List<Field>();
+
+         /// <summary>
          /// This flag stays server-side and is never serialized to the client.
          /// </summary>
          [IgnoreDataMember]

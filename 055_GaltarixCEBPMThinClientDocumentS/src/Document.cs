@@ -964,6 +964,58 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             return binaryInfo != null ? binaryInfo.MimeType : null;
         }
 
+        /// <summary>
+        /// Blanks the values of the selected fields before the document goes to a client that must
+        /// not see them. A selector with ignored columns blanks only those columns of its table;
+        /// one without blanks the whole field. Fields are matched by id, else by name.
+        /// </summary>
+        public void HideFieldValues(IEnumerable<HiddenFieldSelector> hiddenFields)
+        {
+            if (hiddenFields == null || this.Fields == null)
+            {
+                return;
+            }
+
+            foreach (HiddenFieldSelector selector in hiddenFields)
+            {
+                Field field = this.Fields.FirstOrDefault(f => f.Id == selector.Id) ?? this.Fields.FirstOrDefault(f => f.Name == selector.Name);
+                if (field == null)
+                {
+                    continue;
+                }
+
+                bool wholeField = selector.IgnoredColumns == null || selector.IgnoredColumns.Count == 0;
+                if (wholeField)
+                {
+                    HideValue(field);
+                    field.ValidatedText = string.Empty;
+                }
+
+                if (field.Table == null || field.Table.Rows == null)
+                {
+                    continue;
+                }
+
+                HashSet<int> columns = wholeField ? null : new HashSet<int>(field.Table.ColumnsMapping
+                    .Where(c => selector.IgnoredColumns.Any(ic => ic.Id == c.Id || (string.IsNullOrEmpty(ic.Id) && ic.Name == c.Name)))
+                    .Select(c => c.Index));
+                foreach (TableRow row in field.Table.Rows.Where(r => r.Cells != null))
+                {
+                    foreach (TableCell cell in row.Cells.Where(c => columns == null || columns.Contains(c.Col)))
+                    {
+                        HideValue(cell);
+                    }
+                }
+            }
+        }
+
+        private static void HideValue(BaseField field)
+        {
+            field.Value = string.Empty;
+            field.DateValue = null;
+            field.DoubleValue = null;
+        }
+
         private IList<Page> GetPages()
         {
             // Fills Pages lazily from the data layer when the document was built without pages.

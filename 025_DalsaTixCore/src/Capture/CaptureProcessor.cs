@@ -726,11 +726,11 @@ namespace DalsaTix.Core.Capture
         /// <param name="sessionId"></param>
         /// <param name="coreCommonInfo">The Core Common Info object.</param>
         /// <param name="reportingData">reporting data</param>
-        /// <param name="validateLogonState">whether the logon state is validated</param>
+        /// <param name="requiresAuthenticatedSession">whether the logon state is validated</param>
         /// <returns></returns>
-        public CommonInfo PopulateCommonInfo(string sessionId, Model.Capture.CommonInfo coreCommonInfo, ReportingData reportingData, bool validateLogonState = true)
+        public CommonInfo PopulateCommonInfo(string sessionId, Model.Capture.CommonInfo coreCommonInfo, ReportingData reportingData, bool requiresAuthenticatedSession = true)
         {
-            return CaptureDsUtility.BuildContextInfo(sessionId, coreCommonInfo, reportingData, validateLogonState);
+            return CaptureDsUtility.BuildContextInfo(sessionId, coreCommonInfo, reportingData, requiresAuthenticatedSession);
         }
 
         /// <summary>

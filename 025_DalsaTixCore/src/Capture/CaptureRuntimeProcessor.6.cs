@@ -14,6 +14,7 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.LinkedServers;
+using DalsaTix.Core.Model.Security;
 
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;

@@ -24,6 +24,8 @@ using StreamData = Galtarix.CEBPM.ThinClient.DocumentServices.StreamData;
 using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
+using FieldType = Galtarix.CEBPM.DataLayer.Api.FieldType;
+using TableField = DalsaTix.Core.Model.Capture.TableField;
 
 namespace DalsaTix.Core.Capture
 {
@@ -34,7 +36,7 @@ namespace DalsaTix.Core.Capture
         /// removed, so each result stays on the cell it was computed for. affectedRowIndexes are
         /// read in the given order and compared against the row as it stood before the change.
         /// </summary>
-        private static void RebuildRulesCacheAfterRowAddRemove(IDocument doc, IThinClientService sdk, FieldIdentity tableFieldId, int[] affectedRowIndexes, bool rowIsAdded)
+        private static void RebuildRulesCacheAfterRowAddRemove(IDocument doc, IThinClientService sdk, FieldIdentity tableFieldId, int[] affectedRowIndexes, bool rowIsAdded = true)
         {
             var tempRuleResults = new List<RuleResult>();
             var keysToRemove = new List<string>();

@@ -28,7 +28,9 @@ namespace DalsaTix.Core.Capture
     using Newtonsoft.Json;
     using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
     using FolderValidationSummary = DalsaTix.Core.Model.Capture.Validation.FolderValidationSummary;
-    using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
+    using Document = DalsaTix.Core.Model.Capture.Document;
+    using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+    using FolderType = DalsaTix.Core.Model.Capture.FolderType;
     using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 
     /// <summary>

@@ -94,7 +94,7 @@ namespace DalsaTix.Core.Capture
                 }
             }
             //write explicit validation errors to the transfer binary server
-            if (coreCommonInfo.ActivityType == (int)Agility.Sdk.Model.Enumerations.ActivityType.Review)
+            if (coreCommonInfo.ActivityType == (int)CaptureActivityType.Review)
             {
                 this.ValidateDocumentForReview(sessionId, documentId, tc);
 
@@ -119,7 +119,7 @@ namespace DalsaTix.Core.Capture
             SaveChanges(sessionId, coreCommonInfo, changeContainer, tc);
             result = tc.MoveDocument(documentId, destinationFolderId, insertIndex);
             //write explicit validation errors to the transfer binary server
-            if (coreCommonInfo.ActivityType == (int)Agility.Sdk.Model.Enumerations.ActivityType.Review && result.SourceResult.Folder.Id != destinationFolderId)
+            if (coreCommonInfo.ActivityType == (int)CaptureActivityType.Review && result.SourceResult.Folder.Id != destinationFolderId)
             {
                 this.ValidateFolderForReview(sessionId, tc);
             }
@@ -132,13 +132,13 @@ namespace DalsaTix.Core.Capture
             // -1 is passed as the position for the new empty folder.
             result = tc.CreateEmptyFolder(folderId, -1);
             //write explicit validation errors to the transfer binary server
-            if (coreCommonInfo.ActivityType == (int)Agility.Sdk.Model.Enumerations.ActivityType.Review)
+            if (coreCommonInfo.ActivityType == (int)CaptureActivityType.Review)
             {
                 this.ValidateFolderForReview(sessionId, tc);
             }
             // In Validation activities only the newly created folder is validated, while Review
             // revalidates the whole folder tree.
-            if (coreCommonInfo.ActivityType == (int)Agility.Sdk.Model.Enumerations.ActivityType.Validation)
+            if (coreCommonInfo.ActivityType == (int)CaptureActivityType.Validation)
             {
                 this.ValidateFolder(sessionId, result.SourceResult.Folder, tc);
             }
@@ -151,7 +151,7 @@ namespace DalsaTix.Core.Capture
             SaveChanges(sessionId, coreCommonInfo, changeContainer, tc);
             result = tc.DeleteFolder(folderId);
             //write explicit validation errors to the transfer binary server
-            if (coreCommonInfo.ActivityType == (int)Agility.Sdk.Model.Enumerations.ActivityType.Review)
+            if (coreCommonInfo.ActivityType == (int)CaptureActivityType.Review)
             {
                 this.ValidateFolderForReview(sessionId, tc);
             }
@@ -163,7 +163,7 @@ namespace DalsaTix.Core.Capture
         {
             result = tc.MoveFolder(folderId, destinationFolderId, insertIndex);
             //write explicit validation errors to the transfer binary server
-            if (coreCommonInfo.ActivityType == (int)Agility.Sdk.Model.Enumerations.ActivityType.Review)
+            if (coreCommonInfo.ActivityType == (int)CaptureActivityType.Review)
             {
                 this.ValidateFolderForReview(sessionId, tc);
             }
@@ -175,7 +175,7 @@ namespace DalsaTix.Core.Capture
             SaveChanges(sessionId, coreCommonInfo, changeContainer, tc);
             result = tc.SwapFrontAndBackSides(documentId, sheetId);
             //write explicit validation errors to the transfer binary server
-            if (coreCommonInfo.ActivityType == (int)Agility.Sdk.Model.Enumerations.ActivityType.Review)
+            if (coreCommonInfo.ActivityType == (int)CaptureActivityType.Review)
             {
                 this.ValidateDocumentForReview(sessionId, documentId, tc);
             }
@@ -188,7 +188,7 @@ namespace DalsaTix.Core.Capture
             // Passes null for the document type argument of SetDocumentTypeAsConfirmed.
             tc.SetDocumentTypeAsConfirmed(documentId, null);
             //write explicit validation errors to the transfer binary server
-            if (coreCommonInfo.ActivityType == (int)Agility.Sdk.Model.Enumerations.ActivityType.Review)
+            if (coreCommonInfo.ActivityType == (int)CaptureActivityType.Review)
             {
                 this.ValidateDocumentForReview(sessionId, documentId, tc);
             }
@@ -198,7 +198,7 @@ namespace DalsaTix.Core.Capture
         {
             tc.RestoreDocumentProblem(documentId);
             //write explicit validation errors to the transfer binary server
-            if (coreCommonInfo.ActivityType == (int)Agility.Sdk.Model.Enumerations.ActivityType.Review)
+            if (coreCommonInfo.ActivityType == (int)CaptureActivityType.Review)
             {
                 this.ValidateDocumentForReview(sessionId, documentId, tc);
             }
@@ -553,7 +553,9 @@ namespace DalsaTix.Core.Capture
 
                                 ILinkedServerService linkedServerService = channelFactory.CreateChannel();
 
-                                Agility.Sdk.Model.LinkedServers.LinkedServer sdkLinkedServer = new Agility.Sdk.Model.LinkedServers.LinkedServer().ConvertFromCoreModel(linkedServer);
+                                Agility.Sdk.Model.LinkedServers.LinkedServer sdkLinkedServer = new Agility.Sdk.Model.LinkedServers.LinkedServer();
+
+                                sdkLinkedServer.ConvertFromCoreModel(linkedServer);
 
                                 Agility.Sdk.Model.LinkedServers.BinaryOffsetCollection binaryOffsetCollection = new Agility.Sdk.Model.LinkedServers.BinaryOffsetCollection();
                                 binaryOffsetCollection.ConvertFromCoreModel(binaryOffSetCollection);
@@ -595,7 +597,9 @@ namespace DalsaTix.Core.Capture
                         {
                             ILinkedServerService linkedServerService = channelFactory.CreateChannel();
 
-                            Agility.Sdk.Model.LinkedServers.LinkedServer sdkLinkedServer = new Agility.Sdk.Model.LinkedServers.LinkedServer().ConvertFromCoreModel(linkedServer);
+                            Agility.Sdk.Model.LinkedServers.LinkedServer sdkLinkedServer = new Agility.Sdk.Model.LinkedServers.LinkedServer();
+
+                            sdkLinkedServer.ConvertFromCoreModel(linkedServer);
 
                             Agility.Sdk.Model.LinkedServers.BinaryOffsetCollection binaryOffsetCollection = new Agility.Sdk.Model.LinkedServers.BinaryOffsetCollection();
                             binaryOffsetCollection.ConvertFromCoreModel(binaryOffSetCollection);

@@ -27,6 +27,8 @@ using Field = Galtarix.CEBPM.ThinClient.DocumentServices.Field;
 using PageImage = Galtarix.CEBPM.ThinClient.DocumentServices.PageImage;
 using Task = System.Threading.Tasks.Task;
 using VariantInfo = Galtarix.CEBPM.ThinClient.DocumentServices.VariantInfo;
+using DocumentValidationSummary = DalsaTix.Core.Model.Capture.Validation.DocumentValidationSummary;
+using FolderValidationSummary = DalsaTix.Core.Model.Capture.Validation.FolderValidationSummary;
 
 namespace DalsaTix.Core.Capture
 {
@@ -277,6 +279,14 @@ namespace DalsaTix.Core.Capture
             // The folder is valid only when no field result is invalid; an empty result counts as
             // valid.
             return helper.ValidateAndUpdateAllFields(sessionId).FieldValidationDataItems.FirstOrDefault(x => !x.IsValid) == null;
+        }
+
+        /// <summary>
+        /// Post-edit updates after a document was merged into another one of the same parent folder.
+        /// </summary>
+        private PostProcessUpdates GetPostBatchEditUpdates(string sourceDocumentId, string parentFolderId, string destinationDocId, IThinClientService thinClient)
+        {
+            return GetPostBatchEditUpdates(sourceDocumentId, null, destinationDocId, null, parentFolderId, thinClient);
         }
 
         private PostProcessUpdates GetPostBatchEditUpdates(string sourceDocumentId, string sourceFolderId,

@@ -63,5 +63,6 @@ namespace Galtarix.CEBPM.DataLayer.Api
         Double = 16,
         List = 17,
         TextBlock = 18,
+        FT_TABLE = Table,
     }
 }

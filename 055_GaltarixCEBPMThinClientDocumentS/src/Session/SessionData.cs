@@ -284,6 +284,79 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
       }
     }
 
+    /// <summary>
+    /// Session of the user, resource, process and licence category the batch is loaded for, and
+    /// the activity instance it runs in; CommonInfo carries them on.
+    /// </summary>
+    [DataMember( Order = 17 )]
+    public string SessionId { get; set; }
+
+    [DataMember( Order = 18 )]
+    public byte[] ResourceId { get; set; }
+
+    [DataMember( Order = 19 )]
+    public string ProcessId { get; set; }
+
+    [DataMember( Order = 20 )]
+    public double ProcessVersion { get; set; }
+
+    [DataMember( Order = 21 )]
+    public string CategoryId { get; set; }
+
+    [DataMember( Order = 22 )]
+    public Guid ActivityInstanceId { get; set; }
+
+    /// <summary>
+    /// Classification group of the batch's activity (id, version, name and category).
+    /// </summary>
+    [IgnoreDataMember]
+    public Galtarix.TaldeRo.DocumentServices.Api.ClassificationGroupData ClassificationGroup { get; private set; }
+
+    public void SetClassificationGroup( Galtarix.TaldeRo.DocumentServices.Api.ClassificationGroupData classificationGroup )
+    {
+      ClassificationGroup = classificationGroup;
+      SetDirty( true );
+    }
+
+    public void SetFolderNameTemplates( IList<string> folderNameTemplates )
+    {
+      FolderNameTemplates = folderNameTemplates;
+    }
+
+    public void SetDocumentNameTemplates( IDictionary<string, string> documentNameTemplates )
+    {
+      DocumentNameTemplates = documentNameTemplates;
+    }
+
+    public void SetDocumentTypeXmlMap( IDictionary<string, string> documentTypeXmlMap )
+    {
+      DocumentTypeXmlMap = documentTypeXmlMap;
+    }
+
+    public void SetDocumentTypeVariantMap( IDictionary<Tuple<string, string>, VariantInfo> documentTypeVariantMap )
+    {
+      DocumentTypeVariantMap = documentTypeVariantMap;
+    }
+
+    /// <summary>
+    /// The document types that may be chosen in the batch.
+    /// </summary>
+    public void SetAvailableDocumentTypes( IList<DocumentType> documentTypes )
+    {
+      DocumentTypes = documentTypes;
+    }
+
+    /// <summary>
+    /// Maps the default document type's XML under the session's default type name, so documents
+    /// falling back to that type find it; without a default type name there is nothing to map.
+    /// </summary>
+    public void AddDefaultDocumentTypeXml( string documentTypeXml )
+    {
+      if ( string.IsNullOrEmpty( DefaultDocTypeName ) ) return;
+      if ( DocumentTypeXmlMap == null ) DocumentTypeXmlMap = new Dictionary<string, string>();
+      DocumentTypeXmlMap[DefaultDocTypeName] = documentTypeXml;
+    }
+
     public CommonInfo CommonInfo
     {
       get
@@ -304,7 +377,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
                  folderNameTemplates = FolderNameTemplates,
                  DocumentTypes = DocumentTypes,
                  DocumentTypeXmlMap = DocumentTypeXmlMap,
-                 DocumentTypeVariantMap = DocumentTypeVariantMap
+                 DocumentTypeVariantMap = DocumentTypeVariantMap,
+                 ActivityInstanceId = ActivityInstanceId,
+                 ResourceId = ResourceId,
+                 ProcessId = ProcessId,
+                 ProcessVersion = ProcessVersion
                } );
       }
       set { _commonInfo = value; }

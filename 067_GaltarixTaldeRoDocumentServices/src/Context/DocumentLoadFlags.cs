@@ -20,5 +20,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Context
         LoadAnnotations = 1,
         LoadFields = 2,
         LoadPages = 4,
+        Fields = 1 << 3,
+        AllTables = 1 << 4,
     }
 }

@@ -20,7 +20,7 @@ namespace DalsaTix.Core.Model.Capture.Validation
         /// Wraps a thin-client document with its validation output. The stream is stored as given,
         /// not copied, so whoever reads it later shares its position and lifetime.
         /// </summary>
-        public DocumentValidationSummary(Galtarix.CEBPM.ThinClient.DocumentServices.Document document, Stream validationResults, string textValidationResults) : base(document)
+        public DocumentValidationSummary(Galtarix.CEBPM.ThinClient.DocumentServices.Document document, Stream validationResults, string textValidationResults = null) : base(document)
         {
             this.ValidationResults = (validationResults);
             this.TextValidationResults = (textValidationResults);

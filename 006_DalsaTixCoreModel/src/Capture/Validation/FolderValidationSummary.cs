@@ -26,7 +26,7 @@ namespace DalsaTix.Core.Model.Capture.Validation
         /// This overload never calls Initialize, so DocTypes and FolderValidationSummaries stay
         /// null unless the base or the caller sets them.
         /// </summary>
-        public FolderValidationSummary(Galtarix.CEBPM.ThinClient.DocumentServices.Folder folder, Stream validationResults, string textValidationResults) : base(folder, true)
+        public FolderValidationSummary(Galtarix.CEBPM.ThinClient.DocumentServices.Folder folder, Stream validationResults, string textValidationResults = null) : base(folder, true)
         {
             this.ValidationResults = validationResults;
             this.TextValidationResults = textValidationResults;
