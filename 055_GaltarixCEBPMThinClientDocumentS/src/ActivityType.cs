@@ -85,5 +85,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         QuestionnaireIndexing = 46,
         ImportExport = 47,
         ValidateUpdateFolderDocument = 48,
+        TransferLinkedServer = 49,
     }
 }

@@ -298,8 +298,18 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             return Interpolate(sessionData, docId, fieldIdentity, selectedRowIndex);
         }
 
+        /// <summary>
+        /// Interpolates from the selected row up to endIndex (-1: the last row).
+        /// </summary>
+        public ChangeContainer Interpolate(string batchId, string docId, FieldIdentity fieldIdentity,
+            int selectedRowIndex, int endIndex)
+        {
+            InternalSessionData sessionData = SessionDataManager.GetSessionData(batchId);
+            return Interpolate(sessionData, docId, fieldIdentity, selectedRowIndex, endIndex);
+        }
+
         private ChangeContainer Interpolate(InternalSessionData sessionData, string docId,
-            FieldIdentity fieldIdentity, int selectedRowIndex)
+            FieldIdentity fieldIdentity, int selectedRowIndex, int endIndex = -1)
         {
             IFolder parentFolder;
             IDocument document =
@@ -329,7 +339,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                     row.Tag = InvalidRowTag;
                 }
 
-                document.InterpolateFromTableRow(fieldIdentity.FieldId, selectedRowIndex);
+                document.InterpolateFromTableRow(fieldIdentity.FieldId, selectedRowIndex, endIndex);
                 change.DocumentId = docId;
                 IList<Field> dsFields = new List<Field>();
                 Field dsTableField = new Field(field, false);

@@ -417,6 +417,15 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
         #endregion
         #endregion Synchronization
+
+        #region Capture runtime operations
+
+        /// <summary>
+        /// Interpolates from the selected row up to endIndex (-1: the last row).
+        /// </summary>
+        ChangeContainer Interpolate(string batchId, string docId, FieldIdentity fieldIdentity, int selectedIndex, int endIndex);
+
+        #endregion
     }
 
     #endregion Interface IDocumentServices

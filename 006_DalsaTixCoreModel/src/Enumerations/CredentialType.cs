@@ -34,5 +34,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		Windows,
 		NTLM,
 		Anonymous,
+		UserNameAndPassword = UserCredentials,
+		WindowsIntegratedSecurity = Windows,
     }
 }

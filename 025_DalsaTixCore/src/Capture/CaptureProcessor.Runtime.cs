@@ -10,6 +10,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+using FolderType = DalsaTix.Core.Model.Capture.FolderType;
+using FolderValidationSummary = DalsaTix.Core.Model.Capture.Validation.FolderValidationSummary;
 
 namespace DalsaTix.Core.Capture {
     public partial class CaptureRuntimeProcessor : CaptureProcessor {
@@ -94,7 +96,7 @@ namespace DalsaTix.Core.Capture {
                 // current document.
                 SaveChanges(sessionId, coreCommonInfo, changeContainer, scopedTc.ThinClientApi);
 
-                var container = scopedTc.ThinClientApi.InsertTableRow(documentId, fieldId, -1, dict, false, null, null);
+                var container = scopedTc.ThinClientApi.InsertTableRow(documentId, fieldId, -1, dict, false, null);
                 SaveChanges(sessionId, coreCommonInfo, container, scopedTc.ThinClientApi);
             }
 
@@ -121,7 +123,7 @@ namespace DalsaTix.Core.Capture {
 
                 SaveChanges(sessionId, coreCommonInfo, changeContainer, scopedTc.ThinClientApi);
 
-                var container = scopedTc.ThinClientApi.InsertTableRow(documentId, fieldId, -1, dict, false, null, null);
+                var container = scopedTc.ThinClientApi.InsertTableRow(documentId, fieldId, -1, dict, false, null);
                 SaveChanges(sessionId, coreCommonInfo, container, scopedTc.ThinClientApi);
                 output = scopedTc.ThinClientApi.GetPostValidationUpdates(false, documentId, changes);
             }
@@ -277,7 +279,7 @@ namespace DalsaTix.Core.Capture {
                 // covers what those validators depend on.
                 RuntimeFieldCollection usedFields = captureValidationHelper.GetFieldsBeingUsedByDocFolValidators();
 
-                result = captureValidationHelper.DocumentType.Validate(summary, usedFields);
+                result = captureValidationHelper.DocumentType.Validate(new DalsaTix.Core.Model.Capture.Validation.DocumentValidationSummary(summary), usedFields);
 
                 // Either branch writes the outcome, so a previous review mark is always replaced
                 // by this result.

@@ -667,7 +667,7 @@ namespace DalsaTix.Core.Capture
                 this.SaveChanges(sessionId, coreCommonInfo, changeContainer, scope.ThinClientApi);
                 // A rowIndex of -1 appends the row at the end. The id identifies the item that
                 // holds the table field.
-                var _tableRowResult = scope.ThinClientApi.InsertTableRow(id, parstedFieldIdentity, rowIndex, null, true, null, null);
+                var _tableRowResult = scope.ThinClientApi.InsertTableRow(id, parstedFieldIdentity, rowIndex, null, true, null);
 
                 //To tell the SDK cache layer that we had just updated its state via direct API usage, we call SaveChanges
                 this.SaveChanges(sessionId, coreCommonInfo, _tableRowResult, scope.ThinClientApi);

@@ -24,6 +24,9 @@ namespace DalsaTix.Core.Capture
     using ApplicationSettings = DalsaTix.Common.Configuration.ApplicationSettings;
     using CommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;
     using Process = Agility.Sdk.Model.Processes.Process;
+    using PageData = Galtarix.CEBPM.ThinClient.DocumentServices.PageData;
+    using DocumentDataInput = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentDataInput;
+    using BinaryData = Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData;
 
     public partial class CaptureRuntimeProcessor : CaptureProcessor
     {
@@ -195,13 +198,13 @@ namespace DalsaTix.Core.Capture
                     // stream, so that stream must not be null in that case.
                     if (isMultipage || memoryStreams.Count == 0)
                     {
-                        streamData = this.CreateFromStream(saveDocumentToFileSystemStream);
+                        streamData = CreateFromStream(saveDocumentToFileSystemStream);
                     }
                     else
                     {
                         // One stream object per image keeps single-image pages in the same order
                         // as memoryStreams.
-                        streamData = memoryStreams.Select(s => this.CreateFromStream(s)).ToList();
+                        streamData = memoryStreams.Select(s => CreateFromStream(s)).ToList();
                     }
 
                     var documentDataInput = new List<DocumentDataInput>
@@ -420,7 +423,7 @@ namespace DalsaTix.Core.Capture
                             var entry = transferInfo.TransferStatus.BinaryMappings.ElementAt(i);
                             // Only mappings with a value of -1 are fetched and sent. Mappings with
                             // any other value are skipped here.
-                            if (entry.Value == -1)
+                            if (entry.Value == null)
                             {
                                 // The position before this binary is remembered so that a retry
                                 // can seek back and overwrite a partial write instead of appending
@@ -555,13 +558,13 @@ namespace DalsaTix.Core.Capture
             JobIdentity result = new JobIdentity();
 
             // convert to the sdk namespace
-            Sdk.Model.LinkedServers.LinkedServerSettings linkedServerSettings = new Sdk.Model.LinkedServers.LinkedServerSettings();
+            Agility.Sdk.Model.LinkedServers.LinkedServerSettings linkedServerSettings = new Agility.Sdk.Model.LinkedServers.LinkedServerSettings();
             linkedServerSettings.ConvertFromCoreModel(linkedServer.Settings);
 
-            Sdk.Model.Processes.ProcessIdentity processIdentity = new Sdk.Model.Processes.ProcessIdentity();
+            Agility.Sdk.Model.Processes.ProcessIdentity processIdentity = new Agility.Sdk.Model.Processes.ProcessIdentity();
             processIdentity.ConvertFromCoreModel(documentsReceivedProcess);
 
-            Sdk.Model.CaseProcesses.CaseIdentity caseIdentity = new Sdk.Model.CaseProcesses.CaseIdentity();
+            Agility.Sdk.Model.CaseProcesses.CaseIdentity caseIdentity = new Agility.Sdk.Model.CaseProcesses.CaseIdentity();
             if (caseJobIdentity != null)
             {
                 // This sets the flag on the caller's object before conversion, so the change
@@ -570,20 +573,20 @@ namespace DalsaTix.Core.Capture
                 caseIdentity.ConvertFromCoreModel(caseJobIdentity);
             }
 
-            Sdk.Model.Processes.ProcessInitialization processInitialization = new Sdk.Model.Processes.ProcessInitialization();
+            Agility.Sdk.Model.Processes.ProcessInitialization processInitialization = new Agility.Sdk.Model.Processes.ProcessInitialization();
 
             if (documentsReceivedProcessInputs != null)
             {
                 processInitialization.ConvertFromCoreModel(documentsReceivedProcessInputs);
             }
 
-            Sdk.Model.License.LicenseServerInfo licenseServerInfo = new Sdk.Model.License.LicenseServerInfo();
+            Agility.Sdk.Model.License.LicenseServerInfo licenseServerInfo = new Agility.Sdk.Model.License.LicenseServerInfo();
             licenseServerInfo.ConvertFromCoreModel(productLicense);
 
-            var transInfo = new Sdk.Model.LinkedServers.TransformationInfo();
+            var transInfo = new Agility.Sdk.Model.LinkedServers.TransformationInfo();
 
             transInfo.Data = transferInfo.Data;
-            transInfo.TransferBinaryInfo = new Sdk.Model.LinkedServers.TransferBinaryInfo();
+            transInfo.TransferBinaryInfo = new Agility.Sdk.Model.LinkedServers.TransferBinaryInfo();
             // A missing BatchId is generated and written back into transferInfo, so later cleanup
             // and the retry below share the same value.
             if (string.IsNullOrEmpty(transferInfo.TransferStatus.BatchId))
@@ -599,7 +602,7 @@ namespace DalsaTix.Core.Capture
 
             foreach (var entry in transferInfo.TransferStatus.BinaryMappings)
             {
-                var entryBM = new Sdk.Model.LinkedServers.BinaryMapping();
+                var entryBM = new Agility.Sdk.Model.LinkedServers.BinaryMapping();
                 // Keys and values are sent as invariant-culture strings, so a -1 value reaches the
                 // target as "-1".
                 entryBM.SourceBinaryId = entry.Key.ToString(CultureInfo.InvariantCulture);

@@ -63,7 +63,7 @@ namespace DalsaTix.Core.Capture
                     {
                         // The rules cache is rebuilt after rows are removed, because rules keyed
                         // by row index would otherwise point at shifted rows.
-                        this.RebuildRulesCacheAfterRowAddRemove(doc, scopedTc.ThinClientApi, galtarixFieldIdentity, indexRows, false);
+                        RebuildRulesCacheAfterRowAddRemove(doc, scopedTc.ThinClientApi, galtarixFieldIdentity, indexRows, false);
                     },
                 };
                 scopedTc.ThinClientApi.DeleteTableRow(id, galtarixFieldIdentity, indexRows, handler);

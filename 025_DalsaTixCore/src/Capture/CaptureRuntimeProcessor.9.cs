@@ -583,7 +583,7 @@ namespace DalsaTix.Core.Capture
                                     // parsed with the invariant culture. A non-numeric id throws
                                     // here and counts as a failed attempt. A repeated source id
                                     // overwrites the earlier mapping.
-                                    transferInfo.TransferStatus.BinaryMappings[long.Parse(binaryMapping.SourceBinaryId, CultureInfo.InvariantCulture)] = long.Parse(binaryMapping.TargetBinaryId, CultureInfo.InvariantCulture);
+                                    transferInfo.TransferStatus.BinaryMappings[binaryMapping.SourceBinaryId] = binaryMapping.TargetBinaryId;
                                 }
                             }
                         }
@@ -620,7 +620,7 @@ namespace DalsaTix.Core.Capture
 
                             foreach (BinaryMapping binaryMapping in transferInfoFromDestination.BinaryMappings)
                             {
-                                transferInfo.TransferStatus.BinaryMappings[long.Parse(binaryMapping.SourceBinaryId, CultureInfo.InvariantCulture)] = long.Parse(binaryMapping.TargetBinaryId, CultureInfo.InvariantCulture);
+                                transferInfo.TransferStatus.BinaryMappings[binaryMapping.SourceBinaryId] = binaryMapping.TargetBinaryId;
                             }
                         }
                     }

@@ -37,7 +37,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization
     public class TransferStatus
     {
         [DataMember]
-        public IDictionary<long, long> BinaryMappings { get; set; }
+        public IDictionary<string, string> BinaryMappings { get; set; }
 
         [DataMember]
         public string BatchId { get; set; }

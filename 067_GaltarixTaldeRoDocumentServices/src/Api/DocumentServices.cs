@@ -254,7 +254,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 			CommonInfo contextInfo = sessionData.CommonInfo;
 			contextInfo.BatchId = sessionData.BatchId;
 			BatchDataAccessor accessor = new BatchDataAccessor(contextInfo, configMgr);
-			return DocumentServicesContextExtensions.WithContext<IThinClientService>(new Implementation.ThinClientServiceImpl(accessor), contextData);
+			return DocumentServicesContextExtensions.WithContext<IThinClientService>(new Implementation.ThinClientServiceImpl(accessor) { InitializationSessionData = sessionData }, contextData);
 		}
 	}	
 
@@ -711,6 +711,50 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 			}
 
 			public BatchEditResults UnrejectPages(string docId, IEnumerable<int> pageIndexes) { return BatchServices.UnrejectPages(BatchId, docId, pageIndexes); }
+
+			#region Capture runtime operations
+
+			/// <summary>
+			/// The session data given when the service was created for a batch initialization.
+			/// </summary>
+			internal SessionData InitializationSessionData { get; set; }
+
+			public SessionInitResult LoadBatch(BatchInitializationData data, string unloadBatchJson = null)
+			{
+				SessionData sessionData = InitializationSessionData ?? BatchDataAccessor.Session;
+				if (data != null)
+				{
+					sessionData.DocumentTypeXml = data.DocumentTypeXml;
+					sessionData.FolderTypeXml = data.FolderTypeXml;
+				}
+
+				return BatchServices.LoadBatch(sessionData, unloadBatchJson);
+			}
+
+			public long GetSupportedChunkSizeInBytes(long maximumBinaryChunkSizeKb)
+			{
+				return maximumBinaryChunkSizeKb <= 0 ? 0 : maximumBinaryChunkSizeKb * 1024;
+			}
+
+			public ChangeContainer Interpolate(string docId, FieldIdentity fieldIdentity, int selectedIndex, int endIndex = -1, DocumentSdkHandler handler = null)
+			{
+				var result = BatchServices.Interpolate(BatchId, docId, fieldIdentity, selectedIndex, endIndex);
+				RunAfterChange(docId, handler);
+				return result;
+			}
+
+			public ValidationResults GetObjectValidationResults(IExtendedData dataObject)
+			{
+				var results = SharedLogic.Field.FieldLogic.GetValidationResults(dataObject);
+				return new ValidationResults { BinaryResults = results.BinaryResults, TextResults = results.TextResults };
+			}
+
+			public void SaveObjectValidationResults(IExtendedData dataObject, ValidationResults validationResults)
+			{
+				SharedLogic.Field.FieldLogic.SaveFieldValidationData(dataObject, new FieldValidationData { ValidationResults = validationResults?.BinaryResults, TextValidationResults = validationResults?.TextResults });
+			}
+
+			#endregion
 
 			protected override void Dispose(bool disposing)
 			{

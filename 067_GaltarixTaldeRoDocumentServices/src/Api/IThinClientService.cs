@@ -92,5 +92,30 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         BatchEditResults RejectPages(string docId, IEnumerable<int> pageIndexes, string rejectionNote);
 
         BatchEditResults UnrejectPages(string docId, IEnumerable<int> pageIndexes);
+
+        #region Capture runtime operations
+
+        /// <summary>
+        /// Loads the batch of the session data this service was created for, with the given type
+        /// definitions; unloadBatchJson is the encrypted result of the previous unload (available
+        /// volume), or null.
+        /// </summary>
+        SessionInitResult LoadBatch(BatchInitializationData data, string unloadBatchJson = null);
+
+        /// <summary>
+        /// The binary chunk size in bytes the services accept for the given server maximum in KB.
+        /// </summary>
+        long GetSupportedChunkSizeInBytes(long maximumBinaryChunkSizeKb);
+
+        /// <summary>
+        /// Interpolates the table from the selected row up to endIndex (-1: the last row).
+        /// </summary>
+        ChangeContainer Interpolate(string docId, FieldIdentity fieldIdentity, int selectedIndex, int endIndex = -1, DocumentSdkHandler handler = null);
+
+        ValidationResults GetObjectValidationResults(IExtendedData dataObject);
+
+        void SaveObjectValidationResults(IExtendedData dataObject, ValidationResults validationResults);
+
+        #endregion
     }
 }
