@@ -25,6 +25,12 @@ namespace Agility.Sdk.Model.LinkedServers
         public DalsaTix.Core.Model.Variables.JobVariableSummaryCollection TargetServerCredentialsSecretNameVars { get; set; }
 
         /// <summary>
+        /// Whether both credential sets authenticate against Windows.
+        /// </summary>
+        [DataMember(Name = "AuthenticateAgainstWindows", Order = 5, IsRequired = false)]
+        public bool AuthenticateAgainstWindows { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -66,6 +72,7 @@ namespace Agility.Sdk.Model.LinkedServers
             }
             this.CurrentServerCredentialsSecretNameVars = coreModelObject.CurrentServerCredentialsSecretNameVars;
             this.TargetServerCredentialsSecretNameVars = coreModelObject.TargetServerCredentialsSecretNameVars;
+            this.AuthenticateAgainstWindows = coreModelObject.AuthenticateAgainstWindows;
         }
     }
 }

@@ -754,6 +754,90 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 				SharedLogic.Field.FieldLogic.SaveFieldValidationData(dataObject, new FieldValidationData { ValidationResults = validationResults?.BinaryResults, TextValidationResults = validationResults?.TextResults });
 			}
 
+			/// <summary>
+			/// A group applies to the documents of the types it names (to all when it names none).
+			/// A table cell identity hides only its column; any other identity the whole field.
+			/// </summary>
+			public void ApplyFieldGroupMasks(SessionInitResult sessionInitResult, IEnumerable<MaskFieldGroup> maskFieldGroups)
+			{
+				if (sessionInitResult == null || maskFieldGroups == null)
+				{
+					return;
+				}
+
+				List<MaskFieldGroup> groups = maskFieldGroups.ToList();
+				foreach (Galtarix.CEBPM.ThinClient.DocumentServices.Document document in GetLoadedDocuments(sessionInitResult))
+				{
+					var selectors = new Dictionary<string, HiddenFieldSelector>();
+					var wholeFields = new HashSet<string>();
+					IEnumerable<FieldIdentity> fieldIdentities = groups
+						.Where(g => g.DocTypeIdentities == null || !g.DocTypeIdentities.Any() || g.DocTypeIdentities.Any(t => t.Id == document.TypeId))
+						.SelectMany(g => (g.HiddenFieldIdentities ?? new List<FieldIdentity>()).Concat(g.MaskedFieldIdentities ?? new List<FieldIdentity>()));
+					foreach (FieldIdentity fieldIdentity in fieldIdentities)
+					{
+						Field field = document.Fields?.FirstOrDefault(f => f.Id == fieldIdentity.FieldId);
+						if (field == null)
+						{
+							continue;
+						}
+
+						if (!selectors.TryGetValue(field.Id, out HiddenFieldSelector selector))
+						{
+							selectors[field.Id] = selector = new HiddenFieldSelector(field.Id, field.Name);
+						}
+
+						ColumnMapping column = fieldIdentity.TableColumn >= 0 ? field.Table?.ColumnsMapping?.FirstOrDefault(c => c.Index == fieldIdentity.TableColumn) : null;
+						if (column == null)
+						{
+							wholeFields.Add(field.Id);
+						}
+						else
+						{
+							selector.AddIgnoredColumn(column.Id, column.Name);
+						}
+					}
+
+					foreach (string fieldId in wholeFields)
+					{
+						selectors[fieldId].IgnoredColumns.Clear();
+					}
+
+					if (selectors.Count > 0)
+					{
+						document.HiddenFields = (document.HiddenFields ?? new List<HiddenFieldSelector>()).Concat(selectors.Values).ToList();
+						document.HideFieldValues(selectors.Values);
+					}
+				}
+			}
+
+			private static IEnumerable<Galtarix.CEBPM.ThinClient.DocumentServices.Document> GetLoadedDocuments(SessionInitResult sessionInitResult)
+			{
+				if (sessionInitResult.Document != null)
+				{
+					yield return sessionInitResult.Document;
+				}
+
+				var folders = new Stack<Folder>();
+				if (sessionInitResult.Folder != null)
+				{
+					folders.Push(sessionInitResult.Folder);
+				}
+
+				while (folders.Count > 0)
+				{
+					Folder folder = folders.Pop();
+					foreach (var document in folder.Documents ?? new List<Galtarix.CEBPM.ThinClient.DocumentServices.Document>())
+					{
+						yield return document;
+					}
+
+					foreach (Folder subFolder in folder.Folders ?? new List<Folder>())
+					{
+						folders.Push(subFolder);
+					}
+				}
+			}
+
 			#endregion
 
 			protected override void Dispose(bool disposing)

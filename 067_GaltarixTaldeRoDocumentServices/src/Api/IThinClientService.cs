@@ -116,6 +116,12 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         void SaveObjectValidationResults(IExtendedData dataObject, ValidationResults validationResults);
 
+        /// <summary>
+        /// Hides, in the documents the batch was loaded with, the values of the fields the mask
+        /// groups for their document type name.
+        /// </summary>
+        void ApplyFieldGroupMasks(SessionInitResult sessionInitResult, IEnumerable<MaskFieldGroup> maskFieldGroups);
+
         #endregion
     }
 }
