@@ -580,9 +580,8 @@ namespace DalsaTix.Core.Capture
                                 foreach (BinaryMapping binaryMapping in transferInfoFromDestination.BinaryMappings)
                                 {
                                     // Source and target binary ids come back as strings and are
-                                    // parsed with the invariant culture. A non-numeric id throws
-                                    // here and counts as a failed attempt. A repeated source id
-                                    // overwrites the earlier mapping.
+                                    // kept as such, as the transfer status maps them. A repeated
+                                    // source id overwrites the earlier mapping.
                                     transferInfo.TransferStatus.BinaryMappings[binaryMapping.SourceBinaryId] = binaryMapping.TargetBinaryId;
                                 }
                             }
