@@ -254,7 +254,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 			CommonInfo contextInfo = sessionData.CommonInfo;
 			contextInfo.BatchId = sessionData.BatchId;
 			BatchDataAccessor accessor = new BatchDataAccessor(contextInfo, configMgr);
-			return DocumentServicesContextExtensions.WithContext<IThinClientService>(new Implementation.ThinClientServiceImpl(accessor), contextData);
+			return DocumentServicesContextExtensions.WithContext<IThinClientService>(new Implementation.ThinClientServiceImpl(accessor) { InitializationSessionData = sessionData }, contextData);
 		}
 	}	
 
@@ -711,6 +711,134 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 			}
 
 			public BatchEditResults UnrejectPages(string docId, IEnumerable<int> pageIndexes) { return BatchServices.UnrejectPages(BatchId, docId, pageIndexes); }
+
+			#region Capture runtime operations
+
+			/// <summary>
+			/// The session data given when the service was created for a batch initialization.
+			/// </summary>
+			internal SessionData InitializationSessionData { get; set; }
+
+			public SessionInitResult LoadBatch(BatchInitializationData data, string unloadBatchJson = null)
+			{
+				SessionData sessionData = InitializationSessionData ?? BatchDataAccessor.Session;
+				if (data != null)
+				{
+					sessionData.DocumentTypeXml = data.DocumentTypeXml;
+					sessionData.FolderTypeXml = data.FolderTypeXml;
+				}
+
+				return BatchServices.LoadBatch(sessionData, unloadBatchJson);
+			}
+
+			public long GetSupportedChunkSizeInBytes(long maximumBinaryChunkSizeKb)
+			{
+				return maximumBinaryChunkSizeKb <= 0 ? 0 : maximumBinaryChunkSizeKb * 1024;
+			}
+
+			public ChangeContainer Interpolate(string docId, FieldIdentity fieldIdentity, int selectedIndex, int endIndex = -1, DocumentSdkHandler handler = null)
+			{
+				var result = BatchServices.Interpolate(BatchId, docId, fieldIdentity, selectedIndex, endIndex);
+				RunAfterChange(docId, handler);
+				return result;
+			}
+
+			public ValidationResults GetObjectValidationResults(IExtendedData dataObject)
+			{
+				var results = SharedLogic.Field.FieldLogic.GetValidationResults(dataObject);
+				return new ValidationResults { BinaryResults = results.BinaryResults, TextResults = results.TextResults };
+			}
+
+			public void SaveObjectValidationResults(IExtendedData dataObject, ValidationResults validationResults)
+			{
+				SharedLogic.Field.FieldLogic.SaveFieldValidationData(dataObject, new FieldValidationData { ValidationResults = validationResults?.BinaryResults, TextValidationResults = validationResults?.TextResults });
+			}
+
+			/// <summary>
+			/// A group applies to the documents of the types it names (to all when it names none).
+			/// A table cell identity hides only its column; any other identity the whole field.
+			/// </summary>
+			public void ApplyFieldGroupMasks(SessionInitResult sessionInitResult, IEnumerable<MaskFieldGroup> maskFieldGroups)
+			{
+				if (sessionInitResult == null || maskFieldGroups == null)
+				{
+					return;
+				}
+
+				List<MaskFieldGroup> groups = maskFieldGroups.ToList();
+				foreach (Galtarix.CEBPM.ThinClient.DocumentServices.Document document in GetLoadedDocuments(sessionInitResult))
+				{
+					var selectors = new Dictionary<string, HiddenFieldSelector>();
+					var wholeFields = new HashSet<string>();
+					IEnumerable<FieldIdentity> fieldIdentities = groups
+						.Where(g => g.DocTypeIdentities == null || !g.DocTypeIdentities.Any() || g.DocTypeIdentities.Any(t => t.Id == document.TypeId))
+						.SelectMany(g => (g.HiddenFieldIdentities ?? new List<FieldIdentity>()).Concat(g.MaskedFieldIdentities ?? new List<FieldIdentity>()));
+					foreach (FieldIdentity fieldIdentity in fieldIdentities)
+					{
+						Field field = document.Fields?.FirstOrDefault(f => f.Id == fieldIdentity.FieldId);
+						if (field == null)
+						{
+							continue;
+						}
+
+						if (!selectors.TryGetValue(field.Id, out HiddenFieldSelector selector))
+						{
+							selectors[field.Id] = selector = new HiddenFieldSelector(field.Id, field.Name);
+						}
+
+						ColumnMapping column = fieldIdentity.TableColumn >= 0 ? field.Table?.ColumnsMapping?.FirstOrDefault(c => c.Index == fieldIdentity.TableColumn) : null;
+						if (column == null)
+						{
+							wholeFields.Add(field.Id);
+						}
+						else
+						{
+							selector.AddIgnoredColumn(column.Id, column.Name);
+						}
+					}
+
+					foreach (string fieldId in wholeFields)
+					{
+						selectors[fieldId].IgnoredColumns.Clear();
+					}
+
+					if (selectors.Count > 0)
+					{
+						document.HiddenFields = (document.HiddenFields ?? new List<HiddenFieldSelector>()).Concat(selectors.Values).ToList();
+						document.HideFieldValues(selectors.Values);
+					}
+				}
+			}
+
+			private static IEnumerable<Galtarix.CEBPM.ThinClient.DocumentServices.Document> GetLoadedDocuments(SessionInitResult sessionInitResult)
+			{
+				if (sessionInitResult.Document != null)
+				{
+					yield return sessionInitResult.Document;
+				}
+
+				var folders = new Stack<Folder>();
+				if (sessionInitResult.Folder != null)
+				{
+					folders.Push(sessionInitResult.Folder);
+				}
+
+				while (folders.Count > 0)
+				{
+					Folder folder = folders.Pop();
+					foreach (var document in folder.Documents ?? new List<Galtarix.CEBPM.ThinClient.DocumentServices.Document>())
+					{
+						yield return document;
+					}
+
+					foreach (Folder subFolder in folder.Folders ?? new List<Folder>())
+					{
+						folders.Push(subFolder);
+					}
+				}
+			}
+
+			#endregion
 
 			protected override void Dispose(bool disposing)
 			{
