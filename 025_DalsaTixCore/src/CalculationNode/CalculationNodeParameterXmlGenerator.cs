@@ -17,8 +17,9 @@ using System.Collections.Generic;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.Enumerations;
-using CalculationScriptCollection = DalsaTix.Core.Model.Calculations.CalculationScriptCollection;
-using CalculationScript = DalsaTix.Core.Model.Calculations.CalculationScript;
+using CalculationScriptCollection = Agility.Sdk.Model.Calculations.CalculationScriptCollection;
+using CalculationScript = Agility.Sdk.Model.Calculations.CalculationScript;
+using Variable = DalsaTix.Core.Model.Variables.Variable;
 using DecisionTableCondition = DalsaTix.Core.Model.BusinessRules.DecisionTableCondition;
 using DotNetActivity = DalsaTix.Core.Model.Activities.DotNetActivity;
 using VariableCollection = DalsaTix.Core.Model.Variables.VariableCollection;
@@ -73,12 +74,12 @@ namespace DalsaTix.Core.CalculationNode
             {
                 calculationScript = new CalculationScript();
                 calculationScript.TargetVariable = new OutputVariable();
-                calculationScript.TargetVariable.Id = conditionItem.VariableIdentity.Id;
-                calculationScript.TargetVariable.Value = conditionItem.VariableIdentity.Name;
+                calculationScript.TargetVariable.Id = conditionItem.Name;
+                calculationScript.TargetVariable.Value = conditionItem.Name;
                 calculationScript.UseBusinessCalendar = false;
                 Rule scriptRule = new Rule();
-                scriptRule.RuleType = (short)Agility.Sdk.Model.Enumerations.RuleType.Expression;
-                scriptRule.Script = conditionItem.Script;
+                scriptRule.RuleType = (short)RuleEditorType.Expression;
+                scriptRule.Script = Convert.ToString(conditionItem.Value, System.Globalization.CultureInfo.InvariantCulture);
                 calculationScript.Script = scriptRule.SerializeRuleToNewFormat(scriptRule);
                 calculationScripts.Add(calculationScript);
             });
@@ -94,7 +95,7 @@ namespace DalsaTix.Core.CalculationNode
                 calculationScript.TargetVariable.Value = "ExecutionResult";
                 calculationScript.UseBusinessCalendar = false;
                 Rule scriptRule = new Rule();
-                scriptRule.RuleType = (short)Agility.Sdk.Model.Enumerations.RuleType.Expression;
+                scriptRule.RuleType = (short)RuleEditorType.Expression;
                 // The invariant culture keeps the number free of culture-specific digits or
                 // separators.
                 scriptRule.Script = rowNumber.ToString(System.Globalization.CultureInfo.InvariantCulture);

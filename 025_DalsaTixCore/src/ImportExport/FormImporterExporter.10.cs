@@ -425,7 +425,7 @@ namespace DalsaTix.Core.ImportExport
             {
                 if (!String.IsNullOrEmpty(dataList.DefaultValue))
                 {
-                    foreach (Model.Lookups.LookupItem item in dataList.Items)
+                    foreach (Model.Entities.ChoiceDataSourceEntity item in dataList.Items)
                     {
                         // Only the first item whose display text matches the list default ignoring
                         // case is marked. Later duplicates stay unmarked.

@@ -115,13 +115,13 @@ namespace DalsaTix.Core.Nodes
             {
                 // Table outputs are typed as string and others as object. The output's VariableId
                 // fills source, value and field alike.
-                var member1 = GenerateMember(output is TableOutput ? typeof(string).FullName : typeof(object).FullName, "Value", output.VariableId.ToString(), output.VariableId.ToString(), output.VariableId.ToString());
+                var member1 = GenerateMember(output is TableOutput ? typeof(string).FullName : typeof(object).FullName, "Value", output.Name, output.Name, output.Name);
                 var member2 = GenerateMember(typeof(int).FullName, "Size", "inline", string.Empty, string.Empty);
                 // Only table outputs carry a column type, the short value of their VariableType.
                 // Other outputs leave it empty.
                 var member3 = output is TableOutput
-                                  ? GenerateMember(typeof(Agility.Sdk.Model.Variables.ComplexVarColumnType).FullName, "ColumnType", "inline", ((short)output.VariableType).ToString(CultureInfo.InvariantCulture), string.Empty)
-                                  : GenerateMember(typeof(Agility.Sdk.Model.Variables.ComplexVarColumnType).FullName, "ColumnType", "inline", string.Empty, string.Empty);
+                                  ? GenerateMember(typeof(short).FullName, "ColumnType", "inline", ((short)output.Type).ToString(CultureInfo.InvariantCulture), string.Empty)
+                                  : GenerateMember(typeof(short).FullName, "ColumnType", "inline", string.Empty, string.Empty);
 
                 memberComplexVariableColumnData.SubMember.Add(member1);
                 memberComplexVariableColumnData.SubMember.Add(member2);
