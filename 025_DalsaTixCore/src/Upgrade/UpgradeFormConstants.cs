@@ -180,17 +180,17 @@ namespace DalsaTix.Core.Upgrade
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Sfdl", Justification = "This is ok")]
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "sfdl", Justification = "This is ok")]
         [SuppressMessage("Microsoft.Reliability", "CA2000:Dispose objects before losing scope", Justification = "This is Ok")]
-        public static TaldeRo.Legacy.sfdlentity DeserializeSfdlXml(string sfdlXml)
+        public static DalsaTix.Core.Model.DAS.SfdlEntity DeserializeSfdlXml(string sfdlXml)
         {
             // Builds a serializer for the legacy SFDL entity type from an SFDL XML string.
-            XmlSerializer xmlSerializer = new XmlSerializer(typeof(TaldeRo.Legacy.sfdlentity));
+            XmlSerializer xmlSerializer = new XmlSerializer(typeof(DalsaTix.Core.Model.DAS.SfdlEntity), new XmlRootAttribute(DalsaTix.Core.Model.XmlTags.SfdlEntityTag));
             XmlTextReader textReader = new XmlTextReader(new StringReader(sfdlXml));
             // Setting XmlResolver to null stops the reader from resolving external entities or
             // DTDs named in the input XML.
             textReader.XmlResolver = null;
             // Malformed XML or a root that does not match the entity type raises
             // InvalidOperationException, and the reader is never disposed.
-            return (TaldeRo.Legacy.sfdlentity)xmlSerializer.Deserialize(textReader);
+            return (DalsaTix.Core.Model.DAS.SfdlEntity)xmlSerializer.Deserialize(textReader);
         }
 
         /// <summary>

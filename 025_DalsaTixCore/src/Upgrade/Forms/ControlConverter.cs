@@ -107,7 +107,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// cell for the panel. It then recurses into nested panels, which add their own rows to the
         /// same column.
         /// </summary>
-        static void UpgradePanelControl(DalsaTix.Core.Model.Forms.Form form, TaldeRo.Legacy.field control, TaldeRo.Legacy.sfdlentity sfdlEntity, FormsImportOutput formsImportOutput, TabControlItem tabControlItem)
+        static void UpgradePanelControl(DalsaTix.Core.Model.Forms.Form form, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity, FormsImportOutput formsImportOutput, TabControlItem tabControlItem)
         {
             FormColumn formcolumn = form.Columns[0];
 
@@ -174,13 +174,13 @@ namespace DalsaTix.Core.Upgrade.Forms
                 // CellControls keeps whatever the Cell constructor sets.
                 newCell.CellControls = new FormControlCollection();
 
-                foreach (TaldeRo.Legacy.fieldgroup fieldGroup in sfdlEntity.dataelements)
+                foreach (DalsaTix.Core.Model.DAS.fieldgroup fieldGroup in sfdlEntity.dataelements)
                 {
                     FormControl panelControlData = null;
 
                     if (fieldGroup.field.Length == 1)
                     {
-                        TaldeRo.Legacy.field dataField = fieldGroup.field[0];
+                        DalsaTix.Core.Model.DAS.field dataField = fieldGroup.field[0];
 
                         // Panel membership is matched on the panel id without regard to case.
                         if (string.Compare(dataField.properties.panelid, control.fieldid, StringComparison.OrdinalIgnoreCase) == 0)
@@ -213,8 +213,8 @@ namespace DalsaTix.Core.Upgrade.Forms
                     {
                         // A two-field group is a label plus its data control. The label is taken
                         // to be first only when field[0] has type "label".
-                        TaldeRo.Legacy.field labelField = null;
-                        TaldeRo.Legacy.field dataControl = null;
+                        DalsaTix.Core.Model.DAS.field labelField = null;
+                        DalsaTix.Core.Model.DAS.field dataControl = null;
 
                         if (fieldGroup.field[0].properties.type == "label")
                         {
@@ -266,7 +266,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                         // label pairing.
                         for (int i = 0; i < fieldGroup.field.Length; i++)
                         {
-                            TaldeRo.Legacy.field dataField = fieldGroup.field[i];
+                            DalsaTix.Core.Model.DAS.field dataField = fieldGroup.field[i];
 
                             if (string.Compare(dataField.properties.panelid, control.fieldid, StringComparison.OrdinalIgnoreCase) == 0)
                             {
@@ -303,7 +303,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Records an unsupported-control warning whenever conversion returned null. For groups of
         /// two or more fields, the warning names field[1].
         /// </summary>
-        private static void PanelControlErrors(TaldeRo.Legacy.sfdlentity sfdlEntity, DalsaTix.Core.Model.Forms.FormsImportOutput formsImportOutput, TaldeRo.Legacy.fieldgroup fieldGroup, DalsaTix.Core.Model.Forms.Controls.FormControl formControl)
+        private static void PanelControlErrors(DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity, DalsaTix.Core.Model.Forms.FormsImportOutput formsImportOutput, DalsaTix.Core.Model.DAS.fieldgroup fieldGroup, DalsaTix.Core.Model.Forms.Controls.FormControl formControl)
         {
             if (formControl == null)
             {
@@ -323,7 +323,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeTextBoxControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, TaldeRo.Legacy.field attachedLabel, FormControl formControl)
+        static void UpgradeTextBoxControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, FormControl formControl)
         {
             TextBoxControl textBoxControl = formControl as TextBoxControl;
 
@@ -515,7 +515,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeLabelControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeLabelControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             LabelControl labelControl = formControl as LabelControl;
 
@@ -555,7 +555,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeButtonControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeButtonControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             ButtonControl buttonControl = formControl as ButtonControl;
 
@@ -630,7 +630,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgardeCheckboxControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, TaldeRo.Legacy.field attachedLabel, FormControl formControl)
+        static void UpgardeCheckboxControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, FormControl formControl)
         {
             CheckBoxControl checkboxControl = formControl as CheckBoxControl;
             checkboxControl.Text = control.text;
@@ -727,7 +727,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeTableControl(TaldeRo.Legacy.field control, FormControl formControl, DalsaTix.Core.Model.Forms.Form form)
+        static void UpgradeTableControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl, DalsaTix.Core.Model.Forms.Form form)
         {
             TableControl tableControl = formControl as TableControl;
 
@@ -736,7 +736,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                 tableControl.NoOfColumns = control.columns.Length;
                 tableControl.Columns = new TableControlColumnCollection();
 
-                foreach (TaldeRo.Legacy.column col in control.columns)
+                foreach (DalsaTix.Core.Model.DAS.column col in control.columns)
                 {
                     TableControlColumn tableColumn = new TableControlColumn();
                     tableColumn.AutoGenerated = col.autogenerated;
@@ -788,7 +788,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                     {
                         tableColumn.UseStaticData = true;
                         tableColumn.StaticData = new StaticDataItemCollection();
-                        foreach (TaldeRo.Legacy.staticdataitem sdata in col.staticdata)
+                        foreach (DalsaTix.Core.Model.DAS.staticdataitem sdata in col.staticdata)
                         {
                             StaticDataItem sdataItem = new StaticDataItem() { Id = sdata.id, DisplayText = sdata.displaytext, Value = sdata.value };
                             tableColumn.StaticData.Add(sdataItem);
@@ -881,7 +881,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeHorizontalRuleControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeHorizontalRuleControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             if (!string.IsNullOrEmpty(control.properties.colour))
             {
@@ -894,7 +894,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeEmbeddedPageControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeEmbeddedPageControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             EmbeddedPageControl embeddedPageControl = formControl as EmbeddedPageControl;
             embeddedPageControl.Text = control.text;
@@ -945,7 +945,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeHyperLinkControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeHyperLinkControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             HyperlinkControl hyperLinkControl = formControl as HyperlinkControl;
             hyperLinkControl.Text = control.text;
@@ -986,7 +986,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeCalendarControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, TaldeRo.Legacy.field attachedLabel, FormControl formControl)
+        static void UpgradeCalendarControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, FormControl formControl)
         {
             CalendarControl calendarControl = formControl as CalendarControl;
 
@@ -1115,7 +1115,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeDropdownListControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, TaldeRo.Legacy.field attachedLabel, FormControl formControl)
+        static void UpgradeDropdownListControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, FormControl formControl)
         {
             DropDownListControl dropDownControl = formControl as DropDownListControl;
 
@@ -1199,7 +1199,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             if (control.properties.staticdata != null)
             {
                 dropDownControl.StaticData = new StaticDataItemCollection();
-                foreach (TaldeRo.Legacy.staticdataitem sdata in control.properties.staticdata.ToList())
+                foreach (DalsaTix.Core.Model.DAS.staticdataitem sdata in control.properties.staticdata.ToList())
                 {
                     StaticDataItem sdataItem = new StaticDataItem();
                     sdataItem.DisplayText = sdata.displaytext;
@@ -1246,7 +1246,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeRadioButtonListControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, TaldeRo.Legacy.field attachedLabel, FormControl formControl)
+        static void UpgradeRadioButtonListControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, FormControl formControl)
         {
             RadioButtonListControl radioButtonList = formControl as RadioButtonListControl;
 
@@ -1368,7 +1368,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             {
                 radioButtonList.Items = new RadioButtonControlCollection();
                 // Each option copies the list's font and colour into its own FontInfo.
-                foreach (TaldeRo.Legacy.option option in control.properties.radiobutton.options)
+                foreach (DalsaTix.Core.Model.DAS.option option in control.properties.radiobutton.options)
                 {
                     RadioButtonControl radioControl = new RadioButtonControl();
                     radioControl.Id = option.id;
@@ -1407,7 +1407,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeImageControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeImageControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             string[] imgpath = control.properties.imagepath.Split('\\');
 
@@ -1433,7 +1433,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeEntityInstanceControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeEntityInstanceControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             EntityInstanceControl entityControl = formControl as EntityInstanceControl;
 
@@ -1527,7 +1527,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Core.Model.Forms.Controls.LabelControl.set_Text(System.String)", Justification = "This is needed")]
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Core.Model.Forms.Controls.ButtonControl.set_Text(System.String)", Justification = "This is needed")]
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeFileUploadControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeFileUploadControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             FileUploadControl fileUploadControl = formControl as FileUploadControl;
             #region add Control values from Template controls
@@ -1570,7 +1570,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             {
                 // Unknown custom property names are skipped. Boolean and integer values must parse
                 // with the invariant culture, or Convert throws a FormatException.
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "Destination")
                     {
@@ -1602,7 +1602,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeLanguageSelectorControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeLanguageSelectorControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             LanguageSelectorControl languageControl = formControl as LanguageSelectorControl;
             #region add Control values from Template
@@ -1611,7 +1611,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             #region add Custom Properties
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "ToolTip")
                     {
@@ -1631,7 +1631,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeCaseHealthControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeCaseHealthControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             CaseHealthControl caseHealthControl = formControl as CaseHealthControl;
 
@@ -1639,7 +1639,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "TitleText")
                     {
@@ -1667,13 +1667,13 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeProcessViewerControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeProcessViewerControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             #region add Custom Properties
 
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "IsReadOnly")
                     {
@@ -1733,13 +1733,13 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeChecklistControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeChecklistControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             #region add Custom Properties
 
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "ToolTip")
                     {
@@ -1756,13 +1756,13 @@ namespace DalsaTix.Core.Upgrade.Forms
 
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "This is needed")]
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeTabControl(DalsaTix.Core.Model.Forms.Form form, TaldeRo.Legacy.field control, FormControl formControl, TaldeRo.Legacy.sfdlentity sfdlEntity, FormsImportOutput formsImportOutput)
+        static void UpgradeTabControl(DalsaTix.Core.Model.Forms.Form form, DalsaTix.Core.Model.DAS.field control, FormControl formControl, DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity, FormsImportOutput formsImportOutput)
         {
             if (control.tabs != null)
             {
                 (formControl as TabControl).Tabs = new TabControlItemCollection();
 
-                foreach (TaldeRo.Legacy.tab tab in control.tabs)
+                foreach (DalsaTix.Core.Model.DAS.tab tab in control.tabs)
                 {
                     TabControlItem tabControl = new TabControlItem(tab.title);
                     double controlHeight = 0;
@@ -1786,13 +1786,13 @@ namespace DalsaTix.Core.Upgrade.Forms
 
                     if (sfdlEntity.dataelements != null)
                     {
-                        foreach (TaldeRo.Legacy.fieldgroup fieldGroup in sfdlEntity.dataelements)
+                        foreach (DalsaTix.Core.Model.DAS.fieldgroup fieldGroup in sfdlEntity.dataelements)
                         {
                             FormControl childControl = null;
 
                             if (fieldGroup.field.Length == 1)
                             {
-                                TaldeRo.Legacy.field dataField = fieldGroup.field[0];
+                                DalsaTix.Core.Model.DAS.field dataField = fieldGroup.field[0];
 
                                 // A control belongs to this tab only when its tabname matches the
                                 // tab control's field id and its tab id matches. Controls that sit
@@ -1824,8 +1824,8 @@ namespace DalsaTix.Core.Upgrade.Forms
                             }
                             else
                             {
-                                TaldeRo.Legacy.field labelField = null;
-                                TaldeRo.Legacy.field dataControl = null;
+                                DalsaTix.Core.Model.DAS.field labelField = null;
+                                DalsaTix.Core.Model.DAS.field dataControl = null;
 
                                 if (fieldGroup.field[0].properties.type == "label")
                                 {
@@ -1899,7 +1899,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
                     if (control.actions != null)
                     {
-                        foreach (TaldeRo.Legacy.action action in control.actions)
+                        foreach (DalsaTix.Core.Model.DAS.action action in control.actions)
                         {
                             // The legacy action stores the tab id as text, so the numeric id is
                             // formatted with the invariant culture before comparing.
@@ -1922,7 +1922,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// A null control inside a tab only warns when the field is not a panel or section. Panels
         /// are converted through their own path, so a null result for them is expected.
         /// </summary>
-        private static void TabItemControlError(TaldeRo.Legacy.sfdlentity sfdlEntity, DalsaTix.Core.Model.Forms.FormsImportOutput formsImportOutput, TaldeRo.Legacy.fieldgroup fieldGroup, DalsaTix.Core.Model.Forms.Controls.FormControl tabItemControl)
+        private static void TabItemControlError(DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity, DalsaTix.Core.Model.Forms.FormsImportOutput formsImportOutput, DalsaTix.Core.Model.DAS.fieldgroup fieldGroup, DalsaTix.Core.Model.Forms.Controls.FormControl tabItemControl)
         {
             if (tabItemControl == null)
             {
@@ -1955,7 +1955,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeJobListControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeJobListControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             JobListControl jobListControl = formControl as JobListControl;
 
@@ -1983,7 +1983,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "TitleText")
                     {
@@ -2002,7 +2002,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "This is needed")]
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "This is needed")]
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeWorkQueueControl(TaldeRo.Legacy.field control, FormControl formControl, FormsImportOutput formsImportOutput)
+        static void UpgradeWorkQueueControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl, FormsImportOutput formsImportOutput)
         {
             WorkQueueControl workQueueControl = formControl as WorkQueueControl;
 
@@ -2027,7 +2027,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custProp in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custProp in control.customproperties)
                 {
                     if (custProp.name == "TitleText")
                     {
@@ -2240,7 +2240,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is ok")]
-        static void SetControlFieldType(TaldeRo.Legacy.field control, FormControl formControl)
+        static void SetControlFieldType(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             switch (control.properties.fieldtype)
             {
@@ -2459,7 +2459,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             return controlType;
         }
 
-        static FontInfo ConvertFont(TaldeRo.Legacy.font font)
+        static FontInfo ConvertFont(DalsaTix.Core.Model.DAS.font font)
         {
             return new FontInfo() { Bold = font.bold, Italic = font.italic, Name = GetFontName(font.name), 
                 Strikeout = font.strikeout, Size = ConvertFontSize(font.size), Underline = font.underline };

@@ -24,7 +24,6 @@ using DalsaTix.Integration.Common.Xml;
 
 namespace DalsaTix.Core.Upgrade.Forms
 {
-    using Legacy = TaldeRo.Legacy;
 
     /// <summary>
     /// Class that converts form events from legacy sfdl to respective TaldeRo events.
@@ -50,7 +49,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         [SuppressMessage(
             "Microsoft.Maintainability",
             "CA1506:AvoidExcessiveClassCoupling", Justification = "this is ok")]
-        public static void UpgradeEvents(Legacy.sfdlentity sfdl, Form form, LegacyFormInfo legacyformInfo, FormsImportOutput formsImportOutput)
+        public static void UpgradeEvents(DalsaTix.Core.Model.DAS.SfdlEntity sfdl, Form form, LegacyFormInfo legacyformInfo, FormsImportOutput formsImportOutput)
         {
             ArgumentValidator.ValidateForNotNull("form", form);
             ArgumentValidator.ValidateForNotNull("sfdl", sfdl);
@@ -87,7 +86,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             // ToList copies the array before the loop. A null events array throws here, so the
             // sfdl must carry an events array, even if empty.
-            foreach (Legacy.@event singlesppFormEvnet in sfdl.events.ToList())
+            foreach (DalsaTix.Core.Model.DAS.@event singlesppFormEvnet in sfdl.events.ToList())
             {
                 string eventType = singlesppFormEvnet.eventtype;
 
@@ -183,7 +182,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                     {
                         action.Method.Parameters = new ParameterCollection();
 
-                        foreach (Legacy.param sppParam in singlesppFormEvnet.method.parameters)
+                        foreach (DalsaTix.Core.Model.DotNetController.param sppParam in singlesppFormEvnet.method.parameters)
                         {
                             Parameter parameter = new Parameter();
                             parameter.DataType = sppParam.datatype;
@@ -202,7 +201,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                             {
                                 parameter.ArrayElement = new ArrayElementCollection();
 
-                                foreach (Legacy.arrayelement sppArrayelement in sppParam.arrayelement)
+                                foreach (DalsaTix.Core.Model.DotNetController.arrayelement sppArrayelement in sppParam.arrayelement)
                                 {
                                     ArrayElement arrayElement = new ArrayElement();
                                     arrayElement.ElementType = sppArrayelement.type;
@@ -211,7 +210,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                                     {
                                         arrayElement.ArrayElementFieldCollection = new ArrayElementFieldCollection();
 
-                                        foreach (Legacy.arrayelementfield sppArrayElementfield in sppArrayelement.arrayelementfield)
+                                        foreach (DalsaTix.Core.Model.DotNetController.arrayelementfield sppArrayElementfield in sppArrayelement.arrayelementfield)
                                         {
                                             ArrayElementField arrayElementField = new ArrayElementField();
                                             arrayElementField.Field = sppArrayElementfield.field;
@@ -233,7 +232,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                             {
                                 parameter.Member = new MemberCollection();
 
-                                foreach (Legacy.member sppMember in sppParam.member)
+                                foreach (DalsaTix.Core.Model.DotNetController.member sppMember in sppParam.member)
                                 {
                                     Member member = new Member();
                                     member.Field = sppMember.field;
@@ -324,7 +323,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                 {
                     action.Languages = new EventLanguageCollection();
 
-                    foreach (Legacy.eventdata sppLanguage in singlesppFormEvnet.languageeventdata.eventdata)
+                    foreach (DalsaTix.Core.Model.DAS.eventdata sppLanguage in singlesppFormEvnet.languageeventdata.eventdata)
                     {
                         EventLanguage language = new EventLanguage();
                         language.Id = sppLanguage.id;
@@ -495,7 +494,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             // The OnLoad pass runs only after every action has been added. GetFormActionIdentity
             // looks actions up in form.Actions by name, so running this inside the first loop
             // would miss actions that come later.
-            foreach (Legacy.@event singlesppFormEvnet in sfdl.events)
+            foreach (DalsaTix.Core.Model.DAS.@event singlesppFormEvnet in sfdl.events)
             {
                 if (singlesppFormEvnet.type == "OnLoad")
                 {
@@ -584,7 +583,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             MessageId = "sfdl")]
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity",
             Justification = "This is ok")]
-        public static ArrayList PopulateEventsUsingTheControl(TaldeRo.Legacy.sfdlentity sfdl, string controlName)
+        public static ArrayList PopulateEventsUsingTheControl(DalsaTix.Core.Model.DAS.SfdlEntity sfdl, string controlName)
         {
             ArgumentValidator.ValidateForNotNull("sfdl", sfdl);
             ArrayList eventList = new ArrayList();
@@ -592,7 +591,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (allActions != null)
             {
-                foreach (Legacy.@event eventDetails in allActions)
+                foreach (DalsaTix.Core.Model.DAS.@event eventDetails in allActions)
                 {
                     if (eventDetails.controls != null)
                     {
@@ -610,7 +609,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                     // parameters.
                     if (string.Compare(eventDetails.eventtype, "Display Rule", StringComparison.Ordinal) == 0)
                     {
-                        TaldeRo.Legacy.displayrule rule = GetDisplayRule(sfdl, eventDetails.displayrule);
+                        DalsaTix.Core.Model.DAS.displayrule rule = GetDisplayRule(sfdl, eventDetails.displayrule);
 
                         if (IsFieldIncludedInDisplayRule(controlName, rule))
                         {
@@ -620,7 +619,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
                     if (string.Compare(eventDetails.eventtype, "Calculation Rule", StringComparison.Ordinal) == 0)
                     {
-                        Legacy.calculationrule calRule = GetCalculationRule(sfdl, eventDetails.calculationrule);
+                        DalsaTix.Core.Model.DAS.calculationrule calRule = GetCalculationRule(sfdl, eventDetails.calculationrule);
 
                         if (IsFieldIncludedInCalculationRule(controlName, calRule))
                         {
@@ -664,7 +663,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                     {
                         if (eventDetails.firingcondition != null && eventDetails.firingcondition.condition != null)
                         {
-                            foreach (TaldeRo.Legacy.condition condition in eventDetails.firingcondition.condition)
+                            foreach (DalsaTix.Core.Model.DAS.condition condition in eventDetails.firingcondition.condition)
                             {
                                 // A condition refers to the control either by its id or, when the
                                 // source is "form", by its value.
@@ -695,7 +694,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// and field are cleared first, so a parameter with no matching binding ends up with
         /// neither set.
         /// </summary>
-        private static void SetParameterDetails(Parameter parameter, TaldeRo.Legacy.member[] members, TaldeRo.Legacy.sfdlentity sfdl)
+        private static void SetParameterDetails(Parameter parameter, DalsaTix.Core.Model.DotNetController.member[] members, DalsaTix.Core.Model.DAS.SfdlEntity sfdl)
         {
             //Reset the values unless the field is known. That will be set later.
             parameter.Source = string.Empty;
@@ -733,7 +732,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// all children are placed under one wrapper member that carries the parent's field.
         /// Otherwise the children are returned flat.
         /// </summary>
-        private static MemberCollection ConvertSubMember(Legacy.member sppMember)
+        private static MemberCollection ConvertSubMember(DalsaTix.Core.Model.DotNetController.member sppMember)
         {
             MemberCollection memberCollection = null;
 
@@ -892,7 +891,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// indicator of the original source. Source is recomputed from how the field is classified
         /// on the form and then turned into an indicator name.
         /// </summary>
-        private static void CorrectSamePageValues(FormAction formAction, TaldeRo.Legacy.sfdlentity sfdlEntity)
+        private static void CorrectSamePageValues(FormAction formAction, DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity)
         {
             if (formAction.Method.Parameters != null && formAction.Method.Parameters.Count > 0)
             {
@@ -913,9 +912,9 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// </summary>
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity",
             Scope = "member",
-            Target = "DalsaTix.Core.Upgrade.Forms.EventConverter.#ConvertToDBQueryAction(TaldeRo.Legacy.event,DalsaTix.Core.Model.Forms.Events.DBQueryAction)",
+            Target = "DalsaTix.Core.Upgrade.Forms.EventConverter.#ConvertToDBQueryAction(DalsaTix.Core.Model.DAS.event,DalsaTix.Core.Model.Forms.Events.DBQueryAction)",
             Justification = "this is ok")]
-        private static RedirectAction ConvertToRedirectAction(TaldeRo.Legacy.@event redirectAction, LegacyFormInfo legacyFormInfo, FormsImportOutput formsImportOutput)
+        private static RedirectAction ConvertToRedirectAction(DalsaTix.Core.Model.DAS.@event redirectAction, LegacyFormInfo legacyFormInfo, FormsImportOutput formsImportOutput)
         {
             RedirectAction redirectActionObj = new RedirectAction();
             redirectActionObj.Redirect = new Redirect { IsModalWindow = redirectAction.redirect.isModal, PopupHeight = redirectAction.redirect.size.height, PopupWidth = redirectAction.redirect.size.width };
@@ -1047,12 +1046,12 @@ namespace DalsaTix.Core.Upgrade.Forms
                     // Each entry overwrites the single RedirectReturns.Control and ReturnData, so
                     // only the last legacy entry remains. A return data row is kept only when both
                     // its child and parent control are set.
-                    foreach (TaldeRo.Legacy.redirectreturns redirectReturn in redirectAction.processreturndata.redirectreturns)
+                    foreach (DalsaTix.Core.Model.DAS.redirectreturns redirectReturn in redirectAction.processreturndata.redirectreturns)
                     {
                         redirectActionObj.ProcessReturnData.RedirectReturns.Control = redirectReturn.control;
                         returnData = new ReturnDataCollection();
 
-                        foreach (TaldeRo.Legacy.returndata sppreturnData in redirectReturn.returndata)
+                        foreach (DalsaTix.Core.Model.DAS.returndata sppreturnData in redirectReturn.returndata)
                         {
                             if (!string.IsNullOrEmpty(sppreturnData.childcontrol) &&
                                 !string.IsNullOrEmpty(sppreturnData.parentcontrol))
@@ -1127,14 +1126,14 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Uses the first display rule whose id matches, ignoring case, and marks it as used. With
         /// no event or no match, an empty action is returned and nothing is marked.
         /// </summary>
-        private static DisplayRuleAction ConvertToDisplayRuleAction(TaldeRo.Legacy.@event displayRuleAction, TaldeRo.Legacy.sfdlentity sfdl)
+        private static DisplayRuleAction ConvertToDisplayRuleAction(DalsaTix.Core.Model.DAS.@event displayRuleAction, DalsaTix.Core.Model.DAS.SfdlEntity sfdl)
         {
             DisplayRuleAction displayRuleActionObj = new DisplayRuleAction();
 
             if (displayRuleAction != null && !string.IsNullOrEmpty(displayRuleAction.displayrule))
             {
                 // ToList throws when the sfdl has no display rules but an event names one.
-                foreach (TaldeRo.Legacy.displayrule displayRule in sfdl.displayrules.ToList())
+                foreach (DalsaTix.Core.Model.DAS.displayrule displayRule in sfdl.displayrules.ToList())
                 {
                     if (displayRule.id.Equals(displayRuleAction.displayrule, StringComparison.OrdinalIgnoreCase))
                     {
@@ -1154,11 +1153,11 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Display rules that no event referenced still become actions, named by the rule id with a
         /// new id and an empty method, so they are not lost in the upgrade.
         /// </summary>
-        private static void ConvertUnusedDispalyRules(Form form, TaldeRo.Legacy.sfdlentity sfdl)
+        private static void ConvertUnusedDispalyRules(Form form, DalsaTix.Core.Model.DAS.SfdlEntity sfdl)
         {
             if (sfdl.displayrules != null)
             {
-                foreach (TaldeRo.Legacy.displayrule rule in sfdl.displayrules.ToList())
+                foreach (DalsaTix.Core.Model.DAS.displayrule rule in sfdl.displayrules.ToList())
                 {
                     // Matching here is exact and case-sensitive, while ConvertToDisplayRuleAction
                     // matched ignoring case.
@@ -1191,7 +1190,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Unlike the other control-based converters, a Clear action always gets a Controls
         /// collection, which is empty when the event lists none.
         /// </summary>
-        private static ClearAction ConvertToClearAction(TaldeRo.Legacy.@event clearAction)
+        private static ClearAction ConvertToClearAction(DalsaTix.Core.Model.DAS.@event clearAction)
         {
             ClearAction actionObj = new ClearAction();
             actionObj.Controls = new ControlIdentityCollection();
@@ -1211,7 +1210,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Controls are created only when the event lists some, so Controls can be null. Each
         /// control is marked as a form control.
         /// </summary>
-        private static ClearSelectionAction ConvertToClearSelectionAction(TaldeRo.Legacy.@event clearSelectionEvent)
+        private static ClearSelectionAction ConvertToClearSelectionAction(DalsaTix.Core.Model.DAS.@event clearSelectionEvent)
         {
             ClearSelectionAction actionObj = new ClearSelectionAction();
             if (clearSelectionEvent != null && clearSelectionEvent.controls != null)
@@ -1226,7 +1225,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             return actionObj;
         }
 
-        private static FileUploadAction ConvertToFileUploadAction(TaldeRo.Legacy.@event fileUploadEvent)
+        private static FileUploadAction ConvertToFileUploadAction(DalsaTix.Core.Model.DAS.@event fileUploadEvent)
         {
             FileUploadAction actionObj = new FileUploadAction();
             if (fileUploadEvent != null && fileUploadEvent.controls != null)
@@ -1245,13 +1244,13 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Uses the first calculation rule whose id matches, ignoring case, and marks it as used.
         /// With no match, an empty action is returned.
         /// </summary>
-        private static CalculationRuleAction ConvertToCalculationRuleAction(TaldeRo.Legacy.@event fileUploadEvent, TaldeRo.Legacy.sfdlentity sfdl)
+        private static CalculationRuleAction ConvertToCalculationRuleAction(DalsaTix.Core.Model.DAS.@event fileUploadEvent, DalsaTix.Core.Model.DAS.SfdlEntity sfdl)
         {
             CalculationRuleAction calAction = new CalculationRuleAction();
 
             if (sfdl.calculationrules != null)
             {
-                foreach (Legacy.calculationrule rule in sfdl.calculationrules)
+                foreach (DalsaTix.Core.Model.DAS.calculationrule rule in sfdl.calculationrules)
                 {
                     if (string.Compare(rule.id, fileUploadEvent.calculationrule, StringComparison.OrdinalIgnoreCase) == 0)
                     {
@@ -1271,11 +1270,11 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Calculation rules that no event referenced also become actions, named by the rule id
         /// with a new id and an empty method.
         /// </summary>
-        private static void ConvertUnusedCalculationRules(Form form, TaldeRo.Legacy.sfdlentity sfdl)
+        private static void ConvertUnusedCalculationRules(Form form, DalsaTix.Core.Model.DAS.SfdlEntity sfdl)
         {
             if (sfdl.calculationrules != null)
             {
-                foreach (Legacy.calculationrule rule in sfdl.calculationrules.ToList())
+                foreach (DalsaTix.Core.Model.DAS.calculationrule rule in sfdl.calculationrules.ToList())
                 {
                     if (usedCalculationRules.FirstOrDefault(item => item == rule.id) == null)
                     {
@@ -1306,7 +1305,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Builds the calculation from the rule's elements in order. The target's data type and
         /// source come from how the calculated field is classified on the form.
         /// </summary>
-        private static CalculationRuleAction GetCalculationRuleAction(TaldeRo.Legacy.sfdlentity sfdl, TaldeRo.Legacy.calculationrule calRule)
+        private static CalculationRuleAction GetCalculationRuleAction(DalsaTix.Core.Model.DAS.SfdlEntity sfdl, DalsaTix.Core.Model.DAS.calculationrule calRule)
         {
             CalculationRuleAction calculationRuleAction = new CalculationRuleAction();
 
@@ -1320,7 +1319,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                 int elementCount = calRule.calculationelements.Length;
                 int counter = 0;
 
-                foreach (TaldeRo.Legacy.calculationelement element in calRule.calculationelements)
+                foreach (DalsaTix.Core.Model.DAS.calculationelement element in calRule.calculationelements)
                 {
                     Model.Forms.Calculation calculation = new Model.Forms.Calculation();
                     calculation.Id = element.value;
@@ -1368,7 +1367,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Converts a legacy display rule into conditions plus the settings to apply when it is
         /// true and when it is false.
         /// </summary>
-        private static DisplayRuleAction GetDisplayRuleAction(Legacy.displayrule rule)
+        private static DisplayRuleAction GetDisplayRuleAction(DalsaTix.Core.Model.DAS.displayrule rule)
         {
             DisplayRuleAction displayRule = new DisplayRuleAction();
 
@@ -1382,7 +1381,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
                 int counter = 0;
 
-                foreach (TaldeRo.Legacy.condition singleCondition in rule.condition.ToList())
+                foreach (DalsaTix.Core.Model.DAS.condition singleCondition in rule.condition.ToList())
                 {
                     Condition conditionInfo = new Model.Forms.Condition();
                     conditionInfo.EndParenthesis = singleCondition.endparenthesis;
@@ -1455,7 +1454,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             {
                 displaySetting = new DisplaySettingCollection();
 
-                foreach (TaldeRo.Legacy.displaysetting setting in rule.displaysetting)
+                foreach (DalsaTix.Core.Model.DAS.displaysetting setting in rule.displaysetting)
                 {
                     DisplaySetting newSetting = new DisplaySetting { ControlType = GetFormControlType(setting.controltype), Id = setting.id, Setting = GetDisplayRuleSetting(setting.setting) };
                     displaySetting.Add(newSetting);
@@ -1468,7 +1467,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             {
                 displaySetting = new DisplaySettingCollection();
 
-                foreach (TaldeRo.Legacy.displaysetting setting in rule.displaysettingFalse)
+                foreach (DalsaTix.Core.Model.DAS.displaysetting setting in rule.displaysettingFalse)
                 {
                     DisplaySetting newSetting = new DisplaySetting { ControlType = GetFormControlType(setting.controltype), Id = setting.id, Setting = GetDisplayRuleSetting(setting.setting) };
                     displaySetting.Add(newSetting);
@@ -1735,7 +1734,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// session, [1] fields, [2] entity definition id, [4] return. The event must carry at least
         /// five parameters.
         /// </summary>
-        private static CreateEntityInstanceAction ConvertToCreateEntityInstanceAction(Legacy.@event createEntityInstanceAction)
+        private static CreateEntityInstanceAction ConvertToCreateEntityInstanceAction(DalsaTix.Core.Model.DAS.@event createEntityInstanceAction)
         {
             //Start-create the new method
             CreateEntityInstanceAction createEntityInstanceMethod = new CreateEntityInstanceAction();
@@ -1781,7 +1780,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             // Each field member must have at least three children. The first is renamed "Id" in
             // the legacy input, and a fourth child is copied when present.
-            foreach (TaldeRo.Legacy.member member in createEntityInstanceAction.method.parameters[1].member)
+            foreach (DalsaTix.Core.Model.DotNetController.member member in createEntityInstanceAction.method.parameters[1].member)
             {
                 Member member1 = new Member { MemberType = "Agility.Sdk.Model.Entities.EntityInstanceField", Selection = member.selection };
                 member1.SubMember = new MemberCollection();
@@ -1864,7 +1863,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Converts a begin-condition event with the same value rules as display rule conditions.
         /// With no conditions, a single inline "true" condition is added so the block always runs.
         /// </summary>
-        private static BeginConditionAction ConvertToBeginConditionAction(TaldeRo.Legacy.@event beginConditionEvent)
+        private static BeginConditionAction ConvertToBeginConditionAction(DalsaTix.Core.Model.DAS.@event beginConditionEvent)
         {
             BeginConditionAction beginConditionAction = new BeginConditionAction();
             beginConditionAction.FiringCondition = new ConditionCollection();
@@ -1873,7 +1872,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             {
                 int singleCondtionCount = 1;
 
-                foreach (TaldeRo.Legacy.condition condition in beginConditionEvent.firingcondition.condition)
+                foreach (DalsaTix.Core.Model.DAS.condition condition in beginConditionEvent.firingcondition.condition)
                 {
                     Condition sppCondition = new Condition();
                     sppCondition.StartParenthesis = condition.startparenthesis;
@@ -1927,7 +1926,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Copies a legacy parameter's scalar values only. Array elements and members are not
         /// carried over.
         /// </summary>
-        private static Parameter GetUpdatedParameter(TaldeRo.Legacy.param param)
+        private static Parameter GetUpdatedParameter(DalsaTix.Core.Model.DotNetController.param param)
         {
             return new Parameter
             {
@@ -1948,7 +1947,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Copies a legacy member without its children. An empty source becomes null.
         /// </summary>
         [SuppressMessage("Microsoft.Performance", "CA1820:TestForEmptyStringsUsingStringLength", Justification = "this is ok")]
-        private static Member GetUpdatedMember(TaldeRo.Legacy.member member)
+        private static Member GetUpdatedMember(DalsaTix.Core.Model.DotNetController.member member)
         {
             return new Member
             {
@@ -1967,7 +1966,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// fields. Each field member must have at least four children, and the first is renamed
         /// "Id" in the legacy input.
         /// </summary>
-        private static SetEntityAttributesAction ConvertToSetEntityAttributeAction(TaldeRo.Legacy.@event setEntityAttributesAction)
+        private static SetEntityAttributesAction ConvertToSetEntityAttributeAction(DalsaTix.Core.Model.DAS.@event setEntityAttributesAction)
         {
             SetEntityAttributesAction action = new SetEntityAttributesAction();
             action.Method = new Method();
@@ -2010,7 +2009,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             parameter3.Selection = setEntityAttributesAction.method.parameters[1].selection;
             parameter3.Member = new MemberCollection();
 
-            foreach (TaldeRo.Legacy.member member in setEntityAttributesAction.method.parameters[2].member)
+            foreach (DalsaTix.Core.Model.DotNetController.member member in setEntityAttributesAction.method.parameters[2].member)
             {
                 Member member1 = new Member { MemberType = "Agility.Sdk.Model.Entities.EntityInstanceField", Selection = member.selection };
                 member1.SubMember = new MemberCollection();
@@ -2035,7 +2034,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Builds the get-fields SDK call. Legacy parameters: [0] session, [1] instance id, [2]
         /// requested fields, [3] returned fields.
         /// </summary>
-        private static GetEntityAttributesAction ConvertToGetEntityAttributeAction(TaldeRo.Legacy.@event getEntityAttributesAction)
+        private static GetEntityAttributesAction ConvertToGetEntityAttributeAction(DalsaTix.Core.Model.DAS.@event getEntityAttributesAction)
         {
             GetEntityAttributesAction action = new GetEntityAttributesAction();
             action.Method = new Method();
@@ -2079,7 +2078,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             parameter3.Value = string.Empty;
             parameter3.Member = new MemberCollection();
 
-            foreach (TaldeRo.Legacy.member member in getEntityAttributesAction.method.parameters[2].member)
+            foreach (DalsaTix.Core.Model.DotNetController.member member in getEntityAttributesAction.method.parameters[2].member)
             {
                 Member member1 = new Member { MemberType = "Agility.Sdk.Model.Entities.EntityFieldIdentity", Selection = member.selection };
                 member1.SubMember = new MemberCollection();
@@ -2106,7 +2105,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             // third returned member takes its id from parameters[2].member[2]. The returned list
             // must not be longer than the requested list.
             int returnValCount = -1;
-            foreach (TaldeRo.Legacy.member member in getEntityAttributesAction.method.parameters[3].member)
+            foreach (DalsaTix.Core.Model.DotNetController.member member in getEntityAttributesAction.method.parameters[3].member)
             {
                 returnValCount++;
 
@@ -2142,7 +2141,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             return action;
         }
 
-        private static SetFocusAction ConvertToSetFocusAction(TaldeRo.Legacy.@event setFocusAction)
+        private static SetFocusAction ConvertToSetFocusAction(DalsaTix.Core.Model.DAS.@event setFocusAction)
         {
             SetFocusAction setFocus = new SetFocusAction();
             if (setFocusAction != null && setFocusAction.controls != null)
@@ -2161,7 +2160,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Each row parameter is bound to the form. Its original legacy source, converted, is moved
         /// into SubfieldSource. Name, data type and preliminary type are cleared.
         /// </summary>
-        private static AddTableRowAction ConvertToAddTableRowAction(TaldeRo.Legacy.@event addTableRowAction)
+        private static AddTableRowAction ConvertToAddTableRowAction(DalsaTix.Core.Model.DAS.@event addTableRowAction)
         {
             AddTableRowAction addTableRowObj = new AddTableRowAction();
             if (addTableRowAction != null && addTableRowAction.method != null)
@@ -2170,7 +2169,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                 {
                     addTableRowObj.Method = new Method();
                     addTableRowObj.Method.Parameters = new Model.DotNet.ParameterCollection();
-                    foreach (TaldeRo.Legacy.param param in addTableRowAction.method.parameters)
+                    foreach (DalsaTix.Core.Model.DotNetController.param param in addTableRowAction.method.parameters)
                     {
                         Parameter converted = GetUpdatedParameter(param);
                         converted.Direction = "in";
@@ -2185,7 +2184,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             return addTableRowObj;
         }
 
-        private static UpdateTableRowAction ConvertToUpdateTableRowAction(TaldeRo.Legacy.@event updateTableRowAction)
+        private static UpdateTableRowAction ConvertToUpdateTableRowAction(DalsaTix.Core.Model.DAS.@event updateTableRowAction)
         {
             UpdateTableRowAction updateTableRowObj = new UpdateTableRowAction();
             if (updateTableRowAction != null && updateTableRowAction.method != null)
@@ -2194,7 +2193,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                 {
                     updateTableRowObj.Method = new Method();
                     updateTableRowObj.Method.Parameters = new Model.DotNet.ParameterCollection();
-                    foreach (TaldeRo.Legacy.param param in updateTableRowAction.method.parameters)
+                    foreach (DalsaTix.Core.Model.DotNetController.param param in updateTableRowAction.method.parameters)
                     {
                         Parameter converted = GetUpdatedParameter(param);
                         converted.Direction = "in";
@@ -2212,7 +2211,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// <summary>
         /// The listed controls are marked as form variables.
         /// </summary>
-        private static ResetFormVariableAction ConvertToResetFormVariableAction(TaldeRo.Legacy.@event resetFormVariableAction)
+        private static ResetFormVariableAction ConvertToResetFormVariableAction(DalsaTix.Core.Model.DAS.@event resetFormVariableAction)
         {
             ResetFormVariableAction resetFormVariable = new ResetFormVariableAction();
             if (resetFormVariableAction != null && resetFormVariableAction.controls != null)
@@ -2232,7 +2231,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// inputs, [3] outputs. The session id always comes from the session.
         /// </summary>
         [SuppressMessage("Microsoft.Globalization", "CA1308:NormalizeStringsToUppercase", Justification = "This is fine here")]
-        private static BusinessRuleAction ConvertToBusinessRuleAction(TaldeRo.Legacy.@event getBusinessRuleAction)
+        private static BusinessRuleAction ConvertToBusinessRuleAction(DalsaTix.Core.Model.DAS.@event getBusinessRuleAction)
         {
             //Start-create the new method
             BusinessRuleAction newMethod = new BusinessRuleAction();
@@ -2282,7 +2281,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (getBusinessRuleAction.method.parameters[2].member != null)
             {
-                foreach (TaldeRo.Legacy.member sppmember in getBusinessRuleAction.method.parameters[2].member)
+                foreach (DalsaTix.Core.Model.DotNetController.member sppmember in getBusinessRuleAction.method.parameters[2].member)
                 {
                     Member member = new Member { MemberType = "Agility.Sdk.Model.BusinessRules.BusinessRuleInput", Selection = sppmember.selection };
                     member.SubMember = new MemberCollection();
@@ -2328,7 +2327,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (getBusinessRuleAction.method.parameters[3].member != null)
             {
-                foreach (TaldeRo.Legacy.member sppmember in getBusinessRuleAction.method.parameters[3].member)
+                foreach (DalsaTix.Core.Model.DotNetController.member sppmember in getBusinessRuleAction.method.parameters[3].member)
                 {
                     Member member = new Member { MemberType = "Agility.Sdk.Model.BusinessRules.BusinessRuleOutput", Selection = sppmember.selection };
                     member.SubMember = new MemberCollection();
@@ -2350,7 +2349,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Single-instance legacy lookups map to the single-result SDK method. Every other method
         /// name maps to the multi-result one. Fills in and returns the action it was given.
         /// </summary>
-        private static FindEntityAction ConvertToFindEntityAction(TaldeRo.Legacy.@event findEntityAction, FindEntityAction findEntAction)
+        private static FindEntityAction ConvertToFindEntityAction(DalsaTix.Core.Model.DAS.@event findEntityAction, FindEntityAction findEntAction)
         {
             //Start-create the new method
             findEntAction.Method = new Method();
@@ -2404,7 +2403,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             // Key field members follow the same layout as in the entity calls: at least three
             // children, the first renamed "Id", and an optional fourth.
-            foreach (TaldeRo.Legacy.member member in findEntityAction.method.parameters[2].member)
+            foreach (DalsaTix.Core.Model.DotNetController.member member in findEntityAction.method.parameters[2].member)
             {
                 Member member1 = new Member { MemberType = "Agility.Sdk.Model.Entities.EntityInstanceField", Selection = member.selection };
                 member1.SubMember = new MemberCollection();
@@ -2437,7 +2436,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// summaries. Legacy parameters[3] must exist, and the multi-result branch needs at least
         /// one member.
         /// </summary>
-        private static Parameter GetFindEntityActionReturnParameter(TaldeRo.Legacy.@event findEntityAction)
+        private static Parameter GetFindEntityActionReturnParameter(DalsaTix.Core.Model.DAS.@event findEntityAction)
         {
             Parameter returnParam = new Parameter();
             returnParam.Direction = "ret";
@@ -2460,7 +2459,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                 returnParam.Source = findEntityAction.method.parameters[3].source;
                 returnParam.Field = findEntityAction.method.parameters[3].member[0].field;
 
-                foreach (TaldeRo.Legacy.member sppmember in findEntityAction.method.parameters[3].member)
+                foreach (DalsaTix.Core.Model.DotNetController.member sppmember in findEntityAction.method.parameters[3].member)
                 {
                     Member member = new Member { MemberType = "Agility.Sdk.Model.Entities.EntityInstanceSummary", Selection = findEntityAction.method.parameters[3].selection, Source = string.Empty, Field = string.Empty };
                     member.SubMember = new MemberCollection();
@@ -2482,9 +2481,9 @@ namespace DalsaTix.Core.Upgrade.Forms
 
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity",
             Scope = "member",
-            Target = "DalsaTix.Core.Upgrade.Forms.EventConverter.#ConvertToDBQueryAction(TaldeRo.Legacy.event,DalsaTix.Core.Model.Forms.Events.DBQueryAction)",
+            Target = "DalsaTix.Core.Upgrade.Forms.EventConverter.#ConvertToDBQueryAction(DalsaTix.Core.Model.DAS.event,DalsaTix.Core.Model.Forms.Events.DBQueryAction)",
             Justification = "this is ok")]
-        private static DBQueryAction ConvertToDBQueryAction(TaldeRo.Legacy.@event databaseQueryAction, DBQueryAction databaseQryAction, TaldeRo.Legacy.sfdlentity sfdl)
+        private static DBQueryAction ConvertToDBQueryAction(DalsaTix.Core.Model.DAS.@event databaseQueryAction, DBQueryAction databaseQryAction, DalsaTix.Core.Model.DAS.SfdlEntity sfdl)
         {
             // The query definition is parsed as XML before CorrectDasQuery rewrites the value
             // further down, so the operation type is read from the original text.
@@ -2560,7 +2559,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                     parameter4.DataType = "DataSet";
                     parameter4.Member = new MemberCollection();
 
-                    foreach (TaldeRo.Legacy.member member in databaseQueryAction.method.parameters[noOfparameters - 1].member)
+                    foreach (DalsaTix.Core.Model.DotNetController.member member in databaseQueryAction.method.parameters[noOfparameters - 1].member)
                     {
                         Member innerMember1 = new Member { Name = member.name, Source = ConvertSource(member.source), MemberType = "System.String", Field = member.field, Value = member.value, Selection = member.selection, Index = member.index };
 
@@ -2678,7 +2677,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             {
                 parameter3.Member = new MemberCollection();
 
-                foreach (TaldeRo.Legacy.arrayelement arrayElementParam in databaseQueryAction.method.parameters[1].arrayelement)
+                foreach (DalsaTix.Core.Model.DotNetController.arrayelement arrayElementParam in databaseQueryAction.method.parameters[1].arrayelement)
                 {
                     Member innerMember = new Member { Source = string.Empty, MemberType = "Agility.Sdk.Model.DataAccess.DASParamValue", Selection = false, Index = 0 };
                     innerMember.SubMember = new MemberCollection();
@@ -2899,7 +2898,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// "session".
         /// </summary>
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", Justification = "This is Ok", MessageId = "sfdl")]
-        private static string GetControlType(string fieldName, TaldeRo.Legacy.sfdlentity sfdlEntity)
+        private static string GetControlType(string fieldName, DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity)
         {
             ArgumentValidator.ValidateForNotNull("sfdl", sfdlEntity);
             string controlType = string.Empty;
@@ -2961,11 +2960,11 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// to "string".
         /// </summary>
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", Justification = "This is Ok", MessageId = "sfdl")]
-        private static string GetFieldType(string fieldName, TaldeRo.Legacy.sfdlentity sfdlEntity)
+        private static string GetFieldType(string fieldName, DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity)
         {
             ArgumentValidator.ValidateForNotNull("sfdl", sfdlEntity);
             string returnVal = string.Empty;
-            TaldeRo.Legacy.field field = GetFieldFromID(fieldName, sfdlEntity.dataelements);
+            DalsaTix.Core.Model.DAS.field field = GetFieldFromID(fieldName, sfdlEntity.dataelements);
 
             if (field != null)
             {
@@ -2973,7 +2972,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             }
             else if (sfdlEntity.formproperties.formvariables != null && IsFormVariable(sfdlEntity.formproperties.formvariables, fieldName))
             {
-                foreach (TaldeRo.Legacy.formvar formvar in sfdlEntity.formproperties.formvariables)
+                foreach (DalsaTix.Core.Model.DAS.formvar formvar in sfdlEntity.formproperties.formvariables)
                 {
                     if (formvar.varid == fieldName)
                     {
@@ -2990,12 +2989,12 @@ namespace DalsaTix.Core.Upgrade.Forms
             return returnVal;
         }
 
-        private static ArrayList GetAllFields(TaldeRo.Legacy.fieldgroup[] fieldgroupArray)
+        private static ArrayList GetAllFields(DalsaTix.Core.Model.DAS.fieldgroup[] fieldgroupArray)
         {
             ArrayList arrayOfFields = new ArrayList();
-            foreach (TaldeRo.Legacy.fieldgroup fieldgroup in fieldgroupArray)
+            foreach (DalsaTix.Core.Model.DAS.fieldgroup fieldgroup in fieldgroupArray)
             {
-                foreach (TaldeRo.Legacy.field field in fieldgroup.field)
+                foreach (DalsaTix.Core.Model.DAS.field field in fieldgroup.field)
                 {
                     arrayOfFields.Add(field);
                 }
@@ -3007,10 +3006,10 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// <summary>
         /// Matches a field id exactly and returns the first match across all field groups, or null.
         /// </summary>
-        private static TaldeRo.Legacy.field GetFieldFromID(string fieldName, TaldeRo.Legacy.fieldgroup[] fieldgroupArray)
+        private static DalsaTix.Core.Model.DAS.field GetFieldFromID(string fieldName, DalsaTix.Core.Model.DAS.fieldgroup[] fieldgroupArray)
         {
-            TaldeRo.Legacy.field retField = null;
-            foreach (TaldeRo.Legacy.field field in GetAllFields(fieldgroupArray))
+            DalsaTix.Core.Model.DAS.field retField = null;
+            foreach (DalsaTix.Core.Model.DAS.field field in GetAllFields(fieldgroupArray))
             {
                 if (field.fieldid == fieldName)
                 {
@@ -3022,10 +3021,10 @@ namespace DalsaTix.Core.Upgrade.Forms
             return retField;
         }
 
-        private static bool IsFormVariable(TaldeRo.Legacy.formvar[] formvariables, string fieldName)
+        private static bool IsFormVariable(DalsaTix.Core.Model.DAS.formvar[] formvariables, string fieldName)
         {
             bool returnVal = false;
-            foreach (TaldeRo.Legacy.formvar formvar in formvariables)
+            foreach (DalsaTix.Core.Model.DAS.formvar formvar in formvariables)
             {
                 if (formvar.varid == fieldName)
                 {
@@ -3042,7 +3041,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// are, in order: category, service id, verb, URI, request, request type and
         /// suspend-on-error.
         /// </summary>
-        private static RestfulServiceAction ConvertRestfulWebservice(TaldeRo.Legacy.@event restSetvicesppEvent)
+        private static RestfulServiceAction ConvertRestfulWebservice(DalsaTix.Core.Model.DAS.@event restSetvicesppEvent)
         {
             ////Start-create the new method
             RestfulServiceAction restsetServiceMethod = new RestfulServiceAction();
@@ -3128,7 +3127,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (restSetvicesppEvent.method.parameters[1] != null && restSetvicesppEvent.method.parameters[1].member != null)
             {
-                foreach (TaldeRo.Legacy.member spp_member in restSetvicesppEvent.method.parameters[1].member)
+                foreach (DalsaTix.Core.Model.DotNetController.member spp_member in restSetvicesppEvent.method.parameters[1].member)
                 {
                     Member member1 = new Member();
                     member1.MemberType = "Agility.Sdk.Model.References.WebServices.RestfulServiceInput";
@@ -3176,7 +3175,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (restSetvicesppEvent.method.parameters[2] != null && restSetvicesppEvent.method.parameters[2].member != null)
             {
-                foreach (TaldeRo.Legacy.member sppMember in restSetvicesppEvent.method.parameters[2].member)
+                foreach (DalsaTix.Core.Model.DotNetController.member sppMember in restSetvicesppEvent.method.parameters[2].member)
                 {
                     Member member1 = new Member();
                     member1.MemberType = "Agility.Sdk.Model.References.WebServices.RestfulServiceExpression";
@@ -3245,7 +3244,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (restSetvicesppEvent.method.parameters[3].member[2].member1 != null)
             {
-                foreach (TaldeRo.Legacy.member sppMember in restSetvicesppEvent.method.parameters[3].member[2].member1)
+                foreach (DalsaTix.Core.Model.DotNetController.member sppMember in restSetvicesppEvent.method.parameters[3].member[2].member1)
                 {
                     Member member1 = new Member();
                     member1.MemberType = "Agility.Sdk.Model.References.WebServices.RestfulServiceExpression";
@@ -3315,7 +3314,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// </summary>
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity",
             Justification = "This is Ok")]
-        private static string DetermineFieldType(string fieldId, TaldeRo.Legacy.sfdlentity sfdlEntity)
+        private static string DetermineFieldType(string fieldId, DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity)
         {
             string fieldType = string.Empty;
 
@@ -3325,7 +3324,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             {
                 char[] splitFieldId = new char[] { '.' };
 
-                foreach (TaldeRo.Legacy.field field in arrFormFields)
+                foreach (DalsaTix.Core.Model.DAS.field field in arrFormFields)
                 {
                     if (field.fieldid == fieldId)
                     {
@@ -3346,7 +3345,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                         tableName = components[0];
                     }
 
-                    foreach (TaldeRo.Legacy.field field in arrFormFields)
+                    foreach (DalsaTix.Core.Model.DAS.field field in arrFormFields)
                     {
                         if (field.fieldid == tableName && (field.properties.type != "table"))
                         {
@@ -3365,7 +3364,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
                     if (string.IsNullOrEmpty(fieldType))
                     {
-                        foreach (TaldeRo.Legacy.field field in arrFormFields)
+                        foreach (DalsaTix.Core.Model.DAS.field field in arrFormFields)
                         {
                             if (field.fieldid == tableName && (field.properties.type != "table"))
                             {
@@ -3407,7 +3406,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                 return;
             }
 
-            foreach (TaldeRo.Legacy.field field in formFields)
+            foreach (DalsaTix.Core.Model.DAS.field field in formFields)
             {
                 if (!string.IsNullOrEmpty(fieldType))
                 {
@@ -3422,7 +3421,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                         {
                             int columnNumber = 0;
 
-                            foreach (TaldeRo.Legacy.column column in field.columns)
+                            foreach (DalsaTix.Core.Model.DAS.column column in field.columns)
                             {
                                 if (column.title == fieldId)
                                 {
@@ -3503,7 +3502,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// <summary>
         /// Returns null, not an empty list, when the sfdl has no events.
         /// </summary>
-        private static ArrayList GetAllActions(TaldeRo.Legacy.sfdlentity sfdl)
+        private static ArrayList GetAllActions(DalsaTix.Core.Model.DAS.SfdlEntity sfdl)
         {
             ArrayList actions = null;
 
@@ -3511,7 +3510,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             {
                 actions = new ArrayList();
 
-                foreach (TaldeRo.Legacy.@event action in sfdl.events.ToList())
+                foreach (DalsaTix.Core.Model.DAS.@event action in sfdl.events.ToList())
                 {
                     actions.Add(action);
                 }
@@ -3520,11 +3519,11 @@ namespace DalsaTix.Core.Upgrade.Forms
             return actions;
         }
 
-        private static TaldeRo.Legacy.displayrule GetDisplayRule(TaldeRo.Legacy.sfdlentity sfdl, string displayRule)
+        private static DalsaTix.Core.Model.DAS.displayrule GetDisplayRule(DalsaTix.Core.Model.DAS.SfdlEntity sfdl, string displayRule)
         {
             if (sfdl.displayrules != null && sfdl.displayrules.Length > 0)
             {
-                foreach (Legacy.displayrule rule in sfdl.displayrules.ToList())
+                foreach (DalsaTix.Core.Model.DAS.displayrule rule in sfdl.displayrules.ToList())
                 {
                     if (string.Compare(rule.id, displayRule, StringComparison.Ordinal) == 0)
                     {
@@ -3540,13 +3539,13 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// A condition counts as using the field by its id, or by its value when the source is form
         /// or form variable. Settings for both the true and the false case are checked.
         /// </summary>
-        private static bool IsFieldIncludedInDisplayRule(string fieldName, TaldeRo.Legacy.displayrule displayRule)
+        private static bool IsFieldIncludedInDisplayRule(string fieldName, DalsaTix.Core.Model.DAS.displayrule displayRule)
         {
             if (displayRule != null)
             {
                 if (displayRule.condition != null)
                 {
-                    foreach (TaldeRo.Legacy.condition condition in displayRule.condition)
+                    foreach (DalsaTix.Core.Model.DAS.condition condition in displayRule.condition)
                     {
                         if (string.Compare(condition.id, fieldName, StringComparison.Ordinal) == 0)
                         {
@@ -3565,7 +3564,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
                 if (displayRule.displaysetting != null)
                 {
-                    foreach (TaldeRo.Legacy.displaysetting setting in displayRule.displaysetting)
+                    foreach (DalsaTix.Core.Model.DAS.displaysetting setting in displayRule.displaysetting)
                     {
                         if (string.Compare(setting.id, fieldName, StringComparison.Ordinal) == 0)
                         {
@@ -3576,7 +3575,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
                 if (displayRule.displaysettingFalse != null)
                 {
-                    foreach (TaldeRo.Legacy.displaysetting setting in displayRule.displaysettingFalse)
+                    foreach (DalsaTix.Core.Model.DAS.displaysetting setting in displayRule.displaysettingFalse)
                     {
                         if (string.Compare(setting.id, fieldName, StringComparison.Ordinal) == 0)
                         {
@@ -3589,11 +3588,11 @@ namespace DalsaTix.Core.Upgrade.Forms
             return false;
         }
 
-        private static TaldeRo.Legacy.calculationrule GetCalculationRule(TaldeRo.Legacy.sfdlentity sfdl, string calculationRule)
+        private static DalsaTix.Core.Model.DAS.calculationrule GetCalculationRule(DalsaTix.Core.Model.DAS.SfdlEntity sfdl, string calculationRule)
         {
             if (sfdl.calculationrules != null && sfdl.calculationrules.Length > 0)
             {
-                foreach (Legacy.calculationrule rule in sfdl.calculationrules.ToList())
+                foreach (DalsaTix.Core.Model.DAS.calculationrule rule in sfdl.calculationrules.ToList())
                 {
                     if (string.Compare(rule.id, calculationRule, StringComparison.Ordinal) == 0)
                     {
@@ -3605,7 +3604,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             return null;
         }
 
-        private static bool IsFieldIncludedInCalculationRule(string fieldName, TaldeRo.Legacy.calculationrule calculationRule)
+        private static bool IsFieldIncludedInCalculationRule(string fieldName, DalsaTix.Core.Model.DAS.calculationrule calculationRule)
         {
             if (string.Compare(calculationRule.calculatedfieldid, fieldName, StringComparison.Ordinal) == 0)
             {
@@ -3614,7 +3613,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (calculationRule.calculationelements != null)
             {
-                foreach (TaldeRo.Legacy.calculationelement element in calculationRule.calculationelements)
+                foreach (DalsaTix.Core.Model.DAS.calculationelement element in calculationRule.calculationelements)
                 {
                     if (string.Compare(element.value, fieldName, StringComparison.Ordinal) == 0)
                     {
@@ -3632,23 +3631,23 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// skipped. Return-data mappings are checked by control name.
         /// </summary>
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "This is ok")]
-        private static bool IsFormParamUsedInEvent(string controlName, TaldeRo.Legacy.@event eventDetails)
+        private static bool IsFormParamUsedInEvent(string controlName, DalsaTix.Core.Model.DAS.@event eventDetails)
         {
             char[] split = new char[] { '.' };
 
             if (eventDetails.method != null)
             {
-                foreach (TaldeRo.Legacy.param parameter in eventDetails.method.parameters)
+                foreach (DalsaTix.Core.Model.DotNetController.param parameter in eventDetails.method.parameters)
                 {
                     if (string.Compare(parameter.source, "form", StringComparison.Ordinal) == 0 || string.Compare(parameter.source, string.Empty, StringComparison.Ordinal) == 0 || string.Compare(parameter.source, "formvariable", StringComparison.Ordinal) == 0)
                     {
                         if (parameter.arrayelement != null)
                         {
-                            foreach (TaldeRo.Legacy.arrayelement arrayElement in parameter.arrayelement)
+                            foreach (DalsaTix.Core.Model.DotNetController.arrayelement arrayElement in parameter.arrayelement)
                             {
                                 if (arrayElement.type != "Singularity.Spp.Variable")
                                 {
-                                    foreach (TaldeRo.Legacy.arrayelementfield arrayelementField in arrayElement.arrayelementfield)
+                                    foreach (DalsaTix.Core.Model.DotNetController.arrayelementfield arrayelementField in arrayElement.arrayelementfield)
                                     {
                                         if (string.Compare(arrayelementField.field.Split(split)[0], controlName, StringComparison.Ordinal) == 0 && string.Compare(arrayelementField.source, "form", StringComparison.Ordinal) == 0)
                                         {
@@ -3701,11 +3700,11 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (eventDetails.processreturndata != null && eventDetails.processreturndata != null && eventDetails.processreturndata.datatocontrols != null)
             {
-                foreach (TaldeRo.Legacy.datatocontrols datatocontroller in eventDetails.processreturndata.datatocontrols)
+                foreach (DalsaTix.Core.Model.DAS.datatocontrols datatocontroller in eventDetails.processreturndata.datatocontrols)
                 {
                     if (datatocontroller.mapping != null)
                     {
-                        foreach (TaldeRo.Legacy.mapping mapping in datatocontroller.mapping)
+                        foreach (DalsaTix.Core.Model.DAS.mapping mapping in datatocontroller.mapping)
                         {
                             if (mapping != null)
                             {
@@ -3726,10 +3725,10 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Searches members and their children recursively. A match needs the same control prefix
         /// and a form or form variable source.
         /// </summary>
-        private static bool IsFieldExistsInMember(string controlName, TaldeRo.Legacy.member[] memberDetails)
+        private static bool IsFieldExistsInMember(string controlName, DalsaTix.Core.Model.DotNetController.member[] memberDetails)
         {
             char[] split = new char[] { '.' };
-            foreach (TaldeRo.Legacy.member member in memberDetails)
+            foreach (DalsaTix.Core.Model.DotNetController.member member in memberDetails)
             {
                 if (member != null)
                 {

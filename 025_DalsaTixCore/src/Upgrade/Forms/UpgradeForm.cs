@@ -23,6 +23,8 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Entities;
+using DalsaTix.Core.Model.DAS;
+using sfdlentity = DalsaTix.Core.Model.DAS.SfdlEntity;
 
 namespace DalsaTix.Core.Upgrade.Forms
 {
