@@ -18,6 +18,14 @@ namespace DalsaTix.Core.Model.DotNetController
 		/// Parameterless constructor required by the collection data contract.
 		/// </summary>
 		public arrayelementCollection() { }
+
+		/// <summary>
+		/// Gets the number of array elements, as the array of the parameter map XML gave it.
+		/// </summary>
+		public int Length
+		{
+			get { return this.Count; }
+		}
 		
 	}
 }

@@ -50,6 +50,14 @@ namespace DalsaTix.Core.Model.DotNetController
 		[DataMember]
 		public string mappedvariabletype { get; set; }
 
+		[XmlAttribute]
+		[DataMember]
+		public bool selection { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public int index { get; set; }
+
 		/// <summary>
 		/// The member elements under the name the generated parameters classes give them.
 		/// </summary>

@@ -67,6 +67,18 @@ namespace DalsaTix.Core.Model.DotNetController
 		[DataMember]
 		public short documentfiletype { get; set; }
 
+		[XmlAttribute]
+		[DataMember]
+		public bool selection { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public string fieldtype { get; set; }
+
+		[XmlAttribute]
+		[DataMember]
+		public string subfieldsource { get; set; }
+
 		/// <summary>
 		/// The member elements under the name the generated parameters classes give them.
 		/// </summary>

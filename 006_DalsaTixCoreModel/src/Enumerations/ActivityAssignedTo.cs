@@ -34,5 +34,17 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Subordinates,
+
+        /// <summary>
+        /// User (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        User = 4,
+
+        /// <summary>
+        /// Group (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Group = 5,
     }
 }

@@ -34,5 +34,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] RoundedCorner = 9,
         [EnumMember] RoundedCornersNoViewableBorder = 10,
         [EnumMember] Single = 11,
+
+        /// <summary>
+        /// Solid (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Solid = WithBorder,
+
+        /// <summary>
+        /// RoundCorners (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        RoundCorners = RoundedCornerWithoutBorder,
     }
 }

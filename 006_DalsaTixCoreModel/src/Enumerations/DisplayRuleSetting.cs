@@ -72,5 +72,23 @@ namespace DalsaTix.Core.Model.Enumerations
         Required = 18,
         ViewOnly = 19,
         VisibleDisabled = 20,
+
+        /// <summary>
+        /// ReadOnlyEditing (name of the legacy form upgrade).
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        ReadOnlyEditing = 21,
+
+        /// <summary>
+        /// EnabledEditing (name of the legacy form upgrade).
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        EnabledEditing = 22,
+
+        /// <summary>
+        /// DisabledEditing (name of the legacy form upgrade).
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        DisabledEditing = 23,
     }
 }

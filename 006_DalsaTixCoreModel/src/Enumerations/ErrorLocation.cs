@@ -18,6 +18,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Popup = 3,
         [EnumMember]
-        Field = 4
+        Field = 4,
+
+        /// <summary>
+        /// DefaultLocation (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        DefaultLocation = Default,
     }
 }

@@ -68,5 +68,11 @@ namespace DalsaTix.Core.Model.Enumerations
         ynDecimal = 30,
         ynNumeric = 31,
         ynText = 32,
+
+        /// <summary>
+        /// Bool (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Bool = Boolean,
     }
 }

@@ -290,5 +290,23 @@ namespace DalsaTix.Core.Model.Enumerations
         OnLoad = 155,
         [EnumMember]
         OnRedirect = 156,
+
+        /// <summary>
+        /// DotNetMethod (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        DotNetMethod = DotNet,
+
+        /// <summary>
+        /// RestfulWebService (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        RestfulWebService = RESTfulService,
+
+        /// <summary>
+        /// Unsupported (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Unsupported = 157,
 	}
 }

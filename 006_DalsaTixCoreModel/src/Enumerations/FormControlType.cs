@@ -819,5 +819,95 @@ namespace DalsaTix.Core.Model.Enumerations
         CaptureDateField = 290,
         [EnumMember]
         CaptureNumericField = 291,
+
+        /// <summary>
+        /// ImageControl (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        ImageControl = Image,
+
+        /// <summary>
+        /// DropDownListControl (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        DropDownListControl = DropDownList,
+
+        /// <summary>
+        /// RadioButtonListControl (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        RadioButtonListControl = RadioButtonList,
+
+        /// <summary>
+        /// PanelControl (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        PanelControl = Panel,
+
+        /// <summary>
+        /// HyperlinkControl (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        HyperlinkControl = Hyperlink,
+
+        /// <summary>
+        /// HorizontalRuleControl (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        HorizontalRuleControl = HorizontalRule,
+
+        /// <summary>
+        /// CaseHealthControl (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        CaseHealthControl = CaseHealth,
+
+        /// <summary>
+        /// ProcessViewerControl (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        ProcessViewerControl = ProcessViewer,
+
+        /// <summary>
+        /// CustomCustomControl (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        CustomCustomControl = Custom,
+
+        /// <summary>
+        /// HyperLink (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        HyperLink = Hyperlink,
+
+        /// <summary>
+        /// Gridview (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Gridview = GridView,
+
+        /// <summary>
+        /// EmbedWebPage (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        EmbedWebPage = EmbeddedPage,
+
+        /// <summary>
+        /// Attachment (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Attachment = 292,
+
+        /// <summary>
+        /// InvalidFormControl (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        InvalidFormControl = 293,
+
+        /// <summary>
+        /// WorkspaceSummaryControl (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        WorkspaceSummaryControl = 294,
     }
 }

@@ -28,5 +28,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Release = 10,
         UnReleased = 11,
         UnderConstruction = 12,
+
+        /// <summary>
+        /// Enabled (name of the legacy form upgrade).
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        Enabled = 13,
     }
 }

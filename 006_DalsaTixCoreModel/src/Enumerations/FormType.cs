@@ -634,5 +634,35 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkQueue = 1073741962,
         [EnumMember]
         SimpleFormType = 1073741963,
+
+        /// <summary>
+        /// Logon (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Logon = LogOnForm,
+
+        /// <summary>
+        /// TakeActivityWorkspace (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        TakeActivityWorkspace = TakeActivityWorkspaceForm,
+
+        /// <summary>
+        /// Default (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Default = 1073741964,
+
+        /// <summary>
+        /// Workspace (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Workspace = 1073741965,
+
+        /// <summary>
+        /// FindEntityInstance (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        FindEntityInstance = 1073741966,
     }
 }

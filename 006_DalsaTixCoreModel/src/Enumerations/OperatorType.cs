@@ -36,5 +36,41 @@ namespace DalsaTix.Core.Model.Enumerations
         LessThanOrEquals,
         NotEquals,
         ValueQuery,
+
+        /// <summary>
+        /// Is (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Is = EqualTo,
+
+        /// <summary>
+        /// GreaterOrEqualThan (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        GreaterOrEqualThan = GreaterThanOrEqualTo,
+
+        /// <summary>
+        /// LowerThan (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        LowerThan = LessThan,
+
+        /// <summary>
+        /// LowerOrEqualThan (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        LowerOrEqualThan = LessThanOrEqualTo,
+
+        /// <summary>
+        /// DifferentThan (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        DifferentThan = NotEqualTo,
+
+        /// <summary>
+        /// Between (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Between = 17,
     }
 }

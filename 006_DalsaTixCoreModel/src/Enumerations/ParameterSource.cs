@@ -62,5 +62,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Variable = 33,
         FormContext = 34,
+
+        /// <summary>
+        /// NotSet (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        NotSet = NotSpecified,
+
+        /// <summary>
+        /// Unknown (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Unknown = 35,
     }
 }

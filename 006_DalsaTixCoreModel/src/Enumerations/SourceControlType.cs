@@ -177,5 +177,17 @@ namespace DalsaTix.Core.Model.Enumerations
         Variable = 39,
         [EnumMember]
         String = 40,
+
+        /// <summary>
+        /// Checkbox (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Checkbox = CheckBox,
+
+        /// <summary>
+        /// SolutionVariable (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        SolutionVariable = 41,
     }
 }

@@ -36,5 +36,11 @@ namespace DalsaTix.Core.Model.Enumerations
         String,
         [EnumMember]
         Textbox,
+
+        /// <summary>
+        /// Edit (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Edit = Textbox,
     }
 }

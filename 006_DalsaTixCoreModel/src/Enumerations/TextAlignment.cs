@@ -15,5 +15,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Right = 2,
         [EnumMember] Standard = 3,
+
+        /// <summary>
+        /// Top (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Top = 4,
+
+        /// <summary>
+        /// Bottom (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        Bottom = 5,
     }
 }

@@ -39,5 +39,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Field = 8,
         [EnumMember]
         Variable = 9,
+
+        /// <summary>
+        /// SessionVariable (name of the legacy form upgrade).
+        /// </summary>
+        [EnumMember]
+        SessionVariable = 10,
     };
 }

@@ -20,6 +20,7 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
+using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
 
 #endregion Using
 
@@ -103,6 +104,99 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         /// <summary>
+        /// Converts one legacy field (with the label attached to it, if any) to the control of its
+        /// type. Panels and sections are added to the form, or to the tab item, as rows of their
+        /// own and give no control; an unsupported control type gives null too.
+        /// </summary>
+        [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "This is needed")]
+        public static FormControl GetFormControlData(DalsaTix.Core.Model.Forms.Form form, DalsaTix.Core.Model.DAS.fieldgroup fieldGroup, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity, FormsImportOutput formsImportOutput, TabControlItem tabControlItem)
+        {
+            if (control.properties.type == "panel" || control.properties.type == "section")
+            {
+                control.text = control.fieldid;
+                UpgradePanelControl(form, control, sfdlEntity, formsImportOutput, tabControlItem);
+                return null;
+            }
+
+            FormControlType formControlType = GetFormControlType(control.properties.type, control.properties.customtype);
+            if (formControlType == FormControlType.CustomCustomControl || formControlType == FormControlType.WorkspaceSummaryControl)
+            {
+                return null;
+            }
+
+            FormControl formControl = DalsaTix.Core.Model.Factories.FormControlFactory.CreateControl(form.FormIdentity, formControlType);
+            formControl.Name = control.fieldid;
+            switch (formControlType)
+            {
+                case FormControlType.LabelControl:
+                    UpgradeLabelControl(control, formControl);
+                    break;
+                case FormControlType.TextBoxControl:
+                    UpgradeTextBoxControl(form.FormIdentity, control, attachedLabel, formControl);
+                    break;
+                case FormControlType.CalendarControl:
+                    UpgradeCalendarControl(form.FormIdentity, control, attachedLabel, formControl);
+                    break;
+                case FormControlType.ButtonControl:
+                    UpgradeButtonControl(control, formControl);
+                    break;
+                case FormControlType.ImageControl:
+                    UpgradeImageControl(control, formControl);
+                    break;
+                case FormControlType.DropDownListControl:
+                    UpgradeDropdownListControl(form.FormIdentity, control, attachedLabel, formControl);
+                    break;
+                case FormControlType.CheckBoxControl:
+                    UpgardeCheckboxControl(form.FormIdentity, control, attachedLabel, formControl);
+                    break;
+                case FormControlType.TableControl:
+                    UpgradeTableControl(control, formControl, form);
+                    break;
+                case FormControlType.RadioButtonListControl:
+                    UpgradeRadioButtonListControl(form.FormIdentity, control, attachedLabel, formControl);
+                    break;
+                case FormControlType.TabControl:
+                    UpgradeTabControl(form, control, formControl, sfdlEntity, formsImportOutput);
+                    break;
+                case FormControlType.HyperlinkControl:
+                    UpgradeHyperLinkControl(control, formControl);
+                    break;
+                case FormControlType.HorizontalRuleControl:
+                    UpgradeHorizontalRuleControl(control, formControl);
+                    break;
+                case FormControlType.EmbeddedPageControl:
+                    UpgradeEmbeddedPageControl(control, formControl);
+                    break;
+                case FormControlType.EntityInstanceControl:
+                    UpgradeEntityInstanceControl(control, formControl);
+                    break;
+                case FormControlType.FileUploadControl:
+                    UpgradeFileUploadControl(form.FormIdentity, control, formControl);
+                    break;
+                case FormControlType.LanguageSelectorControl:
+                    UpgradeLanguageSelectorControl(control, formControl);
+                    break;
+                case FormControlType.CaseHealthControl:
+                    UpgradeCaseHealthControl(control, formControl);
+                    break;
+                case FormControlType.ProcessViewerControl:
+                    UpgradeProcessViewerControl(control, formControl);
+                    break;
+                case FormControlType.ChecklistControl:
+                    UpgradeChecklistControl(control, formControl);
+                    break;
+                case FormControlType.WorkQueueControl:
+                    UpgradeWorkQueueControl(control, formControl, formsImportOutput);
+                    break;
+                case FormControlType.JobListControl:
+                    UpgradeJobListControl(control, formControl);
+                    break;
+            }
+
+            return formControl;
+        }
+
+        /// <summary>
         /// Adds one row to the form's first column, or to the tab item's first column, holding one
         /// cell for the panel. It then recurses into nested panels, which add their own rows to the
         /// same column.
@@ -142,7 +236,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             newCell.MinHeight = 25;
 
-            newCell.Orientation = (short)FormOrientation.Vertical;
+            newCell.Orientation = (short)FormCellOrientation.Vertical;
 
             newCell.Collapsible = control.properties.collapsible;
 
@@ -2312,7 +2406,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             formCell.DisplayIndex = currentRow.Cells.Count;
             formCell.Height = currentRow.Height;
             formCell.MinHeight = 25;
-            formCell.Orientation = (short)FormOrientation.Vertical;
+            formCell.Orientation = (short)FormCellOrientation.Vertical;
             formCell.BackgroundColor = "Transparent";
             formCell.Width = currentRow.Width - 3.5;
             currentRow.Cells.Add(formCell);

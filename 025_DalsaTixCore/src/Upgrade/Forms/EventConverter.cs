@@ -694,7 +694,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// and field are cleared first, so a parameter with no matching binding ends up with
         /// neither set.
         /// </summary>
-        private static void SetParameterDetails(Parameter parameter, DalsaTix.Core.Model.DotNetController.member[] members, DalsaTix.Core.Model.DAS.SfdlEntity sfdl)
+        private static void SetParameterDetails(Parameter parameter, DalsaTix.Core.Model.DotNetController.memberCollection members, DalsaTix.Core.Model.DAS.SfdlEntity sfdl)
         {
             //Reset the values unless the field is known. That will be set later.
             parameter.Source = string.Empty;
@@ -3725,7 +3725,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Searches members and their children recursively. A match needs the same control prefix
         /// and a form or form variable source.
         /// </summary>
-        private static bool IsFieldExistsInMember(string controlName, DalsaTix.Core.Model.DotNetController.member[] memberDetails)
+        private static bool IsFieldExistsInMember(string controlName, DalsaTix.Core.Model.DotNetController.memberCollection memberDetails)
         {
             char[] split = new char[] { '.' };
             foreach (DalsaTix.Core.Model.DotNetController.member member in memberDetails)

@@ -511,7 +511,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             cell.DisplayIndex = currentRow.Cells.Count;
             cell.Height = currentRow.Height;
             cell.MinHeight = 25;
-            cell.Orientation = (Int16)Orientation.HORIZONTAL;
+            cell.Orientation = (Int16)FormCellOrientation.Horizontal;
 
             // Set a default for the new cell
             cell.BackgroundColor = ColorTranslator.ToHtml(Color.Transparent);
