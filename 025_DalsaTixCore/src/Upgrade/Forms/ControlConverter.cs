@@ -20,6 +20,7 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
+using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
 
 #endregion Using
 
@@ -103,11 +104,104 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         /// <summary>
+        /// Converts one legacy field (with the label attached to it, if any) to the control of its
+        /// type. Panels and sections are added to the form, or to the tab item, as rows of their
+        /// own and give no control; an unsupported control type gives null too.
+        /// </summary>
+        [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "This is needed")]
+        public static FormControl GetFormControlData(DalsaTix.Core.Model.Forms.Form form, DalsaTix.Core.Model.DAS.fieldgroup fieldGroup, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity, FormsImportOutput formsImportOutput, TabControlItem tabControlItem)
+        {
+            if (control.properties.type == "panel" || control.properties.type == "section")
+            {
+                control.text = control.fieldid;
+                UpgradePanelControl(form, control, sfdlEntity, formsImportOutput, tabControlItem);
+                return null;
+            }
+
+            FormControlType formControlType = GetFormControlType(control.properties.type, control.properties.customtype);
+            if (formControlType == FormControlType.CustomCustomControl || formControlType == FormControlType.WorkspaceSummaryControl)
+            {
+                return null;
+            }
+
+            FormControl formControl = DalsaTix.Core.Model.Factories.FormControlFactory.CreateControl(form.FormIdentity, formControlType);
+            formControl.Name = control.fieldid;
+            switch (formControlType)
+            {
+                case FormControlType.LabelControl:
+                    UpgradeLabelControl(control, formControl);
+                    break;
+                case FormControlType.TextBoxControl:
+                    UpgradeTextBoxControl(form.FormIdentity, control, attachedLabel, formControl);
+                    break;
+                case FormControlType.CalendarControl:
+                    UpgradeCalendarControl(form.FormIdentity, control, attachedLabel, formControl);
+                    break;
+                case FormControlType.ButtonControl:
+                    UpgradeButtonControl(control, formControl);
+                    break;
+                case FormControlType.ImageControl:
+                    UpgradeImageControl(control, formControl);
+                    break;
+                case FormControlType.DropDownListControl:
+                    UpgradeDropdownListControl(form.FormIdentity, control, attachedLabel, formControl);
+                    break;
+                case FormControlType.CheckBoxControl:
+                    UpgardeCheckboxControl(form.FormIdentity, control, attachedLabel, formControl);
+                    break;
+                case FormControlType.TableControl:
+                    UpgradeTableControl(control, formControl, form);
+                    break;
+                case FormControlType.RadioButtonListControl:
+                    UpgradeRadioButtonListControl(form.FormIdentity, control, attachedLabel, formControl);
+                    break;
+                case FormControlType.TabControl:
+                    UpgradeTabControl(form, control, formControl, sfdlEntity, formsImportOutput);
+                    break;
+                case FormControlType.HyperlinkControl:
+                    UpgradeHyperLinkControl(control, formControl);
+                    break;
+                case FormControlType.HorizontalRuleControl:
+                    UpgradeHorizontalRuleControl(control, formControl);
+                    break;
+                case FormControlType.EmbeddedPageControl:
+                    UpgradeEmbeddedPageControl(control, formControl);
+                    break;
+                case FormControlType.EntityInstanceControl:
+                    UpgradeEntityInstanceControl(control, formControl);
+                    break;
+                case FormControlType.FileUploadControl:
+                    UpgradeFileUploadControl(form.FormIdentity, control, formControl);
+                    break;
+                case FormControlType.LanguageSelectorControl:
+                    UpgradeLanguageSelectorControl(control, formControl);
+                    break;
+                case FormControlType.CaseHealthControl:
+                    UpgradeCaseHealthControl(control, formControl);
+                    break;
+                case FormControlType.ProcessViewerControl:
+                    UpgradeProcessViewerControl(control, formControl);
+                    break;
+                case FormControlType.ChecklistControl:
+                    UpgradeChecklistControl(control, formControl);
+                    break;
+                case FormControlType.WorkQueueControl:
+                    UpgradeWorkQueueControl(control, formControl, formsImportOutput);
+                    break;
+                case FormControlType.JobListControl:
+                    UpgradeJobListControl(control, formControl);
+                    break;
+            }
+
+            return formControl;
+        }
+
+        /// <summary>
         /// Adds one row to the form's first column, or to the tab item's first column, holding one
         /// cell for the panel. It then recurses into nested panels, which add their own rows to the
         /// same column.
         /// </summary>
-        static void UpgradePanelControl(DalsaTix.Core.Model.Forms.Form form, TaldeRo.Legacy.field control, TaldeRo.Legacy.sfdlentity sfdlEntity, FormsImportOutput formsImportOutput, TabControlItem tabControlItem)
+        static void UpgradePanelControl(DalsaTix.Core.Model.Forms.Form form, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity, FormsImportOutput formsImportOutput, TabControlItem tabControlItem)
         {
             FormColumn formcolumn = form.Columns[0];
 
@@ -142,7 +236,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             newCell.MinHeight = 25;
 
-            newCell.Orientation = (short)FormOrientation.Vertical;
+            newCell.Orientation = (short)FormCellOrientation.Vertical;
 
             newCell.Collapsible = control.properties.collapsible;
 
@@ -174,13 +268,13 @@ namespace DalsaTix.Core.Upgrade.Forms
                 // CellControls keeps whatever the Cell constructor sets.
                 newCell.CellControls = new FormControlCollection();
 
-                foreach (TaldeRo.Legacy.fieldgroup fieldGroup in sfdlEntity.dataelements)
+                foreach (DalsaTix.Core.Model.DAS.fieldgroup fieldGroup in sfdlEntity.dataelements)
                 {
                     FormControl panelControlData = null;
 
                     if (fieldGroup.field.Length == 1)
                     {
-                        TaldeRo.Legacy.field dataField = fieldGroup.field[0];
+                        DalsaTix.Core.Model.DAS.field dataField = fieldGroup.field[0];
 
                         // Panel membership is matched on the panel id without regard to case.
                         if (string.Compare(dataField.properties.panelid, control.fieldid, StringComparison.OrdinalIgnoreCase) == 0)
@@ -213,8 +307,8 @@ namespace DalsaTix.Core.Upgrade.Forms
                     {
                         // A two-field group is a label plus its data control. The label is taken
                         // to be first only when field[0] has type "label".
-                        TaldeRo.Legacy.field labelField = null;
-                        TaldeRo.Legacy.field dataControl = null;
+                        DalsaTix.Core.Model.DAS.field labelField = null;
+                        DalsaTix.Core.Model.DAS.field dataControl = null;
 
                         if (fieldGroup.field[0].properties.type == "label")
                         {
@@ -266,7 +360,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                         // label pairing.
                         for (int i = 0; i < fieldGroup.field.Length; i++)
                         {
-                            TaldeRo.Legacy.field dataField = fieldGroup.field[i];
+                            DalsaTix.Core.Model.DAS.field dataField = fieldGroup.field[i];
 
                             if (string.Compare(dataField.properties.panelid, control.fieldid, StringComparison.OrdinalIgnoreCase) == 0)
                             {
@@ -303,7 +397,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// Records an unsupported-control warning whenever conversion returned null. For groups of
         /// two or more fields, the warning names field[1].
         /// </summary>
-        private static void PanelControlErrors(TaldeRo.Legacy.sfdlentity sfdlEntity, DalsaTix.Core.Model.Forms.FormsImportOutput formsImportOutput, TaldeRo.Legacy.fieldgroup fieldGroup, DalsaTix.Core.Model.Forms.Controls.FormControl formControl)
+        private static void PanelControlErrors(DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity, DalsaTix.Core.Model.Forms.FormsImportOutput formsImportOutput, DalsaTix.Core.Model.DAS.fieldgroup fieldGroup, DalsaTix.Core.Model.Forms.Controls.FormControl formControl)
         {
             if (formControl == null)
             {
@@ -323,7 +417,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeTextBoxControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, TaldeRo.Legacy.field attachedLabel, FormControl formControl)
+        static void UpgradeTextBoxControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, FormControl formControl)
         {
             TextBoxControl textBoxControl = formControl as TextBoxControl;
 
@@ -515,7 +609,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeLabelControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeLabelControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             LabelControl labelControl = formControl as LabelControl;
 
@@ -555,7 +649,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeButtonControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeButtonControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             ButtonControl buttonControl = formControl as ButtonControl;
 
@@ -630,7 +724,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgardeCheckboxControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, TaldeRo.Legacy.field attachedLabel, FormControl formControl)
+        static void UpgardeCheckboxControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, FormControl formControl)
         {
             CheckBoxControl checkboxControl = formControl as CheckBoxControl;
             checkboxControl.Text = control.text;
@@ -727,7 +821,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeTableControl(TaldeRo.Legacy.field control, FormControl formControl, DalsaTix.Core.Model.Forms.Form form)
+        static void UpgradeTableControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl, DalsaTix.Core.Model.Forms.Form form)
         {
             TableControl tableControl = formControl as TableControl;
 
@@ -736,7 +830,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                 tableControl.NoOfColumns = control.columns.Length;
                 tableControl.Columns = new TableControlColumnCollection();
 
-                foreach (TaldeRo.Legacy.column col in control.columns)
+                foreach (DalsaTix.Core.Model.DAS.column col in control.columns)
                 {
                     TableControlColumn tableColumn = new TableControlColumn();
                     tableColumn.AutoGenerated = col.autogenerated;
@@ -788,7 +882,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                     {
                         tableColumn.UseStaticData = true;
                         tableColumn.StaticData = new StaticDataItemCollection();
-                        foreach (TaldeRo.Legacy.staticdataitem sdata in col.staticdata)
+                        foreach (DalsaTix.Core.Model.DAS.staticdataitem sdata in col.staticdata)
                         {
                             StaticDataItem sdataItem = new StaticDataItem() { Id = sdata.id, DisplayText = sdata.displaytext, Value = sdata.value };
                             tableColumn.StaticData.Add(sdataItem);
@@ -881,7 +975,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeHorizontalRuleControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeHorizontalRuleControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             if (!string.IsNullOrEmpty(control.properties.colour))
             {
@@ -894,7 +988,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeEmbeddedPageControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeEmbeddedPageControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             EmbeddedPageControl embeddedPageControl = formControl as EmbeddedPageControl;
             embeddedPageControl.Text = control.text;
@@ -945,7 +1039,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeHyperLinkControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeHyperLinkControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             HyperlinkControl hyperLinkControl = formControl as HyperlinkControl;
             hyperLinkControl.Text = control.text;
@@ -986,7 +1080,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeCalendarControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, TaldeRo.Legacy.field attachedLabel, FormControl formControl)
+        static void UpgradeCalendarControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, FormControl formControl)
         {
             CalendarControl calendarControl = formControl as CalendarControl;
 
@@ -1115,7 +1209,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeDropdownListControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, TaldeRo.Legacy.field attachedLabel, FormControl formControl)
+        static void UpgradeDropdownListControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, FormControl formControl)
         {
             DropDownListControl dropDownControl = formControl as DropDownListControl;
 
@@ -1199,7 +1293,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             if (control.properties.staticdata != null)
             {
                 dropDownControl.StaticData = new StaticDataItemCollection();
-                foreach (TaldeRo.Legacy.staticdataitem sdata in control.properties.staticdata.ToList())
+                foreach (DalsaTix.Core.Model.DAS.staticdataitem sdata in control.properties.staticdata.ToList())
                 {
                     StaticDataItem sdataItem = new StaticDataItem();
                     sdataItem.DisplayText = sdata.displaytext;
@@ -1246,7 +1340,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeRadioButtonListControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, TaldeRo.Legacy.field attachedLabel, FormControl formControl)
+        static void UpgradeRadioButtonListControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, DalsaTix.Core.Model.DAS.field attachedLabel, FormControl formControl)
         {
             RadioButtonListControl radioButtonList = formControl as RadioButtonListControl;
 
@@ -1368,7 +1462,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             {
                 radioButtonList.Items = new RadioButtonControlCollection();
                 // Each option copies the list's font and colour into its own FontInfo.
-                foreach (TaldeRo.Legacy.option option in control.properties.radiobutton.options)
+                foreach (DalsaTix.Core.Model.DAS.option option in control.properties.radiobutton.options)
                 {
                     RadioButtonControl radioControl = new RadioButtonControl();
                     radioControl.Id = option.id;
@@ -1407,7 +1501,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeImageControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeImageControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             string[] imgpath = control.properties.imagepath.Split('\\');
 
@@ -1433,7 +1527,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeEntityInstanceControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeEntityInstanceControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             EntityInstanceControl entityControl = formControl as EntityInstanceControl;
 
@@ -1527,7 +1621,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Core.Model.Forms.Controls.LabelControl.set_Text(System.String)", Justification = "This is needed")]
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Core.Model.Forms.Controls.ButtonControl.set_Text(System.String)", Justification = "This is needed")]
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeFileUploadControl(FormIdentity formIdentity, TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeFileUploadControl(FormIdentity formIdentity, DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             FileUploadControl fileUploadControl = formControl as FileUploadControl;
             #region add Control values from Template controls
@@ -1570,7 +1664,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             {
                 // Unknown custom property names are skipped. Boolean and integer values must parse
                 // with the invariant culture, or Convert throws a FormatException.
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "Destination")
                     {
@@ -1602,7 +1696,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeLanguageSelectorControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeLanguageSelectorControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             LanguageSelectorControl languageControl = formControl as LanguageSelectorControl;
             #region add Control values from Template
@@ -1611,7 +1705,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             #region add Custom Properties
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "ToolTip")
                     {
@@ -1631,7 +1725,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeCaseHealthControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeCaseHealthControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             CaseHealthControl caseHealthControl = formControl as CaseHealthControl;
 
@@ -1639,7 +1733,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "TitleText")
                     {
@@ -1667,13 +1761,13 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeProcessViewerControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeProcessViewerControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             #region add Custom Properties
 
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "IsReadOnly")
                     {
@@ -1733,13 +1827,13 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeChecklistControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeChecklistControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             #region add Custom Properties
 
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "ToolTip")
                     {
@@ -1756,13 +1850,13 @@ namespace DalsaTix.Core.Upgrade.Forms
 
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "This is needed")]
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeTabControl(DalsaTix.Core.Model.Forms.Form form, TaldeRo.Legacy.field control, FormControl formControl, TaldeRo.Legacy.sfdlentity sfdlEntity, FormsImportOutput formsImportOutput)
+        static void UpgradeTabControl(DalsaTix.Core.Model.Forms.Form form, DalsaTix.Core.Model.DAS.field control, FormControl formControl, DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity, FormsImportOutput formsImportOutput)
         {
             if (control.tabs != null)
             {
                 (formControl as TabControl).Tabs = new TabControlItemCollection();
 
-                foreach (TaldeRo.Legacy.tab tab in control.tabs)
+                foreach (DalsaTix.Core.Model.DAS.tab tab in control.tabs)
                 {
                     TabControlItem tabControl = new TabControlItem(tab.title);
                     double controlHeight = 0;
@@ -1786,13 +1880,13 @@ namespace DalsaTix.Core.Upgrade.Forms
 
                     if (sfdlEntity.dataelements != null)
                     {
-                        foreach (TaldeRo.Legacy.fieldgroup fieldGroup in sfdlEntity.dataelements)
+                        foreach (DalsaTix.Core.Model.DAS.fieldgroup fieldGroup in sfdlEntity.dataelements)
                         {
                             FormControl childControl = null;
 
                             if (fieldGroup.field.Length == 1)
                             {
-                                TaldeRo.Legacy.field dataField = fieldGroup.field[0];
+                                DalsaTix.Core.Model.DAS.field dataField = fieldGroup.field[0];
 
                                 // A control belongs to this tab only when its tabname matches the
                                 // tab control's field id and its tab id matches. Controls that sit
@@ -1824,8 +1918,8 @@ namespace DalsaTix.Core.Upgrade.Forms
                             }
                             else
                             {
-                                TaldeRo.Legacy.field labelField = null;
-                                TaldeRo.Legacy.field dataControl = null;
+                                DalsaTix.Core.Model.DAS.field labelField = null;
+                                DalsaTix.Core.Model.DAS.field dataControl = null;
 
                                 if (fieldGroup.field[0].properties.type == "label")
                                 {
@@ -1899,7 +1993,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
                     if (control.actions != null)
                     {
-                        foreach (TaldeRo.Legacy.action action in control.actions)
+                        foreach (DalsaTix.Core.Model.DAS.action action in control.actions)
                         {
                             // The legacy action stores the tab id as text, so the numeric id is
                             // formatted with the invariant culture before comparing.
@@ -1922,7 +2016,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         /// A null control inside a tab only warns when the field is not a panel or section. Panels
         /// are converted through their own path, so a null result for them is expected.
         /// </summary>
-        private static void TabItemControlError(TaldeRo.Legacy.sfdlentity sfdlEntity, DalsaTix.Core.Model.Forms.FormsImportOutput formsImportOutput, TaldeRo.Legacy.fieldgroup fieldGroup, DalsaTix.Core.Model.Forms.Controls.FormControl tabItemControl)
+        private static void TabItemControlError(DalsaTix.Core.Model.DAS.SfdlEntity sfdlEntity, DalsaTix.Core.Model.Forms.FormsImportOutput formsImportOutput, DalsaTix.Core.Model.DAS.fieldgroup fieldGroup, DalsaTix.Core.Model.Forms.Controls.FormControl tabItemControl)
         {
             if (tabItemControl == null)
             {
@@ -1955,7 +2049,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeJobListControl(TaldeRo.Legacy.field control, FormControl formControl)
+        static void UpgradeJobListControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             JobListControl jobListControl = formControl as JobListControl;
 
@@ -1983,7 +2077,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custprop in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custprop in control.customproperties)
                 {
                     if (custprop.name == "TitleText")
                     {
@@ -2002,7 +2096,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "This is needed")]
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "This is needed")]
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is needed")]
-        static void UpgradeWorkQueueControl(TaldeRo.Legacy.field control, FormControl formControl, FormsImportOutput formsImportOutput)
+        static void UpgradeWorkQueueControl(DalsaTix.Core.Model.DAS.field control, FormControl formControl, FormsImportOutput formsImportOutput)
         {
             WorkQueueControl workQueueControl = formControl as WorkQueueControl;
 
@@ -2027,7 +2121,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
             if (control.customproperties != null)
             {
-                foreach (TaldeRo.Legacy.customproperty custProp in control.customproperties)
+                foreach (DalsaTix.Core.Model.DAS.customproperty custProp in control.customproperties)
                 {
                     if (custProp.name == "TitleText")
                     {
@@ -2240,7 +2334,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily", Justification = "This is ok")]
-        static void SetControlFieldType(TaldeRo.Legacy.field control, FormControl formControl)
+        static void SetControlFieldType(DalsaTix.Core.Model.DAS.field control, FormControl formControl)
         {
             switch (control.properties.fieldtype)
             {
@@ -2312,7 +2406,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             formCell.DisplayIndex = currentRow.Cells.Count;
             formCell.Height = currentRow.Height;
             formCell.MinHeight = 25;
-            formCell.Orientation = (short)FormOrientation.Vertical;
+            formCell.Orientation = (short)FormCellOrientation.Vertical;
             formCell.BackgroundColor = "Transparent";
             formCell.Width = currentRow.Width - 3.5;
             currentRow.Cells.Add(formCell);
@@ -2459,7 +2553,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             return controlType;
         }
 
-        static FontInfo ConvertFont(TaldeRo.Legacy.font font)
+        static FontInfo ConvertFont(DalsaTix.Core.Model.DAS.font font)
         {
             return new FontInfo() { Bold = font.bold, Italic = font.italic, Name = GetFontName(font.name), 
                 Strikeout = font.strikeout, Size = ConvertFontSize(font.size), Underline = font.underline };

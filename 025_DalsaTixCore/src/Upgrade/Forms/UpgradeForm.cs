@@ -23,6 +23,8 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Entities;
+using DalsaTix.Core.Model.DAS;
+using sfdlentity = DalsaTix.Core.Model.DAS.SfdlEntity;
 
 namespace DalsaTix.Core.Upgrade.Forms
 {
@@ -509,7 +511,7 @@ namespace DalsaTix.Core.Upgrade.Forms
             cell.DisplayIndex = currentRow.Cells.Count;
             cell.Height = currentRow.Height;
             cell.MinHeight = 25;
-            cell.Orientation = (Int16)Orientation.HORIZONTAL;
+            cell.Orientation = (Int16)FormCellOrientation.Horizontal;
 
             // Set a default for the new cell
             cell.BackgroundColor = ColorTranslator.ToHtml(Color.Transparent);
