@@ -153,11 +153,11 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					while (reader.Read())
 					{
-						NavigationControl navControl = new NavigationControl();
-						navControl.Identity.Id = Convert.ToInt32(reader.GetColumnValue(0), CultureInfo.InvariantCulture);
+						NavigationControlIdentity navControl = new NavigationControlIdentity();
+						navControl.Id = Convert.ToInt32(reader.GetColumnValue(0), CultureInfo.InvariantCulture);
 						navControl.UseVertical = Convert.ToBoolean(reader.GetColumnValue(1), CultureInfo.InvariantCulture);
 						navControl.UseHorizontal = Convert.ToBoolean(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
-						navControl.Identity.Name = Convert.ToString(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
+						navControl.Name = Convert.ToString(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
 						navigationControls.Add(navControl);
 
 					}

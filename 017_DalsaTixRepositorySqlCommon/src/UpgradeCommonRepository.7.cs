@@ -553,6 +553,61 @@ namespace DalsaTix.Repository.SqlCommon
         }
 
         /// <summary>
+        /// Get the KCM compose/distribute and sign documents nodes, with their settings, from ACTIVITY
+        /// </summary>
+        /// <param name="nodes">NodeCollection</param>
+        private void GetKcmAndSignDocNodes(NodeCollection nodes)
+        {
+            try
+            {
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                string sql = @"SELECT DESIGN_TIME_TYPE, PROCESS_ID, VERSION, SETTINGS_XML
+                             FROM ACTIVITY
+                             WHERE DESIGN_TIME_TYPE IN (@CCMCompose, @CCMDistribute, @SignDocuments) AND SETTINGS_XML IS NOT NULL";
+                var databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
+                databaseAccessor.AddInParameter(databaseCommand, "@CCMCompose", DbType.Int16, (short)NodeType.CCMCompose);
+                databaseAccessor.AddInParameter(databaseCommand, "@CCMDistribute", DbType.Int16, (short)NodeType.CCMDistribute);
+                databaseAccessor.AddInParameter(databaseCommand, "@SignDocuments", DbType.Int16, (short)NodeType.GarrotixSignDocuments);
+                using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
+                {
+                    while (databaseReader.Read())
+                    {
+                        NodeType nodeType = (NodeType)Convert.ToInt16(databaseReader.GetColumnValue(0), CultureInfo.InvariantCulture);
+                        string settingsXml = Convert.ToString(databaseReader.GetColumnValue(3), CultureInfo.InvariantCulture).Trim();
+                        if (string.IsNullOrEmpty(settingsXml))
+                        {
+                            continue;
+                        }
+
+                        ActivityNode node;
+                        if (nodeType == NodeType.GarrotixSignDocuments)
+                        {
+                            node = new DalsaTix.Core.Model.Integration.Garrotix.SignDocumentsActivity();
+                        }
+                        else
+                        {
+                            DotNetActivity dotNetActivity = new DotNetActivity();
+                            dotNetActivity.InitializeActivitySettings(nodeType);
+                            node = dotNetActivity;
+                        }
+
+                        node.NodeType = nodeType;
+                        node.ActivitySettings = (ActivitySettings)XmlConverter.ConvertFromXml(settingsXml, node.ActivitySettings.GetType());
+                        node.Process = new ProcessSummary();
+                        node.Process.Identity = new ProcessIdentity();
+                        node.Process.Identity.Id = BinaryConverter.ConvertByteToString((byte[])databaseReader.GetColumnValue(1));
+                        node.Process.Identity.Version = Convert.ToDouble(databaseReader.GetColumnValue(2), CultureInfo.InvariantCulture);
+                        nodes.Add(node);
+                    }
+                }
+            }
+            catch (DbException ex)
+            {
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DataBaseFailed, ex);
+            }
+        }
+
+        /// <summary>
         /// Generic function to update a rule in RULE, APPROVAL_RULE, CONSTRAINT_RULE, CSS_STYLE_SETTING table.
         /// </summary>
         /// <param name="ruleMetaData">RuleMetaData</param>

@@ -233,7 +233,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             // Only DataBackbone variables are matched. A missing variable gives false instead of
             // an error.
-            return InternalUpdateVariableValue(updateVariableValue, variableArrayCheckIfExists, failOnNoVariableFound: false, typeOfvariableHandling: 0, isAffectedByFilterCondition: true);
+            return InternalUpdateVariableValue(updateVariableValue, variableArrayCheckIfExists, false, 0, true);
         }
 
         /// <summary>
@@ -262,7 +262,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // The first lookup uses the owner passed in and does not abort on error. A null
                 // result falls through to the case-owner lookup below.
-                backboneVariableSummaryProcessLevel = InternalGetVariableValue(retrieveBackboneVariableInfoProcessLevel, DataFormat.NotSet, processName, getOutOfPlaceVariable: true, getInPlaceVariable: true, checkForOtherOwners: true, formatTokens: null, nullOnError: false, userName: null);
+                backboneVariableSummaryProcessLevel = InternalGetVariableValue(retrieveBackboneVariableInfoProcessLevel, DataFormat.NotSet, processName);
             }
 
             if (backboneVariableSummaryProcessLevel == null)
@@ -274,7 +274,7 @@ namespace DalsaTix.Repository.SqlCommon
                 retrieveBackboneVariableInfoProcessLevel.SimpleVariable.Identity.Version = version;
                 retrieveBackboneVariableInfoProcessLevel.AbortOnError = true;
                 {
-                    backboneVariableSummaryProcessLevel = InternalGetVariableValue(retrieveBackboneVariableInfoProcessLevel, DataFormat.NotSet, processName, getOutOfPlaceVariable: true, getInPlaceVariable: true, checkForOtherOwners: true, formatTokens: null, nullOnError: false, userName: null);
+                    backboneVariableSummaryProcessLevel = InternalGetVariableValue(retrieveBackboneVariableInfoProcessLevel, DataFormat.NotSet, processName);
                 }
             }
 
@@ -508,8 +508,7 @@ namespace DalsaTix.Repository.SqlCommon
             retrieveBackboneVariableInfo.AbortOnError = false;
             // The search is limited to this owner, and isCaseVariable reports where the match was
             // found.
-            parentVariableSummary = SearchSimpleVariableInDB(retrieveBackboneVariableInfo, DataFormat.NotSet, processName, getOutOfPlaceVariable: true, getInPlaceVariable: true, formatTokens: null, checkForOtherOwners: false, userName: null,
-                                                                          isCaseVariable: ref isCaseVariable, dbConn: null);
+            parentVariableSummary = SearchSimpleVariableInDB(retrieveBackboneVariableInfo, DataFormat.NotSet, processName, true, true, null, false, null, ref isCaseVariable);
 
             VariableFieldType variableCachingType = Variable.IsFieldId(cachedVarId);
             // The retry changes only the id, to cachedVarId, and happens only when that id names a
@@ -519,8 +518,7 @@ namespace DalsaTix.Repository.SqlCommon
                 retrieveBackboneVariableInfo.SimpleVariable.Identity.OwnerId = variableInfo.SimpleVariable.Identity.OwnerId;
                 retrieveBackboneVariableInfo.SimpleVariable.Identity.Version = variableInfo.SimpleVariable.Identity.Version;
                 retrieveBackboneVariableInfo.SimpleVariable.Identity.Id = cachedVarId;
-                parentVariableSummary = SearchSimpleVariableInDB(retrieveBackboneVariableInfo, DataFormat.NotSet, processName, getOutOfPlaceVariable: true, getInPlaceVariable: true, formatTokens: null, checkForOtherOwners: false, userName: null,
-                                                                              isCaseVariable: ref isCaseVariable, dbConn: null);
+                parentVariableSummary = SearchSimpleVariableInDB(retrieveBackboneVariableInfo, DataFormat.NotSet, processName, true, true, null, false, null, ref isCaseVariable);
             }
 
             return parentVariableSummary;
@@ -639,8 +637,7 @@ namespace DalsaTix.Repository.SqlCommon
             bool isCaseVariable = false;
             // Other owners are searched as well. If nothing is found, nothing is written and both
             // ref flags keep their values.
-            VariableSummary summaryOwner = SearchSimpleVariableInDB(retrieveInfo, DataFormat.NotSet, processName, getOutOfPlaceVariable: true, getInPlaceVariable: true, formatTokens: null,
-                                                                                 checkForOtherOwners: true, userName: null, isCaseVariable: ref isCaseVariable, dbConn: null);
+            VariableSummary summaryOwner = SearchSimpleVariableInDB(retrieveInfo, DataFormat.NotSet, processName, true, true, null, false, null, ref isCaseVariable);
             if (summaryOwner != null)
             {
                 if (summaryOwner.VariableType == VariableType.Entity)

@@ -13,5 +13,13 @@ namespace DalsaTix.Core.Model.Navigation
 
         [DataMember]
         public string Name { get; set; }
+
+        /// <summary>Whether the control can show the menu vertically (NAVIGATION_CONTROLS.VERTICAL_SUPPORTED).</summary>
+        [DataMember]
+        public bool UseVertical { get; set; }
+
+        /// <summary>Whether the control can show the menu horizontally (NAVIGATION_CONTROLS.HORIZONTAL_SUPPORTED).</summary>
+        [DataMember]
+        public bool UseHorizontal { get; set; }
     }
 }

@@ -44,6 +44,11 @@ namespace DalsaTix.Core.Model.Resources
 		public const string EveryoneResourceId = DalsaTix.Core.Model.Constants.ResourceConstants.EveryoneResourceId;
 
 		/// <summary>
+		/// Id of the built-in system (manager) resource.
+		/// </summary>
+		public const string ManagerResourceId = DalsaTix.Core.Model.Constants.ResourceConstants.SystemResourceId;
+
+		/// <summary>
 		/// Gets a new identity with an empty id and name.
 		/// </summary>
 		public static ResourceIdentity Empty
