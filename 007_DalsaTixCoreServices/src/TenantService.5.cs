@@ -67,7 +67,7 @@ namespace DalsaTix.Core.Services
                 // not pick up this environment.
                 if (HttpContext.Current != null)
                 {
-                    HttpContext.Current.Items[ApplicationConstants.EnvironmentName] = deploymentType;
+                    HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.EnvironmentName] = deploymentType;
                 }
                 else
                 {
@@ -80,7 +80,7 @@ namespace DalsaTix.Core.Services
 
                 if (HttpContext.Current != null)
                 {
-                    HttpContext.Current.Items[ApplicationConstants.EnvironmentName] = null;
+                    HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.EnvironmentName] = null;
                 }
                 else
                 {
@@ -176,8 +176,8 @@ namespace DalsaTix.Core.Services
         {
             if (HttpContext.Current != null)
             {
-                HttpContext.Current.Items[ApplicationConstants.TenantCode] = tenant.Identity.Code;
-                HttpContext.Current.Items[ApplicationConstants.EnvironmentName] = environmentName;
+                HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.TenantCode] = tenant.Identity.Code;
+                HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.EnvironmentName] = environmentName;
             }
             else
             {
@@ -190,8 +190,8 @@ namespace DalsaTix.Core.Services
             var licenses = serverReader.GetProductLicenses(null, false);
             if (HttpContext.Current != null)
             {
-                HttpContext.Current.Items[ApplicationConstants.TenantCode] = null;
-                HttpContext.Current.Items[ApplicationConstants.EnvironmentName] = null;
+                HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.TenantCode] = null;
+                HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.EnvironmentName] = null;
             }
             else
             {
@@ -266,8 +266,8 @@ namespace DalsaTix.Core.Services
         {
             if (HttpContext.Current != null)
             {
-                HttpContext.Current.Items[ApplicationConstants.TenantCode] = tenantCode;
-                HttpContext.Current.Items[ApplicationConstants.EnvironmentName] = environmentName;
+                HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.TenantCode] = tenantCode;
+                HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.EnvironmentName] = environmentName;
             }
             else
             {
@@ -283,8 +283,8 @@ namespace DalsaTix.Core.Services
                 serverService.GenerateNewTelemetryAPIKey(GlobalSettings.SystemSessionId, licenseSettings.SerialNumber, licenseSettings.ProductCode, false);
                 if (HttpContext.Current != null)
                 {
-                    HttpContext.Current.Items[ApplicationConstants.EnvironmentName] = null;
-                    HttpContext.Current.Items[ApplicationConstants.TenantCode] = null;
+                    HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.EnvironmentName] = null;
+                    HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.TenantCode] = null;
                 }
                 else
                 {
@@ -300,7 +300,7 @@ namespace DalsaTix.Core.Services
         /// </summary>
         private void SetDefaultMaxLoopCountAndAutoActivityResetLimit(string tenantCode, string environmentName)
         {
-            HttpContext.Current.Items[ApplicationConstants.TenantCode] = tenantCode;
+            HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.TenantCode] = tenantCode;
             using (CoreServiceChannelFactory<IServerService> channelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
             {
                 IServerService serverService = channelFactory.CreateChannel();
@@ -311,7 +311,7 @@ namespace DalsaTix.Core.Services
                 // The environment name is set before GetServerSettings3 so the settings read and
                 // updated belong to this environment. The tenant code was set before the channel
                 // was created.
-                HttpContext.Current.Items[ApplicationConstants.EnvironmentName] = environmentName;
+                HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.EnvironmentName] = environmentName;
                 //Get the ServerSettings.
                 ServerSettings2 serverSettings = serverService.GetServerSettings3(GlobalSettings.SystemSessionId, (short)serverSectionsEnumValue, false);
                 //Update Maximum Loop Count and AutoActivityResetCount with new default limit.
@@ -320,10 +320,10 @@ namespace DalsaTix.Core.Services
 
                 //Set Default Maximum Loop Count and AutoActivityResettCount after upgrade  
                 serverService.UpdateServerSettings4(GlobalSettings.SystemSessionId, serverSettings, (short)serverSectionsEnumValue);
-                HttpContext.Current.Items[ApplicationConstants.EnvironmentName] = null;
+                HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.EnvironmentName] = null;
 
             }
-            HttpContext.Current.Items[ApplicationConstants.TenantCode] = null;
+            HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.TenantCode] = null;
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "need the exception")]
@@ -602,7 +602,7 @@ namespace DalsaTix.Core.Services
             {
                 // Needs HttpContext.Current. Only the environment name is cleared here, the tenant
                 // code is not.
-                HttpContext.Current.Items[ApplicationConstants.EnvironmentName] = null;
+                HttpContext.Current.Items[DalsaTix.Common.Constants.GeneralConstants.EnvironmentName] = null;
             }
         }
     }

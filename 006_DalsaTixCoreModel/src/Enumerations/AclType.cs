@@ -560,5 +560,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Queue = 269,
         [EnumMember]
         Release = 270,
+        [EnumMember]
+        Unspecified = 271,
+        [EnumMember]
+        OAuthServers = 272,
+        [EnumMember]
+        DocumentType = 273,
     }
 }
