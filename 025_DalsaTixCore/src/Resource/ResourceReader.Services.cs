@@ -581,5 +581,260 @@ namespace DalsaTix.Core.Resource
 
             return result;
         }
+
+        /// <summary>
+        /// Get acl info, read through the repository.
+        /// </summary>
+        public ResourceAclCollection GetAclInfo(AclInfo aclInfo)
+        {
+            ResourceAclCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetAclInfo(aclInfo);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get all working groups, read through the repository.
+        /// </summary>
+        public ResourceSummaryCollection GetAllWorkingGroups(ResourcesIdentity resourcesIdentity, string resourceId)
+        {
+            ResourceSummaryCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetAllWorkingGroups(resourcesIdentity, resourceId);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get calendar audit log, read through the repository.
+        /// </summary>
+        public CalendarAuditLogEntryCollection GetCalendarAuditLog(string calendarResourceId, DateTime? fromDate, DateTime? toDate)
+        {
+            CalendarAuditLogEntryCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetCalendarAuditLog(calendarResourceId, fromDate, toDate);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get direct associated groups, read through the repository.
+        /// </summary>
+        public ResourceIdentityCollection GetDirectAssociatedGroups(string sessionId, string resourceId)
+        {
+            ResourceIdentityCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetDirectAssociatedGroups(sessionId, resourceId);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get git extra settings, read through the repository.
+        /// </summary>
+        public ResourceExtraSettings GetGitExtraSettings(ResourceIdentity resourceIdentity)
+        {
+            ResourceExtraSettings result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetGitExtraSettings(resourceIdentity);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get groups for resource, read through the repository.
+        /// </summary>
+        public ResourceIdentityCollection GetGroupsForResource(ResourceIdentity resourceIdentity)
+        {
+            ResourceIdentityCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetGroupsForResource(resourceIdentity);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get process skill levels for resource, read through the repository.
+        /// </summary>
+        public ResourceProcessSkillLevelCollection GetProcessSkillLevelsForResource(ResourceIdentity resourceIdentity)
+        {
+            ResourceProcessSkillLevelCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetProcessSkillLevelsForResource(resourceIdentity);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get resource profile, read through the repository.
+        /// </summary>
+        public ResourceProfile2 GetResourceProfile(string resourceId)
+        {
+            ResourceProfile2 result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetResourceProfile(resourceId);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get resources to delete, read through the repository.
+        /// </summary>
+        public ResourceIdentityCollection GetResourcesToDelete(ResourceType resourceType, DateTime currentDateTime)
+        {
+            ResourceIdentityCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetResourcesToDelete(resourceType, currentDateTime);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get role members, read through the repository.
+        /// </summary>
+        public ResourceIdentityCollection GetRoleMembers(RoleIdentity roleIdentity)
+        {
+            ResourceIdentityCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetRoleMembers(roleIdentity);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get role members, read through the repository.
+        /// </summary>
+        public ResourceIdentityCollection GetRoleMembers(StringCollection processIds)
+        {
+            ResourceIdentityCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetRoleMembers(processIds);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get skill level process ratios, read through the repository.
+        /// </summary>
+        public SkillLevelProcessRatioCollection GetSkillLevelProcessRatios(ProcessIdentity processIdentity, short ratioType)
+        {
+            SkillLevelProcessRatioCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetSkillLevelProcessRatios(processIdentity, ratioType);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get supervisors, read through the repository.
+        /// </summary>
+        public SubordinateCollection GetSupervisors(short managerialLevel)
+        {
+            SubordinateCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetSupervisors(managerialLevel);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get users count for working category, read through the repository.
+        /// </summary>
+        public int GetUsersCountForWorkingCategory(string workingCategoryId)
+        {
+            int result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetUsersCountForWorkingCategory(workingCategoryId);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get work allocation rule for group, read through the repository.
+        /// </summary>
+        public WorkAllocationRuleEntity GetWorkAllocationRuleForGroup(string groupId)
+        {
+            WorkAllocationRuleEntity result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetWorkAllocationRuleForGroup(groupId);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get work pattern audit log, read through the repository.
+        /// </summary>
+        public WorkPatternAuditLogEntryCollection GetWorkPatternAuditLog(string workPatternId, string resourceId, DateTime? fromDate, DateTime? toDate)
+        {
+            WorkPatternAuditLogEntryCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetWorkPatternAuditLog(workPatternId, resourceId, fromDate, toDate);
+                transaction.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Get work patterns for resource, read through the repository.
+        /// </summary>
+        public WorkPatternCollection GetWorkPatternsForResource(string resourceId)
+        {
+            WorkPatternCollection result;
+            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
+            {
+                result = RepositoryFactory.CreateResourceRepository().GetWorkPatternsForResource(resourceId);
+                transaction.Complete();
+            }
+
+            return result;
+        }
     }
 }
