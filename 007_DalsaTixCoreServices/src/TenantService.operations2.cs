@@ -2,6 +2,7 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Management;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Management;
+using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Tenants;
 
@@ -43,6 +44,33 @@ namespace DalsaTix.Core.Services
                 }
 
                 return profile;
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateTenantDBServer(string sessionId, Tenant tenant, TenantDBServer newTenantDBServer)
+        {
+            try
+            {
+                ResourceIdentity resource = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                // The caller has already pointed the tenant's connection string at the new server.
+                new TenantWriter().UpdateTenantDBServer(tenant.Identity, newTenantDBServer.TenantServerIdentity, tenant.ConnectionString, resource);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        public void UpdateTenantStorageAccount(string sessionId, TenantIdentity tenantIdentity, string storageAccountConnectionString)
+        {
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                new TenantWriter().UpdateTenantStorageConnectionString(tenantIdentity, storageAccountConnectionString);
             }
             catch (System.Exception ex)
             {
