@@ -70,5 +70,53 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
         }
+
+        public void UnlockFormTemplate(string sessionId, FormTemplateIdentity formTemplateIdentity, bool force)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                new FormWriter().UnLockFormTemplate(formTemplateIdentity, resourceIdentity, force);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        public void RevertFormTemplate(string sessionId, FormTemplateIdentity formTemplateIdentity)
+        {
+            try
+            {
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.Forms, PermissionType.Create);
+
+                ResourceIdentity lockOwner = this.GetFormTemplateLockedByDetails(sessionId, formTemplateIdentity);
+                if (!string.IsNullOrEmpty(lockOwner.Id) && lockOwner.Id != resourceIdentity.Id)
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.FormTemplateIsLocked);
+                }
+
+                // The requested older version is read and saved again as the newest version.
+                FormTemplate formTemplate = this.GetFormTemplate(sessionId, formTemplateIdentity);
+                formTemplate.Identity.Version = this.GetLatestFormTemplateVersion(sessionId, formTemplateIdentity);
+                this.SaveFormTemplate(sessionId, formTemplate);
+            }
+            catch (System.Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
+            }
+        }
+
+        private double GetLatestFormTemplateVersion(string sessionId, FormTemplateIdentity formTemplateIdentity)
+        {
+            SessionValidator.Validate(ref sessionId);
+            return new FormReader().GetLatestFormTemplateVersion(formTemplateIdentity);
+        }
+
+        private ResourceIdentity GetFormTemplateLockedByDetails(string sessionId, FormTemplateIdentity formTemplateIdentity)
+        {
+            SessionValidator.Validate(ref sessionId);
+            return new FormReader().GetFormTemplateLockedByDetails(formTemplateIdentity);
+        }
     }
 }

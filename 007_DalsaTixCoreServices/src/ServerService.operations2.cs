@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using DalsaTix.Core.Model.Package;
+using DalsaTix.Core.Model.Rules;
 using DalsaTix.Common.Audit;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Audit;
@@ -323,7 +326,8 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                CheckResourcePermissionForCaptureProfile(resourceIdentity);
                 new ServerWriter().AddSeparationProfile(separationProfile, resourceIdentity);
             }
             catch (System.Exception ex)
@@ -336,7 +340,8 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                CheckResourcePermissionForCaptureProfile(resourceIdentity);
                 new ServerWriter().UpdateSeparationProfile(separationProfile, resourceIdentity);
             }
             catch (System.Exception ex)
@@ -349,7 +354,8 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                CheckResourcePermissionForCaptureProfile(resourceIdentity);
                 new ServerWriter().AddBarcodePatchcodeProfile(barcodePatchcodeProfile, resourceIdentity);
             }
             catch (System.Exception ex)
@@ -362,7 +368,8 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                CheckResourcePermissionForCaptureProfile(resourceIdentity);
                 new ServerWriter().UpdateBarcodePatchcodeProfile(barcodePatchcodeProfile, resourceIdentity);
             }
             catch (System.Exception ex)
@@ -377,6 +384,97 @@ namespace DalsaTix.Core.Services
             {
                 SessionValidator.Validate(ref sessionId);
                 return new DalsaTix.Core.Resource.ResourceReader().GetWorkerGroupsForServer(serverIdentity);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public PackageInformation GetPackageInformation(string sessionId, byte[] packageData)
+        {
+            return GetPackageInformation2(sessionId, packageData, false);
+        }
+
+        public PackageInformation GetPackageInformation2(string sessionId, byte[] packageData, bool isLegacy)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                using (MemoryStream packageStream = new MemoryStream(packageData))
+                {
+                    return GetPackageInformation3(packageStream, isLegacy);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ConditionValidationResult ValidateRule(string sessionId, Rule rule)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return InternalValidateRule(rule);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public ConditionValidationResultCollection ValidateRules(string sessionId, RuleCollection rules)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                ConditionValidationResultCollection results = new ConditionValidationResultCollection();
+                foreach (Rule rule in rules)
+                {
+                    results.Add(InternalValidateRule(rule));
+                }
+
+                return results;
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public VariableSummaryCollection GetServerVariables(string sessionId, ServerVariablesFilter serverVariablesFilter)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                ServerIdentity serverIdentity = serverVariablesFilter.ServerIdentity ?? new ServerIdentity { Id = DalsaTix.Core.Model.GlobalSettings.ServerId };
+                VariableSummaryCollection variableSummaries = new VariableSummaryCollection();
+                foreach (Variable variable in new ServerReader().GetServerVariables(serverIdentity, serverVariablesFilter))
+                {
+                    variableSummaries.Add(variable.ConvertVariableToVariableSummary(variable));
+                }
+
+                return variableSummaries;
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
+        public DalsaTix.Core.Model.StringCollection EncryptStrings(string sessionId, DalsaTix.Core.Model.StringCollection unencryptedData)
+        {
+            return new SecurityService().EncryptStrings(sessionId, unencryptedData);
+        }
+
+        public ProductVersionDetails GetProductVersionDetails(string sessionId)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId);
+                return GetProductVersionDetails();
             }
             catch (System.Exception ex)
             {
