@@ -24,7 +24,7 @@ namespace DalsaTix.Core.Resource
     /// <summary>
     /// Reads resource data through the repository, each read outside any ambient transaction.
     /// </summary>
-    public class ResourceReader
+    public partial class ResourceReader
     {
         /// <summary>
         /// Get resource name, read through the repository.
