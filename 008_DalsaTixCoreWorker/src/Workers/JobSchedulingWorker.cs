@@ -4,6 +4,13 @@ namespace DalsaTix.Core.Worker.Workers
     using System.Diagnostics.CodeAnalysis;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Core.Model.Server;
+    using DalsaTix.Core.Jobs;
+    using DalsaTix.Core.Model.Enumerations;
+    using DalsaTix.Core.Model.JobSchedulers;
+    using DalsaTix.Core.Model.Processes;
+    using DalsaTix.Core.Model.ThreadPools;
+    using DalsaTix.Core.Model.Variables;
+    using DalsaTix.Core.Server;
 
     /// <summary>
     /// Job sheduling worker.
@@ -53,6 +60,89 @@ namespace DalsaTix.Core.Worker.Workers
             }
 
             base.DoWork(waitTime);
+        }
+    }
+
+    /// <summary>
+    /// One pass of the job scheduler: the due schedule entries create their jobs (through
+    /// CreateJobs worker tasks, as the other job creators do) and held jobs whose time has come
+    /// are activated again.
+    /// </summary>
+    public class ScheduledJobs
+    {
+        private readonly DateTime now = DateTime.Now;
+
+        /// <summary>
+        /// Creates the jobs of every active schedule entry that is due, then moves the entry on
+        /// to its next due date. Without an interval (TimeSpanInMins and Monthly both 0) an
+        /// entry runs once.
+        /// </summary>
+        public void ScanEntries()
+        {
+            JobScheduleCollection entries = new ServerReader().GetAllScheduleEntries();
+            if (entries == null)
+            {
+                return;
+            }
+
+            foreach (JobSchedule entry in entries)
+            {
+                if (!entry.ScheduleActive || entry.NextDueDate > this.now
+                    || (entry.UseStartByDate && entry.StartByDate > this.now)
+                    || (entry.UseEndByDate && entry.EndByDate < this.now)
+                    || (entry.NoOfOccurs != -1 && entry.NoOfOccursProcessed >= entry.NoOfOccurs))
+                {
+                    continue;
+                }
+
+                ServerWriter serverWriter = new ServerWriter();
+                if (entry.UseWeekdays && (entry.DaysOfWeek & (2 << (int)this.now.DayOfWeek)) == 0)
+                {
+                    // Not a day of the schedule: no jobs, only the next slot.
+                    entry.NextDueDate = this.GetNextDueDate(entry);
+                    serverWriter.UpdateNextDueDate(entry);
+                    continue;
+                }
+
+                for (int index = 0; index < entry.NoOfJobsToCreate; index++)
+                {
+                    CreateJobsWorkerTaskData data = new CreateJobsWorkerTaskData();
+                    data.ProcessId = new ProcessIdentity { Id = entry.BusinessProcessId, Name = entry.BusinessProcessName };
+                    data.InitializationParameters = new ProcessInitialization { InputVariables = new JobVariableCollection(entry.InitParameters ?? new VariableCollection()) };
+                    serverWriter.AddWorkerTask(new WorkerTask(WorkerTaskType.CreateJobs, data), false, false);
+                }
+
+                entry.NextDueDate = this.GetNextDueDate(entry);
+                serverWriter.IncrementNumberOfOccursSoFarAndNextDueDate(entry);
+            }
+        }
+
+        /// <summary>
+        /// Activates the held jobs whose hold time has passed.
+        /// </summary>
+        public void ProcessHoldJobs()
+        {
+            new JobProcessor().ReactivateHoldJobs(this.now);
+        }
+
+        /// <summary>
+        /// The first slot after now: every Monthly months, else every TimeSpanInMins minutes;
+        /// DateTime.MaxValue for an entry that does not repeat.
+        /// </summary>
+        private DateTime GetNextDueDate(JobSchedule entry)
+        {
+            if (entry.Monthly <= 0 && entry.TimeSpanInMins <= 0)
+            {
+                return DateTime.MaxValue;
+            }
+
+            DateTime next = entry.NextDueDate;
+            while (next <= this.now)
+            {
+                next = entry.Monthly > 0 ? next.AddMonths(entry.Monthly) : next.AddMinutes(entry.TimeSpanInMins);
+            }
+
+            return next;
         }
     }
 }

@@ -17,6 +17,12 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
     /// </summary>
     public interface ISdkService : IDocumentServicesBase, ISdkValidationService, IMaintenanceService
     {
+        /// <summary>
+        /// Unloads as abandoned the batch sessions of root folders unchanged for the given number of
+        /// days; returns the unload results.
+        /// </summary>
+        IEnumerable<string> CleanupAbandonedSessions(int retentionIntervalInDays);
+
 
         #region Folder Operations
 
