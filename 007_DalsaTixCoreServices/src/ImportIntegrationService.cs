@@ -22,8 +22,6 @@ namespace DalsaTix.Core.Services
     using Model.OAuthServer;
     using Model.SecureStorage;
     using Model.Users;
-    using OAuthServerInterfaceAdapter = Export.ReleaseSetupAdapter.OAuthServerInterfaceAdapter;
-    using ReleaseSetupAdapter = Export.ReleaseSetupAdapter.ReleaseSetupAdapter;
     using Server;
     using SpecificSettingsType = TestingService2.SpecificSettingsType;
     using StringCollection = Model.StringCollection;

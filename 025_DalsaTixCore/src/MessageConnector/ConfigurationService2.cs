@@ -30,7 +30,7 @@ namespace DalsaTix.Core.ConfigurationService2
     /// <remarks/>
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Web.Services.WebServiceBindingAttribute(Name = "configBinding", Namespace = "http://www.obdera.com/2005/solution.wsdl")]
-    public class configService : System.Web.Services.Protocols.SoapHttpClientProtocol
+    public partial class configService : System.Web.Services.Protocols.SoapHttpClientProtocol
     {
         /// <remarks/>
         public base64Binary credentials { get; set; }
