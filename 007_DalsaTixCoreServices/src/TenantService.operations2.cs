@@ -77,5 +77,19 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
         }
+
+        public void UpdateTenantDeploymentData(string sessionId, Tenant tenant)
+        {
+            try
+            {
+                ResourceIdentity resource = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                // The data center sends the tenant as it keeps it; this deployment stores it.
+                new TenantWriter().UpdateTenant(tenant, resource);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
     }
 }
