@@ -42,11 +42,19 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
       [DataMember(Name = "pageModifications")]
       public IList<PageModification> PageModifications {get; private set;}
 
+      /// <summary>
+      /// The folders below the result's folder whose content the edit changed, so their states are
+      /// refreshed along with it.
+      /// </summary>
+      [DataMember(Name = "updateFolderIds")]
+      public List<string> UpdateFolderIds { get; protected internal set;}
+
       public BatchEditResult()
       {
          ReorderedPageIndexes = new List<int>();
          MovedPageIndexes = new List<int>();
          PageModifications = new List<PageModification>();
+         UpdateFolderIds = new List<string>();
          IsDocumentRemoved = false;
       }
 

@@ -449,6 +449,41 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             return GetPostBatchEditUpdates(sessionData, isSrcFolder, srcId, isDestFolder, destId);
         }
 
+        public PostProcessUpdates GetPostBatchEditUpdates(CommonInfo info, bool isSrcFolder, string srcId, IEnumerable<string> updateFolderIds,
+            string destId, bool isDestFolder = false)
+        {
+            InternalSessionData sessionData = SessionDataManager.GetSessionData(info);
+            PostProcessUpdates result = GetPostBatchEditUpdates(sessionData, isSrcFolder, srcId, isDestFolder, destId);
+            ValidationDataContainer source = result.sourceValidationResult;
+            if (source == null || updateFolderIds == null)
+            {
+                return result;
+            }
+
+            // Each folder is reported once, whichever of the listed folders it is reached from.
+            source.FoldersModified = source.FoldersModified ?? new List<FolderModification>();
+            foreach (string folderId in updateFolderIds.Where(id => !string.IsNullOrEmpty(id)).Distinct())
+            {
+                IFolder folder = DataLayerManager.GetDataLayerFolderById(sessionData,
+                    folderId, "", FolderLockType.NotLocked, false,
+                    sessionData.DocIdsChangedInSession.ToList());
+                if (folder == null)
+                {
+                    continue;
+                }
+
+                foreach (FolderModification modification in GetFolderModifications(sessionData, folder))
+                {
+                    if (!source.FoldersModified.Any(m => m.Id == modification.Id))
+                    {
+                        source.FoldersModified.Add(modification);
+                    }
+                }
+            }
+
+            return result;
+        }
+
         private PostProcessUpdates GetPostBatchEditUpdates(InternalSessionData sessionData, bool isSrcFolder,
             string srcId, bool isDestFolder = false, string destId = null)
         {

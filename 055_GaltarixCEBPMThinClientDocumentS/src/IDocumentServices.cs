@@ -236,6 +236,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
         PostProcessUpdates GetPostBatchEditUpdates(CommonInfo info, bool isSrcFolder, string srcId, bool isDestFolder = false, string destId = null);
 
+        /// <summary>
+        /// As GetPostBatchEditUpdates, the source result also reporting the states of the given
+        /// folders and their ancestors.
+        /// </summary>
+        PostProcessUpdates GetPostBatchEditUpdates(CommonInfo info, bool isSrcFolder, string srcId, IEnumerable<string> updateFolderIds, string destId, bool isDestFolder = false);
+
         ValidationDataContainer GetUpdatedFolder(CommonInfo info, string folderId);
 
         ValidationDataContainer GetUpdatedDocument(CommonInfo info, string docId);

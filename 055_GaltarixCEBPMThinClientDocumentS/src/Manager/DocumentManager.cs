@@ -1665,6 +1665,10 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                                 // A partial document is loaded fully before it is removed.
                                 dlDoc.LoadPartialDocument();
                             }
+                            if (!ret.SourceResult.UpdateFolderIds.Contains(dlDoc.ParentFolder.Id))
+                            {
+                                ret.SourceResult.UpdateFolderIds.Add(dlDoc.ParentFolder.Id);
+                            }
                             dlDoc.ParentFolder.Documents.Remove(dlDoc);
                             if (Cache != null)
                             {

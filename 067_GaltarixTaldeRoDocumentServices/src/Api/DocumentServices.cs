@@ -25,6 +25,7 @@ using LicensingManager = Galtarix.CEBPM.ThinClient.DocumentServices.Licensing.Li
 using FragmentException = Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions.DataFragmentException<Galtarix.CEBPM.ThinClient.DocumentServices.DSErrorCode>;
 using DocumentSdkHandler = Galtarix.TaldeRo.DocumentServices.Api.Structures.DocumentSdkHandler;
 using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
+using ColumnDefinition = Galtarix.TaldeRo.DocumentServices.Api.Structures.ColumnDefinition;
 
 namespace Galtarix.TaldeRo.DocumentServices.Api
 {
@@ -590,6 +591,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 				return BatchServices.GetPostBatchEditUpdates(Info, isSrcFolder, srcId, isDestFolder, destId);
 			}
 
+			public PostProcessUpdates GetPostBatchEditUpdates(bool isSrcFolder, string srcId, IEnumerable<string> updateFolderIds, string destId, bool isDestFolder = false)
+			{
+				return BatchServices.GetPostBatchEditUpdates(Info, isSrcFolder, srcId, updateFolderIds, destId, isDestFolder);
+			}
+
 			public ValidationDataContainer GetUpdatedDocument(string docId) { return BatchServices.GetUpdatedDocument(Info, docId); }
 
 			public void SetFieldAsConfirmed(string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field)
@@ -608,6 +614,16 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 				var result = BatchServices.InsertTableRow(BatchId, docId, fieldIdentity, rowIndex, data, parseValue);
 				RunAfterChange(docId, handler);
 				return result;
+			}
+
+			public ChangeContainer InsertTableRow(string docId, FieldIdentity fieldIdentity, int rowIndex, IEnumerable<KeyValuePair<string, object>> data,
+				bool parseValue, DocumentSdkHandler handler, IEnumerable<ColumnDefinition> columnDefinitions)
+			{
+				List<KeyValuePair<string, object>> values = (data ?? Enumerable.Empty<KeyValuePair<string, object>>()).ToList();
+				values.AddRange((columnDefinitions ?? Enumerable.Empty<ColumnDefinition>())
+					.Where(c => c != null && !string.IsNullOrEmpty(c.FieldName) && c.DefaultValue != null && !values.Any(v => v.Key == c.FieldName))
+					.Select(c => new KeyValuePair<string, object>(c.FieldName, c.DefaultValue)));
+				return InsertTableRow(docId, fieldIdentity, rowIndex, values.Count > 0 ? values : data, parseValue, handler);
 			}
 
 			public ChangeContainer AddPopulatedTableRows(string docId, FieldIdentity fieldIdentity, IList<string> columnNames, IList<IList<object>> values, bool append = false, bool parseValue = true)
@@ -836,6 +852,96 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 						folders.Push(subFolder);
 					}
 				}
+			}
+
+			#endregion
+
+			#region Page masks
+
+			public IList<Word> GetWordsMasked(string docId, int pageIndex, string wordsId)
+			{
+				IList<Word> words = BatchServices.GetWords(wordsId);
+				using (ISdkService sdkService = DocumentServicesFactory.GetSdkDocumentService(this))
+				{
+					IList<Word> maskedWords = sdkService.GetAllMaskedWords(docId, pageIndex);
+					return maskedWords.Count == 0 ? words : words.Where(w => !maskedWords.Contains(w)).ToList();
+				}
+			}
+
+			public System.IO.Stream GetImageMasked(string imageId, out string mimeType, int desiredWidth = -1, int desiredHeight = -1, string desiredFormat = null)
+			{
+				Tuple<string, int, Page> page = FindPageOfImage(imageId);
+				if (page == null)
+				{
+					return BatchServices.GetImage(BatchId, imageId, out mimeType, desiredWidth, desiredHeight, desiredFormat);
+				}
+
+				using (ISdkService sdkService = DocumentServicesFactory.GetSdkDocumentService(this))
+				{
+					return sdkService.GetMaskedPageImage(page.Item1, page.Item3.Id, out mimeType, desiredWidth, desiredHeight, desiredFormat);
+				}
+			}
+
+			/// <summary>
+			/// Like the stored thumbnails, a thumbnail made from the masked image fits the thumbnail box
+			/// whatever size is asked.
+			/// </summary>
+			public System.IO.Stream GetThumbnailImageMasked(string originalImageId, string thumbnailImageId, out string mimeType, int desiredWidth = -1, int desiredHeight = -1, string desiredFormat = null)
+			{
+				Tuple<string, int, Page> page = FindPageOfImage(originalImageId);
+				using (ISdkService sdkService = DocumentServicesFactory.GetSdkDocumentService(this))
+				{
+					if (page == null || sdkService.GetAllPageMasks(page.Item1, page.Item2).Count == 0)
+					{
+						return BatchServices.GetImage(BatchId, thumbnailImageId, out mimeType, desiredWidth, desiredHeight, desiredFormat, true);
+					}
+
+					using (System.IO.Stream masked = sdkService.GetMaskedPageImage(page.Item1, page.Item3.Id, out mimeType))
+					using (ImageFile image = Galtarix.CEBPM.ThinClient.DocumentServices.Manager.ImageManager.ConstructImageFile(masked, false))
+					using (ImageFile thumbnail = Galtarix.CEBPM.ThinClient.DocumentServices.Manager.ImageManager.CreateThumbnail(image))
+					{
+						mimeType = string.IsNullOrEmpty(desiredFormat) ? Galtarix.CEBPM.ThinClient.DocumentServices.Manager.ImageManager.ThumbnailMimeType : Galtarix.CEBPM.ThinClient.DocumentServices.Utils.ToMimeType(desiredFormat);
+						System.IO.Stream output = thumbnail.ToStream(Galtarix.CEBPM.ThinClient.DocumentServices.Utils.ToRepositoryImageFormat(mimeType, true));
+						output.Position = 0;
+						return output;
+					}
+				}
+			}
+
+			/// <summary>
+			/// The document id, page index and page of the batch whose image has the given id; null
+			/// when no page has it.
+			/// </summary>
+			private Tuple<string, int, Page> FindPageOfImage(string imageId)
+			{
+				IRepository repository = DataAccessor.GetRepository();
+				var folderIds = new Stack<string>();
+				folderIds.Push(GetBatchBaseFolderId());
+				while (folderIds.Count > 0)
+				{
+					IFolderInfo folder = repository.GetFolderInformation(folderIds.Pop());
+					if (folder == null)
+					{
+						continue;
+					}
+
+					foreach (string docId in folder.DocumentIds)
+					{
+						IList<Page> pages = GetDocument(docId, DocumentLoadFlags.Pages).Pages ?? new List<Page>();
+						int index = pages.ToList().FindIndex(p => p.ImageId == imageId);
+						if (index >= 0)
+						{
+							return Tuple.Create(docId, index, pages[index]);
+						}
+					}
+
+					foreach (string subfolderId in folder.SubfolderIds)
+					{
+						folderIds.Push(subfolderId);
+					}
+				}
+
+				return null;
 			}
 
 			#endregion

@@ -33,6 +33,12 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         PostProcessUpdates GetPostBatchEditUpdates(bool isSrcFolder, string srcId, bool isDestFolder = false, string destId = null);
 
+        /// <summary>
+        /// As GetPostBatchEditUpdates, the source result also reporting the states of the folders
+        /// the edit changed (BatchEditResult.UpdateFolderIds) and their ancestors.
+        /// </summary>
+        PostProcessUpdates GetPostBatchEditUpdates(bool isSrcFolder, string srcId, IEnumerable<string> updateFolderIds, string destId, bool isDestFolder = false);
+
         ValidationDataContainer GetUpdatedDocument(string docId);
 
         void SetFieldAsConfirmed(string id, bool isFolder, FieldIdentity fieldIdentity, BaseField field);
@@ -41,6 +47,13 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         ChangeContainer InsertTableRow(string docId, FieldIdentity fieldIdentity, int rowIndex, IEnumerable<KeyValuePair<string, object>> data = null,
             bool parseValue = true, DocumentSdkHandler handler = null);
+
+        /// <summary>
+        /// As InsertTableRow, the columns the data does not name starting with the default values
+        /// of the column definitions.
+        /// </summary>
+        ChangeContainer InsertTableRow(string docId, FieldIdentity fieldIdentity, int rowIndex, IEnumerable<KeyValuePair<string, object>> data,
+            bool parseValue, DocumentSdkHandler handler, IEnumerable<ColumnDefinition> columnDefinitions);
 
         ChangeContainer AddPopulatedTableRows(string docId, FieldIdentity fieldIdentity, IList<string> columnNames, IList<IList<object>> values, bool append = false, bool parseValue = true);
 
@@ -121,6 +134,25 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         /// groups for their document type name.
         /// </summary>
         void ApplyFieldGroupMasks(SessionInitResult sessionInitResult, IEnumerable<MaskFieldGroup> maskFieldGroups);
+
+        #endregion
+
+        #region Page masks
+
+        /// <summary>
+        /// The words with the given id, less those under a mask of the document page.
+        /// </summary>
+        IList<Word> GetWordsMasked(string docId, int pageIndex, string wordsId);
+
+        /// <summary>
+        /// The image with its page's masks painted over it (as stored when no page of the batch has it).
+        /// </summary>
+        System.IO.Stream GetImageMasked(string imageId, out string mimeType, int desiredWidth = -1, int desiredHeight = -1, string desiredFormat = null);
+
+        /// <summary>
+        /// The thumbnail of the original image, made from the masked image when its page has masks.
+        /// </summary>
+        System.IO.Stream GetThumbnailImageMasked(string originalImageId, string thumbnailImageId, out string mimeType, int desiredWidth = -1, int desiredHeight = -1, string desiredFormat = null);
 
         #endregion
     }
