@@ -157,7 +157,9 @@ namespace DalsaTix.Common.ErrorHandling
             // Non-transient exceptions propagate on the first failure.
             switch (retryType)
             {
+                // Normal is what session validation asks for around its database call.
                 case RetryType.Database:
+                case RetryType.Normal:
                     retryStrategy = SetupExponentialBackoff(maxRetryCount);
                     retryPolicy = new RetryPolicy<DatabaseTransientErrorDetectionStrategy>(retryStrategy);
                     break;
