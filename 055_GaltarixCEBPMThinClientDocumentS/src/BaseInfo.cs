@@ -426,6 +426,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         }
 
         /// <summary>
+        /// Whether pages created in this call store a copy of an encrypted source image.
+        /// </summary>
+        public bool UseCopyWhenEncrypted { get; set; }
+
+        /// <summary>
         /// Builds the information of one activity run for the given user and station.
         /// </summary>
         public CommonInfo(ActivityType activityType, string jobId, string batchId, Int16 activityNodeId, Int16 activityEmbeddedProcessCount,

@@ -279,10 +279,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         /// <summary>
         /// Not Supported
         /// </summary>
-        Indexed,
-        /// <summary>
-        /// The pixel format of the source image is kept.
-        /// </summary>
-        DontChange
+        Indexed
     };
 }

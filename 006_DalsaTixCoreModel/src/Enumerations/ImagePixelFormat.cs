@@ -19,5 +19,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Color,
         [EnumMember]
         Indexed,
+        /// <summary>
+        /// The pixel format of the source image is kept.
+        /// </summary>
+        [EnumMember]
+        DontChange,
     }
 }

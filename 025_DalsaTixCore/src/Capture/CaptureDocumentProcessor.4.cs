@@ -23,11 +23,23 @@ using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
 using PageData = Galtarix.CEBPM.ThinClient.DocumentServices.PageData;
 using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 using IncludeAnnotationOption = DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption;
+using BinaryData = Galtarix.TaldeRo.DocumentServices.Api.Structures.BinaryData;
 
 namespace DalsaTix.Core.Capture
 {
     public partial class CaptureDocumentProcessor : CaptureProcessor
     {
+        /// <summary>
+        /// Generates the document services context of a call, as the base class does; with
+        /// useCopyWhenEncrypted, pages created in the call keep a copy of an encrypted source image.
+        /// </summary>
+        public CommonInfo PopulateCommonInfo(string sessionId, Model.Capture.CommonInfo coreCommonInfo, ReportingData reportingData, bool validateLogonState = true, bool useCopyWhenEncrypted = false)
+        {
+            CommonInfo contextInfo = CaptureDsUtility.BuildContextInfo(sessionId, coreCommonInfo, reportingData, validateLogonState);
+            contextInfo.UseCopyWhenEncrypted = useCopyWhenEncrypted;
+            return contextInfo;
+        }
+
         /// <summary>
         /// Creates the documents.
         /// </summary>

@@ -290,7 +290,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     image = image.Resize(size.Value);
                     images.Add(image);
                 }
-                if (pixelFormat.HasValue && pixelFormat.Value != ImagePixelFormat.DontChange)
+                if (pixelFormat.HasValue)
                 {
                     switch (pixelFormat.Value)
                     {

@@ -361,6 +361,29 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         byte[] DownloadBinaryData(string binaryId);
 
+        /// <summary>
+        /// Deletes the documents of each root folder and returns the ids of the deleted documents.
+        /// </summary>
+        DeletedObjectsInfo DeleteFolderDocuments(IEnumerable<Galtarix.CEBPM.DataLayer.Api.FolderRetentionData> folders);
+
+        void MarkDocumentAsFinished(string docId);
+
+        void MarkFolderDocumentsAsFinished(string folderId);
+
+        IReadOnlyDictionary<int, PageAnnotationEntities> GetAnnotationEntities(string docId);
+
+        void DeleteAnnotationEntities(string docId);
+
+        /// <summary>
+        /// Replaces the annotations, sticky notes and masks of the pages named in the dictionaries;
+        /// redactions are burnt into the page images.
+        /// </summary>
+        void SaveAnnotationEntitiesAndRedactImages(string docId,
+            IReadOnlyDictionary<int, IReadOnlyList<Galtarix.CEBPM.DataLayer.Api.IAnnotation>> annotations,
+            IReadOnlyDictionary<int, IReadOnlyList<StickyNote>> stickyNotes,
+            IReadOnlyDictionary<int, PageRectangles> masks,
+            IReadOnlyDictionary<int, PageRectangles> redactions);
+
         #endregion
     }
 }

@@ -533,6 +533,212 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
 
         #endregion
 
+        #region Retention, completion and annotation entities
+
+        public DeletedObjectsInfo DeleteFolderDocuments(IEnumerable<FolderRetentionData> folders)
+        {
+            if (folders == null)
+            {
+                throw new ArgumentNullException("folders");
+            }
+
+            var deleted = new DeletedObjectsInfo();
+            foreach (FolderRetentionData folder in folders)
+            {
+                List<string> docIds = (folder.DocumentIds ?? Enumerable.Empty<string>()).ToList();
+                if (docIds.Count == 0)
+                {
+                    continue;
+                }
+
+                DeleteFolderDocuments(folder.RootFolderId, docIds);
+                deleted.DocumentIds.AddRange(docIds);
+            }
+
+            return deleted;
+        }
+
+        public void MarkDocumentAsFinished(string docId)
+        {
+            ReportCompleteDocumentProcessing(new[] { docId });
+        }
+
+        /// <summary>
+        /// Marks every document of the folder and of its subfolders as finished.
+        /// </summary>
+        public void MarkFolderDocumentsAsFinished(string folderId)
+        {
+            var docIds = new List<string>();
+            var pending = new Queue<string>();
+            pending.Enqueue(folderId);
+            while (pending.Count > 0)
+            {
+                IFolderInfo info = DataAccessor.GetRepository().GetFolderInformation(pending.Dequeue());
+                if (info == null)
+                {
+                    continue;
+                }
+
+                docIds.AddRange(info.DocumentIds);
+                foreach (string subfolderId in info.SubfolderIds)
+                {
+                    pending.Enqueue(subfolderId);
+                }
+            }
+
+            if (docIds.Count > 0)
+            {
+                ReportCompleteDocumentProcessing(docIds);
+            }
+        }
+
+        /// <summary>
+        /// The sticky notes and masks of each page that has any.
+        /// </summary>
+        public IReadOnlyDictionary<int, PageAnnotationEntities> GetAnnotationEntities(string docId)
+        {
+            return DataAccessor.DefineDocumentOperation<IReadOnlyDictionary<int, PageAnnotationEntities>>(DSErrorCode.GetPageProperties, "GetAnnotationEntities for doc id ='{0}'.", docId)
+                .AsReadOnly()
+                .ProcessDocument(docId, doc =>
+                    {
+                        var result = new Dictionary<int, PageAnnotationEntities>();
+                        for (int index = 0; index < doc.Pages.Count; index++)
+                        {
+                            IPage page = doc.Pages[index];
+                            int pageIndex = index;
+                            List<StickyNote> notes = page.Annotations
+                                .Select(a => new StickyNote(a.Author, a.Text, a.Left, a.Top, a.Timestamp) { PageIndex = pageIndex })
+                                .ToList();
+                            List<PageMask> masks = ReadPageMasks(page).ToList();
+                            if (notes.Count > 0 || masks.Count > 0)
+                            {
+                                result[index] = new PageAnnotationEntities
+                                {
+                                    Annotations = new List<Galtarix.CEBPM.ThinClient.DocumentServices.Annotate.BaseAnnotation>(),
+                                    StickyNotes = notes,
+                                    Masks = masks
+                                };
+                            }
+                        }
+
+                        return (IReadOnlyDictionary<int, PageAnnotationEntities>)result;
+                    })
+                .Run();
+        }
+
+        /// <summary>
+        /// Removes the sticky notes and masks of every page of the document.
+        /// </summary>
+        public void DeleteAnnotationEntities(string docId)
+        {
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.UpdatePageMasks, "DeleteAnnotationEntities for doc id ='{0}'.", docId)
+                .ProcessDocument(docId, doc =>
+                    {
+                        foreach (IPage page in doc.Pages)
+                        {
+                            page.Annotations.Clear();
+                            WritePageMasks(page, new List<PageMask>());
+                        }
+                    })
+                .Run();
+        }
+
+        public void SaveAnnotationEntitiesAndRedactImages(string docId,
+            IReadOnlyDictionary<int, IReadOnlyList<IAnnotation>> annotations,
+            IReadOnlyDictionary<int, IReadOnlyList<StickyNote>> stickyNotes,
+            IReadOnlyDictionary<int, PageRectangles> masks,
+            IReadOnlyDictionary<int, PageRectangles> redactions)
+        {
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.UpdatePageMasks, "SaveAnnotationEntitiesAndRedactImages for doc id ='{0}'.", docId)
+                .ProcessDocument(docId, doc =>
+                    {
+                        var pageIndexes = new HashSet<int>();
+                        if (annotations != null) pageIndexes.UnionWith(annotations.Keys);
+                        if (stickyNotes != null) pageIndexes.UnionWith(stickyNotes.Keys);
+                        foreach (int pageIndex in pageIndexes)
+                        {
+                            IPage page = GetPage(doc, pageIndex);
+                            page.Annotations.Clear();
+                            IReadOnlyList<IAnnotation> pageAnnotations;
+                            if (annotations != null && annotations.TryGetValue(pageIndex, out pageAnnotations) && pageAnnotations != null)
+                            {
+                                foreach (IAnnotation source in pageAnnotations)
+                                {
+                                    AddAnnotation(page, source.Author, source.Text, source.Left, source.Top, source.Timestamp);
+                                }
+                            }
+
+                            IReadOnlyList<StickyNote> pageNotes;
+                            if (stickyNotes != null && stickyNotes.TryGetValue(pageIndex, out pageNotes) && pageNotes != null)
+                            {
+                                foreach (StickyNote note in pageNotes)
+                                {
+                                    AddAnnotation(page, note.Author, note.Text, note.Left, note.Top, note.Timestamp ?? DateTime.Now);
+                                }
+                            }
+                        }
+
+                        if (masks != null)
+                        {
+                            foreach (KeyValuePair<int, PageRectangles> pageMasks in masks)
+                            {
+                                IPage page = GetPage(doc, pageMasks.Key);
+                                WritePageMasks(page, (pageMasks.Value ?? new PageRectangles())
+                                    .Select(r => NewMask(docId, page, r.Left, r.Top, r.Width, r.Height, r.Color.ToArgb())).ToList());
+                            }
+                        }
+
+                        if (redactions != null)
+                        {
+                            foreach (KeyValuePair<int, PageRectangles> pageRedactions in redactions.Where(r => r.Value != null && r.Value.Count > 0))
+                            {
+                                RedactPageImage(GetPage(doc, pageRedactions.Key), pageRedactions.Value);
+                            }
+                        }
+                    })
+                .Run();
+        }
+
+        private static void AddAnnotation(IPage page, string author, string text, int left, int top, DateTime timestamp)
+        {
+            IAnnotation annotation = page.CreateAnnotation();
+            annotation.Author = author;
+            annotation.Text = text;
+            annotation.Left = left;
+            annotation.Top = top;
+            annotation.Timestamp = timestamp;
+            page.Annotations.Add(annotation);
+        }
+
+        /// <summary>
+        /// Paints the rectangles over the page's source image and stores the result as the page's
+        /// new source image, so the covered content is gone from the stored image.
+        /// </summary>
+        private void RedactPageImage(IPage page, PageRectangles rectangles)
+        {
+            if (page.SourceFile == null)
+            {
+                return;
+            }
+
+            using (var source = new MemoryStream())
+            {
+                page.SourceFile.DownloadTo(source);
+                source.Position = 0;
+                using (var imageFile = new ImageFile(source))
+                using (ImageFile redacted = imageFile.MaskImage(rectangles.Select(r => new MaskArea(r.Left, r.Top, r.Width, r.Height, r.Color))))
+                using (var output = new MemoryStream())
+                {
+                    string mimeType = page.SourceFile.MimeType;
+                    redacted.Save(output, Utils.ToRepositoryImageFormat(mimeType));
+                    output.Position = 0;
+                    page.SourceFile = DataAccessor.GetRepository().BinaryStorage.Store(output, mimeType);
+                }
+            }
+        }
+
+        #endregion
+
         #region Images and files
 
         /// <summary>
