@@ -186,5 +186,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 		UncreatedFolderInError,
 		WrongParameterValue,
 		UpdatePageMasks,
+		UpdateGeneratedPdf,
 	}
 }

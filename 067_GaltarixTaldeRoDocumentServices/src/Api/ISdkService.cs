@@ -384,6 +384,28 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
             IReadOnlyDictionary<int, PageRectangles> masks,
             IReadOnlyDictionary<int, PageRectangles> redactions);
 
+        /// <summary>
+        /// Replaces the document's generated PDF with the bytes, or, when there are none, with the
+        /// stored binary of the id.
+        /// </summary>
+        void UpdateGeneratedPdf(string docId, byte[] data, string binaryDataId);
+
+        /// <summary>
+        /// Adds the bookmarks at insertIndex (-1: after the others), first removing the existing
+        /// ones when clearExisting is set.
+        /// </summary>
+        void AddPdfBookmarks(string docId, IReadOnlyCollection<Galtarix.CEBPM.DataLayer.Imaging.PDF.PdfBookmark> bookmarks, PdfBookmarkTarget target, bool clearExisting, int insertIndex);
+
+        /// <summary>
+        /// The bytes held by the database blob storage.
+        /// </summary>
+        long GetBlobStorageSize();
+
+        /// <summary>
+        /// How many documents were created from fromTime (inclusive) to toTime (exclusive).
+        /// </summary>
+        int GetNumberOfCreatedDocuments(System.DateTime fromTime, System.DateTime toTime);
+
         #endregion
     }
 }

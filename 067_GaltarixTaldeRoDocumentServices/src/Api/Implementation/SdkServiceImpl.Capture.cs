@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Data.SqlClient;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
@@ -9,9 +10,11 @@ using System.Xml;
 
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Imaging;
+using Galtarix.CEBPM.DataLayer.Imaging.PDF;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Manager;
 
 using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
@@ -32,6 +35,14 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
     internal partial class SdkServiceImpl
     {
         private const string PageMasksExtensionName = "PageMasks";
+
+        // The binary extension that holds a document's generated PDF.
+        private const string PdfRepresentationExtensionName = "Galtarix.CEBPM.PdfRepresentation";
+
+        // The text extension that holds the bookmarks of a document's XML representation.
+        private const string PdfBookmarksExtensionName = "PdfBookmarks";
+
+        private const string BlobStorageSizeCommand = "Select isnull(sum(cast(datalength(Contents) as bigint)), 0) from [dbo].[BlobStorage]";
 
         #region Searches
 
@@ -697,6 +708,163 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                         }
                     })
                 .Run();
+        }
+
+        public void UpdateGeneratedPdf(string docId, byte[] data, string binaryDataId)
+        {
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.UpdateGeneratedPdf, "UpdateGeneratedPdf for doc id ='{0}'.", docId)
+                .WithValidation(check => { if (data == null) { check.Parameter(binaryDataId, "binaryDataId").IsNotNull(); } })
+                .ProcessDocument(docId, doc =>
+                    {
+                        if (data != null)
+                        {
+                            using (var stream = new MemoryStream(data))
+                            {
+                                doc.SetBinaryExtension(PdfRepresentationExtensionName, stream);
+                            }
+
+                            return;
+                        }
+
+                        IBinaryData binary = DataAccessor.GetRepository().BinaryStorage.Find(binaryDataId);
+                        if (binary == null)
+                        {
+                            throw new ArgumentException("No binary data has the id " + binaryDataId + ".", "binaryDataId");
+                        }
+
+                        doc.SetBinaryExtension(PdfRepresentationExtensionName, binary);
+                    })
+                .Run();
+        }
+
+        /// <summary>
+        /// Bookmarks for the PDF target go into the outline of the document's generated PDF; those
+        /// for the XML document target are kept in the document's "PdfBookmarks" text extension,
+        /// from which the XML representation is built.
+        /// </summary>
+        public void AddPdfBookmarks(string docId, System.Collections.Generic.IReadOnlyCollection<PdfBookmark> bookmarks, PdfBookmarkTarget target, bool clearExisting, int insertIndex)
+        {
+            IList<PdfBookmark> added = (bookmarks ?? (System.Collections.Generic.IReadOnlyCollection<PdfBookmark>)new PdfBookmark[0]).ToList();
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.UpdateGeneratedPdf, "AddPdfBookmarks for doc id ='{0}'.", docId)
+                .ProcessDocument(docId, doc =>
+                    {
+                        if (target == PdfBookmarkTarget.XmlDocument)
+                        {
+                            List<string[]> entries = clearExisting ? new List<string[]>() : ReadBookmarkEntries(doc.GetTextExtension(PdfBookmarksExtensionName));
+                            int index = insertIndex < 0 || insertIndex > entries.Count ? entries.Count : insertIndex;
+                            entries.InsertRange(index, added.Select(b => new[] { b.Text, b.Color.ToArgb().ToString(System.Globalization.CultureInfo.InvariantCulture), b.PageIndex.ToString(System.Globalization.CultureInfo.InvariantCulture) }));
+                            doc.SetTextExtension(PdfBookmarksExtensionName, WriteBookmarkEntries(entries));
+                            return;
+                        }
+
+                        IBinaryData pdf = doc.GetBinaryDataExtension(PdfRepresentationExtensionName);
+                        if (pdf == null)
+                        {
+                            throw new InvalidOperationException("The document " + docId + " has no generated PDF.");
+                        }
+
+                        using (var source = new MemoryStream())
+                        using (var output = new MemoryStream())
+                        {
+                            pdf.DownloadTo(source);
+                            source.Position = 0;
+                            using (PdfSharp.Pdf.PdfDocument pdfDocument = PdfSharp.Pdf.IO.PdfReader.Open(source, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Modify))
+                            {
+                                PdfSharp.Pdf.PdfOutlineCollection outlines = pdfDocument.Outlines;
+                                if (clearExisting)
+                                {
+                                    while (outlines.Count > 0)
+                                    {
+                                        outlines.RemoveAt(outlines.Count - 1);
+                                    }
+                                }
+
+                                int index = insertIndex < 0 || insertIndex > outlines.Count ? outlines.Count : insertIndex;
+                                foreach (PdfBookmark bookmark in added)
+                                {
+                                    if (bookmark.PageIndex < 0 || bookmark.PageIndex >= pdfDocument.PageCount)
+                                    {
+                                        throw new ArgumentOutOfRangeException("bookmarks", "A bookmark names page " + bookmark.PageIndex + " of a PDF with " + pdfDocument.PageCount + " pages.");
+                                    }
+
+                                    var outline = new PdfSharp.Pdf.PdfOutline(bookmark.Text, pdfDocument.Pages[bookmark.PageIndex]);
+                                    if (!bookmark.Color.IsEmpty)
+                                    {
+                                        outline.TextColor = PdfSharp.Drawing.XColor.FromArgb(bookmark.Color.ToArgb());
+                                    }
+
+                                    outlines.Insert(index++, outline);
+                                }
+
+                                pdfDocument.Save(output, false);
+                            }
+
+                            output.Position = 0;
+                            doc.SetBinaryExtension(PdfRepresentationExtensionName, output);
+                        }
+                    })
+                .Run();
+        }
+
+        private static List<string[]> ReadBookmarkEntries(string xml)
+        {
+            var entries = new List<string[]>();
+            if (string.IsNullOrEmpty(xml))
+            {
+                return entries;
+            }
+
+            var document = new XmlDocument();
+            document.LoadXml(xml);
+            foreach (XmlElement element in document.DocumentElement.ChildNodes.OfType<XmlElement>())
+            {
+                entries.Add(new[] { element.GetAttribute("Text"), element.GetAttribute("Color"), element.GetAttribute("PageIndex") });
+            }
+
+            return entries;
+        }
+
+        private static string WriteBookmarkEntries(IEnumerable<string[]> entries)
+        {
+            var document = new XmlDocument();
+            XmlElement root = document.CreateElement("PdfBookmarks");
+            document.AppendChild(root);
+            foreach (string[] entry in entries)
+            {
+                XmlElement element = document.CreateElement("PdfBookmark");
+                element.SetAttribute("Text", entry[0]);
+                element.SetAttribute("Color", entry[1]);
+                element.SetAttribute("PageIndex", entry[2]);
+                root.AppendChild(element);
+            }
+
+            return document.OuterXml;
+        }
+
+        public long GetBlobStorageSize()
+        {
+            using (var connection = new SqlConnection(ConfigurationManager.GetInstance().GetDbConnectionString()))
+            using (var command = new SqlCommand(BlobStorageSizeCommand, connection))
+            {
+                connection.Open();
+                return Convert.ToInt64(command.ExecuteScalar(), System.Globalization.CultureInfo.InvariantCulture);
+            }
+        }
+
+        public int GetNumberOfCreatedDocuments(DateTime fromTime, DateTime toTime)
+        {
+            var result = DataAccessor.GetRepository().SearchDocument(new DocumentSearchParameter { UnchangedSince = DateTime.MaxValue });
+            int count = 0;
+            for (int i = 0; i < result.Count; i++)
+            {
+                DateTime? createdAt = result.GetResult(i).CreatedAt;
+                if (createdAt.HasValue && createdAt.Value >= fromTime && createdAt.Value < toTime)
+                {
+                    count++;
+                }
+            }
+
+            return count;
         }
 
         private static void AddAnnotation(IPage page, string author, string text, int left, int top, DateTime timestamp)
