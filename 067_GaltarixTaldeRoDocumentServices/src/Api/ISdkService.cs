@@ -357,6 +357,16 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         System.IO.Stream GetDocumentPagesAsImage(string docId, string renditionName, IList<int> pageNumbers, DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption includeAnnotations, string fileType, DalsaTix.Core.Model.Capture.AutorotationType rotationType);
 
+        /// <summary>
+        /// The given pages (1-based numbers) as one image file, with the SDK's rotation choice.
+        /// </summary>
+        System.IO.Stream GetDocumentPagesAsImage(string docId, string renditionName, IList<int> pageNumbers, DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption includeAnnotations, string fileType, AutoRotationType rotationType);
+
+        /// <summary>
+        /// One page (0-based index) as an image file.
+        /// </summary>
+        System.IO.Stream GetPageAsImage(string docId, string renditionName, int pageIndex, DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption includeAnnotations, string fileType, AutoRotationType rotationType);
+
         void DeleteChunks(string chunkGroupId);
 
         byte[] DownloadBinaryData(string binaryId);

@@ -987,32 +987,74 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                 .Run();
 
             bool withMasks = includeAnnotations == IncludeAnnotationOption.AnnotationsAndMasks || includeAnnotations == IncludeAnnotationOption.FlattenImage;
-            string mimeType;
-            string pageId = pageIds[0];
-            Stream image = withMasks ? GetMaskedPageImage(docId, pageId, out mimeType)
-                : (string.IsNullOrEmpty(renditionName) ? Atomic.GetImage(Info, docId, pageId, out mimeType, -1, -1, null) : GetRenditionStream(docId, pageId, renditionName, out mimeType));
-
-            using (image)
-            using (var imageFile = new ImageFile(image))
+            // Each page is rendered (masked, rotated) in the format of the file type; several pages
+            // are combined into one multipage file.
+            var pageImages = new List<Stream>();
+            RepositoryImageFormat format = RepositoryImageFormat.Unknown;
+            try
             {
-                ImageFile rotated = imageFile;
-                bool landscape = imageFile.Size.Width > imageFile.Size.Height;
-                if ((rotationType == DalsaTix.Core.Model.Capture.AutorotationType.Landscape && !landscape)
-                    || (rotationType == DalsaTix.Core.Model.Capture.AutorotationType.Portrait && landscape))
+                foreach (string pageId in pageIds)
                 {
-                    rotated = imageFile.Rotate(ImageRotation.Right90);
+                    string mimeType;
+                    Stream image = withMasks ? GetMaskedPageImage(docId, pageId, out mimeType)
+                        : (string.IsNullOrEmpty(renditionName) ? Atomic.GetImage(Info, docId, pageId, out mimeType, -1, -1, null) : GetRenditionStream(docId, pageId, renditionName, out mimeType));
+                    format = Utils.ToRepositoryImageFormat(string.IsNullOrEmpty(fileType) ? mimeType : fileType.ToMimeType());
+                    using (image)
+                    using (var imageFile = new ImageFile(image))
+                    {
+                        ImageFile rotated = imageFile;
+                        bool landscape = imageFile.Size.Width > imageFile.Size.Height;
+                        if ((rotationType == DalsaTix.Core.Model.Capture.AutorotationType.Landscape && !landscape)
+                            || (rotationType == DalsaTix.Core.Model.Capture.AutorotationType.Portrait && landscape))
+                        {
+                            rotated = imageFile.Rotate(ImageRotation.Right90);
+                        }
+
+                        var pageOutput = new MemoryStream();
+                        rotated.Save(pageOutput, format);
+                        if (!ReferenceEquals(rotated, imageFile))
+                        {
+                            rotated.Dispose();
+                        }
+
+                        pageOutput.Position = 0;
+                        pageImages.Add(pageOutput);
+                    }
+                }
+
+                if (pageImages.Count == 1)
+                {
+                    Stream single = pageImages[0];
+                    pageImages.Clear();
+                    return single;
                 }
 
                 var output = new MemoryStream();
-                rotated.Save(output, Utils.ToRepositoryImageFormat(string.IsNullOrEmpty(fileType) ? mimeType : fileType.ToMimeType()));
-                if (!ReferenceEquals(rotated, imageFile))
-                {
-                    rotated.Dispose();
-                }
-
+                MultipageFile.CombineImages(output, index => pageImages[index], pageImages.Count, format, null);
                 output.Position = 0;
                 return output;
             }
+            finally
+            {
+                foreach (Stream pageImage in pageImages)
+                {
+                    pageImage.Dispose();
+                }
+            }
+        }
+
+        public Stream GetDocumentPagesAsImage(string docId, string renditionName, IList<int> pageNumbers, IncludeAnnotationOption includeAnnotations, string fileType, AutoRotationType rotationType)
+        {
+            // The two rotation enums share their member names, not their values.
+            DalsaTix.Core.Model.Capture.AutorotationType coreRotation = rotationType == AutoRotationType.None
+                ? DalsaTix.Core.Model.Capture.AutorotationType.None
+                : (DalsaTix.Core.Model.Capture.AutorotationType)Enum.Parse(typeof(DalsaTix.Core.Model.Capture.AutorotationType), rotationType.ToString());
+            return GetDocumentPagesAsImage(docId, renditionName, pageNumbers, includeAnnotations, fileType, coreRotation);
+        }
+
+        public Stream GetPageAsImage(string docId, string renditionName, int pageIndex, IncludeAnnotationOption includeAnnotations, string fileType, AutoRotationType rotationType)
+        {
+            return GetDocumentPagesAsImage(docId, renditionName, new[] { pageIndex + 1 }, includeAnnotations, fileType, rotationType);
         }
 
         private Stream GetRenditionStream(string docId, string pageId, string renditionName, out string mimeType)
