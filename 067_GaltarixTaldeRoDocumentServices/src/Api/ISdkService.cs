@@ -363,9 +363,64 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         System.IO.Stream GetDocumentPagesAsImage(string docId, string renditionName, IList<int> pageNumbers, DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption includeAnnotations, string fileType, DalsaTix.Core.Model.Capture.AutorotationType rotationType);
 
+        /// <summary>
+        /// The given pages (1-based numbers) as one image file, with the SDK's rotation choice.
+        /// </summary>
+        System.IO.Stream GetDocumentPagesAsImage(string docId, string renditionName, IList<int> pageNumbers, DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption includeAnnotations, string fileType, AutoRotationType rotationType);
+
+        /// <summary>
+        /// One page (0-based index) as an image file.
+        /// </summary>
+        System.IO.Stream GetPageAsImage(string docId, string renditionName, int pageIndex, DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption includeAnnotations, string fileType, AutoRotationType rotationType);
+
         void DeleteChunks(string chunkGroupId);
 
         byte[] DownloadBinaryData(string binaryId);
+
+        /// <summary>
+        /// Deletes the documents of each root folder and returns the ids of the deleted documents.
+        /// </summary>
+        DeletedObjectsInfo DeleteFolderDocuments(IEnumerable<Galtarix.CEBPM.DataLayer.Api.FolderRetentionData> folders);
+
+        void MarkDocumentAsFinished(string docId);
+
+        void MarkFolderDocumentsAsFinished(string folderId);
+
+        IReadOnlyDictionary<int, PageAnnotationEntities> GetAnnotationEntities(string docId);
+
+        void DeleteAnnotationEntities(string docId);
+
+        /// <summary>
+        /// Replaces the annotations, sticky notes and masks of the pages named in the dictionaries;
+        /// redactions are burnt into the page images.
+        /// </summary>
+        void SaveAnnotationEntitiesAndRedactImages(string docId,
+            IReadOnlyDictionary<int, IReadOnlyList<Galtarix.CEBPM.DataLayer.Api.IAnnotation>> annotations,
+            IReadOnlyDictionary<int, IReadOnlyList<StickyNote>> stickyNotes,
+            IReadOnlyDictionary<int, PageRectangles> masks,
+            IReadOnlyDictionary<int, PageRectangles> redactions);
+
+        /// <summary>
+        /// Replaces the document's generated PDF with the bytes, or, when there are none, with the
+        /// stored binary of the id.
+        /// </summary>
+        void UpdateGeneratedPdf(string docId, byte[] data, string binaryDataId);
+
+        /// <summary>
+        /// Adds the bookmarks at insertIndex (-1: after the others), first removing the existing
+        /// ones when clearExisting is set.
+        /// </summary>
+        void AddPdfBookmarks(string docId, IReadOnlyCollection<Galtarix.CEBPM.DataLayer.Imaging.PDF.PdfBookmark> bookmarks, PdfBookmarkTarget target, bool clearExisting, int insertIndex);
+
+        /// <summary>
+        /// The bytes held by the database blob storage.
+        /// </summary>
+        long GetBlobStorageSize();
+
+        /// <summary>
+        /// How many documents were created from fromTime (inclusive) to toTime (exclusive).
+        /// </summary>
+        int GetNumberOfCreatedDocuments(System.DateTime fromTime, System.DateTime toTime);
 
         #endregion
     }

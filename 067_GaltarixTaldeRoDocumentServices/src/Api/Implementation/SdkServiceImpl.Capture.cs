@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Data.SqlClient;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
@@ -9,9 +10,11 @@ using System.Xml;
 
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Imaging;
+using Galtarix.CEBPM.DataLayer.Imaging.PDF;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document;
 using Galtarix.TaldeRo.DocumentServices.Api.Structures;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Manager;
 
 using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
@@ -32,6 +35,14 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
     internal partial class SdkServiceImpl
     {
         private const string PageMasksExtensionName = "PageMasks";
+
+        // The binary extension that holds a document's generated PDF.
+        private const string PdfRepresentationExtensionName = "Galtarix.CEBPM.PdfRepresentation";
+
+        // The text extension that holds the bookmarks of a document's XML representation.
+        private const string PdfBookmarksExtensionName = "PdfBookmarks";
+
+        private const string BlobStorageSizeCommand = "Select isnull(sum(cast(datalength(Contents) as bigint)), 0) from [dbo].[BlobStorage]";
 
         #region Searches
 
@@ -533,6 +544,369 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
 
         #endregion
 
+        #region Retention, completion and annotation entities
+
+        public DeletedObjectsInfo DeleteFolderDocuments(IEnumerable<FolderRetentionData> folders)
+        {
+            if (folders == null)
+            {
+                throw new ArgumentNullException("folders");
+            }
+
+            var deleted = new DeletedObjectsInfo();
+            foreach (FolderRetentionData folder in folders)
+            {
+                List<string> docIds = (folder.DocumentIds ?? Enumerable.Empty<string>()).ToList();
+                if (docIds.Count == 0)
+                {
+                    continue;
+                }
+
+                DeleteFolderDocuments(folder.RootFolderId, docIds);
+                deleted.DocumentIds.AddRange(docIds);
+            }
+
+            return deleted;
+        }
+
+        public void MarkDocumentAsFinished(string docId)
+        {
+            ReportCompleteDocumentProcessing(new[] { docId });
+        }
+
+        /// <summary>
+        /// Marks every document of the folder and of its subfolders as finished.
+        /// </summary>
+        public void MarkFolderDocumentsAsFinished(string folderId)
+        {
+            var docIds = new List<string>();
+            var pending = new Queue<string>();
+            pending.Enqueue(folderId);
+            while (pending.Count > 0)
+            {
+                IFolderInfo info = DataAccessor.GetRepository().GetFolderInformation(pending.Dequeue());
+                if (info == null)
+                {
+                    continue;
+                }
+
+                docIds.AddRange(info.DocumentIds);
+                foreach (string subfolderId in info.SubfolderIds)
+                {
+                    pending.Enqueue(subfolderId);
+                }
+            }
+
+            if (docIds.Count > 0)
+            {
+                ReportCompleteDocumentProcessing(docIds);
+            }
+        }
+
+        /// <summary>
+        /// The sticky notes and masks of each page that has any.
+        /// </summary>
+        public IReadOnlyDictionary<int, PageAnnotationEntities> GetAnnotationEntities(string docId)
+        {
+            return DataAccessor.DefineDocumentOperation<IReadOnlyDictionary<int, PageAnnotationEntities>>(DSErrorCode.GetPageProperties, "GetAnnotationEntities for doc id ='{0}'.", docId)
+                .AsReadOnly()
+                .ProcessDocument(docId, doc =>
+                    {
+                        var result = new Dictionary<int, PageAnnotationEntities>();
+                        for (int index = 0; index < doc.Pages.Count; index++)
+                        {
+                            IPage page = doc.Pages[index];
+                            int pageIndex = index;
+                            List<StickyNote> notes = page.Annotations
+                                .Select(a => new StickyNote(a.Author, a.Text, a.Left, a.Top, a.Timestamp) { PageIndex = pageIndex })
+                                .ToList();
+                            List<PageMask> masks = ReadPageMasks(page).ToList();
+                            if (notes.Count > 0 || masks.Count > 0)
+                            {
+                                result[index] = new PageAnnotationEntities
+                                {
+                                    Annotations = new List<Galtarix.CEBPM.ThinClient.DocumentServices.Annotate.BaseAnnotation>(),
+                                    StickyNotes = notes,
+                                    Masks = masks
+                                };
+                            }
+                        }
+
+                        return (IReadOnlyDictionary<int, PageAnnotationEntities>)result;
+                    })
+                .Run();
+        }
+
+        /// <summary>
+        /// Removes the sticky notes and masks of every page of the document.
+        /// </summary>
+        public void DeleteAnnotationEntities(string docId)
+        {
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.UpdatePageMasks, "DeleteAnnotationEntities for doc id ='{0}'.", docId)
+                .ProcessDocument(docId, doc =>
+                    {
+                        foreach (IPage page in doc.Pages)
+                        {
+                            page.Annotations.Clear();
+                            WritePageMasks(page, new List<PageMask>());
+                        }
+                    })
+                .Run();
+        }
+
+        public void SaveAnnotationEntitiesAndRedactImages(string docId,
+            IReadOnlyDictionary<int, IReadOnlyList<IAnnotation>> annotations,
+            IReadOnlyDictionary<int, IReadOnlyList<StickyNote>> stickyNotes,
+            IReadOnlyDictionary<int, PageRectangles> masks,
+            IReadOnlyDictionary<int, PageRectangles> redactions)
+        {
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.UpdatePageMasks, "SaveAnnotationEntitiesAndRedactImages for doc id ='{0}'.", docId)
+                .ProcessDocument(docId, doc =>
+                    {
+                        var pageIndexes = new HashSet<int>();
+                        if (annotations != null) pageIndexes.UnionWith(annotations.Keys);
+                        if (stickyNotes != null) pageIndexes.UnionWith(stickyNotes.Keys);
+                        foreach (int pageIndex in pageIndexes)
+                        {
+                            IPage page = GetPage(doc, pageIndex);
+                            page.Annotations.Clear();
+                            IReadOnlyList<IAnnotation> pageAnnotations;
+                            if (annotations != null && annotations.TryGetValue(pageIndex, out pageAnnotations) && pageAnnotations != null)
+                            {
+                                foreach (IAnnotation source in pageAnnotations)
+                                {
+                                    AddAnnotation(page, source.Author, source.Text, source.Left, source.Top, source.Timestamp);
+                                }
+                            }
+
+                            IReadOnlyList<StickyNote> pageNotes;
+                            if (stickyNotes != null && stickyNotes.TryGetValue(pageIndex, out pageNotes) && pageNotes != null)
+                            {
+                                foreach (StickyNote note in pageNotes)
+                                {
+                                    AddAnnotation(page, note.Author, note.Text, note.Left, note.Top, note.Timestamp ?? DateTime.Now);
+                                }
+                            }
+                        }
+
+                        if (masks != null)
+                        {
+                            foreach (KeyValuePair<int, PageRectangles> pageMasks in masks)
+                            {
+                                IPage page = GetPage(doc, pageMasks.Key);
+                                WritePageMasks(page, (pageMasks.Value ?? new PageRectangles())
+                                    .Select(r => NewMask(docId, page, r.Left, r.Top, r.Width, r.Height, r.Color.ToArgb())).ToList());
+                            }
+                        }
+
+                        if (redactions != null)
+                        {
+                            foreach (KeyValuePair<int, PageRectangles> pageRedactions in redactions.Where(r => r.Value != null && r.Value.Count > 0))
+                            {
+                                RedactPageImage(GetPage(doc, pageRedactions.Key), pageRedactions.Value);
+                            }
+                        }
+                    })
+                .Run();
+        }
+
+        public void UpdateGeneratedPdf(string docId, byte[] data, string binaryDataId)
+        {
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.UpdateGeneratedPdf, "UpdateGeneratedPdf for doc id ='{0}'.", docId)
+                .WithValidation(check => { if (data == null) { check.Parameter(binaryDataId, "binaryDataId").IsNotNull(); } })
+                .ProcessDocument(docId, doc =>
+                    {
+                        if (data != null)
+                        {
+                            using (var stream = new MemoryStream(data))
+                            {
+                                doc.SetBinaryExtension(PdfRepresentationExtensionName, stream);
+                            }
+
+                            return;
+                        }
+
+                        IBinaryData binary = DataAccessor.GetRepository().BinaryStorage.Find(binaryDataId);
+                        if (binary == null)
+                        {
+                            throw new ArgumentException("No binary data has the id " + binaryDataId + ".", "binaryDataId");
+                        }
+
+                        doc.SetBinaryExtension(PdfRepresentationExtensionName, binary);
+                    })
+                .Run();
+        }
+
+        /// <summary>
+        /// Bookmarks for the PDF target go into the outline of the document's generated PDF; those
+        /// for the XML document target are kept in the document's "PdfBookmarks" text extension,
+        /// from which the XML representation is built.
+        /// </summary>
+        public void AddPdfBookmarks(string docId, System.Collections.Generic.IReadOnlyCollection<PdfBookmark> bookmarks, PdfBookmarkTarget target, bool clearExisting, int insertIndex)
+        {
+            IList<PdfBookmark> added = (bookmarks ?? (System.Collections.Generic.IReadOnlyCollection<PdfBookmark>)new PdfBookmark[0]).ToList();
+            DataAccessor.DefineDocumentActionOperation(DSErrorCode.UpdateGeneratedPdf, "AddPdfBookmarks for doc id ='{0}'.", docId)
+                .ProcessDocument(docId, doc =>
+                    {
+                        if (target == PdfBookmarkTarget.XmlDocument)
+                        {
+                            List<string[]> entries = clearExisting ? new List<string[]>() : ReadBookmarkEntries(doc.GetTextExtension(PdfBookmarksExtensionName));
+                            int index = insertIndex < 0 || insertIndex > entries.Count ? entries.Count : insertIndex;
+                            entries.InsertRange(index, added.Select(b => new[] { b.Text, b.Color.ToArgb().ToString(System.Globalization.CultureInfo.InvariantCulture), b.PageIndex.ToString(System.Globalization.CultureInfo.InvariantCulture) }));
+                            doc.SetTextExtension(PdfBookmarksExtensionName, WriteBookmarkEntries(entries));
+                            return;
+                        }
+
+                        IBinaryData pdf = doc.GetBinaryDataExtension(PdfRepresentationExtensionName);
+                        if (pdf == null)
+                        {
+                            throw new InvalidOperationException("The document " + docId + " has no generated PDF.");
+                        }
+
+                        using (var source = new MemoryStream())
+                        using (var output = new MemoryStream())
+                        {
+                            pdf.DownloadTo(source);
+                            source.Position = 0;
+                            using (PdfSharp.Pdf.PdfDocument pdfDocument = PdfSharp.Pdf.IO.PdfReader.Open(source, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Modify))
+                            {
+                                PdfSharp.Pdf.PdfOutlineCollection outlines = pdfDocument.Outlines;
+                                if (clearExisting)
+                                {
+                                    while (outlines.Count > 0)
+                                    {
+                                        outlines.RemoveAt(outlines.Count - 1);
+                                    }
+                                }
+
+                                int index = insertIndex < 0 || insertIndex > outlines.Count ? outlines.Count : insertIndex;
+                                foreach (PdfBookmark bookmark in added)
+                                {
+                                    if (bookmark.PageIndex < 0 || bookmark.PageIndex >= pdfDocument.PageCount)
+                                    {
+                                        throw new ArgumentOutOfRangeException("bookmarks", "A bookmark names page " + bookmark.PageIndex + " of a PDF with " + pdfDocument.PageCount + " pages.");
+                                    }
+
+                                    var outline = new PdfSharp.Pdf.PdfOutline(bookmark.Text, pdfDocument.Pages[bookmark.PageIndex]);
+                                    if (!bookmark.Color.IsEmpty)
+                                    {
+                                        outline.TextColor = PdfSharp.Drawing.XColor.FromArgb(bookmark.Color.ToArgb());
+                                    }
+
+                                    outlines.Insert(index++, outline);
+                                }
+
+                                pdfDocument.Save(output, false);
+                            }
+
+                            output.Position = 0;
+                            doc.SetBinaryExtension(PdfRepresentationExtensionName, output);
+                        }
+                    })
+                .Run();
+        }
+
+        private static List<string[]> ReadBookmarkEntries(string xml)
+        {
+            var entries = new List<string[]>();
+            if (string.IsNullOrEmpty(xml))
+            {
+                return entries;
+            }
+
+            var document = new XmlDocument();
+            document.LoadXml(xml);
+            foreach (XmlElement element in document.DocumentElement.ChildNodes.OfType<XmlElement>())
+            {
+                entries.Add(new[] { element.GetAttribute("Text"), element.GetAttribute("Color"), element.GetAttribute("PageIndex") });
+            }
+
+            return entries;
+        }
+
+        private static string WriteBookmarkEntries(IEnumerable<string[]> entries)
+        {
+            var document = new XmlDocument();
+            XmlElement root = document.CreateElement("PdfBookmarks");
+            document.AppendChild(root);
+            foreach (string[] entry in entries)
+            {
+                XmlElement element = document.CreateElement("PdfBookmark");
+                element.SetAttribute("Text", entry[0]);
+                element.SetAttribute("Color", entry[1]);
+                element.SetAttribute("PageIndex", entry[2]);
+                root.AppendChild(element);
+            }
+
+            return document.OuterXml;
+        }
+
+        public long GetBlobStorageSize()
+        {
+            using (var connection = new SqlConnection(ConfigurationManager.GetInstance().GetDbConnectionString()))
+            using (var command = new SqlCommand(BlobStorageSizeCommand, connection))
+            {
+                connection.Open();
+                return Convert.ToInt64(command.ExecuteScalar(), System.Globalization.CultureInfo.InvariantCulture);
+            }
+        }
+
+        public int GetNumberOfCreatedDocuments(DateTime fromTime, DateTime toTime)
+        {
+            var result = DataAccessor.GetRepository().SearchDocument(new DocumentSearchParameter { UnchangedSince = DateTime.MaxValue });
+            int count = 0;
+            for (int i = 0; i < result.Count; i++)
+            {
+                DateTime? createdAt = result.GetResult(i).CreatedAt;
+                if (createdAt.HasValue && createdAt.Value >= fromTime && createdAt.Value < toTime)
+                {
+                    count++;
+                }
+            }
+
+            return count;
+        }
+
+        private static void AddAnnotation(IPage page, string author, string text, int left, int top, DateTime timestamp)
+        {
+            IAnnotation annotation = page.CreateAnnotation();
+            annotation.Author = author;
+            annotation.Text = text;
+            annotation.Left = left;
+            annotation.Top = top;
+            annotation.Timestamp = timestamp;
+            page.Annotations.Add(annotation);
+        }
+
+        /// <summary>
+        /// Paints the rectangles over the page's source image and stores the result as the page's
+        /// new source image, so the covered content is gone from the stored image.
+        /// </summary>
+        private void RedactPageImage(IPage page, PageRectangles rectangles)
+        {
+            if (page.SourceFile == null)
+            {
+                return;
+            }
+
+            using (var source = new MemoryStream())
+            {
+                page.SourceFile.DownloadTo(source);
+                source.Position = 0;
+                using (var imageFile = new ImageFile(source))
+                using (ImageFile redacted = imageFile.MaskImage(rectangles.Select(r => new MaskArea(r.Left, r.Top, r.Width, r.Height, r.Color))))
+                using (var output = new MemoryStream())
+                {
+                    string mimeType = page.SourceFile.MimeType;
+                    redacted.Save(output, Utils.ToRepositoryImageFormat(mimeType));
+                    output.Position = 0;
+                    page.SourceFile = DataAccessor.GetRepository().BinaryStorage.Store(output, mimeType);
+                }
+            }
+        }
+
+        #endregion
+
         #region Images and files
 
         /// <summary>
@@ -613,32 +987,74 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                 .Run();
 
             bool withMasks = includeAnnotations == IncludeAnnotationOption.AnnotationsAndMasks || includeAnnotations == IncludeAnnotationOption.FlattenImage;
-            string mimeType;
-            string pageId = pageIds[0];
-            Stream image = withMasks ? GetMaskedPageImage(docId, pageId, out mimeType)
-                : (string.IsNullOrEmpty(renditionName) ? Atomic.GetImage(Info, docId, pageId, out mimeType, -1, -1, null) : GetRenditionStream(docId, pageId, renditionName, out mimeType));
-
-            using (image)
-            using (var imageFile = new ImageFile(image))
+            // Each page is rendered (masked, rotated) in the format of the file type; several pages
+            // are combined into one multipage file.
+            var pageImages = new List<Stream>();
+            RepositoryImageFormat format = RepositoryImageFormat.Unknown;
+            try
             {
-                ImageFile rotated = imageFile;
-                bool landscape = imageFile.Size.Width > imageFile.Size.Height;
-                if ((rotationType == DalsaTix.Core.Model.Capture.AutorotationType.Landscape && !landscape)
-                    || (rotationType == DalsaTix.Core.Model.Capture.AutorotationType.Portrait && landscape))
+                foreach (string pageId in pageIds)
                 {
-                    rotated = imageFile.Rotate(ImageRotation.Right90);
+                    string mimeType;
+                    Stream image = withMasks ? GetMaskedPageImage(docId, pageId, out mimeType)
+                        : (string.IsNullOrEmpty(renditionName) ? Atomic.GetImage(Info, docId, pageId, out mimeType, -1, -1, null) : GetRenditionStream(docId, pageId, renditionName, out mimeType));
+                    format = Utils.ToRepositoryImageFormat(string.IsNullOrEmpty(fileType) ? mimeType : fileType.ToMimeType());
+                    using (image)
+                    using (var imageFile = new ImageFile(image))
+                    {
+                        ImageFile rotated = imageFile;
+                        bool landscape = imageFile.Size.Width > imageFile.Size.Height;
+                        if ((rotationType == DalsaTix.Core.Model.Capture.AutorotationType.Landscape && !landscape)
+                            || (rotationType == DalsaTix.Core.Model.Capture.AutorotationType.Portrait && landscape))
+                        {
+                            rotated = imageFile.Rotate(ImageRotation.Right90);
+                        }
+
+                        var pageOutput = new MemoryStream();
+                        rotated.Save(pageOutput, format);
+                        if (!ReferenceEquals(rotated, imageFile))
+                        {
+                            rotated.Dispose();
+                        }
+
+                        pageOutput.Position = 0;
+                        pageImages.Add(pageOutput);
+                    }
+                }
+
+                if (pageImages.Count == 1)
+                {
+                    Stream single = pageImages[0];
+                    pageImages.Clear();
+                    return single;
                 }
 
                 var output = new MemoryStream();
-                rotated.Save(output, Utils.ToRepositoryImageFormat(string.IsNullOrEmpty(fileType) ? mimeType : fileType.ToMimeType()));
-                if (!ReferenceEquals(rotated, imageFile))
-                {
-                    rotated.Dispose();
-                }
-
+                MultipageFile.CombineImages(output, index => pageImages[index], pageImages.Count, format, null);
                 output.Position = 0;
                 return output;
             }
+            finally
+            {
+                foreach (Stream pageImage in pageImages)
+                {
+                    pageImage.Dispose();
+                }
+            }
+        }
+
+        public Stream GetDocumentPagesAsImage(string docId, string renditionName, IList<int> pageNumbers, IncludeAnnotationOption includeAnnotations, string fileType, AutoRotationType rotationType)
+        {
+            // The two rotation enums share their member names, not their values.
+            DalsaTix.Core.Model.Capture.AutorotationType coreRotation = rotationType == AutoRotationType.None
+                ? DalsaTix.Core.Model.Capture.AutorotationType.None
+                : (DalsaTix.Core.Model.Capture.AutorotationType)Enum.Parse(typeof(DalsaTix.Core.Model.Capture.AutorotationType), rotationType.ToString());
+            return GetDocumentPagesAsImage(docId, renditionName, pageNumbers, includeAnnotations, fileType, coreRotation);
+        }
+
+        public Stream GetPageAsImage(string docId, string renditionName, int pageIndex, IncludeAnnotationOption includeAnnotations, string fileType, AutoRotationType rotationType)
+        {
+            return GetDocumentPagesAsImage(docId, renditionName, new[] { pageIndex + 1 }, includeAnnotations, fileType, rotationType);
         }
 
         private Stream GetRenditionStream(string docId, string pageId, string renditionName, out string mimeType)
