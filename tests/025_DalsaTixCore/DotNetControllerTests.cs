@@ -42,17 +42,22 @@ namespace Uploaded
         }
 
         [Fact]
-        public void AnUploadedClassesMethodsAreListedWithOverloadNumbers()
+        public void AnUploadedAssemblysClassesAndAClassesMethodsWithOverloadNumbersAreListed()
         {
+            string componentId = Upload(UploadedSource);
+            var controller = new DotNetController();
             var component = new ClrComponent
             {
                 CompleteReferenceType = (short)CompleteReferenceType.FileSystem,
-                ComponentId = Upload(UploadedSource),
+                ComponentId = componentId,
                 TypeIdToFind = "Uploaded.Calculator"
             };
+            object classes = null;
 
-            ClrComponent result = new DotNetController().InterrogateClrComponent(component);
+            controller.GetClrComponentClasses((short)CompleteReferenceType.FileSystem, componentId, ref classes);
+            ClrComponent result = controller.InterrogateClrComponent(component);
 
+            Assert.Equal(new[] { "Uploaded.Calculator", "Uploaded.Order" }, ((object[])classes).Cast<string>().OrderBy(s => s, StringComparer.Ordinal).ToArray());
             Assert.Equal("Uploaded.Calculator", result.TypeId);
             Assert.Equal(
                 new[] { "Add#1", "Add#2", "Find#1" },
