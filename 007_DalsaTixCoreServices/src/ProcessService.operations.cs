@@ -233,6 +233,33 @@ namespace DalsaTix.Core.Services
             }
         }
 
+        /// <summary>
+        /// Reads each process map export in importMapsInfo and returns the names of the maps it holds.
+        /// </summary>
+        public string[] GetMapContents(string sessionId, string[] importMapsInfo)
+        {
+            try
+            {
+                SessionValidator.Validate(ref sessionId, false, AclType.ModifyAcl | AclType.View, PermissionType.Read);
+                Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("importMapsInfo", importMapsInfo);
+                var processReader = new ProcessReader();
+                var mapNames = new System.Collections.Generic.List<string>();
+                foreach (string mapsXml in importMapsInfo)
+                {
+                    foreach (ProcessIdentity process in processReader.GetMapsInXml(mapsXml).Processes)
+                    {
+                        mapNames.Add(process.Name);
+                    }
+                }
+
+                return mapNames.ToArray();
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+        }
+
         public ProcessDependencies GetMapDependencies(string sessionId, ProcessIdentity processIdentity)
         {
             try
