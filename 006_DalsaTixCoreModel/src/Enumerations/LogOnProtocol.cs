@@ -91,5 +91,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("SDK")]
         SDK,
+        // Members 007's OCRService and IntegrationConfigurationService name.
+        [EnumMember]
+        UserCredentials,
+        [EnumMember]
+        System,
     }
 }
