@@ -91,10 +91,24 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("SDK")]
         SDK,
-        // Members 007's OCRService and IntegrationConfigurationService name.
+        // Members 007's OCRService, ProcessService and IntegrationConfigurationService name.
         [EnumMember]
         UserCredentials,
         [EnumMember]
         System,
+        [EnumMember]
+        MobileApp,
+        [EnumMember]
+        Silent,
+        [EnumMember]
+        Guest,
+        [EnumMember]
+        Sharepoint,
+        [EnumMember]
+        Native,
+        [EnumMember]
+        Forms,
+        [EnumMember]
+        CEWA,
     }
 }
