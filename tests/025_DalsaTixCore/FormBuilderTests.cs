@@ -1,0 +1,50 @@
+using System;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Forms;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.BuildForms;
+using Xunit;
+
+namespace Tests.Core
+{
+    public class FormBuilderTests
+    {
+        private static LogOnForm StoredLogOnForm()
+        {
+            return new LogOnForm
+            {
+                FormIdentity = new FormIdentity { Id = "F1", Name = "Sign in", Version = 2 },
+                FormGenerationSettings = new FormGenerationSettings { LogOnFormType = LogOnFormType.Unknown, UseManualLogon = true, UsePassword = true },
+            };
+        }
+
+        [Fact]
+        public void ALogOnFormIsRebuiltAsAManualLogOnWithUserNamePasswordAndSessionVariablesBeforeItIsSaved()
+        {
+            var form = StoredLogOnForm();
+            var builder = FormBuilderFactory.CreateFormBuilder(FormType.LogOn, new BuildLogOnFormData());
+
+            Assert.ThrowsAny<Exception>(() => builder.RegenerateForm("session", form, new RegenerateFormOptions { OverwriteExisting = true }));
+
+            Assert.IsType<LogOnFormBuilder>(builder);
+            Assert.Equal(LogOnFormType.Manual, form.FormGenerationSettings.LogOnFormType);
+            Assert.NotNull(form.GetFormControl("txtUserName"));
+            Assert.NotNull(form.GetFormControl("txtPassword"));
+            Assert.Contains(form.FormVariables, v => v.Identity.Name == "SessionId");
+            Assert.Contains(form.FormVariables, v => v.Identity.Name == "RedirectUrl");
+        }
+
+        [Fact]
+        public void ARegeneratedFormSavedUnderANameOfEightyCharactersIsRefusedBeforeAnythingIsBuilt()
+        {
+            var form = StoredLogOnForm();
+            var options = new RegenerateFormOptions { OverwriteExisting = false, NewFormIdentity = new FormIdentity { Name = new string('n', 80) } };
+
+            var error = Assert.Throws<UserException>(() => FormBuilderFactory.CreateFormBuilder(FormType.LogOn).RegenerateForm("session", form, options));
+
+            Assert.Equal(ErrorCode.InvalidFormName, error.ErrorCode);
+            Assert.Null(form.GetFormControl("txtUserName"));
+        }
+    }
+}
