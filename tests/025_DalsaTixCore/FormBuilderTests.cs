@@ -1,9 +1,12 @@
 using System;
+using DalsaTix.Common.Caching;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
+using DalsaTix.Core.Model.Forms.Controls;
+using DalsaTix.Core.Model.Server;
 using Xunit;
 
 namespace Tests.Core
@@ -25,12 +28,23 @@ namespace Tests.Core
             var form = StoredLogOnForm();
             var builder = FormBuilderFactory.CreateFormBuilder(FormType.LogOn, new BuildLogOnFormData());
 
-            Assert.ThrowsAny<Exception>(() => builder.RegenerateForm("session", form, new RegenerateFormOptions { OverwriteExisting = true }));
+            ServerSettingsCache.AddItem(new ServerSettings());
+            Exception saving;
+            try
+            {
+                saving = Record.Exception(() => builder.RegenerateForm("session", form, new RegenerateFormOptions { OverwriteExisting = true }));
+            }
+            finally
+            {
+                ServerSettingsCache.RemoveItem();
+            }
 
+            Assert.IsType<InvalidOperationException>(saving);
             Assert.IsType<LogOnFormBuilder>(builder);
             Assert.Equal(LogOnFormType.Manual, form.FormGenerationSettings.LogOnFormType);
             Assert.NotNull(form.GetFormControl("txtUserName"));
             Assert.NotNull(form.GetFormControl("txtPassword"));
+            Assert.IsType<ButtonControl>(form.GetFormControl("btnLogOn"));
             Assert.Contains(form.FormVariables, v => v.Identity.Name == "SessionId");
             Assert.Contains(form.FormVariables, v => v.Identity.Name == "RedirectUrl");
         }

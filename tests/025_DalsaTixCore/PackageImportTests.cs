@@ -33,7 +33,16 @@ namespace Tests.Core
         [Fact]
         public void AFormPackageIsReadIntoTheFormsAndTheContentFlagsToImport()
         {
-            var data = new FormImporterExporter(new ResourceIdentity()).GetFormsImportData(FormPackage(string.Empty));
+            UseServerRepository("8.1.0.12");
+            ImportFormData data;
+            try
+            {
+                data = new FormImporterExporter(new ResourceIdentity()).GetFormsImportData(FormPackage(string.Empty));
+            }
+            finally
+            {
+                DependencyInjector.Uninitialize();
+            }
 
             Assert.Equal("F1", Assert.Single(data.Forms).Id);
             Assert.Equal("Order entry", data.Forms[0].Name);
