@@ -101,7 +101,7 @@ namespace DalsaTix.Common.Utilities
             Type[] implementations = AppDomain.CurrentDomain.GetAssemblies()
                 .Where(assembly => !assembly.IsDynamic)
                 .SelectMany(LoadableTypes)
-                .Where(type => type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && contract.IsAssignableFrom(type))
+                .Where(type => Implements(type, contract))
                 .ToArray();
 
             if (implementations.Length != 1)
@@ -115,6 +115,20 @@ namespace DalsaTix.Common.Utilities
             }
 
             return implementations[0];
+        }
+
+        private static bool Implements(Type type, Type contract)
+        {
+            try
+            {
+                return type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && contract.IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                // A type whose fields need an assembly that is not there (WPF under Mono) implements
+                // none of the contracts.
+                return false;
+            }
         }
 
         private static Type[] LoadableTypes(Assembly assembly)

@@ -54,7 +54,7 @@ namespace DalsaTix.Core.Model.Entities
         /// The entity variables of the definition; the first one gives the owner and version of the definition.
         /// </summary>
         [DataMember]
-        public System.Collections.Generic.IList<DalsaTix.Core.Model.Variables.EntityVariable> VariableEntity { get; set; }
+        public System.Collections.Generic.List<DalsaTix.Core.Model.Variables.EntityVariable> VariableEntity { get; set; }
 
         /// <summary>
         /// The localisable strings of the definition (its string mappings), in the base language.

@@ -654,7 +654,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ActivityScanControl = 213,
         [EnumMember]
-        ButtonControl = 214,
+        ButtonControl = Button,
         CREATENEWACTIVITYSCANCAPTURECONTROL = CreateNewActivityScanCaptureControl,
         CREATENEWJOBSCANCAPTURECONTROL = CreateNewJobScanCaptureControl,
         [EnumMember]
