@@ -658,7 +658,7 @@ namespace DalsaTix.Core.Model.Enumerations
         CREATENEWACTIVITYSCANCAPTURECONTROL = CreateNewActivityScanCaptureControl,
         CREATENEWJOBSCANCAPTURECONTROL = CreateNewJobScanCaptureControl,
         [EnumMember]
-        CalendarControl = 215,
+        CalendarControl = Calendar,
         [EnumMember]
         CaptureContainer = 216,
         [EnumMember]
@@ -731,7 +731,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         JobSearchControl = 249,
         [EnumMember]
-        LabelControl = 250,
+        LabelControl = Label,
         [EnumMember]
         MobileTouchChart = 251,
         [EnumMember]
@@ -753,7 +753,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TabFormControl = 260,
         [EnumMember]
-        TextBoxControl = 261,
+        TextBoxControl = TextBox,
         [EnumMember]
         TextCaptureControl = 262,
         [EnumMember]
@@ -772,7 +772,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TouchListControl = 269,
         [EnumMember]
-        TouchTextBoxControl = 270,
+        TouchTextBoxControl = TouchTextBox,
         [EnumMember]
         TouchTileControl = 271,
         [EnumMember]
