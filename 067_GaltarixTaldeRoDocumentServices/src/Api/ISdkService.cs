@@ -422,6 +422,40 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
         /// </summary>
         int GetNumberOfCreatedDocuments(System.DateTime fromTime, System.DateTime toTime);
 
+        /// <summary>
+        /// The documents the retention query allows to delete, with the internal ids of their root folders.
+        /// </summary>
+        IEnumerable<Galtarix.CEBPM.DataLayer.Api.Retention.DocumentRetentionInfo> FindDocuments(Galtarix.CEBPM.DataLayer.Api.Retention.RetentionQueryData retentionQueryData);
+
+        int GetNumberOfPendingDeleteBinaries();
+
+        IList<Galtarix.CEBPM.DataLayer.Api.Retention.PendingDeleteBinaryChunk> TakePendingDeleteBinariesForCleanUp(int takeChunkSize, int resultChunkSize);
+
+        void CleanUpPendingDeleteBinaries(Galtarix.CEBPM.DataLayer.Api.Retention.PendingDeleteBinaryChunk binaryChunk, System.TimeSpan timeLimit);
+
+        void DeletePendingDeleteBinariesChunk(Galtarix.CEBPM.DataLayer.Api.Retention.PendingDeleteBinaryChunk binaryChunk);
+
+        /// <summary>
+        /// The internal ids of the root folders created from fromTime on that hold no document,
+        /// except those named in folderIdsToSkip.
+        /// </summary>
+        IReadOnlyList<long> SearchEmptyFolders(System.DateTime fromTime, IReadOnlyList<string> folderIdsToSkip);
+
+        /// <summary>
+        /// Deletes the root folders of the internal ids that are still empty; returns their ids.
+        /// </summary>
+        IReadOnlyList<string> DeleteEmptyFolders(IReadOnlyList<long> emptyRootFolderIds);
+
+        /// <summary>
+        /// The internal ids of the root folders of the folders (isFolder) or documents.
+        /// </summary>
+        IReadOnlyList<long> GetRootInternalIds(IReadOnlyList<string> uniqueIds, bool isFolder);
+
+        /// <summary>
+        /// The ids of the batches whose session data belongs to the session.
+        /// </summary>
+        IEnumerable<string> GetBatchIdsForSession(string sessionId);
+
         #endregion
     }
 }
