@@ -38,6 +38,7 @@ using CommonInfo = DalsaTix.Core.Model.Capture.CommonInfo;
 using DocumentContentSummary = DalsaTix.Core.Model.Capture.DocumentContentSummary;
 using Word = DalsaTix.Core.Model.Capture.Word;
 using VariantInfo = Galtarix.TaldeRo.DocumentServices.Api.Structures.VariantInfo;
+using XDocument = Galtarix.CEBPM.DataLayer.Extensions.Convert.XDocument;
 
 #endregion
 

@@ -15,7 +15,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
     /// A document stored as a gzip-compressed XML file with the "xdc" extension.
     /// </summary>
     [FileScope(FileScope.XDocument)]
-    internal class XDocument : File
+    internal class XDocument : File, IDisposable
     {
         private const string FileNameExtensionName = "Galtarix.CEBPM.FileName";
 
@@ -28,6 +28,12 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
         private readonly IXmlHook _xmlHook;
 
         private readonly ConvertOptions _options;
+
+        // The in-memory repository created by Parse; it is owned by this instance and disposed with it.
+        private IRepository _repository;
+
+        // Mime type given to source file binaries handed over as plain bytes.
+        private const string SourceFileMimeType = "application/octet-stream";
 
         [NameTable("xdoc")]
         private static object XdocString { get; set; }
@@ -77,6 +83,71 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
         public XDocument(IDocument document, IConverterCallback callback, IXmlHook xmlHook, ConvertOptions options, string filename) : this(document, callback, xmlHook, options)
         {
             this.SetFilename(filename);
+        }
+
+        /// <summary>Gets the repository document this XML file stands for.</summary>
+        public IDocument RepositoryDocument => this._document;
+
+        /// <summary>Gets the in-memory repository holding the document when it was created by Parse; otherwise null.</summary>
+        public IRepository Repository => this._repository;
+
+        /// <summary>
+        /// Builds a document in a new in-memory repository from its XML. The document type is taken
+        /// from documentTypeXml whatever type name the XML carries, and the source file binaries are
+        /// attached to the pages in order.
+        /// </summary>
+        public static XDocument Parse(string documentXml, IList<byte[]> sourceFileBinaries, string documentTypeXml, DocumentGroupInfo documentGroupInfo)
+        {
+            IRepository repository = Galtarix.CEBPM.DataLayer.Extensions.InMemory.Extensions.CreateRepository();
+            try
+            {
+                IDocument document = repository.CreateRootFolder().CreateDocument();
+                XDocument xDocument = new XDocument(document, new FixedDocumentTypeCallback(documentTypeXml, documentGroupInfo)) { _repository = repository };
+                xDocument.Parse(documentXml);
+
+                if (sourceFileBinaries != null)
+                {
+                    for (int i = 0; i < sourceFileBinaries.Count && i < document.Pages.Count; i++)
+                    {
+                        if (sourceFileBinaries[i] != null)
+                        {
+                            document.Pages[i].SourceFile = repository.BinaryStorage.Store(new MemoryStream(sourceFileBinaries[i]), SourceFileMimeType);
+                        }
+                    }
+                }
+
+                return xDocument;
+            }
+            catch
+            {
+                repository.Dispose();
+                throw;
+            }
+        }
+
+        /// <summary>Wraps a repository document for writing it as XML; the repository is not owned.</summary>
+        public static XDocument FromRepositoryDocument(IDocument document)
+        {
+            return new XDocument(document, null);
+        }
+
+        /// <summary>Returns the XML as string, indented when asked.</summary>
+        public string ToString(bool indent)
+        {
+            using (StringWriter strm = new StringWriter())
+            {
+                this.Save(null, strm, new XmlWriterSettings { Indent = indent });
+                return strm.ToString();
+            }
+        }
+
+        public void Dispose()
+        {
+            if (this._repository != null)
+            {
+                this._repository.Dispose();
+                this._repository = null;
+            }
         }
 
         public override void Save(string basePath)
@@ -185,7 +256,12 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
 
         private void Save(string basePath, TextWriter output)
         {
-            using (XmlWriter xmlWriter = XmlWriter.Create(output, new XmlWriterSettings()))
+            this.Save(basePath, output, new XmlWriterSettings());
+        }
+
+        private void Save(string basePath, TextWriter output, XmlWriterSettings settings)
+        {
+            using (XmlWriter xmlWriter = XmlWriter.Create(output, settings))
             {
                 xmlWriter.WriteStartDocument();
                 XDoc xDoc = new XDoc(this._document, basePath, null, null, this._options, this.FileName);
@@ -292,6 +368,44 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
         private void SetFilename(string value)
         {
             this._document.SetTextExtension(FileNameExtensionName, value);
+        }
+
+        /// <summary>
+        /// Supplies one known document type and its group to a parse; there is no repository to pay
+        /// licenses or report features to, as the parsed document lives in memory only.
+        /// </summary>
+        private sealed class FixedDocumentTypeCallback : IConverterCallback
+        {
+            private readonly string _documentTypeXml;
+            private readonly DocumentGroupInfo _documentGroupInfo;
+
+            public FixedDocumentTypeCallback(string documentTypeXml, DocumentGroupInfo documentGroupInfo)
+            {
+                this._documentTypeXml = documentTypeXml;
+                this._documentGroupInfo = documentGroupInfo;
+            }
+
+            public DocumentGroupInfo GetDocumentGroupInfo(string documentTypeId, double documentTypeVersion) => this._documentGroupInfo;
+
+            public string GetDocumentTypeXml(string documentTypeName) => this._documentTypeXml;
+
+            public string GetLookupDefaultValue(string lookupId) => null;
+
+            public void PayLicense(Guid pageGuid, int licenseId, int volumeCount)
+            {
+            }
+
+            public void UsedFeature(Guid documentGuid, int featureId, string featureName)
+            {
+            }
+
+            public void PredefinedDocumentTypeExtracted(Guid documentGuid, string documentTypeName)
+            {
+            }
+
+            public void RotationChanged(IExtendedData page, RotationType rotation)
+            {
+            }
         }
     }
 }

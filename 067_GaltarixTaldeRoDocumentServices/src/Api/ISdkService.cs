@@ -15,7 +15,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
     /// The full SDK contract, joining the base load calls with the validation and maintenance
     /// operations.
     /// </summary>
-    public interface ISdkService : IDocumentServicesBase, ISdkValidationService, IMaintenanceService
+    public partial interface ISdkService : IDocumentServicesBase, ISdkValidationService, IMaintenanceService
     {
         /// <summary>
         /// Unloads as abandoned the batch sessions of root folders unchanged for the given number of
