@@ -1157,7 +1157,7 @@ namespace DalsaTix.Common.Http
         /// <param name="name">name of the querystring</param>
         /// <param name="value">value of the querystring</param>
         /// <returns>url with the parameters in querystring</returns>
-        public static string AppendQueryString(string url, string name, string value)
+        public static string AppendQueryString(this string url, string name, string value)
         {
             ArgumentValidator.ValidateStringForNotNullOrEmpty("url", url);
 
