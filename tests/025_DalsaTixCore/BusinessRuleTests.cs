@@ -1,6 +1,4 @@
-using System.Reflection;
 using DalsaTix.Common.ErrorHandling;
-using DalsaTix.Common.Utilities;
 using DalsaTix.Core.BusinessRules;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Enumerations;
@@ -8,31 +6,18 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Synchronous;
 using Tests.Common;
-using Unity;
 using Xunit;
 
 namespace Tests.Core
 {
     public class BusinessRuleTests
     {
-        private static void Register<T>(T instance)
-        {
-            FieldInfo field = typeof(DependencyInjector).GetField("container", BindingFlags.NonPublic | BindingFlags.Static);
-            if (field.GetValue(null) == null)
-            {
-                DependencyInjector.Initialize(false);
-            }
-
-            ((IUnityContainer)field.GetValue(null)).RegisterInstance<T>(instance);
-        }
-
         [Fact]
         public void ADigitalAssistantRuleIsRefusedUnlessAllowedAndAFlowRuleWithoutAProcessNamesTheRule()
         {
             var stored = new BusinessRule { RuleType = RuleType.DigitalAssistant };
             stored.Identity.Name = "Credit check";
-            var repository = new Fake<IServerRepository>().On("GetBusinessRule", args => stored);
-            Register(repository.Object);
+            var repository = Repositories.Register<IServerRepository>().On("GetBusinessRule", args => stored);
             var id = new BusinessRuleIdentity { Id = "rule-1", Name = "Credit check" };
 
             var refused = Assert.Throws<UserException>(() => new BusinessRuleExecutor().EvaluateRule(id, new BusinessRuleInputCollection(), false, false, DataFormat.Xml));

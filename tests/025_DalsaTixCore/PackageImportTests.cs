@@ -1,4 +1,3 @@
-using System.Reflection;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.ImportExport;
@@ -6,7 +5,6 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Resources;
 using Tests.Common;
-using Unity;
 using Xunit;
 
 namespace Tests.Core
@@ -24,10 +22,7 @@ namespace Tests.Core
 
         private static void UseServerRepository(string databaseVersion)
         {
-            DependencyInjector.ResolveType(typeof(object));
-            var container = (IUnityContainer)typeof(DependencyInjector).GetField("container", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            var repository = new Fake<IServerRepository>().On("GetProductDatabaseVersion", args => databaseVersion);
-            container.RegisterInstance(typeof(IServerRepository), repository.Object);
+            Repositories.Register<IServerRepository>().On("GetProductDatabaseVersion", args => databaseVersion);
         }
 
         [Fact]
