@@ -142,7 +142,7 @@ namespace DalsaTix.Core.Services
                         this.GetCaptureData(formInitializationInput, formInitializationData);
                     }
 
-                    var serverSettings2 = serverReader.GetServerSettings3((short)ServerSettingsType.FormControlsSettings);
+                    var serverSettings2 = serverReader.GetServerSettings3((short)ServerSettingsSection.FormsSettings);
                     // Falls back to a new instance so clients never receive null control settings.
                     formInitializationData.FormControlSettings = serverSettings2.ServerSettings.ServerEntity.FormControlSettings ?? new FormControlSettings();
 
@@ -771,7 +771,7 @@ namespace DalsaTix.Core.Services
                 var defaultCaptureControlLayout = new CaptureControlLayout();
                 // The named flags mark this as a direct add rather than an import or a row insert
                 // or replace.
-                captureControlLayoutIdentity = new FormWriter().AddCaptureControlLayout(captureControlLayout, currentResourceIdentity, importingLayout: false, isInsertingOrReplacingRow: false, ref defaultCaptureControlLayout);
+                captureControlLayoutIdentity = new FormWriter().AddCaptureControlLayout(captureControlLayout, currentResourceIdentity, isImport: false, overwrite: false, ref defaultCaptureControlLayout);
             }
             catch (Exception exception)
             {

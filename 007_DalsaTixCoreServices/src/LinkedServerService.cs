@@ -1115,13 +1115,11 @@ namespace DalsaTix.Core.Services
                 transformationInformation.Data = transformationInfo.Data;
                 transformationInformation.TransferStatus.BatchId = transformationInfo.TransferBinaryInfo.BatchId;
 
-                transformationInformation.TransferStatus.BinaryMappings = new Dictionary<long, long>();
+                transformationInformation.TransferStatus.BinaryMappings = new Dictionary<string, string>();
 
                 foreach (var item in transformationInfo.TransferBinaryInfo.BinaryMappings)
                 {
-                    transformationInformation.TransferStatus.BinaryMappings.Add(
-                        long.Parse(item.SourceBinaryId, CultureInfo.InvariantCulture),
-                        long.Parse(item.TargetBinaryId, CultureInfo.InvariantCulture));
+                    transformationInformation.TransferStatus.BinaryMappings.Add(item.SourceBinaryId, item.TargetBinaryId);
                 }
 
                 transformationInformation.TransferStatus.Completed = transformationInfo.TransferBinaryInfo.Completed;
@@ -1970,12 +1968,13 @@ namespace DalsaTix.Core.Services
         {
             Session bindingInfo = new Session();
 
-            UserService userService = new UserService();
-
             // User authentication is enabled
             if (!string.IsNullOrEmpty(userCredentials.UserName))
             {
-                bindingInfo = userService.GetSessionWithPassword(userCredentials.UserName, userCredentials.Password, Convert.ToInt16(LogOnProtocol.Internal, CultureInfo.InvariantCulture));
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<DalsaTix.Core.Model.Interfaces.Services.IUserService> userServiceChannelFactory = CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                {
+                    bindingInfo = userServiceChannelFactory.CreateChannel().GetSessionWithPassword(userCredentials.UserName, userCredentials.Password, Convert.ToInt16(LogOnProtocol.Internal, CultureInfo.InvariantCulture));
+                }
             }
             else
             {

@@ -91,7 +91,7 @@ namespace DalsaTix.Core.Services
                 serverSettings2.ServerSettings.LastModifiedBy = credentials.Id;
 
                 //finally update
-                new ServerWriter().UpdateServerSettings2(serverSettings2, credentials);
+                new ServerWriter().UpdateServerSettings2(serverSettings2, credentials, false);
             }
             catch (Exception ex)
             {

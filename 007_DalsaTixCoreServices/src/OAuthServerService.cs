@@ -260,7 +260,7 @@ namespace DalsaTix.Core.Services
 
                 PopulateAccessTokenInfoForSave(sessionId, oAuthServer, true, out tokenEx);
                 ClearSensitiveDataBeforeSave(oAuthServer);
-                writer.AddOAuthServer(oAuthServer, userId);
+                writer.AddOAuthServer(oAuthServer, userId, false, false);
                 if (tokenEx != null)
                 {
                     throw tokenEx;
@@ -335,7 +335,7 @@ namespace DalsaTix.Core.Services
                 PopulateAccessTokenInfoForSave(sessionId, newOAuthServer, true, out tokenEx);
                 ClearSensitiveDataBeforeSave(newOAuthServer);
                 OAuthServerWriter writer = new OAuthServerWriter();
-                writer.AddOAuthServer(newOAuthServer, userId);
+                writer.AddOAuthServer(newOAuthServer, userId, false, false);
                 if (tokenEx != null)
                 {
                     throw tokenEx;

@@ -320,7 +320,7 @@ namespace DalsaTix.Core.Services
                 ResourceIdentity userResource = SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
 
                 var categoryAccessor = new CategoryAccessor();
-                var hasCategoryAccess = categoryAccessor.CheckCategoryAccess(securityTokenFilter.Category, userResource);
+                categoryAccessor.CheckCategoryAccess(securityTokenFilter.Category, userResource);
 
                 SecurityReader securityReader = new SecurityReader();
 
@@ -469,7 +469,7 @@ namespace DalsaTix.Core.Services
                 securityToken.LastModifiedUser = user;
 
                 var categoryAccessor = new CategoryAccessor();
-                var hasCategoryAccess = categoryAccessor.CheckCategoryAccess(securityToken.Identity.Category, user);     //to prevent modifying something
+                categoryAccessor.CheckCategoryAccess(securityToken.Identity.Category, user);     //to prevent modifying something
 
                 SecurityWriter securityWriter = new SecurityWriter();
                 securityTokenIdentity = securityWriter.AddSecurityToken(securityToken);
@@ -1002,7 +1002,7 @@ namespace DalsaTix.Core.Services
 
                 foreach (string item in unencryptedData)
                 {                    
-                    encryptedData.Add(SymmetricEncryptionHelper.Encrypt(item));
+                    encryptedData.Add(SymmetricEncryptionHelper.Encrypt(item, sessionId));
                 }                
             }
             catch (Exception ex)

@@ -207,6 +207,18 @@ namespace Galtarix.Reporting.Integration
         void CloseWithSomeDocumentsNotChanged(BatchState state, IRules rules, IEnumerable<IDocument> documents, ISeparation separation, IEnumerable<DocumentPartialData> unchangedDocuments);
     }
 
+    /// <summary>Sends reporting data, as a reporting function's serialized input, to the staging store.</summary>
+    public interface IDirectDataSender
+    {
+        void SendData(string functionName, byte[] data, bool isCompressed);
+    }
+
+    /// <summary>Helpers the product's own services use.</summary>
+    public interface IInternalHelpers
+    {
+        IDirectDataSender CreateDirectDataSender(string connectionString);
+    }
+
     public interface ISession
     {
         IBatchSession CreateBatch(IBatchInfo batchInfo, ISessionType sessionType);
@@ -297,6 +309,12 @@ namespace Galtarix.Reporting.Integration
             Report("Close session");
         }
 
+        /// <summary>Gets the helpers that the product's own services use to hand reporting data on.</summary>
+        public static IInternalHelpers GetInternalHelpers()
+        {
+            return new InternalHelpers();
+        }
+
         internal static void Report(string format, params object[] args)
         {
             string text = string.Format(CultureInfo.InvariantCulture, format, args);
@@ -308,6 +326,22 @@ namespace Galtarix.Reporting.Integration
             if (Logger != null && Logger.TraceLevel >= Level.INFO)
             {
                 Logger.LogInfo(typeof(Reporting), text);
+            }
+        }
+
+        private class InternalHelpers : IInternalHelpers
+        {
+            public IDirectDataSender CreateDirectDataSender(string connectionString)
+            {
+                return new DirectDataSender();
+            }
+        }
+
+        private class DirectDataSender : IDirectDataSender
+        {
+            public void SendData(string functionName, byte[] data, bool isCompressed)
+            {
+                Report("Send data for {0}: {1} bytes{2}", functionName, data == null ? 0 : data.Length, isCompressed ? " (compressed)" : string.Empty);
             }
         }
 

@@ -88,5 +88,12 @@ namespace DalsaTix.Core.Model.Enumerations
         Workitem = 48,
         [EnumMember]
         RESOURCE = 49,
+        // Members 007's LinkedServerService names: how received documents start jobs.
+        [EnumMember]
+        SingleJob = 50,
+        [EnumMember]
+        NewCase = 51,
+        [EnumMember]
+        MultipleJobs = 52,
     }
 }

@@ -110,5 +110,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Forms,
         [EnumMember]
         CEWA,
+        // Member 007's LinkedServerService names.
+        [EnumMember]
+        Windows,
     }
 }

@@ -198,5 +198,8 @@ namespace DalsaTix.Core.Model.Enumerations
         WoflowBusinessRuleDecisionTable = 99,
         [EnumMember]
         Workflow = 100,
+        // Member 007's LinkedServerService names.
+        [EnumMember]
+        MapProcess = 101,
     }
 }

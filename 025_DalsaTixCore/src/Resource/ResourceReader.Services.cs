@@ -598,6 +598,33 @@ namespace DalsaTix.Core.Resource
         }
 
         /// <summary>
+        /// The ACLs of the capture operations (documents, pages, folders, annotations, redaction
+        /// and capture design), read through the repository one ACL type at a time.
+        /// </summary>
+        public ResourceAclCollection GetCaptureAclInfo()
+        {
+            AclType[] captureAclTypes =
+            {
+                AclType.DeleteDocuments, AclType.MaintainDocumentAnnotation, AclType.RejectDocumentsPages, AclType.OverrideProblems,
+                AclType.OnlineLearning, AclType.ChangeDocumentClass, AclType.OtherBatchEditingOperations, AclType.AllowAddFolderCmd,
+                AclType.DeletePages, AclType.DeleteFolders, AclType.AllowSplitOnBackPage, AclType.SplitDocument, AclType.RejectPages,
+                AclType.CaptureDesign, AclType.RotatePages, AclType.CreateDocumentsAndPages, AclType.ModifyReadDocuments,
+                AclType.ConfirmFields, AclType.MergeDocuments, AclType.MaskAndRedactImages, AclType.WebCaptureMaskAndRedact,
+            };
+
+            ResourceAclCollection result = new ResourceAclCollection();
+            foreach (AclType aclType in captureAclTypes)
+            {
+                foreach (ResourceAcl resourceAcl in this.GetAclInfo(new AclInfo { AclType = aclType }))
+                {
+                    result.Add(resourceAcl);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
         /// Get all working groups, read through the repository.
         /// </summary>
         public ResourceSummaryCollection GetAllWorkingGroups(ResourcesIdentity resourcesIdentity, string resourceId)

@@ -43,6 +43,30 @@ namespace DalsaTix.Core.Security
         }
 
         /// <summary>
+        /// Function to add an entry (for a user) with the given access type. Like ChangeEntry and
+        /// DeleteEntry, only the tokens passed in change; false when the user already has one.
+        /// </summary>
+        [SuppressMessage("Microsoft.Design", "CA1045:Does Not Require ReferenceParameter", Justification = "Mathed should return two return types")]
+        public bool AddEntry(string userId, short type, ref ACLSecurityTokenCollection securityTokenCollection)
+        {
+            ArgumentValidator.ValidateForNotNull("securityTagCollection", securityTokenCollection);
+
+            foreach (ACLSecurityToken securityToken in securityTokenCollection)
+            {
+                if (securityToken.ResourceIdentity.Id == userId)
+                {
+                    return false;
+                }
+            }
+
+            ACLSecurityToken newSecurityToken = new ACLSecurityToken();
+            newSecurityToken.ResourceIdentity.Id = userId;
+            newSecurityToken.AccessType = (PermissionType)Convert.ToInt16(type, System.Globalization.CultureInfo.InvariantCulture);
+            securityTokenCollection.Add(newSecurityToken);
+            return true;
+        }
+
+        /// <summary>
         /// Function to change the last remaining entry(for a user)
         /// </summary>
         [SuppressMessage("Microsoft.Design", "CA1045:Does Not Require ReferenceParameter", Justification = "Mathed should return two return types")]

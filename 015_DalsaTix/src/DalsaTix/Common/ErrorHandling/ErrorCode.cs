@@ -5685,5 +5685,6 @@ namespace DalsaTix.Common.ErrorHandling
 		LLMTokenLicenseLimitIsInvalid = 27250,
 		CannotGetExtension = 27350,
 		CannotGetAnyOfTheExtensions = 27351,
+		SourceControlItemCheckedOutToOtherResource = 28100,
 	}
 }
