@@ -17,6 +17,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.Common;
 using DalsaTix.Core.Model.Package;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;

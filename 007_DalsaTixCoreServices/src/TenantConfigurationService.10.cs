@@ -143,7 +143,7 @@ namespace DalsaTix.Core.Services
                     {
                         // This is a user exception rather than a fault, so the caller sees the
                         // business error code and not an internal failure.
-                        throw ExceptionHandler.CreateUserException((ErrorCode)Agility.Common.Error.CannotUpdateDatacenterSinceEnvironmentIsAssociatedToTenant, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.CannotUpdateDatacenterSinceEnvironmentIsAssociatedToTenant, null);
                     }
                 }
             }

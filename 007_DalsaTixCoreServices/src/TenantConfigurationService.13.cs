@@ -102,7 +102,7 @@ namespace DalsaTix.Core.Services
         {
             // Expired tenants are not deleted here. They are moved back to Test status so they can
             // no longer run live.
-            TenantCollection expiredTenants = new TenantConfigurationReader().GetExpiredTenants();
+            TenantCollection expiredTenants = new TenantConfigurationReader().GetExpiredTenants(0);
             foreach (Tenant tenant in expiredTenants)
             {
                 // Each tenant is handled in its own try block, so one failing tenant is logged and

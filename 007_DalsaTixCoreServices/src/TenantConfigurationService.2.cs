@@ -132,7 +132,7 @@ namespace DalsaTix.Core.Services
 
                     // The database must be reachable on the new server before anything is changed.
                     // A missing primary database ends the call with no writes.
-                    bool ifDBExists = DBHelper.IsConnectionExists(builder.ConnectionString);
+                    bool ifDBExists = DBHelper.IsConnectionExistsForUser(builder.ConnectionString);
 
                     if (!ifDBExists)
                     {
@@ -152,7 +152,7 @@ namespace DalsaTix.Core.Services
                             string additionalDatabaseName = "TaldeRo_Main";
                             additionalDatabaseName = $"{additionalDatabaseName}_{env.EnvironmentIdentity.Name}_{tenant.Identity.Code}";
                             builder.InitialCatalog = additionalDatabaseName;
-                            ifDBExists = DBHelper.IsConnectionExists(builder.ConnectionString);
+                            ifDBExists = DBHelper.IsConnectionExistsForUser(builder.ConnectionString);
                             if (!ifDBExists)
                             {
                                 throw ExceptionHandler.CreateUserException(ControlPanelErrorCodes.AdditionalDatabaseNotFound, null);
@@ -163,7 +163,7 @@ namespace DalsaTix.Core.Services
                             if (env.SeparateDatabase)
                             {
                                 builder.InitialCatalog = "TaldeRo_" + tenant.Identity.Code + "_" + env.EnvironmentIdentity.Name;
-                                ifDBExists = DBHelper.IsConnectionExists(builder.ConnectionString);
+                                ifDBExists = DBHelper.IsConnectionExistsForUser(builder.ConnectionString);
                                 if (!ifDBExists)
                                 {
                                     throw ExceptionHandler.CreateUserException(ControlPanelErrorCodes.AdditionalDatabaseNotFound, null);
@@ -568,7 +568,7 @@ namespace DalsaTix.Core.Services
                     // account is rejected with no changes made.
                     if (!blobStorageHelper.ValidateStorageConnection(storageAccount.ConnectionString))
                     {
-                        throw ExceptionHandler.CreateUserException(AzureBlobStorageErrorCodes.InvalidConnectionString, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidConnectionString, null);
                     }
 
                     var configWriter = new TenantConfigurationWriter();
@@ -651,7 +651,7 @@ namespace DalsaTix.Core.Services
                 // remote channel is opened.
                 if (dataCenters == null || dataCenters.Count == 0)
                 {
-                    throw ExceptionHandler.CreateSystemException(EmailErrorCodes.MissingSMTPSettings, null);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.MissingSMTPSettings, null);
                 }
 
                 // Only the first data center the reader returns is asked, so the answer follows

@@ -61,14 +61,14 @@ namespace DalsaTix.Core.Services
                 }
                 else
                 {
-                    throw ExceptionHandler.CreateUserException(ServerCoreErrorCode.NonAdminUser, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.NonAdminUser, null);
                 }
                 // System settings are already saved at this point. An empty data center list
                 // throws without undoing that write.
                 DataCenterCollection dataCenters = InternalGetDatacenters();
                 if (dataCenters == null || dataCenters.Count == 0)
                 {
-                    throw ExceptionHandler.CreateSystemException(ServerCoreErrorCode.TenantDataCenterNotConfigured, null);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.TenantDataCenterNotConfigured, null);
                 }
 
                 // Data centers are updated one at a time. If one fails, the ones before it keep
@@ -115,12 +115,12 @@ namespace DalsaTix.Core.Services
                 }
                 else
                 {
-                    throw ExceptionHandler.CreateUserException(ServerCoreErrorCode.NonAdminUser, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.NonAdminUser, null);
                 }
                 DataCenterCollection dataCenters = InternalGetDatacenters();
                 if (dataCenters == null || dataCenters.Count == 0)
                 {
-                    throw ExceptionHandler.CreateSystemException(ServerCoreErrorCode.TenantDataCenterNotConfigured, null);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.TenantDataCenterNotConfigured, null);
                 }
 
                 foreach (DataCenter dataCenter in dataCenters)
@@ -166,7 +166,7 @@ namespace DalsaTix.Core.Services
                 DataCenterCollection dataCenterCollection = configurationReader.GetDataCenters();// get all the deployment hostnames
                 if (dataCenterCollection == null || dataCenterCollection.Count == 0)
                 {
-                    throw ExceptionHandler.CreateSystemException(ServerCoreErrorCode.TenantDataCenterNotConfigured, null);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.TenantDataCenterNotConfigured, null);
                 }
                 // Only the first data center in the order returned by GetDataCenters is queried.
                 // Its LiveHostName is used directly, with no additional info loaded.

@@ -407,7 +407,7 @@ namespace DalsaTix.Core.Services
                                 var tenantConfigurationWriter = new TenantConfigurationWriter();
 
                                 tenant.TenantData = internalTenant.TenantData.ConvertToCoreModel();
-                                tenantConfigurationWriter.UpdateTenant(tenant, masterTenantSystemSession: adminSession);
+                                tenantConfigurationWriter.UpdateTenant(tenant, adminSession);
 
                                 //copy required fields from internal tenant before UpdateTenant.
                                 tenant.AdministratorUserID = internalTenant.AdministratorUserId;

@@ -50,7 +50,7 @@ namespace DalsaTix.Core.Services
                     // this order.
                     this.GetDataCenterAdditionalInfo(identity2, false);
                     string liveHostName = this.GetLatestDeploymentHostName(identity2);
-                    using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(base.GetTenantServiceurl(liveHostName)))
+                    using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(this.GetTenantServiceurl(liveHostName)))
                     {
                         ITenantService tenantService = factory.CreateChannel();
                         Agility.Sdk.Model.Tenants.MultiTenantServiceProfile tenancyProfile = new Agility.Sdk.Model.Tenants.MultiTenantServiceProfile();
@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Services
                 DataCenter identity = new TenantConfigurationReader().GetDataCenter(dataCenterIdentity);
                 this.GetDataCenterAdditionalInfo(identity, false);
                 string liveHostName = this.GetLatestDeploymentHostName(identity);
-                using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(base.GetTenantServiceurl(liveHostName)))
+                using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(this.GetTenantServiceurl(liveHostName)))
                 {
                     ITenantService tenantService = factory.CreateChannel();
                     // If the data center returns no profiles, an empty collection is returned.
@@ -138,7 +138,7 @@ namespace DalsaTix.Core.Services
                     // reaches the data center.
                     this.VerifyServiceProfileIsInUse(identity3, identity.Id);
                     string liveHostName = this.GetLatestDeploymentHostName(identity3);
-                    using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(base.GetTenantServiceurl(liveHostName)))
+                    using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(this.GetTenantServiceurl(liveHostName)))
                     {
                         ITenantService service = factory.CreateChannel();
                         Agility.Sdk.Model.Management.ServiceProfileIdentity serviceProfileIdentity = new Agility.Sdk.Model.Management.ServiceProfileIdentity();
@@ -181,7 +181,7 @@ namespace DalsaTix.Core.Services
                 // Settings are read from the first data center only. UpdateTenantHistorySettings
                 // pushes the same settings to every data center, so any one of them is taken to
                 // hold the current values.
-                using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(base.GetTenantServiceurl(dataCenters[0].LiveHostName)))
+                using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(this.GetTenantServiceurl(dataCenters[0].LiveHostName)))
                 {
                     Agility.Sdk.Model.Tenants.TenantHistorySettings sdkTenantHistorySettings = factory.CreateChannel().GetTenantHistorySettings(dataCenters[0].SystemSessionId);
                     tenantHistorySettings = sdkTenantHistorySettings.ConvertToCoreModel();
@@ -301,7 +301,7 @@ namespace DalsaTix.Core.Services
                     {
                         this.GetDataCenterAdditionalInfo(dataCenterIdentity, false);
                         string hostName = this.GetLatestDeploymentHostName(dataCenterIdentity);
-                        using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(base.GetTenantServiceurl(hostName)))
+                        using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(this.GetTenantServiceurl(hostName)))
                         {
                             ITenantService tenantService = factory.CreateChannel();
                             Agility.Sdk.Model.Tenants.TenantHistorySettings sdkTenantHistorySettings = new Agility.Sdk.Model.Tenants.TenantHistorySettings();
@@ -402,7 +402,7 @@ namespace DalsaTix.Core.Services
                 {
                     this.GetDataCenterAdditionalInfo(dataCenterIdentity, false);
                     string hostName = this.GetLatestDeploymentHostName(dataCenterIdentity);
-                    using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(base.GetTenantServiceurl(hostName)))
+                    using (SdkServiceChannelFactory<ITenantService> factory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(this.GetTenantServiceurl(hostName)))
                     {
                         ITenantService tenantService = factory.CreateChannel();
                         Logger.LogMessage("Before DeleteTenantHistoryData in Core Tenant Configuration Service: ", LogCategory.TenantManagement);

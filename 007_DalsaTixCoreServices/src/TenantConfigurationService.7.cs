@@ -718,7 +718,7 @@ namespace DalsaTix.Core.Services
                 connString = connStringBuilder.ConnectionString;
                 // If the connection check fails, this throws CannotExportFromLiteDatabase, which
                 // is then converted to a fault by the catch below.
-                if (!DBHelper.IsConnectionExists(connStringBuilder.ConnectionString))
+                if (!DBHelper.IsConnectionExistsForUser(connStringBuilder.ConnectionString))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.CannotExportFromLiteDatabase);
                 }

@@ -95,7 +95,7 @@ namespace DalsaTix.Core.Services
 
             // Send worker task to execute all TenantActions
             var tenantWriter = new TenantConfigurationWriter();
-            tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.TenantStatusAfterAdd);
+            tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.CreateTenantTask);
 
             return tenant.Identity;
         }
@@ -115,7 +115,7 @@ namespace DalsaTix.Core.Services
 
             // Send worker task to execute all TenantActions
             var tenantWriter = new TenantConfigurationWriter();
-            tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.TenantStatusAfterDelete);
+            tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.DeleteTenantTask);
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace DalsaTix.Core.Services
             }
 
             //// Send worker task to execute all TenantActions
-            tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.TenantStatusAfterUpdate);
+            tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.UpdateTenantTask);
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace DalsaTix.Core.Services
                 {
                     var versionTenant = new TenantCreatorModel.Tenant();
                     versionTenant.ConvertFromCoreModel(tenant);
-                    this.UpdateTenantStatusInAllEnvironments(tenant, TenantStatus.Active, lastModifiedResource, true, updateTenant);
+                    this.UpdateTenantStatusInAllEnvironments(tenant, (short)TenantStatus.Active, lastModifiedResource, true, updateTenant);
                 }
 
                 string hostName = string.Empty;
@@ -317,7 +317,7 @@ namespace DalsaTix.Core.Services
             TenantConfigurationWriter tenantConfigurationWriter = new TenantConfigurationWriter();
 
             // Check to see if session is already logged on to the same protocol
-            Session existingSession = tenantConfiguration.IsLoggedOnSameOrCriticalProtocol(resolvedUserIdentity, userSummary.ResourceIdentity);
+            DalsaTix.Core.Model.Users.Session existingSession = tenantConfiguration.IsLoggedOnSameOrCriticalProtocol(resolvedUserIdentity, userSummary.ResourceIdentity);
 
             // If session is valid then log it off automatically.
             if (existingSession.IsValid)

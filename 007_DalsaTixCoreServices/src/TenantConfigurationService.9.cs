@@ -478,7 +478,7 @@ namespace DalsaTix.Core.Services
 			using (SdkServiceChannelFactory<ITenantService> serviceFactory = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(GetTenantServiceurl(dataCenter.LiveHostName)))
 			{
 				ITenantService internalClient = serviceFactory.CreateChannel();
-				StringCollection deploymenetNames = new StringCollection();
+				Agility.Sdk.Model.Server.StringCollection deploymenetNames = new Agility.Sdk.Model.Server.StringCollection();
 				deploymenetNames.Add("live");
 				if (dataCenter.AdditionalDeployments != null && dataCenter.AdditionalDeployments.Count > 0)
 				{

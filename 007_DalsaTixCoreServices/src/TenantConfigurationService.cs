@@ -349,9 +349,9 @@ namespace DalsaTix.Core.Services
                 Logger.LogMessage("After GetDataCenter", LogCategory.Debug);
 
                 // License Validation
-                this.ValidateTenantLicense(tenant.ProductLicenses.LicenseDetails);
-                this.RetrieveIdsAndValidateLicForAdditionalEnvironment(tenant);
-                this.ValidateTenantReportingSettings(tenant);
+                ValidateTenantLicense(tenant.ProductLicenses.LicenseDetails);
+                RetrieveIdsAndValidateLicForAdditionalEnvironment(tenant);
+                ValidateTenantReportingSettings(tenant);
                 return this.InternalAddTenant(tenant, resourceIdentity);
             }
             catch (Exception e)

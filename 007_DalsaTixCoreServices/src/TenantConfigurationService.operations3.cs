@@ -139,15 +139,15 @@ namespace DalsaTix.Core.Services
                 {
                     case TenantActionType.Create:
                         this.UpdateTenantEnvironmentStatusInMasterDatabase(tenant, TenantStatus.Creating, lastModifiedResource);
-                        tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.TenantStatusAfterAdd);
+                        tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.CreateTenantTask);
                         break;
                     case TenantActionType.Delete:
                         this.UpdateTenantEnvironmentStatusInMasterDatabase(tenant, TenantStatus.Deleting, lastModifiedResource);
-                        tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.TenantStatusAfterDelete);
+                        tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.DeleteTenantTask);
                         break;
                     default:
                         this.UpdateTenantEnvironmentStatusInMasterDatabase(tenant, TenantStatus.Updating, lastModifiedResource);
-                        tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.TenantStatusAfterUpdate);
+                        tenantWriter.AddWorkerTaskForTenant(tenant, WorkerTaskType.UpdateTenantTask);
                         break;
                 }
             }

@@ -459,6 +459,16 @@ namespace Agility.Sdk.Model
             return new SdkServiceChannelFactory<ITenantService>("SdkTenantServiceEndpoint", endPointAddress, binding, endpointBehavior);
         }
 
+        /// <summary>
+        /// The tenant service of another deployment, at its full address (the tenant
+        /// configuration service reaches each deployment's tenant service this way).
+        /// </summary>
+        public static SdkServiceChannelFactory<ITenantService> CreateSdkTenantServiceChannelFactory(string tenantServiceUrl)
+        {
+            InitializeCredentials();
+            return new SdkServiceChannelFactory<ITenantService>("SdkTenantServiceEndpoint", new EndpointAddress(tenantServiceUrl));
+        }
+
         public static SdkServiceChannelFactory<ITrimIntegrationService> CreateSdkTrimIntegrationServiceChannelFactory(Binding binding = null, IEndpointBehavior endpointBehavior = null)
         {
             EndpointAddress endPointAddress = SetupEndpointAddress(ApplicationSettings.SdkServicesLocation, "TrimIntegrationService.svc");

@@ -23,6 +23,16 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "SSL", Justification = "ok")]
         [System.Runtime.Serialization.EnumMember]
-        SQLServerWithSSL
+        SQLServerWithSSL,
+
+        // Members 007's tenant services name.
+        [System.Runtime.Serialization.EnumMember]
+        Local,
+        [System.Runtime.Serialization.EnumMember]
+        SQLMI,
+        [System.Runtime.Serialization.EnumMember]
+        Sql,
+        [System.Runtime.Serialization.EnumMember]
+        PaaS
     }
 }

@@ -14,5 +14,12 @@ namespace DalsaTix.Core.Model.Logging
 
         [DataMember]
         public EnvironmentIdentity EnvironmentIdentity { get; set; }
+
+        /// <summary>
+        /// The data center that hosts the tenant, filled in by the tenant configuration service to
+        /// group the environments by data center.
+        /// </summary>
+        [DataMember]
+        public DataCenterIdentity DataCenterIdentity { get; set; }
     }
 }

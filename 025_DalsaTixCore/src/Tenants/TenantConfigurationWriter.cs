@@ -165,6 +165,25 @@ namespace DalsaTix.Core.Tenants
         }
 
         /// <summary>
+        /// Stores the statuses of each of the tenant's environments: live, then the additional
+        /// environments.
+        /// </summary>
+        public void UpdateTenantStatuses(Tenant tenant, TenantStatuses tenantStatuses, ResourceIdentity lastModifiedResource)
+        {
+            ArgumentValidator.ValidateForNotNull("tenant", tenant);
+            ArgumentValidator.ValidateForNotNull("tenantStatuses", tenantStatuses);
+
+            this.UpdateTenantEnvironmentStatus(tenant.Identity, (short)tenantStatuses.LiveStatus, "live", lastModifiedResource);
+            if (tenantStatuses.AdditionalEnvironmentStatuses != null)
+            {
+                foreach (AdditionalEnvironmentStatus environmentStatus in tenantStatuses.AdditionalEnvironmentStatuses)
+                {
+                    this.UpdateTenantEnvironmentStatus(tenant.Identity, (short)environmentStatus.Status, environmentStatus.EnvironmentIdentity.Name, lastModifiedResource);
+                }
+            }
+        }
+
+        /// <summary>
         /// Updates status of a tenant environment (part of a tenant)
         /// </summary>
         /// <param name="tenantIdentity">Tenant's identity: contains Id</param>

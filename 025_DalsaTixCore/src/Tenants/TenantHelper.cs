@@ -21,6 +21,11 @@ namespace DalsaTix.Core.Tenants
     /// </summary>
     public static class TenantHelper
     {
+        /// <summary>
+        /// The internal name of a tenant's production environment.
+        /// </summary>
+        public const string LiveEnvironment = "live";
+
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "needed")]
         [SuppressMessage("Microsoft.Naming", "CA2204:Literals should be spelled correctly", Justification = "cloudapp")]
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", Justification = "needed")]

@@ -19,6 +19,38 @@ namespace Agility.Common.Validation
         }
 
         /// <summary>
+        /// Rejects a value that holds any of the illegal characters, naming the argument.
+        /// </summary>
+        public static void ValidateEscapeCharacters(string argumentName, string value, char[] illegalCharacters)
+        {
+            if (!string.IsNullOrEmpty(value) && illegalCharacters != null && value.IndexOfAny(illegalCharacters) >= 0)
+            {
+                throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The value of {0} contains one of the characters {1}.", argumentName, new string(illegalCharacters)), argumentName);
+            }
+        }
+
+        /// <summary>
+        /// Rejects a password that the password blacklist beside the program (one password a
+        /// line, compared without case) names. Without the file, every password passes.
+        /// </summary>
+        public static void ValidatePasswordBlacklist(string password)
+        {
+            string blacklistFile = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, DalsaTix.Common.Constants.CommonConstants.PasswordBlacklistFile);
+            if (string.IsNullOrEmpty(password) || !System.IO.File.Exists(blacklistFile))
+            {
+                return;
+            }
+
+            foreach (string line in System.IO.File.ReadLines(blacklistFile))
+            {
+                if (string.Equals(line.Trim(), password, StringComparison.OrdinalIgnoreCase))
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidBlacklistPassword, null);
+                }
+            }
+        }
+
+        /// <summary>
         /// Validates a boolean value: true, false, 1 or 0.
         /// </summary>
         public static void ValidateBooleanValue(string value)

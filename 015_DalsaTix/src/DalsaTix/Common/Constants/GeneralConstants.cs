@@ -11,6 +11,13 @@ namespace DalsaTix.Common.Constants
     public static class GeneralConstants
     {
         /// <summary>
+        /// The name of the production deployment, and the internal name of its environment.
+        /// </summary>
+        public const string ProductionDeploymentName = "Production";
+
+        public const string LiveEnvironmentName = "live";
+
+        /// <summary>
         /// NVarChar datatype max size for SQL Server,
         /// limiting it to 2000 so that it works for Oracle(second value)
         /// </summary>

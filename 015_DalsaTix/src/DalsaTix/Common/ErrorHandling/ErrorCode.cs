@@ -5686,5 +5686,9 @@ namespace DalsaTix.Common.ErrorHandling
 		CannotGetExtension = 27350,
 		CannotGetAnyOfTheExtensions = 27351,
 		SourceControlItemCheckedOutToOtherResource = 28100,
+		CannotUpdateDatacenterSinceEnvironmentIsAssociatedToTenant = 28101,
+		NonAdminUser = 28102,
+		TenantDataCenterNotConfigured = 28103,
+		MissingSMTPSettings = 28104,
 	}
 }
