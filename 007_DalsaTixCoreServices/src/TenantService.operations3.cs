@@ -157,6 +157,32 @@ namespace DalsaTix.Core.Services
             }
         }
 
+        /// <summary>
+        /// Drops the cached settings of the tenant's environments on this deployment: the live
+        /// one (kept under the tenant code) and each additional one (tenant code and environment
+        /// name, as the environment's host name is made), so they are read again when next used.
+        /// </summary>
+        private void RemoveCachesForMultiTenantDeployment(Tenant tenant)
+        {
+            DalsaTix.Common.Caching.TenantsCache.RemoveTenantFromCache(tenant.Identity.Code);
+            if (tenant.TenantData != null && tenant.TenantData.AdditionalEnvironments != null)
+            {
+                RemoveCachesForTenantEnvironments(tenant, tenant.TenantData.AdditionalEnvironments);
+            }
+        }
+
+        /// <summary>
+        /// Drops the cached settings of the given environments of the tenant.
+        /// </summary>
+        private void RemoveCachesForTenantEnvironments(Tenant tenant, TenantEnvironmentCollection tenantEnvironments)
+        {
+            foreach (TenantEnvironment tenantEnvironment in tenantEnvironments)
+            {
+                string environmentName = tenantEnvironment.EnvironmentIdentity.Name;
+                DalsaTix.Common.Caching.TenantsCache.RemoveTenantFromCache(environmentName == "live" ? tenant.Identity.Code : tenant.Identity.Code + "-" + environmentName);
+            }
+        }
+
         public void InitializeTraceLogging()
         {
             try
