@@ -59,7 +59,7 @@ namespace DalsaTix.Core.Services
                         globalConfiguration = GlobalSettings.GetCaptureGlobalSettings();
                     }
 
-                    var tenantData = new TenantData(tenant.Identity.Id, tenant.Identity.Code, deployment);
+                    var tenantData = new Galtarix.CEBPM.DataLayer.TenantData(tenant.Identity.Id, tenant.Identity.Code, deployment);
                     using (var cloudStorageApi = CloudStorageApi.GetMultitenantApi(ref tenantData, globalConfiguration, null))
                     {
                         cloudStorageApi.DeleteContainers();
@@ -89,7 +89,7 @@ namespace DalsaTix.Core.Services
 
             if (GlobalSettings.GetBlobStorageType != BlobStorageType.None)
             {
-                var tenantData = new TenantData(tenant.Identity.Id, tenant.Identity.Code, environmentName);
+                var tenantData = new Galtarix.CEBPM.DataLayer.TenantData(tenant.Identity.Id, tenant.Identity.Code, environmentName);
                 using (var cloudStorageApi = CloudStorageApi.GetMultitenantApi(ref tenantData, GlobalSettings.GetCaptureGlobalSettings(), null))
                 {
                     cloudStorageApi.CreateContainer();

@@ -183,6 +183,17 @@ namespace DalsaTix.Core.Services
             }
         }
 
+        /// <summary>
+        /// The product version of this program, at most 20 characters (as the tenant
+        /// configuration service reads it).
+        /// </summary>
+        private string GetAssemblyVersion()
+        {
+            string exeLocation = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            System.Diagnostics.FileVersionInfo fileVersionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(exeLocation);
+            return fileVersionInfo.ProductVersion.Length > 20 ? fileVersionInfo.ProductVersion.Substring(0, 20) : fileVersionInfo.ProductVersion;
+        }
+
         public void InitializeTraceLogging()
         {
             try
