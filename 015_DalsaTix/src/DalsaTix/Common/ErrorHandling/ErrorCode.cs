@@ -5685,5 +5685,10 @@ namespace DalsaTix.Common.ErrorHandling
 		LLMTokenLicenseLimitIsInvalid = 27250,
 		CannotGetExtension = 27350,
 		CannotGetAnyOfTheExtensions = 27351,
+		SourceControlItemCheckedOutToOtherResource = 28100,
+		CannotUpdateDatacenterSinceEnvironmentIsAssociatedToTenant = 28101,
+		NonAdminUser = 28102,
+		TenantDataCenterNotConfigured = 28103,
+		MissingSMTPSettings = 28104,
 	}
 }
