@@ -82,7 +82,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Validate and get session instance
-                SessionData sessionData = SessionValidator.Validate(ref sessionId);
+                SessionData sessionData = SessionValidator.Validate4(ref sessionId);
                 Query query = null;
 
                 bool isSystemCall = true;
@@ -381,7 +381,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Validate and get session instance
-                SessionData sessionData = SessionValidator.Validate(ref sessionId);
+                SessionData sessionData = SessionValidator.Validate4(ref sessionId);
                 ResourceIdentity resourceIdentity = sessionData.ResourceIdentity;
 
                 // Get the Filter Properties from Query
@@ -562,7 +562,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Validate and get session instance
-                SessionData sessionData = SessionValidator.Validate(ref sessionId);
+                SessionData sessionData = SessionValidator.Validate4(ref sessionId);
                 ResourceIdentity resourceIdentity = sessionData.ResourceIdentity;
 
                 // Get the Filter Properties from Query

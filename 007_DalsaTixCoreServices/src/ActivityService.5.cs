@@ -753,7 +753,7 @@ namespace DalsaTix.Core.Services
             using (CoreServiceChannelFactory<IJobService> factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
             {
                IJobService service = factory.CreateChannel();
-               JobEvaluationInput inputData = new JobEvaluationInput(jobData, jobData.ProcessIdentity, jobActivityIdentity, logonUser, false);
+               JobEvaluationInput inputData = new JobEvaluationInput(jobData, jobData.ProcessIdentity, jobActivityIdentity, logonUser, false, false, 0, null);
 
                if (!cancelActivityResult.JobStatusChanged)
                {

@@ -449,7 +449,7 @@ namespace DalsaTix.Core.Services
                 // The caller must hold write permission for both the User and WorkerUser ACL
                 // types. The designer is saved against the resource of the validated session, not
                 // against any id the caller sends.
-                SessionData sessionData = SessionValidator.Validate(ref sessionId, requiredAclTypes, PermissionType.Write);
+                SessionData sessionData = SessionValidator.Validate7(ref sessionId, requiredAclTypes, PermissionType.Write);
 
                 ResourceWriter resourceWriter = new ResourceWriter();
                 resourceWriter.SaveDefaultDesigner(sessionData.ResourceIdentity, defaultDesigner);
@@ -566,6 +566,21 @@ namespace DalsaTix.Core.Services
             // Modules are read for ClientPlatform.Unknown, so the list is not filtered by the
             // client's actual platform.
             return clientReader.RetrieveModules(ClientPlatform.Unknown);
+        }
+    }
+    /// <summary>
+    /// The online help site keeps one folder per product release, named by its major and minor
+    /// version.
+    /// </summary>
+    internal static class OnlineHelp
+    {
+        /// <summary>
+        /// The release folder of the help site for the product version ("major.minor"): the
+        /// version with surrounding blanks removed.
+        /// </summary>
+        internal static string GetProductVersionForURL(string productVersion)
+        {
+            return (productVersion ?? string.Empty).Trim();
         }
     }
 }

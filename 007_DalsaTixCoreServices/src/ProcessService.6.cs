@@ -198,7 +198,7 @@ namespace DalsaTix.Core.Services
                 var tableName = string.Empty;
                 var isCompleted = false;
 				// if job not completed, reads data for running tasks
-				processViewerData.MapData = processReader.GetJobViewerDataAsXml(session.ResourceIdentity.Id, jobIdentity, out tableName, out isCompleted);
+				processViewerData.MapData = processReader.GetJobViewerDataAsXml(session.ResourceIdentity.Id, jobIdentity, ref tableName, ref isCompleted);
 
 				if (dataFormat == DataFormat.Json)
 				{

@@ -1006,7 +1006,7 @@ namespace DalsaTix.Core.Services
                     filter.VariableIdentity.Version = caseIdentity.Version;
                     filter.ProcessIdentity = caseIdentity.ConvertToProcessIdentity();
 
-                    new VariableReader().GetValuesForVariables(filter, caseVariables, false, false, true, true, true);
+                    new VariableReader().GetValuesForVariables(filter, caseVariables, false, false, true, true, true, null);
 
                     var businessProcessSettings = new ProcessReader().GetProcessSettings(processIdentity);
 

@@ -493,7 +493,7 @@ namespace DalsaTix.Core.Services
                     && !string.IsNullOrEmpty(quickClassificationInfo.TargetDocumentGroup.Id))
                 {
                     DocumentGroup docGroup = reader.GetDocumentGroup(new DocumentGroupIdentity { Id = quickClassificationInfo.TargetDocumentGroup.Id, Version = AbsoluteLatest });
-                    DocumentTypeCollection targeDocuments = docGroup.DocumentTypes;
+                    var targeDocuments = docGroup.DocumentTypes;
                     DocumentTypeIdentity parentDocumentTypeIdentity = new DocumentTypeIdentity { Id = quickClassificationInfo.BaseDocumentType.Id, Name = quickClassificationInfo.BaseDocumentType.Name };
                     string parentDocumentTypeFieldGroups = Common.Xml.XmlConverter.ConvertToXml(docGroup.DocumentTypes.Single((DocumentType dt) => dt.Identity.Id == parentDocumentTypeIdentity.Id).FieldGroups);
                     foreach (var qceDocumentType in quickClassificationInfo.PeerDocumentTypes)

@@ -102,7 +102,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -133,7 +133,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("reportFilter", reportFilter); 
 
                 // Validate the session.
-                reportFilter.ResourceIdentity = SessionValidator.Validate(sessionId);
+                reportFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -167,7 +167,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("reportId", reportIdentity.Id);
 
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -197,7 +197,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -227,7 +227,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(sessionId);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -254,7 +254,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 ReportReader reportReader = new ReportReader();
 
@@ -286,7 +286,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(sessionId);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -314,7 +314,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -342,7 +342,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -372,7 +372,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("Report Identity", report);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("Report Id", report.Id);
                 // Validate session 
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
                 
                 // Create Report Writer object
                 ReportWriter roportWriter = new ReportWriter();
@@ -399,7 +399,7 @@ namespace DalsaTix.Core.Services
                 //// Parameter Validation.
                 ArgumentValidator.ValidateForNotNull("report", report);
                 // Validate session 
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(sessionId);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
                 report.LockedBy = resourceIdentity;
 
                 // Create Report Writer object
@@ -427,7 +427,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(sessionId);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -462,7 +462,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("Report", report);
 
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Get the apply data level access rights.
                 short roleInheritance = GlobalSettings.ServerSettings.ApplyDataLevelAccessRights;
@@ -580,7 +580,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("report", report);
 
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Get the apply data level access rights.
                 short roleInheritance = GlobalSettings.ServerSettings.ApplyDataLevelAccessRights;
@@ -619,7 +619,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("report", report);
 
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Get the apply data level access rights.
                 short roleInheritance = GlobalSettings.ServerSettings.ApplyDataLevelAccessRights;
@@ -659,7 +659,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("ReportIdentity Id", reportIdentity.Id);
 
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Get the apply data level access rights.
                 short roleInheritance = GlobalSettings.ServerSettings.ApplyDataLevelAccessRights;
@@ -706,7 +706,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("ReportIdentity Id", reportIdentity.Id);
 
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Get the apply data level access rights.
                 short roleInheritance = GlobalSettings.ServerSettings.ApplyDataLevelAccessRights;
@@ -755,7 +755,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateNumberForNegative("Report Version", reportIdentity.Version);
                 
                 // Validate the session.
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(sessionId);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
 
                 // Get the apply data level access rights.
                 short roleInheritance = GlobalSettings.ServerSettings.ApplyDataLevelAccessRights;
@@ -799,7 +799,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("report", report);
 
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 reportReader = new ReportReader();
 
@@ -835,7 +835,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("reportId", reportIdentity.Id);
 
                 // Validate the session.
-                ResourceIdentity user = SessionValidator.Validate(sessionId);
+                ResourceIdentity user = SessionValidator.Validate(ref sessionId);
 
                 // Create the report writer.
                 ReportWriter reportWriter = new ReportWriter();
@@ -870,7 +870,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateNumberForNegative("report version", reportIdentity.Version);
 
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 reportReader = new ReportReader();
 
@@ -966,7 +966,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -998,7 +998,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -1029,7 +1029,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                reportFilter.ResourceIdentity = SessionValidator.Validate(sessionId);
+                reportFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -1057,7 +1057,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -1087,7 +1087,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -1115,7 +1115,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(sessionId);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
                 ReportReader reportReader = new ReportReader();
 
                 ChecklistSummaryCollection checklistSummaryCollection = reportReader.GetChecklistSummaries();
@@ -1210,7 +1210,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
                 SPPEntityDefinition pientityDefinition = this.GetPIEntityDefinition(sessionId, entityDefinitionIdentity);
 
                 if (pientityDefinition != null)
@@ -1324,7 +1324,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 foreach (ReportIdentity reportIdentity in reportIdentityCollection)
                 {
@@ -1399,7 +1399,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 XmlDocument xmlDoc = null;
                 XmlNodeList xmlNodeList = null;
@@ -1504,7 +1504,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -1532,7 +1532,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -1563,7 +1563,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -1594,7 +1594,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session.
-                SessionValidator.Validate(sessionId);
+                SessionValidator.Validate(ref sessionId);
 
                 // Create the report reader.
                 ReportReader reportReader = new ReportReader();
@@ -1731,7 +1731,7 @@ namespace DalsaTix.Core.Services
             bool isVersionsExists = reader.DoesProcessMapVersionExists(identity);
             if (isVersionsExists)
             {
-                latestProcessVersion = reader.GetLatestProcessVersion(identity, ProcessStatusType.Publish);
+                latestProcessVersion = reader.GetLatestProcessVersion(identity, ProcessStatusType.Publish).LatestVersion;
                 identity.Version = latestProcessVersion;
 
                 exportOptions.ExportResources = true;

@@ -514,7 +514,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionData sessionRes = SessionValidator.ValidateSession(ref sessionId, false, AclType.Resource, PermissionType.Write);
+                var sessionRes = SessionValidator.ValidateSession(ref sessionId, false, AclType.Resource, PermissionType.Write);
                 ResourceIdentity ri = new ResourceIdentity() { Id = sessionRes.ResourceId };
 
                 /* 

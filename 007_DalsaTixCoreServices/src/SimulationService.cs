@@ -79,7 +79,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 string resourceId = GlobalSettings.SystemSessionId;
-                SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 bool archiveFinishedJob = false;
 
@@ -143,7 +143,7 @@ namespace DalsaTix.Core.Services
                 restartNode.EmbeddedProcessCount = 0;
 
                 EmbeddedProcessCollection embeddedProcessesIdentities = new EmbeddedProcessCollection();
-                liveActivities = jobProcessor.RestartAt(job, restartNode, embeddedProcessesIdentities);
+                liveActivities = jobProcessor.RestartAt(job, restartNode, embeddedProcessesIdentities, 0, 0);
 
                 JobActivityIdentity jobActivityIdentity = new JobActivityIdentity();
                 jobActivityIdentity.JobId = jobId;
@@ -152,7 +152,7 @@ namespace DalsaTix.Core.Services
                 jobActivityIdentity.SimulationId = simulationId;
                 jobActivityIdentity.SimulationTime = simulationTime;
                 jobActivityIdentity.SimulationUseBusCal = job.SimInfo.SimulationUseBusCal;
-                jobActivityIdentity.Cost = job.ActualCost;
+                jobActivityIdentity.Cost = (double)job.ActualCost;
 
                 JobIdentity jobIdentity = new JobIdentity();
                 jobIdentity.Id = jobId;
@@ -244,7 +244,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 ResourceIdentity resource = new ResourceIdentity();
                 resource.Id = resourceId;
@@ -317,7 +317,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 JobActivityIdentity jobActivityIdentity = new JobActivityIdentity();
                 jobActivityIdentity.JobId = jobId;
@@ -342,8 +342,7 @@ namespace DalsaTix.Core.Services
                          sessionId,
                          jobActivityIdentity,
                          new Core.Model.Activities.JobActivityOutput(),
-                         Core.Model.Enumerations.DataFormat.Application,
-                         null);
+                         Core.Model.Enumerations.DataFormat.Application);
                  },
                  RetryType.Database,
                  ApplicationSettings.DatabaseRetryCount);
@@ -375,17 +374,17 @@ namespace DalsaTix.Core.Services
                 //// The profile of the resource that is running the simulation will be used for all the activities in the simulation run
                 //// The resources are not being modified by each and every run so the effect on the reported times and the statistical
                 //// significance would be negligeble.
-                results = writer.EvaluateJob(
+                JobEvaluationInput evaluationInput = new JobEvaluationInput(
                     job,
+                    job.ProcessIdentity,
                     lastExecutedActivity,
                     job.Creator,
                     createNewJob,
-                    false, ////isRemoteCase
+                    false,
                     useAdvancedWorkflowRules,
-                    JobStatus.NotSet,
-                    null, /*Pass the activityEvaluation Data here*/
-                    false
-                );
+                    null /*Pass the activityEvaluation Data here*/);
+                evaluationInput.PreviousJobStatus = JobStatus.NotSet;
+                results = writer.EvaluateJob(evaluationInput, false);
             },
             RetryType.Database,
             ApplicationSettings.DatabaseRetryCount);
@@ -492,7 +491,7 @@ namespace DalsaTix.Core.Services
             bool result = true;
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 SimulationReader reader = new SimulationReader();
                 Core.Model.Simulation.Simulation simulation = reader.GetSimulation(simulationIdentity);
@@ -566,7 +565,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 SimulationReader reader = new SimulationReader();
                 return reader.IsLockedBy(simulationIdentity);
@@ -589,7 +588,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 SimulationWriter writer = new SimulationWriter();
                 writer.LockSimulation(simulationIdentity, resource);
@@ -612,7 +611,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 SimulationReader reader = new SimulationReader();
                 reader.DoesSimResultsExists(simulationIdentity);
@@ -635,7 +634,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 SimulationWriter writer = new SimulationWriter();
 
@@ -660,7 +659,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 SimulationReader reader = new SimulationReader();
                 return reader.GetSimulationResults(simulationIdentity);
@@ -684,7 +683,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 SimulationReader reader = new SimulationReader();
                 return reader.GetRecentSimulations(resource, userId);
@@ -707,7 +706,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 SimulationWriter writer = new SimulationWriter();
                 writer.DeleteSimulation(resource, simulationIdentity);
@@ -730,10 +729,10 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 // Validate if the the user has write permissions on simulation object
-                SessionValidator.Validate(sessionId, false, AclType.Simulation, PermissionType.WritePermission);
+                SessionValidator.Validate(ref sessionId, false, AclType.Simulation, PermissionType.WritePermission);
 
                 SimulationWriter writer = new SimulationWriter();
                 writer.SaveSimulation(resource, simulation);
@@ -763,7 +762,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 ReportReader reader = new ReportReader();
                 HistoricalWorkloadCollection workloadData = reader.GetHistoricalWorkloadData(process, workloadStartTime, workloadEndTime);
@@ -789,7 +788,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 if (simulationFilter != null)
                 {
@@ -818,10 +817,10 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 //// Validate if the the user has write permissions on simulation object
-                SessionValidator.Validate(sessionId, false, AclType.Simulation, PermissionType.WritePermission);
+                SessionValidator.Validate(ref sessionId, false, AclType.Simulation, PermissionType.WritePermission);
 
                 SimulationWriter writer = new SimulationWriter();
                 writer.ExecuteSimulation(simulationIdentity, deleteLiveDataAfterRun);
@@ -845,7 +844,7 @@ namespace DalsaTix.Core.Services
             SimulationDynamicDataCollection dynamicDataResult = new SimulationDynamicDataCollection();
             try
             {
-                SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 ProcessReader reader = new ProcessReader();
                 NodeReader nodeReader = new NodeReader();
@@ -906,7 +905,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("simulationDelegations", simulationDelegations);
             ArgumentValidator.ValidateForNotNull("initializationParameters", initializationParameters);
 
-            ResourceIdentity resource = SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+            ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
             JobService jobService = new JobService();
 
@@ -958,7 +957,7 @@ namespace DalsaTix.Core.Services
             JobActivity jobActivity = null;
             try
             {
-                SessionValidator.Validate(sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
 
                 if (embeddedProcessCount >= 0 && nodeId > 0)
                 {
@@ -969,6 +968,8 @@ namespace DalsaTix.Core.Services
                     jobActivityId.EmbeddedProcessCount = embeddedProcessCount;
                     jobActivityId.JobId = jobId;
                     jobActivityId.NodeId = nodeId;
+                    jobActivityId.SimulationId = simulationId;
+                    jobActivityId.SimulationTime = simulationTime;
 
                     RetryHandler.ExecuteAction(
                     () =>
@@ -977,8 +978,6 @@ namespace DalsaTix.Core.Services
                         jobActivity = writer.InternalTakePendingActivity(
                             logonUser,
                             jobActivityId,
-                            simulationId,
-                            simulationTime,
                             Core.Model.Enumerations.DataFormat.Application);
                     },
                     RetryType.Database,

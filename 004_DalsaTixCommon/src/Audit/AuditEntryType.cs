@@ -1195,5 +1195,7 @@ namespace DalsaTix.Common.Audit
         UpgradeJobs = 408,
         WebServiceActivityFailed = 409,
         WordCloudControlAnalysis = 410,
+        [EnumMember]
+        ActivityPartiallyCompleteError = 411,
 	}
 }

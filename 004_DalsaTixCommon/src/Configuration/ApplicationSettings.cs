@@ -189,6 +189,11 @@ namespace DalsaTix.Common.Configuration
             get { return GetInt32("CommandTimeoutForDatabaseInSeconds", 30); }
         }
 
+        public static int CoPilotUIRetryIntervalInMilliseconds
+        {
+            get { return GetInt32("CoPilotUIRetryIntervalInMilliseconds", 1000); }
+        }
+
         public static string CoreActivityServiceLocation
         {
             get { return GetString("CoreActivityServiceLocation", null); }
@@ -1227,6 +1232,11 @@ namespace DalsaTix.Common.Configuration
         public static int TSExternalServicePortForSyncProcessing
         {
             get { return GetInt32("TSExternalServicePortForSyncProcessing", 0); }
+        }
+
+        public static string UpgradeLicenseURL
+        {
+            get { return GetString("UpgradeLicenseURL", null); }
         }
 
         public static short UpgradeJobsThreadPoolSize

@@ -65,5 +65,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Unspecified,
         Invalid,
         Object,
+        Application,
     }
 }

@@ -106,5 +106,7 @@ namespace DalsaTix.Core.Model.Enumerations
         ResourcesInHierarchy = 72,
         [EnumMember]
         SpecialUsers = 73,
+        [EnumMember]
+        Sharepoint = 74,
     }
 }

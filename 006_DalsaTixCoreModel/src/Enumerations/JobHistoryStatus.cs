@@ -84,5 +84,9 @@ namespace DalsaTix.Core.Model.Enumerations
         SynchEmbedProcExecFinish,
         [EnumMember]
         SystemCompleted,
+        [EnumMember]
+        ActivityPartiallyCompleted,
+        [EnumMember]
+        ActivityPartiallyCompleteError,
     }
 }

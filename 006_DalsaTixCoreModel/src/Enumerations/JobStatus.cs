@@ -228,5 +228,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Undefined = 120,
         [EnumMember]
         Wait = 121,
+        [EnumMember]
+        ErrorInBusinessRule = 122,
+        [EnumMember]
+        FinishedWithError = 123,
+        [EnumMember]
+        NotSet = 124,
     }
 }

@@ -110,5 +110,47 @@ namespace DalsaTix.Core.Model.Enumerations
         Forms,
         [EnumMember]
         CEWA,
+        [EnumMember]
+        Agent,
+        [EnumMember]
+        Any,
+        [EnumMember]
+        AuthScheme,
+        [EnumMember]
+        AzureAAD,
+        [EnumMember]
+        CEBPMOnly,
+        [EnumMember]
+        ClientProtocol,
+        [EnumMember]
+        FormsServer,
+        [EnumMember]
+        ImsContinue,
+        [EnumMember]
+        Integrated,
+        [EnumMember]
+        InternalService,
+        [EnumMember]
+        Mobility,
+        [EnumMember]
+        Portal,
+        [EnumMember]
+        RenewToken,
+        [EnumMember]
+        ResourceExternal_6x,
+        [EnumMember]
+        Resource_6x,
+        [EnumMember]
+        Service,
+        [EnumMember]
+        SsoAuthenticationData,
+        [EnumMember]
+        SystemTask,
+        [EnumMember]
+        Task,
+        [EnumMember]
+        TransactionService,
+        [EnumMember]
+        TwoFivePointSdk,
     }
 }

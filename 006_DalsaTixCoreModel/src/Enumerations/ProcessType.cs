@@ -198,5 +198,27 @@ namespace DalsaTix.Core.Model.Enumerations
         WoflowBusinessRuleDecisionTable = 99,
         [EnumMember]
         Workflow = 100,
+        [EnumMember]
+        BusinessCase = 101,
+        [EnumMember]
+        BusinessRuleProcess = 102,
+        [EnumMember]
+        CaseLifeCycle = 103,
+        [EnumMember]
+        CaseworkerMap = 104,
+        [EnumMember]
+        DecisionTableProcess = 105,
+        [EnumMember]
+        DigitalAssistantRule = 106,
+        [EnumMember]
+        ExternalDataRetrieval = 107,
+        [EnumMember]
+        Map = 108,
+        [EnumMember]
+        Skin = 109,
+        [EnumMember]
+        Static = 110,
+        [EnumMember]
+        SystemEvent = 111,
     }
 }

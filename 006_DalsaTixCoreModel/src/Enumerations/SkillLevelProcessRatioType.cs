@@ -13,5 +13,7 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         MaximumRatio = 2,
+        [EnumMember]
+        Sampling = 3,
     }
 }

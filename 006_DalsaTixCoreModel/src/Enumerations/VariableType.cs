@@ -668,5 +668,19 @@ namespace DalsaTix.Core.Model.Enumerations
         TimeSpan = 29511,
         [EnumMember]
         MemoField = 29512,
+        [EnumMember]
+        DateTimeWithTimeZone = 32768,
+        [EnumMember]
+        Global = 32769,
+        [EnumMember]
+        ImageScan = 32770,
+        [EnumMember]
+        TaskAssign = 32771,
+        [EnumMember]
+        Template = 32772,
+        [EnumMember]
+        UnnamedComplex = 32773,
+        [EnumMember]
+        World = 32774,
     }
 }

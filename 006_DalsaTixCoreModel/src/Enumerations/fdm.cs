@@ -1297,5 +1297,35 @@ namespace DalsaTix.Core.Model.Enumerations
         PDFGenerationActivityNode = 443,
         ValidationStepNode = 444,
         VerificationStepNode = 445,
+        [EnumMember]
+        AttachmentNode = 446,
+        [EnumMember]
+        Calculation = 447,
+        [EnumMember]
+        CaseCommentaryHandler = 448,
+        [EnumMember]
+        CompositeCaptureActivity = 449,
+        [EnumMember]
+        CustomService = 450,
+        [EnumMember]
+        DotNetActivityImplementationNode = 451,
+        [EnumMember]
+        Finish = 452,
+        [EnumMember]
+        JobWait = 453,
+        [EnumMember]
+        StartTerminate = 454,
+        [EnumMember]
+        TimerWait = 455,
+        [EnumMember]
+        Trigger = 456,
+        [EnumMember]
+        TryCatch = 457,
+        [EnumMember]
+        WaitForAll = 458,
+        [EnumMember]
+        WaitForAny = 459,
+        [EnumMember]
+        WaitForUpdate = 460,
     }
 }

@@ -624,6 +624,11 @@ namespace DalsaTix.Core.Model.Jobs
         public decimal ActualCost { get; set; }
 
         /// <summary>
+        /// Gets or sets the simulation data of a job created by a simulation (null for a real job).
+        /// </summary>
+        public DalsaTix.Core.Model.Simulation.SimulationData SimInfo { get; set; }
+
+        /// <summary>
         /// Gets or sets the expected cost of the job as per specification of process of the job.
         /// </summary>
         [DataMember]

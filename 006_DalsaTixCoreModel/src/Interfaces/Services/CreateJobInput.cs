@@ -94,5 +94,22 @@ namespace DalsaTix.Core.Model.Interfaces.Services
 
         [DataMember]
         public CloudOCRMode CloudOCRMode { get; set; }
+        /// <summary>The simulation the job is created for (empty for a real job).</summary>
+        public string SimulationId { get; set; }
+
+        /// <summary>Whether the simulated job sets up the initial workload of its nodes.</summary>
+        public bool SimulationInitNodeWorkload { get; set; }
+
+        /// <summary>Whether the simulation follows the business calendar.</summary>
+        public bool SimulationUseBusCal { get; set; }
+
+        /// <summary>The resource delegations active in the simulation.</summary>
+        public DalsaTix.Core.Model.Simulation.SimDelegationCollection SimulationDelegations { get; set; }
+
+        /// <summary>The expected duration of the job as the simulation worked it out.</summary>
+        public long ExpectedDurationFromSim { get; set; }
+
+        /// <summary>The simulated time at which the job is created.</summary>
+        public global::System.DateTime SimulationTime { get; set; }
     }
 }

@@ -5685,5 +5685,7 @@ namespace DalsaTix.Common.ErrorHandling
 		LLMTokenLicenseLimitIsInvalid = 27250,
 		CannotGetExtension = 27350,
 		CannotGetAnyOfTheExtensions = 27351,
+		AnonymousIntegratedProcessRequest = 28600,
+		InvalidLoginWithIntegratedUser = 28601,
 	}
 }
