@@ -425,7 +425,7 @@ namespace DalsaTix.Core.Services
 
                 foreach (JobActivitiesSummary activity in returnValue)
                 {
-                    if(activitySummaryFilter.AggregateStandardField == (int)ActivitySummaryStandardField.CustomServiceTypeName || activitySummaryFilter.AggregateStandardField == (int)ActivitySummaryStandardField.DefaultCustomServiceName)
+                    if(activitySummaryFilter.AggregateStandardField == (int)ActivityStandardField.CustomServiceTypeName || activitySummaryFilter.AggregateStandardField == (int)ActivityStandardField.DefaultCustomServiceName)
                     {
                         foreach (CustomServiceGroup customServiceGroup in customServiceGroups)
                         {

@@ -478,7 +478,7 @@ namespace DalsaTix.Core.Services
                 ProcessActivity activity = processReader.GetActivityDetails(procId, jobActivityIdentity.NodeId, out processDataXml);
 
                 bool isWaitNode = (activity.NodeType == NodeType.Wait || activity.NodeType == NodeType.WaitForAll || activity.NodeType == NodeType.WaitForAny || activity.NodeType == NodeType.WaitForUpdate);
-                bool performUpdateStatus = (activity.RuntimeSetting & ExecutionMode.AllowUpdateStatus) == ExecutionMode.AllowUpdateStatus;
+                bool performUpdateStatus = (activity.RuntimeSetting & ActivityRuntimeSetting.AllowUpdateStatus) == ActivityRuntimeSetting.AllowUpdateStatus;
 
                 if (!isWaitNode)
                 {
@@ -501,7 +501,7 @@ namespace DalsaTix.Core.Services
                 }
 
                 //Update Job's Status to intermediate Status i.e. ErrorInBusinessRule!!!
-                RetryHandler.ExecuteAction(() => jobWriter.UpdateJobStatus(id, Model.Enumerations.JobStatus.ErrorInBusinessRule), RetryType.Default, ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => jobWriter.UpdateJobStatus(id, Model.Enumerations.JobStatus.ErrorInBusinessRule, (double)job.ActualCost), RetryType.Default, ApplicationSettings.DatabaseRetryCount);
                 if (jobActivityOutput != null)
                 {
                     jobVariables = ValidateOutputVariables(jobSummary, jobActivityIdentity, jobActivityOutput.OutputVariables, dataFormat, resource, summary.ActivityType, activity.NodeType);
@@ -538,7 +538,7 @@ namespace DalsaTix.Core.Services
                 }
 
                 // Set the Status to Running
-                RetryHandler.ExecuteAction(() => jobWriter.UpdateJobStatus(id, Model.Enumerations.JobStatus.Running), RetryType.Default, ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => jobWriter.UpdateJobStatus(id, Model.Enumerations.JobStatus.Running, (double)job.ActualCost), RetryType.Default, ApplicationSettings.DatabaseRetryCount);
 
                 //Create history for Partially Complete...
                 RetryHandler.ExecuteAction(() => activityProcessor.AddHistoryForActivityComplete(job, 0, 0, "", false, jobActivityIdentity, summary, jobActivityOutput, Model.Enumerations.JobHistoryStatus.ActivityPartiallyCompleted, null), RetryType.DeadlockOrTimeout, ApplicationSettings.DatabaseRetryCount);

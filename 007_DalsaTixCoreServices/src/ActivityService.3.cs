@@ -36,6 +36,7 @@ namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
     using WorkQueue = DalsaTix.Core.Model.Activities.WorkQueue;
+    using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
     /// <summary>
     /// Activity Service.
     /// </summary>
@@ -281,7 +282,7 @@ namespace DalsaTix.Core.Services
                 //ActivityDesignType - for getting the LiveActivity type corresponding to the designtime activity type and find out if the type is an automatic type or not
                 if (jobActivityFilter.UseActivityDesignType && jobActivityFilter.ActivityDesignType != NodeType.None)
                 {
-                    LiveActivityType liveActivityType = Enums.GetLiveActivityTypeFromNodeType((short)jobActivityFilter.ActivityDesignType);
+                    LiveActivityType liveActivityType = Enums.GetLiveActivityTypeFromNodeType((short)jobActivityFilter.ActivityDesignType, false, false, false, false, false, false, false, false);
                     jobActivityFilter.IsAnAutomaticDesignNodeType = Enums.IsActivityAutomatic(liveActivityType);
                 }
 

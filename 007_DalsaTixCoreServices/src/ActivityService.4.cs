@@ -41,6 +41,7 @@ namespace DalsaTix.Core.Services
     using WorkQueue = DalsaTix.Core.Model.Activities.WorkQueue;
     using JsonPayload = DalsaTix.Core.Model.Server.JsonPayload;
     using PerformanceCounter = Galtarix.TaldeRo.Common.Diagnostics.PerformanceCounter;
+    using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
 
     /// <summary>
     /// Describes the activity service
@@ -173,7 +174,7 @@ namespace DalsaTix.Core.Services
                                 {
                                     // Raised as a user exception and then turned into a fault by
                                     // the catch below.
-                                    throw ExceptionHandler.CreateUserException(ApplicationErrors.WorkQueueUserNotMember, null);
+                                    throw ExceptionHandler.CreateUserException(ErrorCode.WorkQueueUserNotMember, null);
                                 }
                             }
 
@@ -396,7 +397,7 @@ namespace DalsaTix.Core.Services
                 // rejected after loading.
                 if (query.QueryType != QueryType.QueueType && query.QueryType != QueryType.CaseWorkType)
                 {
-                    throw ExceptionHandler.CreateUserException(ApplicationErrors.OnlyWorkQueueQueryAreSupported, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.OnlyWorkQueueQueryAreSupported, null);
                 }
 
                 // Its result is discarded, so only its side effects or exceptions matter here.
@@ -580,7 +581,7 @@ namespace DalsaTix.Core.Services
 
                 if (query.QueryType != QueryType.QueueType && query.QueryType != QueryType.CaseWorkType)
                 {
-                    throw ExceptionHandler.CreateUserException(ApplicationErrors.OnlyWorkQueueQueryAreSupported, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.OnlyWorkQueueQueryAreSupported, null);
                 }
 
                 GetQueryPermissionTypeForResource(sessionId, sessionData.ResourceIdentity, query);

@@ -42,6 +42,7 @@ namespace DalsaTix.Core.Services
    using Model.Users;
    using Model.WorkAllocation;
    using Model.WorkQueueDefinitions;
+   using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
 
    /// <summary>
    /// Activity Service class.
@@ -382,7 +383,7 @@ namespace DalsaTix.Core.Services
             // The priority value is taken from the activity or the job field to match
             // PriorityType, and PriorityType is also passed on so the query compares against the
             // same side.
-            if (workAllocationRuleData.PriorityType == PriorityDueDateType.Activity)
+            if (workAllocationRuleData.PriorityType == (short)PriorityDueDateType.Activity)
             {
                jobActivityFilter.Priority = workAllocationRuleData.ActivityPriority;
             }
@@ -391,7 +392,7 @@ namespace DalsaTix.Core.Services
                jobActivityFilter.Priority = workAllocationRuleData.JobPriority;
             }
 
-            jobActivityFilter.PriorityType = workAllocationRuleData.PriorityType;
+            jobActivityFilter.PriorityType = (PriorityDueDateType)workAllocationRuleData.PriorityType;
             jobActivityFilter.UsePrioritySetting = UsePrioritySetting.UsePriority;
             break;
 
@@ -408,11 +409,11 @@ namespace DalsaTix.Core.Services
             break;
 
             case WorkAllocationRuleType.ByName:
-            if (!string.IsNullOrEmpty(workAllocationRuleData.WorkType))
+            if (workAllocationRuleData.WorkType != null && !string.IsNullOrEmpty(workAllocationRuleData.WorkType.Id))
             {
                WorkQueueDefinitionReader workQueueDefReader = new WorkQueueDefinitionReader();
                WorkQueueDefinitionIdentity workQueueDefId = new WorkQueueDefinitionIdentity();
-               workQueueDefId.Id = workAllocationRuleData.WorkType;
+               workQueueDefId.Id = workAllocationRuleData.WorkType.Id;
                jobActivityFilter.WorkQueueDefinition = workQueueDefReader.GetWorkQueueDefinition(workQueueDefId);
             }
 

@@ -30,6 +30,7 @@ using DalsaTix.Core.Processes;
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
     public partial class ActivityService : DefaultServiceBehavior, IActivityService
     {
         /// <summary> 

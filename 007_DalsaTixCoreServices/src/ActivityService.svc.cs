@@ -674,9 +674,9 @@ namespace DalsaTix.Core.Services
             {
                 SessionData sessionData = SessionValidator.Validate3(ref sessionId);
 
-                if (jobActivityFilter != null && jobActivityFilter.MaxActivitiesCount > ServerSettings.WQSettings.MaxWorkQueueRows)
+                if (jobActivityFilter != null && jobActivityFilter.MaxActivitiesCount > GlobalSettings.ServerSettings.WQSettings.MaxWorkQueueRows)
                 {
-                    jobActivityFilter.MaxActivitiesCount = (int)ServerSettings.WQSettings.MaxWorkQueueRows;
+                    jobActivityFilter.MaxActivitiesCount = (int)GlobalSettings.ServerSettings.WQSettings.MaxWorkQueueRows;
                 }
                 activities = new ActivityReader().GetActivities(sessionData.ResourceIdentity, jobActivityFilter);
 

@@ -568,19 +568,4 @@ namespace DalsaTix.Core.Services
             return clientReader.RetrieveModules(ClientPlatform.Unknown);
         }
     }
-    /// <summary>
-    /// The online help site keeps one folder per product release, named by its major and minor
-    /// version.
-    /// </summary>
-    internal static class OnlineHelp
-    {
-        /// <summary>
-        /// The release folder of the help site for the product version ("major.minor"): the
-        /// version with surrounding blanks removed.
-        /// </summary>
-        internal static string GetProductVersionForURL(string productVersion)
-        {
-            return (productVersion ?? string.Empty).Trim();
-        }
-    }
 }

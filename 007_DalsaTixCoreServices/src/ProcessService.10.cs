@@ -296,7 +296,7 @@ namespace DalsaTix.Core.Services
                     // every group's types, so when it exists it is always first in the result.
                     rootDocumentIdentity.Id = "298D0A0CFE2342A4BB66E240E9E2967D";
                     CaptureConfigurationService captureConfigurationService = new CaptureConfigurationService();
-                    DocumentType rootDocumentType = captureConfigurationService.GetDocumentType(sessionId, rootDocumentIdentity);
+                    var rootDocumentType = captureConfigurationService.GetDocumentType(sessionId, rootDocumentIdentity);
                     // When the root type is not found, the result holds only the groups' document
                     // types.
                     if (rootDocumentType != null)

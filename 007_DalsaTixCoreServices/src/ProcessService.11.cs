@@ -136,9 +136,9 @@ namespace DalsaTix.Core.Services
 
                 if (userException != null)
                 {
-                    if (userException.ErrorCode == (int)ErrorCode.CheckInFailedCheckedOutByAnotherUser ||
-                           userException.ErrorCode == (int)ErrorCode.ProcessCheckInFailedCaseExists ||
-                           userException.ErrorCode == (int)ErrorCode.ProcessCheckInAssociatedObjectsNotCheckedIn)
+                    if (userException.ErrorCode == ErrorCode.CheckInFailedCheckedOutByAnotherUser ||
+                           userException.ErrorCode == ErrorCode.ProcessCheckInFailedCaseExists ||
+                           userException.ErrorCode == ErrorCode.ProcessCheckInAssociatedObjectsNotCheckedIn)
                     {
                         throw;
                     }
@@ -348,7 +348,7 @@ namespace DalsaTix.Core.Services
                     catch(UserException ue)
                     {
                         ///need to add the fragment with the latest map def version, because error 310334 is thrown when the map from case has no version compatible in the case def to export.
-                        if (ue.ErrorCode == (int)ErrorCode.CompatibleVersionToExportError)
+                        if (ue.ErrorCode == ErrorCode.CompatibleVersionToExportError)
                         {
                             version = (GetLatestProcessVersion(sessionId, map, ProcessStatusType.Official, false)).LatestVersion;
                         }

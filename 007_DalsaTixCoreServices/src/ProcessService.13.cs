@@ -91,7 +91,7 @@ namespace DalsaTix.Core.Services
 
                 resourceIdentity.Id = session.ResourceId;
 
-                var lockingResource = ProcessService.IsProcessLocked(sessionId, new ProcessIdentity
+                var lockingResource = IsProcessLocked(sessionId, new ProcessIdentity
                 {
                     Id = businessRuleIdentity.Id,
                     Name = businessRuleIdentity.Name,

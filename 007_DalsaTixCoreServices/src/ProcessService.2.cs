@@ -83,11 +83,11 @@ namespace DalsaTix.Core.Services
                         case ProcessType.CaseworkerMap:
                         case ProcessType.BusinessRule:
                         case ProcessType.DecisionTable:
-                            sessionData = SessionValidator.ValidateSession(ref sessionId, forceValidate: false, aclType: AclType.TopLevelDesignObject, permissionType: PermissionType.Modify);
+                            sessionData = SessionValidator.ValidateSession(ref sessionId, validateWithDataCenterSystemSessionId: false, aclType: AclType.TopLevelDesignObject, permissionToCheck: PermissionType.Modify);
 
                             break;
                         default:
-                            sessionData = SessionValidator.ValidateSession(ref sessionId, forceValidate: false, aclType: AclType.Workflow, permissionType: PermissionType.Modify); ;
+                            sessionData = SessionValidator.ValidateSession(ref sessionId, validateWithDataCenterSystemSessionId: false, aclType: AclType.Workflow, permissionToCheck: PermissionType.Modify); ;
                             break;
 
                     }
@@ -320,12 +320,12 @@ namespace DalsaTix.Core.Services
 
                     // The three-argument save is used here. If it returns null, the ProcessVersion
                     // above is returned with its default values.
-                    if (SaveProcess(sessionId, process, saveOptions) != null)
+                    if (SaveProcess(sessionId, process, saveOptions, false) != null)
                     {
                         ProcessStatusType processFilter = ProcessStatusType.Both;
                         AccessType accessType = new AccessType();
-                        GetLatestProcessVersion(sessionId: sessionId, processIdentity: processIdentity, processFilter: processFilter, forceValidatePrivileges: false);
-                        List<ProcessDetail> processes = (List<ProcessDetail>)GetMapVersions(sessionId: sessionId, processIdentity: processIdentity, processFilter: processFilter, accessType: accessType, forceValidatePrivileges: false);
+                        GetLatestProcessVersion(sessionId: sessionId, processIdentity: processIdentity, status: processFilter, includeVersionInfo: false);
+                        List<ProcessDetail> processes = (List<ProcessDetail>)GetMapVersions(sessionId: sessionId, processIdentity: processIdentity, mapStatus: processFilter, accessType: accessType, excludeLatestVersion: false);
 
                         // This takes the last entry as the newest version, so it relies on the
                         // list ending with it. An empty list throws here, and the catch below
@@ -437,7 +437,7 @@ namespace DalsaTix.Core.Services
                 mapXmlObj.SessionId = sessionId;
                 // When VerifyInputs returns false, nothing is imported and the call returns
                 // without an error.
-                if (mapXmlObj.VerifyInputs(sessionId, processIdentity, newNodesInfo.ToArray()))
+                if (mapXmlObj.VerifyInputs(sessionId, processIdentity, newNodesInfo.ToArray(), false))
                 {
                     string newmapxml = mapXmlObj.ConvertToMapXml(sessionId);
                     exportedProcess.Xml = newmapxml;
@@ -482,7 +482,7 @@ namespace DalsaTix.Core.Services
                 string[] activityName = activityListToDelete.ToArray();
                 // Verification uses the process name, not the full identity. As in AddNodes, a
                 // false result ends the call silently.
-                if (mapXmlObj.VerifyInputs(sessionId, processIdentity.Name, activityName))
+                if (mapXmlObj.VerifyInputs(sessionId, processIdentity.Name, activityName, false))
                 {
                     mapXmlObj.SessionId = sessionId;
                     string deleteMapXml = mapXmlObj.ConvertToMapXml(sessionId);

@@ -332,7 +332,7 @@ namespace DalsaTix.Core.Services
                 if (GlobalSettings.isSourceControlEnabled)
                 {
                     ProcessType processType = (ProcessType)GetMapProcessType(sessionId, processIdentity.Id);
-                    checkIfProcessIsCheckedOut(processIdentity, processType);
+                    checkIfProcessIsCheckedOut(processIdentity, processType, false);
                 }
 
                 new ProcessWriter().UnlockProcessForce(processIdentity);

@@ -315,7 +315,7 @@ namespace DalsaTix.Core.Services
                             compilerError.ProcessIdentity.AutomaticallyPopulate = false;
                         }
 
-                        precompileResults.CompilerErrors.Add(compilerError);
+                        precompileResults.CompilerErrors.Add(new System.CodeDom.Compiler.CompilerError(compilerError.ProcessIdentity == null ? null : compilerError.ProcessIdentity.Id, 0, 0, string.Empty, compilerError.ErrorText));
                     }
                 }
 

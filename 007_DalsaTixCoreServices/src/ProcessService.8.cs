@@ -256,7 +256,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 SessionValidator.Validate(ref sessionId);
-                mapSTAndTXSettings = new ProcessReader().GetMapSTAndTXSettings(processIdentity);
+                mapSTAndTXSettings = new ProcessReader().GetMapSTAndTXSettings(processIdentity, false);
             }
             catch (Exception e)
             {

@@ -55,7 +55,7 @@ namespace DalsaTix.Core.Services
             {
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 ResourceReader resourceReader = new ResourceReader();
-                resourcesColl = resourceReader.GetDirectAssociatedGroups(resourceId);
+                resourcesColl = resourceReader.GetDirectAssociatedGroups(sessionId, resourceId);
             }
             catch (Exception ex)
             {
@@ -76,7 +76,7 @@ namespace DalsaTix.Core.Services
 
                 /* Fetch supervisors */
                 ResourceReader resourceReader = new ResourceReader();
-                supervisors = resourceReader.GetSupervisors(supervisorFilter);
+                supervisors = supervisorFilter.CategoryIdentity != null ? resourceReader.GetSupervisorsInCategory(supervisorFilter.ManagerialLevel, supervisorFilter.CategoryIdentity, supervisorFilter.ResourceIdentity) : resourceReader.GetSupervisors(supervisorFilter.ManagerialLevel);
             }
             catch(Exception ex)
             {

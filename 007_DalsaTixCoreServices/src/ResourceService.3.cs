@@ -101,7 +101,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
-                return new ResourceReader().GetDirectSubordinates(resourceId, categoryId);
+                return new ResourceReader().GetDirectSubordinates(resourceId, categoryId, true, false);
             }
             catch (Exception ex)
             {
@@ -621,7 +621,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
-                return new ResourceReader().GetResourcesOfType(resourceType);
+                return new ResourceReader().GetResourcesOfType(resourceType, false);
             }
             catch (Exception ex)
             {
@@ -730,7 +730,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
-                ResourceCollection resourceCollection = new ResourceReader().GetRuntimeMembersOfGroup(groupResourceId);
+                ResourceCollection resourceCollection = new ResourceReader().GetRuntimeMembersOfGroup(groupResourceId, false);
                 return resourceCollection;
             }
             catch (Exception ex)

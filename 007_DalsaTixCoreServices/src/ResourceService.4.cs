@@ -250,7 +250,7 @@ namespace DalsaTix.Core.Services
             {
                 SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
 
-                return new ResourceReader().GetWorkingGroupMembersForSupervisor(resourceIdentity, includeUser);
+                return new ResourceReader().GetWorkingGroupMembersForSupervisor(resourceIdentity, includeUser, false);
             }
             catch (Exception e)
             {

@@ -36,7 +36,7 @@ namespace DalsaTix.Core.Services
                     ID = GlobalSettings.ServerSettings.ServerEntity.ResourceExtensionId,
                     RetrieveEntityData = true
                 };
-                var entityDefinition = serverReader.GetEntityDefinition(resourceEntityIdentity);
+                var entityDefinition = serverReader.GetEntityDefinition(resourceEntityIdentity, DataFormat.None);
                 if (entityDefinition != null
                     && entityDefinition.Entity != null
                     && entityDefinition.Entity.DataFieldsEntity != null

@@ -134,7 +134,7 @@ namespace DalsaTix.Core.Services {
             // A missing asset is reported as a user error rather than a null-data failure inside
             // the Word helper.
             if (result1 == null) {
-              throw ExceptionHandler.CreateUserException(RuleAssetErrorCode.AssetNotFound);
+              throw ExceptionHandler.CreateUserException(ErrorCode.AssetNotFound, null);
             }
 
             assetData = result1.AssetData;
@@ -145,7 +145,7 @@ namespace DalsaTix.Core.Services {
             x => result.Recipients.Add(new DocumentRecipient() {
               Name = x.Name,
               Id = x.Id,
-              RoleType = SignDocRecipientRoleType.Signer
+              RoleType = (short)SignDocRecipientRoleType.Signer
             })
             );
         }

@@ -81,5 +81,7 @@ namespace DalsaTix.Core.Model.Enumerations
         PhoneReady = 4194304,
         TabletReady = 8388608,
         WatchReady = 16777216,
+        [EnumMember]
+        AllowUpdateStatus = 33554432,
     }
 }

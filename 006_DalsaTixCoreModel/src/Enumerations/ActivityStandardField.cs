@@ -312,5 +312,9 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkflowExecutionTime,
         [EnumMember]
         WorkflowState,
+        [EnumMember]
+        CustomServiceTypeName,
+        [EnumMember]
+        DefaultCustomServiceName,
     }
 }

@@ -1306,7 +1306,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CompositeCaptureActivity = 449,
         [EnumMember]
-        CustomService = 450,
+        CustomService = 10001,
         [EnumMember]
         DotNetActivityImplementationNode = 451,
         [EnumMember]

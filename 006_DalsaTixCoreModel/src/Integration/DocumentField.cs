@@ -10,5 +10,9 @@ namespace DalsaTix.Core.Model.Integration
 
         [DataMember]
         public object Value { get; set; }
+
+        /// <summary>The identifier of the field in its document (a signature field's id).</summary>
+        [DataMember]
+        public string Id { get; set; }
     }
 }

@@ -151,6 +151,47 @@ namespace DalsaTix.Core.Activities
         }
 
         /// <summary>
+        /// Gets the activities of the resource's work queue that match the filter, read outside
+        /// any ambient transaction.
+        /// </summary>
+        /// <param name="resource">The resource whose activities are read.</param>
+        /// <param name="activityFilter">The activity filter.</param>
+        /// <returns>The matching activities.</returns>
+        public JobActivities GetActivities(ResourceIdentity resource, JobActivityFilter activityFilter)
+        {
+            JobActivities result = null;
+
+            using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
+            {
+                result = RepositoryFactory.CreateActivityRepository().GetActivities(resource, activityFilter);
+                scope.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Gets the activities of the case's jobs that match the filter, read outside any ambient
+        /// transaction.
+        /// </summary>
+        /// <param name="resource">The resource reading the activities.</param>
+        /// <param name="caseIdentity">The case.</param>
+        /// <param name="activityFilter">The activity filter.</param>
+        /// <returns>The matching activities.</returns>
+        public JobActivities GetActivitiesForCase(ResourceIdentity resource, DalsaTix.Core.Model.CaseProcesses.CaseIdentity caseIdentity, JobActivityFilter activityFilter)
+        {
+            JobActivities result = null;
+
+            using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
+            {
+                result = RepositoryFactory.CreateActivityRepository().GetActivitiesForCase(resource, caseIdentity, activityFilter);
+                scope.Complete();
+            }
+
+            return result;
+        }
+
+        /// <summary>
         /// gets the activity's details
         /// </summary>
         /// <param name="jobActivityIdentity">The Job Activity Identity.</param>

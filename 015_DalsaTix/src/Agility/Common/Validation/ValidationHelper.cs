@@ -111,6 +111,15 @@ namespace Agility.Common.Validation
             return result;
         }
 
+        /// <summary>
+        /// Tells whether the value holds a wildcard of the work queue filters: "*" (any run of
+        /// characters) or "?" (one character).
+        /// </summary>
+        public static bool DoesStringContainsWildcardCharacters(string value)
+        {
+            return !string.IsNullOrEmpty(value) && value.IndexOfAny(new[] { '*', '?' }) >= 0;
+        }
+
         private static ArgumentException InvalidValue(string value)
         {
             return new ArgumentException(ErrorStrings.GetErrorString(ErrorCode.DasParmInvalidType, value), "value");

@@ -5687,5 +5687,7 @@ namespace DalsaTix.Common.ErrorHandling
 		CannotGetAnyOfTheExtensions = 27351,
 		AnonymousIntegratedProcessRequest = 28600,
 		InvalidLoginWithIntegratedUser = 28601,
+		WorkQueueUserNotMember = 28602,
+		OnlyWorkQueueQueryAreSupported = 28603,
 	}
 }
