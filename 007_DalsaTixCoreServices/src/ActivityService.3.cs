@@ -255,7 +255,7 @@ namespace DalsaTix.Core.Services
                             // The name match is ordinal, so it is case-sensitive. Filters with an
                             // empty value never match and are left unconverted.
                             WorkQueueDefinitionField field = fields.Find(item => item.Name.Equals(fieldFilter.Id, StringComparison.Ordinal) &&
-                                                                                !String.IsNullOrEmpty(fieldFilter.Value));
+                                                                                !String.IsNullOrEmpty(fieldFilter.Value as string));
 
                             // 32763 is the field type of a calculated DateTime field
                             if (field != null &&

@@ -209,7 +209,7 @@ namespace DalsaTix.Core.Services
                             workQueueDefinitionField = workqueueDefinitionFields.Find(
                             delegate (WorkQueueDefinitionField item)
                             {
-                                return item.Name.Equals(filterId, StringComparison.Ordinal) && !string.IsNullOrEmpty(fieldFilter.Value);
+                                return item.Name.Equals(filterId, StringComparison.Ordinal) && !string.IsNullOrEmpty(fieldFilter.Value as string);
                             });
 
                             if (workQueueDefinitionField != null)

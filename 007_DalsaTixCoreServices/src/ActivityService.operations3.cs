@@ -18,6 +18,10 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Variables;
 using DalsaTix.Core.Users;
+using DalsaTix.Core.Resource;
+using DalsaTix.Core.Model.WorkAllocation;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace DalsaTix.Core.Services
 {
@@ -216,6 +220,79 @@ namespace DalsaTix.Core.Services
             if (exception != null)
             {
                 ExceptionHandler.LogException(exception);
+            }
+        }
+
+        /// <summary>
+        /// Allocates the untouched activities of the caller's work queue that fall between the
+        /// filter's dates to the caller's team: the team members able to take them (by skill, with
+        /// their working time in the period) take them in turn, the member with the most time
+        /// available first. Presence (Lync) is not consulted.
+        /// </summary>
+        private void InternalPerformAutoWorkAllocation(string sessionId, AutoWorkAllocationFilter filter)
+        {
+            ArgumentValidator.ValidateForNotNull("filter", filter);
+
+            try
+            {
+                ResourceIdentity caller = SessionValidator.Validate(ref sessionId);
+
+                JobActivityFilter activityFilter = new JobActivityFilter();
+                activityFilter.UseStartDate = true;
+                activityFilter.StartDateTime = filter.StartDate;
+                activityFilter.UseEndDate = true;
+                activityFilter.EndDateTime = filter.EndDate;
+                JobActivities queue = new ActivityReader().GetActivities(caller, activityFilter);
+                if (queue == null || queue.JobActivitySummaryCollection == null)
+                {
+                    return;
+                }
+
+                ActivityDataCollection activities = new ActivityDataCollection();
+                foreach (JobActivitySummary summary in queue.JobActivitySummaryCollection)
+                {
+                    if (summary.LiveActivityStatus == LiveActivityStatus.Untouched)
+                    {
+                        activities.Add(new ActivityData
+                        {
+                            JobId = summary.JobId,
+                            NodeId = summary.NodeId,
+                            EmbeddedProcessCount = summary.EmbeddedProcessCount,
+                            ProcessId = summary.ProcessId,
+                            ProcessVersion = summary.Version
+                        });
+                    }
+                }
+
+                if (activities.Count == 0)
+                {
+                    return;
+                }
+
+                AvailableResources available = new ResourceReader().GetAvailableResourcesWithSkillLevelForActivities(caller, activities, filter.StartDate, filter.EndDate);
+                List<ResourceAvailability> team = available == null || available.AvailableTeamResources == null
+                    ? new List<ResourceAvailability>()
+                    : available.AvailableTeamResources.Where(member => member.ResourceIdentity != null).OrderByDescending(member => member.TimeAvailableTotalSeconds).ToList();
+                if (team.Count == 0)
+                {
+                    return;
+                }
+
+                int turn = 0;
+                foreach (ActivityData activity in activities)
+                {
+                    ResourceIdentity member = team[turn % team.Count].ResourceIdentity;
+                    JobActivityIdentity jobActivityIdentity = new JobActivityIdentity();
+                    jobActivityIdentity.JobId = activity.JobId;
+                    jobActivityIdentity.NodeId = activity.NodeId;
+                    jobActivityIdentity.EmbeddedProcessCount = activity.EmbeddedProcessCount;
+                    RetryHandler.ExecuteAction(() => new ActivityWriter().AllocateActivity(member, jobActivityIdentity, caller), RetryType.Database, ApplicationSettings.DatabaseRetryCount);
+                    turn++;
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
         }
     }
