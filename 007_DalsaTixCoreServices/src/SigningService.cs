@@ -193,4 +193,42 @@ namespace DalsaTix.Core.Services {
       }
     }
   }
+  /// <summary>
+  /// Reads the signature lines of a Word (.docx) document for the signing service.
+  /// </summary>
+  internal static class MSWordDocHelperSignatureFields {
+    private const string OfficeDocumentRelationshipType = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument";
+    private static readonly System.Xml.Linq.XNamespace Office = "urn:schemas-microsoft-com:office:office";
+
+    /// <summary>
+    /// The signature lines (Word's o:signatureline elements) of the document: each as a field
+    /// whose id is the line's id and whose name is its suggested signer (else the signer's e-mail,
+    /// else the id).
+    /// </summary>
+    internal static IEnumerable<DocumentField> GetSignatureFields(this MSWordDocHelper helper, byte[] document) {
+      ArgumentValidator.ValidateForNotNull("document", document);
+      var fields = new List<DocumentField>();
+      using (var stream = new System.IO.MemoryStream(document))
+      using (System.IO.Packaging.Package package = System.IO.Packaging.Package.Open(stream, System.IO.FileMode.Open, System.IO.FileAccess.Read)) {
+        System.IO.Packaging.PackageRelationship relationship = package.GetRelationshipsByType(OfficeDocumentRelationshipType).FirstOrDefault();
+        if (relationship == null) {
+          return fields;
+        }
+
+        System.IO.Packaging.PackagePart main = package.GetPart(System.IO.Packaging.PackUriHelper.ResolvePartUri(new Uri("/", UriKind.Relative), relationship.TargetUri));
+        System.Xml.Linq.XDocument xml;
+        using (System.IO.Stream partStream = main.GetStream(System.IO.FileMode.Open, System.IO.FileAccess.Read)) {
+          xml = System.Xml.Linq.XDocument.Load(partStream);
+        }
+
+        foreach (System.Xml.Linq.XElement line in xml.Descendants(Office + "signatureline")) {
+          string id = (string)line.Attribute("id");
+          string name = (string)line.Attribute(Office + "suggestedsigner") ?? (string)line.Attribute(Office + "suggestedsigneremail") ?? id;
+          fields.Add(new DocumentField { Id = id, Name = name });
+        }
+      }
+
+      return fields;
+    }
+  }
 }
