@@ -36,6 +36,7 @@ namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
     using WorkQueue = DalsaTix.Core.Model.Activities.WorkQueue;
+    using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
     /// <summary>
     /// Activity Service.
     /// </summary>
@@ -254,7 +255,7 @@ namespace DalsaTix.Core.Services
                             // The name match is ordinal, so it is case-sensitive. Filters with an
                             // empty value never match and are left unconverted.
                             WorkQueueDefinitionField field = fields.Find(item => item.Name.Equals(fieldFilter.Id, StringComparison.Ordinal) &&
-                                                                                !String.IsNullOrEmpty(fieldFilter.Value));
+                                                                                !String.IsNullOrEmpty(fieldFilter.Value as string));
 
                             // 32763 is the field type of a calculated DateTime field
                             if (field != null &&
@@ -281,7 +282,7 @@ namespace DalsaTix.Core.Services
                 //ActivityDesignType - for getting the LiveActivity type corresponding to the designtime activity type and find out if the type is an automatic type or not
                 if (jobActivityFilter.UseActivityDesignType && jobActivityFilter.ActivityDesignType != NodeType.None)
                 {
-                    LiveActivityType liveActivityType = Enums.GetLiveActivityTypeFromNodeType((short)jobActivityFilter.ActivityDesignType);
+                    LiveActivityType liveActivityType = Enums.GetLiveActivityTypeFromNodeType((short)jobActivityFilter.ActivityDesignType, false, false, false, false, false, false, false, false);
                     jobActivityFilter.IsAnAutomaticDesignNodeType = Enums.IsActivityAutomatic(liveActivityType);
                 }
 

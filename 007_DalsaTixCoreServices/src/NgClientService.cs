@@ -449,7 +449,7 @@ namespace DalsaTix.Core.Services
                 // The caller must hold write permission for both the User and WorkerUser ACL
                 // types. The designer is saved against the resource of the validated session, not
                 // against any id the caller sends.
-                SessionData sessionData = SessionValidator.Validate(ref sessionId, requiredAclTypes, PermissionType.Write);
+                SessionData sessionData = SessionValidator.Validate7(ref sessionId, requiredAclTypes, PermissionType.Write);
 
                 ResourceWriter resourceWriter = new ResourceWriter();
                 resourceWriter.SaveDefaultDesigner(sessionData.ResourceIdentity, defaultDesigner);

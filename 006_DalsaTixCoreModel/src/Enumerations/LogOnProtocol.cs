@@ -113,5 +113,47 @@ namespace DalsaTix.Core.Model.Enumerations
         // Member 007's LinkedServerService names.
         [EnumMember]
         Windows,
+        [EnumMember]
+        Agent,
+        [EnumMember]
+        Any,
+        [EnumMember]
+        AuthScheme,
+        [EnumMember]
+        AzureAAD,
+        [EnumMember]
+        CEBPMOnly,
+        [EnumMember]
+        ClientProtocol,
+        [EnumMember]
+        FormsServer,
+        [EnumMember]
+        ImsContinue,
+        [EnumMember]
+        Integrated,
+        [EnumMember]
+        InternalService,
+        [EnumMember]
+        Mobility,
+        [EnumMember]
+        Portal,
+        [EnumMember]
+        RenewToken,
+        [EnumMember]
+        ResourceExternal_6x,
+        [EnumMember]
+        Resource_6x,
+        [EnumMember]
+        Service,
+        [EnumMember]
+        SsoAuthenticationData,
+        [EnumMember]
+        SystemTask,
+        [EnumMember]
+        Task,
+        [EnumMember]
+        TransactionService,
+        [EnumMember]
+        TwoFivePointSdk,
     }
 }

@@ -201,5 +201,27 @@ namespace DalsaTix.Core.Model.Enumerations
         // Member 007's LinkedServerService names.
         [EnumMember]
         MapProcess = 101,
+        [EnumMember]
+        BusinessCase = 102,
+        [EnumMember]
+        BusinessRuleProcess = 103,
+        [EnumMember]
+        CaseLifeCycle = 104,
+        [EnumMember]
+        CaseworkerMap = 105,
+        [EnumMember]
+        DecisionTableProcess = 106,
+        [EnumMember]
+        DigitalAssistantRule = 107,
+        [EnumMember]
+        ExternalDataRetrieval = 108,
+        [EnumMember]
+        Map = 109,
+        [EnumMember]
+        Skin = 110,
+        [EnumMember]
+        Static = 111,
+        [EnumMember]
+        SystemEvent = 112,
     }
 }

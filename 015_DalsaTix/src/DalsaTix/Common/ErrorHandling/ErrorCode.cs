@@ -5690,5 +5690,9 @@ namespace DalsaTix.Common.ErrorHandling
 		NonAdminUser = 28102,
 		TenantDataCenterNotConfigured = 28103,
 		MissingSMTPSettings = 28104,
+		AnonymousIntegratedProcessRequest = 28600,
+		InvalidLoginWithIntegratedUser = 28601,
+		WorkQueueUserNotMember = 28602,
+		OnlyWorkQueueQueryAreSupported = 28603,
 	}
 }
