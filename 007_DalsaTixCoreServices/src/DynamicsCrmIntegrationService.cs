@@ -17,6 +17,7 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Users;
     using DalsaTix.Integration.Model.Integration;
+    using DalsaTix.Integration.Model.Interfaces;
 
     /// <summary>
     /// Dynamics Crm Integration Service

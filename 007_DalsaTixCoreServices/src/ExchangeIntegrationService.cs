@@ -37,6 +37,14 @@ using System.Linq.Expressions;
 
 namespace DalsaTix.Core.Services {
   using Exception = System.Exception;
+  using FolderTypeIdentity = DalsaTix.Core.Model.Capture.FolderTypeIdentity;
+  using RuntimeFieldCollection = DalsaTix.Core.Model.Capture.RuntimeFieldCollection;
+  using DocumentDataInputCollection = DalsaTix.Core.Model.Capture.DocumentDataInputCollection;
+  using RuntimeDocument = DalsaTix.Core.Model.Capture.RuntimeDocument;
+  using RuntimeDocumentCollection = DalsaTix.Core.Model.Capture.RuntimeDocumentCollection;
+  using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
+  using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
+  using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
   /// <summary>
   /// ExchangeIntegration service
   /// </summary>
@@ -188,10 +196,10 @@ namespace DalsaTix.Core.Services {
           var exch = ExchangeHelper.GetExchangeService();
           // Int32.MaxValue as page size asks for all folders in a single page rather than paging
           // through them.
-          var folderView = new FolderView(Int32.MaxValue);
+          var folderView = new Microsoft.Exchange.WebServices.Data.FolderView(Int32.MaxValue);
 
-          var folders = exch.FindFolders(WellKnownFolderName.MsgFolderRoot, folderView);
-          foreach (Folder folder in folders) {
+          var folders = exch.FindFolders(Microsoft.Exchange.WebServices.Data.WellKnownFolderName.MsgFolderRoot, folderView);
+          foreach (Microsoft.Exchange.WebServices.Data.Folder folder in folders) {
             // Only mail folders of class IPF.Note are returned; calendar, contact and other folder
             // classes under the root are skipped.
             if (folder.FolderClass == "IPF.Note") {

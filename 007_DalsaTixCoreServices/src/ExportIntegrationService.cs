@@ -30,6 +30,7 @@ using Galtarix.TaldeRo.Common.EnumStrings;
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
     /// <summary>
     /// Export Integration service implementation.
     /// </summary>
@@ -81,7 +82,7 @@ namespace DalsaTix.Core.Services
                     commonInfo.EmbeddedProcessCount = exportConnectorInput.JobActivityIdentity.EmbeddedProcessCount;
                 }
 
-                ExportConnectorResult exportConnectorResult = new ExportConnectorResult(true, commonInfo.GetCaptureCommonInfo());
+                ExportConnectorResult exportConnectorResult = new ExportConnectorResult(true, commonInfo);
                 List<ReportConnectorData> reportingConnectorData = new List<ReportConnectorData>();
                 ExportIntegrationServiceHelper integrationServiceHelper = null;
                 try
@@ -289,7 +290,7 @@ namespace DalsaTix.Core.Services
                     GlobalSettings.SystemSessionId,
                     null, 
                     document.Id,
-                    "Galtarix.TA.Export.DocumentReleased", "Galtarix.TA.Export.ReleasedExportConnectors");
+                    new[] { "Galtarix.TA.Export.DocumentReleased", "Galtarix.TA.Export.ReleasedExportConnectors" });
             }
             string exportedStatus = releaseExportConnectorsStatuses != null && releaseExportConnectorsStatuses.Count > 0 ? releaseExportConnectorsStatuses[0] : "";
             exportedMappings = releaseExportConnectorsStatuses != null && releaseExportConnectorsStatuses.Count > 1 ? releaseExportConnectorsStatuses[1] : "";

@@ -36,6 +36,7 @@ namespace DalsaTix.Core.Services
     using System.ServiceModel.Activation;
     using System.ComponentModel;
     using DalsaTix.Core.Worker.ThreadPools;
+    using DalsaTix.Core.Worker.ConnectorService;
     using System.Net.Configuration;
 
     /// <summary>
@@ -130,10 +131,10 @@ namespace DalsaTix.Core.Services
                 {
                     // Fax sources are not in this list, so the fax Host check below is reached
                     // only when one of these source types carries fax settings.
-                    if (importSource.ImportSourceType == ImportSourceType.Email || importSource.ImportSourceType == ImportSourceType.Exchange
-                        || importSource.ImportSourceType == ImportSourceType.EmailOffice365 || importSource.ImportSourceType == ImportSourceType.FTP
-                        || importSource.ImportSourceType == ImportSourceType.FTPS || importSource.ImportSourceType == ImportSourceType.MicrosoftTeams
-                        || importSource.ImportSourceType == ImportSourceType.FileShare)
+                    if (importSource.ImportSourceType == (short)ImportSourceType.Email || importSource.ImportSourceType == (short)ImportSourceType.Exchange
+                        || importSource.ImportSourceType == (short)ImportSourceType.EmailOffice365 || importSource.ImportSourceType == (short)ImportSourceType.FTP
+                        || importSource.ImportSourceType == (short)ImportSourceType.FTPS || importSource.ImportSourceType == (short)ImportSourceType.MicrosoftTeams
+                        || importSource.ImportSourceType == (short)ImportSourceType.FileShare)
                     {
                         // For Email And Fax check whether the host address combination conflicts with an existing one
                         if (importSource.Settings is EmailImportSourceSettings)
@@ -1729,19 +1730,19 @@ namespace DalsaTix.Core.Services
                 ((TestingService2.FaxServerType)itemSettings.specific.Item).Filter = new TestingService2.FilterType();
                 // The FaxServer type is the default when no branch matches.
                 TestingService2.ServerInfoTypeType serverInfoTypeType = TestingService2.ServerInfoTypeType.FaxServer;
-                if (importFaxServer.FaxServerType == FaxServerType.FaxServer)
+                if (importFaxServer.FaxServerType == (short)FaxServerType.FaxServer)
                 {
                     serverInfoTypeType = TestingService2.ServerInfoTypeType.FaxServer;
                 }
-                else if (importFaxServer.FaxServerType == FaxServerType.CapiFaxQueue)
+                else if (importFaxServer.FaxServerType == (short)FaxServerType.CapiFaxQueue)
                 {
                     serverInfoTypeType = TestingService2.ServerInfoTypeType.CapiFaxQueue;
                 }
-                else if (importFaxServer.FaxServerType == FaxServerType.NetBiosFaxQueue)
+                else if (importFaxServer.FaxServerType == (short)FaxServerType.NetBiosFaxQueue)
                 {
                     serverInfoTypeType = TestingService2.ServerInfoTypeType.AdminFaxQueue;
                 }
-                else if (importFaxServer.FaxServerType == FaxServerType.FTFaxServer)
+                else if (importFaxServer.FaxServerType == (short)FaxServerType.FTFaxServer)
                 {
                     serverInfoTypeType = TestingService2.ServerInfoTypeType.Info;
                 }
@@ -1833,11 +1834,11 @@ namespace DalsaTix.Core.Services
                 // Configure static WSDL URL
                 albinService.Url = importMessageConnector.MessageConnectionUrl + "/soap/albin";
 
-                if ((importSource.ImportSourceType == ImportSourceType.Email) ||
-                    (importSource.ImportSourceType == ImportSourceType.Exchange) ||
-                    (importSource.ImportSourceType == ImportSourceType.EmailOffice365) || (importSource.ImportSourceType == ImportSourceType.FTP) ||
-                    (importSource.ImportSourceType == ImportSourceType.FTPS) || (importSource.ImportSourceType == ImportSourceType.MicrosoftTeams) ||
-                    (importSource.ImportSourceType == ImportSourceType.FileShare))
+                if ((importSource.ImportSourceType == (short)ImportSourceType.Email) ||
+                    (importSource.ImportSourceType == (short)ImportSourceType.Exchange) ||
+                    (importSource.ImportSourceType == (short)ImportSourceType.EmailOffice365) || (importSource.ImportSourceType == (short)ImportSourceType.FTP) ||
+                    (importSource.ImportSourceType == (short)ImportSourceType.FTPS) || (importSource.ImportSourceType == (short)ImportSourceType.MicrosoftTeams) ||
+                    (importSource.ImportSourceType == (short)ImportSourceType.FileShare))
                 {
                     // Credentials are resolved from external storage before the settings are
                     // built, since the credential text below uses them.
@@ -1875,19 +1876,19 @@ namespace DalsaTix.Core.Services
                         faxUserHost.ServerInfo = new TestingService2.ServerInfoType();
                         faxUserHost.ServerInfo.Path = faxServerImportSourceSettings.Host;
 
-                        if (faxServerImportSourceSettings.FaxServerType == FaxServerType.FaxServer)
+                        if (faxServerImportSourceSettings.FaxServerType == (short)FaxServerType.FaxServer)
                         {
                             faxUserHost.ServerInfo.Type = TestingService2.ServerInfoTypeType.FaxServer;
                         }
-                        else if (faxServerImportSourceSettings.FaxServerType == FaxServerType.CapiFaxQueue)
+                        else if (faxServerImportSourceSettings.FaxServerType == (short)FaxServerType.CapiFaxQueue)
                         {
                             faxUserHost.ServerInfo.Type = TestingService2.ServerInfoTypeType.CapiFaxQueue;
                         }
-                        else if (faxServerImportSourceSettings.FaxServerType == FaxServerType.NetBiosFaxQueue)
+                        else if (faxServerImportSourceSettings.FaxServerType == (short)FaxServerType.NetBiosFaxQueue)
                         {
                             faxUserHost.ServerInfo.Type = TestingService2.ServerInfoTypeType.AdminFaxQueue;
                         }
-                        else if (faxServerImportSourceSettings.FaxServerType == FaxServerType.FTFaxServer)
+                        else if (faxServerImportSourceSettings.FaxServerType == (short)FaxServerType.FTFaxServer)
                         {
                             faxUserHost.ServerInfo.Type = TestingService2.ServerInfoTypeType.Info;
                             // Only FT fax servers send an operation mode.
@@ -1914,7 +1915,7 @@ namespace DalsaTix.Core.Services
                         }
 
                         string userName = mailImportSettings.UserName;
-                        if (importSource.ImportSourceType == ImportSourceType.Exchange || importSource.ImportSourceType == ImportSourceType.MicrosoftTeams)
+                        if (importSource.ImportSourceType == (short)ImportSourceType.Exchange || importSource.ImportSourceType == (short)ImportSourceType.MicrosoftTeams)
                         {
                             if (!string.IsNullOrEmpty(mailImportSettings.SharedMailbox))
                             {
@@ -1956,7 +1957,7 @@ namespace DalsaTix.Core.Services
                         }
 
                         FileSourceSettings fileSettings = (FileSourceSettings)importSource.Settings;
-                        if (authenticationType == (short)AuthenticationType.Keyvale) // Added on request for Key-value based authentication for File Source
+                        if (authenticationType == (short)AwsS3StorageAuthenticationType.Keyvale) // Added on request for Key-value based authentication for File Source
                         {
                             PassiveInputsProcessor.AmazonIAMTemporaryCredentials tempCreds = PassiveInputsProcessor.GetTempCredsFromServerAndUpdateDict("1", false);
                             string secretNToken = tempCreds.SecretAccessKey;
@@ -1977,7 +1978,7 @@ namespace DalsaTix.Core.Services
                         string userName = faxServerImportSourceSettings.UserName;
                         string password = faxServerImportSourceSettings.Password;
                         // Domain credentials are joined only for CAPI fax queues.
-                        if (faxServerImportSourceSettings.FaxServerType == FaxServerType.CapiFaxQueue)
+                        if (faxServerImportSourceSettings.FaxServerType == (short)FaxServerType.CapiFaxQueue)
                         {
                             bool isDomainUser = !string.IsNullOrEmpty(faxServerImportSourceSettings.WindowsUserName);
                             if (isDomainUser)
@@ -2255,7 +2256,7 @@ namespace DalsaTix.Core.Services
                 ftpHost.SubfolderProcessing = TestingService2.WatchedFolderTypeSubfolderProcessing.AllSubfolders;
             }
 
-            if (fileImportSourceSettings.FileDetectionMode == FileDetectionMode.ExtensionBased)
+            if (fileImportSourceSettings.FileDetectionMode == (short)FileDetectionMode.ExtensionBased)
             {
                 ftpHost.FileSearchMask = fileImportSourceSettings.FileExtensionMask;
             }
@@ -2266,19 +2267,19 @@ namespace DalsaTix.Core.Services
 
             ftpHost.FileDetectionMode = new TestingService2.WatchedFolderTypeFileDetectionMode();
 
-            if (fileImportSourceSettings.FileDetectionMode == FileDetectionMode.ExtensionBased)
+            if (fileImportSourceSettings.FileDetectionMode == (short)FileDetectionMode.ExtensionBased)
             {
                 ftpHost.FileDetectionMode.Mode = TestingService2.WatchedFolderTypeFileDetectionModeMode.ExtensionBased;
             }
-            else if (fileImportSourceSettings.TriggerFileMode == TriggerFileMode.PostProcessingTriggerFiles)
+            else if (fileImportSourceSettings.TriggerFileMode == (short)TriggerFileMode.PostProcessingTriggerFiles)
             {
                 ftpHost.FileDetectionMode.Mode = TestingService2.WatchedFolderTypeFileDetectionModeMode.FileMaskPostEvaluationTriggerEvaluation;
             }
-            else if (fileImportSourceSettings.TriggerFileMode == TriggerFileMode.PreProcessingTriggerFiles)
+            else if (fileImportSourceSettings.TriggerFileMode == (short)TriggerFileMode.PreProcessingTriggerFiles)
             {
                 ftpHost.FileDetectionMode.Mode = TestingService2.WatchedFolderTypeFileDetectionModeMode.FileMaskPreEvaluationTriggerEvaluation;
             }
-            else if (fileImportSourceSettings.TriggerFileMode == TriggerFileMode.NoTriggerFiles)
+            else if (fileImportSourceSettings.TriggerFileMode == (short)TriggerFileMode.NoTriggerFiles)
             {
                 ftpHost.FileDetectionMode.Mode = TestingService2.WatchedFolderTypeFileDetectionModeMode.FileMaskNoTriggerEvaluation;
             }
@@ -2286,12 +2287,12 @@ namespace DalsaTix.Core.Services
             // A negative FileNotModifiedSinceTime wraps around in this uint cast.
             ftpHost.FileDetectionMode.SecondsToAllow = (uint)fileImportSourceSettings.FileNotModifiedSinceTime;
 
-            if (fileImportSourceSettings.TriggerFileHandling == TriggerFileHandlingMode.TriggerFileRenameExtension)
+            if (fileImportSourceSettings.TriggerFileHandling == (short)TriggerFileHandlingMode.TriggerFileRenameExtension)
             {
                 ftpHost.FileDetectionMode.TriggerChangeToExtension = fileImportSourceSettings.TriggerFileExtensionRename;
             }
 
-            if (fileImportSourceSettings.FileDetectionMode != FileDetectionMode.ExtensionBased)
+            if (fileImportSourceSettings.FileDetectionMode != (short)FileDetectionMode.ExtensionBased)
             {
                 ftpHost.FileDetectionMode.IncludeTriggerFileContent = fileImportSourceSettings.ImportTriggerFile;
             }
@@ -2324,19 +2325,19 @@ namespace DalsaTix.Core.Services
             faxUserHost.ServerInfo = new TestingService2.ServerInfoType();
             faxUserHost.ServerInfo.Path = importFaxServer.Host;
 
-            if (importFaxServer.FaxServerType == FaxServerType.FaxServer)
+            if (importFaxServer.FaxServerType == (short)FaxServerType.FaxServer)
             {
                 faxUserHost.ServerInfo.Type = TestingService2.ServerInfoTypeType.FaxServer;
             }
-            else if (importFaxServer.FaxServerType == FaxServerType.CapiFaxQueue)
+            else if (importFaxServer.FaxServerType == (short)FaxServerType.CapiFaxQueue)
             {
                 faxUserHost.ServerInfo.Type = TestingService2.ServerInfoTypeType.CapiFaxQueue;
             }
-            else if (importFaxServer.FaxServerType == FaxServerType.NetBiosFaxQueue)
+            else if (importFaxServer.FaxServerType == (short)FaxServerType.NetBiosFaxQueue)
             {
                 faxUserHost.ServerInfo.Type = TestingService2.ServerInfoTypeType.AdminFaxQueue;
             }
-            else if (importFaxServer.FaxServerType == FaxServerType.FTFaxServer)
+            else if (importFaxServer.FaxServerType == (short)FaxServerType.FTFaxServer)
             {
                 faxUserHost.ServerInfo.Type = TestingService2.ServerInfoTypeType.Info;
             }
@@ -2370,22 +2371,22 @@ namespace DalsaTix.Core.Services
             mbHost.Host = mailImportSettings.Host;
             mbHost.Port = mailImportSettings.Port.ToString(CultureInfo.InvariantCulture);
 
-            if (importSource.ImportSourceType == ImportSourceType.Email)
+            if (importSource.ImportSourceType == (short)ImportSourceType.Email)
             {
                 mbHost.Protocol = TestingService2.MbMailServerTypeProtocol.POP;
             }
-            else if (importSource.ImportSourceType == ImportSourceType.EmailOffice365)
+            else if (importSource.ImportSourceType == (short)ImportSourceType.EmailOffice365)
             {
                 mbHost.Protocol = TestingService2.MbMailServerTypeProtocol.IMAP;
             }
-            else if (importSource.ImportSourceType == ImportSourceType.Exchange)
+            else if (importSource.ImportSourceType == (short)ImportSourceType.Exchange)
             {
                 // the host field save different url based on the exchange option
                 mbHost.Protocol = TestingService2.MbMailServerTypeProtocol.ewstp;
                 mbHost.Host = mailImportSettings.Url;
                 mbHost.EnableImpersonation = mailImportSettings.EnableImpersonation;
             }
-            else if (importSource.ImportSourceType == ImportSourceType.MicrosoftTeams)
+            else if (importSource.ImportSourceType == (short)ImportSourceType.MicrosoftTeams)
             {
                 mbHost.Protocol = TestingService2.MbMailServerTypeProtocol.GraphEmail;
                 mbHost.ClientId = mailImportSettings.ClientId;
@@ -2420,7 +2421,7 @@ namespace DalsaTix.Core.Services
             mbHost.KeepOnServer = mailImportSettings.KeepMessageOnServer;
             mbHost.ProcessedFolder = mailImportSettings.ProcessedFolderName;
 
-            if (importSource.ImportSourceType == ImportSourceType.Exchange)
+            if (importSource.ImportSourceType == (short)ImportSourceType.Exchange)
             {
                 mbHost.Host = mailImportSettings.Url;
             }

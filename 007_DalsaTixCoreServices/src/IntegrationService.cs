@@ -558,7 +558,7 @@ namespace DalsaTix.Core.Services
 
                 IntegrationWriter integrationWriter = new IntegrationWriter();
 
-                integrationSite.LastModifiedResource = user.Id;
+                integrationSite.LastModifiedResource = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = user.Id };
 
                 try
                 {

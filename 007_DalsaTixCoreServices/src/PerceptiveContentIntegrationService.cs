@@ -34,6 +34,8 @@ using DocumentTypeIdentityCollection = DalsaTix.Core.Model.Integration.Perceptiv
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using DocumentIdentity = DalsaTix.Core.Model.Capture.DocumentIdentity;
+    using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
     #region INTEGRATION SERVICE
 
     /// <summary>
@@ -143,7 +145,7 @@ namespace DalsaTix.Core.Services
                 {
                     string storableFileName = !string.IsNullOrWhiteSpace(getDocumentDestinationInfo.TargetFileName) ? getDocumentDestinationInfo.TargetFileName : file.FileName;
                     //Save as disk file
-                    if (getDocumentDestinationInfo.DocumentSaveLocationType == DocumentLocation.File)
+                    if (getDocumentDestinationInfo.DocumentSaveLocationType == (short)DocumentLocation.File)
                     {
                         string path = this.GetPath(getDocumentDestinationInfo.TargetFilePath, true);
                         if (Path.IsPathRooted(path))
@@ -776,20 +778,20 @@ namespace DalsaTix.Core.Services
                 {
                     fileName = fileNameValue.Value.ToString();
                 }
-                else if (sourceDocument.FileType == DocumentType.Unspecified)
+                else if (sourceDocument.FileType == (short)DocumentFileType.None)
                 {
                     fileName = sourceDocument.DocumentId;
                 }
                 else
                 {
-                    fileName = sourceDocument.DocumentId + "." + sourceDocument.FileType.ToString();
+                    fileName = sourceDocument.DocumentId + "." + ((DocumentFileType)sourceDocument.FileType).ToString();
                 }
 
                 // format..
                 DocumentFileOptions options = new DocumentFileOptions { FileType = string.Empty };
-                if (sourceDocument.FileType != DocumentType.Unspecified)
+                if (sourceDocument.FileType != (short)DocumentFileType.None)
                 {
-                    options.FileType = sourceDocument.FileType.ToString();
+                    options.FileType = ((DocumentFileType)sourceDocument.FileType).ToString();
                 }
 
                 // pull data..
@@ -842,7 +844,7 @@ namespace DalsaTix.Core.Services
             CaptureObject documentData = new CaptureObject();
             documentData.FolderId = folderId;
 
-            return captureDocumentProcessor.CreateDocumentUsingStream(sessionId, null, documentData, runtimeFields, hiddenRuntimeFields, pageData.Data, 0, null, mime, null, ActivityType.Create);
+            return captureDocumentProcessor.CreateDocumentUsingStream(sessionId, null, documentData, runtimeFields, hiddenRuntimeFields, pageData.Data, 0, null, mime, null, ActivityType.CreateDoc);
         }
 
         /// <summary>

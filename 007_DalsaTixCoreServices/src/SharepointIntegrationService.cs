@@ -684,10 +684,10 @@ namespace DalsaTix.Core.Services
                     // Sourcedoc Id is not null and it is DataLayer
                     docArray = this.InternalGetDocumentFromDataLayer(sessionId, sourceDocument);
                 }
-                else if (list.Type == EventCategoryType.Document ||
-                    list.Type == EventCategoryType.IndexingConstant ||
-                    list.Type == EventCategoryType.DocumentAttachments ||
-                    list.Type == EventCategoryType.Repository)
+                else if (list.Type == (short)EventCategoryType.Document ||
+                    list.Type == (short)EventCategoryType.IndexingConstant ||
+                    list.Type == (short)EventCategoryType.DocumentAttachments ||
+                    list.Type == (short)EventCategoryType.Repository)
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.SharepointAddItemDocumentNotFound, null);
                 }
@@ -832,7 +832,7 @@ namespace DalsaTix.Core.Services
                 DocumentFileOptions docFileOptions = new DocumentFileOptions();
                 docFileOptions.FileType = string.Empty;
 
-                if (sourceDocument.FileType != DocumentFileType.Invalid)
+                if (sourceDocument.FileType != (short)DocumentFileType.Invalid)
                 {
                     docFileOptions.FileType = sourceDocument.FileType.ToString();
                 }

@@ -86,5 +86,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         ImportExport = 47,
         ValidateUpdateFolderDocument = 48,
         TransferLinkedServer = 49,
+        DocumentExport = 50,
+        Reporting = 51,
+        INCOMING_DOCUMENTS = 52,
+        ActivityTypeRescan = 53,
     }
 }

@@ -50,6 +50,50 @@ namespace Microsoft.Exchange.WebServices.Data
         {
             throw new NotSupportedException(Unavailable);
         }
+
+        public FindFoldersResults FindFolders(WellKnownFolderName parentFolderName, FolderView view)
+        {
+            throw new NotSupportedException(Unavailable);
+        }
+    }
+
+    public class FolderView
+    {
+        public FolderView(int pageSize)
+        {
+            this.PageSize = pageSize;
+        }
+
+        public int PageSize { get; private set; }
+    }
+
+    public class Folder
+    {
+        public FolderId Id { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public string FolderClass { get; set; }
+    }
+
+    public sealed class FindFoldersResults : IEnumerable<Folder>
+    {
+        private readonly List<Folder> folders = new List<Folder>();
+
+        public IList<Folder> Folders
+        {
+            get { return this.folders; }
+        }
+
+        public IEnumerator<Folder> GetEnumerator()
+        {
+            return this.folders.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return this.GetEnumerator();
+        }
     }
 
     public enum WellKnownFolderName
@@ -64,6 +108,7 @@ namespace Microsoft.Exchange.WebServices.Data
         Outbox,
         SentItems,
         Tasks,
+        MsgFolderRoot,
     }
 
     public class FolderId

@@ -19,6 +19,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         IAMAssumeRole,
         InstanceProfile,
-        KeyPair
+        KeyPair,
+        [EnumMember]
+        Keyvale,
     }
 }

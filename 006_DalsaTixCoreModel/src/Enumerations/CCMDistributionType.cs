@@ -32,5 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Immediate = 7,
         [EnumMember]
         CustomerCommunicationManagement = 8,
+        [EnumMember]
+        IndividualDistributionOnly = 9,
     }
 }

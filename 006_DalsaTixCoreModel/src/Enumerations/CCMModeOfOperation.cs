@@ -23,5 +23,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Create = 5,
         [EnumMember]
         Modify = 6,
+        [EnumMember]
+        Package = 7,
+        [EnumMember]
+        OnDemand = 8,
     }
 }

@@ -228,5 +228,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Undefined = 120,
         [EnumMember]
         Wait = 121,
+        [EnumMember]
+        NotSet = 122,
     }
 }

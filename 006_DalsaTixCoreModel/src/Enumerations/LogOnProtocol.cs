@@ -110,5 +110,25 @@ namespace DalsaTix.Core.Model.Enumerations
         Forms,
         [EnumMember]
         CEWA,
+        [EnumMember]
+        Server,
+        [EnumMember]
+        WinService,
+        [EnumMember]
+        Integration,
+        [EnumMember]
+        Intranet,
+        [EnumMember]
+        Service,
+        [EnumMember]
+        CustomHttpHeader,
+        [EnumMember]
+        NoneOrDefault,
+        [EnumMember]
+        IntegrationServices,
+        [EnumMember]
+        PluginProtocol,
+        [EnumMember]
+        AgilityServices,
     }
 }

@@ -668,5 +668,7 @@ namespace DalsaTix.Core.Model.Enumerations
         TimeSpan = 29511,
         [EnumMember]
         MemoField = 29512,
+        [EnumMember]
+        Data = 29513,
     }
 }

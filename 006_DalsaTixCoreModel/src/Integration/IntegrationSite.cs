@@ -39,5 +39,16 @@ namespace DalsaTix.Core.Model.Integration
         /// </summary>
         [DataMember]
         public string OAuthAccessToken { get; set; }
+
+        /// <summary>
+        /// Orders two sites by the server they call (their web service address, case and a closing
+        /// slash ignored): 0 means both sites call one server.
+        /// </summary>
+        public int Compare(IntegrationSite x, IntegrationSite y)
+        {
+            string first = x == null || x.WebServiceUrl == null ? null : x.WebServiceUrl.TrimEnd('/');
+            string second = y == null || y.WebServiceUrl == null ? null : y.WebServiceUrl.TrimEnd('/');
+            return string.Compare(first, second, StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

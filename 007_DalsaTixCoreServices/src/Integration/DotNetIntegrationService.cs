@@ -274,7 +274,7 @@ namespace DalsaTix.Core.Services.Integration
 			var result = new VBScriptValidationResult();
 			try
 			{
-				var scriptingEngine = new ScriptingEngine();
+				var scriptingEngine = new DalsaTix.Core.Scripting.ScriptingEngine();
 				object succeeded = new object();
 				object errorMessage = new object();
 				object lineNumber = new object();

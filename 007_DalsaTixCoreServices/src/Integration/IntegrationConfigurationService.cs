@@ -212,7 +212,7 @@ namespace DalsaTix.Core.Services.Integration
 
                 if (integrationSite.Identity.AddInId.Id == "CF209CF8EFCB458491D3535AB640CE30")
                 {
-                    integrationSite.LastModifiedResource = session.ResourceId;
+                    integrationSite.LastModifiedResource = new ResourceIdentity { Id = session.ResourceId };
                 }
 
                 //Validating Webservice URLs to run only in the whitelisted hosts
@@ -315,7 +315,7 @@ namespace DalsaTix.Core.Services.Integration
                         proxy.RegisterEventHandler(mappedIntegrationEvent, mappedSite.WebServiceUrl, mappedSite.Identity.AddInId.Id);
                     }
 
-                    mappedIntegrationEvent.LastModifiedResource = resourceIdentity.Id;
+                    mappedIntegrationEvent.LastModifiedResource = resourceIdentity;
                     mappedIntegrationEvent.Identity = integrationClient.AddIntegrationEventMapping(mappedIntegrationEvent);
 
                     return mappedIntegrationEvent.Identity;
@@ -371,7 +371,7 @@ namespace DalsaTix.Core.Services.Integration
                         }
                     }
 
-                    mappedIntegrationEvent.LastModifiedResource = resourceIdentity.Id;
+                    mappedIntegrationEvent.LastModifiedResource = resourceIdentity;
                     integrationService.UpdateIntegrationEventMapping(overwrite, mappedIntegrationEvent);
                 }
             }
