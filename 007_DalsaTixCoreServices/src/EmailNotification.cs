@@ -25,6 +25,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using EmailMessage = Microsoft.Exchange.WebServices.Data.EmailMessage;
     /// <summary>
     /// The endpoint implementation of the asynchronous NotificationServicePortType.
     /// It receives notifications from Exchange Web Services in Exchange 2013.
@@ -194,7 +195,7 @@ namespace DalsaTix.Core.Services
                     return;
                 }
 
-                EmailMessage emailMessage = ExchangeHelper.GetEmailMessage(itemId.Id, subscriptionID);
+                EmailMessage emailMessage = ExchangeHelper.GetEmailMessage(itemId.Id, ExchangeHelper.GetSiteId(subscriptionID));
 
                 if (emailMessage == null)
                 {                      
@@ -216,10 +217,10 @@ namespace DalsaTix.Core.Services
 
                         Int16 actionType = 0;
 
-                        if (ExchangeHelper.GetActionType(ref actionType))
+                        if (ExchangeHelper.GetActionType(ref actionType, siteId))
                         {
 
-                            ExchangeHelper.ProcessSppAction(emailMessage, actionType, siteId);                                
+                            ExchangeHelper.ProcessAction(emailMessage, actionType, siteId);                                
                             return;
                         }
                     }
@@ -228,9 +229,9 @@ namespace DalsaTix.Core.Services
                 {
                     Int16 actionType = 0;
 
-                    if (ExchangeHelper.GetActionType(ref actionType))
+                    if (ExchangeHelper.GetActionType(ref actionType, siteId))
                     {
-                        ExchangeHelper.ProcessSppAction(emailMessage, actionType, siteId);                            
+                        ExchangeHelper.ProcessAction(emailMessage, actionType, siteId);                            
                     }
                 }
 
@@ -266,8 +267,7 @@ namespace DalsaTix.Core.Services
 
                         //create and instance of ExchangeProxy
 
-                        IIntegrationProxy proxy = IntegrationProxyFactory.CreateIntegrationProxy(addIn);
-                        proxy.Subscribe(site);
+                        ExchangeHelper.Subscribe(site.Identity.Id);
 
                     }
                 }

@@ -7,6 +7,7 @@ using DalsaTix.Core.Integration.Exchange;
 using System.ServiceModel.Activation;
 using Agility.Common.Validation;
 using DalsaTix.Common.Configuration;
+using DalsaTix.Core.Model.Capture;
 
 namespace DalsaTix.Core.Services
 {
@@ -36,7 +37,7 @@ namespace DalsaTix.Core.Services
             else
             ArgumentValidator.ValidateStringForNotNullOrEmpty("TargetLocatiion", path);
             
-            return ExchangeHelper.GetAttachments(emailUniqueID, path, siteID);
+            return ExchangeHelper.GetAttachments(emailUniqueID, path, siteID, null, new RuntimeDocumentCollection());
         }
 
     }

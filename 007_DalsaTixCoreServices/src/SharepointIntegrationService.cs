@@ -33,6 +33,8 @@ using System.ServiceModel.Activation;
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
+    using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
     using DalsaTix.Common.CustomAttributes;
 
     /// <summary>
@@ -253,7 +255,7 @@ namespace DalsaTix.Core.Services
                     }
                     documentDataInput.Data = documentInByte;
                     var captureDocumentService = new CaptureDocumentService();
-                    docID = captureDocumentService.CreateDocument3(sessionId, null, ActivityType.Form, null, null, null, documentDataInput).DocumentId;
+                    docID = captureDocumentService.CreateDocument3(sessionId, null, ActivityType.Form, null, null, null, documentDataInput, 0).DocumentId;
                 }
 
                 if (!ConfigSettings.IsAzure() && !ApplicationSettings.IsMultitenantDeployment)

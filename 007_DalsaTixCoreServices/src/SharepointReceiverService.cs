@@ -17,6 +17,7 @@ namespace DalsaTix.Core.Services
     using System.ServiceModel.Activation;
     using DalsaTix.Common.CustomAttributes;
     using DalsaTix.Core.Model.Factories;
+    using Microsoft.SharePoint.Client.EventReceivers;
 
     #region Types
 
@@ -27,6 +28,18 @@ namespace DalsaTix.Core.Services
     [CLSCompliant(false)]
     public partial class SharepointReceiverService : DefaultServiceBehavior, IRemoteEventService
     {
+        /// <summary>
+        /// Sharepoint synchronous (-ing) event method: the event is handled like a one-way event and
+        /// SharePoint goes on with the change.
+        /// </summary>
+        /// <param name="properties">SPRemoteEventProperties object</param>
+        /// <returns>The result that lets SharePoint continue.</returns>
+        public SPRemoteEventResult ProcessEvent(SPRemoteEventProperties properties)
+        {
+            this.ProcessOneWayEvent(properties);
+            return new SPRemoteEventResult { Status = SPRemoteEventServiceStatus.Continue };
+        }
+
         /// <summary>
         /// Sharepoint event method
         /// </summary>

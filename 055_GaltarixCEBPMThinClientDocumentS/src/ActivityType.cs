@@ -90,5 +90,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         Reporting = 51,
         INCOMING_DOCUMENTS = 52,
         ActivityTypeRescan = 53,
+        Form = 54,
     }
 }

@@ -55,6 +55,30 @@ namespace Microsoft.Exchange.WebServices.Data
         {
             throw new NotSupportedException(Unavailable);
         }
+
+        public PushSubscription SubscribeToPushNotifications(IEnumerable<FolderId> folderIds, Uri url, int frequency, string watermark, params EventType[] eventTypes)
+        {
+            throw new NotSupportedException(Unavailable);
+        }
+    }
+
+    public enum EventType
+    {
+        Status,
+        NewMail,
+        Deleted,
+        Modified,
+        Moved,
+        Copied,
+        Created,
+        FreeBusyChanged,
+    }
+
+    public sealed class PushSubscription
+    {
+        public string Id { get; internal set; }
+
+        public string Watermark { get; internal set; }
     }
 
     public class FolderView

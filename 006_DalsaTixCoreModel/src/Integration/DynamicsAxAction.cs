@@ -43,5 +43,11 @@ namespace DalsaTix.Core.Model.Integration
 
         [DataMember]
         public DaxAttributeCollection SearchDetails { get; set; }
+
+        /// <summary>
+        /// What the DAX node does with the entity: create, delete, merge or search it.
+        /// </summary>
+        [DataMember]
+        public DalsaTix.Core.Model.Enumerations.DynamicsAxActionType Action { get; set; }
     }
 }

@@ -47,6 +47,9 @@ namespace DalsaTix.Core.Worker.ConnectorService
     [XmlType(AnonymousType = true, Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
     public class InterfaceProperties
     {
+        /// <remarks/>
+        [XmlElement("SupportedFunction")]
+        public string[] SupportedFunctions { get; set; }
     }
 
     /// <remarks/>
@@ -226,6 +229,8 @@ namespace DalsaTix.Core.Worker.ConnectorService
     [XmlType(AnonymousType = true, Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
     public class TestFolderExport
     {
+        /// <remarks/>
+        public FolderExportType FolderExport { get; set; }
     }
 
     /// <remarks/>
@@ -700,7 +705,20 @@ namespace DalsaTix.Core.Worker.ConnectorService
 
         /// <remarks/>
         [XmlElement(Order = 1)]
-        public int ExportFlags { get; set; }
+        public FolderExportFlagsType ExportFlags { get; set; }
+    }
+
+    /// <remarks/>
+    [Serializable]
+    [Flags]
+    [XmlType(Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
+    public enum FolderExportFlagsType
+    {
+        /// <remarks/>
+        None = 0,
+
+        /// <remarks/>
+        ExportAsSingleFile = 1,
     }
 
     /// <remarks/>

@@ -78,5 +78,23 @@ namespace DalsaTix.Core.Worker.ConnectorService
         {
             return (ok)this.Invoke("CloseBinaryReference", new object[] { CloseBinaryReference1 })[0];
         }
+
+        /// <remarks/>
+        [SoapHeader("credentials")]
+        [SoapDocumentMethod("tsl", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Bare)]
+        [return: XmlElement("InterfaceProperties", Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
+        public InterfaceProperties GetInterfaceProperties([XmlElement(Namespace = "http://www.topcall.com/2005/MicroWorkflows")] GetInterfaceProperties GetInterfaceProperties1)
+        {
+            return (InterfaceProperties)this.Invoke("GetInterfaceProperties", new object[] { GetInterfaceProperties1 })[0];
+        }
+
+        /// <remarks/>
+        [SoapHeader("credentials")]
+        [SoapDocumentMethod("tsl", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Bare)]
+        [return: XmlElement("ok", Namespace = "http://www.topcall.com/XMLSchema/2004/tn")]
+        public ok TestFolderExport([XmlElement(Namespace = "http://www.topcall.com/2005/MicroWorkflows")] TestFolderExport TestFolderExport1)
+        {
+            return (ok)this.Invoke("TestFolderExport", new object[] { TestFolderExport1 })[0];
+        }
     }
 }

@@ -986,9 +986,50 @@ namespace DalsaTix.Core.Integration.Exchange
                 SiteId = siteId
             };
 
-            exchangeServicesInfo = new List<ExchangeServiceInfo>();
+            // Push subscriptions (of other sites, and this site's own id) are kept, so notifications
+            // for them are still recognised; without subscriptions the list holds only this entry.
+            List<ExchangeServiceInfo> subscribed = exchangeServicesInfo.FindAll(info => !string.IsNullOrEmpty(info.MainSubscriptionId) && info.SiteId != siteId);
+            ExchangeServiceInfo ownSubscription = exchangeServicesInfo.FindLast(info => !string.IsNullOrEmpty(info.MainSubscriptionId) && info.SiteId == siteId);
+            if (ownSubscription != null)
+            {
+                exchangeInfo.MainSubscriptionId = ownSubscription.MainSubscriptionId;
+                exchangeInfo.IsAlive = ownSubscription.IsAlive;
+            }
+
+            exchangeServicesInfo = subscribed;
             exchangeInfo.MainExchangeService = service;
             exchangeServicesInfo.Add(exchangeInfo);
+        }
+
+        /// <summary>
+        /// Set while EmailNotification re-creates the push subscriptions of the Exchange sites (after
+        /// a restart lost them), so that only one notification starts it.
+        /// </summary>
+        public static bool Reestablishing { get; set; }
+
+        /// <summary>
+        /// Subscribes the inbox of the site's mailbox to new-mail push notifications, which Exchange
+        /// sends to the EmailNotification endpoint beside the core services.
+        /// </summary>
+        public static void Subscribe(string siteId)
+        {
+            ArgumentValidator.ValidateStringForNotNullOrEmpty("siteId", siteId);
+            mainSite = GetSite(siteId);
+            ExchangeService service = GetExchangeService();
+            Uri callback = new Uri(new Uri(DalsaTix.Common.Configuration.ApplicationSettings.CoreServicesLocation.TrimEnd('/') + "/"), "EmailNotification.svc");
+            PushSubscription subscription = service.SubscribeToPushNotifications(new[] { new FolderId(WellKnownFolderName.Inbox) }, callback, 1, null, Microsoft.Exchange.WebServices.Data.EventType.NewMail);
+
+            exchangeServicesInfo.RemoveAll(info => info.SiteId == siteId);
+            exchangeServicesInfo.Add(new ExchangeServiceInfo { SiteId = siteId, MainExchangeService = service, MainSubscriptionId = subscription.Id, IsAlive = true });
+        }
+
+        /// <summary>
+        /// Ends the site's push subscriptions: their ids are forgotten, so EmailNotification answers
+        /// the next notification of each with Unsubscribe, which ends it at Exchange.
+        /// </summary>
+        public static void UNSubscribe(string siteId)
+        {
+            exchangeServicesInfo.RemoveAll(info => info.SiteId == siteId);
         }
 
         private static void ProcessCreateNewMailEvent(ItemChange itemChange, string siteId)

@@ -470,6 +470,12 @@ namespace DalsaTix.Core.Integration.Exchange
 			get { return mainSubscriptionId; }
 			set { mainSubscriptionId = value; }
 		}
+
+		/// <summary>
+		/// Set when a notification of the main subscription arrives, so the subscription is known
+		/// to be alive.
+		/// </summary>
+		public bool IsAlive { get; set; }
 	}
 	#endregion
 }

@@ -23,7 +23,7 @@ namespace DalsaTix.Core.Integration.Sharepoint
     /// The site address is the site identity's Location; settings 0 and 1 hold the user name and
     /// password, or the site's OAuth access token is sent when it has one.
     /// </summary>
-    public class SharePointHelper
+    public partial class SharePointHelper
     {
         private const string ReceiverServiceName = "SharepointReceiverService.svc";
 
