@@ -1028,9 +1028,9 @@ namespace DalsaTix.Core.Services
 
                 string fileType = string.Empty;
 
-                if (sourceDocument.FileType != SourceFileType.None)
+                if (sourceDocument.FileType != (short)DocumentFileType.None)
                 {
-                    fileType = sourceDocument.FileType.ToString();
+                    fileType = ((DocumentFileType)sourceDocument.FileType).ToString();
                 }
 
                 documentSourceFile = captureDocumentService.GetDocumentFileData(

@@ -1,4 +1,4 @@
-// The checkIn operation of the CMIS 1.0 Web Services versioning service (OASIS): the properties,
+// The checkOut, cancelCheckOut and checkIn operations of the CMIS 1.0 Web Services versioning service (OASIS): the properties,
 // content stream and access control types it carries, its message members and the client call.
 namespace DalsaTix.Core.Integration.Cmis.VersionService {
     using System.Xml;
@@ -170,7 +170,73 @@ namespace DalsaTix.Core.Integration.Cmis.VersionService {
         public cmisExtensionType extension;
     }
 
+    public partial class checkOutRequest {
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://docs.oasis-open.org/ns/cmis/messaging/200908/", Order=0)]
+        public string repositoryId;
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://docs.oasis-open.org/ns/cmis/messaging/200908/", Order=1)]
+        public string objectId;
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://docs.oasis-open.org/ns/cmis/messaging/200908/", Order=2)]
+        public cmisExtensionType extension;
+
+    }
+
+    public partial class checkOutResponse {
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://docs.oasis-open.org/ns/cmis/messaging/200908/", Order=0)]
+        public string objectId;
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://docs.oasis-open.org/ns/cmis/messaging/200908/", Order=1)]
+        public cmisExtensionType extension;
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://docs.oasis-open.org/ns/cmis/messaging/200908/", Order=2)]
+        public bool contentCopied;
+
+    }
+
+    public partial class cancelCheckOutRequest {
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://docs.oasis-open.org/ns/cmis/messaging/200908/", Order=0)]
+        public string repositoryId;
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://docs.oasis-open.org/ns/cmis/messaging/200908/", Order=1)]
+        public string objectId;
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://docs.oasis-open.org/ns/cmis/messaging/200908/", Order=2)]
+        public cmisExtensionType extension;
+
+    }
+
+    public partial class cancelCheckOutResponse {
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://docs.oasis-open.org/ns/cmis/messaging/200908/", Order=0)]
+        public cmisExtensionType extension;
+
+    }
+
     public partial class VersioningServicePortClient {
+
+        public bool checkOut(string repositoryId, ref string objectId, ref cmisExtensionType extension) {
+            checkOutRequest inValue = new checkOutRequest();
+            inValue.repositoryId = repositoryId;
+            inValue.objectId = objectId;
+            inValue.extension = extension;
+            checkOutResponse retVal = ((IVersioningServicePort)(this)).checkOut(inValue);
+            objectId = retVal.objectId;
+            extension = retVal.extension;
+            return retVal.contentCopied;
+        }
+
+        public void cancelCheckOut(string repositoryId, string objectId, ref cmisExtensionType extension) {
+            cancelCheckOutRequest inValue = new cancelCheckOutRequest();
+            inValue.repositoryId = repositoryId;
+            inValue.objectId = objectId;
+            inValue.extension = extension;
+            cancelCheckOutResponse retVal = ((IVersioningServicePort)(this)).cancelCheckOut(inValue);
+            extension = retVal.extension;
+        }
 
         public void checkIn(string repositoryId, ref string objectId, System.Nullable<bool> major, cmisPropertiesType properties, cmisContentStreamType contentStream, string checkinComment, string[] policies, cmisAccessControlEntryType[] addACEs, cmisAccessControlEntryType[] removeACEs, ref cmisExtensionType extension) {
             checkInRequest inValue = new checkInRequest();
