@@ -377,7 +377,7 @@ namespace DalsaTix.Core.Services
                     TestFolderExport testFolderExport = new TestFolderExport();
                     testFolderExport.FolderExport = new FolderExportType();
                     testFolderExport.FolderExport.PathPrefix = archivePath;
-                    testFolderExport.FolderExport.ExportFlags = FolderExportFlagsType.ExportAsSingleFile;
+                    testFolderExport.FolderExport.ExportFlags = (int)FolderExportFlagsType.ExportAsSingleFile;
 
                     if (!string.IsNullOrEmpty(m.MessageConnectionPassword))
                     {

@@ -705,20 +705,26 @@ namespace DalsaTix.Core.Worker.ConnectorService
 
         /// <remarks/>
         [XmlElement(Order = 1)]
-        public FolderExportFlagsType ExportFlags { get; set; }
+        public int ExportFlags { get; set; }
     }
 
-    /// <remarks/>
-    [Serializable]
+    /// <summary>
+    /// The bits of FolderExportType.ExportFlags: the formats a message is archived in (OR-ed).
+    /// </summary>
     [Flags]
-    [XmlType(Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
     public enum FolderExportFlagsType
     {
         /// <remarks/>
         None = 0,
 
         /// <remarks/>
-        ExportAsSingleFile = 1,
+        ExportAsSingleFile = 0x01,
+
+        /// <remarks/>
+        ExportAsEml = 0x02,
+
+        /// <remarks/>
+        ExportAsXml = 0x04,
     }
 
     /// <remarks/>
