@@ -33,6 +33,8 @@ using System.ServiceModel.Activation;
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using DocumentDataInput = DalsaTix.Core.Model.Capture.DocumentDataInput;
+    using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
     using DalsaTix.Common.CustomAttributes;
 
     /// <summary>
@@ -253,7 +255,7 @@ namespace DalsaTix.Core.Services
                     }
                     documentDataInput.Data = documentInByte;
                     var captureDocumentService = new CaptureDocumentService();
-                    docID = captureDocumentService.CreateDocument3(sessionId, null, ActivityType.Form, null, null, null, documentDataInput).DocumentId;
+                    docID = captureDocumentService.CreateDocument3(sessionId, null, ActivityType.Form, null, null, null, documentDataInput, 0).DocumentId;
                 }
 
                 if (!ConfigSettings.IsAzure() && !ApplicationSettings.IsMultitenantDeployment)
@@ -684,10 +686,10 @@ namespace DalsaTix.Core.Services
                     // Sourcedoc Id is not null and it is DataLayer
                     docArray = this.InternalGetDocumentFromDataLayer(sessionId, sourceDocument);
                 }
-                else if (list.Type == EventCategoryType.Document ||
-                    list.Type == EventCategoryType.IndexingConstant ||
-                    list.Type == EventCategoryType.DocumentAttachments ||
-                    list.Type == EventCategoryType.Repository)
+                else if (list.Type == (short)EventCategoryType.Document ||
+                    list.Type == (short)EventCategoryType.IndexingConstant ||
+                    list.Type == (short)EventCategoryType.DocumentAttachments ||
+                    list.Type == (short)EventCategoryType.Repository)
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.SharepointAddItemDocumentNotFound, null);
                 }
@@ -832,7 +834,7 @@ namespace DalsaTix.Core.Services
                 DocumentFileOptions docFileOptions = new DocumentFileOptions();
                 docFileOptions.FileType = string.Empty;
 
-                if (sourceDocument.FileType != DocumentFileType.Invalid)
+                if (sourceDocument.FileType != (short)DocumentFileType.Invalid)
                 {
                     docFileOptions.FileType = sourceDocument.FileType.ToString();
                 }

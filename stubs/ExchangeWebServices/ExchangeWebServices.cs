@@ -50,6 +50,74 @@ namespace Microsoft.Exchange.WebServices.Data
         {
             throw new NotSupportedException(Unavailable);
         }
+
+        public FindFoldersResults FindFolders(WellKnownFolderName parentFolderName, FolderView view)
+        {
+            throw new NotSupportedException(Unavailable);
+        }
+
+        public PushSubscription SubscribeToPushNotifications(IEnumerable<FolderId> folderIds, Uri url, int frequency, string watermark, params EventType[] eventTypes)
+        {
+            throw new NotSupportedException(Unavailable);
+        }
+    }
+
+    public enum EventType
+    {
+        Status,
+        NewMail,
+        Deleted,
+        Modified,
+        Moved,
+        Copied,
+        Created,
+        FreeBusyChanged,
+    }
+
+    public sealed class PushSubscription
+    {
+        public string Id { get; internal set; }
+
+        public string Watermark { get; internal set; }
+    }
+
+    public class FolderView
+    {
+        public FolderView(int pageSize)
+        {
+            this.PageSize = pageSize;
+        }
+
+        public int PageSize { get; private set; }
+    }
+
+    public class Folder
+    {
+        public FolderId Id { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public string FolderClass { get; set; }
+    }
+
+    public sealed class FindFoldersResults : IEnumerable<Folder>
+    {
+        private readonly List<Folder> folders = new List<Folder>();
+
+        public IList<Folder> Folders
+        {
+            get { return this.folders; }
+        }
+
+        public IEnumerator<Folder> GetEnumerator()
+        {
+            return this.folders.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return this.GetEnumerator();
+        }
     }
 
     public enum WellKnownFolderName
@@ -64,6 +132,7 @@ namespace Microsoft.Exchange.WebServices.Data
         Outbox,
         SentItems,
         Tasks,
+        MsgFolderRoot,
     }
 
     public class FolderId

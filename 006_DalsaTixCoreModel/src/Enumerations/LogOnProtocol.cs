@@ -155,5 +155,23 @@ namespace DalsaTix.Core.Model.Enumerations
         TransactionService,
         [EnumMember]
         TwoFivePointSdk,
+        [EnumMember]
+        Server,
+        [EnumMember]
+        WinService,
+        [EnumMember]
+        Integration,
+        [EnumMember]
+        Intranet,
+        [EnumMember]
+        CustomHttpHeader,
+        [EnumMember]
+        NoneOrDefault,
+        [EnumMember]
+        IntegrationServices,
+        [EnumMember]
+        PluginProtocol,
+        [EnumMember]
+        AgilityServices,
     }
 }

@@ -682,5 +682,6 @@ namespace DalsaTix.Core.Model.Enumerations
         UnnamedComplex = 32773,
         [EnumMember]
         World = 32774,
+        Data = 29513,
     }
 }

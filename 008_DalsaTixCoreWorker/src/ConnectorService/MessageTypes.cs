@@ -47,6 +47,9 @@ namespace DalsaTix.Core.Worker.ConnectorService
     [XmlType(AnonymousType = true, Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
     public class InterfaceProperties
     {
+        /// <remarks/>
+        [XmlElement("SupportedFunction")]
+        public string[] SupportedFunctions { get; set; }
     }
 
     /// <remarks/>
@@ -226,6 +229,8 @@ namespace DalsaTix.Core.Worker.ConnectorService
     [XmlType(AnonymousType = true, Namespace = "http://www.topcall.com/2005/MicroWorkflows")]
     public class TestFolderExport
     {
+        /// <remarks/>
+        public FolderExportType FolderExport { get; set; }
     }
 
     /// <remarks/>
@@ -701,6 +706,25 @@ namespace DalsaTix.Core.Worker.ConnectorService
         /// <remarks/>
         [XmlElement(Order = 1)]
         public int ExportFlags { get; set; }
+    }
+
+    /// <summary>
+    /// The bits of FolderExportType.ExportFlags: the formats a message is archived in (OR-ed).
+    /// </summary>
+    [Flags]
+    public enum FolderExportFlagsType
+    {
+        /// <remarks/>
+        None = 0,
+
+        /// <remarks/>
+        ExportAsSingleFile = 0x01,
+
+        /// <remarks/>
+        ExportAsEml = 0x02,
+
+        /// <remarks/>
+        ExportAsXml = 0x04,
     }
 
     /// <remarks/>
