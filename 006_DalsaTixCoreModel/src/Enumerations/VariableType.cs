@@ -682,6 +682,7 @@ namespace DalsaTix.Core.Model.Enumerations
         UnnamedComplex = 32773,
         [EnumMember]
         World = 32774,
+        [EnumMember]
         Data = 29513,
     }
 }
