@@ -677,7 +677,7 @@ namespace DalsaTix.Core.Services
                     var docTypesChunkingConfigurations = GlobalSettings.ServerSettings.ServerEntity.AIRagSettings.MimeTypeChunkingConfiguration.DocumentTypesChunkingConfigurations;
                     foreach (DocumentGroup exportedGroup in spaPackageExportHelper.ExtractionGroups)
                     {
-                        foreach (DocumentType documentType in exportedGroup.DocumentTypes)
+                        foreach (var documentType in exportedGroup.DocumentTypes)
                         {
                             var documentTypesChunkingConfigurations = docTypesChunkingConfigurations.Find(x => x.DocumentTypeIdentity.Id == documentType.Identity.Id);
                             if (documentTypesChunkingConfigurations != null)
@@ -847,7 +847,7 @@ namespace DalsaTix.Core.Services
                     var docTypeRetentionPolicies = GlobalSettings.ServerSettings.ServerEntity.RetentionPolicyServerSettings.DocumentTypeRetentionPolicies;
                     foreach (DocumentGroup exportedGroup in spaPackageExportHelper.ExtractionGroups)
                     {
-                        foreach (DocumentType documentType in exportedGroup.DocumentTypes)
+                        foreach (var documentType in exportedGroup.DocumentTypes)
                         {
                             var docTypeRetentionPolicy = docTypeRetentionPolicies.Find(x => x.DocumentTypeId == documentType.Identity.Id);
                             if (docTypeRetentionPolicy != null)

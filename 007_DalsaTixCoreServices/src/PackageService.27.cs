@@ -409,7 +409,7 @@ namespace DalsaTix.Core.Services
         private void UpdateTableFieldForIsVerificationDisplayField(DocumentGroup documentGroup)
         {
             // Iterate through all document types...
-            foreach (DocumentType documentType in documentGroup.DocumentTypes)
+            foreach (var documentType in documentGroup.DocumentTypes)
             {
                 foreach (FieldGroup fieldGroup in documentType.FieldGroups)
                 {

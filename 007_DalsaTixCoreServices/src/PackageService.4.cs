@@ -194,7 +194,7 @@ namespace DalsaTix.Core.Services
                 // setting, or any stored user name, takes the credentials branch.
                 if (usernameSetting != null && String.IsNullOrEmpty(usernameSetting.Value) && String.IsNullOrEmpty(userNameSecret.Value))
                 {
-                    using (Agility.Sdk.Model.Factories.SdkServiceChannelFactory<Agility.Sdk.Model.Interfaces.Services.IWindowsUserService> windowsUserServiceChannelFactory = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkWindowsUserServiceChannelFactory(deploymentServer.URL, CaptureRuntimeProcessor.CreateBinding(deploymentServer.URL, false, ignorePasswordExporation: true, useDefaultMessageSecuritySettings: false)))
+                    using (Agility.Sdk.Model.Factories.SdkServiceChannelFactory<Agility.Sdk.Model.Interfaces.Services.IWindowsUserService> windowsUserServiceChannelFactory = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkWindowsUserServiceChannelFactory(deploymentServer.URL, CaptureRuntimeProcessor.CreateBinding(deploymentServer.URL, false, true, false)))
                     {
                         Agility.Sdk.Model.Interfaces.Services.IWindowsUserService windowsUserServiceClient = windowsUserServiceChannelFactory.CreateChannel();
                         using (OperationContextScope scope = new OperationContextScope((IContextChannel)windowsUserServiceClient))
@@ -208,7 +208,7 @@ namespace DalsaTix.Core.Services
                         }
                     }
 
-                    using (Agility.Sdk.Model.Factories.SdkServiceChannelFactory<Agility.Sdk.Model.Interfaces.Services.IPackageService> packageServiceChannelFactory = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkPackageServiceChannelFactory(deploymentServer.URL, CaptureRuntimeProcessor.CreateBinding(deploymentServer.URL, false, ignorePasswordExporation: true, useDefaultMessageSecuritySettings: false)))
+                    using (Agility.Sdk.Model.Factories.SdkServiceChannelFactory<Agility.Sdk.Model.Interfaces.Services.IPackageService> packageServiceChannelFactory = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkPackageServiceChannelFactory(deploymentServer.URL, CaptureRuntimeProcessor.CreateBinding(deploymentServer.URL, false, true, false)))
                     {
                         Agility.Sdk.Model.Interfaces.Services.IPackageService packageServiceClient = packageServiceChannelFactory.CreateChannel();
                         using (OperationContextScope scope = new OperationContextScope((IContextChannel)packageServiceClient))
@@ -258,7 +258,7 @@ namespace DalsaTix.Core.Services
                     }
 
                     // Unlike the Windows branch, this binding does not ignore password expiration.
-                    using (Agility.Sdk.Model.Factories.SdkServiceChannelFactory<Agility.Sdk.Model.Interfaces.Services.IPackageService> packageServiceChannelFactory = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkPackageServiceChannelFactory(deploymentServer.URL, CaptureRuntimeProcessor.CreateBinding(deploymentServer.URL, false, ignorePasswordExporation: false, useDefaultMessageSecuritySettings: false)))
+                    using (Agility.Sdk.Model.Factories.SdkServiceChannelFactory<Agility.Sdk.Model.Interfaces.Services.IPackageService> packageServiceChannelFactory = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkPackageServiceChannelFactory(deploymentServer.URL, CaptureRuntimeProcessor.CreateBinding(deploymentServer.URL, false, false, false)))
                     {
                         Agility.Sdk.Model.Interfaces.Services.IPackageService packageServiceClient = packageServiceChannelFactory.CreateChannel();
                         using (OperationContextScope scope = new OperationContextScope((IContextChannel)packageServiceClient))

@@ -32,7 +32,7 @@ namespace DalsaTix.Core.Services
         {
             // Source control is checked only while it is enabled globally; with it off, unlock and
             // delete go ahead with no check-out lookup.
-            if (GlobalSettings.isSourceControlEnabled)
+            if (Model.GlobalSettings.isSourceControlEnabled)
             {
                 SourceControlReader sourceControlReader = new SourceControlReader();
                 SourceControlItemIdentity identity = new SourceControlItemIdentity();

@@ -1668,7 +1668,7 @@ namespace DalsaTix.Core.Services
 
                             if (aggregateObject.DocumentTypeVariantCollection.Count > 0)
                             {
-                                foreach (DocumentType documentType in extractionGroup.DocumentTypes)
+                                foreach (var documentType in extractionGroup.DocumentTypes)
                                 {
                                     foreach (DalsaTix.Core.Model.Capture.Variant.DocumentTypeVariant documentTypeVariant in aggregateObject.DocumentTypeVariantCollection)
                                     {

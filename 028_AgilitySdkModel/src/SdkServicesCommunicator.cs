@@ -467,7 +467,7 @@ namespace Agility.Sdk.Model
 
         public static SdkServiceChannelFactory<IUserService> CreateSdkUserServiceChannelFactory()
         {
-            return CreateSdkUserServiceChannelFactory(null, null);
+            return CreateSdkUserServiceChannelFactory((Binding)null, null);
         }
 
         public static SdkServiceChannelFactory<IUserService> CreateSdkUserServiceChannelFactory(Binding binding = null, IEndpointBehavior endpointBehavior = null)
@@ -520,6 +520,51 @@ namespace Agility.Sdk.Model
         {
             EndpointAddress endPointAddress = SetupEndpointAddress(targetUrl, "LinkedServerService.svc");
             return new SdkServiceChannelFactory<ILinkedServerService>("SdkStreamingRemoteClientCertLinkedServerServiceEndpoint", endPointAddress, binding);
+        }
+
+        /// <summary>
+        /// A channel factory for the WindowsUser service of the SDK services at another server's URL (a deployment target).
+        /// </summary>
+        public static SdkServiceChannelFactory<IWindowsUserService> CreateSdkWindowsUserServiceChannelFactory(string targetUrl, Binding binding)
+        {
+            EndpointAddress endPointAddress = SetupEndpointAddress(targetUrl, "WindowsUserService.svc");
+            return new SdkServiceChannelFactory<IWindowsUserService>("SdkWindowsUserServiceEndpoint", endPointAddress, binding);
+        }
+
+        /// <summary>
+        /// A channel factory for the User service of the SDK services at another server's URL (a deployment target).
+        /// </summary>
+        public static SdkServiceChannelFactory<IUserService> CreateSdkUserServiceChannelFactory(string targetUrl, Binding binding)
+        {
+            EndpointAddress endPointAddress = SetupEndpointAddress(targetUrl, "UserService.svc");
+            return new SdkServiceChannelFactory<IUserService>("SdkUserServiceEndpoint", endPointAddress, binding);
+        }
+
+        /// <summary>
+        /// A channel factory for the Package service of the SDK services at another server's URL (a deployment target).
+        /// </summary>
+        public static SdkServiceChannelFactory<IPackageService> CreateSdkPackageServiceChannelFactory(string targetUrl, Binding binding)
+        {
+            EndpointAddress endPointAddress = SetupEndpointAddress(targetUrl, "PackageService.svc");
+            return new SdkServiceChannelFactory<IPackageService>("SdkPackageServiceEndpoint", endPointAddress, binding);
+        }
+
+        /// <summary>
+        /// A channel factory for the PackageStreaming service of the SDK services at another server's URL (a deployment target).
+        /// </summary>
+        public static SdkServiceChannelFactory<IPackageStreamingService> CreateSdkPackageStreamingServiceChannelFactory(string targetUrl, Binding binding)
+        {
+            EndpointAddress endPointAddress = SetupEndpointAddress(targetUrl, "PackageStreamingService.svc");
+            return new SdkServiceChannelFactory<IPackageStreamingService>("SdkPackageStreamingServiceEndpoint", endPointAddress, binding);
+        }
+
+        /// <summary>
+        /// A channel factory for the Streaming service of the SDK services at another server's URL (a deployment target).
+        /// </summary>
+        public static SdkServiceChannelFactory<IStreamingService> CreateSdkStreamingServiceChannelFactory(string targetUrl, Binding binding)
+        {
+            EndpointAddress endPointAddress = SetupEndpointAddress(targetUrl, "StreamingService.svc");
+            return new SdkServiceChannelFactory<IStreamingService>("SdkStreamingServiceEndpoint", endPointAddress, binding);
         }
 
         #endregion

@@ -1195,5 +1195,8 @@ namespace DalsaTix.Common.Audit
         UpgradeJobs = 408,
         WebServiceActivityFailed = 409,
         WordCloudControlAnalysis = 410,
+        SolutionRollbackSucceeded = 411,
+        SolutionRollbackFailed = 412,
+        PackageDeploySucceeded = 413,
 	}
 }

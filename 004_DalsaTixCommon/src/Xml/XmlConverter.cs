@@ -28,7 +28,7 @@ namespace DalsaTix.Common.Xml
     /// </returns>
     [SuppressMessage("Microsoft.Usage", "CA2200:RethrowToPreserveStackDetails", Justification = "ok")]
     [SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames", MessageId = "object", Justification = "objectData is the best word for this parameter")]
-    public static string ConvertToXml(object objectData)
+    public static string ConvertToXml(this object objectData)
     {
       TextWriter writer = null;
       if (objectData == null)

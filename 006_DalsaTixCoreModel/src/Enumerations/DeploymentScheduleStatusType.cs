@@ -22,6 +22,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Deployment failed.
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Failed
+        Failed,
+        [System.Runtime.Serialization.EnumMember]
+        Success,
+        [System.Runtime.Serialization.EnumMember]
+        Failure,
     }
 }

@@ -110,5 +110,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Forms,
         [EnumMember]
         CEWA,
+        [EnumMember]
+        Management,
     }
 }

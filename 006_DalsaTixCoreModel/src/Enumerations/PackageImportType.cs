@@ -83,5 +83,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Normal,
         Spa,
         Unknown,
+        [EnumMember]
+        ProcessAndForm,
     }
 }

@@ -13,6 +13,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Old,
         [EnumMember]
-        Same
+        Same,
+        [EnumMember]
+        Different,
+        [EnumMember]
+        ModifiedInRight,
+        [EnumMember]
+        Equal,
+        [EnumMember]
+        MissingInRight,
     }
 }

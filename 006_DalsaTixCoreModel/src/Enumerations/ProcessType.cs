@@ -198,5 +198,15 @@ namespace DalsaTix.Core.Model.Enumerations
         WoflowBusinessRuleDecisionTable = 99,
         [EnumMember]
         Workflow = 100,
+        [EnumMember]
+        BPMProcess = 101,
+        [EnumMember]
+        Page = 102,
+        [EnumMember]
+        Script = 103,
+        [EnumMember]
+        Interface = 104,
+        [EnumMember]
+        Function = 105,
     }
 }

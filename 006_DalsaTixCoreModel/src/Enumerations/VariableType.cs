@@ -668,5 +668,19 @@ namespace DalsaTix.Core.Model.Enumerations
         TimeSpan = 29511,
         [EnumMember]
         MemoField = 29512,
+        [EnumMember]
+        Password = 29513,
+        [EnumMember]
+        EncryptedString = 29514,
+        [EnumMember]
+        HttpHeaders = 29515,
+        [EnumMember]
+        EncryptedHttpHeaders = 29516,
+        [EnumMember]
+        RecognizedPage = 29517,
+        [EnumMember]
+        RecognizedDocument = 29518,
+        [EnumMember]
+        ChecklistValue = 29519,
     }
 }

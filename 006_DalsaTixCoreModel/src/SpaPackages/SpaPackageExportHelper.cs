@@ -86,6 +86,56 @@ namespace DalsaTix.Core.Model.SpaPackages
             this.WorkerResources = new Model.Resources.WorkerResourceCollection();
         }
 
+        /// <summary>
+        /// Merges this helper with another into a new one: every collection holds this helper's items
+        /// followed by the other's; a single value is this helper's, or the other's where this one has none.
+        /// </summary>
+        /// <param name="other">The helper whose items follow this one's.</param>
+        /// <returns>A new helper holding the items of both.</returns>
+        public SpaPackageExportHelper GetAggregateObject(SpaPackageExportHelper other)
+        {
+            if (other == null)
+            {
+                return this;
+            }
+
+            SpaPackageExportHelper merged = new SpaPackageExportHelper();
+            foreach (System.Reflection.PropertyInfo property in typeof(SpaPackageExportHelper).GetProperties())
+            {
+                if (!property.CanRead || !property.CanWrite)
+                {
+                    continue;
+                }
+
+                object left = property.GetValue(this, null);
+                object right = property.GetValue(other, null);
+                System.Collections.IList leftList = left as System.Collections.IList;
+                System.Collections.IList rightList = right as System.Collections.IList;
+                if (leftList != null && rightList != null)
+                {
+                    System.Collections.IList mergedList = (System.Collections.IList)System.Activator.CreateInstance(property.PropertyType);
+                    foreach (object item in leftList)
+                    {
+                        mergedList.Add(item);
+                    }
+
+                    foreach (object item in rightList)
+                    {
+                        mergedList.Add(item);
+                    }
+
+                    property.SetValue(merged, mergedList, null);
+                }
+                else
+                {
+                    bool leftIsEmpty = left == null || (property.PropertyType.IsValueType && left.Equals(System.Activator.CreateInstance(property.PropertyType)));
+                    property.SetValue(merged, leftIsEmpty ? right : left, null);
+                }
+            }
+
+            return merged;
+        }
+
         [DataMember]
         public SpaPackageType SpaPackageType { get; set; }
 

@@ -1011,7 +1011,7 @@ namespace DalsaTix.Core.Model.Variables
         /// <param name="variableId">The variable identifier. </param>
         /// <param name="fieldId">The field identifier.  </param>
         /// <returns>Returns touple valure which consists of the non prefixed variable id and field id.</returns>
-        public static (string, string) RemoveVarIdPrefix(string variableId, string fieldId)
+        public static (string, string) RemoveVarIdPrefix(string variableId, string fieldId = "")
         {
             return Variable.RemoveVarIdPrefix(variableId, fieldId, processChildField: true);
         }

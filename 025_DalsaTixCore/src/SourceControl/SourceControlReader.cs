@@ -131,7 +131,7 @@ namespace DalsaTix.Core.SourceControl
         /// <summary>
         /// GetItemCheckoutWorkingFolder.
         /// </summary>
-        public string GetItemCheckoutWorkingFolder(SourceControlItemIdentity itemIdentity, ResourceIdentity loggedOnResourceIdentity, bool ignoreResourceCheckedOutValidation)
+        public string GetItemCheckoutWorkingFolder(SourceControlItemIdentity itemIdentity, ResourceIdentity loggedOnResourceIdentity, bool ignoreResourceCheckedOutValidation = false)
         {
             // The empty string is always overwritten, so whatever the repository returns, null
             // included, is passed on as is.

@@ -17,6 +17,38 @@ namespace DalsaTix.Core.Upgrade
     /// </summary>
     public class Target
     {
+        private static readonly System.Text.RegularExpressions.Regex TableReference = new System.Text.RegularExpressions.Regex(
+            @"\b(FROM|JOIN)\s+(\[?[A-Za-z_][\w]*\]?(?:\.\[?[A-Za-z_][\w]*\]?)*)(\s+(?:AS\s+)?(?!(?:WHERE|ON|INNER|LEFT|RIGHT|FULL|CROSS|OUTER|JOIN|GROUP|ORDER|HAVING|UNION|WITH)\b)[A-Za-z_]\w*)?(?!\s*WITH\s*\()",
+            System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        /// <summary>
+        /// Upgrades the XML of targets exported by an older version: each GeneratedSql statement that is a
+        /// SELECT gets the WITH (NOLOCK) hint on every table it reads (after the table's alias, if any),
+        /// so that target queries read without taking shared locks, as the current designer writes them.
+        /// </summary>
+        /// <param name="targetsXml">The exported targets XML.</param>
+        /// <returns>The upgraded targets XML.</returns>
+        public string Import(string targetsXml)
+        {
+            if (string.IsNullOrEmpty(targetsXml))
+            {
+                return targetsXml;
+            }
+
+            var document = new System.Xml.XmlDocument();
+            document.LoadXml(targetsXml);
+            foreach (System.Xml.XmlNode node in document.GetElementsByTagName("GeneratedSql"))
+            {
+                string sql = node.InnerText;
+                if (sql.TrimStart().StartsWith("SELECT", StringComparison.OrdinalIgnoreCase) && sql.IndexOf("WITH (NOLOCK)", StringComparison.OrdinalIgnoreCase) == -1)
+                {
+                    node.InnerXml = this.XmlEncode(TableReference.Replace(sql, match => match.Value + " WITH (NOLOCK)"));
+                }
+            }
+
+            return document.OuterXml;
+        }
+
         /// <summary>
         /// Encode given XML String
         /// </summary>

@@ -23,7 +23,7 @@ namespace DalsaTix.Core.Integration.Factories
         /// <exception cref="ExceptionHandler">
         /// If GetType() of provided instance is unsupported.
         /// </exception>
-        public static ISourceControlCommunicator CreateCommunicator(SourceControlCommunicatorType communicatorType)
+        public static ISourceControlCommunicator CreateCommunicator(SourceControlCommunicatorType communicatorType = SourceControlCommunicatorType.GIT)
         {
             // Git is the only supported type.
             ISourceControlCommunicator communicator = null;

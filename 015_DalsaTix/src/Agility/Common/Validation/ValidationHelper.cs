@@ -111,6 +111,52 @@ namespace Agility.Common.Validation
             return result;
         }
 
+        /// <summary>
+        /// Checks an uploaded file named as an SVG image (by its name's extension) for content that a
+        /// browser would run or load (CommonConstants.SvgDisallowed); other files pass unchecked. The
+        /// content is read from the bytes, else from the stream, which is rewound afterwards.
+        /// </summary>
+        public static void ValidateSvgFile(byte[] fileData, System.IO.Stream fileStream, string fileName)
+        {
+            if (string.IsNullOrEmpty(fileName) || !fileName.EndsWith("." + DalsaTix.Common.Constants.CommonConstants.Svg, StringComparison.OrdinalIgnoreCase))
+            {
+                return;
+            }
+
+            string content = null;
+            if (fileData != null)
+            {
+                content = System.Text.Encoding.UTF8.GetString(fileData);
+            }
+            else if (fileStream != null && fileStream.CanRead)
+            {
+                long position = fileStream.CanSeek ? fileStream.Position : 0;
+                content = new System.IO.StreamReader(fileStream, System.Text.Encoding.UTF8, true, 4096, true).ReadToEnd();
+                if (fileStream.CanSeek)
+                {
+                    fileStream.Position = position;
+                }
+            }
+
+            if (content == null)
+            {
+                return;
+            }
+
+            if (content.IndexOf("<svg", StringComparison.OrdinalIgnoreCase) < 0)
+            {
+                throw ExceptionHandler.CreateUserException(ErrorCode.IncompatibleSvgFile, null, fileName);
+            }
+
+            foreach (string disallowed in DalsaTix.Common.Constants.CommonConstants.SvgDisallowed)
+            {
+                if (content.IndexOf(disallowed, StringComparison.OrdinalIgnoreCase) >= 0)
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.SvgHasMaliciousContent, null, fileName);
+                }
+            }
+        }
+
         private static ArgumentException InvalidValue(string value)
         {
             return new ArgumentException(ErrorStrings.GetErrorString(ErrorCode.DasParmInvalidType, value), "value");
