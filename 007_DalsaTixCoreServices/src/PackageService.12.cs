@@ -74,9 +74,9 @@ namespace DalsaTix.Core.Services
             ResourceIdentity resourceIdentity,
             StringCollection associationsRead,
             ItemAssociationsOptions itemAssociations,
-            FormIdentityCollection formIdentityCollection,
-            FormTemplateIdentityCollection formTemplateIdentityCollection,
-            bool isFormTemplate)
+            FormIdentityCollection forms = null,
+            FormTemplateIdentityCollection formTemplates = null,
+            bool isFormTemplate = false)
         {
             FormImporterExporter formImporterExporter = new FormImporterExporter(resourceIdentity);
             FormReader formReader = new FormReader();
@@ -148,14 +148,14 @@ namespace DalsaTix.Core.Services
                         // and stops the package.
                         if ((int)ex.ErrorCode == (int)ErrorCode.FormDoesNotExist)
                         {
-                            // The warning is built from the caller's whole formIdentityCollection,
+                            // The warning is built from the caller's whole form collection,
                             // not from this item alone.
-                            AddPackageAssociationWarningsForForms(spaPackageData, formIdentityCollection, ex);
+                            AddPackageAssociationWarningsForForms(spaPackageData, forms, ex);
                             continue;
                         }
                         else if ((int)ex.ErrorCode == (int)ErrorCode.FormTemplateDoesNotExist)
                         {
-                            AddPackageAssociationWarningsForFormTemplates(spaPackageData, formTemplateIdentityCollection, ex);
+                            AddPackageAssociationWarningsForFormTemplates(spaPackageData, formTemplates, ex);
                             continue;
                         }
                         else
@@ -189,7 +189,7 @@ namespace DalsaTix.Core.Services
                         entityDefinitionsIdentities.RetrieveEntityData = true;
                         // The entity definitions read here are the set that the three entity scans
                         // below resolve against. They are read again for every form.
-                        SPPEntityDefinitionCollection spEntityDefintionCollection = serverReader.GetEntityDefinitions(entityDefinitionsIdentities);
+                        SPPEntityDefinitionCollection spEntityDefintionCollection = serverReader.GetEntityDefinitions(entityDefinitionsIdentities, DalsaTix.Core.Model.Enumerations.DataFormat.Xml);
 
                         spaPackageItemAssociation.GetLookupsUsedInFormControls(form, lookupIdentityCollection);
 

@@ -57,7 +57,7 @@ namespace DalsaTix.Core.Services
 
                 // includeBusinessRules is false because the rules that started this lookup have
                 // already been added to the package.
-                this.GetProcessAssociations(spaPackageData, spaPackageItem, resourceIdentity, associationsRead, itemAssociations, includeBusinessRules: false);
+                this.GetProcessAssociations(spaPackageData, spaPackageItem, resourceIdentity, associationsRead, itemAssociations, false);
             }
         }
 
@@ -83,7 +83,7 @@ namespace DalsaTix.Core.Services
                 // InternalGetCustomServiceAssociations.
                 SpaPackageItem spaPackageItem = new SpaPackageItem { ItemType = SpaPackageItemType.CustomService, ItemIds = categories };
 
-                this.GetProcessAssociations(spaPackageData, spaPackageItem, resourceIdentity, associationsRead, itemAssociations, includeBusinessRules: false);
+                this.GetProcessAssociations(spaPackageData, spaPackageItem, resourceIdentity, associationsRead, itemAssociations, false);
             }
         }
 
@@ -319,7 +319,7 @@ namespace DalsaTix.Core.Services
 
             foreach (var categoryIdentity in categoryCollection)
             {
-                FilteredVariableCollection variables = new FilteredVariableCollection();
+                VariableCollection variables = new VariableCollection();
                 ServerVariablesFilter serverVariablesFilter = new ServerVariablesFilter();
                 // Variables are read for this server only, one category at a time, and combined
                 // through AddUnique so a variable found under several categories is stored once.
@@ -467,7 +467,7 @@ namespace DalsaTix.Core.Services
 
             if (itemAssociations.ShowProcessAssociations && packageItem.ItemIds.Count > 0)
             {
-                GetProcessAssociations(spaPackageData, packageItem, resourceIdentity, associationsRead, itemAssociations, includeBusinessRules: false);
+                GetProcessAssociations(spaPackageData, packageItem, resourceIdentity, associationsRead, itemAssociations, false);
             }
         }
         private ProcessIdentityCollection GetProcessesForCategories(PackageArtifactFilter packageArtifactFilter)

@@ -58,25 +58,11 @@ namespace DalsaTix.Core.Services
                     // stream, which is never read. As a result, zippedstream gets no capture
                     // bundle and only the returned model is used.
                     Stream stream = new MemoryStream();
-                    captureDataExport = config.Export(
-                                            classificationGroups: classificationGroups,
-                                            formStrings: null,
-                                            folders: folders,
-                                            captureBundleStream: stream,
-                                            includeProjectDirectory: false,
-                                            isSourceControlExport: true,
-                                            excludeCaptureTrainingSets: excludeCaptureTrainingSets);
+                    captureDataExport = config.Export(classificationGroups, null, folders, stream, false, excludeTrainingSets: excludeCaptureTrainingSets);
                 }
                 else
                 {
-                    captureDataExport = config.Export(
-                                            classificationGroups: classificationGroups,
-                                            formStrings: null,
-                                            folders: folders,
-                                            captureBundleStream: zippedstream,
-                                            includeProjectDirectory: false,
-                                            isSourceControlExport: false,
-                                            excludeCaptureTrainingSets: excludeCaptureTrainingSets);
+                    captureDataExport = config.Export(classificationGroups, null, folders, zippedstream, false, excludeTrainingSets: excludeCaptureTrainingSets);
                 }
 
                 // Extraction groups asked for directly are gathered into the helper by

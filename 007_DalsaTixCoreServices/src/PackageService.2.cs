@@ -415,7 +415,7 @@ namespace DalsaTix.Core.Services
                 {
                     // The manifest comparison works from the summary XML, not the whole package.
                     // The same XML is returned to the caller on the result.
-                    SpaPackageComparisonSummary2 comparisonSummary = new SpaPackageComparisonSummary2(ComparePackagesUsingManifest(sessionId, packageInfoXml));
+                    SpaPackageComparisonSummary2 comparisonSummary = new SpaPackageComparisonSummary2(ComparePackagesUsingManifest(sessionId, packageInfoXml, null));
                     comparisonSummary.PackageInfoXml = packageInfoXml;
                     return comparisonSummary;
                 }

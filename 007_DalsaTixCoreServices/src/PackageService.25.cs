@@ -442,10 +442,10 @@ namespace DalsaTix.Core.Services
           {
             foreach (WorkAllocationRuleData ruleData in workAllocationRuleEntity.RuleData)
             {
-              if (!string.IsNullOrEmpty(ruleData.WorkType))
+              if (ruleData.WorkType != null && !string.IsNullOrEmpty(ruleData.WorkType.Id))
               {
-                spaPackageData.WorkTypes.AddUnique(new WorkQueueDefinitionIdentity { Id = ruleData.WorkType });
-                workAllocationRuleWorkTypeIds.AddUniqueString(ruleData.WorkType);
+                spaPackageData.WorkTypes.AddUnique(new WorkQueueDefinitionIdentity { Id = ruleData.WorkType.Id });
+                workAllocationRuleWorkTypeIds.AddUniqueString(ruleData.WorkType.Id);
               }
 
               // Rule data may hold only a process name, so the id is looked up from the name. A
@@ -592,7 +592,7 @@ namespace DalsaTix.Core.Services
       NavigationMenuCollection navigationMenuCollection = serverReader.GetNavigationMenusByIdentities(packageItem.ItemIds);
       // All session variables are loaded once here, so the recursive tree walk matches names in
       // memory instead of querying per node.
-      SessionVariableCollection allSessionVariables = variableReader.GetSessionVariables();
+      SessionVariableCollection allSessionVariables = variableReader.GetSessionVariables(new SessionVariableFilter());
       var formSpaPackageItem = new SpaPackageItem { ItemType = SpaPackageItemType.Form, ItemIds = new StringCollection() };
       var imageSpaPackageItem = new SpaPackageItem { ItemType = SpaPackageItemType.Asset, ItemIds = new StringCollection() };
 

@@ -139,7 +139,7 @@ namespace DalsaTix.Core.Services
                 {
                     // A form id that no longer resolves is skipped so the rest of the package can
                     // still be gathered. Any other user error is rethrown with its original stack.
-                    if (ex.ErrorCode.Equals(Localization.Id.ErrorFormNotFoundForId))
+                    if (ex.ErrorCode.Equals(ErrorCode.FormNameNotFound))
                     {
                         continue;
                     }
@@ -173,7 +173,7 @@ namespace DalsaTix.Core.Services
                 catch (UserException ex)
                 {
                     // A missing template is skipped, as with forms. Other errors are rethrown.
-                    if (ex.ErrorCode.Equals(Localization.Id.ErrorFormTemplateNotFoundForId))
+                    if (ex.ErrorCode.Equals(ErrorCode.FormNameNotFound))
                     {
                         continue;
                     }

@@ -39,6 +39,7 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Scripting;
     using Agility.Sdk.Model;
     using Galtarix.Reporting.Integration;
+    using Sdk = Agility.Sdk;
 
 
     /// <summary>
@@ -175,7 +176,7 @@ namespace DalsaTix.Core.Services
 
                         using (var scope = new OperationContextScope((IContextChannel)windowUserServiceClient))
                         {
-                            short authenticationProtocol = (short)AuthenticationProtocol.Windows;
+                            short authenticationProtocol = (short)DalsaTix.Core.Model.Enumerations.LogOnProtocol.Ide;
                             Logger.LogMessage("Before calling Windows Authentication");
                             tempSessionId = windowUserServiceClient.LogOnWithWindowsAuthentication(authenticationProtocol, true).SessionId;
                             // Marks the remote session as opened by this call, so it is logged off
@@ -217,7 +218,7 @@ namespace DalsaTix.Core.Services
                             // The password comes from the server settings through GetPassword. The
                             // protocol is still set to Windows on this path.
                             userCredentails.Password = this.GetPassword(deploymentServer);
-                            userCredentails.LogOnProtocol = (short)AuthenticationProtocol.Windows;
+                            userCredentails.LogOnProtocol = (short)DalsaTix.Core.Model.Enumerations.LogOnProtocol.Ide;
                             Logger.LogMessage("Before calling with username and password");
                             var session = userClient.GetSessionWithPassword(userCredentails);
                             tempSessionId = session.SessionId;
@@ -310,7 +311,7 @@ namespace DalsaTix.Core.Services
                             var serializedSackageOptions = JsonConverter.ConvertToJson(sdkModelImportArtifactOptions);
                             // The header names come from RequestHeader values, so the remote side
                             // must read the same names.
-                            WebOperationContext.Current.OutgoingRequest.Headers.Add(RequestHeader.ArtifactImportOptions.ToString(), serializedSackageOptions);
+                            WebOperationContext.Current.OutgoingRequest.Headers.Add("ArtifactImportOptions", serializedSackageOptions);
 
                             var remoteUserCredential = new Sdk.Model.LinkedServers.UserCredentials();
                             var userNameDeployServerSetting = deploymentServer.DeployServerSettings.FirstOrDefault(x => x.Name == "Username");
@@ -322,7 +323,7 @@ namespace DalsaTix.Core.Services
                             remoteUserCredential.Password = this.GetPassword(deploymentServer);
 
                             var serializedUserCredential = JsonConverter.ConvertToJson(remoteUserCredential);
-                            WebOperationContext.Current.OutgoingRequest.Headers.Add(RequestHeader.UserCredentials.ToString(), serializedUserCredential);
+                            WebOperationContext.Current.OutgoingRequest.Headers.Add("UserCredentials", serializedUserCredential);
                             WebOperationContext.Current.OutgoingRequest.Headers.Add("SessionId", tempSessionId);
                         }
 

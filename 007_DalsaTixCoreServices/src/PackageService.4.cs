@@ -80,7 +80,7 @@ namespace DalsaTix.Core.Services
                             {
                                 Model.DeploymentSchedules.DeploymentScheduleImportResult deploymentScheduleImportResult = new Model.DeploymentSchedules.DeploymentScheduleImportResult();
                                 deploymentScheduleImportResult.DeploymentServerIdentity = deploymentServerIdentity;
-                                deploymentScheduleImportResult.ImportItemResults = importArtifactsResult.SpaPackageImportResult;
+                                deploymentScheduleImportResult.ImportItemResults = this.BuildErrorsAndWarnings(importArtifactsResult, new Model.SpaPackages.ImportItemResultCollection());
                                 deploymentScheduleHistory.ErrorResult.DeploymentItemsResult.Add(deploymentScheduleImportResult);
                                 deploymentScheduleHistory.Status = Model.Enumerations.DeploymentScheduleStatusType.Failure;
                                 this.AddAuditEntrieForDeploymentSchedule(deploymentScheduleHistory.Status, resourceIdentity, deploymentServerIdentity, deploymentScheduleHistory.ScheduleIdentity, null);
@@ -144,7 +144,7 @@ namespace DalsaTix.Core.Services
         /// Scheduled runs turn a deployment exception into a history entry plus an audit entry.
         /// Interactive runs rethrow it as a fault.
         /// </summary>
-        private void HandleExceptionDuringDeployment(Exception ex, bool isDeploymentScheduleExecution, Model.Resources.ResourceIdentity resourceIdentity, Model.DeploymentSchedules.DeploymentScheduleHistory deploymentScheduleHistory, Model.SpaPackages.DeploymentServerIdentity deploymentServerIdentity)
+        private void HandleExceptionDuringDeployment(Exception ex, bool isDeploymentScheduleExecution, Model.Resources.ResourceIdentity resourceIdentity, Model.DeploymentSchedules.DeploymentScheduleHistory deploymentScheduleHistory, Model.SpaPackages.DeploymentServerIdentity deploymentServerIdentity = null)
         {
             if (isDeploymentScheduleExecution)
             {
@@ -246,7 +246,7 @@ namespace DalsaTix.Core.Services
                                 userIdentity.Password = userNameAndPassword[1];
                             }
 
-                            userIdentity.LogOnProtocol = (Int16)Agility.Sdk.Model.Users.LogOnProtocol.Normal;
+                            userIdentity.LogOnProtocol = (Int16)DalsaTix.Core.Model.Enumerations.LogOnProtocol.Ide;
                             Logger.LogMessage("Before calling with username and password");
                             Agility.Sdk.Model.Users.Session remoteSession = userServiceClient.GetSessionWithPassword(userIdentity);
                             remoteSessionId = remoteSession.SessionId;
@@ -359,7 +359,7 @@ namespace DalsaTix.Core.Services
             return importArtifactsResult;
         }
 
-        private void AddAuditEntrieForDeploymentSchedule(Model.Enumerations.DeploymentScheduleStatusType deploymentScheduleStatus, Model.Resources.ResourceIdentity resourceIdentity, Model.SpaPackages.DeploymentServerIdentity deploymentServerIdentity, Model.JobSchedulers.JobScheduleIdentity jobScheduleIdentity, String exceptionMessage)
+        private void AddAuditEntrieForDeploymentSchedule(Model.Enumerations.DeploymentScheduleStatusType deploymentScheduleStatus, Model.Resources.ResourceIdentity resourceIdentity, Model.SpaPackages.DeploymentServerIdentity deploymentServerIdentity, Model.JobSchedulers.JobScheduleIdentity jobScheduleIdentity, String exceptionMessage = null)
         {
             string description = string.Empty;
             // Any status other than Success is audited with the non-success entry type.

@@ -161,7 +161,7 @@ namespace DalsaTix.Core.Services
 
                         using (new System.ServiceModel.OperationContextScope((System.ServiceModel.IContextChannel)serverSessionIdentityService))
                         {
-                            short logOnProtocol = (short)LogonProtocolEnum.IntegratedSecurity;
+                            short logOnProtocol = (short)DalsaTix.Core.Model.Enumerations.LogOnProtocol.Ide;
                             Logger.LogMessage("Before calling Windows Authentication", LogCategory.SdkCall);
                             // Only the Windows path sets logoffApplicationSession. The flag later
                             // decides logoff and is also passed to CreateBinding for the streaming
@@ -200,7 +200,7 @@ namespace DalsaTix.Core.Services
                                 userIdentityWithPassword.Password = usernamePassword[1];
                             }
 
-                            userIdentityWithPassword.LogOnProtocol = (short)LogonProtocolEnum.DefaultAgility;
+                            userIdentityWithPassword.LogOnProtocol = (short)DalsaTix.Core.Model.Enumerations.LogOnProtocol.Ide;
                             Logger.LogMessage("Before calling with username and password", LogCategory.SdkCall);
                             Agility.Sdk.Model.Users.Session session = serverSessionIdentityService.GetSessionWithPassword(userIdentityWithPassword);
                             deploymentServerSessionId = session.SessionId;

@@ -773,7 +773,7 @@ namespace DalsaTix.Core.Services
 
                     // All selected capture data is saved in one call. The returned collection has
                     // one result per item.
-                    CaptureImportResultCollection result = importExportHelper.SaveCaptureData(targetDocumentGroupCollection, targetFolderTypeCollection, targetClassificationGroupCollection, targetProjectInfoCollection, captureProfiles, targetFieldFormatterCollection, targetGlobalFieldValidatorCollection, resource, exportedPackageInfo.ExportedCaptureProjects, spaPackageImportResult, importOptions.OverwriteNonVersionedItems, spaPackageImportExportData.Version, exportedRegularExpression);
+                    var result = importExportHelper.SaveCaptureData(targetDocumentGroupCollection, targetFolderTypeCollection, targetClassificationGroupCollection, targetProjectInfoCollection, captureProfiles, targetFieldFormatterCollection, targetGlobalFieldValidatorCollection, resource, exportedPackageInfo.ExportedCaptureProjects, spaPackageImportResult, importOptions.OverwriteNonVersionedItems, spaPackageImportExportData.Version, exportedRegularExpression);
 
                     // Every result of a matched object type becomes an entry, so items saved
                     // without trouble are listed too, with neither Error nor Warning set. Null

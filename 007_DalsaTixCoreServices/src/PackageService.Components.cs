@@ -199,7 +199,7 @@ namespace DalsaTix.Core.Services
                     spaPackageExportHelper.SpaPackageType = package.SpaPackageType;
                     // Package data is gathered into the helper before the artifacts are exported,
                     // since ExportArtifacts reads from that helper.
-                    this.GetSpaPackageData(sessionId, package, spaPackageExportHelper, stream, allPackages, cachedBusinessRules, false, excludeProjectTrainingSets: excludeProjectTrainingSets);
+                    this.GetSpaPackageData(sessionId, package, spaPackageExportHelper, stream, allPackages, cachedBusinessRules, false, excludeCaptureTrainingSets: excludeProjectTrainingSets);
 
                     var spaPackageImportExportData = new SpaPackageImportExportData();
 

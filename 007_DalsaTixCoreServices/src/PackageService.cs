@@ -126,7 +126,7 @@ namespace DalsaTix.Core.Services
 
                 ResourceIdentity resourceIdentity = null;
 
-                return this.InternalGetPackage(sessionId, packageIdentity, isImportExport, true, out resourceIdentity);
+                return this.InternalGetPackage(sessionId, packageIdentity, isImportExport, true, ref resourceIdentity);
             }
             catch (Exception ex)
             {
@@ -168,7 +168,7 @@ namespace DalsaTix.Core.Services
             {
                 ResourceIdentity resourceIdentity = null;
 
-                var package = this.InternalGetPackage(sessionId, packageIdentity, false, false, out resourceIdentity);
+                var package = this.InternalGetPackage(sessionId, packageIdentity, false, false, ref resourceIdentity);
 
                 var spaPackageReader = new SpaPackageReader();
                 
@@ -217,7 +217,7 @@ namespace DalsaTix.Core.Services
             SpaPackageSummaryCollection packageCollection = null;
             try
             {
-                var session = Core.Users.SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
+                var session = Core.Users.SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
 
                 var categoryAccessor = new CategoryAccessor();
                 categoryAccessor.CheckCategoryAccess(filter.CategoryIdentity, session);
@@ -260,7 +260,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("packageIdentity", packageIdentity);
 
-                var session = Core.Users.SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
+                var session = Core.Users.SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
                 var memoryStream = (MemoryStream)this.GetSpaPackageDataStream(sessionId, packageIdentity, deploymentIdentity, false, session);
 
                 return memoryStream.ToArray();
@@ -278,7 +278,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("packageIdentity", packageIdentity);
                 ArgumentValidator.ValidateForNotNull("fileLocationToSave", fileLocationToSave);
 
-                var session = Core.Users.SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
+                var session = Core.Users.SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
 
                 if (ApplicationSettings.IsMultitenantDeployment)
                 {
@@ -304,12 +304,12 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
-                leftImportData = this.GetPackageImportData(leftPackage);
+                SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
+                leftImportData = this.GetPackageImportDataFromStream(new MemoryStream(leftPackage));
 
                 if (rightPackage != null)
                 {
-                    rightImportData = this.GetPackageImportData(rightPackage);
+                    rightImportData = this.GetPackageImportDataFromStream(new MemoryStream(rightPackage));
                     comparisonSummary = this.BuildPackagecomparisonSummary(leftImportData, rightImportData);
                     comparisonSummary.RightPackageSummary = rightImportData.PackageSummary;
                 }
@@ -338,7 +338,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
+                SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
 
                 leftImportData = XmlConverter.ConvertFromXml(leftPackageManifest, typeof(SpaPackageImportExportData)) as SpaPackageImportExportData;
                 RemoveSavedBusinessRules(leftImportData);
@@ -373,11 +373,10 @@ namespace DalsaTix.Core.Services
         {
             var importOptions = new PackageDataImportOptions();
             Stream input = null;
-            var streamingService = new StreamingService();
 
             try
             {
-                SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
+                SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
 
                 if (packageData != null)
                 {
@@ -386,8 +385,11 @@ namespace DalsaTix.Core.Services
 
                 importOptions.PackageData = input;
                 importOptions.SessionId = sessionId;
-                var result = new SpaPackageComparisonSummary(streamingService.GetImportSpaPackageData(importOptions));
-                return result;
+                using (var streamingFactory = CoreServicesCommunicator.CreateCoreStreamingServiceChannelFactory())
+                {
+                    var result = new SpaPackageComparisonSummary(streamingFactory.CreateChannel().GetImportSpaPackageData(importOptions));
+                    return result;
+                }
             }
             catch (Exception ex)
             {
@@ -421,7 +423,7 @@ namespace DalsaTix.Core.Services
                 var importResult = new SpaPackageImportResult();
                 var packageDataForImport = new SpaPackageImportExportData();
 
-                ResourceIdentity sessionResource = SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
+                ResourceIdentity sessionResource = SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
                 using (var inputStream = new MemoryStream(packageData))
                 {
                     packageDataForImport = this.GetPackageDataFromStream(inputStream);
@@ -441,12 +443,12 @@ namespace DalsaTix.Core.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("importOptions", importOptions);
-                var sessionResource = SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
+                var sessionResource = SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
                 var importResult = new SpaPackageImportResult();
                 var packageDataForImport = new SpaPackageImportExportData();
                 var tempImportOptions = new SpaPackageImportOptions();
 
-                SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
+                SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
 
                 using (var inputStream = new MemoryStream(packageData))
                 {
@@ -477,12 +479,12 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                var sessionResource = SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
+                var sessionResource = SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
                 var importResult = new SpaPackageImportResult();
                 var packageDataForImport = new SpaPackageImportExportData();
                 var tempImportOptions = new SpaPackageImportOptions();
 
-                SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
+                SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
 
                 using (var inputStream = new MemoryStream(packageData))
                 {
@@ -511,7 +513,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("importOptions", importOptions);
 
-                SessionValidator.Validate(ref sessionId, AclType.ProcessLibraryAdmin);
+                SessionValidator.Validate(ref sessionId, false, AclType.ProcessLibraryAdmin);
 
                 if (ApplicationSettings.IsMultitenantDeployment)
                 {
@@ -523,7 +525,7 @@ namespace DalsaTix.Core.Services
                 var packageImportResult = new PackageImportResult();
                 bool importSucceeded = false;
                 
-                packageImportResult.ErrorInfo = this.ProcessImportPackageFromFileErrors(spaPackageImportResult, out importSucceeded);
+                packageImportResult.ErrorInfo = this.ProcessImportPackageFromFileErrors(spaPackageImportResult, ref importSucceeded);
 
                 packageImportResult.ImportSucceeded = importSucceeded;
 

@@ -145,6 +145,25 @@ namespace DalsaTix.Core
             return null;
         }
 
+        /// <summary>
+        /// Returns the text of the named file of the package as a one-entry collection, or an empty
+        /// collection when the package has no such file.
+        /// </summary>
+        public DalsaTix.Core.Model.StringCollection ExtractFileToStringCollection(Stream package, string fileName)
+        {
+            DalsaTix.Core.Model.StringCollection contents = new DalsaTix.Core.Model.StringCollection();
+            Stream file = this.ExtractPackageStream(package, fileName);
+            if (file != null)
+            {
+                using (StreamReader reader = new StreamReader(file, Encoding.UTF8))
+                {
+                    contents.Add(reader.ReadToEnd());
+                }
+            }
+
+            return contents;
+        }
+
         private static ZipArchive OpenForReading(Stream package)
         {
             if (package.CanSeek)

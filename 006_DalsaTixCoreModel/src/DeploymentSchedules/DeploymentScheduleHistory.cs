@@ -5,6 +5,11 @@ namespace DalsaTix.Core.Model.DeploymentSchedules
     [DataContract]
     public class DeploymentScheduleHistory
     {
+        public DeploymentScheduleHistory()
+        {
+            this.ErrorResult = new DeploymentScheduleErrorResult();
+        }
+
         [DataMember]
         public DalsaTix.Core.Model.JobSchedulers.JobScheduleIdentity ScheduleIdentity { get; set; }
 
@@ -12,6 +17,6 @@ namespace DalsaTix.Core.Model.DeploymentSchedules
         public DalsaTix.Core.Model.Enumerations.DeploymentScheduleStatusType Status { get; set; }
 
         [DataMember]
-        public string ErrorResult { get; set; }
+        public DeploymentScheduleErrorResult ErrorResult { get; set; }
     }
 }

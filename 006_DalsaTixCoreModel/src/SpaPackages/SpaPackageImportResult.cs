@@ -63,6 +63,30 @@ namespace DalsaTix.Core.Model.SpaPackages
 		}
 
 		/// <summary>
+		/// Tells whether any artifact of the import, of whatever kind, failed with at least one error.
+		/// </summary>
+		/// <returns>True when some artifact's Error lists an error.</returns>
+		public bool CheckIfAnyArtefactFailedToImport()
+		{
+			foreach (System.Reflection.PropertyInfo property in this.GetType().GetProperties())
+			{
+				object value = property.GetIndexParameters().Length == 0 ? property.GetValue(this, null) : null;
+				System.Collections.IEnumerable items = value as System.Collections.IEnumerable;
+				foreach (object item in items != null && !(value is string) ? items : new[] { value })
+				{
+					System.Reflection.PropertyInfo errorProperty = item == null ? null : item.GetType().GetProperty("Error");
+					DalsaTix.Core.Model.Processes.ImportErrorsInfo error = errorProperty == null ? null : errorProperty.GetValue(item, null) as DalsaTix.Core.Model.Processes.ImportErrorsInfo;
+					if (error != null && error.Errors != null && error.Errors.Count > 0)
+					{
+						return true;
+					}
+				}
+			}
+
+			return false;
+		}
+
+		/// <summary>
 		/// Processes.
 		/// </summary>
 		[SuppressMessage("Microsoft.Design", "CA1006:DoNotNestGenericTypesInMemberSignatures", Justification = "This is required as agreed with Arch team")]

@@ -733,6 +733,38 @@ namespace DalsaTix.Core.Resource
         }
 
         /// <summary>
+        /// Get the role members of the given processes, from the model's string collection.
+        /// </summary>
+        public ResourceIdentityCollection GetRoleMembers(DalsaTix.Core.Model.StringCollection processIds)
+        {
+            return this.GetRoleMembers(ToStringCollection(processIds));
+        }
+
+        /// <summary>
+        /// Get the categories associated with the given resources, from the model's string collection.
+        /// </summary>
+        public ResourceSummaryCollection GetResourcesAssociatedCategories(DalsaTix.Core.Model.StringCollection resourceIds)
+        {
+            return this.GetResourcesAssociatedCategories(ToStringCollection(resourceIds));
+        }
+
+        private static StringCollection ToStringCollection(DalsaTix.Core.Model.StringCollection values)
+        {
+            if (values == null)
+            {
+                return null;
+            }
+
+            StringCollection result = new StringCollection();
+            foreach (string value in values)
+            {
+                result.Add(value);
+            }
+
+            return result;
+        }
+
+        /// <summary>
         /// Get role members, read through the repository.
         /// </summary>
         public ResourceIdentityCollection GetRoleMembers(StringCollection processIds)

@@ -45,7 +45,9 @@ namespace Agility.Sdk.Model.DeploymentSchedules
                 coreModelObject.ScheduleIdentity = this.ScheduleIdentity.ConvertToCoreModel();
             }
             coreModelObject.Status = (DalsaTix.Core.Model.Enumerations.DeploymentScheduleStatusType)this.Status;
-            coreModelObject.ErrorResult = this.ErrorResult;
+            coreModelObject.ErrorResult = string.IsNullOrEmpty(this.ErrorResult)
+                ? new DalsaTix.Core.Model.DeploymentSchedules.DeploymentScheduleErrorResult()
+                : (DalsaTix.Core.Model.DeploymentSchedules.DeploymentScheduleErrorResult)DalsaTix.Common.Xml.XmlConverter.ConvertFromXml(this.ErrorResult, typeof(DalsaTix.Core.Model.DeploymentSchedules.DeploymentScheduleErrorResult));
             return coreModelObject;
         }
 
@@ -61,7 +63,7 @@ namespace Agility.Sdk.Model.DeploymentSchedules
                 this.ScheduleIdentity.ConvertFromCoreModel(coreModelObject.ScheduleIdentity);
             }
             this.Status = (Int16)coreModelObject.Status;
-            this.ErrorResult = coreModelObject.ErrorResult;
+            this.ErrorResult = coreModelObject.ErrorResult == null ? null : DalsaTix.Common.Xml.XmlConverter.ConvertToXml(coreModelObject.ErrorResult);
         }
     }
 }

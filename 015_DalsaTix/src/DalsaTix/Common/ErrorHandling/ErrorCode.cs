@@ -5685,5 +5685,8 @@ namespace DalsaTix.Common.ErrorHandling
 		LLMTokenLicenseLimitIsInvalid = 27250,
 		CannotGetExtension = 27350,
 		CannotGetAnyOfTheExtensions = 27351,
+		StandardFoldersNotSupported = 28300,
+		StandardFoldersNotSupportedDetailed = 28301,
+		TenantPackageMessage = 28302,
 	}
 }
