@@ -268,7 +268,7 @@ namespace DalsaTix.Core.Services
 					exportOptions.Processes = fullProcessIdentities;
 					exportOptions.Skins = spaPackage.Data.Skins;
 					exportOptions.SpaPackageExportHelper = spaPackageExportHelper;
-					serverService.GetProcessPackageData(sessionId, exportOptions, zippedstream, isSourceControlExport, sourceControlItemsNotCheckedOut);
+					this.GetProcessPackageData(sessionId, exportOptions, zippedstream, isSourceControlExport, sourceControlItemsNotCheckedOut);
 
                     // OAuth servers found by the processes are merged before the OAuth export that
                     // follows.
@@ -813,7 +813,7 @@ namespace DalsaTix.Core.Services
                         exportOptions.Processes.AddUnique(rule.ProcessIdentity);
 						exportOptions.Skins = spaPackage.Data.Skins;
 						exportOptions.SpaPackageExportHelper = spaPackageExportHelper;
-						serverService.GetProcessPackageData(sessionId, exportOptions, zippedstream);	 
+						this.GetProcessPackageData(sessionId, exportOptions, zippedstream);	 
 
 						for (int i = 0; i < spaPackageExportHelper.Processes.Count; i++)
 						{
@@ -867,5 +867,38 @@ namespace DalsaTix.Core.Services
 
             return stream;
 		}
+
+        /// <summary>
+        /// Exports the processes and skins of the export options. For a single-page-app package they are
+        /// collected into the options' SpaPackageExportHelper (which the package writer reads); otherwise
+        /// the process export writes them into the zipped stream.
+        /// </summary>
+        private Stream GetProcessPackageData(string sessionId, Model.Package.PackageExportOptions packageExportOptions, Stream zippedStream, bool isSourceControlExport = false, Model.SourceControl.SourceControlItemSummaryCollection sourceControlItemsNotCheckedOut = null)
+        {
+            Model.Processes.ProcessExportOptions processExportOptions = packageExportOptions.ProcessExportOption ?? new Model.Processes.ProcessExportOptions();
+            processExportOptions.IsSpaExport = packageExportOptions.IsSpaExport;
+            processExportOptions.SpaPackageExportHelper = packageExportOptions.SpaPackageExportHelper;
+
+            ProcessService processService = new ProcessService();
+            if (packageExportOptions.Processes != null && packageExportOptions.Processes.Count > 0)
+            {
+                Model.Processes.ExportedProcessCollection exportedProcesses = processService.ExportProcesses(sessionId, packageExportOptions.Processes, processExportOptions, zippedStream);
+                if (packageExportOptions.IsSpaExport && packageExportOptions.SpaPackageExportHelper != null)
+                {
+                    packageExportOptions.SpaPackageExportHelper.Processes.AddUniqueData(exportedProcesses);
+                }
+            }
+
+            if (packageExportOptions.Skins != null && packageExportOptions.Skins.Count > 0)
+            {
+                Model.Processes.ExportedProcessCollection exportedSkins = processService.ExportProcessSkins(sessionId, packageExportOptions.Skins);
+                if (packageExportOptions.IsSpaExport && packageExportOptions.SpaPackageExportHelper != null)
+                {
+                    packageExportOptions.SpaPackageExportHelper.Skins.AddUniqueData(exportedSkins);
+                }
+            }
+
+            return zippedStream;
+        }
     }
 }

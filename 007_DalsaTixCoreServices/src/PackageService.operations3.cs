@@ -39,7 +39,7 @@ namespace DalsaTix.Core.Services
         /// </summary>
         private DalsaTix.Core.Model.SpaPackages.ImportItemResult CreateImportResult(string id, string name, double version, DalsaTix.Core.Model.Enumerations.SpaPackageArtifactType artifactType, string message, string details)
         {
-            return this.CreateImportResult(id, name, version, artifactType, string.IsNullOrEmpty(details) ? message : message + " " + details);
+            return new DalsaTix.Core.Model.SpaPackages.ImportItemResult() { Id = id, Name = name, Version = version, ItemType = artifactType, Message = string.IsNullOrEmpty(details) ? message : message + " " + details };
         }
 
         /// <summary>

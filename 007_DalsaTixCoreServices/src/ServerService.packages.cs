@@ -5,50 +5,14 @@ namespace DalsaTix.Core.Services
     using System.IO;
     using DalsaTix.Common.Xml;
     using DalsaTix.Core.Model.Forms;
-    using DalsaTix.Core.Model.Package;
-    using DalsaTix.Core.Model.Processes;
     using DalsaTix.Core.Model.Resources;
-    using DalsaTix.Core.Model.SourceControl;
 
     /// <summary>
-    /// The package export and import steps of the server service that the package service uses:
-    /// processes into a package, forms out of one.
+    /// The package import step of the server service that the package service uses: the forms of a
+    /// package.
     /// </summary>
     public partial class ServerService
     {
-        /// <summary>
-        /// Exports the processes and skins of the export options. For a single-page-app package they are
-        /// collected into the options' SpaPackageExportHelper (which the package writer reads); otherwise
-        /// the process export writes them into the zipped stream.
-        /// </summary>
-        internal Stream GetProcessPackageData(string sessionId, PackageExportOptions packageExportOptions, Stream zippedStream, bool isSourceControlExport = false, SourceControlItemSummaryCollection sourceControlItemsNotCheckedOut = null)
-        {
-            ProcessExportOptions processExportOptions = packageExportOptions.ProcessExportOption ?? new ProcessExportOptions();
-            processExportOptions.IsSpaExport = packageExportOptions.IsSpaExport;
-            processExportOptions.SpaPackageExportHelper = packageExportOptions.SpaPackageExportHelper;
-
-            ProcessService processService = new ProcessService();
-            if (packageExportOptions.Processes != null && packageExportOptions.Processes.Count > 0)
-            {
-                ExportedProcessCollection exportedProcesses = processService.ExportProcesses(sessionId, packageExportOptions.Processes, processExportOptions, zippedStream);
-                if (packageExportOptions.IsSpaExport && packageExportOptions.SpaPackageExportHelper != null)
-                {
-                    packageExportOptions.SpaPackageExportHelper.Processes.AddUniqueData(exportedProcesses);
-                }
-            }
-
-            if (packageExportOptions.Skins != null && packageExportOptions.Skins.Count > 0)
-            {
-                ExportedProcessCollection exportedSkins = processService.ExportProcessSkins(sessionId, packageExportOptions.Skins);
-                if (packageExportOptions.IsSpaExport && packageExportOptions.SpaPackageExportHelper != null)
-                {
-                    packageExportOptions.SpaPackageExportHelper.Skins.AddUniqueData(exportedSkins);
-                }
-            }
-
-            return zippedStream;
-        }
-
         /// <summary>
         /// Reads the forms (or form templates) of a package, as the package export writes them: the
         /// "Form" (or "FormTemplate") folder holds one "Id_Vversion.xml" entry per form and the form
