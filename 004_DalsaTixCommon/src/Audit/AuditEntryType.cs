@@ -1197,5 +1197,8 @@ namespace DalsaTix.Common.Audit
         WordCloudControlAnalysis = 410,
         [EnumMember]
         ActivityPartiallyCompleteError = 411,
+        SolutionRollbackSucceeded = 412,
+        SolutionRollbackFailed = 413,
+        PackageDeploySucceeded = 414,
 	}
 }

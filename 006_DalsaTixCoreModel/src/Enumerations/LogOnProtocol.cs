@@ -173,5 +173,7 @@ namespace DalsaTix.Core.Model.Enumerations
         PluginProtocol,
         [EnumMember]
         AgilityServices,
+        [EnumMember]
+        Management,
     }
 }

@@ -223,5 +223,15 @@ namespace DalsaTix.Core.Model.Enumerations
         Static = 111,
         [EnumMember]
         SystemEvent = 112,
+        [EnumMember]
+        BPMProcess = 113,
+        [EnumMember]
+        Page = 114,
+        [EnumMember]
+        Script = 115,
+        [EnumMember]
+        Interface = 116,
+        [EnumMember]
+        Function = 117,
     }
 }

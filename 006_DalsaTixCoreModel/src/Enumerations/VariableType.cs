@@ -684,5 +684,18 @@ namespace DalsaTix.Core.Model.Enumerations
         World = 32774,
         [EnumMember]
         Data = 29513,
+        Password = 32775,
+        [EnumMember]
+        EncryptedString = 29514,
+        [EnumMember]
+        HttpHeaders = 29515,
+        [EnumMember]
+        EncryptedHttpHeaders = 29516,
+        [EnumMember]
+        RecognizedPage = 29517,
+        [EnumMember]
+        RecognizedDocument = 29518,
+        [EnumMember]
+        ChecklistValue = 29519,
     }
 }

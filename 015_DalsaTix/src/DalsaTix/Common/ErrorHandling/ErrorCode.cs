@@ -5694,5 +5694,8 @@ namespace DalsaTix.Common.ErrorHandling
 		InvalidLoginWithIntegratedUser = 28601,
 		WorkQueueUserNotMember = 28602,
 		OnlyWorkQueueQueryAreSupported = 28603,
+		StandardFoldersNotSupported = 28300,
+		StandardFoldersNotSupportedDetailed = 28301,
+		TenantPackageMessage = 28302,
 	}
 }
