@@ -150,6 +150,9 @@ namespace Agility.Common.Validation
         public static bool DoesStringContainsWildcardCharacters(string value)
         {
             return !string.IsNullOrEmpty(value) && value.IndexOfAny(new[] { '*', '?' }) >= 0;
+        }
+
+        /// <summary>
         /// Checks an uploaded file named as an SVG image (by its name's extension) for content that a
         /// browser would run or load (CommonConstants.SvgDisallowed); other files pass unchecked. The
         /// content is read from the bytes, else from the stream, which is rewound afterwards.
