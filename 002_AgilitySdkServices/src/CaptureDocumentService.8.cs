@@ -15,12 +15,12 @@ using DalsaTix.Core.Model.Factories;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
-using Core = DalsaTix.Core;
 
 #endregion Using Statements
 
 namespace Agility.Sdk.Services
 {
+    using Core = DalsaTix.Core;
     public partial class CaptureDocumentService : DefaultSdkServiceBehavior, ICaptureDocumentService
     {
         /// <summary>

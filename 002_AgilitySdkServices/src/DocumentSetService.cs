@@ -10,10 +10,10 @@ using Agility.Sdk.Model.DocumentSet;
 using Agility.Sdk.Model.Interfaces.Services;
 using Agility.Sdk.Model.Jobs;
 
-using Core = DalsaTix.Core;
 
 namespace Agility.Sdk.Services
 {
+    using Core = DalsaTix.Core;
   /// <summary>
   /// Provides the functionality of performing document set services
   /// </summary>

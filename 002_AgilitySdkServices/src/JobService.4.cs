@@ -24,10 +24,10 @@ using DalsaTix.Common.Constants;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Integration.Common;
 using DalsaTix.Core.Model;
-using Core = DalsaTix.Core;
 
 namespace Agility.Sdk.Services
 {
+    using Core = DalsaTix.Core;
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Class need to have more methods")]
     public partial class JobService : DefaultSdkServiceBehavior, Sdk.Model.Interfaces.Services.IJobService
     {

@@ -19,11 +19,11 @@ using Agility.Sdk.Model.Resources;
 using Agility.Sdk.Model.Security;
 using Agility.Sdk.Model.Forms;
 
-using Core = DalsaTix.Core;
 using CoreResource = DalsaTix.Core.Model.Resources;
 
 namespace Agility.Sdk.Services
 {
+    using Core = DalsaTix.Core;
   ///<Summary>Provides the functionality of requesting resources managed by TaldeRo.</Summary>
   [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "Ng", Justification = "name should start with Ng")]
   [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]

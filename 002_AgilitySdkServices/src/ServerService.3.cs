@@ -11,7 +11,6 @@ using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Factories;
 
 using CoreServices = DalsaTix.Core.Model.Interfaces.Services;
-using Core = DalsaTix.Core.Model;
 
 
 using Agility.Sdk.Model;
@@ -25,6 +24,7 @@ using DalsaTix.Core.Model.Server;
 
 namespace Agility.Sdk.Services
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// Sdk Service.Server. Represents the server related operations.
     /// </summary>

@@ -12,10 +12,10 @@ using System.ServiceModel.Activation;
 using System.ServiceModel;
 using Agility.Sdk.Model;
 using DalsaTix.Core.Model;
-using Core = DalsaTix.Core.Model;
 
 namespace Agility.Sdk.Services
 {
+    using Core = DalsaTix.Core.Model;
     /// <summary>
     /// SharePointIntegration Service exposes Sdk methods for performing sharepoint operations like 
     /// - AddItem

@@ -444,7 +444,7 @@ namespace DalsaTix.Core.Services
             {
                 // Chat-prompt UserExceptions are not rethrown here; the output built by
                 // ProcessExceptions is returned.
-                result = ProcessExceptions(inputs, out result, sessionUser, ex);
+                result = ProcessExceptions(inputs, out result, sessionUser, ex, sessionId);
                 return result;
             }
             catch (Exception ex)

@@ -56,7 +56,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.ValidateArtifactAccess(resource, AccessType.Execute, PermissionType.Execute, aiIntegrationSettings.Identity.Id);
 
                 var searchExecutor = RagSearchExecutorFactory.CreateRagSearchExecutor(aiIntegrationSettings.RagConfigurationSettings.AIRagSearchType);
-                ragSearchResult = searchExecutor.GetKBSearchResult(kbSearchResultInputs.ResultId, aiIntegrationSettings);
+                ragSearchResult = searchExecutor.GetKBSearchResult(kbSearchResultInputs.ResultId, aiIntegrationSettings, false);
 
                 var auditMessage = string.Empty;
 
@@ -82,7 +82,7 @@ namespace DalsaTix.Core.Services
             }
             return ragSearchResult;
         }
-        private GenerativeAIOutput ProcessExceptions(GenerativeAIChatPromptInputs inputs, out GenerativeAIOutput result, ResourceIdentity resourceIdentity, UserException ue)
+        private GenerativeAIOutput ProcessExceptions(GenerativeAIChatPromptInputs inputs, out GenerativeAIOutput result, ResourceIdentity resourceIdentity, UserException ue, string sessionId)
         {
             result = new GenerativeAIOutput();
 
@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Services
                 if (!string.IsNullOrEmpty(secondaryAIProvider))
                 {
                     var aiProviderIdentity = new AIProviderIdentity { Name = secondaryAIProvider };
-                    result = ExecuteAIChatProviderPrompt(aiProviderIdentity, inputs, resourceIdentity);
+                    result = ExecuteAIChatProviderPrompt(aiProviderIdentity, inputs, resourceIdentity, sessionId);
                     return result;
                 }
                 else
@@ -148,12 +148,12 @@ namespace DalsaTix.Core.Services
                     auditFile = false;
                 }
 
-                result = CheckIfExecutionFailedAndProcessError(inputs, resourceIdentity, generativeAIProvider, result, inputPrompt, isChat: true, logToAudit: auditFile);
+                result = CheckIfExecutionFailedAndProcessError(inputs, resourceIdentity, generativeAIProvider, result, inputPrompt, isAsync: true, logAudit: auditFile);
             }
 
             catch (UserException ue)
             {
-                result = ProcessExceptions(inputs, out result, resourceIdentity, ue);
+                result = ProcessExceptions(inputs, out result, resourceIdentity, ue, sessionId);
                 return result;
             }
             catch (Exception e)
@@ -300,11 +300,11 @@ namespace DalsaTix.Core.Services
                     inputsToExecute.GetBodyInputs.UpdateApiKey = false;
                 }
 
-                result = CheckIfExecutionFailedAndProcessError(inputs, resourceIdentity, generativeAIProvider, result, inputPrompt, isChat: true, logToAudit: true);
+                result = CheckIfExecutionFailedAndProcessError(inputs, resourceIdentity, generativeAIProvider, result, inputPrompt, isAsync: true, logAudit: true);
             }
             catch (UserException ue)
             {
-                result = ProcessExceptions(inputs, out result, resourceIdentity, ue);
+                result = ProcessExceptions(inputs, out result, resourceIdentity, ue, sessionId);
                 return result;
             }
             catch (Exception e)
@@ -442,8 +442,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 Logger.LogMessage("Begin GetTranslatedStrings", LogCategory.Service);
-                var resource = SessionValidator.Validate(ref sessionId, new AclTypeCollection { AclType.BackgroundTask }, PermissionType.Execute,
-                                                          readAcquirePrerequisitePermissionsOnly: false, autoAddQueuePermission: false, systemAuthentication: true);
+                var resource = SessionValidator.Validate(ref sessionId, new AclTypeCollection { AclType.BackgroundTask }, PermissionType.Execute);
 
                 translatedStrings = new AIWriter().GetTranslatedStrings(workerTaskIdentity);
 

@@ -207,7 +207,7 @@ namespace DalsaTix.Core.Services
                     // Field definitions are always checked against the index. Field values are
                     // checked only when no filter is enriched by a process or custom service. A
                     // single such filter is enough to skip value checks for all filters.
-                    AzureRagCommon.ValidateAIRagIndexFields(ragSettings, settings.AzureAISearchIndex, settings.RagFilters);
+                    AzureRagCommon.ValidateAIRagIndexFields(ragSettings, settings.AzureAISearchIndex, settings.RagFilters, false);
                     foreach (RagFilter ragFilter in settings.RagFilters)
                     {
                         IndexFieldEnrichmentSettings indexFieldEnrichmentSettings = ragFilter.EnrichmentSettings;
@@ -226,7 +226,7 @@ namespace DalsaTix.Core.Services
 
                     if(!usesProcessOrService)
                     {
-                        AzureRagCommon.ValidateAIRagIndexFieldValues(ragSettings, settings.AzureAISearchIndex, settings.RagFilters, true);
+                        AzureRagCommon.ValidateAIRagIndexFieldValues(ragSettings, settings.AzureAISearchIndex, settings.RagFilters, true, false);
                     }
                 }
 
@@ -252,7 +252,7 @@ namespace DalsaTix.Core.Services
 
                 if (ragSettings.RagConfigurationSettings.AIRagStorageType == AIRagStorageType.AzureAISearchIndexInCIS)
                 {
-                    new ProductLicenseHelper().RequestVolumeLicense(GeneralConstants.TaldeRoIndexingPageCountLicenseID, newPageCount);
+                    new ProductLicenseHelper().RequestVolumeLicense(GeneralConstants.TaldeRoIndexingPageCountLicenseID, newPageCount, 0);
                     AuditExecutor.AddKnowledgeBaseVolumeAuditLog(resourceIdentity, settings.CategoryId, newPageCount);
                 }
 
@@ -602,8 +602,8 @@ namespace DalsaTix.Core.Services
                 {
                     RagFilterCollection ragFilters = new RagFilterCollection();
                     ragFilters.Add(new RagFilter { IndexFieldId = settings.IndexFieldId, IndexFieldValue = settings.IndexFieldValue });
-                    AzureRagCommon.ValidateAIRagIndexFields(ragSettings, settings.AzureAISearchIndex, ragFilters);
-                    AzureRagCommon.ValidateAIRagIndexFieldValues(ragSettings, settings.AzureAISearchIndex, ragFilters, false);
+                    AzureRagCommon.ValidateAIRagIndexFields(ragSettings, settings.AzureAISearchIndex, ragFilters, false);
+                    AzureRagCommon.ValidateAIRagIndexFieldValues(ragSettings, settings.AzureAISearchIndex, ragFilters, false, false);
                     // Value validation works on the filter's copy, and the value it leaves there
                     // is copied back so the deletion uses it.
                     settings.IndexFieldValue = ragFilters[0].IndexFieldValue;

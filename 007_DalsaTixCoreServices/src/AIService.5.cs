@@ -214,7 +214,7 @@ namespace DalsaTix.Core.Services
                         }
                         else 
                         {
-                            byte[] fileAsBytes = CaptureVariableProcessor.GetCaptureDocumentFileData(documentId, (short) documentFileType, true);
+                            byte[] fileAsBytes = (byte[])CaptureVariableProcessor.GetCaptureDocumentFileData(documentId, (short) documentFileType, true);
                             documentImageData = Convert.ToBase64String(fileAsBytes);
                             // The short overload of GetImageTypeBasedOnDocumentFileType maps the
                             // number back to the enum name, so this gives the same subtype text as
@@ -295,7 +295,7 @@ namespace DalsaTix.Core.Services
                             if (documentFileType.ToUpperInvariant() != "JPG" && documentFileType.ToUpperInvariant() != "HTM" ||
                                  (documentFileType.ToUpperInvariant() == "JPG" && settings.MimeType.ToUpperInvariant() != "JPEG") ||
                                  (documentFileType.ToUpperInvariant() == "HTM" && settings.MimeType.ToUpperInvariant() != "HTML"))
-                                throw ExceptionHandler.CreateUserException((ErrorCode)LegacyErrorCode.AIRAGUnSupported, null);
+                                throw ExceptionHandler.CreateUserException(ErrorCode.AIRAGUnSupported, null);
                         }
                     }
 
@@ -356,7 +356,7 @@ namespace DalsaTix.Core.Services
                                     if (documentFileType.ToUpperInvariant() != "JPG" && documentFileType.ToUpperInvariant() != "HTM" ||
                                          (documentFileType.ToUpperInvariant() == "JPG" && settings.MimeType.ToUpperInvariant() != "JPEG") ||
                                          (documentFileType.ToUpperInvariant() == "HTM" && settings.MimeType.ToUpperInvariant() != "HTML"))
-                                        throw ExceptionHandler.CreateUserException((ErrorCode)LegacyErrorCode.AIRAGUnSupported, null);
+                                        throw ExceptionHandler.CreateUserException(ErrorCode.AIRAGUnSupported, null);
                                 }
                             }
                         }
@@ -380,7 +380,7 @@ namespace DalsaTix.Core.Services
                                 if (documentMimeTypeCheck.ToUpperInvariant() != "JPG" && documentMimeTypeCheck.ToUpperInvariant() != "HTM" ||
                                      (documentMimeTypeCheck.ToUpperInvariant() == "JPG" && settings.MimeType.ToUpperInvariant() != "JPEG") ||
                                      (documentMimeTypeCheck.ToUpperInvariant() == "HTM" && settings.MimeType.ToUpperInvariant() != "HTML"))
-                                    throw ExceptionHandler.CreateUserException((ErrorCode)LegacyErrorCode.AIRAGUnSupported, null);
+                                    throw ExceptionHandler.CreateUserException(ErrorCode.AIRAGUnSupported, null);
                             }
                         }
 

@@ -372,7 +372,7 @@ namespace DalsaTix.Core.Services
             DocumentFileType fileType = DocumentFileType.INVALID_DOCUMENT_TYPE;
             if (inputs.SourceFormat == AISourceFormatType.Document)
             {
-                fileType = Enums.GetEnumFromDocumentFileTypeObject(inputs.DocumentFileType);
+                fileType = DalsaTix.Core.Model.Enumerations.Enums.GetEnumFromDocumentFileTypeObject(inputs.DocumentFileType);
             }
 
             Logger.LogMessage("Before GetDocumentOrNarration", LogCategory.Debug);
@@ -419,7 +419,7 @@ namespace DalsaTix.Core.Services
         private string GetSecondaryAIProvider()
         {
             ServerReader serverReader = new ServerReader();
-            ServerSettings3 serverSetting = serverReader.GetServerSettings3((short)ServerSetting.CUSTOMPROMPT);
+            ServerSettings2 serverSetting = serverReader.GetServerSettings3((short)ServerSettingsSection.AIProxyServiceRegion);
             return serverSetting.ServerSettings.ServerEntity.SecondaryAIProvider.Name;
         }
 

@@ -73,11 +73,11 @@ namespace DalsaTix.Core.Services
 				// before this step, when the caller leaves it empty.
 				if (!provider.Summary.AIProviderType.IsCustomProvider())
 				{
-					string apiKeyId;
-					string apiKeySecretId;
+					string apiKeyId = null;
+					string apiKeySecretId = null;
 
 					AIProviderKeys.EncryptAIProviderApiKeys(provider.Summary.Identity.Id,
-						provider.Settings, out apiKeyId, out apiKeySecretId);
+						provider.Settings, ref apiKeyId, ref apiKeySecretId, false);
 
 					provider.Settings.UpdateAIProviderApiKeys(apiKeyId, apiKeySecretId);
 				}
@@ -142,11 +142,11 @@ namespace DalsaTix.Core.Services
 					AIProvider oldProvider = reader.GetAIProvider(provider.Summary.Identity);
 					provider.Settings.GetAIProviderApiKeys(oldProvider);
 
-					string apiKeyId;
-					string apiKeySecretId;
+					string apiKeyId = null;
+					string apiKeySecretId = null;
 
 					AIProviderKeys.EncryptAIProviderApiKeys(provider.Summary.Identity.Id,
-						provider.Settings, out apiKeyId, out apiKeySecretId);
+						provider.Settings, ref apiKeyId, ref apiKeySecretId, false);
 
 					provider.Settings.UpdateAIProviderApiKeys(apiKeyId, apiKeySecretId);
 				}
@@ -308,11 +308,11 @@ namespace DalsaTix.Core.Services
 				{
 					// Other provider types return masked keys, so the stored encrypted values
 					// never reach the caller through this method.
-					string apiKeyId;
-					string apiKeySecretId;
+					string apiKeyId = null;
+					string apiKeySecretId = null;
 
 					AIProviderKeys.MaskAIProviderApiKeys(provider.Summary.Identity.Id,
-						provider.Settings, out apiKeyId, out apiKeySecretId);
+						provider.Settings, ref apiKeyId, ref apiKeySecretId);
 
 					provider.Settings.UpdateAIProviderApiKeys(apiKeyId, apiKeySecretId);
 				}
@@ -442,20 +442,20 @@ namespace DalsaTix.Core.Services
 				{
 					// Unlike the copilot path, the extraction path checks the licence even for
 					// internal system sessions.
-					provider.AIProxyServiceUseAsyncCalls = ServerSettings.ServerEntity.AIProxyServiceUseAsyncCalls;
+					provider.AIProxyServiceUseAsyncCalls = new ServerReader().GetServerSettings3((short)ServerSettingsSection.AIProxyServiceRegion).ServerSettings.ServerEntity.AIProxyServiceUseAsyncCalls;
 					new ProductLicenseHelper().CheckForLLMLicense();
 				}
 
 				if (provider != null && !provider.Summary.AIProviderType.IsCustomProvider() &&
 					provider.Summary.AIProviderType != AIProviderType.AgilityTungstenLLM)
 				{
-					string apiKey;
-					string apiKeySecret;
+					string apiKey = null;
+					string apiKeySecret = null;
 
 					// The keys are decrypted into the returned settings, since the caller talks to
 					// the model provider directly with them.
 					AIProviderKeys.DecryptAIProviderApiKeys(provider.Summary.Identity.Id,
-						provider.Settings, out apiKey, out apiKeySecret);
+						provider.Settings, ref apiKey, ref apiKeySecret);
 
 					provider.Settings.UpdateAIProviderApiKeys(apiKey, apiKeySecret);
 

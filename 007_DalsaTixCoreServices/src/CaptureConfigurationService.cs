@@ -575,7 +575,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (CaptureSolutionIdentity captureSolutionIdentity in associatedCaptureSolutions)
                     {
-                        captureSolutionService.DeleteCaptureSolution(sessionId, captureSolutionIdentity);
+                        captureSolutionService.DeleteCaptureSolution(sessionId, captureSolutionIdentity, true, false);
                     }
 
                     captureErrorCollection = captureRepository.SaveDocumentGroup(resourceIdentity, documentGroup, (CaptureItemStatus)options.Status, options.ReleaseAssociatedClassificationGroups);
@@ -918,7 +918,7 @@ namespace DalsaTix.Core.Services
                     captureRepository.DeleteDocumentGroup(resourceIdentity, documentGroupIdentity, deletePreviousVersions, isLatestDocumentGroup, null);
                     foreach (CaptureSolutionIdentity captureSolutionIdentity in associatedCaptureSolutions)
                     {
-                        captureSolutionService.DeleteCaptureSolution(sessionId, captureSolutionIdentity);
+                        captureSolutionService.DeleteCaptureSolution(sessionId, captureSolutionIdentity, true, false);
                     }
                 }
                 else
@@ -976,7 +976,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (CaptureSolutionIdentity captureSolutionIdentity in associatedCaptureSolutions)
                     {
-                        captureSolutionService.DeleteCaptureSolution(sessionId, captureSolutionIdentity);
+                        captureSolutionService.DeleteCaptureSolution(sessionId, captureSolutionIdentity, true, false);
                     }
 
                     captureRepository.SaveClassificationGroup(resourceIdentity, classificationGroup, (CaptureItemStatus)options.Status);
@@ -1163,7 +1163,7 @@ namespace DalsaTix.Core.Services
                     captureRepository.DeleteClassificationGroup(resourceIdentity, classificationGroupIdentity, deletePreviousVersions, isLatestClassificationGroup, null);
                     foreach (CaptureSolutionIdentity captureSolutionIdentity in associatedCaptureSolutions)
                     {
-                        captureSolutionService.DeleteCaptureSolution(sessionId, captureSolutionIdentity);
+                        captureSolutionService.DeleteCaptureSolution(sessionId, captureSolutionIdentity, true, false);
                     }
                 }
                 else
@@ -3399,7 +3399,7 @@ namespace DalsaTix.Core.Services
             if (GlobalSettings.isSourceControlEnabled)
             {
                 SourceControlReader scReader = new SourceControlReader();
-                scReader.ValidateIfItemCheckedoutForUnlockOrDelete(sourceControlItemIdentity, sourceControlItemType);
+                scReader.ValidateIfItemCheckedoutForUnlockOrDelete(sourceControlItemIdentity, sourceControlItemType, false);
             }
         }
     }

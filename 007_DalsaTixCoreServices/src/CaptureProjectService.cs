@@ -92,7 +92,7 @@ namespace DalsaTix.Core.Services
                     CaptureSolutionArtefactType.TransformationProject, projectData.ProjectDefinition.Identity.Id);
                 foreach (CaptureSolutionIdentity csIdentity in csIdentities)
                 {
-                    captureSolutioService.DeleteCaptureSolution(projectData.SessionId, csIdentity);
+                    captureSolutioService.DeleteCaptureSolution(projectData.SessionId, csIdentity, true, false);
                 }
             }
             catch (Exception exception)

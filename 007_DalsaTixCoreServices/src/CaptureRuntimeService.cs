@@ -729,25 +729,25 @@ namespace DalsaTix.Core.Services
                     if (sessionInitResult != null)
                     {
                         sessionInitResult.ProcessName = processIdentity.Name;
-                        sessionInitResult.UseBackgroundDocumentLoading = ServerSettings.ServerEntity.UseBackgroundDocumentLoading;
+                        sessionInitResult.UseBackgroundDocumentLoading = GlobalSettings.ServerSettings.ServerEntity.UseBackgroundDocumentLoading;
                     }
 
-                    results.HotKeyMappings = ServerSettings.ServerEntity.CaptureConfigurableHotKeyMappingCollection;
-                    results.EndOfActivityBehaviors = ServerSettings.ServerEntity.EndOfActivityBehaviors;
-                    results.AllowPreserveOcrDataOnRotate = ServerSettings.ServerEntity.AllowPreserveOcrDataOnRotate;
-                    results.UseSingleThumbnailPanel = !ServerSettings.ServerEntity.ThumbnailPanelMultipleDisplayMode;
-                    results.MaximumNumberOfUploadRequests = ServerSettings.ServerEntity.MaximumNumberOfUploadRequests;
-                    results.UseGaltarixVrsEliteProfile = ServerSettings.ServerEntity.UseGaltarixVrsEliteProfile;
-                    results.WebCaptureDownloadUrl = ServerSettings.ServerEntity.WebCaptureDownloadUrl;
-                    results.WebCaptureCompatibilityMode = ServerSettings.ServerEntity.WebCaptureCompatibilityMode;
-                    results.WebCaptureSkipCompatibilityModeAlert = ServerSettings.ServerEntity.WebCaptureSkipCompatibilityModeAlert;
-                    results.CaptureThumbnailSettings = ServerSettings.ServerEntity.CaptureThumbnailSettings;
-                    results.AutoValidateAfterOcrLassoing = ServerSettings.ServerEntity.AutoValidateAfterOcrLassoing;
-                    results.ConfirmOrValidateWithTabKey = ServerSettings.ServerEntity.ConfirmOrValidateWithTabKey;
-                    results.HighlightEntireCaptureField = ServerSettings.ServerEntity.HighlightEntireCaptureField;
-                    results.ScrollImageViewerWithMouseWheel = ServerSettings.ServerEntity.ScrollImageViewerWithMouseWheel;
-                    results.ScrollAcrossPagesAndDocuments = ServerSettings.ServerEntity.ScrollAcrossPagesAndDocuments;
-                    results.EnableAbandonedSessions = ServerSettings.ServerEntity.EnableAbandonedSessions;
+                    results.HotKeyMappings = GlobalSettings.ServerSettings.ServerEntity.CaptureConfigurableHotKeyMappingCollection;
+                    results.EndOfActivityBehaviors = GlobalSettings.ServerSettings.ServerEntity.EndOfActivityBehaviors;
+                    results.AllowPreserveOcrDataOnRotate = GlobalSettings.ServerSettings.ServerEntity.AllowPreserveOcrDataOnRotate;
+                    results.UseSingleThumbnailPanel = !GlobalSettings.ServerSettings.ServerEntity.ThumbnailPanelMultipleDisplayMode;
+                    results.MaximumNumberOfUploadRequests = GlobalSettings.ServerSettings.ServerEntity.MaximumNumberOfUploadRequests;
+                    results.UseGaltarixVrsEliteProfile = GlobalSettings.ServerSettings.ServerEntity.UseGaltarixVrsEliteProfile;
+                    results.WebCaptureDownloadUrl = GlobalSettings.ServerSettings.ServerEntity.WebCaptureDownloadUrl;
+                    results.WebCaptureCompatibilityMode = GlobalSettings.ServerSettings.ServerEntity.WebCaptureCompatibilityMode;
+                    results.WebCaptureSkipCompatibilityModeAlert = GlobalSettings.ServerSettings.ServerEntity.WebCaptureSkipCompatibilityModeAlert;
+                    results.CaptureThumbnailSettings = GlobalSettings.ServerSettings.ServerEntity.CaptureThumbnailSettings;
+                    results.AutoValidateAfterOcrLassoing = GlobalSettings.ServerSettings.ServerEntity.AutoValidateAfterOcrLassoing;
+                    results.ConfirmOrValidateWithTabKey = GlobalSettings.ServerSettings.ServerEntity.ConfirmOrValidateWithTabKey;
+                    results.HighlightEntireCaptureField = GlobalSettings.ServerSettings.ServerEntity.HighlightEntireCaptureField;
+                    results.ScrollImageViewerWithMouseWheel = GlobalSettings.ServerSettings.ServerEntity.ScrollImageViewerWithMouseWheel;
+                    results.ScrollAcrossPagesAndDocuments = GlobalSettings.ServerSettings.ServerEntity.ScrollAcrossPagesAndDocuments;
+                    results.EnableAbandonedSessions = GlobalSettings.ServerSettings.ServerEntity.EnableAbandonedSessions;
 
                     //Set Page Renditions information
                     ServerService serverService = new ServerService();
@@ -880,7 +880,7 @@ namespace DalsaTix.Core.Services
                     {
                         if (results != null)
                         {
-                            runtimeProcessor.UnloadBatch(sessionId, results.BatchId, Galtarix.CEBPM.ThinClient.DocumentServices.Session.SessionState.Cancel, null);
+                            runtimeProcessor.UnloadBatch(sessionId, results.BatchId, Galtarix.CEBPM.ThinClient.DocumentServices.Session.SessionState.Cancelled, null);
                         }
                     }
                     catch (Exception ex)
@@ -2758,7 +2758,7 @@ namespace DalsaTix.Core.Services
                                                     Id = string.IsNullOrEmpty(scanVrsProfileId) ? defaultScanVrsProfileId : scanVrsProfileId
                                                 });
 
-                ServerSettingsServerEntity serverEntity = ServerSettings.ServerEntity;
+                ServerSettingsServerEntity serverEntity = GlobalSettings.ServerSettings.ServerEntity;
                 WccInitializationData results =
                     new WccInitializationData
                     {
@@ -3332,12 +3332,12 @@ namespace DalsaTix.Core.Services
             {
                 IProcessService service = factory.CreateChannel();
 
-                if (service.GetProcessAccessPermission(sessionId, processIdentity, (short)ProcessAccessType.ScanVrsProfiles) == 0)
+                if (service.GetProcessAccessPermission(sessionId, processIdentity, (short)AccessType.ScanVrsProfileAccess) == 0)
                 {
                     capturePermissions.ScanVrsProfilesAccess = true;
                 }
 
-                if (service.GetProcessAccessPermission(sessionId, processIdentity, (short)ProcessAccessType.SeparationProfiles) == 0)
+                if (service.GetProcessAccessPermission(sessionId, processIdentity, (short)AccessType.SeparationProfileAccess) == 0)
                 {
                     capturePermissions.SeparationProfileAccess = true;
                 }

@@ -85,7 +85,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionData sessionData = SessionValidator.Validate(ref sessionId);
+                SessionData sessionData = SessionValidator.Validate5(ref sessionId);
 
                 //Get job job Detail 
                 JobReader jobReader = new JobReader();
@@ -164,7 +164,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionData sessionData = SessionValidator.Validate(ref sessionId);
+                SessionData sessionData = SessionValidator.Validate5(ref sessionId);
 
                 PermissionType captureSolutionPermissionType = SessionValidator.GetArtifactAccess(sessionData.ResourceIdentity, AccessType.ControlAcl, identity.Id, identity.Version);
                 if (!isImport)
@@ -176,7 +176,7 @@ namespace DalsaTix.Core.Services
                 }
 
                 CaptureSolutionReader captureSolutionReader = new CaptureSolutionReader();
-                captureSolution = captureSolutionReader.GetCaptureSolution(sessionId, identity, sessionData.ResourceIdentity);
+                captureSolution = captureSolutionReader.GetCaptureSolution(sessionId, identity, sessionData.ResourceIdentity, false);
                 
                 if (captureSolution.EmailImportSettings != null && !string.IsNullOrEmpty(captureSolution.EmailImportSettings.Password))
                 {
@@ -185,7 +185,8 @@ namespace DalsaTix.Core.Services
 
                 if (!string.IsNullOrEmpty(captureSolution.ProcessIdentity.Id))
                 {
-                    ClientService clientService = new ClientService();
+                    using var clientServiceFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory();
+                    IClientService clientService = clientServiceFactory.CreateChannel();
                     captureSolution.AssociatedProcess = clientService.GetProcess(sessionId, captureSolution.ProcessIdentity, false, false);
 
                     if (!string.IsNullOrEmpty(captureSolution.AssociatedProcess?.Process?.ProcessIdentity?.Id))
@@ -240,7 +241,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionData sessionData = SessionValidator.Validate(ref sessionId);
+                SessionData sessionData = SessionValidator.Validate5(ref sessionId);
 
                 //Send to CaptureSolutionReader
                 CaptureSolutionReader captureSolutionReader = new CaptureSolutionReader();
@@ -265,7 +266,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionData sessionData = SessionValidator.Validate(ref sessionId);
+                SessionData sessionData = SessionValidator.Validate5(ref sessionId);
 
                 PermissionType captureSolutionPermissionType = SessionValidator.GetArtifactAccess(sessionData.ResourceIdentity, AccessType.ControlAcl, identity.Id, identity.Version);
 
@@ -294,7 +295,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionData sessionData = SessionValidator.Validate(ref sessionId);
+                SessionData sessionData = SessionValidator.Validate5(ref sessionId);
 
                 PermissionType captureSolutionPermissionType = SessionValidator.GetArtifactAccess(sessionData.ResourceIdentity, AccessType.ControlAcl, identity.Id, identity.Version);
 
@@ -349,7 +350,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionData sessionData = SessionValidator.Validate(ref sessionId, AclType.ControlAcl, PermissionType.ReadWrite);
+                SessionData sessionData = SessionValidator.Validate5(ref sessionId, AclType.ControlAcl, PermissionType.ReadWrite);
 
                 CaptureSolutionReader captureSolutionReader = new CaptureSolutionReader();
 
@@ -705,7 +706,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Validate session
-                SessionData sessionData = SessionValidator.Validate(ref sessionId, new AclTypeCollection { AclType.Delete, AclType.ControlAcl }, PermissionType.ReadWrite);
+                SessionData sessionData = SessionValidator.Validate7(ref sessionId, new AclTypeCollection { AclType.Delete, AclType.ControlAcl }, PermissionType.ReadWrite);
                 PermissionType captureSolutionPermissionType = SessionValidator.GetArtifactAccess(sessionData.ResourceIdentity, AccessType.ControlAcl, captureSolutionIdentity.Id, captureSolutionIdentity.Version);
 
                 if (!captureSolutionPermissionType.IsPermissionAtLeastReadWrite())
@@ -715,14 +716,14 @@ namespace DalsaTix.Core.Services
 
                 // Get the capture solution before deleting
                 CaptureSolutionReader captureSolutionReader = new CaptureSolutionReader();
-                solution = captureSolutionReader.GetCaptureSolution(sessionId, captureSolutionIdentity, sessionData.ResourceIdentity); // Ensure we are deleting the latest one
+                solution = captureSolutionReader.GetCaptureSolution(sessionId, captureSolutionIdentity, sessionData.ResourceIdentity, false); // Ensure we are deleting the latest one
                 captureSolutionIdentity.Name = solution.Name;
 
                 // Send to Capture Solution Writer
                 CaptureSolutionWriter captureSolutionWriter = new CaptureSolutionWriter();
                 var formNamesForAllCaptureSolutionForms = GetNamesOfAllSolutionForms(captureSolutionIdentity);
 
-                captureSolutionWriter.DeleteCaptureSolution(sessionId, solution, sessionData.ResourceIdentity, formNamesForAllCaptureSolutionForms, deleteAllVersions, deleteArtefacts);
+                captureSolutionWriter.DeleteCaptureSolution(sessionId, solution, sessionData.ResourceIdentity, formNamesForAllCaptureSolutionForms, deleteAllVersions, deleteArtefacts, false);
 
                 PackageService packageService = new PackageService();
 
@@ -762,7 +763,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate session
-                SessionData sessionData = SessionValidator.Validate(ref sessionId);
+                SessionData sessionData = SessionValidator.Validate5(ref sessionId);
 
                 //method to get stream
                 GetFolderDataAsStream(sessionId, folderId, out streamData);
@@ -802,7 +803,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate session
-                SessionData sessionData = SessionValidator.Validate(ref sessionId);
+                SessionData sessionData = SessionValidator.Validate5(ref sessionId);
 
                 //method to get stream
                 GetFolderDataAsStream2(sessionId, exportZipInput, out streamData);
@@ -850,7 +851,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionData sessionData = SessionValidator.Validate(ref sessionId, AclType.ControlAcl, PermissionType.ReadOnly);
+                SessionData sessionData = SessionValidator.Validate5(ref sessionId, AclType.ControlAcl, PermissionType.ReadOnly);
                 CategoryIdentity workingCategory = new ResourceReader().GetWorkingCategory(sessionData.ResourceIdentity);
                 ICaptureSolutionRepository captureSolutionRepository = RepositoryFactory.CreateCaptureSolutionRepository();
 
@@ -1001,7 +1002,8 @@ namespace DalsaTix.Core.Services
 
                 if (!captureSolution.CustomizeWorkflow)
                 {
-                    ClientService clientService = new ClientService();
+                    using var clientServiceFactory = CoreServicesCommunicator.CreateCoreClientServiceChannelFactory();
+                    IClientService clientService = clientServiceFactory.CreateChannel();
                     publishResult.AssociatedProcess = clientService.GetProcess(sessionId, savedSolutionSummary.ProcessIdentity, false, false);
                 }
 
@@ -1596,7 +1598,7 @@ namespace DalsaTix.Core.Services
             folderVariable.Identity.Name = "ExportFieldDataFormat";
             folderVariable.Identity.DisplayName = "ExportFieldDataFormat";
             folderVariable.Identity.Id = "ExportFieldDataFormat".ToUpperInvariant();
-            folderVariable.VariableType = VariableType.ShortInteger;
+            folderVariable.VariableType = VariableType.Short;
             folderVariable.Value = (short)exportCaptureFieldDataFormat;
             folderVariable.Dynamic = false;
             folderVariable.UseInSkin = false;
@@ -1855,7 +1857,7 @@ namespace DalsaTix.Core.Services
             Model.Variables.Variable variable = new Model.Variables.Variable
             {
                 Identity = { Name = "AssetId", DisplayName = "AssetId", Id = "AssetId".ToUpperInvariant() },
-                VariableType = VariableType.Assets,
+                VariableType = VariableType.Asset,
                 Value = string.Empty,
                 Dynamic = false,
                 UseInSkin = false,
@@ -1886,7 +1888,7 @@ namespace DalsaTix.Core.Services
             Model.Variables.Variable variable = new Model.Variables.Variable
             {
                 Identity = { Name = "Scanned Event Used", DisplayName = "Scanned Event Used", Id = "SCANNED_EVENT_USED".ToUpperInvariant() },
-                VariableType = VariableType.ShortInteger,
+                VariableType = VariableType.Short,
                 Value = 0,
                 Dynamic = false,
                 UseInSkin = false,
@@ -1909,7 +1911,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Validate session
-                SessionData sessionData = SessionValidator.Validate(ref sessionId);
+                SessionData sessionData = SessionValidator.Validate5(ref sessionId);
 
                 //Call reader method
                 var captureSolutionReader = new CaptureSolutionReader();
@@ -2100,7 +2102,7 @@ namespace DalsaTix.Core.Services
                                                                                      new FieldPropertiesIdentityCollection {
                                                                                          new FieldPropertiesIdentity
                                                                                          {
-                                                                                             Identity = new CaptureObjectIdentity { Id = runtimeFieldData.Id, TableColumn = -1, TableRow = -1},
+                                                                                             Identity = new RuntimeFieldIdentity { Id = runtimeFieldData.Id, TableColumn = -1, TableRow = -1},
                                                                                              SystemProperties = new FieldSystemPropertyIdentityCollection(){
                                                                                                                                     new FieldSystemPropertyIdentity{ Id = CaptureConfigurationConstants.FieldProperties["LEFT"]},
                                                                                                                                     new FieldSystemPropertyIdentity{ Id = CaptureConfigurationConstants.FieldProperties["TOP"]},

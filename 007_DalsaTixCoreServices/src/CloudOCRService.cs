@@ -41,7 +41,7 @@ namespace DalsaTix.Core.Services
 			{
 				// The key's format is checked before any store lookup. Null, empty or non-GUID
 				// keys fail at once with a generic operation-failed error.
-				if (string.IsNullOrEmpty(APIKey) || !APIKey.IsValidGuid())
+				if (string.IsNullOrEmpty(APIKey) || !BinaryConverter.IsValidGuid(APIKey))
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.CloudOCROperationFailed, null);
 				}
@@ -218,7 +218,7 @@ namespace DalsaTix.Core.Services
             Logger.LogMessage("GetSupportedLanguages() >> Getting supported languages for " + MaskAPIKey(apiKey));
             try
             {
-                if (string.IsNullOrEmpty(apiKey) || !apiKey.IsValidGuid())
+                if (string.IsNullOrEmpty(apiKey) || !BinaryConverter.IsValidGuid(apiKey))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.CloudOCROperationFailed, null);
                 }
@@ -497,7 +497,7 @@ namespace DalsaTix.Core.Services
         /// </summary>
         private void validateAPIKey(string APIKey)
         {
-            if (string.IsNullOrEmpty(APIKey) || !APIKey.IsValidGuid())
+            if (string.IsNullOrEmpty(APIKey) || !BinaryConverter.IsValidGuid(APIKey))
             {
 	            throw ExceptionHandler.CreateUserException(ErrorCode.CloudOCRAPIKeyIsRequired, null);
             }

@@ -27,6 +27,7 @@ using DalsaTix.Core.Model.Integration;
 using DalsaTix.Core.Model.CaptureSolutions;
 using System.Diagnostics.CodeAnalysis;
 using Blob = DalsaTix.Core.Model.Azure.Blob;
+using BlobCollection = DalsaTix.Core.Model.Azure.BlobCollection;
 
 namespace DalsaTix.Core.Services
 {
@@ -355,7 +356,7 @@ namespace DalsaTix.Core.Services
                     // Numeric codes are compared as ints because they sit outside the named
                     // VariableType members used here. 32762 is handled the same as MultiLineString
                     // and written as plain text.
-                    if (azureStorageExportSettings.InputSourceType == VariableType.MultiLineString || (int)azureStorageExportSettings.InputSourceType == 32762)
+                    if (azureStorageExportSettings.InputSourceType == VariableType.MultiLineText || (int)azureStorageExportSettings.InputSourceType == 32762)
                     {
                         GetAzureBlobForInputSource(azureStorageExportSettings, blob,
                             azureStorageExportSettings.InputSource, ".txt", "Job_{0}.txt");

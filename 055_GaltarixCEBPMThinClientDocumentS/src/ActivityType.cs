@@ -86,5 +86,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         ImportExport = 47,
         ValidateUpdateFolderDocument = 48,
         TransferLinkedServer = 49,
+        Verification = 50,
+        DocumentReview = 51,
+        CaptureInitialization = 52,
     }
 }

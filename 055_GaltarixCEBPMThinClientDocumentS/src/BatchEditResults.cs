@@ -36,6 +36,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         public bool OutOfPrimaryLicenseVolumeWarning;
 
         /// <summary>
+        /// The documents and folders that the edit deleted (for their audit entries).
+        /// </summary>
+        [DataMember(Name = "deletedObjects")]
+        public DeletedObjectsInfo DeletedObjects;
+
+        /// <summary>
         /// Every collection and nested result starts non-null, so consumers can append without null
         /// checks.
         /// </summary>
@@ -48,6 +54,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             DestinationResult = new BatchEditResult();
             Updates = new PostProcessUpdates();
             OutOfPrimaryLicenseVolumeWarning = false;
+            DeletedObjects = new DeletedObjectsInfo();
         }
 
         /// <summary>

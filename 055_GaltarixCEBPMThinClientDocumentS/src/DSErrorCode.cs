@@ -187,5 +187,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 		WrongParameterValue,
 		UpdatePageMasks,
 		UpdateGeneratedPdf,
+		BatchCanceled,
 	}
 }

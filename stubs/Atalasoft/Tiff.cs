@@ -370,6 +370,46 @@ namespace Atalasoft.Imaging.Codec.Tiff
             }
         }
     }
+
+    /// <summary>An image directory (a page) of a TIFF file.</summary>
+    public class TiffDirectory
+    {
+        public TiffDirectory(AtalaImage image)
+        {
+            Page = new TiffPage(image);
+        }
+
+        internal TiffPage Page { get; private set; }
+    }
+
+    public class TiffDirectoryCollection : Collection<TiffDirectory>
+    {
+    }
+
+    /// <summary>A TIFF file built from image directories, saved as one multi-page TIFF.</summary>
+    public class TiffFile
+    {
+        public TiffFile()
+        {
+            Images = new TiffDirectoryCollection();
+        }
+
+        public TiffDirectoryCollection Images { get; private set; }
+
+        public void Save(Stream stream)
+        {
+            var document = new TiffDocument();
+            foreach (TiffDirectory directory in Images)
+                document.Pages.Add(directory.Page);
+            document.Save(stream);
+        }
+
+        public void Save(string fileName)
+        {
+            using (Stream stream = File.Create(fileName))
+                Save(stream);
+        }
+    }
 }
 
 namespace Atalasoft.Imaging.Metadata

@@ -48,5 +48,8 @@ namespace DalsaTix.Core.Model.Capture
 
         [DataMember]
         public ResourceIdentity LastModifiedBy { get; set; }
+
+        [DataMember]
+        public SourceControlItemStatus SourceControlStatus { get; set; }
     }
 }

@@ -110,5 +110,15 @@ namespace DalsaTix.Core.Model.Enumerations
         Forms,
         [EnumMember]
         CEWA,
+        // Members 007's AIService names.
+        [EnumMember]
+        InternalSystem,
+        [EnumMember]
+        AIAutomation,
+        // Members 007's CaptureSolutionService and CaptureConfigurationService name.
+        [EnumMember]
+        Process,
+        [EnumMember]
+        BasicHttps,
     }
 }

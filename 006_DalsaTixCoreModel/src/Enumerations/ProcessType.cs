@@ -198,5 +198,15 @@ namespace DalsaTix.Core.Model.Enumerations
         WoflowBusinessRuleDecisionTable = 99,
         [EnumMember]
         Workflow = 100,
+        // Members 007's AIService names.
+        [EnumMember]
+        Human = 101,
+        [EnumMember]
+        ReusedEntity = 102,
+        [EnumMember]
+        ReusedHumanService = 103,
+        // Member 007's CaptureDordalixService names.
+        [EnumMember]
+        EmbeddedJob = 104,
     }
 }

@@ -668,5 +668,15 @@ namespace DalsaTix.Core.Model.Enumerations
         TimeSpan = 29511,
         [EnumMember]
         MemoField = 29512,
+        // Members 007's AIService names.
+        [EnumMember]
+        Data = 29513,
+        [EnumMember]
+        DataModelData = 29514,
+        // Members 007's CaptureSolutionService names.
+        [EnumMember]
+        XmlDocAttribute = 29515,
+        [EnumMember]
+        Small = 29516,
     }
 }

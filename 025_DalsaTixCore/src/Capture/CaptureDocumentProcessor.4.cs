@@ -649,7 +649,7 @@ namespace DalsaTix.Core.Capture
         /// <param name="document">The document</param>
         /// <returns>The document source file</returns>
         [SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification = "Needed")]
-        public (Stream SourceFile, Stream MimeType, Stream PagesSnippetsImport) GetDocumentSourceAndPages(string sessionId, Document document)
+        public (Stream SourceStream, Stream PagesStream, Stream ImagesStream) GetDocumentSourceAndPages(string sessionId, Document document)
         {
             // The document must not be null. Only its Id is read below.
             if (document is null)

@@ -194,6 +194,16 @@ namespace DalsaTix.Core.Capture
         }
 
         /// <summary>
+        /// Build contextInfo for a call made on behalf of no session user (an empty resource id).
+        /// </summary>
+        /// <param name="coreCommonInfo">Server Object Common info.</param>
+        /// <returns>ContextInfo object</returns>
+        public static Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo BuildContextInfo(CommonInfo coreCommonInfo)
+        {
+            return BuildContextInfo(coreCommonInfo, new byte[0]);
+        }
+
+        /// <summary>
         /// Builds the context info of a call that creates documents of the document type: the
         /// session's context for the activity, with the type's name template and the name templates
         /// of the folder hierarchy.

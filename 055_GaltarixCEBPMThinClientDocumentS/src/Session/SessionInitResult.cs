@@ -35,5 +35,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
 	    
         [DataMember( Name = "defaultDocumentType" )]
         public string DefaultDocumentType { get; set; }
+
+        [DataMember(Name = "processName")]
+        public string ProcessName { get; set; }
+
+        [DataMember(Name = "useBackgroundDocumentLoading")]
+        public bool UseBackgroundDocumentLoading { get; set; }
 	}
 }

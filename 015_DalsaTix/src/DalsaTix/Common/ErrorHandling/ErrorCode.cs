@@ -5685,5 +5685,7 @@ namespace DalsaTix.Common.ErrorHandling
 		LLMTokenLicenseLimitIsInvalid = 27250,
 		CannotGetExtension = 27350,
 		CannotGetAnyOfTheExtensions = 27351,
+		// 007 capture/AI services (range 28500-28599).
+		AIRAGUnSupported = 28500,
 	}
 }
