@@ -26,6 +26,7 @@ using ImageIdentifier = Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifi
 using Page = Galtarix.CEBPM.ThinClient.DocumentServices.Page;
 using Folder = Galtarix.CEBPM.ThinClient.DocumentServices.Folder;
 using Document = Galtarix.CEBPM.ThinClient.DocumentServices.Document;
+using IncludeAnnotationOption = DalsaTix.Core.Model.Enumerations.IncludeAnnotationOption;
 
 namespace DalsaTix.Core.Services
 {

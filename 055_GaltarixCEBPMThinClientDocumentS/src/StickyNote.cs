@@ -29,6 +29,18 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             Timestamp = timestamp;
         }
 
+        public StickyNote(string author, string text, int left, int top, DateTime timestamp, float? annotationId)
+            : this(author, text, left, top, timestamp)
+        {
+            AnnotationId = annotationId;
+        }
+
+        /// <summary>
+        /// The id of the image annotation the note was read from, if any.
+        /// </summary>
+        [DataMember(Name = "annotationId")]
+        public float? AnnotationId { get; set; }
+
         internal StickyNote(IAnnotation dlAnnotation)
             : this(dlAnnotation.Author, dlAnnotation.Text, dlAnnotation.Left, dlAnnotation.Top, dlAnnotation.Timestamp)
         { }

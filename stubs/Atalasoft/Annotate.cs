@@ -18,6 +18,52 @@ namespace Atalasoft.Annotate
         public float Rotation { get; set; }
 
         public float AnnotationId { get; set; }
+
+        private readonly Dictionary<string, string> extraProperties = new Dictionary<string, string>();
+
+        /// <summary>The rectangle the annotation covers (before rotation).</summary>
+        public RectangleF Bounds
+        {
+            get { return new RectangleF(Location, Size); }
+        }
+
+        /// <summary>Named text values that travel with the annotation (e.g. "author", "text").</summary>
+        public string GetExtraProperty(string name)
+        {
+            string value;
+            return extraProperties.TryGetValue(name, out value) ? value : null;
+        }
+
+        public void SetExtraProperty(string name, string value)
+        {
+            extraProperties[name] = value;
+        }
+
+        public Dictionary<string, string> GetAllExtraProperties()
+        {
+            return new Dictionary<string, string>(extraProperties);
+        }
+    }
+
+    /// <summary>An annotation that carries text (a note).</summary>
+    public class TextData : AnnotationData
+    {
+        public string Text { get; set; }
+    }
+
+    public class AnnotationDataCollection : System.Collections.ObjectModel.Collection<AnnotationData>
+    {
+    }
+
+    /// <summary>A layer of annotations: one page's annotations.</summary>
+    public class LayerData : AnnotationData
+    {
+        public LayerData()
+        {
+            Items = new AnnotationDataCollection();
+        }
+
+        public AnnotationDataCollection Items { get; private set; }
     }
 
     /// <summary>An annotation that marks what is under it and may let it show through.</summary>

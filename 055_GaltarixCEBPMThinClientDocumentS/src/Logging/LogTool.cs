@@ -44,6 +44,14 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Logging
         }
 
         /// <summary>
+        /// Warnings are always formatted and logged, regardless of level.
+        /// </summary>
+        public static void LogWarning(string format, params object[] msgParams)
+        {
+            Logger.LogWarning(string.Format(format, msgParams));
+        }
+
+        /// <summary>
         /// Errors are always formatted and logged, regardless of level.
         /// </summary>
         public static void LogError(string format, params object[] msgParams)

@@ -747,6 +747,112 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 				return BatchServices.LoadBatch(sessionData, unloadBatchJson);
 			}
 
+			#region Capture runtime REST operations
+
+			public void SavePageImageMapping(string json, string originalImageRendition) { BatchServices.SavePageImageMapping(BatchId, originalImageRendition, json); }
+
+			public BatchEditResults ReplacePage(string docId, Page page, int replaceIndex) { return BatchServices.ReplacePage(Info, docId, page, replaceIndex); }
+
+			public Galtarix.CEBPM.ThinClient.DocumentServices.Folder SynchronizeFolderAfterReplacePages(Galtarix.CEBPM.ThinClient.DocumentServices.Folder folder, string docId, IList<int> pagesIndexesToDelete)
+			{
+				if (pagesIndexesToDelete != null && pagesIndexesToDelete.Count > 0)
+				{
+					BatchServices.DeletePages(BatchId, docId, pagesIndexesToDelete);
+				}
+
+				return BatchServices.GetFolder(Info, folder.Id);
+			}
+
+			public SessionInitResult ResumeBatch(string oldBatchId)
+			{
+				if (!string.IsNullOrEmpty(oldBatchId) && !string.Equals(oldBatchId, BatchId, StringComparison.OrdinalIgnoreCase))
+				{
+					using (IDocumentServices oldBatchServices = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentServicesFactory.GetService(oldBatchId, BatchDataAccessor.ConfigManager))
+					{
+						oldBatchServices.UnloadBatch(oldBatchId, SessionState.Transferred);
+					}
+				}
+
+				return BatchServices.LoadBatch(InitializationSessionData ?? BatchDataAccessor.Session);
+			}
+
+			public Galtarix.CEBPM.ThinClient.DocumentServices.Folder SaveFolderHierarchy(Galtarix.CEBPM.ThinClient.DocumentServices.Folder folder, IList<string> createdDocuments)
+			{
+				return BatchServices.SaveFolderHierarchy(BatchId, folder, createdDocuments);
+			}
+
+			public Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier SavePageImages(string base64Image, string base64Thumbnail, string base64OriginalImage, string mimeType)
+			{
+				return new Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier
+				{
+					ImageId = BatchServices.SaveBase64Data(base64Image, mimeType),
+					ThumbnailId = BatchServices.SaveBase64Data(base64Thumbnail, mimeType),
+					OriginalImageId = string.IsNullOrEmpty(base64OriginalImage) ? null : BatchServices.SaveBase64Data(base64OriginalImage, mimeType),
+				};
+			}
+
+			public Galtarix.CEBPM.ThinClient.DocumentServices.Document ApplyPermanentRedactions(string docId, IList<Structures.PageRectangleData> redactions)
+			{
+				var pageRedactions = new Dictionary<int, Structures.PageRectangles>();
+				foreach (Structures.PageRectangleData redaction in redactions ?? new List<Structures.PageRectangleData>())
+				{
+					Structures.PageRectangles rectangles;
+					if (!pageRedactions.TryGetValue(redaction.PageIndex, out rectangles))
+					{
+						rectangles = new Structures.PageRectangles();
+						pageRedactions.Add(redaction.PageIndex, rectangles);
+					}
+
+					rectangles.Add(redaction);
+				}
+
+				using (ISdkService sdkService = DocumentServicesFactory.GetSdkDocumentService(this))
+				{
+					sdkService.SaveAnnotationEntitiesAndRedactImages(docId, null, null, null, pageRedactions);
+				}
+
+				return BatchServices.GetDocument(BatchId, docId);
+			}
+
+			public Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier SaveBase64Data(string base64, string mimeType, bool isDocumentSourceFile)
+			{
+				return isDocumentSourceFile
+					? new Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier { ImageId = BatchServices.SaveBase64Data(base64, mimeType) }
+					: BatchServices.SaveBase64DataWithThumbnail(base64, mimeType);
+			}
+
+			public void SaveBase64Chunk(string imageId, int chunkIndex, string base64Chunk) { BatchServices.SaveBase64Chunk(imageId, chunkIndex, base64Chunk); }
+
+			public Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier CommitImageChunks(string imageId, string mimeType) { return BatchServices.CommitImageChunksAndThumbnail(imageId, mimeType); }
+
+			public DocumentDataContainer GetDocumentData(string docId) { return BatchServices.GetDocumentDataContainer(BatchId, docId); }
+
+			public Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData GetPageRendition(string docId, string pageId, string imageId, string renditionImageId, string renditionName, string desiredFormat)
+			{
+				string mimeType;
+				System.IO.Stream data = BatchServices.GetPageRendition(BatchId, docId, pageId, string.IsNullOrEmpty(renditionImageId) ? imageId : renditionImageId, renditionName, out mimeType, desiredFormat);
+				return new Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData { Data = data, MimeType = mimeType };
+			}
+
+			public IList<Page> GetDocumentRenditionsInfo(string docId) { return BatchServices.GetDocumentRenditionsInfo(BatchId, docId); }
+
+			public StickyNote CreateStickyNote(string docId, string pageId, StickyNote stickyNote) { return BatchServices.CreateAnnotation(Info, docId, pageId, stickyNote); }
+
+			public StickyNote SaveStickyNote(string docId, string pageId, int stickyNoteIndex, StickyNote stickyNote) { return BatchServices.SaveAnnotation(Info, docId, pageId, stickyNoteIndex, stickyNote); }
+
+			public bool DeleteStickyNote(string docId, string pageId, int stickyNoteIndex) { return BatchServices.DeleteAnnotation(Info, docId, pageId, stickyNoteIndex); }
+
+			public BatchChanges GetBatchChanges(Galtarix.CEBPM.ThinClient.DocumentServices.Folder folder, bool fullBatchUpdate)
+			{
+				// A full update compares against the client folder without documents, so every
+				// document of the batch comes back as new.
+				return BatchServices.GetBatchChanges(BatchId, fullBatchUpdate ? new Galtarix.CEBPM.ThinClient.DocumentServices.Folder { Id = folder.Id } : folder);
+			}
+
+			public void UpdateStationId(string stationId) { Info.StationId = stationId; }
+
+			#endregion
+
 			public long GetSupportedChunkSizeInBytes(long maximumBinaryChunkSizeKb)
 			{
 				return maximumBinaryChunkSizeKb <= 0 ? 0 : maximumBinaryChunkSizeKb * 1024;

@@ -275,6 +275,12 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         ImportBinaryInfo ImportBinary(System.IO.Stream binaryData, string mimeType);
 
+        /// <summary>Stores the bytes (offset, length) as a binary and returns its id.</summary>
+        string StoreBinaryData(byte[] data, string mimeType, int offset, int length);
+
+        /// <summary>Stores the binary mappings (JSON) of the document or folder for the original image rendition.</summary>
+        void SaveBinaryMappings(string objectId, bool isFolder, string json, string originalImageRendition);
+
         Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData GetBinary(string binaryId);
 
         void CleanUpTransferredDocument(string docId);

@@ -137,6 +137,58 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
         #endregion
 
+        #region Capture runtime REST operations
+
+        /// <summary>Saves the page image mapping (JSON) of the batch for the original image rendition.</summary>
+        void SavePageImageMapping(string json, string originalImageRendition);
+
+        /// <summary>Replaces the page at the index of the document with the page.</summary>
+        BatchEditResults ReplacePage(string docId, Galtarix.CEBPM.ThinClient.DocumentServices.Page page, int replaceIndex);
+
+        /// <summary>Deletes the pages left over by a page replacement and returns the folder as stored.</summary>
+        Galtarix.CEBPM.ThinClient.DocumentServices.Folder SynchronizeFolderAfterReplacePages(Galtarix.CEBPM.ThinClient.DocumentServices.Folder folder, string docId, IList<int> pagesIndexesToDelete);
+
+        /// <summary>Loads the session's batch again (after a server switch), unloading the batch it replaces.</summary>
+        SessionInitResult ResumeBatch(string oldBatchId);
+
+        /// <summary>Saves the folder hierarchy; the ids of the documents created are added to the list.</summary>
+        Galtarix.CEBPM.ThinClient.DocumentServices.Folder SaveFolderHierarchy(Galtarix.CEBPM.ThinClient.DocumentServices.Folder folder, IList<string> createdDocuments);
+
+        /// <summary>Saves a page's image, thumbnail and (optional) original image.</summary>
+        Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier SavePageImages(string base64Image, string base64Thumbnail, string base64OriginalImage, string mimeType);
+
+        /// <summary>Burns the redactions into the page images of the document and returns the document.</summary>
+        Galtarix.CEBPM.ThinClient.DocumentServices.Document ApplyPermanentRedactions(string docId, IList<PageRectangleData> redactions);
+
+        /// <summary>Saves base64 data as a page image (with a thumbnail) or as a document source file (without).</summary>
+        Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier SaveBase64Data(string base64, string mimeType, bool isDocumentSourceFile);
+
+        void SaveBase64Chunk(string imageId, int chunkIndex, string base64Chunk);
+
+        /// <summary>Assembles the saved chunks into one image (with a thumbnail).</summary>
+        Galtarix.CEBPM.ThinClient.DocumentServices.ImageIdentifier CommitImageChunks(string imageId, string mimeType);
+
+        DocumentDataContainer GetDocumentData(string docId);
+
+        /// <summary>The page's rendition (its rendition image, else its image) as data and MIME type.</summary>
+        Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization.BinaryData GetPageRendition(string docId, string pageId, string imageId, string renditionImageId, string renditionName, string desiredFormat);
+
+        IList<Galtarix.CEBPM.ThinClient.DocumentServices.Page> GetDocumentRenditionsInfo(string docId);
+
+        StickyNote CreateStickyNote(string docId, string pageId, StickyNote stickyNote);
+
+        StickyNote SaveStickyNote(string docId, string pageId, int stickyNoteIndex, StickyNote stickyNote);
+
+        bool DeleteStickyNote(string docId, string pageId, int stickyNoteIndex);
+
+        /// <summary>The batch's changes against the client's folder (the whole batch when fullBatchUpdate).</summary>
+        BatchChanges GetBatchChanges(Galtarix.CEBPM.ThinClient.DocumentServices.Folder folder, bool fullBatchUpdate);
+
+        /// <summary>Sets the station the session's further calls are reported from.</summary>
+        void UpdateStationId(string stationId);
+
+        #endregion
+
         #region Page masks
 
         /// <summary>

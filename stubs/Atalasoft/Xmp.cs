@@ -1,0 +1,107 @@
+// Stand-in for the XMP formatter of Atalasoft DotAnnotate (XmpFormatter;
+// see Annotate.cs): writes and reads annotation layers (LayerData[]) as XML. The layout is this
+// stand-in's own (one <Layer> per page, one element per annotation with its bounds, rotation, id,
+// colours and extra properties); it is not DotAnnotate's XMP packet layout.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace Atalasoft.Annotate
+{
+    public class XmpFormatter
+    {
+        public void Serialize(Stream stream, object layers)
+        {
+            IEnumerable<LayerData> data = layers as IEnumerable<LayerData> ?? new[] { (LayerData)layers };
+            var root = new XElement("AnnotationLayers", data.Select(WriteLayer));
+            new XDocument(root).Save(stream);
+        }
+
+        /// <summary>Reads the layers written by <see cref="Serialize"/>: a LayerData[] (null when the stream holds none).</summary>
+        public object Deserialize(Stream stream)
+        {
+            XDocument document = XDocument.Load(stream);
+            XElement root = document.Root;
+            if (root == null)
+                return null;
+            IEnumerable<XElement> layerElements = root.Name.LocalName == "Layer" ? new[] { root } : root.Elements().Where(e => e.Name.LocalName == "Layer");
+            return layerElements.Select(ReadLayer).ToArray();
+        }
+
+        private static XElement WriteLayer(LayerData layer)
+        {
+            return new XElement("Layer", layer.Items.Select(WriteItem));
+        }
+
+        private static XElement WriteItem(AnnotationData item)
+        {
+            var element = new XElement(item is RectangleData ? "Rectangle" : item is TextData ? "Text" : "Annotation",
+                new XAttribute("x", F(item.Location.X)), new XAttribute("y", F(item.Location.Y)),
+                new XAttribute("width", F(item.Size.Width)), new XAttribute("height", F(item.Size.Height)),
+                new XAttribute("rotation", F(item.Rotation)), new XAttribute("id", F(item.AnnotationId)));
+            var rectangle = item as RectangleData;
+            if (rectangle != null && rectangle.Fill != null)
+                element.Add(new XAttribute("fill", ColorTranslator.ToHtml(rectangle.Fill.Color)), new XAttribute("fillAlpha", rectangle.Fill.Color.A));
+            if (rectangle != null && rectangle.Outline != null)
+                element.Add(new XAttribute("outline", ColorTranslator.ToHtml(rectangle.Outline.Color)), new XAttribute("outlineWidth", F(rectangle.Outline.Width)));
+            var text = item as TextData;
+            if (text != null && text.Text != null)
+                element.Add(new XElement("Text", text.Text));
+            foreach (KeyValuePair<string, string> property in item.GetAllExtraProperties())
+                element.Add(new XElement("Property", new XAttribute("name", property.Key), property.Value ?? string.Empty));
+            return element;
+        }
+
+        private static LayerData ReadLayer(XElement element)
+        {
+            var layer = new LayerData();
+            foreach (XElement itemElement in element.Elements())
+                layer.Items.Add(ReadItem(itemElement));
+            return layer;
+        }
+
+        private static AnnotationData ReadItem(XElement element)
+        {
+            AnnotationData item;
+            switch (element.Name.LocalName)
+            {
+                case "Rectangle":
+                    var rectangle = new RectangleData();
+                    string fill = (string)element.Attribute("fill");
+                    if (fill != null)
+                        rectangle.Fill = new AnnotationBrush(Color.FromArgb((int?)element.Attribute("fillAlpha") ?? 255, ColorTranslator.FromHtml(fill)));
+                    string outline = (string)element.Attribute("outline");
+                    if (outline != null)
+                        rectangle.Outline = new AnnotationPen(ColorTranslator.FromHtml(outline), P(element, "outlineWidth"));
+                    item = rectangle;
+                    break;
+                default:
+                    item = new TextData { Text = (string)element.Element("Text") };
+                    break;
+            }
+
+            item.Location = new PointF(P(element, "x"), P(element, "y"));
+            item.Size = new SizeF(P(element, "width"), P(element, "height"));
+            item.Rotation = P(element, "rotation");
+            item.AnnotationId = P(element, "id");
+            foreach (XElement property in element.Elements("Property"))
+                item.SetExtraProperty((string)property.Attribute("name"), property.Value);
+            return item;
+        }
+
+        private static string F(float value)
+        {
+            return value.ToString("R", CultureInfo.InvariantCulture);
+        }
+
+        private static float P(XElement element, string name)
+        {
+            string value = (string)element.Attribute(name);
+            return string.IsNullOrEmpty(value) ? 0f : float.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
+        }
+    }
+}
