@@ -9,6 +9,7 @@ using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Interfaces.Services;
 using Atalasoft.Annotate;
+using Atalasoft.Annotate.Renderer;
 using Atalasoft.Imaging;
 using Atalasoft.Imaging.Codec;
 using Atalasoft.Imaging.Codec.Tiff;

@@ -166,6 +166,12 @@ namespace Atalasoft.Annotate.Renderer
             { typeof(RectangleData), new RectangleRenderer() }
         };
 
+        /// <summary>Whether annotations of the type have a renderer.</summary>
+        public static bool Has(Type annotationType)
+        {
+            return Renderers.ContainsKey(annotationType);
+        }
+
         public static IAnnotationRenderer Get(Type annotationType)
         {
             IAnnotationRenderer renderer;

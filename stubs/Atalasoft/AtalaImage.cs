@@ -76,6 +76,20 @@ namespace Atalasoft.Imaging
             Resolution = resolution;
         }
 
+        /// <summary>Reads the frame of the image in the stream with the registered decoders.</summary>
+        public AtalaImage(System.IO.Stream stream, int frameIndex, ProgressEventHandler progress)
+        {
+            byte[] data = Codec.ImageDecoder.ReadAll(stream);
+            Codec.ImageDecoder decoder = Codec.RegisteredDecoders.GetDecoder(new System.IO.MemoryStream(data));
+            var multiFramed = decoder as Codec.MultiFramedImageDecoder;
+            AtalaImage image = multiFramed != null
+                ? multiFramed.Read(new System.IO.MemoryStream(data), frameIndex, progress)
+                : decoder.Read(new System.IO.MemoryStream(data), progress);
+            Bitmap = image.Bitmap;
+            PixelFormat = image.PixelFormat;
+            Resolution = image.Resolution;
+        }
+
         internal Bitmap Bitmap { get; private set; }
 
         public PixelFormat PixelFormat { get; private set; }

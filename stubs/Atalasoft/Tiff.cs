@@ -91,7 +91,11 @@ namespace Atalasoft.Imaging.Codec
         {
             Compression = compression;
             JpegQuality = 75;
+            Append = append;
         }
+
+        /// <summary>With Append, an image saved to a stream that holds a TIFF is added to it as a new last page.</summary>
+        public bool Append { get; set; }
 
         public TiffCompression Compression { get; private set; }
 
@@ -99,6 +103,16 @@ namespace Atalasoft.Imaging.Codec
 
         public override void Save(Stream stream, AtalaImage image, ProgressEventHandler progress)
         {
+            if (Append && stream.CanSeek && stream.Length > 0)
+            {
+                stream.Position = 0;
+                var document = new Tiff.TiffDocument(new MemoryStream(ImageDecoder.ReadAll(stream)));
+                document.Pages.Add(new Tiff.TiffPage(image));
+                stream.SetLength(0);
+                document.Save(stream);
+                return;
+            }
+
             TiffFormat.Write(stream, new[] { image }, i => Compression, JpegQuality);
         }
 
