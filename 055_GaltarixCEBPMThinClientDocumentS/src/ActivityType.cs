@@ -91,5 +91,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         INCOMING_DOCUMENTS = 52,
         ActivityTypeRescan = 53,
         Form = 54,
+        Verification = 55,
+        DocumentReview = 56,
+        CaptureInitialization = 57,
     }
 }

@@ -91,7 +91,11 @@ namespace Atalasoft.Imaging.Codec
         {
             Compression = compression;
             JpegQuality = 75;
+            Append = append;
         }
+
+        /// <summary>With Append, an image saved to a stream that holds a TIFF is added to it as a new last page.</summary>
+        public bool Append { get; set; }
 
         public TiffCompression Compression { get; private set; }
 
@@ -99,6 +103,16 @@ namespace Atalasoft.Imaging.Codec
 
         public override void Save(Stream stream, AtalaImage image, ProgressEventHandler progress)
         {
+            if (Append && stream.CanSeek && stream.Length > 0)
+            {
+                stream.Position = 0;
+                var document = new Tiff.TiffDocument(new MemoryStream(ImageDecoder.ReadAll(stream)));
+                document.Pages.Add(new Tiff.TiffPage(image));
+                stream.SetLength(0);
+                document.Save(stream);
+                return;
+            }
+
             TiffFormat.Write(stream, new[] { image }, i => Compression, JpegQuality);
         }
 
@@ -368,6 +382,46 @@ namespace Atalasoft.Imaging.Codec.Tiff
             {
                 images.ForEach(i => i.Dispose());
             }
+        }
+    }
+
+    /// <summary>An image directory (a page) of a TIFF file.</summary>
+    public class TiffDirectory
+    {
+        public TiffDirectory(AtalaImage image)
+        {
+            Page = new TiffPage(image);
+        }
+
+        internal TiffPage Page { get; private set; }
+    }
+
+    public class TiffDirectoryCollection : Collection<TiffDirectory>
+    {
+    }
+
+    /// <summary>A TIFF file built from image directories, saved as one multi-page TIFF.</summary>
+    public class TiffFile
+    {
+        public TiffFile()
+        {
+            Images = new TiffDirectoryCollection();
+        }
+
+        public TiffDirectoryCollection Images { get; private set; }
+
+        public void Save(Stream stream)
+        {
+            var document = new TiffDocument();
+            foreach (TiffDirectory directory in Images)
+                document.Pages.Add(directory.Page);
+            document.Save(stream);
+        }
+
+        public void Save(string fileName)
+        {
+            using (Stream stream = File.Create(fileName))
+                Save(stream);
         }
     }
 }

@@ -175,5 +175,13 @@ namespace DalsaTix.Core.Model.Enumerations
         AgilityServices,
         [EnumMember]
         Management,
+        [EnumMember]
+        InternalSystem,
+        [EnumMember]
+        AIAutomation,
+        [EnumMember]
+        Process,
+        [EnumMember]
+        BasicHttps,
     }
 }

@@ -233,5 +233,13 @@ namespace DalsaTix.Core.Model.Enumerations
         Interface = 116,
         [EnumMember]
         Function = 117,
+        [EnumMember]
+        Human = 118,
+        [EnumMember]
+        ReusedEntity = 119,
+        [EnumMember]
+        ReusedHumanService = 120,
+        [EnumMember]
+        EmbeddedJob = 121,
     }
 }

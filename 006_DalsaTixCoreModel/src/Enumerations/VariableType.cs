@@ -697,5 +697,11 @@ namespace DalsaTix.Core.Model.Enumerations
         RecognizedDocument = 29518,
         [EnumMember]
         ChecklistValue = 29519,
+        [EnumMember]
+        DataModelData = 32776,
+        [EnumMember]
+        XmlDocAttribute = 32777,
+        [EnumMember]
+        Small = 32778,
     }
 }

@@ -5697,5 +5697,6 @@ namespace DalsaTix.Common.ErrorHandling
 		StandardFoldersNotSupported = 28300,
 		StandardFoldersNotSupportedDetailed = 28301,
 		TenantPackageMessage = 28302,
+		AIRAGUnSupported = 28500,
 	}
 }
