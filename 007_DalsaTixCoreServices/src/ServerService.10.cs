@@ -219,10 +219,10 @@ namespace DalsaTix.Core.Services
 
                 HashSet<string> trainingDocumentFolderIds = null;
 
-                if (allTrainingDocumentFolderIds.Any())
+                if (allTrainingDocumentFolderIds.Count > 0)
                 {
                     var captureObjectsProcessor = new CaptureDocumentProcessor();
-                    trainingDocumentFolderIds = new HashSet<string>(captureObjectsProcessor.GetCaptureObjectsRootInternalIds(sessionId, allTrainingDocumentFolderIds, true).Select(id => id.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                    trainingDocumentFolderIds = new HashSet<string>(captureObjectsProcessor.GetCaptureObjectsRootInternalIds(sessionId, allTrainingDocumentFolderIds.Cast<string>().ToList(), true).Select(id => id.ToString(System.Globalization.CultureInfo.InvariantCulture)));
                 }
                 else
                 {
@@ -318,7 +318,7 @@ namespace DalsaTix.Core.Services
 
         private void AddDeleteItemWorkerTask(string deleteItemId, DeleteItemType deleteItemType, short jobType, FolderRetentionDataCollection retentiondata = null, DateTime? currentDatetime = null, List<long> emptyRootFolders = null)
         {
-            WorkerTask task = new WorkerTask(WorkerTaskType.DeleteItem, default(TimeSpan), null, null, null);
+            WorkerTask task = new WorkerTask(WorkerTaskType.DeleteItemTask, default(TimeSpan), null, null, null);
             // The task id is the same as the delete item id: a skin id, or a new GUID for document
             // and folder batches.
             task.Identity.Id = deleteItemId;
@@ -412,9 +412,10 @@ namespace DalsaTix.Core.Services
                 // This sets the flag on the caller's UserIdentity instance, not on a copy.
                 userIdentity.UnconditionalLogOn = true;  // provide unconditional logon for SDK Slides
 
-                UserService userService = new UserService();
-
-                session = userService.LogOn(userIdentity, null, false, isSingleSignOnSession, null);
+                using (DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<IUserService> channelFactory = CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+                {
+                    session = channelFactory.CreateChannel().LogOn(userIdentity, null, false, isSingleSignOnSession, null);
+                }
             }
             else
             {
@@ -634,7 +635,7 @@ namespace DalsaTix.Core.Services
 
             TimePeriod timeLimit = GlobalSettings.ServerSettings.ServerEntity.CaptureDataCleanUpWorkerTimeLimit;
 
-            WorkerTask task = new WorkerTask(WorkerTaskType.DeleteCaptureBinary, default(TimeSpan), null, null, null)
+            WorkerTask task = new WorkerTask(WorkerTaskType.DeleteCaptureBinaryTask, default(TimeSpan), null, null, null)
             {
                 TakenTimeoutPeriodInSeconds = (int)new TimeSpan(timeLimit.Hours, timeLimit.Minutes, timeLimit.Seconds).TotalSeconds,
                 SystemLevel = false,

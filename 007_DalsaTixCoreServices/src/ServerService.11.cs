@@ -250,25 +250,25 @@ namespace DalsaTix.Core.Services
 
                 JobVariable MAX_SINGLE_INCREASEVariable = new JobVariable();
                 MAX_SINGLE_INCREASEVariable.Id = "MAX_SINGLE_INCREASE";
-                MAX_SINGLE_INCREASEVariable.VariableType = VariableType.NumberVariable;
+                MAX_SINGLE_INCREASEVariable.VariableType = VariableType.Number;
                 MAX_SINGLE_INCREASEVariable.Value = maxSingleIncreaseValue;
                 inputVariables.Add(MAX_SINGLE_INCREASEVariable);
 
                 JobVariable CONSECUTIVE_INCREASEVariable = new JobVariable();
                 CONSECUTIVE_INCREASEVariable.Id = "CONSECUTIVE_INCREASE";
-                CONSECUTIVE_INCREASEVariable.VariableType = VariableType.NumberVariable;
+                CONSECUTIVE_INCREASEVariable.VariableType = VariableType.Number;
                 CONSECUTIVE_INCREASEVariable.Value = consecutiveIncreaseValue;
                 inputVariables.Add(CONSECUTIVE_INCREASEVariable);
 
                 JobVariable NO_OF_WSA_MESSAGESVariable = new JobVariable();
                 NO_OF_WSA_MESSAGESVariable.Id = "NO_OF_WSA_MESSAGES";
-                NO_OF_WSA_MESSAGESVariable.VariableType = VariableType.NumberVariable;
+                NO_OF_WSA_MESSAGESVariable.VariableType = VariableType.Number;
                 NO_OF_WSA_MESSAGESVariable.Value = numberOfWSAMessagesValue;
                 inputVariables.Add(NO_OF_WSA_MESSAGESVariable);
                 
                 JobVariable NO_OF_ETL_JOBSVariable = new JobVariable();
                 NO_OF_ETL_JOBSVariable.Id = "NO_OF_ETL_JOBS";
-                NO_OF_ETL_JOBSVariable.VariableType = VariableType.NumberVariable;
+                NO_OF_ETL_JOBSVariable.VariableType = VariableType.Number;
                 NO_OF_ETL_JOBSVariable.Value = numberOfETLJobsValue;
                 inputVariables.Add(NO_OF_ETL_JOBSVariable);
 

@@ -281,7 +281,7 @@ namespace DalsaTix.Core.Services
                         {
                             // convert it first to a 2dimentional array before processing this is to address the TW-34054
                             // Serialization of a 2dimentional arrays converts it to jagged array in C#
-                            object[,] newInputArray = inputArray.ConvertJaggedArrayTo2DArray();
+                            object[,] newInputArray = DalsaTix.Core.Model.Variables.VariableConverter.ConvertJaggedArrayTo2DArray(inputArray);
                             outputs = ProcessTwoDimentionArray(newInputArray, startIndex, varMembers);
                         }
                         else

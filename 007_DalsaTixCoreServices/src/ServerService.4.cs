@@ -318,7 +318,7 @@ namespace DalsaTix.Core.Services
                     {
                         ServerWriter serverWriter = new ServerWriter();
                         workerTasks = serverWriter.TakeWorkerTasks(filter);
-                    }, RetryType.ExceptionAndComparer, retryCount);
+                    }, RetryType.ExceptionAndComparer, (short)retryCount);
                     WorkerTask.LogWorkerTasks(workerTasks, string.Empty);
                 }
             }

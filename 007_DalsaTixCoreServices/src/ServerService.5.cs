@@ -19,6 +19,7 @@ using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Lookups;
 using DalsaTix.Core.Model.Resources;
@@ -606,7 +607,7 @@ namespace DalsaTix.Core.Services
                 bool isProfileInUse = false;
                 if (captureProfileType == CaptureProfileType.Separation || captureProfileType == CaptureProfileType.PdfGeneration)
                 {
-                    if(Enums.IsPermissionAtLeastReadWrite(SessionValidator.GetArtifactAccess(currentUserIdentity, AccessType.Capture, profileId)) == false) 
+                    if(Enums.IsPermissionAtLeastReadWrite(SessionValidator.GetArtifactAccess(currentUserIdentity, AccessType.Capture, profileId, 0)) == false) 
                     {
                         throw ExceptionHandler.CreateUserException(ErrorCode.NoModifyRightsError);
                     }

@@ -137,7 +137,7 @@ namespace DalsaTix.Core.Services
                             // exactly one process. With none or several it keeps its default.
                             if (importPackageInfo.ImportProcessInfo.ImportProcessDataCollection.Count == 1)
                             {
-                                importPackageInfo.ImportProcessInfo.ParentProcessType = importPackageInfo.ImportProcessInfo.ImportProcessDataCollection[0].ParentProcessType;
+                                importPackageInfo.ImportProcessInfo.ParentProcessType = (ProcessType)importPackageInfo.ImportProcessInfo.ImportProcessDataCollection[0].ParentProcessType;
                             }
                         }
                         else

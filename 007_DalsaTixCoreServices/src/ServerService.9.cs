@@ -49,6 +49,7 @@ using DalsaTix.Core.ThreadPools;
 using DalsaTix.Core.Users;
 using DalsaTix.Integration.Common;
 using Galtarix.CEBPM.DataLayer;
+using Galtarix.CEBPM.DataLayer.Api.Retention;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common;
 using Galtarix.TaldeRo.DocumentServices;
@@ -103,7 +104,7 @@ namespace DalsaTix.Core.Services
             CreateDocumentResult createDocumentOut = new CreateDocumentResult();
             try
             {
-                SessionValidator.Validate(ref sessionId, false, (AclType)ClaimType.Anonymous, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, (AclType)(-1), PermissionType.None);
 
                 MSWordDocHelper msWordDoc = null;
                 string output = string.Empty;
@@ -707,7 +708,7 @@ namespace DalsaTix.Core.Services
             foreach (DocumentTypeRetentionPolicy documentTypeRetentionPolicy in retentionSettings.DocumentTypeRetentionPolicies)
             {
                 string documentTypeID = documentTypeRetentionPolicy.DocumentTypeId;
-                DocumentRetentionMode documentRetentionMode = documentTypeRetentionPolicy.RetentionMode;
+                DocumentRetentionMode documentRetentionMode = (DocumentRetentionMode)documentTypeRetentionPolicy.RetentionMode;
 
                 DateTime? documentTypeRetentionDate = null;
 

@@ -40,7 +40,7 @@ namespace DalsaTix.Core.Services
 
                 var inputEntity = (SPPEntityDefinition)XmlConverter.ConvertFromXml(entityDefinitionXml, typeof(SPPEntityDefinition));
                 var entityIdentity = new SPPEntityDefinitionIdentity { ID = inputEntity.Identity.ID, RetrieveEntityData = true };
-                var existingEntity = GetEntityDefinition(sessionId, entityIdentity);
+                var existingEntity = GetEntityDefinition(sessionId, entityIdentity, DataFormat.Unknown, null);
                 if (existingEntity != null && !string.IsNullOrEmpty(existingEntity.Identity.ID))
                 {
                     if (!overwrite)
@@ -186,7 +186,7 @@ namespace DalsaTix.Core.Services
 
                 var identity = new SPPEntityInstanceIdentity();
                 identity.Id = serverReader.GetInstanceId(instanceId);
-                var entityInstance = serverReader.GetEntityInstance(identity);
+                var entityInstance = serverReader.GetEntityInstance(identity, DataFormat.Unknown);
                 if (entityInstance != null)
                 {
                     if (entityInstance.Entity != null)
@@ -204,7 +204,7 @@ namespace DalsaTix.Core.Services
                             {
                                 if (field.Field.ID == mappingDetails.Id)
                                 {
-                                    mappingDetails.Value = field.Field.Value;
+                                    mappingDetails.Value = Convert.ToString(field.Field.Value, CultureInfo.InvariantCulture);
                                     mappingDetails.Type = (short)field.Field.Type;
                                     mappingDetails.Name = field.Field.Name;
                                 }
@@ -246,7 +246,7 @@ namespace DalsaTix.Core.Services
                     UserId = resourceName
                 };
 
-                result = GetSessionInternal(identity);
+                result = GetSessionInternal(identity, false);
             }
             catch (Exception ex)
             {
@@ -312,7 +312,7 @@ namespace DalsaTix.Core.Services
                 {
                     var definitionIdentity = new SPPEntityDefinitionIdentity();
                     definitionIdentity.ID = entityInstance.EntityDefinitionIdentity.ID;
-                    var entityDefinition = serverReader.GetEntityDefinition(definitionIdentity);
+                    var entityDefinition = serverReader.GetEntityDefinition(definitionIdentity, DataFormat.Unknown);
                     var keyIndex = 1;
                     if (entityInstance.Entity != null)
                     {
@@ -352,7 +352,7 @@ namespace DalsaTix.Core.Services
                         }
                         entityInstance.Entity.DataFieldsEntity = entityInstance.DefinitionEntity.DataFieldsEntity;
                         entityInstance.DefinitionEntity.DataFieldsEntity = entityDefinition.Entity.DataFieldsEntity;
-                        UpdateEntityInstance(sessionId, entityInstance, true);
+                        UpdateEntityInstance(sessionId, entityInstance, true, DataFormat.Unknown);
                     }
                     else
                     {
@@ -439,7 +439,7 @@ namespace DalsaTix.Core.Services
                 DoEntityEventProcessing(sessionId, entityDefinition);
 
                 var serverWriter = new ServerWriter();
-                entityIdentity = serverWriter.AddEntityDefinition(entityDefinition, sessionIdentity, false, false, dataFormat);
+                entityIdentity = serverWriter.AddEntityDefinition(entityDefinition, sessionIdentity, false, false, dataFormat, false);
             }
             catch (Exception ex)
             {

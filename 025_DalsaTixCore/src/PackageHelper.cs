@@ -145,6 +145,31 @@ namespace DalsaTix.Core
             return null;
         }
 
+        /// <summary>
+        /// Returns the text of the package file at the given path, or of every file under it when
+        /// the path names a folder, keyed by the full path with a leading slash
+        /// ("/Images/ImagesInfo.xml"). A path that the package lacks gives an empty collection.
+        /// </summary>
+        public Dictionary<string, string> ExtractFileToStringCollection(Stream package, string filePath)
+        {
+            Dictionary<string, string> files = new Dictionary<string, string>();
+            string name = filePath.Replace('\\', '/').Trim('/');
+            foreach (ZipArchiveEntry entry in OpenForReading(package).Entries)
+            {
+                string entryName = entry.FullName.Replace('\\', '/').TrimStart('/');
+                if (entry.Name.Length > 0
+                    && (string.Equals(entryName, name, StringComparison.OrdinalIgnoreCase) || entryName.StartsWith(name + "/", StringComparison.OrdinalIgnoreCase)))
+                {
+                    using (StreamReader reader = new StreamReader(new MemoryStream(ReadEntry(entry)), Encoding.UTF8))
+                    {
+                        files["/" + entryName] = reader.ReadToEnd();
+                    }
+                }
+            }
+
+            return files;
+        }
+
         private static ZipArchive OpenForReading(Stream package)
         {
             if (package.CanSeek)

@@ -86,5 +86,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         ImportExport = 47,
         ValidateUpdateFolderDocument = 48,
         TransferLinkedServer = 49,
+        // Member 007's ServerService names for a generated form document.
+        FormOutput = 50,
     }
 }

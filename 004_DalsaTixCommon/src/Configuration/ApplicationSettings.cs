@@ -1184,6 +1184,14 @@ namespace DalsaTix.Common.Configuration
             get { return GetString("TenantCode", null); }
         }
 
+        /// <summary>
+        /// The address the server posts its telemetry data to; none when not configured.
+        /// </summary>
+        public static string TelemetryUrl
+        {
+            get { return GetString("TelemetryUrl", null); }
+        }
+
         public static string TenantDBConnectionString
         {
             get { return GetString("TenantDBConnectionString", null); }

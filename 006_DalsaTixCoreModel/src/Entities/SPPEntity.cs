@@ -23,6 +23,27 @@ namespace DalsaTix.Core.Model.Entities
         /// field in slot 1, non-unique ones in slot 2 and then slot 3. A key field index the entity
         /// does not have maps to the slot of the same number.
         /// </summary>
+        /// <summary>
+        /// Tells whether at least one field of the entity is a key field.
+        /// </summary>
+        public bool IsKeyFieldSpecified()
+        {
+            if (this.DataFieldsEntity == null || this.DataFieldsEntity.Fields == null)
+            {
+                return false;
+            }
+
+            foreach (DalsaTix.Core.Model.Processes.ProcessDataFieldEntity fieldEntity in this.DataFieldsEntity.Fields)
+            {
+                if (fieldEntity.Field != null && fieldEntity.Field.Constraints != null && fieldEntity.Field.Constraints.IsKeyField)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
         public int GetKeyFieldStorageIndex(int keyFieldIndex)
         {
             int keyFieldCount = 0;

@@ -61,5 +61,11 @@ namespace DalsaTix.Core.Model.Entities
         /// </summary>
         [DataMember]
         public DalsaTix.Core.Model.Server.LocalisedStringCollection LocalisedStrings { get; set; }
+
+        /// <summary>
+        /// The group id that a definition converted from a legacy package carries over.
+        /// </summary>
+        [DataMember]
+        public string GroupID { get; set; }
     }
 }

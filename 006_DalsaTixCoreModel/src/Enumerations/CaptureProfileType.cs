@@ -43,5 +43,10 @@ namespace DalsaTix.Core.Model.Enumerations
         DocConversion,
         [EnumMember]
         BarcodePatchcodeProfiles,
+        // Names 007's ServerService uses for the profile types (same values as the short names above).
+        Scan = ScanVrs,
+        Scanning = ScanVrs,
+        DocumentConversion = DocConversion,
+        BarcodePatchcode = BarcodePatchcodeProfiles,
     }
 }

@@ -22,6 +22,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Pdf type
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        Pdf
+        Pdf,
+
+        // Names the document generation callers use for the Word and PDF outputs.
+        Word = Document,
+        PDF = Pdf,
     }
 }

@@ -110,5 +110,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Forms,
         [EnumMember]
         CEWA,
+        // Members 007's ServerService names.
+        [EnumMember]
+        Integration,
+        [EnumMember]
+        Report,
     }
 }

@@ -198,5 +198,14 @@ namespace DalsaTix.Core.Model.Enumerations
         WoflowBusinessRuleDecisionTable = 99,
         [EnumMember]
         Workflow = 100,
+        // Members 007's ServerService names.
+        [EnumMember]
+        TaskProcess = 101,
+        [EnumMember]
+        CompositeTaskProcess = 102,
+        [EnumMember]
+        TaskProcessRef = 103,
+        [EnumMember]
+        RuleCalendar = 104,
     }
 }

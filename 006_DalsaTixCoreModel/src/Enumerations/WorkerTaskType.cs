@@ -527,5 +527,8 @@ namespace DalsaTix.Core.Model.Enumerations
         CreateCustomException = 127,
         [EnumMember]
         OcrInput = 128,
+        // Member 007's ServerService names.
+        [EnumMember]
+        DeployEnvironment = 129,
     }
 }

@@ -36,5 +36,8 @@ namespace DalsaTix.Core.Model.Package
 
         [DataMember]
         public LocalisationStringsImportErrorCollection LocalisationStringsImportErrors { get; set; }
+
+        [DataMember]
+        public ImportWarningsInfo PageRenditionsImportWarnings { get; set; }
     }
 }

@@ -78,5 +78,21 @@ namespace DalsaTix.Core.Server
 
             return identities;
         }
+
+        /// <summary>
+        /// Returns the permission the resource has on the capture profile for the access type,
+        /// read outside any ambient transaction.
+        /// </summary>
+        public DalsaTix.Core.Model.Enumerations.PermissionType GetAccessPermissionForCaptureProfile(string profileId, string resourceId, DalsaTix.Core.Model.Enumerations.AccessType accessType)
+        {
+            short permission;
+            using (System.Transactions.TransactionScope tx = DalsaTix.Common.Database.TransactionFactory.CreateTransaction(System.Transactions.TransactionScopeOption.Suppress))
+            {
+                permission = DalsaTix.Core.Model.Factories.RepositoryFactory.CreateServerRepository().GetAccessPermissionForCaptureProfile(profileId, resourceId, (short)accessType);
+                tx.Complete();
+            }
+
+            return (DalsaTix.Core.Model.Enumerations.PermissionType)permission;
+        }
     }
 }

@@ -111,6 +111,18 @@ namespace Agility.Common.Validation
             return result;
         }
 
+        /// <summary>
+        /// Refuses a log-on that carries no password while the server settings disable such
+        /// log-ons.
+        /// </summary>
+        public static void ValidateDisableLogOnWithoutPasswordSetting(bool disableLogOnWithoutPassword)
+        {
+            if (disableLogOnWithoutPassword)
+            {
+                throw ExceptionHandler.CreateUserException(ErrorCode.LogOnWithoutPasswordDisabled, null);
+            }
+        }
+
         private static ArgumentException InvalidValue(string value)
         {
             return new ArgumentException(ErrorStrings.GetErrorString(ErrorCode.DasParmInvalidType, value), "value");

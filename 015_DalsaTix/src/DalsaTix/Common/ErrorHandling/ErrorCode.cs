@@ -5685,5 +5685,7 @@ namespace DalsaTix.Common.ErrorHandling
 		LLMTokenLicenseLimitIsInvalid = 27250,
 		CannotGetExtension = 27350,
 		CannotGetAnyOfTheExtensions = 27351,
+		// 007 ServerService: a log-on without a password while the server settings disable it.
+		LogOnWithoutPasswordDisabled = 28000,
 	}
 }
