@@ -16,6 +16,7 @@ using DalsaTix.Core.Model.Processes.Test;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Server.TextCodes;
+using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.WorkAllocation;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Users;

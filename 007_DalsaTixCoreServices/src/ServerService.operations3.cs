@@ -394,8 +394,8 @@ namespace DalsaTix.Core.Services
             try
             {
                 SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Read);
-                System.Collections.Specialized.StringCollection ids = new System.Collections.Specialized.StringCollection();
-                ids.AddRange(workAllocationRuleIdentityCollection.Select(a => a.Id).ToArray());
+                DalsaTix.Core.Model.StringCollection ids = new DalsaTix.Core.Model.StringCollection();
+                ids.AddRange(workAllocationRuleIdentityCollection.Select(a => a.Id));
                 WorkAllocationRuleEntityCollection rules = new ServerReader().GetWorkAllocationRules(ids);
 
                 // The importer reads the whole rule collection from the XML of the first entry.
@@ -535,6 +535,20 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.Server, PermissionType.Designer);
                 packageExportOptions.SessionId = sessionId;
                 Stream data = new MemoryStream();
+                // The selected process maps (with what their export options bring along) go in
+                // first, then the capture projects their options name.
+                if (packageExportOptions.Processes != null && packageExportOptions.Processes.Count > 0)
+                {
+                    ProcessExportOptions processExportOptions = packageExportOptions.ProcessExportOption ?? new ProcessExportOptions();
+                    ExportedProcessCollection processes = new ProcessService().ExportProcesses(sessionId, packageExportOptions.Processes, processExportOptions, data);
+                    var serverReader = new ServerReader();
+                    data = serverReader.GetProcessPackage(processes, data);
+                    if (processExportOptions.Projects != null && processExportOptions.Projects.Count > 0)
+                    {
+                        data = serverReader.GetCaptureProjectsPackage(processExportOptions.Projects, data);
+                    }
+                }
+
                 // Each part adds its own entries to the package stream; a part with nothing
                 // selected hands the stream back unchanged.
                 data = GetAlertPackageData(sessionId, packageExportOptions, data);
@@ -788,7 +802,7 @@ namespace DalsaTix.Core.Services
                 // Variables already on the server are updated, the others added.
                 foreach (VariableSummary variable in variableSummaryCollection)
                 {
-                    if (serverReader.GetServerVariable(variable.Identity) != null)
+                    if (serverReader.GetServerVariable(variable.Identity.Id) != null)
                     {
                         serverWriter.UpdateServerVariable(variable);
                     }
