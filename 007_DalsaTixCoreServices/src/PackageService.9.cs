@@ -1122,7 +1122,7 @@ namespace DalsaTix.Core.Services
                 // When the package has exactly one Images/ImagesInfo.xml, its images are imported
                 // by ImportImagesFromPackageStream. Otherwise its Images artifact is merged into
                 // exportedAssets and handled with the other assets below.
-                StringCollection streamfileCollection = packageHelper.ExtractFileToStringCollection(streamData, "Images/ImagesInfo.xml");
+                var streamfileCollection = packageHelper.ExtractFileToStringCollection(streamData, "Images/ImagesInfo.xml");
                 if (streamfileCollection.Count == 1)
                 {
                     SpaPackageItemImportOptionsCollection<AssetIdentity> assetFilesToBeImported = new SpaPackageItemImportOptionsCollection<AssetIdentity>();

@@ -146,22 +146,28 @@ namespace DalsaTix.Core
         }
 
         /// <summary>
-        /// Returns the text of the named file of the package as a one-entry collection, or an empty
-        /// collection when the package has no such file.
+        /// Returns the text of the package file at the given path, or of every file under it when
+        /// the path names a folder, keyed by the full path with a leading slash
+        /// ("/Images/ImagesInfo.xml"). A path that the package lacks gives an empty collection.
         /// </summary>
-        public DalsaTix.Core.Model.StringCollection ExtractFileToStringCollection(Stream package, string fileName)
+        public Dictionary<string, string> ExtractFileToStringCollection(Stream package, string filePath)
         {
-            DalsaTix.Core.Model.StringCollection contents = new DalsaTix.Core.Model.StringCollection();
-            Stream file = this.ExtractPackageStream(package, fileName);
-            if (file != null)
+            Dictionary<string, string> files = new Dictionary<string, string>();
+            string name = filePath.Replace('\\', '/').Trim('/');
+            foreach (ZipArchiveEntry entry in OpenForReading(package).Entries)
             {
-                using (StreamReader reader = new StreamReader(file, Encoding.UTF8))
+                string entryName = entry.FullName.Replace('\\', '/').TrimStart('/');
+                if (entry.Name.Length > 0
+                    && (string.Equals(entryName, name, StringComparison.OrdinalIgnoreCase) || entryName.StartsWith(name + "/", StringComparison.OrdinalIgnoreCase)))
                 {
-                    contents.Add(reader.ReadToEnd());
+                    using (StreamReader reader = new StreamReader(new MemoryStream(ReadEntry(entry)), Encoding.UTF8))
+                    {
+                        files["/" + entryName] = reader.ReadToEnd();
+                    }
                 }
             }
 
-            return contents;
+            return files;
         }
 
         private static ZipArchive OpenForReading(Stream package)

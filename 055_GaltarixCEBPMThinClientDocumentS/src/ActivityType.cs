@@ -94,5 +94,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         Verification = 55,
         DocumentReview = 56,
         CaptureInitialization = 57,
+        FormOutput = 58,
     }
 }

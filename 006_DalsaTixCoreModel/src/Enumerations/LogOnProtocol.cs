@@ -183,5 +183,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Process,
         [EnumMember]
         BasicHttps,
+        [EnumMember]
+        Report,
     }
 }

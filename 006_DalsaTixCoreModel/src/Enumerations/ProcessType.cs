@@ -241,5 +241,13 @@ namespace DalsaTix.Core.Model.Enumerations
         ReusedHumanService = 120,
         [EnumMember]
         EmbeddedJob = 121,
+        [EnumMember]
+        TaskProcess = 122,
+        [EnumMember]
+        CompositeTaskProcess = 123,
+        [EnumMember]
+        TaskProcessRef = 124,
+        [EnumMember]
+        RuleCalendar = 125,
     }
 }

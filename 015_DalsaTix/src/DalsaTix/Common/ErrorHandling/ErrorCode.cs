@@ -5698,5 +5698,6 @@ namespace DalsaTix.Common.ErrorHandling
 		StandardFoldersNotSupportedDetailed = 28301,
 		TenantPackageMessage = 28302,
 		AIRAGUnSupported = 28500,
+		LogOnWithoutPasswordDisabled = 28000,
 	}
 }
