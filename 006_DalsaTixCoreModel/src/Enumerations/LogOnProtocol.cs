@@ -110,5 +110,48 @@ namespace DalsaTix.Core.Model.Enumerations
         Forms,
         [EnumMember]
         CEWA,
+        // Members 007's JobService, CategoryService, QueryService and the services beside them name.
+        [EnumMember]
+        Anonymous,
+        [EnumMember]
+        BridgeUser,
+        [EnumMember]
+        CMIS,
+        [EnumMember]
+        CSF,
+        [EnumMember]
+        Capture,
+        [EnumMember]
+        Card,
+        [EnumMember]
+        ClientServices,
+        [EnumMember]
+        Command,
+        [EnumMember]
+        Designer,
+        [EnumMember]
+        Form,
+        [EnumMember]
+        InProcess,
+        [EnumMember]
+        InactiveBridge,
+        [EnumMember]
+        KapSidConfig,
+        [EnumMember]
+        KapSidConsole,
+        [EnumMember]
+        KerberosToken,
+        [EnumMember]
+        LiveCapture,
+        [EnumMember]
+        Ntlm,
+        [EnumMember]
+        SmartLogin,
+        [EnumMember]
+        Sso,
+        [EnumMember]
+        Windows,
+        [EnumMember]
+        WorkFlowSite,
     }
 }
