@@ -18,6 +18,17 @@ namespace DalsaTix.Core.Model
         /// </summary>
         public AclTypeCollection() : base() { }
 
+        /// <summary>
+        /// List holding the given AclType values, in the given order.
+        /// </summary>
+        public AclTypeCollection(params AclType[] aclTypes) : base()
+        {
+            if (aclTypes != null)
+            {
+                this.AddRange(aclTypes);
+            }
+        }
+
         #endregion
 
     }

@@ -21,6 +21,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.ServiceModel.Activation;
+using Document = DalsaTix.Core.Model.Capture.Document;
 
 namespace DalsaTix.Core.Services
 {

@@ -682,7 +682,7 @@ namespace DalsaTix.Core.Services
 
                 // The field-status entry points all pass skipRuntimeSystemFieldPostProcessing:
                 // true, and all require both WriteCaptureData and ModifyDocumentFieldStatus.
-                SessionValidator.Validate(ref sessionId, permissionRequired, skipRuntimeSystemFieldPostProcessing: true);
+                SessionValidator.Validate(ref sessionId, permissionRequired);
                 CaptureProcessor captureProcessor = new CaptureProcessor();
                 RuntimeFieldIdentityCollection fieldIdentities = new RuntimeFieldIdentityCollection
                             {
@@ -739,7 +739,7 @@ namespace DalsaTix.Core.Services
                     AclType.ModifyDocumentFieldStatus
                     );
 
-                SessionValidator.Validate(ref sessionId, permissionRequired, skipRuntimeSystemFieldPostProcessing: true);
+                SessionValidator.Validate(ref sessionId, permissionRequired);
                 CaptureProcessor captureProcessor = new CaptureProcessor();
                 RuntimeFieldIdentityCollection fieldIdentities = new RuntimeFieldIdentityCollection();
                 // A null entry in fieldsStatus makes fs.FieldIdentity throw a
@@ -790,7 +790,7 @@ namespace DalsaTix.Core.Services
                     AclType.ModifyDocumentFieldStatus
                     );
 
-                SessionValidator.Validate(ref sessionId, permissionRequired, skipRuntimeSystemFieldPostProcessing: true);
+                SessionValidator.Validate(ref sessionId, permissionRequired);
                 CaptureProcessor captureProcessor = new CaptureProcessor();
                 RuntimeFieldIdentityCollection fieldIdentities = new RuntimeFieldIdentityCollection();
                 foreach (FieldStatus fieldStatus in fieldsStatus)

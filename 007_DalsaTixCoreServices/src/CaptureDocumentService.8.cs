@@ -196,7 +196,7 @@ namespace DalsaTix.Core.Services
                 {
                     // The imaging libraries are initialised only when there is at least one entity
                     // to convert.
-                    AtalasoftLibrariesLoader.Init(true);
+                    global::Galtarix.CEBPM.DataLayer.Imaging.AtalasoftLibrariesLoader.Init(true);
                     foreach (var item in entitiesList)
                     {
                         // For each entity, the annotations are appended before its sticky notes,
@@ -240,7 +240,7 @@ namespace DalsaTix.Core.Services
                 // therefore bypasses the catch below and is not passed through
                 // HandleCaptureException.
                 return captureDocumentProcessor.GetDocumentFilesForExport(sessionId, documentId, renditionNumber, options, streamProvider)
-                    .Select(fileData => new ExportDocumentData(fileData));
+                    .Select(fileData => new ExportDocumentData { DisplayName = fileData.DisplayName, MimeType = fileData.MimeType, Stream = fileData.Stream, SourceFileName = fileData.SourceFileName });
             }
             catch (Exception ex)
             {

@@ -643,7 +643,7 @@ namespace DalsaTix.Core.Services
 
                 // System runtime fields are added to the caller's collection before the update, so
                 // the update always carries them, even when the caller sent none.
-                captureProcessor.PopulateSystemRuntimeFields(runtimeFields);
+                captureProcessor.PopulateSystemRuntimeFields(runtimeFields, false);
 
                 captureDocumentProcessor.UpdateDocumentFieldValues(sessionId, reportingData, captureReference, runtimeFields, resourceIdentity, associatedResourceGroups);
             }
@@ -690,7 +690,7 @@ namespace DalsaTix.Core.Services
 
                 RuntimeFieldCollection runtimeFields = new RuntimeFieldCollection();
                 runtimeFields.Add(runtimeField);
-                captureProcessor.PopulateSystemRuntimeFields(runtimeFields);
+                captureProcessor.PopulateSystemRuntimeFields(runtimeFields, false);
                 captureDocumentProcessor.UpdateDocumentFieldValue(sessionId, reportingData, captureReference, runtimeField, null, resourceIdentity);
             }
             catch (Exception ex)

@@ -178,7 +178,7 @@ namespace DalsaTix.Core.Services
                 ChecklistTemplate checklistCopy = reader.GetChecklistTemplate(checklistTemplateIdentity);
                 checklistCopy.Identity.AutomaticallyPopulate = false;
                 checklistCopy.Identity.Id = null;
-                checklistCopy.Identity.Name = reader.GetUniqueChecklistTemplateName(checklistTemplateIdentity, checklistCopy.Category, (short)NumericLiterals._1);
+                checklistCopy.Identity.Name = reader.GetUniqueChecklistTemplateName(checklistTemplateIdentity, checklistCopy.Category, (short)1);
 
                 ChecklistWriter writer = new ChecklistWriter();
                 ChecklistTemplate newChecklist = new ChecklistTemplate();
@@ -593,9 +593,11 @@ namespace DalsaTix.Core.Services
                     filter.ServerId = GlobalSettings.ServerId;
 
                     // A job is assumed as if it were main job with console name.
-                    VariableService variableService = new VariableService();
-                    VariableCollection outputVariables = variableService.GetVariablesValue(sessionId, filter,
-                        variables, false, false, false, false);
+                    // The values are read into the given collection, as the variable service's
+                    // GetVariablesValue does, for the session's resource.
+                    ResourceIdentity loggedOnResource = SessionValidator.Validate(ref sessionId);
+                    new VariableReader().GetValuesForVariables(filter, variables, false, false, false, false, false, loggedOnResource);
+                    VariableCollection outputVariables = variables;
 
                     if (outputVariables != null)
                     {
@@ -611,7 +613,7 @@ namespace DalsaTix.Core.Services
                         }
 
                         // save variables to the database
-                        variableService.UpdateVariablesValue(sessionId, filter, outputVariables);
+                        new JobWriter().UpdateVariables(filter, outputVariables, loggedOnResource);
                     }
                 }
             }
@@ -691,7 +693,7 @@ namespace DalsaTix.Core.Services
             }
 
             // Name- Additional Checks
-            if (checklistItem.Identity.Name.IndexOfAny(disallowedCharacters.ToCharArray()) >= NumericLiterals._0)
+            if (checklistItem.Identity.Name.IndexOfAny(disallowedCharacters.ToCharArray()) >= 0)
             {
                 throw new UserException(ErrorStrings.GetErrorString(ErrorCode.ChecklistNameContainsInvalidCharacters));
             }

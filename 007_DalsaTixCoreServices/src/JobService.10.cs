@@ -38,6 +38,7 @@ using UserException = DalsaTix.Common.ErrorHandling.UserException;
 using DalsaTix.Core.Model.Telemetry;
 using System.IO;
 using Newtonsoft.Json.Linq;
+using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
 
     /// <summary>
     /// The job service.
@@ -475,7 +476,7 @@ using Newtonsoft.Json.Linq;
                                 });
                             if (wtf != null)
                             {
-                                if (wtf.FieldType == VariableType.DateTime || wtf.FieldType == (VariableType)VarTypeExtended.DisplayDateTime)
+                                if (wtf.FieldType == VariableType.DateTime || wtf.FieldType == VariableType.DisplayDateTime)
                                 {
                                     // The value is rewritten in place on the filter, which may be
                                     // the saved query's filter object.

@@ -40,6 +40,7 @@ using DalsaTix.Core.Model;
 namespace DalsaTix.Core.Services
 {
     using Exception = System.Exception;
+    using BusinessRuleJobDetails = DalsaTix.Core.Model.Interfaces.Repository.BusinessRuleJobDetails;
     public partial class JobService : DefaultServiceBehavior, IJobService
     {
         #region IJobService Members
@@ -212,11 +213,11 @@ namespace DalsaTix.Core.Services
                 JobWriter jobWriter = new JobWriter();
                 JobReader jobReader = new JobReader();
                 TerminateJobOutput terminateJobOutput = new TerminateJobOutput();
-                RetryHandler.ExecuteAction(() => terminateJobOutput = jobWriter.TerminateJob(jobIdentity, resourceIdentity, caseClosureOption), default(RetryType), ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => terminateJobOutput = jobWriter.TerminateJob(jobIdentity.Id, resourceIdentity.Id, jobType, caseClosureOption, previousJobStatus, true), default(RetryType), ApplicationSettings.DatabaseRetryCount);
                 if (!terminateJobOutput.IsCurrentJobAlreadyTerminated)
                 {
                     AddAuditEntryForTerminatejob(jobIdentity, resourceIdentity, serverIdentity);
-                    new JobProcessor().DeleteTenantActivityHistory(jobIdentity);
+                    new JobProcessor().DeleteTenantActivityHistory(jobIdentity, null);
                 }
 
                 if (jobType == 1)
@@ -226,7 +227,7 @@ namespace DalsaTix.Core.Services
                     foreach (JobIdentity associatedJob in jobReader.GetAssociatedJobsOfCase(caseIdentity, false).GetJobIdentityCollection())
                     {
                         TerminateJobOutput fragmentTerminateJobOutput = new TerminateJobOutput();
-                        RetryHandler.ExecuteAction(() => fragmentTerminateJobOutput = jobWriter.TerminateJob(associatedJob, resourceIdentity, caseClosureOption), default(RetryType), ApplicationSettings.DatabaseRetryCount);
+                        RetryHandler.ExecuteAction(() => fragmentTerminateJobOutput = jobWriter.TerminateJob(associatedJob.Id, resourceIdentity.Id, (short)JobType.AssociatedJob, caseClosureOption, previousJobStatus, true), default(RetryType), ApplicationSettings.DatabaseRetryCount);
                         if (!fragmentTerminateJobOutput.IsCurrentJobAlreadyTerminated)
                         {
                             AddAuditEntryForTerminatejob(associatedJob, resourceIdentity, serverIdentity);
@@ -376,7 +377,7 @@ namespace DalsaTix.Core.Services
             //validate
             ArgumentValidator.ValidateForNotNull("initVariables", initVariables);
 
-            IEnumerable<Variable> captureVariables = processVariables.Where(x => x.VariableType == (short)PrimitiveDataType.RuntimeDocument || x.VariableType == (short)PrimitiveDataType.RuntimeDocumentCollection);
+            IEnumerable<Variable> captureVariables = processVariables.Where(x => x.VariableType == VariableType.Document || x.VariableType == VariableType.Folder);
 
             if (captureVariables == null || !captureVariables.Any())
                 return;
@@ -389,7 +390,7 @@ namespace DalsaTix.Core.Services
 
                 if (jobVariable != null && jobVariable.Value is object[])
                 {
-                    RuntimeDocumentCollection documentCollection = DalsaTix.Core.Variables.JobVariableProcessor.CreateDocumentFromStream((PrimitiveDataType)captureVariable.VariableType, captureVariable.Value as string, jobVariable.Value);
+                    RuntimeDocumentCollection documentCollection = DalsaTix.Core.Variables.JobVariableProcessor.CreateDocumentFromStream(captureVariable.VariableType, captureVariable.Value as string, jobVariable.Value);
                     newJobVariable = new JobVariable(captureVariable);
                     CreateDocumentAndFolder(sessionId, initVariables, ref newJobVariable, documentCollection);
                     jobVariable.Value = newJobVariable.Value;

@@ -139,9 +139,9 @@ namespace DalsaTix.Core.Services
                 };
 
                 var activityProcessor = new ActivityProcessor();
-                if (liveActivity.ActivityType == ActivityType.SignDocument || liveActivity.ActivityType == ActivityType.SendSignatureRequest ||
-                    liveActivity.ActivityType == ActivityType.DispositionRequest)
-                    activityProcessor.AddProcessActivityWorkerTask(systemResource, liveActivity);
+                if (liveActivity.ActivityType == LiveActivityType.ManualGarrotixSignDocumentsActivity || liveActivity.ActivityType == LiveActivityType.ManualCCMComposeActivity ||
+                    liveActivity.ActivityType == LiveActivityType.ManualCCMDistributeActivity)
+                    activityProcessor.AddProcessActivityWorkerTask(systemResource, liveActivity, null);
             }
         }
 
@@ -243,7 +243,7 @@ namespace DalsaTix.Core.Services
             string nodeName = string.Empty;
             if (nodeId != -1)
             {
-                nodeName = new ProcessReader().GetNodeName(processIdentity, NodeType.NONE, nodeId);
+                nodeName = new ProcessReader().GetNodeName(processIdentity, NodeType.None, nodeId);
             }
             else
             {
@@ -314,7 +314,7 @@ namespace DalsaTix.Core.Services
                 {
                     StringCollection ePIdList = null;
                     RestartAtNode restartAtNode = new RestartAtNode();
-                    restartAtNode = restartAtNode.GetRestartAtNodeFromXml(nodeId, ref ePIdList);
+                    restartAtNode = restartAtNode.GetRestartAtNodeFromXml(nodeId, ref ePIdList, false);
                     ProcessReader processReader = new ProcessReader();
                     ProcessActivityIdentity nodeLookup = new ProcessActivityIdentity();
                     ProcessIdentity processIdentity = new ProcessIdentity();
@@ -384,7 +384,7 @@ namespace DalsaTix.Core.Services
                 !Enums.IsProcessTypeSynchronous(createJobSyncInput.ProcessData.ProcessSummary.ProcessType))
             {
                 //Conditional Check for Added STTXSync Mode
-                if ((createJobSyncInput.ProcessData.ProcessSummary.ProcessType == ProcessType.Sttx) && (!createJobSyncInput.ExecuteStraightThroughMode))
+                if ((createJobSyncInput.ProcessData.ProcessSummary.ProcessType == ProcessType.StraightThroughMap) && (!createJobSyncInput.ExecuteStraightThroughMode))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.JSSynchronousSTTX, null);
                 }

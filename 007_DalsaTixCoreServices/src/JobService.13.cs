@@ -130,11 +130,11 @@ namespace DalsaTix.Core.Services
             {
                 // In test or debug mode a case or fragment run needs a case reference. A case type
                 // must not reuse an existing reference, and a fragment must point at a live case.
-                if (processSummary.ProcessType == ProcessType.CaseType || processSummary.ProcessType == ProcessType.Fragment)
+                if (processSummary.ProcessType == ProcessType.CaseDefinition || processSummary.ProcessType == ProcessType.Fragment)
                 {
                     ArgumentValidator.ValidateStringForNotNullOrEmpty("case reference", input.CaseReference);
 
-                    if (processSummary.ProcessType == ProcessType.CaseType)
+                    if (processSummary.ProcessType == ProcessType.CaseDefinition)
                     {
                         CheckAndRaiseExceptionIfCaseReferenceExists(input.CaseJobIdentity);
                     }
@@ -197,14 +197,14 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (input.CreateJobType == CreateJobType.StartNewCase && processSummary.ProcessType == ProcessType.General)
+            if (input.CreateJobType == CreateJobType.StartNewCase && processSummary.ProcessType == ProcessType.BusinessProcess)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.CanOnlyCreateCaseForCaseRouting, null);
             }
 
             if (!Enums.IsTestDebugJob(input.TestDebugMode) && !createJobincase && (createNewJobAndProgress))
             {
-                if (processSummary.ProcessType != ProcessType.CaseType && processSummary.ProcessType != ProcessType.General)
+                if (processSummary.ProcessType != ProcessType.CaseDefinition && processSummary.ProcessType != ProcessType.BusinessProcess)
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.CanOnlyCreateCaseJobForCaseOrGeneralRouting, null);
                 }
@@ -213,7 +213,7 @@ namespace DalsaTix.Core.Services
             if (string.IsNullOrEmpty(input.CaseReference) && string.IsNullOrEmpty(input.CaseId))
             {
                 // both are null 
-                if (!Enums.IsTestDebugJob(input.TestDebugMode) && processSummary.ProcessType != ProcessType.General && processSummary.ProcessType != ProcessType.CaseType)
+                if (!Enums.IsTestDebugJob(input.TestDebugMode) && processSummary.ProcessType != ProcessType.BusinessProcess && processSummary.ProcessType != ProcessType.CaseDefinition)
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.CanOnlyCreateCaseJobForCaseOrGeneralRouting, null);
                 }
@@ -221,7 +221,7 @@ namespace DalsaTix.Core.Services
             else if (!Enums.IsTestDebugJob(input.TestDebugMode) && !string.IsNullOrEmpty(input.CaseReference) && string.IsNullOrEmpty(input.CaseId))
             {
                 // case reference is NOT null and case id is null ( CASE CREATION)                
-                if (processSummary.ProcessType != ProcessType.CaseType)
+                if (processSummary.ProcessType != ProcessType.CaseDefinition)
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.CanOnlyCreateCaseForCaseRouting, null);
                 }
@@ -229,7 +229,7 @@ namespace DalsaTix.Core.Services
             else if (string.IsNullOrEmpty(input.CaseReference) && !string.IsNullOrEmpty(input.CaseId))
             {
                 // case reference is  null and case id is not null ( ASSIGNED CASE)
-                if (processSummary.ProcessType != ProcessType.Fragment && processSummary.ProcessType != ProcessType.General)
+                if (processSummary.ProcessType != ProcessType.Fragment && processSummary.ProcessType != ProcessType.BusinessProcess)
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.CanOnlyCreateFragmentJobOrAssignCaseForGeneralRouting, null);
                 }
@@ -467,7 +467,7 @@ namespace DalsaTix.Core.Services
                     // The flag is cleared at the start of each attempt, so a successful pass, or
                     // one that returns early for an archived job, leaves the loop.
                     isJobBusy = false;
-                    JobSummary jobSummary = jobReader.GetMinJobInfo(jobIdentity.Id, DatabaseConnectionType.Both);
+                    JobSummary jobSummary = jobReader.GetMinJobInfo(jobIdentity.Id, DatabaseConnectionType.Both, false);
 
                     // Access is checked against the root job. The check is skipped for system
                     // sessions, for test or debug jobs and for server jobs.
@@ -517,7 +517,7 @@ namespace DalsaTix.Core.Services
 
                     // A fragment restart needs its case to exist in the live database. Any user
                     // error from that lookup is reported as RestartRootCaseNotExist.
-                    if (jobSummary.JobType == JobType.FragmentJob)
+                    if (jobSummary.JobType == JobType.AssociatedJob)
                     {
                         try
                         {

@@ -35,6 +35,7 @@ namespace DalsaTix.Core.Services
     using DalsaTix.Core.WorkQueueDefinitions;
     using DalsaTix.Integration.Common;
     using Convert = System.Convert;
+    using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
     using WorkQueueDefinition = DalsaTix.Core.Model.WorkQueueDefinitions.WorkQueueDefinition;
 
     /// <summary>
@@ -374,7 +375,7 @@ namespace DalsaTix.Core.Services
             jobSummaryFilter.JobFilter.ScoreFilter = jobFilter.ScoreFilter;
             jobSummaryFilter.JobFilter.JobIdsFilter = jobFilter.JobIdsFilter;
 
-            jobSummaryFilter.AggregateType = (short)AggregateTypes.None;
+            jobSummaryFilter.AggregateType = (short)AggregateType.None;
             // The aggregate field mirrors the group-by field, and AggregateType is None.
             jobSummaryFilter.GroupByStandardField = (short)groupByField.FieldType;
             jobSummaryFilter.AggregateStandardField = (short)groupByField.FieldType;
@@ -582,11 +583,11 @@ namespace DalsaTix.Core.Services
             processWithDocumentsInitialization.InputVariables = initVariables;
             // Document variables create a single document, and folder variables go through
             // CreateDocuments. Any other variable type is left untouched.
-            if (jobVariable.VariableType == JobVariableTypes.Document)
+            if (jobVariable.VariableType == VariableType.Document)
             {
                 CaptureDocumentServiceHelper.CreateDocument(sessionId, documents, null, jobVariable, this.GetThinClientActivityTypeForDocumentServices(processWithDocumentsInitialization), null, false);
             }
-            else if (jobVariable.VariableType == JobVariableTypes.Folder)
+            else if (jobVariable.VariableType == VariableType.Folder)
             {
                 ProcessWithDocumentsInitialization processWithDocumentsInitialization2 = new ProcessWithDocumentsInitialization();
                 processWithDocumentsInitialization2.Documents = documents;
@@ -718,7 +719,7 @@ namespace DalsaTix.Core.Services
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "The exception is correct.")]
         private void EvaluateDocumentSet(JobEvaluationInput evaluationInput)
         {
-            MapSTAndTXSettings mapSTAndTXSettings = new ProcessReader().GetMapSTAndTXSettings(evaluationInput.Job.ProcessIdentity, false);
+            ProcessData mapSTAndTXSettings = new ProcessReader().GetMapSTAndTXSettings(evaluationInput.Job.ProcessIdentity, false);
             // Only jobs whose process settings include a document set are evaluated.
             if (mapSTAndTXSettings.HasDocumentSet)
             {

@@ -142,7 +142,7 @@ namespace DalsaTix.Core.Services
                     datamodel.SubJobProperties = jobReader.GetSubJobProperties(subJobIdentity, filter, resourceIdentity);
                     datamodel.JobProperties = null;
                     ProcessService processService = new ProcessService();
-                    if (processService.GetAccessPermission(sessionId, datamodel.SubJobProperties.Process, resourceIdentity.Id, (int)AccessType.Customize) == (int)AccessMode.Restricted)
+                    if (processService.GetAccessPermission(sessionId, datamodel.SubJobProperties.Process, resourceIdentity.Id, (int)AccessType.Customize) == (int)PermissionType.NoAccess)
                         datamodel.HasCustomizeAccess = false;
                     else
                         datamodel.HasCustomizeAccess = true;
@@ -281,7 +281,7 @@ namespace DalsaTix.Core.Services
 
                 ServerReader serverReader = new ServerReader();
                 JobWriter jobWriter = new JobWriter();
-                ActivityVariableCollection activityVariables = serverReader.GetProcessActivityVariables();
+                ActivityVariableEntityCollection activityVariables = serverReader.GetProcessActivityVariables();
 
                 foreach (ActivityVariable activityVariable in activityVariables)
                 {
@@ -384,7 +384,7 @@ namespace DalsaTix.Core.Services
 
                 JobReader jobReader = new JobReader();
 
-                if (jobReader.GetJobType(jobIdentity) == (int)JobType.RootJob)
+                if (jobReader.GetJobType(jobIdentity) == (int)JobType.CaseInstance)
                 {
                     RetryHandler.ExecuteAction(delegate
                     {
@@ -427,7 +427,7 @@ namespace DalsaTix.Core.Services
                 {
                     filter = new JobHistoryFilter();
                 }
-                else if((filter.ActivityType != (int)ActivityTypes.None) && (!Enums.IsValidActivityType(filter.ActivityType)))
+                else if((filter.ActivityType != (int)ActivityType.None) && (!Enums.IsValidActivityType(filter.ActivityType)))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.InvalidActivityType, null);
                 }

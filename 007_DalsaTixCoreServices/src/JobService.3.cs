@@ -121,7 +121,7 @@ namespace DalsaTix.Core.Services
                 if (!string.IsNullOrEmpty(languageName))
                     if (new ServerService().GetCultures(sessionId).FirstOrDefault(x => x.Name == languageName) == null)
                     {
-                        throw ExceptionHandler.CreateUserException(DalsaTixError.LanguageDoesNotExist);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.LanguageDoesNotExist);
                     }
 
                 ResourceIdentity sessionOwnerResource = SessionValidator.Validate(ref sessionId, false);
@@ -224,10 +224,10 @@ namespace DalsaTix.Core.Services
                 ResourceIdentity sessionOwnerResource = SessionValidator.Validate(ref sessionId, false);
 
                 var jobReader = new JobReader();
-                if (jobReader.GetJobType(jobIdentity) == (int)CaseTypes.Active)
+                if (jobReader.GetJobType(jobIdentity) == (int)JobType.CaseInstance)
                     jobEvents = jobReader.GetEvents(jobIdentity.Id, sessionOwnerResource.Id);
                 else
-                    throw ExceptionHandler.CreateUserException(DalsaTixError.EventForOnlyActiveCaseIsAvailable);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.EventForOnlyActiveCaseIsAvailable);
             }
             catch (Exception ex)
             {
@@ -431,18 +431,18 @@ namespace DalsaTix.Core.Services
 
                 if (validNoteTypeId == false)
                 {
-                    throw ExceptionHandler.CreateUserException(DalsaTixError.InvalidNoteTypeId);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidNoteTypeId);
                 }
 
 
                 if (string.IsNullOrEmpty(jobIdentity.Id))
                 {
-                    throw ExceptionHandler.CreateUserException(DalsaTixError.InvalidJobId);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidJobId);
                 }
 
                 if (string.IsNullOrEmpty(noteInfo.NoteText))
                 {
-                    throw ExceptionHandler.CreateUserException(DalsaTixError.NoteTextIsNull);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.NoteTextIsNull);
                 }
 
 

@@ -312,7 +312,7 @@ namespace DalsaTix.Core.Services {
                 variableSearchResult.Variable = new Variable();
                 variableSearchResult.Variable.Identity = variableIdentity;
                 reader.GetVariableValue(variableSearchResult.Variable, filter);
-                if ((int)variableSearchResult.Variable.VariableType == (int)VariableType.ComplexType) {
+                if ((int)variableSearchResult.Variable.VariableType == (int)VariableType.Complex) {
                     var complexValue = VariableConverter.ConvertComplexVariableValueToJaggedArray((ComplexVariableValue)variableSearchResult.Variable.Value);
                     if (WcfUtilities.IsJsonEndpoint()) {
                         variableSearchResult.Variable.Value = JsonConverter.ConvertToJson(complexValue);

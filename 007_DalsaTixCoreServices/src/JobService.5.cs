@@ -63,7 +63,7 @@ namespace DalsaTix.Core.Services
                 {
                     VariableReader variableReader = new VariableReader();
                     
-                    var docVariables = variables.Where(x => (x.VariableType == VariableType.CaptureDocumentPageStreamsVariable || x.VariableType == VariableType.CaptureDocumentPropertiesVariable) && x.Value is object[]);
+                    var docVariables = variables.Where(x => (x.VariableType == VariableType.Document || x.VariableType == VariableType.Folder) && x.Value is object[]);
                     if (docVariables != null && docVariables.Count() > 0)
                     {
                         foreach (Variable variable in docVariables)

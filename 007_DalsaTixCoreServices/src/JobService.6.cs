@@ -354,7 +354,7 @@ namespace DalsaTix.Core.Services
                 CaseReader caseReader = new CaseReader();
 
                 Model.DBFilter dbFilter = new Model.DBFilter();
-                dbFilter.DatabaseConnectionType = Core.Model.Enumerations.DatabaseConnectionType.MASTER;
+                dbFilter.DatabaseConnectionType = Core.Model.Enumerations.DatabaseConnectionType.Live;
                 CaseIdentity caseReference = caseReader.GetCaseReference(caseIdentity, dbFilter);
                 JobIdentity jobIdentity = new JobIdentity();
                 // The exception job is keyed by the case id.
@@ -433,7 +433,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("JobIdentity", jobIdentity);
                 ArgumentValidator.ValidateForNotNull("ResourceIdentity", resource);
                 JobReader jobReader = new JobReader();
-                ProcessIdentity processIdentity = jobReader.ReadProcessIdAndVersion(jobIdentity);
+                ProcessIdentity processIdentity = jobReader.ReadProcessIdAndVersion(jobIdentity, DatabaseConnectionType.Live);
                 ProcessReader processReader = new ProcessReader();
                 PermissionType permission = processReader.GetAccessPermission(processIdentity, resource.Id, AccessType.START);
                 // Only an explicit DENY blocks the job. Every other permission value lets it
@@ -516,7 +516,7 @@ namespace DalsaTix.Core.Services
 
                         JobEvaluationInput jobEvaluationInput = new JobEvaluationInput(job, job.ProcessIdentity, jobActivityIdentity, job.Creator, jobPosition.NewJob, false, jobPosition.UseAdvWorkflowRules, null);
 
-                        jobEvaluationResults = EvaluateJob(GlobalSettings.SystemSessionId, jobEvaluationInput, true);
+                        jobEvaluationResults = EvaluateJob(GlobalSettings.SystemSessionId, jobEvaluationInput, true, true);
                         JobProgresser jobProgresser = new JobProgresser();
                         jobProgresser.ProgressJob(job, jobEvaluationResults);
                     }

@@ -335,7 +335,7 @@ namespace DalsaTix.Core.Services
                 // This call fills in caseJobIdentity, including its parents. It is expected to
                 // fail, and so surface as a fault, when the case cannot be found, which stops the
                 // job from being created.
-                jobReader.GetCaseReference(caseJobIdentity, dbFilter, populateParents: true);
+                jobReader.GetCaseReference(caseJobIdentity, dbFilter);
 
                 var createJobInput = new CreateJobInput(caseProcessIdentity, processInitialization, dataFormat, resourceIdentity);
                 createJobInput.CaseId = caseJobIdentity.CaseId;
@@ -378,7 +378,7 @@ namespace DalsaTix.Core.Services
                 jobId.Id = caseJobIdentity.CaseId;
                 // This call fills in caseJobIdentity from the live database. A missing case ends
                 // here as a fault.
-                jobReader.GetCaseReference(caseJobIdentity, dbFilter, populateParents: true);
+                jobReader.GetCaseReference(caseJobIdentity, dbFilter);
 
                 var createJobInput = new CreateJobInput(caseProcessIdentity, processInitialization, dataFormat, resourceIdentity);
                 createJobInput.CaseId = caseJobIdentity.CaseId;
@@ -428,7 +428,7 @@ namespace DalsaTix.Core.Services
                 var jobId = new JobIdentity();
                 jobId.Id = caseJobIdentity.CaseId;
 
-                jobReader.GetCaseReference(caseJobIdentity, dbFilter, populateParents: true);//We want to populate the caseIdentity
+                jobReader.GetCaseReference(caseJobIdentity, dbFilter);//We want to populate the caseIdentity
                 var processReader = new ProcessReader();
                 // The Id looked up by name overwrites caseProcessIdentity.Id. It must be set
                 // before CreateJobInput is built from this identity.
@@ -470,7 +470,7 @@ namespace DalsaTix.Core.Services
                 dbFilter.UseLiveDB = true;
                 var jobId = new JobIdentity();
                 jobId.Id = caseJobIdentity.CaseId;
-                jobReader.GetCaseReference(caseJobIdentity, dbFilter, populateParents: true);
+                jobReader.GetCaseReference(caseJobIdentity, dbFilter);
                 var processReader = new ProcessReader();
                 // The process Id is looked up by name and replaces any Id already on the identity.
                 caseProcessIdentity.Id = processReader.GetProcessIdFromProcessName(caseProcessIdentity.Name);
@@ -512,7 +512,7 @@ namespace DalsaTix.Core.Services
                 dbFilter.UseLiveDB = true;
                 // This call turns the case reference into the case's job id, using the live
                 // database.
-                var caseIdentity = jobReader.GetCaseJobId(caseJobIdentity, dbFilter, populateParents: true);//We want to populate the caseIdentity
+                var caseIdentity = jobReader.GetCaseJobId(caseJobIdentity, dbFilter);//We want to populate the caseIdentity
                 // The resolved id is written back into the caller's caseJobIdentity. The job input
                 // is then built from that id.
                 caseJobIdentity.CaseId = caseIdentity.Id;
@@ -554,7 +554,7 @@ namespace DalsaTix.Core.Services
                 dbFilter.UseLiveDB = true;
                 caseProcessIdentity.AutomaticallyPopulate = false;
                 caseJobIdentity.AutomaticallyPopulate = false;
-                var caseIdentity = jobReader.GetCaseJobId(caseJobIdentity, dbFilter, populateParents: true);//We want to populate the caseIdentity
+                var caseIdentity = jobReader.GetCaseJobId(caseJobIdentity, dbFilter);//We want to populate the caseIdentity
                 // The CaseId found by reference replaces whatever CaseId the caller sent.
                 caseJobIdentity.CaseId = caseIdentity.Id;
                 var createJobInput = new CreateJobInput(caseProcessIdentity, processInitialization, dataFormat, resourceIdentity);
@@ -595,7 +595,7 @@ namespace DalsaTix.Core.Services
                 var dbFilter = new DBFilter();
                 dbFilter.UseLiveDB = true;
                 // This call resolves the case reference to an id from the live database.
-                var caseIdentity = jobReader.GetCaseJobId(caseJobIdentity, dbFilter, populateParents: true);//We want to populate the caseIdentity
+                var caseIdentity = jobReader.GetCaseJobId(caseJobIdentity, dbFilter);//We want to populate the caseIdentity
                 caseJobIdentity.CaseId = caseIdentity.Id;
                 var processReader = new ProcessReader();
                 // The process Id is looked up by name and replaces any Id already on

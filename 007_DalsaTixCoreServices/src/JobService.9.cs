@@ -249,7 +249,7 @@ namespace DalsaTix.Core.Services
                 createJobInput.ExceptionId = exceptionID;
                 // A null Id and Version on ownerProcess mark a standalone exception, as described
                 // in the parameter notes.
-                createJobInput.OwnerProcessId = ownerProcess;
+                createJobInput.OwnerProcessId = ownerProcess == null ? null : ownerProcess.Id;
                 createJobInput.RaisedBy = raisedBy;
                 InternalCreateJob(createJobInput, false);
                 
@@ -322,7 +322,7 @@ namespace DalsaTix.Core.Services
                 {
                     string xml = mapXml.ConvertToMapXml(sessionId);
 
-                    XmlDocument xmlDoc = Integration.Common.Xml.XmlHelper.GetXmlDocument(xml);
+                    XmlDocument xmlDoc = global::DalsaTix.Integration.Common.Xml.XmlHelper.GetXmlDocument(xml);
 
                     // Every creationaccess element under procdata is emptied of its children and
                     // attributes. The element itself is kept. Because RemoveAll acts on the child
@@ -578,7 +578,7 @@ namespace DalsaTix.Core.Services
                 taskData.ResourceId = resource;
 
                 // Setup the worker task
-                var workerTask = new WorkerTask(WorkerTaskType.JobMapsUpgrade, taskData);
+                var workerTask = new WorkerTask(WorkerTaskType.UpgradeJobsTask, taskData);
                 // The task is queued and this method returns before any job is upgraded. No count
                 // reaches the caller, unlike UpgradeJobs2.
                 workerTask.SystemLevel = false;

@@ -156,14 +156,14 @@ namespace DalsaTix.Core.Services
       {
         ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
         ArgumentValidator.ValidateStringForNotNullOrEmpty("jobIdentity id", jobIdentity.Id);
-        var caseService = new CaseService();
+        var caseService = new DalsaTix.Core.CaseProcesses.CaseReader();
         var caseId = new CaseIdentity();
         caseId.CaseId = jobIdentity.Id;
-        var jobSummaryCollection = caseService.GetAssociatedJobsOfCase(sessionId, caseId, false);
+        var jobSummaryCollection = caseService.GetAssociatedJobsOfCase(caseId, false);
 
         if (jobSummaryCollection == null || jobSummaryCollection.Count == 0)
         {
-          jobSummaryCollection = caseService.GetAssociatedJobsOfCase(sessionId, caseId, true);
+          jobSummaryCollection = caseService.GetAssociatedJobsOfCase(caseId, true);
         }
 
         if (jobSummaryCollection != null && jobSummaryCollection.Count > 0)
@@ -325,7 +325,7 @@ namespace DalsaTix.Core.Services
 
         if (processWithDocumentsInitialization.Documents != null && processWithDocumentsInitialization.Documents.Count > 0)
         {
-          jobVariable = CaptureDocumentServiceHelper.GetJobVariable(sessionId, caseProcessIdentity, processWithDocumentsInitialization.Documents, processWithDocumentsInitialization.InputVariables, out docVarIsMultiDoc);
+          jobVariable = CaptureDocumentServiceHelper.GetJobVariable(sessionId, caseProcessIdentity, processWithDocumentsInitialization.Documents, processWithDocumentsInitialization.InputVariables, ref docVarIsMultiDoc);
 
           if (jobVariable != null)
           {
@@ -333,7 +333,7 @@ namespace DalsaTix.Core.Services
             {
               createdDocument = CaptureDocumentServiceHelper.CreateDocument(sessionId, processWithDocumentsInitialization.Documents, processWithDocumentsInitialization.FolderFields, jobVariable, GetThinClientActivityTypeForDocumentServices(processWithDocumentsInitialization));
             }
-            else if (jobVariable.VariableType == VariableType.DocumentList)
+            else if (jobVariable.VariableType == VariableType.Folder)
             {
               createdDocument = CaptureDocumentServiceHelper.CreateDocuments(sessionId, processWithDocumentsInitialization.Documents, processWithDocumentsInitialization.FolderFields, jobVariable, GetThinClientActivityTypeForDocumentServices(processWithDocumentsInitialization));
             }
@@ -404,7 +404,7 @@ namespace DalsaTix.Core.Services
         {
           
           // Pass the documentList to the Process with the createJob method
-          jobVariable = CaptureDocumentServiceHelper.GetJobVariable(sessionId, processIdentity, processWithDocumentsInitialization.Documents, processWithDocumentsInitialization.InputVariables, out docVarIsMultiDoc); 
+          jobVariable = CaptureDocumentServiceHelper.GetJobVariable(sessionId, processIdentity, processWithDocumentsInitialization.Documents, processWithDocumentsInitialization.InputVariables, ref docVarIsMultiDoc); 
 
           if (jobVariable != null)
           {
@@ -413,7 +413,7 @@ namespace DalsaTix.Core.Services
             {
               createdDocument = CaptureDocumentServiceHelper.CreateDocument(sessionId, processWithDocumentsInitialization.Documents, processWithDocumentsInitialization.FolderFields, jobVariable, GetThinClientActivityTypeForDocumentServices(processWithDocumentsInitialization));
             }
-            else if (jobVariable.VariableType == VariableType.DocumentList)
+            else if (jobVariable.VariableType == VariableType.Folder)
             {
               createdDocument = CaptureDocumentServiceHelper.CreateDocuments(sessionId, processWithDocumentsInitialization.Documents, processWithDocumentsInitialization.FolderFields, jobVariable, GetThinClientActivityTypeForDocumentServices(processWithDocumentsInitialization));
             }

@@ -64,7 +64,7 @@ namespace DalsaTix.Core.Services
                 // Invoke the persona writer
                 PersonaWriter writer = new PersonaWriter();
                 persona.LastModifiedDate = DateTime.Now;
-                writer.AddPersona(persona, identity);
+                writer.AddPersona(persona, identity, false);
             }
             catch (Exception ex)
             {
@@ -143,7 +143,7 @@ namespace DalsaTix.Core.Services
 
 
                 PersonaWriter writer = new PersonaWriter();
-                writer.UpdatePersona(persona, identity);
+                writer.UpdatePersona(persona, identity, false);
             }
             catch (Exception ex)
             {

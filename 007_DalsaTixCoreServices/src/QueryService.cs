@@ -117,7 +117,7 @@ namespace DalsaTix.Core.Services
 
 				query.Data.Columns = ValidateAndReturnQueryColumns(query.Data.Columns, query.QueryType);
 
-				queryWriter.AddQuery(query, resourceIdentity);
+				queryWriter.AddQuery(query, resourceIdentity, false);
 			}
 			catch (Exception ex)
 			{
@@ -141,7 +141,7 @@ namespace DalsaTix.Core.Services
 				query = queryReader.GetQuery(queryIdentity, false);
 				query.Data.CurrencyCodes = new ServerReader().GetCurrencyCodes();
 
-				ResourcePermission resourcePermission = queryReader.GetQueryAccessPermission(query.Identity, resourceIdentity.Id);
+				ResourcePermission resourcePermission = queryReader.GetQueryAccessPermission(query.Identity, resourceIdentity.Id, QueryAccessPermissionType.DataAccess);
 
 				// permission not null means it has some permissions to the query
 				if (resourcePermission != null)
@@ -178,11 +178,11 @@ namespace DalsaTix.Core.Services
 
 				Query query = queryReader.GetQuery(queryIdentity, false);
 				query.Identity.Id = BinaryConverter.GenerateGuid();
-				query.Identity.Name = queryReader.GetUniqueQueryName(query.Identity, query.Owner, (short)EntityStatus.Active);
+				query.Identity.Name = queryReader.GetUniqueQueryName(query.Identity, query.Owner, (short)1);
 
 				QueryWriter queryWriter = new QueryWriter();
 
-				queryWriter.AddQuery(query, sessionData.ResourceIdentity);
+				queryWriter.AddQuery(query, sessionData.ResourceIdentity, false);
 
 				return query.Identity;
 			}
@@ -237,7 +237,7 @@ namespace DalsaTix.Core.Services
 				query.Data.Columns = ValidateAndReturnQueryColumns(query.Data.Columns, query.QueryType);
 
 				QueryWriter queryWriter = new QueryWriter();
-				queryWriter.UpdateQuery(query, resourceIdentity);
+				queryWriter.UpdateQuery(query, resourceIdentity, false);
 			}
 			catch (Exception ex)
 			{
@@ -253,7 +253,7 @@ namespace DalsaTix.Core.Services
 			{
 				ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
 				QueryReader queryReader = new QueryReader();
-				ResourcePermission permission = queryReader.GetQueryAccessPermission(query, resourceIdentity.Id);
+				ResourcePermission permission = queryReader.GetQueryAccessPermission(query, resourceIdentity.Id, QueryAccessPermissionType.DataAccess);
 				if (permission == null ||
 					(permission != null && permission.PermissionType != PermissionType.Write && permission.PermissionType != PermissionType.CheckedOut))
 				{
@@ -567,9 +567,9 @@ namespace DalsaTix.Core.Services
 			columns.AddUniqueRange(queryColumns);
 
 			QueryServerSettings queryServerSettings = new QueryServerSettings();
-			queryServerSettings = ServerSettings.ServerEntity.QuerySettings;
+			queryServerSettings = GlobalSettings.ServerSettings.ServerEntity.QuerySettings;
 
-			short maximumColumns = queryType == DalsaTix.Core.Model.Enumerations.QueryType.Workqueue ? queryServerSettings.MaxAllowedWorkqueueQueryColumns :
+			short maximumColumns = queryType == DalsaTix.Core.Model.Enumerations.QueryType.WorkQueue ? queryServerSettings.MaxAllowedWorkqueueQueryColumns :
 									 (queryType == DalsaTix.Core.Model.Enumerations.QueryType.Job ? queryServerSettings.MaxAllowedJobQueryColumns :
 									 queryServerSettings.MaxAllowedWorkloadQueryColumns);
 

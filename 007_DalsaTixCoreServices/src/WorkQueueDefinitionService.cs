@@ -135,7 +135,7 @@ namespace DalsaTix.Core.Services
                 }
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionWriter workQueueDefinitionWriter = new Core.WorkQueueDefinitions.WorkQueueDefinitionWriter();
-                workQueueDefinitionWriter.DeleteWorkQueueDefinition(workQueueDefinitionIdentity);
+                workQueueDefinitionWriter.DeleteWorkQueueDefinition(workQueueDefinitionIdentity, false, null);
             }
             catch (Exception exception)
             {

@@ -48,7 +48,7 @@ public partial class JobService : global::DalsaTix.Common.CustomAttributes.Defau
     if (sessionId != global::DalsaTix.Core.Model.GlobalSettings.SystemSessionId) {
       global::DalsaTix.Core.Queries.QueryReader queryReader = new global::DalsaTix.Core.Queries.QueryReader();
       // A null result means the user holds no Access permission on this query.
-      if (queryReader.GetQueryAccessPermission(query.Identity, logonUser.Id, global::DalsaTix.Core.Model.Enumerations.QueryAccessPermissionType.Access) == null) {
+      if (queryReader.GetQueryAccessPermission(query.Identity, logonUser.Id, global::DalsaTix.Core.Model.Enumerations.QueryAccessPermissionType.DataAccess) == null) {
         throw global::DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(global::DalsaTix.Common.ErrorHandling.ErrorCode.DalsaTixUserException_JobService_UserPermissionToViewQuery, (global::System.Exception)null, new object[]{query.Identity.Name});
       }
     }

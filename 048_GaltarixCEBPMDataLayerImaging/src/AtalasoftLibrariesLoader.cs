@@ -115,6 +115,22 @@ namespace Galtarix.CEBPM.DataLayer.Imaging
         }
 
         /// <summary>
+        /// Loads the assemblies, and with initLicensing also applies the licence and registers the
+        /// decoders (both once per process).
+        /// </summary>
+        internal static void Init(bool initLicensing)
+        {
+            if (initLicensing)
+            {
+                InitLicensing();
+            }
+            else
+            {
+                LoadAtalasoftAssemblies();
+            }
+        }
+
+        /// <summary>
         /// Can also be called alone; the same lock is taken again from inside InitLicensing, which
         /// works because C# locks are re-entrant on one thread.
         /// </summary>

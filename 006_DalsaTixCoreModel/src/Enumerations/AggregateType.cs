@@ -60,5 +60,8 @@ namespace DalsaTix.Core.Model.Enumerations
         AggregateByRole,
         [EnumMember]
         AggregateBySystem,
+        // Member 007's JobService names: no aggregate.
+        [EnumMember]
+        None,
     }
 }

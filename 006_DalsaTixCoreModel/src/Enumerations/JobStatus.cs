@@ -228,5 +228,14 @@ namespace DalsaTix.Core.Model.Enumerations
         Undefined = 120,
         [EnumMember]
         Wait = 121,
+        // Members 007's JobService names.
+        [EnumMember]
+        Success = 122,
+        [EnumMember]
+        Evaluating = 123,
+        [EnumMember]
+        SYSTEM_SUSPENDED = 124,
+        [EnumMember]
+        SYSTEM_SUSPENDED_HISTORICAL = 125,
     }
 }

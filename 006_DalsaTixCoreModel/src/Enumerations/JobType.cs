@@ -88,5 +88,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Workitem = 48,
         [EnumMember]
         RESOURCE = 49,
+        // Members 007's JobService names.
+        [EnumMember]
+        ServerJob = 50,
+        [EnumMember]
+        TRIGGER_JOB = 51,
     }
 }

@@ -198,5 +198,10 @@ namespace DalsaTix.Core.Model.Enumerations
         WoflowBusinessRuleDecisionTable = 99,
         [EnumMember]
         Workflow = 100,
+        // Members 007's JobService names (the synchronous HTML map type and the job-in-case creation type).
+        [EnumMember]
+        Sinhtml = 101,
+        [EnumMember]
+        JobInCase = 102,
     }
 }

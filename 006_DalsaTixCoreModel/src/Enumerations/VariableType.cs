@@ -668,5 +668,8 @@ namespace DalsaTix.Core.Model.Enumerations
         TimeSpan = 29511,
         [EnumMember]
         MemoField = 29512,
+        // Member 007's JobService names (the display form of a work queue date-time field).
+        [EnumMember]
+        DisplayDateTime = 29513,
     }
 }

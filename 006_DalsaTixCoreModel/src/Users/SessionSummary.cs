@@ -20,11 +20,19 @@ namespace DalsaTix.Core.Model.Users
             this.SessionId = sessionId;
         }
 
-        public SessionSummary(string sessionId, bool limitedUserSessionAllowed)
+        public SessionSummary(string sessionId, bool limitedUserSessionAllowed = false, bool bypassSessionCache = false)
             : this(sessionId)
         {
             this.LimitedUserSessionAllowed = limitedUserSessionAllowed;
+            this.BypassSessionCache = bypassSessionCache;
         }
+
+        /// <summary>
+        /// When set, the session is checked against the store even if the current request has
+        /// already validated it.
+        /// </summary>
+        [DataMember]
+        public bool BypassSessionCache { get; set; }
 
         [DataMember]
         public string SessionId { get; set; }

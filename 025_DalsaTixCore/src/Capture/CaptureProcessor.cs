@@ -355,7 +355,7 @@ namespace DalsaTix.Core.Capture
         /// <param name="captureObject">The capture object.</param>
         /// <param name="documentType"></param>
         /// <param name="folderType"></param>
-        public PopulateFieldsOutput PopulateRuntimeFieldsIfRequired(RuntimeFieldCollection runtimeFields, CaptureObject captureObject, DocumentTypeIdentity documentType, FolderTypeIdentity folderType)
+        public PopulateFieldsOutput PopulateRuntimeFieldsIfRequired(RuntimeFieldCollection runtimeFields, CaptureObject captureObject, DocumentTypeIdentity documentType = null, FolderTypeIdentity folderType = null)
         {
             // The name given here differs from the parameter's name, but the null check applies to
             // captureObject. runtimeFields may still be null.
@@ -475,7 +475,7 @@ namespace DalsaTix.Core.Capture
         /// <param name="captureObject">The capture object.</param>
         /// <param name="documentType"></param>
         /// <param name="folderType"></param>
-        public PopulateFieldsOutput PopulateRuntimeFieldIdentitiesIfRequired(RuntimeFieldIdentityCollection runtimeFieldIdentities, CaptureObject captureObject, DocumentTypeIdentity documentType, FolderTypeIdentity folderType)
+        public PopulateFieldsOutput PopulateRuntimeFieldIdentitiesIfRequired(RuntimeFieldIdentityCollection runtimeFieldIdentities, CaptureObject captureObject, DocumentTypeIdentity documentType = null, FolderTypeIdentity folderType = null)
         {
             ArgumentValidator.ValidateForNotNull("runtimeFields", runtimeFieldIdentities);
             ArgumentValidator.ValidateForNotNull("documentId", captureObject);

@@ -245,6 +245,36 @@ namespace DalsaTix.Core.Jobs
         }
 
         /// <summary>
+        /// Archives a case: every job of the case in the given collection (each with its own status
+        /// as the pre-archiving status), then the case job itself, all in one transaction.
+        /// </summary>
+        public void ArchiveCase(JobIdentity caseJobId, Int16 preArchivingJobStatus, JobSummaryCollection caseJobs)
+        {
+            ArgumentValidator.ValidateForNotNull("caseJobId", caseJobId);
+
+            int commandTimeoutInSeconds = 0;
+            using (var scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Required, commandTimeoutInSeconds))
+            {
+                if (caseJobs != null)
+                {
+                    foreach (JobSummary caseJob in caseJobs)
+                    {
+                        if (caseJob == null || caseJob.Id == caseJobId.Id)
+                        {
+                            continue;
+                        }
+
+                        var jobIdentity = new JobIdentity { Id = caseJob.Id, SubJobId = caseJob.SubJobId, EmbeddedProcessCount = caseJob.EmbeddedProcessCount };
+                        InternalArchiveJob(jobIdentity, (Int16)caseJob.JobStatus);
+                    }
+                }
+
+                InternalArchiveJob(caseJobId, preArchivingJobStatus);
+                scope.Complete();
+            }
+        }
+
+        /// <summary>
         /// Copy the job details to Historical DB
         /// The method needs to be called till all the variables are copied
         /// </summary>

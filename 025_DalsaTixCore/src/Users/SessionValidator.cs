@@ -252,7 +252,7 @@ namespace DalsaTix.Core.Users
         /// <param name="artifactToCheck">Artifact to check.</param>
         /// <param name="versionToCheck">Version to check.</param>
         /// <returns>Permission Type.</returns>
-        public static PermissionType GetArtifactAccess(ResourceIdentity resourceIdentity, AccessType accessType, string artifactToCheck, double versionToCheck)
+        public static PermissionType GetArtifactAccess(ResourceIdentity resourceIdentity, AccessType accessType, string artifactToCheck, double versionToCheck = 0)
         {
             ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
 
@@ -519,7 +519,7 @@ namespace DalsaTix.Core.Users
                 {
                     // A cache hit skips the database check entirely, including logon state
                     // validation, so within one request a session is validated only once.
-                    if (cachedSessionIds.Contains(sessionSummary.SessionId))
+                    if (!sessionSummary.BypassSessionCache && cachedSessionIds.Contains(sessionSummary.SessionId))
                     {
                         session.SessionId = sessionSummary.SessionId;
                         SessionData data = (SessionData)XmlConverter.ConvertFromXml((string)cachedSessionIds[sessionSummary.SessionId], typeof(SessionData));

@@ -363,7 +363,8 @@ namespace DalsaTix.Core.Variables
         {
             Read,
             ReadWrite,
-            ReadyForReview
+            ReadyForReview,
+            Reviewed
         }
     }
 }

@@ -36,5 +36,19 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.Exceptions
 
         /// <summary>Gets or sets the text to show the user.</summary>
         public string UserMessage { get; set; }
+
+        private string overriddenMessage;
+
+        /// <summary>The message set by <see cref="OverrideExceptionMessage"/>, else the original one.</summary>
+        public override string Message
+        {
+            get { return string.IsNullOrEmpty(overriddenMessage) ? base.Message : overriddenMessage; }
+        }
+
+        /// <summary>Replaces the message of the exception (an empty one keeps the original).</summary>
+        public void OverrideExceptionMessage(string message)
+        {
+            overriddenMessage = message;
+        }
     }
 }

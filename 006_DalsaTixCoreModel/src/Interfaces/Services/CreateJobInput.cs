@@ -29,6 +29,18 @@ namespace DalsaTix.Core.Model.Interfaces.Services
             this.LogOnUser = logOnUser;
         }
 
+        public CreateJobInput(ProcessIdentity processIdentity, ProcessInitialization initializationParameters, DataFormat dataFormat, ResourceIdentity logOnUser, JobEvaluationType evaluationType)
+            : this(processIdentity, initializationParameters, dataFormat, logOnUser)
+        {
+            this.EvaluationType = evaluationType;
+        }
+
+        /// <summary>
+        /// Whether the job is an exception job raised by the server itself rather than by a map.
+        /// </summary>
+        [DataMember]
+        public bool IsServerException { get; set; }
+
         [DataMember]
         public ProcessIdentity ProcessIdentity { get; set; }
 

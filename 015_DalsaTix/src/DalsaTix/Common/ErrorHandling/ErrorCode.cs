@@ -5685,5 +5685,9 @@ namespace DalsaTix.Common.ErrorHandling
 		LLMTokenLicenseLimitIsInvalid = 27250,
 		CannotGetExtension = 27350,
 		CannotGetAnyOfTheExtensions = 27351,
+		// Codes 007's JobService names (range 28200-28299).
+		LanguageDoesNotExist = 28200,
+		EventForOnlyActiveCaseIsAvailable = 28201,
+		NoteTextIsNull = 28202,
 	}
 }
