@@ -472,7 +472,7 @@ using FieldFilterInfo = DalsaTix.Core.Model.VirtualFolders.FieldFilterInfo;
                                 delegate (WorkQueueDefinitionField item)
                                 {
                                     return item.Name.Equals(fieldFilter.Id, StringComparison.Ordinal) &&
-                                            !string.IsNullOrEmpty(fieldFilter.Value);
+                                            !string.IsNullOrEmpty(System.Convert.ToString(fieldFilter.Value, System.Globalization.CultureInfo.InvariantCulture));
                                 });
                             if (wtf != null)
                             {

@@ -521,11 +521,11 @@ namespace DalsaTix.Core.Services
                     // CreateDocument; when it is true, CreateDocuments is used.
                     if (createJobSyncInput.MultipleDocuments == false)
                     {
-                        captureObject = CaptureDocumentServiceHelper.CreateDocument(sessionId, createJobSyncInput.Documents, createJobSyncInput.FolderFields, variableData, createJobSyncInput.ActivityType, captureObjects, isCreateJobSync);
+                        captureObject = CaptureDocumentServiceHelper.CreateDocument(sessionId, createJobSyncInput.Documents, createJobSyncInput.FolderFields, variableData, ActivityType.DataCapture, captureObjects, isCreateJobSync);
                     }
                     else
                     {
-                        captureObject = CaptureDocumentServiceHelper.CreateDocuments(sessionId, createJobSyncInput.Documents, createJobSyncInput.FolderFields, variableData, createJobSyncInput.ActivityType, captureObjects, isCreateJobSync);
+                        captureObject = CaptureDocumentServiceHelper.CreateDocuments(sessionId, createJobSyncInput.Documents, createJobSyncInput.FolderFields, variableData, ActivityType.DataCapture, captureObjects, isCreateJobSync);
                     }
                 }
             }

@@ -308,7 +308,7 @@ namespace DalsaTix.Core.Services
 
             private static string BlobIdentifierOf(IBlobStore blobStore, string caseId)
             {
-                return blobStore.CreateBlobIdentifier(BlobLocation.Server, BlobType.RevisitableWrite, Path.Combine("VirtualFolders", caseId + ".xml")).BlobIdentifier;
+                return blobStore.CreateBlobIdentifier(BlobLocation.Server, Galtarix.Common.DataStorage.BlobType.RevisitableWrite, Path.Combine("VirtualFolders", caseId + ".xml")).BlobIdentifier;
             }
 
             public static CaseVirtualFolders Load(string caseId)

@@ -1,0 +1,110 @@
+using System;
+using System.Transactions;
+using Agility.Common.Validation;
+using DalsaTix.Common.Database;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Factories;
+using DalsaTix.Core.Model.Jobs;
+using DalsaTix.Core.Model.Nodes;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Server;
+
+namespace DalsaTix.Core.Jobs
+{
+    public partial class JobWriter
+    {
+        /// <summary>
+        /// Carries out a resource's action on a job, in one transaction: start or resume activates
+        /// it, suspend (also by a job operator) suspends it, hold puts it on hold until
+        /// activationDate, abort terminates it. The job note, when it has text, is added to the job.
+        /// The access rights of the resource are checked first, except for an action raised by an
+        /// automatic activity (fromAutoActivity), which runs under the rights of its map.
+        /// </summary>
+        /// <param name="jobIdentity">The job.</param>
+        /// <param name="resourceAccess">The resource and the action (its access type).</param>
+        /// <param name="serverIdentity">The server carrying out the action.</param>
+        /// <param name="activationDate">For hold, when the job becomes active again.</param>
+        /// <param name="jobNote">The note to add to the job, or null.</param>
+        /// <param name="fromAutoActivity">Whether an automatic activity raised the action.</param>
+        /// <param name="callingNode">The node of the automatic activity, when fromAutoActivity.</param>
+        /// <param name="suspendReason">For suspend, the reason; it becomes the note when no note is given.</param>
+        /// <param name="processIdentity">The process of the automatic activity, when fromAutoActivity.</param>
+        /// <returns>The live activities the action changed.</returns>
+        public PerformActionResults PerformAction(JobIdentity jobIdentity, ResourceAccess resourceAccess, ServerIdentity serverIdentity, DateTime activationDate,
+            JobNote jobNote, bool fromAutoActivity = false, NodeIdentity callingNode = null, string suspendReason = null, ProcessIdentity processIdentity = null)
+        {
+            ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
+            ArgumentValidator.ValidateStringForNotNullOrEmpty("jobIdentity.Id", jobIdentity.Id);
+            ArgumentValidator.ValidateForNotNull("resourceAccess", resourceAccess);
+            ArgumentValidator.ValidateForNotNull("resourceAccess.ResourceIdentity", resourceAccess.ResourceIdentity);
+
+            if (!fromAutoActivity)
+            {
+                this.CheckAccessRights(jobIdentity, resourceAccess);
+            }
+
+            var results = new PerformActionResults();
+            using (TransactionScope scope = TransactionFactory.CreateTransaction())
+            {
+                LiveActivityCollection changedActivities = null;
+                switch (resourceAccess.AccessType)
+                {
+                    case AccessType.Start:
+                    case AccessType.START:
+                    case AccessType.Resume:
+                        changedActivities = this.ActivateJob(jobIdentity);
+                        break;
+
+                    case AccessType.Suspend:
+                    case AccessType.SUSPEND:
+                    case AccessType.SuspendAccess:
+                    case AccessType.JobOperator:
+                        changedActivities = this.SuspendJob(new JobFilter { Id = jobIdentity.Id, SubJobId = jobIdentity.SubJobId }, resourceAccess.ResourceIdentity);
+                        if (jobNote == null && !string.IsNullOrEmpty(suspendReason))
+                        {
+                            jobNote = new JobNote { JobId = jobIdentity.Id, JobNoteText = suspendReason, ResourceId = resourceAccess.ResourceIdentity.Id, ResourceName = resourceAccess.ResourceIdentity.Name };
+                        }
+
+                        break;
+
+                    case AccessType.HOLD:
+                        changedActivities = this.HoldJob(jobIdentity.Id, activationDate, jobNote == null ? null : jobNote.JobNoteText);
+                        break;
+
+                    case AccessType.Abort:
+                        short jobType = this.GetJobType(jobIdentity);
+                        JobSummary jobSummary = new JobReader().GetMinJobInfo(jobIdentity.Id, DatabaseConnectionType.Live, false);
+                        JobStatus previousStatus = jobSummary == null ? JobStatus.Active : jobSummary.JobStatus;
+                        this.TerminateJob(jobIdentity.Id, resourceAccess.ResourceIdentity.Id, jobType, 0, previousStatus, true);
+                        results.IsCaseTerminated = jobType == (short)JobType.CaseInstance;
+                        break;
+
+                    default:
+                        throw ExceptionHandler.CreateUserException(ErrorCode.JSInvalidAccessType, null);
+                }
+
+                if (changedActivities != null)
+                {
+                    results.LiveActivities = changedActivities;
+                }
+
+                if (jobNote != null && !string.IsNullOrEmpty(jobNote.JobNoteText))
+                {
+                    if (string.IsNullOrEmpty(jobNote.JobId))
+                    {
+                        jobNote.JobId = jobIdentity.Id;
+                    }
+
+                    RepositoryFactory.CreateJobRepository().AddNote(jobNote, true);
+                }
+
+                scope.Complete();
+            }
+
+            return results;
+        }
+    }
+}
