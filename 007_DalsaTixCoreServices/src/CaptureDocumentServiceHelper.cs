@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
+using DalsaTix.Core.Model;
 using System.Linq;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Capture;
