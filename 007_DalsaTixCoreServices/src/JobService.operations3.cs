@@ -6,6 +6,8 @@ using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.CaseProcesses;
+using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.Constants;
 using DalsaTix.Core.Model.Enumerations;
@@ -224,7 +226,15 @@ namespace DalsaTix.Core.Services
         {
             ArgumentValidator.ValidateForNotNull("caseJobIdentity", caseJobIdentity);
             SessionValidator.Validate(ref sessionId, false);
-            ValidateCaseIdentity(caseJobIdentity, true, DatabaseConnectionType.LiveOnly);
+            if (string.IsNullOrEmpty(caseJobIdentity.CaseId))
+            {
+                // The case is looked up by its reference in the live database; a missing case fails here.
+                var dbFilter = new DBFilter { DatabaseConnectionType = DatabaseConnectionType.LiveOnly };
+                caseJobIdentity.CaseId = new CaseReader().GetCaseJobId(caseJobIdentity, dbFilter).Id;
+            }
+
+            if (string.IsNullOrEmpty(caseJobIdentity.CaseId))
+                throw ExceptionHandler.CreateUserException(ErrorCode.InvalidJobId, null);
             return caseJobIdentity.CaseId;
         }
 
