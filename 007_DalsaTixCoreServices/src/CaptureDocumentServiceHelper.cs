@@ -193,9 +193,25 @@ namespace DalsaTix.Core.Services
         /// ReturnAllFields the fields it was sent with), read back from the stored document. The ids
         /// of documents marked DeleteDocument are added to documentsToDelete.
         /// </summary>
-        public static DocumentFields2Collection GetDocumentFieldValues(string sessionId, RuntimeDocumentCollection documents, List<CaptureObject> captureObjects, ResourceIdentity resourceIdentity, StringCollection documentsToDelete)
+        public static DocumentFieldsCollection GetDocumentFieldValues(string sessionId, RuntimeDocumentCollection documents, List<CaptureObject> captureObjects, ResourceIdentity resourceIdentity, StringCollection documentsToDelete)
         {
-            var result = new DocumentFields2Collection();
+            var result = new DocumentFieldsCollection();
+            foreach (Tuple<string, List<RuntimeField>> document in ReadFields(sessionId, documents, captureObjects, resourceIdentity, documentsToDelete))
+            {
+                var fields = new DocumentFields { DocumentId = document.Item1, ReturnedDocumentFields = new RuntimeFieldCollection() };
+                fields.ReturnedDocumentFields.AddRange(document.Item2);
+                result.Add(fields);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Reads, for each created document, the values of the fields asked for, in the order asked.
+        /// </summary>
+        private static List<Tuple<string, List<RuntimeField>>> ReadFields(string sessionId, RuntimeDocumentCollection documents, List<CaptureObject> captureObjects, ResourceIdentity resourceIdentity, StringCollection documentsToDelete)
+        {
+            var result = new List<Tuple<string, List<RuntimeField>>>();
             if (documents == null || documents.Count == 0 || captureObjects == null)
             {
                 return result;
@@ -225,14 +241,14 @@ namespace DalsaTix.Core.Services
                     }
                 }
 
-                var fields = new DocumentFields2 { DocumentId = captureObject.DocumentId };
+                var fields = new List<RuntimeField>();
                 if (fieldIdentities.Count > 0)
                 {
                     DocumentFieldValueCollection values = service.GetDocumentFieldValues(sessionId, new ReportingData(), captureObject, fieldIdentities, resourceIdentity, null);
                     for (int f = 0; f < fieldIdentities.Count; f++)
                     {
                         RuntimeFieldIdentity identity = fieldIdentities[f];
-                        fields.ReturnedDocumentFields.Add(new RuntimeField2
+                        fields.Add(new RuntimeField2
                         {
                             Id = identity.Id,
                             Name = identity.Name,
@@ -243,7 +259,7 @@ namespace DalsaTix.Core.Services
                     }
                 }
 
-                result.Add(fields);
+                result.Add(Tuple.Create(captureObject.DocumentId, fields));
                 if (document.DeleteDocument && documentsToDelete != null)
                 {
                     documentsToDelete.Add(captureObject.DocumentId);
@@ -260,7 +276,14 @@ namespace DalsaTix.Core.Services
         public static DocumentFields2Collection GetDocumentFieldValuesSynchronously(string sessionId, List<CaptureObject> captureObjects, CreateJobSyncInput createJobSyncInput)
         {
             var documentsToDelete = new StringCollection();
-            DocumentFields2Collection result = GetDocumentFieldValues(sessionId, createJobSyncInput.Documents, captureObjects, createJobSyncInput.Creator, documentsToDelete);
+            var result = new DocumentFields2Collection();
+            foreach (Tuple<string, List<RuntimeField>> document in ReadFields(sessionId, createJobSyncInput.Documents, captureObjects, createJobSyncInput.Creator, documentsToDelete))
+            {
+                var fields = new DocumentFields2 { DocumentId = document.Item1 };
+                fields.ReturnedDocumentFields.AddRange(document.Item2.Cast<RuntimeField2>());
+                result.Add(fields);
+            }
+
             if (documentsToDelete.Count > 0)
             {
                 DeleteDocuments(sessionId, documentsToDelete);
