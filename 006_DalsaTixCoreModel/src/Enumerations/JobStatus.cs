@@ -234,5 +234,13 @@ namespace DalsaTix.Core.Model.Enumerations
         FinishedWithError = 123,
         [EnumMember]
         NotSet = 124,
+        [EnumMember]
+        Success = 125,
+        [EnumMember]
+        Evaluating = 126,
+        [EnumMember]
+        SYSTEM_SUSPENDED = 127,
+        [EnumMember]
+        SYSTEM_SUSPENDED_HISTORICAL = 128,
     }
 }

@@ -95,5 +95,9 @@ namespace DalsaTix.Core.Model.Enumerations
         NewCase = 51,
         [EnumMember]
         MultipleJobs = 52,
+        [EnumMember]
+        ServerJob = 53,
+        [EnumMember]
+        TRIGGER_JOB = 54,
     }
 }

@@ -185,5 +185,45 @@ namespace DalsaTix.Core.Model.Enumerations
         BasicHttps,
         [EnumMember]
         Report,
+        [EnumMember]
+        Anonymous,
+        [EnumMember]
+        BridgeUser,
+        [EnumMember]
+        CMIS,
+        [EnumMember]
+        CSF,
+        [EnumMember]
+        Capture,
+        [EnumMember]
+        Card,
+        [EnumMember]
+        ClientServices,
+        [EnumMember]
+        Command,
+        [EnumMember]
+        Designer,
+        [EnumMember]
+        Form,
+        [EnumMember]
+        InProcess,
+        [EnumMember]
+        InactiveBridge,
+        [EnumMember]
+        KapSidConfig,
+        [EnumMember]
+        KapSidConsole,
+        [EnumMember]
+        KerberosToken,
+        [EnumMember]
+        LiveCapture,
+        [EnumMember]
+        Ntlm,
+        [EnumMember]
+        SmartLogin,
+        [EnumMember]
+        Sso,
+        [EnumMember]
+        WorkFlowSite,
     }
 }

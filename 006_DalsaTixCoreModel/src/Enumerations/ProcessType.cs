@@ -249,5 +249,9 @@ namespace DalsaTix.Core.Model.Enumerations
         TaskProcessRef = 124,
         [EnumMember]
         RuleCalendar = 125,
+        [EnumMember]
+        Sinhtml = 126,
+        [EnumMember]
+        JobInCase = 127,
     }
 }

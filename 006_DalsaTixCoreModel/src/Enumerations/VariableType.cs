@@ -703,5 +703,7 @@ namespace DalsaTix.Core.Model.Enumerations
         XmlDocAttribute = 32777,
         [EnumMember]
         Small = 32778,
+        [EnumMember]
+        DisplayDateTime = 32779,
     }
 }

@@ -5699,5 +5699,8 @@ namespace DalsaTix.Common.ErrorHandling
 		TenantPackageMessage = 28302,
 		AIRAGUnSupported = 28500,
 		LogOnWithoutPasswordDisabled = 28000,
+		LanguageDoesNotExist = 28200,
+		EventForOnlyActiveCaseIsAvailable = 28201,
+		NoteTextIsNull = 28202,
 	}
 }
