@@ -76,6 +76,10 @@ namespace Agility.Sdk.Services.Rest
                     c.DocumentTitle("Examplesoft TaldeRo REST API");
                 });
 
+                // The library also holds types that can't be loaded under Mono (their fields are WPF
+                // types); they are no controllers.
+                config.Services.Replace(typeof(System.Web.Http.Dispatcher.IHttpControllerTypeResolver), new System.Web.Http.Dispatcher.DefaultHttpControllerTypeResolver(IsController));
+
                 // Web API routes
                 config.MapHttpAttributeRoutes();
 
@@ -112,6 +116,19 @@ namespace Agility.Sdk.Services.Rest
                 config.Formatters.Add(jsonFormatter);
             }
         }        
+
+        private static bool IsController(Type type)
+        {
+            try
+            {
+                return type != null && type.IsClass && type.IsVisible && !type.IsAbstract && typeof(System.Web.Http.Controllers.IHttpController).IsAssignableFrom(type)
+                    && type.Name.Length > "Controller".Length && type.Name.EndsWith("Controller", StringComparison.OrdinalIgnoreCase);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
+        }
     }
 
     /// <summary>
