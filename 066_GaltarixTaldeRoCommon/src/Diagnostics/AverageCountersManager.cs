@@ -50,20 +50,5 @@ namespace Galtarix.TaldeRo.Common.Diagnostics
     {
       InsertCounterValue(counterName, 1);
     }
-
-    /// <summary>Gets the average of the counter's samples, 0 when it has none.</summary>
-    /// <param name="counterName">The average counter.</param>
-    /// <returns>The average.</returns>
-    public double GetAverage(PerformanceCounterString counterName)
-    {
-      lock (syncRoot)
-      {
-        long total;
-        long count;
-        totals.TryGetValue(counterName, out total);
-        samples.TryGetValue(counterName, out count);
-        return count == 0 ? 0 : (double)total / count;
-      }
-    }
   }
 }
