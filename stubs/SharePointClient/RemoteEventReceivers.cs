@@ -65,14 +65,8 @@ namespace Microsoft.SharePoint.Client.EventReceivers
         [DataMember]
         public SPRemoteEventType EventType { get; set; }
 
-        [DataMember]
-        public Guid CorrelationId { get; set; }
 
-        [DataMember]
-        public int CultureLCID { get; set; }
 
-        [DataMember]
-        public int UICultureLCID { get; set; }
 
         [DataMember]
         public string AccessToken { get; set; }
@@ -99,11 +93,7 @@ namespace Microsoft.SharePoint.Client.EventReceivers
         [DataMember]
         public string WebUrl { get; set; }
 
-        [DataMember]
-        public string BeforeUrl { get; set; }
 
-        [DataMember]
-        public string AfterUrl { get; set; }
 
         [DataMember]
         public Dictionary<string, object> BeforeProperties { get; set; }
@@ -111,11 +101,7 @@ namespace Microsoft.SharePoint.Client.EventReceivers
         [DataMember]
         public Dictionary<string, object> AfterProperties { get; set; }
 
-        [DataMember]
-        public string UserDisplayName { get; set; }
 
-        [DataMember]
-        public string UserLoginName { get; set; }
 
         [DataMember]
         public int CurrentUserId { get; set; }
@@ -136,8 +122,6 @@ namespace Microsoft.SharePoint.Client.EventReceivers
         [DataMember]
         public string FieldName { get; set; }
 
-        [DataMember]
-        public string FieldXml { get; set; }
 
         [DataMember]
         public int TemplateId { get; set; }
@@ -155,11 +139,6 @@ namespace Microsoft.SharePoint.Client.EventReceivers
     [DataContract(Namespace = "http://schemas.microsoft.com/sharepoint/remoteapp/")]
     public class SPRemoteEventResult
     {
-        public SPRemoteEventResult()
-        {
-            this.ChangedItemProperties = new Dictionary<string, object>();
-        }
-
         [DataMember]
         public SPRemoteEventServiceStatus Status { get; set; }
 
@@ -168,8 +147,5 @@ namespace Microsoft.SharePoint.Client.EventReceivers
 
         [DataMember]
         public string RedirectUrl { get; set; }
-
-        [DataMember]
-        public Dictionary<string, object> ChangedItemProperties { get; set; }
     }
 }

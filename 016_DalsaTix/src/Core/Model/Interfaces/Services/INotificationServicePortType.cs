@@ -65,14 +65,6 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         public string MessageText { get; set; }
 
         public ResponseCodeType ResponseCode { get; set; }
-
-        [XmlIgnore]
-        public bool ResponseCodeSpecified { get; set; }
-
-        public int DescriptiveLinkKey { get; set; }
-
-        [XmlAttribute]
-        public ResponseClassType ResponseClass { get; set; }
     }
 
     [Serializable]
@@ -82,14 +74,6 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         public NotificationType Notification { get; set; }
     }
 
-    [Serializable]
-    [XmlType(Namespace = ExchangeNamespaces.Types)]
-    public enum ResponseClassType
-    {
-        Success,
-        Warning,
-        Error,
-    }
 
     /// <summary>The response codes a notification carries (the schema's list is longer).</summary>
     [Serializable]
@@ -177,21 +161,12 @@ namespace DalsaTix.Core.Model.Interfaces.Services
     [XmlType(Namespace = ExchangeNamespaces.Types)]
     public class ModifiedEventType : BaseObjectChangedEventType
     {
-        public int UnreadCount { get; set; }
-
-        [XmlIgnore]
-        public bool UnreadCountSpecified { get; set; }
     }
 
     [Serializable]
     [XmlType(Namespace = ExchangeNamespaces.Types)]
     public class MovedCopiedEventType : BaseObjectChangedEventType
     {
-        [XmlElement("OldFolderId", typeof(FolderIdType))]
-        [XmlElement("OldItemId", typeof(ItemIdType))]
-        public object OldItem { get; set; }
-
-        public FolderIdType OldParentFolderId { get; set; }
     }
 
     [Serializable]
@@ -208,9 +183,6 @@ namespace DalsaTix.Core.Model.Interfaces.Services
     {
         [XmlAttribute]
         public string Id { get; set; }
-
-        [XmlAttribute]
-        public string ChangeKey { get; set; }
     }
 
     [Serializable]
@@ -219,9 +191,6 @@ namespace DalsaTix.Core.Model.Interfaces.Services
     {
         [XmlAttribute]
         public string Id { get; set; }
-
-        [XmlAttribute]
-        public string ChangeKey { get; set; }
     }
 
     [Serializable]
