@@ -1136,8 +1136,7 @@ namespace DalsaTix.Core.Services
                 }
 
                 // The help is published per major.minor product version.
-                string[] productVersionArray = GlobalSettings.ServerSettings.ProductVersionDetails.ProductVersion.Split('.');
-                return helpURLBase + "/" + productVersionArray[0] + "." + (productVersionArray.Length > 1 ? productVersionArray[1] : "0");
+                return helpURLBase + "/" + OnlineHelp.GetProductVersionForURL(GlobalSettings.ServerSettings.ProductVersionDetails.ProductVersion);
             }
             catch (System.Exception ex)
             {
