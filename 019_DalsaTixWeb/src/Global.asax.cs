@@ -48,9 +48,7 @@ namespace DalsaTix.Web
 				if (ApplicationSettings.IsMultitenantDeployment || GlobalSettings.ServerSettings.UseFederatedSecurity)
 				{
 					//// DIS Code - Front-end authentication and front to back authentication.
-					WSFederationAuthenticationModuleExtended wsFederationHttpModule =
-					new WSFederationAuthenticationModuleExtended();
-					wsFederationHttpModule.Init(this);
+					this.InitFederationModule();
 				}
 			}
 			catch
@@ -221,6 +219,16 @@ namespace DalsaTix.Web
 		#endregion
 
 		#region Private Helpers
+
+		/// <summary>
+		/// Adds the WS-Federation module (its own method, so that Init runs where its framework assembly is missing).
+		/// </summary>
+		private void InitFederationModule()
+		{
+			WSFederationAuthenticationModuleExtended wsFederationHttpModule =
+			new WSFederationAuthenticationModuleExtended();
+			wsFederationHttpModule.Init(this);
+		}
 
 		/// <summary>
 		/// Invokes the methods of bootstrapper and jobservice
