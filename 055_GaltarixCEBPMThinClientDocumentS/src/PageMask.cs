@@ -29,5 +29,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         public int Width { get; set; }
         [DataMember]
         public Color Color { get; set; }
+
+        /// <summary>The id the document viewer knows the mask by, if any.</summary>
+        [DataMember]
+        public Guid? ExternalId { get; set; }
     }
 }

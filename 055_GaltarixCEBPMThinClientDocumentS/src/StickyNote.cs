@@ -41,6 +41,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         [DataMember(Name = "annotationId")]
         public float? AnnotationId { get; set; }
 
+        /// <summary>
+        /// The id the document viewer knows the note by, if any.
+        /// </summary>
+        [DataMember(Name = "stickyNoteId")]
+        public Guid? StickyNoteId { get; set; }
+
         internal StickyNote(IAnnotation dlAnnotation)
             : this(dlAnnotation.Author, dlAnnotation.Text, dlAnnotation.Left, dlAnnotation.Top, dlAnnotation.Timestamp)
         { }

@@ -1,5 +1,7 @@
 // Stand-in for Atalasoft DotAnnotate (Atalasoft.Annotate), the annotations of Atalasoft DotImage
-// (see AtalaImage.cs): rectangle annotations and their rendering with System.Drawing.
+// (see AtalaImage.cs): rectangle annotations and their rendering with System.Drawing, and the data
+// of the text, line, freehand and note annotations that the web document viewer (see
+// WebDocumentViewer.cs) sends (these are not rendered here).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -17,7 +19,7 @@ namespace Atalasoft.Annotate
         /// <summary>Degrees clockwise around the centre.</summary>
         public float Rotation { get; set; }
 
-        public float AnnotationId { get; set; }
+        public AnnotationIdentifier AnnotationId { get; set; }
 
         private readonly Dictionary<string, string> extraProperties = new Dictionary<string, string>();
 
@@ -49,6 +51,135 @@ namespace Atalasoft.Annotate
     public class TextData : AnnotationData
     {
         public string Text { get; set; }
+
+        public AnnotationFont Font { get; set; }
+
+        /// <summary>The colour of the text.</summary>
+        public AnnotationBrush FontBrush { get; set; }
+
+        public AnnotationBrush Fill { get; set; }
+
+        public AnnotationPen Outline { get; set; }
+    }
+
+    /// <summary>The id of an annotation: a number, or a Guid where the viewer gives its annotations Guids.</summary>
+    public struct AnnotationIdentifier
+    {
+        private readonly float number;
+        private readonly Guid guid;
+
+        private AnnotationIdentifier(float number, Guid guid)
+        {
+            this.number = number;
+            this.guid = guid;
+        }
+
+        public static implicit operator AnnotationIdentifier(float number)
+        {
+            return new AnnotationIdentifier(number, Guid.Empty);
+        }
+
+        public static implicit operator AnnotationIdentifier(Guid guid)
+        {
+            return new AnnotationIdentifier(0f, guid);
+        }
+
+        /// <summary>The number of the id; 0 for a Guid id.</summary>
+        public static implicit operator float(AnnotationIdentifier id)
+        {
+            return id.number;
+        }
+
+        /// <summary>The Guid of the id; Guid.Empty for a number id.</summary>
+        public static explicit operator Guid(AnnotationIdentifier id)
+        {
+            return id.guid;
+        }
+
+        /// <summary>Reads an id written by <see cref="ToString"/>.</summary>
+        public static AnnotationIdentifier Parse(string value)
+        {
+            Guid guid;
+            if (Guid.TryParse(value, out guid))
+                return guid;
+            return string.IsNullOrEmpty(value) ? 0f : float.Parse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public override string ToString()
+        {
+            return guid != Guid.Empty ? guid.ToString() : number.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    public class AnnotationFont
+    {
+        public string Name { get; set; }
+
+        /// <summary>The size in points.</summary>
+        public float Size { get; set; }
+
+        public bool Bold { get; set; }
+
+        public bool Italic { get; set; }
+
+        public bool Underline { get; set; }
+
+        public bool Strikeout { get; set; }
+
+        /// <summary>Whether the font is checked to be installed before it is used.</summary>
+        public bool CheckFontAvailability { get; set; }
+    }
+
+    /// <summary>The shape at an end of a line.</summary>
+    public enum AnnotationLineCapStyle
+    {
+        Flat,
+        Round,
+        Square,
+        OpenArrow,
+        ClosedArrow
+    }
+
+    public class AnnotationLineCap
+    {
+        public AnnotationLineCap(AnnotationLineCapStyle style, SizeF size)
+        {
+            Style = style;
+            Size = size;
+        }
+
+        public AnnotationLineCapStyle Style { get; private set; }
+
+        public SizeF Size { get; private set; }
+    }
+
+    public class LineData : AnnotationData
+    {
+        public PointF StartPoint { get; set; }
+
+        public PointF EndPoint { get; set; }
+
+        public AnnotationPen Outline { get; set; }
+    }
+
+    /// <summary>A line drawn by hand through its points.</summary>
+    public class FreehandData : AnnotationData
+    {
+        public FreehandData(PointF[] points)
+        {
+            Points = points ?? new PointF[0];
+        }
+
+        public PointF[] Points { get; private set; }
+
+        public AnnotationPen Outline { get; set; }
+
+        public AnnotationBrush Fill { get; set; }
+    }
+
+    /// <summary>An annotation shown as an image that the viewer holds (e.g. a note icon).</summary>
+    public class ReferencedImageData : AnnotationData
+    {
     }
 
     public class AnnotationDataCollection : System.Collections.ObjectModel.Collection<AnnotationData>
@@ -93,10 +224,25 @@ namespace Atalasoft.Annotate
         public Color Color { get; private set; }
 
         public float Width { get; private set; }
+
+        public AnnotationLineCap StartCap { get; set; }
+
+        public AnnotationLineCap EndCap { get; set; }
     }
 
     public class RectangleData : AnnotationData
     {
+        public RectangleData()
+        {
+        }
+
+        public RectangleData(RectangleF bounds, AnnotationBrush fill)
+        {
+            Location = bounds.Location;
+            Size = bounds.Size;
+            Fill = fill;
+        }
+
         public AnnotationBrush Fill { get; set; }
 
         public AnnotationPen Outline { get; set; }

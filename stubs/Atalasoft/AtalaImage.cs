@@ -90,6 +90,12 @@ namespace Atalasoft.Imaging
             Resolution = image.Resolution;
         }
 
+        /// <summary>Reads the first frame of the image file.</summary>
+        public AtalaImage(string fileName)
+            : this(new MemoryStream(File.ReadAllBytes(fileName)), 0, null)
+        {
+        }
+
         internal Bitmap Bitmap { get; private set; }
 
         public PixelFormat PixelFormat { get; private set; }

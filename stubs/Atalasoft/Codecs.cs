@@ -1,6 +1,7 @@
 // Stand-in for the codecs of Atalasoft DotImage (see AtalaImage.cs). BMP, GIF, JPEG and PNG are
 // read and written with System.Drawing, TIFF with LibTiff.NET. JPEG XR, JBIG2, JPEG 2000, PCX and
-// DICOM have no codec here: their decoders recognise the files and their coders refuse the work.
+// DICOM, PDF and Office documents have no codec here: their decoders recognise the files and their
+// coders refuse the work.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -77,6 +78,14 @@ namespace Atalasoft.Imaging.Codec
         internal abstract bool Recognizes(byte[] head, int length);
 
         public abstract AtalaImage Read(Stream stream, ProgressEventHandler progress);
+
+        /// <summary>Reads the image in the stream (from its position on) for its type, size, colour depth, resolution and frame count.</summary>
+        public ImageInfo GetImageInfo(Stream stream)
+        {
+            byte[] data = ReadAll(stream);
+            using (AtalaImage image = Read(new MemoryStream(data), null))
+                return new ImageInfo(Type(new MemoryStream(data)), image.ColorDepth, image.Size, image.Resolution, FrameCount(new MemoryStream(data)));
+        }
 
         internal virtual int FrameCount(Stream stream)
         {
@@ -241,10 +250,7 @@ namespace Atalasoft.Imaging.Codec
 
         public static ImageInfo GetImageInfo(Stream stream)
         {
-            ImageDecoder decoder = GetDecoder(stream);
-            byte[] data = ImageDecoder.ReadAll(stream);
-            using (AtalaImage image = decoder.Read(new MemoryStream(data), null))
-                return new ImageInfo(decoder.Type(new MemoryStream(data)), image.ColorDepth, image.Size, image.Resolution, decoder.FrameCount(new MemoryStream(data)));
+            return GetDecoder(stream).GetImageInfo(stream);
         }
     }
 
@@ -502,6 +508,34 @@ namespace Atalasoft.Imaging.Codec.Dicom
     {
         public DicomDecoder()
             : base("DICOM", 128, 0x44, 0x49, 0x43, 0x4D)
+        {
+        }
+    }
+}
+
+namespace Atalasoft.Imaging.Codec.Office
+{
+    /// <summary>Office documents (OOXML packages and OLE compound files): known, not rendered here.</summary>
+    public class OfficeDecoder : UnavailableDecoder
+    {
+        public OfficeDecoder()
+            : base("Office document", 0, 0x50, 0x4B, 0x03, 0x04)
+        {
+        }
+
+        internal override bool Recognizes(byte[] head, int length)
+        {
+            return base.Recognizes(head, length) || Starts(head, length, 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1);
+        }
+    }
+}
+
+namespace Atalasoft.Imaging.Codec.Pdf
+{
+    public class PdfDecoder : UnavailableDecoder
+    {
+        public PdfDecoder()
+            : base("PDF", 0, 0x25, 0x50, 0x44, 0x46)
         {
         }
     }

@@ -42,7 +42,7 @@ namespace Atalasoft.Annotate
             var element = new XElement(item is RectangleData ? "Rectangle" : item is TextData ? "Text" : "Annotation",
                 new XAttribute("x", F(item.Location.X)), new XAttribute("y", F(item.Location.Y)),
                 new XAttribute("width", F(item.Size.Width)), new XAttribute("height", F(item.Size.Height)),
-                new XAttribute("rotation", F(item.Rotation)), new XAttribute("id", F(item.AnnotationId)));
+                new XAttribute("rotation", F(item.Rotation)), new XAttribute("id", item.AnnotationId.ToString()));
             var rectangle = item as RectangleData;
             if (rectangle != null && rectangle.Fill != null)
                 element.Add(new XAttribute("fill", ColorTranslator.ToHtml(rectangle.Fill.Color)), new XAttribute("fillAlpha", rectangle.Fill.Color.A));
@@ -87,7 +87,7 @@ namespace Atalasoft.Annotate
             item.Location = new PointF(P(element, "x"), P(element, "y"));
             item.Size = new SizeF(P(element, "width"), P(element, "height"));
             item.Rotation = P(element, "rotation");
-            item.AnnotationId = P(element, "id");
+            item.AnnotationId = AnnotationIdentifier.Parse((string)element.Attribute("id"));
             foreach (XElement property in element.Elements("Property"))
                 item.SetExtraProperty((string)property.Attribute("name"), property.Value);
             return item;

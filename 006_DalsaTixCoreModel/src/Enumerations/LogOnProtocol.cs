@@ -225,5 +225,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Sso,
         [EnumMember]
         WorkFlowSite,
+        // Member 019's document viewer handler names.
+        [EnumMember]
+        AuthenticationProvider,
     }
 }

@@ -27,10 +27,15 @@ namespace DalsaTix.Web.Services.DocumentViewer
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Integration.Common.Utilities;
     using Atalasoft.Annotate;
+    using Atalasoft.Exceptions;
     using Atalasoft.Imaging;
     using Atalasoft.Imaging.Codec;
+    using Atalasoft.Imaging.Codec.Office;
+    using Atalasoft.Imaging.Codec.Pdf;
+    using Atalasoft.Imaging.WebControls;
     using Atalasoft.Licensing;
     using Galtarix.CEBPM.ThinClient.DocumentServices;
+    using Galtarix.CEBPM.ThinClient.DocumentServices.Annotate;
 
     /// <summary>
     /// Handles web service requests.
@@ -588,7 +593,7 @@ namespace DalsaTix.Web.Services.DocumentViewer
 
         private static string GetSessionIdFromCookie(string sessionIdentifier)
         {
-            var sessionId = CookieHelper.GetSessionCookie(ServerSettings.ServerEntity.SessionIdStoredAsCookie, sessionIdentifier);
+            var sessionId = CookieHelper.GetSessionCookie(GlobalSettings.ServerSettings.ServerEntity.SessionIdStoredAsCookie, sessionIdentifier);
 
             if (string.IsNullOrEmpty(sessionId))
             {
@@ -823,7 +828,7 @@ namespace DalsaTix.Web.Services.DocumentViewer
         }
 
         [SuppressMessage("Microsoft.Reliability", "CA2000", Justification = "OK here")]
-        private static AnnotationData ConvertMask(PageMask mask)
+        private static AnnotationData ConvertMask(Galtarix.CEBPM.ThinClient.DocumentServices.PageMask mask)
         {
             var data = new RectangleData(
                 new RectangleF(mask.Left, mask.Top, mask.Width, mask.Height),
