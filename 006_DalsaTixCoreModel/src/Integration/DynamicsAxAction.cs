@@ -45,6 +45,12 @@ namespace DalsaTix.Core.Model.Integration
         public DaxAttributeCollection SearchDetails { get; set; }
 
         /// <summary>
+        /// The AX company (data area) of the records, the prefix of their Ax Instance Id.
+        /// </summary>
+        [DataMember]
+        public string CompanyName { get; set; }
+
+        /// <summary>
         /// What the DAX node does with the entity: create, delete, merge or search it.
         /// </summary>
         [DataMember]

@@ -90,6 +90,12 @@ namespace Agility.Sdk.Model.Integration
         public Agility.Sdk.Model.Integration.DaxAttributeCollection SearchDetails { get; set; }
 
         /// <summary>
+        /// Gets or sets the company name.
+        /// </summary>
+        [DataMember(Name = "CompanyName", Order = 14, IsRequired = false)]
+        public string CompanyName { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -111,6 +117,7 @@ namespace Agility.Sdk.Model.Integration
             coreModelObject.EntityTableName = this.EntityTableName;
             coreModelObject.ClassName = this.ClassName;
             coreModelObject.LogicalEntityName = this.LogicalEntityName;
+            coreModelObject.CompanyName = this.CompanyName;
             if (this.DaxFields != null)
             {
                 coreModelObject.DaxFields = new DalsaTix.Core.Model.Integration.DaxAttributeCollection();
@@ -141,6 +148,7 @@ namespace Agility.Sdk.Model.Integration
             this.EntityTableName = coreModelObject.EntityTableName;
             this.ClassName = coreModelObject.ClassName;
             this.LogicalEntityName = coreModelObject.LogicalEntityName;
+            this.CompanyName = coreModelObject.CompanyName;
             if (coreModelObject.DaxFields != null)
             {
                 this.DaxFields = new Agility.Sdk.Model.Integration.DaxAttributeCollection();
