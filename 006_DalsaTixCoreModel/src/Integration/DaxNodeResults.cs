@@ -6,9 +6,9 @@ namespace DalsaTix.Core.Model.Integration
     public class DaxNodeResults
     {
         [DataMember]
-        public DaxAttributeCollection ResultFields { get; set; }
+        public DaxFieldValueCollection ResultFields { get; set; }
 
         [DataMember]
-        public StringCollection ResultsArray { get; set; }
+        public object ResultsArray { get; set; }
     }
 }

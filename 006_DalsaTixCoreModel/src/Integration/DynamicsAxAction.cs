@@ -39,10 +39,10 @@ namespace DalsaTix.Core.Model.Integration
         public string LogicalEntityName { get; set; }
 
         [DataMember]
-        public DaxAttributeCollection DaxFields { get; set; }
+        public DaxFieldCollection DaxFields { get; set; }
 
         [DataMember]
-        public DaxAttributeCollection SearchDetails { get; set; }
+        public DaxSearchDetails SearchDetails { get; set; }
 
         /// <summary>
         /// The AX company (data area) of the records, the prefix of their Ax Instance Id.

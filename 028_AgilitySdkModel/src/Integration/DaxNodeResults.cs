@@ -15,7 +15,7 @@ namespace Agility.Sdk.Model.Integration
         /// Gets or sets the result fields.
         /// </summary>
         [DataMember(Name = "ResultFields", Order = 1, IsRequired = false)]
-        public Agility.Sdk.Model.Integration.DaxAttributeCollection ResultFields { get; set; }
+        public Agility.Sdk.Model.Integration.DaxFieldValueCollection ResultFields { get; set; }
 
         /// <summary>
         /// Keeps members from a newer contract across a round trip.
@@ -30,7 +30,7 @@ namespace Agility.Sdk.Model.Integration
             var coreModelObject = new DalsaTix.Core.Model.Integration.DaxNodeResults();
             if (this.ResultFields != null)
             {
-                coreModelObject.ResultFields = new DalsaTix.Core.Model.Integration.DaxAttributeCollection();
+                coreModelObject.ResultFields = new DalsaTix.Core.Model.Integration.DaxFieldValueCollection();
                 this.ResultFields.ConvertCollectionToCoreModel(coreModelObject.ResultFields);
             }
             return coreModelObject;
@@ -44,7 +44,7 @@ namespace Agility.Sdk.Model.Integration
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             if (coreModelObject.ResultFields != null)
             {
-                this.ResultFields = new Agility.Sdk.Model.Integration.DaxAttributeCollection();
+                this.ResultFields = new Agility.Sdk.Model.Integration.DaxFieldValueCollection();
                 this.ResultFields.ConvertFromCoreModel(coreModelObject.ResultFields);
             }
         }

@@ -81,19 +81,13 @@ namespace Agility.Sdk.Model.Integration
         /// Gets or sets the dax fields.
         /// </summary>
         [DataMember(Name = "DaxFields", Order = 12, IsRequired = false)]
-        public Agility.Sdk.Model.Integration.DaxAttributeCollection DaxFields { get; set; }
+        public Agility.Sdk.Model.Integration.DaxFieldCollection DaxFields { get; set; }
 
         /// <summary>
-        /// Gets or sets the search details.
+        /// Gets or sets the search details, the core class itself (passed as is).
         /// </summary>
         [DataMember(Name = "SearchDetails", Order = 13, IsRequired = false)]
-        public Agility.Sdk.Model.Integration.DaxAttributeCollection SearchDetails { get; set; }
-
-        /// <summary>
-        /// Gets or sets the company name.
-        /// </summary>
-        [DataMember(Name = "CompanyName", Order = 14, IsRequired = false)]
-        public string CompanyName { get; set; }
+        public DalsaTix.Core.Model.Integration.DaxSearchDetails SearchDetails { get; set; }
 
         /// <summary>
         /// Keeps members from a newer contract across a round trip.
@@ -117,17 +111,12 @@ namespace Agility.Sdk.Model.Integration
             coreModelObject.EntityTableName = this.EntityTableName;
             coreModelObject.ClassName = this.ClassName;
             coreModelObject.LogicalEntityName = this.LogicalEntityName;
-            coreModelObject.CompanyName = this.CompanyName;
             if (this.DaxFields != null)
             {
-                coreModelObject.DaxFields = new DalsaTix.Core.Model.Integration.DaxAttributeCollection();
+                coreModelObject.DaxFields = new DalsaTix.Core.Model.Integration.DaxFieldCollection();
                 this.DaxFields.ConvertCollectionToCoreModel(coreModelObject.DaxFields);
             }
-            if (this.SearchDetails != null)
-            {
-                coreModelObject.SearchDetails = new DalsaTix.Core.Model.Integration.DaxAttributeCollection();
-                this.SearchDetails.ConvertCollectionToCoreModel(coreModelObject.SearchDetails);
-            }
+            coreModelObject.SearchDetails = this.SearchDetails;
             return coreModelObject;
         }
 
@@ -148,17 +137,12 @@ namespace Agility.Sdk.Model.Integration
             this.EntityTableName = coreModelObject.EntityTableName;
             this.ClassName = coreModelObject.ClassName;
             this.LogicalEntityName = coreModelObject.LogicalEntityName;
-            this.CompanyName = coreModelObject.CompanyName;
             if (coreModelObject.DaxFields != null)
             {
-                this.DaxFields = new Agility.Sdk.Model.Integration.DaxAttributeCollection();
+                this.DaxFields = new Agility.Sdk.Model.Integration.DaxFieldCollection();
                 this.DaxFields.ConvertFromCoreModel(coreModelObject.DaxFields);
             }
-            if (coreModelObject.SearchDetails != null)
-            {
-                this.SearchDetails = new Agility.Sdk.Model.Integration.DaxAttributeCollection();
-                this.SearchDetails.ConvertFromCoreModel(coreModelObject.SearchDetails);
-            }
+            this.SearchDetails = coreModelObject.SearchDetails;
         }
     }
 }

@@ -477,8 +477,8 @@ namespace DalsaTix.Core.Integration.DynamicsAx
             {
                 return new DaxNodeResults()
                 {
-                    ResultFields = new DaxAttributeCollection(),
-                    ResultsArray = new StringCollection()
+                    ResultFields = new DaxFieldValueCollection(),
+                    ResultsArray = new object[1, 1]
                 };
             }
         }
@@ -952,7 +952,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
                     if (singleInstance)
                     {
                         dataTable = new string[1, daxColumns.Count];
-                        daxNodeResults.ResultFields = new DaxAttributeCollection();
+                        daxNodeResults.ResultFields = new DaxFieldValueCollection();
 
                         columnCount = 0;
                         foreach (DaxColumn column in daxColumns)
@@ -979,9 +979,9 @@ namespace DalsaTix.Core.Integration.DynamicsAx
                         columnCount = 0;
                         foreach (DaxColumn column in daxColumns)
                         {
-                            DaxAttribute daxFieldValue = new DaxAttribute();
-                            daxFieldValue.AttributeName = column.ColumnName;
-                            daxFieldValue.AttributeValue = dataTable[0, columnCount];
+                            DaxFieldValue daxFieldValue = new DaxFieldValue();
+                            daxFieldValue.Name = column.ColumnName;
+                            daxFieldValue.Value = dataTable[0, columnCount];
                             daxNodeResults.ResultFields.Add(daxFieldValue);
                             columnCount++;
                         }
@@ -990,7 +990,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
                     }
 
                     dataTable = new string[arrayOfData.Count(), daxColumns.Count];
-                    daxNodeResults.ResultsArray = new StringCollection();
+                    daxNodeResults.ResultsArray = new object();
                     foreach (var data in arrayOfData)
                     {
                         columnCount = 0;
@@ -1019,7 +1019,7 @@ namespace DalsaTix.Core.Integration.DynamicsAx
                         rowCount++;
                     }
 
-                    daxNodeResults.ResultsArray = new StringCollection(dataTable.Cast<string>());
+                    daxNodeResults.ResultsArray = dataTable;
                 }
             }
             catch (System.Exception)
@@ -1044,13 +1044,13 @@ namespace DalsaTix.Core.Integration.DynamicsAx
         }
 
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "instance", Justification = "ok")]
-        private void SetFieldValues(DaxAttributeCollection fields, object instance, string logicalEntityName)
+        private void SetFieldValues(DaxFieldCollection fields, object instance, string logicalEntityName)
         {
             Type valueType = this.proxyFactory.ProxyAssembly.GetType(logicalEntityName);
 
             object daxEntityInstance = Activator.CreateInstance(valueType);
 
-            foreach (DaxAttribute field in fields)
+            foreach (DaxField field in fields)
             {
                 valueType.GetProperty(field.AttributeName).SetValue(daxEntityInstance, field.AttributeValue, null);
             }
