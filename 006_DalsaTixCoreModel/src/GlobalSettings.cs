@@ -2085,7 +2085,7 @@ namespace DalsaTix.Core.Model
         /// <param name="connectionString">The connection string.</param>
         /// <param name="tenantEnvironment">The tenant environment, or null for the live environment.</param>
         /// <param name="schema">The schema name.</param>
-        private static string GetSchemaBasedTenantConnectionString(string connectionString, Tenants.TenantEnvironment tenantEnvironment, string schema)
+        internal static string GetSchemaBasedTenantConnectionString(string connectionString, Tenants.TenantEnvironment tenantEnvironment, string schema)
         {
             // Only a null environment, or one named exactly 'live' (case-sensitive), is treated as
             // live, and then the '_{DevEnvironment}' suffix is removed.

@@ -433,7 +433,7 @@ namespace DalsaTix.Core.Services
         /// <param name="validateSessionId">
         /// The validateSessionId.
         /// </param>
-        public void TestMessageConnector(string sessionId, ImportMessageConnector importMessageConnector, ImportConnectorConnectionMode connectionMode, bool validateSessionId = true)
+        public void TestMessageConnector(string sessionId, ImportMessageConnector importMessageConnector, ImportConnectorConnectionMode connectionMode, bool validateSessionId = true, bool shouldNotLogConnectivityIssues = false)
         {
             ArgumentValidator.ValidateForNotNull("ImportMessageConnector", importMessageConnector);
             // The URL is validated before the try, so a bad URL throws a plain exception rather
@@ -452,8 +452,8 @@ namespace DalsaTix.Core.Services
             catch (Exception ex)
             {
                 // Errors here go through SafeProcessExceptionAsFault, unlike the other public
-                // methods.
-                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+                // methods; a caller that does not want failed tests logged gets the fault unlogged.
+                throw shouldNotLogConnectivityIssues ? ExceptionHandler.ProcessExceptionAsFault(ex) : ExceptionHandler.SafeProcessExceptionAsFault(ex);
             }
         }
 

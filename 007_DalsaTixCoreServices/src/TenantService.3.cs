@@ -20,6 +20,7 @@ using DalsaTix.Core.Tenants;
 using DalsaTix.Core.Users;
 using DalsaTix.Integration.Model;
 using Galtarix.SAL.Client;
+using Galtarix.SAL.Inf;
 using CustomExceptionDetail = DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail;
 
 using System;

@@ -25,6 +25,7 @@ using DalsaTix.Core.Model.Upgrade;
 using DalsaTix.Core.Model.Upgrades;
 using DalsaTix.Core.Server;
 using DalsaTix.Core.Tenants;
+using DalsaTix.Core.Upgrade;
 using DalsaTix.Scripting;
 using DalsaTix.Core.Reporting;
 
@@ -405,7 +406,7 @@ namespace DalsaTix.Core.Services
                 UpgradeDatabase upgradeDatabase = new UpgradeDatabase();
                 // The first task that fails ends registration. Tasks added before it stay, and the
                 // exception is rethrown as a fault.
-                WorkerTask upgradeWorkerTask = new WorkerTask(WorkerTaskType.UpgradeDatabaseJob, new TimeSpan(0, 0, 60));
+                WorkerTask upgradeWorkerTask = new WorkerTask(WorkerTaskType.UpgradeJobsSystemTask, new TimeSpan(0, 0, 60));
                 upgradeWorkerTask.TenantIdentity = tenantIdentity;
                 upgradeWorkerTask.EnvironmentName = environmentName;
                 upgradeDatabase.CheckAndAddSystemWorkerTask(GlobalSettings.SystemSessionId, upgradeWorkerTask, tenantCode, environmentName);
@@ -414,7 +415,7 @@ namespace DalsaTix.Core.Services
 
                 //Start - Add Capture Data Clean up system in KTA-Live Database
                 Logger.LogMessage("Before adding capture data clean up system task for Deployment Type: " + environmentName);
-                WorkerTask clearCaptureDataWorkerTask = new WorkerTask(WorkerTaskType.ClearCaptureDataSystemTask, new TimeSpan(0, 0, 60));
+                WorkerTask clearCaptureDataWorkerTask = new WorkerTask(WorkerTaskType.CaptureDataCleanUpSystemTask, new TimeSpan(0, 0, 60));
                 // Capture data cleanup may hold a taken task for 1800 seconds (30 minutes) before
                 // it times out, longer than the other tasks.
                 clearCaptureDataWorkerTask.TakenTimeoutPeriodInSeconds = 1800;
@@ -425,7 +426,7 @@ namespace DalsaTix.Core.Services
 
                 //Start - Add OAuthToken refresh system task
                 Logger.LogMessage("Before adding oauth token refresh system task for Deployment Type: " + environmentName);
-                WorkerTask oauthTokenRefreshWorkerTask = new WorkerTask(WorkerTaskType.OAuthTokenRefreshSystemTask, new TimeSpan(0, 0, 60));
+                WorkerTask oauthTokenRefreshWorkerTask = new WorkerTask(WorkerTaskType.OAuthServerTokenRefreshSystemTask, new TimeSpan(0, 0, 60));
                 oauthTokenRefreshWorkerTask.TenantIdentity = tenantIdentity;
                 oauthTokenRefreshWorkerTask.EnvironmentName = environmentName;
                 upgradeDatabase.CheckAndAddSystemWorkerTask(GlobalSettings.SystemSessionId, oauthTokenRefreshWorkerTask, tenantCode, environmentName);
@@ -442,7 +443,7 @@ namespace DalsaTix.Core.Services
 
                 //Start - Ingest Shared Message Connector Task
                 Logger.LogMessage("Before adding ingest shared message connector system task for Deployment Type: " + environmentName);
-                WorkerTask ingestSharedMessageConnectorTask = new WorkerTask(WorkerTaskType.IngestSharedMessageConnectorSystemTask, new TimeSpan(0, 0, 60));
+                WorkerTask ingestSharedMessageConnectorTask = new WorkerTask(WorkerTaskType.IngestSharedConnectorsSystemTask, new TimeSpan(0, 0, 60));
                 ingestSharedMessageConnectorTask.TenantIdentity = tenantIdentity;
                 ingestSharedMessageConnectorTask.EnvironmentName = environmentName;
                 upgradeDatabase.CheckAndAddSystemWorkerTask(GlobalSettings.SystemSessionId, ingestSharedMessageConnectorTask, tenantCode, environmentName);
@@ -469,7 +470,7 @@ namespace DalsaTix.Core.Services
 
                 //Start - Add SharePoint Events Task
                 Logger.LogMessage("Before adding sharepoint events system task for Deployment Type: " + environmentName);
-                WorkerTask sharePointEventsWorkerTask = new WorkerTask(WorkerTaskType.SharePointEventsSystemTask, new TimeSpan(0, 0, 60));
+                WorkerTask sharePointEventsWorkerTask = new WorkerTask(WorkerTaskType.SharepointOnlineEventsSystemTask, new TimeSpan(0, 0, 60));
                 sharePointEventsWorkerTask.TenantIdentity = tenantIdentity;
                 sharePointEventsWorkerTask.EnvironmentName = environmentName;
                 upgradeDatabase.CheckAndAddSystemWorkerTask(GlobalSettings.SystemSessionId, sharePointEventsWorkerTask, tenantCode, environmentName);
@@ -498,7 +499,7 @@ namespace DalsaTix.Core.Services
 
                 //Start - Add Abandoned Scan Sessions Task
                 Logger.LogMessage("Before adding abandoned scan sessions system task for Deployment Type: " + environmentName);
-                WorkerTask abandonedScanSessionsWorkerTask = new WorkerTask(WorkerTaskType.CleanupAbandonedScanSessionsSystemTask, new TimeSpan(0, 0, 86400));
+                WorkerTask abandonedScanSessionsWorkerTask = new WorkerTask(WorkerTaskType.AbandonedScanSessionsRetentionSystemTask, new TimeSpan(0, 0, 86400));
                 abandonedScanSessionsWorkerTask.TenantIdentity = tenantIdentity;
                 abandonedScanSessionsWorkerTask.EnvironmentName = environmentName;
                 upgradeDatabase.CheckAndAddSystemWorkerTask(GlobalSettings.SystemSessionId, abandonedScanSessionsWorkerTask, tenantCode, environmentName);

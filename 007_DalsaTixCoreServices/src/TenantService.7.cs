@@ -14,6 +14,7 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Core.Model.Upgrade;
 using DalsaTix.Core.Tenants;
+using DalsaTix.Core.Upgrade;
 using Galtarix.TaldeRo.Install.Common;
 
 namespace DalsaTix.Core.Services {
@@ -308,9 +309,9 @@ namespace DalsaTix.Core.Services {
         /// </summary>
         private void AddSynchronousWorkerTaskForUpgrade(TenantUpgradeDataCollection tenantDataForUpgrade) {
             TenantWriter tenantWriter = new TenantWriter();
-            tenantWriter.DeleteWorkerTaskForDeploymentType(tenantDataForUpgrade[0].TenantIdentity, WorkerTaskType.TenantUpgradeDeploymentJob);
+            tenantWriter.DeleteWorkerTaskForDeploymentType(tenantDataForUpgrade[0].TenantIdentity, WorkerTaskType.UpgradeTenantTask);
 
-            WorkerTask workerTask = new WorkerTask(WorkerTaskType.TenantUpgradeDeploymentJob, default(TimeSpan), default(DateTime?), default(DateTime?), default(DateTime?));
+            WorkerTask workerTask = new WorkerTask(WorkerTaskType.UpgradeTenantTask, default(TimeSpan), default(DateTime?), default(DateTime?), default(DateTime?));
             workerTask.Status = WorkerTaskStatus.Active;
             workerTask.DataXML = DalsaTix.Common.Xml.XmlConverter.ConvertToXml(tenantDataForUpgrade);
             workerTask.TakenTimeoutPeriodInSeconds = ApplicationSettings.TenantWorkerResetTaskIntervalInSeconds;

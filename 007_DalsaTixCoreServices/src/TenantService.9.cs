@@ -400,7 +400,7 @@ namespace DalsaTix.Core.Services
             {
                 // An environment that is not registered yet is not an error here; the info returns
                 // as passed in, possibly without a connection string or password.
-                if (se.ErrorCode == ErrorCodes.UnRegisteredTenantEnvironment)
+                if (se.ErrorCode == ErrorCode.UnRegisteredTenantEnvironment)
                 {
                     return tenantConnectionInfo;
                 }

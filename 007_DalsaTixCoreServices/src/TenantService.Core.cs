@@ -283,7 +283,7 @@ public partial class TenantService: DefaultServiceBehavior, DalsaTix.Core.Model.
             // A disabled reporting configuration sets the ReportingProcessor task to Inactive.
             // Otherwise the task is set to Active.
             WorkerTaskActiveStatus status = tenantReportingSettings.Disabled ? WorkerTaskActiveStatus.Inactive : WorkerTaskActiveStatus.Active;
-            tenantWriter.UpdateWorkerTaskActiveStatus(tenant, WorkerTaskType.ReportingProcessor, status);
+            tenantWriter.UpdateWorkerTaskActiveStatus(tenant, WorkerTaskType.ReportingSystemTask, status);
         }
     }
 

@@ -501,7 +501,7 @@ namespace DalsaTix.Repository.SqlCommon
         /// </summary>
         /// <param name="individualLogOn">individual logon.</param>
         /// <returns>number of logged on users</returns>
-        public int GetLoggedOnUserCount(bool individualLogOn)
+        public int GetLoggedOnUserCount(bool individualLogOn, bool excludeManagementLogOns = false)
         {
             int count = 0;
             try
@@ -518,7 +518,17 @@ namespace DalsaTix.Repository.SqlCommon
                     sqlString = "SELECT COUNT(DISTINCT RESOURCE_ID) FROM AW_LOGGEDON_USER WITH (NOLOCK)";
                 }
 
+                if (excludeManagementLogOns)
+                {
+                    sqlString += " WHERE LOGON_PROTOCOL IS NULL OR LOGON_PROTOCOL <> @ManagementProtocol";
+                }
+
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(sqlString);
+                if (excludeManagementLogOns)
+                {
+                    databaseAccessor.AddInParameter(databaseCommand, "@ManagementProtocol", System.Data.DbType.Int32, (int)LogOnProtocol.Management);
+                }
+
                 count = Convert.ToInt32(databaseAccessor.ExecuteScalar(databaseCommand), CultureInfo.InvariantCulture);
             }
             catch (System.Data.Common.DbException exp)

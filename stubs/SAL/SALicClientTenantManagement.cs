@@ -30,6 +30,8 @@ namespace Galtarix.SAL.Inf
     /// <summary>A licence whose units run out within the days asked for.</summary>
     public class ExpiryInfo
     {
+        public long Id { get; set; }
+
         public string Name { get; set; }
 
         public DateTime Expires { get; set; }

@@ -20,5 +20,7 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         SaaS,
         SingleDeployment,
+        // Member 007's TenantService names: the deployment of a tenant's live environment.
+        Live,
     }
 }

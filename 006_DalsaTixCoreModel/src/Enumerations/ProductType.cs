@@ -24,6 +24,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [Description("Transformation Designer")]
         [EnumMember]
-        TransformationDesigner = 1
+        TransformationDesigner = 1,
+
+        /// <summary>
+        /// Represents the product TaldeRo
+        /// </summary>
+        [Description("TaldeRo")]
+        [EnumMember]
+        TaldeRo = 2
     }
 }

@@ -530,5 +530,10 @@ namespace DalsaTix.Core.Model.Enumerations
         // Member 007's ServerService names.
         [EnumMember]
         DeployEnvironment = 129,
+        // Members 007's TenantService names.
+        [EnumMember]
+        UpgradeJobCommon = 130,
+        [EnumMember]
+        ThinClientKeyloadTask = 131,
     }
 }

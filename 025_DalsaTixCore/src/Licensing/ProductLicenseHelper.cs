@@ -1471,11 +1471,15 @@ namespace DalsaTix.Core.Licensing
         /// Determines whether [has on premise multitenant deployment license] [the specified ignore error].
         /// </summary>
         /// <param name="ignoreError">if set to <c>true</c> [ignore error].</param>
+        /// <param name="sendAlert">if set to <c>true</c> a missing license is logged as an error.</param>
         /// <returns>returns true/false</returns>
-        public bool HasOnPremiseMultitenantDeploymentLicense(bool ignoreError)
+        public bool HasOnPremiseMultitenantDeploymentLicense(bool ignoreError = true, bool sendAlert = false)
         {
             if (!this.IsFeatureLicenseAvailable(LicenseType.TaldeRoFeatureLicenses_MultitenantIdSystem))
             {
+                if (sendAlert)
+                    Logger.LogMessage("The on-premise multitenant deployment license is not available.", LogCategory.Error);
+
                 // When ignoreError is false, a missing license throws a licensing error instead of
                 // returning false.
                 if (!ignoreError)

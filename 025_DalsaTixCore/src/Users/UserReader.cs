@@ -277,14 +277,15 @@ namespace DalsaTix.Core.Users
         /// Gets the count of logged on users/devices
         /// </summary>
         /// <param name="individualLogOn">Namely, check if counting one user once or multiple user sessions</param>
+        /// <param name="excludePromotedFromManagementLoginAgents">Namely, leave out the sessions opened from the management console (LogOnProtocol.Management)</param>
         /// <returns>Count of logged on users/devices</returns>
-        public int GetLoggedOnUserCount(bool individualLogOn)
+        public int GetLoggedOnUserCount(bool individualLogOn = true, bool excludePromotedFromManagementLoginAgents = false)
         {
             using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress, null))
             {
                 // individualLogOn is passed through unchanged and decides whether each user counts
                 // once or each session counts separately.
-                int numberOfLoggedOnDistinctUsers = RepositoryFactory.CreateUserRepository().GetLoggedOnUserCount(individualLogOn);
+                int numberOfLoggedOnDistinctUsers = RepositoryFactory.CreateUserRepository().GetLoggedOnUserCount(individualLogOn, excludePromotedFromManagementLoginAgents);
                 transaction.Complete();
                 return numberOfLoggedOnDistinctUsers;
             }

@@ -119,9 +119,10 @@ namespace Galtarix.TaldeRo.Install.Common
 
         /// <summary>
         /// Runs a script file of the scripts folder batch by batch; $(DatabaseName) in the script
-        /// stands for the database's name, as for sqlcmd.
+        /// stands for the database's name, as for sqlcmd, and {Schema} for the schema when one is
+        /// given (a tenant environment).
         /// </summary>
-        private static void RunScript(string connectionString, string scriptsFolder, string scriptFile, string databaseName)
+        internal static void RunScript(string connectionString, string scriptsFolder, string scriptFile, string databaseName, string schemaName = null)
         {
             if (string.IsNullOrEmpty(scriptFile))
             {
@@ -130,6 +131,11 @@ namespace Galtarix.TaldeRo.Install.Common
 
             string path = System.IO.Path.IsPathRooted(scriptFile) ? scriptFile : System.IO.Path.Combine(scriptsFolder, scriptFile);
             string script = System.IO.File.ReadAllText(path).Replace("$(DatabaseName)", databaseName);
+            if (schemaName != null)
+            {
+                script = script.Replace(AgilityConstants.SchemaPlaceholder, schemaName);
+            }
+
             using (SqlConnection connection = new SqlConnection(connectionString))
             {
                 connection.Open();

@@ -44,7 +44,7 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
         /// <summary>
         /// individualLogOn selects which kind of logon is counted.
         /// </summary>
-        int GetLoggedOnUserCount(bool individualLogOn);
+        int GetLoggedOnUserCount(bool individualLogOn, bool excludeManagementLogOns = false);
         bool IsLoggedOn(ResourceIdentity resourceIdentity);
         /// <summary>
         /// Releases a license by session id.

@@ -97,8 +97,9 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <param name="importMessageConnector">The import message connector.</param>
         /// <param name="connectionMode">The mode of the connection that is being tested</param>
         /// <param name="validateSessionId">if set to <c>true</c> then SessionId will be validated.</param>
+        /// <param name="shouldNotLogConnectivityIssues">if set to <c>true</c> a failed test is not logged.</param>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        void TestMessageConnector(string sessionId, ImportMessageConnector importMessageConnector, ImportConnectorConnectionMode connectionMode, bool validateSessionId = true);
+        void TestMessageConnector(string sessionId, ImportMessageConnector importMessageConnector, ImportConnectorConnectionMode connectionMode, bool validateSessionId = true, bool shouldNotLogConnectivityIssues = false);
     }
 }

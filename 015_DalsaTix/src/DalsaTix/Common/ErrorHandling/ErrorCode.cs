@@ -5702,5 +5702,6 @@ namespace DalsaTix.Common.ErrorHandling
 		LanguageDoesNotExist = 28200,
 		EventForOnlyActiveCaseIsAvailable = 28201,
 		NoteTextIsNull = 28202,
+		UnRegisteredTenantEnvironment = 28700,
 	}
 }
