@@ -53,22 +53,24 @@ namespace Galtarix.TaldeRo.Install
         }
 
         /// <summary>
-        /// Starts the application pools of the TaldeRo and Tenant Management applications.
+        /// Starts the application pools of the TaldeRo and Tenant Management applications (only
+        /// TaldeRo's with productOnly, as a multi-tenant install leaves Tenant Management alone).
         /// </summary>
-        public static bool StartPool()
+        public static bool StartPool(bool productOnly = false)
         {
-            return SetPoolsState(true);
+            return SetPoolsState(true, productOnly);
         }
 
         /// <summary>
-        /// Stops the application pools of the TaldeRo and Tenant Management applications.
+        /// Stops the application pools of the TaldeRo and Tenant Management applications (only
+        /// TaldeRo's with productOnly).
         /// </summary>
-        public static bool StopPool()
+        public static bool StopPool(bool productOnly = false)
         {
-            return SetPoolsState(false);
+            return SetPoolsState(false, productOnly);
         }
 
-        private static bool SetPoolsState(bool start)
+        private static bool SetPoolsState(bool start, bool productOnly)
         {
             try
             {
@@ -78,7 +80,7 @@ namespace Galtarix.TaldeRo.Install
                     {
                         foreach (Application application in site.Applications)
                         {
-                            if (application.Path == "/" + Constants.WebShareAliasName || application.Path == "/" + Constants.TenantManagementWebShareAliasName)
+                            if (application.Path == "/" + Constants.WebShareAliasName || (!productOnly && application.Path == "/" + Constants.TenantManagementWebShareAliasName))
                             {
                                 ApplicationPool pool = serverManager.ApplicationPools[application.ApplicationPoolName];
                                 if (pool == null)

@@ -89,6 +89,16 @@ namespace Galtarix.TaldeRo.Install
         }
 
         /// <summary>
+        /// Whether the installed multi-tenant version is a legacy one, from before 7.5, with a
+        /// fixed dev deployment instead of additional environments.
+        /// </summary>
+        public static bool ISLegacyOPMT(string installedProductVersion)
+        {
+            return !string.IsNullOrEmpty(installedProductVersion)
+                && InstallCommon.GetInstalledProductVersionInfo(installedProductVersion).Compare(new DalsaTix.Core.Model.ProductVersionInfo(7, 5)) == DalsaTix.Core.Model.Enumerations.ProductVersionComparisonResult.Lesser;
+        }
+
+        /// <summary>
         /// Runs the silent install of the edition the install data names. The edition installers
         /// (Installer, MultiTenancyInstaller, TenantManagementInstaller) do not compile yet, so the
         /// silent mode is refused.

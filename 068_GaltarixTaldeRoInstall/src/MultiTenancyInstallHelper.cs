@@ -1,6 +1,7 @@
 using DalsaTix.Common.Logging;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Upgrade;
 using Galtarix.TaldeRo.Common.Diagnostics;
 using Galtarix.TaldeRo.Install.Common;
 using Galtarix.TaldeRo.Install.HelperClasses;
