@@ -18,19 +18,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// When the first version is Greater than the compared value (A 'compaerTo' B)
         /// </summary>
-        Greater = 2,
-        Equals = 3,
-        GreaterThan = 4,
-        IsEqual = 5,
-        IsGreaterThan = 6,
-        VersionAEqual = 7,
-        VersionAGreater = 8,
-        VersionALesser = 9,
-        EqualTo = 10,
-        HigherThan = 11,
-        LessThan = 12,
-        Newer = 13,
-        Older = 14,
-        Same = 15
+        Greater = 2
     }
 }
