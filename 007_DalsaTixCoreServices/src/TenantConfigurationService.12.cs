@@ -108,7 +108,7 @@ namespace DalsaTix.Core.Services
                     // The last deployment that is newer than the live version wins, not the newest
                     // overall. For example, with live at 8.0 and additional deployments at 8.2
                     // then 8.1 in that order, 8.1 is selected.
-                    if (DBHelper.GetProductVersionInfo(deployment.ProductVersion).Compare(currentDeloymenttVersion) == ProductVersionComparisonResult.Greater)
+                    if (DBHelper.GetProductVersionInfo(deployment.ProductVersion).Compare(currentDeloymenttVersion) == ProductVersionComparisonResult.IsGreaterThan)
                     {
                         selectedDeployment = deployment;
                     }
@@ -184,7 +184,7 @@ namespace DalsaTix.Core.Services
         /// </returns>
         private bool IsDeploymentVersionBelow81(string version)
         {
-            if (DBHelper.GetProductVersionInfo(version).Compare(new ProductVersionInfo(8, 1, 0, 0)) == ProductVersionComparisonResult.Equal)
+            if (DBHelper.GetProductVersionInfo(version).Compare(new ProductVersionInfo(8, 1, 0, 0)) == ProductVersionComparisonResult.IsEqual)
             {
                 return true;
             }
