@@ -17,6 +17,5 @@ namespace DalsaTix.Common
         Redis,
         [EnumMember]
         NCache,
-        Memory,
     }
 }

@@ -637,7 +637,7 @@ namespace Galtarix.TaldeRo.Install
 
                 // Only the in-memory cache type is accepted, compared case-insensitively. Any
                 // other value logs an error and exits with code 2.
-                if (installData.InstallInfo.CacheType.ToUpper(System.Globalization.CultureInfo.InvariantCulture) == CacheType.Memory.ToString().ToUpper(System.Globalization.CultureInfo.InvariantCulture))
+                if (installData.InstallInfo.CacheType.ToUpper(System.Globalization.CultureInfo.InvariantCulture) == CacheType.InMemory.ToString().ToUpper(System.Globalization.CultureInfo.InvariantCulture))
                 {
                     if (string.IsNullOrEmpty(installData.SiteRoot))
                     {
@@ -951,7 +951,7 @@ namespace Galtarix.TaldeRo.Install
                     }
                 }
 
-                if (installData.InstallInfo.CacheType.ToUpper(System.Globalization.CultureInfo.InvariantCulture) == CacheType.Memory.ToString().ToUpper(System.Globalization.CultureInfo.InvariantCulture))
+                if (installData.InstallInfo.CacheType.ToUpper(System.Globalization.CultureInfo.InvariantCulture) == CacheType.InMemory.ToString().ToUpper(System.Globalization.CultureInfo.InvariantCulture))
                 {
                     installData.IsMultiTenancy = true;
                     installData.InstallMode = AgilityConstants.InstallMode.Silent;

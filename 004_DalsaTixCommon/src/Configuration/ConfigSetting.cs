@@ -1190,13 +1190,8 @@ namespace DalsaTix.Common.Configuration
         /// Gets or sets the interval between getting the AI Prompt results using polling.
         /// </summary>
         AiProxyGetPromptResultPollIntervalInMilliseconds,
-        ArchiveConnectionString,
-        AuditConnectionString,
         AzureCacheDomainName,
         AzureCacheLocalCacheObjectCount,
         AzureCacheLocalCacheTimeoutSec,
-        ConnectionString,
-        ReportingMainConnectionString,
-        ReportingStagingConnectionString,
     }
 }
