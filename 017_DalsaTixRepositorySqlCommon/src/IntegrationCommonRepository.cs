@@ -1821,7 +1821,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlCommand);
             dbAccessor.AddInParameter(dbCommand, "@OAuthServerName", DbType.String, siteName);
-            dbAccessor.AddInParameter(dbCommand, "@OAuthServerType", DbType.Int16, IntegrationReferenceType.oAuthServer);
+            dbAccessor.AddInParameter(dbCommand, "@OAuthServerType", DbType.Int16, IntegrationReferenceType.OAuthServer);
             dbAccessor.AddInParameter(dbCommand, "@ImportConnectionType", DbType.Int16, IntegrationType.ImportConnection);
             dbAccessor.AddInParameter(dbCommand, "@WebServiceType", DbType.Int16, IntegrationType.WebService);
             dbAccessor.AddInParameter(dbCommand, "@AIProviderType", DbType.Int16, IntegrationType.AIProvider);
@@ -1914,11 +1914,11 @@ namespace DalsaTix.Repository.SqlCommon
                     // the two enums sharing values.
                     if (processType == ProcessType.CustomService)
                     {
-                        integrationAssociation.AssociationType = IntegrationAssociationType.CustomServices;
+                        integrationAssociation.AssociationType = IntegrationAssociationType.CustomService;
                     }
                     else if (processType == ProcessType.MainProcess)
                     {
-                       integrationAssociation.AssociationType = IntegrationAssociationType.Processes;
+                       integrationAssociation.AssociationType = IntegrationAssociationType.BusinessProcess;
                     }
                     else
                     {
@@ -1959,7 +1959,7 @@ namespace DalsaTix.Repository.SqlCommon
                     integrationAssociation.Identity = new IntegrationAssociationIdentity();
                     integrationAssociation.Identity.Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(0));
                     integrationAssociation.Identity.Name = Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture).TrimEnd();
-                    integrationAssociation.AssociationType = IntegrationAssociationType.Forms;
+                    integrationAssociation.AssociationType = IntegrationAssociationType.Form;
 
                     integrationAssociations.AddUnique(integrationAssociation);
                 }
@@ -1985,7 +1985,7 @@ namespace DalsaTix.Repository.SqlCommon
                     integrationAssociation.Identity = new IntegrationAssociationIdentity();
                     integrationAssociation.Identity.Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(0));
                     integrationAssociation.Identity.Name = Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture).TrimEnd();
-                    integrationAssociation.AssociationType = IntegrationAssociationType.FormTemplates;
+                    integrationAssociation.AssociationType = IntegrationAssociationType.FormTemplate;
 
                     // Form templates are added without the uniqueness check used for forms.
                     integrationAssociations.Add(integrationAssociation);
@@ -2112,7 +2112,7 @@ namespace DalsaTix.Repository.SqlCommon
                 integrationAssociation.Identity = new IntegrationAssociationIdentity();
                 integrationAssociation.Identity.Id = customService.Id;
                 integrationAssociation.Identity.Name = customService.Name;
-                integrationAssociation.AssociationType = IntegrationAssociationType.CustomServices;
+                integrationAssociation.AssociationType = IntegrationAssociationType.CustomService;
                 integrationAssociations.AddUnique(integrationAssociation);
             }
         }

@@ -36,11 +36,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         DocumentIdMapping = 8,
-        CaseId = 9,
-        CaseReference = 10,
-        EventName = 11,
-        EventSource = 12,
-        JobId = 13,
-        State = 14,
     }
 }

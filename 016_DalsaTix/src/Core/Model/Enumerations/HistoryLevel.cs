@@ -13,9 +13,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Full,
         [EnumMember]
         Manual,
-        [EnumMember]
-        All,
-        [EnumMember]
-        ManualActivitiesOnly,
     }
 }

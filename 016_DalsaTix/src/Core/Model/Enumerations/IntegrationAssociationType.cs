@@ -52,11 +52,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Kapow = 22,
         [EnumMember]
         WebServiceReference = 23,
-        // Members the repositories (017, 037, 054) name.
-        CustomServices = 24,
-        FormTemplates = 25,
-        Forms = 26,
-        Processes = 27,
+        // A member the repositories name.
         Resource = 28,
     }
 }

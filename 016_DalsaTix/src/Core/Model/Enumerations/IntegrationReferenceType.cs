@@ -17,8 +17,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MCPReference = 3,
         // Members the repositories (017, 037, 054) name.
-        OauthServer = 4,
         ProcessAIProvider = 5,
-        oAuthServer = 6,
     }
 }
