@@ -12,11 +12,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AIRag = 1,
         [EnumMember]
-        BuiltInRag = 2,
-        [EnumMember]
         None = 3,
-        RAG = BuiltInRag,
-        // Members the repositories (017, 037, 054) name.
-        AIResult = 4,
     }
 }

@@ -15,7 +15,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Windows = 0x1,
         Certificate = 0x2,
         TestMode = 0x3,
-        AnonymousAuthentication = 4,
         WindowsAuthentication = 5,
         CertificateAuthentication = 6,
         TakeTest = 7,

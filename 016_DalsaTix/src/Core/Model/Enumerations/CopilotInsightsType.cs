@@ -15,9 +15,6 @@ namespace DalsaTix.Core.Model.Enumerations
         GenerativeAI = 1,
         [EnumMember]
         AIRag = 2,
-        // Members the repositories (017, 037, 054) name.
-        AIResult = 3,
-        DashboardInsights = 4,
         [EnumMember]
         Chat = 5,
     }
