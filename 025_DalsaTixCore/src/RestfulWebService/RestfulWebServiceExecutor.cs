@@ -575,7 +575,7 @@ namespace DalsaTix.Core.RestfulWebService
                 {
                     if (statusCode >= responseMapping.StatusFrom && statusCode <= responseMapping.StatusTo)
                     {
-                        if (responseMapping.ResponseMappingType == ResponseMappingType.Field)
+                        if (responseMapping.ResponseMappingType == ResponseMappingType.Variable)
                         {
                             if (responseMapping.ResponseVariableMappingType == DocumentMappingType.Document)
                             {
@@ -633,7 +633,7 @@ namespace DalsaTix.Core.RestfulWebService
 
         private void SetDefaultValuesForUnMatchedResponseStatus(RestfulServiceResponseMapping responseMapping, RestfulWebServiceOutputData restfulWebServiceOutputData)
         {
-            if (responseMapping.ResponseMappingType == ResponseMappingType.ExpressionEvaluator)
+            if (responseMapping.ResponseMappingType == ResponseMappingType.Expression)
             {
                 foreach (var item in responseMapping.ResponseExpressions)
                 {

@@ -12,9 +12,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Variable=0,
         [EnumMember]
         Expression=1,
-        [EnumMember]
-        ExpressionEvaluator = 2,
-        [EnumMember]
-        Field = 3,
     }
 }
