@@ -55,8 +55,6 @@ namespace DalsaTix.Common
         /// </summary>
         [EnumMember]
         JobDueDatePriority,
-        ActivityDueDateThenPriority,
-        ActivityPriorityThenDueDate,
         ByDueDate,
         ByDueDateEmbProcDes,
         ByDueDateThenPriority,
@@ -65,9 +63,6 @@ namespace DalsaTix.Common
         ByPriorityEmbProcDes,
         ByPriorityThenDueDate,
         ByPriorityThenDueDateEmbProcDes,
-        HighestPriorityDueDate,
-        JobDueDateThenPriority,
-        JobPriorityThenDueDate,
     }
 
 }
