@@ -151,7 +151,7 @@ namespace DalsaTix.Core.Services
                         JobWriter writer = new JobWriter();
                         writer.PerformAction(jobIdentity, resourceAccess, serverIdentity, tempActivationDate, jobOnHoldNote);
                     }
-                    , RetryType.Db, ApplicationSettings.DatabaseRetryCount);
+                    , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception exception)
             {
@@ -271,7 +271,7 @@ namespace DalsaTix.Core.Services
                         JobWriter writer = new JobWriter();
                         writer.PerformAction(tempJobIdentity, resourceAccess, serverIdentity, DateTime.Now, jobNote, true, callingNode, null, processIdentity);
                     }
-                    , RetryType.Db, ApplicationSettings.DatabaseRetryCount
+                    , RetryType.Database, ApplicationSettings.DatabaseRetryCount
                     
                 );
 

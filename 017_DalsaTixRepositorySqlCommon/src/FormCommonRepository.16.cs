@@ -462,7 +462,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             if (form != null)
             {
-                if (formTargetDevice == Common.FormTargetDevice.Mobile)
+                if (formTargetDevice == Common.FormTargetDevice.Phone)
                 {
                     // Example: a Mobile request for a form with no MobileForm gets the TabletForm
                     // only if PrimaryForm is Tablet. Otherwise it gets the original form.
@@ -475,7 +475,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     if (form.TabletForm != null)
                         return form.TabletForm;
-                    else if (form.PrimaryForm == Common.FormTargetDevice.Mobile && form.MobileForm != null)
+                    else if (form.PrimaryForm == Common.FormTargetDevice.Phone && form.MobileForm != null)
                         return form.MobileForm;
                 }
             }
