@@ -81,7 +81,7 @@ namespace DalsaTix.Core.Services
         /// </summary>
         public void AddPackage(string sessionId, SourceControlItem item, DalsaTix.Core.Model.SourceControl.AddPackageOptions addPackageOptions)
         {
-            Logger.LogMessage("Started Adding Package to Git", LogCategory.Info);
+            Logger.LogMessage("Started Adding Package to Git", LogCategory.Information);
             ArgumentValidator.ValidateForNotNull("item", item);
             ArgumentValidator.ValidateForNotNull("addPackageOptions", addPackageOptions);
 
@@ -165,7 +165,7 @@ namespace DalsaTix.Core.Services
 
                 artifactStream.Dispose();
 
-                Logger.LogMessage("Ended Adding Package to Git", LogCategory.Info);
+                Logger.LogMessage("Ended Adding Package to Git", LogCategory.Information);
             }
             catch (Exception ex)
             {
@@ -186,7 +186,7 @@ namespace DalsaTix.Core.Services
         /// </summary>
         public void CheckoutItem(string sessionId, SourceControlItem item, bool checkoutAssociatedItems)
         {
-            Logger.LogMessage("Started Check out item", LogCategory.Info);
+            Logger.LogMessage("Started Check out item", LogCategory.Information);
             ArgumentValidator.ValidateForNotNull("item", item);
 
             try
@@ -201,7 +201,7 @@ namespace DalsaTix.Core.Services
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(ex);
             }
-            Logger.LogMessage("Ended Check out item", LogCategory.Info);
+            Logger.LogMessage("Ended Check out item", LogCategory.Information);
         }
 
         /// <summary>
@@ -2052,7 +2052,7 @@ namespace DalsaTix.Core.Services
         /// </summary>
         private GITSettings GetGITDetails(ResourceIdentity resourceIdentity, bool validateResource = true)
         {
-            Logger.LogMessage("Started getting GIT Details", LogCategory.Info);
+            Logger.LogMessage("Started getting GIT Details", LogCategory.Information);
 
             IntegrationAddInIdentity identity = new IntegrationAddInIdentity();
             // Identifies the integration add-in whose sites are read below; only the first site's
@@ -2118,7 +2118,7 @@ namespace DalsaTix.Core.Services
                 this.IsResourceAuthorised(gitSettings);
             }
 
-            Logger.LogMessage("Ended getting GIT Details", LogCategory.Info);
+            Logger.LogMessage("Ended getting GIT Details", LogCategory.Information);
 
             return gitSettings;
         }

@@ -37,7 +37,6 @@ namespace DalsaTix.Common.Logging
         DebugWithNoDbLogging,
         Diagnostic,
         DocumentService,
-        ERROR,
         EmergencyResponse,
         Evaluation,
         Exception,
@@ -47,10 +46,7 @@ namespace DalsaTix.Common.Logging
         Fatal,
         Finest,
         General,
-        INFO,
         IRepository,
-        Info,
-        Informational,
         Lifetime,
         None,
         OAuth,
@@ -67,6 +63,5 @@ namespace DalsaTix.Common.Logging
         Trace,
         Transaction,
         Verbose,
-        Warn,
     }
 }

@@ -54,7 +54,7 @@ namespace DalsaTix.Core.MessageConnector
             MemoryStream memoryStream = null;
 			try
 			{
-				TraceMessage("Creating Job from capture XML", LogCategory.Info);
+				TraceMessage("Creating Job from capture XML", LogCategory.Information);
                 captureDocumentService = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory();
 
 				StringCollection processedFiles = new StringCollection();
@@ -65,7 +65,7 @@ namespace DalsaTix.Core.MessageConnector
 				ImportVariableMappingCollection documentImportVariableMappings = new ImportVariableMappingCollection();
 				ImportVariableMappingCollection folderImportVariableMappings = new ImportVariableMappingCollection();
 
-				TraceMessage("Populating input variables", LogCategory.Info);
+				TraceMessage("Populating input variables", LogCategory.Information);
 				JobVariableCollection jobVariableCollection;
 				// here we are checking the import status 
 				if(containsError == true)
@@ -166,7 +166,7 @@ namespace DalsaTix.Core.MessageConnector
 					}
 					catch (XmlMappingException ex)
 					{
-						Logger.LogMessage(ex.Message, LogCategory.Info);
+						Logger.LogMessage(ex.Message, LogCategory.Information);
 					}
 
 					// Getting the information about the job 
@@ -341,7 +341,7 @@ namespace DalsaTix.Core.MessageConnector
         private void CreateJobsForAnyFileNotInCaptureXml(tsl1Service service, StringCollection processedFiles, ViewMessageResponse response, JobVariableCollection jobVariableCollection, RuntimeFieldCollection runtimeFolderFieldCollection, RuntimeFieldCollection runtimeDocumentFieldCollection,
 													 ProcessWithDocumentsInitialization processWithDocumentsInitialization, MessageImportInterior messageImport, XmlElement rootXml, ProcessIdentity processIdentity, ref List<string> jobIdList)
         {
-            TraceMessage("Entering CreateJobsForAnyFileNotInCaptureXml", LogCategory.Info);
+            TraceMessage("Entering CreateJobsForAnyFileNotInCaptureXml", LogCategory.Information);
 
             DocumentDataInputCollection documentDataInputCollection = new DocumentDataInputCollection();
             Dictionary<int, DocumentSourceFile> failedDSFList = new Dictionary<int, DocumentSourceFile>();
@@ -453,7 +453,7 @@ namespace DalsaTix.Core.MessageConnector
 		[SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", Justification = "Predefined Names or values")]
         private JobVariable GetJobVariable(string sessionId, ProcessIdentity processIdentity, JobVariableCollection inputVariables)
 		{
-			TraceMessage("Entering GetJobVariable ...", LogCategory.Info);
+			TraceMessage("Entering GetJobVariable ...", LogCategory.Information);
 
 			// A null collection is replaced locally, so in that case the added variables are not
 			// visible to the caller.
@@ -501,7 +501,7 @@ namespace DalsaTix.Core.MessageConnector
 						jobVariable = jobVar;
 					}
 
-					TraceMessage(String.Format(CultureInfo.InvariantCulture, "Job variable type : {0}", jobVar.VariableType), LogCategory.Info);
+					TraceMessage(String.Format(CultureInfo.InvariantCulture, "Job variable type : {0}", jobVar.VariableType), LogCategory.Information);
 				}
 			}
 			finally
