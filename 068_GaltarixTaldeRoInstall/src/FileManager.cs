@@ -2030,7 +2030,7 @@ namespace Galtarix.TaldeRo.Install
         private void UpdateProgress(string progress)
         {
             // Silent installs never push progress to the UI. A null installer also skips it.
-            if (this.installer != null && this.installData.InstallMode != AgilityConstants.InstallMode.SILENT)
+            if (this.installer != null && this.installData.InstallMode != AgilityConstants.InstallMode.Silent)
             {
                 this.installer.SetProgress(progress);
             }

@@ -757,7 +757,7 @@ namespace Galtarix.TaldeRo.Install
                     this.ValidateAuthenticationModes(installData, fileName);                   
                 }
                 //Set the install mode to silent mode
-                installData.InstallMode = AgilityConstants.InstallMode.SilentInstall;
+                installData.InstallMode = AgilityConstants.InstallMode.Silent;
                 ConfigPrerequisiteEntity silentinstallPrereq = new ConfigPrerequisiteEntity();
                 silentinstallPrereq.InstallType = installData.InstallType;
                 silentinstallPrereq.InstallDatabaseType = AgilityConstants.InstallDatabaseType.NewUpgradeDatabase;
@@ -910,9 +910,9 @@ namespace Galtarix.TaldeRo.Install
             foreach (DatabaseEntity item in installData.DatabaseInformation)
             {
                 // Windows authentication cannot be combined with any Azure AD mode.
-                if (item != null && (item.Security.AzureActiveDirectoryAuthentication == AgilityConstants.AzureActiveDirectoryAuthentication.Password ||
-                   item.Security.AzureActiveDirectoryAuthentication == AgilityConstants.AzureActiveDirectoryAuthentication.ManagedIdentity ||
-                   item.Security.AzureActiveDirectoryAuthentication == AgilityConstants.AzureActiveDirectoryAuthentication.ManagedUserIdentity))
+                if (item != null && (item.Security.AzureActiveDirectoryAuthentication == AgilityConstants.AzureActiveDirectoryAuthentication.AzureActiveDirectoryPassword ||
+                   item.Security.AzureActiveDirectoryAuthentication == AgilityConstants.AzureActiveDirectoryAuthentication.SystemAssignedManagedIdentity ||
+                   item.Security.AzureActiveDirectoryAuthentication == AgilityConstants.AzureActiveDirectoryAuthentication.UserAssignedManagedIdentity))
                 {
                     if (item.Security.WindowsAuthentication)
                     {
@@ -923,7 +923,7 @@ namespace Galtarix.TaldeRo.Install
 
                 // A system-assigned managed identity needs a user name, a password and an identity
                 // name.
-                if (item != null && item.Security.AzureActiveDirectoryAuthentication == AgilityConstants.AzureActiveDirectoryAuthentication.ManagedIdentity)
+                if (item != null && item.Security.AzureActiveDirectoryAuthentication == AgilityConstants.AzureActiveDirectoryAuthentication.SystemAssignedManagedIdentity)
                 {
                     if (string.IsNullOrEmpty(item.Security.UserName) || string.IsNullOrEmpty(item.Security.Password) || string.IsNullOrEmpty(item.Security.ManagedIdentityName))
                     {
@@ -933,7 +933,7 @@ namespace Galtarix.TaldeRo.Install
                 }
 
                 // A user-assigned managed identity additionally needs the client id.
-                if (item != null && item.Security.AzureActiveDirectoryAuthentication == AgilityConstants.AzureActiveDirectoryAuthentication.ManagedUserIdentity)
+                if (item != null && item.Security.AzureActiveDirectoryAuthentication == AgilityConstants.AzureActiveDirectoryAuthentication.UserAssignedManagedIdentity)
                 {
                     if (string.IsNullOrEmpty(item.Security.UserName) || string.IsNullOrEmpty(item.Security.Password) || string.IsNullOrEmpty(item.Security.ManagedIdentityName) || string.IsNullOrEmpty(item.Security.ManagedIdentityClientId))
                     {
@@ -1225,7 +1225,7 @@ namespace Galtarix.TaldeRo.Install
 
                 installData.InstallAction = AgilityConstants.InstallAction.HotFix;
                 installData = hotfixconfigManager.CreateHotFixInstallDefaultValues(installData);
-                installData.InstallMode = AgilityConstants.InstallMode.SilentInstall;
+                installData.InstallMode = AgilityConstants.InstallMode.Silent;
 
                 // A database check without core services needs an existing web.config. Without one
                 // the run is reported as an error.
@@ -1312,7 +1312,7 @@ namespace Galtarix.TaldeRo.Install
                 reportingStagingDatabaseName = installData.DatabaseInformation.ReportingStaging.DatabaseName;
 
                 //Set the install mode to silent mode
-                installData.InstallMode = AgilityConstants.InstallMode.SilentInstall;
+                installData.InstallMode = AgilityConstants.InstallMode.Silent;
                 silentinstallconfigManager.CreateUninstallAndRepairDefaultValues(installData);
 
                 installData.IdentityInformation.Password = password;
@@ -1385,7 +1385,7 @@ namespace Galtarix.TaldeRo.Install
                 installData = silentinstallconfigManager.CreateUninstallAndRepairDefaultValues(installData);
 
                 // Set the install mode to silent mode
-                installData.InstallMode = AgilityConstants.InstallMode.SilentInstall;
+                installData.InstallMode = AgilityConstants.InstallMode.Silent;
                 installData.InstallAction = AgilityConstants.InstallAction.UnInstallPatch;
 
                 IInstaller patchInstaller = new Installer(installData);
@@ -1593,7 +1593,7 @@ namespace Galtarix.TaldeRo.Install
                 this.installHelper.LoggingSilentModeErrors(InstallCommon.RaiseError("CERT_HASH_EMPTY", string.Empty), ResourceHelper.GetText(Constants.ResourceFileName, "SILENT_INSTALL_LOG"), installData, fileName);
             }
 
-            installData.InstallMode = AgilityConstants.InstallMode.SilentInstall;
+            installData.InstallMode = AgilityConstants.InstallMode.Silent;
 
             // Refill the blank passwords for GMSA/SMSA accounts
             installData.IdentityInformation = InstallCommon.SetBlankPasswordForGMSA_SMSAAccounts(installData.IdentityInformation);

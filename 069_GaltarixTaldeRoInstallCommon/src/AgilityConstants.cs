@@ -1052,9 +1052,6 @@ namespace Galtarix.TaldeRo.Install.Common
 
             [Description("Active Directory ManagedIdentity - User Assigned")]
             UserAssignedManagedIdentity,
-            ManagedIdentity,
-            ManagedUserIdentity,
-            Password
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1027:MarkEnumsWithFlags", Justification = "ok")]
@@ -1270,9 +1267,7 @@ namespace Galtarix.TaldeRo.Install.Common
             /// </summary>
             Normal,
             Silent,
-            SilentInstall,
             Create,
-            SILENT
         }
 
         public enum InstallOption
@@ -1291,7 +1286,6 @@ namespace Galtarix.TaldeRo.Install.Common
             Dev,
             AdditionalServers,
             First,
-            AddDeployment,
             MonolithicToMultiTenancy
         }
 
