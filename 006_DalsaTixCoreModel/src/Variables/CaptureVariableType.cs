@@ -23,12 +23,9 @@ namespace DalsaTix.Core.Model.Variables
         Page,
         // Members the repositories (017, 037, 054) name.
         Capture,
-        CaptureDocument,
         CapturePendingDocument,
         DocumentData,
         GlobalCaptureVar,
-        IsCaptureDocument,
-        IsCaptureFolder,
         ProcessCaptureVar,
         SynchronizationModule,
         Unknown,
