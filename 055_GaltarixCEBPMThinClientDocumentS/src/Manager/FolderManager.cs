@@ -152,7 +152,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                         {
                             Logger.LogError("ROOT_FOLDER_ALREADY_EXISTS: Cannot create a root folder. Root folder already exists in current session.");
                             throw new DocumentServicesException(
-                                DSErrorCode.RootFolderAlreadyExists /* 115 */, string.Empty);
+                                DSErrorCode.ROOT_FOLDER_ALREADY_EXISTS /* 115 */, string.Empty);
                         }
                     }
 
@@ -164,7 +164,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     {
                         Logger.LogError("ROOT_FOLDER_REQUIRES_TYPE_XML: Root folders require the TypeXml to be set.");
                         throw new DocumentServicesException(
-                            DSErrorCode.RootFolderRequiresTypeXml /* 116 */, string.Empty);
+                            DSErrorCode.ROOT_FOLDER_REQUIRES_TYPE_XML /* 116 */, string.Empty);
                     }
 
                     var roott_start = sw.ElapsedMilliseconds;
@@ -179,7 +179,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     {
                         Logger.LogError("ROOT_FOLDER_CANNOT_SET_TYPE: Cannot create a root folder. An error occurred trying to set the folder type: '" + folderTypeXml + "'", x);
                         throw new DocumentServicesException(
-                            DSErrorCode.RootFolderCannotSetTypeXml /* 117 */, string.Empty);
+                            DSErrorCode.ROOT_FOLDER_CANNOT_SET_TYPE /* 117 */, string.Empty);
                     }
 
                     dlBase = newFolder = rootFolder;
@@ -736,7 +736,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 
             // Only folders with a parent can be split.
             Logger.LogError("CANNOT_SPLIT_ROOT_FOLDER: Cannot split a root folder");
-            throw new DocumentServicesException(DSErrorCode.CannotSplitRootFolder, "");
+            throw new DocumentServicesException(DSErrorCode.CANNOT_SPLIT_ROOT_FOLDER, "");
         }
 
         public static List<Tuple<int, int, int>> FindPagesToLicense(Folder folder)
