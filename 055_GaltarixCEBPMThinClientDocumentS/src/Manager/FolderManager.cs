@@ -281,7 +281,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     .Append(" : CacheStoreOption=").Append(DataLayerManager.CacheConfig.CacheStoreOption);
 
                 Logger.LogError(System.Reflection.MethodBase.GetCurrentMethod(), " [" + sessionData.BatchId + "] " + sb2, ex);
-                throw new DocumentServicesException(DSErrorCode.CannotCreateFolder, "CANNOT_CREATE_FOLDER", ex);
+                throw new DocumentServicesException(DSErrorCode.CANNOT_CREATE_FOLDER, "CANNOT_CREATE_FOLDER", ex);
             }
             finally
             {
@@ -509,7 +509,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     // The folder may already have been removed by a concurrent delete. That case
                     // gets a specific user message, not a null reference.
                     if (dlOldFolder == null)
-                        throw new DocumentServicesExceptionEx(DSErrorCode.CannotDeleteFolder, "CANNOT_DELETE_FOLDER")
+                        throw new DocumentServicesExceptionEx(DSErrorCode.CANNOT_DELETE_FOLDER, "CANNOT_DELETE_FOLDER")
                         {
                             UserMessage = string.Format("Folder with id '{0}' doesn't contain child folder with id '{1}'. It is possible that this child folder was concurrently deleted.", parentFolderId, folderId)
                         };
@@ -581,7 +581,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             catch (Exception ex)
             {
                 Logger.LogError(ex.Message);
-                throw new DocumentServicesException(DSErrorCode.CannotDeleteFolder, "CANNOT_DELETE_FOLDER", ex);
+                throw new DocumentServicesException(DSErrorCode.CANNOT_DELETE_FOLDER, "CANNOT_DELETE_FOLDER", ex);
             }
             finally
             {
@@ -699,7 +699,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             catch (Exception ex)
             {
                 Logger.LogError(ex.Message);
-                throw new DocumentServicesException(DSErrorCode.CannotMoveFolder, "CANNOT_MOVE_FOLDER", ex);
+                throw new DocumentServicesException(DSErrorCode.CANNOT_MOVE_FOLDER, "CANNOT_MOVE_FOLDER", ex);
             }
             finally
             {
